@@ -1,0 +1,6 @@
+namespace Pelbefen.Shared;
+
+public class CannotRemoveSystemObjectException : Exception
+{
+    public Guid? SystemObjectId { get; set; }
+}

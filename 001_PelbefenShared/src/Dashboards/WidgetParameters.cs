@@ -1,0 +1,10 @@
+namespace Pelbefen.Shared.Dashboards
+{
+    /// <summary>
+    /// Base type for the parameters a widget is configured with.
+    /// </summary>
+    public class WidgetParameters
+    {
+        public WidgetParameters() { }
+    }
+}

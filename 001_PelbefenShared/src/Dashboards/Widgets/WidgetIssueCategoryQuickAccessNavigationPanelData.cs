@@ -1,0 +1,10 @@
+namespace Pelbefen.Shared.Dashboards.Widgets
+{
+    /// <summary>
+    /// This widget stores no data.
+    /// </summary>
+    public class WidgetIssueCategoryQuickAccessNavigationPanelData : WidgetData
+    {
+
+    }
+}

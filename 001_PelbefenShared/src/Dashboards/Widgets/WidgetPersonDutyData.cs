@@ -1,0 +1,6 @@
+namespace Pelbefen.Shared.Dashboards.Widgets;
+/// <summary>
+/// Carries no data beyond the WidgetData base.
+/// </summary>
+public class WidgetPersonDutyData : WidgetData {
+}

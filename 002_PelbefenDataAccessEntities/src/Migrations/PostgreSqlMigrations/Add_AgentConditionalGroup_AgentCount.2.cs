@@ -1,0 +1,8 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations {
+    /// <inheritdoc />
+    public partial class Add_AgentConditionalGroup_AgentCount : Migration { }
+}

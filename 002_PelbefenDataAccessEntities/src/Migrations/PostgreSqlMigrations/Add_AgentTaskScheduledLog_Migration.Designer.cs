@@ -1,0 +1,14 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+using Pelbefen.DataAccess.Entities.Models;
+
+#nullable disable
+
+namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
+{
+    public partial class Add_AgentTaskScheduledLog_Migration : Migration
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Shared.Enums;
+
+#nullable disable
+
+namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
+{
+    internal partial class PostgreSQLEntityContextModelSnapshot : ModelSnapshot { }
+}

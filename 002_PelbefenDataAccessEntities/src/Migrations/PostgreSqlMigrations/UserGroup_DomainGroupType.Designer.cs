@@ -1,0 +1,17 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
+using Pelbefen.DataAccess.Entities.Models;
+
+#nullable disable
+
+namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
+{
+    public partial class UserGroup_DomainGroupType : Migration
+    {
+        public UserGroup_DomainGroupType()
+        {
+        }
+    }
+}

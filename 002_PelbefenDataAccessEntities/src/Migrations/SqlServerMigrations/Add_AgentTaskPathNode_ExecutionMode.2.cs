@@ -1,0 +1,11 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
+{
+    /// <inheritdoc />
+    public partial class Add_AgentTaskPathNode_ExecutionMode : Migration
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
+using Pelbefen.DataAccess.Entities.Models;
+
+#nullable disable
+
+namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
+{
+    [DbContext(typeof(MSSQLEntityContext))]
+    [Migration("20260324123759_Add_AgentTaskScheduled_Status_Error")]
+    public partial class Add_AgentTaskScheduled_Status_Error : Migration
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations;
+
+/// <inheritdoc />
+public partial class Add_IssueUserAccess : Microsoft.EntityFrameworkCore.Migrations.Migration
+{
+}

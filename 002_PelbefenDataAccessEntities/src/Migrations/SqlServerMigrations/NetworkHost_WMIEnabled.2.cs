@@ -1,0 +1,11 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#pragma warning disable CA1814 // Prefer jagged arrays over multidimensional
+
+namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
+{
+    /// <inheritdoc />
+    public partial class NetworkHost_WMIEnabled : Migration
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
+{
+    /// <inheritdoc />
+    public partial class Role_IsAgentServiceDesk_IsAgentManagement : Migration { }
+}

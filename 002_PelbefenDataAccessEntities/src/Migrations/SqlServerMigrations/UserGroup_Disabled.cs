@@ -1,0 +1,9 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations;
+
+public partial class UserGroup_Disabled : Migration
+{
+}

@@ -1,0 +1,15 @@
+using Pelbefen.Shared.Models.AgentsInventory.SoftwareScan;
+
+namespace Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
+
+public class UniqueArpEF : BasicEntity
+{
+	public enARPHardwareType ARPHardwareType { get; set; }
+	public String IpAddress { get; set; }
+	public String MacAddress { get; set; }
+	/// <summary>
+	/// Criticality defaults to None, so a new entry stays unclassified until a level is assigned.
+	/// </summary>
+	public EnumCriticalityLevel CriticalityLevel { get; set; } = EnumCriticalityLevel.None;
+	public Boolean IsTruncated { get; set; }
+}

@@ -1,0 +1,14 @@
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.AI.AIPromptDefinition.Commands
+{
+    /// <summary>
+    /// Create request for a prompt definition.
+    /// </summary>
+    public class CreateAIPromptDefinitionCommand: CreateCommand
+    {
+        public string Text { get; set; }
+        public string ShortcutText { get; set; }
+        public string ShortcutIcon { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.AgentsInventory.AgentActionDefinition.Queries;
+
+/// <summary>
+/// Adds no members; everything it carries comes from BaseQuery.
+/// </summary>
+public class GetAgentActionDefinitionQuery : BaseQuery
+{
+}

@@ -1,0 +1,11 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.AgentsInventory.AgentTaskPath.Queries;
+
+/// <summary>
+/// A null path id leaves the node list unfiltered by path.
+/// </summary>
+public class GetAgentTaskNodeListQuery : BaseListQuery
+{
+    public Guid? AgentTaskPathId { get; set; }
+}

@@ -1,0 +1,10 @@
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDeviceProfile.Commands;
+
+/// <summary>
+/// Adds nothing, so the target comes only from DeleteCommand.
+/// </summary>
+public class DeleteMobileDeviceProfileCommand : DeleteCommand
+{
+}

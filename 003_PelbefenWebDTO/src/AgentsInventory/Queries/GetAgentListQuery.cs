@@ -1,0 +1,15 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.AgentsInventory.Queries;
+
+public class GetAgentListQuery : BaseListQuery
+{
+
+    /// <summary>
+    /// Adds no filters of its own, so paging and filtering come entirely from BaseListQuery.
+    /// </summary>
+    public GetAgentListQuery() : base()
+    {
+
+    }
+}

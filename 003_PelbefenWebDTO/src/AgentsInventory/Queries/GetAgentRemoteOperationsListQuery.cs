@@ -1,0 +1,12 @@
+using MediatR;
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.AgentsInventory.Queries;
+
+/// <summary>
+/// MediatR request keyed by the agent Guid, answered with an ICommandResult.
+/// </summary>
+public class GetAgentRemoteOperationsListQuery : IRequest<ICommandResult>
+{
+    public Guid AgentId { get; set; }
+}

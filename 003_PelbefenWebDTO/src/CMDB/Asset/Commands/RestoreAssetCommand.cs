@@ -1,0 +1,11 @@
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.CMDB.Asset.Commands
+{
+	/// <summary>
+	/// Adds nothing to UpdateCommand.
+	/// </summary>
+	public class RestoreAssetCommand : UpdateCommand
+	{
+	}
+}

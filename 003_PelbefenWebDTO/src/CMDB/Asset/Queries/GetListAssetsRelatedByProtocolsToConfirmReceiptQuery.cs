@@ -1,0 +1,17 @@
+using MediatR;
+using System;
+using System.Collections.Generic;
+using Pelbefen.Web.DTO.Common;
+
+namespace Pelbefen.Web.DTO.CMDB.Asset.Queries
+{
+	/// <summary>
+	/// Returns a map from asset id to a string for the assets this person still has to confirm
+	/// receipt of.
+	/// </summary>
+	public class GetListAssetsRelatedByProtocolsToConfirmReceiptQuery : IRequest<Dictionary<Guid, string>>
+	{
+		public Guid PersonId { get; set; }
+		public List<Guid> AssetIds { get; set; }
+	}
+}

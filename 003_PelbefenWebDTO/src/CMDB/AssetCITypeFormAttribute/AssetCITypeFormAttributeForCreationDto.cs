@@ -1,0 +1,7 @@
+namespace Pelbefen.Web.DTO.CMDB.AssetCITypeFormAttribute
+{
+    public class AssetCITypeFormAttributeForCreationDto: AssetCITypeFormAttributeForManipulationDto
+    {
+
+    }
+}

@@ -1,0 +1,6 @@
+namespace Pelbefen.Web.DTO.CMDB.AssetCITypeFormAttribute
+{
+    public class AssetCITypeFormAttributeForUpdateDto: AssetCITypeFormAttributeForManipulationDto
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.CMDB.AssetCITypeFormAttribute.Commands
+{
+    public class DeleteAssetCITypeFormAttributeCommand: DeleteCommand
+    {
+        
+    }
+}

@@ -1,0 +1,13 @@
+using MediatR;
+using Microsoft.AspNetCore.Http;
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.CMDB.CIRelation.Commands
+{
+    /// <summary>
+    /// Adds nothing to DeleteCommand.
+    /// </summary>
+    public class DeleteCIRelationCommand : DeleteCommand
+    {
+    }
+}

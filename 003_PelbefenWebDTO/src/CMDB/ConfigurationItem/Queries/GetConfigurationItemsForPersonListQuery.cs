@@ -1,0 +1,19 @@
+using MediatR;
+using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
+using Pelbefen.Web.DTO.CMDB.Asset;
+using Pelbefen.Web.DTO.Common;
+using Pelbefen.Web.DTO.Common.Queries;
+using System;
+using Pelbefen.Web.DTO.CMDB.ConfigurationItemDiagram;
+
+namespace Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries
+{
+    /// <summary>
+    /// PersonId is non-nullable, so an omitted value arrives as Guid.Empty.
+    /// </summary>
+    public class GetConfigurationItemsForPersonListQuery : BaseListQuery
+    {
+        public Guid PersonId { get; set; }
+
+    }
+}

@@ -1,0 +1,29 @@
+using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
+using Pelbefen.Web.DTO.CMDB.Licenses.LicenseInventoryKey;
+using Pelbefen.Web.DTO.Common.Commands;
+using System.Collections.Generic;
+
+namespace Pelbefen.Web.DTO.CMDB.Licenses.LicenseInventory.Commands
+{
+    /// <summary>
+    /// UpdateLicenseInventoryCommand
+    /// </summary>
+    public class UpdateLicenseInventoryCommand : UpdateCommand
+    {
+        #region ===== Properties =================================================================
+        #endregion ===========================================================================(Properties)
+
+        #region ===== Relations ===================================================================
+        /// <summary>
+        /// Keys
+        /// </summary>
+        public List<LicenseInventoryKeyDto> Keys { get; set; }
+
+        /// <summary>
+        /// Attributes
+        /// </summary>
+        public List<AttributeValueForManipulationDto> AttributeValues { get; set; }
+
+        #endregion ========================================================================(Relations)
+    }
+}

@@ -1,0 +1,11 @@
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.CMDB.Protocol.Commands
+{
+    /// <summary>
+    /// Deletes a definition by the base command's key.
+    /// </summary>
+    public class RemoveProtocolDefinitionCommand : DeleteCommand
+    {
+    }
+}

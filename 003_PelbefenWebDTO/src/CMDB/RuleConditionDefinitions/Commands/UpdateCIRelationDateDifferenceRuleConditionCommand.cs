@@ -1,0 +1,12 @@
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
+
+namespace Pelbefen.Web.DTO.CMDB.RuleConditionDefinitions.Commands
+{
+    /// <summary>
+    /// Update form of the relation date-difference condition; all fields are inherited.
+    /// </summary>
+    public class UpdateCIRelationDateDifferenceRuleConditionCommand : UpdateDateDifferenceConditionCommand
+    {
+    }
+}

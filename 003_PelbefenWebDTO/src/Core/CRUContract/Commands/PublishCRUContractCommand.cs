@@ -1,0 +1,9 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.Core.CRUContract.Commands;
+/// <summary>
+/// Adds no fields; everything it carries comes from BaseQuery.
+/// </summary>
+public class PublishCRUContractCommand : BaseQuery
+{
+}

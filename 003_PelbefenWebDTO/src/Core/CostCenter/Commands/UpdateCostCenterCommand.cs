@@ -1,0 +1,12 @@
+using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.Core.CostCenter.Commands;
+
+/// <summary>
+/// Attribute values have no default and stay null unless sent.
+/// </summary>
+public class UpdateCostCenterCommand : UpdateCommand
+{
+    public List<AttributeValueForManipulationDto> AttributeValues { get; set; }
+}

@@ -1,0 +1,10 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.Core.CostCenter.Queries;
+
+/// <summary>
+/// Adds no fields; everything it carries comes from BaseQuery.
+/// </summary>
+public class GetCostCenterQuery : BaseQuery
+{
+}

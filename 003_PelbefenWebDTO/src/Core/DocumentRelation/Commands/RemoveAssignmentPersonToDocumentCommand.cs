@@ -1,0 +1,16 @@
+using Pelbefen.Web.DTO.Common.Commands;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.DTO.Core.DocumentRelation.Commands
+{
+    /// <summary>
+    /// Unlinks one person. Both keys are value types, so Required cannot catch an omitted value.
+    /// </summary>
+    public class RemoveAssignmentPersonToDocumentCommand : DeleteCommand
+    {
+        [Required(ErrorMessage = "You should fill out a {0}.")]
+        public Guid DocumentId { get; set; }
+        [Required(ErrorMessage = "You should fill out a {0}.")]
+        public Guid PersonId { get; set; }
+    }
+}

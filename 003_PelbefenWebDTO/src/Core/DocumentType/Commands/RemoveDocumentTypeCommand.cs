@@ -1,0 +1,10 @@
+using Pelbefen.Web.DTO.Common.Commands;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.DTO.Core.DocumentType.Commands
+{
+    /// <summary>
+    /// Deletion uses only the identifiers inherited from DeleteCommand.
+    /// </summary>
+    public class RemoveDocumentTypeCommand : DeleteCommand { }
+}

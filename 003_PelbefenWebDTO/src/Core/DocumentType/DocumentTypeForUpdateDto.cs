@@ -1,0 +1,11 @@
+using System.Text.Json.Serialization;
+
+namespace Pelbefen.Web.DTO.Core.DocumentType
+{
+    /// <summary>
+    /// Adds nothing to the manipulation shape.
+    /// </summary>
+    public class DocumentTypeForUpdateDto : DocumentTypeForManipulationDto
+    {
+    }
+}

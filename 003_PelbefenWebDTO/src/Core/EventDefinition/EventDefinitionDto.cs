@@ -1,0 +1,33 @@
+using Microsoft.Extensions.Localization;
+
+namespace Pelbefen.Web.DTO.Core.EventDefinition;
+public class EventDefinitionDto : BaseDto
+{
+    public Guid Id { get; set; }
+
+    public int Code { get; set; }
+
+    public string Name { get; set; }
+
+    public string? Description { get; set; }
+
+    public int Module { get; set; }
+
+    /// <summary>
+    /// Looks up the numeric Code as a resource key and falls back to the stored Name when the
+    /// localizer returns null.
+    /// </summary>
+    public string GetNameTranslated(IStringLocalizer localizer)
+    {
+        return localizer[Code.ToString()]?.Value ?? Name;
+    }
+
+    /// <summary>
+    /// Overwrites Name in place, so calling it a second time looks up the code again rather than
+    /// the name.
+    /// </summary>
+    public void Translate(IStringLocalizer localizer)
+    {
+        Name = GetNameTranslated(localizer);
+    }
+}

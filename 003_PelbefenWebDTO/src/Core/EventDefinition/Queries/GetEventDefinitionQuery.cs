@@ -1,0 +1,5 @@
+namespace Pelbefen.Web.DTO.Core.EventDefinition.Queries;
+
+public class GetEventDefinitionQuery : BaseQuery
+{
+}

@@ -1,0 +1,5 @@
+namespace Pelbefen.Web.DTO.Core.FileRepository.Commands;
+
+public class RemoveFileRepositoryCommand : DeleteCommand
+{
+}

@@ -1,0 +1,5 @@
+namespace Pelbefen.Web.DTO.Core.FileRepository.Queries;
+
+public class GetFileRepositoryListQuery : BaseListQuery
+{
+}

@@ -1,0 +1,5 @@
+namespace Pelbefen.Web.DTO.Core.FileResource.Queries;
+
+public class GetFileResourceDtoQuery : BaseQuery
+{
+}

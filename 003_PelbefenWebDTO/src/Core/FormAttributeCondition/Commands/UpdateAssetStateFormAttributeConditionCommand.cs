@@ -1,0 +1,7 @@
+namespace Pelbefen.Web.DTO.Core.FormAttributeCondition.Commands;
+
+public class UpdateAssetStateFormAttributeConditionCommand : UpdateFormAttributeConditionCommand
+{
+    [Required]
+    public List<Guid> AssetStateIds { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Pelbefen.Web.DTO.Core.FormAttributeCondition.Commands;
+
+public class UpdateBooleanFormAttributeConditionCommand : UpdateFormAttributeConditionCommand
+{
+    public bool Value { get; set; }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
+
+namespace Pelbefen.Web.DTO.Core.FormDefinitionCondition.Commands
+{
+    /// <summary>
+    /// Issue category condition bound to the form definition given in FormDefinitionId.
+    /// </summary>
+    public class CreateIssueCategoryFormConditionCommand : CreateIssueCategoryConditionCommand
+    {
+        [Required(ErrorMessage = "You should fill out a {0}.")]
+        public Guid FormDefinitionId { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.DTO.Core.FormDefinitionCondition.Commands
+{
+    /// <summary>
+    /// Form variant of the CI type condition update, adding no fields.
+    /// </summary>
+    public class UpdateCITypeFormConditionCommand : UpdateCITypeConditionCommand
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using Newtonsoft.Json;
+using Pelbefen.Web.DTO.Common.Commands;
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.DTO.Core.FormDefinitionCondition.Commands
+{
+    /// <summary>
+    /// Name and Operator keep the create limits; FormDefinitionId is also sent on update.
+    /// </summary>
+    public class UpdateFormDefinitionConditionCommand : UpdateCommand
+    {
+        [Required(ErrorMessage = "You should fill out a {0}.")]
+        [MaxLength(255, ErrorMessage = "The {0} shouldn't have more than {1} characters.")]
+        public string Name { get; set; }
+
+        [Required(ErrorMessage = "You should fill out a {0}.")]
+        [MaxLength(255, ErrorMessage = "The {0} shouldn't have more than {1} characters.")]
+        public string Operator { get; set; }
+
+        [Required(ErrorMessage = "You should fill out a {0}.")]
+        public Guid FormDefinitionId { get; set; }
+    }
+}

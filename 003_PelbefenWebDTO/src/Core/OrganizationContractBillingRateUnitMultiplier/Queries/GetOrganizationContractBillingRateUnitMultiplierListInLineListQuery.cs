@@ -1,0 +1,11 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.Core.OrganizationContractBillingRateUnitMultiplier.Queries
+{
+    /// <summary>
+    /// List query with no filters of its own beyond the shared list parameters.
+    /// </summary>
+    public class GetOrganizationContractBillingRateUnitMultiplierListInLineListQuery : BaseListQuery
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.Core.OrganizationPerson.Queries
+{
+    /// <summary>
+    /// List query with no filters of its own beyond the shared list parameters.
+    /// </summary>
+    public class GetDistinctJobTitlesListQuery : BaseListQuery
+    {
+
+    }
+}

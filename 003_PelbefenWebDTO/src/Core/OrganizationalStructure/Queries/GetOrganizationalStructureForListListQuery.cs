@@ -1,0 +1,16 @@
+using MediatR;
+using Pelbefen.Web.DTO.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.Core.OrganizationalStructure.Queries
+{
+    /// <summary>
+    /// Optional filters, where null leaves that dimension unfiltered.
+    /// </summary>
+    public class GetOrganizationalStructureForListListQuery : BaseListQuery
+    {
+        public Guid? OrganizationId { get; set; }
+        public Guid? ParentId { get; set; }
+    }
+}

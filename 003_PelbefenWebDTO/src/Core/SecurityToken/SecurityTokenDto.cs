@@ -1,0 +1,7 @@
+using Pelbefen.Web.DTO.Common;
+
+namespace Pelbefen.Web.DTO.Core.SecurityToken;
+
+public class SecurityTokenDto : BaseDto
+{
+}

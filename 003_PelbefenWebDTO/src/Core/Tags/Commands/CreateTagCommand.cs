@@ -1,0 +1,18 @@
+using System.ComponentModel.DataAnnotations;
+using MediatR;
+using Pelbefen.Web.DTO.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Core.Tags.Queries;
+
+namespace Pelbefen.Web.DTO.Core.Tags.Commands;
+
+public class CreateTagCommand : CreateCommand
+{
+    /// <summary>
+    /// Title is mandatory; Color may be left out.
+    /// </summary>
+    [Required]
+    public string Title { get; set; }
+
+    public string Color { get; set; }
+}

@@ -1,0 +1,8 @@
+using Pelbefen.Web.DTO.Common;
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.Core.Tags.Queries;
+
+public class GetTagQuery : BaseQuery
+{
+}

@@ -1,0 +1,7 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.Core.Tags.Queries;
+
+public class GetTagsListQuery : BaseListQuery
+{
+}

@@ -1,0 +1,15 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.DTO.Core.UserConditionDefinition.Commands
+{
+	/// <summary>
+	/// Value defaults to false when omitted from the payload.
+	/// </summary>
+	public class UpdateUserFromOrganizationBitAttributeUserConditionDefinitionCommand : UpdateUserConditionDefinitionCommand
+	{
+		[Required]
+		public Guid AttributeDefinitionId { get; set; }
+		public bool Value { get; set; }
+	}
+}

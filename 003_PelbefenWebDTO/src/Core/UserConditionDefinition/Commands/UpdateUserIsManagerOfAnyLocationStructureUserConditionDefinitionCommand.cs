@@ -1,0 +1,12 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.DTO.Core.UserConditionDefinition.Commands
+{
+	/// <summary>
+	/// Omitting the flag sends false.
+	/// </summary>
+	public class UpdateUserIsManagerOfAnyLocationStructureUserConditionDefinitionCommand : UpdateUserConditionDefinitionCommand
+	{
+		public bool UserIsManagerOfAnyLocationStructure { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.HelpDesk.Announcement.Commands
+{
+    public class RemoveAnnouncementCommand : DeleteCommand
+    {
+    }
+}

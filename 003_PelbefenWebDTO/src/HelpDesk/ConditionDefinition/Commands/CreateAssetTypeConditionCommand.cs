@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
+
+namespace Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands
+{
+    /// <summary>
+    /// Rule condition that matches on asset types.
+    /// </summary>
+    public class CreateAssetTypeConditionCommand
+        : CreateConditionCommand
+    {
+        /// <summary>
+        /// Required rejects only null, so an empty list passes.
+        /// </summary>
+        [Required(ErrorMessage = "You should fill out a {0}.")]
+        public List<Guid> AssetTypeIds { get; set; }
+
+    }
+}

@@ -1,0 +1,12 @@
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Resources;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
+
+/// <summary>
+/// Derives from the delete command, whereas DeleteIssueCommand derives from the update command.
+/// </summary>
+public class RemoveIssueCommand : DeleteCommand
+{
+}

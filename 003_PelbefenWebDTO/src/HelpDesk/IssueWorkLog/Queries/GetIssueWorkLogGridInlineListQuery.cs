@@ -1,0 +1,17 @@
+namespace Pelbefen.Web.DTO.HelpDesk.IssueWorkLog.Queries
+{
+    using Pelbefen.Web.DTO.Common.Queries;
+
+    public class GetIssueWorkLogGridInlineListQuery : BaseListQuery
+    {
+        public Guid? ReportId { get; set; }
+
+        public string? ReportGroupingObjectId { get; set; }
+
+        public string? ReportSubGroupingObjectId { get; set; }
+
+        public string? ColumnName { get; set; }
+
+        public Guid? ViewDefinitionId { get; set; }
+    }
+}

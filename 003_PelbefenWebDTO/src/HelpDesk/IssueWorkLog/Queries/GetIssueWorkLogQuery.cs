@@ -1,0 +1,8 @@
+namespace Pelbefen.Web.DTO.HelpDesk.IssueWorkLog.Queries
+{
+    using Pelbefen.Web.DTO.Common.Queries;
+
+    public class GetIssueWorkLogQuery : BaseQuery
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Pelbefen.Web.DTO.HelpDesk.JiraIssuePriority.Queries
+{
+    using Pelbefen.Web.DTO.Common.Queries;
+    public class GetJiraIssuePriorityListInlineQuery : BaseListQuery
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePostRelation.Queries
+{
+    using Pelbefen.Web.DTO.Common.Queries;
+
+    public class GetKnowledgeBasePostRelationQuery : BaseQuery
+    {
+        public Guid? KnowledgeBasePostId { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePostRelationContext.Queries
+{
+    using Pelbefen.Web.DTO.Common.Queries;
+
+    public class GetKnowledgeBasePostRelationContextListQuery : BaseListQuery
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePostStatus.Queries
+{
+    using Pelbefen.Web.DTO.Common.Queries;
+
+    public class GetKnowledgeBasePostStatusListQuery : BaseListQuery
+    {
+    }
+}

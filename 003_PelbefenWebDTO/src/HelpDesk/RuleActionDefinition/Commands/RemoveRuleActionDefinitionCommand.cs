@@ -1,0 +1,11 @@
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.HelpDesk.RuleActionDefinition.Commands
+{
+    /// <summary>
+    /// Carries only the fields inherited from DeleteCommand.
+    /// </summary>
+    public class RemoveRuleActionDefinitionCommand : DeleteCommand
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.HelpDesk.RuleActionQueue.Commands
+{
+    /// <summary>
+    /// Carries only the fields inherited from CreateCommand.
+    /// </summary>
+    public class CreateRuleActionQueueCommand : CreateCommand
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using Pelbefen.Web.DTO.Common;
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
+
+namespace Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands
+{
+    /// <summary>
+    /// Rule-scoped related-issue condition; only the owning rule is added.
+    /// </summary>
+    public class CreateIssueHasRelatedIssueRuleConditionCommand : CreateIssueHasRelatedIssueConditionCommand
+    {
+        /// <summary>
+        /// A Guid always passes Required, so Guid.Empty is not rejected.
+        /// </summary>
+        [Required(ErrorMessage = GeneralConstants.YouShouldFillOutAMessage)]
+        public Guid RuleId { get; set; }
+    }
+}

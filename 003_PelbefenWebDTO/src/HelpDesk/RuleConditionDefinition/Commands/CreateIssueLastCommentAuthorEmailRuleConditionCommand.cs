@@ -1,0 +1,19 @@
+using System;
+using Pelbefen.Web.DTO.Common;
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
+
+namespace Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands
+{
+    /// <summary>
+    /// Rule-scoped last comment author email condition; only RuleId is added.
+    /// </summary>
+    public class CreateIssueLastCommentAuthorEmailRuleConditionCommand : CreateIssueLastCommentAuthorEmailConditionCommand
+    {
+        /// <summary>
+        /// A Guid never fails Required, so Guid.Empty is accepted.
+        /// </summary>
+        [Required(ErrorMessage = GeneralConstants.YouShouldFillOutAMessage)]
+        public Guid RuleId { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using Pelbefen.Web.DTO.Common.Commands;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+namespace Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands {
+    /// <summary>
+    /// Required rejects a null DictionaryValues list but accepts an empty one.
+    /// </summary>
+    public class UpdateDocumentDictionaryConditionCommand : UpdateConditionCommand {
+        [Required(ErrorMessage = "You should fill out a {0}.")]
+        public List<string> DictionaryValues { get; set; }
+    }
+}

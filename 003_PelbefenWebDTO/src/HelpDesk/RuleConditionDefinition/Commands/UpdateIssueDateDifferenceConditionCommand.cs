@@ -1,0 +1,7 @@
+namespace Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands {
+    /// <summary>
+    /// Adds nothing; all fields come from UpdateDateDifferenceConditionCommand.
+    /// </summary>
+    public class UpdateIssueDateDifferenceConditionCommand :UpdateDateDifferenceConditionCommand {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands {
+    /// <summary>
+    /// Adds no members to its parent command.
+    /// </summary>
+    public class UpdateIssueHttpRequestHistoryStatusCodeRuleConditionCommand: UpdateIssueHttpRequestHistoryStatusCodeConditionCommand {
+    }
+}

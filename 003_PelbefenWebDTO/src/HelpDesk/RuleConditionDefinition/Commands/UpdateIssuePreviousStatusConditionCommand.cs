@@ -1,0 +1,14 @@
+using Pelbefen.Web.DTO.Common.Commands;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+namespace Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands {
+    /// <summary>
+    /// Required passes an empty IssueStatusIds list; only null fails.
+    /// </summary>
+    public class UpdateIssuePreviousStatusConditionCommand : UpdateConditionCommand {
+
+        [Required(ErrorMessage = "You should fill out a {0}.")]
+        public List<Guid> IssueStatusIds { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands {
+    /// <summary>
+    /// Adds nothing beyond UpdateDateDifferenceConditionCommand.
+    /// </summary>
+    public class UpdateIssueStatusLastChangedDateDifferenceRuleConditionCommand : UpdateDateDifferenceConditionCommand {
+    }
+}

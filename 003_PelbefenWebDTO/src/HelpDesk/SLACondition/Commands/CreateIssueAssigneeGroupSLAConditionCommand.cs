@@ -1,0 +1,18 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Shared.Helpdesk;
+using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
+
+namespace Pelbefen.Web.DTO.HelpDesk.SLACondition.Commands;
+
+/// <summary>
+/// Adds the SLA link and action type to the generic assignee group condition.
+/// </summary>
+public class CreateIssueAssigneeGroupSLAConditionCommand : CreateIssueAssigneeGroupConditionCommand
+{
+    [Required(ErrorMessage = "You should fill out a {0}.")]
+    public Guid SLADefinitionId { get; set; }
+
+    [Required(ErrorMessage = "You should fill out a {0}.")]
+    public SLAConditionActionType ActionType { get; set; }
+}

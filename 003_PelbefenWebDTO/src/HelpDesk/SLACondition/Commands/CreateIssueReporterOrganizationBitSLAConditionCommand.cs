@@ -1,0 +1,19 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Shared.Helpdesk;
+using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
+
+namespace Pelbefen.Web.DTO.HelpDesk.SLACondition.Commands;
+
+/// <summary>
+/// Reuses the bit attribute base for an organization attribute. Its update command has a different
+/// base.
+/// </summary>
+public class CreateIssueReporterOrganizationBitSLAConditionCommand : CreateIssueBitAttributeConditionCommand
+{
+    [Required(ErrorMessage = "You should fill out a {0}.")]
+    public Guid SLADefinitionId { get; set; }
+
+    [Required(ErrorMessage = "You should fill out a {0}.")]
+    public SLAConditionActionType ActionType { get; set; }
+}

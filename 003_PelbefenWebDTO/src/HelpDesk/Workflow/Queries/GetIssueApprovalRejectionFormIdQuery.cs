@@ -1,0 +1,11 @@
+using System;
+using MediatR;
+using Pelbefen.Web.DTO.Common.Commands;
+namespace Pelbefen.Web.DTO.HelpDesk.Workflow.Queries;
+/// <summary>
+/// Resolves the form shown when an approval is rejected.
+/// </summary>
+public class GetIssueApprovalRejectionFormIdQuery : IRequest<ICommandResult>
+{
+    public Guid IssueApprovalId { get; set; }
+}

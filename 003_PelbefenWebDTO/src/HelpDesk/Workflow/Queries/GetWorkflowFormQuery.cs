@@ -1,0 +1,10 @@
+using Pelbefen.Web.DTO.Common.Queries;
+using Pelbefen.Web.DTO.HelpDesk.Workflow;
+
+namespace Pelbefen.Web.DTO.HelpDesk.Workflow.Queries;
+/// <summary>
+/// Fetches one workflow form.
+/// </summary>
+public class GetWorkflowFormQuery : BaseQuery
+{
+}

@@ -1,0 +1,12 @@
+using System;
+using MediatR;
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.HelpDesk.Workflow.Queries;
+/// <summary>
+/// Resolves the issue action tied to an issue stage action.
+/// </summary>
+public class GetWorkflowStageActionIssueActionQuery : IRequest<ICommandResult>
+{
+    public Guid IssueWorkflowStageActionId { get; set; }
+}

@@ -1,0 +1,18 @@
+using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
+
+/// <summary>
+/// Workflow-scoped asset type condition. Required cannot catch an empty Guid here.
+/// </summary>
+public class CreateIssueAssetTypeWorkflowConditionCommand : CreateIssueAssetTypeConditionCommand
+{
+
+    /// <summary>
+    /// Identifier of <see cref="Workflow.WorkflowDto"/>
+    /// </summary>
+    [Required(ErrorMessage = "You should fill out a {0}.")]
+    public Guid WorkflowId { get; set; }
+}

@@ -1,0 +1,17 @@
+using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
+
+/// <summary>
+/// Workflow-scoped related issue condition.
+/// </summary>
+public class CreateIssueHasRelatedIssueWorkflowConditionCommand : CreateIssueHasRelatedIssueConditionCommand
+{
+    /// <summary>
+    /// Identifier of target Workflow
+    /// </summary>
+    [Required(ErrorMessage = "You should fill out a {0}.")]
+    public Guid WorkflowId { get; set; }
+}

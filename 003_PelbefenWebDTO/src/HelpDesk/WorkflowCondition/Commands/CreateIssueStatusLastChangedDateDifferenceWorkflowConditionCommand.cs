@@ -1,0 +1,19 @@
+using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands
+{
+    /// <summary>
+    /// Creates a date-difference condition bound to a workflow; the base is the general
+    /// date-difference create command.
+    /// </summary>
+    public class CreateIssueStatusLastChangedDateDifferenceWorkflowConditionCommand : CreateDateDifferenceConditionCommand
+    {
+        /// <summary>
+        /// Identifies the owning workflow; the {0} in the message is filled with the member name.
+        /// </summary>
+        [Required(ErrorMessage = "You should fill out a {0}.")]
+        public Guid WorkflowId { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands
+{
+    /// <summary>
+    /// Creates an urgency condition bound to a workflow; the urgency fields come from the base.
+    /// </summary>
+    public class CreateIssueUrgencyWorkflowConditionCommand : CreateIssueUrgencyConditionCommand
+    {
+        /// <summary>
+        /// Identifies the owning workflow; the {0} in the message is filled with the member name.
+        /// </summary>
+        [Required(ErrorMessage = "You should fill out a {0}.")]
+        public Guid WorkflowId { get; set; }
+    }
+}

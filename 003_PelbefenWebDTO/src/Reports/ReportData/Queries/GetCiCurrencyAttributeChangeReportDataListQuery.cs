@@ -1,0 +1,16 @@
+using Pelbefen.Shared;
+using Pelbefen.Web.DTO.Common.Queries;
+using Pelbefen.Web.DTO.Reports.ReportData.Queries.Core;
+
+namespace Pelbefen.Web.DTO.Reports.ReportData.Queries;
+
+/// <summary>
+/// Its criteria come from BaseReportDataListQuery.
+/// </summary>
+public class GetCiCurrencyAttributeChangeReportDataListQuery : BaseReportDataListQuery
+{
+    public GetCiCurrencyAttributeChangeReportDataListQuery()
+    {
+
+    }
+}

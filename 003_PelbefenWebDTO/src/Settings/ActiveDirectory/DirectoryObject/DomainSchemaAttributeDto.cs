@@ -1,0 +1,9 @@
+namespace Pelbefen.Web.DTO.Settings.ActiveDirectory.DirectoryObject
+{
+    using Pelbefen.Web.DTO.Common;
+
+    public class DomainSchemaAttributeDto : BaseDto
+    {
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+using Pelbefen.Web.DTO.Common.Commands;
+using MediatR;
+
+namespace Pelbefen.Web.DTO.Settings.Configuration.Queries
+{
+    /// <summary>
+    /// Automatic domain-account authentication request; DralaDexId may be null.
+    /// </summary>
+    public class GetAutomaticDomainAccountAuthenticationQuery : IRequest<ICommandResult>
+    {
+        public Guid? DralaDexId { get; set; }
+    }
+}

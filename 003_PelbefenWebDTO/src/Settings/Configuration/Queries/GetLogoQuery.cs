@@ -1,0 +1,13 @@
+using Pelbefen.Web.DTO.Common.Commands;
+using MediatR;
+
+namespace Pelbefen.Web.DTO.Settings.Configuration.Queries
+{
+    /// <summary>
+    /// Logo request keyed by DralaDexId, which may be null.
+    /// </summary>
+    public class GetLogoQuery : IRequest<ICommandResult>
+    {
+        public Guid? DralaDexId { get; set; }
+    }
+}

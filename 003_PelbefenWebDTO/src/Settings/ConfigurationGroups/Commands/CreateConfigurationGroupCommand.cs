@@ -1,0 +1,12 @@
+namespace Pelbefen.Web.DTO.Settings.ConfigurationGroups.Commands
+{
+    using System;
+
+    using Pelbefen.Web.DTO.Common.Commands;
+
+    public class CreateConfigurationGroupCommand : CreateCommand
+    {
+        public string Name { get; set; }
+        public Guid? ParentId { get; set; }
+    }
+}

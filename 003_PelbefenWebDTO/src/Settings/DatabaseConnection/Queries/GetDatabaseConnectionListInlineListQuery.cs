@@ -1,0 +1,6 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.Settings.DatabaseConnection.Queries;
+public class GetDatabaseConnectionListInlineListQuery : BaseListQuery
+{
+}

@@ -1,0 +1,15 @@
+using System;
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.Warehouse.Commands
+{
+    /// <summary>
+    /// Removal request for a storage location with removal audit data.
+    /// </summary>
+    public class DeleteWarehouseInventoryLocationCommand : DeleteCommand
+    {
+        public string RemovedBy { get; set; }
+        public Guid? RemovedByUserId { get; set; }
+        public DateTime? RemovedDate { get; set; }
+    }
+}

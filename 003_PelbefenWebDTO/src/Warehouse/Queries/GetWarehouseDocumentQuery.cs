@@ -1,0 +1,8 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.Warehouse.Queries
+{
+    public class GetWarehouseDocumentQuery : BaseQuery
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using AutoMapper;
+using Microsoft.Extensions.Caching.Memory;
+using Pelbefen.Web.ApiClient.Client;
+using Pelbefen.Web.DTO.CMDB.Licenses.License;
+using Pelbefen.Web.DTO.CMDB.Licenses.License.Commands;
+using Pelbefen.Web.DTO.CMDB.Licenses.License.Queries;
+using Pelbefen.Web.DTO.Core.Location.Room.Filters;
+namespace Pelbefen.Web.ApiClient;
+
+/// <summary>
+/// Plain CRUD client for licences; everything comes from the base class under
+/// "api/AssetManagement/Licenses".
+/// </summary>
+public class LicenseClient(WebApiClient client) : NewBaseClient<
+   LicenseDto,
+   CreateLicenseCommand,
+   UpdateLicenseCommand,
+   GetLicenseListQuery>(client, "api/AssetManagement/Licenses")
+{
+}

@@ -1,0 +1,105 @@
+using Flurl;
+using Microsoft.AspNetCore.Http;
+using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Web.ApiClient.Client;
+using Pelbefen.Web.DTO.Common;
+
+namespace Pelbefen.Web.ApiClient
+{
+    /// <summary>
+    /// Read-only client for one API route; a single query object is kept for the life of the
+    /// instance and sent with every read.
+    /// </summary>
+    public class NewBaseReadClient<TDto, TQueryDto>
+        where TDto : BaseDto
+        where TQueryDto : DataQuery, new()
+    {
+        protected WebApiClient _client;
+        protected string _routeUri;
+        protected TQueryDto _queryDto;
+
+        public NewBaseReadClient(WebApiClient client, string routeUri)
+        {
+            _client = client;
+            _routeUri = routeUri;
+            _queryDto = new TQueryDto();
+        }
+
+        public virtual async Task<TDto> GetAsync(Guid id)
+        {
+            return await GetWithResponseAsync(id);
+        }
+
+        public virtual async Task<ApiResponse<TDto>> GetWithResponseAsync(Guid id)
+        {
+            return await _client.GetAsync<TDto>($"{_routeUri}/{id}".SetQueryParams(_queryDto).ToString());
+        }
+
+        public virtual async Task<List<TDto>> GetAllAsync()
+        {
+            return await _client.GetAsync<List<TDto>>(_routeUri.SetQueryParams(_queryDto).ToString());
+        }
+
+        public virtual Task<ApiResponse<List<TDto>>> GetAllAsync(HttpRequest request, Dictionary<string, string> customUrlParameters)
+        {
+            if (customUrlParameters != null)
+            {
+                foreach (var (name, value) in customUrlParameters)
+                {
+                    // This writes back into _routeUri, so these parameters stay on the route for
+                    // every later call on the same instance.
+                    _routeUri = _routeUri.SetQueryParam(name, value);
+                }
+            }
+            return GetAllAsync(request);
+        }
+
+        public virtual Task<ApiResponse<List<TDto>>> GetAllAsync(HttpRequest request)
+        {
+            // Grid paging, sorting, grouping and filtering come from the posted form; fields that
+            // are absent are sent as null.
+            if (request.HasFormContentType)
+            {
+                // Assigning back to _routeUri keeps these values for later calls on the same
+                // instance as well.
+                _routeUri = _routeUri.SetQueryParams(new
+                {
+                    group = request.Form.TryGetValue("group", out var groupValues) ? groupValues.First() : null,
+                    page = request.Form.TryGetValue("page", out var pageValues) ? pageValues.First() : null,
+                    pageSize = request.Form.TryGetValue("pageSize", out var pageSizeValues) ? pageSizeValues.First() : null,
+                    sort = request.Form.TryGetValue("sort", out var sortValues) ? sortValues.First() : null,
+                    filter = request.Form.TryGetValue("filter", out var filterValues) ? filterValues.First() : null
+                });
+            }
+            if (request.Query.ContainsKey("customFilters"))
+            {
+                // All customFilters values are passed on, so repeated keys become repeated query
+                // parameters.
+                _routeUri = _routeUri.SetQueryParam("customFilters", request.Query["customFilters"].ToList());
+            }
+            // The shared query object, including any AddWith includes, is added last and goes with
+            // every list request.
+            return _client.GetAsync<List<TDto>>(_routeUri.SetQueryParams(_queryDto).ToString());
+        }
+
+        public void SetAuthenticationToken(string authenticationToken)
+        {
+            _client.SetAuthenticationToken(authenticationToken);
+        }
+
+        public void SetBaseAddress(string address)
+        {
+            _client.SetBaseAddress(address);
+        }
+
+        public void AddWith(string with)
+        {
+            _queryDto.AddWith(with);
+        }
+
+        public void SetTimeout(TimeSpan timeout)
+        {
+            _client.httpClient.Timeout = timeout;
+        }
+    }
+}

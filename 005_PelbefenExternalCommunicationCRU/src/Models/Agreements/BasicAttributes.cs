@@ -1,0 +1,54 @@
+using Newtonsoft.Json;
+
+namespace Pelbefen.ExternalCommunication.CRU.Models.Agreements
+{
+    /// <summary>
+    /// The values travel through FlexibleEnumConverter rather than Newtonsoft's default enum
+    /// handling.
+    /// </summary>
+    [JsonConverter(typeof(FlexibleEnumConverter<Niejawnosc>))]
+    public enum Niejawnosc
+    {
+        /// <summary>
+        /// Niejawna is the first member, so it is the default value for both confidentiality flags
+        /// when they are left unset.
+        /// </summary>
+        Niejawna,
+        Jawna,
+        Nieokreslona
+    }
+
+    /// <summary>
+    /// Contract details sent to the registry. The value stays a string and carries its own
+    /// confidentiality flag.
+    /// </summary>
+    public record SzczegolyUmowy
+    (
+        [property: JsonProperty("przedmiotUmowy")]
+        string PrzedmiotUmowy,
+
+        [property: JsonProperty("wartoscPrzedmiotu")]
+        string WartoscPrzedmiotu,
+
+        [property: JsonProperty("opisWartosciPrzedmiotu")]
+        string OpisWartosciPrzedmiotu,
+
+        [property: JsonProperty("niejawnoscPrzedmiotu")]
+        Niejawnosc NiejawnoscPrzedmiotu = default,
+
+        [property: JsonProperty("niejawnoscWartosciPrzedmiotu")]
+        Niejawnosc NiejawnoscWartosciPrzedmiotu = default
+    );
+
+    public record ZmianyUmowy(
+        [property: JsonProperty("rodzajZmiany")]
+        string RodzajZmiany,
+
+        [property: JsonProperty("dataZmiany")]
+        string DataZmiany,
+
+        [property: JsonProperty("komentarz")]
+        string Komentarz
+    );
+
+}

@@ -1,0 +1,11 @@
+namespace Pelbefen.Domain.Entities.AccessLevels.Parameters;
+
+/// <summary>
+/// Either every asset type or only the listed type ids.
+/// </summary>
+public class AssetWithTypeDataAccessLevelParams : DataAccessLevelParameters
+{
+    public bool AnyAssetType { get; set; }
+
+    public List<Guid> AllowedAssetTypes { get; set; } = new();
+}

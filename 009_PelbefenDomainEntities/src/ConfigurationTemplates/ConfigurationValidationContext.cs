@@ -1,0 +1,34 @@
+namespace Pelbefen.Domain.Entities.ConfigurationTemplates;
+
+/// <summary>
+/// Holds the submitted key/value pairs for one validation pass and collects the errors for each
+/// key.
+/// </summary>
+public class ConfigurationValidationContext(Dictionary<string, string> valueOfConfiguration)
+{
+    public Dictionary<string, string> ValueOfConfiguration { get; private set; } = valueOfConfiguration;
+
+    public Dictionary<string, List<string>> ErrorsOfConfiguration { get; private set; } = new();
+
+    /// <summary>
+    /// Returns null for an absent key, so callers cannot tell a missing key from a null value.
+    /// </summary>
+    public string? GetConfigurationValue(string key)
+    {
+        if (ValueOfConfiguration.TryGetValue(key, out var value))
+            return value;
+
+        return default;
+    }
+
+    /// <summary>
+    /// Keeps every message for a key in call order; repeated messages are not merged.
+    /// </summary>
+    public void AddError(string key, string value)
+    {
+        if (!ErrorsOfConfiguration.ContainsKey(key))
+            ErrorsOfConfiguration.Add(key, new List<string>());
+
+        ErrorsOfConfiguration[key].Add(value);
+    }
+}

@@ -1,0 +1,31 @@
+using Pelbefen.Domain.Entities.Common;
+using Pelbefen.Domain.Entities.Translations;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Reports;
+
+namespace Pelbefen.Domain.Entities.HelpDdesk;
+
+public class IssueImpact : BaseModel, INameable, ICloneable
+{
+    public string NameOld { get; set; }
+    public Translation Name { get; set; }
+    public Guid? NameId { get; set; }
+    public int? Weight { get; set; }
+    public string Color { get; set; }
+
+    /// <summary>
+    /// Returns an empty string, not null, when no translation is present.
+    /// </summary>
+    public string GetName(LanguageCode languageCode)
+    {
+        return Name?.GetText(languageCode) ?? "";
+    }
+
+    /// <summary>
+    /// This is a shallow copy, so the Name translation is shared.
+    /// </summary>
+    public object Clone()
+    {
+        return MemberwiseClone();
+    }
+}

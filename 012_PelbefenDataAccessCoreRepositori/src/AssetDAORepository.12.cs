@@ -1,0 +1,127 @@
+using AutoMapper;
+using Microsoft.EntityFrameworkCore;
+using Newtonsoft.Json.Linq;
+using Pelbefen.DataAccess.Core.Builders;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities.Contexts;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using Pelbefen.Domain.Entities.AssetManagement.Assets;
+using Pelbefen.Shared;
+using Pelbefen.Shared.FilterTerms;
+using Pelbefen.Shared.UIConfiguration;
+using Pelbefen.Utilities;
+using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Utilities.Extensions;
+using Pelbefen.Web.DTO.AgentsInventory.HardwareScans;
+using Pelbefen.Web.DTO.CMDB.Asset;
+using Pelbefen.Web.DTO.CMDB.Asset.TreeGrid;
+using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
+using Pelbefen.Web.DTO.Notification;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using static Pelbefen.DataAccess.Core.Helpers.DataFilterBuilder<Pelbefen.DataAccess.Entities.Models.AssetEF>;
+
+namespace Pelbefen.DataAccess.Core.Repositories
+{
+    public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
+    {
+        private async Task<List<AssetTreeGridNodeDto>> LoadTreeOrganizationsAsync(IQueryable<AssetEF> matchingAssets)
+        {
+
+           
+            // Projecting to (Id, Name) before Distinct makes the database return one row per
+            // organization, plus one row with a null Id for all assets that have no organization.
+            var orgRows = await matchingAssets
+            .Select(a => new
+            {
+            Id = a.Organization != null ? a.Organization.Id : (Guid?)null,
+            Name = a.Organization != null ? a.Organization.Name : "No Organization"
+            })
+                .Distinct()
+                .OrderBy(x => x.Name)
+            .ToListAsync();
+
+            // Each row becomes a top-level node that always reports children, so the grid can
+            // expand it without counting its assets first.
+            return orgRows.Select(org => new AssetTreeGridNodeDto
+            {
+                Id = OrganizationNodeId(org.Id),
+                NodeType = "organization",
+                Name = org.Name ?? string.Empty,
+                OrganizationId = org.Id,
+                AssetTypeId = null,
+                AssetId = null,
+                DisplayValue = org.Name,
+                HasChildren = true
+            }).ToList();
+        }
+
+        /// <summary>
+        /// The "N" format writes the Guid as 32 hex digits with no hyphens, and "org:none"
+        /// identifies the group of assets without an organization. Children build their ids from
+        /// this value, so changing it changes every node id below it.
+        /// </summary>
+        private static string OrganizationNodeId(Guid? organizationId) =>
+            organizationId.HasValue ? $"org:{organizationId.Value:N}" : "org:none";
+
+        /// <summary>
+        /// The id is the parent organization id followed by ":type:" and the type Guid, for example
+        /// "org:none:type:" plus 32 hex digits. The same type under two organizations therefore
+        /// gives two different node ids.
+        /// </summary>
+        private static string TypeNodeId(Guid? organizationId, Guid assetTypeId) =>
+            $"{OrganizationNodeId(organizationId)}:type:{assetTypeId:N}";
+
+        /// <summary>
+        /// The id follows the same pattern with ":asset:", so an asset node id stays the same
+        /// between loads as long as the asset's organization stays the same.
+        /// </summary>
+        private static string AssetNodeId(Guid? organizationId, Guid assetId) =>
+            $"{OrganizationNodeId(organizationId)}:asset:{assetId:N}";
+
+        public DbSet<AssetEF> EFContext => _context.Asset;
+        private sealed class AssetTreeColumnVisibility
+        {
+            public bool ValuesColumnsVisible { get; set; }
+            public bool OrganizationalStructuresColumnVisible { get; set; }
+            public bool RelatedAssetsColumnVisible { get; set; }
+            public bool RelationsColumnsVisible { get; set; }
+            public bool InventoriedDateColumnVisible { get; set; }
+            public bool LicenseNameColumnVisible { get; set; }
+            public bool SoftwareProductNameColumnVisible { get; set; }
+            public bool WarehouseNameColumnVisible { get; set; }
+            public bool ItmAgentIdColumnVisible { get; set; }
+            public bool AllUserAccountsColumnVisible { get; set; }
+            public bool AllowedUserAccountsColumnVisible { get; set; }
+            public bool DisAllowedUserAccountsColumnVisible { get; set; }
+            public bool GuarantorsColumnVisible { get; set; }
+            public List<string> AgentColumns { get; set; } = new List<string>();
+
+            /// <summary>
+            /// This is true when any of the three user account columns is visible.
+            /// </summary>
+            public bool AnyUserAccountsColumnVisible
+                => AllUserAccountsColumnVisible || AllowedUserAccountsColumnVisible || DisAllowedUserAccountsColumnVisible;
+        }
+        /// <summary>
+        /// These overloads hide the base methods with "new" and only forward to them.
+        /// </summary>
+        public async new Task<DataAccessResult<Asset>> GetAllAsync(IQueryable<AssetEF> query, DataQuery dataQuery)
+        {
+            return await base.GetAllAsync(query, dataQuery);
+        }
+        public async new Task<DataAccessResult<Asset>> GetAsync(IQueryable<AssetEF> query, Guid id, DataQuery dataQuery)
+        {
+            return await base.GetAsync(query, id, dataQuery);
+        }
+        public async new Task<DataAccessResult<Asset>> GetAsync(IQueryable<AssetEF> query, List<Guid> ids, DataQuery dataQuery)
+        {
+            return await base.GetAsync(query, ids, dataQuery);
+        }
+
+    }
+}

@@ -1,0 +1,236 @@
+using AutoMapper;
+using AutoMapper.QueryableExtensions;
+using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities.Context;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.AssetManagement.Assets;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Core.Enums.CMDB;
+using Pelbefen.Web.DTO.CMDB.Asset;
+using Pelbefen.Web.DTO.CMDB.Protocol;
+using System.Linq.Expressions;
+using LinqKit;
+
+namespace Pelbefen.DataAccess.Core.Repositories
+{
+    public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
+    {
+        #region GetList
+        /// <summary>
+        /// Returns a page of live (non-archived, non-liquidated) assets that belong
+        /// to one of the supplied organisations.
+        /// </summary>
+        public async Task<List<AssetTreeNodeDto>> GetLiveListByOrganizations(
+            IEnumerable<Guid> organizations,
+            string search = null)
+        {
+            var orgs = organizations.ToList();
+
+            var query = _context.Asset
+                .Where(x =>
+                    x.OrganizationId != null &&
+                    x.ArchivingById == null &&
+                    x.LiquidatedById == null &&
+                    orgs.Contains(x.OrganizationId.Value));
+
+            // Only these counts use the search filter; the node list itself is built from the
+            // unfiltered query.
+            var count = await GetAssetCountByOrganization(orgs);
+
+            // Map to tree nodes (includes HasChildren check)
+            var result = query
+                .ProjectTo<AssetTreeNodeDto>(mapper.ConfigurationProvider, new { })
+                .ToList();
+
+            result.ForEach(x =>
+            {
+                // The groups are keyed by organisation ID, so a node gets a non-zero count only
+                // when its Id equals one of those organisation IDs; every other node gets 0.
+                x.Count = count.FirstOrDefault(c => c.Key == x.Id)?.Count() ?? 0;
+                x.hasChildren = count.FirstOrDefault(c => c.Key == x.Id)?.Count() > 0;
+            });
+
+            return result;
+
+            async Task<List<IGrouping<Guid, Guid?>>> GetAssetCountByOrganization(List<Guid> organizations)
+            {
+                var query = _context.Asset
+                    .Where(x =>
+                        x.OrganizationId != null &&
+                        x.ArchivingById == null &&
+                        x.LiquidatedById == null &&
+                        organizations.Contains(x.OrganizationId.Value));
+
+                if (!string.IsNullOrEmpty(search))
+                {
+                    // Both sides are upper-cased, so the name search ignores case.
+                    var s = search.ToUpper();
+
+                    // Related assets are included only when the configuration value is exactly
+                    // "1"; any other value, or none, matches names only.
+                    var includeRelated = await new ConfigurationDAORepository(_context, mapper)
+                        .GetValueByKey(ConfigurationKey.FilterWithRelatedAssetsOnAssetTreeView) == "1";
+
+                    // The matching IDs are loaded first so the related-asset filter below can
+                    // check them against both sides of a relation in a second query.
+                    var matchingAssetIds = await query
+                        .Where(x => x.DisplayValue.ToUpper().Contains(s))
+                        .Select(x => x.Id)
+                        .ToListAsync();
+
+                    if (includeRelated)
+                    {
+                        // An asset also passes when it is related to a match in either direction:
+                        // as the child of a matching parent, or as the parent of a matching child.
+                        query = query.Where(x =>
+                            matchingAssetIds.Contains(x.Id) ||
+                            x.AssetRelation.Any(r => r.ParentAssetId.HasValue && matchingAssetIds.Contains(r.ParentAssetId.Value)) ||
+                            x.AssetRelationParent.Any(r => r.AssetId.HasValue && matchingAssetIds.Contains(r.AssetId.Value)));
+                    }
+                    else
+                    {
+                        query = query.Where(x => matchingAssetIds.Contains(x.Id));
+                    }
+                }
+
+                // Each group holds one entry per live asset of that organisation, so its size is
+                // the asset count. For example, three matching assets in one organisation give a
+                // group of size 3.
+                return await query
+                    .Select(x => x.OrganizationId)
+                    .GroupBy(x => x.Value)
+                    .ToListAsync();
+            }
+        }
+        #endregion
+
+        #region additional
+
+        public AssetCITypeDto GetAssetCIType(Guid ciTypeId)
+        {
+            var query = (from at in _context.AssetCIType
+                         where at.Id == ciTypeId
+                         select new AssetCITypeDto
+                         {
+                             Id = at.Id,
+                             Name = at.Name,
+                             Description = at.Description,
+                         });
+
+            AssetCITypeDto typeResult = query.FirstOrDefault() as AssetCITypeDto;
+            return typeResult;
+        }
+        public async Task<List<Guid>> GetSupervisedAssetIds(List<Guid> typeIds, List<Guid> organizationIds)
+        {
+            var allTypes = new List<Guid>();
+
+            // Only ancestors are collected; the supplied type IDs themselves are not added to
+            // allTypes.
+            foreach (var typeId in typeIds)
+                await GetParentHierarchy(typeId); // walk up
+
+            // The recursion stops at a type with no parent, so it relies on the type hierarchy
+            // having no cycles. It runs one query per level.
+            async Task GetParentHierarchy(Guid assetTypeId)
+            {
+                var parentId = await _context.AssetCIType
+                    .Where(x => x.Id == assetTypeId && x.ParentId != null)
+                    .Select(x => x.ParentId)
+                    .FirstOrDefaultAsync();
+                if (parentId.HasValue)
+                {
+                    allTypes.Add(parentId.Value);
+                    await GetParentHierarchy(parentId.Value);
+                }
+            }
+
+            // Returns live assets of the given organisations whose type is one of the collected
+            // ancestors. If no type has a parent, the result is empty.
+            var result = _context.Asset
+                .Where(x =>
+                    x.OrganizationId != null &&
+                    x.ArchivingById == null &&
+                    x.LiquidatedById == null &&
+                    organizationIds.Contains(x.OrganizationId.Value) &&
+                    x.AssetCITypeId != null && allTypes.Contains(x.AssetCITypeId.Value)
+                )
+                .Select(x => x.Id);
+
+            return await result.ToListAsync();
+        }
+        #endregion
+
+        #region Issues
+        public async Task<List<AssetIssueDto>> GetAssetIssues(Guid assetId)
+        {
+            // The rows are loaded before projecting, so the Issue navigation and the date
+            // formatting run in memory.
+            return _context.AssetIssue
+                .Where(x => x.AssetId == assetId && !x.Archived)
+                .ToList()
+                .Select(p => new AssetIssueDto
+                {
+                    Id = p.Id,
+                    IssueId = p.Id,
+                    Name = p.Issue.Name,
+                    Description = p.Issue.Description,
+                    IssueDate = p.Issue.Date.ToString("dd.MM.yyyy")
+                })
+                .OrderByDescending(x => x.IssueDate)
+                .ToList();
+        }
+
+        #endregion
+        #region Protocols
+
+        /// <summary>
+        /// Loads the protocols for the given IDs in a single query.
+        /// </summary>
+        public async Task<List<AssetProtocolDto>> GetProtocolsForAssets(List<Guid> issueIds)
+        {
+            // An empty ID list returns straight away, without querying the database.
+            if (issueIds.Count == 0) return new List<AssetProtocolDto>();
+
+            var entities = await _context.AssetIssue
+                .Where(x => issueIds.Contains(x.Id))
+                .ToListAsync();
+
+            // The category is looked up once, and its name is used as the protocol type for every
+            // entry; it is null when the category does not exist.
+            var type = await _context.IssueCategory.Where(x => x.Code == "ProtokollType").FirstOrDefaultAsync();
+
+            return entities.Select(p => new AssetProtocolDto
+            {
+                Id = p.Id,
+                IssueId = p.IssueId,
+                AssetId = p.AssetId,
+                Name = p.IssueId != null ? p.Issue?.Name : null,
+                ProtocolType = type != null ? type.Name : null,
+                Description = p.IssueId != null ? p.Issue?.Description : null,
+                IssueDate = p.Issue.Date.ToString("dd.MM.yyyy"),
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Loads a single person by ID.
+        /// </summary>
+        public async Task<PersonProtocolDto> GetProtocolPerson(Guid personId)
+        {
+            // Returns null when no person has this ID.
+            return await _context.Person
+                .AsNoTracking()
+                .Where(p => p.Id == personId)
+                .Select(p => new PersonProtocolDto
+                {
+                    Id = p.Id,
+                    DisplayValue = p.DisplayValue,
+                    FirstName = p.FirstName,
+                    LastName = p.LastName,
+                })
+                .SingleOrDefaultAsync();
+        }
+
+        #endregion
+    }
+}

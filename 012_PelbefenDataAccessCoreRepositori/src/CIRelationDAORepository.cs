@@ -1,0 +1,513 @@
+using AutoMapper;
+
+using Microsoft.EntityFrameworkCore;
+
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.DataAccess.Entities.Models.Translations;
+using Pelbefen.Domain.Configurations.Options;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
+using Pelbefen.Domain.Entities.CMDB.Relations;
+using Pelbefen.Domain.Entities.CMDB.TicketProtocols;
+using Pelbefen.Domain.Entities.Common;
+using Pelbefen.Domain.Entities.People;
+using Pelbefen.Domain.Entities.Translations;
+using Pelbefen.Domain.Specifications.ConfigurationItems;
+using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Web.DTO.Common;
+using Pelbefen.Web.DTO.CMDB.CIRelation;
+using Pelbefen.Web.DTO.CMDB.Protocol;
+using Pelbefen.Web.DTO.Internationalization;
+
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace Pelbefen.DataAccess.Core.Repositories;
+
+public partial class CIRelationDAORepository(EntityContext context, IMapper mapper) : CRUDDAORepository<CIRelation, ConfigurationItemRelationEF>(context, mapper)
+{
+    /// <summary>
+    /// These are dotted navigation paths to the relation type's Name and InverseName, built with
+    /// nameof so that renaming a property updates them too.
+    /// </summary>
+    private readonly string RelationTypeName = $"{nameof(ConfigurationItemRelationEF.ConfigurationItemRelationType)}.{nameof(CIRelationTypeEF.Name)}";
+    private readonly string RelationTypeInverseName = $"{nameof(ConfigurationItemRelationEF.ConfigurationItemRelationType)}.{nameof(CIRelationTypeEF.InverseName)}";
+
+    protected override DbSet<ConfigurationItemRelationEF> GetEntityRepository() =>
+        _context.ConfigurationItemRelation;
+
+    /// <summary>
+    /// This checks whether another relation already holds the given string value for the attribute.
+    /// The relation's own values are excluded, so re-saving an unchanged value does not count as a
+    /// duplicate.
+    /// </summary>
+    public async Task<bool> ExistsAttribute(Guid ciRelationId, Guid attributeId, string value) =>
+        await _context.ConfigurationItemRelationAttributeValue.AnyAsync(x => x.ParentId != ciRelationId && x.DefinitionId == attributeId && x.StringValue == value);
+
+    /// <summary>
+    /// Disabled relations are ignored, so a child whose matching relation was disabled counts as
+    /// free for a new relation of that type.
+    /// </summary>
+    public async Task<bool> ExistsCIRelation(Guid childId, Guid relationTypeId) =>
+        await _context.ConfigurationItemRelation.AnyAsync(x => !x.Disabled && x.ConfigurationItemRelationTypeId == relationTypeId && x.ChildConfigurationItemId == childId);
+
+    public async Task<bool> ExistsCIRelation(Guid childId, Guid parentId, Guid relationTypeId) =>
+        await _context.ConfigurationItemRelation.AnyAsync(x => !x.Disabled && x.ConfigurationItemRelationTypeId == relationTypeId && x.ChildConfigurationItemId == childId && x.ParentConfigurationItemId == parentId);
+
+    public async Task<bool> IsInheritedFromUserGroup(Guid id) =>
+        await GetEntityRepository().Where(x => x.Id == id && x.InheritedFromUserGroup).AnyAsync();
+
+    public async Task<bool> IsDisabled(Guid id) =>
+       await GetEntityRepository().Where(x => x.Id == id && x.Disabled).AnyAsync();
+
+    public async Task<DataAccessResult<CIRelation>> GetAllDisabled()
+    {
+        // Both enabled and disabled states of other fields pass this filter. Only the Disabled
+        // flag is checked, not RemovedDate.
+        var q = _context.ConfigurationItemRelation.Where(x => x.Disabled);
+        return await base.GetAllAsync(q, new DataQuery());
+    }
+
+    public async Task<DataAccessResult<CIRelation>> GetAllRemoved()
+    {
+        // A relation counts as removed when RemovedDate has any value, whether or not it is also
+        // disabled.
+        var q = _context.ConfigurationItemRelation.Where(x => x.RemovedDate != null);
+        return await base.GetAllAsync(q, new DataQuery());
+    }
+
+    public async Task<DataAccessResult<CIRelation>> GetAllForConfigurationItemAsync(Guid id, DataQuery dataQuery, List<ConfigurationItemRelationDataAccessLevel> accessLevels)
+    {
+        // The incoming dataQuery is replaced here, so any paging, filtering or With list supplied
+        // by the caller has no effect in this method.
+        dataQuery = new DataQuery { With = new List<string> { nameof(ConfigurationItemRelationEF.ConfigurationItemRelationType) } };
+
+        var q = _context.ConfigurationItemRelation.Where(x => x.ParentConfigurationItemId == id || x.ChildConfigurationItemId == id);
+        var specifications = new ConfigurationItemRelationAccessibleSpecification(accessLevels).ToExpression();
+
+        var relations = await q.Where(specifications)
+                               .Select(x => new CIRelation
+                               {
+                                   Id = x.Id,
+                                   ParentCIId = x.ParentConfigurationItemId,
+                                   ChildCIId = x.ChildConfigurationItemId,
+                                   RelationTypeId = x.ConfigurationItemRelationTypeId,
+                                   RelationType = new CIRelationType
+                                   {
+                                       Id = x.ConfigurationItemRelationTypeId,
+                                       Name = new Translation
+                                       {
+                                           Entries =
+                                       [
+                                           .. x.ConfigurationItemRelationType.Name.Entries.Select(y => new TranslationEntryDO
+                                           {
+                                               LanguageCode = y.LanguageCode,
+                                               Text = y.Text
+                                           })
+                                       ]
+                                       },
+                                       InverseName = new Translation
+                                       {
+                                           Entries =
+                                       [
+                                           .. x.ConfigurationItemRelationType.InverseName.Entries.Select(y => new TranslationEntryDO
+                                           {
+                                               LanguageCode = y.LanguageCode,
+                                               Text = y.Text
+                                           })
+                                       ]
+                                       }
+                                   },
+                                   Disabled = x.Disabled
+                               })
+                               .ToListAsync();
+
+        // Unique CI IDs
+        var uniqueConfigurationItemIds = new List<Guid>();
+        // Each id is added only once, so both ends of every relation are requested together in a
+        // single lookup. List.Contains makes this quadratic in the number of relations.
+        relations.ForEach(x =>
+        {
+            if (!uniqueConfigurationItemIds.Contains(x.ChildCIId))
+            {
+                uniqueConfigurationItemIds.Add(x.ChildCIId);
+            }
+            if (!uniqueConfigurationItemIds.Contains(x.ParentCIId))
+            {
+                uniqueConfigurationItemIds.Add(x.ParentCIId);
+            }
+        });
+
+        // A second repository is built on the same context and mapper, so its query runs inside
+        // the same unit of work as this one.
+        var configurationItemDAORepository = new ConfigurationItemDAORepository(_context, mapper);
+        var urDAOResult = await configurationItemDAORepository.GetAllForUniqueConfigurationItemIds(uniqueConfigurationItemIds, new DataQuery().AddWith("CIType"));
+
+        var configurationItems = urDAOResult.Data;
+        foreach (var rr in relations)
+        {
+            // If the lookup did not return an item for this id, ChildCI or ParentCI is left null.
+            // FirstOrDefault is used here rather than First, so a missing item does not throw.
+            rr.ChildCI = configurationItems.Where(x => x.Id == rr.ChildCIId).FirstOrDefault();
+            rr.ParentCI = configurationItems.Where(x => x.Id == rr.ParentCIId).FirstOrDefault();
+        }
+
+        return new DataAccessResult<CIRelation>(relations);
+    }
+
+    public async Task<List<DiagramCIRelationDto>> GetDiagramCIRelations(Guid configurationItemId, List<ConfigurationItemRelationDataAccessLevel> accessLevels)
+    {
+        var q = _context.ConfigurationItemRelation.Where(x => x.ParentConfigurationItemId == configurationItemId || x.ChildConfigurationItemId == configurationItemId);
+        var specifications = new ConfigurationItemRelationAccessibleSpecification(accessLevels).ToExpression();
+
+        // Sorting by the child name happens before Take, so the cap of 5000 keeps the first
+        // relations alphabetically rather than an arbitrary set.
+        var relations = await q.Where(specifications)
+                               .OrderBy(x => x.ChildConfigurationItem.Name)
+                               .Select(x => new DiagramCIRelationDto
+                               {
+                                   ConfigurationItemRelationId = x.Id,
+                                   SourceName = x.ParentConfigurationItem.Name,
+                                   SourceId = x.ParentConfigurationItem.Id,
+                                   SourceType = x.ParentConfigurationItem.ConfigurationItemType.Name.Entries.Where(y => y.LanguageCode == "en-US").Select(x => x.Text).FirstOrDefault(),
+                                   TargetName = x.ChildConfigurationItem.Name,
+                                   TargetId = x.ChildConfigurationItem.Id,
+                                   TargetType = x.ChildConfigurationItem.ConfigurationItemType.Name.Entries.Where(y => y.LanguageCode == "en-US").Select(x => x.Text).FirstOrDefault(),
+                                   RelationTypeName = x.ConfigurationItemRelationType.Name.Entries.Where(y => y.LanguageCode == "en-US").Select(x => x.Text).FirstOrDefault(),
+                                   RelationTypeId = x.ConfigurationItemRelationTypeId,
+                                   SourceRelationTypeOrder = x.ParentConfigurationItem.ConfigurationItemType.DefaultRelationOrder,
+                                   TargetRelationTypeOrder = x.ChildConfigurationItem.ConfigurationItemType.DefaultRelationOrder,
+                               })
+                               .Take(5000) // Begrenzung
+                               .ToListAsync();
+
+        return relations;
+    }
+
+    public async Task<List<AccessPermissionProtocolDto>> GetAccessPermissionProtocolListForPerson(Guid id, List<ConfigurationItemRelationDataAccessLevel> accessLevels)
+    {
+        var q = _context.ConfigurationItemRelation.Where(x => x.ConfigurationItemRelationType.AccessPermissionType
+            && (x.ParentConfigurationItemId == id || x.ChildConfigurationItemId == id));
+        var specifications = new ConfigurationItemRelationAccessibleSpecification(accessLevels).ToExpression();
+
+        // Rows are grouped by child and parent but not by relation type. One person–asset pair
+        // linked by several access-permission types therefore yields a single record.
+        var relations = await q.Where(specifications)
+                               .OrderBy(x => x.ChildConfigurationItem.Name)
+                               .Select(x => new
+                               {
+                                   RelationTypeId = x.ConfigurationItemRelationType.Id,
+                                   RelationParentId = x.ParentConfigurationItem.Id,
+                                   RelationChildId = x.ChildConfigurationItem.Id
+                               })
+                               .GroupBy(x => new { x.RelationChildId, x.RelationParentId })
+                               .Take(5000)
+                               .ToListAsync();
+
+        var accessPermissionProtocolList = new List<AccessPermissionProtocolDto>();
+        foreach (var relation in relations)
+        {
+            var accessPermissionProtocol = new AccessPermissionProtocolDto
+            {
+                PersonId = id,
+                AssetId = relation.Key.RelationChildId == id ? relation.Key.RelationParentId : relation.Key.RelationChildId,
+            };
+
+            accessPermissionProtocolList.Add(accessPermissionProtocol);
+        }
+
+        return accessPermissionProtocolList;
+    }
+
+    public async Task<List<AccessPermissionProtocolDto>> GetAccessPermissionProtocolListForIssues(List<Guid> issueIds)
+    {
+        // Unlike the person variant, this query applies no access-level specification and no
+        // Disabled filter. The grouping key also includes the relation type, so one issue–asset
+        // pair linked by two access-permission types yields two records.
+        var relations = await _context.ConfigurationItemRelation.Where(x => x.ConfigurationItemRelationType.AccessPermissionType && (issueIds.Contains(x.ParentConfigurationItemId) || issueIds.Contains(x.ChildConfigurationItemId)))
+                               .OrderBy(x => x.ChildConfigurationItem.Name)
+                               .Select(x => new
+                               {
+                                   RelationTypeId = x.ConfigurationItemRelationType.Id,
+                                   RelationParentId = x.ParentConfigurationItem.Id,
+                                   RelationChildId = x.ChildConfigurationItem.Id
+                               })
+                               .GroupBy(x => new { x.RelationChildId, x.RelationParentId, x.RelationTypeId })
+                               .Take(5000)
+                               .ToListAsync();
+
+        var accessPermissionProtocolList = new List<AccessPermissionProtocolDto>();
+        foreach (var relation in relations)
+        {
+            // Whichever side of the relation holds an issue id becomes PersonId, and the other
+            // side becomes AssetId. If both sides are issues, the parent wins.
+            var accessPermissionProtocol = new AccessPermissionProtocolDto
+            {
+                PersonId = issueIds.Contains(relation.Key.RelationParentId) ? relation.Key.RelationParentId : relation.Key.RelationChildId,
+                AssetId = issueIds.Contains(relation.Key.RelationParentId) ? relation.Key.RelationChildId : relation.Key.RelationParentId,
+            };
+
+            accessPermissionProtocolList.Add(accessPermissionProtocol);
+        }
+
+        return accessPermissionProtocolList;
+    }
+
+    public async Task<List<CIRelation>> GetAccessPermissionRelations(Guid configurationItemId) =>
+     await _context.ConfigurationItemRelation.Where(x => !x.Disabled && x.ConfigurationItemRelationType.AccessPermissionType && x.ParentConfigurationItem.Id == configurationItemId)
+                                             .OrderBy(x => x.ChildConfigurationItem.Name)
+                                             .Select(x => new CIRelation
+                                             {
+                                                 Id = x.Id,
+                                                 ParentCIId = x.ParentConfigurationItemId,
+                                                 ChildCIId = x.ChildConfigurationItemId,
+                                                 RelationTypeId = x.ConfigurationItemRelationTypeId,
+                                             })
+                                             .ToListAsync();
+
+    public async Task<List<CIRelation>> GetAccessPermissionRelationsWithAttributes(Guid configurationItemId, bool? inheritedFromUserGroup = false)
+    {
+        // The filter compares InheritedFromUserGroup with a bool?. The default false matches only
+        // non-inherited relations, and true matches only inherited ones. Disabled relations are
+        // not filtered out, although their disabled attribute values are.
+        var result = await _context.ConfigurationItemRelation
+                        .Where(x => x.ParentConfigurationItemId == configurationItemId
+                               && x.InheritedFromUserGroup == inheritedFromUserGroup)
+                        .Select(x => new CIRelation
+                        {
+                            Id = x.Id,
+                            ParentCIId = x.ParentConfigurationItemId,
+                            ParentCI = mapper.Map<ConfigurationItem>(x.ParentConfigurationItem),
+                            ChildCIId = x.ChildConfigurationItemId,
+                            ChildCI = mapper.Map<ConfigurationItem>(x.ChildConfigurationItem),
+                            RelationTypeId = x.ConfigurationItemRelationTypeId,
+                            RelationType = mapper.Map<CIRelationType>(x.ConfigurationItemRelationType),
+                            AttributeValues = x.ConfigurationItemRelationAttributeValues.Where(x => !x.Disabled).Select(x => new AttributeValue
+                            {
+                                Id = x.Id,
+                                AttributeDefinition = new AttributeDefinition
+                                {
+                                    Id = x.DefinitionId,
+                                    Name = new Translation
+                                    {
+                                        Entries =
+                                        [
+                                            ..x.Definition.Name.Entries.Where(y => y.LanguageCode == "en-US").Select(y => new TranslationEntryDO
+                                            {
+                                                LanguageCode = y.LanguageCode,
+                                                Text = y.Text
+                                            })
+                                        ]
+                                    }
+                                },
+                                AttributeValueType = x.Definition.ValueType,
+                                StringValue = x.StringValue,
+                            })
+                            .ToList()
+                        })
+                        .Take(5000)
+                        .ToListAsync();
+
+        return result;
+    }
+
+    public async Task<List<CIRelation>> GetAccessPermissionRelationsWithAttributesForPerson(Guid personId)
+    {
+        // Only enabled access-permission relations whose parent item is licensed are returned, and
+        // the person may sit on either side. Parents in workflow 102 are dropped; a parent with no
+        // workflow is kept. The result is capped at 1000 rows, which is lower than the 5000 used
+        // by the other lists.
+        var q = _context.ConfigurationItemRelation.Where(x => x.Disabled == false
+                               && x.ConfigurationItemRelationType.AccessPermissionType
+                               && x.ParentConfigurationItem.IsLicensed == true
+                               && (x.ParentConfigurationItemId == personId || x.ChildConfigurationItemId == personId)
+                               && (x.ParentConfigurationItem.ConfigurationItemWorkflow == null || x.ParentConfigurationItem.ConfigurationItemWorkflow.Id != 102))
+
+                       .Select(x => new CIRelation
+                       {
+                           Id = x.Id,
+                           ParentCIId = x.ParentConfigurationItemId,
+                           ParentCI = new ConfigurationItem()
+                           {
+                               Id = x.ParentConfigurationItem.Id,
+                               Name = x.ParentConfigurationItem.Name,
+                               Description = x.ParentConfigurationItem.Description,
+                               ConfigurationItemTypeId = x.ParentConfigurationItem.ConfigurationItemTypeId,
+                               ConfigurationItemType = new ConfigurationItemType
+                               {
+                                   Id = x.ParentConfigurationItem.ConfigurationItemType.Id,
+                                   Name = new Translation { Entries = x.ParentConfigurationItem.ConfigurationItemType.Name.Entries.Select(x => new TranslationEntryDO { Text = x.Text, LanguageCode = x.LanguageCode }).ToList() },
+                               },
+                               ManagementData = x.ParentConfigurationItem.ManagementData.Select(x => new ConfigurationItemManagementData
+                               {
+                                   Id = x.Id,
+                                   Status = new Status
+                                   {
+                                       Id = x.StatusId,
+                                       Name = new Translation { Entries = x.Status.Name.Entries.Select(x => new TranslationEntryDO { Text = x.Text, LanguageCode = x.LanguageCode }).ToList() },
+                                   }
+                               })
+                               .OrderByDescending(x => x.StatusId)
+                               .Take(1)
+                               .ToList()
+                           },
+                           ChildCIId = x.ChildConfigurationItemId,
+                           ChildCI = new ConfigurationItem()
+                           {
+                               Id = x.ChildConfigurationItem.Id,
+                               Name = x.ChildConfigurationItem.Name,
+                               Description = x.ChildConfigurationItem.Description,
+                               ConfigurationItemTypeId = x.ChildConfigurationItem.ConfigurationItemTypeId,
+                               ConfigurationItemType = new ConfigurationItemType
+                               {
+                                   Id = x.ChildConfigurationItem.ConfigurationItemType.Id,
+                                   Name = new Translation { Entries = x.ChildConfigurationItem.ConfigurationItemType.Name.Entries.Select(x => new TranslationEntryDO { Text = x.Text, LanguageCode = x.LanguageCode }).ToList() }
+                               }
+                           },
+                           RelationTypeId = x.ConfigurationItemRelationTypeId,
+                           RelationType = mapper.Map<CIRelationType>(x.ConfigurationItemRelationType),
+                           AttributeValues = x.ConfigurationItemRelationAttributeValues.Where(x => !x.Disabled).Select(x => new AttributeValue
+                           {
+                               Id = x.Id,
+                               AttributeDefinition = new AttributeDefinition
+                               {
+                                   Id = x.DefinitionId,
+                                   Name = new Translation
+                                   {
+                                       Entries =
+                                       [
+                                           ..x.Definition.Name.Entries.Where(y => y.LanguageCode == "en-US")
+                                               .Select(y => new TranslationEntryDO
+                                               {
+                                                   LanguageCode = y.LanguageCode,
+                                                   Text = y.Text
+                                               })
+                                       ]
+                                   }
+                               },
+                               AttributeValueType = x.Definition.ValueType,
+                               StringValue = x.StringValue,
+                           })
+                           .ToList()
+                       })
+                       .Take(1000);
+
+        return await q.ToListAsync();
+    }
+
+    public async Task<List<CIRelation>> GetAllForChildConfigurationItems(Guid childId, Guid relationTypeId)
+    {
+        var q = await _context.ConfigurationItemRelation
+                            .Where(x => !x.Disabled)
+                            .Where(x => x.ChildConfigurationItemId == childId)
+                            .Where(x => x.ConfigurationItemRelationTypeId == relationTypeId)
+                            .Select(x => new CIRelation
+                            {
+                                Id = x.Id,
+                                ParentCIId = x.ParentConfigurationItemId,
+                                ChildCIId = x.ChildConfigurationItemId,
+                                RelationTypeId = x.ConfigurationItemRelationTypeId
+                            })
+                            .ToListAsync();
+
+        return q;
+    }
+
+    public async Task<List<CIRelation>> GetAllForChildConfigurationItemAsNoTracking(Guid childId, Guid relationTypeId, string createdBy = "")
+    {
+        // AsNoTracking means the returned relations are not attached to the context, so changes
+        // made to them are not saved by this context.
+        var q = _context.ConfigurationItemRelation.AsNoTracking()
+                .Where(x => !x.Disabled
+                && x.ChildConfigurationItemId == childId
+                && x.ConfigurationItemRelationTypeId == relationTypeId
+                && (string.IsNullOrEmpty(createdBy) || x.CreatedBy == createdBy)
+                );
+
+        var dar = await base.GetAllAsync(q, new DataQuery());
+        return dar.Data.ToList();
+    }
+
+    public async Task<List<CIRelation>> GetAllForParentConfigurationItem(Guid parentId, Guid relationTypeId)
+    {
+        IQueryable<ConfigurationItemRelationEF> q = _context.ConfigurationItemRelation;
+
+        q = q.Where(x => !x.Disabled);
+        q = q.Where(x => x.ParentConfigurationItemId == parentId);
+        q = q.Where(x => x.ConfigurationItemRelationTypeId == relationTypeId);
+
+        var dar = await base.GetAllAsync(q, new DataQuery());
+        return dar.Data.ToList();
+    }
+
+    /// <summary>
+    /// A relation matches only if its parent is in parentIds and its child is in childIds. It does
+    /// not need to pair up with a particular position in the two lists, so the lists act as sets
+    /// and their order has no effect.
+    /// </summary>
+    public async Task<List<CIRelation>> GetAllForParentConfigurationItems(List<Guid> parentIds, List<Guid> childIds, Guid relationTypeId) =>
+         await _context.ConfigurationItemRelation.Where(x => parentIds.Contains(x.ParentConfigurationItemId) && x.ConfigurationItemRelationTypeId == relationTypeId && childIds.Contains(x.ChildConfigurationItemId))
+                                          .Where(x => !x.Disabled)
+                                          .Select(x => new CIRelation
+                                          {
+                                              Id = x.Id,
+                                              ParentCIId = x.ParentConfigurationItemId,
+                                              ChildCIId = x.ChildConfigurationItemId,
+                                              RelationTypeId = x.ConfigurationItemRelationTypeId
+                                          })
+                                          .AsNoTracking()
+                                          .ToListAsync();
+
+    public async Task<List<CIRelation>> GetByChildCITypeAndRelationType(Guid ciType, Guid relationTypeId)
+    {
+        var query = _context.ConfigurationItemRelation
+        .Where(cir => cir.ChildConfigurationItem.ConfigurationItemTypeId == ciType &&
+                      cir.ConfigurationItemRelationTypeId == relationTypeId &&
+                      !cir.Disabled);
+
+        // All matching entities are loaded with full tracking, and only afterwards mapped in
+        // memory to the audit and id fields.
+        var results = await query.ToListAsync();
+
+        var ciRelations = results.Select(x => new CIRelation
+        {
+            Id = x.Id,
+            CreatedBy = x.CreatedBy,
+            CreatedDate = x.CreatedDate,
+            ModifiedBy = x.ModifiedBy,
+            ModifiedDate = x.ModifiedDate,
+            ParentCIId = x.ParentConfigurationItemId,
+            ChildCIId = x.ChildConfigurationItemId,
+            RelationTypeId = x.ConfigurationItemRelationTypeId
+        }).ToList();
+
+        return ciRelations;
+    }
+
+    public async Task<List<CIRelation>> GetAllByIds(List<Guid> ids)
+    {
+        var q = _context.ConfigurationItemRelation.Where(x => ids.Contains(x.Id));
+
+        return await q.Select(x => new CIRelation
+        {
+            Id = x.Id,
+            ParentCIId = x.ParentConfigurationItemId,
+            ChildCIId = x.ChildConfigurationItemId,
+            RelationTypeId = x.ConfigurationItemRelationTypeId
+        })
+            .ToListAsync();
+    }
+
+    /// <summary>
+    /// The caller supplies the query, so any filter or order on it carries through. Only the ids
+    /// are fetched.
+    /// </summary>
+    public async Task<List<Guid>> GetAllIdsAsync(IQueryable<ConfigurationItemRelationEF> q) =>
+        await q.Select(x => x.Id).ToListAsync();
+}

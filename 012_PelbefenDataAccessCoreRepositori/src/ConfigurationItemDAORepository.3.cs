@@ -1,0 +1,606 @@
+using AutoMapper;
+using Kendo.Mvc.UI;
+using LinqKit;
+using Microsoft.EntityFrameworkCore;
+using Pelbefen.CentralConfiguration.Shared;
+using Pelbefen.DataAccess.Core.Adapters;
+using Pelbefen.DataAccess.Core.Constants;
+using Pelbefen.DataAccess.Core.Exceptions;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.DTO.Menues.Enums;
+using Pelbefen.Domain.DTO.Tools.Enums;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using Pelbefen.Domain.Entities.Assets.Dtos;
+using Pelbefen.Domain.Entities.CMDB.AttributeDefinitions;
+using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
+using Pelbefen.Domain.Entities.CMDB.Forms;
+using Pelbefen.Domain.Entities.TableData.Attribute;
+using Pelbefen.Domain.Entities.UserGroups;
+using Pelbefen.Shared.DataFilters;
+using Pelbefen.Shared.Exceptions;
+using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Utilities.Extensions;
+using Pelbefen.Utilities.Parsers;
+using Pelbefen.Web.DTO.CMDB;
+using Pelbefen.Web.DTO.CMDB.CIType.Queries;
+using Pelbefen.Web.DTO.CMDB.CIType.QueryResults;
+using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
+using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Numerics;
+using System.Security.Cryptography.X509Certificates;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using static Pelbefen.DataAccess.Core.Helpers.DataFilterBuilder<Pelbefen.DataAccess.Entities.Models.ConfigurationItemEF>;
+
+namespace Pelbefen.DataAccess.Core.Repositories
+{
+    public partial class ConfigurationItemDAORepository : CRUDDAORepository<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem, ConfigurationItemEF>
+    {
+      
+        public async Task<int?> GetAssetITMAgentId(Guid configurationItemId)
+        {
+            // Returns null when the item has no asset, the asset has no agent, or the id is
+            // unknown.
+            return await _context.ConfigurationItem.Where(x => x.Id == configurationItemId && x.AssetId.HasValue && x.Asset.AgentId.HasValue)
+                                                   .Select(x => x.Asset.Agent.ITMAgentId)
+                                                   .FirstOrDefaultAsync();
+        }
+
+        public async Task<List<Guid>> GetConfigurationItemIdsAssociatedWithIssue(Guid issueId, Guid? configurationItemTypeId)
+        {
+            // Only links to configuration items that have not been removed count; relations to
+            // other targets are skipped.
+            var query = _context.IssueRelation.Where(x => x.IssueId == issueId
+                                                        && x.ConfigurationItemId.HasValue
+                                                        && !x.ConfigurationItem.RemovedDate.HasValue);
+
+            if (configurationItemTypeId.HasValue)
+            {
+                query = query.Where(x => x.ConfigurationItem.CITypeId == configurationItemTypeId);
+            }
+
+            // An item linked to the same issue more than once appears once per link, because the
+            // list is not made distinct.
+            return await query.Select(x => x.ConfigurationItemId.Value).ToListAsync();
+        }
+
+        public async Task<List<Guid>> GetConfigurationItemIdsAssociatedWithApproval(Guid approvalId)
+        {
+            return await _context.IssueApprovalRelation
+                .Where(x => x.IssueApprovalId == approvalId && x.IssueRelation.ConfigurationItemId.HasValue && !x.IssueRelation.ConfigurationItem.RemovedDate.HasValue)
+                .Select(x => x.IssueRelation.ConfigurationItemId.Value).ToListAsync();
+        }
+
+        public async Task<int> GetTotalNonPersonAndAssetConfigurationItems()
+        {
+            // Counts all items that are neither person nor asset items, removed ones included.
+            return await _context.ConfigurationItem.Where(x => !x.PersonId.HasValue).Where(x => !x.AssetId.HasValue).CountAsync();
+        }
+
+        public async Task<DataAccessResult<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>> GetAllWithCITypeAttributeValues(
+            List<Guid> ciTypeIds,
+            List<ConfigurationItemDataAccessLevel> accessLevel,
+            GetConfigurationItemWithBaseTypeQuery request)
+        {
+            // 1. Setup Initial Query with AccessLevel Filter
+            IQueryable<ConfigurationItemEF> baseQuery = _context.ConfigurationItem
+                .Where(x => accessLevel.Contains(x.DataAccessLevel))
+                .Where(x =>
+                         x.LiquidatedById == null ||                       // kein Liquidator = keine Liquidierung
+                         (x.LiquidatedAt.HasValue && x.LiquidatedAt.Value > DateTime.Now) // geplant zeitlich offen
+                         )
+                .Where(x => x.ArchivingById == null || x.ArchivingAt > DateTime.Now);
+
+            IQueryable<ConfigurationItemEF> query = baseQuery
+                .Include(x => x.AttributeValues)
+                    .ThenInclude(x => x.Definition);
+
+
+            // 2. Identify CI Types and the types inheriting from them
+            async Task<List<Guid>> GetAllCITypes(List<Guid> ciTypeIds)
+            {
+                var allCITypeIds = new List<Guid>();
+                foreach (var id in ciTypeIds)
+                {
+                    allCITypeIds.Add(id);
+
+                    // Get the types directly inheriting from this type
+                    var items = await _context.CITypeEF
+                        .Where(c => c.Inherits == id)
+                        .Select(c => c.Id)
+                        .ToListAsync();
+
+                    allCITypeIds.AddRange(items);
+                }
+                return allCITypeIds.Distinct().ToList();
+            }
+
+            var allCITypeIds = await GetAllCITypes(ciTypeIds);
+
+            // 3. Filter by CI Types
+            query = query.Where(x => allCITypeIds.Contains(x.CITypeId));
+            // Removed items are excluded here as well as by the type filter, so soft-deleted items
+            // never reach the result.
+            query = query.Where(x => x.RemovedDate == null);
+
+            // 4. Apply Dynamic Search Filters (if any)
+            if (request.Filters != null && request.Filters.Any())
+            {
+                // We need PredicateBuilder for nested attribute filters
+                var predicate = LinqKit.PredicateBuilder.New<ConfigurationItemEF>(true);
+
+                // Each well-formed filter is ORed into a predicate that starts as true, so the
+                // result is true OR ... and any match passes. One filter "Color+eq+red" keeps
+                // items with any attribute named Color whose value equals "red".
+                foreach (var filterString in request.Filters)
+                {
+                    if (string.IsNullOrWhiteSpace(filterString)) continue;
+
+                    // filterString format: "attributeName+comp+value"
+                    var attributeFilter = filterString.Split('+');
+                    // Entries without exactly three '+' separated parts are skipped, so a value
+                    // that itself contains '+' never filters anything.
+                    if (attributeFilter.Length != 3) continue;
+
+                    var attributeName = attributeFilter[0].Trim();
+                    var attributeComp = attributeFilter[1].Trim();
+                    var attributeValue = attributeFilter[2].Trim();
+
+                    // Match against AttributeValueEF (The linked attribute instance)
+                    // Checks both Definition Name AND Value
+                    Expression<Func<AttributeValueEF<ConfigurationItemEF>, bool>> filterPredicate = x =>
+                           x.Definition.Name == attributeName
+                        && (
+                              (x.Value_String != null && x.Value_String.Equals(attributeValue)) ||
+                              (x.Value_Integer != null && x.Value_Integer.Equals(Int64.Parse(attributeValue))) ||
+                              (x.Value_Decimal != null && x.Value_Decimal.Equals(Decimal.Parse(attributeValue)))
+                           );
+
+                    // Only the literal "contains" switches strings to substring matching; every
+                    // other comparator text, including "eq", "ne" or a typo, falls back to
+                    // equality.
+                    if (attributeComp.Equals("contains"))
+                    {
+                        Expression<Func<AttributeValueEF<ConfigurationItemEF>, bool>> containsPredicate = x =>
+                               x.Definition.Name == attributeName
+                            && (
+                                  (x.Value_String != null && x.Value_String.Contains(attributeValue)) ||
+                                  (x.Value_Integer != null && x.Value_Integer.Equals(Int64.Parse(attributeValue))) ||
+                                  (x.Value_Decimal != null && x.Value_Decimal.Equals(Decimal.Parse(attributeValue)))
+                               );
+                        // Any() receives a compiled delegate, so this is not a plain EF expression
+                        // tree; it depends on LinqKit expanding the predicate before the query is
+                        // translated. Int64.Parse and Decimal.Parse run on every filter, so a
+                        // non-numeric value such as "abc" may throw even when only a string match
+                        // was meant.
+                        predicate = predicate.Or(x => x.AttributeValues.Any(containsPredicate.Compile()));
+                    }
+                    else
+                    {
+                        predicate = predicate.Or(x => x.AttributeValues.Any(filterPredicate.Compile()));
+                    }
+                }
+
+                // Combine the attribute filters with OR
+                query = query.Where(predicate);
+            }
+
+            query = query.AsNoTracking();
+
+            return await GetAllAsync(query);
+        }
+
+        private IQueryable<ConfigurationItemEF> ApplyWith(IQueryable<ConfigurationItemEF> query, DataQuery dataQuery)
+        {
+            // Remove consumes the "AttributeValues.Attribute" token, so the generic include
+            // handling never tries to resolve it as a navigation path.
+            if (dataQuery.With?.Remove("AttributeValues.Attribute") == true)
+            {
+                query = query.Include(c => c.AttributeValues).ThenInclude(x => x.Definition);
+            }
+            return query;
+        }
+
+        public Task<DataAccessResult<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>> GetAllForUniqueConfigurationItemIds(List<Guid> uniqueConfigurationItemIds, Utilities.DataQueries.DataQuery dataQuery)
+        {
+            // An empty id list gives an empty result, not all items.
+            var entityRepository = _context.ConfigurationItem.Where(x => uniqueConfigurationItemIds.Contains(x.Id));
+
+            return GetAllAsync(entityRepository, dataQuery);
+        }
+
+        private IQueryable<ConfigurationItemEF> ApplyCustomFilters(IQueryable<ConfigurationItemEF> query, List<DataFilter> customFilter)
+        {
+            // Filters other than CIDataFilter are ignored here.
+            foreach (var df in customFilter)
+            {
+                var ciFilter = df as CIDataFilter;
+                if (ciFilter != null)
+                {
+                    if (ciFilter.CiTypeIds?.Any() == true)
+                    {
+                        query = query.Where(c => ciFilter.CiTypeIds.Contains(c.CITypeId));
+                    }
+
+                    // Disposed and archived flags combine with AND: both set returns only items
+                    // that are both. When neither flag is set, All returns everything, and
+                    // otherwise only active items are returned.
+                    if (ciFilter.IsLiquidated && ciFilter.IsArchived)
+                    {
+                        query = query.Where(c => c.LiquidatedById.HasValue && c.ArchivingById.HasValue);
+                    }
+                    else if (ciFilter.IsLiquidated && !ciFilter.IsArchived)
+                    {
+                        query = query.Where(c => c.LiquidatedById.HasValue);
+                    }
+                    else if (!ciFilter.IsLiquidated && ciFilter.IsArchived)
+                    {
+                        query = query.Where(c => c.ArchivingById.HasValue);
+                    }
+                    else if (ciFilter.All)
+                    {
+                        query = query;
+                    }
+                    else
+                    {
+                        query = query.Where(c => !c.LiquidatedById.HasValue && !c.ArchivingById.HasValue);
+                    }
+                }
+            }
+
+            return query;
+        }
+
+        public async Task<DataAccessResult<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>> GetAllAssociatedWithIssue(Guid issueId, Guid? configurationItemTypeId = null)
+        {
+            var query = _context.IssueRelation.Where(x => x.IssueId == issueId
+                                                        && x.ConfigurationItemId.HasValue
+                                                        && !x.ConfigurationItem.RemovedDate.HasValue);
+            if (configurationItemTypeId.HasValue)
+            {
+                query = query.Where(x => x.ConfigurationItem.CITypeId == configurationItemTypeId);
+            }
+
+            return await GetAllAsync(query.Select(x => x.ConfigurationItem));
+        }
+
+        public async Task<DataAccessResult<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>> GetAllAssociatedWithIssueAsNoTracking(Guid issueId)
+        {
+            var query = _context.IssueRelation.Where(x => x.IssueId == issueId
+                                                        && x.ConfigurationItemId.HasValue
+                                                        && !x.ConfigurationItem.RemovedDate.HasValue)
+                                              .Select(x => x.ConfigurationItem);
+            return await GetAllAsync(query.AsNoTracking());
+        }
+
+        public async Task<DataAccessResult<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>> GetAllAssociatedWithApprovalAsNoTracking(Guid approvalId)
+        {
+            var query = _context.IssueApprovalRelation.Where(x => x.IssueApprovalId == approvalId && x.IssueRelation.ConfigurationItemId.HasValue && !x.IssueRelation.ConfigurationItem.RemovedDate.HasValue).Select(x => x.IssueRelation.ConfigurationItem);
+            return await GetAllAsync(query.AsNoTracking());
+        }
+
+        public async Task<DataAccessResult<ConfigurationItemListDto>> GetAllForListAsync(Pelbefen.Utilities.DataQueries.DataQuery dataQuery, Guid? userId, List<Domain.Entities.AccessLevels.Levels.ConfigurationItemDataAccessLevel> accessLevels, bool onlyOwnedCiWhlieUpdatingPermission, bool onlyNotOwnedCiWhlieGrantingPermission)
+        {
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+
+            // Only compute totals if requested in select
+            var selects = dataQuery.Select ?? new List<string>();
+            // The total is computed only when the caller selects Total, which saves a count query.
+            var includeTotal = selects.Contains(nameof(ConfigurationItemListDto.Total));
+
+            // 1) Filter-Builder vorbereiten
+            System.Diagnostics.Stopwatch swPhase = System.Diagnostics.Stopwatch.StartNew();
+            DataFilterBuilder<ConfigurationItemEF> baseFilterBuilder = GetDataFilterBuilder(accessLevels, onlyOwnedCiWhlieUpdatingPermission, onlyNotOwnedCiWhlieGrantingPermission);
+            long ms_getFilterBuilder = swPhase.ElapsedMilliseconds;
+            Console.WriteLine($"[PERF][CI] GetDataFilterBuilder took {ms_getFilterBuilder} ms; includeTotal={includeTotal}");
+
+            // User OUs ermitteln (nur einmal, wenn Filter gesetzt)
+            swPhase.Restart();
+            DataFilterBuilder<ConfigurationItemEF> horizonFilterBuilder = ApplyHorizonFilter(baseFilterBuilder, userId, dataQuery.DataSourceRequest);
+            long ms_getUserOus = swPhase.ElapsedMilliseconds;
+            Console.WriteLine($"[PERF][CI] getUserOus took {ms_getUserOus} ms");
+
+            // Apply KendoUI filters (and sorting)
+            DataFilterBuilder<ConfigurationItemEF> filterBuilder = ApplyDataSourceRequestFilter(horizonFilterBuilder);
+
+            var (query, totalEntities) = filterBuilder.ApplyFilters(
+                GetEntityRepository(),
+                dataQuery,
+                includeTotal,
+                (q, dq) => Task.FromResult(q),
+                (q, dq) =>
+                {
+                    // Remove both tests for the "MetaData.ITMCheck" flag and consumes it, so later
+                    // include handling does not see it again.
+                    if (dq.With?.Remove("MetaData.ITMCheck") == true)
+                    {
+                        q = q
+                            .Include(c => c.AssetRequirements)
+                                .ThenInclude(x => x.ConfigurationLine_is_parent)
+                                    .ThenInclude(x => x.Configuration)
+                                        .ThenInclude(x => x.MetaConfiguration)
+                                            .ThenInclude(x => x.ClientTypeConfiguration)
+                                                .ThenInclude(x => x.Owner)
+                            .Include(c => c.Agent);
+                    }
+
+                    return Task.FromResult(q);
+                },
+                // Map to DTO
+                q => q.Select(x => new ConfigurationItemListDto
+                {
+                    Id = x.Id,
+                    Name = x.Name,
+                    CITypeId = x.CITypeId,
+                    AssetId = x.AssetId,
+                    PersonId = x.PersonId,
+                    DocumentId = x.DocumentId,
+                    OrganizationId = x.OrganizationId,
+                    UserGroupId = x.UserGroupId,
+                    LicenseId = x.LicenseId,
+                    OrganizationalStructureId = x.OrganizationalStructureId,
+                    ManagedByPersonId = x.ManagedByPersonId,
+                    ManagedByUserGroupId = x.ManagedByUserGroupId,
+                    DomainControllerId = x.DomainControllerId,
+                    DirectoryServiceObjectId = x.DirectoryServiceObjectId,
+                    LocationStructureId = x.LocationStructureId,
+                    Disabled = x.Disabled,
+                    RemovedDate = x.RemovedDate,
+                    RemovedById = x.RemovedById,
+                    DataAccessLevel = x.DataAccessLevel,
+                    LiquidatedAt = x.LiquidatedAt,
+                    LiquidatedById = x.LiquidatedById,
+                    LiquidationComment = x.LiquidationComment,
+                    ArchivingAt = x.ArchivingAt,
+                    ArchivingById = x.ArchivingById,
+                    CreatedByPersonId = x.CreatedByPersonId,
+                    OwnedByPersonId = x.OwnedByPersonId,
+                    CreatedAt = x.CreatedAt,
+                    DeploymentDate = x.DeploymentDate
+                })
+            );
+
+            // DB mapping time (wall clock)
+            var dbMap = System.Diagnostics.Stopwatch.StartNew();
+            var list = await query.ToListAsync();
+            dbMap.Stop();
+            Console.WriteLine($"[PERF][CI] DB query and mapping took {dbMap.ElapsedMilliseconds} ms");
+
+            // Post-mapping: AssetInfo
+            var postMap = System.Diagnostics.Stopwatch.StartNew();
+
+            // Warranty data comes from a second query, one per page rather than per row. Duplicate
+            // asset ids are collapsed first, so ToDictionary cannot hit a duplicate key.
+            var assetIds = list.Where(x => x.AssetId.HasValue)
+                               .Select(x => x.AssetId.Value)
+                               .Distinct()
+                               .ToList();
+
+            if (assetIds.Count > 0)
+            {
+                var assetMapSw = System.Diagnostics.Stopwatch.StartNew();
+                var assetInfos = await _context.Asset
+                    .Where(a => assetIds.Contains(a.Id))
+                    .Select(a => new
+                    {
+                        AssetId = a.Id,
+                        PurchaseDate = a.PurchaseDate,
+                        WarrantyEnd = a.WarrantyEnd,
+                        WarrantyStatus = a.WarrantyStatus != null ? a.WarrantyStatus.Value : (int?)null
+                    })
+                    .ToListAsync();
+                assetMapSw.Stop();
+                Console.WriteLine($"[PERF][CI] AssetInfo query took {assetMapSw.ElapsedMilliseconds} ms for {assetIds.Count} asset(s)");
+
+                var assetInfoLookup = assetInfos.ToDictionary(a => a.AssetId);
+                foreach (var dto in list)
+                {
+                    // Items whose asset no longer exists keep null warranty fields.
+                    if (dto.AssetId.HasValue && assetInfoLookup.TryGetValue(dto.AssetId.Value, out var ai))
+                    {
+                        dto.PurchaseDate = ai.PurchaseDate;
+                        dto.WarrantyEnd = ai.WarrantyEnd;
+                        dto.WarrantyStatus = ai.WarrantyStatus;
+                    }
+                }
+            }
+
+            sw.Stop();
+            Console.WriteLine($"[PERF][CI] Total GetAllForListAsync took {sw.ElapsedMilliseconds} ms");
+            return new DataAccessResult<ConfigurationItemListDto>(list);
+        }
+
+        private DataFilterBuilder<ConfigurationItemEF> ApplyHorizonFilter(
+                                                            DataFilterBuilder<ConfigurationItemEF> filterBuilder,
+                                                            Guid? userId,
+                                                            DataSourceRequest dataSourceRequest)
+        {
+            List<Guid> userOus = null;
+            if (userId.HasValue)
+            {
+                // Organization units are loaded only when one of the two OU horizon filters is
+                // requested, which avoids a query on every list call.
+                if (dataSourceRequest?.GetFilterByName("HorizonFilter.MyOrganizationalStructure") != null ||
+                    dataSourceRequest?.GetFilterByName("HorizonFilter.OrganizationalStructureLevel") != null)
+                {
+                    // FirstOrDefault returns null when the person does not exist, so the following
+                    // ToList throws for an unknown userId. A person with no structure assignments
+                    // gets an empty list, which matches nothing.
+                    userOus = _context.Person
+                        .Where(x => x.Id == userId)
+                        .Select(x => x.OrganizationPerson
+                            .Where(p => p.OrganizationalStructureId != null)
+                            .Select(p => p.OrganizationalStructureId.Value))
+                        .FirstOrDefault()   // Liste oder null
+                        .ToList();
+                }
+            }
+            filterBuilder.AddFilterProvider(new FilterExpressionProvider(field =>
+            {
+                // When userId is null, the comparisons with userId never match, so "Mine" returns
+                // nothing.
+                if (field == "HorizonFilter.Mine")
+                {
+                    return (c =>  (c.ManagedByPersonId != null && c.ManagedByPersonId == userId) ||
+                                  (c.ManagedByUserGroupId != null && c.ManagedByUserGroup.UserGroupMembership.Any(y => y.PersonId == userId)) ||
+                                  (c.Person.UserAccessPersonId != null && c.Person.UserAccessPersonId == userId));
+                }
+
+                if (field == "HorizonFilter.MyOrganizationalStructure")
+                {
+                    // Items without an organizational structure are compared as Guid.Empty, so
+                    // they match only if the user's list holds an empty Guid.
+                    return (c => userOus != null 
+                              && userOus.Contains(c.OrganizationalStructureId.GetValueOrDefault()));
+                }
+
+                if (field == "HorizonFilter.OrganizationalStructureLevel")
+                {
+                    // The level filter is applied only when the user belongs to exactly one
+                    // structure. Otherwise no expression is returned and the field adds no filter
+                    // here.
+                    if (userOus != null && userOus.Count == 1)
+                    {
+                        return (c => c.OrganizationalStructure != null &&
+                                     c.OrganizationalStructure.RootOstId == userOus.First());
+                    }
+                }
+
+                // Null tells the builder this provider does not handle the field.
+                return null;
+            }));
+
+            return filterBuilder;
+        }
+
+        private DataFilterBuilder<ConfigurationItemEF> ApplyDataSourceRequestFilter(DataFilterBuilder<ConfigurationItemEF> filterBuilder)
+        {
+            filterBuilder.AddFilterProvider(new FilterExpressionProvider(FilterByDataSourceRequest));
+            filterBuilder.AddSortProvider(new SortExpressionProvider(SortByDataSourceRequest));
+
+            return filterBuilder;
+        }
+
+        /// <summary>
+        /// This projection takes the plain item fields only; attribute values and includes on the
+        /// query are not carried into the result.
+        /// </summary>
+        private async Task<DataAccessResult<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>> GetAllAsync(IQueryable<ConfigurationItemEF> query)
+        {
+
+            // Map EF entities to domain models using LINQ/EF provider
+            var items = await query.Select(x => new Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem
+            {
+                Id = x.Id,
+                Name = x.Name,
+                DisplayValue = x.DisplayValue,
+                Description = x.Description,
+                CITypeId = x.CITypeId,
+                AssetId = x.AssetId,
+                PersonId = x.PersonId,
+                DocumentId = x.DocumentId,
+                OrganizationId = x.OrganizationId,
+                UserGroupId = x.UserGroupId,
+                OrganizationalStructureId = x.OrganizationalStructureId,
+                ManagedByPersonId = x.ManagedByPersonId,
+                ManagedByUserGroupId = x.ManagedByUserGroupId,
+                DomainControllerId = x.DomainControllerId,
+                DirectoryServiceDn = x.DirectoryServiceDn,
+                DirectoryServiceObjectId = x.DirectoryServiceObjectId,
+                LocationStructureId = x.LocationStructureId,
+                Disabled = x.Disabled,
+                RemovedDate = x.RemovedDate,
+                RemovedById = x.RemovedById
+            }).ToListAsync();
+
+            return new DataAccessResult<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>(items);
+        }
+
+        public async Task<DataAccessResult<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>> GetAllAsyncBase(Utilities.DataQueries.DataQuery dataQuery)
+        {
+            var entityRepository = GetEntityRepository();
+            entityRepository = entityRepository.Where(x => !x.RemovedDate.HasValue);
+            // This call's return value is discarded, so the query stays tracked.
+            entityRepository.AsNoTracking();
+            return await GetAllAsync(entityRepository, dataQuery);
+        }
+
+
+        public async Task EditConfigurationItemAsync(Domain.Entities.CMDB.ConfigurationItems.ConfigurationItemToEdit dao)
+        {
+            // FindAsync returns null for an unknown id, and the steps below would then throw.
+            var entity = await GetEntityRepository().FindAsync(dao.Id);
+
+            // Attribute values are loaded before they are replaced, so EF sees the old collection
+            // and can handle the orphaned rows.
+            await ApplyIncludesAsync(entity, new DataQuery()
+                .AddWith("AttributeValues"));
+
+            entity.CITypeId = dao.CITypeId;
+            entity.Name = dao.Name;
+            entity.Description = dao.Description;
+            entity.DisplayValue = dao.DisplayValue;
+            entity.AssetId = dao.AssetId;
+            entity.PersonId = dao.PersonId;
+            entity.UserGroupId = dao.UserGroupId;
+            entity.LicenseId = dao.LicenseId;
+
+            entity.DocumentId = dao.DocumentId;
+            entity.OrganizationId = dao.OrganizationId;
+            entity.LocationStructureId = dao.LocationStructureId;
+            entity.OrganizationalStructureId = dao.OrganizationalStructureId;
+            // The whole attribute collection is replaced, not merged, so attributes left out of
+            // dao are dropped. Nothing is saved here; the caller commits.
+            entity.AttributeValues = mapper.Map<List<AttributeValueEF<ConfigurationItemEF>>>(dao.AttributeValues);
+            entity.Disabled = dao.Disabled;
+            entity.DeploymentDate = dao.DeploymentDate;
+        }
+
+         
+        public async Task EditConfigurationItemwithoutCommit(Domain.Entities.Users.Person p)
+        {
+            // Only the first item linked to the person is updated; any others keep their old name.
+            var ci = await GetEntityRepository().Where(x => x.PersonId == p.Id).FirstOrDefaultAsync();
+            if (ci != null)
+            {
+                ci.Name = p.FullName;
+                ci.Disabled = p.Disabled;
+                ci.DisplayValue = p.DisplayValue;
+            }
+        }
+
+
+        public async Task EditConfigurationItemwithoutCommit(UserGroup g, Guid ciTypeId)
+        {
+            var ci = await GetEntityRepository().Where(x => x.UserGroupId.HasValue && x.UserGroupId == g.Id).FirstOrDefaultAsync();
+            if (ci != null)
+            {
+                ci.Name = g.Name;
+                // The display value falls back to the group name when the group has no display
+                // name.
+                ci.DisplayValue = !string.IsNullOrEmpty(g.DisplayName) ? g.DisplayName : g.Name;
+                ci.Description = g.Description;
+                ci.OrganizationalStructureId = g.OrganizationalStructureId;
+                ci.CITypeId = ciTypeId;
+            }
+        }
+
+        public async Task<int> EditCIPersonDisabled(Guid personId, bool v)
+        {
+            // ExecuteUpdateAsync writes straight to the database, bypassing the change tracker and
+            // any pending save, and returns the number of affected rows.
+            return await _context.ConfigurationItem.Where(x => x.PersonId.HasValue && x.PersonId == personId)
+                            .ExecuteUpdateAsync(x =>
+                            {
+                                x.SetProperty(p => p.Disabled, v);
+                            });
+        }
+    }
+}

@@ -1,0 +1,318 @@
+namespace Pelbefen.DataAccess.Core.Repositories
+{
+	using System;
+	using System.Collections.Generic;
+	using System.Linq;
+	using System.Threading.Tasks;
+
+	using AutoMapper;
+	using Microsoft.EntityFrameworkCore;
+
+	using Pelbefen.DataAccess.Entities.Annotations;
+	using Pelbefen.DataAccess.Entities.Entities.Common;
+	using Pelbefen.DataAccess.Entities.Models;
+	using Pelbefen.DataAccess.Entities.Models.Dictionaries;
+	using Pelbefen.DataAccess.Entities.Models.View;
+	using Pelbefen.DataAccess.Core.Enums;
+	using Pelbefen.DataAccess.Core.Repositories.Common;
+	using Pelbefen.DataAccess.Core.Static;
+	using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
+	using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Commands;
+
+	using static Pelbefen.Shared.Static.Constants;
+
+	public partial class ConfigurationItemDAORepository
+		: CRUDDAORepository<ConfigurationItem, ConfigurationItemEF>
+	{
+		#region Queries
+
+		#region Set
+		/// <summary>
+		/// Runs one SQL UPDATE that bypasses the change tracker. Tracked entities keep their old
+		/// DisplayValue, and the method returns the number of rows changed.
+		/// </summary>
+		public async Task<int> EditCIUserGroupDisplayValue(Guid userGroupId, string displayValue)
+		{
+			return await _context.ConfigurationItem
+				.Where(x => x.UserGroupId.HasValue && x.UserGroupId == userGroupId)
+				.ExecuteUpdateAsync(x =>
+					x.SetProperty(p => p.DisplayValue, displayValue));
+		}
+
+		/// <summary>
+		/// All four columns are always overwritten, so passing null clears a mark instead of
+		/// leaving it as it was.
+		/// </summary>
+		public async Task<int> EditCIArchivedLiquidated(Guid id,
+			Guid? archivingById, DateTime? archivingDate, Guid? liquidatedById, DateTime? liquidatedDate)
+		{
+			return await _context.ConfigurationItem
+				.Where(x => x.Id == id)
+				.ExecuteUpdateAsync(x => x
+					.SetProperty(p => p.ArchivingById, archivingById)
+					.SetProperty(p => p.ArchivingDate, archivingDate)
+					.SetProperty(p => p.LiquidatedById, liquidatedById)
+					.SetProperty(p => p.LiquidatedDate, liquidatedDate)
+				);
+		}
+
+		/// <summary>
+		/// Has no filter, so it rewrites every row, including soft-deleted ones.
+		/// </summary>
+		public async Task<int> ResetCIDisplayValueToDefault()
+		{
+			return await _context.ConfigurationItem
+				.ExecuteUpdateAsync(x =>
+					x.SetProperty(p => p.DisplayValue, p => p.DefaultDisplayValue));
+		}
+
+		/// <summary>
+		/// Only asset items with a null or empty display value are touched. Existing custom values
+		/// stay.
+		/// </summary>
+		public async Task<int> ResetCIAssetsDisplayValueToDefaultIfEmpty()
+		{
+			return await _context.ConfigurationItem
+				.Where(x => x.AssetId.HasValue && string.IsNullOrEmpty(x.DisplayValue))
+				.ExecuteUpdateAsync(x =>
+					x.SetProperty(p => p.DisplayValue, p => p.DefaultDisplayValue));
+		}
+
+		public async Task<int> ResetCIPersonsDisplayValueToDefaultIfEmpty()
+		{
+			return await _context.ConfigurationItem
+				.Where(x => x.PersonId.HasValue && string.IsNullOrEmpty(x.DisplayValue))
+				.ExecuteUpdateAsync(x =>
+					x.SetProperty(p => p.DisplayValue, p => p.DefaultDisplayValue));
+		}
+
+		#endregion Set
+
+		#region Remove
+		/// <summary>
+		/// Soft delete. SingleAsync throws if the id matches no row or more than one.
+		/// </summary>
+		public async Task<int> RemoveAsync(Guid configurationItemId, Guid? personId)
+		{
+			var configurationItem = await EFContext
+				.SingleAsync(cui => cui.Id == configurationItemId);
+
+			configurationItem.IsDeleted = true;
+			configurationItem.ModifiedById = personId;
+			configurationItem.ModificationDate = DateTime.UtcNow;
+
+			EFContext.Update(configurationItem);
+			return await _context.SaveChangesAsync();
+		}
+
+		/// <summary>
+		/// No match gives an empty list, and SaveChangesAsync then returns 0. UtcNow is read once
+		/// per item, so timestamps within one batch may differ slightly.
+		/// </summary>
+		public async Task<int> RemoveWithLicenseInventoryAsync(Guid licenseInventoryId, Guid? personId)
+		{
+			var configurationItems = await EFContext
+				.Where(cui => cui.LicenseInventoryId == licenseInventoryId)
+				.ToListAsync();
+
+			configurationItems.ForEach(x =>
+			{
+				x.IsDeleted = true;
+				x.ModifiedById = personId;
+				x.ModificationDate = DateTime.UtcNow;
+			});
+
+			EFContext.UpdateRange(configurationItems);
+			return await _context.SaveChangesAsync();
+		}
+		#endregion Remove
+
+		#region Edit
+		/// <summary>
+		/// Returns true whenever no exception is thrown. An unknown id throws from SingleAsync.
+		/// </summary>
+		public async Task<bool> EditConfigurationItemPositionAsync(UpdateConfigurationItemPositionCommand dao)
+		{
+			var configurationItemEF = await EFContext.SingleAsync(cui =>
+				cui.Id == dao.ConfigurationItemId);
+
+			configurationItemEF.ColumnNo = dao.ColumnNo;
+			configurationItemEF.RowNo = dao.RowNo;
+			configurationItemEF.ModifiedById = dao.ModifiedById;
+			configurationItemEF.ModificationDate = DateTime.UtcNow;
+
+			EFContext.Update(configurationItemEF);
+			await _context.SaveChangesAsync();
+
+			return true;
+		}
+		#endregion Edit
+
+		/// <summary>
+		/// UtcNow is read twice, so LiquidatedDate and ModificationDate can differ by a few ticks.
+		/// </summary>
+		public async Task<int> MarkAsLiquidated(Guid configurationItemId, Guid personId)
+		{
+			var configurationItem = await EFContext
+				.SingleAsync(ci => ci.Id == configurationItemId);
+
+			configurationItem.LiquidatedById = personId;
+			configurationItem.LiquidatedDate = DateTime.UtcNow;
+
+			configurationItem.ModifiedById = personId;
+			configurationItem.ModificationDate = DateTime.UtcNow;
+
+			EFContext.Update(configurationItem);
+			return await _context.SaveChangesAsync();
+		}
+
+		public async Task<int> MarkAsArchived(Guid configurationItemId, Guid personId)
+		{
+			var configurationItem = await EFContext
+				.SingleAsync(ci => ci.Id == configurationItemId);
+
+			configurationItem.ArchivingById = personId;
+			configurationItem.ArchivingDate = DateTime.UtcNow;
+
+			configurationItem.ModifiedById = personId;
+			configurationItem.ModificationDate = DateTime.UtcNow;
+
+			EFContext.Update(configurationItem);
+			return await _context.SaveChangesAsync();
+		}
+
+		/// <summary>
+		/// Only copies DefaultDisplayValue back into DisplayValue. IsDeleted and the archive and
+		/// liquidation marks are left unchanged.
+		/// </summary>
+		public async Task<int> Restore(Guid configurationItemId)
+		{
+			return await GetEntityRepository()
+				.Where(x => x.Id == configurationItemId)
+				.ExecuteUpdateAsync(x =>
+					x.SetProperty(p => p.DisplayValue, p => p.DefaultDisplayValue));
+		}
+		#endregion Queries
+
+
+
+		#region Private methods
+
+		/// <summary>
+		/// A null id returns null without querying. An unknown id also returns null.
+		/// </summary>
+		private async Task<Guid?> QueryIssueCategorySystemCode(Guid? id)
+		{
+			if (!id.HasValue)
+				return null;
+
+			return await _context.IssueCategory
+				.Where(x => x.Id == id)
+				.Select(x => x.SystemCategoryCode)
+				.FirstOrDefaultAsync();
+		}
+
+		private async Task<Guid?> QueryDictionaryValueSystemCodeById(Guid? id)
+		{
+			if (!id.HasValue)
+				return null;
+
+			return await _context.DictionaryValue
+				.Where(x => x.Id == id)
+				.Select(x => x.SystemValueCode)
+				.FirstOrDefaultAsync();
+		}
+
+		private async Task<Guid?> QueryAttributeDefinitionCIRelationTypeId(Guid? id)
+		{
+			if (!id.HasValue)
+				return null;
+
+			return await _context.AttributeDefinition
+				.Where(x => x.Id == id)
+				.Select(x => x.CIRelationTypeId)
+				.FirstOrDefaultAsync();
+		}
+
+		/// <summary>
+		/// The query has no ordering, so if several items share the person, any one of them may
+		/// come back. A missing row gives null because the projection is Guid?.
+		/// </summary>
+		private async Task<Guid?> QueryConfigurationItemIdByPersonId(Guid? id)
+		{
+			if (!id.HasValue)
+				return null;
+
+			return await _context.ConfigurationItem
+				.Where(x => x.PersonId.HasValue && x.PersonId == id)
+				.Select(x => x.Id)
+				.FirstOrDefaultAsync();
+		}
+		#endregion Private methods
+
+		public async Task<List<Guid>> GetAllIdsAsync(IQueryable<ConfigurationItemEF> q)
+		{
+			return await q
+				.Select(x => x.Id)
+				.ToListAsync();
+		}
+
+		/// <summary>
+		/// Returns null, not an empty dictionary, when no person has one of the logins. Only people
+		/// with at least one configuration item appear in the result. If one login maps to several
+		/// items, ToDictionary throws ArgumentException.
+		/// </summary>
+		public async Task<Dictionary<string, Guid>> GetPersonIdsByListAsync(IEnumerable<string> logins)
+		{
+			var people = await _context.Person
+				.Where(x => logins.Contains(x.Login))
+				.ToListAsync();
+
+			if (people?.Count == 0)
+			{
+				return null;
+			}
+
+			// Loads every person-linked item into memory, then joins them to the matched people on
+			// the client.
+			var ciEFs = await _context.ConfigurationItem
+				.Where(x => x.PersonId != null)
+				.ToListAsync();
+
+			var ciIds = people
+				.Join(ciEFs, p => p.Id, ci => ci.PersonId, (p, ci) => new
+				{
+					PersonId = p.Id,
+					Login = p.Login,
+					CIId = ci.Id
+				})
+				.Where(t => t.Login != null)
+				.ToDictionary(t => t.Login!, t => t.CIId);
+
+			return ciIds;
+		}
+
+		/// <summary>
+		/// Keys are item names, so two live items of the type with the same name make ToDictionary
+		/// throw. A null name throws as well. Deleted items are excluded.
+		/// </summary>
+		public async Task<Dictionary<string, Guid>> GetAllConfigurationItemIdsForCITypeId(Guid ciTypeId)
+		{
+			var environmentEF = await _context.ConfigurationItem
+				.Where(xag => xag.CITypeId == ciTypeId && xag.IsDeleted == false)
+				.ToListAsync();
+
+			var ciIds = environmentEF
+				.ToDictionary(t => t.Name, t => t.Id);
+
+			return ciIds;
+		}
+		public DbSet<ConfigurationItemEF> EFContext
+		{
+			get
+			{
+				return _context.ConfigurationItem;
+			}
+		}
+	}
+}

@@ -1,0 +1,431 @@
+using AutoMapper;
+using LinqKit;
+using LinqKit.Extensions;
+using LinqKit.Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore;
+using Newtonsoft.Json;
+using Pelbefen.DataAccess.Core.Extensions;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using Pelbefen.Domain.Entities.AttributeValues.Values;
+using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
+using Pelbefen.Domain.Entities.Issues;
+using Pelbefen.Domain.Entities.Security.Users;
+using Pelbefen.Domain.Entities.TemplateHorizon;
+using Pelbefen.Domain.Specifications.Common;
+using Pelbefen.Domain.Specifications.ConfigurationItems;
+using Pelbefen.Shared.Constants;
+using Pelbefen.Shared.DataExport;
+using Pelbefen.Shared.Enums;
+using Pelbefen.Shared.Strings;
+using Pelbefen.Shared.UIConfiguration;
+using Pelbefen.Shared.Validation;
+using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Utilities.Extensions;
+using Pelbefen.Utilities.Specifications;
+using Pelbefen.Web.DTO.AttributeDefinitions.AttributeDefinitionOptions;
+using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
+using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
+using Pelbefen.Web.DTO.CMDB.ConfigurationItemHistory;
+using Pelbefen.Web.DTO.CMDB.ConfigurationItemHistory.Queries;
+using Pelbefen.Web.DTO.DataSource;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Dynamic.Core;
+using System.Linq.Expressions;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Threading.Tasks;
+using static Pelbefen.Shared.Constants.ConfigurationItemConst;
+using static Pelbefen.Shared.Constants.HorizonConst;
+using static Pelbefen.Shared.Enums.ApplicationLibraryIdentifier;
+
+namespace Pelbefen.DataAccess.Core.Repositories
+{
+    public partial class ConfigurationItemDAORepository : CRUDDAORepository<Pelbefen.Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem, ConfigurationItemEF>
+    {
+        const string MY_ORGANIZATIONAL_STRUCTURE_FILTER = "MyOrganizationalStructure";
+        const string MY_CONFIGURATION_ITEMS_FILTER = "MyConfigurationItems";
+        const string ORGANIZATIONAL_STRUCTURE_LEVEL_FILTER = "OrganizationalStructureLevel";
+        const string MEMBER_VALUE = "MEMBER";
+        const string MANAGER_VALUE = "MANAGER";
+        const string ASSIGNEE_VALUE = "ASSIGNEE";
+        public const string HORIZON_FILTER = "HorizonFilter";
+        public const string ATTRIBUTES = "Attributes";
+        public const string ORGANIZATIONAL_STRUCTURES = "OrganizationalStructures";
+        public const string ORGANIZATIONAL_STRUCTURE_ID = "OrganizationalStructureId";
+
+        List<string> AssetGridColumns = new List<string>()
+        {
+            "Asset.AssetTypeName",
+            "Asset.AssetTypeFullName",
+            "Asset.Name",
+            "Asset.DNSName",
+            "Asset.Description",
+            "Asset.InventoryNo",
+            "Asset.FinancialInventoryNo",
+            "Asset.Vendor",
+            "Asset.Distributor",
+            "Asset.DistributorOrganization",
+            "Asset.SerialNo",
+            "Asset.PartNo",
+            "Asset.PurchaseInvoiceNo",
+            "Asset.PurchaseDate",
+            "Asset.ExpiryDate",
+            "Asset.SupportDate",
+            "Asset.PurchaseNetValue",
+            "Asset.PurchaseVAT",
+            "Asset.PurchaseGrossValue",
+            "Asset.IMEINo",
+            "Asset.IMSINo",
+            "Asset.IPv4Address",
+            "Asset.MacAddress",
+            "Asset.Model",
+            "Asset.PhoneNumber",
+            "Asset.ManufactureDate",
+            "Asset.WarrantyExpired",
+            "Asset.OperatingSystem",
+            "Asset.OperatingSystemVersion",
+            "Asset.CpuModel",
+            "Asset.TeamViewerId",
+            "Asset.LastReviewDate",
+            "Asset.NextReviewDate",
+            "Asset.LastSeenDate",
+            "Asset.LocationStructureId",
+            "Asset.LocationStructureFullName",
+            "Asset.LocationStructureTerritorialCode",
+            "Asset.Department",
+            "Asset.Location",
+            "Asset.CostCenter",
+            "Asset.AssetStateId",
+            "Asset.AutoNumber",
+            "Asset.ProductName",
+            "Asset.SoftwareProductName",
+            "Asset.WarehouseName",
+            "Asset.UsedBy",
+            "Asset.UsedBy.FullName",
+            "Asset.UsedBy.Logins",
+            "Asset.UsedBy.CostCenter",
+            "Asset.ManagedBy.FullName",
+            "Asset.ReceiptConfirmationBy.FullName",
+            "Asset.ReceiptConfirmationDate",
+            "Asset.ReturnConfirmationBy.FullName",
+            "Asset.ReturnConfirmationDate",
+            "Asset.OrganizationName",
+            "Asset.OrganizationCode",
+            "Asset.OrganizationalStructuresFormatted",
+            "Asset.OrganizationalStructureFullName",
+            "Asset.InventoriedDate",
+            "Asset.ITMAgentId",
+            "Asset.LoanEndDate",
+            "Asset.CreatedBy",
+            "Asset.CreatedDate",
+            "Asset.UpdatedBy",
+            "Asset.UpdatedDate",
+            "Asset.LiquidatedDate",
+            "Asset.LiquidatedByFullName",
+            "Asset.Values"
+        };
+
+        public ConfigurationItemDAORepository(EntityContext context, IMapper mapper) : base(context, mapper)
+        {
+        }
+
+        protected override DbSet<ConfigurationItemEF> GetEntityRepository()
+        {
+            return _context.ConfigurationItem;
+        }
+
+        public async Task<bool> ExistsCIName(Guid id, string value)
+        {
+            // Excludes the item being edited by id and ignores removed items, so a removed item's
+            // name can be reused. For a new item, pass an id no stored row has.
+            return await _context.ConfigurationItem.AnyAsync(x => x.Id != id && x.Name == value && !x.RemovedDate.HasValue);
+        }
+
+        public async Task<bool> ExistsAttribute(Guid ciId, Guid attributeId, string value)
+        {
+            // Uniqueness is checked across other items only, so an item's own current value is
+            // never reported as a duplicate. Values whose parent item is removed are ignored.
+            return await _context.ConfigurationItemAttributeValues.AnyAsync(x => x.ParentId != ciId && x.DefinitionId == attributeId && x.StringValue == value && !x.Parent.RemovedDate.HasValue);
+        }
+
+        /// <summary>
+        /// Unlike the name check, these existence checks do not filter out removed items, so a
+        /// removed item still counts as a reference.
+        /// </summary>
+        public async Task<bool> ExistsByAssetId(Guid id)
+        {
+            return await _context.ConfigurationItem.AnyAsync(x => x.AssetId == id);
+        }
+
+        public async Task<bool> ExistsByPersonId(Guid id)
+        {
+            return await _context.ConfigurationItem.AnyAsync(x => x.PersonId == id);
+        }
+
+        public async Task<bool> ExistsByUserGroupId(Guid id)
+        {
+            return await _context.ConfigurationItem.AnyAsync(x => x.UserGroupId == id);
+        }
+
+        public async Task<DataAccessResult<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>> GetForIds(List<Guid> ids)
+        {
+            IQueryable<ConfigurationItemEF> q = GetEntityRepository();
+            q = q.Where(x => ids.Contains(x.Id));
+            var list = await q.Select(x => new Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem
+            {
+                Id = x.Id,
+                Name = x.Name,
+                Description = x.Description
+            }).ToListAsync();
+            var _result = new DataAccessResult<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>(list);
+            // The count is taken from the same filtered query with a second database call. It
+            // equals the list length, since no paging is applied here.
+            _result.SetTotalCount(await q.CountAsync());
+            return _result;
+        }
+
+        private IQueryable<ConfigurationItemEF> CreateBaseQueryForGetAll(DataQuery dataQuery, List<AttributeDefinitionEF> attributes, Guid? userId, List<ConfigurationItemDataAccessLevel> accessLevel)
+        {
+            IQueryable<ConfigurationItemEF> q = GetEntityRepository();
+            // Removed items are excluded before any other filter, so every query built from this
+            // base ignores them.
+            q = q.Where(x => !x.RemovedDate.HasValue);
+            if (dataQuery is GetConfigurationItemListQuery _dataQuery)
+            {
+                // A null type list means no type filter. An empty list matches nothing, because
+                // Contains on an empty list is false for every row.
+                if (_dataQuery.CiTypeIds != null)
+                {
+                    q = q.Where(x => _dataQuery.CiTypeIds.Contains(x.CITypeId));
+                }
+                if (_dataQuery.AssignedToIssueId.HasValue)
+                {
+                    q = q.Where(x => x.IssueRelation.Any(y=> y.IssueId == _dataQuery.AssignedToIssueId));
+                }
+                // The access specification is applied only when the query is a
+                // GetConfigurationItemListQuery. Other query types reach the later filters without
+                // this restriction.
+                q = q.Where(new ConfigurationItemAccessibleSpecification(accessLevel).ToExpression());
+            }
+
+            q = ApplyWith(q, dataQuery);
+            q = ApplyCustomFilters(q, dataQuery.GetDataFilters());
+
+            var filterItemsBuilder = new DataFilterBuilder<ConfigurationItemEF>()
+                .AddAttributesFilterAndSortHandlers<ConfigurationItemEF>(attributes)
+                .AddHorizonAttribiutesFilterHandlers<ConfigurationItemEF>();
+            // The builder returned by each step must be reassigned, because the horizon and data
+            // source steps may return a different builder instance.
+            filterItemsBuilder = ApplyHorizonFilter(filterItemsBuilder, userId, dataQuery.DataSourceRequest);
+            filterItemsBuilder = ApplyDataSourceRequestFilter(filterItemsBuilder);
+            // The builder applies its filters to the DataSourceRequest, not to q. The query
+            // returned below carries only the base filters, custom filters and With includes.
+            filterItemsBuilder.BuildAndApply(dataQuery.DataSourceRequest);
+
+            return q;
+        }
+
+        public override async Task<IQueryable<ConfigurationItemEF>> GetBaseQueryForStyles(DataQuery dataQuery)
+        {
+            var module = (int)ApplicationLibraryModule.CMDB;
+            var bo = (int)ApplicationLibraryBusinessObject.ConfigurationItem;
+            var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
+            // A null user and null access level are passed here, so style queries get no horizon
+            // user and no access-level argument.
+            return CreateBaseQueryForGetAll(dataQuery, attributes, null, null).ApplyDataQuery(dataQuery);
+        }
+
+        private List<string> GetGridVisibleColumns(GridSettings? s)
+        {
+            // Hidden is compared to false explicitly, so a column counts as visible only when its
+            // Hidden flag is false. With no settings or no columns, the list is empty.
+            return s?.Columns?.Where(x => x.Hidden == false).Select(x => x.Field).ToList() ?? new List<string>();
+        }
+
+        private Dictionary<string, bool> GetAssetColumnsVisibility(GridSettings? s)
+        {
+            var values = new Dictionary<string, bool>();
+            foreach (var gridColumn in AssetGridColumns)
+            {
+                // Dictionary.Add throws on a duplicate key, so every entry in AssetGridColumns
+                // must be unique.
+                values.Add(gridColumn, GridColumnIsVisible(s, gridColumn));
+            }
+            // Overrides the exact-name check for "Asset.Values". Any visible column whose field
+            // starts with that prefix counts, such as one per attribute value. Columns with an
+            // empty field are skipped first so StartsWith is never called on null.
+            values["Asset.Values"] = s?.Columns?.Where(x => string.IsNullOrEmpty(x.Field) == false)?.Any(x => x.Field.StartsWith("Asset.Values") && x.Hidden == false) ?? false;
+            return values;
+        }
+
+        /// <summary>
+        /// Used when the query carries no grid settings, so every asset column is treated as
+        /// hidden.
+        /// </summary>
+        private Dictionary<string, bool> GetAssetColumnsVisibility()
+        {
+            var values = new Dictionary<string, bool>();
+            foreach (var gridColumn in AssetGridColumns)
+            {
+                values.Add(gridColumn, false);
+            }
+            return values;
+        }
+
+        public async Task<DataAccessResult<ConfigurationItemGridInlineDto>> GetAllForGridAsync(DataQuery dataQuery, Guid userId, List<ConfigurationItemDataAccessLevel> accessLevel)
+        {
+            var module = (int)ApplicationLibraryModule.CMDB;
+            var bo = (int)ApplicationLibraryBusinessObject.ConfigurationItem;
+            var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
+            string? assetTypeCategoryCode = null;
+            var forGridQuery = dataQuery as GetConfigurationItemForGridQuery;
+            if (forGridQuery != null)
+            {
+                if (forGridQuery.AssetTypeCategoryId.HasValue)
+                {
+                    // If the category id has no library entry, the code stays null and all three
+                    // category flags passed below are false.
+                    assetTypeCategoryCode = await _context.ApplicationLibrary.Where(x => x.Id == forGridQuery.AssetTypeCategoryId).Select(x => x.Code).FirstOrDefaultAsync();
+                }
+                // Visibility settings are copied onto the shared DataQuery so that GetAllAsync can
+                // decide which columns to project.
+                dataQuery.GridVisibleColumns = GetGridVisibleColumns(forGridQuery.GridSettings);
+                dataQuery.WithGridVisibleColumns = forGridQuery.WithGridVisibleColumns;
+                dataQuery.AssetColumnItemsVisible = GetAssetColumnsVisibility(forGridQuery.GridSettings);
+            }
+            else
+            {
+                dataQuery.AssetColumnItemsVisible = GetAssetColumnsVisibility();
+            }
+            var q = CreateBaseQueryForGetAll(dataQuery, attributes, userId, accessLevel);
+            // Disabled items are always hidden from the grid, whatever the query type.
+            q = q.Where(x => x.Disabled == false);
+            return await GetAllAsync<ConfigurationItemGridInlineDto>(q, dataQuery, new Dictionary<string, Dictionary<string, object>>
+            {
+                { ATTRIBUTES, new Dictionary<string, object>
+                {
+                    { "attributes", attributes },
+                    { "inline", true }
+                }},
+                { HORIZON_FILTER, new Dictionary<string, object>
+                {
+                    { HorizonFilterUserId, userId },
+                    { HorizonFilterAttributePropery, HorizonConst.HorizonAttribute.PersonValues} ,
+                    { HorizonFilterAttributeType, (int)HorizonConst.HorizonAttributeType.Person },
+                    { HorizonFilterCIBusinessObject, (int)ApplicationLibraryIdentifier.ApplicationLibraryBusinessObject.ConfigurationItem },
+                    { HorizonFilterCIAttributeType, (int)ApplicationLibraryIdentifier.AttributeDefinitionDataType.Person }
+                }},
+                { "VisiblePropertiesByAssetTypeCategoryCode", new Dictionary<string, object>
+                {
+                    { AssetTypeCategoryCodeConstants.COMPUTER_HARDWARE, assetTypeCategoryCode == AssetTypeCategoryCodeConstants.COMPUTER_HARDWARE }
+                    , { AssetTypeCategoryCodeConstants.NETWORK_DEVICE, assetTypeCategoryCode == AssetTypeCategoryCodeConstants.NETWORK_DEVICE }
+                    , { AssetTypeCategoryCodeConstants.TELEPHONY_DEVICE, assetTypeCategoryCode == AssetTypeCategoryCodeConstants.TELEPHONY_DEVICE }
+                }},
+                { "Asset", new Dictionary<string, object>
+                {
+                    { "firstLoad", forGridQuery?.FirstLoad ?? false },
+                    { "firstLoadPreserveSelectedColumns", forGridQuery?.FirstLoadPreserveSelectedColumns ?? false },
+                }}
+            });
+        }
+
+        public async Task<DataAccessResult<RelatedConfigurationItemDto>> GetAllForPersonAsync(DataQuery dataQuery, Guid userId, Guid personId, List<ConfigurationItemDataAccessLevel> accessLevel)
+        {
+            var module = (int)ApplicationLibraryModule.CMDB;
+            var bo = (int)ApplicationLibraryBusinessObject.ConfigurationItem;
+            var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
+            // A null user is passed, so no horizon user applies here. Items are then narrowed to
+            // the given person by ApplyListFilter.
+            var q = CreateBaseQueryForGetAll(dataQuery, attributes, null, accessLevel);
+            q = q.Where(x => x.Disabled == false);
+            q = ApplyListFilter(q, personId, dataQuery.DataSourceRequest);
+            return await GetAllAsync<RelatedConfigurationItemDto>(q, dataQuery);
+        }
+
+        public async Task<DataAccessResult<ConfigurationItemListDto>> GetAllForIssueAsync(DataQuery dataQuery, Guid issueId)
+        {
+            // This query takes neither the removed-date filter nor access levels nor the data
+            // query, so it returns every item linked to the issue, including removed ones.
+            var items = await _context.ConfigurationItem.Where(x => x.IssueRelation.Any(r => r.IssueId == issueId)).Select(x => new ConfigurationItemListDto() { Id = x.Id, Name = x.Name, Description = x.Description, Icon = x.CIType.Icon }).ToListAsync();
+            var results = new DataAccessResult<ConfigurationItemListDto>(items);
+            results.SetTotalCount(items.Count());
+            return results;
+        }
+
+        public async Task<DataAccessResult<ConfigurationItemForReportMetrics>> GetAllForReportMetrics(DataQuery dataQuery, Guid? userId, List<ConfigurationItemDataAccessLevel> accessLevel)
+        {
+            var module = (int)ApplicationLibraryModule.CMDB;
+            var bo = (int)ApplicationLibraryBusinessObject.ConfigurationItem;
+            var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
+            var q = CreateBaseQueryForGetAll(dataQuery, attributes, userId, accessLevel).ApplyDataQuery(dataQuery);
+            // The id list is loaded first so the history lookup can be restricted to exactly the
+            // items this query returns. The same query is executed again below for the projection,
+            // so the database is hit twice with identical filters.
+            var ids = await q.Select(x => x.Id).ToListAsync();
+            // Groups state history per item and keeps only the latest change date. For example,
+            // rows dated 1, 5 and 3 for one item give that item a single entry holding 5.
+            var dict = await _context.ConfigurationItemStateHistory.Where(x => ids.Contains(x.ConfigurationItemId)).GroupBy(x => x.ConfigurationItemId).ToDictionaryAsync(x => x.Key, x => x.Max(y => y.Date));
+            // StateChangeDate is looked up in a dictionary built only from items that have state
+            // history, so an item with no history rows has no key. The indexer is evaluated client
+            // side after the query projects, and a missing key throws KeyNotFoundException rather
+            // than yielding null.
+            return new DataAccessResult<ConfigurationItemForReportMetrics>(await q.Select(x => new ConfigurationItemForReportMetrics
+            {
+                Id = x.Id,
+                State = x.State,
+                RemovedDate = x.RemovedDate,
+                StateChangeDate =  dict[x.Id]
+            }).ToListAsync());
+        }
+
+        public async Task<List<AttributeValueChangeItem>> GetAllForAttributeValueChange(Guid attributeId, DataQuery dataQuery, Guid? userId, List<ConfigurationItemDataAccessLevel> accessLevel)
+        {
+            var module = (int)ApplicationLibraryModule.CMDB;
+            var bo = (int)ApplicationLibraryBusinessObject.ConfigurationItem;
+            var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
+            // Only ids are loaded, with the caller's filters, paging and access level applied.
+            var ids = await CreateBaseQueryForGetAll(dataQuery, attributes, userId, accessLevel).ApplyDataQuery(dataQuery).Select(x => x.Id).ToListAsync();
+            var ciHistoryRepo = new ConfigurationItemHistoryDAORepository(_context, mapper);
+            var result = new List<AttributeValueChangeItem>();
+            // One history query runs per item id, so the number of round trips grows with the size
+            // of the filtered set. Each item's changes are ordered newest first.
+            foreach (var ciId in ids)
+            {
+                // A fresh DataQuery is passed so the caller's paging, sorting and filters do not
+                // limit the history rows returned for each item.
+                var items = (await ciHistoryRepo.GetAllForAttributeAndConfigurationItemInline(ciId, attributeId, new DataQuery())).OrderByDescending(x => x.Date).ToList();
+                result.Add(new AttributeValueChangeItem(ciId, items));
+            }
+            return result;
+        }
+
+        public async Task<DataAccessResult<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>> GetAllAsync(DataQuery dataQuery, Guid? userId, List<ConfigurationItemDataAccessLevel> accessLevel)
+        {
+            var module = (int)ApplicationLibraryModule.CMDB;
+            var bo = (int)ApplicationLibraryBusinessObject.ConfigurationItem;
+            var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
+            var q = CreateBaseQueryForGetAll(dataQuery, attributes, userId, accessLevel);
+            // Disabled items are excluded unless a list query asks for them. Any other query type
+            // gets no Disabled filter at all.
+            if (dataQuery is GetConfigurationItemListQuery)
+            {
+                if ((dataQuery as GetConfigurationItemListQuery).IncludeDisabled == false)
+                {
+                    q = q.Where(x => x.Disabled == false);
+                }
+            }
+            return await GetAllAsync(q, dataQuery);
+        }
+
+        public async Task<DateTime?> GetDateTimeAttributeValue(Guid ciId, Guid attributeId)
+        {
+            // If no value row exists, or the stored date is null, this returns null.
+            return await _context.ConfigurationItemAttributeValues.Where(x => x.ParentId == ciId && x.DefinitionId == attributeId).Select(x => x.DateTimeValue).FirstOrDefaultAsync();
+        }
+    }
+}

@@ -1,0 +1,169 @@
+using System.Security;
+using AutoMapper;
+using AutoMapper.QueryableExtensions;
+using LinqKit;
+using Microsoft.EntityFrameworkCore;
+using Newtonsoft.Json;
+using AttributeValueDto = Pelbefen.Domain.Entities.AttributeValueDto;
+using System.Linq.Dynamic.Core;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.BaseDate;
+using Pelbefen.Domain.Entities.Common.Common;
+using Pelbefen.Domain.Entities.HelpDdesk;
+using Pelbefen.Domain.Entities.Shared.Attribute;
+using Pelbefen.Domain.Entities.Shared.FiltersAndGroupers;
+using Pelbefen.DataAccess.Core.Services.ReportFilters;
+using Pelbefen.DataAccess.Core.Extensions.ConfigurationItem;
+using Pelbefen.DataAccess.Core.Extensions.Issue;
+using Pelbefen.DataAccess.Core.Extensions.Localization;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Comparer.HelpDesk;
+using Pelbefen.Shared.Methods;
+using Pelbefen.Web.DTO.BaseData;
+using Pelbefen.Web.DTO.BaseData.Location;
+using Pelbefen.Web.DTO.Common.RewardPoint;
+using Pelbefen.Web.DTO.Following;
+using Pelbefen.Web.DTO.HelpDesk.Issue;
+using Kendo.Mvc.Extensions;
+using Pelbefen.Domain.Entities.HelpDdesk.Issue.UsageForm;
+using Pelbefen.Shared.Methods.DictionaryConverter;
+using Pelbefen.Web.DTO.Api;
+using Pelbefen.Web.DTO.PAM;
+using Pelbefen.Web.DTO.ZenranoGarage;
+using LinqKit.Microsoft.EntityFrameworkCore;
+
+namespace Pelbefen.DataAccess.Core.Repositories
+{
+	public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+	{
+		/// <summary>
+		/// True when the issue has at least one related issue with a value for this attribute that
+		/// is non-empty and not in the allowed list. Null or empty string values never count, and
+		/// an empty list makes every non-empty value count.
+		/// </summary>
+		public async Task<bool> CheckIssueRelationAttributeDefinitionNonConformaties(Guid issueId, Guid attributeId, List<string> values)
+		{		
+			// The inner lambda reuses the name x for the attribute value, so inside
+			// AttributeValues.Any it no longer refers to the issue.
+			return await GetEntityRepository().Where(x => x.Id == issueId
+						&& x.IssueRelationIssue.Any(y => y.AttributeValues.Any(x => 
+							x.DefinitionId == attributeId && !string.IsNullOrEmpty(x.StringValue) && !values.Contains(x.StringValue))))
+						.AnyAsync();
+		}
+
+		/// <summary>
+		/// This overload takes no attribute or allowed list: any attribute value on any related
+		/// issue counts, and an issue without related issues gives false.
+		/// </summary>
+		public async Task<bool> CheckIssueRelationAttributeDefinitionNonConformaties(Guid issueId)
+		{
+			return await GetEntityRepository().Where(x => x.Id == issueId
+						&& x.IssueRelationIssue.Any(y => y.AttributeValues.Any()))
+						.AnyAsync();
+		}
+
+		/// <summary>
+		/// Narrows the chart query to the rows behind one point of the report, chosen by the
+		/// report's type code and chart type. An unknown or null report id returns the query
+		/// unchanged.
+		/// </summary>
+		public async Task<IQueryable<IssueEF>> SetGroupingForAggregation(IQueryable<IssueEF> query, Guid? reportId, string? reportGroupingObjectId, string? reportSubGroupingObjectId, string? columnName, bool forWeb)
+		{
+			var reportFilterBuilder = new ReportFilterBuilder(_context);
+			// Only the id, type code and chart type are loaded, untracked, because nothing here
+			// changes the report definition.
+			var systemCode = await _context.ReportDefinition.AsNoTracking()
+				.Select(x => new { Id = x.Id, SystemCode = x.ReportDefinitionType.SystemCode, ChartType = x.ChartType})
+				.FirstOrDefaultAsync(x => x.Id == reportId);
+			// The null check is what makes reportId.Value below safe: a null id cannot match a
+			// definition, so this returns before any branch runs.
+			if (systemCode is null)
+			{
+				return query;
+			}
+			
+			// User-defined reports get their own builder only as pie charts; other user-defined
+			// charts fall through to BuildForIssue.
+			if (systemCode.SystemCode == SystemReportDefinitionTypeCode.UserDefined
+			    && systemCode.ChartType == ChartType.Pie)
+			{
+				query = await reportFilterBuilder.BuildUserDefined(query, reportId.Value, reportGroupingObjectId, reportSubGroupingObjectId, columnName);
+			}
+			else if (systemCode.SystemCode == SystemReportDefinitionTypeCode.BrivolixIssueMonthlyReportSummary)
+			{
+				query = reportFilterBuilder.BuildBrivolixIssueMonthlyReportSummaryFilter(query, reportId.Value,
+					reportGroupingObjectId,
+					reportSubGroupingObjectId, columnName);
+			}
+			else if (systemCode.SystemCode == SystemReportDefinitionTypeCode.BrivolixIssueCategorySummary)
+			{
+				query = reportFilterBuilder.BuildBrivolixIssueCategorySummaryFilter(query, reportId.Value,
+					reportGroupingObjectId,
+					columnName);
+			}
+			else if (systemCode.SystemCode == SystemReportDefinitionTypeCode.BrivolixIssueCRCategorySummary)
+			{
+				query = reportFilterBuilder.BuildBrivolixIssueCRCategorySummaryFilter(query, reportId.Value,
+					reportGroupingObjectId,
+					columnName);
+			}
+			else if (systemCode.SystemCode == SystemReportDefinitionTypeCode.IssueSummarySLA)
+			{
+				// This type is the only branch that does not pass the report id.
+				query = reportFilterBuilder.BuildIssueSummarySLAFilter(query, 
+					reportGroupingObjectId, columnName);
+			}
+			else if (systemCode.SystemCode == SystemReportDefinitionTypeCode.AssigneePersonIncidentRequestSummary)
+			{
+				query = reportFilterBuilder.BuildAssigneePersonIncidentRequestSummaryFilter(query, reportId.Value,
+					reportGroupingObjectId, reportSubGroupingObjectId, columnName);
+			}
+			else if (systemCode.SystemCode == SystemReportDefinitionTypeCode.IssuesOpenClose)
+			{
+				query = reportFilterBuilder.BuildReportNewedClosedFilter(query, reportId.Value, reportGroupingObjectId,
+					reportSubGroupingObjectId, columnName);
+			}
+			else if (systemCode.SystemCode == SystemReportDefinitionTypeCode.SoltevoAssigneePersonIssueOpenClose)
+			{
+				query = reportFilterBuilder.BuildSoltevoAssigneePersonIssueOpenCloseFilter(query, reportId.Value,
+					reportGroupingObjectId, columnName);
+			}
+			else if (systemCode.SystemCode == SystemReportDefinitionTypeCode.IssueQuestionnaireFilledRelatedToNotFilled)
+			{
+				query = reportFilterBuilder.BuildIssueQuestionnaireFilledRelatedToNotFilledFilter(query, reportId.Value,
+					reportGroupingObjectId, columnName);
+			}
+			else if (systemCode.SystemCode == SystemReportDefinitionTypeCode.IssueQuestionnaireValue)
+			{
+				query = reportFilterBuilder.BuildIssueQuestionnaireValueFilter(query, reportId.Value,
+					reportGroupingObjectId, columnName);
+			}
+			else if (systemCode.SystemCode == SystemReportDefinitionTypeCode.IssueSLAAnalysis)
+			{
+				query = reportFilterBuilder.BuildGetIssueSLAAnalysisFilter(query, reportId.Value,
+					reportGroupingObjectId, columnName);
+			}
+			else if (systemCode.SystemCode == SystemReportDefinitionTypeCode.IssueSLAAverageTime)
+			{
+				query = reportFilterBuilder.BuildIssueSLAAverageTimeFilter(query, reportId.Value,
+					reportGroupingObjectId, reportSubGroupingObjectId, columnName);
+			}
+			else if (systemCode.SystemCode == SystemReportDefinitionTypeCode.IssueSLAPercentage)
+			{
+				query = reportFilterBuilder.BuildReportSLAPercentageDataFilter(query, reportId.Value,
+					reportGroupingObjectId, reportSubGroupingObjectId, columnName);
+			}
+			else
+			{
+				// All remaining type codes use the generic issue filter, which takes only the
+				// grouping and ignores the sub-grouping and column.
+				query = reportFilterBuilder.BuildForIssue(query, reportId.Value, reportGroupingObjectId);
+			}
+			
+			
+			return query;
+		}
+
+	}
+}

@@ -1,0 +1,105 @@
+using AutoMapper;
+using LinqKit;
+using Microsoft.EntityFrameworkCore;
+using Newtonsoft.Json;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using Pelbefen.Domain.Entities.HelpDdesk;
+using Pelbefen.Domain.Interfaces.Context;
+using Pelbefen.Domain.Interfaces.UnitOfWork;
+using Pelbefen.Shared;
+using Pelbefen.Utilities.CommonTypes;
+using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Utilities.ErrorHandlers;
+using Pelbefen.Utilities.Extensions.Expressions;
+using Pelbefen.Utilities.Extensions.Strings;
+using System.Linq.Expressions;
+using Pelbefen.Web.DTO.Responses.Dashboard;
+using System.Runtime;
+
+namespace Pelbefen.DataAccess.Core.Repositories
+{
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    {
+        /// <summary>
+        /// Takes the next global, yearly, per-type and per-category numbers and writes them onto
+        /// one issue; the category id is stored even when null.
+        /// </summary>
+        public async Task AlterIdsAndAutonumbering(Guid issueId, Guid? issueTypeId, Guid? issueCategoryId)
+        {
+            // Alter AutoNumber =========================================================
+            var globalAuto = await GetLastIssueAutoNumberWithIncrement(ConfigurationKey.LastIssueChangeAutoNumber);
+            var globalAutoByYear = await GetLastIssueAutoNumberByYearWithIncrement(ConfigurationKey.LastIssueChangeAutoNumberByYear);
+            // With no type or category id the matching number is stored as 0 and no counter is
+            // advanced; the global and yearly counters always advance.
+            var issueTypeAuto = issueTypeId.HasValue ? await GetLastIssueTypeAutoChangeNumberWithIncrement(issueTypeId.Value) : 0;
+            var issueCategoryAuto = issueCategoryId.HasValue ? await GetLastIssueCategoryAutoChangeNumberWithIncrement(issueCategoryId.Value) : 0;
+
+            // Each ExecuteUpdateAsync goes straight to the database outside the change tracker, so
+            // tracked Issue entities keep their old values until reloaded.
+            await _context.Issue
+                .Where(x => x.Id == issueId)
+                .ExecuteUpdateAsync(x => x
+                    .SetProperty(x => x.IssueCategoryId, issueCategoryId)
+                );
+            // The numbers are taken before any write, so if a later update fails, the counters
+            // have already moved on and those numbers are skipped.
+            await _context.Issue
+                .Where(x => x.Id == issueId)
+                .ExecuteUpdateAsync(x => x
+                    .SetProperty(x => x.GlobalAutoChangeNumber, x => (int?)globalAuto)
+                );
+            await _context.Issue
+                .Where(x => x.Id == issueId)
+                .ExecuteUpdateAsync(x => x
+                    .SetProperty(x => x.GlobalAutoChangeNumberByYear, x => (int?)globalAutoByYear)
+                );
+            await _context.Issue
+                .Where(x => x.Id == issueId)
+                .ExecuteUpdateAsync(x => x
+                    .SetProperty(x => x.IssueTypeAutoChangeNumber, x => (int?)issueTypeAuto)
+                );
+            await _context.Issue
+                .Where(x => x.Id == issueId)
+                .ExecuteUpdateAsync(x => x
+                    .SetProperty(x => x.IssueCategoryAutoChangeNumber, x => (int?)issueCategoryAuto)
+                );
+        }
+
+        public async Task<IQueryable<IssueEF>> BasicIssueQuery(DataQuery dataQuery, Guid? userId, bool myIssues, List<IssueDataAccessLevel> accessLevels)
+        {
+            var attributeDefinitions = await _context.FormAttribute
+                .Select(x => x.Attribute)
+                .ToListAsync();
+
+            // Either relation context may be null if no row carries that system code; the null is
+            // passed on as is.
+            var assigneeContext = await _context.IssueRelationContext
+                .FirstOrDefaultAsync(x => x.SystemCode == IssuePersonRelationContextCode.Assignee);
+            var observerContext = await _context.IssueRelationContext
+                .FirstOrDefaultAsync(x => x.SystemCode == IssuePersonRelationContextCode.Observer);
+            // This lookup is synchronous, unlike the others; with no userId or no matching person,
+            // userGroupIds ends up null rather than empty.
+            var user = _context.Person
+                .Include(x => x.UserGroupMember)
+                .FirstOrDefault(x => x.Id == userId);
+            var userGroupIds = user?.UserGroupMember
+                ?.Select(x => x.UserGroupId)
+                ?.ToList();
+
+            var res = await CreateBaseQueryForGetAll(
+                dataQuery,
+                attributeDefinitions,
+                assigneeContext,
+                observerContext,
+                userId,
+                myIssues,
+                accessLevels,
+                userGroupIds
+            );
+
+            return res;
+        }
+    }
+}

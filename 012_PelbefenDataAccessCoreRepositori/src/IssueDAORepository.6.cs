@@ -1,0 +1,513 @@
+using Microsoft.EntityFrameworkCore;
+using Npgsql.Internal;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.DataAccess.Core.Helpers.Extensions;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Contracts.DataAccess.Common;
+using Pelbefen.Domain.Contracts.DataAccess.Helpdesk;
+using Pelbefen.Domain.Contracts.MultiLanguage;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using Pelbefen.Domain.Entities.HelpDdesk;
+using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.Domain.Entities.IntegrationItems;
+using Pelbefen.Shared;
+using Pelbefen.Utilities.Contracts.Log;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using LinqKit;
+using Microsoft.EntityFrameworkCore.Query;
+
+namespace Pelbefen.DataAccess.Core.Repositories
+{
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    {
+        public async Task<List<Guid>> GetSolutionIds(Guid issueId)
+        {
+            // Links without a knowledge-base post are skipped. Duplicate post ids are kept as they
+            // occur.
+            var res = await _context.IssueSolution
+                                          .Where(x => x.IssueId == issueId && x.KnowledgeBasePostId.HasValue)
+                                          .Select(x => x.KnowledgeBasePostId.Value)
+                                          .ToListAsync();
+
+            return res;
+        }
+
+        public async Task<Guid?> GetLastAssignedSolutionId(Guid issueId)
+        {
+            // LastOrDefault after OrderBy by CreatedDate picks the most recently created solution
+            // link. A ticket with no linked knowledge-base post yields null.
+            var res = await _context.IssueSolution
+                                          .Where(x => x.IssueId == issueId && x.KnowledgeBasePostId.HasValue)
+                                          .OrderBy(x => x.CreatedDate)
+                                          .Select(x => x.KnowledgeBasePostId)
+                                          .LastOrDefaultAsync();
+
+            // Guid.Empty is treated the same as "no solution", so callers only ever see null or a
+            // real id.
+            return res == Guid.Empty ? null : res;
+        }
+
+        public async Task<List<Guid>> GetAssetTypeIds(Guid issueId)
+        {
+            // Distinct collapses several assets of the same type into one id, so the list holds
+            // each asset type once.
+            var res = await _context.IssueRelation
+                                          .Where(x => x.IssueId == issueId && x.AssetId.HasValue)
+                                          .Select(x => x.Asset.AssetTypeId)
+                                          .Distinct()
+                                          .ToListAsync();
+
+            return res;
+        }
+
+        public async Task<List<Guid>> GetConfigurationItemIds(Guid issueId, Guid? attributeId = null)
+        {
+            var query = _context.IssueRelation
+                                .Where(x => x.IssueId == issueId && x.ConfigurationItemId.HasValue);
+
+            // When attributeId is null, configuration items from every attribute on the ticket are
+            // returned.
+            if (attributeId.HasValue)
+            {
+                query = query.Where(x => x.AttributeId == attributeId.Value);
+            }
+
+            return await query.Select(x => x.ConfigurationItemId.Value)
+                              .ToListAsync();
+        }
+
+        public async Task<List<IssueMetricsReport>> GetAllForConfigurationItem(Guid configurationItemId)
+        {
+            // The Distinct applies to the whole anonymous projection, nested collections included,
+            // so one ticket can still produce several report rows, one per distinct attribute.
+            var query = _context.IssueRelation
+                                .Where(x => x.Attribute.ConfigurationItemId == configurationItemId && x.ConfigurationItemId.HasValue)
+                                .Select(x => new
+                                {
+                                    x.Issue.Id,
+                                    x.Issue.Subject,
+                                    x.Issue.StartDate,
+                                    x.Issue.LastWorkflowStageAction.WorkflowStageAction.AssignAssetTypeRequired,
+                                    x.Issue.LastWorkflowStageAction.WorkflowStageAction.AssignConfigurationItemRequired,
+                                    AvailableAssetTypes = x.Issue.LastWorkflowStageAction.WorkflowStageAction.WorkflowStageActionAttribute.Select(wsaa => wsaa.Attribute.AssetType),
+                                    AttributeId = x.AttributeId.Value,
+                                    AttributeName = x.Attribute.Name,
+                                    ConfigurationItemData = x.Issue.DCRelation
+                                                                 .Where(dcr => dcr.Attribute.ConfigurationItemId == configurationItemId)
+                                                                 .Select(dcr => new IssueMetricsConfigurationItemData
+                                                                 {
+                                                                     ConfigurationItemId = dcr.ConfigurationItemId.Value,
+                                                                     AttributeId = dcr.AttributeId.Value,
+                                                                     Value = dcr.DocumentData.Status.Name
+                                                                 }),
+                                    Solutions = x.Issue.Solution.Where(y => y.KnowledgeBasePostId.HasValue)
+                                                                .Select(y => new
+                                                                {
+                                                                    TranslationDictId = y.KnowledgeBasePost.TitleLanguageDictionary.Id,
+                                                                    Translations = y.KnowledgeBasePost.TitleLanguageDictionary.DictionaryTranslation.Select(dt => new
+                                                                    {
+                                                                        dt.LanguageCode,
+                                                                        dt.Translation,
+                                                                    })
+                                                                })
+                                })
+                                .Distinct();
+
+            // The mentions projection is executed here by SingleOrDefault, synchronously and
+            // before the main query. When more than one distinct row matches the configuration
+            // item, it throws. When no row matches, it is null and the report projection below
+            // dereferences it.
+            var mentionsQuery = _context.IssueRelation.Where(x => x.Attribute.ConfigurationItemId == configurationItemId && x.ConfigurationItemId.HasValue)
+                                                      .Select(x => new
+                                                      {
+                                                          IssueMentions = x.Issue.Mentions.Select(m => m.IssueCommentId).Distinct().Count(),
+                                                          Assets = x.Issue.IssueRelation
+                                                                    .Where(ir => ir.AssetId.HasValue)
+                                                                    .Select(ir => new
+                                                                    {
+                                                                        ir.Asset.Id,
+                                                                        Mentions = ir.Asset.Comments
+                                                                                     .Select(ac => ac.Issues.Where(i => x.Issue.Id == i.Id))
+                                                                                     .SelectMany(ic => ic.SelectMany(y => y.Mentions))
+                                                                                     .Distinct()
+                                                                                     .Count()
+                                                                    }),
+                                                          ConfigurationItem = new
+                                                          {
+                                                              x.ConfigurationItemId,
+                                                              Comments = x.ConfigurationItem.ConfigurationItemComment
+                                                                          .Select(ac => ac.GlobalComments.Issues.Where(i => x.Issue.Id == i.Id))
+                                                                          .SelectMany(ic => ic.SelectMany(y => y.Mentions))
+                                                                          .Distinct()
+                                                                          .Count()
+                                                          }
+                                                      })
+                                                      .Distinct()
+                                                      .SingleOrDefault();
+
+            var res = await query.ToListAsync();
+
+            // Mentions for each ticket come from the one mentionsQuery row, not from a row per
+            // ticket. Asset mentions are matched by comparing the asset Id with the ticket's
+            // AttributeId.
+            var data = res.Select(x => new IssueMetricsReport
+            {
+                Id = x.Id,
+                Mentions = (mentionsQuery.Assets.SingleOrDefault(y => y.Id == x.AttributeId)?.Mentions ?? 0) +
+                                                (mentionsQuery.ConfigurationItem.ConfigurationItemId == configurationItemId ? mentionsQuery.ConfigurationItem.Comments : 0),
+                LastWorkflowStageActionAssignAssetTypeRequired = x.AssignAssetTypeRequired,
+                LastWorkflowStageActionAssignConfigurationItemRequired = x.AssignConfigurationItemRequired,
+                Subject = x.Subject,
+                StartDate = x.StartDate,
+                CreationDate = x.StartDate,
+                Attribute = new IssueMetricsConfigurationItemAttribute
+                {
+                    AttributeId = x.AttributeId,
+                    AttributeName = x.AttributeName,
+                    ConfigurationItemId = x.ConfigurationItemData.First().ConfigurationItemId,
+                    Value = x.ConfigurationItemData.First().Value
+                },
+                LastWorkflowStageActionAvailableAssetTypeIds = x.AvailableAssetTypes.Select(at => at.Id).ToList(),
+                Solutions = x.Solutions.Select(solution => solution.TranslationDictId.HasValue
+                                                            ? new IssueMetricsSolution
+                                                            {
+                                                                TranslationDictionaryId = solution.TranslationDictId.Value,
+                                                                Translations = solution.Translations.Select(translation => new IssueMetricsTranslation
+                                                                {
+                                                                    LanguageCode = translation.LanguageCode,
+                                                                    Value = translation.Translation
+                                                                }).ToList()
+                                                            }
+                                                            : null)
+                                       .Where(sol => sol is { })
+                                       .ToList()
+            })
+                           .ToList();
+
+            return data;
+        }
+
+        /// <summary>
+        /// The navigation includes requested in dataQuery are applied to the base query before the
+        /// shared single-entity lookup runs.
+        /// </summary>
+        public override Task<DataAccessResult<Issue>> GetAsync(Guid id, Utilities.DataQueries.DataQuery dataQuery)
+        {
+            var query = GetEntityRepository();
+
+            query = ApplyWith(query, dataQuery);
+
+            return base.GetAsync(query, id, dataQuery);
+        }
+
+        /// <summary>
+        /// This returns the union of ticket ids reachable through each role the access levels
+        /// enable. A null accessLevels gives an empty list, not every ticket.
+        /// </summary>
+        public async Task<List<Guid>> GetAllForUserAccessLvels(IssueDataAccessLevel accessLevels, Guid userId, bool isAgent, Guid? issueId, bool calculateWithConfirmed)
+        {
+            // The relation-context ids are resolved once up front, so every role query below
+            // compares against the same values.
+            var assigneeRelationContextId = await GetIssueAssigneeRelationContextId();
+            var observerRelationContextId = await GetIssueObserverRelationContextId();
+            var observerGroupRelationContextId = await GetIssueObserverGroupRelationContextId();
+
+            var accessibleIssueIds = new HashSet<Guid>();
+
+            var query = _context.Issue.AsQueryable();
+            // Confirmed tickets are excluded unless the caller asks to include them. This filter,
+            // and the optional single-ticket filter, are applied to every role query built from
+            // query.
+            if (!calculateWithConfirmed)
+            {
+                query = query.Where(x => x.ConfirmationDate == null);
+            }
+
+            // With issueId given, the result is either empty or that one id, which makes this a
+            // per-ticket access check.
+            if (issueId.HasValue)
+            {
+                query = query.Where(x => x.Id == issueId);
+            }
+
+            if (accessLevels is not null)
+            {
+                // User as author
+                if (accessLevels.UserAccessLevel.UserAsAuthor)
+                {
+                    var authorIssues = await query
+                        .Where(x => x.AuthorId == userId)
+                        .Select(x => x.Id)
+                        .ToListAsync();
+                    accessibleIssueIds.UnionWith(authorIssues);
+                }
+
+                // User as reporter
+                if (accessLevels.UserAccessLevel.UserAsReporter)
+                {
+                    var reporterIssues = await query
+                        .Where(x => x.ReporterId == userId)
+                        .Select(x => x.Id)
+                        .ToListAsync();
+                    accessibleIssueIds.UnionWith(reporterIssues);
+                }
+
+                // User as assignee
+                if (accessLevels.UserAccessLevel.UserAsAssignee)
+                {
+                    var assigneeIssues = await query
+                        .Where(x => x.IssueRelationIssue.Any(r =>
+                            r.IssueRelationContextId == assigneeRelationContextId &&
+                            r.PersonId == userId))
+                        .Select(x => x.Id)
+                        .ToListAsync();
+                    accessibleIssueIds.UnionWith(assigneeIssues);
+                }
+
+                // User as observer
+                if (accessLevels.UserAccessLevel.UserAsObserver)
+                {
+                    // This is left as an IQueryable, so the user's group ids are evaluated inside
+                    // the observer query as a subquery rather than loaded first.
+                    var userGroupIdsQuery = _context.Set<PersonEF>()
+                                                    .Where(p => p.Id == userId)
+                                                    .SelectMany(p => p.UserGroupMember)
+                                                    .Select(m => m.UserGroupId);
+
+                    // Observers match either directly by person or through a group the user
+                    // belongs to, each under its own relation context.
+                    var observerIssues = await query
+                        .Where(x => x.IssueRelationIssue.Any(r =>
+                            (r.IssueRelationContextId == observerRelationContextId && r.PersonId == userId) ||
+                            (r.IssueRelationContextId == observerGroupRelationContextId && r.UserGroupId.HasValue && userGroupIdsQuery.Contains(r.UserGroupId.Value))))
+                        .Select(x => x.Id)
+                        .ToListAsync();
+
+                    accessibleIssueIds.UnionWith(observerIssues);
+                }
+
+                // User as acceptor
+                if (accessLevels.UserAccessLevel.UserAsAcceptor)
+                {
+                    var acceptorIssues = await query
+                        .Where(x => x.IssueApproval.Any(r =>
+                                    r.ApprovalById == userId))
+                        .Select(x => x.Id)
+                        .ToListAsync();
+
+                    accessibleIssueIds.UnionWith(acceptorIssues);
+                }
+
+                // User as action stage performer
+                if (accessLevels.UserAccessLevel.UserAsActionStagePerformer)
+                {
+                    var userGroupIdsQuery = _context.Set<PersonEF>()
+                                                    .Where(p => p.Id == userId)
+                                                    .SelectMany(p => p.UserGroupMember)
+                                                    .Select(m => m.UserGroupId);
+
+                    // A workflow stage action counts when it targets this user, any group the user
+                    // is in, or any agent. The any-agent case applies only when isAgent is true.
+                    var issueFormFillerIssues = await query
+                        .Where(x => x.IssueWorkflowStageAction.Any(r =>
+                                (r.ToBeProcessById.HasValue && r.ToBeProcessById.Value == userId) ||
+                                 r.ToBeProcessByAnyMemberOfUserGroupId.HasValue && userGroupIdsQuery.Contains(r.ToBeProcessByAnyMemberOfUserGroupId.Value) ||
+                                (r.ToBeProcessByAnyAgent && isAgent)))
+                        .Select(x => x.Id)
+                        .ToListAsync();
+
+                    accessibleIssueIds.UnionWith(issueFormFillerIssues);
+                }
+
+                // User as workflow form filler
+                if (accessLevels.UserAccessLevel.UserAsWorkflowFormFiller)
+                {
+                    var issueWorkflowFormIssues = await query
+                        .Where(x => x.IssueWorkflowForms.Any(r => r.ToBeFillById == userId))
+                        .Select(x => x.Id)
+                        .ToListAsync();
+
+                    accessibleIssueIds.UnionWith(issueWorkflowFormIssues);
+                }
+
+                // User as service recipient
+                if (accessLevels.UserAccessLevel.UserAsServiceRecipient)
+                {
+                    var issueServiceRecipientIssues = await query
+                        .Where(x => x.ServiceRecipientId == userId)
+                        .Select(x => x.Id)
+                        .ToListAsync();
+
+                    accessibleIssueIds.UnionWith(issueServiceRecipientIssues);
+                }
+
+                // User as mentioned in a comment
+                if (accessLevels.UserAccessLevel.UserAsMentioned)
+                {
+                    // Every mention across all comments on the ticket is checked. A single mention
+                    // of the user is enough.
+                    var mentionedIssues = await query
+                        .Where(x => x.IssueComment.SelectMany(ic => ic.Mentions).Any(m => m.PersonId == userId))
+                        .Select(x => x.Id)
+                        .ToListAsync();
+
+                    accessibleIssueIds.UnionWith(mentionedIssues);
+                }
+            }
+
+            // Convert the HashSet to a List and return it
+            return accessibleIssueIds.ToList();
+        }
+
+        public async Task<string> GetIssueNumber(Guid issueId, LanguageCode languageCode)
+        {
+            // When the ticket has a prefix, a separator is chosen from the prefix's last
+            // character. If it ends in ".", ":" or "-", a space follows; otherwise a dot is added.
+            // For example, prefix "INC" and number 42 give "INC.42", and prefix "INC-" gives "INC-
+            // 42".
+            var issueSubject = await _context.Issue.Where(x => x.Id == issueId)
+                                                   .Select(x => x.IssueNoPrefix.Prefix +
+                                                             (x.IssueNoPrefix.Prefix.EndsWith(".") ||
+                                                              x.IssueNoPrefix.Prefix.EndsWith(":") ||
+                                                              x.IssueNoPrefix.Prefix.EndsWith("-")
+                                                               ? " "
+                                                               : ".") +
+                                                               x.Number)
+                                                   .FirstOrDefaultAsync() ??
+                                         await (from issue in GetEntityRepository()
+                                                join issueType in _context.IssueType on issue.IssueTypeId equals issueType.Id
+                                                join issuePrefix in _context.IssueNoPrefix on issueType.IssueNoPrefixId equals issuePrefix.Id into issuePrefiXb
+                                                from issuePrefix in issuePrefiXb.DefaultIfEmpty()
+                                                where issue.Id == issueId
+                                                select (issuePrefix!.Prefix ?? issueType.DictionaryKey) +
+                                                        (issuePrefix!.Prefix!.EndsWith(".") ||
+                                                         issuePrefix.Prefix.EndsWith(":") ||
+                                                         issuePrefix.Prefix.EndsWith("-")
+                                                          ? " "
+                                                          : ".") +
+                                                        issue.Number).FirstOrDefaultAsync();
+
+            return issueSubject;
+        }
+
+        public async Task<string> GetIssueSubject(Guid issueId)
+        {
+            var res = await GetEntityRepository()
+                                .Where(x => x.Id == issueId)
+                                .Select(x => x.Subject)
+                                .FirstOrDefaultAsync();
+
+            return res;
+        }
+
+        public async Task<string> GetIssueDescription(Guid issueId)
+        {
+            var res = await GetEntityRepository()
+                                .Where(x => x.Id == issueId)
+                                .Select(x => x.Description)
+                                .FirstOrDefaultAsync();
+
+            return res;
+        }
+
+        public async Task<string> GetIssueDescriptionPlainText(Guid issueId)
+        {
+            var res = await GetEntityRepository()
+                                .Where(x => x.Id == issueId)
+                                .Select(x => x.DescriptionPlainText)
+                                .FirstOrDefaultAsync();
+
+            return res;
+        }
+
+        /// <summary>
+        /// This finds the single ticket by the author created within the same minute and zero to
+        /// one seconds after date. Because whole-second fields are compared, sub-second parts are
+        /// ignored, and the window does not cross a minute boundary: date 10:15:59 matches only
+        /// second 59.
+        /// </summary>
+        public async Task<Guid?> GetIssueIdByIssueCreationDateAsync(DateTime date, Guid authorId)
+        {
+            var ids = await GetEntityRepository().Where(x => x.AuthorId == authorId &&
+                                                            x.CreatedDate.Value.Date == date.Date &&
+                                                            x.CreatedDate.Value.Hour == date.Hour &&
+                                                            x.CreatedDate.Value.Minute == date.Minute &&
+                                                            x.CreatedDate.Value.Second - date.Second >= 0 &&
+                                                            x.CreatedDate.Value.Second - date.Second <= 1)
+                                                 .Select(x => x.Id)
+                                                 .ToListAsync();
+
+            // Zero or several candidates are both reported as null, so an ambiguous match is never
+            // guessed.
+            if (ids.Count != 1)
+            {
+                return null;
+            }
+
+            return ids.First();
+        }
+
+        public async Task<Guid?> GetIssueTypeId(Guid issueId)
+        {
+            var issueTypeId = await GetEntityRepository().Where(x => x.Id == issueId)
+                                                         .Select(x => x.IssueTypeId)
+                                                         .FirstOrDefaultAsync();
+
+            // FirstOrDefault gives Guid.Empty for an unknown ticket. That is mapped to null so
+            // "not found" is distinguishable from a real id.
+            return issueTypeId == Guid.Empty ? null : issueTypeId;
+        }
+
+        public async Task<Guid?> GetIssueTypeSystemCode(Guid issueId)
+        {
+            var issueTypeSystemCode = await GetEntityRepository().Where(x => x.Id == issueId)
+                                                                 .Select(x => x.IssueType.SystemTypeCode)
+                                                                 .FirstOrDefaultAsync();
+
+            // Same mapping as for the type id: an unknown ticket or an empty system code both
+            // yield null.
+            return issueTypeSystemCode == Guid.Empty ? null : issueTypeSystemCode;
+        }
+
+        public async Task<string> GetIssueTypeName(Guid issueId, LanguageCode userLanguage)
+        {
+            var systemCode = await GetIssueTypeSystemCode(issueId);
+            var issueTypeGroup = await GetIssueTypesByLanguageCode(userLanguage);
+            // When no issue type group entry matches the system code, including a null code,
+            // FirstOrDefault returns the default pair, and the name is that pair's default Value.
+            var foundIssueType = issueTypeGroup.FirstOrDefault(issueType => issueType.Key.Equals(systemCode));
+
+            var issueTypeName = foundIssueType.Value;
+
+            return issueTypeName;
+        }
+
+        /// <summary>
+        /// An unknown number returns Guid.Empty rather than null, so callers must check for it. If
+        /// numbers repeat, an arbitrary match is returned.
+        /// </summary>
+        public async Task<Guid> GetIssueIdByNumber(string number)
+        {
+            var issueId = await GetEntityRepository().Where(x => x.Number == number)
+                                                     .Select(x => x.Id)
+                                                     .FirstOrDefaultAsync();
+            return issueId;
+        }
+
+        /// <summary>
+        /// As with lookup by number, a missing external key yields Guid.Empty.
+        /// </summary>
+        public async Task<Guid> GetIssueIdByExternalKey(string externalKey)
+        {
+            var issueId = await GetEntityRepository().Where(x => x.ExternalKey == externalKey)
+                                                     .Select(x => x.Id)
+                                                     .FirstOrDefaultAsync();
+            return issueId;
+        }
+    }
+}

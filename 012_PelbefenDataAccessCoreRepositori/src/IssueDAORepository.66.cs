@@ -1,0 +1,73 @@
+using AutoMapper;
+using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Core.Application;
+using Pelbefen.DataAccess.Core.CompiledModels;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.DataAccess.Core.QueryableHelpers;
+using Pelbefen.DataAccess.Core.QueryVisitors;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.Common;
+using Pelbefen.Domain.Entities.HelpDdesk;
+using Pelbefen.Domain.Entities.Maintenance;
+using Pelbefen.Domain.Entities.Maintenance.Common;
+using Pelbefen.Shared.Application;
+using Pelbefen.Shared.Utils;
+using Pelbefen.Utilities.Helpers;
+using Pelbefen.Web.DTO.Asset;
+using Pelbefen.Web.DTO.HelpDesk;
+using Pelbefen.Web.DTO.HelpDesk.Issue;
+using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
+using System.Linq.Expressions;
+using Issue = Pelbefen.Domain.Entities.HelpDdesk.Issue;
+
+namespace Pelbefen.DataAccess.Core.Repositories
+{
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    {
+        public async Task<Guid?> GetIssueAssetIdAsync(Guid issueId)
+        {
+            // Yields null both when no issue has this id and when the issue has no author agent,
+            // so callers cannot tell the two cases apart.
+            Guid? agentId = await GetEntityRepository()
+                    .Where(x => x.Id == issueId)
+                    .Select(x => x.AuthorAgentId)
+                    .FirstOrDefaultAsync();
+
+            if (agentId is not null)
+            {
+                // This assigns to a non-nullable Guid, so an agent with no asset returns
+                // Guid.Empty rather than null. When an agent has several assets, the query sets no
+                // order that decides which one is returned.
+                Guid assetId = await _context.Asset
+                    .Where(x => x.AgentId == agentId)
+                    .Select(x => x.Id)
+                    .FirstOrDefaultAsync();
+                return assetId;
+            }
+
+            return null;
+        }
+
+        public async Task<DataAccessResult<IssueWidgetAttributeDto>> GetIssueSubsidairyInfoWidgetAsync(Guid issueId)
+        {
+            try
+            {
+                // The query is filtered to this one issue, and AssetBranch is the only attribute
+                // marked as projective.
+                var widgetModel = DataProcessingHelper.ProduceWidgetObject(this.entities.Where(x => x.Id == issueId).AsQueryable(),
+                                                                  dataProcessingInstructions, nonProjectiveAttributes: [],
+                                                                  projectiveAttributes: [nameof(IssueWidgetAttributeDto.AssetBranch)]);
+                return DataAccessResult<IssueWidgetAttributeDto>.Created(widgetModel);
+            }
+            catch (Exception ex)
+            {
+                // Any exception is turned into an error result that carries only its message, so
+                // callers get no exception.
+                return DataAccessResult<IssueWidgetAttributeDto>.Error(ex.Message);
+            }
+        }
+
+    }
+}

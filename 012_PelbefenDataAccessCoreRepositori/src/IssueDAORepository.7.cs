@@ -1,0 +1,416 @@
+using AutoMapper;
+using LinqKit;
+using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities.Context;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities;
+using Pelbefen.Domain.Entities.HelpDdesk;
+using Pelbefen.Shared;
+using Pelbefen.Utilities.Extensions;
+using Pelbefen.Utilities.DataQueries;
+
+namespace Pelbefen.DataAccess.Core.Repositories;
+
+public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+{
+    /// <summary>
+    /// Gets issues who are integrated with the Jira
+    /// </summary>
+    /// <param name="dataQuery"></param>
+    /// <returns></returns>
+    public async Task<DataAccessResult<Issue>> GetJiraIssues(DataQuery? dataQuery = default)
+    {
+        // Only issues with a Jira issue id set are returned. When no query is given, an empty
+        // DataQuery is used.
+        var predicate = this.GetEntityRepository().Where(x => x.JiraIssueId != default);
+        return await this.GetAllAsync(predicate, dataQuery ?? new DataQuery());
+    }
+
+    /// <summary>
+    /// Gets the issue by number
+    /// </summary>
+    /// <param name="number"></param>
+    /// <returns></returns>
+    public async Task<Issue> GetByNumber(string number)
+    {
+        // The issue is read without tracking, so changes made to the mapped result are not saved
+        // through this context.
+        var entity = await this.GetEntityRepository().Where(x => x.Number == number).AsNoTracking().FirstOrDefaultAsync();
+
+        // Returns null when no issue carries this number. If several do, the first one is taken.
+        return entity != null ? this.mapper.Map<Issue>(entity) : default;
+    }
+
+    /// <summary>
+    /// Verifies if is issue had been already transfered to Jira by checking the transfered by atribute
+    /// </summary>
+    /// <param name="id">issue to check</param>
+    /// <returns></returns>
+    public async Task<Guid?> GetJiraTransferredBy(Guid id)
+        => await this.GetEntityRepository().Where(x => x.Id == id).Select(x => x.JiraTransferredById).FirstOrDefaultAsync();
+
+    /// <summary>
+    /// WARNING: NO TENANT SECURITY
+    /// </summary>
+    /// <param name="issueTypeId"></param>
+    /// <returns></returns>
+    public Task<bool> AnyWithType(Guid issueTypeId)
+    {
+        // IgnoreQueryFilters bypasses every global filter, so issue types across all tenants are
+        // counted.
+        return this._context.IssueType.IgnoreQueryFilters().AnyAsync(x => x.SystemTypeCode == issueTypeId);
+    }
+
+    /// <summary>
+    /// Returns the issue priority Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue priority Id</returns>
+    public async Task<Guid?> GetIssuePriorityId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.IssuePriorityId).FirstOrDefaultAsync();
+        // The empty Guid is turned into null, so a missing issue and an unset priority both come
+        // back as null to callers.
+        return id != Guid.Empty ? id : default;
+    }
+
+    /// <summary>
+    /// Returns the issue priority Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue priority Id</returns>
+    public async Task<Guid?> GetJiraIssuePriorityId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.JiraIssuePriorityId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+
+    /// <summary>
+    /// Returns the issue project Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue project Id</returns>
+    public async Task<Guid?> GetJiraIssueProjectId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.JiraProjectId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+
+    /// <summary>
+    /// Returns the issue priority name based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue priority name</returns>
+    public async Task<string?> GetIssuePriorityName(Guid issueId, LanguageCode userLanguage)
+    {
+        // HasValue keeps issues without a priority out of the query, so a null Name means no match
+        // rather than an empty navigation.
+        var issuePriority = await this.GetEntityRepository().Where(x => x.Id == issueId && x.IssuePriorityId.HasValue).Select(x => x.IssuePriority.Name).FirstOrDefaultAsync();
+        if (issuePriority is null) return default;
+        string? issuePriorityName;
+
+        //If there is no translation available for the issuePriorityName, gets the first one available
+        if (!issuePriority.Translations.Keys.Contains(userLanguage.GetEnumMemberValue()))
+            issuePriorityName = issuePriority.Translations.FirstOrDefault().Value;
+        else
+            issuePriorityName = issuePriority.Translations[userLanguage.GetEnumMemberValue()];
+
+        return issuePriorityName;
+    }
+
+    /// <summary>
+    /// Returns the issue priority external key based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue priority external key</returns>
+    public async Task<string?> GetIssuePriorityExternalKey(Guid issueId)
+    {
+        // Returns null when the issue is missing or has no priority.
+        return await this.GetEntityRepository().Where(x => x.Id == issueId && x.IssuePriorityId.HasValue).Select(x => x.IssuePriority.ExternalKey).FirstOrDefaultAsync();
+    }
+
+    /// <summary>
+    /// Returns the issue impact Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue impact Id</returns>
+    public async Task<Guid?> GetIssueImpactId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.IssueImpactId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+
+    /// <summary>
+    /// Returns the issue impact name based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue impact name</returns>
+    public async Task<string?> GetIssueImpactName(Guid issueId, LanguageCode userLanguage)
+    {
+        // There is no HasValue guard here, unlike the priority query. An issue without an impact
+        // projects a null Name and returns null.
+        var issueImpact = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.IssueImpact.Name).FirstOrDefaultAsync();
+        if (issueImpact is null) return default;
+        string? issueImpactName;
+
+        //If there is no translation available for the issueImpactName, gets the first one available
+        if (!issueImpact.Translations.Keys.Contains(userLanguage.GetEnumMemberValue()))
+            issueImpactName = issueImpact.Translations.FirstOrDefault().Value;
+        else
+            issueImpactName = issueImpact.Translations[userLanguage.GetEnumMemberValue()];
+
+        return issueImpactName;
+    }
+
+    /// <summary>
+    /// Returns the issue urgency Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue urgency Id</returns>
+    public async Task<Guid?> GetIssueUrgencyId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.IssueUrgencyId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+
+    /// <summary>
+    /// Returns the issue urgency name based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue urgency name</returns>
+    public async Task<string?> GetIssueUrgencyName(Guid issueId, LanguageCode userLanguage)
+    {
+        var issueUrgency = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.IssueUrgency.Name).FirstOrDefaultAsync();
+        if (issueUrgency is null) return default;
+        string? issueUrgencyName;
+
+        //If there is no translation available for the issueUrgencyName, gets the first one available
+        if (!issueUrgency.Translations.Keys.Contains(userLanguage.GetEnumMemberValue()))
+            issueUrgencyName = issueUrgency.Translations.FirstOrDefault().Value;
+        else
+            issueUrgencyName = issueUrgency.Translations[userLanguage.GetEnumMemberValue()];
+
+        return issueUrgencyName;
+    }
+
+    /// <summary>
+    /// Returns the issue category Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue category Id</returns>
+    public async Task<Guid?> GetIssueCategoryId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.IssueCategoryId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+
+    /// <summary>
+    /// Returns the issue category name based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue category name</returns>
+    public async Task<string?> GetIssueCategoryName(Guid issueId, LanguageCode userLanguage)
+    {
+        var issueCategory = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.IssueCategory.Name).FirstOrDefaultAsync();
+        if (issueCategory is null) return default;
+        string? issueCategoryName;
+
+        //If there is no translation available for the issueCategoryName, gets the first one available
+        if (!issueCategory.Translations.Keys.Contains(userLanguage.GetEnumMemberValue()))
+            issueCategoryName = issueCategory.Translations.FirstOrDefault().Value;
+        else
+            issueCategoryName = issueCategory.Translations[userLanguage.GetEnumMemberValue()];
+
+        return issueCategoryName;
+    }
+    /// <summary>
+    /// Builds a slash-separated path from each ancestor in the category's FullPath, in the user's
+    /// language, ending with the category's own name. Example: FullPath "a.b" with names Hardware
+    /// and Laptops, and own name Docking, gives "Hardware/Laptops/Docking".
+    /// </summary>
+    public async Task<string?> GetIssueCategoryFullPathName(Guid issueId, LanguageCode userLanguage)
+    {
+        var issue = await this.GetEntityRepository().AsNoTracking().Where(x => x.Id == issueId).FirstOrDefaultAsync();
+        if (issue is null) return default;
+        // Runs as a second query because the first one loads the issue without its category.
+        var issueCategory = await this._context.IssueCategory.AsNoTracking().Where(x => x.Id == issue.IssueCategoryId).FirstOrDefaultAsync();
+        if (issueCategory is null) return default;
+        // Uses the user's language when that key exists, otherwise the first translation. With no
+        // translations at all, FirstOrDefault gives a default pair and the name is null.
+        string issueCategoryName = issueCategory.Name.Translations.Keys.Contains(userLanguage.GetEnumMemberValue()) ? issueCategory.Name.Translations[userLanguage.GetEnumMemberValue()] : issueCategory.Name.Translations.FirstOrDefault().Value;
+        // FullPath must hold only dot-separated Guids, because each part goes through Guid.Parse,
+        // which throws on any other text, including the empty part left by a leading, trailing or
+        // doubled dot.
+        var path = issueCategory.FullPath.Split(".");
+        string result = string.Empty;
+
+        foreach (var part in path)
+        {
+            var guid = Guid.Parse(part);
+            // One query runs per path segment, so the number of round trips grows with the depth
+            // of the category.
+            var categoryEntry = await this._context.IssueCategory.AsNoTracking().Where(x => x.Id == guid).FirstOrDefaultAsync();
+            // Ancestors that are not found, for example because a query filter hides them, are
+            // left out of the path rather than ending the lookup.
+            if (categoryEntry is null) continue;
+            var partName = categoryEntry.Name.Translations.Keys.Contains(userLanguage.GetEnumMemberValue()) ? categoryEntry.Name.Translations[userLanguage.GetEnumMemberValue()] : categoryEntry.Name.Translations.FirstOrDefault().Value;
+
+            result += $"{partName}/";
+        }
+
+        // Each segment adds a trailing slash, so the category's own name is appended with no
+        // separator in between.
+        return $"{result}{issueCategoryName}";
+    }
+    /// <summary>
+    /// Returns the issue relations with configuration items Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue relations with configuration items Id</returns>
+    public async Task<List<Guid?>?> GetIssueRelatedConfigurationItemIds(Guid issueId)
+    {
+        // Only relations that have a configuration item are kept. An empty list is turned into
+        // null, so callers test for null rather than for count.
+        var result = await this._context.IssueRelation.Where(x => x.IssueId == issueId && x.ConfigurationItemId != default).Select(x => x.ConfigurationItemId).ToListAsync();
+        return result.Any() ? result : default;
+    }
+
+    /// <summary>
+    /// Returns the issue reporter Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue reporter Id</returns>
+    public async Task<Guid?> GetIssueReporterId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.ReporterId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+
+    /// <summary>
+    /// Returns the issue reporter user group Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue reporter user group Id</returns>
+    public async Task<Guid?> GetIssueReporterUserGroupId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.ReporterUserGroupId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+
+    /// <summary>
+    /// Returns the issue service recipient Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue service recipient Id</returns>
+    public async Task<Guid?> GetIssueServiceRecipientId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.ServiceRecipientId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+
+    /// <summary>
+    /// Returns the issue reporter organization Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue reporter organization Id</returns>
+    public async Task<Guid?> GetIssueReporterOrganizationId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.ReporterOrganizationId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+
+    /// <summary>
+    /// Returns the issue reporter organizational structure Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue reporter organizational structure Id</returns>
+    public async Task<Guid?> GetIssueReporterOrganizationalStructureId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.ReporterOrganizationalStructureId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+
+    /// <summary>
+    /// Returns the issue reporter location structure Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue reporter location structure Id</returns>
+    public async Task<Guid?> GetIssueReporterLocationStructureId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.ReporterLocationStructureId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+
+    /// <summary>
+    /// Returns the issue reporter first identity Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue reporter first identity Id</returns>
+    public async Task<Guid?> GetIssueReporterFirstIndentityId(Guid issueId)
+    {
+        // The filter makes sure the reporter has at least one identity, so the projection never
+        // reads an identity from an empty set. With no match, FirstOrDefaultAsync gives
+        // Guid.Empty, which becomes null.
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId && x.Reporter.UserIdentity != null && x.Reporter.UserIdentity.Count > 0).Select(x => x.Reporter.UserIdentity.FirstOrDefault().Id).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default(Guid?);
+    }
+
+    /// <summary>
+    /// Returns the issue reporter first manager Id based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue reporter first manager Id</returns>
+    public async Task<Guid?> GetIssueReporterFirstManagerId(Guid issueId)
+    {
+        // When the reporter lookup finds nothing, the manager query can match no person and
+        // returns null.
+        var reporterId = await this.QueryIssueReporterId(issueId);
+        var id = await this._context.OrganizationPerson.Where(x => x.PersonId == reporterId).Select(x => x.ManagerId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+
+    //Get ITM Agent ID
+    public async Task<int?> GetIssueAuthorITMAgentId(Guid issueId)
+    {
+        // Both conditions are needed: a missing issue and an issue without an author agent each
+        // return null rather than a value.
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId && x.AuthorAgent != null).Select(x => x.AuthorAgent.ITMAgentId).FirstOrDefaultAsync();
+        return id;
+    }
+
+    /// <summary>
+    /// Returns the issue reporter agent ID based in the issue Id
+    /// 
+    /// </summary>
+    public async Task<Guid?> GetIssueAuthorAgentAssetId(Guid issueId)
+    {
+        //First part of the query is based in the relation between issue with the asset
+        var result = await this._context.IssueRelation.Where(x => x.IssueId == issueId && x.AssetId != default && x.ConfigurationItemId == default).Select(x => x.AssetId).FirstOrDefaultAsync();
+        //Will return if we have the result
+        if (result is not null) return result;
+
+        // The author id is read in a subquery inside the same statement, so a missing issue or
+        // author yields no identity and the method returns null.
+        var user = await _context.UserIdentity.Where(x => x.PersonId == GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.AuthorId).FirstOrDefault()).FirstOrDefaultAsync();
+        if (user == null) return default!;
+        // Matches the first asset whose ExternalId occurs anywhere in the DevicesId text. This is
+        // a substring test, so an id that is contained in a longer one also matches.
+        var computer = string.IsNullOrEmpty(user.DevicesId) ? null : (await _context.Asset.FirstOrDefaultAsync(x => x.ExternalId != null && user.DevicesId.Contains(x.ExternalId)));
+        if (computer == null) return default!;
+
+        return computer.Id;
+    }
+
+    /// <summary>
+    /// Returns the issue reporter ID based in the issue Id
+    /// </summary>
+    /// <param name="issueId">issue Id</param>
+    /// <returns>the related issue report Id</returns>
+    public async Task<Guid?> GetIssueAuthorId(Guid issueId)
+    {
+        var id = await this.GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.AuthorId).FirstOrDefaultAsync();
+        return id != Guid.Empty ? id : default;
+    }
+}

@@ -1,0 +1,269 @@
+using AutoMapper;
+using LinqKit;
+using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.Domain.Specifications.KnowledgeBases;
+using Pelbefen.Shared;
+using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Utilities.Extensions;
+using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Text.Json;
+using System.Threading.Tasks;
+
+namespace Pelbefen.DataAccess.Core.Repositories
+{
+    public partial class KnowledgeBasePostDAORepository : CRUDDAORepository<KnowledgeBasePost, KnowledgeBasePostEF>
+    {
+        // only to keep naming convention
+        public DbSet<KnowledgeBasePostEF> EFContext { get => _context.KnowledgeBasePost; }
+
+
+        public KnowledgeBasePostDAORepository(
+            EntityContext context, IMapper mapper) : base(context, mapper) { }
+
+        protected override DbSet<KnowledgeBasePostEF> GetEntityRepository()
+        {
+            return _context.KnowledgeBasePost;
+        }
+
+
+        public async override Task<DataAccessResult<KnowledgeBasePost>> GetAsync(Guid id, DataQuery dataQuery)
+        {
+            var post = await base.GetAsync(id, dataQuery);
+
+            var result = post.Data.FirstOrDefault();
+            if (result != null)
+            {
+                var relations = await _context.KnowledgeBasePostRelation
+                    .FirstOrDefaultAsync(x => x.KnowledgeBasePostId == result.Id
+                            && !x.FileAttachmentId.HasValue
+                        );
+
+                if (relations != null)
+                {
+                    result.KnowledgeBaseCategoryId = relations.KnowledgeBaseCategoryId;
+                    result.KnowledgeBaseId = relations.KnowledgeBaseId;
+                }
+
+            }
+            return post;
+        }
+
+        public async Task<DataAccessResult<KnowledgeBasePost>> GetAsNoTrackingAsync(Guid id, DataQuery? dataQuery = null)
+        {
+            var q = GetEntityRepository()
+                  .AsNoTracking();
+
+            return await base.GetAsync(q, id, dataQuery ?? new DataQuery());
+        }
+
+        public IQueryable<KnowledgeBasePostEF> CreateBaseQueryForAll(Guid userId, List<Guid> userGroupIds, List<KnowledgeBaseDataAccessLevel> accesslevels)
+        {
+            Expression<Func<KnowledgeBasePostEF, bool>> accessible = new KnowledgeBasePostAccessibleSpecification(accesslevels).ToExpression();
+            IQueryable<KnowledgeBasePostEF> q = GetEntityRepository()
+                    .Where(accessible);
+
+            return q;
+        }
+
+        public async Task<DataAccessResult<KnowledgeBasePost>> GetAsync(Guid id, Guid userId, List<Guid> userGroupIds, List<KnowledgeBaseDataAccessLevel> accesslevels, DataQuery dataQuery)
+        {
+            IQueryable<KnowledgeBasePostEF> q = CreateBaseQueryForAll(userId, userGroupIds, accesslevels);
+
+            var post = await base.GetAsync(q, id, dataQuery);
+
+            var result = post.Data.FirstOrDefault();
+            if (result != null)
+            {
+                var relations = await _context.KnowledgeBasePostRelation
+                    .FirstOrDefaultAsync(x => x.KnowledgeBasePostId == result.Id
+                            && !x.FileAttachmentId.HasValue
+                        );
+
+                if (relations != null)
+                {
+                    result.KnowledgeBaseCategoryId = relations.KnowledgeBaseCategoryId;
+                    result.KnowledgeBaseId = relations.KnowledgeBaseId;
+                }
+
+            }
+            return post;
+        }
+
+        public async Task<List<Guid>> GetAllIdsAsync(IQueryable<KnowledgeBasePostEF> q)
+        {
+            var result = await q
+                        .Where(x => !x.ParentId.HasValue)
+                        .Select(x => x.Id)
+                        .ToListAsync();
+            return result;
+        }
+
+        public Task<DataAccessResult<KnowledgeBasePost>> GetAllScheduledToPublish(DataQuery dataQuery)
+        {
+            return base.GetAllAsync(
+               GetEntityRepository()
+                   .Where(item => item.ParentId == null
+                              && item.PostStatus.SystemStatusCode == (int)EKnowledgeBasePostStatus.APPROVED
+                              && item.PublishDate < DateTime.Now),
+               dataQuery
+           );
+        }
+
+        public Task<DataAccessResult<KnowledgeBasePost>> GetAllPublishedToExpire(DataQuery dataQuery)
+        {
+            return base.GetAllAsync(
+               GetEntityRepository()
+                   .Where(item => item.ParentId == null
+                              && item.PostStatus.SystemStatusCode == (int)EKnowledgeBasePostStatus.PUBLISHED
+                              && item.ExpirationDate.HasValue && item.ExpirationDate.Value < DateTime.Now),
+               dataQuery
+           );
+        }
+
+        public async Task<DataAccessResult<KnowledgeBasePostSummaryDto>> GetAllAsync(
+            Guid userId,
+            List<Guid> userGroupIds,
+            Guid? knowledgeBaseId,
+            Guid? knowledgeBaseCategoryId,
+            string searchText,
+            bool withNoCategory,
+            bool withSubCategoryPosts,
+            List<KnowledgeBaseDataAccessLevel> accesslevels,
+            DataQuery dataQuery)
+        {
+            IQueryable<KnowledgeBasePostEF> q = CreateBaseQueryForAll(userId, userGroupIds, accesslevels);
+
+            // if we are searching a specific category
+            if (knowledgeBaseCategoryId.HasValue)
+            {
+                Expression<Func<KnowledgeBasePostEF, bool>> categoryPostsScpec = (item) =>
+                       item.KnowledgeBasePostRelation.Any(r => r.KnowledgeBaseCategoryId == knowledgeBaseCategoryId.Value);
+                q = q.Where(categoryPostsScpec);
+
+                if (withSubCategoryPosts)
+                {
+
+                    Expression<Func<KnowledgeBaseCategoryEF, bool>> withReadAccessCheck = (item) =>
+                        item.KnowledgeBaseCategoryResponsibleReaderGroup.Any(u => userGroupIds.Contains(u.UserGroupId))
+                        || item.KnowledgeBaseCategoryResponsibleReaderUser.Any(u => u.UserId == userId);
+
+                    Expression<Func<KnowledgeBasePostEF, bool>> postForSubCategories = (item) =>
+                        item.KnowledgeBasePostRelation
+                            .Where(r => r.KnowledgeBaseCategory.KnowledgeBaseCategoryId.HasValue)
+                            .Any(r =>
+                                r.KnowledgeBaseCategory.KnowledgeBaseCategoryId.Value == knowledgeBaseCategoryId.Value
+                                && withReadAccessCheck.Invoke(r.KnowledgeBaseCategory)
+                        );
+
+                    q = q.Where(postForSubCategories);
+
+                }
+            }
+
+            if (withNoCategory)
+            {
+                q = q.Where(item => !item.KnowledgeBasePostRelation.Any());
+            }
+
+
+            if (!String.IsNullOrEmpty(searchText))
+            {
+                q = q.SearchInPostContent(_context, searchText);
+            }
+
+            return await base.GetAllAsync(q, dataQuery);
+        }
+
+
+        public async Task<DataAccessResult<KnowledgeBasePostSummaryDto>> GetLastPostsBasesAsync(
+            List<KnowledgeBaseDataAccessLevel> accesslevels,DataQuery dataQuery)
+        {
+            var userId = dataQuery.Where[0].ClientDTO["scopeUserId"].GetGuid();
+            var userGroupIds = new List<Guid>();
+
+            var group = (dataQuery.Where[0].ClientDTO["scopeUserGroupIds"] as JsonElement?);
+            if (group.HasValue)
+            {
+                foreach (var gId in (dataQuery.Where[0].ClientDTO["scopeUserGroupIds"] as JsonElement?).Value.EnumerateArray())
+                {
+                    userGroupIds.Add(gId.GetGuid());
+                }
+            }
+
+            IQueryable<KnowledgeBasePostEF> q = CreateBaseQueryForAll(userId, userGroupIds, accesslevels);
+
+            q = q.OrderByDescending(x => x.ModifiedDateUtc);
+            return await base.GetAllAsync(q, dataQuery);
+        }
+
+
+        public DataAccessResult<KnowledgeBaseCategory> GetCategoryChildsRecuresive(Guid KnowledgeBaseCategoryId)
+        {
+            var entity = _context.KnowledgeBaseCategory.Find(KnowledgeBaseCategoryId);
+
+            var categories = GetExpiredCatChilds(entity).ToList();
+
+            var result = new DataAccessResult<KnowledgeBaseCategory>(mapper.Map<List<KnowledgeBaseCategory>>(categories));
+
+            return result;
+
+            static IEnumerable<KnowledgeBaseCategoryEF> GetExpiredCatChilds(KnowledgeBaseCategoryEF item)
+            {
+                yield return item;
+                if (item.KnowledgeBaseCategoryEF1 != null)
+                    foreach (var child in item.KnowledgeBaseCategoryEF1)
+                        foreach (var grandChild in GetExpiredCatChilds(child))
+                            yield return grandChild;
+            }
+        }
+
+        public Task<DataAccessResult<KnowledgeBasePost>> GetAllForKnowledgeBaseCategory(Guid knowledgeBaseBategoryId)
+        {
+            return base.GetAllAsync(
+                GetEntityRepository()
+                    .Where(x => !x.ParentId.HasValue)
+                    .Where(item => item.KnowledgeBasePostRelation.Any(r => r.KnowledgeBaseCategoryId == knowledgeBaseBategoryId))
+                , new DataQuery());
+        }
+
+        public Task<DataAccessResult<KnowledgeBasePost>> GetAllDeletedForKnowledgeBaseCategory(Guid knowledgeBaseBategoryId)
+        {
+            return base.GetAllAsync(
+                GetEntityRepository()
+                    .Where(x => !x.ParentId.HasValue)
+                    .Where(item => item.PostStatus.SystemStatusCode == (int)EKnowledgeBasePostStatus.DELETED
+                                   && item.KnowledgeBasePostRelation.Any(r => r.KnowledgeBaseCategoryId == knowledgeBaseBategoryId))
+                , new DataQuery());
+        }
+
+        public async Task<DataAccessResult<KnowledgeBasePostSummaryDto>> GetAllAsync(IQueryable<KnowledgeBasePostEF> query, DataQuery dataQuery)
+        {
+            var indexOfTimestampProperty = dataQuery?.Filters?.Props?.FindIndex(item => item.Id == "timestamp") ?? -1;
+
+            if (indexOfTimestampProperty != -1)
+            {
+                var timestampProperty = dataQuery.Filters.Props[indexOfTimestampProperty];
+                dataQuery.Filters.Props.RemoveAt(indexOfTimestampProperty);
+
+                var where = timestampProperty.Filter.Where;
+
+                timestampProperty.Filter.Where = PredicateBuilder.New<KnowledgeBasePostEF>(false)
+                    .Or((item, key) => where.Invoke(GetTimestamp(item), key));
+
+                dataQuery.Filters.Props.Add(timestampProperty);
+            }
+
+            return await base.GetAllAsync(query, dataQuery);
+        }
+    }
+}

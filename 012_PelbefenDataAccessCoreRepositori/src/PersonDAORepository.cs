@@ -1,0 +1,358 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using AutoMapper;
+using LinqKit;
+using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.DataAccess.Core.Parsers;
+using Pelbefen.DataAccess.Core.Parsers.Filters.Helpers;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using Pelbefen.Domain.Entities.Users;
+using Pelbefen.Domain.Specifications.Persons;
+using Pelbefen.Shared;
+using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Web.DTO.Core.Person;
+using Pelbefen.Web.DTO.Core.Person.Queries;
+
+namespace Pelbefen.DataAccess.Core.Repositories
+{
+    public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
+    {
+        public PersonDAORepository(EntityContext context, IMapper mapper) : base(context, mapper) { }
+
+        protected override DbSet<PersonEF> GetEntityRepository()
+        {
+            return _context.Person;
+        }
+
+        public async Task<Guid?> GetFirstId()
+        {
+            var result = await _context.Person
+            .Select(x => x.Id)
+            .FirstOrDefaultAsync();
+            return result != default ? result : null;
+        }
+
+        #region GenericOverride
+ 
+        public override async Task<DataAccessResult<Person>> GetAllAsync(DataQuery dataQuery)
+        {
+            var query = await CreateBaseQueryForGetAll(dataQuery, null);
+            return await base.GetAllAsync(query, dataQuery);
+        }
+
+        public async Task<DataAccessResult<Person>> GetAllAsync(DataQuery dataQuery, List<PersonDataAccessLevel> accessLevels)
+        {
+            var query = await CreateBaseQueryForGetAll(dataQuery, accessLevels);
+            return await base.GetAllAsync(query, dataQuery);
+        }
+
+
+        public async Task<DataAccessResult<PersonGridInlineDto>> GetAllForGrid(GetPersonGridInlineListQuery dataQuery, List<PersonDataAccessLevel> accessLevels)
+        {
+            
+            var query = await CreateBaseQueryForGetAll(dataQuery, accessLevels);
+            // Grid filters apply to entities before projecting to the inline DTO; sorting and
+            // paging apply to the projected DTO query.
+            var query2 = query 
+                .GridInlineFiltering(dataQuery)
+                .Select(dataQuery.SelectFields<PersonEF,PersonGridInlineDto>());
+                
+
+            return new DataAccessResult<PersonGridInlineDto>(await query2.GridInlineSorting(dataQuery).GridInlinePaging(dataQuery));
+            
+        }
+
+        public async Task<bool> IsJiraPerson(Guid id)
+        {
+            var query = await CreateBaseQueryForGetAll(new DataQuery(), null);
+
+            // A person counts as linked to the tracker only when JiraUserId is set; an unknown id
+            // gives false.
+            return await query.Where(x => x.Id == id && x.JiraUserId != null).AnyAsync();
+        }
+        public async Task<int> EditJiraUserId(Guid id, string jiraUserId)
+        {
+            var query = await CreateBaseQueryForGetAll(new DataQuery(), null);
+
+            // ExecuteUpdateAsync runs one UPDATE in the database, skips the change tracker, and
+            // returns the number of rows changed: 0 when no person matched, otherwise 1 per
+            // matching row. Already tracked PersonEF instances keep their old JiraUserId.
+            return await query.Where(x => x.Id == id).ExecuteUpdateAsync(x =>
+                {
+                    x.SetProperty(y => y.JiraUserId, jiraUserId);
+                }
+            );
+        }
+
+        public async Task<DataAccessResult<Person>> GetAllJiraAsync(DataQuery dataQuery)
+        {
+            var query = await CreateBaseQueryForGetAll(dataQuery, null);
+            query = query.Where(x => x.JiraUserId != null);
+            return await base.GetAllAsync(query, dataQuery);
+        }
+        
+        public async Task<DataAccessResult<Person>> GetAllJiraAvailableToAssign(DataQuery dataQuery, List<PersonDataAccessLevel> accessLevels = null)
+        {
+            var q = await CreateBaseQueryForGetAll(dataQuery, accessLevels);
+
+
+            q = q.Where(x => x.JiraUserId != null);
+
+            // A null list means no access-level restriction at this step; an empty list is still
+            // passed to the specification.
+            if (accessLevels != null)
+            {
+                var personAccessibleSpecification = new PersonAccessibleSpecification(accessLevels);
+                q = q.Where(personAccessibleSpecification.ToExpression());
+            }
+            // The role ids are loaded first, so the person filter below only tests the role id
+            // lists of identities and groups.
+            int _permissionCode = 100;
+            var rolesWithPermission = await _context.Role
+                .Where(r => r.RolePermissions.Any(rp => rp.Permission.Code == _permissionCode))
+                .Select(r => r.Id)
+                .ToListAsync();
+            
+            // A person qualifies either through a role on any of their user identities or through
+            // the default role of any group they belong to. Either route is enough.
+            q = q.Where(p =>
+                p.UserIdentity.Any(identity =>
+                    identity.UserIdentityRole.Any(role =>
+                        rolesWithPermission.Contains(role.RoleId)
+                    )
+                ) ||
+                p.UserGroupMember.Any(group => rolesWithPermission.Contains(group.UserGroup.DefaultRoleId.Value))
+            );
+
+            return await GetAllAsync(q, dataQuery);
+        }
+
+        /// <summary>
+        /// Synchronous variant; it blocks the thread for the query. A person is a manager when any
+        /// organization entry names them as ManagerId.
+        /// </summary>
+        public bool HasSubordinates(Guid id)
+        {
+            return _context.OrganizationPerson.Any(x => x.ManagerId == id);
+        }
+
+        public Task<bool> HasSubordinatesAsync(Guid id)
+        {
+            return _context.OrganizationPerson.AnyAsync(x => x.ManagerId == id);
+        }
+
+        public override Task<DataAccessResult<Person>> GetAsync(Guid id, DataQuery dataQuery)
+        {
+                  IQueryable<PersonEF> q;
+
+        // Remove takes "UserIdentity" out of the caller's own With list, so the DataQuery is
+        // changed for anything that reuses it. The result is true only when the entry was present;
+        // a null With gives null, which takes the else branch.
+        var wasFilter = dataQuery.With?.Remove("UserIdentity");
+        if (wasFilter == true)
+        {
+            q = GetEntityRepository().Include(x => x.UserIdentity.Where(u => !u.RemovedDate.HasValue ));
+        }
+        else
+        {
+            q = GetEntityRepository();
+        }
+        q = ApplyWith(q, dataQuery);
+
+
+            return base.GetAsync(q,id, dataQuery);
+        }
+
+        public Task<DataAccessResult<Person>> GetAsNoTrackingAsync(Guid id, DataQuery dataQuery)
+        {
+            IQueryable<PersonEF> query = GetEntityRepository();
+
+            query = ApplyWith(query.AsNoTracking(), dataQuery);
+            return base.GetAsync(query, id, dataQuery);
+        }
+
+
+        public Task<DataAccessResult<Person>> GetAsync(Guid id, DataQuery dataQuery, List<PersonDataAccessLevel> accessLevels)
+        {
+            IQueryable<PersonEF> q;
+
+            // Same removal as in the override: the caller's With list loses "UserIdentity", and
+            // the filtered include below replaces it.
+            var wasFilter = dataQuery.With?.Remove("UserIdentity");
+            q = GetEntityRepository();
+
+            if (accessLevels != null)
+            {
+                var personAccessibleSpecification = new PersonAccessibleSpecification(accessLevels);
+                q = q.Where(personAccessibleSpecification.ToExpression());
+            }
+
+            if (wasFilter == true)
+            {
+                q = q.Include(x => x.UserIdentity.Where(u => !u.RemovedDate.HasValue));
+            }
+
+            q = ApplyWith(q, dataQuery);
+
+            return base.GetAsync(q, id, dataQuery);
+        }
+
+        /// <summary>
+        /// Projects fixed columns into Person instead of loading the full entity. Removed people
+        /// are not filtered out, and the list holds zero or one entry.
+        /// </summary>
+        public async Task<DataAccessResult<Person>> GetAsync(Guid id)
+        {
+            var result = await _context.Person
+                .Where(x => x.Id == id)
+                .Select(x => new Person()
+                {
+                    Id = x.Id,
+                    FirstName = x.FirstName,
+                    LastName = x.LastName,
+                    DisplayName = x.DisplayName,
+                    Gender = x.Gender,
+                    DirectoryServiceDn = x.DirectoryServiceDn,
+                    DirectoryServiceObjectId = x.DirectoryServiceObjectId,
+                    PhotoFileResourceId = x.PhotoFileResourceId,
+                    DomainControllerId = x.DomainControllerId,
+                    Disabled = x.Disabled,
+                    Language = x.Language,
+                    RedmineUserId = x.RedmineUserId,
+                    UserLogins = x.UserLogins,
+                    OrganizationalStructures = x.OrganizationalStructures,
+                    Absent = x.Absent,
+                    RemovedById = x.RemovedById,
+                    RemovedDate = x.RemovedDate,
+                    ExternalKey = x.ExternalKey,
+                    ExternalName = x.ExternalName,
+                    IsVIP = x.IsVIP,
+                }
+                 )
+                .ToListAsync();
+
+            return new DataAccessResult<Person>(result);
+        }
+
+        public async Task<DataAccessResult<Person>> GetAsNoTrackingAsync(Guid id)
+        {
+            IQueryable<PersonEF> q = GetEntityRepository();
+
+            // Only people without a RemovedDate are found; a removed id gives an empty result.
+            q = q.Where(x => !x.RemovedDate.HasValue);
+
+            return await base.GetAsync(q.AsNoTracking(), id, new DataQuery());
+        }
+
+        public Task<DataAccessResult<Person>> GetAllAsNoTracking()
+        {
+            var query = GetEntityRepository();
+
+            // The whole person table except removed rows, untracked, with a default DataQuery.
+            return base.GetAllAsync(query.Where(x => !x.RemovedDate.HasValue).AsNoTracking(), new DataQuery());
+        }
+
+        #endregion
+
+        #region Specific methods
+
+        public Task<DataAccessResult<Person>> GetAllAssociatedWithDocumentAsync(Guid documentId, DataQuery dataQuery)
+        {
+            return GetAllAsync(
+                _context.Person.Where(x => x.DocumentRelation.Any(y => y.DocumentId == documentId)), dataQuery);
+        }
+
+        public Task<List<Person>> GetAllAssociatedWithDocumentForListAsync(Guid documentId)
+        {
+            // Names come from the copies stored on the relation row, not from the Person table, so
+            // they show the values held on that row. Only Id and the two names are set.
+            var query = from issue in _context.DocumentRelation
+                        where issue.DocumentId == documentId && issue.PersonId != null
+                        select new Person()
+                        {
+                            // Safe to read Value because the where clause drops rows with a null
+                            // PersonId.
+                            Id = issue.PersonId.Value,
+                            FirstName = issue.PersonFirstName,
+                            LastName = issue.PersonLastName
+                        };
+
+            return query.ToListAsync();
+        }
+
+        /// <summary>
+        /// A null contextId matches only relations whose context is also null; it does not mean
+        /// "any context".
+        /// </summary>
+        public Task<DataAccessResult<Person>> GetAllAssociatedWithIssueAsync(Guid issueId, Guid? contextId)
+        {
+            return GetAllAsync(
+                _context.Person.Where(x => x.IssueRelation.Any(y => y.IssueId == issueId && y.IssueRelationContextId == contextId)), new DataQuery());
+        }
+
+        public Task<DataAccessResult<Person>> GetAllAssociatedWithIssueAsync(Guid issueId, Guid? contextId, DataQuery dataQuery)
+        {
+            return GetAllAsync(
+                _context.Person.Where(x => x.IssueRelation.Any(y => y.IssueId == issueId && y.IssueRelationContextId == contextId)), dataQuery);
+        }
+
+
+        public async Task<DataAccessResult<Person>> GetAllAssigneePersonsOfIssue(Guid issueId, DataQuery dataQuery)
+        {
+            // Assignees come back in the order they were linked to the issue, by the relation's
+            // CreatedDate. A person linked twice appears twice.
+            IQueryable<PersonEF> query = _context.IssueRelation
+               .Where(x => x.IssueId == issueId && x.PersonId != null && x.IssueRelationContext.SystemCode == IssuePersonRelationContextCode.Assignee)
+               .Include(x => x.Person).ThenInclude(x => x.UserIdentity)
+               .OrderBy(x => x.CreatedDate)
+               .Select(x => x.Person);
+
+            return await GetAllAsync(query, dataQuery);
+        }
+
+        public async Task<List<Person>> GetAllAssigneePersonsOfIssueAsNoTracking(Guid issueId)
+        {
+           var result = await _context.IssueRelation
+                .Where(x => x.IssueId == issueId && x.PersonId != null && x.IssueRelationContext.SystemCode == IssuePersonRelationContextCode.Assignee)
+                .Include(x => x.Person)
+                .ThenInclude(x => x.UserIdentity)
+                .OrderBy(x => x.CreatedDate)
+                .Select(x => x.Person).AsNoTracking()
+                .ToListAsync();
+
+            return _mapper.Map<List<Person>>(result);
+        }
+
+        /// <summary>
+        /// Only relations in the NewPerson context, oldest first. The element type stays nullable
+        /// even though nulls are filtered out.
+        /// </summary>
+        public Task<List<Guid?>> GetAllNewPersonIdsOfIssue(Guid issueId)
+        {
+            return _context.IssueRelation
+                .Where(x => x.IssueId == issueId && x.PersonId != null && x.IssueRelationContext.SystemCode == IssuePersonRelationContextCode.NewPerson)
+                .OrderBy(x => x.CreatedDate)
+                .Select(x => x.PersonId).ToListAsync();
+        }
+        
+        /// <summary>
+        /// Same rows and order as GetAllAssigneePersonsOfIssue, but only the ids, unwrapped to
+        /// Guid.
+        /// </summary>
+        public Task<List<Guid>> GetAllAssigneePersonIdsOfIssue(Guid issueId)
+        {
+            return _context.IssueRelation
+                .Where(x => x.IssueId == issueId)
+                .Where(x => x.PersonId != null)
+                .Where(x => x.IssueRelationContext.SystemCode == IssuePersonRelationContextCode.Assignee)
+                .OrderBy(x => x.CreatedDate)
+                .Select(x => x.PersonId.Value).ToListAsync();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,124 @@
+using AutoMapper;
+using LinqKit;
+using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.DataAccess.Entities.Models.Translations;
+using Pelbefen.Domain.Entities.Translations;
+using Pelbefen.Shared;
+using Pelbefen.Utilities.DataQueries;
+
+namespace Pelbefen.DataAccess.Core.Repositories;
+
+public class TranslationDAORepository : CRUDDAORepository<Translation, TranslationEF>
+{
+    public TranslationDAORepository(EntityContext context, IMapper mapper) : base(context, mapper) { }
+
+    protected override DbSet<TranslationEF> GetEntityRepository()
+    {
+        return _context.Translations;
+    }
+
+    public async Task<Translation> GetAsync(DataQuery dataQuery, Guid? id)
+    {
+        // Returns null when no translation has this id. The dataQuery is applied after the id
+        // filter.
+        var result = (await GetAllAsync(GetEntityRepository().Where(x => x.Id == id), dataQuery)).Data?.FirstOrDefault();
+        return result;
+    }
+
+    public virtual Task<Helpers.DataAccessResult<Translation>> GetAllAsync(DataQuery dataQuery, string key)
+    {
+        return GetAllAsync(GetEntityRepository().Where(x => x.Key == key), dataQuery);
+    }
+
+    public virtual Task<Helpers.DataAccessResult<Translation>> GetAllAsync(DataQuery dataQuery, List<string> keys)
+    {
+        return GetAllAsync(GetEntityRepository().Where(x => keys.Contains(x.Key)), dataQuery);
+    }
+
+    /// <summary>
+    /// With keys null, every translation is returned. Otherwise only those whose Key is in the list
+    /// are returned.
+    /// </summary>
+    public virtual Task<Helpers.DataAccessResult<Translation>> GetAllAsync(DataQuery dataQuery, LanguageCode languageCode, List<string> keys = null)
+    {
+        if (keys == null)
+            return GetAllAsync(GetEntityRepository(), dataQuery);
+        else
+            return GetAllAsync(GetEntityRepository().Where(x => keys.Contains(x.Key)), dataQuery);
+    }
+
+    public async Task<bool> ExistsKey(string key)
+    {
+        // Both sides are upper-cased, so key matching ignores case.
+        return await _context.Translations.Where(c => c.Key.ToUpper() == key.ToUpper()).AnyAsync();
+    }
+
+    public Task<int> CountStartingWithKey(string key)
+    {
+        // Counts keys that begin with the given prefix, ignoring case.
+        return _context.Translations.Where(c => c.Key.ToUpper().StartsWith(key.ToUpper())).CountAsync();
+    }
+
+    public async Task RemoveWithKey(string key)
+    {
+        // A null or blank key removes nothing.
+        if (string.IsNullOrWhiteSpace(key)) { return; }
+
+        // Entries are loaded along with the translation so each one can be marked for removal.
+        var forRemove = await _context.Translations
+            .Include(x => x.Entries)
+            .Where(c => c.Key.ToUpper() == key.ToUpper()).FirstOrDefaultAsync();
+
+        if (forRemove != null)
+        {
+            // Removal is only tracked here. Nothing is deleted until the caller saves the context.
+            _context.Translations.Remove(forRemove);
+
+            foreach (var entry in forRemove.Entries)
+            {
+                _context.TranslationEntry.Remove(entry);
+            }
+        }
+    }
+
+    public override Task<Helpers.DataAccessResult<Translation>> GetAllAsync(DataQuery dataQuery)
+    {
+        // Entries come back ordered by language code.
+        var query = _context.Translations.Include(x => x.Entries.OrderBy(t => t.LanguageCode));
+
+        new Helpers.DataFilterBuilder<TranslationEF>()
+            .AddFilterProvider(x =>
+            {
+                // The filter text is upper-cased so that, with the upper-cased entry text,
+                // matching ignores case. A null value is turned into an empty string.
+                var value = (x.Value?.ToString() ?? "").ToString().ToUpper();
+                // A translation passes the filter when it has an entry in that language whose text
+                // contains the value.
+                if (x.Member == "TranslationPl") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.Pl && e.Text.ToUpper().Contains(value));
+                else if (x.Member == "TranslationEn") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.En && e.Text.ToUpper().Contains(value));
+                else if (x.Member == "TranslationDe") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.De && e.Text.ToUpper().Contains(value));
+                else if (x.Member == "TranslationEs") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.Es && e.Text.ToUpper().Contains(value));
+                // Members other than the four translation columns get no filter from this
+                // provider.
+                return null;
+            })
+            .AddSortProvider(x =>
+            {
+                // Sorting uses the text of the first entry in the requested language. A
+                // translation with no such entry sorts by a null text.
+                if (x.Member == "TranslationPl") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.Pl).Text;
+                else if (x.Member == "TranslationEn") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.En).Text;
+                else if (x.Member == "TranslationDe") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.De).Text;
+                else if (x.Member == "TranslationEs") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.Es).Text;
+                // Members other than the four translation columns get no sort from this provider.
+                return null;
+            })
+            .BuildAndApply(dataQuery.DataSourceRequest);
+
+
+        // The query with entries included is handed to the base class together with the dataQuery.
+        return base.GetAllAsync(query, dataQuery);
+    }
+}

@@ -1,0 +1,26 @@
+using MediatR;
+using Microsoft.AspNetCore.Mvc;
+using Pelbefen.Web.DTO.AgentsInventory.HardwareScans.Queries;
+using Pelbefen.Web.API.Controllers.Common;
+using Pelbefen.Domain.Models.Common.DomainModels;
+using Pelbefen.DataAccess.Core.Context;
+using AutoMapper;
+using Pelbefen.Domain.Models.HardwareScans;
+
+namespace Pelbefen.Web.API.Controllers.AgentsInventory
+{
+    /// <summary>
+    /// Read-only list and single endpoints for BIOS scan results, all inherited from
+    /// NewReadController.
+    /// </summary>
+    [ApiController]
+    [Route("api/AgentsInventory/[controller]")]
+    public class ScanWindowsBiosController : NewReadController<GetScanWindowsBiosListQuery, GetScanWindowsBiosQuery>
+    {
+        public ScanWindowsBiosController(DAOContext context, IMediator mediator, IMapper mapper) : base(context, mediator, mapper)
+        {
+        }
+
+
+    }
+}

@@ -1,0 +1,5 @@
+using Microsoft.AspNetCore.Authorization;
+
+namespace Pelbefen.Web.API.Helpers {
+	public class HasAccessToApiRequirement : IAuthorizationRequirement { }
+}

@@ -1,0 +1,8 @@
+using Pelbefen.Shared.Domain.Discovery;
+
+namespace Pelbefen.DevicesDiscovery.Domain.Infrastructure
+{
+    public class LdapOrganizationalUnit : LdapObject, IDomainOrganizationalUnit
+    {
+    }
+}

@@ -1,0 +1,28 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Domain.Entities.AgentsInventory;
+using Pelbefen.Web.DTO.AgentsInventory.AgentTaskPath.Queries;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Common.Queries;
+using MediatR;
+
+namespace Pelbefen.BusinessLogic.AgentsInventory.AgentTaskPath.QueryHandlers
+{
+	public class GetAgentTaskPathNodeConnectionListQueryHandler : IRequestHandler<GetAgentTaskPathNodeConnectionListQuery, ICommandResult>
+	{
+		private readonly DAOContext context;
+
+		public GetAgentTaskPathNodeConnectionListQueryHandler(DAOContext context)
+		{
+			this.context = context;
+		}
+
+		public async Task<ICommandResult> Handle(GetAgentTaskPathNodeConnectionListQuery request, CancellationToken cancellationToken)
+		{
+			return new CommandResult(await context.AgentTaskPathNodeConnectionRepository.GetAllFromAgentTaskPathAsync(request.AgentTaskPathId, request));
+		}
+	}
+}

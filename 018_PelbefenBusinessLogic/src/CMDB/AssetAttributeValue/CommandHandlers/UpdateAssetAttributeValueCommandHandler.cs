@@ -1,0 +1,27 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Domain.Entities.AssetManagement.Assets;
+using Pelbefen.Web.DTO.CMDB.AssetAttributeValue.Commands;
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.BusinessLogic.CMDB.AssetAttributeValue.CommandHandlers
+{
+    /// <summary>
+    /// Updates an asset attribute value by way of the base update handler, with no extra
+    /// validation.
+    /// </summary>
+    internal class UpdateAssetAttributeValueCommandHandler : UpdateCommandHandler<UpdateAssetAttributeValueCommand, Domain.Entities.AssetManagement.Assets.AssetAttributeValue>
+    {
+        public UpdateAssetAttributeValueCommandHandler(DAOContext context, IMapper mapper) : base(context, mapper)
+        {
+        }
+        /// <summary>
+        /// The repository the base handler reads and edits.
+        /// </summary>
+        protected override ICRUDDAORepository<Domain.Entities.AssetManagement.Assets.AssetAttributeValue> GetCRUDDAORepository() => _context.AssetAttributeValueRepository;
+
+    }
+}

@@ -1,0 +1,38 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Domain.Entities.CMDB.Attributes;
+using Pelbefen.Domain.Entities.CMDB.Relations;
+using Pelbefen.Web.DTO.CMDB.CIRelationPermit.Commands;
+
+
+namespace Pelbefen.BusinessLogic.CMDB.CIRelationPermit.CommandHandlers
+{
+    /// <summary>
+    /// Command handler for deleting a CI relation permit from the CMDB.
+    /// </summary>
+    /// <remarks>
+    /// This handler processes requests to permanently remove CI relation permit records,
+    /// ensuring data integrity and access control.
+    /// </remarks>
+    internal class DeleteCIRelationPermitCommandHandler : DeleteCommandHandler<DeleteCIRelationPermitCommand, Domain.Entities.CMDB.Relations.CIRelationPermit>
+    {
+        /// <summary>
+        /// All delete behaviour comes from DeleteCommandHandler; this class only supplies the
+        /// repository.
+        /// </summary>
+        public DeleteCIRelationPermitCommandHandler(DAOContext context, IMapper mapper) : base(context, mapper)
+        {
+        }
+        /// <summary>
+        /// Gets the DAO repository for CI relation permit entities.
+        /// </summary>
+        /// <returns>The CI relation permit DAO repository instance for database operations</returns>
+        protected override ICRUDDAORepository<Domain.Entities.CMDB.Relations.CIRelationPermit> GetCRUDDAORepository()
+        {
+            var DAORepository = _context.CIRelationPermitRepository;
+            return DAORepository;
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.NotificationHandlers;
+using AutoMapper;
+using Microsoft.Extensions.DependencyInjection;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.BusinessLogic.Common.Services;
+using Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Domain.Entities.Organizations;
+using Pelbefen.Utilities;
+using Pelbefen.Web.DTO.Core.OrganizationalStructure.Commands;
+using Pelbefen.Shared.Exceptions;
+
+namespace Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.CommandHandlers {
+	/// <summary>
+	/// CommandHandler for <see cref="UpdateOrganizationalStructureCommand"/>.
+	/// Edit selected organizational structure.
+	/// </summary>
+	internal class UpdateOrganizationalStructureCommandHandler
+		: UpdateCommandHandler<UpdateOrganizationalStructureCommand, Domain.Entities.Organizations.OrganizationalStructure> {
+		/// <summary>
+		/// Resolved through GetService, so this is null when no ICallingUserService is registered.
+		/// </summary>
+		private readonly ICallingUserService callingUserService;
+
+		public UpdateOrganizationalStructureCommandHandler(DAOContext context, IMapper mapper, IServiceProvider serviceProvider)
+			: base(context, mapper, serviceProvider) {
+			callingUserService = serviceProvider.GetService<ICallingUserService>();
+		}
+
+		/// <summary>
+		/// Method for getting CRUD repository to work with in current Handler.
+		/// </summary>
+		/// <returns>CRUD repository to work with in current handler.</returns>
+		protected override ICRUDDAORepository<Domain.Entities.Organizations.OrganizationalStructure> GetCRUDDAORepository() { return _context.OrganizationalStructuresRepository; }
+
+		public override async Task<ICommandResult> Handle(UpdateOrganizationalStructureCommand request, CancellationToken cancellationToken) {
+			var orgStructureService = new OrganizationalStructureService(_context, callingUserService, serviceProvider);
+
+			try {
+				// Editing is done by OrganizationalStructureService instead of the base update, so
+				// any rules it applies happen there.
+				var result = await orgStructureService.EditStructure(request);
+				return new CommandResult(result);
+			} catch (HttpException e) {
+				// HResult is cast to ResultStatus. Any other exception becomes InternalServerError
+				// with its message.
+				return new CommandResult((ResultStatus)e.HResult, e.Message);
+			} catch (Exception e) {
+				return new CommandResult(ResultStatus.InternalServerError, e.Message);
+			}
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using Pelbefen.BusinessLogic.Common.Models.DataSeeding.Common;
+using Pelbefen.Shared;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Adds the Publish, Update and Unpublish execute permissions under CRUContractEdit.
+    /// </summary>
+    public class AddCruContractPermissionsForActionsDataSeeder : SimplePermissionDataSeeder
+    {
+        /// <summary>
+        /// CRUContractEdit must already exist; the flag meaning is defined by the base class.
+        /// </summary>
+        public AddCruContractPermissionsForActionsDataSeeder() : base(PermissionCode.CRUContractEdit, true,
+            PermissionCode.CRUContract_Actions_Execute_Publish, 
+            PermissionCode.CRUContract_Actions_Execute_Update,
+            PermissionCode.CRUContract_Actions_Execute_Unpublish) {}
+    }
+}

@@ -1,0 +1,20 @@
+using Pelbefen.BusinessLogic.Common.Models.DataSeeding.Common;
+using Pelbefen.Shared;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Grants both helpdesk configuration permissions through the shared seeder, keyed on
+    /// HelpDesk_30; the meaning of the true flag is defined in SimplePermissionDataSeeder.
+    /// </summary>
+    public class AddMissingHelpdeskConfigurationParmissionsDataSeeder : SimplePermissionDataSeeder
+    {
+        public AddMissingHelpdeskConfigurationParmissionsDataSeeder() : base(
+            PermissionCode.HelpDesk_30, 
+            true,
+            PermissionCode.HelpDeskConfiguration_01,
+            PermissionCode.HelpDeskConfiguration_02)
+        {
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Permissions;
+using Pelbefen.Shared;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    public class AssetManagementMainPermissionsDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            // The literal code 6 is the parent of every permission below. If no permission has
+            // that code, the forced .Value throws InvalidOperationException before anything is
+            // added.
+            var parentId = await context.Permissions.GetPermissionIdByCode(6);
+
+
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataAsset, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataLicence, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataLifecycle, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataMaintenance, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataParts, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataProductList, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataWorkflow, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataWorkOrderTypes, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasiscDataFeature, parentId!.Value, context));
+
+            // Committing first lets the admin grant below resolve the newly added permission
+            // codes.
+            await context.CommitAsync();
+
+            // Dodaj uprawnienia dla roli admina
+            await MissingRolePermissionsService.AddForAdminRole(context,
+            [
+                (int)PermissionCode.CMDBBasisDataAsset,
+                (int)PermissionCode.CMDBBasisDataLicence,
+                (int)PermissionCode.CMDBBasisDataLifecycle,
+                (int)PermissionCode.CMDBBasisDataMaintenance,
+                (int)PermissionCode.CMDBBasisDataParts,
+                (int)PermissionCode.CMDBBasisDataProductList,
+                (int)PermissionCode.CMDBBasisDataWorkflow,
+                (int)PermissionCode.CMDBBasisDataWorkOrderTypes,
+                (int)PermissionCode.CMDBBasiscDataFeature
+            ]);
+        }
+
+        /// <summary>
+        /// The permission's name is the enum member name, so renaming a PermissionCode member
+        /// changes the stored name.
+        /// </summary>
+        private static Permission CreatePermission(PermissionCode code, Guid parentId, DAOContext context) =>
+            new((int)code, code.ToString(), context.DralaDexId)
+            {
+                ParentId = parentId
+            };
+    }
+}

@@ -1,0 +1,82 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.CMDB.Attributes;
+using Pelbefen.Domain.Entities.Dictionaries;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
+using Pelbefen.Shared.Common.Attributes;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Adds the contact fax number field and two employment fields, with no existence check.
+    /// </summary>
+    public class AttributeDefinitionFaxNumberPersonEmploymentPersonNotesDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            // All three fields are created as unique, shown on forms and not user defined.
+            var attributes = new AttributeDefinition[]
+            {
+                // ContactFaxNumber
+                AttributeDefinition.CreateSystem(
+                    context.DralaDexId,
+                    MHModule.CustomerServices,
+                    BusinessObjectType.Contact,
+                    AttributeDataType.String,
+                    AttributeControlType.TextBox,
+                    SystemAttributeCode.ContactFaxNumber,
+                    "ContactFaxNumber",
+                    "Fax",
+                    "Fax number",
+                    "Faxnummer",
+                    "Número de fax",
+                    required: false,
+                    unique: true,
+                    availableForForm: true,
+                    userDefined: false),
+
+                // PersonEmploymentStartDate
+                AttributeDefinition.CreateSystem(
+                    context.DralaDexId,
+                    MHModule.CustomerServices,
+                    BusinessObjectType.PersonEmployment,
+                    AttributeDataType.DateTime,
+                    AttributeControlType.DateTime,
+                    SystemAttributeCode.PersonEmploymentStartDate,
+                    "PersonEmploymentStartDate",
+                    "Data początku zatrudnienia",
+                    "Employment start date",
+                    "Datum des Beschäftigungsbeginns",
+                    "Fecha de inicio de empleo",
+                    required: false,
+                    unique: true,
+                    availableForForm: true,
+                    userDefined: false),
+
+                // PersonNotes
+                AttributeDefinition.CreateSystem(
+                    context.DralaDexId,
+                    MHModule.CustomerServices,
+                    BusinessObjectType.PersonEmployment,
+                    AttributeDataType.String,
+                    AttributeControlType.TextArea,
+                    SystemAttributeCode.PersonNotes,
+                    "PersonNotes",
+                    "Uwagi",
+                    "Person notes",
+                    "Personennotizen",
+                    "Notas de la persona",
+                    required: false,
+                    unique: true,
+                    availableForForm: true,
+                    userDefined: false),
+            };
+
+            // All three are added and then saved in one commit.
+            foreach (var attribute in attributes)
+                await context.AttributeDefinitionDAORepository.AddAsync(attribute);
+
+            await context.CommitAsync();
+        }
+    }
+}

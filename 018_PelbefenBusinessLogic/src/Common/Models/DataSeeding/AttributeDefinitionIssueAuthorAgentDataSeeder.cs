@@ -1,0 +1,25 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.CMDB.Attributes;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
+using Pelbefen.Shared.Common.Attributes;
+using Pelbefen.Shared.Extensions;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Adds the ticket author agent field, with no existence check.
+    /// </summary>
+    public class AttributeDefinitionIssueAuthorAgentDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            // Data type Selector is paired with the Object control, not the Selector control.
+            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.Issue, BusinessObjectType.Issue, AttributeDataType.Selector, AttributeControlType.Object,
+                SystemAttributeCode.IssueAuthorAgent, "IssueAuthorAgent", "Autor - Agent", "Author agent", "Autor - agent", "Agente autor", false, true, true, false);
+
+            await context.AttributeDefinitionDAORepository.AddAsync(attribute);
+            await context.CommitAsync();
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Forms;
+using Pelbefen.Shared;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
+
+/// <summary>
+/// Adds one default confirm-ticket form that both agents and users can use.
+/// </summary>
+public class ConfirmIssueFormDataSeeder : IDataSeeder
+{
+    private FormDefinition CreateFormDefinition(string name, int module, int businessObject, int type, DAOContext context)
+    {
+        return new FormDefinition()
+        {
+            Id = Guid.NewGuid(),
+            DralaDexId = context.DralaDexId,
+            Name = name,
+            Default = true,
+            Module = module,
+            BusinessObject = businessObject,
+            Type = type,
+            Agent = true,
+            User = true,
+        };
+    }
+
+    public async Task SeedDataAsync(DAOContext context)
+    {
+        LanguageCode language = context.UserLanguage;
+        // Any language other than English, Polish or German, Spanish included, leaves the form
+        // name empty.
+        string name = "";
+        if (language == LanguageCode.EnglishUS) name = "Default form for confirming the completion of a ticket";
+        else if (language == LanguageCode.PolishPL) name = "Domyślny formularz potwierdzenia realizacji zgłoszenia";
+        else if (language == LanguageCode.GermanDE) name = "Standardformular zur Bestätigung der Fertigstellung einer Ausgabe";
+
+        // The form uses the DefinitionManagement module with no business object, as the
+        // ConfirmIssueForm type.
+        await context.FormDefinitionRepository.AddAsync(CreateFormDefinition(name: name, module: (int)ItsmFormModuleCode.DefinitionManagement, businessObject: (int)ItsmFormBusinessObjectCode.None, type: (int)ItsmFormTypeCode.ConfirmIssueForm, context));
+
+        await context.CommitAsync();
+    }
+}

@@ -1,0 +1,61 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Contracts.DAO.Credentials;
+using Pelbefen.Domain.Entities.Credentials;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
+
+public class DefaultCredentialSNMPDataSeeder : IDataSeeder
+{
+    /// <summary>
+    /// Runs only when the tenant has no SNMP credential at all, so an edited or replaced entry is
+    /// never overwritten.
+    /// </summary>
+    public async Task SeedDataAsync(DAOContext context)
+    {
+        bool alreadyExists = await context.CredentialSnmpRepository.AnyAsync();
+
+        if (alreadyExists) return;
+
+        string defaultName;
+        // Unlike the group seeder, an unknown language falls back to the English name instead of
+        // an empty one.
+        switch (context.UserLanguage)
+        {
+            case Pelbefen.Shared.LanguageCode.Pl:
+                defaultName = "Domyślna konfiguracja poświadczeń SNMP";
+                break;
+            case Pelbefen.Shared.LanguageCode.En:
+                defaultName = "Default SNMP credentials configuration";
+                break;
+            case Pelbefen.Shared.LanguageCode.De:
+                defaultName = "Standardkonfiguration der SNMP-Anmeldeinformationen";
+                break;
+            case Pelbefen.Shared.LanguageCode.Es:
+                defaultName = "Configuración predeterminada de credenciales SNMP";
+                break;
+            case Pelbefen.Shared.LanguageCode.Fr:
+                defaultName = "Configuration des informations d'identification SNMP par défaut";
+                break;
+            case Pelbefen.Shared.LanguageCode.Vi:
+                defaultName = "Cấu hình thông tin xác thực SNMP mặc định";
+                break;
+            default:
+                defaultName = "Default SNMP credentials configuration";
+                break;
+        }
+
+        // Port 161 is the standard SNMP agent port, and version 2 with the "public" read community
+        // matches common device factory defaults; the object is built but not added or committed
+        // in this method.
+        var defaultCredentialSNMP = new CredentialSnmp()
+        {
+            Name = defaultName,
+            PortNumber = 161,
+            ProtocolVersion = SnmpProtocolVersion.V2,
+            ReadCommunity = "public",
+            Default = true,
+            AuthenticationProtocol = 0,
+            EncryptionType = 0
+        };
+    }
+}

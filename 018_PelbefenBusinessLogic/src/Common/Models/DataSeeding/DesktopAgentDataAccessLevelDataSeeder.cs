@@ -1,0 +1,70 @@
+using System.Linq;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.AccessLevels;
+using Pelbefen.Domain.Entities.AccessLevels.Parameters;
+using Pelbefen.Utilities.DataQueries;
+using Newtonsoft.Json;
+using Pelbefen.Shared;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
+
+public class DesktopAgentDataAccessLevelDataSeeder : IDataSeeder
+{
+    public async Task SeedDataAsync(DAOContext context)
+    {
+        Guid[] groupIds =
+        [
+            SystemTypeCode.UserConditionalDataAccessGroup_AgentAdminReadWrite,
+            SystemTypeCode.UserConditionalDataAccessGroup_AgentReadWrite,
+            SystemTypeCode.UserConditionalDataAccessGroup_NotAgentReadOnly,
+        ];
+
+        // The default entry name follows the running user's language; unknown languages fall back
+        // to English.
+        string[] allTranslation = context.UserLanguage switch
+        {
+            LanguageCode.EN => ["All objects"],
+            LanguageCode.PL => ["Wszystkie elementy"],
+            LanguageCode.DE => ["Alle Elemente"],
+            LanguageCode.ES => ["Todos los elementos"],
+            LanguageCode.FR => ["Tous les éléments"],
+            LanguageCode.VI => ["Tất cả các phần tử"],
+            LanguageCode.NL => ["Alle elementen"],
+            _ => ["All objects"],
+        };
+        string allName = allTranslation[0];
+
+        // Serialized once and shared by every group, granting access for any organizational unit.
+        string accessGranted = JsonConvert.SerializeObject(
+            new DesktopAgentWithOrganizationalUnitDataAccessLevelParams
+            {
+                AnyOrganizationalUnits = true,
+            });
+            
+        // Groups that are missing are skipped silently.
+        foreach (var groupId in groupIds)
+        {
+            var result = await context.UserConditionalDataAccessGroupRepository.GetAllBySystemTypeCodeAsNoTracking(new DataQuery(), groupId);
+            UserConditionalDataAccessGroup? group = result.Data.FirstOrDefault();
+            if (group is not null)
+            {
+                // The existence check makes the seeder repeatable: a group that already has an
+                // any-data level gets no second one.
+                if (!await context.UserConditionalDataAccessLevelRepository.ExistsByAccessLevelTypeForGroup(group.Id, DataAccessLevelType.DataAccessLevelForAnyData))
+                {
+                    await context.UserConditionalDataAccessLevelRepository.AddAsync(new UserConditionalDataAccessLevel
+                    {
+                        UserConditionalDataAccessGroupId = group.Id,
+                        Name = allName,
+                        AccessLevelType = DataAccessLevelType.DataAccessLevelForAnyData,
+                        AccessDenied = "",
+                        AccessGranted = accessGranted,
+                    });
+                }
+            }
+        }
+
+        // A single commit covers all groups, so the added levels are saved together or not at all.
+        await context.CommitAsync();
+    }
+}

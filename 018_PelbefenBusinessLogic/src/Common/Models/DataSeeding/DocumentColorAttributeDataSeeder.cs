@@ -1,0 +1,41 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.CMDB.Attributes;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
+
+/// <summary>
+/// Seeds the document colour as a single system attribute of the CMDB module, stored as a number
+/// and edited in a numeric text box.
+/// </summary>
+public class DocumentColorAttributeDataSeeder: IDataSeeder
+{
+    public async Task SeedDataAsync( DAOContext context )
+    {
+        AttributeDefinition attribute = AttributeDefinition.CreateSystem(
+                dralaDexId: context.DralaDexId,
+                ModuleCode: MHModule.CMDB,
+                BusinessObjectType: BusinessObjectType.BusinessObject,
+                DataType: AttributeDataType.Number,
+                ControlType: AttributeControlType.NumericTextBox,
+                systemAttributeCode: SystemAttributeCode.DocumentColor,
+                Name: "DocumentColor",
+                NameEN: "Color",
+                NamePL: "Kolor",
+                NameDE: "Farbe",
+                NameES: "Color",
+                isMultiple: false, 
+                isRequired: true,
+                isVisible: true,
+                isReadOnly: false
+            );
+        
+            // Nothing here checks whether the colour attribute already exists, so a second run
+            // adds it again.
+            await context.AttributeDefinitionDAORepository.AddAsync( attribute );
+
+        // The added definition is saved only by this commit.
+        await context.CommitAsync();
+    }
+}

@@ -1,0 +1,36 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Core;
+using Pelbefen.Shared;
+using System;
+using System.Threading.Tasks;
+using Pelbefen.Shared.Common;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Adds the system event for adding a solution to a ticket, named in the user's language.
+    /// </summary>
+    public class EventDefinitionAddedSolutionToIssueDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            var name = string.Empty;
+
+            if (context.UserLanguage == LanguageCode.EN)
+                name = "Adding solution to ticket";
+
+            if (context.UserLanguage == LanguageCode.PL)
+                name = "Dodanie rozwiązania do zgłoszenia";
+
+            if (context.UserLanguage == LanguageCode.DE)
+                name = "Lösung zum Ticket hinzufügen";
+
+           
+            // No existence check, so reruns add duplicates.
+            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.ADDED_SOLUTION_TO_ISUUE, MHModule.mCore, BusinessObjectType.Any, name);
+
+            await context.EventDefinitionRepository.AddAsync(eventDefinition);
+            await context.CommitAsync();
+        }
+    }
+}

@@ -1,0 +1,75 @@
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
+
+using Pelbefen.DataAccess.Core.Context;
+using Domain.Entities.Core;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
+
+/// <summary>
+/// Seeds four SLA event definitions, assigned and updated, each on response and on resolution, all
+/// with no module and no business object.
+/// </summary>
+public class EventDefinitionAssignedOrUpdatedIssueSLADataSeeder  : IDataSeeder
+{
+    public async Task SeedDataAsync(DAOContext context)
+    {
+        string assignedSLAOnResponseNameMessage = string.Empty;
+        string assignedSLAOnResolution_Name = string.Empty;
+        string updatedSLAOnResponse_Name = string.Empty;
+        string updatedSLAOnResolution_Name = string.Empty;
+
+        // The else-if chain applies at most one language; any other language leaves all four names
+        // empty while the rows are still added.
+        if (context.UserLanguage == LanguageCode.en)
+        {
+            assignedSLAOnResponseNameMessage = "Assigning SLA on response to ticket";
+            assignedSLAOnResolution_Name = "Assigning SLA on resolution to ticket";
+            updatedSLAOnResponse_Name = "Update SLA on response to ticket";
+            updatedSLAOnResolution_Name = "Update SLA on resolution to ticket";
+        }
+        else if (context.UserLanguage == LanguageCode.pl)
+        {
+            assignedSLAOnResponseNameMessage = "Przypisanie SLA na odpowiedź do zgłoszenia";
+            assignedSLAOnResolution_Name = "Przypisanie SLA na rozwiązanie do zgłoszenia";
+            updatedSLAOnResponse_Name = "Aktualizacja SLA na odpowiedź w zgłoszeniu";
+            updatedSLAOnResolution_Name = "Aktualizacja SLA na rozwiązanie w zgłoszeniu";
+        }
+        else if (context.UserLanguage == LanguageCode.de)
+        {
+            assignedSLAOnResponseNameMessage = "Zuweisen eines SLA bei der Antwort auf ein Ticket";
+            assignedSLAOnResolution_Name = "Zuweisen eines SLA zur Lösung eines Tickets";
+            updatedSLAOnResponse_Name = "SLA bei Antwort auf Ticket aktualisieren";
+            updatedSLAOnResolution_Name = "SLA zur Lösung des Tickets aktualisieren";
+        }
+
+        // Each row pairs an EventType code with its own name variable, so reordering the calls is
+        // harmless but swapping the name arguments would mislabel events.
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.SLA_ASSIGNED_ON_RESPONSE, MHModule.None, BusinessObjectType.None, assignedSLAOnResponseNameMessage));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.SLA_ASSIGNED_ON_RESOLUTION, MHModule.None, BusinessObjectType.None, assignedSLAOnResolution_Name));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.SLA_UPDATED_ON_RESPONSE, MHModule.None, BusinessObjectType.None, updatedSLAOnResponse_Name));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.SLA_UPDATED_ON_RESOLUTION, MHModule.None, BusinessObjectType.None, updatedSLAOnResolution_Name));
+        // A single commit writes all four rows together after they have been added.
+        await context.CommitAsync();        
+
+        // The parameter order here is module, then business object, then name, which differs from
+        // the asset return seeder; keep call sites consistent with this signature.
+        EventDefinition CreateEventDefinition(EventType eventCode, MHModule module, BusinessObjectType businessObject, string name)
+        {
+            EventDefinition eventDefinition = new()
+            {
+                Id = Guid.NewGuid(),
+                DralaDexId = context.DralaDexId,
+
+                Module = (int)module,
+                BusinessObject = (int)businessObject,
+                Code = (int)eventCode,
+                Name = name,
+                Description = string.Empty
+
+            };
+
+            return eventDefinition;
+        }
+    }
+
+}

@@ -1,0 +1,51 @@
+using Pelbefen.BusinessLogic.Common.Models.Common;
+using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Core;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
+using Pelbefen.Shared.Events;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Seeds the event definition for registering a new problem, in MHModule.Unknown.
+    /// </summary>
+    public class EventDefinitionNewProblemDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            // Stays empty for any language other than EN, PL or DE.
+            string name = "";
+            if (context.UserLanguage == LanguageCode.EN)
+            {
+                name = "Registering a new problem";
+            }
+
+            if (context.UserLanguage == LanguageCode.PL)
+            {
+                name = "Rejestracja nowego problemu";
+            }
+
+            if (context.UserLanguage == LanguageCode.DE)
+            {
+                name = "Registrierung eines neuen Problems";
+            }
+
+            // No check for an existing code is made here, so a rerun adds a duplicate definition.
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.NewProblemReported, (int)MHModule.Unknown, name, context));
+            // This seeder commits its own row right after adding it.
+            await context.CommitAsync();
+        }
+
+        private static EventDefinition CreateEventObject(int eventCode, int module, string name, DAOContext context) => new EventDefinition
+        {
+            Id = Guid.NewGuid(),
+            DralaDexId = context.DralaDexId,
+            Module = module,
+            Code = eventCode,
+            Name = name,
+            Description = "",
+        };
+    }
+}

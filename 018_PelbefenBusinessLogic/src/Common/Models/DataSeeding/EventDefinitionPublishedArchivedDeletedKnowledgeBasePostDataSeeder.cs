@@ -1,0 +1,63 @@
+using Pelbefen.BusinessLogic.Common.Models.Common;
+using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Core;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
+using Pelbefen.Shared.Events;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Seeds the published and archived knowledge base post definitions, tied to
+    /// BusinessObjectType.KnowledgeBase, and also covers ES.
+    /// </summary>
+    public class EventDefinitionPublishedArchivedDeletedKnowledgeBasePostDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+
+            // Both names stay empty for any language other than EN, PL, DE or ES.
+            string name = string.Empty;
+            string archivedKbPost = string.Empty;
+            if (context.UserLanguage == LanguageCode.EN)
+            {
+                name = "Published knowledgebase post";
+                archivedKbPost = "Archived knowledgebase post";
+            }
+            if (context.UserLanguage == LanguageCode.PL)
+            {
+                name = "Publikacja artykułu";
+                archivedKbPost = "Archiwizacja artykułu";
+            }
+            if (context.UserLanguage == LanguageCode.DE)
+            {
+                name = "Veröffentlichter Wissensdatenbankbeitrag";
+                archivedKbPost = "Archivierter Wissensdatenbank-Post";
+            }
+            // ES is filled only here; the other knowledge base seeder leaves ES names empty.
+            if (context.UserLanguage == LanguageCode.ES)
+            {
+                name = "Publicación del artículo";
+                archivedKbPost = "Archivación del artículo";
+            }
+
+            // The published and archived rows go in one commit, and no existence check is made, so
+            // a rerun duplicates both.
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgebasePostPublished, (int)MHModule.Unknown, (int)BusinessObjectType.KnowledgeBase, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgebasePostArchived, (int)MHModule.Unknown, (int)BusinessObjectType.KnowledgeBase, archivedKbPost, context));
+            await context.CommitAsync();
+        }
+
+        private static EventDefinition CreateEventObject(int eventCode, int module, int businessObject, string name, DAOContext context) => new EventDefinition
+        {
+            Id = Guid.NewGuid(),
+            DralaDexId = context.DralaDexId,
+            Module = module,
+            BusinessObject = businessObject,
+            Code = eventCode,
+            Name = name,
+            Description = string.Empty
+        };
+    }
+}

@@ -1,0 +1,38 @@
+using Pelbefen.BusinessLogic.Common.Models.Common;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Core;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
+using Pelbefen.Shared.Events;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Seeds the event definition for removing approval from a ticket.
+    /// </summary>
+    public class EventDefinitionRemoveIssueApprovalDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            // The discard arm makes English the fallback, so no language produces an empty name.
+            string name = context.UserLanguage switch
+            {
+                LanguageCode.PL => "Usunięcie akceptacji ze zgłoszenia",
+                LanguageCode.DE => "Entfernen der Genehmigung von einem Ticket",
+                _ => "Removing approval from a ticket"
+            };
+
+            // No existence check is made, so rerunning this seeder adds a duplicate definition.
+            var eventDefinition = EventDefinition.CreateSystem(
+                dralaDexId: context.DralaDexId,
+                code: EventType.RemoveIssueApproval,
+                module: MHModule.Unknown,
+                businessObject: BusinessObjectType.Unknown,
+                name: name,
+                description: ""
+            );
+            await context.EventDefinitionRepository.AddAsync(eventDefinition);
+            await context.CommitAsync();
+        }
+    }
+}

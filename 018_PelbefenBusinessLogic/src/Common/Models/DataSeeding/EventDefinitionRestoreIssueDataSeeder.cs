@@ -1,0 +1,69 @@
+using Pelbefen.BusinessLogic.Common.Models.Common;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Core;
+using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
+using Pelbefen.Shared.Events;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Seeds the restore-ticket event definition and the matching restore rule action type.
+    /// </summary>
+    public class EventDefinitionRestoreIssueDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            // Covers seven languages, and the discard arm falls back to English, so the name is
+            // never empty.
+            string eventName = context.UserLanguage switch
+            {
+                LanguageCode.EN => "Restore Issue",
+                LanguageCode.PL => "Przywrócenie zgłoszenia",
+                LanguageCode.DE => "Ticket wiederherstellen",
+                LanguageCode.ES => "Restaurar incidencia",
+                LanguageCode.FR => "Restaurer le ticket",
+                LanguageCode.VT => "Khôi phục yêu cầu",
+                LanguageCode.RU => "Ticket herstellen",
+                _ => "Restore Issue"
+            };
+
+            var eventDefinition = EventDefinition.CreateSystem(
+                dralaDexId: context.DralaDexId,
+                code: EventType.RestoreIssue,
+                module: MHModule.Unknown,
+                businessObject: BusinessObjectType.Unknown,
+                name: eventName,
+                description: ""
+            );
+            // The event definition is committed on its own first, so it stays stored even if
+            // creating or committing the rule action type fails.
+            await context.EventDefinitionRepository.AddAsync(eventDefinition);
+            await context.CommitAsync();
+
+            // The rule action type carries all its language names itself and does not depend on
+            // UserLanguage; its type code is the enum member's name.
+            var ruleActionType = RuleActionType.CreateSystem(
+                dralaDexId: context.DralaDexId,
+                typeCode: RuleActionTypeEnum.RestoreIssue.ToString(),
+                code: RuleActionTypeEnum.RestoreIssue,
+                module: MHModule.Unknown,
+                businessObject: BusinessObjectType.Unknown,
+                name: "Restore Issue",
+                namePL: "Przywróć zgłoszenie",
+                nameDE: "Ticket wiederherstellen",
+                nameES: "Restaurar incidencia",
+                nameFR: "Restaurer le ticket",
+                nameVT: "Khôi phục yêu cầu",
+                nameRU: "Ticket herstellen",
+                ordinalNum: 28100m,
+                testCode: false
+            );
+            // No existence check is made for either row, so a rerun adds a second event definition
+            // and a second rule action type.
+            await context.RuleActionTypeRepository.AddAsync(ruleActionType);
+            await context.CommitAsync();
+        }
+    }
+}

@@ -1,0 +1,185 @@
+using System;
+using System.Threading.Tasks;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Core;
+using Pelbefen.Shared;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Adds event definitions 36 to 52 for assigning and editing organizational and location
+    /// structures, people, logins and contacts. Module 3 is used for codes 36, 37 and 52, and
+    /// module 2 for the rest.
+    /// </summary>
+    public class EventDefinitionStructuresDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            // The names are stored in the user's language only. Languages other than EN, PL and DE
+            // get an empty name.
+            var langCode = context.UserLanguage;
+
+            var transl1 = langCode switch
+            {
+                LanguageCode.EN => "Assigning an organizational structure to an asset",
+                LanguageCode.PL => "Przypisanie struktury organizacyjnej do zasobu",
+                LanguageCode.DE => "Zuweisung einer organisatorischen Struktur zu einem Vermögenswert",
+                _ => ""
+            };
+            var transl2 = langCode switch
+            {
+                LanguageCode.EN => "Updating the resource's localization structure",
+                LanguageCode.PL => "Aktualizacja struktury lokalizacyjnej zasobu",
+                LanguageCode.DE => "Aktualisieren der Lokalisierungsstruktur der Ressource",
+                _ => ""
+            };
+            var transl3 = langCode switch
+            {
+                LanguageCode.EN => "Assigning an organizational structure to a person",
+                LanguageCode.PL => "Przypisanie struktury organizacyjnej do osoby",
+                LanguageCode.DE => "Zuweisung einer organisatorischen Struktur zu einer Person",
+                _ => ""
+            };
+            var transl4 = langCode switch
+            {
+                LanguageCode.EN => "Assigning a location structure to a person",
+                LanguageCode.PL => "Przypisanie struktury lokalizacyjnej do osoby",
+                LanguageCode.DE => "Zuweisung einer Standortstruktur zu einer Person",
+                _ => ""
+            };
+            var transl5 = langCode switch
+            {
+                LanguageCode.EN => "Adding a new organizational structure",
+                LanguageCode.PL => "Dodanie nowej struktury organizacyjnej",
+                LanguageCode.DE => "Hinzufügen einer neuen organisatorischen Struktur",
+                _ => ""
+            };
+            var transl6 = langCode switch
+            {
+                LanguageCode.EN => "Updating an organizational structure",
+                LanguageCode.PL => "Aktualizacja struktury organizacyjnej",
+                LanguageCode.DE => "Aktualisierung einer organisatorischen Struktur",
+                _ => ""
+            };
+            var transl7 = langCode switch
+            {
+                LanguageCode.EN => "Removing an organizational structure",
+                LanguageCode.PL => "Usunięcie struktury organizacyjnej",
+                LanguageCode.DE => "Entfernung einer organisatorischen Struktur",
+                _ => ""
+            };
+            var transl8 = langCode switch
+            {
+                LanguageCode.EN => "Adding a new location structure",
+                LanguageCode.PL => "Dodanie nowej struktury lokalizacyjnej",
+                LanguageCode.DE => "Hinzufügen einer neuen Standortstruktur",
+                _ => ""
+            };
+            var transl9 = langCode switch
+            {
+                LanguageCode.EN => "Updating a location structure",
+                LanguageCode.PL => "Aktualizacja struktury lokalizacyjnej",
+                LanguageCode.DE => "Aktualisierung einer Standortstruktur",
+                _ => ""
+            };
+            var transl10 = langCode switch
+            {
+                LanguageCode.EN => "Removing a location structure",
+                LanguageCode.PL => "Usunięcie struktury lokalizacyjnej",
+                LanguageCode.DE => "Entfernung einer Standortstruktur",
+                _ => ""
+            };
+            var transl11 = langCode switch
+            {
+                LanguageCode.EN => "Adding a new individual",
+                LanguageCode.PL => "Dodanie nowej osoby",
+                LanguageCode.DE => "Hinzufügen einer neuen Person",
+                _ => ""
+            };
+            var transl12 = langCode switch
+            {
+                LanguageCode.EN => "Updating an individual",
+                LanguageCode.PL => "Aktualizacja osoby",
+                LanguageCode.DE => "Aktualisierung einer Person",
+                _ => ""
+            };
+            var transl13 = langCode switch
+            {
+                LanguageCode.EN => "Adding a new login for an individual",
+                LanguageCode.PL => "Dodanie nowego loginu do osoby",
+                LanguageCode.DE => "Hinzufügen eines neuen Logins für eine Person",
+                _ => ""
+            };
+            var transl14 = langCode switch
+            {
+                LanguageCode.EN => "Updating an individual's login",
+                LanguageCode.PL => "Aktualizacja loginu osoby",
+                LanguageCode.DE => "Aktualisierung des Logins einer Person",
+                _ => ""
+            };
+            var transl15 = langCode switch
+            {
+                LanguageCode.EN => "Adding a new contact for an individual",
+                LanguageCode.PL => "Dodanie nowego kontaktu do osoby",
+                LanguageCode.DE => "Hinzufügen eines neuen Kontakts für eine Person",
+                _ => ""
+            };
+            var transl16 = langCode switch
+            {
+                LanguageCode.EN => "Updating an individual's contact",
+                LanguageCode.PL => "Aktualizacja kontaktu osoby",
+                LanguageCode.DE => "Aktualisierung des Kontakts einer Person",
+                _ => ""
+            };
+            var transl17 = langCode switch
+            {
+                LanguageCode.EN => "Unassigning a user from an asset",
+                LanguageCode.PL => "Usunięcie przypisania używającego do zasobu",
+                LanguageCode.DE => "Entfernung der Zuweisung eines Benutzers von einem Vermögenswert",
+                _ => ""
+            };
+
+            // There is no check for existing codes, so running this seeder twice inserts duplicate
+            // definitions.
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(36, 3, transl1, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(37, 3, transl2, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(38, 2, transl3, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(39, 2, transl4, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(40, 2, transl5, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(41, 2, transl6, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(42, 2, transl7, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(43, 2, transl8, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(44, 2, transl9, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(45, 2, transl10, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(46, 2, transl11, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(47, 2, transl12, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(48, 2, transl13, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(49, 2, transl14, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(50, 2, transl15, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(51, 2, transl16, context));
+            // Code 52 is for unassigning a user from an asset, so it goes in module 3 with the
+            // other asset events rather than module 2.
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(52, 3, transl17, context));
+
+            // All seventeen inserts are saved in one commit.
+            await context.CommitAsync();
+        }
+
+        /// <summary>
+        /// Builds a new event definition for the current DralaDexId with a fresh Id and an
+        /// empty description.
+        /// </summary>
+        private static EventDefinition createEventDefinition(int eventCode, int module, string name, DAOContext context)
+        {
+            return new EventDefinition
+            {
+                Id = Guid.NewGuid(),
+                DralaDexId = context.DralaDexId,
+                Module = module,
+                Code = eventCode,
+                Name = name,
+                Description = "",
+            };
+        }
+    }
+}

@@ -1,0 +1,185 @@
+using Newtonsoft.Json;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.DataAccess.Entities.Data;
+using Pelbefen.Domain.Entities.CMDB.Attributes;
+using Pelbefen.Domain.Entities.Forms;
+using Pelbefen.Domain.Entities.HelpDdesk;
+using Pelbefen.Shared;
+using Pelbefen.Utilities.DataQueries;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    public class FormDefinitionConditionDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            
+            // Loads every form with its IssueFormDefinition so the system codes below can be
+            // matched in memory.
+            var issueforms = (await context.FormDefinitionRepository.GetAllAsync(0, 0, new DataQuery().AddWith("IssueFormDefinition"))).Data;
+            // Names are loaded with their entries so GetText can read the translated issue type
+            // name.
+            var types = (await context.IssueTypeRepository.GetAllAsync(new DataQuery().AddWith("Name.Entries"))).Data;
+
+            //issue default modules
+            var incidentDefaultForm = issueforms.FirstOrDefault(x => x.SystemFormCode == SystemFormCode.Incident);
+
+            if (incidentDefaultForm != null)
+            {
+                incidentDefaultForm.Default = true;
+                incidentDefaultForm.Agent = true;
+                incidentDefaultForm.User = true;
+                incidentDefaultForm.Type = (int)FormDefinitionType.Ticket;
+
+                await context.FormDefinitionRepository.EditAsync(incidentDefaultForm);
+
+                // The condition below reads incidentIssueType.Id directly, so an incident form
+                // without a matching issue type stops the seeding.
+                var incidentIssueType = types.FirstOrDefault(x => x.SystemTypeCode == IssueTypeCode.Incident);
+
+                // RightOperandValue holds issue type ids as JSON, and only tickets whose
+                // IssueType.Id is in that list match the condition.
+                var incidentDefaultFormCondition = new FormDefinitionCondition()
+                {
+                    Id = System.Guid.NewGuid(),
+                    DralaDexId = context.DralaDexId,
+                    Name = incidentIssueType?.Name?.GetText() ?? "Incident",
+                    LeftOperandValue = "IssueType.Id",
+                    Operator = "IN",
+                    RightOperandValue = JsonConvert.SerializeObject(new IssueTypeConditionParams()
+                    {
+                        IssueTypeIds = new List<System.Guid>() {incidentIssueType.Id}
+                    }),
+                    ConditionType = (int)ConditionType.MULTIPLE_VALUES_PICKER,
+                    FormDefinitionId = incidentDefaultForm.Id
+                };
+
+                // A new condition with a fresh Guid is added on each run; nothing checks for one
+                // made by an earlier run.
+                await context.FormDefinitionCondition.AddAsync(incidentDefaultFormCondition);
+            }
+
+            var taskDefaultForm = issueforms.FirstOrDefault(x => x.SystemFormCode == SystemFormCode.ToDoTask);
+            if(taskDefaultForm != null)
+            {
+                taskDefaultForm.Default = true;
+                taskDefaultForm.Agent = true;
+                taskDefaultForm.User = true;
+                taskDefaultForm.Type = (int)FormDefinitionType.Ticket;
+
+                await context.FormDefinitionRepository.EditAsync(taskDefaultForm);
+
+                // As with incidents, taskIssueType.Id is read without a null check.
+                var taskIssueType = types.FirstOrDefault(x => x.SystemTypeCode == IssueTypeCode.Task);
+
+                var taskDefaultFormCondition = new FormDefinitionCondition()
+                {
+                    Id = System.Guid.NewGuid(),
+                    DralaDexId = context.DralaDexId,
+                    Name = taskIssueType?.Name?.GetText() ?? "Todo task",
+                    LeftOperandValue = "IssueType.Id",
+                    Operator = "IN",
+                    RightOperandValue = JsonConvert.SerializeObject(new IssueTypeConditionParams()
+                    {
+                        IssueTypeIds = new List<System.Guid>() {taskIssueType.Id}
+                    }),
+                    ConditionType = (int)ConditionType.MULTIPLE_VALUES_PICKER,
+                    FormDefinitionId = taskDefaultForm.Id
+                };
+
+                await context.FormDefinitionCondition.AddAsync(taskDefaultFormCondition);
+            }
+
+            
+            //close incident default form
+            var closeIssueDefaultForm = issueforms.FirstOrDefault(x => x.SystemFormCode == SystemFormCode.CloseIncident);
+
+            if(closeIssueDefaultForm != null)
+            {
+                closeIssueDefaultForm.Default = true;
+                closeIssueDefaultForm.Agent = true;
+                closeIssueDefaultForm.User = true;
+                // The close form is only marked as default and typed; it gets no issue-type
+                // condition.
+                closeIssueDefaultForm.Type = (int)FormDefinitionType.CloseTicket;
+                                
+                await context.FormDefinitionRepository.EditAsync(closeIssueDefaultForm);
+            }
+
+
+
+            // update for post users moule
+
+            var userWorkPositionForms = (await context.FormDefinitionRepository.GetAllAsync((int)FormDefinitionModule.UserWorkPosition, (int)FormDefinitionModule.UserWorkPosition)).Data;
+            foreach (var form in userWorkPositionForms)
+            {
+                // Work position forms move to the ConfigurationItem module and keep their identity
+                // through the WorkPosition type.
+                form.Module = (int)FormDefinitionModule.ConfigurationItem;
+                // System forms always become default; user forms keep the flag they already had.
+                form.Default = form.SystemFormCode != null || form.Default;
+                form.Agent = true;
+                form.User = true;
+                form.Type = (int)FormDefinitionType.WorkPosition;
+
+
+                await context.FormDefinitionRepository.EditAsync(form);
+            }
+
+            // Attribute definitions move to the same module as their forms, so both stay under one
+            // module.
+            var userWorkPositionAttributeDefinition = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)FormDefinitionModule.UserWorkPosition, (int)FormDefinitionModule.UserWorkPosition)).Data;
+            foreach (var attrDef in userWorkPositionAttributeDefinition)
+            {
+                attrDef.Module = (int)FormDefinitionModule.ConfigurationItem;
+
+                await context.AttributeDefinitionDAORepository.EditAsync(attrDef);
+            }
+
+
+            // Each of the next three queries pairs UserWorkPosition with a second module value,
+            // and only the forms it returns are given the matching type.
+            var changes = (await context.FormDefinitionRepository.GetAllAsync((int)FormDefinitionModule.UserWorkPosition, (int)FormDefinitionModule.Issue)).Data;
+            foreach (var form in changes)
+            {
+                form.Default = form.SystemFormCode != null || form.Default;
+                form.Agent = true;
+                form.User = true;
+                form.Type = (int)FormDefinitionType.Change;
+
+                await context.FormDefinitionRepository.EditAsync(form);
+            }
+            var releases = (await context.FormDefinitionRepository.GetAllAsync((int)FormDefinitionModule.UserWorkPosition, (int)FormDefinitionModule.Release)).Data;
+            foreach (var form in releases)
+            {
+                form.Default = form.SystemFormCode != null || form.Default;
+                form.Agent = true;
+                form.User = true;
+                form.Type = (int)FormDefinitionType.Release;
+
+                await context.FormDefinitionRepository.EditAsync(form);
+            }
+            var anses = (await context.FormDefinitionRepository.GetAllAsync((int)FormDefinitionModule.UserWorkPosition, (int)FormDefinitionModule.SoftwareAsset)).Data;
+            foreach (var form in anses)
+            {
+                form.Default = form.SystemFormCode != null || form.Default;
+                form.Agent = true;
+                form.User = true;
+                form.Type = (int)FormDefinitionType.AnsIssue;
+
+                await context.FormDefinitionRepository.EditAsync(form);
+            }
+
+
+
+            // One commit saves all the edits and added conditions above together.
+            await context.CommitAsync();
+        }
+    }
+
+}

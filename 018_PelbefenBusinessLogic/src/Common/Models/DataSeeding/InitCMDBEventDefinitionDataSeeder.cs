@@ -1,0 +1,55 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Core;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Enums.CMDB;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
+
+/// <summary>
+/// Registers the CMDB events for adding a configuration item and adding a CI relation, named in the
+/// user's language.
+/// </summary>
+public class InitCMDBEventDefinitionDataSeeder : IDataSeeder
+{
+    public async Task SeedDataAsync(DAOContext context)
+    {
+        var userLanguage = context.UserLanguage;
+
+        // Languages other than EN, PL and DE keep these empty strings, so the events are saved
+        // with empty names.
+        var addCiName = "";
+        var addcirelationName = "";
+        if (userLanguage == LanguageCode.EN)
+        {
+            addCiName = "Adding a new configuration item";
+            addcirelationName = "Adding a new CI relationship";
+        }
+        else if (userLanguage == LanguageCode.PL)
+        {
+            addCiName = "Dodanie nowego elementu konfiguracji";
+            addcirelationName = "Dodanie nowej relacji CI";
+        }
+        else if (userLanguage == LanguageCode.DE)
+        {
+            addCiName = "Hinzufügen eines neuen Konfigurationselements";
+            addcirelationName = "Hinzufügen einer neuen CI-Beziehung zu einer Ausgabe";
+        }
+
+        await context.EventDefinitionRepository.AddAsync(Init((int)EventCodeEnum.CiAdded, addCiName, (int)RuleBusinessObjectEnum.ConfigurationItem));
+        await context.EventDefinitionRepository.AddAsync(Init((int)EventCodeEnum.CiRelationAdded, addcirelationName, (int)RuleBusinessObjectEnum.ConfigurationItemRelation));
+        await context.CommitAsync();
+
+        // Each call creates a fresh Guid, so running this again adds duplicate events with the
+        // same code.
+        EventDefinition Init(int eventCode, string name, int? bussinessObject) => new()
+        {
+            Id = Guid.NewGuid(),
+            DralaDexId = context.DralaDexId,
+            Module = (int)LicenseModule.Cmdb,
+            BusinessObject = bussinessObject,
+            Code = eventCode,
+            Name = name,
+            Description = ""
+        };
+    }
+}

@@ -1,0 +1,30 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Permissions;
+using Pelbefen.Shared;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Adds the issue approval permission under approvals management and grants it to admins and
+    /// issue assignees.
+    /// </summary>
+    public class IssueApprovalPermissionDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            // Assumes the approvals management permission already exists; a null result makes
+            // reading its Id throw.
+            Permission umIssueAprovalspermission = (await context.Permissions.GetAll(PermissionCode.UMApprovalsManagement)).Data.FirstOrDefault();
+            var viewStaffArea = new Permission((int)PermissionCode.IssueApproval, PermissionCode.IssueApproval.ToString(), context.DralaDexId)
+            {
+                ParentId = umIssueAprovalspermission.Id
+            };
+
+            await context.Permissions.AddAsync(viewStaffArea);
+            await context.CommitAsync();
+
+            await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.IssueApproval });
+			await MissingRolePermissionsService.AddForIssueAsigneePerson(context, new List<int> { (int)PermissionCode.IssueApproval });
+		}
+    }
+}

@@ -1,0 +1,31 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.Shared;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    public class IssueJiraAssigneeRelationContextDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            // Only English, Polish and German have names; for any other language the context is
+            // created with an empty name.
+            var lang = context.UserLanguage;
+            LanguageCode langEn = LanguageCode.En;
+            LanguageCode langPl = LanguageCode.Pl;
+            LanguageCode langDe = LanguageCode.De;
+            string name = "";
+            if (lang == langEn)
+                name = "JIRA Assignee";
+            if (lang == langPl)
+                name = "Opiekun JIRA";
+            if (lang == langDe)
+                name = "JIRA-Bearbeiter";
+
+            // The system code, not the localized name, identifies this relation context.
+            var issueRelationContext = IssueRelationContext.CreateSystem(name, IssuePersonRelationContextCode.JiraAssignee, Shared.IssueRelationType.ConnectedWithIssue, context.DralaDexId);
+            await context.IssueRelationContextRepository.AddAsync(issueRelationContext);
+            await context.CommitAsync();
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Entities.Models.Permissions;
+using Pelbefen.Domain.Entities.Permissions;
+using Pelbefen.Shared;
+using Pelbefen.Utilities.DataQueries;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
+
+public class MailFilterDataSeeder : IDataSeeder
+{
+ public async Task SeedDataAsync(DAOContext context)
+ {
+  // Throws if the configuration section permission is absent, because parent is then null.
+  var parentPermissions = await context.Permissions.GetAll((int)PermissionCode.ConfigurationSection);
+  var parent = parentPermissions.Data.FirstOrDefault();
+
+  // The children are saved with the parent in one add, so they get its id as their parent.
+  var mailFilterPermission = new Permission((int)PermissionCode.ManageMailFilters,
+   PermissionCode.ManageMailFilters.ToString(), context.DralaDexId)
+  {
+   ParentId = parent.Id,
+   Children = new List<Permission>
+   {
+    new((int)PermissionCode.ViewMailFilter, PermissionCode.ViewMailFilter.ToString(), context.DralaDexId),
+    new((int)PermissionCode.AddMailFilter, PermissionCode.AddMailFilter.ToString(), context.DralaDexId),
+    new((int)PermissionCode.EditMailFilter, PermissionCode.EditMailFilter.ToString(), context.DralaDexId),
+    new((int)PermissionCode.DeleteMailFilter, PermissionCode.DeleteMailFilter.ToString(), context.DralaDexId)
+   }
+  };
+
+
+  // Commit before granting, since the admin grant looks permissions up by code and needs them
+  // stored.
+  await context.Permissions.AddAsync(mailFilterPermission);
+  await context.CommitAsync();
+
+  // Includes the parent code too, so the admin role gets the whole tree.
+  var permissionCodes = new List<int>
+  {
+   (int)PermissionCode.ManageMailFilters,
+   (int)PermissionCode.ViewMailFilter,
+   (int)PermissionCode.AddMailFilter,
+   (int)PermissionCode.EditMailFilter,
+   (int)PermissionCode.DeleteMailFilter
+  };
+  // Codes with no stored permission are skipped by the grant.
+  await MissingRolePermissionsService.AddForAdminRole(context, permissionCodes);
+ }
+}

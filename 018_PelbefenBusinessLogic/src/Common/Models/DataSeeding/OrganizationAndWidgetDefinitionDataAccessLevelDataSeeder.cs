@@ -1,0 +1,82 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Entities;
+using Pelbefen.Domain.Entities.AccessLevels;
+using Pelbefen.Domain.Entities.AccessLevels.Parameters;
+using Pelbefen.Shared;
+using Pelbefen.Utilities.DataQueries;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Google.Apis.Auth;
+using MimeKit;
+using Newtonsoft.Json;
+using Pelbefen.Domain.Entities.Core;
+using static System.Collections.Specialized.BitVector32;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
+
+public class OrganizationAndWidgetDefinitionDataAccessLevelDataSeeder : IDataSeeder
+{
+    /// <summary>
+    /// Adds "all objects" access levels for organizations of any type and for any widget definition
+    /// to the agent read-write group.
+    /// </summary>
+    public async Task SeedDataAsync(DAOContext context)
+    {
+        var dataQuery = new DataQuery() { };
+
+        // The group is the agent read-write group, even though the variable is named
+        // adminCondGroup.
+        var condGroups = await context.UserConditionalDataAccessGroupRepository.GetAllBySystemTypeCodeAsNoTracking(dataQuery,
+            SystemTypeCode.UserConditionalDataAccessGroup_AgentReadWrite);
+
+        var adminCondGroup = condGroups.Data.FirstOrDefault();
+
+        // Without that group nothing is seeded.
+        if (adminCondGroup == null)
+            return;
+
+		string allName = context.UserLanguage switch
+		{
+			LanguageCode.Polish => "Wszystkie elementy",
+			LanguageCode.German => "Alle Elemente",
+			_ => "All objects"
+		};
+
+		// Both levels use the same localized name and only differ in level type and grant
+		// parameters; nothing is denied.
+		var levels = new List<UserConditionalDataAccessLevel>
+        {
+            new()
+            {
+                Name = allName,
+                UserConditionalDataAccessGroupId = adminCondGroup.Id,
+                AccessLevelType = DataAccessLevelType.OrganizationWithType,
+                AccessDenied = "",
+                AccessGranted = JsonConvert.SerializeObject(new OrganizationWithTypeDataAccessLevelParams
+                {
+                    AnyType = true,
+                }),
+            },
+			new()
+			{
+				Name = allName,
+				UserConditionalDataAccessGroupId = adminCondGroup.Id,
+				AccessLevelType = DataAccessLevelType.WidgetDefinition,
+				AccessDenied = "",
+				AccessGranted = JsonConvert.SerializeObject(new WidgetDefinitionDataAccessLevelParams
+				{
+                    AnyObject = true
+				}),
+			}
+		};
+        // Each level is added in turn and all are saved by the single commit below; nothing checks
+        // whether they already exist.
+        foreach (var level in levels)
+        {
+            await context.UserConditionalDataAccessLevelRepository.AddAsync(level);
+        }
+
+        await context.CommitAsync();
+    }
+}

@@ -1,0 +1,38 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Permissions;
+using Pelbefen.Shared;
+using System.Threading.Tasks;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Adds four note permissions under ConfigurationItemsForm.
+    /// </summary>
+    public class PermissionConfigurationItemNotesDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            // Value throws if ConfigurationItemsForm is missing.
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.ConfigurationItemsForm);
+
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.ConfigurationItemNotes, parentId.Value, context.DralaDexId));
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.ConfigurationItemUserNotes, parentId.Value, context.DralaDexId));
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.ConfigurationItemUserNotes_ViewAll, parentId.Value, context.DralaDexId));
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.ConfigurationItemUserNotes_EditAll, parentId.Value, context.DralaDexId));
+
+            // The four permissions are written in a single commit. They are granted to admin only
+            // if that commit saved rows.
+            var doneCnt = await context.CommitAsync();
+
+            if (doneCnt > 0)
+            {
+                await MissingRolePermissionsService.AddForAdminRole(context, [
+                    (int)PermissionCode.ConfigurationItemNotes,
+                    (int)PermissionCode.ConfigurationItemUserNotes,
+                    (int)PermissionCode.ConfigurationItemUserNotes_ViewAll,
+                    (int)PermissionCode.ConfigurationItemUserNotes_EditAll,
+                    ]);
+            }
+        }
+    }
+}

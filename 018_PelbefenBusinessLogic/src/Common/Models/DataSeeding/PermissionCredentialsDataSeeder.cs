@@ -1,0 +1,50 @@
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Permissions;
+using Pelbefen.Shared;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
+{
+    /// <summary>
+    /// Adds MHIntegrations under the integration structure, with four credential permissions as its
+    /// children.
+    /// </summary>
+    public class PermissionCredentialsDataSeeder : IDataSeeder
+    {
+        public async Task SeedDataAsync(DAOContext context)
+        {
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.MHIntegrationStructure);
+            var parentPermission = CreatePermission(PermissionCode.MHIntegrations, parentId.Value);
+
+            // The children get no ParentId of their own. They are linked through the parent's
+            // Children collection, so adding the parent also adds them.
+            parentPermission.Children = new List<Permission>()
+            {
+                CreatePermission(PermissionCode.MHIntegration_DataProviderCredential),
+                CreatePermission(PermissionCode.MHIntegration_BusinessLogicCredential),
+                CreatePermission(PermissionCode.MHIntegration_NotificationProviderCredential),
+                CreatePermission(PermissionCode.MHIntegration_AIProviderCredential)
+            };
+
+            await context.Permissions.AddAsync(parentPermission);
+
+            await context.CommitAsync();
+            // The parent and all four children must be listed for admin, because granting the
+            // parent alone does not grant the children.
+            await MissingRolePermissionsService.AddForAdminRole(context, [
+                (int)PermissionCode.MHIntegrations,
+                (int)PermissionCode.MHIntegration_DataProviderCredential,
+                (int)PermissionCode.MHIntegration_BusinessLogicCredential,
+                (int)PermissionCode.MHIntegration_NotificationProviderCredential,
+                (int)PermissionCode.MHIntegration_AIProviderCredential
+            ]);
+
+            Permission CreatePermission(PermissionCode code, Guid? parentId = null)
+            {
+                return new Permission((int)code, code.ToString(), context.DralaDexId)
+                {
+                    ParentId = parentId
+                };
+            }
+        }
+    }
+}

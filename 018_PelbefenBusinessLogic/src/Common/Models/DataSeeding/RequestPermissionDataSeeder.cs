@@ -1,0 +1,51 @@
+using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Interfaces;
+using Pelbefen.Domain.Entities.Permissions;
+using Pelbefen.Shared;
+using Newtonsoft.Json;
+using Pelbefen.DataAccess.Entities.Models.ReportDefinitions;
+using Pelbefen.DataAccess.Entities.Models.Translations;
+using Pelbefen.Domain.Entities.Assets;
+using Pelbefen.Domain.Entities.ReportDefinitions;
+using Pelbefen.Domain.Entities.Translations;
+using Pelbefen.Utilities.DataQueries.DataQueryParams;
+using SkiaSharp;
+using Pelbefen.Shared.Reports;
+using Pelbefen.Shared.Reports.ChildReportDefinitions;
+using Pelbefen.Domain.Entities.Contacts;
+using Pelbefen.Domain.Entities.Documents;
+using Pelbefen.Utilities.DataQueries;
+using Pelbefen.BusinessLogic.Common.Common;
+using Pelbefen.DataAccess.Core.Extensions;
+using Pelbefen.Domain.Entities.Issues;
+
+namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
+
+/// <summary>
+/// Adds the permission to fill issue questionnaires as an employee, under the fill-from-template
+/// permission, and grants it to admins and issue assignees.
+/// </summary>
+public class RequestPermissionDataSeeder : IDataSeeder
+{
+    public async Task SeedDataAsync(DAOContext context)
+    {
+        // If the parent permission does not exist, p is null and reading p.Id throws before
+        // anything is added.
+        Permission? p = (await context.Permissions.GetAll(PermissionCode.BusinessObjectRequestFillFromTemplate)).Data.FirstOrDefault();
+
+        Permission issueQuestionnaire = new Permission(PermissionCode.IssueQuestionnaireFillAsEmployee,
+            nameof(PermissionCode.IssueQuestionnaireFillAsEmployee), context.DralaDexId)
+        {
+            ParentId = p.Id
+        };
+        await context.Permissions.AddAsync(issueQuestionnaire);
+
+        // The commit comes before the role grants, so the new permission is stored before roles
+        // are linked to it.
+        await context.CommitAsync();
+        // The permission code is passed as an int array for the role-permission helper.
+        await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.IssueQuestionnaireFillAsEmployee]);
+        await MissingRolePermissionsService.AddForIssueAsigneePerson(context, [(int)PermissionCode.IssueQuestionnaireFillAsEmployee]);
+    }
+}

@@ -1,0 +1,24 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Domain.Entities.Resources;
+using Pelbefen.Web.DTO.Core.FileRepository.Commands;
+
+namespace Pelbefen.BusinessLogic.Core.FileRepository.CommandHandlers
+{
+    /// <summary>
+    /// Implementation of logic for creating and persisting FileRepository.
+    /// </summary>
+    public class CreateFileRepositoryCommandHandler : CreateCommandHandler<CreateFileRepositoryCommand, Domain.Entities.Resources.FileRepository>
+    {
+        public CreateFileRepositoryCommandHandler(DAOContext context, IMapper mapper): base(context, mapper)
+        {
+        }
+
+        protected override ICRUDDAORepository<Domain.Entities.Resources.FileRepository> GetCRUDDAORepository()
+        {
+            return _context.FileRepositoryDAORepository;
+        }
+    }
+}

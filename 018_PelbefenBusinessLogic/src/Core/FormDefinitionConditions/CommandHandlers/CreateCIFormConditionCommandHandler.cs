@@ -1,0 +1,40 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Constants;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Domain.Entities.Forms;
+using Pelbefen.Utilities.Others;
+using Newtonsoft.Json;
+using Pelbefen.Domain.Entities.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Core.FormDefinitionCondition.Commands;
+using System.Threading;
+
+namespace Pelbefen.BusinessLogic.Core.FormDefinitionConditions.CommandHandlers
+{
+    /// <summary>
+    /// Creates a condition that matches configuration items by id.
+    /// </summary>
+    public class CreateCIFormConditionCommandHandler : CreateFormDefinitionConditionCommandHandler<CreateCIFormConditionCommand>
+    {
+        public CreateCIFormConditionCommandHandler(DAOContext context,
+            IMapper mapper) : base(context, mapper)
+        {
+        }
+        public override async Task<ICommandResult> Handle(CreateCIFormConditionCommand request, CancellationToken cancellationToken)
+        {
+            var condition = new Domain.Entities.Forms.FormDefinitionCondition
+            {
+                Name = request.Name,
+                LeftOperandValue = "CI.Id",
+                Operator = request.Operator,
+                RightOperandValue = JsonConvert.SerializeObject(new { request.CIIds, request.CITypeId }),
+                ConditionType = (int)ConditionType.CI,
+                FormDefinitionId = request.FormDefinitionId
+            };
+            return await Handle(condition, cancellationToken);
+        }
+    }
+}

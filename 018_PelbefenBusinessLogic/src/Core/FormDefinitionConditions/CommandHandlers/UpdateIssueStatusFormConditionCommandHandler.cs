@@ -1,0 +1,37 @@
+using AutoMapper;
+using Newtonsoft.Json;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.BusinessLogic.Common.Services;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
+using Pelbefen.BusinessLogic.Services.Notification;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Forms;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Core.FormDefinitionCondition.Commands;
+
+namespace Pelbefen.BusinessLogic.Core.FormDefinitionConditions.CommandHandlers;
+
+public class UpdateIssueStatusFormConditionCommandHandler(
+    DAOContext context,
+    IMapper mapper
+) : UpdateFormDefinitionConditionCommandHandler<UpdateIssueStatusFormConditionCommand>(context, mapper)
+{
+    public override async Task<ICommandResult> Handle(
+        UpdateIssueStatusFormConditionCommand request,
+        CancellationToken cancellationToken
+    )
+    {
+        var condition = new FormDefinitionCondition()
+        {
+            Id = request.Id,
+            Name = request.Name,
+            Operator = request.Operator,
+            RightOperandValue = JsonConvert.SerializeObject(new IssueStatusConditionParams
+            {
+                IssueStatusIds = request.IssueStatusIds,
+            }),
+        };
+        return await Handle(condition, cancellationToken);
+    }
+}

@@ -1,0 +1,48 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.BusinessLogic.Common.Services;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Core.IssueChecklistItem.Commands;
+using System;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Pelbefen.BusinessLogic.Core.IssueChecklistItem.CommandHandlers;
+
+public class CloseIssueChecklistItemCommandHandler : UpdateCommandHandler<CloseIssueChecklistItemCommand, Domain.Entities.IssueChecklistItems.IssueChecklistItem>
+{
+    private readonly ICallingUserService callingUserService;
+
+    public CloseIssueChecklistItemCommandHandler(DAOContext context, IMapper mapper, ICallingUserService callingUserService) : base(context, mapper)
+    {
+        this.callingUserService = callingUserService;
+    }
+
+    protected override ICRUDDAORepository<Domain.Entities.IssueChecklistItems.IssueChecklistItem> GetCRUDDAORepository()
+    {
+        return _context.IssueChecklistItemRepository;
+    }
+
+    public override async Task<ICommandResult> Handle(CloseIssueChecklistItemCommand request, CancellationToken cancellationToken)
+    {
+        var getTask = await _context.IssueChecklistItemRepository.GetAsync(request.Id);
+        var task = getTask.Data.FirstOrDefault();
+        if (task is null)
+        {
+            return new CommandResult(Pelbefen.Utilities.ResultStatus.NotFound, "");
+        }
+
+        task.CompletedDate = DateTime.UtcNow;
+        task.CompletedById = callingUserService.UserId;
+
+        await _context.IssueChecklistItemRepository.EditAsync(task);
+
+        await _context.CommitAsync();
+
+        return new CommandResult(task.Id);
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using Pelbefen.BusinessLogic.CMDB.Common.Models;
+using Pelbefen.BusinessLogic.Entities.Models.Contracts;
+
+namespace Pelbefen.BusinessLogic.Core.Models;
+public class AuditWebhostRuntimeBO: BaseModelBO
+{
+    public DateTime StartDate { get; set; }
+
+    public string Host { get; set; }
+
+    public string Version { get; set; }
+
+    public ICollection<AuditTransactionBO> AuditTransactions { get; set; }
+}

@@ -1,0 +1,47 @@
+using MediatR;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Web.DTO.Core.Person.Queries;
+using Pelbefen.Web.DTO.Core.Person;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Utilities;
+
+namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
+{
+    public class GetPersonIdByContactPhoneNumberQueryHandler : IRequestHandler<GetPersonIdByContactPhoneNumberQuery, ICommandResult>
+    {
+        private readonly DAOContext context;
+
+        public GetPersonIdByContactPhoneNumberQueryHandler(DAOContext context)
+        {
+            this.context = context;
+        }
+
+        public async Task<ICommandResult> Handle(GetPersonIdByContactPhoneNumberQuery request, CancellationToken cancellationToken)
+        {
+            // Get contact ids for the phone number
+            var contactIds = await context.ContactRepository.GetContactIdsByPhoneNumber(request.phoneNumber);
+            
+            if (contactIds.Count > 0)
+            {
+                // Get all persons associated with the first contact
+                var personIds = await context.PersonDAORepository.GetAllPersonIdsByContact(contactIds[0]);
+                
+                return new CommandResult
+                {
+                    Data = personIds,
+                    CommandStatus = ResultStatus.OK
+                };
+            }
+            
+            // No contact found with this phone number
+            return new CommandResult
+            {
+                Data = new List<Guid>(),
+                CommandStatus = ResultStatus.OK
+            };
+        }
+    }
+}

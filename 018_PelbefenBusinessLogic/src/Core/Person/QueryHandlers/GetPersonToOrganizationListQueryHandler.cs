@@ -1,0 +1,53 @@
+using AutoMapper;
+using MediatR;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Users;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Core.Person.Queries;
+using Pelbefen.DataAccess.Core.Helpers;
+
+namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
+{
+    /// <summary>
+    /// Get Person To Organization List Query Handler
+    /// </summary>
+    /// <seealso cref="Pelbefen.BusinessLogic.Common.Handlers.GetListQueryHandler{Pelbefen.Web.DTO.Core.Person.Queries.GetPersonToOrganizationListQuery,
+    /// Pelbefen.Domain.Entities.Users.Person}" />
+    public class GetPersonToOrganizationListQueryHandler : GetListQueryHandler<GetPersonToOrganizationListQuery, Pelbefen.Domain.Entities.Users.Person>
+    {
+        private UserConditionalGroupService conditionalService;
+
+        /// <inheritdoc />
+        public GetPersonToOrganizationListQueryHandler(DAOContext context, IMapper mapper, UserConditionalGroupService conditionalService)
+            : base(context, mapper)
+        {
+            this.conditionalService = conditionalService;
+        }
+
+        /// <inheritdoc />
+        protected override DataAccess.Core.Repositories.Common.IReadDAORepository<Pelbefen.Domain.Entities.Users.Person> GetReadDAORepository()
+        {
+            return isr.PersonDAORepository;
+        }
+
+        /// <inheritdoc />
+        public override async Task<ICommandResult> Handle(GetPersonToOrganizationListQuery request, CancellationToken cancellationToken)
+        {
+            // Revised: 2025-11-06_01 - Retrieve the current user's person data access levels
+            var personDataAccessLevel = await conditionalService.GetPersonDataAccessLevel(false);
+
+            // Revised: 2025-11-06_01 - Pass person data access levels to repository method
+            if (request.IsRelated)
+            {
+                return new CommandResult(await isr.PersonDAORepository.GetAllRelatedToOrganization(request.OrganizationId, request, personDataAccessLevel));
+            }
+            else
+            {
+                return new CommandResult(await isr.PersonDAORepository.GetAllNotRelatedToOrganization(request.OrganizationId, request, personDataAccessLevel));
+            }
+        }
+    }
+}

@@ -1,0 +1,48 @@
+namespace Pelbefen.BusinessLogic.Core.UserIdentity.CommandHandlers
+{
+    using MediatR;
+    using Pelbefen.BusinessLogic.Services.Core;
+    using Pelbefen.DataAccess.Core.Context;
+    using Pelbefen.Utilities.DataQueries;
+    using Pelbefen.Web.DTO.Core.UserIdentity.Commands;
+    using System.Collections.Generic;
+    using System.Threading;
+    using System.Threading.Tasks;
+
+    public class AssignRolesToUserIdentityCommandHandler : IRequestHandler<AssignRolesToUserIdentityCommand, bool>
+    {
+        private readonly DAOContext context;
+
+        public AssignRolesToUserIdentityCommandHandler(DAOContext context)
+        {
+            this.context = context;
+        }
+
+        public async Task<bool> Handle(AssignRolesToUserIdentityCommand request, CancellationToken cancellationToken)
+        {
+            // Roles, person and login are loaded with the identity so UpdateRoles can compare
+            // against the current role set.
+            var dataQuery = new DataQuery()
+            {
+                With = new List<string>() { "UserIdentityRole", "Person", "UserLogin" }
+            };
+
+            var identityList = await this.context.UserIdentityRepository.GetAsync(request.UserIdentityId, dataQuery);
+            // Indexing element 0 throws when no identity matches the id, instead of returning
+            // false.
+            var identity = identityList.Data[0];
+
+            identity.UpdateRoles(request.RoleIds);
+
+            await this.context.UserIdentityRepository.EditAsync(identity);
+
+            // Committing before the sync lets PersonRoleMarkingService read the roles just saved.
+            await this.context.CommitAsync();
+
+            await new PersonRoleMarkingService(this.context).Synchronize(identity.Id, identity.PersonId);
+
+            // The handler returns true whenever no exception is thrown; it never returns false.
+            return true;
+        }
+    }
+}

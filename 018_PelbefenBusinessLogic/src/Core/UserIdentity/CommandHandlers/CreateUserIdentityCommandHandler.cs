@@ -1,0 +1,43 @@
+namespace Pelbefen.BusinessLogic.Core.UserIdentity.CommandHandlers
+{
+    using Microsoft.Extensions.Configuration;
+    using Pelbefen.BusinessLogic.Common.Handlers;
+    using Pelbefen.BusinessLogic.Contracts;
+    using Pelbefen.BusinessLogic.Core.UserRoles.QueryHandlers;
+    using Pelbefen.BusinessLogic.Helpers.ConfigurationManager;
+    using Pelbefen.BusinessLogic.Services.Core;
+    using Pelbefen.BusinessLogic.Services.Core.Contracts.Providers;
+    using Pelbefen.Shared.Infrastructure.SmtpServer;
+    using Pelbefen.DataAccess.Core.Context;
+    using Pelbefen.DataAccess.Core.Repositories.Common;
+    using Pelbefen.Domain.Entities.ChangeHistory;
+    using Pelbefen.Domain.Entities.Devices;
+    using Pelbefen.Domain.Entities.Organizations;
+    using Pelbefen.Domain.Entities.PelbefenHelpDesk.ConfigurationItems;
+    using Pelbefen.Domain.Entities.Users;
+    using Pelbefen.Web.DTO.Core.UserIdentity.Commands;
+    using Pelbefen.Web.RequestProvider.WebApi.Contracts;
+    using AutoMapper;
+    using Microsoft.Extensions.Localization;
+
+    /// <summary>
+    /// Creation runs entirely through the base CreateCommandHandler. This class only supplies the
+    /// repository, so any mapping or validation belongs to the base class or the mapper profile.
+    /// </summary>
+    public class CreateUserIdentityCommandHandler : CreateCommandHandler<CreateUserIdentityCommand, Domain.Entities.Users.UserIdentity>
+    {
+        public CreateUserIdentityCommandHandler(DAOContext context, IMapper mapper)
+            : base(context, mapper)
+        {
+        }
+
+        /// <summary>
+        /// The identity repository is the only thing this handler adds on top of the base
+        /// behaviour.
+        /// </summary>
+        protected override ICRUDDAORepository<Domain.Entities.Users.UserIdentity> GetCRUDDAORepository()
+        {
+            return this._context.UserIdentityRepository;
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using AutoMapper;
+using MediatR;
+using Pelbefen.BusinessLogic.HelpDesk.FormAttributeCondition.CommandHandlers;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.Forms;
+using Pelbefen.Shared;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Core.FormAttributeCondition.Commands;
+using Pelbefen.Web.DTO.Core.FormAttributeCondition.Queries;
+using System;
+
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Pelbefen.BusinessLogic.HelpDesk.FormAttributeCondition.CommandHandlers;
+
+/// <summary>
+/// Creates a condition matched on the configuration item id of the issue.
+/// </summary>
+public class CreateIssueConfigurationItemFormAttributeConditionCommandHandler : CreateFormAttributeConditionCommandHandler<CreateIssueConfigurationItemFormAttributeConditionCommand>
+{
+    public CreateIssueConfigurationItemFormAttributeConditionCommandHandler(DAOContext context, IMapper mapper) : base(context, mapper) { }
+
+    public override Task<ICommandResult> Handle(CreateIssueConfigurationItemFormAttributeConditionCommand request, CancellationToken cancellationToken)
+    {
+        var condition = new Domain.Entities.Forms.FormAttributeCondition()
+        {
+            Name = request.Name,
+            ConditionType = (Int32)FormAttributeConditionType.IssueConfigurationItemIds,
+            LeftOperandValue = "ConfigurationItem.Id",
+            Operator = request.Operator,
+            RightOperandValue = Newtonsoft.Json.JsonConvert.SerializeObject(new IssueConfigurationItemConditionParams() { ConfigurationItemIds = request.ConfigurationItemIds }),
+            FormAttributeId = request.FormAttributeId
+        };
+        return Handle(condition, cancellationToken);
+    }
+}

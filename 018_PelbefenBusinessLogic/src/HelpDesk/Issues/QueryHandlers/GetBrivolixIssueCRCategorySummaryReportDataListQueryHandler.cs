@@ -1,0 +1,51 @@
+using AutoMapper;
+using MediatR;
+using Kendo.Mvc.Extensions;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Services;
+using Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.BusinessLogic.Services.HelpDesk.Reports;
+using Pelbefen.DataAccess.Core;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.DataAccess.Entities.HelpDesk;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using Pelbefen.Domain.Entities.HelpDdesk;
+using Pelbefen.Shared.HelpDesk.Issue;
+using Pelbefen.Utilities;
+using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
+using Pelbefen.Web.DTO.Reports.ReportData;
+using Pelbefen.Web.DTO.Reports.ReportData.Queries;
+using Pelbefen.Web.DTO.Utility.Users;
+using System;
+using System.Linq.Expressions;
+
+namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers;
+
+public class GetBrivolixIssueCRCategorySummaryReportDataListQueryHandler : IRequestHandler<GetBrivolixIssueCRCategorySummaryReportDataListQuery, ICommandResult>
+{
+    private readonly DAOContext context;
+    private readonly ICallingUserService userService;
+    private readonly UserConditionalGroupService conditionalService;
+
+    public GetBrivolixIssueCRCategorySummaryReportDataListQueryHandler(DAOContext context, ICallingUserService userService, UserConditionalGroupService conditionalService)
+    {
+        this.context = context;
+        this.userService = userService;
+        this.conditionalService = conditionalService;
+    }
+    public async System.Threading.Tasks.Task<ICommandResult> Handle(GetBrivolixIssueCRCategorySummaryReportDataListQuery request, System.Threading.CancellationToken cancellationToken)
+    {
+        var reportDataBuilder = new ServiceDeskCustomReportDataBuilder(context, userService);
+  
+        var accessLevels = await conditionalService.GetIssueDataAccessLevels();
+
+        var uow = new DataAccessResult<BrivolixIssueCRCategorySummaryReportDataDto>(await reportDataBuilder.BrivolixIssueCRCategorySummary(request, accessLevels));
+
+        uow.SetTotalCount(0);
+
+        return new CommandResult(uow);
+    }
+}

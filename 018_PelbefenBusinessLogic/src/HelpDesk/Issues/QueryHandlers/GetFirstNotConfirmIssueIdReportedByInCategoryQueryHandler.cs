@@ -1,0 +1,37 @@
+using AutoMapper;
+using MediatR;
+using Microsoft.Extensions.Localization;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.DataAccess.Core.Repositories;
+using Pelbefen.Domain.Entities.HelpDdesk;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
+using Pelbefen.Web.DTO.Questionnaire.Queries;
+using System;
+using System.Collections.Generic;
+
+namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers;
+
+public class GetFirstNotConfirmIssueIdReportedByInCategoryQueryHandler 
+	: IRequestHandler<GetFirstNotConfirmIssueIdReportedByInCategoryQuery, ICommandResult>
+{
+    private readonly DAOContext context;
+
+    public GetFirstNotConfirmIssueIdReportedByInCategoryQueryHandler(
+        DAOContext context)
+    {
+        this.context = context;
+    }
+    public async System.Threading.Tasks.Task<ICommandResult> Handle(GetFirstNotConfirmIssueIdReportedByInCategoryQuery request, System.Threading.CancellationToken cancellationToken)
+    {
+        var result = await context.IssueRepository.GetFirstNotConfirmIssueIdReportedByInCategoryQuery(request.ReporterId, request.IssueCategoryId, request.IsQuestionnaireFill);
+
+        return new CommandResult
+        {
+			Data = new List<Guid?>() { result },
+            CommandStatus = Utilities.ResultStatus.OK
+        };
+    }
+}

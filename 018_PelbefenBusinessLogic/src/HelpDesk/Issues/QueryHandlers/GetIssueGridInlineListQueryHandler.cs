@@ -1,0 +1,60 @@
+using MediatR;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Services;
+using Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
+
+namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
+{
+    /// <summary>
+    /// Returns grid rows for the caller, with the saved view's filter applied and per-row display
+    /// styles attached.
+    /// </summary>
+    public class GetIssueGridInlineListQueryHandler : IRequestHandler<GetIssueGridInlineListQuery, ICommandResult>
+    {
+        private readonly DAOContext context;
+        private readonly ICallingUserService userService;
+        private readonly UserConditionalGroupService conditionalService;
+        public GetIssueGridInlineListQueryHandler(DAOContext context, ICallingUserService userService, UserConditionalGroupService conditionalService)
+        {
+            this.context = context;
+            this.userService = userService;
+            this.conditionalService = conditionalService;
+        }
+
+        public async Task<ICommandResult> Handle(GetIssueGridInlineListQuery request, CancellationToken cancellationToken)
+        {
+            #region Apply View Definition Custom Filters
+            // This must run before the repository query, because it writes the view's filter into
+            // the request that the query reads.
+            await this.ApplyCustomFilters(request);
+            #endregion
+
+            var levels = await this.conditionalService.GetIssueDataAccessLevels();
+
+            var result = await this.context.IssueRepository.GetAllForGridAsyncNEW(request, userService.IdentityId, userService.UserId, userService.UserIsAgent(),
+                levels);
+
+            // Without a view id, Guid.Empty is passed, so templates are looked up for that id
+            // instead.
+            var templates = await this.context.UIItemTemplates.GetAllByBusinessObject(Shared.Common.BusinessObjectType.Issue, request.ViewDefinitionId ?? Guid.Empty, new Utilities.DataQueries.DataQuery());
+            // Styles are computed only for the ids of the rows returned.
+            var styles = await this.context.IssueRepository.GetItemStyles(templates.Data, result.Data.Select(x => x.Id));
+            return new CommandResult(result) { Styles = styles };
+        }
+
+        private async Task ApplyCustomFilters(GetIssueGridInlineListQuery request)
+        {
+            // If there is no view id, or the view's filter is empty, the request's existing
+            // CustomFilters stay unchanged.
+            if (request.ViewDefinitionId.HasValue)
+            {
+                var viewDataFilter = await this.context.UIViewDataFilter.GetValueByViewDefinitionId(request.ViewDefinitionId.Value);
+                if (!string.IsNullOrEmpty(viewDataFilter))
+                    request.CustomFilters = [$"[IssueDataFilter, {viewDataFilter}]"];
+            }
+        }
+    }
+}

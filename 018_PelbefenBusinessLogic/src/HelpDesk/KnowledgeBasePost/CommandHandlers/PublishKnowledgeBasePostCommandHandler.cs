@@ -1,0 +1,39 @@
+using AutoMapper;
+using MediatR;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.BusinessLogic.Common.Services;
+using Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.BusinessLogic.HelpDesk.Services;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.Commands;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.CommandHandlers {
+    public class PublishKnowledgeBasePostCommandHandler : UpdateCommandHandler<PublishKnowledgeBasePostCommand, Domain.Entities.HelpDesk.KnowledgeBasePost> {
+        private readonly ICallingUserService callingUserService;
+
+        public PublishKnowledgeBasePostCommandHandler(DAOContext context, ICallingUserService callingUserService, IMapper mapper, IServiceProvider serviceProvider) : base(context, mapper, serviceProvider) {
+            this.callingUserService = callingUserService;
+        }
+
+        protected override ICRUDDAORepository<Domain.Entities.HelpDesk.KnowledgeBasePost> GetCRUDDAORepository() {
+            return _context.KnowledgeBasePostRepository;
+        }
+
+        public override async Task<ICommandResult> Handle(PublishKnowledgeBasePostCommand request, CancellationToken cancellationToken) {
+            try {
+                await new KnowledgeBasePostStatusService(request.Id, default, _context, callingUserService, iss)
+                    .PublishAsync(request.PublishDate, request.ExpirationDate);
+            } catch (Exception ex) {
+                return new CommandResult(Utilities.ResultStatus.InternalServerError, ex.Message);
+            }
+            return new CommandResult(request.Id);
+        }
+    }
+}

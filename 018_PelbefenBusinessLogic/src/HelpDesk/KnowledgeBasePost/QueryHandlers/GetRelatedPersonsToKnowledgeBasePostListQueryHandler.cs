@@ -1,0 +1,28 @@
+using MediatR;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.Queries;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.QueryHandlers
+{
+    public class GetRelatedPersonsToKnowledgeBasePostListQueryHandler : IRequestHandler<GetRelatedPersonsToKnowledgeBasePostListQuery, ICommandResult>
+    {
+        private readonly DataPermissionService dataPermissionService;
+        private readonly DAOContext context;
+        public GetRelatedPersonsToKnowledgeBasePostListQueryHandler(DAOContext context, DataPermissionService dataPermissionService)
+        {
+            this.context = context;
+            this.dataPermissionService = dataPermissionService;
+        }
+
+        public async Task<ICommandResult> Handle(GetRelatedPersonsToKnowledgeBasePostListQuery request, CancellationToken cancellationToken)
+        {
+            return new CommandResult(await context.KnowledgeBasePostRelationRepository.GetAllRelatedPersonForListAsync(request, request.PostId, request.ContextSystemCode));
+        }
+    }
+}

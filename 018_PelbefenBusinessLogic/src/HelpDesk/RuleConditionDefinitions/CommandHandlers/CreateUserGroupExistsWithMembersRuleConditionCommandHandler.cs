@@ -1,0 +1,44 @@
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.HelpDesk.DTO.RuleConditionDefinition.Commands;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
+using Newtonsoft.Json;
+using AutoMapper;
+
+namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
+{
+    /// <summary>
+    /// Creates a condition that checks whether a user group with members exists. The group is
+    /// matched by the searched phrase from the command.
+    /// </summary>
+    public class
+        CreateUserGroupExistsWithMembersRuleConditionCommandHandler : CreateConditionCommandHandler<CreateUserGroupExistsWithMembersRuleConditionCommand>
+    {
+        public CreateUserGroupExistsWithMembersRuleConditionCommandHandler(DAOContext context, IMapper mapper) : base(context, mapper)
+        {
+        }
+
+        public override async Task<ICommandResult> Handle(CreateUserGroupExistsWithMembersRuleConditionCommand request,
+            CancellationToken cancellationToken)
+        {
+            // The left operand is the fixed "UserGroupExistsWithMembers" marker. The right JSON
+            // holds only SearchedPhrase. ConditionType is stored as an int.
+            var ruleConditionDefinition = new RuleConditionDefinition
+            {
+                Name = request.Name,
+                LeftOperandValue = "UserGroupExistsWithMembers",
+                Operator = request.Operator,
+                RightOperandValue = JsonConvert.SerializeObject(new UserGroupExistsWithMembersConditionParams()
+                {
+                    SearchedPhrase = request.SearchedPhrase
+                }),
+                RuleId = request.RuleId,
+                ConditionType = (int)HelpdeskRuleConditionType.UserGroupExistsWithMembers
+            };
+
+            return await Handle(ruleConditionDefinition, request.ParentConditionId,request.ParentConditionResult, cancellationToken);
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using AutoMapper;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
+using Newtonsoft.Json;
+using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
+{
+    /// <summary>
+    /// Stores a condition on how an issue was created, with a single value and the owning rule.
+    /// </summary>
+    public class UpdateIssueCreateTypeConditionCommandHandler : UpdateConditionCommandHandler<UpdateIssueCreateTypeConditionCommand>
+    {
+
+        public UpdateIssueCreateTypeConditionCommandHandler(DAOContext context, IMapper mapper) : base(context, mapper)
+        {
+        }
+
+        public async override Task<ICommandResult> Handle(UpdateIssueCreateTypeConditionCommand request, CancellationToken cancellationToken)
+        {
+            var entity = new RuleConditionDefinition()
+            {
+                Id = request.Id,
+                Name = request.Name,
+                Operator = request.Operator,
+                RightOperandValue = JsonConvert.SerializeObject(new IssueCreateTypeConditionParams() { Value = request.Value }),
+                RuleId = request.RuleId
+            };
+            return (await Handle(entity, cancellationToken));
+        }
+    }
+}

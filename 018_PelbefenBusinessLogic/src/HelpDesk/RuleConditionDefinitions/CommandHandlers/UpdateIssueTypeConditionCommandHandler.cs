@@ -1,0 +1,49 @@
+using MediatR;
+using Microsoft.EntityFrameworkCore.Metadata.Internal;
+using Newtonsoft.Json;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Core.Queries.UserConditionalGroup;
+using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
+using AutoMapper;
+using System;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
+{
+    /// <summary>
+    /// Rewrites an issue-type rule condition, storing the chosen issue type IDs as JSON in the
+    /// condition's right operand.
+    /// </summary>
+    public class UpdateIssueTypeConditionCommandHandler : UpdateConditionCommandHandler<UpdateIssueTypeConditionCommand>
+    {
+        public UpdateIssueTypeConditionCommandHandler(DAOContext context, IMapper mapper) : base(context, mapper)
+        {
+        }
+
+        /// <summary>
+        /// A fresh entity is built from the request rather than loaded, so only Id, Name, Operator
+        /// and RightOperandValue carry request data; the base Handle does the save.
+        /// </summary>
+        public override async Task<ICommandResult> Handle(UpdateIssueTypeConditionCommand request, CancellationToken cancellationToken)
+        {
+            var mappedEntity = new RuleConditionDefinition()
+            {
+                Id = request.Id,
+                Name = request.Name,
+                Operator = request.Operator,
+                RightOperandValue = JsonConvert.SerializeObject(new IssueTypeConditionParams
+                {
+                    IssueTypeIds = request.IssueTypeIds
+                })
+            };
+            return await Handle(mappedEntity, cancellationToken);
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
+using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
+using Pelbefen.Web.DTO.HelpDesk.SLACondition.Commands;
+using Newtonsoft.Json;
+
+namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers;
+
+/// <summary>
+/// Handles the create command for a condition on the ticket's service company, with an option to
+/// match tickets that have no company assigned.
+/// </summary>
+public class CreateIssueServiceCompanySLAConditionCommandHandler : 
+    CreateSLAConditionCommandHandler<CreateIssueServiceCompanySLAConditionCommand>
+{
+    public CreateIssueServiceCompanySLAConditionCommandHandler(DAOContext context, IMapper mapper)
+        : base(context, mapper)
+    {
+    }
+
+    /// <summary>
+    /// Builds the entity and passes it to the base Handle for id, order index and saving.
+    /// </summary>
+    public override async Task<ICommandResult> Handle(CreateIssueServiceCompanySLAConditionCommand request, CancellationToken cancellationToken)
+    {
+        var condition = new Domain.Entities.HelpDesk.SLACondition
+        {
+            Name = request.Name,
+            ActionType = request.ActionType,
+            LeftOperandValue = request.FieldName,
+            Operator = request.Operator,
+            RightOperandValue = JsonConvert.SerializeObject(new IssueServiceCompanyConditionParams
+            {
+                OrganizationIds = request.OrganizationIds,
+                IsNotAssigned = request.IsNotAssigned
+            }),
+            SLADefinitionId = request.SLADefinitionId,
+            ConditionType = Shared.Helpdesk.ConditionType.IssueServiceCompany,
+        };
+        return await Handle(condition, cancellationToken);
+
+    }
+
+}

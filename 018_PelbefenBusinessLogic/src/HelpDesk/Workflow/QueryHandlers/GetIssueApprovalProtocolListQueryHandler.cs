@@ -1,0 +1,30 @@
+namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
+{
+    using AutoMapper;
+    using Pelbefen.BusinessLogic.Common.Commands;
+    using Pelbefen.BusinessLogic.Common.Handlers;
+    using Pelbefen.DataAccess.Core.Context;
+    using Pelbefen.DataAccess.Core.Helpers;
+    using Pelbefen.DataAccess.Core.Repositories.Common;
+    using Pelbefen.Domain.Entities.HelpDesk;
+    using Pelbefen.Web.DTO.Common.Commands;
+    using Pelbefen.Web.DTO.HelpDesk.Workflow.Queries;
+
+    public class GetIssueApprovalProtocolListQueryHandler : GetListQueryHandler<GetIssueApprovalProtocolListQuery, IssueApproval>
+    {
+        public GetIssueApprovalProtocolListQueryHandler(DAOContext context, IMapper mapper)
+            : base(context, mapper)
+        {
+        }
+
+        protected override IReadDAORepository<IssueApproval> GetReadDAORepository()
+        {
+            return this.isr.IssueApprovalRepository;
+        }
+
+        public override async Task<ICommandResult> Handle(GetIssueApprovalProtocolListQuery request, CancellationToken cancellationToken)
+        {
+            return new CommandResult(new DataAccessResult<Web.DTO.CMDB.Protocol.IssueApprovalProtocolDto>(await this.isr.IssueApprovalRepository.GetApprovalProtocolList(request.IssueIds)));
+        }
+    }
+}

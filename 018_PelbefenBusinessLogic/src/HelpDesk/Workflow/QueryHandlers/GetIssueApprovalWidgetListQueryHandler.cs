@@ -1,0 +1,28 @@
+namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
+{
+    using AutoMapper;
+    using Pelbefen.BusinessLogic.Common.Commands;
+    using Pelbefen.BusinessLogic.Common.Handlers;
+    using Pelbefen.DataAccess.Core.Context;
+    using Pelbefen.DataAccess.Core.Repositories.Common;
+    using Pelbefen.Domain.Entities.HelpDesk;
+    using Pelbefen.Web.DTO.Common.Commands;
+    using Pelbefen.Web.DTO.HelpDesk.Workflow.Queries;
+
+    public class GetIssueApprovalWidgetListQueryHandler : GetListQueryHandler<GetIssueApprovalWidgetListQuery, IssueApproval>
+    {
+        public GetIssueApprovalWidgetListQueryHandler(DAOContext context, IMapper mapper)
+            : base(context, mapper)
+        {
+        }
+
+        protected override IReadDAORepository<IssueApproval> GetReadDAORepository()
+        {
+            return this.isr.IssueApprovalRepository;
+        }
+        public override async Task<ICommandResult> Handle(GetIssueApprovalWidgetListQuery request, CancellationToken cancellationToken)
+        {
+            return new CommandResult(await this.isr.IssueApprovalRepository.GetAllAsync(request));
+        }
+    }
+}

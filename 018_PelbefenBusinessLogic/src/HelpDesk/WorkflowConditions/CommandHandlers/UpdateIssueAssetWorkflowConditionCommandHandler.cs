@@ -1,0 +1,42 @@
+using AutoMapper;
+using Newtonsoft.Json;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.HelpDesk.Workflows;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
+
+namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
+{
+    /// <summary>
+    /// Updates an asset condition: the left operand is the field name from the request, and the
+    /// right operand holds the asset ids as JSON.
+    /// </summary>
+    public class UpdateIssueAssetWorkflowConditionCommandHandler : UpdateWorkflowConditionCommandHandler<UpdateIssueAssetWorkflowConditionCommand>
+    {
+        public UpdateIssueAssetWorkflowConditionCommandHandler(DAOContext context, IMapper mapper) : base(context, mapper)
+        {
+        }
+
+        /// <summary>
+        /// Both operands are fully rewritten from the request on every update.
+        /// </summary>
+        public override async Task<ICommandResult> Handle(UpdateIssueAssetWorkflowConditionCommand request, CancellationToken cancellationToken)
+        {
+            var condition = new WorkflowCondition()
+            {
+                Id = request.Id,
+                Name = request.Name,
+                Operator = request.Operator,
+                LeftOperandValue = request.FieldName,
+                RightOperandValue = JsonConvert.SerializeObject(new IssueAssetConditionParams() { AssetIds = request.AssetIds }),
+                PendingForExpectedResult = request.PendingForExpectedResult,
+                ExpectedResult = request.ExpectedResult,
+                PeriodicCheckEnabled = request.PeriodicCheckEnabled,
+            };
+
+            return await Handle(condition, request, cancellationToken);
+        }
+    }
+}

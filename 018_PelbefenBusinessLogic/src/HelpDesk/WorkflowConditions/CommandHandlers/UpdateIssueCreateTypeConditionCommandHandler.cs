@@ -1,0 +1,39 @@
+using AutoMapper;
+using Newtonsoft.Json;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Domain.Entities.HelpDesk.Workflows;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
+
+namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers;
+
+/// <summary>
+/// Handler for a creation type condition, which stores no left operand.
+/// </summary>
+public class UpdateIssueCreateTypeConditionCommandHandler : UpdateWorkflowConditionCommandHandler<UpdateIssueCreateTypeWorkflowConditionCommand>
+{
+    public UpdateIssueCreateTypeConditionCommandHandler(DAOContext context, IMapper mapper) : base(context, mapper)
+    {
+    }
+
+    public override async Task<ICommandResult> Handle(UpdateIssueCreateTypeWorkflowConditionCommand request, CancellationToken cancellationToken)
+    {
+        var workflowCondition = new WorkflowCondition
+        {
+            Id = request.Id,
+            Name = request.Name,
+            Operator = request.Operator,
+            RightOperandValue = JsonConvert.SerializeObject(new IssueCreateTypeConditionParams
+            {
+                Value = request.Value
+            }),
+            PendingForExpectedResult = request.PendingForExpectedResult,
+            ExpectedResult = request.ExpectedResult,
+            PeriodicCheckEnabled = request.PeriodicCheckEnabled
+        };
+
+        // The base handler saves the condition and returns the command result.
+        return await base.Handle(workflowCondition, request, cancellationToken);
+    }
+}

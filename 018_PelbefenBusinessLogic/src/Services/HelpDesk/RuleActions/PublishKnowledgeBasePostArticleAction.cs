@@ -1,0 +1,48 @@
+using Microsoft.Extensions.Logging;
+using Pelbefen.BusinessLogic.Common.Services;
+using Pelbefen.BusinessLogic.HelpDesk.Services;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.Domain.Entities.HelpDdesk.KnowledgeBaseArticle;
+using System;
+using System.Threading.Tasks;
+
+namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
+
+public class PublishKnowledgeBasePostArticleAction : KnowledgeBasePostAction, IRuleAction
+{
+    private readonly ICallingUserService _userService;
+    private readonly IServiceProvider _serviceProvider;
+
+    public PublishKnowledgeBasePostArticleAction(
+        Guid knowledgeBasePostId,
+        ICallingUserService userService,
+        IServiceProvider serviceProvider,
+        DAOContext context)
+    : base(knowledgeBasePostId, context)
+    {
+        _userService = userService;
+        _serviceProvider = serviceProvider;
+    }
+
+    public bool IsQueuable { get; set; }
+
+    public Task AddToQueueAsync()
+    {
+        return DoActionAsync();
+    }
+
+    public async Task DoActionAsync()
+    {
+        try
+        {
+            KnowledgeBasePostStatusService kbPostStatusService = new KnowledgeBasePostStatusService(knowledgeBasePostId, null, context, _userService, _serviceProvider);
+            await kbPostStatusService.PublishAsync(null, null);
+        }
+        catch (Exception)
+        {
+        }
+    }
+
+}

@@ -1,0 +1,48 @@
+using Pelbefen.BusinessLogic.Services.HelpDesk.Models;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.DataAccess.Entities.Models.ServiceDesk;
+using Pelbefen.Domain.Entities.AssetManagement.Assets;
+using Pelbefen.Domain.Entities.AssetManagement.Attributes;
+using Pelbefen.Domain.Entities.AssetManagement.Relations;
+using Pelbefen.Domain.Entities.AssetManagement.Types;
+using Pelbefen.Domain.Entities.AssetManagement.Types.Common;
+using Pelbefen.Domain.Entities.Common;
+using Pelbefen.Domain.Entities.Core.Documents;
+using Pelbefen.Domain.Entities.CustomModel.Attributes;
+using Pelbefen.Domain.Entities.HelpDdesk;
+using Pelbefen.Domain.Entities.Notifications;
+using Pelbefen.Domain.Entities.Organizations;
+using Pelbefen.Domain.Entities.Users;
+using Pelbefen.Domain.EventSourcing;
+using Pelbefen.Shared;
+
+namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common
+{
+    /// <summary>
+    /// Holds what every condition shares: the subject, the operator and the raw left operand. All
+    /// are fixed after construction.
+    /// </summary>
+    public abstract class SubjectCondition
+    {
+        /// <summary>
+        /// May be null. User-based conditions pass null here.
+        /// </summary>
+        protected BaseModel? subject { get; private set; }
+        /// <summary>
+        /// Compared by derived classes as exact strings such as "IN" or "&gt;=".
+        /// </summary>
+        protected string? _operator { get; private set; }
+
+        protected string? leftOperandValue { get; private set; }
+
+        public SubjectCondition(
+            BaseModel subject,
+            string _operator,
+            string leftOperandValue)
+        {
+            this.subject = subject;
+            this._operator = _operator;
+            this.leftOperandValue = leftOperandValue;
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Pelbefen.BusinessLogic.Settings.DictionaryValue
+{
+    public record DictionaryValueSelection(Guid? SelectedValueId, string? SelectedValue, List<Guid>? SelectedValueIds, List<string>? SelectedValues);
+}

@@ -1,0 +1,49 @@
+using MediatR;
+using AutoMapper;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.BusinessLogic.Common.Services;
+using Pelbefen.Web.DTO.Settings.DictionaryValue.Queries;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.DataAccess.Entities.Models.Dictionaries;
+using Pelbefen.Uilities.Enums.Patterns;
+using Pelbefen.Domain.Constants;
+using Pelbefen.Web.DTO.Common;
+
+namespace Pelbefen.BusinessLogic.Settings.DictionaryValue.QyeriesHandlers;
+
+public class GetDictionaryValueBySystemCodeQueryHandler : IRequestHandler<GetDictionaryValueBySystemCodeQuery, ICommandResult>
+{
+    private Pelbefen.DataAccess.Core.Context.DAOContextFactory contextFactory;
+    private readonly ICallingUserService callingUserService;
+
+	public GetDictionaryValueBySystemCodeQueryHandler(Pelbefen.DataAccess.Core.Context.DAOContextFactory contextFactory,
+        IMapper mapper,
+        ICallingUserService callingUserService)
+	{
+        this.contextFactory = contextFactory;
+        this.callingUserService = callingUserService;
+    }
+
+    /// <summary>
+    /// This method's responsibility is to execute query
+    /// </summary>
+    public async Task<ICommandResult> Handle(GetDictionaryValueBySystemCodeQuery request, CancellationToken cancellationToken)
+    {
+        if (request.TenantId == default)
+        {
+            request.TenantId = callingUserService.DralaDexId.Value;
+        }
+
+        using (var context = this.contextFactory.CreateContextForHorizon(request.TenantId, Pelbefen.Shared.LanguageCode.Slovak))
+        {
+            Guid? dictValueIdResult = await context.DictionaryValueRepository.GetValueIdBySystemCode(request.SystemValueCode);
+            if (dictValueIdResult != null)
+            {
+                return new CommandResult(await context.DictionaryValueRepository.GetAsync(dictValueIdResult.Value));
+            }
+
+            return new CommandResult(Utilities.ResultStatus.NotFound);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+namespace Pelbefen.BusinessLogic.Settings.MailFilter.CommandHandlers;
+
+internal class UpdateMailFilterCommandHandler : UpdateCommandHandler<UpdateMailFilterCommand, Domain.Entities.Mailboxes.MailFilter>
+{
+  private readonly IStringLocalizer<SharedResource> localizer;
+  public UpdateMailFilterCommandHandler(DAOContext context, IMapper mapper, IStringLocalizer<SharedResource> localizer) : base(context, mapper)
+  {
+    this.localizer = localizer;
+  }
+
+  protected override ICRUDDAORepository<Domain.Entities.Mailboxes.MailFilter> GetCRUDDAORepository()
+  {
+    return this._context.MailFilter;
+  }
+
+  public override async Task<ICommandResult> Handle(UpdateMailFilterCommand request, CancellationToken cancellationToken)
+  {
+    request.Entry = request.Entry.ToLower();
+    if (request.FilterType == MailFilterType.Domain)
+    {
+      var domainSplit = request.Entry.Split('@');
+      if (domainSplit.Length == 2)
+      {
+        request.Entry = "@" + domainSplit[1];
+      }
+    }
+    // The record's own Id is passed so that saving an unchanged entry does not count as a
+    // duplicate.
+    if (await this._context.MailFilter.Exists(request.Entry, request.Id))
+    {
+      return new CommandResult(ResultStatus.Conflict, this.localizer["Entry already exists!"]);
+    }
+    return await base.Handle(request, cancellationToken);
+  }
+}

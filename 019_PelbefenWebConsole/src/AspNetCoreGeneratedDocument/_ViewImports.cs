@@ -1,0 +1,62 @@
+using AspNetCoreGeneratedDocument;
+using System.Runtime.Loader;
+using Kendo.Mvc.UI;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Localization;
+using Microsoft.AspNetCore.Mvc.Razor;
+using Microsoft.AspNetCore.Mvc.Rendering;
+using Microsoft.AspNetCore.Mvc.TagHelpers;
+using Microsoft.AspNetCore.Mvc.ViewFeatures;
+using Microsoft.Extensions.Localization;
+using Pelbefen.Web.Console;
+using Pelbefen.Web.Console.Extensions;
+using Pelbefen.Web.Console.JsonConverters;
+using Pelbefen.Web.Console.Models;
+using Pelbefen.Web.Console.Models.AssetManagement.Fields.Form;
+using Pelbefen.Web.Console.Models.AssetManagement.Firmwares;
+using Pelbefen.Web.Console.Models.AssetManagement.Gateways;
+using Pelbefen.Web.Console.Models.AssetManagement.Licenses;
+using Pelbefen.Web.Console.Models.AssetManagement.DataType;
+using Pelbefen.Web.Console.Models.AssetManagement.RemoteDesktops;
+using Pelbefen.Web.Console.Models.Communication.Animaldb;
+using Pelbefen.Web.Console.Models.Email;
+using Pelbefen.Web.Console.Models.Security.Account;
+using Pelbefen.Web.Console.Models.Security.User;
+using Pelbefen.Web.Console.Services.Config;
+using Pelbefen.Web.Console.Services.Core.Timezones;
+using Pelbefen.Web.Console.Services.Exceptions;
+using Pelbefen.Web.Console.Services.Navigation;
+using Pelbefen.Web.Console.Services.Security;
+using Pelbefen.Web.Console.Services.Security.Core;
+using Pelbefen.Web.Console.Services.VC.Access;
+using Pelbefen.Web.Console.Services.VC.ActionResults;
+using Pelbefen.Web.Console.Tools;
+using System.ComponentModel.DataAnnotations;
+using Microsoft.Extensions.Options;
+using Newtonsoft.Json;
+using Pelbefen.Web.Console.Models.Communication.XLibure;
+using Pelbefen.Core;
+using Pelbefen.Core.Extensions;
+using Pelbefen.Shared.Tools.Dates.Time;
+using Pelbefen.Web.Console.JsonConverters.Core;
+using Pelbefen.Web.Console.JsonConverters.Animaldb;
+using Pelbefen.Web.Console.TagHelpers.Grids;
+using Pelbefen.Web.Console.Models.Communication.General;
+
+#nullable restore
+#pragma warning restore 1591
+namespace AspNetCoreGeneratedDocument
+{
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
+    using global::System.Threading.Tasks;
+    using global::Microsoft.AspNetCore.Builder;
+    using global::Microsoft.AspNetCore.Hosting;
+    using global::Microsoft.AspNetCore.Http;
+    using global::Microsoft.AspNetCore.Routing;
+    using global::Microsoft.Extensions.Configuration;
+    using global::Microsoft.Extensions.DependencyInjection;
+    using global::Microsoft.Extensions.Hosting;
+    using global::Microsoft.Extensions.Logging;
+}

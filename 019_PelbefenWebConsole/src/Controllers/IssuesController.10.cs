@@ -1,0 +1,596 @@
+using AutoMapper;
+using Kendo.Mvc.UI;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Localization;
+using Microsoft.Extensions.Localization;
+using System.Net;
+using System.Text;
+using System.Web;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
+using Pelbefen.Shared.Dashboards.Widgets;
+using Pelbefen.Shared.Helpdesk.IssueActionParams;
+using Pelbefen.Shared.Helpdesk.Issues;
+using Pelbefen.Utilities.Others;
+using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.ApiClient.Client;
+using Pelbefen.Web.Console.Helpers;
+using Pelbefen.Web.Console.Models;
+using Pelbefen.Web.Console.Models.Common;
+using Pelbefen.Web.Console.Models.Common.Filtering;
+using Pelbefen.Web.Console.Models.Filtering;
+using Pelbefen.Web.Console.Models.HelpDesk.Issue;
+using Pelbefen.Web.Console.Models.HelpDesk.IssueCategory;
+using Pelbefen.Web.Console.Models.HelpDesk.IssueComment;
+using Pelbefen.Web.Console.Models.Others;
+using Pelbefen.Web.Console.Models.Reports;
+using Pelbefen.Web.Console.Services;
+using Pelbefen.Web.DTO.Common.Filtering;
+using Pelbefen.Web.DTO.HelpDesk.Issue;
+using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
+using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
+using Pelbefen.Web.DTO.HelpDesk.IssueCategory.Queries;
+using Pelbefen.Web.DTO.HelpDesk.IssueComment;
+using Pelbefen.Web.DTO.HelpDesk.IssueComment.Commands;
+using Pelbefen.Web.DTO.HelpDesk.IssueCommentAttachment;
+using Pelbefen.Web.DTO.HelpDesk.IssueType;
+using Pelbefen.Web.DTO.HelpDesk.IssueType.Queries;
+using Pelbefen.Web.DTO.HelpDesk.Workflow;
+
+namespace Pelbefen.Web.Console.Controllers
+{
+    public partial class IssuesController : FileUploadController
+    {
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUE_VIEW)]
+        public async Task<IActionResult> Details(
+            Guid id,
+            Guid? dashboardId,
+            [FromServices] IHtmlLocalizer<SharedResource> htmlLocalizer,
+            bool openQuestionnaire = false,
+            bool openWorkflowForm = false,
+            int? issueAction = null,
+            string issueActionParams = "",
+            Guid? assessmentOnChangeViewDefinitionId = null,
+            Guid? opinionOnChangeGridViewDefinitionId = null
+        )
+        {
+            // Access is checked against the Dashboard business-object type using the issue id.
+            // Only when that check fails is the issue fetched, so a missing issue yields 404
+            // rather than 403.
+            var hasAccess = await this.apiClient.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Dashboard, id, AccessLevel.Read);
+            if (!hasAccess)
+            {
+                // This fetch only tells "does not exist" apart from "exists but denied". Any other
+                // status falls through to the forbid result below.
+                var accessCheckResponse = await this.apiClient.Issues.GetWithResponseAsync(id);
+                if (accessCheckResponse.StatusCode == HttpStatusCode.NotFound)
+                    return this.NotFound();
+
+                await this.Notify(this.sharedStringLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
+                return this.Forbid();
+            }
+
+            // The issue is fetched again here even when the access check passed. Model errors from
+            // the response are applied and shown to the user before the status is examined.
+            ApiResponse<IssueDto> issueResponse = await this.apiClient.Issues.GetWithResponseAsync(id);
+            await ApplyModelErrorsAndNotiffyUserAsync(issueResponse);
+
+            if (issueResponse.StatusCode == HttpStatusCode.Forbidden)
+                return this.Forbid();
+
+            if (issueResponse.StatusCode == HttpStatusCode.NotFound)
+                return this.NotFound();
+
+            // Only 403 and 404 are turned into results above. For any other failing status,
+            // Content may be null and the property reads below would throw.
+            var issue = issueResponse.Content;
+
+            IssueTypeDto issueType = null;
+            if (issue.IssueTypeId.HasValue)
+                issueType = await this.apiClient.IssueTypes.GetAsync(issue.IssueTypeId.Value);
+
+            // The questionnaire lookup depends on the issue's current status. A different status
+            // can give a different answer for the same issue.
+            bool hasQuestionnaire = await IssueHasQuestionnaire(issue.Id, issue.IssueStatusId);
+
+            var issueVM = this.mapper.Map<IssueVM>(issue);
+            var model = new IssueDetailsVM
+            {
+                Issue = issueVM,
+                DashboardId = dashboardId,
+                IssueTypeCode = issueType?.SystemTypeCode,
+                OpenQuestionnaire = openQuestionnaire,
+                OpenWorkflowForm = openWorkflowForm,
+                IssueAction = issueAction,
+                AssessmentOnChangeViewDefinitionId = assessmentOnChangeViewDefinitionId,
+                OpinionOnChangeGridViewDefinitionId = opinionOnChangeGridViewDefinitionId,
+                HasQuestionnaire = hasQuestionnaire
+            };
+
+            // Only the first form the current person can fill is kept. The form opened from the
+            // details page is therefore whichever the API lists first.
+            var availableFormsToFill = await this.apiClient.WorkflowClient.AllForms(id, this.User.GetPersonId(), true);
+
+            model.WorkflowFormId = availableFormsToFill.FirstOrDefault()?.Id;
+            var observerIds = await this.apiClient.Issues.GetObserverIds(id);
+            // Observers are compared with the user id, while forms and approvals are queried with
+            // the person id. The two identifiers are not interchangeable.
+            model.ObservingByLoggedUser = observerIds.Any(x => x == this.User.GetId());
+
+            if (issueVM.WorkflowId.HasValue)
+            {
+                var workflow = await this.GetWorkflow(issueVM.WorkflowId.Value);
+                model.IsIssueServiceByWorkflowStageActions = workflow.IsIssueServiceByWorkflowStageActions;
+                // A null exclusion list is replaced with an empty one, so the view never needs a
+                // null check.
+                model.WidgetsExcludedFromStageActionDisabling = workflow.Parameters.WidgetsExcludedFromStageActionDisabling ?? new();
+            }
+
+            // An undefined action number is ignored rather than rejected, so a bad query-string
+            // value just opens the plain details page.
+            if (issueAction.HasValue && Enum.IsDefined(typeof(EventType), issueAction.Value))
+            {
+                var eventType = (EventType)issueAction.Value;
+                var actionParams = DeserializeActionParams(eventType, issueActionParams);
+
+                switch (eventType)
+                {
+                    case EventType.OpenIssueApproval:
+                    case EventType.StageToActionToProcess:
+                        // A pending approval is only preselected if it is among the current
+                        // person's approvals for this issue. An id passed in the query string
+                        // cannot open someone else's approval.
+                        if (actionParams is IssueApprovalIdToOpenParam param)
+                        {
+                            var appprovals = (await this.apiClient.WorkflowClient.AllApprovals(id, this.User.GetPersonId(), true)).Content;
+                            if (param.IssueApprovalIdToOpen.HasValue && appprovals.Any(x => x.Id == param.IssueApprovalIdToOpen.Value))
+                            {
+                                model.IssueApprovalIdToOpen = param.IssueApprovalIdToOpen;
+                            }
+                        }
+                        break;
+                    default:
+                        break;
+                }
+            }
+
+            // The preview is recorded only after every lookup has succeeded. Earlier returns for
+            // 403 and 404 never mark the issue as previewed.
+            await this.apiClient.Issues.UserPreviewIssue(id);
+            return View(model);
+        }
+
+        private async Task<bool> IssueHasQuestionnaire(Guid issueId, Guid? issueStatusId)
+        {
+            // Reads the ExistsForm member of whatever the form check returned. A null result, a
+            // missing member or a non-bool member all count as "no questionnaire" instead of
+            // failing the page.
+            JsonResult JSON = await ExistsIssueForm(issueId, (int)ViewDefinitionType.Question, issueStatusId, false);
+            if (JSON == null || JSON.Value == null)
+                return false;
+
+            dynamic json = JSON.Value;
+            try
+            {
+                return json.ExistsForm;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        [AllowAnonymous]
+        public async Task<IActionResult> GoToAnonymousIssue(Guid tenantId)
+        {
+            // Without a tenant id there is nothing to check a key against, so the visitor is sent
+            // to the login page instead.
+            if (tenantId == default)
+            {
+                return this.RedirectToAction("Login", "Accounts");
+            }
+
+            var model = new GoToAnonymousIssueVM
+            {
+                TenantId = tenantId
+            };
+
+            return View(model);
+        }
+
+        [AllowAnonymous]
+        [HttpPost]
+        public async Task<IActionResult> GoToAnonymousIssue(GoToAnonymousIssueVM model)
+        {
+            if (!this.ModelState.IsValid)
+            {
+                return View(model);
+            }
+
+            // Any exception from the lookup and a null issue are treated the same way, as a wrong
+            // access key. The visitor sees one validation message either way.
+            try
+            {
+                var issue = await this.apiClient.Issues.GetAnonymousAsync(model.AccessKey, model.TenantId);
+
+                if (issue != null)
+                {
+                    model.KeyIsValid = true;
+                    return View(model);
+                }
+            }
+            catch (Exception)
+            {
+            }
+
+            this.ModelState.AddModelError("", "Błędny kod dostępu");
+            return View(model);
+        }
+
+        [AllowAnonymous]
+        public async Task<IActionResult> DetailsAnonymous(Guid tenantId, string accessKey)
+        {
+            // The access key arrives Base64Url-encoded in the route and is decoded before every
+            // API call. The decoded form is also put into the model and the upload form.
+            accessKey = Microsoft.IdentityModel.Tokens.Base64UrlEncoder.Decode(accessKey);
+            var issue = await this.apiClient.Issues.GetAnonymousAsync(accessKey, tenantId);
+            var comments = await this.apiClient.IssueComments.WithUserIdentity().WithAttachments().GetAllForIssueAnonymousAsync(accessKey, tenantId);
+
+            var model = new IssueAnonymousDetails
+            {
+                DralaDexId = tenantId,
+                Subject = issue.Subject,
+                Issue = this.mapper.Map<IssueVM>(issue),
+                IssueId = issue.Id,
+                Comments = this.mapper.Map<List<IssueCommentVM>>(comments),
+                Description = issue.Description,
+                AccessKey = accessKey,
+                CommentForm = new()
+                {
+                    DralaDexId = tenantId,
+                    IssueId = issue.Id,
+                    FileUpload = new SelectAttachmentsVM("Others/SelectAttachmentsView", "Issues", tenantId)
+                    {
+                        AccessToken = accessKey
+                    }
+                }
+            };
+
+            foreach (var comment in model.Comments)
+            {
+                if (comment.Attachments == null)
+                    continue;
+
+                // Attachment names are URL-encoded for use in links. A null name becomes an empty
+                // string, and attachments without a file resource are skipped.
+                foreach (var attachment in comment.Attachments.Where(x => x.FileResource != null))
+                {
+                    attachment.FileResource.EncodedName = HttpUtility.UrlEncode(attachment.FileResource.Name ?? "");
+                }
+            }
+
+            return View(model);
+        }
+
+        [HttpPost]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUECOMMENT_NEW)]
+        public async Task<IActionResult> SendMessage(IssueCommentFormVM comment)
+        {
+            // On validation failure, an existing comment is reloaded only so its API errors reach
+            // the model state. The form is then re-rendered from the posted values.
+            if (!this.ModelState.IsValid)
+            {
+                ApiResponse<IssueCommentDto> existingCommentResponse = null;
+                if (comment.Id.HasValue)
+                {
+                    existingCommentResponse = await this.apiClient.IssueComments.WithUserIdentity().WithAttachments().GetWithResponseAsync(comment.Id.Value);
+                    existingCommentResponse.TrySetSuccessContent(comment.Id.Value);
+                    await ApplyModelErrorsAndNotiffyUserAsync(existingCommentResponse);
+                }
+
+                // A comment type id that is a defined IssueCommentTypeOptions value selects the
+                // typed form. A missing type id is treated as 0.
+                var formViews = await ControllerExtensions.RenderViewAsync(
+                   this,
+                   Enum.IsDefined(typeof(IssueCommentTypeOptions), comment.IssueCommentTypeId ?? 0)
+                       ? "_NewIssueCommentType"
+                       : "_NewCommentForm",
+                   comment
+               );
+
+                return Json(new
+                {
+                    success = false,
+                    view = formViews
+                });
+            }
+
+            var command = this.mapper.Map<CreateIssueCommentCommand>(comment);
+            // The bag is disposed at the end of the action, after the inline images it holds have
+            // been uploaded.
+            using var contentfilesToUpload = new FormFileBag();
+
+            var inlineImageReplacingService = new InlineImageReplacingService(this.apiClient, comment.DralaDexId, this.sharedStringLocalizer);
+            // Inline images are taken out of the content and collected for upload. Each uploaded
+            // file is then added as a content attachment, so it stays separate from attachments
+            // the user picked.
+            if (command.Content != null)
+                command.Content = inlineImageReplacingService.ReplaceAllImages(command.Content, contentfilesToUpload);
+
+            var uploadedContentFiles = await inlineImageReplacingService.UploadFiles(contentfilesToUpload);
+            foreach (var fileResourceId in uploadedContentFiles)
+            {
+                var newAttachment = new IssueCommentAttachmentDto
+                {
+                    ContentAttachment = true,
+                    FileResourceId = fileResourceId
+                };
+                command.Attachments.Add(newAttachment);
+            }
+
+            // Only "Important" comments use the notify flag. Unticking "notify assigns" stops
+            // e-mail to others, and a null flag still sends it.
+            if (command.IssueCommentTypeId == (int)IssueCommentTypeOptions.Important)
+                command.IsDoNotEmitEmailToOthers = comment.NotifyAssigns == false;
+
+            var commentResponse = await this.apiClient.IssueComments.CreateWithResponseAsync(command);
+            // The success content is read before the status checks, so it is null for failed
+            // responses. The flags below then treat those responses as not public.
+            var successContent = commentResponse.TrySetSuccessContentOrDefault();
+
+            if (commentResponse.StatusCode == HttpStatusCode.Forbidden)
+                return this.Forbid();
+
+            // 401 is answered with Forbid as well, so the client gets the same result for "not
+            // signed in" and "not permitted".
+            if (commentResponse.StatusCode == HttpStatusCode.Unauthorized)
+                return this.Forbid();
+
+            var orHttpPost = Request.Method == "POST";
+            string viewName = GetResultFormViewName(commentResponse, comment.HtmlEditorType, orHttpPost);
+            // The last argument is true only when editing an existing comment and the chosen view
+            // is a "Cancel" view.
+            var views = await ControllerExtensions.RenderViewAsync(this, viewName, comment, comment.Id.HasValue && viewName.EndsWith("Cancel"));
+
+            var result = commentResponse.TrySetObject(new
+            {
+                success = true,
+                showMessageBoard = successContent?.IsInternalEntry == false
+                    && comment.IssueCommentTypeId != (int)IssueCommentTypeOptions.Informative,
+                clearStatus = !comment.Id.HasValue,
+                view = views,
+                commentId = successContent?.Id
+            });
+
+            return Json(result);
+        }
+
+        [HttpPost]
+        [AllowAnonymous]
+        [ValidateAntiForgeryToken]
+        public async Task<IActionResult> SendAnonymousMessage(string accessKey, IssueAnonymousCommentFormVM comment)
+        {
+            // The access key is decoded before validation, so a malformed key fails here even when
+            // the form itself is invalid.
+            accessKey = Microsoft.IdentityModel.Tokens.Base64UrlEncoder.Decode(accessKey);
+            if (!this.ModelState.IsValid)
+            {
+                return Json(new
+                {
+                    success = false,
+                    message = this.ModelState.ToString()
+                });
+            }
+
+            Guid? commentId;
+            using (var contentfilesToUpload = new FormFileBag())
+            {
+                var command = new CreateAnonymousIssueCommentCommand
+                {
+                    DralaDexId = comment.DralaDexId,
+                    Content = HttpUtility.HtmlDecode(comment.Content),
+                    IssueId = comment.IssueId,
+                    Attachments = comment.FileResourceIds?.Select(x => new IssueCommentAttachmentDto { FileResourceId = x }).ToList()
+                        ?? new List<IssueCommentAttachmentDto>()
+                };
+
+                var inlineImageReplacingService = new InlineImageReplacingService(this.apiClient, comment.DralaDexId, this.sharedStringLocalizer, accessKey);
+                command.Content = inlineImageReplacingService.ReplaceAllImages(command.Content, contentfilesToUpload);
+
+                var uploadedContentFiles = await inlineImageReplacingService.UploadFiles(contentfilesToUpload);
+                foreach (var fileResourceId in uploadedContentFiles)
+                {
+                    var newAttachment = new IssueCommentAttachmentDto
+                    {
+                        ContentAttachment = true,
+                        FileResourceId = fileResourceId
+                    };
+                    command.Attachments.Add(newAttachment);
+                }
+
+                var commentResponse = await this.apiClient.IssueComments.CreateAnonymousAsync(command, accessKey);
+                // A returned id equal to the issue id is reported to the client as no comment id.
+                commentId = commentResponse.Content.Id != command.IssueId
+                    ? commentResponse.Content.Id
+                    : null;
+            }
+
+            return Json(new
+            {
+                success = true,
+                commentId = commentId
+            });
+        }
+
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUECOMMENT_EDIT)]
+        public async Task<IActionResult> EditComment(Guid id)
+        {
+            var comment = await this.apiClient.IssueComments.WithUserIdentity().WithAttachments().GetAsync(id);
+            var model = new IssueCommentFormVM
+            {
+                IsInternalEntry = comment.IsInternalEntry,
+                IssueStatusId = comment.IssueStatusId,
+                IssueCommentTypeId = comment.IssueCommentTypeId,
+                Content = comment.Content
+            };
+
+            return PartialView(model);
+        }
+
+        [HttpPost]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUECOMMENT_EDIT)]
+        public async Task<IActionResult> EditComment(IssueCommentFormVM model)
+        {
+            if (!this.ModelState.IsValid)
+            {
+                string viewToJson = await ControllerExtensions.RenderViewAsync(this, "EditComment", model, true);
+                return Json(new
+                {
+                    success = false,
+                    view = viewToJson
+                });
+            }
+
+            try
+            {
+                var command = new UpdateIssueCommentCommand
+                {
+                    Id = model.Id.GetValueOrDefault(),
+                    Content = HttpUtility.HtmlDecode(model.Content),
+                    IsInternalEntry = model.IsInternalEntry,
+                    Attachments = new List<IssueCommentAttachmentDto>()
+                };
+
+                using var contentfilesToUpload = new FormFileBag();
+                // The tenant comes from the signed-in user here, not from the form as it does when
+                // creating a comment.
+                var inlineImageReplacingService = new InlineImageReplacingService(this.apiClient, this.User.GetDralaDexId().Value, this.sharedStringLocalizer);
+                command.Content = inlineImageReplacingService.ReplaceAllImages(command.Content, contentfilesToUpload);
+
+                var uploadedContentFiles = await inlineImageReplacingService.UploadFiles(contentfilesToUpload);
+                foreach (var fileResourceId in uploadedContentFiles)
+                {
+                    var newAttachment = new IssueCommentAttachmentDto
+                    {
+                        ContentAttachment = true,
+                        FileResourceId = fileResourceId
+                    };
+                    command.Attachments.Add(newAttachment);
+                }
+
+                var apiResponse = await this.apiClient.IssueComments.UpdateAsync(command, model.Id.Value);
+                ApplyModelErrors(apiResponse);
+
+                if (!this.ModelState.IsValid)
+                {
+                    string viewToJson = await ControllerExtensions.RenderViewAsync(this, "EditComment", model, true);
+                    return Json(new
+                    {
+                        success = false,
+                        view = viewToJson
+                    });
+                }
+            }
+            catch (Exception ex)
+            {
+                // Any failure during the update is shown to the user through its exception message
+                // on the re-rendered form.
+                this.ModelState.AddModelError("", ex.Message);
+                string viewToJson = await ControllerExtensions.RenderViewAsync(this, "EditComment", model, true);
+                return Json(new
+                {
+                    success = false,
+                    view = viewToJson
+                });
+            }
+
+            return Json(new
+            {
+                success = true
+            });
+        }
+
+        private async Task<List<DropDownTreeItemModel>> GetIssueCategories()
+        {
+            var issueCategoriesDtos = await this.apiClient.IssueCategories.GetAllAsync();
+            var issueCategories = this.mapper.Map<List<IssueCategoryVM>>(issueCategoriesDtos);
+            var dropdownTreeItemModelConverter = new DropDownTreeItemModelConverter();
+            return dropdownTreeItemModelConverter.Convert(issueCategories.Cast<IDropDownTreeItemModel>().ToList());
+        }
+
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUE_DELETE)]
+        public async Task<IActionResult> Remove(Guid id)
+        {
+            var command = new DeleteIssueCommand { Id = id };
+            // The issue is marked as removed through the service client, not the user-scoped
+            // client used elsewhere.
+            await this.serviceApiClient.Issues.MarkAsRemovedIssue(command);
+            return this.RedirectToAction(nameof(Index));
+        }
+
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUE_DELETE)]
+        public async Task<IActionResult> RemoveCollectively([FromBody] IssueVM[] issues)
+        {
+            // Issues are removed one request at a time. A failure part-way leaves the earlier ones
+            // already removed. An issue without an id throws at Id.Value.
+            foreach (var issue in issues)
+            {
+                var command = new DeleteIssueCommand { Id = issue.Id.Value };
+                await this.serviceApiClient.Issues.MarkAsRemovedIssue(command);
+            }
+            return JsonSucced();
+        }
+
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUECOMMENT_DELETE)]
+        public async Task<IActionResult> RemoveIssueComment(Guid id)
+        {
+            var apiResponse = await this.apiClient.IssueComments.RemoveAsync(id);
+            // Only 204 counts as success. For any other status, the first API error, possibly
+            // null, is returned as the message.
+            if (apiResponse.StatusCode != HttpStatusCode.NoContent)
+            {
+                var errorMessage = apiResponse.GetErrorList()?.FirstOrDefault();
+                return Json(new
+                {
+                    success = false,
+                    message = errorMessage
+                });
+            }
+
+            return Json(new { success = true });
+        }
+
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUE_ASSIGNEDISSUES_EDIT)]
+        public async Task<IActionResult> RemoveIssueAssignment(Guid parentIssueId, Guid issueId, Guid? contextId = null)
+        {
+            var apiResponse = await this.apiClient.Issues.RemoveIssueAssignment(parentIssueId, issueId, contextId);
+            if (apiResponse.StatusCode != HttpStatusCode.NoContent)
+            {
+                var errorMessage = apiResponse.GetErrorList()?.FirstOrDefault();
+                return Json(new
+                {
+                    success = false,
+                    message = errorMessage
+                });
+            }
+
+            return Json(new { success = true });
+        }
+
+        /// <summary>
+        /// The permission attribute applies, and the secured marker records that the API performs
+        /// its own checks. Any status other than 204 becomes a bare 400.
+        /// </summary>
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUE_EDIT)]
+        [MarkedAsSecured("This action is secured internally.", Pelbefen.Shared.PermissionCode.NONE, null)]
+        public async Task<IActionResult> RemoveIssueChecklistItem(Guid issueId, Guid taskId)
+        {
+            var statusCode = await this.apiClient.Issues.RemoveIssueChecklistItem(issueId, taskId);
+
+            if (statusCode != HttpStatusCode.NoContent)
+                return this.BadRequest();
+            return this.NoContent();
+        }
+    }
+}

@@ -1,0 +1,472 @@
+using AutoMapper;
+
+using Kendo.Mvc.Extensions;
+using Kendo.Mvc.UI;
+
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.TagHelpers;
+using Microsoft.AspNetCore.Mvc.ViewFeatures;
+using Microsoft.Extensions.Logging;
+using Microsoft.IdentityModel.Tokens;
+
+using NCalc;
+
+using Newtonsoft.Json;
+
+using Pelbefen.Shared;
+using Pelbefen.Shared.Configurator;
+using Pelbefen.Shared.Helpdesk;
+using Pelbefen.Shared.Platform;
+using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.ApiClient.Client;
+using Pelbefen.Web.Console.Helpers;
+using Pelbefen.Web.Console.Models.Core.FileResource;
+using Pelbefen.Web.Console.Models.HelpDesk.Issue;
+using Pelbefen.Web.Console.Models.HelpDesk.IssueComment;
+using Pelbefen.Web.Console.Models.HelpDesk.IssueRelation;
+using Pelbefen.Web.Console.Models.HelpDesk.WorkflowStage;
+using Pelbefen.Web.Console.Models.IdentityAndAccess.Group;
+using Pelbefen.Web.Console.Models.Others;
+using Pelbefen.Web.Console.Services;
+using Pelbefen.Web.DTO.Configurator.GridConfig;
+using Pelbefen.Web.DTO.Configurator.GridConfigDropdown;
+using Pelbefen.Web.DTO.Configurator.ReportSetting;
+using Pelbefen.Web.DTO.Core.Category;
+using Pelbefen.Web.DTO.Core.FileResource;
+using Pelbefen.Web.DTO.HelpDesk.Dashboards.Widget;
+using Pelbefen.Web.DTO.HelpDesk.Issue;
+using Pelbefen.Web.DTO.HelpDesk.Issue.Filter;
+using Pelbefen.Web.DTO.HelpDesk.IssueComment;
+using Pelbefen.Web.DTO.HelpDesk.IssueComment.Commands;
+using Pelbefen.Web.DTO.HelpDesk.IssueComment.Mappings;
+using Pelbefen.Web.DTO.HelpDesk.IssueRelation;
+using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
+using Pelbefen.Web.DTO.HelpDesk.IssueRelationContext;
+using Pelbefen.Web.DTO.HelpDesk.IssueRelationContext.Queries;
+using Pelbefen.Web.DTO.HelpDesk.WorkflowStage;
+
+using System.Net;
+using System.Web;
+using System.Xml.Linq;
+
+namespace Pelbefen.Web.Console.Controllers
+{
+	public partial class IssuesController : FileUploadController
+	{
+		[MarkedAsSecured("This action is secured internally.")]
+		public async Task<IActionResult> RemovePersonAssignment(Guid issueId, Guid personId, Guid? contextId)
+		{
+			var relContext = contextId == null ?  await manage.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee) 
+				: await manage.IssueRelationContexts.GetBySystemCodeAsync(contextId.Value);
+
+			if (relContext.SystemCode == IssuePersonRelationContextCode.Assignee && !User.HasPermission(PermissionCode.issueAssignPerson))
+				return Forbid();
+			if (relContext.SystemCode == IssuePersonRelationContextCode.Observer && !User.HasPermission(PermissionCode.issueObserver))
+				return Forbid();
+
+			var httpStatus = await manage.Issues.RemovePersonAssignment(issueId, personId, relContext.Id);
+			if (httpStatus != HttpStatusCode.NoContent)
+			{
+				return BadRequest();
+			}
+			return NoContent();
+		}
+
+		[MarkedAsSecured("This action is secured internally.")]
+		public async Task<IActionResult> RemoveAssigneePersonsNotBelongsToAssigneeGroup(Guid issueId)
+		{
+			var assigneeGroupId = await dashboards.Issues.GetAssigneeGroupId(issueId);
+			if (assigneeGroupId == null)
+				return BadRequest();
+
+			var assignPersonContextId = await manage.IssueRelationContexts.GetIssueRelationContextIdByCode(IssuePersonRelationContextCode.Assignee);
+			var assigneeGroupMemberIds = await dashboards.UserGroupClient.GetUserGroupMemberIds(assigneeGroupId.Value);
+			var issueAssigneePersonIds = await dashboards.Issues.GetAssigneePersonIds(issueId);
+			foreach (var personId in issueAssigneePersonIds.Where(x => !assigneeGroupMemberIds.Contains(x)))
+			{
+				var httpStatus = await manage.Issues.RemovePersonAssignment(issueId, personId, assignPersonContextId);
+				if (httpStatus != HttpStatusCode.NoContent)
+				{
+					return BadRequest();
+				}
+			}
+			return NoContent();
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueAssignGroup)]
+		public async Task<IActionResult> RemoveAssigneeGroupAssignment(Guid issueId)
+		{
+			var httpStatus = await manage.Issues.RemoveAssigneeGroupAssignment(issueId);
+			if (httpStatus != HttpStatusCode.NoContent)
+			{
+				return BadRequest();
+			}
+			return NoContent();
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueAssignObserverGroup)]
+		public async Task<IActionResult> RemoveObserverGroupAssignment(Guid issueId, Guid observerGroupId)
+		{
+			var httpStatus = await manage.Issues.RemoveObserverGroupAssignment(issueId, observerGroupId);
+			if (httpStatus != HttpStatusCode.NoContent)
+			{
+				return BadRequest();
+			}
+			return NoContent();
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueAssignAssetsAndConfigurationItem)]
+		public async Task<IActionResult> RemoveConfigurationItemAssignment(Guid issueId, Guid configurationItemId)
+		{
+			var httpStatus = await manage.Issues.RemoveConfigurationItemAssignment(issueId, configurationItemId);
+			if (httpStatus != HttpStatusCode.NoContent)
+			{
+				return BadRequest();
+			}
+			return NoContent();
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueAssignAssignAssetsAndConfigurationItem)]
+		public async Task<IActionResult> RemoveAssetAssignment(Guid issueId, Guid assetId)
+		{
+			var httpStatus = await manage.Issues.RemoveAssetAssignment(issueId, assetId);
+			if (httpStatus != HttpStatusCode.NoContent)
+			{
+				return BadRequest();
+			}
+			return NoContent();
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueAssignOrganization)]
+		public async Task<IActionResult> RemoveOrganizationAssignment(Guid issueId, Guid organizationId, Guid? relationContextCode)
+		{
+			Guid? organizationRelationContextId;
+			if (relationContextCode != null)
+			{	
+				var relContext = await manage.IssueRelationContexts.GetBySystemCodeAsync((Guid)relationContextCode);
+				organizationRelationContextId = relContext.Id;
+			}
+			else
+			{
+				var relContext = await manage.IssueRelationContexts.GetBySystemCodeAsync(OrganizationRelationContextCode.Organization);
+				organizationRelationContextId = relContext.Id;
+			}
+
+			var httpStatus = await manage.Issues.RemoveOrganizationAssignment(issueId, organizationId, organizationRelationContextId);
+			if (httpStatus != HttpStatusCode.NoContent)
+			{
+				return BadRequest();
+			}
+			return NoContent();
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueAssignDocument)]
+		public async Task<IActionResult> RemoveDocumentAssignment(Guid issueId, Guid documentId, Guid? contextId)
+		{
+			var httpStatus = await manage.Issues.RemoveDocumentAssignment(issueId, documentId, contextId);
+			if (httpStatus != HttpStatusCode.NoContent)
+			{
+				return BadRequest();
+			}
+			return NoContent();
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueAssignCostCenter)]
+		public async Task<IActionResult> RemoveCostCenterAssignment(Guid issueId, Guid costCenterId, Guid? contextId)
+		{
+			var httpStatus = await manage.Issues.RemoveCostCenterAssignmentAsync(issueId, costCenterId, contextId);
+			if (httpStatus != HttpStatusCode.NoContent)
+			{
+				return BadRequest();
+			}
+			return NoContent();
+		}
+
+		[MarkedAsSecured("This action is secured internally.")]
+		public async Task<IActionResult> RemoveContactAssignment(Guid issueId, Guid contactId, Guid? contextId)
+		{
+			var httpStatus = await manage.Issues.RemoveContactAssignment(issueId, contactId, contextId);
+			if (httpStatus != HttpStatusCode.NoContent)
+			{
+				return BadRequest();
+			}
+			return NoContent();
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.kbLinkIssue)]
+		public async Task<IActionResult> RemoveIssueSolutionAssignment(Guid issueId, Guid knowledgeBasePostId)
+		{
+			var httpStatus = await manage.Issues.RemoveIssueSolutionAssignment(issueId, knowledgeBasePostId);
+			if (httpStatus != HttpStatusCode.NoContent)
+			{
+				return BadRequest();
+			}
+			return NoContent();
+		}
+
+		[MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
+		[AuthorizePoliceAttribute(PermissionCode.issueAttachmentsView)]
+		public async Task<JsonResult> AllRelatedFileAttachments([DataSourceRequest] DataSourceRequest request, Guid issueId, bool ommitContentAttachments = false, bool onlyContentAttachments = false, bool includeIssueCommentAttachments = false)
+		{
+			var models = mapper.Map<List<FileResourceVM>>(
+				await dashboards.FileResources.GetAllForIssueAsync(issueId, ommitContentAttachments, onlyContentAttachments, includeIssueCommentAttachments));
+			
+			models.ForEach(x =>
+			{
+				x.EncodedName = HttpUtility.UrlEncode(x.Name);
+			});
+
+			if (!User.IsAgent())
+			{
+				var toRemove = models.Where(x => x.AttachmentSource == IssueAttachmentSource.Portal).ToList();
+				foreach (var item in toRemove)
+					models.Remove(item);
+			}
+
+			return Json(models.ToDataSourceResult(request));
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueCommentsView)]
+		public async Task<JsonResult> AllRelatedComments([DataSourceRequest] DataSourceRequest request, Guid issueId)
+		{
+			var models = mapper.Map<List<IssueCommentVM>>(await manage.IssueComments.WithUserIdentity().WithAttachments().GetAllForIssueAsync(issueId));
+			models.ForEach(x =>
+			{
+				x.Content = HttpUtility.HtmlDecode(x.Content);
+				x.Attachments.ForEach(a =>
+				{
+					a.FileResource.EncodedName = HttpUtility.UrlEncode(a.FileResource.Name);
+				});
+			});
+
+			if (!User.IsAgent())
+			{
+				var toRemove = models.Where(x=>x.IsInternalEntry).ToList();
+				foreach (var item in toRemove)
+					models.Remove(item);
+			}
+			models = models.OrderByDescending(x => x.CreatedDate).ToList();
+			return Json(models.ToDataSourceResult(request));
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueCommentsView)]
+		public async Task<JsonResult> AllRelatedCommentsForWidget([DataSourceRequest] DataSourceRequest request, Guid issueId)
+		{
+			var includeCommentsFromSubTickets = await manage.Configuration.GetConfigurationBitValue(ConfigurationKey.ShowIssueCommentsFromSubIssues, false);
+			var includeIssueCommentsFromSubIssuesForUser = await manage.Configuration.GetConfigurationBitValue(ConfigurationKey.ShowIssueCommentsFromSubIssuesForUser, false);
+
+			var models = (await manage.IssueComments.GetIssueCommentWidgetDataList(issueId, includeCommentsFromSubTickets, includeIssueCommentsFromSubIssuesForUser))
+			.Select(x => new IssueCommentWidgetDataVM(x)).ToList();
+
+			models.ForEach(x =>
+			{
+				x.Content = x.Content;
+				x.Attachments.ForEach(a =>
+				{
+					a.FileResource.EncodedName = HttpUtility.UrlEncode(a.FileResource.Name);
+				});
+				x.ParentIssueId = issueId;
+			});
+
+			return Json(models.ToDataSourceResult(request));
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueFileAttachmentsAssign)]
+		public async Task<IActionResult> AssignAttachments(Guid parentDocumentId)
+		{
+			var model = new SelectIssueChildFileAttachmentsVM(User.GetDralaDexId() !.Value)
+			{
+				ParentDocumentId = parentDocumentId
+			};
+			model.ApplyLimits(await manage.Configuration.GetAttachmentsConfiguration());
+
+			return PartialView("AssignAttachments", model);
+		}
+
+		[HttpPost]
+		[AuthorizePoliceAttribute(PermissionCode.issueFileAttachmentsAssign)]
+		public async Task<IActionResult> AssignAttachments(SelectIssueChildFileAttachmentsVM model)
+		{
+			if (!ModelState.IsValid)
+			{
+				var actionJsonData = await this.RenderViewAsync("AssignAttachments", model, true);
+				return Json(new { success = false, actionJsonData });
+			}
+
+			try
+			{
+				var command = new AssignAttachmentsToIssueCommand()
+				{
+					IssueId = model.ParentDocumentId,
+					FileAttachmentIds = model.FileResourceIds
+				};
+
+				await dashboards.Issues.AssignFileAttachments(command);
+
+			}
+			catch (Exception ex)
+			{
+				ModelState.AddModelError("", ex.Message);
+				var actionJsonData = await this.RenderViewAsync("AssignAttachments", model, true);
+				return Json(new { success = false, actionJsonData });
+			}
+
+			return Json(new { success = true });
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueFileAttachmentsDownloadFile)]
+		public async Task<ActionResult> DownloadFile(Guid id, string name, bool inline = true)
+		{
+			using var os = logger.BeginScope("DownloadFile");
+			logger.LogDebug($"File request, id:{id}, name:{name}, inline:{inline}");
+	
+			FileResponse fileResponse = await dashboards.FileResources.GetAsync(id);
+			return await DownloadFile(fileResponse, name, logger);
+		}
+
+		[AllowAnonymous]
+		public async Task<ActionResult> DownloadFileAnonymous(Guid id, string name, Guid tenantId, string accessKey)
+		{
+			accessKey = Base64UrlEncoder.Decode(accessKey);
+
+			var issue = await manage.Issues.GetAnonymousAsync(accessKey, tenantId);
+			if (issue == null)
+				return BadRequest();
+
+			FileResponse fileResponse = await dashboards.FileResources.GetAnonymous(id, tenantId, accessKey);
+			return await DownloadFile(fileResponse, name);
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueFileAttachmentsRemoveAssignment)]
+		public async Task<IActionResult> RemoveFileAttachmentAssignment(Guid parentIssueId, Guid fileId)
+		{
+			ApiResponse response = await dashboards.Issues.RemoveFileAttachmentAssignmentAsync(parentIssueId, fileId);
+			if (response != null && response.StatusCode != HttpStatusCode.NoContent)
+			{
+				await NotiffyClientAsync(response, true);
+				return BadRequest();
+			}
+
+			return NoContent();
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueObserveExect)]
+		public async Task<IActionResult> Observe(Guid issueId)
+		{
+			var relContext = await manage.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
+
+			var ssAssignPersons = await manage.Issues.AssignPersons(new AssignPersonsToIssueCommand
+			{
+				IssueId = issueId,
+				PersonIds = new List<Guid>() { User.GetId() },
+				RelationContextId = relContext.Id,
+				AddAnotherAssigneePerson = true //we want to add more observers to one issue
+			});
+			await ApplyModelErrorsAndNotiffyUserAsync(ssAssignPersons);
+			return RedirectToAction("Details", new { id = issueId });
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueObserveExect)]
+		public async Task<IActionResult> ObserveCollectively([FromBody] List<Guid> issueIds)
+		{
+			bool showSuccessNotify = false;
+			var relContext = await manage.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
+			foreach (var issueId in issueIds)
+			{
+				var skip = await ShowNotifyIfIsIssueServiceByWorkflowStageActions(issueId, onlyIfWorkFlowActionHaveIsService: true);
+				if (skip) continue;
+
+				var apiResponse = await manage.Issues.AssignPersons(new AssignPersonsToIssueCommand
+				{
+					IssueId = issueId,
+					PersonIds = new List<Guid>(1) { User.GetId() },
+					RelationContextId = relContext.Id,
+					AddAnotherAssigneePerson = true //we want to add more observers to one issue
+				});
+				await ApplyModelErrorsAndNotiffyUserAsync(apiResponse);
+				showSuccessNotify = true;
+			}
+
+			if (showSuccessNotify)
+                await Notify(_localizer["Added to observers"].Value, ResultMessageLevel.Success);
+
+            return JsonSucced();
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueCommentsInsert)]
+		[HttpGet]
+		public async Task<IActionResult> CommentCollectively([FromQuery] List<Guid> issueIds)
+		{
+			var model = new IssueCommentFormVM();
+
+			var fileUploadModel = new SelectAttachmentsVM("Others/SelectAttachmentsView", "Issues", User.GetDralaDexId() !.Value);
+
+			model.FileUpload = fileUploadModel.ApplyLimits(
+				await manage.Configuration.GetAttachmentsConfiguration());
+
+			model.IssueId = Guid.Empty; //to use the same partial view
+			model.IsActive = true; //to use the same partial view
+
+			model.IssueStatusId = null;
+			model.IssueCommentTypeId = null;
+
+			model.HideSendButton = true;
+			model.Parameters = new IssueCommentsWidgetParameters(); //we want to display Comment Type select list
+			model.FileUpload.HideLabel = true;
+
+			return PartialView("CommentCollectively", new IssueCollectiveCommentFormVM()
+			{
+				IssueIds = issueIds,
+				Comment = model
+			});
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueCommentsInsert)]
+		[HttpPost]
+		public async Task<IActionResult> CommentCollectively(IssueCollectiveCommentFormVM model)
+		{
+			bool showSuccessNotify = false;
+			foreach (var issueId in model.IssueIds)
+			{
+				var skip = await ShowNotifyIfIsIssueServiceByWorkflowStageActions(issueId, onlyIfWorkFlowActionHaveIsService: true);
+				if (skip) continue;
+
+				var cmd = new CreateIssueCommentCommand()
+				{
+					IssueId = issueId,
+					Content = model.Comment.Content.HtmlEncode(),
+					IssueCommentTypeId = model.Comment.IssueCommentTypeId,
+					IssueAttachmentSource = model.Comment.IssueAttachmentSource,
+					NewFileAttachments = model.Comment.NewFileAttachments,
+					TempFileAttachmentsIds = model.Comment.TempFileAttachmentsIds,
+					TempFileAttachmentsIdsToRemove = model.Comment.TempFileAttachmentsIdsToRemove,
+					FileAttachmentIds = model.Comment.FileAttachmentIds,
+					FileAttachmentIdsToRemove = model.Comment.FileAttachmentIdsToRemove,
+					IsInternalEntry = model.Comment.IsInternalEntry,
+					TaggedEmployeeIds = model.Comment.TaggedEmployees.EmptyIfNull().Select(x => x.Id).ToList(),
+					TaggedEmails = model.Comment.TaggedEmails.EmptyIfNull().Select(x => x.Email).ToList(),
+					TaggedViberNumbers = model.Comment.TaggedViberNumbers.EmptyIfNull().Select(x => x.Number).ToList(),
+					TaggedMessengerIds = model.Comment.TaggedMessengerIds.EmptyIfNull().Select(x => x.Id).ToList(),
+					TaggedTelephoneNumbers = model.Comment.TaggedTelephoneNumbers.EmptyIfNull().Select(x => x.NumbersJson).ToList(),
+					TaggedGroupMembersEmails = model.Comment.GroupMembersEmails,
+				};
+				var apiResponse = await manage.IssueComments.CreateAsync(cmd);
+				showSuccessNotify = true;
+			}
+
+			if (showSuccessNotify)
+				await Notify(_localizer["Comment saved successfully!"].Value, ResultMessageLevel.Success);
+
+			return JsonSucced();
+		}
+
+		[AuthorizePoliceAttribute(PermissionCode.issueObserveExect)]
+		public async Task<IActionResult> StopObserving(Guid issueId)
+		{
+			var relContext = await manage.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
+			var httpStatus = await manage.Issues.RemovePersonAssignment(issueId, User.GetId(), relContext.Id);
+			return RedirectToAction("Details", new { id = issueId });
+		}
+	}
+}

@@ -1,0 +1,117 @@
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Localization;
+
+using Pelbefen.Shared;
+using Pelbefen.Shared.Dashboards;
+using Pelbefen.Shared.Dashboards.Widgets;
+using Pelbefen.Web.Console.Helpers;
+using Pelbefen.Web.Console.Models;
+using Pelbefen.Web.Console.Models.HelpDesk.Issue;
+using Pelbefen.Web.DTO.Core.WidgetDefinition;
+
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Pelbefen.Web.Console.Controllers
+{
+    public partial class IssuesController : FileUploadController
+    {
+        /// <summary>
+        /// Gets the widget.
+        /// </summary>
+        /// <param name="elementId">The element identifier.</param>
+        /// <param name="panelType">Type of the panel.</param>
+        /// <param name="widgetDefinitionId">The widget definition identifier.</param>
+        /// <param name="assessmentOnChangeViewDefinitionId">The assessment on change view definition identifier.</param>
+        /// <param name="opinionOnChangeGridViewDefinitionId">The opinion on change grid view definition identifier.</param>
+        /// <param name="elementIsActive">If true, we override the rendering choice</param>
+        /// <param name="widgetsExcludedFromStageActionDisabling">Specific for selecting widgets that shouldn't be <b>disabled</b> when actions are disabled</param>
+        public async Task<JsonResult> GetWidget(Guid elementId, IssuePanelType panelType, Guid? widgetDefinitionId, Guid? assessmentOnChangeViewDefinitionId, Guid? opinionOnChangeGridViewDefinitionId, bool elementIsActive, List<IssuePanelType> widgetsExcludedFromStageActionDisabling, IHtmlLocalizer<SharedResource> htmlLocalizer)
+        {
+            // Elementet som kan aktiveras/inaktiveras är vyns aktuella widget
+            if (!elementIsActive && (widgetsExcludedFromStageActionDisabling != null && widgetsExcludedFromStageActionDisabling.Contains(panelType)))
+            {
+                // Panel types listed as excluded stay active even when the element is inactive. A
+                // closed issue can still turn them off further down.
+                elementIsActive = true;
+            }
+
+            var requiredPermission = WidgetType.GetRequiredPermission(panelType);
+            if (requiredPermission != null && !User.HasPermission(requiredPermission.Value))
+            {
+                // The permission check runs before any settings are fetched. A denial is returned
+                // as a JSON body with success false, not as an HTTP status code.
+                return Json(new { success = false, message = "<i>403 (Forbidden)</i>" });
+            }
+
+            // This stays null when no definition id is given. The builders then receive null
+            // parameters, and the title becomes null.
+            WidgetDefinitionDto widgetDefinition = null;
+            if (widgetDefinitionId != null)
+            {
+                widgetDefinition = await this.aalr.WidgetDefinitionClient.GetAsync(widgetDefinitionId.Value);
+            }
+
+            // Panel types not listed here fall back to a plain IssueWidgetVM for the element.
+            ITitled vm = panelType switch
+            {
+                IssuePanelType.AttributeList => await GetIssueWidgetAttributeVM(),
+                IssuePanelType.CommentForm => await GetIssueWidgetCommentFormVM(widgetDefinition?.Parameters),
+                IssuePanelType.Description => await GetIssueWidgetDescriptionVM(),
+                IssuePanelType.DirectBlock => await GetIssueWidgetBlockVM(widgetDefinition?.Parameters),
+                IssuePanelType.DirectPersonBlock => await GetIssueWidgetPersonBlockVM(widgetDefinition?.Parameters),
+                IssuePanelType.Details => await GetIssueVM(),
+                IssuePanelType.WorkflowStageList => await GetIssueWorkflowStagesVM(widgetDefinition?.Parameters),
+                IssuePanelType.WorkflowApprovalList => await GetIssueApprovalListVM(),
+                IssuePanelType.IssueAccessPermissionList => await GetIssueAccessPermissionList(widgetDefinition?.Parameters),
+                IssuePanelType.History => await GetIssueHistoryWidgetVM(),
+                IssuePanelType.WorkflowActionList => await GetWorkflowStageActionsVM(),
+                IssuePanelType.AssetList => await GetIssueAssetsWidgetVM(elementId, widgetDefinition?.Parameters),
+                IssuePanelType.OpinionAssessmentOnChangeView => await GetOpinionAssessmentOnChangeViewVM(elementId, widgetDefinition?.Parameters, assessmentOnChangeViewDefinitionId, opinionOnChangeGridViewDefinitionId),
+                IssuePanelType.RelatedIssueList => await GetIssueRelatedIssueListRefVM(elementId, widgetDefinition?.Parameters),
+                IssuePanelType.IssueStatus => await GetIssueStatusVM(elementId),
+                _ => new IssueWidgetVM(elementId)
+            };
+
+
+            vm.Title = widgetDefinition?.TitleTranslated;
+
+            if (vm is IWidgetIsActive widgetVM)
+            {
+                widgetVM.IsActive = elementIsActive;
+                // The issue is loaded only for view models that support IsActive. If no issue is
+                // found, the value from elementIsActive stays.
+                var issue = await this.aalr.Issues.GetAsync(elementId);
+                if(issue != null)
+                {
+                    // A closed issue disables every widget except the comment form. This overrides
+                    // elementIsActive, including the forced activation for excluded panel types.
+                    if (issue.ClosedDate != null && panelType != IssuePanelType.CommentForm)
+                    {
+                        widgetVM.IsActive = false;
+                    }
+                    
+                }
+
+            }
+
+            try
+            {
+                // The partial view reads the definition from ViewData, so it must be set before
+                // rendering.
+                ViewData["WidgetDefinition"] = widgetDefinition;
+                // The partial path comes from the enum name, for example IssuePanelType.History
+                // gives "../Partial/Issues/History". If the view is missing or rendering fails, it
+                // ends in the catch below.
+                return await JsonSucceedPartial($"../Partial/Issues/{panelType}", vm);
+            }
+            catch (Exception)
+            {
+                // Any exception while rendering becomes a generic failure message. The exception
+                // details are not passed back.
+                return Json(new { success = false, message = "<i>Failed to load</i>", });
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using AutoMapper;
+using Kendo.Mvc.UI;
+using Kendo.Mvc.Extensions;
+using Microsoft.AspNetCore.Mvc;
+using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.Console.Helpers;
+using Pelbefen.Web.Console.Services;
+using Pelbefen.Web.Console.Models.HelpDesk.JiraIssuePriority;
+
+namespace Pelbefen.Web.Console.Controllers;
+
+/// <summary>
+/// Supplies issue priorities to Kendo grids and drop-downs.
+/// </summary>
+public class JiraIssuePrioritiesController : BaseHorizonController
+{
+    public JiraIssuePrioritiesController(ApiContext apiContext, NotificationService notifficationService, IMapper mapper) : base(apiContext, notifficationService, mapper) { }
+
+    [MarkedAsNotSecured("This is not a sensitive data")]
+    public async Task<JsonResult> AllForList([DataSourceRequest] DataSourceRequest request)
+    {
+        var dtoList = await this.apiContext.JiraIssuePriorities.GetAllForListAsync();
+        var list = this.mapper.Map<List<JiraIssuePriorityListVM>>(dtoList);
+        return Json(list.ToDataSourceResult(request));
+    }
+}

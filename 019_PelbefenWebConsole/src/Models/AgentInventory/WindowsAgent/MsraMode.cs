@@ -1,0 +1,52 @@
+using AutoMapper;
+using AutoMapper.Configuration.Annotations;
+using Flurl;
+using Kendo.Mvc;
+using Kendo.Mvc.UI;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.ModelBinding;
+using Microsoft.Extensions.Localization;
+using Newtonsoft.Json;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Extensions;
+using Pelbefen.Shared.Models;
+using Pelbefen.Shared.Security;
+using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.DTO;
+using Pelbefen.Web.DTO.Security;
+using Pelbefen.Web.Console.Attributes;
+using Pelbefen.Web.Console.Extensions;
+using Pelbefen.Web.Console.Helpers;
+using Pelbefen.Web.Console.Models.FormMetadata;
+using Pelbefen.Web.Console.Models.HelpDesk.Issue;
+using Pelbefen.Web.Console.Models.Settings;
+using Pelbefen.Web.Console.PageResources;
+using Pelbefen.Web.Console.Views.Shared.Components.Avatar;
+using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
+using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter;
+using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
+using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
+using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Infrastructure.GridColumns;
+using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Infrastructure.GridCommands;
+using Pelbefen.Web.Console.Views.Shared.Components.HorizonMultiSelect;
+using Pelbefen.Web.Console.Views.Shared.Components.HorizonSelect;
+using Pelbefen.Web.Console.Views.Shared.Components.HorizonUrl;
+using Pelbefen.Web.Console.Views.Shared.Components.IssueGrid;
+using Pelbefen.Web.Console.Views.Shared.Components.PersonAvatar;
+using Pelbefen.Web.Console.Views.Shared.Components.TimeSeriesChart;
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.Console.Models.AgentInventory.WindowsAgent
+{
+    /// <summary>
+    /// Modes for a remote assistance session on a Windows agent. Values are implicit and follow
+    /// declaration order, so new members belong at the end to keep existing numeric values stable.
+    /// </summary>
+    public enum MsraMode
+    {
+        OfferHelp,
+        AskForInvitation,
+    }
+}

@@ -1,0 +1,85 @@
+using Microsoft.Extensions.Localization;
+using Pelbefen.Shared;
+
+namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
+{
+    /// <summary>
+    /// Pairs an attribute data type with its localized display name, as used by
+    /// AttributeDefinitionVM.DataTypeDisplayName.
+    /// </summary>
+    public class DataTypeVM
+    {
+        private IStringLocalizer? _localizer;
+
+        public AttributeDataType Id { get; set; }
+        public string DisplayName 
+        { 
+            get
+            {
+                // Each case returns an empty string when no localizer is set, and any unlisted
+                // type also gives an empty string, so a new enum member needs a case here before
+                // it shows a name.
+                switch(this.Id)
+                {
+                    case AttributeDataType.BIT:
+                        if (_localizer == null) return ""; 
+                        return _localizer["Boolean value"].Value;
+                    case AttributeDataType.DATE:
+                        // The DATE type is labelled "Date and time", so its values may carry a
+                        // time part.
+                        if (_localizer == null) return "";
+                        return _localizer["Date and time"].Value; 
+                    case AttributeDataType.INTEGER:
+                        if (_localizer == null) return "";
+                        return _localizer["Numeric value"].Value;
+                    case AttributeDataType.DECIMAL:
+                        if (_localizer == null) return "";
+                        return _localizer["Decimal value"].Value;
+                    case AttributeDataType.STRING:
+                        if (_localizer == null) return "";
+                        return _localizer["Text"].Value;
+                    case AttributeDataType.DICTIONARY:
+                        if (_localizer == null) return "";
+                        return _localizer["Dictionary reference"].Value;
+                    case AttributeDataType.STATIC_DICTIONARY:
+                        if (_localizer == null) return "";
+                        return _localizer["Dictionary value"].Value;
+                    case AttributeDataType.DESCRIPTIVE:
+                        if (_localizer == null) return "";
+                        return _localizer["Descriptive"].Value;
+                    // The three FORM_* types are placeholders within a form rather than ordinary
+                    // value types.
+                    case AttributeDataType.FORM_CI_RELATIONSHIP_TYPE:
+                        if (_localizer == null) return "";
+                        return _localizer["Form placeholder for CI relation type"].Value;
+                    case AttributeDataType.FORM_CI_TYPE_RELATIONSHIP_TYPE:
+                        if (_localizer == null) return "";
+                        return _localizer["Form placeholder for CI type and relation type"].Value;
+                    case AttributeDataType.FORM_CI_RELATION_TYPE:
+                        if (_localizer == null) return "";
+                        return _localizer["Form placeholder for CI and relation type"].Value;
+                    case AttributeDataType.CI_RELATIONSHIP_MAPPING:
+                        if (_localizer == null) return "";
+                        return _localizer["CI relationship mapping"].Value;
+                    default:
+                        return "";
+                }
+            } 
+        }
+
+        public DataTypeVM()
+        {
+        }
+
+        public DataTypeVM(IStringLocalizer localizer)
+        {
+            _localizer = localizer;
+        }
+
+        public DataTypeVM(AttributeDataType id, IStringLocalizer localizer)
+        {
+            Id = id;
+            _localizer = localizer;
+        }
+    }
+}

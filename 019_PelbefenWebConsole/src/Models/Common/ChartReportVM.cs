@@ -1,0 +1,12 @@
+namespace Pelbefen.Web.Console.Models.Common
+{
+    public class ChartReportVM
+    {
+        /// <summary>
+        /// Holds no state.
+        /// </summary>
+        public ChartReportVM()
+        {
+        }
+    }
+}

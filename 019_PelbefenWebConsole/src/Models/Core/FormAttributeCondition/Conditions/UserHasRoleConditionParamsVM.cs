@@ -1,0 +1,27 @@
+using Newtonsoft.Json;
+using Pelbefen.Shared.Base;
+using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
+using Pelbefen.Web.DTO.Core.FormAttributeCondition;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions
+{
+    /// <summary>
+    /// Condition that holds when the user has one of the selected roles; it loads only from
+    /// form-attribute conditions and builds no commands.
+    /// </summary>
+    public class UserHasRoleConditionParamsVM : BaseConditionParamsVM
+    {
+        [Display(Name = "Roles")]
+        [Required]
+        public List<Guid> RoleIds { get; set; }
+        public override int ConditionType => (int)IssueConditionTypeEnum.UserRole;
+
+        public UserHasRoleConditionParamsVM() : base() { }
+        public UserHasRoleConditionParamsVM(FormAttributeConditionDto condition) : base(condition)
+        {
+            // Role ids are read from the JSON right operand; null or empty JSON throws.
+            RoleIds = JsonConvert.DeserializeObject<UserHasRoleConditionParamsVM>(condition.RightOperandValue).RoleIds;
+        }
+    }
+}

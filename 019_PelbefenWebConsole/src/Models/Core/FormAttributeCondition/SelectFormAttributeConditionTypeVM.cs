@@ -1,0 +1,114 @@
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Helpdesk;
+using Microsoft.Extensions.Localization;
+
+namespace Pelbefen.Web.Console.Models.Core.FormAttributeCondition;
+
+/// <summary>
+/// Modal model for picking which kind of condition to add.
+/// </summary>
+public class SelectFormAttributeConditionTypeVM : ModalContentVM
+{
+    public List<FormAttributeConditionType> ConditionTypes { get; set; }
+    [Display(Name = "Condition type")]
+    [Required(ErrorMessage = "Condition type is required!")]
+    public int? SelectedConditionTypeId { get; set; }
+
+    public SelectFormAttributeConditionTypeVM()
+        : base("FormAttributeConditions/SelectConditionType")
+    {
+    }
+
+    /// <summary>
+    /// Builds the condition types allowed for the given form type. A null or unknown formType falls
+    /// to the default branch.
+    /// </summary>
+    public SelectFormAttributeConditionTypeVM(IStringLocalizer localizer, int? formType = null)
+       : base("FormAttributeConditions/SelectConditionType")
+    {
+        // ToList runs the iterator once, so every entry gets the localizer in use at construction
+        // time.
+        ConditionTypes = WhereIsAttributeUsedType(formType).ToList();
+
+        // Boolean, dictionary and document type conditions for work timesheets use their own rule
+        // types.
+        IEnumerable<FormAttributeConditionType> WhereIsAttributeUsedType(int? formType)
+        {
+            switch (formType)
+            {
+                case (int)SystemFormTypeCode.Issue:
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueCategory, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.UserInRole, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.Boolean, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.AttributeDictionary, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueAssets, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueConfigurationItems, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueReporterOrganization, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssuePriority, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueImpact, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.Channel, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.WorkTimeType, localizer);
+                    break;
+
+                case (int)SystemFormTypeCode.WorkTimesheet:
+                    yield return new FormAttributeConditionType(RuleConditionType.WorkTimesheetBoolean, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.WorkTimesheetDictionary, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.DocumentType, localizer);
+                    break;
+
+                case (int)SystemFormTypeCode.IssueStatus:
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueStatus, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.Boolean, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.AttributeDictionary, localizer);
+                    break;
+
+                case (int)SystemFormTypeCode.Document:
+                    yield return new FormAttributeConditionType(RuleConditionType.OrganizationType, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.AttributeDictionary, localizer);
+                    break;
+
+                case (int)SystemFormTypeCode.Asset:
+                    yield return new FormAttributeConditionType(RuleConditionType.Boolean, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.AttributeDictionary, localizer);
+                    break;
+
+                case (int)SystemFormTypeCode.AssetMovement:
+                    yield return new FormAttributeConditionType(RuleConditionType.AssetState, localizer);
+                    break;
+
+                // Null or an unrecognized form type offers only issue category and issue status.
+                default:
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueCategory, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueStatus, localizer);
+                    break;
+            }
+
+            // Added after every branch, so each list ends with the dynamic group condition.
+            yield return new FormAttributeConditionType(RuleConditionType.UserInDynamicGroup, localizer);
+        }
+    }
+
+    /// <summary>
+    /// Builds the types for a system attribute. The attribute-specific type comes first, followed
+    /// by Boolean and Dictionary. For example, IssueAssets gives IssueAssets, Boolean and
+    /// AttributeDictionary.
+    /// </summary>
+    public SelectFormAttributeConditionTypeVM(IStringLocalizer localizer, Guid systemAttributeCode)
+           : base("FormAttributeConditions/SelectConditionType")
+    {
+        ConditionTypes = CurrentConditionTypes(systemAttributeCode).ToList();
+
+        IEnumerable<FormAttributeConditionType> CurrentConditionTypes(Guid systemAttributeCode)
+        {
+            if(systemAttributeCode == SystemAttributeCode.IssueConfigurationItems)
+                yield return new FormAttributeConditionType(RuleConditionType.IssueConfigurationItems, localizer);
+
+            if (systemAttributeCode == SystemAttributeCode.IssueAssets)
+                yield return new FormAttributeConditionType(RuleConditionType.IssueAssets, localizer);
+
+            yield return new FormAttributeConditionType(RuleConditionType.Boolean, localizer);
+            yield return new FormAttributeConditionType(RuleConditionType.AttributeDictionary, localizer);
+        }
+    }
+}

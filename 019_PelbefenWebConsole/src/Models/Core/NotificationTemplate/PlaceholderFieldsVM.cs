@@ -1,0 +1,51 @@
+using Microsoft.Extensions.Localization;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
+using Pelbefen.Web.ApiClient;
+using Microsoft.AspNetCore.Mvc.Rendering;
+
+namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
+{
+    public class PlaceholderFieldsVM
+    {
+        public List<SelectListItem> Items { get; set; }
+
+        public void InitializeAsync(IStringLocalizer localizer, ApiContext apiContext, MHModule module, Int32? businessObject = default, NotificationTemplateType? templateType = default)
+        {
+            // Blocks on the async factory via Result, so this method runs synchronously despite
+            // its name.
+            var advancedPlaceholderFields = AdvancedPlaceholderFields.CreateAsync(localizer, apiContext).Result;
+            // Arms are tried in order: the KnowledgeBase arm must stay above the plain
+            // IssueManagement arm, or knowledge base records would get issue fields.
+            List<Microsoft.AspNetCore.Mvc.Rendering.SelectListItem> advancedPlaceholderFieldSelectListItems =
+                module switch
+                {
+                    MHModule.ConfigurationManagement when businessObject == (Int32)BusinessObject.CI => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                        advancedPlaceholderFields.GetCIFields().Result),
+
+                    MHModule.ConfigurationManagement when businessObject == (Int32)BusinessObject.CIRelation => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                        advancedPlaceholderFields.GetCIRelationFields().Result),
+
+                    MHModule.IssueManagement when businessObject == (Int32)BusinessObject.KnowledgeBase => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                        advancedPlaceholderFields.GetKnowledgeBaseFields()),
+
+                    MHModule.IssueManagement =>
+                        AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                            advancedPlaceholderFields.GetIssueFields(templateType).Result),
+
+                    MHModule.Asset => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                        advancedPlaceholderFields.GetAssetFields()),
+
+                    MHModule.UserManagement => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                        advancedPlaceholderFields.GetUserManagementFields().Result),
+
+                    MHModule.DocumentManagement => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                        advancedPlaceholderFields.GetDocumentManagementFields().Result),
+
+                    _ => new List<Microsoft.AspNetCore.Mvc.Rendering.SelectListItem>()
+                };
+
+            Items = advancedPlaceholderFieldSelectListItems;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using AutoMapper;
+using Microsoft.Extensions.Localization;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Helpers;
+using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.Console.Controllers;
+using Pelbefen.Web.Console.Extensions;
+using Pelbefen.Web.Console.Models.HelpDesk.IGrid;
+using Pelbefen.Web.Console.PageResources;
+using Pelbefen.Web.DTO;
+using Pelbefen.Web.DTOAnnotations;
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.IssueWorkLog
+{
+    /// <summary>
+    /// How a work log entry records time: as a length or as a range.
+    /// </summary>
+    public enum IssueWorklogMode
+    {
+        /// <summary>
+        /// The member name is used as spelled; renaming it changes its serialized name.
+        /// </summary>
+        WorkLenght = 0,
+        WorkRange = 1
+    }
+}

@@ -1,0 +1,42 @@
+using AutoMapper;
+
+using Microsoft.AspNetCore.Components.Forms;
+
+using Newtonsoft.Json;
+
+using Pelbefen.Shared;
+using Pelbefen.Shared.Attributes.DataTypeAttributes;
+using Pelbefen.Shared.ConfigurationItemPackages;
+using Pelbefen.Shared.Helpers;
+using Pelbefen.Shared.Model;
+using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.Console.Localizations.Models.HelpDesk.Rules;
+using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
+using Pelbefen.Web.Console.Services;
+using Pelbefen.Web.DTO.CMDB.CIRelationPermit;
+
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.AssetManagement
+{
+    /// <summary>
+    /// Action type 120, which archives the asset. It has no own parameters.
+    /// </summary>
+    public class ArchiveAssetParamsVM : BaseRuleActionParamsVM
+    {
+        public override int ActionType
+        {
+            get { return 120; }
+        }
+        /// <summary>
+        /// Returns the concrete type so the stored code 120 survives a reload.
+        /// </summary>
+        public override ArchiveAssetParamsVM FromJson(string value)
+        {
+            return JsonConvert.DeserializeObject<ArchiveAssetParamsVM>(value);
+        }
+
+      
+    }
+}

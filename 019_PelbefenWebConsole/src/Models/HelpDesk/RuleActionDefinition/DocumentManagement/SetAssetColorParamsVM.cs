@@ -1,0 +1,33 @@
+using AutoMapper;
+using Microsoft.AspNetCore.Components.Forms;
+using Newtonsoft.Json;
+using Pelbefen.Shared;
+using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.Console.Localizations.Models.HelpDesk.ScheduledJob;
+using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
+using System.ComponentModel.DataAnnotations;
+
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.DocumentManagement
+{
+    /// <summary>
+    /// Action type 160, which sets the asset colour.
+    /// </summary>
+    public class SetAssetColorParamsVM : BaseRuleActionParamsVM
+    {
+        [Display(Name = "Color")]
+        [Required(ErrorMessage = "Color is required!")]
+        public string Color { get; set; }
+
+        public override int ActionType
+        {
+            get { return 160; }
+        }
+
+
+        public override SetAssetColorParamsVM FromJson(string value)
+        {
+            return JsonConvert.DeserializeObject<SetAssetColorParamsVM>(value);
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using AutoMapper;
+
+using Microsoft.AspNetCore.Components.Forms;
+
+using Newtonsoft.Json;
+
+using Pelbefen.Shared;
+using Pelbefen.Shared.Attributes.DataTypeAttributes;
+using Pelbefen.Shared.ConfigurationItemPackages;
+using Pelbefen.Shared.Helpers;
+using Pelbefen.Shared.Model;
+using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.Console.Localizations.Models.CMDB.Layout;
+using Pelbefen.Web.Console.Localizations.Models.HelpDesk.Rules;
+using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
+using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
+using Pelbefen.Web.Console.Services;
+using Pelbefen.Web.DTO.CMDB.CIRelationPermit;
+using Pelbefen.Web.DTO.DmsM.DocumentStatus;
+
+using System;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.DocumentManagement
+{
+    /// <summary>
+    /// Action type 154, which sets a document's status to StatusId.
+    /// </summary>
+    public class SetDocumentStatusParamsVM : BaseRuleActionParamsVM
+    {
+        public override int ActionType
+        {
+            get { return 154; }
+        }
+
+        /// <summary>
+        /// Not nullable and not Required, so a missing value stores Guid.Empty.
+        /// </summary>
+        public Guid StatusId { get; set; }
+
+        public override SetDocumentStatusParamsVM FromJson(string value)
+        {
+            return JsonConvert.DeserializeObject<SetDocumentStatusParamsVM>(value);
+        }
+
+        /// <summary>
+        /// Serializes directly and skips base.ToJson. Any base step that is added there will not
+        /// run for this type.
+        /// </summary>
+        public override string ToJson()
+        {
+            return JsonConvert.SerializeObject(this);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using Newtonsoft.Json;
+using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.Console.Localizations.Models.HelpDesk.Rules;
+using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.DocumentManagement
+{
+    /// <summary>
+    /// Action type 168. It carries no parameters apart from the base fields.
+    /// </summary>
+    public class UpdateBaseVulnerabilitiesParamsVM : BaseRuleActionParamsVM
+    {
+        public override int ActionType
+        {
+            get { return 168; }
+        }
+
+        /// <summary>
+        /// Returns the concrete type, so the action type round-trips as 168.
+        /// </summary>
+        public override UpdateBaseVulnerabilitiesParamsVM FromJson(string value)
+        {
+            return JsonConvert.DeserializeObject<UpdateBaseVulnerabilitiesParamsVM>(value);
+        }
+    }
+}

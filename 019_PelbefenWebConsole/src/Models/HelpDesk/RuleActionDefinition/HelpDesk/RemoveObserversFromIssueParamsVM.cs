@@ -1,0 +1,15 @@
+using Newtonsoft.Json;
+using Pelbefen.Shared.MHData;
+using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk;
+
+/// <summary>
+/// Action with no settings of its own; only the action type is stored.
+/// </summary>
+public class RemoveObserversFromIssueParamsVM : BaseRuleActionParamsVM
+{
+    public override int ActionType => (int)RuleActionDefinitionType.RemoveObserversFromIssue;
+
+    public override BaseRuleActionParamsVM FromJson(string value) => JsonConvert.DeserializeObject<RemoveObserversFromIssueParamsVM>(value);
+}

@@ -1,0 +1,20 @@
+using Newtonsoft.Json;
+using Pelbefen.Shared.MHData;
+using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk;
+
+/// <summary>
+/// Parameters for assigning a mailbox configuration to the issue; the configuration is required.
+/// </summary>
+public class SetIssueMailboxConfigurationParamsVM : BaseRuleActionParamsVM
+{
+    [Display(Name = "Mailbox configuration")]
+    [Required(ErrorMessage = "Mailbox configuration is required!")]
+    public Guid? MailboxConfigurationId { get; set; }
+
+    public override int ActionType => (int)RuleActionDefinitionType.SetIssueMailboxConfiguration;
+
+    public override BaseRuleActionParamsVM FromJson(string value) => JsonConvert.DeserializeObject<SetIssueMailboxConfigurationParamsVM>(value);
+}

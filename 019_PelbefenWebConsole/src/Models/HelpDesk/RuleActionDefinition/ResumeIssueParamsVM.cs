@@ -1,0 +1,25 @@
+using Newtonsoft.Json;
+using Pelbefen.Shared;
+using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
+using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.WorkflowIssue;
+using Pelbefen.Web.DTO.Core.User;
+using System.ComponentModel.DataAnnotations;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
+{
+    /// <summary>
+    /// Parameters for resuming an issue. ResumeAuthor is a nullable int that selects who is
+    /// recorded as the author of the resume.
+    /// </summary>
+    public class ResumeIssueParamsVM : BaseRuleActionParamsVM
+    {
+        public override int ActionType => (int)RuleActionType.RESUME_ISSUE;
+        [Display(Name = "Author of resume")]
+        public int? ResumeAuthor { get; set; }
+
+        public override BaseRuleActionParamsVM FromJson(string value)
+        {
+            return JsonConvert.DeserializeObject<ResumeIssueParamsVM>(value);
+        }
+    }
+}

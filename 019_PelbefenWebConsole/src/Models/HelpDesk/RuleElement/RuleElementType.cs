@@ -1,0 +1,15 @@
+using Pelbefen.Web.Console.Models.Reports;
+using Pelbefen.Web.Console.Models.Reports.ReportConfiguration;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.RuleElement
+{
+    /// <summary>
+    /// Kinds of element a rule is built from.
+    /// </summary>
+    public enum RuleElementType
+    {
+        Condition,
+        Action,
+        Event
+    }
+}

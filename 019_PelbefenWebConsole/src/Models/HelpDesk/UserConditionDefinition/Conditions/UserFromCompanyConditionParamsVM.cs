@@ -1,0 +1,34 @@
+using Newtonsoft.Json;
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Web.Console.ModelBinders;
+using Pelbefen.Web.Console.Validations;
+using Pelbefen.Web.DTO.Core.UserConditionDefinition;
+using GenericValidationAttribute = Pelbefen.Web.Console.Validations.GenericValidationAttribute;
+using System.Collections.Generic;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions
+{
+    /// <summary>
+    /// Parameters for matching users by company name.
+    /// </summary>
+    public class UserFromCompanyConditionParamsVM : BaseConditionParamsVM
+    {
+        [Display(Name = "Companies")]
+        [Required]
+        public List<string> Companies { get; set; }
+
+        public override int ConditionType => (int)Shared.Helpdesk.UserConditionType.UserFromCompany;
+        public UserFromCompanyConditionParamsVM()
+        {
+            // A new condition starts with an empty list so the view can bind to it.
+            Companies = new();
+        }
+        public UserFromCompanyConditionParamsVM(UserConditionDefinitionDto condition) : base(condition)
+        {
+            // A list missing from the stored JSON leaves Companies null here, unlike a new
+            // instance.
+            var rightOperandValue = JsonConvert.DeserializeObject<UserFromCompanyConditionParamsVM>(condition.RightOperandValue);
+            Companies = rightOperandValue.Companies;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using Newtonsoft.Json;
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Web.Console.ModelBinders;
+using Pelbefen.Web.Console.Validations;
+using Pelbefen.Web.DTO.Core.UserConditionDefinition;
+using GenericValidationAttribute = Pelbefen.Web.Console.Validations.GenericValidationAttribute;
+using System.Collections.Generic;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions
+{
+    /// <summary>
+    /// Parameters for matching users by department name.
+    /// </summary>
+    public class UserFromDepartmentConditionParamsVM : BaseConditionParamsVM
+    {
+        [Display(Name = "Departments")]
+        [Required]
+        public List<string> Departments { get; set; }
+
+        public override int ConditionType => (int)Shared.Helpdesk.UserConditionType.UserFromDepartment;
+        public UserFromDepartmentConditionParamsVM()
+        {
+            // A new condition starts with an empty list so the view can bind to it.
+            Departments = new();
+        }
+        public UserFromDepartmentConditionParamsVM(UserConditionDefinitionDto condition) : base(condition)
+        {
+            // A list missing from the stored JSON leaves Departments null here, unlike a new
+            // instance.
+            var rightOperandValue = JsonConvert.DeserializeObject<UserFromDepartmentConditionParamsVM>(condition.RightOperandValue);
+            Departments = rightOperandValue.Departments;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using Newtonsoft.Json;
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Web.Console.ModelBinders;
+using Pelbefen.Web.Console.Validations;
+using Pelbefen.Web.DTO.Core.UserConditionDefinition;
+using GenericValidationAttribute = Pelbefen.Web.Console.Validations.GenericValidationAttribute;
+using System.Collections.Generic;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions
+{
+    /// <summary>
+    /// Parameters for matching users by location name.
+    /// </summary>
+    public class UserFromLocationConditionParamsVM : BaseConditionParamsVM
+    {
+        [Display(Name = "Locations")]
+        [Required]
+        public List<string> Locations { get; set; }
+
+        public override int ConditionType => (int)Shared.Helpdesk.UserConditionType.UserFromLocation;
+        public UserFromLocationConditionParamsVM()
+        {
+            // A new condition starts with an empty list so the view can bind to it.
+            Locations = new();
+        }
+        public UserFromLocationConditionParamsVM(UserConditionDefinitionDto condition) : base(condition)
+        {
+            // A list missing from the stored JSON leaves Locations null here, unlike a new
+            // instance.
+            var rightOperandValue = JsonConvert.DeserializeObject<UserFromLocationConditionParamsVM>(condition.RightOperandValue);
+            Locations = rightOperandValue.Locations;
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using Newtonsoft.Json;
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Web.Console.ModelBinders;
+using Pelbefen.Web.Console.Validations;
+using Pelbefen.Web.DTO.Core.UserConditionDefinition;
+using GenericValidationAttribute = Pelbefen.Web.Console.Validations.GenericValidationAttribute;
+using System;
+using System.Collections.Generic;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions
+{
+    /// <summary>
+    /// Parameters for matching users by organizational structure identifiers.
+    /// </summary>
+    public class UserFromOrganizationalStructureConditionParamsVM : BaseConditionParamsVM
+    {
+        [Display(Name = "Organizational structures")]
+        [Required]
+        public List<Guid> OrganizationalStructureIds { get; set; }
+
+        public override int ConditionType => (int)Shared.Helpdesk.UserConditionType.UserFromOrganizationalStructure;
+        public UserFromOrganizationalStructureConditionParamsVM()
+        {
+            // A new condition starts with an empty list so the view can bind to it.
+            OrganizationalStructureIds = new();
+        }
+        public UserFromOrganizationalStructureConditionParamsVM(UserConditionDefinitionDto condition) : base(condition)
+        {
+            // A list missing from the stored JSON leaves OrganizationalStructureIds null here,
+            // unlike a new instance.
+            var rightOperandValue = JsonConvert.DeserializeObject<UserFromOrganizationalStructureConditionParamsVM>(condition.RightOperandValue);
+            OrganizationalStructureIds = rightOperandValue.OrganizationalStructureIds;
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Newtonsoft.Json;
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Web.Console.ModelBinders;
+using Pelbefen.Web.Console.Validations;
+using Pelbefen.Web.DTO.Core.UserConditionDefinition;
+using GenericValidationAttribute = Pelbefen.Web.Console.Validations.GenericValidationAttribute;
+using System;
+using System.Collections.Generic;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions
+{
+    /// <summary>
+    /// Parameters for matching users by job title.
+    /// </summary>
+    public class UserHasJobTitleConditionParamsVM : BaseConditionParamsVM
+    {
+        [Display(Name = "Job titles")]
+        [Required]
+        public List<string> JobTitles { get; set; }
+
+        public override int ConditionType => (int)Shared.Helpdesk.UserConditionType.UserHasJobTitle;
+        public UserHasJobTitleConditionParamsVM()
+        {
+            // A new condition starts with an empty list so the view can bind to it.
+            JobTitles = new();
+        }
+        public UserHasJobTitleConditionParamsVM(UserConditionDefinitionDto condition) 
+            : base(condition)
+        {
+            // Stored titles are joined into one entry for editing: ["Dev","QA"] becomes
+            // ["Dev;QA"], and a missing list gives [""].
+            var rightOperandValue = JsonConvert.DeserializeObject<UserHasJobTitleConditionParamsVM>(condition.RightOperandValue);
+            var jobTitles = rightOperandValue.JobTitles;
+            JobTitles = new List<string>
+            {
+                string.Join(";", jobTitles ?? new List<string>())
+            };
+        }
+    }
+}

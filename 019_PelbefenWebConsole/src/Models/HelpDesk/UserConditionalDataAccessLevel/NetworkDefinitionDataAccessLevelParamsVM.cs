@@ -1,0 +1,18 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using Pelbefen.Shared;
+using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.ApiClient.HelpDesk;
+
+namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
+{
+    /// <summary>
+    /// Rule kind with no settings of its own; all behaviour comes from
+    /// BasicDataAccessLevelParamsVM.
+    /// </summary>
+    public class NetworkDefinitionDataAccessLevelParamsVM : BasicDataAccessLevelParamsVM
+    {
+
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.NetworkDefinition;
+    }
+}

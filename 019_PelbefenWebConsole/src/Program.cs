@@ -1,0 +1,48 @@
+using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.Console;
+using System.Net;
+
+var invariantCulture = System.Globalization.CultureInfo.InvariantCulture;
+var culture = new System.Globalization.CultureInfo(invariantCulture.Name, invariantCulture.DateTimeFormat.ShortDatePattern == "MM.dd.y");
+System.Globalization.CultureInfo.DefaultThreadCurrentCulture = culture;
+System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = culture;
+
+ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+var builder = WebApplication.CreateBuilder(args);
+builder.Configuration.AddJsonFile("appsettings.Local.json", optional: true, reloadOnChange: true);
+builder.Configuration.AddUserSecrets<Program>(optional: false);
+
+builder.Configuration.AddEnvironmentVariables();
+
+Startup startup = new Startup(builder.Configuration);
+startup.ConfigureServices(builder.Services);
+
+builder.Services.AddApiContext(builder.Configuration, builder.Environment);
+builder.Services.AddControllersWithViews(options =>
+{
+    var modelValidation = options.ModelBindingMessageProvider;
+    modelValidation.SetMissingKeyOrNullValueAccessor(value => $"{value} value is required!");
+}).AddRazorRuntimeCompilation();
+
+var app = builder.Build();
+startup.Configure(app);
+
+// Configure the HTTP request pipeline.
+if (!app.Environment.IsDevelopment())
+{
+    app.UseExceptionHandler("/Home/Error");
+    app.UseStatusCodePagesWithReExecute("/Home/Error", "?code={0}");
+    // The default HSTS value is 30 days. You may want to change this for production scenarios, see https://aka.ms/aspnetcore-hsts.
+    app.UseHsts();
+}
+app.UseMiddleware<ErrorProcessorMiddleware>();
+RouteBuilder routeBuilder = new RouteBuilder(app);
+routeBuilder.BuildRoutes();
+app.Run();
+
+namespace Pelbefen.Web.Console
+{
+    public partial class Program
+    {
+    }
+}
