@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Abstractions;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Shared
@@ -14,8 +13,8 @@ namespace Pelbefen.Shared
         /// Determines whether the attribute represents a form placeholder (no data)
         /// </summary>
         public static bool IsFormPlaceholder(this AttributeDataType @this) =>
-            @this == AttributeDataType.CategoryGroup ||
-            @this == AttributeDataType.Container ||
-            @this == AttributeDataType.FormFileSection;
+            @this == AttributeDataType.FormPlaceholderCIRelationType ||
+            @this == AttributeDataType.FormPlaceholderCITypeAndRelationType ||
+            @this == AttributeDataType.FormPlaceholderCIAndRelationType;
     }
 }

@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Abstractions;
 namespace Pelbefen.Shared;
 
 public static class CommunicationChannelCode

@@ -2,7 +2,6 @@ using Flurl;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.ApiClient.Extensions;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskScheduled;
-using Pelbefen.Web.DTO.AgentsInventory.AgentTaskScheduled.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskScheduled.Queries;
 using Pelbefen.Utilities.Extensions;
 

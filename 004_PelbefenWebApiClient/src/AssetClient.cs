@@ -4,7 +4,6 @@ using Microsoft.Extensions.Primitives;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.ApiClient.Clients;
 using Pelbefen.Web.ApiClient.Extensions;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.CMDB.Asset;
@@ -13,8 +12,6 @@ using Pelbefen.Web.DTO.CMDB.Asset.Queries;
 using Pelbefen.Web.DTO.CMDB.AssetRelation.Commands;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using System.Net;
-using static Pelbefen.Web.ApiClient.ApiClient;
-using static Pelbefen.Web.DTO.CMDB.AssetType.Commands.BulkCreateAssetTypesCommand;
 
 namespace Pelbefen.Web.ApiClient
 {

@@ -1,11 +1,7 @@
 using System.Net.Http.Json;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.ApiClient.Models;
-using Pelbefen.Web.ApiClient.Models.Interfaces;
-using Pelbefen.Web.DTO.Core.Systems;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using Pelbefen.Web.DTO.Reports.ReportData.Queries;
-using Pelbefen.Web.DTO.Release.Release.Commands;
 using Pelbefen.Web.DTO.Settings.ConfigurationGroups;
 using Pelbefen.Web.DTO.Settings.ConfigurationGroups.Commands;
 using Pelbefen.Web.DTO.Settings.ConfigurationGroups.Queries;

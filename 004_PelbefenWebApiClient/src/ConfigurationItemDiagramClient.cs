@@ -4,8 +4,6 @@ using System.Linq;
 using System.Net.Http.Json;
 using Flurl;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.ApiClient.Models;
-using Pelbefen.Web.ApiClient.Models.Interfaces;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Commands;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;

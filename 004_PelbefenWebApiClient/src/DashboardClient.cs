@@ -8,8 +8,6 @@ using Pelbefen.Web.DTO.CMDB.Dashboards.Commands;
 using Pelbefen.Web.DTO.Common.Queries;
 using Pelbefen.Web.DTO.Core.Dashboards;
 using Pelbefen.Web.DTO.Core.Dashboards.Queries;
-using Pelbefen.Web.DTO.WorkflowManager.DashboardRules.Queries;
-using DashboardCreatedFrom = Pelbefen.Web.DTO.CMDB.Dashboards.Queries.DashboardCreatedFrom;
 using GetDashboardListQuery = Pelbefen.Web.DTO.CMDB.Dashboards.Queries.GetDashboardListQuery;
 
 namespace Pelbefen.Web.ApiClient

@@ -6,10 +6,8 @@ using AutoMapper;
 using Flurl;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Http;
-using Pelbefen.Utilities.Constants;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.ApiClient.Extensions;
-using Pelbefen.Web.DTO.Core.Email.Queries;
 using Pelbefen.Web.DTO.Settings.Dictionary;
 using Pelbefen.Web.DTO.Settings.DictionaryValue.Queries;
 

@@ -6,7 +6,6 @@ using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.IssueStatus;
-using Pelbefen.Web.DTO.Security.Person;
 
 namespace Pelbefen.Web.ApiClient;
 

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Base.DTO;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBase;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBase.Commands;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBase.Queries;

@@ -10,7 +10,6 @@ using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.Commands;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.Queries;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePostRelation.Commands;
-using Pelbefen.Web.DTO.Kendo;
 
 using System.Net;
 

@@ -1,8 +1,6 @@
 using AutoMapper;
 using Microsoft.Extensions.Caching.Memory;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.ApiClient.Commands;
-using Pelbefen.Web.ApiClient.Queries;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePostRelationContext;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePostRelationContext.Queries;
 namespace Pelbefen.Web.ApiClient;

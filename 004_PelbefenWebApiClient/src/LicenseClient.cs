@@ -4,7 +4,6 @@ using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.CMDB.Licenses.License;
 using Pelbefen.Web.DTO.CMDB.Licenses.License.Commands;
 using Pelbefen.Web.DTO.CMDB.Licenses.License.Queries;
-using Pelbefen.Web.DTO.Core.Location.Room.Filters;
 namespace Pelbefen.Web.ApiClient;
 
 /// <summary>

@@ -2,15 +2,11 @@ using Flurl;
 
 using Microsoft.AspNetCore.Http;
 
-using Pelbefen.Shared.Dtos;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.ApiClient.Extensions;
 using Pelbefen.Web.DTO.Core.LocationStructure;
 using Pelbefen.Web.DTO.Core.LocationStructure.Commands;
 using Pelbefen.Web.DTO.Core.LocationStructure.Queries;
-using Pelbefen.Web.DTO.Core.OrganizationEntity;
-using Pelbefen.Web.DTO.Core.OrganizationEntity.Commands;
-using Pelbefen.Web.DTO.Core.OrganizationEntity.Queries;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;

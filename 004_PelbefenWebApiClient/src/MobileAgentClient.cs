@@ -2,7 +2,6 @@ using Flurl;
 
 using Microsoft.AspNetCore.Http;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Dtos;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.ApiClient.Extensions;
 using Pelbefen.Web.DTO.AgentsInventory;
@@ -11,15 +10,12 @@ using Pelbefen.Web.DTO.AgentsInventory.Queries;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDeviceDataTransfer;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDeviceDataTransfer.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDeviceDataTransfer.Queries.GetOverViewOfServices;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDevicePasswordPolicy;
-using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDevicePasswordPolicy.Queries.GetMobilePolicyRefResolution;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDevicePolicy.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDeviceProfile;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDeviceProfile.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDeviceProfile.Queries;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.Queries;
-using Pelbefen.Web.DTO.Common.Queries.Grid;
 using System;
 using System.Threading.Tasks;
 

@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Http;
 
-using Pelbefen.Shared.Dtos;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDevicePasswordPolicy;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDevicePasswordPolicy.Commands;

@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Http;
 
-using Pelbefen.Shared.Dtos;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.Commands;

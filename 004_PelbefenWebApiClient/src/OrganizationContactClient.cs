@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using Pelbefen.Web.DTO.Core.Contact;
 using Pelbefen.Web.DTO.Common.Queries;
 using Pelbefen.Web.DTO.Core.Organization;
-using Pelbefen.Web.DTO.Core.COCOrganization.Commands;
-using Pelbefen.Web.DTO.CMDB.Contact.Queries;
 using Pelbefen.Web.DTO.Core.OrganizationContact.Commands;
 
 namespace Pelbefen.Web.ApiClient;

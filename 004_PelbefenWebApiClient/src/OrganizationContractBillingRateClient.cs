@@ -2,7 +2,6 @@ using Flurl;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.ApiClient.Extensions;
 using Pelbefen.Web.DTO.CMDB.OrganizationContractBillingRate.Commands;
-using Pelbefen.Web.DTO.CMDB.OrganizationContractBillingRate.Queries;
 using Pelbefen.Web.DTO.Core.Organization.Queries;
 using Pelbefen.Web.DTO.Core.OrganizationContractBillingRate;
 using Pelbefen.Web.DTO.Core.OrganizationContractBillingRate.Queries;

@@ -4,7 +4,6 @@ using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Commands;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Pelbefen.Shared.Core;
 
 namespace Pelbefen.Web.ApiClient;
 

@@ -10,9 +10,7 @@ using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Commands;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
-using Pelbefen.Web.DTO.CMDB.ValueRange.Queries;
 using Microsoft.AspNetCore.Http;
-using Pelbefen.Web.ApiClient.Client.Extensions;
 
 namespace Pelbefen.Web.ApiClient;
 

@@ -1,6 +1,5 @@
 using Flurl;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.DTO.Core.OperationResult;
 using Pelbefen.Web.DTO.Reports.ReportDefinitionType;
 using Pelbefen.Web.DTO.Reports.ReportDefinitionType.Commands;
 using Pelbefen.Web.DTO.Reports.ReportDefinitionType.Queries;

@@ -5,7 +5,6 @@ using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.ApiClient.Extensions;
 using Pelbefen.Web.DTO.CMDB.Reports;
 using Pelbefen.Web.DTO.Core.FileResource;
-using Pelbefen.Web.DTO.Reports.ReportData.Commands;
 using Pelbefen.Web.DTO.Reports.ReportData.Queries;
 using Pelbefen.Web.DTO.Reports.ReportDefinition;
 using Pelbefen.Web.DTO.Reports.ReportDefinition.Commands;

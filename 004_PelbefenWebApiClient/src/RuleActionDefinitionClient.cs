@@ -4,8 +4,6 @@ using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.ApiClient.Extensions;
-using Pelbefen.Web.DTO._Common;
-using Pelbefen.Web.DTO.Core.Company;
 using Pelbefen.Web.DTO.HelpDesk.RuleActionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleActionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleActionDefinition.Queries;

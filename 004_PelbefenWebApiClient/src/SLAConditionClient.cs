@@ -1,7 +1,6 @@
 using Flurl;
 using Pelbefen.Shared.Helpdesk;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.DTO.Core.WorkflowActionHandler.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.SLACondition;
 using Pelbefen.Web.DTO.HelpDesk.SLACondition.Commands;

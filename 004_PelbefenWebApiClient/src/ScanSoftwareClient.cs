@@ -4,8 +4,6 @@ using Microsoft.Extensions.Primitives;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan;
-using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan.Queries;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.Core.SecurityToken;
 using Pelbefen.Web.DTO.Core.SecurityToken.Commands;
-using Pelbefen.Web.DTO.Core.SecurityToken.Queries;
 using System;
 using System.Threading.Tasks;
 

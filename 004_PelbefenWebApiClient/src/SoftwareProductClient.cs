@@ -1,6 +1,5 @@
 using Flurl;
 using Microsoft.AspNetCore.Http;
-using Pelbefen.Shared.Files;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.CMDB.Licenses.SoftwareProduct;
 using Pelbefen.Web.DTO.CMDB.Licenses.SoftwareProduct.Commands;

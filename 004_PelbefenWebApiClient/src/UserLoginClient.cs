@@ -6,7 +6,6 @@ using Pelbefen.Web.DTO.Core.UserIdentity.Queries;
 using Pelbefen.Web.DTO.Core.UserLogin;
 using Pelbefen.Web.DTO.Core.UserLogin.Commands;
 using Pelbefen.Web.DTO.Core.UserLogin.Queries;
-using Pelbefen.Web.DTO.Settings.ViewData.Queries;
 using System.Threading.Tasks;
 
 namespace Pelbefen.Web.ApiClient;

@@ -1,9 +1,7 @@
 using Microsoft.AspNetCore.Http;
 using Pelbefen.Domain.Entities.CMDB.VM;
-using Pelbefen.Domain.Entities.VM;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.ApiClient.Extensions;
-using Pelbefen.Web.DTO.CMDB.CItem.Queries;
 using Pelbefen.Web.DTO.Virtualization;
 using Pelbefen.Web.DTO.Virtualization.Queries;
 using System.Net.Http;

@@ -1,4 +1,3 @@
-using Pelbefen.Domain.Entities.VM;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.ApiClient.Extensions;
 using Pelbefen.Web.DTO.Virtualization;

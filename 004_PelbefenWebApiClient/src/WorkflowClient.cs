@@ -1,7 +1,6 @@
 using AutoMapper.Configuration.Conventions;
 using Flurl;
 using Microsoft.AspNetCore.Http;
-using Pelbefen.Shared.Metadata;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;

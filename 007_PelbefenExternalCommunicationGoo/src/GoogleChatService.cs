@@ -68,7 +68,7 @@ public class GoogleChatService: GoogleService {
                         SpaceType = "SPACE",
                         SingleUserBotDm = false,
                         // COLLABORATION_SPACE or ANNOUNCEMENT_SPACE
-                        PredefinedPermissionSettings = spaceType == GoogleChatSpaceType.Announcement ? "ANNOUNCEMENT_SPACE" : "COLLABORATION_SPACE"
+                        PredefinedPermissionSettings = spaceType == GoogleChatSpaceType.Announcements ? "ANNOUNCEMENT_SPACE" : "COLLABORATION_SPACE"
                     }
                 };
                 // RequestId is passed to setup so that repeated calls with the same id refer to

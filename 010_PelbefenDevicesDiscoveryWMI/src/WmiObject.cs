@@ -1,3 +1,4 @@
+using Microsoft.Management.Infrastructure;
 using Pelbefen.DevicesDiscovery.WMI.Discovery;
 using Pelbefen.DevicesDiscovery.WMI.Infrastructure;
 
@@ -11,6 +12,10 @@ namespace Pelbefen.DevicesDiscovery.WMI
     /// </summary>
     public class WmiObject : WmiBaseObject, IWMIElement
     {
+        public WmiObject() { }
+
+        public WmiObject(CimInstance instance) => Initialize(instance);
+
         public string Caption => Property<string>();
 
         public string Description => Property<string>();

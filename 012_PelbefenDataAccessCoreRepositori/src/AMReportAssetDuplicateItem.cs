@@ -1,10 +1,4 @@
-using Pelbefen.Domain.Entities.AssetManagement.RuleEngine.Reporting;
-using Pelbefen.Domain.Entities.FunctionalSetup.APIService;
-using Pelbefen.Domain.Entities.FunctionalSetup.Lookups;
-using Pelbefen.Domain.Entities.FunctionalSetup.WelcomeStep;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Extensions;
-using Pelbefen.Shared.Filters;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

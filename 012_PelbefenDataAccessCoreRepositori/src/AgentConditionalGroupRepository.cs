@@ -7,7 +7,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Domain.Entities.AgentsInventory;
-using Pelbefen.Shared.Agents;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -1,15 +1,11 @@
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
-using Pelbefen.Core.Exceptions;
-using Pelbefen.DataAccess.Core.Mapper;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory;
-using Pelbefen.Domain.Constants.ReportingConstants;
 using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Domain.Entities.ReportDatas;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Utilities.Extensions.Converters;
 using Pelbefen.Web.DTO.AgentsInventory;
 using System.Linq.Dynamic.Core;
 using System.Linq.Expressions;
@@ -17,7 +13,7 @@ using System.Reflection;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class AgentDAORepository(AgentsInventoryContext context) : CRUDDAORepository<Agent, AgentEF>(context)
+    public partial class AgentDAORepository : CRUDDAORepository<Agent, AgentEF>
     {
         public async Task<Guid?> GetAppUserByDomainUsername(Guid userLoginId)
         {

@@ -3,35 +3,23 @@ using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Pelbefen.DataAccess.Core.DataModelsExtensions;
-using Pelbefen.DataAccess.Core.DataModelsExtensions.AgentsInventory;
-using Pelbefen.DataAccess.Core.DBBoot;
-using Pelbefen.DataAccess.Core.DBBoot.DBSchemaImplementationHelper;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Helpers.Common;
-using Pelbefen.DataAccess.Core.Helpers.Criterium;
-using Pelbefen.DataAccess.Core.Helpers.SearchTypes.Extension;
-using Pelbefen.DataAccess.Core.Models.AgentsInventory;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.AgentsInventory;
-using Pelbefen.Shared.Enumeration.App;
-using Pelbefen.Shared.Utils;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.AgentsInventory;
 using System.Dynamic;
 using System.Net.Mail;
 using System.Runtime.InteropServices.JavaScript;
-using KendoOperator = Pelbefen.Shared.Enumeration.App.ExtendedKendoFilterOperatorType;
-using OperandTyp = Pelbefen.Web.DTO.Criterium.QueryOperandType;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
 /// <summary>
 /// DAO repository for working with <see cref="AgentEF"/>
 /// </summary>
-public class AgentDAORepository : CRUDDAORepository<Agent, AgentEF>
+public partial class AgentDAORepository : CRUDDAORepository<Agent, AgentEF>
 {
 	/// <summary>
 	/// Gets the agent with the specified <paramref name="id"/> as <see cref="AgentGridInlineDto" />.

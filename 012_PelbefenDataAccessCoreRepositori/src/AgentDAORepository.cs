@@ -17,7 +17,7 @@ using System.Linq.Dynamic.Core;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class AgentDAORepository : CRUDDAORepository<Agent, AgentEF>
+    public partial class AgentDAORepository : CRUDDAORepository<Agent, AgentEF>
     {
         #region Property
 

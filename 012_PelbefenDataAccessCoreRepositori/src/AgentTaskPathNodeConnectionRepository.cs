@@ -9,7 +9,6 @@ using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskPath;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.Shared.AgentsInventory;
-using Pelbefen.Utilities.Exceptions;
 using Microsoft.EntityFrameworkCore.Query;
 using Kendo.Mvc.Extensions;
 using LinqKit;

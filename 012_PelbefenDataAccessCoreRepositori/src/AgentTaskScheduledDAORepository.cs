@@ -6,7 +6,6 @@ using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Utilities.DataQueries;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.Shared;
-using Pelbefen.Utilities.Exceptions;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.Shared.AgentsInventory;
 using Pelbefen.DataAccess.Core.Helpers;

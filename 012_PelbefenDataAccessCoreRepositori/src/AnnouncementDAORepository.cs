@@ -2,16 +2,13 @@ using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Managers.Common;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Users;
 using Pelbefen.Domain.Entities.Announcement;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Specifications.ConfigurationItems;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Specifications;
-using Pelbefen.DataAccess.Entities.Models.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 
 namespace Pelbefen.DataAccess.Core.Repositories

@@ -2,8 +2,6 @@ using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.AssetManagement.Assets;
-using Pelbefen.DataAccess.Entities.Models.Users;
 using Pelbefen.Domain.Entities.Announcement;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 

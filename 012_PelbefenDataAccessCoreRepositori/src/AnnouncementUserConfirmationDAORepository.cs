@@ -3,8 +3,6 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.AssetManagement.Assets;
-using Pelbefen.DataAccess.Entities.Models.Users;
 using Pelbefen.Domain.Entities.Announcement;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Utilities.DataQueries;

@@ -3,7 +3,6 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Specifications;

@@ -1,14 +1,9 @@
 using AutoMapper;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Factories;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Specifications.Extensions;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.AssetManagement;
-using Pelbefen.DataAccess.Entities.Models.CMDB;
-using Pelbefen.DataAccess.Entities.Models.CRMS;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;

@@ -3,25 +3,14 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Context;
-using Pelbefen.DataAccess.Entities.Configurations;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Domain.Entities.AssetManagement.AssetTypes;
-using Pelbefen.Domain.Entities.CompanyGardening.FormAndTemplates.Form;
-using Pelbefen.Domain.Entities.IdentityAndAccess.Users;
-using Pelbefen.Domain.Entities.PackagesAndContracts.Contracts;
-using Pelbefen.Domain.Entities.WorkFlow.Roles;
 using Pelbefen.Shared;
 using Pelbefen.Shared.DataFilters;
-using Pelbefen.Shared.SortingAndFiltering;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.GIS.Transformation;
-using Pelbefen.Utilities.Messages;
 using Pelbefen.Web.DTO.CMDB.Asset.TreeGrid;
-using Pelbefen.Web.DTO.EAM.PM.Form;
 using System.Linq;
 using System.Linq.Dynamic.Core;
 using System.Threading.Tasks;
@@ -162,19 +151,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return await _context.AttributeDefinition.Where(x => x.SystemAttributeCode == code).Select(x => x.Id).FirstOrDefaultAsync();
         }
 
-
-        /// <summary>
-        /// The record is not checked for null before its parts are read, so this method expects the
-        /// person to exist.
-        /// </summary>
-        private async Task<string> QueryGetPersonFullName(Guid? id)
-        {
-            var baseQuery = _context.Person.Where(x => x.Id == id);
-
-            var result = await baseQuery.Select(x => new { LastName = x.LastName, Name = x.Name, MiddleName = x.MiddleName, Title = x.Title }).FirstOrDefaultAsync();
-
-            return StringHelper.GetFullName(result.LastName, result.Name, result.MiddleName, result.Title);
-        }
 
         private async Task<string> QueryAssetName(Guid id)
         {

@@ -3,27 +3,16 @@ using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
 using Pelbefen.DataAccess.Core.Extensions;
-using Pelbefen.DataAccess.Core.Options;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.AssetManagement;
-using Pelbefen.DataAccess.Entities.Models.UserManagement;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.HardwareScans;
-using Pelbefen.Web.DTO.CMDB.AssetType;
 using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.DTO.CMDB.Asset.TreeGrid;
-using Pelbefen.Web.DTO.CMDB.AssetStateTransition;
-using Pelbefen.Web.DTO.CMDB.Relations;
-using Pelbefen.Web.DTO.FileSystem;
-using Pelbefen.Web.DTO.License;
-using Pelbefen.Web.DTO.License.InventoryData;
-using Pelbefen.Web.DTO.UserManagement;
-using Pelbefen.Web.DTO.WarehouseManagement;
 using Pelbefen.Web.DTO;
 using System;
 using System.Collections.Generic;
@@ -33,7 +22,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public partial class AssetDAORepository(PelbefenContext _context, IMapper mapper) : CRUDDAORepository<Asset, AssetEF>(_context, mapper)
+public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
 {
 	private async Task<List<AssetTreeGridNodeDto>> LoadTreeAssetsAsync(IQueryable<AssetEF> matchingAssets, DataQuery dataQuery, Guid? organizationId, Guid assetTypeId)
 	{

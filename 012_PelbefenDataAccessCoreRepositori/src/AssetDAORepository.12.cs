@@ -1,7 +1,6 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
-using Pelbefen.DataAccess.Core.Builders;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Contexts;
@@ -9,7 +8,6 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Shared;
-using Pelbefen.Shared.FilterTerms;
 using Pelbefen.Shared.UIConfiguration;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
@@ -18,7 +16,6 @@ using Pelbefen.Web.DTO.AgentsInventory.HardwareScans;
 using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.DTO.CMDB.Asset.TreeGrid;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.Notification;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,22 +56,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 HasChildren = true
             }).ToList();
         }
-
-        /// <summary>
-        /// The "N" format writes the Guid as 32 hex digits with no hyphens, and "org:none"
-        /// identifies the group of assets without an organization. Children build their ids from
-        /// this value, so changing it changes every node id below it.
-        /// </summary>
-        private static string OrganizationNodeId(Guid? organizationId) =>
-            organizationId.HasValue ? $"org:{organizationId.Value:N}" : "org:none";
-
-        /// <summary>
-        /// The id is the parent organization id followed by ":type:" and the type Guid, for example
-        /// "org:none:type:" plus 32 hex digits. The same type under two organizations therefore
-        /// gives two different node ids.
-        /// </summary>
-        private static string TypeNodeId(Guid? organizationId, Guid assetTypeId) =>
-            $"{OrganizationNodeId(organizationId)}:type:{assetTypeId:N}";
 
         /// <summary>
         /// The id follows the same pattern with ":asset:", so an asset node id stays the same

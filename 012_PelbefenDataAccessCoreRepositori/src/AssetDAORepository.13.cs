@@ -8,13 +8,8 @@ using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Enums.Attributes;
-using Pelbefen.Shared.Extensions;
-using Pelbefen.Shared.Models;
-using Pelbefen.Shared.Models.Specification;
 using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.DTO.CMDB.Asset.TreeGrid;
-using Pelbefen.Web.DTO.CMDB.AssetType;
 using System.Linq.Dynamic.Core;
 using Z.Expressions;
 namespace Pelbefen.DataAccess.Core.Repositories;
@@ -24,10 +19,7 @@ namespace Pelbefen.DataAccess.Core.Repositories;
 /// relation delete go through the injected identityContext, so they run on that context's
 /// connection.
 /// </summary>
-public class AssetDAORepository(
-    IMapper mapper,
-    DbContext identityContext
-) : CRUDDAORepository<Asset, AssetEF>(mapper)
+public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
 {
     /// <summary>
     /// Marks every asset linked to the given license inventory entry as removed. ExecuteUpdateAsync

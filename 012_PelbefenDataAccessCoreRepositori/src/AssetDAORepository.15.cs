@@ -1,15 +1,10 @@
 using AutoMapper;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Repositories.Interfaces;
-using Pelbefen.DataAccess.Entities.Context;
-using Pelbefen.DataAccess.Entities.DBExtension;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Sql;
 using Pelbefen.Domain.Entities.AssetManagement;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class AssetDAORepository(PelbefenContext context, IMapper mapper) : Common.CRUDDAORepository<Asset, AssetEF>(context, mapper)
+    public partial class AssetDAORepository : Common.CRUDDAORepository<Asset, AssetEF>
     {
         /// <summary>
         /// Counts the organization's active assets whose type is in allTypes, optionally narrowed

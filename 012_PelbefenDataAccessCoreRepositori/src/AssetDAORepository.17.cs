@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Domain.Results;
 using Pelbefen.Domain.Specifications.Assets;
 using System.Linq.Expressions;
 using Pelbefen.Utilities.DataQueries;

@@ -6,7 +6,6 @@ using Pelbefen.Domain.Entities.AssetManagement.Assets;
 
 using static Pelbefen.Shared.AttributeChangeType;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Attributes;
 using AutoMapper;
 using LinqKit;
 

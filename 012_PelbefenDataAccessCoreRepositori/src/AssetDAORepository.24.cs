@@ -1,23 +1,12 @@
 using AutoMapper;
-using Pelbefen.DataAccess.Entities.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Shared.Enums;
-using Pelbefen.Shared.UIConfiguration.CMDB;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Exceptions;
 using System.Linq.Dynamic.Core;
-using Pelbefen.Shared.UIConfiguration.Common;
-using Pelbefen.Web.DTO.CMDB.Unassigned;
-using Pelbefen.Web.DTO.CMDB.Assets;
-using Pelbefen.Shared.Attributes;
 using System.Linq.Expressions;
-using Pelbefen.Shared.Extensions;
 using System.Data;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.Shared.Constants;
-using Pelbefen.DataAccess.Entities.Models.AssetManagement.Assets;
 using Pelbefen.Shared.UIConfiguration;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 
@@ -212,36 +201,6 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
 
  
  
-    /// <summary>
-    /// Returns three ids that locate the given asset within the asset tree, with the asset itself
-    /// last.
-    /// </summary>
-    public async Task<List<Guid>> GetRelatedChildAssetIds(Guid childId)
-    {
-        var result = new List<Guid> { childId };
-
-        // If no asset has this id, FirstOrDefaultAsync yields Guid.Empty, and that value is still
-        // added to the result.
-        var parentId = await this._context.Asset
-                    .Where(x => x.Id == childId)
-                    .Select(x => x.AssetTypeId)
-                    .FirstOrDefaultAsync();
-        result.Add(parentId);
-
-        // Safe parent ID fetch → null becomes Guid.Empty
-        var grandParentId = await this._context.Asset
-            .Where(x => x.Id == parentId)
-            .Select(x => x.OrganizationId)
-            .FirstOrDefaultAsync();
-        // A missing row or a null OrganizationId both become Guid.Empty here.
-        result.Add(grandParentId.GetValueOrDefault());
-        // The ids are added as child, then the AssetTypeId lookup, then the OrganizationId lookup.
-        // Reversing the list puts the OrganizationId first and the child last, and the result
-        // always has three entries.
-        result.Reverse();
-        return result;
-    }
-
 
 
     /// <summary>

@@ -2,17 +2,9 @@ using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Extensions.QueryableExtensions;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.BaseContexts;
-using Pelbefen.DataAccess.Entities.CommonModels;
-using Pelbefen.DataAccess.Entities.CommonModels.DynamicMapping;
-using Pelbefen.DataAccess.Entities.CommonModels.Filtering.FilteringExtensions;
-using Pelbefen.DataAccess.Entities.CommonModels.Paging;
-using Pelbefen.DataAccess.Entities.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Shared.Extensions.ExceptionExtensions;
-using Pelbefen.Shared.Extensions.LinqExtensions;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.DTO.CMDB.Asset.TreeGrid;
@@ -20,8 +12,6 @@ using System.Linq.Expressions;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    using CreateAssetRelationPoint = RelationPoint<Asset, AssetRelations, AssetEF, AssetRelationEF>.CreateRelation;
-    using CreateAssetRelationPointEF = RelationPoint<AssetEF, AssetRelationEF, Asset, AssetRelations>.CreateRelation;
     public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
     {
         /// <summary>

@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Shared.Models.Arguments;
 using Pelbefen.Web.DTO.CMDB.Asset;
 
 namespace Pelbefen.DataAccess.Core.Repositories;

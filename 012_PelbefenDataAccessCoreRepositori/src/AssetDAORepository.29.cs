@@ -4,10 +4,7 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Domain.Entities.AssetManagement.Available;
-using Pelbefen.Domain.Entities.FunctionalSetup.Lookups;
 using Pelbefen.Shared.Exceptions;
-using Pelbefen.Shared.Helpers.Varie;
 using Pelbefen.Utilities.Extensions;
 using System.Linq.Expressions;
 

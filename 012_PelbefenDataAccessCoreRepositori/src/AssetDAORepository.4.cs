@@ -10,13 +10,10 @@ using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.ReportDatas;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Reports;
-using Pelbefen.Utilities.Async;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.DataQueries.Generic.Filters;
 using Pelbefen.Web.DTO.CMDB.AssetCIType;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using Pelbefen.Web.DTO.Reports.ReportData;
-using Pelbefen.Web.DTO.ServiceDesk.Ticket;
 using System.Linq.Dynamic.Core;
 
 namespace Pelbefen.DataAccess.Core.Repositories

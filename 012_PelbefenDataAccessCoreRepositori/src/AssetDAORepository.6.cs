@@ -3,25 +3,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.UnitOfWork;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.DataAccess.Entities;
-using Pelbefen.Domain.Entities.AssetManagement.Assets.AssetRelations;
-using Pelbefen.Domain.Entities.AssetManagement.Assets.AssetStatusTypes;
-using Pelbefen.Domain.Entities.AssetManagement.AssetTypes;
-using Pelbefen.Domain.Entities.AssetManagement.Vendors;
-using Pelbefen.Domain.Entities.AssetManagement.License;
-using Pelbefen.Domain.Entities.ServiceManagement.Works;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Shared;
-using Pelbefen.Domain.Entities.ServiceManagement.Categories;
-using Pelbefen.Domain.Entities.ServiceManagement.Statuses;
-using Pelbefen.Domain.Entities.ServiceManagement.SLAs;
-using Pelbefen.Domain.Entities.AssetManagement.Assets.AssetDataDumps;
-using Pelbefen.Domain.Entities.Messaging.MessageTemplates;
-using Pelbefen.Domain.Entities.AssetManagement.Assets.AssetHistories;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -1,7 +1,6 @@
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Shared;

@@ -3,7 +3,6 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Domain.Entities.CMDB.Workflow;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

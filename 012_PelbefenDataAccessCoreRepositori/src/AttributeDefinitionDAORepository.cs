@@ -149,7 +149,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public Task<DataAccessResult<AttributeDefinition>> GetAllIssueAttributes(int? dataType, DataQuery dataQuery)
         {
-            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.ServiceManagement && x.BusinessObject == (int)BusinessObjectType.SCIssue);
+            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.ServiceManagement && x.BusinessObject == (int)BusinessObjectType.Issue);
 
             if (dataType.HasValue)
                 results = results.Where(x => (int)x.DataType == dataType);
@@ -169,7 +169,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public Task<DataAccessResult<AttributeDefinition>> GetAllIssueAttributesWithoutNotVisibleOutsideForm(int? dataType, DataQuery dataQuery)
         {
             // Attributes hidden outside forms are left out.
-            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.ServiceManagement && x.BusinessObject == (int)BusinessObjectType.SCIssue && x.IsVisibleOutsideForm);
+            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.ServiceManagement && x.BusinessObject == (int)BusinessObjectType.Issue && x.IsVisibleOutsideForm);
 
             if (dataType.HasValue)
                 results = results.Where(x => (int)x.DataType == dataType);

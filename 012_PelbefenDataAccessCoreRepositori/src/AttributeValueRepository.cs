@@ -49,7 +49,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
           .ToList();
       }
 
-      if (dataQuery.BusinessObjectType == BusinessObjectType.ConfigurationItemRelation)
+      if (dataQuery.BusinessObjectType == BusinessObjectType.CIRelation)
       {
         return _context.ConfigurationItemRelationAttributeValue
           .Where(v => v.DefinitionId == dataQuery.AttributeId &&

@@ -1,16 +1,10 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Managers.CMDB;
-using Pelbefen.DataAccess.Core.Managers.Common.Organization;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Context;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.CMDB.CI;
-using Pelbefen.DataAccess.Entities.Models.CMDB.Relations;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Interfaces;
 using Pelbefen.Shared.UIConfiguration;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using System;

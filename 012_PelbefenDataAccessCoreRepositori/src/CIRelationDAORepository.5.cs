@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.Relations;
@@ -12,7 +11,7 @@ using Pelbefen.Web.DTO.CMDB.Protocol;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public class CIRelationDAORepository : CRUDDAORepository<CIRelation, ConfigurationItemRelationEF>
+public partial class CIRelationDAORepository : CRUDDAORepository<CIRelation, ConfigurationItemRelationEF>
 {
     #region Async Methods 
     public async System.Threading.Tasks.Task<System.Collections.Generic.List<AccessPermissionProtocolDto>> GetAccessPermissionsGrantedByPersonAsync(System.Guid personId)

@@ -2,15 +2,11 @@ using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Extensions;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.AccessCheckers.Common;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.CMDB.Relations;
-using Pelbefen.Domain.Repositories.CMDB;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Web.DTO.CMDB.Base.AttributeValue;
 using Pelbefen.Web.DTO.CMDB.CIRelation;
 using Pelbefen.Web.DTO.CMDB.CIRelation.Queries;
 using System.Linq.Dynamic.Core;
@@ -23,7 +19,7 @@ namespace Pelbefen.DataAccess.Core.Repositories;
 /// to `CIRelation` and `CIRelationGridInlineDto`. Every query here drops disabled relations and
 /// relation types whose `AccessPermissionType` is false.
 /// </summary>
-public class CIRelationDAORepository : CRUDDAORepository<Domain.Entities.CMDB.Relations.CIRelation, ConfigurationItemRelationEF>
+public partial class CIRelationDAORepository : CRUDDAORepository<Domain.Entities.CMDB.Relations.CIRelation, ConfigurationItemRelationEF>
 {
     /// <summary>
     /// Grid list that loads every matching row and then searches, sorts and pages in memory.
@@ -171,10 +167,10 @@ public class CIRelationDAORepository : CRUDDAORepository<Domain.Entities.CMDB.Re
                 SortValue = t.AttributeValues
                     .Where(a => a.AttributeId.ToString() == sortColumnName) // Använd .ToString() om PropertyName/Id inte mappas direkt i EF
                     .Select(a =>
-                        a.DataType == AttributeDataType.Nummer ? (object)a.NumericValue! :
+                        a.DataType == AttributeDataType.Numeric ? (object)a.NumericValue! :
                         a.DataType == AttributeDataType.Decimal ? (object)a.DecimalValue! :
                         a.DataType == AttributeDataType.Datum_och_tid ? (object)a.DateTimeValue! :
-                        a.DataType == AttributeDataType.Boolean ? (object)a.BitValue! :
+                        a.DataType == AttributeDataType.Bit ? (object)a.BitValue! :
                         (object)a.StringValue!
                     )
                     .FirstOrDefault()

@@ -5,9 +5,7 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.Relations;
-using Pelbefen.Domain.Shared.Enums;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.DataQueries.Store;
 using Pelbefen.Web.DTO.CMDB.CIRelation;
 using System.Linq.Expressions;
 

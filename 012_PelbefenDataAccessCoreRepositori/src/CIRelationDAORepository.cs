@@ -7,20 +7,16 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Translations;
-using Pelbefen.Domain.Configurations.Options;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.CMDB.Relations;
-using Pelbefen.Domain.Entities.CMDB.TicketProtocols;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.People;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Domain.Specifications.ConfigurationItems;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.CMDB.CIRelation;
 using Pelbefen.Web.DTO.CMDB.Protocol;
-using Pelbefen.Web.DTO.Internationalization;
 
 using System;
 using System.Collections.Generic;

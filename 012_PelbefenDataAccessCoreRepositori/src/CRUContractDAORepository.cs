@@ -11,7 +11,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
     using Pelbefen.Domain.Entities;
     using Pelbefen.Domain.Entities.AccessLevels.Levels;
     using Pelbefen.Domain.Entities.Core;
-    using Pelbefen.Domain.Interfaces.DAORepositories;
     using Pelbefen.Domain.Specifications.CRUContracts;
     using Pelbefen.Shared;
     using Pelbefen.Shared.UIConfiguration;

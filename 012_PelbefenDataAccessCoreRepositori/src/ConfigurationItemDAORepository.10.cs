@@ -5,19 +5,11 @@ using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.RelationObjects;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
-using Pelbefen.Domain.Entities.AccessLevels.Users;
-using Pelbefen.Domain.Entities.Baselining;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
-using Pelbefen.Domain.Entities.CMDB.RelationObjects;
-using Pelbefen.Domain.Entities.CMDB.TimeLine;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Requests;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Responses;
-using Pelbefen.Web.DTO.Reporting;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

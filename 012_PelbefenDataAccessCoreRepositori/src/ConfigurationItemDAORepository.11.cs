@@ -1,11 +1,9 @@
 using AutoMapper;
-using AutoMapper.EquivalencyExpression;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
-using Pelbefen.Domain.Entities.CMDB.Software;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,11 +1,8 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
-using Pelbefen.Domain.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Mapping;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Shared.Helpers;
 using Pelbefen.Utilities.DataQueries;
 using System.Data;
 

@@ -8,18 +8,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
 	using AutoMapper;
 	using Microsoft.EntityFrameworkCore;
 
-	using Pelbefen.DataAccess.Entities.Annotations;
-	using Pelbefen.DataAccess.Entities.Entities.Common;
 	using Pelbefen.DataAccess.Entities.Models;
 	using Pelbefen.DataAccess.Entities.Models.Dictionaries;
-	using Pelbefen.DataAccess.Entities.Models.View;
-	using Pelbefen.DataAccess.Core.Enums;
 	using Pelbefen.DataAccess.Core.Repositories.Common;
-	using Pelbefen.DataAccess.Core.Static;
 	using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 	using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Commands;
 
-	using static Pelbefen.Shared.Static.Constants;
 
 	public partial class ConfigurationItemDAORepository
 		: CRUDDAORepository<ConfigurationItem, ConfigurationItemEF>

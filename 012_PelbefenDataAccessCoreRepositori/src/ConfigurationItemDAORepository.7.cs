@@ -2,12 +2,9 @@ using System.Linq.Expressions;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Queries;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.SwitchMaps;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
 
 namespace Pelbefen.DataAccess.Core.Repositories;

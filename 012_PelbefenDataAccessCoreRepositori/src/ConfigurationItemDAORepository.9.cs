@@ -3,21 +3,13 @@ using Kendo.Mvc.UI;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Dependencies;
-using Pelbefen.DataAccess.Entities.Common.Exceptions.Helpers;
-using Pelbefen.DataAccess.Entities.Context.Interfaces;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Repositories.Dependencies;
-using Pelbefen.DataAccess.Entities.Repositories.Interfaces;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
-using Pelbefen.Utilities.Helpers.Extensions;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using EntityFilterType = Pelbefen.DataAccess.Entities.Common.Enums.FilterType;
-using EntityLogicOperator = Pelbefen.DataAccess.Entities.Common.Enums.LogicOperator;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -1,7 +1,6 @@
 using AutoMapper;
 using LinqKit;
 using LinqKit.Extensions;
-using LinqKit.Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Extensions;
@@ -9,28 +8,16 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
-using Pelbefen.Domain.Entities.AttributeValues.Values;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
-using Pelbefen.Domain.Entities.Issues;
-using Pelbefen.Domain.Entities.Security.Users;
-using Pelbefen.Domain.Entities.TemplateHorizon;
-using Pelbefen.Domain.Specifications.Common;
 using Pelbefen.Domain.Specifications.ConfigurationItems;
-using Pelbefen.Shared.Constants;
-using Pelbefen.Shared.DataExport;
-using Pelbefen.Shared.Enums;
-using Pelbefen.Shared.Strings;
 using Pelbefen.Shared.UIConfiguration;
-using Pelbefen.Shared.Validation;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Utilities.Specifications;
-using Pelbefen.Web.DTO.AttributeDefinitions.AttributeDefinitionOptions;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItemHistory;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItemHistory.Queries;
-using Pelbefen.Web.DTO.DataSource;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,9 +26,6 @@ using System.Linq.Expressions;
 using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Threading.Tasks;
-using static Pelbefen.Shared.Constants.ConfigurationItemConst;
-using static Pelbefen.Shared.Constants.HorizonConst;
-using static Pelbefen.Shared.Enums.ApplicationLibraryIdentifier;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

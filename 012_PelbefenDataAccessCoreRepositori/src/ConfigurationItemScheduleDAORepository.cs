@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Scheduler;
-using Pelbefen.Domain.Entities.Core.Schedule;
 using Pelbefen.Web.DTO.CMDB.ScheduleDefinition.Queries;
 using Pelbefen.Web.DTO.Core.ScheduleDefinition;
 

@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities;
-using Pelbefen.Domain.Extensions;
 using Pelbefen.Shared.Cryptography;
 using Pelbefen.Utilities.DataQueries;
 

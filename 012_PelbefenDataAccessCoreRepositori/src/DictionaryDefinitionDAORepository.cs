@@ -6,7 +6,6 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Shared.Persistence;
 using Pelbefen.Domain.Entities.Dictionaries;
 using System.Linq.Expressions;
 using AutoMapper;

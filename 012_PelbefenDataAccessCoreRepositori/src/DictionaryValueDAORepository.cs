@@ -6,8 +6,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
-using Pelbefen.Domain.Enums;
-using Pelbefen.Utilities.Constants;
 using Pelbefen.Utilities.DataQueries;
 using System.Data;
 using System.Linq.Dynamic.Core;

@@ -7,19 +7,11 @@ using System.Transactions;
 using Microsoft.EntityFrameworkCore;
 using LinqKit;
 using Pelbefen.DataAccess.Core.Extensions;
-using Pelbefen.DataAccess.Core.Interfaces;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.Core.Common;
 using Pelbefen.Domain.Entities.Core.Documents;
-using Pelbefen.Domain.Entities.Core.References;
-using Pelbefen.Domain.Entities.Core.Stakeholders;
-using Pelbefen.Domain.Enums.Common;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Web.DTO.Core.Document;
-using Pelbefen.Web.DTO.SearchsRequests.Core.Document;
-using Pelbefen.DataAccess.Entities.Common;
 using AutoMapper;
 
 

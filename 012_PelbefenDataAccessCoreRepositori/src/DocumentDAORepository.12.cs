@@ -4,7 +4,6 @@ using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Core.Documents;
 using Pelbefen.Web.DTO.Core.Document;
-using Pelbefen.Web.DTO.Core.Financials;
 using Pelbefen.Web.DTO.Core.FileResource;
 using System;
 using System.Collections.Generic;
@@ -13,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class DocumentDAORepository : CRUDDAORepository<Document, DocumentEF>
+    public partial class DocumentDAORepository : CRUDDAORepository<Document, DocumentEF>
     {
         /// <summary>
         /// Gets list of documents with personal relation for documents screen

@@ -8,17 +8,12 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 using Pelbefen.Domain.Entities.Core.Documents;
 using System;
-using Pelbefen.DataAccess.Entities.Services;
-using CM.Shared.Models;
 using Pelbefen.Shared;
 using System.Data;
 using Microsoft.Data.SqlClient;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
-using Pelbefen.Shared.Model;
-using Pelbefen.DataAccess.Core.Partials;
-using Pelbefen.Domain.Entities.Core.AddressSalutationRule.Sql;
 using System.Data.Common;
 using System.Web;
 using Pelbefen.DataAccess.Core.Extensions;
@@ -27,7 +22,6 @@ using Kendo.Mvc.Extensions;
 using Kendo.Mvc;
 using Pelbefen.Web.DTO.Core.Document;
 using Pelbefen.Web.DTO.CMDB.Protocol;
-using Pelbefen.DataAccess.Core.Models;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

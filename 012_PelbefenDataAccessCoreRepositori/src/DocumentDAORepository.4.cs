@@ -9,12 +9,8 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.Core.Documents;
-using Pelbefen.Domain.Entities.Core.PhyArch;
-using Pelbefen.Domain.Entities.Metadata;
 using Pelbefen.Domain.Entities.ReportDatas;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Export.Documents;
-using Pelbefen.Shared.FileFilters;
 using Pelbefen.Shared.Reports;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Reports.ReportData;
@@ -24,7 +20,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Linq.Dynamic.Core;
 using System.Data;
-using PartialDocumentDto = Pelbefen.Shared.Export.Documents.PartialDocumentDto;
 using System.Linq.Expressions;
 
 namespace Pelbefen.DataAccess.Core.Repositories
@@ -275,17 +270,17 @@ namespace Pelbefen.DataAccess.Core.Repositories
             if (result != null)
             {
 
-                if (result.Definition.ControlType == Shared.AttributeControlType.DateTimePicker)
+                if (result.Definition.ControlType == Shared.AttributeControlType.DateTime)
                 {
                     // The time and date picker checks come first, because they decide the format
                     // before the data type is looked at.
                     return result.DateTimeValue?.ToString("yyyy-MM-dd HH:mm") ?? "";
                 }
-                else if (result.Definition.ControlType == Shared.AttributeControlType.DatePicker)
+                else if (result.Definition.ControlType == Shared.AttributeControlType.Date)
                 {
                     return result.DateTimeValue?.ToString("yyyy-MM-dd") ?? "";
                 }
-                else if (result.Definition.ControlType == Shared.AttributeControlType.TimePicker)
+                else if (result.Definition.ControlType == Shared.AttributeControlType.Time)
                 {
                     return result.DateTimeValue?.ToString("HH:mm") ?? "";
                 }

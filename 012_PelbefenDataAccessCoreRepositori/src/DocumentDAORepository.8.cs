@@ -1,27 +1,15 @@
 using AutoMapper;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Authorization.Fuctionalities;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Logging;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Core.Services;
-using Pelbefen.DataAccess.Core.Session;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.Core.Attributes;
-using Pelbefen.Domain.Entities.Core.Asset;
-using Pelbefen.Domain.Entities.Core.Common;
 using Pelbefen.Domain.Entities.Core.Documents;
-using Pelbefen.Domain.Entities.Core.Organizations;
-using Pelbefen.Domain.Entities.Core.Persons;
-using Pelbefen.Utilities.DataQueries.GridQueryDataFilter;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using Pelbefen.Web.DTO.Core.Document;
-using Pelbefen.Web.DTO.Core.Document.DocumentFiltersDto;
-using Pelbefen.Web.DTO.Core.Organizations;
-using Pelbefen.Web.DTO.Core.Persons;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -29,10 +17,8 @@ using System.Linq;
 using System.Linq.Dynamic.Core;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using Pelbefen.DataAccess.Core.Models;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.Core.Asset;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -4,11 +4,9 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
-using Pelbefen.Domain.Entities.Cases.Issues;
 using Pelbefen.Shared;
 using Pelbefen.Domain.Specifications.ConfigurationItems;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Expressions;
 using Microsoft.EntityFrameworkCore;
 using System;
 using System.Collections.Generic;
@@ -16,7 +14,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Pelbefen.Domain.Entities.Core.Documents;
-using Pelbefen.Domain.Entities.ConfigurationItems;
 using System.Text.Json;
 
 namespace Pelbefen.DataAccess.Core.Repositories

@@ -1,9 +1,7 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Interfaces;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Interfaces;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Utilities.DataQueries;

@@ -6,7 +6,6 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.Core.Form.Queries;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

@@ -1,13 +1,9 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Exceptions;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Others;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Forms;
-using Pelbefen.Domain.Entities.Reports;
-using Pelbefen.Utilities.Attributes;
 using Pelbefen.Utilities.DataQueries;
 using System;
 using System.Collections.Generic;

@@ -7,7 +7,6 @@ using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Types;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
 using System;

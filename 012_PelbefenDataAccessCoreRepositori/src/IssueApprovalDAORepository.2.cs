@@ -1,13 +1,9 @@
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Interfaces;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Repositories;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Files;
-using Pelbefen.Domain.Entities.Helpdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.Settings;
 using System;

@@ -4,15 +4,8 @@ using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities;
-using Pelbefen.DataAccess.Entities.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.IRepositories;
-using Pelbefen.Domain.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Enums.HelpDesk;
-using Pelbefen.Domain.Enums.HelpDesk.Workflow;
-using Pelbefen.Domain.Enums.HelpDesk.Workflow.Action;
-using Pelbefen.Utilities.Constants;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
 using Pelbefen.Web.DTO.HelpDesk.Workflow.Commands;
@@ -23,7 +16,7 @@ using KendoSortDescriptor = Kendo.Mvc.SortDescriptor;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class IssueApprovalDAORepository : CRUDDAORepository<IssueApproval, IssueApprovalEF>
+    public partial class IssueApprovalDAORepository : CRUDDAORepository<IssueApproval, IssueApprovalEF>
     {
         #region Create
 

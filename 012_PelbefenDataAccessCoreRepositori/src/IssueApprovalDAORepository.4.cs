@@ -8,15 +8,12 @@ using System.Threading.Tasks;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Persistence;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Constants.Queries.GraphQL;
-using Pelbefen.Shared.Constants.View;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
@@ -25,7 +22,7 @@ using WorkflowDTO = Pelbefen.Web.DTO.HelpDesk.Workflow;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class IssueApprovalDAORepository : CRUDDAORepository<IssueApproval, IssueApprovalEF>
+    public partial class IssueApprovalDAORepository : CRUDDAORepository<IssueApproval, IssueApprovalEF>
     {
         /// <summary>
         /// True when this person already has an approval on the issue that is linked to the given

@@ -5,14 +5,8 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Utilities.Exceptions;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.Domain.Entities.Struct;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Shared.Exceptions;
-using Pelbefen.DataAccess.Core.Repositories.Common.WorkflowRepositories;
-using Pelbefen.Utilities.DTOFilters;
-using Pelbefen.Utilities.Filters;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
 
 

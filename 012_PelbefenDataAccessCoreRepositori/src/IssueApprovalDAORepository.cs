@@ -13,7 +13,7 @@ using Pelbefen.Web.DTO.HelpDesk.Workflow.Queries;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class IssueApprovalDAORepository : CRUDDAORepository<IssueApproval, IssueApprovalEF>
+    public partial class IssueApprovalDAORepository : CRUDDAORepository<IssueApproval, IssueApprovalEF>
     {
       public IssueApprovalDAORepository(EntityContext context, IMapper mapper) : base(context, mapper)
       {

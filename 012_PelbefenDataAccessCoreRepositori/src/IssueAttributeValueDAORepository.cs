@@ -4,7 +4,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.EnumTypes;
 using AutoMapper;
 using Pelbefen.Utilities.Extensions;
 

@@ -2,34 +2,22 @@ using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
-using Pelbefen.Domain.ValueObjects;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Core.Tags;
-using Pelbefen.Web.DTO.HelpDesk.IssueAttachment;
 using Pelbefen.Web.DTO.HelpDesk.IssueCategory;
 using Pelbefen.Web.DTO.HelpDesk.IssueCategory.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueType;
-using Pelbefen.Web.DTO.HelpDesk.IssueView;
-using Pelbefen.Web.DTO.Shared.File.Resources;
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Managers;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.DataAccess.Entities.Models.Translations;
-using Pelbefen.Domain.Entities.Checklists;
 using Pelbefen.Domain.Specifications.Issues;
 using IssueCategory = Pelbefen.Domain.Entities.HelpDdesk.IssueCategory;
 using System.Linq.Expressions;
 using LinqKit;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AccessLevels;
-using Pelbefen.Web.DTO.Shared.Grid;
-using Pelbefen.DataAccess.Core.UoW;
-using Pelbefen.Domain.ValueObjects.AccessData;
-using Pelbefen.Utilities.Core;
-using Pelbefen.DataAccess.Core.Repositories.Common.TenantConfiguration;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
         public async Task<IEnumerable<Guid>> GetLastAddedWorkflowStageActionToBeProcessedByIds(Guid issueId)
         {

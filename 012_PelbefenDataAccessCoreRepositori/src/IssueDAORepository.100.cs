@@ -5,33 +5,21 @@ using Microsoft.Extensions.Options;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Contexts;
-using Pelbefen.Domain.Config;
-using Pelbefen.Domain.Core.Entities;
-using Pelbefen.Domain.Core.Helpers;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.Entra;
-using Pelbefen.DataAccess.Entities.Entra;
-using Pelbefen.DataAccess.Entities.HelpDesk;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Utilities.Constants.Token;
-using Pelbefen.Web.DTO.Core.Constants;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using LinqKit;
-using Pelbefen.Utilities.Constants;
-using Pelbefen.Web.DTO.HelpDesk.IssueClassification;
 using Pelbefen.Web.DTO.HelpDesk.IssueHistory;
 using Pelbefen.Web.DTO.HelpDesk.IssueStatus;
 using Pelbefen.Web.DTO.HelpDesk.IssueType;
-using Pelbefen.Web.DTO.HelpDesk.MailBoxMessageData;
-using Pelbefen.Web.DTO.HelpDesk.MailBoxMessageStatus;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
         /// <summary>
         /// Filtering issues by two LocationStructure columns can cause many self joins on this table if done in one fetch.

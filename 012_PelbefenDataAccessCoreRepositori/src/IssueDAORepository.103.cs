@@ -4,19 +4,13 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities;
-using Pelbefen.DataAccess.Entities.DbContext;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.Admin;
-using Pelbefen.Domain.Entities.Auth;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.DTO.CommonDTOs.Helpdesk.Reseller;
-using Pelbefen.DTO.CommonDTOs.Helpdesk.Tenant;
 using Pelbefen.Shared.Helpdesk;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using System.Collections.Concurrent;
 using System.Linq.Expressions;
-using static Pelbefen.Demog.Shared.Types;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -2,27 +2,10 @@ using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.CMDB;
-using Pelbefen.DataAccess.Entities.Models.Configuration;
-using Pelbefen.DataAccess.Entities.Models.Country;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
-using Pelbefen.DataAccess.Entities.Models.Interfaces;
-using Pelbefen.DataAccess.Entities.Models.Logging;
-using Pelbefen.DataAccess.Entities.Models.Settings;
-using Pelbefen.DataAccess.Entities.Models.Status;
-using Pelbefen.DataAccess.Entities.Models.Training;
-using Pelbefen.DataAccess.Entities.Models.User;
 using Pelbefen.DataAccess.Entities.Models.Workflow;
-using Pelbefen.DataAccess.Extentions;
-using Pelbefen.DataAccess.Interfaces.Repositories.HelpDesk;
-using Pelbefen.Domain.Entities.GenericList;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.DTOHelper;
 using Pelbefen.Utilities;
-using Pelbefen.Web.DTO.Configuration.MenuEntry;
-using Pelbefen.Web.DTO.HelpDesk.Common;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.Status;
 using System.Data;
 
 namespace Pelbefen.DataAccess.Core.Repositories

@@ -1,14 +1,9 @@
 using System.Linq.Expressions;
 using System.Text.Json;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Data;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.CMDB.Relation;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.Locations;
-using Pelbefen.Shared.Mappings;
-using Pelbefen.Shared.Options;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using Pelbefen.Web.DTO.HelpDesk;

@@ -1,9 +1,7 @@
 using AutoMapper;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Factories;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Helpers.Extensions;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
@@ -11,8 +9,6 @@ using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.Settings;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Constants;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.HelpDesk;
 using System;

@@ -1,16 +1,11 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.Contracts.DataAccess.Repositories.Common;
-using Pelbefen.Core.CriteriaExpressionFilter;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.ResultFactories;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Authorization;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.DataFilters;
 using System.Linq.Expressions;
-using Utility = Pelbefen.Core.Utilities.QueryExtension;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

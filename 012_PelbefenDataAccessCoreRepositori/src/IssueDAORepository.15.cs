@@ -5,20 +5,13 @@ using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.ReportsDAO;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Resolvers;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.Logistics;
-using Pelbefen.Domain.Entities.Non_Persistant;
-using Pelbefen.Domain.Entities.Services;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.DTO.Common.DataGrid;
 using System.Data;
-using static Pelbefen.DataAccess.Core.Constants.DataHelperConstants.DataFormatters;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -11,10 +11,8 @@ using System.Linq.Dynamic.Core;
 using System.Linq.Dynamic.Core.CustomTypeProviders;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Entities.Extensions;
 using Pelbefen.DataAccess.Entities.Helpers;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Utilities.DataQueries;
 using System.Runtime.InteropServices.JavaScript;
@@ -39,7 +37,6 @@ using Pelbefen.Web.DTO.Reports.ReportData.Queries;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using Z.Expressions;
-using Pelbefen.DataAccess.Entities.Enums;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Microsoft.EntityFrameworkCore.Query.Internal;
 

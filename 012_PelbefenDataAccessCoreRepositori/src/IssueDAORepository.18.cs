@@ -5,23 +5,12 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Services.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.NlpConfigs;
-using Pelbefen.DataAccess.Entities.Models.NlpConfigs.NerItem;
-using Pelbefen.Domain.BusinessLogic.CMDB.Schema;
-using Pelbefen.Domain.Configuration;
 using Pelbefen.Domain.Entities.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
-using Pelbefen.Utilities.Common.Functions;
-using Pelbefen.Utilities.Common.Helpers.DateHelpers;
-using Pelbefen.Utilities.Common.Helpers.Fields;
-using Pelbefen.Utilities.Common.Model;
-using Pelbefen.Utilities.Common.Queries;
-using Pelbefen.Web.DTO.CMDB.AccessLevels;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
@@ -474,9 +463,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 {
                     Label = _context.UserLanguage switch
                     {
-                        LanguageCode.English => "External key",
-                        LanguageCode.Polish => "Klucz zewnętrzny",
-                        LanguageCode.German => "Externer Schlüssel",
+                        LanguageCode.EN_US => "External key",
+                        LanguageCode.PL_PL => "Klucz zewnętrzny",
+                        LanguageCode.DE_DE => "Externer Schlüssel",
                         _ => "External key",
                     },
                     Value = externalKey,
@@ -518,9 +507,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
                 var relatedKnowledgeLabel = _context.UserLanguage switch
                 {
-                    LanguageCode.English => DefaultLables.RelatedKnowledege.English,
-                    LanguageCode.Polish => DefaultLables.RelatedKnowledege.Polish,
-                    LanguageCode.German => DefaultLables.RelatedKnowledege.German,
+                    LanguageCode.EN_US => DefaultLables.RelatedKnowledege.English,
+                    LanguageCode.PL_PL => DefaultLables.RelatedKnowledege.Polish,
+                    LanguageCode.DE_DE => DefaultLables.RelatedKnowledege.German,
                     _ => DefaultLables.RelatedKnowledege.English,
                 };
 
@@ -560,16 +549,16 @@ namespace Pelbefen.DataAccess.Core.Repositories
                             DefinitionId = DefaultFormLayoutAttributeId.RelatedKnowledege,
                             AttributeName = _context.UserLanguage switch
                             {
-                                LanguageCode.English => DefaultLables.NoRelatedKnowledege.English,
-                                LanguageCode.Polish => DefaultLables.NoRelatedKnowledege.Polish,
-                                LanguageCode.German => DefaultLables.NoRelatedKnowledege.German,
+                                LanguageCode.EN_US => DefaultLables.NoRelatedKnowledege.English,
+                                LanguageCode.PL_PL => DefaultLables.NoRelatedKnowledege.Polish,
+                                LanguageCode.DE_DE => DefaultLables.NoRelatedKnowledege.German,
                                 _ => DefaultLables.NoRelatedKnowledege.English,
                             },
                             Label = _context.UserLanguage switch
                             {
-                                LanguageCode.English => DefaultLables.RelatedKnowledege.English,
-                                LanguageCode.Polish => DefaultLables.RelatedKnowledege.Polish,
-                                LanguageCode.German => DefaultLables.RelatedKnowledege.German,
+                                LanguageCode.EN_US => DefaultLables.RelatedKnowledege.English,
+                                LanguageCode.PL_PL => DefaultLables.RelatedKnowledege.Polish,
+                                LanguageCode.DE_DE => DefaultLables.RelatedKnowledege.German,
                                 _ => DefaultLables.RelatedKnowledege.English,
                             },
                             ClassType = "Text",

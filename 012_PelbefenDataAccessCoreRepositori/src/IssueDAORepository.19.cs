@@ -1,7 +1,6 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Dictionaries;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
 using Pelbefen.Domain.Entities.HelpDdesk;
@@ -338,7 +337,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 // Data types not listed below leave the text empty. A dictionary value whose entry
                 // is missing gives null.
                 string customValueAsString = string.Empty;
-                if (customValue.DataType == AttributeDataType.Boolean)
+                if (customValue.DataType == AttributeDataType.Bit)
                 {
                     customValueAsString = customValue.BitValue.GetValueOrDefault().ToString();
                 }

@@ -1,13 +1,11 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Services.Authorizations.Entities;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using BriroRix.Core.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +18,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
     /// writes a history row only if that save changed something, so a no-op edit leaves no history
     /// entry.
     /// </summary>
-    public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
         #region Public methods
 

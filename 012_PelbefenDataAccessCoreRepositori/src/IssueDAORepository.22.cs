@@ -7,7 +7,6 @@ using Microsoft.EntityFrameworkCore.Storage;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Enums;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.HelpDdesk;
@@ -21,10 +20,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF> {
     /// Filter for a user-defined report. List and nullable id properties left null mean that
     /// criterion is not set.
     /// </summary>
-    public class UserDefinedServiceDeskReportDataItem : ServiceDeskReportDataItem {
-        public List<Guid> CostCenterIds { get; set; }
-        public List<Guid> ConfigurationItemIds { get; set; }
-        public List<Guid> AssetIds { get; set; }
+    public partial class UserDefinedServiceDeskReportDataItem : ServiceDeskReportDataItem {
         public Guid? ReporterId { get; set; }
         public Guid? CommunicationChannelId { get; set; }
         public Guid? ReporterOrganizationalStructureId { get; set; }

@@ -2,21 +2,10 @@ using Kendo.Mvc.Extensions;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Annotations;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Projections;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.Links;
-using Pelbefen.Domain.Entities.Security;
-using Pelbefen.Domain.Entities.UserManager;
-using Pelbefen.Domain.Enums;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Common.Filters;
-using Pelbefen.Web.DTO.Common.GraphView;
-using Pelbefen.Web.DTO.Common.View;
-using Pelbefen.Web.DTO.DashboardView;
-using Pelbefen.Web.DTO.HelpDeskView;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,7 +15,7 @@ using Z.EntityFramework.Plus;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 {
 	public IEnumerable<Issue> GetAssetRelatedIssues(int assetId, int take = 10)
 	{

@@ -2,13 +2,9 @@ using LinqKit;
 
 using Microsoft.EntityFrameworkCore;
 
-using Pelbefen.DataAccess.Core.AutoMapper;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.Changes;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Utilities.Ordering;
-using Pelbefen.Utilities.Paging;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 

@@ -5,9 +5,6 @@ using LinqKit;
 using AutoMapper.QueryableExtensions;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Constants;
-using Pelbefen.DataAccess.Entities.Exceptions;
-using Pelbefen.DataAccess.Entities.Interfaces.PelbefenBrokers;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
@@ -17,7 +14,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
     /// Repository for help-desk issues. Grid loaders apply the per-user access filter and return
     /// DTOs with linked collections flattened into display strings.
     /// </summary>
-    public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
         /// <summary>
         /// Renumbers ad-hoc issues. Both reads run before any update, so the three statements below

@@ -2,20 +2,16 @@ using AutoMapper;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json.Linq;
-using Pelbefen.DataAccess.Core.ExtensionMethods;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.EntityConfig.DatabaseContext;
-using Pelbefen.DataAccess.EntityConfig.Models;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Shared.Utilities;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using System.Linq.Expressions;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 {
     /// <summary>
     /// Fills the document number, id, kind and date strings of each row. Results are written onto

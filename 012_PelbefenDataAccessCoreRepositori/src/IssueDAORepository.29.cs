@@ -1,19 +1,10 @@
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Common.DataMapper;
-using Pelbefen.DataAccess.Entities.Enums.HelpDesk;
-using Pelbefen.DataAccess.Entities.Interfaces;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Views;
-using Pelbefen.DataAccess.Entities.Models.Views.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
-using Pelbefen.Web.Common.DataMapper;
-using Pelbefen.Web.DTO.Common.Request.Paging;
-using Pelbefen.Web.DTO.Common.Response.StateObject;
-using Pelbefen.Web.DTO.HelpDesk.ExternalSource;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using System;
 using System.Collections.Generic;
@@ -246,7 +237,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
             WorkflowStageName = x.WorkflowStage.WorkflowStageLanguages.Where(x => x.LanguageCode == (int)lang).FirstOrDefault().Name,
             ExternalSourceType = x.ExternalSourceType,
             JiraIssueKey = x.JiraTransferredBy == null ? null : (Enum.IsDefined(typeof(PelbefenConstants), "ServiceName") ? "Help Desk" : "Pelbefen") + "ID" + x.NumericId,
-            AssigneeGroupName = x.AssigneeGroup.UserGroupLanguages.Where(x => x.LanguageCode == (int)LanguageCode.English).FirstOrDefault().Name,
+            AssigneeGroupName = x.AssigneeGroup.UserGroupLanguages.Where(x => x.LanguageCode == (int)LanguageCode.EN_US).FirstOrDefault().Name,
             JiraIssueId = x.IssueMappings.Any(x => x.MappedEntity.EntityType == MappingEntityType.Issue && x.MappedEntity.OriginType == MappingOriginType.Jira) ? x.IssueMappings.OrderByDescending(x => x.MappedEntity.Created).FirstOrDefault(x => x.MappedEntity.EntityType == MappingEntityType.Issue && x.MappedEntity.OriginType == MappingOriginType.Jira).MappedEntity.ExternalSourceEntryId : null,
 
             OffersJsonStr = !searchOffers ? null : JsonSerializer.Serialize(x.Offers.Where(s => (!s.IsArchived || s.Archived) && (participationType == null || (participationType == OfferParticipationType.AsCLient && s.OrganizationId != organizationId) || (participationType == OfferParticipationType.AsProvider && s.OrganizationId == organizationId)) && s.ParentId == null).Select(x => new OfferView()
@@ -379,7 +370,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 
         // Joins each group to its English language row. A group without one is absent from the
         // map, and its name stays null.
-        var userGropsDict = await context.UserGroups.Where(x => distinctUserGroupIds.Any(z => z == x.Id)).Join(context.UserGroupLanguages.Where(x => x.LanguageCode == (int)LanguageCode.English), o => (Guid?)o.Id, d => d.UserGroupId, (o, d) => new
+        var userGropsDict = await context.UserGroups.Where(x => distinctUserGroupIds.Any(z => z == x.Id)).Join(context.UserGroupLanguages.Where(x => x.LanguageCode == (int)LanguageCode.EN_US), o => (Guid?)o.Id, d => d.UserGroupId, (o, d) => new
         {
             Id = o.Id,
             name = d.Name,
@@ -647,7 +638,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 
         // Jira status and priority names are always resolved in English, whatever lang is.
         var statusIds = issues.Select(x => x.JiraIssueStatusId).Where(x => x != null).Distinct();
-        var statusesDict = (await context.IssueStatusLanguages.Where(x => x.LanguageCode == (int)LanguageCode.English && statusIds.Contains(x.IssueStatusId))
+        var statusesDict = (await context.IssueStatusLanguages.Where(x => x.LanguageCode == (int)LanguageCode.EN_US && statusIds.Contains(x.IssueStatusId))
             .ToDictionaryAsync(x => x.IssueStatusId.Value, x => x.Name));
         if (visibleColumns.Contains("JiraIssueStatusId"))
         {
@@ -661,7 +652,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
         }
 
         var priorityIds = issues.Select(x => x.JiraIssuePriorityId).Where(x => x != null).Distinct();
-        var prioritiesDict = (await context.IssuePriorityLanguages.Where(x => x.LanguageCode == (int)LanguageCode.English && priorityIds.Contains(x.IssuePriorityId))
+        var prioritiesDict = (await context.IssuePriorityLanguages.Where(x => x.LanguageCode == (int)LanguageCode.EN_US && priorityIds.Contains(x.IssuePriorityId))
             .ToDictionaryAsync(x => x.IssuePriorityId.Value, x => x.Name));
         if (visibleColumns.Contains("JiraIssuePriorityId"))
         {

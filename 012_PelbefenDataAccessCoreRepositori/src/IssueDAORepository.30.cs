@@ -4,16 +4,13 @@ using LinqKit;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Storage;
-using Pelbefen.DataAccess.Client;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Data;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Dtos;
 using Pelbefen.Shared.Helpdesk;
 using Pelbefen.Web.DTO.Common;
 using System;
@@ -24,7 +21,6 @@ using System.Runtime.InteropServices;
 using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
-using static Pelbefen.DataAccess.Core.Repositories.Common.AbstractContextAwareDAORepository;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -228,7 +228,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                             case "System_Person_BirthDate":
                                 return new IssuePersonsWidgetAttributeValueDto
                                 {
-                                    DataType = Shared.AttributeDataType.Date,
+                                    DataType = Shared.AttributeDataType.DateTime,
                                     SystemCode = def.SystemCode,
                                     Label = def.Name,
 

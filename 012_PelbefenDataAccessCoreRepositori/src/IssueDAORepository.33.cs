@@ -12,7 +12,6 @@ using System.Threading.Tasks;
 using System.Linq.Dynamic.Core;
 using LinqKit;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Domain.Entities.Kendo;
 using Kendo.Mvc.UI;
 
 
@@ -22,7 +21,7 @@ namespace Pelbefen.DataAccess.Core.Repositories;
 /// or ExecuteDeleteAsync, so it needs no SaveChanges and does not refresh issue entities already
 /// loaded into a context.
 /// </summary>
-public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 {
     /// <summary>
     /// Asynchronously updates the status and impact update dates for the given issues, including their child issues.

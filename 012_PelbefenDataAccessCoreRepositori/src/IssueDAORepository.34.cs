@@ -1,14 +1,9 @@
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Mappers.HelpDesk;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities;
-using Pelbefen.DataAccess.Entities.Dtos;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Steam;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.HelpDdesk.Configuration;
-using Pelbefen.Domain.State.ApplicationStates.List;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +13,7 @@ using System.Transactions;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
         /// <summary>
         /// Relations with no configuration item are skipped. An empty list or an unknown issue id

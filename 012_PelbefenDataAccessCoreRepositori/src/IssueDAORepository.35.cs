@@ -4,34 +4,14 @@ using AutoMapper.QueryableExtensions;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
-using AttributeValueDto = Pelbefen.Domain.Entities.AttributeValueDto;
 using System.Linq.Dynamic.Core;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.BaseDate;
-using Pelbefen.Domain.Entities.Common.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.Shared.Attribute;
-using Pelbefen.Domain.Entities.Shared.FiltersAndGroupers;
 using Pelbefen.DataAccess.Core.Services.ReportFilters;
-using Pelbefen.DataAccess.Core.Extensions.ConfigurationItem;
-using Pelbefen.DataAccess.Core.Extensions.Issue;
-using Pelbefen.DataAccess.Core.Extensions.Localization;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Comparer.HelpDesk;
-using Pelbefen.Shared.Methods;
-using Pelbefen.Web.DTO.BaseData;
-using Pelbefen.Web.DTO.BaseData.Location;
-using Pelbefen.Web.DTO.Common.RewardPoint;
-using Pelbefen.Web.DTO.Following;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Kendo.Mvc.Extensions;
-using Pelbefen.Domain.Entities.HelpDdesk.Issue.UsageForm;
-using Pelbefen.Shared.Methods.DictionaryConverter;
-using Pelbefen.Web.DTO.Api;
-using Pelbefen.Web.DTO.PAM;
-using Pelbefen.Web.DTO.ZenranoGarage;
-using LinqKit.Microsoft.EntityFrameworkCore;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -1,24 +1,16 @@
 using AutoMapper;
 using Kendo.Mvc.UI;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Converters;
-using Pelbefen.DataAccess.Core.Converters.Interfaces;
-using Pelbefen.DataAccess.Core.Mappers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Services.Messaging.Interfaces;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
-using Pelbefen.Shared.API;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.DictionaryDefinition;
-using Pelbefen.Web.DTO.FastReport;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.Kendo;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -143,7 +135,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     // requested one New, instead of Changed.
                     var att = personRelationAttVal.DataType switch
                     {
-                        AttributeDataType.Date or AttributeDataType.DateTime or AttributeDataType.Number or AttributeDataType.Text or AttributeDataType.Email =>
+                        AttributeDataType.DateTime or AttributeDataType.DateTime or AttributeDataType.Numeric or AttributeDataType.Text or AttributeDataType.Email =>
                             attributeValues?.FirstOrDefault(),
                         AttributeDataType.Dictionary =>
                             attributeValues?.FirstOrDefault(x => x.DictionaryValueId == personRelationAttVal.DictionaryValueId),

@@ -2,11 +2,8 @@ using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Data;
-using Pelbefen.DataAccess.Entities.Definitions;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Shared.DataObject;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 namespace Pelbefen.DataAccess.Core.Repositories
 {

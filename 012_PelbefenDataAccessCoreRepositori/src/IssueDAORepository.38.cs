@@ -6,16 +6,9 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Interfaces.Context;
-using Pelbefen.Domain.Interfaces.UnitOfWork;
 using Pelbefen.Shared;
-using Pelbefen.Utilities.CommonTypes;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.ErrorHandlers;
-using Pelbefen.Utilities.Extensions.Expressions;
-using Pelbefen.Utilities.Extensions.Strings;
 using System.Linq.Expressions;
-using Pelbefen.Web.DTO.Responses.Dashboard;
 using System.Runtime;
 
 namespace Pelbefen.DataAccess.Core.Repositories

@@ -3,22 +3,19 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Context;
 using Pelbefen.DataAccess.Entities.Helpers;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.AccessLevels.Context.Issue;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Specifications.Issues;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.Configuration.Queries;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public partial class IssueDAORepository(HorizonDBContext context, IMapper mapper) : CRUDDAORepository<Issue, IssueEF>(context, mapper)
+public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 {
     /// <summary>
     /// Returns Guid.Empty when no relation context has the observer-group system code, so

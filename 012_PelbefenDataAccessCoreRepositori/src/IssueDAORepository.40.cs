@@ -4,21 +4,14 @@ using System.Threading.Tasks;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Extensions;
-using Pelbefen.DataAccess.Core.Repositories.Helpers;
-using Pelbefen.DataAccess.Core.Repositories.NamingDefinition;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
 using Pelbefen.DataAccess.Entities.Models.Translations;
-using Pelbefen.Domain.Entities.ComponentModel;
-using Pelbefen.Domain.Entities.ComponentModel.Objects;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Domain.Entities.ComponentModel.Abstractions;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 {
     /// <summary>
     /// Updates the impact of an existing <see cref="Issue"/> and registers the change in the audit trail.

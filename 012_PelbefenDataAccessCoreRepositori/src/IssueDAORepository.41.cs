@@ -1,27 +1,11 @@
 using LinqKit;
-using Pelbefen.DataAccess.Core.ExtendedExpression;
 using Pelbefen.DataAccess.Core.Extensions;
-using Pelbefen.DataAccess.Core.Models.Util;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Domain.Models;
 
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Analytics;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
-using Pelbefen.DataAccess.Entities.Models.Identity;
-using Pelbefen.DataAccess.Entities.Models.IdentityModule;
-using Pelbefen.DataAccess.Entities.Models.Reference;
-using Pelbefen.DataAccess.Entities.Models.TaskHandling;
 using Pelbefen.DataAccess.Entities.Models.Translations;
-using Pelbefen.DataAccess.Entities.Models.WorkFlow;
-using Pelbefen.Domain.Entities.Exceptions;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.Identity;
-using Pelbefen.Domain.Entities.IdentityModule;
-using Pelbefen.Domain.Entities.Reference;
-using Pelbefen.Domain.Entities.TaskHandling;
-using Pelbefen.Domain.Entities.WorkFlow;
 using Pelbefen.Shared;
 using System;
 using System.Linq;
@@ -29,12 +13,10 @@ using System.Linq.Dynamic.Core;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 
-using Pelbefen.DataAccess.Core.Extensions.MappingExtensions;
 using System.Net.NetworkInformation;
 using System.Net.Mail;
 
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Extensions.ExpressionExtensions;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -3,16 +3,12 @@ using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Interfaces;
 using Pelbefen.DataAccess.Entities.Helpers;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.CommonServices.Interfaces;
-using Pelbefen.Domain.ComplexModels;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Notification.Models;
 using Pelbefen.Web.DTO;
 
 namespace Pelbefen.DataAccess.Core.Repositories;

@@ -8,18 +8,13 @@ using System.Threading.Tasks;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core;
-using Pelbefen.DataAccess.Core.QueryInjector;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Model;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Builders;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.SessionManagement;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Tracing.Attributes;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

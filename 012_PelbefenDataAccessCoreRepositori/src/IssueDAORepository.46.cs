@@ -1,19 +1,12 @@
 #region Usings
 
-using Pelbefen.DataAccess.Core.Localization.ResourceProvider;
 using AutoMapper;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Infrastructure;
-using Pelbefen.DataAccess.Core.BusinessLogic;
-using Pelbefen.DataAccess.Core.Mapping.HelpDesk;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.File;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.HelpDdesk.Meeting;
 using Pelbefen.Shared;
-using Pelbefen.Shared.DbDto;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Microsoft.EntityFrameworkCore;
 using System;
@@ -22,8 +15,6 @@ using System.Linq;
 using System.Linq.Dynamic.Core;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using Pelbefen.Domain.Entities.HelpDdesk.Kanban;
-using Pelbefen.Domain.Helpers;
 
 #endregion
 

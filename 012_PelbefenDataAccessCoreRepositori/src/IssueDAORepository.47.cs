@@ -9,7 +9,6 @@ using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.Page;
 using System.Linq.Dynamic.Core;
 
 namespace Pelbefen.DataAccess.Core.Repositories

@@ -7,7 +7,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Web.DTO.Asset.AssetArea;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;

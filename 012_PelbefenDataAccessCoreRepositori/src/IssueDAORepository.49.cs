@@ -1,14 +1,10 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Interfaces.Repositories;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Base;
-using Pelbefen.DataAccess.Entities.DbContext;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Shared.ExtensionMehods;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;

@@ -5,15 +5,11 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
-using Pelbefen.Domain.Entities.AccessLevels.ValueObjects;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.Core.BusinessProcess;
-using Pelbefen.Web.DTO.Core.Common;
 using Pelbefen.Web.DTO.Core.Organization;
 using Pelbefen.Web.DTO.Core.Person;
-using Pelbefen.Web.DTO.Core.ReportType;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 
 namespace Pelbefen.DataAccess.Core.Repositories;

@@ -9,8 +9,6 @@ using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Shared;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Web.DTO.ViewModels.ServiceDesk;
-using Pelbefen.DataAccess.Entities.Filters;
 using Pelbefen.Domain.Entities;
 using Pelbefen.DataAccess.Entities.Models;
 

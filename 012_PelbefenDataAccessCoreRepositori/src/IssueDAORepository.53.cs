@@ -1,7 +1,6 @@
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Projections;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
@@ -13,7 +12,7 @@ using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
         /// <summary>
         /// Returns one page of issues related through parent, child or type filters, restricted to

@@ -11,20 +11,15 @@ using Microsoft.EntityFrameworkCore;
 using System.Linq.Dynamic.Core;
 using System.Linq.Expressions;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Helpers.DataQueryTools;
 using LinqKit;
 using Pelbefen.Shared;
-using Pelbefen.DataAccess.Core.QueryModifiers;
-using Pelbefen.DataAccess.Core.Modifiers;
 using AutoMapper.QueryableExtensions;
-using Pelbefen.Domain.Entities.Linked;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Utilities.Helpers;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 {
     public new async Task<DataAccessResult<IssueRelatedIssueDto>> GetLinkedIssues(Guid id, DataQuery dataQuery)
     {

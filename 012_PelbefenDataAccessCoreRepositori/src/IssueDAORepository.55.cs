@@ -7,7 +7,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
-using Pelbefen.Utilities.Helpers;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using System.Linq.Expressions;

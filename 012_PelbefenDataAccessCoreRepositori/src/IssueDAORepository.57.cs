@@ -1,30 +1,19 @@
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Attributes;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Core.Services;
-using Pelbefen.DataAccess.Core.Utils;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Extensions;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.DataQueries.Comparers;
-using Pelbefen.Utilities.Helpers;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using Pelbefen.DataAccess.ContextFactory.EFCore;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Utilities.Common;
-using Pelbefen.Domain.Entities.Assets.Main;
-using Pelbefen.DataAccess.Core.Repositories.Assets;
 using AutoMapper.QueryableExtensions;
-using Pelbefen.Enums.Helpdesk;
-using Pelbefen.Enums;
 using static System.Runtime.InteropServices.JavaScript.JSType;
 
 namespace Pelbefen.DataAccess.Core.Repositories

@@ -4,18 +4,13 @@ using AutoMapper;
 
 using Microsoft.EntityFrameworkCore;
 
-using Pelbefen.Attributes.DataTransferObjects;
-using Pelbefen.DataAccess.Core.Contracts.Repositories;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Repositories;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Enums.Attributes;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.HelpDesk.KanbanView;
 
 using System;
 using System.Linq;

@@ -7,23 +7,18 @@ using Newtonsoft.Json.Linq;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Specifications;
-using Pelbefen.DataAccess.Entities.AccessLevels.Services;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Constants;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.System;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.Kendo;
 using System.Data.Common;
 using System.Linq;
 using System.Security.Cryptography;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
         /// <summary>
         /// Returns related issues for the supplied issue.

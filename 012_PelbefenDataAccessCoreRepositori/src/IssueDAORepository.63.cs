@@ -2,15 +2,11 @@ using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Common.DTOs;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.HelpDdesk.IssueManagement;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Exceptions;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Common.CRUDService;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using System.Data;
 

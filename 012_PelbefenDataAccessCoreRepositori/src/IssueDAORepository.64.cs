@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.CMDB.RelatedDataSet;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using System.Globalization;
 using System.Text.Json;

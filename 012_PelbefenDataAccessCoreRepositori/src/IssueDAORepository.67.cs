@@ -12,7 +12,7 @@ using Pelbefen.Web.DTO.HelpDesk.IssueCategory;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 {
 	public async Task<IssueWidgetBlockDto> GetFunctionalBlockAsync(Guid userId, bool userIsAgent, List<IssueDataAccessLevel>? accessLevels)
 	{

@@ -1,7 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
@@ -15,8 +14,8 @@ using System.Linq.Expressions;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public partial class IssueDAORepository(ApiDbContext context, HorizonContext contextOld)
-	: CRUDDAORepository<Domain.Entities.HelpDdesk.Issue, IssueEF>(context, contextOld)
+public partial class IssueDAORepository
+	: CRUDDAORepository<Domain.Entities.HelpDdesk.Issue, IssueEF>
 {
 	/// <summary>
 	/// Lists the author's issue categories, most used first, limited to accessible ones.

@@ -2,26 +2,15 @@ using System.Linq.Dynamic.Core;
 using System.Linq.Expressions;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Azure;
-using Pelbefen.DataAccess.Core.Data;
-using Pelbefen.DataAccess.Core.EntityFactory;
-using Pelbefen.DataAccess.Core.EntityFactory.Issue;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Interfaces;
-using Pelbefen.DataAccess.Core.Interfaces.Mobile.Issue;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Core.Services;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
-using Pelbefen.Domain.Entities.AttachmentManagement;
 using Pelbefen.Domain.Specifications.Issues;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Dictionaries;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
-using Pelbefen.Web.DTO.KendoGrid;
-using Pelbefen.Web.DTO.Otala;
-using Pelbefen.Web.DTO.Specs;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

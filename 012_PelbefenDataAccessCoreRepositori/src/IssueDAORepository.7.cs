@@ -3,7 +3,6 @@ using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.HelpDdesk;

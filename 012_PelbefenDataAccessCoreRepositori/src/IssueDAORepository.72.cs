@@ -12,15 +12,7 @@ using Pelbefen.DataAccess.Entities.Models;
 
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Extensions;
-using Pelbefen.Web.DTO.HelpDesk.ActivityEvent;
-using Pelbefen.Web.DTO.HelpDesk.Attachment;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.HelpDesk.Request.Base;
-using Pelbefen.Web.DTO.HelpDesk.Request.ChangeRequest;
-using Pelbefen.Web.DTO.HelpDesk.Request.IncidentTicket;
-using Pelbefen.Web.DTO.HelpDesk.Request.ProblemRecord;
-using Pelbefen.Web.DTO.HelpDesk.Sla;
 using Pelbefen.Web.DTO.HelpDesk;
 
 using System.Data.Common;
@@ -32,7 +24,6 @@ using Npgsql;
 
 using System.Data;
 
-using static Pelbefen.Utilities.JsonSerializerUtility;
 
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Microsoft.EntityFrameworkCore.Storage;

@@ -1,15 +1,7 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Extensions;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Approvals;
-using Pelbefen.DataAccess.Entities.Models.Connectors;
-using Pelbefen.DataAccess.Entities.Models.Core;
-using Pelbefen.DataAccess.Entities.Models.Forms;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk.Widget;
-using Pelbefen.DataAccess.Entities.Models.Support;
 using Pelbefen.DataAccess.Entities.Models.Translations;
-using Pelbefen.DataAccess.Entities.Models.Workflows;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Shared;
@@ -21,7 +13,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
         public async Task<IssueStatusStatisticViewWidgetDto> GetIssueStatusStatisticViewWidgetDataAsync(GetIssueStatusStatisticViewWidgetDataQuery dataQuery)
         {

@@ -1,10 +1,6 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.Core.Filtering;
-using Pelbefen.Core.Ordering;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Interfaces;
-using Pelbefen.DataAccess.Entities.Interfaces;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using System;

@@ -1,24 +1,15 @@
 using AutoMapper;
-using CS.Utilities.Mapper.AutoMapper;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.Dao.Common;
-using Pelbefen.DataAccess.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Interfaces;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain;
-using Pelbefen.Domain.Constants.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Helpers.Extensions;
-using Pelbefen.Services.CQRS.Common.Command;
-using Pelbefen.Web.DTO.Base;
-using Pelbefen.Web.DTO.ViewModels.Common;
 using System.Linq.Dynamic.Core;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
         public async Task<List<ELRENOEnovaReportItem>> GetELRENOEnovaReportData(string userId, DateTime dateFrom, DateTime dateTo,
             List<Guid> categoryIds, List<Guid> ouIds)

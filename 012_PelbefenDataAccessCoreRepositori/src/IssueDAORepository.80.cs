@@ -4,17 +4,12 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Entities.Shared.FEEntities;
-using Pelbefen.Shared.DynamicQuery;
-using Pelbefen.Utilities.Models;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using System.Linq.Expressions;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Shared;
-using Pelbefen.Domain.Entities.Geolocation;
 using System.Net.Mail;
-using Pelbefen.DataAccess.Entities.CustomModels;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

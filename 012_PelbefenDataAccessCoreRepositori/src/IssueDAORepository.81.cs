@@ -3,19 +3,12 @@ using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.Auth;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Enum.HelpDdesk;
-using Pelbefen.Shared.RequestObject.HelpDesk.Attribute;
-using Pelbefen.Shared.RequestObject.HelpDesk.FrmValueObject;
-using Pelbefen.Shared.RequestObject.HelpDesk.Issue;
 using Pelbefen.Utilities;
-using Pelbefen.Web.DTO.HelpDesk.Attribute;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using System.Data;
 using System.Linq.Dynamic.Core;
-using AttributeValue = Pelbefen.Web.DTO.HelpDesk.Attribute.AttributeValue;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -7,20 +7,15 @@ using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.Audit;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using LinqKit;
-using Pelbefen.ExceptionHandling.Exceptions;
-using Pelbefen.InstanceInfo;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.DataQueries.Helpers;
 using Pelbefen.Web.DTO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Pelbefen.Utilities.DataQueries.Extensions;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

@@ -9,15 +9,13 @@ using System.Linq.Expressions;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Kendo.Mvc.UI;
 using Pelbefen.Web.DTO.HelpDesk;
-using Pelbefen.DataAccess.Core.Helpers.Expressions;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.Web.DTO.Enums;
 using Pelbefen.Shared;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
+    public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
         #region Public Methods
 

@@ -2,11 +2,8 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.EFContext;
-using Pelbefen.DataAccess.Entities.Extensions;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Utilities.Logger;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

@@ -9,13 +9,10 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Core.Utilities;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.ExtensionMethods;
-using Pelbefen.Utilities.ExtensionMethods.GeneralExtensions;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

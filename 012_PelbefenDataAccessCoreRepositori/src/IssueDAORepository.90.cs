@@ -2,18 +2,12 @@ using LinqKit;
 
 using Microsoft.EntityFrameworkCore;
 
-using Pelbefen.DataAccess.Core.DbContext;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.DataTransfer.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.Shared;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Entities.Enums.Domain;
-using Pelbefen.Shared.Exceptions.Issue;
-using Pelbefen.Utilities.Exceptions;
 using Pelbefen.Utilities.Extensions;
 
 using System.Linq.Expressions;

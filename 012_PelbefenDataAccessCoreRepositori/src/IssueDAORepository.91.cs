@@ -1,9 +1,7 @@
-using AutoMapper.Extensions.ExpressionMapping;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Core.Extensions;
-using Pelbefen.DataAccess.Entities.Models.Extensions;
 using LinqKit;
 using Pelbefen.DataAccess.Core.Helpers;
 using Kendo.Mvc.Extensions;

@@ -2,18 +2,11 @@ using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Interfaces.Common;
-using Pelbefen.DataAccess.Entities.DataContext;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Web.DTO.HelpDesk;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
-using Pelbefen.Web.DTO.PMC.Mutation;
-using Pelbefen.Shared.Attributes;
-using Pelbefen.Shared.Enums;
-using Pelbefen.Shared.ModuleHelpers.HelpDdesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.PMC.WOMO.WorkTime.ApproveList.Queries;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using System;
 using System.Collections.Generic;
@@ -23,19 +16,10 @@ using System.Linq.Expressions;
 using System.Threading.Tasks;
 using System.Security.Cryptography;
 using System.Text;
-using Pelbefen.DataAccess.Core.Repositories.Interfaces;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Common.Queries;
-using Pelbefen.Web.DTO.Common.Mutations;
-using Pelbefen.Web.DTO.Backend.Mutation.Mutation.PMC;
-using Pelbefen.Web.DTO.WOMO.Scheduling;
-using Pelbefen.Web.DTO.PMC;
 using Pelbefen.Domain.Entities;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Entities.Models.WOMO;
-using Pelbefen.DataAccess.Entities.Models.Common;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
-using Pelbefen.DataAccess.Entities.Models.WOMO.Scheduling;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -1,25 +1,15 @@
 using AutoMapper;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.Core;
-using Pelbefen.Core.Models;
-using Pelbefen.DataAccess.Core.Config;
-using Pelbefen.DataAccess.Core.Exceptions;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Extensions;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.CMDB;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.Transports;
-using Pelbefen.PortalCore.Entities;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Enums;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Linq.Dynamic.Core;
@@ -27,7 +17,7 @@ using System.Linq.Expressions;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public partial class IssueDAORepository(EntityContext context, IMapper mapper) : CRUDDAORepository<Issue, IssueEF>(context, mapper)
+public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 {
     /// <summary>
     /// Returns one row per non-template issue that has at least one on-time SLA entry, after query

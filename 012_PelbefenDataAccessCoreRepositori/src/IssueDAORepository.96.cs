@@ -1,19 +1,11 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Extensions;
-using Pelbefen.DataAccess.Core.Helper;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Contexts;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Configs;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.DTO.Request.Common;
-using Pelbefen.DTO.Request.Filter;
-using Pelbefen.DTO.Response.Common;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Constants;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Utilities.Extensions.ListExtensions;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using System;
@@ -24,13 +16,8 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public class IssueDAORepository(
-    IUnitOfWork unitOfWork,
-    IAppDbContext pelbefenContext,
-    IUserFilterSettingDAORepository userFilterSettings,
-    IAsyncCrudService crudService,
-    IAsyncDictionaryService dictionaryService)
-	: CRUDDAORepository<Issue, IssueEF>(unitOfWork, pelbefenContext, userFilterSettings, crudService, dictionaryService)
+public partial class IssueDAORepository
+	: CRUDDAORepository<Issue, IssueEF>
 {
 	public async Task AddCustomDataSourceIssueFieldsAsync(List<IssueGridInlineDto> entities, List<string> visibleColumns, List<AttributeDefinitionEF> attributes)
 	{

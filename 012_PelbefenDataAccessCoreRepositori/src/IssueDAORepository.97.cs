@@ -7,7 +7,6 @@ using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Utilities.Helper;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,8 @@
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Context;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
 using Pelbefen.DataAccess.Entities.Models.Translations;
-using Pelbefen.DataAccess.Entities.Models.UsersAndCo;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.HelpDesk.Issue;

@@ -2,13 +2,12 @@ using AutoMapper;
 
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Enums;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public class IssueDAORepository(EntityContext context, IMapper mapper)
+public partial class IssueDAORepository(EntityContext context, IMapper mapper)
 		 : CRUDDAORepository<Issue, IssueEF>(context, mapper)
 {
 	#region Filter attribute names

@@ -9,17 +9,12 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Shared;
-using Pelbefen.Domain.Entities.GeoLocation;
-using Pelbefen.Domain.Entities.Helpdesk;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Web.DTO.GeoLocation;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.Recipient;
 using Domain = Pelbefen.Domain.Entities;
 using LinqKit;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.DataAccess.Entities.Models.Translations;
-using Pelbefen.Web.DTO.HelpDesk.Prioritization;
 using Pelbefen.Domain.Entities.Forms;
 
 namespace Pelbefen.DataAccess.Core.Repositories
@@ -51,11 +46,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     DefinitionId = (Guid?)x.DefinitionId,
                     AttributeName = x.Definition.Name,
                     Label = x.Definition.Label.Entries.FirstOrDefault(l => l.LanguageCode == (int)_context.UserLanguage).Text,
-                    Value = x.DataType == AttributeDataType.Bool ? x.BitValue.GetValueOrDefault().ToString()
+                    Value = x.DataType == AttributeDataType.Bit ? x.BitValue.GetValueOrDefault().ToString()
                 : x.DataType == AttributeDataType.DateTime && x.DateTimeValue.HasValue ? (x.Definition.ControlType == 2 ? x.DateTimeValue.GetValueOrDefault().ToString("yyyy-MM-dd") : (x.Definition.ControlType == 3 ? x.DateTimeValue.GetValueOrDefault().ToString("HH:mm") : x.DateTimeValue.GetValueOrDefault().ToString("yyyy-MM-dd HH:mm")))
                 : x.DataType == AttributeDataType.Dictionary ? (x.DictionaryValue.FullPathValue ?? x.DictionaryValue.Value)
                 : x.DataType == AttributeDataType.DictionaryText ? (x.Definition.DictionaryDefinition.Values.Where(dv => dv.Value == x.StringValue).Select(dv => dv.FullPathValue).FirstOrDefault() ?? x.StringValue)
-                : x.DataType == AttributeDataType.Number ? x.NumericValue.Value.ToString("R")
+                : x.DataType == AttributeDataType.Numeric ? x.NumericValue.Value.ToString("R")
                 : x.DataType == AttributeDataType.Decimal ? x.DecimalValue.ToString() + (x.Definition.Currency != null && x.Definition.Currency != "" ? " " + x.Definition.Currency : "")
                 : x.DataType == AttributeDataType.Text ? x.StringValue
                 : "",
@@ -136,11 +131,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     {
                         Name = y.Definition.Name,
                         Label = y.Definition.Label.Entries.FirstOrDefault(z => z.LanguageCode == (int)_context.UserLanguage).Text,
-                        Value = y.DataType == AttributeDataType.Bool ? y.BitValue.GetValueOrDefault().ToString()
+                        Value = y.DataType == AttributeDataType.Bit ? y.BitValue.GetValueOrDefault().ToString()
                             : y.DataType == AttributeDataType.DateTime && y.DateTimeValue.HasValue ? (y.Definition.ControlType == 2 ? y.DateTimeValue.GetValueOrDefault().ToString("yyyy-MM-dd") : (y.Definition.ControlType == 3 ? y.DateTimeValue.GetValueOrDefault().ToString("HH:mm") : y.DateTimeValue.GetValueOrDefault().ToString("yyyy-MM-dd HH:mm")))
                             : y.DataType == AttributeDataType.Dictionary ? (y.DictionaryValue.FullPathValue ?? y.DictionaryValue.Value)
                             : y.DataType == AttributeDataType.DictionaryText ? (y.Definition.DictionaryDefinition.Values.Where(dv => dv.Value == y.StringValue).Select(dv => dv.FullPathValue).FirstOrDefault() ?? y.StringValue)
-                            : y.DataType == AttributeDataType.Number ? y.NumericValue.ToString()
+                            : y.DataType == AttributeDataType.Numeric ? y.NumericValue.ToString()
                             : y.DataType == AttributeDataType.Decimal ? y.DecimalValue.ToString()
                             : y.DataType == AttributeDataType.Text ? y.StringValue
                             : "",
@@ -237,11 +232,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     {
                         Name = y.Definition.Name,
                         Label = y.Definition.Label.Entries.FirstOrDefault(z => z.LanguageCode == (int)_context.UserLanguage).Text,
-                        Value = y.DataType == AttributeDataType.Bool ? y.BitValue.GetValueOrDefault().ToString()
+                        Value = y.DataType == AttributeDataType.Bit ? y.BitValue.GetValueOrDefault().ToString()
                             : y.DataType == AttributeDataType.DateTime && y.DateTimeValue.HasValue ? (y.Definition.ControlType == 2 ? y.DateTimeValue.GetValueOrDefault().ToString("yyyy-MM-dd") : (y.Definition.ControlType == 3 ? y.DateTimeValue.GetValueOrDefault().ToString("HH:mm") : y.DateTimeValue.GetValueOrDefault().ToString("yyyy-MM-dd HH:mm")))
                             : y.DataType == AttributeDataType.Dictionary ? (y.DictionaryValue.FullPathValue ?? y.DictionaryValue.Value)
                             : y.DataType == AttributeDataType.DictionaryText ? y.StringValue
-                            : y.DataType == AttributeDataType.Number ? y.NumericValue.ToString()
+                            : y.DataType == AttributeDataType.Numeric ? y.NumericValue.ToString()
                             : y.DataType == AttributeDataType.Decimal ? y.DecimalValue.ToString()
                             : y.DataType == AttributeDataType.Text ? y.StringValue
                             : "",

@@ -4,10 +4,8 @@ using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.Analytics;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.Analytics.DataPipelineLog;
 using Pelbefen.Web.DTO.HelpDesk.IssueHttpRequestHistory;
 
 namespace Pelbefen.DataAccess.Core.Repositories

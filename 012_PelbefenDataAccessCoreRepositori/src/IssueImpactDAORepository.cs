@@ -2,13 +2,10 @@ using AutoMapper;
 
 using Microsoft.EntityFrameworkCore;
 
-using Pelbefen.DataAccess.Core.Factories;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Repositories;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Shared.Exceptions.DataAccess;
 using Pelbefen.Utilities.DataQueries;
 
 using System;

@@ -4,18 +4,12 @@ using Microsoft.EntityFrameworkCore;
 
 using Kendo.Mvc;
 using Pelbefen.DataAccess.Core.Extensions;
-using Pelbefen.DataAccess.Core.Factories;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Mappers.Helpers;
-using Pelbefen.DataAccess.Core.Mappers.HelpDesk;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Repositories;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Shared.Exceptions.DataAccess;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.Core.Basic.Translated;
 using Pelbefen.Web.DTO.HelpDesk.IssuePreview;
 
 using System;

@@ -4,8 +4,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.HelpDesk.Activity;
-using Pelbefen.Domain.Entities.HelpDesk.Settings;
 using Pelbefen.Utilities.DataQueries;
 using LinqKit;
 

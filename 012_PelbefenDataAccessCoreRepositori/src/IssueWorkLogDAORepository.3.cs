@@ -4,23 +4,13 @@ using Kendo.Mvc;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Context;
-using Pelbefen.DataAccess.Entities.DAO;
-using Pelbefen.DataAccess.Entities.Horizon.Attributes;
-using Pelbefen.DataAccess.Entities.Horizon.Current;
-using Pelbefen.DataAccess.Entities.HorizonView.Definition;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Extensions;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.HorizonCore.Attributes;
-using Pelbefen.Shared.Enums.HelpDesk;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.IssueWorkLog;
-using Pelbefen.Web.DTO.HorizonViewDefinition;
-using Pelbefen.Web.DTO.Person;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -5,27 +5,12 @@ using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Interfaces;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataMapping.Utilities;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.HelpDesk.Issue;
-using Pelbefen.DTO.Extensions;
-using Pelbefen.PermissionEngine.Models.Enums;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Utilities.Helpers;
-using Pelbefen.Utilities.Managers;
-using Pelbefen.Utilities.Managers.NonGeneratedEnumCacheManager;
-using Pelbefen.Utilities.Models;
-using Pelbefen.Web.Core.Extensions.Mappers;
-using Pelbefen.Web.DTO.ActivityTracker;
-using Pelbefen.Web.DTO.General;
-using Pelbefen.Web.DTO.HelpDesk.DocumentLink;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.HelpDesk.IssueWorklog;
 using Pelbefen.Web.DTO.HelpDesk.IssueWorkLog;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using System;
@@ -35,7 +20,7 @@ using System.Linq.Expressions;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public class IssueWorkLogDAORepository : CRUDDAORepository<IssueWorkLog, IssueWorkLogEF>
+public partial class IssueWorkLogDAORepository : CRUDDAORepository<IssueWorkLog, IssueWorkLogEF>
 {
     /// <summary>
     /// Gets the kendo grid extended model.

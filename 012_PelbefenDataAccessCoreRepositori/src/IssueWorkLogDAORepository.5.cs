@@ -3,30 +3,21 @@ using System.Linq.Expressions;
 using AutoMapper;
 using AutoMapper.QueryableExtensions;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.DataContext;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Security;
 using Pelbefen.DataAccess.Core.Services.ReportFilters;
-using Pelbefen.DataAccess.Core.Services.ReportTimeDistributors;
-using Pelbefen.DataAccess.Core.Utilities;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.DataQueryResponse;
 using Pelbefen.Web.DTO.HelpDesk.IssueWorkLog;
-using Pelbefen.Web.DTO.HelpDesk.IssueWorkType;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using Pelbefen.Web.DTO.Reports.ReportDefinition;
-using Pelbefen.Web.DTO.Reports.ReportDefinitionConfig.FilterConfigTypes;
-using Pelbefen.Web.DTO.Reports.ReportDefinitionConfig.IssueWorkTypeWorkTimeChartDefinition;
-using Pelbefen.Web.DTO.SystemConfiguration;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
-public partial class IssueWorkLogDAORepository(PelbefenContextBase context) : CRUDDAORepository<IssueWorkLog, IssueWorkLogEF>(context)
+public partial class IssueWorkLogDAORepository : CRUDDAORepository<IssueWorkLog, IssueWorkLogEF>
 {
     public async Task<IQueryable<IssueWorkLogEF>> BuildReportQuery(
         Guid? reportId,

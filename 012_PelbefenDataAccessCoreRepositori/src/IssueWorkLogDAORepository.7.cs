@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Extensions;
 using System;

@@ -6,10 +6,8 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
-using Pelbefen.Domain.Entities.AccessLevels.Rights;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.HelpDesk.Reports;
 using System.Linq.Expressions;
 
 namespace Pelbefen.DataAccess.Core.Repositories;

@@ -12,7 +12,6 @@ using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Utilities.Specifications;
-using Pelbefen.Web.DTO.Common.Responses;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.Queries;
 using System.Linq.Dynamic.Core;

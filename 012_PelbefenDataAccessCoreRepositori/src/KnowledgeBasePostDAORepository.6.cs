@@ -11,7 +11,6 @@ using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.Queries;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.Domain.Repositories;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 
 namespace Pelbefen.DataAccess.Core.Repositories

@@ -3,15 +3,12 @@ using LinqKit;
 using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Mappings.Domain;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.BusinessRules.Rules;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost;
-using Pelbefen.Web.DTO.HelpDesk.Ticket;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +22,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
     /// Repository for managing knowledge base posts in the HelpDesk system.
     /// Provides filtered queries, DTO mapping and lookups of persons related to knowledge base posts.
     /// </summary>
-    public class KnowledgeBasePostDAORepository : CRUDDAORepository<KnowledgeBasePost, KnowledgeBasePostEF>
+    public partial class KnowledgeBasePostDAORepository : CRUDDAORepository<KnowledgeBasePost, KnowledgeBasePostEF>
     {
         /// <summary>
         /// Retrieves a paginated list of knowledge base posts based on the specified query parameters asynchronously.

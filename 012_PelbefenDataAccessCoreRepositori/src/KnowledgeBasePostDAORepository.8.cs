@@ -9,10 +9,7 @@ using Pelbefen.Domain.Specifications.KnowledgeBases;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Specifications;
-using Pelbefen.Web.DTO.HelpDesk.Filters;
-using Pelbefen.Web.DTO.HelpDesk.Filters.Helpers;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.Queries;
-using Pelbefen.Web.DTO.Translation.Helpers;
 using System.Security.Cryptography;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.DataAccess.Core.Helpers;
@@ -21,8 +18,8 @@ using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public class KnowledgeBasePostDAORepository(HorizonSystem horizonSystem) 
-        : CRUDDAORepository<KnowledgeBasePost, KnowledgeBasePostEF>(horizonSystem)
+    public partial class KnowledgeBasePostDAORepository 
+        : CRUDDAORepository<KnowledgeBasePost, KnowledgeBasePostEF>
     {
         public async Task<DataAccessResult<KnowledgeBasePostSummaryDto>> GetPostsForIssueCategoryAsync(Guid issueCategoryId, string? searchText, List<KnowledgeBaseDataAccessLevel> accesslevels, DataQuery dataQuery)
         {

@@ -31,23 +31,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
 
         /// <summary>
-        /// Lists only top-level posts, meaning those with no parent, then applies the access-level
-        /// and paging rules of the base overload.
-        /// </summary>
-        public async Task<DataAccessResult<KnowledgeBasePostSummaryDto>> GetAllAsync(
-            List<KnowledgeBaseDataAccessLevel> accesslevels,
-            DataQuery dataQuery)
-        {
-            var query = GetEntityRepository()
-                .Where(x => x.ParentId == null)
-                .Where(x => 
-                    x.PostStatus.SystemStatusCode != (int?)EKnowledgeBasePostStatus.Archived ||
-                    x.PostStatus.SystemStatusCode == (int?)EKnowledgeBasePostStatus.Deployed);
-
-            return await GetAllAsync(query, accesslevels, dataQuery);
-        }
-
-        /// <summary>
         /// Uses ArchiveDate, not the status code. A missing post reports false.
         /// </summary>
         public async Task<bool> IsArchivedAsync(Guid postId)

@@ -5,7 +5,6 @@ using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Helpdesk;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePostMarking;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Security.AccessControl;
 using System.Threading.Tasks;
 using AutoMapper;
-using Pelbefen.DataAccess.Core.Interfaces;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Tags;

@@ -5,24 +5,18 @@ using Kendo.Mvc.UI;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Query.Internal;
 using Pelbefen.DataAccess.Core.Extensions;
-using Pelbefen.DataAccess.Core.Extensions.Services.TenantService;
-using Pelbefen.DataAccess.Core.Filters;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Interfaces.Common;
-using Pelbefen.DataAccess.Core.Interfaces.OrganizationStructure;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Web.DTO.Core.LocationStructure;
-using Pelbefen.DataAccess.Core.Filters.Services;
 using Pelbefen.Domain.Specifications.OrganizationalStructures;
 using Pelbefen.Web.DTO.Core.LocationStructure.Queries;
 using AutoMapper;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
 using ExpressionExtensions = System.Linq.Dynamic.Core.ExpressionExtensions;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
-using Pelbefen.Domain.Entities.Criterion;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

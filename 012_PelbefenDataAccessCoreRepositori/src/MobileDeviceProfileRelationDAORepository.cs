@@ -4,7 +4,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile;
-using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.DataAccess.Core.Repositories;

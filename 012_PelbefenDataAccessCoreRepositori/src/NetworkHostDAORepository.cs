@@ -4,7 +4,6 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.Enums;
 using Pelbefen.Domain.Entities.Networking;
 using Pelbefen.Utilities.DataQueries;
 using System.Linq.Expressions;

@@ -1,12 +1,9 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
-using Pelbefen.Domain.Entities.AttributeValues;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Issues;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Specifications.Issues;
 using Pelbefen.Domain.Specifications.Organizations;
@@ -18,21 +15,10 @@ using System.Linq;
 using System.Linq.Dynamic.Core;
 using Pelbefen.Shared;
 using System.Threading.Tasks;
-using Pelbefen.Domain.Specifications.AccessManagement;
-using Pelbefen.Domain.Entities.AccessManagement;
 using Pelbefen.Web.DTO.Core.Organization;
-using Pelbefen.DataAccess.Entities.Views;
-using static Pelbefen.DataAccess.Core.Helpers.DataFilterBuilderExtension;
 using AutoMapper;
-using Pelbefen.Domain.Entities.Attachments.Documents;
 using Pelbefen.Web.DTO.Core.Organization.Queries;
-using Pelbefen.Web.DTO.Core.Issue.Filters.Views;
-using Pelbefen.Web.DTO.Core.Organization.Filters.Views;
-using Pelbefen.Utilities.Parsers;
-using Pelbefen.DataAccess.Entities.EntityConfiguration.Seeding;
 using System.Resources;
-using Pelbefen.DataAccess.Core.Helpers.Interfaces;
-using Pelbefen.Utilities.CollectionHelpers;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -1,8 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Common.DTO;
-using Pelbefen.Domain.Common.Enums;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Utilities.DataQueries;
 using System;

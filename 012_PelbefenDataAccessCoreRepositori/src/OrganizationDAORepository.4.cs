@@ -1,63 +1,17 @@
 using AutoMapper;
-using DevExtreme.AspNet.Data.ResponseModel;
-using Interfaces.Repository;
 using LinqKit;
 using Microsoft.AspNetCore.Http;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using Pelbefen.Core;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Contracts;
 using Pelbefen.DataAccess.Core.Repositories.Models;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Attributes;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
-using Pelbefen.Domain.Entities.Addresses;
-using Pelbefen.Domain.Entities.Addresses.ValueObjects;
-using Pelbefen.Domain.Entities.Attributes;
-using Pelbefen.Domain.Entities.Authorization;
-using Pelbefen.Domain.Entities.Authorization.Access.People;
-using Pelbefen.Domain.Entities.Camp;
-using Pelbefen.Domain.Entities.Camp.Ports;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Core.Attributes;
-using Pelbefen.Domain.Entities.Core.Attributes.RegexCheck;
-using Pelbefen.Domain.Entities.Core.Contacts;
-using Pelbefen.Domain.Entities.Core.Default_Data;
-using Pelbefen.Domain.Entities.Core.Organizations;
-using Pelbefen.Domain.Entities.Extra;
-using Pelbefen.Domain.Entities.ExtraX;
-using Pelbefen.Domain.Entities.ExtraX.Files;
-using Pelbefen.Domain.Entities.Files;
-using Pelbefen.Domain.Entities.FinancialAccounting;
-using Pelbefen.Domain.Entities.FinancialAccounting.Currencies;
 using Pelbefen.Domain.Entities.Organizations;
-using Pelbefen.Domain.Entities.Persons;
-using Pelbefen.Domain.Entities.Projects;
-using Pelbefen.Domain.Entities.Projects.Common;
-using Pelbefen.Domain.Entities.Projects.ProjectActivityCode;
-using Pelbefen.Domain.Entities.Projects.Teams;
-using Pelbefen.Domain.Entities.StoredQueries;
-using Pelbefen.Domain.Entities.Support;
-using Pelbefen.Domain.Entities.SupportClub;
-using Pelbefen.Domain.Entities.SupportLine;
-using Pelbefen.Domain.Entities.Visits;
-using Pelbefen.Domain.Entities.Visits.AccessHistory;
-using Pelbefen.Domain.Entities.Visits.CarWashProgram;
-using Pelbefen.Domain.Entities.Visits.GateScanners;
-using Pelbefen.Domain.Entities.Visits.Histories.References;
-using Pelbefen.Domain.Entities.Visits.Hosts;
-using Pelbefen.Domain.Entities.WebSettings;
-using Pelbefen.Domain.Entities.WebSettings.WebAppUsers;
-using Pelbefen.Domain.Entities.WebSettings.WebAppUsers.WebAppUserAccess;
-using Pelbefen.Utilities.Helpers;
-using Pelbefen.Utilities.Logging;
-using Pelbefen.Utilities.StringLocalization;
-using Pelbefen.Web.DTO.Core.Organization.Commands.Deactivations;
-using Pelbefen.Web.DTO.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -72,7 +26,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
     /// plus sample data for the deputy-approval screens built from live organization and person
     /// rows.
     /// </summary>
-    public class OrganizationDAORepository : CRUDDAORepository<Organization, OrganizationEF>
+    public partial class OrganizationDAORepository : CRUDDAORepository<Organization, OrganizationEF>
     {
         /// <summary>
         /// Returns one page of organizations with a Values dictionary of attribute name to

@@ -1,12 +1,8 @@
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Common.Database;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Converters;
-using Pelbefen.DataAccess.Entities.Enums;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Organizations;
-using Pelbefen.Domain.Enums;
 using System.Linq.Expressions;
 
 namespace Pelbefen.DataAccess.Core.Repositories

@@ -11,7 +11,6 @@ using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Core.Organization;
 using System.Linq.Dynamic.Core;
-using Z.Linq.Extensions;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -1,14 +1,11 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.core.Repositories;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Common;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Specifications.OrganizationTypes;
-using Pelbefen.Domain.Specifications.Organizations.OrganizationRelations_Specification;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Specifications;
 using System.Linq.Expressions;

@@ -5,39 +5,27 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using AutoMapper.QueryableExtensions;
-using Pelbefen.DataAccess.Base;
-using Pelbefen.DataAccess.Core.Mapping.Profiles.Person;
-using Pelbefen.DataAccess.Core.Repositories.Base;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Core.Person.Queries;
-using Pelbefen.DataAccess.Entities.Common;
 using System.Linq.Expressions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Shared;
-using Pelbefen.DataAccess.Core.Repositories.Base.Interface;
 using System.Threading.Tasks;
-using Pelbefen.Web.DTO.Core.Company.Queries;
-using Pelbefen.Domain.Entities.Core.Person;
-using Pelbefen.DataAccess.Core.Mapping.Profiles.JiraUser;
-using Pelbefen.Domain.Entities.Core.JiraUser;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.DataAccess.Entities.Interfaces;
 using System.Net.Mail;
-using Pelbefen.Web.DTO.Core.AccessLevels.AssignmentLevels;
-using static Pelbefen.Web.DTO.Constants.AccessRoleConstants;
 
 #endregion
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-	public class PersonDAORepository : CRUDDAORepository<Pelbefen.Domain.Entities.Users.Person, PersonEF>
+	public partial class PersonDAORepository : CRUDDAORepository<Pelbefen.Domain.Entities.Users.Person, PersonEF>
 	{
 		// Prepares the bulk disable/enable for Persons that are SuperAdmins
 		// 1. Fetches the "System Basic Settings" configuration.
@@ -494,7 +482,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 				if (dataQuery.Language.HasValue == false)
 				{
 					// filter for getting all available items of the person instead of the translated ones
-					dataQuery.Language = LanguageCode.EN;
+					dataQuery.Language = LanguageCode.EN_US;
 				}
 
 				// A view definition coming from the access levels takes precedence over the one in

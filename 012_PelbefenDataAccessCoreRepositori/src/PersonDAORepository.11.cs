@@ -8,7 +8,6 @@ using Pelbefen.DataAccess.Entities.Models.UserSettings;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
 using Pelbefen.Shared.UIConfiguration;
-using Pelbefen.Shared.Utilities;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Core.Person.Queries;
@@ -19,7 +18,7 @@ namespace Pelbefen.DataAccess.Core.Repositories;
 /// <summary>
 /// Repository for Person with read queries shaped for the inline-editable persons grid.
 /// </summary>
-public class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
+public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
 {
     /// <summary>
     /// Returns one page of people for the grid plus the total count. Optional parts are loaded only
@@ -212,12 +211,12 @@ public class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
             {
                 ParentId = x.ParentId,
                 AttributeName = x.Definition.Name,
-                Value = x.DataType == AttributeDataType.Boolean ? x.BitValue.GetValueOrDefault().ToString() :
+                Value = x.DataType == AttributeDataType.Bit ? x.BitValue.GetValueOrDefault().ToString() :
                     (x.DataType == AttributeDataType.DateTime ? (x.DateTimeValue.HasValue ? x.DateTimeValue.GetValueOrDefault().ToString("yyyy-MM-dd HH:mm:ss") : string.Empty) :
                     (x.DataType == AttributeDataType.Dictionary ? x.DictionaryValue.FullPathValue :
                     (x.DataType == AttributeDataType.Text ? x.StringValue :
                     (x.DataType == AttributeDataType.Decimal ? x.DecimalValue.ToString() :
-                    (x.DataType == AttributeDataType.Number ? x.NumericValue.ToString() :
+                    (x.DataType == AttributeDataType.Numeric ? x.NumericValue.ToString() :
                     (x.DataType == AttributeDataType.String ? x.StringValue : ""))))))
             })
             .ToListAsync();

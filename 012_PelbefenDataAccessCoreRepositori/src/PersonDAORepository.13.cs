@@ -9,22 +9,16 @@ using AutoMapper.QueryableExtensions;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core;
-using Pelbefen.DataAccess.Core.NotMapped.Security;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.Domain.ValueObjects.Users;
-using Pelbefen.Shared.ProjectedResponses.Lookup;
-using Pelbefen.Shared.ProjectedResponses.Person;
-using Pelbefen.Shared.ProjectedResponses.User;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Repository.Models;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
-public partial class PersonDAORepository(EntityContext context) : CRUDDAORepository<Person, PersonEF>(context)
+public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
 {
     /// <summary>
     /// Returns protocol records for people, each with its custom attributes formatted as text and

@@ -1,9 +1,7 @@
 using AutoMapper;
-using InetCoreLogger;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Providers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Users;
@@ -14,11 +12,10 @@ using System.Collections.Generic;
 using System.Linq.Dynamic.Core;
 using System.Threading.Tasks;
 using System.Linq;
-using Pelbefen.DataAccess.Core.Repositories.Users;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
-    public partial class PersonDAORepository(EntityContext context, IMapper mapper, NLogLogger logger) : CRUDDAORepository<Person, PersonEF>(context, mapper, logger)
+    public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
     {
         public async Task<Person?> GetPersonByUserIdAsync(Guid id)
         {

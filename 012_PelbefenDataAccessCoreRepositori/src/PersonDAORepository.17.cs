@@ -4,7 +4,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Database;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

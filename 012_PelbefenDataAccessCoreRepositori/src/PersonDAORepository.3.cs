@@ -8,26 +8,18 @@ using Kendo.Mvc.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Utilities.Constants;
-using Pelbefen.DataAccess.Core.Services.Interfaces.Contracts;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.Shared.Enumerator;
 using Pelbefen.Domain.Entities.Roles;
 using Pelbefen.Shared;
 using Pelbefen.Domain.Entities.CMDB;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Core.Extensions;
-using Pelbefen.DataAccess.Entities.Models.CMDB;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Utilities.Helpers;
 using Pelbefen.Web.DTO.CMDB.Person.Queries;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using Pelbefen.Web.DTO.CMDB.Protocol;
-using Pelbefen.Domain.Entities.CMDB.Protocol;
-using Pelbefen.DataAccess.Core.Attributes;
-using Pelbefen.DataAccess.Entities.Models.CMDB.Protocol;
 using System.Linq.Dynamic.Core;
 
 #endregion

@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.Shared.Config;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using Pelbefen.Web.DTO.Core.FileResource;
 using Pelbefen.Web.DTO.Core.Person;
@@ -36,24 +35,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             });
 
             return await querable.ToListAsync();
-        }
-        /// <summary>
-        /// Prefers the display value of the department type and falls back to the free-text
-        /// department when no type is set. Returns null when the person does not exist.
-        /// </summary>
-        public async Task<PersonShortDataDto> GetPersonShortData(Guid personId)
-        {
-            var querable = _context.Person.Where(x => x.Id == personId).Select(x => new PersonShortDataDto()
-            {
-                PersonId = x.Id,
-                FullName = x.DisplayValue,
-                IdentificationNumber = x.IdentificationNumber,
-                Department = x.OrganizationPerson.FirstOrDefault() != null ? (x.OrganizationPerson.FirstOrDefault().DepartmentType != null 
-                ? x.OrganizationPerson.FirstOrDefault().DepartmentType.DisplayValue : x.OrganizationPerson.FirstOrDefault().Department)
-                : null
-            });
-
-            return await querable.FirstOrDefaultAsync();
         }
         public async Task<List<FileResourceDto>> GetPersonAttachments(Guid personId)
         {

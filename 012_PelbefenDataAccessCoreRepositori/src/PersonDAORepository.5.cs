@@ -3,24 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.CustomExceptions;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Views;
-using Pelbefen.Domain.Entities.Tickets;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Shared.Common;
-using Pelbefen.Utilities.Common;
-using Pelbefen.Web.DTO.Common.AssetManagement;
-using Pelbefen.Web.DTO.Common.AssetManagement.Rels;
-using Pelbefen.Web.DTO.Common.RelationGraph;
-using Pelbefen.Web.DTO.Common.RelationGraph.Request;
-using Pelbefen.Web.DTO.Common.Tickets;
-using Pelbefen.Web.DTO.Common.Tickets.Request;
-using AddressDTO = Pelbefen.Domain.Entities.Users.Address;
-using AttributeValueFilterGroup = Pelbefen.Domain.Entities.Common.AttributeValueFilterGroup;
-using ContactDTO = Pelbefen.Domain.Entities.Users.Contact;
 using PersonDTO = Pelbefen.Domain.Entities.Users.Person;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
@@ -267,11 +254,11 @@ public partial class PersonDAORepository : CRUDDAORepository<PersonDTO, PersonEF
                 // Formatting uses the current culture's calendar and separators.
                 return attributeValue.DateTimeValue?.ToString("yyyy-MM-dd HH:mm") ?? "";
             }
-            else if (attributeValue.Definition.ControlType == AttributeControlType.DatePicker)
+            else if (attributeValue.Definition.ControlType == AttributeControlType.Date)
             {
                 return attributeValue.DateTimeValue?.ToString("yyyy-MM-dd") ?? "";
             }
-            else if (attributeValue.Definition.ControlType == AttributeControlType.TimePicker)
+            else if (attributeValue.Definition.ControlType == AttributeControlType.Time)
             {
                 return attributeValue.DateTimeValue?.ToString("HH:mm") ?? "";
             }

@@ -1,6 +1,4 @@
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Contexts;
-using Pelbefen.DataAccess.Core.Conversions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
@@ -16,10 +14,7 @@ using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Specifications.Persons;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Core.Person;
-using Pelbefen.DataAccess.Core.Requests;
-using Pelbefen.Domain.Entities.Users.UserIdentity;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Extensions;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.PersonDuties;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Database;
 using System.ComponentModel.Design;
 
 namespace Pelbefen.DataAccess.Core.Repositories

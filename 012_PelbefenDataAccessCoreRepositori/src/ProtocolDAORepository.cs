@@ -8,7 +8,6 @@ using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AssetManagement.Protocols;
 using Pelbefen.Domain.Specifications.Protocols;
 using Pelbefen.Shared.AssetManagement;
-using Pelbefen.Shared.Helpers.Exceptions;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using Pelbefen.Web.DTO.CMDB.Protocol.Queries;

@@ -609,25 +609,25 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// </summary>
         public async Task<DataAccessResult<ReportDefinition>> GetAllWithNoSpanishName()
         {
-            var query = GetEntityRepository().Where(x => !x.Name.Entries.Any(e => (int)e.LanguageCode == (int)LanguageCode.Spanish)).AsNoTracking();
+            var query = GetEntityRepository().Where(x => !x.Name.Entries.Any(e => (int)e.LanguageCode == (int)LanguageCode.ES_ES)).AsNoTracking();
             return await GetAllAsync(query, new DataQuery());
         }
 
         public async Task<DataAccessResult<ReportDefinition>> GetAllWithNoFrenchName()
         {
-            var query = GetEntityRepository().Where(x => !x.Name.Entries.Any(e => (int)e.LanguageCode == (int)LanguageCode.French)).AsNoTracking();
+            var query = GetEntityRepository().Where(x => !x.Name.Entries.Any(e => (int)e.LanguageCode == (int)LanguageCode.FR_FR)).AsNoTracking();
             return await GetAllAsync(query, new DataQuery());
         }
 
         public async Task<DataAccessResult<ReportDefinition>> GetAllWithNoVietnameseName()
         {
-            var query = GetEntityRepository().Where(x => !x.Name.Entries.Any(e => (int)e.LanguageCode == (int)LanguageCode.Vietnamese)).AsNoTracking();
+            var query = GetEntityRepository().Where(x => !x.Name.Entries.Any(e => (int)e.LanguageCode == (int)LanguageCode.VI_VN)).AsNoTracking();
             return await GetAllAsync(query, new DataQuery());
         }
 
         public async Task<DataAccessResult<ReportDefinition>> GetAllWithNoDutchName()
         {
-            var query = GetEntityRepository().Where(x => !x.Name.Entries.Any(e => (int)e.LanguageCode == (int)LanguageCode.Dutch)).AsNoTracking();
+            var query = GetEntityRepository().Where(x => !x.Name.Entries.Any(e => (int)e.LanguageCode == (int)LanguageCode.NL_NL)).AsNoTracking();
             return await GetAllAsync(query, new DataQuery());
         }
 

@@ -7,7 +7,6 @@ using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.QueriesData;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
@@ -123,15 +122,15 @@ public class RuleActionTypeDAORepository : CRUDDAORepository<RuleActionType, Rul
 
         foreach (var transl in dbEntity.Name.Entries)
         {
-            if (transl.LanguageCode == LanguageCode.EN)
+            if (transl.LanguageCode == LanguageCode.EN_US)
             {
                 transl.Text = en;
             }
-            if (transl.LanguageCode == LanguageCode.PL)
+            if (transl.LanguageCode == LanguageCode.PL_PL)
             {
                 transl.Text = pl;
             }
-            if (transl.LanguageCode == LanguageCode.DE)
+            if (transl.LanguageCode == LanguageCode.DE_DE)
             {
                 transl.Text = de;
             }

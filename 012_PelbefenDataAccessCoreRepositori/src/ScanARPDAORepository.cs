@@ -7,7 +7,6 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
 using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan.Queries;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

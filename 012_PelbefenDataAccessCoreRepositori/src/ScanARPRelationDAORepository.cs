@@ -1,14 +1,12 @@
 using AutoMapper;
 using Kendo.Mvc;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Enums.AgentsInventory;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

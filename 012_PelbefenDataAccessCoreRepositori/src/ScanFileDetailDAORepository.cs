@@ -6,7 +6,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
 using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
-using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan.Queries;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.DataAccess.Core.Repositories

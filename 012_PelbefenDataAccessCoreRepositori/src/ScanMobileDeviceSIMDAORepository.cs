@@ -6,8 +6,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile;
-using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.AgentsInventory;

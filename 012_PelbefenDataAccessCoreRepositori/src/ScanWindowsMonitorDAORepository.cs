@@ -1,16 +1,11 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Extentions;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Mappers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Contracts;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans;
 using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans;
-using Pelbefen.Domain.DAOContracts;
 using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
-using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScans;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.DataAccess.Core.Repositories;

@@ -3,7 +3,6 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Scheduler;
-using Pelbefen.Domain.Entities.Core.Schedule;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

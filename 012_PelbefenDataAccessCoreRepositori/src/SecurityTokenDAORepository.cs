@@ -4,7 +4,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Core;
-using Pelbefen.Domain.Entities.Mail;
 using Pelbefen.Utilities.DataQueries;
 using System;
 using System.Linq;

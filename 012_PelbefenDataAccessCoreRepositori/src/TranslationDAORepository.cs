@@ -96,10 +96,10 @@ public class TranslationDAORepository : CRUDDAORepository<Translation, Translati
                 var value = (x.Value?.ToString() ?? "").ToString().ToUpper();
                 // A translation passes the filter when it has an entry in that language whose text
                 // contains the value.
-                if (x.Member == "TranslationPl") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.Pl && e.Text.ToUpper().Contains(value));
-                else if (x.Member == "TranslationEn") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.En && e.Text.ToUpper().Contains(value));
-                else if (x.Member == "TranslationDe") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.De && e.Text.ToUpper().Contains(value));
-                else if (x.Member == "TranslationEs") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.Es && e.Text.ToUpper().Contains(value));
+                if (x.Member == "TranslationPl") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.PL_PL && e.Text.ToUpper().Contains(value));
+                else if (x.Member == "TranslationEn") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.EN_US && e.Text.ToUpper().Contains(value));
+                else if (x.Member == "TranslationDe") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.DE_DE && e.Text.ToUpper().Contains(value));
+                else if (x.Member == "TranslationEs") return y => y.Entries.Any(e => e.LanguageCode == LanguageCode.ES_ES && e.Text.ToUpper().Contains(value));
                 // Members other than the four translation columns get no filter from this
                 // provider.
                 return null;
@@ -108,10 +108,10 @@ public class TranslationDAORepository : CRUDDAORepository<Translation, Translati
             {
                 // Sorting uses the text of the first entry in the requested language. A
                 // translation with no such entry sorts by a null text.
-                if (x.Member == "TranslationPl") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.Pl).Text;
-                else if (x.Member == "TranslationEn") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.En).Text;
-                else if (x.Member == "TranslationDe") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.De).Text;
-                else if (x.Member == "TranslationEs") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.Es).Text;
+                if (x.Member == "TranslationPl") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.PL_PL).Text;
+                else if (x.Member == "TranslationEn") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.EN_US).Text;
+                else if (x.Member == "TranslationDe") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.DE_DE).Text;
+                else if (x.Member == "TranslationEs") return y => y.Entries.FirstOrDefault(e => e.LanguageCode == LanguageCode.ES_ES).Text;
                 // Members other than the four translation columns get no sort from this provider.
                 return null;
             })

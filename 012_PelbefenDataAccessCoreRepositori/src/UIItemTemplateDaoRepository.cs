@@ -2,7 +2,6 @@ using Microsoft.EntityFrameworkCore;
 using AutoMapper;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.UIItemTemplates;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.UserSettings;
 using Pelbefen.Shared.Common;

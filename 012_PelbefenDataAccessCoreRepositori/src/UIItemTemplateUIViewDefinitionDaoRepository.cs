@@ -1,7 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using AutoMapper;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.UIItemTemplates;
 using Pelbefen.DataAccess.Entities.Models;
 
 namespace Pelbefen.DataAccess.Core.Repositories;

@@ -2,13 +2,9 @@ using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Interfaces;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Roles;
-using Pelbefen.Domain.Contracts;
 using Pelbefen.Domain.Entities.UserGroups;
-using Pelbefen.Domain.Interfaces;
-using Pelbefen.Domain.Interfaces.Common;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.DataAccess.Core.Repositories

@@ -1,5 +1,4 @@
 using Novell.Directory.Ldap;
-using Pelbefen.DevicesDiscovery.Domain.Extensions;
 using Pelbefen.Shared.Domain.Discovery;
 
 namespace Pelbefen.DevicesDiscovery.Domain.Infrastructure

@@ -45,7 +45,7 @@ namespace Pelbefen.Shared.Dashboards
             {
                 // IssueDetailsPanel appears here too, so an issue details panel can also be placed
                 // without a system type code.
-                if (!module.HasValue || module == MHModule.Helpdesk)
+                if (!module.HasValue || module == MHModule.HelpDesk)
                 {
                     yield return Announcement;
                     yield return ServicedeskNavigationPanel;
@@ -77,7 +77,7 @@ namespace Pelbefen.Shared.Dashboards
                 yield return Report;
             }
             // Other modules with a code yield nothing, so the result can be empty.
-            if (module == MHModule.Helpdesk && systemTypeCode.HasValue)
+            if (module == MHModule.HelpDesk && systemTypeCode.HasValue)
             {
                 yield return IssueDetailsPanel;
             }

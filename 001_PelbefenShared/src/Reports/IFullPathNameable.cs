@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Translating;
 
 namespace Pelbefen.Shared.Reports
 {

@@ -1,4 +1,3 @@
-using Pelbefen.Shared.ScheduledServices;
 
 namespace Pelbefen.Shared.WorkSchedules;
 

@@ -7,6 +7,7 @@ using Microsoft.Extensions.Logging;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
 using Pelbefen.DataAccess.Entities.Models.Translations;
+using DictionaryValueUserConditionalGroupEF = Pelbefen.DataAccess.Entities.Models.DictionaryValueUserConditionalGroupEF;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 
@@ -113,10 +114,10 @@ public sealed class ReferenceDataChangeInterceptor : DbTransactionInterceptor, I
         {
             var change = entry.State switch
             {
-                EntityState.Added => ItemChangeType.Added,
-                EntityState.Modified => ItemChangeType.Updated,
-                EntityState.Deleted => ItemChangeType.Removed,
-                _ => ItemChangeType.Updated
+                EntityState.Added => ItemChangeType.Create,
+                EntityState.Modified => ItemChangeType.Update,
+                EntityState.Deleted => ItemChangeType.Delete,
+                _ => ItemChangeType.Update
             };
 
             switch (entry.Entity)
@@ -128,9 +129,9 @@ public sealed class ReferenceDataChangeInterceptor : DbTransactionInterceptor, I
                     // A value change counts as an update of its dictionary. For non-added entries
                     // the original owner is marked too, so moving a value reports both
                     // dictionaries.
-                    Merge(state.Saving, BusinessObjectType.DictionaryDefinition, value.DictionaryDefinitionId, ItemChangeType.Updated);
+                    Merge(state.Saving, BusinessObjectType.DictionaryDefinition, value.DictionaryDefinitionId, ItemChangeType.Update);
                     if (entry.State != EntityState.Added)
-                        Merge(state.Saving, BusinessObjectType.DictionaryDefinition, (Guid)entry.OriginalValues[nameof(DictionaryValueEF.DictionaryDefinitionId)]!, ItemChangeType.Updated);
+                        Merge(state.Saving, BusinessObjectType.DictionaryDefinition, (Guid)entry.OriginalValues[nameof(DictionaryValueEF.DictionaryDefinitionId)]!, ItemChangeType.Update);
                     break;
                 case DictionaryValueUserConditionalGroupEF rule:
                     // Rules carry only a value id and are resolved to dictionaries below.
@@ -141,15 +142,15 @@ public sealed class ReferenceDataChangeInterceptor : DbTransactionInterceptor, I
                 case AttributeDefinitionEF attribute:
                     // Setting RemovedDate is reported as a removal, even though the row is only
                     // modified.
-                    Merge(state.Saving, BusinessObjectType.AttributeDefinition, attribute.Id, attribute.RemovedDate == null ? change : ItemChangeType.Removed);
+                    Merge(state.Saving, BusinessObjectType.AttributeDefinition, attribute.Id, attribute.RemovedDate == null ? change : ItemChangeType.Delete);
                     break;
                 case TranslationEF translation:
                     Merge(state.Saving, BusinessObjectType.Translation, translation.Id, change);
                     break;
                 case TranslationEntryEF translation:
-                    Merge(state.Saving, BusinessObjectType.Translation, translation.TranslationId, ItemChangeType.Updated);
+                    Merge(state.Saving, BusinessObjectType.Translation, translation.TranslationId, ItemChangeType.Update);
                     if (entry.State != EntityState.Added)
-                        Merge(state.Saving, BusinessObjectType.Translation, (Guid)entry.OriginalValues[nameof(TranslationEntryEF.TranslationId)]!, ItemChangeType.Updated);
+                        Merge(state.Saving, BusinessObjectType.Translation, (Guid)entry.OriginalValues[nameof(TranslationEntryEF.TranslationId)]!, ItemChangeType.Update);
                     break;
                 case OrganizationalStructureEF unit:
                     Merge(state.Saving, BusinessObjectType.OrganizationalUnit, unit.Id, change);
@@ -167,9 +168,9 @@ public sealed class ReferenceDataChangeInterceptor : DbTransactionInterceptor, I
             if (!valueIds.Remove(entry.Entity.Id))
                 continue;
 
-            Merge(state.Saving, BusinessObjectType.DictionaryDefinition, entry.Entity.DictionaryDefinitionId, ItemChangeType.Updated);
+            Merge(state.Saving, BusinessObjectType.DictionaryDefinition, entry.Entity.DictionaryDefinitionId, ItemChangeType.Update);
             if (entry.State != EntityState.Added)
-                Merge(state.Saving, BusinessObjectType.DictionaryDefinition, entry.Property(value => value.DictionaryDefinitionId).OriginalValue, ItemChangeType.Updated);
+                Merge(state.Saving, BusinessObjectType.DictionaryDefinition, entry.Property(value => value.DictionaryDefinitionId).OriginalValue, ItemChangeType.Update);
         }
 
         if (valueIds.Count == 0)
@@ -184,7 +185,7 @@ public sealed class ReferenceDataChangeInterceptor : DbTransactionInterceptor, I
             ? await query.ToListAsync(cancellationToken).ConfigureAwait(false)
             : query.ToList();
         foreach (var definitionId in definitionIds)
-            Merge(state.Saving, BusinessObjectType.DictionaryDefinition, definitionId, ItemChangeType.Updated);
+            Merge(state.Saving, BusinessObjectType.DictionaryDefinition, definitionId, ItemChangeType.Update);
     }
 
     /// <summary>
@@ -201,7 +202,7 @@ public sealed class ReferenceDataChangeInterceptor : DbTransactionInterceptor, I
             return;
 
         var key = (type, id);
-        if (!target.TryGetValue(key, out var existing) || change == ItemChangeType.Removed || existing == ItemChangeType.Updated)
+        if (!target.TryGetValue(key, out var existing) || change == ItemChangeType.Delete || existing == ItemChangeType.Update)
             target[key] = change;
     }
 

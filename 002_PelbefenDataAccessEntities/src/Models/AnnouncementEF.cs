@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Pelbefen.DataAccess.Entities.Models.Dashboards;
 using Pelbefen.DataAccess.Entities.Models.Translations;
+using Pelbefen.DataAccess.Entities.Models.Dashboards;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {

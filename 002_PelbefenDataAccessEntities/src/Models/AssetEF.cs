@@ -1,10 +1,11 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Conventions;
-using Pelbefen.DataAccess.Entities.Models.Licenses;
-using Pelbefen.DataAccess.Entities.Models.PhysicalInventory;
 using Pelbefen.DataAccess.Entities.ModelPartials;
 using System;
 using System.Collections.Generic;
+using Pelbefen.DataAccess.Entities.Models.Licenses;
+using Pelbefen.DataAccess.Entities.Models.PhysicalInventory;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {
@@ -192,8 +193,10 @@ namespace Pelbefen.DataAccess.Entities.Models
         /// <summary>
         /// Two collections of the same relation type; each must map to its own foreign key.
         /// </summary>
+        [InverseProperty(nameof(AssetRelationEF.Asset))]
         public ICollection<AssetRelationEF> AssetRelation { get; set; }
 
+        [InverseProperty(nameof(AssetRelationEF.ParentAsset))]
         public ICollection<AssetRelationEF> AssetRelationParent { get; set; }
 
         public bool Assigned { get; set; }

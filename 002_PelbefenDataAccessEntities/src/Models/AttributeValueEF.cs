@@ -44,13 +44,13 @@ public class AttributeValueEF<TParent> : HorizonEntityBase, IAttributeValue, IId
     {
         return DataType switch
         {
-            AttributeDataType.bit => BitValue,
-            AttributeDataType.datetime => DateTimeValue,
-            AttributeDataType.@int => NumericValue,
-            AttributeDataType.@decimal => DecimalValue,
-            AttributeDataType.nvarchar => StringValue,
-            AttributeDataType.text => StringValue,
-            AttributeDataType.uniqueident => DictionaryValueId,
+            AttributeDataType.Bit => BitValue,
+            AttributeDataType.DateTime => DateTimeValue,
+            AttributeDataType.Numeric => NumericValue,
+            AttributeDataType.Decimal => DecimalValue,
+            AttributeDataType.String => StringValue,
+            AttributeDataType.FormattedTextValue => StringValue,
+            AttributeDataType.DictionaryValue => DictionaryValueId,
             _ => null
         };
     }

@@ -4,7 +4,6 @@ using Pelbefen.Shared;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
-using static LinqToDB.Reflection.Methods.LinqToDB.Update;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {

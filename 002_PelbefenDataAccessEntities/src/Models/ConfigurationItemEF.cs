@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using System;
 using System.Collections.Generic;
 using Pelbefen.DataAccess.Entities.ModelPartials;
@@ -82,11 +83,13 @@ public class ConfigurationItemEF : HorizonEntityBase, IAttributeHolder<Configura
     /// <summary>
     /// Navigation property for configuration item relations where this CI is the child.
     /// </summary>
+    [InverseProperty(nameof(ConfigurationItemRelationEF.ChildConfigurationItem))]
     public ICollection<ConfigurationItemRelationEF> ConfigurationItemRelationChildConfigurationItem { get; set; }
 
     /// <summary>
     /// Navigation property for configuration item relations where this CI is the parent.
     /// </summary>
+    [InverseProperty(nameof(ConfigurationItemRelationEF.ParentConfigurationItem))]
     public ICollection<ConfigurationItemRelationEF> ConfigurationItemRelationParentConfigurationItem { get; set; }
 
     /// <summary>

@@ -1,9 +1,9 @@
 using LinqToDB.Mapping;
 using Pelbefen.DataAccess.Entities.ModelPartials;
-using Pelbefen.DataAccess.Entities.Models.TaskScheduler;
 using Pelbefen.Shared;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using Pelbefen.DataAccess.Entities.Models.TaskScheduler;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {

@@ -3,7 +3,6 @@ using Pelbefen.DataAccess.Entities.ModelPartials;
 using Pelbefen.Shared;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
-using static LinqToDB.Reflection.Methods.LinqToDB.Update;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {

@@ -1,8 +1,8 @@
 using LinqToDB.Mapping;
-using Pelbefen.DataAccess.Entities.Models.TaskScheduler;
 using Pelbefen.Shared;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
+using Pelbefen.DataAccess.Entities.Models.TaskScheduler;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {

@@ -4,7 +4,6 @@ using Pelbefen.DataAccess.Entities.Models.AgentsInventory;
 using Pelbefen.Shared;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
-using static LinqToDB.Reflection.Methods.LinqToDB.Update;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {

@@ -4,7 +4,6 @@ using Pelbefen.Shared;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
-using static LinqToDB.Reflection.Methods.LinqToDB.Update;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {
@@ -90,11 +89,13 @@ namespace Pelbefen.DataAccess.Entities.Models
         public string? PhoneNumber { get; set; }
 
         //relations
+        [InverseProperty(nameof(DocumentRelationEF.Document))]
         public virtual ICollection<DocumentRelationEF> DocumentRelationDocument { get; set; }
         /// <summary>
         /// DocumentRelationEF points at documents twice, as Document and as ParentDocument, which
         /// is why a document has two relation collections.
         /// </summary>
+        [InverseProperty(nameof(DocumentRelationEF.ParentDocument))]
         public virtual ICollection<DocumentRelationEF> DocumentRelationParentDocument { get; set; }
         public virtual ICollection<IssueRelationEF> IssueRelation { get; set; }
         public virtual ICollection<AttributeValueEF<DocumentEF>> AttributeValues { get; set; }

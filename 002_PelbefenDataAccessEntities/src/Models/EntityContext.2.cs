@@ -1,19 +1,18 @@
 namespace Pelbefen.DataAccess.Entities.Models
 {
-	using EFCore.BulkExtensions;
 	using Microsoft.EntityFrameworkCore;
 	using Microsoft.EntityFrameworkCore.Infrastructure;
 	using Pelbefen.DataAccess.Entities.Models.AgentsInventory;
-	using Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile;
 	using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
+	using Pelbefen.DataAccess.Entities.Models.VMOrHost;
+	using Pelbefen.DataAccess.Entities.Models.Virtualization;
+	using Pelbefen.DataAccess.Entities.Models.Workflow;
+	using Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile;
 	using Pelbefen.DataAccess.Entities.Models.AI;
 	using Pelbefen.DataAccess.Entities.Models.Dashboards;
 	using Pelbefen.DataAccess.Entities.Models.Licenses;
 	using Pelbefen.DataAccess.Entities.Models.PhysicalInventory;
 	using Pelbefen.DataAccess.Entities.Models.Tags;
-	using Pelbefen.DataAccess.Entities.Models.VMOrHost;
-	using Pelbefen.DataAccess.Entities.Models.Virtualization;
-	using Pelbefen.DataAccess.Entities.Models.Workflow;
 
 	public partial class EntityContext : DbContext
 	{

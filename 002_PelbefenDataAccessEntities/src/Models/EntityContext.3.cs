@@ -1,4 +1,3 @@
-using EFCore.BulkExtensions;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Entities.ModelPartials;
 using Pelbefen.Shared;

@@ -3,15 +3,13 @@ using Microsoft.EntityFrameworkCore.ChangeTracking;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.Extensions.Logging;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory;
-using Pelbefen.DataAccess.Entities.Models.Security;
-using Pelbefen.Utilities.Common;
 
 namespace Pelbefen.DataAccess.Entities.Models;
 
 public partial class EntityContext : DbContext
 {
 
-    protected override void OnModelCreating(ModelBuilder modelBuilder)
+    private void OnModelCreatingAssetsAndKnowledgeBase(ModelBuilder modelBuilder)
     {
             modelBuilder.Entity<AssetEF>(entity =>
             {
@@ -312,8 +310,9 @@ public partial class EntityContext : DbContext
         // entities' in-memory UpdatedDate is left unchanged. If a tracked issue's UpdatedDate is
         // itself marked modified, the save below runs after this update and writes the in-memory
         // value over the stamp.
+        var trackedIssueIds = ChangeTracker.Entries<IssueEF>().Select(y => y.Entity.Id).ToList();
         _ = await Issue
-            .Where(x => ChangeTracker.Entries<IssueEF>().Any(y => y.Entity.Id == x.Id))
+            .Where(x => trackedIssueIds.Contains(x.Id))
             .ExecuteUpdateAsync(x => x.SetProperty(x => x.UpdatedDate, DateTime.UtcNow));
 
         // Tracked changes, including those to issues, are written only here, after the UpdatedDate

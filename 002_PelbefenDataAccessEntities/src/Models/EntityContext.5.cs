@@ -8,11 +8,6 @@ namespace Pelbefen.DataAccess.Entities.Models
 {
     public partial class EntityContext : DbContext
     {
-        public EntityContext(DbContextOptions<EntityContext> options)
-            : base(options)
-        {
-        }
-
         protected override void OnModelCreating(ModelBuilder b)
         {
             #region CustomConverter
@@ -286,6 +281,12 @@ namespace Pelbefen.DataAccess.Entities.Models
                     .WithMany()
                     .HasForeignKey(d => d.DralaDexId);
             });
+
+            // The other pieces of the model configuration (EntityContext.4/.6/.7.cs).
+            OnModelCreatingAssetsAndKnowledgeBase(b);
+            OnModelCreatingIssuesStructuresAndPersons(b);
+            OnModelCreatingMailUsersAndAgents(b);
+            OnModelCreatingRelationships(b);
         }
         #endregion
     }

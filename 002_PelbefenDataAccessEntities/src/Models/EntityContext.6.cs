@@ -1,5 +1,4 @@
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.Shared.Enums;
 using System;
 
 namespace Pelbefen.DataAccess.Entities.Models
@@ -24,7 +23,7 @@ namespace Pelbefen.DataAccess.Entities.Models
         /// initialization or model creation.
         /// </remarks>
         /// <param name="modelBuilder">The builder used to construct the entity model for the context. Cannot be null.</param>
-        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        private void OnModelCreatingIssuesStructuresAndPersons(ModelBuilder modelBuilder)
         {
             modelBuilder.Entity<IssueEF>(entity =>
             {

@@ -1,11 +1,7 @@
 using System;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory;
-using Pelbefen.DataAccess.Entities.Models.CRU;
-using Pelbefen.DataAccess.Entities.Models.IssueTracking;
 using Pelbefen.DataAccess.Entities.Models.Licenses;
-using Pelbefen.DataAccess.Entities.Models.UserGroups;
-using Pelbefen.DataAccess.Entities.Models.WorkflowStages;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {
@@ -15,7 +11,7 @@ namespace Pelbefen.DataAccess.Entities.Models
         /// Each entity gets a single unnamed query filter. Calling HasQueryFilter again replaces
         /// the earlier one, so the removal test and the horizon test must stay in one lambda.
         /// </summary>
-        protected override void OnModelCreating(ModelBuilder modelBuilder)
+        private void OnModelCreatingMailUsersAndAgents(ModelBuilder modelBuilder)
         {
             #region MailBoxConfigurationEF
 

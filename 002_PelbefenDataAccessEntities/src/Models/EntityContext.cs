@@ -1,25 +1,25 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.Shared;
-using Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans;
-using Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
-using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans;
 using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
-using Pelbefen.DataAccess.Entities.Models.Audit;
 using Pelbefen.DataAccess.Entities.Models.Configurations;
 using Pelbefen.DataAccess.Entities.Models.Credentials;
-using Pelbefen.DataAccess.Entities.Models.Dashboards;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
 using Pelbefen.DataAccess.Entities.Models.KnowledgeBase;
 using Pelbefen.DataAccess.Entities.Models.Network;
-using Pelbefen.DataAccess.Entities.Models.NotificationQueue;
 using Pelbefen.DataAccess.Entities.Models.Permissions;
 using Pelbefen.DataAccess.Entities.Models.Roles;
 using Pelbefen.DataAccess.Entities.Models.Scheduler;
-using Pelbefen.DataAccess.Entities.Models.TaskScheduler;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.DataAccess.Entities.Models.UserConfiguration;
 using Pelbefen.DataAccess.Entities.Models.Vulnerabilities;
+using Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans;
+using Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile;
+using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans;
+using Pelbefen.DataAccess.Entities.Models.Audit;
+using Pelbefen.DataAccess.Entities.Models.Dashboards;
+using Pelbefen.DataAccess.Entities.Models.NotificationQueue;
+using Pelbefen.DataAccess.Entities.Models.TaskScheduler;
 
 namespace Pelbefen.DataAccess.Entities.Models;
 

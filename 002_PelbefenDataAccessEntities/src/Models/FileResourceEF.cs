@@ -1,13 +1,6 @@
-using Pelbefen.DataAccess.Entities.ModelPartials.Db.Entities.EntityDef;
-using Pelbefen.DataAccess.Entities.Models.AssetManagement;
-using Pelbefen.DataAccess.Entities.Models.Asset;
-using Pelbefen.DataAccess.Entities.Models.CostCenters;
+using System.ComponentModel.DataAnnotations.Schema;
 using Pelbefen.DataAccess.Entities.Models.KnowledgeBase;
 using Pelbefen.DataAccess.Entities.Models.UserSettings;
-using Pelbefen.DataAccess.Entities.Models.SecurityModels;
-using Pelbefen.DataAccess.Entities.Models.FileRepository;
-using Pelbefen.DataAccess.Entities.Models.Issues;
-using Pelbefen.DataAccess.Entities.Models.PersonManagement;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {
@@ -56,6 +49,7 @@ namespace Pelbefen.DataAccess.Entities.Models
         public  System.Collections.Generic.ICollection<OrganizationEF> Organization { get; set; }
         public  System.Collections.Generic.ICollection<PersonEF> Person { get; set; }
         public  System.Collections.Generic.ICollection<AssetEF> Asset { get; set; }
+        [InverseProperty(nameof(UserIdentityEF.LogoFileResource))]
         public  System.Collections.Generic.ICollection<UserIdentityEF> UserIdentity { get; set; }
         public  System.Collections.Generic.ICollection<DocumentRelationEF> DocumentRelation { get; set; }
         public  System.Collections.Generic.ICollection<IssueRelationEF> IssueRelation { get; set; }

@@ -1,4 +1,3 @@
-using Pelbefen.DataAccess.Entities.ModelPartials.Db.Entities.EntityDef;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {

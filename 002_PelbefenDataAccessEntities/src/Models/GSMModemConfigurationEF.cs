@@ -1,5 +1,3 @@
-using Pelbefen.DataAccess.Entities.ModelPartials.Db.Entities.EntityDef;
-using Pelbefen.DataAccess.Entities.Models.IO.GSM;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {

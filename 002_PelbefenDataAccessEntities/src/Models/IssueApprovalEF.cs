@@ -1,6 +1,4 @@
-using Pelbefen.DataAccess.Entities.ModelPartials.Db.Entities.EntityDef;
 using Pelbefen.DataAccess.Entities.Models.Workflow;
-using Pelbefen.DataAccess.Entities.Models.Issues;
 using Pelbefen.DataAccess.Entities.ModelPartials;
 
 namespace Pelbefen.DataAccess.Entities.Models

@@ -1,12 +1,11 @@
 using Microsoft.EntityFrameworkCore.Diagnostics;
 using Pelbefen.DataAccess.Entities.ModelPartials;
-using Pelbefen.DataAccess.Entities.ModelPartials.Db.Entities.EntityDef;
-using Pelbefen.DataAccess.Entities.Models.Tags;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {
     using System;
+using Pelbefen.DataAccess.Entities.Models.Tags;
     
     public partial class IssueCategoryEF : HorizonEntityBase, ISoftDeleteable
     {

@@ -1,5 +1,4 @@
 using Microsoft.EntityFrameworkCore.Storage.ValueConversion.Internal;
-using Pelbefen.DataAccess.Entities.ModelPartials.Db.Entities.EntityDef;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {

@@ -1,4 +1,3 @@
-using Pelbefen.DataAccess.Entities.ModelPartials.Db.Entities.EntityDef;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 
 namespace Pelbefen.DataAccess.Entities.Models

@@ -1,14 +1,13 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Collections.Generic;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory;
-using Pelbefen.DataAccess.Entities.Models.Tags;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.DataAccess.Entities.Models.Workflow;
 using Pelbefen.DataAccess.Entities.ModelPartials;
-using Pelbefen.Extensions;
 using Pelbefen.Utilities;
-using static Pelbefen.Shared.PelbefenConstants;
+using Pelbefen.DataAccess.Entities.Models.Tags;
 
 #nullable enable
 namespace Pelbefen.DataAccess.Entities.Models
@@ -175,7 +174,9 @@ namespace Pelbefen.DataAccess.Entities.Models
         /// IssueRelationEF points at an issue twice, through IssueId and ParentIssueId, so an issue
         /// has one collection for each side.
         /// </summary>
+        [InverseProperty(nameof(IssueRelationEF.Issue))]
         public ICollection<IssueRelationEF> IssueRelationIssue { get; set; }
+        [InverseProperty(nameof(IssueRelationEF.ParentIssue))]
         public ICollection<IssueRelationEF> IssueRelationParentIssue { get; set; }
         public ICollection<IssueSLAEF> IssueSLA { get; set; }
         public ICollection<AttributeValueEF<IssueEF>> AttributeValues { get; set; }
@@ -219,6 +220,12 @@ namespace Pelbefen.DataAccess.Entities.Models
         /// <summary>
         /// An issue counts as its own updating component, so this returns its own Id.
         /// </summary>
+        /// <summary>
+        /// Replaced with a new value whenever the issue or one of its parts changes, so readers can
+        /// tell that what they hold is out of date.
+        /// </summary>
+        public Guid Stamp { get; set; }
+
         public Guid? GetIssueId() => this.Id;
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Shared;
-using Z.EntityFramework.Plus;
 
 #nullable disable
 namespace Pelbefen.DataAccess.Entities.Models

@@ -1,8 +1,8 @@
-using Pelbefen.DataAccess.Entities.Models.Tags;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Shared;
 using System;
 using System.Collections.Generic;
+using Pelbefen.DataAccess.Entities.Models.Tags;
 
 #nullable disable
 

@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.DataAccess.Entities.Models.Webhooks;
 using Pelbefen.DataAccess.Entities.ModelPartials;
 
 #nullable disable

@@ -1,5 +1,5 @@
-using Pelbefen.DataAccess.Entities.Models.TaskScheduler;
 using System;
+using Pelbefen.DataAccess.Entities.Models.TaskScheduler;
 
 #nullable disable
 

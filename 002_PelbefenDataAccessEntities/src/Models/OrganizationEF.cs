@@ -1,5 +1,5 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using Pelbefen.DataAccess.Entities.ModelPartials;
-using Pelbefen.Shared.Interfaces;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -68,7 +68,9 @@ namespace Pelbefen.DataAccess.Entities.Models
         /// Sender and recipient are separate collections of the same DocumentEF type, so EF Core
         /// can keep the two foreign keys apart.
         /// </summary>
+        [InverseProperty(nameof(DocumentEF.SenderOrganization))]
         public ICollection<DocumentEF> DocumentSender { get; set; }
+        [InverseProperty(nameof(DocumentEF.RecipientOrganization))]
         public ICollection<DocumentEF> DocumentRecipient { get; set; }
         public ICollection<IssueEF> IssueReporter { get; set; }
 

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using Pelbefen.Shared;
 using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
 using Pelbefen.DataAccess.Entities.ModelPartials;
@@ -84,14 +85,22 @@ namespace Pelbefen.DataAccess.Entities.Models
         public FileResourceEF PhotoFileResource { get; set; }
         public ICollection<ContactRelationEF> ContactRelation { get; set; }
 
+        [InverseProperty(nameof(DocumentEF.Sender))]
         public ICollection<DocumentEF> DocumentSender { get; set; }
+        [InverseProperty(nameof(DocumentEF.Recipient))]
         public ICollection<DocumentEF> DocumentRecipient { get; set; }
         public ICollection<DocumentRelationEF> DocumentRelation { get; set; }
+        [InverseProperty(nameof(IssueRelationEF.Person))]
         public ICollection<IssueRelationEF> IssueRelation { get; set; }
+        [InverseProperty(nameof(OrganizationPersonEF.Person))]
         public ICollection<OrganizationPersonEF> OrganizationPerson { get; set; }
+        [InverseProperty(nameof(UserIdentityEF.Person))]
         public ICollection<UserIdentityEF> UserIdentity { get; set; }
+        [InverseProperty(nameof(IssueEF.Author))]
         public ICollection<IssueEF> IssueAuthor { get; set; }
+        [InverseProperty(nameof(IssueEF.Reporter))]
         public ICollection<IssueEF> IssueReporter { get; set; }
+        [InverseProperty(nameof(IssueEF.ServiceRecipient))]
         public ICollection<IssueEF> IssueServiceRecipient { get; set; }
         public DomainControllerEF DomainController { get; set; }
         public DirectoryServiceSynchronizationConfigurationEF DirectoryServiceSynchronizationConfiguration { get; set; }
@@ -99,12 +108,18 @@ namespace Pelbefen.DataAccess.Entities.Models
         /// <summary>
         /// Two inverse collections of PersonAbsenceEF, one for each of its PersonEF references.
         /// </summary>
+        [InverseProperty(nameof(PersonAbsenceEF.Person))]
         public ICollection<PersonAbsenceEF> PersonAbsences { get; set; }
+        [InverseProperty(nameof(PersonAbsenceEF.Substitute))]
         public ICollection<PersonAbsenceEF> PersonSubstitutes { get; set; }
         public ICollection<PersonDutyEF> PersonDuties { get; set; }
+        [InverseProperty(nameof(DeputyManagerEF.Manager))]
         public ICollection<DeputyManagerEF> DeputyManagers { get; set; }
+        [InverseProperty(nameof(DeputyManagerEF.Deputy))]
         public ICollection<DeputyManagerEF> DeputedBy { get; set; }
         public ICollection<AttributeValueEF<PersonEF>> AttributeValues { get; set; }
+
+        public string? MidName { get; set; }
 
         public ICollection<MobileDeviceTaskEF>? RequestedTasks { get; set; }
         public ICollection<ConfigurationOverrideEF>? ConfigurationOverrides { get; set; }

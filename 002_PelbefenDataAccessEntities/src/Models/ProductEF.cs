@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Interfaces;
 using System;
 using System.Collections;
 using System.Collections.Generic;

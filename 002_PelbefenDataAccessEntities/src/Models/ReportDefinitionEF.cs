@@ -1,6 +1,5 @@
 using System;
 #pragma warning disable CS8632
-using static Pelbefen.Shared.Constants.PelbefenConstants;
 
 namespace Pelbefen.DataAccess.Entities.Models
 {

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations.Schema;
 using Pelbefen.DataAccess.Entities.ModelPartials;
 
 namespace Pelbefen.DataAccess.Entities.Models;
@@ -39,8 +40,11 @@ public class RuleConditionDefinitionEF : HorizonEntityBase
     public RuleConditionDefinitionEF? ContinueWithCheckIfTrueNavigation { get; set; }
     public RuleConditionDefinitionEF? ParentCondition { get; set; }
     public RuleDefinitionEF? Rule { get; set; }
+    [InverseProperty(nameof(RuleConditionDefinitionEF.ContinueWithCheckIfFalseNavigation))]
     public ICollection<RuleConditionDefinitionEF> InverseContinueWithCheckIfFalseNavigation { get; set; }
+    [InverseProperty(nameof(RuleConditionDefinitionEF.ContinueWithCheckIfTrueNavigation))]
     public ICollection<RuleConditionDefinitionEF> InverseContinueWithCheckIfTrueNavigation { get; set; }
+    [InverseProperty(nameof(RuleConditionDefinitionEF.ParentCondition))]
     public ICollection<RuleConditionDefinitionEF> InverseParentCondition { get; set; }
     public ICollection<RuleConditionActionRelationEF> RuleConditionActionRelation { get; set; }
     public AttributeDefinitionEF? LeftOperandAttribute { get; set; }

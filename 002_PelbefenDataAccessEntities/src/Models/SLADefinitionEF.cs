@@ -1,4 +1,3 @@
-using Pelbefen.DataAccess.Entities.Models.Documents;
 using Pelbefen.DataAccess.Entities.Models.Scheduler;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Shared;

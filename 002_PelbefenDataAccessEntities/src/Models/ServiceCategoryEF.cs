@@ -1,5 +1,4 @@
 using Pelbefen.DataAccess.Entities.ModelPartials;
-using Pelbefen.DataAccess.Entities.Models.Documents;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 
 namespace Pelbefen.DataAccess.Entities.Models;

@@ -9,11 +9,11 @@ namespace Pelbefen.DataAccess.Entities.Models
     /// </summary>
     public class WarehouseEF : HorizonEntityBase, IModificationInformation
     {
-        [ForeignKey(nameof(Name))]
+        [ForeignKey(nameof(NameId))]
         public TranslationEF? Name { get; set; }
         public Guid? NameId { get; set; }
 
-        [ForeignKey(nameof(Description))]
+        [ForeignKey(nameof(DescriptionId))]
         public TranslationEF? Description { get; set; }
         public Guid? DescriptionId { get; set; }
 

@@ -5,12 +5,12 @@ namespace Pelbefen.DataAccess.Entities.Models
 {
     public class WorklogTypeEF : HorizonEntityBase
     {
-        [ForeignKey(nameof(Name))]
+        [ForeignKey(nameof(NameId))]
         public TranslationEF? Name { get; set; }
 
         public Guid? NameId { get; set; }
 
-        [ForeignKey(nameof(FullPathName))]
+        [ForeignKey(nameof(FullPathNameId))]
         public TranslationEF? FullPathName { get; set; }
 
         public Guid? FullPathNameId { get; set; }

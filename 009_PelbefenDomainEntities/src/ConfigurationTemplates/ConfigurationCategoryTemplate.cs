@@ -1,5 +1,4 @@
 using Pelbefen.Domain.Entities.Translations;
-using Pelbefen.Web.DTO.Shared;
 using Pelbefen.Web.DTO.Settings.ConfigurationTemplates;
 using Pelbefen.Shared;
 

@@ -37,11 +37,11 @@ public class ConfigurationTemplateFactory(IStringLocalizer localizer)
             // Clone the configuration
             var userConfig = CreateForAgentDesktop();
             // Only get the categories, that can be overriden by the user
-            userConfig.Categories = userConfig.Categories.Where(x => x.Tag is null or ConfigurationCategoryTemplateTag.UserOverride)
+            userConfig.Categories = userConfig.Categories.Where(x => x.Tag is null or ConfigurationCategoryTemplateTag.AgentUser)
                 .ToList();
             // For each category remove all child categories, that are not overridable by the user
             foreach (var cat in userConfig.Categories)
-                cat.Children = cat.Children.Where(x => x.Tag is null or ConfigurationCategoryTemplateTag.UserOverride).ToList();
+                cat.Children = cat.Children.Where(x => x.Tag is null or ConfigurationCategoryTemplateTag.AgentUser).ToList();
             // Filtering is two levels deep only, and attributes inside a kept category are not
             // filtered, so an attribute with CanOverride false, such as the service desk address,
             // still appears here.
@@ -75,7 +75,7 @@ public class ConfigurationTemplateFactory(IStringLocalizer localizer)
                     // UserOverride child stays.
                     Children = new List<ConfigurationCategoryTemplate>
                     {
-                        new(Trans("Interfejs użytkownika", "User graphical interface", "Grafische Benutzeroberfläche"), ConfigurationCategoryTemplateTag.UserOverride)
+                        new(Trans("Interfejs użytkownika", "User graphical interface", "Grafische Benutzeroberfläche"), ConfigurationCategoryTemplateTag.AgentUser)
                         {
                             // Each attribute is identified by its key string, which must match the
                             // stored configuration key exactly, because validation and overrides
@@ -96,7 +96,7 @@ public class ConfigurationTemplateFactory(IStringLocalizer localizer)
                                 }
                             }
                         },
-                        new(Trans("Czas działania", "Worktime", "Arbeitszeit"), ConfigurationCategoryTemplateTag.ReadOnly)
+                        new(Trans("Czas działania", "Worktime", "Arbeitszeit"), ConfigurationCategoryTemplateTag.AgentComputer)
                         {
                             Attributes = new List<ConfigurationAttributeTemplate>
                             {
@@ -128,7 +128,7 @@ public class ConfigurationTemplateFactory(IStringLocalizer localizer)
                 {
                     Children = new List<ConfigurationCategoryTemplate>
                     {
-                        new(Trans("Skan sprzętu", "Hardware scan", "Hardware-Scan"), ConfigurationCategoryTemplateTag.ReadOnly)
+                        new(Trans("Skan sprzętu", "Hardware scan", "Hardware-Scan"), ConfigurationCategoryTemplateTag.AgentComputer)
                         {
                             // ReadOnly category: it is dropped from the user template even though
                             // its parent is kept.
@@ -144,7 +144,7 @@ public class ConfigurationTemplateFactory(IStringLocalizer localizer)
                                 }
                             }
                         },
-                        new(Trans("Skan oprogramowania", "Software scan", "Software-Scan"), ConfigurationCategoryTemplateTag.ReadOnly)
+                        new(Trans("Skan oprogramowania", "Software scan", "Software-Scan"), ConfigurationCategoryTemplateTag.AgentComputer)
                         {
                             Attributes = new List<ConfigurationAttributeTemplate>
                             {
@@ -158,7 +158,7 @@ public class ConfigurationTemplateFactory(IStringLocalizer localizer)
                                 }
                             }
                         },
-                        new(Trans("Skan procesów systemowych", "System processes scan", "Scan von Systemprozessen"), ConfigurationCategoryTemplateTag.UserOverride)
+                        new(Trans("Skan procesów systemowych", "System processes scan", "Scan von Systemprozessen"), ConfigurationCategoryTemplateTag.AgentUser)
                         {
                             Attributes = new List<ConfigurationAttributeTemplate>
                             {
@@ -178,7 +178,7 @@ public class ConfigurationTemplateFactory(IStringLocalizer localizer)
                         }
                     }
                 },
-                new(Trans("ServiceDesk", "ServiceDesk", "ServiceDesk"), ConfigurationCategoryTemplateTag.UserOverride)
+                new(Trans("ServiceDesk", "ServiceDesk", "ServiceDesk"), ConfigurationCategoryTemplateTag.AgentUser)
                 {
                     Children = new List<ConfigurationCategoryTemplate>
                     {
@@ -213,7 +213,7 @@ public class ConfigurationTemplateFactory(IStringLocalizer localizer)
                         },
                     }
                 },
-                new (Trans("Zdalne operacje", "Remote management", "Fernverwaltung"), ConfigurationCategoryTemplateTag.UserOverride)
+                new (Trans("Zdalne operacje", "Remote management", "Fernverwaltung"), ConfigurationCategoryTemplateTag.AgentUser)
                 {
                     Children = new List<ConfigurationCategoryTemplate>
                     {
@@ -298,7 +298,7 @@ public class ConfigurationTemplateFactory(IStringLocalizer localizer)
                         },
                     }
                 },
-                new(Trans("Moduły", "Modules", "Module"), ConfigurationCategoryTemplateTag.ReadOnly)
+                new(Trans("Moduły", "Modules", "Module"), ConfigurationCategoryTemplateTag.AgentComputer)
                 {
                     Children = new List<ConfigurationCategoryTemplate>
                     {

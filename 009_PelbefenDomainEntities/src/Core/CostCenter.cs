@@ -93,7 +93,7 @@ public class CostCenter : BaseModel, INameable, IAttributeModel
         // Single-value controls keep at most one row per AttributeId, and that row is updated in
         // place. Multi-select controls keep one row per selected value, and those rows are handled
         // in the branches below.
-        if (attributeDefeinition.ControlType != AttributeControlType.treeViewMultiSelect && attributeDefeinition.ControlType != AttributeControlType.multiSelectList)
+        if (attributeDefeinition.ControlType != AttributeControlType.treeViewMultiSelect && attributeDefeinition.ControlType != AttributeControlType.MultiSelect)
         {
             CostCenterAttributeValue value = AttributeValues.FirstOrDefault(c => c.AttributeId == a.AttributeId);
             if (value == null)
@@ -227,7 +227,7 @@ public class CostCenter : BaseModel, INameable, IAttributeModel
         if (AttributeValues != null)
         {
             List<Guid> dictionaryAttributeIds = AttributeValues
-                .Where(x => (x.Attribute.ControlType == AttributeControlType.multiSelectList ||
+                .Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                             x.Attribute.ControlType == AttributeControlType.treeViewMultiSelect)
                             && x.DataType == AttributeDataType.Dictionary)
                 .Select(x => x.AttributeId)
@@ -237,7 +237,7 @@ public class CostCenter : BaseModel, INameable, IAttributeModel
             // The original rows are captured before the synthetic rows are added. That way only
             // the originals are removed at the end.
             List<CostCenterAttributeValue> dictionaryResult = AttributeValues
-                .Where(x => (x.Attribute.ControlType == AttributeControlType.multiSelectList ||
+                .Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                             x.Attribute.ControlType == AttributeControlType.treeViewMultiSelect)
                             && x.DataType == AttributeDataType.Dictionary)
                 .ToList();
@@ -268,7 +268,7 @@ public class CostCenter : BaseModel, INameable, IAttributeModel
             // This pass runs after the dictionary rows are folded. The synthetic dictionary rows
             // are skipped here because their DataType is Dictionary.
             List<Guid> textAttributeIds = AttributeValues
-                .Where(x => (x.Attribute.ControlType == AttributeControlType.multiSelectList ||
+                .Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                             x.Attribute.ControlType == AttributeControlType.treeViewMultiSelect)
                             && x.DataType == AttributeDataType.Text)
                 .Select(x => x.AttributeId)
@@ -276,7 +276,7 @@ public class CostCenter : BaseModel, INameable, IAttributeModel
                 .ToList();
 
             List<CostCenterAttributeValue> textResult = AttributeValues
-                .Where(x => (x.Attribute.ControlType == AttributeControlType.multiSelectList ||
+                .Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                             x.Attribute.ControlType == AttributeControlType.treeViewMultiSelect)
                             && x.DataType == AttributeDataType.Text)
                 .ToList();

@@ -26,13 +26,13 @@ public class FormDefinitionCondition : BaseModel
             Id = Guid.NewGuid(),
             Name = lang switch
             {
-                LanguageCode.EN => "Asset/CI type",
-                LanguageCode.PL => "Typ zasobu/elementu konfiguracji",
-                LanguageCode.DE => "Ressourcen-/Konfigurationselementtyp",
-                LanguageCode.ES => "Tipo de activo/elemento de configuración",
-                LanguageCode.FR => "Type d’actif/élément de configuration",
-                LanguageCode.VN => "Loại tài sản/mục cấu hình",
-                LanguageCode.NL => "Type asset/configuratie-item",
+                LanguageCode.EN_US => "Asset/CI type",
+                LanguageCode.PL_PL => "Typ zasobu/elementu konfiguracji",
+                LanguageCode.DE_DE => "Ressourcen-/Konfigurationselementtyp",
+                LanguageCode.ES_ES => "Tipo de activo/elemento de configuración",
+                LanguageCode.FR_FR => "Type d’actif/élément de configuration",
+                LanguageCode.VI_VN => "Loại tài sản/mục cấu hình",
+                LanguageCode.NL_NL => "Type asset/configuratie-item",
                 _ => "Asset/CI type",
             },
       

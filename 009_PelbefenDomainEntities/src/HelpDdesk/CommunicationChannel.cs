@@ -1,4 +1,3 @@
-using Pelbefen.Domain.Entities.CMDB.Assets;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Domain.Entities.Users;

@@ -9,8 +9,6 @@ using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.Core.Documents;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.KnowledgeBase;
-using Pelbefen.Domain.Entities.Location;
 using Pelbefen.Domain.Entities.Mailboxes;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Products;
@@ -1627,7 +1625,7 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
                 // Non-list and non-combo controls keep exactly one row per AttributeId, and all of
                 // its typed fields are overwritten.
                 if (attributeDefinition.ControlType != AttributeControlType.List &&
-                    attributeDefinition.ControlType != AttributeControlType.Combo)
+                    attributeDefinition.ControlType != AttributeControlType.SingleSelect)
                 {
                     var vmodel = AttributeValues.FirstOrDefault(c => c.AttributeId == item.AttributeId) ?? (new IssueAttributeValue
                     {
@@ -1820,8 +1818,8 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
             {
                 // Attribute ids are collected and the rows to delete are materialised before
                 // anything is added. This keeps the merged rows out of deleteList.
-                var dictionaryAttcribtes = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.List || x.Attribute.ControlType == AttributeControlType.Combo) && x.DataType == AttributeDataType.Dictionary).Select(x => x.AttributeId).Distinct().ToList();
-                var deleteList = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.List || x.Attribute.ControlType == AttributeControlType.Combo) && x.DataType == AttributeDataType.Dictionary).ToList();
+                var dictionaryAttcribtes = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.List || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.Dictionary).Select(x => x.AttributeId).Distinct().ToList();
+                var deleteList = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.List || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.Dictionary).ToList();
                 foreach (var attId in dictionaryAttcribtes)
                 {
                     var model = new IssueAttributeValue
@@ -1848,9 +1846,9 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
 
                 // This runs after the dictionary merge. Merged dictionary rows have a Dictionary
                 // DataType, so they do not match here.
-                var multiDictionaryAttcribtes = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.List || x.Attribute.ControlType == AttributeControlType.Combo) && x.DataType == AttributeDataType.MultiDictionaryText).Select(x => x.AttributeId).Distinct().ToList();
+                var multiDictionaryAttcribtes = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.List || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.MultiDictionaryText).Select(x => x.AttributeId).Distinct().ToList();
 
-                var multiDeleteList = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.List || x.Attribute.ControlType == AttributeControlType.Combo) && x.DataType == AttributeDataType.MultiDictionaryText).ToList();
+                var multiDeleteList = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.List || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.MultiDictionaryText).ToList();
 
                 foreach (var attId in multiDictionaryAttcribtes)
                 {

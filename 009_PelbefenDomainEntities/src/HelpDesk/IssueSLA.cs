@@ -36,7 +36,7 @@ namespace Pelbefen.Domain.Entities.HelpDesk
                 switch (SLAStatus)
                 {
                     case IssueSLAStatus.Completed:
-                    case IssueSLAStatus.Violated:
+                    case IssueSLAStatus.Cancelled:
                         return StopDate;
                     default:
                         return null;

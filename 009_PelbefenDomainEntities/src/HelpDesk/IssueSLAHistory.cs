@@ -18,9 +18,7 @@ namespace Pelbefen.Domain.Entities.HelpDesk
         {
             switch (SLAStatus)
             {
-                case IssueSLAStatus.Hibernated:
                 case IssueSLAStatus.Paused:
-                case IssueSLAStatus.Surpressed:
                     return until - CreatedDate;
                 default:
                     return TimeSpan.Zero;

@@ -40,17 +40,17 @@ namespace Pelbefen.Domain.Entities.HelpDesk
 		{
 			foreach (var entry in Name.Entries)
 			{
-				if (entry.LanguageCode == LanguageCode.English)
+				if (entry.LanguageCode == LanguageCode.EN_US)
 				{
 					entry.Text = en;
 				}
 
-				if (entry.LanguageCode == LanguageCode.Polish)
+				if (entry.LanguageCode == LanguageCode.PL_PL)
 				{
 					entry.Text = pl;
 				}
 
-				if (entry.LanguageCode == LanguageCode.German)
+				if (entry.LanguageCode == LanguageCode.DE_DE)
 				{
 					entry.Text = de;
 				}
@@ -71,17 +71,17 @@ namespace Pelbefen.Domain.Entities.HelpDesk
 		{
 			foreach (var entry in FullPathName.Entries)
 			{
-				if (entry.LanguageCode == LanguageCode.English)
+				if (entry.LanguageCode == LanguageCode.EN_US)
 				{
 					entry.Text = en;
 				}
 
-				if (entry.LanguageCode == LanguageCode.Polish)
+				if (entry.LanguageCode == LanguageCode.PL_PL)
 				{
 					entry.Text = pl;
 				}
 
-				if (entry.LanguageCode == LanguageCode.German)
+				if (entry.LanguageCode == LanguageCode.DE_DE)
 				{
 					entry.Text = de;
 				}

@@ -4,7 +4,6 @@ using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.Domain.Entities.WorkflowDefinitionVersions;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;

@@ -3,7 +3,7 @@ using Pelbefen.Shared;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Pelbefen.Shared.Notification;
+using Pelbefen.Shared.Notification;
 
 namespace Pelbefen.Domain.Entities.NotificationQueues
 {

@@ -1,7 +1,4 @@
-using Pelbefen.Domain.Entities.Administration;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Common.Interfaces;
-using Pelbefen.Domain.Entities.Devices;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
 using System;

@@ -1,4 +1,3 @@
-using Pelbefen.Domain.Entities.Activities;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Domain.Entities.Users;

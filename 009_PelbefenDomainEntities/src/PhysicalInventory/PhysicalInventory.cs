@@ -126,7 +126,7 @@ namespace Pelbefen.Domain.Entities.PhysicalInventory
         public AssetEF Asset { get; set; }
 
         public Guid? AssetTypeId { get; set; }
-        public AssetCIType AssetType { get; set; }
+        public AssetManagement.AssetCITypes.AssetCIType AssetType { get; set; }
 
         public Guid? AssetLocationStructureId { get; set; }
         public LocationStructure AssetLocationStructure { get; set; }

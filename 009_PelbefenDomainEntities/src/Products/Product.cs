@@ -3,7 +3,6 @@ using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.ReportDefinitions;
 using Pelbefen.Domain.Entities.Translations;
-using Pelbefen.Domain.Entities.WarehouseManagement;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using System;

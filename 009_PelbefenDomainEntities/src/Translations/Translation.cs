@@ -112,8 +112,8 @@ namespace Pelbefen.Domain.Entities.Translations
         { 
             return new Translation(key, new ()
             {
-                new TranslationEntryDO(en, LanguageCode.en),
-                new TranslationEntryDO(pl, LanguageCode.pl)
+                new TranslationEntryDO(en, LanguageCode.EN_US),
+                new TranslationEntryDO(pl, LanguageCode.PL_PL)
             });
         }
         [Obsolete("Use method for all languages! EN/PL/DE/ES/FR/VI/NL")]
@@ -121,9 +121,9 @@ namespace Pelbefen.Domain.Entities.Translations
         { 
             return new Translation(key, new ()
             {
-                new TranslationEntryDO(en, LanguageCode.en),
-                new TranslationEntryDO(pl, LanguageCode.pl),
-                new TranslationEntryDO(de, LanguageCode.de),
+                new TranslationEntryDO(en, LanguageCode.EN_US),
+                new TranslationEntryDO(pl, LanguageCode.PL_PL),
+                new TranslationEntryDO(de, LanguageCode.DE_DE),
             });
         }
         [Obsolete("Use method for all languages! EN/PL/DE/ES/FR/VI/NL")]
@@ -131,10 +131,10 @@ namespace Pelbefen.Domain.Entities.Translations
         { 
             return new Translation(key, new ()
             {
-                new TranslationEntryDO(en, LanguageCode.en),
-                new TranslationEntryDO(pl, LanguageCode.pl),
-                new TranslationEntryDO(de, LanguageCode.de),
-                new TranslationEntryDO(es, LanguageCode.es),
+                new TranslationEntryDO(en, LanguageCode.EN_US),
+                new TranslationEntryDO(pl, LanguageCode.PL_PL),
+                new TranslationEntryDO(de, LanguageCode.DE_DE),
+                new TranslationEntryDO(es, LanguageCode.ES_ES),
             });
         }
         /// <summary>
@@ -145,12 +145,12 @@ namespace Pelbefen.Domain.Entities.Translations
         {
             return new Translation(key, new()
             {
-                new TranslationEntryDO(en, LanguageCode.en),
-                new TranslationEntryDO(pl, LanguageCode.pl),
-                new TranslationEntryDO(de, LanguageCode.de),
-                new TranslationEntryDO(es, LanguageCode.es),
-                new TranslationEntryDO(fr, LanguageCode.fr),
-                new TranslationEntryDO(vi, LanguageCode.vi)
+                new TranslationEntryDO(en, LanguageCode.EN_US),
+                new TranslationEntryDO(pl, LanguageCode.PL_PL),
+                new TranslationEntryDO(de, LanguageCode.DE_DE),
+                new TranslationEntryDO(es, LanguageCode.ES_ES),
+                new TranslationEntryDO(fr, LanguageCode.FR_FR),
+                new TranslationEntryDO(vi, LanguageCode.VI_VN)
             });
         }
         /// <summary>
@@ -160,13 +160,13 @@ namespace Pelbefen.Domain.Entities.Translations
         {
             return new Translation(key, new()
             {
-                new TranslationEntryDO(en, LanguageCode.en),
-                new TranslationEntryDO(pl, LanguageCode.pl),
-                new TranslationEntryDO(de, LanguageCode.de),
-                new TranslationEntryDO(es, LanguageCode.es),
-                new TranslationEntryDO(fr, LanguageCode.fr),
-                new TranslationEntryDO(vi, LanguageCode.vi),
-                new TranslationEntryDO(nl, LanguageCode.nl)
+                new TranslationEntryDO(en, LanguageCode.EN_US),
+                new TranslationEntryDO(pl, LanguageCode.PL_PL),
+                new TranslationEntryDO(de, LanguageCode.DE_DE),
+                new TranslationEntryDO(es, LanguageCode.ES_ES),
+                new TranslationEntryDO(fr, LanguageCode.FR_FR),
+                new TranslationEntryDO(vi, LanguageCode.VI_VN),
+                new TranslationEntryDO(nl, LanguageCode.NL_NL)
             });
         }
         /// <summary>
@@ -177,13 +177,13 @@ namespace Pelbefen.Domain.Entities.Translations
         {
             return new Translation(key, new()
             {
-                new TranslationEntryDO(text, LanguageCode.en),
-                new TranslationEntryDO(text, LanguageCode.pl),
-                new TranslationEntryDO(text, LanguageCode.de),
-                new TranslationEntryDO(text, LanguageCode.es),
-                new TranslationEntryDO(text, LanguageCode.fr),
-                new TranslationEntryDO(text, LanguageCode.vi),
-                new TranslationEntryDO(text, LanguageCode.nl)
+                new TranslationEntryDO(text, LanguageCode.EN_US),
+                new TranslationEntryDO(text, LanguageCode.PL_PL),
+                new TranslationEntryDO(text, LanguageCode.DE_DE),
+                new TranslationEntryDO(text, LanguageCode.ES_ES),
+                new TranslationEntryDO(text, LanguageCode.FR_FR),
+                new TranslationEntryDO(text, LanguageCode.VI_VN),
+                new TranslationEntryDO(text, LanguageCode.NL_NL)
             });
         }
         /// <summary>
@@ -226,13 +226,13 @@ namespace Pelbefen.Domain.Entities.Translations
         /// Each shortcut returns null when the language has no entry, so callers have to handle
         /// missing languages themselves.
         /// </summary>
-        public string? TextEn => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.en)?.Text;
-        public string? TextPl => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.pl)?.Text;
-        public string? TextDe => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.de)?.Text;
-        public string? TextEs => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.es)?.Text;
-        public string? TextFr => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.fr)?.Text;
-        public string? TextVi => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.vi)?.Text;
-        public string? TextNl => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.nl)?.Text;
+        public string? TextEn => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.EN_US)?.Text;
+        public string? TextPl => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.PL_PL)?.Text;
+        public string? TextDe => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.DE_DE)?.Text;
+        public string? TextEs => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.ES_ES)?.Text;
+        public string? TextFr => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.FR_FR)?.Text;
+        public string? TextVi => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.VI_VN)?.Text;
+        public string? TextNl => Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.NL_NL)?.Text;
 
         /// <summary>
         /// Returns null instead of falling back to another language when the requested code has no

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Reports;
-using Pelbefen.Utilities.Internals;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.CMDB.Attributes;

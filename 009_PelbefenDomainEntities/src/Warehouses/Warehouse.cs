@@ -1,5 +1,4 @@
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Ogranizations;
 using Pelbefen.Domain.Entities.Translations;
 
 namespace Pelbefen.Domain.Entities.Warehouses;

@@ -38,8 +38,8 @@ public class WorkSchedule : IIdentifiable<Guid>
   /// </summary>
   private TimeSpan ExpirationTimeout => WorkerType switch
   {
-    WorkerType.Scheduler => TimeSpan.FromMinutes(1),
-    WorkerType.EnvJsonCrypter => TimeSpan.FromHours(2),
+    WorkerType.TaskScheduler => TimeSpan.FromMinutes(1),
+    WorkerType.AppSettingsEncryptor => TimeSpan.FromHours(2),
     _ => TimeSpan.FromMinutes(30),
   };
   /// <summary>
@@ -64,7 +64,7 @@ public class WorkSchedule : IIdentifiable<Guid>
 
     // Rescheduling restarts the record: CreatedDate moves to now and the message is cleared,
     // ignoring the one passed in.
-    if (status == WorkScheduleStatus.Scheduled)
+    if (status == WorkScheduleStatus.Planned)
     {
       this.CreatedDate = this.UpdatedDate;
       this.StatusMessage = "";

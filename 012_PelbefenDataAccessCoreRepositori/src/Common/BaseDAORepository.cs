@@ -2,11 +2,8 @@ using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Administration;
-using Pelbefen.Domain.Entities.Administration;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Shared;
-using Pelbefen.Utilities.Common;
 using Pelbefen.Utilities.DataQueries;
 using System.Linq.Expressions;
 

@@ -1,11 +1,9 @@
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Shared.ContentPermissions;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Licenses;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.UIItemTemplates;
 using Pelbefen.Shared;
 using Pelbefen.Shared.UIConfiguration;
 using Pelbefen.Utilities.DataQueries;

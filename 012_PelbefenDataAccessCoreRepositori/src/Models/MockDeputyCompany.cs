@@ -1,4 +1,3 @@
-using Pelbefen.Domain.Entities.Core.Attributes;
 
 namespace Pelbefen.DataAccess.Core.Repositories.Models;
 

@@ -1,5 +1,3 @@
-using Pelbefen.Domain.Entities.Core.Attributes;
-using Pelbefen.Domain.Entities.Extra;
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using Pelbefen.Domain.Entities.Core.Attributes;
 using System;
 using System.Collections.Generic;
 

@@ -7,7 +7,6 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.PhysicalInventory;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Domain.Entities.PhysicalInventory;
-using Pelbefen.Shared.Translations.Keys;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.DataAccess.Core.Repositories.PhysicalInventory

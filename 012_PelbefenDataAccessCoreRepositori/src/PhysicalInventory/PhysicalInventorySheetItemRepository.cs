@@ -11,7 +11,6 @@ using Pelbefen.Web.DTO.CMDB.PhysicalInventory;
 using Pelbefen.Web.DTO.CMDB.PhysicalInventory.Queries;
 using System.Linq.Expressions;
 using Pelbefen.DataAccess.Core.Extensions;
-using Pelbefen.Domain.Exceptions;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.DataAccess.Core.Repositories.PhysicalInventory

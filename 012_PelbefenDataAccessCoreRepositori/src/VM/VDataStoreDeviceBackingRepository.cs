@@ -3,8 +3,6 @@ using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Infrastructure;
-using Pelbefen.DataAccess.Entities.Models.Monitoring;
 using Pelbefen.DataAccess.Entities.Models.Virtualization;
 using Pelbefen.Domain.Entities.CMDB.VM;
 using Pelbefen.Utilities.DataQueries;

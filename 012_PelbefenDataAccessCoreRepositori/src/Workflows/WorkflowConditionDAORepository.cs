@@ -6,7 +6,6 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Workflow;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.DataQueries.Filters;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Queries;
 
 namespace Pelbefen.DataAccess.Core.Repositories.Workflows

@@ -3,7 +3,6 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.TicketCategory;
 using Pelbefen.DataAccess.Entities.Models.Workflow;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
 using Pelbefen.Utilities.DataQueries;

@@ -59,10 +59,10 @@ namespace Pelbefen.Web.API.Helpers {
 			get {
 				string? language = httpContextAccessor.HttpContext!.Features.Get<Microsoft.AspNetCore.Localization.IRequestCultureFeature>()!.RequestCulture.Culture.ToString().ToLower();
 				return language switch {
-					_ when language.Contains("pl") => LanguageCode.Polish,
-					_ when language.Contains("de") => LanguageCode.German,
-					_ when language.Contains("es") => LanguageCode.Spanish,
-					_ => LanguageCode.English
+					_ when language.Contains("pl") => LanguageCode.PL_PL,
+					_ when language.Contains("de") => LanguageCode.DE_DE,
+					_ when language.Contains("es") => LanguageCode.ES_ES,
+					_ => LanguageCode.EN_US
 				};
 			}
 		}

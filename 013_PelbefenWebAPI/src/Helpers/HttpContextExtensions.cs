@@ -27,14 +27,14 @@ namespace Pelbefen.Web.API.Helpers
             {
                 // Substring tests in fixed order: pl wins over en when both appear anywhere in the
                 // value.
-                if (cooklisys.Any(x => x.Contains("pl"))) return LanguageCode.pl;
-                if (cooklisys.Any(x => x.Contains("en"))) return LanguageCode.en;
-                if (cooklisys.Any(x => x.Contains("es"))) return LanguageCode.es;
-                if (cooklisys.Any(x => x.Contains("de"))) return LanguageCode.de;
-                if (cooklisys.Any(x => x.Contains("fr"))) return LanguageCode.fr;
-                if (cooklisys.Any(x => x.Contains("vi"))) return LanguageCode.vi;
-                if (cooklisys.Any(x => x.Contains("nl"))) return LanguageCode.nl;
-                return LanguageCode.en;
+                if (cooklisys.Any(x => x.Contains("pl"))) return LanguageCode.PL_PL;
+                if (cooklisys.Any(x => x.Contains("en"))) return LanguageCode.EN_US;
+                if (cooklisys.Any(x => x.Contains("es"))) return LanguageCode.ES_ES;
+                if (cooklisys.Any(x => x.Contains("de"))) return LanguageCode.DE_DE;
+                if (cooklisys.Any(x => x.Contains("fr"))) return LanguageCode.FR_FR;
+                if (cooklisys.Any(x => x.Contains("vi"))) return LanguageCode.VI_VN;
+                if (cooklisys.Any(x => x.Contains("nl"))) return LanguageCode.NL_NL;
+                return LanguageCode.EN_US;
             }
             else
             {
@@ -43,18 +43,18 @@ namespace Pelbefen.Web.API.Helpers
                 var accept = context.Request.Headers?.AcceptLanguage.FirstOrDefault()?.ToLower();
                 if (accept != null)
                 {
-                    if (accept.Contains("pl")) return LanguageCode.pl;
-                    if (accept.Contains("en")) return LanguageCode.en;
-                    if (accept.Contains("es")) return LanguageCode.es;
-                    if (accept.Contains("de")) return LanguageCode.de;
-                    if (accept.Contains("fr")) return LanguageCode.fr;
-                    if (accept.Contains("vi")) return LanguageCode.vi;
-                    if (accept.Contains("nl")) return LanguageCode.nl;
-                    return LanguageCode.en;
+                    if (accept.Contains("pl")) return LanguageCode.PL_PL;
+                    if (accept.Contains("en")) return LanguageCode.EN_US;
+                    if (accept.Contains("es")) return LanguageCode.ES_ES;
+                    if (accept.Contains("de")) return LanguageCode.DE_DE;
+                    if (accept.Contains("fr")) return LanguageCode.FR_FR;
+                    if (accept.Contains("vi")) return LanguageCode.VI_VN;
+                    if (accept.Contains("nl")) return LanguageCode.NL_NL;
+                    return LanguageCode.EN_US;
                 }
                 else
                 {
-                    return LanguageCode.en;
+                    return LanguageCode.EN_US;
                 }
             }
         }

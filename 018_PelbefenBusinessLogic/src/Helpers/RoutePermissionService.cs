@@ -26,7 +26,7 @@ public class RoutePermissionService
         // configuration changes are not picked up.
         if (!routeMaps.TryGetValue(dralaDexId, out var routeMap))
         {
-            using (var daoContext = contextFactory.CreateContextForHorizon(dralaDexId, LanguageCode.English))
+            using (var daoContext = contextFactory.CreateContextForHorizon(dralaDexId, LanguageCode.EN_US))
             {
                 var configens = await daoContext.Configuration.GetByKey(ConfigurationKey.ApiRouteMap);
                 var config = configens.Data?.FirstOrDefault();

@@ -99,15 +99,15 @@ namespace AspNetCoreGeneratedDocument
 	var businessObject = Model.BusinessObject;
 	(string breadcrumbId, string ancestorCode) = 
 		module switch {
-			MHModule.Documents => ("document-management.rules.details", "document-management.rules"),
+			MHModule.DocumentManagement => ("document-management.rules.details", "document-management.rules"),
 			MHModule.CMDB when businessObject == (int)BusinessObject.ConfigurationItem => ("cmdb.rules.rules-configuration-items.details", "cmdb.rules.rules-configuration-items"),
 			MHModule.CMDB when businessObject == (int)BusinessObject.CIRelationship => ("cmdb.rules.rules-ci-relations.details", "cmdb.rules.rules-ci-relations"),
 			MHModule.CMDB => ("cmdb.rules.details", "cmdb.rules"),
 			MHModule.HelpDesk when businessObject == (int)BusinessObject.KnowledgeBase => ("helpdesk.rules.rules-knowledge-base.details", "helpdesk.rules.rules-knowledge-base"),
 			MHModule.HelpDesk => ("helpdesk.rules.rules-issues.details", "helpdesk.rules.rules-issues"),
-			MHModule.ManageWindowsUsers => ("manage-users.rules.details", "manage-users.rules"),
-			MHModule.DevicesDiscovery => ("asset-management.rules.details", "asset-management.rules"),
-			MHModule.MDM => ("mobile-management.rules.details", "mobile-management.rules"),
+			MHModule.UserManagement => ("manage-users.rules.details", "manage-users.rules"),
+			MHModule.AssetManagement => ("asset-management.rules.details", "asset-management.rules"),
+			MHModule.MobileDeviceManagement => ("mobile-management.rules.details", "mobile-management.rules"),
 			MHModule.DTM => ("desktop-agents.rules.details", "desktop-agents.rules"),
 			_ => throw new ArgumentOutOfRangeException(nameof(module)),
 		};
@@ -127,7 +127,7 @@ namespace AspNetCoreGeneratedDocument
 // without a configuration call. The stored value must equal "True" exactly, which is the text
 // bool.ToString() produces. So "true" in lower case, or any other value, counts as false.
 // Model.Name labels the last crumb.
-var breadcrumbItems = await PageNavigation.GetBreadcrumbsAsync(breadcrumbId, module == MHModule.Documents ? await apiContext.Configuration.GetEntry(ConfigurationKey.DocumentTreatAsRegister) == true.ToString() : false, new PageBreadcrumbArguments(Model.Name, null, null), breadcrumbAncestors);
+var breadcrumbItems = await PageNavigation.GetBreadcrumbsAsync(breadcrumbId, module == MHModule.DocumentManagement ? await apiContext.Configuration.GetEntry(ConfigurationKey.DocumentTreatAsRegister) == true.ToString() : false, new PageBreadcrumbArguments(Model.Name, null, null), breadcrumbAncestors);
 ViewData["BreadcrumbItems"] = breadcrumbItems;
 
 // Every button starts disabled. onSelect in the page script enables them by the selected node's

@@ -36,7 +36,7 @@ namespace AspNetCoreGeneratedDocument
             string readonlyVal = Model!.Attribute!.UserDefined ? null : "readonly";
             var currentCulture = User.GetCulture();
             var maskLinkDocs = "https://help.pelbefen.com/index/zgoszenie-atrybuty#Zgłoszenie-atrybuty-Nowyatrybutzgłoszenia";
-            if(currentCulture == LanguageCode.en)
+            if(currentCulture == LanguageCode.EN_US)
             {
                 maskLinkDocs = "https://help.pelbefen.com/pelbefen-en/ticket-attributes#Ticket-attributes-Newticketattribute";
             }
@@ -438,7 +438,7 @@ namespace AspNetCoreGeneratedDocument
             }
             WriteLiteral("\r\n");
 
-            if (Model!.Module == MHModule.ConfigurationItem || Model.Attribute.SyncCIRelations)
+            if (Model!.Module == MHModule.CMDB || Model.Attribute.SyncCIRelations)
             {
                 WriteLiteral("                    <div class=\"my-3\">\r\n                        ");
                 Write(Html.Kendo().CheckBoxFor(x => x.Attribute.SyncCIRelations));

@@ -291,13 +291,13 @@ WriteAttributeValue("", 2398,  darkModeRequested ? "fa-solid fa-moon" : "far fa-
             // Vietnamese), so check the flag file name separately for any new row.
             var languageOptions = new[]
             {
-        (LanguageCode.PL, "pl", "pl", "PL", "Switch language to Polish"),
-        (LanguageCode.EN, "en-US", "gb", "EN", "Switch language to English"),
-        (LanguageCode.DE, "de-DE", "de", "DE", "Switch language to German"),
-        (LanguageCode.ES, "es-ES", "es", "ES", "Switch language to Spanish"),
-        (LanguageCode.FR, "fr-FR", "fr", "FR", "Switch language to French"),
-        (LanguageCode.VI, "vi-VN", "vn", "VI", "Switch language to Vietnamese"),
-        (LanguageCode.NL, "nl-NL", "nl", "NL", "Switch language to Dutch")
+        (LanguageCode.PL_PL, "pl", "pl", "PL", "Switch language to Polish"),
+        (LanguageCode.EN_US, "en-US", "gb", "EN", "Switch language to English"),
+        (LanguageCode.DE_DE, "de-DE", "de", "DE", "Switch language to German"),
+        (LanguageCode.ES_ES, "es-ES", "es", "ES", "Switch language to Spanish"),
+        (LanguageCode.FR_FR, "fr-FR", "fr", "FR", "Switch language to French"),
+        (LanguageCode.VI_VN, "vi-VN", "vn", "VI", "Switch language to Vietnamese"),
+        (LanguageCode.NL_NL, "nl-NL", "nl", "NL", "Switch language to Dutch")
                 };
 
 #line default

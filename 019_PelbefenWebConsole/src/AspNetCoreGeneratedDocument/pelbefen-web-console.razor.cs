@@ -45,7 +45,7 @@ var currentUrl = this.Context.Request.Path + currentParams;
         // Chips always appear in the order PL, EN, DE, ES, FR, VI, NL, whatever order
         // UserAvalaibleLanguages has. A language not in the list gets no chip, and an empty list
         // renders an empty chip list.
-        if(Model.UserAvalaibleLanguages.Contains(LanguageCode.PL))
+        if(Model.UserAvalaibleLanguages.Contains(LanguageCode.PL_PL))
         {
             item.Add()
             .Label("PL")
@@ -53,7 +53,7 @@ var currentUrl = this.Context.Request.Path + currentParams;
             .Icon("globe");
         }
 
-        if (Model.UserAvalaibleLanguages.Contains(LanguageCode.EN))
+        if (Model.UserAvalaibleLanguages.Contains(LanguageCode.EN_US))
         {
             item.Add()
             .Label("EN")
@@ -61,7 +61,7 @@ var currentUrl = this.Context.Request.Path + currentParams;
             .Icon("globe");
         }
 
-        if (Model.UserAvalaibleLanguages.Contains(LanguageCode.DE))
+        if (Model.UserAvalaibleLanguages.Contains(LanguageCode.DE_DE))
         {
             item.Add()
             .Label("DE")
@@ -69,7 +69,7 @@ var currentUrl = this.Context.Request.Path + currentParams;
             .Icon("globe");
         }
 
-        if (Model.UserAvalaibleLanguages.Contains(LanguageCode.ES))
+        if (Model.UserAvalaibleLanguages.Contains(LanguageCode.ES_ES))
         {
             item.Add()
             .Label("ES")
@@ -77,7 +77,7 @@ var currentUrl = this.Context.Request.Path + currentParams;
             .Icon("globe");
         }
 
-        if (Model.UserAvalaibleLanguages.Contains(LanguageCode.FR))
+        if (Model.UserAvalaibleLanguages.Contains(LanguageCode.FR_FR))
         {
             item.Add()
             .Label("FR")
@@ -85,7 +85,7 @@ var currentUrl = this.Context.Request.Path + currentParams;
             .Icon("globe");
         }
 
-        if (Model.UserAvalaibleLanguages.Contains(LanguageCode.VI))
+        if (Model.UserAvalaibleLanguages.Contains(LanguageCode.VI_VN))
         {
             item.Add()
             .Label("VI")
@@ -93,7 +93,7 @@ var currentUrl = this.Context.Request.Path + currentParams;
             .Icon("globe");
         }
 
-        if (Model.UserAvalaibleLanguages.Contains(LanguageCode.NL))
+        if (Model.UserAvalaibleLanguages.Contains(LanguageCode.NL_NL))
         {
             item.Add()
             .Label("NL")

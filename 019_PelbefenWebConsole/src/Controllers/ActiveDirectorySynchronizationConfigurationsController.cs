@@ -262,7 +262,7 @@ namespace Pelbefen.Web.Console.Controllers
             };
 
             var _personAttributes = await apiClient.CachedAttributeDefinitions.GetAllAsync(
-                    MHModule.DirManagementCore,
+                    MHModule.Structures,
                     BusinessObjectType.Person,
                     false
                 );
@@ -273,7 +273,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
 
             var _contactAttributes = await apiClient.CachedAttributeDefinitions.GetAllAsync(
-                    MHModule.DirManagementCore,
+                    MHModule.Structures,
                     BusinessObjectType.Contact,
                     false
                 );

@@ -30,7 +30,7 @@ namespace Pelbefen.Web.Console.Controllers
 			if (!User.HasAnyAssetManagementPermission())
 				return Forbid();
 
-			return View(new DashboardToolbarVM(dashboardId, MHModule.AssetsManagement));
+			return View(new DashboardToolbarVM(dashboardId, MHModule.AssetManagement));
 		}
 
 

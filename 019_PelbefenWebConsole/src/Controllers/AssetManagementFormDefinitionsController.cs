@@ -32,7 +32,7 @@ namespace Pelbefen.Web.Console.Controllers
         [AuthorizePolice(PermissionCode.AssetManagementFormDefinition_View)]
         public virtual Task<IActionResult> Index(Guid? viewDefinitionId)
         {
-            var model = new FormDefinitionGridVM((int)MHModule.AssetsManagement, 55, "GridAssetManagementFormDefinitions", sharedLocalizer);
+            var model = new FormDefinitionGridVM((int)MHModule.AssetManagement, 55, "GridAssetManagementFormDefinitions", sharedLocalizer);
             return GridResult(model, viewDefinitionId, null);
         }
 

@@ -582,7 +582,7 @@ namespace Pelbefen.Web.Console.Controllers
             var allAttributesResult = await this.GetAll(null);
             var allAttributes = ((JsonResult)allAttributesResult).Value as List<AttributeDefinitionVM>;
 
-            allAttributes = allAttributes.Where(x => x.DataTypeId == AttributeDataType.Number || x.DataTypeId == AttributeDataType.Calculated).ToList();
+            allAttributes = allAttributes.Where(x => x.DataTypeId == AttributeDataType.Numeric || x.DataTypeId == AttributeDataType.Calculated).ToList();
 
             if (currentAttributeId.HasValue)
             {
@@ -598,8 +598,8 @@ namespace Pelbefen.Web.Console.Controllers
             // client.
             switch (_attributeClient)
             {
-                case IssueAttributeClient: return MHModule.Issue;
-                case CIAttributeClient: return MHModule.CI;
+                case IssueAttributeClient: return MHModule.HelpDesk;
+                case CIAttributeClient: return MHModule.CMDB;
                 default: return null;
             }
         }

@@ -65,7 +65,7 @@ namespace Pelbefen.Web.Console.Controllers
         [AuthorizePolice(PermissionCode.ViewConfigurationItem)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId, Guid? reportId = null)
         {
-            var attributes = await aajb.CachedAttributeDefinitions.GetAllAsync(MHModule.Horizon, BusinessObjectType.CI);
+            var attributes = await aajb.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem);
             var relationTypes = mapper.Map<List<CIRelationTypeVM>>(await aajb.CIRelationTypes.GetAllAsync());
             ConfigurationItemGridVM model = new ConfigurationItemGridVM(true);
             await model.Initialize(aajb, this.User, attributes, relationTypes, localizer, translationService);
@@ -275,7 +275,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 if (addedCI.StatusCode == System.Net.HttpStatusCode.UnprocessableEntity)
                 {
-                    model.ApplyAttributeValidationErrors(BusinessObjectType.CI, ModelState, _sharedLocalizer, addedCI.Metadata.Messages.FirstOrDefault()?.Message ?? "");
+                    model.ApplyAttributeValidationErrors(BusinessObjectType.ConfigurationItem, ModelState, _sharedLocalizer, addedCI.Metadata.Messages.FirstOrDefault()?.Message ?? "");
 
                     return await JsonNotSucceedCreatePartial(model);
                 }
@@ -303,7 +303,7 @@ namespace Pelbefen.Web.Console.Controllers
         [AuthorizePolice(PermissionCode.EditConfigurationItem)]
         public async Task<IActionResult> Edit(Guid id)
         {
-            if (!await aajb.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CI, id, AccessLevel.Write))
+            if (!await aajb.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.ConfigurationItem, id, AccessLevel.Write))
             {
                 await Notify(localizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
                 return Forbid();
@@ -319,7 +319,7 @@ namespace Pelbefen.Web.Console.Controllers
             var formDefinition = form?.Content?.FirstOrDefault();
             var attributeTabs = await aajb.FormAttributeTabClient.GetAllForForm(formDefinition.Id);
             var formAttributeAligmentType = formDefinition?.AttributeAlignmentType;
-            var attributes = (await aajb.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id)).Where(x => x.Attribute.BusinessObject == BusinessObjectType.CI).ToList();
+            var attributes = (await aajb.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id)).Where(x => x.Attribute.BusinessObject == BusinessObjectType.ConfigurationItem).ToList();
             var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await aajb.CachedDictionaryDefinitions.GetAllAsync());
             var model = new ConfigurationItemFormVM(attributes, ci, dictionaries, mapper, User.GetDralaDexId().Value)
             {
@@ -353,7 +353,7 @@ namespace Pelbefen.Web.Console.Controllers
         [AuthorizePolice(PermissionCode.EditConfigurationItem)]
         public async Task<IActionResult> Edit(ConfigurationItemFormVM model)
         {
-            if (model.ConfigurationItemId.HasValue && !await aajb.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CI, model.ConfigurationItemId.Value, AccessLevel.Write))
+            if (model.ConfigurationItemId.HasValue && !await aajb.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.ConfigurationItem, model.ConfigurationItemId.Value, AccessLevel.Write))
             {
                 await Notify(localizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
                 return Forbid();
@@ -389,7 +389,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 if (updatedCI.StatusCode == System.Net.HttpStatusCode.UnprocessableEntity)
                 {
-                    model.ApplyAttributeValidationErrors(BusinessObjectType.CI, ModelState, _sharedLocalizer, updatedCI.Metadata.Messages.FirstOrDefault()?.Message ?? "");
+                    model.ApplyAttributeValidationErrors(BusinessObjectType.ConfigurationItem, ModelState, _sharedLocalizer, updatedCI.Metadata.Messages.FirstOrDefault()?.Message ?? "");
 
                     return await JsonNotSucceedEditPartial(model);
                 }
@@ -423,7 +423,7 @@ namespace Pelbefen.Web.Console.Controllers
         [AuthorizePolice(PermissionCode.ViewConfigurationItem)]
         public async Task<IActionResult> Details(Guid id)
         {
-            if (!await aajb.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CI, id, AccessLevel.Read))
+            if (!await aajb.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.ConfigurationItem, id, AccessLevel.Read))
             {
                 await Notify(localizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
                 return Forbid();
@@ -438,7 +438,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
 
             var formDefinition = form?.Content?.FirstOrDefault();
-            var attributes = (await aajb.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id)).Where(x => x.Attribute.BusinessObject == BusinessObjectType.CI || x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetOrganizationalStructure).ToList();
+            var attributes = (await aajb.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id)).Where(x => x.Attribute.BusinessObject == BusinessObjectType.ConfigurationItem || x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetOrganizationalStructure).ToList();
             var model = new ConfigurationItemFormVM(attributes, ci, dictionaries, mapper, User.GetDralaDexId().Value);
 
             await FillCIRelationAttributesAsync(attributes, model.Attributes, id);
@@ -530,7 +530,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             var relationTypes = mapper.Map<List<CIRelationTypeVM>>(await aajb.CIRelationTypes.GetAllAsync());
             var grid = new ConfigurationItemSelectGridVM("SelectionGrid", false, false, ciTypeId: ciTypeId);
-            await grid.Initialize(aajb, this.User, await aajb.CachedAttributeDefinitions.GetAllAsync(MHModule.Horizon, BusinessObjectType.CI), relationTypes, localizer, translationService);
+            await grid.Initialize(aajb, this.User, await aajb.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, localizer, translationService);
 
             if (!viewDefinitionId.HasValue)
             {
@@ -561,7 +561,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var relationTypes = mapper.Map<List<CIRelationTypeVM>>(await aajb.CIRelationTypes.GetAllAsync());
                 var grid = new ConfigurationItemSelectGridVM("SelectionGrid");
-                await grid.Initialize(aajb, this.User, await aajb.CachedAttributeDefinitions.GetAllAsync(MHModule.Horizon, BusinessObjectType.CI), relationTypes, localizer, translationService);
+                await grid.Initialize(aajb, this.User, await aajb.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, localizer, translationService);
                 grid.SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new UIViewDefinitionVM();
 
                 return await JsonNotSucceedPartial("Select", model);

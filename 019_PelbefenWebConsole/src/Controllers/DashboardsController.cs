@@ -87,7 +87,7 @@ namespace Pelbefen.Web.Console.Controllers
                     if (!userDashboards.Any())
                     {
                         Guid? systemType = IssueTypeCode.Incident;
-                        if (module == MHModule.Documents)
+                        if (module == MHModule.DocumentManagement)
                         {
                             systemType = systemTypeCode;
                         }
@@ -150,7 +150,7 @@ namespace Pelbefen.Web.Console.Controllers
                         agentDashboards = await apiContext.DashboardClient.WithWidgetsAndDefinitions().GetAllAgentDashboardAsync(module, systemTypeCode: IssueTypeCode.Incident);
                     }
 
-                    if (!agentDashboards.Any() && module == MHModule.Documents)
+                    if (!agentDashboards.Any() && module == MHModule.DocumentManagement)
                     {
                         agentDashboards = await apiContext.DashboardClient.WithWidgetsAndDefinitions().GetAllAgentDashboardByDefaultCodeAsync(module, DashboardDefaultCode.DocumentDetailsDefaultAgent);
 

@@ -161,7 +161,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             List<ImportTypeVM> result = new List<ImportTypeVM>();
 
-            if (module == (int)MHModule.CIS)
+            if (module == (int)MHModule.HelpDesk)
             {
                 result.Add(new ImportTypeVM()
                 {
@@ -174,7 +174,7 @@ namespace Pelbefen.Web.Console.Controllers
                 result.Add(new ImportTypeVM()
                 {
                     Name = sharedLocalizer["Configuration items"].Value,
-                    BusinessObject = BusinessObjectType.CI
+                    BusinessObject = BusinessObjectType.ConfigurationItem
                 });
                 result.Add(new ImportTypeVM()
                 {
@@ -182,7 +182,7 @@ namespace Pelbefen.Web.Console.Controllers
                     BusinessObject = BusinessObjectType.CIRelation
                 });
             }
-            else if (module == (int)MHModule.CORE)
+            else if (module == (int)MHModule.Structures)
             {
                 result.Add(new ImportTypeVM()
                 {
@@ -292,7 +292,7 @@ namespace Pelbefen.Web.Console.Controllers
                 model.UpdateDestinationAttributes(await PrepareAssetAttributes());
                 model.ContentPartialViewName = "DataFileImport/NewAssetCIImport";
             }
-            else if (businessObject == (int)BusinessObjectType.CI)
+            else if (businessObject == (int)BusinessObjectType.ConfigurationItem)
             {
                 model.UpdateDestinationAttributes(await PrepareCIAttributes());
                 model.ContentPartialViewName = "DataFileImport/NewAssetCIImport";
@@ -392,7 +392,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         private async Task<List<AttributeDefinitionDto>> PrepareCIAttributes()
         {
-            var ciDestinationAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CM, BusinessObjectType.CI, false);
+            var ciDestinationAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CM, BusinessObjectType.ConfigurationItem, false);
 
             ciDestinationAttributes = ciDestinationAttributes.Where(x => x.AvailableForForm).ToList();
             var attrCIType = ciDestinationAttributes.Where(x => x.SystemAttributeCode == Pelbefen.Shared.SystemAttributeCode.CIType).FirstOrDefault();

@@ -25,12 +25,12 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 case AttributeDataType.String:
                     break;
-                case AttributeDataType.Date:
+                case AttributeDataType.DateTime:
                     lstFormats.Add(new SelectListItem("Data format 1", "DateFormatPartial"));
                     break;
                 // Text falls through to Number and is offered the numeric format.
                 case AttributeDataType.Text:
-                case AttributeDataType.Number:
+                case AttributeDataType.Numeric:
                     lstFormats.Add(new SelectListItem("Numeric format 1", "NumericFormatPartial"));
                     break;
                 default:

@@ -92,7 +92,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
         DataSourceSynchronizationConfigFormVM model = new DataSourceSynchronizationConfigFormVM(sharedLocalizer);
         model.Config.SourceType = sourceTypeId;
         model.Config.Module = (int)MHModule.Infrastructure;
-        model.Config.DestinationBusinessObject = (int)BusinessObjectType.CI;
+        model.Config.DestinationBusinessObject = (int)BusinessObjectType.ConfigurationItem;
 
         List<VCustomAttributeDto> customAttributes = await apiContext.VInfrastructureElementClient.GetAllAsync();
         List<VInfrastructureTagCategoryDto> tags = await apiContext.VInfrastructureElementClient.GetAllTagCategoryAsync();
@@ -115,7 +115,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
         else
         {
             var ciAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Infrastructure, BusinessObjectType.Ciexternal);
-            var agentAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.CI);
+            var agentAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem);
             agentAttributes.Add(new AttributeDefinitionDto { Id = new Guid("23a132d0-99df-485d-a0f6-b24a381261d0"), Name = "AgentId", LabelTranslated = "Agent Id" });
             agentAttributes.Add(new AttributeDefinitionDto { Id = new Guid("C8A5F935-E6D7-4216-9A66-9F560A17EC1C"), Name = "ExternalKey", LabelTranslated = "External key" });
             agentAttributes.Add(new AttributeDefinitionDto { Id = new Guid("65D05C6A-173E-4D1B-8D1D-3CAE13B2AB4D"), Name = "DomainControllerId", LabelTranslated = "Domain controller" });
@@ -226,7 +226,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
         else
         {
             var ciAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Infrastructure, BusinessObjectType.Ciexternal);
-            var agentAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.CI);
+            var agentAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem);
             agentAttributes.Add(new AttributeDefinitionDto { Id = new Guid("23a132d0-99df-485d-a0f6-b24a381261d0"), Name = "AgentId", LabelTranslated = "Agent Id" });
             agentAttributes.Add(new AttributeDefinitionDto { Id = new Guid("C8A5F935-E6D7-4216-9A66-9F560A17EC1C"), Name = "ExternalKey", LabelTranslated = "External key" });
             agentAttributes.Add(new AttributeDefinitionDto { Id = new Guid("65D05C6A-173E-4D1B-8D1D-3CAE13B2AB4D"), Name = "DomainControllerId", LabelTranslated = "Domain controller" });

@@ -191,7 +191,7 @@ namespace Pelbefen.Web.Console.Controllers
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         relationTypes = _mapper.Map<List<CIRelationTypeVM>>(await _apiContext.CIRelationTypes.GetAllAsync());
                         var grid = new ConfigurationItemSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Ci), relationTypes, _sharedlocalizer, _translationService);
+                        await grid.Initialize(_apiContext, User, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, _sharedlocalizer, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<ConfigurationItemSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -414,7 +414,7 @@ namespace Pelbefen.Web.Console.Controllers
                         model.DataFilters = formAttribute.DataFilter;
                 }
                 else
-                if (form.BusinessObject == BusinessObjectType.Ci)
+                if (form.BusinessObject == BusinessObjectType.ConfigurationItem)
                 {
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.CIRelationMapper)
                     {
@@ -423,7 +423,7 @@ namespace Pelbefen.Web.Console.Controllers
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         relationTypes = _mapper.Map<List<CIRelationTypeVM>>(await _apiContext.CIRelationTypes.GetAllAsync());
                         var grid = new ConfigurationItemSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Ci), relationTypes, _sharedlocalizer, _translationService);   
+                        await grid.Initialize(_apiContext, User, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, _sharedlocalizer, _translationService);   
                         model.SelectionPreviewGrid = await InitializedGridReport<ConfigurationItemSelectGridVM>(grid, formAttribute.SelectViewDefinitionId);
                     }
                     else
@@ -491,7 +491,7 @@ namespace Pelbefen.Web.Console.Controllers
                         model.DataFilter.Expression = model.DataFilters;
                         relationTypes = _mapper.Map<List<CIRelationTypeVM>>(await _apiContext.CIRelationTypes.GetAllAsync());
                         var grid = new ConfigurationItemSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Ci), relationTypes, _sharedlocalizer, _translationService);
+                        await grid.Initialize(_apiContext, User, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, _sharedlocalizer, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<ConfigurationItemSelectGridVM>(grid, formAttribute.SelectViewDefinitionId);
 
                     }
@@ -708,7 +708,7 @@ namespace Pelbefen.Web.Console.Controllers
                     }
                 }
                 else
-                if (form.BusinessObject == BusinessObjectType.Ci)
+                if (form.BusinessObject == BusinessObjectType.ConfigurationItem)
                 {
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.CIRelationMapper)
                     {
@@ -717,7 +717,7 @@ namespace Pelbefen.Web.Console.Controllers
 						model.DataFilter.Expression = model.DataFilters;
 						relationTypes = _mapper.Map<List<CIRelationTypeVM>>(await _apiContext.CIRelationTypes.GetAllAsync());
 						var grid = new ConfigurationItemSelectGridVM(gridName, true, true) { Unlocked = true };
-						await grid.Initialize(_apiContext, User, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Ci), relationTypes, _sharedlocalizer, _translationService);
+						await grid.Initialize(_apiContext, User, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, _sharedlocalizer, _translationService);
 						model.SelectionPreviewGrid = await InitializedGridReport<ConfigurationItemSelectGridVM>(grid, formAttribute.SelectViewDefinitionId);
 					}
 					else
@@ -1258,7 +1258,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<JsonResult> GetAllFormBooleanAttributeDefinitions(Guid? formAttributeId = null)
         {
             var forms = await _apiContext.FormAttributeClient.WithAttributes().GetAllAsync();
-            var definitions = forms.Select(a => a.Attribute).GroupBy(c => c.Name).Select(g => g.First()).Where(a => a.DataType == AttributeDataType.Boolean).OrderBy(a => a.LabelTranslated);
+            var definitions = forms.Select(a => a.Attribute).GroupBy(c => c.Name).Select(g => g.First()).Where(a => a.DataType == AttributeDataType.Bit).OrderBy(a => a.LabelTranslated);
             return Json(definitions);
         }
 

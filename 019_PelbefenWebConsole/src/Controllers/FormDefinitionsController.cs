@@ -85,7 +85,7 @@ public class FormDefinitionsController(ApiContext apiContext, Services.Notificat
         // Documents gets its controller name here, but this is a separate if rather than part of
         // the chain below, and the chain's final else does nothing, so the Documents value
         // survives because no later branch overwrites it.
-        if (_form.BusinessObject == BusinessObjectType.Documents)
+        if (_form.BusinessObject == BusinessObjectType.Document)
         {
             form.AttributesControllerName = "DocumentAttributes";
         }

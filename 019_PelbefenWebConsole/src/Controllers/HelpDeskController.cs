@@ -35,7 +35,7 @@ namespace Pelbefen.Web.Console.Controllers
 				return Forbid();
 
 			var model = new ServiceDeskUserDashboardVM();
-			model.Dashboard = new DashboardToolbarVM(dashboardId, MHModule.ServiceDesk);
+			model.Dashboard = new DashboardToolbarVM(dashboardId, MHModule.HelpDesk);
 			// Lookups run only when a category or type is given; contact and asset parameters
 			// alone are ignored.
 			if (issueCategoryId != null || issueTypeId != null || !string.IsNullOrEmpty(issueCategoryExternalKey))

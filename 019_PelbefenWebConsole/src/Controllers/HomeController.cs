@@ -111,41 +111,41 @@ namespace Pelbefen.Web.Console.Controllers
 
                 if (data.Contains("pl"))
                 {
-                    prefLang.PreferedLanguage = LanguageCode.Polish;
+                    prefLang.PreferedLanguage = LanguageCode.PL_PL;
                 }
 
                 else if (data.Contains("en"))
                 {
-                    prefLang.PreferedLanguage = LanguageCode.English;
+                    prefLang.PreferedLanguage = LanguageCode.EN_US;
                 }
 
                 else if (data.Contains("de"))
                 {
-                    prefLang.PreferedLanguage = LanguageCode.German;
+                    prefLang.PreferedLanguage = LanguageCode.DE_DE;
                 }
 
                 else if (data.Contains("es"))
                 {
-                    prefLang.PreferedLanguage = LanguageCode.Spanish;
+                    prefLang.PreferedLanguage = LanguageCode.ES_ES;
                 }
 
                 else if (data.Contains("fr"))
                 {
-                    prefLang.PreferedLanguage = LanguageCode.French;
+                    prefLang.PreferedLanguage = LanguageCode.FR_FR;
                 }
 
                 else if (data.Contains("vi"))
                 {
-                    prefLang.PreferedLanguage = LanguageCode.Vietnamese;
+                    prefLang.PreferedLanguage = LanguageCode.VI_VN;
                 }
 
                 else if (data.Contains("nl"))
                 {
-                    prefLang.PreferedLanguage = LanguageCode.Dutch;
+                    prefLang.PreferedLanguage = LanguageCode.NL_NL;
                 }
                 else
                 {
-                    prefLang.PreferedLanguage = LanguageCode.Polish;
+                    prefLang.PreferedLanguage = LanguageCode.PL_PL;
                 }
 
                 command.Preferences = prefLang;

@@ -67,7 +67,7 @@ namespace Pelbefen.Web.Console.Controllers
             List<object> result = new();
             // Read access to the knowledge base itself is checked first; without it an empty list
             // is returned instead of an error, so the dropdown simply shows no options.
-            bool him = await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Topic_KnowledgeBase, baseId, AccessLevel.Read);
+            bool him = await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBasePost, baseId, AccessLevel.Read);
             if (!him)
                 return Json(result);
 

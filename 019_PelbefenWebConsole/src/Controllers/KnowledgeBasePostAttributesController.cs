@@ -30,7 +30,7 @@ namespace Pelbefen.Web.Console.Controllers
            NotificationService notifficationService,
            IMemoryCache memoryCache,
            IMapper mapper)
-           : base(localizer, attributeClient, translationService, apiContext, notifficationService, memoryCache, mapper, BusinessObjectType.Topic_KnowledgeBase)
+           : base(localizer, attributeClient, translationService, apiContext, notifficationService, memoryCache, mapper, BusinessObjectType.KnowledgeBasePost)
         {
         }
 

@@ -61,7 +61,7 @@ public class KnowledgeBasePostsController : FileUploadController
         await model.Filter.Initialize(_apiContext, mapper);
 
         ViewBag.CanAddKnowledgeBasePost =
-            await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBase,
+            await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBasePost,
                                                                        knowledgeBaseId);
 
         return View(model);
@@ -146,7 +146,7 @@ public class KnowledgeBasePostsController : FileUploadController
     public async Task<IActionResult> Create(Guid? knowledgeBaseId, Guid? knowledgeBaseCategoryId)
     {
         if ((!knowledgeBaseId.HasValue ||
-             !await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBase,
+             !await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBasePost,
                                                                          knowledgeBaseId.Value))
          || (knowledgeBaseCategoryId.HasValue &&
              !await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBaseCategory,

@@ -31,7 +31,7 @@ namespace Pelbefen.Web.Console.Controllers;
 public class LocationStructureAttributesController : AttributeDefinitionsController<GetAttributeDefinitionListQuery>
 {
     public LocationStructureAttributesController(IStringLocalizer<SharedResource> localizer, LocationStructureAttributeClient attributeClient, TranslationService translationService, ApiContext apiContext, NotificationService notifficationService, IMemoryCache memoryCache, IMapper mapper)
-    : base(localizer, attributeClient, translationService, apiContext, notifficationService, memoryCache, mapper, BusinessObjectType.LocationStructures)
+    : base(localizer, attributeClient, translationService, apiContext, notifficationService, memoryCache, mapper, BusinessObjectType.LocationStructure)
     { }
 
     /// <summary>

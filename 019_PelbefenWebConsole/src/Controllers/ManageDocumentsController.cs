@@ -24,7 +24,7 @@ public class ManageDocumentsController : Controller
     {
         // A null dashboardId is passed through unchanged. The toolbar model then picks the
         // dashboard for the DMS module itself.
-        var model = new DashboardToolbarVM(dashboardId, MHModule.DMS);
+        var model = new DashboardToolbarVM(dashboardId, MHModule.DocumentManagement);
         return View(model);
     }
 }

@@ -25,7 +25,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             // A null dashboardId is passed on as is, and the toolbar model works out which
             // dashboard to show.
-            var model = new DashboardToolbarVM(dashboardId, MHModule.MDM);
+            var model = new DashboardToolbarVM(dashboardId, MHModule.MobileDeviceManagement);
             return View(model);
         }
     }

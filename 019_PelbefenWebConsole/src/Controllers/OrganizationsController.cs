@@ -350,7 +350,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // is none.
                 if (result.StatusCode == HttpStatusCode.UnprocessableEntity)
                 {
-                    model.ApplyAttributeValidationErrors(BusinessObjectType.organization, ModelState, _sharedLocalizer,
+                    model.ApplyAttributeValidationErrors(BusinessObjectType.Organization, ModelState, _sharedLocalizer,
                         result.Metadata.Messages.FirstOrDefault()?.Message ?? "");
                     return await JsonNotSucceedCreatePartial(model);
                 }
@@ -417,7 +417,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 if (result.StatusCode == HttpStatusCode.UnprocessableEntity)
                 {
-                    model.ApplyAttributeValidationErrors(BusinessObjectType.organization, ModelState, _sharedLocalizer,
+                    model.ApplyAttributeValidationErrors(BusinessObjectType.Organization, ModelState, _sharedLocalizer,
                         result.Metadata.Messages.FirstOrDefault()?.Message ?? "");
                     return await JsonNotSucceedEditPartial(model);
                 }

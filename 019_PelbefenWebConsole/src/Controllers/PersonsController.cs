@@ -134,7 +134,7 @@ namespace Pelbefen.Web.Console.Controllers
                 personDtos = await client.GetAllAsync(Request);
             }
 
-            var uniqueAttributes = await this.apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Notifications, Pelbefen.Shared.Common.BusinessObjectType.Person);
+            var uniqueAttributes = await this.apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Structures, Pelbefen.Shared.Common.BusinessObjectType.Person);
             var r = personDtos.ToDataSourceResult(o =>
             {
                 var model = this.mapper.Map<PersonVM>(o); ;
@@ -556,7 +556,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             var person = this.mapper.Map<Pelbefen.Web.Console.Models.Core.Person.PersonVM>(personDto);
 
-            var uniqueAttributes = await this.apiContext.CachedAttributeDefinitions.GetAllAsync(Shared.Common.MHModule.Notifications, Pelbefen.Shared.Common.BusinessObjectType.Person);
+            var uniqueAttributes = await this.apiContext.CachedAttributeDefinitions.GetAllAsync(Shared.Common.MHModule.Structures, Pelbefen.Shared.Common.BusinessObjectType.Person);
             person.Values = new Dictionary<string, PersonAttributeValueVM>();
             person.Values.AddRange(personDto.AttributeValues?.Select(x => new KeyValuePair<string, PersonAttributeValueVM>(uniqueAttributes.FirstOrDefault(a => a.Id == x.AttributeId)?.LabelTranslated, new PersonAttributeValueVM(x))));
 

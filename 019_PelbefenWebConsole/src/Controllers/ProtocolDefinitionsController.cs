@@ -274,7 +274,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(new SelectLanguageVM()
             {
                 ProtocolDefinitionId = id,
-                LanguageCode = protocolLanguages?.FirstOrDefault()?.LanguageCode ?? LanguageCode.English, // First language is default selected
+                LanguageCode = protocolLanguages?.FirstOrDefault()?.LanguageCode ?? LanguageCode.EN_US, // First language is default selected
                 AvailableLanguages = localizationSettings.UserAvalaibleLanguages,
                 ProtocolLanguages = protocolLanguages.Select(x => x.LanguageCode).ToList()
             });

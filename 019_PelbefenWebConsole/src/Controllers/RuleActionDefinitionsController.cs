@@ -1975,9 +1975,9 @@ namespace Pelbefen.Web.Console.Controllers
                 BusinessObjectType.Issue => await fields.GetIssueFields(parameters.TemplateType),
                 BusinessObjectType.Asset => fields.GetAssetFields(),
                 BusinessObjectType.KnowledgeBasePost => fields.GetKnowledgeBaseFields(),
-                BusinessObjectType.DocumentManagement => await fields.GetDocumentManagementFields(),
+                BusinessObjectType.Document => await fields.GetDocumentManagementFields(),
                 BusinessObjectType.User => await fields.GetUserManagementFields(),
-                BusinessObjectType.CI => await fields.GetCIFields(),
+                BusinessObjectType.ConfigurationItem => await fields.GetCIFields(),
                 BusinessObjectType.CIRelation => await fields.GetCIRelationFields(),
                 _ => []
             };

@@ -186,7 +186,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.DMS:
+                case MHModule.DocumentManagement:
                     if (!User.HasPermission(PermissionCode.DMS_RULESET_CONDITION_CREATE))
                     {
                         return Forbid();
@@ -204,7 +204,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.General:
+                case MHModule.System:
                     if (!User.HasPermission(PermissionCode.General_RULESET_MANAGE))
                     {
                         return Forbid();
@@ -557,7 +557,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.DMS:
+                case MHModule.DocumentManagement:
                     if (!User.HasPermission(PermissionCode.DMS_RULESET_CONDITION_CREATE))
                     {
                         return Forbid();
@@ -575,7 +575,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.General:
+                case MHModule.System:
                     if (!User.HasPermission(PermissionCode.General_RULESET_MANAGE))
                     {
                         return Forbid();
@@ -1067,7 +1067,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.DMS:
+                case MHModule.DocumentManagement:
                     if (!User.HasPermission(PermissionCode.DMS_RULESET_CONDITION_EDIT))
                     {
                         return Forbid();
@@ -1085,7 +1085,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.General:
+                case MHModule.System:
                     if (!User.HasPermission(PermissionCode.General_RULESET_MANAGE))
                     {
                         return Forbid();
@@ -1597,7 +1597,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.DMS:
+                case MHModule.DocumentManagement:
                     if (!User.HasPermission(PermissionCode.DMS_RULESET_CONDITION_EDIT))
                     {
                         return Forbid();
@@ -1615,7 +1615,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.General:
+                case MHModule.System:
                     if (!User.HasPermission(PermissionCode.General_RULESET_MANAGE))
                     {
                         return Forbid();
@@ -2114,7 +2114,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.DMS:
+                case MHModule.DocumentManagement:
                     if (!User.HasPermission(PermissionCode.DMS_RULESET_CONDITION_REMOVE))
                     {
                         return Forbid();
@@ -2132,7 +2132,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.General:
+                case MHModule.System:
                     if (!User.HasPermission(PermissionCode.General_RULESET_MANAGE))
                     {
                         return Forbid();

@@ -51,21 +51,21 @@ public class RuleDefinitionsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> Index(Guid? viewDefinitionId, MHModule module, int? businessObject)
     {
-        if (module == MHModule.issue)
+        if (module == MHModule.HelpDesk)
         {
             if (!User.HasPermission(PermissionCode.ISSUE_RULES_VIEW))
             {
                 return Forbid();
             }
         }
-        else if (module == MHModule.asset)
+        else if (module == MHModule.AssetManagement)
         {
             if (!User.HasPermission(PermissionCode.ASSET_RULES))
             {
                 return Forbid();
             }
         }
-        else if (module == MHModule.userAccount)
+        else if (module == MHModule.UserManagement)
         {
             if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
             {
@@ -79,7 +79,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (module == MHModule.document)
+        else if (module == MHModule.DocumentManagement)
         {
             if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_VIEW))
             {
@@ -110,11 +110,11 @@ public class RuleDefinitionsController : BaseHorizonController
         {
             businessObject = module switch
             {
-                MHModule.issue => (int?)0,
-                MHModule.asset => (int?)1,
+                MHModule.HelpDesk => (int?)0,
+                MHModule.AssetManagement => (int?)1,
                 MHModule.patchAndReleaseManagement => (int?)13,
                 MHModule.contractManagement => (int?)49,
-                MHModule.document => (int?)2,
+                MHModule.DocumentManagement => (int?)2,
                 MHModule.financeAndBudgetManagement => null,
                 _ => (int?)0
             };
@@ -294,7 +294,7 @@ public class RuleDefinitionsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public IActionResult Create(MHModule module, int? businessObject)
     {
-        if (module == MHModule.issue)
+        if (module == MHModule.HelpDesk)
         {
             if (!User.HasPermission(PermissionCode.ISSUE_RULES_CREATE))
             {
@@ -302,7 +302,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (module == MHModule.asset)
+        else if (module == MHModule.AssetManagement)
         {
             if (!User.HasPermission(PermissionCode.ASSET_RULES))
             {
@@ -310,7 +310,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (module == MHModule.userAccount)
+        else if (module == MHModule.UserManagement)
         {
             if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
             {
@@ -326,7 +326,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (module == MHModule.document)
+        else if (module == MHModule.DocumentManagement)
         {
             if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_CREATE))
             {
@@ -363,7 +363,7 @@ public class RuleDefinitionsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> Create(RuleDefinitionVM model)
     {
-        if (model.Module == (int)MHModule.issue)
+        if (model.Module == (int)MHModule.HelpDesk)
         {
             if (!User.HasPermission(PermissionCode.ISSUE_RULES_CREATE))
             {
@@ -371,7 +371,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (model.Module == (int)MHModule.asset)
+        else if (model.Module == (int)MHModule.AssetManagement)
         {
             if (!User.HasPermission(PermissionCode.ASSET_RULES))
             {
@@ -379,7 +379,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (model.Module == (int)MHModule.userAccount)
+        else if (model.Module == (int)MHModule.UserManagement)
         {
             if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
             {
@@ -395,7 +395,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (model.Module == (int)MHModule.document)
+        else if (model.Module == (int)MHModule.DocumentManagement)
         {
             if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_CREATE))
             {
@@ -458,7 +458,7 @@ public class RuleDefinitionsController : BaseHorizonController
     public async Task<IActionResult> Edit(Guid id)
     {
         var viewModel = await apiContext.RuleDefinitions.GetAsync(id);
-        if (viewModel.Module == (int)MHModule.issue)
+        if (viewModel.Module == (int)MHModule.HelpDesk)
         {
             if (!User.HasPermission(PermissionCode.ISSUE_RULES_EDIT))
             {
@@ -466,7 +466,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (viewModel.Module == (int)MHModule.asset)
+        else if (viewModel.Module == (int)MHModule.AssetManagement)
         {
             if (!User.HasPermission(PermissionCode.ASSET_RULES))
             {
@@ -474,7 +474,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (viewModel.Module == (int)MHModule.userAccount)
+        else if (viewModel.Module == (int)MHModule.UserManagement)
         {
             if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
             {
@@ -490,7 +490,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (viewModel.Module == (int)MHModule.document)
+        else if (viewModel.Module == (int)MHModule.DocumentManagement)
         {
             if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_EDIT))
             {
@@ -575,7 +575,7 @@ public class RuleDefinitionsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> Edit(RuleDefinitionVM model)
     {
-        if (model.Module == (int)MHModule.issue)
+        if (model.Module == (int)MHModule.HelpDesk)
         {
             if (!User.HasPermission(PermissionCode.ISSUE_RULES_EDIT))
             {
@@ -583,7 +583,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (model.Module == (int)MHModule.asset)
+        else if (model.Module == (int)MHModule.AssetManagement)
         {
             if (!User.HasPermission(PermissionCode.ASSET_RULES))
             {
@@ -591,7 +591,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (model.Module == (int)MHModule.userAccount)
+        else if (model.Module == (int)MHModule.UserManagement)
         {
             if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
             {
@@ -607,7 +607,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (model.Module == (int)MHModule.document)
+        else if (model.Module == (int)MHModule.DocumentManagement)
         {
             if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_EDIT))
             {
@@ -678,7 +678,7 @@ public class RuleDefinitionsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public IActionResult AssignAction(Guid ruleId, Guid? conditionId, MHModule module, int? businessObject = default, bool runOnTrue = true)
     {
-        if (module == MHModule.issue)
+        if (module == MHModule.HelpDesk)
         {
             if (!User.HasPermission(PermissionCode.ISSUE_RULES_ASSIGNACTIONS))
             {
@@ -686,7 +686,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (module == MHModule.asset)
+        else if (module == MHModule.AssetManagement)
         {
             if (!User.HasPermission(PermissionCode.ASSET_RULES))
             {
@@ -694,7 +694,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (module == MHModule.userAccount)
+        else if (module == MHModule.UserManagement)
         {
             if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
             {
@@ -710,7 +710,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (module == MHModule.document)
+        else if (module == MHModule.DocumentManagement)
         {
             if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_ASSIGNACTIONS))
             {
@@ -754,7 +754,7 @@ public class RuleDefinitionsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> AssignAction(SelectRuleChildActionVM model)
     {
-        if (model.Module == (int)MHModule.issue)
+        if (model.Module == (int)MHModule.HelpDesk)
         {
             if (!User.HasPermission(PermissionCode.ISSUE_RULES_ASSIGNACTIONS))
             {
@@ -762,7 +762,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (model.Module == (int)MHModule.asset)
+        else if (model.Module == (int)MHModule.AssetManagement)
         {
             if (!User.HasPermission(PermissionCode.ASSET_RULES))
             {
@@ -770,7 +770,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (model.Module == (int)MHModule.userAccount)
+        else if (model.Module == (int)MHModule.UserManagement)
         {
             if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
             {
@@ -786,7 +786,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (model.Module == (int)MHModule.document)
+        else if (model.Module == (int)MHModule.DocumentManagement)
         {
             if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_ASSIGNACTIONS))
             {
@@ -861,21 +861,21 @@ public class RuleDefinitionsController : BaseHorizonController
             return NotFound();
         }
 
-        if (dto.Module == (int)MHModule.issue)
+        if (dto.Module == (int)MHModule.HelpDesk)
         {
             if (!User.HasPermission(PermissionCode.ISSUE_RULES_DETAILS))
             {
                 return Forbid();
             }
         }
-        else if (dto.Module == (int)MHModule.asset)
+        else if (dto.Module == (int)MHModule.AssetManagement)
         {
             if (!User.HasPermission(PermissionCode.ASSET_RULES))
             {
                 return Forbid();
             }
         }
-        else if (dto.Module == (int)MHModule.userAccount)
+        else if (dto.Module == (int)MHModule.UserManagement)
         {
             if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
             {
@@ -889,7 +889,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (dto.Module == (int)MHModule.document)
+        else if (dto.Module == (int)MHModule.DocumentManagement)
         {
             if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_DETAILS))
             {
@@ -924,7 +924,7 @@ public class RuleDefinitionsController : BaseHorizonController
     {
         var dto = await apiContext.RuleDefinitions.GetAsync(id);
 
-        if (dto.Module == (int)MHModule.issue)
+        if (dto.Module == (int)MHModule.HelpDesk)
         {
             if (!User.HasPermission(PermissionCode.ISSUE_RULES_REMOVE))
             {
@@ -932,7 +932,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (dto.Module == (int)MHModule.asset)
+        else if (dto.Module == (int)MHModule.AssetManagement)
         {
             if (!User.HasPermission(PermissionCode.ASSET_RULES))
             {
@@ -940,7 +940,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (dto.Module == (int)MHModule.userAccount)
+        else if (dto.Module == (int)MHModule.UserManagement)
         {
             if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
             {
@@ -956,7 +956,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (dto.Module == (int)MHModule.document)
+        else if (dto.Module == (int)MHModule.DocumentManagement)
         {
             if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_REMOVE))
             {
@@ -1128,21 +1128,21 @@ public class RuleDefinitionsController : BaseHorizonController
     {
         var dto = await apiContext.RuleDefinitions.GetAsync(id);
 
-        if (dto.Module == (int)MHModule.issue)
+        if (dto.Module == (int)MHModule.HelpDesk)
         {
             if (!User.HasPermission(PermissionCode.ISSUE_RULES_CREATE))
             {
                 return Forbid();
             }
         }
-        else if (dto.Module == (int)MHModule.asset)
+        else if (dto.Module == (int)MHModule.AssetManagement)
         {
             if (!User.HasPermission(PermissionCode.ASSET_RULES))
             {
                 return Forbid();
             }
         }
-        else if (dto.Module == (int)MHModule.userAccount)
+        else if (dto.Module == (int)MHModule.UserManagement)
         {
             if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
             {
@@ -1156,7 +1156,7 @@ public class RuleDefinitionsController : BaseHorizonController
                 return Forbid();
             }
         }
-        else if (dto.Module == (int)MHModule.document)
+        else if (dto.Module == (int)MHModule.DocumentManagement)
         {
             if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_CREATE))
             {

@@ -400,7 +400,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions.DictionaryConditionParamsVM(condition);
 
-                var formAttributes = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync(MHModule.Assets);
+                var formAttributes = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync(MHModule.AssetManagement);
                 var attribute = formAttributes.FirstOrDefault(c => c.Attribute.Id == condition.LeftOperandAttributeId).Attribute;
                 if (attribute.DataType == AttributeDataType.Dictionary)
                 {

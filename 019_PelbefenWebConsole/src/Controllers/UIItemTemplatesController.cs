@@ -109,25 +109,25 @@ namespace Pelbefen.Web.Console.Controllers
         private async Task<IFilter> GetFilterAsync(BusinessObjectType businessObjectType)
         {
             IFilter filter = null;
-            if (businessObjectType == BusinessObjectType.ISSUE)
+            if (businessObjectType == BusinessObjectType.Issue)
             {
                 // The constructor arguments differ per filter, and each filter must be initialized
                 // against the API before its options can render.
                 filter = new IssueFilterVM(_issueLocalizer, _sharedlocalizer, false, false, "FilterIssue");
                 await ((IssueFilterVM)filter).Initialize(aajb, mapper);
             }
-            if (businessObjectType == BusinessObjectType.ASSET)
+            if (businessObjectType == BusinessObjectType.Asset)
             {
                 filter = new AssetManagementFilterVM(_assetLocalizer, _sharedlocalizer, "FilterAssetManagement");
                 await ((AssetManagementFilterVM)filter).Initialize(aajb, mapper);
             }
-            if (businessObjectType == BusinessObjectType.DOCUMENT)
+            if (businessObjectType == BusinessObjectType.Document)
             {
                 filter = new DocumentFilterVM(_documentLocalizer, _sharedlocalizer, false);
                 // The document filter is initialized without the mapper, unlike the other three.
                 await ((DocumentFilterVM)filter).Initialize(aajb);
             }
-            if (businessObjectType == BusinessObjectType.CONFIGURATIONITEM)
+            if (businessObjectType == BusinessObjectType.ConfigurationItem)
             {
                 filter = new Models.Reports.Configurationitem.ConfigurationItemFilterVM(_ciLocalizer, _sharedlocalizer);
                 await ((Models.Reports.Configurationitem.ConfigurationItemFilterVM)filter).Initialize(aajb, mapper);

@@ -494,7 +494,7 @@ public static class ClaimsPrincipalExtensions
         }
         if (cultureName.Contains("vi"))
         {
-            return Pelbefen.Shared.LanguageCode.VI_VI;
+            return Pelbefen.Shared.LanguageCode.VI_VN;
         }
         if (cultureName.Contains("nl"))
         {

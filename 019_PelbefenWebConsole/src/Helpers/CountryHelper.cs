@@ -41,13 +41,13 @@ namespace Pelbefen.Web.Console.Helpers
 		/// </summary>
 		private static Nager.Country.Translation.LanguageCode MapToNagerLanguage(Pelbefen.Shared.LanguageCode appLanguage) => appLanguage switch
 		{
-			Pelbefen.Shared.LanguageCode.English => Nager.Country.Translation.LanguageCode.En,
-			Pelbefen.Shared.LanguageCode.Polish => Nager.Country.Translation.LanguageCode.Pl,
-			Pelbefen.Shared.LanguageCode.German => Nager.Country.Translation.LanguageCode.De,
-			Pelbefen.Shared.LanguageCode.Spanish => Nager.Country.Translation.LanguageCode.Es,
-			Pelbefen.Shared.LanguageCode.French => Nager.Country.Translation.LanguageCode.Fr,
-			Pelbefen.Shared.LanguageCode.Vietnamese => Nager.Country.Translation.LanguageCode.Vi,
-			Pelbefen.Shared.LanguageCode.Dutch => Nager.Country.Translation.LanguageCode.Nl,
+			Pelbefen.Shared.LanguageCode.EN_US => Nager.Country.Translation.LanguageCode.En,
+			Pelbefen.Shared.LanguageCode.PL_PL => Nager.Country.Translation.LanguageCode.Pl,
+			Pelbefen.Shared.LanguageCode.DE_DE => Nager.Country.Translation.LanguageCode.De,
+			Pelbefen.Shared.LanguageCode.ES_ES => Nager.Country.Translation.LanguageCode.Es,
+			Pelbefen.Shared.LanguageCode.FR_FR => Nager.Country.Translation.LanguageCode.Fr,
+			Pelbefen.Shared.LanguageCode.VI_VN => Nager.Country.Translation.LanguageCode.Vi,
+			Pelbefen.Shared.LanguageCode.NL_NL => Nager.Country.Translation.LanguageCode.Nl,
 			_ => Nager.Country.Translation.LanguageCode.En
 		};
 	}

@@ -337,31 +337,31 @@ public class ModalAttributeContentVM : ModalContentVM
     string str;
     switch (objectType)
     {
-      case BusinessObjectType.OXIssue:
+      case BusinessObjectType.Issue:
         str = "issue";
         break;
-      case BusinessObjectType.OXPerson:
+      case BusinessObjectType.Person:
         str = "person";
         break;
-      case BusinessObjectType.OXOrganization:
+      case BusinessObjectType.Organization:
         str = "organization";
         break;
-      case BusinessObjectType.OXDocument:
+      case BusinessObjectType.Document:
         str = "document";
         break;
-      case BusinessObjectType.OXCostCenter:
+      case BusinessObjectType.CostCenter:
         str = "cost center";
         break;
-      case BusinessObjectType.OXContact:
+      case BusinessObjectType.Contact:
         str = "contact";
         break;
-      case BusinessObjectType.OXCMDBCI:
+      case BusinessObjectType.ConfigurationItem:
         str = "ci";
         break;
-      case BusinessObjectType.OXCMDBCIRelation:
+      case BusinessObjectType.CIRelation:
         str = "ci relation";
         break;
-      case BusinessObjectType.OXAsset:
+      case BusinessObjectType.Asset:
         str = "asset";
         break;
       default:

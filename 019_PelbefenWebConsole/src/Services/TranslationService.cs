@@ -105,12 +105,12 @@ namespace Pelbefen.Web.Console.Services
             var cultureCode = this.httpContextAccessor.HttpContext.Features.Get<Microsoft.AspNetCore.Localization.IRequestCultureFeature>().RequestCulture.Culture.ToString().ToLower();
             return cultureCode switch
             {
-                string s when s.Contains("pl") => LanguageCode.Polish,
-                string s when s.Contains("de") => LanguageCode.German,
-                string s when s.Contains("es") => LanguageCode.Spanish,
-                string s when s.Contains("fr") => LanguageCode.French,
-                string s when s.Contains("vi") => LanguageCode.Vietnamese,
-                string s when s.Contains("nl") => LanguageCode.Dutch,
+                string s when s.Contains("pl") => LanguageCode.PL_PL,
+                string s when s.Contains("de") => LanguageCode.DE_DE,
+                string s when s.Contains("es") => LanguageCode.ES_ES,
+                string s when s.Contains("fr") => LanguageCode.FR_FR,
+                string s when s.Contains("vi") => LanguageCode.VI_VN,
+                string s when s.Contains("nl") => LanguageCode.NL_NL,
                 _ => LanguageCode.Default
             };
         }

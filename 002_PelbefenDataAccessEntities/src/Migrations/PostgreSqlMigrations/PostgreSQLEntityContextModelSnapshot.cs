@@ -3,7 +3,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Npgsql.EntityFrameworkCore.PostgreSQL.Metadata;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Shared.Enums;
 
 #nullable disable
 

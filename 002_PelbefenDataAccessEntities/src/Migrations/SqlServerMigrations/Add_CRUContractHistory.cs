@@ -4,20 +4,7 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
-using Pelbefen.DataAccess.Entities.Enums.Workflows;
-using Pelbefen.DataAccess.Entities.Enums.Workflows.Intents;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Helpers;
-using Pelbefen.DataAccess.Entities.Models.Helpers.Addresses;
-using Pelbefen.DataAccess.Entities.Models.Helpers.Targets;
-using Pelbefen.DataAccess.Entities.Models.Workflows.Activities;
-using Pelbefen.DataAccess.Entities.Models.Workflows.Intents;
-using Pelbefen.DataAccess.Entities.Models.Workflows.Tasks;
-using Pelbefen.DataAccess.Entities.Models.Workflows.Tasks.Surveys;
-using Pelbefen.Shared.Contacts;
-using Pelbefen.Shared.Context;
-using Pelbefen.Shared.Contracts;
-using Pelbefen.Shared.Intents;
 
 #nullable enable
 

@@ -3,9 +3,6 @@ using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Shared.Enums.Customs.OxGraphQL;
-using Pelbefen.Shared.Enums.Database;
-using Pelbefen.Shared.Enums.Organization;
 using System.Text.Json;
 
 #nullable disable

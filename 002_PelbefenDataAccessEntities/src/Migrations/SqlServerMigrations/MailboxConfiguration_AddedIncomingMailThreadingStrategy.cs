@@ -1,5 +1,3 @@
-using CustomModelTypes = Pelbefen.Shared.Entities.Data;
-using CustomTypes = Pelbefen.Shared.Entities;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Migrations;

@@ -1,5 +1,4 @@
-using Pelbefen.Shared.Models;
-using Pelbefen.Shared.Models.Configurations;
+using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.DataAccess.Entities.Models.Configurations;
 

@@ -1,6 +1,5 @@
 using System.Text.Json;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Models.Credentials;
 
 namespace Pelbefen.DataAccess.Entities.Models.Credentials;
 

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.DataAccess.Entities.Models.Credentials;
 
 /// Database entity for SNMP credential configuration associated with a credential.

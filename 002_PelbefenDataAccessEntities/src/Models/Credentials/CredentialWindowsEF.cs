@@ -1,4 +1,4 @@
-using Pelbefen.Shared.Utilities;
+using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.DataAccess.Entities.Models.Credentials;
 

@@ -1,4 +1,4 @@
-using Pelbefen.Shared.Models.Dictionaries;
+using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.DataAccess.Entities.Models.Dictionaries;
 

@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Models.KnowledgeBase;
 
 namespace Pelbefen.DataAccess.Entities.Models.KnowledgeBase;
 

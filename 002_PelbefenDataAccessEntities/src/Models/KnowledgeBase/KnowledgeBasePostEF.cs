@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.DataAccess.Entities.Models.KnowledgeBase;
 
 /// Knowledge base article from external, related source.

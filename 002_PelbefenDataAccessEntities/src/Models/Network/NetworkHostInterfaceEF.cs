@@ -1,4 +1,4 @@
-using Pelbefen.Shared.Models.Networks;
+using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.DataAccess.Entities.Models.Network;
 

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.DataAccess.Entities.Models.Network;
 
 /// EntityFramework model for network scan configurations.

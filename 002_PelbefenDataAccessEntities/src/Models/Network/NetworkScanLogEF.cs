@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.DataAccess.Entities.Models.Network;
 
 /// Basic EntityFramework model for the Network Scan. Holds log properties for scans executed

@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Models.Permissions;
 
 namespace Pelbefen.DataAccess.Entities.Models.Permissions;
 
@@ -34,4 +33,9 @@ public class PermissionEF : SoftDeleteEntity
 	/// Specifies the scope of the permission.
 	/// </summary>
 	public PermissionScope Scope { get; set; } = PermissionScope.ViewOnly;
+
+	/// Parent permission in the permission tree; null for a top-level permission.
+	public Guid? ParentId { get; set; }
+
+	public PermissionEF? Parent { get; set; }
 }

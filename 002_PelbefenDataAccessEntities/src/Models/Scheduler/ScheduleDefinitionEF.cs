@@ -1,4 +1,4 @@
-using Pelbefen.Shared.Models.Scheduler;
+using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.DataAccess.Entities.Models.Scheduler;
 

@@ -1,5 +1,3 @@
-using Pelbefen.Shared.Models.Settings;
-using Pelbefen.Shared.Utilities;
 
 namespace Pelbefen.DataAccess.Entities.Models.Translations;
 

@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Shared.Models.Translations;
 
 namespace Pelbefen.DataAccess.Entities.Models.Translations;
 
@@ -47,4 +46,9 @@ public class TranslationEntryEF : SoftDeleteEntity
 	/// This navigation property keeps each entry associated with its owning translation aggregate.
 	/// </remarks>
 	public TranslationEF Translation { get; set; } = null!;
+
+	/// <summary>
+	/// Foreign key of <see cref="Translation"/>.
+	/// </summary>
+	public Guid TranslationId { get; set; }
 }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.DataAccess.Entities.Models.UserConfiguration;
 
 /// Database entity representing a data filter for a specific UI view configuration.

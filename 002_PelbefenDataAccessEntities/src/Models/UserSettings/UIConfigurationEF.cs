@@ -1,4 +1,4 @@
-using Pelbefen.Shared.Models.UserConfiguration;
+using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.DataAccess.Entities.Models.UserSettings;
 

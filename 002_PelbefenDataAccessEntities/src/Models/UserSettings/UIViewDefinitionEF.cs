@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.DataAccess.Entities.Models.UserSettings;
 
 /// Database entity representing a UI view definition used to configure user-specific UI components.

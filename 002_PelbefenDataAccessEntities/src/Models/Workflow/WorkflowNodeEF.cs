@@ -12,13 +12,13 @@ namespace Pelbefen.DataAccess.Entities.Models.Workflow
         /// </summary>
         public string? NameOld { get; set; }
 
-        [ForeignKey(nameof(Name))]
+        [ForeignKey(nameof(NameId))]
         public TranslationEF? Name { get; set; }
         public Guid? NameId { get; set; }
 
         public string? DescriptionOld { get; set; }
 
-        [ForeignKey(nameof(Description))]
+        [ForeignKey(nameof(DescriptionId))]
         public TranslationEF? Description { get; set; }
         public Guid? DescriptionId { get; set; }
 

@@ -1,5 +1,4 @@
 using Pelbefen.Shared.AgentsInventory;
-using Pelbefen.Shared.DataFilters.HorizonFilter;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskPath;
 using Pelbefen.Web.DTO.Common;
 
@@ -14,7 +13,7 @@ public class AgentTaskQueueDto : BaseDto
     public Guid Id { get; set; }
     public AgentTaskPathDto AgentTaskPath { get; set; }
     public Guid AgentTaskPathId { get; set; }
-    public Agent Agent { get; set; }
+    public AgentDto Agent { get; set; }
     public Guid AgentId { get; set; }
     public AgentTaskQueueStatus Status { get; set; }
     public DateTime CreatedDate { get; set; }

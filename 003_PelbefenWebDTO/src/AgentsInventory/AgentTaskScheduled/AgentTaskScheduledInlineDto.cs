@@ -1,6 +1,5 @@
 using Pelbefen.Shared;
 using Pelbefen.Shared.AgentsInventory;
-using Pelbefen.Shared.DataFilters.HorizonFilter;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskDefinition;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskPath;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskScheduledLog;

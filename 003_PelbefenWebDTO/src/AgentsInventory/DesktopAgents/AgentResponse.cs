@@ -24,7 +24,7 @@ public class AgentResponse<T> : AgentResponse where T : class
     /// <summary>
     /// Supplying only data marks the response as Success.
     /// </summary>
-    public AgentResponse(T data) : this(data, ResultStatus.Success) { }
+    public AgentResponse(T data) : this(data, ResultStatus.OK) { }
     /// <summary>
     /// Data is left null here, so callers check CommandStatus before reading it.
     /// </summary>

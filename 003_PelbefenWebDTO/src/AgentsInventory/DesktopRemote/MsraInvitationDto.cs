@@ -1,4 +1,5 @@
 using Pelbefen.Shared;
+using Pelbefen.Utilities;
 
 namespace Pelbefen.Web.DTO.AgentsInventory.DesktopRemote;
 

@@ -1,6 +1,5 @@
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Commands;
-using Pelbefen.Web.DTO.StaticData;
 using Pelbefen.Web.DTO.Settings.Translation;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AttributeDefinition;

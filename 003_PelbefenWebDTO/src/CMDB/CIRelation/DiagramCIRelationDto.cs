@@ -1,4 +1,3 @@
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemDiagram;
 using Pelbefen.Web.DTO.Common;
 using System;
 

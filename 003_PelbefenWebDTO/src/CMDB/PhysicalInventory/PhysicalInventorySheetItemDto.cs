@@ -6,7 +6,6 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.LocationStructure;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Settings.Translation;
-using Pelbefen.Web.DTO.Warehouse.Product;
 
 namespace Pelbefen.Web.DTO.CMDB.PhysicalInventory
 {

@@ -1,4 +1,3 @@
-using Pelbefen.Web.DTO.HelpDesk.Files;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,7 @@ public class IssueHistoryProtocolDto
     /// Checks creator first, then remover, then modifier; an entry with none of the three ids still
     /// counts as Added.
     /// </summary>
-    public Shared.AttributeChangeType HistoryType => CreatedById != null ? Shared.AttributeChangeType.Added : RemovedById != null ? Shared.AttributeChangeType.Removed : ModifiedById != null ? Shared.AttributeChangeType.Updated : Shared.AttributeChangeType.Added;
+    public Shared.AttributeChangeType HistoryType => CreatedById != null ? Shared.AttributeChangeType.Create : RemovedById != null ? Shared.AttributeChangeType.Delete : ModifiedById != null ? Shared.AttributeChangeType.Update : Shared.AttributeChangeType.Create;
     public string OldValueText { get; set; }
     public string NewValueText { get; set; }
     public System.DateTime? CreatedDate { get; set; }

@@ -1,4 +1,3 @@
-using Pelbefen.Web.DTO.CMDB.Product;
 
 namespace Pelbefen.Web.DTO.CMDB.Protocol
 {

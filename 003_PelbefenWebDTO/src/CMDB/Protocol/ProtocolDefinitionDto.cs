@@ -1,8 +1,6 @@
 using Pelbefen.Shared;
-using Pelbefen.Shared.Data;
 using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Protocol.Queries;
 
 namespace Pelbefen.Web.DTO.CMDB.Protocol
 {

@@ -1,5 +1,4 @@
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Protocol.Queries;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.DTO.CMDB.Protocol

@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Shared.Data;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using Pelbefen.Web.DTO.Warehouse.Protocol;

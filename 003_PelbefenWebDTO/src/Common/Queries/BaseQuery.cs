@@ -9,6 +9,15 @@ namespace Pelbefen.Web.DTO.Common.Queries
 	/// </summary>
 	public class BaseQuery : DataQuery, IRequest<ICommandResult>
 	{
+		public BaseQuery()
+		{
+		}
+
+		public BaseQuery(Guid id)
+		{
+			Id = id;
+		}
+
 		/// <summary>
 		/// Identifier of the business object.
 		/// </summary>

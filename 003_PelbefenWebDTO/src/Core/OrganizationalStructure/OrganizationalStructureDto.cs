@@ -1,7 +1,6 @@
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Core.Organization;
 using Pelbefen.Web.DTO.Core.OrganizationPerson;
-using Pelbefen.Web.DTO.Core.OrganizationPersonGroup;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Core.UserGroup;
 using Pelbefen.Web.DTO.Settings.ConfigurationGroups;

@@ -4,7 +4,6 @@ using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Core.Contact;
 using Pelbefen.Web.DTO.Core.DeputyManager;
 using Pelbefen.Web.DTO.Core.OrganizationPerson;
-using Pelbefen.Web.DTO.Core.OrganizationUnit;
 using Pelbefen.Web.DTO.Core.UserIdentity;
 using Pelbefen.Web.DTO.Settings.ConfigurationGroups;
 using Pelbefen.Web.DTO.Settings.ConfigurationOverrides;

@@ -3,7 +3,6 @@ using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Core.UserLogin;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.User;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

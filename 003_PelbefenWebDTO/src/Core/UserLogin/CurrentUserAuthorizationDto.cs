@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using Pelbefen.Web.DTO.CurrentUser;
 
 namespace Pelbefen.Web.DTO.Core.UserLogin;
 

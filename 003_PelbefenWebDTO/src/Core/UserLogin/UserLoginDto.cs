@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Core.UserIdentity;
 using Pelbefen.Web.DTO.Settings.DomainController;
-using Pelbefen.Web.DTO.User;
 using System;
 using System.Collections.Generic;
 

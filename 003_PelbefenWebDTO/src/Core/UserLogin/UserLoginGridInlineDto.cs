@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Core.Person;
-using Pelbefen.Web.DTO.Settings.CustomAttribute;
 using System;
 
 namespace Pelbefen.Web.DTO.Core.UserLogin;

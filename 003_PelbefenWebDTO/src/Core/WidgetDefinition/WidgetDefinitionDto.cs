@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Settings.Translation;
-using Pelbefen.Web.DTO.CurrentUser;
 using System;
 
 namespace Pelbefen.Web.DTO.Core.WidgetDefinition;

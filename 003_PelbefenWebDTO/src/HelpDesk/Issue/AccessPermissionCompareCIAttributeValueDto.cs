@@ -1,5 +1,4 @@
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.HelpDesk.Settings.Status;
 using System;
 
 namespace Pelbefen.Web.DTO.HelpDesk.Issue

@@ -1,5 +1,4 @@
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.HelpDesk.Settings.Status;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.HelpDesk.Configuration.IssueType;
 using System;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Core.AttachmentAsset;
 using Pelbefen.Web.DTO.Core.FileResource;
 using Pelbefen.Web.DTO.Core.Organization;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation;

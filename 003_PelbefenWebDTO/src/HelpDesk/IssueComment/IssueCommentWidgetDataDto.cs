@@ -6,7 +6,6 @@ using Pelbefen.Web.DTO.Core.UserIdentity;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.IssueCommentAttachment;
 using Pelbefen.Web.DTO.HelpDesk.IssueStatus;
-using Pelbefen.Web.DTO.Settings.FileResource;
 
 namespace Pelbefen.Web.DTO.HelpDesk.IssueComment;
 

@@ -54,11 +54,11 @@ namespace Pelbefen.Web.DTO.HelpDesk.IssueRelationAttributeValue
                     return NumericValue;
                 case AttributeDataType.Decimal:
                     return DecimalValue;
-                case AttributeDataType.ShortText:
+                case AttributeDataType.String:
                     return StringValue;
-                case AttributeDataType.LongText:
+                case AttributeDataType.Descriptive:
                     return StringValue;
-                case AttributeDataType.Dictionary:
+                case AttributeDataType.DictionaryValue:
                     return DictionaryValueId;
                 // Multi-valued types fall through here, so a null result does not prove the
                 // attribute has no value.

@@ -4,7 +4,6 @@ namespace Pelbefen.Web.DTO.HelpDesk.JiraIssuePriority
     using System.ComponentModel.DataAnnotations.Schema;
     using Pelbefen.Shared;
     using Pelbefen.Web.DTO.Common;
-    using Pelbefen.Web.DTO.Common.Quoting;
     using Pelbefen.Web.DTO.Settings.Translation;
     public class JiraIssuePriorityDto : BaseDto
     {

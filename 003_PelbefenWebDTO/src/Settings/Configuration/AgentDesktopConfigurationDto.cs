@@ -67,6 +67,65 @@ public class AgentDesktopConfigurationDto : ConfigurationModelDto
     return configuration;
   }
 
+  /// <summary>
+  /// The values FromValues reads, under the same keys; flags are written as lowercase "true"/"false"
+  /// because FromValues only reads lowercase "true" as set.
+  /// </summary>
+  public override IEnumerable<ConfigurationDto> GetValues()
+  {
+    yield return new ConfigurationDto { Key = nameof(AgentGeneralUIEnabled), Value = ToValue(AgentGeneralUIEnabled) };
+    yield return new ConfigurationDto { Key = nameof(AgentGeneralUIStartupNotification), Value = ToValue(AgentGeneralUIStartupNotification) };
+    yield return new ConfigurationDto { Key = nameof(AgentGeneralServiceProcessKillPrevention), Value = ToValue(AgentGeneralServiceProcessKillPrevention) };
+    yield return new ConfigurationDto { Key = nameof(AgentGeneralServiceUninstallPrevention), Value = ToValue(AgentGeneralServiceUninstallPrevention) };
+    yield return new ConfigurationDto { Key = nameof(AgentGeneralServiceTurnOffPrevention), Value = ToValue(AgentGeneralServiceTurnOffPrevention) };
+    yield return new ConfigurationDto { Key = nameof(AgentGeneralWorktimeAutomaticRestartEnabled), Value = ToValue(AgentGeneralWorktimeAutomaticRestartEnabled) };
+    yield return new ConfigurationDto { Key = nameof(AgentGeneralWorktimeAutomaticRestartInterval), Value = ToValue(AgentGeneralWorktimeAutomaticRestartInterval) };
+    yield return new ConfigurationDto { Key = nameof(AgentGeneralWorktimeAutomaticRestartTime), Value = ToValue(AgentGeneralWorktimeAutomaticRestartTime) };
+    yield return new ConfigurationDto { Key = nameof(AgentGeneralWorktimeAutomaticShutdownEnabled), Value = ToValue(AgentGeneralWorktimeAutomaticShutdownEnabled) };
+    yield return new ConfigurationDto { Key = nameof(AgentGeneralWorktimeAutomaticShutdownTime), Value = ToValue(AgentGeneralWorktimeAutomaticShutdownTime) };
+    yield return new ConfigurationDto { Key = nameof(AgentGeneralDiagnosticsDebugMode), Value = ToValue(AgentGeneralDiagnosticsDebugMode) };
+    yield return new ConfigurationDto { Key = nameof(AgentManagementHardwareScanInterval), Value = ToValue(AgentManagementHardwareScanInterval) };
+    yield return new ConfigurationDto { Key = nameof(AgentManagementHardwareScanTime), Value = ToValue(AgentManagementHardwareScanTime) };
+    yield return new ConfigurationDto { Key = nameof(AgentManagementSoftwareScanInterval), Value = ToValue(AgentManagementSoftwareScanInterval) };
+    yield return new ConfigurationDto { Key = nameof(AgentManagementSoftwareScanTime), Value = ToValue(AgentManagementSoftwareScanTime) };
+    yield return new ConfigurationDto { Key = nameof(AgentManagementProcessScanEnabled), Value = ToValue(AgentManagementProcessScanEnabled) };
+    yield return new ConfigurationDto { Key = nameof(AgentManagementProcessScanInterval), Value = ToValue(AgentManagementProcessScanInterval) };
+    yield return new ConfigurationDto { Key = nameof(AgentManagementProcessScanBlackList), Value = ToValue(AgentManagementProcessScanBlackList) };
+    yield return new ConfigurationDto { Key = nameof(AgentManagementFileScanEnabled), Value = ToValue(AgentManagementFileScanEnabled) };
+    yield return new ConfigurationDto { Key = nameof(AgentManagementFileScanInterval), Value = ToValue(AgentManagementFileScanInterval) };
+    yield return new ConfigurationDto { Key = nameof(AgentManagementFileScanTime), Value = ToValue(AgentManagementFileScanTime) };
+    yield return new ConfigurationDto { Key = nameof(AgentManagementFileScanMask), Value = ToValue(AgentManagementFileScanMask) };
+    yield return new ConfigurationDto { Key = nameof(AgentManagementSystemResourcesScanInterval), Value = ToValue(AgentManagementSystemResourcesScanInterval) };
+    yield return new ConfigurationDto { Key = nameof(AgentServiceDeskDesktopIconEnabled), Value = ToValue(AgentServiceDeskDesktopIconEnabled) };
+    yield return new ConfigurationDto { Key = nameof(AgentServiceDeskAddress), Value = ToValue(AgentServiceDeskAddress) };
+    yield return new ConfigurationDto { Key = nameof(AgentServiceDeskDesktopIconName), Value = ToValue(AgentServiceDeskDesktopIconName) };
+    yield return new ConfigurationDto { Key = nameof(AgentServiceDeskDesktopIconAutoLogin), Value = ToValue(AgentServiceDeskDesktopIconAutoLogin) };
+    yield return new ConfigurationDto { Key = nameof(AgentRemoteManagementDesktopPreviewEnabled), Value = ToValue(AgentRemoteManagementDesktopPreviewEnabled) };
+    yield return new ConfigurationDto { Key = nameof(AgentRemoteManagementDesktopPreviewConfirmation), Value = ToValue(AgentRemoteManagementDesktopPreviewConfirmation) };
+    yield return new ConfigurationDto { Key = nameof(AgentRemoteManagementVNCShowIcon), Value = ToValue(AgentRemoteManagementVNCShowIcon) };
+    yield return new ConfigurationDto { Key = nameof(AgentRemoteManagementMsraEnabled), Value = ToValue(AgentRemoteManagementMsraEnabled) };
+    yield return new ConfigurationDto { Key = nameof(AgentRemoteManagementMsraInvitationGenerationConfirmation), Value = ToValue(AgentRemoteManagementMsraInvitationGenerationConfirmation) };
+    yield return new ConfigurationDto { Key = nameof(AgentRemoteManagementFileTransferEnabled), Value = ToValue(AgentRemoteManagementFileTransferEnabled) };
+    yield return new ConfigurationDto { Key = nameof(AgentRemoteManagementFileTransferConfirmation), Value = ToValue(AgentRemoteManagementFileTransferConfirmation) };
+    yield return new ConfigurationDto { Key = nameof(AgentRemoteManagementRemoteCommandLineEnabled), Value = ToValue(AgentRemoteManagementRemoteCommandLineEnabled) };
+    yield return new ConfigurationDto { Key = nameof(AgentRemoteManagementMsiInstallationEnabled), Value = ToValue(AgentRemoteManagementMsiInstallationEnabled) };
+    yield return new ConfigurationDto { Key = nameof(AgentRemoteManagementMsiInstallationConfirmation), Value = ToValue(AgentRemoteManagementMsiInstallationConfirmation) };
+    yield return new ConfigurationDto { Key = "AgentGeneralChatEnabled", Value = ToValue(AgentRemoteManagementChatEnabled) };
+    yield return new ConfigurationDto { Key = nameof(AgentRemoteManagementIAmtVProPassword), Value = ToValue(AgentRemoteManagementIAmtVProPassword) };
+    yield return new ConfigurationDto { Key = nameof(AgentRemoteManagementIAmtVProBiosPassword), Value = ToValue(AgentRemoteManagementIAmtVProBiosPassword) };
+    yield return new ConfigurationDto { Key = "AgentModulesAuthenticationServerEnabled", Value = ToValue(AuthenticationServerEnabled) };
+    yield return new ConfigurationDto { Key = "AgentModulesAuthenticationServerPort", Value = ToValue(AuthenticationServerPort) };
+    yield return new ConfigurationDto { Key = "AgentModulesAuthenticationServerSupportedDomains", Value = ToValue(AuthenticationServerSupportedDomains) };
+    yield return new ConfigurationDto { Key = "AgentModulesAuthenticationServerBaseAddress", Value = ToValue(AuthenticationServerBaseAddress) };
+  }
+
+  private static string? ToValue(object? value) => value switch
+  {
+    null => null,
+    bool flag => flag ? "true" : "false",
+    _ => value.ToString(),
+  };
+
   #region General
 
   public bool AgentGeneralUIEnabled { get; set; }

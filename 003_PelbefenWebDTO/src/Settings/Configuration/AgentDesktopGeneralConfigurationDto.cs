@@ -17,7 +17,7 @@ public class AgentDesktopGeneralConfigurationDto : ConfigurationModelDto
   public static AgentDesktopGeneralConfigurationDto FromValues(Dictionary<string, string> values)
     => new AgentDesktopGeneralConfigurationDto()
     {
-      ConfigurationPriority = Enum.Parse<AgentDesktopConfigurationPriority>(values.GetValueOrDefault("AgentDesktopConfigurationPriority", AgentDesktopConfigurationPriority.Unknown.ToString())),
+      ConfigurationPriority = Enum.Parse<AgentDesktopConfigurationPriority>(values.GetValueOrDefault("AgentDesktopConfigurationPriority", AgentDesktopConfigurationPriority.LocationStructure.ToString())),
       AllowLegacyPasswordAuthentication = bool.TryParse(values.GetValueOrDefault("AgentDesktopAllowLegacyPasswordAuthentication", bool.TrueString), out var allowLegacy) ? allowLegacy : true,
     };
 

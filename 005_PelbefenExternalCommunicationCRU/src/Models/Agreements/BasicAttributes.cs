@@ -3,22 +3,6 @@ using Newtonsoft.Json;
 namespace Pelbefen.ExternalCommunication.CRU.Models.Agreements
 {
     /// <summary>
-    /// The values travel through FlexibleEnumConverter rather than Newtonsoft's default enum
-    /// handling.
-    /// </summary>
-    [JsonConverter(typeof(FlexibleEnumConverter<Niejawnosc>))]
-    public enum Niejawnosc
-    {
-        /// <summary>
-        /// Niejawna is the first member, so it is the default value for both confidentiality flags
-        /// when they are left unset.
-        /// </summary>
-        Niejawna,
-        Jawna,
-        Nieokreslona
-    }
-
-    /// <summary>
     /// Contract details sent to the registry. The value stays a string and carries its own
     /// confidentiality flag.
     /// </summary>

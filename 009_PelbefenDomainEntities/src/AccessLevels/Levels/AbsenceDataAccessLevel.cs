@@ -23,7 +23,7 @@ public class AbsenceDataAccessLevel : DataAccessLevel
     /// <returns>A list of supported absence data access level types.</returns>
     public static List<Pelbefen.Shared.DataAccessLevelType> GetAccessLevelTypes() => new()
         {
-            Shared.DataAccessLevelType.DataAccessLevelAbsence,
+            Shared.DataAccessLevelType.AbsenceDataAccessLevel,
         };
 
     /// <summary>

@@ -26,7 +26,7 @@ public class AbsenceTypeDataAccessLevel : BasicDataAccessLevel
     /// <returns>A list of supported absence-type data access level types.</returns>
     public static List<Pelbefen.Shared.DataAccessLevelType> GetAccessLevelTypes() => new()
         {
-            Shared.DataAccessLevelType.DataAccessLevelAbsenceType
+            Shared.DataAccessLevelType.AbsenceTypeDataAccessLevel
         };
 
 

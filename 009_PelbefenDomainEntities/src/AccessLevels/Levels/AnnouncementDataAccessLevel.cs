@@ -33,9 +33,9 @@ public class AnnouncementDataAccessLevel : DataAccessLevel
     /// <returns>A list of supported announcement data access level types.</returns>
     public static List<Pelbefen.Shared.DataAccessLevelType> GetAccessLevelTypes() => new()
         {
-            Shared.DataAccessLevelType.DataAccessLevelAnnouncement,
-            Shared.DataAccessLevelType.DataAccessLevelAnnouncementWithAuthorOrganizationalUnit,
-            Shared.DataAccessLevelType.DataAccessLevelAnnouncementWithUser
+            Shared.DataAccessLevelType.AnnouncementDataAccessLevel,
+            Shared.DataAccessLevelType.AnnouncementWithAuthorOrganizationalUnitDataAccessLevel,
+            Shared.DataAccessLevelType.AnnouncementWithUserDataAccessLevel
         };
 
     /// <summary>

@@ -34,12 +34,12 @@ namespace Pelbefen.Domain.Entities.AccessLevels.Levels
         {
             return new List<DataAccessLevelType>
             {
-                DataAccessLevelType.AssetsWithUser,
-                DataAccessLevelType.AssetsWithOrganization,
-                DataAccessLevelType.AssetsWithType,
-                DataAccessLevelType.AssetsWithOrganizationalStructure,
-                DataAccessLevelType.AssetsWithLocationDataAccess,
-                DataAccessLevelType.AssetsWithLocationStructureDataAccess
+                DataAccessLevelType.AssetWithUserDataAccessLevel,
+                DataAccessLevelType.AssetWithOrganizationDataAccessLevel,
+                DataAccessLevelType.AssetWithTypeDataAccessLevel,
+                DataAccessLevelType.AssetWithOrganizationalStructure,
+                DataAccessLevelType.AssetWithLocationStructure,
+                DataAccessLevelType.AssetWithSubordinate
 
             };
         }

@@ -12,6 +12,7 @@ namespace Pelbefen.Domain.Entities.AccessLevels.Levels
         public BasicDataAccessLevel(System.Guid userId) : base(userId)
         {
         }
+        public BasicDataAccessLevel() : base(System.Guid.Empty) { }
 
         public BasicDataAccessLevelParameters BasicParameters { get; set; }
 

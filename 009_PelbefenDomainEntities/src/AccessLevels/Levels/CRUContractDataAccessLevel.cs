@@ -25,9 +25,9 @@ namespace Pelbefen.Domain.Entities.AccessLevels.Levels
         {
             return new List<DataAccessLevelType>
             {
-                DataAccessLevelType.CRUWithDepartment,
-                DataAccessLevelType.CRUWithOrganizationalUnit,
-                DataAccessLevelType.CRUWithLocation,
+                DataAccessLevelType.CRUContractWithDepartmentDataAccessLevel,
+                DataAccessLevelType.CRUContractWithOrganizationalUnitDataAccessLevel,
+                DataAccessLevelType.CRUContractWithLocationDataAccessLevel,
             };
         }
 

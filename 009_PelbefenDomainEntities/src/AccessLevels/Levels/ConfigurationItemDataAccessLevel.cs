@@ -32,9 +32,9 @@ namespace Pelbefen.Domain.Entities.AccessLevels.Levels
         {
             return new List<DataAccessLevelType>
             {
-                DataAccessLevelType.ConfigurationItemsWithType,
-                DataAccessLevelType.ConfigurationItemsWithOrganizationalStructure,
-                DataAccessLevelType.ConfigurationItemsWithOrganization
+                DataAccessLevelType.ConfigurationItemWithTypeDataAccessLevel,
+                DataAccessLevelType.ConfigurationItemWithOrganizationalStructureDataAccessLevel,
+                DataAccessLevelType.ConfigurationItemWithOrganizationDataAccessLevel
 
             };
         }

@@ -25,10 +25,10 @@ namespace Pelbefen.Domain.Entities.AccessLevels.Levels
         {
             return new List<DataAccessLevelType>
             {
-                DataAccessLevelType.ConfigurationItemRelationWithSubordinate,
-                DataAccessLevelType.ConfigurationItemRelationWithType,
-                DataAccessLevelType.ConfigurationItemRelationWithUser,
-                DataAccessLevelType.ConfigurationItemRelationWithIssue,
+                DataAccessLevelType.ConfigurationItemRelationWithSubordinateDataAccessLevel,
+                DataAccessLevelType.ConfigurationItemRelationWithTypeDataAccessLevel,
+                DataAccessLevelType.ConfigurationItemRelationWithUserDataAccessLevel,
+                DataAccessLevelType.ConfigurationItemRelationWithIssueDataAccessLevel,
             };
         }
 

@@ -22,7 +22,7 @@ namespace Pelbefen.Domain.Entities.AccessLevels.Levels
         {
             return new List<DataAccessLevelType>
             {
-                DataAccessLevelType.ContactDataAccess
+                DataAccessLevelType.ContactDataAccessLevel
             };
         }
 

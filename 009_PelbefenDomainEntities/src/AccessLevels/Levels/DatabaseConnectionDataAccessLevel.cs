@@ -24,7 +24,7 @@ namespace Pelbefen.Domain.Entities.AccessLevels.Levels
         {
             return new List<DataAccessLevelType>
             {
-                DataAccessLevelType.DatabaseConnection
+                DataAccessLevelType.DatabaseConnectionDataAccessLevel
             };
         }
     }

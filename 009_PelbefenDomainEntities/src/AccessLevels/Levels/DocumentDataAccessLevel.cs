@@ -28,11 +28,11 @@ namespace Pelbefen.Domain.Entities.AccessLevels.Levels
         {
             return new List<DataAccessLevelType>
             {
-                DataAccessLevelType.DocumentWithUser,
-                DataAccessLevelType.DocumentWithSubordinate,
-                DataAccessLevelType.DocumentWithType,
-                DataAccessLevelType.DocumentWithDepartment,
-                DataAccessLevelType.DocumentWithOrganizationalUnit
+                DataAccessLevelType.DocumentWithUserDataAccessLevel,
+                DataAccessLevelType.DocumentWithSubordinateDataAccessLevel,
+                DataAccessLevelType.DocumentWithTypeDataAccessLevel,
+                DataAccessLevelType.DocumentWithDepartmentDataAccessLevel,
+                DataAccessLevelType.DocumentWithOrganizationalUnitDataAccessLevel
             };
         }
 

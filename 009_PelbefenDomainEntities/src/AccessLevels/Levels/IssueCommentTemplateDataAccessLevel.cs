@@ -23,7 +23,7 @@ namespace Pelbefen.Domain.Entities.AccessLevels.Levels
         {
             return new List<DataAccessLevelType>
             {
-                DataAccessLevelType.IssueCommentTemplateDataAccess
+                DataAccessLevelType.IssueCommentTemplateDataAccessLevel
             };
         }
 

@@ -43,22 +43,22 @@ namespace Pelbefen.Domain.Entities.AccessLevels.Levels
         {
             return new List<DataAccessLevelType>
             {
-                DataAccessLevelType.IssueByCategoryDataAccess,
-                DataAccessLevelType.IssueByCostCenterDataAccess,
-                DataAccessLevelType.IssueWithAssigneeGroupDataAccess,
-                DataAccessLevelType.IssueWithAssigneeDataAccess,
-                DataAccessLevelType.IssueWithReporterOrganizationDataAccess,
-                DataAccessLevelType.IssueWithReporterLocationDataAccess,
-                DataAccessLevelType.IssueWithReporterDepartmentDataAccess,
-                DataAccessLevelType.IssueWithReporterCompanyDataAccess,
-                DataAccessLevelType.IssueWithReporterLocationStructureDataAccess,
-                DataAccessLevelType.IssueWithReporterOrganizationalUnitDataAccess,
-                DataAccessLevelType.IssueWithUserDataAccess,
-                DataAccessLevelType.IssuesWithSubordinate,
-                DataAccessLevelType.IssuesWithUserGroupMember,
-                DataAccessLevelType.IssuesWithTypes,
-                DataAccessLevelType.IssuesWithPriorities,
-                DataAccessLevelType.IssuesWithStatuses
+                DataAccessLevelType.IssueWithCategoryDataAccessLevel,
+                DataAccessLevelType.IssueWithCostCenterDataAccessLevel,
+                DataAccessLevelType.IssueWithAssigneeGroupDataAccessLevel,
+                DataAccessLevelType.IssueWithAssigneeDataAccessLevel,
+                DataAccessLevelType.IssueWithOrganizationDataAccessLevel,
+                DataAccessLevelType.IssueWithReporterLocationDataAccessLevel,
+                DataAccessLevelType.IssueWithReporterDepartmentDataAccessLevel,
+                DataAccessLevelType.IssueWithReporterCompanyDataAccessLevel,
+                DataAccessLevelType.IssueWithReporterLocationStructureDataAccessLevel,
+                DataAccessLevelType.IssueWithReporterOrganizationalUnitDataAccessLevel,
+                DataAccessLevelType.IssueWithUserDataAccessLevel,
+                DataAccessLevelType.IssueWithSubordinateDataAccessLevel,
+                DataAccessLevelType.IssueWithUserGroupMemberDataAccessLevel,
+                DataAccessLevelType.IssueWithTypeDataAccessLevel,
+                DataAccessLevelType.IssueWithPriorityDataAccessLevel,
+                DataAccessLevelType.IssueWithStatusDataAccessLevel
             };
         }
 

@@ -37,9 +37,9 @@ namespace Pelbefen.Domain.Entities.AccessLevels.Levels
         {
             return new List<DataAccessLevelType>
             {
-                DataAccessLevelType.KnowledgeBaseByCategoryDataAccess,
-                DataAccessLevelType.KnowledgeBasePostWithStatusDataAccess,
-                DataAccessLevelType.KnowledgeBasePostWithUserDataAccess
+                DataAccessLevelType.KnowledgeBaseDataAccessLevel,
+                DataAccessLevelType.KnowledgeBasePostWithStatusDataAccessLevel,
+                DataAccessLevelType.KnowledgeBasePostWithUserDataAccessLevel
             };
         }
 

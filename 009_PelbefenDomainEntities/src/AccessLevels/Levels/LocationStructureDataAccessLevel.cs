@@ -27,7 +27,7 @@ namespace Pelbefen.Domain.Entities.AccessLevels.Levels
         {
             return new List<DataAccessLevelType>
             {
-                DataAccessLevelType.LocationWithCompanyLocationStructure
+                DataAccessLevelType.LocationUnitDataAccessLevel
             };
         }
 

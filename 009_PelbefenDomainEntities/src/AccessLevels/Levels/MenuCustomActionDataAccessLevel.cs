@@ -9,7 +9,7 @@ public class MenuCustomActionDataAccessLevel : DataAccessLevel
 	public MenuCustomActionDataAccessLevelParams MenuCustomActionAccessLevel { get; set; }
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.MenuCustomAction];
+		return [DataAccessLevelType.DocumentMenuCustomActionDataAccessLevel];
 	}
 
 	/// <summary>

@@ -11,6 +11,6 @@ public class NetworkDefinitionDataAccessLevel : BasicDataAccessLevel
 	public NetworkDefinitionDataAccessLevel(Guid userId) : base(userId) { }
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.NetworkDefinition];
+		return [DataAccessLevelType.NetworkDefinitionDataAccessLevel];
 	}
 }

@@ -9,7 +9,7 @@ public class OrganizationDataAccessLevel : DataAccessLevel
 	public OrganizationWithTypeDataAccessLevelParams TypeAccessLevel { get; set; }
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.OrganizationWithType];
+		return [DataAccessLevelType.OrganizationWithTypeDataAccessLevel];
 	}
 
 	/// <summary>

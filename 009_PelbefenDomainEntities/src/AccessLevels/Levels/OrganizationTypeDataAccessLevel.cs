@@ -9,7 +9,7 @@ public class OrganizationTypeDataAccessLevel : DataAccessLevel
 	public OrganizationTypeDataAccessLevelParams OrganizationTypeAccessLevel { get; set; }
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.OrganizationType];
+		return [DataAccessLevelType.OrganizationTypeDataAccessLevel];
 	}
 
 	/// <summary>

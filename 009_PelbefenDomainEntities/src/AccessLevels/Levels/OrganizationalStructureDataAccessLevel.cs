@@ -9,7 +9,7 @@ public class OrganizationalStructureDataAccessLevel : DataAccessLevel
 	public OrganizationalStructureDataAccessLevelParams DataAccessLevel { get; set; }
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.OrganizationalUnit];
+		return [DataAccessLevelType.OrganizationalUnitDataAccessLevel];
 	}
 
 	/// <summary>

@@ -12,7 +12,7 @@ public class PersonDataAccessLevel : DataAccessLevel
 	public PersonWithOrganizationalUnitAccessLevelParams OrganizationalUnitAccessLevel { get; set; }
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.PersonWithOrganization, DataAccessLevelType.PersonWithOrganizationalUnit];
+		return [DataAccessLevelType.PersonWithOrganizationDataAccessLevel, DataAccessLevelType.PersonWithOrganizationalUnitDataAccessLevel];
 	}
 
 	/// <summary>

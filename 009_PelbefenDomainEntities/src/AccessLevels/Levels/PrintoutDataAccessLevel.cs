@@ -9,7 +9,7 @@ public class PrintoutDataAccessLevel : DataAccessLevel
 	public PrintoutDataAccessLevelParams PrintoutAccessLevel { get; set; }
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.Printout];
+		return [DataAccessLevelType.PrintoutDataAccessLevel];
 	}
 
 	/// <summary>

@@ -9,7 +9,7 @@ public class ProtocolDataAccessLevel : DataAccessLevel
 	public ProtocolDataAccessLevelParams ProtocolAccessLevel { get; set; }
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.Protocol];
+		return [DataAccessLevelType.ProtocolDataAccessLevel];
 	}
 
 	/// <summary>

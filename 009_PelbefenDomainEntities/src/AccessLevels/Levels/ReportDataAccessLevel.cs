@@ -15,7 +15,7 @@ public class ReportDataAccessLevel : DataAccessLevel
 	/// </summary>
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.Report, DataAccessLevelType.ReportWithOrgUnit, DataAccessLevelType.ReportWithUser];
+		return [DataAccessLevelType.ReportsDataAccessLevel, DataAccessLevelType.ReportWithAuthorOrganizationalUnitDataAccessLevel, DataAccessLevelType.ReportWithUserDataAccessLevel];
 	}
 
 	/// <summary>

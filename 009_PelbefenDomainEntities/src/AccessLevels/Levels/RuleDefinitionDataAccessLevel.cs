@@ -9,7 +9,7 @@ public class RuleDefinitionDataAccessLevel : DataAccessLevel
 	public RuleDefinitionDataAccessLevelParams RuleDefinitionDataAccess { get; set; }
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.RuleDefinition];
+		return [DataAccessLevelType.RuleDefinitionDataAccessLevel];
 	}
 
 	/// <summary>

@@ -9,7 +9,7 @@ public class ServiceCategoryDataAccessLevel : DataAccessLevel
 	public ServiceCategoryDataAccessLevelParams ServiceCategoryAccessLevel { get; set; }
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.ServiceCategory];
+		return [DataAccessLevelType.ServiceCatalogDataAccessLevel];
 	}
 
 	/// <summary>

@@ -11,7 +11,7 @@ public class UserGroupDataAccessLevel : DataAccessLevel
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
 		// Two rule types are covered, each held in its own params property.
-		return [DataAccessLevelType.UserGroup, DataAccessLevelType.UserGroupFromOrganizationalUnit];
+		return [DataAccessLevelType.UserGroupDataAccessLevel, DataAccessLevelType.UserGroupFromOrganizationalUnitDataAccessLevel];
 	}
 
 	/// <summary>

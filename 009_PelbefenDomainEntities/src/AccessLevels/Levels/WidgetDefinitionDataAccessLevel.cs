@@ -11,6 +11,6 @@ public class WidgetDefinitionDataAccessLevel : BasicDataAccessLevel
 	public WidgetDefinitionDataAccessLevel(Guid userId) : base(userId) { }
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.WidgetDefinition];
+		return [DataAccessLevelType.WidgetDefinitionDataAccessLevel];
 	}
 }

@@ -11,7 +11,7 @@ public class WorkLogDataAccessLevel : DataAccessLevel
 	public WorkLogWithAuthorOrganizationalUnitDataAccessLevelParams WorkLogWithAuthorOrganizationalUnitDataAccess { get; set; }
 	public static List<DataAccessLevelType> GetAccessLevelTypes()
 	{
-		return [DataAccessLevelType.WorkLogWithAuthor, DataAccessLevelType.WorkLogWithAuthorInUserGroup, DataAccessLevelType.WorkLogWithAuthorOrganizationalUnit];
+		return [DataAccessLevelType.WorkLogDataAccessLevel, DataAccessLevelType.WorkLogWithAuthorUserGroupDataAccessLevel, DataAccessLevelType.WorkLogWithAuthorOrganizationalUnitDataAccessLevel];
 	}
 
 	/// <summary>

@@ -5,10 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Serialization;
 using Pelbefen.Shared.Common;
-using Pelbefen.Utilities.Newtonsoft.Security;
 using Newtonsoft.Json;
-using Pelbefen.Shared.Common.Settings;
-using Pelbefen.Shared.DataProtection;
 
 /// <summary>
 /// Document rule set filtered by document type. The type list is ignored in favour of every type

@@ -5,9 +5,6 @@ using System.Text.Json.Serialization;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Settings;
-using Pelbefen.Shared.DataProtection;
-using Pelbefen.Utilities.Newtonsoft.Security;
 
 /// <summary>
 /// Params describing access to module pages menu items with implemented business logic extenisibility.

@@ -1,9 +1,7 @@
 using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;
-using Pelbefen.Domain.Entities.Assets;
 using Pelbefen.Domain.Entities.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.CMDB.AttributesGroups;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.Common;
@@ -78,7 +76,7 @@ namespace Pelbefen.Domain.Entities.AssetManagement.Assets
 		/// <summary>
 		/// AssetType
 		/// </summary>
-		public AssetCIType AssetType { get; set; }
+		public AssetCITypes.AssetCIType AssetType { get; set; }
 		/// <summary>
 		/// Name
 		/// </summary>

@@ -48,7 +48,7 @@ public class AttributeValue : BaseModel
                 return NumericValue;
             case AttributeDataType.TextDecimal:
                 return DecimalValue;
-            case AttributeDataType.TextString:
+            case AttributeDataType.String:
                 return StringValue;
             case AttributeDataType.TextBigString:
                 return StringValue;

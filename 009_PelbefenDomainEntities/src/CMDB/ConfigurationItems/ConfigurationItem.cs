@@ -53,7 +53,7 @@ namespace Pelbefen.Domain.Entities.CMDB.ConfigurationItems
         public string? DirectoryServiceObjectId { get; set; }
         public string? ObjectId { get; set; }
         // DB Navigation
-        public AssetCIType CIType { get; set; }
+        public AssetManagement.AssetCITypes.AssetCIType CIType { get; set; }
         public Asset? Asset { get; set; }
         public Person? Person { get; set; }
         public Document? Document { get; set; }
@@ -129,7 +129,7 @@ namespace Pelbefen.Domain.Entities.CMDB.ConfigurationItems
             {
                 UserGroupId = a.IdValue;
             }
-            else if (attributeDefeinition.ControlType != AttributeControlType.Dropdown && attributeDefeinition.ControlType != AttributeControlType.Table)
+            else if (attributeDefeinition.ControlType != AttributeControlType.SingleSelect && attributeDefeinition.ControlType != AttributeControlType.Table)
             {
                 var newAttribute = AttributeValues.FirstOrDefault(c => c.AttributeId == a.AttributeId);
 
@@ -223,11 +223,11 @@ namespace Pelbefen.Domain.Entities.CMDB.ConfigurationItems
                 // Both lists are taken before any row is added, so the merged rows are not
                 // themselves removed.
                 var lookupIds = AttributeValues
-                    .Where(x => (x.Attribute.ControlType == AttributeControlType.Dropdown || x.Attribute.ControlType == AttributeControlType.Table) && x.DataType == AttributeDataType.Lookup)
+                    .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.Table) && x.DataType == AttributeDataType.Lookup)
                     .Select(x => x.AttributeId).Distinct().ToList();
 
                 var lookupAttVals = AttributeValues
-                    .Where(x => (x.Attribute.ControlType == AttributeControlType.Dropdown || x.Attribute.ControlType == AttributeControlType.Table) && x.DataType == AttributeDataType.Lookup).ToList();
+                    .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.Table) && x.DataType == AttributeDataType.Lookup).ToList();
 
                 foreach (var attId in lookupIds)
                 {
@@ -256,11 +256,11 @@ namespace Pelbefen.Domain.Entities.CMDB.ConfigurationItems
 
                 // Runs after the lookup pass, which does not touch text array rows.
                 var textArrayIds = AttributeValues
-                    .Where(x => (x.Attribute.ControlType == AttributeControlType.Dropdown || x.Attribute.ControlType == AttributeControlType.Table) && x.DataType == AttributeDataType.TextArray)
+                    .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.Table) && x.DataType == AttributeDataType.TextArray)
                     .Select(x => x.AttributeId).Distinct().ToList();
 
                 var textArrayAttVals = AttributeValues
-                    .Where(x => (x.Attribute.ControlType == AttributeControlType.Dropdown || x.Attribute.ControlType == AttributeControlType.Table) && x.DataType == AttributeDataType.TextArray).ToList();
+                    .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.Table) && x.DataType == AttributeDataType.TextArray).ToList();
 
                 foreach (var attId in textArrayIds)
                 {

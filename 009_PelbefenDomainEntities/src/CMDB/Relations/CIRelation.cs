@@ -92,7 +92,7 @@ namespace Pelbefen.Domain.Entities.CMDB.Relations
 
             // Single-value controls keep one row per attribute; multiselect and key-value controls
             // keep one row per selected value.
-            if (attributeDefeinition.ControlType != AttributeControlType.DropdownMultiselect && attributeDefeinition.ControlType != AttributeControlType.KeyValue)
+            if (attributeDefeinition.ControlType != AttributeControlType.MultiSelect && attributeDefeinition.ControlType != AttributeControlType.KeyValue)
             {
                 var currentAttribute = this.AttributeValues.FirstOrDefault(c => c.AttributeId == a.AttributeId);
                 if (currentAttribute == null)
@@ -218,8 +218,8 @@ namespace Pelbefen.Domain.Entities.CMDB.Relations
             {
                 // Ids and originals are captured before the merged rows are added, so the later
                 // removal deletes only the originals.
-                var dictionaryIds = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.DropdownMultiselect || x.Attribute.ControlType == AttributeControlType.KeyValue) && x.DataType == AttributeDataType.Dictionary).Select(x => x.AttributeId).Distinct().ToList();
-                var dictionaryAttributes = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.DropdownMultiselect || x.Attribute.ControlType == AttributeControlType.KeyValue) && x.DataType == AttributeDataType.Dictionary).ToList();
+                var dictionaryIds = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.KeyValue) && x.DataType == AttributeDataType.Dictionary).Select(x => x.AttributeId).Distinct().ToList();
+                var dictionaryAttributes = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.KeyValue) && x.DataType == AttributeDataType.Dictionary).ToList();
                 foreach (var attId in dictionaryIds)
                 {
                     var at = new CIRelationAttributeValue()
@@ -245,8 +245,8 @@ namespace Pelbefen.Domain.Entities.CMDB.Relations
 
                 // Queried after the dictionary merge, but the merged rows have Dictionary type and
                 // are not picked up here.
-                var stringArrayIds = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.DropdownMultiselect || x.Attribute.ControlType == AttributeControlType.KeyValue) && x.DataType == AttributeDataType.StringArray).Select(x => x.AttributeId).Distinct().ToList();
-                var stringArrayAttributes = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.DropdownMultiselect || x.Attribute.ControlType == AttributeControlType.KeyValue) && x.DataType == AttributeDataType.StringArray).ToList();
+                var stringArrayIds = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.KeyValue) && x.DataType == AttributeDataType.StringArray).Select(x => x.AttributeId).Distinct().ToList();
+                var stringArrayAttributes = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.KeyValue) && x.DataType == AttributeDataType.StringArray).ToList();
                 foreach (var attId in stringArrayIds)
                 {
                     var at = new CIRelationAttributeValue()

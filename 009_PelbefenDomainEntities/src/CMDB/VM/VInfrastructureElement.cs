@@ -1,4 +1,3 @@
-using Pelbefen.Domain.Entities.Assets;
 using Pelbefen.Domain.Entities.Common;
 
 namespace Pelbefen.Domain.Entities.CMDB.VM;

@@ -548,7 +548,7 @@ namespace Pelbefen.Domain.Entities.Core.Documents
             {
                 // Any control type other than the two select types is stored as a single value row
                 // for each AttributeId.
-                if (attributeDefinition.ControlType != AttributeControlType.MultipleSelect && attributeDefinition.ControlType != AttributeControlType.SingleSelect)
+                if (attributeDefinition.ControlType != AttributeControlType.MultiSelect && attributeDefinition.ControlType != AttributeControlType.SingleSelect)
                 {
                     // AttributeValues is not null-guarded here, unlike the relation lists. A new
                     // row is created ahead of the existence check below so that it can be filled
@@ -695,11 +695,11 @@ namespace Pelbefen.Domain.Entities.Core.Documents
             if (this.AttributeValues != null)
             {
 
-                var attIdsMap = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultipleSelect)
+                var attIdsMap = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)
                     && x.DataType == AttributeDataType.MultipleSelectDataSourceValue).Select(x => x.AttributeId).Distinct().ToList();
                 // A snapshot of the original rows is taken before the new rows are added, so only
                 // the originals are removed and the collapsed rows stay.
-                var aatributesToMove = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultipleSelect) && x.DataType == AttributeDataType.MultipleSelectDataSourceValue).ToList();
+                var aatributesToMove = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.MultipleSelectDataSourceValue).ToList();
                 foreach (var attId in attIdsMap)
                 {
                     var newAtt = new DocumentAttributeValue()
@@ -720,9 +720,9 @@ namespace Pelbefen.Domain.Entities.Core.Documents
                     this.AttributeValues.Remove(at);
                 }
 
-                var attIdsStringMap = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultipleSelect)
+                var attIdsStringMap = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)
                     && x.DataType == AttributeDataType.MultipleSelectStringValue).Select(x => x.AttributeId).Distinct().ToList();
-                var aatributesStringToMove = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultipleSelect) && x.DataType == AttributeDataType.MultipleSelectStringValue).ToList();
+                var aatributesStringToMove = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.MultipleSelectStringValue).ToList();
                 foreach (var attId in attIdsStringMap)
                 {
                     var newAtt = new DocumentAttributeValue()

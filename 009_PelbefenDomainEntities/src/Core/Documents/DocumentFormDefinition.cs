@@ -1,5 +1,4 @@
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Forms;
 
 namespace Pelbefen.Domain.Entities.Core.Documents
 {

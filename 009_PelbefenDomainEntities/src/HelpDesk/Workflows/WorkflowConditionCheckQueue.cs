@@ -1,6 +1,5 @@
 namespace Pelbefen.Domain.Entities.HelpDesk.Workflows
 {
-    using Enumerations;
     using Domain.Entities.HelpDesk;
     using Domain.Entities.Common;
     using System;

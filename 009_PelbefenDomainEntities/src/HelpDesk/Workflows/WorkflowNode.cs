@@ -2,7 +2,6 @@ namespace Pelbefen.Domain.Entities.HelpDesk.Workflows
 {
     using Domain.Entities.Translations;
     using Domain.Entities.Users;
-    using Domain.Entities.CMDB.Assets;
     using Domain.Entities.HelpDesk;
     using Pelbefen.Shared;
     using Pelbefen.Shared.Workflow;
@@ -116,7 +115,7 @@ namespace Pelbefen.Domain.Entities.HelpDesk.Workflows
                     // both a StageId and a ConditionId reports Stage.
                     return this.StageId is not null ? WorkflowNodeType.Stage :
                         this.RuleActionId is not null ? WorkflowNodeType.RuleAction :
-                        this.StageActionId is not null ? WorkflowNodeType.Action :
+                        this.StageActionId is not null ? WorkflowNodeType.StageAction :
                         this.ApprovalId is not null ? WorkflowNodeType.Approval :
                         this.ConditionId is not null ? WorkflowNodeType.Condition :
                         this.FormId is not null ? WorkflowNodeType.Form :

@@ -430,7 +430,7 @@ public class WindowsAgentsController : BaseController
 
         // No authenticated user exists here, so a context is built explicitly for the requested
         // horizon and disposed in the finally block.
-        var context = contextFactory.CreateContextForHorizon(request.DralaDexId, LanguageCode.en);
+        var context = contextFactory.CreateContextForHorizon(request.DralaDexId, LanguageCode.EN_US);
 
         try
         {

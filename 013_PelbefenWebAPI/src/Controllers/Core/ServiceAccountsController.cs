@@ -236,7 +236,7 @@ public class ServiceAccountsController : ControllerBase
 		}
 
 		// The identity is loaded in the caller's draladex with English as the language.
-		using var context = this.contextFactory.CreateContextForHorizon(User.GetDralaDexId(), LanguageCode.English);
+		using var context = this.contextFactory.CreateContextForHorizon(User.GetDralaDexId(), LanguageCode.EN_US);
 		DataAccessResult<Domain.Entities.Users.UserIdentity> result = await context.UserIdentityRepository.GetWithPermissionsAsync(identityId.Value);
 		Domain.Entities.Users.UserIdentity? identity = result.Data.FirstOrDefault();
 

@@ -1070,7 +1070,7 @@ namespace Pelbefen.Web.API.Controllers.Core
                     LoginId = user.Id,
                     PersonalPreferences = new PersonalPreferencesDto
                     {
-                        PreferedLanguage = identity.Person?.Language ?? LanguageCode.pl
+                        PreferedLanguage = identity.Person?.Language ?? LanguageCode.PL_PL
                     }
                 };
             }
@@ -1141,7 +1141,7 @@ namespace Pelbefen.Web.API.Controllers.Core
 
             identityReq.Add(new Claim("Agent", roles.Any(x => x.IsAgentServiceDesk).ToString()));
             identityReq.Add(new Claim("RedmineUserId", userIdentity?.Person.RedmineUserId ?? ""));
-            identityReq.Add(new Claim("LanguageCode", userIdentity?.Person?.Language.GetCultureString() ?? LanguageCode.pl.GetCultureString()));
+            identityReq.Add(new Claim("LanguageCode", userIdentity?.Person?.Language.GetCultureString() ?? LanguageCode.PL_PL.GetCultureString()));
 
             if (agentId != null)
             {

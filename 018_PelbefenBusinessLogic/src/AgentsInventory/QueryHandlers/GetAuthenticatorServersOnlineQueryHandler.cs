@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
         {
             // The context is built here for the caller's horizon rather than injected. The finally
             // block disposes it on every path, including when a lookup throws.
-            var context = contextFactory.CreateContextForHorizon(request.DralaDexId, Pelbefen.Shared.LanguageCode.en);
+            var context = contextFactory.CreateContextForHorizon(request.DralaDexId, Pelbefen.Shared.LanguageCode.EN_US);
 
             try
             {

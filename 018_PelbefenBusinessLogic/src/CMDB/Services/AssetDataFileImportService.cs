@@ -391,7 +391,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                 // empty cell, and the exception leaves this method.
                 propertyValue = Guid.Parse(propertyValueString);
             }
-            else if (destinationAttribute.DataType == AttributeDataType.Date)
+            else if (destinationAttribute.DataType == AttributeDataType.DateTime)
             {
                 propertyValue = GetDateTime(propertyValueString);
             }
@@ -661,7 +661,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
             {
                 Id = new Guid("06418873-81C3-4976-90F7-F46B91D7C348"),
                 Name = nameof(Domain.Entities.AssetManagement.Assets.Asset.UpdateDate),
-                DataType = AttributeDataType.Date,
+                DataType = AttributeDataType.DateTime,
                 SystemAttributeCode = SystemAttributeCode.AssetUpdateDate,
             });
             return destinationAttributes;

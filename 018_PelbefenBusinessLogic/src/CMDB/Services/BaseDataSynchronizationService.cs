@@ -50,7 +50,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
         private int? contextOfAssignmentPersonToAsset;
         protected string _TestWorkstationName = "TEST-WS-01";
 
-        public BaseDataSynchronizationService(DAOContext context, DataSourceSynchronizationConfig config, ILogger logger, MHModule module = MHModule.Assets, BusinessObjectType bo = BusinessObjectType.WorkstationAsset)
+        public BaseDataSynchronizationService(DAOContext context, DataSourceSynchronizationConfig config, ILogger logger, MHModule module = MHModule.AssetManagement, BusinessObjectType bo = BusinessObjectType.Asset)
         {
             this.context = context;
             this.config = config;
@@ -70,7 +70,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
             sourceIdentificationAttributes = GetSourceIdentificationAttributes();
             destinationIdentificationAttributes = GetDestinationIdentificationAttributes();
 
-            assetAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync(MHModule.Assets, BusinessObjectType.WorkstationAsset, new DataQuery())).Data;
+            assetAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, new DataQuery())).Data;
             this.assetMask = await context.Configuration.GetValueByKey(ConfigurationKey.AssetMask);
             this.assetCITypeMask = await context.AssetCITypesRepository.GetMask(config.DestinationObjectTypeId.Value);
             this.destinationObjectAssetCIType = await context.AssetCITypesRepository.GetAwailableForAssetCI(config.DestinationObjectTypeId.Value);
@@ -440,7 +440,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 
         protected virtual async Task<List<AttributeDefinition>> GetDestinationAttributes()
         {
-            List<AttributeDefinition> list = ((await context.AttributeDefinitionDAORepository.GetAllAsync(MHModule.Assets, BusinessObjectType.WorkstationAsset, new DataQuery())).Data);
+            List<AttributeDefinition> list = ((await context.AttributeDefinitionDAORepository.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, new DataQuery())).Data);
 
             foreach(var attr in list)
             {

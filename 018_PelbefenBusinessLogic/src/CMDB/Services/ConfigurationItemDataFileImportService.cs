@@ -221,7 +221,7 @@ public class ConfigurationItemDataFileImportService : DataFileImportService
         {
             propertyValue = GetDateTime(newV);
         }
-        else if (destinationAttribute.DataType == AttributeDataType.Number)
+        else if (destinationAttribute.DataType == AttributeDataType.Numeric)
         {
             propertyValue = GetNumeric(newV);
         }

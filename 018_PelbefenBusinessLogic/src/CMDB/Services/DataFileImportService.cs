@@ -144,8 +144,8 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 			await AddOrUpdateVendorModels();
 			// Workstation changes only come from updates to existing assets; newly created assets
 			// never fill these lists.
-			if (import.ImportOptions.ITMAutomaticCreationOrUpdatingWorkstations && workstationResources.Count > 0) await AddToQueue(RuleActionTypeEnum.ITMAddWorkstations, MHModule.ITM, workstationResources);
-			if (import.ImportOptions.ITMAutomaticCreationOrUpdatingWorkstations && workstationRelations.Count > 0) await AddToQueue(RuleActionTypeEnum.ITMAddResourcesRelations, MHModule.ITM, workstationRelations);
+			if (import.ImportOptions.ITMAutomaticCreationOrUpdatingWorkstations && workstationResources.Count > 0) await AddToQueue(RuleActionTypeEnum.ITMAddWorkstations, MHModule.CMDB, workstationResources);
+			if (import.ImportOptions.ITMAutomaticCreationOrUpdatingWorkstations && workstationRelations.Count > 0) await AddToQueue(RuleActionTypeEnum.ITMAddResourcesRelations, MHModule.CMDB, workstationRelations);
 			await FinishImport(importId, DataFileImportStatus.Completed);
 
 			return true;
@@ -549,7 +549,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 
 			if (destinationAttribute.DataType == AttributeDataType.Bit)
 				attributeValue.BitValue = (bool?)GetBoolean(_propertyValue);
-			else if (destinationAttribute.DataType == AttributeDataType.Date)
+			else if (destinationAttribute.DataType == AttributeDataType.DateTime)
 				attributeValue.DateTimeValue = (DateTime?)GetDateTime(_propertyValue);
 			else if (destinationAttribute.DataType == AttributeDataType.Double)
 				attributeValue.NumericValue = (float?)GetNumeric(_propertyValue);

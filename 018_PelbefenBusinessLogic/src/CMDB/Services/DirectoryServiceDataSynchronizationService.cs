@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
     {
 
         public DirectoryServiceDataSynchronizationService(DAOContext context, DataSourceSynchronizationConfig config, ILogger logger)
-      : base(context, config, logger, Shared.Common.MHModule.ComputerNetwork, Shared.Common.BusinessObjectType.ResourceItems)
+      : base(context, config, logger, Shared.Common.MHModule.CMDB, Shared.Common.BusinessObjectType.ResourceItems)
         {
         }
         public async override Task Synchronize()
@@ -71,7 +71,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                 int pageNumbers = (int)Math.Ceiling((double)workstationResources.Count / 100);
                 for (int i = 0; i < pageNumbers; ++i)
                 {
-                    await AddToQueue(RuleActionTypeEnum.ResourceAddOrUpdate, Shared.Common.MHModule.ComputerNetwork, workstationResources.Skip(i * 100).Take(100).ToList());
+                    await AddToQueue(RuleActionTypeEnum.ResourceAddOrUpdate, Shared.Common.MHModule.CMDB, workstationResources.Skip(i * 100).Take(100).ToList());
                 }
             }
             if (workstationRelations.Count > 0)
@@ -79,7 +79,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                 int pageNumbers = (int)Math.Ceiling((double)workstationRelations.Count / 100);
                 for (int i = 0; i < pageNumbers; ++i)
                 {
-                    await AddToQueue(RuleActionTypeEnum.RelationAddOrUpdate, Shared.Common.MHModule.ComputerNetwork, workstationRelations.Skip(i * 100).Take(100).ToList());
+                    await AddToQueue(RuleActionTypeEnum.RelationAddOrUpdate, Shared.Common.MHModule.CMDB, workstationRelations.Skip(i * 100).Take(100).ToList());
                 }
             }
         }

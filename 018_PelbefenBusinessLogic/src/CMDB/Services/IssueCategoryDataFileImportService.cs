@@ -308,7 +308,7 @@ public class IssueCategoryDataFileImportService : DataFileImportService
             }
             else
             {
-                SetTranslateText((destinationObject as IssueCategory).Name, LanguageCode.EN, strValueSource);
+                SetTranslateText((destinationObject as IssueCategory).Name, LanguageCode.EN_US, strValueSource);
             }
         }
         else if ((destinationAttribute.Name == "IssueCategoryNamePL"))
@@ -320,7 +320,7 @@ public class IssueCategoryDataFileImportService : DataFileImportService
             }
             else
             {
-                SetTranslateText((destinationObject as IssueCategory).Name, LanguageCode.PL, strValueSource);
+                SetTranslateText((destinationObject as IssueCategory).Name, LanguageCode.PL_PL, strValueSource);
             }
         }
         else if ((destinationAttribute.Name == "IssueCategoryNameDE"))
@@ -332,7 +332,7 @@ public class IssueCategoryDataFileImportService : DataFileImportService
             }
             else
             {
-                SetTranslateText((destinationObject as IssueCategory).Name, LanguageCode.DE, strValueSource);
+                SetTranslateText((destinationObject as IssueCategory).Name, LanguageCode.DE_DE, strValueSource);
             }
         }
         else if ((destinationAttribute.Name == "DescriptionEN"))
@@ -346,7 +346,7 @@ public class IssueCategoryDataFileImportService : DataFileImportService
             }
             else
             {
-                SetTranslateText((destinationObject as IssueCategory).Description, LanguageCode.EN, strValueSource);
+                SetTranslateText((destinationObject as IssueCategory).Description, LanguageCode.EN_US, strValueSource);
             }
         }
         else if ((destinationAttribute.Name == "DescriptionPL"))
@@ -358,7 +358,7 @@ public class IssueCategoryDataFileImportService : DataFileImportService
             }
             else
             {
-                SetTranslateText((destinationObject as IssueCategory).Description, LanguageCode.PL, strValueSource);
+                SetTranslateText((destinationObject as IssueCategory).Description, LanguageCode.PL_PL, strValueSource);
             }
         }
         else if ((destinationAttribute.Name == "DescriptionDE"))
@@ -370,7 +370,7 @@ public class IssueCategoryDataFileImportService : DataFileImportService
             }
             else
             {
-                SetTranslateText((destinationObject as IssueCategory).Description, LanguageCode.DE, strValueSource);
+                SetTranslateText((destinationObject as IssueCategory).Description, LanguageCode.DE_DE, strValueSource);
             }
         }
         else if ((destinationAttribute.Name == "Position"))

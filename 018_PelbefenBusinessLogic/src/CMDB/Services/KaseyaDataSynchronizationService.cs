@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
         private List<AttributeDefinition> _agentAttributes;
 
         public KaseyaDataSynchronizationService(DAOContext context, DataSourceSynchronizationConfig config, ILogger logger, IMapper mapper) :
-            base(context, config, logger, MHModule.Cmdb, BusinessObjectType.DataSource)
+            base(context, config, logger, MHModule.CMDB, BusinessObjectType.DataSource)
         {
             _context = context;
             _config = config;

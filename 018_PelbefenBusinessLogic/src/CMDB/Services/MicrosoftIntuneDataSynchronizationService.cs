@@ -79,7 +79,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
             DAOContext context,
             DataSourceSynchronizationConfig config,
             ILogger logger,
-            IMapper mapper) : base(context, config, logger, MHModule.SMDB, BusinessObjectType.Network)
+            IMapper mapper) : base(context, config, logger, MHModule.CMDB, BusinessObjectType.Network)
         {
             _context = context;
             _config = config;

@@ -22,7 +22,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
             DAOContext context,
             DataSourceSynchronizationConfig config,
             ILogger logger)
-            : base(context, config, logger, MHModule.SMDB, BusinessObjectType.Network)
+            : base(context, config, logger, MHModule.CMDB, BusinessObjectType.Network)
         {
         }
 

@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
     /// </summary>
     public class ProgetDataSynchronizationService : BaseDataSynchronizationService
     {
-        public ProgetDataSynchronizationService(DAOContext context, DataSourceSynchronizationConfig config, ILogger logger) : base(context, config, logger, MHModule.EndpointManagement, BusinessObjectType.Asset) { }
+        public ProgetDataSynchronizationService(DAOContext context, DataSourceSynchronizationConfig config, ILogger logger) : base(context, config, logger, MHModule.AssetManagement, BusinessObjectType.Asset) { }
 
         protected override string SourceReferenceKeyName => "";
 

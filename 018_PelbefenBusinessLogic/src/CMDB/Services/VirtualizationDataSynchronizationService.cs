@@ -876,7 +876,7 @@ public class VirtualizationDataSynchronizationService : BaseDataSynchronizationS
         attributeValue.DataType = (int)destinationAttribute.DataType;
 
         var stringValue = (propertyValue?.ToString() ?? "").Trim();
-        if (destinationAttribute.DataType == AttributeDataType.Boolean)
+        if (destinationAttribute.DataType == AttributeDataType.Bit)
         {
             attributeValue.BitValue = (bool?)GetBoolean(stringValue);
         }

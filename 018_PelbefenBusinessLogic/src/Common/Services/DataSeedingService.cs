@@ -808,7 +808,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
 
                 // The license is read in a short-lived EN context only to learn the edition. With
                 // no license the tenant is seeded as Pelbefen.
-                using (var context = contextFactory.CreateContextForHorizon(horizon.Id, LanguageCode.EN))
+                using (var context = contextFactory.CreateContextForHorizon(horizon.Id, LanguageCode.EN_US))
                 {
                     LicenseCalculator licenseCalculator = new LicenseCalculator(context);
                     var license = await licenseCalculator.GetLicense();
@@ -825,7 +825,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
         /// </summary>
         public async Task SeedDataForHorizonAsync(Guid draladexId, LicenseProduct product)
         {
-            LanguageCode defaultLanguage = LanguageCode.PL;
+            LanguageCode defaultLanguage = LanguageCode.PL_PL;
             // The language starts as PL and is replaced by the stored or configured one before any
             // step runs. The PL default is kept separately so the fallback in the switch below
             // still has it.
@@ -859,9 +859,9 @@ namespace Pelbefen.BusinessLogic.Common.Services
                     // falls back to PL. The match is case-sensitive: "en" gives PL.
                     language = configuration?.GetValue<string>("InstallationLanguage") switch
                     {
-                        "PL" => LanguageCode.PL,
-                        "EN" => LanguageCode.EN,
-                        "DE" => LanguageCode.DE,
+                        "PL" => LanguageCode.PL_PL,
+                        "EN" => LanguageCode.EN_US,
+                        "DE" => LanguageCode.DE_DE,
                         _ => defaultLanguage
                     };
 

@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
 
         public string RedmineUserId => string.Empty;
 
-        public LanguageCode UserLanguage => LanguageCode.en_EN;
+        public LanguageCode UserLanguage => LanguageCode.EN_US;
         public Guid? AgentId => null;
 
         public Guid? DralaDexId => this.login.DralaDexId;

@@ -181,7 +181,7 @@ public class AuthenticationService
 
             var preferences = new UserPreferencesBO
             {
-                PreferedLanguage = user?.Language ?? LanguageCode.English
+                PreferedLanguage = user?.Language ?? LanguageCode.EN_US
             };
 
             return new SuccessAuthenticationResultBO(foundLogin, preferences);
@@ -321,7 +321,7 @@ public class AuthenticationService
 
             var preferences = new UserPreferencesBO
             {
-                PreferedLanguage = user?.Language ?? LanguageCode.English
+                PreferedLanguage = user?.Language ?? LanguageCode.EN_US
             };
 
             return new SuccessAuthenticationResultBO(foundLogin, preferences);
@@ -409,7 +409,7 @@ public class AuthenticationService
 
                 var preferences = new UserPreferencesBO
                 {
-                    PreferedLanguage = user?.Language ?? LanguageCode.English
+                    PreferedLanguage = user?.Language ?? LanguageCode.EN_US
                 };
 
                 return new SuccessAuthenticationResultBO(foundLogin, preferences);
@@ -554,7 +554,7 @@ public class AuthenticationService
                     {
                         var preferences = new UserPreferencesBO
                         {
-                            PreferedLanguage = person?.Language ?? LanguageCode.English
+                            PreferedLanguage = person?.Language ?? LanguageCode.EN_US
                         };
 
                         return new SuccessAuthenticationResultBO(login, preferences);
@@ -569,7 +569,7 @@ public class AuthenticationService
                     {
                         var preferences = new UserPreferencesBO
                         {
-                            PreferedLanguage = person?.Language ?? LanguageCode.English
+                            PreferedLanguage = person?.Language ?? LanguageCode.EN_US
                         };
 
                         return new SuccessAuthenticationResultBO(login, preferences);
@@ -673,7 +673,7 @@ public class AuthenticationService
 
                     var preferences = new UserPreferencesBO
                     {
-                        PreferedLanguage = person?.Language ?? LanguageCode.English
+                        PreferedLanguage = person?.Language ?? LanguageCode.EN_US
                     };
                     return new SuccessAuthenticationResultBO(login, preferences);
                 }
@@ -702,7 +702,7 @@ public class AuthenticationService
 
                     var preferences = new UserPreferencesBO
                     {
-                        PreferedLanguage = person?.Language ?? LanguageCode.English
+                        PreferedLanguage = person?.Language ?? LanguageCode.EN_US
                     };
 
                     
@@ -734,7 +734,7 @@ public class AuthenticationService
 
                         var preferences = new UserPreferencesBO
                         {
-                            PreferedLanguage = person?.Language ?? LanguageCode.English
+                            PreferedLanguage = person?.Language ?? LanguageCode.EN_US
                         };
 
                         return new SuccessAuthenticationResultBO(login, preferences);
@@ -795,7 +795,7 @@ public class AuthenticationService
                 {
                     var preferences = new UserPreferencesBO
                     {
-                        PreferedLanguage = person?.Language ?? LanguageCode.English
+                        PreferedLanguage = person?.Language ?? LanguageCode.EN_US
                     };
 
                     return new SuccessAuthenticationResultBO(login, preferences);

@@ -55,7 +55,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
         public async Task<bool> CanWriteKnowledgeBaseDestinationAsync(Guid? knowledgeBaseId, Guid? categoryId)
         {
             // A missing article id is refused outright, before any category is considered.
-            if (!knowledgeBaseId.HasValue || !await IsAccessibleAsync(BusinessObjectType.KnowledgeBase, knowledgeBaseId.Value, AccessLevel.Write))
+            if (!knowledgeBaseId.HasValue || !await IsAccessibleAsync(BusinessObjectType.KnowledgeBasePost, knowledgeBaseId.Value, AccessLevel.Write))
             {
                 return false;
             }
@@ -214,7 +214,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                 }
             }
 
-            else if (subjectType == BusinessObjectType.KnowledgeBase)
+            else if (subjectType == BusinessObjectType.KnowledgeBasePost)
             {
                 foreach (KnowledgeBaseDataAccessLevel knowledgeBaseAccessLevel in await conditionalGroupService.GetKnowledgeBaseDataAccessLevel())
                 {
@@ -493,7 +493,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                 }
             }
 
-            else if (subjectType == BusinessObjectType.Worklog)
+            else if (subjectType == BusinessObjectType.WorkLog)
             {
                 foreach (WorkLogDataAccessLevel workLogDataAccessLevel in await conditionalGroupService.GetWorkLogDataAccessLevel())
                 {

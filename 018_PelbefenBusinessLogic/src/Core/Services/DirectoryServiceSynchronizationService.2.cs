@@ -199,7 +199,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             // 1000 and 500, and an empty list queues nothing.
             for (int i = 0; i < pageNumbers; i++)
             {
-                await AddToQueue(RuleActionTypeEnum.AddPCsToDB, MHModule.Synchronization, domainPCs
+                await AddToQueue(RuleActionTypeEnum.AddPCsToDB, MHModule.CMDB, domainPCs
                 .Skip(i * 1000).Take(1000).ToList());
             }
         }
@@ -211,7 +211,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             // 1000 and 1.
             for (int i = 0; i < pageNumbers; i++)
             {
-                await AddToQueue(RuleActionTypeEnum.AddUserGroupsToDB, MHModule.Synchronization, userGroups
+                await AddToQueue(RuleActionTypeEnum.AddUserGroupsToDB, MHModule.CMDB, userGroups
                 .Skip(i * 1000).Take(1000).ToList());
             }
         }
@@ -349,7 +349,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             }));
             // Nothing is queued when there are no structures.
             if (structures.Count > 0)
-                await AddToQueue(RuleActionTypeEnum.AddUnitAction, MHModule.Synchronization, actionParams);
+                await AddToQueue(RuleActionTypeEnum.AddUnitAction, MHModule.CMDB, actionParams);
         }
     }
 }

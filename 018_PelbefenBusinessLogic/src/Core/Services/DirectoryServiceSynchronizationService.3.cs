@@ -440,7 +440,7 @@ public partial class DirectoryServiceSynchronizationService
         var pageNumbers = (int)Math.Ceiling(persons.Count / 100.0);
         for (var i = 0; i < pageNumbers; i++)
         {
-            await AddToQueue(RuleActionTypeEnum.AddOrUpdateResources, MHModule.Resource,
+            await AddToQueue(RuleActionTypeEnum.AddOrUpdateResources, MHModule.CMDB,
                 persons.Skip(i * 100).Take(100).ToList());
         }
     }

@@ -55,7 +55,7 @@ public partial class IssueRelationService
       var matchingProducts = products.First(d => d.Id == productId);
 
       // Change records use the English product name.
-      result.Add(this.AddAttribute(productId, matchingProducts.Name.GetText(LanguageCode.english), SystemAttributeCode.IssueProducts));
+      result.Add(this.AddAttribute(productId, matchingProducts.Name.GetText(LanguageCode.EN_US), SystemAttributeCode.IssueProducts));
     }
 
     // Removals run after all additions, so the result lists added products first, then removed
@@ -65,7 +65,7 @@ public partial class IssueRelationService
       await context.IssueRelationRepository.RemoveAsync(doc.Id);
 
       var matchingProducts = products.First(d => d.Id == doc.ProductId);
-      result.Add(this.RemoveAttribute(doc.Id, matchingProducts.Name.GetText(LanguageCode.english), SystemAttributeCode.IssueProducts));
+      result.Add(this.RemoveAttribute(doc.Id, matchingProducts.Name.GetText(LanguageCode.EN_US), SystemAttributeCode.IssueProducts));
     }
 
     // Contains no entries when the selection matches the existing links.

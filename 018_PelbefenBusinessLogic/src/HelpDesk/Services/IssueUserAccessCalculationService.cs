@@ -48,7 +48,7 @@ public class IssueUserAccessCalculationService
                 {
                     // Each horizon gets its own context, disposed after its recompute, so
                     // per-horizon work is not shared between horizons.
-                    using (var context = contextFactory.CreateContextForHorizon(horizon.Id, LanguageCode.English))
+                    using (var context = contextFactory.CreateContextForHorizon(horizon.Id, LanguageCode.EN_US))
                     {
                         var configurationValue = await context.Configuration.GetValueByKey(ConfigurationKey.UseNewIssueUserAccessLevel, "0");
                         // Only the exact string "1" enables the feature; a missing key falls back
@@ -101,7 +101,7 @@ public class IssueUserAccessCalculationService
                 }
                 foreach (var horizon in horizons)
                 {
-                    using (var context = contextFactory.CreateContextForHorizon(horizon.Id, LanguageCode.English))
+                    using (var context = contextFactory.CreateContextForHorizon(horizon.Id, LanguageCode.EN_US))
                     {
                         var configurationValue = await context.Configuration.GetValueByKey(ConfigurationKey.UseNewIssueUserAccessLevel, "0");
                         if (configurationValue == "1")

@@ -216,9 +216,9 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
             }
             var nameEn = string.Join(" \\ ", segments.Select(x => x.TextEn));
             var namePl = string.Join(" \\ ", segments.Select(x => x.TextPl));
-            var name = string.Join(" \\ ", segments.Select(x => x.GetText(LanguageCode.pl)));
+            var name = string.Join(" \\ ", segments.Select(x => x.GetText(LanguageCode.PL_PL)));
             var fullPathName = Translation.CreateSystem($"ServiceCategory_{c.Id}_FullPathName", nameEn, namePl);
-            fullPathName.Entries?.Add(new TranslationEntryDO(name, LanguageCode.pl));
+            fullPathName.Entries?.Add(new TranslationEntryDO(name, LanguageCode.PL_PL));
             return fullPathName;
         }
 

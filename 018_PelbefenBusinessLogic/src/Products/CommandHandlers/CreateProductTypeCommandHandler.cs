@@ -61,9 +61,9 @@ public class CreateProductTypeCommandHandler(
         // SwitchExpressionException before anything is committed.
         var formNameFormat = _context.UserLanguage switch
         {
-            LanguageCode.EN => "Form for {0}",
-            LanguageCode.PL => "Formularz dla {0}",
-            LanguageCode.DE => "Formular für {0}",
+            LanguageCode.EN_US => "Form for {0}",
+            LanguageCode.PL_PL => "Formularz dla {0}",
+            LanguageCode.DE_DE => "Formular für {0}",
         };
         var form = new FormDefinition
         {
@@ -96,9 +96,9 @@ public class CreateProductTypeCommandHandler(
         // Same three languages as the form name; others throw.
         var label = _context.UserLanguage switch
         {
-            LanguageCode.EN => "Product type",
-            LanguageCode.PL => "Typ produktu",
-            LanguageCode.DE => "Produkttyp",
+            LanguageCode.EN_US => "Product type",
+            LanguageCode.PL_PL => "Typ produktu",
+            LanguageCode.DE_DE => "Produkttyp",
         };
 
         return new FormDefinitionCondition

@@ -98,7 +98,7 @@ public class ScanFileDatabasePusherService
             return;
         }
 
-        using (DAOContext horizonContext = _contextFactory.CreateContextForHorizon(scanObject.TenantId, LanguageCode.en))
+        using (DAOContext horizonContext = _contextFactory.CreateContextForHorizon(scanObject.TenantId, LanguageCode.EN_US))
         {
             // An unknown agent leaves the file in place, so it is read again on each pass until
             // the agent exists.

@@ -56,7 +56,7 @@ public class ScheduledAgentTaskInvoker
 
                 foreach (var mh in mhs)
                 {
-                    using (DAOContext context = contextFactory.CreateContextForHorizon(mh.Id, LanguageCode.en))
+                    using (DAOContext context = contextFactory.CreateContextForHorizon(mh.Id, LanguageCode.EN_US))
                     {
                         await Invoke(context);
                     }

@@ -92,7 +92,7 @@ public class JiraIssueService
             };
 
             IssueAction issueAction = new IssueAction(issueId, _context);
-            itemToUpdate = await issueAction.ReplacePlaceholderFields(itemToUpdate, LanguageCode.EN,
+            itemToUpdate = await issueAction.ReplacePlaceholderFields(itemToUpdate, LanguageCode.EN_US,
                 new FieldsWithPlaceholdersOptions(issueId));
 
             issue1 = _jiraClient.CreateIssue(selectedProject.Key);

@@ -100,7 +100,7 @@ public class ConfigurationOverrideService
         {
             // The layer applied second wins, so LocationFirst lets organisation values override
             // location values on the same key.
-            if (await GetInheritancePriorityAsync() == AgentDesktopConfigurationPriority.LocationFirst)
+            if (await GetInheritancePriorityAsync() == AgentDesktopConfigurationPriority.LocationStructure)
             {
                 OverrideSet(configuration, locationStructureConf);
                 OverrideSet(configuration, organizationalStructureConf);
@@ -179,7 +179,7 @@ public class ConfigurationOverrideService
         // Приоритезируем 
         if (organizationalStructureConf.Any() || locationStructureConf.Any())
         {
-            if (await GetInheritancePriorityAsync() == AgentDesktopConfigurationPriority.LocationFirst)
+            if (await GetInheritancePriorityAsync() == AgentDesktopConfigurationPriority.LocationStructure)
             {
                 OverrideSet(configuration, locationStructureConf);
                 OverrideSet(configuration, organizationalStructureConf);
@@ -390,7 +390,7 @@ public class ConfigurationOverrideService
     {
         // A missing setting falls back to LocationFirst; a stored text that is not an enum name
         // makes Enum.Parse throw.
-        var priorityValue = await context.Configuration.GetValueByKey("AgentDesktopConfigurationPriority", AgentDesktopConfigurationPriority.LocationFirst.ToString());
+        var priorityValue = await context.Configuration.GetValueByKey("AgentDesktopConfigurationPriority", AgentDesktopConfigurationPriority.LocationStructure.ToString());
         return Enum.Parse<AgentDesktopConfigurationPriority>(priorityValue);
     }
 }

@@ -81,15 +81,15 @@ public class TranslationService
 
         string prefix = mhModule switch
         {
-            MHModule.Support when bt == BusinessObjectType.Issue => "Issue",
+            MHModule.HelpDesk when bt == BusinessObjectType.Issue => "Issue",
             MHModule.Inventory when bt == BusinessObjectType.Asset => "Asset",
-            MHModule.CMDB when bt == BusinessObjectType.CI => "CI",
+            MHModule.CMDB when bt == BusinessObjectType.ConfigurationItem => "CI",
             MHModule.CMDB when bt == BusinessObjectType.CIRelation => "CIRelation",
-            MHModule.Document when bt == BusinessObjectType.Document => "Document",
-            MHModule.Contact when bt == BusinessObjectType.CostCenter => "CostCenter",
-            MHModule.Contact when bt == BusinessObjectType.Organization => "Organization",
-            MHModule.Contact when bt == BusinessObjectType.Contact => "Contact",
-            MHModule.Contact when bt == BusinessObjectType.Person => "Person",
+            MHModule.DocumentManagement when bt == BusinessObjectType.Document => "Document",
+            MHModule.Structures when bt == BusinessObjectType.CostCenter => "CostCenter",
+            MHModule.Structures when bt == BusinessObjectType.Organization => "Organization",
+            MHModule.Structures when bt == BusinessObjectType.Contact => "Contact",
+            MHModule.Structures when bt == BusinessObjectType.Person => "Person",
             _ => string.Empty
         };
 

@@ -284,10 +284,10 @@ public class AgentGridVM : GridReportVM<AgentInventory.WindowsAgent.AgentGridInl
 
             switch (attr.DataType)
             {
-                case Pelbefen.Shared.AttributeDataType.Boolean:
+                case Pelbefen.Shared.AttributeDataType.Bit:
                     column.OfType(typeof(bool));
                     break;
-                case Pelbefen.Shared.AttributeDataType.Date:
+                case Pelbefen.Shared.AttributeDataType.DateTime:
                     column.OfType(typeof(DateTime));
                     break;
                 case Pelbefen.Shared.AttributeDataType.Double:

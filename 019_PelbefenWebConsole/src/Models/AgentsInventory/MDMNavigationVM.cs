@@ -31,8 +31,8 @@ namespace Pelbefen.Web.Console.Models.AgentsInventory
                 Blocks.Add(new NavigationBlockVM() { Icon = "fa fa-cog", IconColor = new RGB(185, 19, 105), Text = localizer["Profiles"].Value.ToUpper(), ControllerName = "MobileDeviceProfiles", ControllerActionName = "Index" });
                 // Rules and Actions use different controllers but pass the same MDMRule definition
                 // type to scope their lists.
-                Blocks.Add(new NavigationBlockVM() { Icon = "fad fa-project-diagram", IconColor = new RGB(185, 19, 105), Text = localizer["Rules"].Value.ToUpper(), ControllerName = "RuleDefinitions", ControllerActionName = "Index", RouteData = new { definitionType = MHModule.MDMRule } });
-                Blocks.Add(new NavigationBlockVM() { Icon = "far fa-location", IconColor = new RGB(185, 19, 105), Text = localizer["Actions"].Value.ToUpper(), ControllerName = "RuleActionDefinitions", ControllerActionName = "Index", RouteData = new { definitionType = MHModule.MDMRule } });
+                Blocks.Add(new NavigationBlockVM() { Icon = "fad fa-project-diagram", IconColor = new RGB(185, 19, 105), Text = localizer["Rules"].Value.ToUpper(), ControllerName = "RuleDefinitions", ControllerActionName = "Index", RouteData = new { definitionType = MHModule.MobileDeviceManagement } });
+                Blocks.Add(new NavigationBlockVM() { Icon = "far fa-location", IconColor = new RGB(185, 19, 105), Text = localizer["Actions"].Value.ToUpper(), ControllerName = "RuleActionDefinitions", ControllerActionName = "Index", RouteData = new { definitionType = MHModule.MobileDeviceManagement } });
                 Blocks.Add(new NavigationBlockVM() { Icon = "fad fa-copy", IconColor = new RGB(185, 19, 105), Text = localizer["Backups"].Value.ToUpper(), ControllerName = "MobileDeviceBackups", ControllerActionName = "Index" });
                 // Configuration reuses the MobileAgents controller with a different action, so it
                 // is the only tile that is not an Index page.

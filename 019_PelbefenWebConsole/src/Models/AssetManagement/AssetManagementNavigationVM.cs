@@ -55,7 +55,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement
                 });
             }
 
-            // Rules and Actions pass MHModule.ProductBundles as moduleId, which scopes those
+            // Rules and Actions pass MHModule.AssetManagement as moduleId, which scopes those
             // shared pages to this module.
             if (user.HasPermission(PermissionCode.RuleDefinitionsRead)) {
                 AMBlocks.Add(new NavigationBlockVM {
@@ -64,7 +64,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement
                     Text = localizer["Rules"].Value.ToUpper(),
                     ControllerName = "RuleDefinitions",
                     ControllerActionName = "Index",
-                    RouteData = new { moduleId = MHModule.ProductBundles }
+                    RouteData = new { moduleId = MHModule.AssetManagement }
                 });
             }
             if (user.HasPermission(PermissionCode.ActionDefinitionsRead)) {
@@ -74,7 +74,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement
                     Text = localizer["Actions"].Value.ToUpper(),
                     ControllerName = "RuleActionDefinitions",
                     ControllerActionName = "Index",
-                    RouteData = new { moduleId = MHModule.ProductBundles }
+                    RouteData = new { moduleId = MHModule.AssetManagement }
                 });
             }
 

@@ -78,7 +78,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
                 case AttributeDataType.Decimal:
                     Value = DecimalValue.ToString();
                     break;
-                case AttributeDataType.Varchar:
+                case AttributeDataType.String:
                     // Varchar can stay null, unlike Text and Id, which fall back to empty.
                     Value = StringValue;
                     break;

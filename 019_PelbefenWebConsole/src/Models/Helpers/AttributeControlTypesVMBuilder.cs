@@ -21,24 +21,24 @@ namespace Pelbefen.Web.Console.Models.Helpers
         {
             return type switch
             {
-                AttributeDataType.Boolean => new List<ControlTypeVM> {
+                AttributeDataType.Bit => new List<ControlTypeVM> {
                     new ControlTypeVM(AttributeControlType.RadioButtons, _localizer),
                     new ControlTypeVM(AttributeControlType.CheckBox, _localizer)
                 },
-                AttributeDataType.Number => new List<ControlTypeVM> {
+                AttributeDataType.Numeric => new List<ControlTypeVM> {
                     new ControlTypeVM(AttributeControlType.NumberTextBox, _localizer),
                     new ControlTypeVM(AttributeControlType.NumberSearchableDropDown, _localizer),
                     new ControlTypeVM(AttributeControlType.NumberMultiSelectDropDown, _localizer)
                 },
                 AttributeDataType.Text => new List<ControlTypeVM> {
-                    new ControlTypeVM(AttributeControlType.TextArea, _localizer),
-                    new ControlTypeVM(AttributeControlType.TextBox, _localizer),
+                    new ControlTypeVM(AttributeControlType.MultiLineText, _localizer),
+                    new ControlTypeVM(AttributeControlType.SingleLineText, _localizer),
                     new ControlTypeVM(AttributeControlType.SearchableDropDown, _localizer),
                     new ControlTypeVM(AttributeControlType.MultiSelectDropDown, _localizer)
                 },
-                AttributeDataType.Date => new List<ControlTypeVM> {
-                    new ControlTypeVM(AttributeControlType.TextArea, _localizer),
-                    new ControlTypeVM(AttributeControlType.TextBox, _localizer),
+                AttributeDataType.DateTime => new List<ControlTypeVM> {
+                    new ControlTypeVM(AttributeControlType.MultiLineText, _localizer),
+                    new ControlTypeVM(AttributeControlType.SingleLineText, _localizer),
                     new ControlTypeVM(AttributeControlType.SearchableDropDown, _localizer),
                     new ControlTypeVM(AttributeControlType.MultiSelectDropDown, _localizer)
                 },

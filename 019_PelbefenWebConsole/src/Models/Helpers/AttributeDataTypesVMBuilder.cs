@@ -22,12 +22,12 @@ namespace Pelbefen.Web.Console.Models.Helpers
             return new List<DataTypeVM>
             {
                 new DataTypeVM(AttributeDataType.NA, _localizer),
-                new DataTypeVM(AttributeDataType.Number, _localizer),
+                new DataTypeVM(AttributeDataType.Numeric, _localizer),
                 new DataTypeVM(AttributeDataType.Annex, _localizer),
                 new DataTypeVM(AttributeDataType.Picture, _localizer),
-                new DataTypeVM(AttributeDataType.Boolean, _localizer),
+                new DataTypeVM(AttributeDataType.Bit, _localizer),
                 new DataTypeVM(AttributeDataType.Text, _localizer),
-                new DataTypeVM(AttributeDataType.Date, _localizer),
+                new DataTypeVM(AttributeDataType.DateTime, _localizer),
                 new DataTypeVM(AttributeDataType.Repairing, _localizer),
                 new DataTypeVM(AttributeDataType.Dictionary, _localizer),
                 new DataTypeVM(AttributeDataType.Location, _localizer),
@@ -46,12 +46,12 @@ namespace Pelbefen.Web.Console.Models.Helpers
             var dataTypes = new List<DataTypeVM>
             {
                 new DataTypeVM(AttributeDataType.NA, _localizer),
-                new DataTypeVM(AttributeDataType.Number, _localizer),
+                new DataTypeVM(AttributeDataType.Numeric, _localizer),
                 new DataTypeVM(AttributeDataType.Annex, _localizer),
                 new DataTypeVM(AttributeDataType.Picture, _localizer),
-                new DataTypeVM(AttributeDataType.Boolean, _localizer),
+                new DataTypeVM(AttributeDataType.Bit, _localizer),
                 new DataTypeVM(AttributeDataType.Text, _localizer),
-                new DataTypeVM(AttributeDataType.Date, _localizer),
+                new DataTypeVM(AttributeDataType.DateTime, _localizer),
                 new DataTypeVM(AttributeDataType.Repairing, _localizer)
             };
             
@@ -88,13 +88,13 @@ namespace Pelbefen.Web.Console.Models.Helpers
                 // System vendor and model attributes may only switch between Boolean and Date,
                 // whatever their current type is.
                 return Build()
-                    .Where(c => c.Id == AttributeDataType.Boolean || c.Id == AttributeDataType.Date).ToList();
+                    .Where(c => c.Id == AttributeDataType.Bit || c.Id == AttributeDataType.DateTime).ToList();
             }
 
             // Otherwise the list holds only the current type, so the type can't be changed during
             // edit. A null DataTypeId that isn't Date throws on .Value.
-            return model.DataTypeId == AttributeDataType.Date ?
-                new List<DataTypeVM> { new DataTypeVM(AttributeDataType.Date, _localizer) } :
+            return model.DataTypeId == AttributeDataType.DateTime ?
+                new List<DataTypeVM> { new DataTypeVM(AttributeDataType.DateTime, _localizer) } :
                 Build().Where(c => c.Id == model.DataTypeId.Value).ToList();
         }
     }

@@ -30,13 +30,13 @@ namespace Pelbefen.Web.Console.Models.Settings
             // integer.
             AvalaibleLanguages = new SelectList(new List<SelectListItem>()
             {
-                new SelectListItem("EN", ((int)LanguageCode.English).ToString()),
-                new SelectListItem("PL", ((int)LanguageCode.Polish).ToString()),
-                new SelectListItem("DE", ((int)LanguageCode.German).ToString()),
-                new SelectListItem("ES", ((int)LanguageCode.Spanish).ToString()),
-                new SelectListItem("FR", ((int)LanguageCode.French).ToString()),
-                new SelectListItem("VI", ((int)LanguageCode.Vietnamese).ToString()),
-                new SelectListItem("NL", ((int)LanguageCode.Dutch).ToString()),
+                new SelectListItem("EN", ((int)LanguageCode.EN_US).ToString()),
+                new SelectListItem("PL", ((int)LanguageCode.PL_PL).ToString()),
+                new SelectListItem("DE", ((int)LanguageCode.DE_DE).ToString()),
+                new SelectListItem("ES", ((int)LanguageCode.ES_ES).ToString()),
+                new SelectListItem("FR", ((int)LanguageCode.FR_FR).ToString()),
+                new SelectListItem("VI", ((int)LanguageCode.VI_VN).ToString()),
+                new SelectListItem("NL", ((int)LanguageCode.NL_NL).ToString()),
             }, "Value", "Text");
         }
     }

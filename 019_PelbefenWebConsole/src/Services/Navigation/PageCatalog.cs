@@ -905,11 +905,11 @@ public sealed class PageCatalog
         catalog.AddPage("uiviewdefinitions.issueviews", "Issue views", "UIViewDefinitions", "IssueViews");
         catalog.AddPage("reservations.index", "Reservations", "Reservations", "Index");
         catalog.AddPage("issueapprovals.index", "Issue Approvals", "IssueApprovals", "Index");
-        catalog.AddPage("helpdesk.rules.rules-issues", "Rules - Issues", "RuleDefinitions", "Index", user => new { mhModule = MHModule.ServiceDesk });
-        catalog.AddPage("helpdesk.rules.rules-knowledge-base", "Rules - Knowledge Base", "RuleDefinitions", "Index", user => new { mhModule = MHModule.ServiceDesk, mhModuleSubType = (int)RuleMHModuleType.KnowledgeBasePost });
+        catalog.AddPage("helpdesk.rules.rules-issues", "Rules - Issues", "RuleDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk });
+        catalog.AddPage("helpdesk.rules.rules-knowledge-base", "Rules - Knowledge Base", "RuleDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)RuleMHModuleType.KnowledgeBasePost });
         catalog.AddPage("workflows.index", "Workflows", "Workflows", "Index");
-        catalog.AddPage("helpdesk.actions.actions-issues", "Actions - Issues", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.ServiceDesk, mhModuleSubType = (int)RuleMHModuleType.Issue });
-        catalog.AddPage("helpdesk.actions.actions-knowledge-base", "Actions - Knowledge Base", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.ServiceDesk, mhModuleSubType = (int)RuleMHModuleType.KnowledgeBasePost });
+        catalog.AddPage("helpdesk.actions.actions-issues", "Actions - Issues", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)RuleMHModuleType.Issue });
+        catalog.AddPage("helpdesk.actions.actions-knowledge-base", "Actions - Knowledge Base", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)RuleMHModuleType.KnowledgeBasePost });
         catalog.AddPage("documents.slacontracts", "SLA Contracts", "Documents", "SLAContracts");
         catalog.AddPage("sladefinitions.index", "SLA Definitions", "SLADefinitions", "Index");
         catalog.AddPage("issueattributes.index", "Issue - attributes", "IssueAttributes", "Index");
@@ -938,7 +938,7 @@ public sealed class PageCatalog
         catalog.AddPage("issuecommenttemplates.index", "Issue comment templates", "IssueCommentTemplates", "Index");
         catalog.AddPage("notificationtemplates.index", "Notification templates", "NotificationTemplates", "Index");
         catalog.AddPage("helpdesk.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.Issue });
-        catalog.AddPage("helpdesk.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.ServiceDesk, like = $"{(int)LIHDataFileType.HelpdeskIssueImportData}", businessObjectType = BusinessObjectType.Issue });
+        catalog.AddPage("helpdesk.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.HelpDesk, like = $"{(int)LIHDataFileType.HelpdeskIssueImportData}", businessObjectType = BusinessObjectType.Issue });
         catalog.AddPage("helpdeskconfiguration.index", "Configuration", "HelpdeskConfiguration", "Index");
 
         catalog.AddPage("issues.kanban", "Kanban", "Issues", "Kanban", parent: "helpdesk");
@@ -950,12 +950,12 @@ public sealed class PageCatalog
         catalog.AddPage("form-attributes.conditions", "Visibility conditions", "FormAttributeConditions", "Details", parent: "helpdeskformdefinitions.index.details");
         catalog.AddPage("issuecommenttemplates.conditions", "Visibility conditions", "IssueCommentTemplateConditions", "Details", parent: "helpdesk.templates.issue-comment-templates", format: "{label} - {title}");
         catalog.AddPage("workflows.path", "Details", "Workflows", "Path", parent: "helpdesk.workflows");
-        catalog.AddPage("helpdesk.rules.index", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.ServiceDesk }, "helpdesk");
-        catalog.AddPage("helpdesk.actions.index", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.ServiceDesk }, "helpdesk");
+        catalog.AddPage("helpdesk.rules.index", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.HelpDesk }, "helpdesk");
+        catalog.AddPage("helpdesk.actions.index", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.HelpDesk }, "helpdesk");
         catalog.AddPage("documents.slacontracts.details", "Details", "Documents", "Details", parent: "documents.slacontracts");
         catalog.AddPage("issues.index.details", "Details", "Issues", "Details", parent: "issues.index");
-        catalog.AddPage("helpdesk.rules.rules-issues.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.ServiceDesk }, parent: "helpdesk.rules.rules-issues");
-        catalog.AddPage("helpdesk.rules.rules-knowledge-base.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.ServiceDesk, mhModuleSubType = (int)RuleMHModuleType.KnowledgeBasePost }, parent: "helpdesk.rules.rules-knowledge-base");
+        catalog.AddPage("helpdesk.rules.rules-issues.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.HelpDesk }, parent: "helpdesk.rules.rules-issues");
+        catalog.AddPage("helpdesk.rules.rules-knowledge-base.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)RuleMHModuleType.KnowledgeBasePost }, parent: "helpdesk.rules.rules-knowledge-base");
         catalog.AddPage("sladefinitions.index.details", "Details", "SLADefinitions", "Details", parent: "sladefinitions.index");
         catalog.AddPage("helpdeskformdefinitions.index.details", "Details", "HelpdeskFormDefinitions", "Details", parent: "helpdeskformdefinitions.index");
         // This uses the same user-dependent isPublic rule as "helpdesk.knowledge-bases", so the
@@ -974,7 +974,7 @@ public sealed class PageCatalog
             }, parent: "helpdesk.reports.reports-issue-work-log");
         catalog.AddPage("announcements.index.details", "Details", "Announcements", "Details", parent: "announcements.index");
         catalog.AddPage("helpdesk.protocols.details", "Details", "ProtocolDefinitions", "Details", _ => new { dataType = ProtocolDataType.Issue }, "helpdesk.protocols");
-        catalog.AddPage("helpdesk.rules.index.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.ServiceDesk }, parent: "helpdesk.rules.index");
+        catalog.AddPage("helpdesk.rules.index.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.HelpDesk }, parent: "helpdesk.rules.index");
 
         catalog.AddPage("manage.index", "Manage users", "Manage", "Index");
         catalog.AddPage("organizations.index", "Organizations", "Organizations", "Index");
@@ -990,10 +990,10 @@ public sealed class PageCatalog
         catalog.AddPage("userlogins.index", "Users logins", "UserLogins", "Index");
         catalog.AddPage("roles.index", "Roles", "Roles", "Index");
         catalog.AddPage("manage-users.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.UserRoleIdentity });
-        catalog.AddPage("manage-users.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.UI });
-        catalog.AddPage("manage-users.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.UI });
+        catalog.AddPage("manage-users.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.UserManagement });
+        catalog.AddPage("manage-users.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.UserManagement });
         catalog.AddPage("userconditionaldataaccessgroups.index", "User conditional data access group", "UserConditionalDataAccessGroups", "Index");
-        catalog.AddPage("manage-users.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.UI, like = $"{(int)LIHDataFileType.UserRoleIdentityImportData},{(int)LIHDataFileType.PersonImport},{(int)LIHDataFileType.ContactImport}", businessObjectType = BusinessObjectType.UserRoleIdentity });
+        catalog.AddPage("manage-users.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.UserManagement, like = $"{(int)LIHDataFileType.UserRoleIdentityImportData},{(int)LIHDataFileType.PersonImport},{(int)LIHDataFileType.ContactImport}", businessObjectType = BusinessObjectType.UserRoleIdentity });
         catalog.AddPage("persons.protocols", "Protocols", "Persons", "Protocols");
         catalog.AddPage("organizations.structures", "Organizational and location structures", "OrganizationalStructures", "Index", parent: "manage-users.organizations", format: "{label} - {title}");
         catalog.AddPage("organizations.index.details", "Details", "Organizations", "Details", parent: "organizations.index");
@@ -1003,7 +1003,7 @@ public sealed class PageCatalog
         catalog.AddPage("useridentities.index.details", "Details", "UserIdentities", "Details", parent: "useridentities.index");
         catalog.AddPage("roles.index.details", "Details", "Roles", "Details", parent: "roles.index");
         catalog.AddPage("manage-users.protocols.details", "Details", "ProtocolDefinitions", "Details", _ => new { dataType = ProtocolDataType.UserRoleIdentity }, "manage-users.protocols");
-        catalog.AddPage("manage-users.rules.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.UI }, parent: "manage-users.rules");
+        catalog.AddPage("manage-users.rules.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.UserManagement }, parent: "manage-users.rules");
         catalog.AddPage("userconditionaldataaccessgroups.index.details", "Details", "UserConditionalDataAccessGroups", "Details", parent: "userconditionaldataaccessgroups.index");
         // This uses a colon format instead of " - ", so the result reads "<label>: <title>".
         catalog.AddPage("userconditionaldataaccessgroups.index.user-identity", "User login", "UserConditionalDataAccessGroups", "Index", parent: "userconditionaldataaccessgroups.index", format: "{label}: {title}");
@@ -1037,18 +1037,18 @@ public sealed class PageCatalog
             _ => new { mhModule = ChartReportModule.MDM });
         catalog.AddPage("mobiledevicepolicies.index", "Policies", "MobileDevicePolicies", "Index");
         catalog.AddPage("mobiledeviceprofiles.index", "Profiles", "MobileDeviceProfiles", "Index");
-        catalog.AddPage("mobile-management.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.MobileDevice });
-        catalog.AddPage("mobile-management.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.MobileDevice });
+        catalog.AddPage("mobile-management.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.MobileDeviceManagement });
+        catalog.AddPage("mobile-management.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.MobileDeviceManagement });
         catalog.AddPage("mobiledevicebackups.index", "Backups", "MobileDeviceBackups", "Index");
         catalog.AddPage("mobiledeviceconfiguration.index", "Configuration", "MobileDeviceConfiguration", "Index");
         catalog.AddPage("mobileagents.configurationcodesview", "Android", "MobileAgents", "ConfigurationCodesView");
         catalog.AddPage("mobileagents.index.details", "Details", "MobileAgents", "Details", parent: "mobileagents.index");
         catalog.AddPage("mobile-management.reports.details", "Details", "Reports", "Details",
             _ => new { mhModule = ChartReportModule.MDM }, "mobile-management.reports");
-        catalog.AddPage("mobile-management.rules.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.MobileDevice }, parent: "mobile-management.rules");
+        catalog.AddPage("mobile-management.rules.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.MobileDeviceManagement }, parent: "mobile-management.rules");
 
         catalog.AddPage("windowsagents.index", "Windows Agents", "WindowsAgents", "Index");
-        catalog.AddPage("desktop-agents.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.WindowsAgent });
+        catalog.AddPage("desktop-agents.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.DTM });
         catalog.AddPage("desktop-agents.reports", "Reports", "Reports", "Index",
             _ => new { mhModule = ChartReportModule.WindowsAgent });
         catalog.AddPage("desktop-agents.agent-list", "Agents list", "WindowsAgents", "Index", parent: "desktop-agents");
@@ -1061,8 +1061,8 @@ public sealed class PageCatalog
         catalog.AddPage("agenttaskdefinition.index", "Task list", "AgentTaskDefinition", "Index", parent: "agentautomation.index");
         catalog.AddPage("agenttaskscheduledlog.index", "Task logs", "AgentTaskScheduledLog", "Index", parent: "agentautomation.index");
         catalog.AddPage("agenttaskpath.path", "Details", "AgentTaskPath", "Path", parent: "agenttaskpath.index", format: "{label} - {title}");
-        catalog.AddPage("desktop-agents.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.WindowsAgent }, "desktop-agents");
-        catalog.AddPage("desktop-agents.rules.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.WindowsAgent }, parent: "desktop-agents.rules");
+        catalog.AddPage("desktop-agents.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.DTM }, "desktop-agents");
+        catalog.AddPage("desktop-agents.rules.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.DTM }, parent: "desktop-agents.rules");
         catalog.AddPage("desktop-agents.reports.details", "Details", "Reports", "Details",
             _ => new { mhModule = ChartReportModule.WindowsAgent }, "desktop-agents.reports");
         catalog.AddPage("agenttaskscheduledlog.index.details", "Details", "AgentTaskScheduledLog", "Details", parent: "agenttaskscheduledlog.index");

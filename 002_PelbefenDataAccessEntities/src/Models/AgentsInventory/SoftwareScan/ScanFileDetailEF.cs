@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Models.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
 

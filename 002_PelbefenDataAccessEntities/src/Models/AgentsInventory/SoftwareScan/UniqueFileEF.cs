@@ -1,5 +1,5 @@
+using System.ComponentModel.DataAnnotations;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.Shared.Models.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
 

@@ -1,4 +1,4 @@
-using Pelbefen.Shared.Models.AgentsInventory.SoftwareScan;
+using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
 

@@ -11,4 +11,7 @@ public class ScanMobileDeviceAppEF : BasicEntity
 
 	/// Navigation property to the unique mobile application record.
 	public UniqueMobileDeviceAppEF? UniqueMobileDeviceAppEF { get; set; }
+
+	/// Id of the agent scan that found the application; the index above serves lookups by it.
+	public Guid? ConductedScanEFId { get; set; }
 }

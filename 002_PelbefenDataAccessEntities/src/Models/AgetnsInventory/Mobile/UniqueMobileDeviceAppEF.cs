@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
 
 /// Unique identifier components for mobile application inventory deduplication.

@@ -1,5 +1,4 @@
 using Pelbefen.Shared.AgentsInventory;
-using Pelbefen.Web.DTO.AgentsInventory.AgentTaskInstance;
 using Pelbefen.Web.DTO.Common.Commands;
 using System;
 using System.Security.AccessControl;

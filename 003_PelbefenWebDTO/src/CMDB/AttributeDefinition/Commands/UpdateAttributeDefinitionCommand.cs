@@ -1,6 +1,5 @@
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.Translation;
-using Pelbefen.Web.DTO.StaticData.Commands;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AttributeDefinition;
 using System;

@@ -1,5 +1,4 @@
 using Pelbefen.Web.DTO.Common.Queries;
-using Pelbefen.Web.DTO.CMDB.CIRelation.Queries.GridFilters;
 using System;
 using System.Text.Json.Serialization;
 

@@ -3,7 +3,6 @@ using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.Common.Commands;
 using System;
 using System.Collections.Generic;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemDiagram;
 
 namespace Pelbefen.Web.DTO.CMDB.ConfigurationItem.Commands
 {

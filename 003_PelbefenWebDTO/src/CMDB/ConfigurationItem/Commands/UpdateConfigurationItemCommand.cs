@@ -2,7 +2,6 @@ using MediatR;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.Common.Commands;
 using System.Collections.Generic;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemDiagram;
 
 namespace Pelbefen.Web.DTO.CMDB.ConfigurationItem.Commands
 {

@@ -1,7 +1,6 @@
 using MediatR;
 using Pelbefen.Web.DTO.Common.Commands;
 using System;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemDiagram;
 
 
 namespace Pelbefen.Web.DTO.CMDB.ConfigurationItem.Commands

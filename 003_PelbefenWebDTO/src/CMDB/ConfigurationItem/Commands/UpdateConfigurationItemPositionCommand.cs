@@ -1,6 +1,5 @@
 using MediatR;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemDiagram;
 
 namespace Pelbefen.Web.DTO.CMDB.ConfigurationItem.Commands
 {

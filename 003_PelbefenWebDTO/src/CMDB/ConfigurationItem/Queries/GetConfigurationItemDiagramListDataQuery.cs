@@ -3,7 +3,6 @@ using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
 using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.DTO.Common;
 using System;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemDiagram;
 using Pelbefen.Web.DTO.Common.Queries;
 
 namespace Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries

@@ -1,4 +1,3 @@
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemSchedule;
 using Pelbefen.Web.DTO.Common.Queries;
 using System;
 

@@ -3,7 +3,6 @@ using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
 using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Common.Queries;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemDiagram;
 
 namespace Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries
 {

@@ -4,7 +4,6 @@ using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Common.Queries;
 using System;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemDiagram;
 
 namespace Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries
 {

@@ -1,5 +1,3 @@
-using Pelbefen.Shared.Access.Privilege;
-using Pelbefen.Shared.Permissions.Entity.Explicit;
 using Pelbefen.Web.DTO.Common.Queries;
 using System;
 

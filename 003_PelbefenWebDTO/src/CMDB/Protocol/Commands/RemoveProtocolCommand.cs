@@ -1,4 +1,3 @@
-using Pelbefen.Web.DTO.Warehouse.Document.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.Web.DTO.CMDB.Protocol.Commands

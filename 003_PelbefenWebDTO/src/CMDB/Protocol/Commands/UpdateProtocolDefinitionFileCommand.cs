@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Shared.Data;
 using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.Web.DTO.CMDB.Protocol.Commands

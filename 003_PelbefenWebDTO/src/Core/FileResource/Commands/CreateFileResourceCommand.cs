@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Http;
 using Pelbefen.Shared;
 
 namespace Pelbefen.Web.DTO.Core.FileResource.Commands;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Pelbefen.Shared.Core.IssueChecklistItems;
 using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.Web.DTO.Core.IssueChecklistItem.Commands

@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Interfaces;
 using Pelbefen.Web.DTO.Common.Queries;
 
 namespace Pelbefen.Web.DTO.Core.OrganizationPerson.Queries

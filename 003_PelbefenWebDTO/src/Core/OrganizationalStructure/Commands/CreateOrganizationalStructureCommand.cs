@@ -1,6 +1,5 @@
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Core.OrganizationPersonGroup;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.DTO.Core.OrganizationalStructure.Commands

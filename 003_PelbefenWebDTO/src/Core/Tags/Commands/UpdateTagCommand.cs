@@ -2,7 +2,6 @@ using System.ComponentModel.DataAnnotations;
 using MediatR;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Common.Exceptions;
 using Pelbefen.Web.DTO.Core.Tags.Queries;
 
 namespace Pelbefen.Web.DTO.Core.Tags.Commands;

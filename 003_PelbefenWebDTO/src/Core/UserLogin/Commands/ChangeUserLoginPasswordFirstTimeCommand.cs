@@ -1,9 +1,7 @@
 using MediatR;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Common.ExternalObjects;
 using System.ComponentModel.DataAnnotations;
 using System;
-using Pelbefen.Web.DTO.User;
 
 namespace Pelbefen.Web.DTO.Core.UserLogin.Commands;
 

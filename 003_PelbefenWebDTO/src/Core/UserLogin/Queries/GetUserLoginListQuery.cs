@@ -1,11 +1,8 @@
 using MediatR;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
-using Pelbefen.Utilities.Helpers;
-using Pelbefen.Utilities.Snapshot;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Common.Queries;
-using Pelbefen.Web.DTO.Settings.FieldLength.Services;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Web;

@@ -1,5 +1,3 @@
-using Pelbefen.Web.DTO.HelpDesk.Settings.IssueStatus;
-using Pelbefen.Web.DTO.HelpDesk.Settings.IssueUrgency;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using System.ComponentModel.DataAnnotations;

@@ -1,5 +1,4 @@
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Resources;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.DTO.HelpDesk.Issue.Commands;

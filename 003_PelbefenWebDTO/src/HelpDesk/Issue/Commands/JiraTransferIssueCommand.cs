@@ -2,7 +2,6 @@ using Pelbefen.Web.DTO.Common.Commands;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using Pelbefen.Web.DTO.Resources;
 
 namespace Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 

@@ -1,6 +1,5 @@
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.Resources;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

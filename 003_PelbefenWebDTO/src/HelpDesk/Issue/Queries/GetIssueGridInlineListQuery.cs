@@ -1,11 +1,8 @@
 using MediatR;
 using Microsoft.AspNetCore.Http;
 using Pelbefen.Shared.Common;
-using Pelbefen.Utilities.Helpers;
-using Pelbefen.Utilities.Snapshot;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Common.Queries;
-using Pelbefen.Web.DTO.Settings.FieldLength.Services;
 using System;
 using System.CodeDom;
 using System.Collections.Generic;

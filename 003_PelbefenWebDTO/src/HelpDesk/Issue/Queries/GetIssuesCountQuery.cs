@@ -1,7 +1,5 @@
 using MediatR;
 using Pelbefen.Web.DTO.Common.Queries;
-using Pelbefen.Web.DTO.Helpdesk.Issue;
-using Pelbefen.Web.DTO.HelpDesk.Issue.Dashboards;
 using System;
 using System.Text.Json.Serialization;
 

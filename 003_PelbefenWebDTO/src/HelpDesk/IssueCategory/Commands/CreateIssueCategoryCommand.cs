@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.Translation;
-using Pelbefen.Web.DTO.Settings.FileUpload;
-using Pelbefen.Web.DTO.Settings.Announcement;
 
 namespace Pelbefen.Web.DTO.HelpDesk.IssueCategory.Commands
 {

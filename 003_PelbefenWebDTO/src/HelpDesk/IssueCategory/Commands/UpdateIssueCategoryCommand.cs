@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Settings.Announcement;
-using Pelbefen.Web.DTO.Settings.FileUpload;
 using Pelbefen.Web.DTO.Settings.Translation;
 
 namespace Pelbefen.Web.DTO.HelpDesk.IssueCategory.Commands

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Pelbefen.Utilities.Request.Enums;
 using Pelbefen.Web.DTO.Common.Queries;
 
 namespace Pelbefen.Web.DTO.HelpDesk.IssueCategory.Queries

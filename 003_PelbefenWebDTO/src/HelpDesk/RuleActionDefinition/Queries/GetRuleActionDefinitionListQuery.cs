@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Shared.Report;
 using Pelbefen.Web.DTO.Common.Queries;
 
 namespace Pelbefen.Web.DTO.HelpDesk.RuleActionDefinition.Queries

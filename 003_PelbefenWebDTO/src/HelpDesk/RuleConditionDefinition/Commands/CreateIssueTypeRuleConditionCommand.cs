@@ -1,8 +1,6 @@
 using System;
 using Pelbefen.Web.DTO.Common;
 using System.ComponentModel.DataAnnotations;
-using Pelbefen.Shared.Common.Models.Interfaces;
-using Pelbefen.Shared.Common.Models;
 using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 
 namespace Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands

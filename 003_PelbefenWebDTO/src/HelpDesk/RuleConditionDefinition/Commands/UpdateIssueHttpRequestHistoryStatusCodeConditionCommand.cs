@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
 namespace Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands {
     /// <summary>

@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Utilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Const;
 using Pelbefen.Web.DTO.Common.Commands;
 using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands {

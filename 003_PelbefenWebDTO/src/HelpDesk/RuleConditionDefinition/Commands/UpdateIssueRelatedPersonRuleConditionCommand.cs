@@ -2,7 +2,6 @@ using Pelbefen.Web.DTO.Common.Commands;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using Pelbefen.Shared.Utilities;
 namespace Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands {
     /// <summary>
     /// Only FieldName is validated. PersonIds may be null, and IsNotAssigned defaults to false.

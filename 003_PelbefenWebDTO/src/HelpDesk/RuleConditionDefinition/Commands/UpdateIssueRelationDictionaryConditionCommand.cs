@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

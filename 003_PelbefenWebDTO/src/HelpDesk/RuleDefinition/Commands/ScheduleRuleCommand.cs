@@ -1,5 +1,4 @@
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Core.TaskSchedulerDefinition.Commands;
 using System;
 
 namespace Pelbefen.Web.DTO.HelpDesk.RuleDefinition.Commands;

@@ -14,7 +14,7 @@ public class GetIssueWorkTypeWorkTimeSummaryDataListQuery : BaseListQuery
     /// <summary>
     /// Defaults to Time when the caller does not set it.
     /// </summary>
-    public EReportUnitType UnitType { get; set; } = EReportUnitType.Time;
+    public EReportUnitType UnitType { get; set; } = EReportUnitType.Hours;
 
     public string? UnitTypeMask { get; set; }
 }

@@ -55,7 +55,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 
             // Validation runs on the built asset against the raw form values before any serial
             // splitting, so it sees the whole semicolon-separated serial string.
-            var attributeService = new AttributeService(_context, MHModule.Asset, BusinessObjectType.Asset);
+            var attributeService = new AttributeService(_context, MHModule.AssetManagement, BusinessObjectType.Asset);
             // Validation
             var result = await attributeService.Validate(asset, request.AttributeValueList);
 
@@ -202,7 +202,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
                     var ci = await ciBuilder.BuildAsync();
 
                     // Validation
-                    var ciResult = await new AttributeService(_context, MHModule.ConfigurationItem, BusinessObjectType.ConfigurationItem).Validate(ci, request.AttributeValueList);
+                    var ciResult = await new AttributeService(_context, MHModule.CMDB, BusinessObjectType.ConfigurationItem).Validate(ci, request.AttributeValueList);
 
                     // This return happens inside the loop, after the asset for this serial has
                     // been added but before it is committed, so earlier serials in the list stay

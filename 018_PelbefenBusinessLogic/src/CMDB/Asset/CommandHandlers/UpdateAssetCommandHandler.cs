@@ -310,7 +310,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 
             // A validation error is thrown instead of returned so that Handle can end the whole
             // edit.
-            var error = await new AttributeService(_context, MHModule.EKT, BusinessObjectType.CI).Validate(ci, request.AttributeValueList);
+            var error = await new AttributeService(_context, MHModule.CMDB, BusinessObjectType.ConfigurationItem).Validate(ci, request.AttributeValueList);
 
             if (!string.IsNullOrEmpty(error))
             {
@@ -339,7 +339,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             var ci = await GetNewConfigurationItem(request, asset);
             ci.Name = name;
             ci.Description = description;
-            var error = await new AttributeService(_context, MHModule.EKT, BusinessObjectType.CI).Validate(ci, request.AttributeValueList);
+            var error = await new AttributeService(_context, MHModule.CMDB, BusinessObjectType.ConfigurationItem).Validate(ci, request.AttributeValueList);
 
             if (!string.IsNullOrEmpty(error))
             {
@@ -351,7 +351,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 
         private async Task MapConfigurationItem(Domain.Entities.CMDB.ConfigurationItems.ConfigurationItemToEdit ci, UpdateAssetCommand request, Domain.Entities.AssetManagement.Assets.Asset asset)
         {
-            var ciAttributesData = await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.EKT, (int)BusinessObjectType.CI);
+            var ciAttributesData = await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.ConfigurationItem);
             var ciAttributes = ciAttributesData.Data;
             // The asset organizational structure attribute is added so a value sent under that
             // asset attribute also updates the CI.

@@ -86,13 +86,13 @@ public class CreateAssetCITypeCommandHandler : CreateCommandHandler<CreateAssetC
         // English.
         var lang = this._context.UserLanguage switch
         {
-            LanguageCode.EN => "Form for {0}",
-            LanguageCode.PL => "Formularz dla {0}",
-            LanguageCode.DE => "Formular für {0}",
-            LanguageCode.ES => "Formulario para {0}",
-            LanguageCode.FR => "Formulaire pour {0}",
-            LanguageCode.VN => "Biểu mẫu cho {0}",
-            LanguageCode.NL => "Formulier voor {0}",
+            LanguageCode.EN_US => "Form for {0}",
+            LanguageCode.PL_PL => "Formularz dla {0}",
+            LanguageCode.DE_DE => "Formular für {0}",
+            LanguageCode.ES_ES => "Formulario para {0}",
+            LanguageCode.FR_FR => "Formulaire pour {0}",
+            LanguageCode.VI_VN => "Biểu mẫu cho {0}",
+            LanguageCode.NL_NL => "Formulier voor {0}",
             _ => "Form for {0}",
         };
 

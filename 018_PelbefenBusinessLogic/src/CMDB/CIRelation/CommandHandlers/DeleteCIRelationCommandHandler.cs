@@ -46,7 +46,7 @@ internal class DeleteCIRelationCommandHandler(
 			Guid relationTypeId = await _context.CIRelationRepository.GetCIRelationTypeId(request.Id);
 			Guid relationParentCIId = await _context.CIRelationRepository.GetParentCIId(request.Id);
 			Guid ciParentCITypeId = await _context.ConfigurationItemRepository.GetConfigurationItemTypeId(relationParentCIId);
-            AttributeService attributeService = new AttributeService(_context, MHModule.CMDB, BusinessObjectType.ConfigurationItemRelation);
+            AttributeService attributeService = new AttributeService(_context, MHModule.CMDB, BusinessObjectType.CIRelation);
             AccessPermissionCIRelationInheriteService service = new AccessPermissionCIRelationInheriteService(_context, serviceProvider, attributeService);
             await service.InheriteIfRequired(relationParentCIId, ciParentCITypeId, relationTypeId);
         }

@@ -53,7 +53,7 @@ public class GetCIRelationQueryHandler(
 				attribute.StringValue = value;
 			}
 
-			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.ValueSelect || x.Attribute.ControlType == AttributeControlType.Multiselect)))
+			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.ValueSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
 			{
 				List<DictionaryValue> dictionaryValue = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
 
@@ -66,7 +66,7 @@ public class GetCIRelationQueryHandler(
 					)
 				);
 			}
-			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Lov && (x.Attribute.ControlType == AttributeControlType.ValueSelect || x.Attribute.ControlType == AttributeControlType.Multiselect)))
+			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Lov && (x.Attribute.ControlType == AttributeControlType.ValueSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
 			{
 				attribute.StringValue = string.Join(",", attribute.StringValueList ?? new List<string>());
 			}

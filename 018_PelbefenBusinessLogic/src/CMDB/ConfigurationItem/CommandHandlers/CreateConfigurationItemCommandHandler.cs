@@ -223,7 +223,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
             ciEntity.Description = ciDescription;
             ciEntity.DeploymentDate = ciDeploymentDate;
 
-            var ciValidation = await new AttributeService(_context, MHModule.CMDB, BusinessObjectType.ConfigurationItems)
+            var ciValidation = await new AttributeService(_context, MHModule.CMDB, BusinessObjectType.ConfigurationItem)
                     .Validate(ciEntity, request.AttributeValueList);
 
             if (!string.IsNullOrEmpty(ciValidation))

@@ -138,7 +138,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
             ciToUpdate!.Changes?.Clear();
 
             // Validate updated attributes against attribute definitions and constraints
-            string? validatorResult = await new AttributeService(this._context, MHModule.CMDB, BusinessObjectType.CI).Validate(ciToUpdate, request.AttributeValueList);
+            string? validatorResult = await new AttributeService(this._context, MHModule.CMDB, BusinessObjectType.ConfigurationItem).Validate(ciToUpdate, request.AttributeValueList);
             if (!string.IsNullOrEmpty(validatorResult))
             {
                 return new CommandResult(Utilities.ResultStatus.InModalType, validatorResult);
@@ -220,7 +220,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
                 asset = this._context.AssetRepository.GetAsync((Guid)ciToUpdate.AssetId!, new DataQuery() { With = new List<string> { "AttributeValues.Attribute", "AssetType" } }).Result.Data.FirstOrDefault();
 
                 // Validate asset attributes
-                string? assetValidatorResult = await new AttributeService(this._context, MHModule.AssetManager, BusinessObjectType.AIObject)
+                string? assetValidatorResult = await new AttributeService(this._context, MHModule.AssetManagement, BusinessObjectType.AIObject)
                     .Validate(asset!, request.AttributeValueList);
 
                 if (!string.IsNullOrEmpty(assetValidatorResult))
@@ -232,7 +232,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
                 Guid? imageFileResourceId;
 
                 // Retrieve available attribute definitions for mapping
-                var attributeDefinitions = (await this._context.AttributeDefinitionDAORepository.GetAllAsync(MHModule.AssetManager, BusinessObjectType.AIObject, new DataQuery())).Data;
+                var attributeDefinitions = (await this._context.AttributeDefinitionDAORepository.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.AIObject, new DataQuery())).Data;
                 var assetAttributes = attributeDefinitions;
                 assetAttributes.Add(await this._context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.CIOrganizationalStructure));
 

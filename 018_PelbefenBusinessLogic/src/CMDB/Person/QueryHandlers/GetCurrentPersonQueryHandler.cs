@@ -89,7 +89,7 @@ public class GetCurrentPersonQueryHandler(DAOContext context, IMapper mapper, Us
         foreach (var attribute in person.AttributeValues
                      .Where(x => x.Attribute.DataType == Shared.AttributeDataType.Dictionary
                                  && (x.Attribute.ControlType == Shared.AttributeControlType.MultiCombo ||
-                                     x.Attribute.ControlType == Shared.AttributeControlType.CheckboxList)))
+                                     x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup)))
         {
             var dictionaryValues = dictionaryDefinitions
                 .FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)
@@ -106,7 +106,7 @@ public class GetCurrentPersonQueryHandler(DAOContext context, IMapper mapper, Us
         foreach (var attribute in person.AttributeValues
                      .Where(x => x.Attribute.DataType == Shared.AttributeDataType.StringList
                                  && (x.Attribute.ControlType == Shared.AttributeControlType.MultiCombo ||
-                                     x.Attribute.ControlType == Shared.AttributeControlType.CheckboxList)))
+                                     x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup)))
         {
             // A null list yields an empty string, not null.
             attribute.StringValue = string.Join(",", attribute.StringValueList ?? []);

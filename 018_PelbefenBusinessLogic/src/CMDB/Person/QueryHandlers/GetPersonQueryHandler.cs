@@ -69,7 +69,7 @@ public class GetPersonQueryHandler : GetQueryHandler<GetPersonQuery, Domain.Enti
             foreach (var attribute in person.AttributeValues
                          .Where(x => x.Attribute.DataType == AttributeDataType.Dictionary
                                      && (x.Attribute.ControlType == AttributeControlType.MultiCombo ||
-                                         x.Attribute.ControlType == AttributeControlType.CheckboxList)))
+                                         x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
             {
                 // Runs after the single-value pass, so multi-select attributes end with the joined
                 // text. Example: ids [2, 5] matched to "A" and "B" give "A,B"; unmatched ids are
@@ -89,7 +89,7 @@ public class GetPersonQueryHandler : GetQueryHandler<GetPersonQuery, Domain.Enti
             foreach (var attribute in person.AttributeValues
                          .Where(x => x.Attribute.DataType == AttributeDataType.StringList
                                      && (x.Attribute.ControlType == AttributeControlType.MultiCombo ||
-                                         x.Attribute.ControlType == AttributeControlType.CheckboxList)))
+                                         x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
             {
                 // Null lists become an empty string.
                 attribute.StringValue = string.Join(",", attribute.StringValueList ?? []);

@@ -115,12 +115,12 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.QueryHandlers
                     {
                         attribute.StringValue = dictribute.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
                     }
-                    foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.EntityReferenceDictionary && (x.Attribute.ControlType == AttributeControlType.Multiselect || x.Attribute.ControlType == AttributeControlType.List)))
+                    foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.EntityReferenceDictionary && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.List)))
                     {
                         var catalog = dictribute.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
                         attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? []).Join(catalog, id => id, val => val.Id, (id, val) => val.Value));
                     }
-                    foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DynamicDictionaryList && (x.Attribute.ControlType == AttributeControlType.Multiselect || x.Attribute.ControlType == AttributeControlType.List)))
+                    foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DynamicDictionaryList && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.List)))
                     {
                         attribute.StringValue = string.Join(",", attribute.StringValueList ?? []);
                     }

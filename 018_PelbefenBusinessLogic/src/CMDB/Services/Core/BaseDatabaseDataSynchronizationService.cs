@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services.Core
         public BaseDatabaseDataSynchronizationService(DAOContext context,
             DataSourceSynchronizationConfig config,
             ILogger logger,
-            MHModule module = MHModule.InventoryAndAssetManagement,
+            MHModule module = MHModule.AssetManagement,
             BusinessObjectType bo = BusinessObjectType.Asset)
             : base(context, config, logger, module, bo)
         {

@@ -22,7 +22,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 // Apart from the first, these texts mark the insertion point with the
                 // '%CommentContent%' token. Callers that fill in the text must recognise the same
                 // token.
-                case LanguageCode.En:
+                case LanguageCode.EN_US:
                     await context.AIPromptDefinitionRepository.AddAsync(new AIPromptDefinition()
                     {
                         Text = "Write a knowledge base article for the Service Desk system based on the user's comment: '{0}'.",
@@ -52,7 +52,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         ShortcutIcon = "fa-solid fa-check-double"
                     });
                     break;
-                case LanguageCode.Pl:
+                case LanguageCode.PL_PL:
                     // The Polish and German blocks mirror the English one in order and icons. A
                     // template added to one language should be added to the other two as well.
                     await context.AIPromptDefinitionRepository.AddAsync(new AIPromptDefinition()
@@ -80,7 +80,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         ShortcutIcon = "fa-solid fa-check-double"
                     });
                     break;
-                case LanguageCode.De:
+                case LanguageCode.DE_DE:
                     await context.AIPromptDefinitionRepository.AddAsync(new AIPromptDefinition()
                     {
                         Text = "Schreiben Sie einen Wissensdatenbankartikel für das Service Desk-System basierend auf dem Kommentar des Benutzers: '%CommentContent%'.",

@@ -38,15 +38,15 @@ public class AbsenceTypeDataAccessLevelDataSeeder : IDataSeeder
 		// translations.
 		var absenceString = context.UserLanguage switch
 		{
-			LanguageCode.Polish => "Wszystkie elementy",
-			LanguageCode.German => "Alle Elemente",
+			LanguageCode.PL_PL => "Wszystkie elementy",
+			LanguageCode.DE_DE => "Alle Elemente",
 			_ => "All objects"
 		};
 
 		var myString = context.UserLanguage switch
 		{
-			LanguageCode.Polish => "Moje elementy",
-			LanguageCode.German => "Mine Elemente",
+			LanguageCode.PL_PL => "Moje elementy",
+			LanguageCode.DE_DE => "Mine Elemente",
 			_ => "My objects"
 		};
 

@@ -45,13 +45,13 @@ public class AddAssetCITypeNetworkDeviceDataSeeder : IDataSeeder
 		// device" in English.
 		var cformat = context.UserLanguage switch
 		{
-			LanguageCode.English => "Form for {0}",
-			LanguageCode.Polish => "Formularz dla {0}",
-			LanguageCode.German => "Formular für {0}",
-			LanguageCode.Spanish => "Formulario para {0}",
-			LanguageCode.French => "Formulaire pour {0}",
-			LanguageCode.Vietnamese => "Biểu mẫu cho {0}",
-			LanguageCode.Netherlandic => "Formulier voor {0}",
+			LanguageCode.EN_US => "Form for {0}",
+			LanguageCode.PL_PL => "Formularz dla {0}",
+			LanguageCode.DE_DE => "Formular für {0}",
+			LanguageCode.ES_ES => "Formulario para {0}",
+			LanguageCode.FR_FR => "Formulaire pour {0}",
+			LanguageCode.VI_VN => "Biểu mẫu cho {0}",
+			LanguageCode.NL_NL => "Formulier voor {0}",
 			_ => "Form for {0}"
 		};
 		var form = new FormDefinition()

@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Only Polish gets a localized name; every other language falls back to English.
             switch (context.UserLanguage)
             {
-                case LanguageCode.Polish:
+                case LanguageCode.PL_PL:
                     allName = "Wszystkie umowy CRU";
                     break;
                 default:

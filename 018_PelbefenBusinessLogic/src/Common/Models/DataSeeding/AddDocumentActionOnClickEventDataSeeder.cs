@@ -18,13 +18,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // still added.
             switch (userLanguageCode)
             {
-                case LanguageCode.English:
+                case LanguageCode.EN_US:
                     onClickAction = "Selecting an action in the document details";
                     break;
-                case LanguageCode.Polish:
+                case LanguageCode.PL_PL:
                     onClickAction = "Wybranie akcji w szczegółach dokumentu";
                     break;
-                case LanguageCode.German:
+                case LanguageCode.DE_DE:
                     onClickAction = "Auswahl einer Aktion in den Dokumentdetails zu einer Ausgabe";
                     break;
                 default:

@@ -18,19 +18,19 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // events; they are still added.
             switch (userLanguageCode)
             {
-                case LanguageCode.English:
+                case LanguageCode.EN_US:
                     name_req = "Adding approval to a ticket";
                     name_acc = "Approving a ticket";
                     name_rej = "Rejecting a ticket";
                     name_cancel = "Canceling approval in a ticket";
                     break;
-                case LanguageCode.Polish:
+                case LanguageCode.PL_PL:
                     name_req = "Dodanie akceptacji do zgłoszenia";
                     name_acc = "Akceptacja zgłoszenia";
                     name_rej = "Odrzucenie zgłoszenia";
                     name_cancel = "Anulowanie akceptacji w zgłoszeniu";
                     break;
-                case LanguageCode.German:
+                case LanguageCode.DE_DE:
                     name_req = "Hinzufügen einer Genehmigung zu einer Ausgabe";
                     name_acc = "Genehmigung einer Ausgabe";
                     name_rej = "Ablehnung einer Ausgabe";

@@ -11,10 +11,10 @@ public class AddIssueWorkflowFormEventDataSeeder : IDataSeeder
         var language = context.UserLanguage;
         // Languages other than English, Polish and German leave the event name empty.
         var name = "";
-        if (language == LanguageCode.English)
+        if (language == LanguageCode.EN_US)
             name = "Adding a workflow form to a ticket";
-        else if (language == LanguageCode.Polish) name = "Dodanie formularza obiegu do zgłoszenia";
-        else if (language == LanguageCode.German) name = "Hinzufügen eines Workflow-Formulars zu einer Ausgabe";
+        else if (language == LanguageCode.PL_PL) name = "Dodanie formularza obiegu do zgłoszenia";
+        else if (language == LanguageCode.DE_DE) name = "Hinzufügen eines Workflow-Formulars zu einer Ausgabe";
         // Adds a new event definition on every run; there is no existence check on the code.
         await context.EventDefinitionRepository.AddAsync(MakeEvent((int)HistoryEventsCode.Issue_Workflow_Form_Added,
             (int)HistoryEventsModule.Issue, name));

@@ -69,13 +69,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     // EditAsync.
                     bool refresh = false;
 
-                    var txtDE = translation.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.German);
+                    var txtDE = translation.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.DE_DE);
                     if (txtDE == null)
                     {
                         // If the state's code is not in the table above, the lookup yields null
                         // and an entry with no text is added; a later run then fills it through
                         // the empty-text branch.
-                        translation.Entries.Add(new TranslationEntryDO(translations.FirstOrDefault(x=>x.SystemCode==state.SystemStateCode)?.DE, LanguageCode.German));
+                        translation.Entries.Add(new TranslationEntryDO(translations.FirstOrDefault(x=>x.SystemCode==state.SystemStateCode)?.DE, LanguageCode.DE_DE));
                         refresh = true;
                     }
                     else
@@ -89,10 +89,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         }
                     }
 
-                    var txtES = translation.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.Spanish);
+                    var txtES = translation.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.ES_ES);
                     if (txtES == null)
                     {
-                        translation.Entries.Add(new TranslationEntryDO(translations.FirstOrDefault(x => x.SystemCode == state.SystemStateCode)?.ES, LanguageCode.Spanish));
+                        translation.Entries.Add(new TranslationEntryDO(translations.FirstOrDefault(x => x.SystemCode == state.SystemStateCode)?.ES, LanguageCode.ES_ES));
                         refresh = true;
                     }
                     else

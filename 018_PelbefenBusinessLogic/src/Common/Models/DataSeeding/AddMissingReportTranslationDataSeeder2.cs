@@ -28,7 +28,7 @@ public class AddMissingReportTranslationDataSeeder2 : IDataSeeder
                 // Fallback order: English, then Polish, then an empty string. With neither source
                 // text present, the new entry is empty rather than null, so TextEs is no longer
                 // null and the definition is not picked up again.
-                translation.Entries.Add(new TranslationEntryDO(translation.TextEn ?? translation.TextPl ?? "", LanguageCode.ES));
+                translation.Entries.Add(new TranslationEntryDO(translation.TextEn ?? translation.TextPl ?? "", LanguageCode.ES_ES));
                 await context.TranslationRepository.EditAsync(translation);
             }
         }
@@ -41,7 +41,7 @@ public class AddMissingReportTranslationDataSeeder2 : IDataSeeder
             var translation = await context.TranslationRepository.GetAsync(new DataQuery().AddWith("Entries"), rt.NameId);
             if (translation is not null && translation.TextFr is null)
             {
-                translation.Entries.Add(new TranslationEntryDO(translation.TextEn ?? translation.TextPl ?? "", LanguageCode.FR));
+                translation.Entries.Add(new TranslationEntryDO(translation.TextEn ?? translation.TextPl ?? "", LanguageCode.FR_FR));
                 await context.TranslationRepository.EditAsync(translation);
             }
         }
@@ -53,7 +53,7 @@ public class AddMissingReportTranslationDataSeeder2 : IDataSeeder
             var translation = await context.TranslationRepository.GetAsync(new DataQuery().AddWith("Entries"), rt.NameId);
             if (translation is not null && translation.TextVi is null)
             {
-                translation.Entries.Add(new TranslationEntryDO(translation.TextEn ?? translation.TextPl ?? "", LanguageCode.VI));
+                translation.Entries.Add(new TranslationEntryDO(translation.TextEn ?? translation.TextPl ?? "", LanguageCode.VI_VN));
                 await context.TranslationRepository.EditAsync(translation);
             }
         }
@@ -65,7 +65,7 @@ public class AddMissingReportTranslationDataSeeder2 : IDataSeeder
             var translation = await context.TranslationRepository.GetAsync(new DataQuery().AddWith("Entries"), rt.NameId);
             if (translation is not null && translation.TextNl is null)
             {
-                translation.Entries.Add(new TranslationEntryDO(translation.TextEn ?? translation.TextPl ?? "", LanguageCode.NL));
+                translation.Entries.Add(new TranslationEntryDO(translation.TextEn ?? translation.TextPl ?? "", LanguageCode.NL_NL));
                 await context.TranslationRepository.EditAsync(translation);
             }
         }

@@ -32,15 +32,15 @@ public class AddMissingSLADefinitionWorkflowNodeTranslationsDataSeeder : IDataSe
                 {
                     // English is preferred over Polish. With neither present, an empty string is
                     // stored, which still counts as filled on the next run.
-                    translationName.Entries.Add(new TranslationEntryDO(translationName.TextEn ?? translationName.TextPl ?? "", LanguageCode.FR));
+                    translationName.Entries.Add(new TranslationEntryDO(translationName.TextEn ?? translationName.TextPl ?? "", LanguageCode.FR_FR));
                 }
                 if (translationName.TextVi is null)
                 {
-                    translationName.Entries.Add(new TranslationEntryDO(translationName.TextEn ?? translationName.TextPl ?? "", LanguageCode.VI));
+                    translationName.Entries.Add(new TranslationEntryDO(translationName.TextEn ?? translationName.TextPl ?? "", LanguageCode.VI_VN));
                 }
                 if (translationName.TextNl is null)
                 {
-                    translationName.Entries.Add(new TranslationEntryDO(translationName.TextEn ?? translationName.TextPl ?? "", LanguageCode.NL));
+                    translationName.Entries.Add(new TranslationEntryDO(translationName.TextEn ?? translationName.TextPl ?? "", LanguageCode.NL_NL));
                 }
                 await context.TranslationRepository.EditAsync(translationName);
             }
@@ -53,15 +53,15 @@ public class AddMissingSLADefinitionWorkflowNodeTranslationsDataSeeder : IDataSe
             {
                 if (translationDescription.TextFr is null)
                 {
-                    translationDescription.Entries.Add(new TranslationEntryDO(translationDescription.TextEn ?? translationDescription.TextPl ?? "", LanguageCode.FR));
+                    translationDescription.Entries.Add(new TranslationEntryDO(translationDescription.TextEn ?? translationDescription.TextPl ?? "", LanguageCode.FR_FR));
                 }
                 if (translationDescription.TextVi is null)
                 {
-                    translationDescription.Entries.Add(new TranslationEntryDO(translationDescription.TextEn ?? translationDescription.TextPl ?? "", LanguageCode.VI));
+                    translationDescription.Entries.Add(new TranslationEntryDO(translationDescription.TextEn ?? translationDescription.TextPl ?? "", LanguageCode.VI_VN));
                 }
                 if (translationDescription.TextNl is null)
                 {
-                    translationDescription.Entries.Add(new TranslationEntryDO(translationDescription.TextEn ?? translationDescription.TextPl ?? "", LanguageCode.NL));
+                    translationDescription.Entries.Add(new TranslationEntryDO(translationDescription.TextEn ?? translationDescription.TextPl ?? "", LanguageCode.NL_NL));
                 }
                 await context.TranslationRepository.EditAsync(translationDescription);
             }
@@ -79,15 +79,15 @@ public class AddMissingSLADefinitionWorkflowNodeTranslationsDataSeeder : IDataSe
             {
                 if (translationName.TextFr is null)
                 {
-                    translationName.Entries.Add(new TranslationEntryDO(translationName.TextEn ?? translationName.TextPl ?? "", LanguageCode.FR));
+                    translationName.Entries.Add(new TranslationEntryDO(translationName.TextEn ?? translationName.TextPl ?? "", LanguageCode.FR_FR));
                 }
                 if (translationName.TextVi is null)
                 {
-                    translationName.Entries.Add(new TranslationEntryDO(translationName.TextEn ?? translationName.TextPl ?? "", LanguageCode.VI));
+                    translationName.Entries.Add(new TranslationEntryDO(translationName.TextEn ?? translationName.TextPl ?? "", LanguageCode.VI_VN));
                 }
                 if (translationName.TextNl is null)
                 {
-                    translationName.Entries.Add(new TranslationEntryDO(translationName.TextEn ?? translationName.TextPl ?? "", LanguageCode.NL));
+                    translationName.Entries.Add(new TranslationEntryDO(translationName.TextEn ?? translationName.TextPl ?? "", LanguageCode.NL_NL));
                 }
                 await context.TranslationRepository.EditAsync(translationName);
             }
@@ -98,15 +98,15 @@ public class AddMissingSLADefinitionWorkflowNodeTranslationsDataSeeder : IDataSe
             {
                 if (translationDescription.TextFr is null)
                 {
-                    translationDescription.Entries.Add(new TranslationEntryDO(translationDescription.TextEn ?? translationDescription.TextPl ?? "", LanguageCode.FR));
+                    translationDescription.Entries.Add(new TranslationEntryDO(translationDescription.TextEn ?? translationDescription.TextPl ?? "", LanguageCode.FR_FR));
                 }
                 if (translationDescription.TextVi is null)
                 {
-                    translationDescription.Entries.Add(new TranslationEntryDO(translationDescription.TextEn ?? translationDescription.TextPl ?? "", LanguageCode.VI));
+                    translationDescription.Entries.Add(new TranslationEntryDO(translationDescription.TextEn ?? translationDescription.TextPl ?? "", LanguageCode.VI_VN));
                 }
                 if (translationDescription.TextNl is null)
                 {
-                    translationDescription.Entries.Add(new TranslationEntryDO(translationDescription.TextEn ?? translationDescription.TextPl ?? "", LanguageCode.NL));
+                    translationDescription.Entries.Add(new TranslationEntryDO(translationDescription.TextEn ?? translationDescription.TextPl ?? "", LanguageCode.NL_NL));
                 }
                 await context.TranslationRepository.EditAsync(translationDescription);
             }

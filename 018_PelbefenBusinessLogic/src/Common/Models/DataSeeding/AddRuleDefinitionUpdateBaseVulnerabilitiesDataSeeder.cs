@@ -35,11 +35,11 @@ public class AddRuleDefinitionUpdateBaseVulnerabilitiesDataSeeder : IDataSeeder
 			{
 				var changed = false;
 
-				var deTransl = translation.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.Deutsch);
+				var deTransl = translation.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.DE_DE);
 
 				if (deTransl is null)
 				{
-					translation.Entries.Add(new TranslationEntryDO(tran.DE, LanguageCode.Deutsch));
+					translation.Entries.Add(new TranslationEntryDO(tran.DE, LanguageCode.DE_DE));
 					changed = true;
 				}
 				else
@@ -53,11 +53,11 @@ public class AddRuleDefinitionUpdateBaseVulnerabilitiesDataSeeder : IDataSeeder
 					}
 				}
 
-				var esTransl = translation.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.Espanol);
+				var esTransl = translation.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.ES_ES);
 
 				if (esTransl is null)
 				{
-					translation.Entries.Add(new TranslationEntryDO(tran?.ES, LanguageCode.Espanol));
+					translation.Entries.Add(new TranslationEntryDO(tran?.ES, LanguageCode.ES_ES));
 					changed = true;
 				}
 				else
@@ -81,10 +81,10 @@ public class AddRuleDefinitionUpdateBaseVulnerabilitiesDataSeeder : IDataSeeder
 		// The rule names are saved once, in the current user's language, not as translation keys.
 		var applicationLanguage = context.UserLanguage;
 
-		var enTran = LanguageCode.English;
-		var plTran = LanguageCode.Polski;
-		var deTran = LanguageCode.Deutsch;
-		var esTran = LanguageCode.Espanol;
+		var enTran = LanguageCode.EN_US;
+		var plTran = LanguageCode.PL_PL;
+		var deTran = LanguageCode.DE_DE;
+		var esTran = LanguageCode.ES_ES;
 
 		var translated = "";
 

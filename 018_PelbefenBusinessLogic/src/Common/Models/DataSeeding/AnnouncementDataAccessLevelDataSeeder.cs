@@ -39,10 +39,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var allName = "All objects";
             switch (context.UserLanguage)
             {
-                case LanguageCode.Pl:
+                case LanguageCode.PL_PL:
                     allName = "Wszystkie elementy";
                     break;
-                case LanguageCode.De:
+                case LanguageCode.DE_DE:
                     allName = "Alle Elemente";
                     break;
             }

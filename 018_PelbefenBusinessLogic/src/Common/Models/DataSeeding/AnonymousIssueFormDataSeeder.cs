@@ -16,9 +16,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             LanguageCode userLanguage = context.UserLanguage;
-            LanguageCode EN = LanguageCode.English;
-            LanguageCode PL = LanguageCode.Polish;
-            LanguageCode DE = LanguageCode.German;
+            LanguageCode EN = LanguageCode.EN_US;
+            LanguageCode PL = LanguageCode.PL_PL;
+            LanguageCode DE = LanguageCode.DE_DE;
 
             // Both names stay empty for any language other than English, Polish or German, so the
             // form and its condition are then saved without names.

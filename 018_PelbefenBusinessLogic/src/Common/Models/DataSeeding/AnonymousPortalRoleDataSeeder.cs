@@ -17,9 +17,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var listResult = await context.Permissions.GetAllAsync();
             List<Permission> permissions = listResult.Data;
             var userLanguage = context.UserLanguage;
-            var EN = LanguageCode.English;
-            var PL = LanguageCode.Polish;
-            var DE = LanguageCode.German;
+            var EN = LanguageCode.EN_US;
+            var PL = LanguageCode.PL_PL;
+            var DE = LanguageCode.DE_DE;
 
             // For a language other than English, Polish or German no role is created, yet the
             // commit still runs.

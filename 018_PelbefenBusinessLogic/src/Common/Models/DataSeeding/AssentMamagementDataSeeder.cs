@@ -15,10 +15,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             LanguageCode userLanguage = context.UserLanguage;
-            LanguageCode EN = LanguageCode.English;
-            LanguageCode PL = LanguageCode.Polish;
-            LanguageCode DE = LanguageCode.German;
-            LanguageCode ES = LanguageCode.Spanish;
+            LanguageCode EN = LanguageCode.EN_US;
+            LanguageCode PL = LanguageCode.PL_PL;
+            LanguageCode DE = LanguageCode.DE_DE;
+            LanguageCode ES = LanguageCode.ES_ES;
 
             string transl1 = "";
             string transl2 = "";

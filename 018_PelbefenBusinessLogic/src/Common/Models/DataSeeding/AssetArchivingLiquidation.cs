@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Only EN, PL, DE and ES set labels; any other language leaves every transl value as
             // an empty string, so the event, rules, condition and actions are stored with empty
             // names.
-            if (userLanguage == LanguageCode.EN)
+            if (userLanguage == LanguageCode.EN_US)
             {
                 transl1 = "Archiving an asset";
                 transl2 = "Default rule for archiving a workstation in ITM";
@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 transl5 = "Archiving a workstation in ITM";
                 transl6 = "Liquidation of a workstation in ITM";
             }
-            else if (userLanguage == LanguageCode.PL)
+            else if (userLanguage == LanguageCode.PL_PL)
             {
                 transl1 = "Archiwizacja zasobu";
                 transl2 = "Domyślna reguła dla archiwizacji stanowiska w ITM";
@@ -50,7 +50,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 transl5 = "Archiwizacja stanowiska w ITM";
                 transl6 = "Likwidacja stanowiska w ITM";
             }
-            else if (userLanguage == LanguageCode.DE)
+            else if (userLanguage == LanguageCode.DE_DE)
             {
                 transl1 = "Archivierung eines Vermögenswertes";
                 transl2 = "Standardregel für die Archivierung einer workstation im ITM";
@@ -59,7 +59,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 transl5 = "Archivierung einer workstation im ITM";
                 transl6 = "Liquidation einer workstation im ITM";
             }
-            else if (userLanguage == LanguageCode.ES)
+            else if (userLanguage == LanguageCode.ES_ES)
             {
                 transl1 = "Archivado de un activo";
                 transl2 = "Regla predeterminada para archivar una estación de trabajo en ITM";
@@ -149,7 +149,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Required = false,
                     UserDefined = false,
                     Module = (int)MHModule.AssetManagement,
-                    BusinessObject = (int)BusinessObjectType.AssetManagementAsset,
+                    BusinessObject = (int)BusinessObjectType.Asset,
                     SystemAttributeCode = code,
                     ControlType = controlType,
                     AvailableForForm = availableForForm
@@ -178,7 +178,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     DralaDexId = context.DralaDexId,
                     Name = name,
                     Module = (int)MHModule.AssetManagement,
-                    BusinessObject = (int)BusinessObjectType.AssetManagementAsset
+                    BusinessObject = (int)BusinessObjectType.Asset
                 };
             }
 

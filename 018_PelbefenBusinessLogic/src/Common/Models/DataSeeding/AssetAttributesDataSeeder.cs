@@ -20,33 +20,33 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // The relation context name follows the user's language; for any language other than
             // EN, PL, DE or ES it stays an empty string. The attribute labels below carry all four
             // languages regardless.
-            if (userLanguage == LanguageCode.EN)
+            if (userLanguage == LanguageCode.EN_US)
             {
                 transl1 = "Service companies / subcontractors";
             }
-            else if (userLanguage == LanguageCode.PL)
+            else if (userLanguage == LanguageCode.PL_PL)
             {
                 transl1 = "Firma serwisowa / podwykonawca";
             }
-            else if (userLanguage == LanguageCode.DE)
+            else if (userLanguage == LanguageCode.DE_DE)
             {
                 transl1 = "Dienstleistungsunternehmen / Subunternehmer";
             }
-            else if (userLanguage == LanguageCode.ES)
+            else if (userLanguage == LanguageCode.ES_ES)
             {
                 transl1 = "Empresas de servicios / subcontratistas";
             }
 
-            var lastReviewDateAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.AssetManagementAsset,
-                AttributeDataType.DateTime, AttributeControlType.DateTimePicker, SystemAttributeCode.AssetLastReviewDate, "AssetLastReviewDate",
+            var lastReviewDateAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
+                AttributeDataType.DateTime, AttributeControlType.DateTime, SystemAttributeCode.AssetLastReviewDate, "AssetLastReviewDate",
                 labelPl: "Data ostatniego przeglądu", labelEn: "Last review date", labelDe: "Datum der letzten Überprüfung", labelEs: "Fecha de la última revisión");
 
-            var nextReviewDateAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.AssetManagementAsset,
-                AttributeDataType.DateTime, AttributeControlType.DateTimePicker, SystemAttributeCode.AssetNextReviewDate, "AssetNextReviewDate",
+            var nextReviewDateAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
+                AttributeDataType.DateTime, AttributeControlType.DateTime, SystemAttributeCode.AssetNextReviewDate, "AssetNextReviewDate",
                 labelPl: "Data następnego przeglądu", labelEn: "Date of the next review", labelDe: "Datum der nächsten Überprüfung", labelEs: "Fecha de la próxima revisión");
 
             // The service companies attribute is a multi-select that is not offered on forms.
-            var serviceComapniesAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.AssetManagementAsset,
+            var serviceComapniesAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
                 AttributeDataType.Multiple, AttributeControlType.MultiSelect, SystemAttributeCode.AssetServiceComapnies, "AssetServiceComapnies",
                 labelPl: "Firmy serwisowe / podwykonawcy", labelEn: "Service companies / subcontractors", labelDe: "Dienstleistungsunternehmen / Subunternehmer", labelEs: "Empresas de servicio / subcontratistas",
                 availableForForm: false);

@@ -13,17 +13,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var phoneNumberAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.AssetManagementAsset,
-                AttributeDataType.String, AttributeControlType.TextBox, SystemAttributeCode.AssetPhoneNumber, "AssetPhoneNumber",
+            var phoneNumberAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
+                AttributeDataType.String, AttributeControlType.SingleLineText, SystemAttributeCode.AssetPhoneNumber, "AssetPhoneNumber",
                 labelPl: "Nr telefonu", labelEn: "Phone number", labelDe: "Telefonnummer", labelEs: "Número de teléfono");
 
-            var departmentAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.AssetManagementAsset,
-                AttributeDataType.String, AttributeControlType.TextBox, SystemAttributeCode.AssetDepartment, "AssetDepartment",
+            var departmentAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
+                AttributeDataType.String, AttributeControlType.SingleLineText, SystemAttributeCode.AssetDepartment, "AssetDepartment",
                 labelPl: "Dział", labelEn: "Department", labelDe: "Abteilung", labelEs: "Departamento");
 
             // The supplier attribute stores an organization partner and uses the matching partner
             // control type, unlike the two plain text attributes above.
-            var organizationAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.AssetManagementAsset,
+            var organizationAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
                         AttributeDataType.OrganizationPartner, AttributeControlType.OrganizationPartner, SystemAttributeCode.AssetDistributorOrganization, "AssetDistributorOrganization",
                         labelPl: "Organizacja dostawcy", labelEn: "Supplier organization", labelDe: "Lieferantenorganisation", labelEs: "Organización del proveedor");
 

@@ -25,16 +25,16 @@ public class AssetCITypeFormMigrationDataSeeder : IDataSeeder
         // SwitchExpressionException before anything is written.
         var assetCiTypeCaption = context.UserLanguage switch
         {
-            LanguageCode.pl_PL => "Typ zasobu/elementu konfiguracji",
-            LanguageCode.de_DE => "Ressourcen-/Konfigurationselementtyp",
-            LanguageCode.en_US => "Asset/CI type"
+            LanguageCode.PL_PL => "Typ zasobu/elementu konfiguracji",
+            LanguageCode.DE_DE => "Ressourcen-/Konfigurationselementtyp",
+            LanguageCode.EN_US => "Asset/CI type"
         };
 
         var formName = context.UserLanguage switch
         {
-            LanguageCode.pl_PL => "Formularz dla {0}",
-            LanguageCode.de_DE => "Formular für {0}",
-            LanguageCode.en_US => "Form for {0}"
+            LanguageCode.PL_PL => "Formularz dla {0}",
+            LanguageCode.DE_DE => "Formular für {0}",
+            LanguageCode.EN_US => "Form for {0}"
         };
 
         var assetCITypes = (await context.AssetCITypesRepository.GetAllAsync(

@@ -37,11 +37,11 @@ public class AssetCITypeFullPathNameDataSeeder : IDataSeeder
                     // Readiness is checked in the user language only, yet all four languages are
                     // read from the parent; a language missing on the parent or type is
                     // concatenated as whatever GetText returns.
-                    type.FullPathName = Translation.Create("AssetCIType_" + type.Name.GetText(LanguageCode.en_US) + "_FullPathName",
-                        parent!.FullPathName.GetText(LanguageCode.en_US) + " \\ " + type.Name.GetText(LanguageCode.en_US),
-                        parent!.FullPathName.GetText(LanguageCode.pl_PL) + " \\ " + type.Name.GetText(LanguageCode.pl_PL),
-                        parent!.FullPathName.GetText(LanguageCode.de_DE) + " \\ " + type.Name.GetText(LanguageCode.de_DE),
-                        parent!.FullPathName.GetText(LanguageCode.es_ES) + " \\ " + type.Name.GetText(LanguageCode.es_ES)
+                    type.FullPathName = Translation.Create("AssetCIType_" + type.Name.GetText(LanguageCode.EN_US) + "_FullPathName",
+                        parent!.FullPathName.GetText(LanguageCode.EN_US) + " \\ " + type.Name.GetText(LanguageCode.EN_US),
+                        parent!.FullPathName.GetText(LanguageCode.PL_PL) + " \\ " + type.Name.GetText(LanguageCode.PL_PL),
+                        parent!.FullPathName.GetText(LanguageCode.DE_DE) + " \\ " + type.Name.GetText(LanguageCode.DE_DE),
+                        parent!.FullPathName.GetText(LanguageCode.ES_ES) + " \\ " + type.Name.GetText(LanguageCode.ES_ES)
                         );
                     await context.AssetCITypesRepository.EditAsync(type);
                     // Skips the root branch below, since the path has just been set.
@@ -50,11 +50,11 @@ public class AssetCITypeFullPathNameDataSeeder : IDataSeeder
 
                 if (!type.ParentId.HasValue)
                 {
-                    type.FullPathName = Translation.Create("AssetCIType_" + type.Name.GetText(LanguageCode.en_US) + "_FullPathName",
-                        type.Name.GetText(LanguageCode.en_US),
-                        type.Name.GetText(LanguageCode.pl_PL),
-                        type.Name.GetText(LanguageCode.de_DE),
-                        type.Name.GetText(LanguageCode.es_ES)
+                    type.FullPathName = Translation.Create("AssetCIType_" + type.Name.GetText(LanguageCode.EN_US) + "_FullPathName",
+                        type.Name.GetText(LanguageCode.EN_US),
+                        type.Name.GetText(LanguageCode.PL_PL),
+                        type.Name.GetText(LanguageCode.DE_DE),
+                        type.Name.GetText(LanguageCode.ES_ES)
                     );
                     await context.AssetCITypesRepository.EditAsync(type);
                 }

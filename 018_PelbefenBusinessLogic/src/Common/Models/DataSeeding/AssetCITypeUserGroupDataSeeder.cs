@@ -21,9 +21,9 @@ public class AssetCITypeUserGroupDataSeeder : IDataSeeder {
 	public async Task SeedDataAsync(DAOContext context) {
 		//// ################ USER GROUP ############
 		var languageCode = context.UserLanguage;
-		var english = LanguageCode.English;
-		var polish = LanguageCode.Polish;
-		var germany = LanguageCode.German;
+		var english = LanguageCode.EN_US;
+		var polish = LanguageCode.PL_PL;
+		var germany = LanguageCode.DE_DE;
 
 		// Stays empty when the user language is none of the three handled, and the view name then
 		// is empty.

@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                     Id = Guid.NewGuid(),
                     DralaDexId = context.DralaDexId,
-                    Name = $"{type.Name?.GetText(LanguageCode.EN)} template",
+                    Name = $"{type.Name?.GetText(LanguageCode.EN_US)} template",
                     ViewType = UIViewType.Grid,
                     ViewCode = HorizonGridKey.GridAssets,
                     DefaultCode = type.Id,
@@ -88,7 +88,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                     Id = Guid.NewGuid(),
                     DralaDexId = context.DralaDexId,
-                    Name = $"{type.Name?.GetText(LanguageCode.EN)} template",
+                    Name = $"{type.Name?.GetText(LanguageCode.EN_US)} template",
                     ViewType = UIViewType.Grid,
                     ViewCode = HorizonGridKey.GridConfigurationItems,
                     DefaultCode = type.Id,

@@ -46,7 +46,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                     Id = Guid.NewGuid(),
                     DralaDexId = context.DralaDexId,
-                    Name = $"{type.Name?.GetText(LanguageCode.EN)} client template",
+                    Name = $"{type.Name?.GetText(LanguageCode.EN_US)} client template",
                     ViewType = UIViewType.Grid,
                     ViewCode = HorizonGridKey.GridAssets,
                     DefaultCode = type.Id,

@@ -18,9 +18,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // positionally.
             var createAssetColorAttribute = AttributeDefinition.CreateSystem(
                     context.DralaDexId,
-                    MHModule.MHAM,
+                    MHModule.AssetManagement,
                     BusinessObjectType.CIA,
-                    AttributeDataType.STRING,
+                    AttributeDataType.String,
                     AttributeControlType.COLOR,
                     SystemAttributeCode.AssetColor,
                     "AssetColor",

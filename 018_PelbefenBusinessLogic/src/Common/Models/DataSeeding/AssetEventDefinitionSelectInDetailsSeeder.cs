@@ -21,11 +21,11 @@ public class AssetEventDefinitionSelectInDetailsSeeder : IDataSeeder
         // Stays empty for any language other than EN, PL or DE, so the definition is then saved
         // with an empty name.
         string MakeName = string.Empty;
-        if (context.UserLanguage == LanguageCode.EN)
+        if (context.UserLanguage == LanguageCode.EN_US)
             MakeName = "Choosing an action in the asset details";
-        if (context.UserLanguage == LanguageCode.PL)
+        if (context.UserLanguage == LanguageCode.PL_PL)
             MakeName = "Wybranie akcji w szczegółach zasobu";
-        if (context.UserLanguage == LanguageCode.DE)
+        if (context.UserLanguage == LanguageCode.DE_DE)
             MakeName = "Auswählen einer Aktion in den Asset-Details";
         await context.EventDefinitionRepository.AddAsync(new EventDefinition
         {

@@ -22,9 +22,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // leaves them as empty strings.
             LanguageCode code = context.UserLanguage;
 
-            const LanguageCode EN = LanguageCode.EN;
-            const LanguageCode PL = LanguageCode.PL;
-            const LanguageCode DE = LanguageCode.DE;
+            const LanguageCode EN = LanguageCode.EN_US;
+            const LanguageCode PL = LanguageCode.PL_PL;
+            const LanguageCode DE = LanguageCode.DE_DE;
             string transl1 = "";
             string transl2 = "";
             string transl3 = "";
@@ -152,7 +152,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 IsUser = false,
 
                 Widgets = new List<DashboardWidget>(),
-                Module = MHModule.ASSET_MANAGEMENT,
+                Module = MHModule.AssetManagement,
             };
         }
 
@@ -181,7 +181,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             Name = Translation.CreateSystem($"ReportDefinition_{name}_Name", nameEn, namePl, nameDe, nameEs),
             ChartType = ChartType.Counter,
             Module = ChartReportModule.ASSET_MANAGEMENT,
-            BusinessObject = (int)BusinessObjectType.ASSET,
+            BusinessObject = (int)BusinessObjectType.Asset,
             ReportType = (int)ReportType.MYEVENTS,
             DataParameters = """{"CategoryField":"AssetTypeId","Field":null,"Aggregate":"0","MetricsItem":"ASSET","Name":"Typ zasobu","Title":"{2}","Filters":"{\"logic\":\"and\",\"filters\":[{\"field\":\"HorizonFilter.AssetStateId\",\"value\":\"{0}\",\"operator\":\"eq\"}]}","IsStacked":false,"IsGrouped":false,"ConditionValue":0.0,"Condition":null,"Text":"{2}","Color":"{1}","Icon":"{3}","CategoryFieldTitle":null,"FieldTitle":null,"MetricsItemTitle":"Ilość Zasób","AggregateField":null,"SubAggregateField":null,"DateAggregate":null}"""
                  .Replace("{0}", assetStateId.ToString() ?? "")
@@ -199,7 +199,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             Name = Translation.CreateSystem($"ReportDefinition_{name}_Name", nameEn, namePl, nameDe, nameEs),
             ChartType = ChartType.Pie,
             Module = ChartReportModule.ASSET_MANAGEMENT,
-            BusinessObject = (int)BusinessObjectType.ASSET,
+            BusinessObject = (int)BusinessObjectType.Asset,
             ReportType = (int)ReportType.MYEVENTS,
             DataParameters = """{"CategoryField":"{2}","Field":"{2}","Aggregate":"0","MetricsItem":"ASSET","Name":null,"Title":"{0}","Filters":null,"IsStacked":false,"IsGrouped":false,"ConditionValue":0.0,"Condition":null,"Text":"{0}","Color":"#3f6ba1","Icon":"fa-user-chart","CategoryFieldTitle":null,"FieldTitle":"{1}","MetricsItemTitle":"Ilość Zasób","AggregateField":null,"SubAggregateField":null,"DateAggregate":null}"""
                  .Replace("{0}", title)

@@ -15,8 +15,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // match SystemAttributeCode.AssetOrganization wherever that code is looked up.
             var organizationAttributeDefinition = AttributeDefinition.CreateSystem(
                         dralaDexId: context.DralaDexId,
-                        module: MHModule.ASSET_MANAGEMENT,
-                        businessObjectType: BusinessObjectType.ASSET, 
+                        module: MHModule.AssetManagement,
+                        businessObjectType: BusinessObjectType.Asset, 
                         dataType: AttributeDataType.LONG_ENTITY,
                         attributeControlType: AttributeControlType.ENTITYDROPDOWN, 
                         code: SystemAttributeCode.AssetOrganization,

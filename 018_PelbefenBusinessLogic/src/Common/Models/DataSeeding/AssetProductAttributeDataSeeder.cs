@@ -15,8 +15,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // required entity dropdown on assets, included in summaries.
             var organizationAttributeDefinition = AttributeDefinition.CreateSystem(
                         dralaDexId: context.DralaDexId,
-                        module: MHModule.ASSET_MANAGEMENT,
-                        businessObjectType: BusinessObjectType.ASSET,
+                        module: MHModule.AssetManagement,
+                        businessObjectType: BusinessObjectType.Asset,
                         dataType: AttributeDataType.LONG_ENTITY,
                         attributeControlType: AttributeControlType.ENTITYDROPDOWN, 
                         code: SystemAttributeCode.AssetProduct,

@@ -14,8 +14,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Dodaj atrybut
             var assetReceiptConfirmationAttributeDefinition = AttributeDefinition.CreateSystem(
                         dralaDexId: context.DralaDexId,
-                        module: MHModule.ASSET_MANAGEMENT,
-                        businessObjectType: BusinessObjectType.ASSET,
+                        module: MHModule.AssetManagement,
+                        businessObjectType: BusinessObjectType.Asset,
                         dataType: AttributeDataType.LONG_ENTITY,
                         attributeControlType: AttributeControlType.ENTITYDROPDOWN,
                         code: SystemAttributeCode.AssetReceiptConfirmationBy,

@@ -31,10 +31,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // order when adding or changing a label.
             var confirmationByDefinition = AttributeDefinition.CreateSystem(
                 context.DralaDexId,
-                MHModule.Operation,
+                MHModule.AssetManagement,
                 BusinessObjectType.Asset,
                 AttributeDataType.Text,
-                AttributeControlType.TextBox,
+                AttributeControlType.SingleLineText,
                 SystemAttributeCode.AssetReturnConfirmationBy,
                 SystemAttributeCode.AssetReturnConfirmationBy.ToString(),
                 "Potwierdzenie zwrotu",

@@ -24,19 +24,19 @@ public class AssetTypeDataAccessLevelDataSeeder : IDataSeeder
     {
         // The group name is the lookup key in SeedAccessLevels, so these strings must stay
         // identical between runs or a second group is created.
-        if (context.UserLanguage == LanguageCode.EN)
+        if (context.UserLanguage == LanguageCode.EN_US)
         {
             await SeedAccessLevels(context, "The default access level for the agent", SystemTypeCode.UserConditionalGroup_UserIsAgent);
             await SeedAccessLevels(context, "Default Access Level for Non Agent (Read Only)", SystemTypeCode.UserConditionalGroup_UserIsNotAgent);
 
         }
-        else if (context.UserLanguage == LanguageCode.PL)
+        else if (context.UserLanguage == LanguageCode.PL_PL)
         {
             await SeedAccessLevels(context, "Domyślny poziom dostępu dla agenta", SystemTypeCode.UserConditionalGroup_UserIsAgent);
             await SeedAccessLevels(context, "Domyślny poziom dostępu dla nie agenta (Tylko odczyt)", SystemTypeCode.UserConditionalGroup_UserIsNotAgent);
 
         }
-        else if (context.UserLanguage == LanguageCode.DE)
+        else if (context.UserLanguage == LanguageCode.DE_DE)
         {
             await SeedAccessLevels(context, "Die Standardzugriffsebene für den Agenten", SystemTypeCode.UserConditionalGroup_UserIsAgent);
             await SeedAccessLevels(context, "Standardzugriffsebene für Nicht-Agenten (schreibgeschützt)", SystemTypeCode.UserConditionalGroup_UserIsNotAgent);
@@ -51,9 +51,9 @@ public class AssetTypeDataAccessLevelDataSeeder : IDataSeeder
     public async Task SeedAccessLevels(DAOContext context, string condDataAccessGroupName, Guid condGroupSystemCode)
     {
         LanguageCode userLanguage = context.UserLanguage;
-        LanguageCode EN = LanguageCode.EN;
-        LanguageCode PL = LanguageCode.PL;
-        LanguageCode DE = LanguageCode.DE;
+        LanguageCode EN = LanguageCode.EN_US;
+        LanguageCode PL = LanguageCode.PL_PL;
+        LanguageCode DE = LanguageCode.DE_DE;
 
         // Find or create UserConditionalDataAccessGroup
         var group = (await context.UserConditionalDataAccessGroupRepository.GetAllWithName(new DataQuery(), condDataAccessGroupName)).Data?.FirstOrDefault();

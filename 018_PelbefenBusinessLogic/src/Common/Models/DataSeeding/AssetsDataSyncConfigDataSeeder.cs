@@ -46,7 +46,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             if (lastSeenAttributeId == null)
             {
-                var lastSeenAttribute = CreateAttribute(context, "AssetLastSeenDate", "Ostatnio widziany", "Last seen", "Zuletzt gesehen", "Visto por última vez", AttributeDataType.DataTime, SystemAttributeCode.AssetLastSeenDate, AttributeControlType.Decimal);
+                var lastSeenAttribute = CreateAttribute(context, "AssetLastSeenDate", "Ostatnio widziany", "Last seen", "Zuletzt gesehen", "Visto por última vez", AttributeDataType.DateTime, SystemAttributeCode.AssetLastSeenDate, AttributeControlType.Decimal);
 
                 await context.AttributeDefinitionDAORepository.AddAsync(lastSeenAttribute);
                 // This commit is separate from the one in SeedDataAsync, so the new attribute is
@@ -63,10 +63,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // another user views it.
             var transl = context.UserLanguage switch
             {
-                LanguageCode.en => "Windows agent data synchronization",
-                LanguageCode.pl => "Synchronizacja danych agenta Windows",
-                LanguageCode.de => "Synchronisierung der Windows-Agent-Daten",
-                LanguageCode.es => "Sincronización de datos del agente de Windows",
+                LanguageCode.EN_US => "Windows agent data synchronization",
+                LanguageCode.PL_PL => "Synchronizacja danych agenta Windows",
+                LanguageCode.DE_DE => "Synchronisierung der Windows-Agent-Daten",
+                LanguageCode.ES_ES => "Sincronización de datos del agente de Windows",
                 _ => "",
             };
             // Every seeded config starts inactive and with an empty source list, so nothing
@@ -242,9 +242,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // leaves this config's name empty.
             var transl = context.UserLanguage switch
             {
-                LanguageCode.en => "Android agent data synchronization",
-                LanguageCode.pl => "Synchronizacja danych agenta Android",
-                LanguageCode.de => "Synchronisieren Sie Ihren Android-Agenten",
+                LanguageCode.EN_US => "Android agent data synchronization",
+                LanguageCode.PL_PL => "Synchronizacja danych agenta Android",
+                LanguageCode.DE_DE => "Synchronisieren Sie Ihren Android-Agenten",
                 _ => "",
             };
             // Mobile data goes to the MobileDevice CI type, while the Windows config targets the
@@ -431,9 +431,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // language yields an empty name.
             var transl = context.UserLanguage switch
             {
-                LanguageCode.en => "Sync deployment data from the directory service",
-                LanguageCode.pl => "Synchronizacja danych stanowiska z usługi katalogowej",
-                LanguageCode.de => "Synchronisieren Sie Bereitstellungsdaten aus dem Verzeichnisdienst",
+                LanguageCode.EN_US => "Sync deployment data from the directory service",
+                LanguageCode.PL_PL => "Synchronizacja danych stanowiska z usługi katalogowej",
+                LanguageCode.DE_DE => "Synchronisieren Sie Bereitstellungsdaten aus dem Verzeichnisdienst",
                 _ => "",
             };
             // No SourceObjectType is set for this config, so it keeps whatever default the entity

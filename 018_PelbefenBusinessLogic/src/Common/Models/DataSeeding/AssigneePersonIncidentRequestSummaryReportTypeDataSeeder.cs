@@ -21,7 +21,7 @@ public class AssigneePersonIncidentRequestSummaryReportTypeDataSeeder : IDataSee
             ReportDefinitionType.CreateSystem(
                 context.DralaDexId,
                 ReportTypeEnum.Matrix,
-                BusinessObjectType.Unknown,
+                BusinessObjectType.None,
                 ChartReportModule.HelpDesk,
                 "SoltevoAssigneePersonIssueOpenClose",
                 "[Soltevo] Assignee person issue open close",
@@ -32,7 +32,7 @@ public class AssigneePersonIncidentRequestSummaryReportTypeDataSeeder : IDataSee
             ReportDefinitionType.CreateSystem(
                 context.DralaDexId,
                 ReportTypeEnum.Chart,
-                BusinessObjectType.Unknown,
+                BusinessObjectType.None,
                 ChartReportModule.HelpDesk,
                 "AssigneePersonIncidentRequestSummary",
                 "Assignee Person incident/request resolution summary",

@@ -66,10 +66,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 context.DralaDexId,
                 defaultName: context.UserLanguage switch
                 {
-                    LanguageCode.en_EN => "Default location structure form",
-                    LanguageCode.pl_PL => "Domyślny formularz struktury lokalizacyjnej",
-                    LanguageCode.de_DE => "Standardformular für die Standortstruktur",
-                    LanguageCode.es_ES => "Formato de estructura de localización predeterminada",
+                    LanguageCode.EN_US => "Default location structure form",
+                    LanguageCode.PL_PL => "Domyślny formularz struktury lokalizacyjnej",
+                    LanguageCode.DE_DE => "Standardformular für die Standortstruktur",
+                    LanguageCode.ES_ES => "Formato de estructura de localización predeterminada",
                     _ => ""
                 },
                 mhModule: MHModule.CMDB,

@@ -62,10 +62,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 context.DralaDexId,
                 defaultName: context.UserLanguage switch
                 {
-                    LanguageCode.en_EN => "Default organization person inventory form",
-                    LanguageCode.pl_PL => "Domyślny formularz powiązania organizacji z osobą",
-                    LanguageCode.de_DE => "Standardformular Organisations-Personen-Verknüpfung",
-                    LanguageCode.es_ES => "Formulario de inventario de personal de la organización predeterminada",
+                    LanguageCode.EN_US => "Default organization person inventory form",
+                    LanguageCode.PL_PL => "Domyślny formularz powiązania organizacji z osobą",
+                    LanguageCode.DE_DE => "Standardformular Organisations-Personen-Verknüpfung",
+                    LanguageCode.ES_ES => "Formulario de inventario de personal de la organización predeterminada",
                     _ => ""
                 },
                 mhModule: MHModule.CMDB,

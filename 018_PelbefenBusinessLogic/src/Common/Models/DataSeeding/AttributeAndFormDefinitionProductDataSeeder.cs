@@ -35,7 +35,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductIdentifier
         var attrIdentifier = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Text, AttributeControlType.TextBox,
+            AttributeDataType.Text, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductIdentifier, "ProductIdentifier",
             "Identyfikator", "Identifier", "Kennung", "Identificador",
             true, true, true, false);
@@ -43,7 +43,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductStatus
         var attrStatus = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Int, AttributeControlType.DecimalTextBox,
+            AttributeDataType.Numeric, AttributeControlType.DecimalTextBox,
             SystemAttributeCode.ProductStatus, "ProductStatus",
             "Status", "Status", "Status", "Estado",
             true, true, true, false);
@@ -81,7 +81,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductVATRate
         var attrVATRate = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Int, AttributeControlType.DecimalTextBox,
+            AttributeDataType.Numeric, AttributeControlType.DecimalTextBox,
             SystemAttributeCode.ProductVATRate, "ProductVATRate",
             "Stawka VAT", "VAT rate", "Mehrwertsteuersatz", "tipo de IVA",
             true, true, true, false);
@@ -89,7 +89,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductVendor
         var attrVendor = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Text, AttributeControlType.TextBox,
+            AttributeDataType.Text, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductVendor, "ProductVendor",
             "Producent", "Manufacturer", "Produzent", "Fabricante",
             true, true, true, false);
@@ -97,7 +97,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductModel
         var attrModel = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Text, AttributeControlType.TextBox,
+            AttributeDataType.Text, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductModel, "ProductModel",
             "Model", "Model", "Modell", "Modelo",
             true, true, true, false);
@@ -105,7 +105,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductUnit
         var attrUnit = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Text, AttributeControlType.TextBox,
+            AttributeDataType.Text, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductUnit, "ProductUnit",
             "Jednostka", "Unit", "Maßeinheit", "Unidad",
             true, true, true, false);
@@ -113,7 +113,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductTaskTemplate
         var attrTaskTemplate = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Text, AttributeControlType.TextBox,
+            AttributeDataType.Text, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductTaskTemplate, "ProductTaskTemplate",
             "Szablon wdrożenia", "Deployment template", "Installationsvorlage", "Plantilla de despliegue",
             true, true, true, false);
@@ -139,10 +139,10 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // Product Default Form: includes every product attribute
         string productFormLabel = context.UserLanguage switch
         {
-            LanguageCode.en => "Default product form",
-            LanguageCode.pl => "Domyślny formularz produktu",
-            LanguageCode.de => "Standardformular für Produkt",
-            LanguageCode.es => "Formulario de producto predeterminado",
+            LanguageCode.EN_US => "Default product form",
+            LanguageCode.PL_PL => "Domyślny formularz produktu",
+            LanguageCode.DE_DE => "Standardformular für Produkt",
+            LanguageCode.ES_ES => "Formulario de producto predeterminado",
             _ => ""
         };
 

@@ -18,7 +18,7 @@ public class AttributeDefinitionAssetCostCenterDataSeeder : IDataSeeder
                 MHModule.CMDB,
                 BusinessObjectType.Asset,
                 AttributeDataType.Text,
-                AttributeControlType.TextBox,
+                AttributeControlType.SingleLineText,
                 SystemAttributeCode.AssetCostCenter,
                 "AssetCostCenter",
                 "Centrum kosztów",

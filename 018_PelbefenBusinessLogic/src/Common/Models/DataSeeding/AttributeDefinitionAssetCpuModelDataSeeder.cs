@@ -21,7 +21,7 @@ public class AttributeDefinitionAssetCpuModelDataSeeder : IDataSeeder
                 MHModule.CMDB,
                 BusinessObjectType.Asset,
                 AttributeDataType.Text,
-                AttributeControlType.TextBox,
+                AttributeControlType.SingleLineText,
                 SystemAttributeCode.AssetCpuModel,
                 "AssetCpuModel",
                 "Cpu model",

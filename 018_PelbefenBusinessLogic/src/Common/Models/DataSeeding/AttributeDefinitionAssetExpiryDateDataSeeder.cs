@@ -27,7 +27,7 @@ public class AttributeDefinitionAssetExpiryDateDataSeeder : IDataSeeder
                 MHModule.CMDB,
                 BusinessObjectType.Asset,
                 AttributeDataType.DateTimeRange,
-                AttributeControlType.DatePicker,
+                AttributeControlType.Date,
                 SystemAttributeCode.AssetExpiryDate,
                 "AssetExpiryDate",
                 "Data wygaśnięcia",

@@ -46,10 +46,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 // Any language outside the four cases gets an empty name.
                 string name = context.UserLanguage switch
                 {
-                    LanguageCode.en => "Guarantor",
-                    LanguageCode.pl => "Gwarant",
-                    LanguageCode.de => "Bürge",
-                    LanguageCode.es => "Garante",
+                    LanguageCode.EN_US => "Guarantor",
+                    LanguageCode.PL_PL => "Gwarant",
+                    LanguageCode.DE_DE => "Bürge",
+                    LanguageCode.ES_ES => "Garante",
                     _ => ""
                 };
 

@@ -17,7 +17,7 @@ public class AttributeDefinitionAssetLocationDataSeeder : IDataSeeder
                 MHModule.CMDB,
                 BusinessObjectType.Asset,
                 AttributeDataType.Text,
-                AttributeControlType.TextBox,
+                AttributeControlType.SingleLineText,
                 SystemAttributeCode.AssetLocation,
                 "AssetLocation",
                 "Lokalizacja",

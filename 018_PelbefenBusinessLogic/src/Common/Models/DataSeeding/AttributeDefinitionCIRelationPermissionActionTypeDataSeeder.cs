@@ -21,10 +21,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Only the dictionary name and values follow the user's language; the field label
             // carries all four languages.
             var actionTypeLang = context.UserLanguage;
-            var defaultLang = LanguageCode.English;
-            var plLang = LanguageCode.Polish;
-            var deLang = LanguageCode.German;
-            var esLang = LanguageCode.Spanish;
+            var defaultLang = LanguageCode.EN_US;
+            var plLang = LanguageCode.PL_PL;
+            var deLang = LanguageCode.DE_DE;
+            var esLang = LanguageCode.ES_ES;
 
             // With a language other than English, Polish, German or Spanish, the name and all
             // three values stay empty strings.

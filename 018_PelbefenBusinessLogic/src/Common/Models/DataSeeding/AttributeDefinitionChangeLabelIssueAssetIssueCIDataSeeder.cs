@@ -15,7 +15,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             {
                 // When there is no Polish entry, lang is null and the label stays unchanged; the
                 // definition is still passed to EditAsync.
-                var lang = assetAttributeDefinition.Label.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.Polish);
+                var lang = assetAttributeDefinition.Label.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.PL_PL);
 
                 if (lang != null && lang.Text == "Zasób")
                     lang.Text = "Zasoby";
@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             if (ciAttributeDefinition != null)
             {
-                var lang = ciAttributeDefinition.Label.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.Polish);
+                var lang = ciAttributeDefinition.Label.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.PL_PL);
 
                 if (lang != null && lang.Text == "Element konfiguracji")
                     lang.Text = "Elementy konfiguracji";

@@ -21,20 +21,20 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 // Business partner (contact)
                 AttributeDefinition.CreateSystem(
                     context.DralaDexId,
-                    MHModule.CustomerServices,
+                    MHModule.Structures,
                     BusinessObjectType.Contact,
                     AttributeDataType.String,
-                    AttributeControlType.TextBox,
+                    AttributeControlType.SingleLineText,
                     SystemAttributeCode.ContactExternalKey,
                     "ContactExternalKey",
                     "Klucz zewnętrzny", "External key", "Externer Schlüssel", "Clave externa", false, true, true, false),
                 // Business partner (organization)
                 AttributeDefinition.CreateSystem(
                     context.DralaDexId,
-                    MHModule.CustomerServices,
+                    MHModule.Structures,
                     BusinessObjectType.Organization,
                     AttributeDataType.String,
-                    AttributeControlType.TextBox,
+                    AttributeControlType.SingleLineText,
                     SystemAttributeCode.OrganizationExternalKey,
                     "OrganizationExternalKey",
                     "Klucz zewnętrzny", "External key", "Externer Schlüssel", "Clave externa", false, true, true, false)

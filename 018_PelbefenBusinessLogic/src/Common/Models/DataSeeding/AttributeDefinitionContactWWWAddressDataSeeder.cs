@@ -19,7 +19,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             if (exists)
                 return;
 
-            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CustomerServices, BusinessObjectType.Contact, AttributeDataType.String, AttributeControlType.TextBox,
+            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.Structures, BusinessObjectType.Contact, AttributeDataType.String, AttributeControlType.SingleLineText,
                 SystemAttributeCode.ContactWWWAddress, "ContactWWWAddress", "Adres witryny WWW", "Website address", "Website-Adresse", "Dirección del sitio web", false, true, true, false);
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);
             await context.CommitAsync();

@@ -15,7 +15,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // The Boolean data type is paired with the Boolean control.
-            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.DocumentManagement, BusinessObjectType.Document, AttributeDataType.Boolean, AttributeControlType.Boolean,
+            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.DocumentManagement, BusinessObjectType.Document, AttributeDataType.Bit, AttributeControlType.Boolean,
                 SystemAttributeCode.DocumentInValid, "DocumentInValid", "Nieważny", "Invalid", "Ungültig", "Inválido", false, true, true, false);
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);
 

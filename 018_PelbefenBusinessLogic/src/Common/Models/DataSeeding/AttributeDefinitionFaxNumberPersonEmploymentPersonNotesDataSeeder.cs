@@ -20,10 +20,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 // ContactFaxNumber
                 AttributeDefinition.CreateSystem(
                     context.DralaDexId,
-                    MHModule.CustomerServices,
+                    MHModule.Structures,
                     BusinessObjectType.Contact,
                     AttributeDataType.String,
-                    AttributeControlType.TextBox,
+                    AttributeControlType.SingleLineText,
                     SystemAttributeCode.ContactFaxNumber,
                     "ContactFaxNumber",
                     "Fax",
@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 // PersonEmploymentStartDate
                 AttributeDefinition.CreateSystem(
                     context.DralaDexId,
-                    MHModule.CustomerServices,
+                    MHModule.Structures,
                     BusinessObjectType.PersonEmployment,
                     AttributeDataType.DateTime,
                     AttributeControlType.DateTime,
@@ -56,10 +56,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 // PersonNotes
                 AttributeDefinition.CreateSystem(
                     context.DralaDexId,
-                    MHModule.CustomerServices,
+                    MHModule.Structures,
                     BusinessObjectType.PersonEmployment,
                     AttributeDataType.String,
-                    AttributeControlType.TextArea,
+                    AttributeControlType.MultiLineText,
                     SystemAttributeCode.PersonNotes,
                     "PersonNotes",
                     "Uwagi",

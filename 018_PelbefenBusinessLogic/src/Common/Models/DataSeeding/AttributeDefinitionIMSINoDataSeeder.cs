@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                                                             "Número IMSI",
                                                             AttributeDataType.String,
                                                             SystemAttributeCode.AssetIMSINo,
-                                                            AttributeControlType.TextBox,
+                                                            AttributeControlType.SingleLineText,
                                                             true);
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);
             await context.CommitAsync();
@@ -47,7 +47,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Label = Translation.CreateSystem("AttributeDefinition_" + name + "_Label", labelEn, label, labelDe, labelEs),
                 Required = false,
                 UserDefined = false,
-                Module = MHModule.Kernel,
+                Module = MHModule.AssetManagement,
                 BusinessObject = BusinessObjectType.Asset,
                 SystemAttributeCode = code,
                 ControlType = controlType,

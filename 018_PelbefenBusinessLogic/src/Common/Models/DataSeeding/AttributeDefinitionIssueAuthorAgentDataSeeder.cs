@@ -15,7 +15,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // Data type Selector is paired with the Object control, not the Selector control.
-            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.Issue, BusinessObjectType.Issue, AttributeDataType.Selector, AttributeControlType.Object,
+            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk, BusinessObjectType.Issue, AttributeDataType.Selector, AttributeControlType.Object,
                 SystemAttributeCode.IssueAuthorAgent, "IssueAuthorAgent", "Autor - Agent", "Author agent", "Autor - agent", "Agente autor", false, true, true, false);
 
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);

@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Seven labels are passed here: French, Vietnamese and Dutch come after the usual
             // four.
-            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.Issue, BusinessObjectType.Issue, AttributeDataType.DateTime, AttributeControlType.DateTimePicker,
+            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk, BusinessObjectType.Issue, AttributeDataType.DateTime, AttributeControlType.DateTime,
                 SystemAttributeCode.IssueDueDateSLA, "IssueDueDateSLA", "Termin realizacji SLA", "Due date SLA", "SLA-Fälligkeitsdatum", "Fecha de vencimiento del SLA", "Date d'échéance du SLA", "Ngày đến hạn SLA", "SLA-vervaldatum", false, true, true, false);
             // Adding and committing happen only when the code is not yet present, so a repeat run
             // changes nothing.

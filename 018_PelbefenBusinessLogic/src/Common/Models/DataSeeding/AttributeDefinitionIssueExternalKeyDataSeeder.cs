@@ -37,7 +37,7 @@ public class AttributeDefinitionIssueExternalKeyDataSeeder : IDataSeeder
     {
         AttributeDefinition IssueExternalKey = AttributeDefinition.CreateSystem(
             context.DralaDexId,
-            MHModule.BuiltInSchema,
+            MHModule.HelpDesk,
             BusinessObjectType.BuiltInSchema,
             AttributeDataType.Text,
             AttributeControlType.Value,

@@ -37,7 +37,7 @@ public class AttributeDefinitionIssueKnowledgeBasePostDataSeeder : IDataSeeder
 	{
 		AttributeDefinition attribute = AttributeDefinition.CreateSystem(
 			context.DralaDexId,
-			MHModule.BuiltInSchema,
+			MHModule.HelpDesk,
 			BusinessObjectType.BuiltInSchema,
 			AttributeDataType.LOB,
 			AttributeControlType.Custom,

@@ -33,7 +33,7 @@ public class AttributeDefinitionIssueServiceRecipientLocOrgStructureDataSeeder :
 	{
 		AttributeDefinition attribute = AttributeDefinition.CreateSystem(
 			context.DralaDexId,
-			MHModule.BuiltInSchema,
+			MHModule.HelpDesk,
 			BusinessObjectType.BuiltInSchema,
 			AttributeDataType.LOB,
 			AttributeControlType.Custom,
@@ -51,7 +51,7 @@ public class AttributeDefinitionIssueServiceRecipientLocOrgStructureDataSeeder :
 
 		AttributeDefinition attributeOrg = AttributeDefinition.CreateSystem(
 			context.DralaDexId,
-			MHModule.BuiltInSchema,
+			MHModule.HelpDesk,
 			BusinessObjectType.BuiltInSchema,
 			AttributeDataType.LOB,
 			AttributeControlType.Custom,

@@ -35,10 +35,10 @@ public class AttributeDefinitionIssueSuspendedToDateDataSeeder : IDataSeeder
 	{
 		AttributeDefinition attribute = AttributeDefinition.CreateSystem(
 			context.DralaDexId,
-			MHModule.BuiltInSchema,
+			MHModule.HelpDesk,
 			BusinessObjectType.BuiltInSchema,
-			AttributeDataType.Date,
-			AttributeControlType.DateTimePicker,
+			AttributeDataType.DateTime,
+			AttributeControlType.DateTime,
 			SystemAttributeCode.IssueSuspendedToDate,
 			"IssueSuspendedToDate",
 			"Zawieszone do",

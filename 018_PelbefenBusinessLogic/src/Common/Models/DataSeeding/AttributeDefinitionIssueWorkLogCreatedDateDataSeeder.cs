@@ -36,10 +36,10 @@ public class AttributeDefinitionIssueWorkLogCreatedDateDataSeeder : IDataSeeder
 	{
 		AttributeDefinition IssueWorkLogCreatedDate = AttributeDefinition.CreateSystem(
 			context.DralaDexId,
-			MHModule.BuiltInSchema,
+			MHModule.HelpDesk,
 			BusinessObjectType.BuiltInSchema,
-			AttributeDataType.Date,
-			AttributeControlType.DateTimePicker,
+			AttributeDataType.DateTime,
+			AttributeControlType.DateTime,
 			SystemAttributeCode.IssueWorkLogWorkDate,
 			"IssueWorkLogWorkDate",
 			"Data rozpoczęcia czasu pracy",

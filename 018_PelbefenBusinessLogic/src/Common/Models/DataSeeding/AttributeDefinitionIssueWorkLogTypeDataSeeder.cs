@@ -35,7 +35,7 @@ public class AttributeDefinitionIssueWorkLogTypeDataSeeder : IDataSeeder
 	{
 		AttributeDefinition IssueWorkLogType = AttributeDefinition.CreateSystem(
 			context.DralaDexId,
-			MHModule.BuiltInSchema,
+			MHModule.HelpDesk,
 			BusinessObjectType.BuiltInSchema,
 			AttributeDataType.LOB,
 			AttributeControlType.Custom,

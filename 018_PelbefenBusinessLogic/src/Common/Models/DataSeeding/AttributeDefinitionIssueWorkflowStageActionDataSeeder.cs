@@ -32,7 +32,7 @@ public class AttributeDefinitionIssueWorkflowStageActionDataSeeder : IDataSeeder
 	{
 		AttributeDefinition IssueStageAction = AttributeDefinition.CreateSystem(
 			context.DralaDexId,
-			MHModule.BuiltInSchema,
+			MHModule.HelpDesk,
 			BusinessObjectType.BuiltInSchema,
 			AttributeDataType.Lookup,
 			AttributeControlType.Custom,

@@ -33,7 +33,7 @@ public class AttributeDefinitionIssueWorkflowStageDataSeeder : IDataSeeder
 	{
 		AttributeDefinition attribute = AttributeDefinition.CreateSystem(
 			context.DralaDexId,
-			MHModule.BuiltInSchema,
+			MHModule.HelpDesk,
 			BusinessObjectType.BuiltInSchema,
 			AttributeDataType.Lookup,
 			AttributeControlType.Custom,

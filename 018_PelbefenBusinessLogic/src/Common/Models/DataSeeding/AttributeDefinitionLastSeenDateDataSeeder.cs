@@ -43,10 +43,10 @@ public class AttributeDefinitionLastSeenDateDataSeeder : IDataSeeder
 
 		AttributeDefinition attribute = AttributeDefinition.CreateSystem(
 			context.DralaDexId,
-			MHModule.Asset,
+			MHModule.AssetManagement,
 			BusinessObjectType.PhysicalDevice,
-			AttributeDataType.Date,
-			AttributeControlType.DateTimePicker,
+			AttributeDataType.DateTime,
+			AttributeControlType.DateTime,
 			SystemAttributeCode.AssetLastSeenDate,
 			"AssetLastSeenDate",
 			"Ostatnio widziany",

@@ -54,13 +54,13 @@ public class CIDataSyncVWareConfigNetworkDatastoreClusterDataSeeder : IDataSeede
 
         // The EN and DE branches must set all three names together, or that language ends up with
         // mixed Polish and translated names.
-        if (context.UserLanguage == LanguageCode.EN)
+        if (context.UserLanguage == LanguageCode.EN_US)
         {
             transl1 = "Network data synchronization with VMWare";
             transl2 = "Datastore data synchronization with VMWare";
             transl3 = "Cluster data synchronization with VMWare";
         }
-        else if (context.UserLanguage == LanguageCode.DE)
+        else if (context.UserLanguage == LanguageCode.DE_DE)
         {
             transl1 = "Netzwerkdatensynchronisierung mit VMWare";
             transl2 = "Datastore-Datensynchronisierung mit VMWare";

@@ -60,13 +60,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             string hyperVVMSyncName = "Synchronizacja danych maszyn wirtualnych z Hyper-V";
             string vmWareVMSyncName = "Synchronizacja danych maszyn wirtualnych z VMWare";
 
-            if (context.UserLanguage == LanguageCode.English)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 hyperVHostSyncName = "Host data synchronization with Hyper-V";
                 hyperVVMSyncName = "Data synchronization of virtual machines on Hyper-V";
                 vmWareVMSyncName = "Virtual machine data synchronization with VMWare";
             }
-            else if (context.UserLanguage == LanguageCode.German)
+            else if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 hyperVHostSyncName = "Hostdatensynchronisierung mit Hyper-V";
                 hyperVVMSyncName = "Datensynchronisation virtueller Maschinen auf Hyper-V";

@@ -38,9 +38,9 @@ public class CIDataSyncVirtualizationConfigDataSeeder : IDataSeeder
         // Only EN, PL and DE have a name; any other language gets an empty config name.
         string transl1 = context.UserLanguage switch
         {
-            LanguageCode.EN => "Host data synchronization with VMWare",
-            LanguageCode.PL => "Synchronizacja danych hostów z VMWare",
-            LanguageCode.DE => "Hostdatensynchronisierung mit VMWare",
+            LanguageCode.EN_US => "Host data synchronization with VMWare",
+            LanguageCode.PL_PL => "Synchronizacja danych hostów z VMWare",
+            LanguageCode.DE_DE => "Hostdatensynchronisierung mit VMWare",
             _ => ""
         };
 

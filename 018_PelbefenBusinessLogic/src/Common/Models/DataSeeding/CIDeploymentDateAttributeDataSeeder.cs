@@ -41,7 +41,7 @@ public class CIDeploymentDateAttributeDataSeeder : IDataSeeder
             MHModule.CMDB,
             BusinessObjectType.ConfigurationItem,
             AttributeDataType.DateTime,
-            AttributeControlType.DateTimePicker,
+            AttributeControlType.DateTime,
             SystemAttributeCode.CIDeploymentDate,
             "CIDeploymentDate",
             "Data wdrożenia",                   // PL

@@ -33,7 +33,7 @@ public class CIDescriptionAttributeDataSeeder : IDataSeeder
             MHModule.CMDB,
             BusinessObjectType.ConfigurationItem,
             AttributeDataType.Text,
-            AttributeControlType.TextArea,
+            AttributeControlType.MultiLineText,
             SystemAttributeCode.CIDescription,
             "CIType",
             "Opis",

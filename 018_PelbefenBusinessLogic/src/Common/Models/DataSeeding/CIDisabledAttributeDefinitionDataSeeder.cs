@@ -31,7 +31,7 @@ public class CIDisabledAttributeDefinitionDataSeeder : IDataSeeder
                 context.DralaDexId,
                 MHModule.CMDB,
                 BusinessObjectType.ConfigurationItem,
-                AttributeDataType.Bool,
+                AttributeDataType.Bit,
                 AttributeControlType.Checkbox,
                 SystemAttributeCode.CIDisabled,
                 "CIDisabled",

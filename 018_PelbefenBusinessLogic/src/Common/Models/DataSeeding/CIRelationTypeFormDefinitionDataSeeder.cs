@@ -30,9 +30,9 @@ public class CIRelationTypeFormDefinitionDataSeeder : IDataSeeder
         // than EN, PL and DE get no prefix.
         string transl1 = context.UserLanguage switch
         {
-            LanguageCode.EN => "Default CI relationship form ",
-            LanguageCode.PL => "Domyślny formularz relacji CI ",
-            LanguageCode.DE => "Standard CI-Beziehungsformular ",
+            LanguageCode.EN_US => "Default CI relationship form ",
+            LanguageCode.PL_PL => "Domyślny formularz relacji CI ",
+            LanguageCode.DE_DE => "Standard CI-Beziehungsformular ",
             _ => ""
         };
 

@@ -18,8 +18,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // nothing.
             var attribute = AttributeDefinition.CreateSystem(
                 dralaDexId: context.DralaDexId,
-                mhModule: MHModule.Administration,
-                objectType: BusinessObjectType.CMDBConfigurationItem,
+                mhModule: MHModule.CMDB,
+                objectType: BusinessObjectType.ConfigurationItem,
                 dataType: AttributeDataType.CIUserGroup,
                 controlType: AttributeControlType.Reference,
                 systemCode: SystemAttributeCode.CIUserGroup,

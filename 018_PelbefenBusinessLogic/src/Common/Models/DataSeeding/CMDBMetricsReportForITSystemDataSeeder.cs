@@ -27,13 +27,13 @@ public class CMDBMetricsReportForITSystemDataSeeder : IDataSeeder
         // English is the fallback for every language other than Polish and German, including
         // Spanish.
         string templatePl = "{0} for IT System.";
-        if (context.UserLanguage == LanguageCode.PolishPL)
+        if (context.UserLanguage == LanguageCode.PL_PL)
         {
             choose = "Wybierz...";
             counter = "Licznik";
             templatePl = "Wskaźnik {0} dla Systemów Informatycznych";
         }
-        else if (context.UserLanguage == LanguageCode.GermanDE)
+        else if (context.UserLanguage == LanguageCode.DE_DE)
         {
             choose = "Wählen...";
             counter = "Schalter";

@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                    MHModule.CMDB,
                    BusinessObjectType.AssetCI,
                    AttributeDataType.DateTime,
-                   AttributeControlType.DateTimePicker,
+                   AttributeControlType.DateTime,
                    SystemAttributeCode.IssueCanceledDate,
                    "IssueCanceledDate",
                    "Anulowanie zgłoszenia",
@@ -50,13 +50,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // language not listed falls back to English.
             var name = context.UserLanguage switch
             {
-                LanguageCode.English => "Cancel Issue",
-                LanguageCode.Polish => "Anulowanie zgłoszenia",
-                LanguageCode.German => "Stornierung des Tickets",
-                LanguageCode.Spanish => "Cancelación de la incidencia",
-                LanguageCode.French => "Annulation du ticket",
-                LanguageCode.Vietnamese => "Hủy yêu cầu",
-                LanguageCode.Dutch => "Ticket annuleren",
+                LanguageCode.EN_US => "Cancel Issue",
+                LanguageCode.PL_PL => "Anulowanie zgłoszenia",
+                LanguageCode.DE_DE => "Stornierung des Tickets",
+                LanguageCode.ES_ES => "Cancelación de la incidencia",
+                LanguageCode.FR_FR => "Annulation du ticket",
+                LanguageCode.VI_VN => "Hủy yêu cầu",
+                LanguageCode.NL_NL => "Ticket annuleren",
                 _ => "Cancel Issue",
             };
 

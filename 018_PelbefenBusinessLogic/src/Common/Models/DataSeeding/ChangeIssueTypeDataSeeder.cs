@@ -22,16 +22,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // name empty.
             var transl1 = "";
 
-            if (context.UserLanguage == LanguageCode.English)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 transl1 = "Changing the type of a ticket";
             }
-            else if (context.UserLanguage == LanguageCode.Polish)
+            else if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 transl1 = "Zmiana typu zgłoszenia";
 
             }
-            else if (context.UserLanguage == LanguageCode.German)
+            else if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 transl1 = "Änderung des Typs einer Ausgabe";
             }

@@ -40,11 +40,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 entry.Text = englishText;
 
                 // Zmiana tekstu dla odpowiedniego języka
-                if (entry.LanguageCode == LanguageCode.Polish)
+                if (entry.LanguageCode == LanguageCode.PL_PL)
                 {
                     entry.Text = polishText;
                 }
-                else if (entry.LanguageCode == LanguageCode.German)
+                else if (entry.LanguageCode == LanguageCode.DE_DE)
                 {
                     entry.Text = germanText;
                 }

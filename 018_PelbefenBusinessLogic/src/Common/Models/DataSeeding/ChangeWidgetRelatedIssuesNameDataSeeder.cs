@@ -40,8 +40,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     }
 
                     // Only the Polish and English entries change; other languages keep their text.
-                    translation!.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.Polish)!.Text = "Powiązane zgłoszenia";
-                    translation.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.English)!.Text = "Related issues";
+                    translation!.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.PL_PL)!.Text = "Powiązane zgłoszenia";
+                    translation.Entries.FirstOrDefault(x => x.LanguageCode == LanguageCode.EN_US)!.Text = "Related issues";
 
                     await context.TranslationRepository.EditAsync(translation);
                     await context.CommitAsync();

@@ -17,9 +17,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // The view name is fixed in the current user's language when the view is created.
             var lang = context.UserLanguage;
-            var polish = LanguageCode.Polish;
-            var english = LanguageCode.English;
-            var germany = LanguageCode.German;
+            var polish = LanguageCode.PL_PL;
+            var english = LanguageCode.EN_US;
+            var germany = LanguageCode.DE_DE;
 
             // For a language not listed below, for example Spanish, the name stays empty.
             var name = "";

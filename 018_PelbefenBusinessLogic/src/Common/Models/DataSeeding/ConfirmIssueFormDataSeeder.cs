@@ -31,9 +31,9 @@ public class ConfirmIssueFormDataSeeder : IDataSeeder
         // Any language other than English, Polish or German, Spanish included, leaves the form
         // name empty.
         string name = "";
-        if (language == LanguageCode.EnglishUS) name = "Default form for confirming the completion of a ticket";
-        else if (language == LanguageCode.PolishPL) name = "Domyślny formularz potwierdzenia realizacji zgłoszenia";
-        else if (language == LanguageCode.GermanDE) name = "Standardformular zur Bestätigung der Fertigstellung einer Ausgabe";
+        if (language == LanguageCode.EN_US) name = "Default form for confirming the completion of a ticket";
+        else if (language == LanguageCode.PL_PL) name = "Domyślny formularz potwierdzenia realizacji zgłoszenia";
+        else if (language == LanguageCode.DE_DE) name = "Standardformular zur Bestätigung der Fertigstellung einer Ausgabe";
 
         // The form uses the DefinitionManagement module with no business object, as the
         // ConfirmIssueForm type.

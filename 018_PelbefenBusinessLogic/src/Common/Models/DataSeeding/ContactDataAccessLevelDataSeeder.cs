@@ -20,17 +20,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Only English, Polish and German are handled; any other language leaves the seeder
             // doing nothing.
-            if (language == LanguageCode.En)
+            if (language == LanguageCode.EN_US)
             {
                 await SeedAccessLevels(context, "The default access level for the agent", SystemTypeCode.UserConditionalGroup_UserIsAgent, true);
                 await SeedAccessLevels(context, "Default Access Level for Non Agent (Read Only)", SystemTypeCode.UserConditionalGroup_UserIsNotAgent, false);
             }
-            else if (language == LanguageCode.Pl)
+            else if (language == LanguageCode.PL_PL)
             {
                 await SeedAccessLevels(context, "Domyślny poziom dostępu dla agenta", SystemTypeCode.UserConditionalGroup_UserIsAgent, true);
                 await SeedAccessLevels(context, "Domyślny poziom dostępu dla nie agenta (Tylko odczyt)", SystemTypeCode.UserConditionalGroup_UserIsNotAgent, false);
             }
-            else if (language == LanguageCode.De)
+            else if (language == LanguageCode.DE_DE)
             {
                 await SeedAccessLevels(context, "Die Standardzugriffsebene für den Agenten", SystemTypeCode.UserConditionalGroup_UserIsAgent, true);
                 await SeedAccessLevels(context, "Standardzugriffsebene für Nicht-Agenten (schreibgeschützt)", SystemTypeCode.UserConditionalGroup_UserIsNotAgent, false);
@@ -44,9 +44,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedAccessLevels(DAOContext context, string condDataAccessGroupName, Guid condGroupSystemCode, bool isAgent)
         {
             var userLanguage = context.UserLanguage;
-            var EN = LanguageCode.En;
-            var PL = LanguageCode.Pl;
-            var DE = LanguageCode.De;
+            var EN = LanguageCode.EN_US;
+            var PL = LanguageCode.PL_PL;
+            var DE = LanguageCode.DE_DE;
             var group = (await context.UserConditionalDataAccessGroupRepository
                 .GetAllWithName(new DataQuery(), condDataAccessGroupName))
                 .Data

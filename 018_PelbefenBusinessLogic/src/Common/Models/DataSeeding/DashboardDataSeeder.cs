@@ -861,7 +861,7 @@ public class DashboardDataSeeder : IDataSeeder
             IsAgent = true,
             IsUser = false,
             Widgets = new List<DashboardWidget>(),
-            Module = MHModule.AgentModule,
+            Module = MHModule.DTM,
             DefaultCode = Guid.NewGuid()
         };
     }
@@ -881,7 +881,7 @@ public class DashboardDataSeeder : IDataSeeder
             IsAgent = false,
             IsUser = true,
             Widgets = new List<DashboardWidget>(),
-            Module = MHModule.AgentModule,
+            Module = MHModule.DTM,
             DefaultCode = Guid.NewGuid()
         };
     }

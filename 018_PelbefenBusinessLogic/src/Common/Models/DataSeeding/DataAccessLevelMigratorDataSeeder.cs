@@ -45,7 +45,7 @@ public class DataAccessLevelMigratorDataSeeder : IDataSeeder
     {
         return module switch
         {
-            MHModule.Empire => objectType switch
+            MHModule.AssetManagement => objectType switch
             {
                 BusinessObjectType.Asset => subObjectType switch
                 {

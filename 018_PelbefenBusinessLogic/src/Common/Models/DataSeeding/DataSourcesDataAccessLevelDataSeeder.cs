@@ -29,36 +29,36 @@ public class DataSourcesDataAccessLevelDataSeeder : IDataSeeder
         // listed.
         string adminGroupName = context.UserLanguage switch
         {
-            LanguageCode.POL => "Domyślna dynamiczna grupa administratorów",
-            LanguageCode.GER => "Standardmäßige dynamische Gruppe für Administratoren",
+            LanguageCode.PL_PL => "Domyślna dynamiczna grupa administratorów",
+            LanguageCode.DE_DE => "Standardmäßige dynamische Gruppe für Administratoren",
             _ => "Default dynamic group for administrators"
         };
 
         string isAgentConditionName = context.UserLanguage switch
         {
-            LanguageCode.POL => "Użytkownik jest agentem",
-            LanguageCode.GER => "Der Benutzer ist ein Agent",
+            LanguageCode.PL_PL => "Użytkownik jest agentem",
+            LanguageCode.DE_DE => "Der Benutzer ist ein Agent",
             _ => "The user is an agent"
         };
 
         string isAdminConditionName = context.UserLanguage switch
         {
-            LanguageCode.POL => "Użytkownik jest administratorem",
-            LanguageCode.GER => "Der Benutzer ist ein Administrator",
+            LanguageCode.PL_PL => "Użytkownik jest administratorem",
+            LanguageCode.DE_DE => "Der Benutzer ist ein Administrator",
             _ => "The user is an administrator"
         };
 
         string adminAccessLevelName = context.UserLanguage switch
         {
-            LanguageCode.POL => "Domyślny poziom dostępu dla administratora",
-            LanguageCode.GER => "Die Standardzugriffsebene für Administratoren",
+            LanguageCode.PL_PL => "Domyślny poziom dostępu dla administratora",
+            LanguageCode.DE_DE => "Die Standardzugriffsebene für Administratoren",
             _ => "The default access level for administrator"
         };
 
         string objectName = context.UserLanguage switch
         {
-            LanguageCode.POL => "Wszystkie elementy",
-            LanguageCode.GER => "Alle Elemente",
+            LanguageCode.PL_PL => "Wszystkie elementy",
+            LanguageCode.DE_DE => "Alle Elemente",
             _ => "All objects"
         };
 

@@ -12,11 +12,11 @@ public class DeactivatePersonDataSeeder : IDataSeeder
     public async Task SeedDataAsync(DAOContext context)
     {
         // Languages other than English, Polish and German get an empty name.
-        var name = context.UserLanguage == LanguageCode.ENG
+        var name = context.UserLanguage == LanguageCode.EN_US
             ? "Deactivating a user"
-            : context.UserLanguage == LanguageCode.POL
+            : context.UserLanguage == LanguageCode.PL_PL
                 ? "Dezaktywacja użytkownika"
-                : context.UserLanguage == LanguageCode.GER
+                : context.UserLanguage == LanguageCode.DE_DE
                     ? "Deaktivierung eines Benutzers"
                     : "";
 

@@ -26,9 +26,9 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
         // Labels are picked by the user's language; any language other than En, Pl or De leaves
         // every name below as an empty string, and the entities are still saved.
         var lang = context.UserLanguage;
-        var langEn = LanguageCode.En;
-        var langPl = LanguageCode.Pl;
-        var langDe = LanguageCode.De;
+        var langEn = LanguageCode.EN_US;
+        var langPl = LanguageCode.PL_PL;
+        var langDe = LanguageCode.DE_DE;
         // Every label starts empty so the later initializers compile whatever branch runs; name5
         // to name8 are not used by any rule.
         var dynamicGroupName = "";
@@ -181,7 +181,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
             Id = Guid.NewGuid(),
             DralaDexId = context.DralaDexId,
             CheckMode = UserConditionalGroupCheckMode.AtLeastOneConditionMustBeSatisfied,
-            Module = MHModule.HelpDeskITSM,
+            Module = MHModule.HelpDesk,
             Name = dynamicGroupName,
             SystemTypeCode = SystemTypeCode.UserConditionalGroup_UserIsNotAgent,
             ConditionDefinitions = new()
@@ -209,7 +209,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
             Id = Guid.NewGuid(),
             DralaDexId = context.DralaDexId,
             CheckMode = UserConditionalGroupCheckMode.AtLeastOneConditionMustBeSatisfied,
-            Module = MHModule.HelpDeskITSM,
+            Module = MHModule.HelpDesk,
             Name = defAgentGroupName,
             SystemTypeCode = SystemTypeCode.UserConditionalGroup_UserIsAgent,
             ConditionDefinitions = new()

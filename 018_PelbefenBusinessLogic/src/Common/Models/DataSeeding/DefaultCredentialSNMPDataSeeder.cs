@@ -21,22 +21,22 @@ public class DefaultCredentialSNMPDataSeeder : IDataSeeder
         // an empty one.
         switch (context.UserLanguage)
         {
-            case Pelbefen.Shared.LanguageCode.Pl:
+            case Pelbefen.Shared.LanguageCode.PL_PL:
                 defaultName = "Domyślna konfiguracja poświadczeń SNMP";
                 break;
-            case Pelbefen.Shared.LanguageCode.En:
+            case Pelbefen.Shared.LanguageCode.EN_US:
                 defaultName = "Default SNMP credentials configuration";
                 break;
-            case Pelbefen.Shared.LanguageCode.De:
+            case Pelbefen.Shared.LanguageCode.DE_DE:
                 defaultName = "Standardkonfiguration der SNMP-Anmeldeinformationen";
                 break;
-            case Pelbefen.Shared.LanguageCode.Es:
+            case Pelbefen.Shared.LanguageCode.ES_ES:
                 defaultName = "Configuración predeterminada de credenciales SNMP";
                 break;
-            case Pelbefen.Shared.LanguageCode.Fr:
+            case Pelbefen.Shared.LanguageCode.FR_FR:
                 defaultName = "Configuration des informations d'identification SNMP par défaut";
                 break;
-            case Pelbefen.Shared.LanguageCode.Vi:
+            case Pelbefen.Shared.LanguageCode.VI_VN:
                 defaultName = "Cấu hình thông tin xác thực SNMP mặc định";
                 break;
             default:

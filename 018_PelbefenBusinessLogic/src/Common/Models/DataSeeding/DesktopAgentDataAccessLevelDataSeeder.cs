@@ -23,13 +23,13 @@ public class DesktopAgentDataAccessLevelDataSeeder : IDataSeeder
         // to English.
         string[] allTranslation = context.UserLanguage switch
         {
-            LanguageCode.EN => ["All objects"],
-            LanguageCode.PL => ["Wszystkie elementy"],
-            LanguageCode.DE => ["Alle Elemente"],
-            LanguageCode.ES => ["Todos los elementos"],
-            LanguageCode.FR => ["Tous les éléments"],
-            LanguageCode.VI => ["Tất cả các phần tử"],
-            LanguageCode.NL => ["Alle elementen"],
+            LanguageCode.EN_US => ["All objects"],
+            LanguageCode.PL_PL => ["Wszystkie elementy"],
+            LanguageCode.DE_DE => ["Alle Elemente"],
+            LanguageCode.ES_ES => ["Todos los elementos"],
+            LanguageCode.FR_FR => ["Tous les éléments"],
+            LanguageCode.VI_VN => ["Tất cả các phần tử"],
+            LanguageCode.NL_NL => ["Alle elementen"],
             _ => ["All objects"],
         };
         string allName = allTranslation[0];

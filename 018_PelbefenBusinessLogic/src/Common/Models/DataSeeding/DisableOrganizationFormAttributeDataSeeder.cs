@@ -12,7 +12,7 @@ public class DisableOrganizationFormAttributeDataSeeder : IDataSeeder
     {
         // Only the edit form for organizations receives the new attribute; if that form is
         // missing, nothing is added.
-        var formOrganization = await FindFormDefinitionAsync(context, MHModule.Organizations, BusinessObjectType.Organization, (int)FormType.Edit);
+        var formOrganization = await FindFormDefinitionAsync(context, MHModule.Structures, BusinessObjectType.Organization, (int)FormType.Edit);
 
         if (formOrganization != null)
         {
@@ -20,9 +20,9 @@ public class DisableOrganizationFormAttributeDataSeeder : IDataSeeder
             // CreateSystem parameters. Labels are given in Polish, English, German and Spanish.
             var organizationDisabledAttribute = AttributeDefinition.CreateSystem(
                 context.DralaDexId,
-                MHModule.Organizations,
+                MHModule.Structures,
                 BusinessObjectType.Organization, //Organizacja
-                AttributeDataType.Boolean, //Typ danych
+                AttributeDataType.Bit, //Typ danych
                 AttributeControlType.Boolean, //Kontrolka edycji
                 SystemAttributeCode.OrganizationDisabled,
                 "OrganizationDisabled",

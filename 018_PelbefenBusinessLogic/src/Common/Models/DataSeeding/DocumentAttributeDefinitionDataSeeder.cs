@@ -28,10 +28,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
       // Define all localized labels upfront based on the user language
       var serviceAgreement = language switch
       {
-        LanguageCode.English => "Service Agreement",
-        LanguageCode.Polish => "Umowa na usługi",
-        LanguageCode.German => "Dienstleistungsvertrag",
-        LanguageCode.SpanishComVersion => "Acuerdo de servicios",
+        LanguageCode.EN_US => "Service Agreement",
+        LanguageCode.PL_PL => "Umowa na usługi",
+        LanguageCode.DE_DE => "Dienstleistungsvertrag",
+        LanguageCode.ES_ES => "Acuerdo de servicios",
         _ => ""
       };
 
@@ -39,109 +39,109 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
       // language only; a later change of user language does not relabel them.
       var deliveryContract = language switch
       {
-        LanguageCode.English => "Delivery contract",
-        LanguageCode.Polish => "Umowa na dostawę",
-        LanguageCode.German => "Liefervertrag",
-        LanguageCode.SpanishComVersion => "Contrato de entrega",
+        LanguageCode.EN_US => "Delivery contract",
+        LanguageCode.PL_PL => "Umowa na dostawę",
+        LanguageCode.DE_DE => "Liefervertrag",
+        LanguageCode.ES_ES => "Contrato de entrega",
         _ => ""
       };
 
       var constructionWorkContract = language switch
       {
-        LanguageCode.English => "Construction work contract",
-        LanguageCode.Polish => "Umowa na pracę budowlane",
-        LanguageCode.German => "Bauwerksvertrag",
-        LanguageCode.SpanishComVersion => "Contrato de obras de construcción",
+        LanguageCode.EN_US => "Construction work contract",
+        LanguageCode.PL_PL => "Umowa na pracę budowlane",
+        LanguageCode.DE_DE => "Bauwerksvertrag",
+        LanguageCode.ES_ES => "Contrato de obras de construcción",
         _ => ""
       };
 
       var investmentAgreement = language switch
       {
-        LanguageCode.English => "Investment Agreement",
-        LanguageCode.Polish => "Umowa inwestycyjna",
-        LanguageCode.German => "Investitionsvereinbarung",
-        LanguageCode.SpanishComVersion => "Acuerdo de inversión",
+        LanguageCode.EN_US => "Investment Agreement",
+        LanguageCode.PL_PL => "Umowa inwestycyjna",
+        LanguageCode.DE_DE => "Investitionsvereinbarung",
+        LanguageCode.ES_ES => "Acuerdo de inversión",
         _ => ""
       };
 
       var subsidyAgreement = language switch
       {
-        LanguageCode.English => "Subsidy agreement",
-        LanguageCode.Polish => "Umowa dotacji",
-        LanguageCode.German => "Subventionsvereinbarung",
-        LanguageCode.SpanishComVersion => "Acuerdo de subvención",
+        LanguageCode.EN_US => "Subsidy agreement",
+        LanguageCode.PL_PL => "Umowa dotacji",
+        LanguageCode.DE_DE => "Subventionsvereinbarung",
+        LanguageCode.ES_ES => "Acuerdo de subvención",
         _ => ""
       };
 
       var other = language switch
       {
-        LanguageCode.English => "Other",
-        LanguageCode.Polish => "Inne",
-        LanguageCode.German => "Andere",
-        LanguageCode.SpanishComVersion => "Otro",
+        LanguageCode.EN_US => "Other",
+        LanguageCode.PL_PL => "Inne",
+        LanguageCode.DE_DE => "Andere",
+        LanguageCode.ES_ES => "Otro",
         _ => ""
       };
 
       var costly = language switch
       {
-        LanguageCode.English => "Costly",
-        LanguageCode.Polish => "Kosztowa",
-        LanguageCode.German => "Teuer",
-        LanguageCode.SpanishComVersion => "Costoso",
+        LanguageCode.EN_US => "Costly",
+        LanguageCode.PL_PL => "Kosztowa",
+        LanguageCode.DE_DE => "Teuer",
+        LanguageCode.ES_ES => "Costoso",
         _ => ""
       };
 
       var incoming = language switch
       {
-        LanguageCode.English => "Incoming",
-        LanguageCode.Polish => "Przychodowa",
-        LanguageCode.German => "Eingehend",
-        LanguageCode.SpanishComVersion => "Entrante",
+        LanguageCode.EN_US => "Incoming",
+        LanguageCode.PL_PL => "Przychodowa",
+        LanguageCode.DE_DE => "Eingehend",
+        LanguageCode.ES_ES => "Entrante",
         _ => ""
       };
 
       var statusActive = language switch
       {
-        LanguageCode.English => "Active",
-        LanguageCode.Polish => "Aktywny",
-        LanguageCode.German => "Aktiv",
-        LanguageCode.SpanishComVersion => "Activo",
+        LanguageCode.EN_US => "Active",
+        LanguageCode.PL_PL => "Aktywny",
+        LanguageCode.DE_DE => "Aktiv",
+        LanguageCode.ES_ES => "Activo",
         _ => ""
       };
 
       var statusInactive = language switch
       {
-        LanguageCode.English => "Inactive",
-        LanguageCode.Polish => "Nieaktywny",
-        LanguageCode.German => "Inaktiv",
-        LanguageCode.SpanishComVersion => "Inactivo",
+        LanguageCode.EN_US => "Inactive",
+        LanguageCode.PL_PL => "Nieaktywny",
+        LanguageCode.DE_DE => "Inaktiv",
+        LanguageCode.ES_ES => "Inactivo",
         _ => ""
       };
 
       var statusDraft = language switch
       {
-        LanguageCode.English => "Draft",
-        LanguageCode.Polish => "Wersja robocza",
-        LanguageCode.German => "Entwurf",
-        LanguageCode.SpanishComVersion => "Borrador",
+        LanguageCode.EN_US => "Draft",
+        LanguageCode.PL_PL => "Wersja robocza",
+        LanguageCode.DE_DE => "Entwurf",
+        LanguageCode.ES_ES => "Borrador",
         _ => ""
       };
 
       var statusArchived = language switch
       {
-        LanguageCode.English => "In archives",
-        LanguageCode.Polish => "W archiwum",
-        LanguageCode.German => "In Archiven",
-        LanguageCode.SpanishComVersion => "En archivos",
+        LanguageCode.EN_US => "In archives",
+        LanguageCode.PL_PL => "W archiwum",
+        LanguageCode.DE_DE => "In Archiven",
+        LanguageCode.ES_ES => "En archivos",
         _ => ""
       };
 
       var contractTypesName = language switch
       {
-        LanguageCode.English => "Contract types",
-        LanguageCode.Polish => "Typy umów",
-        LanguageCode.German => "Vertragsarten",
-        LanguageCode.SpanishComVersion => "Tipos de contrato",
+        LanguageCode.EN_US => "Contract types",
+        LanguageCode.PL_PL => "Typy umów",
+        LanguageCode.DE_DE => "Vertragsarten",
+        LanguageCode.ES_ES => "Tipos de contrato",
         _ => ""
       };
 
@@ -149,10 +149,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
       // the same name in German.
       var contractKindsName = language switch
       {
-        LanguageCode.English => "Contract kinds",
-        LanguageCode.Polish => "Rodzaje umów",
-        LanguageCode.German => "Vertragsarten",
-        LanguageCode.SpanishComVersion => "Clases de contrato",
+        LanguageCode.EN_US => "Contract kinds",
+        LanguageCode.PL_PL => "Rodzaje umów",
+        LanguageCode.DE_DE => "Vertragsarten",
+        LanguageCode.ES_ES => "Clases de contrato",
         _ => ""
       };
 
@@ -192,7 +192,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
       // Build attribute definitions
       var kindOfContractAttributeDefinition = AttributeDefinition.CreateSystem(
           context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document,
-          AttributeDataType.Dictionary, AttributeControlType.DropdownList,
+          AttributeDataType.Dictionary, AttributeControlType.SingleSelect,
           SystemAttributeCode.DocumentContractType, "DocumentContractType",
           "Typ umowy", "Contract type", "Vertragstyp", "Tipo de contrato",
           false, true, true, false);
@@ -202,7 +202,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
       var rodzajUmowyAttributeDefinition = AttributeDefinition.CreateSystem(
           context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document,
-          AttributeDataType.Dictionary, AttributeControlType.DropdownList,
+          AttributeDataType.Dictionary, AttributeControlType.SingleSelect,
           SystemAttributeCode.DocumentcontractKind, "DocumentContractKind",
           "Rodzaj umowy", "Contract kind", "Vertragsart", "Tipo de contrato",
           false, true, true, false);
@@ -214,29 +214,29 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
       // and status labels, which use only the user language.
       var attributes = new List<AttributeDefinition>()
       {
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.DropdownList, SystemAttributeCode.DocumentOrganizationalStructure, "DocumentOrganizationalStructure", "Jednostka organizacyjna", "Organizational structure", "Organisatorische Struktur", "Estructura organizativa", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.DropdownList, SystemAttributeCode.DocumentStatus, "DocumentStatus", "Status", "Status", "Status", "Estado", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.DropdownList, SystemAttributeCode.DocumentParentDocument, "DocumentParentDocument", "Referencja do umowy głównej", "Parent document", "Übergeordnetes Dokument", "Documento padre", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Date, AttributeControlType.DatePicker, SystemAttributeCode.DocumentValidFrom, "DocumentValidFrom", "Ważny od", "Valid from", "Gültig ab", "Válido desde", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Date, AttributeControlType.DatePicker, SystemAttributeCode.DocumentValidTo, "DocumentValidTo", "Ważny do", "Valid to", "Gültig bis", "Válido hasta", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Date, AttributeControlType.DatePicker, SystemAttributeCode.DocumentDateOfSignature, "DocumentDateOfSignature", "Data podpisu", "Date of signature", "Datum der Unterschrift", "Fecha de firma", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.TextBox, SystemAttributeCode.DocumentPlaceOfSignature, "DocumentPlaceOfSignature", "Miejsce podpisania/zawarcia(umowy)", "Place of signature", "Ort der Unterschrift", "Lugar de firma", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.DropdownList, SystemAttributeCode.DocumentContractingOrganization, "DocumentContractingOrganization", "Zamawiający", "Contracting organization", "Vertragsorganisation", "Organización contratante", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.DropdownList, SystemAttributeCode.DocumentContractingOrganizationContact, "DocumentContractingOrganizationContact", "Kontakt do zamawiającego", "Contracting organization contact", "Kontakt zur Vertragsorganisation", "Contacto de la organización contratante", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.SingleSelect, SystemAttributeCode.DocumentOrganizationalStructure, "DocumentOrganizationalStructure", "Jednostka organizacyjna", "Organizational structure", "Organisatorische Struktur", "Estructura organizativa", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.SingleSelect, SystemAttributeCode.DocumentStatus, "DocumentStatus", "Status", "Status", "Status", "Estado", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.SingleSelect, SystemAttributeCode.DocumentParentDocument, "DocumentParentDocument", "Referencja do umowy głównej", "Parent document", "Übergeordnetes Dokument", "Documento padre", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.DateTime, AttributeControlType.Date, SystemAttributeCode.DocumentValidFrom, "DocumentValidFrom", "Ważny od", "Valid from", "Gültig ab", "Válido desde", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.DateTime, AttributeControlType.Date, SystemAttributeCode.DocumentValidTo, "DocumentValidTo", "Ważny do", "Valid to", "Gültig bis", "Válido hasta", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.DateTime, AttributeControlType.Date, SystemAttributeCode.DocumentDateOfSignature, "DocumentDateOfSignature", "Data podpisu", "Date of signature", "Datum der Unterschrift", "Fecha de firma", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.SingleLineText, SystemAttributeCode.DocumentPlaceOfSignature, "DocumentPlaceOfSignature", "Miejsce podpisania/zawarcia(umowy)", "Place of signature", "Ort der Unterschrift", "Lugar de firma", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.SingleSelect, SystemAttributeCode.DocumentContractingOrganization, "DocumentContractingOrganization", "Zamawiający", "Contracting organization", "Vertragsorganisation", "Organización contratante", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.SingleSelect, SystemAttributeCode.DocumentContractingOrganizationContact, "DocumentContractingOrganizationContact", "Kontakt do zamawiającego", "Contracting organization contact", "Kontakt zur Vertragsorganisation", "Contacto de la organización contratante", false, true, true, false),
         AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.MultiSelect, SystemAttributeCode.DocumentContractorOrganization, "DocumentContractorOrganization", "Wykonawca", "Contractor organization", "Auftragnehmerorganisation", "Organización contratista", false, true, true, false),
         AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.MultiSelect, SystemAttributeCode.DocumentContractorOrganizationContact, "DocumentContractorOrganizationContact", "Kontakt do wykonawcy", "Contractor organization contact", "Kontakt zur Vertragsorganisation", "Contacto de la organización contratista", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.TextArea, SystemAttributeCode.DocumentSubject, "DocumentSubject", "Przedmiot umowy", "Subject", "Thema", "Asunto", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.MultiLineText, SystemAttributeCode.DocumentSubject, "DocumentSubject", "Przedmiot umowy", "Subject", "Thema", "Asunto", false, true, true, false),
         AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Currency, AttributeControlType.MultiValueTextBox, SystemAttributeCode.DocumentNetValue, "DocumentNetValue", "Wartość Netto", "Net value", "Nettowert", "Valor neto", false, true, true, false),
         AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Currency, AttributeControlType.MultiValueTextBox, SystemAttributeCode.DocumentGrossValue, "DocumentGrossValue", "Wartość Brutto", "Gross value", "Bruttowert", "Valor bruto", false, true, true, false),
         AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Entity, AttributeControlType.MultiSelect, SystemAttributeCode.DocumentPersons, "DocumentPersons", "Powiązane osoby", "Persons", "Personen", "Personas", false, true, true, false),
         kindOfContractAttributeDefinition,
         rodzajUmowyAttributeDefinition,
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.TextArea, SystemAttributeCode.DocumentContractInfoExpiry, "DocumentContractInfoExpiry", "Informacje o wygaśnięciu", "Expiry information", "Ablaufinformationen", "Información sobre expiración", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.TextArea, SystemAttributeCode.DocumentContractInfoChange, "DocumentContractInfoChange", "Informacje o zmianie umowy", "Information about change of contract", "Informationen zur Vertragsänderung", "Información sobre cambio de contrato", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.TextArea, SystemAttributeCode.DocumentContractInfoWithdrawal, "DocumentContractInfoWithdrawal", "Informacje o odstąpieniu", "Information on withdrawal", "Informationen zum Widerruf", "Información sobre desistimiento", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.TextArea, SystemAttributeCode.DocumentContractInfoTermination, "DocumentContractInfoTermination", "Informacje o wypowiedzeniu", "Information of termination", "Informationen zur Kündigung", "Información sobre terminación", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.TextArea, SystemAttributeCode.DocumentContractInfoCoFinancing, "DocumentContractInfoCoFinancing", "Informacje o źródłach i wysokości współfinansowania", "Information on sources and amount of co-financing", "Informationen zu Quellen und Höhe der Kofinanzierung", "Información sobre fuentes y monto de cofinanciación", false, true, true, false),
-        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.TextArea, SystemAttributeCode.DocumentContractInfoTerminationWithConsent, "DocumentContractInfoTerminationWithConsent", "Informacje o rozwiązaniu za zgodą stron", "Information on termination with consent of parties", "Informationen zur Kündigung mit Zustimmung der Parteien", "Información sobre terminación con consentimiento de las partes", false, true, true, false)
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.MultiLineText, SystemAttributeCode.DocumentContractInfoExpiry, "DocumentContractInfoExpiry", "Informacje o wygaśnięciu", "Expiry information", "Ablaufinformationen", "Información sobre expiración", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.MultiLineText, SystemAttributeCode.DocumentContractInfoChange, "DocumentContractInfoChange", "Informacje o zmianie umowy", "Information about change of contract", "Informationen zur Vertragsänderung", "Información sobre cambio de contrato", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.MultiLineText, SystemAttributeCode.DocumentContractInfoWithdrawal, "DocumentContractInfoWithdrawal", "Informacje o odstąpieniu", "Information on withdrawal", "Informationen zum Widerruf", "Información sobre desistimiento", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.MultiLineText, SystemAttributeCode.DocumentContractInfoTermination, "DocumentContractInfoTermination", "Informacje o wypowiedzeniu", "Information of termination", "Informationen zur Kündigung", "Información sobre terminación", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.MultiLineText, SystemAttributeCode.DocumentContractInfoCoFinancing, "DocumentContractInfoCoFinancing", "Informacje o źródłach i wysokości współfinansowania", "Information on sources and amount of co-financing", "Informationen zu Quellen und Höhe der Kofinanzierung", "Información sobre fuentes y monto de cofinanciación", false, true, true, false),
+        AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.MultiLineText, SystemAttributeCode.DocumentContractInfoTerminationWithConsent, "DocumentContractInfoTerminationWithConsent", "Informacje o rozwiązaniu za zgodą stron", "Information on termination with consent of parties", "Informationen zur Kündigung mit Zustimmung der Parteien", "Información sobre terminación con consentimiento de las partes", false, true, true, false)
       };
 
       // Save

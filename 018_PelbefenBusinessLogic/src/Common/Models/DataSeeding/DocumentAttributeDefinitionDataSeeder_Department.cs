@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
            MHModule.CMDB,
            BusinessObjectType.Document,
            AttributeDataType.Dictionary,
-           AttributeControlType.DropdownList,
+           AttributeControlType.SingleSelect,
            SystemAttributeCode.DocumentDepartment,
            "DocumentDepartment",
            "Dział",

@@ -17,7 +17,7 @@ public class DocumentColorAttributeDataSeeder: IDataSeeder
                 dralaDexId: context.DralaDexId,
                 ModuleCode: MHModule.CMDB,
                 BusinessObjectType: BusinessObjectType.BusinessObject,
-                DataType: AttributeDataType.Number,
+                DataType: AttributeDataType.Numeric,
                 ControlType: AttributeControlType.NumericTextBox,
                 systemAttributeCode: SystemAttributeCode.DocumentColor,
                 Name: "DocumentColor",

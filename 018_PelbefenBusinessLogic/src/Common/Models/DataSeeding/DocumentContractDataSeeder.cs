@@ -29,16 +29,16 @@ public class DocumentContractDataSeeder : IDataSeeder
         var menus = new { 
             name = context.UserLanguage switch
             {
-			    LanguageCode.EN => "Contract",
-                LanguageCode.PL => "Umowa",
-                LanguageCode.DE => "Vertrag",
+			    LanguageCode.EN_US => "Contract",
+                LanguageCode.PL_PL => "Umowa",
+                LanguageCode.DE_DE => "Vertrag",
                 _ => ""
             }, 
             description = context.UserLanguage switch
             {
-			    LanguageCode.EN => "Default document form of 'Contract' type",
-                LanguageCode.PL => "Domyślny formularz dokumentu typu 'Umowa'",
-                LanguageCode.DE => "Standarddokumentformular des Typs 'Vertrag'",
+			    LanguageCode.EN_US => "Default document form of 'Contract' type",
+                LanguageCode.PL_PL => "Domyślny formularz dokumentu typu 'Umowa'",
+                LanguageCode.DE_DE => "Standarddokumentformular des Typs 'Vertrag'",
                 _ => ""
             }
         };

@@ -20,7 +20,7 @@ public class DocumentDashboardDataSeeder : IDataSeeder
     public async Task SeedDataAsync(DAOContext context)
     {
         //Remove the default flag from the existing default dashboards
-        var existingDashboards = (await context.DashboardRepository.GetAllForModule(MHModule.Documents, new DataQuery())).Data;
+        var existingDashboards = (await context.DashboardRepository.GetAllForModule(MHModule.DocumentManagement, new DataQuery())).Data;
         // Each existing dashboard is edited in place; nothing is deleted, so earlier dashboards
         // remain but lose their system type code.
         foreach (var dashboard in existingDashboards)
@@ -58,7 +58,7 @@ public class DocumentDashboardDataSeeder : IDataSeeder
             IsAgent = true,
             IsUser = false,
             Widgets = new List<DashboardWidget>(),
-            Module = MHModule.Documents,
+            Module = MHModule.DocumentManagement,
             DefaultCode = Guid.NewGuid()
         };
     }

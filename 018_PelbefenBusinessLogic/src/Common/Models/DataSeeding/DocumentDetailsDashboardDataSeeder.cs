@@ -92,7 +92,7 @@ public class DocumentDetailsDashboardDataSeeder : IDataSeeder
             IsAgent = true,
             IsUser = false,
             Widgets = new List<DashboardWidget>(),
-            Module = MHModule.Documents,
+            Module = MHModule.DocumentManagement,
             SystemTypeCode = typeCode,
             UserIdentityId = null
         };

@@ -19,7 +19,7 @@ internal class DocumentDetailsDashboardDataSeeder2 : IDataSeeder
 {
     public async Task SeedDataAsync(DAOContext context)
     {
-        var dashboards = (await context.DashboardRepository.GetAllForAgent(MHModule.Documents, null, new DataQuery())).Data.ToList();
+        var dashboards = (await context.DashboardRepository.GetAllForAgent(MHModule.DocumentManagement, null, new DataQuery())).Data.ToList();
         foreach (var dashboard in dashboards)
         {
             // Only default dashboards with no system type code and no owning user are changed; all

@@ -20,7 +20,7 @@ public class DocumentProcessingActivitiyAttributeDataSeeder : IDataSeeder
         // parameters of CreateSystem.
         var attribute = AttributeDefinition.CreateSystem(
             context.DralaDexId,
-            MHModule.Documents,
+            MHModule.DocumentManagement,
             BusinessObjectType.Document,
             AttributeDataType.CodeList,
             AttributeControlType.MultiCheckCodeList,

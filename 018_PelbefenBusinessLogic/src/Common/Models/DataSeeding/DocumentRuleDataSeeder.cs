@@ -20,9 +20,9 @@ public class DocumentRuleDataSeeder : IDataSeeder
 
         // Any language other than English, Polish or German leaves the name as an empty string.
         string transl1 = "";
-        if (lang == LanguageCode.English) { transl1 = "Registering a new document"; } //en
-        else if (lang == LanguageCode.Polish) { transl1 = "Rejestracja nowego dokumentu"; } // pl
-        else if (lang == LanguageCode.German) { transl1 = "Registrierung eines neuen Dokuments"; } // ge
+        if (lang == LanguageCode.EN_US) { transl1 = "Registering a new document"; } //en
+        else if (lang == LanguageCode.PL_PL) { transl1 = "Rejestracja nowego dokumentu"; } // pl
+        else if (lang == LanguageCode.DE_DE) { transl1 = "Registrierung eines neuen Dokuments"; } // ge
 
         // Both new permission trees hang under the Dashboards permission, which must already exist
         // or the Id lookup throws a null reference.

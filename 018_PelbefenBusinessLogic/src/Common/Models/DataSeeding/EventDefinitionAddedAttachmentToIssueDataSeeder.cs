@@ -18,18 +18,18 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Stays empty when the language is not EN, PL or DE.
             var name = string.Empty;
 
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
                 name = "Adding attachment to ticket";
 
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
                 name = "Dodanie załącznika do zgłoszenia";
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
                 name = "Anhang zum Ticket hinzufügen";
 
 
             // No existence check here, so every run adds another definition with this event type.
-            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.ADDED_ATTACHMENT_TO_ISUUE, MHModule.mCore, BusinessObjectType.Any, name);
+            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.ADDED_ATTACHMENT_TO_ISUUE, MHModule.HelpDesk, BusinessObjectType.Any, name);
 
             await context.EventDefinitionRepository.AddAsync(eventDefinition);
             await context.CommitAsync();

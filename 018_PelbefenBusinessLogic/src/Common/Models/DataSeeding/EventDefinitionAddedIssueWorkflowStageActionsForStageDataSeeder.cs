@@ -16,20 +16,20 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Left empty for a language other than EN, PL or DE.
             var name = string.Empty;
 
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
                 name = "Added all workflow stage actions for stage";
 
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
                 name = "Dodano wszystkie akcje etapu obiegu dla etapu";
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
                 name = "Alle Workflow‑Phasenaktionen für Stufe hinzugefügt";
 
             // Only this event code is checked, so a matching definition under any name skips the
             // insert.
             if (!await context.EventDefinitionRepository.ExistsByCode((int)EventType.ADDED_ISSUE_WORKFLOWSTAGEACTIONS_FOR_STAGE))
             {
-                var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.ADDED_ISSUE_WORKFLOWSTAGEACTIONS_FOR_STAGE, MHModule.mCore, BusinessObjectType.Any, name);
+                var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.ADDED_ISSUE_WORKFLOWSTAGEACTIONS_FOR_STAGE, MHModule.HelpDesk, BusinessObjectType.Any, name);
                 await context.EventDefinitionRepository.AddAsync(eventDefinition);
                 await context.CommitAsync();
             }

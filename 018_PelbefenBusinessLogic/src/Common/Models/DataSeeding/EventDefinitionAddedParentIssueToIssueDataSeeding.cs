@@ -16,18 +16,18 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             var name = string.Empty;
 
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
                 name = "Adding parent ticket to ticket";
 
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
                 name = "Dodanie zgłoszenia nadrzędnego do zgłoszenia";
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
                 name = "Hinzufügen des übergeordneten Tickets zum Ticket";
 
 
             // Added unconditionally, so each run adds another definition.
-            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.ADDED_PARENT_ISSUE_TO_ISUUE, MHModule.mCore, BusinessObjectType.Any, name);
+            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.ADDED_PARENT_ISSUE_TO_ISUUE, MHModule.HelpDesk, BusinessObjectType.Any, name);
 
             await context.EventDefinitionRepository.AddAsync(eventDefinition);
             await context.CommitAsync();

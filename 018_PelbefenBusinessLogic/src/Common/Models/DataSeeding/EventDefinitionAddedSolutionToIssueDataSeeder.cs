@@ -16,18 +16,18 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             var name = string.Empty;
 
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
                 name = "Adding solution to ticket";
 
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
                 name = "Dodanie rozwiązania do zgłoszenia";
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
                 name = "Lösung zum Ticket hinzufügen";
 
            
             // No existence check, so reruns add duplicates.
-            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.ADDED_SOLUTION_TO_ISUUE, MHModule.mCore, BusinessObjectType.Any, name);
+            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.ADDED_SOLUTION_TO_ISUUE, MHModule.HelpDesk, BusinessObjectType.Any, name);
 
             await context.EventDefinitionRepository.AddAsync(eventDefinition);
             await context.CommitAsync();

@@ -16,17 +16,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             var name = string.Empty;
 
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
                 name = "Adding sub-ticket to ticket";
 
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
                 name = "Dodanie pod zgłoszenia do zgłoszenia";
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
                 name = "Hinzufügen einer Serviceanfrage zum Ticket";
 
             // The local function is declared below its call, which C# allows.
-            await context.EventDefinitionRepository.AddAsync(New((int)EventType.ADDED_SUB_ISSUE_TO_ISUUE, (int)MHModule.mCore, name));
+            await context.EventDefinitionRepository.AddAsync(New((int)EventType.ADDED_SUB_ISSUE_TO_ISUUE, (int)MHModule.HelpDesk, name));
             await context.CommitAsync();
 
             // BusinessObject is set to Any here; Id and DralaDexId come from the context, and

@@ -16,16 +16,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             var name = string.Empty;
 
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
                 name = "Adding task to ticket";
 
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
                 name = "Dodanie zadania do zgłoszenia";
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
                 name = "Aufgabe zum Ticket hinzufügen";
 
-            await context.EventDefinitionRepository.AddAsync(New((int)EventType.ADDED_TASK_TO_ISUUE, (int)MHModule.mCore, name));
+            await context.EventDefinitionRepository.AddAsync(New((int)EventType.ADDED_TASK_TO_ISUUE, (int)MHModule.HelpDesk, name));
             await context.CommitAsync();
 
             // Unlike the sub-ticket seeder, BusinessObject is not set, so it keeps the entity's

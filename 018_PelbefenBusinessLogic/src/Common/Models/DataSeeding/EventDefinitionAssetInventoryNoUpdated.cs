@@ -15,11 +15,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // Any language other than EN, PL or DE gives an empty name.
-            var name = context.UserLanguage == LanguageCode.EN ? "Updating the asset inventory number"
-                     : context.UserLanguage == LanguageCode.PL ? "Aktualizacja numeru inwentaryzacyjnego zasobu"
-                     : context.UserLanguage == LanguageCode.DE ? "Aktualisierung der Anlageninventarnummer" : "";
+            var name = context.UserLanguage == LanguageCode.EN_US ? "Updating the asset inventory number"
+                     : context.UserLanguage == LanguageCode.PL_PL ? "Aktualizacja numeru inwentaryzacyjnego zasobu"
+                     : context.UserLanguage == LanguageCode.DE_DE ? "Aktualisierung der Anlageninventarnummer" : "";
          
-            await context.EventDefinitionRepository.AddAsync(New((int)EventType.UPDATED_ASSET_INVENTORY_NUMBER, (int)MHModule.mCiCoS, name));
+            await context.EventDefinitionRepository.AddAsync(New((int)EventType.UPDATED_ASSET_INVENTORY_NUMBER, (int)MHModule.AssetManagement, name));
             await context.CommitAsync();
 
             // BusinessObject keeps the entity default; the event is added on every run without a

@@ -16,17 +16,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             var name = string.Empty;
 
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
                 name = "Asset receipt confirmation";
             
-            if(context.UserLanguage == LanguageCode.PL)
+            if(context.UserLanguage == LanguageCode.PL_PL)
                 name = "Potwierdzenie otrzymania zasobów";
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
                 name = "Bestätigung des Anlagenerhalts";
 
             // Added without an existence check, so reruns add duplicates.
-            await context.EventDefinitionRepository.AddAsync(New((int)EventType.ASSET_RECIEPT_CONFIRMATION, (int)MHModule.mCiCoS, name));
+            await context.EventDefinitionRepository.AddAsync(New((int)EventType.ASSET_RECIEPT_CONFIRMATION, (int)MHModule.AssetManagement, name));
             await context.CommitAsync();
 
             EventDefinition New(int eventCode, int module, string name) => new EventDefinition()

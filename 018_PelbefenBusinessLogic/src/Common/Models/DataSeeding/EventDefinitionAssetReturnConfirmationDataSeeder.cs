@@ -17,20 +17,20 @@ public class EventDefinitionAssetReturnConfirmationDataSeeder  : IDataSeeder
 
         // The three checks are independent, so a language other than en, pl or de leaves the name
         // as an empty string.
-        if (context.UserLanguage == LanguageCode.en)
+        if (context.UserLanguage == LanguageCode.EN_US)
         {
             eventDefinitionNameMessage = "Asset return confirmation";
         }
-        if (context.UserLanguage == LanguageCode.pl)
+        if (context.UserLanguage == LanguageCode.PL_PL)
         {
             eventDefinitionNameMessage = "Potwierdzenie zwrotu zasobów";
         }
-        if (context.UserLanguage == LanguageCode.de)
+        if (context.UserLanguage == LanguageCode.DE_DE)
         {
             eventDefinitionNameMessage = "Bestätigung der Vermögensrückgabe";
         }
 
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ASSET_RETURN_CONFIRMATION, MHModule.Assets, eventDefinitionNameMessage, BusinessObjectType.Asset));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ASSET_RETURN_CONFIRMATION, MHModule.AssetManagement, eventDefinitionNameMessage, BusinessObjectType.Asset));
 
         // Nothing is written to the store until this commit, so a failure before it leaves no
         // definition behind.

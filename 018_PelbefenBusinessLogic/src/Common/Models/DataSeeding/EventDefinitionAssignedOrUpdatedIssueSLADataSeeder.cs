@@ -20,21 +20,21 @@ public class EventDefinitionAssignedOrUpdatedIssueSLADataSeeder  : IDataSeeder
 
         // The else-if chain applies at most one language; any other language leaves all four names
         // empty while the rows are still added.
-        if (context.UserLanguage == LanguageCode.en)
+        if (context.UserLanguage == LanguageCode.EN_US)
         {
             assignedSLAOnResponseNameMessage = "Assigning SLA on response to ticket";
             assignedSLAOnResolution_Name = "Assigning SLA on resolution to ticket";
             updatedSLAOnResponse_Name = "Update SLA on response to ticket";
             updatedSLAOnResolution_Name = "Update SLA on resolution to ticket";
         }
-        else if (context.UserLanguage == LanguageCode.pl)
+        else if (context.UserLanguage == LanguageCode.PL_PL)
         {
             assignedSLAOnResponseNameMessage = "Przypisanie SLA na odpowiedź do zgłoszenia";
             assignedSLAOnResolution_Name = "Przypisanie SLA na rozwiązanie do zgłoszenia";
             updatedSLAOnResponse_Name = "Aktualizacja SLA na odpowiedź w zgłoszeniu";
             updatedSLAOnResolution_Name = "Aktualizacja SLA na rozwiązanie w zgłoszeniu";
         }
-        else if (context.UserLanguage == LanguageCode.de)
+        else if (context.UserLanguage == LanguageCode.DE_DE)
         {
             assignedSLAOnResponseNameMessage = "Zuweisen eines SLA bei der Antwort auf ein Ticket";
             assignedSLAOnResolution_Name = "Zuweisen eines SLA zur Lösung eines Tickets";

@@ -17,13 +17,13 @@ public class EventDefinitionAssigningAssetToIssueDataSeeder  : IDataSeeder
         var eventDefinitionNameMessage = "Assigning an asset to a ticket";
         var left_Name = "Removing assignment an asset from a ticket";
 
-        if (context.UserLanguage == LanguageCode.pl)
+        if (context.UserLanguage == LanguageCode.PL_PL)
         {            
             eventDefinitionNameMessage = "Przypisanie zasobu do zgłoszenia";
             left_Name = "Usunięcie przypisania zasobu ze zgłoszenia";
         }
 
-        if (context.UserLanguage == LanguageCode.de)
+        if (context.UserLanguage == LanguageCode.DE_DE)
         {            
             eventDefinitionNameMessage = "Zuordnen einer Ressource zu einer Serviceanfrage";
             left_Name = "Entfernen einer Ressourcenzuordnung aus einer Serviceanfrage";

@@ -15,17 +15,17 @@ public class EventDefinitionBeforeRegisteredNewIssueDataSeeder  : IDataSeeder
         string eventDefinitionNameMessage = "";
 
         // For a language other than en, pl or de the name stays an empty string.
-        if (context.UserLanguage == LanguageCode.en) 
+        if (context.UserLanguage == LanguageCode.EN_US) 
         {
             eventDefinitionNameMessage = "Before registering a new ticket";
         }
 
-        if (context.UserLanguage == LanguageCode.pl) 
+        if (context.UserLanguage == LanguageCode.PL_PL) 
         {
             eventDefinitionNameMessage = "Przed zarejestrowaniem nowego zgłoszenia";
         }
 
-        if (context.UserLanguage == LanguageCode.de) 
+        if (context.UserLanguage == LanguageCode.DE_DE) 
         {
             eventDefinitionNameMessage = "Bevor Sie eine neue Aufgabe registrieren";
         }

@@ -17,9 +17,9 @@ class EventDefinitionDataSeeder : IDataSeeder
         // every matching block runs; an unlisted language leaves all names empty.
         LanguageCode languageCode = context.UserLanguage;
 
-        LanguageCode eng = LanguageCode.en;
-        LanguageCode pl = LanguageCode.pl;
-        LanguageCode de = LanguageCode.de;
+        LanguageCode eng = LanguageCode.EN_US;
+        LanguageCode pl = LanguageCode.PL_PL;
+        LanguageCode de = LanguageCode.DE_DE;
 
         // The variable names transl2 to transl26 are tied to event codes only by position in the
         // AddAsync calls below. Inserting or removing a translation means editing all three
@@ -170,8 +170,8 @@ class EventDefinitionDataSeeder : IDataSeeder
                 await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.END_TIME_TRACKING, MHModule.None, transl22));
                 // Asset registration is tagged with the Assets module and mobile agent
                 // registration with MobileApp; every other event here uses MHModule.None.
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ASSET_NEW_REGISTER, MHModule.Assets, transl23));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.MOBILE_AGENT_NEW_REGISTER, MHModule.MobileApp, transl24));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ASSET_NEW_REGISTER, MHModule.AssetManagement, transl23));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.MOBILE_AGENT_NEW_REGISTER, MHModule.MobileDeviceManagement, transl24));
 
                 await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.SERVICE_NEW_REGISTER, MHModule.None, transl25));
                 // transl26 reads as registering a reservation while the code is TASK_NEW_REGISTER;

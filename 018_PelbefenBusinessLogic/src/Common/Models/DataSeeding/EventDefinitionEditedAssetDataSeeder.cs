@@ -15,22 +15,22 @@ public class EventDefinitionEditedAssetDataSeeder  : IDataSeeder
         string eventDefinitionNameMessage = string.Empty;
 
         // The checks are independent ifs, so any other language yields an empty name.
-        if (context.UserLanguage == LanguageCode.en)
+        if (context.UserLanguage == LanguageCode.EN_US)
         {
             eventDefinitionNameMessage = "Editing asset data";
         }
-        if (context.UserLanguage == LanguageCode.pl)
+        if (context.UserLanguage == LanguageCode.PL_PL)
         {
             eventDefinitionNameMessage = "Edycja danych zasobu";
         }
-        if (context.UserLanguage == LanguageCode.de)
+        if (context.UserLanguage == LanguageCode.DE_DE)
         {
             eventDefinitionNameMessage = "Bearbeiten von Asset-Daten";
         }
 
         // The business object is passed as the raw int 1 here, whereas other seeders pass a
         // BusinessObjectType cast; changing the factory type means updating this literal.
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ASSET_EDITED, MHModule.Assets, eventDefinitionNameMessage, 1));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ASSET_EDITED, MHModule.AssetManagement, eventDefinitionNameMessage, 1));
         
         await context.CommitAsync();        
 

@@ -18,17 +18,17 @@ public class EventDefinitionFilledIssueQuestionnaireDataSeeder  : IDataSeeder
 
         string eventDefinitionNameMessage = "";
 
-        if (languageCode == LanguageCode.en) 
+        if (languageCode == LanguageCode.EN_US) 
         {
             eventDefinitionNameMessage = "Filling out a ticket survey";
         }
 
-        if (languageCode == LanguageCode.pl) 
+        if (languageCode == LanguageCode.PL_PL) 
         {
             eventDefinitionNameMessage = "Wypełnienie ankiety zgłoszenia";
         }
 
-        if (languageCode == LanguageCode.de) 
+        if (languageCode == LanguageCode.DE_DE) 
         {
             eventDefinitionNameMessage = "Ausfüllen einer Ausgabenumfrage";
         }

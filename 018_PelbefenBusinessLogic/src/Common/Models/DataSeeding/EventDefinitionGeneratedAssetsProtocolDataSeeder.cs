@@ -15,20 +15,20 @@ public class EventDefinitionGeneratedAssetsProtocolDataSeeder  : IDataSeeder
         string eventDefinitionNameMessage = string.Empty;
 
         // This else-if chain picks at most one language; any other language gives an empty name.
-        if (context.UserLanguage == LanguageCode.en)
+        if (context.UserLanguage == LanguageCode.EN_US)
         {
             eventDefinitionNameMessage = "Assets protocol generation";
         }
-        else if (context.UserLanguage == LanguageCode.pl)
+        else if (context.UserLanguage == LanguageCode.PL_PL)
         {
             eventDefinitionNameMessage = "Wygenerowanie protokołu zasobów";
         }
-        else if (context.UserLanguage == LanguageCode.de)
+        else if (context.UserLanguage == LanguageCode.DE_DE)
         {
             eventDefinitionNameMessage = "Erzeugen eines Ressourcenprotokolls";
         }
 
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ASSETS_PROTOCOL_GENERATED, MHModule.Assets, eventDefinitionNameMessage));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ASSETS_PROTOCOL_GENERATED, MHModule.AssetManagement, eventDefinitionNameMessage));
 
         // The row is only persisted once this commit completes.
         await context.CommitAsync();        

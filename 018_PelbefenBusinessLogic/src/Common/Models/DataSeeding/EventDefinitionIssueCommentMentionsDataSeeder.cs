@@ -18,15 +18,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Stays empty when the user language is anything other than EN, PL or DE, so the row
             // is then added with an empty name.
             string name = string.Empty;
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 name = "Mentioning person in ticket comment";
             }
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 name = "Wzmiankowanie osoby w komentarzu zgłoszenia";
             }
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 name = "Erwähnung einer Person im Ticketkommentar";
             }

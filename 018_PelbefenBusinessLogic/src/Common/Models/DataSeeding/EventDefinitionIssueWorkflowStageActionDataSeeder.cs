@@ -10,7 +10,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
     /// <summary>
     /// Seeds two event definitions, one for an enqueued workflow stage action and one for a
-    /// processed one, both in MHModule.Unknown.
+    /// processed one, both in MHModule.None.
     /// </summary>
     public class EventDefinitionIssueWorkflowStageActionDataSeeder : IDataSeeder
     {
@@ -19,19 +19,19 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Both names stay empty for any language other than EN, PL or DE.
             string name = "";
             string processedIssueWorkflowStageActionEventName = "";
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 name = "Added new workflow stage action to invoke";
                 processedIssueWorkflowStageActionEventName = "Processed workflow stage action";
             }
 
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 name = "Dodano nową akcję etapu obiegu do wykonania";
                 processedIssueWorkflowStageActionEventName = "Wykonano akcję etapu obiegu";
             }
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 name = "Neue Workflow-Phasenaktion zum Aufrufen hinzugefügt";
                 processedIssueWorkflowStageActionEventName = "Verarbeitete Workflow-Phasenaktion";
@@ -39,8 +39,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The two rows are only added here, with no CommitAsync in this seeder, so they are
             // stored only when the context is committed elsewhere.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.EnqueuedIssueWorkflowStageAction, (int)MHModule.Unknown, name, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.ProcessedIssueWorkflowStageAction, (int)MHModule.Unknown, processedIssueWorkflowStageActionEventName, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.EnqueuedIssueWorkflowStageAction, (int)MHModule.None, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.ProcessedIssueWorkflowStageAction, (int)MHModule.None, processedIssueWorkflowStageActionEventName, context));
         }
 
         /// <summary>

@@ -17,15 +17,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Stays empty for any language other than EN, PL or DE.
             string name = string.Empty;
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 name = "Manually added workflow stage actions";
             }
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 name = "Ręcznie dodano akcje etapu obiegu";
             }
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 name = "Stufenaktionen des Workflows wurden manuell hinzugefügt";
             }
@@ -39,8 +39,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 var eventDefinition = EventDefinition.CreateSystem(
                     dralaDexId: context.DralaDexId,
                     code: EventType.ManuallyleAddedIssueWorkflowStageAction,
-                    module: MHModule.Unknown,
-                    businessObject: BusinessObjectType.Unknown,
+                    module: MHModule.None,
+                    businessObject: BusinessObjectType.None,
                     name: name,
                     description: string.Empty
                 );

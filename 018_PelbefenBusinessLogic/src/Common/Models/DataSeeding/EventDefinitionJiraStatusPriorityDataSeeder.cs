@@ -20,13 +20,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             string issueStatus = "Updated JIRA issue status";
             string priority = "Updated JIRA issue priority";
 
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 issueStatus = "Aktualizacja statusu zgłoszenia JIRA";
                 priority = "Aktualizacja priorytetu zgłoszenia JIRA";
             }
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 issueStatus = "Aktualisierter JIRA-Problemstatus";
                 priority = "Aktualisierte Priorität des JIRA-Tickets";
@@ -38,16 +38,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 EventDefinition.CreateSystem(
                     dralaDexId: context.DralaDexId,
                     code: EventType.UpdatedJiraStatus,
-                    module: MHModule.Unknown,
-                    businessObject: BusinessObjectType.Unknown,
+                    module: MHModule.None,
+                    businessObject: BusinessObjectType.None,
                     name: issueStatus,
                     description: ""
                 ),
                 EventDefinition.CreateSystem(
                     dralaDexId: context.DralaDexId,
                     code: EventType.UpdatedJiraPriority,
-                    module: MHModule.Unknown,
-                    businessObject: BusinessObjectType.Unknown,
+                    module: MHModule.None,
+                    businessObject: BusinessObjectType.None,
                     name: priority,
                     description: ""
                 )

@@ -10,7 +10,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
     /// <summary>
     /// Seeds four knowledge base event definitions: post status update, like, dislike and adding a
-    /// new article, all tied to BusinessObjectType.KnowledgeBase.
+    /// new article, all tied to BusinessObjectType.KnowledgeBasePost.
     /// </summary>
     public class EventDefinitionKnowledgeBasePostStatusUpdateDataSeeder : IDataSeeder
     {
@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Every definition in this seeder uses the same module, so this constant sets all
             // four.
-            const MHModule MODULE = MHModule.Unknown;
+            const MHModule MODULE = MHModule.None;
 
             // All four names stay empty for any language other than EN, PL or DE.
             string name = string.Empty;
@@ -28,64 +28,64 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The names are filled by four separate language checks, one per event, so a new
             // language has to be added to each of them.
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 name = "Knowledgebase post status update";
             }
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 name = "Aktualizacja statusu artykułu";
             }
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 name = "Wissensdatenbank-Beitragsstatusaktualisierung";
             }
 
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 nameLike = "Knowledgebase post like";
             }
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 nameLike = "Polubienie artykułu";
             }
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 nameLike = "Wissensdatenbank-Beitrag gefällt mir";
             }
 
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 nameDislike = "Knowledgebase post dislike";
             }
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 nameDislike = "Niepolubienie artykułu";
             }
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 nameDislike = "Abneigung gegen Wissensdatenbank-Beiträge";
             }
 
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 nameAddNewArticle = "Addeding a new article";
             }
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 nameAddNewArticle = "Dodanie nowego artykułu";
             }
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 nameAddNewArticle = "Hinzufügen eines neuen Artikels";
             }
 
             // Codes come from EventType and are cast to int, because this local factory takes raw
             // integers for code, module and business object.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgebasePostStatusUpdated, (int)MODULE, (int)BusinessObjectType.KnowledgeBase, name, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.PostLike, (int)MODULE, (int)BusinessObjectType.KnowledgeBase, nameLike, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.PostDislike, (int)MODULE, (int)BusinessObjectType.KnowledgeBase, nameDislike, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.PostAdd, (int)MODULE, (int)BusinessObjectType.KnowledgeBase, nameAddNewArticle, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgebasePostStatusUpdated, (int)MODULE, (int)BusinessObjectType.KnowledgeBasePost, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.PostLike, (int)MODULE, (int)BusinessObjectType.KnowledgeBasePost, nameLike, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.PostDislike, (int)MODULE, (int)BusinessObjectType.KnowledgeBasePost, nameDislike, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.PostAdd, (int)MODULE, (int)BusinessObjectType.KnowledgeBasePost, nameAddNewArticle, context));
             // The four adds are stored by this one commit, and nothing checks for existing codes,
             // so a rerun duplicates them.
             await context.CommitAsync();

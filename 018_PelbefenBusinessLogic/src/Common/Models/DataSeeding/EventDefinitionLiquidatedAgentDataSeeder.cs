@@ -17,21 +17,21 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Stays empty for any language other than EN, PL or DE.
             string name = string.Empty;
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 name = "Desktop agent liquidation";
             }
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 name = "Likwidacja agenta Desktop";
             }
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 name = "Desktop-Agent-Liquidation";
             }
             // No existence check is made, so every run adds another row with this code under a new
             // Guid.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.LiquidatedDesktopAgent, (int)MHModule.Support, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.LiquidatedDesktopAgent, (int)MHModule.HelpDesk, name, context));
             // Commits right away, so the definition is stored even if later seeders fail.
             await context.CommitAsync();
         }

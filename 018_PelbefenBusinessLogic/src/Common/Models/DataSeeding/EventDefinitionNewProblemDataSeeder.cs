@@ -9,7 +9,7 @@ using Pelbefen.Shared.Events;
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
     /// <summary>
-    /// Seeds the event definition for registering a new problem, in MHModule.Unknown.
+    /// Seeds the event definition for registering a new problem, in MHModule.None.
     /// </summary>
     public class EventDefinitionNewProblemDataSeeder : IDataSeeder
     {
@@ -17,23 +17,23 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Stays empty for any language other than EN, PL or DE.
             string name = "";
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 name = "Registering a new problem";
             }
 
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 name = "Rejestracja nowego problemu";
             }
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 name = "Registrierung eines neuen Problems";
             }
 
             // No check for an existing code is made here, so a rerun adds a duplicate definition.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.NewProblemReported, (int)MHModule.Unknown, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.NewProblemReported, (int)MHModule.None, name, context));
             // This seeder commits its own row right after adding it.
             await context.CommitAsync();
         }

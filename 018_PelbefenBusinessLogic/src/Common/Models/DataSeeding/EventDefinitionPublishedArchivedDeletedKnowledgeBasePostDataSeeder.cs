@@ -10,7 +10,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
     /// <summary>
     /// Seeds the published and archived knowledge base post definitions, tied to
-    /// BusinessObjectType.KnowledgeBase, and also covers ES.
+    /// BusinessObjectType.KnowledgeBasePost, and also covers ES.
     /// </summary>
     public class EventDefinitionPublishedArchivedDeletedKnowledgeBasePostDataSeeder : IDataSeeder
     {
@@ -20,23 +20,23 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Both names stay empty for any language other than EN, PL, DE or ES.
             string name = string.Empty;
             string archivedKbPost = string.Empty;
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 name = "Published knowledgebase post";
                 archivedKbPost = "Archived knowledgebase post";
             }
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 name = "Publikacja artykułu";
                 archivedKbPost = "Archiwizacja artykułu";
             }
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 name = "Veröffentlichter Wissensdatenbankbeitrag";
                 archivedKbPost = "Archivierter Wissensdatenbank-Post";
             }
             // ES is filled only here; the other knowledge base seeder leaves ES names empty.
-            if (context.UserLanguage == LanguageCode.ES)
+            if (context.UserLanguage == LanguageCode.ES_ES)
             {
                 name = "Publicación del artículo";
                 archivedKbPost = "Archivación del artículo";
@@ -44,8 +44,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The published and archived rows go in one commit, and no existence check is made, so
             // a rerun duplicates both.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgebasePostPublished, (int)MHModule.Unknown, (int)BusinessObjectType.KnowledgeBase, name, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgebasePostArchived, (int)MHModule.Unknown, (int)BusinessObjectType.KnowledgeBase, archivedKbPost, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgebasePostPublished, (int)MHModule.None, (int)BusinessObjectType.KnowledgeBasePost, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgebasePostArchived, (int)MHModule.None, (int)BusinessObjectType.KnowledgeBasePost, archivedKbPost, context));
             await context.CommitAsync();
         }
 

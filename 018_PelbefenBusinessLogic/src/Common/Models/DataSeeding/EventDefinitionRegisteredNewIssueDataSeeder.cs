@@ -9,7 +9,7 @@ using Pelbefen.Shared.Events;
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
     /// <summary>
-    /// Seeds the event definition for registering a new ticket, in MHModule.Unknown.
+    /// Seeds the event definition for registering a new ticket, in MHModule.None.
     /// </summary>
     public class EventDefinitionRegisteredNewIssueDataSeeder : IDataSeeder
     {
@@ -17,23 +17,23 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Stays empty for any language other than EN, PL or DE.
             string name = "";
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 name = "Registering a new ticket";
             }
 
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 name = "Rejestracja nowego zgłoszenia";
             }
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 name = "Registrierung einer neuen Ausgabe";
             }
 
             // No existence check is made; each run adds one row under a new Guid.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.NewIssueCreated, (int)MHModule.Unknown, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.NewIssueCreated, (int)MHModule.None, name, context));
             // Commits straight away, independent of the other seeders.
             await context.CommitAsync();
         }

@@ -18,21 +18,21 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Stays empty for any language other than EN, PL or DE.
             string name = string.Empty;
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 name = "Registering a new user account";
             }
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 name = "Rejestracja nowego konta użytkownika";
             }
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 name = "Ein neues Benutzerkonto registrieren";
             }
             // This seeder does not call CommitAsync, so the added row persists only when the
             // context is committed by something else.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.RegisteredNewUserAccount, (int)MHModule.Managment, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.RegisteredNewUserAccount, (int)MHModule.UserManagement, name, context));
         }
 
         private static EventDefinition CreateEventObject(int eventCode, int module, string name, DAOContext context) => new EventDefinition

@@ -17,8 +17,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // The discard arm makes English the fallback, so no language produces an empty name.
             string name = context.UserLanguage switch
             {
-                LanguageCode.PL => "Usunięcie akceptacji ze zgłoszenia",
-                LanguageCode.DE => "Entfernen der Genehmigung von einem Ticket",
+                LanguageCode.PL_PL => "Usunięcie akceptacji ze zgłoszenia",
+                LanguageCode.DE_DE => "Entfernen der Genehmigung von einem Ticket",
                 _ => "Removing approval from a ticket"
             };
 
@@ -26,8 +26,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var eventDefinition = EventDefinition.CreateSystem(
                 dralaDexId: context.DralaDexId,
                 code: EventType.RemoveIssueApproval,
-                module: MHModule.Unknown,
-                businessObject: BusinessObjectType.Unknown,
+                module: MHModule.None,
+                businessObject: BusinessObjectType.None,
                 name: name,
                 description: ""
             );

@@ -17,20 +17,20 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Stays empty for any language other than EN, PL or DE.
             string name = string.Empty;
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 name = "Removing asset";
             }
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 name = "Usunięcie zasobu";
             }
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 name = "Asset wird entfernt";
             }
             // No existence check is made, so each run inserts another definition with this code.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.RemovedAsset, (int)MHModule.Assets, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.RemovedAsset, (int)MHModule.AssetManagement, name, context));
             // Commits immediately after the add.
             await context.CommitAsync();
         }

@@ -17,17 +17,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Stays empty for any language other than EN, PL or DE.
             string name = string.Empty;
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 name = "Unassigning a manager from an asset";
             }
 
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 name = "Usunięcie przypisania zarządzającego do zasobu";
             }
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 name = "Abberufung eines Managers von einem Vermögenswert";
             }
@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 var eventDefinition = EventDefinition.CreateSystem(
                     dralaDexId: context.DralaDexId,
                     code: EventType.RemovedManagedByFromAsset,
-                    module: MHModule.Assets,
+                    module: MHModule.AssetManagement,
                     businessObject: BusinessObjectType.Asset,
                     name: name,
                     description: string.Empty

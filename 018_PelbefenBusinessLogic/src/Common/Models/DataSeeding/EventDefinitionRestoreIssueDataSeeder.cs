@@ -19,21 +19,21 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // never empty.
             string eventName = context.UserLanguage switch
             {
-                LanguageCode.EN => "Restore Issue",
-                LanguageCode.PL => "Przywrócenie zgłoszenia",
-                LanguageCode.DE => "Ticket wiederherstellen",
-                LanguageCode.ES => "Restaurar incidencia",
-                LanguageCode.FR => "Restaurer le ticket",
-                LanguageCode.VT => "Khôi phục yêu cầu",
-                LanguageCode.RU => "Ticket herstellen",
+                LanguageCode.EN_US => "Restore Issue",
+                LanguageCode.PL_PL => "Przywrócenie zgłoszenia",
+                LanguageCode.DE_DE => "Ticket wiederherstellen",
+                LanguageCode.ES_ES => "Restaurar incidencia",
+                LanguageCode.FR_FR => "Restaurer le ticket",
+                LanguageCode.VI_VN => "Khôi phục yêu cầu",
+                LanguageCode.NL_NL => "Ticket herstellen",
                 _ => "Restore Issue"
             };
 
             var eventDefinition = EventDefinition.CreateSystem(
                 dralaDexId: context.DralaDexId,
                 code: EventType.RestoreIssue,
-                module: MHModule.Unknown,
-                businessObject: BusinessObjectType.Unknown,
+                module: MHModule.None,
+                businessObject: BusinessObjectType.None,
                 name: eventName,
                 description: ""
             );
@@ -48,8 +48,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 dralaDexId: context.DralaDexId,
                 typeCode: RuleActionTypeEnum.RestoreIssue.ToString(),
                 code: RuleActionTypeEnum.RestoreIssue,
-                module: MHModule.Unknown,
-                businessObject: BusinessObjectType.Unknown,
+                module: MHModule.None,
+                businessObject: BusinessObjectType.None,
                 name: "Restore Issue",
                 namePL: "Przywróć zgłoszenie",
                 nameDE: "Ticket wiederherstellen",

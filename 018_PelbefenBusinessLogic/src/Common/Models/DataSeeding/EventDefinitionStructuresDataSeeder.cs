@@ -21,121 +21,121 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             var transl1 = langCode switch
             {
-                LanguageCode.EN => "Assigning an organizational structure to an asset",
-                LanguageCode.PL => "Przypisanie struktury organizacyjnej do zasobu",
-                LanguageCode.DE => "Zuweisung einer organisatorischen Struktur zu einem Vermögenswert",
+                LanguageCode.EN_US => "Assigning an organizational structure to an asset",
+                LanguageCode.PL_PL => "Przypisanie struktury organizacyjnej do zasobu",
+                LanguageCode.DE_DE => "Zuweisung einer organisatorischen Struktur zu einem Vermögenswert",
                 _ => ""
             };
             var transl2 = langCode switch
             {
-                LanguageCode.EN => "Updating the resource's localization structure",
-                LanguageCode.PL => "Aktualizacja struktury lokalizacyjnej zasobu",
-                LanguageCode.DE => "Aktualisieren der Lokalisierungsstruktur der Ressource",
+                LanguageCode.EN_US => "Updating the resource's localization structure",
+                LanguageCode.PL_PL => "Aktualizacja struktury lokalizacyjnej zasobu",
+                LanguageCode.DE_DE => "Aktualisieren der Lokalisierungsstruktur der Ressource",
                 _ => ""
             };
             var transl3 = langCode switch
             {
-                LanguageCode.EN => "Assigning an organizational structure to a person",
-                LanguageCode.PL => "Przypisanie struktury organizacyjnej do osoby",
-                LanguageCode.DE => "Zuweisung einer organisatorischen Struktur zu einer Person",
+                LanguageCode.EN_US => "Assigning an organizational structure to a person",
+                LanguageCode.PL_PL => "Przypisanie struktury organizacyjnej do osoby",
+                LanguageCode.DE_DE => "Zuweisung einer organisatorischen Struktur zu einer Person",
                 _ => ""
             };
             var transl4 = langCode switch
             {
-                LanguageCode.EN => "Assigning a location structure to a person",
-                LanguageCode.PL => "Przypisanie struktury lokalizacyjnej do osoby",
-                LanguageCode.DE => "Zuweisung einer Standortstruktur zu einer Person",
+                LanguageCode.EN_US => "Assigning a location structure to a person",
+                LanguageCode.PL_PL => "Przypisanie struktury lokalizacyjnej do osoby",
+                LanguageCode.DE_DE => "Zuweisung einer Standortstruktur zu einer Person",
                 _ => ""
             };
             var transl5 = langCode switch
             {
-                LanguageCode.EN => "Adding a new organizational structure",
-                LanguageCode.PL => "Dodanie nowej struktury organizacyjnej",
-                LanguageCode.DE => "Hinzufügen einer neuen organisatorischen Struktur",
+                LanguageCode.EN_US => "Adding a new organizational structure",
+                LanguageCode.PL_PL => "Dodanie nowej struktury organizacyjnej",
+                LanguageCode.DE_DE => "Hinzufügen einer neuen organisatorischen Struktur",
                 _ => ""
             };
             var transl6 = langCode switch
             {
-                LanguageCode.EN => "Updating an organizational structure",
-                LanguageCode.PL => "Aktualizacja struktury organizacyjnej",
-                LanguageCode.DE => "Aktualisierung einer organisatorischen Struktur",
+                LanguageCode.EN_US => "Updating an organizational structure",
+                LanguageCode.PL_PL => "Aktualizacja struktury organizacyjnej",
+                LanguageCode.DE_DE => "Aktualisierung einer organisatorischen Struktur",
                 _ => ""
             };
             var transl7 = langCode switch
             {
-                LanguageCode.EN => "Removing an organizational structure",
-                LanguageCode.PL => "Usunięcie struktury organizacyjnej",
-                LanguageCode.DE => "Entfernung einer organisatorischen Struktur",
+                LanguageCode.EN_US => "Removing an organizational structure",
+                LanguageCode.PL_PL => "Usunięcie struktury organizacyjnej",
+                LanguageCode.DE_DE => "Entfernung einer organisatorischen Struktur",
                 _ => ""
             };
             var transl8 = langCode switch
             {
-                LanguageCode.EN => "Adding a new location structure",
-                LanguageCode.PL => "Dodanie nowej struktury lokalizacyjnej",
-                LanguageCode.DE => "Hinzufügen einer neuen Standortstruktur",
+                LanguageCode.EN_US => "Adding a new location structure",
+                LanguageCode.PL_PL => "Dodanie nowej struktury lokalizacyjnej",
+                LanguageCode.DE_DE => "Hinzufügen einer neuen Standortstruktur",
                 _ => ""
             };
             var transl9 = langCode switch
             {
-                LanguageCode.EN => "Updating a location structure",
-                LanguageCode.PL => "Aktualizacja struktury lokalizacyjnej",
-                LanguageCode.DE => "Aktualisierung einer Standortstruktur",
+                LanguageCode.EN_US => "Updating a location structure",
+                LanguageCode.PL_PL => "Aktualizacja struktury lokalizacyjnej",
+                LanguageCode.DE_DE => "Aktualisierung einer Standortstruktur",
                 _ => ""
             };
             var transl10 = langCode switch
             {
-                LanguageCode.EN => "Removing a location structure",
-                LanguageCode.PL => "Usunięcie struktury lokalizacyjnej",
-                LanguageCode.DE => "Entfernung einer Standortstruktur",
+                LanguageCode.EN_US => "Removing a location structure",
+                LanguageCode.PL_PL => "Usunięcie struktury lokalizacyjnej",
+                LanguageCode.DE_DE => "Entfernung einer Standortstruktur",
                 _ => ""
             };
             var transl11 = langCode switch
             {
-                LanguageCode.EN => "Adding a new individual",
-                LanguageCode.PL => "Dodanie nowej osoby",
-                LanguageCode.DE => "Hinzufügen einer neuen Person",
+                LanguageCode.EN_US => "Adding a new individual",
+                LanguageCode.PL_PL => "Dodanie nowej osoby",
+                LanguageCode.DE_DE => "Hinzufügen einer neuen Person",
                 _ => ""
             };
             var transl12 = langCode switch
             {
-                LanguageCode.EN => "Updating an individual",
-                LanguageCode.PL => "Aktualizacja osoby",
-                LanguageCode.DE => "Aktualisierung einer Person",
+                LanguageCode.EN_US => "Updating an individual",
+                LanguageCode.PL_PL => "Aktualizacja osoby",
+                LanguageCode.DE_DE => "Aktualisierung einer Person",
                 _ => ""
             };
             var transl13 = langCode switch
             {
-                LanguageCode.EN => "Adding a new login for an individual",
-                LanguageCode.PL => "Dodanie nowego loginu do osoby",
-                LanguageCode.DE => "Hinzufügen eines neuen Logins für eine Person",
+                LanguageCode.EN_US => "Adding a new login for an individual",
+                LanguageCode.PL_PL => "Dodanie nowego loginu do osoby",
+                LanguageCode.DE_DE => "Hinzufügen eines neuen Logins für eine Person",
                 _ => ""
             };
             var transl14 = langCode switch
             {
-                LanguageCode.EN => "Updating an individual's login",
-                LanguageCode.PL => "Aktualizacja loginu osoby",
-                LanguageCode.DE => "Aktualisierung des Logins einer Person",
+                LanguageCode.EN_US => "Updating an individual's login",
+                LanguageCode.PL_PL => "Aktualizacja loginu osoby",
+                LanguageCode.DE_DE => "Aktualisierung des Logins einer Person",
                 _ => ""
             };
             var transl15 = langCode switch
             {
-                LanguageCode.EN => "Adding a new contact for an individual",
-                LanguageCode.PL => "Dodanie nowego kontaktu do osoby",
-                LanguageCode.DE => "Hinzufügen eines neuen Kontakts für eine Person",
+                LanguageCode.EN_US => "Adding a new contact for an individual",
+                LanguageCode.PL_PL => "Dodanie nowego kontaktu do osoby",
+                LanguageCode.DE_DE => "Hinzufügen eines neuen Kontakts für eine Person",
                 _ => ""
             };
             var transl16 = langCode switch
             {
-                LanguageCode.EN => "Updating an individual's contact",
-                LanguageCode.PL => "Aktualizacja kontaktu osoby",
-                LanguageCode.DE => "Aktualisierung des Kontakts einer Person",
+                LanguageCode.EN_US => "Updating an individual's contact",
+                LanguageCode.PL_PL => "Aktualizacja kontaktu osoby",
+                LanguageCode.DE_DE => "Aktualisierung des Kontakts einer Person",
                 _ => ""
             };
             var transl17 = langCode switch
             {
-                LanguageCode.EN => "Unassigning a user from an asset",
-                LanguageCode.PL => "Usunięcie przypisania używającego do zasobu",
-                LanguageCode.DE => "Entfernung der Zuweisung eines Benutzers von einem Vermögenswert",
+                LanguageCode.EN_US => "Unassigning a user from an asset",
+                LanguageCode.PL_PL => "Usunięcie przypisania używającego do zasobu",
+                LanguageCode.DE_DE => "Entfernung der Zuweisung eines Benutzers von einem Vermögenswert",
                 _ => ""
             };
 

@@ -19,7 +19,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         /// </summary>
         public async Task SeedDataAsync(DAOContext context)
         {
-            if(context.UserLanguage == LanguageCode.PL)
+            if(context.UserLanguage == LanguageCode.PL_PL)
             {
                 // Sprawdź które eventy już istnieją i ustaw tłumaczenia
                 // Update existing event definitions with Polish translations

@@ -20,17 +20,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // inserted.
             var assetUpdateState = string.Empty;
             var assetRestoreState = string.Empty;
-            if (langCode == LanguageCode.EN)
+            if (langCode == LanguageCode.EN_US)
             {
                 assetUpdateState = "Asset state update";
                 assetRestoreState = "Asset restore";
             }
-            else if (langCode == LanguageCode.PL)
+            else if (langCode == LanguageCode.PL_PL)
             {
                 assetUpdateState = "Aktualizacja stanu zasobu";
                 assetRestoreState = "Przywrócenie zasobu";
             }
-            else if (langCode == LanguageCode.DE)
+            else if (langCode == LanguageCode.DE_DE)
             {
                 assetUpdateState = "Aktualisierung des Asset-Status";
                 assetRestoreState = "Asset-Wiederherstellung";

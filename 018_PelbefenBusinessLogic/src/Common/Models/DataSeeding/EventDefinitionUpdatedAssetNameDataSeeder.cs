@@ -18,17 +18,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // These checks are separate ifs, but the language can match only one of them. Any
             // other language leaves the name empty.
-            if (context.UserLanguage == LanguageCode.EN)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 assetUpdateName = "Updating asset name";
             }
 
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 assetUpdateName = "Aktualizacja nazwy zasobu";
             }
 
-            if (context.UserLanguage == LanguageCode.DE)
+            if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 assetUpdateName = "Aktualisieren des Asset-Namens";
             }

@@ -20,23 +20,23 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // supplied.
             var updatedChildIssueStatusName = context.UserLanguage.GetLocalized(new Dictionary<LanguageCode, string>
             {
-                { LanguageCode.EN, "Updated child issue status" },
-                { LanguageCode.PL, "Aktualizacja statusu zgłoszenia podrzędnego" },
-                { LanguageCode.DE, "Status des untergeordneten Tickets aktualisiert" },
-                { LanguageCode.ES, "Estado del incidente hijo actualizado" },
+                { LanguageCode.EN_US, "Updated child issue status" },
+                { LanguageCode.PL_PL, "Aktualizacja statusu zgłoszenia podrzędnego" },
+                { LanguageCode.DE_DE, "Status des untergeordneten Tickets aktualisiert" },
+                { LanguageCode.ES_ES, "Estado del incidente hijo actualizado" },
             });
             var updatedParentIssueStatusName = context.UserLanguage.GetLocalized(new Dictionary<LanguageCode, string>
             {
-                { LanguageCode.EN, "Updated parent issue status" },
-                { LanguageCode.PL, "Aktualizacja statusu zgłoszenia nadrzędnego" },
-                { LanguageCode.DE, "Status des übergeordneten Tickets aktualisiert" },
-                { LanguageCode.ES, "Estado del incidente padre actualizado" },
+                { LanguageCode.EN_US, "Updated parent issue status" },
+                { LanguageCode.PL_PL, "Aktualizacja statusu zgłoszenia nadrzędnego" },
+                { LanguageCode.DE_DE, "Status des übergeordneten Tickets aktualisiert" },
+                { LanguageCode.ES_ES, "Estado del incidente padre actualizado" },
             });
             var eventDefinitionToAdd = new List<EventDefinition>();
             if (!await context.EventDefinitionRepository.ExistsByCode((int)EventType.UpdatedChildIssueStatus))
-                eventDefinitionToAdd.Add(EventDefinition.CreateSystem(context.DralaDexId, EventType.UpdatedChildIssueStatus, MHModule.HelpDesk, BusinessObjectType.Issues, updatedChildIssueStatusName, ""));
+                eventDefinitionToAdd.Add(EventDefinition.CreateSystem(context.DralaDexId, EventType.UpdatedChildIssueStatus, MHModule.HelpDesk, BusinessObjectType.Issue, updatedChildIssueStatusName, ""));
             if (!await context.EventDefinitionRepository.ExistsByCode((int)EventType.UpdatedParentIssueStatus))
-                eventDefinitionToAdd.Add(EventDefinition.CreateSystem(context.DralaDexId, EventType.UpdatedParentIssueStatus, MHModule.HelpDesk, BusinessObjectType.Issues, updatedParentIssueStatusName, ""));
+                eventDefinitionToAdd.Add(EventDefinition.CreateSystem(context.DralaDexId, EventType.UpdatedParentIssueStatus, MHModule.HelpDesk, BusinessObjectType.Issue, updatedParentIssueStatusName, ""));
 
             // Nothing is committed when both events already exist.
             if (eventDefinitionToAdd.Count > 0)

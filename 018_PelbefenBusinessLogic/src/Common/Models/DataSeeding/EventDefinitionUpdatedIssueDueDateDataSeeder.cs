@@ -19,16 +19,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Names are supplied for EN, PL, DE, ES, FR and VI.
             var updatedIssueDueDateName = context.UserLanguage.GetLocalized(new Dictionary<LanguageCode, string>
             {
-                { LanguageCode.EN, "Updated issue due date" },
-                { LanguageCode.PL, "Aktualizacja terminu realizacji zgłoszenia" },
-                { LanguageCode.DE, "Aktualisiertes Fälligkeitsdatum des Tickets" },
-                { LanguageCode.ES, "Fecha de vencimiento del incidente actualizada" },
-                { LanguageCode.FR, "Date d'échéance du ticket mise à jour" },
-                { LanguageCode.VI, "Ngày đến hạn của yêu cầu đã được cập nhật" },
+                { LanguageCode.EN_US, "Updated issue due date" },
+                { LanguageCode.PL_PL, "Aktualizacja terminu realizacji zgłoszenia" },
+                { LanguageCode.DE_DE, "Aktualisiertes Fälligkeitsdatum des Tickets" },
+                { LanguageCode.ES_ES, "Fecha de vencimiento del incidente actualizada" },
+                { LanguageCode.FR_FR, "Date d'échéance du ticket mise à jour" },
+                { LanguageCode.VI_VN, "Ngày đến hạn của yêu cầu đã được cập nhật" },
             });
             if (!await context.EventDefinitionRepository.ExistsByCode((int)EventType.UpdatedIssueDueDate))
             {
-                await context.EventDefinitionRepository.AddAsync(EventDefinition.CreateSystem(context.DralaDexId, EventType.UpdatedIssueDueDate, MHModule.HelpDesk, BusinessObjectType.Issues, updatedIssueDueDateName, ""));
+                await context.EventDefinitionRepository.AddAsync(EventDefinition.CreateSystem(context.DralaDexId, EventType.UpdatedIssueDueDate, MHModule.HelpDesk, BusinessObjectType.Issue, updatedIssueDueDateName, ""));
                 await context.CommitAsync();
             }
         }

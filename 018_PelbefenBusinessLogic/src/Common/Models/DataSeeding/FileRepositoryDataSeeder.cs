@@ -21,9 +21,9 @@ internal class FileRepositoryDataSeeder : IDataSeeder
         // The repository name is empty for languages other than EN, PL and DE.
         var transl1 = langCode switch
         {
-            LanguageCode.EN => "Location of files on disk",
-            LanguageCode.PL => "Lokalizacja plików na dysku",
-            LanguageCode.DE => "Speicherort der Dateien auf der Festplatte",
+            LanguageCode.EN_US => "Location of files on disk",
+            LanguageCode.PL_PL => "Lokalizacja plików na dysku",
+            LanguageCode.DE_DE => "Speicherort der Dateien auf der Festplatte",
             _ => ""
         };
 

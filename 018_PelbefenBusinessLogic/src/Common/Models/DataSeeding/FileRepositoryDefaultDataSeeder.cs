@@ -35,9 +35,9 @@ public class FileRepositoryDefaultDataSeeder : IDataSeeder
         {
             var transl1 = langCode switch
             {
-                LanguageCode.EN => "Location of files on disk",
-                LanguageCode.PL => "Lokalizacja plików na dysku",
-                LanguageCode.DE => "Speicherort der Dateien auf der Festplatte",
+                LanguageCode.EN_US => "Location of files on disk",
+                LanguageCode.PL_PL => "Lokalizacja plików na dysku",
+                LanguageCode.DE_DE => "Speicherort der Dateien auf der Festplatte",
                 _ => ""
             };
 
@@ -54,9 +54,9 @@ public class FileRepositoryDefaultDataSeeder : IDataSeeder
         {
             var transl1 = langCode switch
             {
-                LanguageCode.EN => "Location of files on database",
-                LanguageCode.PL => "Zapis plików w bazie danych",
-                LanguageCode.DE => "Speicherort der Dateien in der Datenbank",
+                LanguageCode.EN_US => "Location of files on database",
+                LanguageCode.PL_PL => "Zapis plików w bazie danych",
+                LanguageCode.DE_DE => "Speicherort der Dateien in der Datenbank",
                 _ => ""
             };
 

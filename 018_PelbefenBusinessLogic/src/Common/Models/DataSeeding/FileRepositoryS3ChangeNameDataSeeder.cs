@@ -15,11 +15,11 @@ public class FileRepositoryS3ChangeNameDataSeeder : IDataSeeder
     {
         var langCode = context.UserLanguage;
         var transl1 = "File location in the S3 standard";
-        if (langCode == LanguageCode.PL)
+        if (langCode == LanguageCode.PL_PL)
         {
             transl1 = "Lokalizacja plików w standardzie S3";
         }
-        else if (langCode == LanguageCode.DE)
+        else if (langCode == LanguageCode.DE_DE)
         {
             transl1 = "Dateispeicherort im S3-Standard";
         }

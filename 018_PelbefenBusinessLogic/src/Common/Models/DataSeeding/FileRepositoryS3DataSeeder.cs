@@ -14,9 +14,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding {
 			// English is the fallback; only Pl and DE get their own name, any other language keeps
 			// this one.
 			var name = "Location of files on Amazon S3";
-			if (lang == LanguageCode.Pl) {
+			if (lang == LanguageCode.PL_PL) {
 				name = "Lokalizacja plików w Amazon S3";
-			} else if (lang == LanguageCode.DE) {
+			} else if (lang == LanguageCode.DE_DE) {
 				name = "Speicherort der Dateien auf Amazon S3";
 			}
 

@@ -10,9 +10,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding {
 		public async Task SeedDataAsync(DAOContext context) {
 
 			var lang = context.UserLanguage;
-			var pl = LanguageCode.Pl;
-			var en = LanguageCode.En;
-			var de = LanguageCode.DE;
+			var pl = LanguageCode.PL_PL;
+			var en = LanguageCode.EN_US;
+			var de = LanguageCode.DE_DE;
 
 
 			{

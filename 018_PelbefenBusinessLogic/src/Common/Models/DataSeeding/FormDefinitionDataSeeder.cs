@@ -19,7 +19,7 @@ public class FormDefinitionDataSeeder : IDataSeeder
             context.UserLanguage,
         };
 
-        LanguageCode pl = LanguageCode.PL;
+        LanguageCode pl = LanguageCode.PL_PL;
         LanguageCode en_US = LanguageCode.EN_US;
         LanguageCode de_DE = LanguageCode.DE_DE;
 

@@ -14,8 +14,8 @@ public class FormDefinitionDefaultIssueResumingFormDataSeeder : IDataSeeder
     {
         var name = "Default form for resuming a ticket";
         // English is the fallback; only Pl and De replace the name.
-        if (context.UserLanguage == LanguageCode.Pl) name = "Domyślny formularz wznowienia zgłoszenia";
-        if (context.UserLanguage == LanguageCode.De) name = "Standardformular zum Fortsetzen eines Tickets";
+        if (context.UserLanguage == LanguageCode.PL_PL) name = "Domyślny formularz wznowienia zgłoszenia";
+        if (context.UserLanguage == LanguageCode.DE_DE) name = "Standardformular zum Fortsetzen eines Tickets";
         // Module and business object are 0 and type is 13; the form is tied to the context's
         // DralaDexId.
         var formDefinition = CreateFormDefinition(name, 0, 0, 13);

@@ -22,9 +22,9 @@ public class HelpdeskProtocolsDataSeeder : IDataSeeder
         var language = context.UserLanguage;
         // Any language other than English, Polish or German, Spanish included, gets an empty
         // protocol name.
-        var nameEn = language == LanguageCode.English ? "An example of a notification protocol"
-            : language == LanguageCode.Polish ? "Przykładowy protokół zgłoszenia"
-            : language == LanguageCode.German ? "Ein Beispiel für ein Benachrichtigungsprotokoll"
+        var nameEn = language == LanguageCode.EN_US ? "An example of a notification protocol"
+            : language == LanguageCode.PL_PL ? "Przykładowy protokół zgłoszenia"
+            : language == LanguageCode.DE_DE ? "Ein Beispiel für ein Benachrichtigungsprotokoll"
             : "";
 
         // permission: HelpDesk group (parent code 16)

@@ -61,7 +61,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     transl25 = "",
                     transl26 = "";
 
-            if (language == LanguageCode.En)
+            if (language == LanguageCode.EN_US)
             {
                 transl1 = "Default rule for updating the assigned person to a workstation in ITM";
                 transl2 = "Default rule for removing the assigned person from a workstation in ITM";
@@ -90,7 +90,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 transl25 = "Add or update a locational unit in ITM";
                 transl26 = "Remove organizational/locational unit in ITM";
             }
-            else if (language == LanguageCode.Pl)
+            else if (language == LanguageCode.PL_PL)
             {
                 transl1 = "Domyślna reguła dla aktualizacji przypisanej osoby do stanowiska w ITM";
                 transl2 = "Domyślna reguła dla usunięcia przypisanej osoby do stanowiska w ITM";
@@ -119,7 +119,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 transl25 = "Dodanie lub aktualizacja jednostki lokalizacyjnej w ITM";
                 transl26 = "Usunięcie jednostki organizacyjnej/lokalizacyjnej w ITM";
             }
-            else if (language == LanguageCode.Gr)
+            else if (language == LanguageCode.DE_DE)
             {
                 transl1 = "Standardregel für die Aktualisierung der zugewiesenen Person zu einer workstation im ITM";
                 transl2 = "Standardregel für das Entfernen der zugewiesenen Person von einer workstation im ITM";

@@ -28,7 +28,7 @@ public class InitAssetManagementRulesDataSeeder : IDataSeeder
         // above.
         switch (context.UserLanguage)
         {
-            case LanguageCode.EN:
+            case LanguageCode.EN_US:
                 transl1 = "Set asset status to 'In Stock'";
                 transl2 = "Set asset status to 'Disposed/Scrapped'";
                 transl3 = "Set asset status to 'In Use'";
@@ -37,7 +37,7 @@ public class InitAssetManagementRulesDataSeeder : IDataSeeder
                 transl6 = "Default rule for setting asset status to 'Disposed/Scrapped' after asset liquidation";
                 transl7 = "Default rule for setting asset status to 'In Use' after assigning a user";
                 break;
-            case LanguageCode.PL:
+            case LanguageCode.PL_PL:
                 transl1 = "Ustaw stan zasobu na 'W magazynie'";
                 transl2 = "Ustaw stan zasobu na 'Zlikwidowany/Zutylizowany'";
                 transl3 = "Ustaw stan zasobu na 'W użyciu'";
@@ -46,7 +46,7 @@ public class InitAssetManagementRulesDataSeeder : IDataSeeder
                 transl6 = "Domyślna reguła dla ustawienia stanu zasobu na 'Zlikwidowany/Zutylizowany' po likwidacji zasobu";
                 transl7 = "Domyślna reguła dla ustawienia stanu zasobu na 'W użyciu' po przypisaniu używającego";
                 break;
-            case LanguageCode.DE:
+            case LanguageCode.DE_DE:
                 transl1 = "Setzen Sie den Vermögensstatus auf 'Auf Lager'";
                 transl2 = "Setzen Sie den Vermögensstatus auf 'Entsorgt/Verschrottet'";
                 transl3 = "Setzen Sie den Vermögensstatus auf 'In Gebrauch'";

@@ -19,17 +19,17 @@ public class InitCMDBEventDefinitionDataSeeder : IDataSeeder
         // with empty names.
         var addCiName = "";
         var addcirelationName = "";
-        if (userLanguage == LanguageCode.EN)
+        if (userLanguage == LanguageCode.EN_US)
         {
             addCiName = "Adding a new configuration item";
             addcirelationName = "Adding a new CI relationship";
         }
-        else if (userLanguage == LanguageCode.PL)
+        else if (userLanguage == LanguageCode.PL_PL)
         {
             addCiName = "Dodanie nowego elementu konfiguracji";
             addcirelationName = "Dodanie nowej relacji CI";
         }
-        else if (userLanguage == LanguageCode.DE)
+        else if (userLanguage == LanguageCode.DE_DE)
         {
             addCiName = "Hinzufügen eines neuen Konfigurationselements";
             addcirelationName = "Hinzufügen einer neuen CI-Beziehung zu einer Ausgabe";

@@ -16,7 +16,7 @@ public class InitMobileRulesDataSeeder : IDataSeeder
         // with no case adds nothing, and only the empty commit runs.
         switch (context.UserLanguage)
         {
-            case Pelbefen.Shared.LanguageCode.EN:
+            case Pelbefen.Shared.LanguageCode.EN_US:
                 {
                     // eventID is nullable and is unwrapped with .Value further down, so if no
                     // event definition exists for RegisterNewMobileAgent the seeding throws before
@@ -44,7 +44,7 @@ public class InitMobileRulesDataSeeder : IDataSeeder
                     await context!.RuleActionRelationRepository.AddAsync(CreateRuleActionRelation(defaultRule!.Id, action!.Id, 0, context)!);
                     break;
                 }
-            case Pelbefen.Shared.LanguageCode.PL:
+            case Pelbefen.Shared.LanguageCode.PL_PL:
                 {
                     var eventID = await context.EventDefinitionRepository.GetEventIdByCode((int)Domain.Events.AgentsInventory.Mobile.EventCodes.RegisterNewMobileAgent);
                     var defaultPeriodicProfileParameters = "{\"syncIntervalInMinutes\":0,\"syncBasedOnDisplacementInMeters\":100,\"scheduleDefinitionId\":null}";
@@ -59,7 +59,7 @@ public class InitMobileRulesDataSeeder : IDataSeeder
                     await context!.RuleActionRelationRepository.AddAsync(CreateRuleActionRelation(defaultRule!.Id, action!.Id, 0, context)!);
                     break;
                 }
-            case Pelbefen.Shared.LanguageCode.DE:
+            case Pelbefen.Shared.LanguageCode.DE_DE:
                 {
                     var eventID = await context.EventDefinitionRepository.GetEventIdByCode((int)Domain.Events.AgentsInventory.Mobile.EventCodes.RegisterNewMobileAgent);
                     var defaultPeriodicProfileParameters = "{\"syncIntervalInMinutes\":0,\"syncBasedOnDisplacementInMeters\":100,\"scheduleDefinitionId\":null}";

@@ -20,9 +20,9 @@ public class InitSLADefinition : IDataSeeder
         // Only EN, PL and DE set texts; any other language leaves all names as empty strings, and
         // the seeding still proceeds with those empty names.
         var lang = context.UserLanguage;
-        var isEn = (lang == LanguageCode.EN);
-        var isPl = (lang == LanguageCode.PL);
-        var isDe = (lang == LanguageCode.DE);
+        var isEn = (lang == LanguageCode.EN_US);
+        var isPl = (lang == LanguageCode.PL_PL);
+        var isDe = (lang == LanguageCode.DE_DE);
 
         string transl1 = "";
         string transl2 = "";

@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Only EN, PL and DE are filled in. Any other language leaves every name below as an
             // empty string.
-            if (currentLanguage == LanguageCode.EN)
+            if (currentLanguage == LanguageCode.EN_US)
             {
                 transl1 = "Default flow of request for 'Granting permissions/access'";
                 transl2 = "Default 'Permission/Access Update' request flow";
@@ -48,7 +48,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 transl11 = "Delete the CI relationship for the system";
                 transl12 = "Delete the CI relationship for the dataset";
             }
-            else if (currentLanguage == LanguageCode.PL)
+            else if (currentLanguage == LanguageCode.PL_PL)
             {
                 transl1 = "Domyślny obieg wniosku o 'Nadanie uprawnień/dostępu'";
                 transl2 = "Domyślny obieg wniosku o 'Aktualizację uprawnień/dostępu'";
@@ -63,7 +63,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 transl11 = "Usuń relację CI dla systemu";
                 transl12 = "Usuń relację CI dla zbioru danych";
             }
-            else if (currentLanguage == LanguageCode.DE)
+            else if (currentLanguage == LanguageCode.DE_DE)
             {
                 transl1 = "Standard-Anfrageablauf für „Berechtigungen/Zugriff erteilen“";
                 transl2 = "Standardanforderungsablauf „Berechtigungs-/Zugriffsaktualisierung“.";
@@ -175,7 +175,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Name = name,
                     Label = Translation.CreateSystem($"AttributeDefinition_CIRelation_{name}_Label", en, pl, de, es),
                     DataType = AttributeDataType.DateTime,
-                    ControlType = AttributeControlType.DatePicker,
+                    ControlType = AttributeControlType.Date,
                     Module = AttributeModule.Administration,
                     BusinessObject = AttributeBusinessObject.CIRelation,
                     AvailableForForm = true,
@@ -202,21 +202,21 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Stage and approval names follow the same three languages as SeedDataAsync. Any other
             // language leaves them empty.
-            if (currentLanguage == LanguageCode.EN)
+            if (currentLanguage == LanguageCode.EN_US)
             {
                 transl8 = "'At the superior' stage";
                 transl9 = "Approval of the reporting person's superior";
                 transl10 = "'At those responsible' stage";
                 transl11 = "Acceptance of those responsible";
             }
-            else if (currentLanguage == LanguageCode.PL)
+            else if (currentLanguage == LanguageCode.PL_PL)
             {
                 transl8 = "Etap 'U przełożonego'";
                 transl9 = "Akceptacja przełożonego zgłaszającego";
                 transl10 = "Etap 'U odpowiedzialnych'";
                 transl11 = "Akceptacja odpowiedzialnych";
             }
-            else if (currentLanguage == LanguageCode.DE)
+            else if (currentLanguage == LanguageCode.DE_DE)
             {
                 transl8 = "Stufe 'Beim Vorgesetzten'";
                 transl9 = "Zustimmung des Vorgesetzten der meldenden Person";

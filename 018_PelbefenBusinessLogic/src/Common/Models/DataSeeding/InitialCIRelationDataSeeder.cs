@@ -33,25 +33,25 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             string transl5 = "";
             string transl6 = "";
 
-            if (language == LanguageCode.EN)
+            if (language == LanguageCode.EN_US)
             {
                 transl1 = "Create CI relationship 'Person has access to Information System'"; transl2 = "Create CI relationship 'Person has access to Data Collection'";
                 transl3 = "Remove CI relationship 'Person has access to Information System'"; transl4 = "Remove CI relationship 'Person has access to Data Collection'";
                 transl5 = "Update CI relationship 'Person has access to Information System'"; transl6 = "Update CI relationship 'Person has access to Data Collection'";
             }
-            else if (language == LanguageCode.PL)
+            else if (language == LanguageCode.PL_PL)
             {
                 transl1 = "Utwórz relację CI 'Osoba ma dostęp do Systemu Informatycznego'"; transl2 = "Utwórz relację CI 'Osoba ma dostęp do Zbiory Danych'";
                 transl3 = "Usuń relację CI 'Osoba ma dostęp do Systemu Informatycznego'"; transl4 = "Usuń  relację CI 'Osoba ma dostęp do Zbiory Danych'";
                 transl5 = "Aktualizuj relację CI 'Osoba ma dostęp do Systemu Informatycznego'"; transl6 = "Aktualizuj relację CI 'Osoba ma dostęp do Zbiory Danych'";
             }
-            else if (language == LanguageCode.DE)
+            else if (language == LanguageCode.DE_DE)
             {
                 transl1 = "Erstellen Sie eine CI-Beziehung 'Person hat Zugriff auf das Informationssystem'"; transl2 = "Erstellen Sie eine CI-Beziehung 'Person hat Zugriff auf die Datensammlung'";
                 transl3 = "Entfernen Sie die CI-Beziehung 'Person hat Zugriff auf das Informationssystem'"; transl4 = "Entfernen Sie die CI-Beziehung 'Person hat Zugriff auf die Datensammlung'";
                 transl5 = "Aktualisieren Sie die CI-Beziehung 'Person hat Zugriff auf das Informationssystem'"; transl6 = "Aktualisieren Sie die CI-Beziehung 'Person hat Zugriff auf die Datensammlung'";
             }
-            else if (language == LanguageCode.ES)
+            else if (language == LanguageCode.ES_ES)
             {
                 transl1 = "Crear relación CI 'La persona tiene acceso al Sistema de Información'"; transl2 = "Crear relación CI 'La persona tiene acceso a la Recolección de Datos'";
                 transl3 = "Eliminar relación CI 'La persona tiene acceso al Sistema de Información'"; transl4 = "Eliminar relación CI 'La persona tiene acceso a la Recolección de Datos'";

@@ -44,26 +44,26 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             var publishName = context.UserLanguage switch
             {
-                LanguageCode.PL => "Opublikuj artykuł",
-                LanguageCode.DE => "Wissensdatenbank-Beitrag veröffentlichen",
+                LanguageCode.PL_PL => "Opublikuj artykuł",
+                LanguageCode.DE_DE => "Wissensdatenbank-Beitrag veröffentlichen",
                 _ => "Publish knowledge base post",
             };
             var setPublishStatusName = context.UserLanguage switch
             {
-                LanguageCode.PL => "Ustaw status na 'Opublikowany'",
-                LanguageCode.DE => "Setzen Sie den Status des Wissensdatenbank-Beitrags auf 'Veröffentlicht'",
+                LanguageCode.PL_PL => "Ustaw status na 'Opublikowany'",
+                LanguageCode.DE_DE => "Setzen Sie den Status des Wissensdatenbank-Beitrags auf 'Veröffentlicht'",
                 _ => "Set knowledge base article status to 'Published'",
             };
             var archiveName = context.UserLanguage switch
             {
-                LanguageCode.PL => "Archiwizuj",
-                LanguageCode.DE => "Archiv",
+                LanguageCode.PL_PL => "Archiwizuj",
+                LanguageCode.DE_DE => "Archiv",
                 _ => "Archive",
             };
             var setArchiveStatusName = context.UserLanguage switch
             {
-                LanguageCode.PL => "Ustaw status na 'Zarchiwizowany",
-                LanguageCode.DE => "Setzen Sie den Status des Wissensdatenbank-Beitrags auf 'Archiviert'",
+                LanguageCode.PL_PL => "Ustaw status na 'Zarchiwizowany",
+                LanguageCode.DE_DE => "Setzen Sie den Status des Wissensdatenbank-Beitrags auf 'Archiviert'",
                 _ => "Set knowledge base article status to 'Archived'",
             };
 
@@ -131,14 +131,14 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var archSetRuleName = string.Empty;
             var pubPubRuleName = string.Empty;
             var pubSetRuleName = string.Empty;
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 archPubRuleName = "Domyślna reguła dla archiwizacji artykułu po aktualizacji statusu artykułu na 'Zarchiwizowany'";
                 archSetRuleName = "Domyślna reguła dla ustawienia statusu artukułu na 'Zarchiwizowany' po archiwizacji artykułu";
                 pubPubRuleName = "Domyślna reguła dla publikacji artykułu po aktualizacji statusu artukułu na 'Opublikowany'";
                 pubSetRuleName = "Domyślna reguła dla ustawienia statusu artykułu na 'Opublikowany' po publikacji artykułu";
             }
-            else if (context.UserLanguage == LanguageCode.DE)
+            else if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 archPubRuleName = "Standardregel für die Archivierung eines Artikels nach der Statusänderung des Artikels auf 'Archiviert'";
                 archSetRuleName = "Standardregel für das Setzen des Artikelstatus auf 'Archiviert' nach der Archivierung des Artikels";
@@ -171,12 +171,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             var publishedConditionName = "Published?";
             var archivedConditionName = "Archived?";
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 publishedConditionName = "Opublikowany?";
                 archivedConditionName = "Zarchiwizowany?";
             }
-            else if (context.UserLanguage == LanguageCode.DE)
+            else if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 publishedConditionName = "Veröffentlicht?";
                 archivedConditionName = "Archiviert?";

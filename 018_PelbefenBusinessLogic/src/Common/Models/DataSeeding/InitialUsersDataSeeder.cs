@@ -25,19 +25,19 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             string transl2 = "";
             string transl3 = "";
 
-            if (userLang == LanguageCode.English)
+            if (userLang == LanguageCode.EN_US)
             {
                 transl1 = "Administrator";
                 transl2 = "User";
                 transl3 = "Service request supervisor";
             }
-            else if (userLang == LanguageCode.Poland)
+            else if (userLang == LanguageCode.PL_PL)
             {
                 transl1 = "Administrator";
                 transl2 = "Użytkownik";
                 transl3 = "Opiekun zgłoszeń serwisowych";
             }
-            else if (userLang == LanguageCode.Germany)
+            else if (userLang == LanguageCode.DE_DE)
             {
                 transl1 = "Administrator";
                 transl2 = "Benutzer";
@@ -67,9 +67,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // All starter people get Polish as their language regardless of the installation
             // language chosen above.
-            Person user = new() { Id = Guid.NewGuid(), DralaDexId = context.DralaDexId, FirstName = "User", LastName = "User", UserLogins = "user", Language = LanguageCode.Poland };
-            Person admin = new() { Id = Guid.NewGuid(), DralaDexId = context.DralaDexId, FirstName = "Admin", LastName = "Admin", UserLogins = "admin", Language = LanguageCode.Poland };
-            Person windowsAgent = new() { Id = Guid.NewGuid(), DralaDexId = context.DralaDexId, FirstName = "Windows", LastName = "Agent", UserLogins = "windows.agent", Language = LanguageCode.Poland };
+            Person user = new() { Id = Guid.NewGuid(), DralaDexId = context.DralaDexId, FirstName = "User", LastName = "User", UserLogins = "user", Language = LanguageCode.PL_PL };
+            Person admin = new() { Id = Guid.NewGuid(), DralaDexId = context.DralaDexId, FirstName = "Admin", LastName = "Admin", UserLogins = "admin", Language = LanguageCode.PL_PL };
+            Person windowsAgent = new() { Id = Guid.NewGuid(), DralaDexId = context.DralaDexId, FirstName = "Windows", LastName = "Agent", UserLogins = "windows.agent", Language = LanguageCode.PL_PL };
 
             // People are added through PersonRepositoryService rather than a repository directly,
             // so any work that service does on add also applies here.

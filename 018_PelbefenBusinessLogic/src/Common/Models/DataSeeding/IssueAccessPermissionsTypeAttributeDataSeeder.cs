@@ -13,8 +13,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 		public async Task SeedDataAsync(DAOContext context)
 		{
             var attribute = AttributeDefinition
-                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.Neutral,
-                    Shared.Common.BusinessObjectType.None, AttributeDataType.Dictionary, AttributeControlType.ComboBox, SystemAttributeCode.IssueAccessPermissionsType,
+                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.None,
+                    Shared.Common.BusinessObjectType.None, AttributeDataType.Dictionary, AttributeControlType.SingleSelect, SystemAttributeCode.IssueAccessPermissionsType,
                     "IssueAccessPermissionsActionType",
                     "Typy akcji dla zarządzania uprawnieniami",
                     "Action types for permission management",

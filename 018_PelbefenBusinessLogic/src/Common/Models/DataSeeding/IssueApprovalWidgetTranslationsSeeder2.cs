@@ -25,15 +25,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     {
                         new TranslationEntryDto()
                         {
-                           Id = Guid.NewGuid(), LanguageCode = LanguageCode.pl, Text = "Akceptacje"
+                           Id = Guid.NewGuid(), LanguageCode = LanguageCode.PL_PL, Text = "Akceptacje"
                         },
                         new TranslationEntryDto()
                         {
-                           Id = Guid.NewGuid(), LanguageCode = LanguageCode.en, Text = "Approvals"
+                           Id = Guid.NewGuid(), LanguageCode = LanguageCode.EN_US, Text = "Approvals"
                         },
 						new TranslationEntryDto()
                         {
-                           Id = Guid.NewGuid(), LanguageCode = LanguageCode.de, Text = "Zulassungen"
+                           Id = Guid.NewGuid(), LanguageCode = LanguageCode.DE_DE, Text = "Zulassungen"
                         }
                     }
 

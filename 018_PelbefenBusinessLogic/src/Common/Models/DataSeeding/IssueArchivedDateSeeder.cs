@@ -16,8 +16,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
 
             var ArchivedDateCMDBDefinition = AttributeDefinition
-                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.Neutral, Shared.Common.BusinessObjectType.None, AttributeDataType.DateTime,
-                AttributeControlType.DateTimePicker, SystemAttributeCode.IssueArchivedDate, "IssueArchivedDate", "Data archiwizacji", "Archived date", "Archivierungsdatum", "Fecha de archivo");
+                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.None, Shared.Common.BusinessObjectType.None, AttributeDataType.DateTime,
+                AttributeControlType.DateTime, SystemAttributeCode.IssueArchivedDate, "IssueArchivedDate", "Data archiwizacji", "Archived date", "Archivierungsdatum", "Fecha de archivo");
             await context.AttributeDefinitionDAORepository.AddAsync(ArchivedDateCMDBDefinition);
             await context.CommitAsync();
 

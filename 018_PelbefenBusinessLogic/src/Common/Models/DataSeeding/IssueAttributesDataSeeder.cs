@@ -15,7 +15,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             //adds attributes for Issues
             var mailboxConfiguration = Domain.Entities.CMDB.Attributes.AttributeDefinition
-                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.Neutral, Shared.Common.BusinessObjectType.None, AttributeDataType.Dictionary, AttributeControlType.ComboBox, SystemAttributeCode.IssueMailboxConfiguration,
+                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.None, Shared.Common.BusinessObjectType.None, AttributeDataType.Dictionary, AttributeControlType.SingleSelect, SystemAttributeCode.IssueMailboxConfiguration,
                 "IssueMailboxConfiguration",
                 "Konfiguracja poczty",
                 "Mailbox configuration",
@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 userDefined:false, mandatory:false);
 
             var persons = Domain.Entities.CMDB.Attributes.AttributeDefinition
-                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.Neutral, Shared.Common.BusinessObjectType.None, AttributeDataType.Dictionary, AttributeControlType.Person, SystemAttributeCode.IssuePersons,
+                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.None, Shared.Common.BusinessObjectType.None, AttributeDataType.Dictionary, AttributeControlType.Person, SystemAttributeCode.IssuePersons,
                 "IssuePersons",
                 "Powiązane osoby",
                 "Persons",
@@ -47,7 +47,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             var tags = Domain.Entities.CMDB.Attributes.AttributeDefinition
-                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.Neutral, Shared.Common.BusinessObjectType.None, AttributeDataType.Dictionary, AttributeControlType.Person, SystemAttributeCode.IssueTags,
+                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.None, Shared.Common.BusinessObjectType.None, AttributeDataType.Dictionary, AttributeControlType.Person, SystemAttributeCode.IssueTags,
                 "IssueTags",
                 "Tagi",
                 "Tags",

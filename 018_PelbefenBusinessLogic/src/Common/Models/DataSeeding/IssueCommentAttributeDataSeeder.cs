@@ -19,7 +19,7 @@ public class IssueCommentAttributeDataSeeder : IDataSeeder
     {
         var attributeDefinition = AttributeDefinition.CreateSystem(
             context.DralaDexId,
-            MHModule.Undefined,
+            MHModule.None,
             BusinessObjectType.Undefined,
             AttributeDataType.Text,
             AttributeControlType.EmptyTextBox,

@@ -20,9 +20,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 			// Any language other than EN, PL or DE gets an empty context name.
 			string name = context.UserLanguage switch
 			{
-				LanguageCode.EN => "Contact to the reporting organization",
-				LanguageCode.PL => "Kontakt do organizacji zgłaszajcego",
-				LanguageCode.DE => "Kontakt zur meldenden Organisation",
+				LanguageCode.EN_US => "Contact to the reporting organization",
+				LanguageCode.PL_PL => "Kontakt do organizacji zgłaszajcego",
+				LanguageCode.DE_DE => "Kontakt zur meldenden Organisation",
 				_ => ""
 			};
 			// The fixed system code, not the translated name, is what identifies this context.
@@ -74,7 +74,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 					Label = Translation.CreateSystem($"AttributeDefinition_Issue_{name}_Label", labelEn, labelPl, labelDe, labelEs),
 					Required = false,
 					UserDefined = false,
-					Module = MHModule.Default,
+					Module = MHModule.HelpDesk,
 					BusinessObject = BusinessObjectType.Default,
 					SystemAttributeCode = code,
 					ControlType = controlType,

@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 		{
 			// The trailing flags are passed by position, so their order must follow the
 			// CreateSystem signature.
-			var attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.Default, BusinessObjectType.Default, AttributeDataType.DateTime, AttributeControlType.DateTimePicker, SystemAttributeCode.IssueCreatedDate, "IssueCreatedDate", "Data utworzenia", "Created date", "Erstellungsdatum", "Fecha de creación", false, false, true, false);
+			var attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk, BusinessObjectType.Default, AttributeDataType.DateTime, AttributeControlType.DateTime, SystemAttributeCode.IssueCreatedDate, "IssueCreatedDate", "Data utworzenia", "Created date", "Erstellungsdatum", "Fecha de creación", false, false, true, false);
 			await context.AttributeDefinitionDAORepository.AddAsync(attributeDefinition);
 			await context.CommitAsync();
 		}

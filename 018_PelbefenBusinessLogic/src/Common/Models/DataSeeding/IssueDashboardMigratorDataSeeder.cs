@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 		public async Task SeedDataAsync(DAOContext context)
 		{
 			// Widgets are loaded with the dashboards because the layout below changes them.
-			var dashboards = (await context.DashboardRepository.GetAllAsync(new DataQuery().AddWith("Widgets"))).Data.Where(x => x.Module == MHModule.Default && (x.SystemTypeCode == IssueTypeCode.Incident || x.SystemTypeCode == IssueTypeCode.Request || x.SystemTypeCode == IssueTypeCode.Task));
+			var dashboards = (await context.DashboardRepository.GetAllAsync(new DataQuery().AddWith("Widgets"))).Data.Where(x => x.Module == MHModule.HelpDesk && (x.SystemTypeCode == IssueTypeCode.Incident || x.SystemTypeCode == IssueTypeCode.Request || x.SystemTypeCode == IssueTypeCode.Task));
 			foreach(Dashboard dashboard in dashboards)
 			{
 				int columns = 8;

@@ -15,7 +15,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 			var issueTypes = (await context.IssueTypeRepository.GetAllAsync()).Data;
 			var defaultDashboards = (await context.DashboardRepository.GetAllAsync())
 				.Data
-				.Where(x => x.IsDefault && x.Module == Pelbefen.Shared.Common.MHModule.Default && x.SystemTypeCode.HasValue)
+				.Where(x => x.IsDefault && x.Module == Pelbefen.Shared.Common.MHModule.HelpDesk && x.SystemTypeCode.HasValue)
 				.ToList();
 
 			foreach(Dashboard dasboard in defaultDashboards)

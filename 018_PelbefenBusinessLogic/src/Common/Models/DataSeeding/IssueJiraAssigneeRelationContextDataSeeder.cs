@@ -11,9 +11,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Only English, Polish and German have names; for any other language the context is
             // created with an empty name.
             var lang = context.UserLanguage;
-            LanguageCode langEn = LanguageCode.En;
-            LanguageCode langPl = LanguageCode.Pl;
-            LanguageCode langDe = LanguageCode.De;
+            LanguageCode langEn = LanguageCode.EN_US;
+            LanguageCode langPl = LanguageCode.PL_PL;
+            LanguageCode langDe = LanguageCode.DE_DE;
             string name = "";
             if (lang == langEn)
                 name = "JIRA Assignee";

@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                     // Only the Polish entry is overwritten; the other languages are left as they
                     // are.
-                    if (tr.LanguageCode == LanguageCode.Pl)
+                    if (tr.LanguageCode == LanguageCode.PL_PL)
                         tr.Text = text;
                 }
                 await context.TranslationRepository.EditAsync(translation);

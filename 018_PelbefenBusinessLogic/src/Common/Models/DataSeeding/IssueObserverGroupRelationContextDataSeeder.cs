@@ -14,15 +14,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // For any language other than en_US, pl_PL or de_DE the name stays empty.
             string name = "";
-            if (userLanguge == LanguageCode.en_US)
+            if (userLanguge == LanguageCode.EN_US)
             {
                 name = "Observer group";
             }
-            else if (userLanguge == LanguageCode.pl_PL)
+            else if (userLanguge == LanguageCode.PL_PL)
             {
                 name = "Grupa obserwatorów";
             }
-            else if (userLanguge == LanguageCode.de_DE)
+            else if (userLanguge == LanguageCode.DE_DE)
             {
                 name = "Beobachtergruppe";
             }

@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             string organizationLabel = "";
             string attachmentContentLabel = "";
 
-            if (userLanguge == LanguageCode.en_US)
+            if (userLanguge == LanguageCode.EN_US)
             {
                 observerLabel = "Observer";
                 assigneeLabel = "Assignee";
@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 organizationLabel = "Organization";
                 attachmentContentLabel = "Attachment (content)";
             }
-            else if (userLanguge == LanguageCode.pl_PL)
+            else if (userLanguge == LanguageCode.PL_PL)
             {
                 observerLabel = "Obserwator";
                 assigneeLabel = "Opiekun";
@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 organizationLabel = "Organizacja";
                 attachmentContentLabel = "Załącznik (zawartość)";
             }
-            else if (userLanguge == LanguageCode.de_DE)
+            else if (userLanguge == LanguageCode.DE_DE)
             {
                 observerLabel = "Beobachter";
                 // This is the German label for the Assignee context; the system code, not the

@@ -47,17 +47,17 @@ internal class IssueTypeChangeDataSeeder : IDataSeeder
         var defaultChangeFormName = "";
         var changeFormConditionName = "";
 
-        if (lang == LanguageCode.English)
+        if (lang == LanguageCode.EN_US)
         {
             defaultChangeFormName = "Default change form";
             changeFormConditionName = "Report Type 'Change'";
         }
-        else if (lang == LanguageCode.Polish)
+        else if (lang == LanguageCode.PL_PL)
         {
             defaultChangeFormName = "Domyślny formularz zmiany";
             changeFormConditionName = "Typ zgłoszenia 'Zmiana'";
         }
-        else if (lang == LanguageCode.German)
+        else if (lang == LanguageCode.DE_DE)
         {
             defaultChangeFormName = "Standardänderungsformular";
             changeFormConditionName = "Berichtstyp „Änderungen“";
@@ -284,7 +284,7 @@ internal class IssueTypeChangeDataSeeder : IDataSeeder
                 IsAgent = isAgent,
                 IsUser = isUser,
                 Widgets = [],
-                Module = MHModule.HelpDeskModule,
+                Module = MHModule.HelpDesk,
                 SystemTypeCode = typeCode,
                 UserIdentityId = null,
             };

@@ -32,19 +32,19 @@ public class IssueTypeProblemDataSeeder : IDataSeeder
         var transl1 = "";
         var transl2 = "";
         var transl3 = "";
-        if (context.UserLanguage == LanguageCode.en)
+        if (context.UserLanguage == LanguageCode.EN_US)
         {
             transl1 = "Default problem form";
             transl2 = "Default Agent Template";
             transl3 = "Report Type 'Problem'";
         }
-        else if (context.UserLanguage == LanguageCode.pl)
+        else if (context.UserLanguage == LanguageCode.PL_PL)
         {
             transl1 = "Domyślny formularz problemu";
             transl2 = "Domyślny szablon agenta";
             transl3 = "Typ zgłoszenia 'Problem'";
         }
-        else if (context.UserLanguage == LanguageCode.de)
+        else if (context.UserLanguage == LanguageCode.DE_DE)
         {
             transl1 = "Standardproblemformular";
             transl2 = "Standard-Agent-Vorlage";
@@ -236,7 +236,7 @@ public class IssueTypeProblemDataSeeder : IDataSeeder
                 IsAgent = true,
                 IsUser = false,
                 Widgets = new(),
-                Module = MHModule.none,
+                Module = MHModule.None,
                 SystemTypeCode = typeCode,
                 UserIdentityId = null,
             };
@@ -254,7 +254,7 @@ public class IssueTypeProblemDataSeeder : IDataSeeder
                 IsAgent = false,
                 IsUser = true,
                 Widgets = new(),
-                Module = MHModule.none,
+                Module = MHModule.None,
                 SystemTypeCode = typeCode,
                 UserIdentityId = null,
             };

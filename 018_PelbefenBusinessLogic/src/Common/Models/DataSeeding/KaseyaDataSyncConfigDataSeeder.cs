@@ -28,15 +28,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var lang = context.UserLanguage;
             // Any language other than EN, PL or DE leaves the config name as an empty string.
             string transl = string.Empty;
-            if (lang == LanguageCode.EN)
+            if (lang == LanguageCode.EN_US)
             {
                 transl = "Kaseya agent data synchronization";
             }
-            else if (lang == LanguageCode.PL)
+            else if (lang == LanguageCode.PL_PL)
             {
                 transl = "Synchronizacja danych agenta z systemu Kaseya";
             }
-            else if (lang == LanguageCode.DE)
+            else if (lang == LanguageCode.DE_DE)
             {
                 transl = "Synchronisierung der Kaseya-Agent-Daten";
             }

@@ -33,7 +33,7 @@ internal class KnowledgeBasePostDataSeeder : IDataSeeder
         // no knowledge base or category is added, but CommitAsync still runs.
         switch (language)
         {
-            case LanguageCode.EnUs:
+            case LanguageCode.EN_US:
                 {
                     // The name and the colour are the same in every language; only the description
                     // is translated. Every knowledge base and category is given
@@ -136,7 +136,7 @@ internal class KnowledgeBasePostDataSeeder : IDataSeeder
                     // in every branch without clashing.
                     break;
                 }
-            case LanguageCode.PlPl:
+            case LanguageCode.PL_PL:
                 {
                     // Polish branch. It has the same structure and order as the English one; only
                     // the description and titles differ.
@@ -227,7 +227,7 @@ internal class KnowledgeBasePostDataSeeder : IDataSeeder
 
                     break;
                 }
-            case LanguageCode.DeDe:
+            case LanguageCode.DE_DE:
                 {
                     // German branch. It has the same structure, colour and order as the other two
                     // branches.

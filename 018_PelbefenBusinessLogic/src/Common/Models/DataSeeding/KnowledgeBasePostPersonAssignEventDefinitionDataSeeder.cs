@@ -27,21 +27,21 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Only English, Polish and German are handled. For any other language all three names
             // keep their initial values.
-            if (lang == LanguageCode.English)
+            if (lang == LanguageCode.EN_US)
             {
                 name = "Assignment of a contributor to a knowledge base  post";
                 nameEditor = "Assignment of an editor to a knowledge base  post";
                 nameReviewer = "Assignment of a reviewer to a knowledge base  post";
             
             }
-            else if (lang == LanguageCode.Polish)
+            else if (lang == LanguageCode.PL_PL)
             {
                 name = "Przypisanie współtwórcy do artykułu bazy wiedzy";
                 nameEditor = "Przypisanie redaktora do artykułu bazy wiedzy";
                 nameReviewer = "Przypisanie recenzenta do artykułu bazy wiedzy";
             
             }
-            else if (lang == LanguageCode.German)
+            else if (lang == LanguageCode.DE_DE)
             {
                 name = "Zuweisung eines Mitwirkenden zu einem Wissensdatenbankartikel";
                 nameEditor = "Zuweisung eines Redakteurs zu einem Wissensdatenbankartikel";

@@ -21,11 +21,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             string name = "Rating knowledgebase post";
 
-            if (lang == LanguageCode.Polish)
+            if (lang == LanguageCode.PL_PL)
             {
                 name = "Ocena artykułu bazy wiedzy";
             }
-            else if (lang == LanguageCode.German)
+            else if (lang == LanguageCode.DE_DE)
             {
                 name = "Bewertung des Wissensdatenbankartikels";
             }

@@ -26,8 +26,8 @@ public class LocationStructureDataAccessLevelDataSeeder : IDataSeeder
   // Languages other than Polish and German fall back to the English name.
   var allName = context.UserLanguage switch
   {
-   LanguageCode.Polish => "Wszystkie elementy",
-   LanguageCode.German => "Alle Elemente",
+   LanguageCode.PL_PL => "Wszystkie elementy",
+   LanguageCode.DE_DE => "Alle Elemente",
    _ => "All objects"
   };
   var accessGranted = JsonConvert.SerializeObject(new LocationStructureDataAccessLevelParams

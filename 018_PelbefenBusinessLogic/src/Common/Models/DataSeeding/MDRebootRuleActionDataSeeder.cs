@@ -20,7 +20,7 @@ internal class MDRebootRuleActionDataSeeder : IDataSeeder
    DralaDexId = context.DralaDexId,
    ActionName = "MDReboot",
    ActionCode = (int)MDRuleActionExecutorBaseType.Reboot,
-   Module = MHModule.MDTasks,
+   Module = MHModule.MobileDeviceManagement,
    OrderIndex = 9500,
    Hidden = false,
    Name = Translation.CreateSystem($"RuleActionType_Name_{(int)MDRuleActionExecutorBaseType.Reboot}",

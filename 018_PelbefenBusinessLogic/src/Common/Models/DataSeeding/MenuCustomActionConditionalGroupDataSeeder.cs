@@ -17,9 +17,9 @@ public class MenuCustomActionConditionalGroupDataSeeder : IDataSeeder
  {
   // Any language other than English, Polish or German gets an empty name.
   var transl1 =
-   context.UserLanguage == LanguageCode.English ? "All actions" :
-   context.UserLanguage == LanguageCode.Polish ? "Wszystkie akcje" :
-   context.UserLanguage == LanguageCode.German ? "Alle Aktionen" : "";
+   context.UserLanguage == LanguageCode.EN_US ? "All actions" :
+   context.UserLanguage == LanguageCode.PL_PL ? "Wszystkie akcje" :
+   context.UserLanguage == LanguageCode.DE_DE ? "Alle Aktionen" : "";
 
   // Nothing is added when the agent group or its data-access group is missing.
   var agentGroup =

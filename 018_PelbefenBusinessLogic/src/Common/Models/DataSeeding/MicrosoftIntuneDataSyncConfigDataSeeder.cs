@@ -39,11 +39,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             string transl = String.Empty;
 
             // Languages other than these three leave the name empty.
-            if(lang == LanguageCode.TranslationCode0)
+            if(lang == LanguageCode.EN_US)
                 transl = "Microsoft Intune device data synchronization";
-            if (lang == LanguageCode.TranslationCode1)
+            if (lang == LanguageCode.PL_PL)
                 transl = "Synchronizacja danych urządzeń z Microsoft Intune";
-            if (lang == LanguageCode.TranslationCode2)
+            if (lang == LanguageCode.DE_DE)
                 transl = "Synchronisierung der Microsoft Intune-Gerätedaten";
 
             var config = new DataSourceSynchronizationConfig

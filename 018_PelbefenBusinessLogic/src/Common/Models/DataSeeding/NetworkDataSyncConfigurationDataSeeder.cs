@@ -16,46 +16,46 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Any language without its own entry falls back to the English name.
             string translDevice = context.UserLanguage switch
             {
-                LanguageCode.English => "Sync network device data",
-                LanguageCode.Polish => "Synchronizacja danych urządzeń sieciowych",
-                LanguageCode.German => "Netzwerkgerätedaten synchronisieren",
-                LanguageCode.Spanish => "Sincronizar los datos de los dispositivos de red",
-                LanguageCode.French => "Synchroniser les données des appareils réseau",
-                LanguageCode.Vietnamese => "Đồng bộ dữ liệu thiết bị mạng",
-                LanguageCode.Dutch => "Netwerkapparaatgegevens synchroniseren",
+                LanguageCode.EN_US => "Sync network device data",
+                LanguageCode.PL_PL => "Synchronizacja danych urządzeń sieciowych",
+                LanguageCode.DE_DE => "Netzwerkgerätedaten synchronisieren",
+                LanguageCode.ES_ES => "Sincronizar los datos de los dispositivos de red",
+                LanguageCode.FR_FR => "Synchroniser les données des appareils réseau",
+                LanguageCode.VI_VN => "Đồng bộ dữ liệu thiết bị mạng",
+                LanguageCode.NL_NL => "Netwerkapparaatgegevens synchroniseren",
                 _ => "Sync network device data",
             };
             string translPrinters = context.UserLanguage switch
             {
-                LanguageCode.English => "Sync network printer data",
-                LanguageCode.Polish => "Synchronizacja danych drukarek sieciowych",
-                LanguageCode.German => "Netzwerkdruckerdaten synchronisieren",
-                LanguageCode.Spanish => "Sincronizar los datos de las impresoras de red",
-                LanguageCode.French => "Synchroniser les données des imprimantes réseau",
-                LanguageCode.Vietnamese => "Đồng bộ dữ liệu máy in mạng",
-                LanguageCode.Dutch => "Netwerkprintergegevens synchroniseren",
+                LanguageCode.EN_US => "Sync network printer data",
+                LanguageCode.PL_PL => "Synchronizacja danych drukarek sieciowych",
+                LanguageCode.DE_DE => "Netzwerkdruckerdaten synchronisieren",
+                LanguageCode.ES_ES => "Sincronizar los datos de las impresoras de red",
+                LanguageCode.FR_FR => "Synchroniser les données des imprimantes réseau",
+                LanguageCode.VI_VN => "Đồng bộ dữ liệu máy in mạng",
+                LanguageCode.NL_NL => "Netwerkprintergegevens synchroniseren",
                 _ => "Sync network printer data",
             };
             string translServers = context.UserLanguage switch
             {
-                LanguageCode.English => "Sync server data",
-                LanguageCode.Polish => "Synchronizacja danych serwerów",
-                LanguageCode.German => "Serverdaten synchronisieren",
-                LanguageCode.Spanish => "Sincronizar los datos de los servidores",
-                LanguageCode.French => "Synchroniser les données des serveurs",
-                LanguageCode.Vietnamese => "Đồng bộ dữ liệu máy chủ",
-                LanguageCode.Dutch => "Servergegevens synchroniseren",
+                LanguageCode.EN_US => "Sync server data",
+                LanguageCode.PL_PL => "Synchronizacja danych serwerów",
+                LanguageCode.DE_DE => "Serverdaten synchronisieren",
+                LanguageCode.ES_ES => "Sincronizar los datos de los servidores",
+                LanguageCode.FR_FR => "Synchroniser les données des serveurs",
+                LanguageCode.VI_VN => "Đồng bộ dữ liệu máy chủ",
+                LanguageCode.NL_NL => "Servergegevens synchroniseren",
                 _ => "Sync server data",
             };
             string translWorkstations = context.UserLanguage switch
             {
-                LanguageCode.English => "Sync workstation data",
-                LanguageCode.Polish => "Synchronizacja danych stacji roboczych",
-                LanguageCode.German => "Arbeitsstationsdaten synchronisieren",
-                LanguageCode.Spanish => "Sincronizar los datos de las estaciones de trabajo",
-                LanguageCode.French => "Synchroniser les données des postes de travail",
-                LanguageCode.Vietnamese => "Đồng bộ dữ liệu máy trạm",
-                LanguageCode.Dutch => "Werkstationgegevens synchroniseren",
+                LanguageCode.EN_US => "Sync workstation data",
+                LanguageCode.PL_PL => "Synchronizacja danych stacji roboczych",
+                LanguageCode.DE_DE => "Arbeitsstationsdaten synchronisieren",
+                LanguageCode.ES_ES => "Sincronizar los datos de las estaciones de trabajo",
+                LanguageCode.FR_FR => "Synchroniser les données des postes de travail",
+                LanguageCode.VI_VN => "Đồng bộ dữ liệu máy trạm",
+                LanguageCode.NL_NL => "Werkstationgegevens synchroniseren",
                 _ => "Sync workstation data",
             };
 

@@ -20,17 +20,17 @@ public class ObserverEventDataSeeder : IDataSeeder
         string defIssue = "";
         string transl2 = "";
         // For any language other than English, Polish or German both names stay empty strings.
-        if (langugage == LanguageCode.English)
+        if (langugage == LanguageCode.EN_US)
         {
             defIssue = "Assigning oneself as an observer to a ticket";
             transl2 = "Assign an observer to the report";
         }
-        else if (langugage == LanguageCode.Polish)
+        else if (langugage == LanguageCode.PL_PL)
         {
             defIssue = "Przypisanie siebie jako obserwatora do zgłoszenia";
             transl2 = "Przypisanie obserwatora do zgłoszenia";
         }
-        else if (langugage == LanguageCode.German)
+        else if (langugage == LanguageCode.DE_DE)
         {
             defIssue = "Selbstzuweisung als Beobachter zu einer Ausgabe";
             transl2 = "Weisen Sie dem Bericht einen Beobachter zu";

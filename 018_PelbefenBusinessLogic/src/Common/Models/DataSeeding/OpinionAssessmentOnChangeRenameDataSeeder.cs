@@ -37,9 +37,9 @@ public class OpinionAssessmentOnChangeRenameDataSeeder : IDataSeeder
         {
             // First throws if a title lacks a Polish, English or German entry; the Spanish entry
             // is left as it is.
-            wgOld.Title.Entries.First(e => e.LanguageCode == LanguageCode.Polish).Text = "Opinia/Ocena zmiany";
-            wgOld.Title.Entries.First(e => e.LanguageCode == LanguageCode.English).Text = "Opinion/Assessment for change";
-            wgOld.Title.Entries.First(e => e.LanguageCode == LanguageCode.German).Text = "Meinung/Einschätzung zur Veränderung";
+            wgOld.Title.Entries.First(e => e.LanguageCode == LanguageCode.PL_PL).Text = "Opinia/Ocena zmiany";
+            wgOld.Title.Entries.First(e => e.LanguageCode == LanguageCode.EN_US).Text = "Opinion/Assessment for change";
+            wgOld.Title.Entries.First(e => e.LanguageCode == LanguageCode.DE_DE).Text = "Meinung/Einschätzung zur Veränderung";
         }
         
         // The titles are committed here; the rule action renames run after this commit.

@@ -38,8 +38,8 @@ public class OrganizationAndWidgetDefinitionDataAccessLevelDataSeeder : IDataSee
 
 		string allName = context.UserLanguage switch
 		{
-			LanguageCode.Polish => "Wszystkie elementy",
-			LanguageCode.German => "Alle Elemente",
+			LanguageCode.PL_PL => "Wszystkie elementy",
+			LanguageCode.DE_DE => "Alle Elemente",
 			_ => "All objects"
 		};
 

@@ -20,21 +20,21 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             string t2 = "";
             string t3 = "";
             string t4 = "";
-            if (lang == LanguageCode.English)
+            if (lang == LanguageCode.EN_US)
             {
                 t1 = "Client";
                 t2 = "Supplier";
                 t3 = "Subcontractor";
                 t4 = "Our organization";
             }
-            else if (lang == LanguageCode.Polish)
+            else if (lang == LanguageCode.PL_PL)
             {
                 t1 = "Klient";
                 t2 = "Dostawca";
                 t3 = "Podwykonawca";
                 t4 = "Nasza organizacja";
             }
-            else if (lang == LanguageCode.German)
+            else if (lang == LanguageCode.DE_DE)
             {
                 t1 = "Klient";
                 t2 = "Anbieter";

@@ -17,19 +17,19 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // language leaves the type name empty.
             var lang = context.UserLanguage;
             string transl1 = "";
-            if (lang == LanguageCode.English)
+            if (lang == LanguageCode.EN_US)
             {
                 transl1 = "Natural person";
             }
-            else if (lang == LanguageCode.Polish)
+            else if (lang == LanguageCode.PL_PL)
             {
                 transl1 = "Osoba fizyczna";
             }
-            else if (lang == LanguageCode.German)
+            else if (lang == LanguageCode.DE_DE)
             {
                 transl1 = "Natürliche Person";
             }
-            else if (lang == LanguageCode.Spanish)
+            else if (lang == LanguageCode.ES_ES)
             {
                 transl1 = "Persona natural";
             }
@@ -40,7 +40,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 context.DralaDexId,
                 MHModule.Infrastructure,
                 BusinessObjectType.OrganizationForm,
-                AttributeDataType.Integer,
+                AttributeDataType.Numeric,
                 AttributeControlType.None,
                 SystemAttributeCode.OrganizationNationalIdNumber,
                 nameof(SystemAttributeCode.OrganizationNationalIdNumber),

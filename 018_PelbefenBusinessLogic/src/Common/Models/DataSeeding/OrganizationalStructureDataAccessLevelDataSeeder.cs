@@ -40,8 +40,8 @@ public class OrganizationalStructureDataAccessLevelDataSeeder : IDataSeeder
 		// than Polish or German.
 		string allName = context.UserLanguage switch
         {
-            LanguageCode.Polish => "Wszystkie elementy",
-            LanguageCode.German => "Alle Elemente",
+            LanguageCode.PL_PL => "Wszystkie elementy",
+            LanguageCode.DE_DE => "Alle Elemente",
             _ => "All objects"
         };
 

@@ -20,10 +20,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // an empty label.
             string person_form_label = context.UserLanguage switch
             {
-                LanguageCode.En => "Person form",
-                LanguageCode.Pl => "Formularz osoby",
-                LanguageCode.De => "Personenformular",
-                LanguageCode.Es => "Formulario de persona",
+                LanguageCode.EN_US => "Person form",
+                LanguageCode.PL_PL => "Formularz osoby",
+                LanguageCode.DE_DE => "Personenformular",
+                LanguageCode.ES_ES => "Formulario de persona",
                 _ => ""
             };
 
@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var attrPersonEmploymentEndDate = await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.PersonEmploymentEndDate);
             if (attrPersonEmploymentEndDate == null)
             {
-                var personEmploymentEndDate = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.ServiceDesk,
+                var personEmploymentEndDate = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
                     BusinessObjectType.Person, AttributeDataType.DateTime, AttributeControlType.Calendar, SystemAttributeCode.PersonEmploymentEndDate,
                     "PersonEmploymentEndDate", "Data końca zatrudnienia", "End of employment date", "Datum des Arbeitsendes", "Fecha de finalización del empleo",
                     false, true, true, false); 
@@ -47,7 +47,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var attrPersonDeputies = await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.PersonDeputies);
             if (attrPersonDeputies == null)
             {
-                var personDeputies = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.ServiceDesk,
+                var personDeputies = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
                     BusinessObjectType.Person, AttributeDataType.Person, AttributeControlType.Grid, SystemAttributeCode.PersonDeputies,
                     "PersonDeputies", "Zastępcy/Vice", "Deputies/Vice", "Stellvertreter/Vize", "Subdirectores/Vicepresidentes",
                     false, true, true, false);
@@ -60,7 +60,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var attrPersonContacts = await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.PersonContacts);
             if (attrPersonContacts == null)
             {
-                var personContacts = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.ServiceDesk,
+                var personContacts = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
                     BusinessObjectType.Person, AttributeDataType.Object, AttributeControlType.Grid, SystemAttributeCode.PersonContacts,
                     "PersonContacts", "Kontakty", "Contacts", "Kontakte", "Contactos",
                     false, true, true, false);
@@ -73,7 +73,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var attrPersonOrganization = await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.PersonOrganizationPerson);
             if (attrPersonOrganization == null)
             {
-                var personOrganization = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.ServiceDesk,
+                var personOrganization = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
                     BusinessObjectType.Person, AttributeDataType.Object, AttributeControlType.Grid, SystemAttributeCode.PersonOrganizationPerson,
                     "PersonOrganizationPerson", "Organizacja", "Organization", "Organisation", "Organización",
                     false, true, true, false);
@@ -86,7 +86,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var attrPersonUserLogin = await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.PersonUserLogin);
             if (attrPersonUserLogin == null)
             {
-                var personUserLogin = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.ServiceDesk,
+                var personUserLogin = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
                     BusinessObjectType.Person, AttributeDataType.Object, AttributeControlType.Grid, SystemAttributeCode.PersonUserLogin,
                     "PersonUserLogin", "Login użytkownika", "User login", "Benutzeranmeldung", "Inicio de sesión de usuario",
                     false, true, true, false);
@@ -100,7 +100,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Unlike the attributes, the form is created on every run with no existence check, so
             // each rerun adds another person form.
             var formPerson = FormDefinition.Create(context.DralaDexId, person_form_label,
-                MHModule.ServiceDesk, BusinessObjectType.Person, FormDefinitionType.ObjectForm, true, false, true, true);
+                MHModule.HelpDesk, BusinessObjectType.Person, FormDefinitionType.ObjectForm, true, false, true, true);
             await context.FormDefinitionRepository.AddAsync(formPerson);
 
             // The fifth argument is the position on the form, 0 to 4 in the order the attributes

@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var fileBytes = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "PersonRecordCard.frx"));
             var reportName = "Karta ewidencyjna";
 
-            if (language == LanguageCode.En)
+            if (language == LanguageCode.EN_US)
             {
                 fileBytes = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "en", "PersonRecordCard_EN.frx"));
                 reportName = "Record card";

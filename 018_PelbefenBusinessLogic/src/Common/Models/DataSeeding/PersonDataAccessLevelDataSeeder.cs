@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var transl6 = "";
             var transl7 = "";
 
-            if (language == LanguageCode.En)
+            if (language == LanguageCode.EN_US)
             {
                 transl1 = "Default dynamic agent group";
                 transl2 = "The default access level for the agent";
@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 transl6 = "The user is not an agent";
                 transl7 = "All persons";
             }
-            else if (language == LanguageCode.Pl)
+            else if (language == LanguageCode.PL_PL)
             {
                 transl1 = "Domyślna dynamiczna grupa agentów";
                 transl2 = "Domyślny poziom dostępu dla agenta";
@@ -51,7 +51,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 transl6 = "Użytkownik nie jest agentem";
                 transl7 = "Wszystkie osoby";
             }
-            else if (language == LanguageCode.De)
+            else if (language == LanguageCode.DE_DE)
             {
                 transl1 = "Standardmäßige dynamische Agentengruppe";
                 transl2 = "Die Standardzugriffsebene für den Agenten";

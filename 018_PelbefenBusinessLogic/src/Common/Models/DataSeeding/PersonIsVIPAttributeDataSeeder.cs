@@ -13,8 +13,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var personIsVIP = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.ServiceDesk,
-                BusinessObjectType.Person, AttributeDataType.Boolean, AttributeControlType.CheckBox, SystemAttributeCode.PersonIsVIP,
+            var personIsVIP = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
+                BusinessObjectType.Person, AttributeDataType.Bit, AttributeControlType.CheckBox, SystemAttributeCode.PersonIsVIP,
                 "PersonIsVIP", "VIP", "VIP", "VIP", "VIP",
                 false, true, true, false);
 

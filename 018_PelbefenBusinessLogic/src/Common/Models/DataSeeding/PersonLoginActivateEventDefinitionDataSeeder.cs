@@ -16,15 +16,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // below still runs.
             switch (context.UserLanguage)
             {
-                case LanguageCode.En:
+                case LanguageCode.EN_US:
                     await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)DatabaseEntityType.PersonLoginUserAccountActivation, 2, "Activating a user account"));
                     await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)DatabaseEntityType.PersonLoginUserAccountDeactivation, 2, "Deactivating a user account"));
                     break;
-                case LanguageCode.Pl:
+                case LanguageCode.PL_PL:
                     await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)DatabaseEntityType.PersonLoginUserAccountActivation, 2, "Aktywacja konta użytkownika"));
                     await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)DatabaseEntityType.PersonLoginUserAccountDeactivation, 2, "Dezaktywacja konta użytkownika"));
                     break;
-                case LanguageCode.De:
+                case LanguageCode.DE_DE:
                     await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)DatabaseEntityType.PersonLoginUserAccountActivation, 2, "Aktivierung eines Benutzerkontos"));
                     await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)DatabaseEntityType.PersonLoginUserAccountDeactivation, 2, "Deaktivierung eines Benutzerkontos"));
                     break;

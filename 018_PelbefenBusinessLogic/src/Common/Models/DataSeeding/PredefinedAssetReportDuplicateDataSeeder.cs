@@ -133,10 +133,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         /// </summary>
         private string GetReportTitle(string namePL, string nameEN, string reportNameDE, string reportNameEs)
         {
-            if (_context.UserLanguage == LanguageCode.PL) return namePL;
-            else if (_context.UserLanguage == LanguageCode.EN) return nameEN;
-            else if (_context.UserLanguage == LanguageCode.DE) return reportNameDE;
-            else if (_context.UserLanguage == LanguageCode.ES) return reportNameEs;
+            if (_context.UserLanguage == LanguageCode.PL_PL) return namePL;
+            else if (_context.UserLanguage == LanguageCode.EN_US) return nameEN;
+            else if (_context.UserLanguage == LanguageCode.DE_DE) return reportNameDE;
+            else if (_context.UserLanguage == LanguageCode.ES_ES) return reportNameEs;
             else return nameEN;
         }
     }

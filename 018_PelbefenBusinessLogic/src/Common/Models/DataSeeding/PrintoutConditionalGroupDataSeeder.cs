@@ -18,9 +18,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // name.
             var transl1 = context.UserLanguage switch
             {
-                LanguageCode.EN => "All printouts",
-                LanguageCode.PL => "Wszystkie wydruki",
-                LanguageCode.DE => "Alle Drucke",
+                LanguageCode.EN_US => "All printouts",
+                LanguageCode.PL_PL => "Wszystkie wydruki",
+                LanguageCode.DE_DE => "Alle Drucke",
                 _ => "",
             };
 

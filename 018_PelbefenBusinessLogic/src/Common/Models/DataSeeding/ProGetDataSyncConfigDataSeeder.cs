@@ -18,11 +18,11 @@ public class ProgetDataSyncConfigDataSeeder : IDataSeeder
         // Any language without its own case, English included, falls back to the English name.
         string transl1 = context.UserLanguage switch
         {
-            LanguageCode.POLISH => "Synchronizacja danych urządzeń z Proget MDM",
-            LanguageCode.GERMAN => "Gerätedaten mit Proget MDM synchronisieren",
-            LanguageCode.SPANISH => "Sincronizar los datos del dispositivo con Proget MDM",
-            LanguageCode.FRENCH => "Synchroniser les données de l'appareil avec Proget MDM",
-            LanguageCode.VIETNAMESE => "Đồng bộ dữ liệu thiết bị với Proget MDM",
+            LanguageCode.PL_PL => "Synchronizacja danych urządzeń z Proget MDM",
+            LanguageCode.DE_DE => "Gerätedaten mit Proget MDM synchronisieren",
+            LanguageCode.ES_ES => "Sincronizar los datos del dispositivo con Proget MDM",
+            LanguageCode.FR_FR => "Synchroniser les données de l'appareil avec Proget MDM",
+            LanguageCode.VI_VN => "Đồng bộ dữ liệu thiết bị với Proget MDM",
             _ => "Sync device data with Proget MDM"
         };
 

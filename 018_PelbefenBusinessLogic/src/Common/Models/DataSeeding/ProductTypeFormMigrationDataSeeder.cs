@@ -23,16 +23,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             FormAttribute? productTypeAttribute = null;
             var t1 = context.UserLanguage switch
             {
-                LanguageCode.EN => "Product type",
-                LanguageCode.PL => "Typ produktu",
-                LanguageCode.DE => "Produkttyp",
+                LanguageCode.EN_US => "Product type",
+                LanguageCode.PL_PL => "Typ produktu",
+                LanguageCode.DE_DE => "Produkttyp",
                 _ => "Product type",
             };
             var t2 = context.UserLanguage switch
             {
-                LanguageCode.EN => "Form for {0}",
-                LanguageCode.PL => "Formularz dla {0}",
-                LanguageCode.DE => "Formular für {0}",
+                LanguageCode.EN_US => "Form for {0}",
+                LanguageCode.PL_PL => "Formularz dla {0}",
+                LanguageCode.DE_DE => "Formular für {0}",
                 _ => "Form for {0}",
             };
             var productTypes = (await context.ProductTypeRepository.GetAllAsync(new DataQuery().AddWith("Name.Entries"))).Data;

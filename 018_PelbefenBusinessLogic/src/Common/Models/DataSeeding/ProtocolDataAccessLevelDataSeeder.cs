@@ -36,8 +36,8 @@ public class ProtocolDataAccessLevelDataSeeder : IDataSeeder
         // Only Polish and German have their own names. Every other language gets the English pair.
         var (allName, myName) = context.UserLanguage switch
         {
-            Shared.LanguageCode.POLISH => ("Wszystkie elementy", "Moje elementy"),
-            Shared.LanguageCode.GERMAN => ("Alle Elemente", "Mine Elemente"),
+            Shared.LanguageCode.PL_PL => ("Wszystkie elementy", "Moje elementy"),
+            Shared.LanguageCode.DE_DE => ("Alle Elemente", "Mine Elemente"),
             _ => ("All objects", "My objects")
         };
 

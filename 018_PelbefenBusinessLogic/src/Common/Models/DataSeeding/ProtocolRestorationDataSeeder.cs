@@ -23,25 +23,25 @@ public class ProtocolRestorationDataSeeder : IDataSeeder
         var protocolName = "";
         switch (context.UserLanguage)
         {
-            case LanguageCode.ENGLISH:
+            case LanguageCode.EN_US:
                 protocolName = "Assets restoration protocol";
                 break;
-            case LanguageCode.POLISH:
+            case LanguageCode.PL_PL:
                 protocolName = "Protokół przywracania zasobów";
                 break;
-            case LanguageCode.GERMAN:
+            case LanguageCode.DE_DE:
                 protocolName = "Protokoll zur Wiederherstellung von Vermögenswerten";
                 break;
-            case LanguageCode.SPANISH:
+            case LanguageCode.ES_ES:
                 protocolName = "Protocolo de restauración de activos";
                 break;
-            case LanguageCode.FRENCH:
+            case LanguageCode.FR_FR:
                 protocolName = "Protocole de restauration des actifs";
                 break;
-            case LanguageCode.VIETNAMESE:
+            case LanguageCode.VI_VN:
                 protocolName = "Giao thức khôi phục tài sản";
                 break;
-            case LanguageCode.DUTCH:
+            case LanguageCode.NL_NL:
                 protocolName = "Protocol voor het herstellen van activa";
                 break;
         }
@@ -53,7 +53,7 @@ public class ProtocolRestorationDataSeeder : IDataSeeder
         var assetRestorationProt = File.ReadAllBytes(filePath);
         
         // English users get the template from the "en" resource folder instead of the default one.
-        if (context.UserLanguage == LanguageCode.ENGLISH) {
+        if (context.UserLanguage == LanguageCode.EN_US) {
              filePath = Path.Combine(AppContext.BaseDirectory, "Resources","en", "AssetsRestorationProtocol_EN.frx");
              assetRestorationProt = File.ReadAllBytes(filePath);
         }

@@ -23,7 +23,7 @@ public class ProtocolsDataSeeder : IDataSeeder
         string transl4 = "";
         string transl5 = "";
         // Only EN, PL and DE have names; any other language leaves all five names empty.
-        if (language == LanguageCode.EN)
+        if (language == LanguageCode.EN_US)
         {
             name = "Assets handover protocol";
             transl2 = "Assets return protocol";
@@ -31,7 +31,7 @@ public class ProtocolsDataSeeder : IDataSeeder
             transl4 = "Assets liquidation protocol";
             transl5 = "Asset label";
         }
-        else if (language == LanguageCode.PL)
+        else if (language == LanguageCode.PL_PL)
         {
             name = "Protokół przekazania zasobów";
             transl2 = "Protokół zwrotu zasobów";
@@ -39,7 +39,7 @@ public class ProtocolsDataSeeder : IDataSeeder
             transl4 = "Protokół likwidacji zasobów";
             transl5 = "Etykieta zasobu";
         }
-        else if (language == LanguageCode.DE)
+        else if (language == LanguageCode.DE_DE)
         {
             name = "Protokoll zur Vermögensübergabe";
             transl2 = "Protokoll zur Rückgabe von Vermögenswerten";
@@ -52,7 +52,7 @@ public class ProtocolsDataSeeder : IDataSeeder
         // The default template is read first and replaced only for EN, so PL, DE and any other
         // language share the file under Resources; a missing file throws before anything is added.
         var frxBytesReceive = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "AssetsHandoverProtocol.frx"));
-        if (language == LanguageCode.EN)
+        if (language == LanguageCode.EN_US)
         {
             frxBytesReceive = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "en", "AssetsHandoverProtocol_EN.frx"));
         }
@@ -66,7 +66,7 @@ public class ProtocolsDataSeeder : IDataSeeder
 
 
         var frxBytesReturn = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "AssetsReturnProtocol.frx"));
-        if (language == LanguageCode.EN)
+        if (language == LanguageCode.EN_US)
         {
             frxBytesReturn = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "en", "AssetsReturnProtocol_EN.frx"));
         }
@@ -77,7 +77,7 @@ public class ProtocolsDataSeeder : IDataSeeder
 
 
         var frxBytesTransfer = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "AssetsTransferProtocol.frx"));
-        if (language == LanguageCode.EN)
+        if (language == LanguageCode.EN_US)
         {
             frxBytesTransfer = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "en", "AssetsTransferProtocol_EN.frx"));
         }
@@ -89,7 +89,7 @@ public class ProtocolsDataSeeder : IDataSeeder
 
 
         var frxBytesLiquidation = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "AssetsLiquidationProtocol.frx"));
-        if (language == LanguageCode.EN)
+        if (language == LanguageCode.EN_US)
         {
             frxBytesLiquidation = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "en", "AssetsLiquidationProtocol_EN.frx"));
         }

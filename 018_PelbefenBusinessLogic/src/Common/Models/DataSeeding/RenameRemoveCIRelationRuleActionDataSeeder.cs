@@ -27,13 +27,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                     // Only PL, DE, EN and ES entries are updated; entries in other languages keep
                     // their text, and no missing entries are added.
-                    if (entry.LanguageCode == LanguageCode.PL)
+                    if (entry.LanguageCode == LanguageCode.PL_PL)
                         entry.Text = translPl;
-                    else if (entry.LanguageCode == LanguageCode.DE)
+                    else if (entry.LanguageCode == LanguageCode.DE_DE)
                         entry.Text = translDe;
-                    else if (entry.LanguageCode == LanguageCode.EN)
+                    else if (entry.LanguageCode == LanguageCode.EN_US)
                         entry.Text = translEn;
-                    else if (entry.LanguageCode == LanguageCode.ES)
+                    else if (entry.LanguageCode == LanguageCode.ES_ES)
                         entry.Text = translEs;
                 }
                 // Entries were loaded through AddWith("Entries"), so their changed text is saved

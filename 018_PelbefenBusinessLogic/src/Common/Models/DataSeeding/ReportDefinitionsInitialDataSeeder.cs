@@ -591,19 +591,19 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         /// </summary>
         private string GetTextToSetBasedOnUserLanguage(DAOContext context, string namePL, string nameEN, string nameDE, string nameES)
         {
-            if (context.UserLanguage == LanguageCode.PL)
+            if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 return namePL;
             }
-            else if (context.UserLanguage == LanguageCode.EN)
+            else if (context.UserLanguage == LanguageCode.EN_US)
             {
                 return nameEN;
             }
-            else if (context.UserLanguage == LanguageCode.DE)
+            else if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 return nameDE;
             }
-            else if (context.UserLanguage == LanguageCode.ES)
+            else if (context.UserLanguage == LanguageCode.ES_ES)
             {
                 return nameES;
             }

@@ -46,11 +46,11 @@ public class ReportTypeIssueWorkTimeGroupedByPersonInTimeChangeTranslationDataSe
         {
             re.Text = en;
 
-            if (re.LanguageCode == LanguageCode.PL)
+            if (re.LanguageCode == LanguageCode.PL_PL)
             {
                 re.Text = pl;
             }
-            else if (re.LanguageCode == LanguageCode.DE)
+            else if (re.LanguageCode == LanguageCode.DE_DE)
             {
                 re.Text = de;
             }

@@ -29,22 +29,22 @@ public class ReservationDashboardAndFormDataSeeder : IDataSeeder
 
         switch (context.UserLanguage)
         {
-            case LanguageCode.EN:
+            case LanguageCode.EN_US:
                 transl1 = "Default reservation form";
                 transl2 = "Reservation";
                 transl3 = "Default Client Template";
                 break;
-            case LanguageCode.PL:
+            case LanguageCode.PL_PL:
                 transl1 = "Domyślny formularz rezerwacji";
                 transl2 = "Rezerwacja";
                 transl3 = "Domyślny szablon klienta";
                 break;
-            case LanguageCode.DE:
+            case LanguageCode.DE_DE:
                 transl1 = "Standardreservierungsformular";
                 transl2 = "Reservierung";
                 transl3 = "Standard-Client-Vorlage";
                 break;
-            case LanguageCode.ES:
+            case LanguageCode.ES_ES:
                 transl1 = "Formulario de reserva predeterminado";
                 transl2 = "Reserva";
                 transl3 = "Plantilla de cliente predeterminada";
@@ -418,7 +418,7 @@ public class ReservationDashboardAndFormDataSeeder : IDataSeeder
             IsAgent = false,
             IsUser = true,
             Widgets = new List<DashboardWidget>(),
-            Module = MHModule.Routine, // modure - business object type -  routine/issue/reservation/request,
+            Module = MHModule.HelpDesk, // modure - business object type -  routine/issue/reservation/request,
             SystemTypeCode = typeCode
         };
     }
@@ -438,7 +438,7 @@ public class ReservationDashboardAndFormDataSeeder : IDataSeeder
             IsAgent = true,
             IsUser = false,
             Widgets = new List<DashboardWidget>(),
-            Module = MHModule.Routine, // modure - business object type -  routine/issue/reservation/request,
+            Module = MHModule.HelpDesk, // modure - business object type -  routine/issue/reservation/request,
             SystemTypeCode = typeCode
         };
     }

@@ -33,7 +33,7 @@ public class ReservationDataSeeder : IDataSeeder
             labelEN: "All day",
             labelDE: "Den ganzen Tag",
             labelES: "Todo el día",
-            dataType: AttributeDataType.Boolean,
+            dataType: AttributeDataType.Bit,
             code: SystemAttributeCode.IssueAllDayReservation,
             controlType: AttributeControlType.CheckBoxTable,
             availableForForm: true,
@@ -46,7 +46,7 @@ public class ReservationDataSeeder : IDataSeeder
             labelES: "Fecha de reserva",
             dataType: AttributeDataType.DateTime,
             code: SystemAttributeCode.IssueReservationDate,
-            controlType: AttributeControlType.DatePicker,
+            controlType: AttributeControlType.Date,
             availableForForm: true,
             context);
         AttributeDefinition reservationFrom = CreateAttributeDefinition(
@@ -57,7 +57,7 @@ public class ReservationDataSeeder : IDataSeeder
             labelES: "Reserva desde",
             dataType: AttributeDataType.DateTime,
             code: SystemAttributeCode.IssueReservationFrom,
-            controlType: AttributeControlType.TimePicker,
+            controlType: AttributeControlType.Time,
             availableForForm: true,
             context);
         AttributeDefinition reservationTo = CreateAttributeDefinition(
@@ -68,7 +68,7 @@ public class ReservationDataSeeder : IDataSeeder
             labelES: "Reserva hasta",
             dataType: AttributeDataType.DateTime,
             code: SystemAttributeCode.IssueReservationTo,
-            controlType: AttributeControlType.TimePicker,
+            controlType: AttributeControlType.Time,
             availableForForm: true,
             context);
 

@@ -18,7 +18,7 @@ public class RuleActionCancelIssueDataSeeder : IDataSeeder
         RuleActionType ruleActionType = RuleActionType.CreateSystem(context.DralaDexId,
             actionCode: RuleActionTypeEnum.CancelIssue.ToString(),
             enumCode: RuleActionTypeEnum.CancelIssue,
-            module: MHModule.Routine,
+            module: MHModule.HelpDesk,
             businessObject: BusinessObjectType.Issue,
             "Cancel Issue", "Anuluj zgłoszenie", "Ticket stornieren",
             "Cancelar incidencia", "Annuler le ticket", "Hủy yêu cầu",

@@ -23,17 +23,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // strings.
             string liquidateName = string.Empty;
             string archiveName = string.Empty;
-            if (language == LanguageCode.EN)
+            if (language == LanguageCode.EN_US)
             {
                 liquidateName = "Liquidate asset";
                 archiveName = "Archive asset";
             }
-            else if (language == LanguageCode.PL)
+            else if (language == LanguageCode.PL_PL)
             {
                 liquidateName = "Zlikwiduj zasób";
                 archiveName = "Archiwizuj zasób";
             }
-            else if (language == LanguageCode.DE)
+            else if (language == LanguageCode.DE_DE)
             {
                 liquidateName = "Vermögenswert liquidieren";
                 archiveName = "Archiv-Asset";

@@ -19,7 +19,7 @@ public class RuleActionTypSetAssetColorDataSeeder : IDataSeeder
         var newRuleActionType = RuleActionType.CreateSystem(dralaDexId: context.DralaDexId,
             key: RuleActionTypeEnum.SetAssetColor.ToString(),
             ruleActionType: RuleActionTypeEnum.SetAssetColor,
-            module: MHModule.AssetManager,
+            module: MHModule.AssetManagement,
             objectType: BusinessObjectType.Asset,
             en: "Set asset color",
             pl: "Ustaw kolor zasobu",

@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             index += 1000;
 
             var aiSetIssueCategory = RuleActionType.CreateSystem(dralaDexId: context.DralaDexId, actName: RuleActionTypeEnum.AISetIssueCategory.ToString(),
-                actCode: RuleActionTypeEnum.AISetIssueCategory, module: MHModule.IncidentCenter, businessObject: BusinessObjectType.HDIssue,
+                actCode: RuleActionTypeEnum.AISetIssueCategory, module: MHModule.HelpDesk, businessObject: BusinessObjectType.Issue,
                 nameEn: "[AI] Set issue category", namePl: "[AI] Ustaw kategorię zgłoszenia", nameDe: "[AI] Problemkategorie festlegen", nameEs: "[AI] Establecer categoría del ticket",
                 orderIndex: index, hidden: true);
 

@@ -22,7 +22,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             index += 10;
 
             var aiSetIssueSubject = RuleActionType.CreateSystem(dralaDexId: context.DralaDexId, actName: RuleActionTypeEnum.AISetIssueSubject.ToString(),
-                actCode: RuleActionTypeEnum.AISetIssueSubject, module: MHModule.IncidentCenter, businessObject: BusinessObjectType.HDIssue,
+                actCode: RuleActionTypeEnum.AISetIssueSubject, module: MHModule.HelpDesk, businessObject: BusinessObjectType.Issue,
                 nameEn: "[AI] Set ticket subject", namePl: "[AI] Ustaw temat zgłoszenia", nameDe: "[AI] Ticket-Betreff festlegen", nameEs: "[AI] Establecer el asunto del ticket",
                 nameFr: "[AI] Définir l’objet du ticket", nameVi: "[AI] Đặt tiêu đề yêu cầu", nameNl: "[AI] Onderwerp van het ticket instellen",
                 orderIndex: index, hidden: false);

@@ -15,7 +15,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Arguments are positional up to the business object: name, code, module, then object
             // type.
-            var addIssueWorkTime = RuleActionType(context, "AddIssueWorkTime", 145, MHModule.IncidentCenter, BusinessObjectType.HDIssue,
+            var addIssueWorkTime = RuleActionType(context, "AddIssueWorkTime", 145, MHModule.HelpDesk, BusinessObjectType.Issue,
                 en: "Add issue work time",
                 pl: "Zarejestruj czas pracy",
                 de: "Problembearbeitungszeit hinzufügen", 

@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             index += 100;
 
             var mantisAction = RuleActionType.CreateSystem(dralaDexId: context.DralaDexId, actName: RuleActionTypeEnum.MantisAddIssue.ToString(),
-                actCode: RuleActionTypeEnum.MantisAddIssue, module: MHModule.IncidentCenter, businessObject: BusinessObjectType.HDIssue,
+                actCode: RuleActionTypeEnum.MantisAddIssue, module: MHModule.HelpDesk, businessObject: BusinessObjectType.Issue,
                 nameEn: "[Mantis] Create a ticket", namePl: "[Mantis] Dodaj zgłoszenie", nameDe: "[Mantis] Problem erstellen",
                 nameEs: "[Mantis] Crear un ticket", nameFr: "[Mantis] Créer un ticket", nameVi: "[Mantis] Tạo yêu cầu",
                 nameNl: "[Mantis] Ticket aanmaken", orderIndex: index, hidden: false);

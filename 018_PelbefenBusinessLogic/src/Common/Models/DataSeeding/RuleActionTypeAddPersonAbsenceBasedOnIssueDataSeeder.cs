@@ -20,7 +20,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 context,
                 name: "AddPersonAbsenceBasedOnIssue",
                 code: 130,
-                module: MHModule.IncidentCenter,
+                module: MHModule.HelpDesk,
                 en: "Add person absence",
                 pl: "Dodaj nieobecność osoby",
                 de: "Abwesenheit der Person hinzufügen",

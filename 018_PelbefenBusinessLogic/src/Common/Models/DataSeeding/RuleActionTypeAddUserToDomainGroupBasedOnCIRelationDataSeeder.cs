@@ -15,7 +15,7 @@ public class RuleActionTypeAddUserToDomainGroupBasedOnCIRelationDataSeeder : IDa
     {
         // Only English, Polish, German and Spanish names are supplied.
         var addUserToDomainGroupBasedOnCiRelation = RuleActionType(context, actName: "AddUserToDomainGroupBasedOnCIRelation", actCode: 121,
-            module: MHModule.IncidentCenter,
+            module: MHModule.HelpDesk,
             nameEn: "Add user to domain group based on CI relation", namePl: "Dodaj użytkownika do grupy domenowej na podstawie relacji CI",
             nameDe: "Fügen Sie Benutzer basierend auf der CI-Beziehung zur Domänengruppe hinzu", nameEs: "Agregar usuario al grupo de dominio según la relación de CI", orderIndex: 4100);
 

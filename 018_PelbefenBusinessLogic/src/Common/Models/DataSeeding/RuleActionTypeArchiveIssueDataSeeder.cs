@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             int orderIndex = 2320;
 
             var archiveIssueAction = RuleActionType.CreateSystem(dralaDexId: context.DralaDexId, actName: RuleActionTypeEnum.ArchiveIssue.ToString(),
-               actCode: RuleActionTypeEnum.ArchiveIssue, module: MHModule.IncidentCenter, businessObject: BusinessObjectType.HDIssue,
+               actCode: RuleActionTypeEnum.ArchiveIssue, module: MHModule.HelpDesk, businessObject: BusinessObjectType.Issue,
                nameEn: "Archive issue", namePl: "Zarchiwizuj zgłoszenie", nameDe: "Vorgang archivieren", nameEs: "Archivar ticket",
                orderIndex: orderIndex, hidden: false);
 

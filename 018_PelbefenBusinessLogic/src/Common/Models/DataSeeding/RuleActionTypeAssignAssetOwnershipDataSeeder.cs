@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             orderIndex += 500;
 
             var assignAssetUser = RuleActionType.CreateSystem(dralaDexId: context.DralaDexId, actName: RuleActionTypeEnum.AssignAssetUser.ToString(),
-                actCode: RuleActionTypeEnum.AssignAssetUser, module: MHModule.Assets, businessObject: BusinessObjectType.Asset,
+                actCode: RuleActionTypeEnum.AssignAssetUser, module: MHModule.AssetManagement, businessObject: BusinessObjectType.Asset,
                 nameEn: "Assign asset user", namePl: "Przypisz używającego do zasobu",
                 nameDe: "Asset-Nutzer zuweisen", nameEs: "Asignar usuario del activo",
                 nameFr: "Attribuer l'utilisateur de l'actif", nameVi: "Gán người sử dụng tài sản", 
@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             orderIndex += 10;
 
             var assignManagedBy = RuleActionType.CreateSystem(dralaDexId: context.DralaDexId, actName: RuleActionTypeEnum.AssignAssetManager.ToString(),
-                actCode: RuleActionTypeEnum.AssignAssetManager, module: MHModule.Assets, businessObject: BusinessObjectType.Asset,
+                actCode: RuleActionTypeEnum.AssignAssetManager, module: MHModule.AssetManagement, businessObject: BusinessObjectType.Asset,
                 nameEn: "Assign asset manager", namePl: "Przypisz zarządzającego do zasobu",
                 nameDe: "Asset-Verwalter zuweisen", nameEs: "Asignar gestor del activo",
                 nameFr: "Attribuer le gestionnaire de l'actif", nameVi: "Gán người quản lý tài sản", nameNl: "Assetbeheerder toewijzen",
@@ -43,7 +43,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             orderIndex += 10;
 
             var assignUsedByAndManagedBy = RuleActionType.CreateSystem(dralaDexId: context.DralaDexId, actName: RuleActionTypeEnum.AssignAssetUserAndManager.ToString(),
-                actCode: RuleActionTypeEnum.AssignAssetUserAndManager, module: MHModule.Assets, businessObject: BusinessObjectType.Asset,
+                actCode: RuleActionTypeEnum.AssignAssetUserAndManager, module: MHModule.AssetManagement, businessObject: BusinessObjectType.Asset,
                 nameEn: "Assign asset user and manager", namePl: "Przypisz używającego i zarządzającego do zasobu",
                 nameDe: "Asset-Nutzer und -Verwalter zuweisen", nameEs: "Asignar usuario y gestor del activo",
                 nameFr: "Attribuer l'utilisateur et le gestionnaire de l'actif",

@@ -17,7 +17,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Order index 5600 is a fixed position, not derived from existing entries, so it can
             // sit beside another action with the same value.
             var assignPersonToAssetsBasedOnIssue = RuleActionType(context, actName: "AssignPersonToAssetsBasedOnIssue", actCode: 124,
-                module: MHModule.IncidentCenter,
+                module: MHModule.HelpDesk,
                 nameEn: "Assign person to assets", namePl: "Przypisz osobę do zasobów",
                 nameDe: "Personen den Anlagen zuordnen", nameEs: "Asignar persona a activos",
                 orderIndex: 5600);
@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 ActionName = actName,
                 ActionCode = actCode,
                 Module = module,
-                BusinessObject = (int)BusinessObjectType.HDIssue,
+                BusinessObject = (int)BusinessObjectType.Issue,
                 OrderIndex = orderIndex,
                 Hidden = hidden,
                 Name = Translation.CreateSystem(key: $"RuleActionType_Name_{actCode}",

@@ -38,15 +38,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // added here.
             foreach (var translationEntries in issueHistoryActionTypeNameTranslation.Entries)
             {
-                if (translationEntries.LanguageCode == LanguageCode.EN)
+                if (translationEntries.LanguageCode == LanguageCode.EN_US)
                 {
                     translationEntries.Text = "Assign a task list (To Do) to a ticket";
                 }
-                else if (translationEntries.LanguageCode == LanguageCode.PL)
+                else if (translationEntries.LanguageCode == LanguageCode.PL_PL)
                 {
                     translationEntries.Text = "Przypisz listę zadań (To Do) do zgłoszenia";
                 }
-                else if (translationEntries.LanguageCode == LanguageCode.DE)
+                else if (translationEntries.LanguageCode == LanguageCode.DE_DE)
                 {
                     translationEntries.Text = "Einem Ticket eine Aufgabenliste (To Do) zuweisen";
                 }

@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 dralaDexId: context.DralaDexId,
                 actName: nameof(Shared.RuleActionTypeEnum.ObviTecImportUsersFromMSSQL),
                 actCode: Shared.RuleActionTypeEnum.ObviTecImportUsersFromMSSQL,
-                module: MHModule.Partners,
+                module: MHModule.Structures,
                 businessObject: BusinessObjectType.Partner,
                 nameEn: "[ObviTec] Synchronize users from external DB",
                 namePl: "[ObviTec] Synchronizuj użytkowników z zewnętrznej bazy danych",

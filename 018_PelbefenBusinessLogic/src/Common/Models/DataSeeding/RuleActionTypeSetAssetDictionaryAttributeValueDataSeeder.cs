@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 context.DralaDexId,
                 "SetAssetDictionaryAttributeValue",
                 RuleActionTypeEnum.SetAssetDictionaryAttributeValue,
-                MHModule.Assets,
+                MHModule.AssetManagement,
                 BusinessObjectType.Asset,
                 "Set dictionary attribute value",
                 "Ustaw wartość atrybutu słownikowego",

@@ -17,7 +17,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // gives 7500, so the value depends on which seeders ran before this one.
             newOrderIndex += 1000;
 
-            var action = RuleActionType.CreateSystem(context.DralaDexId, nameof(Shared.RuleActionTypeEnum.SetDocumentStatus), RuleActionTypeEnum.SetDocumentStatus, MHModule.Documents, BusinessObjectType.Document, "Set document status", "Ustaw status dokumentu", "Dokumentstatus festlegen", "Establecer estado del documento", newOrderIndex, false);
+            var action = RuleActionType.CreateSystem(context.DralaDexId, nameof(Shared.RuleActionTypeEnum.SetDocumentStatus), RuleActionTypeEnum.SetDocumentStatus, MHModule.DocumentManagement, BusinessObjectType.Document, "Set document status", "Ustaw status dokumentu", "Dokumentstatus festlegen", "Establecer estado del documento", newOrderIndex, false);
 
             await context.RuleActionTypeRepository.AddAsync(action);
 

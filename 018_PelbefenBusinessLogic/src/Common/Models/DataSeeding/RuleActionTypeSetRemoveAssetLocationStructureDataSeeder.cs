@@ -17,8 +17,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var action1 = CreateAction("SetAssetLocationStructure", 131, MHModule.Assets, "Set asset location structure", "Ustaw strukturę lokalizacyjną zasobu", "Festlegen der Asset-Standortstruktur", "Establecer la estructura de ubicación del activo", 5825, false);
-            var action2 = CreateAction("RemoveAssetLocationStructure", 132, MHModule.Assets, "Remove asset location structure", "Usuń strukturę lokalizacyjną zasobu", "Asset-Standortstruktur entfernen", "Eliminar la estructura de ubicación del activo", 5925, false);
+            var action1 = CreateAction("SetAssetLocationStructure", 131, MHModule.AssetManagement, "Set asset location structure", "Ustaw strukturę lokalizacyjną zasobu", "Festlegen der Asset-Standortstruktur", "Establecer la estructura de ubicación del activo", 5825, false);
+            var action2 = CreateAction("RemoveAssetLocationStructure", 132, MHModule.AssetManagement, "Remove asset location structure", "Usuń strukturę lokalizacyjną zasobu", "Asset-Standortstruktur entfernen", "Eliminar la estructura de ubicación del activo", 5925, false);
 
             // Both rows are staged before a single commit, so both are saved together in the same
             // commit.

@@ -17,7 +17,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             var actions = new List<RuleActionType>()
             {
-                Create("SynchronizeUsersWithGoogleWorkspace", (int)Shared.RuleActionTypeEnum.SynchronizeUsersWithGoogleWorkspace, MHModule.Users, "[Google Workspace] Synchronize users database", "[Google Workspace] Synchronizuj bazę użytkowników", "[Google Workspace] Benutzerdatenbank synchronisieren", "[Google Workspace] Sincronizar la base de datos de usuarios", newOrderIndex, false),
+                Create("SynchronizeUsersWithGoogleWorkspace", (int)Shared.RuleActionTypeEnum.SynchronizeUsersWithGoogleWorkspace, MHModule.UserManagement, "[Google Workspace] Synchronize users database", "[Google Workspace] Synchronizuj bazę użytkowników", "[Google Workspace] Benutzerdatenbank synchronisieren", "[Google Workspace] Sincronizar la base de datos de usuarios", newOrderIndex, false),
             };
 
             // Every action in the list is staged before the single commit that follows.

@@ -17,7 +17,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             var actions = new List<RuleActionType>()
             {
-                Create("SynchronizeUsersWithMicrosoftGraph", (int)Shared.RuleActionTypeEnum.SynchronizeUsersWithMicrosoftGraph, MHModule.Users, "[Microsoft Graph] Synchronize users database", "[Microsoft Graph] Synchronizuj bazę użytkowników", "[Microsoft Graph] Benutzerdatenbank synchronisieren", " [Microsoft Graph] Sincronizar la base de datos de usuarios", newOrderIndex, false),
+                Create("SynchronizeUsersWithMicrosoftGraph", (int)Shared.RuleActionTypeEnum.SynchronizeUsersWithMicrosoftGraph, MHModule.UserManagement, "[Microsoft Graph] Synchronize users database", "[Microsoft Graph] Synchronizuj bazę użytkowników", "[Microsoft Graph] Benutzerdatenbank synchronisieren", " [Microsoft Graph] Sincronizar la base de datos de usuarios", newOrderIndex, false),
             };
 
             // Every action in the list is staged before the single commit that follows.

@@ -45,11 +45,11 @@ public class RuleActionTypeTranslationVerificationDataSeeder : IDataSeeder
             // English is fixed now and Polish on the next start.
             switch (true)
             {
-                case var _ when CheckOrAdd(ruleActionType.Name, nameEn, LanguageCode.English):
+                case var _ when CheckOrAdd(ruleActionType.Name, nameEn, LanguageCode.EN_US):
                     return ruleActionType;
-                case var _ when CheckOrAdd(ruleActionType.Name, namePl, LanguageCode.Polish):
+                case var _ when CheckOrAdd(ruleActionType.Name, namePl, LanguageCode.PL_PL):
                     return ruleActionType;
-                case var _ when CheckOrAdd(ruleActionType.Name, nameDe, LanguageCode.German):
+                case var _ when CheckOrAdd(ruleActionType.Name, nameDe, LanguageCode.DE_DE):
                     return ruleActionType;
                 default:
                     break;

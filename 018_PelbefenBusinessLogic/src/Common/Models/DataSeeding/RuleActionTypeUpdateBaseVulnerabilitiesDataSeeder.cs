@@ -19,7 +19,7 @@ public class RuleActionTypeUpdateBaseVulnerabilitiesDataSeeder : IDataSeeder
         var newRuleActionType = RuleActionType.CreateSystem(dralaDexId: context.DralaDexId,
             key: RuleActionTypeEnum.UpdateBaseVulnerabilities.ToString(),
             ruleActionType: RuleActionTypeEnum.UpdateBaseVulnerabilities,
-            module: MHModule.Argos,
+            module: MHModule.DTM,
             objectType: BusinessObjectType.SystemSoftware,
             en: "Update of software vulnerability database (CVE)",
             de: "Aktualisierung der Software-Schwachstellendatenbank (CVE)",

@@ -23,8 +23,8 @@ public class RuleDefinitionAccessLevelDataSeeder : IDataSeeder
         // falling back to English.
         var allName = context.UserLanguage switch
         {
-            LanguageCode.Polish => "Wszystkie definicje reguł",
-            LanguageCode.German => "Alle Regeldefinitionen",
+            LanguageCode.PL_PL => "Wszystkie definicje reguł",
+            LanguageCode.DE_DE => "Alle Regeldefinitionen",
             _ => "All rule definitions",
         };
 

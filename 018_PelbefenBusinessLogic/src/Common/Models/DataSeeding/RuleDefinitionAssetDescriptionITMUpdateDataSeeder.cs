@@ -22,9 +22,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             LanguageCode userLanguage = context.UserLanguage;
 
-            LanguageCode EN = LanguageCode.English;
-            LanguageCode PL = LanguageCode.Polish;
-            LanguageCode DE = LanguageCode.German;
+            LanguageCode EN = LanguageCode.EN_US;
+            LanguageCode PL = LanguageCode.PL_PL;
+            LanguageCode DE = LanguageCode.DE_DE;
 
 
             // Stays empty for any language other than English, Polish or German, so the event name

@@ -21,11 +21,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             LanguageCode userLanguage = context.UserLanguage;
 
-            LanguageCode EN = LanguageCode.English;
+            LanguageCode EN = LanguageCode.EN_US;
 
-            LanguageCode PL = LanguageCode.Polish;
+            LanguageCode PL = LanguageCode.PL_PL;
 
-            LanguageCode DE = LanguageCode.German;
+            LanguageCode DE = LanguageCode.DE_DE;
 
 
             // Stays empty for languages other than English, Polish or German.

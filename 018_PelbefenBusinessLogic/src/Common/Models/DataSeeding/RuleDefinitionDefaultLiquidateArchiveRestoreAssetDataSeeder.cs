@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             string liquidateAssetRuleCondition_Name = string.Empty;
             string archiveAssetRuleCondition_Name = string.Empty;
 
-            if (userLanguage == LanguageCode.English)
+            if (userLanguage == LanguageCode.EN_US)
             {
                 liquidateAssetRule_Name = "Default rule for liquidate asset after asset status updating to 'Liquidated/Disposal'";
                 archiveAssetRule_Name = "Default rule for archiving asset after asset status updating to 'Archived'";
@@ -49,7 +49,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 liquidateAssetRuleCondition_Name = "Liquidated/Disposal?";
                 archiveAssetRuleCondition_Name = "Archived?";
             }
-            else if (userLanguage == LanguageCode.Polish)
+            else if (userLanguage == LanguageCode.PL_PL)
             {
                 liquidateAssetRule_Name = "Domyślna reguła dla likwidacji zasobu po aktualizacji stanu zasobu na 'Zlikwidowany/Zutylizowany'";
                 archiveAssetRule_Name = "Domyślna reguła dla archiwizacji zasobu po aktualizacji stanu zasobu na 'Zarchiwizowany'";
@@ -60,7 +60,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 liquidateAssetRuleCondition_Name = "Zlikwidowany/Zutylizowany?";
                 archiveAssetRuleCondition_Name = "Zarchiwizowany?";
             }
-            else if (userLanguage == LanguageCode.German)
+            else if (userLanguage == LanguageCode.DE_DE)
             {
                 liquidateAssetRule_Name = "Standardregel für die Liquidierung von Vermögenswerten, nachdem der Status des Vermögenswerts auf 'Liquidiert/Veräußerung' aktualisiert wurde";
                 archiveAssetRule_Name = "Standardregel für die Archivierung von Assets nach der Aktualisierung des Asset-Status auf 'Archiviert'";

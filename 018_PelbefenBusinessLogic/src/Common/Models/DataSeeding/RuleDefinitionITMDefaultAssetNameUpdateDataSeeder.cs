@@ -29,17 +29,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // For any language other than English, Polish or German, the rule and condition names
             // stay empty.
-            if (context.UserLanguage == LanguageCode.English)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 ruleName = "Default rule for updating name of workstation in ITM";
                 ruleConditionName = "Workstation?";
             }
-            else if (context.UserLanguage == LanguageCode.Polish)
+            else if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 ruleName = "Domyślna reguła dla aktualizacji nazwy stanowiska w ITM";
                 ruleConditionName = "Stacja robocza?";
             }
-            else if (context.UserLanguage == LanguageCode.German)
+            else if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 ruleName = "Standardregel zum Aktualisieren des Workstation-Namens in ITM";
                 ruleConditionName = "Computer?";

@@ -24,17 +24,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // is still saved with an empty name.
             string ruleRemoveWorkstationName = string.Empty;
             string ruleRemoveWorkstationConditionName = string.Empty;
-            if (context.UserLanguage == Shared.LanguageCode.English)
+            if (context.UserLanguage == Shared.LanguageCode.EN_US)
             {
                 ruleRemoveWorkstationName = "Default rule for liquidation of workstation in ITM after asset remove";
                 ruleRemoveWorkstationConditionName = "Workstation?";
             }
-            else if (context.UserLanguage == Shared.LanguageCode.Polish)
+            else if (context.UserLanguage == Shared.LanguageCode.PL_PL)
             {
                 ruleRemoveWorkstationName = "Domyślna reguła dla likwidacji stanowiska w ITM po usunięciu zasobu";
                 ruleRemoveWorkstationConditionName = "Stacja robocza?";
             }
-            else if (context.UserLanguage == Shared.LanguageCode.German)
+            else if (context.UserLanguage == Shared.LanguageCode.DE_DE)
             {
                 ruleRemoveWorkstationName = "Standardregel für die Liquidation einer Arbeitsstation in ITM nach der Entfernung eines Assets";
                 ruleRemoveWorkstationConditionName = "Computer?";
@@ -67,7 +67,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 DralaDexId = context.DralaDexId,
                 Name = name,
                 Module = (Shared.Common.MHModule)3,
-                BusinessObject = (int)Shared.Common.BusinessObjectType.PelbefenAsset
+                BusinessObject = (int)Shared.Common.BusinessObjectType.Asset
             };
         }
 

@@ -18,17 +18,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Names stay empty for any language other than English, Polish or German.
             string name = string.Empty;
             string actionName = string.Empty;
-            if (context.UserLanguage == LanguageCode.English )
+            if (context.UserLanguage == LanguageCode.EN_US )
             {
                 name = "Default rule for liquidation of agent in ITM";
                 actionName = "Liquidation of agent in ITM";
             }
-            else if (context.UserLanguage == LanguageCode.Polish)
+            else if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 name = "Domyślna reguła dla likwidacji agenta w ITM";
                 actionName = "Likwidacja agenta w ITM";
             }
-            else if (context.UserLanguage == LanguageCode.German)
+            else if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 name = "Standardregel für die Liquidation eines Agenten in ITM";
                 actionName = "Liquidation des Agenten bei ITM";
@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var liquidatedAgentEventId = await context.EventDefinitionRepository.GetEventIdByCode(81);
             // The action is created here rather than looked up, so each run adds another action
             // definition along with another rule.
-            RuleActionDefinition actionLiquidateAgent = CreateRuleActionDefinition(actionName, (int)MHModule.TaskManager, 133, context);
+            RuleActionDefinition actionLiquidateAgent = CreateRuleActionDefinition(actionName, (int)MHModule.DTM, 133, context);
             await context.RuleDefinitionRepository.AddAsync(ruleLiquidateAgent);
             await context.RuleActionDefinitionRepository.AddAsync(actionLiquidateAgent);
             await context.RuleEventRelationRepository.AddAsync(CreateRuleEventRelation(ruleLiquidateAgent.Id, liquidatedAgentEventId!.Value, context));
@@ -55,7 +55,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = name,
-                Module = MHModule.TaskManager,
+                Module = MHModule.DTM,
                 BusinessObject = (int)BusinessObjectType.Agent
             };
         }

@@ -19,10 +19,10 @@ public class SLAContractDataSeeder : IDataSeeder
     {
         var userLanguage = context.UserLanguage;
 
-        var EN = LanguageCode.EN;
-        var PL = LanguageCode.PL;
-        var DE = LanguageCode.DE;
-        var ES = LanguageCode.ES;
+        var EN = LanguageCode.EN_US;
+        var PL = LanguageCode.PL_PL;
+        var DE = LanguageCode.DE_DE;
+        var ES = LanguageCode.ES_ES;
 
         // The result is read with .Value in every language branch, so a missing "admin" login
         // fails here for each supported language.
@@ -42,8 +42,8 @@ public class SLAContractDataSeeder : IDataSeeder
 
         // The SLA attribute is created once, before the language switch, so every branch places
         // the same definition on its form.
-        var documentSLADefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.Document,
-            BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.Textarea,
+        var documentSLADefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.DocumentManagement,
+            BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.MultiLineText,
             Shared.SystemAttributeCode.DocumentSLADefinition,
             "DocumentSLADefinition", "SLA", "SLA", "SLA", "SLA", false, true, true);
 

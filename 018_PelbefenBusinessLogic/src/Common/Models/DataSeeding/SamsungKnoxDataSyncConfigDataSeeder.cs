@@ -16,15 +16,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // The name stays empty for any language other than English, Polish or German.
             string transl1 = "";
-            if (context.UserLanguage == LanguageCode.English)
+            if (context.UserLanguage == LanguageCode.EN_US)
             {
                 transl1 = "Sync device data with Samsung Knox";
             }
-            else if (context.UserLanguage == LanguageCode.Polish)
+            else if (context.UserLanguage == LanguageCode.PL_PL)
             {
                 transl1 = "Synchronizacja danych urządzeń z Samsung Knox";
             }
-            else if (context.UserLanguage == LanguageCode.German)
+            else if (context.UserLanguage == LanguageCode.DE_DE)
             {
                 transl1 = "Synchronisieren Sie Gerätedaten mit Samsung Knox";
             }
@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 DralaDexId = context.DralaDexId,
                 SourceType = (int)DataSourceType.EMM_Samsung_Knox,
                 DestinationObjectTypeId = await context.AssetCITypesRepository.GetAssetCITypeIdBySystemTypeCode(SystemAssetCITypeCode.MobileDevice),
-                DestinationBusinessObject = (int)BusinessObjectType.PelbefenAsset,
+                DestinationBusinessObject = (int)BusinessObjectType.Asset,
                 ObjectsIdentification = new DataSourceObjectsIdentification
                 {
                     IdentificationAttributes = new List<DataSourceAttributePair>
@@ -89,7 +89,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Url = "https://eu08.manage.samsungknox.com/emm",
                 },
                 IsActive = false,
-                Module = Shared.Common.MHModule.InfrastructureAssetsManagement,
+                Module = Shared.Common.MHModule.CMDB,
                 Name = transl1,
                 Sources = new DataSources()
                 {

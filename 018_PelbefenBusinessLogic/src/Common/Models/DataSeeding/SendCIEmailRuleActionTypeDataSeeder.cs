@@ -13,7 +13,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // The order index 5000 sets where this type sorts among other action types, and false
             // means it is not hidden.
-            RuleActionType actSendCIEmail = CreateActionType("SendCIEmail", 155, MHModule.InfrastructureAssetsManagement, (BusinessObjectType)9, "Send an email", "Wyślij wiadomość Email", "Senden einer E-Mail", "Enviar un correo electrónico", 5000, false, context);
+            RuleActionType actSendCIEmail = CreateActionType("SendCIEmail", 155, MHModule.CMDB, (BusinessObjectType)9, "Send an email", "Wyślij wiadomość Email", "Senden einer E-Mail", "Enviar un correo electrónico", 5000, false, context);
             await context.RuleActionTypeRepository.AddAsync(actSendCIEmail);
             await context.CommitAsync();
         }

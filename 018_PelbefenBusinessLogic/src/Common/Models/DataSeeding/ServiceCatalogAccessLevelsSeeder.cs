@@ -17,9 +17,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Translations
             LanguageCode lc = context.UserLanguage; 
-            LanguageCode enu = LanguageCode.English;
-            LanguageCode plk = LanguageCode.Polish;
-            LanguageCode deu = LanguageCode.German;
+            LanguageCode enu = LanguageCode.EN_US;
+            LanguageCode plk = LanguageCode.PL_PL;
+            LanguageCode deu = LanguageCode.DE_DE;
 
             
             

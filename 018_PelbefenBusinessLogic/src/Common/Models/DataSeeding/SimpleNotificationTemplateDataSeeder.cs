@@ -14,15 +14,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Only the rule name follows the language; other languages leave the name empty.
             LanguageCode userLanguage = context.UserLanguage;
             string initialRuleText = "";
-            if (userLanguage == LanguageCode.en)
+            if (userLanguage == LanguageCode.EN_US)
             {
                 initialRuleText = "Sample email message with a list of assets";
             }
-            else if (userLanguage == LanguageCode.pl)
+            else if (userLanguage == LanguageCode.PL_PL)
             {
                 initialRuleText = "Przykładowa wiadomość email z listą zasobów";
             }
-            else if (userLanguage == LanguageCode.de)
+            else if (userLanguage == LanguageCode.DE_DE)
             {
                 initialRuleText = "Beispiel-E-Mail-Nachricht mit einer Liste von Vermögenswerten";
             }

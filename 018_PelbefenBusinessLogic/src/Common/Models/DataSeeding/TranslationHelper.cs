@@ -18,11 +18,11 @@ public class TranslationHelper
         {
             // The non-short-circuit | makes every language update run; || would stop after the
             // first change and leave the rest unfilled.
-            if (UpdateSingleTranslation(LanguageCode.German, tr, key, translations)
-                | UpdateSingleTranslation(LanguageCode.Spanish, tr, key, translations)
-                | UpdateSingleTranslation(LanguageCode.French, tr, key, translations)
-                | UpdateSingleTranslation(LanguageCode.Vietnamese, tr, key, translations)
-                | UpdateSingleTranslation(LanguageCode.Dutch, tr, key, translations))
+            if (UpdateSingleTranslation(LanguageCode.DE_DE, tr, key, translations)
+                | UpdateSingleTranslation(LanguageCode.ES_ES, tr, key, translations)
+                | UpdateSingleTranslation(LanguageCode.FR_FR, tr, key, translations)
+                | UpdateSingleTranslation(LanguageCode.VI_VN, tr, key, translations)
+                | UpdateSingleTranslation(LanguageCode.NL_NL, tr, key, translations))
                 add = true;
 
             if (add) await context.TranslationRepository.EditAsync(tr);
@@ -37,11 +37,11 @@ public class TranslationHelper
         {
             // Same as above: | keeps every language update running, not only the first that
             // changes.
-            if (UpdateSingleTranslation(LanguageCode.German, tr, t)
-                | UpdateSingleTranslation(LanguageCode.Spanish, tr, t)
-                | UpdateSingleTranslation(LanguageCode.French, tr, t)
-                | UpdateSingleTranslation(LanguageCode.Vietnamese, tr, t)
-                | UpdateSingleTranslation(LanguageCode.Dutch, tr, t))
+            if (UpdateSingleTranslation(LanguageCode.DE_DE, tr, t)
+                | UpdateSingleTranslation(LanguageCode.ES_ES, tr, t)
+                | UpdateSingleTranslation(LanguageCode.FR_FR, tr, t)
+                | UpdateSingleTranslation(LanguageCode.VI_VN, tr, t)
+                | UpdateSingleTranslation(LanguageCode.NL_NL, tr, t))
                 add = true;
 
             if (add) await context.TranslationRepository.EditAsync(tr);

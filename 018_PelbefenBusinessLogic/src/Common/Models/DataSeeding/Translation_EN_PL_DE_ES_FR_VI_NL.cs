@@ -47,13 +47,13 @@ public class Translation_EN_PL_DE_ES_FR_VI_NL
     {
         return languageCode switch
         {
-            LanguageCode.English => EN,
-            LanguageCode.Polish => PL,
-            LanguageCode.German => DE,
-            LanguageCode.Spanish => ES,
-            LanguageCode.French => FR,
-            LanguageCode.Vietnamese => VI,
-            LanguageCode.Dutch => NL,
+            LanguageCode.EN_US => EN,
+            LanguageCode.PL_PL => PL,
+            LanguageCode.DE_DE => DE,
+            LanguageCode.ES_ES => ES,
+            LanguageCode.FR_FR => FR,
+            LanguageCode.VI_VN => VI,
+            LanguageCode.NL_NL => NL,
             _ => ""
         };
     }

@@ -54,8 +54,8 @@ public class TranslationsDataSeeder : IDataSeeder
                 IsSystem = true,
                 Entries =
                 [
-                    new TranslationEntryDO(enTrans, LanguageCode.EN),
-                    new TranslationEntryDO(plTrans, LanguageCode.PL)
+                    new TranslationEntryDO(enTrans, LanguageCode.EN_US),
+                    new TranslationEntryDO(plTrans, LanguageCode.PL_PL)
                 ]
             };
         }

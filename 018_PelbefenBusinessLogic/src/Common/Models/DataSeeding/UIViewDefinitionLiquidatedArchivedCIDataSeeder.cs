@@ -18,12 +18,12 @@ public class UIViewDefinitionLiquidatedArchivedCIDataSeeder : IDataSeeder
         string liquidatedViewName = "Liquidated";
         string archivedViewName = "Archived";
         // Any language other than Polish or German keeps the English names.
-        if (context.UserLanguage == LanguageCode.PL)
+        if (context.UserLanguage == LanguageCode.PL_PL)
         {
             liquidatedViewName = "Zlikwidowane";
             archivedViewName = "Zarchiwizowane";
         }
-        else if (context.UserLanguage == LanguageCode.DE)
+        else if (context.UserLanguage == LanguageCode.DE_DE)
         {
             liquidatedViewName = "Stillgelegt";
             archivedViewName = "Archiviert";

@@ -15,10 +15,10 @@ public class UpdateCategoryEventDataSeeder : IDataSeeder
     public async Task SeedDataAsync(DAOContext context)
     {
         LanguageCode userLanguageCode = context.UserLanguage;
-        LanguageCode english = LanguageCode.EN;
-        LanguageCode polish = LanguageCode.PL;
-        LanguageCode german = LanguageCode.DE;
-        LanguageCode spanish = LanguageCode.ES;
+        LanguageCode english = LanguageCode.EN_US;
+        LanguageCode polish = LanguageCode.PL_PL;
+        LanguageCode german = LanguageCode.DE_DE;
+        LanguageCode spanish = LanguageCode.ES_ES;
 
         // Any language other than these four leaves the event name as an empty string.
         string description = "";

@@ -15,9 +15,9 @@ public class UpdateIssueEventDataSeeder : IDataSeeder
         // empty name.
         var issue = language switch
         {
-            Shared.LanguageCode.bg => "Updating an issue",
-            Shared.LanguageCode.pl => "Aktualizacja zgłoszenia",
-            Shared.LanguageCode.de => "Aktualisierung einer Ausgabe",
+            Shared.LanguageCode.EN_US => "Updating an issue",
+            Shared.LanguageCode.PL_PL => "Aktualizacja zgłoszenia",
+            Shared.LanguageCode.DE_DE => "Aktualisierung einer Ausgabe",
             _ => ""
         };
         // Adds event code 30 in module 0 without checking for an existing one, so running again

@@ -19,9 +19,9 @@ public class UpdatedDocumentEventDefinitionDataSeeder : IDataSeeder
         // empty name.
         var document = language switch
         {
-            Shared.LanguageCode.bg => "Updating a document",
-            Shared.LanguageCode.pl => "Aktualizacja dokumentu",
-            Shared.LanguageCode.de => "Aktualisierung eines Dokuments",
+            Shared.LanguageCode.EN_US => "Updating a document",
+            Shared.LanguageCode.PL_PL => "Aktualizacja dokumentu",
+            Shared.LanguageCode.DE_DE => "Aktualisierung eines Dokuments",
             _ => ""
         };
         await context.EventDefinitionRepository.AddAsync(createEvent(60, document, context));

@@ -32,22 +32,22 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // under one language is found by name only when the context language is the same.
             var c1Name = context.UserLanguage switch
             {
-                LanguageCode.PL => "Użytkownik jest agentem",
-                LanguageCode.DE => "Der Benutzer ist ein Agent",
+                LanguageCode.PL_PL => "Użytkownik jest agentem",
+                LanguageCode.DE_DE => "Der Benutzer ist ein Agent",
                 _ => "The user is an agent"
             };
 
             var c2Name = context.UserLanguage switch
             {
-                LanguageCode.PL => "Użytkownik jest administratorem",
-                LanguageCode.DE => "Der Benutzer ist ein Administrator",
+                LanguageCode.PL_PL => "Użytkownik jest administratorem",
+                LanguageCode.DE_DE => "Der Benutzer ist ein Administrator",
                 _ => "The user is an administrator"
             };
 
             var c3Name = context.UserLanguage switch
             {
-                LanguageCode.PL => "Użytkownik nie jest agentem",
-                LanguageCode.DE => "Der Benutzer ist kein Agent",
+                LanguageCode.PL_PL => "Użytkownik nie jest agentem",
+                LanguageCode.DE_DE => "Der Benutzer ist kein Agent",
                 _ => "The user is not an agent"
             };
 
@@ -55,50 +55,50 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // or the name lookup misses and a second record is created.
             var agentGroupName = context.UserLanguage switch
             {
-                LanguageCode.PL => "Domyślna dynamiczna grupa agentów",
-                LanguageCode.DE => "Standardmäßige dynamische Agentengruppe",
+                LanguageCode.PL_PL => "Domyślna dynamiczna grupa agentów",
+                LanguageCode.DE_DE => "Standardmäßige dynamische Agentengruppe",
                 _ => "Default dynamic agent group"
             };
 
             var nonAgentGroupName = context.UserLanguage switch
             {
-                LanguageCode.PL => "Domyślna dynamiczna grupa nie agentów",
-                LanguageCode.DE => "Standardmäßige dynamische Gruppe, keine Agenten",
+                LanguageCode.PL_PL => "Domyślna dynamiczna grupa nie agentów",
+                LanguageCode.DE_DE => "Standardmäßige dynamische Gruppe, keine Agenten",
                 _ => "Default dynamic group no agents"
             };
 
             var agentAdminGroupName = context.UserLanguage switch
             {
-                LanguageCode.PL => "Domyślna dynamiczna grupa administratorów",
-                LanguageCode.DE => "Standardmäßige dynamische Gruppe für Administratoren",
+                LanguageCode.PL_PL => "Domyślna dynamiczna grupa administratorów",
+                LanguageCode.DE_DE => "Standardmäßige dynamische Gruppe für Administratoren",
                 _ => "Default dynamic group for administrators"
             };
 
             var agentReadWriteLevelName = context.UserLanguage switch
             {
-                LanguageCode.PL => "Domyślny poziom dostępu dla agenta",
-                LanguageCode.DE => "Die Standardzugriffsebene für den Agenten",
+                LanguageCode.PL_PL => "Domyślny poziom dostępu dla agenta",
+                LanguageCode.DE_DE => "Die Standardzugriffsebene für den Agenten",
                 _ => "The default access level for the agent"
             };
 
             var adminReadWriteLevelName = context.UserLanguage switch
             {
-                LanguageCode.PL => "Domyślny poziom dostępu dla administratora",
-                LanguageCode.DE => "Die Standardzugriffsebene für Administratoren",
+                LanguageCode.PL_PL => "Domyślny poziom dostępu dla administratora",
+                LanguageCode.DE_DE => "Die Standardzugriffsebene für Administratoren",
                 _ => "The default access level for administrator"
             };
 
             var clientReadWriteLevelName = context.UserLanguage switch
             {
-                LanguageCode.PL => "Domyślny poziom dostępu dla nie agenta",
-                LanguageCode.DE => "Standardzugriffsebene für einen Nicht-Agenten",
+                LanguageCode.PL_PL => "Domyślny poziom dostępu dla nie agenta",
+                LanguageCode.DE_DE => "Standardzugriffsebene für einen Nicht-Agenten",
                 _ => "Default access level for a non-agent"
             };
 
             var clientReadOnlyLevelName = context.UserLanguage switch
             {
-                LanguageCode.PL => "Domyślny poziom dostępu dla nie agenta (Tylko odczyt)",
-                LanguageCode.DE => "Standardzugriffsebene für Nicht-Agenten (schreibgeschützt)",
+                LanguageCode.PL_PL => "Domyślny poziom dostępu dla nie agenta (Tylko odczyt)",
+                LanguageCode.DE_DE => "Standardzugriffsebene für Nicht-Agenten (schreibgeschützt)",
                 _ => "Default Access Level for Non Agent (Read Only)"
             };
 

@@ -20,15 +20,15 @@ public class UserRegistrationFormDataSeeder : IDataSeeder
 
         string title;
 
-        if (lang == LanguageCode.English)
+        if (lang == LanguageCode.EN_US)
         {
             title = "User registration form";
         }
-        else if (lang == LanguageCode.Polish)
+        else if (lang == LanguageCode.PL_PL)
         {
             title = "Formularz rejestracji użytkownika";
         }
-        else if (lang == LanguageCode.German)
+        else if (lang == LanguageCode.DE_DE)
         {
             title = "Benutzerregistrierungsformular";
         }

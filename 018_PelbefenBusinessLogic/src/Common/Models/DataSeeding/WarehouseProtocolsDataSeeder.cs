@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Only English has its own template folder; Polish, German and any other language use
             // the base template.
-            if (lang == LanguageCode.en)
+            if (lang == LanguageCode.EN_US)
             {
                 invD = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "en", "WarehouseGoodsReceivedNoteDocument_EN.frx"));
             }
@@ -53,7 +53,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             //Internal goods received note:
             byte[] invD2 = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "WarehouseInternalGoodsReceivedNoteDocument.frx"));
 
-            if (lang == LanguageCode.en)
+            if (lang == LanguageCode.EN_US)
             {
                 invD2 = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "en", "WarehouseInternalGoodsReceivedNoteDocument_EN.frx"));
             }
@@ -71,7 +71,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             //Internal goods issued note:
             byte[] invD3 = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "WarehouseInternalGoodsIssuedNoteDocument.frx"));
 
-            if (lang == LanguageCode.en)
+            if (lang == LanguageCode.EN_US)
             {
                 invD3 = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "en", "WarehouseInternalGoodsIssuedNoteDocument_EN.frx"));
             }
@@ -85,7 +85,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             //Interbranch transfer:
             byte[] invD4 = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "WarehouseInterbranchTransferDocument.frx"));
 
-            if (lang == LanguageCode.en)
+            if (lang == LanguageCode.EN_US)
             {
                 invD4 = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "en", "WarehouseInterbranchTransferDocument_EN.frx"));
             }
@@ -98,7 +98,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Protocol definitions exist only for English, Polish and German; for any other
             // language the template files are still added but no protocol references them.
-            if (lang == LanguageCode.en)
+            if (lang == LanguageCode.EN_US)
             {
                 // Each call pairs a protocol type with its standard file, vendor file and fixed
                 // system code; keep the four arguments aligned when editing a branch.
@@ -111,7 +111,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Inventory transfer document", "",
                     ProtocolType.WarehouseInterbranchTransfer, ProtocolDataType.File, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
             }
-            else if (lang == LanguageCode.pl)
+            else if (lang == LanguageCode.PL_PL)
             {
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Dokument przyjęcia zewnętrznego (PZ)", "",
                     ProtocolType.WarehouseGoodsReceived, ProtocolDataType.File, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
@@ -122,7 +122,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Dokument przesunięcia międzymagazynowego (MM)", "",
                     ProtocolType.WarehouseInterbranchTransfer, ProtocolDataType.File, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
             }
-            else if (lang == LanguageCode.de)
+            else if (lang == LanguageCode.DE_DE)
             {
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Externes Abnahmedokument", "",
                     ProtocolType.WarehouseGoodsReceived, ProtocolDataType.File, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));

@@ -27,17 +27,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 // Entries in other languages are left unchanged.
                 foreach (var entry in definition.Title.Entries)
                 {
-                    if (entry.LanguageCode == LanguageCode.pl)
+                    if (entry.LanguageCode == LanguageCode.PL_PL)
                     {
                         entry.Text = "Opinia/ocena zmiany";
                     }
 
-                    if (entry.LanguageCode == LanguageCode.en)
+                    if (entry.LanguageCode == LanguageCode.EN_US)
                     {
                         entry.Text = "Opinion/Assessment on change";
                     }
 
-                    if (entry.LanguageCode == LanguageCode.de)
+                    if (entry.LanguageCode == LanguageCode.DE_DE)
                     {
                         entry.Text = "Meinung/Einschätzung zum Wandel";
                     }

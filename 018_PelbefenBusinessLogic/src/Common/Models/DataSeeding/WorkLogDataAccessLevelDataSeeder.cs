@@ -24,8 +24,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Polish and German get their own label; every other language falls back to English.
             var allName = context.UserLanguage switch
             {
-                LanguageCode.pl => "Wszystkie elementy",
-                LanguageCode.de => "Alle Elemente",
+                LanguageCode.PL_PL => "Wszystkie elementy",
+                LanguageCode.DE_DE => "Alle Elemente",
                 _ => "All objects",
             };
 

@@ -56,7 +56,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.CommandHandlers
             var dao = new Domain.Entities.Core.Contact();
             dao.Id = Guid.NewGuid();
             dao.DralaDexId = _context.DralaDexId;
-            AttributeService attributeService = new AttributeService(_context, MHModule.Core, BusinessObjectType.Contact);
+            AttributeService attributeService = new AttributeService(_context, MHModule.Structures, BusinessObjectType.Contact);
             // A non-empty validation message stops the handler before AddAsync, so nothing is
             // saved.
             string validationResult = await attributeService.Validate(dao, request.AttributeValues);

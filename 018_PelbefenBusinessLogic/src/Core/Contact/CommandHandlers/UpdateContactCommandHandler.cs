@@ -71,7 +71,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.CommandHandlers
 
             // Validation and mapping follow the same order as create: validate, map, edit, then
             // commit.
-            AttributeService attributeService = new AttributeService(_context, MHModule.Core, BusinessObjectType.Contact);
+            AttributeService attributeService = new AttributeService(_context, MHModule.Structures, BusinessObjectType.Contact);
             //Validation
             string validationResult = await attributeService.Validate(contact, request.AttributeValues);
             // Returning here skips both the commit and the membership recalculation.

@@ -64,7 +64,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
             {
                 // The issue must be readable before its contacts are listed; otherwise the result
                 // is Forbidden and no contacts are loaded.
-                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issues, request.AssignedToIssueId.Value, AccessLevel.Read))
+                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId.Value, AccessLevel.Read))
                 {
                     return new CommandResult(Utilities.ResultStatus.Forbidden);
                 }
@@ -100,7 +100,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
                     attribute.StringValue = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
                 // - handle dictionary multiple
-                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.CheckBoxList || x.Attribute.ControlType == AttributeControlType.MultiSelectList)))
+                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
                 {
                     var values = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     // Join keeps the order of the selected ids and drops ids with no matching
@@ -109,7 +109,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
                         .Join(values, id => id, val => val.Id, (id, val) => val.Value));
                 }
                 // - handle string multiple
-                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.CheckBoxList || x.Attribute.ControlType == AttributeControlType.MultiSelectList)))
+                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
                 {
                     attribute.StringValue = string.Join(",", (attribute.StringValueList ?? new List<string>()));
                 }

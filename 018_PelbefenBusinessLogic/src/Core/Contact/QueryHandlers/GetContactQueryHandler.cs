@@ -54,7 +54,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
                     attribute.StringValue = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
                 // - handle dictionary multiple
-                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.CheckBoxList || x.Attribute.ControlType == AttributeControlType.MultiSelectList)))
+                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
                 {
                     var values = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     // Multi-choice dictionary ids are joined into comma-separated text; a null id
@@ -63,7 +63,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
                         .Join(values, id => id, val => val.Id, (id, val) => val.Value));
                 }
                 // - handle string multiple
-                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.CheckBoxList || x.Attribute.ControlType == AttributeControlType.MultiSelectList)))
+                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
                 {
                     // Multi-choice string values are joined with commas and no escaping, so a
                     // value that contains a comma cannot be told apart from two values.

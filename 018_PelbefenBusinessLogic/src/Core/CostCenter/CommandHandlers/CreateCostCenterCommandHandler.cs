@@ -54,7 +54,7 @@ namespace Pelbefen.BusinessLogic.Core.CostCenter.CommandHandlers
             dao.Id = Guid.NewGuid();
             // Ties the new record to the current context's DralaDexId.
             dao.DralaDexId = _context.DralaDexId;
-            AttributeService attributeService = new AttributeService(_context, MHModule.Core, BusinessObjectType.CostCenter);
+            AttributeService attributeService = new AttributeService(_context, MHModule.Structures, BusinessObjectType.CostCenter);
             // A non-empty message means invalid attributes; the handler returns before anything is
             // added, so nothing is written.
             string validationResult = await attributeService.Validate(dao, request.AttributeValues);

@@ -65,7 +65,7 @@ namespace Pelbefen.BusinessLogic.Core.CostCenter.CommandHandlers
             var costCenter = _context.CostCenterRepository.GetAsync(request.Id, new Utilities.DataQueries.DataQuery { With = new List<string> { "AttributeValues" } }).Result.Data.FirstOrDefault();
             // The attribute service is scoped to the Core module and the cost center type, so
             // validation and mapping use that type's attribute definitions.
-            AttributeService attributeService = new AttributeService(_context, MHModule.Core, BusinessObjectType.CostCenter);
+            AttributeService attributeService = new AttributeService(_context, MHModule.Structures, BusinessObjectType.CostCenter);
             //Validation
             string validationResult = await attributeService.Validate(costCenter, request.AttributeValues);
             // On failure the handler returns before EditAsync and commit, leaving the stored cost

@@ -59,7 +59,7 @@ namespace Pelbefen.BusinessLogic.Core.CostCenter.QueryHandlers
             }
             else if (request.AssignedToIssueId.HasValue)
             {
-                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.CI, request.AssignedToIssueId.Value, AccessLevel.List))
+                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.ConfigurationItem, request.AssignedToIssueId.Value, AccessLevel.List))
                 {
                     return new CommandResult(ResultStatus.Forbidden);
                 }

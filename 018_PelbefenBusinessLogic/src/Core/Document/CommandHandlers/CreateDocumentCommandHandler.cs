@@ -45,7 +45,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.CommandHandlers
                 DocumentTypeId = (Guid)request.DocumentTypeId!
             };
 
-            string validationResult = await new AttributeService(_context, MHModule.Document, BusinessObjectType.Document)
+            string validationResult = await new AttributeService(_context, MHModule.DocumentManagement, BusinessObjectType.Document)
                     .Validate(dao, request.AttributeValueList);
 
             if (!string.IsNullOrEmpty(validationResult))
@@ -59,7 +59,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.CommandHandlers
                 result.CommandStatus = Utilities.ResultStatus.NotFound;
                 return result;
             }
-            var docAttributes = (await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.Document, (int)BusinessObjectType.Document, new DataQuery())).Data;
+            var docAttributes = (await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.DocumentManagement, (int)BusinessObjectType.Document, new DataQuery())).Data;
 
             MapAttributes(dao, request.AttributeValueList, docAttributes);
 

@@ -250,7 +250,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
                     }
                     // These attributes can also match the loop above; when they do, this
                     // assignment replaces the single value written there.
-                    foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.SingleChoice && (x.Attribute.ControlType == AttributeControlType.MultiSelectList || x.Attribute.ControlType == AttributeControlType.SingleSelectList)))
+                    foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.SingleChoice && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelectList)))
                     {
                         if (attribute?.Attribute?.DictionaryDefinitionId != null)
                         {
@@ -263,7 +263,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
                             attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(matchingValues, id => id, val => val.Id, (id, val) => val.Value));
                         }
                     }
-                    foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.MultipleChoice && (x.Attribute.ControlType == AttributeControlType.MultiSelectList || x.Attribute.ControlType == AttributeControlType.SingleSelectList)))
+                    foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.MultipleChoice && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelectList)))
                     {
                         attribute.StringValue = string.Join(",", attribute.StringValueList ?? new List<string>());
                     }

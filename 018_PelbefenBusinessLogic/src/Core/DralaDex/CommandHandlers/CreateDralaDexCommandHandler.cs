@@ -69,7 +69,7 @@ public class CreateDralaDexCommandHandler : IRequestHandler<CreateDralaDexComman
             EntityContextFactory.EnableMultitenancy();
             try
             {
-                using (var horizonContext = contextFactory.CreateContextForHorizon(createdHorizon.Id, LanguageCode.EN))
+                using (var horizonContext = contextFactory.CreateContextForHorizon(createdHorizon.Id, LanguageCode.EN_US))
                 {
                     if (EntityContextFactory.TenancyMode == Pelbefen.DataAccess.Entities.Models.DatabaseTenancyMode.Schema)
                     {

@@ -44,7 +44,7 @@ public class UpdateDralaDexLicenseCommandHandler : IRequestHandler<UpdateDralaDe
             return new CommandResult(Pelbefen.Utilities.ResultStatus.NOK_Forbidden, "Invalid license");
         }
 
-        using (DAOContext horizonContext = contextFactory.CreateContextForHorizon(request.DralaDexId, Pelbefen.Shared.LanguageCode.EN))
+        using (DAOContext horizonContext = contextFactory.CreateContextForHorizon(request.DralaDexId, Pelbefen.Shared.LanguageCode.EN_US))
         {
             var license = (await horizonContext.Configuration.GetByKey(ConfigurationKey.License)).Data?.FirstOrDefault();
             license.Value = request.License;

@@ -44,8 +44,8 @@ public class GetAnonymousIssueFormAttributeListQueryHandler(
         request.AddWith("Attribute.Label.Entries");
 
         // The context is built for the requested horizon, since an anonymous caller has no user
-        // context to scope it. LanguageCode.en is passed when the context is created.
-        using var context = contextFactory.CreateContextForHorizon(request.DralaDexId, LanguageCode.en);
+        // context to scope it. LanguageCode.EN_US is passed when the context is created.
+        using var context = contextFactory.CreateContextForHorizon(request.DralaDexId, LanguageCode.EN_US);
         // Only attributes registered for the Anonymous form entity type are returned.
         var formAttributes = await context.FormAttributeRepository.GetAllForType(WebData.Issue.Enums.IssueFormEntityType.Anonymous, request);
         return new CommandResult(formAttributes.Convert(x =>

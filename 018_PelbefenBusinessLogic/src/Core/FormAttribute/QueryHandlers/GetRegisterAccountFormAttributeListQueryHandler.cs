@@ -39,7 +39,7 @@ public class GetRegisterAccountFormAttributeListQueryHandler : IRequestHandler<G
 		// The label entries are loaded so that the translated label can be set below.
 		request.AddWith($"{nameof(Domain.Entities.Forms.FormAttribute.Attribute)}.Label.Entries");
 		// The context is created in English, so the label uses the language of that context.
-		using var context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.en);
+		using var context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN_US);
 		var result = (await context.FormAttributeRepository.GetAllForType((int)FormAttributeTypeDO.RegisterAccount, request))
 			.Convert(x =>
 			{

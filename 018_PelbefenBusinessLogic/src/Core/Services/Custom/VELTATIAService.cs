@@ -489,7 +489,7 @@ public class VELTATIAService
                     await context.IssueAttributeValue.AddAsync(new()
                     {
                         Id = Guid.NewGuid(),
-                        DataType = AttributeDataType.StringValue,
+                        DataType = AttributeDataType.String,
                         StringValue = stringValue,
                         Parent = issue,
                         AttributeId = attributeDefinition.Id,

@@ -45,7 +45,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComment.QueryHandlers
 
             // Runs after the load because the issue id comes from the loaded comment; First()
             // expects at least one row.
-            if (!await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.HelpDeskIssue, result.Data.First().IssueId, AccessLevel.Read))
+            if (!await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, result.Data.First().IssueId, AccessLevel.Read))
                 return new CommandResult(ResultStatus.Forbidden);
 
             return new CommandResult(result);

@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComment.QueryHandlers
         {
             // Permission is checked on the issue, not on individual comments, so any reader of the
             // issue sees its widget data, optionally including sub-ticket comments.
-            if (!await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.HelpDeskIssue, request.IssueId, AccessLevel.Read))
+            if (!await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Read))
                 return new CommandResult(Utilities.ResultStatus.Forbidden);
 
             // Language and agent flag come from the calling user, so the same issue can yield

@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComment.QueryHandlers
 
         public async Task<ICommandResult> Handle(GetIssueLatestCommentQuery request, CancellationToken cancellationToken)
         {
-            if (!await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.HelpDeskIssue, request.IssueId, AccessLevel.Read))
+            if (!await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Read))
                 return new CommandResult(Utilities.ResultStatus.Forbidden);
 
             // Agent status is passed through so the repository can decide which comments count as

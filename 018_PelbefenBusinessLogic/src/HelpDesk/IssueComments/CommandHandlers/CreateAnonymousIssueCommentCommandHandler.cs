@@ -42,7 +42,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
 
             // The context is created for the tenant in the request with English as language, since
             // there is no calling user whose language applies.
-            using var context = contextFactory.CreateContextForHorizon(request.DralaDexId, LanguageCode.en);
+            using var context = contextFactory.CreateContextForHorizon(request.DralaDexId, LanguageCode.EN_US);
 
             // Decoding must precede key resolution, which compares against the decoded value.
             request.AccessKey = Base64UrlEncoder.Decode(request.AccessKey);
@@ -105,7 +105,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
             await commentService.AddComment(parameters, issueTypeId);
 
             // Change listeners are told the issue was modified only after the comment was added.
-            await itemChangeHub.NotiffyItemChanged(Shared.Common.BusinessObjectType.HelpDeskIssue, request.IssueId, ItemChangeType.Modified);
+            await itemChangeHub.NotiffyItemChanged(Shared.Common.BusinessObjectType.Issue, request.IssueId, ItemChangeType.Modified);
 
             return new CommandResult(request.IssueId);
         }

@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.QueryHandlers
             // matches a stored key.
             request.AccessKey = Base64UrlEncoder.Decode(request.AccessKey);
 
-            using var _context = contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.en);
+            using var _context = contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN_US);
 
             // A key that resolves to no issue ends in Forbidden, so the caller cannot tell a wrong
             // key from a missing issue.

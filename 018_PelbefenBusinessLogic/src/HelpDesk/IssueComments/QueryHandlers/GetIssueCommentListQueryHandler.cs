@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.QueryHandlers
             if (request.IssueId != null)
             {
                 // Read access to the parent issue is the only gate; no per-comment check follows.
-                if (!await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.HelpDeskIssue, (Guid)request.IssueId, AccessLevel.Read))
+                if (!await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, (Guid)request.IssueId, AccessLevel.Read))
                     return new CommandResult(ResultStatus.Forbidden);
 
                 return new CommandResult(await isr.IssueCommentRepository.GetAllForIssueAsync((Guid)request.IssueId, request, true));

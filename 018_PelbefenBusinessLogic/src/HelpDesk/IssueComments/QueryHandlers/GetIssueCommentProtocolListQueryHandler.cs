@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.QueryHandlers
 
             // AreAccessibleAsync checks the whole id set, so one unreadable issue blocks the
             // entire result.
-            if (!await _dataPermissionService.AreAccessibleAsync(BusinessObjectType.HelpDeskIssue, request.IssueIds, AccessLevel.Read))
+            if (!await _dataPermissionService.AreAccessibleAsync(BusinessObjectType.Issue, request.IssueIds, AccessLevel.Read))
                 return new CommandResult(ResultStatus.Forbidden);
 
             return new CommandResult(new DataAccessResult<IssueCommentProtocolDto>(await isr.IssueCommentRepository.GetCommentProtocolList(request.IssueIds)));

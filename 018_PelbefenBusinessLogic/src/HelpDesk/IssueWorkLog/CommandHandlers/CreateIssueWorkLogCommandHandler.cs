@@ -143,7 +143,7 @@ public class CreateIssueWorkLogCommandHandler : CreateCommandHandler<CreateIssue
           context2, isp).Invoke();
     }
 
-    await itemChangeHub.NotiffyItemChanged(BusinessObjectType.helpdesk_general_issue, issue.Id, ItemChangeType.Updated);
+    await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, issue.Id, ItemChangeType.Updated);
 
     return creationResult;
   }

@@ -36,7 +36,7 @@ public class GetIssueWorkLogListQueryHandler : GetListQueryHandler<GetIssueWorkL
     // Check if user has access to the issue
     if (request.IssueId.HasValue) {
       var hasAccess = await dataPermissionService.IsAccessibleAsync(
-          BusinessObjectType.helpdesk_general_issue, request.IssueId.Value, AccessLevel.Read);
+          BusinessObjectType.Issue, request.IssueId.Value, AccessLevel.Read);
 
       if (!hasAccess)
         return new CommandResult(ResultStatus.Forbidden);

@@ -150,7 +150,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
             // Validation runs against the loaded issue and the requested values. A non-empty
             // message means the update is rejected before anything is written.
-            string validateResult = await new AttributeService(_context, MHModule.Helpdesk, BusinessObjectType.Issue).Validate(issue, request.AttributeValueList);
+            string validateResult = await new AttributeService(_context, MHModule.HelpDesk, BusinessObjectType.Issue).Validate(issue, request.AttributeValueList);
             if (!string.IsNullOrEmpty(validateResult))
             {
                 return new CommandResult(Utilities.ResultStatus.UnprocessableEntity, validateResult);

@@ -267,7 +267,7 @@ public class GetAnonymousIssueQueryHandler : IRequestHandler<GetAnonymousIssueQu
                     attribute.StringValue = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
                 }
 
-                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.Multiselect || x.Attribute.ControlType == AttributeControlType.CheckboxList)))
+                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                 {
                     var dictionaryDefinition = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
 
@@ -277,7 +277,7 @@ public class GetAnonymousIssueQueryHandler : IRequestHandler<GetAnonymousIssueQu
                     attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(dictionaryDefinition, id => id, val => val.Id, (id, val) => val.Value));
                 }
 
-                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.ListString && (x.Attribute.ControlType == AttributeControlType.Multiselect || x.Attribute.ControlType == AttributeControlType.CheckboxList)))
+                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.ListString && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                 {
                     // A null list gives "", and other lists are joined with no spaces, such as
                     // "x,y".
@@ -292,14 +292,14 @@ public class GetAnonymousIssueQueryHandler : IRequestHandler<GetAnonymousIssueQu
                             attribute.StringValue = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
                         }
 
-                        foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.Multiselect || x.Attribute.ControlType == AttributeControlType.CheckboxList)))
+                        foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                         {
                             var dictionaryDefinition = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
 
                             attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(dictionaryDefinition, id => id, val => val.Id, (id, val) => val.Value));
                         }
 
-                        foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.ListString && (x.Attribute.ControlType == AttributeControlType.Multiselect || x.Attribute.ControlType == AttributeControlType.CheckboxList)))
+                        foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.ListString && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                         {
                             attribute.StringValue = string.Join(",", (attribute.StringValueList ?? new List<string>()));
                         }

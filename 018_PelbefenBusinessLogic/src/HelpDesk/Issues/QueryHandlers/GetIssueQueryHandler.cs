@@ -241,7 +241,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                     foreach (var attribute in issue.AttributeValues.Where(x =>
                                  x.Attribute.DataType == AttributeDataType.Dictionary &&
                                  (x.Attribute.ControlType == AttributeControlType.MultiSelectDropdownDictionary ||
-                                  x.Attribute.ControlType == AttributeControlType.CheckboxList)))
+                                  x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                     {
                         var values = dictionaries.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!
                             .Values;
@@ -254,7 +254,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                     foreach (var attribute in issue.AttributeValues.Where(x =>
                                  x.Attribute.DataType == AttributeDataType.String &&
                                  (x.Attribute.ControlType == AttributeControlType.MultiSelectDropdownString ||
-                                  x.Attribute.ControlType == AttributeControlType.CheckboxList)))
+                                  x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                     {
                         attribute.StringValue =
                             string.Join(",", attribute.StringValueList ?? new List<string>());
@@ -278,7 +278,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                             foreach (var attribute in relatedIssue.AttributeValues.Where(x =>
                                          x.Attribute.DataType == AttributeDataType.Dictionary &&
                                          (x.Attribute.ControlType == AttributeControlType.MultiSelectDropdownDictionary ||
-                                          x.Attribute.ControlType == AttributeControlType.CheckboxList)))
+                                          x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                             {
                                 var values = dictionaries.FirstOrDefault(x =>
                                         x.Id ==
@@ -291,7 +291,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                             foreach (var attribute in relatedIssue.AttributeValues.Where(x =>
                                          x.Attribute.DataType == AttributeDataType.String &&
                                          (x.Attribute.ControlType == AttributeControlType.MultiSelectDropdownString ||
-                                          x.Attribute.ControlType == AttributeControlType.CheckboxList)))
+                                          x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                             {
                                 attribute.StringValue =
                                     string.Join(",", attribute.StringValueList ?? new List<string>());

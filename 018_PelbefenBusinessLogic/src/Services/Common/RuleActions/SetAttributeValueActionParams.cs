@@ -57,7 +57,7 @@ namespace Pelbefen.BusinessLogic.Services.Common.RuleActions
             var attributeDataType = await context.AttributeDefinitionDAORepository.GetAttributeDataType(paramsDto.AttributeId);
             // A Number attribute stores a parsed double only when the dictionary's value type is
             // Number and the full path parses; otherwise it stores the path text.
-            if (attributeDataType == AttributeDataType.Number)
+            if (attributeDataType == AttributeDataType.Numeric)
             {
                 if (await context.DictionaryDefinitionRepository.GetDictionaryValueType(dictionaryId.Value) == (int)DictionaryValueType.Number && double.TryParse(dictionaryValue, out double numberResult))
                 {

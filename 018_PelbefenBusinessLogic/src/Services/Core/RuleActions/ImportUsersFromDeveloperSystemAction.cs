@@ -259,7 +259,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
                 DisplayName = a.LastName!,
                 NationalIdNumber = a.Pesel,
                 UserLogins = a.Login ?? "",
-                Language = LanguageCode.Polish,
+                Language = LanguageCode.PL_PL,
                 ExternalKey = a.ID_Client.ToString()! ?? ""
             };
 

@@ -370,7 +370,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
 			p.LastName = u.LastName ?? "";
 			p.DisplayName = p.FirstName + " " + p.LastName;
 			p.UserLogins = u.UserLogin ?? "";
-			p.Language = LanguageCode.Polish;
+			p.Language = LanguageCode.PL_PL;
 			p.ExternalKey = u.UserLogin ?? "";
 			return p;
 		}

@@ -366,7 +366,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
             p.LastName = u.Symbol ?? "";
             p.DisplayName = (u.Odbiorca + " " + u.Symbol);
             p.UserLogins = u.Login ?? "";
-            p.Language = LanguageCode.PL;
+            p.Language = LanguageCode.PL_PL;
             p.ExternalKey = u.Login ?? "";
 
             UpdatePersonAttributes(p, u);

@@ -77,7 +77,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
         public async Task DoActionAsync()
         {
             // Falls back to English when no default language is configured.
-            var language = (LanguageCode)await context.Configuration.GetIntValue(ConfigurationKey.LocalizationApplicationDefaultLanguage, (int)LanguageCode.EN);
+            var language = (LanguageCode)await context.Configuration.GetIntValue(ConfigurationKey.LocalizationApplicationDefaultLanguage, (int)LanguageCode.EN_US);
 
             var protocolBuilder = new IssueProtocolBuilder(context, callingUserService, serviceProvider, protocolLogger, _params.ProtocolId, language, [this.issueId], false);
             await protocolBuilder.BuidAsync();

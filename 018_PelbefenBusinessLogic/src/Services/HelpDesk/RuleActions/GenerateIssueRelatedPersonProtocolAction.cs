@@ -96,7 +96,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
 
             // Falls back to English when no default language is configured.
-            var language = (LanguageCode)await context.Configuration.GetIntValue(ConfigurationKey.LocalizationApplicationDefaultLanguage, (int)LanguageCode.EN);
+            var language = (LanguageCode)await context.Configuration.GetIntValue(ConfigurationKey.LocalizationApplicationDefaultLanguage, (int)LanguageCode.EN_US);
 
             // The builder works on a single person, this run's person only.
             var protocolBuilder = new PersonProtocolBuilder(context, callingUserService, serviceProvider, userConditionalGroupService, protocolLogger, _params.ProtocolId, language, [personId.Value], true);

@@ -79,7 +79,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 // row.
                 if (affected != 0)
                 {
-                    await serviceProvider.GetService<IItemChangeHubService>().NotiffyItemChanged(BusinessObjectType.HelpDeskIssue, issueId, ItemChangeType.Updated);
+                    await serviceProvider.GetService<IItemChangeHubService>().NotiffyItemChanged(BusinessObjectType.Issue, issueId, ItemChangeType.Updated);
 
                     // This fires the Restored event, which can run further rule actions, including
                     // other restores. Those are stopped by the cancelled check above.

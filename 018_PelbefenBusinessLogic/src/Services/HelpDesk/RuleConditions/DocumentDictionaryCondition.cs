@@ -61,7 +61,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
                 values = values1.Select(x => x.ToString()).ToList();
             }
-            else if (attributeDataType == AttributeDataType.TextSingleLine)
+            else if (attributeDataType == AttributeDataType.String)
             {
                 var values1 = await context.DocumentRepository.GetAttributeStringValues(_params.LeftOperandAttriuteId.Value, document.Id);
 
@@ -90,7 +90,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         /// </summary>
         public override IQueryable<DataAccess.Entities.Models.DocumentEF> GetDataQueryOnTrue(IQueryable<DataAccess.Entities.Models.DocumentEF> q)
         {
-            if (attributeDataType == AttributeDataType.TextSingleLine)
+            if (attributeDataType == AttributeDataType.String)
             {
                 if (_operator == "IN")
                 {
@@ -128,7 +128,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
         /// </summary>
         public override IQueryable<DataAccess.Entities.Models.DocumentEF> GetDataQueryOnFalse(IQueryable<DataAccess.Entities.Models.DocumentEF> q)
         {
-            if (attributeDataType == AttributeDataType.TextSingleLine)
+            if (attributeDataType == AttributeDataType.String)
             {
                 if (_operator == "IN")
                 {

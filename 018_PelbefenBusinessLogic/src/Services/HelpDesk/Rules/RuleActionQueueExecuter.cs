@@ -111,7 +111,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                         // Each tenant gets its own context, disposed right after its queue is run,
                         // so tracked entities never carry over between tenants. The en-US language
                         // code is fixed for all background runs.
-                        using (var context = this.contextFactory.CreateContextForHorizon(db.Id, LanguageCode.enUS))
+                        using (var context = this.contextFactory.CreateContextForHorizon(db.Id, LanguageCode.EN_US))
                         {
                             // Invoke swallows its own exceptions, so one tenant's failure never
                             // stops the remaining tenants or marks the pass as failed.

@@ -186,11 +186,11 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			{
 				localization = new LocalizationConfigurationDto
 				{
-					AppDefaultLanguage = LanguageCode.EnglishUS,
+					AppDefaultLanguage = LanguageCode.EN_US,
 					UserAvalaibleLanguages = new List<LanguageCode>
 					{
-						LanguageCode.English,
-						LanguageCode.EnglishUS
+						LanguageCode.EN_US,
+						LanguageCode.EN_US
 					}
 				};
 			}

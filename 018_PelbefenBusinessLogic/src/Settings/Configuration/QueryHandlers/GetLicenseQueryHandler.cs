@@ -24,7 +24,7 @@ public class GetLicenseQueryHandler : IRequestHandler<GetLicenseQuery, ICommandR
 	}
 
 	public async Task<ICommandResult> Handle(GetLicenseQuery request, CancellationToken cancellationToken) {
-		using DAOContext context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN);
+		using DAOContext context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN_US);
 		
 		// Only the first stored value under the licence key is read; a missing configuration,
 		// empty data or null value all end as NOT_FOUND.

@@ -22,7 +22,7 @@ public class GetLicenseUseQueryHandler : IRequestHandler<GetLicenseUseQuery, ICo
 	/// Counts current use for each licence limit; every count runs in sequence on the same context.
 	/// </summary>
 	public async Task<ICommandResult> Handle(GetLicenseUseQuery request, CancellationToken cancellationToken) {
-		using DAOContext context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN);
+		using DAOContext context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN_US);
 
 		// Repository counts are cast to int, so a total above int.MaxValue would not fit the usage
 		// model.

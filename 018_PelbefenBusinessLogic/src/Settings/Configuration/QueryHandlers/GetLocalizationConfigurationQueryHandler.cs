@@ -22,7 +22,7 @@ public class GetLocalizationConfigurationQueryHandler : IRequestHandler<GetLocal
 	}
 
 	public async Task<ICommandResult> Handle(GetLocalizationConfigurationQuery request, CancellationToken cancellationToken) {
-		using DAOContext context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN);
+		using DAOContext context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN_US);
 		// The key list comes from a default DTO, so any key the DTO exposes is queried without
 		// listing it here.
 		List<string> configKeys = new LocalizationConfigurationDto().GetValues().Select(x => x.Key).ToList();

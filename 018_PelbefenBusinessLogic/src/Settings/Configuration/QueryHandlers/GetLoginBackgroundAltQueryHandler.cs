@@ -21,7 +21,7 @@ public class GetLoginBackgroundAltQueryHandler : IRequestHandler<GetLoginBackgro
 	}
 
 	public async Task<ICommandResult> Handle(GetLoginBackgroundAltQuery request, CancellationToken cancellationToken) {
-		using DAOContext context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN);
+		using DAOContext context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN_US);
 
 		// A missing configuration or empty data yields a list holding a single null, still with
 		// status OK.

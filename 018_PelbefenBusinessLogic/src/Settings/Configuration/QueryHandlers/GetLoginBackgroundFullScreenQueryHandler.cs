@@ -21,7 +21,7 @@ public class GetLoginBackgroundFullScreenQueryHandler : IRequestHandler<GetLogin
 	}
 
 	public async Task<ICommandResult> Handle(GetLoginBackgroundFullScreenQuery request, CancellationToken cancellationToken) {
-		using DAOContext context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN);
+		using DAOContext context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN_US);
 
 		var model = (await context.Configuration.GetByKey(ConfigurationKey.LoginBackgroundFullScreen))?.Data?.FirstOrDefault()?.Value;
 

@@ -33,7 +33,7 @@ public class GetLoginBackgroundQueryHandler : IRequestHandler<GetLoginBackground
 		// BAD_REQUEST only when no tenant was given and no default tenant exists.
 		if (request.TenantId == null) return new CommandResult(ResultStatus.BAD_REQUEST);
 
-		using DAOContext context = this.contextFactory.CreateContextForHorizon((Guid)request.TenantId, LanguageCode.EN);
+		using DAOContext context = this.contextFactory.CreateContextForHorizon((Guid)request.TenantId, LanguageCode.EN_US);
 
 		// A missing background value is returned as a single null item with status OK.
 		var model = (await context.Configuration.GetByKey(ConfigurationKey.LoginBackground))?.Data?.FirstOrDefault()?.Value;

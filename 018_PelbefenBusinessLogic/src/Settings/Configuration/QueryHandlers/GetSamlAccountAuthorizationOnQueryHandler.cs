@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
                 request.DralaDexId = rawDralaDex.Data.Last().Id;
             }
 
-            var rawConfiguration = await factory.CreateContextForHorizon(request.DralaDexId.Value, LanguageCode.Pl).Configuration.GetByKey(ConfigurationKey.SamlAccountAuthorization);
+            var rawConfiguration = await factory.CreateContextForHorizon(request.DralaDexId.Value, LanguageCode.PL_PL).Configuration.GetByKey(ConfigurationKey.SamlAccountAuthorization);
             var data = rawConfiguration.Data;
 
             // A missing entry counts as off; only the exact stored value "1" counts as on, so

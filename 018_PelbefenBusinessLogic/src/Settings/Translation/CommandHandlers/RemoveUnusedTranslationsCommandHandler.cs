@@ -55,7 +55,7 @@ namespace Pelbefen.BusinessLogic.Settings.Translation.CommandHandlers
                     {
                         // Each delete runs in its own context and commit, so a failing delete on
                         // one translation does not roll back or block the others.
-                        using (var ctx = contextFactory.CreateContextForHorizon(context.DralaDexId, Shared.LanguageCode.DE))
+                        using (var ctx = contextFactory.CreateContextForHorizon(context.DralaDexId, Shared.LanguageCode.DE_DE))
                         {
                             await ctx.TranslationRepository.RemoveAsync(translation.Id);
                             await ctx.CommitAsync();

@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.Settings.Translation.QueryHandlers
 
         public async Task<ICommandResult> Handle(GetTranslationListInLineListQuery request, CancellationToken cancellationToken)
         {
-            using var context = contextFactory.CreateContextForHorizon(callingUserService.DralaDexId!.Value, LanguageCode.en);
+            using var context = contextFactory.CreateContextForHorizon(callingUserService.DralaDexId!.Value, LanguageCode.EN_US);
             var translationListResult = await context.TranslationRepository.GetAllAsync(request);
             var avalaibleLanguages = Enum.GetValues<LanguageCode>();
 

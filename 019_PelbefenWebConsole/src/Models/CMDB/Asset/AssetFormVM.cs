@@ -359,9 +359,9 @@ namespace Pelbefen.Web.Console.Models.CMDB.Asset
 				// the date.
 				if ((av?.DateTimeValue) != null)
 				{
-					if (av.Attribute.ControlType == AttributeControlType.DatePicker)
+					if (av.Attribute.ControlType == AttributeControlType.Date)
 						fav.StringValue = av.DateTimeValue.Value.ToString("yyyy-MM-dd");
-					else if (av.Attribute.ControlType == AttributeControlType.TimePicker)
+					else if (av.Attribute.ControlType == AttributeControlType.Time)
 						fav.StringValue = av.DateTimeValue.Value.ToString("HH:mm");
 					else
 						fav.StringValue = av.DateTimeValue.Value.ToString("yyyy-MM-dd HH:mm");

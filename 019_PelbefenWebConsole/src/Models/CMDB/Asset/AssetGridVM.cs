@@ -165,7 +165,7 @@ public class AssetGridVM : GridReportVM<AssetGridInlineVM>, IPelbefenBulkEdit
     private async Task InitializeAgentValueColumns(ApiContext apiContext)
     {
         // As above, only the first definition for each name is kept.
-        var uniqueAgentAttributes = (await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Assets, BusinessObjectType.AssetCmdb, false)).GroupBy(c => c.Name).Select(g => g.First()).ToList();
+        var uniqueAgentAttributes = (await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false)).GroupBy(c => c.Name).Select(g => g.First()).ToList();
         foreach (var attr in uniqueAgentAttributes.Where(c => c.Name.All(char.IsLetterOrDigit) && !c.SystemAttributeCode.HasValue))
         {
             GridDataColumn column = new GridAttributeValueColumn(attr, "Agent.", "[A] ");
@@ -479,7 +479,7 @@ public class AssetGridVM : GridReportVM<AssetGridInlineVM>, IPelbefenBulkEdit
             // The organization code title joins the asset organization label with the organization
             // code label from the location settings attributes; if that attribute is not found,
             // the fixed text "Organization code" is used instead.
-            var ocode = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Settings, BusinessObjectType.Location, false);
+            var ocode = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Structures, BusinessObjectType.Location, false);
             var originalcodeAttribute = ocode.FirstOrDefault(x => x.SystemAttributeCode == SystemAttributeCode.OrganizationCode);
             columns.Add(new GridDataColumn("OrganizationCode").Titled(att.LabelTranslated + " - " + (originalcodeAttribute?.LabelTranslated ?? "Organization code")).Hide());
         }

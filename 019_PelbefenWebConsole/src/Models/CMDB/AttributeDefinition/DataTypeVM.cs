@@ -21,10 +21,10 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                 // it shows a name.
                 switch(this.Id)
                 {
-                    case AttributeDataType.BIT:
+                    case AttributeDataType.Bit:
                         if (_localizer == null) return ""; 
                         return _localizer["Boolean value"].Value;
-                    case AttributeDataType.DATE:
+                    case AttributeDataType.DateTime:
                         // The DATE type is labelled "Date and time", so its values may carry a
                         // time part.
                         if (_localizer == null) return "";
@@ -35,7 +35,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                     case AttributeDataType.DECIMAL:
                         if (_localizer == null) return "";
                         return _localizer["Decimal value"].Value;
-                    case AttributeDataType.STRING:
+                    case AttributeDataType.String:
                         if (_localizer == null) return "";
                         return _localizer["Text"].Value;
                     case AttributeDataType.DICTIONARY:

@@ -104,7 +104,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                 case AttributeDataType.Bit:
                     // A false checkbox counts as empty, the same as no value at all.
                     return !this.BitValue.GetValueOrDefault();
-                case AttributeDataType.Datetime:
+                case AttributeDataType.DateTime:
                     // A field that takes the current date on open is not empty even without a
                     // stored date. Any non-null flag counts, including false.
                     return !this.DateTimeValue.HasValue && !SetInitialValueToCurrentDateTime.HasValue;
@@ -114,7 +114,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                     return !this.DecimalValue.HasValue;
                 case AttributeDataType.String:
                     return String.IsNullOrEmpty(this.StringValue);
-                case AttributeDataType.FormattedText:
+                case AttributeDataType.FormattedTextValue:
                     return String.IsNullOrEmpty(this.FormattedTextValue);
                 case AttributeDataType.Dictionary:
                     // Attachment-style dictionaries hold their files in IdValueList, so only that
@@ -141,7 +141,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
             {
                 case AttributeDataType.Bit:
                     return "BitValue";
-                case AttributeDataType.Datetime:
+                case AttributeDataType.DateTime:
                     return "DateTimeValue";
                 case AttributeDataType.Numeric:
                     return "NumericValue";
@@ -149,7 +149,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                     return "DecimalValue";
                 case AttributeDataType.String:
                     return "StringValue";
-                case AttributeDataType.FormattedText:
+                case AttributeDataType.FormattedTextValue:
                     return "FormattedTextValue";
                 case AttributeDataType.Dictionary:
                     return "DictionaryValueId";
@@ -170,7 +170,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
             return this.DataType switch
             {
                 AttributeDataType.Bit => BitValue?.ToString(),
-                AttributeDataType.Datetime => GetDateTimeValString(),
+                AttributeDataType.DateTime => GetDateTimeValString(),
                 AttributeDataType.Numeric => NumericValue?.ToString(),
                 AttributeDataType.Decimal => DecimalValue?.ToString(),
                 AttributeDataType.String => StringValue != null ? HttpUtility.HtmlDecode(StringValue) : null,
@@ -258,7 +258,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                         );
                     }
                     break;
-                case AttributeDataType.Datetime:
+                case AttributeDataType.DateTime:
                     // The current-date flag takes precedence, and a stored DateTimeValue is then
                     // not written.
                     if (SetInitialValueToCurrentDateTime == true)
@@ -316,7 +316,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                         );
                     }
                     break;
-                case AttributeDataType.FormattedText:
+                case AttributeDataType.FormattedTextValue:
                     if (FormattedTextValue.HasValue())
                     {
                         return JsonConvert.SerializeObject(

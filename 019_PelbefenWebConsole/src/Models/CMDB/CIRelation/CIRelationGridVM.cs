@@ -68,7 +68,7 @@ public class CIRelationGridVM : GridReportVM<CIRelationGridInlineVM>
     /// </summary>
     public async Task Initialize(ApiContext apiContext, TranslationService translationService)
     {
-        var attributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(Pelbefen.Shared.Common.MHModule.CMDB, Pelbefen.Shared.Common.BusinessObjectType.CIRelation_CMDB);
+        var attributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(Pelbefen.Shared.Common.MHModule.CMDB, Pelbefen.Shared.Common.BusinessObjectType.CIRelation);
         //remove duplicates
         attributes = attributes.GroupBy(c => c.Name).Select(g => g.First()).ToList();
 

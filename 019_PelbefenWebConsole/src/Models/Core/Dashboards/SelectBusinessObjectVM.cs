@@ -48,7 +48,7 @@ public class SelectBusinessObjectVM : ModalContentVM
         if (Module == MHModule.HelpDesk)
         {
             yield return new SelectListItem(_localizer["Issue"].Value, ((int)BusinessObjectType.Issue).ToString());
-            yield return new SelectListItem(_localizer["Issue work log"].Value, ((int)BusinessObjectType.Worklog).ToString());
+            yield return new SelectListItem(_localizer["Issue work log"].Value, ((int)BusinessObjectType.WorkLog).ToString());
         }
     }
 }

@@ -43,7 +43,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
                 // the label is two translated strings joined with no separator, so any spacing has
                 // to come from the prefix resource. The one interpolated literal in this list uses
                 // doubled braces, which produces the same text as the plain literals around it.
-                case MHModule.Issues:
+                case MHModule.HelpDesk:
                     {
                         // issue based placeholders
                         Items = new List<SelectListItem>()
@@ -152,7 +152,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
 
 
                         // add persons attributes based on schema
-                        var attributeDefinitions = apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Issues, BusinessObjectType.IssueType).Result;
+                        var attributeDefinitions = apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.IssueType).Result;
                         // Only person attributes that are visible outside the form are offered,
                         // sorted by translated label so the appended entries have a stable order.
                         // When there are none, only the fixed entries remain.
@@ -180,7 +180,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
                     }
                 // The second token carries the Email prefix in its value, unlike most tokens in
                 // this file, and must stay that way to match.
-                case MHModule.Persons:
+                case MHModule.Structures:
                     {
                         Items = new List<SelectListItem>()
                         {
@@ -190,7 +190,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
                         break;
                     }
                 // The last two values keep their Email prefix, the same as in the Persons case.
-                case MHModule.Assets:
+                case MHModule.AssetManagement:
                     {
                         Items = new List<SelectListItem>()
                         {
@@ -204,7 +204,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
                     }
                 // The AssetUsedBy and AssetManagedBy tokens are shared with the Assets case, so
                 // changing them affects both modules.
-                case MHModule.Documents:
+                case MHModule.DocumentManagement:
                     {
                         Items = new List<SelectListItem>()
                         {

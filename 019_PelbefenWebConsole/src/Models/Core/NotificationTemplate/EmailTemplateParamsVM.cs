@@ -84,9 +84,9 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
         {
             // Loads the issue attribute definitions synchronously, as shown in the
             // EmailRecipientsVM constructor.
-            RecipientsList = new EmailRecipientsVM(localizer, apiContext, MHModule.Issues);
+            RecipientsList = new EmailRecipientsVM(localizer, apiContext, MHModule.HelpDesk);
             PlaceHolderFields = new PlaceholderFieldsVM();
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.Issues, notificationType: NotificationTemplateType.EmailTemplate);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, notificationType: NotificationTemplateType.EmailTemplate);
         }
 
     }

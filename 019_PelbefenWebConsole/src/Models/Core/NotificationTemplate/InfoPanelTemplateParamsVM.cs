@@ -68,7 +68,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
         public override void Translate(IStringLocalizer localizer, ApiContext apiContext)
         {
             PlaceHolderFields = new PlaceholderFieldsVM();
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.Issues, notificationType: NotificationTemplateType.EmailTemplate);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, notificationType: NotificationTemplateType.EmailTemplate);
         }
     }
 }

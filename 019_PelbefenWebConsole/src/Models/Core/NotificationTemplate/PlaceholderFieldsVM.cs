@@ -20,20 +20,20 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
             List<Microsoft.AspNetCore.Mvc.Rendering.SelectListItem> advancedPlaceholderFieldSelectListItems =
                 module switch
                 {
-                    MHModule.ConfigurationManagement when businessObject == (Int32)BusinessObject.CI => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                    MHModule.CMDB when businessObject == (Int32)BusinessObject.CI => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
                         advancedPlaceholderFields.GetCIFields().Result),
 
-                    MHModule.ConfigurationManagement when businessObject == (Int32)BusinessObject.CIRelation => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                    MHModule.CMDB when businessObject == (Int32)BusinessObject.CIRelation => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
                         advancedPlaceholderFields.GetCIRelationFields().Result),
 
-                    MHModule.IssueManagement when businessObject == (Int32)BusinessObject.KnowledgeBase => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                    MHModule.HelpDesk when businessObject == (Int32)BusinessObject.KnowledgeBase => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
                         advancedPlaceholderFields.GetKnowledgeBaseFields()),
 
-                    MHModule.IssueManagement =>
+                    MHModule.HelpDesk =>
                         AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
                             advancedPlaceholderFields.GetIssueFields(templateType).Result),
 
-                    MHModule.Asset => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                    MHModule.AssetManagement => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
                         advancedPlaceholderFields.GetAssetFields()),
 
                     MHModule.UserManagement => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(

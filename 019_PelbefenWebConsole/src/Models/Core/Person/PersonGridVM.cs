@@ -56,7 +56,7 @@ namespace Pelbefen.Web.Console.Models.Core.Person
             this.Maximize = true;
 
             // 2132 - additional attributes
-            var attributeDefinitions = await apiContext.CachedAttributeDefinitions.GetAllAsync(Shared.Common.MHModule.Org, Shared.Common.BusinessObjectType.Person);
+            var attributeDefinitions = await apiContext.CachedAttributeDefinitions.GetAllAsync(Shared.Common.MHModule.Structures, Shared.Common.BusinessObjectType.Person);
             // Only non-system attributes whose names are purely letters or digits become columns,
             // so "Cost center" or "cost-center" get no column.
             var attributeValueTypes = attributeDefinitions.Where(c => c.SystemAttributeCode == null && c.Name.All(char.IsLetterOrDigit));

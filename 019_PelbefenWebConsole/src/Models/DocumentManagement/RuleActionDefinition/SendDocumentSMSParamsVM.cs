@@ -75,7 +75,7 @@ namespace Pelbefen.Web.Console.Models.DocumentManagement.RuleActionDefinition
             PlaceHolderFields = new PlaceholderFieldsVM();
             // The async initializer is not awaited, so the placeholder fields may still be filling
             // when this method returns.
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.Documents);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.DocumentManagement);
         }
     }
 }

@@ -92,7 +92,7 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
 
             // A boolean field with no default starts as false rather than null, so the checkbox
             // has a definite state.
-            if (attribute.Attribute.DataType == AttributeDataType.Boolean && !attribute.DefaultValue.HasValue())
+            if (attribute.Attribute.DataType == AttributeDataType.Bit && !attribute.DefaultValue.HasValue())
                 formAttribute.BitValue = false;
 
             Attributes.Add(formAttribute);

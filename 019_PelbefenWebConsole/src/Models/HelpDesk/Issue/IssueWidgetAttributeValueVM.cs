@@ -98,7 +98,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
                         return new HtmlString($"<a href='{encodedUri}' title='{encodedUri}'>Link</a>");
                     }
                 }
-                else if (DataType != AttributeDataType.Date && IsTreeStructure())
+                else if (DataType != AttributeDataType.DateTime && IsTreeStructure())
                 {
                     List<string> values;
                     if (DataType == AttributeDataType.StringArray)

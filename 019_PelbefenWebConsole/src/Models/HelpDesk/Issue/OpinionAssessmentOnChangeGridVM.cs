@@ -84,7 +84,7 @@ public class OpinionAssessmentOnChangeGridVM : GridReportVM<IssueGridInlineVM>
             // the column's default type.
             switch (attr.DataType)
             {
-                case AttributeDataType.Bool:
+                case AttributeDataType.Bit:
                     custom.OfType(typeof(bool));
                     break;
                 case AttributeDataType.DateTime:
@@ -144,7 +144,7 @@ public class OpinionAssessmentOnChangeGridVM : GridReportVM<IssueGridInlineVM>
                 custom.Template("DecimalTemplate");
                 custom.Format(attr.DataFormat);
             }
-            else if (attr.DataType == AttributeDataType.Bool)
+            else if (attr.DataType == AttributeDataType.Bit)
             {
                 custom.Template("BitTemplate");
             }

@@ -59,7 +59,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
             PlaceHolderFields = new PlaceholderFieldsVM();
             // The returned task is not awaited, so placeholder fields may still be filling while
             // the view renders.
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.Helpdesk);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
         {
             PlaceHolderFields = new PlaceholderFieldsVM();
             // Not awaited, so fields may be incomplete when the view renders.
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.Helpdesk);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk);
         }
         public override BaseRuleActionParamsVM FromJson(string value)
         {

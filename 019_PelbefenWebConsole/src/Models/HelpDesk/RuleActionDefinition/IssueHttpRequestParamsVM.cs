@@ -119,7 +119,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
 
             // InitializeAsync is not awaited, so items it adds may arrive after the attachments
             // entry added below. The list order is not fixed.
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.ITSERVICEISSUES);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk);
             PlaceHolderFields.Items.Add(new SelectListItem() { Text = localizer["IssueAttachments.All.Json"].Value, Value = "{IssueAttachments.All.Json}" });
         }
 

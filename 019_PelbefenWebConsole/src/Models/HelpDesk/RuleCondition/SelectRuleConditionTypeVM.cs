@@ -42,7 +42,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleCondition
             this.Module = module;
             switch (module)
             {
-                case MHModule.Helpdesk:
+                case MHModule.HelpDesk:
                     // Workflow rules get a separate, shorter helpdesk list; some conditions, such
                     // as warnings, ledger, approvals and recurrence arguments, appear only in the
                     // non-workflow list below.
@@ -192,7 +192,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleCondition
                         }
                     }
                     break;
-                case MHModule.Assets:
+                case MHModule.AssetManagement:
                     // Asset rules ignore businessObject and forWorkflow.
                     this.ConditionTypes = new List<RuleConditionTypeVM>
                     {

@@ -18,9 +18,9 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
                 // yield an empty string.
                 return AccessLevelCategory switch
                 {
-                    BusinessObjectType.KnowledgeBase => localizer["KnowledgeBase"].Value,
+                    BusinessObjectType.KnowledgeBasePost => localizer["KnowledgeBase"].Value,
                     BusinessObjectType.Issue => localizer["Issue"].Value,
-                    BusinessObjectType.IssueWorkLog => localizer["Issue work log"].Value,
+                    BusinessObjectType.IssueWorklog => localizer["Issue work log"].Value,
                     BusinessObjectType.ConfigurationItem => localizer["Configuration item"].Value,
                     BusinessObjectType.ConfigurationItemType => localizer["Configuration item type"].Value,
                     BusinessObjectType.IssueCategory => localizer["IssueCategory"].Value,
@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
                     BusinessObjectType.MHUserGroup => localizer["User group"].Value,
                     BusinessObjectType.Asset => localizer["Asset"].Value,
                     BusinessObjectType.AssetType => localizer["Asset type"].Value,
-                    BusinessObjectType.ConfigurationItemRelation => localizer["Configuration item relation"].Value,
+                    BusinessObjectType.CIRelation => localizer["Configuration item relation"].Value,
                     BusinessObjectType.ConfigurationItemRelationType => localizer["Configuration item relation"].Value,
                     BusinessObjectType.IssueCommentTemplate => localizer["Issue comment template"].Value,
                     BusinessObjectType.Document => localizer["Document"].Value,

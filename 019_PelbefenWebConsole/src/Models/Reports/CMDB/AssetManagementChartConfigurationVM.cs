@@ -47,7 +47,7 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
             var ciAttributeDefinitionList = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset);
             // Only integer and decimal attributes can be summed or compared, so other types are
             // left out.
-            var filteredMetrics = ciAttributeDefinitionList.Where(x => x.DataType == AttributeDataType.Integer || x.DataType == AttributeDataType.Decimal).ToList();
+            var filteredMetrics = ciAttributeDefinitionList.Where(x => x.DataType == AttributeDataType.Numeric || x.DataType == AttributeDataType.Decimal).ToList();
             foreach (var item in filteredMetrics)
             {
                 metricItemList.Add(new SelectListItem()

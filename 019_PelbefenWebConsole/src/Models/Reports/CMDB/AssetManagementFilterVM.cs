@@ -88,15 +88,15 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
 
                 switch (attribute.DataType)
                 {
-                    case AttributeDataType.Boolean:
+                    case AttributeDataType.Bit:
                         item.Type = "boolean";
                         item.Operators = BitOperators;
                         break;
-                    case AttributeDataType.Date:
+                    case AttributeDataType.DateTime:
                         item.Type = "date";
                         item.Operators = DateOperators;
                         break;
-                    case AttributeDataType.Number:
+                    case AttributeDataType.Numeric:
                         item.Type = "number";
                         item.Operators = NumberOperators;
                         break;

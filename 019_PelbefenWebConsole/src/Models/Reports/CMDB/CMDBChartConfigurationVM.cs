@@ -74,7 +74,7 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
 			// Only Number and Select attributes of configuration items are kept. Note that they go
 			// into the metric list, not the category list.
 			var categoryFilds = from attribute in allAttributes
-								where attribute.DataType == AttributeDataType.Number || attribute.DataType == AttributeDataType.Select
+								where attribute.DataType == AttributeDataType.Numeric || attribute.DataType == AttributeDataType.Select
 								select attribute;
 
 			// Only asset Select attributes without a system code are kept. These fill the category

@@ -99,7 +99,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
                 var attributeVm = new FilterItem($"HorizonFilter.Attributes.{attDefinitnion.Name}.{(int)attDefinitnion.DataType}", attDefinitnion.LabelTranslated, "string");
                 switch (attDefinitnion.DataType)
                 {
-                    case AttributeDataType.Boolean:
+                    case AttributeDataType.Bit:
                         attributeVm.Type = "boolean";
                         attributeVm.Operators = bitOperators;
                         break;
@@ -111,7 +111,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
                         attributeVm.Type = "number";
                         attributeVm.Operators = numberOperators;
                         break;
-                    case AttributeDataType.Integer:
+                    case AttributeDataType.Numeric:
                         attributeVm.Type = "number";
                         attributeVm.Operators = numberOperators;
                         break;

@@ -48,10 +48,10 @@ namespace Pelbefen.Web.Console.Models.Reports.Document
         public async Task Initialize(ApiContext apiContext)
         {
             // Load metric items
-            var metrics = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.DMS, BusinessObjectType.Document);
+            var metrics = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.DocumentManagement, BusinessObjectType.Document);
             // Only Int and Decimal attributes are offered as metrics. The item value is the
             // attribute Id as text, for example Id 42 becomes "42".
-            var filtered = metrics.Where(x =>  x.DataType == AttributeDataType.Int || x.DataType == AttributeDataType.Decimal).ToList();
+            var filtered = metrics.Where(x =>  x.DataType == AttributeDataType.Numeric || x.DataType == AttributeDataType.Decimal).ToList();
             foreach (var item in filtered)
             {
                 metricItemList.Add(new SelectListItem { Text = item.LabelTranslated, Value = item.Id.ToString() });

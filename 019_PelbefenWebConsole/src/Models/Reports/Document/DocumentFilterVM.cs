@@ -91,7 +91,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Document
         public async Task Initialize(ApiContext apiContext)
         {
             attributeValueItems = [];
-            List<AttributeDefinitionDto> attdef = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.ContentManagement, BusinessObjectType.document, false);
+            List<AttributeDefinitionDto> attdef = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.DocumentManagement, BusinessObjectType.Document, false);
 
             // Only plain alphanumeric names are kept, because the name becomes a segment of the
             // filter path. System attributes get dedicated fields in MapSystemAttribute, and LIST
@@ -106,12 +106,12 @@ namespace Pelbefen.Web.Console.Models.Reports.Document
                 switch (item.DataType)
                 {
                     //BIT
-                    case AttributeDataType.BIT:
+                    case AttributeDataType.Bit:
                         filter.Type = "boolean";
                         filter.Operators = BitOperators;
                         break;
                     //DATE
-                    case AttributeDataType.DATE:
+                    case AttributeDataType.DateTime:
                         filter.Type = "date";
                         filter.Operators = DateOperators;
                         break;

@@ -61,7 +61,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         /// </summary>
         public async Task Initialize(ApiContext apiContext)
         {
-            List<AttributeDefinitionDto> issueAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CaseManagement, BusinessObjectType.Issue, true);
+            List<AttributeDefinitionDto> issueAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, true);
             List<AttributeDefinitionDto> assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, true);
             List<AttributeDefinitionDto> issueSolutionAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.KnowledgeBase, BusinessObjectType.IssueSolution, true);
             // Issue, asset and solution attributes share one sequence. The grouping options below
@@ -72,7 +72,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
             // value type is Financial. The dictionary test reads DictionaryDefinition whenever
             // DictionaryDefinitionId has a value. Its Id goes into Value, so chosen metrics are
             // either "Issue" or a numeric attribute id.
-            var numericAttribute = issueAttributes.Where(x => x.DataType == AttributeDataType.Decimal || x.DataType == AttributeDataType.Integer || (x.DictionaryDefinitionId.HasValue && x.DictionaryDefinition.DictionaryValueType == DictionaryValueType.Financial)).ToList();
+            var numericAttribute = issueAttributes.Where(x => x.DataType == AttributeDataType.Decimal || x.DataType == AttributeDataType.Numeric || (x.DictionaryDefinitionId.HasValue && x.DictionaryDefinition.DictionaryValueType == DictionaryValueType.Financial)).ToList();
             foreach (var item in numericAttribute)
             {
                 metricItemList.Add(new SelectListItem() { Text = item.LabelTranslated, Value = item.Id.ToString() }); ;
@@ -80,7 +80,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
 
             // System attributes are left out here, and in the date filter below. Each added entry
             // goes into both the category list and the field list under the same key.
-            var varcharIssueAttribute = mergeList.Where(x => x.DataType == AttributeDataType.Varchar && !x.SystemAttributeCode.HasValue).ToList();
+            var varcharIssueAttribute = mergeList.Where(x => x.DataType == AttributeDataType.String && !x.SystemAttributeCode.HasValue).ToList();
             foreach (var item in varcharIssueAttribute)
             {
                 // The key format is "Attribute" + id + "Id", so attribute 42 becomes
@@ -91,7 +91,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
 
             // Only date or date-time attributes shown through a dictionary, business object or
             // read-only JSON control are added here.
-            var dropdownAttribues = mergeList.Where(x => (x.DataType == AttributeDataType.Date || x.DataType == AttributeDataType.DateTime) && (x.ControlType == AttributeControlType.DictionarySelect || x.ControlType == AttributeControlType.BusinessObjectSelect || x.ControlType == AttributeControlType.JsonObjectReadOnly) && !x.SystemAttributeCode.HasValue).ToList();
+            var dropdownAttribues = mergeList.Where(x => (x.DataType == AttributeDataType.DateTime || x.DataType == AttributeDataType.DateTime) && (x.ControlType == AttributeControlType.DictionarySelect || x.ControlType == AttributeControlType.BusinessObjectSelect || x.ControlType == AttributeControlType.JsonObjectReadOnly) && !x.SystemAttributeCode.HasValue).ToList();
             foreach (var item in dropdownAttribues)
             {
                 categoryFiledList.Add(new SelectListItem() { Text = item.LabelTranslated, Value = "Attribute" + item.Id.ToString() + "Id" });

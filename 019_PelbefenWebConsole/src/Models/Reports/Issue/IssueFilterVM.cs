@@ -66,7 +66,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         {
             attributeValueItems = new List<FilterItem>();
 
-            var attributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.ITSM, BusinessObjectType.Issue, false);
+            var attributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Issue, false);
             var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset, false);
 
             // Only the first definition of each name is kept, so two attributes sharing a name
@@ -88,11 +88,11 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
 
                 switch (attribute.DataType)
                 {
-                    case Shared.AttributeDataType.BIT:
+                    case Shared.AttributeDataType.Bit:
                         filterItem.Type = "boolean";
                         filterItem.Operators = BitOperators;
                         break;
-                    case Shared.AttributeDataType.DATE:
+                    case Shared.AttributeDataType.DateTime:
                         {
                             // The "(date)" suffix tells this item apart from the days-count item
                             // added for the same attribute below.
@@ -109,7 +109,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
                         filterItem.Type = "number";
                         filterItem.Operators = NumberOperators;
                         break;
-                    case Shared.AttributeDataType.STRING:
+                    case Shared.AttributeDataType.String:
                         filterItem.Type = "string";
                         filterItem.Operators = StringOperators;
                         break;
@@ -137,7 +137,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
 
                 // Each date attribute gets a second, numeric item; its key inserts "DaysCount"
                 // before the type, e.g. "HorizonFilter.Attributes.WarrantyDaysCount.3".
-                if (attribute.DataType == Shared.AttributeDataType.DATE)
+                if (attribute.DataType == Shared.AttributeDataType.DateTime)
                 {
                     var filterDaysCountItem = new FilterItem($"HorizonFilter.Attributes.{attribute.Name}DaysCount.{((int)attribute.DataType).ToString()}", attribute.LabelTranslated + " (" + _localizer["days count"] + ")", "number", NumberOperators);
                     attributeValueItems.Add(filterDaysCountItem);
@@ -160,13 +160,13 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
 
                 switch (asa.DataType)
                 {
-                    case Shared.AttributeDataType.BIT:
+                    case Shared.AttributeDataType.Bit:
                         filterItem.Type = "boolean";
                         filterItem.Operators = BitOperators;
                         break;
                     // Asset date attributes get neither a "(date)" label suffix nor a days-count
                     // item.
-                    case Shared.AttributeDataType.DATE:
+                    case Shared.AttributeDataType.DateTime:
                         {
                             filterItem.Type = "date";
                             filterItem.Operators = DateOperators;
@@ -180,7 +180,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
                         filterItem.Type = "number";
                         filterItem.Operators = NumberOperators;
                         break;
-                    case Shared.AttributeDataType.STRING:
+                    case Shared.AttributeDataType.String:
                         filterItem.Type = "string";
                         filterItem.Operators = StringOperators;
                         break;

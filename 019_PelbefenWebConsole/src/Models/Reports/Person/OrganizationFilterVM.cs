@@ -76,7 +76,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Person
             // attribute definitions
             attributeValueItems = new List<FilterItem>();
 
-            var res = await apiContext.CachedAttributeDefinitions.GetAllAsync(Pelbefen.Shared.Common.MHModule.Foundation, Pelbefen.Shared.Common.BusinessObjectType.Organization, includeSystemAttributes: false);
+            var res = await apiContext.CachedAttributeDefinitions.GetAllAsync(Pelbefen.Shared.Common.MHModule.Structures, Pelbefen.Shared.Common.BusinessObjectType.Organization, includeSystemAttributes: false);
             var attributeDefinitions = res.ToList();
 
             // Get Distinct attributes by name
@@ -104,18 +104,18 @@ namespace Pelbefen.Web.Console.Models.Reports.Person
                         item.Type = "boolean";
                         item.Operators = bitOperators;
                         break;
-                    case AttributeDataType.Date:
+                    case AttributeDataType.DateTime:
                         // Date attributes get a localized "(date)" suffix on their label in this
                         // report only.
                         item.Label = attrDef.LabelTranslated + " (" + localizer["date"].Value + ")";
                         item.Type = "date";
                         item.Operators = dateOperators;
                         break;
-                    case AttributeDataType.Integer:
+                    case AttributeDataType.Numeric:
                         item.Type = "number";
                         item.Operators = numberOperators;
                         break;
-                    case AttributeDataType.DecimalNumber:
+                    case AttributeDataType.Decimal:
                         item.Type = "number";
                         item.Operators = numberOperators;
                         break;

@@ -93,7 +93,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Person
             // attribute definitions
             attributeValueItems = new List<FilterItem>();
 
-            var res = await apiContext.CachedAttributeDefinitions.GetAllAsync(Pelbefen.Shared.Common.MHModule.Foundation, Pelbefen.Shared.Common.BusinessObjectType.Person, includeSystemAttributes: false);
+            var res = await apiContext.CachedAttributeDefinitions.GetAllAsync(Pelbefen.Shared.Common.MHModule.Structures, Pelbefen.Shared.Common.BusinessObjectType.Person, includeSystemAttributes: false);
             var attributeDefinitions = res.ToList();
 
             // Get Distinct attributes by name
@@ -118,15 +118,15 @@ namespace Pelbefen.Web.Console.Models.Reports.Person
                         item.Type = "boolean";
                         item.Operators = bitOperators;
                         break;
-                    case AttributeDataType.Date:
+                    case AttributeDataType.DateTime:
                         item.Type = "date";
                         item.Operators = dateOperators;
                         break;
-                    case AttributeDataType.Integer:
+                    case AttributeDataType.Numeric:
                         item.Type = "number";
                         item.Operators = numberOperators;
                         break;
-                    case AttributeDataType.DecimalNumber:
+                    case AttributeDataType.Decimal:
                         item.Type = "number";
                         item.Operators = numberOperators;
                         break;

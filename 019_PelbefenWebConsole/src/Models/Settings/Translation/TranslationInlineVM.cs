@@ -41,10 +41,10 @@ namespace Pelbefen.Web.Console.Models.Settings.Translation
 		public string GetTranslation(LanguageCode languageCode) => Entries?.FirstOrDefault(x => x.LanguageCode == languageCode)?.Text ?? "-";
 
 		[Display(Name = "PL")]
-		public string TranslationPl => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.Pl)?.Text ?? "-";
+		public string TranslationPl => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.PL_PL)?.Text ?? "-";
 
 		[Display(Name = "EN")]
-		public string TranslationEn => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.En)?.Text ?? "-";
+		public string TranslationEn => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.EN_US)?.Text ?? "-";
 
 		/// <summary>
 		/// Only the first entry with the given language is updated; an unknown language changes

@@ -35,25 +35,25 @@ namespace Pelbefen.Web.Console.Models.Settings.Translation
 		public string GetTranslation(LanguageCode languageCode) => Entries?.FirstOrDefault(x => x.LanguageCode == languageCode)?.Text ?? "-";
 
 		[Display(Name = "PL")]
-		public string TranslationPl => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.Pl)?.Text ?? "-";
+		public string TranslationPl => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.PL_PL)?.Text ?? "-";
 
 		[Display(Name = "EN")]
-		public string TranslationEn => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.En)?.Text ?? "-";
+		public string TranslationEn => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.EN_US)?.Text ?? "-";
 
 		[Display(Name = "DE")]
-		public string TranslationDe => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.De)?.Text ?? "-";
+		public string TranslationDe => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.DE_DE)?.Text ?? "-";
 
 		[Display(Name = "ES")]
-		public string TranslationEs => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.Es)?.Text ?? "-";
+		public string TranslationEs => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.ES_ES)?.Text ?? "-";
 
 		[Display(Name = "FR")]
-		public string TranslationFr => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.Fr)?.Text ?? "-";
+		public string TranslationFr => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.FR_FR)?.Text ?? "-";
 
 		[Display(Name = "VI")]
-		public string TranslationVi => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.Vi)?.Text ?? "-";
+		public string TranslationVi => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.VI_VN)?.Text ?? "-";
 
 		[Display(Name = "NL")]
-		public string TranslationNl => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.Nl)?.Text ?? "-";
+		public string TranslationNl => Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.NL_NL)?.Text ?? "-";
 
 		/// <summary>
 		/// Key is copied as-is here, so a null DTO key stays null, which fails the Required check

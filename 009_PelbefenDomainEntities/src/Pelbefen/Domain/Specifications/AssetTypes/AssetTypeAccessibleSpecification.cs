@@ -2,7 +2,6 @@ using System.Linq.Expressions;
 using System.Reflection.Metadata;
 using Microsoft.EntityFrameworkCore.Metadata;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.AccessLevels.ActionTypes;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AccessLevels.Parameters;
 using Pelbefen.Utilities.Extensions;

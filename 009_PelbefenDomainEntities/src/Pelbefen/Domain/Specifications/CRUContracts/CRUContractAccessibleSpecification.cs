@@ -1,7 +1,6 @@
 using System.Linq.Expressions;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.AccessLevels.ActionTypes;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AccessLevels.Parameters;
 using Pelbefen.Utilities.Specifications;

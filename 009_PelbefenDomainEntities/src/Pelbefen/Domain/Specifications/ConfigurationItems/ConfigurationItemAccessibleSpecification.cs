@@ -3,7 +3,6 @@ using Pelbefen.Domain.Entities.AccessLevels.Parameters;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Utilities.Specifications;
-using static Pelbefen.Shared.Constant;
 using System.Linq.Expressions;
 
 namespace Pelbefen.Domain.Specifications.ConfigurationItems

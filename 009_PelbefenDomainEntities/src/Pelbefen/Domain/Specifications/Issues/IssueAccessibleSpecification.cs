@@ -3,12 +3,9 @@ namespace Pelbefen.Domain.Specifications.Issues;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using Pelbefen.DataAccess.Entities.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.KnowledgeBases;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Models;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Utilities.Specifications;
 
@@ -16,7 +13,7 @@ using Pelbefen.Utilities.Specifications;
 /// Holds the inputs for the ticket filter: access levels, the relation context ids that mark
 /// assignees, observers and observer groups, the agent flag and the user's group ids.
 /// </summary>
-public class IssueAccessibleSpecification : Specification<IssueEF>
+public partial class IssueAccessibleSpecification : Specification<IssueEF>
 {
     private readonly List<IssueDataAccessLevel> accessLevels;
 

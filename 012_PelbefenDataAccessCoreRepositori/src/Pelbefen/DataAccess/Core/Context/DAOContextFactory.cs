@@ -2,7 +2,6 @@ using System;
 using AutoMapper;
 using Pelbefen.DataAccess.Entities.Contexts;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.Inventory;
 using Pelbefen.Shared;
 
 namespace Pelbefen.DataAccess.Core.Context

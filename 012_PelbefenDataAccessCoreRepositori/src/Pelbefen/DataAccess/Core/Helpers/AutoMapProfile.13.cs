@@ -1,26 +1,16 @@
 using Pelbefen.DataAccess.Entities.Models.Tags;
 using AutoMapper;
-using Pelbefen.Utilities.Attributes;
-using Pelbefen.Domain.Entities.Algorithms;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Workflow;
-using Pelbefen.Domain.Entities.Alerting;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.Tags;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.Domain.Entities.Workflow;
-using static Pelbefen.Shared.Enums;
 using Pelbefen.Domain.Entities.AccessLevels;
-using Pelbefen.Domain.Entities.Localization;
 using System.Security.Principal;
 using Pelbefen.Domain.Entities.CMDB;
 using Pelbefen.Utilities;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.DataAccess.Entities.Models.CMDB.Attributes;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.DataAccess.Entities.Models.Entity;
-using Pelbefen.DataAccess.Entities.Models.Activities;
-using Pelbefen.DataAccess.Entities.Models.Workflow.Nodes.CmdbForm;
 
 
 namespace Pelbefen.DataAccess.Core.Helpers

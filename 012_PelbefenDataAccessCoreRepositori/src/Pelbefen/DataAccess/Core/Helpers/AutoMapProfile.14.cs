@@ -4,9 +4,7 @@ using Pelbefen.Domain.Entities.ReportDefinitions;
 using Pelbefen.Domain.Entities.ReportDatas;
 using Pelbefen.Web.DTO;
 using Pelbefen.Utilities;
-using Pelbefen.Domain.Shared;
 using Pelbefen.Domain.Entities;
-using Pelbefen.Domain.Entities.PPAInformations;
 
 namespace Pelbefen.DataAccess.Core.Helpers
 {

@@ -6,12 +6,8 @@ using Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
 using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans;
 using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
-using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Security;
-using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.SoftwareScan;
-using Pelbefen.DataAccess.Entities.Models.Inventory;
 using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
-using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.DataAccess.Core.Helpers

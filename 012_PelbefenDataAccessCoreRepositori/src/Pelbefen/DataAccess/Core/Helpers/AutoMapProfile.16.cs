@@ -5,9 +5,7 @@ namespace Pelbefen.DataAccess.Core.Helpers
     using Pelbefen.DataAccess.Entities.Models.Translations;
     using Pelbefen.DataAccess.Entities.Models.Workflow;
     using Pelbefen.Domain.Entities.HelpDesk.Workflows;
-    using Pelbefen.Web.DTO.Util;
     using Pelbefen.Utilities.Extensions;
-    using Pelbefen.Web.DTO.Master;
     using Pelbefen.Domain.Entities.HelpDesk;
 
     public partial class AutoMapProfile : Profile

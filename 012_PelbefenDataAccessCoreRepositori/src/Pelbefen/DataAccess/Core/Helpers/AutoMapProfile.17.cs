@@ -2,13 +2,8 @@ using AutoMapper;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement.Protocols;
 using Pelbefen.Domain.Entities;
-using Pelbefen.Domain.Entities.DocumentManagement;
 using Pelbefen.Domain.Entities.IssueChecklistItems;
-using Pelbefen.Domain.Tenants;
-using Pelbefen.Domain.LookupEntries;
-using Pelbefen.Domain.Entities.Meta;
 using Pelbefen.Domain.Entities.Automation;
-using Pelbefen.Domain.Entities.IssueTracking;
 
 namespace Pelbefen.DataAccess.Core.Helpers
 {

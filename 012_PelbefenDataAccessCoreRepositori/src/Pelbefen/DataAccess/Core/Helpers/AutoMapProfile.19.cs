@@ -1,27 +1,13 @@
 using AutoMapper;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.AgentsInventory;
-using Pelbefen.Domain.Entities.BackupAPP;
-using Pelbefen.Domain.Entities.BackupInventory;
 using Pelbefen.Domain.Entities.CMDB.VM;
 using Pelbefen.Domain.Entities.Licenses;
-using Pelbefen.Domain.Entities.Logsine;
-using Pelbefen.Shared.Security;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Models;
-using Pelbefen.Domain.Entities.Activities;
-using Pelbefen.Domain.Entities.Agents;
-using Pelbefen.Domain.Entities.Antivirus;
-using AutoMapper.Extensions.ExpressionMapping;
-using Pelbefen.Domain.Entities.BackupPatterns;
 using Pelbefen.Domain.Entities.AI;
-using Pelbefen.Shared.Enums.Cloud;
 using System.Text.Json;
-using Pelbefen.Domain.Entities.Network;
-using Pelbefen.Domain.Entities.Network.CommVault;
 using Pelbefen.Web.DTO;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.PowerBI;
 
 
 namespace Pelbefen.DataAccess.Core.Helpers;

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Scheduler;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.Core.Schedule;
 using Pelbefen.Domain.Entities.Synchronization;
 using Pelbefen.Domain.Entities.Users;
 

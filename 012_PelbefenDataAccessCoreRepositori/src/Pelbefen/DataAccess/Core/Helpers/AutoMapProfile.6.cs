@@ -2,15 +2,8 @@ using System;
 using AutoMapper;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;
-using Pelbefen.Domain.Entities.AssetManagement.CI;
-using Pelbefen.Domain.Entities.AutomationControl;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.Relations;
-using Pelbefen.Domain.Entities.Monitoring.HealthCheck;
-using Pelbefen.Domain.Entities.SelectionList;
-using Pelbefen.Domain.Entities.UserManagement.Roles;
-using Pelbefen.Domain.Entities.UserManagement.Users;
-using Pelbefen.Domain.Enums;
 using Pelbefen.Utilities;
 
 namespace Pelbefen.DataAccess.Core.Helpers

@@ -10,15 +10,10 @@ using System.Diagnostics.CodeAnalysis;
 using Pelbefen.Domain.Entities.DataSources;
 using Pelbefen.Domain.Entities.Roles;
 using Pelbefen.DataAccess.Entities.Models.Audit;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
-using Pelbefen.DataAccess.Entities.Models.Resources;
 using Pelbefen.DataAccess.Entities.Models.Roles;
 using Pelbefen.DataAccess.Entities.Models.Permissions;
 using Pelbefen.Domain.Entities.Resources;
 using Pelbefen.Domain.Entities.Permissions;
-using Pelbefen.DataAccess.Entities.Models.CMDB.Agents;
-using Pelbefen.DataAccess.Entities.Models.CMDB;
-using Pelbefen.DataAccess.Entities.Models.Signals;
 using Pelbefen.DataAccess.Entities.Models.Tags;
 
 namespace Pelbefen.DataAccess.Core.Helpers

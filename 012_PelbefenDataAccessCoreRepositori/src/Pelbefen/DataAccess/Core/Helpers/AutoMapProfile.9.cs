@@ -1,25 +1,16 @@
 using AutoMapper;
 using AutoMapper.Configuration;
 using Newtonsoft.Json;
-using Pelbefen.DataAccess.Core.Config;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Clusters;
 using Pelbefen.DataAccess.Entities.Models.Dashboards;
-using Pelbefen.DataAccess.Entities.Models.GSMModems;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Domain.Entities.DataSources;
 using Pelbefen.Domain.Entities.GSMModems;
 using Pelbefen.Domain.Entities.Mailboxes;
 using Pelbefen.Domain.Entities.Settings;
 using Pelbefen.Domain.Entities.Synchronization;
-using Pelbefen.Domain.Entities.Tasks;
-using Pelbefen.Utilities.Clusters.ClusterEntities;
 using System.Collections.Generic;
-using Pelbefen.DataAccess.Entities.Models.Messaging;
-using Pelbefen.Domain.Entities.Network;
-using Pelbefen.Domain.Entities.Network.Messaging;
 using Pelbefen.Domain.Entities.Users;
-using TelephonyConfiguration = Pelbefen.Domain.Entities.GSMModems.TelephonyConfiguration;
 using Pelbefen.Domain.Entities.Configurations;
 using Pelbefen.Domain.Entities.Dashboards;
 

@@ -1,5 +1,4 @@
 using Kendo.Mvc;
-using Pelbefen.Utilities.Extensions.ExpresionExtensions;
 using System.Linq.Expressions;
 
 #nullable disable

@@ -29,7 +29,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
         // in that language.
         var (nameGroupNoAgent, descGroupNoAgent, nameGroupAgent, descGroupAgent, nameDatalevelAgent, AlCategory, AlCategoryDesc, ReportAll, KBAll, UGAll, CIAll, CIRelAll, AssetAll, ICTemlpAll, DocAll, DocTypeAll, OrgTypeAll, nameDatalevelClientReadWrite, userAsAuthorAndReporterDesc, nameDatalevelClientReadOnly, byObserver, AlCategoryDesc2, KBAll2, UGAll2, CIRelDesc, DocDesc, DocTypeAllDesc, OrgTypeAllDesc) = lang switch
         {
-            LanguageCode.EN => (
+            LanguageCode.EN_US => (
                 "Default dynamic group no agents", "The user is not an agent",
                 "Default dynamic agent group", "The user is an agent",
                 "Default access level for an agent",
@@ -56,7 +56,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 "All types of documents",
                 "All types of organizations"
                 ),
-            LanguageCode.PL => (
+            LanguageCode.PL_PL => (
                 "Domyślna dynamiczna grupa nie agentów", "Użytkownik nie jest agentem",
                 "Domyślna dynamiczna grupa agentów", "Użytkownik jest agentem",
                 "Domyślny poziom dostępu dla agenta",
@@ -83,7 +83,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 "Wszystkie typy dokumentów",
                 "Wszystkie typy organizacji"
                 ),
-            LanguageCode.DE => (
+            LanguageCode.DE_DE => (
                 "Standardmäßige dynamische Gruppe, keine Agenten", "Der Benutzer ist kein Agent",
                 "Standardmäßige dynamische Agentengruppe", "Der Benutzer ist ein Agent",
                 "Standardzugriffsebene für einen Agenten",

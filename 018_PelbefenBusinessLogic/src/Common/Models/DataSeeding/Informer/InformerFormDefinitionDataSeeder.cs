@@ -22,19 +22,19 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding.Informer
             string transl2 = "";
             string transl3 = "";
 
-                if(language == LanguageCode.EN)
+                if(language == LanguageCode.EN_US)
                 {
                     transl1 = "Anonymous report";
                     transl2 = "Ticket";
                     transl3 = "Infringement Conclusion";
                 }
-                else if (language == LanguageCode.PL)
+                else if (language == LanguageCode.PL_PL)
                 {
                     transl1 = "Zgłoszenie anonimowe";
                     transl2 = "Zgłoszenie";
                     transl3 = "Wniosek dot.naruszeń prawa";
                 }
-                else if(language == LanguageCode.DE)
+                else if(language == LanguageCode.DE_DE)
                 {
                     transl1 = "Anonymer Bericht";
                     transl2 = "Problem";

@@ -79,16 +79,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding.Persistent
             // matching arm and throws at runtime.
             agentWindows.Name = context.UserLanguage switch
             {
-                LanguageCode.Polish =>  ("Pelbefen Agent - użytkownik aplikacji desktop"),
-                LanguageCode.English =>  ("Desktop agent"),
-                LanguageCode.German =>  ("Desktop-Agent")
+                LanguageCode.PL_PL =>  ("Pelbefen Agent - użytkownik aplikacji desktop"),
+                LanguageCode.EN_US =>  ("Desktop agent"),
+                LanguageCode.DE_DE =>  ("Desktop-Agent")
             };
 
             agentWindows.Description = context.UserLanguage switch
             {
-                LanguageCode.Polish =>  ("Domyślna rola dla konta windows.agent"),
-                LanguageCode.English =>  ("The default role for the windows.agent account"),
-                LanguageCode.German =>  ("Die Standardrolle für das Windows.agent-Konto")
+                LanguageCode.PL_PL =>  ("Domyślna rola dla konta windows.agent"),
+                LanguageCode.EN_US =>  ("The default role for the windows.agent account"),
+                LanguageCode.DE_DE =>  ("Die Standardrolle für das Windows.agent-Konto")
             };
 
             agentWindows.RolePermissions = await CreateRolePermissions(agentWindows.Id,
@@ -118,16 +118,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding.Persistent
             var agentMobile = CreateRole(SystemTypeCode.AndroidAgent_Role);
             agentMobile.Name = context.UserLanguage switch
             {
-                LanguageCode.Polish =>  ("Pelbefen Agent - użytkownik aplikacji mobilnej"),
-                LanguageCode.English =>  ("Pelbefen Agent mobile app user"),
-                LanguageCode.German =>  ("Benutzer der mobilen Pelbefen-Agent")
+                LanguageCode.PL_PL =>  ("Pelbefen Agent - użytkownik aplikacji mobilnej"),
+                LanguageCode.EN_US =>  ("Pelbefen Agent mobile app user"),
+                LanguageCode.DE_DE =>  ("Benutzer der mobilen Pelbefen-Agent")
             };
 
             agentMobile.Description = context.UserLanguage switch
             {
-                LanguageCode.Polish => (""),
-                LanguageCode.English => (""),
-                LanguageCode.German => ("")
+                LanguageCode.PL_PL => (""),
+                LanguageCode.EN_US => (""),
+                LanguageCode.DE_DE => ("")
             };
 
             agentMobile.RolePermissions = await CreateRolePermissions(agentMobile.Id,
@@ -173,16 +173,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding.Persistent
             var agentSD = CreateRole(SystemTypeCode.AndroidServicedesk_Role);
             agentSD.Name = context.UserLanguage switch
             {
-                LanguageCode.Polish => ("Pelbefen Service Desk - użytkownik aplikacji mobilnej"),
-                LanguageCode.English => ("Pelbefen Service Desk mobile app user"),
-                LanguageCode.German =>  ("Benutzer der mobilen Pelbefen Service Desk-App")
+                LanguageCode.PL_PL => ("Pelbefen Service Desk - użytkownik aplikacji mobilnej"),
+                LanguageCode.EN_US => ("Pelbefen Service Desk mobile app user"),
+                LanguageCode.DE_DE =>  ("Benutzer der mobilen Pelbefen Service Desk-App")
             };
 
             agentSD.Description = context.UserLanguage switch
             {
-                LanguageCode.Polish => (""),
-                LanguageCode.English => (""),
-                LanguageCode.German => ("")
+                LanguageCode.PL_PL => (""),
+                LanguageCode.EN_US => (""),
+                LanguageCode.DE_DE => ("")
             };
 
             agentSD.RolePermissions = await CreateRolePermissions(agentSD.Id,
@@ -242,16 +242,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding.Persistent
             var agentInventory = CreateRole(SystemTypeCode.AndroidInventory_Role);
             agentInventory.Name = context.UserLanguage switch
             {
-                LanguageCode.Polish => ("PELBEFEN Inventory - użytkownik aplikacji mobilnej"),
-                LanguageCode.English => ("PELBEFEN Inventory mobile app user"),
-                LanguageCode.German =>  ("Benutzer der mobilen App PELBEFEN Inventory")
+                LanguageCode.PL_PL => ("PELBEFEN Inventory - użytkownik aplikacji mobilnej"),
+                LanguageCode.EN_US => ("PELBEFEN Inventory mobile app user"),
+                LanguageCode.DE_DE =>  ("Benutzer der mobilen App PELBEFEN Inventory")
             };
 
             agentInventory.Description = context.UserLanguage switch
             {
-                LanguageCode.Polish => (""),
-                LanguageCode.English => (""),
-                LanguageCode.German => ("")
+                LanguageCode.PL_PL => (""),
+                LanguageCode.EN_US => (""),
+                LanguageCode.DE_DE => ("")
             };
 
             agentInventory.RolePermissions = await CreateRolePermissions(agentInventory.Id,

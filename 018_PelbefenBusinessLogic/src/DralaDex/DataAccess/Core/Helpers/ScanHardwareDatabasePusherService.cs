@@ -177,7 +177,7 @@ public class ScanHardwareDatabasePusherService
             List<ScanWindowsUserAccountWmiDto> cleanUserAccounts = RemoveDuplicatesFromUserAccountsCollection(scanObject.UserAccounts);
             userAccounts = cleanUserAccounts.Select(x => ScanWindowsUserAccount.FromDto(x)).ToList();
         }
-        DAOContext? context = _contextFactory.CreateContextForHorizon(scanObject.TenantId, LanguageCode.English);
+        DAOContext? context = _contextFactory.CreateContextForHorizon(scanObject.TenantId, LanguageCode.EN_US);
         try
         {
             // An agent id sent in the file takes precedence. Otherwise the agent is resolved by

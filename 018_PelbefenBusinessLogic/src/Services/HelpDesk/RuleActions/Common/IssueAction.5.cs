@@ -339,7 +339,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                         result = result.Replace("{" + valueDto.Attribute.Name + "}", valuesSeparatedByDelimiter);
                         result = result.Replace("{" + valueDto.Attribute.Name + ".ExternalKeysSeparatedByComma}", externalKeyValuesSeparatedByDelimiter);
                     }
-                    else if (valueDto.Attribute.DataType == AttributeDataType.Boolean)
+                    else if (valueDto.Attribute.DataType == AttributeDataType.Bit)
                     {
                         var valueStr = string.Empty;
                         // A null BitValue leaves an empty string, so an unset flag shows neither
@@ -354,7 +354,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                         }
                         result = result.Replace("{" + valueDto.Attribute.Name + "}", valueStr);
                     }
-                    else if (valueDto.Attribute.DataType == AttributeDataType.Integer || valueDto.Attribute.DataType == AttributeDataType.Decimal)
+                    else if (valueDto.Attribute.DataType == AttributeDataType.Numeric || valueDto.Attribute.DataType == AttributeDataType.Decimal)
                     {
                         // NumericValue wins when set; DecimalValue is used only when NumericValue
                         // is null, and if both are null the placeholder becomes empty.
@@ -372,7 +372,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                                 // survives as markup; only Environment.NewLine is replaced, so
                                 // other line endings stay as they are.
                                 var stringValue = WebUtility.HtmlEncode(dto.StringValue);
-                                if (valueDto.Attribute.ControlType == AttributeControlType.TextArea)
+                                if (valueDto.Attribute.ControlType == AttributeControlType.MultiLineText)
                                 {
                                      stringValue = stringValue.Replace(Environment.NewLine, "<br/>");
                                 }

@@ -180,7 +180,7 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
 
             PlaceHolderFields = new PlaceholderFieldsVM();
             // Not awaited, so the placeholder list may still be loading when Translate returns.
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.Issues);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk);
         }
     }
 }

@@ -138,7 +138,7 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
         {
             RecipientsList = new EmailRecipientsVM(localizer, apiContext);
             PlaceHolderFields = new PlaceholderFieldsVM();
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.Issues);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk);
 
             AvalaibleSpaceTypes = new SelectList(new List<SelectListItem>
             {

@@ -69,7 +69,7 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
             PlaceHolderFields =  new PlaceholderFieldsVM();
             // The returned task is not awaited, so the placeholder fields may still be loading
             // when Translate returns.
-            PlaceHolderFields.InitializeAsync(localizer,apiContext,MHModule.ServiceDesk, null, null);
+            PlaceHolderFields.InitializeAsync(localizer,apiContext,MHModule.HelpDesk, null, null);
         }
     }
 }

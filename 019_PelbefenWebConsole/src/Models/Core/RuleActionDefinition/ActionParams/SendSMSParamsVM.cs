@@ -81,7 +81,7 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
             PlaceHolderFields = new PlaceholderFieldsVM();
             // The returned task is not awaited, so initialization may finish after Translate has
             // returned.
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.ServiceDesk, null, null);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, null, null);
         }
     }
 }

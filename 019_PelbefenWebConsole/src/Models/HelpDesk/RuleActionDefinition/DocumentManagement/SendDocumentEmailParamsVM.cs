@@ -77,10 +77,10 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.DocumentMana
         /// </summary>
         public override void Translate(Microsoft.Extensions.Localization.IStringLocalizer localizer, ApiContext apiContext)
         {
-            RecipientsList = new EmailRecipientsVM(localizer, apiContext, SharedKernel.MHModule.DocumentManagementOverview);
+            RecipientsList = new EmailRecipientsVM(localizer, apiContext, SharedKernel.MHModule.DocumentManagement);
             PlaceHolderFields = new PlaceholderFieldsVM();
             // Not awaited, so placeholders may load after the view starts rendering.
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, SharedKernel.MHModule.DocumentManagementOverview);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, SharedKernel.MHModule.DocumentManagement);
         }
     }
 }

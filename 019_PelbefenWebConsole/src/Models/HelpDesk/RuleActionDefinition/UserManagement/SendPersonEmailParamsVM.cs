@@ -57,11 +57,11 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.UserManageme
 
         public override void Translate(IStringLocalizer? localizer, ApiContext apiContext)
         {
-            RecipientsList = new EmailRecipientsVM(localizer, apiContext, MHModule.Helpdesk, null);
+            RecipientsList = new EmailRecipientsVM(localizer, apiContext, MHModule.HelpDesk, null);
             PlaceHolderFields = new PlaceholderFieldsVM();
             // The returned task is not awaited, so the placeholder fields may still be loading
             // when this method returns.
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.Helpdesk, null, null);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, null, null);
         }
     }
 }

@@ -239,7 +239,7 @@ public class GridDataColumn : GridColumn
         {
             case AttributeDataType.Bit:
                 return OfType(typeof(bool));
-            case AttributeDataType.Date:
+            case AttributeDataType.DateTime:
                 return OfType(typeof(DateTime));
             case AttributeDataType.Numeric:
                 return OfType(typeof(double));

@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Issues;
 using Pelbefen.Shared.Reports;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
@@ -139,23 +138,23 @@ namespace Pelbefen.DataAccess.Core.Services.ReportFilters
         {
             switch (dataType)
             {
-                case AttributeDataType.BOOL:
+                case AttributeDataType.Bit:
                     // bool.Parse accepts only "True" or "False" in any case; other grouping text
                     // throws before the query runs.
                     query = query.Where(x => x.AttributeValues.Any(y => y.BitValue == bool.Parse(grouping)));
                     break;
-                case AttributeDataType.DATETIME:
+                case AttributeDataType.DateTime:
                     // DateTime.Parse runs at query build time and uses the current culture, so a
                     // grouping string written in another format matches no row or throws
                     // FormatException before the query reaches the database.
                     query = query.Where(x => x.AttributeValues.Any(y => y.DateTimeValue == DateTime.Parse(grouping)));
                     break;
-                case AttributeDataType.NUMERIC:
+                case AttributeDataType.Numeric:
                     // double.Parse depends on the current culture's decimal separator, and exact
                     // equality on a double can miss values that were rounded when stored.
                     query = query.Where(x => x.AttributeValues.Any(y => y.NumericValue == double.Parse(grouping)));
                     break;
-                case AttributeDataType.STRING:
+                case AttributeDataType.String:
                     query = query.Where(x => x.AttributeValues.Any(y => y.StringValue == grouping));
                     break;
                 case AttributeDataType.DICTIONARY:
@@ -175,19 +174,19 @@ namespace Pelbefen.DataAccess.Core.Services.ReportFilters
         {
             switch (dataType)
             {
-                case AttributeDataType.BOOL:
+                case AttributeDataType.Bit:
                     query = query.Where(x => x.ReporterOrganization.AttributeValues.Any(y => y.BitValue == bool.Parse(grouping)));
                     break;
-                case AttributeDataType.DATETIME:
+                case AttributeDataType.DateTime:
                     // DateTime.Parse runs at query build time and uses the current culture, so a
                     // grouping string written in another format matches no row or throws
                     // FormatException before the query reaches the database.
                     query = query.Where(x => x.ReporterOrganization.AttributeValues.Any(y => y.DateTimeValue == DateTime.Parse(grouping)));
                     break;
-                case AttributeDataType.NUMERIC:
+                case AttributeDataType.Numeric:
                     query = query.Where(x => x.ReporterOrganization.AttributeValues.Any(y => y.NumericValue == double.Parse(grouping)));
                     break;
-                case AttributeDataType.STRING:
+                case AttributeDataType.String:
                     query = query.Where(x => x.ReporterOrganization.AttributeValues.Any(y => y.StringValue == grouping));
                     break;
                 case AttributeDataType.DICTIONARY:

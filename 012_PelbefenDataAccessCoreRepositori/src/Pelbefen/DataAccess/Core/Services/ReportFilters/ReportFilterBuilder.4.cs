@@ -1,21 +1,15 @@
 using AutoMapper.QueryableExtensions;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Extensions;
-using Pelbefen.DataAccess.Core.Services.Abstracts;
-using Pelbefen.DataAccess.Entities.Context;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Enums;
-using Pelbefen.Web.DTO.Models.ReportModels;
 using System.Linq.Dynamic.Core;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.Utilities.Extensions;
 using AutoMapper;
 using Pelbefen.Shared;
-using Grouping = Pelbefen.Web.DTO.Models.Grouping;
 
 namespace Pelbefen.DataAccess.Core.Services.ReportFilters
 {
-    public partial class ReportFilterBuilder(PelbefenContext dbContext, IJsonMapper jsonMapper) : IReportFilterBuilder
+    public partial class ReportFilterBuilder : IReportFilterBuilder
     {
         /// <summary>
         /// Builds the dashboard item query for one grouping label and an optional selected value.
@@ -57,7 +51,7 @@ namespace Pelbefen.DataAccess.Core.Services.ReportFilters
 
                     switch (definitionType)
                     {
-                        case AttributeDataType.Boolean:
+                        case AttributeDataType.Bit:
                             // This stays a deferred IQueryable, so it becomes a subquery inside
                             // the final SQL rather than a separate round trip.
                             var boolAttributeDefinitions =
@@ -76,7 +70,7 @@ namespace Pelbefen.DataAccess.Core.Services.ReportFilters
                                 y.ValueBool.Equals(boolVal))
                             );
                             break;
-                        case AttributeDataType.Date:
+                        case AttributeDataType.DateTime:
                             // DateTime.Parse uses the current culture and throws on text it cannot
                             // read. Only the date part is compared below, so the time of day on
                             // either side is ignored.
@@ -123,7 +117,7 @@ namespace Pelbefen.DataAccess.Core.Services.ReportFilters
                             }
 
                             break;
-                        case AttributeDataType.Integer:
+                        case AttributeDataType.Numeric:
 
                             var integerAttributeDefinitions =
                                 dbContext.AttributeDefinitions
@@ -146,7 +140,7 @@ namespace Pelbefen.DataAccess.Core.Services.ReportFilters
                                                        y.ValueInteger.Equals(intVal)) ||
                                                       (y.Definition != null &&
                                                        y.Definition.Type != AttributeTypeEnum.Attribute &&
-                                                       y.Definition.DataType == AttributeDataType.Integer &&
+                                                       y.Definition.DataType == AttributeDataType.Numeric &&
                                                        y.Definition.OptionsMultiple != null &&
                                                        y.Definition.OptionsMultiple.Contains(field)))
                             );

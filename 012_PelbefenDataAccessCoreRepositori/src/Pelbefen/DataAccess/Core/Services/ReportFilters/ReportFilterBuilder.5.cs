@@ -1,15 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.asset;
-using Pelbefen.DataAccess.Entities.Models.category;
-using Pelbefen.DataAccess.Entities.Models.costCenter;
-using Pelbefen.DataAccess.Entities.Models.finance;
-using Pelbefen.DataAccess.Entities.Models.ip;
-using Pelbefen.DataAccess.Entities.Models.issue;
-using Pelbefen.DataAccess.Entities.Models.knowledgeBase;
-using Pelbefen.DataAccess.Entities.Models.organization;
-using Pelbefen.DataAccess.Entities.Models.plant;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Reports;
 using System.Data;

@@ -1,7 +1,6 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Shared.Issues;
 using Pelbefen.Shared.Reports;
 using Newtonsoft.Json;
 using System.Linq.Expressions;

@@ -1,8 +1,5 @@
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.DataSources;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Shared.CommonModels.Web;
-using Pelbefen.Shared.Dictionaries;
 using Pelbefen.Shared.Reports;
 using System.Linq.Dynamic.Core;
 using System.Linq.Expressions;

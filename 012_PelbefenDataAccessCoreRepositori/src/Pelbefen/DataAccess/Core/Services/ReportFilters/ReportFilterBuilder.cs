@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Reports;
-using Pelbefen.Shared.Reports.ReportStyle;
 using System.Linq.Expressions;
 
 namespace Pelbefen.DataAccess.Core.Services.ReportFilters

@@ -1,5 +1,3 @@
-using Pelbefen.Domain.Entities.HelpDesk.External.Issue;
-using Pelbefen.Shared.Enums;
 using System;
 using System.Collections.Generic;
 

@@ -27,11 +27,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.Placeholde
 				var stringVal = string.Empty;
 				if (val is not null)
 				{
-					if (att.ControlType == AttributeControlType.DateTimePicker)
+					if (att.ControlType == AttributeControlType.DateTime)
 						stringVal = val.DateTimeValue?.ToString("yyyy-MM-dd HH:mm") ?? "";
-					else if (att.ControlType == AttributeControlType.DatePicker)
+					else if (att.ControlType == AttributeControlType.Date)
 						stringVal = val.DateTimeValue?.ToString("yyyy-MM-dd") ?? "";
-					else if (att.ControlType == AttributeControlType.TimePicker)
+					else if (att.ControlType == AttributeControlType.Time)
 						stringVal = val.DateTimeValue?.ToString("HH:mm") ?? "";
 					else if (att.DataType == AttributeDataType.Dictionary)
 						stringVal = await GetDictionaryValue(att.DictionaryDefinitionId, val.DictionaryValueId);

@@ -1,0 +1,282 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
+{
+    // These migrations stand in the tree without the body of their Up. The schema changes they made
+    // are part of Squashes/squash1.sql and squash2.sql, which are generated from the model less what
+    // the migrations with a body add, so Up has nothing left to apply for them on PostgreSQL.
+
+    public partial class Add_AgentActionDefinition_Migration
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_AgentTaskPathNode_Name
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_AgentTaskScheduledLog_Migration
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_AgentTaskScheduled_Migration
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_ArchivedDate_to_issue
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_CRUContractHistory
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_CRUContractIndex_Migration
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_CRU_MigrationTables
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_Country_To_OrganizationPerson
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_HttpRequestActionQueue_ParentId
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_IssueCategoryUserAccess
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_IssueUserAccess
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_LocationStructureAttributeValue
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_Location_To_CRUContract
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_Projects
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_Unit_Based_Billing_Support
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_UsedByAssignmentDate_To_Asset
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_WithdrawReason_To_CRUContract
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Add_currency_To_AttributeDefinition
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class AddedConfigurationItemDiagram
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class AddedVulnerabilities
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Agent_AddedRegistrationStatus
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Change_CRUContractHistory_Subject_Length
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class DirectoryServiceWorkstation_Disabled_CreatedDate
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class IssueStatusAggregationTime
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class NetworkHostInterface_Nullable_Columns
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class Role_Person_UserIdentity_BusinessApprover
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class ServiceAccount_TableAdded
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class SystemConfiguration_AddedEntity
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class TablesCryptography_PasswordFieldsIncresedSize
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class UserGroupEF_Hidden
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class UserGroup_Disabled
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class UserGroup_DomainGroupType_Nullable
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+
+    public partial class WorkflowNode_SlaDefinition_AddedTranslationn3
+    {
+        /// <inheritdoc />
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+    }
+}

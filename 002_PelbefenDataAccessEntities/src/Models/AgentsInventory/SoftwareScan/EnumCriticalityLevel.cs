@@ -1,0 +1,6 @@
+namespace Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
+
+public enum EnumCriticalityLevel
+{
+    None = 0
+}

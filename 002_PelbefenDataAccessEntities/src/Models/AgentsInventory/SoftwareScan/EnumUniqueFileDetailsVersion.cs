@@ -1,0 +1,5 @@
+namespace Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
+
+public enum EnumUniqueFileDetailsVersion
+{
+}

@@ -1,0 +1,22 @@
+namespace Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans;
+
+/// <summary>
+/// Row of the ScanWindowsDiskDrive table; its properties follow the transfer object it is mapped to and the columns its migrations add.
+/// </summary>
+public class ScanWindowsDiskDriveEF : HorizonEntityBase
+{
+    public string Name { get; set; }
+    public string Description { get; set; }
+    public DateTime InstallDate { get; set; }
+    public string Caption { get; set; }
+    public string Status { get; set; }
+    public Guid ScanWindowsId { get; set; }
+    public string DeviceID { get; set; }
+    public string FirmwareRevision { get; set; }
+    public string InterfaceType { get; set; }
+    public string Manufacturer { get; set; }
+    public string Model { get; set; }
+    public uint Partitions { get; set; }
+    public string SerialNumber { get; set; }
+    public ulong Size { get; set; }
+}

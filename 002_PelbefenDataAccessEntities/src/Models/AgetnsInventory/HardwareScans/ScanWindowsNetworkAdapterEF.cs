@@ -1,0 +1,14 @@
+namespace Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans;
+
+/// <summary>
+/// Row of the ScanWindowsNetworkAdapter table; its properties follow the transfer object it is mapped to and the columns its migrations add.
+/// </summary>
+public class ScanWindowsNetworkAdapterEF : HorizonEntityBase
+{
+    public string Name { get; set; }
+    public string Description { get; set; }
+    public DateTime InstallDate { get; set; }
+    public string Caption { get; set; }
+    public string Status { get; set; }
+    public Guid ScanWindowsId { get; set; }
+}

@@ -1,0 +1,6 @@
+namespace Pelbefen.DataAccess.Entities.Models.Configurations;
+
+public enum EnumConfigurationKey
+{
+    None = 0
+}

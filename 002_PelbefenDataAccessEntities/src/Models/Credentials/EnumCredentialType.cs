@@ -1,0 +1,6 @@
+namespace Pelbefen.DataAccess.Entities.Models.Credentials;
+
+public enum EnumCredentialType
+{
+    None = 0
+}

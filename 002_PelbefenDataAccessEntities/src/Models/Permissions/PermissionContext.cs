@@ -1,0 +1,6 @@
+namespace Pelbefen.DataAccess.Entities.Models.Permissions;
+
+public enum PermissionContext
+{
+    None = 0
+}

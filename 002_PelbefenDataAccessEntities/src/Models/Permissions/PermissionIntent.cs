@@ -1,0 +1,6 @@
+namespace Pelbefen.DataAccess.Entities.Models.Permissions;
+
+public enum PermissionIntent
+{
+    Allow = 0
+}

@@ -1,0 +1,6 @@
+namespace Pelbefen.DataAccess.Entities.Models.Scheduler;
+
+public enum ScheduleMonthInterval
+{
+    None = 0
+}

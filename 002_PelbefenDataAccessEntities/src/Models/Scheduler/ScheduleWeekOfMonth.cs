@@ -1,0 +1,6 @@
+namespace Pelbefen.DataAccess.Entities.Models.Scheduler;
+
+public enum ScheduleWeekOfMonth
+{
+    None = 0
+}

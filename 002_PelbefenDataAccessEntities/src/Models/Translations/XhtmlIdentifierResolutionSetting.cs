@@ -1,0 +1,5 @@
+namespace Pelbefen.DataAccess.Entities.Models.Translations;
+
+public enum XhtmlIdentifierResolutionSetting
+{
+}

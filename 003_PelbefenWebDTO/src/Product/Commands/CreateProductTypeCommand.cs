@@ -1,0 +1,14 @@
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Settings.Translation;
+
+namespace Pelbefen.Web.DTO.Product.Commands;
+
+public class CreateProductTypeCommand : CreateCommand
+{
+    public TranslationDto Name { get; set; }
+    public Guid? NameId { get; set; }
+    public TranslationDto Description { get; set; }
+    public Guid? DescriptionId { get; set; }
+    public Guid? AssetTypeId { get; set; }
+    public bool RequireSerialNo { get; set; }
+}

@@ -1,0 +1,7 @@
+using Pelbefen.Web.DTO.Common.Commands;
+
+namespace Pelbefen.Web.DTO.Project.Commands;
+
+public class DeleteProjectCommand : DeleteCommand
+{
+}

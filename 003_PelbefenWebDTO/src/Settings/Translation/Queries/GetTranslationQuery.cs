@@ -1,0 +1,7 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.Settings.Translation.Queries;
+
+public class GetTranslationQuery : BaseQuery
+{
+}

@@ -1,0 +1,8 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.Virtualization.Queries;
+
+public class GetVDataStoreByIdentificationKeyQuery : BaseQuery
+{
+    public string IdentificationKey { get; set; }
+}

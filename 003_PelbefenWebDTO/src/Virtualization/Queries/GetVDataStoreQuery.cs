@@ -1,0 +1,7 @@
+using Pelbefen.Web.DTO.Common.Queries;
+
+namespace Pelbefen.Web.DTO.Virtualization.Queries;
+
+public class GetVDataStoreQuery : BaseQuery
+{
+}

@@ -1,0 +1,19 @@
+using Pelbefen.Domain.Entities.Common;
+
+namespace Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
+
+/// <summary>
+/// One SIM card found by a mobile device SIM scan.
+/// </summary>
+public class ScanMobileDeviceSIM : BaseModel
+{
+    public Guid ScanMobileDeviceHardwareSIMId { get; set; }
+    public int SlotIndex { get; set; }
+    public string IMEI { get; set; }
+    public string OperatorName { get; set; }
+    public string Number { get; set; }
+    public string CountryISO { get; set; }
+    public string MCC { get; set; }
+    public string MNC { get; set; }
+    public string IccId { get; set; }
+}
