@@ -22,6 +22,25 @@ public class ConfigurationValidationContext(Dictionary<string, string> valueOfCo
     }
 
     /// <summary>
+    /// The value converted to T; null for an absent key or a value that does not convert.
+    /// </summary>
+    public T? GetConfigurationValue<T>(string key) where T : struct
+    {
+        string? value = GetConfigurationValue(key);
+        if (string.IsNullOrWhiteSpace(value))
+            return null;
+
+        try
+        {
+            return (T)Convert.ChangeType(value.Trim(), typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
+        catch (Exception e) when (e is FormatException or InvalidCastException or OverflowException)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>
     /// Keeps every message for a key in call order; repeated messages are not merged.
     /// </summary>
     public void AddError(string key, string value)

@@ -121,7 +121,7 @@ public class Contact : BaseModel, IAttributeModel
         }
         // For radio button groups we can have multiple occurrences with the same AttributeID, therefore
         // we cannot locate the correct value to update by Attribute ID only. We need to use DictionaryValueID as well.
-        else if (attributeDefeinition.DataType == AttributeDataType.Dictionary)
+        else if (attributeDefeinition.DataType == AttributeDataType.DictionaryValue)
         {
             // Rows whose dictionary value is no longer selected are collected before any additions
             // so they can be removed afterwards.
@@ -191,10 +191,10 @@ public class Contact : BaseModel, IAttributeModel
         {
             // Distinct attribute ids get one grouped row each; the original rows are captured
             // separately so they can be removed after grouping.
-            var dictionaryAttValues = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup) && x.DataType == AttributeDataType.Dictionary).Select(x => x.AttributeId)
+            var dictionaryAttValues = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup) && x.DataType == AttributeDataType.DictionaryValue).Select(x => x.AttributeId)
                 .Distinct()
                 .ToList();
-            var dicts = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup) && x.DataType == AttributeDataType.Dictionary)
+            var dicts = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup) && x.DataType == AttributeDataType.DictionaryValue)
                 .ToList();
 
             foreach (var attId in dictionaryAttValues)

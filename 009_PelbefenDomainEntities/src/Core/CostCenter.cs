@@ -93,7 +93,7 @@ public class CostCenter : BaseModel, INameable, IAttributeModel
         // Single-value controls keep at most one row per AttributeId, and that row is updated in
         // place. Multi-select controls keep one row per selected value, and those rows are handled
         // in the branches below.
-        if (attributeDefeinition.ControlType != AttributeControlType.treeViewMultiSelect && attributeDefeinition.ControlType != AttributeControlType.MultiSelect)
+        if (attributeDefeinition.ControlType != AttributeControlType.SingleSelect && attributeDefeinition.ControlType != AttributeControlType.MultiSelect)
         {
             CostCenterAttributeValue value = AttributeValues.FirstOrDefault(c => c.AttributeId == a.AttributeId);
             if (value == null)
@@ -120,7 +120,7 @@ public class CostCenter : BaseModel, INameable, IAttributeModel
                 AttributeValues.Add(value);
             }
         }
-        else if (attributeDefeinition.DataType == AttributeDataType.Dictionary)
+        else if (attributeDefeinition.DataType == AttributeDataType.DictionaryValue)
         {
 
             // The removal set is computed before any additions. Rows added in the loop below match
@@ -150,7 +150,7 @@ public class CostCenter : BaseModel, INameable, IAttributeModel
                 AttributeValues.Remove(item5);
             }
         }
-        else if (attributeDefeinition.DataType == AttributeDataType.Text)
+        else if (attributeDefeinition.DataType == AttributeDataType.String)
         {
             // This branch works the same way as the dictionary branch, but it is keyed on
             // StringValue. For example, if the existing rows are {"a","b"} and the input list is
@@ -228,8 +228,8 @@ public class CostCenter : BaseModel, INameable, IAttributeModel
         {
             List<Guid> dictionaryAttributeIds = AttributeValues
                 .Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
-                            x.Attribute.ControlType == AttributeControlType.treeViewMultiSelect)
-                            && x.DataType == AttributeDataType.Dictionary)
+                            x.Attribute.ControlType == AttributeControlType.SingleSelect)
+                            && x.DataType == AttributeDataType.DictionaryValue)
                 .Select(x => x.AttributeId)
                 .Distinct()
                 .ToList();
@@ -238,8 +238,8 @@ public class CostCenter : BaseModel, INameable, IAttributeModel
             // the originals are removed at the end.
             List<CostCenterAttributeValue> dictionaryResult = AttributeValues
                 .Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
-                            x.Attribute.ControlType == AttributeControlType.treeViewMultiSelect)
-                            && x.DataType == AttributeDataType.Dictionary)
+                            x.Attribute.ControlType == AttributeControlType.SingleSelect)
+                            && x.DataType == AttributeDataType.DictionaryValue)
                 .ToList();
 
             foreach (Guid attId in dictionaryAttributeIds)
@@ -269,16 +269,16 @@ public class CostCenter : BaseModel, INameable, IAttributeModel
             // are skipped here because their DataType is Dictionary.
             List<Guid> textAttributeIds = AttributeValues
                 .Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
-                            x.Attribute.ControlType == AttributeControlType.treeViewMultiSelect)
-                            && x.DataType == AttributeDataType.Text)
+                            x.Attribute.ControlType == AttributeControlType.SingleSelect)
+                            && x.DataType == AttributeDataType.String)
                 .Select(x => x.AttributeId)
                 .Distinct()
                 .ToList();
 
             List<CostCenterAttributeValue> textResult = AttributeValues
                 .Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
-                            x.Attribute.ControlType == AttributeControlType.treeViewMultiSelect)
-                            && x.DataType == AttributeDataType.Text)
+                            x.Attribute.ControlType == AttributeControlType.SingleSelect)
+                            && x.DataType == AttributeDataType.String)
                 .ToList();
 
             foreach (Guid attId in textAttributeIds)

@@ -36,7 +36,7 @@ public class FormDefinitionCondition : BaseModel
                 _ => "Asset/CI type",
             },
       
-            LeftOperandValue = nameof(CMData.AssetCIType) + "." + nameof(CMData.AssetCIType.Id),
+            LeftOperandValue = "AssetCIType.Id",
             Operator = "IN",
             RightOperandValue = JsonConvert.SerializeObject(new ArrayData<Guid>(assetCiTypeId)),
             ConditionType = (int)FormAttributeConditionType.DataFilter,

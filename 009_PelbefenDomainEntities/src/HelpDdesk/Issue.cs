@@ -1624,7 +1624,7 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
 
                 // Non-list and non-combo controls keep exactly one row per AttributeId, and all of
                 // its typed fields are overwritten.
-                if (attributeDefinition.ControlType != AttributeControlType.List &&
+                if (attributeDefinition.ControlType != AttributeControlType.MultiSelect &&
                     attributeDefinition.ControlType != AttributeControlType.SingleSelect)
                 {
                     var vmodel = AttributeValues.FirstOrDefault(c => c.AttributeId == item.AttributeId) ?? (new IssueAttributeValue
@@ -1673,7 +1673,7 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
                     }
                 }
 
-                else if (attributeDefinition.DataType == AttributeDataType.Dictionary)
+                else if (attributeDefinition.DataType == AttributeDataType.DictionaryValue)
                 {
                     // List and combo dictionary values keep one row per selected id. Rows whose id
                     // is no longer selected are collected first.
@@ -1712,7 +1712,7 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
                     }
 
                 }
-                else if (attributeDefinition.DataType == AttributeDataType.MultiDictionaryText)
+                else if (attributeDefinition.DataType == AttributeDataType.String)
                 {
 
                     // Multi-value text keeps one row per string, matched by exact equality. Rows
@@ -1758,7 +1758,7 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
             // ValueText holds the removed value. When val is null, no entry is written, because
             // the old and new values are both null.
             T beforeVal = default(T);
-            return this.ChangeAttribute<T>(ref beforeVal, val, AttributeChangeType.Deleted, systemAttributeCode, SystemAttributeAdditionalData);
+            return this.ChangeAttribute<T>(ref beforeVal, val, AttributeChangeType.Delete, systemAttributeCode, SystemAttributeAdditionalData);
         }
 
         private bool AddAttribute<T>(T val, Guid? systemAttributeCode = null, Guid? SystemAttributeAdditionalData = null)
@@ -1766,7 +1766,7 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
             // Additions compare default(T) to val. A null or default value such as false for a
             // bool therefore produces no Added entry.
             T beforeVal = default(T);
-            return this.ChangeAttribute<T>(ref beforeVal, val, AttributeChangeType.Added, systemAttributeCode, SystemAttributeAdditionalData);
+            return this.ChangeAttribute<T>(ref beforeVal, val, AttributeChangeType.Create, systemAttributeCode, SystemAttributeAdditionalData);
         }
 
         /// <summary>
@@ -1776,7 +1776,7 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
         /// </summary>
         private bool UpdateAttribute<T>(ref T oldValue, T newValue, Guid? systemAttributeCode = null, Guid? SystemAttributeAdditionalData = null)
         {
-            return this.ChangeAttribute<T>(ref oldValue, newValue, AttributeChangeType.Modified, systemAttributeCode, SystemAttributeAdditionalData);
+            return this.ChangeAttribute<T>(ref oldValue, newValue, AttributeChangeType.Update, systemAttributeCode, SystemAttributeAdditionalData);
         }
 
         private bool ChangeAttribute<T>(ref T oldValue, T newValue, AttributeChangeType changeType, Guid? systemAttributeCode = null, Guid? SystemAttributeAdditionalData = null)
@@ -1818,8 +1818,8 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
             {
                 // Attribute ids are collected and the rows to delete are materialised before
                 // anything is added. This keeps the merged rows out of deleteList.
-                var dictionaryAttcribtes = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.List || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.Dictionary).Select(x => x.AttributeId).Distinct().ToList();
-                var deleteList = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.List || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.Dictionary).ToList();
+                var dictionaryAttcribtes = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.DictionaryValue).Select(x => x.AttributeId).Distinct().ToList();
+                var deleteList = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.DictionaryValue).ToList();
                 foreach (var attId in dictionaryAttcribtes)
                 {
                     var model = new IssueAttributeValue
@@ -1846,9 +1846,9 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
 
                 // This runs after the dictionary merge. Merged dictionary rows have a Dictionary
                 // DataType, so they do not match here.
-                var multiDictionaryAttcribtes = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.List || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.MultiDictionaryText).Select(x => x.AttributeId).Distinct().ToList();
+                var multiDictionaryAttcribtes = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.String).Select(x => x.AttributeId).Distinct().ToList();
 
-                var multiDeleteList = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.List || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.MultiDictionaryText).ToList();
+                var multiDeleteList = AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.String).ToList();
 
                 foreach (var attId in multiDictionaryAttcribtes)
                 {

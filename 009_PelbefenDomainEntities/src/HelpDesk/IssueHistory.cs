@@ -59,13 +59,13 @@ namespace Pelbefen.Domain.Entities.HelpDesk
                 NewValueText = change.ValueText,
                 NewValueId = change.ValueId,
 
-                CreatedDate = change.ChangeType == AttributeChangeType.Created ? DateTime.Now : null,
-                RemovedDate = change.ChangeType == AttributeChangeType.Removed ? DateTime.Now : null,
-                ModifiedAt = change.ChangeType == AttributeChangeType.Updated ? DateTime.Now : null,
+                CreatedDate = change.ChangeType == AttributeChangeType.Create ? DateTime.Now : null,
+                RemovedDate = change.ChangeType == AttributeChangeType.Delete ? DateTime.Now : null,
+                ModifiedAt = change.ChangeType == AttributeChangeType.Update ? DateTime.Now : null,
 
-                CreatedById = change.ChangeType == AttributeChangeType.Created ? changeAuthorIdentityId : null,
-                RemovedById = change.ChangeType == AttributeChangeType.Removed ? changeAuthorIdentityId : null,
-                ModifiedById = change.ChangeType == AttributeChangeType.Updated ? changeAuthorIdentityId : null,
+                CreatedById = change.ChangeType == AttributeChangeType.Create ? changeAuthorIdentityId : null,
+                RemovedById = change.ChangeType == AttributeChangeType.Delete ? changeAuthorIdentityId : null,
+                ModifiedById = change.ChangeType == AttributeChangeType.Update ? changeAuthorIdentityId : null,
             };
 
             return result;

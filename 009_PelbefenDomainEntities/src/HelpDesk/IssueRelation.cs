@@ -86,7 +86,7 @@ namespace Pelbefen.Domain.Entities.HelpDesk
         {
             // A Date or Dictionary control whose data type is neither multi-value type matches no
             // branch, so the call leaves the values unchanged.
-            if (attributeDefinition.ControlType != AttributeControlType.Date && attributeDefinition.ControlType != AttributeControlType.Dictionary)
+            if (attributeDefinition.ControlType != AttributeControlType.Date && attributeDefinition.ControlType != AttributeControlType.MultiSelect)
             {
                 var existingValue = this.AttributeValues.FirstOrDefault(c => c.AttributeId == a.AttributeId);
                 if (existingValue == null)
@@ -112,7 +112,7 @@ namespace Pelbefen.Domain.Entities.HelpDesk
                 if (!this.AttributeValues.Any(c => c.AttributeId == a.AttributeId))
                     this.AttributeValues.Add(existingValue);
             }
-            else if (attributeDefinition.DataType == AttributeDataType.DictionaryMultiValue)
+            else if (attributeDefinition.DataType == AttributeDataType.DictionaryValue)
             {
                 // This is worked out before the loop, so rows added by the loop are never removed.
                 // A null DictionaryValueIds counts as empty and clears every row of the attribute.
@@ -152,7 +152,7 @@ namespace Pelbefen.Domain.Entities.HelpDesk
                     this.AttributeValues.Remove(v);
                 }
             }
-            else if (attributeDefinition.DataType == AttributeDataType.StringMultiValue)
+            else if (attributeDefinition.DataType == AttributeDataType.String)
             {
                 // Same rule as the dictionary case, but rows are matched by StringValue. A null
                 // list removes every row of the attribute.
@@ -203,8 +203,8 @@ namespace Pelbefen.Domain.Entities.HelpDesk
             {
                 // The ids and the rows to remove are both collected before anything is added, so
                 // the new grouped rows are not removed again.
-                var attIdsWithDataType4 = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.Dictionary || x.Attribute.ControlType == AttributeControlType.Date) && x.DataType == AttributeDataType.DictionaryMultiValue).Select(x => x.AttributeId).Distinct().ToList();
-                var datavaluetoremove = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.Dictionary || x.Attribute.ControlType == AttributeControlType.Date) && x.DataType == AttributeDataType.DictionaryMultiValue).ToList();
+                var attIdsWithDataType4 = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.Date) && x.DataType == AttributeDataType.DictionaryValue).Select(x => x.AttributeId).Distinct().ToList();
+                var datavaluetoremove = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.Date) && x.DataType == AttributeDataType.DictionaryValue).ToList();
                 foreach (var attId in attIdsWithDataType4)
                 {
                     // Example: three rows for attribute X with values d1, d2 and d3 become one row
@@ -231,8 +231,8 @@ namespace Pelbefen.Domain.Entities.HelpDesk
 
                 // This runs after the dictionary rows are replaced. The new rows keep the
                 // DictionaryMultiValue type, so this pass does not pick them up.
-                var attIdsWithDataType5 = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.Dictionary || x.Attribute.ControlType == AttributeControlType.Date) && x.DataType == AttributeDataType.StringMultiValue).Select(x => x.AttributeId).Distinct().ToList();
-                var datavaluetoremove2 = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.Dictionary || x.Attribute.ControlType == AttributeControlType.Date) && x.DataType == AttributeDataType.StringMultiValue).ToList();
+                var attIdsWithDataType5 = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.Date) && x.DataType == AttributeDataType.String).Select(x => x.AttributeId).Distinct().ToList();
+                var datavaluetoremove2 = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.Date) && x.DataType == AttributeDataType.String).ToList();
                 foreach (var attId in attIdsWithDataType5)
                 {
                     IssueRelationAttributeValue valueToAdd = new IssueRelationAttributeValue

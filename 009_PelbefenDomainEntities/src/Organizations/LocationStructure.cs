@@ -97,7 +97,7 @@ namespace Pelbefen.Domain.Entities.Organizations
             {
                 IdentificationNumber = a.StringValue;
             }
-            else if (attributeDefeinition.ControlType != AttributeControlType.Dictionary && attributeDefeinition.ControlType != AttributeControlType.CheckBox)
+            else if (attributeDefeinition.ControlType != AttributeControlType.SingleSelect && attributeDefeinition.ControlType != AttributeControlType.MultiSelect)
             {
                 var existingAttribute = AttributeValues!.FirstOrDefault(c => c.AttributeId == a.AttributeId);
                 if (existingAttribute == null)
@@ -125,7 +125,7 @@ namespace Pelbefen.Domain.Entities.Organizations
                     AttributeValues!.Add(existingAttribute);
                 }
             }
-            else if (attributeDefeinition.DataType == AttributeDataType.DictionaryList)
+            else if (attributeDefeinition.DataType == AttributeDataType.DictionaryValue)
             {
                 // Rows for this attribute whose dictionary value is not in the submitted list are
                 // collected before anything is added, so new rows are never picked up for removal.
@@ -161,7 +161,7 @@ namespace Pelbefen.Domain.Entities.Organizations
                     AttributeValues.Remove(s);
                 }
             }
-            else if (attributeDefeinition.DataType == AttributeDataType.StringList)
+            else if (attributeDefeinition.DataType == AttributeDataType.String)
             {
                 // Same rule as the dictionary list, matched on the string itself. Stored {"x",
                 // "y"} and submitted {"y", "z"} keeps "y", adds "z" and removes "x".

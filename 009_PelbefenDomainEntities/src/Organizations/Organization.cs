@@ -146,7 +146,7 @@ public class Organization : BaseModel, INameable, IAttributeModel, ICloneable
             default:
                 // Single-value controls keep at most one row per attribute, which is reused if it
                 // exists or created otherwise.
-                if (attributeDefeinition.ControlType != AttributeControlType.Dictionary && attributeDefeinition.ControlType != AttributeControlType.MultiSelect)
+                if (attributeDefeinition.ControlType != AttributeControlType.SingleSelect && attributeDefeinition.ControlType != AttributeControlType.MultiSelect)
                 {
                     var origAttributeValue = this.AttributeValues.FirstOrDefault(c => c.AttributeId == a.AttributeId);
                     if (origAttributeValue == null)
@@ -157,7 +157,7 @@ public class Organization : BaseModel, INameable, IAttributeModel, ICloneable
                     var val = origAttributeValue;
                     val.BitValue = a.BitValue;
                     val.AttributeId = a.AttributeId;
-                    val.DataType = a.DataType;
+                    val.DataType = (AttributeDataType)a.DataType;
 
                     val.BitValue = a.BitValue;
                     val.DateTimeValue = a.DateTimeValue;
@@ -172,7 +172,7 @@ public class Organization : BaseModel, INameable, IAttributeModel, ICloneable
                         this.AttributeValues.Add(val);
                     }
                 }
-                else if (attributeDefeinition.DataType == AttributeDataType.Dictionary)
+                else if (attributeDefeinition.DataType == AttributeDataType.DictionaryValue)
                 {
                     // Outdated rows are captured before the loop so rows added in the loop are not
                     // removed, and removal happens after the loop so the loop's lookups still see
@@ -191,7 +191,7 @@ public class Organization : BaseModel, INameable, IAttributeModel, ICloneable
 
                         var val = origAttributeValue;
                         val.AttributeId = a.AttributeId;
-                        val.DataType = a.DataType;
+                        val.DataType = (AttributeDataType)a.DataType;
                         val.DictionaryValueId = did;
                         if (!this.AttributeValues.Any(c => c.AttributeId == a.AttributeId && c.DictionaryValueId == did))
                         {
@@ -204,7 +204,7 @@ public class Organization : BaseModel, INameable, IAttributeModel, ICloneable
                         this.AttributeValues.Remove(o);
                     }
                 }
-                else if (attributeDefeinition.DataType == AttributeDataType.Array)
+                else if (attributeDefeinition.DataType == AttributeDataType.String)
                 {
                     // The same add, keep and remove rule as for dictionary values, keyed on the
                     // string value of each row.
@@ -220,7 +220,7 @@ public class Organization : BaseModel, INameable, IAttributeModel, ICloneable
 
                         var tmp = origAttributeValue;
                         tmp.AttributeId = a.AttributeId;
-                        tmp.DataType = a.DataType;
+                        tmp.DataType = (AttributeDataType)a.DataType;
                         tmp.StringValue = val;
                         if (!this.AttributeValues.Any(c => c.AttributeId == a.AttributeId && c.StringValue == val))
                         {
@@ -299,9 +299,9 @@ public class Organization : BaseModel, INameable, IAttributeModel, ICloneable
         {
             // The source rows are captured before the combined rows are added, so the combined
             // rows are neither folded again nor removed.
-            var sel = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.Dictionary) && x.DataType == AttributeDataType.Dictionary).Select(x => x.AttributeId).Distinct().ToList();
+            var sel = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.DictionaryValue).Select(x => x.AttributeId).Distinct().ToList();
 
-            var multiselectVals = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.Dictionary) && x.DataType == AttributeDataType.Dictionary).ToList();
+            var multiselectVals = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.DictionaryValue).ToList();
             foreach (var attId in sel)
             {
                 var val = new OrganizationAttributeValue
@@ -324,9 +324,9 @@ public class Organization : BaseModel, INameable, IAttributeModel, ICloneable
 
             // The second pass folds rows of the Array data type the same way, into
             // StringValueList.
-            var selS = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.Dictionary) && x.DataType == AttributeDataType.Array).Select(x => x.AttributeId).Distinct().ToList();
+            var selS = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.String).Select(x => x.AttributeId).Distinct().ToList();
 
-            var multiselectValsS = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.Dictionary) && x.DataType == AttributeDataType.Array).ToList();
+            var multiselectValsS = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.String).ToList();
             foreach (var attId in selS)
             {
                 var val = new OrganizationAttributeValue

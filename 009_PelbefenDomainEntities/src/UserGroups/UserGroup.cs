@@ -11,7 +11,7 @@ namespace Pelbefen.Domain.Entities.UserGroups;
 /// A group of persons. Its default role is granted to every member, and directory-synchronised
 /// groups keep the directory object they came from.
 /// </summary>
-public class UserGroup : BaseModel
+public class UserGroup : BaseModel, ICloneable
 {
     public UserGroup()
     {
@@ -47,4 +47,9 @@ public class UserGroup : BaseModel
     public DateTime? DisabledDate { get; set; }
 
     public List<UserGroupMember> UserGroupMember { get; set; }
+
+    public object Clone()
+    {
+        return MemberwiseClone();
+    }
 }

@@ -295,9 +295,9 @@ public class Person
         }
         else if
         (
-            attributeDefeinition.ControlType != AttributeControlType.ListboxMultipleSingleChoice
+            attributeDefeinition.ControlType != AttributeControlType.SingleSelect
             &&
-            attributeDefeinition.ControlType != AttributeControlType.DictionaryTree
+            attributeDefeinition.ControlType != AttributeControlType.MultiSelect
         )
         {
             // Reuses the existing row for this attribute if there is one, so each single-value
@@ -312,7 +312,7 @@ public class Person
 
             valueForDeletion.BitValue = attVal.BitValue;
             valueForDeletion.AttributeId = attVal.AttributeId;
-            valueForDeletion.DataType = attVal.DataType;
+            valueForDeletion.DataType = (AttributeDataType)attVal.DataType;
             valueForDeletion.BitValue = attVal.BitValue;
             valueForDeletion.DateTimeValue = attVal.DateTimeValue;
             valueForDeletion.DictionaryValueId = attVal.DictionaryValueId;
@@ -326,7 +326,7 @@ public class Person
                 AttributeValues.Add(valueForDeletion);
         }
         // Add or update MultiSelect dictionary attribute
-        else if (attributeDefeinition.DataType == AttributeDataType.Dictionary)
+        else if (attributeDefeinition.DataType == AttributeDataType.DictionaryValue)
         {
             //Deleting AttributeValues which are in DB, but are not present in Dto (after user change)
             var valuesForDeletion = AttributeValues
@@ -344,7 +344,7 @@ public class Person
                     DralaDexId = this.DralaDexId
                 };
                 val.AttributeId = attVal.AttributeId;
-                val.DataType = attVal.DataType;
+                val.DataType = (AttributeDataType)attVal.DataType;
                 val.DictionaryValueId = id;
                 // A duplicate id in DictionaryValueIds is added only once, because the first copy
                 // is already in the list by the time the second is checked.
@@ -360,7 +360,7 @@ public class Person
             }
         }
         // Add or update MultiSelect string attribute
-        else if (attributeDefeinition.DataType == AttributeDataType.List)
+        else if (attributeDefeinition.DataType == AttributeDataType.String)
         {
 
             //Deleting AttributeValues which are in DB, but are not present in Dto (after user change)
@@ -378,7 +378,7 @@ public class Person
                 valueForCreation ??= new PersonAttributeValue() {  Id = Guid.NewGuid(), DralaDexId = this.DralaDexId };
                 
                 valueForCreation.AttributeId = attVal.AttributeId;
-                valueForCreation.DataType = attVal.DataType;
+                valueForCreation.DataType = (AttributeDataType)attVal.DataType;
                 valueForCreation.StringValue = val;
 
                 if (!AttributeValues.Any(c => c.AttributeId == attVal.AttributeId && c.StringValue == val))
@@ -404,14 +404,14 @@ public class Person
             // for A whose DictionaryValueIds are [d1, d2, d3]. Every Attribute navigation must be
             // loaded, or the Where throws.
             var multiSelectDictAtts = AttributeValues
-                .Where(x => (x.Attribute.ControlType == AttributeControlType.ListboxMultipleSingleChoice || x.Attribute.ControlType == AttributeControlType.DictionaryTree) && x.DataType == AttributeDataType.Dictionary)
+                .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.DictionaryValue)
                 .Select(x => x.AttributeId)
                 .Distinct()
                 .ToList();
             // The old per-value rows are captured before the grouped rows are added. This way the
             // removal loop deletes only the originals, and the new grouped rows survive.
             var multiSelectDictAttributesForDeletion = AttributeValues
-                .Where(x => (x.Attribute.ControlType == AttributeControlType.ListboxMultipleSingleChoice || x.Attribute.ControlType == AttributeControlType.DictionaryTree) && x.DataType == AttributeDataType.Dictionary)
+                .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.DictionaryValue)
                 .ToList();
             foreach (var attId in multiSelectDictAtts)
             {
@@ -437,12 +437,12 @@ public class Person
 
             /// build us Attribute values for StringValueList
             var multiSelectStringAtts = AttributeValues
-                .Where(x => (x.Attribute.ControlType == AttributeControlType.ListboxMultipleSingleChoice || x.Attribute.ControlType == AttributeControlType.DictionaryTree) && x.DataType == AttributeDataType.List)
+                .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.String)
                 .Select(x => x.AttributeId)
                 .Distinct()
                 .ToList();
             var multiSelectStringAttributesForDeletion = AttributeValues
-                .Where(x => (x.Attribute.ControlType == AttributeControlType.ListboxMultipleSingleChoice || x.Attribute.ControlType == AttributeControlType.DictionaryTree) && x.DataType == AttributeDataType.List)
+                .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.String)
                 .ToList();
             foreach (var attId in multiSelectStringAtts)
             {

@@ -9,6 +9,11 @@ namespace Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 /// </summary>
 public class ScanHardware : BaseModel
 {
+    public ScanHardware()
+    {
+        Id = Guid.NewGuid();
+    }
+
     public Guid? AgentId { get; set; }
     public Agent Agent { get; set; }
 
@@ -17,6 +22,14 @@ public class ScanHardware : BaseModel
 
     public DateTime? ScanDate { get; set; }
 
+    public List<ScanWindowsProcessor> Processors { get; set; } = new();
+    public List<ScanWindowsOperatingSystem> OperatingSystems { get; set; } = new();
+    public List<ScanWindowsPhysicalMemory> PhysicalMemory { get; set; } = new();
+    public List<ScanWindowsBios> Bios { get; set; } = new();
+    public List<ScanWindowsDiskDrive> DiskDrives { get; set; } = new();
+    public List<ScanWindowsMotherboard> Motherboard { get; set; } = new();
+    public List<ScanWindowsNetworkAdapter> NetworkAdapters { get; set; } = new();
+    public List<ScanWindowsVideoController> VideoControllers { get; set; } = new();
     public List<ScanWindowsMonitor> Monitors { get; set; } = new();
     public List<ScanWindowsUserAccount> UserAccounts { get; set; } = new();
 }

@@ -7,6 +7,11 @@ namespace Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 /// </summary>
 public class ScanMobileDeviceHardwareSIM : BaseModel
 {
+    public ScanMobileDeviceHardwareSIM()
+    {
+        Id = Guid.NewGuid();
+    }
+
     public Guid AgentId { get; set; }
     public Agent Agent { get; set; }
 

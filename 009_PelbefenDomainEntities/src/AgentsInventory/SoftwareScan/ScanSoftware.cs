@@ -7,6 +7,11 @@ namespace Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
 /// </summary>
 public class ScanSoftware : BaseModel
 {
+    public ScanSoftware()
+    {
+        Id = Guid.NewGuid();
+    }
+
     public Guid AgentId { get; set; }
     public Agent Agent { get; set; }
 

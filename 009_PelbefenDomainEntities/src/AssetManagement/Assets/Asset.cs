@@ -1253,8 +1253,8 @@ namespace Pelbefen.Domain.Entities.AssetManagement.Assets
 			}
 
 			// Custom Attribute values
-			else if (attributeDefinition.ControlType != AttributeControlType.DictionarySelection && // is not a form control
-				attributeDefinition.ControlType != AttributeControlType.Tags) // is not a collection
+			else if (attributeDefinition.ControlType != AttributeControlType.SingleSelect && // is not a form control
+				attributeDefinition.ControlType != AttributeControlType.MultiSelect) // is not a collection
 			{
 
 				// A new value object is created here but is not yet in AttributeValues. The Exists
@@ -1315,7 +1315,7 @@ namespace Pelbefen.Domain.Entities.AssetManagement.Assets
 					this.UpdateAttribute(ref oldValue, newValue, attributeDefinitionId: attributeDefinition.Id);
 				}
 			}
-			else if (attributeDefinition.DataType == AttributeDataType.Dictionary)
+			else if (attributeDefinition.DataType == AttributeDataType.DictionaryValue)
 			{
 				// The values to remove are captured before any are added. New entries added in the
 				// loop below match the incoming list, so they can never appear in this removal
@@ -1351,7 +1351,7 @@ namespace Pelbefen.Domain.Entities.AssetManagement.Assets
 					this.RemoveAttribute(removed, attributeDefinitionId: attributeDefinition.Id);
 				}
 			}
-			else if (attributeDefinition.DataType == AttributeDataType.StringArray)
+			else if (attributeDefinition.DataType == AttributeDataType.String)
 			{
 				// The same add/remove diff as the dictionary branch, keyed by the string value
 				// instead of the dictionary id. Comparison is ordinal and case-sensitive because
@@ -1452,14 +1452,14 @@ namespace Pelbefen.Domain.Entities.AssetManagement.Assets
 				// queries run before any item is added or removed, so the collapsed entries built
 				// below are not picked up again.
 				var multiDictionaryAttributes = AttributeValues.Where(x =>
-						(x.Attribute.ControlType == AttributeControlType.DictionarySelection ||
-						 x.Attribute.ControlType == AttributeControlType.Tags) &&
-						x.DataType == AttributeDataType.Dictionary)
+						(x.Attribute.ControlType == AttributeControlType.SingleSelect ||
+						 x.Attribute.ControlType == AttributeControlType.MultiSelect) &&
+						x.DataType == AttributeDataType.DictionaryValue)
 					.Select(x => x.AttributeId).Distinct().ToList();
 				var currentDictionary = AttributeValues.Where(x =>
-					(x.Attribute.ControlType == AttributeControlType.DictionarySelection ||
-					 x.Attribute.ControlType == AttributeControlType.Tags) &&
-					x.DataType == AttributeDataType.Dictionary).ToList();
+					(x.Attribute.ControlType == AttributeControlType.SingleSelect ||
+					 x.Attribute.ControlType == AttributeControlType.MultiSelect) &&
+					x.DataType == AttributeDataType.DictionaryValue).ToList();
 
 				foreach (var attId in multiDictionaryAttributes)
 				{
@@ -1490,14 +1490,14 @@ namespace Pelbefen.Domain.Entities.AssetManagement.Assets
 				// This runs after the dictionary rows were replaced, and the new collapsed rows
 				// have Dictionary type, so they do not match here.
 				var multiStringArrayAttributes = AttributeValues.Where(x =>
-						(x.Attribute.ControlType == AttributeControlType.DictionarySelection ||
-						 x.Attribute.ControlType == AttributeControlType.Tags) &&
-						x.DataType == AttributeDataType.StringArray)
+						(x.Attribute.ControlType == AttributeControlType.SingleSelect ||
+						 x.Attribute.ControlType == AttributeControlType.MultiSelect) &&
+						x.DataType == AttributeDataType.String)
 					.Select(x => x.AttributeId).Distinct().ToList();
 				var currentStringArrayAttributes = AttributeValues.Where(x =>
-						(x.Attribute.ControlType == AttributeControlType.DictionarySelection ||
-						 x.Attribute.ControlType == AttributeControlType.Tags) &&
-						x.DataType == AttributeDataType.StringArray)
+						(x.Attribute.ControlType == AttributeControlType.SingleSelect ||
+						 x.Attribute.ControlType == AttributeControlType.MultiSelect) &&
+						x.DataType == AttributeDataType.String)
 					.ToList();
 
 				foreach (var attId in multiStringArrayAttributes)
@@ -1532,7 +1532,7 @@ namespace Pelbefen.Domain.Entities.AssetManagement.Assets
 			// types default is null, so the null/non-null test above always sees a difference and
 			// records the entry, unless the removed value is itself null.
 			T previous = default;
-			return ChangeAttribute(ref previous, val, AttributeChangeType.Remove, systemAttributeCode, attributeDefinitionId);
+			return ChangeAttribute(ref previous, val, AttributeChangeType.Delete, systemAttributeCode, attributeDefinitionId);
 		}
 
 		/// <summary>
@@ -1543,7 +1543,7 @@ namespace Pelbefen.Domain.Entities.AssetManagement.Assets
 			// Same pattern as removal: starting from default means any non-null added value is
 			// recorded as a change of type Add.
 			T previous = default;
-			return ChangeAttribute(ref previous, val, AttributeChangeType.Add, systemAttributeCode, attributeDefinitionId);
+			return ChangeAttribute(ref previous, val, AttributeChangeType.Create, systemAttributeCode, attributeDefinitionId);
 		}
 
 		/// <summary>

@@ -71,11 +71,11 @@ namespace Pelbefen.Domain.Entities.AssetManagement.Assets
                 OldValueId = change.PreviousValueId,
                 NewValueText = change.ValueText,
                 NewValueId = change.ValueId,
-                CreatedDate = change.ChangeType == AttributeChangeType.Added ? DateTime.UtcNow : null,
-                RemovedDate = change.ChangeType == AttributeChangeType.Removed ? DateTime.UtcNow : null,
+                CreatedDate = change.ChangeType == AttributeChangeType.Create ? DateTime.UtcNow : null,
+                RemovedDate = change.ChangeType == AttributeChangeType.Delete ? DateTime.UtcNow : null,
                 ModifiedAt = change.ChangeType == AttributeChangeType.Update ? DateTime.UtcNow : null,
-                CreatedById = change.ChangeType == AttributeChangeType.Added ? changeAuthorIdentityId : null,
-                RemovedById = change.ChangeType == AttributeChangeType.Removed ? changeAuthorIdentityId : null,
+                CreatedById = change.ChangeType == AttributeChangeType.Create ? changeAuthorIdentityId : null,
+                RemovedById = change.ChangeType == AttributeChangeType.Delete ? changeAuthorIdentityId : null,
                 ModifiedById = change.ChangeType == AttributeChangeType.Update ? changeAuthorIdentityId : null,
             };
 

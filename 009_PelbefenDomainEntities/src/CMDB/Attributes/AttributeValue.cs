@@ -40,19 +40,19 @@ public class AttributeValue : BaseModel
     {
         switch (DataType)
         {
-            case AttributeDataType.TextBoolean:
+            case AttributeDataType.Bit:
                 return BitValue;
-            case AttributeDataType.TextDateTime:
+            case AttributeDataType.DateTime:
                 return DateTimeValue;
-            case AttributeDataType.TextNumeric:
+            case AttributeDataType.Numeric:
                 return NumericValue;
-            case AttributeDataType.TextDecimal:
+            case AttributeDataType.Decimal:
                 return DecimalValue;
             case AttributeDataType.String:
                 return StringValue;
-            case AttributeDataType.TextBigString:
+            case AttributeDataType.FormattedTextValue:
                 return StringValue;
-            case AttributeDataType.Dictionary:
+            case AttributeDataType.DictionaryValue:
                 // Only the single dictionary id is returned; DictionaryValueIds is not read here.
                 return DictionaryValueId;
         }

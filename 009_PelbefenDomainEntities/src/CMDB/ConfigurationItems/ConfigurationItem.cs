@@ -129,7 +129,7 @@ namespace Pelbefen.Domain.Entities.CMDB.ConfigurationItems
             {
                 UserGroupId = a.IdValue;
             }
-            else if (attributeDefeinition.ControlType != AttributeControlType.SingleSelect && attributeDefeinition.ControlType != AttributeControlType.Table)
+            else if (attributeDefeinition.ControlType != AttributeControlType.SingleSelect && attributeDefeinition.ControlType != AttributeControlType.MultiSelect)
             {
                 var newAttribute = AttributeValues.FirstOrDefault(c => c.AttributeId == a.AttributeId);
 
@@ -155,7 +155,7 @@ namespace Pelbefen.Domain.Entities.CMDB.ConfigurationItems
                 if (!AttributeValues.Any(c => c.AttributeId == a.AttributeId))
                     AttributeValues.Add(newAttribute);
             }
-            else if (attributeDefeinition.DataType == AttributeDataType.Lookup)
+            else if (attributeDefeinition.DataType == AttributeDataType.DictionaryValue)
             {
                 // The remove list is taken before adding, so rows added in the loop below are
                 // never in it.
@@ -184,7 +184,7 @@ namespace Pelbefen.Domain.Entities.CMDB.ConfigurationItems
                     AttributeValues.Remove(rem);
                 }
             }
-            else if (attributeDefeinition.DataType == AttributeDataType.TextArray)
+            else if (attributeDefeinition.DataType == AttributeDataType.String)
             {
                 var removeList = AttributeValues.Where(c => c.AttributeId == a.AttributeId && !a.StringValueList.Any(y => y == c.StringValue)).ToList();
                 foreach (var val in a.StringValueList)
@@ -223,11 +223,11 @@ namespace Pelbefen.Domain.Entities.CMDB.ConfigurationItems
                 // Both lists are taken before any row is added, so the merged rows are not
                 // themselves removed.
                 var lookupIds = AttributeValues
-                    .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.Table) && x.DataType == AttributeDataType.Lookup)
+                    .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.DictionaryValue)
                     .Select(x => x.AttributeId).Distinct().ToList();
 
                 var lookupAttVals = AttributeValues
-                    .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.Table) && x.DataType == AttributeDataType.Lookup).ToList();
+                    .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.DictionaryValue).ToList();
 
                 foreach (var attId in lookupIds)
                 {
@@ -256,11 +256,11 @@ namespace Pelbefen.Domain.Entities.CMDB.ConfigurationItems
 
                 // Runs after the lookup pass, which does not touch text array rows.
                 var textArrayIds = AttributeValues
-                    .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.Table) && x.DataType == AttributeDataType.TextArray)
+                    .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.String)
                     .Select(x => x.AttributeId).Distinct().ToList();
 
                 var textArrayAttVals = AttributeValues
-                    .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.Table) && x.DataType == AttributeDataType.TextArray).ToList();
+                    .Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.String).ToList();
 
                 foreach (var attId in textArrayIds)
                 {

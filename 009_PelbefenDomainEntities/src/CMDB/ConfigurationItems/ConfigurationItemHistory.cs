@@ -148,12 +148,12 @@ public class ConfigurationItemHistory : BaseModel
             NewValueId = change.ValueId,
 
             CreatedDate = change.ChangeType == AttributeChangeType.Create ? DateTime.UtcNow : default,
-            RemovedDate = change.ChangeType == AttributeChangeType.Remove ? DateTime.UtcNow : default,
-            ModifiedAt = change.ChangeType == AttributeChangeType.Modify ? DateTime.UtcNow : default,
+            RemovedDate = change.ChangeType == AttributeChangeType.Delete ? DateTime.UtcNow : default,
+            ModifiedAt = change.ChangeType == AttributeChangeType.Update ? DateTime.UtcNow : default,
 
             CreatedById = change.ChangeType == AttributeChangeType.Create ? changeAuthorIdentityId : default(Guid?),
-            RemovedById = change.ChangeType == AttributeChangeType.Remove ? changeAuthorIdentityId : default(Guid?),
-            ModifiedById = change.ChangeType == AttributeChangeType.Modify ? changeAuthorIdentityId : default(Guid?),
+            RemovedById = change.ChangeType == AttributeChangeType.Delete ? changeAuthorIdentityId : default(Guid?),
+            ModifiedById = change.ChangeType == AttributeChangeType.Update ? changeAuthorIdentityId : default(Guid?),
         };
 
         // The result is not attached to the ConfigurationItem, AttributeDefinition or user

@@ -239,9 +239,9 @@ public class ConfigurationItemToEdit : BaseModel, IAttributeModel
             // Multi-value attributes keep one stored row per selected value. The new selection is
             // reconciled against the existing rows: missing values are added and rows no longer
             // selected are removed.
-            if (attributeDefeinition.ControlType == AttributeControlType.L || attributeDefeinition.ControlType == AttributeControlType.K)
+            if (attributeDefeinition.ControlType == AttributeControlType.SingleSelect || attributeDefeinition.ControlType == AttributeControlType.MultiSelect)
             {
-                if (attributeDefeinition.DataType == AttributeDataType.EntityList)
+                if (attributeDefeinition.DataType == AttributeDataType.DictionaryValue)
                 {
                     // The removal set is computed before any rows are added, so rows added in this
                     // call are never removed again. For example, old {A,B} with new {B,C} removes
@@ -282,7 +282,7 @@ public class ConfigurationItemToEdit : BaseModel, IAttributeModel
                         this.RemoveAttribute(val, attributeDefinitionId: attributeDefeinition.Id);
                     }
                 }
-                else if (attributeDefeinition.DataType == AttributeDataType.StringList)
+                else if (attributeDefeinition.DataType == AttributeDataType.String)
                 {
                     // Strings are compared by exact ordinal equality, so "abc" and "ABC" count as
                     // different list entries.
@@ -370,11 +370,11 @@ public class ConfigurationItemToEdit : BaseModel, IAttributeModel
         if (this.AttributeValues != null)
         {
             var attrsWithMultipleDictionaryValues =
-                this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.L || x.Attribute.ControlType == AttributeControlType.K) && x.DataType == AttributeDataType.EntityList).Select(x => x.AttributeId).Distinct().ToList();
+                this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.DictionaryValue).Select(x => x.AttributeId).Distinct().ToList();
 
             // The original rows are collected before the synthetic rows are appended. Removing
             // only these rows afterwards keeps the new aggregate rows.
-            var attrsWithMultipleDictionaryValuesList = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.L || x.Attribute.ControlType == AttributeControlType.K) && x.DataType == AttributeDataType.EntityList).ToList();
+            var attrsWithMultipleDictionaryValuesList = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.DictionaryValue).ToList();
 
             foreach (var attId in attrsWithMultipleDictionaryValues)
             {
@@ -399,9 +399,9 @@ public class ConfigurationItemToEdit : BaseModel, IAttributeModel
             // This runs after the dictionary pass. Aggregate rows from that pass have the
             // EntityList type, so this filter does not pick them up.
             var attrsWithMultipleStringValues =
-            this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.L || x.Attribute.ControlType == AttributeControlType.K) && x.DataType == AttributeDataType.StringList).Select(x => x.AttributeId).Distinct().ToList();
+            this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.String).Select(x => x.AttributeId).Distinct().ToList();
 
-            var attrsWithMultipleStringValuesList = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.L || x.Attribute.ControlType == AttributeControlType.K) && x.DataType == AttributeDataType.StringList).ToList();
+            var attrsWithMultipleStringValuesList = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.String).ToList();
 
             foreach (var attId in attrsWithMultipleStringValues)
             {
@@ -430,13 +430,13 @@ public class ConfigurationItemToEdit : BaseModel, IAttributeModel
     private bool RemoveAttribute<T>(T val, Guid? systemAttributeCode = null, Guid? attributeDefinitionId = null)
     {
         T oldValue = default;
-        return this.ChangeAttribute(ref oldValue, val, AttributeChangeType.Remove, systemAttributeCode, attributeDefinitionId);
+        return this.ChangeAttribute(ref oldValue, val, AttributeChangeType.Delete, systemAttributeCode, attributeDefinitionId);
     }
 
     private bool AddAttribute<T>(T val, Guid? systemAttributeCode = null, Guid? attributeDefinitionId = null)
     {
         T oldValue = default;
-        return this.ChangeAttribute(ref oldValue, val, AttributeChangeType.Add, systemAttributeCode, attributeDefinitionId);
+        return this.ChangeAttribute(ref oldValue, val, AttributeChangeType.Create, systemAttributeCode, attributeDefinitionId);
     }
 
     private bool UpdateAttribute<T>(ref T oldValue, T newValue, Guid? systemAttributeCode = null, Guid? attributeDefinitionId = null)

@@ -92,7 +92,7 @@ namespace Pelbefen.Domain.Entities.CMDB.Relations
 
             // Single-value controls keep one row per attribute; multiselect and key-value controls
             // keep one row per selected value.
-            if (attributeDefeinition.ControlType != AttributeControlType.MultiSelect && attributeDefeinition.ControlType != AttributeControlType.KeyValue)
+            if (attributeDefeinition.ControlType != AttributeControlType.MultiSelect && attributeDefeinition.ControlType != AttributeControlType.SingleSelect)
             {
                 var currentAttribute = this.AttributeValues.FirstOrDefault(c => c.AttributeId == a.AttributeId);
                 if (currentAttribute == null)
@@ -128,7 +128,7 @@ namespace Pelbefen.Domain.Entities.CMDB.Relations
             }
             else
             {
-                if (attributeDefeinition.DataType == AttributeDataType.Dictionary)
+                if (attributeDefeinition.DataType == AttributeDataType.DictionaryValue)
                 {
                     // Rows whose dictionary value is missing from the incoming list are collected
                     // before additions, so new rows are never removed; a null list removes every
@@ -169,7 +169,7 @@ namespace Pelbefen.Domain.Entities.CMDB.Relations
                     return;
                 }
 
-                if (attributeDefeinition.DataType == AttributeDataType.StringArray)
+                if (attributeDefeinition.DataType == AttributeDataType.String)
                 {
                     // Same diff as the dictionary case, matched on StringValue; duplicate strings
                     // in the input map to a single row.
@@ -218,8 +218,8 @@ namespace Pelbefen.Domain.Entities.CMDB.Relations
             {
                 // Ids and originals are captured before the merged rows are added, so the later
                 // removal deletes only the originals.
-                var dictionaryIds = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.KeyValue) && x.DataType == AttributeDataType.Dictionary).Select(x => x.AttributeId).Distinct().ToList();
-                var dictionaryAttributes = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.KeyValue) && x.DataType == AttributeDataType.Dictionary).ToList();
+                var dictionaryIds = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.DictionaryValue).Select(x => x.AttributeId).Distinct().ToList();
+                var dictionaryAttributes = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.DictionaryValue).ToList();
                 foreach (var attId in dictionaryIds)
                 {
                     var at = new CIRelationAttributeValue()
@@ -245,8 +245,8 @@ namespace Pelbefen.Domain.Entities.CMDB.Relations
 
                 // Queried after the dictionary merge, but the merged rows have Dictionary type and
                 // are not picked up here.
-                var stringArrayIds = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.KeyValue) && x.DataType == AttributeDataType.StringArray).Select(x => x.AttributeId).Distinct().ToList();
-                var stringArrayAttributes = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.KeyValue) && x.DataType == AttributeDataType.StringArray).ToList();
+                var stringArrayIds = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.String).Select(x => x.AttributeId).Distinct().ToList();
+                var stringArrayAttributes = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect) && x.DataType == AttributeDataType.String).ToList();
                 foreach (var attId in stringArrayIds)
                 {
                     var at = new CIRelationAttributeValue()
@@ -273,7 +273,7 @@ namespace Pelbefen.Domain.Entities.CMDB.Relations
         private bool RemoveAttribute<T>(T val, Guid? systemAttributeCode = null, Guid? attributeDefinitionId = null)
         {
             T old = default;
-            return this.ChangeAttribute(ref old, val, AttributeChangeType.Removal, systemAttributeCode, attributeDefinitionId);
+            return this.ChangeAttribute(ref old, val, AttributeChangeType.Delete, systemAttributeCode, attributeDefinitionId);
         }
 
         /// <summary>
@@ -282,11 +282,11 @@ namespace Pelbefen.Domain.Entities.CMDB.Relations
         private bool AddAttribute<T>(T val, Guid? systemAttributeCode = null, Guid? attributeDefinitionId = null)
         {
             T old = default;
-            return this.ChangeAttribute(ref old, val, AttributeChangeType.New, systemAttributeCode, attributeDefinitionId);
+            return this.ChangeAttribute(ref old, val, AttributeChangeType.Create, systemAttributeCode, attributeDefinitionId);
         }
         private bool UpdateAttribute<T>(ref T oldValue, T newValue, Guid? systemAttributeCode = null, Guid? attributeDefinitionId = null)
         {
-            return this.ChangeAttribute(ref oldValue, newValue, AttributeChangeType.Modify, systemAttributeCode, attributeDefinitionId);
+            return this.ChangeAttribute(ref oldValue, newValue, AttributeChangeType.Update, systemAttributeCode, attributeDefinitionId);
         }
 
         /// <summary>

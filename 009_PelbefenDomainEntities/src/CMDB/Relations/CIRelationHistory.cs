@@ -60,12 +60,12 @@ namespace Pelbefen.Domain.Entities.CMDB.Relations
                 OldValueId = change.PreviousValueId,
                 NewValueText = change.ValueText,
                 NewValueId = change.ValueId,
-                CreatedDate = change.ChangeType == AttributeChangeType.New ? DateTime.UtcNow : default,
-                RemovedDate = change.ChangeType == AttributeChangeType.Removal ? DateTime.UtcNow : default,
-                ModifiedAt = change.ChangeType == AttributeChangeType.Modify ? DateTime.UtcNow : default,
-                CreatedById = change.ChangeType == AttributeChangeType.New ? changeAuthorIdentityId : null,
-                RemovedById = change.ChangeType == AttributeChangeType.Removal ? changeAuthorIdentityId : null,
-                ModifiedById = change.ChangeType == AttributeChangeType.Modify ? changeAuthorIdentityId : null,
+                CreatedDate = change.ChangeType == AttributeChangeType.Create ? DateTime.UtcNow : default,
+                RemovedDate = change.ChangeType == AttributeChangeType.Delete ? DateTime.UtcNow : default,
+                ModifiedAt = change.ChangeType == AttributeChangeType.Update ? DateTime.UtcNow : default,
+                CreatedById = change.ChangeType == AttributeChangeType.Create ? changeAuthorIdentityId : null,
+                RemovedById = change.ChangeType == AttributeChangeType.Delete ? changeAuthorIdentityId : null,
+                ModifiedById = change.ChangeType == AttributeChangeType.Update ? changeAuthorIdentityId : null,
             };
             return history;
         }

@@ -594,7 +594,7 @@ namespace Pelbefen.Domain.Entities.Core.Documents
                 {
                     // For select controls, only these two data types are handled. Any other data
                     // type is silently ignored.
-                    if (attributeDefinition.DataType == AttributeDataType.MultipleSelectDataSourceValue)
+                    if (attributeDefinition.DataType == AttributeDataType.DictionaryValue)
                     {
 
                         // A null DictionaryValueIds counts as empty, so every existing row for
@@ -631,7 +631,7 @@ namespace Pelbefen.Domain.Entities.Core.Documents
                             RemoveAttribute(val, attributeDefinitionId: attributeDefinition.Id);
                         }
                     }
-                    else if (attributeDefinition.DataType == AttributeDataType.MultipleSelectStringValue)
+                    else if (attributeDefinition.DataType == AttributeDataType.String)
                     {
 
                         // Matching is by exact string, so a value that changes only in case is
@@ -696,10 +696,10 @@ namespace Pelbefen.Domain.Entities.Core.Documents
             {
 
                 var attIdsMap = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)
-                    && x.DataType == AttributeDataType.MultipleSelectDataSourceValue).Select(x => x.AttributeId).Distinct().ToList();
+                    && x.DataType == AttributeDataType.DictionaryValue).Select(x => x.AttributeId).Distinct().ToList();
                 // A snapshot of the original rows is taken before the new rows are added, so only
                 // the originals are removed and the collapsed rows stay.
-                var aatributesToMove = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.MultipleSelectDataSourceValue).ToList();
+                var aatributesToMove = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.DictionaryValue).ToList();
                 foreach (var attId in attIdsMap)
                 {
                     var newAtt = new DocumentAttributeValue()
@@ -721,8 +721,8 @@ namespace Pelbefen.Domain.Entities.Core.Documents
                 }
 
                 var attIdsStringMap = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)
-                    && x.DataType == AttributeDataType.MultipleSelectStringValue).Select(x => x.AttributeId).Distinct().ToList();
-                var aatributesStringToMove = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.MultipleSelectStringValue).ToList();
+                    && x.DataType == AttributeDataType.String).Select(x => x.AttributeId).Distinct().ToList();
+                var aatributesStringToMove = this.AttributeValues.Where(x => (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect) && x.DataType == AttributeDataType.String).ToList();
                 foreach (var attId in attIdsStringMap)
                 {
                     var newAtt = new DocumentAttributeValue()

@@ -56,12 +56,12 @@ namespace Pelbefen.Domain.Entities.Core.Documents
                 OldValueId = change.PreviousValueId,
                 NewValueText = change.ValueText,
                 NewValueId = change.ValueId,
-                CreatedDate = change.ChangeType == AttributeChangeType.Added ? DateTime.Now : default,
-                RemovedDate = change.ChangeType == AttributeChangeType.Removed ? DateTime.Now : default,
-                ModifiedAt = change.ChangeType == AttributeChangeType.Updated ? DateTime.Now : default,
-                CreatedById = change.ChangeType == AttributeChangeType.Added ? changeAuthorIdentityId : null,
-                RemovedById = change.ChangeType == AttributeChangeType.Removed ? changeAuthorIdentityId : null,
-                ModifiedById = change.ChangeType == AttributeChangeType.Updated ? changeAuthorIdentityId : null
+                CreatedDate = change.ChangeType == AttributeChangeType.Create ? DateTime.Now : default,
+                RemovedDate = change.ChangeType == AttributeChangeType.Delete ? DateTime.Now : default,
+                ModifiedAt = change.ChangeType == AttributeChangeType.Update ? DateTime.Now : default,
+                CreatedById = change.ChangeType == AttributeChangeType.Create ? changeAuthorIdentityId : null,
+                RemovedById = change.ChangeType == AttributeChangeType.Delete ? changeAuthorIdentityId : null,
+                ModifiedById = change.ChangeType == AttributeChangeType.Update ? changeAuthorIdentityId : null
             };
         }
     }

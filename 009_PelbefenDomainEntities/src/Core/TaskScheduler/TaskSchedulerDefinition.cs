@@ -41,7 +41,7 @@ public class TaskSchedulerDefinition : BaseModel
             yield break;
         }
 
-        DateTime? next = recurrence.Next(period.Start.AddTicks(-1));
+        DateTime? next = period.Start == DateTime.MinValue ? recurrence.Next(period.Start) : recurrence.Next(period.Start.AddTicks(-1));
         while (next.HasValue && next.Value <= period.End)
         {
             yield return new Occurrence(next.Value);

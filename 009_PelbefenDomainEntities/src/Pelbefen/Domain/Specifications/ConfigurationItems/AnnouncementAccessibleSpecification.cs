@@ -40,7 +40,7 @@ namespace Pelbefen.Domain.Specifications.ConfigurationItems
                 AnnouncementWithUserDataAccessLevelParams? aUserLevel = accessLevel.AnnouncementWithUserDataAccessLevel;
                 if (aUserLevel is not null)
                 {
-                    ava = ava.And(x => aUserLevel.UserAsAuthor && x.AuthorId == aUserLevel.PersonId);
+                    ava = ava.And(x => aUserLevel.UserAsAuthor && x.AuthorId == accessLevel.UserId);
                 }
 
                 AnnouncementWithAuthorOrganizationalUnitDataAccessLevelParams? aOuLevel = accessLevel.AnnouncementWithAuthorOrganizationalUnitDataAccessLevel;

@@ -83,7 +83,7 @@ public class KnowledgeBasePostAccessibleSpecification : Specification<KnowledgeB
             // narrowed to their roles only when a user access level is present.
             if (!accessLevel.UserIsAgent)
             {
-                Expression<Func<KnowledgeBasePostEF, bool>> notDraftAndCompleted = x => x.PostStatus.SystemStatusCode == (int)EKnowledgeBasePostStatus.Published;
+                Expression<Func<KnowledgeBasePostEF, bool>> notDraftAndCompleted = x => x.PostStatus.SystemStatusCode == EKnowledgeBasePostStatus.Published;
                 notDraftAndCompleted = notDraftAndCompleted.Or(userCondition);
                 condition = condition.And(notDraftAndCompleted);
             }

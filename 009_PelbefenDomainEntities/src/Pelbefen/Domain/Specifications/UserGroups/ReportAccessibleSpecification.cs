@@ -48,7 +48,7 @@ namespace Pelbefen.Domain.Specifications.UserGroups
                     internalExpression = internalExpression.And(x =>
                     aUserLevel.UserAsAuthor &&
                         (
-                                x.UserIdentity.PersonId == aUserLevel.PersonId
+                                x.UserIdentity.PersonId == a.UserId
                         )
                         );
                 }
