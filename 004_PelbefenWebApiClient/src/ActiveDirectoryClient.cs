@@ -60,8 +60,8 @@ namespace Pelbefen.Web.ApiClient
 
         public async Task<ApiResponse<DirectoryNodeDto?>> GetAsync(string? dn, Guid domainControllerId)
         {
-            // When dn is null it is removed from the query, so only domainControllerId is sent.
-            var url = routeUri.SetQueryParams(new { dn , domainControllerId }, NullValueHandling.Remove);
+            // dn goes in the "base" parameter the API binds; when null it is left out.
+            var url = routeUri.SetQueryParams(new { @base = dn, domainControllerId }, NullValueHandling.Remove);
             var result = await client.GetAsync<DirectoryNodeDto?>(url);
             return result;
         }

@@ -6,6 +6,7 @@ using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.ApiClient.Extensions;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.Commands;
+using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceNotification;
 using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceNotification.Queries;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
 using Pelbefen.Web.DTO.Reports.ReportData;

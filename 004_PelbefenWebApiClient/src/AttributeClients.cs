@@ -17,16 +17,16 @@ public class AssetAttributeClient(WebApiClient client)
     /// Pins the module and business object so this client only lists asset attributes.
     /// </summary>
     public override Task<List<AttributeDefinitionDto>> GetAllAsync()
-        => GetAllAsync((int)BusinessModules.ConfigurationManagement, (int)BusinessObjectType.AssetAttribute);
+        => GetAllAsync((int)MHModule.AssetManagement, (int)BusinessObjectType.Asset);
 
     public override Task<ApiResponse<List<AttributeDefinitionDto>>> GetAllAsync(HttpRequest request)
-        => GetAllAsync(request, (int)BusinessModules.ConfigurationManagement, (int)BusinessObjectType.AssetAttribute);
+        => GetAllAsync(request, (int)MHModule.AssetManagement, (int)BusinessObjectType.Asset);
 
     public override async Task<ApiResponse<AttributeDefinitionDto>> CreateAsync(CreateAttributeDefinitionCommand o)
     {
         // Overwrites any caller-supplied module and object type before sending.
-        o.Module = (int)BusinessModules.ConfigurationManagement;
-        o.BusinessObject = (int)BusinessObjectType.AssetAttribute;
+        o.Module = (int)MHModule.AssetManagement;
+        o.BusinessObject = (int)BusinessObjectType.Asset;
         return await base.CreateAsync(o);
     }
 

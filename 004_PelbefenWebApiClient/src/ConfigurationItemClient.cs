@@ -52,7 +52,7 @@ namespace Pelbefen.Web.ApiClient
         {
             // Asks the API to include the CIType navigation in results; the name is taken with
             // nameof so it follows a rename of the property.
-            AddWith(nameof(_queryDto.CIType));
+            AddWith(nameof(ConfigurationItemDto.CIType));
             return this;
         }
 

@@ -33,7 +33,7 @@ namespace Pelbefen.Web.ApiClient
 
         public DocumentClient WithDocuments()
         {
-            AddWith($"{nameof(DocumentDto.Documents)}");
+            AddWith("Documents");
             return this;
         }
 
@@ -134,7 +134,7 @@ namespace Pelbefen.Web.ApiClient
             AddWith($"{nameof(DocumentDto.RecipientOrganization)}");
             AddWith($"{nameof(DocumentDto.DocumentType)}");
             AddWith($"{nameof(DocumentDto.AttributeValues)}.Attribute");
-            AddWith($"{nameof(DocumentDto.SLADefinition)}");
+            AddWith("SLADefinition");
 
             return await base.GetAsync(id);
         }
@@ -171,13 +171,13 @@ namespace Pelbefen.Web.ApiClient
 
         public DocumentClient WithContacts()
         {
-            AddWith($"{nameof(DocumentDto.Contacts)}");
+            AddWith("Contacts");
             return this;
         }
 
         public DocumentClient WithOrganizations()
         {
-            AddWith($"{nameof(DocumentDto.Organizations)}");
+            AddWith("Organizations");
             return this;
         }
 
@@ -195,7 +195,7 @@ namespace Pelbefen.Web.ApiClient
 
         public DocumentClient WithSLADefinition()
         {
-            AddWith($"{nameof(DocumentDto.SLADefinition)}");
+            AddWith("SLADefinition");
             return this;
         }
         public DocumentClient WithStatus()
@@ -210,7 +210,7 @@ namespace Pelbefen.Web.ApiClient
         }
         public DocumentClient WithParentDocument()
         {
-            AddWith($"{nameof(DocumentDto.ParentDocument)}");
+            AddWith("ParentDocument");
             return this;
         }
         public DocumentClient WithPersons()
@@ -235,7 +235,7 @@ namespace Pelbefen.Web.ApiClient
         }
         public DocumentClient WithContractingOrganization()
         {
-            AddWith($"{nameof(DocumentDto.ContractingOrganization)}");
+            AddWith("ContractingOrganization");
             return this;
         }
         public DocumentClient WithContractorOrganization()

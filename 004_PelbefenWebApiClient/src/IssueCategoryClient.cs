@@ -94,16 +94,16 @@ namespace Pelbefen.Web.ApiClient
         public async Task<IssueCategoryDto?> GetIssueCategoryAsync(Guid issueCategoryId)
         {
             // The id goes into the route path, not the query string.
-            var v = await _client.GetAsync<IssueCategoryDto>((new GetIssueCategoryQuery { Id = issueCategoryId }).ToPath(_routeUri));
+            var v = await _client.GetAsync<IssueCategoryDto>($"{_routeUri}/{issueCategoryId}");
 
             return v;
         }
         public async Task<IssueCategoryDto?> GetIssueCategoryByExternalKey(string externalKey)
         {
-            // The external key is placed in the path after GetIssueCategoryByExternalKey.
+            // The external key goes in the query string, as the API route binds it from there.
             var v = await _client.GetAsync<IssueCategoryDto>(
-                (new GetIssueCategoryByExternalKeyQuery { ExternalKey = externalKey })
-                .ToPath($"{_routeUri}/GetIssueCategoryByExternalKey"));
+                $"{_routeUri}/GetIssueCategoryByExternalKey"
+                .SetQueryParams(new GetIssueCategoryByExternalKeyQuery { ExternalKey = externalKey }));
 
             return v;
         }

@@ -47,7 +47,7 @@ namespace Pelbefen.Web.ApiClient
 
         public Task<ApiResponse> UpdateTaskOrder(UpdateIssueChecklistItemOrderCommand c)
         {
-            return _client.PostAsync($@"{_routeUri}/UpdateTaskOrder", c);
+            return _client.PostAsync($@"{_routeUri}/UpdateIssueChecklistItemOrder", c);
         }
 
         public Task<ApiResponse> AddNewToDoTaskToIssue(AddIssueChecklistItemToIssueCommand c)

@@ -703,9 +703,8 @@ public class IssueClient : NewBaseClient<IssueDto, CreateIssueCommand, UpdateIss
 
     public async Task<ApiResponse> RemoveIssueAssignment(Guid parentIssueId, Guid issueId, Guid? contextId)
     {
-        // A null contextId interpolates as an empty string, which leaves the final path segment
-        // empty.
-        return await _client.DeleteAsync($"{_routeUri}/RemoveIssueAssignment/{parentIssueId}/{issueId}/{contextId}");
+        // The API takes contextId from the query string; a null contextId is left out.
+        return await _client.DeleteAsync($"{_routeUri}/RemoveIssueAssignment/{parentIssueId}/{issueId}".SetQueryParam("contextId", contextId));
     }
 
     /// <summary>
@@ -763,13 +762,13 @@ public class IssueClient : NewBaseClient<IssueDto, CreateIssueCommand, UpdateIss
     public async Task<HttpStatusCode> RemoveDocumentAssignment(Guid parentIssueId, Guid documentId, Guid? contextId)
     {
 
-        var result = await _client.DeleteAsync($"{_routeUri}/RemoveDocumentAssignment/{parentIssueId}/{documentId}/{contextId}");
+        var result = await _client.DeleteAsync($"{_routeUri}/RemoveDocumentAssignment/{parentIssueId}/{documentId}".SetQueryParam("contextId", contextId));
         return result.StatusCode;
     }
 
     public async Task<HttpStatusCode> RemoveCostCenterAssignmentAsync(Guid parentIssueId, Guid costCenterId, Guid? contextId)
     {
-        var result = await _client.DeleteAsync($"{_routeUri}/RemoveCostCenterAssignment/{parentIssueId}/{costCenterId}/{contextId}");
+        var result = await _client.DeleteAsync($"{_routeUri}/RemoveCostCenterAssignment/{parentIssueId}/{costCenterId}".SetQueryParam("contextId", contextId));
         return result.StatusCode;
     }
     public async Task<HttpStatusCode> RemoveContactAssignment(Guid parentIssueId, Guid contactId, Guid? contextId)

@@ -77,7 +77,7 @@ public class IssueCommentClient : NewBaseClient<IssueCommentDto, CreateIssueComm
 
     public IssueCommentClient WithAttachments()
     {
-        AddWith($"{nameof(IssueCommentDto.Attachments)}.{nameof(IssueCommentDto.Attachments.FileResource)}");
+        AddWith($"{nameof(IssueCommentDto.Attachments)}.{nameof(DTO.HelpDesk.IssueCommentAttachment.IssueCommentAttachmentDto.FileResource)}");
         return this;
     }
 

@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
+using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
@@ -24,13 +25,13 @@ namespace Pelbefen.Web.ApiClient
         /// </summary>
         /// <returns></returns>
         public override Task<List<AttributeDefinitionDto>?> GetAllAsync() =>
-            GetAllAsync(Pelbefen.Web.DTO.Base.DynamicFields.AttributeDefIDEnum.KnowledgeBaseCategory.KnowledgeBaseCategory, Pelbefen.Web.DTO.Base.DynamicFields.AttributeDefIDEnum.KnowledgeBasePost.Attachments_PreDefinedCategories);
+            GetAllAsync((int)MHModule.KnowledgeBase, (int)BusinessObjectType.KnowledgeBasePost);
 
         /// <summary>
         /// Gets all attribute definitions of knowledge base posts asynchronous.
         /// </summary>
         /// <returns></returns>
         public override Task<ApiResponse<List<AttributeDefinitionDto>>> GetAllAsync(HttpRequest? request) =>
-            GetAllAsync(request, Pelbefen.Web.DTO.Base.DynamicFields.AttributeDefIDEnum.KnowledgeBaseCategory.KnowledgeBaseCategory, Pelbefen.Web.DTO.Base.DynamicFields.AttributeDefIDEnum.KnowledgeBasePost.Attachments_PreDefinedCategories);
+            GetAllAsync(request, (int)MHModule.KnowledgeBase, (int)BusinessObjectType.KnowledgeBasePost);
     }
 }

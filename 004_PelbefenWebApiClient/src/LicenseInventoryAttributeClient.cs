@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Http;
+using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Commands;
@@ -15,12 +16,12 @@ public class LicenseInventoryAttributeClient(WebApiClient client) : AttributeDef
 {
     public override Task<List<AttributeDefinitionDto>> GetAllAsync()
     {
-        return GetAllAsync((int)EAttributeDefinitionModule.Inventory, (int)EAttributeDefinitionBusinessObject.LicenseInventory);
+        return GetAllAsync((int)MHModule.Inventory, (int)BusinessObjectType.LicenseInventory);
     }
 
     public override Task<ApiResponse<List<AttributeDefinitionDto>>> GetAllAsync(HttpRequest request)
     {
-        return GetAllAsync(request, (int)EAttributeDefinitionModule.Inventory, (int)EAttributeDefinitionBusinessObject.LicenseInventory);
+        return GetAllAsync(request, (int)MHModule.Inventory, (int)BusinessObjectType.LicenseInventory);
     }
     /// <summary>
     /// Overwrites any module or business object the caller set, so definitions made here always
@@ -28,8 +29,8 @@ public class LicenseInventoryAttributeClient(WebApiClient client) : AttributeDef
     /// </summary>
     public override async Task<ApiResponse<AttributeDefinitionDto>> CreateAsync(CreateAttributeDefinitionCommand o)
     {
-        o.Module = (int)EAttributeDefinitionModule.Inventory;
-        o.BusinessObject = (int)EAttributeDefinitionBusinessObject.LicenseInventory;
+        o.Module = (int)MHModule.Inventory;
+        o.BusinessObject = (int)BusinessObjectType.LicenseInventory;
         return await base.CreateAsync(o);
     }
 }

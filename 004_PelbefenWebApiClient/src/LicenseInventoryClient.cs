@@ -24,10 +24,10 @@ public class LicenseInventoryClient(WebApiClient client) : NewBaseClient<
     /// These assignment calls return only an ApiResponse with no body type.
     /// </summary>
     public Task<ApiResponse> AssignLicenseToPerson(AssignLicenseToPersonCommand c)
-        => _client.PostAsync(url: _routeUri.AppendPathSegment("AssignLicenseToPerson"), c);
+        => _client.PostAsync(requestUri: _routeUri.AppendPathSegment("AssignLicenseToPerson"), c);
 
     public Task<ApiResponse> AssignLicenseToAsset(AssignLicenseToAssetCommand c)
-    => _client.PostAsync(url: _routeUri.AppendPathSegment("AssignLicenseToAsset"), c);
+    => _client.PostAsync(requestUri: _routeUri.AppendPathSegment("AssignLicenseToAsset"), c);
 
     /// <summary>
     /// The With expansions on the shared query object are copied onto the grid query, so earlier

@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Http;
+using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient.Client;
 
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
@@ -20,12 +21,12 @@ public class LocationStructureAttributeClient(WebApiClient client) : AttributeDe
     /// </summary>
     public override Task<List<AttributeDefinitionDto>> GetAllAsync()
     {
-        return GetAllAsync((int)EAttributeDefinitionModule.LocationStructure, (int)EAttributeDefinitionBusinessObject.LocationStructure);
+        return GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.LocationStructure);
     }
 
     public override Task<ApiResponse<List<AttributeDefinitionDto>>> GetAllAsync(HttpRequest request)
     {
-        return GetAllAsync(request, (int)EAttributeDefinitionModule.LocationStructure, (int)EAttributeDefinitionBusinessObject.LocationStructure);
+        return GetAllAsync(request, (int)MHModule.CMDB, (int)BusinessObjectType.LocationStructure);
     }
     /// <summary>
     /// Module and business object set by the caller are replaced before creation, so new
@@ -33,8 +34,8 @@ public class LocationStructureAttributeClient(WebApiClient client) : AttributeDe
     /// </summary>
     public override async Task<ApiResponse<AttributeDefinitionDto>> CreateAsync(CreateAttributeDefinitionCommand o)
     {
-        o.Module = (int)EAttributeDefinitionModule.LocationStructure;
-        o.BusinessObject = (int)EAttributeDefinitionBusinessObject.LocationStructure;
+        o.Module = (int)MHModule.CMDB;
+        o.BusinessObject = (int)BusinessObjectType.LocationStructure;
         return await base.CreateAsync(o);
     }
 }

@@ -85,7 +85,7 @@ public class LocationStructureClient : NewBaseClient<
 
     public LocationStructureClient WithLocationStructureType()
     {
-        AddWith($"{nameof(LocationStructureDto.LocationStructureType)}");
+        AddWith("LocationStructureType");
         return this;
     }
 

@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
@@ -26,21 +27,21 @@ namespace Pelbefen.Web.ApiClient
         public override Task<List<AttributeDefinitionDto>> GetAllAsync()
         {
 
-            return GetAllAsync(Module.Core, ModuleBusinessObject.CoreOrganization);
+            return GetAllAsync((int)MHModule.Structures, (int)BusinessObjectType.Organization);
         }
 
         public override Task<ApiResponse<List<AttributeDefinitionDto>>> GetAllAsync(HttpRequest request)
         {
 
-            return GetAllAsync(request, Module.Core, ModuleBusinessObject.CoreOrganization);
+            return GetAllAsync(request, (int)MHModule.Structures, (int)BusinessObjectType.Organization);
         }
 
         public async override Task<ApiResponse<AttributeDefinitionDto>> CreateAsync(CreateAttributeDefinitionCommand o)
         {
             // These values replace whatever module and business object the caller set, so new
             // attributes always belong to Core organisations.
-            o.Module = Module.Core;
-            o.BusinessObject = ModuleBusinessObject.CoreOrganization;
+            o.Module = (int)MHModule.Structures;
+            o.BusinessObject = (int)BusinessObjectType.Organization;
             return await base.CreateAsync(o);
         }
 

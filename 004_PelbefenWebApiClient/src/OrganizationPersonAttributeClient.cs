@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Commands;
@@ -18,19 +19,19 @@ public class OrganizationPersonAttributeClient : AttributeDefinitionClient<GetAt
     public override Task<List<AttributeDefinitionDto>> GetAllAsync()
     {
         // The parameterless override narrows the base listing to organization-person definitions.
-        return GetAllAsync((int)Pelbefen.Shared.Core.ConfigEnums.Module.Organization, (int)BusinessObjectEnums.OrganizationPerson);
+        return GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.OrganizationPerson);
     }
     public override Task<ApiResponse<List<AttributeDefinitionDto>>> GetAllAsync(Microsoft.AspNetCore.Http.HttpRequest request)
     {
-        return GetAllAsync(request, (int)Pelbefen.Shared.Core.ConfigEnums.Module.Organization, (int)BusinessObjectEnums.OrganizationPerson);
+        return GetAllAsync(request, (int)MHModule.CMDB, (int)BusinessObjectType.OrganizationPerson);
     }
 
     public override async Task<ApiResponse<AttributeDefinitionDto>> CreateAsync(CreateAttributeDefinitionCommand o)
     {
         // Module and BusinessObject are overwritten on the caller's command object, so whatever
         // the caller set there is replaced before sending.
-        o.Module = (int)Pelbefen.Shared.Core.ConfigEnums.Module.Organization;
-        o.BusinessObject = (int)BusinessObjectEnums.OrganizationPerson;
+        o.Module = (int)MHModule.CMDB;
+        o.BusinessObject = (int)BusinessObjectType.OrganizationPerson;
         return await base.CreateAsync(o);
     }
 

@@ -31,7 +31,7 @@ public class PersonClient : NewBaseClient<PersonDto, CreatePersonCommand, Update
     {
         // The include path is DeputyManagers.Deputy, which loads each deputy along with the
         // manager entry.
-        AddWith($"{nameof(PersonDto.DeputyManagers)}.{nameof(PersonDto.DeputyManagers.Deputy)}");
+        AddWith($"{nameof(PersonDto.DeputyManagers)}.{nameof(DTO.Core.DeputyManager.DeputyManagerDto.Deputy)}");
         return this;
     }
 
@@ -44,7 +44,7 @@ public class PersonClient : NewBaseClient<PersonDto, CreatePersonCommand, Update
 
     public PersonClient WithUserLogin()
     {
-        AddWith($"{nameof(PersonDto.UserIdentity)}.{nameof(PersonDto.UserIdentity.UserLogin)}");
+        AddWith($"{nameof(PersonDto.UserIdentity)}.{nameof(DTO.Core.UserIdentity.UserIdentityDto.UserLogin)}");
         return this;
     }
 

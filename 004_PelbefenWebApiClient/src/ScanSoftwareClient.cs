@@ -4,6 +4,8 @@ using Microsoft.Extensions.Primitives;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
+using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan;
+using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan.Queries;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,7 +71,7 @@ namespace Pelbefen.Web.ApiClient
             return _client.GetAsync<List<UniqueArpDto>>(this._routeUri.SetQueryParams(this._queryDto, Flurl.NullValueHandling.Ignore));
         }
 
-        public async Task<List<UniqueArpDto>?> GetUniqueArps(int? page, int? pageSize)
+        public async Task<List<UniqueArpDto>?> GetUniqueArps(int? page = null, int? pageSize = null)
         {
             // Reassigns the instance route, so repeated calls on one client stack the path segment
             // and earlier page values.

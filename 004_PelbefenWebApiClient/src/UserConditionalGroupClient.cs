@@ -59,7 +59,7 @@ public class UserConditionalGroupClient : NewBaseClient<UserConditionalGroupDto,
 
     public UserConditionalGroupClient WithDataAccessLevels()
     {
-        AddWith(nameof(UserConditionalGroupDto.DataAccessLevels));
+        AddWith("DataAccessLevels");
         return this;
     }
 

@@ -6,6 +6,7 @@ using Pelbefen.Web.DTO.AgentsInventory.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
 using Pelbefen.Web.DTO.AgentsInventory.DesktopRemote;
 using Pelbefen.Web.DTO.AgentsInventory.HardwareScans.Commands;
+using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan.Commands;
 
 namespace Pelbefen.Web.ApiClient;
 

@@ -344,11 +344,11 @@ namespace Pelbefen.Web.ApiClient
             }
             else if (c is UpdateIssueSLARemainingTimeWorkflowConditionCommand uramslrcw)
             {
-                return _client.PutAsync<WorkflowConditionDto>($"{_routeUri}/UpdateIssueSLARemainingTimeCondition/{id}", c);
+                return _client.PostAsync<WorkflowConditionDto>($"{_routeUri}/UpdateIssueSLARemainingTimeCondition/{id}", c);
             }
             else if (c is UpdateIssueServiceCompanyWorkflowConditionCommand uramsclc)
             {
-                return _client.PutAsync<WorkflowConditionDto>($"{_routeUri}/UpdateIssueServiceCompanyCondition/{id}", c);
+                return _client.PostAsync<WorkflowConditionDto>($"{_routeUri}/UpdateIssueServiceCompanyCondition/{id}", c);
             }
             else if (c is UpdateIssueTypeWorkflowConditionCommand uramsca)
             {

@@ -31,7 +31,7 @@ namespace Pelbefen.Web.ApiClient.Client
         private readonly Guid? cacheTenantId;
 
         // constructor for non-di usage (standalone dummy-clients)
-        public WebApiClient(IHttpClientFactory httpClientFactory, IServiceProvider serviceProvider, IMapper mapper, ILogger<WebApiClient> logger, bool disableSsl = false)
+        public WebApiClient(IHttpClientFactory httpClientFactory, IServiceProvider serviceProvider, IMapper mapper, ILogger<WebApiClient> logger = null, bool disableSsl = false)
         {
             // This path builds its own handler with a 10-minute timeout and HTTP/2, skipping the
             // named "apiClient" configuration.
