@@ -83,5 +83,7 @@ public partial class EntityContext : DbContext
                 .HasForeignKey(e => e.ContinueWithCheckIfFalse)
                 .HasConstraintName("FK_RuleConditionDefinition_ContinueWithCheckIfFalse");
         });
+
+        OnModelCreatingMigrationNames(modelBuilder);
     }
 }

@@ -485,9 +485,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uuid");
 
-                    b.Property<Guid?>("AgentConditionalGroupEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid?>("AgentConditionalGroupId")
                         .HasColumnType("uuid");
 
@@ -499,7 +496,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasKey("Id");
 
-                    b.HasIndex("AgentConditionalGroupEFId");
+                    b.HasIndex("AgentConditionalGroupId");
 
                     b.HasIndex("DralaDexId");
 
@@ -646,9 +643,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<bool>("ContinueOnError")
                         .HasColumnType("boolean");
 
-                    b.Property<bool>("ContinueOnRrror")
-                        .HasColumnType("boolean");
-
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
@@ -656,15 +650,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<int>("ExecutionMode")
-                        .HasColumnType("integer");
-
-                    b.Property<int>("ExecutionScope")
-                        .HasColumnType("integer");
-
-                    b.Property<int>("ExecutionSemantics")
-                        .HasColumnType("integer");
-
-                    b.Property<int>("ExecutionSemanticsTimeout")
                         .HasColumnType("integer");
 
                     b.Property<int>("ExecutionSession")
@@ -5929,7 +5914,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.ToTable("CredentialSnmp");
+                    b.ToTable("CredentialSNMP", (string)null);
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Credentials.CredentialWindowsEF", b =>
@@ -15491,6 +15476,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasKey("Id");
 
+                    b.HasIndex("Cpe23Uri");
+
                     b.HasIndex("DralaDexId");
 
                     b.HasIndex("VulnerabilitiesCveRecordId");
@@ -15532,6 +15519,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.HasKey("Id");
+
+                    b.HasIndex("CveId")
+                        .IsUnique();
 
                     b.HasIndex("DralaDexId");
 
@@ -16876,7 +16866,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentConditionalGroupEF", null)
                         .WithMany("AgentRelation")
-                        .HasForeignKey("AgentConditionalGroupEFId");
+                        .HasForeignKey("AgentConditionalGroupId")
+                        .HasConstraintName("FK_AgentRelation_AgentConditionalGroupId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()

@@ -483,9 +483,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid?>("AgentConditionalGroupEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid?>("AgentConditionalGroupId")
                         .HasColumnType("uniqueidentifier");
 
@@ -497,7 +494,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasKey("Id");
 
-                    b.HasIndex("AgentConditionalGroupEFId");
+                    b.HasIndex("AgentConditionalGroupId");
 
                     b.HasIndex("DralaDexId");
 
@@ -644,9 +641,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<bool>("ContinueOnError")
                         .HasColumnType("bit");
 
-                    b.Property<bool>("ContinueOnRrror")
-                        .HasColumnType("bit");
-
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
@@ -654,15 +648,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<int>("ExecutionMode")
-                        .HasColumnType("int");
-
-                    b.Property<int>("ExecutionScope")
-                        .HasColumnType("int");
-
-                    b.Property<int>("ExecutionSemantics")
-                        .HasColumnType("int");
-
-                    b.Property<int>("ExecutionSemanticsTimeout")
                         .HasColumnType("int");
 
                     b.Property<int>("ExecutionSession")
@@ -5930,7 +5915,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.ToTable("CredentialSnmp");
+                    b.ToTable("CredentialSNMP", (string)null);
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Credentials.CredentialWindowsEF", b =>
@@ -15469,7 +15454,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Cpe23Uri")
-                        .HasColumnType("nvarchar(max)");
+                        .HasColumnType("nvarchar(450)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
@@ -15497,6 +15482,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasKey("Id");
 
+                    b.HasIndex("Cpe23Uri");
+
                     b.HasIndex("DralaDexId");
 
                     b.HasIndex("VulnerabilitiesCveRecordId");
@@ -15511,7 +15498,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("CveId")
-                        .HasColumnType("nvarchar(max)");
+                        .HasColumnType("nvarchar(450)");
 
                     b.Property<double?>("CvssV2Score")
                         .HasColumnType("float");
@@ -15538,6 +15525,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
+
+                    b.HasIndex("CveId")
+                        .IsUnique()
+                        .HasFilter("[CveId] IS NOT NULL");
 
                     b.HasIndex("DralaDexId");
 
@@ -16881,7 +16872,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentConditionalGroupEF", null)
                         .WithMany("AgentRelation")
-                        .HasForeignKey("AgentConditionalGroupEFId");
+                        .HasForeignKey("AgentConditionalGroupId")
+                        .HasConstraintName("FK_AgentRelation_AgentConditionalGroupId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()

@@ -21,8 +21,4 @@ public class AgentTaskPathNodeEF : HorizonEntityBase
     public int Timeout { get; set; }
     public AgentTaskPathNodeExecutionMode ExecutionMode { get; set; }
     public AgentTaskExecutionScope ExecutionSession { get; set; }
-    public bool ContinueOnRrror { get; set; }
-    public int ExecutionScope { get; set; }
-    public int ExecutionSemantics { get; set; }
-    public int ExecutionSemanticsTimeout { get; set; }
 }
