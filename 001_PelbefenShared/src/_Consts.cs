@@ -19,6 +19,7 @@ namespace Pelbefen.Shared
     /// </summary>
     public enum AggregateFunctionType
     {
+        None = -1,
         Count = 0,
         Sum = 1,
         Avg = 2,

@@ -32,6 +32,12 @@ public enum MobileDeviceTaskType
     DisablePrivateMode = 27,
     UpdateConfiguration = 28,
 
+    // Windows agent tasks the rule actions queue.
+    ZoomIn = 29,
+    ZoomOut = 30,
+    NotifyInBrowser = 31,
+    WindowsAutofix = 32,
+
     // Names the rule actions use for the same tasks.
     Policy = AssignPolicy,
     Profile = AssignProfile,

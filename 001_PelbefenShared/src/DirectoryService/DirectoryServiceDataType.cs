@@ -12,6 +12,10 @@ public enum DirectoryServiceDataType
     Guid = 4,
     GUID_OCTETSTRING = 5,
     Sid = 6,
+    /// <summary>
+    /// A multi-valued string attribute, read as all its values joined by new lines.
+    /// </summary>
+    StringArray = 7,
 
     // Other names callers use for the same values.
     Number = Integer32,
