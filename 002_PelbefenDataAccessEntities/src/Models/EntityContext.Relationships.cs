@@ -11,12 +11,17 @@ public partial class EntityContext : DbContext
     private void OnModelCreatingRelationships(ModelBuilder modelBuilder)
     {
         // An interface connection joins the interfaces it was seen on (many-to-many through
-        // Connections) and names the remote interface through RemoteNetworkHostEFId.
+        // Connections) and names the two interfaces it links through NetworkHostInterface1Id
+        // and NetworkHostInterface2Id.
         modelBuilder.Entity<NetworkHostInterfaceConnectionEF>(entity =>
         {
-            entity.HasOne(e => e.RemoteNetworkHostInterfaceEF)
+            entity.HasOne(e => e.NetworkHostInterface1)
                 .WithMany()
-                .HasForeignKey(e => e.RemoteNetworkHostEFId);
+                .HasForeignKey(e => e.NetworkHostInterface1Id);
+
+            entity.HasOne(e => e.NetworkHostInterface2)
+                .WithMany()
+                .HasForeignKey(e => e.NetworkHostInterface2Id);
 
             entity.HasMany(e => e.HostInterfaces)
                 .WithMany(e => e.Connections);
@@ -63,6 +68,31 @@ public partial class EntityContext : DbContext
             .HasOne(e => e.Agent).WithMany().HasForeignKey(e => e.AgentId);
         modelBuilder.Entity<AgentsInventory.Mobile.ScanMobileDeviceHardwareSIMEF>()
             .HasOne(e => e.Agent).WithMany().HasForeignKey(e => e.AgentId);
+        modelBuilder.Entity<AgentsInventory.SoftwareScan.ScanSoftwareEF>()
+            .HasOne(e => e.Agent).WithMany().HasForeignKey(e => e.AgentId);
+        // A file scan holds many file details; each detail names its scan through ScanFileId.
+        modelBuilder.Entity<AgentsInventory.SoftwareScan.ScanFileDetailEF>()
+            .HasOne(e => e.ScanFile).WithMany().HasForeignKey(e => e.ScanFileId);
+
+        // Permissions form a tree through ParentId.
+        modelBuilder.Entity<Permissions.PermissionEF>()
+            .HasOne(e => e.Parent).WithMany(e => e.Children).HasForeignKey(e => e.ParentId);
+
+        // A view definition's configurations name it through UIViewDefinitionId.
+        modelBuilder.Entity<UserSettings.UIViewDefinitionEF>()
+            .HasMany(e => e.UIConfigurations).WithOne().HasForeignKey(e => e.UIViewDefinitionId);
+
+        // Children that name their parent through an FK property of their own (the parent's
+        // collection alone would give them a second, shadow key).
+        modelBuilder.Entity<IssueTypeEF>().HasMany(e => e.IssueTypeStatus).WithOne().HasForeignKey(e => e.IssueTypeId);
+        modelBuilder.Entity<IssueStatusEF>().HasMany(e => e.IssueTypeStatus).WithOne().HasForeignKey(e => e.IssueStatusId);
+        modelBuilder.Entity<Dashboards.DashboardEF>().HasMany(e => e.Widgets).WithOne().HasForeignKey(e => e.DashboardId);
+        modelBuilder.Entity<IssueEF>().HasMany(e => e.Tags).WithOne().HasForeignKey(e => e.IssueId);
+        modelBuilder.Entity<IssueCommentEF>().HasMany(e => e.Attachments).WithOne().HasForeignKey(e => e.IssueCommentId);
+        modelBuilder.Entity<IssueCommentEF>().HasMany(e => e.Mentions).WithOne().HasForeignKey(e => e.IssueCommentId);
+        modelBuilder.Entity<ConfigurationItemNoteEF>().HasMany(e => e.Attachments).WithOne().HasForeignKey(e => e.ConfigurationItemNoteId);
+        modelBuilder.Entity<Credentials.CredentialSnmpEF>().HasOne(e => e.CredentialEF).WithMany(e => e.CredentialSnmpEFs).HasForeignKey(e => e.CredentialId);
+        modelBuilder.Entity<Credentials.CredentialWindowsEF>().HasOne(e => e.CredentialEF).WithMany().HasForeignKey(e => e.CredentialId);
 
         // Role links are keyed by the pair they join; RolePermission rows are found by
         // (RoleId, PermissionId).

@@ -249,8 +249,8 @@ public partial class EntityContext : DbContext
 	public virtual DbSet<DataSeedingEF> DataSeeding { get; set; }
 
 	/// <summary>
-	/// Hosts own their interfaces. A connection row names its remote interface through
-	/// RemoteNetworkHostEFId.
+	/// Hosts own their interfaces. A connection row names the two interfaces it links through
+	/// NetworkHostInterface1Id and NetworkHostInterface2Id.
 	/// </summary>
 	public virtual DbSet<NetworkHostEF> NetworkHost { get; set; }
 	public virtual DbSet<NetworkHostInterfaceEF> NetworkHostInterface { get; set; }
@@ -276,9 +276,8 @@ public partial class EntityContext : DbContext
 	public virtual DbSet<RoleEF> Role { get; set; }
 
 	/// <summary>
-	/// These two are namespace-qualified because UserConfiguration, imported above, also declares a
-	/// UIViewDefinitionEF. This set maps the UserSettings type, while UIViewDataFilterEF and
-	/// UIViewDefinitionUserConditionalGroupEF navigate to the UserConfiguration type.
+	/// These two are the UserSettings types; UIViewDataFilterEF and
+	/// UIViewDefinitionUserConditionalGroupEF (UserConfiguration) navigate to the same view definition.
 	/// </summary>
 	public virtual DbSet<UserSettings.UIViewDefinitionEF> UIViewDefinition { get; set; }
 	public virtual DbSet<UserSettings.UIConfigurationEF> UIConfiguration { get; set; }

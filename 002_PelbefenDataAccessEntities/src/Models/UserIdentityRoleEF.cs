@@ -8,6 +8,7 @@ public class UserIdentityRoleEF : HorizonBase, IIdentifiable<Guid>
     public Guid RoleId { get; set; }
     public RoleEF Role { get; set; }
     public Guid UserIdentityId { get; set; }
+    public UserIdentityEF UserIdentity { get; set; }
 
     /// <summary>
     /// Id returns RoleId, so rows for different users with the same role share one Id.

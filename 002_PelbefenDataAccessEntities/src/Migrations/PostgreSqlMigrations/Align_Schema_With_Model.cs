@@ -19,30 +19,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
         /// <inheritdoc />
         protected override void Up(MigrationBuilder migrationBuilder)
         {
-            migrationBuilder.DropForeignKey(
-                name: "FK_NetworkHostInterface_NetworkHost_NetworkHostId",
-                table: "NetworkHostInterface");
-
-            migrationBuilder.DropForeignKey(
-                name: "FK_NetworkHostInterfaceConnection_NetworkHostInterface_Network~",
-                table: "NetworkHostInterfaceConnection");
-
-            migrationBuilder.DropForeignKey(
-                name: "FK_NetworkHostInterfaceConnection_NetworkHostInterface_Networ~1",
-                table: "NetworkHostInterfaceConnection");
-
-            migrationBuilder.DropIndex(
-                name: "IX_NetworkHostInterface_NetworkHostId",
-                table: "NetworkHostInterface");
-
-            migrationBuilder.DropIndex(
-                name: "IX_NetworkHostInterfaceConnection_NetworkHostInterface1Id",
-                table: "NetworkHostInterfaceConnection");
-
-            migrationBuilder.DropIndex(
-                name: "IX_NetworkHostInterfaceConnection_NetworkHostInterface2Id",
-                table: "NetworkHostInterfaceConnection");
-
             migrationBuilder.DropColumn(
                 name: "ParentId",
                 table: "LooseData");
@@ -50,10 +26,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
             migrationBuilder.DropColumn(
                 name: "Description",
                 table: "OrganizationContractBillingRateUnitMultiplier");
-
-            migrationBuilder.DropColumn(
-                name: "PaginationMode",
-                table: "UIViewDefinition");
 
             migrationBuilder.DropColumn(
                 name: "DataId",
@@ -72,15 +44,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 table: "NetworkHostInterface");
 
             migrationBuilder.DropColumn(
-                name: "InterfaceName",
-                table: "NetworkHostInterface");
-
-            migrationBuilder.DropColumn(
                 name: "MACAddress",
-                table: "NetworkHostInterface");
-
-            migrationBuilder.DropColumn(
-                name: "Description",
                 table: "NetworkHostInterface");
 
             migrationBuilder.DropColumn(
@@ -124,10 +88,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 table: "NetworkHostInterface");
 
             migrationBuilder.DropColumn(
-                name: "Mtu",
-                table: "NetworkHostInterface");
-
-            migrationBuilder.DropColumn(
                 name: "SupportsMulticast",
                 table: "NetworkHostInterface");
 
@@ -166,18 +126,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
             migrationBuilder.DropColumn(
                 name: "InterfaceNameClass",
                 table: "NetworkHostInterface");
-
-            migrationBuilder.DropColumn(
-                name: "NetworkHostId",
-                table: "NetworkHostInterface");
-
-            migrationBuilder.DropColumn(
-                name: "NetworkHostInterface1Id",
-                table: "NetworkHostInterfaceConnection");
-
-            migrationBuilder.DropColumn(
-                name: "NetworkHostInterface2Id",
-                table: "NetworkHostInterfaceConnection");
 
             migrationBuilder.DropColumn(
                 name: "CreatedAt",
@@ -483,6 +431,58 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 nullable: false,
                 defaultValue: "");
 
+            migrationBuilder.AddColumn<IPAddress>(
+                name: "IPv4Address",
+                table: "NetworkHostInterface",
+                type: "inet",
+                nullable: false);
+
+            migrationBuilder.AddColumn<IPAddress>(
+                name: "IPv6AddressInternet",
+                table: "NetworkHostInterface",
+                type: "inet",
+                nullable: true);
+
+            migrationBuilder.AddColumn<IPAddress>(
+                name: "IPv6AddressLinkLocal",
+                table: "NetworkHostInterface",
+                type: "inet",
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "MacAddress",
+                table: "NetworkHostInterface",
+                type: "character varying(17)",
+                maxLength: 17,
+                nullable: false,
+                defaultValue: "");
+
+            migrationBuilder.AddColumn<Guid>(
+                name: "NetworkDefinitionEFId",
+                table: "NetworkHostInterface",
+                type: "uuid",
+                nullable: true);
+
+            migrationBuilder.AddColumn<int>(
+                name: "NetworkInterfaceStatus",
+                table: "NetworkHostInterface",
+                type: "integer",
+                nullable: false,
+                defaultValue: 0);
+
+            migrationBuilder.AddColumn<long>(
+                name: "Count",
+                table: "NetworkHostInterfaceConnection",
+                type: "bigint",
+                nullable: true);
+
+            migrationBuilder.AddColumn<DateTime>(
+                name: "LastConnection",
+                table: "NetworkHostInterfaceConnection",
+                type: "timestamp without time zone",
+                nullable: false,
+                defaultValue: new DateTime(1, 1, 1, 0, 0, 0, 0, DateTimeKind.Unspecified));
+
             migrationBuilder.AddColumn<DateTime>(
                 name: "CreatedDate",
                 table: "AgentTaskQueue",
@@ -518,97 +518,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 nullable: false,
                 defaultValue: "");
 
-            migrationBuilder.AddColumn<IPAddress>(
-                name: "IPv4Address",
-                table: "NetworkHostInterface",
-                type: "inet",
-                nullable: false);
-
-            migrationBuilder.AddColumn<IPAddress>(
-                name: "IPv6AddressInternet",
-                table: "NetworkHostInterface",
-                type: "inet",
-                nullable: true);
-
-            migrationBuilder.AddColumn<IPAddress>(
-                name: "IPv6AddressLinkLocal",
-                table: "NetworkHostInterface",
-                type: "inet",
-                nullable: true);
-
-            migrationBuilder.AddColumn<string>(
-                name: "MacAddress",
-                table: "NetworkHostInterface",
-                type: "character varying(17)",
-                maxLength: 17,
-                nullable: false,
-                defaultValue: "");
-
-            migrationBuilder.AddColumn<Guid>(
-                name: "NetworkDefinitionEFId",
-                table: "NetworkHostInterface",
-                type: "uuid",
-                nullable: true);
-
-            migrationBuilder.AddColumn<Guid>(
-                name: "NetworkHostEFId1",
-                table: "NetworkHostInterface",
-                type: "uuid",
-                nullable: false,
-                defaultValue: new Guid("00000000-0000-0000-0000-000000000000"));
-
-            migrationBuilder.AddColumn<int>(
-                name: "NetworkInterfaceStatus",
-                table: "NetworkHostInterface",
-                type: "integer",
-                nullable: false,
-                defaultValue: 0);
-
-            migrationBuilder.AddColumn<Guid>(
-                name: "NetworkHostEFId",
-                table: "NetworkHostInterface",
-                type: "uuid",
-                nullable: true);
-
-            migrationBuilder.AddColumn<Guid>(
-                name: "RemoteNetworkHostEFId",
-                table: "NetworkHostInterfaceConnection",
-                type: "uuid",
-                nullable: false,
-                defaultValue: new Guid("00000000-0000-0000-0000-000000000000"));
-
-            migrationBuilder.AddColumn<long>(
-                name: "Count",
-                table: "NetworkHostInterfaceConnection",
-                type: "bigint",
-                nullable: true);
-
-            migrationBuilder.AddColumn<DateTime>(
-                name: "LastConnection",
-                table: "NetworkHostInterfaceConnection",
-                type: "timestamp without time zone",
-                nullable: false,
-                defaultValue: new DateTime(1, 1, 1, 0, 0, 0, 0, DateTimeKind.Unspecified));
-
             migrationBuilder.CreateIndex(
                 name: "IX_NetworkHostInterface_NetworkDefinitionEFId",
                 table: "NetworkHostInterface",
                 column: "NetworkDefinitionEFId");
-
-            migrationBuilder.CreateIndex(
-                name: "IX_NetworkHostInterface_NetworkHostEFId",
-                table: "NetworkHostInterface",
-                column: "NetworkHostEFId");
-
-            migrationBuilder.CreateIndex(
-                name: "IX_NetworkHostInterface_NetworkHostEFId1",
-                table: "NetworkHostInterface",
-                column: "NetworkHostEFId1");
-
-            migrationBuilder.CreateIndex(
-                name: "IX_NetworkHostInterfaceConnection_RemoteNetworkHostEFId",
-                table: "NetworkHostInterfaceConnection",
-                column: "RemoteNetworkHostEFId");
 
             migrationBuilder.AddForeignKey(
                 name: "FK_AgentTaskScheduled_AgentTaskDefinition_AgentTaskDefinitionId",
@@ -624,29 +537,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 column: "NetworkDefinitionEFId",
                 principalTable: "NetworkDefinition",
                 principalColumn: "Id");
-
-            migrationBuilder.AddForeignKey(
-                name: "FK_NetworkHostInterface_NetworkHostEF_NetworkHostEFId1",
-                table: "NetworkHostInterface",
-                column: "NetworkHostEFId1",
-                principalTable: "NetworkHostEF",
-                principalColumn: "Id",
-                onDelete: ReferentialAction.Cascade);
-
-            migrationBuilder.AddForeignKey(
-                name: "FK_NetworkHostInterface_NetworkHost_NetworkHostEFId",
-                table: "NetworkHostInterface",
-                column: "NetworkHostEFId",
-                principalTable: "NetworkHost",
-                principalColumn: "Id");
-
-            migrationBuilder.AddForeignKey(
-                name: "FK_NetworkHostInterfaceConnection_NetworkHostInterface_RemoteN~",
-                table: "NetworkHostInterfaceConnection",
-                column: "RemoteNetworkHostEFId",
-                principalTable: "NetworkHostInterface",
-                principalColumn: "Id",
-                onDelete: ReferentialAction.Cascade);
 
             migrationBuilder.AddForeignKey(
                 name: "FK_NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF_Netw~",
@@ -677,18 +567,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 table: "NetworkHostInterface");
 
             migrationBuilder.DropForeignKey(
-                name: "FK_NetworkHostInterface_NetworkHostEF_NetworkHostEFId1",
-                table: "NetworkHostInterface");
-
-            migrationBuilder.DropForeignKey(
-                name: "FK_NetworkHostInterface_NetworkHost_NetworkHostEFId",
-                table: "NetworkHostInterface");
-
-            migrationBuilder.DropForeignKey(
-                name: "FK_NetworkHostInterfaceConnection_NetworkHostInterface_RemoteN~",
-                table: "NetworkHostInterfaceConnection");
-
-            migrationBuilder.DropForeignKey(
                 name: "FK_NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF_Netw~",
                 table: "NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF");
 
@@ -699,18 +577,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
             migrationBuilder.DropIndex(
                 name: "IX_NetworkHostInterface_NetworkDefinitionEFId",
                 table: "NetworkHostInterface");
-
-            migrationBuilder.DropIndex(
-                name: "IX_NetworkHostInterface_NetworkHostEFId",
-                table: "NetworkHostInterface");
-
-            migrationBuilder.DropIndex(
-                name: "IX_NetworkHostInterface_NetworkHostEFId1",
-                table: "NetworkHostInterface");
-
-            migrationBuilder.DropIndex(
-                name: "IX_NetworkHostInterfaceConnection_RemoteNetworkHostEFId",
-                table: "NetworkHostInterfaceConnection");
 
             migrationBuilder.DropColumn(
                 name: "OwnerId",
@@ -737,26 +603,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 table: "VDataStoreDeviceBacking");
 
             migrationBuilder.DropColumn(
-                name: "CreatedDate",
-                table: "AgentTaskQueue");
-
-            migrationBuilder.DropColumn(
-                name: "QueuedAt",
-                table: "AgentTaskQueue");
-
-            migrationBuilder.DropColumn(
-                name: "SourceRequestId",
-                table: "AgentTaskQueue");
-
-            migrationBuilder.DropColumn(
-                name: "Name",
-                table: "AgentTaskPathNode");
-
-            migrationBuilder.DropColumn(
-                name: "Condition",
-                table: "AgentTaskPathNodeConnection");
-
-            migrationBuilder.DropColumn(
                 name: "IPv4Address",
                 table: "NetworkHostInterface");
 
@@ -777,20 +623,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 table: "NetworkHostInterface");
 
             migrationBuilder.DropColumn(
-                name: "NetworkHostEFId1",
-                table: "NetworkHostInterface");
-
-            migrationBuilder.DropColumn(
                 name: "NetworkInterfaceStatus",
                 table: "NetworkHostInterface");
-
-            migrationBuilder.DropColumn(
-                name: "NetworkHostEFId",
-                table: "NetworkHostInterface");
-
-            migrationBuilder.DropColumn(
-                name: "RemoteNetworkHostEFId",
-                table: "NetworkHostInterfaceConnection");
 
             migrationBuilder.DropColumn(
                 name: "Count",
@@ -799,6 +633,26 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
             migrationBuilder.DropColumn(
                 name: "LastConnection",
                 table: "NetworkHostInterfaceConnection");
+
+            migrationBuilder.DropColumn(
+                name: "CreatedDate",
+                table: "AgentTaskQueue");
+
+            migrationBuilder.DropColumn(
+                name: "QueuedAt",
+                table: "AgentTaskQueue");
+
+            migrationBuilder.DropColumn(
+                name: "SourceRequestId",
+                table: "AgentTaskQueue");
+
+            migrationBuilder.DropColumn(
+                name: "Name",
+                table: "AgentTaskPathNode");
+
+            migrationBuilder.DropColumn(
+                name: "Condition",
+                table: "AgentTaskPathNodeConnection");
 
             migrationBuilder.AlterColumn<string>(
                 name: "Name",
@@ -1038,13 +892,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 nullable: false,
                 defaultValue: "");
 
-            migrationBuilder.AddColumn<int>(
-                name: "PaginationMode",
-                table: "UIViewDefinition",
-                type: "integer",
-                nullable: false,
-                defaultValue: 0);
-
             migrationBuilder.AddColumn<string>(
                 name: "DataId",
                 table: "VDataStoreDeviceBacking",
@@ -1076,21 +923,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 defaultValue: 0);
 
             migrationBuilder.AddColumn<string>(
-                name: "InterfaceName",
-                table: "NetworkHostInterface",
-                type: "character varying(255)",
-                maxLength: 255,
-                nullable: true);
-
-            migrationBuilder.AddColumn<string>(
                 name: "MACAddress",
-                table: "NetworkHostInterface",
-                type: "character varying(255)",
-                maxLength: 255,
-                nullable: true);
-
-            migrationBuilder.AddColumn<string>(
-                name: "Description",
                 table: "NetworkHostInterface",
                 type: "character varying(255)",
                 maxLength: 255,
@@ -1163,12 +996,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 type: "smallint",
                 nullable: true);
 
-            migrationBuilder.AddColumn<int>(
-                name: "Mtu",
-                table: "NetworkHostInterface",
-                type: "integer",
-                nullable: true);
-
             migrationBuilder.AddColumn<byte>(
                 name: "SupportsMulticast",
                 table: "NetworkHostInterface",
@@ -1236,27 +1063,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 maxLength: 255,
                 nullable: true);
 
-            migrationBuilder.AddColumn<Guid>(
-                name: "NetworkHostId",
-                table: "NetworkHostInterface",
-                type: "uuid",
-                nullable: false,
-                defaultValue: new Guid("00000000-0000-0000-0000-000000000000"));
-
-            migrationBuilder.AddColumn<Guid>(
-                name: "NetworkHostInterface1Id",
-                table: "NetworkHostInterfaceConnection",
-                type: "uuid",
-                nullable: false,
-                defaultValue: new Guid("00000000-0000-0000-0000-000000000000"));
-
-            migrationBuilder.AddColumn<Guid>(
-                name: "NetworkHostInterface2Id",
-                table: "NetworkHostInterfaceConnection",
-                type: "uuid",
-                nullable: false,
-                defaultValue: new Guid("00000000-0000-0000-0000-000000000000"));
-
             migrationBuilder.AddColumn<DateTime>(
                 name: "CreatedAt",
                 table: "NetworkHostInterfaceConnection",
@@ -1268,45 +1074,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 table: "NetworkHostInterfaceConnection",
                 type: "timestamp without time zone",
                 nullable: true);
-
-            migrationBuilder.CreateIndex(
-                name: "IX_NetworkHostInterface_NetworkHostId",
-                table: "NetworkHostInterface",
-                column: "NetworkHostId");
-
-            migrationBuilder.CreateIndex(
-                name: "IX_NetworkHostInterfaceConnection_NetworkHostInterface1Id",
-                table: "NetworkHostInterfaceConnection",
-                column: "NetworkHostInterface1Id");
-
-            migrationBuilder.CreateIndex(
-                name: "IX_NetworkHostInterfaceConnection_NetworkHostInterface2Id",
-                table: "NetworkHostInterfaceConnection",
-                column: "NetworkHostInterface2Id");
-
-            migrationBuilder.AddForeignKey(
-                name: "FK_NetworkHostInterface_NetworkHost_NetworkHostId",
-                table: "NetworkHostInterface",
-                column: "NetworkHostId",
-                principalTable: "NetworkHost",
-                principalColumn: "Id",
-                onDelete: ReferentialAction.Cascade);
-
-            migrationBuilder.AddForeignKey(
-                name: "FK_NetworkHostInterfaceConnection_NetworkHostInterface_Network~",
-                table: "NetworkHostInterfaceConnection",
-                column: "NetworkHostInterface1Id",
-                principalTable: "NetworkHostInterface",
-                principalColumn: "Id",
-                onDelete: ReferentialAction.Restrict);
-
-            migrationBuilder.AddForeignKey(
-                name: "FK_NetworkHostInterfaceConnection_NetworkHostInterface_Networ~1",
-                table: "NetworkHostInterfaceConnection",
-                column: "NetworkHostInterface2Id",
-                principalTable: "NetworkHostInterface",
-                principalColumn: "Id",
-                onDelete: ReferentialAction.Restrict);
         }
     }
 }

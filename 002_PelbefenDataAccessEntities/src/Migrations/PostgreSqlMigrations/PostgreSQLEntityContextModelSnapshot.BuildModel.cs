@@ -948,9 +948,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired()
                         .HasColumnType("text");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
@@ -962,7 +959,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsOperatingSystem");
                 });
@@ -1023,9 +1020,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired()
                         .HasColumnType("text");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
@@ -1048,7 +1042,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsPhysicalMemory");
                 });
@@ -1094,9 +1088,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<long>("NumberOfLogicalProcessors")
                         .HasColumnType("bigint");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
@@ -1112,7 +1103,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsProcessor");
                 });
@@ -1460,22 +1451,34 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
+                    b.Property<DateTime?>("InstallationDate")
+                        .HasColumnType("timestamp without time zone");
+
                     b.Property<string>("IpAddress")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("MacAddress")
-                        .IsRequired()
                         .HasColumnType("text");
 
-                    b.Property<Guid>("UniqueArpEFId")
+                    b.Property<Guid>("ScanSoftwareId")
                         .HasColumnType("uuid");
+
+                    b.Property<Guid>("UniqueARPId")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("UserProfile")
+                        .HasColumnType("text");
+
+                    b.Property<string>("Version")
+                        .HasColumnType("text");
 
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("UniqueArpEFId");
+                    b.HasIndex("ScanSoftwareId");
+
+                    b.HasIndex("UniqueARPId");
 
                     b.ToTable("ScanARP");
                 });
@@ -1487,14 +1490,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Company")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("CriticalityLevel")
                         .HasColumnType("integer");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -1504,23 +1505,26 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("FileName")
-                        .IsRequired()
                         .HasColumnType("text");
 
-                    b.Property<Guid>("ScanFileEFId")
+                    b.Property<Guid>("ScanFileId")
                         .HasColumnType("uuid");
 
-                    b.Property<Guid>("UniqueFileEFId")
+                    b.Property<Guid?>("UniqueFileId")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid?>("UniquePathId")
                         .HasColumnType("uuid");
 
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanFileEFId")
-                        .IsUnique();
+                    b.HasIndex("ScanFileId");
 
-                    b.HasIndex("UniqueFileEFId");
+                    b.HasIndex("UniqueFileId");
+
+                    b.HasIndex("UniquePathId");
 
                     b.ToTable("ScanFileDetail");
                 });
@@ -1531,31 +1535,37 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uuid");
 
+                    b.Property<Guid>("AgentId")
+                        .HasColumnType("uuid");
+
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("FilePath")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Hash")
                         .HasColumnType("text");
 
                     b.Property<string>("RemoteFileId")
-                        .IsRequired()
                         .HasColumnType("text");
 
-                    b.Property<int?>("UniqueFileEFId")
-                        .HasColumnType("integer");
+                    b.Property<DateTime>("ScanDate")
+                        .HasColumnType("timestamp without time zone");
 
-                    b.Property<Guid>("UniqueFileEFId1")
+                    b.Property<Guid?>("ScanFileDetailEFId")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid?>("UniqueFileEFId")
                         .HasColumnType("uuid");
 
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("UniqueFileEFId1");
+                    b.HasIndex("ScanFileDetailEFId");
+
+                    b.HasIndex("UniqueFileEFId");
 
                     b.ToTable("ScanFile");
                 });
@@ -1566,25 +1576,35 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uuid");
 
+                    b.Property<Guid>("AgentId")
+                        .HasColumnType("uuid");
+
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
+
+                    b.Property<DateTime?>("ScanDate")
+                        .HasColumnType("timestamp without time zone");
 
                     b.Property<Guid?>("ScanFileDetailEFId")
                         .HasColumnType("uuid");
 
-                    b.Property<int>("UniqueFileEFId")
-                        .HasColumnType("integer");
+                    b.Property<Guid?>("ScanFileId")
+                        .HasColumnType("uuid");
 
-                    b.Property<Guid>("UniqueFileEFId1")
+                    b.Property<Guid?>("UniqueFileEFId")
                         .HasColumnType("uuid");
 
                     b.HasKey("Id");
+
+                    b.HasIndex("AgentId");
 
                     b.HasIndex("DralaDexId");
 
                     b.HasIndex("ScanFileDetailEFId");
 
-                    b.HasIndex("UniqueFileEFId1");
+                    b.HasIndex("ScanFileId");
+
+                    b.HasIndex("UniqueFileEFId");
 
                     b.ToTable("ScanSoftware");
                 });
@@ -1598,6 +1618,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<int>("ARPHardwareType")
                         .HasColumnType("integer");
 
+                    b.Property<string>("ARPName")
+                        .HasColumnType("text");
+
                     b.Property<int>("CriticalityLevel")
                         .HasColumnType("integer");
 
@@ -1605,15 +1628,19 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("IpAddress")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("IsTruncated")
                         .HasColumnType("boolean");
 
                     b.Property<string>("MacAddress")
-                        .IsRequired()
                         .HasColumnType("text");
+
+                    b.Property<int>("VulnerabilityCount")
+                        .HasColumnType("integer");
+
+                    b.Property<double>("VulnerabilityMaxScore")
+                        .HasColumnType("double precision");
 
                     b.HasKey("Id");
 
@@ -1631,12 +1658,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
+                    b.Property<string>("FileExtension")
+                        .HasColumnType("text");
+
+                    b.Property<string>("FileName")
+                        .HasColumnType("text");
+
                     b.Property<string>("Hash")
                         .HasMaxLength(32)
                         .HasColumnType("character varying(32)");
 
                     b.Property<string>("Identifier")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("IsDriver")
@@ -1683,12 +1715,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Company")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
@@ -1696,9 +1726,11 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("FileName")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
+
+                    b.Property<string>("Path")
+                        .HasColumnType("text");
 
                     b.Property<int>("UniqueFileDetailsVersion")
                         .HasColumnType("integer");
@@ -1742,9 +1774,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired()
                         .HasColumnType("text");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
@@ -1756,7 +1785,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsBios");
                 });
@@ -1808,9 +1837,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<long>("Partitions")
                         .HasColumnType("bigint");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
@@ -1829,7 +1855,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsDiskDrive");
                 });
@@ -2034,9 +2060,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired()
                         .HasColumnType("text");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
@@ -2052,7 +2075,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsMotherboard");
                 });
@@ -2081,9 +2104,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired()
                         .HasColumnType("text");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
@@ -2095,7 +2115,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsNetworkAdapter");
                 });
@@ -2154,9 +2174,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired()
                         .HasColumnType("text");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
@@ -2176,7 +2193,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsVideoController");
                 });
@@ -2286,6 +2303,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uuid");
 
+                    b.Property<Guid>("AgentId")
+                        .HasColumnType("uuid");
+
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
@@ -2296,6 +2316,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.HasKey("Id");
+
+                    b.HasIndex("AgentId");
 
                     b.HasIndex("DralaDexId");
 
@@ -2355,11 +2377,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
-                    b.Property<int?>("UniqueMobileDeviceAppEFId")
-                        .HasColumnType("integer");
+                    b.Property<bool>("IsEnabled")
+                        .HasColumnType("boolean");
 
-                    b.Property<Guid?>("UniqueMobileDeviceAppEFId1")
+                    b.Property<Guid?>("ScanSoftwareId")
                         .HasColumnType("uuid");
+
+                    b.Property<Guid>("UniqueMobileDeviceAppId")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Version")
+                        .HasColumnType("text");
 
                     b.HasKey("Id");
 
@@ -2367,7 +2395,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("UniqueMobileDeviceAppEFId1");
+                    b.HasIndex("ScanSoftwareId");
+
+                    b.HasIndex("UniqueMobileDeviceAppId");
 
                     b.ToTable("ScanMobileDeviceApp");
                 });
@@ -2411,17 +2441,25 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uuid");
 
-                    b.Property<string>("AppName")
-                        .IsRequired()
-                        .HasColumnType("text");
-
                     b.Property<string>("AppVersion")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
+
+                    b.Property<Guid?>("IconId")
+                        .HasColumnType("uuid");
+
+                    b.Property<bool>("IsSystem")
+                        .HasColumnType("boolean");
+
+                    b.Property<string>("Name")
+                        .IsRequired()
+                        .HasColumnType("text");
+
+                    b.Property<string>("PackageName")
+                        .HasColumnType("text");
 
                     b.HasKey("Id");
 
@@ -5135,9 +5173,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uuid");
 
-                    b.Property<Guid?>("ConfigurationItemNoteEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("ConfigurationItemNoteId")
                         .HasColumnType("uuid");
 
@@ -5152,7 +5187,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasKey("Id");
 
-                    b.HasIndex("ConfigurationItemNoteEFId");
+                    b.HasIndex("ConfigurationItemNoteId");
 
                     b.HasIndex("DralaDexId");
 
@@ -5857,9 +5892,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
-                    b.Property<Guid>("CredentialEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("CredentialId")
                         .HasColumnType("uuid");
 
@@ -5910,7 +5942,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasKey("Id");
 
-                    b.HasIndex("CredentialEFId");
+                    b.HasIndex("CredentialId");
 
                     b.HasIndex("DralaDexId");
 
@@ -5921,9 +5953,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 {
                     b.Property<Guid>("Id")
                         .ValueGeneratedOnAdd()
-                        .HasColumnType("uuid");
-
-                    b.Property<Guid?>("CredentialEFId")
                         .HasColumnType("uuid");
 
                     b.Property<Guid>("CredentialId")
@@ -5960,7 +5989,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasKey("Id");
 
-                    b.HasIndex("CredentialEFId");
+                    b.HasIndex("CredentialId");
 
                     b.HasIndex("DralaDexId");
 
@@ -6072,9 +6101,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uuid");
 
-                    b.Property<Guid?>("DashboardEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("DashboardId")
                         .HasColumnType("uuid");
 
@@ -6098,7 +6124,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasKey("Id");
 
-                    b.HasIndex("DashboardEFId");
+                    b.HasIndex("DashboardId");
 
                     b.HasIndex("DefinitionId");
 
@@ -6370,8 +6396,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasMaxLength(500)
                         .HasColumnType("character varying(500)");
 
+                    b.Property<int>("DictionaryValueType")
+                        .HasColumnType("integer");
+
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
+
+                    b.Property<bool>("IsTree")
+                        .HasColumnType("boolean");
 
                     b.Property<string>("Name")
                         .IsRequired()
@@ -6390,8 +6422,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<int>("SourceType")
                         .HasColumnType("integer");
 
+                    b.Property<Guid?>("SystemDictionaryCode")
+                        .HasColumnType("uuid");
+
                     b.Property<string>("Title")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -6408,7 +6442,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("CultureCode")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
@@ -6416,24 +6449,30 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
-                    b.Property<Guid>("DictionaryDefinitionEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("DictionaryDefinitionId")
                         .HasColumnType("uuid");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
-                    b.Property<string>("Identifier")
-                        .IsRequired()
+                    b.Property<string>("ExternalKey")
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
-                    b.Property<string>("Name")
-                        .IsRequired()
-                        .HasMaxLength(50)
-                        .HasColumnType("character varying(50)");
+                    b.Property<string>("ExternalName")
+                        .HasColumnType("text");
+
+                    b.Property<string>("FullPathValue")
+                        .HasColumnType("text");
+
+                    b.Property<bool>("HiddenForSelection")
+                        .HasColumnType("boolean");
+
+                    b.Property<int>("OrderIndex")
+                        .HasColumnType("integer");
+
+                    b.Property<Guid?>("ParentId")
+                        .HasColumnType("uuid");
 
                     b.Property<Guid?>("RemovedById")
                         .HasColumnType("uuid");
@@ -6441,12 +6480,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<DateTime?>("RemovedDate")
                         .HasColumnType("timestamp without time zone");
 
-                    b.Property<int>("SortOrder")
-                        .HasColumnType("integer");
+                    b.Property<Guid?>("SystemValueCode")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("Value")
+                        .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("character varying(50)");
 
                     b.HasKey("Id");
 
-                    b.HasIndex("DictionaryDefinitionEFId");
+                    b.HasIndex("DictionaryDefinitionId");
 
                     b.HasIndex("DralaDexId");
 
@@ -8039,9 +8083,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid>("FileResourceId")
                         .HasColumnType("uuid");
 
-                    b.Property<Guid?>("IssueCommentEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("IssueCommentId")
                         .HasColumnType("uuid");
 
@@ -8051,7 +8092,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("FileResourceId");
 
-                    b.HasIndex("IssueCommentEFId");
+                    b.HasIndex("IssueCommentId");
 
                     b.ToTable("IssueCommentAttachments");
                 });
@@ -8156,9 +8197,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
-                    b.Property<Guid?>("IssueCommentEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("IssueCommentId")
                         .HasColumnType("uuid");
 
@@ -8169,7 +8207,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("IssueCommentEFId");
+                    b.HasIndex("IssueCommentId");
 
                     b.HasIndex("PersonId");
 
@@ -9400,13 +9438,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
-                    b.Property<Guid?>("IssueStatusEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("IssueStatusId")
-                        .HasColumnType("uuid");
-
-                    b.Property<Guid?>("IssueTypeEFId")
                         .HasColumnType("uuid");
 
                     b.Property<Guid>("IssueTypeId")
@@ -9416,9 +9448,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("IssueStatusEFId");
+                    b.HasIndex("IssueStatusId");
 
-                    b.HasIndex("IssueTypeEFId");
+                    b.HasIndex("IssueTypeId");
 
                     b.ToTable("IssueTypeStatus");
                 });
@@ -10860,58 +10892,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.ToTable("MailFilters");
                 });
 
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostEF", b =>
-                {
-                    b.Property<Guid>("Id")
-                        .ValueGeneratedOnAdd()
-                        .HasColumnType("uuid");
-
-                    b.Property<Guid>("AssetEFId")
-                        .HasColumnType("uuid");
-
-                    b.Property<Guid?>("ConfigurationItemEFId")
-                        .HasColumnType("uuid");
-
-                    b.Property<Guid>("DralaDexId")
-                        .HasColumnType("uuid");
-
-                    b.Property<DateTime?>("LastHostScan")
-                        .HasColumnType("timestamp without time zone");
-
-                    b.Property<string>("MacAddress")
-                        .IsRequired()
-                        .HasMaxLength(17)
-                        .HasColumnType("character varying(17)");
-
-                    b.Property<string>("MacManufacturer")
-                        .HasColumnType("text");
-
-                    b.Property<int>("NetworkStatus")
-                        .HasColumnType("integer");
-
-                    b.Property<DateTime>("NextHostScan")
-                        .HasColumnType("timestamp without time zone");
-
-                    b.Property<bool>("ShouldMonitorHost")
-                        .HasColumnType("boolean");
-
-                    b.Property<bool>("ShouldScanHost")
-                        .HasColumnType("boolean");
-
-                    b.Property<string>("SysDescr")
-                        .HasColumnType("text");
-
-                    b.HasKey("Id");
-
-                    b.HasIndex("AssetEFId");
-
-                    b.HasIndex("ConfigurationItemEFId");
-
-                    b.HasIndex("DralaDexId");
-
-                    b.ToTable("NetworkHostEF");
-                });
-
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostInterfaceConnectionEF", b =>
                 {
                     b.Property<Guid>("Id")
@@ -10927,14 +10907,19 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<DateTime>("LastConnection")
                         .HasColumnType("timestamp without time zone");
 
-                    b.Property<Guid>("RemoteNetworkHostEFId")
+                    b.Property<Guid>("NetworkHostInterface1Id")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid>("NetworkHostInterface2Id")
                         .HasColumnType("uuid");
 
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("RemoteNetworkHostEFId");
+                    b.HasIndex("NetworkHostInterface1Id");
+
+                    b.HasIndex("NetworkHostInterface2Id");
 
                     b.ToTable("NetworkHostInterfaceConnection");
                 });
@@ -10944,6 +10929,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid>("Id")
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uuid");
+
+                    b.Property<string>("Description")
+                        .HasMaxLength(255)
+                        .HasColumnType("character varying(255)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
@@ -10958,18 +10947,22 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<IPAddress>("IPv6AddressLinkLocal")
                         .HasColumnType("inet");
 
+                    b.Property<string>("InterfaceName")
+                        .HasMaxLength(255)
+                        .HasColumnType("character varying(255)");
+
                     b.Property<string>("MacAddress")
                         .IsRequired()
                         .HasMaxLength(17)
                         .HasColumnType("character varying(17)");
 
+                    b.Property<int?>("Mtu")
+                        .HasColumnType("integer");
+
                     b.Property<Guid?>("NetworkDefinitionEFId")
                         .HasColumnType("uuid");
 
-                    b.Property<Guid?>("NetworkHostEFId")
-                        .HasColumnType("uuid");
-
-                    b.Property<Guid>("NetworkHostEFId1")
+                    b.Property<Guid>("NetworkHostId")
                         .HasColumnType("uuid");
 
                     b.Property<int>("NetworkInterfaceStatus")
@@ -10981,9 +10974,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("NetworkDefinitionEFId");
 
-                    b.HasIndex("NetworkHostEFId");
-
-                    b.HasIndex("NetworkHostEFId1");
+                    b.HasIndex("NetworkHostId");
 
                     b.ToTable("NetworkHostInterface");
                 });
@@ -11776,17 +11767,26 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uuid");
 
+                    b.Property<int>("Code")
+                        .HasColumnType("integer");
+
                     b.Property<int>("Command")
                         .HasColumnType("integer");
 
                     b.Property<int>("Context")
                         .HasColumnType("integer");
 
+                    b.Property<string>("Description")
+                        .HasColumnType("text");
+
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<int>("Intent")
                         .HasColumnType("integer");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("text");
 
                     b.Property<Guid?>("ParentId")
                         .HasColumnType("uuid");
@@ -12909,6 +12909,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid>("Id")
                         .HasColumnType("uuid");
 
+                    b.Property<int>("PermissionType")
+                        .HasColumnType("integer");
+
                     b.Property<Guid?>("RemovedById")
                         .HasColumnType("uuid");
 
@@ -13573,6 +13576,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<int>("MonthInterval")
                         .HasColumnType("integer");
 
+                    b.Property<string>("Name")
+                        .HasMaxLength(50)
+                        .HasColumnType("character varying(50)");
+
                     b.Property<DateTime?>("NextOccurrenceTriggerTimeUtc")
                         .HasColumnType("timestamp without time zone");
 
@@ -13590,10 +13597,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.Property<int>("StartMinutes")
                         .HasColumnType("integer");
-
-                    b.Property<string>("Title")
-                        .HasMaxLength(50)
-                        .HasColumnType("character varying(50)");
 
                     b.Property<int>("TriggerType")
                         .HasColumnType("integer");
@@ -13840,9 +13843,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
-                    b.Property<Guid?>("IssueEFId")
-                        .HasColumnType("uuid");
-
                     b.Property<Guid>("IssueId")
                         .HasColumnType("uuid");
 
@@ -13853,7 +13853,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("IssueEFId");
+                    b.HasIndex("IssueId");
 
                     b.HasIndex("TagId");
 
@@ -14077,6 +14077,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
+                    b.Property<bool>("IsSystem")
+                        .HasColumnType("boolean");
+
+                    b.Property<string>("Key")
+                        .IsRequired()
+                        .HasColumnType("text");
+
                     b.Property<int>("PlaceholderSupport")
                         .HasColumnType("integer");
 
@@ -14108,18 +14115,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
-                    b.Property<int>("Language")
+                    b.Property<int>("LanguageCode")
                         .HasColumnType("integer");
-
-                    b.Property<string>("Name")
-                        .IsRequired()
-                        .HasColumnType("text");
 
                     b.Property<Guid?>("RemovedById")
                         .HasColumnType("uuid");
 
                     b.Property<DateTime?>("RemovedDate")
                         .HasColumnType("timestamp without time zone");
+
+                    b.Property<string>("Text")
+                        .IsRequired()
+                        .HasColumnType("text");
 
                     b.Property<Guid>("TranslationId")
                         .HasColumnType("uuid");
@@ -14465,8 +14472,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<bool>("Include")
                         .HasColumnType("boolean");
 
-                    b.Property<string>("Linq")
+                    b.Property<string>("Key")
                         .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("character varying(50)");
+
+                    b.Property<string>("Linq")
                         .HasMaxLength(100)
                         .HasColumnType("character varying(100)");
 
@@ -14474,13 +14485,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasMaxLength(100)
                         .HasColumnType("character varying(100)");
 
-                    b.Property<string>("Name")
-                        .IsRequired()
-                        .HasMaxLength(50)
-                        .HasColumnType("character varying(50)");
-
                     b.Property<string>("Operator")
-                        .IsRequired()
                         .HasMaxLength(4)
                         .HasColumnType("character varying(4)");
 
@@ -14490,6 +14495,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid?>("UserIdentityId")
                         .HasColumnType("uuid");
 
+                    b.Property<string>("Value")
+                        .HasColumnType("text");
+
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
@@ -14497,42 +14505,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.HasIndex("UIViewDefinitionId");
 
                     b.ToTable("UIViewDataFilter");
-                });
-
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionEF", b =>
-                {
-                    b.Property<Guid>("Id")
-                        .ValueGeneratedOnAdd()
-                        .HasColumnType("uuid");
-
-                    b.Property<string>("Description")
-                        .HasMaxLength(255)
-                        .HasColumnType("character varying(255)");
-
-                    b.Property<Guid>("DralaDexId")
-                        .HasColumnType("uuid");
-
-                    b.Property<string>("Name")
-                        .IsRequired()
-                        .HasMaxLength(50)
-                        .HasColumnType("character varying(50)");
-
-                    b.Property<Guid?>("RemovedById")
-                        .HasColumnType("uuid");
-
-                    b.Property<DateTime?>("RemovedDate")
-                        .HasColumnType("timestamp without time zone");
-
-                    b.Property<string>("Title")
-                        .IsRequired()
-                        .HasMaxLength(255)
-                        .HasColumnType("character varying(255)");
-
-                    b.HasKey("Id");
-
-                    b.HasIndex("DralaDexId");
-
-                    b.ToTable("UIViewDefinitionEF");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionUserConditionalGroupEF", b =>
@@ -14556,19 +14528,19 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<DateTime?>("RemovedDate")
                         .HasColumnType("timestamp without time zone");
 
-                    b.Property<Guid>("RoleId")
+                    b.Property<Guid>("UIViewDefinitionId")
                         .HasColumnType("uuid");
 
-                    b.Property<Guid>("UIViewDefinitionId")
+                    b.Property<Guid>("UserConditionalGroupId")
                         .HasColumnType("uuid");
 
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("RoleId");
-
                     b.HasIndex("UIViewDefinitionId");
+
+                    b.HasIndex("UserConditionalGroupId");
 
                     b.ToTable("UIViewDefinitionUserConditionalGroups");
                 });
@@ -14793,16 +14765,11 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
-                    b.Property<Guid?>("UserIdentityEFId")
-                        .HasColumnType("uuid");
-
                     b.HasKey("UserIdentityId", "RoleId");
 
                     b.HasIndex("DralaDexId");
 
                     b.HasIndex("RoleId");
-
-                    b.HasIndex("UserIdentityEFId");
 
                     b.ToTable("UserIdentityRole");
                 });
@@ -14932,14 +14899,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<int>("Index")
                         .HasColumnType("integer");
 
-                    b.Property<string>("LocalizationSettings")
-                        .HasMaxLength(5000)
-                        .HasColumnType("character varying(5000)");
-
-                    b.Property<string>("Name")
+                    b.Property<string>("Key")
                         .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
+
+                    b.Property<string>("LocalizationSettings")
+                        .HasMaxLength(5000)
+                        .HasColumnType("character varying(5000)");
 
                     b.Property<Guid?>("RemovedById")
                         .HasColumnType("uuid");
@@ -14959,6 +14926,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<Guid?>("UserIdentityId")
                         .HasColumnType("uuid");
 
+                    b.Property<string>("Value")
+                        .HasColumnType("text");
+
                     b.Property<bool?>("Virtual")
                         .HasColumnType("boolean");
 
@@ -14969,6 +14939,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("DralaDexId");
 
+                    b.HasIndex("UIViewDefinitionId");
+
                     b.ToTable("UIConfiguration");
                 });
 
@@ -14976,6 +14948,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 {
                     b.Property<Guid>("Id")
                         .ValueGeneratedOnAdd()
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid?>("DefaultCode")
                         .HasColumnType("uuid");
 
                     b.Property<string>("DefaultFilter")
@@ -14993,6 +14968,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
+                    b.Property<bool>("IsAgent")
+                        .HasColumnType("boolean");
+
+                    b.Property<bool>("IsDefault")
+                        .HasColumnType("boolean");
+
+                    b.Property<bool>("IsPredefined")
+                        .HasColumnType("boolean");
+
+                    b.Property<bool>("IsUser")
+                        .HasColumnType("boolean");
+
+                    b.Property<bool>("IsUserDefined")
+                        .HasColumnType("boolean");
+
                     b.Property<string>("LinqParameters")
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
@@ -15001,6 +14991,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
+
+                    b.Property<int>("PaginationMode")
+                        .HasColumnType("integer");
 
                     b.Property<Guid?>("RemovedById")
                         .HasColumnType("uuid");
@@ -15019,6 +15012,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<string>("UIEdit")
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
+
+                    b.Property<Guid?>("UserIdentityId")
+                        .HasColumnType("uuid");
+
+                    b.Property<string>("ViewCode")
+                        .HasColumnType("text");
+
+                    b.Property<int>("ViewType")
+                        .HasColumnType("integer");
 
                     b.HasKey("Id");
 
@@ -17131,11 +17133,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("OperatingSystems")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanWindowsPhysicalMemoryEF", b =>
@@ -17146,11 +17152,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("PhysicalMemory")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanWindowsProcessorEF", b =>
@@ -17161,11 +17171,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("Processors")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanWindowsUserAccountEF", b =>
@@ -17361,15 +17375,23 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueArpEF", "UniqueArpEF")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanSoftwareEF", "ScanSoftware")
+                        .WithMany("ScanARP")
+                        .HasForeignKey("ScanSoftwareId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueArpEF", "UniqueARP")
                         .WithMany()
-                        .HasForeignKey("UniqueArpEFId")
+                        .HasForeignKey("UniqueARPId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
                     b.Navigation("DralaDex");
 
-                    b.Navigation("UniqueArpEF");
+                    b.Navigation("ScanSoftware");
+
+                    b.Navigation("UniqueARP");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileDetailEF", b =>
@@ -17380,45 +17402,30 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileEF", "ScanFileEF")
-                        .WithOne("ScanFileDetailEF")
-                        .HasForeignKey("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileDetailEF", "ScanFileEFId")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileEF", "ScanFile")
+                        .WithMany()
+                        .HasForeignKey("ScanFileId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueFileEF", "UniqueFileEF")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueFileEF", "UniqueFile")
                         .WithMany()
-                        .HasForeignKey("UniqueFileEFId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("UniqueFileId");
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniquePathEF", "UniquePath")
+                        .WithMany()
+                        .HasForeignKey("UniquePathId");
 
                     b.Navigation("DralaDex");
 
-                    b.Navigation("ScanFileEF");
+                    b.Navigation("ScanFile");
 
-                    b.Navigation("UniqueFileEF");
+                    b.Navigation("UniqueFile");
+
+                    b.Navigation("UniquePath");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileEF", b =>
-                {
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
-                        .WithMany()
-                        .HasForeignKey("DralaDexId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
-
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueFileEF", "UniqueFileEF")
-                        .WithMany()
-                        .HasForeignKey("UniqueFileEFId1")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
-
-                    b.Navigation("DralaDex");
-
-                    b.Navigation("UniqueFileEF");
-                });
-
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanSoftwareEF", b =>
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()
@@ -17432,11 +17439,46 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueFileEF", "UniqueFileEF")
                         .WithMany()
-                        .HasForeignKey("UniqueFileEFId1")
+                        .HasForeignKey("UniqueFileEFId");
+
+                    b.Navigation("DralaDex");
+
+                    b.Navigation("ScanFileDetailEF");
+
+                    b.Navigation("UniqueFileEF");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanSoftwareEF", b =>
+                {
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.AgentEF", "Agent")
+                        .WithMany()
+                        .HasForeignKey("AgentId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
+                        .WithMany()
+                        .HasForeignKey("DralaDexId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileDetailEF", "ScanFileDetailEF")
+                        .WithMany()
+                        .HasForeignKey("ScanFileDetailEFId");
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileEF", "ScanFile")
+                        .WithMany()
+                        .HasForeignKey("ScanFileId");
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueFileEF", "UniqueFileEF")
+                        .WithMany()
+                        .HasForeignKey("UniqueFileEFId");
+
+                    b.Navigation("Agent");
+
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanFile");
 
                     b.Navigation("ScanFileDetailEF");
 
@@ -17490,11 +17532,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("Bios")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans.ScanWindowsDiskDriveEF", b =>
@@ -17505,11 +17551,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("DiskDrives")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans.ScanWindowsMonitorEF", b =>
@@ -17539,11 +17589,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("Motherboard")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans.ScanWindowsNetworkAdapterEF", b =>
@@ -17554,11 +17608,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("NetworkAdapters")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans.ScanWindowsVideoControllerEF", b =>
@@ -17569,11 +17627,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("VideoControllers")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.MobileDeviceBatteryStateEF", b =>
@@ -17611,11 +17673,19 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.MobileDeviceNotificationEF", b =>
                 {
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.AgentEF", "Agent")
+                        .WithMany()
+                        .HasForeignKey("AgentId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()
                         .HasForeignKey("DralaDexId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
+
+                    b.Navigation("Agent");
 
                     b.Navigation("DralaDex");
                 });
@@ -17653,13 +17723,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.UniqueMobileDeviceAppEF", "UniqueMobileDeviceAppEF")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanSoftwareEF", "ScanSoftware")
                         .WithMany()
-                        .HasForeignKey("UniqueMobileDeviceAppEFId1");
+                        .HasForeignKey("ScanSoftwareId");
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.UniqueMobileDeviceAppEF", "UniqueMobileDeviceApp")
+                        .WithMany()
+                        .HasForeignKey("UniqueMobileDeviceAppId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
 
-                    b.Navigation("UniqueMobileDeviceAppEF");
+                    b.Navigation("ScanSoftware");
+
+                    b.Navigation("UniqueMobileDeviceApp");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.ScanMobileDeviceHardwareEF", b =>
@@ -19113,7 +19191,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.ConfigurationItemNoteEF", null)
                         .WithMany("Attachments")
-                        .HasForeignKey("ConfigurationItemNoteEFId");
+                        .HasForeignKey("ConfigurationItemNoteId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()
@@ -19576,7 +19656,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Credentials.CredentialEF", "CredentialEF")
                         .WithMany("CredentialSnmpEFs")
-                        .HasForeignKey("CredentialEFId")
+                        .HasForeignKey("CredentialId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
@@ -19595,7 +19675,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Credentials.CredentialEF", "CredentialEF")
                         .WithMany()
-                        .HasForeignKey("CredentialEFId");
+                        .HasForeignKey("CredentialId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()
@@ -19683,7 +19765,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Dashboards.DashboardEF", null)
                         .WithMany("Widgets")
-                        .HasForeignKey("DashboardEFId");
+                        .HasForeignKey("DashboardId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Dashboards.WidgetDefinitionEF", "Definition")
                         .WithMany()
@@ -19813,9 +19897,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Dictionaries.DictionaryValueEF", b =>
                 {
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Dictionaries.DictionaryDefinitionEF", "DictionaryDefinitionEF")
-                        .WithMany("DictionaryValueEFs")
-                        .HasForeignKey("DictionaryDefinitionEFId")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Dictionaries.DictionaryDefinitionEF", "DictionaryDefinition")
+                        .WithMany("Values")
+                        .HasForeignKey("DictionaryDefinitionId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
@@ -19825,7 +19909,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.Navigation("DictionaryDefinitionEF");
+                    b.Navigation("DictionaryDefinition");
 
                     b.Navigation("DralaDex");
                 });
@@ -19833,7 +19917,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.DictionaryValueUserConditionalGroupEF", b =>
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Dictionaries.DictionaryValueEF", "DictionaryValue")
-                        .WithMany()
+                        .WithMany("EligibleUserConditionalGroups")
                         .HasForeignKey("DictionaryValueId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
@@ -20735,7 +20819,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.IssueCommentEF", null)
                         .WithMany("Attachments")
-                        .HasForeignKey("IssueCommentEFId");
+                        .HasForeignKey("IssueCommentId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
 
@@ -20801,7 +20887,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.IssueCommentEF", null)
                         .WithMany("Mentions")
-                        .HasForeignKey("IssueCommentEFId");
+                        .HasForeignKey("IssueCommentId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.PersonEF", "Person")
                         .WithMany()
@@ -21578,11 +21666,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.IssueStatusEF", null)
                         .WithMany("IssueTypeStatus")
-                        .HasForeignKey("IssueStatusEFId");
+                        .HasForeignKey("IssueStatusId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.IssueTypeEF", null)
                         .WithMany("IssueTypeStatus")
-                        .HasForeignKey("IssueTypeEFId");
+                        .HasForeignKey("IssueTypeId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
                 });
@@ -22374,31 +22466,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Navigation("DralaDex");
                 });
 
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostEF", b =>
-                {
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AssetEF", "AssetEF")
-                        .WithMany()
-                        .HasForeignKey("AssetEFId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
-
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.ConfigurationItemEF", "ConfigurationItemEF")
-                        .WithMany()
-                        .HasForeignKey("ConfigurationItemEFId");
-
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
-                        .WithMany()
-                        .HasForeignKey("DralaDexId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
-
-                    b.Navigation("AssetEF");
-
-                    b.Navigation("ConfigurationItemEF");
-
-                    b.Navigation("DralaDex");
-                });
-
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostInterfaceConnectionEF", b =>
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
@@ -22407,15 +22474,24 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostInterfaceEF", "RemoteNetworkHostInterfaceEF")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostInterfaceEF", "NetworkHostInterface1")
                         .WithMany()
-                        .HasForeignKey("RemoteNetworkHostEFId")
+                        .HasForeignKey("NetworkHostInterface1Id")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostInterfaceEF", "NetworkHostInterface2")
+                        .WithMany()
+                        .HasForeignKey("NetworkHostInterface2Id")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired()
+                        .HasConstraintName("FK_NetworkHostInterfaceConnection_NetworkHostInterface_Networ~1");
+
                     b.Navigation("DralaDex");
 
-                    b.Navigation("RemoteNetworkHostInterfaceEF");
+                    b.Navigation("NetworkHostInterface1");
+
+                    b.Navigation("NetworkHostInterface2");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostInterfaceEF", b =>
@@ -22430,13 +22506,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .WithMany()
                         .HasForeignKey("NetworkDefinitionEFId");
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.NetworkHostEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.NetworkHostEF", "NetworkHost")
                         .WithMany("NetworkInterfaces")
-                        .HasForeignKey("NetworkHostEFId");
-
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostEF", "NetworkHostEF")
-                        .WithMany("Interfaces")
-                        .HasForeignKey("NetworkHostEFId1")
+                        .HasForeignKey("NetworkHostId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
@@ -22444,7 +22516,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.Navigation("NetworkDefinitionEF");
 
-                    b.Navigation("NetworkHostEF");
+                    b.Navigation("NetworkHost");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.NetworkDefinitionEF", b =>
@@ -22811,7 +22883,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Permissions.PermissionEF", "Parent")
-                        .WithMany()
+                        .WithMany("Children")
                         .HasForeignKey("ParentId");
 
                     b.Navigation("DralaDex");
@@ -23115,7 +23187,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.PhysicalInventory.PhysicalInventoryTeamDefinitionEF", "PhysicalInventoryTeamDefinition")
-                        .WithMany()
+                        .WithMany("Workers")
                         .HasForeignKey("PhysicalInventoryTeamDefinitionId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
@@ -23701,7 +23773,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanArpEF", "ScanARP")
-                        .WithMany()
+                        .WithMany("ScanARPRelations")
                         .HasForeignKey("ScanARPId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Vulnerabilities.VulnerabilitiesCveRecordEF", "VulnerabilitiesCveRecord")
@@ -23890,7 +23962,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.IssueEF", null)
                         .WithMany("Tags")
-                        .HasForeignKey("IssueEFId");
+                        .HasForeignKey("IssueId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Tags.TagEF", "Tag")
                         .WithMany()
@@ -24023,7 +24097,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Translations.TranslationEF", "Translation")
-                        .WithMany("TranslationEntryEFs")
+                        .WithMany("Entries")
                         .HasForeignKey("TranslationId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
@@ -24236,7 +24310,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionEF", "UIViewDefinition")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserSettings.UIViewDefinitionEF", "UIViewDefinition")
                         .WithMany("UIViewDataFilters")
                         .HasForeignKey("UIViewDefinitionId")
                         .OnDelete(DeleteBehavior.Cascade)
@@ -24247,17 +24321,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Navigation("UIViewDefinition");
                 });
 
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionEF", b =>
-                {
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
-                        .WithMany()
-                        .HasForeignKey("DralaDexId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
-
-                    b.Navigation("DralaDex");
-                });
-
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionUserConditionalGroupEF", b =>
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
@@ -24266,23 +24329,23 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Roles.RoleEF", "Role")
-                        .WithMany()
-                        .HasForeignKey("RoleId")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserSettings.UIViewDefinitionEF", "UIViewDefinition")
+                        .WithMany("ViewDefinitionUserConditionalGroups")
+                        .HasForeignKey("UIViewDefinitionId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionEF", "UIViewDefinition")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserConditionalGroupEF", "UserConditionalGroup")
                         .WithMany()
-                        .HasForeignKey("UIViewDefinitionId")
+                        .HasForeignKey("UserConditionalGroupId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
                     b.Navigation("DralaDex");
 
-                    b.Navigation("Role");
-
                     b.Navigation("UIViewDefinition");
+
+                    b.Navigation("UserConditionalGroup");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserGroupEF", b =>
@@ -24437,13 +24500,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserIdentityEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserIdentityEF", "UserIdentity")
                         .WithMany("UserIdentityRole")
-                        .HasForeignKey("UserIdentityEFId");
+                        .HasForeignKey("UserIdentityId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
 
                     b.Navigation("Role");
+
+                    b.Navigation("UserIdentity");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserLoginEF", b =>
@@ -24488,6 +24555,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasForeignKey("DralaDexId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserSettings.UIViewDefinitionEF", null)
+                        .WithMany("UIConfigurations")
+                        .HasForeignKey("UIViewDefinitionId");
 
                     b.Navigation("DralaDex");
                 });
@@ -25520,9 +25591,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Navigation("SIMs");
                 });
 
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileEF", b =>
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanArpEF", b =>
                 {
-                    b.Navigation("ScanFileDetailEF");
+                    b.Navigation("ScanARPRelations");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanSoftwareEF", b =>
+                {
+                    b.Navigation("ScanARP");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniquePathEF", b =>
@@ -25695,7 +25771,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Dictionaries.DictionaryDefinitionEF", b =>
                 {
-                    b.Navigation("DictionaryValueEFs");
+                    b.Navigation("Values");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Dictionaries.DictionaryValueEF", b =>
+                {
+                    b.Navigation("EligibleUserConditionalGroups");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.DocumentEF", b =>
@@ -25950,11 +26031,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Navigation("Issue");
                 });
 
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostEF", b =>
-                {
-                    b.Navigation("Interfaces");
-                });
-
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.NetworkHostEF", b =>
                 {
                     b.Navigation("NetworkInterfaces");
@@ -26012,6 +26088,11 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Navigation("OrganizationalStructureRelations");
                 });
 
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Permissions.PermissionEF", b =>
+                {
+                    b.Navigation("Children");
+                });
+
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.PersonEF", b =>
                 {
                     b.Navigation("AttributeValues");
@@ -26061,6 +26142,11 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.PhysicalInventory.PhysicalInventorySheetHeaderEF", b =>
                 {
                     b.Navigation("Items");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.PhysicalInventory.PhysicalInventoryTeamDefinitionEF", b =>
+                {
+                    b.Navigation("Workers");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.ProcessingActivitiesRecordEF", b =>
@@ -26147,7 +26233,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Translations.TranslationEF", b =>
                 {
-                    b.Navigation("TranslationEntryEFs");
+                    b.Navigation("Entries");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UIItemTemplateEF", b =>
@@ -26165,11 +26251,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Navigation("ConditionDefinitions");
 
                     b.Navigation("DataAccessLevels");
-                });
-
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionEF", b =>
-                {
-                    b.Navigation("UIViewDataFilters");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserGroupEF", b =>
@@ -26193,6 +26274,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserLoginEF", b =>
                 {
                     b.Navigation("UserIdentityLogin");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserSettings.UIViewDefinitionEF", b =>
+                {
+                    b.Navigation("UIConfigurations");
+
+                    b.Navigation("UIViewDataFilters");
+
+                    b.Navigation("ViewDefinitionUserConditionalGroups");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.VMOrHost.VInfrastructureElementEF", b =>

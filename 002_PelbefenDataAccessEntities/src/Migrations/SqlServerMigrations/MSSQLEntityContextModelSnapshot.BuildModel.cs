@@ -946,9 +946,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
@@ -960,7 +957,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsOperatingSystem");
                 });
@@ -1021,9 +1018,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
@@ -1046,7 +1040,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsPhysicalMemory");
                 });
@@ -1092,9 +1086,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<long>("NumberOfLogicalProcessors")
                         .HasColumnType("bigint");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
@@ -1110,7 +1101,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsProcessor");
                 });
@@ -1458,22 +1449,34 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
+                    b.Property<DateTime?>("InstallationDate")
+                        .HasColumnType("datetime2");
+
                     b.Property<string>("IpAddress")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("MacAddress")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
-                    b.Property<Guid>("UniqueArpEFId")
+                    b.Property<Guid>("ScanSoftwareId")
                         .HasColumnType("uniqueidentifier");
+
+                    b.Property<Guid>("UniqueARPId")
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<string>("UserProfile")
+                        .HasColumnType("nvarchar(max)");
+
+                    b.Property<string>("Version")
+                        .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("UniqueArpEFId");
+                    b.HasIndex("ScanSoftwareId");
+
+                    b.HasIndex("UniqueARPId");
 
                     b.ToTable("ScanARP");
                 });
@@ -1485,14 +1488,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Company")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("CriticalityLevel")
                         .HasColumnType("int");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -1502,23 +1503,26 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("FileName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
-                    b.Property<Guid>("ScanFileEFId")
+                    b.Property<Guid>("ScanFileId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid>("UniqueFileEFId")
+                    b.Property<Guid?>("UniqueFileId")
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<Guid?>("UniquePathId")
                         .HasColumnType("uniqueidentifier");
 
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanFileEFId")
-                        .IsUnique();
+                    b.HasIndex("ScanFileId");
 
-                    b.HasIndex("UniqueFileEFId");
+                    b.HasIndex("UniqueFileId");
+
+                    b.HasIndex("UniquePathId");
 
                     b.ToTable("ScanFileDetail");
                 });
@@ -1529,31 +1533,37 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uniqueidentifier");
 
+                    b.Property<Guid>("AgentId")
+                        .HasColumnType("uniqueidentifier");
+
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("FilePath")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Hash")
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("RemoteFileId")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
-                    b.Property<int?>("UniqueFileEFId")
-                        .HasColumnType("int");
+                    b.Property<DateTime>("ScanDate")
+                        .HasColumnType("datetime2");
 
-                    b.Property<Guid>("UniqueFileEFId1")
+                    b.Property<Guid?>("ScanFileDetailEFId")
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<Guid?>("UniqueFileEFId")
                         .HasColumnType("uniqueidentifier");
 
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("UniqueFileEFId1");
+                    b.HasIndex("ScanFileDetailEFId");
+
+                    b.HasIndex("UniqueFileEFId");
 
                     b.ToTable("ScanFile");
                 });
@@ -1564,25 +1574,35 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uniqueidentifier");
 
+                    b.Property<Guid>("AgentId")
+                        .HasColumnType("uniqueidentifier");
+
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
+
+                    b.Property<DateTime?>("ScanDate")
+                        .HasColumnType("datetime2");
 
                     b.Property<Guid?>("ScanFileDetailEFId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<int>("UniqueFileEFId")
-                        .HasColumnType("int");
+                    b.Property<Guid?>("ScanFileId")
+                        .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid>("UniqueFileEFId1")
+                    b.Property<Guid?>("UniqueFileEFId")
                         .HasColumnType("uniqueidentifier");
 
                     b.HasKey("Id");
+
+                    b.HasIndex("AgentId");
 
                     b.HasIndex("DralaDexId");
 
                     b.HasIndex("ScanFileDetailEFId");
 
-                    b.HasIndex("UniqueFileEFId1");
+                    b.HasIndex("ScanFileId");
+
+                    b.HasIndex("UniqueFileEFId");
 
                     b.ToTable("ScanSoftware");
                 });
@@ -1596,6 +1616,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<int>("ARPHardwareType")
                         .HasColumnType("int");
 
+                    b.Property<string>("ARPName")
+                        .HasColumnType("nvarchar(max)");
+
                     b.Property<int>("CriticalityLevel")
                         .HasColumnType("int");
 
@@ -1603,15 +1626,19 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("IpAddress")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("IsTruncated")
                         .HasColumnType("bit");
 
                     b.Property<string>("MacAddress")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
+
+                    b.Property<int>("VulnerabilityCount")
+                        .HasColumnType("int");
+
+                    b.Property<double>("VulnerabilityMaxScore")
+                        .HasColumnType("float");
 
                     b.HasKey("Id");
 
@@ -1629,12 +1656,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
+                    b.Property<string>("FileExtension")
+                        .HasColumnType("nvarchar(max)");
+
+                    b.Property<string>("FileName")
+                        .HasColumnType("nvarchar(max)");
+
                     b.Property<string>("Hash")
                         .HasMaxLength(32)
                         .HasColumnType("nvarchar(32)");
 
                     b.Property<string>("Identifier")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("IsDriver")
@@ -1681,12 +1713,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Company")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
@@ -1694,9 +1724,11 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("FileName")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
+
+                    b.Property<string>("Path")
+                        .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("UniqueFileDetailsVersion")
                         .HasColumnType("int");
@@ -1740,9 +1772,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
@@ -1754,7 +1783,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsBios");
                 });
@@ -1806,9 +1835,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<long>("Partitions")
                         .HasColumnType("bigint");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
@@ -1827,7 +1853,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsDiskDrive");
                 });
@@ -2032,9 +2058,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
@@ -2050,7 +2073,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsMotherboard");
                 });
@@ -2079,9 +2102,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
@@ -2093,7 +2113,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsNetworkAdapter");
                 });
@@ -2152,9 +2172,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
-                    b.Property<Guid?>("ScanHardwareEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
@@ -2174,7 +2191,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("ScanHardwareEFId");
+                    b.HasIndex("ScanWindowsId");
 
                     b.ToTable("ScanWindowsVideoController");
                 });
@@ -2284,6 +2301,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uniqueidentifier");
 
+                    b.Property<Guid>("AgentId")
+                        .HasColumnType("uniqueidentifier");
+
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
@@ -2294,6 +2314,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.HasKey("Id");
+
+                    b.HasIndex("AgentId");
 
                     b.HasIndex("DralaDexId");
 
@@ -2353,11 +2375,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<int?>("UniqueMobileDeviceAppEFId")
-                        .HasColumnType("int");
+                    b.Property<bool>("IsEnabled")
+                        .HasColumnType("bit");
 
-                    b.Property<Guid?>("UniqueMobileDeviceAppEFId1")
+                    b.Property<Guid?>("ScanSoftwareId")
                         .HasColumnType("uniqueidentifier");
+
+                    b.Property<Guid>("UniqueMobileDeviceAppId")
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<string>("Version")
+                        .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
 
@@ -2365,7 +2393,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("UniqueMobileDeviceAppEFId1");
+                    b.HasIndex("ScanSoftwareId");
+
+                    b.HasIndex("UniqueMobileDeviceAppId");
 
                     b.ToTable("ScanMobileDeviceApp");
                 });
@@ -2409,17 +2439,25 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<string>("AppName")
-                        .IsRequired()
-                        .HasColumnType("nvarchar(max)");
-
                     b.Property<string>("AppVersion")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
+
+                    b.Property<Guid?>("IconId")
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<bool>("IsSystem")
+                        .HasColumnType("bit");
+
+                    b.Property<string>("Name")
+                        .IsRequired()
+                        .HasColumnType("nvarchar(max)");
+
+                    b.Property<string>("PackageName")
+                        .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
 
@@ -5135,9 +5173,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid?>("ConfigurationItemNoteEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("ConfigurationItemNoteId")
                         .HasColumnType("uniqueidentifier");
 
@@ -5152,7 +5187,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasKey("Id");
 
-                    b.HasIndex("ConfigurationItemNoteEFId");
+                    b.HasIndex("ConfigurationItemNoteId");
 
                     b.HasIndex("DralaDexId");
 
@@ -5858,9 +5893,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
-                    b.Property<Guid>("CredentialEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("CredentialId")
                         .HasColumnType("uniqueidentifier");
 
@@ -5911,7 +5943,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasKey("Id");
 
-                    b.HasIndex("CredentialEFId");
+                    b.HasIndex("CredentialId");
 
                     b.HasIndex("DralaDexId");
 
@@ -5922,9 +5954,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                 {
                     b.Property<Guid>("Id")
                         .ValueGeneratedOnAdd()
-                        .HasColumnType("uniqueidentifier");
-
-                    b.Property<Guid?>("CredentialEFId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<Guid>("CredentialId")
@@ -5961,7 +5990,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasKey("Id");
 
-                    b.HasIndex("CredentialEFId");
+                    b.HasIndex("CredentialId");
 
                     b.HasIndex("DralaDexId");
 
@@ -6073,9 +6102,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid?>("DashboardEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("DashboardId")
                         .HasColumnType("uniqueidentifier");
 
@@ -6099,7 +6125,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasKey("Id");
 
-                    b.HasIndex("DashboardEFId");
+                    b.HasIndex("DashboardId");
 
                     b.HasIndex("DefinitionId");
 
@@ -6371,8 +6397,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasMaxLength(500)
                         .HasColumnType("nvarchar(500)");
 
+                    b.Property<int>("DictionaryValueType")
+                        .HasColumnType("int");
+
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
+
+                    b.Property<bool>("IsTree")
+                        .HasColumnType("bit");
 
                     b.Property<string>("Name")
                         .IsRequired()
@@ -6391,8 +6423,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<int>("SourceType")
                         .HasColumnType("int");
 
+                    b.Property<Guid?>("SystemDictionaryCode")
+                        .HasColumnType("uniqueidentifier");
+
                     b.Property<string>("Title")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -6409,7 +6443,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("CultureCode")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
@@ -6417,24 +6450,30 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
-                    b.Property<Guid>("DictionaryDefinitionEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("DictionaryDefinitionId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<string>("Identifier")
-                        .IsRequired()
+                    b.Property<string>("ExternalKey")
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
-                    b.Property<string>("Name")
-                        .IsRequired()
-                        .HasMaxLength(50)
-                        .HasColumnType("nvarchar(50)");
+                    b.Property<string>("ExternalName")
+                        .HasColumnType("nvarchar(max)");
+
+                    b.Property<string>("FullPathValue")
+                        .HasColumnType("nvarchar(max)");
+
+                    b.Property<bool>("HiddenForSelection")
+                        .HasColumnType("bit");
+
+                    b.Property<int>("OrderIndex")
+                        .HasColumnType("int");
+
+                    b.Property<Guid?>("ParentId")
+                        .HasColumnType("uniqueidentifier");
 
                     b.Property<Guid?>("RemovedById")
                         .HasColumnType("uniqueidentifier");
@@ -6442,12 +6481,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<DateTime?>("RemovedDate")
                         .HasColumnType("datetime2");
 
-                    b.Property<int>("SortOrder")
-                        .HasColumnType("int");
+                    b.Property<Guid?>("SystemValueCode")
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<string>("Value")
+                        .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("nvarchar(50)");
 
                     b.HasKey("Id");
 
-                    b.HasIndex("DictionaryDefinitionEFId");
+                    b.HasIndex("DictionaryDefinitionId");
 
                     b.HasIndex("DralaDexId");
 
@@ -8040,9 +8084,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid>("FileResourceId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid?>("IssueCommentEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("IssueCommentId")
                         .HasColumnType("uniqueidentifier");
 
@@ -8052,7 +8093,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("FileResourceId");
 
-                    b.HasIndex("IssueCommentEFId");
+                    b.HasIndex("IssueCommentId");
 
                     b.ToTable("IssueCommentAttachments");
                 });
@@ -8157,9 +8198,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid?>("IssueCommentEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("IssueCommentId")
                         .HasColumnType("uniqueidentifier");
 
@@ -8170,7 +8208,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("IssueCommentEFId");
+                    b.HasIndex("IssueCommentId");
 
                     b.HasIndex("PersonId");
 
@@ -9401,13 +9439,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid?>("IssueStatusEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("IssueStatusId")
-                        .HasColumnType("uniqueidentifier");
-
-                    b.Property<Guid?>("IssueTypeEFId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<Guid>("IssueTypeId")
@@ -9417,9 +9449,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("IssueStatusEFId");
+                    b.HasIndex("IssueStatusId");
 
-                    b.HasIndex("IssueTypeEFId");
+                    b.HasIndex("IssueTypeId");
 
                     b.ToTable("IssueTypeStatus");
                 });
@@ -10865,58 +10897,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.ToTable("MailFilters");
                 });
 
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostEF", b =>
-                {
-                    b.Property<Guid>("Id")
-                        .ValueGeneratedOnAdd()
-                        .HasColumnType("uniqueidentifier");
-
-                    b.Property<Guid>("AssetEFId")
-                        .HasColumnType("uniqueidentifier");
-
-                    b.Property<Guid?>("ConfigurationItemEFId")
-                        .HasColumnType("uniqueidentifier");
-
-                    b.Property<Guid>("DralaDexId")
-                        .HasColumnType("uniqueidentifier");
-
-                    b.Property<DateTime?>("LastHostScan")
-                        .HasColumnType("datetime2");
-
-                    b.Property<string>("MacAddress")
-                        .IsRequired()
-                        .HasMaxLength(17)
-                        .HasColumnType("nvarchar(17)");
-
-                    b.Property<string>("MacManufacturer")
-                        .HasColumnType("nvarchar(max)");
-
-                    b.Property<int>("NetworkStatus")
-                        .HasColumnType("int");
-
-                    b.Property<DateTime>("NextHostScan")
-                        .HasColumnType("datetime2");
-
-                    b.Property<bool>("ShouldMonitorHost")
-                        .HasColumnType("bit");
-
-                    b.Property<bool>("ShouldScanHost")
-                        .HasColumnType("bit");
-
-                    b.Property<string>("SysDescr")
-                        .HasColumnType("nvarchar(max)");
-
-                    b.HasKey("Id");
-
-                    b.HasIndex("AssetEFId");
-
-                    b.HasIndex("ConfigurationItemEFId");
-
-                    b.HasIndex("DralaDexId");
-
-                    b.ToTable("NetworkHostEF");
-                });
-
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostInterfaceConnectionEF", b =>
                 {
                     b.Property<Guid>("Id")
@@ -10932,14 +10912,19 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<DateTime>("LastConnection")
                         .HasColumnType("datetime2");
 
-                    b.Property<Guid>("RemoteNetworkHostEFId")
+                    b.Property<Guid>("NetworkHostInterface1Id")
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<Guid>("NetworkHostInterface2Id")
                         .HasColumnType("uniqueidentifier");
 
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("RemoteNetworkHostEFId");
+                    b.HasIndex("NetworkHostInterface1Id");
+
+                    b.HasIndex("NetworkHostInterface2Id");
 
                     b.ToTable("NetworkHostInterfaceConnection");
                 });
@@ -10949,6 +10934,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid>("Id")
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uniqueidentifier");
+
+                    b.Property<string>("Description")
+                        .HasMaxLength(255)
+                        .HasColumnType("nvarchar(255)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
@@ -10963,18 +10952,22 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<string>("IPv6AddressLinkLocal")
                         .HasColumnType("nvarchar(45)");
 
+                    b.Property<string>("InterfaceName")
+                        .HasMaxLength(255)
+                        .HasColumnType("nvarchar(255)");
+
                     b.Property<string>("MacAddress")
                         .IsRequired()
                         .HasMaxLength(17)
                         .HasColumnType("nvarchar(17)");
 
+                    b.Property<int?>("Mtu")
+                        .HasColumnType("int");
+
                     b.Property<Guid?>("NetworkDefinitionEFId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid?>("NetworkHostEFId")
-                        .HasColumnType("uniqueidentifier");
-
-                    b.Property<Guid>("NetworkHostEFId1")
+                    b.Property<Guid>("NetworkHostId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<int>("NetworkInterfaceStatus")
@@ -10986,9 +10979,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("NetworkDefinitionEFId");
 
-                    b.HasIndex("NetworkHostEFId");
-
-                    b.HasIndex("NetworkHostEFId1");
+                    b.HasIndex("NetworkHostId");
 
                     b.ToTable("NetworkHostInterface");
                 });
@@ -11782,17 +11773,26 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uniqueidentifier");
 
+                    b.Property<int>("Code")
+                        .HasColumnType("int");
+
                     b.Property<int>("Command")
                         .HasColumnType("int");
 
                     b.Property<int>("Context")
                         .HasColumnType("int");
 
+                    b.Property<string>("Description")
+                        .HasColumnType("nvarchar(max)");
+
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<int>("Intent")
                         .HasColumnType("int");
+
+                    b.Property<string>("Name")
+                        .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("ParentId")
                         .HasColumnType("uniqueidentifier");
@@ -12915,6 +12915,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid>("Id")
                         .HasColumnType("uniqueidentifier");
 
+                    b.Property<int>("PermissionType")
+                        .HasColumnType("int");
+
                     b.Property<Guid?>("RemovedById")
                         .HasColumnType("uniqueidentifier");
 
@@ -13579,6 +13582,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<int>("MonthInterval")
                         .HasColumnType("int");
 
+                    b.Property<string>("Name")
+                        .HasMaxLength(50)
+                        .HasColumnType("nvarchar(50)");
+
                     b.Property<DateTime?>("NextOccurrenceTriggerTimeUtc")
                         .HasColumnType("datetime2");
 
@@ -13596,10 +13603,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.Property<int>("StartMinutes")
                         .HasColumnType("int");
-
-                    b.Property<string>("Title")
-                        .HasMaxLength(50)
-                        .HasColumnType("nvarchar(50)");
 
                     b.Property<int>("TriggerType")
                         .HasColumnType("int");
@@ -13846,9 +13849,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid?>("IssueEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.Property<Guid>("IssueId")
                         .HasColumnType("uniqueidentifier");
 
@@ -13859,7 +13859,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("IssueEFId");
+                    b.HasIndex("IssueId");
 
                     b.HasIndex("TagId");
 
@@ -14083,6 +14083,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
+                    b.Property<bool>("IsSystem")
+                        .HasColumnType("bit");
+
+                    b.Property<string>("Key")
+                        .IsRequired()
+                        .HasColumnType("nvarchar(max)");
+
                     b.Property<int>("PlaceholderSupport")
                         .HasColumnType("int");
 
@@ -14114,18 +14121,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<int>("Language")
+                    b.Property<int>("LanguageCode")
                         .HasColumnType("int");
-
-                    b.Property<string>("Name")
-                        .IsRequired()
-                        .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("RemovedById")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<DateTime?>("RemovedDate")
                         .HasColumnType("datetime2");
+
+                    b.Property<string>("Text")
+                        .IsRequired()
+                        .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("TranslationId")
                         .HasColumnType("uniqueidentifier");
@@ -14471,8 +14478,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<bool>("Include")
                         .HasColumnType("bit");
 
-                    b.Property<string>("Linq")
+                    b.Property<string>("Key")
                         .IsRequired()
+                        .HasMaxLength(50)
+                        .HasColumnType("nvarchar(50)");
+
+                    b.Property<string>("Linq")
                         .HasMaxLength(100)
                         .HasColumnType("nvarchar(100)");
 
@@ -14480,13 +14491,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasMaxLength(100)
                         .HasColumnType("nvarchar(100)");
 
-                    b.Property<string>("Name")
-                        .IsRequired()
-                        .HasMaxLength(50)
-                        .HasColumnType("nvarchar(50)");
-
                     b.Property<string>("Operator")
-                        .IsRequired()
                         .HasMaxLength(4)
                         .HasColumnType("nvarchar(4)");
 
@@ -14496,6 +14501,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid?>("UserIdentityId")
                         .HasColumnType("uniqueidentifier");
 
+                    b.Property<string>("Value")
+                        .HasColumnType("nvarchar(max)");
+
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
@@ -14503,42 +14511,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.HasIndex("UIViewDefinitionId");
 
                     b.ToTable("UIViewDataFilter");
-                });
-
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionEF", b =>
-                {
-                    b.Property<Guid>("Id")
-                        .ValueGeneratedOnAdd()
-                        .HasColumnType("uniqueidentifier");
-
-                    b.Property<string>("Description")
-                        .HasMaxLength(255)
-                        .HasColumnType("nvarchar(255)");
-
-                    b.Property<Guid>("DralaDexId")
-                        .HasColumnType("uniqueidentifier");
-
-                    b.Property<string>("Name")
-                        .IsRequired()
-                        .HasMaxLength(50)
-                        .HasColumnType("nvarchar(50)");
-
-                    b.Property<Guid?>("RemovedById")
-                        .HasColumnType("uniqueidentifier");
-
-                    b.Property<DateTime?>("RemovedDate")
-                        .HasColumnType("datetime2");
-
-                    b.Property<string>("Title")
-                        .IsRequired()
-                        .HasMaxLength(255)
-                        .HasColumnType("nvarchar(255)");
-
-                    b.HasKey("Id");
-
-                    b.HasIndex("DralaDexId");
-
-                    b.ToTable("UIViewDefinitionEF");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionUserConditionalGroupEF", b =>
@@ -14562,19 +14534,19 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<DateTime?>("RemovedDate")
                         .HasColumnType("datetime2");
 
-                    b.Property<Guid>("RoleId")
+                    b.Property<Guid>("UIViewDefinitionId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid>("UIViewDefinitionId")
+                    b.Property<Guid>("UserConditionalGroupId")
                         .HasColumnType("uniqueidentifier");
 
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
 
-                    b.HasIndex("RoleId");
-
                     b.HasIndex("UIViewDefinitionId");
+
+                    b.HasIndex("UserConditionalGroupId");
 
                     b.ToTable("UIViewDefinitionUserConditionalGroups");
                 });
@@ -14799,16 +14771,11 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid?>("UserIdentityEFId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.HasKey("UserIdentityId", "RoleId");
 
                     b.HasIndex("DralaDexId");
 
                     b.HasIndex("RoleId");
-
-                    b.HasIndex("UserIdentityEFId");
 
                     b.ToTable("UserIdentityRole");
                 });
@@ -14938,14 +14905,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<int>("Index")
                         .HasColumnType("int");
 
-                    b.Property<string>("LocalizationSettings")
-                        .HasMaxLength(5000)
-                        .HasColumnType("nvarchar(max)");
-
-                    b.Property<string>("Name")
+                    b.Property<string>("Key")
                         .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
+
+                    b.Property<string>("LocalizationSettings")
+                        .HasMaxLength(5000)
+                        .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("RemovedById")
                         .HasColumnType("uniqueidentifier");
@@ -14965,6 +14932,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<Guid?>("UserIdentityId")
                         .HasColumnType("uniqueidentifier");
 
+                    b.Property<string>("Value")
+                        .HasColumnType("nvarchar(max)");
+
                     b.Property<bool?>("Virtual")
                         .HasColumnType("bit");
 
@@ -14975,6 +14945,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("DralaDexId");
 
+                    b.HasIndex("UIViewDefinitionId");
+
                     b.ToTable("UIConfiguration");
                 });
 
@@ -14982,6 +14954,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                 {
                     b.Property<Guid>("Id")
                         .ValueGeneratedOnAdd()
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<Guid?>("DefaultCode")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("DefaultFilter")
@@ -14999,6 +14974,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
+                    b.Property<bool>("IsAgent")
+                        .HasColumnType("bit");
+
+                    b.Property<bool>("IsDefault")
+                        .HasColumnType("bit");
+
+                    b.Property<bool>("IsPredefined")
+                        .HasColumnType("bit");
+
+                    b.Property<bool>("IsUser")
+                        .HasColumnType("bit");
+
+                    b.Property<bool>("IsUserDefined")
+                        .HasColumnType("bit");
+
                     b.Property<string>("LinqParameters")
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
@@ -15007,6 +14997,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
+
+                    b.Property<int>("PaginationMode")
+                        .HasColumnType("int");
 
                     b.Property<Guid?>("RemovedById")
                         .HasColumnType("uniqueidentifier");
@@ -15025,6 +15018,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<string>("UIEdit")
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
+
+                    b.Property<Guid?>("UserIdentityId")
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<string>("ViewCode")
+                        .HasColumnType("nvarchar(max)");
+
+                    b.Property<int>("ViewType")
+                        .HasColumnType("int");
 
                     b.HasKey("Id");
 
@@ -17137,11 +17139,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("OperatingSystems")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanWindowsPhysicalMemoryEF", b =>
@@ -17152,11 +17158,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("PhysicalMemory")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanWindowsProcessorEF", b =>
@@ -17167,11 +17177,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("Processors")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanWindowsUserAccountEF", b =>
@@ -17367,15 +17381,23 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueArpEF", "UniqueArpEF")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanSoftwareEF", "ScanSoftware")
+                        .WithMany("ScanARP")
+                        .HasForeignKey("ScanSoftwareId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueArpEF", "UniqueARP")
                         .WithMany()
-                        .HasForeignKey("UniqueArpEFId")
+                        .HasForeignKey("UniqueARPId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
                     b.Navigation("DralaDex");
 
-                    b.Navigation("UniqueArpEF");
+                    b.Navigation("ScanSoftware");
+
+                    b.Navigation("UniqueARP");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileDetailEF", b =>
@@ -17386,45 +17408,30 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileEF", "ScanFileEF")
-                        .WithOne("ScanFileDetailEF")
-                        .HasForeignKey("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileDetailEF", "ScanFileEFId")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileEF", "ScanFile")
+                        .WithMany()
+                        .HasForeignKey("ScanFileId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueFileEF", "UniqueFileEF")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueFileEF", "UniqueFile")
                         .WithMany()
-                        .HasForeignKey("UniqueFileEFId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("UniqueFileId");
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniquePathEF", "UniquePath")
+                        .WithMany()
+                        .HasForeignKey("UniquePathId");
 
                     b.Navigation("DralaDex");
 
-                    b.Navigation("ScanFileEF");
+                    b.Navigation("ScanFile");
 
-                    b.Navigation("UniqueFileEF");
+                    b.Navigation("UniqueFile");
+
+                    b.Navigation("UniquePath");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileEF", b =>
-                {
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
-                        .WithMany()
-                        .HasForeignKey("DralaDexId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
-
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueFileEF", "UniqueFileEF")
-                        .WithMany()
-                        .HasForeignKey("UniqueFileEFId1")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
-
-                    b.Navigation("DralaDex");
-
-                    b.Navigation("UniqueFileEF");
-                });
-
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanSoftwareEF", b =>
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()
@@ -17438,11 +17445,46 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueFileEF", "UniqueFileEF")
                         .WithMany()
-                        .HasForeignKey("UniqueFileEFId1")
+                        .HasForeignKey("UniqueFileEFId");
+
+                    b.Navigation("DralaDex");
+
+                    b.Navigation("ScanFileDetailEF");
+
+                    b.Navigation("UniqueFileEF");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanSoftwareEF", b =>
+                {
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.AgentEF", "Agent")
+                        .WithMany()
+                        .HasForeignKey("AgentId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
+                        .WithMany()
+                        .HasForeignKey("DralaDexId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileDetailEF", "ScanFileDetailEF")
+                        .WithMany()
+                        .HasForeignKey("ScanFileDetailEFId");
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileEF", "ScanFile")
+                        .WithMany()
+                        .HasForeignKey("ScanFileId");
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniqueFileEF", "UniqueFileEF")
+                        .WithMany()
+                        .HasForeignKey("UniqueFileEFId");
+
+                    b.Navigation("Agent");
+
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanFile");
 
                     b.Navigation("ScanFileDetailEF");
 
@@ -17496,11 +17538,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("Bios")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans.ScanWindowsDiskDriveEF", b =>
@@ -17511,11 +17557,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("DiskDrives")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans.ScanWindowsMonitorEF", b =>
@@ -17545,11 +17595,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("Motherboard")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans.ScanWindowsNetworkAdapterEF", b =>
@@ -17560,11 +17614,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("NetworkAdapters")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.HardwareScans.ScanWindowsVideoControllerEF", b =>
@@ -17575,11 +17633,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans.ScanHardwareEF", "ScanWindows")
                         .WithMany("VideoControllers")
-                        .HasForeignKey("ScanHardwareEFId");
+                        .HasForeignKey("ScanWindowsId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("ScanWindows");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.MobileDeviceBatteryStateEF", b =>
@@ -17617,11 +17679,19 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.MobileDeviceNotificationEF", b =>
                 {
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.AgentEF", "Agent")
+                        .WithMany()
+                        .HasForeignKey("AgentId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()
                         .HasForeignKey("DralaDexId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
+
+                    b.Navigation("Agent");
 
                     b.Navigation("DralaDex");
                 });
@@ -17659,13 +17729,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.UniqueMobileDeviceAppEF", "UniqueMobileDeviceAppEF")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanSoftwareEF", "ScanSoftware")
                         .WithMany()
-                        .HasForeignKey("UniqueMobileDeviceAppEFId1");
+                        .HasForeignKey("ScanSoftwareId");
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.UniqueMobileDeviceAppEF", "UniqueMobileDeviceApp")
+                        .WithMany()
+                        .HasForeignKey("UniqueMobileDeviceAppId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
 
-                    b.Navigation("UniqueMobileDeviceAppEF");
+                    b.Navigation("ScanSoftware");
+
+                    b.Navigation("UniqueMobileDeviceApp");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.ScanMobileDeviceHardwareEF", b =>
@@ -19119,7 +19197,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.ConfigurationItemNoteEF", null)
                         .WithMany("Attachments")
-                        .HasForeignKey("ConfigurationItemNoteEFId");
+                        .HasForeignKey("ConfigurationItemNoteId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()
@@ -19582,7 +19662,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Credentials.CredentialEF", "CredentialEF")
                         .WithMany("CredentialSnmpEFs")
-                        .HasForeignKey("CredentialEFId")
+                        .HasForeignKey("CredentialId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
@@ -19601,7 +19681,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Credentials.CredentialEF", "CredentialEF")
                         .WithMany()
-                        .HasForeignKey("CredentialEFId");
+                        .HasForeignKey("CredentialId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()
@@ -19689,7 +19771,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Dashboards.DashboardEF", null)
                         .WithMany("Widgets")
-                        .HasForeignKey("DashboardEFId");
+                        .HasForeignKey("DashboardId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Dashboards.WidgetDefinitionEF", "Definition")
                         .WithMany()
@@ -19819,9 +19903,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Dictionaries.DictionaryValueEF", b =>
                 {
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Dictionaries.DictionaryDefinitionEF", "DictionaryDefinitionEF")
-                        .WithMany("DictionaryValueEFs")
-                        .HasForeignKey("DictionaryDefinitionEFId")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Dictionaries.DictionaryDefinitionEF", "DictionaryDefinition")
+                        .WithMany("Values")
+                        .HasForeignKey("DictionaryDefinitionId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
@@ -19831,7 +19915,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.Navigation("DictionaryDefinitionEF");
+                    b.Navigation("DictionaryDefinition");
 
                     b.Navigation("DralaDex");
                 });
@@ -19839,7 +19923,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.DictionaryValueUserConditionalGroupEF", b =>
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Dictionaries.DictionaryValueEF", "DictionaryValue")
-                        .WithMany()
+                        .WithMany("EligibleUserConditionalGroups")
                         .HasForeignKey("DictionaryValueId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
@@ -20741,7 +20825,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.IssueCommentEF", null)
                         .WithMany("Attachments")
-                        .HasForeignKey("IssueCommentEFId");
+                        .HasForeignKey("IssueCommentId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
 
@@ -20807,7 +20893,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.IssueCommentEF", null)
                         .WithMany("Mentions")
-                        .HasForeignKey("IssueCommentEFId");
+                        .HasForeignKey("IssueCommentId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.PersonEF", "Person")
                         .WithMany()
@@ -21584,11 +21672,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.IssueStatusEF", null)
                         .WithMany("IssueTypeStatus")
-                        .HasForeignKey("IssueStatusEFId");
+                        .HasForeignKey("IssueStatusId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.IssueTypeEF", null)
                         .WithMany("IssueTypeStatus")
-                        .HasForeignKey("IssueTypeEFId");
+                        .HasForeignKey("IssueTypeId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
                 });
@@ -22380,31 +22472,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Navigation("DralaDex");
                 });
 
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostEF", b =>
-                {
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.AssetEF", "AssetEF")
-                        .WithMany()
-                        .HasForeignKey("AssetEFId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
-
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.ConfigurationItemEF", "ConfigurationItemEF")
-                        .WithMany()
-                        .HasForeignKey("ConfigurationItemEFId");
-
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
-                        .WithMany()
-                        .HasForeignKey("DralaDexId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
-
-                    b.Navigation("AssetEF");
-
-                    b.Navigation("ConfigurationItemEF");
-
-                    b.Navigation("DralaDex");
-                });
-
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostInterfaceConnectionEF", b =>
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
@@ -22413,15 +22480,23 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostInterfaceEF", "RemoteNetworkHostInterfaceEF")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostInterfaceEF", "NetworkHostInterface1")
                         .WithMany()
-                        .HasForeignKey("RemoteNetworkHostEFId")
+                        .HasForeignKey("NetworkHostInterface1Id")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostInterfaceEF", "NetworkHostInterface2")
+                        .WithMany()
+                        .HasForeignKey("NetworkHostInterface2Id")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
                     b.Navigation("DralaDex");
 
-                    b.Navigation("RemoteNetworkHostInterfaceEF");
+                    b.Navigation("NetworkHostInterface1");
+
+                    b.Navigation("NetworkHostInterface2");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostInterfaceEF", b =>
@@ -22436,13 +22511,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .WithMany()
                         .HasForeignKey("NetworkDefinitionEFId");
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.NetworkHostEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.NetworkHostEF", "NetworkHost")
                         .WithMany("NetworkInterfaces")
-                        .HasForeignKey("NetworkHostEFId");
-
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostEF", "NetworkHostEF")
-                        .WithMany("Interfaces")
-                        .HasForeignKey("NetworkHostEFId1")
+                        .HasForeignKey("NetworkHostId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
@@ -22450,7 +22521,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.Navigation("NetworkDefinitionEF");
 
-                    b.Navigation("NetworkHostEF");
+                    b.Navigation("NetworkHost");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.NetworkDefinitionEF", b =>
@@ -22817,7 +22888,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Permissions.PermissionEF", "Parent")
-                        .WithMany()
+                        .WithMany("Children")
                         .HasForeignKey("ParentId");
 
                     b.Navigation("DralaDex");
@@ -23121,7 +23192,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.PhysicalInventory.PhysicalInventoryTeamDefinitionEF", "PhysicalInventoryTeamDefinition")
-                        .WithMany()
+                        .WithMany("Workers")
                         .HasForeignKey("PhysicalInventoryTeamDefinitionId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
@@ -23707,7 +23778,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanArpEF", "ScanARP")
-                        .WithMany()
+                        .WithMany("ScanARPRelations")
                         .HasForeignKey("ScanARPId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Vulnerabilities.VulnerabilitiesCveRecordEF", "VulnerabilitiesCveRecord")
@@ -23896,7 +23967,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.IssueEF", null)
                         .WithMany("Tags")
-                        .HasForeignKey("IssueEFId");
+                        .HasForeignKey("IssueId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Tags.TagEF", "Tag")
                         .WithMany()
@@ -24029,7 +24102,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Translations.TranslationEF", "Translation")
-                        .WithMany("TranslationEntryEFs")
+                        .WithMany("Entries")
                         .HasForeignKey("TranslationId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
@@ -24242,7 +24315,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionEF", "UIViewDefinition")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserSettings.UIViewDefinitionEF", "UIViewDefinition")
                         .WithMany("UIViewDataFilters")
                         .HasForeignKey("UIViewDefinitionId")
                         .OnDelete(DeleteBehavior.Cascade)
@@ -24253,17 +24326,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Navigation("UIViewDefinition");
                 });
 
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionEF", b =>
-                {
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
-                        .WithMany()
-                        .HasForeignKey("DralaDexId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
-
-                    b.Navigation("DralaDex");
-                });
-
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionUserConditionalGroupEF", b =>
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
@@ -24272,23 +24334,23 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Roles.RoleEF", "Role")
-                        .WithMany()
-                        .HasForeignKey("RoleId")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserSettings.UIViewDefinitionEF", "UIViewDefinition")
+                        .WithMany("ViewDefinitionUserConditionalGroups")
+                        .HasForeignKey("UIViewDefinitionId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionEF", "UIViewDefinition")
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserConditionalGroupEF", "UserConditionalGroup")
                         .WithMany()
-                        .HasForeignKey("UIViewDefinitionId")
+                        .HasForeignKey("UserConditionalGroupId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
                     b.Navigation("DralaDex");
 
-                    b.Navigation("Role");
-
                     b.Navigation("UIViewDefinition");
+
+                    b.Navigation("UserConditionalGroup");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserGroupEF", b =>
@@ -24443,13 +24505,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
-                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserIdentityEF", null)
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserIdentityEF", "UserIdentity")
                         .WithMany("UserIdentityRole")
-                        .HasForeignKey("UserIdentityEFId");
+                        .HasForeignKey("UserIdentityId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
 
                     b.Navigation("Role");
+
+                    b.Navigation("UserIdentity");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserLoginEF", b =>
@@ -24494,6 +24560,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasForeignKey("DralaDexId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.UserSettings.UIViewDefinitionEF", null)
+                        .WithMany("UIConfigurations")
+                        .HasForeignKey("UIViewDefinitionId");
 
                     b.Navigation("DralaDex");
                 });
@@ -25526,9 +25596,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Navigation("SIMs");
                 });
 
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanFileEF", b =>
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanArpEF", b =>
                 {
-                    b.Navigation("ScanFileDetailEF");
+                    b.Navigation("ScanARPRelations");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.ScanSoftwareEF", b =>
+                {
+                    b.Navigation("ScanARP");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan.UniquePathEF", b =>
@@ -25701,7 +25776,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Dictionaries.DictionaryDefinitionEF", b =>
                 {
-                    b.Navigation("DictionaryValueEFs");
+                    b.Navigation("Values");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Dictionaries.DictionaryValueEF", b =>
+                {
+                    b.Navigation("EligibleUserConditionalGroups");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.DocumentEF", b =>
@@ -25956,11 +26036,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Navigation("Issue");
                 });
 
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Network.NetworkHostEF", b =>
-                {
-                    b.Navigation("Interfaces");
-                });
-
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.NetworkHostEF", b =>
                 {
                     b.Navigation("NetworkInterfaces");
@@ -26018,6 +26093,11 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Navigation("OrganizationalStructureRelations");
                 });
 
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Permissions.PermissionEF", b =>
+                {
+                    b.Navigation("Children");
+                });
+
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.PersonEF", b =>
                 {
                     b.Navigation("AttributeValues");
@@ -26067,6 +26147,11 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.PhysicalInventory.PhysicalInventorySheetHeaderEF", b =>
                 {
                     b.Navigation("Items");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.PhysicalInventory.PhysicalInventoryTeamDefinitionEF", b =>
+                {
+                    b.Navigation("Workers");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.ProcessingActivitiesRecordEF", b =>
@@ -26153,7 +26238,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Translations.TranslationEF", b =>
                 {
-                    b.Navigation("TranslationEntryEFs");
+                    b.Navigation("Entries");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UIItemTemplateEF", b =>
@@ -26171,11 +26256,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Navigation("ConditionDefinitions");
 
                     b.Navigation("DataAccessLevels");
-                });
-
-            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserConfiguration.UIViewDefinitionEF", b =>
-                {
-                    b.Navigation("UIViewDataFilters");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserGroupEF", b =>
@@ -26199,6 +26279,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserLoginEF", b =>
                 {
                     b.Navigation("UserIdentityLogin");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.UserSettings.UIViewDefinitionEF", b =>
+                {
+                    b.Navigation("UIConfigurations");
+
+                    b.Navigation("UIViewDataFilters");
+
+                    b.Navigation("ViewDefinitionUserConditionalGroups");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.VMOrHost.VInfrastructureElementEF", b =>

@@ -24,7 +24,7 @@ public class DictionaryDefinitionEF : SoftDeleteEntity
 	/// <summary>
 	/// Gets or sets a human-readable title for the dictionary.
 	/// </summary>
-	public String Title { get; set; }
+	public String? Title { get; set; }
 
 	/// <summary>
 	/// Gets or sets an optional descriptive text explaining what the dictionary represents.
@@ -51,5 +51,11 @@ public class DictionaryDefinitionEF : SoftDeleteEntity
 	/// <summary>
 	/// Gets or sets the collection of dictionary values associated with this dictionary.
 	/// </summary>
-	public ICollection<DictionaryValueEF> DictionaryValueEFs { get; set; } = new HashSet<DictionaryValueEF>();
+	public ICollection<DictionaryValueEF> Values { get; set; } = new HashSet<DictionaryValueEF>();
+
+	public Boolean IsTree { get; set; }
+
+	public Int32 DictionaryValueType { get; set; }
+
+	public Guid? SystemDictionaryCode { get; set; }
 }

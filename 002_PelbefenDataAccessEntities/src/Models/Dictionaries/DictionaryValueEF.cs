@@ -21,7 +21,7 @@ public class DictionaryValueEF : SoftDeleteEntity
 	/// of the parent dictionary definition.
 	/// </summary>
 	[StringLength(50)]
-	public String Identifier { get; set; }
+	public String? ExternalKey { get; set; }
 
 	/// <summary>
 	/// Gets or sets the localized display name of the dictionary value.
@@ -29,7 +29,7 @@ public class DictionaryValueEF : SoftDeleteEntity
 	/// to end users in the given culture.
 	/// </summary>
 	[StringLength(50)]
-	public String Name { get; set; }
+	public String Value { get; set; }
 
 	/// <summary>
 	/// Gets or sets an optional descriptive text providing further
@@ -45,13 +45,13 @@ public class DictionaryValueEF : SoftDeleteEntity
 	/// </summary>
 
 	[StringLength(50)]
-	public String CultureCode { get; set; }
+	public String? CultureCode { get; set; }
 
 	/// <summary>
 	/// Gets or sets the ordering position of the value within its parent dictionary.
 	/// Used to control the presentation order when multiple entries exist.
 	/// </summary>
-	public Int32 SortOrder { get; set; }
+	public Int32 OrderIndex { get; set; }
 
 	/// <summary>
 	/// The identifier of the dictionary definition this value belongs to.
@@ -61,5 +61,17 @@ public class DictionaryValueEF : SoftDeleteEntity
 	/// <summary>
 	/// Gets or sets the associated dictionary definition to which this value belongs.
 	/// </summary>
-	public DictionaryDefinitionEF DictionaryDefinitionEF { get; set; }
+	public DictionaryDefinitionEF DictionaryDefinition { get; set; }
+
+	public String? FullPathValue { get; set; }
+
+	public String? ExternalName { get; set; }
+
+	public Guid? ParentId { get; set; }
+
+	public Boolean HiddenForSelection { get; set; }
+
+	public Guid? SystemValueCode { get; set; }
+
+	public ICollection<DictionaryValueUserConditionalGroupEF> EligibleUserConditionalGroups { get; set; } = new HashSet<DictionaryValueUserConditionalGroupEF>();
 }

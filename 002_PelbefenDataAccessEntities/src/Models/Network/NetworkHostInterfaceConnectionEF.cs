@@ -4,7 +4,7 @@ namespace Pelbefen.DataAccess.Entities.Models.Network;
 public class NetworkHostInterfaceConnectionEF : BasicEntity
 {
 	/// Foreign key to the remote host interface.
-	public Guid RemoteNetworkHostEFId { get; set; }
+	public Guid NetworkHostInterface2Id { get; set; }
 
 	/// Number of observed occurrences (mapped to SQL "Count").
 	public Int64? Count { get; set; }
@@ -13,7 +13,11 @@ public class NetworkHostInterfaceConnectionEF : BasicEntity
 	public DateTime LastConnection { get; set; }
 
 	/// The remote interface EF entity.
-	public NetworkHostInterfaceEF? RemoteNetworkHostInterfaceEF { get; set; }
+	public NetworkHostInterfaceEF? NetworkHostInterface2 { get; set; }
+
+	public Guid NetworkHostInterface1Id { get; set; }
+
+	public NetworkHostInterfaceEF? NetworkHostInterface1 { get; set; }
 
 	/// Host interfaces linked to this connection.
 	public ICollection<NetworkHostInterfaceEF> HostInterfaces { get; set; }

@@ -22,7 +22,17 @@ public class NetworkHostInterfaceEF : BasicEntity
 	public NetworkDefinitionEF? NetworkDefinitionEF { get; set; }
 
 	/// Host of the interface.
-	public NetworkHostEF NetworkHostEF { get; set; }
+	public NetworkHostEF NetworkHost { get; set; }
+
+	public Guid NetworkHostId { get; set; }
+
+	[StringLength(255)]
+	public String? InterfaceName { get; set; }
+
+	[StringLength(255)]
+	public String? Description { get; set; }
+
+	public Int32? Mtu { get; set; }
 
 	/// Status of the interface.
 	public EnumNetworkHostInterfaceStatus NetworkInterfaceStatus { get; set; }

@@ -38,4 +38,12 @@ public class PermissionEF : SoftDeleteEntity
 	public Guid? ParentId { get; set; }
 
 	public PermissionEF? Parent { get; set; }
+
+	public Int32 Code { get; set; }
+
+	public String? Name { get; set; }
+
+	public String? Description { get; set; }
+
+	public ICollection<PermissionEF> Children { get; set; } = new List<PermissionEF>();
 }

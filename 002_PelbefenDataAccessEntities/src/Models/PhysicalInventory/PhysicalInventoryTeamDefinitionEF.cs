@@ -6,4 +6,6 @@ namespace Pelbefen.DataAccess.Entities.Models.PhysicalInventory;
 public class PhysicalInventoryTeamDefinitionEF : HorizonEntityBase
 {
     public String Name { get; set; }
+
+    public ICollection<PhysicalInventoryTeamWorkerEF> Workers { get; set; } = new List<PhysicalInventoryTeamWorkerEF>();
 }

@@ -20,4 +20,6 @@ public class RolePermissionEF : SoftDeleteEntity
 
 	/// The associated permission entity.
 	public PermissionEF Permission { get; set; }
+
+	public Int32 PermissionType { get; set; }
 }

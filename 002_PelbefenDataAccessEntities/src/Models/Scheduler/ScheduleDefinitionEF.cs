@@ -11,9 +11,9 @@ public class ScheduleDefinitionEF : SoftDeleteEntity
 	/// UTC start of the validity range. Null means no lower bound.
 	public DateTime? ValidityFrom { get; set; }
 
-	/// Title of the scheduled event.
+	/// Name of the scheduled event.
 	[StringLength(50)]
-	public String? Title { get; set; }
+	public String? Name { get; set; }
 
 	/// Optional description of the event.
 	public String? Description { get; set; }

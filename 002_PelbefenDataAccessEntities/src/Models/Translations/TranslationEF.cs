@@ -12,7 +12,7 @@ namespace Pelbefen.DataAccess.Entities.Models.Translations;
 /// The intended flow is that UI code renders based on the current language context, not on the
 /// parent entity directly. Framework consumers should use the localization service/helper to
 /// obtain the current translation <see cref="Type"/>, <see cref="TemplateIdentifier"/>, and
-/// <see cref="PlaceholderSupport"/>, then resolve the matching entry by <see cref="TranslationEntryEF.Language"/>
+/// <see cref="PlaceholderSupport"/>, then resolve the matching entry by <see cref="TranslationEntryEF.LanguageCode"/>
 /// and check the matching entry's <see cref="TranslationEntryEF.XhtmlIdentifierResolutionSetting"/>
 /// when resolving enum-backed XHTML values.
 /// </remarks>
@@ -58,5 +58,9 @@ public class TranslationEF : SoftDeleteEntity
 	/// choose the entry that matches the active language context, and then inspect that entry's
 	/// <see cref="TranslationEntryEF.XhtmlIdentifierResolutionSetting"/>.
 	/// </remarks>
-	public ICollection<TranslationEntryEF> TranslationEntryEFs { get; set; } = null!;
+	public ICollection<TranslationEntryEF> Entries { get; set; } = null!;
+
+	public String Key { get; set; }
+
+	public Boolean IsSystem { get; set; }
 }

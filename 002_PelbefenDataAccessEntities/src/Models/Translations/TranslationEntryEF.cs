@@ -8,7 +8,7 @@ namespace Pelbefen.DataAccess.Entities.Models.Translations;
 /// <remarks>
 /// This entity is a data-access model only. It should stay focused on persistence concerns and
 /// identifier resolution. It intentionally does not choose UI labels directly. Instead, services,
-/// Blazor components, and other framework-level consumers should resolve <see cref="Name"/> through
+/// Blazor components, and other framework-level consumers should resolve <see cref="Text"/> through
 /// the localization pipeline that matches the current language context.
 /// </remarks>
 public class TranslationEntryEF : SoftDeleteEntity
@@ -21,15 +21,15 @@ public class TranslationEntryEF : SoftDeleteEntity
 	/// for the entry's current language context, for example a navigation menu label or a
 	/// system UI element title.
 	/// </remarks>
-	public required String Name { get; set; }
+	public required String Text { get; set; }
 
 	/// <summary>
 	/// Gets or sets the ISO 639-1 code of the translation language.
 	/// </summary>
 	/// <remarks>
-	/// This property is <c>required</c> and identifies the language represented by <see cref="Name"/>.
+	/// This property is <c>required</c> and identifies the language represented by <see cref="Text"/>.
 	/// </remarks>
-	public required LanguageCode Language { get; set; }
+	public required LanguageCode LanguageCode { get; set; }
 
 	/// <summary>
 	/// Gets or sets the resolution mode used for XHTML-based model properties related to this entry.

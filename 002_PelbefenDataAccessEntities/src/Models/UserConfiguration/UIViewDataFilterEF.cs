@@ -1,4 +1,5 @@
 using System.ComponentModel.DataAnnotations;
+using Pelbefen.DataAccess.Entities.Models.UserSettings;
 namespace Pelbefen.DataAccess.Entities.Models.UserConfiguration;
 
 /// Database entity representing a data filter for a specific UI view configuration.
@@ -6,15 +7,15 @@ public class UIViewDataFilterEF : BasicEntity
 {
 	/// Gets or sets the name of the data filter.
 	[StringLength(50)]
-	public String Name { get; set; }
+	public String Key { get; set; }
 
 	/// Operator used in the data filter (e.g., AND, OR).
 	[StringLength(4)]
-	public String Operator { get; set; }
+	public String? Operator { get; set; }
 
 	/// LINQ syntax used for filtering data.
 	[StringLength(100)]
-	public String Linq { get; set; }
+	public String? Linq { get; set; }
 
 	/// LINQ parameters for the data filter.
 	[StringLength(100)]
@@ -32,4 +33,6 @@ public class UIViewDataFilterEF : BasicEntity
 
 	/// Gets or sets the navigation property to the UI view definition this filter is applied to.
 	public UIViewDefinitionEF UIViewDefinition { get; set; }
+
+	public String? Value { get; set; }
 }

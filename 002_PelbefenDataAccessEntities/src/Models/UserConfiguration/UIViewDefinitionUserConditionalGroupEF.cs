@@ -1,4 +1,5 @@
 using Pelbefen.DataAccess.Entities.Models.Roles;
+using Pelbefen.DataAccess.Entities.Models.UserSettings;
 
 namespace Pelbefen.DataAccess.Entities.Models.UserConfiguration;
 
@@ -19,10 +20,10 @@ public class UIViewDefinitionUserConditionalGroupEF : SoftDeleteEntity
 	public UIViewDefinitionEF UIViewDefinition { get; set; }
 
 	/// <summary>
-	/// The identifier of the <see cref="RoleEF"/> that all users in this conditional group must belong to for the UI view to be applicable.
+	/// The identifier of the <see cref="UserConditionalGroupEF"/> whose users the UI view applies to.
 	/// </summary>
-	public Guid RoleId { get; set; }
+	public Guid UserConditionalGroupId { get; set; }
 
-	/// Navigation property to the associated RoleEF.
-	public RoleEF Role { get; set; }
+	/// Navigation property to the associated UserConditionalGroupEF.
+	public UserConditionalGroupEF UserConditionalGroup { get; set; }
 }

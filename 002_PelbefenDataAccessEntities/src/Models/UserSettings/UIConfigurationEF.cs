@@ -23,7 +23,7 @@ public class UIConfigurationEF : SoftDeleteEntity
 	public Boolean Hidden { get; set; }
 
 	[StringLength(50)]
-	public String Name { get; set; }  // Name of the UI configuration
+	public String Key { get; set; }  // Name of the UI configuration
 
 	/// <summary>
 	/// The text is capped at 5000 characters, and the attribute ties its content to
@@ -39,4 +39,6 @@ public class UIConfigurationEF : SoftDeleteEntity
 	/// </summary>
 	public Guid? UIViewDefinitionId { get; set; }
 	public Guid? UserIdentityId { get; set; }
+
+	public String? Value { get; set; }
 }

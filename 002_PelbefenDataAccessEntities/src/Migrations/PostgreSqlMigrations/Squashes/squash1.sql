@@ -184,10 +184,13 @@ CREATE TABLE "DataSeeding" (
 CREATE TABLE "DictionaryDefinition" (
     "Id" uuid NOT NULL,
     "Name" text NOT NULL,
-    "Title" text NOT NULL,
+    "Title" text,
     "Description" character varying(500),
     "Source" character varying(100),
     "SourceType" integer NOT NULL,
+    "IsTree" boolean NOT NULL,
+    "DictionaryValueType" integer NOT NULL,
+    "SystemDictionaryCode" uuid,
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
     "RemovedById" uuid,
@@ -377,14 +380,6 @@ CREATE TABLE "MobileDeviceLocation" (
     CONSTRAINT "PK_MobileDeviceLocation" PRIMARY KEY ("Id")
 );
 
-CREATE TABLE "MobileDeviceNotification" (
-    "Id" uuid NOT NULL,
-    "NotificationType" integer NOT NULL,
-    "NotificationDate" timestamp without time zone NOT NULL,
-    "DralaDexId" uuid NOT NULL,
-    CONSTRAINT "PK_MobileDeviceNotification" PRIMARY KEY ("Id")
-);
-
 CREATE TABLE "MobileDevicePolicy" (
     "Id" uuid NOT NULL,
     "Name" text NOT NULL,
@@ -448,6 +443,9 @@ CREATE TABLE "Permission" (
     "Intent" integer NOT NULL,
     "Scope" integer NOT NULL,
     "ParentId" uuid,
+    "Code" integer NOT NULL,
+    "Name" text,
+    "Description" text,
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
     "RemovedById" uuid,
@@ -556,7 +554,7 @@ CREATE TABLE "ScheduleDefinition" (
     "Id" uuid NOT NULL,
     "ValidityTo" timestamp without time zone,
     "ValidityFrom" timestamp without time zone,
-    "Title" character varying(50),
+    "Name" character varying(50),
     "Description" text,
     "UiLink" character varying(50),
     "WorkingHoursRemainingAtTrigger" bigint,
@@ -654,32 +652,12 @@ CREATE TABLE "Translations" (
     "TemplateIdentifier" uuid NOT NULL,
     "Type" integer NOT NULL,
     "PlaceholderSupport" integer NOT NULL,
+    "Key" text NOT NULL,
+    "IsSystem" boolean NOT NULL,
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
     "RemovedById" uuid,
     CONSTRAINT "PK_Translations" PRIMARY KEY ("Id")
-);
-
-CREATE TABLE "UIConfiguration" (
-    "Id" uuid NOT NULL,
-    "Dynamic" boolean,
-    "Filter" boolean NOT NULL,
-    "Group" boolean NOT NULL,
-    "Height" integer,
-    "Sticky" boolean,
-    "Sort" boolean NOT NULL,
-    "Virtual" boolean,
-    "Width" integer,
-    "Index" integer NOT NULL,
-    "Hidden" boolean NOT NULL,
-    "Name" character varying(50) NOT NULL,
-    "LocalizationSettings" character varying(5000),
-    "UIViewDefinitionId" uuid,
-    "UserIdentityId" uuid,
-    "DralaDexId" uuid NOT NULL,
-    "RemovedDate" timestamp without time zone,
-    "RemovedById" uuid,
-    CONSTRAINT "PK_UIConfiguration" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "UIItemTemplates" (
@@ -703,38 +681,42 @@ CREATE TABLE "UIViewDefinition" (
     "DefaultFilter" character varying(255),
     "ExternalDefaultFilter" character varying(255),
     "LinqParameters" character varying(255),
+    "ViewCode" text,
+    "DefaultCode" uuid,
+    "UserIdentityId" uuid,
+    "IsPredefined" boolean NOT NULL,
+    "IsUser" boolean NOT NULL,
+    "IsAgent" boolean NOT NULL,
+    "ViewType" integer NOT NULL,
+    "IsDefault" boolean NOT NULL,
+    "IsUserDefined" boolean NOT NULL,
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
     "RemovedById" uuid,
     CONSTRAINT "PK_UIViewDefinition" PRIMARY KEY ("Id")
 );
 
-CREATE TABLE "UIViewDefinitionEF" (
-    "Id" uuid NOT NULL,
-    "Name" character varying(50) NOT NULL,
-    "Title" character varying(255) NOT NULL,
-    "Description" character varying(255),
-    "DralaDexId" uuid NOT NULL,
-    "RemovedDate" timestamp without time zone,
-    "RemovedById" uuid,
-    CONSTRAINT "PK_UIViewDefinitionEF" PRIMARY KEY ("Id")
-);
-
 CREATE TABLE "UniqueARP" (
     "Id" uuid NOT NULL,
     "ARPHardwareType" integer NOT NULL,
-    "IpAddress" text NOT NULL,
-    "MacAddress" text NOT NULL,
+    "IpAddress" text,
+    "MacAddress" text,
     "CriticalityLevel" integer NOT NULL,
     "IsTruncated" boolean NOT NULL,
+    "ARPName" text,
+    "VulnerabilityMaxScore" double precision NOT NULL,
+    "VulnerabilityCount" integer NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_UniqueARP" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "UniqueMobileDeviceApp" (
     "Id" uuid NOT NULL,
-    "AppName" text NOT NULL,
-    "AppVersion" character varying(50) NOT NULL,
+    "Name" text NOT NULL,
+    "AppVersion" character varying(50),
+    "PackageName" text,
+    "IsSystem" boolean NOT NULL,
+    "IconId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_UniqueMobileDeviceApp" PRIMARY KEY ("Id")
 );
@@ -742,9 +724,10 @@ CREATE TABLE "UniqueMobileDeviceApp" (
 CREATE TABLE "UniquePath" (
     "Id" uuid NOT NULL,
     "UniqueFileDetailsVersion" integer NOT NULL,
-    "Company" character varying(50) NOT NULL,
-    "Description" character varying(50) NOT NULL,
-    "FileName" character varying(50) NOT NULL,
+    "Company" character varying(50),
+    "Description" character varying(50),
+    "FileName" character varying(50),
+    "Path" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_UniquePath" PRIMARY KEY ("Id")
 );
@@ -906,7 +889,6 @@ CREATE TABLE "CredentialSNMP" (
     "AuthPassword" character varying(50),
     "AuthProtocol" character varying(50),
     "CredentialId" uuid NOT NULL,
-    "CredentialEFId" uuid NOT NULL,
     "Description" character varying(50) NOT NULL,
     "EncryptPassword" character varying(50),
     "EncryptProtocol" character varying(50),
@@ -924,7 +906,6 @@ CREATE TABLE "CredentialSNMP" (
 CREATE TABLE "CredentialWindows" (
     "Id" uuid NOT NULL,
     "CredentialId" uuid NOT NULL,
-    "CredentialEFId" uuid,
     "Description" character varying(50),
     "DefaultLogin" boolean NOT NULL,
     "Domain" character varying(50),
@@ -938,13 +919,17 @@ CREATE TABLE "CredentialWindows" (
 
 CREATE TABLE "DictionaryValue" (
     "Id" uuid NOT NULL,
-    "Identifier" character varying(50) NOT NULL,
-    "Name" character varying(50) NOT NULL,
+    "ExternalKey" character varying(50),
+    "Value" character varying(50) NOT NULL,
     "Description" character varying(50),
-    "CultureCode" character varying(50) NOT NULL,
-    "SortOrder" integer NOT NULL,
+    "CultureCode" character varying(50),
+    "OrderIndex" integer NOT NULL,
     "DictionaryDefinitionId" uuid NOT NULL,
-    "DictionaryDefinitionEFId" uuid NOT NULL,
+    "FullPathValue" text,
+    "ExternalName" text,
+    "ParentId" uuid,
+    "HiddenForSelection" boolean NOT NULL,
+    "SystemValueCode" uuid,
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
     "RemovedById" uuid,
@@ -954,6 +939,7 @@ CREATE TABLE "DictionaryValue" (
 CREATE TABLE "RolePermission" (
     "RoleId" uuid NOT NULL,
     "PermissionId" uuid NOT NULL,
+    "PermissionType" integer NOT NULL,
     "Id" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
@@ -1247,8 +1233,8 @@ CREATE TABLE "SLADefinition" (
 
 CREATE TABLE "TranslationEntry" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Language" integer NOT NULL,
+    "Text" text NOT NULL,
+    "LanguageCode" integer NOT NULL,
     "XhtmlIdentifierResolutionSetting" integer NOT NULL,
     "TranslationId" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
@@ -1278,6 +1264,29 @@ CREATE TABLE "WorklogTypes" (
     CONSTRAINT "PK_WorklogTypes" PRIMARY KEY ("Id")
 );
 
+CREATE TABLE "UIConfiguration" (
+    "Id" uuid NOT NULL,
+    "Dynamic" boolean,
+    "Filter" boolean NOT NULL,
+    "Group" boolean NOT NULL,
+    "Height" integer,
+    "Sticky" boolean,
+    "Sort" boolean NOT NULL,
+    "Virtual" boolean,
+    "Width" integer,
+    "Index" integer NOT NULL,
+    "Hidden" boolean NOT NULL,
+    "Key" character varying(50) NOT NULL,
+    "LocalizationSettings" character varying(5000),
+    "UIViewDefinitionId" uuid,
+    "UserIdentityId" uuid,
+    "Value" text,
+    "DralaDexId" uuid NOT NULL,
+    "RemovedDate" timestamp without time zone,
+    "RemovedById" uuid,
+    CONSTRAINT "PK_UIConfiguration" PRIMARY KEY ("Id")
+);
+
 CREATE TABLE "UIItemTemplateUIViewDefinitions" (
     "Id" uuid NOT NULL,
     "UIItemTemplateId" uuid NOT NULL,
@@ -1288,15 +1297,33 @@ CREATE TABLE "UIItemTemplateUIViewDefinitions" (
 
 CREATE TABLE "UIViewDataFilter" (
     "Id" uuid NOT NULL,
-    "Name" character varying(50) NOT NULL,
-    "Operator" character varying(4) NOT NULL,
-    "Linq" character varying(100) NOT NULL,
+    "Key" character varying(50) NOT NULL,
+    "Operator" character varying(4),
+    "Linq" character varying(100),
     "LinqParameters" character varying(100),
     "Include" boolean NOT NULL,
     "UIViewDefinitionId" uuid NOT NULL,
     "UserIdentityId" uuid,
+    "Value" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_UIViewDataFilter" PRIMARY KEY ("Id")
+);
+
+CREATE TABLE "UniqueFile" (
+    "Id" uuid NOT NULL,
+    "Size" bigint,
+    "Hash" character varying(32),
+    "Identifier" text,
+    "Sha256" character varying(64),
+    "IsExecutable" boolean NOT NULL,
+    "IsDriver" boolean NOT NULL,
+    "SoftwareType" integer NOT NULL,
+    "UniquePathEFId" uuid,
+    "IsInvalid" boolean NOT NULL,
+    "FileName" text,
+    "FileExtension" text,
+    "DralaDexId" uuid NOT NULL,
+    CONSTRAINT "PK_UniqueFile" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "UIViewDefinitionUserConditionalGroups" (
@@ -1304,44 +1331,11 @@ CREATE TABLE "UIViewDefinitionUserConditionalGroups" (
     "IsDefault" boolean NOT NULL,
     "IsSelected" boolean NOT NULL,
     "UIViewDefinitionId" uuid NOT NULL,
-    "RoleId" uuid NOT NULL,
+    "UserConditionalGroupId" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
     "RemovedById" uuid,
     CONSTRAINT "PK_UIViewDefinitionUserConditionalGroups" PRIMARY KEY ("Id")
-);
-
-CREATE TABLE "ScanARP" (
-    "Id" uuid NOT NULL,
-    "IpAddress" text NOT NULL,
-    "MacAddress" text NOT NULL,
-    "UniqueArpEFId" uuid NOT NULL,
-    "DralaDexId" uuid NOT NULL,
-    CONSTRAINT "PK_ScanARP" PRIMARY KEY ("Id")
-);
-
-CREATE TABLE "ScanMobileDeviceApp" (
-    "Id" uuid NOT NULL,
-    "UniqueMobileDeviceAppEFId" integer,
-    "UniqueMobileDeviceAppEFId1" uuid,
-    "ConductedScanEFId" uuid,
-    "DralaDexId" uuid NOT NULL,
-    CONSTRAINT "PK_ScanMobileDeviceApp" PRIMARY KEY ("Id")
-);
-
-CREATE TABLE "UniqueFile" (
-    "Id" uuid NOT NULL,
-    "Size" bigint,
-    "Hash" character varying(32),
-    "Identifier" text NOT NULL,
-    "Sha256" character varying(64),
-    "IsExecutable" boolean NOT NULL,
-    "IsDriver" boolean NOT NULL,
-    "SoftwareType" integer NOT NULL,
-    "UniquePathEFId" uuid,
-    "IsInvalid" boolean NOT NULL,
-    "DralaDexId" uuid NOT NULL,
-    CONSTRAINT "PK_UniqueFile" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "UserConditionalDataAccessGroup" (
@@ -1485,8 +1479,6 @@ CREATE TABLE "IssueTypeStatus" (
     "Id" uuid NOT NULL,
     "IssueTypeId" uuid NOT NULL,
     "IssueStatusId" uuid NOT NULL,
-    "IssueStatusEFId" uuid,
-    "IssueTypeEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_IssueTypeStatus" PRIMARY KEY ("Id")
 );
@@ -1498,17 +1490,6 @@ CREATE TABLE "IssuePriorityMatrix" (
     "IssuePriorityId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_IssuePriorityMatrix" PRIMARY KEY ("Id")
-);
-
-CREATE TABLE "ScanFile" (
-    "Id" uuid NOT NULL,
-    "Hash" text,
-    "RemoteFileId" text NOT NULL,
-    "FilePath" text NOT NULL,
-    "UniqueFileEFId" integer,
-    "UniqueFileEFId1" uuid NOT NULL,
-    "DralaDexId" uuid NOT NULL,
-    CONSTRAINT "PK_ScanFile" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "UserConditionalDataAccessLevel" (
@@ -1546,26 +1527,10 @@ CREATE TABLE "NetworkScanLog" (
     CONSTRAINT "PK_NetworkScanLog" PRIMARY KEY ("Id")
 );
 
-CREATE TABLE "ScanFileDetail" (
-    "Id" uuid NOT NULL,
-    "Company" text NOT NULL,
-    "CriticalityLevel" integer NOT NULL,
-    "Description" text NOT NULL,
-    "ScanFileEFId" uuid NOT NULL,
-    "ExtraFileDetailsVersion" integer NOT NULL,
-    "FileName" text NOT NULL,
-    "UniqueFileEFId" uuid NOT NULL,
-    "DralaDexId" uuid NOT NULL,
-    CONSTRAINT "PK_ScanFileDetail" PRIMARY KEY ("Id")
-);
-
-CREATE TABLE "ScanSoftware" (
-    "Id" uuid NOT NULL,
-    "ScanFileDetailEFId" uuid,
-    "UniqueFileEFId" integer NOT NULL,
-    "UniqueFileEFId1" uuid NOT NULL,
-    "DralaDexId" uuid NOT NULL,
-    CONSTRAINT "PK_ScanSoftware" PRIMARY KEY ("Id")
+CREATE TABLE "NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF" (
+    "ConnectionsId" uuid NOT NULL,
+    "HostInterfacesId" uuid NOT NULL,
+    CONSTRAINT "PK_NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF" PRIMARY KEY ("ConnectionsId", "HostInterfacesId")
 );
 
 CREATE TABLE "Agent" (
@@ -1665,6 +1630,15 @@ CREATE TABLE "MobileDeviceDataTransfer" (
     CONSTRAINT "PK_MobileDeviceDataTransfer" PRIMARY KEY ("Id")
 );
 
+CREATE TABLE "MobileDeviceNotification" (
+    "Id" uuid NOT NULL,
+    "NotificationType" integer NOT NULL,
+    "NotificationDate" timestamp without time zone NOT NULL,
+    "AgentId" uuid NOT NULL,
+    "DralaDexId" uuid NOT NULL,
+    CONSTRAINT "PK_MobileDeviceNotification" PRIMARY KEY ("Id")
+);
+
 CREATE TABLE "MobileDevicePolicyRelation" (
     "Id" uuid NOT NULL,
     "AgentId" uuid NOT NULL,
@@ -1719,7 +1693,6 @@ CREATE TABLE "ScanWindowsBios" (
     "ScanWindowsId" uuid NOT NULL,
     "Manufacturer" text NOT NULL,
     "SMBIOSBIOSVersion" text NOT NULL,
-    "ScanHardwareEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsBios" PRIMARY KEY ("Id")
 );
@@ -1740,7 +1713,6 @@ CREATE TABLE "ScanWindowsDiskDrive" (
     "Partitions" bigint NOT NULL,
     "SerialNumber" text NOT NULL,
     "Size" numeric(20,0) NOT NULL,
-    "ScanHardwareEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsDiskDrive" PRIMARY KEY ("Id")
 );
@@ -1806,7 +1778,6 @@ CREATE TABLE "ScanWindowsMotherboard" (
     "Manufacturer" text NOT NULL,
     "Product" text NOT NULL,
     "SerialNumber" text NOT NULL,
-    "ScanHardwareEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsMotherboard" PRIMARY KEY ("Id")
 );
@@ -1819,7 +1790,6 @@ CREATE TABLE "ScanWindowsNetworkAdapter" (
     "Caption" text NOT NULL,
     "Status" text NOT NULL,
     "ScanWindowsId" uuid NOT NULL,
-    "ScanHardwareEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsNetworkAdapter" PRIMARY KEY ("Id")
 );
@@ -1832,7 +1802,6 @@ CREATE TABLE "ScanWindowsOperatingSystem" (
     "Caption" text NOT NULL,
     "Status" text NOT NULL,
     "ScanWindowsId" uuid NOT NULL,
-    "ScanHardwareEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsOperatingSystem" PRIMARY KEY ("Id")
 );
@@ -1857,7 +1826,6 @@ CREATE TABLE "ScanWindowsPhysicalMemory" (
     "SerialNumber" text NOT NULL,
     "Speed" bigint NOT NULL,
     "Tag" text NOT NULL,
-    "ScanHardwareEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsPhysicalMemory" PRIMARY KEY ("Id")
 );
@@ -1876,7 +1844,6 @@ CREATE TABLE "ScanWindowsProcessor" (
     "NumberOfLogicalProcessors" bigint NOT NULL,
     "L2CacheSize" bigint NOT NULL,
     "L3CacheSize" bigint NOT NULL,
-    "ScanHardwareEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsProcessor" PRIMARY KEY ("Id")
 );
@@ -1925,7 +1892,6 @@ CREATE TABLE "ScanWindowsVideoController" (
     "DriverVersion" text NOT NULL,
     "VideoModeDescription" text NOT NULL,
     "VideoProcessor" text NOT NULL,
-    "ScanHardwareEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsVideoController" PRIMARY KEY ("Id")
 );
@@ -2396,28 +2362,6 @@ CREATE TABLE "ConfigurationItemSchedule" (
     CONSTRAINT "PK_ConfigurationItemSchedule" PRIMARY KEY ("Id")
 );
 
-CREATE TABLE "NetworkHostEF" (
-    "Id" uuid NOT NULL,
-    "MacAddress" character varying(17) NOT NULL,
-    "AssetEFId" uuid NOT NULL,
-    "MacManufacturer" text,
-    "SysDescr" text,
-    "NetworkStatus" integer NOT NULL,
-    "ConfigurationItemEFId" uuid,
-    "ShouldMonitorHost" boolean NOT NULL,
-    "NextHostScan" timestamp without time zone NOT NULL,
-    "ShouldScanHost" boolean NOT NULL,
-    "LastHostScan" timestamp without time zone,
-    "DralaDexId" uuid NOT NULL,
-    CONSTRAINT "PK_NetworkHostEF" PRIMARY KEY ("Id")
-);
-
-CREATE TABLE "NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF" (
-    "ConnectionsId" uuid NOT NULL,
-    "HostInterfacesId" uuid NOT NULL,
-    CONSTRAINT "PK_NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF" PRIMARY KEY ("ConnectionsId", "HostInterfacesId")
-);
-
 CREATE TABLE "ConfigurationItemDiagrams" (
     "Id" uuid NOT NULL,
     "Name" text NOT NULL,
@@ -2455,7 +2399,6 @@ CREATE TABLE "ConfigurationItemNoteAttachments" (
     "ConfigurationItemNoteId" uuid NOT NULL,
     "FileResourceId" uuid NOT NULL,
     "ContentAttachment" boolean NOT NULL,
-    "ConfigurationItemNoteEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ConfigurationItemNoteAttachments" PRIMARY KEY ("Id")
 );
@@ -2774,7 +2717,6 @@ CREATE TABLE "DashboardWidget" (
     "Y" integer NOT NULL,
     "Width" integer NOT NULL,
     "Height" integer NOT NULL,
-    "DashboardEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_DashboardWidget" PRIMARY KEY ("Id")
 );
@@ -3551,7 +3493,6 @@ CREATE TABLE "UserConcreteGroup" (
 CREATE TABLE "UserIdentityRole" (
     "RoleId" uuid NOT NULL,
     "UserIdentityId" uuid NOT NULL,
-    "UserIdentityEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_UserIdentityRole" PRIMARY KEY ("UserIdentityId", "RoleId")
 );
@@ -4100,7 +4041,6 @@ CREATE TABLE "IssueTags" (
     "Id" uuid NOT NULL,
     "IssueId" uuid NOT NULL,
     "TagId" uuid NOT NULL,
-    "IssueEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_IssueTags" PRIMARY KEY ("Id")
 );
@@ -4270,7 +4210,6 @@ CREATE TABLE "IssueCommentAttachments" (
     "IssueCommentId" uuid NOT NULL,
     "FileResourceId" uuid NOT NULL,
     "ContentAttachment" boolean NOT NULL,
-    "IssueCommentEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_IssueCommentAttachments" PRIMARY KEY ("Id")
 );
@@ -4280,7 +4219,6 @@ CREATE TABLE "IssueCommentMentions" (
     "IssueCommentId" uuid NOT NULL,
     "PersonId" uuid NOT NULL,
     "CreatedDate" timestamp without time zone NOT NULL,
-    "IssueCommentEFId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_IssueCommentMentions" PRIMARY KEY ("Id")
 );
@@ -4724,6 +4662,68 @@ CREATE TABLE "ScheduledRuleQueue" (
     CONSTRAINT "PK_ScheduledRuleQueue" PRIMARY KEY ("Id")
 );
 
+CREATE TABLE "ScanARP" (
+    "Id" uuid NOT NULL,
+    "IpAddress" text,
+    "MacAddress" text,
+    "UniqueARPId" uuid NOT NULL,
+    "ScanSoftwareId" uuid NOT NULL,
+    "InstallationDate" timestamp without time zone,
+    "Version" text,
+    "UserProfile" text,
+    "DralaDexId" uuid NOT NULL,
+    CONSTRAINT "PK_ScanARP" PRIMARY KEY ("Id")
+);
+
+CREATE TABLE "ScanFile" (
+    "Id" uuid NOT NULL,
+    "ScanFileDetailEFId" uuid,
+    "Hash" text,
+    "RemoteFileId" text,
+    "FilePath" text,
+    "UniqueFileEFId" uuid,
+    "AgentId" uuid NOT NULL,
+    "ScanDate" timestamp without time zone NOT NULL,
+    "DralaDexId" uuid NOT NULL,
+    CONSTRAINT "PK_ScanFile" PRIMARY KEY ("Id")
+);
+
+CREATE TABLE "ScanFileDetail" (
+    "Id" uuid NOT NULL,
+    "Company" text,
+    "CriticalityLevel" integer NOT NULL,
+    "Description" text,
+    "ScanFileId" uuid NOT NULL,
+    "ExtraFileDetailsVersion" integer NOT NULL,
+    "FileName" text,
+    "UniqueFileId" uuid,
+    "UniquePathId" uuid,
+    "DralaDexId" uuid NOT NULL,
+    CONSTRAINT "PK_ScanFileDetail" PRIMARY KEY ("Id")
+);
+
+CREATE TABLE "ScanSoftware" (
+    "Id" uuid NOT NULL,
+    "ScanFileDetailEFId" uuid,
+    "UniqueFileEFId" uuid,
+    "AgentId" uuid NOT NULL,
+    "ScanDate" timestamp without time zone,
+    "ScanFileId" uuid,
+    "DralaDexId" uuid NOT NULL,
+    CONSTRAINT "PK_ScanSoftware" PRIMARY KEY ("Id")
+);
+
+CREATE TABLE "ScanMobileDeviceApp" (
+    "Id" uuid NOT NULL,
+    "UniqueMobileDeviceAppId" uuid NOT NULL,
+    "ConductedScanEFId" uuid,
+    "ScanSoftwareId" uuid,
+    "Version" text,
+    "IsEnabled" boolean NOT NULL,
+    "DralaDexId" uuid NOT NULL,
+    CONSTRAINT "PK_ScanMobileDeviceApp" PRIMARY KEY ("Id")
+);
+
 CREATE TABLE dir.directory_service_workstations (
 
 );
@@ -5093,7 +5093,7 @@ CREATE INDEX "IX_ConfigurationItemHistory_ModifiedById" ON "ConfigurationItemHis
 
 CREATE INDEX "IX_ConfigurationItemHistory_RemovedById" ON "ConfigurationItemHistory" ("RemovedById");
 
-CREATE INDEX "IX_ConfigurationItemNoteAttachments_ConfigurationItemNoteEFId" ON "ConfigurationItemNoteAttachments" ("ConfigurationItemNoteEFId");
+CREATE INDEX "IX_ConfigurationItemNoteAttachments_ConfigurationItemNoteId" ON "ConfigurationItemNoteAttachments" ("ConfigurationItemNoteId");
 
 CREATE INDEX "IX_ConfigurationItemNoteAttachments_DralaDexId" ON "ConfigurationItemNoteAttachments" ("DralaDexId");
 
@@ -5235,11 +5235,11 @@ CREATE INDEX "IX_CostCenterRelation_FileAttachmentId" ON "CostCenterRelation" ("
 
 CREATE INDEX "IX_Credential_DralaDexId" ON "Credential" ("DralaDexId");
 
-CREATE INDEX "IX_CredentialSNMP_CredentialEFId" ON "CredentialSNMP" ("CredentialEFId");
+CREATE INDEX "IX_CredentialSNMP_CredentialId" ON "CredentialSNMP" ("CredentialId");
 
 CREATE INDEX "IX_CredentialSNMP_DralaDexId" ON "CredentialSNMP" ("DralaDexId");
 
-CREATE INDEX "IX_CredentialWindows_CredentialEFId" ON "CredentialWindows" ("CredentialEFId");
+CREATE INDEX "IX_CredentialWindows_CredentialId" ON "CredentialWindows" ("CredentialId");
 
 CREATE INDEX "IX_CredentialWindows_DralaDexId" ON "CredentialWindows" ("DralaDexId");
 
@@ -5279,7 +5279,7 @@ CREATE INDEX "IX_DashboardUserConditionalGroups_DralaDexId" ON "DashboardUserCon
 
 CREATE INDEX "IX_DashboardUserConditionalGroups_UserConditionalGroupId" ON "DashboardUserConditionalGroups" ("UserConditionalGroupId");
 
-CREATE INDEX "IX_DashboardWidget_DashboardEFId" ON "DashboardWidget" ("DashboardEFId");
+CREATE INDEX "IX_DashboardWidget_DashboardId" ON "DashboardWidget" ("DashboardId");
 
 CREATE INDEX "IX_DashboardWidget_DefinitionId" ON "DashboardWidget" ("DefinitionId");
 
@@ -5305,7 +5305,7 @@ CREATE INDEX "IX_DeputyManager_ManagerId" ON "DeputyManager" ("ManagerId");
 
 CREATE INDEX "IX_DictionaryDefinition_DralaDexId" ON "DictionaryDefinition" ("DralaDexId");
 
-CREATE INDEX "IX_DictionaryValue_DictionaryDefinitionEFId" ON "DictionaryValue" ("DictionaryDefinitionEFId");
+CREATE INDEX "IX_DictionaryValue_DictionaryDefinitionId" ON "DictionaryValue" ("DictionaryDefinitionId");
 
 CREATE INDEX "IX_DictionaryValue_DralaDexId" ON "DictionaryValue" ("DralaDexId");
 
@@ -5631,11 +5631,11 @@ CREATE INDEX "IX_IssueCommentAttachments_DralaDexId" ON "IssueCommentAttachments
 
 CREATE INDEX "IX_IssueCommentAttachments_FileResourceId" ON "IssueCommentAttachments" ("FileResourceId");
 
-CREATE INDEX "IX_IssueCommentAttachments_IssueCommentEFId" ON "IssueCommentAttachments" ("IssueCommentEFId");
+CREATE INDEX "IX_IssueCommentAttachments_IssueCommentId" ON "IssueCommentAttachments" ("IssueCommentId");
 
 CREATE INDEX "IX_IssueCommentMentions_DralaDexId" ON "IssueCommentMentions" ("DralaDexId");
 
-CREATE INDEX "IX_IssueCommentMentions_IssueCommentEFId" ON "IssueCommentMentions" ("IssueCommentEFId");
+CREATE INDEX "IX_IssueCommentMentions_IssueCommentId" ON "IssueCommentMentions" ("IssueCommentId");
 
 CREATE INDEX "IX_IssueCommentMentions_PersonId" ON "IssueCommentMentions" ("PersonId");
 
@@ -5795,7 +5795,7 @@ CREATE INDEX "IX_IssueStatusAggregationTime_IssueStatusId" ON "IssueStatusAggreg
 
 CREATE INDEX "IX_IssueTags_DralaDexId" ON "IssueTags" ("DralaDexId");
 
-CREATE INDEX "IX_IssueTags_IssueEFId" ON "IssueTags" ("IssueEFId");
+CREATE INDEX "IX_IssueTags_IssueId" ON "IssueTags" ("IssueId");
 
 CREATE INDEX "IX_IssueTags_TagId" ON "IssueTags" ("TagId");
 
@@ -5809,9 +5809,9 @@ CREATE INDEX "IX_IssueType_NameId" ON "IssueType" ("NameId");
 
 CREATE INDEX "IX_IssueTypeStatus_DralaDexId" ON "IssueTypeStatus" ("DralaDexId");
 
-CREATE INDEX "IX_IssueTypeStatus_IssueStatusEFId" ON "IssueTypeStatus" ("IssueStatusEFId");
+CREATE INDEX "IX_IssueTypeStatus_IssueStatusId" ON "IssueTypeStatus" ("IssueStatusId");
 
-CREATE INDEX "IX_IssueTypeStatus_IssueTypeEFId" ON "IssueTypeStatus" ("IssueTypeEFId");
+CREATE INDEX "IX_IssueTypeStatus_IssueTypeId" ON "IssueTypeStatus" ("IssueTypeId");
 
 CREATE INDEX "IX_IssueUrgency_DralaDexId" ON "IssueUrgency" ("DralaDexId");
 
@@ -6035,6 +6035,8 @@ CREATE INDEX "IX_MobileDeviceDataTransfer_UniqueMobileDeviceAppId" ON "MobileDev
 
 CREATE INDEX "IX_MobileDeviceLocation_DralaDexId" ON "MobileDeviceLocation" ("DralaDexId");
 
+CREATE INDEX "IX_MobileDeviceNotification_AgentId" ON "MobileDeviceNotification" ("AgentId");
+
 CREATE INDEX "IX_MobileDeviceNotification_DralaDexId" ON "MobileDeviceNotification" ("DralaDexId");
 
 CREATE INDEX "IX_MobileDevicePolicy_DralaDexId" ON "MobileDevicePolicy" ("DralaDexId");
@@ -6066,12 +6068,6 @@ CREATE INDEX "IX_NetworkDefinition_CredentialWindowsId" ON "NetworkDefinition" (
 CREATE INDEX "IX_NetworkDefinition_DralaDexId" ON "NetworkDefinition" ("DralaDexId");
 
 CREATE INDEX "IX_NetworkHost_DralaDexId" ON "NetworkHost" ("DralaDexId");
-
-CREATE INDEX "IX_NetworkHostEF_AssetEFId" ON "NetworkHostEF" ("AssetEFId");
-
-CREATE INDEX "IX_NetworkHostEF_ConfigurationItemEFId" ON "NetworkHostEF" ("ConfigurationItemEFId");
-
-CREATE INDEX "IX_NetworkHostEF_DralaDexId" ON "NetworkHostEF" ("DralaDexId");
 
 CREATE INDEX "IX_NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF_Host~" ON "NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF" ("HostInterfacesId");
 
@@ -6369,17 +6365,23 @@ CREATE INDEX "IX_RuleEventRelation_RuleId" ON "RuleEventRelation" ("RuleId");
 
 CREATE INDEX "IX_ScanARP_DralaDexId" ON "ScanARP" ("DralaDexId");
 
-CREATE INDEX "IX_ScanARP_UniqueArpEFId" ON "ScanARP" ("UniqueArpEFId");
+CREATE INDEX "IX_ScanARP_ScanSoftwareId" ON "ScanARP" ("ScanSoftwareId");
+
+CREATE INDEX "IX_ScanARP_UniqueARPId" ON "ScanARP" ("UniqueARPId");
 
 CREATE INDEX "IX_ScanFile_DralaDexId" ON "ScanFile" ("DralaDexId");
 
-CREATE INDEX "IX_ScanFile_UniqueFileEFId1" ON "ScanFile" ("UniqueFileEFId1");
+CREATE INDEX "IX_ScanFile_ScanFileDetailEFId" ON "ScanFile" ("ScanFileDetailEFId");
+
+CREATE INDEX "IX_ScanFile_UniqueFileEFId" ON "ScanFile" ("UniqueFileEFId");
 
 CREATE INDEX "IX_ScanFileDetail_DralaDexId" ON "ScanFileDetail" ("DralaDexId");
 
-CREATE UNIQUE INDEX "IX_ScanFileDetail_ScanFileEFId" ON "ScanFileDetail" ("ScanFileEFId");
+CREATE INDEX "IX_ScanFileDetail_ScanFileId" ON "ScanFileDetail" ("ScanFileId");
 
-CREATE INDEX "IX_ScanFileDetail_UniqueFileEFId" ON "ScanFileDetail" ("UniqueFileEFId");
+CREATE INDEX "IX_ScanFileDetail_UniqueFileId" ON "ScanFileDetail" ("UniqueFileId");
+
+CREATE INDEX "IX_ScanFileDetail_UniquePathId" ON "ScanFileDetail" ("UniquePathId");
 
 CREATE INDEX "IX_ScanHardware_AgentId" ON "ScanHardware" ("AgentId");
 
@@ -6391,7 +6393,9 @@ CREATE INDEX "IX_ScanMobileDeviceApp_ConductedScanEFId" ON "ScanMobileDeviceApp"
 
 CREATE INDEX "IX_ScanMobileDeviceApp_DralaDexId" ON "ScanMobileDeviceApp" ("DralaDexId");
 
-CREATE INDEX "IX_ScanMobileDeviceApp_UniqueMobileDeviceAppEFId1" ON "ScanMobileDeviceApp" ("UniqueMobileDeviceAppEFId1");
+CREATE INDEX "IX_ScanMobileDeviceApp_ScanSoftwareId" ON "ScanMobileDeviceApp" ("ScanSoftwareId");
+
+CREATE INDEX "IX_ScanMobileDeviceApp_UniqueMobileDeviceAppId" ON "ScanMobileDeviceApp" ("UniqueMobileDeviceAppId");
 
 CREATE INDEX "IX_ScanMobileDeviceHardware_DralaDexId" ON "ScanMobileDeviceHardware" ("DralaDexId");
 
@@ -6405,19 +6409,23 @@ CREATE INDEX "IX_ScanMobileDeviceSIM_DralaDexId" ON "ScanMobileDeviceSIM" ("Dral
 
 CREATE INDEX "IX_ScanMobileDeviceSIM_ScanMobileDeviceHardwareSIMId" ON "ScanMobileDeviceSIM" ("ScanMobileDeviceHardwareSIMId");
 
+CREATE INDEX "IX_ScanSoftware_AgentId" ON "ScanSoftware" ("AgentId");
+
 CREATE INDEX "IX_ScanSoftware_DralaDexId" ON "ScanSoftware" ("DralaDexId");
 
 CREATE INDEX "IX_ScanSoftware_ScanFileDetailEFId" ON "ScanSoftware" ("ScanFileDetailEFId");
 
-CREATE INDEX "IX_ScanSoftware_UniqueFileEFId1" ON "ScanSoftware" ("UniqueFileEFId1");
+CREATE INDEX "IX_ScanSoftware_ScanFileId" ON "ScanSoftware" ("ScanFileId");
+
+CREATE INDEX "IX_ScanSoftware_UniqueFileEFId" ON "ScanSoftware" ("UniqueFileEFId");
 
 CREATE INDEX "IX_ScanWindowsBios_DralaDexId" ON "ScanWindowsBios" ("DralaDexId");
 
-CREATE INDEX "IX_ScanWindowsBios_ScanHardwareEFId" ON "ScanWindowsBios" ("ScanHardwareEFId");
+CREATE INDEX "IX_ScanWindowsBios_ScanWindowsId" ON "ScanWindowsBios" ("ScanWindowsId");
 
 CREATE INDEX "IX_ScanWindowsDiskDrive_DralaDexId" ON "ScanWindowsDiskDrive" ("DralaDexId");
 
-CREATE INDEX "IX_ScanWindowsDiskDrive_ScanHardwareEFId" ON "ScanWindowsDiskDrive" ("ScanHardwareEFId");
+CREATE INDEX "IX_ScanWindowsDiskDrive_ScanWindowsId" ON "ScanWindowsDiskDrive" ("ScanWindowsId");
 
 CREATE INDEX "IX_ScanWindowsMonitor_DralaDexId" ON "ScanWindowsMonitor" ("DralaDexId");
 
@@ -6425,23 +6433,23 @@ CREATE INDEX "IX_ScanWindowsMonitor_ScanWindowsId" ON "ScanWindowsMonitor" ("Sca
 
 CREATE INDEX "IX_ScanWindowsMotherboard_DralaDexId" ON "ScanWindowsMotherboard" ("DralaDexId");
 
-CREATE INDEX "IX_ScanWindowsMotherboard_ScanHardwareEFId" ON "ScanWindowsMotherboard" ("ScanHardwareEFId");
+CREATE INDEX "IX_ScanWindowsMotherboard_ScanWindowsId" ON "ScanWindowsMotherboard" ("ScanWindowsId");
 
 CREATE INDEX "IX_ScanWindowsNetworkAdapter_DralaDexId" ON "ScanWindowsNetworkAdapter" ("DralaDexId");
 
-CREATE INDEX "IX_ScanWindowsNetworkAdapter_ScanHardwareEFId" ON "ScanWindowsNetworkAdapter" ("ScanHardwareEFId");
+CREATE INDEX "IX_ScanWindowsNetworkAdapter_ScanWindowsId" ON "ScanWindowsNetworkAdapter" ("ScanWindowsId");
 
 CREATE INDEX "IX_ScanWindowsOperatingSystem_DralaDexId" ON "ScanWindowsOperatingSystem" ("DralaDexId");
 
-CREATE INDEX "IX_ScanWindowsOperatingSystem_ScanHardwareEFId" ON "ScanWindowsOperatingSystem" ("ScanHardwareEFId");
+CREATE INDEX "IX_ScanWindowsOperatingSystem_ScanWindowsId" ON "ScanWindowsOperatingSystem" ("ScanWindowsId");
 
 CREATE INDEX "IX_ScanWindowsPhysicalMemory_DralaDexId" ON "ScanWindowsPhysicalMemory" ("DralaDexId");
 
-CREATE INDEX "IX_ScanWindowsPhysicalMemory_ScanHardwareEFId" ON "ScanWindowsPhysicalMemory" ("ScanHardwareEFId");
+CREATE INDEX "IX_ScanWindowsPhysicalMemory_ScanWindowsId" ON "ScanWindowsPhysicalMemory" ("ScanWindowsId");
 
 CREATE INDEX "IX_ScanWindowsProcessor_DralaDexId" ON "ScanWindowsProcessor" ("DralaDexId");
 
-CREATE INDEX "IX_ScanWindowsProcessor_ScanHardwareEFId" ON "ScanWindowsProcessor" ("ScanHardwareEFId");
+CREATE INDEX "IX_ScanWindowsProcessor_ScanWindowsId" ON "ScanWindowsProcessor" ("ScanWindowsId");
 
 CREATE INDEX "IX_ScanWindowsUserAccount_DralaDexId" ON "ScanWindowsUserAccount" ("DralaDexId");
 
@@ -6449,7 +6457,7 @@ CREATE INDEX "IX_ScanWindowsUserAccount_ScanWindowsId" ON "ScanWindowsUserAccoun
 
 CREATE INDEX "IX_ScanWindowsVideoController_DralaDexId" ON "ScanWindowsVideoController" ("DralaDexId");
 
-CREATE INDEX "IX_ScanWindowsVideoController_ScanHardwareEFId" ON "ScanWindowsVideoController" ("ScanHardwareEFId");
+CREATE INDEX "IX_ScanWindowsVideoController_ScanWindowsId" ON "ScanWindowsVideoController" ("ScanWindowsId");
 
 CREATE INDEX "IX_ScheduleDefinition_DralaDexId" ON "ScheduleDefinition" ("DralaDexId");
 
@@ -6519,6 +6527,8 @@ CREATE INDEX "IX_Translations_DralaDexId" ON "Translations" ("DralaDexId");
 
 CREATE INDEX "IX_UIConfiguration_DralaDexId" ON "UIConfiguration" ("DralaDexId");
 
+CREATE INDEX "IX_UIConfiguration_UIViewDefinitionId" ON "UIConfiguration" ("UIViewDefinitionId");
+
 CREATE INDEX "IX_UIItemTemplates_DralaDexId" ON "UIItemTemplates" ("DralaDexId");
 
 CREATE INDEX "IX_UIItemTemplateUIViewDefinitions_DralaDexId" ON "UIItemTemplateUIViewDefinitions" ("DralaDexId");
@@ -6533,13 +6543,11 @@ CREATE INDEX "IX_UIViewDataFilter_UIViewDefinitionId" ON "UIViewDataFilter" ("UI
 
 CREATE INDEX "IX_UIViewDefinition_DralaDexId" ON "UIViewDefinition" ("DralaDexId");
 
-CREATE INDEX "IX_UIViewDefinitionEF_DralaDexId" ON "UIViewDefinitionEF" ("DralaDexId");
-
 CREATE INDEX "IX_UIViewDefinitionUserConditionalGroups_DralaDexId" ON "UIViewDefinitionUserConditionalGroups" ("DralaDexId");
 
-CREATE INDEX "IX_UIViewDefinitionUserConditionalGroups_RoleId" ON "UIViewDefinitionUserConditionalGroups" ("RoleId");
-
 CREATE INDEX "IX_UIViewDefinitionUserConditionalGroups_UIViewDefinitionId" ON "UIViewDefinitionUserConditionalGroups" ("UIViewDefinitionId");
+
+CREATE INDEX "IX_UIViewDefinitionUserConditionalGroups_UserConditionalGroupId" ON "UIViewDefinitionUserConditionalGroups" ("UserConditionalGroupId");
 
 CREATE INDEX "IX_UniqueARP_DralaDexId" ON "UniqueARP" ("DralaDexId");
 
@@ -6628,8 +6636,6 @@ CREATE INDEX "IX_UserIdentityLogin_UserLoginId" ON "UserIdentityLogin" ("UserLog
 CREATE INDEX "IX_UserIdentityRole_DralaDexId" ON "UserIdentityRole" ("DralaDexId");
 
 CREATE INDEX "IX_UserIdentityRole_RoleId" ON "UserIdentityRole" ("RoleId");
-
-CREATE INDEX "IX_UserIdentityRole_UserIdentityEFId" ON "UserIdentityRole" ("UserIdentityEFId");
 
 CREATE INDEX "IX_UserLogin_DefaultUserIdentityId" ON "UserLogin" ("DefaultUserIdentityId");
 
@@ -6945,8 +6951,6 @@ ALTER TABLE "MobileDeviceConnectivity" ADD CONSTRAINT "FK_MobileDeviceConnectivi
 
 ALTER TABLE "MobileDeviceLocation" ADD CONSTRAINT "FK_MobileDeviceLocation_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "MobileDeviceNotification" ADD CONSTRAINT "FK_MobileDeviceNotification_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
 ALTER TABLE "MobileDevicePolicy" ADD CONSTRAINT "FK_MobileDevicePolicy_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "MobileDeviceProfile" ADD CONSTRAINT "FK_MobileDeviceProfile_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
@@ -6991,13 +6995,9 @@ ALTER TABLE "TaskTemplateDefinition" ADD CONSTRAINT "FK_TaskTemplateDefinition_D
 
 ALTER TABLE "Translations" ADD CONSTRAINT "FK_Translations_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "UIConfiguration" ADD CONSTRAINT "FK_UIConfiguration_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
 ALTER TABLE "UIItemTemplates" ADD CONSTRAINT "FK_UIItemTemplates_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "UIViewDefinition" ADD CONSTRAINT "FK_UIViewDefinition_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "UIViewDefinitionEF" ADD CONSTRAINT "FK_UIViewDefinitionEF_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "UniqueARP" ADD CONSTRAINT "FK_UniqueARP_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
@@ -7041,15 +7041,15 @@ ALTER TABLE "Configuration" ADD CONSTRAINT "FK_Configuration_ConfigurationGroup_
 
 ALTER TABLE "Configuration" ADD CONSTRAINT "FK_Configuration_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "CredentialSNMP" ADD CONSTRAINT "FK_CredentialSNMP_Credential_CredentialEFId" FOREIGN KEY ("CredentialEFId") REFERENCES "Credential" ("Id") ON DELETE CASCADE;
+ALTER TABLE "CredentialSNMP" ADD CONSTRAINT "FK_CredentialSNMP_Credential_CredentialId" FOREIGN KEY ("CredentialId") REFERENCES "Credential" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "CredentialSNMP" ADD CONSTRAINT "FK_CredentialSNMP_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "CredentialWindows" ADD CONSTRAINT "FK_CredentialWindows_Credential_CredentialEFId" FOREIGN KEY ("CredentialEFId") REFERENCES "Credential" ("Id");
+ALTER TABLE "CredentialWindows" ADD CONSTRAINT "FK_CredentialWindows_Credential_CredentialId" FOREIGN KEY ("CredentialId") REFERENCES "Credential" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "CredentialWindows" ADD CONSTRAINT "FK_CredentialWindows_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "DictionaryValue" ADD CONSTRAINT "FK_DictionaryValue_DictionaryDefinition_DictionaryDefinitionEF~" FOREIGN KEY ("DictionaryDefinitionEFId") REFERENCES "DictionaryDefinition" ("Id") ON DELETE CASCADE;
+ALTER TABLE "DictionaryValue" ADD CONSTRAINT "FK_DictionaryValue_DictionaryDefinition_DictionaryDefinitionId" FOREIGN KEY ("DictionaryDefinitionId") REFERENCES "DictionaryDefinition" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "DictionaryValue" ADD CONSTRAINT "FK_DictionaryValue_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
@@ -7187,6 +7187,10 @@ ALTER TABLE "WorklogTypes" ADD CONSTRAINT "FK_WorklogTypes_Translations_NameId" 
 
 ALTER TABLE "WorklogTypes" ADD CONSTRAINT "FK_WorklogTypes_WorklogTypes_ParentId" FOREIGN KEY ("ParentId") REFERENCES "WorklogTypes" ("Id");
 
+ALTER TABLE "UIConfiguration" ADD CONSTRAINT "FK_UIConfiguration_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "UIConfiguration" ADD CONSTRAINT "FK_UIConfiguration_UIViewDefinition_UIViewDefinitionId" FOREIGN KEY ("UIViewDefinitionId") REFERENCES "UIViewDefinition" ("Id");
+
 ALTER TABLE "UIItemTemplateUIViewDefinitions" ADD CONSTRAINT "FK_UIItemTemplateUIViewDefinitions_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "UIItemTemplateUIViewDefinitions" ADD CONSTRAINT "FK_UIItemTemplateUIViewDefinitions_UIItemTemplates_UIItemTempl~" FOREIGN KEY ("UIItemTemplateId") REFERENCES "UIItemTemplates" ("Id") ON DELETE CASCADE;
@@ -7195,25 +7199,17 @@ ALTER TABLE "UIItemTemplateUIViewDefinitions" ADD CONSTRAINT "FK_UIItemTemplateU
 
 ALTER TABLE "UIViewDataFilter" ADD CONSTRAINT "FK_UIViewDataFilter_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "UIViewDataFilter" ADD CONSTRAINT "FK_UIViewDataFilter_UIViewDefinitionEF_UIViewDefinitionId" FOREIGN KEY ("UIViewDefinitionId") REFERENCES "UIViewDefinitionEF" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "UIViewDefinitionUserConditionalGroups" ADD CONSTRAINT "FK_UIViewDefinitionUserConditionalGroups_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "UIViewDefinitionUserConditionalGroups" ADD CONSTRAINT "FK_UIViewDefinitionUserConditionalGroups_Role_RoleId" FOREIGN KEY ("RoleId") REFERENCES "Role" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "UIViewDefinitionUserConditionalGroups" ADD CONSTRAINT "FK_UIViewDefinitionUserConditionalGroups_UIViewDefinitionEF_UI~" FOREIGN KEY ("UIViewDefinitionId") REFERENCES "UIViewDefinitionEF" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "ScanARP" ADD CONSTRAINT "FK_ScanARP_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "ScanARP" ADD CONSTRAINT "FK_ScanARP_UniqueARP_UniqueArpEFId" FOREIGN KEY ("UniqueArpEFId") REFERENCES "UniqueARP" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "ScanMobileDeviceApp" ADD CONSTRAINT "FK_ScanMobileDeviceApp_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "ScanMobileDeviceApp" ADD CONSTRAINT "FK_ScanMobileDeviceApp_UniqueMobileDeviceApp_UniqueMobileDevic~" FOREIGN KEY ("UniqueMobileDeviceAppEFId1") REFERENCES "UniqueMobileDeviceApp" ("Id");
+ALTER TABLE "UIViewDataFilter" ADD CONSTRAINT "FK_UIViewDataFilter_UIViewDefinition_UIViewDefinitionId" FOREIGN KEY ("UIViewDefinitionId") REFERENCES "UIViewDefinition" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "UniqueFile" ADD CONSTRAINT "FK_UniqueFile_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "UniqueFile" ADD CONSTRAINT "FK_UniqueFile_UniquePath_UniquePathEFId" FOREIGN KEY ("UniquePathEFId") REFERENCES "UniquePath" ("Id");
+
+ALTER TABLE "UIViewDefinitionUserConditionalGroups" ADD CONSTRAINT "FK_UIViewDefinitionUserConditionalGroups_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "UIViewDefinitionUserConditionalGroups" ADD CONSTRAINT "FK_UIViewDefinitionUserConditionalGroups_UIViewDefinition_UIVi~" FOREIGN KEY ("UIViewDefinitionId") REFERENCES "UIViewDefinition" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "UIViewDefinitionUserConditionalGroups" ADD CONSTRAINT "FK_UIViewDefinitionUserConditionalGroups_UserConditionalGroup_~" FOREIGN KEY ("UserConditionalGroupId") REFERENCES "UserConditionalGroup" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "UserConditionalDataAccessGroup" ADD CONSTRAINT "FK_UserConditionalDataAccessGroup_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
@@ -7271,9 +7267,9 @@ ALTER TABLE "AgentTaskScheduled" ADD CONSTRAINT "FK_AgentTaskScheduled_DralaDex_
 
 ALTER TABLE "IssueTypeStatus" ADD CONSTRAINT "FK_IssueTypeStatus_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "IssueTypeStatus" ADD CONSTRAINT "FK_IssueTypeStatus_IssueStatus_IssueStatusEFId" FOREIGN KEY ("IssueStatusEFId") REFERENCES "IssueStatus" ("Id");
+ALTER TABLE "IssueTypeStatus" ADD CONSTRAINT "FK_IssueTypeStatus_IssueStatus_IssueStatusId" FOREIGN KEY ("IssueStatusId") REFERENCES "IssueStatus" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "IssueTypeStatus" ADD CONSTRAINT "FK_IssueTypeStatus_IssueType_IssueTypeEFId" FOREIGN KEY ("IssueTypeEFId") REFERENCES "IssueType" ("Id");
+ALTER TABLE "IssueTypeStatus" ADD CONSTRAINT "FK_IssueTypeStatus_IssueType_IssueTypeId" FOREIGN KEY ("IssueTypeId") REFERENCES "IssueType" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "IssuePriorityMatrix" ADD CONSTRAINT "FK_IssuePriorityMatrix_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
@@ -7282,10 +7278,6 @@ ALTER TABLE "IssuePriorityMatrix" ADD CONSTRAINT "FK_IssuePriorityMatrix_IssueIm
 ALTER TABLE "IssuePriorityMatrix" ADD CONSTRAINT "FK_IssuePriorityMatrix_IssuePriority_IssuePriorityId" FOREIGN KEY ("IssuePriorityId") REFERENCES "IssuePriority" ("Id");
 
 ALTER TABLE "IssuePriorityMatrix" ADD CONSTRAINT "FK_IssuePriorityMatrix_IssueUrgency_IssueUrgencyId" FOREIGN KEY ("IssueUrgencyId") REFERENCES "IssueUrgency" ("Id");
-
-ALTER TABLE "ScanFile" ADD CONSTRAINT "FK_ScanFile_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "ScanFile" ADD CONSTRAINT "FK_ScanFile_UniqueFile_UniqueFileEFId1" FOREIGN KEY ("UniqueFileEFId1") REFERENCES "UniqueFile" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "UserConditionalDataAccessLevel" ADD CONSTRAINT "FK_UserConditionalDataAccessLevel_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
@@ -7303,18 +7295,6 @@ ALTER TABLE "NetworkScanLog" ADD CONSTRAINT "FK_NetworkScanLog_DralaDex_DralaDex
 
 ALTER TABLE "NetworkScanLog" ADD CONSTRAINT "FK_NetworkScanLog_NetworkDefinition_NetworkDefinitionId" FOREIGN KEY ("NetworkDefinitionId") REFERENCES "NetworkDefinition" ("Id");
 
-ALTER TABLE "ScanFileDetail" ADD CONSTRAINT "FK_ScanFileDetail_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "ScanFileDetail" ADD CONSTRAINT "FK_ScanFileDetail_ScanFile_ScanFileEFId" FOREIGN KEY ("ScanFileEFId") REFERENCES "ScanFile" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "ScanFileDetail" ADD CONSTRAINT "FK_ScanFileDetail_UniqueFile_UniqueFileEFId" FOREIGN KEY ("UniqueFileEFId") REFERENCES "UniqueFile" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "ScanSoftware" ADD CONSTRAINT "FK_ScanSoftware_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "ScanSoftware" ADD CONSTRAINT "FK_ScanSoftware_ScanFileDetail_ScanFileDetailEFId" FOREIGN KEY ("ScanFileDetailEFId") REFERENCES "ScanFileDetail" ("Id");
-
-ALTER TABLE "ScanSoftware" ADD CONSTRAINT "FK_ScanSoftware_UniqueFile_UniqueFileEFId1" FOREIGN KEY ("UniqueFileEFId1") REFERENCES "UniqueFile" ("Id") ON DELETE CASCADE;
-
 ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_AgentType_AgentTypeId" FOREIGN KEY ("AgentTypeId") REFERENCES "AgentType" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_ConfigurationGroup_ConfigurationGroupId" FOREIGN KEY ("ConfigurationGroupId") REFERENCES "ConfigurationGroup" ("Id");
@@ -7327,8 +7307,6 @@ ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_MobileDeviceConnectivity_MobileDevi
 
 ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_MobileDeviceLocation_LastMobileDeviceLocationId" FOREIGN KEY ("LastMobileDeviceLocationId") REFERENCES "MobileDeviceLocation" ("Id");
 
-ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_ScanSoftware_LastScanSoftwareId" FOREIGN KEY ("LastScanSoftwareId") REFERENCES "ScanSoftware" ("Id");
-
 ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_OrganizationalStructure_OrganizationalStructureId" FOREIGN KEY ("OrganizationalStructureId") REFERENCES "OrganizationalStructure" ("Id");
 
 ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_Person_UsedById" FOREIGN KEY ("UsedById") REFERENCES "Person" ("Id");
@@ -7336,6 +7314,8 @@ ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_Person_UsedById" FOREIGN KEY ("Used
 ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_ScanHardware_LastScanHardwareId" FOREIGN KEY ("LastScanHardwareId") REFERENCES "ScanHardware" ("Id");
 
 ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_ScanMobileDeviceHardwareSIM_LastScanMobileDeviceHardw~" FOREIGN KEY ("LastScanMobileDeviceHardwareSIMId") REFERENCES "ScanMobileDeviceHardwareSIM" ("Id");
+
+ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_ScanSoftware_LastScanSoftwareId" FOREIGN KEY ("LastScanSoftwareId") REFERENCES "ScanSoftware" ("Id");
 
 ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_UserIdentity_RemovedById" FOREIGN KEY ("RemovedById") REFERENCES "UserIdentity" ("Id");
 
@@ -7350,6 +7330,10 @@ ALTER TABLE "MobileDeviceDataTransfer" ADD CONSTRAINT "FK_MobileDeviceDataTransf
 ALTER TABLE "MobileDeviceDataTransfer" ADD CONSTRAINT "FK_MobileDeviceDataTransfer_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "MobileDeviceDataTransfer" ADD CONSTRAINT "FK_MobileDeviceDataTransfer_UniqueMobileDeviceApp_UniqueMobile~" FOREIGN KEY ("UniqueMobileDeviceAppId") REFERENCES "UniqueMobileDeviceApp" ("Id");
+
+ALTER TABLE "MobileDeviceNotification" ADD CONSTRAINT "FK_MobileDeviceNotification_Agent_AgentId" FOREIGN KEY ("AgentId") REFERENCES "Agent" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "MobileDeviceNotification" ADD CONSTRAINT "FK_MobileDeviceNotification_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "MobileDevicePolicyRelation" ADD CONSTRAINT "FK_MobileDevicePolicyRelation_Agent_AgentId" FOREIGN KEY ("AgentId") REFERENCES "Agent" ("Id") ON DELETE CASCADE;
 
@@ -7379,11 +7363,11 @@ ALTER TABLE "ScanMobileDeviceHardware" ADD CONSTRAINT "FK_ScanMobileDeviceHardwa
 
 ALTER TABLE "ScanWindowsBios" ADD CONSTRAINT "FK_ScanWindowsBios_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "ScanWindowsBios" ADD CONSTRAINT "FK_ScanWindowsBios_ScanHardware_ScanHardwareEFId" FOREIGN KEY ("ScanHardwareEFId") REFERENCES "ScanHardware" ("Id");
+ALTER TABLE "ScanWindowsBios" ADD CONSTRAINT "FK_ScanWindowsBios_ScanHardware_ScanWindowsId" FOREIGN KEY ("ScanWindowsId") REFERENCES "ScanHardware" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "ScanWindowsDiskDrive" ADD CONSTRAINT "FK_ScanWindowsDiskDrive_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "ScanWindowsDiskDrive" ADD CONSTRAINT "FK_ScanWindowsDiskDrive_ScanHardware_ScanHardwareEFId" FOREIGN KEY ("ScanHardwareEFId") REFERENCES "ScanHardware" ("Id");
+ALTER TABLE "ScanWindowsDiskDrive" ADD CONSTRAINT "FK_ScanWindowsDiskDrive_ScanHardware_ScanWindowsId" FOREIGN KEY ("ScanWindowsId") REFERENCES "ScanHardware" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "ScanWindowsMonitor" ADD CONSTRAINT "FK_ScanWindowsMonitor_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
@@ -7391,23 +7375,23 @@ ALTER TABLE "ScanWindowsMonitor" ADD CONSTRAINT "FK_ScanWindowsMonitor_ScanHardw
 
 ALTER TABLE "ScanWindowsMotherboard" ADD CONSTRAINT "FK_ScanWindowsMotherboard_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "ScanWindowsMotherboard" ADD CONSTRAINT "FK_ScanWindowsMotherboard_ScanHardware_ScanHardwareEFId" FOREIGN KEY ("ScanHardwareEFId") REFERENCES "ScanHardware" ("Id");
+ALTER TABLE "ScanWindowsMotherboard" ADD CONSTRAINT "FK_ScanWindowsMotherboard_ScanHardware_ScanWindowsId" FOREIGN KEY ("ScanWindowsId") REFERENCES "ScanHardware" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "ScanWindowsNetworkAdapter" ADD CONSTRAINT "FK_ScanWindowsNetworkAdapter_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "ScanWindowsNetworkAdapter" ADD CONSTRAINT "FK_ScanWindowsNetworkAdapter_ScanHardware_ScanHardwareEFId" FOREIGN KEY ("ScanHardwareEFId") REFERENCES "ScanHardware" ("Id");
+ALTER TABLE "ScanWindowsNetworkAdapter" ADD CONSTRAINT "FK_ScanWindowsNetworkAdapter_ScanHardware_ScanWindowsId" FOREIGN KEY ("ScanWindowsId") REFERENCES "ScanHardware" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "ScanWindowsOperatingSystem" ADD CONSTRAINT "FK_ScanWindowsOperatingSystem_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "ScanWindowsOperatingSystem" ADD CONSTRAINT "FK_ScanWindowsOperatingSystem_ScanHardware_ScanHardwareEFId" FOREIGN KEY ("ScanHardwareEFId") REFERENCES "ScanHardware" ("Id");
+ALTER TABLE "ScanWindowsOperatingSystem" ADD CONSTRAINT "FK_ScanWindowsOperatingSystem_ScanHardware_ScanWindowsId" FOREIGN KEY ("ScanWindowsId") REFERENCES "ScanHardware" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "ScanWindowsPhysicalMemory" ADD CONSTRAINT "FK_ScanWindowsPhysicalMemory_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "ScanWindowsPhysicalMemory" ADD CONSTRAINT "FK_ScanWindowsPhysicalMemory_ScanHardware_ScanHardwareEFId" FOREIGN KEY ("ScanHardwareEFId") REFERENCES "ScanHardware" ("Id");
+ALTER TABLE "ScanWindowsPhysicalMemory" ADD CONSTRAINT "FK_ScanWindowsPhysicalMemory_ScanHardware_ScanWindowsId" FOREIGN KEY ("ScanWindowsId") REFERENCES "ScanHardware" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "ScanWindowsProcessor" ADD CONSTRAINT "FK_ScanWindowsProcessor_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "ScanWindowsProcessor" ADD CONSTRAINT "FK_ScanWindowsProcessor_ScanHardware_ScanHardwareEFId" FOREIGN KEY ("ScanHardwareEFId") REFERENCES "ScanHardware" ("Id");
+ALTER TABLE "ScanWindowsProcessor" ADD CONSTRAINT "FK_ScanWindowsProcessor_ScanHardware_ScanWindowsId" FOREIGN KEY ("ScanWindowsId") REFERENCES "ScanHardware" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "ScanWindowsUserAccount" ADD CONSTRAINT "FK_ScanWindowsUserAccount_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
@@ -7415,7 +7399,7 @@ ALTER TABLE "ScanWindowsUserAccount" ADD CONSTRAINT "FK_ScanWindowsUserAccount_S
 
 ALTER TABLE "ScanWindowsVideoController" ADD CONSTRAINT "FK_ScanWindowsVideoController_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "ScanWindowsVideoController" ADD CONSTRAINT "FK_ScanWindowsVideoController_ScanHardware_ScanHardwareEFId" FOREIGN KEY ("ScanHardwareEFId") REFERENCES "ScanHardware" ("Id");
+ALTER TABLE "ScanWindowsVideoController" ADD CONSTRAINT "FK_ScanWindowsVideoController_ScanHardware_ScanWindowsId" FOREIGN KEY ("ScanWindowsId") REFERENCES "ScanHardware" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "ScanMobileDeviceSIM" ADD CONSTRAINT "FK_ScanMobileDeviceSIM_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
@@ -7683,12 +7667,6 @@ ALTER TABLE "ConfigurationItemSchedule" ADD CONSTRAINT "FK_ConfigurationItemSche
 
 ALTER TABLE "ConfigurationItemSchedule" ADD CONSTRAINT "FK_ConfigurationItemSchedule_ScheduleDefinition_ScheduleDefini~" FOREIGN KEY ("ScheduleDefinitionId") REFERENCES "ScheduleDefinition" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "NetworkHostEF" ADD CONSTRAINT "FK_NetworkHostEF_Asset_AssetEFId" FOREIGN KEY ("AssetEFId") REFERENCES "Asset" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "NetworkHostEF" ADD CONSTRAINT "FK_NetworkHostEF_ConfigurationItem_ConfigurationItemEFId" FOREIGN KEY ("ConfigurationItemEFId") REFERENCES "ConfigurationItem" ("Id");
-
-ALTER TABLE "NetworkHostEF" ADD CONSTRAINT "FK_NetworkHostEF_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
 ALTER TABLE "ConfigurationItemDiagrams" ADD CONSTRAINT "FK_ConfigurationItemDiagrams_ConfigurationItem_ConfigurationIt~" FOREIGN KEY ("ConfigurationItemId") REFERENCES "ConfigurationItem" ("Id");
 
 ALTER TABLE "ConfigurationItemDiagrams" ADD CONSTRAINT "FK_ConfigurationItemDiagrams_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
@@ -7709,7 +7687,7 @@ ALTER TABLE "ConfigurationItemHistory" ADD CONSTRAINT "FK_ConfigurationItemHisto
 
 ALTER TABLE "ConfigurationItemNoteAttachments" ADD CONSTRAINT "FK_ConfigurationItemNoteAttachments_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "ConfigurationItemNoteAttachments" ADD CONSTRAINT "FK_ConfigurationItemNoteAttachments_ConfigurationItemNotes_Con~" FOREIGN KEY ("ConfigurationItemNoteEFId") REFERENCES "ConfigurationItemNotes" ("Id");
+ALTER TABLE "ConfigurationItemNoteAttachments" ADD CONSTRAINT "FK_ConfigurationItemNoteAttachments_ConfigurationItemNotes_Con~" FOREIGN KEY ("ConfigurationItemNoteId") REFERENCES "ConfigurationItemNotes" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "ConfigurationItemNoteAttachments" ADD CONSTRAINT "FK_ConfigurationItemNoteAttachments_FileResource_FileResourceId" FOREIGN KEY ("FileResourceId") REFERENCES "FileResource" ("Id") ON DELETE CASCADE;
 
@@ -7841,7 +7819,7 @@ ALTER TABLE "DashboardUserConditionalGroups" ADD CONSTRAINT "FK_DashboardUserCon
 
 ALTER TABLE "DashboardUserConditionalGroups" ADD CONSTRAINT "FK_DashboardUserConditionalGroups_UserConditionalGroup_UserCon~" FOREIGN KEY ("UserConditionalGroupId") REFERENCES "UserConditionalGroup" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "DashboardWidget" ADD CONSTRAINT "FK_DashboardWidget_Dashboard_DashboardEFId" FOREIGN KEY ("DashboardEFId") REFERENCES "Dashboard" ("Id");
+ALTER TABLE "DashboardWidget" ADD CONSTRAINT "FK_DashboardWidget_Dashboard_DashboardId" FOREIGN KEY ("DashboardId") REFERENCES "Dashboard" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "DashboardWidget" ADD CONSTRAINT "FK_DashboardWidget_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
@@ -8223,7 +8201,7 @@ ALTER TABLE "UserIdentityRole" ADD CONSTRAINT "FK_UserIdentityRole_DralaDex_Dral
 
 ALTER TABLE "UserIdentityRole" ADD CONSTRAINT "FK_UserIdentityRole_Role_RoleId" FOREIGN KEY ("RoleId") REFERENCES "Role" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "UserIdentityRole" ADD CONSTRAINT "FK_UserIdentityRole_UserIdentity_UserIdentityEFId" FOREIGN KEY ("UserIdentityEFId") REFERENCES "UserIdentity" ("Id");
+ALTER TABLE "UserIdentityRole" ADD CONSTRAINT "FK_UserIdentityRole_UserIdentity_UserIdentityId" FOREIGN KEY ("UserIdentityId") REFERENCES "UserIdentity" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "UserLogin" ADD CONSTRAINT "FK_UserLogin_DomainController_DomainControllerId" FOREIGN KEY ("DomainControllerId") REFERENCES "DomainController" ("Id");
 
@@ -8555,7 +8533,7 @@ ALTER TABLE "IssueStatusAggregationTime" ADD CONSTRAINT "FK_IssueStatusAggregati
 
 ALTER TABLE "IssueTags" ADD CONSTRAINT "FK_IssueTags_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "IssueTags" ADD CONSTRAINT "FK_IssueTags_Issue_IssueEFId" FOREIGN KEY ("IssueEFId") REFERENCES "Issue" ("Id");
+ALTER TABLE "IssueTags" ADD CONSTRAINT "FK_IssueTags_Issue_IssueId" FOREIGN KEY ("IssueId") REFERENCES "Issue" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "IssueTags" ADD CONSTRAINT "FK_IssueTags_Tags_TagId" FOREIGN KEY ("TagId") REFERENCES "Tags" ("Id") ON DELETE CASCADE;
 
@@ -8677,11 +8655,11 @@ ALTER TABLE "IssueCommentAttachments" ADD CONSTRAINT "FK_IssueCommentAttachments
 
 ALTER TABLE "IssueCommentAttachments" ADD CONSTRAINT "FK_IssueCommentAttachments_FileResource_FileResourceId" FOREIGN KEY ("FileResourceId") REFERENCES "FileResource" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "IssueCommentAttachments" ADD CONSTRAINT "FK_IssueCommentAttachments_IssueComments_IssueCommentEFId" FOREIGN KEY ("IssueCommentEFId") REFERENCES "IssueComments" ("Id");
+ALTER TABLE "IssueCommentAttachments" ADD CONSTRAINT "FK_IssueCommentAttachments_IssueComments_IssueCommentId" FOREIGN KEY ("IssueCommentId") REFERENCES "IssueComments" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "IssueCommentMentions" ADD CONSTRAINT "FK_IssueCommentMentions_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "IssueCommentMentions" ADD CONSTRAINT "FK_IssueCommentMentions_IssueComments_IssueCommentEFId" FOREIGN KEY ("IssueCommentEFId") REFERENCES "IssueComments" ("Id");
+ALTER TABLE "IssueCommentMentions" ADD CONSTRAINT "FK_IssueCommentMentions_IssueComments_IssueCommentId" FOREIGN KEY ("IssueCommentId") REFERENCES "IssueComments" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "IssueCommentMentions" ADD CONSTRAINT "FK_IssueCommentMentions_Person_PersonId" FOREIGN KEY ("PersonId") REFERENCES "Person" ("Id") ON DELETE CASCADE;
 
@@ -8966,6 +8944,42 @@ ALTER TABLE "RuleEventRelation" ADD CONSTRAINT "FK_RuleEventRelation_RuleDefinit
 ALTER TABLE "ScheduledRuleQueue" ADD CONSTRAINT "FK_ScheduledRuleQueue_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "ScheduledRuleQueue" ADD CONSTRAINT "FK_ScheduledRuleQueue_RuleDefinition_RuleId" FOREIGN KEY ("RuleId") REFERENCES "RuleDefinition" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "ScanARP" ADD CONSTRAINT "FK_ScanARP_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "ScanARP" ADD CONSTRAINT "FK_ScanARP_UniqueARP_UniqueARPId" FOREIGN KEY ("UniqueARPId") REFERENCES "UniqueARP" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "ScanARP" ADD CONSTRAINT "FK_ScanARP_ScanSoftware_ScanSoftwareId" FOREIGN KEY ("ScanSoftwareId") REFERENCES "ScanSoftware" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "ScanFile" ADD CONSTRAINT "FK_ScanFile_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "ScanFile" ADD CONSTRAINT "FK_ScanFile_UniqueFile_UniqueFileEFId" FOREIGN KEY ("UniqueFileEFId") REFERENCES "UniqueFile" ("Id");
+
+ALTER TABLE "ScanFile" ADD CONSTRAINT "FK_ScanFile_ScanFileDetail_ScanFileDetailEFId" FOREIGN KEY ("ScanFileDetailEFId") REFERENCES "ScanFileDetail" ("Id");
+
+ALTER TABLE "ScanFileDetail" ADD CONSTRAINT "FK_ScanFileDetail_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "ScanFileDetail" ADD CONSTRAINT "FK_ScanFileDetail_ScanFile_ScanFileId" FOREIGN KEY ("ScanFileId") REFERENCES "ScanFile" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "ScanFileDetail" ADD CONSTRAINT "FK_ScanFileDetail_UniqueFile_UniqueFileId" FOREIGN KEY ("UniqueFileId") REFERENCES "UniqueFile" ("Id");
+
+ALTER TABLE "ScanFileDetail" ADD CONSTRAINT "FK_ScanFileDetail_UniquePath_UniquePathId" FOREIGN KEY ("UniquePathId") REFERENCES "UniquePath" ("Id");
+
+ALTER TABLE "ScanSoftware" ADD CONSTRAINT "FK_ScanSoftware_Agent_AgentId" FOREIGN KEY ("AgentId") REFERENCES "Agent" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "ScanSoftware" ADD CONSTRAINT "FK_ScanSoftware_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "ScanSoftware" ADD CONSTRAINT "FK_ScanSoftware_ScanFileDetail_ScanFileDetailEFId" FOREIGN KEY ("ScanFileDetailEFId") REFERENCES "ScanFileDetail" ("Id");
+
+ALTER TABLE "ScanSoftware" ADD CONSTRAINT "FK_ScanSoftware_ScanFile_ScanFileId" FOREIGN KEY ("ScanFileId") REFERENCES "ScanFile" ("Id");
+
+ALTER TABLE "ScanSoftware" ADD CONSTRAINT "FK_ScanSoftware_UniqueFile_UniqueFileEFId" FOREIGN KEY ("UniqueFileEFId") REFERENCES "UniqueFile" ("Id");
+
+ALTER TABLE "ScanMobileDeviceApp" ADD CONSTRAINT "FK_ScanMobileDeviceApp_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "ScanMobileDeviceApp" ADD CONSTRAINT "FK_ScanMobileDeviceApp_ScanSoftware_ScanSoftwareId" FOREIGN KEY ("ScanSoftwareId") REFERENCES "ScanSoftware" ("Id");
+
+ALTER TABLE "ScanMobileDeviceApp" ADD CONSTRAINT "FK_ScanMobileDeviceApp_UniqueMobileDeviceApp_UniqueMobileDevic~" FOREIGN KEY ("UniqueMobileDeviceAppId") REFERENCES "UniqueMobileDeviceApp" ("Id") ON DELETE CASCADE;
 
 DROP VIEW IF EXISTS asset_device_view;
 CREATE OR REPLACE VIEW asset_device_view AS

@@ -216,10 +216,13 @@ GO
 CREATE TABLE [DictionaryDefinition] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NOT NULL,
-    [Title] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NULL,
     [Description] nvarchar(500) NULL,
     [Source] nvarchar(100) NULL,
     [SourceType] int NOT NULL,
+    [IsTree] bit NOT NULL,
+    [DictionaryValueType] int NOT NULL,
+    [SystemDictionaryCode] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
     [RemovedById] uniqueidentifier NULL,
@@ -443,16 +446,6 @@ CREATE TABLE [MobileDeviceLocation] (
 
 GO
 
-CREATE TABLE [MobileDeviceNotification] (
-    [Id] uniqueidentifier NOT NULL,
-    [NotificationType] int NOT NULL,
-    [NotificationDate] datetime2 NOT NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_MobileDeviceNotification] PRIMARY KEY ([Id])
-);
-
-GO
-
 CREATE TABLE [MobileDevicePolicy] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NOT NULL,
@@ -526,6 +519,9 @@ CREATE TABLE [Permission] (
     [Intent] int NOT NULL,
     [Scope] int NOT NULL,
     [ParentId] uniqueidentifier NULL,
+    [Code] int NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
     [RemovedById] uniqueidentifier NULL,
@@ -650,7 +646,7 @@ CREATE TABLE [ScheduleDefinition] (
     [Id] uniqueidentifier NOT NULL,
     [ValidityTo] datetime2 NULL,
     [ValidityFrom] datetime2 NULL,
-    [Title] nvarchar(50) NULL,
+    [Name] nvarchar(50) NULL,
     [Description] nvarchar(max) NULL,
     [UiLink] nvarchar(50) NULL,
     [WorkingHoursRemainingAtTrigger] bigint NULL,
@@ -760,34 +756,12 @@ CREATE TABLE [Translations] (
     [TemplateIdentifier] uniqueidentifier NOT NULL,
     [Type] int NOT NULL,
     [PlaceholderSupport] int NOT NULL,
+    [Key] nvarchar(max) NOT NULL,
+    [IsSystem] bit NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
     [RemovedById] uniqueidentifier NULL,
     CONSTRAINT [PK_Translations] PRIMARY KEY ([Id])
-);
-
-GO
-
-CREATE TABLE [UIConfiguration] (
-    [Id] uniqueidentifier NOT NULL,
-    [Dynamic] bit NULL,
-    [Filter] bit NOT NULL,
-    [Group] bit NOT NULL,
-    [Height] int NULL,
-    [Sticky] bit NULL,
-    [Sort] bit NOT NULL,
-    [Virtual] bit NULL,
-    [Width] int NULL,
-    [Index] int NOT NULL,
-    [Hidden] bit NOT NULL,
-    [Name] nvarchar(50) NOT NULL,
-    [LocalizationSettings] nvarchar(max) NULL,
-    [UIViewDefinitionId] uniqueidentifier NULL,
-    [UserIdentityId] uniqueidentifier NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    [RemovedDate] datetime2 NULL,
-    [RemovedById] uniqueidentifier NULL,
-    CONSTRAINT [PK_UIConfiguration] PRIMARY KEY ([Id])
 );
 
 GO
@@ -815,6 +789,15 @@ CREATE TABLE [UIViewDefinition] (
     [DefaultFilter] nvarchar(255) NULL,
     [ExternalDefaultFilter] nvarchar(255) NULL,
     [LinqParameters] nvarchar(255) NULL,
+    [ViewCode] nvarchar(max) NULL,
+    [DefaultCode] uniqueidentifier NULL,
+    [UserIdentityId] uniqueidentifier NULL,
+    [IsPredefined] bit NOT NULL,
+    [IsUser] bit NOT NULL,
+    [IsAgent] bit NOT NULL,
+    [ViewType] int NOT NULL,
+    [IsDefault] bit NOT NULL,
+    [IsUserDefined] bit NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
     [RemovedById] uniqueidentifier NULL,
@@ -823,26 +806,16 @@ CREATE TABLE [UIViewDefinition] (
 
 GO
 
-CREATE TABLE [UIViewDefinitionEF] (
-    [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(50) NOT NULL,
-    [Title] nvarchar(255) NOT NULL,
-    [Description] nvarchar(255) NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    [RemovedDate] datetime2 NULL,
-    [RemovedById] uniqueidentifier NULL,
-    CONSTRAINT [PK_UIViewDefinitionEF] PRIMARY KEY ([Id])
-);
-
-GO
-
 CREATE TABLE [UniqueARP] (
     [Id] uniqueidentifier NOT NULL,
     [ARPHardwareType] int NOT NULL,
-    [IpAddress] nvarchar(max) NOT NULL,
-    [MacAddress] nvarchar(max) NOT NULL,
+    [IpAddress] nvarchar(max) NULL,
+    [MacAddress] nvarchar(max) NULL,
     [CriticalityLevel] int NOT NULL,
     [IsTruncated] bit NOT NULL,
+    [ARPName] nvarchar(max) NULL,
+    [VulnerabilityMaxScore] float NOT NULL,
+    [VulnerabilityCount] int NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_UniqueARP] PRIMARY KEY ([Id])
 );
@@ -851,8 +824,11 @@ GO
 
 CREATE TABLE [UniqueMobileDeviceApp] (
     [Id] uniqueidentifier NOT NULL,
-    [AppName] nvarchar(max) NOT NULL,
-    [AppVersion] nvarchar(50) NOT NULL,
+    [Name] nvarchar(max) NOT NULL,
+    [AppVersion] nvarchar(50) NULL,
+    [PackageName] nvarchar(max) NULL,
+    [IsSystem] bit NOT NULL,
+    [IconId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_UniqueMobileDeviceApp] PRIMARY KEY ([Id])
 );
@@ -862,9 +838,10 @@ GO
 CREATE TABLE [UniquePath] (
     [Id] uniqueidentifier NOT NULL,
     [UniqueFileDetailsVersion] int NOT NULL,
-    [Company] nvarchar(50) NOT NULL,
-    [Description] nvarchar(50) NOT NULL,
-    [FileName] nvarchar(50) NOT NULL,
+    [Company] nvarchar(50) NULL,
+    [Description] nvarchar(50) NULL,
+    [FileName] nvarchar(50) NULL,
+    [Path] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_UniquePath] PRIMARY KEY ([Id])
 );
@@ -1040,7 +1017,6 @@ CREATE TABLE [CredentialSNMP] (
     [AuthPassword] nvarchar(50) NULL,
     [AuthProtocol] nvarchar(50) NULL,
     [CredentialId] uniqueidentifier NOT NULL,
-    [CredentialEFId] uniqueidentifier NOT NULL,
     [Description] nvarchar(50) NOT NULL,
     [EncryptPassword] nvarchar(50) NULL,
     [EncryptProtocol] nvarchar(50) NULL,
@@ -1060,7 +1036,6 @@ GO
 CREATE TABLE [CredentialWindows] (
     [Id] uniqueidentifier NOT NULL,
     [CredentialId] uniqueidentifier NOT NULL,
-    [CredentialEFId] uniqueidentifier NULL,
     [Description] nvarchar(50) NULL,
     [DefaultLogin] bit NOT NULL,
     [Domain] nvarchar(50) NULL,
@@ -1076,13 +1051,17 @@ GO
 
 CREATE TABLE [DictionaryValue] (
     [Id] uniqueidentifier NOT NULL,
-    [Identifier] nvarchar(50) NOT NULL,
-    [Name] nvarchar(50) NOT NULL,
+    [ExternalKey] nvarchar(50) NULL,
+    [Value] nvarchar(50) NOT NULL,
     [Description] nvarchar(50) NULL,
-    [CultureCode] nvarchar(50) NOT NULL,
-    [SortOrder] int NOT NULL,
+    [CultureCode] nvarchar(50) NULL,
+    [OrderIndex] int NOT NULL,
     [DictionaryDefinitionId] uniqueidentifier NOT NULL,
-    [DictionaryDefinitionEFId] uniqueidentifier NOT NULL,
+    [FullPathValue] nvarchar(max) NULL,
+    [ExternalName] nvarchar(max) NULL,
+    [ParentId] uniqueidentifier NULL,
+    [HiddenForSelection] bit NOT NULL,
+    [SystemValueCode] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
     [RemovedById] uniqueidentifier NULL,
@@ -1094,6 +1073,7 @@ GO
 CREATE TABLE [RolePermission] (
     [RoleId] uniqueidentifier NOT NULL,
     [PermissionId] uniqueidentifier NOT NULL,
+    [PermissionType] int NOT NULL,
     [Id] uniqueidentifier NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
@@ -1439,8 +1419,8 @@ GO
 
 CREATE TABLE [TranslationEntry] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Language] int NOT NULL,
+    [Text] nvarchar(max) NOT NULL,
+    [LanguageCode] int NOT NULL,
     [XhtmlIdentifierResolutionSetting] int NOT NULL,
     [TranslationId] uniqueidentifier NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
@@ -1476,6 +1456,31 @@ CREATE TABLE [WorklogTypes] (
 
 GO
 
+CREATE TABLE [UIConfiguration] (
+    [Id] uniqueidentifier NOT NULL,
+    [Dynamic] bit NULL,
+    [Filter] bit NOT NULL,
+    [Group] bit NOT NULL,
+    [Height] int NULL,
+    [Sticky] bit NULL,
+    [Sort] bit NOT NULL,
+    [Virtual] bit NULL,
+    [Width] int NULL,
+    [Index] int NOT NULL,
+    [Hidden] bit NOT NULL,
+    [Key] nvarchar(50) NOT NULL,
+    [LocalizationSettings] nvarchar(max) NULL,
+    [UIViewDefinitionId] uniqueidentifier NULL,
+    [UserIdentityId] uniqueidentifier NULL,
+    [Value] nvarchar(max) NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    [RemovedDate] datetime2 NULL,
+    [RemovedById] uniqueidentifier NULL,
+    CONSTRAINT [PK_UIConfiguration] PRIMARY KEY ([Id])
+);
+
+GO
+
 CREATE TABLE [UIItemTemplateUIViewDefinitions] (
     [Id] uniqueidentifier NOT NULL,
     [UIItemTemplateId] uniqueidentifier NOT NULL,
@@ -1488,15 +1493,35 @@ GO
 
 CREATE TABLE [UIViewDataFilter] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(50) NOT NULL,
-    [Operator] nvarchar(4) NOT NULL,
-    [Linq] nvarchar(100) NOT NULL,
+    [Key] nvarchar(50) NOT NULL,
+    [Operator] nvarchar(4) NULL,
+    [Linq] nvarchar(100) NULL,
     [LinqParameters] nvarchar(100) NULL,
     [Include] bit NOT NULL,
     [UIViewDefinitionId] uniqueidentifier NOT NULL,
     [UserIdentityId] uniqueidentifier NULL,
+    [Value] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_UIViewDataFilter] PRIMARY KEY ([Id])
+);
+
+GO
+
+CREATE TABLE [UniqueFile] (
+    [Id] uniqueidentifier NOT NULL,
+    [Size] bigint NULL,
+    [Hash] nvarchar(32) NULL,
+    [Identifier] nvarchar(max) NULL,
+    [Sha256] nvarchar(64) NULL,
+    [IsExecutable] bit NOT NULL,
+    [IsDriver] bit NOT NULL,
+    [SoftwareType] int NOT NULL,
+    [UniquePathEFId] uniqueidentifier NULL,
+    [IsInvalid] bit NOT NULL,
+    [FileName] nvarchar(max) NULL,
+    [FileExtension] nvarchar(max) NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_UniqueFile] PRIMARY KEY ([Id])
 );
 
 GO
@@ -1506,50 +1531,11 @@ CREATE TABLE [UIViewDefinitionUserConditionalGroups] (
     [IsDefault] bit NOT NULL,
     [IsSelected] bit NOT NULL,
     [UIViewDefinitionId] uniqueidentifier NOT NULL,
-    [RoleId] uniqueidentifier NOT NULL,
+    [UserConditionalGroupId] uniqueidentifier NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
     [RemovedById] uniqueidentifier NULL,
     CONSTRAINT [PK_UIViewDefinitionUserConditionalGroups] PRIMARY KEY ([Id])
-);
-
-GO
-
-CREATE TABLE [ScanARP] (
-    [Id] uniqueidentifier NOT NULL,
-    [IpAddress] nvarchar(max) NOT NULL,
-    [MacAddress] nvarchar(max) NOT NULL,
-    [UniqueArpEFId] uniqueidentifier NOT NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_ScanARP] PRIMARY KEY ([Id])
-);
-
-GO
-
-CREATE TABLE [ScanMobileDeviceApp] (
-    [Id] uniqueidentifier NOT NULL,
-    [UniqueMobileDeviceAppEFId] int NULL,
-    [UniqueMobileDeviceAppEFId1] uniqueidentifier NULL,
-    [ConductedScanEFId] uniqueidentifier NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_ScanMobileDeviceApp] PRIMARY KEY ([Id])
-);
-
-GO
-
-CREATE TABLE [UniqueFile] (
-    [Id] uniqueidentifier NOT NULL,
-    [Size] bigint NULL,
-    [Hash] nvarchar(32) NULL,
-    [Identifier] nvarchar(max) NOT NULL,
-    [Sha256] nvarchar(64) NULL,
-    [IsExecutable] bit NOT NULL,
-    [IsDriver] bit NOT NULL,
-    [SoftwareType] int NOT NULL,
-    [UniquePathEFId] uniqueidentifier NULL,
-    [IsInvalid] bit NOT NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_UniqueFile] PRIMARY KEY ([Id])
 );
 
 GO
@@ -1690,8 +1676,6 @@ CREATE TABLE [IssueTypeStatus] (
     [Id] uniqueidentifier NOT NULL,
     [IssueTypeId] uniqueidentifier NOT NULL,
     [IssueStatusId] uniqueidentifier NOT NULL,
-    [IssueStatusEFId] uniqueidentifier NULL,
-    [IssueTypeEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_IssueTypeStatus] PRIMARY KEY ([Id])
 );
@@ -1705,19 +1689,6 @@ CREATE TABLE [IssuePriorityMatrix] (
     [IssuePriorityId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_IssuePriorityMatrix] PRIMARY KEY ([Id])
-);
-
-GO
-
-CREATE TABLE [ScanFile] (
-    [Id] uniqueidentifier NOT NULL,
-    [Hash] nvarchar(max) NULL,
-    [RemoteFileId] nvarchar(max) NOT NULL,
-    [FilePath] nvarchar(max) NOT NULL,
-    [UniqueFileEFId] int NULL,
-    [UniqueFileEFId1] uniqueidentifier NOT NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_ScanFile] PRIMARY KEY ([Id])
 );
 
 GO
@@ -1763,28 +1734,28 @@ CREATE TABLE [NetworkScanLog] (
 
 GO
 
-CREATE TABLE [ScanFileDetail] (
+CREATE TABLE [NetworkHostInterface] (
     [Id] uniqueidentifier NOT NULL,
-    [Company] nvarchar(max) NOT NULL,
-    [CriticalityLevel] int NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
-    [ScanFileEFId] uniqueidentifier NOT NULL,
-    [ExtraFileDetailsVersion] int NOT NULL,
-    [FileName] nvarchar(max) NOT NULL,
-    [UniqueFileEFId] uniqueidentifier NOT NULL,
+    [IPv4Address] nvarchar(45) NOT NULL,
+    [IPv6AddressInternet] nvarchar(45) NULL,
+    [IPv6AddressLinkLocal] nvarchar(45) NULL,
+    [MacAddress] nvarchar(17) NOT NULL,
+    [NetworkDefinitionEFId] uniqueidentifier NULL,
+    [NetworkHostId] uniqueidentifier NOT NULL,
+    [InterfaceName] nvarchar(255) NULL,
+    [Description] nvarchar(255) NULL,
+    [Mtu] int NULL,
+    [NetworkInterfaceStatus] int NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_ScanFileDetail] PRIMARY KEY ([Id])
+    CONSTRAINT [PK_NetworkHostInterface] PRIMARY KEY ([Id])
 );
 
 GO
 
-CREATE TABLE [ScanSoftware] (
-    [Id] uniqueidentifier NOT NULL,
-    [ScanFileDetailEFId] uniqueidentifier NULL,
-    [UniqueFileEFId] int NOT NULL,
-    [UniqueFileEFId1] uniqueidentifier NOT NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_ScanSoftware] PRIMARY KEY ([Id])
+CREATE TABLE [NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF] (
+    [ConnectionsId] uniqueidentifier NOT NULL,
+    [HostInterfacesId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF] PRIMARY KEY ([ConnectionsId], [HostInterfacesId])
 );
 
 GO
@@ -1880,6 +1851,17 @@ CREATE TABLE [MobileDeviceDataTransfer] (
 
 GO
 
+CREATE TABLE [MobileDeviceNotification] (
+    [Id] uniqueidentifier NOT NULL,
+    [NotificationType] int NOT NULL,
+    [NotificationDate] datetime2 NOT NULL,
+    [AgentId] uniqueidentifier NOT NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_MobileDeviceNotification] PRIMARY KEY ([Id])
+);
+
+GO
+
 CREATE TABLE [MobileDevicePolicyRelation] (
     [Id] uniqueidentifier NOT NULL,
     [AgentId] uniqueidentifier NOT NULL,
@@ -1944,7 +1926,6 @@ CREATE TABLE [ScanWindowsBios] (
     [ScanWindowsId] uniqueidentifier NOT NULL,
     [Manufacturer] nvarchar(max) NOT NULL,
     [SMBIOSBIOSVersion] nvarchar(max) NOT NULL,
-    [ScanHardwareEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsBios] PRIMARY KEY ([Id])
 );
@@ -1967,7 +1948,6 @@ CREATE TABLE [ScanWindowsDiskDrive] (
     [Partitions] bigint NOT NULL,
     [SerialNumber] nvarchar(max) NOT NULL,
     [Size] decimal(20,0) NOT NULL,
-    [ScanHardwareEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsDiskDrive] PRIMARY KEY ([Id])
 );
@@ -2037,7 +2017,6 @@ CREATE TABLE [ScanWindowsMotherboard] (
     [Manufacturer] nvarchar(max) NOT NULL,
     [Product] nvarchar(max) NOT NULL,
     [SerialNumber] nvarchar(max) NOT NULL,
-    [ScanHardwareEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsMotherboard] PRIMARY KEY ([Id])
 );
@@ -2052,7 +2031,6 @@ CREATE TABLE [ScanWindowsNetworkAdapter] (
     [Caption] nvarchar(max) NOT NULL,
     [Status] nvarchar(max) NOT NULL,
     [ScanWindowsId] uniqueidentifier NOT NULL,
-    [ScanHardwareEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsNetworkAdapter] PRIMARY KEY ([Id])
 );
@@ -2067,7 +2045,6 @@ CREATE TABLE [ScanWindowsOperatingSystem] (
     [Caption] nvarchar(max) NOT NULL,
     [Status] nvarchar(max) NOT NULL,
     [ScanWindowsId] uniqueidentifier NOT NULL,
-    [ScanHardwareEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsOperatingSystem] PRIMARY KEY ([Id])
 );
@@ -2094,7 +2071,6 @@ CREATE TABLE [ScanWindowsPhysicalMemory] (
     [SerialNumber] nvarchar(max) NOT NULL,
     [Speed] bigint NOT NULL,
     [Tag] nvarchar(max) NOT NULL,
-    [ScanHardwareEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsPhysicalMemory] PRIMARY KEY ([Id])
 );
@@ -2115,7 +2091,6 @@ CREATE TABLE [ScanWindowsProcessor] (
     [NumberOfLogicalProcessors] bigint NOT NULL,
     [L2CacheSize] bigint NOT NULL,
     [L3CacheSize] bigint NOT NULL,
-    [ScanHardwareEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsProcessor] PRIMARY KEY ([Id])
 );
@@ -2168,7 +2143,6 @@ CREATE TABLE [ScanWindowsVideoController] (
     [DriverVersion] nvarchar(max) NOT NULL,
     [VideoModeDescription] nvarchar(max) NOT NULL,
     [VideoProcessor] nvarchar(max) NOT NULL,
-    [ScanHardwareEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsVideoController] PRIMARY KEY ([Id])
 );
@@ -2656,48 +2630,6 @@ CREATE TABLE [ConfigurationItemSchedule] (
 
 GO
 
-CREATE TABLE [NetworkHostEF] (
-    [Id] uniqueidentifier NOT NULL,
-    [MacAddress] nvarchar(17) NOT NULL,
-    [AssetEFId] uniqueidentifier NOT NULL,
-    [MacManufacturer] nvarchar(max) NULL,
-    [SysDescr] nvarchar(max) NULL,
-    [NetworkStatus] int NOT NULL,
-    [ConfigurationItemEFId] uniqueidentifier NULL,
-    [ShouldMonitorHost] bit NOT NULL,
-    [NextHostScan] datetime2 NOT NULL,
-    [ShouldScanHost] bit NOT NULL,
-    [LastHostScan] datetime2 NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_NetworkHostEF] PRIMARY KEY ([Id])
-);
-
-GO
-
-CREATE TABLE [NetworkHostInterface] (
-    [Id] uniqueidentifier NOT NULL,
-    [IPv4Address] nvarchar(45) NOT NULL,
-    [IPv6AddressInternet] nvarchar(45) NULL,
-    [IPv6AddressLinkLocal] nvarchar(45) NULL,
-    [MacAddress] nvarchar(17) NOT NULL,
-    [NetworkDefinitionEFId] uniqueidentifier NULL,
-    [NetworkHostEFId1] uniqueidentifier NOT NULL,
-    [NetworkInterfaceStatus] int NOT NULL,
-    [NetworkHostEFId] uniqueidentifier NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_NetworkHostInterface] PRIMARY KEY ([Id])
-);
-
-GO
-
-CREATE TABLE [NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF] (
-    [ConnectionsId] uniqueidentifier NOT NULL,
-    [HostInterfacesId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF] PRIMARY KEY ([ConnectionsId], [HostInterfacesId])
-);
-
-GO
-
 CREATE TABLE [ConfigurationItemDiagrams] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NOT NULL,
@@ -2739,7 +2671,6 @@ CREATE TABLE [ConfigurationItemNoteAttachments] (
     [ConfigurationItemNoteId] uniqueidentifier NOT NULL,
     [FileResourceId] uniqueidentifier NOT NULL,
     [ContentAttachment] bit NOT NULL,
-    [ConfigurationItemNoteEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ConfigurationItemNoteAttachments] PRIMARY KEY ([Id])
 );
@@ -3035,7 +2966,6 @@ CREATE TABLE [DashboardWidget] (
     [Y] int NOT NULL,
     [Width] int NOT NULL,
     [Height] int NOT NULL,
-    [DashboardEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_DashboardWidget] PRIMARY KEY ([Id])
 );
@@ -3913,7 +3843,6 @@ GO
 CREATE TABLE [UserIdentityRole] (
     [RoleId] uniqueidentifier NOT NULL,
     [UserIdentityId] uniqueidentifier NOT NULL,
-    [UserIdentityEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_UserIdentityRole] PRIMARY KEY ([UserIdentityId], [RoleId])
 );
@@ -4524,7 +4453,6 @@ CREATE TABLE [IssueTags] (
     [Id] uniqueidentifier NOT NULL,
     [IssueId] uniqueidentifier NOT NULL,
     [TagId] uniqueidentifier NOT NULL,
-    [IssueEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_IssueTags] PRIMARY KEY ([Id])
 );
@@ -4716,7 +4644,6 @@ CREATE TABLE [IssueCommentAttachments] (
     [IssueCommentId] uniqueidentifier NOT NULL,
     [FileResourceId] uniqueidentifier NOT NULL,
     [ContentAttachment] bit NOT NULL,
-    [IssueCommentEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_IssueCommentAttachments] PRIMARY KEY ([Id])
 );
@@ -4728,7 +4655,6 @@ CREATE TABLE [IssueCommentMentions] (
     [IssueCommentId] uniqueidentifier NOT NULL,
     [PersonId] uniqueidentifier NOT NULL,
     [CreatedDate] datetime2 NOT NULL,
-    [IssueCommentEFId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_IssueCommentMentions] PRIMARY KEY ([Id])
 );
@@ -5205,6 +5131,78 @@ CREATE TABLE [ScheduledRuleQueue] (
     [Error] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScheduledRuleQueue] PRIMARY KEY ([Id])
+);
+
+GO
+
+CREATE TABLE [ScanARP] (
+    [Id] uniqueidentifier NOT NULL,
+    [IpAddress] nvarchar(max) NULL,
+    [MacAddress] nvarchar(max) NULL,
+    [UniqueARPId] uniqueidentifier NOT NULL,
+    [ScanSoftwareId] uniqueidentifier NOT NULL,
+    [InstallationDate] datetime2 NULL,
+    [Version] nvarchar(max) NULL,
+    [UserProfile] nvarchar(max) NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_ScanARP] PRIMARY KEY ([Id])
+);
+
+GO
+
+CREATE TABLE [ScanFile] (
+    [Id] uniqueidentifier NOT NULL,
+    [ScanFileDetailEFId] uniqueidentifier NULL,
+    [Hash] nvarchar(max) NULL,
+    [RemoteFileId] nvarchar(max) NULL,
+    [FilePath] nvarchar(max) NULL,
+    [UniqueFileEFId] uniqueidentifier NULL,
+    [AgentId] uniqueidentifier NOT NULL,
+    [ScanDate] datetime2 NOT NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_ScanFile] PRIMARY KEY ([Id])
+);
+
+GO
+
+CREATE TABLE [ScanFileDetail] (
+    [Id] uniqueidentifier NOT NULL,
+    [Company] nvarchar(max) NULL,
+    [CriticalityLevel] int NOT NULL,
+    [Description] nvarchar(max) NULL,
+    [ScanFileId] uniqueidentifier NOT NULL,
+    [ExtraFileDetailsVersion] int NOT NULL,
+    [FileName] nvarchar(max) NULL,
+    [UniqueFileId] uniqueidentifier NULL,
+    [UniquePathId] uniqueidentifier NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_ScanFileDetail] PRIMARY KEY ([Id])
+);
+
+GO
+
+CREATE TABLE [ScanSoftware] (
+    [Id] uniqueidentifier NOT NULL,
+    [ScanFileDetailEFId] uniqueidentifier NULL,
+    [UniqueFileEFId] uniqueidentifier NULL,
+    [AgentId] uniqueidentifier NOT NULL,
+    [ScanDate] datetime2 NULL,
+    [ScanFileId] uniqueidentifier NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_ScanSoftware] PRIMARY KEY ([Id])
+);
+
+GO
+
+CREATE TABLE [ScanMobileDeviceApp] (
+    [Id] uniqueidentifier NOT NULL,
+    [UniqueMobileDeviceAppId] uniqueidentifier NOT NULL,
+    [ConductedScanEFId] uniqueidentifier NULL,
+    [ScanSoftwareId] uniqueidentifier NULL,
+    [Version] nvarchar(max) NULL,
+    [IsEnabled] bit NOT NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_ScanMobileDeviceApp] PRIMARY KEY ([Id])
 );
 
 GO
@@ -5793,7 +5791,7 @@ CREATE INDEX [IX_ConfigurationItemHistory_RemovedById] ON [ConfigurationItemHist
 
 GO
 
-CREATE INDEX [IX_ConfigurationItemNoteAttachments_ConfigurationItemNoteEFId] ON [ConfigurationItemNoteAttachments] ([ConfigurationItemNoteEFId]);
+CREATE INDEX [IX_ConfigurationItemNoteAttachments_ConfigurationItemNoteId] ON [ConfigurationItemNoteAttachments] ([ConfigurationItemNoteId]);
 
 GO
 
@@ -6077,7 +6075,7 @@ CREATE INDEX [IX_Credential_DralaDexId] ON [Credential] ([DralaDexId]);
 
 GO
 
-CREATE INDEX [IX_CredentialSNMP_CredentialEFId] ON [CredentialSNMP] ([CredentialEFId]);
+CREATE INDEX [IX_CredentialSNMP_CredentialId] ON [CredentialSNMP] ([CredentialId]);
 
 GO
 
@@ -6085,7 +6083,7 @@ CREATE INDEX [IX_CredentialSNMP_DralaDexId] ON [CredentialSNMP] ([DralaDexId]);
 
 GO
 
-CREATE INDEX [IX_CredentialWindows_CredentialEFId] ON [CredentialWindows] ([CredentialEFId]);
+CREATE INDEX [IX_CredentialWindows_CredentialId] ON [CredentialWindows] ([CredentialId]);
 
 GO
 
@@ -6145,7 +6143,7 @@ CREATE INDEX [IX_DashboardUserConditionalGroups_UserConditionalGroupId] ON [Dash
 
 GO
 
-CREATE INDEX [IX_DashboardWidget_DashboardEFId] ON [DashboardWidget] ([DashboardEFId]);
+CREATE INDEX [IX_DashboardWidget_DashboardId] ON [DashboardWidget] ([DashboardId]);
 
 GO
 
@@ -6197,7 +6195,7 @@ CREATE INDEX [IX_DictionaryDefinition_DralaDexId] ON [DictionaryDefinition] ([Dr
 
 GO
 
-CREATE INDEX [IX_DictionaryValue_DictionaryDefinitionEFId] ON [DictionaryValue] ([DictionaryDefinitionEFId]);
+CREATE INDEX [IX_DictionaryValue_DictionaryDefinitionId] ON [DictionaryValue] ([DictionaryDefinitionId]);
 
 GO
 
@@ -6849,7 +6847,7 @@ CREATE INDEX [IX_IssueCommentAttachments_FileResourceId] ON [IssueCommentAttachm
 
 GO
 
-CREATE INDEX [IX_IssueCommentAttachments_IssueCommentEFId] ON [IssueCommentAttachments] ([IssueCommentEFId]);
+CREATE INDEX [IX_IssueCommentAttachments_IssueCommentId] ON [IssueCommentAttachments] ([IssueCommentId]);
 
 GO
 
@@ -6857,7 +6855,7 @@ CREATE INDEX [IX_IssueCommentMentions_DralaDexId] ON [IssueCommentMentions] ([Dr
 
 GO
 
-CREATE INDEX [IX_IssueCommentMentions_IssueCommentEFId] ON [IssueCommentMentions] ([IssueCommentEFId]);
+CREATE INDEX [IX_IssueCommentMentions_IssueCommentId] ON [IssueCommentMentions] ([IssueCommentId]);
 
 GO
 
@@ -7177,7 +7175,7 @@ CREATE INDEX [IX_IssueTags_DralaDexId] ON [IssueTags] ([DralaDexId]);
 
 GO
 
-CREATE INDEX [IX_IssueTags_IssueEFId] ON [IssueTags] ([IssueEFId]);
+CREATE INDEX [IX_IssueTags_IssueId] ON [IssueTags] ([IssueId]);
 
 GO
 
@@ -7205,11 +7203,11 @@ CREATE INDEX [IX_IssueTypeStatus_DralaDexId] ON [IssueTypeStatus] ([DralaDexId])
 
 GO
 
-CREATE INDEX [IX_IssueTypeStatus_IssueStatusEFId] ON [IssueTypeStatus] ([IssueStatusEFId]);
+CREATE INDEX [IX_IssueTypeStatus_IssueStatusId] ON [IssueTypeStatus] ([IssueStatusId]);
 
 GO
 
-CREATE INDEX [IX_IssueTypeStatus_IssueTypeEFId] ON [IssueTypeStatus] ([IssueTypeEFId]);
+CREATE INDEX [IX_IssueTypeStatus_IssueTypeId] ON [IssueTypeStatus] ([IssueTypeId]);
 
 GO
 
@@ -7641,6 +7639,10 @@ CREATE INDEX [IX_MobileDeviceLocation_DralaDexId] ON [MobileDeviceLocation] ([Dr
 
 GO
 
+CREATE INDEX [IX_MobileDeviceNotification_AgentId] ON [MobileDeviceNotification] ([AgentId]);
+
+GO
+
 CREATE INDEX [IX_MobileDeviceNotification_DralaDexId] ON [MobileDeviceNotification] ([DralaDexId]);
 
 GO
@@ -7705,18 +7707,6 @@ CREATE INDEX [IX_NetworkHost_DralaDexId] ON [NetworkHost] ([DralaDexId]);
 
 GO
 
-CREATE INDEX [IX_NetworkHostEF_AssetEFId] ON [NetworkHostEF] ([AssetEFId]);
-
-GO
-
-CREATE INDEX [IX_NetworkHostEF_ConfigurationItemEFId] ON [NetworkHostEF] ([ConfigurationItemEFId]);
-
-GO
-
-CREATE INDEX [IX_NetworkHostEF_DralaDexId] ON [NetworkHostEF] ([DralaDexId]);
-
-GO
-
 CREATE INDEX [IX_NetworkHostInterface_DralaDexId] ON [NetworkHostInterface] ([DralaDexId]);
 
 GO
@@ -7725,11 +7715,7 @@ CREATE INDEX [IX_NetworkHostInterface_NetworkDefinitionEFId] ON [NetworkHostInte
 
 GO
 
-CREATE INDEX [IX_NetworkHostInterface_NetworkHostEFId] ON [NetworkHostInterface] ([NetworkHostEFId]);
-
-GO
-
-CREATE INDEX [IX_NetworkHostInterface_NetworkHostEFId1] ON [NetworkHostInterface] ([NetworkHostEFId1]);
+CREATE INDEX [IX_NetworkHostInterface_NetworkHostId] ON [NetworkHostInterface] ([NetworkHostId]);
 
 GO
 
@@ -8325,7 +8311,11 @@ CREATE INDEX [IX_ScanARP_DralaDexId] ON [ScanARP] ([DralaDexId]);
 
 GO
 
-CREATE INDEX [IX_ScanARP_UniqueArpEFId] ON [ScanARP] ([UniqueArpEFId]);
+CREATE INDEX [IX_ScanARP_ScanSoftwareId] ON [ScanARP] ([ScanSoftwareId]);
+
+GO
+
+CREATE INDEX [IX_ScanARP_UniqueARPId] ON [ScanARP] ([UniqueARPId]);
 
 GO
 
@@ -8333,7 +8323,11 @@ CREATE INDEX [IX_ScanFile_DralaDexId] ON [ScanFile] ([DralaDexId]);
 
 GO
 
-CREATE INDEX [IX_ScanFile_UniqueFileEFId1] ON [ScanFile] ([UniqueFileEFId1]);
+CREATE INDEX [IX_ScanFile_ScanFileDetailEFId] ON [ScanFile] ([ScanFileDetailEFId]);
+
+GO
+
+CREATE INDEX [IX_ScanFile_UniqueFileEFId] ON [ScanFile] ([UniqueFileEFId]);
 
 GO
 
@@ -8341,11 +8335,15 @@ CREATE INDEX [IX_ScanFileDetail_DralaDexId] ON [ScanFileDetail] ([DralaDexId]);
 
 GO
 
-CREATE UNIQUE INDEX [IX_ScanFileDetail_ScanFileEFId] ON [ScanFileDetail] ([ScanFileEFId]) WHERE [ScanFileEFId] IS NOT NULL;
+CREATE INDEX [IX_ScanFileDetail_ScanFileId] ON [ScanFileDetail] ([ScanFileId]);
 
 GO
 
-CREATE INDEX [IX_ScanFileDetail_UniqueFileEFId] ON [ScanFileDetail] ([UniqueFileEFId]);
+CREATE INDEX [IX_ScanFileDetail_UniqueFileId] ON [ScanFileDetail] ([UniqueFileId]);
+
+GO
+
+CREATE INDEX [IX_ScanFileDetail_UniquePathId] ON [ScanFileDetail] ([UniquePathId]);
 
 GO
 
@@ -8369,7 +8367,11 @@ CREATE INDEX [IX_ScanMobileDeviceApp_DralaDexId] ON [ScanMobileDeviceApp] ([Dral
 
 GO
 
-CREATE INDEX [IX_ScanMobileDeviceApp_UniqueMobileDeviceAppEFId1] ON [ScanMobileDeviceApp] ([UniqueMobileDeviceAppEFId1]);
+CREATE INDEX [IX_ScanMobileDeviceApp_ScanSoftwareId] ON [ScanMobileDeviceApp] ([ScanSoftwareId]);
+
+GO
+
+CREATE INDEX [IX_ScanMobileDeviceApp_UniqueMobileDeviceAppId] ON [ScanMobileDeviceApp] ([UniqueMobileDeviceAppId]);
 
 GO
 
@@ -8397,6 +8399,10 @@ CREATE INDEX [IX_ScanMobileDeviceSIM_ScanMobileDeviceHardwareSIMId] ON [ScanMobi
 
 GO
 
+CREATE INDEX [IX_ScanSoftware_AgentId] ON [ScanSoftware] ([AgentId]);
+
+GO
+
 CREATE INDEX [IX_ScanSoftware_DralaDexId] ON [ScanSoftware] ([DralaDexId]);
 
 GO
@@ -8405,7 +8411,11 @@ CREATE INDEX [IX_ScanSoftware_ScanFileDetailEFId] ON [ScanSoftware] ([ScanFileDe
 
 GO
 
-CREATE INDEX [IX_ScanSoftware_UniqueFileEFId1] ON [ScanSoftware] ([UniqueFileEFId1]);
+CREATE INDEX [IX_ScanSoftware_ScanFileId] ON [ScanSoftware] ([ScanFileId]);
+
+GO
+
+CREATE INDEX [IX_ScanSoftware_UniqueFileEFId] ON [ScanSoftware] ([UniqueFileEFId]);
 
 GO
 
@@ -8413,7 +8423,7 @@ CREATE INDEX [IX_ScanWindowsBios_DralaDexId] ON [ScanWindowsBios] ([DralaDexId])
 
 GO
 
-CREATE INDEX [IX_ScanWindowsBios_ScanHardwareEFId] ON [ScanWindowsBios] ([ScanHardwareEFId]);
+CREATE INDEX [IX_ScanWindowsBios_ScanWindowsId] ON [ScanWindowsBios] ([ScanWindowsId]);
 
 GO
 
@@ -8421,7 +8431,7 @@ CREATE INDEX [IX_ScanWindowsDiskDrive_DralaDexId] ON [ScanWindowsDiskDrive] ([Dr
 
 GO
 
-CREATE INDEX [IX_ScanWindowsDiskDrive_ScanHardwareEFId] ON [ScanWindowsDiskDrive] ([ScanHardwareEFId]);
+CREATE INDEX [IX_ScanWindowsDiskDrive_ScanWindowsId] ON [ScanWindowsDiskDrive] ([ScanWindowsId]);
 
 GO
 
@@ -8437,7 +8447,7 @@ CREATE INDEX [IX_ScanWindowsMotherboard_DralaDexId] ON [ScanWindowsMotherboard] 
 
 GO
 
-CREATE INDEX [IX_ScanWindowsMotherboard_ScanHardwareEFId] ON [ScanWindowsMotherboard] ([ScanHardwareEFId]);
+CREATE INDEX [IX_ScanWindowsMotherboard_ScanWindowsId] ON [ScanWindowsMotherboard] ([ScanWindowsId]);
 
 GO
 
@@ -8445,7 +8455,7 @@ CREATE INDEX [IX_ScanWindowsNetworkAdapter_DralaDexId] ON [ScanWindowsNetworkAda
 
 GO
 
-CREATE INDEX [IX_ScanWindowsNetworkAdapter_ScanHardwareEFId] ON [ScanWindowsNetworkAdapter] ([ScanHardwareEFId]);
+CREATE INDEX [IX_ScanWindowsNetworkAdapter_ScanWindowsId] ON [ScanWindowsNetworkAdapter] ([ScanWindowsId]);
 
 GO
 
@@ -8453,7 +8463,7 @@ CREATE INDEX [IX_ScanWindowsOperatingSystem_DralaDexId] ON [ScanWindowsOperating
 
 GO
 
-CREATE INDEX [IX_ScanWindowsOperatingSystem_ScanHardwareEFId] ON [ScanWindowsOperatingSystem] ([ScanHardwareEFId]);
+CREATE INDEX [IX_ScanWindowsOperatingSystem_ScanWindowsId] ON [ScanWindowsOperatingSystem] ([ScanWindowsId]);
 
 GO
 
@@ -8461,7 +8471,7 @@ CREATE INDEX [IX_ScanWindowsPhysicalMemory_DralaDexId] ON [ScanWindowsPhysicalMe
 
 GO
 
-CREATE INDEX [IX_ScanWindowsPhysicalMemory_ScanHardwareEFId] ON [ScanWindowsPhysicalMemory] ([ScanHardwareEFId]);
+CREATE INDEX [IX_ScanWindowsPhysicalMemory_ScanWindowsId] ON [ScanWindowsPhysicalMemory] ([ScanWindowsId]);
 
 GO
 
@@ -8469,7 +8479,7 @@ CREATE INDEX [IX_ScanWindowsProcessor_DralaDexId] ON [ScanWindowsProcessor] ([Dr
 
 GO
 
-CREATE INDEX [IX_ScanWindowsProcessor_ScanHardwareEFId] ON [ScanWindowsProcessor] ([ScanHardwareEFId]);
+CREATE INDEX [IX_ScanWindowsProcessor_ScanWindowsId] ON [ScanWindowsProcessor] ([ScanWindowsId]);
 
 GO
 
@@ -8485,7 +8495,7 @@ CREATE INDEX [IX_ScanWindowsVideoController_DralaDexId] ON [ScanWindowsVideoCont
 
 GO
 
-CREATE INDEX [IX_ScanWindowsVideoController_ScanHardwareEFId] ON [ScanWindowsVideoController] ([ScanHardwareEFId]);
+CREATE INDEX [IX_ScanWindowsVideoController_ScanWindowsId] ON [ScanWindowsVideoController] ([ScanWindowsId]);
 
 GO
 
@@ -8625,6 +8635,10 @@ CREATE INDEX [IX_UIConfiguration_DralaDexId] ON [UIConfiguration] ([DralaDexId])
 
 GO
 
+CREATE INDEX [IX_UIConfiguration_UIViewDefinitionId] ON [UIConfiguration] ([UIViewDefinitionId]);
+
+GO
+
 CREATE INDEX [IX_UIItemTemplates_DralaDexId] ON [UIItemTemplates] ([DralaDexId]);
 
 GO
@@ -8653,19 +8667,15 @@ CREATE INDEX [IX_UIViewDefinition_DralaDexId] ON [UIViewDefinition] ([DralaDexId
 
 GO
 
-CREATE INDEX [IX_UIViewDefinitionEF_DralaDexId] ON [UIViewDefinitionEF] ([DralaDexId]);
-
-GO
-
 CREATE INDEX [IX_UIViewDefinitionUserConditionalGroups_DralaDexId] ON [UIViewDefinitionUserConditionalGroups] ([DralaDexId]);
 
 GO
 
-CREATE INDEX [IX_UIViewDefinitionUserConditionalGroups_RoleId] ON [UIViewDefinitionUserConditionalGroups] ([RoleId]);
+CREATE INDEX [IX_UIViewDefinitionUserConditionalGroups_UIViewDefinitionId] ON [UIViewDefinitionUserConditionalGroups] ([UIViewDefinitionId]);
 
 GO
 
-CREATE INDEX [IX_UIViewDefinitionUserConditionalGroups_UIViewDefinitionId] ON [UIViewDefinitionUserConditionalGroups] ([UIViewDefinitionId]);
+CREATE INDEX [IX_UIViewDefinitionUserConditionalGroups_UserConditionalGroupId] ON [UIViewDefinitionUserConditionalGroups] ([UserConditionalGroupId]);
 
 GO
 
@@ -8842,10 +8852,6 @@ CREATE INDEX [IX_UserIdentityRole_DralaDexId] ON [UserIdentityRole] ([DralaDexId
 GO
 
 CREATE INDEX [IX_UserIdentityRole_RoleId] ON [UserIdentityRole] ([RoleId]);
-
-GO
-
-CREATE INDEX [IX_UserIdentityRole_UserIdentityEFId] ON [UserIdentityRole] ([UserIdentityEFId]);
 
 GO
 
@@ -9457,10 +9463,6 @@ ALTER TABLE [MobileDeviceLocation] ADD CONSTRAINT [FK_MobileDeviceLocation_Drala
 
 GO
 
-ALTER TABLE [MobileDeviceNotification] ADD CONSTRAINT [FK_MobileDeviceNotification_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
 ALTER TABLE [MobileDevicePolicy] ADD CONSTRAINT [FK_MobileDevicePolicy_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
 
 GO
@@ -9549,19 +9551,11 @@ ALTER TABLE [Translations] ADD CONSTRAINT [FK_Translations_DralaDex_DralaDexId] 
 
 GO
 
-ALTER TABLE [UIConfiguration] ADD CONSTRAINT [FK_UIConfiguration_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
 ALTER TABLE [UIItemTemplates] ADD CONSTRAINT [FK_UIItemTemplates_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
 
 GO
 
 ALTER TABLE [UIViewDefinition] ADD CONSTRAINT [FK_UIViewDefinition_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [UIViewDefinitionEF] ADD CONSTRAINT [FK_UIViewDefinitionEF_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -9645,7 +9639,7 @@ ALTER TABLE [Configuration] ADD CONSTRAINT [FK_Configuration_DralaDex_DralaDexId
 
 GO
 
-ALTER TABLE [CredentialSNMP] ADD CONSTRAINT [FK_CredentialSNMP_Credential_CredentialEFId] FOREIGN KEY ([CredentialEFId]) REFERENCES [Credential] ([Id]) ON DELETE CASCADE;
+ALTER TABLE [CredentialSNMP] ADD CONSTRAINT [FK_CredentialSNMP_Credential_CredentialId] FOREIGN KEY ([CredentialId]) REFERENCES [Credential] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -9653,7 +9647,7 @@ ALTER TABLE [CredentialSNMP] ADD CONSTRAINT [FK_CredentialSNMP_DralaDex_DralaDex
 
 GO
 
-ALTER TABLE [CredentialWindows] ADD CONSTRAINT [FK_CredentialWindows_Credential_CredentialEFId] FOREIGN KEY ([CredentialEFId]) REFERENCES [Credential] ([Id]);
+ALTER TABLE [CredentialWindows] ADD CONSTRAINT [FK_CredentialWindows_Credential_CredentialId] FOREIGN KEY ([CredentialId]) REFERENCES [Credential] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -9661,7 +9655,7 @@ ALTER TABLE [CredentialWindows] ADD CONSTRAINT [FK_CredentialWindows_DralaDex_Dr
 
 GO
 
-ALTER TABLE [DictionaryValue] ADD CONSTRAINT [FK_DictionaryValue_DictionaryDefinition_DictionaryDefinitionEFId] FOREIGN KEY ([DictionaryDefinitionEFId]) REFERENCES [DictionaryDefinition] ([Id]) ON DELETE CASCADE;
+ALTER TABLE [DictionaryValue] ADD CONSTRAINT [FK_DictionaryValue_DictionaryDefinition_DictionaryDefinitionId] FOREIGN KEY ([DictionaryDefinitionId]) REFERENCES [DictionaryDefinition] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -9937,6 +9931,14 @@ ALTER TABLE [WorklogTypes] ADD CONSTRAINT [FK_WorklogTypes_WorklogTypes_ParentId
 
 GO
 
+ALTER TABLE [UIConfiguration] ADD CONSTRAINT [FK_UIConfiguration_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [UIConfiguration] ADD CONSTRAINT [FK_UIConfiguration_UIViewDefinition_UIViewDefinitionId] FOREIGN KEY ([UIViewDefinitionId]) REFERENCES [UIViewDefinition] ([Id]);
+
+GO
+
 ALTER TABLE [UIItemTemplateUIViewDefinitions] ADD CONSTRAINT [FK_UIItemTemplateUIViewDefinitions_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
 
 GO
@@ -9953,35 +9955,7 @@ ALTER TABLE [UIViewDataFilter] ADD CONSTRAINT [FK_UIViewDataFilter_DralaDex_Dral
 
 GO
 
-ALTER TABLE [UIViewDataFilter] ADD CONSTRAINT [FK_UIViewDataFilter_UIViewDefinitionEF_UIViewDefinitionId] FOREIGN KEY ([UIViewDefinitionId]) REFERENCES [UIViewDefinitionEF] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [UIViewDefinitionUserConditionalGroups] ADD CONSTRAINT [FK_UIViewDefinitionUserConditionalGroups_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [UIViewDefinitionUserConditionalGroups] ADD CONSTRAINT [FK_UIViewDefinitionUserConditionalGroups_Role_RoleId] FOREIGN KEY ([RoleId]) REFERENCES [Role] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [UIViewDefinitionUserConditionalGroups] ADD CONSTRAINT [FK_UIViewDefinitionUserConditionalGroups_UIViewDefinitionEF_UIViewDefinitionId] FOREIGN KEY ([UIViewDefinitionId]) REFERENCES [UIViewDefinitionEF] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [ScanARP] ADD CONSTRAINT [FK_ScanARP_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [ScanARP] ADD CONSTRAINT [FK_ScanARP_UniqueARP_UniqueArpEFId] FOREIGN KEY ([UniqueArpEFId]) REFERENCES [UniqueARP] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [ScanMobileDeviceApp] ADD CONSTRAINT [FK_ScanMobileDeviceApp_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [ScanMobileDeviceApp] ADD CONSTRAINT [FK_ScanMobileDeviceApp_UniqueMobileDeviceApp_UniqueMobileDeviceAppEFId1] FOREIGN KEY ([UniqueMobileDeviceAppEFId1]) REFERENCES [UniqueMobileDeviceApp] ([Id]);
+ALTER TABLE [UIViewDataFilter] ADD CONSTRAINT [FK_UIViewDataFilter_UIViewDefinition_UIViewDefinitionId] FOREIGN KEY ([UIViewDefinitionId]) REFERENCES [UIViewDefinition] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -9990,6 +9964,18 @@ ALTER TABLE [UniqueFile] ADD CONSTRAINT [FK_UniqueFile_DralaDex_DralaDexId] FORE
 GO
 
 ALTER TABLE [UniqueFile] ADD CONSTRAINT [FK_UniqueFile_UniquePath_UniquePathEFId] FOREIGN KEY ([UniquePathEFId]) REFERENCES [UniquePath] ([Id]);
+
+GO
+
+ALTER TABLE [UIViewDefinitionUserConditionalGroups] ADD CONSTRAINT [FK_UIViewDefinitionUserConditionalGroups_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [UIViewDefinitionUserConditionalGroups] ADD CONSTRAINT [FK_UIViewDefinitionUserConditionalGroups_UIViewDefinition_UIViewDefinitionId] FOREIGN KEY ([UIViewDefinitionId]) REFERENCES [UIViewDefinition] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [UIViewDefinitionUserConditionalGroups] ADD CONSTRAINT [FK_UIViewDefinitionUserConditionalGroups_UserConditionalGroup_UserConditionalGroupId] FOREIGN KEY ([UserConditionalGroupId]) REFERENCES [UserConditionalGroup] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10093,11 +10079,11 @@ ALTER TABLE [IssueTypeStatus] ADD CONSTRAINT [FK_IssueTypeStatus_DralaDex_DralaD
 
 GO
 
-ALTER TABLE [IssueTypeStatus] ADD CONSTRAINT [FK_IssueTypeStatus_IssueStatus_IssueStatusEFId] FOREIGN KEY ([IssueStatusEFId]) REFERENCES [IssueStatus] ([Id]);
+ALTER TABLE [IssueTypeStatus] ADD CONSTRAINT [FK_IssueTypeStatus_IssueStatus_IssueStatusId] FOREIGN KEY ([IssueStatusId]) REFERENCES [IssueStatus] ([Id]) ON DELETE CASCADE;
 
 GO
 
-ALTER TABLE [IssueTypeStatus] ADD CONSTRAINT [FK_IssueTypeStatus_IssueType_IssueTypeEFId] FOREIGN KEY ([IssueTypeEFId]) REFERENCES [IssueType] ([Id]);
+ALTER TABLE [IssueTypeStatus] ADD CONSTRAINT [FK_IssueTypeStatus_IssueType_IssueTypeId] FOREIGN KEY ([IssueTypeId]) REFERENCES [IssueType] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10114,14 +10100,6 @@ ALTER TABLE [IssuePriorityMatrix] ADD CONSTRAINT [FK_IssuePriorityMatrix_IssuePr
 GO
 
 ALTER TABLE [IssuePriorityMatrix] ADD CONSTRAINT [FK_IssuePriorityMatrix_IssueUrgency_IssueUrgencyId] FOREIGN KEY ([IssueUrgencyId]) REFERENCES [IssueUrgency] ([Id]);
-
-GO
-
-ALTER TABLE [ScanFile] ADD CONSTRAINT [FK_ScanFile_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [ScanFile] ADD CONSTRAINT [FK_ScanFile_UniqueFile_UniqueFileEFId1] FOREIGN KEY ([UniqueFileEFId1]) REFERENCES [UniqueFile] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10157,27 +10135,19 @@ ALTER TABLE [NetworkScanLog] ADD CONSTRAINT [FK_NetworkScanLog_NetworkDefinition
 
 GO
 
-ALTER TABLE [ScanFileDetail] ADD CONSTRAINT [FK_ScanFileDetail_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
+ALTER TABLE [NetworkHostInterface] ADD CONSTRAINT [FK_NetworkHostInterface_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
 
 GO
 
-ALTER TABLE [ScanFileDetail] ADD CONSTRAINT [FK_ScanFileDetail_ScanFile_ScanFileEFId] FOREIGN KEY ([ScanFileEFId]) REFERENCES [ScanFile] ([Id]) ON DELETE CASCADE;
+ALTER TABLE [NetworkHostInterface] ADD CONSTRAINT [FK_NetworkHostInterface_NetworkDefinition_NetworkDefinitionEFId] FOREIGN KEY ([NetworkDefinitionEFId]) REFERENCES [NetworkDefinition] ([Id]);
 
 GO
 
-ALTER TABLE [ScanFileDetail] ADD CONSTRAINT [FK_ScanFileDetail_UniqueFile_UniqueFileEFId] FOREIGN KEY ([UniqueFileEFId]) REFERENCES [UniqueFile] ([Id]) ON DELETE CASCADE;
+ALTER TABLE [NetworkHostInterface] ADD CONSTRAINT [FK_NetworkHostInterface_NetworkHost_NetworkHostId] FOREIGN KEY ([NetworkHostId]) REFERENCES [NetworkHost] ([Id]) ON DELETE CASCADE;
 
 GO
 
-ALTER TABLE [ScanSoftware] ADD CONSTRAINT [FK_ScanSoftware_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [ScanSoftware] ADD CONSTRAINT [FK_ScanSoftware_ScanFileDetail_ScanFileDetailEFId] FOREIGN KEY ([ScanFileDetailEFId]) REFERENCES [ScanFileDetail] ([Id]);
-
-GO
-
-ALTER TABLE [ScanSoftware] ADD CONSTRAINT [FK_ScanSoftware_UniqueFile_UniqueFileEFId1] FOREIGN KEY ([UniqueFileEFId1]) REFERENCES [UniqueFile] ([Id]) ON DELETE CASCADE;
+ALTER TABLE [NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF] ADD CONSTRAINT [FK_NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF_NetworkHostInterface_HostInterfacesId] FOREIGN KEY ([HostInterfacesId]) REFERENCES [NetworkHostInterface] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10205,10 +10175,6 @@ ALTER TABLE [Agent] ADD CONSTRAINT [FK_Agent_MobileDeviceLocation_LastMobileDevi
 
 GO
 
-ALTER TABLE [Agent] ADD CONSTRAINT [FK_Agent_ScanSoftware_LastScanSoftwareId] FOREIGN KEY ([LastScanSoftwareId]) REFERENCES [ScanSoftware] ([Id]);
-
-GO
-
 ALTER TABLE [Agent] ADD CONSTRAINT [FK_Agent_OrganizationalStructure_OrganizationalStructureId] FOREIGN KEY ([OrganizationalStructureId]) REFERENCES [OrganizationalStructure] ([Id]);
 
 GO
@@ -10225,6 +10191,10 @@ ALTER TABLE [Agent] ADD CONSTRAINT [FK_Agent_ScanMobileDeviceHardwareSIM_LastSca
 
 GO
 
+ALTER TABLE [Agent] ADD CONSTRAINT [FK_Agent_ScanSoftware_LastScanSoftwareId] FOREIGN KEY ([LastScanSoftwareId]) REFERENCES [ScanSoftware] ([Id]);
+
+GO
+
 ALTER TABLE [Agent] ADD CONSTRAINT [FK_Agent_UserIdentity_RemovedById] FOREIGN KEY ([RemovedById]) REFERENCES [UserIdentity] ([Id]);
 
 GO
@@ -10238,6 +10208,14 @@ ALTER TABLE [MobileDeviceDataTransfer] ADD CONSTRAINT [FK_MobileDeviceDataTransf
 GO
 
 ALTER TABLE [MobileDeviceDataTransfer] ADD CONSTRAINT [FK_MobileDeviceDataTransfer_UniqueMobileDeviceApp_UniqueMobileDeviceAppId] FOREIGN KEY ([UniqueMobileDeviceAppId]) REFERENCES [UniqueMobileDeviceApp] ([Id]);
+
+GO
+
+ALTER TABLE [MobileDeviceNotification] ADD CONSTRAINT [FK_MobileDeviceNotification_Agent_AgentId] FOREIGN KEY ([AgentId]) REFERENCES [Agent] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [MobileDeviceNotification] ADD CONSTRAINT [FK_MobileDeviceNotification_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10297,7 +10275,7 @@ ALTER TABLE [ScanWindowsBios] ADD CONSTRAINT [FK_ScanWindowsBios_DralaDex_DralaD
 
 GO
 
-ALTER TABLE [ScanWindowsBios] ADD CONSTRAINT [FK_ScanWindowsBios_ScanHardware_ScanHardwareEFId] FOREIGN KEY ([ScanHardwareEFId]) REFERENCES [ScanHardware] ([Id]);
+ALTER TABLE [ScanWindowsBios] ADD CONSTRAINT [FK_ScanWindowsBios_ScanHardware_ScanWindowsId] FOREIGN KEY ([ScanWindowsId]) REFERENCES [ScanHardware] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10305,7 +10283,7 @@ ALTER TABLE [ScanWindowsDiskDrive] ADD CONSTRAINT [FK_ScanWindowsDiskDrive_Drala
 
 GO
 
-ALTER TABLE [ScanWindowsDiskDrive] ADD CONSTRAINT [FK_ScanWindowsDiskDrive_ScanHardware_ScanHardwareEFId] FOREIGN KEY ([ScanHardwareEFId]) REFERENCES [ScanHardware] ([Id]);
+ALTER TABLE [ScanWindowsDiskDrive] ADD CONSTRAINT [FK_ScanWindowsDiskDrive_ScanHardware_ScanWindowsId] FOREIGN KEY ([ScanWindowsId]) REFERENCES [ScanHardware] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10321,7 +10299,7 @@ ALTER TABLE [ScanWindowsMotherboard] ADD CONSTRAINT [FK_ScanWindowsMotherboard_D
 
 GO
 
-ALTER TABLE [ScanWindowsMotherboard] ADD CONSTRAINT [FK_ScanWindowsMotherboard_ScanHardware_ScanHardwareEFId] FOREIGN KEY ([ScanHardwareEFId]) REFERENCES [ScanHardware] ([Id]);
+ALTER TABLE [ScanWindowsMotherboard] ADD CONSTRAINT [FK_ScanWindowsMotherboard_ScanHardware_ScanWindowsId] FOREIGN KEY ([ScanWindowsId]) REFERENCES [ScanHardware] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10329,7 +10307,7 @@ ALTER TABLE [ScanWindowsNetworkAdapter] ADD CONSTRAINT [FK_ScanWindowsNetworkAda
 
 GO
 
-ALTER TABLE [ScanWindowsNetworkAdapter] ADD CONSTRAINT [FK_ScanWindowsNetworkAdapter_ScanHardware_ScanHardwareEFId] FOREIGN KEY ([ScanHardwareEFId]) REFERENCES [ScanHardware] ([Id]);
+ALTER TABLE [ScanWindowsNetworkAdapter] ADD CONSTRAINT [FK_ScanWindowsNetworkAdapter_ScanHardware_ScanWindowsId] FOREIGN KEY ([ScanWindowsId]) REFERENCES [ScanHardware] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10337,7 +10315,7 @@ ALTER TABLE [ScanWindowsOperatingSystem] ADD CONSTRAINT [FK_ScanWindowsOperating
 
 GO
 
-ALTER TABLE [ScanWindowsOperatingSystem] ADD CONSTRAINT [FK_ScanWindowsOperatingSystem_ScanHardware_ScanHardwareEFId] FOREIGN KEY ([ScanHardwareEFId]) REFERENCES [ScanHardware] ([Id]);
+ALTER TABLE [ScanWindowsOperatingSystem] ADD CONSTRAINT [FK_ScanWindowsOperatingSystem_ScanHardware_ScanWindowsId] FOREIGN KEY ([ScanWindowsId]) REFERENCES [ScanHardware] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10345,7 +10323,7 @@ ALTER TABLE [ScanWindowsPhysicalMemory] ADD CONSTRAINT [FK_ScanWindowsPhysicalMe
 
 GO
 
-ALTER TABLE [ScanWindowsPhysicalMemory] ADD CONSTRAINT [FK_ScanWindowsPhysicalMemory_ScanHardware_ScanHardwareEFId] FOREIGN KEY ([ScanHardwareEFId]) REFERENCES [ScanHardware] ([Id]);
+ALTER TABLE [ScanWindowsPhysicalMemory] ADD CONSTRAINT [FK_ScanWindowsPhysicalMemory_ScanHardware_ScanWindowsId] FOREIGN KEY ([ScanWindowsId]) REFERENCES [ScanHardware] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10353,7 +10331,7 @@ ALTER TABLE [ScanWindowsProcessor] ADD CONSTRAINT [FK_ScanWindowsProcessor_Drala
 
 GO
 
-ALTER TABLE [ScanWindowsProcessor] ADD CONSTRAINT [FK_ScanWindowsProcessor_ScanHardware_ScanHardwareEFId] FOREIGN KEY ([ScanHardwareEFId]) REFERENCES [ScanHardware] ([Id]);
+ALTER TABLE [ScanWindowsProcessor] ADD CONSTRAINT [FK_ScanWindowsProcessor_ScanHardware_ScanWindowsId] FOREIGN KEY ([ScanWindowsId]) REFERENCES [ScanHardware] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10369,7 +10347,7 @@ ALTER TABLE [ScanWindowsVideoController] ADD CONSTRAINT [FK_ScanWindowsVideoCont
 
 GO
 
-ALTER TABLE [ScanWindowsVideoController] ADD CONSTRAINT [FK_ScanWindowsVideoController_ScanHardware_ScanHardwareEFId] FOREIGN KEY ([ScanHardwareEFId]) REFERENCES [ScanHardware] ([Id]);
+ALTER TABLE [ScanWindowsVideoController] ADD CONSTRAINT [FK_ScanWindowsVideoController_ScanHardware_ScanWindowsId] FOREIGN KEY ([ScanWindowsId]) REFERENCES [ScanHardware] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -10889,38 +10867,6 @@ ALTER TABLE [ConfigurationItemSchedule] ADD CONSTRAINT [FK_ConfigurationItemSche
 
 GO
 
-ALTER TABLE [NetworkHostEF] ADD CONSTRAINT [FK_NetworkHostEF_Asset_AssetEFId] FOREIGN KEY ([AssetEFId]) REFERENCES [Asset] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [NetworkHostEF] ADD CONSTRAINT [FK_NetworkHostEF_ConfigurationItem_ConfigurationItemEFId] FOREIGN KEY ([ConfigurationItemEFId]) REFERENCES [ConfigurationItem] ([Id]);
-
-GO
-
-ALTER TABLE [NetworkHostEF] ADD CONSTRAINT [FK_NetworkHostEF_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [NetworkHostInterface] ADD CONSTRAINT [FK_NetworkHostInterface_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [NetworkHostInterface] ADD CONSTRAINT [FK_NetworkHostInterface_NetworkDefinition_NetworkDefinitionEFId] FOREIGN KEY ([NetworkDefinitionEFId]) REFERENCES [NetworkDefinition] ([Id]);
-
-GO
-
-ALTER TABLE [NetworkHostInterface] ADD CONSTRAINT [FK_NetworkHostInterface_NetworkHostEF_NetworkHostEFId1] FOREIGN KEY ([NetworkHostEFId1]) REFERENCES [NetworkHostEF] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [NetworkHostInterface] ADD CONSTRAINT [FK_NetworkHostInterface_NetworkHost_NetworkHostEFId] FOREIGN KEY ([NetworkHostEFId]) REFERENCES [NetworkHost] ([Id]);
-
-GO
-
-ALTER TABLE [NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF] ADD CONSTRAINT [FK_NetworkHostInterfaceConnectionEFNetworkHostInterfaceEF_NetworkHostInterface_HostInterfacesId] FOREIGN KEY ([HostInterfacesId]) REFERENCES [NetworkHostInterface] ([Id]) ON DELETE CASCADE;
-
-GO
-
 ALTER TABLE [ConfigurationItemDiagrams] ADD CONSTRAINT [FK_ConfigurationItemDiagrams_ConfigurationItem_ConfigurationItemId] FOREIGN KEY ([ConfigurationItemId]) REFERENCES [ConfigurationItem] ([Id]);
 
 GO
@@ -10961,7 +10907,7 @@ ALTER TABLE [ConfigurationItemNoteAttachments] ADD CONSTRAINT [FK_ConfigurationI
 
 GO
 
-ALTER TABLE [ConfigurationItemNoteAttachments] ADD CONSTRAINT [FK_ConfigurationItemNoteAttachments_ConfigurationItemNotes_ConfigurationItemNoteEFId] FOREIGN KEY ([ConfigurationItemNoteEFId]) REFERENCES [ConfigurationItemNotes] ([Id]);
+ALTER TABLE [ConfigurationItemNoteAttachments] ADD CONSTRAINT [FK_ConfigurationItemNoteAttachments_ConfigurationItemNotes_ConfigurationItemNoteId] FOREIGN KEY ([ConfigurationItemNoteId]) REFERENCES [ConfigurationItemNotes] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -11205,7 +11151,7 @@ ALTER TABLE [DashboardUserConditionalGroups] ADD CONSTRAINT [FK_DashboardUserCon
 
 GO
 
-ALTER TABLE [DashboardWidget] ADD CONSTRAINT [FK_DashboardWidget_Dashboard_DashboardEFId] FOREIGN KEY ([DashboardEFId]) REFERENCES [Dashboard] ([Id]);
+ALTER TABLE [DashboardWidget] ADD CONSTRAINT [FK_DashboardWidget_Dashboard_DashboardId] FOREIGN KEY ([DashboardId]) REFERENCES [Dashboard] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -11969,7 +11915,7 @@ ALTER TABLE [UserIdentityRole] ADD CONSTRAINT [FK_UserIdentityRole_Role_RoleId] 
 
 GO
 
-ALTER TABLE [UserIdentityRole] ADD CONSTRAINT [FK_UserIdentityRole_UserIdentity_UserIdentityEFId] FOREIGN KEY ([UserIdentityEFId]) REFERENCES [UserIdentity] ([Id]);
+ALTER TABLE [UserIdentityRole] ADD CONSTRAINT [FK_UserIdentityRole_UserIdentity_UserIdentityId] FOREIGN KEY ([UserIdentityId]) REFERENCES [UserIdentity] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -12633,7 +12579,7 @@ ALTER TABLE [IssueTags] ADD CONSTRAINT [FK_IssueTags_DralaDex_DralaDexId] FOREIG
 
 GO
 
-ALTER TABLE [IssueTags] ADD CONSTRAINT [FK_IssueTags_Issue_IssueEFId] FOREIGN KEY ([IssueEFId]) REFERENCES [Issue] ([Id]);
+ALTER TABLE [IssueTags] ADD CONSTRAINT [FK_IssueTags_Issue_IssueId] FOREIGN KEY ([IssueId]) REFERENCES [Issue] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -12877,7 +12823,7 @@ ALTER TABLE [IssueCommentAttachments] ADD CONSTRAINT [FK_IssueCommentAttachments
 
 GO
 
-ALTER TABLE [IssueCommentAttachments] ADD CONSTRAINT [FK_IssueCommentAttachments_IssueComments_IssueCommentEFId] FOREIGN KEY ([IssueCommentEFId]) REFERENCES [IssueComments] ([Id]);
+ALTER TABLE [IssueCommentAttachments] ADD CONSTRAINT [FK_IssueCommentAttachments_IssueComments_IssueCommentId] FOREIGN KEY ([IssueCommentId]) REFERENCES [IssueComments] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -12885,7 +12831,7 @@ ALTER TABLE [IssueCommentMentions] ADD CONSTRAINT [FK_IssueCommentMentions_Drala
 
 GO
 
-ALTER TABLE [IssueCommentMentions] ADD CONSTRAINT [FK_IssueCommentMentions_IssueComments_IssueCommentEFId] FOREIGN KEY ([IssueCommentEFId]) REFERENCES [IssueComments] ([Id]);
+ALTER TABLE [IssueCommentMentions] ADD CONSTRAINT [FK_IssueCommentMentions_IssueComments_IssueCommentId] FOREIGN KEY ([IssueCommentId]) REFERENCES [IssueComments] ([Id]) ON DELETE CASCADE;
 
 GO
 
@@ -13438,6 +13384,78 @@ ALTER TABLE [ScheduledRuleQueue] ADD CONSTRAINT [FK_ScheduledRuleQueue_DralaDex_
 GO
 
 ALTER TABLE [ScheduledRuleQueue] ADD CONSTRAINT [FK_ScheduledRuleQueue_RuleDefinition_RuleId] FOREIGN KEY ([RuleId]) REFERENCES [RuleDefinition] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [ScanARP] ADD CONSTRAINT [FK_ScanARP_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [ScanARP] ADD CONSTRAINT [FK_ScanARP_UniqueARP_UniqueARPId] FOREIGN KEY ([UniqueARPId]) REFERENCES [UniqueARP] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [ScanARP] ADD CONSTRAINT [FK_ScanARP_ScanSoftware_ScanSoftwareId] FOREIGN KEY ([ScanSoftwareId]) REFERENCES [ScanSoftware] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [ScanFile] ADD CONSTRAINT [FK_ScanFile_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [ScanFile] ADD CONSTRAINT [FK_ScanFile_UniqueFile_UniqueFileEFId] FOREIGN KEY ([UniqueFileEFId]) REFERENCES [UniqueFile] ([Id]);
+
+GO
+
+ALTER TABLE [ScanFile] ADD CONSTRAINT [FK_ScanFile_ScanFileDetail_ScanFileDetailEFId] FOREIGN KEY ([ScanFileDetailEFId]) REFERENCES [ScanFileDetail] ([Id]);
+
+GO
+
+ALTER TABLE [ScanFileDetail] ADD CONSTRAINT [FK_ScanFileDetail_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [ScanFileDetail] ADD CONSTRAINT [FK_ScanFileDetail_ScanFile_ScanFileId] FOREIGN KEY ([ScanFileId]) REFERENCES [ScanFile] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [ScanFileDetail] ADD CONSTRAINT [FK_ScanFileDetail_UniqueFile_UniqueFileId] FOREIGN KEY ([UniqueFileId]) REFERENCES [UniqueFile] ([Id]);
+
+GO
+
+ALTER TABLE [ScanFileDetail] ADD CONSTRAINT [FK_ScanFileDetail_UniquePath_UniquePathId] FOREIGN KEY ([UniquePathId]) REFERENCES [UniquePath] ([Id]);
+
+GO
+
+ALTER TABLE [ScanSoftware] ADD CONSTRAINT [FK_ScanSoftware_Agent_AgentId] FOREIGN KEY ([AgentId]) REFERENCES [Agent] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [ScanSoftware] ADD CONSTRAINT [FK_ScanSoftware_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [ScanSoftware] ADD CONSTRAINT [FK_ScanSoftware_ScanFileDetail_ScanFileDetailEFId] FOREIGN KEY ([ScanFileDetailEFId]) REFERENCES [ScanFileDetail] ([Id]);
+
+GO
+
+ALTER TABLE [ScanSoftware] ADD CONSTRAINT [FK_ScanSoftware_ScanFile_ScanFileId] FOREIGN KEY ([ScanFileId]) REFERENCES [ScanFile] ([Id]);
+
+GO
+
+ALTER TABLE [ScanSoftware] ADD CONSTRAINT [FK_ScanSoftware_UniqueFile_UniqueFileEFId] FOREIGN KEY ([UniqueFileEFId]) REFERENCES [UniqueFile] ([Id]);
+
+GO
+
+ALTER TABLE [ScanMobileDeviceApp] ADD CONSTRAINT [FK_ScanMobileDeviceApp_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [ScanMobileDeviceApp] ADD CONSTRAINT [FK_ScanMobileDeviceApp_ScanSoftware_ScanSoftwareId] FOREIGN KEY ([ScanSoftwareId]) REFERENCES [ScanSoftware] ([Id]);
+
+GO
+
+ALTER TABLE [ScanMobileDeviceApp] ADD CONSTRAINT [FK_ScanMobileDeviceApp_UniqueMobileDeviceApp_UniqueMobileDeviceAppId] FOREIGN KEY ([UniqueMobileDeviceAppId]) REFERENCES [UniqueMobileDeviceApp] ([Id]) ON DELETE CASCADE;
 
 GO
 

@@ -11,4 +11,5 @@ public class ScanWindowsOperatingSystemEF : HorizonEntityBase
     public string Caption { get; set; }
     public string Status { get; set; }
     public Guid ScanWindowsId { get; set; }
+    public AgentsInventory.HardwareScans.ScanHardwareEF ScanWindows { get; set; }
 }

@@ -11,6 +11,7 @@ public class ScanWindowsPhysicalMemoryEF : HorizonEntityBase
     public string Caption { get; set; }
     public string Status { get; set; }
     public Guid ScanWindowsId { get; set; }
+    public AgentsInventory.HardwareScans.ScanHardwareEF ScanWindows { get; set; }
     public string BankLabel { get; set; }
     public ulong Capacity { get; set; }
     public uint ConfiguredClockSpeed { get; set; }

@@ -11,6 +11,7 @@ public class ScanWindowsProcessorEF : HorizonEntityBase
     public string Caption { get; set; }
     public string Status { get; set; }
     public Guid ScanWindowsId { get; set; }
+    public AgentsInventory.HardwareScans.ScanHardwareEF ScanWindows { get; set; }
     public string AssetTag { get; set; }
     public string Manufacturer { get; set; }
     public string SerialNumber { get; set; }

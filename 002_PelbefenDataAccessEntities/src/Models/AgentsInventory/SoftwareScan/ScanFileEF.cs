@@ -9,8 +9,8 @@ namespace Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
 public class ScanFileEF : BasicEntity
 {
 	/// <summary>
-	/// Optional one-to-one. ScanFileDetailEF holds the foreign key ScanFileEFId, so the detail is
-	/// the dependent side and a file can exist without one.
+	/// Optional. The details of a scan name it through ScanFileDetailEF.ScanFileId (many per
+	/// scan); this link is kept by its own key.
 	/// </summary>
 	public ScanFileDetailEF? ScanFileDetailEF { get; set; }
 
@@ -18,14 +18,18 @@ public class ScanFileEF : BasicEntity
 	public String? Hash { get; set; }
 
 	/// <summary>30-character identifier returned by the agent.</summary>
-	public String RemoteFileId { get; set; }
+	public String? RemoteFileId { get; set; }
 
 	/// <summary>File path on the endpoint (with drive letter or mount path).</summary>
-	public String FilePath { get; set; }
+	public String? FilePath { get; set; }
 
 	/// Foreign key to the normalized unique file record.
-	public Int32? UniqueFileEFId { get; set; }
+	public Guid? UniqueFileEFId { get; set; }
 
 	/// Navigation property to the normalized unique file record.
 	public UniqueFileEF UniqueFileEF { get; set; }
+
+	public Guid AgentId { get; set; }
+
+	public DateTime ScanDate { get; set; }
 }

@@ -11,8 +11,20 @@ public class ScanSoftwareEF : BasicEntity
 	public ScanFileDetailEF ScanFileDetailEF { get; set; }
 
 	/// Foreign key referencing the normalized file record.
-	public Int32 UniqueFileEFId { get; set; }
+	public Guid? UniqueFileEFId { get; set; }
 
 	/// Unique file or application identifier.
 	public UniqueFileEF UniqueFileEF { get; set; }
+
+	public Guid AgentId { get; set; }
+
+	public AgentEF Agent { get; set; }
+
+	public DateTime? ScanDate { get; set; }
+
+	public Guid? ScanFileId { get; set; }
+
+	public ScanFileEF? ScanFile { get; set; }
+
+	public ICollection<ScanArpEF> ScanARP { get; set; } = new List<ScanArpEF>();
 }

@@ -18,7 +18,7 @@ public class UniqueFileEF : BasicEntity
 	public String? Hash { get; set; }
 
 	/// Uniquely identifies the file, application, or instance of an application.
-	public String Identifier { get; set; }
+	public String? Identifier { get; set; }
 
 	/// <summary>SHA-256 hash of the file.</summary>
 	[StringLength(64)]
@@ -42,4 +42,8 @@ public class UniqueFileEF : BasicEntity
 
 	/// Indicates whether the file is marked as invalid.
 	public Boolean IsInvalid { get; set; }
+
+	public String? FileName { get; set; }
+
+	public String? FileExtension { get; set; }
 }

@@ -17,20 +17,22 @@ public class UniquePathEF : BasicEntity
 	/// Captures the company producing software discovered during scanning.
 	/// </summary>
 	[StringLength(50)]
-	public String Company { get; set; }
+	public String? Company { get; set; }
 
 	/// <summary>
 	/// Short description of the discovered software or file.
 	/// </summary>
 	[StringLength(50)]
-	public String Description { get; set; }
+	public String? Description { get; set; }
 
 	/// <summary>
 	/// Normalized file name matching batch-scan naming.
 	/// </summary>
 	[StringLength(50)]
-	public String FileName { get; set; }
+	public String? FileName { get; set; }
 
 	/// Navigation property to all files in this path.
 	public ICollection<UniqueFileEF> UniqueFileEFs { get; set; } = null;
+
+	public String? Path { get; set; }
 }

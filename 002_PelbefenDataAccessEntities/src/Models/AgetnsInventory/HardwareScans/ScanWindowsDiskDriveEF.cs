@@ -11,6 +11,7 @@ public class ScanWindowsDiskDriveEF : HorizonEntityBase
     public string Caption { get; set; }
     public string Status { get; set; }
     public Guid ScanWindowsId { get; set; }
+    public AgentsInventory.HardwareScans.ScanHardwareEF ScanWindows { get; set; }
     public string DeviceID { get; set; }
     public string FirmwareRevision { get; set; }
     public string InterfaceType { get; set; }

@@ -11,6 +11,7 @@ public class ScanWindowsVideoControllerEF : HorizonEntityBase
     public string Caption { get; set; }
     public string Status { get; set; }
     public Guid ScanWindowsId { get; set; }
+    public AgentsInventory.HardwareScans.ScanHardwareEF ScanWindows { get; set; }
     public string AdapterCompatibility { get; set; }
     public string AdapterDACType { get; set; }
     public uint AdapterRAM { get; set; }

@@ -7,4 +7,6 @@ public class MobileDeviceNotificationEF : HorizonEntityBase
 {
     public int NotificationType { get; set; }
     public DateTime NotificationDate { get; set; }
+    public Guid AgentId { get; set; }
+    public AgentsInventory.AgentEF Agent { get; set; }
 }

@@ -1,4 +1,5 @@
 using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
 
@@ -7,11 +8,19 @@ namespace Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
 public class ScanMobileDeviceAppEF : BasicEntity
 {
 	/// Foreign key referencing the unique mobile application record.
-	public Int32? UniqueMobileDeviceAppEFId { get; set; }
+	public Guid UniqueMobileDeviceAppId { get; set; }
 
 	/// Navigation property to the unique mobile application record.
-	public UniqueMobileDeviceAppEF? UniqueMobileDeviceAppEF { get; set; }
+	public UniqueMobileDeviceAppEF? UniqueMobileDeviceApp { get; set; }
 
 	/// Id of the agent scan that found the application; the index above serves lookups by it.
 	public Guid? ConductedScanEFId { get; set; }
+
+	public Guid? ScanSoftwareId { get; set; }
+
+	public ScanSoftwareEF? ScanSoftware { get; set; }
+
+	public String? Version { get; set; }
+
+	public Boolean IsEnabled { get; set; }
 }

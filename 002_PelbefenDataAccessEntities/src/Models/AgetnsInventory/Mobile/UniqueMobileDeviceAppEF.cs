@@ -5,9 +5,15 @@ namespace Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
 public class UniqueMobileDeviceAppEF : BasicEntity
 {
 	/// The name of the mobile application.
-	public String AppName { get; set; }
+	public String Name { get; set; }
 
 	/// The version of the mobile application.
 	[StringLength(50)]
-	public String AppVersion { get; set; }
+	public String? AppVersion { get; set; }
+
+	public String? PackageName { get; set; }
+
+	public Boolean IsSystem { get; set; }
+
+	public Guid? IconId { get; set; }
 }
