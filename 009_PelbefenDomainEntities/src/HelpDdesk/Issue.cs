@@ -25,7 +25,7 @@ namespace Pelbefen.Domain.Entities.HelpDdesk
     /// Ticket entity whose system attribute setters log each real change into Changes. A cloned or
     /// deep-copied instance shares the same changes list because the field is copied by reference.
     /// </summary>
-    public class Issue : BaseModel, ICloneable
+    public partial class Issue : BaseModel, ICloneable
     {
         private string subject;
         private string description;

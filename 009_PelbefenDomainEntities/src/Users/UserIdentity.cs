@@ -18,6 +18,18 @@ public class UserIdentity : BaseModel, ICloneable
         RemovedIssues = new List<Issue>();
     }
 
+    /// <summary>
+    /// A new default identity (fresh Id) of the given person in the given tenant.
+    /// </summary>
+    public UserIdentity(Person person, Guid dralaDexId) : this()
+    {
+        Id = Guid.NewGuid();
+        DralaDexId = dralaDexId;
+        Name = "#Default";
+        Person = person;
+        PersonId = person.Id;
+    }
+
     public string Name { get; set; }
     public string Description { get; set; }
     public Guid PersonId { get; set; }

@@ -175,4 +175,34 @@ public class UserLogin : BaseModel
             result.Append(alphabet[(buffer << (5 - bits)) & 31]);
         return result.ToString();
     }
+
+    // Commonly used passwords refused when the policy's popular-password check is on.
+    private static readonly HashSet<string> PopularPasswords = new(StringComparer.OrdinalIgnoreCase)
+    {
+        "123456", "123456789", "12345678", "12345", "1234567", "1234567890", "111111", "000000",
+        "password", "password1", "password123", "qwerty", "qwerty123", "qwertyuiop", "abc123",
+        "iloveyou", "admin", "admin123", "welcome", "letmein", "monkey", "dragon", "sunshine",
+        "football", "princess", "1q2w3e4r", "zaq12wsx", "haslo", "haslo123", "Passw0rd", "P@ssw0rd"
+    };
+
+    /// <summary>
+    /// Checks a password against the policy limits. Returns the broken rules, or only
+    /// <see cref="EUserLoginPasswordPolicyValidation.None"/> when the password passes.
+    /// </summary>
+    public Task<List<EUserLoginPasswordPolicyValidation>> ValidatePasswordPolicy(string password, int minPasswordLength, int maxPasswordLength,
+        int minUpperCase, int minLowerCase, int minNumeric, int minSymbols, int minLetters, bool searchInTopPopularPasswords)
+    {
+        password ??= string.Empty;
+        var result = new List<EUserLoginPasswordPolicyValidation>();
+        if (password.Length < minPasswordLength) result.Add(EUserLoginPasswordPolicyValidation.MinPasswordLength);
+        if (maxPasswordLength > 0 && password.Length > maxPasswordLength) result.Add(EUserLoginPasswordPolicyValidation.MaxPasswordLength);
+        if (password.Count(char.IsUpper) < minUpperCase) result.Add(EUserLoginPasswordPolicyValidation.MinUpperCase);
+        if (password.Count(char.IsLower) < minLowerCase) result.Add(EUserLoginPasswordPolicyValidation.MinLowerCase);
+        if (password.Count(char.IsDigit) < minNumeric) result.Add(EUserLoginPasswordPolicyValidation.MinNumeric);
+        if (password.Count(c => !char.IsLetterOrDigit(c) && !char.IsWhiteSpace(c)) < minSymbols) result.Add(EUserLoginPasswordPolicyValidation.MinSymbols);
+        if (password.Count(char.IsLetter) < minLetters) result.Add(EUserLoginPasswordPolicyValidation.MinLetters);
+        if (searchInTopPopularPasswords && PopularPasswords.Contains(password)) result.Add(EUserLoginPasswordPolicyValidation.Popular);
+        if (result.Count == 0) result.Add(EUserLoginPasswordPolicyValidation.None);
+        return Task.FromResult(result);
+    }
 }

@@ -463,6 +463,19 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 type: "uuid",
                 nullable: true);
 
+            migrationBuilder.AddColumn<string>(
+                name: "Alias",
+                table: "NetworkHostInterface",
+                type: "character varying(255)",
+                maxLength: 255,
+                nullable: true);
+
+            migrationBuilder.AddColumn<int>(
+                name: "InterfaceIndex",
+                table: "NetworkHostInterface",
+                type: "integer",
+                nullable: true);
+
             migrationBuilder.AddColumn<int>(
                 name: "NetworkInterfaceStatus",
                 table: "NetworkHostInterface",
@@ -620,6 +633,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
             migrationBuilder.DropColumn(
                 name: "NetworkDefinitionEFId",
+                table: "NetworkHostInterface");
+
+            migrationBuilder.DropColumn(
+                name: "Alias",
+                table: "NetworkHostInterface");
+
+            migrationBuilder.DropColumn(
+                name: "InterfaceIndex",
                 table: "NetworkHostInterface");
 
             migrationBuilder.DropColumn(

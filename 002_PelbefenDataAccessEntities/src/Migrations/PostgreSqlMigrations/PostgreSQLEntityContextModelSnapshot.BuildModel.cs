@@ -223,6 +223,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
+                    b.Property<bool?>("DisallowedUserAccountsWithAdministrativePrivileges")
+                        .HasColumnType("boolean");
+
                     b.Property<Guid?>("DomainControllerId")
                         .HasColumnType("uuid");
 
@@ -454,9 +457,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasIndex("AgentTypeId");
 
+                    b.HasIndex("ArchivingById");
+
                     b.HasIndex("ConfigurationGroupId");
 
                     b.HasIndex("DralaDexId");
+
+                    b.HasIndex("LastLoggedPersonId");
 
                     b.HasIndex("LastMobileDeviceBatteryStateId");
 
@@ -467,6 +474,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.HasIndex("LastScanMobileDeviceHardwareSIMId");
 
                     b.HasIndex("LastScanSoftwareId");
+
+                    b.HasIndex("LiquidatedById");
 
                     b.HasIndex("MobileDeviceConnectivityId");
 
@@ -2204,6 +2213,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uuid");
 
+                    b.Property<Guid>("AgentId")
+                        .HasColumnType("uuid");
+
                     b.Property<int>("CurrentLevel")
                         .HasColumnType("integer");
 
@@ -2272,6 +2284,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 {
                     b.Property<Guid>("Id")
                         .ValueGeneratedOnAdd()
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid>("AgentId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("City")
@@ -5851,14 +5866,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<string>("CredentialData")
                         .HasColumnType("text");
 
+                    b.Property<int>("CredentialType")
+                        .HasColumnType("integer");
+
                     b.Property<string>("Description")
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
-
-                    b.Property<int>("ECredentialType")
-                        .HasColumnType("integer");
 
                     b.Property<string>("Name")
                         .IsRequired()
@@ -10930,6 +10945,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uuid");
 
+                    b.Property<string>("Alias")
+                        .HasMaxLength(255)
+                        .HasColumnType("character varying(255)");
+
                     b.Property<string>("Description")
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
@@ -10946,6 +10965,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.Property<IPAddress>("IPv6AddressLinkLocal")
                         .HasColumnType("inet");
+
+                    b.Property<int?>("InterfaceIndex")
+                        .HasColumnType("integer");
 
                     b.Property<string>("InterfaceName")
                         .HasMaxLength(255)
@@ -16793,6 +16815,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.PersonEF", "ArchivingBy")
+                        .WithMany()
+                        .HasForeignKey("ArchivingById");
+
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.ConfigurationGroupEF", "ConfigurationGroup")
                         .WithMany()
                         .HasForeignKey("ConfigurationGroupId");
@@ -16802,6 +16828,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasForeignKey("DralaDexId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.PersonEF", "LastLoggedPerson")
+                        .WithMany()
+                        .HasForeignKey("LastLoggedPersonId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.MobileDeviceBatteryStateEF", "LastMobileDeviceBatteryState")
                         .WithMany()
@@ -16823,6 +16853,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .WithMany()
                         .HasForeignKey("LastScanSoftwareId");
 
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.PersonEF", "LiquidatedBy")
+                        .WithMany()
+                        .HasForeignKey("LiquidatedById");
+
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.MobileDeviceConnectivityEF", "MobileDeviceConnectivity")
                         .WithMany()
                         .HasForeignKey("MobileDeviceConnectivityId");
@@ -16841,9 +16875,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.Navigation("AgentType");
 
+                    b.Navigation("ArchivingBy");
+
                     b.Navigation("ConfigurationGroup");
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("LastLoggedPerson");
 
                     b.Navigation("LastMobileDeviceBatteryState");
 
@@ -16854,6 +16892,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Navigation("LastScanMobileDeviceHardwareSIM");
 
                     b.Navigation("LastScanSoftware");
+
+                    b.Navigation("LiquidatedBy");
 
                     b.Navigation("MobileDeviceConnectivity");
 
@@ -17279,7 +17319,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile.MobileDevicePolicyEF", "MobileDevicePolicy")
-                        .WithMany()
+                        .WithMany("PolicyRelation")
                         .HasForeignKey("MobileDevicePolicyId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
@@ -17317,7 +17357,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile.MobileDeviceProfileEF", "MobileDeviceProfile")
-                        .WithMany()
+                        .WithMany("ProfileRelation")
                         .HasForeignKey("MobileDeviceProfileId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
@@ -25584,6 +25624,16 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Navigation("UserAccounts");
 
                     b.Navigation("VideoControllers");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile.MobileDevicePolicyEF", b =>
+                {
+                    b.Navigation("PolicyRelation");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile.MobileDeviceProfileEF", b =>
+                {
+                    b.Navigation("ProfileRelation");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile.ScanMobileDeviceHardwareSIMEF", b =>

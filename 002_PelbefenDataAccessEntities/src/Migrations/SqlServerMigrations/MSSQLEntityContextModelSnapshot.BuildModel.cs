@@ -221,6 +221,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
+                    b.Property<bool?>("DisallowedUserAccountsWithAdministrativePrivileges")
+                        .HasColumnType("bit");
+
                     b.Property<Guid?>("DomainControllerId")
                         .HasColumnType("uniqueidentifier");
 
@@ -452,9 +455,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasIndex("AgentTypeId");
 
+                    b.HasIndex("ArchivingById");
+
                     b.HasIndex("ConfigurationGroupId");
 
                     b.HasIndex("DralaDexId");
+
+                    b.HasIndex("LastLoggedPersonId");
 
                     b.HasIndex("LastMobileDeviceBatteryStateId");
 
@@ -465,6 +472,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.HasIndex("LastScanMobileDeviceHardwareSIMId");
 
                     b.HasIndex("LastScanSoftwareId");
+
+                    b.HasIndex("LiquidatedById");
 
                     b.HasIndex("MobileDeviceConnectivityId");
 
@@ -2202,6 +2211,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uniqueidentifier");
 
+                    b.Property<Guid>("AgentId")
+                        .HasColumnType("uniqueidentifier");
+
                     b.Property<int>("CurrentLevel")
                         .HasColumnType("int");
 
@@ -2270,6 +2282,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                 {
                     b.Property<Guid>("Id")
                         .ValueGeneratedOnAdd()
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<Guid>("AgentId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("City")
@@ -5852,14 +5867,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<string>("CredentialData")
                         .HasColumnType("nvarchar(max)");
 
+                    b.Property<int>("CredentialType")
+                        .HasColumnType("int");
+
                     b.Property<string>("Description")
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
-
-                    b.Property<int>("ECredentialType")
-                        .HasColumnType("int");
 
                     b.Property<string>("Name")
                         .IsRequired()
@@ -10935,6 +10950,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uniqueidentifier");
 
+                    b.Property<string>("Alias")
+                        .HasMaxLength(255)
+                        .HasColumnType("nvarchar(255)");
+
                     b.Property<string>("Description")
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
@@ -10951,6 +10970,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.Property<string>("IPv6AddressLinkLocal")
                         .HasColumnType("nvarchar(45)");
+
+                    b.Property<int?>("InterfaceIndex")
+                        .HasColumnType("int");
 
                     b.Property<string>("InterfaceName")
                         .HasMaxLength(255)
@@ -16799,6 +16821,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.PersonEF", "ArchivingBy")
+                        .WithMany()
+                        .HasForeignKey("ArchivingById");
+
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.ConfigurationGroupEF", "ConfigurationGroup")
                         .WithMany()
                         .HasForeignKey("ConfigurationGroupId");
@@ -16808,6 +16834,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasForeignKey("DralaDexId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
+
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.PersonEF", "LastLoggedPerson")
+                        .WithMany()
+                        .HasForeignKey("LastLoggedPersonId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.MobileDeviceBatteryStateEF", "LastMobileDeviceBatteryState")
                         .WithMany()
@@ -16829,6 +16859,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .WithMany()
                         .HasForeignKey("LastScanSoftwareId");
 
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.PersonEF", "LiquidatedBy")
+                        .WithMany()
+                        .HasForeignKey("LiquidatedById");
+
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile.MobileDeviceConnectivityEF", "MobileDeviceConnectivity")
                         .WithMany()
                         .HasForeignKey("MobileDeviceConnectivityId");
@@ -16847,9 +16881,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.Navigation("AgentType");
 
+                    b.Navigation("ArchivingBy");
+
                     b.Navigation("ConfigurationGroup");
 
                     b.Navigation("DralaDex");
+
+                    b.Navigation("LastLoggedPerson");
 
                     b.Navigation("LastMobileDeviceBatteryState");
 
@@ -16860,6 +16898,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Navigation("LastScanMobileDeviceHardwareSIM");
 
                     b.Navigation("LastScanSoftware");
+
+                    b.Navigation("LiquidatedBy");
 
                     b.Navigation("MobileDeviceConnectivity");
 
@@ -17285,7 +17325,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile.MobileDevicePolicyEF", "MobileDevicePolicy")
-                        .WithMany()
+                        .WithMany("PolicyRelation")
                         .HasForeignKey("MobileDevicePolicyId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
@@ -17323,7 +17363,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile.MobileDeviceProfileEF", "MobileDeviceProfile")
-                        .WithMany()
+                        .WithMany("ProfileRelation")
                         .HasForeignKey("MobileDeviceProfileId")
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
@@ -25589,6 +25629,16 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Navigation("UserAccounts");
 
                     b.Navigation("VideoControllers");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile.MobileDevicePolicyEF", b =>
+                {
+                    b.Navigation("PolicyRelation");
+                });
+
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile.MobileDeviceProfileEF", b =>
+                {
+                    b.Navigation("ProfileRelation");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile.ScanMobileDeviceHardwareSIMEF", b =>

@@ -76,11 +76,14 @@ public class AgentEF : HorizonEntityBase
     public Guid? LastMobileDeviceBatteryStateId { get; set; }
     public PersonEF UsedBy { get; set; }
     public Guid? UsedById { get; set; }
+    public PersonEF LastLoggedPerson { get; set; }
     public Guid? LastLoggedPersonId { get; set; }
     public Guid? DomainControllerId { get; set; }
     public DateTime? ArchivingDate { get; set; }
+    public PersonEF ArchivingBy { get; set; }
     public Guid? ArchivingById { get; set; }
     public DateTime? LiquidatedDate { get; set; }
+    public PersonEF LiquidatedBy { get; set; }
     public Guid? LiquidatedById { get; set; }
     public UserIdentityEF RemovedBy { get; set; }
     public Guid? RemovedById { get; set; }
@@ -88,6 +91,7 @@ public class AgentEF : HorizonEntityBase
     public Guid? ConfigurationGroupId { get; set; }
     public ConfigurationGroupEF ConfigurationGroup { get; set; }
     public bool IsInPrivateMode { get; set; }
+    public bool? DisallowedUserAccountsWithAdministrativePrivileges { get; set; }
     public string ExternalKey { get; set; }
     public string ChassisType { get; set; }
     public string ChassisSerialNumber { get; set; }

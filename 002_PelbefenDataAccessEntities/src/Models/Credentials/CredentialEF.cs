@@ -10,7 +10,7 @@ public class CredentialEF : EntityWithBasicInfo
 	public ICollection<CredentialSnmpEF> CredentialSnmpEFs { get; set; } = null;
 
 	/// Types of credentials supported by the system.
-	public EnumCredentialType ECredentialType { get; set; } = EnumCredentialType.None;
+	public CredentialType CredentialType { get; set; }
 
 	/// Encrypted serialized JSON data specific to the credential type.
 	public String? CredentialData { get; set; }

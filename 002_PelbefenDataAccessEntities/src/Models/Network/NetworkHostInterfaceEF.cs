@@ -30,6 +30,11 @@ public class NetworkHostInterfaceEF : BasicEntity
 	public String? InterfaceName { get; set; }
 
 	[StringLength(255)]
+	public String? Alias { get; set; }
+
+	public Int32? InterfaceIndex { get; set; }
+
+	[StringLength(255)]
 	public String? Description { get; set; }
 
 	public Int32? Mtu { get; set; }

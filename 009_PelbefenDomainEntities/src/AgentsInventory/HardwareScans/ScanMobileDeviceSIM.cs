@@ -1,4 +1,5 @@
 using Pelbefen.Domain.Entities.Common;
+using Pelbefen.Web.DTO.AgentsInventory;
 
 namespace Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 
@@ -7,6 +8,23 @@ namespace Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 /// </summary>
 public class ScanMobileDeviceSIM : BaseModel
 {
+    public ScanMobileDeviceSIM()
+    {
+    }
+
+    public ScanMobileDeviceSIM(MobileDeviceSIMDto sim)
+    {
+        Id = Guid.NewGuid();
+        SlotIndex = sim.SlotIndex;
+        IMEI = sim.IMEI;
+        OperatorName = sim.OperatorName;
+        Number = sim.Number;
+        CountryISO = sim.CountryISO;
+        MCC = sim.MCC;
+        MNC = sim.MNC;
+        IccId = sim.IccId;
+    }
+
     public Guid ScanMobileDeviceHardwareSIMId { get; set; }
     public int SlotIndex { get; set; }
     public string IMEI { get; set; }

@@ -12,6 +12,11 @@ public class ScanWindowsBios : ScanWindowsElement
 		Id = Guid.NewGuid();
 	}
 
+	// WMI list values joined with commas (AutoMapProfile MapWindowsScans)
+	public string BiosCharacteristics { get; set; }
+	public string BIOSVersion { get; set; }
+	public string ListOfLanguages { get; set; }
+
 	public string Manufacturer { get; set; }
 	public string SMBIOSBIOSVersion { get; set; }
 

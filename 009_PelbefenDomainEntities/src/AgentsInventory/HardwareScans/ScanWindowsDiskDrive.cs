@@ -12,6 +12,11 @@ public class ScanWindowsDiskDrive : ScanWindowsElement
 		Id = Guid.NewGuid();
 	}
 
+	// WMI list values joined with commas (AutoMapProfile MapWindowsScans)
+	public string Capabilities { get; set; }
+	public string CapabilityDescriptions { get; set; }
+	public string PowerManagementCapabilities { get; set; }
+
 	public string DeviceID { get; set; }
 	public string FirmwareRevision { get; set; }
 	public string InterfaceType { get; set; }

@@ -12,6 +12,9 @@ public class ScanWindowsMotherboard : ScanWindowsElement
 		Id = Guid.NewGuid();
 	}
 
+	// WMI list values joined with commas (AutoMapProfile MapWindowsScans)
+	public string ConfigOptions { get; set; }
+
 	public string Manufacturer { get; set; }
 	public string Product { get; set; }
 	public string SerialNumber { get; set; }

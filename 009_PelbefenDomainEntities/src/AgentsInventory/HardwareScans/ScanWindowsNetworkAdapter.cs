@@ -12,6 +12,10 @@ public class ScanWindowsNetworkAdapter : ScanWindowsElement
 		Id = Guid.NewGuid();
 	}
 
+	// WMI list values joined with commas (AutoMapProfile MapWindowsScans)
+	public string NetworkAddresses { get; set; }
+	public string PowerManagementCapabilities { get; set; }
+
 	public static ScanWindowsNetworkAdapter FromDto(ScanWindowsNetworkAdapterWmiDto dto)
 	{
 		return new ScanWindowsNetworkAdapter

@@ -12,6 +12,9 @@ public class ScanWindowsOperatingSystem : ScanWindowsElement
 		Id = Guid.NewGuid();
 	}
 
+	// WMI list values joined with commas (AutoMapProfile MapWindowsScans)
+	public string MUILanguages { get; set; }
+
 	public static ScanWindowsOperatingSystem FromDto(ScanWindowsOperatingSystemWmiDto dto)
 	{
 		return new ScanWindowsOperatingSystem

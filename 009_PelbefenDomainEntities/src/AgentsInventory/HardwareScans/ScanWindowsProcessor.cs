@@ -12,6 +12,9 @@ public class ScanWindowsProcessor : ScanWindowsElement
 		Id = Guid.NewGuid();
 	}
 
+	// WMI list values joined with commas (AutoMapProfile MapWindowsScans)
+	public string PowerManagementCapabilities { get; set; }
+
 	public string AssetTag { get; set; }
 	public string Manufacturer { get; set; }
 	public string SerialNumber { get; set; }

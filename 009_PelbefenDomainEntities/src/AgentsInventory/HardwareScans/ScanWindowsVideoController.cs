@@ -12,6 +12,11 @@ public class ScanWindowsVideoController : ScanWindowsElement
 		Id = Guid.NewGuid();
 	}
 
+	// WMI list values joined with commas (AutoMapProfile MapWindowsScans)
+	public string AcceleratorCapabilities { get; set; }
+	public string CapabilityDescriptions { get; set; }
+	public string PowerManagementCapabilities { get; set; }
+
 	public string AdapterCompatibility { get; set; }
 	public string AdapterDACType { get; set; }
 	public uint AdapterRAM { get; set; }

@@ -14,4 +14,6 @@ public class MobileDeviceConnectivity : BaseModel
     public bool IsLocationEnabled { get; set; }
     public string WiFiSSID { get; set; }
     public string WiFiBSSID { get; set; }
+    public DateTime? CreatedDate { get; set; }
+    public DateTime? UpdatedDate { get; set; }
 }

@@ -7,6 +7,12 @@ namespace Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 /// </summary>
 public class MobileDeviceLocation : BaseModel
 {
+    public MobileDeviceLocation()
+    {
+        Id = Guid.NewGuid();
+    }
+
+    public Guid AgentId { get; set; }
     public double Latitude { get; set; }
     public double Longitude { get; set; }
     public string City { get; set; }

@@ -148,7 +148,7 @@ CREATE TABLE "CostCenter" (
 
 CREATE TABLE "Credential" (
     "Id" uuid NOT NULL,
-    "ECredentialType" integer NOT NULL,
+    "CredentialType" integer NOT NULL,
     "CredentialData" text,
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
@@ -348,6 +348,7 @@ CREATE TABLE "MailFilters" (
 
 CREATE TABLE "MobileDeviceBatteryState" (
     "Id" uuid NOT NULL,
+    "AgentId" uuid NOT NULL,
     "CurrentLevel" integer NOT NULL,
     "Health" integer NOT NULL,
     "IsCharging" boolean NOT NULL,
@@ -372,6 +373,7 @@ CREATE TABLE "MobileDeviceConnectivity" (
 
 CREATE TABLE "MobileDeviceLocation" (
     "Id" uuid NOT NULL,
+    "AgentId" uuid NOT NULL,
     "Latitude" double precision NOT NULL,
     "Longitude" double precision NOT NULL,
     "City" text NOT NULL,
@@ -1600,6 +1602,7 @@ CREATE TABLE "Agent" (
     "WarrantyExpired" timestamp without time zone,
     "ConfigurationGroupId" uuid,
     "IsInPrivateMode" boolean NOT NULL,
+    "DisallowedUserAccountsWithAdministrativePrivileges" boolean,
     "ExternalKey" character varying(255) NOT NULL,
     "ChassisType" character varying(255) NOT NULL,
     "ChassisSerialNumber" character varying(255) NOT NULL,
@@ -4785,9 +4788,13 @@ CREATE TABLE asset_console_type (
 
 CREATE INDEX "IX_Agent_AgentTypeId" ON "Agent" ("AgentTypeId");
 
+CREATE INDEX "IX_Agent_ArchivingById" ON "Agent" ("ArchivingById");
+
 CREATE INDEX "IX_Agent_ConfigurationGroupId" ON "Agent" ("ConfigurationGroupId");
 
 CREATE INDEX "IX_Agent_DralaDexId" ON "Agent" ("DralaDexId");
+
+CREATE INDEX "IX_Agent_LastLoggedPersonId" ON "Agent" ("LastLoggedPersonId");
 
 CREATE INDEX "IX_Agent_LastMobileDeviceBatteryStateId" ON "Agent" ("LastMobileDeviceBatteryStateId");
 
@@ -4798,6 +4805,8 @@ CREATE INDEX "IX_Agent_LastScanHardwareId" ON "Agent" ("LastScanHardwareId");
 CREATE INDEX "IX_Agent_LastScanMobileDeviceHardwareSIMId" ON "Agent" ("LastScanMobileDeviceHardwareSIMId");
 
 CREATE INDEX "IX_Agent_LastScanSoftwareId" ON "Agent" ("LastScanSoftwareId");
+
+CREATE INDEX "IX_Agent_LiquidatedById" ON "Agent" ("LiquidatedById");
 
 CREATE INDEX "IX_Agent_MobileDeviceConnectivityId" ON "Agent" ("MobileDeviceConnectivityId");
 
@@ -7308,6 +7317,12 @@ ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_MobileDeviceConnectivity_MobileDevi
 ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_MobileDeviceLocation_LastMobileDeviceLocationId" FOREIGN KEY ("LastMobileDeviceLocationId") REFERENCES "MobileDeviceLocation" ("Id");
 
 ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_OrganizationalStructure_OrganizationalStructureId" FOREIGN KEY ("OrganizationalStructureId") REFERENCES "OrganizationalStructure" ("Id");
+
+ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_Person_ArchivingById" FOREIGN KEY ("ArchivingById") REFERENCES "Person" ("Id");
+
+ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_Person_LastLoggedPersonId" FOREIGN KEY ("LastLoggedPersonId") REFERENCES "Person" ("Id");
+
+ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_Person_LiquidatedById" FOREIGN KEY ("LiquidatedById") REFERENCES "Person" ("Id");
 
 ALTER TABLE "Agent" ADD CONSTRAINT "FK_Agent_Person_UsedById" FOREIGN KEY ("UsedById") REFERENCES "Person" ("Id");
 

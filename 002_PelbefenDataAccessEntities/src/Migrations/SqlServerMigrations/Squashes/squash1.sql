@@ -174,7 +174,7 @@ GO
 
 CREATE TABLE [Credential] (
     [Id] uniqueidentifier NOT NULL,
-    [ECredentialType] int NOT NULL,
+    [CredentialType] int NOT NULL,
     [CredentialData] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
@@ -408,6 +408,7 @@ GO
 
 CREATE TABLE [MobileDeviceBatteryState] (
     [Id] uniqueidentifier NOT NULL,
+    [AgentId] uniqueidentifier NOT NULL,
     [CurrentLevel] int NOT NULL,
     [Health] int NOT NULL,
     [IsCharging] bit NOT NULL,
@@ -436,6 +437,7 @@ GO
 
 CREATE TABLE [MobileDeviceLocation] (
     [Id] uniqueidentifier NOT NULL,
+    [AgentId] uniqueidentifier NOT NULL,
     [Latitude] float NOT NULL,
     [Longitude] float NOT NULL,
     [City] nvarchar(max) NOT NULL,
@@ -1743,6 +1745,8 @@ CREATE TABLE [NetworkHostInterface] (
     [NetworkDefinitionEFId] uniqueidentifier NULL,
     [NetworkHostId] uniqueidentifier NOT NULL,
     [InterfaceName] nvarchar(255) NULL,
+    [Alias] nvarchar(255) NULL,
+    [InterfaceIndex] int NULL,
     [Description] nvarchar(255) NULL,
     [Mtu] int NULL,
     [NetworkInterfaceStatus] int NOT NULL,
@@ -1827,6 +1831,7 @@ CREATE TABLE [Agent] (
     [WarrantyExpired] datetime2 NULL,
     [ConfigurationGroupId] uniqueidentifier NULL,
     [IsInPrivateMode] bit NOT NULL,
+    [DisallowedUserAccountsWithAdministrativePrivileges] bit NULL,
     [ExternalKey] nvarchar(255) NOT NULL,
     [ChassisType] nvarchar(255) NOT NULL,
     [ChassisSerialNumber] nvarchar(255) NOT NULL,
@@ -5211,11 +5216,19 @@ CREATE INDEX [IX_Agent_AgentTypeId] ON [Agent] ([AgentTypeId]);
 
 GO
 
+CREATE INDEX [IX_Agent_ArchivingById] ON [Agent] ([ArchivingById]);
+
+GO
+
 CREATE INDEX [IX_Agent_ConfigurationGroupId] ON [Agent] ([ConfigurationGroupId]);
 
 GO
 
 CREATE INDEX [IX_Agent_DralaDexId] ON [Agent] ([DralaDexId]);
+
+GO
+
+CREATE INDEX [IX_Agent_LastLoggedPersonId] ON [Agent] ([LastLoggedPersonId]);
 
 GO
 
@@ -5236,6 +5249,10 @@ CREATE INDEX [IX_Agent_LastScanMobileDeviceHardwareSIMId] ON [Agent] ([LastScanM
 GO
 
 CREATE INDEX [IX_Agent_LastScanSoftwareId] ON [Agent] ([LastScanSoftwareId]);
+
+GO
+
+CREATE INDEX [IX_Agent_LiquidatedById] ON [Agent] ([LiquidatedById]);
 
 GO
 
@@ -10176,6 +10193,18 @@ ALTER TABLE [Agent] ADD CONSTRAINT [FK_Agent_MobileDeviceLocation_LastMobileDevi
 GO
 
 ALTER TABLE [Agent] ADD CONSTRAINT [FK_Agent_OrganizationalStructure_OrganizationalStructureId] FOREIGN KEY ([OrganizationalStructureId]) REFERENCES [OrganizationalStructure] ([Id]);
+
+GO
+
+ALTER TABLE [Agent] ADD CONSTRAINT [FK_Agent_Person_ArchivingById] FOREIGN KEY ([ArchivingById]) REFERENCES [Person] ([Id]);
+
+GO
+
+ALTER TABLE [Agent] ADD CONSTRAINT [FK_Agent_Person_LastLoggedPersonId] FOREIGN KEY ([LastLoggedPersonId]) REFERENCES [Person] ([Id]);
+
+GO
+
+ALTER TABLE [Agent] ADD CONSTRAINT [FK_Agent_Person_LiquidatedById] FOREIGN KEY ([LiquidatedById]) REFERENCES [Person] ([Id]);
 
 GO
 

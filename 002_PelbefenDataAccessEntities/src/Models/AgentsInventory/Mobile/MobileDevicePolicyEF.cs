@@ -9,4 +9,5 @@ public class MobileDevicePolicyEF : HorizonEntityBase
     public int PolicyType { get; set; }
     public string? Parameters { get; set; }
     public string? Description { get; set; }
+    public ICollection<MobileDevicePolicyRelationEF> PolicyRelation { get; set; } = new HashSet<MobileDevicePolicyRelationEF>();
 }

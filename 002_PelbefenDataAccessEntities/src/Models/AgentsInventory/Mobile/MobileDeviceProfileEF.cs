@@ -9,4 +9,5 @@ public class MobileDeviceProfileEF : HorizonEntityBase
     public int ProfileType { get; set; }
     public string? Parameters { get; set; }
     public string? Description { get; set; }
+    public ICollection<MobileDeviceProfileRelationEF> ProfileRelation { get; set; } = new HashSet<MobileDeviceProfileRelationEF>();
 }

@@ -5,6 +5,7 @@ namespace Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
 /// </summary>
 public class MobileDeviceBatteryStateEF : HorizonEntityBase
 {
+    public Guid AgentId { get; set; }
     public int CurrentLevel { get; set; }
     public int Health { get; set; }
     public bool IsCharging { get; set; }

@@ -5,6 +5,7 @@ namespace Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
 /// </summary>
 public class MobileDeviceLocationEF : HorizonEntityBase
 {
+    public Guid AgentId { get; set; }
     public double Latitude { get; set; }
     public double Longitude { get; set; }
     public string City { get; set; }

@@ -1,6 +1,0 @@
-namespace Pelbefen.DataAccess.Entities.Models.Credentials;
-
-public enum EnumCredentialType
-{
-    None = 0
-}

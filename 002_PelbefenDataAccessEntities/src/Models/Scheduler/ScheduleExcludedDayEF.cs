@@ -1,0 +1,10 @@
+namespace Pelbefen.DataAccess.Entities.Models.Scheduler;
+
+/// A date on which a schedule has no working time (a holiday). No table holds it on its own.
+public class ScheduleExcludedDayEF
+{
+	public Guid Id { get; set; }
+	public Guid DralaDexId { get; set; }
+	public Guid ScheduleDefinitionId { get; set; }
+	public DateTime Date { get; set; }
+}
