@@ -16,6 +16,7 @@ public class ProductTypeDto : BaseDto
     public TranslationDto Description { get; set; }
     public string DescriptionTranslated { get; set; }
     public Guid? AssetTypeId { get; set; }
+    public string AssetTypeName { get; set; }
     public bool RequireSerialNo { get; set; }
     public string CreatedBy { get; set; }
     public DateTime CreatedDate { get; set; }

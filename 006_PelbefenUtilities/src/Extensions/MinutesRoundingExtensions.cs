@@ -13,4 +13,12 @@ public static class MinutesRoundingExtensions
 
         return (minutes + roundTo - 1) / roundTo * roundTo;
     }
+
+    /// <summary>
+    /// The same rounding with the unit given as a time span (whole minutes are used).
+    /// </summary>
+    public static int RoundMinutes(this int minutes, TimeSpan roundTo)
+    {
+        return minutes.RoundMinutes((int)roundTo.TotalMinutes);
+    }
 }

@@ -60,4 +60,9 @@ public static class TextCleanupExtensions
     {
         return values == null ? string.Empty : string.Join(separator, values.Where(v => !string.IsNullOrWhiteSpace(v)));
     }
+
+    public static bool IsNullOrEmpty(this string? text)
+    {
+        return string.IsNullOrEmpty(text);
+    }
 }

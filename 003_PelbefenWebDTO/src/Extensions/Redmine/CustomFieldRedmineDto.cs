@@ -13,6 +13,9 @@ public class CustomFieldRedmineDto
 
     [XmlElement("name")]
     public string name { get; set; }
+
+    [XmlElement("customized_type")]
+    public string customized_type { get; set; }
 }
 
 /// <summary>

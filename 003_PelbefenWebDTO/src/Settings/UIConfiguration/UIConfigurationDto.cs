@@ -11,4 +11,5 @@ public class UIConfigurationDto : BaseDto
     public string Key { get; set; }
     public string Value { get; set; }
     public Guid? UIViewDefinitionId { get; set; }
+    public Guid DralaDexId { get; set; }
 }

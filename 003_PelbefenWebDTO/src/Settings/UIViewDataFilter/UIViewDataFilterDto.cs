@@ -11,4 +11,6 @@ public class UIViewDataFilterDto : BaseDto
     public Guid Id { get; set; }
     public string Key { get; set; }
     public string Value { get; set; }
+    public Guid UIViewDefinitionId { get; set; }
+    public Guid DralaDexId { get; set; }
 }

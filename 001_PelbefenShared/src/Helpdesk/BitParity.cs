@@ -1,4 +1,4 @@
-namespace Pelbefen.Shared;
+namespace Pelbefen.Shared.Helpdesk;
 
 /// <summary>
 /// Parity mode of a GSM modem's COM port; stored as a number in
