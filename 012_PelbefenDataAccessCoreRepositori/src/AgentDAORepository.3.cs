@@ -64,11 +64,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             return new DataAccessResult<MobileAgentRelatedObjectsCountDto>(result);
         }
+
         /// <summary>
-        /// Builds chart data grouped by category. When a module is given, the query is first run
-        /// through GetAllForReports, then grouped with a single "series" aggregate using the
-        /// requested function. On a failed report fetch it returns an empty result with no data
-        /// set.
+        /// Chart data of the agents: grouped by categoryField (and field as a second level when it
+        /// differs), each group's value computed with the aggregate function over metricsItem;
+        /// "GreaterThan"/"LessThan" keep the groups whose value passes conditionValue.
         /// </summary>
         public async Task<DataAccessResult<ReportDataDto>> GetAllGrouped(
             DataQuery dataQuery,
@@ -81,119 +81,85 @@ namespace Pelbefen.DataAccess.Core.Repositories
             Guid? userId = null,
             bool myIssues = false)
         {
-            DataAccessResult<ReportDataDto> result = new DataAccessResult<ReportDataDto>();
+            var resultList = new List<Pelbefen.Domain.Entities.ReportDatas.ReportData>();
+            var result = await GetAllAsync(dataQuery);
+            var list = result.Data;
 
-
-            List<Domain.Entities.AgentsInventory.Agent> items = new();
-
-            List<DataQueryGroup> groups = new List<DataQueryGroup>();
-
-
-            if (module != null)
+            AttributeDefinitionEF? attribute = null;
+            if (aggFuntion != AggregateFunctionType.Count && Guid.TryParse(metricsItem, out var metricsItemGuid))
             {
-
-                // Keeps the first segment of each non-dummy filter field, so "a.b.c" becomes "a".
-                // This is compared with categoryField to see whether the category is already used
-                // by a filter.
-                var schemaData = dataQuery.Filters.Where(x => !x.IsDummy).Select(x => new
-                {
-                    outerAttributeCodes = x.Field.Split(".")
-                }).Select(x => x.outerAttributeCodes[0]).ToList();
-
-                // Throws FormatException when categoryField is not a Guid, so categoryField must
-                // be an attribute id whenever a module is given.
-                Guid mainAttr = Guid.Parse(categoryField);
-
-                bool exists2 = schemaData.Any(x => x.Equals(categoryField, StringComparison.OrdinalIgnoreCase));
-
-                if (!exists2)
-                {
-                    // This reuses the same list instance, so the group is added to
-                    // dataQuery.Groups in place, and the reassignment below changes nothing.
-                    List<DataQueryGroup> newGrps = dataQuery.Groups;
-
-                    newGrps.Add(new DataQueryGroup() { Field = mainAttr.ToString() });
-
-                    dataQuery.Groups = newGrps;
-                }
-
-                LiteReportsRequest liteReportsRequest = new LiteReportsRequest()
-                {
-                    ItemsCountPerPage = null,
-                    Page = 0
-                };
-
-                // Null ItemsCountPerPage with page 0 asks for every matching agent in one page.
-                var tmpResult = await GetAllForReports(liteReportsRequest, dataQuery, "", "", true, module, myIssues, userId);
-
-                if(!tmpResult.IsSuccess)
-                    return result;
-
-                items = tmpResult.Result?.ToList() ?? new List<Domain.Entities.AgentsInventory.Agent>();
-
-
-
-                groups = dataQuery.Groups;
-
-                // This runs only when no group was added above, which means the category already
-                // appears in a filter and no other groups were supplied.
-                if (dataQuery.Groups.Count == 0)
-                    groups.Add(new DataQueryGroup() { Field = mainAttr.ToString() });
-
-
-                // Only the first group is expanded. It must exist, which the previous step
-                // ensures.
-                groups[0].Expand = true;
-                dataQuery.Groups = groups;
-
-                var aggregateFunctionResult = new List<AggregateResult>();
-                AggregateResult aggResult = new AggregateResult() { Field = "series", Aggregate = aggFuntion.ToString() };
-                aggregateFunctionResult.Add(aggResult);
-                dataQuery.Aggregates = aggregateFunctionResult;
+                attribute = _context.AttributeDefinition.FirstOrDefault(x => x.Id == metricsItemGuid && x.SystemAttributeCode != null);
             }
 
-
-            var source = await this.dataSourceRequestService.GetDataSourceResult(dataQuery);
-            // Any result shape other than AgentGroup, for example an ungrouped list, gives no
-            // report groups instead of a cast failure.
-            var groupData = source.Data is IEnumerable<AgentGroup>
-    ? ((IEnumerable<AgentGroup>)source.Data).ToList()
-    : new List<AgentGroup>();
-
-
-            List<ReportGroup> reportGrData = new List<ReportGroup>();
-
-            foreach (var gr in groupData)
+            if (!string.IsNullOrEmpty(categoryField))
             {
-                ReportGroup reportGroup = new ReportGroup();
-
-                reportGroup.Aggregates = new List<ReportAggregate>();
-
-                // Each item of a group contributes one aggregate whose Series is copied from the
-                // item.
-                foreach (var agg in gr.Items)
+                Func<Domain.Entities.AgentsInventory.Agent, object> categoryFunction = x => GetPropValue(x, categoryField);
+                if (categoryField.Contains("Date"))
                 {
-                    ReportAggregate reportAggregate = new ReportAggregate();
-
-                    reportAggregate.Series = agg.series;
-
-                    reportGroup.Aggregates.Add(reportAggregate);
+                    categoryFunction = x => ((DateTime?)GetPropValue(x, categoryField))?.Date ?? DateTime.Now;
                 }
 
-                reportGrData.Add(reportGroup);
+                var functionList = new List<Func<Domain.Entities.AgentsInventory.Agent, object>>() { categoryFunction };
+                if (!string.IsNullOrEmpty(field) && categoryField != field)
+                {
+                    functionList.Add(x => GetPropValue(x, field));
+                }
+
+                foreach (var groupItem in list.GroupByMany(functionList.ToArray()).ToList())
+                {
+                    var groupItemResults = groupItem.Items.Cast<Domain.Entities.AgentsInventory.Agent>();
+                    var categoryValueString = GroupKeyText(groupItem.Key, categoryField);
+
+                    if (groupItem.Subgroups != null)
+                    {
+                        foreach (var groupSubItem in groupItem.Subgroups)
+                        {
+                            resultList.Add(new Pelbefen.Domain.Entities.ReportDatas.ReportData
+                            {
+                                CategoryField = categoryValueString,
+                                Field = GroupKeyText(groupSubItem.Key, field),
+                                Data = GetValueForAggregateFunction(groupSubItem.Items.Cast<Domain.Entities.AgentsInventory.Agent>(), aggFuntion, metricsItem, attribute),
+                                Count = groupSubItem.Count
+                            });
+                        }
+                    }
+                    else
+                    {
+                        resultList.Add(new Pelbefen.Domain.Entities.ReportDatas.ReportData
+                        {
+                            CategoryField = categoryValueString,
+                            Data = GetValueForAggregateFunction(groupItemResults, aggFuntion, metricsItem, attribute),
+                            Count = groupItem.Count
+                        });
+                    }
+                }
             }
 
-            ReportDataDto reportDataDto = new Web.DTO.Reports.ReportData.ReportDataDto();
+            if (condition == "GreaterThan")
+            {
+                resultList = resultList.Where(x => x.Data > (conditionValue ?? 0)).ToList();
+            }
+            else if (condition == "LessThan")
+            {
+                resultList = resultList.Where(x => x.Data < (conditionValue ?? 0)).ToList();
+            }
 
-            reportDataDto.Data = reportGrData;
+            var dataResult = new DataAccessResult<ReportDataDto>(mapper.Map<List<ReportDataDto>>(resultList));
+            dataResult.SetTotalCount(result.Paging["Total"]);
+            return dataResult;
+        }
 
-
-            reportDataDto.DataType = DashboardDataType.KendoDataStruct;
-
-
-            result.SetResult(reportDataDto);
-
-            return result;
+        // The text of a group key: dates as yyyy-MM-dd, named values by their name in the user's
+        // language, other values as text, none as "-".
+        private string GroupKeyText(object key, string fieldName)
+        {
+            return key switch
+            {
+                null => "-",
+                DateTime date => date.ToString("yyyy-MM-dd"),
+                Pelbefen.Shared.Reports.INameable nameable => nameable.GetName(_context.UserLanguage),
+                _ => key.ToString() ?? "-"
+            };
         }
 
         /// <summary>
@@ -244,7 +210,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 case AggregateFunctionType.Sum:
                     result = items.Sum(x => Convert.ToDouble(GetPropValue(x, metricsAttribute.Name)));
                     break;
-                case AggregateFunctionType.Average:
+                case AggregateFunctionType.Avg:
                     result = items.Average(x => Convert.ToDouble(GetPropValue(x, metricsAttribute.Name)));
                     break;
                 case AggregateFunctionType.Min:
@@ -332,129 +298,57 @@ namespace Pelbefen.DataAccess.Core.Repositories
             }
         }
 
+        /// <summary>
+        /// Archives the agent (archiving date and person set, liquidation cleared). Written
+        /// straight to the database; returns the rows changed, 0 when the agent doesn't exist.
+        /// </summary>
+        public async Task<int> MarkAsArchived(Guid agentId, Guid personId)
+        {
+            return await GetEntityRepository().Where(x => x.Id == agentId).ExecuteUpdateAsync(upd => upd
+                .SetProperty(b => b.ArchivingDate, DateTime.Now)
+                .SetProperty(b => b.ArchivingById, personId)
+                .SetProperty(b => b.LiquidatedDate, (DateTime?)null)
+                .SetProperty(b => b.LiquidatedById, (Guid?)null));
+        }
+
+        /// <summary>
+        /// Liquidates the agent (liquidation date and person set, archiving person cleared).
+        /// </summary>
+        public async Task<int> MarkAsLiquidated(Guid agentId, Guid personId)
+        {
+            return await GetEntityRepository().Where(x => x.Id == agentId).ExecuteUpdateAsync(upd => upd
+                .SetProperty(b => b.LiquidatedDate, DateTime.Now)
+                .SetProperty(b => b.LiquidatedById, personId)
+                .SetProperty(b => b.ArchivingById, (Guid?)null));
+        }
+
+        /// <summary>
+        /// Marks the agent removed by the identity.
+        /// </summary>
+        public async Task<int> MarkAsRemoved(Guid agentId, Guid? identityId)
+        {
+            return await GetEntityRepository().Where(x => x.Id == agentId).ExecuteUpdateAsync(upd => upd
+                .SetProperty(b => b.RemovedDate, DateTime.Now)
+                .SetProperty(b => b.RemovedById, identityId)
+                .SetProperty(b => b.ArchivingById, (Guid?)null));
+        }
+
+        /// <summary>
+        /// Brings the agent back: removal, liquidation and archiving dates are cleared.
+        /// </summary>
+        public async Task<int> Restore(Guid agentId)
+        {
+            return await GetEntityRepository().Where(x => x.Id == agentId).ExecuteUpdateAsync(upd => upd
+                .SetProperty(b => b.RemovedDate, (DateTime?)null)
+                .SetProperty(b => b.LiquidatedDate, (DateTime?)null)
+                .SetProperty(b => b.ArchivingDate, (DateTime?)null));
+        }
+
         public async Task EditDisallowedUserAccountsWithAdministrativePrivilegesWithoutCommit(Guid agentId, bool v)
         {
             var agentEF = await _context.Agent.FindAsync(agentId);
 
             agentEF.DisallowedUserAccountsWithAdministrativePrivileges = v;
-        }
-
-       
-
-        /// <summary>
-        /// ExecuteUpdateAsync writes straight to the database without the change tracker, so
-        /// tracked AgentEF instances keep their old values. The return value is the number of rows
-        /// affected, so 0 means the agent does not exist. Liquidation data is cleared because the
-        /// states exclude each other.
-        /// </summary>
-        public async Task<int> MarkAsArchived(Guid agentId, Guid personId)
-        {
-            return await GetEntityRepository().Where(x => x.Id == agentId).ExecuteUpdateAsync(upd =>
-                upd.SetProperty(b => b.SystemState, (int)SystemStateEnum.Archived)
-                    .SetProperty(b => b.ArchivedOn, DateTime.Now)
-                 .SetProperty(b => b.ArchivedById, personId)
-                 .SetProperty(b => b.LiquidatedOn, (DateTime?)null)
-                 .SetProperty(b => b.LiquidatedById, (Guid?)null)
-                 .SetProperty(b => b.NewlyCreated, false)
-                 .SetProperty(b => b.UnsignedMode, false)
-                );
-        }
-
-        /// <summary>
-        /// LiquidatedOn and LiquidatedById are set, and ArchivedById is cleared while ArchivedOn is
-        /// kept.
-        /// </summary>
-        public async Task<int> MarkAsLiquidated(Guid agentId, Guid personId)
-        {
-            return await GetEntityRepository().Where(x => x.Id == agentId).ExecuteUpdateAsync(upd =>
-                upd.SetProperty(b => b.SystemState, (int)SystemStateEnum.Liquidated)
-                .SetProperty(b => b.LiquidatedOn, DateTime.Now)
-                .SetProperty(b => b.LiquidatedById, personId)
-                .SetProperty(b => b.ArchivedById, (Guid?)null)
-                .SetProperty(b => b.NewlyCreated, false)
-                .SetProperty(b => b.UnsignedMode, false)
-                );
-        }
-
-        /// <summary>
-        /// ExpiresOn is set one second in the past so the record counts as already expired at once.
-        /// Removal also stamps the liquidation fields with the same identity.
-        /// </summary>
-        public async Task<int> MarkAsRemoved(Guid agentId, Guid? identityId)
-        {
-            return await GetEntityRepository().Where(x => x.Id == agentId).ExecuteUpdateAsync(upd =>
-                upd.SetProperty(b => b.SystemState, (int)SystemStateEnum.Removed)
-                .SetProperty(b => b.ExpiresOn, DateTime.Now.AddSeconds(-1))
-                .SetProperty(b => b.RemovedOn, DateTime.Now)
-                .SetProperty(b => b.RemovedById, identityId)
-                .SetProperty(b => b.LiquidatedOn, DateTime.Now)
-                .SetProperty(b => b.LiquidatedById, identityId)
-                .SetProperty(b => b.ArchivedById, (Guid?)null)
-                );
-        }
-
-        /// <summary>
-        /// The date fields are cleared, but the ById fields and the NewlyCreated and UnsignedMode
-        /// flags are left as they are.
-        /// </summary>
-        public async Task<int> Restore(Guid agentId)
-        {
-            return await GetEntityRepository().Where(x => x.Id == agentId).ExecuteUpdateAsync(upd =>
-                upd.SetProperty(b => b.SystemState, (int)SystemStateEnum.Active)
-                .SetProperty(b => b.ExpiresOn, (DateTime?)null)
-                .SetProperty(b => b.RemovedOn, (DateTime?)null)
-                .SetProperty(b => b.LiquidatedOn, (DateTime?)null)
-                .SetProperty(b => b.ArchivedOn, (DateTime?)null)
-                );
-        }
-        /// <summary>
-        /// A filter field must be the Guid of a known attribute and not an inline system attribute.
-        /// Otherwise NoMatchException is thrown, which leaves the field to another provider or
-        /// rejects it. A non-Guid field makes Guid.Parse throw FormatException.
-        /// </summary>
-        private void ApplyDataSourceRequestFilter(DataFilterBuilder<DataAccess.Entities.Models.AgentsInventory.AgentEF> filterBuilder, List<AttributeDefinitionEF> attributes)
-        {
-            var inlineAttributeCodes = SystemAttributeCode.GetInlineAttributeCodes().ToList();
-
-            filterBuilder.AddFilterProvider(new DataFilterBuilder<DataAccess.Entities.Models.AgentsInventory.AgentEF>.FilterExpressionProvider((expression, field, filter, parrent) =>
-            {
-
-                bool exists = attributes.Any(x => x.Id.Equals(Guid.Parse(filter.Field)));
-
-                bool isInlineAttr = inlineAttributeCodes.Any(x => x == Guid.Parse(filter.Field));
-
-                return exists && !isInlineAttr
-                  ? expression
-                  : throw new NoMatchException(filter.Field);
-            }));
-        }
-
-        private DataFilterBuilder<DataAccess.Entities.Models.AgentsInventory.AgentEF> ApplyHorizonFilter(DataFilterBuilder<DataAccess.Entities.Models.AgentsInventory.AgentEF> filterBuilder)
-        {
-            // Every filtered expression is passed through the device query of hms.
-            filterBuilder.AddFilterProvider((expression, field, filter, parrent) => hms.Value.GetDevicesQuery(expression)!);
-
-            return filterBuilder;
-        }
-
-        /// <summary>
-        /// The sort counterpart of ApplyDataSourceRequestFilter, with the same Guid and
-        /// inline-attribute rules.
-        /// </summary>
-        private void ApplyDataSourceRequestSort(DataFilterBuilder<DataAccess.Entities.Models.AgentsInventory.AgentEF> filterBuilder, List<AttributeDefinitionEF> attributes)
-        {
-            var inlineAttributeCodes = SystemAttributeCode.GetInlineAttributeCodes().ToList();
-
-            filterBuilder.AddSortProvider(new DataFilterBuilder<DataAccess.Entities.Models.AgentsInventory.AgentEF>.SortExpressionProvider((field, sort) =>
-            {
-                bool exists = attributes.Any(x => x.Id.Equals(Guid.Parse(sort.Field)));
-
-                bool isInlineAttr = inlineAttributeCodes.Any(x => x == Guid.Parse(sort.Field));
-
-                return exists && !isInlineAttr
-                  ? field
-                  : throw new NoMatchException(sort.Field);
-            }));
         }
 
         #region AGENT LOCATION AND BATTERY
@@ -516,5 +410,25 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
 
         #endregion
-    }
+            // Grid filters and sorts on the agents' custom attribute columns (inline attributes are
+        // plain columns and left to the default handling).
+        private void ApplyDataSourceRequestFilter(DataFilterBuilder<DataAccess.Entities.Models.AgentsInventory.AgentEF> filterBuilder, List<AttributeDefinitionEF> attributes)
+        {
+            var inlineAttributeCodes = SystemAttributeCode.GetInlineAttributeCodes().ToList();
+            filterBuilder.AddAttributesFilterAndSortHandlers(attributes.Where(x => !inlineAttributeCodes.Contains(x.Id)), _context);
+        }
+
+        // Filters of the advanced filter panel on the agents' custom attributes.
+        private DataFilterBuilder<DataAccess.Entities.Models.AgentsInventory.AgentEF> ApplyHorizonFilter(DataFilterBuilder<DataAccess.Entities.Models.AgentsInventory.AgentEF> filterBuilder)
+        {
+            return filterBuilder.AddHorizonAttribiutesFilterHandlers();
+        }
+
+        // The sort counterpart of ApplyDataSourceRequestFilter.
+        private void ApplyDataSourceRequestSort(DataFilterBuilder<DataAccess.Entities.Models.AgentsInventory.AgentEF> filterBuilder, List<AttributeDefinitionEF> attributes)
+        {
+            var inlineAttributeCodes = SystemAttributeCode.GetInlineAttributeCodes().ToList();
+            filterBuilder.AddAttributesFilterAndSortHandlers(attributes.Where(x => !inlineAttributeCodes.Contains(x.Id)), _context);
+        }
+}
 }

@@ -63,7 +63,7 @@ public partial class AgentDAORepository : CRUDDAORepository<Agent, AgentEF>
         var agents = new List<Agent>();
         var total = 0;
        
-        if (module == ChartReportModule.Android)
+        if (module == ChartReportModule.MobileAgent)
         {
             list = await GetAndroidAgentList(dataQuery);
             // The total is read from the paging info before the null-conditional on the next line,
@@ -71,7 +71,7 @@ public partial class AgentDAORepository : CRUDDAORepository<Agent, AgentEF>
             total = (int)list.Paging["Total"];
             agents = list?.Data;
         }
-        else if (module == ChartReportModule.Windows)
+        else if (module == ChartReportModule.DesktopAgents)
         {
             list = await GetWindowsAgentList(dataQuery);
             total = (int)list.Paging["Total"];

@@ -309,5 +309,99 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             return await base.GetAllAsync(query, new DataQuery());
         }
-    }
+            /// <summary>
+        /// Windows agents (not removed) the user may see, as grid rows: archived and liquidated
+        /// ones only when the query asks for them, narrowed by configuration group, agent ids and
+        /// organizational structures when given; filtered, sorted and paged by the grid request.
+        /// </summary>
+        public async Task<DataAccessResult<AgentGridInlineDto>> GetWindowsAgentListForGrid(GetWindowsAgentGridInlineListQuery dataQuery, List<Pelbefen.Domain.Entities.AccessLevels.Levels.DesktopAgentDataAccessLevel> accessLevels)
+        {
+            var query = _context.Agent.AsNoTracking()
+                .Where(x => x.AgentType.SystemCode == SystemTypeCode.AgentTypeWindows && x.RemovedDate == null);
+
+            if (accessLevels != null)
+            {
+                query = query.Where(new Pelbefen.Domain.Specifications.WindowsLinuxAgents.DesktopAgentAccessibleSpecification(accessLevels).ToExpression());
+            }
+            if (!dataQuery.includeArchived)
+            {
+                query = query.Where(x => x.ArchivingDate == null);
+            }
+            if (!dataQuery.includeLiquidated)
+            {
+                query = query.Where(x => x.LiquidatedDate == null);
+            }
+            if (dataQuery.FilterByConfigurationGroup)
+            {
+                query = query.Where(x => x.ConfigurationGroupId == dataQuery.ConfigurationGroupId);
+            }
+            if (dataQuery.FilterByOmmitConfigurationGroup)
+            {
+                query = query.Where(x => x.ConfigurationGroupId != dataQuery.OmmitConfigurationGroupId);
+            }
+            if (dataQuery.AgentIds?.Any() == true)
+            {
+                query = query.Where(x => dataQuery.AgentIds.Contains(x.Id));
+            }
+            if (dataQuery.OrganizationalStructureIds?.Any() == true)
+            {
+                query = query.Where(x => x.OrganizationalStructureId != null && dataQuery.OrganizationalStructureIds.Contains(x.OrganizationalStructureId.Value));
+            }
+
+            var rows = query.Select(x => new AgentGridInlineDto
+            {
+                Id = x.Id,
+                IsActive = x.IsActive,
+                RegistrationStatus = x.RegistrationStatus,
+                AgentTypeName = x.AgentType.Name,
+                CreatedDate = x.CreatedDate,
+                LastSeenDate = x.LastSeenDate,
+                LastRebootTime = x.LastRebootTime,
+                FirstCheckInTime = x.FirstCheckInTime,
+                LastCheckInTime = x.LastCheckInTime,
+                AgentVersion = x.AgentVersion,
+                Name = x.Name,
+                NetworkName = x.NetworkName,
+                ServiceTag = x.ServiceTag,
+                MotherBoardManufacturer = x.MotherBoardManufacturer,
+                MotherBoardModel = x.MotherBoardModel,
+                MotherBoardVersion = x.MotherBoardVersion,
+                MotherBoardSerialNumber = x.MotherBoardSerialNumber,
+                CpuModel = x.CpuModel,
+                HddSerialNumber = x.HddSerialNumber,
+                HddType = x.HddType,
+                MemorySizeInMegabytes = x.MemorySizeInMegabytes,
+                MemoryMaxSize = x.MemoryMaxSize,
+                MemorySlotsNumber = x.MemorySlotsNumber,
+                InstallationId = x.InstallationId,
+                LastIP = x.LastIP,
+                IMEINo = x.IMEINo,
+                ConnectionGatewayIP = x.ConnectionGatewayIP,
+                DNSServer1 = x.DNSServer1,
+                DNSServer2 = x.DNSServer2,
+                DHCPServer = x.DHCPServer,
+                MacAddress = x.MacAddress,
+                Model = x.Model,
+                Vendor = x.Vendor,
+                SerialNo = x.SerialNo,
+                OperatingSystem = x.OperatingSystem,
+                OperatingSystemVersion = x.OperatingSystemVersion,
+                OperatingSystemBuildVersion = x.OperatingSystemBuildVersion,
+                LoggedUser = x.LoggedUser,
+                LastLoggedUserLogin = x.LastLoggedUserLogin,
+                TeamViewerId = x.TeamViewerId,
+                DomainControllerName = x.DomainControllerName,
+                ITMAgentId = x.ITMAgentId,
+                OrganizationalStructureName = x.OrganizationalStructure != null ? x.OrganizationalStructure.Name : null,
+                ConfigurationGroupName = x.ConfigurationGroup != null ? x.ConfigurationGroup.Name : null,
+                UsedByFullName = x.UsedBy != null ? x.UsedBy.FirstName + " " + x.UsedBy.LastName : null,
+                LastLoggedPersonFullName = x.LastLoggedPerson != null ? x.LastLoggedPerson.FirstName + " " + x.LastLoggedPerson.LastName : null,
+                ArchivingDate = x.ArchivingDate,
+                ArchivingByFullName = x.ArchivingBy != null ? x.ArchivingBy.FirstName + " " + x.ArchivingBy.LastName : null,
+                LiquidatedDate = x.LiquidatedDate,
+            });
+
+            return await GetAllAsync(rows, dataQuery);
+        }
+}
 }

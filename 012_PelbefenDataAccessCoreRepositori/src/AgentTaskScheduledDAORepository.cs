@@ -56,7 +56,7 @@ public class AgentTaskScheduledDAORepository(EntityContext context, IMapper mapp
     {
         // Only Active runs count here, not Scheduled ones. The newest CreateDate at or before the
         // date wins; Id breaks ties so the same row is picked every time.
-        AgentTaskScheduledEF? entity = await GetEntityRepository().AsNoTracking().Where(x => x.Status == AgentTaskScheduledStatus.Active && x.AgentTaskDefinition.AgentTaskPathId == agentTaskPathId && x.CreateDate <= queueCreatedDate).OrderByDescending(x => x.CreateDate).ThenByDescending(x => x.Id).FirstOrDefaultAsync();
+        AgentTaskScheduledEF? entity = await GetEntityRepository().AsNoTracking().Where(x => x.Status == AgentTaskScheduledStatus.Queued && x.AgentTaskDefinition.AgentTaskPathId == agentTaskPathId && x.CreateDate <= queueCreatedDate).OrderByDescending(x => x.CreateDate).ThenByDescending(x => x.Id).FirstOrDefaultAsync();
 
         return entity == null ? null : mapper.Map<AgentTaskScheduled>(entity);
     }

@@ -27,18 +27,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             return _context.AgentTaskScheduledLog;
         }
-        /// <summary>
-        /// Returns null when no in-progress log exists for this agent and scheduled task. If
-        /// several match, an arbitrary one is returned because no ordering is applied.
-        /// </summary>
-        public Task<Guid?> GetInProgressLogIdAsync(Guid agentId, Guid agentTaskScheduledId)
-        {
-            return GetEntityRepository()
-                .AsNoTracking()
-                .Where(x => x.AgentId == agentId && x.AgentTaskScheduledId == agentTaskScheduledId && x.Status == AgentTasks.Status.EStatus.InProgress)
-                .Select(x => (Guid?)x.Id)
-                .FirstOrDefaultAsync();
-        }
         public async Task<DataAccessResult<GetAgentTaskScheduledLogInlineDto>> GetAllForGrid(DataQuery dataQuery)
         {
             var query = GetEntityRepository();

@@ -19,6 +19,7 @@ using Pelbefen.Utilities.Specifications;
 using Pelbefen.Web.DTO.CMDB.AssetCIType;
 using System.Data;
 using System.Linq.Expressions;
+using AssetCIType = Pelbefen.Domain.Entities.AssetManagement.AssetCITypes.AssetCIType;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

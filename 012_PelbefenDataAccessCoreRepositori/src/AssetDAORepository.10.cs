@@ -121,11 +121,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 NewValueText = newText,
                 NewValueId = newId,
                 CreatedDate = changeType == AttributeChangeType.Create ? DateTime.UtcNow : null,
-                RemovedDate = changeType == AttributeChangeType.Remove ? DateTime.UtcNow : null,
-                ModifiedAt = changeType == AttributeChangeType.Edit ? DateTime.UtcNow : null,
+                RemovedDate = changeType == AttributeChangeType.Delete ? DateTime.UtcNow : null,
+                ModifiedAt = changeType == AttributeChangeType.Update ? DateTime.UtcNow : null,
                 CreatedById = changeType == AttributeChangeType.Create ? callingUserId : null,
-                RemovedById = changeType == AttributeChangeType.Remove ? callingUserId : null,
-                ModifiedById = changeType == AttributeChangeType.Edit ? callingUserId : null,
+                RemovedById = changeType == AttributeChangeType.Delete ? callingUserId : null,
+                ModifiedById = changeType == AttributeChangeType.Update ? callingUserId : null,
             };
             return assetHistoryEF;
 
@@ -257,7 +257,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<Helpers.DataAccessResult<Domain.Entities.AssetManagement.Assets.Asset>> GetAllAssetsWithAgentAttribute(Guid attributeId)
         {
-            var query = GetEntityRepository();
+            var query = GetEntityRepository().AsQueryable();
 
             // Keeps assets whose agent has a non-null string value for the given attribute.
             // Attribute values and their definitions are included for the mapping that follows.
@@ -291,13 +291,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             switch (treeRequest.Level)
             {
-                case AssetTreeLoadLevel.Organization:
+                case AssetTreeLoadLevel.Organizations:
                     return await LoadTreeOrganizationsAsync(query);
 
-                case AssetTreeLoadLevel.AssetType:
+                case AssetTreeLoadLevel.AssetTypes:
                     return await LoadTreeAssetTypesAsync(query, treeRequest.OrganizationId, treeRequest.ParentAssetTypeId);
 
-                case AssetTreeLoadLevel.Asset:
+                case AssetTreeLoadLevel.Assets:
                     // The asset level needs an asset type to group under, while the organization
                     // is passed on as given.
                     if (!treeRequest.AssetTypeId.HasValue)

@@ -64,6 +64,14 @@ namespace Pelbefen.DataAccess.Core.Repositories
         private static string AssetNodeId(Guid? organizationId, Guid assetId) =>
             $"{OrganizationNodeId(organizationId)}:asset:{assetId:N}";
 
+        // Tree-grid node ids: the organization node ("organization:none" for assets without one),
+        // the asset types under it, and the assets under those (AssetNodeId).
+        private static string OrganizationNodeId(Guid? organizationId) =>
+            organizationId != null ? $"organization:{organizationId:N}" : "organization:none";
+
+        private static string TypeNodeId(Guid? organizationId, Guid assetTypeId) =>
+            $"{OrganizationNodeId(organizationId)}:type:{assetTypeId:N}";
+
         public DbSet<AssetEF> EFContext => _context.Asset;
         private sealed class AssetTreeColumnVisibility
         {

@@ -1220,7 +1220,7 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
             {
                 NodeId = TypeNodeId(organizationId, x.Id),
                 ParentNodeId = null,
-                Kind = AssetTreeNodeKind.Type,
+                Kind = AssetTreeNodeKind.AssetType,
                 OrganizationId = organizationId,
                 AssetTypeId = x.Id,
                 Label = x.Name,
@@ -1314,7 +1314,7 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
                 {
                     NodeId = TypeNodeId(organizationId, x.Id),
                     ParentNodeId = null,
-                    Kind = AssetTreeNodeKind.Type,
+                    Kind = AssetTreeNodeKind.AssetType,
                     OrganizationId = organizationId,
                     AssetTypeId = x.Id,
                     Label = x.Name ?? x.Id.ToString(),
@@ -1362,7 +1362,7 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
                 {
                     NodeId = TypeNodeId(organizationId, x.Id),
                     ParentNodeId = null,
-                    Kind = AssetTreeNodeKind.Type,
+                    Kind = AssetTreeNodeKind.AssetType,
                     OrganizationId = organizationId,
                     AssetTypeId = x.Id,
                     Label = x.Name ?? x.Id.ToString(),

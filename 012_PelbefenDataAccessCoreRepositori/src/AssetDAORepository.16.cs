@@ -101,24 +101,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     .ToListAsync();
             }
         }
-        #endregion
-
-        #region additional
-
-        public AssetCITypeDto GetAssetCIType(Guid ciTypeId)
-        {
-            var query = (from at in _context.AssetCIType
-                         where at.Id == ciTypeId
-                         select new AssetCITypeDto
-                         {
-                             Id = at.Id,
-                             Name = at.Name,
-                             Description = at.Description,
-                         });
-
-            AssetCITypeDto typeResult = query.FirstOrDefault() as AssetCITypeDto;
-            return typeResult;
-        }
         public async Task<List<Guid>> GetSupervisedAssetIds(List<Guid> typeIds, List<Guid> organizationIds)
         {
             var allTypes = new List<Guid>();
@@ -156,58 +138,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .Select(x => x.Id);
 
             return await result.ToListAsync();
-        }
-        #endregion
-
-        #region Issues
-        public async Task<List<AssetIssueDto>> GetAssetIssues(Guid assetId)
-        {
-            // The rows are loaded before projecting, so the Issue navigation and the date
-            // formatting run in memory.
-            return _context.AssetIssue
-                .Where(x => x.AssetId == assetId && !x.Archived)
-                .ToList()
-                .Select(p => new AssetIssueDto
-                {
-                    Id = p.Id,
-                    IssueId = p.Id,
-                    Name = p.Issue.Name,
-                    Description = p.Issue.Description,
-                    IssueDate = p.Issue.Date.ToString("dd.MM.yyyy")
-                })
-                .OrderByDescending(x => x.IssueDate)
-                .ToList();
-        }
-
-        #endregion
-        #region Protocols
-
-        /// <summary>
-        /// Loads the protocols for the given IDs in a single query.
-        /// </summary>
-        public async Task<List<AssetProtocolDto>> GetProtocolsForAssets(List<Guid> issueIds)
-        {
-            // An empty ID list returns straight away, without querying the database.
-            if (issueIds.Count == 0) return new List<AssetProtocolDto>();
-
-            var entities = await _context.AssetIssue
-                .Where(x => issueIds.Contains(x.Id))
-                .ToListAsync();
-
-            // The category is looked up once, and its name is used as the protocol type for every
-            // entry; it is null when the category does not exist.
-            var type = await _context.IssueCategory.Where(x => x.Code == "ProtokollType").FirstOrDefaultAsync();
-
-            return entities.Select(p => new AssetProtocolDto
-            {
-                Id = p.Id,
-                IssueId = p.IssueId,
-                AssetId = p.AssetId,
-                Name = p.IssueId != null ? p.Issue?.Name : null,
-                ProtocolType = type != null ? type.Name : null,
-                Description = p.IssueId != null ? p.Issue?.Description : null,
-                IssueDate = p.Issue.Date.ToString("dd.MM.yyyy"),
-            }).ToList();
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             Guid userId, List<AssetDataAccessLevel>? accessLevels)
         {
 
-            var analyticsDataSource = GetEntityRepository();
+            var analyticsDataSource = GetEntityRepository().AsQueryable();
 
             // Every filter in this block combines with AND. They apply only to GetAssetListQuery
             // requests; other queries get only access rights and grid handling.

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using static LinqKit.ExpressionStarter;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
@@ -19,7 +18,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<int> UpdateAssetState(Guid assetId, Guid? assetStateId, Guid? callingIdentityId)
         {
-            var asset = await base.GetEntityRepository().FindAsync(assetId);
+            var asset = await GetEntityRepository().FindAsync(assetId);
             var oldAssetStateId = asset.AssetStateId;
             asset.AssetStateId = assetStateId;
             // A second save writes history only if the state update changed rows, so setting the

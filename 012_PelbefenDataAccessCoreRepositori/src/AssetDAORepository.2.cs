@@ -66,8 +66,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
                 // Each side gets an InsertAssociation entry naming the other asset: the child's
                 // history names the parent and the parent's history names the child.
-                var historyEntryParent = PrepareAssetHistory(assetId, attributeId, null, null, parentAssetId, await QueryAssetName(parentAssetId), AttributeChangeType.InsertAssociation, callingIdentityId);
-                var historyEntryChild = PrepareAssetHistory(parentAssetId, attributeId, null, null, assetId, await QueryAssetName(assetId), AttributeChangeType.InsertAssociation, callingIdentityId);
+                var historyEntryParent = PrepareAssetHistory(assetId, attributeId, null, null, parentAssetId, await QueryAssetName(parentAssetId), AttributeChangeType.Create, callingIdentityId);
+                var historyEntryChild = PrepareAssetHistory(parentAssetId, attributeId, null, null, assetId, await QueryAssetName(assetId), AttributeChangeType.Create, callingIdentityId);
 
                 await _context.AssetHistory.AddAsync(historyEntryParent);
                 await _context.AssetHistory.AddAsync(historyEntryChild);
@@ -99,51 +99,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return await GetAllAsync(query, dataQuery, userId);
         }
 
-        private async Task<IQueryable<AssetEF>> CreateBaseQueryForGetAll(DataQuery dataQuery, System.Guid userId, List<AssetDataAccessLevel> accessLevels)
-        {
-
-            var data = _context.Asset;
-
-            var dataQueryWithSearchFunct = new DataQuery() { Filter = dataQuery.Filter, Sorting = dataQuery.Sorting };
-            // The raw SearchFunct value, a dictionary of Guid lists, is folded into the Search
-            // filter group as one more filter. Search is created with "and" logic when absent.
-            // This method mutates the caller's dataQuery: Search gains the extra filter, and
-            // SearchFunct is cleared so later ApplyDataQuery calls do not apply it again.
-            if (dataQuery.SearchFunct?.RawValue is not null)
-            {
-                if (dataQuery.Search is null)
-                {
-                    dataQuery.Search = new Pelbefen.Utilities.Specifications.Filter()
-                    {
-                        Filters = [],
-                        Logic = "and"
-                    };
-                }
-                else
-                {
-                    dataQuery.Search.Filters ??= [];
-                }
-                var extendedWithOrpFilter = AssetEF.ExtendWithOrPersonFilter(dataQuery.Search, dataQuery.SearchFunct?.RawValue as Dictionary<string, System.Collections.Generic.List<System.Guid>>);
-                dataQuery.Search.Filters.Add(extendedWithOrpFilter);
-            }
-            dataQueryWithSearchFunct.Search = dataQuery.Search;
-            dataQuery.SearchFunct = null;
-
-            // The search, filter and sort are first turned into an id subquery, and the access
-            // filter is applied to the outer query. This keeps the search's OrPerson extension
-            // apart from the final paging and sorting that callers apply.
-            var ids = data.ApplyDataQuery(dataQueryWithSearchFunct).Select(x => x.Id);
-            IQueryable<AssetEF> dataWithExtensions = data.Where(x => ids.Contains(x.Id));
-
-            if (accessLevels is not null)
-            {
-                dataWithExtensions = dataWithExtensions.Where(new AssetAccessibleSpecification(accessLevels).ToExpression());
-            }
-
-
-            return dataWithExtensions;
-        }
-
         public override async Task<IQueryable<AssetEF>> GetBaseQueryForStyles(DataQuery dataQuery)
         {
             // Passing null access levels skips the access filter; userId is unused by the base
@@ -161,321 +116,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         }
 
-        public async Task<DataAccessResult<AssetGridInlineDto>> GetAllForGridAsync(
-           DataQuery dataQuery,
-           Guid userId,
-           List<AssetDataAccessLevel> accessLevels,
-           List<Guid> assetIds = null)
-
-        {
-            // --------------------------
-            // 1. BASE QUERY
-            // --------------------------
-
-            var baseData = await CreateBaseQueryForGetAll(dataQuery, userId, accessLevels);
-
-            // --------------------------
-            // 3. MAIN PROJECTION
-            // --------------------------
-            var invalidCIStatusKeys = new List<short>()
-            {
-                (short)CIStatus.Inactive,
-                (short)CIStatus.Stored,
-                (short)CIStatus.ReleaseProcess,
-                (short)CIStatus.Procurement,
-            };
-
-            var data = baseData
-                .Select(x => new AssetGridInlineDto()
-                {
-                    Id = x.Id,
-                    DisplayValue = x.DisplayValue,
-                    AssetTypeId = x.AssetTypeId,
-                    AssetTypeName = x.AssetType.Name,
-                    ConfigurationItemId = x.ConfigurationItemId,
-                    Name = x.ConfigurationItem != null ? x.ConfigurationItem.Name : null,
-                    SerialNumber = x.AssetType.Name == SystemConfigurationItemTypes.Printer
-                        ? null
-                        : x.ConfigurationItem.SerialNumber,
-                    ProductCode = x.ConfigurationItem.ConfigurationItemType.Name == SystemConfigurationItemTypes.Printer
-                            || x.ConfigurationItem.ConfigurationItemType.Name == SystemConfigurationItemTypes.NetworkDevice
-                        ? x.ConfigurationItem.ProductCode
-                        : (
-                         (x.ConfigurationItem.ConfigurationItemType == null || x.ConfigurationItem.ConfigurationItemType.Manufacturer == null)
-                            ? x.ConfigurationItem.ProductCode
-                            : null
-                        ),
-                    ConfigurationTypeId = x.ConfigurationItem.ConfigurationItemTypeId,
-                    ConfigurationTypeName = x.ConfigurationItem.ConfigurationItemType.Name,
-                    PriceRate = null,
-                    PriceCurrency = x.ConfigurationItem.Price != null ? x.ConfigurationItem.Price.Currency : null,
-                    PriceCurrencyRate = x.ConfigurationItem.Price != null ? x.ConfigurationItem.Price.CurrencyRate : null,
-                    Status = (CIStatus)x.ConfigurationItem.Status,
-                    WarrantyStart = x.ConfigurationItem.Price != null ? x.ConfigurationItem.Price.WarrantyStart : null,
-                    WarrantyEnd = x.ConfigurationItem.Price != null ? x.ConfigurationItem.Price.WarrantyEnd : null,
-                    DeliveryDate = x.ConfigurationItem.Price != null ? x.ConfigurationItem.Price.DeliveryDate : null,
-                    ProductLink = x.ConfigurationItem.ConfigurationItemType != null ? x.ConfigurationItem.ConfigurationItemType.Link : null,
-                    RealEstateNumber = x.RealEstate.Number,
-                    Rev = x.Rev,
-
-                    CustomOwnerId = x.CustomOwnerId,
-                    CustomOwnerName = x.CustomOwnerId != null
-                        ? (x.CustomOwner.FirstName + " " + x.CustomOwner.LastName).Trim()
-                        : null,
-
-                    CustomLocation = x.CustomLocation,
-
-                    UsedById = x.UsedById,
-                    UsedByName = x.UsedByType == AssetOwnerType.Organization
-                        ? x.UsedByOrganization.Name
-                        : (x.UsedByPerson.FirstName + " " + x.UsedByPerson.LastName).Trim(),
-                    UsedByType = x.UsedByType.ToString(),
-                    UnitId = x.UnitId,
-                    UnitName = x.Unit.Name,
-                    UnitAbbreviation = x.Unit.Abbreviation,
-                    LicenseStartDate = x.ConfigurationItem.License != null ? x.ConfigurationItem.License.LicenseStartDate : null,
-                    LicenseEndDate = x.ConfigurationItem.License != null ? x.ConfigurationItem.License.LicenseEndDate : null,
-                    LicenseTypeId = x.ConfigurationItem.License != null ? x.ConfigurationItem.License.LicenseTypeId : null,
-                    LicenseTypeName = x.ConfigurationItem.License != null ? x.ConfigurationItem.License.LicenseType.Name : null,
-                    LicenseVendor = x.ConfigurationItem.License != null ? x.ConfigurationItem.License.Vendor : null,
-                    LicenseSerialKey = x.ConfigurationItem.License != null ? x.ConfigurationItem.License.SerialKey : null,
-                    LicenseQuantity = x.ConfigurationItem.License != null ? x.ConfigurationItem.License.LicenseQuantity : null,
-
-                    PasswordMethod = x.Password.Any() && x.Password.First().Method != null ? new PasswordMethodDto
-                    {
-                        Id = x.Password.First().Method.Id,
-                        Created = x.Password.First().Method.Created,
-                        GuidelineAccepted = x.Password.First().Method.GuidelineAccepted,
-                        DralaDexId = x.Password.First().Method.DralaDexId,
-                        StoringMethodId = x.Password.First().Method.StoringMethodId,
-                        UserId = x.Password.First().Method.UserId,
-                        StoringMethodName = x.Password.First().Method.StoringMethod != null
-                            ? x.Password.First().Method.StoringMethod.Name
-                            : null
-                    }: (x.ConfigurationItem.ConfigurationItemType != null
-                     && invalidCIStatusKeys.Contains(x.ConfigurationItem.Status)
-                     && (x.ConfigurationItem.ConfigurationItemType.Name == SystemConfigurationItemTypes.NetworkDevice
-                         || x.ConfigurationItem.ConfigurationItemType.Name == SystemConfigurationItemTypes.Server
-                         || x.ConfigurationItem.ConfigurationItemType.Name == SystemConfigurationItemTypes.VirtualServer)
-                     && x.Configurations.Contains("passwordRequired")
-                     && (x.Configurations.Contains("\"passwordRequired\":\"True\"")
-                         || x.Configurations.Contains("\"passwordRequired\":true"))
-                     && x.Password.Where(x => x.WithdrawalDate == null).OrderByDescending(x => x.Id).FirstOrDefault() == null )  
-                     ? new PasswordMethodDto
-                     {
-                         StoringMethodName = SystemConfigurationItemTypes.PasswordIsRequiredButNotSet
-                     }
-                     : null,
-
-                    PasswordRecords = x.Password.Select(p => new PasswordRecordDto
-                    {
-                        Id = p.Id,
-                        AssetId = p.AssetId,
-                        DralaDexId = p.DralaDexId,
-                        Role = p.Role,
-                        AddedBy = p.AddedBy,
-                        CreatedAt = p.CreatedAt,
-                        CreatedAtLocal = null,
-                        TicketId = p.TicketId,
-                        Identification = p.Identification,
-                        Password = p.Password,
-                        Description = p.Description,
-                        WithdrawalDate = p.WithdrawalDate,
-                        Pin = p.Pin,
-                        AmountCopied = p.AmountCopied ?? 0,
-                        Method = null
-                    }).OrderByDescending(r => r.CreatedAtLocal)
-                    .FirstOrDefault()
-                })
-                .ApplyDataQuery(dataQuery);
-
-            // --------------------------
-            // 4. EXECUTE
-            // --------------------------
-            var allResults = await data.ToListAsync();
-
-            // --------------------------
-            // 5. COST CALCULATION
-            // --------------------------
-            var priceTypes = BaseVATDAORepository.GetBaseESTVPriceTypes(this._context);
-
-            var priceMap = priceTypes.ToDictionary(p => p.Key, p => p.Value);
-
-            foreach (var item in allResults)
-            {
-                // The key must match the format produced by GetBaseESTVPriceTypes: currency, rate
-                // and both warranty dates joined by "_". Rows with no match get rate 1.
-                var rateKey = item.PriceCurrency + "_" + item.PriceCurrencyRate + "_" + item.WarrantyStart.ToVatTimeFormatString() + "_" + item.WarrantyEnd.ToVatTimeFormatString();
-                var rate = priceMap.GetValueOrDefault(rateKey, 1M);
-
-                item.PriceRate = new Rate(rate);
-            }
-
-            // --------------------------
-            // 6. AGENTS
-            // --------------------------
-            var agetVisibleColumnNames = GetAgetVisibleColumnName(dataQuery.GridSettings);
-
-            // Agent data is loaded only when the grid shows at least one visible "Agent." column.
-            // With several agents on one asset, the group keeps one arbitrary row.
-            if (agetVisibleColumnNames.Any())
-            {
-                var ids = allResults.Select(x => (Guid?)x.Id).ToList();
-
-                var agentsData = await _context.OrganizationPerson
-                    .AsNoTracking()
-                    .Where(x => x.AssetId != null && x.ItemType == PersonItemType.Agent)
-                    .Where(x => ids.Contains(x.AssetId))
-                    .Select(x => new
-                    {
-                        x.AssetId,
-                        x.FirstName,
-                        x.LastName,
-                        x.OrganizationId,
-                        x.PrimaryPhone,
-                        x.Organization.Name,
-                        OrganizationPhone = x.Organization.PrimaryPhone,
-                        x.Organization.Street,
-                        x.Organization.PostCode,
-                        x.Organization.City,
-                        x.Organization.Country
-                    })
-                    .GroupBy(x => x.AssetId)
-                    .Select(x => x.FirstOrDefault())
-                    .ToListAsync();
-
-                foreach (var asset in allResults)
-                {
-                    // Linear search per asset. Fine for one page of results, but it is quadratic
-                    // in page size.
-                    var a = agentsData.FirstOrDefault(x => x.AssetId == asset.Id);
-
-                    if (a != null)
-                    {
-                        asset.Agent = new AgentInfoDto
-                        {
-                            FullName = $"{a.FirstName} {a.LastName}",
-                            OrganizationId = a.OrganizationId,
-                            OrganizationName = a.Name,
-                            OrganizationPhone = a.OrganizationPhone,
-                            OrganizationAddress = a.Street,
-                            OrganizationPostCode = a.PostCode,
-                            OrganizationCity = a.City,
-                            OrganizationCountry = a.Country,
-                            Phone = a.PrimaryPhone
-                        };
-                    }
-                }
-            }
-
-            // --------------------------
-            // 7. COUNT
-            // --------------------------
-            var count = await data.ApplyDataQuery(dataQuery).CountAsync();
-
-            return new DataAccessResult<AssetGridInlineDto>
-            {
-                Data = allResults,
-                Count = count
-            };
-        }
-
         public async Task<DataAccessResult<Asset>> GetAllAsync(DataQuery dataQuery, System.Guid userId, List<AssetDataAccessLevel> accessLevels)
         {
             var dataWithExtensions = await CreateBaseQueryForGetAll(dataQuery, userId, accessLevels);
             return await GetAllAsync(dataWithExtensions, dataQuery, userId);
-        }
-
-
-
-        public async Task<DataAccessResult<Pelbefen.Web.DTO.CMDB.Asset.AssetTreeNodeDto>> GetAllNodeForListAsync(
-            Guid? parentId,
-            Guid? organizationId,
-            string search,
-            List<AssetDataAccessLevel> accessLevels)
-        {
-            var data = PredicateBuilder.New<AssetEF>(true);
-            var users = PredicateBuilder.New<AssetEF>(false);
-            var userVirtualServers = PredicateBuilder.New<AssetEF>(false);
-            var rootVirtualServers = PredicateBuilder.New<AssetEF>(false);
-            List<string> parentIdList;
-            // A null or empty parentId means the root level is requested. Both null and the empty
-            // Guid text are treated as "no parent", so relation rows storing either count as root
-            // links.
-            if (!parentId.HasValue || parentId == Guid.Empty)
-            {
-                parentIdList = new List<string>() { null, Guid.Empty.ToString() };
-                // Assets with no parent relation are shown only when accessLevels is empty. Any
-                // access level hides unrelated root assets from this branch, and users see only
-                // the user-profile-based branches below. A null accessLevels throws when the query
-                // runs.
-                data = data.And(x => (x.AssetRelationParent == null || x.AssetRelationParent.Count < 1) && !accessLevels.Any());
-
-                // These three predicates start as false and are ORed into the final filter. At
-                // non-root levels they stay false, so only the child filter applies. Comparing
-                // with a null organizationId matches nothing for the user branches.
-                users = users.Or(x => x.ConfigurationItem.UserProfile != null && x.ConfigurationItem.UserProfile.SourceOrganization.Id == organizationId);
-                userVirtualServers = userVirtualServers.Or(x => x.AssetRelationParent.Any(a => a.Asset.ConfigurationItem.UserProfile != null && a.Asset.ConfigurationItem.UserProfile.SourceOrganization.Id == organizationId));
-                rootVirtualServers = rootVirtualServers.Or(x => x.AssetRelation.Any(a => parentIdList.Contains(a.ParentAssetId.ToString()) && x.ConfigurationItem.UserProfile !=null && x.ConfigurationItem.UserProfile.SourceOrganization.Id != organizationId));
-            }
-            else
-            {
-            
-                data = data.And(x => x.AssetRelation.Any(x => x.ParentAssetId == parentId));
-            }
-
-            // The grid specification is ANDed only onto the main branch. The three user and
-            // virtual-server branches are ORed in afterwards and bypass it.
-            data = data.And(new AssetGridSpecification(accessLevels).ToExpression());
-            System.Linq.Expressions.Expression<Func<AssetEF, Web.DTO.CMDB.Asset.AssetTreeNodeDto>> dataWithExtensions = x => new Web.DTO.CMDB.Asset.AssetTreeNodeDto()
-                {
-                    Id = x.Id,
-                    DisplayName = x.DisplayValue,
-                    Code = x.ConfigurationItem.ConfigurationItemTypeId,
-                    IconCode = $"{x.AssetType.Name}",
-                    HasChildren = x.AssetRelation.Count > 0 || (x.Configurations != null && x.Configurations.Contains(SystemAsseConfigurationCodes.VirtualServer)),
-                    SourceType = SourceTreeType.None
-                };
-
-
-            var fullQuery = users.
-                Or(data).
-                Or(userVirtualServers).
-                Or(rootVirtualServers);
-
-            var accessLevelData = this.GetAccessData(accessLevels);
-            // Liquidated assets are excluded only when access data exists; without access levels
-            // they stay in the tree. Expand() inlines the LinqKit predicates so EF can translate
-            // them.
-            var result = await _context.Asset.Where(fullQuery).Where(x => accessLevelData?.Any() != true || (x.LiquidatedById == null)).Select(dataWithExtensions.Expand()).OrderBy(x => x.DisplayName).ToListAsync();
-
-            if (string.IsNullOrEmpty(search))
-            {
-                var minDisplayNameLengthForTree = await new ConfigurationDAORepository(_context, mapper).GetValueByKey(ConfigurationKey.MinDisplayNameLengthForTree);
-
-                // A missing or non-numeric setting falls back to 13 characters. A value of 0 or
-                // less turns truncation off.
-                if (!int.TryParse(minDisplayNameLengthForTree, out int minDisplayNameLengthForTreeValue))
-                {
-                    minDisplayNameLengthForTreeValue = 13;
-                }
-
-                if (minDisplayNameLengthForTreeValue > 0)
-                {
-                    // Truncation happens only when no search text is given. A 20-character name
-                    // with limit 13 becomes its first 13 characters plus "...".
-                    foreach (var node in result.Where(x => x.DisplayName?.Length > minDisplayNameLengthForTreeValue))
-                    {
-                        node.DisplayName = node.DisplayName.Substring(0, minDisplayNameLengthForTreeValue) + "...";
-                    }
-                }
-            }
-
-            return new DataAccessResult<Pelbefen.Web.DTO.CMDB.Asset.AssetTreeNodeDto>()
-            {
-                Data = result
-            };
-
         }
 
         public async Task<List<List<Guid>>> GetSearchPathToRoot(string search)
@@ -567,5 +211,195 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             return path;
         }
-    }
+
+        /// <summary>
+        /// The asset grid: the accessible assets (or the given ones) as grid rows, with the grid
+        /// request of the data query applied.
+        /// </summary>
+        public async Task<DataAccessResult<AssetGridInlineDto>> GetAllForGridAsync(
+           DataQuery dataQuery,
+           Guid userId,
+           List<AssetDataAccessLevel> accessLevels,
+           List<Guid> assetIds = null)
+        {
+            var language = _context.UserLanguage;
+            var baseData = await CreateBaseQueryForGetAll(dataQuery, userId, accessLevels);
+            if (assetIds != null)
+            {
+                baseData = baseData.Where(x => assetIds.Contains(x.Id));
+            }
+
+            var rows = baseData.AsNoTracking().Select(x => new AssetGridInlineDto
+            {
+                Id = x.Id,
+                AssetTypeName = x.AssetType.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault(),
+                AssetTypeFullName = x.AssetType.FullPathName.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault(),
+                AssetTypeIconFileResourceId = x.AssetType.IconFileResourceId,
+                AssetTypeIcon = x.AssetType.Icon,
+                Name = x.Name,
+                DNSName = x.DNSName,
+                Description = x.Description,
+                InventoryNo = x.InventoryNo,
+                FinancialInventoryNo = x.FinancialInventoryNo,
+                Vendor = x.Vendor,
+                Distributor = x.Distributor,
+                DistributorOrganization = x.DistributorOrganization != null ? x.DistributorOrganization.Name : null,
+                SerialNo = x.SerialNo,
+                PartNo = x.PartNo,
+                PurchaseInvoiceNo = x.PurchaseInvoiceNo,
+                PurchaseDate = x.PurchaseDate,
+                ExpiryDate = x.ExpiryDate,
+                SupportDate = x.SupportDate,
+                PurchaseNetValue = x.PurchaseNetValue,
+                PurchaseVAT = x.PurchaseVAT,
+                PurchaseGrossValue = x.PurchaseGrossValue,
+                IMEINo = x.IMEINo,
+                IMSINo = x.IMSINo,
+                IPv4Address = x.IPv4Address,
+                MacAddress = x.MacAddress,
+                Model = x.Model,
+                PhoneNumber = x.PhoneNumber,
+                ManufactureDate = x.ManufactureDate,
+                WarrantyExpired = x.WarrantyExpired,
+                OperatingSystem = x.OperatingSystem,
+                OperatingSystemVersion = x.OperatingSystemVersion,
+                CpuModel = x.CpuModel,
+                TeamViewerId = x.TeamViewerId,
+                LastReviewDate = x.LastReviewDate,
+                NextReviewDate = x.NextReviewDate,
+                LastSeenDate = x.LastSeenDate,
+                LocationStructureName = x.LocationStructure != null ? x.LocationStructure.Name : null,
+                LocationStructureFullName = x.LocationStructure != null ? x.LocationStructure.FullPathName : null,
+                LocationStructureTerritorialCode = x.LocationStructure != null ? x.LocationStructure.TerritorialCode : null,
+                Department = x.Department,
+                Location = x.Location,
+                CostCenter = x.CostCenter,
+                AssetStateName = x.AssetState != null ? x.AssetState.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+                AssetStateColor = x.AssetState != null ? x.AssetState.Color : null,
+                AssetStateSystemCode = x.AssetState != null && x.AssetState.SystemStateCode != null ? x.AssetState.SystemStateCode.ToString() : null,
+                Color = x.Color,
+                AutoNumber = x.AutoNumber,
+                DirectoryServiceWorkstationName = x.DirectoryServiceWorkstation != null ? x.DirectoryServiceWorkstation.Name : null,
+                ProductName = x.Product != null ? x.Product.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+                LicenseName = x.License != null ? x.License.Name : null,
+                WarehouseName = x.Warehouse != null ? x.Warehouse.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+                UsedById = x.UsedById,
+                OldUsedById = x.OldUsedById,
+                UsedByAssignmentDate = x.UsedByAssignmentDate,
+                UsedByFullName = x.UsedBy != null ? (x.UsedBy.DisplayName ?? x.UsedBy.FirstName + " " + x.UsedBy.LastName) : null,
+                UsedByPhotoId = x.UsedBy != null ? x.UsedBy.PhotoFileResourceId : null,
+                UsedByLogins = x.UsedBy != null ? x.UsedBy.UserLogins : null,
+                ManagedById = x.ManagedById,
+                ManagedByFullName = x.ManagedBy != null ? (x.ManagedBy.DisplayName ?? x.ManagedBy.FirstName + " " + x.ManagedBy.LastName) : null,
+                ManagedByPhotoId = x.ManagedBy != null ? x.ManagedBy.PhotoFileResourceId : null,
+                ReceiptConfirmationDate = x.ReceiptConfirmationDate,
+                ReceiptConfirmationById = x.ReceiptConfirmationById,
+                ReceiptConfirmationByFullName = x.ReceiptConfirmationBy != null ? (x.ReceiptConfirmationBy.DisplayName ?? x.ReceiptConfirmationBy.FirstName + " " + x.ReceiptConfirmationBy.LastName) : null,
+                ReceiptConfirmationByPhotoId = x.ReceiptConfirmationBy != null ? x.ReceiptConfirmationBy.PhotoFileResourceId : null,
+                ReceiptConfirmationByLogins = x.ReceiptConfirmationBy != null ? x.ReceiptConfirmationBy.UserLogins : null,
+                ReturnConfirmationDate = x.ReturnConfirmationDate,
+                ReturnConfirmationById = x.ReturnConfirmationById,
+                ReturnConfirmationByFullName = x.ReturnConfirmationBy != null ? (x.ReturnConfirmationBy.DisplayName ?? x.ReturnConfirmationBy.FirstName + " " + x.ReturnConfirmationBy.LastName) : null,
+                ReturnConfirmationByPhotoId = x.ReturnConfirmationBy != null ? x.ReturnConfirmationBy.PhotoFileResourceId : null,
+                ReturnConfirmationByLogins = x.ReturnConfirmationBy != null ? x.ReturnConfirmationBy.UserLogins : null,
+                OrganizationName = x.Organization != null ? x.Organization.Name : null,
+                OrganizationCode = x.Organization != null ? x.Organization.Code : null,
+                OrganizationalStructureFullName = x.OrganizationalStructure != null ? x.OrganizationalStructure.FullPathName : null,
+                CreatedBy = x.CreatedBy,
+                CreatedDate = x.CreatedDate,
+                UpdatedBy = x.UpdatedBy,
+                UpdatedDate = x.UpdatedDate,
+                AgentId = x.AgentId,
+                LoanEndDate = x.LoanEndDate,
+                LiquidatedDate = x.LiquidatedDate,
+                LiquidatedByFullName = x.LiquidatedBy != null ? (x.LiquidatedBy.DisplayName ?? x.LiquidatedBy.FirstName + " " + x.LiquidatedBy.LastName) : null
+            });
+
+            var result = await GetAllAsync(rows, dataQuery);
+            return result;
+        }
+
+        /// <summary>
+        /// Shared starting query of the asset lists: all assets, narrowed by the access levels when
+        /// they are given. Callers apply the grid request themselves.
+        /// </summary>
+        private Task<IQueryable<AssetEF>> CreateBaseQueryForGetAll(DataQuery dataQuery, System.Guid userId, List<AssetDataAccessLevel> accessLevels)
+        {
+            IQueryable<AssetEF> data = _context.Asset;
+            if (accessLevels is not null)
+            {
+                data = data.Where(new AssetAccessibleSpecification(accessLevels).ToExpression());
+            }
+            return Task.FromResult(data);
+        }
+            /// <summary>
+        /// One level of the asset tree the user may see: the assets without a parent asset (of the
+        /// organization when given), or the children of parentId; names containing search when
+        /// given, by name. Without a search, names longer than MinDisplayNameLengthForTree (13 when
+        /// unset) are cut.
+        /// </summary>
+        public async Task<DataAccessResult<Pelbefen.Web.DTO.CMDB.Asset.AssetTreeNodeDto>> GetAllNodeForListAsync(
+            Guid? parentId,
+            Guid? organizationId,
+            string search,
+            List<AssetDataAccessLevel> accessLevels)
+        {
+            IQueryable<AssetEF> query = _context.Asset.AsNoTracking().Where(x => x.RemovedDate == null);
+
+            if (accessLevels != null)
+            {
+                query = query.Where(new Pelbefen.Domain.Specifications.Assets.AssetAccessibleSpecification(accessLevels).ToExpression());
+            }
+            if (!parentId.HasValue || parentId == Guid.Empty)
+            {
+                query = query.Where(x => !x.AssetRelation.Any(r => r.ParentAssetId != null));
+                if (organizationId != null)
+                {
+                    query = query.Where(x => x.OrganizationId == organizationId);
+                }
+            }
+            else
+            {
+                query = query.Where(x => x.AssetRelation.Any(r => r.ParentAssetId == parentId));
+            }
+            if (!string.IsNullOrEmpty(search))
+            {
+                query = query.Where(x => x.Name.Contains(search) || (x.DisplayValue != null && x.DisplayValue.Contains(search)));
+            }
+
+            var result = await query
+                .Select(x => new Pelbefen.Web.DTO.CMDB.Asset.AssetTreeNodeDto
+                {
+                    Id = x.Id,
+                    Name = x.DisplayValue ?? x.Name,
+                    OrganizationId = x.OrganizationId,
+                    AssetTypeId = x.AssetTypeId,
+                    hasChildren = x.AssetRelationParent.Any(r => r.AssetId != null),
+                    Count = x.AssetRelationParent.Count(r => r.AssetId != null),
+                    UsedById = x.UsedById,
+                    Icon = x.AssetType.Icon,
+                    IconFileResourceId = x.AssetType.IconFileResourceId,
+                })
+                .OrderBy(x => x.Name)
+                .ToListAsync();
+
+            if (string.IsNullOrEmpty(search))
+            {
+                var minLengthText = await new ConfigurationDAORepository(_context, mapper).GetValueByKey("MinDisplayNameLengthForTree");
+                if (!int.TryParse(minLengthText, out int minLength))
+                {
+                    minLength = 13;
+                }
+                if (minLength > 0)
+                {
+                    foreach (var node in result.Where(x => x.Name?.Length > minLength))
+                    {
+                        node.Name = node.Name.Substring(0, minLength) + "...";
+                    }
+                }
+            }
+
+            return new DataAccessResult<Pelbefen.Web.DTO.CMDB.Asset.AssetTreeNodeDto>(result);
+        }
+}
 }

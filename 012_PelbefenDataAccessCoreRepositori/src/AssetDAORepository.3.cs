@@ -445,4 +445,16 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
 
         return new DataAccessResult<Asset>(result);
     }
+    /// <summary>
+    /// Marks removed (by the calling identity) the assets of the licence inventory; returns the
+    /// number of assets removed.
+    /// </summary>
+    public async Task<int> RemoveWithLicenseInventoryAsync(Guid licenseInventoryId, Guid? personId, Guid? identityId)
+    {
+        return await _context.Asset
+            .Where(x => x.LicenseInventoryId == licenseInventoryId && x.RemovedDate == null)
+            .ExecuteUpdateAsync(upd => upd
+                .SetProperty(x => x.RemovedDate, DateTime.Now)
+                .SetProperty(x => x.RemovedByUserId, identityId));
+    }
 }

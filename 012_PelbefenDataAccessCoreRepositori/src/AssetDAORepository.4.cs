@@ -1,6 +1,7 @@
 // Ignore Spelling: App
 
 using AutoMapper;
+using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
@@ -140,7 +141,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         public async Task<DataAccessResult<Asset>> GetAsNoTrackingAsync(List<Guid> ids, DataQuery dataQuery)
         {
-            var query = GetEntityRepository();
+            var query = GetEntityRepository().AsQueryable();
 
             // Includes requested in dataQuery are applied before tracking is switched off.
             query = ApplyWith(query, dataQuery);
@@ -159,31 +160,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var result = list.FirstOrDefault();
             return result;
         }
-
-        /// <summary>
-        /// Returns the CIType id of the asset with its name
-        /// </summary>
-        public async Task<AssetCITypeWithNameDto> GetAssetCITypeIdWithName(Guid assetId)
-        {
-            // Only the first linked CI type is used. When there is none, an empty DTO is returned
-            // rather than null.
-            var ciTypes = await _context.AssetCIType.Where(x => x.AssetId == assetId && x.CITypeId != null).ToListAsync();
-
-            if (ciTypes != null && ciTypes.Count > 0)
-            {
-                return new AssetCITypeWithNameDto
-                {
-                    CITypeId = ciTypes[0].CITypeId,
-                    Name = _context.CIType.Where(x => x.Id == ciTypes[0].CITypeId).Select(x => x.Name).FirstOrDefault()
-                };
-            }
-            else
-            {
-                return new AssetCITypeWithNameDto
-                {
-                };
-            }
-        }
         public async Task<OrganizationalStructure> GetAssetOrganizationalStructureAsync(Guid id)
         {
             var list = await _context.Asset
@@ -196,7 +172,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<DataAccessResult<Asset>> GetAllAsync(List<Guid> ids, DataQuery dataQuery)
         {
-            var query = GetEntityRepository();
+            var query = GetEntityRepository().AsQueryable();
 
             // An empty ids list matches no assets.
             query = query.Where(x => ids.Contains(x.Id));
@@ -208,26 +184,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return result;
         }
 
-        /// <summary>
-        /// Maps each asset to the ids in assetIds found in its OldUsedByHistoryTransition entries.
-        /// Assets with no such entries are left out.
-        /// </summary>
-        public async Task<Dictionary<Guid, List<Guid>>> GetAllAssetssGroupedByOldUsedBy(List<Guid> assetIds)
-        {
-            var assets = await _context
-                .Asset
-                .Where(a => a.OldUsedByHistoryTransition.Any(x => assetIds.Contains(x.AssetId)))
-                .Select(a => new { a.Id, Items = a.OldUsedByHistoryTransition.Where(x => assetIds.Contains(x.AssetId)).Select(x => x.AssetId).ToList() })
-                .ToListAsync();
-
-            var result = assets.ToDictionary(x => x.Id, v => v.Items);
-
-            return result;
-        }
-
         public async Task<DataAccessResult<Asset>> GetAllRelatedToDocumentsAsync(List<Guid> ids, DataQuery dataQuery)
         {
-            var query = GetEntityRepository();
+            var query = GetEntityRepository().AsQueryable();
             // Matches assets that have at least one relation to one of the given documents.
             // Relations without a DocumentId never match.
             query = query.Where(x => x.AssetRelation.Any(y => (y.DocumentId.HasValue && ids.Contains(y.DocumentId.Value))));
@@ -270,7 +229,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var resultList = new List<ReportData>();
             // A null userId is passed on as Guid.Empty, so the access-level filtering inside
             // GetAllAsync always receives a value.
-            var result = await GetAllAsync(dataQuery, userId ?? Guid.Empty, dataAccessLevel: dataAccessLevel);
+            var result = await GetAllAsync(dataQuery, userId ?? Guid.Empty, accessLevels: dataAccessLevel);
             var list = result.Data;
 
             var attribute = (AttributeDefinitionEF)null;
@@ -391,255 +350,109 @@ namespace Pelbefen.DataAccess.Core.Repositories
             dataResult.SetTotalCount(result.Paging["Total"]);
             return dataResult;
         }
+        /// <summary>
+        /// Returns the asset type (id and name) of the asset; an empty DTO when the asset is unknown.
+        /// </summary>
+        public async Task<AssetCITypeWithNameDto> GetAssetCITypeIdWithName(Guid assetId)
+        {
+            var assetTypeId = await _context.Asset.Where(x => x.Id == assetId).Select(x => (Guid?)x.AssetTypeId).FirstOrDefaultAsync();
+
+            return assetTypeId == null
+                ? new AssetCITypeWithNameDto()
+                : await new AssetCITypeDAORepository(_context, mapper).GetAssetCITypeIdWithName(assetTypeId.Value);
+        }
+
+        /// <summary>
+        /// Groups the given assets by their previous user: previous user id -> ids of the assets.
+        /// Assets without a previous user are left out.
+        /// </summary>
+        public async Task<Dictionary<Guid, List<Guid>>> GetAllAssetssGroupedByOldUsedBy(List<Guid> assetIds)
+        {
+            var assets = await _context.Asset
+                .Where(a => assetIds.Contains(a.Id) && a.OldUsedById != null)
+                .Select(a => new { a.Id, OldUsedById = a.OldUsedById!.Value })
+                .ToListAsync();
+
+            return assets
+                .GroupBy(a => a.OldUsedById)
+                .ToDictionary(g => g.Key, g => g.Select(a => a.Id).ToList());
+        }
+
         #region Asset-Protocol
         /// <summary>
-        /// Lists ticket protocols per asset, with summed times, date counts, an incident rate and
-        /// repair-time flags. The result is empty when no top-level issue is linked to the assets.
+        /// Assets for protocols: those chosen by id, those related to the given issues, those used
+        /// or managed by a person, or those used by a person; top limits the count.
         /// </summary>
-        public async Task<List<AssetProtocolDto>> GetAssetProtocolList(List<Guid> selectedAssetIds, int? top = null, List<Guid> issueIds = null, Guid? userOrManagedByPersonId = null)
+        public async Task<List<AssetProtocolDto>> GetAssetProtocolList(List<Guid> selectedAssetIds = null, int? top = null, List<Guid> issueIds = null, Guid? userOrManagedByPersonId = null, Guid? assignedToPersonId = null)
         {
+            IQueryable<AssetEF> query = _context.Asset.AsNoTracking();
 
-            var assetIdsList = selectedAssetIds.ToList();
-            var issueIdsCache = new List<Guid>();
-            var result = new List<AssetProtocolDto>();
+            if (selectedAssetIds != null)
+                query = query.Where(x => selectedAssetIds.Contains(x.Id));
+            if (issueIds != null)
+                query = query.Where(x => _context.IssueRelation.Any(r => r.AssetId == x.Id && r.IssueId != null && issueIds.Contains(r.IssueId.Value)));
+            if (userOrManagedByPersonId != null)
+                query = query.Where(x => x.UsedById == userOrManagedByPersonId || x.ManagedById == userOrManagedByPersonId);
+            if (assignedToPersonId != null)
+                query = query.Where(x => x.UsedById == assignedToPersonId);
 
+            query = query.OrderBy(x => x.Name);
+            if (top.HasValue)
+                query = query.Take(top.Value);
 
-            // Without explicit issueIds, the top-level issues (ParentId null) are collected. An
-            // issue counts when it points to one of the assets directly or through AssetIssue.
-            if (issueIds == null || issueIds.Count == 0)
+            return await query.Select(x => new AssetProtocolDto
             {
-                issueIds = await _context.Issue.Where(x => x.ParentId == null && (assetIdsList.Contains(x.AssetId) || x.AssetIssue.Any(x => x.AssetId.HasValue && assetIdsList.Contains(x.AssetId.Value))))
-                               .Select(x => x.Id).ToListAsync();
-            }
-
-            // With a person id, only issues are kept where that person manages the location
-            // (manages or managesVipUsers), the organisational structure or the asset.
-            if (userOrManagedByPersonId != null && userOrManagedByPersonId != Guid.Empty && issueIds.Count > 0)
-            {
-                issueIds = _context.Issue
-                     .WhereIf(userOrManagedByPersonId != null && userOrManagedByPersonId != Guid.Empty, x => issueIds.Contains(x.Id) && (x.Location.Persons.Any(x => x.PersonId == userOrManagedByPersonId &&
-                         (x.RelationKey == LocationPersonOptions.manages.ToString() || x.RelationKey == LocationPersonOptions.managesVipUsers.ToString()))
-                         || x.OrganizationalStructure.ManagedByPersons.Any(x => x.PersonId == userOrManagedByPersonId)
-                         || x.AssetManagedByPersons.Any(x => x.PersonId == userOrManagedByPersonId)))
-                         .Select(x => x.Id).ToList();
-            }
-
-            if (issueIds == null || issueIds.Count == 0)
-            {
-                return result;
-            }
-
-            var IncidentIds = _context.EventType.Where(x => x.RelationKey == EventTypes.Incident.ToString()).Select(x => x.Id).ToList();
-
-            // types and protocols are factories, so each call builds a fresh query. Filters added
-            // in the loops never pile up on a shared query.
-            var types = () => _context.IssueType.Where(x => x.IssueId == (x.Issue.ParentId ?? x.IssueId)).Include(x => x.Issue).Include(x => x.AttributeValues).ThenInclude(x => x.Definition).OrderByDescending(x => x.Issue.CreatedOnDate);
-
-            // When top is given, only issues created on or after the asset's placement date are
-            // counted.
-            var protocols = () => _context.IssueProtocol.Where(x => !x.Issue.ParentId.HasValue && (top == null || x.Issue.CreatedOnDate >= x.Issue.Asset.PlacementDate) && issueIds.Contains(x.IssueId));
-
-            // top count returns the last x tickets for the asset
-            foreach (var assetId in assetIdsList)
-            {
-                // FirstAsync throws if an id in selectedAssetIds has no asset. As(...) maps the
-                // anonymous projection onto a typed shape so its fields can be read.
-                var asset = (await _context.Asset
-                    .Where(x => x.Id == (x.Asset == null ? x.Id : x.AssetId) && assetId == x.Id)
-                  .Select(x => new { x.Id, x.PlacementDate, x.InventoryNo, x.SerialNo, x.ModelId } as object)
-                    .FirstAsync()).As(new
-                    {
-                        Id = Guid.Empty,
-                        ModelId = (Guid?)null,
-                        PlacementDate = (DateTime?)null,
-                        InventoryNo = (string)null,
-                        SerialNo = (string)null,
-                    });
-
-                var attributes = await _context
-                    .AttributeValue
-                    .Where(x => x.AssetId == x.Asset.ModelId ? x.AssetId == x.Asset.ModelId : (x.AssetId == x.Asset.Id || x.AssetId == x.Asset.ModelId))
-                    .Where(x => x.Definition.ListUIVisible)
-                    .Where(x => !string.IsNullOrEmpty(x.Value))
-                    .SelectMany(x => new { x.Value, x.Definition.Name, EnumName = x.CodeList.Translations.Select(x => x.CodeListItem).FirstOrDefault() }.AsTupleEnumerable())
-                    .ToListAsync();
-
-                foreach (var protocol in protocols().Where(x => x.AssetId == asset.Id).ToList())
-                {
-                    var issueType = types().First(x => x.IssueId == protocol.IssueId);
-                    // An issue can have several protocols for the same asset. Only the first one
-                    // seen adds a row, and later ones are skipped through issueIdsCache.
-                    if (issueIdsCache.Contains(issueType.IssueId))
-                        continue;
-                    // Protocols that are responses are not sumarised, thus sums are zero
-                    var query = protocols().Where(x => (x.Issue.ParentId == protocol.IssueId || x.IssueId == protocol.IssueId) && x.AssetId == protocol.AssetId);
-
-                    var netTime = query.Sum(x => x.NetTime);
-                    var workTime = query.Sum(x => x.WorkTime);
-
-                    // The counted issues are those created before the protocol's issue date
-                    // (midnight), plus any issue linked to the asset through AssetIssue. Because
-                    // && binds tighter than ||, the AssetIssue branch applies regardless of the
-                    // date.
-                    var incidentCount = protocols()
-                            .Include(x => x.Issue.Type)
-                            .Where(x => !x.Issue.Type.Any(x => IncidentIds.Contains(x.Id)))
-                            .Count(x => x.Issue.CreatedOnDate < protocol.Issue.CreatedOnDate.Value.Date
-                            && x.Issue.AssetId == protocol.AssetId || (x.Issue.AssetIssue.Any(x => x.AssetId == protocol.Issue.AssetId)));
-
-                    // The count is divided by top, or by 1 when top is null, then rounded up. For
-                    // example, 5 issues with top 2 gives ceil(2.5) = 3, so "3/year". Zero gives
-                    // "-".
-                    var worstPerformanceIndex = (incidentCount) == 0 ? "-" : (int)Math.Ceiling((float)(incidentCount == 0 ? 1 : incidentCount) / (top.HasValue ? top.Value : 1)) + "/year";
-
-                    result.Add(new AssetProtocolDto
-                    {
-                        First = true,
-                        IssueId = issueType.IssueId,
-                        TypeId = issueType.Id,
-                        IssueType = issueType,
-                        CreatedOnDate = protocol.Issue.CreatedOnDate,
-
-                        AssetId = protocol.Issue.AssetId,
-                        AssetSerialNo = protocol.Issue.Asset.SerialNo,
-                        AssetInventoryNo = protocol.Issue.Asset.InventoryNo,
-                        AssetPlacementDate = protocol.Issue.Asset.PlacementDate,
-                        AssetModelId = protocol.Issue.Asset.ModelId,
-                        AssetAttributes = attributes,
-
-                        ProtocolId = protocol.Id,
-                        IsIncident = issueType.Issue.Type.Any(x => IncidentIds.Contains(x.Id)),
-
-                        NetTime = netTime,
-                        WorkTime = workTime,
-
-                        EventType = protocol.Issue.Type.Where(x => x.ParentId == null).Select(x => x.Translations.Select(x => x.Name).FirstOrDefault()).FirstOrDefault(),
-
-                        OpenTime = protocol.Issue.CreatedOnDate,
-                        SolvexTime = protocol.Issue.SolvedDate,
-
-                        Customer = protocol.Issue.Customer.Translations.Select(x => x.Name).FirstOrDefault(),
-
-                        Information = protocol.Information,
-                        Action = protocol.Action,
-                        Requirements = protocol.Requirements,
-                        FollowUp = protocol.FollowUp,
-
-                        ReceivedDate = protocol.ReceivedDate,
-                        DispatchDate = protocol.DispatchDate,
-                        FinishedDate = protocol.FinishedDate,
-                        SendbackDate = protocol.SendbackDate,
-
-                        ReceivedDateCount = query.Count(x => x.ReceivedDate != null),
-                        DispatchDateCount = query.Count(x => x.DispatchDate != null),
-                        FinishedDateCount = query.Count(x => x.FinishedDate != null),
-                        SendbackDateCount = query.Count(x => x.SendbackDate != null),
-
-                        AssetCount = top,
-                        Count = query.Count(),
-
-                        WorstPerformanceIndex = worstPerformanceIndex,
-
-                        OpenLongerThanRed = protocol.Issue.Asset.MaximalRepairTimes == null ? false : workTime >= protocol.Issue.Asset.MaximalRepairTimes.LongerThanRed,
-                        OpenLongerThanYellow = protocol.Issue.Asset.MaximalRepairTimes == null ? false : workTime >= protocol.Issue.Asset.MaximalRepairTimes.LongerThanYellow,
-                        SolveLongerThanRed = protocol.Issue.Asset.MaximalRepairTimes == null ? false : protocol.Issue.CreatedOnDate.Value.AddMinutes(workTime) >= protocol.Issue.Asset.MaximalRepairTimes.LongerThanRed,
-                        SolveLongerThanYellow = protocol.Issue.Asset.MaximalRepairTimes == null ? false : protocol.Issue.CreatedOnDate.Value.AddMinutes(workTime) >= protocol.Issue.Asset.MaximalRepairTimes.LongerThanYellow,
-                    });
-
-                    // Recording the issue here is what lets the check above skip later protocols
-                    // of the same issue.
-                    issueIdsCache.Add(protocol.IssueId);
-                }
-
-
-
-                // issue where this was top 1 not most recent issue update cache for next
-                foreach (var protocol in protocols().Where(x => top != 1 && issueIdsCache.Contains(x.IssueId)).ToList())
-                {
-                    var issueType = types().First(x => x.IssueId == protocol.IssueId);
-
-                    // Protocols that are responses are not sumarised, thus sums are zero
-                    var query = protocols().Where(x => (x.Issue.ParentId == protocol.IssueId || x.IssueId == protocol.IssueId) && x.AssetId == protocol.AssetId);
-
-                    var netTime = query.Sum(x => x.NetTime);
-                    var workTime = query.Sum(x => x.WorkTime);
-
-                    var incidentCount = protocols()
-                               .Include(x => x.Issue.Type)
-                               .Where(x => !x.Issue.Type.Any(x => IncidentIds.Contains(x.Id)))
-                               .Count(x => x.Issue.CreatedOnDate < protocol.Issue.CreatedOnDate.Value.Date
-                               && x.Issue.AssetId == protocol.AssetId || (x.Issue.AssetIssue.Any(x => x.AssetId == protocol.Issue.AssetId)));
-
-                    var worstPerformanceIndex = (incidentCount) == 0 ? "-" : (int)Math.Ceiling((float)(incidentCount == 0 ? 1 : incidentCount) / (top.HasValue ? top.Value : 1)) + "/year";
-
-                    result.Add(new AssetProtocolDto
-                    {
-                        First = true,
-                        IssueId = issueType.IssueId,
-                        TypeId = issueType.Id,
-                        IssueType = issueType,
-                        CreatedOnDate = protocol.Issue.CreatedOnDate,
-
-                        ProtocolId = protocol.Id,
-                        IsIncident = issueType.Issue.Type.Any(x => IncidentIds.Contains(x.Id)),
-
-                        NetTime = netTime,
-                        WorkTime = workTime,
-
-                        EventType = protocol.Issue.Type.Where(x => x.ParentId == null).Select(x => x.Translations.Select(x => x.Name).FirstOrDefault()).FirstOrDefault(),
-
-                        OpenTime = protocol.Issue.CreatedOnDate,
-                        SolvexTime = protocol.Issue.SolvedDate,
-
-                        Customer = protocol.Issue.Customer.Translations.Select(x => x.Name).FirstOrDefault(),
-
-                        Information = protocol.Information,
-                        Action = protocol.Action,
-                        Requirements = protocol.Requirements,
-                        FollowUp = protocol.FollowUp,
-
-                        ReceivedDate = protocol.ReceivedDate,
-                        DispatchDate = protocol.DispatchDate,
-                        FinishedDate = protocol.FinishedDate,
-                        SendbackDate = protocol.SendbackDate,
-
-                        ReceivedDateCount = query.Count(x => x.ReceivedDate != null),
-                        DispatchDateCount = query.Count(x => x.DispatchDate != null),
-                        FinishedDateCount = query.Count(x => x.FinishedDate != null),
-                        SendbackDateCount = query.Count(x => x.SendbackDate != null),
-
-                        WorstPerformanceIndex = worstPerformanceIndex,
-
-
-                        OpenLongerThanRed = protocol.Issue.Asset.MaximalRepairTimes == null ? false : workTime >= protocol.Issue.Asset.MaximalRepairTimes.LongerThanRed,
-                        OpenLongerThanYellow = protocol.Issue.Asset.MaximalRepairTimes == null ? false : workTime >= protocol.Issue.Asset.MaximalRepairTimes.LongerThanYellow,
-                        SolveLongerThanRed = protocol.Issue.Asset.MaximalRepairTimes == null ? false : protocol.Issue.CreatedOnDate.Value.AddMinutes(workTime) >= protocol.Issue.Asset.MaximalRepairTimes.LongerThanRed,
-                        SolveLongerThanYellow = protocol.Issue.Asset.MaximalRepairTimes == null ? false : protocol.Issue.CreatedOnDate.Value.AddMinutes(workTime) >= protocol.Issue.Asset.MaximalRepairTimes.LongerThanYellow,
-                    });
-                }
-            }
-
-            return result;
+                Id = x.Id,
+                AssetTypeName = x.AssetType.Name.Entries.OrderBy(e => e.LanguageCode).Select(e => e.Text).FirstOrDefault() ?? x.AssetType.NameOld,
+                Name = x.Name,
+                DNSName = x.DNSName,
+                Description = x.Description,
+                InventoryNo = x.InventoryNo,
+                FinancialInventoryNo = x.FinancialInventoryNo,
+                Vendor = x.Vendor,
+                Distributor = x.Distributor,
+                SerialNo = x.SerialNo,
+                PartNo = x.PartNo,
+                PurchaseInvoiceNo = x.PurchaseInvoiceNo,
+                PurchaseDate = x.PurchaseDate,
+                PurchaseNetValue = x.PurchaseNetValue,
+                PurchaseVAT = x.PurchaseVAT,
+                PurchaseGrossValue = x.PurchaseGrossValue,
+                IMEINo = x.IMEINo,
+                IPv4Address = x.IPv4Address,
+                MacAddress = x.MacAddress,
+                Model = x.Model,
+                ManufactureDate = x.ManufactureDate,
+                WarrantyExpired = x.WarrantyExpired,
+                ExpiryDate = x.ExpiryDate,
+                OperatingSystem = x.OperatingSystem,
+                OperatingSystemVersion = x.OperatingSystemVersion,
+                TeamViewerId = x.TeamViewerId,
+                PhoneNumber = x.PhoneNumber,
+                LastReviewDate = x.LastReviewDate,
+                NextReviewDate = x.NextReviewDate,
+                AssetStateName = x.AssetStateId != null ? x.AssetState.Name.Entries.OrderBy(e => e.LanguageCode).Select(e => e.Text).FirstOrDefault() ?? x.AssetState.NameOld : null,
+                AssetStateColor = x.AssetStateId != null ? x.AssetState.Color : null,
+                UsedById = x.UsedById,
+                UsedByAssignmentDate = x.UsedByAssignmentDate,
+                OldUsedById = x.OldUsedById,
+                ManagedById = x.ManagedById,
+                ReceiptConfirmationDate = x.ReceiptConfirmationDate,
+                ReceiptConfirmationById = x.ReceiptConfirmationById,
+                ReceiptConfirmationByFullName = x.ReceiptConfirmationById != null ? x.ReceiptConfirmationBy.FirstName + " " + x.ReceiptConfirmationBy.LastName : null,
+                ReturnConfirmationDate = x.ReturnConfirmationDate,
+                ReturnConfirmationById = x.ReturnConfirmationById,
+                ReturnConfirmationByFullName = x.ReturnConfirmationById != null ? x.ReturnConfirmationBy.FirstName + " " + x.ReturnConfirmationBy.LastName : null,
+                UsedBy = x.UsedById != null ? new PersonProtocolDto { Id = x.UsedBy.Id, FirstName = x.UsedBy.FirstName, LastName = x.UsedBy.LastName } : null,
+                OldUsedBy = x.OldUsedById != null ? new PersonProtocolDto { Id = x.OldUsedBy.Id, FirstName = x.OldUsedBy.FirstName, LastName = x.OldUsedBy.LastName } : null,
+                ManagedBy = x.ManagedById != null ? new PersonProtocolDto { Id = x.ManagedBy.Id, FirstName = x.ManagedBy.FirstName, LastName = x.ManagedBy.LastName } : null,
+                UpdateDate = x.UpdateDate,
+                LocationStructure = x.LocationStructureId != null ? new LocationStructureProtocolDto { Id = x.LocationStructure.Id, Name = x.LocationStructure.Name, FullPathName = x.LocationStructure.FullPathName, Description = x.LocationStructure.Description, TerritorialCode = x.LocationStructure.TerritorialCode } : null,
+                AgentId = x.AgentId,
+            }).ToListAsync();
         }
-        #endregion
 
-        #region unmerged
-        public async Task<List<Guid>> GetAssetIdsByProductIdAndSerialNoAsync(Guid productId, string serialNo)
-        {
-            // Returns an empty list when no model has the given part number.
-            var model = await _context.Model.Where(x => x.Id == x.Model.ParentId).FirstOrDefaultAsync(x => x.ModelPartNumber == productId);
 
-            if (model == null)
-                return new List<Guid>();
-
-            // Unlike the lookups above, the serial number here is compared as given, without
-            // upper-casing or null-to-empty conversion.
-            var ids = await _context.Asset
-                .Where(x => (x.ModelId == x.Model.ParentId || x.ModelId == x.Model.Id) && x.ModelId == model.Id && x.SerialNo == serialNo)
-                .Select(x => x.Id).ToListAsync();
-
-            return ids;
-        }
         #endregion
     }
 }

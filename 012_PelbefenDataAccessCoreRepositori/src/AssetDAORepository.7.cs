@@ -51,8 +51,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         // and Max, so a missing value can pull the average down or become the
                         // minimum. Parsed values are rounded to two decimals first, so 3.14159 is
                         // taken as 3.14.
-                        return x.AttributeValues.Any(c => c.AttributeDefinitionId == id)
-                            && double.TryParse(x.AttributeValues.Where(c => c.AttributeDefinitionId == id).FirstOrDefault().GetValue(), out var resulted)
+                        return x.AttributeValues.Any(c => c.AttributeId == id)
+                            && double.TryParse(x.AttributeValues.Where(c => c.AttributeId == id).FirstOrDefault().GetValue()?.ToString(), out var resulted)
                             ? Math.Round(resulted, 2)
                             : 0;
                     });
@@ -62,8 +62,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     // while Count and Sum return 0.
                     result = items.Average(x =>
                      {
-                         return x.AttributeValues.Any(c => c.AttributeDefinitionId == id)
-                             && double.TryParse(x.AttributeValues.Where(c => c.AttributeDefinitionId == id).FirstOrDefault().GetValue(), out var resulted)
+                         return x.AttributeValues.Any(c => c.AttributeId == id)
+                             && double.TryParse(x.AttributeValues.Where(c => c.AttributeId == id).FirstOrDefault().GetValue()?.ToString(), out var resulted)
                              ? Math.Round(resulted, 2)
                              : 0;
                      });
@@ -71,8 +71,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 case AggregateFunctionType.Min:
                     result = items.Min(x =>
                     {
-                        return x.AttributeValues.Any(c => c.AttributeDefinitionId == id)
-                            && double.TryParse(x.AttributeValues.Where(c => c.AttributeDefinitionId == id).FirstOrDefault().GetValue(), out var resulted)
+                        return x.AttributeValues.Any(c => c.AttributeId == id)
+                            && double.TryParse(x.AttributeValues.Where(c => c.AttributeId == id).FirstOrDefault().GetValue()?.ToString(), out var resulted)
                             ? Math.Round(resulted, 2)
                             : 0;
                     });
@@ -80,8 +80,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 case AggregateFunctionType.Max:
                     result = items.Max(x =>
                     {
-                        return x.AttributeValues.Any(c => c.AttributeDefinitionId == id)
-                            && double.TryParse(x.AttributeValues.Where(c => c.AttributeDefinitionId == id).FirstOrDefault().GetValue(), out var resulted)
+                        return x.AttributeValues.Any(c => c.AttributeId == id)
+                            && double.TryParse(x.AttributeValues.Where(c => c.AttributeId == id).FirstOrDefault().GetValue()?.ToString(), out var resulted)
                             ? Math.Round(resulted, 2)
                             : 0;
                     });
@@ -165,13 +165,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         // An asset matches when its own organisational unit, or that unit's direct
                         // parent, is one of the user's units. Units further up the tree do not
                         // match.
-                        return a => a.EconomicView.AssetManagementControlView.OrganizationalStructureId != null && (organizationalStructureIds.Contains(a.EconomicView.AssetManagementControlView.OrganizationalStructureId.Value) || a.EconomicView.AssetManagementControlView.OrganizationalStructure.ParentId != null && organizationalStructureIds.Contains(a.EconomicView.AssetManagementControlView.OrganizationalStructure.ParentId.Value));
+                        return a => a.OrganizationalStructureId != null && (organizationalStructureIds.Contains(a.OrganizationalStructureId.Value) || a.OrganizationalStructure.ParentId != null && organizationalStructureIds.Contains(a.OrganizationalStructure.ParentId.Value));
 
                     case "HorizonFilter.MyLocationStructure":
                         // Only the asset's own location unit is compared, and parent locations are
                         // not considered.
                         var locationStructureIds = (bool)filters.Value ? userLocationStructureIds : null;
-                        return a => a.EconomicView.AssetManagementControlView.LocationStructureId != null && locationStructureIds.Contains(a.EconomicView.AssetManagementControlView.LocationStructureId.Value);
+                        return a => a.LocationStructureId != null && locationStructureIds.Contains(a.LocationStructureId.Value);
                 }
                 return null;
             });
@@ -187,69 +187,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
             });
         }
 
+        // Grid sorts (and filters) on the assets' custom attribute columns.
         private void ApplyDataSourceRequestSort(DataFilterBuilder<AssetEF> filterBuilder, List<AttributeDefinitionEF> attributes)
         {
             var inlineAttributeCodes = SystemAttributeCode.GetInlineAttributeCodes().ToList();
-
-            filterBuilder.AddSortProvider(filter =>
-            {
-                // The last dot-separated segment of the member must be a Guid, or Guid.Parse
-                // throws. For example, "Attributes.<guid>" yields that guid.
-                var sortProp = filter.Member.Split(".");
-                var attributeCode = sortProp.Last();
-
-                if (inlineAttributeCodes.Contains(Guid.Parse(attributeCode)))
-                {
-                    // Inline system attributes keep the incoming order.
-                    return items => items;
-                }
-
-                var definitionId = Guid.Parse(attributeCode);
-                // Sorting by the string value is the default when no definition has this code.
-                Expression<Func<AssetEF, object>> expression = item => item.AttributeValues.Where(x => x.DefinitionId == definitionId).Select(x => x.StringValue).FirstOrDefault();
-
-                // Code is compared to the raw segment with ordinal, case-sensitive equality, so a
-                // Guid written in different casing finds no definition.
-                var attribute = attributes.FirstOrDefault(x => x.Code.Equals(attributeCode));
-                if (attribute != null)
-                {
-                    // Each attribute type sorts on the column that stores its value, so numbers
-                    // and dates sort by value rather than as text.
-                    switch (attribute.AttributeType.Code)
-                    {
-                        case AttributeTypeCode.String:
-                            expression = item => item.AttributeValues.Where(x => x.DefinitionId == definitionId).Select(x => x.StringValue).FirstOrDefault();
-                            break;
-                        case AttributeTypeCode.Money:
-                            expression = item => item.AttributeValues.Where(x => x.DefinitionId == definitionId).Select(x => x.MoneyValue).FirstOrDefault();
-                            break;
-                        case AttributeTypeCode.MultiValue:
-                            expression = item => item.AttributeValues.Where(x => x.DefinitionId == definitionId).Select(x => x.MultiValueLookupValue).FirstOrDefault();
-                            break;
-                        case AttributeTypeCode.FormulaCalculated:
-                            expression = item => item.AttributeValues.Where(x => x.DefinitionId == definitionId).Select(x => x.PriceExpression).FirstOrDefault();
-                            break;
-                        case AttributeTypeCode.Number:
-                            expression = item => item.AttributeValues.Where(x => x.DefinitionId == definitionId).Select(x => x.NumberValue).FirstOrDefault();
-                            break;
-                        case AttributeTypeCode.DateTime:
-                            expression = item => item.AttributeValues.Where(x => x.DefinitionId == definitionId).Select(x => x.DateTimeValue).FirstOrDefault();
-                            break;
-                        case AttributeTypeCode.AggregateCalculated:
-                            expression = item => item.AttributeValues.Where(x => x.DefinitionId == definitionId).Select(x => x.AggregateValue).FirstOrDefault();
-                            break;
-                        case AttributeTypeCode.Remark:
-                            expression = item => item.AttributeValues.Where(x => x.DefinitionId == definitionId).Select(x => x.RemarkValue).FirstOrDefault();
-                            break;
-                        default:
-                            // Attribute types without a matching column leave the order unchanged.
-                            return item => item;
-                    }
-                }
-
-                // Any direction other than "desc", including null, sorts ascending.
-                return filter.Dir == "desc" ? items => items.OrderByDescending(expression) : items => items.OrderBy(expression);
-            });
+            filterBuilder.AddAttributesFilterAndSortHandlers(attributes.Where(x => !inlineAttributeCodes.Contains(x.Id)), _context);
         }
 
         private IQueryable<AssetEF> ApplyCustomFilters(IQueryable<AssetEF> query, List<DataFilter> customFilter, List<AttributeDefinitionEF> attributes = null)

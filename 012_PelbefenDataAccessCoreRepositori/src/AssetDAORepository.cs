@@ -107,7 +107,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 AssetHistoryEF assetHistoryEF
                     = PrepareAssetHistory(assetId, attributeId,
                    oldLocStructureId, oldLocStructureName, locStructureId, newLocStructureName,
-                   AttributeChangeType.MODIFIED, callingIdentityId);
+                   AttributeChangeType.Update, callingIdentityId);
                 await _context.AssetHistory.AddAsync(assetHistoryEF);
                 result = await _context.SaveChangesAsync();
             }
@@ -140,7 +140,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 AssetHistoryEF assetHistoryEF
                     = PrepareAssetHistory(assetId, attributeId,
                    oldOrgStructureId, oldOrgStructureName, orgStructureId, newOrgStructureName,
-                   AttributeChangeType.MODIFIED, callingIdentityId);
+                   AttributeChangeType.Update, callingIdentityId);
                 await _context.AssetHistory.AddAsync(assetHistoryEF);
                 result = await _context.SaveChangesAsync();
             }
@@ -173,7 +173,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 AssetHistoryEF assetHistoryEF
                     = PrepareAssetHistory(assetId, attributeId,
                    oldOrgId, oldOrgName, orgId, newOrgName,
-                   AttributeChangeType.MODIFIED, callingIdentityId);
+                   AttributeChangeType.Update, callingIdentityId);
                 await _context.AssetHistory.AddAsync(assetHistoryEF);
                 result = await _context.SaveChangesAsync();
             }
@@ -220,7 +220,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             AssetHistoryEF assetHistoryEF
                 = PrepareAssetHistory(assetId, attributeId,
                null, oldReceiptFullName, PersonId, newReceiptFullName,
-               AttributeChangeType.MODIFIED, callingIdentityId);
+               AttributeChangeType.Update, callingIdentityId);
             await _context.AssetHistory.AddAsync(assetHistoryEF);
 
             // Unlike the other edits, the asset change and the history row go out in one save, so
@@ -255,7 +255,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             AssetHistoryEF assetHistoryEF
                 = PrepareAssetHistory(assetId, attributeId,
                null, oldReceiptFullName, PersonId, newReceiptFullName,
-               AttributeChangeType.MODIFIED, callingIdentityId);
+               AttributeChangeType.Update, callingIdentityId);
             // The asset change and the history row are saved together, as in the receipt
             // confirmation.
             await _context.AssetHistory.AddAsync(assetHistoryEF);
@@ -311,7 +311,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 AssetHistoryEF assetHistoryEF
                     = PrepareAssetHistory(assetId, attributeId,
                    oldUsedById, oldUsedByFullName, usedById, newUsedByFullName,
-                   AttributeChangeType.MODIFIED, callingIdentityId);
+                   AttributeChangeType.Update, callingIdentityId);
                 await _context.AssetHistory.AddAsync(assetHistoryEF);
                 result = await _context.SaveChangesAsync();
             }
@@ -344,7 +344,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 AssetHistoryEF assetHistoryEF
                     = PrepareAssetHistory(assetId, attributeId,
                    oldManagedById, oldManagedByFullName, managedById, newManagedByFullName,
-                   AttributeChangeType.MODIFIED, callingIdentityId);
+                   AttributeChangeType.Update, callingIdentityId);
                 await _context.AssetHistory.AddAsync(assetHistoryEF);
                 result = await _context.SaveChangesAsync();
             }
@@ -403,7 +403,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 AssetHistoryEF assetHistoryEF
                     = PrepareAssetHistory(assetId, attributeId,
                    null, null, personId, datetimeNewValue,
-                   AttributeChangeType.CREATED, identityId);
+                   AttributeChangeType.Create, identityId);
                 await _context.AssetHistory.AddAsync(assetHistoryEF);
                 result = await _context.SaveChangesAsync();
             }
@@ -437,7 +437,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 AssetHistoryEF assetHistoryEF
                     = PrepareAssetHistory(assetId, attributeId,
                    null, oldLocation, null, location,
-                   AttributeChangeType.MODIFIED, callingIdentityId);
+                   AttributeChangeType.Update, callingIdentityId);
                 await _context.AssetHistory.AddAsync(assetHistoryEF);
                 result = await _context.SaveChangesAsync();
             }
@@ -460,7 +460,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 AssetHistoryEF assetHistoryEF
                     = PrepareAssetHistory(assetId, attributeId,
                    null, oldCostCenter, null, costCenter,
-                   AttributeChangeType.MODIFIED, callingIdentityId);
+                   AttributeChangeType.Update, callingIdentityId);
                 await _context.AssetHistory.AddAsync(assetHistoryEF);
                 result = await _context.SaveChangesAsync();
             }

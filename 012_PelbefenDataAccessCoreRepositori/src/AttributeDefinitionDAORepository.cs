@@ -93,7 +93,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<List<AttributeDefinition>> GetAllForConfigurationItemAsync(DataQuery dataQuery)
         {
-            var result = await GetAllAsync(_context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.ITManagement && x.BusinessObject == (int)BusinessObjectType.ConfigurationItem && x.AvailableForForm == true), dataQuery);
+            var result = await GetAllAsync(_context.AttributeDefinition.Where(x => x.Module == (int)MHModule.CMDB && x.BusinessObject == (int)BusinessObjectType.ConfigurationItem && x.AvailableForForm == true), dataQuery);
             var ciAttributes = result.Data;
 
             // These two system attributes are added after the query has run. The caller's filters,
@@ -149,7 +149,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public Task<DataAccessResult<AttributeDefinition>> GetAllIssueAttributes(int? dataType, DataQuery dataQuery)
         {
-            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.ServiceManagement && x.BusinessObject == (int)BusinessObjectType.Issue);
+            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.HelpDesk && x.BusinessObject == (int)BusinessObjectType.Issue);
 
             if (dataType.HasValue)
                 results = results.Where(x => (int)x.DataType == dataType);
@@ -158,7 +158,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         public Task<DataAccessResult<AttributeDefinition>> GetAllKnowledgeBasePostAttributes(int? dataType, DataQuery dataQuery)
         {
-            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.ServiceManagement && x.BusinessObject == (int)BusinessObjectType.KnowledgeBasePost);
+            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.HelpDesk && x.BusinessObject == (int)BusinessObjectType.KnowledgeBasePost);
 
             if (dataType.HasValue)
                 results = results.Where(x => (int)x.DataType == dataType);
@@ -169,7 +169,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public Task<DataAccessResult<AttributeDefinition>> GetAllIssueAttributesWithoutNotVisibleOutsideForm(int? dataType, DataQuery dataQuery)
         {
             // Attributes hidden outside forms are left out.
-            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.ServiceManagement && x.BusinessObject == (int)BusinessObjectType.Issue && x.IsVisibleOutsideForm);
+            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.HelpDesk && x.BusinessObject == (int)BusinessObjectType.Issue && x.IsVisibleOutsideForm);
 
             if (dataType.HasValue)
                 results = results.Where(x => (int)x.DataType == dataType);
@@ -179,7 +179,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public Task<DataAccessResult<AttributeDefinition>> GetAllCIAttributes(int? dataType, DataQuery dataQuery)
         {
-            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.ITManagement && x.BusinessObject == (int)BusinessObjectType.ConfigurationItem);
+            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.CMDB && x.BusinessObject == (int)BusinessObjectType.ConfigurationItem);
 
             if (dataType.HasValue)
                 results = results.Where(x => (int)x.DataType == dataType);
@@ -188,7 +188,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         public Task<DataAccessResult<AttributeDefinition>> GetAllAssetAttributes(int? dataType, DataQuery dataQuery)
         {
-            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.Asset_Management && x.BusinessObject == (int)BusinessObjectType.Asset);
+            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.AssetManagement && x.BusinessObject == (int)BusinessObjectType.Asset);
 
             if (dataType.HasValue)
                 results = results.Where(x => (int)x.DataType == dataType);
@@ -198,7 +198,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public Task<DataAccessResult<AttributeDefinition>> GetAllDocumentAttributes(int? dataType, DataQuery dataQuery)
         {
-            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.Document_Management && x.BusinessObject == (int)BusinessObjectType.Document);
+            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.DocumentManagement && x.BusinessObject == (int)BusinessObjectType.Document);
 
             if (dataType.HasValue)
                 results = results.Where(x => (int)x.DataType == dataType);
@@ -207,7 +207,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         public Task<DataAccessResult<AttributeDefinition>> GetAllPersonAttributes()
         {
-            var module = (int)ModuleType.Security;
+            var module = (int)MHModule.Structures;
             var businessObject = (int)BusinessObjectType.Person;
 
             IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition;
@@ -219,7 +219,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public Task<DataAccessResult<AttributeDefinition>> GetAllLocationStructureAttributes()
         {
-            var module = (int)ModuleType.Security;
+            var module = (int)MHModule.Structures;
             var businessObject = (int)BusinessObjectType.LocationStructure;
 
             IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition;
@@ -232,7 +232,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public Task<DataAccessResult<AttributeDefinition>> GetAllPersonAttributes(string name)
         {
-            var module = (int)ModuleType.Security;
+            var module = (int)MHModule.Structures;
             var businessObject = (int)BusinessObjectType.Person;
 
             IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition;
@@ -243,7 +243,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public Task<DataAccessResult<AttributeDefinition>> GetAllCIRelationAttributes(int? dataType, DataQuery dataQuery)
         {
-            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.ITManagement && x.BusinessObject == (int)BusinessObjectType.CIRelation);
+            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.CMDB && x.BusinessObject == (int)BusinessObjectType.CIRelation);
 
             if (dataType.HasValue)
                 results = results.Where(x => (int)x.DataType == dataType);
@@ -253,7 +253,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public Task<DataAccessResult<AttributeDefinition>> GetAllAgentAttributes(int? dataType, DataQuery dataQuery)
         {
-            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.Asset_Management && x.BusinessObject == (int)BusinessObjectType.Agent);
+            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.AssetManagement && x.BusinessObject == (int)BusinessObjectType.Agent);
 
             if (dataType.HasValue)
                 results = results.Where(x => (int)x.DataType == dataType);
@@ -264,7 +264,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<List<string>> GetCustomAssetAttributeNames()
         {
             // Only asset attributes without a system code are returned, that is, the custom ones.
-            return await _context.AttributeDefinition.Where(x => x.Module == (int)ModuleType.Asset_Management && x.BusinessObject == (int)BusinessObjectType.Asset && x.SystemAttributeCode.HasValue == false).Select(x => x.Name).ToListAsync();
+            return await _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.AssetManagement && x.BusinessObject == (int)BusinessObjectType.Asset && x.SystemAttributeCode.HasValue == false).Select(x => x.Name).ToListAsync();
         }
 
         public Task<bool> ExistsCIAttributeNameAsync(string name)
@@ -428,7 +428,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<AttributeDefinition> GetContactAttribute(string name)
         {
             // Filter the contact attributes by name
-            var module = (int)ModuleType.Security;
+            var module = (int)MHModule.Structures;
             var businessObject = (int)BusinessObjectType.Contact;
 
             IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition;

@@ -180,7 +180,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
           e.DictionaryValueId = dictionaryValueId;
         },
-        AttributeDataType.Dictionary);
+        AttributeDataType.DictionaryValue);
 
     public Task<int> EditDictionaryAttributeValueAsync<TParent>(Guid parentId, Guid attributeId,
       string dictionaryValue) where TParent : class =>
@@ -188,7 +188,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
           e.StringValue = dictionaryValue;
         },
-        AttributeDataType.Text);
+        AttributeDataType.String);
 
     /// <summary>
     /// Stores the number both as text and as NumericValue, under the Text data type. The text comes
@@ -201,7 +201,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
           e.StringValue = dictionaryValue.ToString();
           e.NumericValue = dictionaryValue;
         },
-        AttributeDataType.Text);
+        AttributeDataType.String);
 
     #endregion
   }

@@ -32,8 +32,8 @@ public partial class CIRelationDAORepository(EntityContext context, IMapper mapp
     /// These are dotted navigation paths to the relation type's Name and InverseName, built with
     /// nameof so that renaming a property updates them too.
     /// </summary>
-    private readonly string RelationTypeName = $"{nameof(ConfigurationItemRelationEF.ConfigurationItemRelationType)}.{nameof(CIRelationTypeEF.Name)}";
-    private readonly string RelationTypeInverseName = $"{nameof(ConfigurationItemRelationEF.ConfigurationItemRelationType)}.{nameof(CIRelationTypeEF.InverseName)}";
+    private readonly string RelationTypeName = $"{nameof(ConfigurationItemRelationEF.ConfigurationItemRelationType)}.{nameof(ConfigurationItemRelationTypeEF.Name)}";
+    private readonly string RelationTypeInverseName = $"{nameof(ConfigurationItemRelationEF.ConfigurationItemRelationType)}.{nameof(ConfigurationItemRelationTypeEF.InverseName)}";
 
     protected override DbSet<ConfigurationItemRelationEF> GetEntityRepository() =>
         _context.ConfigurationItemRelation;
@@ -100,24 +100,20 @@ public partial class CIRelationDAORepository(EntityContext context, IMapper mapp
                                        Name = new Translation
                                        {
                                            Entries =
-                                       [
-                                           .. x.ConfigurationItemRelationType.Name.Entries.Select(y => new TranslationEntryDO
+                                           x.ConfigurationItemRelationType.Name.Entries.Select(y => new TranslationEntryDO
                                            {
                                                LanguageCode = y.LanguageCode,
                                                Text = y.Text
-                                           })
-                                       ]
+                                           }).ToList()
                                        },
                                        InverseName = new Translation
                                        {
                                            Entries =
-                                       [
-                                           .. x.ConfigurationItemRelationType.InverseName.Entries.Select(y => new TranslationEntryDO
+                                           x.ConfigurationItemRelationType.InverseName.Entries.Select(y => new TranslationEntryDO
                                            {
                                                LanguageCode = y.LanguageCode,
                                                Text = y.Text
-                                           })
-                                       ]
+                                           }).ToList()
                                        }
                                    },
                                    Disabled = x.Disabled
@@ -155,104 +151,6 @@ public partial class CIRelationDAORepository(EntityContext context, IMapper mapp
         }
 
         return new DataAccessResult<CIRelation>(relations);
-    }
-
-    public async Task<List<DiagramCIRelationDto>> GetDiagramCIRelations(Guid configurationItemId, List<ConfigurationItemRelationDataAccessLevel> accessLevels)
-    {
-        var q = _context.ConfigurationItemRelation.Where(x => x.ParentConfigurationItemId == configurationItemId || x.ChildConfigurationItemId == configurationItemId);
-        var specifications = new ConfigurationItemRelationAccessibleSpecification(accessLevels).ToExpression();
-
-        // Sorting by the child name happens before Take, so the cap of 5000 keeps the first
-        // relations alphabetically rather than an arbitrary set.
-        var relations = await q.Where(specifications)
-                               .OrderBy(x => x.ChildConfigurationItem.Name)
-                               .Select(x => new DiagramCIRelationDto
-                               {
-                                   ConfigurationItemRelationId = x.Id,
-                                   SourceName = x.ParentConfigurationItem.Name,
-                                   SourceId = x.ParentConfigurationItem.Id,
-                                   SourceType = x.ParentConfigurationItem.ConfigurationItemType.Name.Entries.Where(y => y.LanguageCode == "en-US").Select(x => x.Text).FirstOrDefault(),
-                                   TargetName = x.ChildConfigurationItem.Name,
-                                   TargetId = x.ChildConfigurationItem.Id,
-                                   TargetType = x.ChildConfigurationItem.ConfigurationItemType.Name.Entries.Where(y => y.LanguageCode == "en-US").Select(x => x.Text).FirstOrDefault(),
-                                   RelationTypeName = x.ConfigurationItemRelationType.Name.Entries.Where(y => y.LanguageCode == "en-US").Select(x => x.Text).FirstOrDefault(),
-                                   RelationTypeId = x.ConfigurationItemRelationTypeId,
-                                   SourceRelationTypeOrder = x.ParentConfigurationItem.ConfigurationItemType.DefaultRelationOrder,
-                                   TargetRelationTypeOrder = x.ChildConfigurationItem.ConfigurationItemType.DefaultRelationOrder,
-                               })
-                               .Take(5000) // Begrenzung
-                               .ToListAsync();
-
-        return relations;
-    }
-
-    public async Task<List<AccessPermissionProtocolDto>> GetAccessPermissionProtocolListForPerson(Guid id, List<ConfigurationItemRelationDataAccessLevel> accessLevels)
-    {
-        var q = _context.ConfigurationItemRelation.Where(x => x.ConfigurationItemRelationType.AccessPermissionType
-            && (x.ParentConfigurationItemId == id || x.ChildConfigurationItemId == id));
-        var specifications = new ConfigurationItemRelationAccessibleSpecification(accessLevels).ToExpression();
-
-        // Rows are grouped by child and parent but not by relation type. One person–asset pair
-        // linked by several access-permission types therefore yields a single record.
-        var relations = await q.Where(specifications)
-                               .OrderBy(x => x.ChildConfigurationItem.Name)
-                               .Select(x => new
-                               {
-                                   RelationTypeId = x.ConfigurationItemRelationType.Id,
-                                   RelationParentId = x.ParentConfigurationItem.Id,
-                                   RelationChildId = x.ChildConfigurationItem.Id
-                               })
-                               .GroupBy(x => new { x.RelationChildId, x.RelationParentId })
-                               .Take(5000)
-                               .ToListAsync();
-
-        var accessPermissionProtocolList = new List<AccessPermissionProtocolDto>();
-        foreach (var relation in relations)
-        {
-            var accessPermissionProtocol = new AccessPermissionProtocolDto
-            {
-                PersonId = id,
-                AssetId = relation.Key.RelationChildId == id ? relation.Key.RelationParentId : relation.Key.RelationChildId,
-            };
-
-            accessPermissionProtocolList.Add(accessPermissionProtocol);
-        }
-
-        return accessPermissionProtocolList;
-    }
-
-    public async Task<List<AccessPermissionProtocolDto>> GetAccessPermissionProtocolListForIssues(List<Guid> issueIds)
-    {
-        // Unlike the person variant, this query applies no access-level specification and no
-        // Disabled filter. The grouping key also includes the relation type, so one issue–asset
-        // pair linked by two access-permission types yields two records.
-        var relations = await _context.ConfigurationItemRelation.Where(x => x.ConfigurationItemRelationType.AccessPermissionType && (issueIds.Contains(x.ParentConfigurationItemId) || issueIds.Contains(x.ChildConfigurationItemId)))
-                               .OrderBy(x => x.ChildConfigurationItem.Name)
-                               .Select(x => new
-                               {
-                                   RelationTypeId = x.ConfigurationItemRelationType.Id,
-                                   RelationParentId = x.ParentConfigurationItem.Id,
-                                   RelationChildId = x.ChildConfigurationItem.Id
-                               })
-                               .GroupBy(x => new { x.RelationChildId, x.RelationParentId, x.RelationTypeId })
-                               .Take(5000)
-                               .ToListAsync();
-
-        var accessPermissionProtocolList = new List<AccessPermissionProtocolDto>();
-        foreach (var relation in relations)
-        {
-            // Whichever side of the relation holds an issue id becomes PersonId, and the other
-            // side becomes AssetId. If both sides are issues, the parent wins.
-            var accessPermissionProtocol = new AccessPermissionProtocolDto
-            {
-                PersonId = issueIds.Contains(relation.Key.RelationParentId) ? relation.Key.RelationParentId : relation.Key.RelationChildId,
-                AssetId = issueIds.Contains(relation.Key.RelationParentId) ? relation.Key.RelationChildId : relation.Key.RelationParentId,
-            };
-
-            accessPermissionProtocolList.Add(accessPermissionProtocol);
-        }
-
-        return accessPermissionProtocolList;
     }
 
     public async Task<List<CIRelation>> GetAccessPermissionRelations(Guid configurationItemId) =>
@@ -311,90 +209,6 @@ public partial class CIRelationDAORepository(EntityContext context, IMapper mapp
                         .ToListAsync();
 
         return result;
-    }
-
-    public async Task<List<CIRelation>> GetAccessPermissionRelationsWithAttributesForPerson(Guid personId)
-    {
-        // Only enabled access-permission relations whose parent item is licensed are returned, and
-        // the person may sit on either side. Parents in workflow 102 are dropped; a parent with no
-        // workflow is kept. The result is capped at 1000 rows, which is lower than the 5000 used
-        // by the other lists.
-        var q = _context.ConfigurationItemRelation.Where(x => x.Disabled == false
-                               && x.ConfigurationItemRelationType.AccessPermissionType
-                               && x.ParentConfigurationItem.IsLicensed == true
-                               && (x.ParentConfigurationItemId == personId || x.ChildConfigurationItemId == personId)
-                               && (x.ParentConfigurationItem.ConfigurationItemWorkflow == null || x.ParentConfigurationItem.ConfigurationItemWorkflow.Id != 102))
-
-                       .Select(x => new CIRelation
-                       {
-                           Id = x.Id,
-                           ParentCIId = x.ParentConfigurationItemId,
-                           ParentCI = new ConfigurationItem()
-                           {
-                               Id = x.ParentConfigurationItem.Id,
-                               Name = x.ParentConfigurationItem.Name,
-                               Description = x.ParentConfigurationItem.Description,
-                               ConfigurationItemTypeId = x.ParentConfigurationItem.ConfigurationItemTypeId,
-                               ConfigurationItemType = new ConfigurationItemType
-                               {
-                                   Id = x.ParentConfigurationItem.ConfigurationItemType.Id,
-                                   Name = new Translation { Entries = x.ParentConfigurationItem.ConfigurationItemType.Name.Entries.Select(x => new TranslationEntryDO { Text = x.Text, LanguageCode = x.LanguageCode }).ToList() },
-                               },
-                               ManagementData = x.ParentConfigurationItem.ManagementData.Select(x => new ConfigurationItemManagementData
-                               {
-                                   Id = x.Id,
-                                   Status = new Status
-                                   {
-                                       Id = x.StatusId,
-                                       Name = new Translation { Entries = x.Status.Name.Entries.Select(x => new TranslationEntryDO { Text = x.Text, LanguageCode = x.LanguageCode }).ToList() },
-                                   }
-                               })
-                               .OrderByDescending(x => x.StatusId)
-                               .Take(1)
-                               .ToList()
-                           },
-                           ChildCIId = x.ChildConfigurationItemId,
-                           ChildCI = new ConfigurationItem()
-                           {
-                               Id = x.ChildConfigurationItem.Id,
-                               Name = x.ChildConfigurationItem.Name,
-                               Description = x.ChildConfigurationItem.Description,
-                               ConfigurationItemTypeId = x.ChildConfigurationItem.ConfigurationItemTypeId,
-                               ConfigurationItemType = new ConfigurationItemType
-                               {
-                                   Id = x.ChildConfigurationItem.ConfigurationItemType.Id,
-                                   Name = new Translation { Entries = x.ChildConfigurationItem.ConfigurationItemType.Name.Entries.Select(x => new TranslationEntryDO { Text = x.Text, LanguageCode = x.LanguageCode }).ToList() }
-                               }
-                           },
-                           RelationTypeId = x.ConfigurationItemRelationTypeId,
-                           RelationType = mapper.Map<CIRelationType>(x.ConfigurationItemRelationType),
-                           AttributeValues = x.ConfigurationItemRelationAttributeValues.Where(x => !x.Disabled).Select(x => new AttributeValue
-                           {
-                               Id = x.Id,
-                               AttributeDefinition = new AttributeDefinition
-                               {
-                                   Id = x.DefinitionId,
-                                   Name = new Translation
-                                   {
-                                       Entries =
-                                       [
-                                           ..x.Definition.Name.Entries.Where(y => y.LanguageCode == "en-US")
-                                               .Select(y => new TranslationEntryDO
-                                               {
-                                                   LanguageCode = y.LanguageCode,
-                                                   Text = y.Text
-                                               })
-                                       ]
-                                   }
-                               },
-                               AttributeValueType = x.Definition.ValueType,
-                               StringValue = x.StringValue,
-                           })
-                           .ToList()
-                       })
-                       .Take(1000);
-
-        return await q.ToListAsync();
     }
 
     public async Task<List<CIRelation>> GetAllForChildConfigurationItems(Guid childId, Guid relationTypeId)
@@ -506,4 +320,114 @@ public partial class CIRelationDAORepository(EntityContext context, IMapper mapp
     /// </summary>
     public async Task<List<Guid>> GetAllIdsAsync(IQueryable<ConfigurationItemRelationEF> q) =>
         await q.Select(x => x.Id).ToListAsync();
+    /// <summary>
+    /// Relations of the configuration item (as parent or child) the user may see, for its
+    /// diagram; by child name, at most 5000.
+    /// </summary>
+    public async Task<List<DiagramCIRelationDto>> GetDiagramCIRelations(Guid configurationItemId, List<ConfigurationItemRelationDataAccessLevel> accessLevels)
+    {
+        var language = _context.UserLanguage;
+        var q = _context.ConfigurationItemRelation.Where(x => x.ParentConfigurationItemId == configurationItemId || x.ChildConfigurationItemId == configurationItemId);
+        var specifications = new ConfigurationItemRelationAccessibleSpecification(accessLevels).ToExpression();
+
+        return await q.Where(specifications)
+            .OrderBy(x => x.ChildConfigurationItem.Name)
+            .Select(x => new DiagramCIRelationDto
+            {
+                Id = x.Id,
+                CIRelationTypeId = x.ConfigurationItemRelationTypeId,
+                RelationName = x.ConfigurationItemRelationType.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() ?? x.ConfigurationItemRelationType.NameOld,
+                RelationInverseName = x.ConfigurationItemRelationType.InverseName.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() ?? x.ConfigurationItemRelationType.InverseNameOld,
+                ChildCIId = x.ChildConfigurationItemId,
+                ChildTypeCIId = x.ChildConfigurationItem.CITypeId,
+                ChildCIName = x.ChildConfigurationItem.Name,
+                ChildCIImportance = x.ChildConfigurationItem.CIType.Importance,
+                ParentCIId = x.ParentConfigurationItemId,
+                ParentTypeCIId = x.ParentConfigurationItem.CITypeId,
+                ParentCIName = x.ParentConfigurationItem.Name,
+                ParentCIImportance = x.ParentConfigurationItem.CIType.Importance,
+            })
+            .Take(5000)
+            .ToListAsync();
+    }
+    /// <summary>
+    /// The enabled access-permission relations of the person (the person's configuration item on
+    /// either side), with both items, the relation type and the relation attribute values; at
+    /// most 1000.
+    /// </summary>
+    public async Task<List<CIRelation>> GetAccessPermissionRelationsWithAttributesForPerson(Guid personId)
+    {
+        var relations = await _context.ConfigurationItemRelation.AsNoTracking()
+            .Where(x => !x.Disabled && x.ConfigurationItemRelationType.AccessPermissionType
+                && (x.ParentConfigurationItemId == personId || x.ChildConfigurationItemId == personId
+                    || x.ParentConfigurationItem.PersonId == personId || x.ChildConfigurationItem.PersonId == personId))
+            .Include(x => x.ParentConfigurationItem)
+            .Include(x => x.ChildConfigurationItem)
+            .Include(x => x.ConfigurationItemRelationType)
+            .Include(x => x.AttributeValues).ThenInclude(x => x.Definition)
+            .Include(x => x.AttributeValues).ThenInclude(x => x.DictionaryValue)
+            .AsSplitQuery()
+            .Take(1000)
+            .ToListAsync();
+
+        return mapper.Map<List<CIRelation>>(relations);
+    }
+    /// <summary>
+    /// Access permissions of the person for protocols: the items on the other side of the
+    /// person's enabled access-permission relations the user may see, by name, at most 5000.
+    /// </summary>
+    public async Task<List<AccessPermissionProtocolDto>> GetAccessPermissionProtocolListForPerson(Guid id, List<ConfigurationItemRelationDataAccessLevel> accessLevels)
+    {
+        var q = _context.ConfigurationItemRelation.AsNoTracking()
+            .Where(x => !x.Disabled && x.ConfigurationItemRelationType.AccessPermissionType
+                && (x.ParentConfigurationItemId == id || x.ChildConfigurationItemId == id
+                    || x.ParentConfigurationItem.PersonId == id || x.ChildConfigurationItem.PersonId == id));
+        if (accessLevels != null)
+        {
+            q = q.Where(new ConfigurationItemRelationAccessibleSpecification(accessLevels).ToExpression());
+        }
+
+        var rows = await q
+            .Select(x => new
+            {
+                ParentIsPerson = x.ParentConfigurationItemId == id || x.ParentConfigurationItem.PersonId == id,
+                Parent = new { x.ParentConfigurationItem.Name, x.ParentConfigurationItem.Description, x.ParentConfigurationItem.CITypeId },
+                Child = new { x.ChildConfigurationItem.Name, x.ChildConfigurationItem.Description, x.ChildConfigurationItem.CITypeId },
+                RelationCode = x.ConfigurationItemRelationType.SystemRelationCode,
+            })
+            .Take(5000)
+            .ToListAsync();
+
+        return rows
+            .Select(x => x.ParentIsPerson ? (Item: x.Child, x.RelationCode) : (Item: x.Parent, x.RelationCode))
+            .OrderBy(x => x.Item.Name)
+            .Select(x => new AccessPermissionProtocolDto
+            {
+                Name = x.Item.Name,
+                Description = x.Item.Description,
+                CITypeId = x.Item.CITypeId.ToString(),
+                RelationCode = x.RelationCode?.ToString(),
+            })
+            .ToList();
+    }
+
+    /// <summary>
+    /// Access permissions the issues ask for, for protocols: the configuration items related to
+    /// each issue, by name, at most 5000.
+    /// </summary>
+    public async Task<List<AccessPermissionProtocolDto>> GetAccessPermissionProtocolListForIssues(List<Guid> issueIds)
+    {
+        return await _context.IssueRelation.AsNoTracking()
+            .Where(x => x.IssueId != null && issueIds.Contains(x.IssueId.Value) && x.ConfigurationItemId != null)
+            .OrderBy(x => x.ConfigurationItem.Name)
+            .Select(x => new AccessPermissionProtocolDto
+            {
+                IssueId = x.IssueId,
+                Name = x.ConfigurationItem.Name,
+                Description = x.ConfigurationItem.Description,
+                CITypeId = x.ConfigurationItem.CITypeId.ToString(),
+            })
+            .Take(5000)
+            .ToListAsync();
+    }
 }

@@ -119,9 +119,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 {
                     // An approved contract that is edited becomes ChangedActive, unless this edit
                     // is the removal itself.
-                    if (contract.OxStatus == CRUContractPelbefenStatus.Approved && dao.OxStatus != CRUContractPelbefenStatus.Removed)
+                    if (contract.OxStatus == CRUContractPelbefenStatus.Published && dao.OxStatus != CRUContractPelbefenStatus.Removed)
                     {
-                        dao.OxStatus = CRUContractPelbefenStatus.ChangedActive;
+                        dao.OxStatus = CRUContractPelbefenStatus.PublishedAndChanged;
                     }
                 }
             }

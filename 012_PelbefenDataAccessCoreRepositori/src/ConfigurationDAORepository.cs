@@ -137,7 +137,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return GetAllAsync(_context.Configuration.Where(c => (keys.Contains(c.Key.ToLower())) && c.ConfigurationGroupId == configurationGroupId), new DataQuery());
         }
 
-        public async Task<string> GetValueByKey(string key, string defaultValue, Guid? configurationGroupId = null)
+        public async Task<string> GetValueByKey(string key, string defaultValue = null, Guid? configurationGroupId = null)
         {
             var value = await _context.Configuration.Where(x => x.Key.ToLower() == key.ToLower() && x.ConfigurationGroupId == configurationGroupId).Select(x => x.Value).FirstOrDefaultAsync();
             // An empty stored value counts as missing, so the default is returned.
@@ -146,7 +146,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return defaultValue;
         }
 
-        public async Task<bool> GetBoolValue(string key, bool defaultValue, Guid? configurationGroupId = null)
+        public async Task<bool> GetBoolValue(string key, bool defaultValue = false, Guid? configurationGroupId = null)
         {
             var value = await _context.Configuration.Where(x => x.Key.ToLower() == key.ToLower() && x.ConfigurationGroupId == configurationGroupId).Select(x => x.Value).FirstOrDefaultAsync();
             if (!string.IsNullOrEmpty(value))
@@ -154,7 +154,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return defaultValue;
         }
 
-        public async Task<int> GetIntValue(string key, int defaultValue, Guid? configurationGroupId = null)
+        public async Task<int> GetIntValue(string key, int defaultValue = 0, Guid? configurationGroupId = null)
         {
             var value = await _context.Configuration.Where(x => x.Key.ToLower() == key.ToLower() && x.ConfigurationGroupId == configurationGroupId).Select(x => x.Value).FirstOrDefaultAsync();
             if (!string.IsNullOrEmpty(value))

@@ -26,7 +26,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .Include(x => x.Person)
                 .FirstOrDefaultAsync();
 
-            return this.Map<ConfigurationItemEF, ConfigurationItem>(result);
+            return mapper.Map<ConfigurationItem>(result);
         }
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .Include(x => x.Bundle)
                 .FirstOrDefaultAsync();
 
-            return this.Map<ConfigurationItemEF, ConfigurationItemToEdit>(result);
+            return mapper.Map<ConfigurationItemToEdit>(result);
         }
     }
 }

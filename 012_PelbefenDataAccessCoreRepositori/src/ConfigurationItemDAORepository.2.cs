@@ -86,7 +86,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             if (dataQuery.With == null)
                 return await GetAsync(id);
 
-            var query = GetEntityRepository();
+            var query = GetEntityRepository().AsQueryable();
             // Related data named in With must be attached before the base query runs, or the base
             // call has nothing to include.
             query = ApplyWith(query, dataQuery);
@@ -109,69 +109,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // entity is null when the id does not exist; the result then depends on how MapEntity
             // handles null.
             return new DataAccessResult<ConfigurationItem>(MapEntity(entity));
-        }
-
-        /// <summary>
-        /// Returns null inside the result when no item matches, since FirstOrDefaultAsync is used
-        /// on the projection.
-        /// </summary>
-        public async Task<DataAccessResult<ConfigurationItemToEdit>> GetConfigurationItemToEditAsync(Guid id)
-        {
-
-            return new DataAccessResult<ConfigurationItemToEdit>(await GetEntityRepository()
-                .Where(x => x.Id == id)
-                .Select(x => new ConfigurationItemToEdit()
-                {
-                    Id = x.Id,
-                    Name = x.Name,
-                    Description = x.Description,
-                    RemovedDate = x.RemovedDate,
-                    CITypeId = x.CITypeId,
-                    AssetId = x.AssetId,
-                    PersonId = x.PersonId,
-                    OrganizationId = x.OrganizationId,
-                    UserGroupId = x.UserGroupId,
-                    OrganizationalStructureId = x.OrganizationalStructureId,
-                    ManagedByPersonId = x.ManagedByPersonId,
-                    ManagedByUserGroupId = x.ManagedByUserGroupId,
-                    DomainController = x.DomainControllerId != null ? new TreeComboBoxModel() { Id = (Guid)x.DomainControllerId, Name = x.DomainController.DomainControllerName, Description = x.DomainController.DomainControllerAddress } : null,
-                    DirectoryServiceDn = x.DirectoryServiceDn,
-                    DirectoryServiceObjectId = x.DirectoryServiceObjectId,
-                    LocationStructureId = x.LocationStructureId,
-                    Disabled = x.Disabled,
-                    RemovedById = x.RemovedById,
-                    DeploymentDate = x.DeploymentDate,
-                    RelatedConfigurationItems = x.FromConfigurationItemRelations.Select(r => new ConfigurationItemToEditRelation()
-                    {
-                        Active = r.Status == ConfigurationitemRelationStatus.Active.ToInt32(),
-                        Id = r.Id,
-                        Authority = new TreeComboBoxModel()
-                        {
-                            Id = r.AuthorityId,
-                            Name = r.Authority.Name
-                        },
-                        Provision = r.Provision,
-                        RightOfConsent = r.RightOfConsent,
-                        UploadPermission = r.UploadPermission,
-                        DownloadPermission = r.DownloadPermission,
-                        RelationType = new TreeComboBoxModel()
-                        {
-                            Id = r.RelationTypeId,
-                            Name = r.RelationType.Name
-                        },
-                        Role = new TreeComboBoxModel()
-                        {
-                            Id = r.AuthorizationRoleId,
-                            Name = r.AuthorizationRole.Name
-                        },
-                        ConfigurationItem = new TreeComboBoxModel()
-                        {
-                            Id = r.FromConfigurationItemId,
-                            Name = r.FromConfigurationItem.Name,
-                            AdditionalInfo = ConfigurationItemTypeSystemTypes.Person.GetEnumDescription()
-                        }
-                    }).ToList(),
-                }).FirstOrDefaultAsync());
         }
 
         public Task<DataAccessResult<ConfigurationItem>> GetByDomainObjectIdAsync(string domainObjectId)
@@ -368,5 +305,43 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
 
         #endregion Helper Methods
+
+        /// <summary>
+        /// The configuration item as edited in the form (its own fields and the names of what it
+        /// points to); null inside the result when no item matches.
+        /// </summary>
+        public async Task<DataAccessResult<ConfigurationItemToEdit>> GetConfigurationItemToEditAsync(Guid id)
+        {
+            return new DataAccessResult<ConfigurationItemToEdit>(await GetEntityRepository()
+                .Where(x => x.Id == id)
+                .Select(x => new ConfigurationItemToEdit()
+                {
+                    Id = x.Id,
+                    CITypeId = x.CITypeId,
+                    Name = x.Name,
+                    Description = x.Description,
+                    DisplayValue = x.DisplayValue,
+                    AssetId = x.AssetId,
+                    AssetDisplayValue = x.Asset != null ? x.Asset.DisplayValue : null,
+                    PersonId = x.PersonId,
+                    PersonFullName = x.Person != null ? (x.Person.DisplayName ?? x.Person.FirstName + " " + x.Person.LastName) : null,
+                    LicenseId = x.LicenseId,
+                    DocumentId = x.DocumentId,
+                    DocumentDisplayName = x.Document != null ? x.Document.Name : null,
+                    OrganizationId = x.OrganizationId,
+                    OrganizationName = x.Organization != null ? x.Organization.Name : null,
+                    LocationStructureId = x.LocationStructureId,
+                    LocationStructureFullPathName = x.LocationStructure != null ? x.LocationStructure.FullPathName : null,
+                    OrganizationalStructureId = x.OrganizationalStructureId,
+                    OrganizationalStructureFullPathName = x.OrganizationalStructure != null ? x.OrganizationalStructure.FullPathName : null,
+                    UserGroupId = x.UserGroupId,
+                    UserGroupDisplayName = x.UserGroup != null ? (x.UserGroup.DisplayName ?? x.UserGroup.Name) : null,
+                    LicenseInventoryId = x.LicenseInventoryId,
+                    VInfrastructureElementId = x.VInfrastructureElementId,
+                    Disabled = x.Disabled,
+                    ObjectId = x.ObjectId,
+                    DeploymentDate = x.DeploymentDate
+                }).FirstOrDefaultAsync());
+        }
     }
 }

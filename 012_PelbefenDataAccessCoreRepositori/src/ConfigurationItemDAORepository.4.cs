@@ -79,45 +79,33 @@ namespace Pelbefen.DataAccess.Core.Repositories
 				.ExecuteUpdateAsync(x =>
 					x.SetProperty(p => p.DisplayValue, p => p.DefaultDisplayValue));
 		}
-
 		#endregion Set
 
 		#region Remove
 		/// <summary>
-		/// Soft delete. SingleAsync throws if the id matches no row or more than one.
+		/// Soft delete: the item is marked removed by the person. An unknown id throws.
 		/// </summary>
 		public async Task<int> RemoveAsync(Guid configurationItemId, Guid? personId)
 		{
-			var configurationItem = await EFContext
-				.SingleAsync(cui => cui.Id == configurationItemId);
+			var configurationItem = await EFContext.SingleAsync(cui => cui.Id == configurationItemId);
 
-			configurationItem.IsDeleted = true;
-			configurationItem.ModifiedById = personId;
-			configurationItem.ModificationDate = DateTime.UtcNow;
+			configurationItem.RemovedDate = DateTime.UtcNow;
+			configurationItem.RemovedById = personId;
 
 			EFContext.Update(configurationItem);
 			return await _context.SaveChangesAsync();
 		}
 
 		/// <summary>
-		/// No match gives an empty list, and SaveChangesAsync then returns 0. UtcNow is read once
-		/// per item, so timestamps within one batch may differ slightly.
+		/// Soft delete of the items of the licence inventory, marked removed by the person.
 		/// </summary>
 		public async Task<int> RemoveWithLicenseInventoryAsync(Guid licenseInventoryId, Guid? personId)
 		{
-			var configurationItems = await EFContext
-				.Where(cui => cui.LicenseInventoryId == licenseInventoryId)
-				.ToListAsync();
-
-			configurationItems.ForEach(x =>
-			{
-				x.IsDeleted = true;
-				x.ModifiedById = personId;
-				x.ModificationDate = DateTime.UtcNow;
-			});
-
-			EFContext.UpdateRange(configurationItems);
-			return await _context.SaveChangesAsync();
+			return await EFContext
+				.Where(cui => cui.LicenseInventoryId == licenseInventoryId && cui.RemovedDate == null)
+				.ExecuteUpdateAsync(x => x
+					.SetProperty(p => p.RemovedDate, DateTime.UtcNow)
+					.SetProperty(p => p.RemovedById, personId));
 		}
 		#endregion Remove
 
@@ -143,48 +131,45 @@ namespace Pelbefen.DataAccess.Core.Repositories
 		#endregion Edit
 
 		/// <summary>
-		/// UtcNow is read twice, so LiquidatedDate and ModificationDate can differ by a few ticks.
+		/// Marks the item liquidated by the person. An unknown id throws.
 		/// </summary>
 		public async Task<int> MarkAsLiquidated(Guid configurationItemId, Guid personId)
 		{
-			var configurationItem = await EFContext
-				.SingleAsync(ci => ci.Id == configurationItemId);
+			var configurationItem = await EFContext.SingleAsync(ci => ci.Id == configurationItemId);
 
 			configurationItem.LiquidatedById = personId;
 			configurationItem.LiquidatedDate = DateTime.UtcNow;
-
-			configurationItem.ModifiedById = personId;
-			configurationItem.ModificationDate = DateTime.UtcNow;
-
-			EFContext.Update(configurationItem);
-			return await _context.SaveChangesAsync();
-		}
-
-		public async Task<int> MarkAsArchived(Guid configurationItemId, Guid personId)
-		{
-			var configurationItem = await EFContext
-				.SingleAsync(ci => ci.Id == configurationItemId);
-
-			configurationItem.ArchivingById = personId;
-			configurationItem.ArchivingDate = DateTime.UtcNow;
-
-			configurationItem.ModifiedById = personId;
-			configurationItem.ModificationDate = DateTime.UtcNow;
 
 			EFContext.Update(configurationItem);
 			return await _context.SaveChangesAsync();
 		}
 
 		/// <summary>
-		/// Only copies DefaultDisplayValue back into DisplayValue. IsDeleted and the archive and
-		/// liquidation marks are left unchanged.
+		/// Marks the item archived by the person. An unknown id throws.
+		/// </summary>
+		public async Task<int> MarkAsArchived(Guid configurationItemId, Guid personId)
+		{
+			var configurationItem = await EFContext.SingleAsync(ci => ci.Id == configurationItemId);
+
+			configurationItem.ArchivingById = personId;
+			configurationItem.ArchivingDate = DateTime.UtcNow;
+
+			EFContext.Update(configurationItem);
+			return await _context.SaveChangesAsync();
+		}
+
+		/// <summary>
+		/// Brings the item back: its archive and liquidation marks are cleared.
 		/// </summary>
 		public async Task<int> Restore(Guid configurationItemId)
 		{
 			return await GetEntityRepository()
 				.Where(x => x.Id == configurationItemId)
-				.ExecuteUpdateAsync(x =>
-					x.SetProperty(p => p.DisplayValue, p => p.DefaultDisplayValue));
+				.ExecuteUpdateAsync(x => x
+					.SetProperty(p => p.ArchivingDate, (DateTime?)null)
+					.SetProperty(p => p.ArchivingById, (Guid?)null)
+					.SetProperty(p => p.LiquidatedDate, (DateTime?)null)
+					.SetProperty(p => p.LiquidatedById, (Guid?)null));
 		}
 		#endregion Queries
 
@@ -293,7 +278,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 		public async Task<Dictionary<string, Guid>> GetAllConfigurationItemIdsForCITypeId(Guid ciTypeId)
 		{
 			var environmentEF = await _context.ConfigurationItem
-				.Where(xag => xag.CITypeId == ciTypeId && xag.IsDeleted == false)
+				.Where(xag => xag.CITypeId == ciTypeId && xag.RemovedDate == null)
 				.ToListAsync();
 
 			var ciIds = environmentEF

@@ -1,6 +1,6 @@
 using AutoMapper;
 using LinqKit;
-using LinqKit.Extensions;
+using static LinqKit.Extensions;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Extensions;
@@ -216,8 +216,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public override async Task<IQueryable<ConfigurationItemEF>> GetBaseQueryForStyles(DataQuery dataQuery)
         {
-            var module = (int)ApplicationLibraryModule.CMDB;
-            var bo = (int)ApplicationLibraryBusinessObject.ConfigurationItem;
+            var module = (int)Pelbefen.Shared.Common.MHModule.CMDB;
+            var bo = (int)Pelbefen.Shared.Common.BusinessObjectType.ConfigurationItem;
             var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
             // A null user and null access level are passed here, so style queries get no horizon
             // user and no access-level argument.
@@ -261,67 +261,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return values;
         }
 
-        public async Task<DataAccessResult<ConfigurationItemGridInlineDto>> GetAllForGridAsync(DataQuery dataQuery, Guid userId, List<ConfigurationItemDataAccessLevel> accessLevel)
-        {
-            var module = (int)ApplicationLibraryModule.CMDB;
-            var bo = (int)ApplicationLibraryBusinessObject.ConfigurationItem;
-            var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
-            string? assetTypeCategoryCode = null;
-            var forGridQuery = dataQuery as GetConfigurationItemForGridQuery;
-            if (forGridQuery != null)
-            {
-                if (forGridQuery.AssetTypeCategoryId.HasValue)
-                {
-                    // If the category id has no library entry, the code stays null and all three
-                    // category flags passed below are false.
-                    assetTypeCategoryCode = await _context.ApplicationLibrary.Where(x => x.Id == forGridQuery.AssetTypeCategoryId).Select(x => x.Code).FirstOrDefaultAsync();
-                }
-                // Visibility settings are copied onto the shared DataQuery so that GetAllAsync can
-                // decide which columns to project.
-                dataQuery.GridVisibleColumns = GetGridVisibleColumns(forGridQuery.GridSettings);
-                dataQuery.WithGridVisibleColumns = forGridQuery.WithGridVisibleColumns;
-                dataQuery.AssetColumnItemsVisible = GetAssetColumnsVisibility(forGridQuery.GridSettings);
-            }
-            else
-            {
-                dataQuery.AssetColumnItemsVisible = GetAssetColumnsVisibility();
-            }
-            var q = CreateBaseQueryForGetAll(dataQuery, attributes, userId, accessLevel);
-            // Disabled items are always hidden from the grid, whatever the query type.
-            q = q.Where(x => x.Disabled == false);
-            return await GetAllAsync<ConfigurationItemGridInlineDto>(q, dataQuery, new Dictionary<string, Dictionary<string, object>>
-            {
-                { ATTRIBUTES, new Dictionary<string, object>
-                {
-                    { "attributes", attributes },
-                    { "inline", true }
-                }},
-                { HORIZON_FILTER, new Dictionary<string, object>
-                {
-                    { HorizonFilterUserId, userId },
-                    { HorizonFilterAttributePropery, HorizonConst.HorizonAttribute.PersonValues} ,
-                    { HorizonFilterAttributeType, (int)HorizonConst.HorizonAttributeType.Person },
-                    { HorizonFilterCIBusinessObject, (int)ApplicationLibraryIdentifier.ApplicationLibraryBusinessObject.ConfigurationItem },
-                    { HorizonFilterCIAttributeType, (int)ApplicationLibraryIdentifier.AttributeDefinitionDataType.Person }
-                }},
-                { "VisiblePropertiesByAssetTypeCategoryCode", new Dictionary<string, object>
-                {
-                    { AssetTypeCategoryCodeConstants.COMPUTER_HARDWARE, assetTypeCategoryCode == AssetTypeCategoryCodeConstants.COMPUTER_HARDWARE }
-                    , { AssetTypeCategoryCodeConstants.NETWORK_DEVICE, assetTypeCategoryCode == AssetTypeCategoryCodeConstants.NETWORK_DEVICE }
-                    , { AssetTypeCategoryCodeConstants.TELEPHONY_DEVICE, assetTypeCategoryCode == AssetTypeCategoryCodeConstants.TELEPHONY_DEVICE }
-                }},
-                { "Asset", new Dictionary<string, object>
-                {
-                    { "firstLoad", forGridQuery?.FirstLoad ?? false },
-                    { "firstLoadPreserveSelectedColumns", forGridQuery?.FirstLoadPreserveSelectedColumns ?? false },
-                }}
-            });
-        }
-
         public async Task<DataAccessResult<RelatedConfigurationItemDto>> GetAllForPersonAsync(DataQuery dataQuery, Guid userId, Guid personId, List<ConfigurationItemDataAccessLevel> accessLevel)
         {
-            var module = (int)ApplicationLibraryModule.CMDB;
-            var bo = (int)ApplicationLibraryBusinessObject.ConfigurationItem;
+            var module = (int)Pelbefen.Shared.Common.MHModule.CMDB;
+            var bo = (int)Pelbefen.Shared.Common.BusinessObjectType.ConfigurationItem;
             var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
             // A null user is passed, so no horizon user applies here. Items are then narrowed to
             // the given person by ApplyListFilter.
@@ -343,8 +286,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<DataAccessResult<ConfigurationItemForReportMetrics>> GetAllForReportMetrics(DataQuery dataQuery, Guid? userId, List<ConfigurationItemDataAccessLevel> accessLevel)
         {
-            var module = (int)ApplicationLibraryModule.CMDB;
-            var bo = (int)ApplicationLibraryBusinessObject.ConfigurationItem;
+            var module = (int)Pelbefen.Shared.Common.MHModule.CMDB;
+            var bo = (int)Pelbefen.Shared.Common.BusinessObjectType.ConfigurationItem;
             var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
             var q = CreateBaseQueryForGetAll(dataQuery, attributes, userId, accessLevel).ApplyDataQuery(dataQuery);
             // The id list is loaded first so the history lookup can be restricted to exactly the
@@ -369,8 +312,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<List<AttributeValueChangeItem>> GetAllForAttributeValueChange(Guid attributeId, DataQuery dataQuery, Guid? userId, List<ConfigurationItemDataAccessLevel> accessLevel)
         {
-            var module = (int)ApplicationLibraryModule.CMDB;
-            var bo = (int)ApplicationLibraryBusinessObject.ConfigurationItem;
+            var module = (int)Pelbefen.Shared.Common.MHModule.CMDB;
+            var bo = (int)Pelbefen.Shared.Common.BusinessObjectType.ConfigurationItem;
             var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
             // Only ids are loaded, with the caller's filters, paging and access level applied.
             var ids = await CreateBaseQueryForGetAll(dataQuery, attributes, userId, accessLevel).ApplyDataQuery(dataQuery).Select(x => x.Id).ToListAsync();
@@ -390,8 +333,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<DataAccessResult<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>> GetAllAsync(DataQuery dataQuery, Guid? userId, List<ConfigurationItemDataAccessLevel> accessLevel)
         {
-            var module = (int)ApplicationLibraryModule.CMDB;
-            var bo = (int)ApplicationLibraryBusinessObject.ConfigurationItem;
+            var module = (int)Pelbefen.Shared.Common.MHModule.CMDB;
+            var bo = (int)Pelbefen.Shared.Common.BusinessObjectType.ConfigurationItem;
             var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
             var q = CreateBaseQueryForGetAll(dataQuery, attributes, userId, accessLevel);
             // Disabled items are excluded unless a list query asks for them. Any other query type
@@ -410,6 +353,42 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             // If no value row exists, or the stored date is null, this returns null.
             return await _context.ConfigurationItemAttributeValues.Where(x => x.ParentId == ciId && x.DefinitionId == attributeId).Select(x => x.DateTimeValue).FirstOrDefaultAsync();
+        }
+
+        /// <summary>
+        /// The configuration item grid: enabled items of the base query (access levels and the
+        /// list query's own filters applied), with the grid request of the data query applied.
+        /// </summary>
+        public async Task<DataAccessResult<ConfigurationItemGridInlineDto>> GetAllForGridAsync(DataQuery dataQuery, Guid userId, List<ConfigurationItemDataAccessLevel> accessLevel)
+        {
+            var module = (int)Pelbefen.Shared.Common.MHModule.CMDB;
+            var bo = (int)Pelbefen.Shared.Common.BusinessObjectType.ConfigurationItem;
+            var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
+            var language = _context.UserLanguage;
+
+            var q = CreateBaseQueryForGetAll(dataQuery, attributes, userId, accessLevel)
+                .Where(x => x.Disabled == false);
+
+            var rows = q.AsNoTracking().Select(x => new ConfigurationItemGridInlineDto
+            {
+                Id = x.Id,
+                CITypeName = x.CIType.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault(),
+                CITypeIconFileResourceId = x.CIType.IconFileResourceId,
+                CITypeIcon = x.CIType.Icon,
+                Name = x.Name,
+                Description = x.Description,
+                AssetName = x.Asset != null ? x.Asset.Name : null,
+                PersonFullName = x.Person != null ? (x.Person.DisplayName ?? x.Person.FirstName + " " + x.Person.LastName) : null,
+                DocumentName = x.Document != null ? x.Document.Name : null,
+                OrganizationName = x.Organization != null ? x.Organization.Name : null,
+                LocationStructure = x.LocationStructure != null ? x.LocationStructure.Name : null,
+                LocationStructureFullPathName = x.LocationStructure != null ? x.LocationStructure.FullPathName : null,
+                OrganizationalStructureFullPathName = x.OrganizationalStructure != null ? x.OrganizationalStructure.FullPathName : null,
+                Disabled = x.Disabled,
+                DeploymentDate = x.DeploymentDate
+            });
+
+            return await GetAllAsync(rows, dataQuery);
         }
     }
 }

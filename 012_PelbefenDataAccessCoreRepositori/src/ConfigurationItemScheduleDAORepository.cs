@@ -7,6 +7,7 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Scheduler;
 using Pelbefen.Web.DTO.CMDB.ScheduleDefinition.Queries;
 using Pelbefen.Web.DTO.Core.ScheduleDefinition;
+using Pelbefen.Domain.Entities.Core.Schedule;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

@@ -1,6 +1,7 @@
 using AutoMapper;
 using Kendo.Mvc;
 using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;

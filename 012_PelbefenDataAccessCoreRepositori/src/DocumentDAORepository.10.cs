@@ -33,7 +33,7 @@ public partial class DocumentDAORepository : CRUDDAORepository<Document, Documen
                        .Select(x => new DocumentMiniBlockDto()
                        {
                            Id = (Guid?)x.Id,
-                           DocumentKind = DocumentKind.Unknown,
+                           DocumentKind = DocumentKind.Document,
                            Name = x.Name,
                            Number = x.Number,
                            DateOfWriting = x.DateOfWriting,
@@ -50,21 +50,5 @@ public partial class DocumentDAORepository : CRUDDAORepository<Document, Documen
                            }).ToList(),
                        })
                        .ToListAsync();
-    }
-
-    /// <summary>
-    /// Returns NotFound when no document has this id, otherwise Success with the first match.
-    /// </summary>
-    public async Task<DataAccessResult<DocumentWidgetAttributeDto>> GetDocumentWidgetAttributeAsync(Guid id)
-    {
-        return await this._crudHandler.AdvancedReadIncludeAsync<DocumentWidgetAttributeDto>(
-            filter: new FilterDescriptor(new LambdaFilterExpression<DocumentEF>(null, x => x.Id == id)),
-            includes: new IncludeProperty()
-            {
-                PropertyName = nameof(DocumentEF.AssetRelation),
-                IncludeSubProperties = [],
-            }).ContinueWith(task => task.Result.Data.FirstOrDefault() == null
-            ? new DataAccessResult<DocumentWidgetAttributeDto>() { StatusCode = PelbefenStatusCode.NotFound }
-            : new DataAccessResult<DocumentWidgetAttributeDto>() { StatusCode = PelbefenStatusCode.Success, Data = task.Result.Data.FirstOrDefault() });
     }
 }

@@ -55,13 +55,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // documents first; an empty warehouse list leaves the live list unchanged.
             foreach (var o in docListWarehouse)
             {
-                // DocumentKind.Warehouse lets callers tell these entries apart from live documents
+                // DocumentKind.WarehouseDocument lets callers tell these entries apart from live documents
                 // that could share an Id or Number.
                 docList.Add(new DocumentMiniBlockDto()
                 {
                     Id = o.Id,
                     Number = o.Number,
-                    DocumentKind = DocumentKind.Warehouse
+                    DocumentKind = DocumentKind.WarehouseDocument
                 });
             }
 

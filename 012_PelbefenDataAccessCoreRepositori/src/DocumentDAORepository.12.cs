@@ -32,7 +32,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                .Select(x => new DocumentMiniBlockDto()
                {
                    Id = (Guid?)x.Id,
-                   DocumentKind = DocumentKind.Incoming,
+                   DocumentKind = DocumentKind.Document,
                    Name = x.Name,
                    Number = x.Number,
                    DateOfWriting = x.DateOfWriting,
@@ -72,7 +72,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 {
                     Id = warehouseDocument.Id,
                     Number = warehouseDocument.Number,
-                    DocumentKind = DocumentKind.Warehouse
+                    DocumentKind = DocumentKind.WarehouseDocument
                 });
             }
 

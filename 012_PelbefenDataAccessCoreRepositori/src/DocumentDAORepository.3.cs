@@ -80,7 +80,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             await _context.FormAttribute.Select(c => c.Attribute).ToListAsync();
 
 
-            var query = GetEntityRepository();
+            var query = GetEntityRepository().AsQueryable();
             query = ApplyWith(query, dataQuery);
             return await base.GetAsync(query, id, dataQuery);
         }

@@ -1,6 +1,6 @@
 using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
-using LinqKit.Extensions;
+using static LinqKit.Extensions;
 using Microsoft.EntityFrameworkCore;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Helpers;
@@ -284,7 +284,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 {
                     return result.DateTimeValue?.ToString("HH:mm") ?? "";
                 }
-                else if (result.Definition.DataType == Shared.AttributeDataType.Dictionary)
+                else if (result.Definition.DataType == Shared.AttributeDataType.DictionaryValue)
                 {
                     // Dictionary attributes show the dictionary entry text, not the id that is
                     // stored. The result is null when no entry matches.

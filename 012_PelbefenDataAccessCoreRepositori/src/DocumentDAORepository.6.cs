@@ -165,49 +165,58 @@ public partial class DocumentDAORepository : CRUDDAORepository<Domain.Entities.C
         return query;
     }
 
+
     /// <summary>
-    /// Returns the five summary fields for one document. The result is failed, not thrown, when the
-    /// lookup or the mapping raises.
+    /// The document's attribute values (label and display text, in attribute order) for its
+    /// widget; active while the document is neither removed nor invalid. An unknown id gives an
+    /// empty widget.
     /// </summary>
     public async Task<DataAccessResult<DocumentWidgetAttributeDto>> GetDocumentAttributeWidget(Guid documentId)
     {
-        try
+        var language = _context.UserLanguage;
+        var document = await _context.Set<DocumentEF>().AsNoTracking()
+            .Where(x => x.Id == documentId)
+            .Select(x => new { x.Id, x.RemovedDate, x.InValid })
+            .FirstOrDefaultAsync();
+
+        var result = new DocumentWidgetAttributeDto();
+        if (document == null)
         {
-            // IgnoreQueryFilters drops every global filter on DocumentEF, so the tenant
-            // restriction is applied again by hand. When _thirdPartyId is null, no tenant
-            // restriction is applied at all.
-            var document = await _context.Set<DocumentEF>()
-                .IgnoreQueryFilters()
-                .Where(x => x.Id == documentId && (_thirdPartyId == null || x.TenantId == _thirdPartyId))
-                .Select(x => new
-                {
-                    DocumentNo = x.DocumentNo,
-                    DocumentTypeName = x.DocumentType.Name,
-                    WorkflowStateCode = x.WorkflowStateCode,
-                    DocumentInternalStatusName = x.DocumentInternalStatus.Name,
-                    ClientName = x.ClientTenant.Name
+            return new DataAccessResult<DocumentWidgetAttributeDto>(result);
+        }
 
-                }).FirstOrDefaultAsync();
-
-            // An unknown id, or one outside the tenant, leaves document null. The first member
-            // access then throws a NullReferenceException, which the catch turns into a Failure
-            // result.
-            var response = new DocumentWidgetAttributeDto
+        var values = await _context.DocumentAttributeValues.AsNoTracking()
+            .Where(x => x.ParentId == documentId)
+            .OrderBy(x => x.OrderIndex)
+            .Select(x => new
             {
-                DocumentNo = document!.DocumentNo,
-                DocumentTypeName = document.DocumentTypeName,
-                WorkflowStateCode = document.WorkflowStateCode,
-                DocumentInternalStatusName = document.DocumentInternalStatusName,
-                ClientName = document.ClientName!
-            };
+                Label = x.Definition.Label.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() ?? x.Definition.Name,
+                x.DataType,
+                x.BitValue,
+                x.DateTimeValue,
+                x.NumericValue,
+                x.DecimalValue,
+                x.StringValue,
+                Dictionary = x.DictionaryValue != null ? (x.DictionaryValue.FullPathValue ?? x.DictionaryValue.Value) : null,
+            })
+            .ToListAsync();
 
-            return DataAccessResult<DocumentWidgetAttributeDto>.Success(_command, response);
-        }
-        catch (Exception e)
+        result.Id = document.Id;
+        result.IsActive = document.RemovedDate == null && !document.InValid;
+        result.Attributes = values.Select(x => new DocumentWidgetAttributeValueDto
         {
-            return DataAccessResult<DocumentWidgetAttributeDto>.Failure(_command, e);
-        }
+            Label = x.Label,
+            Value = x.DataType switch
+            {
+                AttributeDataType.Bit => x.BitValue?.ToString(),
+                AttributeDataType.DateTime => x.DateTimeValue?.ToString("yyyy-MM-dd HH:mm"),
+                AttributeDataType.Numeric => x.NumericValue?.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                AttributeDataType.Decimal => x.DecimalValue?.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                AttributeDataType.DictionaryReference or AttributeDataType.DictionaryValue => x.Dictionary,
+                _ => x.StringValue
+            } ?? string.Empty
+        }).ToList();
+
+        return new DataAccessResult<DocumentWidgetAttributeDto>(result);
     }
-
-
 }

@@ -31,6 +31,6 @@ public partial class DocumentDAORepository : CRUDDAORepository<Document, Documen
         // Includes from dataQuery are applied before the paging overload runs, so they are part of
         // the query it executes.
         entityRepository = this.ApplyWith(entityRepository, dataQuery);
-        return await GetByIdsAsync(entityRepository, dataQuery);
+        return await GetAllAsync(entityRepository, dataQuery);
     }
 }

@@ -194,7 +194,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             IQueryable<DocumentEF> query = GetEntityRepository();
             query = query.Where(x => !x.RemovedDate.HasValue
                 && x.RecipientOrganizationId == usedById
-                && docTypeIds.Contains(x.DocumentTypeId.Value)
+                && docTypeIds.Contains(x.DocumentTypeId)
                 && x.AssetDocument.Any(
                         y => ids.Contains(y.AssetId)
                     )
@@ -214,7 +214,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // least one listed asset.
             query = query.Where(x => !x.RemovedDate.HasValue
                 && x.SenderId == managedById
-                && docTypeIds.Contains(x.DocumentTypeId.Value)
+                && docTypeIds.Contains(x.DocumentTypeId)
                 && x.AssetDocument.Any(
                         y => ids.Contains(y.AssetId)
                     )

@@ -165,7 +165,7 @@ public class FileResourceDAORepository : CRUDDAORepository<FileResource, FileRes
             throw new Exception($"File with name {name} was not found in FileResource");
         }
 
-        if (fileResource?.FileRepository != null && fileResource.FileRepository.Type == FileRepositoryType.Physical)
+        if (fileResource?.FileRepository != null && fileResource.FileRepository.Type == FileRepositoryType.DIR)
         {
             var configuration =
                 JsonConvert.DeserializeObject<PhysicalPathConfigurationDto>(fileResource.FileRepository

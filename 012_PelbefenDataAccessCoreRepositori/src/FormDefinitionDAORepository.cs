@@ -46,11 +46,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 query = query.Where(x => x.BusinessObject == businessObject);
             }
             // Custom filters that do not belong to the Domain.Entity
-            int closeType = (int)FormTypes.Close;
-            int resumeType = (int)FormTypes.Resume;
-            int confirmType = (int)FormTypes.Confirm;
-            int questionnaireType = (int)FormTypes.Questionnaire;
-            int changeType = (int)FormTypes.Change;
+            int closeType = (int)Pelbefen.Shared.FormDefinitionType.IssueClose;
+            int resumeType = (int)Pelbefen.Shared.FormDefinitionType.IssueResume;
+            int confirmType = (int)Pelbefen.Shared.FormDefinitionType.IssueConfirm;
+            int questionnaireType = (int)Pelbefen.Shared.FormDefinitionType.IssueQuestionnaire;
+            int changeType = (int)Pelbefen.Shared.FormDefinitionType.IssueChange;
             new DataFilterBuilder<FormDefinitionEF>()
                 .AddFilterProvider(
                     new DataFilterBuilder<FormDefinitionEF>.FilterExpressionProvider(x =>
@@ -160,7 +160,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// <returns></returns>
         public Task<DataAccessResult<Domain.Entities.Forms.FormDefinition>> GetAllAssetCIFormDefinition(GetAssetCIFormDefinitionListQuery q)
         {
-            IQueryable<FormDefinitionEF> query = _context.FormDefinition.Where(x => x.BusinessObject == (int)BusinessObjectTypes.AssetCI && x.Module == (int)ModuleTypes.CMDB && x.Type == 16)
+            IQueryable<FormDefinitionEF> query = _context.FormDefinition.Where(x => x.BusinessObject == (int)Pelbefen.Shared.Common.BusinessObjectType.AssetCI && x.Module == (int)Pelbefen.Shared.Common.MHModule.CMDB && x.Type == 16)
             .Where(x => x.FormDefinitionCondition.Any(c => c.ConditionType == (int)ConditionTypes.ParentCITypeId && c.RightOperandValue.Contains(q.AssetCITypeId.ToString())));
             return base.GetAllAsync(query, q);
         }
@@ -174,7 +174,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             // This returns null mapped through MapEntity when nothing matches, and the first match
             // in store order otherwise.
-            FormDefinitionEF form = await _context.FormDefinition.Where(x => x.BusinessObject == (int)BusinessObjectTypes.AssetCI && x.Module == (int)ModuleTypes.CMDB && x.Type == 16)
+            FormDefinitionEF form = await _context.FormDefinition.Where(x => x.BusinessObject == (int)Pelbefen.Shared.Common.BusinessObjectType.AssetCI && x.Module == (int)Pelbefen.Shared.Common.MHModule.CMDB && x.Type == 16)
             .Where(x => x.FormDefinitionCondition.Any(c => c.ConditionType == (int)ConditionTypes.ParentCITypeId && c.RightOperandValue.Contains(assetCITypeIdId.ToString())))
             .FirstOrDefaultAsync();
             return base.MapEntity(form);
@@ -186,7 +186,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /* Product form definition **/
         public Task<DataAccessResult<Domain.Entities.Forms.FormDefinition>> GetAllProductFormDefinition(GetProductFormDefinitionListQuery q)
         {
-            IQueryable<FormDefinitionEF> query = _context.FormDefinition.Where(x => x.BusinessObject == (int)BusinessObjectTypes.Product && x.Module == (int)ModuleTypes.HelpdeskAndServiceRequests && x.Type == 15)
+            IQueryable<FormDefinitionEF> query = _context.FormDefinition.Where(x => x.BusinessObject == (int)Pelbefen.Shared.Common.BusinessObjectType.Product && x.Module == (int)Pelbefen.Shared.Common.MHModule.HelpDesk && x.Type == 15)
             .Where(x => x.FormDefinitionCondition.Any(c => c.ConditionType == 105 && c.RightOperandValue.Contains(q.ProductTypeId.ToString())));
             return base.GetAllAsync(query, q);
         }
@@ -254,12 +254,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
 
             #region Form Type
-            int issueCloseType = (int)FormTypes.Close;
-            int issueResumeType = (int)FormTypes.Resume;
-            int issueConfirmType = (int)FormTypes.Confirm;
-            int issueType = (int)FormTypes.Create;
-            int isssueQuestionnaireType = (int)FormTypes.Questionnaire;
-            int isssueChangeType = (int)FormTypes.Change;
+            int issueCloseType = (int)Pelbefen.Shared.FormDefinitionType.IssueClose;
+            int issueResumeType = (int)Pelbefen.Shared.FormDefinitionType.IssueResume;
+            int issueConfirmType = (int)Pelbefen.Shared.FormDefinitionType.IssueConfirm;
+            int issueType = (int)Pelbefen.Shared.FormDefinitionType.Issue;
+            int isssueQuestionnaireType = (int)Pelbefen.Shared.FormDefinitionType.IssueQuestionnaire;
+            int isssueChangeType = (int)Pelbefen.Shared.FormDefinitionType.IssueChange;
 
             if (q.FormType == issueCloseType)
             {
@@ -611,7 +611,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
 
             /* In case of Case Form Definition, we need to clone the document form type association */
-            if (copy.BusinessObject == (int)BusinessObjectTypes.Case)
+            if (copy.BusinessObject == (int)Pelbefen.Shared.Common.BusinessObjectType.Document)
             {
                 DocumentFormDefinitionDAORepository dfContext = new DocumentFormDefinitionDAORepository(_context,base.mapper);
 

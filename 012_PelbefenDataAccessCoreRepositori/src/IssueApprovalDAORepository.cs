@@ -79,24 +79,36 @@ namespace Pelbefen.DataAccess.Core.Repositories
         return result;
       }
 
-
+      /// <summary>
+      /// The pending approvals (not decided, cancelled or removed) of the person, or of everyone
+      /// when no person is given, as widget rows (filtered, sorted and paged by the grid request).
+      /// </summary>
       public async Task<DataAccessResult<IssueApprovalWidgetDto>> GetAllAsync(GetIssueApprovalWidgetListQuery dataQuery)
       {
-        IQueryable<IssueApprovalEF> entityRepository = _context.IssueApproval;
-        if (dataQuery.IssueId != null)
-          entityRepository = entityRepository.Where(x => x.IssueId == dataQuery.IssueId);
-        if (dataQuery.TenantId != null)
-          entityRepository = entityRepository.Where(x => x.TenantId == dataQuery.TenantId);
-        if (dataQuery.AssignedToId != null)
-          entityRepository = entityRepository.Where(x => x.AssignedToId == dataQuery.AssignedToId);
-        if (dataQuery.ApprovalById != null)
-          entityRepository = entityRepository.Where(x => x.ApprovalById == dataQuery.ApprovalById);
+        var language = _context.UserLanguage;
+        IQueryable<IssueApprovalEF> query = _context.IssueApproval.AsNoTracking()
+          .Where(x => x.ApprovalResult == null && x.CanceledDate == null && x.RemovedDate == null);
+        if (dataQuery.PersonId != null)
+          query = query.Where(x => x.ApprovalById == dataQuery.PersonId);
 
-        var filterBuilder = new DataFilterBuilder<IssueApprovalEF>()
-        .AddFilterProvider(new DataFilterBuilder<IssueApprovalEF>.FilterExpressionProvider(ExpressionBuilder.GetExpression))
-        .AddSortProvider(new DataFilterBuilder<IssueApprovalEF>.SortExpressionProvider(ExpressionBuilder.GetSorts));
-        ApplyFilterAndSorts(filterBuilder, dataQuery);
-        return await base.GetAllAsync(entityRepository, dataQuery);
+        var rows = query.Select(x => new IssueApprovalWidgetDto
+        {
+          Id = x.Id,
+          CreatedDate = x.CreatedDate,
+          IssueId = x.IssueId,
+          IssueTypeId = x.Issue.IssueTypeId,
+          IssueTypeCode = x.Issue.IssueTypeId != null ? x.Issue.IssueType.SystemTypeCode : null,
+          IssueReporterFullName = x.Issue.ReporterId != null ? x.Issue.Reporter.FirstName + " " + x.Issue.Reporter.LastName : null,
+          IssueServiceRecipientFullName = x.Issue.ServiceRecipientId != null ? x.Issue.ServiceRecipient.FirstName + " " + x.Issue.ServiceRecipient.LastName : null,
+          IssueSubject = x.Issue.Subject,
+          IssueNumber = x.Issue.Number,
+          IssueCategoryName = x.Issue.IssueCategoryId != null ? x.Issue.IssueCategory.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() ?? x.Issue.IssueCategory.NameOld : null,
+          IssueStatusName = x.Issue.IssueStatusId != null ? x.Issue.IssueStatus.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() ?? x.Issue.IssueStatus.NameOld : null,
+          ConfigurationItems = x.Issue.IssueRelationIssue.Where(r => r.ConfigurationItemId != null).Select(r => r.ConfigurationItem.Name).ToList(),
+          Assets = x.Issue.IssueRelationIssue.Where(r => r.AssetId != null).Select(r => r.Asset.Name).ToList(),
+        });
+
+        return await GetAllAsync(rows, dataQuery);
       }
 
       public async Task<DataAccessResult<IssueApprovalGridInlineDto>> GetAllForGridAsync(GetIssueApprovalForGridListQuery dataQuery)

@@ -232,12 +232,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 dataQuery
             );
 
-            var config = await new ConfigurationDAORepository(_context, mapper).GetValueByKey(Shared.ConfigurationKey.InheritIssueCategoryTags);
+            var config = await new ConfigurationDAORepository(_context, mapper).GetValueByKey(Shared.ConfigurationKey.InheritIssueCategoryTags, "0");
             // Inherited tags are added only when the configuration value is exactly "1"; any other
             // value, or a missing key, leaves each row with its own tags.
             if(config == "1")
             {
-                foreach(var node in data.Entities)
+                foreach(var node in data.Data)
                 {
                     // This runs one query per ancestor for every row, so a row at depth 3 costs 4
                     // queries, and the page as a whole costs the sum over all its rows.
@@ -247,7 +247,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         // Only ancestors that are also in the current page of results contribute
                         // tags. An ancestor filtered out by issue type, access level or paging
                         // adds nothing, even though its id is in parentIds.
-                        var parentTags = data.Entities.Where(x => parentIds.Contains(x.Id)).SelectMany(x => x.Tags).ToList();
+                        var parentTags = data.Data.Where(x => parentIds.Contains(x.Id)).SelectMany(x => x.Tags).ToList();
                         // Tags are appended without removing duplicates, so a tag set on both a
                         // node and its parent appears twice in that node's list.
                         node.Tags.AddRange(parentTags);

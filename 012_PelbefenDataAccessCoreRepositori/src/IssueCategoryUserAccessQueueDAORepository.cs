@@ -102,7 +102,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<int> RemoveFinishedOlderThan(DateTime date)
         {
             return await _context.IssueCategoryUserAccessQueue
-                .Where(x => (x.Status == IssueAccessQueueStatus.Succeeded || x.Status == IssueAccessQueueStatus.Failed) && x.CreatedDate < date)
+                .Where(x => (x.Status == IssueAccessQueueStatus.Success || x.Status == IssueAccessQueueStatus.Failed) && x.CreatedDate < date)
                 .ExecuteDeleteAsync();
         }
     }

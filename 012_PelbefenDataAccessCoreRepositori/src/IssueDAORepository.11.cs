@@ -222,7 +222,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<bool?> GetBitAttributeValue(Guid issueId, Guid attributeId) {
             return await _context.IssueAttributeValue
                 .Where(x=> x.ParentId == issueId && x.DefinitionId == attributeId)
-                .Select(x => x.ValueBit)
+                .Select(x => x.BitValue)
                 .FirstOrDefaultAsync();
         }
 
@@ -230,7 +230,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             return await _context.IssueAttributeValue
                 .Where(x => x.ParentId == issueId && x.DefinitionId == attributeId)
-                .Select(x => x.ValueNumeric)
+                .Select(x => x.NumericValue)
                 .FirstOrDefaultAsync();
         }
 
@@ -238,7 +238,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             return await _context.IssueAttributeValue
                 .Where(x => x.ParentId == issueId && x.DefinitionId == attributeId )
-                .Select(x => x.ValueDateTime)
+                .Select(x => x.DateTimeValue)
                 .FirstOrDefaultAsync();
         }
 
@@ -250,7 +250,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             return await _context.IssueAttributeValue
                 .Where(x => x.ParentId == issueId && x.DefinitionId == attributeId)
-                .Select(x => x.ValueDictionary)
+                .Select(x => x.DictionaryValueId)
                 .ToListAsync();
         }
 
@@ -258,7 +258,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             return await _context.IssueAttributeValue
                 .Where(x => x.ParentId == issueId && x.DefinitionId == attributeId)
-                .Select(x => x.ValueString)
+                .Select(x => x.StringValue)
                 .ToListAsync();
         }
 
@@ -419,60 +419,24 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                            .Where(x => x.Id == issueId && !x.ClosedDate.HasValue && !x.ConfirmationDate.HasValue)
                                            .AnyAsync();
         }
-
-        /// <summary>
-        /// A link may store the issue on either side, so both directions are checked. The second
-        /// query runs only when the first finds nothing.
+            /// <summary>
+        /// Whether any configuration item is related to the issue.
         /// </summary>
-        public async Task<bool> AnyRelatedConfigurationItem(Guid issueId) { 
-            var join = await _context.Issue_Links
-                                        .Where(x => x.LinkType == Pelbefen.Shared.ConfigurationItemRelation.IModified)
-                                        .Where(x=> x.FirstEntityId == issueId )
-                                        .AnyAsync();
-            if (join) return true;
-            join = await _context.Issue_Links
-                                        .Where(x => x.LinkType == Pelbefen.Shared.ConfigurationItemRelation.IModified)
-                                        .Where(x => x.SecondEntityId == issueId)
-                                        .AnyAsync();
-
-            return join;
-        }
+        public async Task<bool> AnyRelatedConfigurationItem(Guid issueId)
+            => await _context.IssueRelation.AnyAsync(x => x.IssueId == issueId && x.ConfigurationItemId != null);
 
         /// <summary>
-        /// Checks only the entity on the other end of each link, restricted to configuration items
-        /// whose type is in ciTypeIds. Items without a type never match.
+        /// Whether a configuration item of one of the types is related to the issue.
         /// </summary>
-        public async Task<bool> AnyRelatedConfigurationItemWithType(Guid issueId, List<Guid> ciTypeIds) {
-            var join = await _context.Issue_Links
-                                        .Where(x => x.FirstEntityId == issueId)
-                                        .Where(x => _context.ConfigurationItem.Where(c=> c.ConfigurationItemType.Id.HasValue && ciTypeIds.Contains(c.ConfigurationItemType.Id.Value)).Any(c => c.Id == x.SecondEntityId))
-                                        .AnyAsync();
-            if (join) return true;
-            join = await _context.Issue_Links
-                                       .Where(x => x.SecondEntityId == issueId)
-                                       .Where(x => _context.ConfigurationItem.Where(c => c.ConfigurationItemType.Id.HasValue && ciTypeIds.Contains(c.ConfigurationItemType.Id.Value)).Any(c => c.Id == x.FirstEntityId))
-                                       .AnyAsync();
- 
-            return join;
-        }
+        public async Task<bool> AnyRelatedConfigurationItemWithType(Guid issueId, List<Guid> ciTypeIds)
+            => await _context.IssueRelation.AnyAsync(x => x.IssueId == issueId && x.ConfigurationItemId != null
+                && ciTypeIds.Contains(x.ConfigurationItem.CITypeId));
 
         /// <summary>
-        /// Items with no type are excluded here as well, so an untyped item counts as neither
-        /// matching nor different. An empty ciTypeIds list matches every typed item.
+        /// Whether a configuration item of a type outside the list is related to the issue.
         /// </summary>
         public async Task<bool> AnyRelatedConfigurationItemWithDifferentType(Guid issueId, List<Guid> ciTypeIds)
-        {
-            var join = await _context.Issue_Links
-                                        .Where(x => x.FirstEntityId == issueId)
-                                        .Where(x => _context.ConfigurationItem.Where(c => c.ConfigurationItemType.Id.HasValue && !ciTypeIds.Contains(c.ConfigurationItemType.Id.Value)).Any(c => c.Id == x.SecondEntityId))
-                                        .AnyAsync();
-            if (join) return true;
-            join = await _context.Issue_Links
-                                       .Where(x => x.SecondEntityId == issueId)
-                                       .Where(x => _context.ConfigurationItem.Where(c => c.ConfigurationItemType.Id.HasValue && !ciTypeIds.Contains(c.ConfigurationItemType.Id.Value)).Any(c => c.Id == x.FirstEntityId))
-                                       .AnyAsync();
-
-            return join;
-        }
-    }
+            => await _context.IssueRelation.AnyAsync(x => x.IssueId == issueId && x.ConfigurationItemId != null
+                && !ciTypeIds.Contains(x.ConfigurationItem.CITypeId));
+}
 }

@@ -76,28 +76,28 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 resultData.ForEach(
                 issue => issue.CostCenters = issue.IssueRelationIssue.Where(x => x.CostCenterId is not null && x.CostCenter is not null).Select(x => x.CostCenter).ToList()
             );
-                resultData = ProcessCostCenters(resultData);
+                resultData = SplitIssuesByCostCenters(resultData);
             }
             if (withAssigneePersons)
             {
                 resultData.ForEach(
                     issue => issue.AssigneePersons = issue.IssueRelationIssue.Where(x => x.PersonId is not null && x.Person is not null && x.IssueRelationContext?.SystemCode == IssuePersonRelationContextCode.Assignee).Select(x => x.Person).ToList()
                 );
-                resultData = ProcessAssigneePersons(resultData);
+                resultData = SplitIssuesByAssigneePersons(resultData);
             }
             if (withConfigurationItems)
             {
                 resultData.ForEach(
                 issue => issue.ConfigurationItems = issue.IssueRelationIssue.Where(x => x.ConfigurationItemId is not null && x.ConfigurationItem is not null).Select(x => x.ConfigurationItem).ToList()
             );
-                resultData = ProcessConfigurationItems(resultData);
+                resultData = SplitIssuesByConfigurationItems(resultData);
             }
             if (withAssets)
             {
                 resultData.ForEach(
                     issue => issue.Assets = issue.IssueRelationIssue.Where(x => x.AssetId is not null && x.Asset is not null).Select(x => x.Asset).ToList()
                 );
-                resultData = ProcessAssets(resultData);
+                resultData = SplitIssuesByAssets(resultData);
             }
 
             // These stay empty when no category field is given; then no groups are built and only
@@ -118,21 +118,21 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         var dateValue = (DateTime?)GetPropValue(x, _params.ChartCategoryField, dictionaries, _context.UserLanguage);
                         switch (_params.DateAggregate)
                         {
-                            case Aggregate.byDay:
+                            case Aggregate.Day:
                                 return dateValue == null ? "-" : dateValue.Value.Date.ToString("yyyy.MM.dd");
-                            case Aggregate.byWeek:
+                            case Aggregate.Week:
                                 var myCI = CultureInfo.CurrentCulture;
                                 // Weeks start on Monday and week 1 is the first full week, but the
                                 // label uses the calendar year. Early January days can then get a
                                 // high week number with the new year, e.g. "2021 W53".
                                 return dateValue == null ? "-" : dateValue.Value.Date.Year.ToString() + " W" + myCI.Calendar.GetWeekOfYear(dateValue.Value.Date, CalendarWeekRule.FirstFullWeek, DayOfWeek.Monday).ToString("00");
-                            case Aggregate.byMonth:
+                            case Aggregate.Month:
                                 return dateValue == null ? "-" : dateValue.Value.Date.ToString("yyyy.MM");
-                            case Aggregate.byQuarter:
+                            case Aggregate.Quarter:
                                 // (Month + 2) / 3 maps months to quarters: month 1 → 1, 3 → 1, 4 →
                                 // 2, 12 → 4.
                                 return dateValue == null ? "-" : dateValue.Value.Date.Year.ToString() + " Q" + (((dateValue.Value.Date.Month + 2) / 3).ToString());
-                            case Aggregate.byYear:
+                            case Aggregate.Year:
                                 return dateValue == null ? "-" : dateValue.Value.Date.Year.ToString();
                             default:
                                 return dateValue == null ? "-" : dateValue.Value.Date.ToString("yyyy.MM.dd");
@@ -198,20 +198,20 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         {
                             switch (_params.DateAggregate)
                             {
-                                case Aggregate.byDay:
+                                case Aggregate.Day:
                                     header = ((DateTime?)val)?.ToString("yyyy.MM.dd");
                                     break;
-                                case Aggregate.byWeek:
+                                case Aggregate.Week:
                                     var myCI = CultureInfo.CurrentCulture;
                                     header = ((DateTime?)val)?.ToString("yyyy") + " W" + myCI.Calendar.GetWeekOfYear(((DateTime?)val).Value, CalendarWeekRule.FirstFullWeek, DayOfWeek.Monday).ToString("00");
                                     break;
-                                case Aggregate.byMonth:
+                                case Aggregate.Month:
                                     header = ((DateTime?)val)?.ToString("yyyy.MM");
                                     break;
-                                case Aggregate.byQuarter:
+                                case Aggregate.Quarter:
                                     header = ((DateTime?)val)?.ToString("yyyy") + " Q" + (((((DateTime?)val).Value.Date.Month + 2) / 3).ToString());
                                     break;
-                                case Aggregate.byYear:
+                                case Aggregate.Year:
                                     header = ((DateTime?)val)?.ToString("yyyy");
                                     break;
                                 default:

@@ -25,326 +25,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
     public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
         #region Report
-
-        public async Task<List<ServiceDeskReportDataItem>> GetReportData(DataQuery dataQuery, int aggregate, int? subAggregate, Guid? userId = null, bool myIssues = false, List<IssueDataAccessLevel>? accessLevels = null)
-        {
-            QueryChanges queryChanges = new QueryChanges();
-
-            // Step 1: Apply filters
-            var query = PerformQueryChanges(queryChanges, dataQuery);  // Apply DataQueryToBeUsed filters
-
-            // Step 2: Apply access control and user-specific filtering
-            if (userId.HasValue && myIssues)
-            {
-                query = query.Where(x => x.Access.Any(a => a.DomainUserId == userId.Value));  // Filter issues by user
-            }
-
-
-            if (accessLevels != null)
-            {
-                query = IssueAccessLevelHelper.ApplyAccessLevels(query, accessLevels);
-            }
-
-
-            // If no group-by field is given, the report groups by creation date, using the period
-            // chosen by aggregate.
-            string f1 = dataQuery.QueryOptions.GroupBy.FirstOrDefault()?.field ?? "DateCreated";
-
-
-
-            // Fetch Issues from the database using EF Core, including required navigation properties
-            List<Issue> items = await query.IncludeOptimized(dataQuery).ToListAsync();
-
-
-            // The lookups load the tenant's dictionaries once, so the group keys below can turn
-            // dictionary values into their text without a query per issue.
-            pocoLookups lookups = new pocoLookups(Context, dataQuery.TenantId);
-
-            // Grouping runs in memory on the loaded issues, because the keys depend on attribute
-            // values, dictionaries and the user's language.
-            var group = items.GroupBy(item =>
-            {
-                var str = GetPropValue(item, f1, lookups.Dictionaries, dataQuery.UserLanguage);
-                var value = GetIssueGroupedFieldValue(str, f1, aggregate, dataQuery.UserLanguage);
-                return value;
-            }, item => item);
-            
-            // subAggregate is an index into the GroupBy list, not a period. If the index is out of
-            // range, ElementAtOrDefault gives null and no subgroups are built. The period passed
-            // to GetIssueGroupedFieldValue below is still the main aggregate.
-            var subLookupField = subAggregate != null ? dataQuery.QueryOptions.GroupBy.ElementAtOrDefault((int)subAggregate) : null;
-
-            // Map the main grouped results
-            var r = group.Select((grp) => new ServiceDeskReportDataItem
-            {
-                Id = grp.FirstOrDefault().Id,
-                AggregateFunctionType = dataQuery.QueryOptions.AggregateOptions.AggregateFunction,
-                Value = GetValueForAggregateFunction(grp, dataQuery.QueryOptions.AggregateOptions.AggregateFunction, dataQuery.QueryOptions.AggregateOptions.Column),
-                UnitType = dataQuery.QueryOptions.AggregateOptions.UnitsType,
-                Group = grp.Key,
-                SubGroup = (subLookupField != null ? grp.GroupBy(item =>
-                {
-                    var str = GetPropValue(item, subLookupField.field, lookups.Dictionaries, dataQuery.UserLanguage);
-                    // Subgroups use the same date period as the main groups.
-                    var value = GetIssueGroupedFieldValue(str, subLookupField.field, aggregate, dataQuery.UserLanguage);
-                    return value;
-                }, item => item)
-                .Select((grp) => new ServiceDeskReportDataItem
-                {
-                    Id = grp.FirstOrDefault().Id,
-                    AggregateFunctionType = dataQuery.QueryOptions.AggregateOptions.AggregateFunction,
-                    Value = GetValueForAggregateFunction(grp, dataQuery.QueryOptions.AggregateOptions.AggregateFunction, dataQuery.QueryOptions.AggregateOptions.Column),
-                    UnitType = dataQuery.QueryOptions.AggregateOptions.UnitsType,
-                    Group = grp.Key,
-                    SubGroup = null,
-                }).ToList() : null)
-            }).ToList();
-
-            // Only the subgroups are sorted here. The top-level groups keep the order in which
-            // GroupBy first met each key.
-            foreach (var item in r)
-            {
-                //sort SubGroups for an item
-                item.SubGroup = item.SubGroup?.OrderBy(x => x.Group).ToList()!;
-            }
-            return r;
-        }
-
-
-
-        // Report SLA
-        public async Task<List<ServiceDeskReportSLADataItem>> GetReportSLAExpiredData(DataQuery dataQuery, int aggregate, int? subAggregate, Guid? userId = null, bool myIssues = false, List<IssueDataAccessLevel>? accessLevels = null)
-        {
-            QueryChanges queryChanges = new QueryChanges();
-
-            // Step 1: Apply filters
-            var query = PerformQueryChanges(queryChanges, dataQuery);  // Apply DataQueryToBeUsed filters
-
-            // Step 2: Apply access control and user-specific filtering
-            if (userId.HasValue && myIssues)
-            {
-                query = query.Where(x => x.Access.Any(a => a.DomainUserId == userId.Value));  // Filter issues by user
-            }
-
-            if (accessLevels != null)
-            {
-                query = IssueAccessLevelHelper.ApplyAccessLevels(query, accessLevels);
-            }
-
-            string f1 = dataQuery.QueryOptions.GroupBy.FirstOrDefault()?.field ?? "DateCreated";
-
-            // Query the issues that have an expired SLA
-            var expiredSlaIssues = Context.GetSlaCalculationsEF()
-                        .Where(y => y.IsSLAExpired || (y.IsSLAResolutionExpired == true && y.SLAResolutionDate > DateTime.Now)) // Filter only expired SLAs
-                        .Select(y => y.IssueId) // Project the IssueId field from SlaCalculationEF
-                        .Distinct() // Ensure unique IssueIds
-                        .ToList(); // Materialize the expired issues list in memory
-
-            // The issues are narrowed to those ids after the user and access filters, so both
-            // kinds of filter apply.
-            query = query.Where(x => expiredSlaIssues.Contains(x.Id));
-
-
-            // Fetch Issues from the database using EF Core, including required navigation properties
-            List<Issue> items = await query.IncludeOptimized(dataQuery).ToListAsync();
-
-            pocoLookups lookups = new pocoLookups(Context, dataQuery.TenantId);
-
-            var group = items.GroupBy(item =>
-            {
-                var str = GetPropValue(item, f1, lookups.Dictionaries, dataQuery.UserLanguage);
-                var value = GetIssueGroupedFieldValue(str, f1, aggregate, dataQuery.UserLanguage);
-                return value;
-            }, item => item);
-            // Determine SubLookup field if subAggregate is present
-            var subLookupField = subAggregate != null ? dataQuery.QueryOptions.GroupBy.ElementAtOrDefault((int)subAggregate) : null;
-
-            // Map the main grouped results
-            var result = group.Select(grp => new ServiceDeskReportSLADataItem
-            {
-                Id = grp.FirstOrDefault().Id,
-                AggregateFunctionType = dataQuery.QueryOptions.AggregateOptions.AggregateFunction,
-                Value = GetValueForAggregateFunction(grp, dataQuery.QueryOptions.AggregateOptions.AggregateFunction, dataQuery.QueryOptions.AggregateOptions.Column),
-                UnitType = dataQuery.QueryOptions.AggregateOptions.UnitsType,
-                Group = grp.Key,
-                SubGroup = (subLookupField != null ? grp.GroupBy(item =>
-                {
-                    var str = GetPropValue(item, subLookupField.field, lookups.Dictionaries, dataQuery.UserLanguage);
-                    var value = GetIssueGroupedFieldValue(str, subLookupField.field, aggregate, dataQuery.UserLanguage);
-                    return value;
-                }, item => item)
-                .Select((grp) => new ServiceDeskReportSLADataItem
-                {
-                    Id = grp.FirstOrDefault().Id,
-                    AggregateFunctionType = dataQuery.QueryOptions.AggregateOptions.AggregateFunction,
-                    Value = GetValueForAggregateFunction(grp, dataQuery.QueryOptions.AggregateOptions.AggregateFunction, dataQuery.QueryOptions.AggregateOptions.Column),
-                    UnitType = dataQuery.QueryOptions.AggregateOptions.UnitsType,
-                    Group = grp.Key,
-                    SubGroup = null,
-                    SlaCalculations = grp.SelectMany(issue => issue.SLACalculations.Where(y => y.IsSLAExpired || (y.IsSLAResolutionExpired == true && y.SLAResolutionDate > DateTime.Now))).ToList()
-                }).ToList() : null),
-                SlaCalculations = grp.SelectMany(issue => issue.SLACalculations.Where(y => y.IsSLAExpired || (y.IsSLAResolutionExpired == true && y.SLAResolutionDate > DateTime.Now))).ToList()
-            }).ToList();
-
-            // Sort the results
-
-
-            result = result.OrderBy(x => x.Group).ToList();
-            foreach (var item in result)
-            {
-                item.SubGroup = item.SubGroup?.OrderBy(x => x.Group).ToList()!;
-            }
-
-            return result;
-        }
-
-
-        // Report SLA
-        public async Task<List<ServiceDeskReportSLADataItem>> GetReportSLAPercentageData(DataQuery dataQuery, int aggregate, int? subAggregate, Guid? userId = null, bool myIssues = false, List<IssueDataAccessLevel>? accessLevels = null)
-        {
-            QueryChanges queryChanges = new QueryChanges();
-
-            // Step 1: Apply filters
-            var query = PerformQueryChanges(queryChanges, dataQuery);  // Apply DataQueryToBeUsed filters
-
-            // Step 2: Apply access control and user-specific filtering
-            if (userId.HasValue && myIssues)
-            {
-                query = query.Where(x => x.Access.Any(a => a.DomainUserId == userId.Value));  // Filter issues by user
-            }
-
-            if (accessLevels != null)
-            {
-                query = IssueAccessLevelHelper.ApplyAccessLevels(query, accessLevels);
-            }
-
-            // Returns null, not an empty list, when the query is null. Callers have to handle both
-            // cases.
-            if (query != null)
-            {
-                string f1 = dataQuery.QueryOptions.GroupBy.FirstOrDefault()?.field ?? "DateCreated";
-
-
-                List<Issue> items = await query.IncludeOptimized(dataQuery).ToListAsync();
-
-                pocoLookups lookups = new pocoLookups(Context, dataQuery.TenantId);
-
-                var group = items.GroupBy(item =>
-                {
-                    var str = GetPropValue(item, f1, lookups.Dictionaries, dataQuery.UserLanguage);
-                    var value = GetIssueGroupedFieldValue(str, f1, aggregate, dataQuery.UserLanguage);
-                    return value;
-                }, item => item);
-                // Determine SubLookup field if subAggregate is present
-                var subLookupField = subAggregate != null ? dataQuery.QueryOptions.GroupBy.ElementAtOrDefault((int)subAggregate) : null;
-
-                // Map the main grouped results
-                var result = group.Select(grp => new ServiceDeskReportSLADataItem
-                {
-                    Id = grp.FirstOrDefault().Id,
-                    AggregateFunctionType = dataQuery.QueryOptions.AggregateOptions.AggregateFunction,
-                    Value = GetValueForAggregateFunction(grp, dataQuery.QueryOptions.AggregateOptions.AggregateFunction, dataQuery.QueryOptions.AggregateOptions.Column),
-                    UnitType = dataQuery.QueryOptions.AggregateOptions.UnitsType,
-                    Group = grp.Key,
-                    SubGroup = (subLookupField != null ? grp.GroupBy(item =>
-                    {
-                        var str = GetPropValue(item, subLookupField.field, lookups.Dictionaries, dataQuery.UserLanguage);
-                        var value = GetIssueGroupedFieldValue(str, subLookupField.field, aggregate, dataQuery.UserLanguage);
-                        return value;
-                    }, item => item)
-                    .Select((grp) => new ServiceDeskReportSLADataItem
-                    {
-                        Id = grp.FirstOrDefault().Id,
-                        AggregateFunctionType = dataQuery.QueryOptions.AggregateOptions.AggregateFunction,
-                        Value = GetValueForAggregateFunction(grp, dataQuery.QueryOptions.AggregateOptions.AggregateFunction, dataQuery.QueryOptions.AggregateOptions.Column),
-                        UnitType = dataQuery.QueryOptions.AggregateOptions.UnitsType,
-                        Group = grp.Key,
-                        SubGroup = null,
-                    }).ToList() : null)
-                }).ToList();
-
-                result = result.OrderBy(x => x.Group).ToList();
-                return result;
-            }
-            else
-            {
-                return null;
-            }
-        }
-
-        /// <summary>
-        /// This method applies no access-level filter, unlike the other report queries.
-        /// </summary>
-        public async Task<List<IssuesReportRenewalsDataItem>> GetReportRenevalsData(DataQuery dataQuery, int aggregate, int? subAggregate, Guid? userId = null, bool myIssues = false)
-        {
-            QueryChanges queryChanges = new QueryChanges();
-            // Step 1: Apply filters
-            var query = PerformQueryChanges(queryChanges, dataQuery);  // Apply DataQueryToBeUsed filters
-
-            // Step 2: Apply access control and user-specific filtering
-            if (userId.HasValue && myIssues)
-            {
-                query = query.Where(x => x.Access.Any(a => a.DomainUserId == userId.Value));  // Filter issues by user
-            }
-
-            string f1 = dataQuery.QueryOptions.GroupBy.FirstOrDefault()?.field ?? "DateCreated";
-
-
-
-            // Fetch Issues from the database using EF Core, including required navigation properties
-            List<Issue> items = await query.IncludeOptimized(dataQuery).ToListAsync();
-
-            pocoLookups lookups = new pocoLookups(Context, dataQuery.TenantId);
-
-            var group = items.GroupBy(item =>
-            {
-                var str = GetPropValue(item, f1, lookups.Dictionaries, dataQuery.UserLanguage);
-                var value = GetIssueGroupedFieldValue(str, f1, aggregate, dataQuery.UserLanguage);
-                return value;
-            }, item => item);
-            
-            var subLookupField = subAggregate != null ? dataQuery.QueryOptions.GroupBy.ElementAtOrDefault((int)subAggregate) : null;
-
-            // Map the main grouped results
-            var r = group.Select((grp) => new IssuesReportRenewalsDataItem
-            {
-                Id = grp.FirstOrDefault().Id,
-                Group = grp.Key,
-                SubGroup = (subLookupField != null ? grp.GroupBy(item =>
-                {
-                    var str = GetPropValue(item, subLookupField.field, lookups.Dictionaries, dataQuery.UserLanguage);
-                    var value = GetIssueGroupedFieldValue(str, subLookupField.field, aggregate, dataQuery.UserLanguage);
-                    return value;
-                }, item => item)
-                .Select((grp) => new IssuesReportRenewalsDataItem
-                {
-                    Id = grp.FirstOrDefault().Id,
-                    Group = grp.Key,
-                    SubGroup = null,
-                    History = grp.SelectMany(issue => issue.History.Where(a => a.AttributeDefinition.SystemCode == SystemAttributeCode.IssueAssigneePerson || a.AttributeDefinition.SystemCode == SystemAttributeCode.IssueClosedDate))
-                            .Select(historyItem => new IssuesReportRenewalsDataItem.HistoryDataItem
-                            {
-                                Id = historyItem.Id,
-                                AttributeDefinitionSystemCode = historyItem.AttributeDefinition.SystemCode,
-                                NewValueId = historyItem.NewValueId ?? null,
-                                NewValueText = historyItem.NewValueText,
-                                Created = historyItem.Created,
-                            }).ToList()
-                }).ToList() : null),
-                History = grp.SelectMany(issue => issue.History.Where(a => a.AttributeDefinition.SystemCode == SystemAttributeCode.IssueAssigneePerson || a.AttributeDefinition.SystemCode == SystemAttributeCode.IssueClosedDate))
-                            .Select(historyItem => new IssuesReportRenewalsDataItem.HistoryDataItem
-                            {
-                                Id = historyItem.Id,
-                                AttributeDefinitionSystemCode = historyItem.AttributeDefinition.SystemCode,
-                                NewValueId = historyItem.NewValueId ?? null,
-                                NewValueText = historyItem.NewValueText,
-                                Created = historyItem.Created,
-                            })
-                            .ToList()
-            }).ToList();
-
-            return r;
-        }
         [Obsolete("Replaced by GetIssuesReportRenewals inside ServiceDeskReportDataBuilder")]
         public async Task<DataAccessResult<IssuesReportRenewalsDataDto>> GetReportRenevals(DataQuery dataQuery, int aggregate, int? subAggregate, Guid? userId = null, bool myIssues = false)
         {
@@ -395,124 +75,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return daoResult;
         }
 
-        [Obsolete("Use GetReportSLAAverageTime inside ServiceDeskReportDataBuilder")]
-        public async Task<DataAccessResult<IssueSLAAverageTimeDataDto>> GetReportSLAAverageTime(DataQuery dataQuery, int aggregate, Guid? userId = null, bool myIssues = false)
-        {
-            var data = await GetReportSLAAverageTimeData(dataQuery, aggregate, null, userId, myIssues);
-
-            // Average calculation based on time difference between assigned and accepted
-            var hoursDifferenceAverage = data
-                .Where(x => x.AssigneePersons != null) // Ensure there are assignees
-                .SelectMany(x => x.AssigneePersons.Select(y => new
-                {
-                    IssueId = x.Id,
-                    AssigneePersonId = y.Id,
-                    HoursDifference = (x.DateAssigned!.Value - x.DateAccepted!.Value).TotalHours
-                }))
-                .GroupBy(result => result.AssigneePersonId)
-                .Select(g => new
-                {
-                    KeyId = g.Key,
-                    AverageHours = g.Average(l => l.HoursDifference),
-                    DispatchedIssues = g.Count()
-                })
-                .ToList();
-
-
-
-            // Fetch assignee persons from the database
-            var assigneePersonQuery = await Context.PersonsEF.Where(i => hoursDifferenceAverage.Select(p => p.KeyId).Contains(i.Id))
-                .ToListAsync();
-            // Map the assignee persons and their totals
-            var personMap = assigneePersonQuery
-                .Select(person => new IssueSLAAverageTimeDataDto
-                {
-                    Group = person.Name,
-                    DispatchedIssues = hoursDifferenceAverage.FirstOrDefault(x => x.KeyId == person.Id)?.DispatchedIssues ?? 0,
-                    AverageTimeInSeconds = (long)((hoursDifferenceAverage.FirstOrDefault(x => x.KeyId == person.Id)?.AverageHours)),
-
-                }).ToList();
-
-
-            var daoResult = new DataAccessResult<IssueSLAAverageTimeDataDto>(personMap);
-            daoResult.SetTotalCount(0);
-            return daoResult;
-        }
-        public async Task<List<ReportSLAAverageTimeItem>> GetReportSLAAverageTimeData(DataQuery dataQuery, int aggregate, int? subAggregate, Guid? userId = null, bool myIssues = false)
-        {
-            QueryChanges queryChanges = new QueryChanges();
-            // Step 1: Apply filters
-            var query = PerformQueryChanges(queryChanges, dataQuery);  // Apply DataQueryToBeUsed filters
-
-            // Step 2: Apply access control and user-specific filtering
-            if (userId.HasValue && myIssues)
-            {
-                query = query.Where(x => x.Access.Any(a => a.DomainUserId == userId.Value));  // Filter issues by user
-            }
-
-            // Fetch Issues from the database using EF Core, including required navigation properties
-            List<Issue> items = await query.IncludeOptimized(dataQuery).ToListAsync();
-
-            List<ReportSLAAverageTimeItem>? result = items.Select(issue =>
-            {
-                IssueAttributeValue? assigneeAttribute = issue.AttributeValues.FirstOrDefault(x => x.AttributeDefinitionCode == "IssueAssigneePerson");
-                IssueAttributeValue? dateAssigned = issue.AttributeValues.FirstOrDefault(x => x.AttributeDefinitionCode == "IssueAssignedDate");
-                IssueAttributeValue? dateAccepted = issue.AttributeValues.FirstOrDefault(x => x.AttributeDefinitionCode == "IssueAcceptedDate");
-
-                // Return null if essential data is missing
-                if (assigneeAttribute == null || dateAssigned == null || dateAccepted == null)
-                    return null;
-
-                // Build the result item using the previously fetched pocos
-                return new ReportSLAAverageTimeItem()
-                {
-                    Id = issue.Id,
-                    AssigneePersons = (issue?.AttributeValues?.FirstOrDefault(x => x.AttributeDefinitionCode == "IssueAssigneePerson")?.PocosValues as List<Person>) ?? [],
-                    DateAssigned = dateAssigned.DateValue,
-                    DateAccepted = dateAccepted.DateValue
-                };
-            }).OfType<ReportSLAAverageTimeItem>().ToList(); // Filter out nulls
-
-            return result;
-        }
-
-        [Obsolete("This report type is hidden")]
-
-        public async Task<DataAccessResult<IssueWorkTimeDataDto>> GetReportWorkTime(DataQuery dataQuery, int aggregate, EReportUnitType unitType, Guid? userId = null, bool myIssues = false)
-        {
-            // Use EF Core's ToListAsync for efficient async data retrieval
-            var issues = await Context.IssuesEF.Where(x => !x.IsTemplate && x.StatusId != Guid.Empty &&
-            (!myIssues || (myIssues && x.AssignedIssues.Any(item => (item.DomainUserId == userId))))).Select(x => new
-            {
-                x.Id,
-                x.AttributeValues.FirstOrDefault(x => x.AttributeDefinition.SystemCode == SystemAttributeCode.IssueWorkTime).WorkTimes
-            })
-            .ToListAsync();
-
-            // Only issues that have at least one OneWorkTime entry are kept. The date of the first
-            // such entry is the group key, but the durations of all entries are summed.
-            var dataWorkTime = issues.Where(d => d.WorkTimes != null && d.WorkTimes.Any(x => x.Type == EWorkTimeType.OneWorkTime)).Select(group => new
-            {
-                group.Id,
-                Key = group.WorkTimes.FirstOrDefault(x => x.Type == EWorkTimeType.OneWorkTime).Created,
-                WorkTimeInMinutes = Math.Round(group
-                                                    .WorkTimes.Sum(x => x.Duration) / 60.0, 2) // Sum of durations with precision
-            });
-
-            var workTimeResult = dataWorkTime.Select(wt => new IssueWorkTimeDataDto
-            {
-                Group = wt.Key.Value.ToString("yyyyMMdd"),
-                WorkTime = Math.Round(ConvertWorkTimeBasedOnUnitType(wt.WorkTimeInMinutes, unitType), 0),
-                DispatchedIssues = issues.Where(x => x.Id == wt.Id).Count()
-            });
-
-
-            var result = new DataAccessResult<IssueWorkTimeDataDto>(workTimeResult);
-            result.SetTotalCount(0);
-            return result;
-
-        }
-
         /// <summary>
         /// Takes minutes. For example, 90 minutes gives 5400 seconds, 1.5 hours or 0.0625 days. An
         /// unknown unit returns the minutes unchanged.
@@ -530,59 +92,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 case EReportUnitType.Days:
                     return workTimeMinutes / 60 / 24;
                 default: return workTimeMinutes;
-            }
-        }
-
-
-
-
-        // Report SLA
-        public async Task<List<GetSLAAverageTimeItem>?> GetSLAAverageTime(DataQuery dataQuery, Guid? userId = null, bool myIssues = false)
-        {
-            QueryChanges queryChanges = new QueryChanges();
-            // Step 1: Apply filters
-            var query = PerformQueryChanges(queryChanges, dataQuery);  // Apply DataQueryToBeUsed filters
-
-            // Step 2: Apply access control and user-specific filtering
-            if (userId.HasValue && myIssues)
-            {
-                query = query.Where(x => x.Access.Any(a => a.DomainUserId == userId.Value));  // Filter issues by user
-            }
-
-            // Fetch Issues from the database using EF Core, including required navigation properties
-            List<Issue> items = await query.IncludeOptimized(dataQuery).ToListAsync();
-
-
-
-            pocoLookups lookups = new pocoLookups(Context, dataQuery.TenantId);
-            Dictionary<Guid, DictionaryDefinitionEF> usedDictionaries = new Dictionary<Guid, DictionaryDefinitionEF>();
-
-            if (items.Any())
-            {
-                var PriorityAttribute = Context.AttributeDefinitionsEF.FirstOrDefault(x => x.SystemCode == SystemAttributeCode.IssuePriority);
-                if (PriorityAttribute != null)
-                {
-                    // Only issues that have a priority value are visited. An issue with no
-                    // priority attribute at all makes FirstOrDefault return null, and the member
-                    // access then throws.
-                    foreach (Issue item in items.Where(x => x.AttributeValues.FirstOrDefault(d => d.AttributeId == PriorityAttribute.Id).DictionaryValueId != null))
-                    {
-                        DictionaryValueEF priorityAttribute = lookups.DictionaryValues.FirstOrDefault(x => x.Id == item.AttributeValues.FirstOrDefault(d => d.AttributeId == PriorityAttribute.Id).DictionaryValueId);
-                        // Collects each priority value's parent dictionary once, keyed by value
-                        // id. A value id missing from the lookups gives null and throws.
-                        usedDictionaries.TryAdd(priorityAttribute.Id, priorityAttribute.Parent);
-                    }
-                }
-
-                // The start and end dates are required for this report, and a missing one throws.
-                SLAPercentageCalculator sLACalc = new SLAPercentageCalculator(dataQuery.TenantId, Context, usedDictionaries, [.. items], dataQuery.StartDate!.Value, dataQuery.EndDate!.Value);
-                List<GetSLAAverageTimeItem> SLAdata = sLACalc.CalculateIssues();
-
-                return SLAdata;
-            }
-            else
-            {
-                return new List<GetSLAAverageTimeItem>();
             }
         }
 
@@ -710,50 +219,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         #endregion
 
-        #region Private methods
-
-        private double GetValueForAggregateFunction(IEnumerable<Issue> items, AggregateFunctionType aggFuntion, string metricItem)
-        {
-            double val = 0;
-
-            // Count needs no metric column. Every other function parses the column as a Guid, so a
-            // missing or non-Guid column throws here.
-            Guid id = aggFuntion == AggregateFunctionType.Count ? Guid.Empty : new Guid(metricItem);
-            switch (aggFuntion)
-            {
-                case AggregateFunctionType.Count:
-                    val = items.Count();
-
-                    break;
-                case AggregateFunctionType.Sum:
-
-                    val = items.Sum(a => GetAttributeIntValue(a, id) ?? 0);
-                    break;
-
-                case AggregateFunctionType.Avg:
-
-                    // Missing attribute values count as 0. They pull averages and minimums down
-                    // instead of being skipped. Average is only safe because every group produced
-                    // by GroupBy has at least one issue.
-                    val = items.Average(a => GetAttributeIntValue(a, id) ?? 0);
-                    break;
-
-                case AggregateFunctionType.Min:
-
-                    val = items.Min(a => GetAttributeIntValue(a, id) ?? 0);
-
-                    break;
-                case AggregateFunctionType.Max:
-
-                    val = items.Max(a => GetAttributeIntValue(a, id) ?? 0);
-                    break;
-            }
-
-            return val;
-        }
-
-        #endregion
-
         public async Task<DataAccessResult<Issue>?> GetByMailBoxConfiguration(Guid mailBoxConfigurationId, DataQuery dataQuery = null)
         {
             // Templates are excluded. If no query is given, a default DataQuery is used.
@@ -770,5 +235,178 @@ namespace Pelbefen.DataAccess.Core.Repositories
             IQueryable<IssueEF> query = GetEntityRepository().Where(x => x.IsTemplate);
             return await base.GetAllAsync(query, dataQuery);
         }
-    }
+            /// <summary>
+        /// The aggregate over the issues: their count, or the sum, average, minimum or maximum of
+        /// the numeric value of the attribute metricItem names (an issue without a number counts
+        /// as 0).
+        /// </summary>
+        private double GetValueForAggregateFunction(IEnumerable<Issue> items, AggregateFunctionType aggFuntion, string metricItem)
+        {
+            if (aggFuntion == AggregateFunctionType.Count || !Guid.TryParse(metricItem, out var id))
+            {
+                return items.Count();
+            }
+
+            var values = items.Select(issue =>
+            {
+                var value = issue.AttributeValues?.FirstOrDefault(v => v.AttributeId == id)?.GetValue();
+                return double.TryParse(value?.ToString(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var number) ? number : 0;
+            }).ToList();
+
+            if (values.Count == 0)
+            {
+                return 0;
+            }
+
+            return aggFuntion switch
+            {
+                AggregateFunctionType.Sum => values.Sum(),
+                AggregateFunctionType.Avg => values.Average(),
+                AggregateFunctionType.Min => values.Min(),
+                AggregateFunctionType.Max => values.Max(),
+                _ => values.Count
+            };
+        }
+
+        // The report rows: one flat row per issue the user may see, grouped by the report builders.
+        private async Task<List<ServiceDeskReportSLADataItem>> GetReportRows(DataQuery dataQuery, Guid? userId, bool myIssues, List<IssueDataAccessLevel>? accessLevels)
+        {
+            var query = await BasicIssueQuery(dataQuery, userId, myIssues, accessLevels);
+            var assigneeContextId = await GetIssueAssigneeRelationContextId();
+            var now = DateTime.Now;
+
+            return await query.Select(x => new ServiceDeskReportSLADataItem
+            {
+                IssueId = x.Id,
+                IssueTypeId = x.IssueTypeId,
+                IssueCategoryId = x.IssueCategoryId,
+                IssuePriorityId = x.IssuePriorityId,
+                IssueStatusId = x.IssueStatusId,
+                IssuePriorityWeight = x.IssuePriority != null ? x.IssuePriority.Weight : null,
+                IssueImpactId = x.IssueImpactId,
+                IssueImpactWeight = x.IssueImpact != null ? x.IssueImpact.Weight : null,
+                AssigneePersonIds = x.IssueRelationIssue.Where(r => r.IssueRelationContextId == assigneeContextId && r.PersonId != null).Select(r => r.PersonId!.Value).ToList(),
+                AssigneeGroupId = x.AssigneeGroupId,
+                ReporterCompany = x.ReporterCompany,
+                ReporterPersonId = x.ReporterId,
+                ReporterOrganizationId = x.ReporterOrganizationId,
+                CreatedDate = x.CreatedDate,
+                ClosedDate = x.ClosedDate,
+                WorkflowStageId = x.WorkflowStageId,
+                IsQuestionnaireFill = x.IsQuestionnaireFill,
+                ConfigurationItemIds = x.IssueRelationIssue.Where(r => r.ConfigurationItemId != null).Select(r => r.ConfigurationItemId!.Value).ToList(),
+                AssetIds = x.IssueRelationIssue.Where(r => r.AssetId != null).Select(r => r.AssetId!.Value).ToList(),
+                HasAnySla = x.IssueSLA.Any(),
+                HasSLAInResponse = x.IssueSLA.Any(s => s.SLADefinition.SLAAction == SLADefinitionAction.Response),
+                SLAExpiredInResponse = x.IssueSLA.Any(s => s.SLADefinition.SLAAction == SLADefinitionAction.Response && s.DueDate != null && (s.StopDate ?? now) > s.DueDate),
+                HasSLAInResolution = x.IssueSLA.Any(s => s.SLADefinition.SLAAction == SLADefinitionAction.Resolution),
+                SLAExpiredInResolution = x.IssueSLA.Any(s => s.SLADefinition.SLAAction == SLADefinitionAction.Resolution && s.DueDate != null && (s.StopDate ?? now) > s.DueDate),
+            }).ToListAsync();
+        }
+
+        public async Task<List<ServiceDeskReportDataItem>> GetReportData(DataQuery dataQuery, int group, int? subGroup, Guid? userId = null, bool avoidHandlerRestriction = false, List<IssueDataAccessLevel>? accessLevels = null)
+        {
+            return (await GetReportRows(dataQuery, userId, avoidHandlerRestriction, accessLevels)).Cast<ServiceDeskReportDataItem>().ToList();
+        }
+
+        public async Task<List<ServiceDeskReportSLADataItem>> GetReportSLAExpiredData(DataQuery dataQuery, int group, int? subGroup, Guid? userId = null, bool avoidHandlerRestriction = false, List<IssueDataAccessLevel>? accessLevels = null)
+        {
+            return (await GetReportRows(dataQuery, userId, avoidHandlerRestriction, accessLevels))
+                .Where(x => x.SLAExpiredInResponse || x.SLAExpiredInResolution)
+                .ToList();
+        }
+
+        public async Task<List<ServiceDeskReportSLADataItem>> GetReportSLAPercentageData(DataQuery dataQuery, int group, int? subGroup, Guid? userId = null, bool avoidHandlerRestriction = false, List<IssueDataAccessLevel>? accessLevels = null)
+        {
+            return await GetReportRows(dataQuery, userId, avoidHandlerRestriction, accessLevels);
+        }
+
+        public async Task<List<IssuesReportRenewalsDataItem>> GetReportRenevalsData(DataQuery dataQuery, int aggregate, int? subAggregate, Guid? userId = null, bool myIssues = false)
+        {
+            var query = await BasicIssueQuery(dataQuery, userId, myIssues, null);
+
+            return await query.Select(x => new IssuesReportRenewalsDataItem
+            {
+                Id = x.Id,
+                IssueId = x.Id,
+                CreatedDate = x.CreatedDate,
+                ClosedDate = x.ClosedDate,
+                History = x.IssueHistory
+                    .Where(h => h.AttributeDefinition.SystemAttributeCode == SystemAttributeCode.IssueAssigneePerson || h.AttributeDefinition.SystemAttributeCode == SystemAttributeCode.IssueClosedDate)
+                    .OrderBy(h => h.CreatedDate)
+                    .Select(h => new IssuesReportRenewalsDataItem.HistoryDataItem
+                    {
+                        NewValueId = h.NewValueId,
+                        NewValueText = h.NewValueText,
+                        OldValueText = h.OldValueText,
+                        AttributeDefinitionSystemCode = h.AttributeDefinition.SystemAttributeCode!.Value,
+                    })
+                    .ToList(),
+            }).ToListAsync();
+        }
+
+        public async Task<List<ReportSLAAverageTimeItem>> GetReportSLAAverageTimeData(DataQuery dataQuery, int aggregate, int? subAggregate, Guid? userId = null, bool myIssues = false)
+        {
+            var query = await BasicIssueQuery(dataQuery, userId, myIssues, null);
+            var assigneeContextId = await GetIssueAssigneeRelationContextId();
+
+            return await query.Select(x => new ReportSLAAverageTimeItem
+            {
+                IssueId = x.Id,
+                IssueTypeId = x.IssueTypeId,
+                IssueCategoryId = x.IssueCategoryId,
+                IssuePriorityId = x.IssuePriorityId,
+                IssueStatusId = x.IssueStatusId,
+                IssueImpactId = x.IssueImpactId,
+                AssigneePersonIds = x.IssueRelationIssue.Where(r => r.IssueRelationContextId == assigneeContextId && r.PersonId != null).Select(r => r.PersonId!.Value).ToList(),
+                AssigneeGroupId = x.AssigneeGroupId,
+                ReporterOrganizationId = x.ReporterOrganizationId,
+                CreatedDate = x.CreatedDate,
+                ClosedDate = x.ClosedDate,
+                SLAResponseTime = x.IssueSLA.Where(s => s.SLADefinition.SLAAction == SLADefinitionAction.Response).Select(s => (int?)s.ElapsedTimeInSeconds).FirstOrDefault(),
+                SLAResolutionTime = x.IssueSLA.Where(s => s.SLADefinition.SLAAction == SLADefinitionAction.Resolution).Select(s => (int?)s.ElapsedTimeInSeconds).FirstOrDefault(),
+            }).ToListAsync();
+        }
+
+        [Obsolete("This report type is hidden")]
+        public async Task<DataAccessResult<IssueWorkTimeDataDto>> GetReportWorkTime(DataQuery dataQuery, int aggregate, EReportUnitType unitType, Guid? userId = null, bool myIssues = false)
+        {
+            var query = await BasicIssueQuery(dataQuery, userId, myIssues, null);
+
+            // Work logs store seconds; the groups are the work days.
+            var workLogs = await query.SelectMany(x => x.WorkLog)
+                .Select(w => new { w.WorkDate, w.WorkTime, w.WorkTimeToBilling })
+                .ToListAsync();
+
+            var workTimeResult = workLogs
+                .GroupBy(w => w.WorkDate.Date)
+                .OrderBy(g => g.Key)
+                .Select(g => new IssueWorkTimeDataDto
+                {
+                    Group = g.Key.ToString("yyyyMMdd"),
+                    WorkTime = Math.Round(ConvertWorkTimeBasedOnUnitType(g.Sum(w => w.WorkTime) / 60.0, unitType), 2),
+                    WorkTimeToBilling = Math.Round(ConvertWorkTimeBasedOnUnitType(g.Sum(w => w.WorkTimeToBilling) / 60.0, unitType), 2),
+                })
+                .ToList();
+
+            var result = new DataAccessResult<IssueWorkTimeDataDto>(workTimeResult);
+            result.SetTotalCount(workTimeResult.Count);
+            return result;
+        }
+
+        public async Task<List<GetSLAAverageTimeItem>?> GetSLAAverageTime(DataQuery dataQuery, Guid? userId = null, bool myIssues = false)
+        {
+            var query = await BasicIssueQuery(dataQuery, userId, myIssues, null);
+            var assigneeContextId = await GetIssueAssigneeRelationContextId();
+
+            return await query.Select(x => new GetSLAAverageTimeItem
+            {
+                SLAResponseTime = x.IssueSLA.Where(s => s.SLADefinition.SLAAction == SLADefinitionAction.Response).Select(s => (int?)s.ElapsedTimeInSeconds).FirstOrDefault(),
+                SLAResolutionTime = x.IssueSLA.Where(s => s.SLADefinition.SLAAction == SLADefinitionAction.Resolution).Select(s => (int?)s.ElapsedTimeInSeconds).FirstOrDefault(),
+                IssuePriorityWeight = x.IssuePriority != null ? x.IssuePriority.Weight : null,
+                IssueImpactWeight = x.IssueImpact != null ? x.IssueImpact.Weight : null,
+                AssigneePersonId = x.IssueRelationIssue.Where(r => r.IssueRelationContextId == assigneeContextId && r.PersonId != null).Select(r => r.PersonId!.Value).ToList(),
+            }).ToListAsync();
+        }
+}
 }

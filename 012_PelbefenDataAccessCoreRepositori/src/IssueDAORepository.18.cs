@@ -116,341 +116,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return attributeValues;
         }
 
-        public async Task<DataAccessResult<IssueWidgetPersonBlockDto>> GetIssuePersonsWidget(GetIssuePersonsWidgetQuery dataQuery)
-        {
-            Guid issueId = dataQuery.IssueId;
-            bool isAgent = dataQuery.IsAgent;
-
-            var issue = await _context.Issue.AsNoTracking().FirstOrDefaultAsync(p => p.Id == issueId);
-
-            IQueryable<IssueWidgetPersonDto> query = TranslateToQuery(new IssueWidgetPersonListQuery { IssueId = issueId, IsAgent = isAgent });
-
-            IEnumerable<IssueWidgetPersonDto> persons = null;
-
-            var result = new IssueWidgetPersonBlockDto();
-
-            if (query != null)
-            {
-                var items = await query.ToListAsync();
-
-                if (items.Count > 0)
-                {
-                    foreach (var item in items)
-                    {
-                        item.DefaultAttributes = await GetIssuePersonListWidgetData(new IssueWidgetPersonDataQuery(item.PersonId));
-                    }
-                    persons = items.Where(x => x.Visible).ToList();
-                    result.GroupTitle = mapper.Map<IssueWidgetPersonBlockDto>(items.FirstOrDefault()).GroupTitle;
-                }
-            }
-
-            return new DataAccessResult<IssueWidgetPersonBlockDto>()
-            {
-                Data = result,
-                SuccessMessage = "Operation GetIssuePersonsWidget completed successfully."
-            };
-        }
-
-        public async Task<IssueWidgetBlockDto> GetIssueBlockWidget(GetIssueBlockWidgetQuery dataQuery)
-        {
-            Guid issueId = dataQuery.IssueId;
-            bool isAgent = dataQuery.IsAgent;
-
-            var issue = await _context.Issue.AsNoTracking().FirstOrDefaultAsync(p => p.Id == issueId);
-
-            IQueryable<IssueWidgetBlockDto> query = TranslateToQuery(new IssueWidgetBlockListQuery { IssueId = issueId, IsAgent = isAgent });
-
-            IssueWidgetBlockDto blocks = null;
-
-            if (query != null)
-            {
-                var items = await query.ToListAsync();
-
-                if (items.Count > 0)
-                {
-                    blocks = items.FirstOrDefault(x => x.Visible);
-
-                    switch (blocks.BlockTypeCode)
-                    {
-                        case BlockTypeCode.Field:
-                            break;
-                        case BlockTypeCode.RawHtml:
-                            blocks.HtmlContent = await GetHtmlContent(blocks.Id);
-                            break;
-                        case BlockTypeCode.Form:
-                            break;
-                        case BlockTypeCode.File:
-
-                            break;
-                        case BlockTypeCode.Password:
-                            blocks.IssuePassword = await GetIssuePassword(issueId);
-                            break;
-                        default:
-                            // Handle unknown BlockTypeCode
-                            break;
-                    }
-                }
-            }
-
-            return blocks;
-        }
-
-        public async Task<IssueStatusStatisticViewWidgetDto> GetIssueStatusStatisticViewWidgetData(GetIssueStatusStatisticViewWidgetDataQuery dataQuery)
-        {
-            Guid statisticViewId = dataQuery.StatisticViewId;
-
-            var query = _context.IssueSearch.AsNoTracking().Where(x => x.StatisticViewId == statisticViewId).AsQueryable();
-
-            if (!dataQuery.IncludeConfidentialData)
-            {
-                query = query.Where(x => x.IssueType.IsConfidential != true);
-            }
-
-            var issueStatusStatistics = await query.GroupBy(x => x.IssueStatus)
-                .Select(x => new IssueStatusStatistic()
-                {
-                    Color = string.IsNullOrEmpty(x.Key.Color) ? "#e9eef8" : x.Key.Color,
-                    Number = x.Count(),
-                    Name = x.Key.Name,
-                }).ToListAsync();
-
-
-            IssueStatusStatisticChart chart = null;
-            if (issueStatusStatistics.Count != 0)
-            {
-                List<string> labels = [];
-                List<IssueStatusStatisticSeries> series = [];
-                List<string> colors = [];
-
-                foreach (var issueStatusStat in issueStatusStatistics)
-                {
-                    labels.Add(issueStatusStat.Name);
-                    series.Add(new IssueStatusStatisticSeries { Name = issueStatusStat.Name, Data = [issueStatusStat.Number] });
-                    colors.Add(issueStatusStat.Color);
-                }
-
-                chart = new IssueStatusStatisticChart()
-                {
-                    Title = new IssueStatusStatisticChartTitle() { Align = "center", Text = "Issue status statistics" },
-                    Chart = new IssueStatusStatisticChartOptions() { BorderColor = "#000000", Type = "pie" },
-                    Labels = labels,
-                    Series = series,
-                    Colors = colors,
-                    Grid = null,
-                    PlotOptions = null,
-                };
-            }
-
-            var result = new IssueStatusStatisticViewWidgetDto
-            {
-                IssueStatusStatisticChart = chart
-            };
-
-            return result;
-        }
-
-        public async Task<DataAccessResult<IssueWidgetAttributeDto>> GetIssueAttributeWidget(Guid issueId, bool? isAgent)
-        {
-            // Create the result
-            var result = new IssueWidgetAttributeDto();
-
-            // Retrieve the issue type and order indexes for the issue
-            var formAttributeOrderIndexes = await GetIssueFormAttributesOrderAndUserConditions(issueId, isAgent.GetValueOrDefault());
-
-            // Create the result task list
-            List<Task<IssueWidgetAttributeValueDto>> singleResultTasks = [];
-
-            var issue = await GetEntityRepository().Where(x => x.Id == issueId).Select(x => new { x.Id, x.IssueType.IsConfidential, x.IssuePerson.User }).FirstOrDefaultAsync();
-
-            var users = new List<UserEF>();
-            if (issue.User != null)
-            {
-                users.Add(issue.User);
-            }
-
-            if (isAgent.GetValueOrDefault() || issue.IsConfidential)
-            {
-                // Dispatch and gather the results for the retrievl tasks responsible for dictionary form field objects
-                var singleResultTask1 = GetIssueReservationAttributes(issueId);
-                var singleResultTask2 = GetRelatedKnowledgeBasePostAttribute(issueId, formAttributeOrderIndexes);
-                var singleResultTask3 = GetExternalKeyAttrubute(issueId);
-
-                var reservationAttributes = await singleResultTask1;
-
-                result.SingleResultAttributes = [.. reservationAttributes.Select(x => new IssueWidgetAttributeValueDto
-                {
-                    DefinitionId = x.DefinitionId.GetValueOrDefault(),
-                    AttributeName = x.AttributeName,
-                    Label = x.Label,
-                    Value = x.Value,
-                    ValueDisplayTemplate = x.ValueDisplayTemplate,
-                    OrderIndex = x.OrderIndex
-                }), .. await Task.WhenAll([singleResultTask2, singleResultTask3])];
-
-                // Remove the empty results
-                result.SingleResultAttributes = result.SingleResultAttributes.Where(x => x != null).ToList();
-
-                // Dispatch and gather the results for the retrievl tasks responsible for address structure objects
-                var defaultAttributeValues = new List<IssueWidgetDefaultTypeAttributeValueDto>();
-                defaultAttributeValues = await GetDefaultAttributes(issueId, formAttributeOrderIndexes, users);
-                result.RelationAttributes = defaultAttributeValues;
-            }
-            else
-            { 
-
-                var optimizedQuery = TranslateToQuery(new IssueWidgetAttributeValueWithConditionDataListQuery { IssueId = issueId });
-
-                var concreteOptimizedQuery = await optimizedQuery.ToListAsync();
-
-                if (concreteOptimizedQuery?.Count > 0)
-                {
-                    var attributeIEnumerable = concreteOptimizedQuery.Where(x => x.AppearanceType != AppearanceType.Default);
-
-                    foreach (var o in concreteOptimizedQuery)
-                    {
-                        if (users.Count > 0)
-                        {
-                            if (o.LeftOperandValue == "LoggedUser.Roles.Any.Id")
-                            {
-                                var rightOperandValueUser = new List<Guid> { Guid.Parse(o.RightOperandValue) };
-                                var leftOperandValueUser = users.Select(x => x.UserRole.Select(x => x.RoleId)).FirstOrDefault().ToList();
-
-                                if (o.Operator == Shared.ConditionOperator.Any)
-                                {
-                                    var commonItemsExists = rightOperandValueUser.Intersect(leftOperandValueUser).Any();
-
-                                    if (!commonItemsExists)
-                                    {
-                                        attributeIEnumerable = attributeIEnumerable.Where(x => x.Id != o.Id).ToList();
-                                    }
-                                }
-                                else if (o.Operator == Shared.ConditionOperator.NotAny)
-                                {
-                                    var commonItemsExists = rightOperandValueUser.Intersect(leftOperandValueUser).Any();
-
-                                    if (commonItemsExists)
-                                    {
-                                        attributeIEnumerable = attributeIEnumerable.Where(x => x.Id != o.Id).ToList();
-                                    }
-                                }
-                            }
-                        }
-                    }
-
-                    var attributesOptimizedIds = attributeIEnumerable.Select(x => x.Id);
-                    var relationOptimizedIds = attributeIEnumerable.Where(x => x.AppearanceType != AppearanceType.SingleResult).Select(x => x.Id);
-
-                    concreteOptimizedQuery = concreteOptimizedQuery.Where(x => relationOptimizedIds.Contains(x.Id)).ToList();
-
-                    // Create a list of tasks for asynchronous operations
-                    var issueOrgaStructureLocationTask = GetIssueOrganizationalStructureLocationWidget(concreteOptimizedQuery);
-                    var issueAssetTask = GetIssueAssetWidget(issueId);
-                    var issueAssetLocationTask = GetIssueAssetLocationWidget(concreteOptimizedQuery);
-                    var issuePersonTask = GetIssuePersonWidget(concreteOptimizedQuery, users);
-                    var issueReadWriteAccessTask = GetIssueReadWriteAccessWidget(users.FirstOrDefault());
-                    var issueValueTask = GetIssueValueObtainedFromFormAttributeListWithConditionsWidget(concreteOptimizedQuery.Where(x => x.AppearanceType == AppearanceType.SingleResult).ToList());
-                    var issueRelationAttributeTask = GetOtherAttributeRelation(concreteOptimizedQuery.Where(x => x.AppearanceType != AppearanceType.SingleResult).ToList());
-
-                    // Dispatch the relation tasks and gather their results
-                    var relationResults = await Task.WhenAll([issueOrgaStructureLocationTask, issueAssetTask, issueAssetLocationTask, issuePersonTask, issueReadWriteAccessTask, issueRelationAttributeTask]);
-
-                    // Filter out any null results
-                    relationResults = relationResults.Where(x => x != null).ToArray();
-                    result.RelationAttributes.AddRange(relationResults);
-
-                    // Gather the single result attributes
-                    result.SingleResultAttributes = await GetIssueSingleResultWidget(concreteOptimizedQuery.Where(x => x.AppearanceType == AppearanceType.SingleResult).ToList());
-
-                    var nonAttributes = new List<Guid> { DefaultFormLayoutAttributeId.CurrentSla, DefaultFormLayoutAttributeId.FirstResponseSla, DefaultFormLayoutAttributeId.ImpactLevel,
-                        DefaultFormLayoutAttributeId.IssuePrioritytInRow, DefaultFormLayoutAttributeId.IssueCategoryLevel1, DefaultFormLayoutAttributeId.IssueCategoryLevel2,
-                        DefaultFormLayoutAttributeId.IssueType, DefaultFormLayoutAttributeId.NextUpdate, DefaultFormLayoutAttributeId.RequestorNotificationDate,
-                        DefaultFormLayoutAttributeId.SeverityLevel, DefaultFormLayoutAttributeId.UrgencyLevel, DefaultFormLayoutAttributeId.TicketId,
-                        DefaultFormLayoutAttributeId.RelatedKnowledege, DefaultFormLayoutAttributeId.ExternalKey}; 
-
-                    var noAttributes = attributesOptimizedIds.Where(x => !relationOptimizedIds.Contains(x)).Where(x => !nonAttributes.Contains(x)).ToList();
-
-                    if (singleResultTasks != null && noAttributes.Count > 0)
-                    {
-                        var noAttributesIssuesValues = concreteOptimizedQuery.Where(x => noAttributes.Contains(x.Id)).ToList();
-
-                        if (noAttributesIssuesValues.Count != 0)
-                        {
-                            var issueAttributesValueObtainedFromFormAttributeWidget = await GetIssueAttributesValueObtainedFromFormAttributeWidget(noAttributesIssuesValues, issue.Id, issue.IsConfidential);
-
-                            var convertedIssueAttributesValueObtainedFromFormAttributeWidget = issueAttributesValueObtainedFromFormAttributeWidget.GroupBy(x => x.Id)
-                            .Select(group => new IssueWidgetAttributeValueDto
-                            {
-                                DefinitionId = group.Key,
-                                AttributeName = group.Select(x => x.AttributeName).FirstOrDefault(),
-                                Label = group.Select(x => x.Label).FirstOrDefault(),
-                                ValueDisplayTemplate = group.Select(x => x.ValueDisplayTemplate).FirstOrDefault(),
-                                OrderIndex = group.Select(x => x.OrderIndex).FirstOrDefault(),
-                                Values = group.Select(v => v.Value).ToList()
-                            }).ToList();
-
-                            if (convertedIssueAttributesValueObtainedFromFormAttributeWidget.Any())
-                            {
-                                var singleResultTask = Task.FromResult(await convertedIssueAttributesValueObtainedFromFormAttributeWidget.TransformIssueAttributesValueToIssueWidgetAttributeValueDto());
-                                result.SingleResultAttributes.AddRange(singleResultTask != null ? new[] { singleResultTask.Result } : Array.Empty<IssueWidgetAttributeValueDto>());
-                            }
-                        }
-                    }
-
-                    if (issueValueTask.Result != null)
-                    {
-                        result.SingleResultAttributes.AddRange(issueValueTask != null ? new[] { issueValueTask.Result } : Array.Empty<IssueWidgetAttributeValueDto>());
-                    }
-                }
-            }
-
-            // Return the result
-            return new DataAccessResult<IssueWidgetAttributeDto>(result);
-
-        }
-
-        private async Task<List<FormAttributeOrderIndex>> GetIssueFormAttributesOrderAndUserConditions(Guid issueId, bool isAgent)
-        {
-            // Retrieve the issue type associated with the issue ID
-            var issueTypeId = await GetIssueTypeId(issueId);
-            var issueCategoryId = await GetIssueCategoryId(issueId);
-
-            var result = await new FormDefinitionDAORepository(_context, mapper).GetAllIssueFormDefinition(new GetIssueFormDefinitionListQuery { IssueCategoryId = issueCategoryId, IssueTypeId = issueTypeId.GetValueOrDefault(), IsAgent = isAgent });
-
-            var forms = result.Data;
-
-            if (!forms.Any())
-            {
-                result = await new FormDefinitionDAORepository(_context, mapper).GetAllIssueFormDefinition(new GetIssueFormDefinitionListQuery { IssueTypeId = issueTypeId.GetValueOrDefault(), IsAgent = isAgent });
-
-                forms = result.Data;
-            }
-
-
-            // Retrieve the form ID associated with the issue type
-            var formId = forms.FirstOrDefault()?.Id;
-
-            // Retrieve the attribute form and order index for the form ID
-            var result_ = await _context.FormAttribute.Where(x => x.FormId == formId).Select(x => new FormAttributeOrderIndex
-            {
-                AttributeId = x.AttributeId,
-                TabIndex = x.FormAttributeTabId.HasValue ? x.FormAttributeTab.OrderIndex : 0,
-                LayoutSectionNumber = x.LayoutSectionNumber,
-                LayoutOrderIndex = x.LayoutOrderIndex,
-                Conditions = x.FormAttributeCondition.Where(c => c.ConditionType == ConditionType.AttributeCondition || c.LeftOperandValue.Contains("LoggedUser.Roles.Any.Id") || c.ConditionType == ConditionType.IsVisible).Select(c => new Domain.Entities.Forms.FormAttributeCondition
-                {
-                    Id = c.Id,
-                    ConditionType = c.ConditionType,
-                    Operator = c.Operator,
-                    LeftOperandValue = c.LeftOperandValue,
-                    LeftOperandAttributeId = c.LeftOperandAttributeId,
-                    RightOperandValue = c.RightOperandValue,
-                    FormAttributeId = c.FormAttributeId
-                }).ToList(),
-            }).ToListAsync();
-
-            return result_;
-        }
-
         private async Task<IssueWidgetAttributeValueDto> GetExternalKeyAttrubute(Guid issueId)
         {
             IssueWidgetAttributeValueDto result = null;
@@ -475,458 +140,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return result;
         }
 
-        private async Task<IssueWidgetAttributeValueDto> GetRelatedKnowledgeBasePostAttribute(Guid issueId, List<FormAttributeOrderIndex> formAttributeOrderIndexes)
-        {
-            // Attempt to find the info of the first KBP connected with the issue
-            // Retrieve issue customAttribute relation definitions
-            var customObj = TranslateToQuery(new IssueCustomAttribudeRelationDefinitionListQuery() { IssueId = issueId });
-
-            // Enrich the issues with associated knowledge base posts defined by the custom attributes
-            List<IssueWidgetAttributeValueDto> issueKbpRelationAttributes = await customObj
-                .Select(x => new IssueWidgetAttributeValueDto()
-                {
-                    DefinitionId = x.Id,
-                    AttributeName = x.Name,
-                    Label = x.Label,
-                    Values = x.Relations.Select(r => r.Description).ToList(),
-                    OrderIndex = formAttributeOrderIndexes.Any(f => f.AttributeId == x.Id) ? (formAttributeOrderIndexes.FirstOrDefault(f => f.AttributeId == x.Id)).LayoutOrderIndex: 0,
-                    ValueDisplayTemplate = x.ValueDisplayTemplate
-                }).ToListAsync();
-
-            IssueWidgetAttributeValueDto issueKbpRelationAttribute = issueKbpRelationAttributes.FirstOrDefault();
-
-            if (issueKbpRelationAttribute != null)
-            {
-                return issueKbpRelationAttribute;
-            }
-            else
-            {
-                // If the issue has no KBP, then find the related KBPs by some subset of the issue's data, namely,
-                // category name, type name, subject, and description.
-                var issueKbps = TranslateToQuery(new IssuePublicPortalKnowledgeBasePostListQuery() { IssueID = issueId, IssueSubject = string.Empty, IssueDescription = string.Empty });
-
-                var relatedKnowledgeLabel = _context.UserLanguage switch
-                {
-                    LanguageCode.EN_US => DefaultLables.RelatedKnowledege.English,
-                    LanguageCode.PL_PL => DefaultLables.RelatedKnowledege.Polish,
-                    LanguageCode.DE_DE => DefaultLables.RelatedKnowledege.German,
-                    _ => DefaultLables.RelatedKnowledege.English,
-                };
-
-                // Enrich the issues with associated knowledge base posts defined by the pubal control
-                List<IssueWidgetAttributeValueDto> issuerelatedkbps = await issueKbps
-                    .Select(x => new IssueWidgetAttributeValueDto()
-                    {
-                        DefinitionId = DefaultFormLayoutAttributeId.RelatedKnowledege,
-                        AttributeName = x.Topic,
-                        Label = relatedKnowledgeLabel,
-                        ClassType = "Link",
-                        Values = new List<string> { string.Format("/KBP/Post/Details/{0}", x.Id.ToString()) },
-                        OrderIndex = formAttributeOrderIndexes.Any(f => f.AttributeId == DefaultFormLayoutAttributeId.RelatedKnowledege) ? (formAttributeOrderIndexes.FirstOrDefault(f => f.AttributeId == DefaultFormLayoutAttributeId.RelatedKnowledege)).LayoutOrderIndex : 0
-                    }).ToListAsync();
-
-                IssueWidgetAttributeValueDto response = null;
-
-                switch (issuerelatedkbps.Count)
-                {
-                    case 1:
-                        IssueWidgetAttributeValueDto issueRelatedKbp = issuerelatedkbps.FirstOrDefault();
-                        if (issueRelatedKbp != null)
-                        {
-                            response = issueRelatedKbp;
-                        }
-                        break;
-                    case > 1:
-                        IssueWidgetAttributeValueDto issueRelatedKbps = issuerelatedkbps.FirstOrDefault();
-                        if (issueRelatedKbps != null)
-                        {
-                            response = issueRelatedKbps;
-                        }
-                        break;
-                    default:
-                        IssueWidgetAttributeValueDto noKnowledgBasePost = new IssueWidgetAttributeValueDto()
-                        {
-                            DefinitionId = DefaultFormLayoutAttributeId.RelatedKnowledege,
-                            AttributeName = _context.UserLanguage switch
-                            {
-                                LanguageCode.EN_US => DefaultLables.NoRelatedKnowledege.English,
-                                LanguageCode.PL_PL => DefaultLables.NoRelatedKnowledege.Polish,
-                                LanguageCode.DE_DE => DefaultLables.NoRelatedKnowledege.German,
-                                _ => DefaultLables.NoRelatedKnowledege.English,
-                            },
-                            Label = _context.UserLanguage switch
-                            {
-                                LanguageCode.EN_US => DefaultLables.RelatedKnowledege.English,
-                                LanguageCode.PL_PL => DefaultLables.RelatedKnowledege.Polish,
-                                LanguageCode.DE_DE => DefaultLables.RelatedKnowledege.German,
-                                _ => DefaultLables.RelatedKnowledege.English,
-                            },
-                            ClassType = "Text",
-                            Values = null,
-                            OrderIndex = formAttributeOrderIndexes.Any(f => f.AttributeId == DefaultFormLayoutAttributeId.RelatedKnowledege) ? (formAttributeOrderIndexes.FirstOrDefault(f => f.AttributeId == DefaultFormLayoutAttributeId.RelatedKnowledege)).LayoutOrderIndex : 0
-                        };
-                        response = noKnowledgBasePost;
-                        break;
-                }
-                return response;
-            }
-        }
-
-        private async Task<List<IssueWidgetAttributeValueDto>> GetRelatedOrganizationalStructureAttribute(Guid issueId, List<FormAttributeOrderIndex> formAttributeOrderIndexes)
-        {
-            // Dispatch and gather the results for the retrievl tasks responsible for organization structure objects
-            var issueOrganizationalStructureAttributeWidget = TranslateToQuery(new OrganizationalStructureIssueTypeAttributeDefinitionListQuery { IssueId = issueId });
-
-            List<IssueWidgetAttributeValueDto> issueOrganizationalStructureAttribute = null;
-            if (issueOrganizationalStructureAttributeWidget != null)
-            {
-                var OrganizationalStructureIssueTypeAttributeDefinitionList = await issueOrganizationalStructureAttributeWidget
-                    .Select(x => new IssueWidgetAttributeValueDto()
-                    {
-                        DefinitionId = x.Id,
-                        AttributeName = x.Name,
-                        Label = x.Label,
-                        OrderIndex = formAttributeOrderIndexes.Any(f => f.AttributeId == x.Id) ? (formAttributeOrderIndexes.FirstOrDefault(f => f.AttributeId == x.Id)).LayoutOrderIndex : 0,
-                        ValueDisplayTemplate = x.ValueDisplayTemplate
-                    }).ToListAsync();
-
-                issueOrganizationalStructureAttribute = OrganizationalStructureIssueTypeAttributeDefinitionList.MapIEnumerableOrganizationalStructureItemToIssueWidgetAttributeValueDto();
-            }
-
-            // Dispatch and gather the results for the retrievl tasks responsible for organization structure objects
-            return issueOrganizationalStructureAttribute;
-        }
-
-        private async Task<List<IssueWidgetAttributeValueDto>> GetRelatedLocationStructureAttribute(Guid issueId, List<FormAttributeOrderIndex> formAttributeOrderIndexes)
-        {
-            // Dispatch and gather the results for the retrievl tasks responsible for location structure objects
-            var issueLocationStructureAttributeWidget = TranslateToQuery(new LocationStructureIssueTypeAttributeDefinitionListQuery { IssueId = issueId });
-
-            List<IssueWidgetAttributeValueDto> issueLocationStructureAttribute = null;
-            if (issueLocationStructureAttributeWidget != null)
-            {
-                var LocationStructureIssueTypeAttributeDefinitionList = await issueLocationStructureAttributeWidget
-                    .Select(x => new IssueWidgetAttributeValueDto()
-                    {
-                        DefinitionId = x.Id,
-                        AttributeName = x.Name,
-                        Label = x.Label,
-                        OrderIndex = formAttributeOrderIndexes.Any(f => f.AttributeId == x.Id) ? (formAttributeOrderIndexes.FirstOrDefault(f => f.AttributeId == x.Id)).LayoutOrderIndex : 0,
-                        ValueDisplayTemplate = x.ValueDisplayTemplate
-                    }).ToListAsync();
-
-                issueLocationStructureAttribute = LocationStructureIssueTypeAttributeDefinitionList.MapIEnumerableLocationStructureItemToIssueWidgetAttributeValueDto();
-            }
-
-            // Dispatch and gather the results for the retrievl tasks responsible for organization structure objects
-            return issueLocationStructureAttribute;
-        }
-
-
-        private async Task<List<IssueWidgetAttributeValueDto>> GetRelatedPersonAttribute(Guid issueId, List<FormAttributeOrderIndex> formAttributeOrderIndexes)
-        {
-            // Dispatch and gather the results for the retrievl tasks responsible for person objects
-            var issuePersonAttribute = TranslateToQuery(new PersonIssueTypeAttributeDefinitionListQuery { IssueId = issueId });
-
-            List<IssueWidgetAttributeValueDto> issuePersonAttributes = null;
-            if (issuePersonAttribute != null)
-            {
-                var PersonIssueTypeAttributeDefinitionList = await issuePersonAttribute
-                    .Select(x => new IssueWidgetAttributeValueDto()
-                    {
-                        DefinitionId = x.Id,
-                        AttributeName = x.Name,
-                        Label = x.Label,
-                        OrderIndex = formAttributeOrderIndexes.Any(f => f.AttributeId == x.Id) ? (formAttributeOrderIndexes.FirstOrDefault(f => f.AttributeId == x.Id)).LayoutOrderIndex : 0,
-                        ValueDisplayTemplate = x.ValueDisplayTemplate,
-                        ClassType = AttributeDataType.Person
-
-                    }).ToListAsync();
-
-                issuePersonAttributes = PersonIssueTypeAttributeDefinitionList.MapIEnumerablePersonItemToIssueWidgetAttributeValueDto();
-            }
-
-            // Dispatch and gather the results for the retrievl tasks responsible for organization structure objects
-            return issuePersonAttributes;
-        }
-
-        public async Task<IssueAccessPermisssionListWidgetDataDto> GetIssueAccessPermisssionListWidgetData(Guid issueId, bool withIssueCustomAttributes)
-        {
-            IssueAccessPermisssionListWidgetDataDto data = new IssueAccessPermisssionListWidgetDataDto
-            {
-                UserAccessItems = await GetIssueUserAccess(issueId),
-                RoleAccessItems = await GetIssueRoleAccess(issueId),
-                IsCurrentLoggedUserHasReadWriteAccess = false
-            };
-
-            return data;
-        }
-
-        public async Task<AccessPermissionCompareDto> Compare(Guid issueId)
-        {
-            var result = new AccessPermissionCompareDto();
-            var user = UserHelper.GetUserFromJWT(_context.UserClaims);
-
-            var isAgent = UserHelper.IsAgent(_context.UserClaims, AppSettings.CustomerPortalId);
-
-            var formAttributeOrderIndexes = await GetIssueFormAttributesOrderAndUserConditions(issueId, isAgent);
-
-            var issueTypeId = await GetIssueTypeId(issueId);
-
-            var issueCategoryId = await GetIssueCategoryId(issueId);
-
-            var queryBd = TranslateToQuery(new PersonQuery { UserId = user.Id, CompanyId = user.CompanyId, OrganizationId = user.OrganizationId, IsAgent = isAgent });
-
-            var result_ = await queryBd.FirstOrDefaultAsync();
-
-            if (result_ == null)
-            {
-                result.IsUserReadWrite = new IssueUserRelation
-                {
-                    AccessLevel = null,
-                    HasRelation = false,
-                    IsAgent = isAgent,
-                    Authorized = false,
-                    UserId = user?.Id
-                };
-            }
-            else
-            {
-                result.IsUserReadWrite = new IssueUserRelation
-                {
-                    AccessLevel = result_.AccessLevel,
-                    HasRelation = true,
-                    IsAgent = isAgent,
-                    Authorized = false,
-                    UserId = user?.Id
-                };
-            }
-
-            queryBd = TranslateToQuery(new IssueUserAccessQuery { IssueId = issueId, UserId = user.Id });
-
-            result_ = await queryBd.FirstOrDefaultAsync();
-
-            if (result_ == null)
-            {
-                result.IsUserHasReadWriteRelation = new IssueUserRelation
-                {
-                    AccessLevel = null,
-                    HasRelation = false,
-                    IsAgent = isAgent,
-                    Authorized = false,
-                    UserId = user?.Id
-                };
-            }
-            else
-            {
-                result.IsUserHasReadWriteRelation = new IssueUserRelation
-                {
-                    AccessLevel = result_.AccessLevel,
-                    HasRelation = true,
-                    IsAgent = isAgent,
-                    Authorized = false,
-                    UserId = user?.Id,
-                    UserText = result_.IssuePerson.User.Person.FullName
-                };
-            }
-
-            queryBd = TranslateToQuery(new IssueRoleAccessQuery { IssueId = issueId });
-
-            var result_1 = await queryBd.ToListAsync();
-
-            if (result_1.Count == 0)
-            {
-
-                var issuePersonRoleQuery = TranslateToQuery(new IssuePersonRoleAccessdQuery { IssueId = issueId });
-
-                var result_2 = await issuePersonRoleQuery.FirstOrDefaultAsync();
-
-                if (result_2 != null)
-                {
-                    result.IsRoleHasReadWriteRelation = new List<IssueRelation>
-                    {
-                        new IssueRelation
-                        {
-                            AccessLevel = result_2.AccessLevel,
-                            NotExistInDatabase = true,
-                            HasRelation = false,
-                            Name = result_2.Name
-                        }
-                    };
-                }
-                else
-                {
-                    result.IsRoleHasReadWriteRelation =
-                    [
-                        new IssueRelation
-                        {
-                            AccessLevel = null,
-                            HasRelation = false
-                        }
-                    ];
-                }
-            }
-            else
-            {
-                var relations = result_1.Select(x =>
-                {
-                    var text = "";
-
-                    if (x.Role != null)
-                    {
-                        text = x.Role.Name;
-                    }
-                    else if (x.Organization != null)
-                    {
-                        text = x.Organization.NameTranslate.Entries.FirstOrDefault(x => x.LanguageCode == this._context.UserLanguage)?.Text;
-                    }
-                    else if (x.Company != null)
-                    {
-                        text = x.Company.NameTranslate.Entries.FirstOrDefault(x => x.LanguageCode == this._context.UserLanguage)?.Text;
-                    }
-
-                    return new IssueRelation
-                    {
-                        AccessLevel = x.AccessLevel,
-                        HasRelation = true,
-                        Name = text
-                    };
-                });
-
-                result.IsRoleHasReadWriteRelation = relations.ToList();
-            }
-
-            var issueCustomAttribute = System.Text.Json.JsonSerializer.Deserialize<IssueCustomAttributeWidgetModel>(await _context.Issue.Where(x => x.Id == issueId).Select(x => x.RelatedObjects).FirstOrDefaultAsync());
-
-            queryBd = TranslateToQuery(new OrganizationalStructureCustomAttrbiuteQuery { OrgItemId = issueCustomAttribute.OrgItemIdSegment1 });
-
-            result_ = await queryBd.FirstOrDefaultAsync();
-
-            if (result_ == null)
-            {
-                result.OrganizationalStructureCustomAttributeSegments1List = new List<IssueRelation>();
-            }
-            else
-            {
-                var relations = result_.Select(x =>
-                {
-                    return new IssueRelation
-                    {
-                        Name = x.OrganizationalStructureDefinition.Name,
-                        Level = x.OrganizationalStructureDefinition.Level,
-                        Item = new IssueRelationItem()
-                        {
-                            Id = x.OrganizationalStructureDefinition.Item.Id,
-                            Code = x.OrganizationalStructureDefinition.Item.Code,
-                            LabelText = x.OrganizationalStructureDefinition.Item.Label.Entries.FirstOrDefault(x => x.LanguageCode == this._context.UserLanguage).Text
-                        },
-                        HasRelation = true,
-                    };
-                });
-
-                result.OrganizationalStructureCustomAttributeSegments1List = relations.OrderBy(x => x.Level).ToList();
-            }
-
-            queryBd = TranslateToQuery(new OrganizationalStructureCustomAttrbiuteQuery { OrgItemId = issueCustomAttribute.OrgItemIdSegment2 });
-
-            result_ = await queryBd.FirstOrDefaultAsync();
-
-            if (result_ == null)
-            {
-                result.OrganizationalStructureCustomAttributeSegments2List = new List<IssueRelation>();
-            }
-            else
-            {
-                var relations = result_.Select(x =>
-                {
-                    return new IssueRelation
-                    {
-                        Name = x.OrganizationalStructureDefinition.Name,
-                        Level = x.OrganizationalStructureDefinition.Level,
-                        Item = new IssueRelationItem()
-                        {
-                            Id = x.OrganizationalStructureDefinition.Item.Id,
-                            Code = x.OrganizationalStructureDefinition.Item.Code,
-                            LabelText = x.OrganizationalStructureDefinition.Item.Label.Entries.FirstOrDefault(x => x.LanguageCode == this._context.UserLanguage).Text
-                        },
-                        HasRelation = true
-                    };
-                });
-
-                result.OrganizationalStructureCustomAttributeSegments2List = relations.OrderBy(x => x.Level).ToList();
-            }
-
-
-            var issueGroupAssetCustomAttribute = System.Text.Json.JsonSerializer.Deserialize<IssueRelatedObjectsAttributeWidgetModel>(await _context.Issue.Where(x => x.Id == issueId).Select(x => x.RelatedObjects).FirstOrDefaultAsync());
-
-            queryBd = TranslateToQuery(new IssueAssetsListQuery { IssueId = issueId });
-
-            result_1 = await queryBd.ToListAsync();
-
-            var relatedObjects = new List<IssueRelation>();
-            if (result_1 != null)
-            {
-                foreach (IEnumerable<IssueRelation> item in result_1)
-                {
-                    relatedObjects.Add(item.FirstOrDefault());
-                }
-            }
-
-            return result;
-        }
-
-        public async Task<List<AttributeDisplayValueDto>> GetIssueAttributeDisplayValues(Guid issueId)
-        {
-            // Dispatch and gather the results for the retrievl tasks responsible for organization structure objects
-            var issueOrganizationalStructureAttributeWidget = TranslateToQuery(new IssueAttributeDisplayValuesListQuery { IssueId = issueId });
-
-            List<AttributeDisplayValueDto> attributeValues = null;
-
-            if (issueOrganizationalStructureAttributeWidget != null)
-            {
-                var IssueWidgetAttributeDefinitionList = await issueOrganizationalStructureAttributeWidget
-                    .Select(x => new AttributeDisplayValueDto()
-                    {
-                        AttributeName = x.Name,
-                        Label = x.Label,
-                        Value = x.Value,
-                        ValueDisplayTemplate = x.ValueDisplayTemplate,
-                        DataType = x.DataType
-                    }).ToListAsync();
-
-                attributeValues = IssueWidgetAttributeDefinitionList.MapIEnumerableOrganizationalStructureItemToIssueWidgetAttributeValueDto();
-            }
-
-            // Dispatch and gather the results for the retrievl tasks responsible for organization structure objects
-            return attributeValues;
-        }
-
-        public async Task<List<AttributeDisplayValueDto>> GetIssueRelationAttributeDisplayValues(Guid relationId)
-        {
-            // Dispatch and gather the results for the retrievl tasks responsible for organization structure objects
-            var issueOrganizationalStructureAttributeWidget = TranslateToQuery(new IssueRelationAttributeDisplayValuesListQuery { RelationId = relationId });
-
-            List<AttributeDisplayValueDto> attributeValues = null;
-
-            if (issueOrganizationalStructureAttributeWidget != null)
-            {
-                var IssueWidgetAttributeDefinitionList = await issueOrganizationalStructureAttributeWidget
-                    .Select(x => new AttributeDisplayValueDto()
-                    {
-                        AttributeName = x.Name,
-                        Label = x.Label,
-                        Value = x.Value,
-                        ValueDisplayTemplate = x.ValueDisplayTemplate,
-                        DataType = x.DataType
-                    }).ToListAsync();
-
-                attributeValues = IssueWidgetAttributeDefinitionList.MapIEnumerableOrganizationalStructureItemToIssueWidgetAttributeValueDto();
-            }
-
-            // Dispatch and gather the results for the retrievl tasks responsible for organization structure objects
-            return attributeValues;
-        }
-
         public async Task<DataAccessResult<Dictionary<string, object?>>> GetIssueSelectedProperties(Guid id, List<string> propertyName)
         {
             var destination = await _context.Issue.FirstOrDefaultAsync(x => x.Id == id);
@@ -941,12 +154,518 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return new DataAccessResult<Dictionary<string, object?>>(dictionary);
         }
 
+        /// <summary>
+        /// The people block of the issue details: reporter (with contacts, organizations and
+        /// structures), service recipient, author and author agent, related persons and groups.
+        /// </summary>
+        public async Task<DataAccessResult<IssueWidgetPersonBlockDto>> GetIssuePersonsWidget(GetIssuePersonsWidgetQuery dataQuery)
+        {
+            Guid issueId = dataQuery.IssueId;
+            var language = _context.UserLanguage;
+
+            var issue = await _context.Issue.AsNoTracking()
+                .Include(x => x.IssueType)
+                .Include(x => x.Reporter)
+                .Include(x => x.ReporterOrganization)
+                .Include(x => x.ReporterLocationStructure)
+                .Include(x => x.ReporterOrganizationalStructure)
+                .Include(x => x.ReporterUserGroup)
+                .Include(x => x.ServiceRecipient)
+                .Include(x => x.ServiceRecipientLocationStructure)
+                .Include(x => x.Author)
+                .Include(x => x.AuthorAgent)
+                .Include(x => x.JiraTransferredBy)
+                .Include(x => x.AssigneeGroup)
+                .Include(x => x.CommunicationChannel).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .FirstOrDefaultAsync(x => x.Id == issueId);
+
+            var result = new IssueWidgetPersonBlockDto();
+            if (issue == null)
+            {
+                return new DataAccessResult<IssueWidgetPersonBlockDto>(result);
+            }
+
+            var relations = await _context.IssueRelation.AsNoTracking()
+                .Where(x => x.IssueId == issueId && (x.PersonId != null || x.UserGroupId != null))
+                .Select(x => new
+                {
+                    x.PersonId,
+                    PersonFirstName = x.Person != null ? x.Person.FirstName : null,
+                    PersonLastName = x.Person != null ? x.Person.LastName : null,
+                    PersonDisplayName = x.Person != null ? x.Person.DisplayName : null,
+                    x.UserGroupId,
+                    UserGroupName = x.UserGroupId != null ? _context.UserGroup.Where(g => g.Id == x.UserGroupId).Select(g => g.Name).FirstOrDefault() : null,
+                    ContextCode = x.IssueRelationContext != null ? x.IssueRelationContext.SystemCode : null
+                })
+                .ToListAsync();
+
+            var reporterContacts = issue.ReporterId.HasValue
+                ? await _context.ContactRelation.AsNoTracking().Where(x => x.PersonId == issue.ReporterId).Select(x => x.Contact).ToListAsync()
+                : new List<ContactEF>();
+            var organizationContacts = issue.ReporterOrganizationId.HasValue
+                ? await _context.ContactRelation.AsNoTracking().Where(x => x.OrganizationId == issue.ReporterOrganizationId).Select(x => x.Contact).ToListAsync()
+                : new List<ContactEF>();
+            var reporterOrganizations = issue.ReporterId.HasValue
+                ? await _context.OrganizationPerson.AsNoTracking().Where(x => x.PersonId == issue.ReporterId)
+                    .Select(x => new OrganizationPersonIssueWidgetDto
+                    {
+                        OrganizationName = x.Organization != null ? x.Organization.Name : null,
+                        OrganizationalStructureName = x.OrganizationalStructure != null ? x.OrganizationalStructure.Name : null,
+                        JobTitle = x.JobTitle,
+                        Department = x.Department,
+                        Location = x.Location,
+                        Company = x.Company,
+                        CostCenter = x.CostCenter,
+                        ManagerId = x.ManagerId,
+                        ManagerFullName = x.Manager != null ? (x.Manager.DisplayName ?? x.Manager.FirstName + " " + x.Manager.LastName) : null
+                    }).ToListAsync()
+                : new List<OrganizationPersonIssueWidgetDto>();
+            var reporterLogin = issue.ReporterId.HasValue
+                ? await _context.UserIdentityLogin.AsNoTracking().Where(x => x.UserIdentity.PersonId == issue.ReporterId).Select(x => x.UserLogin.Username).FirstOrDefaultAsync()
+                : null;
+
+            static ContactIssueWidgetDto ToContact(ContactEF c) => new()
+            {
+                Id = c.Id,
+                Name = c.Name,
+                EmailAddress = c.EmailAddress,
+                MobilePhone = c.MobilePhone,
+                StationaryPhone = c.StationaryPhone
+            };
+
+            result.IssueId = issue.Id;
+            result.IssueTypeCode = issue.IssueType?.SystemTypeCode;
+            result.IssueIsActive = issue.ClosedDate == null && issue.CanceledDate == null && issue.RemovedDate == null;
+
+            result.ReporterId = issue.ReporterId;
+            result.ReporterFullName = issue.Reporter?.FullName;
+            result.ReporterEmail = issue.ReporterEmail;
+            result.ReporterUserLogin = reporterLogin;
+            result.ReporterEmailAddress = string.Join(", ", reporterContacts.Select(x => x.EmailAddress).Where(x => !string.IsNullOrWhiteSpace(x)).Distinct());
+            result.ReporterPhoneNumbers = string.Join(", ", new[] { issue.ReporterPhoneNumber }.Concat(reporterContacts.SelectMany(x => new[] { x.MobilePhone, x.StationaryPhone })).Where(x => !string.IsNullOrWhiteSpace(x)).Distinct());
+            result.ReporterAddress = string.Join(", ", reporterContacts.Select(x => string.Join(" ", new[] { x.AddressStreet, x.AddressZipCode, x.AddressCity }.Where(p => !string.IsNullOrWhiteSpace(p)))).Where(x => x.Length > 0).Distinct());
+            result.ReporterOrganizationPersons = reporterOrganizations;
+            result.ReporterLocationStructureName = issue.ReporterLocationStructure?.Name;
+            result.ReporterLocationStructureFullPathName = issue.ReporterLocationStructure?.FullPathName;
+            result.ReporterLocationStructureAddress = issue.ReporterLocationStructure == null ? null
+                : string.Join(" ", new[] { issue.ReporterLocationStructure.AddressStreet, issue.ReporterLocationStructure.AddressZipCode, issue.ReporterLocationStructure.AddressCity }.Where(p => !string.IsNullOrWhiteSpace(p)));
+            result.ReporterOrganizationalStructureName = issue.ReporterOrganizationalStructure?.Name;
+            result.ReporterOrganizationalStructureFullPathName = issue.ReporterOrganizationalStructure?.FullPathName;
+            result.ReporterOrganizationContacts = organizationContacts.Where(x => !x.Disabled).Select(ToContact).ToList();
+            result.ReporterOrganizationAllContacts = organizationContacts.Select(ToContact).ToList();
+            result.ReporterOrganizationId = issue.ReporterOrganizationId;
+            result.ReporterOrganizationName = issue.ReporterOrganization?.Name;
+            result.ReporterCompany = issue.ReporterCompany;
+
+            result.JiraTransferredById = issue.JiraTransferredById;
+            result.JiraTransferredByFullName = issue.JiraTransferredBy?.FullName;
+
+            result.ServiceRecipientId = issue.ServiceRecipientId;
+            result.ServiceRecipientFullName = issue.ServiceRecipient?.FullName;
+            result.ServiceRecipientLocationStructureFullPath = issue.ServiceRecipientLocationStructure?.FullPathName;
+            if (issue.ServiceRecipientId.HasValue)
+            {
+                var recipientContacts = await _context.ContactRelation.AsNoTracking().Where(x => x.PersonId == issue.ServiceRecipientId).Select(x => x.Contact).ToListAsync();
+                result.ServiceRecipientEmail = recipientContacts.Select(x => x.EmailAddress).FirstOrDefault(x => !string.IsNullOrWhiteSpace(x));
+                result.ServiceRecipientPhoneNumber = recipientContacts.SelectMany(x => new[] { x.MobilePhone, x.StationaryPhone }).FirstOrDefault(x => !string.IsNullOrWhiteSpace(x));
+            }
+
+            result.ReporterUserGroupId = issue.ReporterUserGroupId;
+            result.ReporterUserGroupName = issue.ReporterUserGroup?.Name;
+            result.CommunicationChannelName = issue.CommunicationChannel?.Name?.Entries?.FirstOrDefault(x => x.LanguageCode == language)?.Text
+                ?? issue.CommunicationChannel?.Name?.Entries?.FirstOrDefault()?.Text;
+
+            result.AuthorId = issue.AuthorId;
+            result.AuthorFullName = issue.Author?.FullName;
+            result.AuthorEmail = issue.AuthorEmail;
+            result.AuthorAgentId = issue.AuthorAgentId;
+            result.AuthorAgentName = issue.AuthorAgent?.Name;
+            result.AuthorAgentNetworkName = issue.AuthorAgent?.NetworkName;
+            result.AuthorAgentAssetId = issue.AuthorAgent?.AssetId;
+            result.AuthorIPAddress = issue.AuthorIPAddress;
+
+            var skippedPersonContexts = new[] { IssuePersonRelationContextCode.Assignee, IssuePersonRelationContextCode.Observer, IssuePersonRelationContextCode.JiraAssignee };
+            result.RelatedPersons = relations
+                .Where(x => x.PersonId.HasValue && !(x.ContextCode.HasValue && skippedPersonContexts.Contains(x.ContextCode.Value)))
+                .GroupBy(x => x.PersonId!.Value)
+                .Select(g => new PersonIssueWidgetDto
+                {
+                    Id = g.Key,
+                    FullName = g.First().PersonDisplayName ?? (g.First().PersonFirstName + " " + g.First().PersonLastName).Trim()
+                })
+                .ToList();
+
+            result.AssigneeGroupId = issue.AssigneeGroupId;
+            result.AssigneeGroupName = issue.AssigneeGroup?.Name;
+            result.ObserverGroups = relations
+                .Where(x => x.UserGroupId.HasValue && x.ContextCode == IssueUserGroupRelationContextCode.ObserverGroup)
+                .GroupBy(x => x.UserGroupId!.Value)
+                .Select(g => new UserGroupWidgetDto { Id = g.Key, Name = g.First().UserGroupName })
+                .ToList();
+
+            result.RecipientMails = issue.RecipientMails;
+            result.RecipientMailsBcc = issue.RecipientMailsBcc;
+            result.RecipientMailsCc = issue.RecipientMailsCc;
+
+            return new DataAccessResult<IssueWidgetPersonBlockDto>(result);
+        }
+
+        /// <summary>
+        /// The entry of the translation in the given language, else its first entry.
+        /// </summary>
+        private static string? TranslationText(Entities.Models.Translations.TranslationEF? translation, LanguageCode language)
+            => translation?.Entries?.FirstOrDefault(x => x.LanguageCode == language)?.Text ?? translation?.Entries?.FirstOrDefault()?.Text;
+
+        /// <summary>
+        /// The main block of the issue details: subject, category, status, priority, impact,
+        /// urgency, dates, tags and the Jira counterparts.
+        /// </summary>
+        public async Task<IssueWidgetBlockDto> GetIssueBlockWidget(GetIssueBlockWidgetQuery dataQuery)
+        {
+            Guid issueId = dataQuery.IssueId;
+            var language = _context.UserLanguage;
+
+            var issue = await _context.Issue.AsNoTracking()
+                .Include(x => x.IssueCategory).ThenInclude(x => x.FullPathName).ThenInclude(x => x.Entries)
+                .Include(x => x.IssueStatus).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .Include(x => x.IssuePriority).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .Include(x => x.IssueImpact).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .Include(x => x.IssueUrgency).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .Include(x => x.JiraIssueStatus).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .Include(x => x.JiraIssuePriority).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .Include(x => x.Tags).ThenInclude(x => x.Tag)
+                .FirstOrDefaultAsync(x => x.Id == issueId);
+
+            if (issue == null)
+            {
+                return null;
+            }
+
+            return new IssueWidgetBlockDto
+            {
+                IssueId = issue.Id,
+                IssueTypeId = issue.IssueTypeId,
+                Subject = issue.Subject,
+                IssueCategoryId = issue.IssueCategoryId,
+                IssueCategoryFullPathName = TranslationText(issue.IssueCategory?.FullPathName, language),
+                IssueStatusId = issue.IssueStatusId,
+                IssueStatusName = TranslationText(issue.IssueStatus?.Name, language),
+                JiraIssueStatusId = issue.JiraIssueStatusId,
+                JiraIssueStatusName = TranslationText(issue.JiraIssueStatus?.Name, language),
+                IssuePriorityId = issue.IssuePriorityId,
+                IssuePriorityName = TranslationText(issue.IssuePriority?.Name, language),
+                JiraIssuePriorityId = issue.JiraIssuePriorityId,
+                JiraIssuePriorityName = TranslationText(issue.JiraIssuePriority?.Name, language),
+                JiraIssueKey = issue.JiraIssueId,
+                IssueImpactId = issue.IssueImpactId,
+                IssueImpactName = TranslationText(issue.IssueImpact?.Name, language),
+                IssueUrgencyId = issue.IssueUrgencyId,
+                IssueUrgencyName = TranslationText(issue.IssueUrgency?.Name, language),
+                IssueCreatedDate = issue.CreatedDate,
+                IssueDueDate = issue.DueDate,
+                IssueDueDateSLA = issue.DueDateSLA,
+                IssueSuspendedToDate = issue.SuspendedToDate,
+                IssueClosedDate = issue.ClosedDate,
+                Tags = issue.Tags?.Where(x => x.Tag != null).Select(x => new Web.DTO.Core.Tags.TagDto { Id = x.Tag.Id, Title = x.Tag.Title, Color = x.Tag.Color }).ToList(),
+                IsActive = issue.ClosedDate == null && issue.CanceledDate == null && issue.RemovedDate == null,
+                IssueChangeNumber = issue.ChangeNumber
+            };
+        }
+
+        /// <summary>
+        /// Time spent in each status of the issue, with each status' share.
+        /// </summary>
+        public Task<IssueStatusStatisticViewWidgetDto> GetIssueStatusStatisticViewWidgetData(GetIssueStatusStatisticViewWidgetDataQuery dataQuery)
+            => GetIssueStatusStatisticViewWidgetDataAsync(dataQuery);
+
+        /// <summary>
+        /// Label and display text of each attribute value of the issue, in attribute order.
+        /// </summary>
+        public async Task<List<AttributeDisplayValueDto>> GetIssueAttributeDisplayValues(Guid issueId)
+        {
+            var values = await _context.IssueAttributeValue.AsNoTracking()
+                .Where(x => x.ParentId == issueId)
+                .Include(x => x.DictionaryValue)
+                .Include(x => x.Definition).ThenInclude(x => x.Label).ThenInclude(x => x.Entries)
+                .OrderBy(x => x.OrderIndex)
+                .ToListAsync();
+
+            return values.Select(x => ToAttributeDisplayValue(x.Definition, x.DataType, x.BitValue, x.DateTimeValue, x.NumericValue, x.DecimalValue, x.StringValue, x.DictionaryValue)).ToList();
+        }
+
+        /// <summary>
+        /// Label and display text of each attribute value of the issue relation, in attribute order.
+        /// </summary>
+        public async Task<List<AttributeDisplayValueDto>> GetIssueRelationAttributeDisplayValues(Guid relationId)
+        {
+            var values = await _context.IssueRelationAttributeValue.AsNoTracking()
+                .Where(x => x.ParentId == relationId)
+                .Include(x => x.DictionaryValue)
+                .Include(x => x.Definition).ThenInclude(x => x.Label).ThenInclude(x => x.Entries)
+                .OrderBy(x => x.OrderIndex)
+                .ToListAsync();
+
+            return values.Select(x => ToAttributeDisplayValue(x.Definition, x.DataType, x.BitValue, x.DateTimeValue, x.NumericValue, x.DecimalValue, x.StringValue, x.DictionaryValue)).ToList();
+        }
+
+        /// <summary>
+        /// Compares the access permissions the issue asks for with what the configuration items
+        /// hold now: each configuration item related to the issue (a new permission, or a change
+        /// of an existing one) with its requested relation attribute values beside the item's
+        /// current values of the same attributes.
+        /// </summary>
+        public async Task<AccessPermissionCompareDto> Compare(Guid issueId)
+        {
+            var relations = await _context.IssueRelation.AsNoTracking()
+                .Where(x => x.IssueId == issueId && x.ConfigurationItemId != null)
+                .Include(x => x.ConfigurationItem).ThenInclude(x => x.AttributeValues).ThenInclude(x => x.DictionaryValue)
+                .Include(x => x.AttributeValues).ThenInclude(x => x.DictionaryValue)
+                .Include(x => x.AttributeValues).ThenInclude(x => x.Definition).ThenInclude(x => x.Label).ThenInclude(x => x.Entries)
+                .AsSplitQuery()
+                .ToListAsync();
+
+            var result = new AccessPermissionCompareDto { ConfigurationItems = [] };
+            foreach (var relation in relations)
+            {
+                var currentValues = relation.ConfigurationItem?.AttributeValues ?? [];
+                var values = (relation.AttributeValues ?? []).OrderBy(v => v.OrderIndex).Select(v =>
+                {
+                    var display = ToAttributeDisplayValue(v.Definition, v.DataType, v.BitValue, v.DateTimeValue, v.NumericValue, v.DecimalValue, v.StringValue, v.DictionaryValue);
+                    var current = currentValues.FirstOrDefault(c => c.DefinitionId == v.DefinitionId);
+                    var currentText = current == null ? null : ToAttributeDisplayValue(v.Definition, current.DataType, current.BitValue, current.DateTimeValue, current.NumericValue, current.DecimalValue, current.StringValue, current.DictionaryValue).Value;
+
+                    return new AccessPermissionCompareCIAttributeValueDto
+                    {
+                        DefinitionId = v.DefinitionId,
+                        AttributeName = display.AttributeName,
+                        Label = display.Label,
+                        Value = display.Value,
+                        CurrentRelationValue = currentText,
+                        ChangeStatus = current == null ? AccessPermissinoStatus.Added
+                            : currentText == display.Value ? AccessPermissinoStatus.NoChange
+                            : AccessPermissinoStatus.Modified
+                    };
+                }).ToList();
+
+                result.ConfigurationItems.Add(new AccessPermissionCompareCIDto
+                {
+                    ConfigurationItemId = relation.ConfigurationItemId!.Value,
+                    ConfigurationItemName = relation.ConfigurationItem?.Name,
+                    AttributeValues = values,
+                    ChangeStatus = !relation.ExistingAccessPermissionRelation ? AccessPermissinoStatus.Added
+                        : values.All(x => x.ChangeStatus == AccessPermissinoStatus.NoChange) ? AccessPermissinoStatus.NoChange
+                        : AccessPermissinoStatus.Modified
+                });
+            }
+
+            return result;
+        }
+
+        private AttributeDisplayValueDto ToAttributeDisplayValue(AttributeDefinitionEF definition, AttributeDataType dataType, bool? bitValue, DateTime? dateTimeValue, double? numericValue, decimal? decimalValue, string? stringValue, Entities.Models.Dictionaries.DictionaryValueEF? dictionaryValue)
+        {
+            string? value = dataType switch
+            {
+                AttributeDataType.Bit => bitValue?.ToString(),
+                AttributeDataType.DateTime => dateTimeValue?.ToString("yyyy-MM-dd HH:mm"),
+                AttributeDataType.Numeric => numericValue?.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                AttributeDataType.Decimal => decimalValue?.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                AttributeDataType.DictionaryReference or AttributeDataType.DictionaryValue => dictionaryValue?.FullPathValue ?? dictionaryValue?.Value,
+                _ => stringValue
+            };
+
+            return new AttributeDisplayValueDto
+            {
+                AttributeName = definition?.Name,
+                Label = TranslationText(definition?.Label, _context.UserLanguage) ?? definition?.Name,
+                Value = value ?? string.Empty
+            };
+        }
+
+        /// <summary>
+        /// Protocol rows of the issues (their own fields and the names of what they point to);
+        /// comments, work logs, history and the rest are filled by the protocol builder.
+        /// </summary>
         public async Task<List<IssueProtocolDto>> GetIssueProtocolList(List<Guid> issueIds, int? top = null)
         {
-            var result = TranslateToQuery(new IssueProtocolListQuery { IssueIds = issueIds, top = top });
+            var language = _context.UserLanguage;
+            IQueryable<IssueEF> query = _context.Issue.AsNoTracking()
+                .Where(x => issueIds.Contains(x.Id))
+                .Include(x => x.IssueCategory).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .Include(x => x.IssueCategory).ThenInclude(x => x.FullPathName).ThenInclude(x => x.Entries)
+                .Include(x => x.IssueImpact).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .Include(x => x.IssueUrgency).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .Include(x => x.IssueStatus).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .Include(x => x.IssuePriority).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .Include(x => x.CommunicationChannel).ThenInclude(x => x.Name).ThenInclude(x => x.Entries)
+                .Include(x => x.Reporter).ThenInclude(x => x.OrganizationPerson)
+                .Include(x => x.Author)
+                .Include(x => x.ReporterOrganization)
+                .Include(x => x.ReporterOrganizationalStructure)
+                .Include(x => x.ReporterLocationStructure)
+                .Include(x => x.AssigneeGroup)
+                .AsSplitQuery()
+                .OrderBy(x => x.CreatedDate);
+            if (top.HasValue)
+            {
+                query = query.Take(top.Value);
+            }
+            var issues = await query.ToListAsync();
 
-            return await result.ToListAsync();
-        } 
+            var ids = issues.Select(x => x.Id).ToList();
+            var assignees = await _context.IssueRelation.AsNoTracking()
+                .Where(x => x.IssueId.HasValue && ids.Contains(x.IssueId.Value) && x.PersonId != null && x.IssueRelationContext.SystemCode == IssuePersonRelationContextCode.Assignee)
+                .Select(x => new { IssueId = x.IssueId!.Value, x.Person.DisplayName, x.Person.FirstName, x.Person.LastName })
+                .ToListAsync();
+
+            return issues.Select(x => new IssueProtocolDto
+            {
+                Id = x.Id,
+                Number = x.Number,
+                Subject = x.Subject,
+                Description = x.Description is not null ? System.Text.RegularExpressions.Regex.Replace(x.Description, "<.*?>", string.Empty) : null,
+                DescriptionPlainText = x.DescriptionPlainText,
+                CreatedDate = x.CreatedDate,
+                DueDate = x.DueDate,
+                ClosedDate = x.ClosedDate,
+                IssueCategoryName = TranslationText(x.IssueCategory?.Name, language),
+                IssueCategoryFullPathName = TranslationText(x.IssueCategory?.FullPathName, language),
+                IssueImpactName = TranslationText(x.IssueImpact?.Name, language),
+                IssueUrgencyName = TranslationText(x.IssueUrgency?.Name, language),
+                IssueStatusName = TranslationText(x.IssueStatus?.Name, language),
+                IssuePriorityName = TranslationText(x.IssuePriority?.Name, language),
+                ReporterFullName = x.Reporter?.FullName,
+                ReporterUserLogins = x.Reporter?.UserLogins,
+                ReporterJobTitle = x.Reporter is not null ? x.Reporter.OrganizationPerson?.Select(o => o.JobTitle).FirstOrDefault() : "",
+                AuthorFullName = x.Author?.FullName,
+                ReporterOrganizationName = x.ReporterOrganization?.Name,
+                ReporterOrganizationAddressCity = x.ReporterOrganization?.AddressCity,
+                ReporterOrganizationAddressStreet = x.ReporterOrganization?.AddressStreet,
+                ReporterOrganizationAddressZipCode = x.ReporterOrganization?.AddressZipCode,
+                AssigneeGroupName = x.AssigneeGroup?.Name,
+                CommunicationChannelName = TranslationText(x.CommunicationChannel?.Name, language),
+                AutoNumber = x.AutoNumber,
+                ConfirmationDate = x.ConfirmationDate,
+                ReporterDepartment = x.ReporterDepartment,
+                ReporterLocation = x.ReporterLocation,
+                ReporterOrganizationalStructureName = x.ReporterOrganizationalStructure?.Name,
+                ReporterOrganizationalStructureFullPathName = x.ReporterOrganizationalStructure?.FullPathName,
+                ReporterLocationStructureName = x.ReporterLocationStructure?.Name,
+                ReporterLocationStructureFullPathName = x.ReporterLocationStructure?.FullPathName,
+                ReporterLocationStructureAddressCity = x.ReporterLocationStructure?.AddressCity,
+                ReporterLocationStructureAddressStreet = x.ReporterLocationStructure?.AddressStreet,
+                ReporterLocationStructureAddressZipCode = x.ReporterLocationStructure?.AddressZipCode,
+                ReporterEmail = x.ReporterEmail,
+                ReporterPhoneNumber = x.ReporterPhoneNumber,
+                AuthorEmail = x.AuthorEmail,
+                IssueReservationTo = x.IssueReservationTo,
+                IssueReservationFrom = x.IssueReservationFrom,
+                IssueReservationDate = x.IssueReservationDate,
+                IssueAllDayReservation = x.IssueAllDayReservation,
+                PlannedChangeDate = x.PlannedChangeDate,
+                ArchivedDate = x.ArchivedDate,
+                AssigneePersonNames = string.Join(",", assignees.Where(a => a.IssueId == x.Id).Select(a => a.DisplayName ?? $"{a.FirstName} {a.LastName}")),
+                ConfigurationItems = [],
+                AttributeValues = []
+            }).ToList();
+        }
+
+        /// <summary>
+        /// Access permissions granted through the issue: the configuration items related to it as
+        /// access permission relations, grouped by relation context, with their relation attribute
+        /// values.
+        /// </summary>
+        public async Task<IssueAccessPermisssionListWidgetDataDto> GetIssueAccessPermisssionListWidgetData(Guid issueId, bool withIssueCustomAttributes)
+        {
+            var issue = await _context.Issue.AsNoTracking()
+                .Include(x => x.Reporter)
+                .Include(x => x.ServiceRecipient)
+                .FirstOrDefaultAsync(x => x.Id == issueId);
+
+            var data = new IssueAccessPermisssionListWidgetDataDto
+            {
+                ReporterId = issue?.ReporterId,
+                ReporterName = issue?.Reporter?.FullName,
+                ServiceRecipientId = issue?.ServiceRecipientId,
+                ServiceRecipientName = issue?.ServiceRecipient?.FullName
+            };
+            if (issue == null)
+            {
+                return data;
+            }
+
+            var relations = await _context.IssueRelation.AsNoTracking()
+                .Where(x => x.IssueId == issueId && x.ConfigurationItemId != null && x.ExistingAccessPermissionRelation)
+                .Include(x => x.IssueRelationContext)
+                .Include(x => x.ConfigurationItem).ThenInclude(x => x.CIType)
+                .Include(x => x.AttributeValues).ThenInclude(x => x.DictionaryValue)
+                .Include(x => x.AttributeValues).ThenInclude(x => x.Definition).ThenInclude(x => x.Label).ThenInclude(x => x.Entries)
+                .AsSplitQuery()
+                .ToListAsync();
+
+            data.Relations = relations
+                .GroupBy(x => x.IssueRelationContextId ?? Guid.Empty)
+                .Select(g => new IssueAccessPermisssionRelationDto
+                {
+                    RelationId = g.Key,
+                    RelationName = g.First().IssueRelationContext?.Name,
+                    Items = g.Select(r => new IssueAccessPermisssionItemDto
+                    {
+                        Id = r.ConfigurationItem.Id,
+                        Name = r.ConfigurationItem.Name,
+                        Description = r.ConfigurationItem.Description,
+                        Icon = r.ConfigurationItem.CIType?.Icon,
+                        IconFileResourceId = r.ConfigurationItem.CIType?.IconFileResourceId,
+                        AttributeValues = (r.AttributeValues ?? []).OrderBy(v => v.OrderIndex)
+                            .Select(v => ToAttributeDisplayValue(v.Definition, v.DataType, v.BitValue, v.DateTimeValue, v.NumericValue, v.DecimalValue, v.StringValue, v.DictionaryValue)).ToList(),
+                        Approvals = []
+                    }).ToList()
+                })
+                .ToList();
+
+            return data;
+        }
+
+        /// <summary>
+        /// The issue's attribute values, in attribute order, as label and display text.
+        /// </summary>
+        public async Task<DataAccessResult<IssueWidgetAttributeDto>> GetIssueAttributeWidget(Guid issueId, bool? isAgent)
+        {
+            var issue = await _context.Issue.AsNoTracking()
+                .Where(x => x.Id == issueId)
+                .Select(x => new { x.Id, x.ClosedDate, x.CanceledDate, x.RemovedDate })
+                .FirstOrDefaultAsync();
+
+            var result = new IssueWidgetAttributeDto();
+            if (issue == null)
+            {
+                return new DataAccessResult<IssueWidgetAttributeDto>(result);
+            }
+
+            var values = await _context.IssueAttributeValue.AsNoTracking()
+                .Where(x => x.ParentId == issueId)
+                .Include(x => x.DictionaryValue)
+                .Include(x => x.Definition).ThenInclude(x => x.Label).ThenInclude(x => x.Entries)
+                .OrderBy(x => x.OrderIndex)
+                .ToListAsync();
+
+            result.Id = issue.Id;
+            result.IsActive = issue.ClosedDate == null && issue.CanceledDate == null && issue.RemovedDate == null;
+            result.Attributes = values.Select(x =>
+            {
+                var display = ToAttributeDisplayValue(x.Definition, x.DataType, x.BitValue, x.DateTimeValue, x.NumericValue, x.DecimalValue, x.StringValue, x.DictionaryValue);
+                return new IssueWidgetAttributeValueDto
+                {
+                    Label = display.Label,
+                    Value = display.Value,
+                    ValueDisplayTemplate = x.Definition?.ValueDisplayTemplate,
+                    OrderIndex = x.OrderIndex,
+                    DataType = x.DataType,
+                    Conditions = []
+                };
+            }).ToList();
+
+            return new DataAccessResult<IssueWidgetAttributeDto>(result);
+        }
     }
 
 }

@@ -218,7 +218,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 // This passes ruleId, so the overload that also stores the rule id and name is
                 // used. The change is recorded as Changed, so only ModifiedAt and ModifiedById are
                 // set.
-                IssueHistoryEF historyItem = PrepareIssueHistory(issueId, attributeId, assigneeGroupId, assigneeGroupName, null, null, AttributeChangeType.Changed, callingIdentityId, ruleId);
+                IssueHistoryEF historyItem = PrepareIssueHistory(issueId, attributeId, assigneeGroupId, assigneeGroupName, null, null, AttributeChangeType.Update, callingIdentityId, ruleId);
                 await _context.IssueHistory.AddAsync(historyItem);
                 rowCount = await _context.SaveChangesAsync();
             }
@@ -252,7 +252,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             if (rowCount != 0)
             {
                 Guid? attributeId = await QueryAttributeDefinitionId(SystemAttributeCode.IssueObserverGroup);
-                IssueHistoryEF historyItem = PrepareIssueHistory(issueId, attributeId, observerGroupId, observerGroupName, null, null, AttributeChangeType.Removed, callingIdentityId, ruleId);
+                IssueHistoryEF historyItem = PrepareIssueHistory(issueId, attributeId, observerGroupId, observerGroupName, null, null, AttributeChangeType.Delete, callingIdentityId, ruleId);
                 await _context.IssueHistory.AddAsync(historyItem);
                 rowCount = await _context.SaveChangesAsync();
             }
@@ -299,7 +299,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     string personName = await QueryGetPersonFullName(relationItem.PersonId);
                     // This call has eight arguments, so it binds to the overload without ruleId,
                     // and no rule fields are set.
-                    var historyItem = PrepareIssueHistory(relationItem.IssueId.Value, attributeId, relationItem.PersonId, personName, null, null, AttributeChangeType.Removed, callingIdentityId);
+                    var historyItem = PrepareIssueHistory(relationItem.IssueId.Value, attributeId, relationItem.PersonId, personName, null, null, AttributeChangeType.Delete, callingIdentityId);
                     await _context.IssueHistory.AddAsync(historyItem);
                     rowCount = await _context.SaveChangesAsync();
 
@@ -347,17 +347,17 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     // 00:00".
                     customValueAsString = customValue.DateTimeValue.GetValueOrDefault().ToString("yyyy-MM-dd HH:mm");
                 }
-                if (customValue.DataType == AttributeDataType.Double)
+                if (customValue.DataType == AttributeDataType.Numeric)
                 {
                     // The "R" format keeps enough digits for the text to parse back to the same
                     // double.
                     customValueAsString = customValue.NumericValue.GetValueOrDefault().ToString("R");
                 }
-                if (customValue.DataType == AttributeDataType.Float)
+                if (customValue.DataType == AttributeDataType.Decimal)
                 {
                     customValueAsString = customValue.DecimalValue.GetValueOrDefault().ToString();
                 }
-                if (customValue.DataType == AttributeDataType.Dictionary)
+                if (customValue.DataType == AttributeDataType.DictionaryValue)
                 {
                     customValueAsString = await _context.DictionaryValue.Where(x => x.Id == customValue.DictionaryValueId).Select(x => x.FullPathValue).FirstOrDefaultAsync();
                 }
@@ -368,7 +368,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
                 // The history entry is built before the value is removed. Both go to the database
                 // in the one SaveChanges call below.
-                var historyItem = PrepareIssueHistory(issueId, attributeId, null, customValueAsString, null, "", AttributeChangeType.Removed, callingIdentityId, ruleId);
+                var historyItem = PrepareIssueHistory(issueId, attributeId, null, customValueAsString, null, "", AttributeChangeType.Delete, callingIdentityId, ruleId);
                 _context.IssueAttributeValue.Remove(customValue);
                 await _context.IssueHistory.AddAsync(historyItem);
 
@@ -393,12 +393,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 OldValueId = oldId,
                 NewValueText = newText,
                 NewValueId = newId,
-                CreatedDate = (changeType == AttributeChangeType.Added) ? DateTime.Now : null,
-                RemovedDate = (changeType == AttributeChangeType.Removed) ? DateTime.Now : null,
-                ModifiedAt = (changeType == AttributeChangeType.Changed) ? DateTime.Now : null,
-                CreatedById = (changeType == AttributeChangeType.Added) ? callingUserId : null,
-                RemovedById = (changeType == AttributeChangeType.Removed) ? callingUserId : null,
-                ModifiedById = (changeType == AttributeChangeType.Changed) ? callingUserId : null,
+                CreatedDate = (changeType == AttributeChangeType.Create) ? DateTime.Now : null,
+                RemovedDate = (changeType == AttributeChangeType.Delete) ? DateTime.Now : null,
+                ModifiedAt = (changeType == AttributeChangeType.Update) ? DateTime.Now : null,
+                CreatedById = (changeType == AttributeChangeType.Create) ? callingUserId : null,
+                RemovedById = (changeType == AttributeChangeType.Delete) ? callingUserId : null,
+                ModifiedById = (changeType == AttributeChangeType.Update) ? callingUserId : null,
             };
         }
 

@@ -46,7 +46,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 {
                     personName = await QueryGetPersonFullName(callingPersonId.Value);
                 }
-                var history = PrepareIssueHistory(issueId, attributeId, null, null, null, personName, AttributeChangeType.Edit, callingIdentityId, ruleId);
+                var history = PrepareIssueHistory(issueId, attributeId, null, null, null, personName, AttributeChangeType.Update, callingIdentityId, ruleId);
                 await _context.IssueHistory.AddAsync(history);
                 result = await _context.SaveChangesAsync();
             }
@@ -71,7 +71,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 // Dates are written as "yyyy-MM-dd HH:mm:ss", for example "2024-03-05 14:07:09",
                 // the same format the cancel and restore paths use, so history values compare as
                 // text.
-                var history = PrepareIssueHistory(issueId, attributeId, null, oldClosedDate.HasValue ? oldClosedDate.Value.ToString("yyyy-MM-dd HH:mm:ss") : "", null, null, AttributeChangeType.Edit, callingIdentityId, ruleId);
+                var history = PrepareIssueHistory(issueId, attributeId, null, oldClosedDate.HasValue ? oldClosedDate.Value.ToString("yyyy-MM-dd HH:mm:ss") : "", null, null, AttributeChangeType.Update, callingIdentityId, ruleId);
                 await _context.IssueHistory.AddAsync(history);
                 result = await _context.SaveChangesAsync();
             }
@@ -91,7 +91,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             if (await _context.SaveChangesAsync() != 0)
             {
                 Guid? attributeId = await QueryAttributeDefinitionId(SystemAttributeCode.IssueCanceledDate);
-                var history = PrepareIssueHistory(issueId, attributeId, null, "", null, entity.CanceledDate.Value.ToString("yyyy-MM-dd HH:mm:ss"), AttributeChangeType.Edit, callingIdentityId, ruleId);
+                var history = PrepareIssueHistory(issueId, attributeId, null, "", null, entity.CanceledDate.Value.ToString("yyyy-MM-dd HH:mm:ss"), AttributeChangeType.Update, callingIdentityId, ruleId);
                 await _context.IssueHistory.AddAsync(history);
                 result = await _context.SaveChangesAsync();
             }
@@ -114,7 +114,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 Guid? attributeId = await QueryAttributeDefinitionId(SystemAttributeCode.IssueCanceledDate);
                 // oldCanceledDate.Value throws if the issue was not cancelled but the save still
                 // changed a row; callers are expected to restore only cancelled issues.
-                var history = PrepareIssueHistory(issueId, attributeId, null, oldCanceledDate.Value.ToString("yyyy-MM-dd HH:mm:ss"), null, "", AttributeChangeType.Edit, callingIdentityId, ruleId);
+                var history = PrepareIssueHistory(issueId, attributeId, null, oldCanceledDate.Value.ToString("yyyy-MM-dd HH:mm:ss"), null, "", AttributeChangeType.Update, callingIdentityId, ruleId);
                 await _context.IssueHistory.AddAsync(history);
                 result = await _context.SaveChangesAsync();
             }
@@ -138,7 +138,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             if (await _context.SaveChangesAsync() != 0)
             {
                 Guid? attributeId = await QueryAttributeDefinitionId(SystemAttributeCode.IssueConfirm);
-                var history = PrepareIssueHistory(issueId, attributeId, null, oldConfirmationDate.HasValue ? oldConfirmationDate.Value.ToString("yyyy-MM-dd HH:mm:ss") : "", null, null, AttributeChangeType.Edit, callingIdentityId, ruleId);
+                var history = PrepareIssueHistory(issueId, attributeId, null, oldConfirmationDate.HasValue ? oldConfirmationDate.Value.ToString("yyyy-MM-dd HH:mm:ss") : "", null, null, AttributeChangeType.Update, callingIdentityId, ruleId);
                 await _context.IssueHistory.AddAsync(history);
                 result = await _context.SaveChangesAsync();
             }
@@ -158,7 +158,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             if (await _context.SaveChangesAsync() != 0)
             {
                 Guid? attributeId = await QueryAttributeDefinitionId(SystemAttributeCode.IssueSubject);
-                var history = PrepareIssueHistory(issueId, attributeId, null, oldSubject, null, subject, AttributeChangeType.Edit, callingIdentityId, ruleId);
+                var history = PrepareIssueHistory(issueId, attributeId, null, oldSubject, null, subject, AttributeChangeType.Update, callingIdentityId, ruleId);
                 await _context.IssueHistory.AddAsync(history);
                 result = await _context.SaveChangesAsync();
             }
@@ -174,7 +174,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             if (await _context.SaveChangesAsync() != 0)
             {
                 Guid? attributeId = await QueryAttributeDefinitionId(SystemAttributeCode.IssueDescription);
-                var history = PrepareIssueHistory(issueId, attributeId, null, oldDescription, null, description, AttributeChangeType.Edit, callingIdentityId, ruleId);
+                var history = PrepareIssueHistory(issueId, attributeId, null, oldDescription, null, description, AttributeChangeType.Update, callingIdentityId, ruleId);
                 await _context.IssueHistory.AddAsync(history);
                 result = await _context.SaveChangesAsync();
             }
@@ -211,7 +211,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             {
                 var stateName = await _context.WorkflowStage.Where(x => x.Id == workflowStageId).Select(x => x.Name).FirstOrDefaultAsync();
                 Guid? attributeId = await QueryAttributeDefinitionId(SystemAttributeCode.IssueWorkflowStage);
-                var history = PrepareIssueHistory(issueId, attributeId, null, oldWorkflowStage, null, stateName, AttributeChangeType.Edit, callingIdentityId, null);
+                var history = PrepareIssueHistory(issueId, attributeId, null, oldWorkflowStage, null, stateName, AttributeChangeType.Update, callingIdentityId, null);
                 await _context.IssueHistory.AddAsync(history);
                 result = await _context.SaveChangesAsync();
             }
@@ -239,7 +239,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             {
                 Guid? attributeId = await QueryAttributeDefinitionId(SystemAttributeCode.IssueAttachments);
                 var newValue = await _context.FileResource.Where(x => x.Id == fileId).Select(x => x.Name).FirstOrDefaultAsync();
-                var history = PrepareIssueHistory(issueId, attributeId, null, null, fileId, newValue, AttributeChangeType.AddToCollection, callingIdentityId, ruleId);
+                var history = PrepareIssueHistory(issueId, attributeId, null, null, fileId, newValue, AttributeChangeType.Create, callingIdentityId, ruleId);
                 await _context.IssueHistory.AddAsync(history);
                 result = await _context.SaveChangesAsync();
             }

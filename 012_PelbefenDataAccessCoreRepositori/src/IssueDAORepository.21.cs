@@ -597,11 +597,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // A cancelled approval counts as settled, just like an approved one. With an empty
             // sequence All is true, so no approvals at all gives Approved.
             if (issueApprovals.All(x => x.ApprovalResult == true || x.CanceledDate.HasValue))
-                return Web.DTO.HelpDesk.Issue.ApprovalStatus.Approved;
+                return Web.DTO.HelpDesk.Issue.ApprovalStatus.Accepted;
 
             // An approval is pending only if it has neither a result nor a cancel date.
             if (issueApprovals.Any(x => !x.ApprovalResult.HasValue && !x.CanceledDate.HasValue))
-                return Web.DTO.HelpDesk.Issue.ApprovalStatus.WaitingForApproval;
+                return Web.DTO.HelpDesk.Issue.ApprovalStatus.InProgress;
 
             // This point is reached only when none is rejected, not all are settled, and none is
             // pending. Given the checks above, that combination cannot occur for non-empty input.
@@ -612,7 +612,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             // Dictionary attributes show the chosen entry's text rather than the stored value. A
             // missing entry shows as an empty string.
-            if (attributeValue.DataType == AttributeDataType.Dictionary)
+            if (attributeValue.DataType == AttributeDataType.DictionaryValue)
             {
                 return attributeValue.DictionaryValue?.Value ?? string.Empty;
             }

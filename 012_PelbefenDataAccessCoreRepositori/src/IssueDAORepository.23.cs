@@ -19,26 +19,7 @@ namespace Pelbefen.DataAccess.Core.Repositories;
 
 public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 {
+
     #region IssueScreen
-
-    /// <summary>
-    /// Stamps the current UTC time as UpdatedDate on every issue whose Id is in issueIds, in one
-    /// bulk database update. The comment parameter is not read here.
-    /// </summary>
-    public async Task ArchiveIssues(Guid[] issueIds, string? comment, CancellationToken cancellationToken)
-    {
-        // A null array makes the null-conditional yield null, and null > 0 is false, so both null
-        // and empty input return without touching the database.
-        if (issueIds?.Length > 0)
-        {
-            // ExecuteUpdateAsync runs as a single UPDATE statement in the database. It skips the
-            // change tracker, so tracked entities already loaded in this context keep their old
-            // UpdatedDate. Ids that match no row are ignored rather than raising an error.
-            await GetDbSetQuery()
-                .Where(x => issueIds.Contains(x.Id))
-                .ExecuteUpdateAsync(x => x.SetProperty(i => i.UpdatedDate, DateTime.UtcNow), cancellationToken);
-        }
-    }
-
     #endregion
 }

@@ -93,7 +93,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // against EmailId.
             var q = _context.Issue
                 .IgnoreQueryFilters()
-                .Where(x => x.DralaDexId == _context.DralaDexId && (((emailId is not null) && (x.EmailId == emailId)) || ((threadId is not null) && (x.EmailId == threadId))) && x.RemovedDate == null && !x.IsTemplate);
+                .Where(x => x.DralaDexId == _context.DralaDexId && (((emailId != null) && (x.EmailId == emailId)) || ((threadId != null) && (x.EmailId == threadId))) && x.RemovedDate == null && !x.IsTemplate);
 
             return GetAllAsync(q, new DataQuery());
         }
@@ -136,7 +136,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             // The base query already applies the user, my-issues and access-level restrictions,
             // and the filters below narrow it further.
-            var query = await base.CreateBaseQueryForGetAll(dataQuery, userId, myIssues, accessLevels);
+            var query = await BasicIssueQuery(dataQuery, userId, myIssues, accessLevels);
 
             if (issueTypeSystemCode == null)
             {
@@ -180,7 +180,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<DataAccessResult<IssueRelatedIssueDto>> GetAllRelatedWithAsset(DataQuery dataQuery, Guid assetId, Guid? userId, List<IssueDataAccessLevel> accessLevels)
         {
-            var query = await base.CreateBaseQueryForGetAll(dataQuery, userId, false, accessLevels);
+            var query = await BasicIssueQuery(dataQuery, userId, false, accessLevels);
             // An asset match counts from either side of the relation, as child link or parent
             // link.
             query = query.Where(s => s.IssueRelationIssue.Any(r => r.AssetId == assetId) || s.IssueRelationParentIssue.Any(r => r.AssetId == assetId));
@@ -189,20 +189,20 @@ namespace Pelbefen.DataAccess.Core.Repositories
             query = query.OrderByDescending(x => x.CreatedDate);
             query = query.Where(x => !x.IsTemplate);
 
-            var _result = await base.GetAllAsync<IssueRelatedIssueDto>(query, dataQuery);
+            var _result = await GetAllAsync(RelatedIssueRows(query), dataQuery);
 
             return _result;
         }
         public async Task<DataAccessResult<IssueRelatedIssueDto>> GetAllRelatedWithCI(DataQuery dataQuery, Guid ciId, Guid? userId, List<IssueDataAccessLevel> accessLevels)
         {
-            var query = await base.CreateBaseQueryForGetAll(dataQuery, userId, false, accessLevels);
+            var query = await BasicIssueQuery(dataQuery, userId, false, accessLevels);
             query = query.ApplyDataQuery(dataQuery);
             query = query.OrderByDescending(x => x.CreatedDate);
             // A configuration item may be linked on either side of the relation.
             query = query.Where(s => s.IssueRelationIssue.Any(r => r.ConfigurationItemId == ciId) || s.IssueRelationParentIssue.Any(r => r.ConfigurationItemId == ciId));
             query = query.Where(x => !x.IsTemplate);
 
-            var _result = await base.GetAllAsync<IssueRelatedIssueDto>(query, dataQuery);
+            var _result = await GetAllAsync(RelatedIssueRows(query), dataQuery);
 
             return _result;
         }
@@ -284,11 +284,106 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             // This is the same base query as the paged lists, with the data-query filters, and it
             // is used for styling.
-            var q = await base.CreateBaseQueryForGetAll(dataQuery);
+            var q = await BasicIssueQuery(dataQuery, null, false, null);
 
             return q.ApplyDataQuery(dataQuery);
         }
         #endregion
 
-    }
+            // Issues as related-issue list rows.
+        private IQueryable<IssueRelatedIssueDto> RelatedIssueRows(IQueryable<IssueEF> query)
+        {
+            var language = _context.UserLanguage;
+            return query.Select(x => new IssueRelatedIssueDto
+            {
+                Id = x.Id,
+                Number = x.Number,
+                Subject = x.Subject,
+                IssueStatusColor = x.IssueStatusId != null ? x.IssueStatus.Color : null,
+                IssueStatusName = x.IssueStatusId != null ? x.IssueStatus.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() ?? x.IssueStatus.NameOld : null,
+                IssueAssigneeGroup = x.AssigneeGroupId != null ? x.AssigneeGroup.DisplayName ?? x.AssigneeGroup.Name : null,
+                IssueAssigneePerson = x.IssueRelationIssue
+                    .Where(r => r.PersonId != null && r.IssueRelationContext.SystemCode == Pelbefen.Shared.IssuePersonRelationContextCode.Assignee)
+                    .Select(r => r.Person.FirstName + " " + r.Person.LastName)
+                    .FirstOrDefault(),
+                IssueTypeName = x.IssueTypeId != null ? x.IssueType.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() ?? x.IssueType.NameOld : null,
+                IssueTypeIcon = x.IssueTypeId != null ? x.IssueType.Icon : null,
+                DueDate = x.DueDate,
+                CreatedDate = x.CreatedDate,
+                ReporterName = x.ReporterId != null ? x.Reporter.FirstName + " " + x.Reporter.LastName : null,
+            });
+        }
+
+        /// <summary>
+        /// Issues related to an issue that the user may see: the children of ParentIssueId and/or
+        /// the parents of ChildIssueId, of the given issue type when IssueTypeSystemCode is set;
+        /// newest first.
+        /// </summary>
+        public async Task<DataAccessResult<IssueRelatedIssueDto>> GetAllIssueRelatedIssueForListAsync(DataQuery dataQuery, Pelbefen.Web.DTO.HelpDesk.Issue.Queries.GetIssueRelatedIssueInlineListQuery request, Guid? userIdentityId, Guid? userId, bool myIssues, List<IssueDataAccessLevel> accessLevels)
+        {
+            var query = (await BasicIssueQuery(dataQuery, userId, myIssues, accessLevels)).Where(x => !x.IsTemplate);
+
+            var parentIssueId = request.ParentIssueId;
+            var childIssueId = request.ChildIssueId;
+            if (parentIssueId != null || childIssueId != null)
+            {
+                query = query.Where(x => (parentIssueId != null && x.IssueRelationIssue.Any(r => r.ParentIssueId == parentIssueId))
+                    || (childIssueId != null && x.IssueRelationParentIssue.Any(r => r.IssueId == childIssueId)));
+            }
+            if (request.IssueTypeSystemCode != null)
+            {
+                var typeCode = request.IssueTypeSystemCode;
+                query = query.Where(x => x.IssueTypeId != null && x.IssueType.SystemTypeCode == typeCode);
+            }
+
+            return await GetAllAsync(RelatedIssueRows(query.OrderByDescending(x => x.CreatedDate)), dataQuery);
+        }
+
+        /// <summary>
+        /// Issues the user may see, for the mobile app (one issue when Id is given), newest first,
+        /// a page of PageSize issues when Page and PageSize are set.
+        /// </summary>
+        public async Task<DataAccessResult<IssueMobileDto>> GetIssueMobileList(Guid userId, List<IssueDataAccessLevel> accessLevels, Pelbefen.Web.DTO.HelpDesk.Issue.Queries.GetIssueMobileListQuery request)
+        {
+            var query = (await BasicIssueQuery(request, userId, false, accessLevels)).Where(x => !x.IsTemplate && x.RemovedDate == null);
+            if (request.Id != null)
+            {
+                query = query.Where(x => x.Id == request.Id);
+            }
+
+            query = query.OrderByDescending(x => x.CreatedDate);
+            var total = await query.CountAsync();
+            if (request.Page > 0 && request.PageSize > 0)
+            {
+                query = query.Skip((request.Page - 1) * request.PageSize).Take(request.PageSize);
+            }
+
+            var items = await query.Select(x => new IssueMobileDto
+            {
+                Id = x.Id,
+                Number = x.Number,
+                Subject = x.Subject,
+                Description = x.Description,
+                DescriptionPlainText = x.DescriptionPlainText,
+                Reporter = x.ReporterId != null ? x.Reporter.FirstName + " " + x.Reporter.LastName : null,
+                ServiceRecipientId = x.ServiceRecipientId,
+                TypeId = x.IssueTypeId,
+                CategoryId = x.IssueCategoryId,
+                StatusId = x.IssueStatusId,
+                PriorityId = x.IssuePriorityId,
+                CreatedDate = x.CreatedDate,
+                ClosedDate = x.ClosedDate,
+                ConfirmationDate = x.ConfirmationDate,
+                AssigneeGroupId = x.AssigneeGroupId,
+                Assignees = x.IssueRelationIssue
+                    .Where(r => r.PersonId != null && r.IssueRelationContext.SystemCode == Pelbefen.Shared.IssuePersonRelationContextCode.Assignee)
+                    .Select(r => r.PersonId!.Value)
+                    .ToList(),
+            }).ToListAsync();
+
+            var result = new DataAccessResult<IssueMobileDto>(items);
+            result.SetTotalCount(total);
+            return result;
+        }
+}
 }

@@ -180,7 +180,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                 {
                                     return new IssuePersonsWidgetAttributeValueDto
                                     {
-                                        DataType = Shared.AttributeDataType.Object,
+                                        DataType = Shared.AttributeDataType.Reference,
                                         SystemCode = def.SystemCode,
                                         Label = def.Name,
 
@@ -197,7 +197,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                 {
                                     return new IssuePersonsWidgetAttributeValueDto
                                     {
-                                        DataType = Shared.AttributeDataType.Object,
+                                        DataType = Shared.AttributeDataType.Reference,
                                         SystemCode = def.SystemCode,
                                         Label = def.Name,
 
@@ -213,7 +213,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                             case "System_Person_Gender":
                                 return new IssuePersonsWidgetAttributeValueDto
                                 {
-                                    DataType = Shared.AttributeDataType.Dictionary,
+                                    DataType = Shared.AttributeDataType.DictionaryValue,
                                     SystemCode = def.SystemCode,
                                     Label = def.Name,
 
@@ -387,7 +387,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
                             return new IssueBlockWidgetLocationDto
                             {
-                                DataType = Shared.AttributeDataType.Text,
+                                DataType = Shared.AttributeDataType.String,
                                 SystemCode = def.SystemCode,
                                 Label = def.Name,
                                 Value = a.NVarcharValue?.ToString()
@@ -419,7 +419,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
                             return new IssueBlockWidgetLocationDto
                             {
-                                DataType = Shared.AttributeDataType.Text,
+                                DataType = Shared.AttributeDataType.String,
                                 SystemCode = def.SystemCode,
                                 Label = def.Name,
                                 Value = a.NVarcharValue?.ToString()
@@ -575,7 +575,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     var attr = attrs.Where(x => x.Attribute.Id == item.DefinitionId).First();
                     switch (attr.DataType)
                     {
-                        case AttributeDataType.Dictionary:
+                        case AttributeDataType.DictionaryValue:
                             var existDictItem = result.Where(x => x.Items.Any(y => y.Label == attr.AttributeName)).Any();
                             if (existDictItem)
                             {
@@ -614,7 +614,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
                 switch (relationValueItem.DataType)
                 {
-                    case AttributeDataType.Dictionary:
+                    case AttributeDataType.DictionaryValue:
                         if (item.DictionaryValue != null)
                         {
                             var existingString = relationValue.Where(x => x.Label == relationValueItem.AttributeName && x.Items.Any(y => y.Key == item.DictionaryValue)).Any();

@@ -24,48 +24,6 @@ namespace Pelbefen.DataAccess.Core.Repositories;
 public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 {
     /// <summary>
-    /// Asynchronously updates the status and impact update dates for the given issues, including their child issues.
-    /// </summary>
-    /// <remarks>This method updates the status update date and impact update date for the specified issue
-    /// entities, as well as for all their child issues. The update is performed asynchronously using the underlying data
-    /// context.</remarks>
-    /// <param name="issues">The issues to update; the first issue supplies the new date values.</param>
-    /// <returns>A task that represents the asynchronous update operation. The task result contains the number of entities
-    /// updated.</returns>
-    public async Task<int> UpdateIssueStatusAndImpactUpdateDatesAsync(List<Issue> issues)
-    {
-
-        // The ids become a query parameter for Contains, so the filter matches only issues in the
-        // list. All dates written below come from the first issue, even when the other issues
-        // carry different values.
-        IQueryable<Guid> issuesIds = issues.Select(x => x.Id).AsQueryable();
-        // Only the first issue decides whether the second step runs. It runs when that issue has a
-        // parent, not when it has children.
-        bool isChild = issues.FirstOrDefault()?.IssueRelation?.ParentIssueId != null;
-        var updatedCount = 0;
-
-        // 1) Update the issue's status update date
-        updatedCount += await GetEntityRepository()
-            .Where(x => issuesIds.Contains(x.Id))
-            .ExecuteUpdateAsync(x => x
-                .SetProperty(y => y.StatusUpdateDate, issues.FirstOrDefault().StatusUpdateDate)
-                .SetProperty(y => y.ImpactUpdateDate, issues.FirstOrDefault().ImpactUpdateDate));
-
-        // This step reaches issues whose relation names one of the listed issues as parent, so it
-        // goes one level down only. An issue matched by both steps is counted twice.
-        if (isChild)
-        {
-            // 2) If the issue has any children, update those as well
-            updatedCount += await GetEntityRepository()
-                .Where(x => x.IssueRelationIssue.Any(r => r.ParentIssueId.HasValue && issuesIds.Contains(r.ParentIssueId.Value)))
-                .ExecuteUpdateAsync(x => x
-                    .SetProperty(y => y.StatusUpdateDate, issues.FirstOrDefault().StatusUpdateDate)
-                    .SetProperty(y => y.ImpactUpdateDate, issues.FirstOrDefault().ImpactUpdateDate));
-        }
-
-        return updatedCount;
-    }
-    /// <summary>
     /// Asynchronously updates the change number for a specified issue and all of its child issues.
     /// </summary>
     /// <remarks>Child issues are identified by querying on the parent issue ID within the same entity
@@ -161,83 +119,6 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
             .ExecuteUpdateAsync(x => x.SetProperty(y => y.SiaStatusValueId, siaStatusValueId));
 
         return updatedCount;
-    }
-    // Core method (no HttpContext manipulation; only policy/validation)
-    public async Task<bool> UpdateIssueCategoryAndTypeAsync(
-        Guid issueId,
-        Guid issueTypeId,
-        Guid issueCategoryId
-    )
-    {
-        // Empty ids are rejected up front. This makes the Guid.Empty parts of the change checks
-        // below always true.
-        if (issueTypeId == Guid.Empty)
-        {
-            throw new ArgumentException("IssueTypeId must be a valid id");
-        }
-        if (issueCategoryId == Guid.Empty)
-        {
-            throw new ArgumentException("IssueCategoryId must be a valid id");
-        }
-
-        // Load minimal issue to check ownership and current values
-        var issue = await GetEntityRepository()
-            .AsNoTracking()
-            .Include(i => i.IssueRelationIssue)
-                .ThenInclude(ir => ir.ParentIssue)
-            .Include(i => i.IssueType)
-            .Include(i => i.IssueCategory)
-            .FirstOrDefaultAsync(x => x.Id == issueId);
-
-        // A missing issue returns false, the same result as "nothing changed", so callers cannot
-        // tell the two cases apart.
-        if (issue == null)
-        {
-            return false;
-        }
-
-        // Type and category can be set only on a root issue. Children receive them through the
-        // cascade below.
-        if (issue.ParentIssueId != null)
-        {
-            throw new InvalidOperationException("Cannot modify a child issue.");
-        }
-
-        var oldIssueTypeId = issue.IssueTypeId;
-        var oldIssueCategoryId = issue.IssueCategoryId;
-        // Detect changes
-        var typeChanged = oldIssueTypeId != issueTypeId && issueTypeId != Guid.Empty;
-        var categoryChanged = oldIssueCategoryId != issueCategoryId && issueCategoryId != Guid.Empty;
-        // No write happens unless at least one of the two values differs from the stored one.
-        if (!typeChanged && !categoryChanged)
-        {
-            // Nothing changed
-            return false;
-        }
-
-        // This uses its own context, disposed after both statements. Each statement runs as soon
-        // as it is awaited.
-        using (var context = GetContext())
-        {
-            // Both columns are written even when only one of them changed. The stored values stay
-            // consistent because the other column gets its current value again.
-            await context
-                        .Set<IssueEF>()
-                        .Where(x => x.Id == issueId)
-                        .ExecuteUpdateAsync(x => x
-                            .SetProperty(y => y.IssueTypeId, issueTypeId)
-                            .SetProperty(y => y.IssueCategoryId, issueCategoryId));
-            // This cascades to direct children only, meaning issues whose relation names this
-            // issue as parent.
-            await context
-                      .Set<IssueEF>()
-                      .Where(x => x.IssueRelationIssue.Any(r => r.ParentIssueId == issueId))
-                      .ExecuteUpdateAsync(x => x
-                          .SetProperty(y => y.IssueTypeId, issueTypeId)
-                          .SetProperty(y => y.IssueCategoryId, issueCategoryId));
-        }
-
-        return true;
     }
 
     /// <summary>

@@ -36,8 +36,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             int globalAuto = await GetLastIssueAutoNumberWithIncrement();
             int globalAutoByYear = await GetLastIssueAutoNumberByYearWithIncrement();
-            int issueTypeAuto = await GetLastIssueTypeAutoNumberWithIncrement(issueTypeId);
-            int issueCategoryAuto = await GetLastIssueCategoryAutoNumberWithIncrement(issueCategoryId);
+            int issueTypeAuto = issueTypeId.HasValue ? await GetLastIssueTypeAutoNumberWithIncrement(issueTypeId.Value) : 0;
+            int issueCategoryAuto = issueCategoryId.HasValue ? await GetLastIssueCategoryAutoNumberWithIncrement(issueCategoryId.Value) : 0;
 
             // Each call is its own UPDATE statement. A failure partway leaves the earlier numbers
             // stored and the later ones unset.

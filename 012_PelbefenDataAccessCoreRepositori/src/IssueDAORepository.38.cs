@@ -94,5 +94,23 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             return res;
         }
-    }
+            /// <summary>
+        /// Stops a running work log now: its work time becomes the whole minutes since it started.
+        /// A log that is already stopped is left as it is.
+        /// </summary>
+        public async Task StopWorkLog(Guid worklogId)
+        {
+            var worklog = await _context.IssueWorkLogs.FirstOrDefaultAsync(x => x.Id == worklogId)
+                ?? throw new KeyNotFoundException($"Worklog with ID {worklogId} not found!");
+
+            if (worklog.WorkStop != null)
+            {
+                return;
+            }
+
+            worklog.WorkTime = Math.Max(0, (int)(DateTime.Now - worklog.WorkDate).TotalMinutes);
+            worklog.WorkStop = worklog.WorkDate.AddMinutes(worklog.WorkTime);
+            await _context.SaveChangesAsync();
+        }
+}
 }

@@ -63,49 +63,4 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 
         return updated;
     }
-
-    /// <summary>
-    /// Updates the priority of an existing <see cref="Issue"/> and registers the change in the audit trail.
-    /// </summary>
-    /// <param name="issuePriorityId">Identifier of the new priority value.</param>
-    /// <param name="issueId">Identifier of the issue to update.</param>
-    /// <param name="identityId">Identifier of the acting identity, if applicable.</param>
-    /// <param name="ruleId">Identifier of the automation rule that triggered the change, if applicable.</param>
-    /// <returns>The number of entities updated; <c>0</c> when the value did not change.</returns>
-    public async Task<int> UpdateIssuePriority(Guid? issuePriorityId, Guid issueId, Guid? identityId, Guid? ruleId)
-    {
-        // The old value must be read before the update overwrites it.
-        var oldissuePriorityId = await GetIssuePriorityId(issueId);
-               
-        // Names are passed through GetValueHistoryString before being stored in the history entry.
-        string oldname = GetValueHistoryString(
-             await _context.IssuePriority
-                .Where(x => x.Id == oldissuePriorityId)
-                .Select(x => x.Name.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text)
-                .FirstOrDefaultAsync());
-
-        string newname = GetValueHistoryString(
-            await _context.IssuePriority
-                .Where(x => x.Id == issuePriorityId)
-                .Select(x => x.Name.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text)
-                .FirstOrDefaultAsync());
-
-        // ExecuteUpdateAsync bypasses the change tracker and returns the affected row count, which
-        // is 0 for an unknown issue id.
-        var updated = await _context.Issue
-            .Where(x => x.Id == issueId)
-            .ExecuteUpdateAsync(s => s.SetProperty(p => p.IssuePriorityId, issuePriorityId).SetProperty(p => p.DateModified, DateTime.UtcNow));
-
-        if (updated != 0)
-        {
-            var issueHistoryAttributeId = await QueryAttributeDefinitionId(SystemAttributeCode.IssueImpact);
-            var issueHistory = PrepareIssueHistory(issueId, issueHistoryAttributeId, oldissuePriorityId, oldname, issuePriorityId, newname, AttributeChangeType.Update, identityId, ruleId);
-            await _context.IssueHistory.AddAsync(issueHistory);
-
-            await _context.SaveChangesAsync();
-        }
-
-        // This returns the row count from ExecuteUpdateAsync, not the SaveChanges result.
-        return updated;
-    }
 }

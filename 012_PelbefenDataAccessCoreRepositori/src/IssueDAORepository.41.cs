@@ -48,7 +48,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
                 var issuePriorityAttributeDefinitionId = await this.QueryAttributeDefinitionId(SystemAttributeCode.IssuePriority);
                 var issueHistPM = this.PrepareIssueHistory(issueId, issuePriorityAttributeDefinitionId, oldIssuePriorityId, oldIssuePriority, issuePriorityId, newIssuePriority,
-                    AttributeChangeType.Changed, identityId, ruleId);
+                    AttributeChangeType.Update, identityId, ruleId);
                 await this._context.IssueHistory.AddAsync(issueHistPM);
 
                 await this._context.SaveChangesAsync();

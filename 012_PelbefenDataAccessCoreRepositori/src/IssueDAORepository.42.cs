@@ -31,7 +31,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             if (await _context.SaveChangesAsync() > 0)
             {
                 Guid? attributeDefinition = await QueryAttributeDefinitionId(SystemAttributeCode.IssueType);
-                IssueHistoryEF historyObj = PrepareIssueHistory(issueId, attributeDefinition, oldIssueTypeId, oldValue, issueTypeId, newValue, AttributeChangeType.Updated, callingIdentityId, ruleId);
+                IssueHistoryEF historyObj = PrepareIssueHistory(issueId, attributeDefinition, oldIssueTypeId, oldValue, issueTypeId, newValue, AttributeChangeType.Update, callingIdentityId, ruleId);
                 await _context.IssueHistory.AddAsync(historyObj);
                 // The returned count is from this second save, so it counts the history row rather
                 // than the ticket update.

@@ -33,12 +33,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // before the change; each is null when the id matches no urgency row.
             var oldIssueUrgencyName = await _context.IssueUrgency
                                        .Where(x => x.Id == oldIssueUrgencyId)
-                                       .Select(x => x.Name.Entries.First(x => x.LanguageCode == (int)_context.UserLanguage).Text)
+                                       .Select(x => x.Name.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text)
                                        .FirstOrDefaultAsync();
 
             var newIssueUrgencyName = await _context.IssueUrgency
                                        .Where(x => x.Id == issueUrgencyId)
-                                       .Select(x => x.Name.Entries.First(x => x.LanguageCode == (int)_context.UserLanguage).Text)
+                                       .Select(x => x.Name.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text)
                                        .FirstOrDefaultAsync();
 
             // ExecuteUpdateAsync writes straight to the database and bypasses the change tracker,
@@ -67,98 +67,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
                 await _context.IssueHistory.AddAsync(issueHistory);
                 await _context.SaveChangesAsync();
-            }
-
-            return rowsUpdated;
-        }
-
-        /// <summary>
-        /// Sets the issue's workflow stage and records the old and new stage with the rule that
-        /// caused the change. Returns zero when nothing was written.
-        /// </summary>
-        public async Task<int> UpdateIssueWorkflowStage(Guid workflowStageId, Guid issueId, Guid? workflowId, Guid? callingIdentityId)
-        {
-            int rowsUpdated = 0;
-            
-            var workflowStageIdNullable = await GetWorkflowStageId(issueId);
-            var oldWorkflowStageId = workflowStageIdNullable;
-
-            // A null current stage means the issue has no stage yet, so the else branch records no
-            // old values.
-            if (oldWorkflowStageId != null)
-            {
-                // The old stage name comes from the latest-matching history entry rather than the
-                // stage table, so it is the name as recorded when the issue entered that stage; it
-                // is null when no such entry exists.
-                var oldWorkflowStageName = await _context.IssueHistory
-                                       .Where(x => x.IssueId == issueId && x.NewWorkflowStageId == oldWorkflowStageId)
-                                       .Select(x => x.NewWorkflowStageName)
-                                       .FirstOrDefaultAsync();
-
-                var newWorkflowStageName = await _context.WorkflowStage
-                                           .Where(x => x.Id == workflowStageId)
-                                           .Select(x => x.Name.Entries.First(x => x.LanguageCode == (int)_context.UserLanguage).Text)
-                                           .FirstOrDefaultAsync();
-
-                // A call with the same stage id still writes a row and a history entry when the
-                // stored name differs from the current name in the user's language.
-                if (workflowStageId != oldWorkflowStageId || oldWorkflowStageName != newWorkflowStageName)
-                {
-                    rowsUpdated = await _context.Issue
-                                        .Where(x => x.Id == issueId)
-                                        .ExecuteUpdateAsync(x => x
-                                            .SetProperty(a => a.WorkflowStageId, workflowStageId));
-
-                    if (rowsUpdated > 0)
-                    {
-                        var systemId = await QueryAttributeDefinitionId(SystemAttributeCode.IssueWorkflow);
-
-                        var issueHistory = PrepareIssueHistory(
-                            issueId,
-                            systemId,
-                            oldWorkflowStageId,
-                            oldWorkflowStageName,
-                            workflowStageId,
-                            newWorkflowStageName,
-                            callingIdentityId: callingIdentityId,
-                            ruleId: String.IsNullOrEmpty(oldWorkflowStageName) ? AppSettingsUtilities.SPECIAL_RULE_ID.ISSUE_CREATE 
-                                                                               : AppSettingsUtilities.SPECIAL_RULE_ID.ISSUE_STAGE_UNSOLVED);
-
-                        await _context.IssueHistory.AddAsync(issueHistory);
-                        await _context.SaveChangesAsync();
-                    }
-                }
-            }
-            else
-            {
-                // The name is null when the stage id matches no row.
-                var newWorkflowStageName = await _context.WorkflowStage
-                                           .Where(x => x.Id == workflowStageId)
-                                           .Select(x => x.Name.Entries.First(x => x.LanguageCode == (int)_context.UserLanguage).Text)
-                                           .FirstOrDefaultAsync();
-
-                rowsUpdated = await _context.Issue
-                                        .Where(x => x.Id == issueId)
-                                        .ExecuteUpdateAsync(x => x
-                                            .SetProperty(a => a.WorkflowStageId, workflowStageId));
-                
-                if (rowsUpdated > 0)
-                {
-                    var systemId = await QueryAttributeDefinitionId(SystemAttributeCode.IssueWorkflow);
-
-                    var issueHistory = PrepareIssueHistory(
-                        issueId,
-                        systemId,
-                        null,
-                        null,
-                        workflowStageId,
-                        newWorkflowStageName,
-                        callingIdentityId: callingIdentityId,
-                        ruleId: AppSettingsUtilities.SPECIAL_RULE_ID.ISSUE_CREATE);
-
-                    await _context.IssueHistory.AddAsync(issueHistory);
-                    await _context.SaveChangesAsync();
-                }
             }
 
             return rowsUpdated;

@@ -74,40 +74,4 @@ public partial class IssueDAORepository : CRUDDAORepository<Domain.Entities.Help
         daListDto.SetTotalCount(count);
         return daListDto;
     }
-
-
-    /// <summary>
-    /// Runs a user-defined report over the same access-filtered tickets as the list, grouped by the
-    /// trimmed aggregate, sub-aggregate and metric names.
-    /// </summary>
-    public async Task<DataAccessResult<UserDefinedServiceDeskReportDataItem>> ExecuteGenericReportAsync(
-    Pelbefen.Utilities.DataQueries.DataQuery dataQuery, Guid? userId, bool myIssues,
-    List<IssueDataAccessLevel> accessLevels, UserDefinedReportOptions options)
-    {
-        // Null options give null names; surrounding spaces are trimmed before they reach the
-        // report logic.
-        var aggregate = options?.Aggregate?.Trim();
-        var subAggregate = options?.SubAggregate?.Trim();
-        var metricsItem = options?.MetricsItem?.Trim();
-
-        var attributeDefinitions = await _context.FormAttribute.Select(fa => fa.Attribute).ToListAsync();
-        var assigneeContext = await _context.IssueRelationContext.FirstOrDefaultAsync(x => x.SystemCode == IssuePersonRelationContextCode.Assignee);
-        var observerContext = await _context.IssueRelationContext.FirstOrDefaultAsync(x => x.SystemCode == IssuePersonRelationContextCode.Observer);
-
-        var userGroups =
-            _context.Person.Include(x => x.UserGroupMember).FirstOrDefault(x => x.Id == userId)?.UserGroupMember
-                ?.Select(x => x.UserGroupId).ToList();
-
-        var baseQuery = await CreateBaseQueryForGetAll(dataQuery, attributeDefinitions, assigneeContext, observerContext, userId, myIssues, accessLevels, userGroups);
-        var q = ApplyGenericFilters(baseQuery, dataQuery, userId);
-
-        var list = await BuildGenericReportLogic(q, aggregate, subAggregate, metricsItem);
-        var result = new DataAccessResult<UserDefinedServiceDeskReportDataItem>(list);
-
-        // The total counts matching tickets, not report rows.
-        var totalCount = await q.ApplySorts(dataQuery.DataSourceRequest?.Sorts).ApplyFilter(dataQuery.DataSourceRequest?.Filters).ApplyIncludes(dataQuery.With).CountAsync();
-        result.SetTotalCount(totalCount);
-
-        return result;
-    }
 }

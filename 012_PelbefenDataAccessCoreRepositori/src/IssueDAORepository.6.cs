@@ -192,7 +192,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// </summary>
         public override Task<DataAccessResult<Issue>> GetAsync(Guid id, Utilities.DataQueries.DataQuery dataQuery)
         {
-            var query = GetEntityRepository();
+            var query = GetEntityRepository().AsQueryable();
 
             query = ApplyWith(query, dataQuery);
 

@@ -40,24 +40,5 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return null;
         }
 
-        public async Task<DataAccessResult<IssueWidgetAttributeDto>> GetIssueSubsidairyInfoWidgetAsync(Guid issueId)
-        {
-            try
-            {
-                // The query is filtered to this one issue, and AssetBranch is the only attribute
-                // marked as projective.
-                var widgetModel = DataProcessingHelper.ProduceWidgetObject(this.entities.Where(x => x.Id == issueId).AsQueryable(),
-                                                                  dataProcessingInstructions, nonProjectiveAttributes: [],
-                                                                  projectiveAttributes: [nameof(IssueWidgetAttributeDto.AssetBranch)]);
-                return DataAccessResult<IssueWidgetAttributeDto>.Created(widgetModel);
-            }
-            catch (Exception ex)
-            {
-                // Any exception is turned into an error result that carries only its message, so
-                // callers get no exception.
-                return DataAccessResult<IssueWidgetAttributeDto>.Error(ex.Message);
-            }
-        }
-
     }
 }

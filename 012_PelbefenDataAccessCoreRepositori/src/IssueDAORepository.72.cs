@@ -44,45 +44,5 @@ namespace Pelbefen.DataAccess.Core.Repositories
 			.Select(x => x.Text)
 			.FirstOrDefaultAsync();
 		}
-
-		public async Task<List<Web.DTO.CMDB.Protocol.IssueProtocolDto>> GetIssueProtocolAsync(List<Guid> issueIds, int? top)
-		{
-
-			// A null or empty list means every issue, gathered newest first.
-			if ((issueIds?.Count ?? 0) == 0)
-				issueIds = await GetQueryable()
-					.OrderByDescending(x => x.Created)
-					.Select(x => x.Id)
-					.ToListAsync();
-
-			// At most top rows are taken, or 5000 when top is null; the rows come back sorted
-			// oldest first.
-			var result = await GetQueryable()
-				.Where(x => issueIds.Contains(x.Id))
-				.Include(x => x.IssueType.Name.Entries)
-				.Include(x => x.IssueCmdbConfigurationItemConnections)
-					.ThenInclude(x => x.ConfigurationItem)
-				.Take(top ?? 5000)
-				.OrderBy(x => x.Created)
-				.Select(x => x.ToProtocolDto())
-				.ToListAsync();
-
-			// This issues one history query per linked configuration item, so the cost grows with
-			// the number of links.
-			foreach (var issue in result)
-				foreach (var ciProtocol in issue.ConfigurationItems)
-				{
-					// The upper bound is one millisecond before the issue was created, so
-					// attribute changes stamped at the exact creation instant are left out of the
-					// log.
-					var actionAttributes = await GetAttributeProtocolByCiHistoryIdAsync(ciProtocol.ConfigurationItemId, null, issue.Created.AddMilliseconds(-1));
-					// Changes already on the item are kept, and the history changes are appended
-					// after them.
-					ciProtocol.Changes = ciProtocol.Changes == null ? actionAttributes : [.. ciProtocol.Changes, .. actionAttributes];
-				}
-
-			return result;
-
-		}
 		}
 		}

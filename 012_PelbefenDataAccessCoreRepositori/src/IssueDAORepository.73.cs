@@ -19,39 +19,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
 {
     public partial class IssueDAORepository : CRUDDAORepository<Pelbefen.Domain.Entities.HelpDdesk.Issue, IssueEF>
     {
-        /// <summary>
-        /// Returns the timer values of the open entry for a start-action SLA, the one whose
-        /// StopDate is null; null when none is open.
-        /// </summary>
-        public async Task<IssueSLA?> GetIssueSLAStartDateAsync(Guid issueId)
-        {
-            var slaEntry = await _context.IssueSLA
-                .Where(x => x.IssueId == issueId && x.SLADefinition.SLAAction == IssueSLAActionEF.Start && x.StopDate == null)
-                .Select(x => new IssueSLA
-                {
-                    ElapsedTimeInSeconds = x.ElapsedTimeInSeconds,
-                    DurationInSeconds = x.DurationInSeconds
-                })
-                .FirstOrDefaultAsync();
-
-            return slaEntry;
-        }
-        /// <summary>
-        /// Same as the start lookup but for the open end-action SLA entry.
-        /// </summary>
-        public async Task<IssueSLA?> GetIssueSLAStopDateAsync(Guid issueId)
-        {
-            var slaEntry = await _context.IssueSLA
-                .Where(x => x.IssueId == issueId && x.SLADefinition.SLAAction == IssueSLAActionEF.End && x.StopDate == null)
-                .Select(x => new IssueSLA
-                {
-                    ElapsedTimeInSeconds = x.ElapsedTimeInSeconds,
-                    DurationInSeconds = x.DurationInSeconds
-                })
-                .FirstOrDefaultAsync();
-
-            return slaEntry;
-        }
 
         /// <summary>
         /// Null is returned when the issue does not exist or has no status.

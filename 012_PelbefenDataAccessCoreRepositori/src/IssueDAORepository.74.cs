@@ -37,7 +37,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 {
                     // Each share is rounded on its own, so the shares need not add up to 100;
                     // times of 1, 1 and 1 seconds give 33 each, 99 in total.
-                    item.PercentageValue = (int)Math.Round((double)(100 * item.Time) / sum);
+                    item.Percentage = (int)Math.Round((double)(100 * item.Time) / sum);
                 });
             }
 

@@ -74,13 +74,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             var attr = await _context.AttributeDefinition
                 .Where(x => x.SystemAttributeCode == SystemAttributeCode.IssueKnowledgeBasePost)
-                .Select(x => new { x.Id, Label = x.Label.Entries.FirstOrDefault(e => e.LanguageCode == (int)_context.UserLanguage).Text, x.OrderIndex })
+                .Select(x => new { x.Id, Label = x.Label.Entries.FirstOrDefault(e => e.LanguageCode == _context.UserLanguage).Text, x.OrderIndex })
                 .FirstOrDefaultAsync();
 
             var relations = await _context.IssueRelation
                 .Where(x => x.IssueId == issueId)
                 .Where(x => x.KnowledgeBasePostId.HasValue)
-                .Select(x => x.KnowledgeBasePost.Title.Entries.FirstOrDefault(e => e.LanguageCode == (int)_context.UserLanguage).Text)
+                .Select(x => x.KnowledgeBasePost.Title.Entries.FirstOrDefault(e => e.LanguageCode == _context.UserLanguage).Text)
                 .ToListAsync();
 
             // Returns null when the issue has no linked posts, so no empty widget entry is built.

@@ -40,7 +40,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 var distinctCategoryIds = categoryIds.Distinct();
                 var categories = await _context.IssueCategory
                     .Where(x => distinctCategoryIds.Contains(x.Id))
-                    .Select(x => new { x.Id, Name = x.Name.Entries.FirstOrDefault(x => x.LanguageCode == (int)lang).Text, FullPathName = x.FullPathName.Entries.FirstOrDefault(x => x.LanguageCode == (int)lang).Text })
+                    .Select(x => new { x.Id, Name = x.Name.Entries.FirstOrDefault(x => x.LanguageCode == lang).Text, FullPathName = x.FullPathName.Entries.FirstOrDefault(x => x.LanguageCode == lang).Text })
                     .ToListAsync();
                 var categoryDict = categories.ToDictionary(x => x.Id, x => new { x.Name, x.FullPathName });
                 entities.ForEach(v =>
@@ -74,7 +74,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 var distinctImpactIds = impactIds.Distinct();
                 var impacts = await _context.IssueImpact
                     .Where(x => distinctImpactIds.Contains(x.Id))
-                    .Select(x => new { x.Id, Name = x.Name.Entries.FirstOrDefault(x => x.LanguageCode == (int)lang).Text, x.Color })
+                    .Select(x => new { x.Id, Name = x.Name.Entries.FirstOrDefault(x => x.LanguageCode == lang).Text, x.Color })
                     .ToListAsync();
                 var impactDict = impacts.ToDictionary(x => x.Id, x => new { x.Name, x.Color });
                 entities.ForEach(v =>

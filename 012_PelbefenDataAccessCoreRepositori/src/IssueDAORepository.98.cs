@@ -53,7 +53,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 {
                     x.Id,
                     Name = x.Name.Entries
-                               .FirstOrDefault(e => e.LanguageCode == (int)lang)
+                               .FirstOrDefault(e => e.LanguageCode == lang)
                                .Text,
                     x.Color
                 })
@@ -104,7 +104,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 {
                     x.Id,
                     Name = x.Name.Entries
-                               .FirstOrDefault(e => e.LanguageCode == (int)lang)
+                               .FirstOrDefault(e => e.LanguageCode == lang)
                                .Text,
                     x.Color
                 })

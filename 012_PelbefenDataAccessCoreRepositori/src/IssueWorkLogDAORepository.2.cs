@@ -49,22 +49,6 @@ public partial class IssueWorkLogDAORepository
 
 
 
-	/// <summary>
-	/// Constructor of repository
-	/// Do not call this constructor from your code. This is for DI purposes only.
-	/// </summary>
-	public IssueWorkLogDAORepository() : base()
-
-	{
-
-		SetDtoFilterPredicateProvider(GetFilterPredicate);
-
-		SetDtoSortExpressionProvider(GetSortExpression);
-
-	}
-
-
-
 	private Expression<Func<IssueWorkLogEF, bool>> GetFilterPredicate(FilterDescriptor filter)
 
 	{

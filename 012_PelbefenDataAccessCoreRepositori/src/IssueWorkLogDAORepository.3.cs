@@ -16,18 +16,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 {
 	public partial class IssueWorkLogDAORepository : CRUDDAORepository<IssueWorkLog, IssueWorkLogEF>
 	{
-		protected override IQueryable<IssueWorkLogEF> OnBeforeAddQueryMerged(IQueryable<IssueWorkLogEF> q, GridCriteria<IssueWorkLog> criteria, IEnumerable<PathObj<IssueWorkLogEF>>? pathNodes, HorizonViewColumns? columns = null)
-		{
-			// Each entry's Issue and that Issue's IssueType are loaded together with the grid
-			// query.
-			var follow = new List<PathObj<IssueWorkLogEF>> {
-				new PathObj<IssueWorkLogEF>(x => x.Issue!).ThenInclude(y => y.IssueType!)
-			};
-
-			var view = GetView(criteria, pathNodes, follow);
-			return base.OnBeforeAddQueryMerged(view.q, criteria, view.f, columns);
-		}
-		protected override Expression<Func<IssueWorkLogEF, bool>>? OnCriteriaFilterChanged(FilterDescriptor filter)
+		protected Expression<Func<IssueWorkLogEF, bool>>? OnCriteriaFilterChanged(FilterDescriptor filter)
 		{
 			//HorizonFilter super filterHorizon to nema configured DataSource
 			if (filter.Member.StartsWith("HorizonFilter.") && !filter.Member.StartsWith("HorizonFilter.Attributes"))
@@ -128,11 +117,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
 			// Null is returned for members under HorizonFilter.Attributes, members outside
 			// HorizonFilter, and unlisted property/operator pairs.
 			return null;
-		}
-
-		protected override Task OnAfterCommit(IEnumerable<IssueWorkLogEF> sourceData, IEnumerable<IssueWorkLogEF> persistedItems, IEnumerable<PelbefenEntityTracking<PelbefenEntity>>? tracked, PelbefenRequestContext rc)
-		{
-			return Task.CompletedTask;
 		}
 	}
 }

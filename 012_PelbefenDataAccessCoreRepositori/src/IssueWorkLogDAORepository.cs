@@ -87,77 +87,6 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
     }
 
     /// <summary>
-    /// Gets the sum of closed work logs for the given day
-    /// </summary>
-    public Task<int> GetSumWorkTimeForPerson(Guid personId, DateOnly? date)
-    {
-        IQueryable<IssueWorkLogEF>? query = GetEntityRepository()
-            .Where(x => x.WorkStop != null && x.PersonId == personId)
-            .Where(x => DateOnly.FromDateTime(x.Issue.ClosedDate!.Value) == date);
-
-        // The inner lambda reuses the name x for the SLA and shadows the work log. Inside Any, x
-        // refers to IssueSLA.
-        return query.Where(x => x.Issue.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLAAction.Stop && x.SLAStatus != SLAStatus.Messured))
-            .Select(x => x.WorkTime)
-            .SumAsync();
-    }
-
-    /// <summary>
-    /// Same filtering as CreateBaseQueryForGetAll, but person-less logs are kept here. Entities are
-    /// flattened to DTOs after paging, so Total counts entities, not DTOs.
-    /// </summary>
-    public async Task<DataAccessResult<IssueWorkLogDto>> GetAllDtoAsync(DataQuery dataQuery, List<WorkLogDataAccessLevel>? accessLevels = null)
-    {
-        // A log is hidden only when its issue has both RemovedDate and RemovedById set. Either
-        // value being null keeps it visible.
-        IQueryable<IssueWorkLogEF> query = GetEntityRepository()
-            .Where(x => x.Issue.RemovedDate == null || x.Issue.RemovedById == null);
-
-        if (accessLevels != null)
-        {
-            WorkLogAccessibleSpecification? specification = new(accessLevels);
-            query = query.Where(specification.ToExpression());
-        }
-
-        DataAccessResult<IssueWorkLog> result = await base.GetAllAsync(query, dataQuery);
-
-        return new DataAccessResult<IssueWorkLogDto>
-        {
-            Total = result.Total,
-            Errors = result.Errors,
-            Data = result.Data.Select(x => new IssueWorkLogDto
-            {
-                Id = x.Id,
-                IssueId = x.IssueId,
-                PersonId = x.PersonId,
-                PersonName = x.PersonName,
-                PersonCompanyName =  x.PersonCompanyName,
-                OrganizationUnitName =  x.PersonOrganizationUnitName,
-                WorkTime = x.WorkTime,
-                WorkStart = x.WorkStart,
-                WorkStop = x.WorkStop,
-                WorkDate = x.WorkDate,
-                WorklogType = x.WorklogType,
-                CreatedAt = x.CreatedAt
-            })
-        };
-    }
-
-    /// <summary>
-    /// The filter builder's result is discarded and the query passes to the base unchanged. Paging
-    /// and sorting depend entirely on what the base does with dataQuery.
-    /// </summary>
-    public override Task<DataAccessResult<IssueWorkLog>> GetAllAsync(IQueryable<IssueWorkLogEF> query, DataQuery dataQuery)
-    {
-        _ = new DataFilterBuilder<IssueWorkLogEF>()
-            .AddFilterProvider(MapperProfileEFToDAO.HorizonFilterExpression)
-            .AddSortProvider(MapperProfileEFToDAO.IssueWorkLogSortExpression)
-            .BuildAndApply(dataQuery.DataSourceRequest);
-        
-        return base.GetAllAsync(query, dataQuery);
-    }
-
-    /// <summary>
     /// Shared starting query: logs of issues that are not fully removed, narrowed by access levels
     /// when a list is given.
     /// </summary>
@@ -176,502 +105,6 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
     }
 
     /// <summary>
-    /// Return for GRID in issue details
-    /// Cannot be extended to other void
-    /// </summary>
-    public async Task<DataAccessResult<IssueWorkLogGridInlineDto>> GetAllForGrid(GetIssueWorkLogGridInlineListQuery dataQuery, List<WorkLogDataAccessLevel>? accessLevels = null)
-    {
-        IQueryable<IssueWorkLogEF> query = GetEntityRepository()
-            .Where(x => x.Issue.RemovedDate == null || x.Issue.RemovedById == null);
-
-        if (accessLevels is not null)
-        {
-            WorkLogAccessibleSpecification specification = new(accessLevels);
-            query = query.Where(specification.ToExpression());
-        }
-
-        // ApplyBuildInFilters shapes the query from the grid request itself. The base overload
-        // here takes no DataQuery.
-        DataAccessResult<IssueWorkLog> result = await base.GetAllAsync(query.ApplyBuildInFilters(dataQuery));
-
-        return new DataAccessResult<IssueWorkLogGridInlineDto>
-        {
-            Total = result.Total,
-            Errors = result.Errors,
-            Data = result.Data.Select(x => new IssueWorkLogGridInlineDto
-            {
-                Id = x.Id,
-                IssueId = x.IssueId,
-                PersonId = x.PersonId,
-                PersonName = x.PersonName,
-                Time = x.WorkTime,
-                Date = x.WorkDate,
-                Type = x.WorklogType.Name
-            })
-        };
-    }
-    
-    /// <summary>
-    /// Builds report filters from grouping records chosen by id. An unknown id or a record with no
-    /// TargetEntityField throws ArgumentException. Ids that are not GUIDs throw from Guid.Parse.
-    /// TargetEntityField names a property on IssueWorkLogEF after ToCamelCase. If no such property
-    /// exists, GetProperty returns null and Expression.Property throws. columnName is not used.
-    /// </summary>
-    private async Task<IQueryable<IssueWorkLogEF>> ApplyFilterForReports(Guid? reportId, IQueryable<IssueWorkLogEF> query, string reportGroupingObjectId, string? reportSubGroupingObjectId, string columnName)
-    {
-        ReportGroupingObjectEF? groupObject = await _context.ReportGroupingObjects.FirstOrDefaultAsync(x => x.Id == Guid.Parse(reportGroupingObjectId));
-        if (groupObject?.TargetEntityField is null)
-        {
-            throw new ArgumentException("Eingabewert falsch:" + reportGroupingObjectId);
-        }
-
-        ReportSubGroupingObjectEF? subGroupObject = reportSubGroupingObjectId is not null
-            ? await _context.ReportSubGroupingObjects.FirstOrDefaultAsync(x => x.Id == Guid.Parse(reportSubGroupingObjectId))
-            : null;
-
-        ParameterExpression paramExp = Expression.Parameter(typeof(IssueWorkLogEF), "x");
-        MemberExpression memberExp = Expression.Property(paramExp, typeof(IssueWorkLogEF).GetProperty(groupObject.TargetEntityField.ToCamelCase())!);
-        MemberExpression constExpAttrs = Expression.Property(paramExp, typeof(IssueWorkLogEF).GetProperty(ATTRIBUTES)!);
-
-        // Turns each LookupValue string into a constant typed for the compared field.
-        ToString? converter = new();
-
-        BinaryExpression filterExpression = Expression.Equal(
-            memberExp,
-            Expression.Constant(converter.Convert(groupObject.TargetEntityField.ToCamelCase(), groupObject.LookupValue, groupObject.TargetEntityFieldType, null))
-        );
-
-        // Reads the field from the Attributes dictionary by its lower-first-letter key when
-        // Attributes holds a Dictionary<string, dynamic>. Otherwise it yields null. This lets
-        // values stored as attributes match as well as real columns.
-        ConditionalExpression filterExpressionForAttribute = Expression.Condition(
-            Expression.TypeIs(constExpAttrs, typeof(Dictionary<string, dynamic>)),
-            Expression.Dynamic(
-                Binder.GetIndex(CSharpBinderFlags.None, null, new[]
-                {
-                    CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, constExpAttrs.Type),
-                    CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType | CSharpArgumentInfoFlags.Constant, null)
-                }),
-                typeof(object),
-                constExpAttrs,
-                Expression.Constant(groupObject.TargetEntityField.ToLowerFirstLetter())
-            ),
-            Expression.Constant(null)
-        );
-        // The "[notempty]" marker, compared without case, swaps the equality test for "column or
-        // attribute is not null".
-        if (groupObject.LookupValue.ToLower().Equals("[notempty]"))
-        {
-            filterExpression = Expression.NotEqual(
-                memberExp,
-                Expression.Constant(null, memberExp.Type)
-            );
-
-            filterExpressionForAttribute = Expression.Condition(
-                Expression.TypeIs(constExpAttrs, typeof(Dictionary<string, dynamic>)),
-                Expression.Dynamic(
-                    Binder.GetIndex(CSharpBinderFlags.None, null, new[]
-                    {
-                        CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, constExpAttrs.Type),
-                        CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType | CSharpArgumentInfoFlags.Constant, null)
-                    }),
-                    typeof(object),
-                    constExpAttrs,
-                    Expression.Constant(groupObject.TargetEntityField.ToLowerFirstLetter())
-                ),
-                Expression.Constant(null)
-            );
-            
-            BinaryExpression? filterExpressionForAttributeNotNull = Expression.NotEqual(
-                filterExpressionForAttribute,
-                Expression.Constant(null, typeof(object))
-            );
-            
-            filterExpression = Expression.Or(filterExpression, filterExpressionForAttributeNotNull);
-        }
-
-        // "[previous]" sub-grouping only applies with a reportId. It replaces the group filter
-        // with the grouping of the closest lower aggregation level on the same report. FirstAsync
-        // throws when no lower level or no matching grouping exists.
-        if (reportId != null && subGroupObject != null && subGroupObject.LookupValue.ToLower().Equals("[previous]"))
-        {
-            ReportAggregationEF? agg = await _context.ReportsAggregation.Where(x => x.Level < groupObject.ReportAggregation!.Level).OrderByDescending(o => o.Level).FirstAsync();
-            ReportGroupingObjectEF? groupValue = await (from a in _context.ReportGroupingObjects
-                where a.Report!.Id == reportId && a.ReportAggregation!.Level == agg.Level
-                select a).FirstAsync();
-
-            memberExp = Expression.Property(
-                paramExp,
-                typeof(IssueWorkLogEF).GetProperty(groupValue.TargetEntityField!.ToCamelCase())!
-            );
-
-            MemberExpression? constExpAttrs2 = Expression.Property(paramExp, typeof(IssueWorkLogEF).GetProperty(ATTRIBUTES)!);
-
-            filterExpression = Expression.Equal(
-                memberExp,
-                Expression.Constant(converter.Convert(groupValue.TargetEntityField!.ToCamelCase(), groupValue.LookupValue, groupValue.TargetEntityFieldType, null))
-            );
-
-            filterExpressionForAttribute = Expression.Condition(
-                Expression.TypeIs(constExpAttrs2, typeof(Dictionary<string, dynamic>)),
-                Expression.Dynamic(
-                    Binder.GetIndex(CSharpBinderFlags.None, null, new[]
-                    {
-                        CSharpArgumentInfo.Create(
-                            CSharpArgumentInfoFlags.None,
-                            null
-                        ),
-                        CSharpArgumentInfo.Create(
-                            CSharpArgumentInfoFlags.UseCompileTimeType | CSharpArgumentInfoFlags.Constant,
-                            null
-                        )
-                    }),
-                    typeof(object),
-                    constExpAttrs2,
-                    Expression.Constant(groupValue.TargetEntityField!.ToLowerFirstLetter())
-                ),
-                Expression.Constant(null)
-            );
-
-            if (groupValue.LookupValue.ToLower().Equals("[notempty]"))
-            {
-                filterExpression = Expression.NotEqual(
-                    memberExp,
-                    Expression.Constant(null, memberExp.Type)
-                );
-
-                filterExpressionForAttribute = Expression.Condition(
-                    Expression.TypeIs(constExpAttrs2, typeof(Dictionary<string, dynamic>)),
-                    Expression.Dynamic(
-                        Binder.GetIndex(CSharpBinderFlags.None, null, new[]
-                        {
-                            CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, constExpAttrs.Type),
-                            CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType | CSharpArgumentInfoFlags.Constant, null)
-                        }),
-                        typeof(object),
-                        constExpAttrs2,
-                        Expression.Constant(groupValue.TargetEntityField.ToLowerFirstLetter())
-                    ),
-                    Expression.Constant(null)
-                );
-
-                BinaryExpression filterExpressionForAttributeNotNull =
-                    Expression.NotEqual(
-                        filterExpressionForAttribute,
-                        Expression.Constant(null, typeof(object))
-                    );
-
-                filterExpression = Expression.Or(filterExpression, filterExpressionForAttributeNotNull);
-            }
-
-            // Combines the column-or-dictionary test with equality of the attribute value, then
-            // turns it into a conditional form through ToConditionalExpression.
-            filterExpression = Expression.And(
-                    Expression.Or(
-                        filterExpression,
-                        Expression.TypeIs(constExpAttrs, typeof(Dictionary<string, dynamic>))
-                    ),
-                    Expression.Equal(
-                        filterExpressionForAttribute,
-                        Expression.Constant(converter.Convert(groupValue.TargetEntityField.ToLowerFirstLetter(), groupValue.LookupValue, groupValue.TargetEntityFieldType, null))
-                    )
-                )
-                .ToConditionalExpression();
-
-            // Every report branch also requires the main group's column to be non-null. It is
-            // compared against a string null, so that column must be a string or reference type.
-            filterExpression = Expression.And(
-                filterExpression,
-                Expression.NotEqual(
-                    Expression.Property(paramExp, typeof(IssueWorkLogEF).GetProperty(groupObject.TargetEntityField.ToCamelCase())!),
-                    Expression.Constant(null, typeof(string))
-                )
-            );
-
-            query = query.Where(Expression.Lambda<Func<IssueWorkLogEF, bool>>(filterExpression, paramExp));
-        }
-        else if (subGroupObject != null && !subGroupObject.LookupValue.ToLower().Equals("[previous]"))
-        {
-            ParameterExpression? paramExp2 = Expression.Parameter(typeof(IssueWorkLogEF), "x2");
-            MemberExpression? memberExp2 = Expression.Property(
-                paramExp2,
-                typeof(IssueWorkLogEF).GetProperty(subGroupObject.TargetEntityField.ToCamelCase())!
-            );
-            MemberExpression? constExpAttrs2 = Expression.Property(paramExp2, typeof(IssueWorkLogEF).GetProperty(ATTRIBUTES)!);
-
-            BinaryExpression? filterExpression2 = Expression.Equal(
-                memberExp2,
-                Expression.Constant(converter.Convert(subGroupObject.TargetEntityField.ToCamelCase(), subGroupObject.LookupValue, subGroupObject.TargetEntityFieldType, null))
-            );
-
-            ConditionalExpression? filterExpressionForAttribute2 = Expression.Condition(
-                Expression.TypeIs(constExpAttrs2, typeof(Dictionary<string, dynamic>)),
-                Expression.Dynamic(
-                    Binder.GetIndex(CSharpBinderFlags.None, null, new[]
-                    {
-                        CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, constExpAttrs2.Type),
-                        CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType | CSharpArgumentInfoFlags.Constant, null)
-                    }),
-                    typeof(object),
-                    constExpAttrs2,
-                    Expression.Constant(subGroupObject.TargetEntityField.ToLowerFirstLetter())
-                ),
-                Expression.Constant(null)
-            );
-
-            if (subGroupObject.LookupValue.ToLower().Equals("[notempty]"))
-            {
-                filterExpression2 = Expression.NotEqual(
-                    memberExp2,
-                    Expression.Constant(null, memberExp2.Type)
-                );
-
-                filterExpressionForAttribute2 = Expression.Condition(
-                    Expression.TypeIs(constExpAttrs2, typeof(Dictionary<string, dynamic>)),
-                    Expression.Dynamic(
-                        Binder.GetIndex(CSharpBinderFlags.None, null, new[]
-                        {
-                            CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, constExpAttrs2.Type),
-                            CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType | CSharpArgumentInfoFlags.Constant, null)
-                        }),
-                        typeof(object),
-                        constExpAttrs2,
-                        Expression.Constant(subGroupObject.TargetEntityField.ToLowerFirstLetter())
-                    ),
-                    Expression.Constant(null)
-                );
-
-                BinaryExpression filterExpressionForAttributeNotNull = Expression.NotEqual(
-                    filterExpressionForAttribute2,
-                    Expression.Constant(null, typeof(object))
-                );
-                filterExpression2 = Expression.Or(filterExpression2, filterExpressionForAttributeNotNull);
-            }
-
-            filterExpression2 = Expression.And(
-                Expression.Or(
-                    filterExpression2,
-                    Expression.TypeIs(constExpAttrs2, typeof(Dictionary<string, dynamic>))
-                ),
-                Expression.Equal(
-                    filterExpressionForAttribute2,
-                    Expression.Constant(converter.Convert(
-                        subGroupObject.TargetEntityField.ToLowerFirstLetter(),
-                        subGroupObject.LookupValue,
-                        subGroupObject.TargetEntityFieldType,
-                        null
-                    ))
-                )
-            );
-
-            filterExpression2 = filterExpression2.ToConditionalExpression();
-
-            filterExpression = Expression.And(
-                Expression.Or(
-                    filterExpression,
-                    Expression.TypeIs(constExpAttrs, typeof(Dictionary<string, dynamic>))
-                ),
-                Expression.Equal(filterExpressionForAttribute, Expression.Constant(converter.Convert(
-                    subGroupObject.TargetEntityField.ToLowerFirstLetter(),
-                    groupObject.LookupValue,
-                    groupObject.TargetEntityFieldType,
-                    null
-                )))
-            )
-            .ToConditionalExpression();
-
-            filterExpression = Expression.And(
-                filterExpression,
-                Expression.NotEqual(
-                    Expression.Property(paramExp, typeof(IssueWorkLogEF).GetProperty(groupObject.TargetEntityField.ToCamelCase())!),
-                    Expression.Constant(null, typeof(string))
-                )
-            );
-            query = query.Where(Expression.Lambda<Func<IssueWorkLogEF, bool>>(filterExpression, paramExp));
-
-            filterExpression2 = Expression.And(
-                filterExpression2,
-                Expression.NotEqual(
-                    Expression.Property(paramExp2, typeof(IssueWorkLogEF).GetProperty(subGroupObject.TargetEntityField.ToCamelCase())!),
-                    Expression.Constant(null, typeof(string))
-                )
-            );
-            query = query.Where(Expression.Lambda<Func<IssueWorkLogEF, bool>>(filterExpression2, paramExp2));
-        }
-        else
-        {
-            filterExpression = Expression.And(
-                filterExpression,
-                Expression.NotEqual(
-                    Expression.Property(paramExp, typeof(IssueWorkLogEF).GetProperty(groupObject.TargetEntityField.ToCamelCase())!),
-                    Expression.Constant(null, typeof(string))
-                )
-            );
-            query = query.Where(Expression.Lambda<Func<IssueWorkLogEF, bool>>(filterExpression, paramExp));
-        }
-
-        return query;
-    }
-
-    /// <summary>
-    /// Sums hours of logs on issues not removed, bucketed by day, month or year of WorkDate. When
-    /// userId is given, it keeps issues where that user is reporter, editor or allocated person.
-    /// For day units it takes the first sub-grouping record in the table, with no ordering.
-    /// </summary>
-    public async Task<DataAccessResult<ReportUnitTypeDataDto>> GetReportWorkTimeGrouped(DataQuery dataQuery, EReportUnitType unitType, string unitTypeMask, string column, Guid? userId = null, List<WorkLogDataAccessLevel>? accessLevels = null)
-    {
-        IQueryable<IssueWorkLogEF> query = GetEntityRepository()
-            .Where(x => !x.Issue.RemovedDate.HasValue)
-            .AsNoTracking();
-
-        if (userId != null)
-        {
-            query = query
-                .Where(x => x.Issue.ReporterId == userId || x.Issue.EditorId == userId || x.Issue.AllocatedPersonId == userId);
-        }
-
-        if (accessLevels != null)
-        {
-            WorkLogAccessibleSpecification? specification = new(accessLevels);
-            query = query.Where(specification.ToExpression());
-        }
-
-        ReportSubGroupingObjectEF? subObj = unitType == EReportUnitType.Day
-            ? await _context.ReportSubGroupingObjects.FirstOrDefaultAsync()
-            : null;
-        query = await ApplyFilterForReports(null, query, dataQuery.ReportGroupObjectId!, subObj?.Id.ToString(), column);
-
-        // Grouping and summing happen in memory after this load. A WorkDate with no DateTime value
-        // throws while building the group keys.
-        List<IssueWorkLog> issues = await DAORepositoryHelpers.BuildDynamicLinqQuery(_context, query, dataQuery);
-
-        List<ReportTimeDatasetItem> data = [];
-        double t = 0;
-        Dictionary<string, bool> issueCountData = [];
-
-        // The day key is (day, month, year). The month key repeats month as item1 and item2. The
-        // year key is (year, month, year), so a year bucket splits by month.
-        foreach (var item in issues.GroupBy(x => unitType switch
-                 {
-                     EReportUnitType.Day => new
-                     {
-                         item1 = x.WorkDate.DateTime.Value.Day,
-                         item2 = x.WorkDate.DateTime.Value.Month,
-                         item3 = x.WorkDate.DateTime.Value.Year
-                     },
-                     EReportUnitType.Month => new
-                     {
-                         item1 = x.WorkDate.DateTime.Value.Month,
-                         item2 = x.WorkDate.DateTime.Value.Month,
-                         item3 = x.WorkDate.DateTime.Value.Year
-                     },
-                     _ => new
-                     {
-                         item1 = x.WorkDate.DateTime.Value.Year,
-                         item2 = x.WorkDate.DateTime.Value.Month,
-                         item3 = x.WorkDate.DateTime.Value.Year
-                     }
-                 })
-                 .Select(group => new
-                 {
-                     Group = group.Key,
-                     Items = group.ToList()
-                 }))
-        {
-            // WorkTime is treated as minutes. For example, 90 and 45 give 135 / 60 = 2.25 hours.
-            double value = item.Items
-                .Where(t => t.WorkDate.DateTime.HasValue)
-                .Sum(t => t.WorkTime / (double)60);
-
-            // Only the first log's issue in each bucket is tracked. An issue is marked false once
-            // it is first in two or more buckets.
-            if (issueCountData.ContainsKey(item.Items[0].IssueId.ToString()))
-            {
-                issueCountData[item.Items[0].IssueId.ToString()] = false;
-            }
-            else
-            {
-                issueCountData[item.Items[0].IssueId.ToString()] = true;
-            }
-
-            t += value;
-
-            data.Add(new ReportTimeDatasetItem
-            {
-                X = unitType switch
-                {
-                    EReportUnitType.Day => item.Group.item1.ToString("00", CultureInfo.InvariantCulture),
-                    EReportUnitType.Month => new DateTime(item.Group.item3, item.Group.item2, 1).ToString(unitTypeMask, CultureInfo.CurrentCulture),
-                    _ => item.Group.item1.ToString(CultureInfo.InvariantCulture)
-                },
-                Y = Math.Round(value, 2)
-            });
-        }
-
-        return new DataAccessResult<ReportUnitTypeDataDto>
-        {
-            Data = new List<ReportUnitTypeDataDto>
-            {
-                new()
-                {
-                    Data = data,
-                    Total = dataQuery.DataSourceRequest.Take > 0 ? issueCountData.Count(x => !x.Value && !x.Key.Equals(Guid.Empty.ToString())) : 0,
-                    Unit = unitType,
-                    Labels = new string[] { unitTypeMask },
-                    Caption = unitType switch
-                    {
-                        EReportUnitType.Day => "%d",
-                        EReportUnitType.Month => "du",
-                        _ => "d"
-                    }
-                }
-            }
-        };
-    }
-
-    /// <summary>
-    /// Groups hours by the aggregate value, the person and the sub-aggregate value. Field numbers
-    /// are passed as strings to GetDynamicValue, and a null field groups as "". Every group has at
-    /// least one item, so the "keine Auswahl" fallback is never reached.
-    /// </summary>
-    public async Task<List<ReportWorkTimeGroupedByPersonInTimeItem>> GetReportWorkTimeGroupedByPersonInTime(DataQuery dataQuery, int? aggregateField, int? subAggregateField, EReportUnitType unitType, List<WorkLogDataAccessLevel>? accessLevels = null)
-    {
-        IQueryable<IssueWorkLogEF> query = GetEntityRepository()
-            .Where(x => !x.Issue.RemovedDate.HasValue)
-            .AsNoTracking();
-
-        if (accessLevels != null)
-        {
-            WorkLogAccessibleSpecification specification = new(accessLevels);
-            query = query.Where(specification.ToExpression());
-        }
-
-        List<IssueWorkLog> issues = await DAORepositoryHelpers.BuildDynamicLinqQuery(_context, query, dataQuery);
-
-        List<ReportWorkTimeGroupedByPersonInTimeItem> unitTypeData = issues.GroupBy(x => new { i = aggregateField != null ? CleanHTMLString(HelperFunctions.GetDynamicValue(x.Issue, aggregateField.ToString()!)) : "", y = x.PersonId, z = subAggregateField != null ? CleanHTMLString(HelperFunctions.GetDynamicValue(x.Issue, subAggregateField.ToString()!)) : "" })
-            .Select(group => new
-            {
-                Group = group.Key,
-                Items = group.ToList()
-            })
-            .Select(item => new ReportWorkTimeGroupedByPersonInTimeItem
-            {
-                AggregateField = item.Group.i,
-                Data = new ReportTimeDatasetItem
-                {
-                    X = item.Items.Any()
-                        ? new Multitype(item.Items[0].Person.FirstName + " " + item.Items[0].Person.LastName)
-                        : new Multitype("keine Auswahl",
-                            Guid.Empty.ToString()),
-                    Y = Math.Round(item.Items.Sum(t => t.WorkTime / (double)60), 2)
-                }
-            })
-            .ToList();
-
-        return unitTypeData;
-    }
-
-    /// <summary>
     /// Protocol rows for the given issues. Logs with no person get an empty name.
     /// </summary>
     public async Task<List<IssueWorkLogProtocolDto>> GetWorkLogProtocolList(List<Guid> issueIds, List<WorkLogDataAccessLevel>? accessLevels = null)
@@ -686,53 +119,6 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
                 CreatedAt = x.CreatedAt
             })
             .ToListAsync();
-    }
-
-    /// <summary>
-    /// Starts with every non-default reporter unit mapped to its multiplier, then adds hours from
-    /// logs on issues closed between startDate and endDate, both ends included. The map is keyed by
-    /// ReportedById, so two logs of the same unit throw on a duplicate key, and a null unit throws
-    /// on the cast.
-    /// </summary>
-    public async Task<Dictionary<Guid, decimal>> GetReporterOrganizationWorktimeToBillingDictionary(DateTime startDate, DateTime endDate, bool useUserMultiplier)
-    {
-        Dictionary<Guid, decimal> retDict = await _context.OrganizationUnits.Where(x => x.DefaultIdentity == null || x.DefaultIdentity == false)
-            .Where(x => x.IsDefaultReporter == true)
-            .Select(x => new { orgId = x.Id, mp = x.TimeToBillingMultiplier })
-            .ToDictionaryAsync(k => k.orgId, v => v.mp);
-
-        IQueryable<IssueWorkLogEF>? query = _context.IssueWorkLogs
-            .Where(x => x.Issue.IssueState!.Closed != null && x.Issue.IssueState.Closed == true)
-            .Where(x => startDate <= EF.Property<DateTime>(EF.Property<EntityWithWorkflowEF>(x.Issue, "ParentEntity"), "ClosedDate"))
-            .Where(x => EF.Property<DateTime>(EF.Property<EntityWithWorkflowEF>(x.Issue, "ParentEntity"), "ClosedDate") <= endDate);
-
-        Dictionary<Guid, IssueWorkLogDto> list = await query
-            .Select(x => new IssueWorkLogDto
-            {
-                Id = x.Id,
-                WorkTime = x.WorkTime,
-                ReportedById = x.Issue.ReporterOrganizationUnitId
-            })
-            .ToDictionaryAsync(keySelector: result => (Guid)result.ReportedById!);
-
-        foreach ((Guid key, IssueWorkLogDto value) in list)
-        {
-            if (retDict.TryGetValue(key, out decimal multi))
-            {
-                // With the multiplier, 120 minutes at 1.5 adds 3. Without it, 2 hours are added.
-                retDict[key] = useUserMultiplier
-                    ? retDict[key] + (value.WorkTime / 60m * multi)
-                    : retDict[key] + (value.WorkTime / 60m);
-            }
-            else
-            {
-                // Units not set up as reporters get raw hours only when useUserMultiplier is true.
-                // Otherwise they get 0.
-                retDict.Add(key, useUserMultiplier ? value.WorkTime / 60m : 0);
-            }
-        }
-
-        return retDict;
     }
 
     public async Task<List<Guid>> GetAllRunningWorkLogIdsForIssue(Guid issueId)
@@ -796,30 +182,6 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
             : await QueryGetPersonFullName(personId);
     }
 
-    /// <summary>
-    /// Any failure, including an unknown log id, returns null instead of throwing.
-    /// </summary>
-    public async Task<string?> GetWorkLogTypeName(Guid worklogId)
-    {
-        try
-        {
-            IssueWorkLogEF? worklog = await _context.IssueWorkLogs.FirstOrDefaultAsync(x => x.Id.Equals(worklogId));
-            if (worklog is null)
-            {
-                throw new KeyNotFoundException($"Workorklog with ID {worklogId} not found!");
-            }
-
-            IQueryable<IssueWorkLogType>? type = _context.IssueWorkLogTypes
-                .Where(x => x.Id == worklog.WorkLogTypeId);
-
-            return await type.Select(x => x.Name).FirstOrDefaultAsync();
-        }
-        catch (Exception)
-        {
-            return null;
-        }
-    }
-
     public async Task<string?> GetWorkLogRedmineTimeEntryId(Guid worklogId)
     {
         return await _context.IssueWorkLogs
@@ -830,7 +192,7 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
 
     private void ApplyHorizonFilter(DataFilterBuilder<IssueWorkLogEF> filterBuilder, Guid? userId = null)
     {
-        filterBuilder.AddFilterProvider(MapperProfileEFToDAO.HorizonFilterExpression);
+        filterBuilder.AddFilterProvider(OnCriteriaFilterChanged);
     }
 
     public override void MapDAOToEntity(IssueWorkLog dao, IssueWorkLogEF entity)
@@ -852,7 +214,7 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
     
     private async Task<string?> QueryGetPersonFullName(Guid? id)
     {
-        return await _context.Persons
+        return await _context.Person
                 .Where(x => x.Id == id)
                 .Select(x => x.FirstName + " " + x.LastName).FirstOrDefaultAsync();
     }
@@ -861,5 +223,203 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
     {
         // Runs synchronously despite being async, which blocks the thread during the query.
         return GetEntityRepository().Any(x => x.WorklogType.Id == typeId);
+    }
+
+    /// <summary>
+    /// Work logs of issues that are not removed, narrowed by access levels when given, as DTOs
+    /// with the grid request of the data query applied.
+    /// </summary>
+    public Task<DataAccessResult<IssueWorkLogDto>> GetAllDtoAsync(DataQuery dataQuery, List<WorkLogDataAccessLevel>? accessLevels = null)
+    {
+        return GetAllAsync(CreateBaseQueryForGetAll(accessLevels)
+            .Select(x => new IssueWorkLogDto
+            {
+                Id = x.Id,
+                PersonId = x.PersonId,
+                IssueId = x.IssueId,
+                WorklogTypeId = x.WorklogTypeId,
+                OrganizationContractBillingRateUnitMultiplierId = x.OrganizationContractBillingRateUnitMultiplierId,
+                CreatedAt = x.CreatedAt,
+                WorkDate = x.WorkDate,
+                WorkStop = x.WorkStop,
+                WorkTime = x.WorkTime,
+                WorkTimeToBilling = x.WorkTimeToBilling,
+                Description = x.Description
+            }), dataQuery);
+    }
+
+    /// <summary>
+    /// Return for GRID in issue details: the work logs with their person and the issue's fields.
+    /// </summary>
+    public Task<DataAccessResult<IssueWorkLogGridInlineDto>> GetAllForGrid(GetIssueWorkLogGridInlineListQuery dataQuery, List<WorkLogDataAccessLevel>? accessLevels = null)
+    {
+        var language = _context.UserLanguage;
+        return GetAllAsync(CreateBaseQueryForGetAll(accessLevels)
+            .Select(x => new IssueWorkLogGridInlineDto
+            {
+                Id = x.Id,
+                PersonId = x.PersonId,
+                IssueId = x.IssueId,
+                FullName = x.Person != null ? (x.Person.DisplayName ?? x.Person.FirstName + " " + x.Person.LastName) : null,
+                IssueNumber = x.Issue.Number,
+                IssueSubject = x.Issue.Subject,
+                CommunicationChannel = x.Issue.CommunicationChannel != null ? x.Issue.CommunicationChannel.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+                IssueCategory = x.Issue.IssueCategory != null ? x.Issue.IssueCategory.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+                IssueCategoryFullPath = x.Issue.IssueCategory != null ? x.Issue.IssueCategory.FullPathName.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+                CreatedAt = x.CreatedAt,
+                WorkDate = x.WorkDate,
+                WorkTime = x.WorkTime,
+                WorkTimeToBilling = x.WorkTimeToBilling,
+                Description = x.Description,
+                WorklogTypeId = x.WorklogTypeId,
+                CreatedDate = x.Issue.CreatedDate,
+                ClosedDate = x.Issue.ClosedDate,
+                ReporterOrganization = x.Issue.ReporterOrganization != null ? x.Issue.ReporterOrganization.Name : null,
+                ReporterOrganizationalStructure = x.Issue.ReporterOrganizationalStructure != null ? x.Issue.ReporterOrganizationalStructure.Name : null,
+                ReporterLocationStructure = x.Issue.ReporterLocationStructure != null ? x.Issue.ReporterLocationStructure.Name : null,
+                ReporterLocation = x.Issue.ReporterLocation,
+                ReporterDepartment = x.Issue.ReporterDepartment,
+                ReporterCompany = x.Issue.ReporterCompany,
+                ReporterCostCenter = x.Issue.ReporterCostCenter,
+                OrganizationContractBillingRateUnitMultiplierId = x.OrganizationContractBillingRateUnitMultiplierId
+            }), dataQuery);
+    }
+    /// <summary>
+    /// Gets the sum of closed work logs (minutes) for the given day, on issues closed that day
+    /// whose resolution SLA was not cancelled.
+    /// </summary>
+    public Task<int> GetSumWorkTimeForPerson(Guid personId, DateOnly? date)
+    {
+        var day = date?.ToDateTime(TimeOnly.MinValue);
+        var nextDay = day?.AddDays(1);
+
+        return GetEntityRepository()
+            .Where(x => x.WorkStop != null && x.PersonId == personId)
+            .Where(x => x.Issue.ClosedDate != null && x.Issue.ClosedDate >= day && x.Issue.ClosedDate < nextDay)
+            .Where(x => x.Issue.IssueSLA.Any(s => s.SLADefinition.SLAAction == Pelbefen.Shared.SLADefinitionAction.Resolution && s.SLAStatus != (int)Pelbefen.Shared.Helpdesk.IssueSLAStatus.Cancelled))
+            .Select(x => x.WorkTime)
+            .SumAsync();
+    }
+
+    // Report rows: the grid request's filters apply to the row members (e.g. WorkDate).
+    private static IQueryable<T> FilterReportRows<T>(IQueryable<T> rows, DataQuery dataQuery)
+    {
+        var filters = dataQuery?.DataSourceRequest?.Filters;
+        return filters?.Any() == true ? (IQueryable<T>)Kendo.Mvc.Extensions.QueryableExtensions.Where((IQueryable)rows, filters) : rows;
+    }
+
+    private IQueryable<ReportWorkTimeGroupedByPersonInTimeItem> GetReportWorkTimeRows(DataQuery dataQuery, List<WorkLogDataAccessLevel>? accessLevels)
+    {
+        var rows = CreateBaseQueryForGetAll(accessLevels)
+            .Where(x => !x.Issue.RemovedDate.HasValue && !x.Issue.IsTemplate)
+            .AsNoTracking()
+            .Select(x => new ReportWorkTimeGroupedByPersonInTimeItem
+            {
+                PersonId = x.PersonId,
+                WorkDate = x.WorkDate,
+                WorkTime = x.WorkTime,
+                WorkTimeToBilling = x.WorkTimeToBilling,
+                WorklogTypeId = x.WorklogTypeId,
+                ReporterOrganizationId = x.Issue.ReporterOrganizationId,
+            });
+
+        return FilterReportRows(rows, dataQuery);
+    }
+
+    /// <summary>
+    /// Sums the chosen column (WorkTime or WorkTimeToBilling, minutes) per work day, converted to
+    /// the unit asked for. With a userId, only logs on issues that user reported or logged.
+    /// </summary>
+    public async Task<DataAccessResult<ReportUnitTypeDataDto>> GetReportWorkTimeGrouped(DataQuery dataQuery, EReportUnitType unitType, string unitTypeMask, string column, Guid? userId = null, List<WorkLogDataAccessLevel>? accessLevels = null)
+    {
+        var query = CreateBaseQueryForGetAll(accessLevels)
+            .Where(x => !x.Issue.RemovedDate.HasValue && !x.Issue.IsTemplate)
+            .AsNoTracking();
+
+        if (userId != null)
+        {
+            query = query.Where(x => x.Issue.ReporterId == userId || x.PersonId == userId);
+        }
+
+        var rows = await FilterReportRows(query.Select(x => new ReportWorkTimeGroupedByPersonInTimeItem
+        {
+            PersonId = x.PersonId,
+            WorkDate = x.WorkDate,
+            WorkTime = x.WorkTime,
+            WorkTimeToBilling = x.WorkTimeToBilling,
+            WorklogTypeId = x.WorklogTypeId,
+            ReporterOrganizationId = x.Issue.ReporterOrganizationId,
+        }), dataQuery).ToListAsync();
+
+        Func<ReportWorkTimeGroupedByPersonInTimeItem, int> columnAccessor = column == "WorkTimeToBilling"
+            ? x => x.WorkTimeToBilling
+            : x => x.WorkTime;
+
+        var data = rows
+            .GroupBy(x => x.WorkDate.Date)
+            .OrderBy(g => g.Key)
+            .Select(g => new ReportUnitTypeDataDto(
+                g.Key.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
+                ((double)g.Sum(columnAccessor)).ConvertWorkTime(unitType, unitTypeMask)))
+            .ToList();
+
+        var result = new DataAccessResult<ReportUnitTypeDataDto>(data);
+        result.SetTotalCount(data.Count);
+        return result;
+    }
+
+    /// <summary>
+    /// One row per work log the user may see; the report builders group them.
+    /// </summary>
+    public async Task<List<ReportWorkTimeGroupedByPersonInTimeItem>> GetReportWorkTimeGroupedByPersonInTime(DataQuery dataQuery, int? aggregateField, int? subAggregateField, EReportUnitType unitType, List<WorkLogDataAccessLevel>? accessLevels = null)
+    {
+        return await GetReportWorkTimeRows(dataQuery, accessLevels).ToListAsync();
+    }
+
+    /// <summary>
+    /// Hours of the work logs on issues closed between startDate and endDate (both included), per
+    /// reporter organization; with useUserMultiplier each log counts with its billing rate
+    /// multiplier.
+    /// </summary>
+    public async Task<Dictionary<Guid, decimal>> GetReporterOrganizationWorktimeToBillingDictionary(DateTime startDate, DateTime endDate, bool useUserMultiplier)
+    {
+        var logs = await _context.IssueWorkLogs
+            .Where(x => x.Issue.ReporterOrganizationId != null && x.Issue.ClosedDate != null)
+            .Where(x => startDate <= x.Issue.ClosedDate && x.Issue.ClosedDate <= endDate)
+            .Select(x => new
+            {
+                OrganizationId = x.Issue.ReporterOrganizationId!.Value,
+                x.WorkTime,
+                Multiplier = x.OrganizationContractBillingRateUnitMultiplier != null ? (decimal?)x.OrganizationContractBillingRateUnitMultiplier.Multiplier : null,
+            })
+            .ToListAsync();
+
+        return logs
+            .GroupBy(x => x.OrganizationId)
+            .ToDictionary(
+                g => g.Key,
+                g => g.Sum(x => x.WorkTime / 60m * (useUserMultiplier ? x.Multiplier ?? 1m : 1m)));
+    }
+
+    /// <summary>
+    /// Any failure, including an unknown log id, returns null instead of throwing.
+    /// </summary>
+    public async Task<string?> GetWorkLogTypeName(Guid worklogId)
+    {
+        try
+        {
+            var entries = await _context.IssueWorkLogs
+                .Where(x => x.Id == worklogId && x.WorklogTypeId != null)
+                .SelectMany(x => x.WorklogType!.Name!.Entries)
+                .OrderBy(e => e.LanguageCode)
+                .Select(e => e.Text)
+                .ToListAsync();
+
+            return entries.FirstOrDefault();
+        }
+        catch (Exception)
+        {
+            return null;
+        }
     }
 }

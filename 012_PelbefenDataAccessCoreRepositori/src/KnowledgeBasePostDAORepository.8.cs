@@ -37,7 +37,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // has been reached by the local server clock, and at least one of its relations points
             // to a parent of the category's relations.
             var baseQuery = _context.KnowledgeBasePost
-                .Where(x => x.PostStatus.SystemStatusCode == (int)EKnowledgeBasePostStatus.Published
+                .Where(x => x.PostStatus.SystemStatusCode == EKnowledgeBasePostStatus.Published
                          && x.PublishDate <= DateTime.Now)
                 .Where(x => x.KnowledgeBasePostRelation.Any(r => allIds.Contains(r.KnowledgeBaseCategoryId!.Value)));
 

@@ -113,7 +113,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return base.GetAllAsync(
                GetEntityRepository()
                    .Where(item => item.ParentId == null
-                              && item.PostStatus.SystemStatusCode == (int)EKnowledgeBasePostStatus.APPROVED
+                              && item.PostStatus.SystemStatusCode == EKnowledgeBasePostStatus.Approved
                               && item.PublishDate < DateTime.Now),
                dataQuery
            );
@@ -124,7 +124,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return base.GetAllAsync(
                GetEntityRepository()
                    .Where(item => item.ParentId == null
-                              && item.PostStatus.SystemStatusCode == (int)EKnowledgeBasePostStatus.PUBLISHED
+                              && item.PostStatus.SystemStatusCode == EKnowledgeBasePostStatus.Published
                               && item.ExpirationDate.HasValue && item.ExpirationDate.Value < DateTime.Now),
                dataQuery
            );
@@ -241,7 +241,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return base.GetAllAsync(
                 GetEntityRepository()
                     .Where(x => !x.ParentId.HasValue)
-                    .Where(item => item.PostStatus.SystemStatusCode == (int)EKnowledgeBasePostStatus.DELETED
+                    .Where(item => item.PostStatus.SystemStatusCode == EKnowledgeBasePostStatus.Deleted
                                    && item.KnowledgeBasePostRelation.Any(r => r.KnowledgeBaseCategoryId == knowledgeBaseBategoryId))
                 , new DataQuery());
         }

@@ -15,7 +15,6 @@ using Pelbefen.Domain.Specifications.OrganizationalStructures;
 using Pelbefen.Web.DTO.Core.LocationStructure.Queries;
 using AutoMapper;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
-using ExpressionExtensions = System.Linq.Dynamic.Core.ExpressionExtensions;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 
 namespace Pelbefen.DataAccess.Core.Repositories
@@ -462,19 +461,19 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     AttributeName = x.Definition!.Name,                           // AttributeName
                     Value = x.DataType == 0
                                 ? x.BitValue.GetValueOrDefault().ToString()                                     // Bool
-                                : x.DataType == 1
+                                : (int)x.DataType == 1
                                     ? x.DateTimeValue.HasValue
                                         ? x.DateTimeValue.GetValueOrDefault().ToString("yyyy-MM-dd HH:mm:ss")   // Date/Time
                                         : string.Empty
-                                    : x.DataType == 4
+                                    : (int)x.DataType == 4
                                         ? x.DictionaryValue!.FullPathValue                                       // Lookup
-                                        : x.DataType == 5
+                                        : (int)x.DataType == 5
                                             ? x.StringValue                                                      // String
-                                            : x.DataType == 11
+                                            : (int)x.DataType == 11
                                                 ? x.DecimalValue.ToString()                                      // Decimal
-                                                : x.DataType == 2
+                                                : (int)x.DataType == 2
                                                     ? x.NumericValue.ToString()                                  // Numeric
-                                                    : x.DataType == 3
+                                                    : (int)x.DataType == 3
                                                         ? x.StringValue                                          // Textarea
                                                         : string.Empty,
 

@@ -8,6 +8,7 @@ using Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.AgentsInventory;
 using System;
+using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

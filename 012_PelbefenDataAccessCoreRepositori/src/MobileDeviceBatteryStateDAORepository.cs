@@ -3,6 +3,7 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
+using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

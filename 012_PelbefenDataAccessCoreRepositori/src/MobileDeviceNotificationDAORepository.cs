@@ -6,6 +6,7 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceNotification.Queries;
+using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

@@ -5,6 +5,7 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile;
 using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

@@ -5,6 +5,7 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile;
 using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 
@@ -42,7 +43,7 @@ public class MobileDeviceProfileRelationDAORepository(EntityContext context, IMa
         // ProfileType is stored as an int, so the enum is cast for comparison; the join to the
         // profile runs in the database.
         return await _context.MobileDeviceProfileRelation.Where(x =>
-            x.AgentId == agentId && x.MobileDeviceProfile.ProfileType == (int)ProfileTypeEnum.Localization).AnyAsync();
+            x.AgentId == agentId && x.MobileDeviceProfile.ProfileType == (int)Pelbefen.Shared.AgentsInventory.MobileDeviceProfileType.Localization).AnyAsync();
     }
 
     public async Task<bool> AnyKioskProfileAssignedToAgent(Guid agentId)
@@ -50,12 +51,12 @@ public class MobileDeviceProfileRelationDAORepository(EntityContext context, IMa
         // Returns true if at least one Kiosk-type profile is linked to the agent, false when no
         // links exist.
         return await _context.MobileDeviceProfileRelation.Where(x =>
-            x.AgentId == agentId && x.MobileDeviceProfile.ProfileType == (int)ProfileTypeEnum.Kiosk).AnyAsync();
+            x.AgentId == agentId && x.MobileDeviceProfile.ProfileType == (int)Pelbefen.Shared.AgentsInventory.MobileDeviceProfileType.KioskMode).AnyAsync();
     }
 
     public async Task<bool> AnyAPNProfileAssignedToAgent(Guid agentId)
     {
         return await _context.MobileDeviceProfileRelation.Where(x =>
-            x.AgentId == agentId && x.MobileDeviceProfile.ProfileType == (int)ProfileTypeEnum.APN).AnyAsync();
+            x.AgentId == agentId && x.MobileDeviceProfile.ProfileType == (int)Pelbefen.Shared.AgentsInventory.MobileDeviceProfileType.APN).AnyAsync();
     }
 }

@@ -104,7 +104,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return base.GetAllAsync(
                    _context.NotificationQueue
                        .OrderByDescending(c => c.CreationDate)
-                       .Where(s => (int)s.NotificationStatus == (int)status && (int)s.NotificationType != (int)Shared.NotificationType.WEB_SITE && (int)s.NotificationType != (int)Shared.NotificationType.WEB_APP)
+                       .Where(s => (int)s.NotificationStatus == (int)status && (int)s.NotificationType != (int)Shared.NotificationType.Www && (int)s.NotificationType != (int)Shared.NotificationType.Www)
                        .Take(limit),
                    new DataQuery());
         }
@@ -217,7 +217,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return base.GetAllAsync(
                    _context.NotificationQueue
                        .OrderByDescending(c => c.CreationDate)
-                       .Where(s => (s.RecipientId == recipientId) && ((int)s.NotificationStatus == (int)NotificationStatus.PENDING || (int)s.NotificationStatus == (int)NotificationStatus.ERROR)),
+                       .Where(s => (s.RecipientId == recipientId) && ((int)s.NotificationStatus == (int)NotificationStatus.Pending || (int)s.NotificationStatus == (int)NotificationStatus.Failed)),
                    new DataQuery());
         }
 
@@ -227,7 +227,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                    _context.NotificationQueue
                        .OrderByDescending(c => c.CreationDate)
                        .Where(s => (s.RecipientId == recipientId)
-                          && ((int)s.NotificationStatus == (int)NotificationStatus.PENDING || (int)s.NotificationStatus == (int)NotificationStatus.ERROR)
+                          && ((int)s.NotificationStatus == (int)NotificationStatus.Pending || (int)s.NotificationStatus == (int)NotificationStatus.Failed)
                           && ((int)s.NotificationType == (int)notificationType)),
                    new DataQuery());
         }
@@ -246,14 +246,14 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task RemoveAllWwwForRecipient(Guid recipientId)
         {
             // Only web site entries are removed, and only after the caller saves.
-            var items = await GetEntityRepository().Where(x => x.NotificationType == Shared.NotificationType.WEB_SITE && x.RecipientId == recipientId).ToListAsync();
+            var items = await GetEntityRepository().Where(x => x.NotificationType == Shared.NotificationType.Www && x.RecipientId == recipientId).ToListAsync();
             GetEntityRepository().RemoveRange(items);
         }
 
         public async Task RemoveAllMobileForRecipient(Guid recipientId)
         {
             // Unlike the web site variant, this saves right away.
-            var items = await GetEntityRepository().Where(x => x.NotificationType == Shared.NotificationType.WEB_APP && x.RecipientId == recipientId).ToListAsync();
+            var items = await GetEntityRepository().Where(x => x.NotificationType == Shared.NotificationType.Www && x.RecipientId == recipientId).ToListAsync();
             _context.RemoveRange(items);
             await _context.SaveChangesAsync();
         }

@@ -145,8 +145,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // attribute columns in the grid request.
             var attributeDict = await _context.AttributeDefinition.ToListAsync();
 
-            var reportFilterBuilder = new DataFilterBuilder<OrganizationEF>()
-                    .AddFilterProvider(new DataFilterBuilder<OrganizationEF>.FilterExpressionProvider(Horizon.Structure.Ioc.Container.GetService<OrganizationsDataFilterHandlers>().Filter));
+            var reportFilterBuilder = new DataFilterBuilder<OrganizationEF>();
 
             var filtersHandler = reportFilterBuilder.AddAttributesFilterAndSortHandlers(attributeDict, null);
 
@@ -289,5 +288,35 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // Returns null when no organization has this id.
             return await _context.Organization.Where(x => x.Id == id).Select(x => x.Name).FirstOrDefaultAsync();
         }
-    }
+            /// <summary>
+        /// Organizations the user may see, as grid rows (filtered, sorted and paged by the grid
+        /// request).
+        /// </summary>
+        public async Task<DataAccessResult<OrganizationGridInlineDto>> GetAllForGridAsync(GetOrganizationsGridInLineListQuery dataQuery, List<OrganizationDataAccessLevel> accessLevels)
+        {
+            var query = await CreateBaseQueryForGetAll(dataQuery, accessLevels);
+
+            var rows = query.AsNoTracking().Select(x => new OrganizationGridInlineDto
+            {
+                Id = x.Id,
+                Name = x.Name,
+                Description = x.Description,
+                Code = x.Code,
+                OrganizationTypeId = x.OrganizationTypeId,
+                LogoId = x.LogoFileResourceId,
+                NIP = x.NIP,
+                KRS = x.KRS,
+                REGON = x.REGON,
+                NationalIdNumber = x.NationalIdNumber,
+                AddressCity = x.AddressCity,
+                AddressStreet = x.AddressStreet,
+                AddressZipCode = x.AddressZipCode,
+                Disabled = x.Disabled,
+                MemberEmailMask = x.MemberEmailMask,
+                ExternalKey = x.ExternalKey,
+            });
+
+            return await GetAllAsync(rows, dataQuery);
+        }
+}
 }

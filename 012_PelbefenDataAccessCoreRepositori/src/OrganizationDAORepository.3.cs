@@ -149,35 +149,19 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // AnyAsync checks existence without loading the entity.
             return await organizations.AnyAsync();
         }
-
-        /// <summary>
-        /// Gets the first organization contract billing rate overlapping the given query's date range for the specified organization.
+            /// <summary>
+        /// The first contract billing rate related to the organization (the earliest relation);
+        /// null when it has none.
         /// </summary>
         public async Task<OrganizationContractBillingRate> GetFirstContractBillingRateForOrganizationId(Guid orgId, DataQuery dataQuery)
         {
-            // The date filter appears twice: the outer Where drops organizations with no matching
-            // category, and SelectMany repeats it so only matching, non-deleted categories are
-            // returned. Change both together. Since the query ends in a projection, the filtered
-            // Include/ThenInclude only take effect if EF Core applies them to the projected
-            // categories.
-            return await GetEntityRepository()
-                .Include(x => x.BillingCategories.Where(y => !y.IsDeleted))
-                .ThenInclude(x => x.BillingRates.Where(y => !y.IsDeleted))
-                    .Where(x => x.Id == orgId)
-                    .Where(x => x.BillingCategories.Any(y => !y.IsDeleted &&
-                        ((y.ValidFrom <= dataQuery.FilterValidFrom && y.ValidTo >= dataQuery.FilterValidTo) ||
-                                y.ValidFrom <= dataQuery.FilterValidFrom && !y.ValidTo.HasValue ||
-                                y.ValidFrom >= dataQuery.FilterValidFrom && y.ValidTo <= dataQuery.FilterValidTo ||
-                                y.ValidFrom <= dataQuery.FilterValidFrom && y.ValidTo >= dataQuery.FilterValidFrom ||
-                                y.ValidFrom <= dataQuery.FilterValidTo && y.ValidTo >= dataQuery.FilterValidTo)))
-                    .SelectMany(x => x.BillingCategories.Where(y => !y.IsDeleted &&
-                        ((y.ValidFrom <= dataQuery.FilterValidFrom && y.ValidTo >= dataQuery.FilterValidTo) ||
-                                y.ValidFrom <= dataQuery.FilterValidFrom && !y.ValidTo.HasValue ||
-                                y.ValidFrom >= dataQuery.FilterValidFrom && y.ValidTo <= dataQuery.FilterValidTo ||
-                                y.ValidFrom <= dataQuery.FilterValidFrom && y.ValidTo >= dataQuery.FilterValidFrom ||
-                                y.ValidFrom <= dataQuery.FilterValidTo && y.ValidTo >= dataQuery.FilterValidTo)))
-
+            var rate = await _context.Set<OrganizationRelationEF>().AsNoTracking()
+                .Where(x => x.OrganizationId == orgId && x.OrganizationContractBillingRateId != null)
+                .OrderBy(x => x.CreatedDate)
+                .Select(x => x.OrganizationContractBillingRate)
                 .FirstOrDefaultAsync();
+
+            return rate == null ? null : mapper.Map<OrganizationContractBillingRate>(rate);
         }
-    }
+}
 }

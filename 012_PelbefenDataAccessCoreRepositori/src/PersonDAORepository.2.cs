@@ -160,27 +160,6 @@ public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
             .Select(y => y.PersonId).ToListAsync();
     }
 
-    public async Task<List<Guid>> GetAllAssignableUserGroupMemberIdsOrderedByFullName(Guid userGroupId)
-    {
-        // Role ids that carry the executive assignment permission; the query below checks both
-        // direct identity roles and the default role of any group the person belongs to.
-        var roleIds = await QueryRoleIdsWithPermission(AssignmentCode.Executive);
-
-        return await _context.Person.Where(c => c.UserGroupMember.Any(x => x.UserGroupId == userGroupId))
-            .Where(p =>
-                p.UserIdentity.Any(identity =>
-                    identity.UserIdentityRole.Any(role =>
-                        roleIds.Contains(role.RoleId)
-                    )
-                )
-                || p.UserGroupMember.Any(group => roleIds.Contains(group.UserGroup.DefaultRoleId.Value))
-            )
-            .OrderBy(x => x.FirstName).ThenBy(x => x.LastName)
-            .Select(x => x.Id)
-            .ToListAsync()
-            ;
-    }
-
     public Task<DataAccessResult<Person>> GetAllAgents(DataQuery dataQuery)
     {
         // Agents are people with any identity holding a service-desk agent role. Removed people
@@ -193,14 +172,14 @@ public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
     public Task<LanguageCode?> GetPersonLanguage(Guid id)
     {
         // Null when no person has this id.
-        return _context.Person.Where(x => x.Id == id).Select(x => x.Language).FirstOrDefaultAsync();
+        return _context.Person.Where(x => x.Id == id).Select(x => (LanguageCode?)x.Language).FirstOrDefaultAsync();
     }
 
     public Task<Guid?> GetPersonUserIdentityId(Guid id)
     {
         // Only identities that have not been removed. With several active identities, which one is
         // returned is not defined because there is no ordering.
-        return _context.UserIdentity.Where(x => x.PersonId == id && !x.RemovedDate.HasValue).Select(x => x.Id).FirstOrDefaultAsync();
+        return _context.UserIdentity.Where(x => x.PersonId == id && !x.RemovedDate.HasValue).Select(x => (Guid?)x.Id).FirstOrDefaultAsync();
     }
 
     /// <summary>

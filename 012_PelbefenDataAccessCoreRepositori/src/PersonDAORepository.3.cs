@@ -225,7 +225,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 languageCode = _context.Person
                                 .Where(pp => pp.ContactRelation
                                                 .Any(y => y.Contact.EmailAddress.ToLower() == x))
-                                .Select(z => z.Language == null ? defaultLanguage : z.Language.Code)
+                                .Select(z => z.Language == LanguageCode.None ? defaultLanguage : z.Language)
                                 .FirstOrDefault()
             }).GroupBy(x => x.languageCode).ToDictionary(x => x.Key, x => x.Select(a => a.mail).ToList());
         }
@@ -252,7 +252,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             // Removed people are filtered out and the includes from ApplyWith are added before
             // Take, so the limit counts only people who are not removed.
-            var predicates = GetEntityRepository();
+            var predicates = GetEntityRepository().AsQueryable();
 
             predicates = predicates.Where(x => !x.RemovedDate.HasValue);
 
@@ -262,25 +262,38 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return GetAllAsync(predicates.Take(top), dataQuery ?? new DataQuery());
         }
 
+        #endregion
+            /// <summary>
+        /// Protocol rows of the given persons, by name (the first top ones when top is given); their
+        /// contacts, assets and access permissions are filled by the protocol builder.
+        /// </summary>
         public async Task<List<PersonProtocolDto>> GetPersonProtocolList(List<Guid> personIds, int? top = default)
         {
-            var queryResult = new QueryResult<PersonProtocol>();
-
-            // With no ids the query is skipped and the empty result maps to an empty list.
-            if (personIds.IsNotEmpty())
+            if (personIds == null || personIds.Count == 0)
             {
-                var sql = _context.PersonProtocol.Where(x => personIds.Contains(x.PersonId));
-                // History entries are sorted newest first by recorded date. When top is null, all
-                // entries are returned.
-                queryResult = await GetListResultQueryAsync(sql, new DataQuery { Sort = [new SortDescriptor { Member = nameof(PersonProtocol.RecordedDate), SortDirection = ListSortDirection.Descending }], Top = top });
+                return new List<PersonProtocolDto>();
             }
 
+            var query = _context.Person.AsNoTracking()
+                .Where(x => personIds.Contains(x.Id))
+                .OrderBy(x => x.LastName).ThenBy(x => x.FirstName)
+                .Select(x => new PersonProtocolDto
+                {
+                    Id = x.Id,
+                    FirstName = x.FirstName,
+                    LastName = x.LastName,
+                    FullName = x.FullName,
+                    UserLogins = x.UserLogins,
+                    EmailAddress = x.ContactRelation.Select(c => c.Contact.EmailAddress).FirstOrDefault(),
+                    OrganizationalStructureName = x.OrganizationPerson.Select(o => o.OrganizationalStructure.Name).FirstOrDefault(),
+                    OrganizationalStructureFullPathName = x.OrganizationPerson.Select(o => o.OrganizationalStructure.FullPathName).FirstOrDefault(),
+                    LocationStructureName = x.OrganizationPerson.Select(o => o.LocationStructure.Name).FirstOrDefault(),
+                    LocationStructureFullPathName = x.OrganizationPerson.Select(o => o.LocationStructure.FullPathName).FirstOrDefault(),
+                    Department = x.OrganizationPerson.Select(o => o.Department).FirstOrDefault(),
+                    JobTitle = x.OrganizationPerson.Select(o => o.JobTitle).FirstOrDefault(),
+                });
 
-            return mapper.Map<List<PersonProtocolDto>>(queryResult.BindResult());
-
-
+            return await (top.HasValue ? query.Take(top.Value) : query).ToListAsync();
         }
-
-        #endregion
-    }
+}
 }

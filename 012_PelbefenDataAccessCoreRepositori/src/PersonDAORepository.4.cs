@@ -16,26 +16,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
 {
     public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
     {
-        /// <summary>
-        /// Department, contact and job values come from the first related row only, so a person
-        /// with several organisation or contact rows shows just one of them. Ids with no matching
-        /// person are simply left out.
-        /// </summary>
-        public async Task<List<BasePersonProtocolDto>> GetBasePersonProtocolList(List<Guid> selectedPersonIds, int? top = null)
-        {
-            var querable = _context.Person.Where(x => selectedPersonIds.Contains(x.Id)).Select(x => new BasePersonProtocolDto()
-            {
-                PersonId = x.Id,
-                DisplayValue = x.DisplayValue,
-                DepartmentTypeId = x.OrganizationPerson.FirstOrDefault() != null ? x.OrganizationPerson.FirstOrDefault().DepartmentTypeId : null,
-                Mail = x.ContactRelation.FirstOrDefault() != null ? x.ContactRelation.FirstOrDefault().Contact.EmailAddress : null,
-                MobilePhone = x.ContactRelation.FirstOrDefault() != null ? x.ContactRelation.FirstOrDefault().Contact.MobilePhone : null,
-                Department = x.OrganizationPerson.FirstOrDefault() != null ? x.OrganizationPerson.FirstOrDefault().Department : null,
-                JobTitle = x.OrganizationPerson.FirstOrDefault() != null ? x.OrganizationPerson.FirstOrDefault().JobTitle : null
-            });
-
-            return await querable.ToListAsync();
-        }
         public async Task<List<FileResourceDto>> GetPersonAttachments(Guid personId)
         {
             // Only relations carrying a file attachment are returned, which is why
@@ -226,5 +206,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             return (await _context.OrganizationPerson.Where(x => x.PersonId == personId).Select(x => x.Company).FirstOrDefaultAsync());
         }
-    }
+            /// <summary>
+        /// Protocol rows of the given persons (the first top ones when top is given).
+        /// </summary>
+        public async Task<List<BasePersonProtocolDto>> GetBasePersonProtocolList(List<Guid> selectedPersonIds, int? top = null)
+        {
+            var list = await GetBasePersonListFilterAsync(selectedPersonIds, null);
+            return top.HasValue ? list.Take(top.Value).ToList() : list;
+        }
+}
 }

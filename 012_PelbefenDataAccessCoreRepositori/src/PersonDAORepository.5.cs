@@ -203,12 +203,12 @@ public partial class PersonDAORepository : CRUDDAORepository<PersonDTO, PersonEF
 
     public async Task<int> GetTotalPersonsWithAgentServiceDeskRoleWithoutSystemPersons()
     {
-        return await GetTotalPersonsWithAgentRoleWithoutSystemPersons(UserRoleKind.ServiceDeskAgent);
+        return await GetTotalPersonsWithAgentRoleWithoutSystemPersons(UserRoleKind.AgentServiceDesk);
     }
 
     public async Task<int> GetTotalPersonsWithAgentManagementRoleWithoutSystemPersons()
     {
-        return await GetTotalPersonsWithAgentRoleWithoutSystemPersons(UserRoleKind.AssetManagementAgent);
+        return await GetTotalPersonsWithAgentRoleWithoutSystemPersons(UserRoleKind.AgentManagement);
     }
 
     /// <summary>
@@ -223,13 +223,13 @@ public partial class PersonDAORepository : CRUDDAORepository<PersonDTO, PersonEF
                 !person.Disabled && !person.SystemCode.HasValue &&
                 (person.UserIdentity.Any(userIdentity =>
                      userIdentity.UserIdentityRole.Any(userIdentityRole =>
-                        roleKind == UserRoleKind.ServiceDeskAgent
+                        roleKind == UserRoleKind.AgentServiceDesk
                              ? userIdentityRole.Role.IsAgentServiceDesk
                              : userIdentityRole.Role.IsAgentManagement)) ||
                 person.UserGroupMember
                     .Any(groupMember =>
                         groupMember.UserGroup.DefaultRoleId != null &&
-                            (roleKind == UserRoleKind.ServiceDeskAgent
+                            (roleKind == UserRoleKind.AgentServiceDesk
                                  ? groupMember.UserGroup.DefaultRole.IsAgentServiceDesk
                                  : groupMember.UserGroup.DefaultRole.IsAgentManagement))))
             .CountAsync();
@@ -262,7 +262,7 @@ public partial class PersonDAORepository : CRUDDAORepository<PersonDTO, PersonEF
             {
                 return attributeValue.DateTimeValue?.ToString("HH:mm") ?? "";
             }
-            else if (attributeValue.Definition.DataType == AttributeDataType.SingleSelectFromDictionary)
+            else if (attributeValue.Definition.DataType == AttributeDataType.DictionaryValue)
             {
                 // Returns null when the stored dictionary value id matches nothing in the
                 // attribute's dictionary.

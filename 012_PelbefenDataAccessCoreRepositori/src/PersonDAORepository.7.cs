@@ -98,10 +98,10 @@ public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
     }
 
     public async Task<List<Guid>> GetPersonIdsWithAgentServiceDeskRoleWithoutSystemPersons() =>
-        await GetPersonIdsWithAgentRoleWithoutSystemPersons(UserRoleKind.ServiceDesk);
+        await GetPersonIdsWithAgentRoleWithoutSystemPersons(UserRoleKind.AgentServiceDesk);
 
     public async Task<List<Guid>> GetPersonIdsWithAgentManagementRoleWithoutSystemPersons() =>
-        await GetPersonIdsWithAgentRoleWithoutSystemPersons(UserRoleKind.Management);
+        await GetPersonIdsWithAgentRoleWithoutSystemPersons(UserRoleKind.AgentManagement);
 
     public async Task<List<Guid>> GetPersonIdsWithBusinessApproverRoleWithoutSystemPersons() =>
         await GetPersonIdsWithAgentRoleWithoutSystemPersons(UserRoleKind.BusinessApprover);
@@ -116,7 +116,7 @@ public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
         // ArgumentOutOfRangeException.
         return roleKind switch
         {
-            UserRoleKind.ServiceDesk => await _context.Person
+            UserRoleKind.AgentServiceDesk => await _context.Person
                 .Where(x => !x.Disabled && !x.SystemCode.HasValue)
                 .Where(person => person.UserIdentity.Any(userIdentity =>
                                      userIdentity.UserIdentityRole.Any(userIdentityRole =>
@@ -127,7 +127,7 @@ public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
                 .Select(person => person.Id)
                 .ToListAsync(),
 
-            UserRoleKind.Management => await _context.Person
+            UserRoleKind.AgentManagement => await _context.Person
                 .Where(x => !x.Disabled && !x.SystemCode.HasValue)
                 .Where(person => person.UserIdentity.Any(userIdentity =>
                                      userIdentity.UserIdentityRole.Any(userIdentityRole =>
@@ -207,7 +207,7 @@ public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
         var attributeDefinitions =
             await _context.AttributeDefinition.ToListAsync();
 
-        var q = GetEntityRepository();
+        var q = GetEntityRepository().AsQueryable();
         q = ApplyWith(q, dataQuery);
 
         if (dataAccessLevels != null)
@@ -275,7 +275,7 @@ public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
                 x.RoleId == roleId);
 
 
-    public Task<bool> HasAgentServiceDeskRole(Guid personId) => HasAgentRole(personId, UserRoleKind.ServiceDesk);
-    public Task<bool> HasAgentManagementRole(Guid personId) => HasAgentRole(personId, UserRoleKind.Management);
+    public Task<bool> HasAgentServiceDeskRole(Guid personId) => HasAgentRole(personId, UserRoleKind.AgentServiceDesk);
+    public Task<bool> HasAgentManagementRole(Guid personId) => HasAgentRole(personId, UserRoleKind.AgentManagement);
     public Task<bool> HasBusinessApproverRole(Guid personId) => HasAgentRole(personId, UserRoleKind.BusinessApprover);
 }

@@ -36,7 +36,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         return true;
                     break;
                 // BusinessAgent is checked against the BusinessApprover flag of the role.
-                case UserRoleKind.BusinessAgent:
+                case UserRoleKind.BusinessApprover:
                     if (await _context.UserIdentity.AnyAsync(userIdentity => userIdentity.PersonId == personId && userIdentity.UserIdentityRole.Any(userIdentityRole => userIdentityRole.Role.BusinessApprover)))
                         return true;
                     break;
@@ -54,7 +54,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     return await _context.UserGroup.AnyAsync(userGroup => userGroup.UserGroupMember.Any(member => member.PersonId == personId) && userGroup.DefaultRoleId != null && userGroup.DefaultRole.IsAgentServiceDesk);
                 case UserRoleKind.AgentManagement:
                     return await _context.UserGroup.AnyAsync(userGroup => userGroup.UserGroupMember.Any(member => member.PersonId == personId) && userGroup.DefaultRoleId != null && userGroup.DefaultRole.IsAgentManagement);
-                case UserRoleKind.BusinessAgent:
+                case UserRoleKind.BusinessApprover:
                     return await _context.UserGroup.AnyAsync(userGroup => userGroup.UserGroupMember.Any(member => member.PersonId == personId) && userGroup.DefaultRoleId != null && userGroup.DefaultRole.BusinessApprover);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(roleKind));
@@ -85,7 +85,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<DataAccessResult<PersonListDto>> GetAllForListAsync(DataQuery dataQuery, List<PersonDataAccessLevel>? accesslevels)
         {
-            var query = GetEntityRepository();
+            var query = GetEntityRepository().AsQueryable();
             // Removed people are always excluded by the base predicate, though the appended ids
             // can bring them back.
             var predicate = PredicateBuilder.New<PersonEF>(p => p.RemovedDate == null);
@@ -149,7 +149,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 // When AppendPersonsByIds is set, the listed ids and PersonId are OR-ed onto every
                 // other filter, so those people appear even if removed, disabled, outside the
                 // access levels or outside the organization and group filters.
-                var rc = PredicateBuilder.Or(predicate, expressionWithIds);
+                var rc = predicate.Or(expressionWithIds);
                 query = query.Where(rc);
             }
             else
@@ -175,7 +175,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             //Sorts
             query = query.ApplySorts(dataQuery.DataSourceRequest?.Sorts);
 
-            var queryDataSource = query;
+            var queryDataSource = query.AsQueryable();
 
             //Pages
             if (dataQuery.DataSourceRequest != null)
@@ -196,7 +196,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<DataAccessResult<Person>> GetForLoginIdAsync(Guid id)
         {
-            var query = GetEntityRepository();
+            var query = GetEntityRepository().AsQueryable();
 
             query = query
                 .Where(x => x.UserIdentity.Any(y => y.UserLogin.Any(l => l.Id == id)));

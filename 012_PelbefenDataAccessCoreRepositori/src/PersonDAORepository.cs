@@ -323,7 +323,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .Select(x => x.Person).AsNoTracking()
                 .ToListAsync();
 
-            return _mapper.Map<List<Person>>(result);
+            return mapper.Map<List<Person>>(result);
         }
 
         /// <summary>

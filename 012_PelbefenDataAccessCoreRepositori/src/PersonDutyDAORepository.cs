@@ -30,7 +30,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 // Matches first and last name joined without a space, so spaces are removed from
                 // the filter value and "Ann Lee" matches "ANNLEE". A null filter value becomes an
                 // empty string, which matches every row.
-                if (filter.Member == $"Person.{nameof(Person.FullName)}")
+                if (filter.Member == $"Person.{nameof(Pelbefen.Domain.Entities.Users.Person.FullName)}")
                     return x => (x.Person.FirstName.ToUpper() + x.Person.LastName.ToUpper()).Contains(filterValue.Replace(" ", ""));
 
                 return null;
@@ -38,7 +38,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             {
                 // Sorts by first name, then a space, then last name, which is the same form as the
                 // full-name column.
-                if (filter.Member == $"Person.{nameof(Person.FullName)}")
+                if (filter.Member == $"Person.{nameof(Pelbefen.Domain.Entities.Users.Person.FullName)}")
                     return x => x.Person.FirstName + " " + x.Person.LastName;
 
                 return null;

@@ -92,7 +92,7 @@ public class ProductDAORepository : CRUDDAORepository<Product, ProductEF>
                 {
                     var v = descriptor.ConvertedValue.ToString().ToUpper();
                     // A product with no entry in the user's language has a null Text here.
-                    return (x) => x.Name.Entries.Where((x) => x.LanguageCode == (byte)_context.UserLanguage).FirstOrDefault().Text.ToUpper().Contains(v);
+                    return (x) => x.Name.Entries.Where((x) => x.LanguageCode == _context.UserLanguage).FirstOrDefault().Text.ToUpper().Contains(v);
                 }
                 return null;
             });
@@ -108,7 +108,7 @@ public class ProductDAORepository : CRUDDAORepository<Product, ProductEF>
                 .Select(x => new ProductListInlineDto
                 {
                     Id = x.Id,
-                    Name = x.Name.Entries.Where(x => x.LanguageCode == (byte)_context.UserLanguage).FirstOrDefault().Text
+                    Name = x.Name.Entries.Where(x => x.LanguageCode == _context.UserLanguage).FirstOrDefault().Text
                 })
                 .OrderBy(x => x.Name)
                 .ToListAsync());
@@ -130,7 +130,7 @@ public class ProductDAORepository : CRUDDAORepository<Product, ProductEF>
         var productList = await GetEntityRepository().Where(x => ids.Contains(x.Id)).Select(x => new ProductProtocolDto
         {
             Id = x.Id,
-            Name = x.Name.Entries.FirstOrDefault(l => l.LanguageCode == (byte)_context.UserLanguage).Text
+            Name = x.Name.Entries.FirstOrDefault(l => l.LanguageCode == _context.UserLanguage).Text
         }).ToListAsync();
 
         return productList;
@@ -188,7 +188,7 @@ public class ProductDAORepository : CRUDDAORepository<Product, ProductEF>
         var list = await _context.Product.Select(x => new
         {
             Id = x.Id,
-            Name = x.Name.Entries.FirstOrDefault(x => x.LanguageCode == (byte)_context.UserLanguage).Text
+            Name = x.Name.Entries.FirstOrDefault(x => x.LanguageCode == _context.UserLanguage).Text
         }).ToListAsync();
 
         return list.ToDictionary(x => x.Id, x => x.Name);
@@ -199,7 +199,7 @@ public class ProductDAORepository : CRUDDAORepository<Product, ProductEF>
     /// </summary>
     public async Task<string> GetProductName(Guid productId)
     {
-        return await _context.Product.Where(x => x.Id == productId).Select(x => x.Name.Entries.FirstOrDefault(l => l.LanguageCode == (byte)_context.UserLanguage).Text).FirstOrDefaultAsync();
+        return await _context.Product.Where(x => x.Id == productId).Select(x => x.Name.Entries.FirstOrDefault(l => l.LanguageCode == _context.UserLanguage).Text).FirstOrDefaultAsync();
     }
 
     public async Task<string> GetProductModel(Guid productId)
@@ -214,7 +214,7 @@ public class ProductDAORepository : CRUDDAORepository<Product, ProductEF>
 
     public async Task<string> GetProductDescription(Guid productId)
     {
-        return await _context.Product.Where(x => x.Id == productId).Select(x => x.Description.Entries.FirstOrDefault(l => l.LanguageCode == (byte)_context.UserLanguage).Text).FirstOrDefaultAsync();
+        return await _context.Product.Where(x => x.Id == productId).Select(x => x.Description.Entries.FirstOrDefault(l => l.LanguageCode == _context.UserLanguage).Text).FirstOrDefaultAsync();
     }
 
     /// <summary>
@@ -285,9 +285,9 @@ public class ProductDAORepository : CRUDDAORepository<Product, ProductEF>
         // listed here return null.
         var sortProvider = new DataFilterBuilder<ProductEF>.SortExpressionProvider(x => x.Member switch
         {
-            "NameTranslated" => y => y.Name.Entries.First(x => x.LanguageCode == (byte)_context.UserLanguage).Text,
-            "DescriptionTranslated" => y => y.Description.Entries.First(x => x.LanguageCode == (byte)_context.UserLanguage).Text,
-            "ProductType.NameTranslated" => y => y.ProductType.Name.Entries.First(x => x.LanguageCode == (byte)_context.UserLanguage).Text,
+            "NameTranslated" => y => y.Name.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text,
+            "DescriptionTranslated" => y => y.Description.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text,
+            "ProductType.NameTranslated" => y => y.ProductType.Name.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text,
             _ => null
         });
         filterBuilder.AddFilterProvider(filterProvider);

@@ -79,7 +79,7 @@ public class ProtocolDefinitionDAORepository(EntityContext context, AutoMapper.I
 
 		// The default language is read from configuration on every call, and the stored integer is
 		// cast straight to LanguageCode; no match yields null.
-		int langId = await new ConfigurationDAORepository(_context, mapper).GetIntValue(ConfigurationKey.LocalizationApplicationDefaultLanguage);
+		int langId = await new ConfigurationDAORepository(_context, mapper).GetIntValue(ConfigurationKey.LocalizationApplicationDefaultLanguage, 1);
 		LanguageCode applicationLang = (LanguageCode)langId;
 		return translations.Where(x => x.LanguageCode == applicationLang)
 			.Select(x => x.FileResourceId)

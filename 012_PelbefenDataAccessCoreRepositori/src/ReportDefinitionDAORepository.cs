@@ -47,7 +47,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .Where(x => x.UserIdentityId == userId || x.UserIdentityId == null);
             if (module.HasValue)
             {
-                query = query.Where(x => x.Module == (int?)module);
+                query = query.Where(x => x.Module == module);
             }
             return GetAllAsync(query, request);
         }
@@ -63,7 +63,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             query = query.Where(new ReportAccessibleSpecification(accessLevels, userId).ToExpression());
             if (module.HasValue)
             {
-                query = query.Where(x => x.Module == (int?)module);
+                query = query.Where(x => x.Module == module);
             }
             // Apply filter (set by dropdown) for business object (who the report is for)
             if (request.BusinessObject.HasValue)
@@ -85,7 +85,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public Task<DataAccessResult<ReportDefinition>> GetAllForModuleAsync(ChartReportModule module)
         {
             IQueryable<ReportDefinitionEF> query = _context.ReportDefinition;
-            query = query.Where(x => x.Module == (int?)module);
+            query = query.Where(x => x.Module == module);
             return GetAllAsync(query, new DataQuery());
         }
         

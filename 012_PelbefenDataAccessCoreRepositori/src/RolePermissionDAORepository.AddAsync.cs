@@ -19,7 +19,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 			await context.RolePermission.AddAsync(new RolePermissionEF()
 			{
 				PermissionId = dao.PermissionId,
-				PermissionType = dao.PermissionType,
+				PermissionType = (int)dao.PermissionType,
 				RoleId = dao.RoleId,
 				DralaDexId = dao.DralaDexId,
 			});

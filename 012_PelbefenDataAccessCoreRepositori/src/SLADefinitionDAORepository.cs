@@ -24,7 +24,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
   /// Repository for SLA definitions, which adds translated-name sorting, filtering and cloning on
   /// top of the shared CRUD operations.
   /// </summary>
-  public class SLADefinitionDAORepository : CRUDDAORepository<SLADefinition, SLADefinitionEF>
+  public partial class SLADefinitionDAORepository : CRUDDAORepository<SLADefinition, SLADefinitionEF>
   {
     public SLADefinitionDAORepository(EntityContext context, IMapper mapper) : base(context, mapper)
     {

@@ -7,6 +7,7 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
 using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -7,6 +7,8 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
+using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
+using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -10,6 +10,8 @@ using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
+using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
+using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

@@ -11,6 +11,8 @@ using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
 using System;
+using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
+using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {

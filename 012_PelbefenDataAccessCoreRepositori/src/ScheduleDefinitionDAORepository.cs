@@ -3,6 +3,7 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Scheduler;
+using Pelbefen.Domain.Entities.Core.Schedule;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

@@ -9,6 +9,7 @@ using Pelbefen.Utilities.DataQueries;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Pelbefen.Domain.Entities.UIItemTemplates;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

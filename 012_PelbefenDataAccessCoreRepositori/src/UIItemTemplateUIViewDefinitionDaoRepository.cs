@@ -2,6 +2,7 @@ using Microsoft.EntityFrameworkCore;
 using AutoMapper;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.UIItemTemplates;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

@@ -3,6 +3,8 @@ using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
+using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
+using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.DataAccess.Core.Repositories;
 

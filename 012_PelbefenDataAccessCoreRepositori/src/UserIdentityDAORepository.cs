@@ -142,7 +142,7 @@ public class UserIdentityDAORepository : CRUDDAORepository<Pelbefen.Domain.Entit
     }
 
     public Task<List<Guid>> GetUserIdentityIdsWithAgentServiceDeskWithoutSystemPersons() =>
-            GetUserIdentityIdsWithAgentRoleWithoutSystemPersons(UserRoleKind.ServiceDeskAgent);
+            GetUserIdentityIdsWithAgentRoleWithoutSystemPersons(UserRoleKind.AgentServiceDesk);
 
     public Task<List<Guid>> GetUserIdentityIdsWithAgentManagementWithoutSystemPersons() =>
             GetUserIdentityIdsWithAgentRoleWithoutSystemPersons(UserRoleKind.AgentManagement);
@@ -161,7 +161,7 @@ public class UserIdentityDAORepository : CRUDDAORepository<Pelbefen.Domain.Entit
         // An undefined UserRoleKind throws before any query runs.
         query = roleKind switch
         {
-            UserRoleKind.ServiceDeskAgent => query.Where(x => x.UserIdentityRole.Any(x => x.Role.IsAgentServiceDesk)),
+            UserRoleKind.AgentServiceDesk => query.Where(x => x.UserIdentityRole.Any(x => x.Role.IsAgentServiceDesk)),
             UserRoleKind.AgentManagement => query.Where(x => x.UserIdentityRole.Any(x => x.Role.IsAgentManagement)),
             UserRoleKind.BusinessApprover => query.Where(x => x.UserIdentityRole.Any(x => x.Role.BusinessApprover)),
             _ => throw new ArgumentOutOfRangeException(nameof(roleKind))
@@ -204,7 +204,7 @@ public class UserIdentityDAORepository : CRUDDAORepository<Pelbefen.Domain.Entit
 
 
     public Task<bool> HasAgentServiceDeskRole(Guid userIdentityId) =>
-            HasAgentRole(userIdentityId, UserRoleKind.ServiceDeskAgent);
+            HasAgentRole(userIdentityId, UserRoleKind.AgentServiceDesk);
 
 
     public Task<bool> HasAgentManagementRole(Guid userIdentityId) =>
@@ -217,16 +217,16 @@ public class UserIdentityDAORepository : CRUDDAORepository<Pelbefen.Domain.Entit
     {
         // The switch picks which query task to await. An unknown kind throws before the database
         // is touched.
-        var hasPermission = await agentRole switch
+        var hasPermission = await (agentRole switch
         {
-            UserRoleKind.ServiceDeskAgent => GetEntityRepository()
+            UserRoleKind.AgentServiceDesk => GetEntityRepository()
                 .AnyAsync(x => x.Id == userIdentityId && x.UserIdentityRole.Any(x => x.Role.IsAgentServiceDesk)),
             UserRoleKind.AgentManagement => GetEntityRepository()
                 .AnyAsync(x => x.Id == userIdentityId && x.UserIdentityRole.Any(x => x.Role.IsAgentManagement)),
             UserRoleKind.BusinessApprover=> GetEntityRepository()
                 .AnyAsync(x => x.Id == userIdentityId && x.UserIdentityRole.Any(x => x.Role.BusinessApprover)),
             _ => throw new ArgumentOutOfRangeException(nameof(agentRole))
-        };
+        });
 
         if (hasPermission)
             return true;
@@ -235,7 +235,7 @@ public class UserIdentityDAORepository : CRUDDAORepository<Pelbefen.Domain.Entit
         // flags.
         var groupQuery = agentRole switch
         {
-            UserRoleKind.ServiceDeskAgent => _context.UserGroup
+            UserRoleKind.AgentServiceDesk => _context.UserGroup
                 .Where(x => x.UserGroupMember.Any(x =>
                                 x.Person.UserIdentity.Any(x => x.Id == userIdentityId)) &&
                             x.DefaultRoleId != null &&

@@ -188,8 +188,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 Description = y.Description,
                 Status = y.Status,
                 CreatedBy = y.CreatedBy,
-                Warehouse = new Web.DTO.Warehouse.Protocol.WarehouseProtocolDto() { Name = y.Warehouse.Name.Entries.Where(x => x.LanguageCode == (int)_context.UserLanguage).FirstOrDefault().Text },
-                TargetWarehouse = new Web.DTO.Warehouse.Protocol.WarehouseProtocolDto() { Name = y.TargetWarehouse.Name.Entries.Where(x => x.LanguageCode == (int)_context.UserLanguage).FirstOrDefault().Text },
+                Warehouse = new Web.DTO.Warehouse.Protocol.WarehouseProtocolDto() { Name = y.Warehouse.Name.Entries.Where(x => x.LanguageCode == _context.UserLanguage).FirstOrDefault().Text },
+                TargetWarehouse = new Web.DTO.Warehouse.Protocol.WarehouseProtocolDto() { Name = y.TargetWarehouse.Name.Entries.Where(x => x.LanguageCode == _context.UserLanguage).FirstOrDefault().Text },
                 Supplier = new OrganizationProtocolDto()
                 {
                     Name = y.Supplier.Name,
@@ -221,7 +221,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     Product = new Web.DTO.CMDB.Protocol.ProductProtocolDto()
                     {
                         Id = x.ProductId,
-                        Name = x.Product.Name.Entries.Where(x => x.LanguageCode == (int)_context.UserLanguage).FirstOrDefault().Text,
+                        Name = x.Product.Name.Entries.Where(x => x.LanguageCode == _context.UserLanguage).FirstOrDefault().Text,
                     },
                     Quantity = x.Quantity,
                     Unit = x.Unit,
@@ -426,11 +426,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     {
                         // First, not FirstOrDefault, is used here; the translated query decides
                         // how a warehouse without a name in the user's language behaves.
-                        return (y) => y.Warehouse.Name.Entries.First(x => x.LanguageCode == (int)_context.UserLanguage).Text.ToUpper().Contains(val);
+                        return (y) => y.Warehouse.Name.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text.ToUpper().Contains(val);
                     }
 
 
-                    return (y) => !y.Warehouse.Name.Entries.First(x => x.LanguageCode == (int)_context.UserLanguage).Text.ToUpper().Contains(val);
+                    return (y) => !y.Warehouse.Name.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text.ToUpper().Contains(val);
                 }
 
                 // Returning null leaves any other member to the default filtering.
@@ -455,7 +455,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 }
                 else if (x.Member == nameof(Domain.Entities.Warehouses.WarehouseDocument.WarehouseName))
                 {
-                    return (y) => y.Warehouse.Name.Entries.First(x => x.LanguageCode == (int)_context.UserLanguage).Text;
+                    return (y) => y.Warehouse.Name.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text;
                 }
 
                 return null;

@@ -27,7 +27,7 @@ using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Options;
 using Microsoft.IdentityModel.Tokens;
-using Microsoft.OpenApi.Models;
+using Microsoft.OpenApi;
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.CMDB.Services;
 using Pelbefen.BusinessLogic.Common.Services;
@@ -81,6 +81,7 @@ using Pelbefen.Shared.WorkSchedules;
 
 namespace Pelbefen.Web.API
 {
+    using Path = System.IO.Path; // the global alias names Pelbefen.Shared.Path
     /// <summary>
     /// Klasa opisująca ustawienia serwera
     /// </summary>
@@ -268,10 +269,10 @@ namespace Pelbefen.Web.API
             // result is InvalidTenantIsolatedSingleDb, whatever the probe found.
             var tenancyMode = (isDatabaseMultitenant, _databasePerTenant) switch
             {
-                (false, false) => DatabaseTenancyMode.Shared,
-                (false, true) => DatabaseTenancyMode.InvalidTenantIsolatedSingleDb,
-                (true, false) => DatabaseTenancyMode.MultiDb,
-                (true, true) => DatabaseTenancyMode.InvalidTenantIsolatedSingleDb
+                (false, false) => DatabaseTenancyMode.SingleTenant_SingleDatabase,
+                (false, true) => DatabaseTenancyMode.MultiTenant_MultiDatabase,
+                (true, false) => DatabaseTenancyMode.MultiTenant_SingleDatabase,
+                (true, true) => DatabaseTenancyMode.MultiTenant_MultiDatabase
             };
 
             // EF DbContextFactory, which created DbContext per request
@@ -452,7 +453,7 @@ namespace Pelbefen.Web.API
             services.AddSingleton<IScanFilesPathProvider, ScanFilesPathProvider>();
 
             //  Autorization
-            services.AddMediatR([typeof(AuthenticationService).GetTypeInfo().Assembly]);
+            services.AddMediatR(cfg => cfg.RegisterServicesFromAssemblies(typeof(AuthenticationService).GetTypeInfo().Assembly));
             services
                 .AddAuthentication(options =>
                 {
@@ -540,18 +541,11 @@ namespace Pelbefen.Web.API
                     Type = SecuritySchemeType.ApiKey,
                     Scheme = "Bearer"
                 });
-                c.AddSecurityRequirement(new OpenApiSecurityRequirement()
+                c.AddSecurityRequirement(document => new OpenApiSecurityRequirement()
                 {
                     {
-                        new OpenApiSecurityScheme
-                        {
-                            Reference = new OpenApiReference
-                            {
-                                Type = ReferenceType.SecurityScheme,
-                                Id = "Bearer"
-                            }
-                        },
-                        Array.Empty<string>()
+                        new OpenApiSecuritySchemeReference("Bearer", document),
+                        new List<string>()
                     }
                 });
             });
@@ -683,7 +677,7 @@ namespace Pelbefen.Web.API
                     watch.Start();
                     await next();
                     watch.Stop();
-                    Console.WriteLine($"{watch.Elapsed.TotalSeconds:0.000} - [{context.Request.Method}] {context.Request.Path}{context.Request.QueryString}");
+                    System.Console.WriteLine($"{watch.Elapsed.TotalSeconds:0.000} - [{context.Request.Method}] {context.Request.Path}{context.Request.QueryString}");
                 });
             }
 

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.ResponseCompression;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Microsoft.Extensions.DependencyInjection;
-using Pelbefen.Shared.Common.Interfaces;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Models;
 

@@ -1,4 +1,5 @@
 using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.ApiClient.Extensions;
 using Pelbefen.Web.Console;
 using System.Net;
 
@@ -14,18 +15,18 @@ builder.Configuration.AddUserSecrets<Program>(optional: false);
 
 builder.Configuration.AddEnvironmentVariables();
 
-Startup startup = new Startup(builder.Configuration);
+Startup startup = new Startup(builder.Configuration, builder.Environment);
 startup.ConfigureServices(builder.Services);
 
-builder.Services.AddApiContext(builder.Configuration, builder.Environment);
+builder.Services.AddPelbefenWebApiClient(builder.Configuration["ApiClientBaseAddress"]!);
 builder.Services.AddControllersWithViews(options =>
 {
     var modelValidation = options.ModelBindingMessageProvider;
-    modelValidation.SetMissingKeyOrNullValueAccessor(value => $"{value} value is required!");
+    modelValidation.SetValueMustNotBeNullAccessor(value => $"{value} value is required!");
 }).AddRazorRuntimeCompilation();
 
 var app = builder.Build();
-startup.Configure(app);
+startup.Configure(app, app.Environment, app.Services.GetRequiredService<ILogger<Startup>>());
 
 // Configure the HTTP request pipeline.
 if (!app.Environment.IsDevelopment())
@@ -37,7 +38,7 @@ if (!app.Environment.IsDevelopment())
 }
 app.UseMiddleware<ErrorProcessorMiddleware>();
 RouteBuilder routeBuilder = new RouteBuilder(app);
-routeBuilder.BuildRoutes();
+routeBuilder.Build();
 app.Run();
 
 namespace Pelbefen.Web.Console

@@ -11,27 +11,10 @@ using Microsoft.AspNetCore.Mvc.Razor.Compilation;
 using Microsoft.Extensions.Primitives;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Pelbefen.Releases.SDK;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Controllers;
-using Pelbefen.Web.Console.Models.Tables;
 using Pelbefen.Web.DTO;
-using Pelbefen.Web.DTO.Account;
-using Pelbefen.Web.DTO.Application.Enums;
-using Pelbefen.Web.DTO.Properties.SchemaBased;
-using Pelbefen.Web.DTO.SettingsTemplates.Charts;
-using Pelbefen.Web.DTO.SettingsTemplates.Charts.Operators;
-using Pelbefen.Web.DTO.SettingsTemplates.Common.DataSerie;
-using Pelbefen.Web.DTO.SettingsTemplates.Common.Graph;
-using Pelbefen.Web.DTO.SettingsTemplates.Common.Observable;
-using Pelbefen.Web.DTO.SettingsTemplates.Devices;
-using Pelbefen.Web.DTO.SettingsTemplates.Devices.Assotiations.Sections;
-using Pelbefen.Web.DTO.SettingsTemplates.Devices.Assotiations.Switches;
-using Pelbefen.Web.DTO.SettingsTemplates.Devices.Graph;
-using Pelbefen.Web.DTO.SettingsTemplates.Devices.Graph.Operators;
-using Pelbefen.Web.DTO.SettingsTemplates.Devices.Observable;
-using Pelbefen.Web.DTO.SharedModels;
 namespace Pelbefen.Web.Console
 {
     public class Startup

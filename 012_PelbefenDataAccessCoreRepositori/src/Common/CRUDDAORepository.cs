@@ -7,6 +7,7 @@ using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Shared;
 using Pelbefen.Shared.UIConfiguration;
 using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Domain.Entities.UIItemTemplates;
 
 namespace Pelbefen.DataAccess.Core.Repositories.Common
 {

@@ -19,5 +19,7 @@ namespace Pelbefen.DataAccess.Core.Repositories.Common
         Task<DataAccessResult<TDAO>> GetAsync(Guid id);
 
         Task<DataAccessResult<TDAO>> GetAsync(Guid id, DataQuery dataQuery);
+
+        Task<bool> Exists(Guid id);
     }
 }

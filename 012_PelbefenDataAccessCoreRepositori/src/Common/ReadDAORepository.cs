@@ -17,7 +17,7 @@ namespace Pelbefen.DataAccess.Core.Repositories.Common;
 /// Read-only base: subclasses supply the DbSet, and results are mapped to TDAO with AutoMapper
 /// before leaving the repository.
 /// </summary>
-public abstract class ReadDAORepository<TDAO, TEntity> : BaseDAORepository, IReadDAORepository<TDAO>
+public abstract partial class ReadDAORepository<TDAO, TEntity> : BaseDAORepository, IReadDAORepository<TDAO>
     where TDAO : BaseModel
     where TEntity : class, IEntityBase
 {

@@ -76,7 +76,7 @@ namespace Pelbefen.DataAccess.Core.Repositories.PhysicalInventory
 
         public async Task<DataAccessResult<Pelbefen.Domain.Entities.PhysicalInventory.PhysicalInventory>> GetAllForGridAsync(DataQuery dataQuery)
         {
-            var dbSet = GetEntityRepository();
+            var dbSet = GetEntityRepository().AsQueryable();
 
             // Maps the grid filter on LocationStructureFormattedPath to a case-insensitive
             // substring match on any linked location's full path.

@@ -24,7 +24,7 @@ namespace Pelbefen.DataAccess.Core.Repositories.Workflows
         public async Task<List<WorkflowConditionCheckQueue>> GetNonPeriodicToCheck()
         {
             // The enum is cast to a local int so the query compares against the int status column.
-            var inChecking = (int)Status.InChecking;
+            var inChecking = (int)Pelbefen.Shared.Workflow.WorkflowConditionCheckStatus.InChecking;
 
             // The comparison is <=, so an issue update with the same timestamp as the last check
             // still counts as a change and gets rechecked.
@@ -52,7 +52,7 @@ namespace Pelbefen.DataAccess.Core.Repositories.Workflows
         /// </summary>
         public async Task<List<WorkflowConditionCheckQueue>> GetPeriodicToCheck()
         {
-            var inChecking = (int)Status.InChecking;
+            var inChecking = (int)Pelbefen.Shared.Workflow.WorkflowConditionCheckStatus.InChecking;
 
             var query = _context.WorkflowConditionCheckQueue
                 .Where(y => y.Status == inChecking && (y.LastCheckDate == null || y.PeriodicCheckEnabled))
@@ -101,7 +101,7 @@ namespace Pelbefen.DataAccess.Core.Repositories.Workflows
         /// </summary>
         public async Task<bool> ExistsInChecking(Guid issueId, Guid conditionId, Guid? nodeId)
         {
-            var inChecking = (int)Status.InChecking;
+            var inChecking = (int)Pelbefen.Shared.Workflow.WorkflowConditionCheckStatus.InChecking;
 
             return await _context.WorkflowConditionCheckQueue.AnyAsync(x => x.Status == inChecking && x.IssueId == issueId && x.WorkflowNodeId == nodeId && x.WorkflowConditionId == conditionId);
         }

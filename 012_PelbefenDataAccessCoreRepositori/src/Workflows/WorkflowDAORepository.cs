@@ -24,7 +24,7 @@ namespace Pelbefen.DataAccess.Core.Repositories.Workflows
             IQueryable<WorkflowEF> query = this._context.Workflow
                 .Where(x => x.Removed == false);
 
-            var filterBuilder = new DataFilterBuilder<WorkflowEF>().BuildAndApply(dataQuery?.DataSourceRequest);
+            new DataFilterBuilder<WorkflowEF>().BuildAndApply(dataQuery?.DataSourceRequest);
 
             return await base.GetAllAsync(query, dataQuery);
         }

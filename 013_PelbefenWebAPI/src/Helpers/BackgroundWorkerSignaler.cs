@@ -49,7 +49,7 @@ namespace Pelbefen.Web.API.Helpers
             if (workSchedule != null && workSchedule.WebhostId == Program.Options.WebhostId)
             {
                 workSchedule.SetStatus(status, info);
-                _ = await context.WorkScheduleRepository.EditStatusAsync(workSchedule);
+                await context.WorkScheduleRepository.EditStatusAsync(workSchedule);
             }
         }
     }

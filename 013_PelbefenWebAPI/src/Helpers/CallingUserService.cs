@@ -3,7 +3,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Shared;
 using System;
 using Microsoft.AspNetCore.Http;
-using Pelbefen.DataAccess.Repositories;
 using System.Security.Claims;
 using System.Linq;
 using System.Text;

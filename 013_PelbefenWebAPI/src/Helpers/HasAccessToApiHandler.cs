@@ -6,11 +6,11 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
 using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Helpers;
-using Pelbefen.DataAccess.Repositories;
 using System.Threading.Channels;
 using System;
 using Microsoft.Extensions.Options;
 using Pelbefen.Web.API.Models;
+using AuthorizationOptions = Pelbefen.Web.API.Models.AuthorizationOptions;
 
 namespace Pelbefen.Web.API.Helpers {
 	public class HasAccessToApiHandler : AuthorizationHandler<HasAccessToApiRequirement> {

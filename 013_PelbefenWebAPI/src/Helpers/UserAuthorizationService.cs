@@ -81,7 +81,7 @@ public class UserAuthorizationService
     {
         // The context is scoped to the tenant from the claim; the language argument only fixes the
         // localization used for this lookup.
-        using var context = this.contextFactory.CreateContextForHorizon(tenantId, Shared.LanguageCode.cs_CZ);
+        using var context = this.contextFactory.CreateContextForHorizon(tenantId, Shared.LanguageCode.EN_US);
         var login = (await context.UserLoginRepository.GetAsync(loginId)).Data?.FirstOrDefault();
         // Disabled or soft-deleted logins are treated as inactive, not as unknown, so they return
         // Inactive instead of null.

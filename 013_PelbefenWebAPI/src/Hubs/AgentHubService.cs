@@ -73,7 +73,7 @@ public class AgentHubService : IAgentHubService
         // Upload and chat check for a missing connection up front and return COMMUNICATION_ERROR
         // instead of calling an empty client id; the other forwarding methods do not check.
         if (string.IsNullOrWhiteSpace(connectionId))
-            return Task.FromResult(new AgentResponse<RemoteFileManagerEntryDto>(ResultStatus.COMMUNICATION_ERROR));
+            return Task.FromResult(new AgentResponse<RemoteFileManagerEntryDto>(ResultStatus.InternalServerError));
 
         return this.agentHub.Clients.Client(connectionId).UploadFile(request);
     }
@@ -102,7 +102,7 @@ public class AgentHubService : IAgentHubService
     {
         var connectionId = connectionMapper.GetConnectionId(agentId.ToString());
         if (string.IsNullOrWhiteSpace(connectionId))
-            return Task.FromResult(new AgentResponse(ResultStatus.COMMUNICATION_ERROR));
+            return Task.FromResult(new AgentResponse(ResultStatus.InternalServerError));
 
         return this.agentHub.Clients.Client(connectionId).SendChatMessage(request);
     }

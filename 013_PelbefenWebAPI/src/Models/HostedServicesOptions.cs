@@ -3,6 +3,7 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.WorkSchedules;
 using Pelbefen.Web.API.Services;
 using Pelbefen.Web.API.Services.Custom;
+using DralaDex.Web.API.Services;
 
 namespace Pelbefen.Web.API.Models;
 
@@ -21,7 +22,7 @@ public class HostedServicesOptions : IBackgroundServiceOptions
         Autostart = new()
         {
             //BusinessLogic
-            { nameof(Pelbefen.BusinessLogic.Services.HelpDesk. SLAServices.IssueSlaUpdaterBackgroundService), true },
+            { nameof(IssueSlaUpdaterBackgroundService), true },
 
             // Notification
             { nameof(NotificationSenderBackgroundService), true },
@@ -122,7 +123,7 @@ public class HostedServicesOptions : IBackgroundServiceOptions
     /// </summary>
     private string GetServiceForWorkerType(WorkerType workerType) => workerType switch
     {
-        WorkerType.IssueSlaUpdater => nameof(Pelbefen.BusinessLogic.Services.HelpDesk.SLAServices.IssueSlaUpdaterBackgroundService),
+        WorkerType.IssueSlaUpdater => nameof(IssueSlaUpdaterBackgroundService),
         WorkerType.NotificationSender => nameof(NotificationSenderBackgroundService),
         WorkerType.TaskScheduler => nameof(TaskSchedulerBackgroundService),
         WorkerType.IssueFromMailbox => nameof(IssueFromMailboxBackgroundService),
@@ -130,7 +131,7 @@ public class HostedServicesOptions : IBackgroundServiceOptions
         WorkerType.KnowledgeBasePost => nameof(KnowledgeBasePostService),
         WorkerType.ScheduledRulesInvoker => nameof(ScheduledRulesInvokerBackgroundService),
         WorkerType.ExecuteScheduledRules => nameof(ExecuteScheduledRulesBackgroundService),
-        WorkerType.IssueConfirmations => nameof(IssueConfirmationBackgroundService),
+        WorkerType.IssueConfirmation => nameof(IssueConfirmationBackgroundService),
         WorkerType.ScanFileDatabasePusher => nameof(ScanFileDatabasePusherBackgroundService),
         WorkerType.ScanHardwareDatabasePusher => nameof(ScanHardwareDatabasePusherBackgroundService),
         WorkerType.ScanSoftwareDatabasePusher => nameof(ScanSoftwareDatabasePusherBackgroundService),
@@ -140,15 +141,15 @@ public class HostedServicesOptions : IBackgroundServiceOptions
         WorkerType.WorkflowConditionCheckQueue => nameof(WorkflowConditionCheckQueueBackgroundService),
         WorkerType.HttpRequestActionQueue => nameof(HttpRequestActionQueueBackgroundService),
         WorkerType.VELTATIA => nameof(VELTATIABackgroundService),
-        WorkerType.IssueAssigneePersonTimeAggregation => nameof(IssueAssigneePersonTimeAggregationBackgroundService),
+        WorkerType.IssueAssigneePersonAggregateTime => nameof(IssueAssigneePersonTimeAggregationBackgroundService),
         WorkerType.AgentConditionalGroup => nameof(AgentConditionalGroupBackgroundService),
         WorkerType.AgentTaskScheduledInvoker => nameof(AgentTaskScheduledInvokerBackgroundService),
         WorkerType.ScheduledAgentTaskInvoker => nameof(ScheduledAgentTaskInvokerBackgroundService),
-        WorkerType.IssueStatusTimeAggregation => nameof(IssueStatusTimeAggregationBackgroundService),
+        WorkerType.IssueStatusAggregateTime => nameof(IssueStatusTimeAggregationBackgroundService),
         WorkerType.IssueUserAccessCalculation => nameof(IssueUserAccessCalculationBackgroundService),
-        WorkerType.IssueUserAccessQueue => nameof(IssueUserAccessQueueBackgroundService),
+        WorkerType.IssueUserAccessCheckQueue => nameof(IssueUserAccessQueueBackgroundService),
         WorkerType.IssueCategoryUserAccessCalculation => nameof(IssueCategoryUserAccessCalculationBackgroundService),
-        WorkerType.IssueCategoryUserAccessQueue => nameof(IssueCategoryUserAccessQueueBackgroundService),
+        WorkerType.IssueCategoryUserAccessCheckQueue => nameof(IssueCategoryUserAccessQueueBackgroundService),
         _ => throw new NotImplementedException()
     };
 }

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pelbefen.DataAccess.Core;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Extensions.Linq;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Contexts;
@@ -12,7 +11,6 @@ using Pelbefen.Domain;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Audits;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Security;
 using Pelbefen.Shared;
 using Pelbefen.Shared.WorkSchedules;
 using Pelbefen.Utilities;
@@ -27,6 +25,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.Web.API.Services
 {
+    using Path = System.IO.Path; // the global alias names Pelbefen.Shared.Path
     /// <summary>
     /// At startup, encrypts or decrypts the connection string passwords and the Kestrel certificate
     /// password in appsettings.json, following the stored configuration flag, and writes the file

@@ -12,7 +12,7 @@ namespace Pelbefen.Web.API.Services
         private BackgroundServiceWorkSchedulerService service;
 
         public BackgroundServiceWorkSchedulerBackgroundService(BackgroundServiceWorkSchedulerService service, IBackgroundWorkerSignaler workManager, ILogger<BackgroundServiceWorkSchedulerBackgroundService> logger)
-            : base(WorkerType.BackgroundServiceWorkScheduler, workManager, "Work scheduler", logger)
+            : base(WorkerType.WorkScheduler, workManager, "Work scheduler", logger)
         {
             this.service = service;
         }

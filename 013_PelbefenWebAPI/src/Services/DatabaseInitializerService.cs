@@ -1,6 +1,5 @@
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Extensions.Linq;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Contexts;
 using Pelbefen.DataAccess.Entities.Models;
@@ -51,7 +50,7 @@ namespace Pelbefen.Web.API.Services
 
                     List<Guid> horizons = await context.DralaDexRepository.GetAllIds();
                     
-                    if (EntityContextFactory.TenancyMode == DatabaseTenancyMode.DatabasePerTenant)
+                    if (EntityContextFactory.TenancyMode == DatabaseTenancyMode.MultiTenant_MultiDatabase)
                     {
                         foreach (Guid item in horizons)
                         {
@@ -83,7 +82,7 @@ namespace Pelbefen.Web.API.Services
                     await context.AuditWebhostRuntimeRepository.AddAsync(WebhostRuntime.Create(Program.Options.WebhostRuntimeId, HorizonId));
                     await context.CommitAsync();
 
-                    if (EntityContextFactory.TenancyMode == DatabaseTenancyMode.DatabasePerTenant)
+                    if (EntityContextFactory.TenancyMode == DatabaseTenancyMode.MultiTenant_MultiDatabase)
                     {
                         List<Guid> horizons = await context.DralaDexRepository.GetAllIds();
                         foreach (Guid item in horizons)
@@ -106,7 +105,7 @@ namespace Pelbefen.Web.API.Services
             catch (Exception ex)
             {
                 logger.Log(LogLevel.Critical, ex, "Critical error when initializing database.");
-                SetState(HostedServiceState.Error, ex.ToString());
+                SetState(HostedServiceState.Crashed, ex.ToString());
                 // Stops the host, then rethrows. The base StartAsync catches the exception and
                 // sets the Error state again.
                 applicationLifetime.StopApplication();

@@ -12,7 +12,7 @@ namespace Pelbefen.Web.API.Services
         private Task runningService;
 
         public ExecuteScheduledRulesBackgroundService(ExecuteScheduledRulesInvoker service, IBackgroundWorkerSignaler workManager, ILogger<ExecuteScheduledRulesBackgroundService> logger)
-            : base(WorkerType.ExecuteScheduledRulesService, workManager, "Execute Scheduled Rules", logger)
+            : base(WorkerType.ExecuteScheduledRules, workManager, "Execute Scheduled Rules", logger)
         {
             this.service = service;
         }

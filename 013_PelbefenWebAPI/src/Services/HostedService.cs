@@ -55,7 +55,7 @@ public abstract class HostedService : IHostedService, IHorizonHostedService
             logger.LogError(ex, "Service " + Name + " crashed during startup");
             // Startup errors are recorded, not rethrown, so one failing service does not abort the
             // host.
-            SetState(HostedServiceState.Error, ex.ToString());
+            SetState(HostedServiceState.Crashed, ex.ToString());
         }
     }
 
@@ -69,17 +69,17 @@ public abstract class HostedService : IHostedService, IHorizonHostedService
             // Cancelled before OnStopAsync so that the loops being awaited can exit.
             stoppingCts?.Cancel();
             await OnStopAsync(cancellationToken);
-            SetState(HostedServiceState.Stopped);
+            SetState(HostedServiceState.NotRunning);
             logger.LogInformation("Service " + Name + " stopped");
         }
         catch (OperationCanceledException)
         {
-            SetState(HostedServiceState.Stopped);
+            SetState(HostedServiceState.NotRunning);
         }
         catch (Exception ex)
         {
             logger.LogError(ex, "Service " + Name + " crashed during stopping");
-            SetState(HostedServiceState.Error, ex.ToString());
+            SetState(HostedServiceState.Crashed, ex.ToString());
         }
 
         // Cleared so that the next StartAsync creates a fresh, uncancelled source.
@@ -94,7 +94,7 @@ public abstract class HostedService : IHostedService, IHorizonHostedService
         // Turns a wake-up caused by cancellation into an exception, so the work is not reported as
         // Queued.
         cancellationToken.ThrowIfCancellationRequested();
-        await ReportWorkStatus(WorkScheduleStatus.Queued);
+        await ReportWorkStatus(WorkScheduleStatus.Planned);
     }
 
     public async Task TryReportWorkStatus(WorkScheduleStatus status, string? info = null)

@@ -12,7 +12,7 @@ namespace Pelbefen.Web.API.Services
         private Task _runningService;
 
         public HttpRequestActionQueueBackgroundService(HttpRequestActionQueueExecuter service, IBackgroundWorkerSignaler workManager, ILogger<HttpRequestActionQueueBackgroundService> logger)
-            : base(WorkerType.HttpRequestActionQueueExecuterService, workManager, "Http Request Action Queue Executer", logger)
+            : base(WorkerType.HttpRequestActionQueue, workManager, "Http Request Action Queue Executer", logger)
         {
             _service = service;
         }

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.DataAccess.Core;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Extensions.Linq;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Contexts;
@@ -12,7 +11,6 @@ using Pelbefen.Domain;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Audits;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Security;
 using Pelbefen.Shared;
 using Pelbefen.Shared.WorkSchedules;
 using Pelbefen.Utilities;
@@ -32,7 +30,7 @@ namespace Pelbefen.Web.API.Services
         private Task runningService;
 
         public IssueAssigneePersonTimeAggregationBackgroundService(IssueAssigneePersonTimeAggregationService service, IBackgroundWorkerSignaler workManager, ILogger<IssueAssigneePersonTimeAggregationBackgroundService> logger)
-            : base(WorkerType.IssueAssigneePersonTimeAggregationService, workManager, "Issue assignee person time aggregation", logger)
+            : base(WorkerType.IssueAssigneePersonAggregateTime, workManager, "Issue assignee person time aggregation", logger)
         {
             this.service = service;
         }

@@ -70,16 +70,16 @@ namespace Pelbefen.Web.API.Services
                             await DoAction(context);
                         }
                     }
-                    await ReportWorkStatus(WorkScheduleStatus.Done);
+                    await ReportWorkStatus(WorkScheduleStatus.Success);
                 }
                 catch (OperationCanceledException e) {
-                    await ReportWorkStatus(WorkScheduleStatus.Stopping);
+                    await ReportWorkStatus(WorkScheduleStatus.Cancelled);
                     return;
                 }
                 catch (Exception e) {
                     logger.LogInformation(e, "IssueConfirmationBackgroundService error");
-                    SetState(HostedServiceState.Error, e.ToString());
-                    await TryReportWorkStatus(WorkScheduleStatus.Error, e.ToString());
+                    SetState(HostedServiceState.Crashed, e.ToString());
+                    await TryReportWorkStatus(WorkScheduleStatus.Failed, e.ToString());
                 }
                 
             }
@@ -103,7 +103,7 @@ namespace Pelbefen.Web.API.Services
             var svc = new IssueConfirmationService(context, callingUserService, serviceProvider);
             foreach (var issue in closedIssues)
             {
-                await svc.ConfirmIssue(issue.Id, IssueConfirmationType.Auto);
+                await svc.ConfirmIssue(issue.Id, IssueConfirmationType.System);
             }
         }
     }

@@ -5,7 +5,6 @@ using System.Threading.Channels;
 using AutoMapper;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.Core.Mappers;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
@@ -24,7 +23,7 @@ namespace Pelbefen.Web.API.Services;
 public class IssueFromMailboxBackgroundService(
     IssueFromMailboxCreatorService service,
     IBackgroundWorkerSignaler workManager, ILogger<IssueFromMailboxBackgroundService> logger)
-    : HostedService(WorkerType.IssueFromMailboxCreator, workManager, "Issue From Mailbox Creator", logger)
+    : HostedService(WorkerType.IssueFromMailbox, workManager, "Issue From Mailbox Creator", logger)
 {
     private Task? runningService;
 

@@ -16,7 +16,7 @@ public class IssueStatusTimeAggregationBackgroundService : HostedService
         IssueStatusTimeAggregationService service,
         IBackgroundWorkerSignaler workManager,
         ILogger<IssueStatusTimeAggregationBackgroundService> logger)
-        : base(WorkerType.IssueStatusTimeAggregation, workManager, "Issue status time aggregation", logger)
+        : base(WorkerType.IssueStatusAggregateTime, workManager, "Issue status time aggregation", logger)
     {
         this.service = service;
     }

@@ -16,7 +16,7 @@ public class IssueUserAccessQueueBackgroundService : HostedService
         IssueUserAccessCalculationService service,
         IBackgroundWorkerSignaler workManager,
         ILogger<IssueUserAccessCalculationBackgroundService> logger)
-        : base(WorkerType.IssueUserAccessQueue, workManager, "Issue user access queue", logger)
+        : base(WorkerType.IssueUserAccessCheckQueue, workManager, "Issue user access queue", logger)
     {
         this.service = service;
     }

@@ -18,7 +18,7 @@ namespace Pelbefen.Web.API.Services
         private readonly DAOContextFactory contextFactory;
         private readonly IServiceProvider serviceProvider;
 
-        public KnowledgeBasePostService(DAOContextFactory contextFactory, IBackgroundWorkerSignaler workManager, ILogger<KnowledgeBasePostService> logger, IServiceProvider serviceProvider) : base(WorkerType.KnowledgeBasePostPublisher, workManager, "KnowledgeBase Post Publisher", logger)
+        public KnowledgeBasePostService(DAOContextFactory contextFactory, IBackgroundWorkerSignaler workManager, ILogger<KnowledgeBasePostService> logger, IServiceProvider serviceProvider) : base(WorkerType.KnowledgeBasePost, workManager, "KnowledgeBase Post Publisher", logger)
         {
             _updateInterval = TimeSpan.FromDays(1);
             this.contextFactory = contextFactory;
@@ -85,18 +85,18 @@ namespace Pelbefen.Web.API.Services
                         await context.CommitAsync();
                     }
                 }
-                await ReportWorkStatus(WorkScheduleStatus.Done);
+                await ReportWorkStatus(WorkScheduleStatus.Success);
             }
             catch (OperationCanceledException e)
             {
-                await ReportWorkStatus(WorkScheduleStatus.Stopping);
+                await ReportWorkStatus(WorkScheduleStatus.Cancelled);
                 return;
             }
             catch (Exception e)
             {
                 logger.LogInformation(e, "KnowledgeBasePostService crashed");
-                SetState(HostedServiceState.Error, e.ToString());
-                await TryReportWorkStatus(WorkScheduleStatus.Error, e.ToString());
+                SetState(HostedServiceState.Crashed, e.ToString());
+                await TryReportWorkStatus(WorkScheduleStatus.Failed, e.ToString());
             }
         }
 

@@ -18,7 +18,7 @@ namespace Pelbefen.Web.API.Services;
 public class OAuthTokenRefreshBackgroundService(DAOContextFactory contextFactory, 
     IBackgroundWorkerSignaler workManager, 
     ILogger<OAuthTokenRefreshBackgroundService> logger) 
-    : HostedService(WorkerType.OAuthTokenRefresher, workManager, "Authentication token refresher", logger)
+    : HostedService(WorkerType.OAuthTokenRefresh, workManager, "Authentication token refresher", logger)
 {
     private Task? service;
     
@@ -44,8 +44,8 @@ public class OAuthTokenRefreshBackgroundService(DAOContextFactory contextFactory
                         {
                             // Only OAuth mailbox types hold a token; other authorization types are
                             // skipped.
-                            if (conf.AuthorizationType == MailboxAccountType.OAuth2_Domain ||
-                                conf.AuthorizationType == MailboxAccountType.OAuth2_MSHosting)
+                            if (conf.AuthorizationType == MailboxAccountType.MicrosoftOAuth ||
+                                conf.AuthorizationType == MailboxAccountType.MicrosoftGraph)
                             {
                                 // Tokens are refreshed only for mailboxes with incoming or
                                 // outgoing mail enabled.
@@ -94,7 +94,7 @@ public class OAuthTokenRefreshBackgroundService(DAOContextFactory contextFactory
                         {
                             try
                             {
-                                if (credential.CredentialType == CredentialType.GoogleChat)
+                                if (credential.CredentialType == CredentialType.Google)
                                 {
                                     var googleChatCredentials = credential.GetCredentialData<GoogleOAuthCredentialData>();
                                     var service = new GoogleChatService(googleChatCredentials);
@@ -111,7 +111,7 @@ public class OAuthTokenRefreshBackgroundService(DAOContextFactory contextFactory
                                         await context.CommitAsync();
                                     }
                                 }
-                                else if (credential.CredentialType == CredentialType.Microsoft_O365)
+                                else if (credential.CredentialType == CredentialType.Microsoft)
                                 {
                                     var msCredentials = credential.GetCredentialData<MicrosoftOAuthCredentialData>();
                                     var token = JsonConvert.DeserializeObject<Pelbefen.ExternalCommunication.OAuth.Responses.MicrosoftAccessToken>(msCredentials.AuthToken);
@@ -139,7 +139,7 @@ public class OAuthTokenRefreshBackgroundService(DAOContextFactory contextFactory
                     }
                 }
                 // Done is reported once after all horizons have been visited.
-                await ReportWorkStatus(WorkScheduleStatus.Done);
+                await ReportWorkStatus(WorkScheduleStatus.Success);
             }
 
 

@@ -57,14 +57,14 @@ public class PersonAbsentMarkingService
                 {
                     // Each horizon gets its own context, so repository calls and commits are
                     // scoped to that horizon's DralaDexId.
-                    using (var context = _contextFactory.CreateContextForHorizon(horizon.Id, LanguageCode.SK))
+                    using (var context = _contextFactory.CreateContextForHorizon(horizon.Id, LanguageCode.EN_US))
                     {
                         await Invoke(context);
                     }
                 }
                 // Completed is reported only after every horizon is done. An exception in one
                 // horizon skips the remaining horizons for this round.
-                await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Completed);
+                await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Success);
             }
             catch (OperationCanceledException e)
             {
@@ -78,7 +78,7 @@ public class PersonAbsentMarkingService
                 _logger.LogError(e, "Person absent marking service error.");
                 // The error is recorded and the loop continues to the next WaitForWork. A failing
                 // round does not stop the service.
-                host.SetState(HostedServiceState.Error, e.ToString());
+                host.SetState(HostedServiceState.Crashed, e.ToString());
                 await host.TryReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Failed, e.ToString());
 
             }

@@ -1,3 +1,4 @@
+using Pelbefen.DevicesDiscovery.WMI;
 using AutoMapper;
 using Pelbefen.DevicesDiscovery.WMI.Infrastructure;
 using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;

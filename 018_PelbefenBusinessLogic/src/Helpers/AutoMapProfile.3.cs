@@ -1,60 +1,38 @@
 using System.Linq;
 using AutoMapper;
 using Pelbefen.BusinessLogic.Core.Models;
-using Pelbefen.Domain.Core;
 using Pelbefen.Domain.Entities;
-using Pelbefen.Domain.Entities.Agents;
-using Pelbefen.Domain.Entities.CMDB.Credentials;
-using Pelbefen.Domain.Entities.CMDB.DataFileImports;
-using Pelbefen.Domain.Entities.CMDB.DataSources;
-using Pelbefen.Domain.Entities.Contacts;
 using Pelbefen.Domain.Entities.Core.TaskScheduler;
 using Pelbefen.Domain.Entities.Dashboards;
-using Pelbefen.Domain.Entities.Files;
 using Pelbefen.Domain.Entities.PersonAbsences;
 using Pelbefen.Domain.Entities.PersonDuties;
-using Pelbefen.Domain.Entities.Entitlements;
 using Pelbefen.Domain.Entities.Forms;
-using Pelbefen.Domain.Entities.Locations;
-using Pelbefen.Domain.Entities.Notifications;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Permissions;
 using Pelbefen.Domain.Entities.Roles;
-using Pelbefen.ExternalCommunication.Microsoft.Graph.Users.Queries.GetAdGroupsForUser;
-using Pelbefen.Utilities.Classes.ExtensionMethods;
 using Pelbefen.Web.DTO.CMDB.CIRelationType.Commands;
 using Pelbefen.Web.DTO.CMDB.Dashboards.Commands;
-using Pelbefen.Web.DTO.CMDB.DataSources.Commands;
-using Pelbefen.Web.DTO.CMDB.NotificationRule.Commands;
 using Pelbefen.Web.DTO.CMDB.PersonAbsence.Commands;
 using Pelbefen.Web.DTO.CMDB.PersonAbsenceType.Commands;
 using Pelbefen.Web.DTO.CMDB.PersonDuty.Commands;
 using Pelbefen.Web.DTO.CMDB.Role.Commands;
 using Pelbefen.Web.DTO.CMDB.ScheduleDefinition.Commands;
-using Pelbefen.Web.DTO.CMDB.ServiceCatalog.Commands;
 using Pelbefen.Web.DTO.CMDB.TaskSchedulerDefinition.Commands;
-using Pelbefen.Web.DTO.CMDB.WorkspaceDefinition.Commands;
-using Pelbefen.Web.DTO.Core.QueueDefinition.Commands;
 using Pelbefen.Web.DTO.Core.TaskSchedulerDefinition;
 using Pelbefen.Web.DTO.Core.UserConditionalDataAccessGroup.Commands;
 using Pelbefen.Web.DTO.Core.UserConditionalDataAccessLevel.Commands;
-using Pelbefen.Web.DTO.Core.SubProcessDefinition.Commands;
-using Pelbefen.Web.DTO.Core.ExecutionPlanDefinition.Commands;
 using Pelbefen.Web.DTO.Core.WidgetDefinition.Commands;
 using CMDBPerson = Pelbefen.Web.DTO.CMDB.Person;
 using CreatePersonCommand = Pelbefen.Web.DTO.CMDB.Person.Commands.CreatePersonCommand;
 using UpdatePersonCommand = Pelbefen.Web.DTO.CMDB.Person.Commands.UpdatePersonCommand;
 using MappedPersonCommand = Pelbefen.Web.DTO.CMDB.Person.Commands.CreatePersonCommand;
 using MappedPersonUpdateCommand = Pelbefen.Web.DTO.CMDB.Person.Commands.UpdatePersonCommand;
-using Pelbefen.Domain.Entities.Core.Queues;
 using PersonDto = Pelbefen.Web.DTO.Core.Person.PersonDto;
 using PersonListDto = Pelbefen.Web.DTO.Core.Person.PersonListDto;
-using Pelbefen.Domain.Entities.Core.Execution;
-using Pelbefen.Web.DTO.Core.ExecutionPlanDefinition;
-using Pelbefen.Web.DTO.Core.SubProcessDefinition;
 
 namespace Pelbefen.BusinessLogic.Helpers
 {
+    using Pelbefen.Domain.Entities;
     public partial class AutoMapProfile : Profile
     {
         private void MapCMDBCIRelationTypeAttribute()
@@ -213,11 +191,11 @@ namespace Pelbefen.BusinessLogic.Helpers
             // Start and End, so any other field of an excluded day starts at its default. A null
             // ExcludedDatesDtos leaves ExcludedDates unmapped rather than emptied.
             CreateMap<CreateScheduleDefinitionCommand, Pelbefen.Domain.Entities.Core.Schedule.ScheduleDefinition>()
-                .ForPath(x => x.ExcludedDates, x => x.MapFrom(x => x.ExcludedDatesDtos.Select(y => new Domain.Entities.Core.Schedule.ScheduleExcludedDay() { Start = y.Start, End = y.End })));
+                .ForPath(x => x.ExcludedDates, x => x.MapFrom(x => x.ExcludedDates.Select(y => new Domain.Entities.Core.Schedule.ScheduleExcludedDay() { Date = y })));
             // Same projection as the create map: the excluded days are always rebuilt as new
             // objects from Start and End, never matched to ones already on the entity.
             CreateMap<UpdateScheduleDefinitionCommand, Pelbefen.Domain.Entities.Core.Schedule.ScheduleDefinition>()
-                .ForPath(x => x.ExcludedDates, x => x.MapFrom(x => x.ExcludedDatesDtos.Select(y => new Domain.Entities.Core.Schedule.ScheduleExcludedDay() { Start = y.Start, End = y.End })));
+                .ForPath(x => x.ExcludedDates, x => x.MapFrom(x => x.ExcludedDates.Select(y => new Domain.Entities.Core.Schedule.ScheduleExcludedDay() { Date = y })));
             CreateMap<Pelbefen.Web.DTO.Core.ScheduleDefinition.ScheduleDayDto, Pelbefen.Domain.Entities.Core.Schedule.ScheduleDay>();
 
             // Two-way, so recurrence options keep their shape when sent out and read back.

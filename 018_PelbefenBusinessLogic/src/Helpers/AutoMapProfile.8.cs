@@ -7,7 +7,6 @@ using AutoMapper;
 using Pelbefen.DevicesDiscovery.WMI.Infrastructure;
 using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 
-using WindowsAgents = Pelbefen.DevicesDiscovery.WMI.Agent;
 
 /// <summary>
 /// Every map uses MemberList.None, so configuration validation never reports unmapped members on

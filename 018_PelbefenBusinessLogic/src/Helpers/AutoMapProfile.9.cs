@@ -1,25 +1,13 @@
 using AutoMapper;
-using Pelbefen.DevicesDiscovery.Domain.Entities.AgentsInventory.SoftwareScans;
 using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
-using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScans;
 using Pelbefen.Domain.Entities.Core.Schedule;
-using Pelbefen.Domain.Entities.Core.Site;
-using Pelbefen.Domain.Entities.Devices;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.DevicesDiscovery.WMI.Infrastructure;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.AgentsInventory.HardwareScans.Commands;
-using Pelbefen.Web.DTO.AgentsInventory.SoftwareScans.Commands;
-using Pelbefen.Web.DTO.AgentsInventory.SoftwareScans.Queries;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItems.Commands;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItems.Queries;
-using Pelbefen.Web.DTO.CMDB.Device.Commands;
 using Pelbefen.Web.DTO.CMDB.ScheduleDefinition.Commands;
 using Pelbefen.Web.DTO.CMDB.ScheduleDefinition.Queries;
-using Pelbefen.Web.DTO.CMDB.Site.Commands;
-using Pelbefen.Web.DTO.CMDB.Site.Queries;
-using Pelbefen.Web.DTO.Core.Configurations.Commands;
 using Pelbefen.Web.DTO.Core.UserLogin.Commands;
 using System.Globalization;
 

@@ -1,3 +1,4 @@
+using Path = System.IO.Path;
 using Microsoft.AspNetCore.Http;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;

@@ -4,7 +4,7 @@ using MimeKit.Cryptography;
 
 namespace Pelbefen.BusinessLogic.Helpers
 {
-    public class MimeKitHelper
+    public static class MimeKitHelper
     {
         /// <summary>
         /// Gets the HTML from its body parameter:
@@ -123,7 +123,7 @@ namespace Pelbefen.BusinessLogic.Helpers
         /// <summary>
         /// Replaces the body text of the entity.
         /// </summary>
-        public static void ReplaceBodyText(MimeEntity entity, string bodyText)
+        public static void ReplaceBodyText(this MimeEntity entity, string bodyText)
         {
             if (entity is TextPart textPart)
             {
@@ -143,7 +143,7 @@ namespace Pelbefen.BusinessLogic.Helpers
         /// </summary>
         /// <param name="message">The message</param>
         /// <param name="resource">The resource to add</param>
-        public static void AddInlineResources(MimeMessage message, MimeEntity resource)
+        public static void AddInlineResources(this MimeMessage message, MimeEntity resource)
         {
             // Converts the body of the email to Multipart related and adds the provided resource
 

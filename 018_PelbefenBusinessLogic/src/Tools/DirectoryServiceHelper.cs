@@ -1,7 +1,4 @@
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
-using Pelbefen.DataAccess.Core.Entity;
-using Pelbefen.DataAccess.Core.UnitsOfWork.WriteOnly;
-using Pelbefen.Domain.Entities.Discovery;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Domain.Discovery;
 using System;

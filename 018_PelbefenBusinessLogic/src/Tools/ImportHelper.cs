@@ -1,13 +1,3 @@
-using CsvHelper;
-using CsvHelper.Configuration;
-using ICSharpCode.SharpZipLib.Zip;
-using iText.IO.Font;
-using iText.Kernel.Pdf;
-using iText.Layout;
-using iText.Layout.Element;
-using iText.Layout.Properties;
-using OfficeOpenXml;
-using Pelbefen.BusinessLogic.Exceptions;
 using Pelbefen.Shared;
 using System;
 using System.Linq;

@@ -6,7 +6,7 @@ namespace Pelbefen.BusinessLogic.Tools
 {
     static class ReflectionHelpper
     {
-        public static List<PropertyInfo> GetPropertiesWithLengthGreaterThan(object obj, int limit)
+        public static List<PropertyInfo> GetPropertiesWithLengthGreaterThan(this object obj, int limit)
         {
             List<PropertyInfo> properties = new List<PropertyInfo>();
 

@@ -23,29 +23,15 @@ namespace AspNetCoreGeneratedDocument
     using System.Net.Mail;
     using Microsoft.Extensions.Configuration;
     using Microsoft.AspNetCore.Http;
-    using Pelbefen.Web.DTO.Core.SystemRelease;
     using Pelbefen.Web.DTO.Core.Document;
-    using Pelbefen.Web.DTO.Core.Cache;
     using Pelbefen.Web.DTO.Core.Session;
-    using Pelbefen.Web.DTO.Core.Acl;
-    using Pelbefen.Web.Console.Models.Shared;
-    using Pelbefen.Web.Console.Models.ChangeRequest.V2.Layout;
-    using Pelbefen.Web.Console.Models.ChangeRequest.ChangeNoticeProcess;
-    using Pelbefen.Web.Console.Models.ChangeRequest.ChangePlanningProcess;
-    using Pelbefen.Web.Console.Models.ChangeRequest.ChangeNoticeInitiation;
-    using Pelbefen.Web.Console.Models.Chartboard;
-    using Pelbefen.Web.Console.Models.SystemRelease;
-    using Pelbefen.Web.Console.Models.Workflow2;
-    using Pelbefen.Web.Console.Models.Email;
     using Pelbefen.Web.DTO.Core.Person;
     using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-    using Pelbefen.Web.Console.Models.CMDB.Person;
     using Pelbefen.Web.Console.Services.Navigation;
-    using Pelbefen.Web.ApiClient.Communication;
+    using Pelbefen.Web.ApiClient;
     using Flurl.Http;
     using System.Net.Http;
     using Pelbefen.Web.DTO.Core.OrganizationPerson;
-    using Pelbefen.Web.DTO.Core.DictionaryItem;
     using Newtonsoft.Json;
     #nullable restore
     #line (1,1)-(1,52) "/Views/Partial/AttributeDefinition/PersonAttributes/PersonOrganizationPersonAttributeView.cshtml"

@@ -13,7 +13,8 @@ namespace AspNetCoreGeneratedDocument
     using global::Microsoft.AspNetCore.Mvc.ViewFeatures;
 #nullable restore
 #line 1 "D:\Projects\Pelbefen\Console\Pelbefen.Web.Console\Views\Partial\MobileAgents\AndroidTasksView.cshtml"
-using Pelbefen.Web.ApiClient.Common;
+using Pelbefen.Web.ApiClient;
+using Kendo.Mvc.UI;
 
 #line default
 #line hidden

@@ -16,54 +16,16 @@ namespace AspNetCoreGeneratedDocument
     using Pelbefen.Web.Console;
     using Pelbefen.Web.Console.Extensions.ControlsExtensions;
     using Pelbefen.Web.Console.Helpers;
-    using Pelbefen.Web.Console.Helpers.Html;
     using Pelbefen.Web.Console.Models;
-    using Pelbefen.Web.Console.Models.Dynamic;
-    using Pelbefen.Web.Console.Models.EditItem;
-    using Pelbefen.Web.Console.Models.EditItem.Abstractions;
-    using Pelbefen.Web.Console.Models.EditItem.AssetGroups;
-    using Pelbefen.Web.Console.Models.EditItem.AssetProperty;
-    using Pelbefen.Web.Console.Models.EditItem.AssetPropertyType;
-    using Pelbefen.Web.Console.Models.EditItem.AssetReports;
-    using Pelbefen.Web.Console.Models.EditItem.AssetRequests;
-    using Pelbefen.Web.Console.Models.EditItem.AssetType;
-    using Pelbefen.Web.Console.Models.EditItem.AssetTypeType;
-    using Pelbefen.Web.Console.Models.EditItem.Assets;
-    using Pelbefen.Web.Console.Models.EditItem.CompanyNews;
-    using Pelbefen.Web.Console.Models.EditItem.ContactTypes;
-    using Pelbefen.Web.Console.Models.EditItem.Documents;
-    using Pelbefen.Web.Console.Models.EditItem.Locations;
-    using Pelbefen.Web.Console.Models.EditItem.OrganizationalStructure;
-    using Pelbefen.Web.Console.Models.EditItem.Persons;
-    using Pelbefen.Web.Console.Models.EditItem.Protocols;
-    using Pelbefen.Web.Console.Models.EditItem.RelationshipTypes;
-    using Pelbefen.Web.Console.Models.EditItem.ReportGroups;
-    using Pelbefen.Web.Console.Models.EditItem.Reports;
-    using Pelbefen.Web.Console.Models.EditItem.RuleDefinitions;
-    using Pelbefen.Web.Console.Models.EditItem.Tickets;
-    using Pelbefen.Web.Console.Models.EditItem.UIConfigurations;
-    using Pelbefen.Web.Console.Models.EditItem.UIViewDefinition;
-    using Pelbefen.Web.Console.Models.EditItem.Users;
-    using Pelbefen.Web.Console.Models.EditItem.Workflows;
     using Pelbefen.Web.Console.Models.Navigation;
     using Pelbefen.Web.Console.Services.Navigation;
     using Pelbefen.Web.Console.Views;
     using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
     using Pelbefen.Web.ApiClient;
     using Pelbefen.Web.DTO;
-    using Pelbefen.Web.DTO.Assets;
-    using Pelbefen.Web.DTO.CMDB.AssetManagement;
-    using Pelbefen.Web.DTO.CMDB.AssetType;
     using Pelbefen.Web.DTO.CMDB.Protocol;
-    using Pelbefen.Web.DTO.CMDB.UIConfiguration;
     using Pelbefen.Web.DTO.HelpDesk.RuleDefinition;
     using Pelbefen.Web.DTO.Helpers;
-    using Pelbefen.Web.DTO.Navigation;
-    using Pelbefen.Web.DTO.Organization.AssetReport;
-    using Pelbefen.Web.DTO.Organization.Users;
-    using Pelbefen.Web.DTO.Protocol.User;
-    using Pelbefen.Web.DTO.ReportModel;
-    using Pelbefen.Web.DTO.Workflow.WorkflowDefinitionStep;
     
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksumAttribute(@"Sha256", @"e02b3b0ec0b9337d615996f90b1466fca17b1ed9095090210eddd259a1569a40", @"/Views/Assets/AssetTreeGrid.cshtml")]
     [global::Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksumAttribute(@"Sha256", @"db91dd00e5d24ce96e9e59023fc534032f8b40a089f1a76530c5780f49b5e553", @"/Views/_ViewImports.cshtml")]
@@ -141,7 +103,7 @@ namespace AspNetCoreGeneratedDocument
 
     // Count is read before the menu is built. With no ButtonClick rules the Rule actions button is
     // skipped entirely.
-    var actionButtons = await apiContext.RuleDefinitions.GetAllWithEventType(EventType.ButtonClick);
+    var actionButtons = await apiContext.RuleDefinitions.GetAllWithEventType(EventType.AssetActionOnClick);
     #line default
 #line hidden
 #nullable disable
@@ -164,7 +126,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
     {
         if (User.IsAgent())
         {
-            if (User.IsAgent() && User.HasPermission(PermissionCode.ASSETS_CREATE))
+            if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAddAsset))
             {
                 
 #line default
@@ -193,18 +155,18 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
             // both lists in step: a permission only listed here gives an empty Actions menu, and
             // one only listed below is never reached.
             if (User.IsAgent() && 
-                 (User.HasPermission(PermissionCode.ASSET_ASSIGN_USED_BY) || 
-                  User.HasPermission(PermissionCode.ASSET_ASSIGN_MANAGED_BY) || 
-                  User.HasPermission(PermissionCode.ASSET_ASSIGN_MANAGED_BY_USED_BY) || 
-                  User.HasPermission(PermissionCode.ASSET_TRANSFER) || 
-                  User.HasPermission(PermissionCode.ASSET_RETURN) || 
-                  User.HasPermission(PermissionCode.ASSET_ARCHIVE) ||
-                  User.HasPermission(PermissionCode.ASSET_LIQUIDATE) ||
-                  User.HasPermission(PermissionCode.ASSET_ASSIGN_ORGANIZATIONAL_STRUCTURE) ||
-                  User.HasPermission(PermissionCode.ASSET_ASSIGN_LOCATION_STRUCTURE) ||
-                  User.HasPermission(PermissionCode.ASSET_ASSIGN_DOCUMENT) ||
-                  User.HasPermission(PermissionCode.ASSET_CHANGE_ASSET_TYPE) ||
-                  User.HasPermission(PermissionCode.ASSET_DELETE)))
+                 (User.HasPermission(PermissionCode.PossibilityToAssignUsedByToAsset) || 
+                  User.HasPermission(PermissionCode.PossibilityToAssignManagedByToAsset) || 
+                  User.HasPermission(PermissionCode.PossibilityToAssignUsedByAndManagedByToAsset) || 
+                  User.HasPermission(PermissionCode.PossibilityToTransferAsset) || 
+                  User.HasPermission(PermissionCode.PossibilityToReturnAsset) || 
+                  User.HasPermission(PermissionCode.PossibilityToArchiveAsset) ||
+                  User.HasPermission(PermissionCode.PossibilityToLiquidateAsset) ||
+                  User.HasPermission(PermissionCode.PossibilityToAssignOrganizationalStructureToAsset) ||
+                  User.HasPermission(PermissionCode.PossibilityToAssignLocationStructureToAsset) ||
+                  User.HasPermission(PermissionCode.PossibilityToAssignDocumentToAsset) ||
+                  User.HasPermission(PermissionCode.PossibilityToChangeAssetType) ||
+                  User.HasPermission(PermissionCode.PossibilityToRemoveAsset)))
             {
                 // Rendered disabled via Enable(false) below. The "actionClick" handler forwards
                 // every click, from the main part or a menu item, to _page.actionClick.
@@ -217,7 +179,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #nullable disable
 #nullable restore
 #line 61 "/Views/Assets/AssetTreeGrid.cshtml"
-                         if (User.IsAgent() && User.HasPermission(PermissionCode.ASSET_ASSIGN_USED_BY)) 
+                         if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignUsedByToAsset)) 
                         { 
                     
 #line default
@@ -239,7 +201,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #nullable disable
 #nullable restore
 #line 65 "/Views/Assets/AssetTreeGrid.cshtml"
-                         if (User.IsAgent() && User.HasPermission(PermissionCode.ASSET_ASSIGN_MANAGED_BY)) 
+                         if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignManagedByToAsset)) 
                         { 
                     
 #line default
@@ -261,7 +223,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #nullable disable
 #nullable restore
 #line 69 "/Views/Assets/AssetTreeGrid.cshtml"
-                         if (User.IsAgent() && User.HasPermission(PermissionCode.ASSET_ASSIGN_MANAGED_BY_USED_BY))
+                         if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignUsedByAndManagedByToAsset))
                         { 
                     
 #line default
@@ -283,7 +245,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #nullable disable
 #nullable restore
 #line 73 "/Views/Assets/AssetTreeGrid.cshtml"
-                         if (User.IsAgent() && User.HasPermission(PermissionCode.ASSET_TRANSFER)) 
+                         if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToTransferAsset)) 
                         { 
                     
 #line default
@@ -305,7 +267,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #nullable disable
 #nullable restore
 #line 77 "/Views/Assets/AssetTreeGrid.cshtml"
-                         if (User.IsAgent() && User.HasPermission(PermissionCode.ASSET_RETURN)) 
+                         if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToReturnAsset)) 
                         { 
                     
 #line default
@@ -327,7 +289,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #nullable disable
 #nullable restore
 #line 81 "/Views/Assets/AssetTreeGrid.cshtml"
-                         if (User.IsAgent() && User.HasPermission(PermissionCode.ASSET_ARCHIVE)) 
+                         if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToArchiveAsset)) 
                         { 
                     
 #line default
@@ -349,7 +311,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #nullable disable
 #nullable restore
 #line 85 "/Views/Assets/AssetTreeGrid.cshtml"
-                         if (User.IsAgent() && User.HasPermission(PermissionCode.ASSET_LIQUIDATE)) 
+                         if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToLiquidateAsset)) 
                         { 
                     
 #line default
@@ -371,7 +333,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #nullable disable
 #nullable restore
 #line 89 "/Views/Assets/AssetTreeGrid.cshtml"
-                         if (User.IsAgent() && User.HasPermission(PermissionCode.ASSET_ASSIGN_ORGANIZATIONAL_STRUCTURE)) 
+                         if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignOrganizationalStructureToAsset)) 
                         { 
                     
 #line default
@@ -393,7 +355,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #nullable disable
 #nullable restore
 #line 93 "/Views/Assets/AssetTreeGrid.cshtml"
-                         if (User.IsAgent() && User.HasPermission(PermissionCode.ASSET_ASSIGN_LOCATION_STRUCTURE)) 
+                         if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignLocationStructureToAsset)) 
                         { 
                     
 #line default
@@ -415,7 +377,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #nullable disable
 #nullable restore
 #line 97 "/Views/Assets/AssetTreeGrid.cshtml"
-                         if (User.IsAgent() && User.HasPermission(PermissionCode.ASSET_ASSIGN_DOCUMENT)) 
+                         if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignDocumentToAsset)) 
                         { 
                     
 #line default
@@ -437,7 +399,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #nullable disable
 #nullable restore
 #line 101 "/Views/Assets/AssetTreeGrid.cshtml"
-                         if (User.IsAgent() && User.HasPermission(PermissionCode.ASSET_CHANGE_ASSET_TYPE)) 
+                         if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToChangeAssetType)) 
                         { 
                     
 #line default
@@ -459,7 +421,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #nullable disable
 #nullable restore
 #line 105 "/Views/Assets/AssetTreeGrid.cshtml"
-                         if (User.IsAgent() && User.HasPermission(PermissionCode.ASSET_DELETE)) 
+                         if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToRemoveAsset)) 
                         { 
                     
 #line default
@@ -526,7 +488,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 #line 120 "/Views/Assets/AssetTreeGrid.cshtml"
          // Requires at least one protocol of the four listed types as well as ASSET_PROTOCOL. With
          // no such protocols the button is left out even for permitted users.
-         if (protocols.Any() && User.IsAgent() && User.HasPermission(PermissionCode.ASSET_PROTOCOL)) 
+         if (protocols.Any() && User.IsAgent() && User.HasPermission(PermissionCode.FullAccessToAssetProtocols)) 
         { 
             cfg.Add().Type(CommandType.SplitButton).Id("ProtocolsBtn").Text(Localizer["Protocols"].Value).Click("protocolClick")
             .MenuButtons(buttons =>
@@ -553,7 +515,7 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
         }
 
         if (User.IsAgent() && 
-            User.HasPermission(PermissionCode.ASSET_WAREHOUSE_GOOD_ISSUE))
+            User.HasPermission(PermissionCode.PossibilityToIssueWarehouseGoodsFromAsset))
         {
            
 #line default
@@ -574,11 +536,11 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
         }
         // Any one of the five ticket permissions is enough. Only the outer agent check also
         // applies, because there is no asset permission here.
-        if(User.HasPermission(PermissionCode.TICKET_CREATE)||
-            User.HasPermission(PermissionCode.TICKET_OPERATION_CREATE)||
-            User.HasPermission(PermissionCode.TICKET_REQUESTS)||
-            User.HasPermission(PermissionCode.TICKET_PUBLIC_REQUESTS)||
-            User.HasPermission(PermissionCode.TICKET_CREATE_BY_AGENT))
+        if(User.HasPermission(PermissionCode.PossibilityToAddIssue)||
+            User.HasPermission(PermissionCode.PossibilityToAddIssue)||
+            User.HasPermission(PermissionCode.PossibilityToAddRequest)||
+            User.HasPermission(PermissionCode.PossibilityToAddRequest)||
+            User.HasPermission(PermissionCode.PossibilityToAddAgentActionDefinition))
         {
             // Starts disabled. Its click runs addNewTicket, which sends the selected asset ids.
             cfg.Add().Type(CommandType.Button).Text(Localizer["Add new ticket"].Value).Id("addIssueButton").Enable(false).Icon("plus").Click("addNewTicket");

@@ -78,7 +78,6 @@ using Microsoft.Extensions.Logging;
 #nullable disable
 #nullable restore
 #line (27,2)-(27,26) "Views/_ViewImports.cshtml"
-using Pelbefen.Resources;
 
 #line default
 #line hidden
@@ -106,7 +105,6 @@ using Pelbefen.Web.Console.Services;
 #nullable disable
 #nullable restore
 #line (31,2)-(31,36) "Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Services.Tabs;
 
 #line default
 #line hidden
@@ -127,7 +125,6 @@ using Pelbefen.Web.ApiClient;
 #nullable disable
 #nullable restore
 #line (34,2)-(34,36) "Views/_ViewImports.cshtml"
-using Telerik.SvgIcons.Icons.Heavy;
 
 #line default
 #line hidden
@@ -148,63 +145,54 @@ using FastReport.Web;
 #nullable disable
 #nullable restore
 #line (37,2)-(37,35) "Views/_ViewImports.cshtml"
-using Pelbefen.Shared.Model.Reporting;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (38,2)-(38,65) "Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.HelpDesk.ActionForm.IssueForm;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (39,2)-(39,58) "Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.Storage.ConfigurableStore;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (40,2)-(40,32) "Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Mapping;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (41,2)-(41,46) "Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.ReportingStore;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (42,2)-(42,35) "Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Services.Tabs;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (43,2)-(43,32) "Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Mapping;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (44,2)-(44,31) "Views/_ViewImports.cshtml"
-using Pelbefen.Java.Reporting;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (45,2)-(45,34) "Views/_ViewImports.cshtml"
-using Pelbefen.Web.Shared.Services.Tabs;
 
 #line default
 #line hidden
@@ -225,28 +213,24 @@ using Microsoft.Extensions.Configuration;
 #nullable disable
 #nullable restore
 #line (48,2)-(48,66) "Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.HelpDesk.ActionForm.Tabs.Model.Model;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (49,2)-(49,56) "Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.HelpDesk.ActionForm.Tabs;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (50,2)-(50,42) "Views/_ViewImports.cshtml"
-using Pelbefen.Web.ApiClient.WebClient.Contexts;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (51,2)-(51,35) "Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Services.Events;
 
 #line default
 #line hidden

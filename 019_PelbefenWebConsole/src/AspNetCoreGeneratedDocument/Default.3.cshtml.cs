@@ -83,14 +83,12 @@ using Pelbefen.Shared;
 #nullable disable
 #nullable restore
 #line (13,9)-(13,50) "/Views/Shared/Components/HorizonTreeGrid/Default.cshtml"
-using static Pelbefen.Web.Console.Extensions.RouteValueDictionaryExtension;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (14,9)-(14,95) "/Views/Shared/Components/HorizonTreeGrid/Default.cshtml"
-using static Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Infrastructure.GridCommands.GridCommands;
 
 #line default
 #line hidden

@@ -2297,7 +2297,7 @@ __EditModeInfoViewComponentTagHelper.enabled = gridUnlocked;
                 {
                     if (gridUnlocked)
                     {
-                        if (User.HasPermission(PermissionCode.ConfigurationUI))
+                        if (User.HasPermission(PermissionCode.FullAccessToConfiguration))
                         {
                             x.Columns(c => 
                             {
@@ -2313,7 +2313,7 @@ __EditModeInfoViewComponentTagHelper.enabled = gridUnlocked;
                     }
                     else
                     {
-                        if (User.HasPermission(PermissionCode.ConfigurationUI))
+                        if (User.HasPermission(PermissionCode.FullAccessToConfiguration))
                         {
                             x.Columns(gridUnlocked);
                         }
@@ -2326,7 +2326,7 @@ __EditModeInfoViewComponentTagHelper.enabled = gridUnlocked;
                         x.Filterable(true).Enabled(false);
                     }
 
-                    if(User.HasPermission(PermissionCode.ConfigurationUI) == false)
+                    if(User.HasPermission(PermissionCode.FullAccessToConfiguration) == false)
                     {
                         x.Columns(false); 
                     }

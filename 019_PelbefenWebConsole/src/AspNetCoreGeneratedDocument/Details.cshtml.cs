@@ -33,29 +33,16 @@ namespace AspNetCoreGeneratedDocument
     using Pelbefen.Shared.Common;
     using Pelbefen.Web.Console;
     using Pelbefen.Web.Console.Extensions.ControlsExtensions;
-    using Pelbefen.Web.Console.Mapping;
     using Pelbefen.Web.Console.Models;
     using Pelbefen.Web.Console.Models.Common;
-    using Pelbefen.Web.Console.Models.Configurations;
-    using Pelbefen.Web.Console.Models.CustomAttributes;
-    using Pelbefen.Web.Console.Models.CustomCellTemplates;
-    using Pelbefen.Web.Console.Models.DashboardItem;
     using Pelbefen.Web.Console.Models.HelpDesk.KnowledgeBase;
-    using Pelbefen.Web.Console.Models.HelpDesk.Report;
     using Pelbefen.Web.Console.Models.HelpDesk.RuleDefinition;
     using Pelbefen.Web.Console.Models.HelpDesk.RuleElement;
-    using Pelbefen.Web.Console.Models.ManageWindowsUsers;
     using Pelbefen.Web.Console.Models.Navigation;
-    using Pelbefen.Web.Console.Models.PropertiesAndCards;
-    using Pelbefen.Web.Console.Models.ServersAndEndpoints;
     using Pelbefen.Web.Console.Models.Settings;
-    using Pelbefen.Web.Console.Models.TaskWorker;
     using Pelbefen.Web.Console.Models.UserManagement;
     using Pelbefen.Web.Console.Services;
     using Pelbefen.Web.Console.Services.Navigation;
-    using Pelbefen.Web.Console.Services.Theme;
-    using Pelbefen.Web.Console.Services.UIlibraryHandling;
-    using Pelbefen.Web.Console.Themes.Styles;
     using Pelbefen.Web.ApiClient;
 
     /// <summary>

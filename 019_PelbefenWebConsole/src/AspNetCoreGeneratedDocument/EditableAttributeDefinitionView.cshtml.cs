@@ -78,7 +78,7 @@ namespace AspNetCoreGeneratedDocument
             const cfg = {
                 DataType: {
                     TEXT: '");
-            Write((int)AttributeDataType.SingleLine);
+            Write((int)AttributeDataType.String);
             WriteLiteral(@"',
                     DICTIONARY_REFERENCE: '");
             Write((int)AttributeDataType.DictionaryReference);

@@ -105,51 +105,51 @@ Write(Localizer["ServiceDesk - configuration"].Value);
                 .Items(x =>
                 {
                     x.Add().Text(Localizer["Types"].Value)
-                    .Visible(User.HasPermission(PermissionCode.DictionaryIssueTypes))
+                    .Visible(User.HasPermission(PermissionCode.FullAccessToServicedeskConfigurationDictionaries))
                     .HtmlAttributes(new { id = "helpdesk-configuration-types", @class = "ox-list-item no-border" });
 
                     x.Add().Text(Localizer["Statuses"].Value)
-                    .Visible(User.HasPermission(PermissionCode.DictionaryIssueStatuses))
+                    .Visible(User.HasPermission(PermissionCode.AccessToHelpdeskConfigurationDictionariesKnowledgeBasePostStatuses))
                     .HtmlAttributes(new { id = "helpdesk-configuration-statuses", @class = "ox-list-item no-border" });
 
                     x.Add().Text(Localizer["Priorities"].Value)
-                    .Visible(User.HasPermission(PermissionCode.DictionaryIssuePriorities))
+                    .Visible(User.HasPermission(PermissionCode.FullAccessToIssuePriorities))
                     .HtmlAttributes(new { id = "helpdesk-configuration-priorities", @class = "ox-list-item no-border" });
 
                     x.Add().Text(Localizer["Impacts"].Value)
-                    .Visible(User.HasPermission(PermissionCode.DictionaryIssueImpacts))
+                    .Visible(User.HasPermission(PermissionCode.FullAccessToIssueImpacts))
                     .HtmlAttributes(new { id = "helpdesk-configuration-impacts", @class = "ox-list-item no-border" });
 
                     x.Add().Text(Localizer["Urgencies"].Value)
-                    .Visible(User.HasPermission(PermissionCode.DictionaryIssueUrgencies))
+                    .Visible(User.HasPermission(PermissionCode.FullAccessToIssueUrgencies))
                     .HtmlAttributes(new { id = "helpdesk-configuration-urgencies", @class = "ox-list-item no-border" });
 
                     // This entry is gated by the urgency dictionary permission, so it shows and
                     // hides together with Urgencies.
                     x.Add().Text(Localizer["PrioritiesMatrix"].Value)
-                    .Visible(User.HasPermission(PermissionCode.DictionaryIssueUrgencies))
+                    .Visible(User.HasPermission(PermissionCode.FullAccessToIssueUrgencies))
                     .HtmlAttributes(new { id = "helpdesk-configuration-priorities-matrix", @class = "ox-list-item no-border" });
 
                     x.Add().Text(Localizer["Communication channels"].Value)
-                    .Visible(User.HasPermission(PermissionCode.DictionaryCommunicationChannels))
+                    .Visible(User.HasPermission(PermissionCode.FullAccessToCommunicationChannels))
                     .HtmlAttributes(new { id = "helpdesk-configuration-communication-channels", @class = "ox-list-item no-border" });
 
                     x.Add().Text(Localizer["Issue comment types"].Value)
-                    .Visible(User.HasPermission(PermissionCode.DictionaryIssueCommentTypeManageList))
+                    .Visible(User.HasPermission(PermissionCode.AccessToPreviewIssueCommentTypeList))
                     .HtmlAttributes(new { id = "helpdesk-configuration-issue-comment-types", @class = "ox-list-item no-border" });
 
                     x.Add().Text(Localizer["Issue worklog types"].Value)
-                    .Visible(User.HasPermission(PermissionCode.DictionaryIssueWorklogTypeManageList))
+                    .Visible(User.HasPermission(PermissionCode.AccessToPreviewIssueWorklogTypeList))
                     .HtmlAttributes(new { id = "helpdesk-configuration-issue-worklog-types", @class = "ox-list-item no-border" });
 
                     x.Add().Text(Localizer["Knowledge base post statuses"].Value)
-                    .Visible(User.HasPermission(PermissionCode.DictionaryKbPostStatuses))
+                    .Visible(User.HasPermission(PermissionCode.AccessToHelpdeskConfigurationDictionariesKnowledgeBasePostStatuses))
                     .HtmlAttributes(new { id = "helpdesk-configuration-kb-post-statuses", @class = "ox-list-item no-border" });
 
                     // The text comes from the shared resource, not this view's resource, so the
                     // "Info panels" key must exist there.
                     x.Add().Text(SharedLocalizer["Info panels"].Value)
-                    .Visible(User.HasPermission(PermissionCode.DictionaryInfoPanels))
+                    .Visible(User.HasPermission(PermissionCode.AccessToHelpdeskConfigurationDictionariesInfoPanels))
                     .HtmlAttributes(new { id = "helpdesk-configuration-info-panels", @class = "ox-list-item no-border" });
                 });
             }
@@ -162,7 +162,7 @@ Write(Localizer["ServiceDesk - configuration"].Value);
                     // The same "General" label is used under Others; the two entries are told
                     // apart only by their ids.
                     x.Add().Text(Localizer["General"].Value)
-                    .Visible(User.HasPermission(PermissionCode.ConfigurationUserInterfaceGeneral))
+                    .Visible(User.HasPermission(PermissionCode.AccessToHelpdeskConfigurationUserInterfaceGeneral))
                     .HtmlAttributes(new { id = "helpdesk-configuration-userinterface-general", @class = "ox-list-item no-border" });
                 });
             }
@@ -173,18 +173,18 @@ Write(Localizer["ServiceDesk - configuration"].Value);
                 .Items(x =>
                 {
                     x.Add().Text(Localizer["General"].Value)
-                    .Visible(User.HasPermission(PermissionCode.ConfigurationGeneral))
+                    .Visible(User.HasPermission(PermissionCode.AccessToHelpdeskConfigurationOthersGeneral))
                     .HtmlAttributes(new { id = "helpdesk-configuration-general", @class = "ox-list-item no-border" });
 
                     x.Add().Text(Localizer["Issue confirmation"].Value)
-                    .Visible(User.HasPermission(PermissionCode.ConfigurationIssueConfirmation))
+                    .Visible(User.HasPermission(PermissionCode.FullAccessToHelpdeskConfiguration))
                     .HtmlAttributes(new { id = "helpdesk-configuration-issue-confirmation", @class = "ox-list-item no-border" });
 
                     // Gated by the company information permission, the same check that decides
                     // below whether the mobile configuration partial is rendered into the main
                     // area.
                     x.Add().Text(Localizer["Mobile application"].Value)
-                    .Visible(User.HasPermission(PermissionCode.CompanyInformation))
+                    .Visible(User.HasPermission(PermissionCode.PossibilityToAssignServiceCompanyToAsset))
                     .HtmlAttributes(new { id = "helpdesk-configuration-mobile-application", @class = "ox-list-item no-border" });
                 });
             }
@@ -203,7 +203,7 @@ Write(Localizer["ServiceDesk - configuration"].Value);
   
     // Before any selection, the main area shows the issue-type blocks partial, but only to users
     // allowed to see types.
-    if (User.HasPermission(PermissionCode.DictionaryIssueTypes))
+    if (User.HasPermission(PermissionCode.FullAccessToServicedeskConfigurationDictionaries))
     {
 
 #line default
@@ -240,7 +240,7 @@ Write(Localizer["ServiceDesk - configuration"].Value);
   
     // Rendered after the issue-type partial, so a user holding both permissions sees both blocks
     // stacked until a menu entry replaces them.
-    if (User.HasPermission(PermissionCode.CompanyInformation))
+    if (User.HasPermission(PermissionCode.PossibilityToAssignServiceCompanyToAsset))
     {
 
 #line default

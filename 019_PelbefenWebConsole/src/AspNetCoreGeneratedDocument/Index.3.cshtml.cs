@@ -10,7 +10,6 @@ namespace AspNetCoreGeneratedDocument
     using global::Microsoft.AspNetCore.Mvc.Rendering;
     using global::Microsoft.AspNetCore.Mvc.ViewFeatures;
     using global::Kendo.Mvc.UI;
-    using Pelbefen.Shared.HelpDesk;
     using Pelbefen.Web.Console.Extensions.ControlsExtensions;
     using Pelbefen.Web.Console.Helpers;
     using Pelbefen.Web.Console.Models.HelpDesk.Issue;
@@ -22,9 +21,6 @@ namespace AspNetCoreGeneratedDocument
     using Pelbefen.Web.DTO.CMDB.Protocol;
     using Pelbefen.Web.Console.Models;
     using Pelbefen.Web.DTO.CMDB.Asset;
-    using Pelbefen.Web.DTO.CMDB.AssetModel;
-    using Pelbefen.Web.DTO.CMDB.Location;
-    using Pelbefen.Web.DTO.CMDB.Manufacturer;
     using Pelbefen.Shared;
     using Pelbefen.Shared.AssetManagement;
 
@@ -98,7 +94,7 @@ namespace AspNetCoreGeneratedDocument
     ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("helpdesk.issue-list", arguments: new PageBreadcrumbArguments(contentArviewId: reportOrWidgetName));
 
     // Fetched once per render. These rules fill the "Rule actions" menu below.
-    var actionButtons = await this.apiContext.RuleDefinitions.GetAllWithEventType(EventType.OnClick);
+    var actionButtons = await this.apiContext.RuleDefinitions.GetAllWithEventType(EventType.IssueActionOnClick);
 
 
     var protocols = (await apiContext.ProtocolClient.GetAllForDataType(new List<ProtocolDataType>() { ProtocolDataType.Issue })).OrderBy(x => x.OrderIndex);
@@ -109,7 +105,7 @@ namespace AspNetCoreGeneratedDocument
     {
         // Holding any one of the five create permissions is enough to show the add button. Which
         // ticket types can then be created is not decided here.
-        if (User.HasPermission(PermissionCode.ActionCreateIssueAllType) || User.HasPermission(PermissionCode.ActionCreateIssueTypeIncident) || User.HasPermission(PermissionCode.ActionCreateIssueTypeRequest) || User.HasPermission(PermissionCode.ActionCreateIssueTypeProblem) || User.HasPermission(PermissionCode.ActionCreateIssueTypeChange))
+        if (User.HasPermission(PermissionCode.PossibilityToAddIssueTypeChange) || User.HasPermission(PermissionCode.PossibilityToAddIssueTypeChange) || User.HasPermission(PermissionCode.PossibilityToAddRequest) || User.HasPermission(PermissionCode.PossibilityToAddProblem) || User.HasPermission(PermissionCode.PossibilityToChangeIssueType))
         {
             cfg.Add()
                 .Type(Kendo.Mvc.UI.CommandType.Button)
@@ -125,7 +121,7 @@ namespace AspNetCoreGeneratedDocument
         {
             cfg.AddSeparator();
 
-            if (User.HasPermission(PermissionCode.ActionCloseIssue))
+            if (User.HasPermission(PermissionCode.PossibilityToCloseIssue))
             {
                 cfg.Add()
                     .Type(Kendo.Mvc.UI.CommandType.Button)
@@ -144,31 +140,31 @@ namespace AspNetCoreGeneratedDocument
                 .Click("onActionsClick")
                 .MenuButtons(buttons =>
                 {
-                    if (User.HasPermission(PermissionCode.ActionAssignToMe))
+                    if (User.HasPermission(PermissionCode.PossibilityToAssignDocument))
                     {
                         buttons.Add().Text(Localizer["Assign to me"].Value).Id("ButtonAssignToMe");
                     }
-                    if (User.HasPermission(PermissionCode.ActionAssignPerson))
+                    if (User.HasPermission(PermissionCode.PossibilityToAssignDocumentToPerson))
                     {
                         buttons.Add().Text(Localizer["Assign person"].Value).Id("ButtonAssignPerson");
                     }
-                    if (User.HasPermission(PermissionCode.ActionAssignGroup))
+                    if (User.HasPermission(PermissionCode.PossibilityToAssignAssigneeGroup))
                     {
                         buttons.Add().Text(Localizer["Assign group"].Value).Id("ButtonAssignGroup");
                     }
-                    if (User.HasPermission(PermissionCode.ActionAssignDocumentBulk))
+                    if (User.HasPermission(PermissionCode.PossibilityToAssignDocument))
                     {
                         buttons.Add().Text(Localizer["Assign document"].Value).Id("ButtonAssignDocuments");
                     }
-                    if (User.HasPermission(PermissionCode.ActionAssignDocumentBulk))
+                    if (User.HasPermission(PermissionCode.PossibilityToAssignDocument))
                     {
                         buttons.Add().Text(Localizer["Observe"].Value).Id("ButtonObserveIssue");
                     }
-                    if (User.HasPermission(PermissionCode.ActionAddComment))
+                    if (User.HasPermission(PermissionCode.PossibilityToAddIssueComments))
                     {
                         buttons.Add().Text(Localizer["Comment collectively"].Value).Id("ButtonCommentIssue");
                     }
-                    if (User.HasPermission(PermissionCode.ActionDeleteIssue))
+                    if (User.HasPermission(PermissionCode.PossibilityToRemoveIssue))
                     {
                         buttons.Add().Text(Localizer["Remove"].Value).Id("ButtonRemove");
                     }
@@ -177,7 +173,7 @@ namespace AspNetCoreGeneratedDocument
 
         // The rule menu is shown only when at least one OnClick rule exists, so an empty split
         // button never appears.
-        if (actionButtons.Count > 0 && User.HasPermission(PermissionCode.ActionExecuteIssueRule))
+        if (actionButtons.Count > 0 && User.HasPermission(PermissionCode.PossibilityToInvokeRulesInIssueDetails))
         {
             cfg.Add()
                 .Type(Kendo.Mvc.UI.CommandType.SplitButton)
@@ -197,7 +193,7 @@ namespace AspNetCoreGeneratedDocument
                 });
         }
 
-        if (User.HasPermission(PermissionCode.UIProtocols) && protocols.Any())
+        if (User.HasPermission(PermissionCode.FullAccessToDocumentProtocols) && protocols.Any())
         {
             cfg.Add()
                 .Type(Kendo.Mvc.UI.CommandType.SplitButton)

@@ -54,7 +54,7 @@ namespace AspNetCoreGeneratedDocument
             Write(SharedLocalizer["CRU Contracts"].Value);
             WriteLiteral("</h1>\r\n\r\n");
             ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("document-management.cru-contracts", false, null, null);
-            if (User.HasPermission(Pelbefen.Shared.PermissionCode.AssetCrudContracts))
+            if (User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts))
             {
                 ToolBarBuilder.Configure(cfg =>
             {

@@ -92,13 +92,13 @@ using Pelbefen.Web.Console.Models;
 
     ToolBarBuilder.Configure(cfg =>
     {
-        if (User.IsAgent() && User.HasPermission(Pelbefen.Shared.PermissionCode.CmdbConfigurationItemCreate))
+        if (User.IsAgent() && User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToAddNewCI))
         {
             cfg.AddCreateButton("function(e){_page.createNew();}", @Localizer["New CI"].Value)
                     .Primary();
         }
 
-        if (User.IsAgent() && User.HasPermission(Pelbefen.Shared.PermissionCode.CmdbRelationCreate))
+        if (User.IsAgent() && User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToAddNewCIRelation))
         {
             cfg.AddCreateButton("function(){_page.addRelation();}", @Localizer["Add new relation"].Value)
                     .Primary(false);
@@ -116,7 +116,7 @@ using Pelbefen.Web.Console.Models;
         cfg.AddCreateButton("function(){_page.addRelationToSchedule();}", @Localizer["Add schedule"].Value).Id("btnAddRelationToSchedule")
                     .Primary(false);
 
-        if (User.IsAgent() && User.HasPermission(Pelbefen.Shared.PermissionCode.CmdbConfigurationItemDelete))
+        if (User.IsAgent() && User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToRemoveConfigurationItem))
         {
             cfg.AddRemoveButton("async function(){ await _page.removeSelectedConfigurationItems();}", "").Primary(false);
         }
@@ -137,7 +137,7 @@ using Pelbefen.Web.Console.Models;
     {
         TypesAction = "GetCITypes",
         TypesController = "AssetCITypes",
-        TypesRouteValues = new { systemCode = Pelbefen.Shared.AssetCIType.CODE_CMDB_CI },
+        TypesRouteValues = new { systemCode = Pelbefen.Shared.AssetCIType.ConfigurationItem },
         GridKey = Model.Key,
         TypeSelectHandler = "typeSelect",
         ViewChangeHandler = "onCIViewChange",

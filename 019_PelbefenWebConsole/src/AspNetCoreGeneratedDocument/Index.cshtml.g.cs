@@ -101,12 +101,10 @@ namespace AspNetCoreGeneratedDocument
     ;
     #nullable restore
     #line 17 "/Views/_ViewImports.cshtml"
-    using DateTime = Dates.DataTypes.DateTime
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 18 "/Views/_ViewImports.cshtml"
     using Dates.Recurring
@@ -165,12 +163,10 @@ namespace AspNetCoreGeneratedDocument
     ;
     #nullable restore
     #line 26 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Models.Forms
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 27 "/Views/_ViewImports.cshtml"
     using Pelbefen.Web.Console.Models.Navigation
@@ -181,76 +177,58 @@ namespace AspNetCoreGeneratedDocument
     ;
     #nullable restore
     #line 28 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Models.PostCodes
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 29 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Models.ViewDefinitions
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 30 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Models.ViewDefinitions.Columns
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 31 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Models.ViewDefinitions.Filters
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 32 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Models.ViewDefinitions.Filters.Encodings
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 33 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Models.ViewDefinitions.Filters.PredifinedOptions
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 34 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Models.ViewDefinitions.Filters.ViewDefinitions
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 35 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Models.ViewDefinitions.Grouping
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 36 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Models.ViewDefinitions.Sorting
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 37 "/Views/_ViewImports.cshtml"
     using Pelbefen.Web.Console.Extensions
@@ -277,12 +255,10 @@ namespace AspNetCoreGeneratedDocument
     ;
     #nullable restore
     #line 40 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Tenants
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 41 "/Views/_ViewImports.cshtml"
     using Pelbefen.Web.ApiClient
@@ -301,28 +277,22 @@ namespace AspNetCoreGeneratedDocument
     ;
     #nullable restore
     #line 43 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.ApiClient.HttpClient
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 44 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.ApiClient.HttpClient.Services
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 45 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Webconsole.Core.Platform.MultiTenancy
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 46 "/Views/_ViewImports.cshtml"
     using Newtonsoft.Json
@@ -413,20 +383,16 @@ namespace AspNetCoreGeneratedDocument
     ;
     #nullable restore
     #line 57 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Views.Shared.Components.HorizonReport
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 58 "/Views/_ViewImports.cshtml"
-    using Pelbefen.Web.Console.Views.Shared.Components.HorizonWorkBoard
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 59 "/Views/_ViewImports.cshtml"
     using Pelbefen.Web.Console.Services.Navigation
@@ -437,12 +403,10 @@ namespace AspNetCoreGeneratedDocument
     ;
     #nullable restore
     #line 60 "/Views/_ViewImports.cshtml"
-    using Telerik.Licensing
 
     #line default
     #line hidden
     #nullable disable
-    ;
     #nullable restore
     #line 61 "/Views/_ViewImports.cshtml"
     using AutoMapper
@@ -475,7 +439,6 @@ using Pelbefen.Web.Console.Models.Warehouse;
 #nullable disable
 #nullable restore
 #line 3 "/Views/Warehouses/Index.cshtml"
-using Pelbefen.Web.Console.Models.ViewDefinitions.Filters.ViewDefinitions;
 
 #line default
 #line hidden
@@ -489,7 +452,6 @@ using Pelbefen.Web.Console.Services.Navigation;
 #nullable disable
 #nullable restore
 #line 5 "/Views/Warehouses/Index.cshtml"
-using Pelbefen.Web.Console.Models.ViewDefinitions;
 
 #line default
 #line hidden
@@ -537,28 +499,28 @@ using Microsoft.AspNetCore.Html;
                                                     .Text(Localizer["New document"].Value)
                                                     .Buttons(buttons =>
                                                     {
-                                                        if(User.HasPermission(PermissionCode.WarehouseDocumentCreateGRN))
+                                                        if(User.HasPermission(PermissionCode.PossibilityToAddWarehouseDocumentGRN))
                                                         {
                                                             buttons.Add().HtmlAttributes(new { @class = " margin-right-3" })
                                                                 .Text(Localizer["Goods received note (GRN)"].Value)
                                                                 .Id("newGoodsReceivedNote")
                                                                 .Url(Url.Action("Create", "WarehouseDocuments", new { type = WarehouseDocumentType.GoodsReceivedNote }));
                                                         }
-                                                        if(User.HasPermission(PermissionCode.WarehouseDocumentCreateIGRN))
+                                                        if(User.HasPermission(PermissionCode.PossibilityToAddWarehouseDocumentIGRN))
                                                         {
                                                             buttons.Add().HtmlAttributes(new { @class = " margin-right-3 margin-left-3" })
                                                                 .Text(Localizer["Internal goods received note (IGRN)"].Value)
                                                                 .Id("newInternalGoodsReceivedNote")
                                                                 .Url(Url.Action("Create", "WarehouseDocuments", new { type = WarehouseDocumentType.InternalGoodsReceivedNote }));
                                                         }
-                                                        if(User.HasPermission(PermissionCode.WarehouseDocumentCreateIGIN))
+                                                        if(User.HasPermission(PermissionCode.PossibilityToAddWarehouseDocumentIGIN))
                                                         {
                                                             buttons.Add().HtmlAttributes(new { @class = " margin-right-3 margin-left-3" })
                                                                 .Text(Localizer["Internal goods issued note (GIN)"].Value)
                                                                 .Id("newInternalGoodsIssuedNote")
                                                                 .Url(Url.Action("Create", "WarehouseDocuments", new { type = WarehouseDocumentType.InternalGoodsIssuedNote }));
                                                         }
-                                                        if(User.HasPermission(PermissionCode.WarehouseDocumentCreateIT))
+                                                        if(User.HasPermission(PermissionCode.PossibilityToAddWarehouseDocumentIT))
                                                         {
                                                             buttons.Add().HtmlAttributes(new { @class = " margin-right-3 margin-left-3" })
                                                                 .Text(Localizer["Interbranch transfer"].Value)
@@ -567,7 +529,7 @@ using Microsoft.AspNetCore.Html;
                                                         }
                                                     });
 
-                if(User.HasPermission(PermissionCode.WarehouseProductCreate))
+                if(User.HasPermission(PermissionCode.PossibilityToAddWarehouseProduct))
                 {
                     cfg.AddSeparator();
                         cfg.Add().Type(CommandType.Button)
@@ -575,7 +537,7 @@ using Microsoft.AspNetCore.Html;
                             .Click("function(e){ _pageWarehouseProduct.create(); }")
                             .Primary(false);
                 }
-                if(User.HasPermission(PermissionCode.WarehouseCreate))
+                if(User.HasPermission(PermissionCode.PossibilityToAddWarehouse))
                 {
                     cfg.AddSeparator();
                         cfg.Add().Type(CommandType.Button)
@@ -583,7 +545,7 @@ using Microsoft.AspNetCore.Html;
                             .Click("function(e){ _pageWarehouse.create(); }")
                             .Primary(false);
                 }
-                if(User.HasPermission(PermissionCode.WarehouseInventoryLocationCreate))
+                if(User.HasPermission(PermissionCode.AccessToPreviewWarehouseInventoryList))
                 {
                     cfg.AddSeparator();
                         cfg.Add().Type(CommandType.Button)
@@ -591,7 +553,7 @@ using Microsoft.AspNetCore.Html;
                             .Click("function(e){ _pageWarehouseInventoryLocation.create(); }")
                             .Primary(false);
                 }
-                if(User.HasPermission(PermissionCode.SupplierCreate))
+                if(User.HasPermission(PermissionCode.PossibilityToAddWarehouseSupplier))
                 {
                     cfg.AddSeparator();
                         cfg.Add().Type(CommandType.Button)
@@ -608,7 +570,7 @@ using Microsoft.AspNetCore.Html;
                 .HtmlAttributes(new { @class = "ox-tabs" })
                 .Items(items =>
                 {
-                    if(User.HasPermission(PermissionCode.WarehouseInventoryList))
+                    if(User.HasPermission(PermissionCode.AccessToPreviewWarehouseInventoryList))
                     {
                         items.Add().Text(Localizer["Inventory"].Value).Selected(true)
                                         .SpriteCssClasses("fa-duotone fa-cubes mr-2 icon-16 min-w-20")
@@ -672,7 +634,7 @@ __HorizonGridViewComponentTagHelper.report = Model.InventoryListGrid;
             }
             ));
                     }
-                    if(User.HasPermission(PermissionCode.WarehouseDocumentsList))
+                    if(User.HasPermission(PermissionCode.AccessToPreviewWarehouseDocumentList))
                     {
                         items.Add().Text(Localizer["Documents"].Value)
                                 .SpriteCssClasses("fa-duotone fa-file mr-2 icon-16 min-w-20")
@@ -736,7 +698,7 @@ __HorizonGridViewComponentTagHelper.report = Model.DocumentListGrid;
             }
             ));
                     }
-                    if(User.HasPermission(PermissionCode.WarehouseProductList))
+                    if(User.HasPermission(PermissionCode.AccessToPreviewWarehouseProductList))
                     {
                         items.Add().Text(Localizer["Products"].Value)
                                 .SpriteCssClasses("fa-duotone fa-box-open mr-2 icon-16 min-w-20")
@@ -800,7 +762,7 @@ __HorizonGridViewComponentTagHelper.report = Model.ProductListGrid;
             }
             ));
                     }
-                    if(User.HasPermission(PermissionCode.WarehouseList))
+                    if(User.HasPermission(PermissionCode.AccessToPreviewWarehouseList))
                     {
                         items.Add().Text(Localizer["Warehouses"].Value)
                                 .SpriteCssClasses("far fa-light fa-warehouse mr-2 icon-16 min-w-20")
@@ -835,7 +797,7 @@ __HorizonGridViewComponentTagHelper.report = Model.WarehouseListGrid;
             }
             ));
                     }
-                    if(User.HasPermission(PermissionCode.WarehouseList))
+                    if(User.HasPermission(PermissionCode.AccessToPreviewWarehouseList))
                     {
                         items.Add().Text(Localizer["Inventory locations"].Value)
                                 .SpriteCssClasses("fa-duotone fa-location-dot mr-2 icon-16 min-w-20")
@@ -887,7 +849,7 @@ __HorizonGridViewComponentTagHelper.report = Model.InventoryLocationListGrid;
         }
         #pragma warning restore 1998
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]
-        public ToolBarBuilder ToolBarBuilder { get; private set; }
+        public Pelbefen.Web.Console.Helpers.ToolBarBuilder ToolBarBuilder { get; private set; }
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]
         public global::Microsoft.AspNetCore.Mvc.Localization.IHtmlLocalizer<Pelbefen.Web.Console.Models.SharedResource> SharedLocalizer { get; private set; }
         [global::Microsoft.AspNetCore.Mvc.Razor.Internal.RazorInjectAttribute]

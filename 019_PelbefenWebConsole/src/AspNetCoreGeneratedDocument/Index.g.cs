@@ -16,8 +16,6 @@ namespace AspNetCoreGeneratedDocument
     using Kendo.Mvc.UI;
     using Kendo.Mvc.UI.Fluent;
     using Newtonsoft.Json;
-    using Pelbefen.Web.Console.AppCode;
-    using Pelbefen.Web.Console.Controllers.API;
     using Pelbefen.Web.Console.Helpers;
     using Pelbefen.Web.Console.Models;
     using Pelbefen.Web.Console.Extensions;
@@ -63,7 +61,7 @@ namespace AspNetCoreGeneratedDocument
             var onCreateOpenDetails = config == "1";
             WriteLiteral("\r\n");
             var protocols = (await this.apiContext.ProtocolClient.GetAllAsync()).Where(x => x.Type == ProtocolType.INCIDENT || x.Type == ProtocolType.PROBLEM || x.Type == ProtocolType.CHANGE || x.Type == ProtocolType.MAINTENANCE).OrderBy(x => x.OrderIndex);
-            var actionButtons = await this.apiContext.RuleDefinitions.GetAllWithEventType(EventType.ASSET_ACTION);
+            var actionButtons = await this.apiContext.RuleDefinitions.GetAllWithEventType(EventType.AssetActionOnClick);
 
             string scanText;
             if (Model.ScanSoftwareApplicationNames?.Count > 0)
@@ -87,25 +85,25 @@ namespace AspNetCoreGeneratedDocument
             {
                 if (User.IsAgent())
                 {
-                    if (User.IsAgent() && User.HasPermission(PermissionCode.ADD_ASSET))
+                    if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAddAsset))
                     {
                         cfg.AddCreateButton("function(e){_page.createNew();}", Localizer["New asset"].Value)
                             .Primary(true);
                     }
-                    if (User.IsAgent() && (User.HasPermission(PermissionCode.SET_USED_BY_PERSON) ||
-                        User.HasPermission(PermissionCode.SET_MANAGED_BY_PERSON) ||
-                        User.HasPermission(PermissionCode.SET_USED_BY_AND_MANAGED_BY_PERSON) ||
-                        User.HasPermission(PermissionCode.TRANSFER) ||
-                        User.HasPermission(PermissionCode.RETURN) ||
-                        User.HasPermission(PermissionCode.ARCHIVE) ||
-                        User.HasPermission(PermissionCode.LIQUIDATE) ||
-                        User.HasPermission(PermissionCode.SET_ORGANIZATIONAL_STRUCTURE) ||
-                        User.HasPermission(PermissionCode.SET_LOCATION_STRUCTURE) ||
-                        User.HasPermission(PermissionCode.SET_DOCUMENT_PARTY_OR_ENTITY) ||
-                        User.HasPermission(PermissionCode.SET_ASSET_TYPE) ||
-                        User.HasPermission(PermissionCode.RECEIPT_TRANSFERRED_ASSETS)  ||
-                        User.HasPermission(PermissionCode.CONFIRM_RETURN_TRANSFERRED_ASSETS)||
-                        User.HasPermission(PermissionCode.DELETE_ASSET)))
+                    if (User.IsAgent() && (User.HasPermission(PermissionCode.PossibilityToAssignUsedByToAsset) ||
+                        User.HasPermission(PermissionCode.PossibilityToAssignManagedByToAsset) ||
+                        User.HasPermission(PermissionCode.PossibilityToAssignUsedByAndManagedByToAsset) ||
+                        User.HasPermission(PermissionCode.PossibilityToTransferAsset) ||
+                        User.HasPermission(PermissionCode.PossibilityToReturnAsset) ||
+                        User.HasPermission(PermissionCode.PossibilityToArchiveAsset) ||
+                        User.HasPermission(PermissionCode.PossibilityToLiquidateAsset) ||
+                        User.HasPermission(PermissionCode.PossibilityToEditOrganizationalStructureItem) ||
+                        User.HasPermission(PermissionCode.PossibilityToEditLocationStructureItem) ||
+                        User.HasPermission(PermissionCode.PossibilityToEditDocument) ||
+                        User.HasPermission(PermissionCode.PossibilityToChangeAssetType) ||
+                        User.HasPermission(PermissionCode.PossibilityToConfirmReceiptOfTransferredAsset)  ||
+                        User.HasPermission(PermissionCode.PossibilityToConfirmReturnOfTransferredAsset)||
+                        User.HasPermission(PermissionCode.PossibilityToRemoveAsset)))
                     {
                         cfg.Add().Type(CommandType.SplitButton)
                             .Id("DoActionBtn")
@@ -113,59 +111,59 @@ namespace AspNetCoreGeneratedDocument
                             .Click("actionClick")
                             .MenuButtons(buttons =>
                             {
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.SET_USED_BY_PERSON))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignUsedByToAsset))
                                 {
                                     buttons.Add().Text(Localizer["Assign person as used by"].Value).Id("assignUsedBy");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.SET_MANAGED_BY_PERSON))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignManagedByToAsset))
                                 {
                                     buttons.Add().Text(Localizer["Assign person as managed by"].Value).Id("assignManagedBy");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.SET_USED_BY_AND_MANAGED_BY_PERSON))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignUsedByAndManagedByToAsset))
                                 {
                                     buttons.Add().Text(Localizer["Assign person as used by and managed by"].Value).Id("assignManagedByUsedBy");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.TRANSFER))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToTransferAsset))
                                 {
                                     buttons.Add().Text(Localizer["Transfer"].Value).Id("transferAsset");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.RECEIPT_TRANSFERRED_ASSETS))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToConfirmReceiptOfTransferredAsset))
                                 {
                                     buttons.Add().Text(Localizer["Receipt confirmation"].Value).Id("receiptConfirmation");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.CONFIRM_RETURN_TRANSFERRED_ASSETS))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToConfirmReturnOfTransferredAsset))
                                 {
                                     buttons.Add().Text(Localizer["Return confirmation"].Value).Id("returnConfirmation");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.RETURN))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToReturnAsset))
                                 {
                                     buttons.Add().Text(Localizer["Return"].Value).Id("returnAsset");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.ARCHIVE))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToArchiveAsset))
                                 {
                                     buttons.Add().Text(Localizer["Archive"].Value).Id("archive");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.LIQUIDATE))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToLiquidateAsset))
                                 {
                                     buttons.Add().Text(Localizer["Liquidate"].Value).Id("liquidate");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.SET_ORGANIZATIONAL_STRUCTURE))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToEditOrganizationalStructureItem))
                                 {
                                     buttons.Add().Text(Localizer["Assign organizational structure"].Value).Id("assignOrganizationalStructure");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.SET_LOCATION_STRUCTURE))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToEditLocationStructureItem))
                                 {
                                     buttons.Add().Text(Localizer["Assign location structure"].Value).Id("assignLocationStructure");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.SET_DOCUMENT_PARTY_OR_ENTITY))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToEditDocument))
                                 {
                                     buttons.Add().Text(Localizer["Assign document"].Value).Id("assignDocument");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.SET_ASSET_TYPE))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToChangeAssetType))
                                 {
                                     buttons.Add().Text(Localizer["Change asset type"].Value).Id("changeAssetType");
                                 }
-                                if (User.IsAgent() && User.HasPermission(PermissionCode.DELETE_ASSET))
+                                if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToRemoveAsset))
                                 {
                                     buttons.Add().Text(SharedLocalizer["Delete"].Value).Id("removeAssets");
                                 }
@@ -186,7 +184,7 @@ namespace AspNetCoreGeneratedDocument
                                 }
                             });
                     }
-                    if (protocols.Any() && User.IsAgent() && User.HasPermission(PermissionCode.ADD_ISSUE))
+                    if (protocols.Any() && User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAddIssue))
                     {
                         cfg.Add().Type(CommandType.SplitButton)
                             .Id("ProtocolsBtn")
@@ -201,17 +199,17 @@ namespace AspNetCoreGeneratedDocument
                             }).Enable(false);
                     }
 
-                    if (User.IsAgent() && User.HasPermission(PermissionCode.ASSIGN_ISSUE_TO_HARDWARE))
+                    if (User.IsAgent() && User.HasPermission(PermissionCode.AccessToPreviewAssetHardware))
                     {
                         cfg.AddCreateButton("function(e){_page.issueWarehouseGoods();}", Localizer["Issue from warehouse"].Value)
                             .Primary(false);
                     }
 
-                    if (User.HasPermission(PermissionCode.ADD_NEW_TICKET) ||
-                        User.HasPermission(PermissionCode.CAN_ADD_TICKET_AS_AGENT_OR_ADMIN) ||
-                        User.HasPermission(PermissionCode.CAN_ADD_TICKET_AS_BASIC_USER) ||
-                        User.HasPermission(PermissionCode.CAN_ADD_TICKET_FOR_COMPANIES_OR_BRANCHES) ||
-                        User.HasPermission(PermissionCode.CAN_ADD_TICKET_ONLY_FOR_ONESELF))
+                    if (User.HasPermission(PermissionCode.PossibilityToAddIssue) ||
+                        User.HasPermission(PermissionCode.PossibilityToAddAgentActionDefinition) ||
+                        User.HasPermission(PermissionCode.AccessToPreviewIssueSLAs) ||
+                        User.HasPermission(PermissionCode.PossibilityToAddIssue) ||
+                        User.HasPermission(PermissionCode.PossibilityToAddIssue))
                     {
                         cfg.Add()
                             .Type(CommandType.Button)
@@ -224,7 +222,7 @@ namespace AspNetCoreGeneratedDocument
                         cfg.AddSeparator();
                     }
                 }
-                else if (User.HasPermission(PermissionCode.RECEIPT_TRANSFERRED_ASSETS))
+                else if (User.HasPermission(PermissionCode.PossibilityToConfirmReceiptOfTransferredAsset))
                 {
                     cfg.AddEditButton("function(e){ ReceiptConfirmationAssets(); }", Localizer["Receipt confirmation"].Value)
                        .Id("btnReceiptConfirmationAssets")
@@ -245,7 +243,7 @@ namespace AspNetCoreGeneratedDocument
                     TypesController = "AssetCITypes",
                     TypesRouteValues = new
                     {
-                        type = AssetCIType.CITYPE
+                        type = AssetCIType.Asset
                     },
                     ShowViewsTab = false,
                     TreeTemplateId = "assetType-template",
@@ -261,7 +259,7 @@ namespace AspNetCoreGeneratedDocument
                     TypesController = "AssetCITypes",
                     TypesRouteValues = new
                     {
-                        type = AssetCIType.CITYPE
+                        type = AssetCIType.Asset
                     },
                     GridKey = Model.AssetGrid.Key,
                     TreeTemplateId = "assetType-template",
@@ -533,9 +531,9 @@ namespace AspNetCoreGeneratedDocument
     var activeUserId = """);
             Write(User.GetId().ToString());
             WriteLiteral("\";\r\n    var userPossibilityToConfirmReceiptOfTransferredAsset = \"");
-            Write(User.HasPermission(PermissionCode.RECEIPT_TRANSFERRED_ASSETS));
+            Write(User.HasPermission(PermissionCode.PossibilityToConfirmReceiptOfTransferredAsset));
             WriteLiteral("\".toUpperCase() == \"TRUE\";\r\n    var userPossibilityToConfirmReturnOfTransferredAsset = \"");
-            Write(User.HasPermission(PermissionCode.CONFIRM_RETURN_TRANSFERRED_ASSETS));
+            Write(User.HasPermission(PermissionCode.PossibilityToConfirmReturnOfTransferredAsset));
             WriteLiteral(@""".toUpperCase() == ""TRUE"";
 
     function ReceiptConfirmationAssets() 

@@ -36,7 +36,6 @@ namespace AspNetCoreGeneratedDocument
     #nullable disable
     #nullable restore
     #line 3 "C:\Users\devuser\OneDrive\Dokumenty\GitHub\PelbefenEnterprise\Pelbefen.Enterprise.Web\Public\Tools\helpdesk\Pelbefen.Web.Console\Views\Partial\Dashboards\IssueApprovalListWidgetView.cshtml"
-    using Pelbefen.DevicesDiscovery.Network;
 
     #line default
     #line hidden
@@ -50,7 +49,6 @@ namespace AspNetCoreGeneratedDocument
     #nullable disable
     #nullable restore
     #line 5 "C:\Users\devuser\OneDrive\Dokumenty\GitHub\PelbefenEnterprise\Pelbefen.Enterprise.Web\Public\Tools\helpdesk\Pelbefen.Web.Console\Views\Partial\Dashboards\IssueApprovalListWidgetView.cshtml"
-    using Pelbefen.Releases.CMDB;
 
     #line default
     #line hidden
@@ -78,7 +76,7 @@ namespace AspNetCoreGeneratedDocument
     #nullable disable
     #nullable restore
     #line 9 "C:\Users\devuser\OneDrive\Dokumenty\GitHub\PelbefenEnterprise\Pelbefen.Enterprise.Web\Public\Tools\helpdesk\Pelbefen.Web.Console\Views\Partial\Dashboards\IssueApprovalListWidgetView.cshtml"
-    using Pelbefen.Web.ApiClient.Shared;
+    using Pelbefen.Web.ApiClient;
 
     #line default
     #line hidden

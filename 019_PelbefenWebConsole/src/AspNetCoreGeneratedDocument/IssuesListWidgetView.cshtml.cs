@@ -4,7 +4,6 @@ namespace AspNetCoreGeneratedDocument
 {
     using Pelbefen.Shared.Dashboards.Widgets;
     using Pelbefen.Shared;
-    using Pelbefen.Web.Console.Areas.ServiceDesk.Controllers;
     using System;
     using System.Linq;
     using System.Text.Encodings.Web;
@@ -26,19 +25,14 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.Diagnostics;
     using Pelbefen.Web.Console;
     using Microsoft.Extensions.Localization;
-    using Pelbefen.Web.Console.Database;
     using Microsoft.Data.SqlClient;
     using Dapper;
-    using Pelbefen.Web.SharedServices;
     using Telerik.Windows.Documents.Spreadsheet.FormatProviders.OpenXml.Xlsx;
     using Microsoft.AspNetCore.Http;
     using Microsoft.AspNetCore.Session;
-    using Pelbefen.Web.DTO.Contracts;
     using Microsoft.Extensions.Primitives;
     using Pelbefen.Web.Console.Models.Core.Dashboards;
-    using Pelbefen.Web.DTO.Response.Core;
     using Microsoft.AspNetCore.Mvc.TagHelpers;
-    using Pelbefen.Web.Console.Enums;
     using Pelbefen.Web.Console.Views.Partial.Dashboards;
     using Pelbefen.Web.ApiClient;
     using Pelbefen.Web.Console.Services.Navigation;

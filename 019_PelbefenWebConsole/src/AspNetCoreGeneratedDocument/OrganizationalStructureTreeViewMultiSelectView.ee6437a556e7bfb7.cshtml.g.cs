@@ -19,23 +19,17 @@ using System.Text.Json;
 #nullable disable
 #nullable restore
 #line (2,2)-(7,2) "/Views/Partial/OrganizationalStructures/OrganizationalStructureTreeViewMultiSelectView.cshtml"
-using Pelbefen.Extensions;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (8,2)-(16,34) "/Views/Partial/OrganizationalStructures/OrganizationalStructureTreeViewMultiSelectView.cshtml"
-using Pelbefen.ApiClient.Services;
-using Pelbefen.DTO.Core.OrganizationalStructure;
 using Pelbefen.Web.Console.Controllers;
 using Pelbefen.Web.Console.Extensions;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.Core.DomainController;
 using Pelbefen.Web.Console.Models.Core.OrganizationalStructure;
 using Pelbefen.Web.Console.Services.Navigation;
-using Pelbefen.Web.Console.Utilities;
-using Pelbefen.Web.Console.Utilities.ExpressionParsers;
 
 #line default
 #line hidden
@@ -50,27 +44,8 @@ using System;
 using System.Linq.Expressions;
 using DNTCaptcha.Core;
 using Kendo.Mvc.UI.Fluent;
-using Pelbefen.ApiClient;
-using Pelbefen.DTO;
-using Pelbefen.DTO.Core.Discovery;
-using Pelbefen.DTO.Core.ServiceAgentUpdate;
 using Pelbefen.Web.Console;
-using Pelbefen.Web.Console.Models.Core.Devices;
-using Pelbefen.Web.Console.Models.Core.Users;
-using Pelbefen.Web.Console.Models.Core.Users.UserProfile;
-using Pelbefen.Web.Console.Tools.ApiClientConfigurationTool;
-using Pelbefen.Web.Console.Models.Core.Common;
-using Pelbefen.Web.Console.Models.Layout;
-using Pelbefen.Web.Console.Models.UtilityComponents;
-using Pelbefen.Web.Console.Models.Core.Common.Map;
 using Microsoft.AspNetCore.Html;
-using Pelbefen.Web.Console.Models.Configuration.Common;
-using Pelbefen.Web.Console.Models.Configuration.MailServer;
-using Pelbefen.Web.Console.Models.Configuration.Sms;
-using Pelbefen.Web.Console.Models.Configuration.WebPortal;
-using Pelbefen.Web.Console.Models.Configuration.ServiceAgentManagement;
-using Pelbefen.Web.Console.Models.Infrastructure.ServiceAgents;
-using Pelbefen.Web.Console.Models.Network.Monitoring;
 
 #line default
 #line hidden

@@ -18,7 +18,6 @@ namespace AspNetCoreGeneratedDocument
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using Kendo.Mvc.UI;
-    using RadWindow = Kendo.Mvc.UI.Window;
     using Kendo.Mvc.UI.Fluent;
     using Pelbefen.Shared;
     using Pelbefen.Web.Console.Helpers;
@@ -27,7 +26,6 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.TagHelpers;
     using Pelbefen.Web.ApiClient;
     using Pelbefen.Web.Console.Models;
-    using Pelbefen.Web.Console.Models.Issues;
     using Pelbefen.Web.Console.Models.HelpDesk.Reservation;
 
 #line default
@@ -80,7 +78,7 @@ namespace AspNetCoreGeneratedDocument
 #line 17 "/Views/Partial/Reservations/SchedulerView.cshtml"
 // The permission is written as .NET's boolean text, "True" or "False", inside a JS string, so the
 // client checks it against 'True'. Any other formatting of the bool would read as no permission.
-Write(User.HasPermission(PermissionCode.ReservationIssueAdd));
+Write(User.HasPermission(PermissionCode.PossibilityToAddReservation));
 
 #line default
 #line hidden
@@ -156,7 +154,7 @@ Write(issueType.SystemTypeCode);
         var hasEditPermission = '");
 #nullable restore
 #line 111 "/Views/Partial/Reservations/SchedulerView.cshtml"
-Write(User.HasPermission(PermissionCode.ReservationIssue));
+Write(User.HasPermission(PermissionCode.FullAccessToReservations));
 
 #line default
 #line hidden
@@ -187,7 +185,7 @@ Write(User.HasPermission(PermissionCode.ReservationIssue));
         var canEdit = '");
 #nullable restore
 #line 136 "/Views/Partial/Reservations/SchedulerView.cshtml"
-Write(User.HasPermission(PermissionCode.ReservationIssue));
+Write(User.HasPermission(PermissionCode.FullAccessToReservations));
 
 #line default
 #line hidden
@@ -195,7 +193,7 @@ Write(User.HasPermission(PermissionCode.ReservationIssue));
             WriteLiteral("\' === \'True\';\r\n\r\n        // jeśli pojawią się osobne uprawnienie do cancel → podmienić\r\n        var canCancel = \'");
 #nullable restore
 #line 139 "/Views/Partial/Reservations/SchedulerView.cshtml"
-Write(User.HasPermission(PermissionCode.ReservationIssue));
+Write(User.HasPermission(PermissionCode.FullAccessToReservations));
 
 #line default
 #line hidden

@@ -34,7 +34,6 @@ using Pelbefen.Web.Console.Models;
 #line hidden
     
     #line 7 "C:/PELBEFEN/AKTUALIZACJE/Release_2.4.0/Pelbefen.Web.Console/Views/_ViewImports.cshtml"
-using static Pelbefen.Web.Console.Helpers.LanguageUtilities;
 
 #line default
 #line hidden
@@ -78,25 +77,21 @@ using Pelbefen.Web.Console.Extensions.HtmlExtensions;
     using Pelbefen.Web.Console.Extensions.ControlsExtensions;
     
     #line 17 "C:/PELBEFEN/AKTUALIZACJE/Release_2.4.0/Pelbefen.Web.Console/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Extensions.Converters.View;
 
 #line default
 #line hidden
     
     #line 19 "C:/PELBEFEN/AKTUALIZACJE/Release_2.4.0/Pelbefen.Web.Console/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Extensions.Evaluators;
 
 #line default
 #line hidden
     
     #line 20 "C:/PELBEFEN/AKTUALIZACJE/Release_2.4.0/Pelbefen.Web.Console/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.Core.PageNavigation;
 
 #line default
 #line hidden
     
     #line 21 "C:/PELBEFEN/AKTUALIZACJE/Release_2.4.0/Pelbefen.Web.Console/Views/_ViewImports.cshtml"
-using static Pelbefen.Web.Console.Helpers.LanguageUtilities;
 
 #line default
 #line hidden
@@ -111,8 +106,8 @@ using static Pelbefen.Web.Console.Helpers.LanguageUtilities;
         public override async global::System.Threading.Tasks.Task ExecuteAsync()
         {
             bool canEditAll = User.IsAgent();
-            bool canEditDefaultViews = canEditAll && User.HasPermission(PermissionCode.EDITDEFAULTVIEWS);
-            bool canEditViews = canEditDefaultViews || (canEditAll && User.HasPermission(PermissionCode.EDITVIEWS));
+            bool canEditDefaultViews = canEditAll && User.HasPermission(PermissionCode.FullAccessToManage);
+            bool canEditViews = canEditDefaultViews || (canEditAll && User.HasPermission(PermissionCode.FullAccessToManage));
 
             string saveChangesTooltip = Localizer["Save changes"].Value;
             string dashboardActionsGroupLabel = Localizer["Dashboard actions"].Value;

@@ -188,7 +188,7 @@ string showAssetTreeView = "";
             
             #nullable restore
 #line (100, 5)-(100, 115) 37 "/Views/UIViewDefinitions/Toolbar.cshtml"
-bool canEdit = User.HasPermission(PermissionCode.p_377_Edit_dashboards) || User.HasPermission(PermissionCode.p_377_001_Edit_my_dashboards);
+bool canEdit = User.HasPermission(PermissionCode.PossibilityToEditDefaultViewDefinitions) || User.HasPermission(PermissionCode.PossibilityToEditViewDefinitions);
 
 #line default
 #line hidden
@@ -342,7 +342,7 @@ reportName = Model.Report.Key;
 
 #nullable restore
 #line (162, 13)-(163, 135) 37 "/Views/UIViewDefinitions/Toolbar.cshtml"
-                    if (User.HasPermission(PermissionCode.p_377_Edit_dashboards))
+                    if (User.HasPermission(PermissionCode.PossibilityToEditDefaultViewDefinitions))
                     {
                         cfg.Add()
                         .Type(CommandType.Button)
@@ -370,7 +370,7 @@ reportName = Model.Report.Key;
 #line (176, 18)-(186, 13) 37 "/Views/UIViewDefinitions/Toolbar.cshtml"
                     if (!isTypeView)
                     {
-                        if (User.HasPermission(PermissionCode.p_377_Edit_dashboards) || User.HasPermission(PermissionCode.p_377_001_Edit_my_dashboards))
+                        if (User.HasPermission(PermissionCode.PossibilityToEditDefaultViewDefinitions) || User.HasPermission(PermissionCode.PossibilityToEditViewDefinitions))
                         {
                             cfg.Add()
                                .Type(CommandType.Button)
@@ -400,7 +400,7 @@ reportName = Model.Report.Key;
 #nullable restore
 #line (203, 13)-(226, 71) 37 "/Views/UIViewDefinitions/Toolbar.cshtml"
                     //tooltip target
-                    if (User.HasPermission(PermissionCode.p_377_Edit_dashboards) || User.HasPermission(PermissionCode.p_377_001_Edit_my_dashboards))
+                    if (User.HasPermission(PermissionCode.PossibilityToEditDefaultViewDefinitions) || User.HasPermission(PermissionCode.PossibilityToEditViewDefinitions))
                     {
                         // Modify dashboard properties item
                         cfg.Add()
@@ -482,7 +482,7 @@ reportName = Model.Report.Key;
                 .Template($"<span id='{prefix}viewTypeWrap'><input id='{prefix}viewTypeDropdown' style='min-width: 350px;' /></span>")
                 .Overflow(ShowInOverflowPopup.Auto);
 
-                if (User.HasPermission(PermissionCode.p_377_Edit_dashboards) || User.HasPermission(PermissionCode.p_377_001_Edit_my_dashboards))
+                if (User.HasPermission(PermissionCode.PossibilityToEditDefaultViewDefinitions) || User.HasPermission(PermissionCode.PossibilityToEditViewDefinitions))
                 {
 #line default
 #line hidden

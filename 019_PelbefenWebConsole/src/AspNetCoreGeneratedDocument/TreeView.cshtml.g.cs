@@ -83,7 +83,7 @@ namespace AspNetCoreGeneratedDocument
 #line (4,2)-(4,357) 13 "C:\pelbefen.ai\pelbefen.platform\Pelbefen.Web.Console\Views\Assets\TreeView.cshtml"
 var hasSelectedCiTypeQuery = (Context.Request.QueryString.Value?.ToLower().Contains("selectedcitypeid=") ?? false) || (!Context.Request.Query.ContainsKey("selectedCiTypeId") && !Context.Request.Query.ContainsKey("viewDefinitionId"));
 var protocols = (await apiContext.ProtocolClient.GetAllAsync()).Where(x => x.Type == ProtocolType.ProvideAsset || x.Type == ProtocolType.ReturnAsset || x.Type == ProtocolType.Transfer || x.Type == ProtocolType.ReservationReturn).OrderBy(x => x.OrderIndex);
-var actionButtons = await apiContext.RuleDefinitions.GetAllWithEventType(EventType.DefaultAssetAction);
+var actionButtons = await apiContext.RuleDefinitions.GetAllWithEventType(EventType.AssetActionOnClick);
 
 
 #line default
@@ -102,24 +102,24 @@ ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("asset-ma
 ToolBarBuilder.Configure(cfg =>
     {
         if(User.IsAgent()){
-            if(User.IsAgent() && User.HasPermission(PermissionCode.AssetsCreate))
+            if(User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAddAsset))
             {
                 cfg.AddCreateButton("function(e){_page.createNew();}", Localizer["New asset"].Value).Primary(false);
             }
 
             if (User.IsAgent() && (
-                User.HasPermission(PermissionCode.AssetsAssignUsedby) ||
-                User.HasPermission(PermissionCode.AssetsAssignManagedby) ||
-                User.HasPermission(PermissionCode.AssetsAssignManagedbyAndUsedby) ||
-                User.HasPermission(PermissionCode.AssetsTransfer) ||
-                User.HasPermission(PermissionCode.AssetsReturn) ||
-                User.HasPermission(PermissionCode.AssetsArchive) ||
-                User.HasPermission(PermissionCode.AssetsLiquidate) ||
-                User.HasPermission(PermissionCode.AssetsAssignOrganizationalStructure) ||
-                User.HasPermission(PermissionCode.AssetsAssignLocationStructure) ||
-                User.HasPermission(PermissionCode.AssetsAssignDocument) ||
-                User.HasPermission(PermissionCode.AssetsChangeAssetType) ||
-                User.HasPermission(PermissionCode.AssetsDelete)
+                User.HasPermission(PermissionCode.PossibilityToAssignAssetToAsset) ||
+                User.HasPermission(PermissionCode.PossibilityToAssignAssetToAsset) ||
+                User.HasPermission(PermissionCode.PossibilityToAssignAssetToAsset) ||
+                User.HasPermission(PermissionCode.PossibilityToTransferAsset) ||
+                User.HasPermission(PermissionCode.PossibilityToReturnAsset) ||
+                User.HasPermission(PermissionCode.PossibilityToArchiveAsset) ||
+                User.HasPermission(PermissionCode.PossibilityToLiquidateAsset) ||
+                User.HasPermission(PermissionCode.PossibilityToAssignOrganizationalStructureToAsset) ||
+                User.HasPermission(PermissionCode.PossibilityToAssignLocationStructureToAsset) ||
+                User.HasPermission(PermissionCode.PossibilityToAssignDocumentToAsset) ||
+                User.HasPermission(PermissionCode.PossibilityToChangeAssetType) ||
+                User.HasPermission(PermissionCode.PossibilityToRemoveAsset)
             ))
             {
                 cfg.Add()
@@ -129,62 +129,62 @@ ToolBarBuilder.Configure(cfg =>
                     .Click("actionClick")
                     .MenuButtons(buttons =>
                     {
-                        if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsAssignUsedby))
+                        if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignAssetToAsset))
                         {
                             buttons.Add().Text(Localizer["Assign person as used by"].Value).Id("assignUsedBy");
                         }
 
-                        if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsAssignManagedby))
+                        if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignAssetToAsset))
                         {
                             buttons.Add().Text(Localizer["Assign person as managed by"].Value).Id("assignManagedBy");
                         }
 
-                        if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsAssignManagedbyAndUsedby))
+                        if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignAssetToAsset))
                         {
                             buttons.Add().Text(Localizer["Assign person as used by and managed by"].Value).Id("assignManagedByUsedBy");
                         }
 
-                        if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsTransfer))
+                        if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToTransferAsset))
                         {
                             buttons.Add().Text(Localizer["Transfer"].Value).Id("transferAsset");
                         }
 
-                        if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsReturn))
+                        if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToReturnAsset))
                         {
                             buttons.Add().Text(Localizer["Return"].Value).Id("returnAsset");
                         }
 
-                        if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsArchive))
+                        if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToArchiveAsset))
                         {
                             buttons.Add().Text(Localizer["Archive"].Value).Id("archive");
                         }
 
-                        if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsLiquidate))
+                        if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToLiquidateAsset))
                         {
                             buttons.Add().Text(Localizer["Liquidate"].Value).Id("liquidate");
                         }
 
-                        if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsAssignOrganizationalStructure))
+                        if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignOrganizationalStructureToAsset))
                         {
                             buttons.Add().Text(Localizer["Assign organizational structure"].Value).Id("assignOrganizationalStructure");
                         }
 
-                        if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsAssignLocationStructure))
+                        if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignLocationStructureToAsset))
                         {
                             buttons.Add().Text(Localizer["Assign location structure"].Value).Id("assignLocationStructure");
                         }
 
-                        if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsAssignDocument))
+                        if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToAssignDocumentToAsset))
                         {
                             buttons.Add().Text(Localizer["Assign document"].Value).Id("assignDocument");
                         }
 
-                        if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsChangeAssetType))
+                        if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToChangeAssetType))
                         {
                             buttons.Add().Text(Localizer["Change asset type"].Value).Id("changeAssetType");
                         }
 
-                        if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsDelete))
+                        if (User.IsAgent() && User.HasPermission(PermissionCode.PossibilityToRemoveAsset))
                         {
                             buttons.Add().Text(SharedLocalizer["Delete"].Value).Id("removeAssets");
                         }
@@ -208,7 +208,7 @@ ToolBarBuilder.Configure(cfg =>
                     });
             }
 
-            if (protocols.Any() && User.IsAgent() && User.HasPermission(PermissionCode.ProtocolsDefinitionsRead))
+            if (protocols.Any() && User.IsAgent() && User.HasPermission(PermissionCode.AccessToPreviewAssetRelatedProtocolsList))
             {
                 cfg.Add()
                     .Type(CommandType.SplitButton)
@@ -225,11 +225,11 @@ ToolBarBuilder.Configure(cfg =>
                     .Enable(false);
             }
 
-            if (User.IsAgent() && User.HasPermission(PermissionCode.AssetsIssuelist))
+            if (User.IsAgent() && User.HasPermission(PermissionCode.FullAccessToAssets))
             {
                 cfg.AddCreateButton("function(e){_page.issueWarehouseGoods();}", Localizer["Issue from warehouse"].Value).Primary(false);
             }
-            if(User.HasPermission(PermissionCode.IssuesCreateForAsset) || User.HasPermission(PermissionCode.IssuesCreateForSelectedAssets) || User.HasPermission(PermissionCode.IssuesCreateForBarcode) || User.HasPermission(PermissionCode.IssuesCreateForResource) || User.HasPermission(PermissionCode.IssuesCreateForTask)){
+            if(User.HasPermission(PermissionCode.PossibilityToAddIssueRelatedAsset) || User.HasPermission(PermissionCode.PossibilityToAddIssueRelatedAsset) || User.HasPermission(PermissionCode.PossibilityToAddIssue) || User.HasPermission(PermissionCode.PossibilityToAddIssue) || User.HasPermission(PermissionCode.PossibilityToAddTask)){
                 cfg.Add()
                     .Type(CommandType.Button)
                     .Text(Localizer["Add new ticket"].Value)
@@ -373,7 +373,7 @@ __Microsoft_AspNetCore_Mvc_TagHelpers_PartialTagHelper.Model = new Pelbefen.Web.
             # if ('");
 #nullable restore
 #line (268,19)-(268,63) 21 "C:\pelbefen.ai\pelbefen.platform\Pelbefen.Web.Console\Views\Assets\TreeView.cshtml"
-Write(User.HasPermission(PermissionCode.AssetsDetailsRead));
+Write(User.HasPermission(PermissionCode.AccessToAssetDetails));
 
 #line default
 #line hidden
@@ -405,7 +405,7 @@ Write(textClass);
             # if ('");
 #nullable restore
 #line (276,19)-(276,61) 21 "C:\pelbefen.ai\pelbefen.platform\Pelbefen.Web.Console\Views\Assets\TreeView.cshtml"
-Write(User.HasPermission(PermissionCode.AssetsEditGeneral));
+Write(User.HasPermission(PermissionCode.PossibilityToEditAsset));
 
 #line default
 #line hidden
@@ -440,7 +440,7 @@ Write(textClass);
             # if ('");
 #nullable restore
 #line (284,19)-(284,59) 21 "C:\pelbefen.ai\pelbefen.platform\Pelbefen.Web.Console\Views\Assets\TreeView.cshtml"
-Write(User.HasPermission(PermissionCode.AssetsDelete));
+Write(User.HasPermission(PermissionCode.PossibilityToRemoveAsset));
 
 #line default
 #line hidden

@@ -96,7 +96,6 @@ using System.Text.Encodings.Web;
 #nullable disable
 #nullable restore
 #line (23,2)-(24,66) "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.IAM;
 
 #line default
 #line hidden
@@ -110,7 +109,6 @@ using Newtonsoft.Json;
 #nullable disable
 #nullable restore
 #line (34,2)-(35,65) "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.Miscellaneous;
 
 #line default
 #line hidden
@@ -186,7 +184,6 @@ using FastReport.Export;
 #nullable disable
 #nullable restore
 #line (104,2)-(108,41) "/Views/_ViewImports.cshtml"
-using FastReport.Export.Csv;
 
 #line default
 #line hidden
@@ -200,21 +197,18 @@ using FastReport.Export.Pdf;
 #nullable disable
 #nullable restore
 #line (119,2)-(123,35) "/Views/_ViewImports.cshtml"
-using FastReport.Export.OoXML;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (159,2)-(160,44) "/Views/_ViewImports.cshtml"
-using Series = FastReport.Chart.Series;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (161,2)-(165,34) "/Views/_ViewImports.cshtml"
-using FastReport.Export.Text;
 
 #line default
 #line hidden

@@ -8,24 +8,13 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc;
     using Microsoft.AspNetCore.Mvc.Rendering;
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
-    using AmbientServiceLayer;
-    using DataTransferServiceLayer;
-    using MachineAllocationServiceLayer;
     using Microsoft.AspNetCore.Mvc.Localization;
     using Pelbefen.Web.Console;
-    using Pelbefen.Web.Console.Breadcrumbs;
-    using Pelbefen.Web.Console.Exceptions;
     using Pelbefen.Web.Console.Models;
-    using SystemConfigurationServiceLayer;
-    using Pelbefen.Web.Console.ViewComponents;
-    using Pelbefen.Web.Console.Services.Services;
     using Pelbefen.Web.Console.Services.Navigation;
-    using Pelbefen.Web.Console.TagHelpers;
     using Microsoft.AspNetCore.Mvc.TagHelpers;
-    using Pelbefen.Web.Console.Models.Base;
     #nullable restore
     #line (1,2)-(1,21) 1 "C:\Git\Pelbefen\CS-Dotnet\Applications\WebConsole\Views\_ViewImports.cshtml"
-using SharedResources;
 
     #line default
     #line hidden

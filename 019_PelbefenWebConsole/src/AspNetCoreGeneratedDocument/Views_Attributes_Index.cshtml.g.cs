@@ -37,7 +37,6 @@ namespace AspNetCoreGeneratedDocument
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.ApiControllerClients;
 
     #line default
     #line hidden
@@ -61,13 +60,11 @@ namespace AspNetCoreGeneratedDocument
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.CMDB.LocationStructure;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.CMDB.CostCenter;
 
     #line default
     #line hidden
@@ -79,7 +76,6 @@ namespace AspNetCoreGeneratedDocument
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.CMDB.Person;
 
     #line default
     #line hidden
@@ -91,19 +87,16 @@ namespace AspNetCoreGeneratedDocument
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.CMDB.Contact;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.CMDB.Organization;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.CMDB.Attributes;
 
     #line default
     #line hidden
@@ -127,13 +120,11 @@ namespace AspNetCoreGeneratedDocument
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Helpers.ObjectExtensions;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.ApiClientDocumentation.Documentation.Models;
 
     #line default
     #line hidden
@@ -145,55 +136,46 @@ namespace AspNetCoreGeneratedDocument
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.Dashboard;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.ApiClientDocumentation.Documentation.Models.ResponseTypes;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.Dashboard.Widget2;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.Dashboard.Widget3;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.Dashboard.Widget;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.CMDB.Interface;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.CMDB.Interface.Fluent;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.CMDB.DTO.Fuent;
 
     #line default
     #line hidden
     #nullable disable
     #nullable restore
-    using Pelbefen.Web.Console.Models.FilterItems;
 
     #line default
     #line hidden

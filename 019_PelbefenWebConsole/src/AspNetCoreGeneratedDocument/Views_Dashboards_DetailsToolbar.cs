@@ -54,7 +54,7 @@ using Pelbefen.Web.Console;
                     .Items(items =>
                     {
                         items.AddCreateButton("function(){ dashboard.addWidget(); }", Localizer["Add widget"].Value).Primary(true).Id("btnAddWidget").Hidden(true);
-                        if (User.HasPermission(Pelbefen.Shared.PermissionCode.DashboardManage))
+                        if (User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToManage))
                         {
                             items.Add().Type(CommandType.Button).Text(Localizer["Apply for all"].Value).SpriteCssClass("fas fa-share-square mr-2 icon-16").Id("btnResetDashboardForAll").Click("function(){ btnResetDashboardForAll('" + Model.DashboardId + "'); }").Hidden(true);
                         }

@@ -15,13 +15,11 @@ using Pelbefen.Web.Console.Models.Core.Dashboards;
 #line hidden
     
     #line 2 "C:\\PELBEFEN\\AKTUALIZACJE\\Release_2.4.0\\Pelbefen.Web.Console\\Views\\Dashboards\\EditWidget.cshtml"
-using static Pelbefen.Web.Console.Services.Dashboards.DashboardTemplateTypes;
 
 #line default
 #line hidden
     
     #line 3 "C:\\PELBEFEN\\AKTUALIZACJE\\Release_2.4.0\\Pelbefen.Web.Console\\Views\\Dashboards\\EditWidget.cshtml"
-using static Pelbefen.Web.Console.Extensions.HtmlExtensions.DashboardMapper;
 
 #line default
 #line hidden

@@ -470,7 +470,7 @@ Write(Html.Kendo<Pelbefen.Web.Console.Models.Settings.DirectoryServiceSynchroniz
 				{
 					// The tree binds "id" in lower case and "Name". Both must match the property
 					// names in the JSON the action returns.
-					x.Read(y => y.Action("AllChildsForCIType", "AssetCITypes", new { forClassTypeId = Pelbefen.Shared.AssetCIType.ConfigurationItems }));
+					x.Read(y => y.Action("AllChildsForCIType", "AssetCITypes", new { forClassTypeId = Pelbefen.Shared.AssetCIType.ConfigurationItem }));
 				})
 				.HtmlAttributes(new { style = "width: 100%" }));
 			WriteLiteral("\r\n\r\n\t\t\t\t\t\t");
@@ -647,7 +647,7 @@ Write(Html.Kendo<Pelbefen.Web.Console.Models.Settings.DirectoryServiceSynchroniz
 				.Placeholder(SharedLocalizer["Select..."].Value)
 				.DataSource(x =>
 				{
-					x.Read(y => y.Action("AllChildsForCIType", "AssetCITypes", new { forClassTypeId = Pelbefen.Shared.AssetCIType.ConfigurationItems }));
+					x.Read(y => y.Action("AllChildsForCIType", "AssetCITypes", new { forClassTypeId = Pelbefen.Shared.AssetCIType.ConfigurationItem }));
 				})
 				.HtmlAttributes(new { style = "width: 100%" }));
 			WriteLiteral("\r\n\r\n\t\t\t\t\t\t");

@@ -7,21 +7,18 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
     using Microsoft.Extensions.Localization;
     using Kendo.Mvc;
-    using Kendo.Mvc.Export;
     using Kendo.Mvc.UI;
     using Kendo.Mvc.UI.Fluent;
     using Flurl;
     using Pelbefen.Releases;
     using DNTCaptcha.Core;
     using Pelbefen.Shared;
-    using Kendo.Mvc.UI.TagHelpers;
     using Microsoft.AspNetCore.Mvc.Razor.TagHelpers;
     using Microsoft.AspNetCore.Mvc.ApplicationParts;
     using Microsoft.AspNetCore.Mvc.ViewComponents;
     using Microsoft.AspNetCore.Mvc.Localization;
     using Microsoft.AspNetCore.Authorization;
     using global::Pelbefen.Web.Console;
-    using global::Pelbefen.Web.Console.Business.Resources;
     using global::Pelbefen.Web.Console.Models;
     using global::Pelbefen.Web.Console.Models.Core;
     using global::Pelbefen.Web.Console.Services;
@@ -35,7 +32,6 @@ namespace AspNetCoreGeneratedDocument
     using global::Pelbefen.Web.Console.Models.HelpDesk.KnowledgeBasePost;
     using global::Pelbefen.Web.Console.Models.Core.Dashboards;
     using global::Pelbefen.Shared.Dashboards.Widgets;
-    using global::Pelbefen.Shared.Dashboards.Core;
     using global::Pelbefen.Web.DTO.HelpDesk.KnowledgeBase;
     using global::Pelbefen.Web.DTO.HelpDesk.KnowledgeBase.Queries;
     #line default

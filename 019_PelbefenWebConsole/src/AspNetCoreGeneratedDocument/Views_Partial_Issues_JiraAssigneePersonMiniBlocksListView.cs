@@ -19,11 +19,8 @@ namespace AspNetCoreGeneratedDocument
     using Pelbefen.Web.Console.Models.Core.Person;
     using Pelbefen.Web.Console.Views.Shared;
     using Pelbefen.Web.Console.Views.Shared.Components.PersonAvatar;
-    using Pelbefen.Web.Console.Views.Shared.Components.PersonContacts;
     using Pelbefen.Web.Console.Services.Navigation;
-    using Pelbefen.Web.Console.Buttons;
     using Pelbefen.Web.DTO;
-    using Telerik.Licensing;
     using Kendo.Mvc.UI;
     using Kendo.Mvc.UI.Fluent;
     using Microsoft.AspNetCore.Mvc.ModelBinding;
@@ -140,7 +137,7 @@ namespace AspNetCoreGeneratedDocument
 #line 31 "/Views/Partial/Issues/JiraAssigneePersonMiniBlocksListView.cshtml"
                          // The permission check runs for every row. The same target id is passed
                          // to the tooltip call below, so the two values must stay identical.
-                         Write(Html.HoverLink(url: $"/Persons/Details?id={item.Person.Id}", text: item.Person.FullName, User.HasPermission(PermissionCode.Persons_Read), mainPersonTargetId));
+                         Write(Html.HoverLink(url: $"/Persons/Details?id={item.Person.Id}", text: item.Person.FullName, User.HasPermission(PermissionCode.AccessToPreviewIssueAssigneePersonsList), mainPersonTargetId));
 
 #line default
 #line hidden

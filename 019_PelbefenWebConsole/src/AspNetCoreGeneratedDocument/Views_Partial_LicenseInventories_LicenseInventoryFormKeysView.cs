@@ -89,7 +89,6 @@ using Pelbefen.Web.Console.Extensions;
 #nullable disable
 #nullable restore
 #line (12,12)-(12,47) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.JsonConverters;
 
 #line default
 #line hidden
@@ -103,21 +102,18 @@ using Pelbefen.Web.Console.Models;
 #nullable disable
 #nullable restore
 #line (14,12)-(14,57) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.AssetManagement.Fields.Form;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (15,12)-(15,57) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.AssetManagement.Firmwares;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (16,12)-(16,57) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.AssetManagement.Gateways;
 
 #line default
 #line hidden
@@ -131,63 +127,54 @@ using Pelbefen.Web.Console.Models.AssetManagement.Licenses;
 #nullable disable
 #nullable restore
 #line (18,12)-(18,57) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.AssetManagement.DataType;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (19,12)-(19,61) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.AssetManagement.RemoteDesktops;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (20,12)-(20,58) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.Communication.Animaldb;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (21,12)-(21,41) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.Email;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (22,12)-(22,50) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.Security.Account;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (23,12)-(23,46) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.Security.User;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (24,12)-(24,43) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Services.Config;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (25,12)-(25,57) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Services.Core.Timezones;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (26,12)-(26,50) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Services.Exceptions;
 
 #line default
 #line hidden
@@ -201,35 +188,30 @@ using Pelbefen.Web.Console.Services.Navigation;
 #nullable disable
 #nullable restore
 #line (28,12)-(28,44) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Services.Security;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (29,12)-(29,49) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Services.Security.Core;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (30,12)-(30,45) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Services.VC.Access;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (31,12)-(31,54) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Services.VC.ActionResults;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (32,12)-(32,33) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Tools;
 
 #line default
 #line hidden
@@ -257,56 +239,48 @@ using Newtonsoft.Json;
 #nullable disable
 #nullable restore
 #line (36,12)-(36,60) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.Communication.XLibure;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (37,12)-(37,24) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Core;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (38,12)-(38,34) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Core.Extensions;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (39,12)-(39,39) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Shared.Tools.Dates.Time;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (40,12)-(40,53) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.JsonConverters.Core;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (41,12)-(41,52) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.JsonConverters.Animaldb;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (42,12)-(42,53) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.TagHelpers.Grids;
 
 #line default
 #line hidden
 #nullable disable
 #nullable restore
 #line (43,12)-(43,64) 1 "/Views/_ViewImports.cshtml"
-using Pelbefen.Web.Console.Models.Communication.General;
 
 #line default
 #line hidden

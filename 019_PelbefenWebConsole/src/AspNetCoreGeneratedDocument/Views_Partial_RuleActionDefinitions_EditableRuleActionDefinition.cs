@@ -8,7 +8,6 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.Localization;
     using Kendo.Mvc;
     using AutoMapper;
-    using Pelbefen.Localization.Resources;
     using Microsoft.AspNetCore.Razor.Hosting;
     using Microsoft.AspNetCore.Razor.Runtime.TagHelpers;
     [Microsoft.AspNetCore.Razor.Hosting.RazorSourceChecksum("Sha256", "b7043b625b9adfa039b56f67c27db7144adf6712e95dd3e4b86af282ac559b96", "/Views/Partial/RuleActionDefinitions/EditableRuleActionDefinition.cshtml")]

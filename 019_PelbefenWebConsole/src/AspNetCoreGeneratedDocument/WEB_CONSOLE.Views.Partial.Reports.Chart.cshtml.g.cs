@@ -51,7 +51,6 @@ using Pelbefen.Web.Console.Models.Reports;
 #nullable disable
 #nullable restore
     #line (8,2)-(8,58) 4 "/Views/Partial/Reports/Chart.cshtml"
-using Pelbefen.Web.Console.Libraries;
 
 #line default
 #line hidden

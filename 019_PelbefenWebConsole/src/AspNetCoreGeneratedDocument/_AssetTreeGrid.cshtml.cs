@@ -23,14 +23,11 @@ namespace AspNetCoreGeneratedDocument
     using Pelbefen.Web.Console;
     using Pelbefen.Web.Console.Models;
     using Pelbefen.Web.Console.Models.CMDB.Asset;
-    using Pelbefen.Web.Console.Models.CMDB.Organization;
-    using Pelbefen.Web.Console.Models.CMDB.Protocol;
     using Pelbefen.Web.Console.Models.CMDB.UIViewDataFilters;
     using Pelbefen.Web.Console.Models.Navigation;
     using Pelbefen.Web.Console.Models.Reports;
     using Pelbefen.Web.Console.Models.Settings;
     using Pelbefen.Web.Console.Services;
-    using Pelbefen.Web.Console.Services.ApiClients;
     using Pelbefen.Web.Console.Services.Navigation;
     using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 #line hidden

@@ -16,7 +16,6 @@ namespace AspNetCoreGeneratedDocument
     using FastReport.Web;
 #nullable restore
 #line 1 "D:\pelbefen\web\Pelbefen.Web.Console\Views\_ViewImports.cshtml"
-using Telerik.Licensing.Constraints;
 
 #line default
 #line hidden
@@ -30,7 +29,6 @@ using FastReport.Web;
 #nullable disable
 #nullable restore
 #line 3 "D:\pelbefen\web\Pelbefen.Web.Console\Views\_ViewImports.cshtml"
-using Pelbefen.Web.Console.Extensions.Cache;
 
 #line default
 #line hidden
@@ -44,7 +42,6 @@ using Pelbefen.Web.Console.Extensions.HtmlExtensions;
 #nullable disable
 #nullable restore
 #line 5 "D:\pelbefen\web\Pelbefen.Web.Console\Views\_ViewImports.cshtml"
-using Pelbefen.Web.Console.Services.GenericDataTable;
 
 #line default
 #line hidden
@@ -72,7 +69,6 @@ using Pelbefen.Web.Console.Hubs;
 #nullable disable
 #nullable restore
 #line 9 "D:\pelbefen\web\Pelbefen.Web.Console\Views\_ViewImports.cshtml"
-using Pelbefen.Web.Console.Extensions.ViewMode;
 
 #line default
 #line hidden
@@ -86,7 +82,6 @@ using Newtonsoft.Json;
 #nullable disable
 #nullable restore
 #line 11 "D:\pelbefen\web\Pelbefen.Web.Console\Views\_ViewImports.cshtml"
-using NCalc.Domain;
 
 #line default
 #line hidden

@@ -16,20 +16,10 @@ namespace AspNetCoreGeneratedDocument
     using Pelbefen.Shared;
     using Pelbefen.Web.Console;
     using Pelbefen.Web.Console.Models;
-    using Pelbefen.Web.Console.Models.Entity;
-    using Pelbefen.Web.Console.Models.Projects;
     using Pelbefen.Web.Console.Helpers;
-    using Pelbefen.Web.Console.Models.Entity.Grid;
-    using Pelbefen.Web.Console.Models.Intake;
-    using Pelbefen.Web.Console.Models.Organisation;
     using Pelbefen.Web.Console.Extensions.HtmlExtensions;
-    using Pelbefen.Web.Console.Models.PartialModels;
-    using Pelbefen.Web.Console.Models.PartialModels.Entities;
-    using Pelbefen.Web.Console.Models.Workflows;
-    using Pelbefen.Web.Console.Tools;
     using Pelbefen.Web.ApiClient;
     using Pelbefen.Web.Console.Services;
-    using Pelbefen.Web.Console.Extensions.Html;
     using Pelbefen.Web.Console.Services.Navigation;
 #line 1 "Views/Shared/LayoutParts/_TopMenu.cshtml"
 using Pelbefen.Web.DTO.Core.NotificationQueue;

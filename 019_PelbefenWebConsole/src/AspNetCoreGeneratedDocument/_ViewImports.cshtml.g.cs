@@ -13,14 +13,8 @@ namespace AspNetCoreGeneratedDocument
     using global::Microsoft.AspNetCore.Mvc.ViewFeatures;
 #nullable restore
 #line (1,2)-(11,5) 1 "D:\Projects\Pelbefen\Console\Pelbefen.Web.Console\Views\_ViewImports.cshtml"
-using Pelbefen.DTO.Caching;
-using Pelbefen.Web.ApiClient.Contracts;
-using Pelbefen.Web.Console.Models.Layout;
+using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Services.Navigation;
-using Pelbefen.Web.Console.Utilities.Extensions;
-using Pelbefen.Web.Console.Services.Preferences;
-using Pelbefen.Web.Console.Services.Authentication;
-using Pelbefen.Web.Console.Services.Headers;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.Extensions.Localization;
 

@@ -8,21 +8,14 @@ namespace AspNetCoreGeneratedDocument
     using Microsoft.AspNetCore.Mvc.Rendering;
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
     using Microsoft.AspNetCore.Mvc.Localization;
-    using Pelbefen.Web.ApiClient.Web;
     using Pelbefen.Web.Console;
-    using Pelbefen.Web.Console.Attributes;
     using Pelbefen.Web.Console.Models;
     using Pelbefen.Web.Console.Models.Account;
     using Pelbefen.Web.Console.Helpers;
     using Pelbefen.Web.Console.Models.CMDB;
     using Pelbefen.Shared;
     using Releases = Pelbefen.Releases;
-    using Pelbefen.Shared.Extensions;
-    using Pelbefen.Shared.Interfaces;
-    using Pelbefen.Shared.Services;
-    using Pelbefen.Web.Common.ExtensionMethods;
     using Pelbefen.Web.ApiClient;
-    using Pelbefen.Web.ApiClient.ExtensionMethods;
     using Kendo.Mvc.UI;
     using Kendo.Mvc;
     using Pelbefen.Web.Console.Models.CMDB.ConfigurationItemNotes;
@@ -286,7 +279,7 @@ using System.Linq.Expressions;
                 WriteLiteral("        </div>\r\n                                </div>\r\n                            </div>\r\n                        </div>\r\n                        <div class=\"col-auto\">\r\n                            <div style=\"background:transparent;\">\r\n                                <i style=\"cursor: pointer;\" class=\"far fa-copy px-2\" onclick=\"copyNote(\'#:Id#\');event.stopPropagation();\"></i>\r\n                                # if (\'");
 #nullable restore
 #line (160,69)-(160,139) "Views/Partial/ConfigurationItems/NotesView.cshtml"
-Write(User.HasPermission(Pelbefen.Shared.PermissionCode.ConfigurationItemNoteDelete));
+Write(User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToRemoveCINotes));
 
 #line default
 #line hidden
@@ -305,7 +298,7 @@ Write(User.HasPermission(Pelbefen.Shared.PermissionCode.ConfigurationItemNoteDel
                 WriteLiteral("\' && \'");
 #nullable restore
 #line (162,92)-(162,157) "Views/Partial/ConfigurationItems/NotesView.cshtml"
-Write(User.HasPermission(Pelbefen.Shared.PermissionCode.ConfigurationItemNoteUpdate));
+Write(User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditCINotes));
 
 #line default
 #line hidden

@@ -64,7 +64,7 @@ namespace AspNetCoreGeneratedDocument
     // with key "K-2" gives "N-1 [K-2]", and a null or empty key gives just "N-1".
     ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("issues.index.details", false, new(issueNumber + (!string.IsNullOrEmpty(Model.Issue.ExternalKey)? " [" + Model.Issue.ExternalKey + "]": "")));
 
-List<RuleDefinitionDto>? definitions = await apiContext.RuleDefinitions.GetAllWithEventType(EventType.IssueStatusChanged);
+List<RuleDefinitionDto>? definitions = await apiContext.RuleDefinitions.GetAllWithEventType(EventType.IssueActionOnClick);
     List<ProtocolDefinitionDto>? protocols = await apiContext.ProtocolClient.GetAllForDataType([ProtocolDataType.Requestor]);
     var issueApprovals = (await apiContext.WorkflowClient.AllApprovals(Model.Issue.Id, this.User.GetPersonId(), true)).Content;
     var jiraConf = await apiContext.Configuration.GetSection<JiraConfigurationDto>("jira");

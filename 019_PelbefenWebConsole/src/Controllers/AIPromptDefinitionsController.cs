@@ -29,7 +29,7 @@ public class AIPromptDefinitionsController : BaseHorizonController
     {
     }
 
-    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Low, PermissionCode.TableExampleManagementRead)]
+    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Low, PermissionCode.AccessToPreviewManagementRuleDefinitionList)]
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
     {
         var rawAIPromptDefinitions = await this.apiContext.AIPromptDefinitionClient.GetAllAsync();
@@ -39,7 +39,7 @@ public class AIPromptDefinitionsController : BaseHorizonController
         return this.Json(aiPromptDefinitions.ToDataSourceResult(request));
     }
 
-    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Low, PermissionCode.TableExampleManagementRead)]
+    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Low, PermissionCode.AccessToPreviewManagementRuleDefinitionList)]
     public async Task<JsonResult> GetAll()
     {
         var rawAIPromptDefinitions = await this.apiContext.AIPromptDefinitionClient.GetAllAsync();
@@ -49,14 +49,14 @@ public class AIPromptDefinitionsController : BaseHorizonController
         return this.Json(aiPromptDefinitions);
     }
 
-    [AuthorizePolice(PermissionCode.TableExampleManagementCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddManagementRuleDefinition)]
     public IActionResult Create()
     {
         return this.PartialView(new AIPromptDefinitionVM());
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.TableExampleManagementCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddManagementRuleDefinition)]
     public async Task<ActionResult> Create(AIPromptDefinitionVM model)
     {
         // Invalid input never reaches the backend; the form comes back as a partial with its
@@ -80,7 +80,7 @@ public class AIPromptDefinitionsController : BaseHorizonController
         }
     }
 
-    [AuthorizePolice(PermissionCode.TableExampleManagementCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddManagementRuleDefinition)]
     public async Task<ActionResult> Edit(Guid id)
     {
         var rawAIPromptDefinition = await this.apiContext.AIPromptDefinitionClient.GetAsync(id);
@@ -89,7 +89,7 @@ public class AIPromptDefinitionsController : BaseHorizonController
 
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.TableExampleManagementCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddManagementRuleDefinition)]
     public async Task<IActionResult> Edit(AIPromptDefinitionVM model)
     {
         if (!this.ModelState.IsValid)
@@ -112,7 +112,7 @@ public class AIPromptDefinitionsController : BaseHorizonController
         return this.Json(new { Success = true });
     }
 
-    [AuthorizePolice(PermissionCode.TableExampleManagementCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddManagementRuleDefinition)]
     public async Task<IActionResult> Remove(Guid id)
     {
         var response = await this.apiContext.AIPromptDefinitionClient.RemoveAsync(id);

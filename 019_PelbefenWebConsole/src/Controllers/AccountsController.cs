@@ -24,7 +24,6 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Models.Core;
 using Pelbefen.Web.Console.Models.Core.Person;
-using Pelbefen.Web.DTO.Base;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Core.Account.Commands;
 using Pelbefen.Web.DTO.Core.FormAttribute;
@@ -40,7 +39,7 @@ using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.DTO.Settings.Configuration.Queries;
 using Pelbefen.Web.Console.Extensions;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Middlewares;
+using static Pelbefen.Web.Console.Helpers.AccountClaims;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.Console.Services;
@@ -229,7 +228,7 @@ namespace Pelbefen.Web.Console.Controllers
                     await WindowsIdentity.RunImpersonated(windowsIdentity.AccessToken, async () =>
                     {
                         var httpClient = httpClientFactory.CreateClient("apiClient");
-                        var uriBuilder = $"{httpClient.BaseAddress}api/core/sessions/CreateSSOSession".SetQueryParams(new { tenantId }, NullValueHandling.Remove);
+                        var uriBuilder = $"{httpClient.BaseAddress}api/core/sessions/CreateSSOSession".SetQueryParams(new { tenantId }, Flurl.NullValueHandling.Remove);
                         var message = new HttpRequestMessage(HttpMethod.Post, uriBuilder);
 
                         client.DefaultRequestVersion = new Version(2, 0);
@@ -369,7 +368,7 @@ namespace Pelbefen.Web.Console.Controllers
                     var activeDirectorySSOOn = await apiContext.Configuration.GetDomainAccountsSSOOn(tenantId);
                     var autoLoginType = await apiContext.Configuration.GetAutomaticAuthenticationType(tenantId);
 
-                    var automaticDomainAuthentication = activeDirectorySSOOn && autoLoginType == AutomaticAuthenticationType.Domain;
+                    var automaticDomainAuthentication = activeDirectorySSOOn && autoLoginType == AutomaticAuthenticationType.ActiveDirectory;
                     if (automaticDomainAuthentication && !inactivityTimeout)
                     {
                         return RedirectToAction("LoginActiveDirectory", new { tenantId = getDefaultTenantById.Id, returnUrl  = returnUrl, agentId });
@@ -452,11 +451,11 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 else if (!string.IsNullOrWhiteSpace(model.AuthorizationCode))
                 {
-                    var codeType = CredentialType.AGP;
+                    var codeType = CredentialType.Google;
 
                     if (model.AuthorizationCode.StartsWith("[MS]"))
                     {
-                        codeType = CredentialType.MS;
+                        codeType = CredentialType.Microsoft;
                         model.AuthorizationCode = model.AuthorizationCode.Replace("[MS]", "");
                     }
                     if (model.AuthorizationCode.StartsWith("[OIDC]"))
@@ -530,9 +529,9 @@ namespace Pelbefen.Web.Console.Controllers
                         ModelState.AddModelError("", _localizer["Wrong user or password!"]);
                     }
 
-                    var theme = await apiContext.Configuration.GetTheme(model.DralaDexId);
-                    ViewBag.Theme = theme?.ThemeName;
-                    ViewBag.MainMenuColor = theme?.MainMenuColor;
+                    var failedLoginTheme = await apiContext.Configuration.GetTheme(model.DralaDexId);
+                    ViewBag.Theme = failedLoginTheme?.ThemeName;
+                    ViewBag.MainMenuColor = failedLoginTheme?.MainMenuColor;
 
                     model.LoginFailed = true;
                     model.PasswordHash = null;
@@ -936,7 +935,7 @@ namespace Pelbefen.Web.Console.Controllers
                 ModelState.AddModelError(nameof(model.RepeatedPassword), _localizer["Given passwords are different!"].Value);
             }
 
-            if (!ValidationHelper.IsValidEmail(model.UserName))
+            if (!Pelbefen.Utilities.Extensions.StringExtensions.IsValidEmailAddress(model.UserName))
             {
                 ModelState.AddModelError(nameof(model.UserName), _localizer["Given username is not valid!"].Value);
             }
@@ -1019,7 +1018,7 @@ namespace Pelbefen.Web.Console.Controllers
                 ModelState.AddModelError(nameof(model.RepeatedNewPassword), _localizer["Given passwords are different!"].Value);
             }
 
-            if (!ValidationHelper.IsValidEmail(model.UserName))
+            if (!Pelbefen.Utilities.Extensions.StringExtensions.IsValidEmailAddress(model.UserName))
             {
                 ModelState.AddModelError(nameof(model.UserName), _localizer["Given username is not valid!"].Value);
             }

@@ -26,10 +26,10 @@ public class ActiveDirectoriesController : BaseHorizonController
   {
     // Any one of these four permissions is enough; without all of them the request is refused. The
     // same check opens every action here, which is what the MarkedAsSecured note relies on.
-    if (!User.HasPermission(Pelbefen.Shared.PermissionCode.ActiveDirectoryAccess)
-      && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceRead)
-      && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceWrite)
-      && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceDelete)
+    if (!User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToActiveDirectorySynchronizationConfigurations)
+      && !User.HasPermission(Pelbefen.Shared.PermissionCode.AccessToPreviewOrganizationOrganizationalStructureList)
+      && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditOrganizationalStructureItem)
+      && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToRemoveOrganizationalStructureItem)
       )
       return Forbid();
 
@@ -43,10 +43,10 @@ var dtos = await _apiContext.DomainControllers.GetAllAsync();
   [MarkedAsSecured("This action is secured internally.")]
   public async Task<IActionResult> DirectoryDetails(Guid domainControllerId)
   {
-            if (!User.HasPermission(Pelbefen.Shared.PermissionCode.ActiveDirectoryAccess)
-      && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceRead)
-      && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceWrite)
-      && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceDelete)
+            if (!User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToActiveDirectorySynchronizationConfigurations)
+      && !User.HasPermission(Pelbefen.Shared.PermissionCode.AccessToPreviewOrganizationOrganizationalStructureList)
+      && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditOrganizationalStructureItem)
+      && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToRemoveOrganizationalStructureItem)
       )
       return Forbid();
         var dto = await _apiContext.DomainControllers.GetAsync(domainControllerId);
@@ -63,10 +63,10 @@ var dtos = await _apiContext.DomainControllers.GetAllAsync();
    [MarkedAsSecured("This action is secured internally.")]
          public async Task<IActionResult> NodeDetailsPartialView(string id, Guid domainControllerId)
          {
-            if (!User.HasPermission(Pelbefen.Shared.PermissionCode.ActiveDirectoryAccess)
-              && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceRead)
-              && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceWrite)
-              && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceDelete)
+            if (!User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToActiveDirectorySynchronizationConfigurations)
+              && !User.HasPermission(Pelbefen.Shared.PermissionCode.AccessToPreviewOrganizationOrganizationalStructureList)
+              && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditOrganizationalStructureItem)
+              && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToRemoveOrganizationalStructureItem)
               )
               return Forbid();
              DirectoryNodeDto directoryNodeDto = (await _apiContext.ActiveDirectory.GetAsync(id, domainControllerId));
@@ -83,10 +83,10 @@ var dtos = await _apiContext.DomainControllers.GetAllAsync();
   [MarkedAsSecured("This action is secured internally.")]
   public async Task<IActionResult> Directories(string id, Guid domainControllerId, bool onlyOus = false)
   {
-    if (!User.HasPermission(Pelbefen.Shared.PermissionCode.ActiveDirectoryAccess)
-      && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceRead)
-      && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceWrite)
-      && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceDelete)
+    if (!User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToActiveDirectorySynchronizationConfigurations)
+      && !User.HasPermission(Pelbefen.Shared.PermissionCode.AccessToPreviewOrganizationOrganizationalStructureList)
+      && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditOrganizationalStructureItem)
+      && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToRemoveOrganizationalStructureItem)
       )
       return Forbid();
 
@@ -104,10 +104,10 @@ var dtos = await _apiContext.DomainControllers.GetAllAsync();
   [MarkedAsSecured("This action is secured internally.")]
   public async Task<IActionResult> OrganizationalStructure(string id, Guid domainControllerId, bool onlyOus = false, bool skipChildren = false)
   {
-    if (!User.HasPermission(Pelbefen.Shared.PermissionCode.ActiveDirectoryAccess)
-      && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceRead)
-      && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceWrite)
-      && !User.HasPermission(Pelbefen.Shared.PermissionCode.GlobalSurfaceDelete)
+    if (!User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToActiveDirectorySynchronizationConfigurations)
+      && !User.HasPermission(Pelbefen.Shared.PermissionCode.AccessToPreviewOrganizationOrganizationalStructureList)
+      && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditOrganizationalStructureItem)
+      && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToRemoveOrganizationalStructureItem)
       )
       return Forbid();
 

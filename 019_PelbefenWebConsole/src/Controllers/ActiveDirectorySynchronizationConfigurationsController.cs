@@ -41,7 +41,7 @@ namespace Pelbefen.Web.Console.Controllers
             _localizer = localizer;
         }
 
-        [AuthorizePolice(PermissionCode.PERM_ACTIVEDIRECTORYSYNCHRONIZATIONCONFIGURATION_READ_ITEMS)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewCIList)]
         public Task<IActionResult> Index(
             Guid? viewDefinitionId)
         {
@@ -50,10 +50,10 @@ namespace Pelbefen.Web.Console.Controllers
                 viewDefinitionId);
         }
 
-        [AuthorizePolice(PermissionCode.PERM_ACTIVEDIRECTORYSYNCHRONIZATIONCONFIGURATION_READ_ITEMS)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewCIList)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
-            var _config = await apiClient.ActiveDirectorySynchronizationConfigurations
+            var _config = await apiContext.ActiveDirectorySynchronizationConfigurations
                 .WithDomainController()
                 .WithTaskSchedulerDefinition()
                 .GetAllAsync();
@@ -65,7 +65,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         }
 
-        [AuthorizePolice(PermissionCode.PERM_ACTIVEDIRECTORYSYNCHRONIZATIONCONFIGURATION_CREATE)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddActiveDirectorySynchronizationConfiguration)]
         public async Task<IActionResult> Create()
         {
             var _model = new DirectoryServiceSynchronizationConfigurationPageVM();
@@ -95,13 +95,13 @@ namespace Pelbefen.Web.Console.Controllers
             _model.Config.ObjectsIdentification.IdentificationDomains = _objectGUIDIdentifier;
             _model.Config.ObjectsIdentification.IdentificationConfigurationItems = _objectGUIDIdentifier;
 
-            _model.UpdateUserRoles(await apiClient.Roles.GetAllAsync());
+            _model.UpdateUserRoles(await apiContext.Roles.GetAllAsync());
 
             return View(_model);
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.PERM_ACTIVEDIRECTORYSYNCHRONIZATIONCONFIGURATION_CREATE)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddActiveDirectorySynchronizationConfiguration)]
         [DisableRequestSizeLimit]
         [RequestFormLimits(MultipartBodyLengthLimit = 40000000L, ValueCountLimit = 10000, ValueLengthLimit = 40000000)]
         public async Task<IActionResult> Create(DirectoryServiceSynchronizationConfigurationPageVM model)
@@ -113,7 +113,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (!ModelState.IsValid)
             {
-                model.UpdateUserRoles(await apiClient.Roles.GetAllAsync());
+                model.UpdateUserRoles(await apiContext.Roles.GetAllAsync());
                 var _renderedView = await this.RenderViewAsync("Create", model, true);
                 return Json(new { success = false, html = _renderedView });
             }
@@ -121,7 +121,7 @@ namespace Pelbefen.Web.Console.Controllers
             try
             {
                 var _reqCommand = model.Config.GetCreateCommand(mapper);
-                var _response = await apiClient
+                var _response = await apiContext
                     .ActiveDirectorySynchronizationConfigurations
                     .CreateAsync(_reqCommand);
                 _response.ApplyModelErrorsAsync(ModelState);
@@ -129,7 +129,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             catch (Exception ex)
             {
-                model.UpdateUserRoles(await apiClient.Roles.GetAllAsync());
+                model.UpdateUserRoles(await apiContext.Roles.GetAllAsync());
                 ModelState.AddModelError("", ex.Message);
                 // Rebind the view with the current data
                 var _renderedView = await this.RenderViewAsync("Create", model, true);
@@ -139,21 +139,21 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.PERM_ACTIVEDIRECTORYSYNCHRONIZATIONCONFIGURATION_UPDATE)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditActiveDirectorySynchronizationConfiguration)]
         public async Task<IActionResult> Edit(Guid id)
         {
-            var _config = await apiClient.ActiveDirectorySynchronizationConfigurations
+            var _config = await apiContext.ActiveDirectorySynchronizationConfigurations
                 .GetAsync(id);
 
             var _model = new DirectoryServiceSynchronizationConfigurationPageVM(_config, mapper);
 
-            _model.UpdateUserRoles(await apiClient.Roles.GetAllAsync());
+            _model.UpdateUserRoles(await apiContext.Roles.GetAllAsync());
 
             return View(_model);
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.PERM_ACTIVEDIRECTORYSYNCHRONIZATIONCONFIGURATION_UPDATE)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditActiveDirectorySynchronizationConfiguration)]
         [DisableRequestSizeLimit]
         [RequestFormLimits(MultipartBodyLengthLimit = 400000000L, ValueCountLimit = 100000, ValueLengthLimit = 400000000)]
         public async Task<IActionResult> Edit(DirectoryServiceSynchronizationConfigurationPageVM model)
@@ -165,7 +165,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (!ModelState.IsValid)
             {
-                model.UpdateUserRoles(await apiClient.Roles.GetAllAsync());
+                model.UpdateUserRoles(await apiContext.Roles.GetAllAsync());
                 var _renderedView = await this.RenderViewAsync("Edit", model, true);
                 return Json(new { success = false, html = _renderedView });
 
@@ -175,7 +175,7 @@ namespace Pelbefen.Web.Console.Controllers
             try
             {
                 var _reqCommand = model.Config.GetUpdateCommand(mapper);
-                await apiClient
+                await apiContext
                     .ActiveDirectorySynchronizationConfigurations
                     .UpdateAsync(_reqCommand, model.Config.Id!.Value);
 
@@ -184,7 +184,7 @@ namespace Pelbefen.Web.Console.Controllers
             catch (Exception ex)
             {
                 ModelState.AddModelError("", ex.Message);
-                model.UpdateUserRoles(await apiClient.Roles.GetAllAsync());
+                model.UpdateUserRoles(await apiContext.Roles.GetAllAsync());
 
                 // Rebind the view with the current data
                 var _renderedView = await this.RenderViewAsync("Edit", model, true);
@@ -194,10 +194,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.PERM_ACTIVEDIRECTORYSYNCHRONIZATIONCONFIGURATION_DELETE)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveActiveDirectorySynchronizationConfiguration)]
         public async Task<IActionResult> Remove(Guid id)
         {
-            var _response = await apiClient.ActiveDirectorySynchronizationConfigurations
+            var _response = await apiContext.ActiveDirectorySynchronizationConfigurations
                 .RemoveAsync(id);
 
             if ((HttpStatusCode)_response != HttpStatusCode.NoContent)
@@ -261,7 +261,7 @@ namespace Pelbefen.Web.Console.Controllers
                 "ConfigurationItem.ManagedBy",
             };
 
-            var _personAttributes = await apiClient.CachedAttributeDefinitions.GetAllAsync(
+            var _personAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(
                     MHModule.Structures,
                     BusinessObjectType.Person,
                     false
@@ -272,7 +272,7 @@ namespace Pelbefen.Web.Console.Controllers
                 _result.Add("Person." + _personAttribute.Name);
             }
 
-            var _contactAttributes = await apiClient.CachedAttributeDefinitions.GetAllAsync(
+            var _contactAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(
                     MHModule.Structures,
                     BusinessObjectType.Contact,
                     false
@@ -293,7 +293,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("Can expose app and ad internal settings", SecurityRisk.Medium)]
         public async Task<SelectList> GetOUSelectList(Guid domainControllerId)
         {
-            var _response = await apiClient.ActiveDirectory
+            var _response = await apiContext.ActiveDirectory
                 .GetOrganizationalStructure(null, domainControllerId, false, false);
 
             Pelbefen.Web.DTO.Settings.ActiveDirectory.DirectoryNode.DirectoryNodeDto _dto = _response;

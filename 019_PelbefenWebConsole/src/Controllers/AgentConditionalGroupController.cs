@@ -48,7 +48,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
-            if (!User.HasPermission(PermissionCode.Reports_Data_Read_ADSecurityGroup))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewAgentConditionalGroupsList))
                 return Forbid();
             return await GridResult(new AgentConditionalGroupGridVM(User), viewDefinitionId);
         }
@@ -71,7 +71,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> Create()
         {
-            if (!User.HasPermission(PermissionCode.Reports_Data_Create_ADSecurityGroup))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddAgentConditionalGroup))
                 return Forbid();
             var model = new AgentConditionalGroupVM();
             model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, (int)ChartReportModule.CMDB);
@@ -89,7 +89,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> Create(AgentConditionalGroupVM model)
         {
-            if (!User.HasPermission(PermissionCode.Reports_Data_Create_ADSecurityGroup))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddAgentConditionalGroup))
                 return Forbid();
 
             if (!ModelState.IsValid)
@@ -125,7 +125,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> Edit(Guid id)
         {
-            if (!User.HasPermission(PermissionCode.Reports_Data_Update_ADSecurityGroup))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditAgentConditionalGroup))
                 return Forbid();
             var result = await apiContext.AgentConditionalGroup.GetAsync(id);
             var model = mapper.Map<AgentConditionalGroupVM>(result);
@@ -144,7 +144,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> Edit(AgentConditionalGroupVM model)
         {
-            if (!User.HasPermission(PermissionCode.Reports_Data_Update_ADSecurityGroup))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditAgentConditionalGroup))
                 return Forbid();
 
             if (!ModelState.IsValid)
@@ -181,7 +181,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> Remove(Guid id)
         {
-            if (!User.HasPermission(PermissionCode.Reports_Data_Delete_ADSecurityGroup))
+            if (!User.HasPermission(PermissionCode.PossibilityToRemoveAgentConditionalGroup))
                 return Forbid();
             var response = await apiContext.AgentConditionalGroup.RemoveAsync(id);
             if ((HttpStatusCode)response != HttpStatusCode.NoContent)
@@ -196,7 +196,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> Clone(BusinessObjectType objectType, Guid id)
         {
-            if (!User.HasPermission(PermissionCode.Reports_Data_Create_ADSecurityGroup))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddAgentConditionalGroup))
                 return Forbid();
             return await ClonePostAction(new CloneBusinessObjectFormVM() { ClonedObjectId = id, ClonedObjectType = objectType }, apiContext.AgentConditionalGroup);
         }

@@ -9,7 +9,6 @@ using Pelbefen.Web.Console.Models.Agent;
 using Pelbefen.Web.Console.Models.AgentInventory.AgentTaskDefinition;
 using Pelbefen.Web.Console.Models.AgentInventory.AgentTaskScheduled;
 using Pelbefen.Web.Console.Models.AgentsInventory;
-using Pelbefen.Web.Console.Models.Translation;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskDefinition.Commands;
@@ -50,7 +49,7 @@ public class AgentTaskDefinitionController : BaseHorizonController
     {
         // The raw HTTP request is forwarded, so paging, sorting and filtering come from the query
         // rather than the bound DataSourceRequest.
-        var response = await aajb.AgentTaskScheduled.GetAllForGrid(this.Request);
+        var response = await apiContext.AgentTaskScheduled.GetAllForGrid(this.Request);
 
         //Map the response
         var result = new List<AgentTaskScheduledInlineVM>();
@@ -75,7 +74,7 @@ public class AgentTaskDefinitionController : BaseHorizonController
         // Preview data comes from WindowsAgents.AllForGrid, and the client-side
         // getPreviewGridParams supplies the filter parameters.
         model.PreviewGrid.DataSource = new AjaxGridDataSource("AllForGrid", "WindowsAgents", new { }, "getPreviewGridParams");
-        await model.PreviewGrid.InitializeAssetColumns(aajb, _sharedlocalizer);
+        await model.PreviewGrid.InitializeAssetColumns(apiContext, _sharedlocalizer);
         return PartialView(model);
     }
 
@@ -99,7 +98,7 @@ public class AgentTaskDefinitionController : BaseHorizonController
                     Type = model.Type
                 };
 
-                var response = await aajb.AgentTaskDefinition.CreateAsync(command);
+                var response = await apiContext.AgentTaskDefinition.CreateAsync(command);
 
                 var insertedId = response.Content.Id;
                 // command.Name is never set in the initializer above, so it carries whatever the
@@ -111,7 +110,7 @@ public class AgentTaskDefinitionController : BaseHorizonController
             {
                 // Columns are rebuilt on every failure path because they are not posted back with
                 // the model.
-                await model.PreviewGrid.InitializeAssetColumns(aajb, _sharedlocalizer);
+                await model.PreviewGrid.InitializeAssetColumns(apiContext, _sharedlocalizer);
                 // Any exception is turned into a plain failure flag, and no error detail reaches
                 // the client.
                 result = Json(new { success = false });
@@ -119,7 +118,7 @@ public class AgentTaskDefinitionController : BaseHorizonController
         }
         else
         {
-            await model.PreviewGrid.InitializeAssetColumns(aajb, _sharedlocalizer);
+            await model.PreviewGrid.InitializeAssetColumns(apiContext, _sharedlocalizer);
             var partial = await JsonNotSucceedCreatePartial(model);
             result = partial;
         }
@@ -129,7 +128,7 @@ public class AgentTaskDefinitionController : BaseHorizonController
 
     public async Task<IActionResult> Remove(Guid id)
     {
-        var response = await aajb.AgentTaskDefinition.RemoveAsync(id);
+        var response = await apiContext.AgentTaskDefinition.RemoveAsync(id);
 
         // Only 204 No Content counts as success. Any other status, including another 2xx, is
         // reported as 400.

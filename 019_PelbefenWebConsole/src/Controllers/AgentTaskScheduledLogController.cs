@@ -41,7 +41,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             grid = await InitializedGridReport(grid, viewDefinitionId);
 
-            var response = await APIContext
+            var response = await apiContext
                 .AgentTaskScheduledLog
                 .GetAllForGrid(Request, agentTaskScheduledLogId: id);
 
@@ -71,7 +71,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             grid = await InitializedGridReport(grid, viewDefinitionId);
 
-            var response = await APIContext
+            var response = await apiContext
                 .AgentTaskScheduledLog
                 .GetAllForGrid(Request, agentTaskScheduledId: id);
 
@@ -92,7 +92,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> GetAgentTaskLogs(Guid? agentId, Guid? agentTaskScheduledId, [DataSourceRequest] DataSourceRequest request)
         {
 
-            var response = await APIContext
+            var response = await apiContext
                 .AgentTaskScheduledLog
                 .GetAllForGrid(Request, agentTaskScheduledId: agentTaskScheduledId, agentId: agentId);
 
@@ -121,7 +121,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> GetAgentTaskActions(Guid? logId, Guid? agentTaskScheduledId, [DataSourceRequest] DataSourceRequest request)
         {
-            var response = await APIContext
+            var response = await apiContext
                 .AgentTaskScheduledLog
                 .GetAllForGrid(Request, agentTaskScheduledLogId: logId, agentTaskScheduledId: agentTaskScheduledId);
 

@@ -1,4 +1,3 @@
-using Extensions;
 using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Mvc;
@@ -7,7 +6,6 @@ using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AgentsInventory;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.ConfigurationItem;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Agent;
@@ -18,13 +16,10 @@ using Pelbefen.Web.Console.Models.AgentInventory.WindowsAgent;
 using Pelbefen.Web.Console.Models.AssetManagement.SoftwareScan;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Validators;
-using Pelbefen.Web.Console.Views.Partial.Agents;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.CMDB.Asset.Queries;
 using Pelbefen.Web.DTO.Core.Organization;
 using Pelbefen.Web.DTO.Core.OrganizationalStructure;
-using Pelbefen.Web.DTO.Queries;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using DNTCaptcha.Core;
 using System.Security.Claims;
@@ -216,7 +211,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// With the defaults, this reports a COUNT over "Agent" with no category, field or
         /// condition.
         /// </summary>
-        public async Task<JsonResult> AllReportData([DataSourceRequest] DataSourceRequest request, string categoryField = "", string field = "", AggregateFunctionType aggregateFunctionType = AggregateFunctionType.COUNT, string metricsItem = "Agent", string condition = "", double? conditionValue = null, ChartReportModule? module = null)
+        public async Task<JsonResult> AllReportData([DataSourceRequest] DataSourceRequest request, string categoryField = "", string field = "", AggregateFunctionType aggregateFunctionType = AggregateFunctionType.Count, string metricsItem = "Agent", string condition = "", double? conditionValue = null, ChartReportModule? module = null)
         {
             var result = await _apiContext.AgentClient.GetReportData(Request, categoryField, field, aggregateFunctionType, metricsItem, condition, conditionValue, module);
             return Json(result.ToDataSourceResult());

@@ -7,13 +7,8 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.AgentInventory.Agent;
-using Pelbefen.Web.Console.Models.Agents;
 using Pelbefen.Web.Console.Models.AgentsInventory;
-using Pelbefen.Web.Console.Models.Translation;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.AgentsInventory.Agent.Queries;
-using Pelbefen.Web.DTO.Configuration.Queries;
-using Pelbefen.Web.DTO.OperationDetection.Queries;
 using System;
 using System.Threading.Tasks;
 
@@ -34,7 +29,7 @@ public class AgentsInventoryConfigurationController : BaseHorizonController
     {
         // Identification fields are stored as one semicolon-separated string, for example "A;B"
         // becomes ["A","B"], which the view model turns back into flags.
-        var pipes = (await aajb.Configuration.GetAgentIdentificationFields()).Split(";");
+        var pipes = (await apiContext.Configuration.GetAgentIdentificationFields()).Split(";");
         var form = new AgentInventoryConfigurationVM();
         form.SetInitialIdentificationFlags(pipes);
 
@@ -48,7 +43,7 @@ public class AgentsInventoryConfigurationController : BaseHorizonController
         
         // Joined with the same ";" separator that Index splits on, so saved values round-trip to
         // the same flags.
-        await aajb.Configuration.UpdateAgentIdentificationFields(string.Join(";",identificationfields));
+        await apiContext.Configuration.UpdateAgentIdentificationFields(string.Join(";",identificationfields));
 
         // Redirecting after the post lets a browser refresh reload the page instead of
         // resubmitting the form.

@@ -1,3 +1,4 @@
+using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
@@ -34,10 +35,10 @@ namespace Pelbefen.Web.Console.Controllers
             this.translationService = translationService;
         }
 
-        [AuthorizePolice(PermissionCode.AnnouncementView)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAnnouncementList)]
         public Task<IActionResult> Index(Guid? viewDefinitionId) => GridResult(new AnnouncementGridVM(), viewDefinitionId);
 
-        [AuthorizePolice(PermissionCode.AnnouncementView)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAnnouncementList)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
             var result = await apiContext.AnnouncementClient.GetAllAsync();
@@ -143,7 +144,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.AnnouncementCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddAnnouncement)]
         public async Task<IActionResult> Create()
         {
             LocalizationConfigurationDto localizationSettings = await translationService.GetLocalizationSettings();
@@ -155,7 +156,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.AnnouncementCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddAnnouncement)]
         public async Task<IActionResult> Create(AnnouncementVM model)
         {
             // Initialize and UpdateModelBasedOnVisibility run before the validity check so that a
@@ -205,7 +206,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.AnnouncementEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditAnnouncement)]
         public async Task<IActionResult> Edit(Guid id)
         {
             LocalizationConfigurationDto localizationSettings = await translationService.GetLocalizationSettings();
@@ -236,7 +237,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.AnnouncementEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditAnnouncement)]
         public async Task<IActionResult> Edit(AnnouncementVM model)
         {
             model.Initialize(localizer);
@@ -279,7 +280,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { result = true });
         }
 
-        [AuthorizePolice(PermissionCode.AnnouncementView)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAnnouncementList)]
         public async Task<IActionResult> Details(Guid id)
         {
             // Only this action loads confirmations, conditional groups, structures and user groups
@@ -347,7 +348,7 @@ namespace Pelbefen.Web.Console.Controllers
             return View(detailsVM);
         }
 
-        [AuthorizePolice(PermissionCode.AnnouncementDelete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveAnnouncement)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var result = await apiContext.AnnouncementClient.RemoveAsync(id);

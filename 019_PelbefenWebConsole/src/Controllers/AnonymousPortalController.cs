@@ -35,7 +35,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         // GET: AnonymousPortal
-        [MarkedAsSecured(reason: "This action is secured internally.")]
+        [MarkedAsSecured(note: "This action is secured internally.")]
         public async Task<IActionResult> Index()
         {
             // Any service desk permission is enough to view the anonymous-user dashboard; without

@@ -32,7 +32,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         // GET: AttributeDefinitions
-        [AuthorizePolice(PermissionCode.CMDBAssetAttributeDefinitionUpdate)]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetAttributes)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             // A null viewDefinitionId is passed through unchanged to the grid.
@@ -55,36 +55,36 @@ namespace Pelbefen.Web.Console.Controllers
         /// Definition create, edit and remove all require the asset attribute definition update
         /// permission.
         /// </summary>
-        [AuthorizePolice(PermissionCode.CMDBAssetAttributeDefinitionUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetAttributes)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> Create()
         {
             return base.Create();
         }
 
-        [AuthorizePolice(PermissionCode.CMDBAssetAttributeDefinitionUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetAttributes)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> Create(AttributeDefinitionFormVM model)
         {
             return base.Create(model);
         }
 
-        [AuthorizePolice(PermissionCode.CMDBAssetAttributeDefinitionUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetAttributes)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> Edit(Guid id)
         {
             return base.Edit(id);
         }
 
-        [AuthorizePolice(PermissionCode.CMDBAssetAttributeDefinitionUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetAttributes)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> Edit(AttributeDefinitionFormVM model)
         {
             return base.Edit(model);
         }
 
-        [AuthorizePolice(PermissionCode.CMDBAssetAttributeDefinitionUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetAttributes)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> Remove(Guid id)
         {
             return base.Remove(id);
@@ -96,22 +96,22 @@ namespace Pelbefen.Web.Console.Controllers
         /// Form attribute actions require form update rather than the attribute definition
         /// permission, so form editors can arrange attributes without editing definitions.
         /// </summary>
-        [AuthorizePolice(PermissionCode.CMDBFormUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBConfiguration)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> SaveAttributes(Guid parentId, Guid? parentAttributeId, [FromForm] List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "")
         {
             return base.SaveAttributes(parentId, parentAttributeId, Attributes, returnUri, attributeAlignmentType, tabOrder);
         }
 
-        [AuthorizePolice(PermissionCode.CMDBFormUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBConfiguration)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> AssignAttribute(Guid parentId, Guid? parentAttributeId = null, Guid? activeTabId = null, string controllerName = null)
         {
             return base.AssignAttribute(parentId, parentAttributeId, activeTabId, controllerName);
         }
 
-        [AuthorizePolice(PermissionCode.CMDBFormUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBConfiguration)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index)
         {
             return base.AssignAttribute(model, index);
@@ -122,43 +122,43 @@ namespace Pelbefen.Web.Console.Controllers
         /// verbs the base declares.
         /// </summary>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CMDBFormUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBConfiguration)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> AssignAttributesToForms(List<Guid> parentIds, string controllerName = null)
         {
             return base.AssignAttributesToForms(parentIds, controllerName);
         }
 
-        [AuthorizePolice(PermissionCode.CMDBFormUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBConfiguration)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> AssignAttributesToFormsSubmit(SelectAttributesToFormsVM model)
         {
             return base.AssignAttributesToFormsSubmit(model);
         }
 
-        [AuthorizePolice(PermissionCode.CMDBFormUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBConfiguration)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> RemoveAttribute(Guid formAttributeId)
         {
             return base.RemoveAttribute(formAttributeId);
         }
 
-        [AuthorizePolice(PermissionCode.CMDBFormUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBConfiguration)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> SelectDefaultValue(Guid id)
         {
             return base.SelectDefaultValue(id);
         }
 
-        [AuthorizePolice(PermissionCode.CMDBFormUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBConfiguration)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model)
         {
             return base.SelectDefaultValue(model);
         }
 
-        [AuthorizePolice(PermissionCode.CMDBFormUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBConfiguration)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions)
         {
             return base.SelectControlOptions(id, ControlOptions);
@@ -168,8 +168,8 @@ namespace Pelbefen.Web.Console.Controllers
         /// This overload is synchronous in the base, so it returns the result directly instead of a
         /// task.
         /// </summary>
-        [AuthorizePolice(PermissionCode.CMDBFormUpdate)]
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBConfiguration)]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model)
         {
             return base.SelectControlOptions(model);

@@ -36,53 +36,53 @@ namespace Pelbefen.Web.Console.Controllers
 
         #region AttributeDefinitions
 
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override async Task<IActionResult> Create()
         {
             // Either the CI or the asset definition update permission is enough, since a
             // definition here may belong to either kind.
-            if (!User.HasPermission(PermissionCode.CMDBCIAttributeDefinitionUpdate) &&
-                !User.HasPermission(PermissionCode.CMDBAssetAttributeDefinitionUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) &&
+                !User.HasPermission(PermissionCode.FullAccessToAssetAttributes))
                 return Forbid();
 
             return await base.Create();
         }
 
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override async Task<IActionResult> Create(AttributeDefinitionFormVM model)
         {
-            if (!User.HasPermission(PermissionCode.CMDBCIAttributeDefinitionUpdate) &&
-                !User.HasPermission(PermissionCode.CMDBAssetAttributeDefinitionUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) &&
+                !User.HasPermission(PermissionCode.FullAccessToAssetAttributes))
                 return Forbid();
 
             return await base.Create(model);
         }
 
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override async Task<IActionResult> Edit(Guid id)
         {
-            if (!User.HasPermission(PermissionCode.CMDBCIAttributeDefinitionUpdate) &&
-                !User.HasPermission(PermissionCode.CMDBAssetAttributeDefinitionUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) &&
+                !User.HasPermission(PermissionCode.FullAccessToAssetAttributes))
                 return Forbid();
 
             return await base.Edit(id);
         }
 
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override async Task<IActionResult> Edit(AttributeDefinitionFormVM model)
         {
-            if (!User.HasPermission(PermissionCode.CMDBCIAttributeDefinitionUpdate) &&
-                !User.HasPermission(PermissionCode.CMDBAssetAttributeDefinitionUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) &&
+                !User.HasPermission(PermissionCode.FullAccessToAssetAttributes))
                 return Forbid();
 
             return await base.Edit(model);
         }
 
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override async Task<IActionResult> Remove(Guid id)
         {
-            if (!User.HasPermission(PermissionCode.CMDBCIAttributeDefinitionUpdate) &&
-                !User.HasPermission(PermissionCode.CMDBAssetAttributeDefinitionUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) &&
+                !User.HasPermission(PermissionCode.FullAccessToAssetAttributes))
                 return Forbid();
 
             return await base.Remove(id);
@@ -91,12 +91,12 @@ namespace Pelbefen.Web.Console.Controllers
 
         #region FormAttributes
 
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override async Task<IActionResult> AssignAttribute(Guid parentId, Guid? parentAttributeid = null, Guid? activeTabId = null, string controllerName = null)
         {
             // Either item-type attribute edit or form update is enough for the form actions in
             // this region.
-            if (!User.HasPermission(PermissionCode.CMDBCiTypeAttributeEdit) && !User.HasPermission(PermissionCode.CMDBFormUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) && !User.HasPermission(PermissionCode.FullAccessToCMDBConfiguration))
             {
                 return Forbid();
             }
@@ -121,10 +121,10 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(model);
         }
 
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override async Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index)
         {
-            if (!User.HasPermission(PermissionCode.CMDBCiTypeAttributeEdit) && !User.HasPermission(PermissionCode.CMDBFormUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) && !User.HasPermission(PermissionCode.FullAccessToCMDBConfiguration))
                 return Forbid();
 
             return await base.AssignAttribute(model, index);
@@ -133,58 +133,58 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// Unlike the other actions here, saving is limited to POST at this level.
         /// </summary>
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         [HttpPost]
         public override async Task<IActionResult> SaveAttributes(Guid parentId, Guid? parentAttributeId, [FromForm] List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "")
         {
-            if (!User.HasPermission(PermissionCode.CMDBCiTypeAttributeEdit) && !User.HasPermission(PermissionCode.CMDBFormUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) && !User.HasPermission(PermissionCode.FullAccessToCMDBConfiguration))
                 return Forbid();
 
             return await base.SaveAttributes(parentId, parentAttributeId, Attributes, returnUri, attributeAlignmentType, tabOrder);
         }
 
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override async Task<IActionResult> RemoveAttribute(Guid formAttributeId)
         {
-            if (!User.HasPermission(PermissionCode.CMDBCiTypeAttributeEdit) && !User.HasPermission(PermissionCode.CMDBFormUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) && !User.HasPermission(PermissionCode.FullAccessToCMDBConfiguration))
                 return Forbid();
 
             return await base.RemoveAttribute(formAttributeId);
         }
 
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override async Task<IActionResult> SelectDefaultValue(Guid id)
         {
-            if (!User.HasPermission(PermissionCode.CMDBCiTypeAttributeEdit) && !User.HasPermission(PermissionCode.CMDBFormUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) && !User.HasPermission(PermissionCode.FullAccessToCMDBConfiguration))
                 return Forbid();
 
             return await base.SelectDefaultValue(id);
         }
 
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override async Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model)
         {
-            if (!User.HasPermission(PermissionCode.CMDBCiTypeAttributeEdit) && !User.HasPermission(PermissionCode.CMDBFormUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) && !User.HasPermission(PermissionCode.FullAccessToCMDBConfiguration))
                 return Forbid();
 
             return await base.SelectDefaultValue(model);
         }
 
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override async Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions)
         {
-            if (!User.HasPermission(PermissionCode.CMDBCiTypeAttributeEdit) && !User.HasPermission(PermissionCode.CMDBFormUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) && !User.HasPermission(PermissionCode.FullAccessToCMDBConfiguration))
                 return Forbid();
 
             return await base.SelectControlOptions(id, ControlOptions);
         }
 
-        [MarkedAsSecured(reason: "Needs revisit")]
+        [MarkedAsSecured(note: "Needs revisit")]
         public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model)
         {
             // The same either-permission check applies to this synchronous overload, which returns
             // the base result directly.
-            if (!User.HasPermission(PermissionCode.CMDBCiTypeAttributeEdit) && !User.HasPermission(PermissionCode.CMDBFormUpdate))
+            if (!User.HasPermission(PermissionCode.FullAccessToCIAttributes) && !User.HasPermission(PermissionCode.FullAccessToCMDBConfiguration))
                 return Forbid();
 
             return base.SelectControlOptions(model);

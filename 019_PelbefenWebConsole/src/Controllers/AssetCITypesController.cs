@@ -65,11 +65,11 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Each availability value has its own permission. Both passes both checks, so any
             // signed-in user reaches the grid for Both.
-            if (awaiableFor == AssetCIType.Asset && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (awaiableFor == AssetCIType.Asset && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
-            if (awaiableFor == AssetCIType.ConfigurationItem && !this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes))
+            if (awaiableFor == AssetCIType.ConfigurationItem && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
@@ -96,14 +96,14 @@ namespace Pelbefen.Web.Console.Controllers
         {
             var ddConverter = new DropDownTreeItemModelConverter();
 
-            var types = await apiClient.AssetCITypes.GetAllAwaiableFor(type);
+            var types = await apiContext.AssetCITypes.GetAllAwaiableFor(type);
             var ciTypes = mapper.Map<List<AssetCITypeVM>>(types);
             var result = ddConverter.Convert(ciTypes.Cast<IDropDownTreeItemModel>().ToList());
             return Json(result);
         }
 
         [MarkedAsNotSecured("Required for system to function", SecurityRisk.Low)]
-        public async Task<JsonResult> AllChildsForCIType(Guid? id, AssetCIType awaiableFor = AssetCIType.Both)
+        public async Task<JsonResult> AllChildsForCIType(Guid? id, AssetCIType awaiableFor = AssetCIType.AssetAndConfigurationItem)
         {
             var types = await _ciTypesClient.GetAllAwaiableFor(awaiableFor);
             var ciTypes = mapper.Map<List<AssetCITypeVM>>(types);
@@ -126,7 +126,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Either of the two type permissions is enough for the relation rules, because a rule
             // can link asset and configuration item types.
-            if (!this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes) && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (!this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes) && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
@@ -232,7 +232,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public IActionResult GetCITypesTreeListView()
         {
-            if (!this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes) && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (!this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes) && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
@@ -242,7 +242,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public IActionResult GetCITypesTreeView(AssetCIType awaiableFor)
         {
-            if (!this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes) && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (!this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes) && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
@@ -252,7 +252,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Create(Guid? parentId, AssetCIType awaiableFor)
         {
-            if (!this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes) && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (!this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes) && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
@@ -261,7 +261,7 @@ namespace Pelbefen.Web.Console.Controllers
             var parentType = new AssetCITypeDto();
             if (parentId != null)
             {
-                parentType = await apiClient.AssetCITypes.GetAsync((Guid)parentId);
+                parentType = await apiContext.AssetCITypes.GetAsync((Guid)parentId);
             }
             var settings = await translationService.GetLocalizationSettings();
 
@@ -284,7 +284,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Create(AssetCITypePageVM model)
         {
-            if (!this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes) && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (!this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes) && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
@@ -308,7 +308,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // The two checkboxes collapse into the stored enum. Both ticked gives Both, only
                 // the configuration item box gives ConfigurationItem, and everything else gives
                 // Asset. The check above has already ruled out neither box being ticked.
-                model.CIType.AwailableForAssetCI = model.CIType.AwailableForAsset && model.CIType.AwailableForCI ? AssetCIType.Both :
+                model.CIType.AwailableForAssetCI = model.CIType.AwailableForAsset && model.CIType.AwailableForCI ? AssetCIType.AssetAndConfigurationItem :
                     model.CIType.AwailableForCI == true ? AssetCIType.ConfigurationItem
                     : AssetCIType.Asset;
 
@@ -355,7 +355,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> CreateViewsForType([FromQuery] Guid id, [FromQuery] Guid? sourceId = default)
         {
-            if (!this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes) && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (!this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes) && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
@@ -385,7 +385,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Edit(Guid id, AssetCIType awaiableFor)
         {
-            if (!this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes) && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (!this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes) && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
@@ -413,7 +413,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Edit(AssetCITypePageVM model)
         {
-            if (!this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes) && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (!this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes) && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
@@ -430,7 +430,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             try
             {
-                var oldType = await apiClient.AssetCITypes.GetAsync(model.CIType.Id.Value);
+                var oldType = await apiContext.AssetCITypes.GetAsync(model.CIType.Id.Value);
                 // Views are removed only when the type already had a parent and the parent
                 // changed. They are removed before the update so the ancestor walk still follows
                 // the old chain and takes this type's id out of the old ancestors' filters.
@@ -438,18 +438,18 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     // Asset views exist unless the type was configuration item only, and
                     // configuration item views exist unless it was asset only.
-                    if (oldType.AwailableForAssetCI != AssetCIType.ConfigurationItem)
+                    if (oldType.AwailableForAssetCI != (int)AssetCIType.ConfigurationItem)
                     {
                         await RemoveViewForAssetCIType(HorizonGridKey.GridAssets, oldType);
                     }
 
-                    if (oldType.AwailableForAssetCI != AssetCIType.Asset)
+                    if (oldType.AwailableForAssetCI != (int)AssetCIType.Asset)
                     {
                         await RemoveViewForAssetCIType(HorizonGridKey.GridConfigurationItems, oldType);
                     }
                 }
 
-                model.CIType.AwailableForAssetCI = model.CIType.AwailableForAsset && model.CIType.AwailableForCI ? AssetCIType.Both :
+                model.CIType.AwailableForAssetCI = model.CIType.AwailableForAsset && model.CIType.AwailableForCI ? AssetCIType.AssetAndConfigurationItem :
                                    model.CIType.AwailableForCI == true ? AssetCIType.ConfigurationItem
                                    : AssetCIType.Asset;
                 var cmd = mapper.Map<UpdateAssetCITypeCommand>(model.CIType);
@@ -492,7 +492,7 @@ namespace Pelbefen.Web.Console.Controllers
                     }
 
                     // If availability changed, add view
-                    if (model.CIType.AwailableForAsset && oldType.AwailableForAssetCI == AssetCIType.ConfigurationItem && !assetViewAdded)
+                    if (model.CIType.AwailableForAsset && oldType.AwailableForAssetCI == (int)AssetCIType.ConfigurationItem && !assetViewAdded)
                     {
                         await CreateViewForAssetCIType(HorizonGridKey.GridAssets, null, model, true);
                         await CreateViewForAssetCIType(HorizonGridKey.GridAssets, null, model, false);
@@ -500,7 +500,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                     // The same applies when availability grew from asset only to include
                     // configuration items.
-                    if (model.CIType.AwailableForCI && oldType.AwailableForAssetCI == AssetCIType.Asset && !ciViewAdded)
+                    if (model.CIType.AwailableForCI && oldType.AwailableForAssetCI == (int)AssetCIType.Asset && !ciViewAdded)
                     {
                         await CreateViewForAssetCIType(HorizonGridKey.GridConfigurationItems, null, model);
                     }
@@ -519,7 +519,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Details(Guid id)
         {
-            if (!this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes) && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (!this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes) && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
@@ -528,10 +528,10 @@ namespace Pelbefen.Web.Console.Controllers
 
             // The type's first form definition supplies the tabs, attributes and layout shown on
             // the details page.
-            var assetFormDefinitionResult = await apiClient.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery() { AssetCITypeId = ciType.Id });
+            var assetFormDefinitionResult = await apiContext.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery() { AssetCITypeId = ciType.Id });
             var assetFormDefinition = assetFormDefinitionResult?.Content?.FirstOrDefault();
-            var tabs = await apiClient.FormAttributeTabClient.GetAllForForm(assetFormDefinition.Id);
-            var attributes = (await apiClient.FormAttributeClient.WithAttributes().GetAllForForm(assetFormDefinition.Id)).ToList();
+            var tabs = await apiContext.FormAttributeTabClient.GetAllForForm(assetFormDefinition.Id);
+            var attributes = (await apiContext.FormAttributeClient.WithAttributes().GetAllForForm(assetFormDefinition.Id)).ToList();
 
             var mapper = this.mapper;
             var dictionaries = await apiContext.CachedDictionaryDefinitions.GetAllAsync();
@@ -556,13 +556,13 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Remove(Guid id)
         {
-            if (!this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes) && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (!this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes) && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
             // The type is read before deleting it, because its availability and parent are needed
             // to clean up views once it is gone.
-            var type = await apiClient.AssetCITypes.GetAsync(id);
+            var type = await apiContext.AssetCITypes.GetAsync(id);
             var result = await _ciTypesClient.RemoveAsync(id);
             // Any status other than NoContent counts as a refusal, and views are left untouched in
             // that case. The message points to linked assets or configuration items as the likely
@@ -574,12 +574,12 @@ namespace Pelbefen.Web.Console.Controllers
             }
 
             // Views are removed only for grids the deleted type was available in.
-            if (type.AwailableForAssetCI != AssetCIType.ConfigurationItem)
+            if (type.AwailableForAssetCI != (int)AssetCIType.ConfigurationItem)
             {
                 await RemoveViewForAssetCIType(HorizonGridKey.GridAssets, type);
             }
 
-            if (type.AwailableForAssetCI != AssetCIType.Asset)
+            if (type.AwailableForAssetCI != (int)AssetCIType.Asset)
             {
                 await RemoveViewForAssetCIType(HorizonGridKey.GridConfigurationItems, type);
             }
@@ -589,7 +589,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> RemoveRelationPermit(Guid id)
         {
-            if (!this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes) && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (!this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes) && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
@@ -650,7 +650,7 @@ namespace Pelbefen.Web.Console.Controllers
             // Clone from  View with key from another assetCITypeId
             if (sourceCiTypeId != null)
             {
-                var sourceView = (await apiClient.UserUIViewDefinitions.WithUIConfigurations().GetByKeyAndDefaultCodeAsync(key, sourceCiTypeId.Value)).FirstOrDefault(x => x.IsAgent == isAgent.GetValueOrDefault(true));
+                var sourceView = (await apiContext.UserUIViewDefinitions.WithUIConfigurations().GetByKeyAndDefaultCodeAsync(key, sourceCiTypeId.Value)).FirstOrDefault(x => x.IsAgent == isAgent.GetValueOrDefault(true));
                 if (sourceView != null)
                 {
                     // Ids are cleared so the copied filters and configurations are stored as new
@@ -673,7 +673,7 @@ namespace Pelbefen.Web.Console.Controllers
             // Clone from parent view with same key
             if (model.CIType.ParentId != null)
             {
-                var parentViews = await apiClient.UserUIViewDefinitions.WithUIConfigurations().WithUIViewDataFilters().GetByKeyAndDefaultCodeAsync(key, model.CIType.ParentId.Value);
+                var parentViews = await apiContext.UserUIViewDefinitions.WithUIConfigurations().WithUIViewDataFilters().GetByKeyAndDefaultCodeAsync(key, model.CIType.ParentId.Value);
                 var parentView = parentViews.FirstOrDefault(x => x.IsAgent == isAgent.GetValueOrDefault(true));
                 if (parentView != null)
                 {
@@ -685,60 +685,60 @@ namespace Pelbefen.Web.Console.Controllers
                         Value = x.Value
                     }).ToList();
                     // Parent view: Update data filters
-                    var parentType = await apiClient.AssetCITypes.GetAsync(model.CIType.ParentId.Value);
+                    var parentType = await apiContext.AssetCITypes.GetAsync(model.CIType.ParentId.Value);
                     // Every ancestor up to the root has its view filter widened with the new type
                     // id and reset for all users, so parent grids also list items of the child
                     // type. Only the first view per ancestor is updated here, while removal
                     // updates every view found.
                     while (parentType != null)
                     {
-                        var viewss = await apiClient.UserUIViewDefinitions.WithUIConfigurations().WithUIViewDataFilters().GetByKeyAndDefaultCodeAsync(key, parentType.Id);
+                        var viewss = await apiContext.UserUIViewDefinitions.WithUIConfigurations().WithUIViewDataFilters().GetByKeyAndDefaultCodeAsync(key, parentType.Id);
                         var view = viewss.FirstOrDefault();
                         if (view != null)
                         {
                             await UpdateParentView(view, model.CIType.Id.Value, true);
-                            await apiClient.UserUIViewDefinitions.ResetViewForAll(view.Id);
+                            await apiContext.UserUIViewDefinitions.ResetViewForAll(view.Id);
                         }
-                        parentType = parentType.ParentId != null ? await apiClient.AssetCITypes.GetAsync(parentType.ParentId.Value) : null;
+                        parentType = parentType.ParentId != null ? await apiContext.AssetCITypes.GetAsync(parentType.ParentId.Value) : null;
                     }
 
                 }
             }
 
-            var result = await apiClient.UserUIViewDefinitions.CreateAsync(createUIViewCommand);
+            var result = await apiContext.UserUIViewDefinitions.CreateAsync(createUIViewCommand);
             if (result.StatusCode == HttpStatusCode.Created)
             {
                 // Restore all Users / ResetAll UIConfigurations
-                await apiClient.UserUIViewDefinitions.ResetViewForAll(result.Content.Id);
+                await apiContext.UserUIViewDefinitions.ResetViewForAll(result.Content.Id);
             }
         }
 
         private async Task RemoveViewForAssetCIType(string key, AssetCITypeDto type)
         {
             // All views of the type on this grid are removed, both the agent and the user variant.
-            var views = await apiClient.UserUIViewDefinitions.GetByKeyAndDefaultCodeAsync(key, type.Id);
+            var views = await apiContext.UserUIViewDefinitions.GetByKeyAndDefaultCodeAsync(key, type.Id);
             foreach (var view in views)
             {
-                await apiClient.UserUIViewDefinitions.RemoveAsync(view.Id);
+                await apiContext.UserUIViewDefinitions.RemoveAsync(view.Id);
             }
 
             // The ancestor chain is walked up to the root and this type's id is dropped from each
             // ancestor view's filter. A null check skips the walk for a root type.
             if (type.ParentId != null)
             {
-                var parentType = await apiClient.AssetCITypes.GetAsync(type.ParentId.Value);
+                var parentType = await apiContext.AssetCITypes.GetAsync(type.ParentId.Value);
                 while (parentType != null)
                 {
-                    var viewss = await apiClient.UserUIViewDefinitions.WithUIConfigurations().WithUIViewDataFilters().GetByKeyAndDefaultCodeAsync(key, parentType.Id);
+                    var viewss = await apiContext.UserUIViewDefinitions.WithUIConfigurations().WithUIViewDataFilters().GetByKeyAndDefaultCodeAsync(key, parentType.Id);
                     foreach (var pv in viewss)
                     {
                         if (pv != null)
                         {
                             await UpdateParentView(pv, type.Id, false);
-                            await apiClient.UserUIViewDefinitions.ResetViewForAll(pv.Id);
+                            await apiContext.UserUIViewDefinitions.ResetViewForAll(pv.Id);
                         }
                     }
-                    parentType = parentType.ParentId != null ? await apiClient.AssetCITypes.GetAsync(parentType.ParentId.Value) : null;
+                    parentType = parentType.ParentId != null ? await apiContext.AssetCITypes.GetAsync(parentType.ParentId.Value) : null;
                 }
             }
         }
@@ -806,7 +806,7 @@ namespace Pelbefen.Web.Console.Controllers
                     });
                 }
             });
-            var result = await apiClient.UserUIViewDefinitions.UpdateAsync(updateCommand, parentView.Id);
+            var result = await apiContext.UserUIViewDefinitions.UpdateAsync(updateCommand, parentView.Id);
 
         }
 
@@ -814,7 +814,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Clone(Pelbefen.Shared.Common.BusinessObjectType objectType, Guid id)
         {
-            if (!this.User.HasPermission(PermissionCode.ConfigurationItemsConfigurationItemsTypes) && !this.User.HasPermission(PermissionCode.ConfigurationItemsAssetsTypes))
+            if (!this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes) && !this.User.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 return Forbid();
             }
@@ -823,7 +823,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 ClonedObjectId = id,
                 ClonedObjectType = objectType
-            }, apiClient.AssetCITypes);
+            }, apiContext.AssetCITypes);
         }
 
         protected override async Task<IActionResult> ClonePostAction(CloneBusinessObjectFormVM model, ICloneApiClient client, string viewName = null)
@@ -860,8 +860,8 @@ namespace Pelbefen.Web.Console.Controllers
             };
             // The checkbox flags are derived from the stored enum here, because the view steps
             // below decide on those flags.
-            assetCiTypeModel.CIType.AwailableForAsset = clonedType.AwailableForAssetCI == AssetCIType.Asset || clonedType.AwailableForAssetCI == AssetCIType.Both;
-            assetCiTypeModel.CIType.AwailableForCI = clonedType.AwailableForAssetCI == AssetCIType.ConfigurationItem || clonedType.AwailableForAssetCI == AssetCIType.Both;
+            assetCiTypeModel.CIType.AwailableForAsset = clonedType.AwailableForAssetCI == (int)AssetCIType.Asset || clonedType.AwailableForAssetCI == (int)AssetCIType.AssetAndConfigurationItem;
+            assetCiTypeModel.CIType.AwailableForCI = clonedType.AwailableForAssetCI == (int)AssetCIType.ConfigurationItem || clonedType.AwailableForAssetCI == (int)AssetCIType.AssetAndConfigurationItem;
 
 
             if (assetCiTypeModel.CIType.AwailableForAsset)

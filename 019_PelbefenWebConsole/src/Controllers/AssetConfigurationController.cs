@@ -21,7 +21,7 @@ namespace Pelbefen.Web.Console.Controllers
 	/// Every action here requires the asset configuration permission; individual actions add no
 	/// narrower checks.
 	/// </summary>
-	[AuthorizePolice(PermissionCode.AssetsManagementConfiguration)]
+	[AuthorizePolice(PermissionCode.FullAccessToAssetConfiguration)]
 	public class AssetConfigurationController : BaseHorizonController
 	{
 		private readonly IHtmlLocalizer<SharedResource> sharedLocalizer;

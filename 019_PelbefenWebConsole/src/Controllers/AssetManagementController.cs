@@ -34,7 +34,7 @@ namespace Pelbefen.Web.Console.Controllers
 		}
 
 
-		[AuthorizePolice(PermissionCode.AssetsMobileAppsConfiguration)]
+		[AuthorizePolice(PermissionCode.AccessToAssetConfigurationOthersMobileAplication)]
         public IActionResult GetMobileApplicationConfigurationView()
         {
             return PartialView("../MobileAgents/MobileAppConfigurationView");

@@ -29,7 +29,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// "GridAssetManagementFormDefinitions"; 55 is passed through to FormDefinitionGridVM
         /// unchanged.
         /// </summary>
-        [AuthorizePolice(PermissionCode.AssetManagementFormDefinition_View)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAssetManagementFormList)]
         public virtual Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             var model = new FormDefinitionGridVM((int)MHModule.AssetManagement, 55, "GridAssetManagementFormDefinitions", sharedLocalizer);
@@ -40,7 +40,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// Overridden only to require the create/edit permission; the work is left to the base
         /// implementation.
         /// </summary>
-        [AuthorizePolice(PermissionCode.AssetManagementFormDefinition_CreateEdit)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAssetManagementFormList)]
         public override Task<IActionResult> Details(Guid id, Guid? parentFormAttributeId = null)
         {
             return base.Details(id, parentFormAttributeId);

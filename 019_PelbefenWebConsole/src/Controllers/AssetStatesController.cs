@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
-using CommonExternalVM = Pelbefen.Web.Console.Models.Common.ExternalVM;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -54,7 +53,7 @@ namespace Pelbefen.Web.Console.Controllers
 		#endregion
 
 		#region CRUD
-		[AuthorizePolice(PermissionCode.MandatoryNotification)]
+		[AuthorizePolice(PermissionCode.FullAccessToAssetConfiguration)]
         public async Task<IActionResult> Create()
         {
             var localizationSettings = await this.translationService.GetLocalizationSettings();
@@ -67,7 +66,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(model);
         }
 
-        [AuthorizePolice(PermissionCode.MandatoryNotification)]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetConfiguration)]
         [HttpPost]
         public async Task<IActionResult> Create(AssetStateVM model)
         {
@@ -101,7 +100,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.MandatoryNotification)]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetConfiguration)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var localizationSettings = await this.translationService.GetLocalizationSettings();
@@ -113,7 +112,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(model);
         }
 
-        [AuthorizePolice(PermissionCode.MandatoryNotification)]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetConfiguration)]
         [HttpPost]
         public async Task<IActionResult> Edit(AssetStateVM model)
         {
@@ -151,7 +150,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView("../Partial/CMDBConfiguration/AssetStateWideBlocksListView");
         }
 
-        [AuthorizePolice(PermissionCode.MandatoryNotification)]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetConfiguration)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var result = await apiContext.AssetStates.RemoveAsync(id);

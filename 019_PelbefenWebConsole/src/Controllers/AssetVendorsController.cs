@@ -4,21 +4,15 @@ using Kendo.Mvc.UI;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Models.AssetManagement.AssetVendor;
+using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Reports;
-using Pelbefen.Web.Console.Models.Reports.Enums;
-using Pelbefen.Web.Console.Models.Reports.UserSelectionReport;
-using Pelbefen.Web.Console.Models.SysAdmin;
-using Pelbefen.Web.Console.Models.SysAdmin.CompanySitesHierarchy;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Services.UserSearch;
 using Microsoft.AspNetCore.Mvc;
 using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
-using CommonExternalVM = Pelbefen.Web.Console.Models.Common.ExternalVM;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -70,13 +64,13 @@ namespace Pelbefen.Web.Console.Controllers
 		#endregion
 
 		#region CRUD
-		[AuthorizePolice(PermissionCode.MandatoryNotification)]
+		[AuthorizePolice(PermissionCode.FullAccessToAssetConfiguration)]
         public IActionResult Create()
         {
             return PartialView(new AssetVendorVM());
         }
 
-        [AuthorizePolice(PermissionCode.MandatoryNotification)]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetConfiguration)]
         [HttpPost]
         public async Task<ActionResult> Create(AssetVendorVM model)
         {
@@ -111,7 +105,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
         }
 
-        [AuthorizePolice(PermissionCode.MandatoryNotification)]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetConfiguration)]
         public async Task<ActionResult> Edit(Guid id)
         {
             // Loads the vendor with its models so the edit form can show them.
@@ -119,7 +113,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(mapper.Map<AssetVendorVM>(dto));
         }
 
-        [AuthorizePolice(PermissionCode.MandatoryNotification)]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetConfiguration)]
         [HttpPost]
         public async Task<IActionResult> Edit(AssetVendorVM model)
         {
@@ -152,7 +146,7 @@ namespace Pelbefen.Web.Console.Controllers
         #endregion
 
 
-        [AuthorizePolice(PermissionCode.MandatoryNotification)]
+        [AuthorizePolice(PermissionCode.FullAccessToAssetConfiguration)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var result = await apiContext.AssetVendorClient.RemoveAsync(id);

@@ -8,36 +8,21 @@ using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
-using Pelbefen.Web.Console.Models.CMDB.AssetImport;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.Grid;
-using Pelbefen.Web.Console.Models.Core.Main;
 using Pelbefen.Web.Console.Models.Reports;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-using Pelbefen.Web.Console.Models.Settings.User;
-using Pelbefen.Web.Console.Services.Translation;
 using Pelbefen.Web.DTO.CMDB.Asset;
-using Pelbefen.Web.DTO.CMDB.AssetAttributeReference;
-using Pelbefen.Web.DTO.CMDB.AssetInterfaceCardConnection;
-using Pelbefen.Web.DTO.CMDB.AssetIPAddress;
-using Pelbefen.Web.DTO.CMDB.AssetProcurement;
-using Pelbefen.Web.DTO.CMDB.AssetRelatedCI;
 using Pelbefen.Web.DTO.CMDB.AssetVendor;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.CMDB.Import;
 using Pelbefen.Web.DTO.Core.FormDefinition;
-using Pelbefen.Web.DTO.Core.Report;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.DTO.Settings.Dictionary;
-using Pelbefen.Web.DTO.Settings.DictionaryItems;
-using Pelbefen.Web.DTO.Settings.User;
-using static Pelbefen.Web.Console.Helpers.PolicyHelper;
 
 namespace Pelbefen.Web.Console.Controllers
 {
     [Authorize]
     [AuthorizePolice(ModulePermission.AssetManagement)]
-    public class AssetsController : FileUploadController
+    public partial class AssetsController : FileUploadController
     {
 
         #region Logical
@@ -47,7 +32,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Both actions require only Read access, even though one returns the edit form; the
             // check runs before any asset data is fetched.
-            if (!await aajb.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Read))
+            if (!await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Read))
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.
                     Error);
@@ -61,8 +46,8 @@ namespace Pelbefen.Web.Console.Controllers
 
             // The form definition is picked by the asset's CI type, so the model must be loaded
             // first; when several match, the first one is used.
-            var formAssetDefinition = (await aajb.FormDefinition.GetAssetCIFormDefinition(new() { AssetCITypeId = model.CITypeId })).Content?.FirstOrDefault();
-            var tabs = await aajb.FormAttributeTabClient.GetAllForForm(formAssetDefinition.Id);
+            var formAssetDefinition = (await apiContext.FormDefinition.GetAssetCIFormDefinition(new() { AssetCITypeId = model.CITypeId })).Content?.FirstOrDefault();
+            var tabs = await apiContext.FormAttributeTabClient.GetAllForForm(formAssetDefinition.Id);
             var visualAlignmentType = formAssetDefinition?.AttributeAlignmentType;
 
             // Sends only id, value and definition id of each attribute; the response is matched
@@ -76,7 +61,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // Visibility is evaluated against the current attribute values, so it is computed
             // after the model is loaded and before any attribute is removed.
-            var attributeFilterResponse = await aajb.FormAttributeClient.GetAllVisibleAttributeForAsset(formAssetDefinition?.Id, dataToSend, model.CITypeId);
+            var attributeFilterResponse = await apiContext.FormAttributeClient.GetAllVisibleAttributeForAsset(formAssetDefinition?.Id, dataToSend, model.CITypeId);
 
             var visibleAttributes = attributeFilterResponse.Content;
 
@@ -102,7 +87,7 @@ namespace Pelbefen.Web.Console.Controllers
         [HttpPost]
         public async Task<IActionResult> Visualize(Guid id, List<Guid>? removeAttributesBySystemCodes = null)
         {
-            if (!await aajb.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Read))
+            if (!await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Read))
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.
                     Error);
@@ -113,9 +98,9 @@ namespace Pelbefen.Web.Console.Controllers
 
             #region Fill form
 
-            var formAssetDefinition = (await aajb.FormDefinition.GetAssetCIFormDefinition(new() { AssetCITypeId = model.CITypeId })).Content?.FirstOrDefault();
+            var formAssetDefinition = (await apiContext.FormDefinition.GetAssetCIFormDefinition(new() { AssetCITypeId = model.CITypeId })).Content?.FirstOrDefault();
 
-            var tabs = await aajb.FormAttributeTabClient.GetAllForForm(formAssetDefinition.Id);
+            var tabs = await apiContext.FormAttributeTabClient.GetAllForForm(formAssetDefinition.Id);
 
             var visibilityType = formAssetDefinition?.AttributeAlignmentType;
 
@@ -126,7 +111,7 @@ namespace Pelbefen.Web.Console.Controllers
                 AttributeDefinitionId = x.AttributeDefinitionId,
             }).ToList();
 
-            var attributeFilterResponse = await aajb.FormAttributeClient.GetAllVisibleAttributeForAsset(formAssetDefinition?.Id, dataToSend, model.CITypeId);
+            var attributeFilterResponse = await apiContext.FormAttributeClient.GetAllVisibleAttributeForAsset(formAssetDefinition?.Id, dataToSend, model.CITypeId);
 
             var visibleAttributes = attributeFilterResponse.Content;
 

@@ -8,36 +8,23 @@ using Pelbefen.Releases;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.Console.Exceptions;
 using Pelbefen.Web.Console.Extensions;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.Assets;
-using Pelbefen.Web.Console.Models.Base;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Identity;
 using Pelbefen.Web.Console.Models.Reports;
 using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-using Pelbefen.Web.Console.Models.Tree_Structure;
 using Pelbefen.Web.DTO;
-using Pelbefen.Web.DTO.Base;
-using Pelbefen.Web.DTO.CMDB.AssetLoan;
 using Pelbefen.Web.DTO.CMDB.AssetVendor;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
-using Pelbefen.Web.DTO.CMDB.Enums;
-using Pelbefen.Web.DTO.CMDB.Global;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Core.Access;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
 using Pelbefen.Web.DTO.Core.FormDefinition;
-using Pelbefen.Web.DTO.LMDB.License;
-using Pelbefen.Web.DTO.Reports.Grid;
-using Pelbefen.Web.DTO.Reports.Queries;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.DTO.Settings.Dictionary;
 using System.Threading.Tasks;
@@ -53,37 +40,37 @@ namespace Pelbefen.Web.Console.Controllers
             // The user needs both the edit permission and read access to this specific asset.
             // Because of short-circuiting, the access check against the API runs only when the
             // permission is held.
-            if (!User.HasPermission(PermissionCode.EditAssets) || !(await apiClient.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Read)))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditAsset) || !(await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Read)))
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
                 return NoAccessMessage();
             }
             // The asset type, attribute values with their definitions, guarantors and attachments
             // are loaded in one call for the form model built below.
-            var asset = await apiClient.Assets.WithAssetType().WithAttributeValuesAndDefinitions().WithGuarantors().WithFileAttachments().GetAsync(id);
+            var asset = await apiContext.Assets.WithAssetType().WithAttributeValuesAndDefinitions().WithGuarantors().WithFileAttachments().GetAsync(id);
 
-            ApiResponse<List<FormDefinitionDto>> currentFormDefinition = await apiClient.FormDefinition.GetAssetCIFormDefinition(new DTO.Core.FormDefinition.Queries.GetAssetCIFormDefinitionListQuery() { AssetCITypeId = asset.AssetTypeId });
+            ApiResponse<List<FormDefinitionDto>> currentFormDefinition = await apiContext.FormDefinition.GetAssetCIFormDefinition(new DTO.Core.FormDefinition.Queries.GetAssetCIFormDefinitionListQuery() { AssetCITypeId = asset.AssetTypeId });
             FormDefinitionDto? formDefinition = currentFormDefinition?.Content?.FirstOrDefault();
 
-            List<FormAttributeDto> attributes = await apiClient.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id);
+            List<FormAttributeDto> attributes = await apiContext.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id);
             // A form definition can hold attributes of other business objects; only asset
             // attributes are shown here.
             attributes = attributes.Where(x => x.Attribute.BusinessObject == BusinessObjectType.Asset).ToList();
 
-            var codeDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await apiClient.CachedDictionaryDefinitions.GetAllAsync());
+            var codeDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
 
             if (!string.IsNullOrEmpty(asset.Vendor))
             {
                 // The stored vendor value is replaced with the vendor's display name when a match
                 // is found; otherwise the raw value is kept.
-                var vendor = (await cmdbApiClient.AssetVendorClient.GetAll(asset.Vendor)).FirstOrDefault();
+                var vendor = (await apiContext.AssetVendorClient.GetAll(asset.Vendor)).FirstOrDefault();
                 asset.Vendor = vendor != null ? vendor.Name : asset.Vendor;
             }
             // This step runs after the vendor lookup, so asset.Vendor may already be the display
             // name when models are fetched.
             if (!string.IsNullOrEmpty(asset.Vendor) && !string.IsNullOrEmpty(asset.Model))
             {
-                var vendorModels = await cmdbApiClient.AssetVendorClient.GetAllModelsForVendor(asset.Vendor);
+                var vendorModels = await apiContext.AssetVendorClient.GetAllModelsForVendor(asset.Vendor);
                 var model = vendorModels != null ? vendorModels.Where(x => x.VendorId == asset.VendorId).FirstOrDefault() : null;
                 // If no model is found, the stored model value is shown unchanged.
                 asset.Model = model != null ? model.Name : asset.Model;
@@ -91,8 +78,8 @@ namespace Pelbefen.Web.Console.Controllers
 
             AssetFormVM formVM = new AssetFormVM(attributes, asset, codeDefinitions, mapper, User.GetDralaDexId()!.Value);
 
-            List<AttributeDefinitionDto> attributeDefinitions = await apiClient.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset);
-            var assetConf = await apiClient.Configuration.GetSection<AssetsGeneralConfigurationDto>("assets_general");
+            List<AttributeDefinitionDto> attributeDefinitions = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset);
+            var assetConf = await apiContext.Configuration.GetSection<AssetsGeneralConfigurationDto>("assets_general");
             // Each standard field is added only when the configuration enables it and the form
             // layout does not already place it, so it never appears twice.
             if (assetConf.ShowAssetUsedByInAssetDetails && !formVM.Attributes.Any(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetUsedBy))

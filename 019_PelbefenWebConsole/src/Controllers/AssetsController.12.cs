@@ -1,6 +1,5 @@
 using AutoMapper;
 using DTO = Pelbefen.Web.DTO;
-using Kendo.Mvc.AspNetCore.Utilities;
 using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Authorization;
@@ -8,11 +7,7 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using Pelbefen.BarcodeQR;
-using Pelbefen.Core.Reporting;
-using Pelbefen.Core.Reporting.Helpers;
 using Pelbefen.Releases;
-using Pelbefen.Shared.Configurations;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
@@ -29,22 +24,22 @@ namespace Pelbefen.Web.Console.Controllers
     {
         private async Task<AssetFormVM> CreateAssetFormVM(Guid assetId, List<Guid> removeAttributesBySystemCodes = null)
         {
-            DTO.CMDB.Asset.AssetDto asset = await aajb.Assets.WithAssetType().WithAttributeValuesAndDefinitions().WithFileAttachments().WithGuarantors().GetAsync(assetId);
-            var formDef = (await aajb.FormDefinition.GetAssetCIFormDefinition(new DTO.Core.FormDefinition.Queries.GetAssetCIFormDefinitionListQuery { AssetCITypeId = asset.AssetTypeId }))?.Content?.FirstOrDefault();
+            DTO.CMDB.Asset.AssetDto asset = await apiContext.Assets.WithAssetType().WithAttributeValuesAndDefinitions().WithFileAttachments().WithGuarantors().GetAsync(assetId);
+            var formDef = (await apiContext.FormDefinition.GetAssetCIFormDefinition(new DTO.Core.FormDefinition.Queries.GetAssetCIFormDefinitionListQuery { AssetCITypeId = asset.AssetTypeId }))?.Content?.FirstOrDefault();
             // Only Asset attributes are kept here; configuration item attributes come from the
             // configuration item's own form further down.
-            var formAttributes = (await aajb.FormAttributeClient.WithAttributes().GetAllForForm(formDef.Id)).Where(x => x.Attribute.BusinessObject == Shared.Common.BusinessObjectType.Asset).ToList();
+            var formAttributes = (await apiContext.FormAttributeClient.WithAttributes().GetAllForForm(formDef.Id)).Where(x => x.Attribute.BusinessObject == Shared.Common.BusinessObjectType.Asset).ToList();
             if (removeAttributesBySystemCodes != null && removeAttributesBySystemCodes.Any())
             {
                 var attrToDelete = formAttributes.Where(x => removeAttributesBySystemCodes.Contains(x.Id)).Select(x => x.Id).ToList();
                 formAttributes = formAttributes.Where(x => !attrToDelete.Contains(x.Id)).ToList();
             }
-            var dicDefs = mapper.Map<List<DictionaryDefinitionVM>>(await aajb.CachedDictionaryDefinitions.GetAllAsync());
+            var dicDefs = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
 
             // Get vendor and model names
             if (!string.IsNullOrEmpty(asset.Vendor))
             {
-                var vendor = (await aalr.AssetVendorClient.GetAll(asset.Vendor)).FirstOrDefault();
+                var vendor = (await apiContext.AssetVendorClient.GetAll(asset.Vendor)).FirstOrDefault();
                 // The stored vendor value is used as the lookup key and replaced by the vendor's
                 // name when found; otherwise the stored value stays as it is.
                 asset.Vendor = vendor != null ? vendor.Name : asset.Vendor;
@@ -53,7 +48,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 // This must run after the vendor step, because it queries models by the value just
                 // written to asset.Vendor, which is now the name if a vendor was found.
-                var modelsResult = await aalr.AssetVendorClient.GetAllModelsForVendor(asset.Vendor);
+                var modelsResult = await apiContext.AssetVendorClient.GetAllModelsForVendor(asset.Vendor);
                 // The match is an exact, case-sensitive name comparison; when nothing matches, the
                 // stored model value is kept.
                 var model = modelsResult?.Where(m => m.Name == asset.Model).FirstOrDefault();
@@ -65,10 +60,10 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (asset.ConfigurationItemId != null)
             {
-                var attrCi = await aajb.ConfigurationItems.GetToEdit(asset.ConfigurationItemId.Value);
+                var attrCi = await apiContext.ConfigurationItems.GetToEdit(asset.ConfigurationItemId.Value);
 
-                var formDefCi = (await aajb.FormDefinition.GetAssetCIFormDefinition(new DTO.Core.FormDefinition.Queries.GetAssetCIFormDefinitionListQuery { AssetCITypeId = attrCi.CITypeId }))?.Content?.FirstOrDefault();
-                var formAttributesCi = (await aajb.FormAttributeClient.WithAttributes().GetAllForForm(formDefCi.Id)).Where(x => x.Attribute.BusinessObject == Shared.Common.BusinessObjectType.ConfigurationItem).ToList();
+                var formDefCi = (await apiContext.FormDefinition.GetAssetCIFormDefinition(new DTO.Core.FormDefinition.Queries.GetAssetCIFormDefinitionListQuery { AssetCITypeId = attrCi.CITypeId }))?.Content?.FirstOrDefault();
+                var formAttributesCi = (await apiContext.FormAttributeClient.WithAttributes().GetAllForForm(formDefCi.Id)).Where(x => x.Attribute.BusinessObject == Shared.Common.BusinessObjectType.ConfigurationItem).ToList();
                 var ciFormVM = new ConfigurationItemFormVM(formAttributesCi, attrCi, dicDefs, mapper, User.GetDralaDexId().Value);
 
                 // Configuration item attributes are appended after the asset attributes, so they
@@ -85,7 +80,7 @@ namespace Pelbefen.Web.Console.Controllers
             // assets returned before a failing one stay returned.
             foreach (var assetId in model.AssetIds)
             {
-                ApiResponse<DTO.CMDB.Asset.AssetDto> result = await aajb.Assets.ReturnAsset(new DTO.CMDB.Asset.Commands.ReturnAssetCommand()
+                ApiResponse<DTO.CMDB.Asset.AssetDto> result = await apiContext.Assets.ReturnAsset(new DTO.CMDB.Asset.Commands.ReturnAssetCommand()
                 {
                     Id = assetId,
                     LocationStructureId = model.LocationStructureId, //Location

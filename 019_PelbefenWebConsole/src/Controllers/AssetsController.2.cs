@@ -11,43 +11,34 @@ using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
-using Pelbefen.Web.Console.Models.CMDB.CI;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.Console.Models.CMDB.AssetHistory;
 using Pelbefen.Web.DTO.CMDB.Asset;
-using Pelbefen.Web.DTO.CMDB.CIType;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using Pelbefen.Web.DTO.Reports.ReportDefinitionType;
-using Pelbefen.Web.DTO.Reports.ReportParameterValue;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.DTO.CMDB.Asset.TreeGrid;
 using Pelbefen.Web.DTO.CMDB.CIRelation;
 using Pelbefen.Web.Console.Models.CMDB.CIRelation;
-using Pelbefen.Web.Console.Models.CMDB.CIType;
 
 using System.Threading.Tasks;
-using Pelbefen.Web.ApiClient.Models;
 using Pelbefen.Web.Console.Models.CMDB;
 using Pelbefen.Web.Console.Models.Reports;
-using Pelbefen.Web.Console.Models.Reports.ReportData;
-using Pelbefen.Web.Console.Models.UI.DocumentThumbnailPicker;
 using Pelbefen.Web.DTO.Reports;
 using Pelbefen.Web.ApiClient.Extensions;
-using Pelbefen.Web.DTO.Files;
 
 namespace Pelbefen.Web.Console.Controllers;
 
 [Authorize]
 [AuthorizePolice(ModulePermission.AssetManagement)]
-public class AssetsController: FileUploadController
+public partial class AssetsController: FileUploadController
 {
-    private CIRelationClient _ciRelationClient;
-    private readonly TranslationService translationService;
+    // _ciRelationClient and translationService: the fields that build stand in AssetsController.cs
 
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> AllForTreeGrid(
         [DataSourceRequest] DataSourceRequest request,
-        AssetTreeLoadLevel level = AssetTreeLoadLevel.TypeRoot,
+        AssetTreeLoadLevel level = AssetTreeLoadLevel.AssetTypes,
         Guid? nodeOrganizationId = null,
         Guid? nodeParentAssetTypeId = null,
         Guid? nodeAssetTypeId = null)
@@ -60,7 +51,7 @@ public class AssetsController: FileUploadController
         {
             return BadRequest(new { message = "Invalid tree loading level." });
         }
-        else if (level == AssetTreeLoadLevel.Asset && nodeAssetTypeId == null)
+        else if (level == AssetTreeLoadLevel.Assets && nodeAssetTypeId == null)
         {
             return BadRequest(new { message = "nodeAssetTypeId is required when loading assets." });
         }
@@ -73,7 +64,7 @@ public class AssetsController: FileUploadController
             AssetTypeId = nodeAssetTypeId
         };
 
-        var response = await apiClientContainer.Assets.GetAllForTreeGrid(
+        var response = await apiContext.Assets.GetAllForTreeGrid(
             Request,
             Request.GetDataSourceRequestAsQueryParams(),
             loadRequest);
@@ -122,13 +113,13 @@ public class AssetsController: FileUploadController
 
 
 
-    [AuthorizePolice(PermissionCode.AssetHistoryReadAll)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewAssetHistory)]
     public async Task<IActionResult> AllHistoryForGrid([DataSourceRequest] DataSourceRequest request,
         Guid? usedById = null)
     {
 
 
-        var data = await apiClientContainer.AssetHistoryClient
+        var data = await apiContext.AssetHistoryClient
             .GetAllForGrid(Request, Request.GetDataSourceRequestAsQueryParams(), usedById);
 
         var listVM = data.ToDataSourceResult(e => new AssetFullHistoryGridInlineVM(e));
@@ -148,7 +139,7 @@ public class AssetsController: FileUploadController
     {
         // This is the shared client from the container, and each For* call below adds one filter
         // to it; a filter is applied only when its argument was supplied.
-        var request2 = apiClientContainer.Assets;
+        var request2 = apiContext.Assets;
         if (assetTypeId != null)
             request2.ForAssetType((Guid)assetTypeId);
         if (personId != null)
@@ -178,7 +169,7 @@ public class AssetsController: FileUploadController
 
         // All ids are fetched in one request through a single "Id equals any of" filter.
         var urlQuery = KendoFilterFactory.ToUrl(KendoFilterFactory.EqualToAnyOfValues("Id", values));
-        var data = (await apiClientContainer.Assets.GetAllForListUseUrlQuery(Request, urlQuery)).Content;
+        var data = (await apiContext.Assets.GetAllForListUseUrlQuery(Request, urlQuery)).Content;
 
         var data2 = data.Select(x => new AssetListVM(x)).ToList();
 
@@ -188,7 +179,7 @@ public class AssetsController: FileUploadController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<JsonResult> GetNodeForList(Guid? id, Guid? organizationId, string search)
     {
-        var data = (await apiClientContainer.Assets.GetAllNodeForList(id, organizationId, search)).Content;
+        var data = (await apiContext.Assets.GetAllNodeForList(id, organizationId, search)).Content;
 
         var listVM = data.Select(x => new
         {
@@ -209,7 +200,7 @@ public class AssetsController: FileUploadController
     [HttpPost]
     public async Task<IActionResult> GetSearchPaths([FromBody] string search)
     {
-        var data = await apiClientContainer.Assets.GetPathToRoot(search);
+        var data = await apiContext.Assets.GetPathToRoot(search);
         // Each path is sent together with its last element; an empty path yields a null Last.
         var data2 = data.Select(x => new { Last = x.LastOrDefault(), Path = x }).ToList();
         return Json(data2);
@@ -224,7 +215,7 @@ public class AssetsController: FileUploadController
 
         // Assets of the child type and of its derived types are loaded; the asset whose id equals
         // parentId is left out, and with no parentId nothing is removed.
-        var assets = (await apiClientContainer.Assets.WithAttributeValues().WithAssetType().GetAllForBaseCITypeRecursiveAsync((Guid)childCITypeId))
+        var assets = (await apiContext.Assets.WithAttributeValues().WithAssetType().GetAllForBaseCITypeRecursiveAsync((Guid)childCITypeId))
               .Where(c =>
               {
                   if (c.Id == parentId)
@@ -243,7 +234,7 @@ public class AssetsController: FileUploadController
         string metricsItem = "ASSET", string condition = "", double? conditionValue = null)
     {
 
-        var data = await apiClientContainer.Assets.GetReportData(Request, categoryField:categoryField, field:field, aggregateFunctionType:aggregateFunctionType, metricsItem:metricsItem, condition:condition, conditionValue:conditionValue);
+        var data = await apiContext.Assets.GetReportData(Request, categoryField:categoryField, field:field, aggregateFunctionType:aggregateFunctionType, metricsItem:metricsItem, condition:condition, conditionValue:conditionValue);
 
         return Json(data.ToDataSourceResult());
     }
@@ -287,7 +278,7 @@ public class AssetsController: FileUploadController
         return Json(new { succeeded = true, value = model.AssetTypeId });
     }
 
-    [AuthorizePolice(PermissionCode.AssetCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddAsset)]
     public async Task<IActionResult> Create(Guid assetTypeId)
     {
         // Guid.Empty as the id makes the shared edit path act as create for the given asset type.
@@ -300,8 +291,8 @@ public class AssetsController: FileUploadController
     string metricsItem = "ASSET", string condition = "", double? conditionValue = null)
     {
 
-        var client = apiClientContainer.Assets;
-        var reportTypeDto = await apiClientContainer.ReportDefinitionTypesClient.GetBySystemCodeAsync(reportType);
+        var client = apiContext.Assets;
+        var reportTypeDto = await apiContext.ReportDefinitionTypesClient.GetBySystemCodeAsync(reportType);
         // Duplicate data is built only for a built-in duplicate report with an aggregate field;
         // every other case gets { ok = false } and no grid data.
         if (reportTypeDto.ReportType == ReportDefinitionTypeEnum.BuiltInDuplicate && !string.IsNullOrEmpty(aggregateField))

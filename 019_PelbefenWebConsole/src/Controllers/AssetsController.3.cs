@@ -23,13 +23,14 @@ using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.Settings;
 using Pelbefen.Web.DTO.Settings.Dictionary;
+using Pelbefen.Web.DTO.CMDB.Asset;
 
 namespace Pelbefen.Web.Console.Controllers;
 
 public partial class AssetsController : FileUploadController
 {
     [HttpPost]
-    [AuthorizePolice(PermissionCode.DetailAssetAssigningUser_CreateEdit)]
+    [AuthorizePolice(PermissionCode.AccessToAssetDetails)]
 
     public async Task<IActionResult> Create(AssetFormVM model)
     {
@@ -38,7 +39,7 @@ public partial class AssetsController : FileUploadController
         if (!ModelState.IsValid)
         {
             // 1. pripravíme zoznam slovníkov
-            List<DictionaryDefinitionVM> dictionaryDefinitionList = mapper.Map<List<DictionaryDefinitionVM>>(await Backend.CachedDictionaryDefinitions.GetAllAsync());
+            List<DictionaryDefinitionVM> dictionaryDefinitionList = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
 
             // 2. priradí správny slovník ku každému atribútu IBA ak je null
             model.Attributes = model.Attributes ?? new List<FormAttributeValueVM>();
@@ -70,7 +71,7 @@ public partial class AssetsController : FileUploadController
                 AttributeValueList = model.MappAttributes(this.mapper)
             };
 
-            response = await Backend.Assets.CreateAsync(createCommand);
+            response = await apiContext.Assets.CreateAsync(createCommand);
 
             if (response.StatusCode == HttpStatusCode.UnprocessableEntity)
             {
@@ -110,11 +111,11 @@ public partial class AssetsController : FileUploadController
 
     }
 
-    [AuthorizePolice(PermissionCode.DetailAssetAssigningUser_Edit)]
+    [AuthorizePolice(PermissionCode.AccessToAssetDetails)]
     public async Task<IActionResult> EditOnAssign(Guid id)
     {
 
-        bool validateRequiredAssetAttributesOnAssigningAssetEnabled = await Backend.Configuration.GetConfigurationBitValue(ConfigurationKey.ValidateRequiredAssetAttributesOnAssigningAssetEnabled);
+        bool validateRequiredAssetAttributesOnAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.ValidateRequiredAssetAttributesOnAssigningAssetEnabled);
         if (!validateRequiredAssetAttributesOnAssigningAssetEnabled)
         {
             return await Edit(id, null);
@@ -122,22 +123,22 @@ public partial class AssetsController : FileUploadController
 
         List<Guid> attrSystemCodeToDelete = new List<Guid>() { SystemAttributeCode.AssetUsedBy, SystemAttributeCode.AssetManagedBy };
 
-        bool inheritingPersonOrgStructureWhenAssigningAssetEnabled = await Backend.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonOrgStructureWhenAssigningAssetEnabled);
+        bool inheritingPersonOrgStructureWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonOrgStructureWhenAssigningAssetEnabled);
         if (inheritingPersonOrgStructureWhenAssigningAssetEnabled)
         {
             attrSystemCodeToDelete.Add(SystemAttributeCode.AssetOrganizationalStructure);
         }
-        bool inheritingPersonLocStructureWhenAssigningAssetEnabled = await Backend.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonLocStructureWhenAssigningAssetEnabled);
+        bool inheritingPersonLocStructureWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonLocStructureWhenAssigningAssetEnabled);
         if (inheritingPersonLocStructureWhenAssigningAssetEnabled)
         {
             attrSystemCodeToDelete.Add(SystemAttributeCode.AssetLocationStructure);
         }
-        bool inheritingPersonLocationWhenAssigningAssetEnabled = await Backend.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonLocationWhenAssigningAssetEnabled);
+        bool inheritingPersonLocationWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonLocationWhenAssigningAssetEnabled);
         if (inheritingPersonLocationWhenAssigningAssetEnabled)
         {
             attrSystemCodeToDelete.Add(SystemAttributeCode.AssetLocation);
         }
-        bool inheritingPersonCostCenterWhenAssigningAssetEnabled = await Backend.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonCostCenterWhenAssigningAssetEnabled);
+        bool inheritingPersonCostCenterWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonCostCenterWhenAssigningAssetEnabled);
         if (inheritingPersonCostCenterWhenAssigningAssetEnabled)
         {
             attrSystemCodeToDelete.Add(SystemAttributeCode.AssetCostCenter);
@@ -146,251 +147,10 @@ public partial class AssetsController : FileUploadController
         return await Edit(id, attrSystemCodeToDelete);
     }
 
-    [AuthorizePolice(PermissionCode.DetailAssetAssigningUser_Edit)]
-    public async Task<IActionResult> Edit(Guid id, List<Guid>? removeAttributesBySystemCodes = null)
-    {
-
-        #region Get_Backup_Custom_Attributes
-
-        // 2. Fetch the available AttributeDefinitions for the Group
-        var customAttributeDefinitionsResponse = await Backend.AttributeDefinitions.GetExtendedListWithTranslations(sharedLocalizer?.GetCurrentLanguage() ?? "");
-        var customAttributeDefinitions = customAttributeDefinitionsResponse?.Data;
-
-
-        // 3. Fetch the existing values for the asset
-        var attributeValuesResponse = await Backend.AttributeValues.GetSetByAssetId(id);
-        var attributeValues = attributeValuesResponse?.Data;
-        #endregion
-
-        // 4. Fetch the asset details
-        var dataResponse = await Backend.Assets.GetById(id);
-        var data = dataResponse?.Content;
-
-
-        if (data == null)
-        {
-            return NotFound();
-        }
-        bool canEdit = await Backend.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, data.Id, AccessLevel.Edit);
-        if (!canEdit)
-        {
-            await this.Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Warning);
-            return RedirectToAction(nameof(Index));
-        }
-
-
-        var transformedData = mapper.Map<AssetFormVM>(data);
-
-        #region This section is used to update the data received from framework autogeneration
-        // Placeholder for system attributes
-        var systemAttributes = customAttributeDefinitions.Where(ca => ca.Attribute.SystemAttributeCode != null).ToList();
-
-        // Placeholder for custom attributes
-        var customAttributes = customAttributeDefinitions.Where(ca => ca.Attribute.SystemAttributeCode == null).ToList();
-
-
-
-        foreach (var attributeDefinition in customAttributes)
-        {
-            var attrValue = attributeValues.FirstOrDefault(av => av.AttributeId == attributeDefinition.AttributeId);
-            if (attrValue != null)
-            {
-                // Existing attribute value
-                attributeDefinition.AttributeValueId = attrValue.Id;
-                attributeDefinition.StringValue = attrValue.AttributeMultiValue?.Where(v => !v.IsDeleted)?.FirstOrDefault()?.StringValue;
-                attributeDefinition.IdValue = attrValue.AttributeMultiValue?.Where(v => !v.IsDeleted)?.FirstOrDefault()?.IdValue ?? (Guid.TryParse(attributeDefinition.StringValue, out Guid parsedGuid) ? parsedGuid : Guid.Empty);
-
-                if (attributeDefinition.Attribute.MultiValue)
-                {
-                    attributeDefinition.MultiValues = attrValue.AttributeMultiValue?.Where(a => !a.IsDeleted)?.Select(v => v.IdValue.GetValueOrDefault())?.ToList();
-                    attributeDefinition.MultiValuesExtended = attrValue.AttributeMultiValue?.Where(a => !a.IsDeleted)?.Select(v => new MultiValueExtendedVM()
-                    {
-                        Value = v.IdValue.GetValueOrDefault(),
-                        MultiValueId = v.Id,
-                        AttributeValueId = attrValue.Id,
-                    }).ToList() ?? new List<MultiValueExtendedVM>();
-                }
-
-                attributeDefinition.DateValue = attrValue.DatetimeValue;
-                attributeDefinition.ImageId = attrValue.RichTextValue;
-            }
-            else
-            {
-                // Placeholder for new attribute values
-                bool isImageGallery = attributeDefinition.Attribute.SystemAttributeCode == SystemAttributeCode.AssetImageGallery;
-                attributeDefinition.AttributeValueId = Guid.CreateVersion7();
-                attributeDefinition.StringValue = "";
-                attributeDefinition.Id = attributeDefinition.AttributeId;
-                attributeDefinition.Source = Pelbefen.Shared.BusinessObjectType.Asset;
-                attributeDefinition.MultiValuesExtended = new List<MultiValueExtendedVM>();
-                attributeDefinition.MultiValues = isImageGallery == false ? new List<Guid>() : new List<Guid>() { Guid.Empty };
-                if (isImageGallery)
-                {
-                    attributeDefinition.MultiValuesExtended.AddRange(attributeDefinition.MultiValues.Select(v => new MultiValueExtendedVM()
-                    {
-                        Value = v,
-                        MultiValueId = Guid.CreateVersion7(),
-                        AttributeValueId = attributeDefinition.AttributeValueId
-                    }).ToList());
-
-                }
-                attributeDefinition.RichTextValue = string.Empty;
-            }
-        }
-
-        foreach (var systemAttribute in systemAttributes)
-        {
-            // Placeholder for updating existing attribute values
-            var attributeValue = attributeValues.FirstOrDefault(it => it.AttributeId == systemAttribute.AttributeId);
-            if (attributeValue != null)
-            {
-                systemAttribute.AttributeValueId = attributeValue.Id;
-                switch (systemAttribute.Attribute.SystemAttributeCode)
-                {
-                    case Guid someC when someC == SystemAttributeCode.AssetName:
-                        systemAttribute.StringValue = attributeValue.StringValue;
-                        break;
-                    case Guid someC when someC == SystemAttributeCode.AssetType:
-                        systemAttribute.StringValue = attributeValue.StringValue;
-                        systemAttribute.IdValue = Guid.TryParse(attributeValue.StringValue, out Guid parsedGuid) ? parsedGuid : Guid.Empty;
-                        break;
-                    case Guid someC when someC == SystemAttributeCode.AssetStatus:
-                        systemAttribute.StringValue = attributeValue.StringValue;
-                        systemAttribute.IdValue = Guid.TryParse(attributeValue.StringValue, out Guid parsedGuid2) ? parsedGuid2 : Guid.Empty;
-                        break;
-                    case Guid someC when someC == SystemAttributeCode.AssetOperationalStatus:
-                        systemAttribute.StringValue = attributeValue.StringValue;
-                        systemAttribute.IdValue = Guid.TryParse(attributeValue.StringValue, out Guid parsedGuid3) ? parsedGuid3 : Guid.Empty;
-                        break;
-                    case Guid someC when someC == SystemAttributeCode.AssetSerialNumber:
-                        systemAttribute.StringValue = attributeValue.StringValue;
-                        break;
-                    case Guid someC when someC == SystemAttributeCode.AssetCostCenter:
-                        systemAttribute.StringValue = attributeValue.StringValue;
-                        systemAttribute.IdValue = Guid.TryParse(attributeValue.StringValue, out Guid parsedGuid4) ? parsedGuid4 : Guid.Empty;
-                        break;
-                    case Guid someC when someC == SystemAttributeCode.AssetManagedBy:
-                        systemAttribute.StringValue = attributeValue.StringValue;
-                        systemAttribute.IdValue = Guid.TryParse(attributeValue.StringValue, out Guid parsedGuid5) ? parsedGuid5 : Guid.Empty;
-                        break;
-                    case Guid someC when someC == SystemAttributeCode.AssetUsedBy:
-                        systemAttribute.StringValue = attributeValue.StringValue;
-                        systemAttribute.IdValue = Guid.TryParse(attributeValue.StringValue, out Guid parsedGuid6) ? parsedGuid6 : Guid.Empty;
-                        break;
-                    case Guid someC when someC == SystemAttributeCode.AssetLocation:
-                        systemAttribute.StringValue = attributeValue.StringValue;
-                        systemAttribute.IdValue = Guid.TryParse(attributeValue.StringValue, out Guid parsedGuid7) ? parsedGuid7 : Guid.Empty;
-                        break;
-                    case Guid someC when someC == SystemAttributeCode.AssetLocationStructure:
-                        systemAttribute.StringValue = attributeValue.StringValue;
-                        systemAttribute.IdValue = Guid.TryParse(attributeValue.StringValue, out Guid parsedGuid8) ? parsedGuid8 : Guid.Empty;
-                        break;
-                    case Guid someC when someC == SystemAttributeCode.AssetOrganizationalStructure:
-                        systemAttribute.StringValue = attributeValue.StringValue;
-                        systemAttribute.IdValue = Guid.TryParse(attributeValue.StringValue, out Guid parsedGuid9) ? parsedGuid9 : Guid.Empty;
-                        break;
-                    default:
-                        break;
-                }
-            }
-            else
-            {
-                // Placeholder for new attribute values
-                systemAttribute.AttributeValueId = Guid.CreateVersion7();
-                systemAttribute.StringValue = "";
-                systemAttribute.IdValue = Guid.Empty;
-            }
-
-            var selectListResponse = systemAttribute.DictionaryDefinitionCode != null ? await Backend.CachedDictionaryDefinitions.GetByCodeAsync(systemAttribute.DictionaryDefinitionCode ?? Guid.Empty) : systemAttribute.DictionaryDefinitionId != null ? await Backend.CachedDictionaryDefinitions.GetByIdAsync(systemAttribute.DictionaryDefinitionId ?? Guid.Empty) : null;
-            systemAttribute.SelectListItems = selectListResponse?.ValuesList?.Select(v => new DataDictionaryVM() { Value = v.Value, Text = v.Code != null ? translationService.GetSharedLocalizer?.Invoke()?[v.Code] : v.Value }).ToList() ?? new List<DataDictionaryVM>();
-        }
-        #endregion
-        var dictionaryDefinitionList = (await Backend.CachedDictionaryDefinitions.GetAllAsync()).FromDtoList<DictionaryDefinitionDto, DictionaryDefinitionVM>().ToList();
-
-
-        foreach (var attribute in customAttributeDefinitions)
-        {
-            attribute.Attribute.DictionaryDefinition = dictionaryDefinitionList.FirstOrDefault(d => d.Id == attribute.Attribute.DictionaryDefinitionId);
-
-
-            if (attribute.Attribute.SystemAttributeCode == SystemAttributeCode.AssetImageGallery && attribute.MultiValues?.Any() == true)
-            {
-                foreach (var value in attribute.MultiValuesExtended)
-                {
-                    bool canEditImage = await Backend.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Image, value.Value, AccessLevel.Edit);
-
-                    if (!canEditImage)
-                    {
-                        await this.Notify(sharedLocalizer["Attempt to edit image with insufficient user conditional group access level"], ResultMessageLevel.Warning);
-                        return RedirectToAction(nameof(Index));
-                    }
-                }
-            }
-        }
-
-        foreach (var attribute in systemAttributes)
-        {
-            attribute.Attribute.DictionaryDefinition = dictionaryDefinitionList.FirstOrDefault(d => d.Id == attribute.Attribute.DictionaryDefinitionId);
-        }
-
-        // Create mutable dictionaries to track custom order overrides
-        var systemAttrOrderOverrides = transformedData.SystemAttributeValues
-            .ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
-
-        var customAttrOrderOverrides = transformedData.Attributes
-            .ToDictionary(attr => attr.Attribute.IdCode, attr => attr.Attribute.Order);
-
-        // Get appropriate attribute ordering value based on user's login state
-        bool useUpdateOrder = User.HasClaim(CustomClaimTypes.DralaDexUserId);
-
-        foreach (var systemAttribute in systemAttributes)
-        {
-            if (removeAttributesBySystemCodes != null && removeAttributesBySystemCodes.Any(a => a == systemAttribute.Attribute.IdCode))
-            {
-                //remove it from the form
-                systemAttrOrderOverrides.Remove(systemAttribute.Attribute.IdCode);
-                continue;
-            }
-
-            int? newOrder = useUpdateOrder ? systemAttribute.Attribute.AttributeUpdateOrder : systemAttribute.Attribute.AttributeOrder;
-
-            if (newOrder.HasValue && systemAttrOrderOverrides.ContainsKey(systemAttribute.Attribute.IdCode))
-            {
-                systemAttrOrderOverrides[systemAttribute.Attribute.IdCode] = newOrder.Value;
-            }
-
-
-        }
-
-        foreach (var customAttribute in customAttributeDefinitions)
-        {
-            int? newOrder = useUpdateOrder ? customAttribute.Attribute.AttributeUpdateOrder : customAttribute.Attribute.AttributeOrder;
-
-            if (newOrder.HasValue && customAttrOrderOverrides.ContainsKey(customAttribute.Attribute.IdCode))
-            {
-                customAttrOrderOverrides[customAttribute.Attribute.IdCode] = newOrder.Value;
-            }
-        }
-
-        // Assign updated orders back
-        transformedData.SystemAttributeValues = systemAttributes
-            .Where(it => systemAttrOrderOverrides.ContainsKey(it.Attribute.IdCode))
-            .ToDictionary(
-            it => SystemAttributeCode.All.First(a => a.Value == it.Attribute.SystemAttributeCode).Key,
-            it => systemAttrOrderOverrides[it.Attribute.IdCode]
-        );
-
-        foreach (var customAttribute in customAttributeDefinitions)
-        {
-            customAttribute.Attribute.AttributeOrder = customAttrOrderOverrides[customAttribute.Attribute.IdCode];
-        }
-        transformedData.Attributes = customAttributeDefinitions;
-
-        return View(nameof(Edit), transformedData);
-    }
+    // Edit(Guid, List<Guid>?): the copy that builds stands in AssetsController.10.cs
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.DetailAssetAssigningUser_Edit)]
+    [AuthorizePolice(PermissionCode.AccessToAssetDetails)]
     public async Task<IActionResult> Edit(AssetFormVM model, [FromServices] NotificationService notifficationService)
     {
         model.ApplyAttributeErrors(this.ModelState, _sharedLocalizer);
@@ -398,7 +158,7 @@ public partial class AssetsController : FileUploadController
         if (!ModelState.IsValid)
         {
             // 1. pripravíme zoznam slovníkov
-            List<DictionaryDefinitionVM> dictionaryDefinitionList = mapper.Map<List<DictionaryDefinitionVM>>(await Backend.CachedDictionaryDefinitions.GetAllAsync());
+            List<DictionaryDefinitionVM> dictionaryDefinitionList = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
 
             // 2. priradí správny slovník ku každému atribútu IBA ak je null
             model.Attributes = model.Attributes ?? new List<FormAttributeValueVM>();
@@ -424,7 +184,7 @@ public partial class AssetsController : FileUploadController
             {
                 AttributeValueList = model.MappAttributes(this.mapper)
             };
-            bool canEdit = await Backend.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId.Value, AccessLevel.Edit);
+            bool canEdit = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId.Value, AccessLevel.Edit);
             if (!canEdit)
             {
                 ModelState.AddModelError("", sharedLocalizer["Insufficient data access level to perform the action"]);
@@ -432,7 +192,7 @@ public partial class AssetsController : FileUploadController
                 return forbiddenResult;
             }
 
-            var response = await Backend.Assets.UpdateAsync(command, model.AssetId.Value);
+            var response = await apiContext.Assets.UpdateAsync(command, model.AssetId.Value);
 
             if (response.StatusCode == HttpStatusCode.UnprocessableEntity)
             {
@@ -460,7 +220,7 @@ public partial class AssetsController : FileUploadController
         return Json(new { Succeed = true });
     }
 
-    [AuthorizePolice(PermissionCode.DetailAssetAssigningUser_Edit)]
+    [AuthorizePolice(PermissionCode.AccessToAssetDetails)]
     public async Task<IActionResult> BulkEdit(string assetIds)
     {
 
@@ -468,7 +228,7 @@ public partial class AssetsController : FileUploadController
 
         foreach (Guid id in ids)
         {
-            bool canEdit = await Backend.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Edit);
+            bool canEdit = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Edit);
             if (!canEdit)
             {
                 await this.Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
@@ -484,7 +244,7 @@ public partial class AssetsController : FileUploadController
             });
         }
 
-        var respTask = await Backend.FormAttributeClient.GetFormAttributesForAssetBulkEdit(ids);
+        var respTask = await apiContext.FormAttributeClient.GetFormAttributesForAssetBulkEdit(ids);
         var availableAttributes = respTask.Content.Where(x => x.Attribute.Unique == false).ToList();
         var model = new BulkEditAssetFormVM(availableAttributes, ids, mapper, User.GetDralaDexId().Value);
         await model.Translate(this.translationService);
@@ -492,7 +252,7 @@ public partial class AssetsController : FileUploadController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.DetailAssetAssigningUser_Edit)]
+    [AuthorizePolice(PermissionCode.AccessToAssetDetails)]
     public async Task<IActionResult> BulkEdit(BulkEditAssetFormVM model)
     {
 
@@ -525,7 +285,7 @@ public partial class AssetsController : FileUploadController
         {
             try
             {
-                bool canEdit = await Backend.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.Edit);
+                bool canEdit = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.Edit);
                 if (!canEdit)
                 {
                     failedAssetIds.Add(assetId);
@@ -537,7 +297,7 @@ public partial class AssetsController : FileUploadController
                     AttributeValueList = mappedAttributes
                 };
 
-                var response = await Backend.Assets.UpdateAsync(command, assetId);
+                var response = await apiContext.Assets.UpdateAsync(command, assetId);
 
                 if (!response.IsSuccess)
                 {
@@ -568,7 +328,7 @@ public partial class AssetsController : FileUploadController
         return this.Json(new { Succeed = true });
     }
 
-    [AuthorizePolice(PermissionCode.DetailAssetAssigningUser_View)]
+    [AuthorizePolice(PermissionCode.AccessToAssetDetails)]
     public async Task<IActionResult> Details(Guid id
     , Guid? viewDefinitionAssetHistoryGrid, Guid? viewDefinitionProcessorGrid, Guid? viewDefinitionMemoryGrid, Guid? viewDefinitionOsGrid, Guid? viewDefinitionArpGrid, Guid? viewDefinitionFilesGrid, Guid? viewDefinitionBiosGrid, Guid? viewDefinitionDiskDrivesGrid, Guid? viewDefinitionMotherboardGrid, Guid? viewDefinitionNetworkAdapterGrid, Guid? viewDefinitionVideoControllerGrid, Guid? viewDefinitionMonitorGrid, Guid? viewDefinitionRelatedChildAssetListGrid, Guid? viewDefinitionRelatedParentAssetListGrid)
     {
@@ -586,7 +346,7 @@ public partial class AssetsController : FileUploadController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> EditAttributes(Guid id)
     {
-        var asset = await this.Backend.Assets.GetById(id);
+        var asset = await this.apiContext.Assets.GetById(id);
         if (asset == null)
         {
             return NotFound();

@@ -34,8 +34,8 @@ public partial class AssetsController : FileUploadController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> EditAttributes(AssetFormVM model)
     {
-        if (!User.HasPermission(PermissionCode.EditAllAttributes)
-            || !await apiClients.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId.Value,
+        if (!User.HasPermission(PermissionCode.FullAccessToAssetAttributes)
+            || !await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId.Value,
                 AccessLevel.Edit))
         {
             await Notify(sharedLocalizer["Insufficient data access level to perform the action"],
@@ -48,7 +48,7 @@ public partial class AssetsController : FileUploadController
         if (!this.ModelState.IsValid)
         {
             var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(
-                await apiClients.CachedDictionaryDefinitions.GetAllAsync());
+                await apiContext.CachedDictionaryDefinitions.GetAllAsync());
 
             model.Attributes ??= new List<Models.CMDB.AttributeDefinition.FormAttributeValueVM>();
 
@@ -73,7 +73,7 @@ public partial class AssetsController : FileUploadController
                 assetImage.IdValue = assetImage?.ImageUpload.ImageId;
             }
 
-            var result = await apiClients.Assets.UpdateAsync(new UpdateAssetCommand()
+            var result = await apiContext.Assets.UpdateAsync(new UpdateAssetCommand()
             {
                 AttributeValueList = model.MappAttributes(mapper)
             }, model.AssetId.Value);
@@ -146,15 +146,15 @@ public partial class AssetsController : FileUploadController
     [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Low)]
     public async Task<IActionResult> GetCiTypeId(Guid configurationItemId)
     {
-        var asset = await apiClients.Assets.WithAssetType().GetAsync(configurationItemId);
+        var asset = await apiContext.Assets.WithAssetType().GetAsync(configurationItemId);
 
         return Json(asset.AssetType.IconFileResourceId);
     }
 
-    [AuthorizePolice(PermissionCode.DeleteAsset)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveAsset)]
     public async Task<IActionResult> Remove(Guid id)
     {
-        var result = await apiClients.Assets.RemoveAsync(id);
+        var result = await apiContext.Assets.RemoveAsync(id);
         
         if (result != System.Net.HttpStatusCode.NoContent)
         {
@@ -163,7 +163,7 @@ public partial class AssetsController : FileUploadController
         return NoContent();
     }
 
-    [AuthorizePolice(PermissionCode.ReturnAssetFromSite)]
+    [AuthorizePolice(PermissionCode.PossibilityToReturnAsset)]
     //Return assets from Site
     public async Task<IActionResult> Return(string assetIds)
     {
@@ -173,7 +173,7 @@ public partial class AssetsController : FileUploadController
             AssetIds = list
         };
         var configuration =
-            await apiClients.Configuration.GetSection<AssetsGeneralConfigurationDto>("assets_general");
+            await apiContext.Configuration.GetSection<AssetsGeneralConfigurationDto>("assets_general");
 
         if (configuration.AssetsReturnToOrgStructureEnabled &&
             configuration.AssetsReturnToOrgStructureDefaultValueId != null)
@@ -191,12 +191,12 @@ public partial class AssetsController : FileUploadController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ReturnAssetFromSite)]
+    [AuthorizePolice(PermissionCode.PossibilityToReturnAsset)]
     public async Task<ActionResult> Return(ReturnAssetsVM model)
     {
         if (model.AssetIds.Any())
         {
-            var result = await apiClients.Assets.ReturnFromSite(model.AssetIds, model.LocationId, model.OrganizationalStructureId);
+            var result = await apiContext.Assets.ReturnFromSite(model.AssetIds, model.LocationId, model.OrganizationalStructureId);
             if (result.StatusCode == System.Net.HttpStatusCode.OK)
             {
                 return RedirectToAction("Index", routeValues: new {id = model.LocationId});
@@ -214,30 +214,30 @@ public partial class AssetsController : FileUploadController
     [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Low)]
     public async Task<IActionResult> GetAssetIdsGroupedByUsedById([FromBody] Guid[]? assetIds)
     {
-        var assetsGrouped = await apiClients.Assets.GetAssetIdsGroupedByUsedById(assetIds.ToList());
+        var assetsGrouped = await apiContext.Assets.GetAssetIdsGroupedByUsedById(assetIds.ToList());
 
         return Json(new { data = assetsGrouped });
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ArchiveAssetInStock)]
+    [AuthorizePolice(PermissionCode.PossibilityToArchiveAsset)]
     public async Task<ActionResult> Archive([FromBody] Guid[]? assets)
     {
         foreach (var assetId in assets)
         {
-            await apiClients.Assets.ArchiveAsset(new ArchiveAssetCommand { Id = assetId });
+            await apiContext.Assets.ArchiveAsset(new ArchiveAssetCommand { Id = assetId });
         }
 
         return JsonSucced();
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.LiquidateAssetPermanently)]
+    [AuthorizePolice(PermissionCode.PossibilityToLiquidateAsset)]
     public async Task<IActionResult> Liquidate([FromBody] Guid[]? assets)
     {
         foreach (var assetId in assets)
         {
-            await apiClients.Assets.LiquidateAsset(new LiquidateAssetCommand { Id = assetId });
+            await apiContext.Assets.LiquidateAsset(new LiquidateAssetCommand { Id = assetId });
         }
 
         return NoContent();
@@ -247,7 +247,7 @@ public partial class AssetsController : FileUploadController
     [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
     public async Task<IActionResult> Restore(Guid assetId)
     {
-        var result = await apiClients.Assets.RestoreAsset(new RestoreAssetCommand { Id = assetId });
+        var result = await apiContext.Assets.RestoreAsset(new RestoreAssetCommand { Id = assetId });
         if (result.StatusCode != System.Net.HttpStatusCode.Created)
         {
             await Notify(string.Join(";", result.GetErrorList()), ResultMessageLevel.Warning);
@@ -263,7 +263,7 @@ public partial class AssetsController : FileUploadController
     [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
     public async Task<JsonResult> GetListAssetsRelatedByProtocolsToConfirmReceipt(List<Guid> assets, Guid personId)
     {
-        var AssetConfirmList = await apiClients.Assets.GetListAssetsRelatedByProtocolsToConfirmReceipt(new GetListAssetsRelatedByProtocolsToConfirmReceiptQuery { AssetIds = assets, PersonId = personId });
+        var AssetConfirmList = await apiContext.Assets.GetListAssetsRelatedByProtocolsToConfirmReceipt(new GetListAssetsRelatedByProtocolsToConfirmReceiptQuery { AssetIds = assets, PersonId = personId });
         return Json(AssetConfirmList);
     }
 
@@ -271,7 +271,7 @@ public partial class AssetsController : FileUploadController
     [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
     public async Task<JsonResult> GetListAssetsRelatedByProtocolsToConfirmReturn(List<Guid> assets, Guid personId)
     {
-        var AssetConfirmList = await apiClients.Assets.GetListAssetsRelatedByProtocolsToConfirmReturn(new GetListAssetsRelatedByProtocolsToConfirmReturnQuery { AssetIds = assets, PersonId = personId });
+        var AssetConfirmList = await apiContext.Assets.GetListAssetsRelatedByProtocolsToConfirmReturn(new GetListAssetsRelatedByProtocolsToConfirmReturnQuery { AssetIds = assets, PersonId = personId });
         return Json(AssetConfirmList);
     }
 
@@ -280,10 +280,10 @@ public partial class AssetsController : FileUploadController
     public async Task<ActionResult> ConfirmReceipt(List<Guid> assets, Guid personId)
     {
 
-        if (!User.HasPermission(PermissionCode.ConfirmReceiptAsset))
+        if (!User.HasPermission(PermissionCode.PossibilityToConfirmReceiptOfTransferredAsset))
             return Unauthorized();
 
-        var result = await apiClients.Assets.ConfirmReceiptAssets(new ConfirmReceiptAssetsCommand() { PersonId = personId, Assets = assets });
+        var result = await apiContext.Assets.ConfirmReceiptAssets(new ConfirmReceiptAssetsCommand() { PersonId = personId, Assets = assets });
         if (result.StatusCode == System.Net.HttpStatusCode.InternalServerError)
         {
             await Notify(string.Join(";", result.GetErrorList()), ResultMessageLevel.Warning);
@@ -296,10 +296,10 @@ public partial class AssetsController : FileUploadController
     [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
     public async Task<ActionResult> ConfirmReturn(List<Guid> assets, Guid personId)
     {
-        if (!User.HasPermission(PermissionCode.ConfirmReturnAsset))
+        if (!User.HasPermission(PermissionCode.PossibilityToConfirmReturnOfTransferredAsset))
             return Unauthorized();
 
-        await apiClients.Assets.ConfirmReturnAssets(new ConfirmReturnAssetsCommand() { PersonId = personId, Assets = assets });
+        await apiContext.Assets.ConfirmReturnAssets(new ConfirmReturnAssetsCommand() { PersonId = personId, Assets = assets });
         return NoContent();
     }
 
@@ -308,7 +308,7 @@ public partial class AssetsController : FileUploadController
     public async Task<JsonResult> GetAssetHistory(
         [DataSourceRequest] DataSourceRequest request, Guid configurationItemId)
     {
-        var result = await apiClients.AssetHistoryClient.GetAllForAssetInline(configurationItemId);
+        var result = await apiContext.AssetHistoryClient.GetAllForAssetInline(configurationItemId);
         var model = result.Select(x => new AssetHistoryInlineVM(x));
 
         return Json(model);
@@ -319,7 +319,7 @@ public partial class AssetsController : FileUploadController
         Guid configurationItemId)
     {
         var result =
-            (await apiClients.AssetHistoryClient.GetAllForAssetInline(this.Request, configurationItemId)).ToDataSourceResult(
+            (await apiContext.AssetHistoryClient.GetAllForAssetInline(this.Request, configurationItemId)).ToDataSourceResult(
                 x => new AssetHistoryInlineVM(x));
 
         // Default ordering -> Kendo grid Datasource Filter render probleem
@@ -334,27 +334,27 @@ public partial class AssetsController : FileUploadController
 
     //Related Documents
 
-    [AuthorizePolice(PermissionCode.ShowAssetAttachments)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewAssetRelatedFileAttachmentsList)]
     public async Task<JsonResult> AllRelatedDocuments([DataSourceRequest] DataSourceRequest request, Guid id)
     {
         var relatedDocumentsModel =
-            mapper.Map<List<DocumentVM>>(await apiClients.Documents.GetAllRelatedToAsset(id));
+            mapper.Map<List<DocumentVM>>(await apiContext.Documents.GetAllRelatedToAsset(id));
 
         foreach (var item in relatedDocumentsModel)
         {
             item.FileAttachments =
                 mapper.Map<List<Pelbefen.Web.Console.Models.Others.FileResourceVM>>(
-                    await apiClients.FileResources.GetAllAsync(item.Id));
+                    await apiContext.FileResources.GetAllAsync(item.Id));
         }
 
         return Json(relatedDocumentsModel.ToDataSourceResult(request));
     }
 
-    [AuthorizePolice(PermissionCode.ShowAssetAttachments)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewAssetRelatedFileAttachmentsList)]
     public async Task<JsonResult> AllRelatedDocumentMiniBlockDataList([DataSourceRequest] DataSourceRequest request,
         Guid id)
     {
-        var result = (await apiClients.Documents.GetDocumentMiniBlockDataListForAsset(id)).Select(x =>
+        var result = (await apiContext.Documents.GetDocumentMiniBlockDataListForAsset(id)).Select(x =>
             new DocumentMiniBlockVM(x)).ToList();
 
         return Json(result.ToDataSourceResult(request));

@@ -8,15 +8,12 @@ using Microsoft.Extensions.Caching.Distributed;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
-using Pelbefen.Shared.CMDB;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Core.Organization;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
-using Pelbefen.Web.Console.Models.Core.HalResourceDto;
 using Pelbefen.Web.Console.Models.Core.Organization;
 using Pelbefen.Web.Console.Models.Others;
 using Pelbefen.Web.DTO.CMDB.Asset.Commands;
@@ -24,7 +21,6 @@ using Pelbefen.Web.DTO.Core.Organization;
 using System.Net;
 using System.Text.Json;
 using System.Web;
-using static Pelbefen.Web.Console.Helpers.LogHelper;
 
 
 namespace Pelbefen.Web.Console.Controllers
@@ -35,12 +31,12 @@ namespace Pelbefen.Web.Console.Controllers
         /// Attribute-level permission check gates who may open the dialog at all; the data-access
         /// check below is per asset and both must pass.
         /// </summary>
-        [AuthorizePolice(PermissionCode.AssetsAssignDocument)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignDocumentToAsset)]
         public async Task<IActionResult> AssignDocument(Guid assetId)
         {
             // ReadRelated access on the asset is required before any relation can be viewed or
             // changed; a failed check posts a notification and returns 403.
-            var cres = await Core.Client.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
+            var cres = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
             if (!cres)
             {
                 await Notify( sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
@@ -55,12 +51,12 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.AssetsAssignDocument)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignDocumentToAsset)]
         public async Task<IActionResult> AssignDocument(SelectAssetChildDocumentVM model)
         {
             // The access check is repeated on POST because the asset id comes from the posted
             // model and cannot be assumed to match the one checked on GET.
-            var cres = await Core.Client.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId, AccessLevel.ReadRelated);
+            var cres = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId, AccessLevel.ReadRelated);
             if (!cres)
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
@@ -84,7 +80,7 @@ namespace Pelbefen.Web.Console.Controllers
                     AssetId = model.AssetId,
                     DocumentIds = model.DocumentIds,
                 };
-                var res = await Core.Client.Assets.AssignDocuments(cmd);
+                var res = await apiContext.Assets.AssignDocuments(cmd);
                 // Errors returned by the API are copied into ModelState, so the second IsValid
                 // check reflects server-side validation as well as binding.
                 ApplyModelErrors(res);
@@ -107,10 +103,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.AssetsRemoveDocument)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveDocumentToAssetAssignment)]
         public async Task<IActionResult> RemoveDocumentAssignment(Guid assetId, Guid documentId)
         {
-            var cres = await Core.Client.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
+            var cres = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
             if (!cres)
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
@@ -119,7 +115,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // The API signals a successful removal only with 204; any other status, including 200
             // or 404, is reported to the caller as 400.
-            var res = await Core.Client.Assets.RemoveDocumentAssignment(assetId, documentId);
+            var res = await apiContext.Assets.RemoveDocumentAssignment(assetId, documentId);
             if (res != HttpStatusCode.NoContent)
             {
                 return BadRequest();
@@ -128,19 +124,19 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.AssetsShowRelatedServiceCompanies)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAssetRelatedServiceCompanyList)]
         public async Task<JsonResult> AllRelatedServiceCompanies([DataSourceRequest] DataSourceRequest request, Guid id)
         {
             // Unlike the assign and remove actions, this listing checks only the permission
             // attribute and does no per-asset data-access check.
-            var organizations = mapper.Map<List<OrganizationVM>>(await Core.Client.Organizations.GetAllRelatedToAsset(id, OrganizationRelationContextCode.ServiceCompany));
+            var organizations = mapper.Map<List<OrganizationVM>>(await apiContext.Organizations.GetAllRelatedToAsset(id, OrganizationRelationContextCode.ServiceCompany));
             return Json(organizations.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(PermissionCode.AssetsAssignOrganization)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignAssetToAsset)]
         public async Task<IActionResult> AssignOrganization(Guid assetId)
         {
-            var cres = await Core.Client.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
+            var cres = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
             if (!cres)
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
@@ -155,10 +151,10 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.AssetsAssignOrganization)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignAssetToAsset)]
         public async Task<IActionResult> AssignOrganization(SelectAssetChildOrganizationVM model)
         {
-            var cres = await Core.Client.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId, AccessLevel.ReadRelated);
+            var cres = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId, AccessLevel.ReadRelated);
             if (!cres)
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
@@ -179,7 +175,7 @@ namespace Pelbefen.Web.Console.Controllers
                     OrganizationIds = [model.OrganizationId.Value],
                     AssetRelationContext = OrganizationRelationContextCode.ServiceCompany
                 };
-                var res = await Core.Client.Assets.AssignOrganizations(cmd);
+                var res = await apiContext.Assets.AssignOrganizations(cmd);
                 ApplyModelErrors(res);
                 if (!ModelState.IsValid)
                 {
@@ -196,17 +192,17 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.AssetsRemoveOrganizationAttachment)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveFileAttachmentToAssetAssignment)]
         public async Task<IActionResult> RemoveOrganizationAssignment(Guid assetId, Guid organizationId)
         {
-            var cres = await Core.Client.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
+            var cres = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
             if (!cres)
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
                 return Forbid();
             }
 
-            var res = await Core.Client.Assets.RemoveOrganizationAssignment(assetId, organizationId, OrganizationRelationContextCode.ServiceCompany);
+            var res = await apiContext.Assets.RemoveOrganizationAssignment(assetId, organizationId, OrganizationRelationContextCode.ServiceCompany);
             if (res != HttpStatusCode.NoContent)
             {
                 return BadRequest();
@@ -215,20 +211,20 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.AssetsShowRelatedAttachments)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAssetRelatedFileAttachmentsList)]
         public async Task<JsonResult> AllRelatedAttachments([DataSourceRequest] DataSourceRequest request, Guid id)
         {
-            var fileResourceVM = mapper.Map<List<FileResourceVM>>(await Core.Client.FileResources.GetAllForAssetAsync(id));
+            var fileResourceVM = mapper.Map<List<FileResourceVM>>(await apiContext.FileResources.GetAllForAssetAsync(id));
             // EncodedName carries the URL-encoded file name so links built from it survive spaces
             // and reserved characters, e.g. "a b&c.pdf" becomes "a+b%26c.pdf".
             fileResourceVM.ForEach(x => x.EncodedName = HttpUtility.UrlEncode(x.Name));
             return Json(fileResourceVM.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(PermissionCode.AssetsAssignAttachments)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignFileAttachmentToAsset)]
         public async Task<IActionResult> AssignAttachments(Guid assetId)
         {
-            var cres = await Core.Client.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
+            var cres = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
             if (!cres)
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
@@ -247,10 +243,10 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.AssetsAssignAttachments)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignFileAttachmentToAsset)]
         public async Task<IActionResult> AssignAttachments(SelectAssetChildFileAttachmentsVM model)
         {
-            var cres = await Core.Client.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId, AccessLevel.ReadRelated);
+            var cres = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId, AccessLevel.ReadRelated);
             if (!cres)
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
@@ -270,7 +266,7 @@ namespace Pelbefen.Web.Console.Controllers
                     AssetId = model.AssetId,
                     FileAttachmentIds = model.FileResourceIds,
                 };
-                var res = await Core.Client.Assets.AssignFileAttachments(cmd);
+                var res = await apiContext.Assets.AssignFileAttachments(cmd);
                 ApplyModelErrors(res);
                 if (!ModelState.IsValid)
                 {
@@ -287,10 +283,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.AssetsAssignAsset)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignAssetToAsset)]
         public async Task<IActionResult> AssignAssets(Guid assetId, bool childRelationType = true)
         {
-            var cres = await Core.Client.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
+            var cres = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
             if (!cres)
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
@@ -307,19 +303,19 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView("AssignAssets", model);
         }
 
-        [AuthorizePolice(PermissionCode.AssetsRemoveAssignedAsset)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveAssetToAssetAssignment)]
         public async Task<IActionResult> RemoveAssetAssignment(Guid parentAssetId, Guid assetId)
         {
             // The access check applies to the parent asset; the child asset being unlinked is not
             // checked separately.
-            var cres = await Core.Client.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, parentAssetId, AccessLevel.ReadRelated);
+            var cres = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, parentAssetId, AccessLevel.ReadRelated);
             if (!cres)
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
                 return Forbid();
             }
 
-            var res = await Core.Client.Assets.RemoveAssetAssignment(parentAssetId, assetId);
+            var res = await apiContext.Assets.RemoveAssetAssignment(parentAssetId, assetId);
             if (res != HttpStatusCode.NoContent)
             {
                 return BadRequest();
@@ -330,10 +326,10 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.AssetsAssignAsset)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignAssetToAsset)]
         public async Task<IActionResult> AssignAssets(SelectAssetChildAssetsVM model)
         {
-            var cres = await Core.Client.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId, AccessLevel.ReadRelated);
+            var cres = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId, AccessLevel.ReadRelated);
             if (!cres)
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
@@ -358,7 +354,7 @@ namespace Pelbefen.Web.Console.Controllers
                     AssetIds = model.AssetIds,
                     ChildRelationType = model.ChildRelationType
                 };
-                var res = await Core.Client.Assets.AssignAssets(cmd);
+                var res = await apiContext.Assets.AssignAssets(cmd);
                 ApplyModelErrors(res);
                 if (!ModelState.IsValid)
                 {
@@ -375,17 +371,17 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.AssetsRemoveFileAttachment)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveFileAttachmentToAssetAssignment)]
         public async Task<IActionResult> RemoveFileAttachmentAssignment(Guid assetId, Guid fileId)
         {
-            var cres = await Core.Client.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
+            var cres = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.ReadRelated);
             if (!cres)
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
                 return Forbid();
             }
 
-            var res = await Core.Client.Assets.RemoveAttachmentAssignment(assetId, fileId);
+            var res = await apiContext.Assets.RemoveAttachmentAssignment(assetId, fileId);
             if (res != HttpStatusCode.NoContent)
             {
                 return BadRequest();
@@ -404,19 +400,19 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Each assign type maps to its own permission; a failed check returns 401 rather than
             // Forbid, unlike the data-access checks elsewhere in this controller.
-            if (assignType == AssestAssigneePersonType.Location && !User.HasPermission(PermissionCode.AssetsAssignPersonLocation))
+            if (assignType == AssestAssigneePersonType.Location && !User.HasPermission(PermissionCode.PossibilityToAssignLocationStructureToAsset))
             {
 
                 return Unauthorized();
             }
 
-            if (assignType == AssestAssigneePersonType.CostCenter && !User.HasPermission(PermissionCode.AssetsAssignPersonCostCenter))
+            if (assignType == AssestAssigneePersonType.CostCenter && !User.HasPermission(PermissionCode.PossibilityToRemoveCostCenter))
             {
 
                 return Unauthorized();
             }
 
-            if (assignType == AssestAssigneePersonType.User && !User.HasPermission(PermissionCode.AssetsAssignPersonUser))
+            if (assignType == AssestAssigneePersonType.UsedBy && !User.HasPermission(PermissionCode.PossibilityToAssignAssetToPerson))
             {
 
                 return Unauthorized();
@@ -430,11 +426,11 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 Type = assignType,
                 AssetIds = assetIdList.Select(x => new Guid(x)).ToList(),
-                InheritingPersonOrgStructureWhenAssigningAssetEnabled = await Core.Client.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonOrgStructureWhenAssigningAssetEnabled, false),
-                InheritingPersonLocStructureWhenAssigningAssetEnabled = await Core.Client.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonLocStructureWhenAssigningAssetEnabled, false),
-                InheritingPersonLocationWhenAssigningAssetEnabled = await Core.Client.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonLocationWhenAssigningAssetEnabled, false),
-                InheritingPersonCostCenterWhenAssigningAssetEnabled = await Core.Client.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonCostCenterWhenAssigningAssetEnabled, false),
-                ValidateRequiredAssetAttributesOnAssigningAssetEnabled = await Core.Client.Configuration.GetConfigurationBitValue(ConfigurationKey.ValidateRequiredAssetAttributesOnAssigningAssetEnabled, false)
+                InheritingPersonOrgStructureWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonOrgStructureWhenAssigningAssetEnabled, false),
+                InheritingPersonLocStructureWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonLocStructureWhenAssigningAssetEnabled, false),
+                InheritingPersonLocationWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonLocationWhenAssigningAssetEnabled, false),
+                InheritingPersonCostCenterWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonCostCenterWhenAssigningAssetEnabled, false),
+                ValidateRequiredAssetAttributesOnAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.ValidateRequiredAssetAttributesOnAssigningAssetEnabled, false)
             };
             return PartialView("AssignPerson", model);
         }

@@ -42,17 +42,17 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> AssignPerson(SelectAssetChildPersonVM model)
         {
-            if (model.Type == AssestAssigneePersonType.Employee && !User.HasPermission(PermissionCode.AssetManager_AssignAssetToEmployee))
+            if (model.Type == AssestAssigneePersonType.Employee && !User.HasPermission(PermissionCode.PossibilityToAssignAssetToPerson))
             {
                 return Unauthorized();
             }
 
-            if (model.Type == AssestAssigneePersonType.Contact && !User.HasPermission(PermissionCode.AssetManager_AssignAssetToContact))
+            if (model.Type == AssestAssigneePersonType.Contact && !User.HasPermission(PermissionCode.PossibilityToAssignAssetToAsset))
             {
                 return Unauthorized();
             }
 
-            if (model.Type == AssestAssigneePersonType.Contractor && !User.HasPermission(PermissionCode.AssetManager_AssignAssetToContractor))
+            if (model.Type == AssestAssigneePersonType.Contractor && !User.HasPermission(PermissionCode.PossibilityToAssignAssetToAsset))
             {
                 return Unauthorized();
             }
@@ -177,7 +177,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.")]
         public async Task<ActionResult> DownloadFile(Guid id, string name, bool inline = true)
         {
-            var file = await systemApiContext.FileResources.GetAsync(id);
+            var file = await apiContext.FileResources.GetAsync(id);
             return await this.DownloadFile(file, name);
         }
 
@@ -310,7 +310,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="organizationalStructureId">The ID of the organizational structure to assign.</param>
         /// <returns>An IActionResult representing the result of the operation.</returns>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.AssetManager_AssignOrganizationalStructures)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignOrganizationalStructureToAsset)]
         public async Task<IActionResult> AssignOrganizationalStructure(List<Guid> assets, Guid organizationalStructureId)
         {
             if (Guid.Empty.Equals(organizationalStructureId))
@@ -334,7 +334,7 @@ namespace Pelbefen.Web.Console.Controllers
                     Id = assetId,
                     OrganizationalStructureId = organizationalStructureId,
                 };
-                var result = await systemApiContext.Assets.AssignOrganizationalStructure(command);
+                var result = await apiContext.Assets.AssignOrganizationalStructure(command);
             }
 
             return JsonSucced();
@@ -347,7 +347,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="locationStructureId">The ID of the location structure to be assigned.</param>
         /// <returns>An IActionResult representing the result of the operation.</returns>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.AssetManager_AssignLocationStructures)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignLocationStructureToAsset)]
         public async Task<IActionResult> AssignLocationStructure(List<Guid> assets, Guid locationStructureId)
         {
             if (Guid.Empty.Equals(locationStructureId))
@@ -362,7 +362,7 @@ namespace Pelbefen.Web.Console.Controllers
                     Id = assetId,
                     LocationStructureId = locationStructureId,
                 };
-                var result = await systemApiContext.Assets.AssignLocationStructure(command);
+                var result = await apiContext.Assets.AssignLocationStructure(command);
             }
 
             return JsonSucced();
@@ -375,7 +375,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="documents">The list of document IDs.</param>
         /// <returns>An IActionResult representing the result of the operation.</returns>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.AssetManager_AssignDocuments)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignDocumentToAsset)]
         public async Task<IActionResult> AssignDocuments(List<Guid> assets, List<Guid> documents)
         {
             if (!documents?.Any() ?? true)
@@ -390,7 +390,7 @@ namespace Pelbefen.Web.Console.Controllers
                     AssetId = assetId,
                     DocumentIds = documents,
                 };
-                var result = await systemApiContext.Assets.AssignDocuments(command);
+                var result = await apiContext.Assets.AssignDocuments(command);
             }
 
             return JsonSucced();

@@ -12,23 +12,14 @@ using Pelbefen.Web.Console.Models.AgentInventory.WindowsAgent;
 using Pelbefen.Web.Console.Models.AssetManagement.SoftwareScan;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.Filter;
-using Pelbefen.Web.Console.Models.InputVisibility;
-using Pelbefen.Web.Console.Models.Maintenance;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-using Pelbefen.Web.Console.Models.Ticketing;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.CMDB.Attribute;
-using Pelbefen.Web.DTO.CMDB.Attribute.Command;
 using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.DTO.CMDB.Asset.Commands;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.Core.FormDefinition;
 using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
 using Pelbefen.Web.DTO.Core.FormAttribute;
-using Pelbefen.Web.DTO.Maintenance.WorkOrder;
-using Pelbefen.Web.DTO.Maintenance.WorkOrder.Command;
-using Pelbefen.Web.DTO.Settings.User.Queries;
 using Pelbefen.Web.Console.Models.AssetManagement;
 
 namespace Pelbefen.Web.Console.Controllers
@@ -38,7 +29,7 @@ namespace Pelbefen.Web.Console.Controllers
         #region Actions
 
         [HttpPost]
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.ASSET_CHANGE_ASSET_TYPE)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToChangeAssetType)]
         public async Task<IActionResult> ChangeAssetType(List<Guid> assets, Guid assetTypeId)
         {
             // An empty type id is rejected before any asset is touched.
@@ -56,12 +47,12 @@ namespace Pelbefen.Web.Console.Controllers
                     Id = item,
                     AssetTypeId = assetTypeId
                 };
-                var response = await warehouseApiClient.Assets.ChangeAssetType(command);
+                var response = await apiContext.Assets.ChangeAssetType(command);
             }
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.ASSET_ISSUE)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToIssueWarehouseGoodsFromAsset)]
         public IActionResult IssueWarehouseGoods(Guid? issueId)
         {
             var model = new WarehouseGoodsIssueVM { IssueId = issueId };
@@ -69,7 +60,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.ASSET_ISSUE)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToIssueWarehouseGoodsFromAsset)]
         public async Task<IActionResult> IssueWarehouseGoods(WarehouseGoodsIssueVM model)
         {
             if (!ModelState.IsValid)
@@ -101,7 +92,7 @@ namespace Pelbefen.Web.Console.Controllers
                 }).ToList()
             };
 
-            var response = await warehouseApiClient.Assets.IssueWarehouseGoods(command);
+            var response = await apiContext.Assets.IssueWarehouseGoods(command);
 
             // Only a 200 response counts as success; any other status, including other 2xx codes,
             // is reported as model errors.
@@ -114,7 +105,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var inventoriedIds = model.Inventoried?.Select(x => x.Id).ToList() ?? new List<Guid>();
                 foreach (var item in inventoriedIds)
                 {
-                    Guid? ProductId = await warehouseApiClient.WarehouseInventoryRelations.GetWarehouseInventoryRelationProductId(item);
+                    Guid? ProductId = await apiContext.WarehouseInventoryRelations.GetWarehouseInventoryRelationProductId(item);
                     if (ProductId.HasValue)
                     {
                         productIds.Add(ProductId.Value);
@@ -142,10 +133,10 @@ namespace Pelbefen.Web.Console.Controllers
 
         #region Protocol assignment
 
-        [Helpers.AuthorizePolice(Pelbefen.Shared.PermissionCode.MAINTENANCE_WORKORDER_REMOVE_PROTOCOL_ASSIGNMENT)]
+        [Helpers.AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToRemoveProtocolToAssetAssignment)]
         public async Task<IActionResult> RemoveProtocolAssignment(Guid protocolId)
         {
-            var response = await assetApiClient.ProtocolClient.RemoveProtocol(protocolId);
+            var response = await apiContext.ProtocolClient.RemoveProtocol(protocolId);
             // Any status other than 204 from the removal is turned into 400 for the caller.
             if (response != System.Net.HttpStatusCode.NoContent)
             {
@@ -157,7 +148,7 @@ namespace Pelbefen.Web.Console.Controllers
         #endregion
 
         #region Asset selection
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.ASSET_SELECT)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToPreviewAssetViewList)]
         public IActionResult SelectAsset([FromQuery] List<Guid> assetIds)
         {
             var model = new SelectAssetForEditVM(assetIds);
@@ -165,7 +156,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.ASSET_SELECT)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToPreviewAssetViewList)]
         public async Task<IActionResult> SelectAsset(SelectAssetForEditVM model)
         {
             // On invalid input the partial is re-rendered with validation messages and returned as
@@ -193,7 +184,7 @@ namespace Pelbefen.Web.Console.Controllers
         [HttpPost]
         public async Task<IActionResult> GetUniqueCpuModels([DataSourceRequest] DataSourceRequest request)
         {
-            var response = await assetApiClient.Assets.GetUniqueCpuModelsAsync();
+            var response = await apiContext.Assets.GetUniqueCpuModelsAsync();
 
             // Each model string is wrapped as an object with an Id field so the Kendo data source
             // can bind to it; paging and filtering are applied here in memory.
@@ -229,7 +220,7 @@ namespace Pelbefen.Web.Console.Controllers
             int total = 0;
             if (scanARPId.HasValue)
             {
-                var response = await assetApiClient.ScanARPVulnerability.GetScanArpVulnerabilitiesByScanARPId(Request, scanARPId.Value);
+                var response = await apiContext.ScanARPVulnerability.GetScanArpVulnerabilitiesByScanARPId(Request, scanARPId.Value);
                 data = mapper.Map<List<ScanArpVulnerabilityVM>>(response.Content);
                 total = response.Metadata.Paging.Total;
             }
@@ -238,7 +229,7 @@ namespace Pelbefen.Web.Console.Controllers
             // the scan ARP results.
             if (agentId.HasValue)
             {
-                var response = await assetApiClient.ScanARPVulnerability.GetScanArpVulnerabilitiesByAgentId(Request, agentId.Value);
+                var response = await apiContext.ScanARPVulnerability.GetScanArpVulnerabilitiesByAgentId(Request, agentId.Value);
                 data = mapper.Map<List<ScanArpVulnerabilityVM>>(response.Content);
                 total = response.Metadata.Paging.Total;
             }
@@ -259,7 +250,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.")]
         public async Task<IActionResult> AttributesVisibility(AssetFormVM model)
         {
-            var getFormDef = await assetApiClient.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery { AssetCITypeId = model.CITypeId });
+            var getFormDef = await apiContext.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery { AssetCITypeId = model.CITypeId });
             var formDefinitions = getFormDef?.Content;
             // FirstOrDefault on an empty or null list gives null, and reading Id from it throws;
             // the form definition is taken to exist for the CI type.
@@ -267,7 +258,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             var attributeDtos = model.Attributes.Select(a => mapper.Map<AttributeValueForManipulationDto>(a)).ToList();
 
-            var getApiResponse = await assetApiClient.FormAttributeClient.GetAllVisibleAttributeForAsset(formDefinitionId, attributeDtos, model.CITypeId);
+            var getApiResponse = await apiContext.FormAttributeClient.GetAllVisibleAttributeForAsset(formDefinitionId, attributeDtos, model.CITypeId);
             var visibleAttributes = getApiResponse.Content;
             // Visible set differs from submitted set when counts differ or any attribute id is
             // missing on either side; only then is the form re-rendered. Example: submitted ids
@@ -279,7 +270,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 // Dictionary definitions are loaded only when the form must be rebuilt, so the
                 // unchanged case skips this call.
-                var dictionaryDefinitionDtos = await assetApiClient.CachedDictionaryDefinitions.GetAllAsync();
+                var dictionaryDefinitionDtos = await apiContext.CachedDictionaryDefinitions.GetAllAsync();
                 var dictionaryDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(dictionaryDefinitionDtos);
                 model.UpdateAttributes(visibleAttributes, dictionaryDefinitions, mapper);
                 // Translation runs after UpdateAttributes so newly added attributes are translated
@@ -310,7 +301,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> SelectRemoteConnection(Guid assetId)
         {
-            var remoteConnections = (await assetApiClient.Assets.GetRemoteConnectionList(assetId)).Content;
+            var remoteConnections = (await apiContext.Assets.GetRemoteConnectionList(assetId)).Content;
             // One view model is built per remote connection returned for the asset.
             var model = remoteConnections.Select(x => new RemoteConnectionVM(x)).ToList();
             return PartialView("~/Views/Partial/WindowsAgents/SelectRemoteConnectionView.cshtml", model);

@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Transactions;
 using AutoMapper;
-using FastReport.Table;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
@@ -13,33 +12,20 @@ using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.CMDB.AttributeValue;
 using Pelbefen.Web.Console.Models.CMDB.CIRelationType;
-using Pelbefen.Web.Console.Models.CMDB.Export;
-using Pelbefen.Web.Console.Models.Core.FormAttribute;
 using Pelbefen.Web.Console.Models.Core.FormDefinition;
-using Pelbefen.Web.Console.Models.Core.Tab;
-using Pelbefen.Web.Console.Models.Settings.CloudCredentials;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-using Pelbefen.Web.Console.Models.Settings.MonitoringDefinition;
-using Pelbefen.Web.Console.Settings.Assets;
 using Pelbefen.Web.Console.Views.Shared.Components;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Pelbefen.Web.Console.Views.Shared.Components.MonitoringChartGrid;
-using Pelbefen.Web.Console.Views.Shared.Components.VerticalInfoCard;
-using Pelbefen.Web.Console.Views.Shared.Components.ViewDefinitionGrid;
 using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Querries;
 using Pelbefen.Web.DTO.CMDB.CIRelationType;
 using Pelbefen.Web.DTO.Core;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.Core.FormDefinition;
 using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
 using Pelbefen.Web.DTO.Core.Person;
-using Pelbefen.Web.DTO.Core.Tab.Queries;
 using Pelbefen.Web.DTO.Settings.Dictionary;
-using Pelbefen.Web.Shared.Extensions;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -53,16 +39,16 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Only the first form definition returned for the type is used; any others are
             // ignored.
-            var assetFormDefinition = (await this.aajb.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery()
+            var assetFormDefinition = (await this.apiContext.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery()
             {
                 AssetCITypeId = assetTypeId
             }))?.Content?.FirstOrDefault();
 
             // The form definition's Id is needed here, so the attribute, tab and visibility calls
             // below all depend on this lookup having found a form.
-            var formAttributes = await this.aajb.FormAttributeClient.WithAttributes().GetAllForForm(assetFormDefinition.Id);
-            var dictionaries = this.mapper.Map<List<DictionaryDefinitionVM>>(await this.aajb.CachedDictionaryDefinitions.GetAllAsync());
-            var currentUser = (PersonDto)(await this.aajb.Persons
+            var formAttributes = await this.apiContext.FormAttributeClient.WithAttributes().GetAllForForm(assetFormDefinition.Id);
+            var dictionaries = this.mapper.Map<List<DictionaryDefinitionVM>>(await this.apiContext.CachedDictionaryDefinitions.GetAllAsync());
+            var currentUser = (PersonDto)(await this.apiContext.Persons
                 .WithAttributeValues()
                 .WithOrganizationPerson()
                 .GetCurrentPerson());
@@ -73,13 +59,13 @@ namespace Pelbefen.Web.Console.Controllers
                 CITypeId = assetTypeId
             };
 
-            var tabs = await this.aajb.FormAttributeTabClient.GetAllForForm(assetFormDefinition.Id);
+            var tabs = await this.apiContext.FormAttributeTabClient.GetAllForForm(assetFormDefinition.Id);
             var attributeAlignmentType = assetFormDefinition?.AttributeAlignmentType;
 
             // Current attribute values are passed along, so visibility can depend on what the form
             // already holds.
             var value = model.Attributes.Select(x => new Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeValueForManipulationDto(x.Id, x.Value)).ToList();
-            var visibleAttributes = (await this.aajb.FormAttributeClient.GetAllVisibleAttributeForAsset(assetFormDefinition.Id, value, assetTypeId)).Content;
+            var visibleAttributes = (await this.apiContext.FormAttributeClient.GetAllVisibleAttributeForAsset(assetFormDefinition.Id, value, assetTypeId)).Content;
             // Removes every attribute whose Id is missing from the visible set; if that set is
             // empty, no attributes remain.
             model.Attributes.RemoveAll(x => !visibleAttributes.Any(y => y.Id == x.Id));

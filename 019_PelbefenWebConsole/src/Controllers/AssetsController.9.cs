@@ -9,14 +9,10 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Helpers.Calc;
-using Pelbefen.Shared.Interfaces;
-using Pelbefen.Shared.Resources;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Extensions;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Helpers.Grid;
 using Pelbefen.Web.Console.Models.Agent;
 using Pelbefen.Web.Console.Models.AgentInventory.Agent;
 using Pelbefen.Web.Console.Models.AgentInventory.SoftwareScan;
@@ -27,7 +23,6 @@ using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.CMDB.CIRelation;
 using Pelbefen.Web.Console.Models.CMDB.CIRelationType;
 using Pelbefen.Web.Console.Models.Core.Person;
-using Pelbefen.Web.Console.Models.Filters;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.DTO.CMDB.Asset;
@@ -40,7 +35,6 @@ using Pelbefen.Web.DTO.Core.FormDefinition;
 using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Settings.Configuration;
-using Pelbefen.Web.DTO.Settings.DirectoryDefinition.Queries;
 using Pelbefen.Web.DTO.Settings.Dictionary;
 using static Pelbefen.Web.Console.Models.Settings.DirectoryDefinition.DictionaryDefinitionVM;
 
@@ -63,7 +57,7 @@ public partial class AssetsController :
 
         // The access check is made per asset id, so having the page permission alone is not enough
         // to open a particular asset.
-        if (!await apiClient.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Read))
+        if (!await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Read))
         {
             await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
             return await InvalidUserProfilePermissionRedirectAsync();
@@ -72,26 +66,26 @@ public partial class AssetsController :
         // Each With call adds a related set to the single GetAsync request. Later steps read the
         // agent's last hardware and software scans, the attribute values and the type from this
         // item, so a With call removed here leaves those parts of the page empty or null.
-        var item = await apiClient.Assets.WithOrganizationalStructure().WithLocationStructure().WithAttributeValuesAndDefinitions().WithAssetType().WithOrganization().WithDistributorOrganization().WithGuarantors().WithAgentLastScanHardware().WithAgentLastScanSoftware().WithProduct().WithFileAttachments().GetAsync(id);
+        var item = await apiContext.Assets.WithOrganizationalStructure().WithLocationStructure().WithAttributeValuesAndDefinitions().WithAssetType().WithOrganization().WithDistributorOrganization().WithGuarantors().WithAgentLastScanHardware().WithAgentLastScanSoftware().WithProduct().WithFileAttachments().GetAsync(id);
 
         var formDefinitionId = item.ProgetDeviceId;
 
         // The form layout is picked by the asset's type, not by formDefinitionId. When no
         // definition exists, form is null, and form.Id on the next line throws.
-        FormDefinitionDto form = (await apiClient.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery { AssetCITypeId = item.AssetTypeId }))?.Content?.FirstOrDefault();
-        List<FormAttributeDto> attributes = (await apiClient.FormAttributeClient.WithAttributes().GetAllForForm(form.Id));
+        FormDefinitionDto form = (await apiContext.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery { AssetCITypeId = item.AssetTypeId }))?.Content?.FirstOrDefault();
+        List<FormAttributeDto> attributes = (await apiContext.FormAttributeClient.WithAttributes().GetAllForForm(form.Id));
 
         // Keeps configuration-item attributes plus the CI organizational structure attribute,
         // which is kept even when it belongs to another business object.
         List<FormAttributeDto> configurationItemAttributes = attributes.Where(x => x.Attribute.BusinessObject == BusinessObjectType.ConfigurationItem || x.Attribute.SystemAttributeCode == SystemAttributeCode.CIOrganizationalStructure).ToList();
 
-        var dictionaryDefinitions = await apiClient.CachedDictionaryDefinitions.GetAllAsync();
+        var dictionaryDefinitions = await apiContext.CachedDictionaryDefinitions.GetAllAsync();
         var dictionaryDefinitionsVM = dictionaryDefinitions.Map<List<DictionaryDefinitionVM>>(mapper);
 
         // GetDralaDexId must have a value here, because .Value throws on a user without one.
         var assetFormVM = new AssetFormVM(configurationItemAttributes, item, dictionaryDefinitionsVM, mapper, User.GetDralaDexId().Value);
 
-        var attrsDef = await apiClient.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
+        var attrsDef = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
         // The UsedBy and ManagedBy definitions from this cached list get their tooltips set below
         // and are then passed to UpdateAttribute. Both lookups can be null when the definition is
         // absent, and setting ToolTip on a null definition throws.
@@ -100,18 +94,18 @@ public partial class AssetsController :
 
         if (item.UsedById != null)
         {
-            attrUsedBy.ToolTip = new PersonShortDataVM(await apiClient.Persons.GetPersonShortData(item.UsedById.Value)).ToToolTipInfo();
+            attrUsedBy.ToolTip = new PersonShortDataVM(await apiContext.Persons.GetPersonShortData(item.UsedById.Value)).ToToolTipInfo();
         }
 
         if (item.ManagedById != null)
         {
-            attrManagedBy.ToolTip = new PersonShortDataVM(await apiClient.Persons.GetPersonShortData(item.ManagedById.Value)).ToToolTipInfo();
+            attrManagedBy.ToolTip = new PersonShortDataVM(await apiContext.Persons.GetPersonShortData(item.ManagedById.Value)).ToToolTipInfo();
         }
 
         // The assets_general section decides whether the UsedBy, ManagedBy and inventory number
         // attributes are refreshed on this page. Each one is updated only when its flag is on and
         // the form already contains that attribute.
-        var configuration = await apiClient.Configuration.GetSection<AssetsGeneralConfigurationDto>("assets_general");
+        var configuration = await apiContext.Configuration.GetSection<AssetsGeneralConfigurationDto>("assets_general");
 
         if (configuration.ShowAssetUsedByInAssetDetails)
         {
@@ -153,16 +147,16 @@ public partial class AssetsController :
         // is also copied into the asset view model for the view to use.
         if (item.ConfigurationItemId.HasValue)
         {
-            var ciTypeId = await apiClient.ConfigurationItems.GetConfigurationItemTypeId(item.ConfigurationItemId.Value);
+            var ciTypeId = await apiContext.ConfigurationItems.GetConfigurationItemTypeId(item.ConfigurationItemId.Value);
             vm.CIRelationGrid = new CIRelationGridVM(ciTypeId, item.ConfigurationItemId.Value);
-            vm.CIRelationGrid.CrudEditEnabled = this.User.HasPermission(PermissionCode.Module_CIRelation_Edit);
-            vm.CIRelationGrid.CrudDeleteEnabled = this.User.HasPermission(PermissionCode.Module_CIRelation_Delete);
-            vm.CIRelationGrid.CrudDisableEnabled = this.User.HasPermission(PermissionCode.Module_CIRelation_Disable);
+            vm.CIRelationGrid.CrudEditEnabled = this.User.HasPermission(PermissionCode.PossibilityToEditCIRelation);
+            vm.CIRelationGrid.CrudDeleteEnabled = this.User.HasPermission(PermissionCode.PossibilityToRemoveCIRelation);
+            vm.CIRelationGrid.CrudDisableEnabled = this.User.HasPermission(PermissionCode.PossibilityToDisableCIRelation);
             vm.Asset.ConfigurationItemTypeId = ciTypeId;
             await InitializedGridReport(vm.CIRelationGrid);
         }
 
-        var protocolGrid = new AssetProtocolGridVM(id, User.HasPermission(PermissionCode.Module_Asset_Protocol_Edit));
+        var protocolGrid = new AssetProtocolGridVM(id, User.HasPermission(PermissionCode.FullAccessToAssetProtocols));
         vm.ProtocolsGrid = protocolGrid;
         await this.InitializedGridReport(vm.ProtocolsGrid);
 
@@ -205,17 +199,17 @@ public partial class AssetsController :
 
         // This reads the same cached definitions as attrsDef, but in a separate list, so the
         // tooltips set above are not passed to the relation grids through this call.
-        var attrReleations = (await apiClient.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset)).ToList();
+        var attrReleations = (await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset)).ToList();
 
-        var reltypesDef = (await apiClient.CIRelationTypes.GetAllAsync()).Map<List<CIRelationTypeVM>>(mapper);
+        var reltypesDef = (await apiContext.CIRelationTypes.GetAllAsync()).Map<List<CIRelationTypeVM>>(mapper);
 
         // The child and parent grids differ only in the slot that receives id: the fifth argument
         // for parents and the sixth for children. Swapping them swaps which relations each grid
         // shows.
         vm.ChildAssetsGrid = new AssetGridVM(User.IsAgent(), "GridRelatedChildAssetList", true, null, null, id, false, null, null, null, null, null, "", "", true, null);
-        await vm.ChildAssetsGrid.Initialize(apiClient, attrReleations, reltypesDef, null, sharedLocalizer, assetModelLocalizer, mapper, translationService);
+        await vm.ChildAssetsGrid.Initialize(apiContext, attrReleations, reltypesDef, null, sharedLocalizer, assetModelLocalizer, mapper, translationService);
         vm.ParentAssetsGrid = new AssetGridVM(User.IsAgent(), "GridRelatedParentAssetList", true, null, id, null, false, null, null, null, null, null, "", "", true, null);
-        await vm.ParentAssetsGrid.Initialize(apiClient, attrReleations, reltypesDef, null, sharedLocalizer, assetModelLocalizer, mapper, translationService);
+        await vm.ParentAssetsGrid.Initialize(apiContext, attrReleations, reltypesDef, null, sharedLocalizer, assetModelLocalizer, mapper, translationService);
 
         _ = await this.InitializedGridReport(vm.ChildAssetsGrid, viewDefinitionRelatedChildAssetListGrid);
         _ = await this.InitializedGridReport(vm.ParentAssetsGrid, viewDefinitionRelatedParentAssetListGrid);

@@ -1,6 +1,4 @@
-using Kendo.Core.DataSource;
 using Kendo.Core.Export;
-using Kendo.Mvc.Export;
 using Kendo.Mvc.UI;
 using Kendo.Mvc.UI.Fluent;
 using Microsoft.AspNetCore.Authorization;
@@ -13,13 +11,10 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.EventBus.Notifications.API.DTO;
-using Pelbefen.Shared.EventBus.Notifications.API.Queries;
 using Pelbefen.Web.API.WebApi;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.ApiClient.Extensions;
-using Pelbefen.Web.ApiClient.Filters;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.AssetManagement;
@@ -27,14 +22,9 @@ using Pelbefen.Web.Console.Models.CMDB;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.CMDB.CIRelationType;
-using Pelbefen.Web.Console.Models.CMDB.UIView;
 using Pelbefen.Web.Console.Models.CMDB.UIViewDataFilters;
-using Pelbefen.Web.Console.Models.Ldap;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.SignalRHubs;
-using Pelbefen.Web.Console.ViewModels;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.CMDB.Person.Filters;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,7 +35,6 @@ using System.Xml.Schema;
 using AutoMapper;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
-using Pelbefen.Shared.EventBus.CMDB.API.Queries;
 using Pelbefen.Web.Console.Extensions;
 using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.DTO.CMDB.Asset.Queries;
@@ -53,14 +42,7 @@ using Pelbefen.Web.Console.Models;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Newtonsoft.Json;
-using Pelbefen.Shared.Common.Observables;
-using Pelbefen.Web.Console.Models.CMDB.LogBook;
-using Pelbefen.Web.Console.Models.CSRelations;
 using Dates.Recurring;
-using Pelbefen.Shared.Common.Jobs;
-using Pelbefen.Shared.Extensions;
-using Pelbefen.Web.Console.Models.CMDB.Asset.Install;
-using Pelbefen.Web.Console.Models.CSAssets;
 using Dates;
 using Microsoft.Extensions.Localization;
 using Microsoft.AspNetCore.Mvc.Localization;
@@ -70,7 +52,6 @@ using Kendo.Mvc.UI;
 using AutoMapper;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.CMDB;
-using Pelbefen.Shared.Helpers;
 using Pelbefen.Web.Console.Services;
 using System.Xml.Schema;
 using Pelbefen.Web.Console.Models.CMDB.CIRelationType;
@@ -83,7 +64,7 @@ using Pelbefen.Web.API.WebApi;
 namespace Pelbefen.Web.Console.Controllers {
     [Authorize]
     [AuthorizePolice(ModulePermission.AssetManagement)]
-    public class AssetsController : FileUploadController {
+    public partial class AssetsController : FileUploadController {
         private readonly IStringLocalizer<AssetsController> _localizer;
         private readonly IStringLocalizer<SharedResource> sharedLocalizer;
         private AssetCITypesClient _ciTypesClient;
@@ -134,7 +115,7 @@ namespace Pelbefen.Web.Console.Controllers {
                 // the grid's own paging. Each includeX flag is false here, so exported rows carry
                 // only the base grid data. For example, a total of 250 rows is fetched as pages of
                 // 100, 100 and 50.
-                var configurationItems = await belriren.Assets.GetAllForGrid(this.Request, queryParams, false, false, false, false, false, false, false, false, false, "", "", null);
+                var configurationItems = await apiContext.Assets.GetAllForGrid(this.Request, queryParams, false, false, false, false, false, false, false, false, false, "", "", null);
 
                 // Custom attribute columns are named like "Values.Something"; only the part after
                 // the last dot is kept as the key looked up in vm.Values.
@@ -162,12 +143,12 @@ namespace Pelbefen.Web.Console.Controllers {
                 await this.Notify($"{this.sharedLocalizer["Progress"].Value}: {index}%");
             };
 
-            var attributes = await this.belriren.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
-            var relationTypes = mapper.Map<List<Models.CMDB.CIRelationType.CIRelationTypeVM>>(await this.belriren.CIRelationTypes.GetAllAsync());
+            var attributes = await this.apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
+            var relationTypes = mapper.Map<List<Models.CMDB.CIRelationType.CIRelationTypeVM>>(await this.apiContext.CIRelationTypes.GetAllAsync());
             // The export always builds the plain assets grid key. A report grid or a filtered grid
             // from Index is exported with the default grid definition.
             var grid = new AssetGridVM(this.User.IsAgent(), HorizonGridKey.GridAssets);
-            await grid.Initialize(this.belriren, attributes, relationTypes, null, this.sharedLocalizer, this.assetModelLocalizer, this.mapper, this.translationService);
+            await grid.Initialize(this.apiContext, attributes, relationTypes, null, this.sharedLocalizer, this.assetModelLocalizer, this.mapper, this.translationService);
             await ExportData(grid, columnSettings, title, getDataFromPage, progressReport, this.Request, false);
         }
 
@@ -175,25 +156,25 @@ namespace Pelbefen.Web.Console.Controllers {
         public async Task<IActionResult> Index(Guid? viewDefinitionId, Guid? assetCiTypeId, Guid? reportId, Guid? usedById, Guid? licenseInventoryId, string scanSoftwareApplicationName = "", string scanSoftwareApplicationVersion = "", IList<Guid> scanSoftwareApplicationIds = null) {
             // Either of the two permissions is enough. The action is marked as secured internally,
             // so this check is its only gate beyond the class attributes.
-            if (!User.HasPermission(PermissionCode.DirectAccessToGridAssetsOverview) && !User.HasPermission(PermissionCode.AccessTo_BELRIREN_AssetsManagement_GridAssetsOverview)) {
+            if (!User.HasPermission(PermissionCode.AccessToPreviewAssetViewList) && !User.HasPermission(PermissionCode.AccessToPreviewAssetManagementFormList)) {
                 return Unauthorized();
             }
-            var attributes = await this.belriren.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
-            var relationTypes = mapper.Map<List<Models.CMDB.CIRelationType.CIRelationTypeVM>>(await this.belriren.CIRelationTypes.GetAllAsync());
+            var attributes = await this.apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
+            var relationTypes = mapper.Map<List<Models.CMDB.CIRelationType.CIRelationTypeVM>>(await this.apiContext.CIRelationTypes.GetAllAsync());
 
             // Report grids get their own key built from the report id. Dashes are replaced because
             // the key is used as an identifier, so a report id of "a-b" gives
             // "ReportGridAssetsa_b".
             var grid = reportId.HasValue ?
-                new AssetGridVM(this.User.IsAgent(), $"ReportGridAssets{reportId.Value.ToString().Replace("-", "_")}", usedById:usedById, canEdit: User.HasPermission(PermissionCode.DirectAccessToAssetCreate), licenseInventoryId: licenseInventoryId, scanSoftwareApplicationName: scanSoftwareApplicationName, scanSoftwareApplicationVersion: scanSoftwareApplicationVersion, scanSoftwareApplicationIds: scanSoftwareApplicationIds, serverSubmit: true) :
-                new AssetGridVM(this.User.IsAgent(), HorizonGridKey.GridAssets, usedById: usedById, canEdit: User.HasPermission(PermissionCode.DirectAccessToAssetCreate), licenseInventoryId: licenseInventoryId, scanSoftwareApplicationName: scanSoftwareApplicationName, scanSoftwareApplicationVersion: scanSoftwareApplicationVersion, scanSoftwareApplicationIds: scanSoftwareApplicationIds, serverSubmit: true);
+                new AssetGridVM(this.User.IsAgent(), $"ReportGridAssets{reportId.Value.ToString().Replace("-", "_")}", usedById:usedById, canEdit: User.HasPermission(PermissionCode.PossibilityToAddAsset), licenseInventoryId: licenseInventoryId, scanSoftwareApplicationName: scanSoftwareApplicationName, scanSoftwareApplicationVersion: scanSoftwareApplicationVersion, scanSoftwareApplicationIds: scanSoftwareApplicationIds, serverSubmit: true) :
+                new AssetGridVM(this.User.IsAgent(), HorizonGridKey.GridAssets, usedById: usedById, canEdit: User.HasPermission(PermissionCode.PossibilityToAddAsset), licenseInventoryId: licenseInventoryId, scanSoftwareApplicationName: scanSoftwareApplicationName, scanSoftwareApplicationVersion: scanSoftwareApplicationVersion, scanSoftwareApplicationIds: scanSoftwareApplicationIds, serverSubmit: true);
 
             // Agents keep whatever edit setting the grid has. Non-agents without the edit
             // permission always get a read-only grid, even if canEdit was true.
-            if (!User.IsAgent() && !User.HasPermission(PermissionCode.AccessTo_NotWorkingModelProduction_Company_BELRIREN_AssetsManagement_Edit)) {
+            if (!User.IsAgent() && !User.HasPermission(PermissionCode.PossibilityToAssignServiceCompanyToAsset)) {
                 grid.Editable = false;
             }
-            await grid.Initialize(this.belriren, attributes, relationTypes, reportId, this.sharedLocalizer, this.assetModelLocalizer, this.mapper, this.translationService);
+            await grid.Initialize(this.apiContext, attributes, relationTypes, reportId, this.sharedLocalizer, this.assetModelLocalizer, this.mapper, this.translationService);
             // For a report grid, the plain assets key is passed as an extra key. For the normal
             // grid nothing extra is passed.
             await base.InitializedGridReport<AssetGridVM>(grid, viewDefinitionId, null, reportId.HasValue ? HorizonGridKey.GridAssets : null);
@@ -214,27 +195,27 @@ namespace Pelbefen.Web.Console.Controllers {
             return View(model);
         }
 
-        [AuthorizePolice(PermissionCode.DirectAccessToGridAssetsOverview)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAssetViewList)]
         public async Task<IActionResult> TreeView() {
             var model = new AssetTreeViewVM();
             return View(model);
         }
 
-        [AuthorizePolice(PermissionCode.DirectAccessToGridAssetsOverview)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAssetViewList)]
         public async Task<IActionResult> AssetTreeGrid(Guid? viewDefinitionId = null) {
 			// This grid takes its attribute definitions from the asset attribute client rather
 			// than the cached definitions used by the other actions.
-			var attributes = await this.belriren.AssetAttributeClient.GetAllAsync();
-            var relationTypes = mapper.Map<List<Models.CMDB.CIRelationType.CIRelationTypeVM>>(await this.belriren.CIRelationTypes.GetAllAsync());
+			var attributes = await this.apiContext.AssetAttributeClient.GetAllAsync();
+            var relationTypes = mapper.Map<List<Models.CMDB.CIRelationType.CIRelationTypeVM>>(await this.apiContext.CIRelationTypes.GetAllAsync());
             var grid = new AssetGridVM(this.User.IsAgent(), HorizonGridKey.GridTreeAssets);
-            await grid.Initialize(this.belriren, attributes, relationTypes, null, this.sharedLocalizer, this.assetModelLocalizer, this.mapper, this.translationService);
+            await grid.Initialize(this.apiContext, attributes, relationTypes, null, this.sharedLocalizer, this.assetModelLocalizer, this.mapper, this.translationService);
             await base.InitializedGridReport<AssetGridVM>(grid, viewDefinitionId, null, null);
             return View(grid);
         }
 
 		[MarkedAsSecured("This action is secured internally.")]
 		public async Task<IActionResult> All([DataSourceRequest] DataSourceRequest request, List<UIViewDataFilterVM> customFilters = null, bool includeUsedBy = false, bool includeManagedBy = false, Guid? assetTypeId = null, Guid? personId = null) {
-            var apiClient = this.belriren.Assets.WithAttributeValues().WithAssetType();
+            var apiClient = this.apiContext.Assets.WithAttributeValues().WithAssetType();
             if(includeUsedBy) {
                 apiClient.WithUsedBy();
             }
@@ -250,7 +231,7 @@ namespace Pelbefen.Web.Console.Controllers {
 				apiClient.ForPerson((Guid)personId).WithManagedBy().WithManagedBy();
 			}
 			var configurationItems = await apiClient.GetAllAsync(this.HttpContext.Request);
-            var attributes = await this.belriren.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
+            var attributes = await this.apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
             // Attributes are de-duplicated by name, keeping the first, because ToDictionary below
             // would throw on a repeated name.
             var uniqueAttributes = attributes.GroupBy(c => c.Name).Select(g => g.First()).ToList();
@@ -309,7 +290,7 @@ namespace Pelbefen.Web.Console.Controllers {
 			IList<Guid> scanSoftwareApplicationIds = null,
 			Guid? warehouseId = null
             ) {
-            var apiClient = this.belriren.Assets;
+            var apiClient = this.apiContext.Assets;
             // Only the first custom filter is inspected, and only if it is an asset view filter.
             // Its asset type ids decide whether the licence filter applies.
             var assetTypes = customFilters?.FirstOrDefault() is UIAssetViewDataFilterVM asset ? asset.AssetTypeIds : null;

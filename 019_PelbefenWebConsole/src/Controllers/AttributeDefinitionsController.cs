@@ -8,10 +8,8 @@ using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AttributeDefinition;
-using Pelbefen.Shared.AttributeDefinition.ExtValues;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.OperationResults;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
@@ -106,7 +104,7 @@ namespace Pelbefen.Web.Console.Controllers
             // Only Dictionary and SmartDictionary fields are kept. With excludeCustom set, those
             // with no dictionary definition (custom datasource) are dropped as well.
             var attrs = attrsResult.Content.Where(x =>{
-                if (x.DataType == AttributeDataType.Dictionary || x.DataType == AttributeDataType.SmartDictionary)
+                if (x.DataType == AttributeDataType.DictionaryValue || x.DataType == AttributeDataType.DictionaryValue)
                     return x.DictionaryDefinitionId != null || !excludeCustom;
                 return false;
             }).ToList();
@@ -147,7 +145,7 @@ namespace Pelbefen.Web.Console.Controllers
             model.DataTypes = new AttributeDataTypesVMBuilder(_localizer).Build();
             model.ControlTypes = new AttributeControlTypesVMBuilder(_localizer).Build(model.Attribute.DataTypeId);
 
-            bool isDictionaryDataType = model.Attribute.DataTypeId == AttributeDataType.Dictionary || model.Attribute.DataTypeId == AttributeDataType.SmartDictionary;
+            bool isDictionaryDataType = model.Attribute.DataTypeId == AttributeDataType.DictionaryValue || model.Attribute.DataTypeId == AttributeDataType.DictionaryValue;
             // A dictionary-type field needs a dictionary definition or a custom datasource. For
             // example, SmartDictionary with a CustomDatasourceType set and no
             // DictionaryDefinitionId passes.
@@ -155,7 +153,7 @@ namespace Pelbefen.Web.Console.Controllers
                 ModelState.AddModelError("", _localizer["Dictionary definition is required!"]);
 
             if (!ModelState.IsValid)
-                return Json(new { success = false, html = await RenderViewAsync("Create", model, true) });
+                return Json(new { success = false, html = await this.RenderViewAsync("Create", model, true) });
 
             try
             {
@@ -170,14 +168,14 @@ namespace Pelbefen.Web.Console.Controllers
                 await ApplyModelErrorsAndNotiffyUserAsync(response);
 
                 if (!ModelState.IsValid)
-                    return Json(new { success = false, html = await RenderViewAsync("Create", model, true) });
+                    return Json(new { success = false, html = await this.RenderViewAsync("Create", model, true) });
             }
             catch (Exception ex)
             {
                 // Exceptions from the API call are shown as a form error with the raw message
                 // instead of failing the request.
                 ModelState.AddModelError("", ex.Message);
-                return Json(new { success = false, html = await RenderViewAsync("Create", model, true) });
+                return Json(new { success = false, html = await this.RenderViewAsync("Create", model, true) });
             }
 
             // Field definitions carry translatable labels, so the cached "Translations" entry is
@@ -231,7 +229,7 @@ namespace Pelbefen.Web.Console.Controllers
                 if (formDefinition?.Type == Shared.FormDefinitionType.AssetCI)
                     model.Attributes = model.Attributes.Where(x => x.DataTypeId <= AttributeDataType.DateTime || x.DataTypeId == AttributeDataType.File || x.DataTypeId == AttributeDataType.Calculated || x.SystemAttributeCode == SystemAttributeCode.IssueAttachments).ToList();
 
-                return Json(new { success = false, html = await RenderViewAsync("AssignAttribute", model, true) });
+                return Json(new { success = false, html = await this.RenderViewAsync("AssignAttribute", model, true) });
             }
 
             List<string> result = new List<string>();
@@ -295,7 +293,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (!ModelState.IsValid)
             {
                 model.Attributes = mapper.Map<List<AttributeDefinitionVM>>(await _attributeClient.GetAllAsync());
-                return Json(new { success = false, html = await RenderViewAsync("AssignAttributesToForms", model, true) });
+                return Json(new { success = false, html = await this.RenderViewAsync("AssignAttributesToForms", model, true) });
             }
 
             var req = new AssignAttributesToFormsCommand();
@@ -357,7 +355,7 @@ namespace Pelbefen.Web.Console.Controllers
             model.DataTypes = new AttributeDataTypesVMBuilder(_localizer).BuildForEdit(model.Attribute);
             model.ControlTypes = new AttributeControlTypesVMBuilder(_localizer).Build(model.Attribute.DataTypeId);
             
-            bool isDictionaryDatatype = model.Attribute.DataTypeId == AttributeDataType.Dictionary || model.Attribute.DataTypeId == AttributeDataType.SmartDictionary;
+            bool isDictionaryDatatype = model.Attribute.DataTypeId == AttributeDataType.DictionaryValue || model.Attribute.DataTypeId == AttributeDataType.DictionaryValue;
             // On edit, system attributes skip this check, and custom datasources do not count
             // toward it, unlike in Create. Only user fields of dictionary type must name a
             // dictionary definition.
@@ -368,7 +366,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
 
             if (!ModelState.IsValid)
-                return Json(new { success = false, html = await RenderViewAsync("Edit", model, true) });
+                return Json(new { success = false, html = await this.RenderViewAsync("Edit", model, true) });
 
             try
             {
@@ -381,12 +379,12 @@ namespace Pelbefen.Web.Console.Controllers
                 await ApplyModelErrorsAndNotiffyUserAsync(response);
 
                 if (!ModelState.IsValid)
-                    return Json(new { success = false, html = await RenderViewAsync("Edit", model, true) });
+                    return Json(new { success = false, html = await this.RenderViewAsync("Edit", model, true) });
             }
             catch (Exception ex)
             {
                 ModelState.AddModelError("", ex.Message);
-                return Json(new { success = false, html = await RenderViewAsync("Edit", model, true) });
+                return Json(new { success = false, html = await this.RenderViewAsync("Edit", model, true) });
             }
 
             // Same as after Create: the cache is cleared only once the update has gone through

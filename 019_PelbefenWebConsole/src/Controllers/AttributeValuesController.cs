@@ -4,12 +4,8 @@ using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.Core.Attribute;
-using Pelbefen.Web.Console.Models.Core.AttributeValues;
-using Pelbefen.Web.Console.Models.Core.GridView;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.AttributeValues.Queries;
-using Pelbefen.Web.DTO.Core.TabDefinition.Queries;
 
 using System.Threading.Tasks;
 
@@ -35,10 +31,10 @@ namespace Pelbefen.Web.Console.Controllers
             var query = new GetAttributeValueHintListQuery
             {
                 AttributeId = attributeId,
-                DataType = AttributeDataType.text,
+                DataType = AttributeDataType.String,
                 StringValue = strFilter
             };
-            var response = await _api.AttributeValues.GetAttributeHints(query);
+            var response = await apiContext.AttributeValues.GetAttributeHints(query);
             return Json(response.Content.TextHints);
         }
 

@@ -19,11 +19,7 @@ using Pelbefen.Web.Console.Models.Helpers;
 using System.Threading.Tasks;
 using Pelbefen.Web.Console.Services;
 using AutoMapper;
-using Pelbefen.Web.Console.Models.Core.AttributeValues;
-using Pelbefen.Web.DTO.Core.OrganizationAttribute.Queries;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.Console.Models.Core.TabDefinition;
-using Pelbefen.Web.Console.Models.Core.GridView;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -37,7 +33,7 @@ namespace Pelbefen.Web.Console.Controllers
             _localizer = localizer;
         }
 
-        [AuthorizePolice(PermissionCode.ViewCostCenterAttributeDefinition)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewCostCenterList)]
         public async Task<IActionResult> Index()
         {
             var model = new AttributeListVM();

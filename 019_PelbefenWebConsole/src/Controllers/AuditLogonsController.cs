@@ -1,5 +1,3 @@
-using ASP_MVC_Horizon_Basic.ComponentContracts;
-using ASP_MVC_Horizon_Basic.Models;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Localization;
@@ -10,7 +8,6 @@ using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Hubs;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Core.AuditLogon;
-using Pelbefen.Web.Console.Models.Core.GridView;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.AuditLogon;
 using Pelbefen.Web.DTO.Core.AuditLogon.Queries;
@@ -18,7 +15,6 @@ using System.Linq;
 using System.Threading.Tasks;
 
 
-using Pelbefen.Shared.Simple;
 using Newtonsoft.Json;
 using AutoMapper;
 
@@ -36,7 +32,7 @@ namespace Pelbefen.Web.Console.Controllers
             _sharedLocalizer = sharedLocalizer;
         }
 
-        [AuthorizePolice(PermissionCode.ViewAuditLogon)]
+        [AuthorizePolice(PermissionCode.AccessToAuditLogons)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             var result = await GridResult(new AuditLogonGridVM(), viewDefinitionId);
@@ -46,11 +42,11 @@ namespace Pelbefen.Web.Console.Controllers
 
         #region AjaxPopulate
 
-        [AuthorizePolice(PermissionCode.ViewAuditLogon)]
+        [AuthorizePolice(PermissionCode.AccessToAuditLogons)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
             var callerId = this.User.GetId();
-            var AuditLogons = await _api.AuditLogon.WithUser().GetAllAsync(this.Request);
+            var AuditLogons = await apiContext.AuditLogon.WithUser().GetAllAsync(this.Request);
 
             // Find connected persons and mark as connected
             foreach (var logon in AuditLogons.Content.Where(u => u.UserId != null))

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Newtonsoft.Json;
-using Pelbefen.Web.Console.Models.Parameters;
 using System.ComponentModel.DataAnnotations;
 using System.Security.Claims;
 

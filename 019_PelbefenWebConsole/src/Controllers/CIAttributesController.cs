@@ -1,5 +1,3 @@
-using ASP_MVC_Horizon_Basic.ComponentContracts;
-using ASP_MVC_Horizon_Basic.Models;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
@@ -12,15 +10,9 @@ using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.CMDB.ConfigurationItem;
-using Pelbefen.Web.Console.Models.CMDB.LocationStructure;
-using Pelbefen.Web.Console.Models.Core.GridView;
-using Pelbefen.Web.Console.Models.Core.ViewDefinition;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
-using Pelbefen.Web.DTO.Core.BusinessObjectDefinition.Queries;
-using Pelbefen.Web.DTO.Core.ViewDefinition;
-using Pelbefen.Web.DTO.Core.ViewDefinition.Queries;
 
 using Pelbefen.Web.ApiClient.Client;
 using AutoMapper;
@@ -42,7 +34,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         }
 
-        [AuthorizePolice(PermissionCode.ViewConfigurationItemAttributeDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             return GridResult(new CIAttributeDefinitionGridVM(), viewDefinitionId);
@@ -53,35 +45,35 @@ namespace Pelbefen.Web.Console.Controllers
             return res;
         }
 
-        [AuthorizePolice(PermissionCode.ViewConfigurationItemAttributeDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         [MarkedAsSecured("Needs revisit")]
         public override Task<IActionResult> Create()
         {
             return base.Create();
         }
 
-        [AuthorizePolice(PermissionCode.ViewConfigurationItemAttributeDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         [MarkedAsSecured("Needs revisit")]
         public override Task<IActionResult> Create(AttributeDefinitionFormVM model)
         {
             return base.Create(model);
         }
 
-        [AuthorizePolice(PermissionCode.ViewConfigurationItemAttributeDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         [MarkedAsSecured("Needs revisit")]
         public override Task<IActionResult> Edit(Guid id)
         {
             return base.Edit(id);
         }
 
-        [AuthorizePolice(PermissionCode.ViewConfigurationItemAttributeDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         [MarkedAsSecured("Needs revisit")]
         public override Task<IActionResult> Edit(AttributeDefinitionFormVM model)
         {
             return base.Edit(model);
         }
 
-        [AuthorizePolice(PermissionCode.ViewConfigurationItemAttributeDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         [MarkedAsSecured("Needs revisit")]
         public override Task<IActionResult> Remove(Guid id)
         {
@@ -91,7 +83,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Needs revisit")]
         public override async Task<IActionResult> SaveAttributes(Guid parentId, Guid? parentAttributeId, [FromForm] List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "")
         {
-            if (!User.HasPermission(PermissionCode.EditConfigurationItem) && !User.HasPermission(PermissionCode.ManageIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem) && !User.HasPermission(PermissionCode.FullAccessToCIAttributes))
             {
                 return Forbid();
             }
@@ -101,7 +93,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Needs revisit")]
         public override async Task<IActionResult> AssignAttribute(Guid parentId, Guid? parentAttributeId = null, Guid? activeTabId = null, string controllerName = null)
         {
-            if (!User.HasPermission(PermissionCode.EditConfigurationItem) && !User.HasPermission(PermissionCode.ManageIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem) && !User.HasPermission(PermissionCode.FullAccessToCIAttributes))
             {
                 return Forbid();
             }
@@ -111,7 +103,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Needs revisit")]
         public override async Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index)
         {
-            if (!User.HasPermission(PermissionCode.EditConfigurationItem) && !User.HasPermission(PermissionCode.ManageIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem) && !User.HasPermission(PermissionCode.FullAccessToCIAttributes))
             {
                 return Forbid();
             }
@@ -121,7 +113,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Needs revisit")]
         public override async Task<IActionResult> RemoveAttribute(Guid formAttributeId)
         {
-            if (!User.HasPermission(PermissionCode.EditConfigurationItem) && !User.HasPermission(PermissionCode.ManageIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem) && !User.HasPermission(PermissionCode.FullAccessToCIAttributes))
             {
                 return Forbid();
             }
@@ -131,7 +123,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Needs revisit")]
         public override async Task<IActionResult> SelectDefaultValue(Guid id)
         {
-            if (!User.HasPermission(PermissionCode.EditConfigurationItem) && !User.HasPermission(PermissionCode.ManageIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem) && !User.HasPermission(PermissionCode.FullAccessToCIAttributes))
             {
                 return Forbid();
             }
@@ -141,7 +133,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Needs revisit")]
         public override async Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model)
         {
-            if (!User.HasPermission(PermissionCode.EditConfigurationItem) && !User.HasPermission(PermissionCode.ManageIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem) && !User.HasPermission(PermissionCode.FullAccessToCIAttributes))
             {
                 return Forbid();
             }
@@ -151,7 +143,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Needs revisit")]
         public override async Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions)
         {
-            if (!User.HasPermission(PermissionCode.EditConfigurationItem) && !User.HasPermission(PermissionCode.ManageIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem) && !User.HasPermission(PermissionCode.FullAccessToCIAttributes))
             {
                 return Forbid();
             }
@@ -161,7 +153,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Needs revisit")]
         public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model)
         {
-            if (!User.HasPermission(PermissionCode.EditConfigurationItem) && !User.HasPermission(PermissionCode.ManageIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem) && !User.HasPermission(PermissionCode.FullAccessToCIAttributes))
             {
                 return Forbid();
             }

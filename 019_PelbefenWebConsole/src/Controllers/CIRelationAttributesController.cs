@@ -19,7 +19,6 @@ using Pelbefen.Web.Console.Models.CMDB.CIRelation;
 using Pelbefen.Web.Console.Models.Core.FormDefinition;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
-using Pelbefen.Web.DTO.CMDB.CIRelationAttributeFormDefinition.Commands;
 using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
 
 public class CIRelationAttributesController : AttributeDefinitionsController<GetAttributeDefinitionListQuery> {
@@ -34,7 +33,7 @@ public class CIRelationAttributesController : AttributeDefinitionsController<Get
     : base(localizer, attributeClient, translationService, apiContext, notifficationService, memoryCache, mapper, BusinessObjectType.CIRelation) {
   }
 
-  [AuthorizePolice(PermissionCode.CIRelationViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationAttributes)]
   public Task<IActionResult> Index(Guid? viewDefinitionId) {
     return GridResult(new CIRelationAttributeDefinitionGridVM(), viewDefinitionId);
   }
@@ -44,38 +43,38 @@ public class CIRelationAttributesController : AttributeDefinitionsController<Get
   }
 
   [MarkedAsSecured("Needs revisit")]
-  [AuthorizePolice(PermissionCode.CIRelationViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationAttributes)]
   public override Task<IActionResult> Create() {
     return base.Create();
   }
 
   [MarkedAsSecured("Needs revisit")]
-  [AuthorizePolice(PermissionCode.CIRelationViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationAttributes)]
   public override Task<IActionResult> Create(AttributeDefinitionFormVM model) {
     return base.Create(model);
   }
 
   [MarkedAsSecured("Needs revisit")]
-  [AuthorizePolice(PermissionCode.CIRelationViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationAttributes)]
   public override Task<IActionResult> Edit(Guid id) {
     return base.Edit(id);
   }
 
   [MarkedAsSecured("Needs revisit")]
-  [AuthorizePolice(PermissionCode.CIRelationViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationAttributes)]
   public override Task<IActionResult> Edit(AttributeDefinitionFormVM model) {
     return base.Edit(model);
   }
 
   [MarkedAsSecured("Needs revisit")]
-  [AuthorizePolice(PermissionCode.CIRelationViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationAttributes)]
   public override Task<IActionResult> Remove(Guid id) {
     return base.Remove(id);
   }
 
   [MarkedAsSecured("Needs revisit")]
   public override async Task<IActionResult> SaveAttributes(Guid parentId, Guid? parentAttributeId, [FromForm] List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "") {
-    if (!User.HasPermission(PermissionCode.CIRelationViewAll) && !User.HasPermission(PermissionCode.CITypeToRelationViewAll)) {
+    if (!User.HasPermission(PermissionCode.FullAccessToCIRelationAttributes) && !User.HasPermission(PermissionCode.FullAccessToCIRelationTypes)) {
       return Forbid();
     }
 
@@ -84,7 +83,7 @@ public class CIRelationAttributesController : AttributeDefinitionsController<Get
 
   [MarkedAsSecured("Needs revisit")]
   public override async Task<IActionResult> AssignAttribute(Guid parentId, Guid? parentAttributeId = default, Guid? activeTabId = default, string controllerName = null) {
-    if (!User.HasPermission(PermissionCode.CIRelationViewAll) && !User.HasPermission(PermissionCode.CITypeToRelationViewAll)) {
+    if (!User.HasPermission(PermissionCode.FullAccessToCIRelationAttributes) && !User.HasPermission(PermissionCode.FullAccessToCIRelationTypes)) {
       return Forbid();
     }
 
@@ -93,7 +92,7 @@ public class CIRelationAttributesController : AttributeDefinitionsController<Get
 
   [MarkedAsSecured("Needs revisit")]
   public override async Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index) {
-    if (!User.HasPermission(PermissionCode.CIRelationViewAll) && !User.HasPermission(PermissionCode.CITypeToRelationViewAll)) {
+    if (!User.HasPermission(PermissionCode.FullAccessToCIRelationAttributes) && !User.HasPermission(PermissionCode.FullAccessToCIRelationTypes)) {
       return Forbid();
     }
 
@@ -102,7 +101,7 @@ public class CIRelationAttributesController : AttributeDefinitionsController<Get
 
   [MarkedAsSecured("Needs revisit")]
   public override async Task<IActionResult> RemoveAttribute(Guid formAttributeId) {
-    if (!User.HasPermission(PermissionCode.CIRelationViewAll) && !User.HasPermission(PermissionCode.CITypeToRelationViewAll)) {
+    if (!User.HasPermission(PermissionCode.FullAccessToCIRelationAttributes) && !User.HasPermission(PermissionCode.FullAccessToCIRelationTypes)) {
       return Forbid();
     }
 
@@ -111,7 +110,7 @@ public class CIRelationAttributesController : AttributeDefinitionsController<Get
 
   [MarkedAsSecured("Needs revisit")]
   public override async Task<IActionResult> SelectDefaultValue(Guid id) {
-    if (!User.HasPermission(PermissionCode.CIRelationViewAll) && !User.HasPermission(PermissionCode.CITypeToRelationViewAll)) {
+    if (!User.HasPermission(PermissionCode.FullAccessToCIRelationAttributes) && !User.HasPermission(PermissionCode.FullAccessToCIRelationTypes)) {
       return Forbid();
     }
 
@@ -120,7 +119,7 @@ public class CIRelationAttributesController : AttributeDefinitionsController<Get
 
   [MarkedAsSecured("Needs revisit")]
   public override async Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model) {
-    if (!User.HasPermission(PermissionCode.CIRelationViewAll) && !User.HasPermission(PermissionCode.CITypeToRelationViewAll)) {
+    if (!User.HasPermission(PermissionCode.FullAccessToCIRelationAttributes) && !User.HasPermission(PermissionCode.FullAccessToCIRelationTypes)) {
       return Forbid();
     }
 
@@ -129,7 +128,7 @@ public class CIRelationAttributesController : AttributeDefinitionsController<Get
 
   [MarkedAsSecured("Needs revisit")]
   public override async Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions) {
-    if (!User.HasPermission(PermissionCode.CIRelationViewAll) && !User.HasPermission(PermissionCode.CITypeToRelationViewAll)) {
+    if (!User.HasPermission(PermissionCode.FullAccessToCIRelationAttributes) && !User.HasPermission(PermissionCode.FullAccessToCIRelationTypes)) {
       return Forbid();
     }
 
@@ -138,7 +137,7 @@ public class CIRelationAttributesController : AttributeDefinitionsController<Get
 
   [MarkedAsSecured("Needs revisit")]
   public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model) {
-    if (!User.HasPermission(PermissionCode.CIRelationViewAll) && !User.HasPermission(PermissionCode.CITypeToRelationViewAll)) {
+    if (!User.HasPermission(PermissionCode.FullAccessToCIRelationAttributes) && !User.HasPermission(PermissionCode.FullAccessToCIRelationTypes)) {
       return Forbid();
     }
 

@@ -18,10 +18,8 @@ using Pelbefen.Web.Console.Models.Core.FormDefinition;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.CIRelationTypeFormDefinition.Commands;
 using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
-using Pelbefen.Web.DTO.Core.FormAttributeTab.Queries;
 using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
 
-using X.PagedList;
 using Pelbefen.Web.Console.Models.Core.FormDefinitionCondition;
 
 public class CIRelationFormDefinitionsController : FormDefinitionsController {
@@ -32,14 +30,14 @@ public class CIRelationFormDefinitionsController : FormDefinitionsController {
     this.sharedLocalizer = sharedLocalizer;
   }
 
-  [AuthorizePolice(PermissionCode.CIRelationTypeViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationTypes)]
   public virtual Task<IActionResult> Index(Guid? viewDefinitionId) {
     FormDefinitionGridVM gridViewModel = new FormDefinitionGridVM(1, 10, "GridCIRelationTypeFormDefinitions", this.sharedLocalizer);
 
     return GridResult(gridViewModel, viewDefinitionId);
   }
 
-  [AuthorizePolice(PermissionCode.CIRelationTypeViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationTypes)]
   public override async Task<IActionResult> Details(Guid id, Guid? parentFormAttributeId = default) {
     var allTabs = await this.apiContext.FormAttributeTabClient.GetAllForForm(id);
     FormDetailsVM viewModel = new FormDetailsVM {
@@ -56,14 +54,14 @@ public class CIRelationFormDefinitionsController : FormDefinitionsController {
     return View(viewModel);
   }
 
-  [AuthorizePolice(PermissionCode.CIRelationTypeViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationTypes)]
   public IActionResult Create() {
     CIRelationTypeFormDefinitionVM viewModel = new CIRelationTypeFormDefinitionVM();
     return this.PartialView(viewModel);
   }
 
   [HttpPost]
-  [AuthorizePolice(PermissionCode.CIRelationTypeViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationTypes)]
   public async Task<IActionResult> Create(CIRelationTypeFormDefinitionVM model) {
     if (!ModelState.IsValid) {
       return await JsonNotSucceedCreatePartial(model);
@@ -87,7 +85,7 @@ public class CIRelationFormDefinitionsController : FormDefinitionsController {
     return JsonSucced();
   }
 
-  [AuthorizePolice(PermissionCode.CIRelationTypeViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationTypes)]
   public async Task<ActionResult> Edit(Guid id) {
     var dto = await this.apiContext.FormDefinition.GetAsync(id);
     if (dto.Default) {
@@ -99,7 +97,7 @@ public class CIRelationFormDefinitionsController : FormDefinitionsController {
   }
 
   [HttpPost]
-  [AuthorizePolice(PermissionCode.CIRelationTypeViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationTypes)]
   public async Task<IActionResult> Edit(CIRelationTypeFormDefinitionVM model) {
     if (!ModelState.IsValid) {
       return await JsonNotSucceedEditPartial(model);
@@ -116,7 +114,7 @@ public class CIRelationFormDefinitionsController : FormDefinitionsController {
     return JsonSucced();
   }
 
-  [AuthorizePolice(PermissionCode.CIRelationTypeViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationTypes)]
   public async Task<IActionResult> Remove(Guid id) {
     var dto = await this.apiContext.FormDefinition.GetAsync(id);
     if (dto.Default) {
@@ -132,7 +130,7 @@ public class CIRelationFormDefinitionsController : FormDefinitionsController {
     return this.NoContent();
   }
 
-  [AuthorizePolice(PermissionCode.CIRelationTypeViewAll)]
+  [AuthorizePolice(PermissionCode.FullAccessToCIRelationTypes)]
   public override Task<IActionResult> Clone(BusinessObjectType objectType, Guid id) {
     return base.Clone(objectType, id);
   }

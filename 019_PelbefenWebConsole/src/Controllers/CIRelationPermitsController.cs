@@ -22,7 +22,7 @@ public class CIRelationPermitsController : BaseHorizonController {
   }
 
   public async Task<IActionResult> Create(Guid parentId) {
-    var ciTypes = await this._apiContext.AssetCITypes.GetAllAwaiableFor(Pelbefen.Shared.AssetCIType.CIRelation);
+    var ciTypes = await this._apiContext.AssetCITypes.GetAllAwaiableFor(Pelbefen.Shared.AssetCIType.ConfigurationItem);
     var allRelationTypes = await this._apiContext.CIRelationTypes.GetAllAsync();
 
     var viewModel = new CIRelationPermitFormVM();
@@ -35,14 +35,14 @@ public class CIRelationPermitsController : BaseHorizonController {
 
   [HttpPost]
   public async Task<IActionResult> Create(CIRelationPermitFormVM model) {
-    var ciTypes = await this._apiContext.AssetCITypes.GetAllAwaiableFor(Pelbefen.Shared.AssetCIType.CIRelation);
+    var ciTypes = await this._apiContext.AssetCITypes.GetAllAwaiableFor(Pelbefen.Shared.AssetCIType.ConfigurationItem);
     var allRelationTypes = await this._apiContext.CIRelationTypes.GetAllAsync();
 
     PopulateTreeStructure(model.CITypes, ciTypes);
     model.CIRelationTypes = mapper.Map<List<CIRelationTypeVM>>(allRelationTypes);
 
     if (!ModelState.IsValid) {
-      string partialView = await RenderViewAsync("Create", model, true);
+      string partialView = await this.RenderViewAsync("Create", model, true);
       return Json(new { success = false, html = partialView });
     }
 
@@ -53,12 +53,12 @@ public class CIRelationPermitsController : BaseHorizonController {
       await ApplyModelErrorsAndNotiffyUserAsync(response);
 
       if (!ModelState.IsValid) {
-        string partialView = await RenderViewAsync("Create", model, true);
+        string partialView = await this.RenderViewAsync("Create", model, true);
         return Json(new { success = false, html = partialView });
       }
     } catch (Exception ex) {
       this.ModelState.AddModelError("", ex.Message);
-      string partialView = await RenderViewAsync("Create", model, true);
+      string partialView = await this.RenderViewAsync("Create", model, true);
       return Json(new { success = false, html = partialView });
     }
 

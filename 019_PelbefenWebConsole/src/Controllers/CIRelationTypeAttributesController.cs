@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Helpers.Grid;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.CMDB.CIRelationType;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;

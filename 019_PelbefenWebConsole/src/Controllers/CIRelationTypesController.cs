@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Helpers.Grid;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.CMDB.CIRelation;
 using Pelbefen.Web.Console.Models.CMDB.CIRelationType;
@@ -38,7 +37,7 @@ namespace Pelbefen.Web.Console.Controllers
             _apiContext = apiContext;
             this.translationService = translationService;
         }
-        [AuthorizePolice(Shared.PermissionCode.ConfigurationManagement_CI_Relations_Types_Can_View)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToCIRelationTypes)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             IActionResult result = await GridResult(new CIRelationTypeGridVM(), viewDefinitionId);
@@ -64,7 +63,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(types.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(Shared.PermissionCode.ConfigurationManagement_CI_Relations_Types_Can_Edit)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToCIRelationTypes)]
         public async Task<JsonResult> AllAttributes([DataSourceRequest] DataSourceRequest request, Guid? ciRelationTypeId)
         {
             var ciRelationTypes = _apiContext.CIRelationTypeAttributes
@@ -80,7 +79,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
 
-        [AuthorizePolice(Shared.PermissionCode.ConfigurationManagement_CI_Relations_Types_Can_View)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToCIRelationTypes)]
         public async Task<IActionResult> Create()
         {
             var localizatoinConfig = await translationService.GetLocalizationSettings();
@@ -88,7 +87,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(model);
         }
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.ConfigurationManagement_CI_Relations_Types_Can_View)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToCIRelationTypes)]
         public async Task<IActionResult> Create(CIRelationTypeVM ciRelationType)
         {
             if (!ModelState.IsValid)
@@ -118,7 +117,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(Shared.PermissionCode.ConfigurationManagement_CI_Relations_Types_Can_View)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToCIRelationTypes)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var ciRelationType = await _apiContext.CIRelationTypes.GetAsync(id);
@@ -130,7 +129,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(model);
         }
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.ConfigurationManagement_CI_Relations_Types_Can_View)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToCIRelationTypes)]
         public async Task<IActionResult> Edit(CIRelationTypeVM ciRelationType)
         {
             if (!ModelState.IsValid)
@@ -155,7 +154,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(Shared.PermissionCode.ConfigurationManagement_CI_Relations_Types_Can_View)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToCIRelationTypes)]
         public async Task<IActionResult> Details(Guid? id, Guid? formId)
         {
             var fId = formId;
@@ -183,7 +182,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(Shared.PermissionCode.ConfigurationManagement_CI_Relations_Types_Can_View)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToCIRelationTypes)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var apiResult = await _apiContext.CIRelationTypes.RemoveAsync(id);

@@ -12,7 +12,6 @@ using Pelbefen.Web.Console.Models.CMDB;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.CMDB.CIRelation;
 using Pelbefen.Web.Console.Models.CMDB.CIRelationPermit;
-using Pelbefen.Web.Console.Models.Kendo;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
@@ -41,14 +40,14 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         // GET: CIRelationsController
-        [AuthorizePolice(PermissionCode.ViewConfigurationItemRelations)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIRelations)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             var grid = new CIRelationGridVM();
             await grid.Initialize(_apiContext, translationService);
-            grid.CrudEditEnabled = User.HasPermission(PermissionCode.EditRelation);
-            grid.CrudDeleteEnabled = User.HasPermission(PermissionCode.DeleteRelation);
-            grid.CrudDisableEnabled = User.HasPermission(PermissionCode.DisableRelation);
+            grid.CrudEditEnabled = User.HasPermission(PermissionCode.PossibilityToEditCIRelation);
+            grid.CrudDeleteEnabled = User.HasPermission(PermissionCode.PossibilityToRemoveCIRelation);
+            grid.CrudDisableEnabled = User.HasPermission(PermissionCode.PossibilityToDisableCIRelation);
 
             return await GridResult(grid, viewDefinitionId);
         }
@@ -65,7 +64,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpGet]
-        [AuthorizePolice(PermissionCode.ViewConfigurationItemRelations)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIRelations)]
         public async Task<FileStreamResult> ExportServer([FromQuery(Name = "columnSettings")] List<Kendo.Core.Export.ExportColumnSettings> columnSettings, string format, string title, int[] selectedIds, bool includeOrganizationalStructure = false, bool includeLocationStructure = false, bool includePerson = false, Guid? viewDefinitionId = default)
      
         {
@@ -128,7 +127,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(result);
         }
 
-        [AuthorizePolice(PermissionCode.AddRelation)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCIRelation)]
         // GET: CIRelationsController/Create
         public async Task<IActionResult> Create(Guid? parentId, string? configurationItemIds)
         {
@@ -166,7 +165,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         // POST: CIRelationsController/Create
         [HttpPost]
-        [AuthorizePolice(PermissionCode.AddRelation)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCIRelation)]
         public async Task<IActionResult> Create(CIRelationFormVM model)
         {
             string ci = "";
@@ -256,7 +255,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         // GET: CIRelationsController/Edit/5
-        [AuthorizePolice(PermissionCode.EditRelation)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditCIRelation)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var relation = await _apiContext.CIRelations.
@@ -306,7 +305,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         // POST: CIRelationsController/Edit/5
         [HttpPost]
-        [AuthorizePolice(PermissionCode.EditRelation)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditCIRelation)]
         public async Task<IActionResult> Edit(CIRelationFormVM model)
         {
             model.Attributes = model.Attributes ?? new List<FormAttributeValueVM>();
@@ -405,7 +404,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { succeed = true, html = viewHtml });
         }
 
-        [AuthorizePolice(PermissionCode.DeleteRelation)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveCIRelation)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var result = await _apiContext.CIRelations.RemoveAsync(id);
@@ -417,7 +416,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             return NoContent();
         }
-        [AuthorizePolice(PermissionCode.DisableRelation)]
+        [AuthorizePolice(PermissionCode.PossibilityToDisableCIRelation)]
         public async Task<IActionResult> Disable(Guid id)
         {
             var result = await _apiContext.CIRelations.DisableCIRelation(id);

@@ -4,20 +4,14 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.Shared.Reports;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.CMDB;
 using Pelbefen.Web.DTO;
-using Pelbefen.Web.DTO.HelpDesk.Team;
-using Pelbefen.Web.DTO.HelpDesk.Ticket.Queries;
-using Pelbefen.Web.DTO.HelpDesk.Ticket.Queries.Core;
-using Pelbefen.Web.DTO.HelpDesk.Ticket.Workspace;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using Pelbefen.Web.DTO.Reports.ReportData.Queries;
 using Pelbefen.Web.DTO.Reports.ReportData.Queries.Core;
-using Pelbefen.Web.DTO.Reports.ReportDefinition.DefaultFilterDefinitions;
 using Pelbefen.Web.DTO.Reports.ReportDefinitionType;
 using System.Text.Encodings.Web;
 
@@ -58,7 +52,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllReportData([DataSourceRequest] DataSourceRequest request,
-            string? categoryField = "", string field = "", AggregateFunctionType aggregateFunctionType = AggregateFunctionType.Unknown,
+            string? categoryField = "", string field = "", AggregateFunctionType aggregateFunctionType = AggregateFunctionType.None,
                string metricsItem = "ConfigurationItem", string condition = "", double? conditionValue = null)
         {
 
@@ -72,7 +66,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllBuiltInReportData([FromQuery] string duplicateBy, [DataSourceRequest] DataSourceRequest request, Guid reportType, int? aggregateField, int? subAggregateField,
-            string? categoryField = "", string field = "", AggregateFunctionType aggregateFunctionType = AggregateFunctionType.Unknown,
+            string? categoryField = "", string field = "", AggregateFunctionType aggregateFunctionType = AggregateFunctionType.None,
             string metricsItem = "ConfigurationItem", string condition = "", double? conditionValue = null)
         {
             var client = apiContext.Assets;
@@ -97,7 +91,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)ReportTypeEnum.PivotValueChangesPerDayGrid:
                     var resultPivotValueChangesPerDayGrid = await client.GetMetricData(ReportTypeEnum.PivotValueChangesPerDayGrid.ToString(), Request, categoryField, field, aggregateFunctionType, metricsItem, condition, conditionValue);
                     return Json(resultPivotValueChangesPerDayGrid.ToDataSourceResult());
-                case (int)ReportTypeEnum.CurrentCiCurrencyAttributeChange:
+                case (int)ReportTypeEnum.CiCurrencyAttributeChange:
                     // This branch uses only aggregateField and categoryField; field,
                     // aggregateFunctionType, metricsItem, condition and conditionValue are not
                     // passed on.

@@ -41,15 +41,15 @@ public class CRUContractsController : Helpers.BaseHorizonController
         await GridResult(new CRUContractGridVM(User, formLocalizer), viewDefinitionId);
 
     public async Task<JsonResult> AllForGrid([DataSourceRequest] DataSourceRequest request) =>
-        Json((await api.CRUContracts.GetAllForGrid(Request)).ToDataSourceResult(dto => new CRUContractInlineVM(dto)));
+        Json((await apiContext.CRUContracts.GetAllForGrid(Request)).ToDataSourceResult(dto => new CRUContractInlineVM(dto)));
 
     public async Task<IActionResult> Create()
     {
-        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_CreateDraft) && !User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_CreateOther))
+        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditDraftCRUContract) && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToAddCRUContract))
             return Forbid();
     
         var model = new CRUContractFormVM();
-        await model.InitializeAsync(api, mapper);
+        await model.InitializeAsync(apiContext, mapper);
 
         return PartialView(model);
     }
@@ -57,7 +57,7 @@ public class CRUContractsController : Helpers.BaseHorizonController
     [HttpPost]
     public async Task<IActionResult> Create(CRUContractFormVM model)
     {
-        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_CreateDraft) && !User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_CreateOther))
+        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditDraftCRUContract) && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToAddCRUContract))
             return Forbid();
         model.ApplyModelErrors(ModelState, formLocalizer);
 
@@ -71,13 +71,13 @@ public class CRUContractsController : Helpers.BaseHorizonController
 
         if (!ModelState.IsValid)
         {
-            await model.InitializeAsync(api, mapper);
+            await model.InitializeAsync(apiContext, mapper);
             return await JsonNotSucceedCreatePartial(model);
         }
 
-        var persons = await api.OrganizationPersons.GetAllForPersonAsync(User.GetId());
+        var persons = await apiContext.OrganizationPersons.GetAllForPersonAsync(User.GetId());
 
-        var result = await api.CRUContracts.CreateAsync(model.ToCreateCommand(persons.FirstOrDefault()));
+        var result = await apiContext.CRUContracts.CreateAsync(model.ToCreateCommand(persons.FirstOrDefault()));
 
         if (result.StatusCode == System.Net.HttpStatusCode.Conflict)
         {
@@ -92,16 +92,16 @@ public class CRUContractsController : Helpers.BaseHorizonController
 
     public async Task<IActionResult> Edit(Guid id)
     {
-        var hasDataAccess = await api.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CRUContract, id, AccessLevel.Write);
+        var hasDataAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CRUContract, id, AccessLevel.Write);
         if (!hasDataAccess)
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
         }
 
-        var dto = await api.CRUContracts.ForForm().GetAsync(id);
+        var dto = await apiContext.CRUContracts.ForForm().GetAsync(id);
 
-        if (dto.OxStatus == Pelbefen.Shared.CRUContractPelbefenStatus.Withdrawn)
+        if (dto.OxStatus == Pelbefen.Shared.CRUContractPelbefenStatus.WithdrawnFromPublication)
         {
             await Notify("Nie można edytować umowy wycofanej z publikacji", Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
@@ -111,12 +111,12 @@ public class CRUContractsController : Helpers.BaseHorizonController
 
         var hasPermission = model.OxStatus switch
         {
-            Pelbefen.Shared.CRUContractPelbefenStatus.Draft => User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_EditDraft),
-            Pelbefen.Shared.CRUContractPelbefenStatus.InProgress => User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_EditInProgress),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Completed => User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_EditCompleted),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Withdrawn => User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_EditWithdrawn),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Expired => User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_EditExpired),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Terminated => User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_EditTerminated),
+            Pelbefen.Shared.CRUContractPelbefenStatus.Draft => User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditDraftCRUContract),
+            Pelbefen.Shared.CRUContractPelbefenStatus.InProgress => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.Completed => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.WithdrawnFromPublication => User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditWithdrawnFromPublicationCRUContract),
+            Pelbefen.Shared.CRUContractPelbefenStatus.Expired => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.Terminated => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
             _ => false,
         };
 
@@ -131,16 +131,16 @@ public class CRUContractsController : Helpers.BaseHorizonController
     [HttpPost]
     public async Task<IActionResult> Edit(CRUContractFormVM model)
     {
-        var hasDataAccess = await api.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CRUContract, model.Id, AccessLevel.Write);
+        var hasDataAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CRUContract, model.Id, AccessLevel.Write);
         if (!hasDataAccess)
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
         }
 
-        var dto = await api.CRUContracts.ForForm().GetAsync(model.Id);
+        var dto = await apiContext.CRUContracts.ForForm().GetAsync(model.Id);
 
-        if (dto.OxStatus == Pelbefen.Shared.CRUContractPelbefenStatus.Withdrawn)
+        if (dto.OxStatus == Pelbefen.Shared.CRUContractPelbefenStatus.WithdrawnFromPublication)
         {
             await Notify("Nie można edytować umowy wycofanej z publikacji", Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
@@ -148,12 +148,12 @@ public class CRUContractsController : Helpers.BaseHorizonController
 
         var hasPermission = dto.OxStatus switch
         {
-            Pelbefen.Shared.CRUContractPelbefenStatus.Draft => User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_EditDraft),
-            Pelbefen.Shared.CRUContractPelbefenStatus.InProgress => User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_EditInProgress),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Completed => User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_EditCompleted),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Withdrawn => User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_EditWithdrawn),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Expired => User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_EditExpired),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Terminated => User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_EditTerminated),
+            Pelbefen.Shared.CRUContractPelbefenStatus.Draft => User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditDraftCRUContract),
+            Pelbefen.Shared.CRUContractPelbefenStatus.InProgress => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.Completed => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.WithdrawnFromPublication => User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditWithdrawnFromPublicationCRUContract),
+            Pelbefen.Shared.CRUContractPelbefenStatus.Expired => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.Terminated => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
             _ => false,
         };
         if (!hasPermission)
@@ -179,11 +179,11 @@ public class CRUContractsController : Helpers.BaseHorizonController
 
         if (!ModelState.IsValid)
         {
-            await model.InitializeAsync(api, mapper);
+            await model.InitializeAsync(apiContext, mapper);
             return await JsonNotSucceedEditPartial(model);
         }
 
-        var result = await api.CRUContracts.UpdateAsync(model.ToUpdateCommand(), model.Id);
+        var result = await apiContext.CRUContracts.UpdateAsync(model.ToUpdateCommand(), model.Id);
 
         if (result.StatusCode == System.Net.HttpStatusCode.Conflict)
         {
@@ -198,21 +198,21 @@ public class CRUContractsController : Helpers.BaseHorizonController
 
     public async Task<IActionResult> Details(Guid id)
     {
-        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_CreateDraft)
-            && !User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_Details))
+        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditDraftCRUContract)
+            && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToPreviewCRUContractHistory))
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Pelbefen.Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
         }
 
-        var hasDataAccess = await api.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CRUContract, id, AccessLevel.Read);
+        var hasDataAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CRUContract, id, AccessLevel.Read);
         if (!hasDataAccess)
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Pelbefen.Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
         }
 
-        var dto = await api.CRUContracts.ForForm().GetAsync(id);
+        var dto = await apiContext.CRUContracts.ForForm().GetAsync(id);
         var model = CRUContractFormVM.FromDto(dto, mapper);
 
         return View(model);
@@ -220,21 +220,21 @@ public class CRUContractsController : Helpers.BaseHorizonController
 
     public async Task<IActionResult> History(Guid id, Guid? viewDefinitionId)
     {
-        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_CreateDraft)
-            && !User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_Details))
+        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditDraftCRUContract)
+            && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToPreviewCRUContractHistory))
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Pelbefen.Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
         }
 
-        var hasDataAccess = await api.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CRUContract, id, AccessLevel.Read);
+        var hasDataAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CRUContract, id, AccessLevel.Read);
         if (!hasDataAccess)
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Pelbefen.Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
         }
 
-        var dto = await api.CRUContracts.ForForm().GetAsync(id);
+        var dto = await apiContext.CRUContracts.ForForm().GetAsync(id);
         var model = CRUContractFormVM.FromDto(dto, mapper);
         var grid = new CRUContractHistoryGridVM(dto.Id);
         await InitializedGridReport(grid, viewDefinitionId);
@@ -248,21 +248,21 @@ public class CRUContractsController : Helpers.BaseHorizonController
 
     public async Task<IActionResult> Remove(Guid id, string number)
     {
-        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_CreateDraft)
-            && !User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_Remove))
+        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditDraftCRUContract)
+            && !User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToRemoveCRUContract))
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
         }
 
-        var hasDataAccess = await api.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CRUContract, id, AccessLevel.Write);
+        var hasDataAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.CRUContract, id, AccessLevel.Write);
         if (!hasDataAccess)
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
         }
 
-        var response = await api.CRUContracts.RemoveAsync(id);
+        var response = await apiContext.CRUContracts.RemoveAsync(id);
 
         if (response.IsSuccess)
         {
@@ -276,7 +276,7 @@ public class CRUContractsController : Helpers.BaseHorizonController
 
 
     public async Task<JsonResult> AllHistory(Guid contractId) =>
-        Json((await api.CRUContracts.GetAllHistory(Request, contractId)).ToDataSourceResult(dto => new CRUContractHistoryInlineVM(dto)));
+        Json((await apiContext.CRUContracts.GetAllHistory(Request, contractId)).ToDataSourceResult(dto => new CRUContractHistoryInlineVM(dto)));
 
     public IActionResult AddChangeRow(int index, int isEdit)
     {
@@ -328,27 +328,27 @@ public class CRUContractsController : Helpers.BaseHorizonController
         else
             model.Nip = null;
 
-        var result = await api.CRUContracts.GetPartyInformation(model.Nip, model.Regon, model.CountryCode);
+        var result = await apiContext.CRUContracts.GetPartyInformation(model.Nip, model.Regon, model.CountryCode);
 
         return Json(result);
     }
 
     public async Task<IActionResult> Publish(Guid id)
     {
-        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_Publish))
+        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToPublishCRUContract))
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
         }
 
-        var hasDataAccess = await api.UserConditionalGroupClient.UserHasAccess(Pelbefen.Shared.Common.BusinessObjectType.CRUContract, id, AccessLevel.Write);
+        var hasDataAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(Pelbefen.Shared.Common.BusinessObjectType.CRUContract, id, AccessLevel.Write);
         if (!hasDataAccess)
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
         }
 
-        var result = await api.CRUContracts.PublishAsync(id);
+        var result = await apiContext.CRUContracts.PublishAsync(id);
         if (result.Success)
         {
             return JsonSucced(new
@@ -378,13 +378,13 @@ public class CRUContractsController : Helpers.BaseHorizonController
     [HttpPost]
     public async Task<IActionResult> Withdraw(CRUContractWithdrawVM model)
     {
-        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_Withdraw))
+        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToWithdrawCRUContract))
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
         }
 
-        var hasDataAccess = await api.UserConditionalGroupClient.UserHasAccess(Pelbefen.Shared.Common.BusinessObjectType.CRUContract, model.Id, AccessLevel.Write);
+        var hasDataAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(Pelbefen.Shared.Common.BusinessObjectType.CRUContract, model.Id, AccessLevel.Write);
         if (!hasDataAccess)
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Web.ApiClient.Client.ResultMessageLevel.Warning);
@@ -396,7 +396,7 @@ public class CRUContractsController : Helpers.BaseHorizonController
             return await JsonNotSucceedCreatePartial(model);
         }
 
-        var result = await api.CRUContracts.WithdrawAsync(model.Id, model.Reason);
+        var result = await apiContext.CRUContracts.WithdrawAsync(model.Id, model.Reason);
         if (result.Success)
         {
             return JsonSucced(new
@@ -417,7 +417,7 @@ public class CRUContractsController : Helpers.BaseHorizonController
 
     public async Task<IActionResult> ChangeStatus(Guid id, string cruAction)
     {
-        var hasDataAccess = await api.UserConditionalGroupClient.UserHasAccess(Pelbefen.Shared.Common.BusinessObjectType.CRUContract, id, AccessLevel.Write);
+        var hasDataAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(Pelbefen.Shared.Common.BusinessObjectType.CRUContract, id, AccessLevel.Write);
         if (!hasDataAccess)
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Web.ApiClient.Client.ResultMessageLevel.Warning);
@@ -431,7 +431,7 @@ public class CRUContractsController : Helpers.BaseHorizonController
             });
         }
 
-        var result = await api.CRUContracts.ChangeStatusAsync(id, action);
+        var result = await apiContext.CRUContracts.ChangeStatusAsync(id, action);
         if (result.Success)
         {
             return JsonSucced(new
@@ -450,7 +450,7 @@ public class CRUContractsController : Helpers.BaseHorizonController
 
     public async Task<IActionResult> ForcePublish(Guid id)
     {
-        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_ForcePublish))
+        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToForcePublishCRUContract))
         {
             await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], Web.ApiClient.Client.ResultMessageLevel.Warning);
             return Forbid();
@@ -464,7 +464,7 @@ public class CRUContractsController : Helpers.BaseHorizonController
     [HttpPost]
     public async Task<IActionResult> ForcePublish(SetPublishStatusVM model)
     {
-        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.CRUContracts_ForcePublish))
+        if (!User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToForcePublishCRUContract))
             return Forbid();
 
         if (!ModelState.IsValid)
@@ -472,7 +472,7 @@ public class CRUContractsController : Helpers.BaseHorizonController
             return await JsonNotSucceedCreatePartial(model);
         }
 
-        var result = await api.CRUContracts.ForcePublishAsync(model.Id, model.CRUSystemNumber);
+        var result = await apiContext.CRUContracts.ForcePublishAsync(model.Id, model.CRUSystemNumber);
         if (result.Success)
             return JsonSucced();
 

@@ -32,7 +32,7 @@ namespace Pelbefen.Web.Console.Controllers
             var promptText = string.Empty;
             if (promptId != null)
             {
-                var prompt = await _api.AIPromptDefinitionClient.GetAsync(promptId.Value);
+                var prompt = await apiContext.AIPromptDefinitionClient.GetAsync(promptId.Value);
                 promptText = prompt.Text;
             }
 
@@ -51,7 +51,7 @@ namespace Pelbefen.Web.Console.Controllers
             var model = new ChatGPTCommunicationVM();
             model.Message = message;
             model.CommandType = commandType;
-            var PromptsDto = await _api.AIPromptDefinitionClient.GetAllAsync();
+            var PromptsDto = await apiContext.AIPromptDefinitionClient.GetAllAsync();
             model.Prompts = mapper.Map<List<AIPromptDefinitionVM>>(PromptsDto).OrderBy(x => x.ShortcutText).ToList();
             return PartialView("~/Views/Partial/AI/ChatGPT/ChatGPTCommunicationViewSelectCommand.cshtml", model);
         }
@@ -73,11 +73,11 @@ namespace Pelbefen.Web.Console.Controllers
             }
             else if (model.SelectedPromptId != null)
             {
-                var promptDto = await _api.AIPromptDefinitionClient.GetAsync(model.SelectedPromptId.Value);
+                var promptDto = await apiContext.AIPromptDefinitionClient.GetAsync(model.SelectedPromptId.Value);
                 messageToSend = (promptDto?.Text ?? "").Replace("%CommentContent%", model.Message);
             }
 
-           var response = await _api.ChatGPTClient.SendMessageAndGetResponse(messageToSend);
+           var response = await apiContext.ChatGPTClient.SendMessageAndGetResponse(messageToSend);
 
             return Json(new { responseMessage = response.Response });
         }

@@ -41,7 +41,7 @@ namespace Pelbefen.Web.Console.Controllers
                 Text = message.Text,
                 SessionId = sessionId
             };
-            var response = await _api.Chatbot.PostMessage(query);
+            var response = await apiContext.Chatbot.PostMessage(query);
             var messageResult = response.Content.Response;
 
 

@@ -4,12 +4,10 @@ using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.HelpDesk.CommunicationChannel;
-using Pelbefen.Web.Console.Models.Settings.Language;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.HelpDesk.CommunicationChannel;
 using Pelbefen.Web.DTO.HelpDesk.CommunicationChannel.Commands;
@@ -38,7 +36,7 @@ public class CommunicationChannelsController :
         this.translationService = translationService;
     }
 
-    [AuthorizePolice(PermissionCode.HelpDeskCommunicationChannelView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewCommunicationChannelList)]
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
     {
         var entities = await apiContext.CommunicationChannelClient.GetAllAsync();
@@ -54,7 +52,7 @@ public class CommunicationChannelsController :
         return Json(models.ToDataSourceResult(request));
     }
 
-    [AuthorizePolice(PermissionCode.HelpDeskCommunicationChannelCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddCommunicationChannel)]
     public async Task<IActionResult> Create()
     {
         var localizationSettings = await translationService.GetLocalizationSettings();
@@ -62,7 +60,7 @@ public class CommunicationChannelsController :
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.HelpDeskCommunicationChannelCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddCommunicationChannel)]
     public async Task<IActionResult> Create(CommunicationChannelVM model)
     {
         if (!ModelState.IsValid)
@@ -99,7 +97,7 @@ public class CommunicationChannelsController :
         return JsonSucced();
     }
 
-    [AuthorizePolice(PermissionCode.HelpDeskCommunicationChannelEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditCommunicationChannel)]
     public async Task<IActionResult> Edit(Guid id)
     {
         var localizationSettings = await translationService.GetLocalizationSettings();
@@ -115,7 +113,7 @@ public class CommunicationChannelsController :
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.HelpDeskCommunicationChannelEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditCommunicationChannel)]
     public async Task<IActionResult> Edit(CommunicationChannelVM model)
     {
         if (!ModelState.IsValid)
@@ -142,13 +140,13 @@ public class CommunicationChannelsController :
         return JsonSucced();
     }
 
-    [AuthorizePolice(PermissionCode.HelpDeskCommunicationChannelView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewCommunicationChannelList)]
     public IActionResult GetCommunicationChannelsListView()
     {
         return PartialView("../Partial/HelpdeskConfiguration/CommunicationChannelWideBlocksListView");
     }
 
-    [AuthorizePolice(PermissionCode.HelpDeskCommunicationChannelDelete)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveCommunicationChannel)]
     public async Task<IActionResult> Remove(Guid id)
     {
         var response = await apiContext.CommunicationChannelClient.RemoveAsync(id);

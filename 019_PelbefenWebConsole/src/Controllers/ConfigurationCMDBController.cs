@@ -21,7 +21,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.sharedLocalizer = sharedLocalizer;
         }
 
-        [AuthorizePolice(PermissionCode.ConfigurationManagement_CMDB_Can_Configure_GUI)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBConfiguration)]
         public async Task<IActionResult> Index()
         {
             var result = await apiContext.Configuration.GetCMDBConfiguration();
@@ -32,7 +32,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.ConfigurationManagement_CMDB_Can_Configure_GUI)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBConfiguration)]
         public async Task<IActionResult> SaveGeneralConfiguration(CMDBConfigurationVM model)
         {
             var updateCommand = new UpdateConfigurationCommand

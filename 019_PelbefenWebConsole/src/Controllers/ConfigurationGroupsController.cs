@@ -21,7 +21,7 @@ namespace Pelbefen.Web.Console.Controllers
     /// Every action here needs permission T1_8; Remove adds T4_9 on top, since a method-level
     /// attribute adds to the class one.
     /// </summary>
-    [AuthorizePolice(PermissionCode.T1_8)]
+    [AuthorizePolice(PermissionCode.FullAccessToConfiguration)]
     public class ConfigurationGroupsController : FileUploadController
     {
         public ConfigurationGroupsController(ApiContext apiContext, NotificationService notificationService, IMapper mapper)
@@ -31,14 +31,14 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> GetAll([DataSourceRequest] DataSourceRequest request)
         {
-            var data = await _apiClient.ConfigurationGroup.GetAllAsync();
+            var data = await apiContext.ConfigurationGroup.GetAllAsync();
             var model = mapper.Map<List<ConfigurationGroupVM>>(data);
             return Json(model.ToDataSourceResult(request));
         }
   
         public async Task<JsonResult> GetNode(Guid? id)
         {
-            var categories = await _apiClient.ConfigurationGroup.GetAllForParentAsync(id);
+            var categories = await apiContext.ConfigurationGroup.GetAllForParentAsync(id);
             var items = mapper.Map<List<ConfigurationGroupVM>>(categories);
             var tree = items.Select(c => new
             {
@@ -58,7 +58,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // All categories of the issue type are loaded once, so both filtering and the
             // hasChildren test run in memory on that one list.
-            var data = await _apiClient.IssueCategories.GetAllAsync(issueTypeId);
+            var data = await apiContext.IssueCategories.GetAllAsync(issueTypeId);
             List<IssueCategoryDto> categories = data;
             List<IssueCategoryVM> model = mapper.Map<List<IssueCategoryVM>>(categories);
 
@@ -124,7 +124,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var mappedModel = mapper.Map<CreateConfigurationGroupCommand>(model.ConfigurationGroup);
 
-                var apiResult = await _apiClient.ConfigurationGroup.CreateAsync(mappedModel);
+                var apiResult = await apiContext.ConfigurationGroup.CreateAsync(mappedModel);
                 // Copies API validation errors into ModelState, which is why ModelState is checked
                 // a second time below.
                 ApplyModelErrors(apiResult, null);
@@ -148,7 +148,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Edit(Guid id)
         {
-            var target = await _apiClient.ConfigurationGroup.GetAsync(id);
+            var target = await apiContext.ConfigurationGroup.GetAsync(id);
             ConfigurationGroupFormVM model = new ConfigurationGroupFormVM
             {
                 ConfigurationGroup = mapper.Map<ConfigurationGroupVM>(target)
@@ -169,7 +169,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var mappedModel = mapper.Map<UpdateConfigurationGroupCommand>(model.ConfigurationGroup);
 
-                var result = await _apiClient.ConfigurationGroup.UpdateAsync(mappedModel, mappedModel.Id);
+                var result = await apiContext.ConfigurationGroup.UpdateAsync(mappedModel, mappedModel.Id);
                 ApplyModelErrors(result, null);
                 // Unlike Create, this branch is chosen by the API result and not by ModelState, so
                 // a failed update gives success false even when no error was copied in.
@@ -189,10 +189,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.T4_9)]
+        [AuthorizePolice(PermissionCode.FullAccessToConfiguration)]
         public async Task<IActionResult> Remove(Guid id)
         {
-            var result = await _apiClient.ConfigurationGroup.RemoveAsync(id);
+            var result = await apiContext.ConfigurationGroup.RemoveAsync(id);
 
             // Any answer other than 204 becomes a bare 400 with no detail for the client.
             if (result != System.Net.HttpStatusCode.NoContent)

@@ -8,15 +8,12 @@ using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
 using Pelbefen.Web.ApiClient.Client;
 using System.Net;
-using Pelbefen.Web.Console.Models.CMDB.AffectedInstance;
 using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using Pelbefen.Web.DTO.CMDB.CIRelation;
 using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.DevicesDiscovery.Network;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
-using Pelbefen.Web.DTO.DeviceDiscovery;
 
 
 namespace Pelbefen.Web.Console.Controllers
@@ -59,7 +56,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var data = model.GetCreateConfigurationItemDiagramCommand();
 
-                var apiResult = await _apiClient.ConfigurationItemDiagrams.CreateAsync(data);
+                var apiResult = await apiContext.ConfigurationItemDiagrams.CreateAsync(data);
                 // A status other than 201 with no mapped errors leaves ModelState valid, so the
                 // code still goes on to read Content.Id below.
                 if (apiResult.StatusCode != HttpStatusCode.Created)
@@ -89,7 +86,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Edit(Guid id)
         {
-            var target = await _apiClient.ConfigurationItemDiagrams.GetAsync(id);
+            var target = await apiContext.ConfigurationItemDiagrams.GetAsync(id);
             var viewModel = new ConfigurationItemDiagramVM(target);
 
             return PartialView(viewModel);
@@ -108,7 +105,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var data = model.GetUpdateConfigurationItemDiagramCommand();
 
-                var result = await _apiClient.ConfigurationItemDiagrams.UpdateAsync(data, model.Id);
+                var result = await apiContext.ConfigurationItemDiagrams.UpdateAsync(data, model.Id);
 
                 ApplyModelErrors(result);
                 if (!ModelState.IsValid)
@@ -134,29 +131,29 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Remove(Guid id)
         {
-            var result = await _apiClient.ConfigurationItemDiagrams.RemoveAsync(id);
+            var result = await apiContext.ConfigurationItemDiagrams.RemoveAsync(id);
 
             if (result != HttpStatusCode.NoContent)
                 return BadRequest();
             return NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.T23_11)]
+        [AuthorizePolice(PermissionCode.FullAccessToConfigurationItems)]
         public async Task<IActionResult> GetChilds(Guid configurationItemId)
         {
             var model = new List<DiagramCIRelationVM>();
-            var results = await _apiClient.CIRelations.GetAllForDiagram(configurationItemId);
+            var results = await apiContext.CIRelations.GetAllForDiagram(configurationItemId);
             results.ForEach(x => model.Add(new DiagramCIRelationVM(x)));
 
             return Json(model);
         }
 
-        [AuthorizePolice(PermissionCode.T23_11)]
+        [AuthorizePolice(PermissionCode.FullAccessToConfigurationItems)]
         public async Task<IActionResult> SetPosiotionCI(Guid configurationItemId, bool positionFixed, decimal positionX, decimal positionY)
         {
             // Position is stored for each configuration item, not for each diagram, so moving a
             // node changes that item in every diagram that shows it.
-            var result = await _apiClient.ConfigurationItemDiagrams.SetCIPosition(configurationItemId, positionFixed, positionX, positionY);
+            var result = await apiContext.ConfigurationItemDiagrams.SetCIPosition(configurationItemId, positionFixed, positionX, positionY);
 
 
             return result.IsSuccess ? JsonSucced() : JsonNotSucced();
@@ -170,7 +167,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> AllViewsForCIList([DataSourceRequest] DataSourceRequest request, Guid? ciId = default, Guid? ciDiagramId = default, bool loadData = false)
         {
             var userId = this.User.GetId();
-            var result = await _apiClient.ConfigurationItemDiagrams.GetAllDiagramList(HttpContext.Request, new GetConfigurationItemDiagramListDataQuery { CIId = ciId, CIDiagramId = ciDiagramId, UserId = userId, LoadDiagramData = loadData });
+            var result = await apiContext.ConfigurationItemDiagrams.GetAllDiagramList(HttpContext.Request, new GetConfigurationItemDiagramListDataQuery { CIId = ciId, CIDiagramId = ciDiagramId, UserId = userId, LoadDiagramData = loadData });
             // Sorted here and not by the Kendo request: default diagrams first, then by name.
             // Total is the full count, so no server paging is applied.
             var model = result.Content.Select(x => new ConfigurationItemDiagramVM(x)).OrderByDescending(x => x.IsDefault).ThenBy(x => x.Name).ToList();
@@ -194,7 +191,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var body = await reader.ReadToEndAsync();
 
-                var result = await _apiClient.ConfigurationItemDiagrams.UpdateConfigurationItemDiagramData(diagramId, body);
+                var result = await apiContext.ConfigurationItemDiagrams.UpdateConfigurationItemDiagramData(diagramId, body);
                 return Ok();
             }
         }

@@ -39,7 +39,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The GET form is guarded by the same create permission as the POST, so users without
             // it cannot open the form.
-            if (!this.User.HasPermission(PermissionCode.CiNoteCreate))
+            if (!this.User.HasPermission(PermissionCode.PossibilityToCreateCINotes))
             {
                 return this.Forbid();
             }
@@ -54,7 +54,7 @@ namespace Pelbefen.Web.Console.Controllers
         [RequestFormLimits(MultipartBodyLengthLimit = 40000000, ValueLengthLimit = 40000000, ValueCountLimit = 10000)]
         public async Task<IActionResult> Create(CINoteFormVM model)
         {
-            if (!this.User.HasPermission(PermissionCode.CiNoteCreate))
+            if (!this.User.HasPermission(PermissionCode.PossibilityToCreateCINotes))
             {
                 return this.Forbid();
             }
@@ -75,7 +75,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 // GetDralaDexId is dereferenced with .Value, so a user without that id throws
                 // here instead of getting a failed result.
-                var inlineImageSavingService = new InlineImageReplacingService(_apiContext, this.User.GetDralaDexId().Value, _sharedStringLocalizer);
+                var inlineImageSavingService = new InlineImageReplacingService(apiContext, this.User.GetDralaDexId().Value, _sharedStringLocalizer);
                 createCommand.Content = inlineImageSavingService.ReplaceAllImages(createCommand.Content, contentfilesToUpload);
                 List<Guid> contentFiles = await inlineImageSavingService.UploadFiles(contentfilesToUpload);
                 // Each uploaded file becomes an attachment flagged ContentAttachment, so it stays
@@ -88,7 +88,7 @@ namespace Pelbefen.Web.Console.Controllers
                     createCommand.Attachments.Add(attachment);
                 }
 
-                var ret = await _apiContext.ConfigurationItemNotes.CreateAsync(createCommand);
+                var ret = await apiContext.ConfigurationItemNotes.CreateAsync(createCommand);
 
                 if (ret.IsSuccess)
                 {
@@ -109,12 +109,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Edit(Guid id, Guid configurationItemId)
         {
-            if (!this.User.HasPermission(PermissionCode.CiNoteEdit))
+            if (!this.User.HasPermission(PermissionCode.PossibilityToEditCINotes))
             {
                 return this.Forbid();
             }
 
-            var note = await _apiContext.ConfigurationItemNotes.GetAsync(id, configurationItemId);
+            var note = await apiContext.ConfigurationItemNotes.GetAsync(id, configurationItemId);
             var model = new CINoteFormVM(note);
             return PartialView(model);
         }
@@ -125,7 +125,7 @@ namespace Pelbefen.Web.Console.Controllers
         [RequestFormLimits(MultipartBodyLengthLimit = 40000000, ValueLengthLimit = 40000000, ValueCountLimit = 10000)]
         public async Task<IActionResult> Edit(CINoteFormVM model)
         {
-            if (!this.User.HasPermission(PermissionCode.CiNoteEdit))
+            if (!this.User.HasPermission(PermissionCode.PossibilityToEditCINotes))
             {
                 return this.Forbid();
             }
@@ -142,7 +142,7 @@ namespace Pelbefen.Web.Console.Controllers
             var contentfilesToUpload = new FormFileBag();
             try
             {
-                var inlineImageSavingService = new InlineImageReplacingService(_apiContext, this.User.GetDralaDexId().Value, _sharedStringLocalizer);
+                var inlineImageSavingService = new InlineImageReplacingService(apiContext, this.User.GetDralaDexId().Value, _sharedStringLocalizer);
                 updateCommand.Content = inlineImageSavingService.ReplaceAllImages(updateCommand.Content, contentfilesToUpload);
                 List<Guid> contentFiles = await inlineImageSavingService.UploadFiles(contentfilesToUpload);
                 foreach (Guid fileId in contentFiles)
@@ -155,7 +155,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 // The note id is passed apart from the command, which carries only the item id,
                 // content and attachments.
-                var ret = await _apiContext.ConfigurationItemNotes.UpdateAsync(updateCommand, model.Id);
+                var ret = await apiContext.ConfigurationItemNotes.UpdateAsync(updateCommand, model.Id);
 
                 if (ret.IsSuccess)
                 {
@@ -178,12 +178,12 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Unlike the form actions, this action is called from script, so a refusal is returned
             // as JSON rather than Forbid.
-            if (!this.User.HasPermission(PermissionCode.CiNoteDelete))
+            if (!this.User.HasPermission(PermissionCode.PossibilityToRemoveCINotes))
             {
                 return JsonForbid();
             }
 
-            var res = await _apiContext.ConfigurationItemNotes.RemoveAsync(id, configurationItemId);
+            var res = await apiContext.ConfigurationItemNotes.RemoveAsync(id, configurationItemId);
             if (res.IsSuccess)
             {
                 return JsonSucced();
@@ -195,12 +195,12 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<JsonResult> AllRelatedNotesForWidget([DataSourceRequest] DataSourceRequest request, Guid configurationItemId)
         {
             // Read permission gates the widget data; without it the grid receives a JSON refusal.
-            if (!this.User.HasPermission(PermissionCode.CiNoteRead))
+            if (!this.User.HasPermission(PermissionCode.PossibilityToPreviewCINotes))
                 return JsonForbid();
 
             IEnumerable<ConfigurationItemNoteVM> list;
 
-            var notes = await _apiContext.ConfigurationItemNotes.GetCINoteWidgetDataList(configurationItemId);
+            var notes = await apiContext.ConfigurationItemNotes.GetCINoteWidgetDataList(configurationItemId);
             // All notes of the item are loaded, and paging and sorting are then applied in memory
             // by ToDataSourceResult according to the grid request.
             list = notes.Select(x => new ConfigurationItemNoteVM(x));

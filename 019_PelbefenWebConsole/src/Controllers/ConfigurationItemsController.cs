@@ -1,5 +1,4 @@
 using AutoMapper;
-using FastReport.Forms;
 using FastReport.Web;
 using Flurl;
 using Kendo.Mvc;
@@ -8,12 +7,10 @@ using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.Extensions.Localization;
-using Pelbefen.Horizon.Core.Common;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.ApiClient.Virtualization.Network.Queries;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
@@ -26,25 +23,19 @@ using Pelbefen.Web.Console.Models.Core.ScheduleDefinition;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-using Pelbefen.Web.Console.Models.Settings.MasterData;
-using Pelbefen.Web.Console.Models.Settings.UIViewDefinition;
 using Pelbefen.Web.Console.Models.Virtualization;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.DTO.CMDB.Asset.Commands;
 using Pelbefen.Web.DTO.CMDB.Asset.Queries;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
-using Pelbefen.Web.DTO.CMDB.AttributeDefinition.BatchOperation.Commands;
 using Pelbefen.Web.DTO.CMDB.CIRelationType.Queries;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Commands;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
 using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
 using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
-using Pelbefen.Web.DTO.Core.ScheduleDefinition.Queries;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
 using Pelbefen.Web.DTO.Settings.Dictionary.Queries;
-using Telerik.SvgIcons;
-using DTDtoQuery = Pelbefen.Web.DTO.CMDB.DataTableDefinition.Queries;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -62,13 +53,13 @@ namespace Pelbefen.Web.Console.Controllers
             this.localizer = localizer;
         }
 
-        [AuthorizePolice(PermissionCode.ViewConfigurationItem)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewCIList)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId, Guid? reportId = null)
         {
-            var attributes = await aajb.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem);
-            var relationTypes = mapper.Map<List<CIRelationTypeVM>>(await aajb.CIRelationTypes.GetAllAsync());
+            var attributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem);
+            var relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
             ConfigurationItemGridVM model = new ConfigurationItemGridVM(true);
-            await model.Initialize(aajb, this.User, attributes, relationTypes, localizer, translationService);
+            await model.Initialize(apiContext, this.User, attributes, relationTypes, localizer, translationService);
 
             return await GridResult(model, viewDefinitionId, reportId.HasValue ? HorizonGridKey.GridConfigurationItems : null);
         }
@@ -76,7 +67,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Secured by data access levels")]
         public async Task<IActionResult> AllForGrid([DataSourceRequest] DataSourceRequest request, List<UIViewDataFilterVM> customFilters = null, Guid? ciTypeId = null, bool includeDisabled = false, bool includeRelations = false, bool forSelection = false)
         {
-            var client = aajb.ConfigurationItems;
+            var client = apiContext.ConfigurationItems;
             if (ciTypeId.HasValue)
             {
                 client.ForCIType(ciTypeId.Value);
@@ -99,7 +90,7 @@ namespace Pelbefen.Web.Console.Controllers
             var systemDictionaryValueCodePermissionActionType = null as Guid?;
             if (issueAttributeAccessPermissionsValueId.HasValue)
             {
-                var dictionaryValue = await aajb.CachedDictionaryDefinitions.GetValueByIdAsync(issueAttributeAccessPermissionsValueId.Value);
+                var dictionaryValue = await apiContext.CachedDictionaryDefinitions.GetValueByIdAsync(issueAttributeAccessPermissionsValueId.Value);
                 systemDictionaryValueCodePermissionActionType = dictionaryValue?.SystemValueCode;
             }
 
@@ -107,11 +98,11 @@ namespace Pelbefen.Web.Console.Controllers
             var cirelationTypeId = null as Guid?;
             if (relatedToConfigurationItemId.HasValue && parentAttributeId.HasValue)
             {
-                var parentAttr = await aajb.AttributeDefinitions.GetAsync(parentAttributeId.Value);
+                var parentAttr = await apiContext.AttributeDefinitions.GetAsync(parentAttributeId.Value);
                 cirelationTypeId = parentAttr.CIRelationTypeId;
             }
 
-            var cis = await aajb.ConfigurationItems.GetAllForList(HttpContext.Request, new GetConfigurationItemForListDataQuery()
+            var cis = await apiContext.ConfigurationItems.GetAllForList(HttpContext.Request, new GetConfigurationItemForListDataQuery()
             {
                 CIId = ciId,
                 HierarchyCITypeId = ciTypeId,
@@ -131,7 +122,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Secured by data access levels")]
         public async Task<IActionResult> AllChildForRelationType([DataSourceRequest] DataSourceRequest request, Guid ciRelationTypeId)
         {
-            var response = await aajb.ConfigurationItems.GetAllForRelationType(HttpContext.Request, ciRelationTypeId, true);
+            var response = await apiContext.ConfigurationItems.GetAllForRelationType(HttpContext.Request, ciRelationTypeId, true);
             var result = response.ToDataSourceResult<DTO.CMDB.ConfigurationItem.ConfigurationItemListDto, ConfigurationItemListVM>(dto =>
             {
                 return new ConfigurationItemListVM(dto);
@@ -143,7 +134,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Secured by data access levels")]
         public async Task<IActionResult> AllParentForRelationType([DataSourceRequest] DataSourceRequest request, Guid ciRelationTypeId)
         {
-            var response = await aajb.ConfigurationItems.GetAllForRelationType(HttpContext.Request, ciRelationTypeId, false);
+            var response = await apiContext.ConfigurationItems.GetAllForRelationType(HttpContext.Request, ciRelationTypeId, false);
             var result = response.ToDataSourceResult<DTO.CMDB.ConfigurationItem.ConfigurationItemListDto, ConfigurationItemListVM>(dto =>
             {
                 return new ConfigurationItemListVM(dto);
@@ -155,7 +146,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("Partialy secured (returns cis related to person)")]
         public async Task<IActionResult> AllRelatedToPerson([DataSourceRequest] DataSourceRequest request, Guid? personId)
         {
-            var response = await aajb.ConfigurationItems.GetAllRelatedToPerson(Request, personId);
+            var response = await apiContext.ConfigurationItems.GetAllRelatedToPerson(Request, personId);
             var result = response.ToDataSourceResult(dto =>
             {
                 return new RelatedConfigurationItemVM(dto);
@@ -170,7 +161,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (!childCITypeId.HasValue)
                 return Json(new List<ConfigurationItemVM>());
 
-            var items = await aajb.ConfigurationItems.GetAllForBaseCITypeRecursiveWithCITyeAttributeValuesAsync(childCITypeId.Value, associatedAssetIsAssigned);
+            var items = await apiContext.ConfigurationItems.GetAllForBaseCITypeRecursiveWithCITyeAttributeValuesAsync(childCITypeId.Value, associatedAssetIsAssigned);
 
             var allItemIds = items.Where(c => parentId == null || c.Id != parentId).ToList();
             if (!string.IsNullOrEmpty(name)) allItemIds = allItemIds.Where(x => x.Name.ToUpper().Contains(name.ToUpper())).ToList();
@@ -184,7 +175,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             if (formAttributeId.HasValue)
             {
-                var formAtt = await aajb.FormAttributeClient.GetAsync(formAttributeId.Value);
+                var formAtt = await apiContext.FormAttributeClient.GetAsync(formAttributeId.Value);
 
                 var citypes = formAtt != null && !string.IsNullOrEmpty(formAtt.DataFilter) ? AttributesDataFilterHelper.GetCITypeIdsFromDataFilter(formAtt.DataFilter) : new List<Guid>();
 
@@ -201,12 +192,12 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(PermissionCode.CreateConfigurationItem)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCI)]
         public async Task<IActionResult> Create(Guid ciTypeId, Guid? formAttributeId)
         {
             if (formAttributeId.HasValue)
             {
-                var formAtt = await aajb.FormAttributeClient.GetAsync(formAttributeId.Value);
+                var formAtt = await apiContext.FormAttributeClient.GetAsync(formAttributeId.Value);
 
                 if (formAtt != null && !string.IsNullOrEmpty(formAtt.DataFilter))
                 {
@@ -214,16 +205,16 @@ namespace Pelbefen.Web.Console.Controllers
                 }
             }
 
-            var form = await aajb.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery
+            var form = await apiContext.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery
             {
                 AssetCITypeId = ciTypeId,
             });
 
             var formDefinition = form?.Content?.FirstOrDefault();
-            var attributes = await aajb.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id);
-            var attributeTabs = await aajb.FormAttributeTabClient.GetAllForForm(formDefinition.Id);
+            var attributes = await apiContext.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id);
+            var attributeTabs = await apiContext.FormAttributeTabClient.GetAllForForm(formDefinition.Id);
             var formAttributeAligmentType = formDefinition?.AttributeAlignmentType;
-            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await aajb.CachedDictionaryDefinitions.GetAllAsync());
+            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
             ConfigurationItemFormVM model = new ConfigurationItemFormVM(attributes, dictionaries, mapper, User.GetDralaDexId().Value)
             {
                 CITypeId = ciTypeId,
@@ -236,7 +227,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CreateConfigurationItem)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCI)]
         public async Task<IActionResult> Create(ConfigurationItemFormVM model)
         {
             Guid? newConfigurationItemId = null;
@@ -253,7 +244,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (!ModelState.IsValid)
             {
-                var attributeDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await aajb.CachedDictionaryDefinitions.GetAllAsync());
+                var attributeDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
                 // Kjo e kam bere per te mapuar dictionaries, kur eshte nga AttributeValue nga databaza mapohet plotesisht ne FormViewModel
                 model.Attributes = model.Attributes ?? new List<FormAttributeValueVM>();
                 foreach (var item in model.Attributes)
@@ -271,7 +262,7 @@ namespace Pelbefen.Web.Console.Controllers
                 };
                 command.AttributeValueList = model.MappAttributes(mapper);
 
-                var addedCI = await aajb.ConfigurationItems.CreateAsync(command);
+                var addedCI = await apiContext.ConfigurationItems.CreateAsync(command);
 
                 if (addedCI.StatusCode == System.Net.HttpStatusCode.UnprocessableEntity)
                 {
@@ -300,27 +291,27 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true, newConfigurationItemId = newConfigurationItemId });
         }
 
-        [AuthorizePolice(PermissionCode.EditConfigurationItem)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
         public async Task<IActionResult> Edit(Guid id)
         {
-            if (!await aajb.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.ConfigurationItem, id, AccessLevel.Write))
+            if (!await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.ConfigurationItem, id, AccessLevel.Write))
             {
                 await Notify(localizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
                 return Forbid();
             }
 
-            var ci = await aajb.ConfigurationItems.GetToEdit(id);
+            var ci = await apiContext.ConfigurationItems.GetToEdit(id);
 
-            var form = await aajb.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery
+            var form = await apiContext.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery
             {
                 AssetCITypeId = ci.CITypeId,
             });
 
             var formDefinition = form?.Content?.FirstOrDefault();
-            var attributeTabs = await aajb.FormAttributeTabClient.GetAllForForm(formDefinition.Id);
+            var attributeTabs = await apiContext.FormAttributeTabClient.GetAllForForm(formDefinition.Id);
             var formAttributeAligmentType = formDefinition?.AttributeAlignmentType;
-            var attributes = (await aajb.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id)).Where(x => x.Attribute.BusinessObject == BusinessObjectType.ConfigurationItem).ToList();
-            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await aajb.CachedDictionaryDefinitions.GetAllAsync());
+            var attributes = (await apiContext.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id)).Where(x => x.Attribute.BusinessObject == BusinessObjectType.ConfigurationItem).ToList();
+            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
             var model = new ConfigurationItemFormVM(attributes, ci, dictionaries, mapper, User.GetDralaDexId().Value)
             {
                 AttributeAlignmentType = formAttributeAligmentType,
@@ -331,15 +322,15 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (ci.AssetId != null)
             {
-                var asset = await aajb.Assets.WithAssetType().WithAttributeValuesAndDefinitions().GetAsync(ci.AssetId.Value);
+                var asset = await apiContext.Assets.WithAssetType().WithAttributeValuesAndDefinitions().GetAsync(ci.AssetId.Value);
 
-                var assetForm = await aajb.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery
+                var assetForm = await apiContext.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery
                 {
                     AssetCITypeId = asset.AssetTypeId,
                 });
 
                 var assetFormDefiniton = assetForm?.Content?.FirstOrDefault();
-                var assetFormAttribs = (await aajb.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id)).Where(x => x.Attribute.BusinessObject == BusinessObjectType.Asset).ToList();
+                var assetFormAttribs = (await apiContext.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id)).Where(x => x.Attribute.BusinessObject == BusinessObjectType.Asset).ToList();
                 var assetModel = new AssetFormVM(assetFormAttribs, asset, dictionaries, mapper, User.GetDralaDexId().Value);
 
                 model.Attributes.AddRange(assetModel.Attributes);
@@ -350,10 +341,10 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.EditConfigurationItem)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
         public async Task<IActionResult> Edit(ConfigurationItemFormVM model)
         {
-            if (model.ConfigurationItemId.HasValue && !await aajb.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.ConfigurationItem, model.ConfigurationItemId.Value, AccessLevel.Write))
+            if (model.ConfigurationItemId.HasValue && !await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.ConfigurationItem, model.ConfigurationItemId.Value, AccessLevel.Write))
             {
                 await Notify(localizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
                 return Forbid();
@@ -370,7 +361,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (!ModelState.IsValid)
             {
-                var attributeDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await aajb.CachedDictionaryDefinitions.GetAllAsync());
+                var attributeDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
                 // Kjo e kam bere per te mapuar dictionaries, kur eshte nga AttributeValue nga databaza mapohet plotesisht ne FormViewModel
                 model.Attributes = model.Attributes ?? new List<FormAttributeValueVM>();
                 foreach (var item in model.Attributes)
@@ -385,7 +376,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var command = new UpdateConfigurationItemCommand();
                 command.AttributeValueList = model.MappAttributes(mapper);
 
-                var updatedCI = await aajb.ConfigurationItems.UpdateAsync(command, model.ConfigurationItemId.Value);
+                var updatedCI = await apiContext.ConfigurationItems.UpdateAsync(command, model.ConfigurationItemId.Value);
 
                 if (updatedCI.StatusCode == System.Net.HttpStatusCode.UnprocessableEntity)
                 {
@@ -407,10 +398,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.RemoveConfigurationItem)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveConfigurationItem)]
         public async Task<IActionResult> Remove(Guid id)
         {
-            var added = await aajb.ConfigurationItems.RemoveAsync(id);
+            var added = await apiContext.ConfigurationItems.RemoveAsync(id);
 
             if (added != System.Net.HttpStatusCode.NoContent)
             {
@@ -420,25 +411,25 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.ViewConfigurationItem)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewCIList)]
         public async Task<IActionResult> Details(Guid id)
         {
-            if (!await aajb.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.ConfigurationItem, id, AccessLevel.Read))
+            if (!await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.ConfigurationItem, id, AccessLevel.Read))
             {
                 await Notify(localizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
                 return Forbid();
             }
 
-            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await aajb.CachedDictionaryDefinitions.GetAllAsync());
-            var ci = await aajb.ConfigurationItems.GetToEdit(id);
+            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
+            var ci = await apiContext.ConfigurationItems.GetToEdit(id);
 
-            var form = await aajb.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery
+            var form = await apiContext.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery
             {
                 AssetCITypeId = ci.CITypeId,
             });
 
             var formDefinition = form?.Content?.FirstOrDefault();
-            var attributes = (await aajb.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id)).Where(x => x.Attribute.BusinessObject == BusinessObjectType.ConfigurationItem || x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetOrganizationalStructure).ToList();
+            var attributes = (await apiContext.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id)).Where(x => x.Attribute.BusinessObject == BusinessObjectType.ConfigurationItem || x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetOrganizationalStructure).ToList();
             var model = new ConfigurationItemFormVM(attributes, ci, dictionaries, mapper, User.GetDralaDexId().Value);
 
             await FillCIRelationAttributesAsync(attributes, model.Attributes, id);
@@ -453,15 +444,15 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (ci.AssetId != null)
             {
-                var asset = await aajb.Assets.WithAttributeValuesAndDefinitions().GetAsync(ci.AssetId.Value);
+                var asset = await apiContext.Assets.WithAttributeValuesAndDefinitions().GetAsync(ci.AssetId.Value);
 
-                var assetForm = await aajb.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery
+                var assetForm = await apiContext.FormDefinition.GetAssetCIFormDefinition(new GetAssetCIFormDefinitionListQuery
                 {
                     AssetCITypeId = asset.AssetTypeId,
                 });
 
                 var assetFormDefiniton = assetForm?.Content?.FirstOrDefault();
-                var assetFormAttribs = (await aajb.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id)).Where(x => x.Attribute.BusinessObject == BusinessObjectType.Asset || x.Attribute.SystemAttributeCode == SystemAttributeCode.CIOrganizationalStructure).ToList();
+                var assetFormAttribs = (await apiContext.FormAttributeClient.WithAttributes().GetAllForForm(formDefinition.Id)).Where(x => x.Attribute.BusinessObject == BusinessObjectType.Asset || x.Attribute.SystemAttributeCode == SystemAttributeCode.CIOrganizationalStructure).ToList();
                 var assetModel = new AssetFormVM(assetFormAttribs, asset, dictionaries, mapper, User.GetDralaDexId().Value);
 
                 await assetModel.Translate(translationService);
@@ -470,7 +461,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (ci.VInfrastructureElementId != null)
             {
-                var vinfrastructureElementData = await aajb.VInfrastructureElementClient.GetVInfrastructureElementDetailsData(ci.VInfrastructureElementId.Value);
+                var vinfrastructureElementData = await apiContext.VInfrastructureElementClient.GetVInfrastructureElementDetailsData(ci.VInfrastructureElementId.Value);
 
                 detail.VInfrastructureElementDetailsData = new VInfrastructureElementDetailsDataVM(vinfrastructureElementData);
                 await InitializedGridReport(detail.VInfrastructureElementDetailsData.RelatedDataStoresGrid);
@@ -478,26 +469,26 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (!string.IsNullOrEmpty(ci.ObjectId))
             {
-                var network = await aajb.VNetworkClient.GetVNetworkByIdentificationKey(ci.ObjectId);
+                var network = await apiContext.VNetworkClient.GetVNetworkByIdentificationKey(ci.ObjectId);
                 if (network != null && network.Id != null)
                 {
                     detail.VNetworkDetailsData = new VNetworkVM(network);
                 }
 
 
-                var datastore = await aajb.VDataStoreClient.GetVDataStoreByIdentificationKey(ci.ObjectId);
+                var datastore = await apiContext.VDataStoreClient.GetVDataStoreByIdentificationKey(ci.ObjectId);
                 if (datastore != null && datastore.Id != null)
                 {
                     detail.VDataStoreDetailsData = new VDataStoreVM(datastore);
                 }
             }
 
-            await detail.CIRelationGrid.Initialize(aajb, translationService);
+            await detail.CIRelationGrid.Initialize(apiContext, translationService);
             await InitializedGridReport(detail.CIRelationGrid);
 
-            detail.CIRelationGrid.CrudEditEnabled = User.HasPermission(PermissionCode.EditRelatedConfigurationItem);
-            detail.CIRelationGrid.CrudDeleteEnabled = User.HasPermission(PermissionCode.RemoveRelatedConfigurationItem);
-            detail.CIRelationGrid.CrudDisableEnabled = User.HasPermission(PermissionCode.DisableRelatedConfigurationItem);
+            detail.CIRelationGrid.CrudEditEnabled = User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem);
+            detail.CIRelationGrid.CrudDeleteEnabled = User.HasPermission(PermissionCode.PossibilityToRemoveIssueRelatedConfigurationItem);
+            detail.CIRelationGrid.CrudDisableEnabled = User.HasPermission(PermissionCode.PossibilityToDisableCIRelation);
 
             return View(detail);
         }
@@ -505,7 +496,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Secured by data access levels")]
         public async Task<IActionResult> AllRelations([DataSourceRequest] DataSourceRequest request, Guid? ciId)
         {
-            var response = await aajb.CIRelations.GetAllForConfigurationItemAsync(ciId.Value, false);
+            var response = await apiContext.CIRelations.GetAllForConfigurationItemAsync(ciId.Value, false);
 
             var list = new List<CIRelationVM>();
 
@@ -521,20 +512,20 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Not important data")]
         public async Task<IActionResult> GetCITypeIconId(Guid configurationItemId)
         {
-            var icontypeId = await aajb.ConfigurationItems.GetConfigurationItemTypeIconId(configurationItemId);
+            var icontypeId = await apiContext.ConfigurationItems.GetConfigurationItemTypeIconId(configurationItemId);
             return Json(icontypeId);
         }
 
         [MarkedAsSecured("Secured by data access levels")]
         public async Task<IActionResult> Select(Guid? viewDefinitionId, Guid? ciTypeId)
         {
-            var relationTypes = mapper.Map<List<CIRelationTypeVM>>(await aajb.CIRelationTypes.GetAllAsync());
+            var relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
             var grid = new ConfigurationItemSelectGridVM("SelectionGrid", false, false, ciTypeId: ciTypeId);
-            await grid.Initialize(aajb, this.User, await aajb.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, localizer, translationService);
+            await grid.Initialize(apiContext, this.User, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, localizer, translationService);
 
             if (!viewDefinitionId.HasValue)
             {
-                var userViews = await aajb.UserUIViewDefinitions.GetByKeyAsync(HorizonGridKey.GridConfigurationItems);
+                var userViews = await apiContext.UserUIViewDefinitions.GetByKeyAsync(HorizonGridKey.GridConfigurationItems);
                 viewDefinitionId = userViews.FirstOrDefault(x => x.IsDefault && x.UserIdentityId != null)?.Id;
             }
             var viewDefinition = await GetViewDefinition(viewDefinitionId);
@@ -559,9 +550,9 @@ namespace Pelbefen.Web.Console.Controllers
         {
             if (!ModelState.IsValid)
             {
-                var relationTypes = mapper.Map<List<CIRelationTypeVM>>(await aajb.CIRelationTypes.GetAllAsync());
+                var relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
                 var grid = new ConfigurationItemSelectGridVM("SelectionGrid");
-                await grid.Initialize(aajb, this.User, await aajb.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, localizer, translationService);
+                await grid.Initialize(apiContext, this.User, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, localizer, translationService);
                 grid.SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new UIViewDefinitionVM();
 
                 return await JsonNotSucceedPartial("Select", model);
@@ -591,7 +582,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.")]
         public async Task<JsonResult> AllRelatedIssues([DataSourceRequest] DataSourceRequest request, Guid id)
         {
-            var response = await aajb.Issues.GetAllRelatedToCI(id);
+            var response = await apiContext.Issues.GetAllRelatedToCI(id);
             var result = response.ToDataSourceResult(dto =>
             {
                 return new IssueRelatedIssueVM(dto);
@@ -603,23 +594,23 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.")]
         public async Task<JsonResult> AllSchedules([DataSourceRequest] DataSourceRequest request, Guid id)
         {
-            var response = mapper.Map<List<ScheduleDefinitionVM>>((await aajb.ConfigurationItems.GetAllScheduleToCI(id)));
+            var response = mapper.Map<List<ScheduleDefinitionVM>>((await apiContext.ConfigurationItems.GetAllScheduleToCI(id)));
 
             return Json(response.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(PermissionCode.ViewConfigurationItem)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewCIList)]
         public async Task<IActionResult> GetIssuesGridView(Guid id, bool unlocked = false)
         {
             var grid = new RelatedIssueGridVM("GridCIIssues", null, id);
-            await grid.Initialize(aajb, translationService, null, "", null);
+            await grid.Initialize(apiContext, translationService, null, "", null);
             await InitializedGridReport(grid);
             grid.Unlocked = unlocked;
 
             return PartialView("~/Views/Partial/ConfigurationItems/IssuesGridView.cshtml", grid);
         }
 
-        [AuthorizePolice(PermissionCode.ViewConfigurationItem)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewCIList)]
         public async Task<IActionResult> GetIssuesListView(Guid id)
         {
             return PartialView("~/Views/Partial/ConfigurationItems/IssuesListView.cshtml", id);
@@ -629,7 +620,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> RelatedToMe()
         {
             var model = new Models.Core.Person.AccessPermissionsGridVM(false);
-            await model.Initialize(aajb, translationService);
+            await model.Initialize(apiContext, translationService);
             await InitializedGridReport(model);
             return View(model);
         }
@@ -643,7 +634,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
 
             var query = KendoFilterFactory.ToUrl(KendoFilterFactory.EqualToAnyOfValues("Id", values));
-            var cis = await aajb.ConfigurationItems.GetAllForListUseUrlQuery(Request, query);
+            var cis = await apiContext.ConfigurationItems.GetAllForListUseUrlQuery(Request, query);
             cis.Content = values.Select(x => cis.Content.FirstOrDefault(y => y.Id == x)).ToList();
             return Json(cis.Content);
         }
@@ -666,7 +657,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.")]
         public async Task<JsonResult> GetConfigurationItemHistory([DataSourceRequest] DataSourceRequest request, Guid configurationItemId)
         {
-            var response = (await aajb.ConfigurationItemHistory.GetAllForConfigurationItemInline(null, configurationItemId)).Content;
+            var response = (await apiContext.ConfigurationItemHistory.GetAllForConfigurationItemInline(null, configurationItemId)).Content;
             var timelineEvents = response.Select(x => new ConfigurationItemHistoryInlineVM(x));
 
             return Json(timelineEvents);
@@ -675,7 +666,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.")]
         public async Task<JsonResult> GetConfigurationItemHistoryForGrid([DataSourceRequest] DataSourceRequest request, Guid configurationItemId)
         {
-            var response = await aajb.ConfigurationItemHistory.GetAllForConfigurationItemInline(Request, configurationItemId);
+            var response = await apiContext.ConfigurationItemHistory.GetAllForConfigurationItemInline(Request, configurationItemId);
             var result = response.ToDataSourceResult(x =>
             {
                 return new ConfigurationItemHistoryInlineVM(x);
@@ -704,7 +695,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             var ciList = new List<Guid>();
             ciList.Add(configurationItemFilter);
-            var response = await aajb.Issues.GetAllPlannedChanges(Request, start, end, ciList);
+            var response = await apiContext.Issues.GetAllPlannedChanges(Request, start, end, ciList);
             var result = response.ToDataSourceResult(dto =>
             {
                 return new PlannedChangesVM(dto);
@@ -715,14 +706,14 @@ namespace Pelbefen.Web.Console.Controllers
 
         private async Task FillCIRelationAttributesAsync(IEnumerable<DTO.Core.FormAttribute.FormAttributeDto> ciAttributes, IList<FormAttributeValueVM> formAttributes, Guid ciId)
         {
-            var relationAttributes = ciAttributes.Where(x => x.Attribute.DataType == Pelbefen.Shared.AttributeDataType.Relation).ToList();
+            var relationAttributes = ciAttributes.Where(x => x.Attribute.DataType == Pelbefen.Shared.AttributeDataType.Reference).ToList();
 
             if (!relationAttributes.Any())
             {
                 return;
             }
 
-            var relations = await aajb.CIRelations.GetAllForConfigurationItemAsync(ciId, false);
+            var relations = await apiContext.CIRelations.GetAllForConfigurationItemAsync(ciId, false);
 
             foreach (var attr in relationAttributes)
             {

@@ -10,13 +10,11 @@ using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.Settings.ConfigurationGroups.Queries._ResultElements;
 using Pelbefen.Web.DTO.Settings.ConfigurationOverrides.Commands;
 using Pelbefen.Web.DTO.Settings.ConfigurationTemplates.Queries;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Telerik.SvgIcons;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -39,7 +37,7 @@ namespace Pelbefen.Web.Console.Controllers
             // agent-desktop template.
             var configurationTemplateId = isAuthUserEditing ? ConfigurationKey.AgentDesktop_User : ConfigurationKey.AgentDesktop;
 
-            var template = await this.Api.ConfigurationTemplates.GetAsync(configurationTemplateId);
+            var template = await this.apiContext.ConfigurationTemplates.GetAsync(configurationTemplateId);
 
             var model = new ConfigurationOverrideFormVM(template)
             {
@@ -59,7 +57,7 @@ namespace Pelbefen.Web.Console.Controllers
                 item.SourceUserId = userId;
             }
 
-            await model.Initialize(this.Api);
+            await model.Initialize(this.apiContext);
 
             return PartialView("Edit", model);
         }
@@ -91,7 +89,7 @@ namespace Pelbefen.Web.Console.Controllers
                     })
                 };
 
-                var apiResult = await this.Api.ConfigurationOverride.UpdateAsync(request);
+                var apiResult = await this.apiContext.ConfigurationOverride.UpdateAsync(request);
 
                 // The backend reports per-key errors in its result rather than throwing. They go
                 // into ModelState, yet the response still reports success.
@@ -126,7 +124,7 @@ namespace Pelbefen.Web.Console.Controllers
             var isAuthUserEditing = userId.HasValue == true;
             var configurationTemplateId = isAuthUserEditing ? ConfigurationKey.AgentDesktop_User : ConfigurationKey.AgentDesktop;
 
-            var template = await this.Api.ConfigurationTemplates.GetAsync(configurationTemplateId);
+            var template = await this.apiContext.ConfigurationTemplates.GetAsync(configurationTemplateId);
             var model = new ConfigurationOverrideFormVM(template)
             {
                 OrganizationStructureId = organizationStructureId,
@@ -137,7 +135,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // The inheritance level and group narrow which values are loaded. When both are null
             // this matches what Edit loads.
-            await model.Initialize(this.Api, inheritType, configurationGroupId);
+            await model.Initialize(this.apiContext, inheritType, configurationGroupId);
 
             return PartialView("~/Views/Configurations/_ConfigurationFormPartialView.cshtml", model.Configuration);
         }

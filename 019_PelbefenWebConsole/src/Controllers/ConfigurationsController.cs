@@ -40,7 +40,7 @@ namespace Pelbefen.Web.Console.Controllers;
 /// AllowAnonymous.
 /// </summary>
 [Authorize]
-[AuthorizePolice(PermissionCode.Settings_Configuration_Administration)]
+[AuthorizePolice(PermissionCode.FullAccessToSettings)]
 public class ConfigurationsController : BaseHorizonController
 
 {

@@ -41,27 +41,27 @@ namespace Pelbefen.Web.Console.Controllers
         /// the base unchanged. Keep overloads paired, since the GET and POST forms share a name.
         /// </summary>
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_AttributeDefinition_Create)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDBRuleDefinitions)]
         public override Task<IActionResult> Create() => base.Create();
 
 
 		[MarkedAsSecured("Needs revisit", default(PermissionCode))]
-		[AuthorizePolice(PermissionCode.CMDB_AttributeDefinition_Create)]
+		[AuthorizePolice(PermissionCode.FullAccessToCMDBRuleDefinitions)]
 		public override Task<IActionResult> Create(AttributeDefinitionFormVM model) => base.Create(model);
 
 
 		[MarkedAsSecured("Needs revisit", default(PermissionCode))]
-		[AuthorizePolice(PermissionCode.CMDB_AttributeDefinition_Create)]
+		[AuthorizePolice(PermissionCode.FullAccessToCMDBRuleDefinitions)]
 		public override Task<IActionResult> Edit(Guid id) => base.Edit(id);
 
 
 		[MarkedAsSecured("Needs revisit", default(PermissionCode))]
-		[AuthorizePolice(PermissionCode.CMDB_AttributeDefinition_Create)]
+		[AuthorizePolice(PermissionCode.FullAccessToCMDBRuleDefinitions)]
 		public override Task<IActionResult> Edit(AttributeDefinitionFormVM model) => base.Edit(model);
 
 
 		[MarkedAsSecured("Needs revisit", default(PermissionCode))]
-		[AuthorizePolice(PermissionCode.CMDB_AttributeDefinition_Create)]
+		[AuthorizePolice(PermissionCode.FullAccessToCMDBRuleDefinitions)]
 		public override Task<IActionResult> Remove(Guid id) => base.Remove(id);
 
 
@@ -71,7 +71,7 @@ namespace Pelbefen.Web.Console.Controllers
 		/// omits it.
 		/// </summary>
 		[MarkedAsSecured("Needs revisit", default(PermissionCode))]
-		[AuthorizePolice(PermissionCode.BusinessObject_CMDB_File_EditAttributes)]
+		[AuthorizePolice(PermissionCode.FullAccessToCMDBDataFileImport)]
 		public override Task<IActionResult> SaveAttributes(Guid parentId, Guid? parentAttributeId, [FromForm] List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "") => base.SaveAttributes(parentId, parentAttributeId, Attributes, returnUri, attributeAlignmentType, tabOrder );
 
 
@@ -80,32 +80,32 @@ namespace Pelbefen.Web.Console.Controllers
 		/// unset parent attribute, tab and controller.
 		/// </summary>
 		[MarkedAsSecured("Needs revisit", default(PermissionCode))]
-		[AuthorizePolice(PermissionCode.BusinessObject_CMDB_File_EditAttributes)]
+		[AuthorizePolice(PermissionCode.FullAccessToCMDBDataFileImport)]
         public override Task<IActionResult> AssignAttribute(Guid parentId, Guid? parentAttributeId = null, Guid? activeTabId = null, string? controllerName = null) => base.AssignAttribute(parentId, parentAttributeId, activeTabId, controllerName);
 
 
 		[MarkedAsSecured("Needs revisit", default(PermissionCode))]
-		[AuthorizePolice(PermissionCode.BusinessObject_CMDB_File_EditAttributes)]
+		[AuthorizePolice(PermissionCode.FullAccessToCMDBDataFileImport)]
 		public override Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index) => base.AssignAttribute(model, index);
 
 
 		[MarkedAsSecured("Needs revisit", default(PermissionCode))]
-		[AuthorizePolice(PermissionCode.BusinessObject_CMDB_File_EditAttributes)]
+		[AuthorizePolice(PermissionCode.FullAccessToCMDBDataFileImport)]
 		public override Task<IActionResult> RemoveAttribute(Guid formAttributeId) => base.RemoveAttribute(formAttributeId);
 
 
 		[MarkedAsSecured("Needs revisit", default(PermissionCode))]
-		[AuthorizePolice(PermissionCode.BusinessObject_CMDB_File_EditAttributes)]
+		[AuthorizePolice(PermissionCode.FullAccessToCMDBDataFileImport)]
 		public override Task<IActionResult> SelectDefaultValue(Guid id) => base.SelectDefaultValue(id);
 
 
 		[MarkedAsSecured("Needs revisit", default(PermissionCode))]
-		[AuthorizePolice(PermissionCode.BusinessObject_CMDB_File_EditAttributes)]
+		[AuthorizePolice(PermissionCode.FullAccessToCMDBDataFileImport)]
 		public override Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model) => base.SelectDefaultValue(model);
 
 
 		[MarkedAsSecured("Needs revisit", default(PermissionCode))]
-		[AuthorizePolice(PermissionCode.BusinessObject_CMDB_File_EditAttributes)]
+		[AuthorizePolice(PermissionCode.FullAccessToCMDBDataFileImport)]
 		public override Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions) => base.SelectControlOptions(id, ControlOptions);
 
 
@@ -114,7 +114,7 @@ namespace Pelbefen.Web.Console.Controllers
 		/// actions, so its signature must keep matching the base.
 		/// </summary>
 		[MarkedAsSecured("Needs revisit", default(PermissionCode))]
-		[AuthorizePolice(PermissionCode.BusinessObject_CMDB_File_EditAttributes)]
+		[AuthorizePolice(PermissionCode.FullAccessToCMDBDataFileImport)]
 		public override  IActionResult SelectControlOptions(FormAttributeControlOptionsVM model) => base.SelectControlOptions(model);
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using AutoMapper;
-using FastReport.Export.Html;
 using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Authorization;
@@ -25,7 +24,6 @@ using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.Core;
 using Pelbefen.Web.Console.Models.Core.Contact;
 using Pelbefen.Web.Console.Models.Core.Organization;
-using Pelbefen.Web.Console.Models.Core.Person.ElectronicContact;
 using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.Console.Services;
@@ -37,15 +35,12 @@ using Pelbefen.Web.DTO.Core.Contact.Commands;
 using Pelbefen.Web.DTO.Core.Contact.Queries;
 using Pelbefen.Web.DTO.Core.Organization.Queries;
 using Pelbefen.Web.DTO.Core.OrganizationContact.Commands;
-using Pelbefen.Web.DTO.Core.OrganizationContact.Queries;
 using Pelbefen.Web.DTO.Core.Person.Commands;
 using Pelbefen.Web.DTO.Core.Person.Queries;
 using Pelbefen.Web.DTO.Settings.Dictionary;
 using JsonResult = Microsoft.AspNetCore.Mvc.JsonResult;
 using PersonDto = Pelbefen.Web.DTO.Core.Person.PersonDto;
-using View = Pelbefen.Shared.View;
-using Person = Pelbefen.Shared.Entities.Person;
-using PersonRoleMappingType = Pelbefen.Shared.PersonRoleMappingType;
+using Pelbefen.Web.Console.Models.Common;
 
 namespace Pelbefen.Web.Console.Controllers;
 
@@ -73,11 +68,11 @@ public class ContactsController : BaseHorizonController
         this.translationService = translationService;
     }
 
-    [AuthorizePolice(PermissionCode.ContactView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewContactList)]
     public async Task<IActionResult> Index(Guid? viewDefinitionId)
-        => await GridResult(new ContactsGridVM((await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.ContactForm)).Select(c => c.Attribute).ToList()), viewDefinitionId);
+        => await GridResult(new ContactsGridVM((await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c => c.Attribute).ToList()), viewDefinitionId);
 
-    [MarkedAsSecured("This action is secured internally.", PermissionCode.VerificationNotRequired)]
+    [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
     public async Task<JsonResult> All(
         [DataSourceRequest]
         DataSourceRequest request,
@@ -113,7 +108,7 @@ public class ContactsController : BaseHorizonController
         var contacts             = organizationIds?.Any() == true ? 
                                        await client.GetAllForOrganizationsAsync(Request, organizationIds)
                                        : await client.GetAllAsync(Request);
-        var uniqueAttributes = (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.ContactForm)).Select(c => c.Attribute).GroupBy(c => c.Name).Select(g => g.First()).ToList();
+        var uniqueAttributes = (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c => c.Attribute).GroupBy(c => c.Name).Select(g => g.First()).ToList();
 
         DataSourceResult? dataResult = contacts.ToDataSourceResult(doc =>
         {
@@ -137,7 +132,7 @@ public class ContactsController : BaseHorizonController
         return Json(dataResult);
     }
 
-    [MarkedAsSecured("This action is secured internally.", PermissionCode.VerificationNotRequired)]
+    [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
     public async Task<JsonResult> AllForList(
         List<Guid>? organizationIds = null,
         List<Guid>? contactIds = null)
@@ -166,7 +161,7 @@ public class ContactsController : BaseHorizonController
         return Json(contacts);
     }
 
-    [MarkedAsSecured("This action is secured internally.", PermissionCode.VerificationNotRequired)]
+    [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
     public async Task<JsonResult> AllRelatedWithOrganization(
         [DataSourceRequest] DataSourceRequest request,
         Guid organizationId)
@@ -177,7 +172,7 @@ public class ContactsController : BaseHorizonController
         return Json(contacts.ToDataSourceResult(request));
     }
 
-    [MarkedAsSecured("This action is secured internally.", PermissionCode.VerificationNotRequired)]
+    [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
     public async Task<JsonResult> AllDirectlyRelatedWithOrganization(
         [DataSourceRequest] DataSourceRequest request,
         Guid organizationId)
@@ -187,7 +182,7 @@ public class ContactsController : BaseHorizonController
         return Json(dataResult);
     }
 
-    [MarkedAsSecured("This action is secured internally.", PermissionCode.VerificationNotRequired)]
+    [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
     public async Task<JsonResult> ValueMapper(Guid[] values, List<Guid>? organizationIds = null)
     {
         if (values == null || !values.Any())
@@ -203,7 +198,7 @@ public class ContactsController : BaseHorizonController
         return Json(contactVMs);
     }
 
-    [AuthorizePolice(PermissionCode.PersonElectronicContactView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewPersonAssignedContactList)]
     public async Task<JsonResult> GetContacts(Guid id, [DataSourceRequest] DataSourceRequest request)
     {
         IMapper mapper = this.mapper;
@@ -212,11 +207,11 @@ public class ContactsController : BaseHorizonController
         return Json(contactQuery.ToDataSourceResult(request));
     }
 
-    [AuthorizePolice(PermissionCode.ContactEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditContact)]
     public async Task<ActionResult> Edit(Guid contactId)
     {
         ContactDto contact = await _apiContext.Contacts.WithAttributeValues().GetAsync(contactId);
-        var contactFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.ContactForm);
+        var contactFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact);
         
         IMapper mapper = this.mapper;
         var dirDefs = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
@@ -226,7 +221,7 @@ public class ContactsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ContactEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditContact)]
     public async Task<IActionResult> Edit(ContactFormVM model)
     {
         model.ApplyAttributeErrors(ModelState, _sharedLocalizer);
@@ -269,10 +264,10 @@ public class ContactsController : BaseHorizonController
         return Json(new { Succeed = true });
     }
 
-    [AuthorizePolice(PermissionCode.ContactCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddContact)]
     public async Task<ActionResult> Create(List<Guid>? organizationIds = null, string contactName = "", bool showOrganizationSelection = true)
     {
-        var contactFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.ContactForm);
+        var contactFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact);
         
         var dirDefs =  mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
         ContactFormVM model = new(contactFormAttributes,dirDefs,mapper)
@@ -286,7 +281,7 @@ public class ContactsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ContactCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddContact)]
     public async Task<IActionResult> Create(ContactFormVM model)
     {
         model.ApplyAttributeErrors(ModelState, _sharedLocalizer);
@@ -353,13 +348,13 @@ public class ContactsController : BaseHorizonController
     }
 
     [HttpGet]
-    [MarkedAsSecured("This action is secured internally.", PermissionCode.VerificationNotRequired)]
+    [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
     public IActionResult Assign()
     {
         return PartialView("~/Views/Partial/Contacts/AssigningContactView.cshtml");
     }
     
-    [MarkedAsSecured("This action is secured internally.", PermissionCode.VerificationNotRequired)]
+    [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
     public async Task<IActionResult> GetContactBlock(Guid? contactId, bool? @readonly = false)
     {
         ContactVM? contact = null;
@@ -386,7 +381,7 @@ public class ContactsController : BaseHorizonController
         return PartialView("../Partial/Contacts/ContactBlockView", contact);
     }
     
-    [MarkedAsSecured("This action is secured internally.", PermissionCode.VerificationNotRequired)]
+    [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
     public async Task<IActionResult> GetContactListBlockView(Guid? organizationId, Guid? personId)
     {
         List<ContactVM>? contacts = null;
@@ -405,7 +400,7 @@ public class ContactsController : BaseHorizonController
         return PartialView("../Partial/Contacts/ContactListBlockView", contacts);
     }
     
-    [AuthorizePolice(PermissionCode.ContactRemove)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveContact)]
     public async Task<IActionResult> Remove(Guid id)
     {
         var result = await _apiContext.Contacts.RemoveAsync(id);
@@ -430,11 +425,11 @@ public class ContactsController : BaseHorizonController
     /// <summary>
     /// This method is called when selecting a contact
     /// </summary>
-    [MarkedAsSecured("This action is secured internally.", PermissionCode.VerificationNotRequired)]
+    [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
     public async Task<IActionResult> Select(Guid? viewDefinitionId, List<Guid> organizationIds)
     {
         ContactSelectGridVM grid = new ContactSelectGridVM("SelectionGrid", 
-            (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.ContactForm)).Select(c => c.Attribute).ToList(), multypleSelect: false, false, organizationIds: organizationIds.ToList())
+            (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c => c.Attribute).ToList(), multypleSelect: false, false, organizationIds: organizationIds.ToList())
         {
             SelectedViewDefinition = await GetViewDefinition(viewDefinitionId) ?? new UIViewDefinitionVM()
         };
@@ -442,27 +437,27 @@ public class ContactsController : BaseHorizonController
     }
 
     [HttpPost]
-    [MarkedAsSecured("This action is secured internally.", PermissionCode.VerificationNotRequired)]
+    [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
     public async Task<IActionResult> Select(SelectItemsFormVM model)
     {
         if (!ModelState.IsValid)
         {
             var grid = new ContactSelectGridVM("SelectionGrid", 
-                (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.ContactForm)).Select(c => c.Attribute).ToList(), multypleSelect:false);
+                (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c => c.Attribute).ToList(), multypleSelect:false);
             grid.SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new UIViewDefinitionVM();
             return await JsonNotSucceedPartial(nameof(Select), model);
         }
         return Json(new { Succeed = true, SelectedItems = model.SelectedItems });
     }
 
-    [AuthorizePolice(PermissionCode.ContactSelectFormView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewFormList)]
     public IActionResult SelectContact([FromQuery] List<Guid> contactIds)
     {
         return PartialView(new SelectContactForEditVM(contactIds));
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ContactSelectFormView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewFormList)]
     public async Task<IActionResult> SelectContact(SelectContactForEditVM model)
     {
         if (!ModelState.IsValid)

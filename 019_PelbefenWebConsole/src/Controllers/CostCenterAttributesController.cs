@@ -61,27 +61,27 @@ public class CostCenterAttributesController(
     /// actions below use the separate assign permission.
     /// </summary>
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAddAttributeToCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddCostCenter)]
     public override Task<IActionResult> Create()
         => base.Create();
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAddAttributeToCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddCostCenter)]
     public override Task<IActionResult> Create(AttributeDefinitionFormVM model)
         => base.Create(model);
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAddAttributeToCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddCostCenter)]
     public override Task<IActionResult> Edit(Guid id)
         => base.Edit(id);
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAddAttributeToCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddCostCenter)]
     public override Task<IActionResult> Edit(AttributeDefinitionFormVM model)
         => base.Edit(model);
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAddAttributeToCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddCostCenter)]
     public override Task<IActionResult> Remove(Guid id)
         => base.Remove(id);
 
@@ -92,7 +92,7 @@ public class CostCenterAttributesController(
     /// it.
     /// </summary>
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAssignAttributeForCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveCostCenter)]
     public override Task<IActionResult> SaveAttributes(
         Guid parentId,
         Guid? parentAttributeId,
@@ -107,7 +107,7 @@ public class CostCenterAttributesController(
     /// choice to the base action.
     /// </summary>
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAssignAttributeForCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveCostCenter)]
     public override Task<IActionResult> AssignAttribute(
         Guid parentId,
         Guid? parentAttributeId = null,
@@ -119,7 +119,7 @@ public class CostCenterAttributesController(
     /// The index identifies which row of the posted attribute selection is being assigned.
     /// </summary>
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAssignAttributeForCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveCostCenter)]
     public override Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index)
         => base.AssignAttribute(model, index);
 
@@ -128,12 +128,12 @@ public class CostCenterAttributesController(
     /// removes an assignment and keeps the definition.
     /// </summary>
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAssignAttributeForCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveCostCenter)]
     public override Task<IActionResult> RemoveAttribute(Guid formAttributeId)
         => base.RemoveAttribute(formAttributeId);
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAssignAttributeForCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveCostCenter)]
     public override Task<IActionResult> SelectDefaultValue(Guid id)
         => base.SelectDefaultValue(id);
 
@@ -142,12 +142,12 @@ public class CostCenterAttributesController(
     /// steps stay guarded together.
     /// </summary>
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAssignAttributeForCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveCostCenter)]
     public override Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model)
         => base.SelectDefaultValue(model);
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAssignAttributeForCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveCostCenter)]
     public override Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions)
         => base.SelectControlOptions(id, ControlOptions);
 
@@ -156,7 +156,7 @@ public class CostCenterAttributesController(
     /// which return tasks.
     /// </summary>
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.CoreAssignAttributeForCostCenter)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveCostCenter)]
     public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model)
         => base.SelectControlOptions(model);
 }

@@ -35,10 +35,10 @@ namespace Pelbefen.Web.Console.Controllers
             this.translationService = translationService;
         }
 
-        [AuthorizePolice(PermissionCode.CostCenterIndex)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewCostCenterList)]
         public async Task <IActionResult> Index(Guid? viewDefinitionId)
         {
-            var formAttributes = await aajb.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.CostCenterForm);
+            var formAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.CostCenter);
 			List<DTO.CMDB.AttributeDefinition.AttributeDefinitionDto> usedAttributeDefinitions = formAttributes.Select(c => c.Attribute).ToList();
 			CostCentersGridVM grid = new CostCentersGridVM(usedAttributeDefinitions);
             var result = await GridResult(grid, viewDefinitionId);
@@ -57,8 +57,8 @@ namespace Pelbefen.Web.Console.Controllers
 
             var costCenters = await api.WithAttributeValues().GetAllAsync(Request);
 
-            var costCenterFormAttributes = await aajb.FormAttributeClient
-                .GetAllForDefaultFormAsync(FormDefinitionType.CostCenterForm);
+            var costCenterFormAttributes = await apiContext.FormAttributeClient
+                .GetAllForDefaultFormAsync(FormDefinitionType.CostCenter);
 
             var uniqueAttributes = costCenterFormAttributes
                 .Select(c => c.Attribute)
@@ -114,11 +114,11 @@ namespace Pelbefen.Web.Console.Controllers
 
         #region Create
 
-        [AuthorizePolice(PermissionCode.CostCenterBaseCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddCostCenter)]
         public async Task<ActionResult> Create()
         {
-            var costCenterFormAttributes = await aajb.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.CostCenterForm);
-            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await aajb.CachedDictionaryDefinitions.GetAllAsync());
+            var costCenterFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.CostCenter);
+            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
             var model = new CostCenterFormVM(costCenterFormAttributes, dictionaries, mapper);
 
             await model.Translate(translationService);
@@ -127,14 +127,14 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CostCenterBaseCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddCostCenter)]
         public async Task<IActionResult> Create(CostCenterFormVM model)
         {
             model.ApplyAttributeErrors(this.ModelState, _sharedLocalizer);
 
             if (!ModelState.IsValid)
             {
-                var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await aajb.CachedDictionaryDefinitions.GetAllAsync());
+                var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
                 model.Attributes ??= [];
                 foreach (var attribute in model.Attributes)
                 {
@@ -151,7 +151,7 @@ namespace Pelbefen.Web.Console.Controllers
                     AttributeValues = model.MappAttributes(mapper),
                 };
 
-                var result = await aajb.CostCenters.CreateAsync(cmd);
+                var result = await apiContext.CostCenters.CreateAsync(cmd);
 
                 if (result.StatusCode == HttpStatusCode.Created)
                 {
@@ -184,12 +184,12 @@ namespace Pelbefen.Web.Console.Controllers
 
         #region Edit
 
-        [AuthorizePolice(PermissionCode.CostCenterBaseUpdate)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditCostCenter)]
         public async Task<ActionResult> Edit(Guid id)
         {
             var costCenter = await this._apiContext.CostCenters.WithAttributeValues().WithFileAttachments().GetAsync(id);
-            var costCenterFormAttributes = await aajb.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.CostCenterForm);
-            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await aajb.CachedDictionaryDefinitions.GetAllAsync());
+            var costCenterFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.CostCenter);
+            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
             var model = new CostCenterFormVM(costCenterFormAttributes, costCenter, dictionaries, mapper);
 
             await model.Translate(translationService);
@@ -198,13 +198,13 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CostCenterBaseUpdate)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditCostCenter)]
         public async Task<IActionResult> Edit(CostCenterFormVM model)
         {
 			model.ApplyAttributeErrors(this.ModelState, _sharedLocalizer);
             if (!ModelState.IsValid)
             {
-                var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await aajb.CachedDictionaryDefinitions.GetAllAsync());
+                var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
                 model.Attributes = model.Attributes ?? new List<Models.CMDB.AttributeDefinition.FormAttributeValueVM>();
                 foreach (var attribute in model.Attributes)
                 {
@@ -220,7 +220,7 @@ namespace Pelbefen.Web.Console.Controllers
 					AttributeValues = model.MappAttributes(mapper),
 				};
 
-				var result = await aajb.CostCenters.UpdateAsync(command, model.CostCenterId.Value);
+				var result = await apiContext.CostCenters.UpdateAsync(command, model.CostCenterId.Value);
 
 				if (result.StatusCode == HttpStatusCode.UnprocessableEntity)
 				{
@@ -239,7 +239,7 @@ namespace Pelbefen.Web.Console.Controllers
         #endregion
 
         #region Delete
-        [AuthorizePolice(PermissionCode.CostCenterBaseDelete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveCostCenter)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var result = await this._apiContext.CostCenters.RemoveAsync(id);

@@ -55,7 +55,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         #region Credentials
 
-        [AuthorizePolice(PermissionCode.ViewConfiguration_Credentials)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewCredentialsList)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             return this.GridResult<CredentialsGridVM>(new CredentialsGridVM(), viewDefinitionId: viewDefinitionId);
@@ -65,8 +65,8 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> All([DataSourceRequest] DataSourceRequest request, CredentialType? credentialType = null)
         {
             // If user doesn't have permission to view certificates, deny access
-            if (!User.HasPermission(PermissionCode.ViewConfiguration_Certificates) && !User.HasPermission(PermissionCode.ViewConfiguration_Permission)
-                                                                                  && !User.HasPermission(PermissionCode.ViewInventory_Input) && !User.HasPermission(PermissionCode.ViewInventory_Import) && !User.HasPermission(PermissionCode.ViewInventory_Output) && !User.HasPermission(PermissionCode.ViewInventory_Export))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewCIList) && !User.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList)
+                                                                                  && !User.HasPermission(PermissionCode.AccessToPreviewWarehouseInventoryList) && !User.HasPermission(PermissionCode.AccessToPreviewWarehouseInventoryList) && !User.HasPermission(PermissionCode.AccessToPreviewWarehouseInventoryList) && !User.HasPermission(PermissionCode.AccessToPreviewWarehouseInventoryList))
             {
                 return Forbid();
             }
@@ -149,7 +149,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
         }
 
-        [AuthorizePolice(PermissionCode.CreateConfiguration_Credentials)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddCredentials)]
         public async Task<IActionResult> Create(CredentialType? credentialType = null)
         {
             string? baseUrl;
@@ -185,7 +185,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CreateConfiguration_Credentials)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddCredentials)]
         public async Task<ActionResult> Create(CredentialVM credential)
         {
             // Select lists are not posted back, so they are rebuilt before any re-render of the
@@ -250,7 +250,7 @@ namespace Pelbefen.Web.Console.Controllers
             return this.Json(new { success = true, data = CredentialID });
         }
 
-        [AuthorizePolice(PermissionCode.EditConfiguration_Credentials)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditCredentials)]
         public async Task<ActionResult> Edit(Guid id)
         {
             var dto = await this.credentialClient.GetAsync(id);
@@ -289,7 +289,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         [HttpPost]
 
-        [AuthorizePolice(PermissionCode.EditConfiguration_Credentials)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditCredentials)]
         public async Task<IActionResult> Edit(CredentialVM credential)
         {
             credential.InitializeSelectLists(this.credentialLocalizer);
@@ -344,7 +344,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
         }
 
-        [AuthorizePolice(PermissionCode.DeleteConfiguration_Credentials)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveCredentials)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await this.credentialClient.RemoveAsync(id);

@@ -30,7 +30,7 @@ namespace Pelbefen.Web.Console.Controllers
             _apiContext = apiContext;
         }
 
-        [AuthorizePolice(PermissionCode.CredentialsSNMP327)]
+        [AuthorizePolice(PermissionCode.FullAccessToCredentialsSNMP)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             return GridResult(new CredentialSnmpGridVM(), viewDefinitionId);
@@ -39,7 +39,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// Get grid data 
         /// </summary>
-        [AuthorizePolice(PermissionCode.CredentialsSNMP327)]
+        [AuthorizePolice(PermissionCode.FullAccessToCredentialsSNMP)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
             ApiResponse<List<CredentialSNMPDto>> clientData = await _apiContext.CredentialSNMP.GetAllAsync(this.HttpContext.Request);
@@ -59,12 +59,12 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// The partial view for creating new record
         /// </summary>
-        [AuthorizePolice(PermissionCode.CredentialsSNMPAdd328)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddCredentialsSNMP)]
         public IActionResult Create()
         {
             var credential = new CredentialSnmpVM()
             {
-                ProtocolVersion = Pelbefen.DevicesDiscovery.Network.Discovery.SNMP.Enums.SNMPProtocolVersionEnum.v1,
+                ProtocolVersion = Pelbefen.DevicesDiscovery.Network.Discovery.SNMP.Enums.SNMPProtocolVersionEnum.SNMPVersion1,
                 PortNumber = 161,
                 ReadCommunity = "public"
             };
@@ -74,7 +74,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// Stores new record into the database
         /// </summary>
-        [HttpPost, AuthorizePolice(PermissionCode.CredentialsSNMPAdd328)]
+        [HttpPost, AuthorizePolice(PermissionCode.PossibilityToAddCredentialsSNMP)]
         public async Task<ActionResult> Create(CredentialSnmpVM credential)
         {
             if (!ModelState.IsValid)
@@ -101,7 +101,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// The partial view for editing existing record
         /// </summary>
-        [AuthorizePolice(PermissionCode.CredentialsSNMPEdit329)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditCredentialsSNMP)]
         public async Task<ActionResult> Edit(Guid id)
         {
             CredentialSNMPDto credentialDTO = await _apiContext.CredentialSNMP.GetAsync(id);
@@ -113,7 +113,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// Updates a record into database
         /// </summary>
-        [AuthorizePolice(PermissionCode.CredentialsSNMPEdit329)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditCredentialsSNMP)]
         [HttpPost]
         public async Task<IActionResult> Edit(CredentialSnmpVM credential)
         {
@@ -145,7 +145,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// Deletes a record from database
         /// </summary>
-        [AuthorizePolice(PermissionCode.CredentialsSNMPDelete330)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveCredentialsSNMP)]
         public async Task<IActionResult> Remove(Guid id)
         {
             ApiResponse response = await _apiContext.CredentialSNMP.RemoveAsync(id);

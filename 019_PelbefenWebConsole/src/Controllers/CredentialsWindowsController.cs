@@ -31,7 +31,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.credentialClient = credentialClient;
         }
 
-        [AuthorizePolice(PermissionCode.CredentialsWindows322)]
+        [AuthorizePolice(PermissionCode.FullAccessToCredentialsWindows)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             return GridResult(new CredentialsWindowsGridVM(), viewDefinitionId);
@@ -40,12 +40,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public async Task<IActionResult> All([DataSourceRequest] DataSourceRequest request)
         {
-            if (!User.HasPermission(PermissionCode.WmiSmbGetData173)
-                && !User.HasPermission(PermissionCode.DirectoryDiscoveryActive6)
-                && !User.HasPermission(PermissionCode.DirectoryDiscoveryPassive28)
-                && !User.HasPermission(PermissionCode.CredentialsWindowsWMIRecognition489)
-                && !User.HasPermission(PermissionCode.CredentialsWindowsSMBRecognition522)
-                && !User.HasPermission(PermissionCode.CredentialsWindows322))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewCredentialsWindowsList)
+                && !User.HasPermission(PermissionCode.FullAccessToCredentialsWindows)
+                && !User.HasPermission(PermissionCode.FullAccessToCredentialsWindows)
+                && !User.HasPermission(PermissionCode.FullAccessToCredentialsWindows)
+                && !User.HasPermission(PermissionCode.FullAccessToCredentialsWindows)
+                && !User.HasPermission(PermissionCode.FullAccessToCredentialsWindows))
             {
                 return Forbid();
             }
@@ -68,7 +68,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// The partial view for creating new record
         /// </summary>
-        [AuthorizePolice(PermissionCode.CredentialsWindowsAdd323)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddCredentialsWindows)]
         public IActionResult Create()
         {
             var credential = new CredentialsWindowsVM();
@@ -79,7 +79,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// Stores new record into the database
         /// </summary>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CredentialsWindowsAdd323)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddCredentialsWindows)]
         public async Task<ActionResult> Create(CredentialsWindowsVM credential)
         {
             if (!ModelState.IsValid)
@@ -111,7 +111,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// The partial view for editing existing record
         /// </summary>
-        [AuthorizePolice(PermissionCode.CredentialsWindowsEdit324)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditCredentialsWindows)]
         public async Task<ActionResult> Edit(Guid id)
         {
             CredentialsWindowsVM? credentialVM = null;
@@ -126,7 +126,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// Updates a record into database
         /// </summary>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CredentialsWindowsEdit324)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditCredentialsWindows)]
         public async Task<IActionResult> Edit(CredentialsWindowsVM credential)
         {
             if (!ModelState.IsValid)
@@ -155,7 +155,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// Deletes a record from database
         /// </summary>
-        [AuthorizePolice(PermissionCode.CredentialsWindowsDelete325)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveCredentialsWindows)]
         public async Task<IActionResult> Remove(Guid id)
         {
             ApiResponse response = await credentialClient.RemoveAsync(id);

@@ -15,14 +15,11 @@ using AutoMapper;
 using Pelbefen.Web.Console.Models;
 using System.Linq;
 using Pelbefen.Web.Console.Models.Core.WidgetDefinition;
-using Pelbefen.Web.Console.Models.Core.IssueCategory;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Core.WidgetDefinition.Queries;
 using Pelbefen.Web.DTO.Core.Dashboards;
 using Pelbefen.Web.DTO.CMDB.Dashboards.Commands;
-using Pelbefen.Web.DTO.Core.IssueCategory;
-using Pelbefen.Web.DTO.User.Queries;
 using Pelbefen.Web.DTO.Settings.Translation;
 using Newtonsoft.Json;
 using Microsoft.Extensions.Options;
@@ -272,7 +269,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [MarkedAsSecured("This action is secured internally.")]
-        [AuthorizePolice(internalSecure: true)]
+        [AuthorizePolice(isAgent: true)]
         public async Task<JsonResult> GetDefaultAgentDashboardWidgets(MHModule? module, Guid? systemTypeCode = null)
         {
             var dashboards = await apiContext.DashboardClient.WithWidgetsAndDefinitions().GetAllAgentDashboardAsync(module, systemTypeCode);
@@ -289,7 +286,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 Module = module,
                 SystemTypeCode = systemTypeCode,
-                CanBeTemplate = User.HasPermission(PermissionCode.Mngm_Core_Dashboard)
+                CanBeTemplate = User.HasPermission(PermissionCode.FullAccessToManage)
             };
 
 
@@ -323,7 +320,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 if (model.IsTemplate)
                 {
-                    if (!User.HasPermission(PermissionCode.Mngm_Core_Dashboard))
+                    if (!User.HasPermission(PermissionCode.FullAccessToManage))
                     {
                         return this.Forbid();
                     }
@@ -512,7 +509,7 @@ namespace Pelbefen.Web.Console.Controllers
             return this.NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.Mngm_Core_Dashboard)]
+        [AuthorizePolice(PermissionCode.FullAccessToManage)]
         public async Task<IActionResult> ResetDashboardForAll(Guid id)
         {
             var res = await apiContext.DashboardClient.ResetDashboardForAll(id);

@@ -8,28 +8,16 @@ using System.Threading.Tasks;
 using Pelbefen.Releases;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.CMDB.Core.SiteBuilder;
-using Pelbefen.Web.Console.Models.CMDB.Core.Workspace;
-using Pelbefen.Web.Console.Models.CMDB.DataSource.DataSource;
-using Pelbefen.Web.Console.Models.CMDB.DataSource.FileResource;
-using Pelbefen.Web.Console.Models.Common.Form;
-using Pelbefen.Web.Console.Models.Common.Portal;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.Console.Services.DataFileImport;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.DTO.Common.Form;
-using Pelbefen.Web.DTO.Common.ViewDefinition.Commands;
-using Pelbefen.Web.DTO.Common.ViewDefinition.Queries;
 using Pelbefen.Web.DTO.Core.DataFileImport;
 using Pelbefen.Web.DTO.Core.DataFileImport.Commands;
 using Pelbefen.Web.DTO.Core.DataFileImport.Queries;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
-using Pelbefen.Web.DTO.CMDB.Core.Notification;
-using Pelbefen.Web.DTO.CMDB.Core.Organization.Queries;
-using Pelbefen.Web.DTO.CMDB.DataSource.FileResource;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using Kendo.Mvc.UI;
@@ -40,14 +28,6 @@ using Newtonsoft.Json.Converters;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.Core.DataFileImport;
-using Pelbefen.Web.Console.Models.CMDB.Core.CI;
-using Pelbefen.Web.Console.Models.CMDB.Core.CIRelation;
-using Pelbefen.Web.Console.Models.CMDB.Core.CIType;
-using Pelbefen.Web.Console.Models.CMDB.Core.Location;
-using Pelbefen.Web.Console.Models.CMDB.Core.LicenseInventory;
-using Pelbefen.Web.Console.Models.CMDB.Core.UserGroup;
-using Pelbefen.Web.Console.Models.CMDB.Management.Organization;
-using Pelbefen.Web.Console.Models.CMDB.Support.Issue;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -62,12 +42,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Index(Guid? viewDefinitionId, MHModule module, string businessObjects)
         {
-            if (module == MHModule.CMDB && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.CmdbImportDataFiles))
+            if (module == MHModule.CMDB && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCMDBDataFileImport))
             {
                 return Forbid();
             }
 
-            if (module == MHModule.CM && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.CmImportDataFiles))
+            if (module == MHModule.CM && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
             {
                 return Forbid();
             }
@@ -78,12 +58,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> All([DataSourceRequest] DataSourceRequest request, int module, string businessObjects)
         {
-            if (module == (int)MHModule.CMDB && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.CmdbImportDataFiles))
+            if (module == (int)MHModule.CMDB && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCMDBDataFileImport))
             {
                 return Forbid();
             }
 
-            if (module == (int)MHModule.CM && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.CmImportDataFiles))
+            if (module == (int)MHModule.CM && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
             {
                 return Forbid();
             }
@@ -254,12 +234,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Create(Guid dataFileId, int module, int businessObject)
         {
-            if (module == (int)MHModule.CMDB && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.CmdbImportDataFiles))
+            if (module == (int)MHModule.CMDB && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCMDBDataFileImport))
             {
                 return Forbid();
             }
 
-            if (module == (int)MHModule.CM && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.CmImportDataFiles))
+            if (module == (int)MHModule.CM && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
             {
                 return Forbid();
             }
@@ -561,7 +541,7 @@ namespace Pelbefen.Web.Console.Controllers
                 SystemAttributeCode = SystemAttributeCode.AssetLocationStructure
             });
 
-            var defaultAttributesForForm = await this.apiContext.FormAttributeClient.GetAllForDefaultFormAsync(Pelbefen.Shared.FormDefinitionType.LocationType);
+            var defaultAttributesForForm = await this.apiContext.FormAttributeClient.GetAllForDefaultFormAsync(Pelbefen.Shared.FormDefinitionType.LocationStructure);
 
             foreach (var attributeForm in defaultAttributesForForm)
             {
@@ -825,8 +805,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Create(DataFileImportFormVM model)
         {
-            if (!this.User.HasPermission(Pelbefen.Shared.PermissionCode.CmdbImportDataFiles) && 
-                !this.User.HasPermission(Pelbefen.Shared.PermissionCode.CmImportDataFiles))
+            if (!this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCMDBDataFileImport) && 
+                !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
             {
                 return Forbid();
             }
@@ -865,8 +845,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Remove(Guid id, Guid organizationId)
         {
-            if (!this.User.HasPermission(Pelbefen.Shared.PermissionCode.CmdbImportDataFiles) && 
-                !this.User.HasPermission(Pelbefen.Shared.PermissionCode.CmImportDataFiles))
+            if (!this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCMDBDataFileImport) && 
+                !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
             {
                 return Forbid();
             }
@@ -882,8 +862,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<ActionResult> DownloadImported(Guid id)
         {
-            if (!this.User.HasPermission(Pelbefen.Shared.PermissionCode.CmdbImportDataFiles) && 
-                !this.User.HasPermission(Pelbefen.Shared.PermissionCode.CmImportDataFiles))
+            if (!this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCMDBDataFileImport) && 
+                !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
             {
                 return Forbid();
             }

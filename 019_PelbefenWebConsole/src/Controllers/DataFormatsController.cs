@@ -29,7 +29,7 @@ namespace Pelbefen.Web.Console.Controllers
                     lstFormats.Add(new SelectListItem("Data format 1", "DateFormatPartial"));
                     break;
                 // Text falls through to Number and is offered the numeric format.
-                case AttributeDataType.Text:
+                case AttributeDataType.Decimal:
                 case AttributeDataType.Numeric:
                     lstFormats.Add(new SelectListItem("Numeric format 1", "NumericFormatPartial"));
                     break;

@@ -19,26 +19,26 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Any one of read, remove or edit is enough to open the page; the grids below then
             // restrict actions per permission.
-            if (!User.HasPermission(PermissionCode.dataSourceDefinitionsRead) && !User.HasPermission(PermissionCode.dataSourceDefinitionsRemove) && !User.HasPermission(PermissionCode.dataSourceDefinitionsEdit))
+            if (!User.HasPermission(PermissionCode.FullAccessToDataSourceDefinitions) && !User.HasPermission(PermissionCode.FullAccessToDataSourceDefinitions) && !User.HasPermission(PermissionCode.FullAccessToDataSourceDefinitions))
                 return Forbid();
 
             DataSourceDefinitionListVM model = new DataSourceDefinitionListVM();
             model.DomainControllerGrid = new DomainControllerGridVM();
             // Each grid flag is the inverse of its own permission, so the page can open while a
             // given grid stays read-only.
-            model.DomainControllerGrid.DisableEdit = !User.HasPermission(PermissionCode.domainDomainControllerEdit);
-            model.DomainControllerGrid.DisableRemoval = !User.HasPermission(PermissionCode.domainDomainControllerRemove);
+            model.DomainControllerGrid.DisableEdit = !User.HasPermission(PermissionCode.PossibilityToEditDomianController);
+            model.DomainControllerGrid.DisableRemoval = !User.HasPermission(PermissionCode.PossibilityToRemoveDomainController);
             // Hides the directory links on the domain controller grid when the user lacks
             // directory read permission.
-            model.DomainControllerGrid.DisableActiveDirectories = !User.HasPermission(PermissionCode.domainActiveDirectoryRead);
+            model.DomainControllerGrid.DisableActiveDirectories = !User.HasPermission(PermissionCode.AccessToPreviewDomianControllersList);
 
             model.NetworkDefinitionGrid = new NetworkDefinitionGridVM();
-            model.NetworkDefinitionGrid.DisableEdit = !User.HasPermission(PermissionCode.networkNetworkDefinitionEdit);
-            model.NetworkDefinitionGrid.DisableRemoval = !User.HasPermission(PermissionCode.networkNetworkDefinitionRemove);
+            model.NetworkDefinitionGrid.DisableEdit = !User.HasPermission(PermissionCode.PossibilityToEditNetworkDefinitions);
+            model.NetworkDefinitionGrid.DisableRemoval = !User.HasPermission(PermissionCode.PossibilityToRemoveNetworkDefinitions);
 
             model.DatabaseConnectionGrid = new DatabaseConnectionGridVM();
-            model.DatabaseConnectionGrid.DisableEdit = !User.HasPermission(PermissionCode.databaseConnectionEdit);
-            model.DatabaseConnectionGrid.DisableRemoval = !User.HasPermission(PermissionCode.databaseConnectionRemove);
+            model.DatabaseConnectionGrid.DisableEdit = !User.HasPermission(PermissionCode.PossibilityToEditDatabaseConnection);
+            model.DatabaseConnectionGrid.DisableRemoval = !User.HasPermission(PermissionCode.PossibilityToRemoveDatabaseConnection);
 
             // Flags are set before the grids are initialized, so initialization sees the final
             // permission state.

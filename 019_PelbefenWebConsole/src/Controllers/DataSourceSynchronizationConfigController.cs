@@ -7,14 +7,12 @@ using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
 using Pelbefen.Domain.Entities.CMDB.VM;
 using Pelbefen.Shared;
-using Pelbefen.Shared.CMDB;
 using Pelbefen.Shared.Cryptography;
 using Pelbefen.Utilities;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.ApiClient.External;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Infrastructure.CMDB;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.CMDB.DataSource.SynchronizationConfig;
 using Pelbefen.Web.Console.Services;
@@ -45,13 +43,13 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
         this.sharedLocalizer = sharedLocalizer;
     }
 
-    [AuthorizePolice(Shared.PermissionCode.DataSourceSynchronizationConfigView)]
+    [AuthorizePolice(Shared.PermissionCode.FullAccessToDataSourceDefinitions)]
     public Task<IActionResult> Index(Guid? viewDefinitionId)
     {
         return GridResult(new DataSourceSynchronizationConfigGridVM(), viewDefinitionId);
     }
 
-    [AuthorizePolice(Shared.PermissionCode.DataSourceSynchronizationConfigView)]
+    [AuthorizePolice(Shared.PermissionCode.FullAccessToDataSourceDefinitions)]
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
     {
         ApiResponse<List<DataSourceSynchronizationConfigDto>> apiResponse = await apiContext.DataSourceSynchronizationConfigClient.GetAllAsync(Request);
@@ -66,14 +64,14 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
         return Json(result);
     }
 
-    [AuthorizePolice(Shared.PermissionCode.DataSourceSynchronizationConfigView)]
+    [AuthorizePolice(Shared.PermissionCode.FullAccessToDataSourceDefinitions)]
     public IActionResult SelectSourceType()
     {
         return PartialView(new SelectDataSourceTypeVM(sharedLocalizer));
     }
 
     [HttpPost]
-    [AuthorizePolice(Shared.PermissionCode.DataSourceSynchronizationConfigView)]
+    [AuthorizePolice(Shared.PermissionCode.FullAccessToDataSourceDefinitions)]
     public async Task<IActionResult> SelectSourceType(SelectDataSourceTypeVM model)
     {
         if (!ModelState.IsValid)
@@ -86,7 +84,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
         });
     }
 
-    [AuthorizePolice(Shared.PermissionCode.DataSourceSynchronizationConfigView)]
+    [AuthorizePolice(Shared.PermissionCode.FullAccessToDataSourceDefinitions)]
     public async Task<IActionResult> Create(int sourceTypeId)
     {
         DataSourceSynchronizationConfigFormVM model = new DataSourceSynchronizationConfigFormVM(sharedLocalizer);
@@ -142,7 +140,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(Shared.PermissionCode.DataSourceSynchronizationConfigView)]
+    [AuthorizePolice(Shared.PermissionCode.FullAccessToDataSourceDefinitions)]
     public async Task<IActionResult> Create(DataSourceSynchronizationConfigFormVM model)
     {
         model.ApplyModelErrors(ModelState, sharedLocalizer);
@@ -177,7 +175,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
         return JsonSucced();
     }
 
-    [AuthorizePolice(Shared.PermissionCode.DataSourceSynchronizationConfigView)]
+    [AuthorizePolice(Shared.PermissionCode.FullAccessToDataSourceDefinitions)]
     public async Task<IActionResult> Edit(Guid id)
     {
         DataSourceSynchronizationConfigDto dataSource = await apiContext.DataSourceSynchronizationConfigClient.GetAsync(id);
@@ -261,7 +259,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(Shared.PermissionCode.DataSourceSynchronizationConfigView)]
+    [AuthorizePolice(Shared.PermissionCode.FullAccessToDataSourceDefinitions)]
     public async Task<IActionResult> Edit(DataSourceSynchronizationConfigFormVM model)
     {
         model.ApplyModelErrors(ModelState, sharedLocalizer);
@@ -307,7 +305,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
         return JsonSucced();
     }
 
-    [AuthorizePolice(Shared.PermissionCode.DataSourceSynchronizationConfigView)]
+    [AuthorizePolice(Shared.PermissionCode.FullAccessToDataSourceDefinitions)]
     public async Task<IActionResult> Remove(Guid id)
     {
         var apiResponse = await apiContext.DataSourceSynchronizationConfigClient.RemoveAsync(id);

@@ -27,7 +27,7 @@ namespace Pelbefen.Web.Console.Controllers
 			_databaseConnectionLocalizer = catabaseConnectionLocalizer;
 		}
 
-		[AuthorizePolice(PermissionCode.DatabaseConnectionCodeOfReading)]
+		[AuthorizePolice(PermissionCode.FullAccessToDatabaseConnections)]
 		[MarkedAsSecured("Secured by data access levels")]
 
 		public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
@@ -49,14 +49,14 @@ namespace Pelbefen.Web.Console.Controllers
 			return Json(await VMs.ToDataSourceResultAsync(request));
 		}
 
-		[AuthorizePolice(PermissionCode.DatabaseConnectionCodeOfAdding)]
+		[AuthorizePolice(PermissionCode.FullAccessToDatabaseConnections)]
 		public IActionResult Create()
 		{
 			return View(new DatabaseConnectionVM());
 		}
 
 		[HttpPost]
-		[AuthorizePolice(PermissionCode.DatabaseConnectionCodeOfAdding)]
+		[AuthorizePolice(PermissionCode.FullAccessToDatabaseConnections)]
 		public async Task<IActionResult> Create(DatabaseConnectionVM model)
 		{
 			// Validation errors are localized and merged into ModelState before the check, so an
@@ -89,7 +89,7 @@ namespace Pelbefen.Web.Console.Controllers
 			return this.JsonSucced();
 		}
 
-		[AuthorizePolice(PermissionCode.DatabaseConnectionCodeOfEditing)]
+		[AuthorizePolice(PermissionCode.FullAccessToDatabaseConnections)]
 		[MarkedAsSecured("Secured by data access levels")]
 		public async Task<IActionResult> Edit(Guid id)
 		{
@@ -101,7 +101,7 @@ namespace Pelbefen.Web.Console.Controllers
 		}
 
 		[HttpPost]
-		[AuthorizePolice(PermissionCode.DatabaseConnectionCodeOfEditing)]
+		[AuthorizePolice(PermissionCode.FullAccessToDatabaseConnections)]
 		[MarkedAsSecured("Secured by data access levels")]
 		public async Task<IActionResult> Edit(DatabaseConnectionVM model)
 		{
@@ -131,7 +131,7 @@ namespace Pelbefen.Web.Console.Controllers
 			return this.Json(new JsonResponse<bool>(true));
 		}
 
-		[AuthorizePolice(PermissionCode.DatabaseConnectionCodeOfRemoving)]
+		[AuthorizePolice(PermissionCode.FullAccessToDatabaseConnections)]
 		[MarkedAsSecured("Secured by data access levels")]
 		public async Task<IActionResult> Remove(Guid id)
 		{

@@ -5,15 +5,12 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Localization;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
-using Pelbefen.Core;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Core.PersonAbsences;
 using Pelbefen.Web.Console.Models.Settings;
-using Pelbefen.Web.Console.Models.UI.Kendo;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DateTimePicker;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.CMDB.PersonAbsence.Commands;
 using Pelbefen.Web.DTO.CMDB.PersonAbsence.Queries;
@@ -22,7 +19,6 @@ using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Core.PersonAbsence;
 using Pelbefen.Web.DTO.Settings;
 using System;
-using static Pelbefen.Shared.FormPurpose;
 using static Pelbefen.Shared.PermissionCode;
 
 namespace Pelbefen.Web.Console.Controllers
@@ -34,7 +30,7 @@ namespace Pelbefen.Web.Console.Controllers
             : base(apiContext, notifficationService, mapper) { }
 
 
-        [AuthorizePolice(AppsPage_PersonAbsenceList_I)]
+        [AuthorizePolice(AccessToPreviewPersonAbsenceList)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             var vm = new PersonAbsenceGridVM();
@@ -50,7 +46,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(dataSourceResult);
         }
 
-        [AuthorizePolice(AppsPage_PersonAbsenceCreate_N)]
+        [AuthorizePolice(PossibilityToAddPersonAbsence)]
         public IActionResult Create()
         {
             var vm = new PersonAbsenceVM();
@@ -61,7 +57,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(AppsPage_PersonAbsenceCreate_N)]
+        [AuthorizePolice(PossibilityToAddPersonAbsence)]
         public async Task<ActionResult> Create(PersonAbsenceVM model)
         {
             if (!ModelState.IsValid)
@@ -92,7 +88,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = false, html = html });
         }
 
-        [AuthorizePolice(AppsPage_PersonAbsenceEdit_N)]
+        [AuthorizePolice(PossibilityToEditPersonAbsence)]
         public async Task<ActionResult> Edit(Guid id)
         {
             var dto = await apiContext.PersonAbsences.GetAsync(id);
@@ -101,7 +97,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(AppsPage_PersonAbsenceEdit_N)]
+        [AuthorizePolice(PossibilityToEditPersonAbsence)]
         public async Task<IActionResult> Edit(PersonAbsenceVM model)
         {
             if (!ModelState.IsValid)
@@ -132,7 +128,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = false, html = html });
         }
 
-        [AuthorizePolice(AppsPage_PersonAbsenceRemove_N)]
+        [AuthorizePolice(PossibilityToRemovePersonAbsence)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await apiContext.PersonAbsences.RemoveAsync(id);

@@ -6,7 +6,6 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Settings.Diagnostics;
 using Pelbefen.Web.Console.Models.Settings;
-using Pelbefen.Web.Console.Models.UI.Kendo;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Settings.Diagnostics.Queries;
 using static Pelbefen.Shared.PermissionCode;
@@ -30,7 +29,7 @@ namespace Pelbefen.Web.Console.Controllers
             _sharedLocalizer = sharedLocalizer;
         }
 
-        [MarkedAsSecured("This action is secured internally.", Shared.PermissionCode.Unknown)]
+        [MarkedAsSecured("This action is secured internally.", Shared.PermissionCode.None)]
         public IActionResult Index()
         {
             if (!User.HasAnyDiagnosticsPermission())
@@ -40,7 +39,7 @@ namespace Pelbefen.Web.Console.Controllers
             return View(vm);
         }
 
-        [AuthorizePolice(AppsPage_DiagRequestsQueueList_O)]
+        [AuthorizePolice(AccessToListHttpRequests)]
         public async Task<IActionResult> HttpRequests()
         {
             var vm = new HttpRequestActionQueueGridVM(_sharedLocalizer);
@@ -49,7 +48,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
 
-        [MarkedAsSecured("This action is secured internally.", Shared.PermissionCode.Unknown)]
+        [MarkedAsSecured("This action is secured internally.", Shared.PermissionCode.None)]
         public async Task<IActionResult> GetRuleActionsQueue([DataSourceRequest] DataSourceRequest request, int? actionCode)
         {
             if (!User.HasAnyDiagnosticsPermission())
@@ -62,8 +61,8 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(AppsPage_DiagRequestsQueueList_O)]
-        [MarkedAsSecured("This action is secured internally.", Shared.PermissionCode.Unknown)]
+        [AuthorizePolice(AccessToListHttpRequests)]
+        [MarkedAsSecured("This action is secured internally.", Shared.PermissionCode.None)]
         public async Task<IActionResult> GetHttpRequestActionQueue([DataSourceRequest] DataSourceRequest request)
         {
             if (!User.HasAnyDiagnosticsPermission())

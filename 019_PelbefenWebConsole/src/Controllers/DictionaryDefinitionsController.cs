@@ -36,7 +36,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// List of all dictionary definitions
         /// </summary>
-        [AuthorizePolice(PermissionCode.CanView)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewDictionaryDefinitionsList)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             DictionaryDefinitionGridVM model = new DictionaryDefinitionGridVM();
@@ -50,7 +50,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="request"></param>
         /// <returns></returns>
 
-        [MarkedAsNotSecured("Data can be accessed anonymously via /Values endpoint", securityRisk: SecurityRisk.High)]
+        [MarkedAsNotSecured("Data can be accessed anonymously via /Values endpoint", riskLevel: SecurityRisk.High)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
 
@@ -74,7 +74,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// Create new dictionaryDefinition
         /// </summary>
         /// <returns></returns>
-        [AuthorizePolice(PermissionCode.CanCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddDictionaryDefinitions)]
         public IActionResult Create()
         {
             var model = new DictionaryDefinitionVM();
@@ -86,7 +86,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <returns></returns>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CanCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddDictionaryDefinitions)]
         [DisableRequestSizeLimit]
         [RequestFormLimits(MultipartBodyLengthLimit = 40000000, ValueLengthLimit = 40000000, ValueCountLimit = 10000)]
         public async Task<ActionResult> Create(DictionaryDefinitionVM dictionary)
@@ -135,7 +135,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// Edit dictionaryDefinition
         /// </summary>
         /// <returns></returns>
-        [AuthorizePolice(PermissionCode.CanEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditDictionaryDefinitions)]
         public async Task<ActionResult> Edit(Guid id)
         {
             DictionaryDefinitionVM? content = default;
@@ -150,7 +150,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <returns></returns>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CanEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditDictionaryDefinitions)]
         [DisableRequestSizeLimit]
         [RequestFormLimits(MultipartBodyLengthLimit = 400000000, ValueLengthLimit = 400000000, ValueCountLimit = 100000)]
         public async Task<IActionResult> Edit(DictionaryDefinitionVM dictionary)
@@ -211,7 +211,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.CanDelete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveDictionaryDefinitions)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var dictionary = await apiContext.DictionaryDefinitions.GetAsync(id);
@@ -239,7 +239,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="tenantId">TenantID which dictionary should be fetched</param>
         /// <returns></returns>
         [AllowAnonymous]
-        [MarkedAsNotSecured("This action is not secured.", securityRisk: SecurityRisk.Medium)]
+        [MarkedAsNotSecured("This action is not secured.", riskLevel: SecurityRisk.Medium)]
         public async Task<IActionResult> Values(Guid? dictionaryDefinitionId, bool forSelection = false, Guid? selectedValueId = null, List<Guid>? selectedValueIds = null, List<string>? selectedValues = null, string? selectedValue = null, Guid? tenantId = null)
         {
             if (dictionaryDefinitionId == null)
@@ -284,7 +284,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="tenantId">TenantID which dictionary should be fetched</param>
         /// <returns></returns>
         [AllowAnonymous]
-        [MarkedAsNotSecured("This action is not secured.", securityRisk: SecurityRisk.Medium)]
+        [MarkedAsNotSecured("This action is not secured.", riskLevel: SecurityRisk.Medium)]
         public async Task<IActionResult> ValuesForGrid([DataSourceRequest] DataSourceRequest request, Guid dictionaryDefinitionId, bool forSelection = false, Guid? selectedValueId = null, List<Guid>? selectedValueIds = null, List<string>? selectedValues = null, string? selectedValue = null, Guid? tenantId = null)
         {
 
@@ -318,7 +318,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="tenantId">TenantID which dictionary should be fetched</param>
         /// <returns></returns>
         [AllowAnonymous]
-        [MarkedAsNotSecured("This action is not secured.", securityRisk: SecurityRisk.Medium)]
+        [MarkedAsNotSecured("This action is not secured.", riskLevel: SecurityRisk.Medium)]
         public async Task<IActionResult> ValuesForList([DataSourceRequest] DataSourceRequest request, Guid dictionaryDefinitionId, bool forSelection = false, Guid? selectedValueId = null, List<Guid>? selectedValueIds = null, List<string>? selectedValues = null, string? selectedValue = null, Guid? tenantId = null, string? dataFilter = null, string? text = null)
         {
             request ??= new DataSourceRequest();

@@ -3,7 +3,6 @@ using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;
-using Pelbefen.AppEssentials.SecurityHelpers;
 using Pelbefen.Shared;
 using Pelbefen.Shared.DirectoryService;
 using Pelbefen.Web.ApiClient;
@@ -13,11 +12,10 @@ using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Settings.Synchronization;
 using System.Text;
 using static Pelbefen.Web.Console.Services.NotificationService;
-using static Pelbefen.Web.DTO.Settings.Synchronization.Queries;
 
 namespace Pelbefen.Web.Console.Controllers;
 
-[AuthorizePolice(PermissionCode.DirectoryServiceSynchonizationLogs)]
+[AuthorizePolice(PermissionCode.AccessToDirectoryServiceSynchronizationLogs)]
 public class DirectoryServiceSynchronizationLogsController : BaseHorizonController
 {
     public DirectoryServiceSynchronizationLogsController(ApiContext apiContext,

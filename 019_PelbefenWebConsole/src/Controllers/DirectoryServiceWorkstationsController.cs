@@ -3,7 +3,6 @@ using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Antiforgery;
 using Microsoft.AspNetCore.Mvc;
-using Pelbefen.AppEssentials.SecurityHelpers;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.DirectoryService;
@@ -13,10 +12,8 @@ using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.CMDB.DirectoryService;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.DirectoryService;
-using Pelbefen.Web.DTO.MonoRelations;
 using System.Net.Http.Headers;
 using static Pelbefen.Web.Console.Services.NotificationService;
-using static Pelbefen.Web.DTO.CMDB.DirectoryService.Queries;
 
 namespace Pelbefen.Web.Console.Controllers;
 
@@ -28,13 +25,13 @@ public class DirectoryServiceWorkstationsController : BaseHorizonController
     {
     }
 
-    [AuthorizePolice(PermissionCode.DirectoryServiceWorkstationsList)]
+    [AuthorizePolice(PermissionCode.AccessToDirectoryServiceSynchronizationLogs)]
     public Task<IActionResult> Index(Guid? viewDefinitionId)
     {
         return GridResult(new DirectoryServiceWorkstationsGridVM(), viewDefinitionId);
     }
 
-    [AuthorizePolice(PermissionCode.DirectoryServiceWorkstationsList)]
+    [AuthorizePolice(PermissionCode.AccessToDirectoryServiceSynchronizationLogs)]
     public async Task<IActionResult> All([DataSourceRequest] DataSourceRequest request, bool includeOrganizationalStructure = false, bool includeManagedBy = false)
     {
         var client = apiContext.DirectoryServiceWorkstations;

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Antiforgery;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Localization;
-using Pelbefen.AppEssentials.SecurityHelpers;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
@@ -19,8 +18,7 @@ using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.Settings.Dictionary;
 using System.Linq;
 using static Pelbefen.Web.Console.Services.NotificationService;
-using static Pelbefen.Web.DTO.CMDB.AttributeDefinition.Commands;
-using static Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
+using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
 
 namespace Pelbefen.Web.Console.Controllers;
 
@@ -38,7 +36,7 @@ public class DocumentAttributesController : AttributeDefinitionsController<GetAt
         this.localizer = localizer;
     }
 
-    [AuthorizePolice(PermissionCode.DocumentAttributeView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewDocumentAttributeList)]
     public Task<IActionResult> Index(Guid? viewDefinitionId)
     {
         return GridResult(new DocumentAttributeDefinitionGridVM(), viewDefinitionId);
@@ -55,7 +53,7 @@ public class DocumentAttributesController : AttributeDefinitionsController<GetAt
         var res = await _attributeClient.GetAllAsync(Request);
         var dictAttrDefDtos = res.Content
             .Where(x => x.DictionaryDefinitionId.HasValue)
-            .Where(x => x.DataType == AttributeDataType.Dictionary || x.DataType == AttributeDataType.MultiDictionary)
+            .Where(x => x.DataType == AttributeDataType.DictionaryValue || x.DataType == AttributeDataType.DictionaryValue)
             .ToList();
         var dictDefDtos = await apiContext.CachedDictionaryDefinitions.GetAllAsync();
 
@@ -67,35 +65,35 @@ public class DocumentAttributesController : AttributeDefinitionsController<GetAt
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewDocumentAttributeList)]
     public override Task<IActionResult> Create()
     {
         return base.Create();
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewDocumentAttributeList)]
     public override Task<IActionResult> Create(AttributeDefinitionFormVM model)
     {
         return base.Create(model);
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewDocumentAttributeList)]
     public override Task<IActionResult> Edit(Guid id)
     {
         return base.Edit(id);
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewDocumentAttributeList)]
     public override Task<IActionResult> Edit(AttributeDefinitionFormVM model)
     {
         return base.Edit(model);
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewDocumentAttributeList)]
     public override Task<IActionResult> Remove(Guid id)
     {
         return base.Remove(id);
@@ -104,28 +102,28 @@ public class DocumentAttributesController : AttributeDefinitionsController<GetAt
     #region Assign attribute
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeV)]
+    [AuthorizePolice(PermissionCode.FullAccessToDocumentAttributes)]
     public override Task<IActionResult> SaveAttributes(Guid parentId, Guid? parentAttributeId, [FromForm] List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "")
     {
         return base.SaveAttributes(parentId, parentAttributeId, Attributes, returnUri, attributeAlignmentType, tabOrder);
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeV)]
+    [AuthorizePolice(PermissionCode.FullAccessToDocumentAttributes)]
     public override Task<IActionResult> AssignAttribute(Guid parentId, Guid? parentAttributeId = null, Guid? activeTabId = null, string controllerName = null)
     {
         return base.AssignAttribute(parentId, parentAttributeId, activeTabId, controllerName);
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeV)]
+    [AuthorizePolice(PermissionCode.FullAccessToDocumentAttributes)]
     public override Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index)
     {
         return base.AssignAttribute(model, index);
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeV)]
+    [AuthorizePolice(PermissionCode.FullAccessToDocumentAttributes)]
     public override Task<IActionResult> RemoveAttribute(Guid formAttributeId)
     {
         return base.RemoveAttribute(formAttributeId);
@@ -136,28 +134,28 @@ public class DocumentAttributesController : AttributeDefinitionsController<GetAt
     #region Selectable attribute definitions
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeV)]
+    [AuthorizePolice(PermissionCode.FullAccessToDocumentAttributes)]
     public override Task<IActionResult> SelectDefaultValue(Guid id)
     {
         return base.SelectDefaultValue(id);
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeV)]
+    [AuthorizePolice(PermissionCode.FullAccessToDocumentAttributes)]
     public override Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model)
     {
         return base.SelectDefaultValue(model);
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeV)]
+    [AuthorizePolice(PermissionCode.FullAccessToDocumentAttributes)]
     public override Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions)
     {
         return base.SelectControlOptions(id, ControlOptions);
     }
 
     [MarkedAsSecured("Needs revisit", PermissionCode.None)]
-    [AuthorizePolice(PermissionCode.DocumentAttributeV)]
+    [AuthorizePolice(PermissionCode.FullAccessToDocumentAttributes)]
     public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model)
     {
         return base.SelectControlOptions(model);

@@ -37,13 +37,13 @@ public class DocumentFormDefinitionsController : FormDefinitionsController
 		_localizer = localizer;
 		this.sharedLocalizer = sharedLocalizer;
 	}
-	[AuthorizePolice(PermissionCode.DocumentFormDefinitionRead)]
+	[AuthorizePolice(PermissionCode.AccessToPreviewDocumentFormDefinitionList)]
 	public virtual Task<IActionResult> Index(Guid? viewDefinitionId)
 	{
 		var definition = new FormDefinitionGridVM(5, 2, $"GridDocumentFormDefinitions", sharedLocalizer);
 		return GridResult(definition, id: viewDefinitionId);
 	}
-	[AuthorizePolice(PermissionCode.DocumentFormDefinitionUpdate)]
+	[AuthorizePolice(PermissionCode.FullAccessToDocumentFormDefinitions)]
 	public override async Task<IActionResult> Details(Guid id, Guid? parentFormAttributeId = null)
 	{
 		var model = new FormDetailsVM();
@@ -51,14 +51,14 @@ public class DocumentFormDefinitionsController : FormDefinitionsController
 		model.Attributes = mapper.Map<List<FormAttributeVM>>(await apiContext.FormAttributeClient.GetTopLevelAttributesAsync(id));
 		return View(model);
 	}
-	[AuthorizePolice(PermissionCode.DocumentFormDefinitionRead)]
+	[AuthorizePolice(PermissionCode.AccessToPreviewDocumentFormDefinitionList)]
 	public IActionResult Create()
 	{
 		var model = new DocumentFormDefinitionVM();
 		return PartialView(model);
 	}
 	[HttpPost]
-	[AuthorizePolice(PermissionCode.DocumentFormDefinitionRead)]
+	[AuthorizePolice(PermissionCode.AccessToPreviewDocumentFormDefinitionList)]
 	public async Task<IActionResult> Create(DocumentFormDefinitionVM model)
 	{
 		if (!ModelState.IsValid)
@@ -89,7 +89,7 @@ public class DocumentFormDefinitionsController : FormDefinitionsController
 		}
 		return Json(new { success = true });
 	}
-	[AuthorizePolice(PermissionCode.DocumentFormDefinitionRead)]
+	[AuthorizePolice(PermissionCode.AccessToPreviewDocumentFormDefinitionList)]
 	public async Task<ActionResult> Edit(Guid id)
 	{
 		var item = await apiContext.FormDefinition.WithDocumentFormDefinition().GetAsync(id);
@@ -104,7 +104,7 @@ public class DocumentFormDefinitionsController : FormDefinitionsController
 		return PartialView(model);
 	}
 	[HttpPost]
-	[AuthorizePolice(PermissionCode.DocumentFormDefinitionRead)]
+	[AuthorizePolice(PermissionCode.AccessToPreviewDocumentFormDefinitionList)]
 	public async Task<IActionResult> Edit(DocumentFormDefinitionVM model)
 	{
 		if (!ModelState.IsValid)
@@ -131,7 +131,7 @@ public class DocumentFormDefinitionsController : FormDefinitionsController
 		}
 		return Json(new { success = true });
 	}
-	[AuthorizePolice(PermissionCode.DocumentFormDefinitionRead)]
+	[AuthorizePolice(PermissionCode.AccessToPreviewDocumentFormDefinitionList)]
 	public async Task<IActionResult> Remove(Guid id)
 	{
 		var item = await apiContext.FormDefinition.GetAsync(id);
@@ -146,6 +146,6 @@ public class DocumentFormDefinitionsController : FormDefinitionsController
 		}
 		return NoContent();
 	}
-	[AuthorizePolice(PermissionCode.DocumentFormDefinitionRead)]
+	[AuthorizePolice(PermissionCode.AccessToPreviewDocumentFormDefinitionList)]
     public override Task<IActionResult> Clone(BusinessObjectType objectType, Guid id) => base.Clone(objectType, id);
 }

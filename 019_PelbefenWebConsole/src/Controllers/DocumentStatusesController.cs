@@ -23,7 +23,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.translationService = translationService;
         }
 
-        [AuthorizePolice(Shared.PermissionCode.MANAGE_ALL_IN_ENTERPRISMODEL)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToManageDocument)]
         public IActionResult Index()
         {
             return View();
@@ -38,14 +38,14 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(result.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(Shared.PermissionCode.MANAGE_ALL_IN_ENTERPRISMODEL)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToManageDocument)]
         public async Task<IActionResult> Create()
         {
             return PartialView(new DocumentStatusVM());
         }
 
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.MANAGE_ALL_IN_ENTERPRISMODEL)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToManageDocument)]
         public async Task<IActionResult> Create(DocumentStatusVM model)
         {
             if (!ModelState.IsValid)
@@ -89,7 +89,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Shared.PermissionCode.MANAGE_ALL_IN_ENTERPRISMODEL)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToManageDocument)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var apiDto = await apiContext.DocumentStatuses.GetAsync(id);
@@ -102,7 +102,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.MANAGE_ALL_IN_ENTERPRISMODEL)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToManageDocument)]
         public async Task<IActionResult> Edit(DocumentStatusVM model)
         {
             if (!ModelState.IsValid)
@@ -139,7 +139,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Shared.PermissionCode.MANAGE_ALL_IN_ENTERPRISMODEL)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToManageDocument)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await apiContext.DocumentStatuses.RemoveAsync(id);

@@ -41,7 +41,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(PermissionCode.CMDB_DocumentTypes_Grid)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewDocumentTypeList)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             return GridResult(new DocumentTypesGridVM(), viewDefinitionId);
@@ -81,7 +81,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(PermissionCode.CMDB_DocumentTypes_Create)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddDocumentType)]
         public ActionResult Create()
         {
             // GetDralaDexId() is dereferenced with .Value, so a user without a draladex
@@ -95,7 +95,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView("Create", formVM);
         }
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CMDB_DocumentTypes_Create)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddDocumentType)]
         public async Task<IActionResult> Create(DocumentTypeFormVM model)
         {
             // An invalid form returns the re-rendered partial inside JSON, so the client can swap
@@ -219,7 +219,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// Loads the current record so the form and the image upload start from the stored icon.
         /// </summary>
-        [AuthorizePolice(PermissionCode.CMDB_DocumentTypes_Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditDocumentType)]
         public async Task<ActionResult> Edit(Guid id)
         {
             var responseDto = await apiContext.DocumentTypes.GetAsync(id);
@@ -233,7 +233,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CMDB_DocumentTypes_Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditDocumentType)]
         public async Task<IActionResult> Edit(DocumentTypeFormVM model)
         {
             if (!ModelState.IsValid)
@@ -276,7 +276,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(PermissionCode.CMDB_DocumentTypes_Delete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveDocumentType)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var result = await apiContext.DocumentTypes.RemoveAsync(id);

@@ -6,19 +6,15 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Constants;
-using Pelbefen.Shared.Utilities;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Common.User;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.Core.CostCenter;
 using Pelbefen.Web.Console.Models.Core.Document;
 using Pelbefen.Web.Console.Models.Core.Organization;
 using Pelbefen.Web.Console.Models.Core.Person;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
-using Pelbefen.Web.Console.Models.Settings.Dictionary;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.DTO.CMDB.AssetRelation.Commands;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
@@ -34,7 +30,6 @@ using Pelbefen.Web.DTO.Core.Organization;
 using Pelbefen.Web.DTO.Core.Organization.Queries;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Core.Person.Queries;
-using Pelbefen.Web.DTO.Data.IntegrationReporting;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
 using System;
@@ -51,8 +46,8 @@ public partial class DocumentsController : FileUploadController
 	[MarkedAsSecured("Secured by data access levels")]
 	public async Task<List<DocumentDto>> GetAllDocumentsAvailableToAssign(Guid parentDocumentId)
 	{
-		var result = await _api.Documents.GetAllAsync();
-		var treeMinusSelf = await _api.Documents.GetAllRelatedToDocument(parentDocumentId);
+		var result = await apiContext.Documents.GetAllAsync();
+		var treeMinusSelf = await apiContext.Documents.GetAllRelatedToDocument(parentDocumentId);
 		result.RemoveAll(x => x.Id == parentDocumentId);
 		Parallel.ForEach(treeMinusSelf, x => { result.RemoveAll(y => y.Id == x.Id); });
 
@@ -62,8 +57,8 @@ public partial class DocumentsController : FileUploadController
 	[MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
 	public async Task<List<CostCenterDto>> GetAllCCsAvailableToAssign(Guid parentDocumentId)
 	{
-		var result = await _api.CostCenters.GetAllAsync();
-		var treeMinusSelf = await _api.CostCenters.GetAllRelatedToDocument(parentDocumentId);
+		var result = await apiContext.CostCenters.GetAllAsync();
+		var treeMinusSelf = await apiContext.CostCenters.GetAllRelatedToDocument(parentDocumentId);
 		Parallel.ForEach(treeMinusSelf, x => { result.RemoveAll(y => y.Id == x.Id); });
 
 		return result;
@@ -72,8 +67,8 @@ public partial class DocumentsController : FileUploadController
 	[MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
 	public async Task<List<OrganizationDto>> GetAllOrganizationsAvailableToAssign(Guid parentDocumentId)
 	{
-		var result = await _api.Organizations.GetAllAsync();
-		var treeMinusSelf = await _api.Organizations.GetAllRelatedToDocument(parentDocumentId);
+		var result = await apiContext.Organizations.GetAllAsync();
+		var treeMinusSelf = await apiContext.Organizations.GetAllRelatedToDocument(parentDocumentId);
 		Parallel.ForEach(treeMinusSelf, x => { result.RemoveAll(y => y.Id == x.Id); });
 
 		return result;
@@ -83,7 +78,7 @@ public partial class DocumentsController : FileUploadController
 	[MarkedAsSecured("Secured by data access levels")]
 	public async Task<JsonResult> GetAllPersonsAvailableToAssign([DataSourceRequest] DataSourceRequest request, Guid parentDocumentId)
 	{
-		var resultSet = await _api.Persons.GetAllAvaiableToAssignToDocument(Request, parentDocumentId);
+		var resultSet = await apiContext.Persons.GetAllAvaiableToAssignToDocument(Request, parentDocumentId);
 
 		DataSourceResult result = resultSet.ToDataSourceResult(dto => new PersonVM(dto));
 
@@ -96,7 +91,7 @@ public partial class DocumentsController : FileUploadController
 	[RequestFormLimits(MultipartBodyLengthLimit = 20000000, ValueLengthLimit = 20000000)]
 	public async Task<IActionResult> Create(DocumentFormVM model)
 	{
-		if (!this.User.HasPermission(PermissionCode.IntegrationsDocuments) && !this.User.HasPermission(PermissionCode.DocumentsAdd))
+		if (!this.User.HasPermission(PermissionCode.FullAccessToDocuments) && !this.User.HasPermission(PermissionCode.PossibilityToAddDocument))
 		{
 			return Forbid();
 		}
@@ -105,7 +100,7 @@ public partial class DocumentsController : FileUploadController
 
 		if (!ModelState.IsValid)
 		{
-			var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await this.Api.CachedDictionaryDefinitions.GetAllAsync());
+			var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await this.apiContext.CachedDictionaryDefinitions.GetAllAsync());
 			model.Attributes = model.Attributes ?? new List<FormAttributeValueVM>();
 			foreach (var attribute in model.Attributes)
 			{
@@ -126,22 +121,22 @@ public partial class DocumentsController : FileUploadController
 				AttributeValueList = model.MappAttributes(mapper),
 			};
 
-			var response = await Api.Documents.CreateAsync(command);
+			var response = await apiContext.Documents.CreateAsync(command);
 			if (response.StatusCode == HttpStatusCode.Created)
 			{
 				createdId = response.Content.Id;
 
 				if (model.IssueId != null)
 				{
-					await Api.Issues.AssignDocuments(new AssignDocumentsToIssueCommand { IssueId = (Guid)model.IssueId, DocumentIds = new List<Guid> { (Guid)createdId } });
+					await apiContext.Issues.AssignDocuments(new AssignDocumentsToIssueCommand { IssueId = (Guid)model.IssueId, DocumentIds = new List<Guid> { (Guid)createdId } });
 				}
 
 				if (model.AssetId != null)
 				{
-					await Api.Assets.AssignDocuments(new AssignDocumentsToAssetCommand { AssetId = (Guid)model.AssetId, DocumentIds = new List<Guid> { (Guid)createdId } });
+					await apiContext.Assets.AssignDocuments(new AssignDocumentsToAssetCommand { AssetId = (Guid)model.AssetId, DocumentIds = new List<Guid> { (Guid)createdId } });
 				}
 
-				var result = await this.Api.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document, (Guid)createdId, AccessLevel.View);
+				var result = await this.apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document, (Guid)createdId, AccessLevel.View);
 				if (!result)
 				{
 					await this.Notify(sharedStringLocalizer["Insufficient data access level to access the element"], ResultMessageLevel.Warning);
@@ -178,7 +173,7 @@ public partial class DocumentsController : FileUploadController
 		}
 
 		await this.Notify(_localizer["Added new document..."].Value, ResultMessageLevel.Success);
-		var hasAutomaticOpen = await _api.Configuration.GetConfigurationValue(ConfigurationKey.OpenAutomaticallyDocumentDetailsAfterAddingNew) == "1";
+		var hasAutomaticOpen = await apiContext.Configuration.GetConfigurationValue(ConfigurationKey.OpenAutomaticallyDocumentDetailsAfterAddingNew) == "1";
 		return Json(new { Success = true, Id = createdId, HasAutomaticOpen = hasAutomaticOpen });
 	}
 
@@ -192,12 +187,12 @@ public partial class DocumentsController : FileUploadController
 	[MarkedAsSecured("This action is secured internally.")]
 	public async Task<ActionResult> Edit(Guid id)
 	{
-		if (!this.User.HasPermission(PermissionCode.IntegrationsDocuments) && !this.User.HasPermission(PermissionCode.DocumentsEdit))
+		if (!this.User.HasPermission(PermissionCode.FullAccessToDocuments) && !this.User.HasPermission(PermissionCode.PossibilityToEditDocument))
 		{
 			return Forbid();
 		}
 
-		var result = await this.Api.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document, id, AccessLevel.View);
+		var result = await this.apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document, id, AccessLevel.View);
 		if (!result)
 		{
 			await this.Notify(sharedStringLocalizer["Insufficient data access level to perform the action"]
@@ -205,7 +200,7 @@ public partial class DocumentsController : FileUploadController
 			return Forbid();
 		}
 
-		var document = await this._api.Documents
+		var document = await this.apiContext.Documents
 			.WithCostCenters()
 			.WithFileAttachments()
 			.WithParentDocument()
@@ -216,7 +211,7 @@ public partial class DocumentsController : FileUploadController
 			.WithAssets()
 			.GetAsync(id);
 
-		var docFormResult = await this.Api.FormDefinition.GetAllDocumentFormDefinition(new GetDocumentFormDefinitionListQuery
+		var docFormResult = await this.apiContext.FormDefinition.GetAllDocumentFormDefinition(new GetDocumentFormDefinitionListQuery
 		{
 			DocumentTypeId = document.DocumentTypeId
 		});
@@ -228,15 +223,15 @@ public partial class DocumentsController : FileUploadController
 		}
 		else
 		{
-			var defaultForms = await this.Api.FormDefinition.GetAllByTypeAsync(FormDefinitionType.Document);
+			var defaultForms = await this.apiContext.FormDefinition.GetAllByTypeAsync(FormDefinitionType.Document);
 			formId = defaultForms.FirstOrDefault()!.Id;
 		}
 
-		var documentFormAttributes = await this.Api.FormAttributeClient.GetAllForForm(formId);
+		var documentFormAttributes = await this.apiContext.FormAttributeClient.GetAllForForm(formId);
 
-		var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await this.Api.CachedDictionaryDefinitions.GetAllAsync());
+		var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await this.apiContext.CachedDictionaryDefinitions.GetAllAsync());
 
-		var userDepartmentId = await Api.OrganizationPersons.GetAllForPersonAsync(User.GetId());
+		var userDepartmentId = await apiContext.OrganizationPersons.GetAllForPersonAsync(User.GetId());
 
 		var model = new DocumentFormVM(documentFormAttributes, document, dictionaries, mapper, userDepartmentId?.FirstOrDefault()?.Department)
 		{
@@ -246,7 +241,7 @@ public partial class DocumentsController : FileUploadController
 
 		var attributes = model.Attributes.Select(a => mapper.Map<AttributeValueForManipulationDto>(a)).ToList();
 
-		var visibleAttributes = (await this.Api.FormAttributeClient
+		var visibleAttributes = (await this.apiContext.FormAttributeClient
 			.WithAttributes()
 			.GetAllVisibleAttributeForDocument(formId, attributes, document.DocumentTypeId)).Content;
 		model.Attributes.RemoveAll(a => !visibleAttributes.Any(v => v.Attribute.Id == a.Attribute.Id));
@@ -261,7 +256,7 @@ public partial class DocumentsController : FileUploadController
 	[RequestFormLimits(MultipartBodyLengthLimit = 20000000, ValueLengthLimit = 20000000)]
 	public async Task<IActionResult> Edit(DocumentFormVM model)
 	{
-		if (!this.User.HasPermission(PermissionCode.IntegrationsDocuments) && !this.User.HasPermission(PermissionCode.DocumentsEdit))
+		if (!this.User.HasPermission(PermissionCode.FullAccessToDocuments) && !this.User.HasPermission(PermissionCode.PossibilityToEditDocument))
 		{
 			return Forbid();
 		}
@@ -271,7 +266,7 @@ public partial class DocumentsController : FileUploadController
 
 		if (!ModelState.IsValid)
 		{
-			var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await this.Api.CachedDictionaryDefinitions.GetAllAsync());
+			var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await this.apiContext.CachedDictionaryDefinitions.GetAllAsync());
 			model.Attributes = model.Attributes ?? new List<FormAttributeValueVM>();
 			foreach (var attribute in model.Attributes)
 			{
@@ -287,7 +282,7 @@ public partial class DocumentsController : FileUploadController
 			updateCommand.FormId = model.FormId;
 			updateCommand.AttributeValueList = model.MappAttributes(mapper);
 
-			var responseResult = await this.Api.Documents.UpdateAsync(updateCommand, (Guid)model.DocumentId);
+			var responseResult = await this.apiContext.Documents.UpdateAsync(updateCommand, (Guid)model.DocumentId);
 
 			if (responseResult.StatusCode == HttpStatusCode.UnprocessableEntity)
 			{
@@ -296,7 +291,7 @@ public partial class DocumentsController : FileUploadController
 				return json;
 			}
 
-			var result = await this.Api.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document, (Guid)model.DocumentId, AccessLevel.View);
+			var result = await this.apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document, (Guid)model.DocumentId, AccessLevel.View);
 			if (!result)
 			{
 				await this.Notify(sharedStringLocalizer["Insufficient data access level to access the element"], ResultMessageLevel.Warning);

@@ -12,8 +12,6 @@ using Pelbefen.Web.Console.Models.Core.Person;
 using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.Document.Queries;
-using Pelbefen.Web.DTO.Core.DocumentRelation.Queries;
-using Pelbefen.Web.DTO.Settings.Language.Queries;
 using System;
 using System.Collections.Generic;
 using System.Collections.Immutable;
@@ -49,8 +47,8 @@ namespace Pelbefen.Web.Console.Controllers
             // ManageAny acts as an override: either it or the action-specific permission is
             // enough, and only lacking both yields Forbid. The same two-permission rule repeats at
             // the top of every assignment and removal action here.
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-               && !User.HasPermission(PermissionCode.DocumentManagerDocumentsAssignment))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+               && !User.HasPermission(PermissionCode.PossibilityToAddDocumentRelatedDocument))) return Forbid();
 
             var model = new SelectChildDocumentVM { ParentDocumentId = parentDocumentId };
 
@@ -62,8 +60,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> AssignDocument(SelectChildDocumentVM model)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                    && !User.HasPermission(PermissionCode.DocumentManagerDocumentsAssignment))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                    && !User.HasPermission(PermissionCode.PossibilityToAddDocumentRelatedDocument))) return Forbid();
 
             // On validation failure the form is re-rendered server-side and returned as HTML
             // inside JSON, so the dialog can swap in the markup with validation messages instead
@@ -82,7 +80,7 @@ namespace Pelbefen.Web.Console.Controllers
                     ChildDocumentIds = model.DocumentIds
                 };
 
-                await oClient.Documents.AssignDocuments(command);
+                await apiContext.Documents.AssignDocuments(command);
             }
             catch (Exception ex)
             {
@@ -101,8 +99,8 @@ namespace Pelbefen.Web.Console.Controllers
         {
 
 
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-              && !User.HasPermission(PermissionCode.DocumentManagerDocumentsCostCenterAssignment))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+              && !User.HasPermission(PermissionCode.AccessToPreviewDocumentRelatedCostCenterList))) return Forbid();
 
             // Only cost centers still available to this document are offered, so the picker does
             // not propose an existing link.
@@ -117,8 +115,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> AssignCostCenter(SelectDocumentChildCostCenterVM model)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                    && !User.HasPermission(PermissionCode.DocumentManagerDocumentsCostCenterAssignment))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                    && !User.HasPermission(PermissionCode.AccessToPreviewDocumentRelatedCostCenterList))) return Forbid();
 
             if (!ModelState.IsValid)
             {
@@ -140,7 +138,7 @@ namespace Pelbefen.Web.Console.Controllers
                     CostCenterIds = new List<Guid> { model.CostCenterId!.Value }
                 };
 
-                await oClient.Documents.AssignCCs(command);
+                await apiContext.Documents.AssignCCs(command);
             }
             catch (Exception ex)
             {
@@ -157,8 +155,8 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> AssignOrganization(Guid parentDocumentId)
         {
 
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-              && !User.HasPermission(PermissionCode.DocumentManagerDocumentsOrganizationAssignment))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+              && !User.HasPermission(PermissionCode.PossibilityToAddDocumentRelatedOrganization))) return Forbid();
 
             var organizations = await GetAllOrganizationsAvailableToAssign(parentDocumentId);
 
@@ -172,8 +170,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> AssignOrganization(SelectDocumentChildOrganizationVM model)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                   && !User.HasPermission(PermissionCode.DocumentManagerDocumentsOrganizationAssignment))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                   && !User.HasPermission(PermissionCode.PossibilityToAddDocumentRelatedOrganization))) return Forbid();
 
             if (!ModelState.IsValid)
             {
@@ -195,7 +193,7 @@ namespace Pelbefen.Web.Console.Controllers
                     OrganizationIds = new List<Guid> { model.OrganizationId!.Value }
                 };
 
-                await oClient.Documents.AssignOrganizations(command);
+                await apiContext.Documents.AssignOrganizations(command);
             }
             catch (Exception ex)
             {
@@ -210,8 +208,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> AssignPerson(Guid parentDocumentId)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                   && !User.HasPermission(PermissionCode.DocumentManagerDocumentsPersonalAssignment))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                   && !User.HasPermission(PermissionCode.PossibilityToAddDocumentRelatedPerson))) return Forbid();
 
             var model = new SelectDocumentChildPersonVM { ParentDocumentId = parentDocumentId };
 
@@ -223,8 +221,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> AssignPerson(SelectDocumentChildPersonVM model)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                  && !User.HasPermission(PermissionCode.DocumentManagerDocumentsPersonalAssignment))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                  && !User.HasPermission(PermissionCode.PossibilityToAddDocumentRelatedPerson))) return Forbid();
 
             if (!ModelState.IsValid)
             {
@@ -240,7 +238,7 @@ namespace Pelbefen.Web.Console.Controllers
                     PersonIds = new List<Guid> { model.PersonId!.Value }
                 };
 
-                await oClient.Documents.AssignPersons(command);
+                await apiContext.Documents.AssignPersons(command);
             }
             catch (Exception ex)
             {
@@ -254,8 +252,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public IActionResult AssignAttachments(Guid parentDocumentId)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                  && !User.HasPermission(PermissionCode.DocumentManagerDocumentsAttachmentsAssignment))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                  && !User.HasPermission(PermissionCode.PossibilityToAddDocumentRelatedAttachment))) return Forbid();
 
             // The draladex id is dereferenced without a null check, so a user lacking that
             // claim causes an exception here rather than a Forbid.
@@ -269,8 +267,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> AssignAttachments(SelectDocumentChildFileAttachmentsVM model)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                 && !User.HasPermission(PermissionCode.DocumentManagerDocumentsAttachmentsAssignment))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                 && !User.HasPermission(PermissionCode.PossibilityToAddDocumentRelatedAttachment))) return Forbid();
 
             if (!ModelState.IsValid)
             {
@@ -286,7 +284,7 @@ namespace Pelbefen.Web.Console.Controllers
                     FileAttachmentIds = model.FileResourceIds
                 };
 
-                await oClient.Documents.AssignFileAttachments(command);
+                await apiContext.Documents.AssignFileAttachments(command);
             }
             catch (Exception ex)
             {
@@ -302,11 +300,11 @@ namespace Pelbefen.Web.Console.Controllers
         /// permission test so ManageAny alone also passes.
         /// </summary>
         [AuthorizePolice(ModulePermission.DocumentManagement)]
-        [AuthorizePolice(PermissionCode.DocumentManagerDocumentDetail)]
+        [AuthorizePolice(PermissionCode.AccessToDocumentDetails)]
         public async Task<IActionResult> Details(Guid id, Guid? dashboardId)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                 && !User.HasPermission(PermissionCode.DocumentManagerDocumentDetail))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                 && !User.HasPermission(PermissionCode.AccessToDocumentDetails))) return Forbid();
 
 
             // The permission check above only gates the action; this asks whether the current
@@ -336,7 +334,7 @@ namespace Pelbefen.Web.Console.Controllers
             // never triggers this fetch.
             var model = new DocumentDetailsVM
             {
-                Document = mapper.Map<DocumentVM>(await oClient.Documents.GetAsync(id)),
+                Document = mapper.Map<DocumentVM>(await apiContext.Documents.GetAsync(id)),
                 DashboardId = dashboardId
             };
 
@@ -348,12 +346,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<ActionResult> DownloadFile(Guid id, string name, bool inline = true)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-              && !User.HasPermission(PermissionCode.DocumentManagerAttachmentPreview))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+              && !User.HasPermission(PermissionCode.AccessToPreviewDocumentRelatedAttachmentList))) return Forbid();
 
             // Only the preview permission is checked before streaming the file; name is passed on
             // as the name to give the file.
-            var response = await oClient.FileResources.GetAsync(id);
+            var response = await apiContext.FileResources.GetAsync(id);
             var result = await DownloadFile(response, name);
             return result;
         }
@@ -361,12 +359,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Remove(Guid id)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                   && !User.HasPermission(PermissionCode.DocumentManagerDocumentRemove))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                   && !User.HasPermission(PermissionCode.PossibilityToRemoveDocument))) return Forbid();
 
             // Any status other than 204 is reported as a plain 400, dropping the upstream status
             // and message.
-            var response = await oClient.Documents.RemoveAsync(id);
+            var response = await apiContext.Documents.RemoveAsync(id);
 
             if (response != HttpStatusCode.NoContent)
             {
@@ -380,8 +378,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> RemoveAll([FromBody] DocumentVM[] model)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                     && !User.HasPermission(PermissionCode.DocumentManagerDocumentRemove))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                     && !User.HasPermission(PermissionCode.PossibilityToRemoveDocument))) return Forbid();
 
 
             // Documents are removed one at a time and a failure does not stop the loop; each item
@@ -390,7 +388,7 @@ namespace Pelbefen.Web.Console.Controllers
             foreach (var p in model.ToList())
             {
 
-                var response = await oClient.Documents.RemoveAsync(p.Id);
+                var response = await apiContext.Documents.RemoveAsync(p.Id);
 
                 if (response != HttpStatusCode.NoContent)
                 {
@@ -412,12 +410,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> RemoveDocumentAssignment(Guid parentDocumentId, Guid documentId)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                  && !User.HasPermission(PermissionCode.DocumentManagerDocumentAssignmentRemove))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                  && !User.HasPermission(PermissionCode.PossibilityToRemoveDocumentRelatedDocument))) return Forbid();
 
             // Only the link between the two documents is removed; both documents themselves
             // remain.
-            var response = await oClient.Documents.RemoveDocumentAssignmentAsync(parentDocumentId , documentId );
+            var response = await apiContext.Documents.RemoveDocumentAssignmentAsync(parentDocumentId , documentId );
 
             if (response != HttpStatusCode.NoContent)
             {
@@ -430,10 +428,10 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> RemoveCostCenterAssignment(Guid parentDocumentId, Guid costCenterId)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                    && !User.HasPermission(PermissionCode.DocumentManagerDocumentCostCenterAssignmentRemove))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                    && !User.HasPermission(PermissionCode.PossibilityToRemoveDocumentRelatedCostCenter))) return Forbid();
 
-            var response = await oClient.Documents.RemoveCostCenterAssignmentAsync(parentDocumentId, costCenterId);
+            var response = await apiContext.Documents.RemoveCostCenterAssignmentAsync(parentDocumentId, costCenterId);
 
             if (response != HttpStatusCode.NoContent)
             {
@@ -446,10 +444,10 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> RemoveOrganizationAssignment(Guid parentDocumentId, Guid organizationId)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                   && !User.HasPermission(PermissionCode.DocumentManagerDocumentOrganizationAssignmentRemove))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                   && !User.HasPermission(PermissionCode.PossibilityToRemoveDocumentRelatedOrganization))) return Forbid();
 
-            var response = await oClient.Documents.RemoveOrganizationAssignmentAsync(parentDocumentId, organizationId);
+            var response = await apiContext.Documents.RemoveOrganizationAssignmentAsync(parentDocumentId, organizationId);
 
             if (response != HttpStatusCode.NoContent)
             {
@@ -463,10 +461,10 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> RemovePersonAssignment(Guid parentDocumentId, Guid personId)
         {
 
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                 && !User.HasPermission(PermissionCode.DocumentManagerDocumentPersonalAssignmentRemove))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                 && !User.HasPermission(PermissionCode.PossibilityToRemoveDocumentRelatedPerson))) return Forbid();
 
-            var response = await oClient.Documents.RemovePersonAssignmentAsync(parentDocumentId, personId);
+            var response = await apiContext.Documents.RemovePersonAssignmentAsync(parentDocumentId, personId);
 
             if (response != HttpStatusCode.NoContent)
             {
@@ -479,10 +477,10 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> RemoveFileAttachmentAssignment(Guid parentDocumentId, Guid fileId)
         {
-            if ((!User.HasPermission(PermissionCode.ManageAny)
-                  && !User.HasPermission(PermissionCode.DocumentManagerDocumentAttachmentAssignmentRemove))) return Forbid();
+            if ((!User.HasPermission(PermissionCode.FullAccessToDocuments)
+                  && !User.HasPermission(PermissionCode.PossibilityToRemoveFileAttachmentToAssetAssignment))) return Forbid();
 
-            var response = await oClient.Documents.RemoveFileAttachmentAssignmentAsync(parentDocumentId, fileId);
+            var response = await apiContext.Documents.RemoveFileAttachmentAssignmentAsync(parentDocumentId, fileId);
 
             if (response != HttpStatusCode.NoContent)
             {

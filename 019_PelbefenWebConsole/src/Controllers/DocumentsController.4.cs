@@ -9,30 +9,22 @@ using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.CMDB.UIViewDataFilters;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Common.UI;
 using Pelbefen.Web.Console.Models.Core.Document;
 using Pelbefen.Web.Console.Models.Core.DocumentHistory;
-using Pelbefen.Web.Console.Models.Core.DocumentWorkflowSchema;
 using Pelbefen.Web.Console.Models.Core.Person;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueHistory;
 using Pelbefen.Web.Console.Models.Others;
-using Pelbefen.Web.Console.Models.Settings.UIViewDefinition;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Settings;
 using Pelbefen.Web.DTO.Core.Document;
 using Pelbefen.Web.DTO.Core.DocumentFormDefinition;
 using Pelbefen.Web.DTO.Core.DocumentHistory;
 using Pelbefen.Web.DTO.Core.DocumentHistory.Queries;
 using Pelbefen.Web.DTO.Core.DocumentType;
-using Pelbefen.Web.DTO.Core.DocumentWorkflowSchema;
-using Pelbefen.Web.DTO.Core.DocumentWorkflowSchemaItem;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.Core.FormDefinition;
 using Pelbefen.Web.DTO.Core.OrganizationPerson;
 using Pelbefen.Web.DTO.Core.Person;
-using Pelbefen.Web.DTO.Core.SystemAttribute;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
-using Pelbefen.Web.DTO.Settings.UIViewOption;
 
 namespace Pelbefen.Web.Console.Controllers;
 
@@ -47,7 +39,7 @@ public partial class DocumentsController : FileUploadController
         if (!ModelState.IsValid)
         {
             var grid = new DocumentSelectGridVM(nameof(SelectionGrid), false, false);
-            await grid.Initialize(readApiClient, viewDefinitionId: null, User, translationService: translationService);
+            await grid.Initialize(apiContext, viewDefinitionId: null, User, translationService: translationService);
             grid.SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new();
             return await JsonNotSucceedPartial("Select", model);
         }
@@ -62,12 +54,12 @@ public partial class DocumentsController : FileUploadController
 
     #region History
 
-    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, accessCodes: PermissionCode.AccessToPreviewDocumentHistory)]
+    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, proposedPermission: PermissionCode.AccessToPreviewIssueHistory)]
     public async Task<JsonResult> GetDocumentHistory(
     [DataSourceRequest] DataSourceRequest request,
     Guid documentId)
     {
-        var dtos = await readApiClient.DocumentHistory.GetAllForDocumentInline(documentId);
+        var dtos = await apiContext.DocumentHistory.GetAllForDocumentInline(documentId);
 
         // Map and translate each history item
         var historyVM = dtos
@@ -82,12 +74,12 @@ public partial class DocumentsController : FileUploadController
         return Json(historyVM.OrderByDescending(x => x.Date).ToList());
     }
 
-    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, accessCodes: PermissionCode.AccessToPreviewDocumentHistory)]
+    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, proposedPermission: PermissionCode.AccessToPreviewIssueHistory)]
     public async Task<JsonResult> GetDocumentHistoryForGrid(
     [DataSourceRequest] DataSourceRequest request,
     Guid documentId)
     {
-        var result = (await readApiClient.DocumentHistory.GetAllForDocumentInline(Request, documentId))
+        var result = (await apiContext.DocumentHistory.GetAllForDocumentInline(Request, documentId))
             .ToDataSourceResult(dto => new DocumentHistoryInlineVM(dto));
 
         foreach (DocumentHistoryInlineVM item in result.Data)
@@ -104,7 +96,7 @@ public partial class DocumentsController : FileUploadController
         return Json(result);
     }
 
-    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, accessCodes: PermissionCode.AccessToPreviewDocumentHistory)]
+    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, proposedPermission: PermissionCode.AccessToPreviewIssueHistory)]
     public async Task<IActionResult> GetDocumentHistoryGridView(Guid id)
     {
         var grid = new DocumentHistoryGridVM(id, _localizer);
@@ -114,7 +106,7 @@ public partial class DocumentsController : FileUploadController
         return PartialView("~/Views/Partial/Documents/DocumentHistoryGridView.cshtml", grid);
     }
 
-    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, accessCodes: PermissionCode.AccessToPreviewDocumentHistory)]
+    [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, proposedPermission: PermissionCode.AccessToPreviewIssueHistory)]
     public async Task<IActionResult> GetDocumentHistoryTimelineView(Guid id)
     {
         return PartialView("~/Views/Partial/Documents/DocumentHistoryTimelineView.cshtml", id);

@@ -4,7 +4,6 @@ using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Helpers.FileUploadServices;
 using Pelbefen.Web.Console.Models.Core.Document;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.DTO.Core.Document;
@@ -21,12 +20,12 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         public async Task<DocumentWidgetAttributeVM> GetDocumentWidgetAttributes(Guid elementId)
         {
-            var attributesResponse = await apiClient.Documents.GetDocumentAttributeWidget(elementId);
+            var attributesResponse = await apiContext.Documents.GetDocumentAttributeWidget(elementId);
             var attributes = attributesResponse.Content;
             // Loads the document with all its related data, because the form model binds attribute
             // values from it.
-            var document = await apiClient.Documents.WithCostCenters().WithFileAttachments().WithParentDocument().WithPersons().WithContacts().WithOrganizations().WithContractingOrganization().WithContractingOrganizationContact().WithContractorOrganization().WithCostCenters().WithSLADefinition().WithType().WithAssets().WithOrganizationalStructure().WithStatus().WithProcessingActivities().GetAsync(elementId);
-            var definitions = await apiClient.FormDefinition.GetAllDocumentFormDefinition(new GetDocumentFormDefinitionListQuery() { DocumentTypeId = document.DocumentTypeId });
+            var document = await apiContext.Documents.WithCostCenters().WithFileAttachments().WithParentDocument().WithPersons().WithContacts().WithOrganizations().WithContractingOrganization().WithContractingOrganizationContact().WithContractorOrganization().WithCostCenters().WithSLADefinition().WithType().WithAssets().WithOrganizationalStructure().WithStatus().WithProcessingActivities().GetAsync(elementId);
+            var definitions = await apiContext.FormDefinition.GetAllDocumentFormDefinition(new GetDocumentFormDefinitionListQuery() { DocumentTypeId = document.DocumentTypeId });
             Guid? formId;
             if (definitions.Content.Any())
             {
@@ -35,18 +34,18 @@ namespace Pelbefen.Web.Console.Controllers
             }
             else
             {
-                var formDefinitions = await apiClient.FormDefinition.GetAllByTypeAsync(FormDefinitionType.DOCUMENTWIDGET);
+                var formDefinitions = await apiContext.FormDefinition.GetAllByTypeAsync(FormDefinitionType.Document);
                 // If no document-widget form exists, FirstOrDefault yields null and reading Id
                 // throws.
                 formId = formDefinitions.FirstOrDefault().Id;
             }
 
             // Users with no organisation person get a null department here instead of an error.
-            var person = (await apiClient.OrganizationPersons.GetAllForPersonAsync(User.GetId()))?.FirstOrDefault();
+            var person = (await apiContext.OrganizationPersons.GetAllForPersonAsync(User.GetId()))?.FirstOrDefault();
             // formId is assigned on both branches, so Value only fails when the chosen form
             // carries a null id.
-            var formAttributes = await apiClient.FormAttributeClient.GetAllForForm(formId.Value);
-            var dictionaryDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await apiClient.CachedDictionaryDefinitions.GetAllAsync());
+            var formAttributes = await apiContext.FormAttributeClient.GetAllForForm(formId.Value);
+            var dictionaryDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
             var model = new DocumentFormVM(formAttributes, document, dictionaryDefinitions, this.mapper, person?.Department);
             model.IsEdit = true;
             // Translation runs after IsEdit is set, on the full model, before attributes are

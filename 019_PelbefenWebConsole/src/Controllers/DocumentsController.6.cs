@@ -42,15 +42,15 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> GetFormValues(DocumentFormVM model)
         {
             //Check Permission
-            if (!User.HasPermission(PermissionCode.EditAllDocuments) &&
-                !User.HasPermission(PermissionCode.AddDocument) &&
-                !User.HasPermission(PermissionCode.EditDocument))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditDocument) &&
+                !User.HasPermission(PermissionCode.PossibilityToAddReport) &&
+                !User.HasPermission(PermissionCode.PossibilityToEditReport))
             {
                 return Forbid();
             }
 
             //Get Document Form Defintion
-            var docformDefinitions = await apiClient.FormDefinition
+            var docformDefinitions = await apiContext.FormDefinition
                 .GetAllDocumentFormDefinition(new GetDocumentFormDefinitionListQuery
                 {
                     DocumentTypeId = model.DocumentTypeId
@@ -68,7 +68,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 // Falls back to the first form definition of the document type when none is bound
                 // to the specific type.
-                var defaultFormDef = await apiClient.FormDefinition.GetAllByTypeAsync(FormDefinitionType.Document);
+                var defaultFormDef = await apiContext.FormDefinition.GetAllByTypeAsync(FormDefinitionType.Document);
                 formDefinitionId = defaultFormDef.FirstOrDefault().Id;
             }
 
@@ -83,7 +83,7 @@ namespace Pelbefen.Web.Console.Controllers
                 StringValue = a.StringValue,
                 Value = a.Value
             }).ToList();
-            var visibleFormAttr = await apiClient.FormAttributeClient.GetAllVisibleAttributeForDocument(formDefinitionId,
+            var visibleFormAttr = await apiContext.FormAttributeClient.GetAllVisibleAttributeForDocument(formDefinitionId,
                 attributes, model.DocumentTypeId);
             visibleAttributes = visibleFormAttr.Content;
 
@@ -94,7 +94,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 //Update model with new visibleAttributes
                 List<DictionaryDefinitionVM> dictionaryDefinitions =
-                    mapper.Map<List<DictionaryDefinitionVM>>(await apiClient.CachedDictionaryDefinitions.GetAllAsync());
+                    mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
                 model.UpdateAttributes(visibleAttributes, dictionaryDefinitions, mapper);
 
                 //Set Organization based on Authenticated user
@@ -107,7 +107,7 @@ namespace Pelbefen.Web.Console.Controllers
                     // Takes the first of the user's organization-person records that has an
                     // organizational structure and stores that record's Id, not the structure's
                     // own id; with no such record the value stays null.
-                    var orgStruct = (await apiClient.OrganizationPersons
+                    var orgStruct = (await apiContext.OrganizationPersons
                         .WithOrganizationalStructure()
                         .GetAllForPersonAsync(User.GetId()))?.FirstOrDefault(x => x.OrganizationalStructure != null)?.Id;
                     organizationAttr.IdValue = orgStruct;
@@ -122,7 +122,7 @@ namespace Pelbefen.Web.Console.Controllers
                     // The department lookup runs as its own call without the
                     // organizational-structure include and takes the first record that has a
                     // department.
-                    var department = (await apiClient.OrganizationPersons
+                    var department = (await apiContext.OrganizationPersons
                         .GetAllForPersonAsync(User.GetId()))?.FirstOrDefault(x => x.Department != null)?.Department;
                     departmentAttr.StringValue = department;
                 }

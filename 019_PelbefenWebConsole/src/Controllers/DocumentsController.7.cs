@@ -7,9 +7,7 @@ using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Core.Document;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-using Pelbefen.Web.Console.Models.Settings.Outlook;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.Completeness;
 using Pelbefen.Web.DTO.Core.CostCenter.Queries;
 using Pelbefen.Web.DTO.Core.Document;
 using Pelbefen.Web.DTO.Core.Document.Queries;
@@ -20,34 +18,19 @@ using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
 using Pelbefen.Web.DTO.Core.OrganizationPerson;
 using Pelbefen.Web.DTO.Core.OrganizationPerson.Queries;
 using Pelbefen.Web.DTO.Settings.Dictionary;
-using Pelbefen.Web.DTO.Settings.FilterDefinitions;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
 using Pelbefen.Web.ApiClient.Helpers;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition.Queries;
 using Newtonsoft.Json;
-using Pelbefen.Shared.Encryption;
-using Pelbefen.Shared.JsonParser;
-using Pelbefen.Web.Console.Models.Core.Address;
-using Pelbefen.Web.Console.Models.Core.Asset;
-using Pelbefen.Web.Console.Models.Remitas.RemotaUser.ViewModels;
 using Exception = System.Exception;
-using Pelbefen.Web.Console.Models.Settings.UIViewDefinition.ViewModels;
 using Pelbefen.Web.ApiClient.Extensions;
 using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
-using Pelbefen.Releases.Session;
 using AutoMapper;
 using Newtonsoft.Json.Linq;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.Remitas.Remote;
 using Pelbefen.Web.Console.Models.Settings;
-using Pelbefen.Web.DTO.Core.FormAttribute.Input;
-using Pelbefen.Web.DTO.Core.Remitas.Remote;
-using Pelbefen.Web.DTO.Core.User;
-using Pelbefen.Web.DTO.Core.User.Queries;
-using Pelbefen.Web.DTO.Settings.FilterDefinitions.Input;
-using Pelbefen.Web.DTO.Settings.FilterDefinitions.Queries;
 using System.Threading.Tasks;
 
 namespace Pelbefen.Web.Console.Controllers
@@ -60,19 +43,19 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<ActionResult> Create(Guid? documentCopyId, Guid? documenTypeId, Guid? issueId, Guid? assetId)
         {
             // only users allowed to write documents or personal data can create
-            if (!User.HasPermission(PermissionCode.Write_Document)
-                && !User.HasPermission(PermissionCode.Write_PersonalData)) return Forbid();
+            if (!User.HasPermission(PermissionCode.PossibilityToEditDocument)
+                && !User.HasPermission(PermissionCode.FullAccessToDataSourceDefinitions)) return Forbid();
 
             DocumentDto documentCopy = null;
             // The copy is loaded with its cost centers, attachments, parent, persons, contacts,
             // organizations and processing activities so that the form can pre-fill them.
-            if (documentCopyId != null) documentCopy = await this.aalr.Documents.WithCostCenters().WithFileAttachments().WithParentDocument().WithPersons().WithContacts().WithOrganizations().WithProcessingActivities().GetAsync(documentCopyId.Value);
+            if (documentCopyId != null) documentCopy = await this.apiContext.Documents.WithCostCenters().WithFileAttachments().WithParentDocument().WithPersons().WithContacts().WithOrganizations().WithProcessingActivities().GetAsync(documentCopyId.Value);
 
             Guid? formDefinitionId = null;
             // get the default documents form
             if (documenTypeId.HasValue)
             {
-                var defaultFormDefinitionsApiResponse = await aajb.FormDefinition.GetAllDocumentFormDefinition(new GetDocumentFormDefinitionListQuery() { DocumentTypeId = documenTypeId });
+                var defaultFormDefinitionsApiResponse = await apiContext.FormDefinition.GetAllDocumentFormDefinition(new GetDocumentFormDefinitionListQuery() { DocumentTypeId = documenTypeId });
                 var defaultFormDefinitions = defaultFormDefinitionsApiResponse.Content;
                 // Only the first form definition for the document type is used.
                 formDefinitionId = defaultFormDefinitions.FirstOrDefault()?.FormDefinitionId;
@@ -82,20 +65,20 @@ namespace Pelbefen.Web.Console.Controllers
             // throws.
             if (!formDefinitionId.HasValue)
             {
-                var defaultFormDefinitions = await aajb.FormDefinition.GetAllByTypeAsync(FormDefinitionType.Document);
+                var defaultFormDefinitions = await apiContext.FormDefinition.GetAllByTypeAsync(FormDefinitionType.Document);
                 formDefinitionId = defaultFormDefinitions.FirstOrDefault()?.Id;
             }
             // get all determined form attributes for the form
-            var attributeDefinitions = await aajb.FormAttributeClient.GetAllForForm(formDefinitionId.Value);
+            var attributeDefinitions = await apiContext.FormAttributeClient.GetAllForForm(formDefinitionId.Value);
 
             var mapper = this.mapper;
             //get all dictionary definitions
-            List<DictionaryDefinitionDto> dictionaryDefinitions = await aajb.CachedDictionaryDefinitions.GetAllAsync();
+            List<DictionaryDefinitionDto> dictionaryDefinitions = await apiContext.CachedDictionaryDefinitions.GetAllAsync();
             // The view model expects dictionary view models, so the DTOs are mapped first.
             var dictionaryDefinitionVMs = mapper.Map<List<DictionaryDefinitionVM>>(dictionaryDefinitions);
 
             //get the org person of the user
-            List<OrganizationPersonDto> organizationPersonsResponse = await aajb.OrganizationPersons.GetAllForPersonAsync(User.GetId());
+            List<OrganizationPersonDto> organizationPersonsResponse = await apiContext.OrganizationPersons.GetAllForPersonAsync(User.GetId());
             // A person may belong to several organisations; only the first one's department is
             // passed to the form.
             var organizationPersonResponse = organizationPersonsResponse != null ? organizationPersonsResponse.FirstOrDefault() : null;
@@ -113,7 +96,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // set visible attributes based on the document´s attributes visibility rules (required for visible based on document form)
             var inputs = documentFormVM.Attributes.Select(x => this.mapper.Map<AttributeValueForManipulationDto>(x)).ToList();
-            var visibleAttributes = (await aajb.FormAttributeClient.GetAllVisibleAttributeForDocument(formDefinitionId, inputs, documenTypeId)).Content;
+            var visibleAttributes = (await apiContext.FormAttributeClient.GetAllVisibleAttributeForDocument(formDefinitionId, inputs, documenTypeId)).Content;
             // Attributes whose id is not in the visible set are dropped, so hidden fields are
             // neither shown nor pre-filled below; this must run before the organisation and
             // department defaults.
@@ -125,7 +108,7 @@ namespace Pelbefen.Web.Console.Controllers
             // structure is filled with the user's first org person that has one.
             if (organizationalStructureAttribute != null && !organizationalStructureAttribute.IdValue.HasValue)
             {
-                var organizatinalStructures = await aajb.OrganizationPersons.WithOrganizationalStructure().GetAllForPersonAsync(User.GetId());
+                var organizatinalStructures = await apiContext.OrganizationPersons.WithOrganizationalStructure().GetAllForPersonAsync(User.GetId());
                 organizationalStructureAttribute.IdValue = organizatinalStructures?.FirstOrDefault(x => x.OrganizationalStructure != null)?.Id;
             }
 
@@ -135,7 +118,7 @@ namespace Pelbefen.Web.Console.Controllers
             // of the user's org persons; if none has one it stays null.
             if (departmentAttribute != null && string.IsNullOrEmpty(departmentAttribute.StringValue))
             {
-                var organizatinalPersons = await aajb.OrganizationPersons.GetAllForPersonAsync(User.GetId());
+                var organizatinalPersons = await apiContext.OrganizationPersons.GetAllForPersonAsync(User.GetId());
                 departmentAttribute.StringValue = organizatinalPersons?.FirstOrDefault(x => x.Department != null)?.Department;
             }
 

@@ -25,7 +25,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Either permission is enough to see the grid; a user with neither gets 401 rather
             // than a redirect.
-            if (!User.HasPermission(PermissionCode.MANAGE_DOCUMENT) && !User.HasPermission(PermissionCode.VIEW_ABOUT_DOCUMENTS))
+            if (!User.HasPermission(PermissionCode.FullAccessToManageDocument) && !User.HasPermission(PermissionCode.AccessToPreviewDocumentList))
                 return Unauthorized();
             var vm = new DocumentsGridVM("GridDocuments");
             vm.DocumentTypeId = documentTypeId;

@@ -10,7 +10,6 @@ using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Managers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.CMDB.UIViewDataFilters;
 using Pelbefen.Web.Console.Models.Common;
@@ -19,7 +18,6 @@ using Pelbefen.Web.Console.Models.Core.Document;
 using Pelbefen.Web.Console.Models.Core.Organization;
 using Pelbefen.Web.Console.Models.Others;
 using Pelbefen.Web.Console.Models.Core.Person;
-using Pelbefen.Web.Console.Models.Core.Document.Filters;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.CostCenter;
 using Pelbefen.Web.DTO.Core.Document;
@@ -36,14 +34,11 @@ using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Hosting;
 using Newtonsoft.Json;
-using Pelbefen.Web.Console.Models.Common.Popover;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.Core.Document.CommandQueries;
-using Pelbefen.Web.DTO.Reports.Widget;
 
 namespace Pelbefen.Web.Console.Controllers
 {
-    public class DocumentsController : FileUploadController
+    public partial class DocumentsController : FileUploadController
     {
         IStringLocalizer<DocumentsController> _localizer;
         TranslationService translationService;
@@ -60,7 +55,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             _sharedLocalizer = sharedLocalizer;
             _localizer = localizer;
-            _apiContext = apiContext;
+            apiContext = apiContext;
             this.translationService = translationService;
             this.sharedStringLocalizer = sharedStringLocalizer;
         }
@@ -72,7 +67,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> Index(Guid? viewDefinitionId, Guid? reportId, Guid? documentType = null, Guid? documentView = null)
         {
             // Check permissions for Document Management
-            if (!User.HasPermission(PermissionCode.DocumentView) && !User.HasPermission(PermissionCode.DocumentManagement))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewDocumentList) && !User.HasPermission(PermissionCode.FullAccessToDocumentProtocols))
             {
                 return Unauthorized();
             }
@@ -94,7 +89,7 @@ namespace Pelbefen.Web.Console.Controllers
                 model = new DocumentsGridVM($"ReportGridDocument{reportId.ToString().Replace("-", "_")}"); //"ReportGridDocument91fcae57_fef7_e9b6_77eb_7202b8b3e798"
             }
 
-            await model.Initialize(Api, reportId, User, translationService);
+            await model.Initialize(apiContext, reportId, User, translationService);
             // The HorizonGridKey.GridDocuments key is passed only for report-bound grids; the
             // plain grid passes null.
             return await GridResult(model, viewDefinitionId, reportId != null ? HorizonGridKey.GridDocuments : null);
@@ -123,14 +118,14 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [Route("SLAContracts")]
-        [AuthorizePolice(PermissionCode.SLAContractsView)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationSLAContractList)]
         public async Task<IActionResult> SLAContracts(Guid? viewDefinitionId, Guid? reportId)
         {
-            var categories = await Api.DocumentTypes.GetAllAsync();
+            var categories = await apiContext.DocumentTypes.GetAllAsync();
             var documentType = categories.FirstOrDefault(x => x.SystemDocumentTypeCode == DocumentTypeCode.SLAContract);
             // When no SLA contract document type exists, the grid is built with a null type id.
             var model = new SLAContractGirdVM(documentType?.Id);
-            await model.Initialize(Api, reportId, User, translationService);
+            await model.Initialize(apiContext, reportId, User, translationService);
             return await GridResult(model, viewDefinitionId);
         }
 
@@ -142,7 +137,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Each include flag adds one related set to the same client before the single fetch
             // below.
-            DocumentClient client = Api.Documents.WithType();
+            DocumentClient client = apiContext.Documents.WithType();
             if (includeCostCenters) { client.WithCostCenters(); }
             if (includeFileAttachments) { client.WithFileAttachments(); }
             if (includeDocuments) { client.WithDocuments(); }
@@ -165,7 +160,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             ApiResponse<List<DocumentDto>> documents = await client.GetAllAsync(Request);
             // The attribute definitions are loaded once per request and reused for every row.
-            var uniqueAttributes = (await Api.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Document)).ToList();
+            var uniqueAttributes = (await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Document)).ToList();
             var result = documents.ToDataSourceResult(doc =>
             {
                 var model = mapper.Map<DocumentVM>(doc);
@@ -201,7 +196,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Secured by data access levels", PermissionCode.None)]
         public async Task<JsonResult> AllForGrid([DataSourceRequest] DataSourceRequest request, Guid? documentTypeId = null, Guid? viewDefinitionId = null)
         {
-            var result = (await Api.Documents.GetAllForGrid(Request, documentTypeId, viewDefinitionId))
+            var result = (await apiContext.Documents.GetAllForGrid(Request, documentTypeId, viewDefinitionId))
                 .ToDataSourceResult(dto =>
                 {
                     return new DocumentGridInlineVM(dto);
@@ -219,7 +214,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<JsonResult> AllForList([DataSourceRequest] DataSourceRequest request, Guid? documentTypeId = null, List<UIViewDataFilterVM>? customFilters = null)
         {
             // With no document type, every document the API returns for this request is listed.
-            var client = Api.Documents;
+            var client = apiContext.Documents;
             if (documentTypeId != null)
             {
                 client = client.ForDocumentType(documentTypeId.Value);
@@ -240,19 +235,19 @@ namespace Pelbefen.Web.Console.Controllers
             // the caller did not ask for them. A category field like "CostCenters.Name" turns this
             // on.
             bool includeCC = includeCostCenters || categoryField.Contains("CostCenters");
-            var result = await Api.Documents.GetReportData(Request, categoryField, field, aggregateFunctionType, metricsItem, condition, conditionValue, includeCC);
+            var result = await apiContext.Documents.GetReportData(Request, categoryField, field, aggregateFunctionType, metricsItem, condition, conditionValue, includeCC);
             return Json(result.ToDataSourceResult());
         }
 
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllBuiltInReportData([DataSourceRequest] DataSourceRequest request, Guid reportType, int? aggregateField, int? subAggregateField)
         {
-            var reportDefinitionType = await Api.ReportDefinitionTypesClient.GetBySystemCodeAsync(reportType);
+            var reportDefinitionType = await apiContext.ReportDefinitionTypesClient.GetBySystemCodeAsync(reportType);
 
             // This is for the case when built-in report is between standard reports, and the system is able to identify it by SystemReportDefinitionTypeCode.
             if (reportDefinitionType.SystemCode == SystemReportDefinitionTypeCode.DocumentLanveNoSummary)
             {
-                var result = await Api.Documents.GetReportDataForQuery<DocumentLanveNoSummaryDataDto, GetDocumentLanveNoSummaryReportDataListQuery>(new GetDocumentLanveNoSummaryReportDataListQuery(), Request, "GetDocumentLanveNoSummaryData");
+                var result = await apiContext.Documents.GetReportDataForQuery<DocumentLanveNoSummaryDataDto, GetDocumentLanveNoSummaryReportDataListQuery>(new GetDocumentLanveNoSummaryReportDataListQuery(), Request, "GetDocumentLanveNoSummaryData");
                 return Json(result.ToDataSourceResult());
             }
 
@@ -271,7 +266,7 @@ namespace Pelbefen.Web.Console.Controllers
             // The ids are turned into a single "Id equals any of" filter, so all selected
             // documents are fetched in one request.
             string filter = KendoFilterFactory.ToUrl(KendoFilterFactory.EqualToAnyOfValues(nameof(DocumentListInlineDto.Id), values));
-            var result = await Api.Documents
+            var result = await apiContext.Documents
                 .WithType()
                 .GetAllAsync(Request, 
                     new Dictionary<string, string> { ["filter"] = filter });
@@ -283,11 +278,11 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The caller needs either the SLA contract view permission or the permission for this
             // related list. Without it, an empty object is returned instead of a grid result.
-            if (!User.HasPermission(PermissionCode.SLAContractsView) && !User.HasPermission(PermissionCode.RelatedDocumentsView))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewOrganizationSLAContractList) && !User.HasPermission(PermissionCode.AccessToPreviewDocumentRelatedDocumentList))
             {
                 return Json(new { });
             }
-            var result = mapper.Map<List<DocumentVM>>(await _apiContext.Documents.GetAllRelatedToDocument(documentId));
+            var result = mapper.Map<List<DocumentVM>>(await apiContext.Documents.GetAllRelatedToDocument(documentId));
             // Paging, sorting and filtering are done in memory here over the full related list,
             // not by the API.
             return Json(result.AsQueryable().ToDataSourceResult(request));
@@ -296,35 +291,35 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllRelatedCCs([DataSourceRequest] DataSourceRequest request, Guid documentId)
         {
-            if (!User.HasPermission(PermissionCode.SLAContractsView) && !User.HasPermission(PermissionCode.RelatedCCsView))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewOrganizationSLAContractList) && !User.HasPermission(PermissionCode.AccessToPreviewDocumentRelatedDocumentList))
             {
                 return Json(new { });
             }
-            var result = mapper.Map<List<CostCenterVM>>(await _apiContext.CostCenters.GetAllRelatedToDocument(documentId));
+            var result = mapper.Map<List<CostCenterVM>>(await apiContext.CostCenters.GetAllRelatedToDocument(documentId));
             return Json(result.AsQueryable().ToDataSourceResult(request));
         }
 
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllRelatedOrganizations([DataSourceRequest] DataSourceRequest request, Guid documentId)
         {
-            if (!User.HasPermission(PermissionCode.SLAContractsView) && !User.HasPermission(PermissionCode.RelatedOrganizationsView))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewOrganizationSLAContractList) && !User.HasPermission(PermissionCode.AccessToPreviewDocumentRelatedOrganizationList))
             {
                 return Json(new { });
             }
-            var result = mapper.Map<List<OrganizationVM>>(await _apiContext.Organizations.GetAllRelatedToDocument(documentId));
+            var result = mapper.Map<List<OrganizationVM>>(await apiContext.Organizations.GetAllRelatedToDocument(documentId));
             return Json(result.AsQueryable().ToDataSourceResult(request));
         }
 
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllRelatedPersons([DataSourceRequest] DataSourceRequest request, Guid documentId)
         {
-            if (!User.HasPermission(PermissionCode.SLAContractsView) && !User.HasPermission(PermissionCode.RelatedPersonsView))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewOrganizationSLAContractList) && !User.HasPermission(PermissionCode.AccessToPreviewPersonRelatedDocumentList))
             {
                 return Json(new { });
             }
             // Unlike the other related lists, persons pass the request to the API and map each row
             // through the PersonVM constructor.
-            var result = (await _apiContext.Persons.GetAllRelatedToDocument(Request, documentId))
+            var result = (await apiContext.Persons.GetAllRelatedToDocument(Request, documentId))
                 .ToDataSourceResult(dto => new PersonVM(dto));
             return Json(result);
         }
@@ -332,11 +327,11 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllRelatedFileAttachments([DataSourceRequest] DataSourceRequest request, Guid documentId)
         {
-            if (!User.HasPermission(PermissionCode.SLAContractsView) && !User.HasPermission(PermissionCode.RelatedFilesView))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewOrganizationSLAContractList) && !User.HasPermission(PermissionCode.AccessToPreviewIssueRelatedFileAttachmentsList))
             {
                 return Json(new { });
             }
-            var result = mapper.Map<List<FileResourceVM>>(await _apiContext.FileResources.GetAllAsync(documentId));
+            var result = mapper.Map<List<FileResourceVM>>(await apiContext.FileResources.GetAllAsync(documentId));
             // EncodedName holds the URL-encoded file name, so names with spaces or reserved
             // characters can be placed in a link.
             result.ForEach(x => { x.EncodedName = HttpUtility.UrlEncode(x.Name); });

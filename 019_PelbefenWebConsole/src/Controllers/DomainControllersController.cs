@@ -29,7 +29,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         }
 
-        [AuthorizePolice(PermissionCode.CMDB_DomainControllers_Grid)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewDomianControllersList)]
         [MarkedAsSecured("Secured by data access levels", PermissionCode.None)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
@@ -55,14 +55,14 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(dataResult);
         }
 
-        [AuthorizePolice(PermissionCode.CMDB_DomainControllers_Create)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddDomainController)]
         public IActionResult Create()
         {
             return View(new DomainControllerPageVM());
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CMDB_DomainControllers_Create)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddDomainController)]
         public async Task<IActionResult> Create(DomainControllerPageVM model)
         {
             // SearchFilter is blanked before validation on every create, so whatever the form
@@ -101,7 +101,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(PermissionCode.CMDB_DomainControllers_Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditDomianController)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var responseDto = await apiContext.DomainControllers.GetAsync(id);
@@ -113,7 +113,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CMDB_DomainControllers_Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditDomianController)]
 
         public async Task<IActionResult> Edit(DomainControllerPageVM model)
         {
@@ -161,8 +161,8 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> Test(DomainControllerVM model)
         {
             if (
-                !User.HasPermission(PermissionCode.CMDB_DomainControllers_Create) &&
-                !User.HasPermission(PermissionCode.CMDB_DomainControllers_Edit)
+                !User.HasPermission(PermissionCode.PossibilityToAddDomainController) &&
+                !User.HasPermission(PermissionCode.PossibilityToEditDomianController)
             ) return Unauthorized();
 
             try
@@ -191,7 +191,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(PermissionCode.CMDB_DomainControllers_Delete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveDomainController)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var result = await apiContext.DomainControllers.RemoveAsync(id);

@@ -10,20 +10,17 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Core.FileRepository;
-using Pelbefen.Web.Console.Models.Core.Users;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.FileRepository;
 using Pelbefen.Web.DTO.Core.FileRepository.Commands;
 using Pelbefen.Web.DTO.Core.FileRepository.Queries;
 using Pelbefen.Web.DTO.Settings;
-using Pelbefen.Web.DTO.Settings.Queries;
-using Pelbefen.Web.DTO.Users.Queries;
 
 
 namespace Pelbefen.Web.Console.Controllers;
 
 [Authorize]
-[AuthorizePolice(PermissionCode.FileRepositoryView)]
+[AuthorizePolice(PermissionCode.AccessToPreviewIssueRelatedFileAttachmentsList)]
 public class FileRepositoryController : BaseHorizonController
 {
 
@@ -46,7 +43,7 @@ public class FileRepositoryController : BaseHorizonController
 
     public async Task<IActionResult> GetAll()
     {
-        var response = await ApiContext.FileRepositoryClient.GetAllAsync(this.Request);
+        var response = await apiContext.FileRepositoryClient.GetAllAsync(this.Request);
         var data = response.ToDataSourceResult<FileRepositoryVM>();
 
         foreach (var item in (data.Data as List<FileRepositoryVM>))
@@ -60,14 +57,14 @@ public class FileRepositoryController : BaseHorizonController
 
     public async Task<IActionResult> SetDefault(Guid id)
     {
-        var areaDto = await ApiContext.FileRepositoryClient.GetAsync(id);
+        var areaDto = await apiContext.FileRepositoryClient.GetAsync(id);
         var model = mapper.Map<FileRepositoryVM>(areaDto);
         model.DeserializeConfiguration();
 
         model.Default = true;
 
         model.SerializeConfiguration();
-        var response = await ApiContext.FileRepositoryClient.UpdateAsync(mapper.Map<UpdateFileRepositoryCommand>(model), model.Id);
+        var response = await apiContext.FileRepositoryClient.UpdateAsync(mapper.Map<UpdateFileRepositoryCommand>(model), model.Id);
         if (response.IsSuccess)
         {
             await Notify(localizer["Saved"].Value);
@@ -86,7 +83,7 @@ public class FileRepositoryController : BaseHorizonController
     [HttpGet]
     public async Task<IActionResult> Edit(Guid id)
     {
-        var areaDto = await ApiContext.FileRepositoryClient.GetAsync(id);
+        var areaDto = await apiContext.FileRepositoryClient.GetAsync(id);
         var model = mapper.Map<FileRepositoryVM>(areaDto);
         model.DeserializeConfiguration();
 
@@ -103,7 +100,7 @@ public class FileRepositoryController : BaseHorizonController
 
         model.SerializeConfiguration();
         //  Update model
-        var response = await ApiContext.FileRepositoryClient.UpdateAsync(mapper.Map<UpdateFileRepositoryCommand>(model), model.Id);
+        var response = await apiContext.FileRepositoryClient.UpdateAsync(mapper.Map<UpdateFileRepositoryCommand>(model), model.Id);
         if (!response.IsSuccess)
             return await JsonNotSucceedEditPartial(model);
 

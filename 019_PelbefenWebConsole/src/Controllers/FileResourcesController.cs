@@ -6,8 +6,6 @@ using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Core.FileResources;
-using Pelbefen.Web.Console.Models.Core.LayerConfigurationItem;
-using Pelbefen.Web.Console.Models.Core.Users;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.FileRepository.Queries;
 using Pelbefen.Web.DTO.Core.FileResource.Queries;
@@ -33,7 +31,7 @@ public class FileResourcesController : BaseHorizonController
 
     public async Task<IActionResult> GetFileContent(string fileName)
     {
-        var response = await this.ApiContext.FileResources.GetAsync(fileName);
+        var response = await this.apiContext.FileResources.GetAsync(fileName);
 
 
         using (var ms = new MemoryStream())
@@ -45,7 +43,7 @@ public class FileResourcesController : BaseHorizonController
     }
     public async Task<IActionResult> FilePreview(Guid id, string name)
     {
-        var fileContent = await ApiContext.FileResources.GetAsync(id);
+        var fileContent = await apiContext.FileResources.GetAsync(id);
 
         var stream = await fileContent.GetContentStream();
         using (var ms = new MemoryStream())

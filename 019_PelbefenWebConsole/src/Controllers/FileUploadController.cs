@@ -6,7 +6,6 @@ using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Models.Component.Preview;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.FileRepository.Queries;
 using Pelbefen.Web.DTO.Core.FileResource;
@@ -87,11 +86,11 @@ public class FileUploadController : BaseHorizonController
         var dataFile = dataFileList.FirstOrDefault();
 
         // Get Server File Repository
-        var repository = await this.ApiContext.FileRepositoryClient.GetByType(type, areaId.Value);
+        var repository = await this.apiContext.FileRepositoryClient.GetByType(type, areaId.Value);
         if (repository == null)
             return BadRequest("");
 
-        FileResourceDto response = await this.ApiContext.FileResources.UploadFile(dataFile, repository.Id, null, null, validate: false);
+        FileResourceDto response = await this.apiContext.FileResources.UploadFile(dataFile, repository.Id, null, null, validate: false);
         if (response == null)
             return BadRequest("");
 

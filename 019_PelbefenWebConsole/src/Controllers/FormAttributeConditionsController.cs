@@ -10,10 +10,10 @@ using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pelbefen.Shared;
+using FormAttributeConditionType = Pelbefen.Shared.FormAttributeConditionType;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.Console.ExceptionAttributes;
 using Pelbefen.Web.Console.Extensions;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
@@ -21,13 +21,11 @@ using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.CMDB.AssetCondition;
 using Pelbefen.Web.Console.Models.CMDB.CIRelationType;
 using Pelbefen.Web.Console.Models.CMDB.ConfigurationItem;
-using Pelbefen.Web.Console.Models.CMDB.Document;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Core.Document;
 using Pelbefen.Web.Console.Models.Core.FormAttributeCondition;
 using Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions;
 using Pelbefen.Web.Console.Models.Core.FormDefinition;
-using Pelbefen.Web.Console.Models.Core.KnowledgeBase;
 using Pelbefen.Web.Console.Models.Core.LocationStructure;
 using Pelbefen.Web.Console.Models.Core.Organization;
 using Pelbefen.Web.Console.Models.Core.OrganizationalStructure;
@@ -36,21 +34,17 @@ using Pelbefen.Web.Console.Models.Core.Person;
 using Pelbefen.Web.Console.Models.Product;
 using Pelbefen.Web.Console.Models.Project;
 using Pelbefen.Web.Console.Models.Core.UserGroup;
-using Pelbefen.Web.Console.Models.Helpdesk;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCategory;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueImpact;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueState;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueStatus;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueType;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueWorkLog;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueWorkLogType;
-using Pelbefen.Web.Console.Models.Reports.Asset;
 using Pelbefen.Web.Console.Models.Reports.Configurationitem;
 using Pelbefen.Web.Console.Models.Reports.CMDB;
 using Pelbefen.Web.Console.Models.Reports.Document;
-using Pelbefen.Web.Console.Models.Reports.Incident;
 using Pelbefen.Web.Console.Models.Reports.Issue;
 using Pelbefen.Web.Console.Models.Reports.IssueType;
 using Pelbefen.Web.Console.Models.Reports.IssueWorkLogType;
@@ -60,8 +54,6 @@ using Pelbefen.Web.Console.Models.Reports.Product;
 using Pelbefen.Web.Console.Models.Reports.Project;
 using Pelbefen.Web.Console.Models.Reports.UserGroup;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition.DataFilters;
-using Pelbefen.Web.Console.Models.Settings.ReportDesign;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.CIRelationType;
@@ -78,22 +70,15 @@ using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
 using Pelbefen.Web.DTO.Core.Organization.Queries;
 using Pelbefen.Web.DTO.Core.OrganizationType.Queries;
 using Pelbefen.Web.DTO.Core.Person;
-using Pelbefen.Web.DTO.Core.Product.Queries;
-using Pelbefen.Web.DTO.Core.Project.Queries;
 using Pelbefen.Web.DTO.Core.Role;
 using Pelbefen.Web.DTO.Core.UserGroup;
 using Pelbefen.Web.DTO.HelpDesk.IssueCategory.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueState;
 using Pelbefen.Web.DTO.HelpDesk.IssueStatus;
 using Pelbefen.Web.DTO.HelpDesk.IssueType;
 using Pelbefen.Web.DTO.HelpDesk.IssueWorkLog.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueWorkLogType.Queries;
 using Pelbefen.Web.DTO.Settings.Dictionary;
 using Pelbefen.Web.DTO.Settings.Dictionary.Commands;
 using Pelbefen.Web.DTO.Settings.Dictionary.Queries;
-using Pelbefen.Web.DTO.Settings.ExportTemplate.Query;
-using Pelbefen.Web.DTO.Settings.Report;
-using Pelbefen.Web.DTO.Settings.Report.Query;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -101,8 +86,6 @@ using System.Net;
 using System.Security.Claims;
 using System.Threading.Tasks;
 using static Pelbefen.Web.Console.Helpers.ClaimsPrincipalExtensions;
-using static Pelbefen.Web.Console.Models.Common.EditorTreeItemModel;
-using static Pelbefen.Web.Console.Models.Helpdesk.IssueWorkLogVM;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -141,8 +124,8 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Details(Guid? viewDefinitionId, Guid attributeId)
         {
-            var formAttribute = await _apiContext.FormAttributeClient.WithAttributes().GetAsync(attributeId);
-            var form = await _apiContext.FormDefinition.GetAsync(formAttribute.FormId);
+            var formAttribute = await apiContext.FormAttributeClient.WithAttributes().GetAsync(attributeId);
+            var form = await apiContext.FormDefinition.GetAsync(formAttribute.FormId);
             FormAttributeConditionDetailsVM model= new FormAttributeConditionDetailsVM()
             {
                 Grid = await InitializedGridReport(new FormAttributeConditionGridVM(attributeId, formAttribute.Attribute.Name, form.Id) { Deffered = true }, viewDefinitionId)
@@ -150,17 +133,17 @@ namespace Pelbefen.Web.Console.Controllers
             model.SelectionViewDefinitionId = formAttribute.SelectViewDefinitionId;
             model.ParentAttributeId = formAttribute.ParentId;
             var gridName = $"Selection_{attributeId:N}";
-            if (formAttribute.Attribute.SystemAttributeCode == null && formAttribute.Attribute.DictionaryDefinitionId != null && (formAttribute.Attribute.DataType == AttributeDataType.Dictionary || formAttribute.Attribute.DataType == AttributeDataType.MultipleDictionary))
+            if (formAttribute.Attribute.SystemAttributeCode == null && formAttribute.Attribute.DictionaryDefinitionId != null && (formAttribute.Attribute.DataType == AttributeDataType.DictionaryValue || formAttribute.Attribute.DataType == AttributeDataType.DictionaryValue))
             {
-                        var definition = await _apiContext.CachedDictionaryDefinitions.GetAsync(formAttribute.Attribute.DictionaryDefinitionId.Value);
+                        var definition = await apiContext.CachedDictionaryDefinitions.GetAsync(formAttribute.Attribute.DictionaryDefinitionId.Value);
                         if (!definition.IsTree)
                         {
                             model.DataFilter = new DictionaryValueFilterVM(formAttribute.Attribute.DictionaryDefinitionId.Value, _ciLocalizer, _sharedlocalizer);
-                            await model.DataFilter.Initialize(_apiContext, _mapper);
+                            await model.DataFilter.Initialize(apiContext, mapper);
                             model.DataFilter.Expression = formAttribute.DataFilter;
                             var grid = new DictionaryValueGridVM(gridName, formAttribute.Attribute.DictionaryDefinitionId.Value, true, true) { Unlocked = true };
 
-                            await grid.Initialize(_apiContext);
+                            await grid.Initialize(apiContext);
                             model.SelectionPreviewGrid = await InitializedGridReport<DictionaryValueGridVM>(grid, formAttribute.SelectViewDefinitionId);
                             model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                         }
@@ -169,39 +152,39 @@ namespace Pelbefen.Web.Console.Controllers
             else
             {
                 List<CIRelationTypeVM> relationTypes;
-                if (form.BusinessObject == BusinessObjectType.Issue)
+                if (form.BusinessObject == (int)BusinessObjectType.Issue)
                 {
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueAssets)
                     {
                         model.DataFilter = new AssetManagementFilterVM(_assetLocalizer, _sharedlocalizer, ClaimsForFiltrationConst.FilterAssetManagement);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
 
-                        relationTypes = _mapper.Map<List<CIRelationTypeVM>>(await _apiContext.CIRelationTypes.GetAllAsync());
+                        relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
 
                         var grid = new AssetSelectGridVM(gridName, User.IsAgent(), true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, _mapper, _translationService);
+                        await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, mapper, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<AssetSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
                     else if(formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueConfigurationItems)
                     {
                         model.DataFilter = new ConfigurationItemFilterVM(_ciLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
-                        relationTypes = _mapper.Map<List<CIRelationTypeVM>>(await _apiContext.CIRelationTypes.GetAllAsync());
+                        relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
                         var grid = new ConfigurationItemSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, _sharedlocalizer, _translationService);
+                        await grid.Initialize(apiContext, User, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, _sharedlocalizer, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<ConfigurationItemSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
                     else if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssuePersons)
                     {
                         model.DataFilter = new PersonFilterVM(_personLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         var grid = new PersonSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User);
+                        await grid.Initialize(apiContext, User);
                         model.SelectionPreviewGrid = await InitializedGridReport<PersonSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -209,10 +192,10 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueReporter || formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueObserverPerson)
                     {
                         model.DataFilter = new PersonFilterVM(_personLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         var grid = new PersonSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User);
+                        await grid.Initialize(apiContext, User);
                         model.SelectionPreviewGrid = await InitializedGridReport<PersonSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -225,10 +208,10 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueServiceRecipient)
                     {
                         model.DataFilter = new PersonFilterVM(_personLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         var grid = new PersonSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User);
+                        await grid.Initialize(apiContext, User);
                         model.SelectionPreviewGrid = await InitializedGridReport<PersonSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -254,7 +237,7 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueKnowledgeBaseArticleList)
                     {
                         model.DataFilter = new KnowledgeBaseFilterVM(_personLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                     }
                     else
@@ -262,8 +245,8 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         model.DataFilter = new UserGroupFilterVM(_userGroupLocalizer, _sharedlocalizer);
                         model.DataFilter.Expression = formAttribute.DataFilter;
-                        var roles = await _apiContext.Roles.GetAllAsync();
-                        var units = await _apiContext.OrganizationContractBillingRateUnitMultiplier.GetAllAsync();
+                        var roles = await apiContext.Roles.GetAllAsync();
+                        var units = await apiContext.OrganizationContractBillingRateUnitMultiplier.GetAllAsync();
                         var grid = new UserGroupGridVM(_userGroupLocalizer, roles, units, true, true, true, null, gridName) { Unlocked = true, Editable = false };
                         model.SelectionPreviewGrid = await InitializedGridReport<UserGroupGridVM>(grid, formAttribute.SelectViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
@@ -273,8 +256,8 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         model.DataFilter = new UserGroupFilterVM(_userGroupLocalizer, _sharedlocalizer);
                         model.DataFilter.Expression = formAttribute.DataFilter;
-                        var roles = await _apiContext.Roles.GetAllAsync();
-                        var units = await _apiContext.OrganizationContractBillingRateUnitMultiplier.GetAllAsync();
+                        var roles = await apiContext.Roles.GetAllAsync();
+                        var units = await apiContext.OrganizationContractBillingRateUnitMultiplier.GetAllAsync();
                         var grid = new UserGroupGridVM(_userGroupLocalizer, roles, units, true, true, true, UserGroupType.Group, gridName) { Unlocked = true, Editable = false };
                         model.SelectionPreviewGrid = await InitializedGridReport<UserGroupGridVM>(grid, formAttribute.SelectViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
@@ -284,7 +267,7 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         model.DataFilter = new ContactFilterVM(_personLocalizer, _sharedlocalizer);
                         model.DataFilter.Expression = formAttribute.DataFilter;
-                        var grid = new ContactSelectGridVM(gridName, (await  _apiContext.FormAttributeClient.GetAllForDefaultFormAsync(ClientForms.Incident_NEW)).Select(c=>c.Attribute).ToList(), true, true) { Unlocked = true };
+                        var grid = new ContactSelectGridVM(gridName, (await  apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c=>c.Attribute).ToList(), true, true) { Unlocked = true };
                         model.SelectionPreviewGrid = await InitializedGridReport<ContactSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -292,14 +275,14 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueAssigneePerson)
                     {
                         model.DataFilter = new PersonFilterVM(_personLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                     }
                     else
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueWorkLogType)
                     {
                         model.DataFilter = new IssueWorkLogTypeFilterVM(_issueWorkLogTypeLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                     }
                     else
@@ -313,11 +296,11 @@ namespace Pelbefen.Web.Console.Controllers
                     || formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueParentIssue)
                     {
                         model.DataFilter = new IssueFilterVM(_issueLocalizer, _sharedlocalizer,false,false,ClaimsForFiltrationConst.FilterIssue);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         {
                             var grid = new IssueSelectGridVM(gridName, true, true) { Unlocked = true };
-                            await grid.Initialize(_apiContext, _translationService);
+                            await grid.Initialize(apiContext, _translationService);
                             model.SelectionPreviewGrid = await InitializedGridReport<IssueSelectGridVM>(grid, model.SelectionViewDefinitionId);
                             model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                         }
@@ -327,11 +310,11 @@ namespace Pelbefen.Web.Console.Controllers
                     || formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueOrganizationalStructure)
                     {
                         model.DataFilter = new OrganizationalStructureFilterVM(_organizationalStructureLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         {
                             var grid = new AllOrganizationalStructureGridVM("TreeListOrganizationalStructures", User, true, true) { Unlocked = true };
-                            await grid.Initialize(_apiContext, User);
+                            await grid.Initialize(apiContext, User);
                             model.SelectionPreviewGrid = await InitializedGridReport<AllOrganizationalStructureGridVM>(grid, model.SelectionViewDefinitionId);
                             model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                         }
@@ -343,11 +326,11 @@ namespace Pelbefen.Web.Console.Controllers
                      || formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueLocationStructure)
                     {
                         model.DataFilter = new LocationStructureFilterVM(_locationStructureLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         {
                             var grid = new AllLocationStructureGridVM("TreeListOrganizationalStructures2", User, true, true) { Unlocked = true };
-                            await grid.Initialize(_apiContext, User);
+                            await grid.Initialize(apiContext, User);
                             model.SelectionPreviewGrid = await InitializedGridReport<AllLocationStructureGridVM>(grid, model.SelectionViewDefinitionId);
                             model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                         }
@@ -356,15 +339,15 @@ namespace Pelbefen.Web.Console.Controllers
                     model.DataFilters = formAttribute.DataFilter;
                 }
                 else
-                if (form.BusinessObject == BusinessObjectType.Document)
+                if (form.BusinessObject == (int)BusinessObjectType.Document)
                 {
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentParentDocument)
                     {
                         model.DataFilter = new DocumentFilterVM(_personLocalizer, _sharedlocalizer, false);
-                        await model.DataFilter.Initialize(_apiContext);
+                        await model.DataFilter.Initialize(apiContext);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         var grid = new DocumentSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext,null,User,_translationService);
+                        await grid.Initialize(apiContext,null,User,_translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<DocumentSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -382,7 +365,7 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         model.DataFilter = new ContactFilterVM(_personLocalizer, _sharedlocalizer);
                         model.DataFilter.Expression = formAttribute.DataFilter;
-                        var grid = new ContactSelectGridVM(gridName, (await _apiContext.FormAttributeClient.GetAllForDefaultFormAsync(ClientForms.Incident_NEW)).Select(c => c.Attribute).ToList(), true, true) { Unlocked = true };
+                        var grid = new ContactSelectGridVM(gridName, (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c => c.Attribute).ToList(), true, true) { Unlocked = true };
                         model.SelectionPreviewGrid = await InitializedGridReport<ContactSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -390,10 +373,10 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentPersons)
                     {
                         model.DataFilter = new PersonFilterVM(_personLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         var grid = new PersonSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User);
+                        await grid.Initialize(apiContext, User);
                         model.SelectionPreviewGrid = await InitializedGridReport<PersonSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -401,29 +384,29 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentAssets)
                     {
                         model.DataFilter = new AssetManagementFilterVM(_assetLocalizer, _sharedlocalizer, ClaimsForFiltrationConst.FilterAssetManagement);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
 
-                        relationTypes = _mapper.Map<List<CIRelationTypeVM>>(await _apiContext.CIRelationTypes.GetAllAsync());
+                        relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
 
                         var grid = new AssetSelectGridVM(gridName, User.IsAgent(), true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext,await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, _mapper, _translationService);
+                        await grid.Initialize(apiContext,await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, mapper, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<AssetSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
                         model.DataFilters = formAttribute.DataFilter;
                 }
                 else
-                if (form.BusinessObject == BusinessObjectType.ConfigurationItem)
+                if (form.BusinessObject == (int)BusinessObjectType.ConfigurationItem)
                 {
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.CIRelationMapper)
                     {
                         model.DataFilter = new ConfigurationItemFilterVM(_ciLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
-                        relationTypes = _mapper.Map<List<CIRelationTypeVM>>(await _apiContext.CIRelationTypes.GetAllAsync());
+                        relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
                         var grid = new ConfigurationItemSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, _sharedlocalizer, _translationService);   
+                        await grid.Initialize(apiContext, User, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, _sharedlocalizer, _translationService);   
                         model.SelectionPreviewGrid = await InitializedGridReport<ConfigurationItemSelectGridVM>(grid, formAttribute.SelectViewDefinitionId);
                     }
                     else
@@ -444,24 +427,24 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 model.DataFilters = null;
             }
-            var formAttribute = await _apiContext.FormAttributeClient.WithAttributes().GetAsync(attributeId);
-            var form = await _apiContext.FormDefinition.GetAsync(formAttribute.FormId);
+            var formAttribute = await apiContext.FormAttributeClient.WithAttributes().GetAsync(attributeId);
+            var form = await apiContext.FormDefinition.GetAsync(formAttribute.FormId);
             model.Grid = await InitializedGridReport(new FormAttributeConditionGridVM(attributeId, formAttribute.Attribute.Name, form.Id) { Deffered = true }, viewDefinitionId);
 
             var gridName = $"Selection_{attributeId:N}";
             if (formAttribute.Attribute.SystemAttributeCode == null)
             {
-                if (formAttribute.Attribute.DictionaryDefinitionId != null && (formAttribute.Attribute.DataType == AttributeDataType.Dictionary || formAttribute.Attribute.DataType == AttributeDataType.MultipleDictionary))
+                if (formAttribute.Attribute.DictionaryDefinitionId != null && (formAttribute.Attribute.DataType == AttributeDataType.DictionaryValue || formAttribute.Attribute.DataType == AttributeDataType.DictionaryValue))
                 {
                     
-                        var definition = await _apiContext.CachedDictionaryDefinitions.GetAsync(formAttribute.Attribute.DictionaryDefinitionId.Value);
+                        var definition = await apiContext.CachedDictionaryDefinitions.GetAsync(formAttribute.Attribute.DictionaryDefinitionId.Value);
                         if (!definition.IsTree)
                         {
                             model.DataFilter = new DictionaryValueFilterVM(formAttribute.Attribute.DictionaryDefinitionId.Value, _ciLocalizer, _sharedlocalizer);
-                            await model.DataFilter.Initialize(_apiContext, _mapper);
+                            await model.DataFilter.Initialize(apiContext, mapper);
                             model.DataFilter.Expression = formAttribute.DataFilter;
                         var grid = new DictionaryValueGridVM(gridName, formAttribute.Attribute.DictionaryDefinitionId.Value, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext);
+                        await grid.Initialize(apiContext);
                         model.SelectionPreviewGrid = await InitializedGridReport<DictionaryValueGridVM>(grid, formAttribute.SelectViewDefinitionId);
                     }
                 }
@@ -469,29 +452,29 @@ namespace Pelbefen.Web.Console.Controllers
             else
             {
                 List<CIRelationTypeVM> relationTypes;
-                if (form.BusinessObject == BusinessObjectType.Issue)
+                if (form.BusinessObject == (int)BusinessObjectType.Issue)
                 {
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueAssets)
                     {
                         model.DataFilter = new AssetManagementFilterVM(_assetLocalizer, _sharedlocalizer, ClaimsForFiltrationConst.FilterAssetManagement);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = model.DataFilters;
 
-                        relationTypes = _mapper.Map<List<CIRelationTypeVM>>(await _apiContext.CIRelationTypes.GetAllAsync());
+                        relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
 
                         var grid = new AssetSelectGridVM(gridName, User.IsAgent(), true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, _mapper, _translationService);
+                        await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, mapper, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<AssetSelectGridVM>(grid, formAttribute.SelectViewDefinitionId);
                     }
                     else
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueConfigurationItems)
                     {
                         model.DataFilter = new ConfigurationItemFilterVM(_ciLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = model.DataFilters;
-                        relationTypes = _mapper.Map<List<CIRelationTypeVM>>(await _apiContext.CIRelationTypes.GetAllAsync());
+                        relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
                         var grid = new ConfigurationItemSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, _sharedlocalizer, _translationService);
+                        await grid.Initialize(apiContext, User, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, _sharedlocalizer, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<ConfigurationItemSelectGridVM>(grid, formAttribute.SelectViewDefinitionId);
 
                     }
@@ -499,20 +482,20 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssuePersons)
                     {
                         model.DataFilter = new PersonFilterVM(_personLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = model.DataFilters;
                         var grid = new PersonSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User);
+                        await grid.Initialize(apiContext, User);
                         model.SelectionPreviewGrid = await InitializedGridReport<PersonSelectGridVM>(grid, formAttribute.SelectViewDefinitionId);
                     }
                     else
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueReporter || formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueObserverPerson)
                     {
                         model.DataFilter = new PersonFilterVM(_personLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = model.DataFilters;
                         var grid = new PersonSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User);
+                        await grid.Initialize(apiContext, User);
                         model.SelectionPreviewGrid = await InitializedGridReport<PersonSelectGridVM>(grid, formAttribute.SelectViewDefinitionId);
                     }
                     else
@@ -524,10 +507,10 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueServiceRecipient)
                     {
                         model.DataFilter = new PersonFilterVM(_personLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         var grid = new PersonSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User);
+                        await grid.Initialize(apiContext, User);
                         model.SelectionPreviewGrid = await InitializedGridReport<PersonSelectGridVM>(grid, model.SelectionViewDefinitionId);
                     }
                     else
@@ -552,17 +535,17 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueKnowledgeBaseArticleList)
                     {
                         model.DataFilter = new KnowledgeBaseFilterVM(_personLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                     }
                     else
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueReporterUserGroup)
                     {
                         model.DataFilter = new UserGroupFilterVM(_userGroupLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = model.DataFilters;
-                        var roles = await _apiContext.Roles.GetAllAsync();
-                        var units = await _apiContext.OrganizationContractBillingRateUnitMultiplier.GetAllAsync();
+                        var roles = await apiContext.Roles.GetAllAsync();
+                        var units = await apiContext.OrganizationContractBillingRateUnitMultiplier.GetAllAsync();
                         var grid = new UserGroupGridVM(_userGroupLocalizer, roles, units, true, true, true, null, gridName) { Unlocked = true, Editable = false };
                         model.SelectionPreviewGrid = await InitializedGridReport<UserGroupGridVM>(grid, formAttribute.SelectViewDefinitionId);
                     }
@@ -570,10 +553,10 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueAssigneeGroup)
                     {
                         model.DataFilter = new UserGroupFilterVM(_userGroupLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = model.DataFilters;
-                        var roles = await _apiContext.Roles.GetAllAsync();
-                        var units = await _apiContext.OrganizationContractBillingRateUnitMultiplier.GetAllAsync();
+                        var roles = await apiContext.Roles.GetAllAsync();
+                        var units = await apiContext.OrganizationContractBillingRateUnitMultiplier.GetAllAsync();
                         var grid = new UserGroupGridVM(_userGroupLocalizer, roles, units, true, true, true, UserGroupType.Group, gridName) { Unlocked = true, Editable = false };
                         model.SelectionPreviewGrid = await InitializedGridReport<UserGroupGridVM>(grid, formAttribute.SelectViewDefinitionId);
                     }
@@ -582,7 +565,7 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         model.DataFilter = new ContactFilterVM(_personLocalizer, _sharedlocalizer);
                         model.DataFilter.Expression = formAttribute.DataFilter;
-                        var grid = new ContactSelectGridVM(gridName, (await _apiContext.FormAttributeClient.GetAllForDefaultFormAsync(ClientForms.Incident_NEW)).Select(c => c.Attribute).ToList(), true, true) { Unlocked = true };
+                        var grid = new ContactSelectGridVM(gridName, (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c => c.Attribute).ToList(), true, true) { Unlocked = true };
                         model.SelectionPreviewGrid = await InitializedGridReport<ContactSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -590,14 +573,14 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueAssigneePerson)
                     {
                         model.DataFilter = new PersonFilterVM(_personLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                     }
                     else
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueWorkLogType)
                     {
                         model.DataFilter = new IssueWorkLogTypeFilterVM(_issueWorkLogTypeLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                     }
                     else
@@ -611,11 +594,11 @@ namespace Pelbefen.Web.Console.Controllers
                     || formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueParentIssue)
                     {
                         model.DataFilter = new IssueFilterVM(_issueLocalizer, _sharedlocalizer, false, false, ClaimsForFiltrationConst.FilterIssue);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = model.DataFilters;
                         {
                             var grid = new IssueSelectGridVM(gridName, true, true) { Unlocked = true };
-                            await grid.Initialize(_apiContext, _translationService);
+                            await grid.Initialize(apiContext, _translationService);
                             model.SelectionPreviewGrid = await InitializedGridReport<IssueSelectGridVM>(grid, formAttribute.SelectViewDefinitionId);
                         }
                     }
@@ -624,11 +607,11 @@ namespace Pelbefen.Web.Console.Controllers
                     || formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueOrganizationalStructure)
                     {
                         model.DataFilter = new OrganizationalStructureFilterVM(_organizationalStructureLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         {
                             var grid = new AllOrganizationalStructureGridVM("TreeListOrganizationalStructures", User, true, true) { Unlocked = true };
-                            await grid.Initialize(_apiContext, User);
+                            await grid.Initialize(apiContext, User);
                             model.SelectionPreviewGrid = await InitializedGridReport<AllOrganizationalStructureGridVM>(grid, model.SelectionViewDefinitionId);
                             model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                         }
@@ -640,11 +623,11 @@ namespace Pelbefen.Web.Console.Controllers
                      || formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueLocationStructure)
                     {
                         model.DataFilter = new LocationStructureFilterVM(_locationStructureLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         {
                             var grid = new AllLocationStructureGridVM("TreeListOrganizationalStructures", User, true, true) { Unlocked = true };
-                            await grid.Initialize(_apiContext, User);
+                            await grid.Initialize(apiContext, User);
                             model.SelectionPreviewGrid = await InitializedGridReport<AllLocationStructureGridVM>(grid, model.SelectionViewDefinitionId);
                             model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                         }
@@ -652,15 +635,15 @@ namespace Pelbefen.Web.Console.Controllers
                     }
                 }
                 else
-                if (form.BusinessObject == BusinessObjectType.Document)
+                if (form.BusinessObject == (int)BusinessObjectType.Document)
                 {
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentParentDocument)
                     {
                         model.DataFilter = new DocumentFilterVM(_personLocalizer, _sharedlocalizer, false);
-                        await model.DataFilter.Initialize(_apiContext);
+                        await model.DataFilter.Initialize(apiContext);
                         model.DataFilter.Expression = model.DataFilters;
                         var grid = new DocumentSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, null, User, _translationService);
+                        await grid.Initialize(apiContext, null, User, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<DocumentSelectGridVM>(grid, formAttribute.SelectViewDefinitionId);
                     }
                     else
@@ -677,7 +660,7 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         model.DataFilter = new ContactFilterVM(_personLocalizer, _sharedlocalizer);
                         model.DataFilter.Expression = formAttribute.DataFilter;
-                        var grid = new ContactSelectGridVM(gridName, (await _apiContext.FormAttributeClient.GetAllForDefaultFormAsync(ClientForms.Incident_NEW)).Select(c => c.Attribute).ToList(), true, true) { Unlocked = true };
+                        var grid = new ContactSelectGridVM(gridName, (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c => c.Attribute).ToList(), true, true) { Unlocked = true };
                         model.SelectionPreviewGrid = await InitializedGridReport<ContactSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -685,10 +668,10 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentPersons)
                     {
                         model.DataFilter = new PersonFilterVM(_personLocalizer, _sharedlocalizer);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         var grid = new PersonSelectGridVM(gridName, true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, User);
+                        await grid.Initialize(apiContext, User);
                         model.SelectionPreviewGrid = await InitializedGridReport<PersonSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -696,28 +679,28 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentAssets)
                     {
                         model.DataFilter = new AssetManagementFilterVM(_assetLocalizer, _sharedlocalizer, ClaimsForFiltrationConst.FilterAssetManagement);
-                        await model.DataFilter.Initialize(_apiContext, _mapper);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
 
-                        relationTypes = _mapper.Map<List<CIRelationTypeVM>>(await _apiContext.CIRelationTypes.GetAllAsync());
+                        relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
 
                         var grid = new AssetSelectGridVM(gridName, User.IsAgent(), true, true) { Unlocked = true };
-                        await grid.Initialize(_apiContext, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, _mapper, _translationService);
+                        await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, mapper, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<AssetSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
                 }
                 else
-                if (form.BusinessObject == BusinessObjectType.ConfigurationItem)
+                if (form.BusinessObject == (int)BusinessObjectType.ConfigurationItem)
                 {
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.CIRelationMapper)
                     {
 					    model.DataFilter = new ConfigurationItemFilterVM(_ciLocalizer, _sharedlocalizer);
-						await model.DataFilter.Initialize(_apiContext, _mapper);
+						await model.DataFilter.Initialize(apiContext, mapper);
 						model.DataFilter.Expression = model.DataFilters;
-						relationTypes = _mapper.Map<List<CIRelationTypeVM>>(await _apiContext.CIRelationTypes.GetAllAsync());
+						relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
 						var grid = new ConfigurationItemSelectGridVM(gridName, true, true) { Unlocked = true };
-						await grid.Initialize(_apiContext, User, await _apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, _sharedlocalizer, _translationService);
+						await grid.Initialize(apiContext, User, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem), relationTypes, _sharedlocalizer, _translationService);
 						model.SelectionPreviewGrid = await InitializedGridReport<ConfigurationItemSelectGridVM>(grid, formAttribute.SelectViewDefinitionId);
 					}
 					else
@@ -756,7 +739,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (ModelState.IsValid)
             {
-                var response = await _apiContext.FormDefinition.UpdateAttributes(command);                
+                var response = await apiContext.FormDefinition.UpdateAttributes(command);                
                 if (response.StatusCode != HttpStatusCode.OK)
                 {
                    await ApplyModelErrorsAndNotiffyUserAsync(response);
@@ -767,11 +750,11 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request, Guid? formAttributeId)
         {
-            var data = await _apiContext.FormAttributeConditionClient.GetAllRelatedToFormAttribute(formAttributeId.Value);
+            var data = await apiContext.FormAttributeConditionClient.GetAllRelatedToFormAttribute(formAttributeId.Value);
             return Json(data.ToDataSourceResult(request, attr => _mapper.Map<FormAttributeConditionVM>(attr)));
         }
 
-        [AuthorizePolice(PermissionCode.FormAttributeConditionList)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
         public async Task<IActionResult> Create(int conditionTypeId, Guid? ruleId, Guid? formAttributeId)
         {
             BaseConditionParamsVM vm = null;
@@ -899,7 +882,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.FormAttributeConditionList)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
         public async Task<IActionResult> Create(BaseConditionParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -917,101 +900,101 @@ namespace Pelbefen.Web.Console.Controllers
                 ApiResponse<FormAttributeConditionDto> response = null;
                 if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.IssueCategory)
                 {
-                    var command = _mapper.Map<CreateIssueCategoryFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateIssueCategoryFormAttributeConditionCommand>(model);
                     command.IssueCategoryIds = ((IssueCategoryConditionParamsVM)model).IssueCategoryIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.IssueReporterOrganization)
                 {
-                    var command = _mapper.Map<CreateIssueReporterOrganizationFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateIssueReporterOrganizationFormAttributeConditionCommand>(model);
                     command.OrganizationIds = ((IssueReporterOrganizationConditionParamsVM)model).OrganizationIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.UserHasRole)
                 {
-                    var command = _mapper.Map<CreateUserHasRoleFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateUserHasRoleFormAttributeConditionCommand>(model);
                     command.RoleIds = ((UserHasRoleConditionParamsVM)model).RoleIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.UserFromConditionalGroup)
                 {
-                    var command = _mapper.Map<CreateUserFromConditionalGroupFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateUserFromConditionalGroupFormAttributeConditionCommand>(model);
                     command.ConditionalGroupIds = ((UserFromConditionalGroupConditionParamsVM)model).ConditionalGroupIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.AttributeIsTrue || (FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.IsTrue)
                 {
-                    var command = _mapper.Map<CreateBooleanFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateBooleanFormAttributeConditionCommand>(model);
                     command.Value = ((BooleanConditionParamsVM)model).Value;
                     command.LeftOperandAttributeId = ((BooleanConditionParamsVM)model).LeftOperandAttributeId;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.AttributeDictionaryConsistOfValues || (FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.DictionaryConsistOfValues)
                 {
-                    var command = _mapper.Map<CreateDictionaryFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateDictionaryFormAttributeConditionCommand>(model);
                     command.DictionaryValues = ((DictionaryConditionParamsVM)model).DictionaryValues;
                     command.LeftOperandAttributeId = ((DictionaryConditionParamsVM)model).LeftOperandAttributeId;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.DocumentType)
                 {
-                    var command = _mapper.Map<CreateDocumentTypeFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateDocumentTypeFormAttributeConditionCommand>(model);
                     command.DocumentTypeIds = ((DocumentTypeConditionParamsVM)model).DocumentTypeIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.OrganizationType)
                 {
-                    var command = _mapper.Map<CreateOrganizationTypeFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateOrganizationTypeFormAttributeConditionCommand>(model);
                     command.OrganizationTypeIds = ((OrganizationTypeConditionParamsVM)model).OrganizationTypeIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.IssueStatus)
                 {
-                    var command = _mapper.Map<CreateIssueStatusFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateIssueStatusFormAttributeConditionCommand>(model);
                     command.IssueStatusIds = ((IssueStatusConditionParamsVM)model).IssueStatusIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.IssueConfigurationItem)
                 {
-                    var command = _mapper.Map<CreateIssueConfigurationItemFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateIssueConfigurationItemFormAttributeConditionCommand>(model);
                     command.ConfigurationItemIds = ((IssueConfigurationItemConditionParamsVM)model).ConfigurationItemIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.IssueAsset)
                 {
-                    var command = _mapper.Map<CreateIssueAssetFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateIssueAssetFormAttributeConditionCommand>(model);
                     command.AssetIds = ((IssueAssetConditionParamsVM)model).AssetIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.IssuePriority)
                 {
-                    var command = _mapper.Map<CreateIssuePriorityFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateIssuePriorityFormAttributeConditionCommand>(model);
                     command.IssuePriorityIds = ((IssuePriorityConditionParamsVM)model).IssuePriorityIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.IssueImpact)
                 {
-                    var command = _mapper.Map<CreateIssueImpactFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateIssueImpactFormAttributeConditionCommand>(model);
                     command.IssueImpactIds = ((IssueImpactConditionParamsVM)model).IssueImpactIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.CommunicationChannel)
                 {
-                    var command = _mapper.Map<CreateIssueCommunicationChannelFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateIssueCommunicationChannelFormAttributeConditionCommand>(model);
                     command.CommunicationChannelIds = ((CommunicationChannelConditionParamsVM)model).CommunicationChannelIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.IssueWorkLogType)
                 {
-                    var command = _mapper.Map<CreateIssueWorkLogTypeConditionCommand>(model);
+                    var command = mapper.Map<CreateIssueWorkLogTypeConditionCommand>(model);
                     command.WorkLogTypeIds = ((IssueWorkLogTypeConditionParamsVM)model).WorkLogTypeIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }    
                 else if ((FormAttributeConditionType)model.ConditionType == FormAttributeConditionType.AssetState)
                 {
-                    var command = _mapper.Map<CreateAssetStateFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<CreateAssetStateFormAttributeConditionCommand>(model);
                     command.AssetStateIds = ((AssetStateConditionParamsVM)model).AssetStateIds;
-                    response = await _apiContext.FormAttributeConditionClient.CreateAsync(command);
+                    response = await apiContext.FormAttributeConditionClient.CreateAsync(command);
                 }
                 if (response.StatusCode != HttpStatusCode.Created)
                 {
@@ -1031,10 +1014,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.FormAttributeConditionEdit)]
+        [AuthorizePolice(PermissionCode.FullAccessToAttributes)]
         public async Task<IActionResult> Edit(Guid id)
         {
-            var condition = await _apiContext.FormAttributeConditionClient.GetAsync(id);
+            var condition = await apiContext.FormAttributeConditionClient.GetAsync(id);
 
             BaseConditionParamsVM vm = null;
 
@@ -1080,10 +1063,10 @@ namespace Pelbefen.Web.Console.Controllers
             else if (condition.ConditionType == (int)FormAttributeConditionType.DictionaryConsistOfValues)
             {
                 vm = new DictionaryConditionParamsVM(condition);
-                var attr = (await _apiContext.FormAttributeClient.WithAttributes().GetAllAsync()).FirstOrDefault(c => c.Attribute.Id == condition.LeftOperandAttributeId)?.Attribute;
-                if (attr.DataType == AttributeDataType.Dictionary)
+                var attr = (await apiContext.FormAttributeClient.WithAttributes().GetAllAsync()).FirstOrDefault(c => c.Attribute.Id == condition.LeftOperandAttributeId)?.Attribute;
+                if (attr.DataType == AttributeDataType.DictionaryValue)
                 {
-                    var definition = await _apiContext.CachedDictionaryDefinitions.GetAsync((Guid)attr.DictionaryDefinitionId);
+                    var definition = await apiContext.CachedDictionaryDefinitions.GetAsync((Guid)attr.DictionaryDefinitionId);
                     var converted = vm as DictionaryConditionParamsVM;
                     converted.DictionaryValues = definition.Values.Where(v => converted.DictionaryValues.Any(d => d == v.Value)).Select(c => c.Id.ToString()).ToList();
                 }
@@ -1118,7 +1101,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.FormAttributeConditionEdit)]
+        [AuthorizePolice(PermissionCode.FullAccessToAttributes)]
         public async Task<IActionResult> Edit(BaseConditionParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -1133,102 +1116,102 @@ namespace Pelbefen.Web.Console.Controllers
 
                 if (model.ConditionType == (int)FormAttributeConditionType.IssueCategory)
                 {
-                    var command = _mapper.Map<UpdateIssueCategoryFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateIssueCategoryFormAttributeConditionCommand>(model);
                     command.IssueCategoryIds = ((IssueCategoryConditionParamsVM)model).IssueCategoryIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
 
                 if (model.ConditionType == (int)FormAttributeConditionType.IssueReporterOrganization)
                 {
-                    var command = _mapper.Map<UpdateIssueReporterOrganizationFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateIssueReporterOrganizationFormAttributeConditionCommand>(model);
                     command.OrganizationIds = ((IssueReporterOrganizationConditionParamsVM)model).OrganizationIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.DocumentType)
                 {
-                    var command = _mapper.Map<UpdateDocumentTypeFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateDocumentTypeFormAttributeConditionCommand>(model);
                     command.DocumentTypeIds = ((DocumentTypeConditionParamsVM)model).DocumentTypeIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.OrganizationType)
                 {
-                    var command = _mapper.Map<UpdateOrganizationTypeFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateOrganizationTypeFormAttributeConditionCommand>(model);
                     command.OrganizationTypeIds = ((OrganizationTypeConditionParamsVM)model).OrganizationTypeIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.UserHasRole)
                 {
-                    var command = _mapper.Map<UpdateUserHasRoleFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateUserHasRoleFormAttributeConditionCommand>(model);
                     command.RoleIds = ((UserHasRoleConditionParamsVM)model).RoleIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.UserFromConditionalGroup)
                 {
-                    var command = _mapper.Map<UpdateUserFromConditionalGroupFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateUserFromConditionalGroupFormAttributeConditionCommand>(model);
                     command.ConditionalGroupIds = ((UserFromConditionalGroupConditionParamsVM)model).ConditionalGroupIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.IsTrue)
                 {
-                    var command = _mapper.Map<UpdateBooleanFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateBooleanFormAttributeConditionCommand>(model);
                     command.Value = ((BooleanConditionParamsVM)model).Value;
                     command.LeftOperandAttributeId = ((BooleanConditionParamsVM)model).LeftOperandAttributeId;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.DictionaryConsistOfValues)
                 {
-                    var command = _mapper.Map<UpdateDictionaryFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateDictionaryFormAttributeConditionCommand>(model);
                     command.DictionaryValues = ((DictionaryConditionParamsVM)model).DictionaryValues;
                     command.LeftOperandAttributeId = ((DictionaryConditionParamsVM)model).LeftOperandAttributeId;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.IssueStatus)
                 {
-                    var command = _mapper.Map<UpdateIssueStatusFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateIssueStatusFormAttributeConditionCommand>(model);
                     command.IssueStatusIds = ((IssueStatusConditionParamsVM)model).IssueStatusIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.IssueConfigurationItem)
                 {
-                    var command = _mapper.Map<UpdateIssueConfigurationItemFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateIssueConfigurationItemFormAttributeConditionCommand>(model);
                     command.ConfigurationItemIds = ((IssueConfigurationItemConditionParamsVM)model).ConfigurationItemIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.IssueAsset)
                 {
-                    var command = _mapper.Map<UpdateIssueAssetFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateIssueAssetFormAttributeConditionCommand>(model);
                     command.AssetIds = ((IssueAssetConditionParamsVM)model).AssetIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.IssuePriority)
                 {
-                    var command = _mapper.Map<UpdateIssuePriorityFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateIssuePriorityFormAttributeConditionCommand>(model);
                     command.IssuePriorityIds = ((IssuePriorityConditionParamsVM)model).IssuePriorityIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.IssueImpact)
                 {
-                    var command = _mapper.Map<UpdateIssueImpactFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateIssueImpactFormAttributeConditionCommand>(model);
                     command.IssueImpactIds = ((IssueImpactConditionParamsVM)model).IssueImpactIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.CommunicationChannel)
                 {
-                    var command = _mapper.Map<UpdateIssueCommunicationChannelFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateIssueCommunicationChannelFormAttributeConditionCommand>(model);
                     command.CommunicationChannelIds = ((CommunicationChannelConditionParamsVM)model).CommunicationChannelIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.IssueWorkLogType)
                 {
-                    var command = _mapper.Map<UpdateIssueWorkLogTypeConditionCommand>(model);
+                    var command = mapper.Map<UpdateIssueWorkLogTypeConditionCommand>(model);
                     command.WorkLogTypeIds = ((IssueWorkLogTypeConditionParamsVM)model).WorkLogTypeIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 else if (model.ConditionType == (int)FormAttributeConditionType.AssetState)
                 {
-                    var command = _mapper.Map<UpdateAssetStateFormAttributeConditionCommand>(model);
+                    var command = mapper.Map<UpdateAssetStateFormAttributeConditionCommand>(model);
                     command.AssetStateIds = ((AssetStateConditionParamsVM)model).AssetStateIds;
-                    response = await _apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
+                    response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
                 if (response.StatusCode != HttpStatusCode.OK)
                 {
@@ -1250,24 +1233,24 @@ namespace Pelbefen.Web.Console.Controllers
        
         private async Task<List<DropDownTreeItemModel>> GetIssueCategories()
         {
-            var issueCategories = await _apiContext.IssueCategories.GetAllAsync();
-            var issueCategoriesVM = _mapper.Map<List<IssueCategoryVM>>(issueCategories);
+            var issueCategories = await apiContext.IssueCategories.GetAllAsync();
+            var issueCategoriesVM = mapper.Map<List<IssueCategoryVM>>(issueCategories);
             return new DropDownTreeItemModelConverter().Convert(issueCategoriesVM.Cast<IDropDownTreeItemModel>().ToList());
         }
 
         public async Task<JsonResult> GetAllFormBooleanAttributeDefinitions(Guid? formAttributeId = null)
         {
-            var forms = await _apiContext.FormAttributeClient.WithAttributes().GetAllAsync();
+            var forms = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync();
             var definitions = forms.Select(a => a.Attribute).GroupBy(c => c.Name).Select(g => g.First()).Where(a => a.DataType == AttributeDataType.Bit).OrderBy(a => a.LabelTranslated);
             return Json(definitions);
         }
 
         public async Task<JsonResult> GetAllFormDictionaryAttributeDefinitions()
         {
-            var forms = await _apiContext.FormAttributeClient.WithAttributes().GetAllAsync();
+            var forms = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync();
             var definitions = forms.Select(a => a.Attribute).GroupBy(c => c.Name).Select(g => g.First()).Where(a =>
-            (a.DataType == AttributeDataType.Dictionary ||
-            a.DataType == AttributeDataType.MultipleDictionary) &&
+            (a.DataType == AttributeDataType.DictionaryValue ||
+            a.DataType == AttributeDataType.DictionaryValue) &&
                                                                 (a.UserDefined == true && a.SystemAttributeCode != SystemAttributeCode.IssueOrganizationalStructure
                                                                     && a.SystemAttributeCode != SystemAttributeCode.IssueLocationStructure
                                                                     && a.SystemAttributeCode != SystemAttributeCode.IssuePersons
@@ -1275,7 +1258,7 @@ namespace Pelbefen.Web.Console.Controllers
                                                                     && a.SystemAttributeCode != SystemAttributeCode.IssueAssets)
                                                                 || a.SystemAttributeCode == SystemAttributeCode.IssueAccessPermissionsType
                                                                 ).OrderBy(a => a.LabelTranslated);
-            var customDefinitions = await _apiContext.CachedDictionaryDefinitions.GetAllAsync();
+            var customDefinitions = await apiContext.CachedDictionaryDefinitions.GetAllAsync();
             foreach (var item in definitions)
             {
                 item.LabelTranslated += customDefinitions.FirstOrDefault(x => x.Id == item.DictionaryDefinitionId)?.Name != null ? " [" + customDefinitions.FirstOrDefault(x => x.Id == item.DictionaryDefinitionId)?.Name + "]" : "";
@@ -1285,7 +1268,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> GetAllFormNumericAttributeDefinitions()
         {
-            var forms = await _apiContext.FormAttributeClient.WithAttributes().GetAllAsync();
+            var forms = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync();
             var definitions = forms.Select(a => a.Attribute).GroupBy(c => c.Name).Select(g => g.First()).Where(a => a.DataType == AttributeDataType.Numeric).OrderBy(a => a.LabelTranslated);
 
             return Json(definitions);
@@ -1293,11 +1276,11 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> SelectType(Guid? formId, Guid? parentFormAttributeId = null)
         {
-            var form = await _apiContext.FormDefinition.GetAsync(formId.GetValueOrDefault());
+            var form = await apiContext.FormDefinition.GetAsync(formId.GetValueOrDefault());
 
             if (parentFormAttributeId.HasValue)
             {
-                var parent = await _apiContext.FormAttributeClient.WithAttributes().GetAsync(parentFormAttributeId.Value);
+                var parent = await apiContext.FormAttributeClient.WithAttributes().GetAsync(parentFormAttributeId.Value);
                 if (parent.Attribute.SystemAttributeCode != null)
                 {
                     return PartialView(new SelectFormAttributeConditionTypeVM(_ruleConditionsLocalizer, parent.Attribute.SystemAttributeCode.Value));
@@ -1318,7 +1301,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Remove(Guid id)
         {
-            var result = await _apiContext.FormAttributeConditionClient.RemoveAsync(id);
+            var result = await apiContext.FormAttributeConditionClient.RemoveAsync(id);
 
             if (result != HttpStatusCode.NoContent)
             {
@@ -1331,10 +1314,10 @@ namespace Pelbefen.Web.Console.Controllers
         private async Task InitializeOrganizationFilterGridAsync(FormAttributeConditionDetailsVM model, string gridName, string filterExpression, Guid? viewDefinitionId)
         {
             model.DataFilter = new OrganizationFilterVM(_organizationLocalizer, _sharedlocalizer);
-            await model.DataFilter.Initialize(_apiContext, _mapper);
+            await model.DataFilter.Initialize(apiContext, mapper);
             model.DataFilter.Expression = filterExpression;
             var grid = new OrganizationSelectGridVM(gridName, true, true) { Unlocked = true };
-            await grid.Initialize(_apiContext, User);
+            await grid.Initialize(apiContext, User);
             model.SelectionPreviewGrid = await InitializedGridReport<OrganizationSelectGridVM>(grid, viewDefinitionId);
             model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
         }

@@ -6,7 +6,6 @@ using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.ImportModels.HelpDesk;
 using Pelbefen.Web.Console.Models.HelpDesk.FormAttributeTab;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.FormAttribute.Commands;
@@ -57,7 +56,7 @@ public class FormAttributeTabsController : BaseHorizonController
         {
             ApiResponse<DTO.Core.FormAttribute.FormAttributeTabDto>? result = null;
             var command = mapper.Map<CreateFormAttributeTabCommand>(model);
-            result = await aajb.FormAttributeTabClient.CreateAsync(command);
+            result = await apiContext.FormAttributeTabClient.CreateAsync(command);
 
             // A non-Created status counts as a failure only when ApplyModelErrors adds at least
             // one model error. Otherwise the action still falls through to JsonSucced.
@@ -86,7 +85,7 @@ public class FormAttributeTabsController : BaseHorizonController
     public async Task<IActionResult> Edit(Guid id)
     {
         var localizationSettings = await translationService.GetLocalizationSettings();
-        var client = aajb.FormAttributeTabClient;
+        var client = apiContext.FormAttributeTabClient;
         // Requests the label entries with the tab, because the view model builds its per-language
         // label from them.
         client.AddWith("Label.Entries");
@@ -110,7 +109,7 @@ public class FormAttributeTabsController : BaseHorizonController
             var command = mapper.Map<UpdateFormAttributeTabCommand>(model);
             // model.Id is forced non-null here. A post without an Id throws, and the catch below
             // reports that as a model error.
-            var result = await aajb.FormAttributeTabClient.UpdateAsync(command, model.Id!.Value);
+            var result = await apiContext.FormAttributeTabClient.UpdateAsync(command, model.Id!.Value);
             if (result.StatusCode != HttpStatusCode.Created)
             {
                 ApplyModelErrors(result);
@@ -135,7 +134,7 @@ public class FormAttributeTabsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> Remove(Guid tabId)
     {
-        var result = await aajb.FormAttributeTabClient.RemoveAsync(tabId);
+        var result = await apiContext.FormAttributeTabClient.RemoveAsync(tabId);
         // Only 204 counts as success. Any other status becomes a bare 400 with no error detail.
         if (result != HttpStatusCode.NoContent)
         {

@@ -2,19 +2,15 @@ using AutoMapper;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
-using Pelbefen.Releases.NEXT.ViewModels;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.ImportModels.HelpDesk;
 using Pelbefen.Web.Console.Models.CMDB.CICondition;
 using Pelbefen.Web.Console.Models.Core.FormDefinition;
 using Pelbefen.Web.Console.Models.Core.FormDefinitionCondition;
-using Pelbefen.Web.Console.Models.Core.FormDefinitionCondition.GridViewModels;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.Core.AC.Role.Queries;
 using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
 using Pelbefen.Web.DTO.Core.FormDefinitionCondition;
 using Pelbefen.Web.DTO.Core.FormDefinitionCondition.Queries;
@@ -42,7 +38,7 @@ public class FormDefinitionConditionsController : BaseHorizonController
     {
         // A missing formId becomes Guid.Empty, so the request is still sent rather than rejected.
         // The incoming Request is passed along as well as formId.
-        var conditionsResult = await aajb.FormDefinitionCondition.GetAllRelatedToFormDefinition(Request, formId.GetValueOrDefault());
+        var conditionsResult = await apiContext.FormDefinitionCondition.GetAllRelatedToFormDefinition(Request, formId.GetValueOrDefault());
         // Each DTO is wrapped in a grid row view model, so the grid sees view-model fields, not
         // API fields.
         var kendoResult = conditionsResult.ToDataSourceResult(dto =>
@@ -56,7 +52,7 @@ public class FormDefinitionConditionsController : BaseHorizonController
     public async Task<IActionResult> Create(int conditionTypeId, Guid? formId)
     {
         // Either permission is enough. The same check is repeated in every action except All.
-        if (!User.HasPermission(PermissionCode.EditRoleContent) && !User.HasPermission(PermissionCode.EditConfiguration))
+        if (!User.HasPermission(PermissionCode.PossibilityToEditRole) && !User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem))
         {
             return Forbid();
         }
@@ -96,7 +92,7 @@ public class FormDefinitionConditionsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> Create(BaseConditionParamsVM model)
     {
-        if (!User.HasPermission(PermissionCode.EditRoleContent) && !User.HasPermission(PermissionCode.EditConfiguration))
+        if (!User.HasPermission(PermissionCode.PossibilityToEditRole) && !User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem))
         {
             return Forbid();
         }
@@ -145,7 +141,7 @@ public class FormDefinitionConditionsController : BaseHorizonController
             command.Name = model.Name;
             command.Operator = model.Operator;
 
-            result = await aajb.FormDefinitionCondition.CreateCondition(command);
+            result = await apiContext.FormDefinitionCondition.CreateCondition(command);
 
             if (result.StatusCode != HttpStatusCode.Created)
             {
@@ -172,13 +168,13 @@ public class FormDefinitionConditionsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> Edit(Guid id)
     {
-        if (!User.HasPermission(PermissionCode.EditRoleContent) && !User.HasPermission(PermissionCode.EditConfiguration))
+        if (!User.HasPermission(PermissionCode.PossibilityToEditRole) && !User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem))
         {
             return Forbid();
         }
         // The subclass is chosen from the stored ConditionType. The posted form therefore binds
         // back to the same kind in the Edit post.
-        var dto = await aajb.FormDefinitionCondition.GetAsync(id);
+        var dto = await apiContext.FormDefinitionCondition.GetAsync(id);
         BaseConditionParamsVM model = null;
         if (dto.ConditionType == 0)
         {
@@ -213,7 +209,7 @@ public class FormDefinitionConditionsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> Edit(BaseConditionParamsVM model)
     {
-        if (!User.HasPermission(PermissionCode.EditRoleContent) && !User.HasPermission(PermissionCode.EditConfiguration))
+        if (!User.HasPermission(PermissionCode.PossibilityToEditRole) && !User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem))
         {
             return Forbid();
         }
@@ -257,7 +253,7 @@ public class FormDefinitionConditionsController : BaseHorizonController
             command.Name = model.Name;
             command.Operator = model.Operator;
 
-            var result = await aajb.FormDefinitionCondition.UpdateCondition(command, model.Id.Value);
+            var result = await apiContext.FormDefinitionCondition.UpdateCondition(command, model.Id.Value);
             // The update call treats 200 as success, while create treats 201 as success.
             if (result.StatusCode != HttpStatusCode.OK)
             {
@@ -283,11 +279,11 @@ public class FormDefinitionConditionsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> Remove(Guid id)
     {
-        if (!User.HasPermission(PermissionCode.EditRoleContent) && !User.HasPermission(PermissionCode.EditConfiguration))
+        if (!User.HasPermission(PermissionCode.PossibilityToEditRole) && !User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem))
         {
             return Forbid();
         }
-        var result = await aajb.FormDefinitionCondition.RemoveAsync(id);
+        var result = await apiContext.FormDefinitionCondition.RemoveAsync(id);
         // Only 204 counts as a successful removal. Anything else becomes a bare 400.
         if (result != HttpStatusCode.NoContent)
         {
@@ -301,7 +297,7 @@ public class FormDefinitionConditionsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public IActionResult SelectType(FormDefinitionType type)
     {
-        if (!User.HasPermission(PermissionCode.EditRoleContent) && !User.HasPermission(PermissionCode.EditConfiguration))
+        if (!User.HasPermission(PermissionCode.PossibilityToEditRole) && !User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem))
         {
             return Forbid();
         }
@@ -314,7 +310,7 @@ public class FormDefinitionConditionsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> SelectType(SelectFormDefinitionConditionTypeVM model)
     {
-        if (!User.HasPermission(PermissionCode.EditRoleContent) && !User.HasPermission(PermissionCode.EditConfiguration))
+        if (!User.HasPermission(PermissionCode.PossibilityToEditRole) && !User.HasPermission(PermissionCode.PossibilityToEditConfigurationItem))
         {
             return Forbid();
         }

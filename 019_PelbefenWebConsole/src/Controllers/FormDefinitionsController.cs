@@ -11,8 +11,6 @@ using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.Core.FormDefinition;
-using Pelbefen.Web.Console.Models.Core.FormElement;
-using Pelbefen.Web.Console.Models.Document;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.Console.Services;
@@ -20,8 +18,6 @@ using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
 using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
-using Pelbefen.Web.Console.Models.Core.Group;
-using Pelbefen.Web.DTO.Core.FormDefinitionDictionaryDefinition;
 using Pelbefen.Web.DTO.Core.FormDefinition;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.Core.Person;
@@ -40,16 +36,16 @@ public class FormDefinitionsController(ApiContext apiContext, Services.Notificat
         // Listing is allowed for any of several read or full-access permissions, since other
         // console screens also load this list of forms.
         if (
-            !User.HasPermission(PermissionCode.FORM_DEFINITION_LIST) &&
-            !User.HasPermission(PermissionCode.DEVELOPER_CONSOLE_FULL_ACCESS) &&
-            !User.HasPermission(PermissionCode.FORM_ATTRIBUTES_READ) &&
-            !User.HasPermission(PermissionCode.ATTRIBUTE_DEFINITION_READ) &&
-            !User.HasPermission(PermissionCode.SYSTEM_SETTINGS_READ))
+            !User.HasPermission(PermissionCode.AccessToPreviewDocumentFormDefinitionList) &&
+            !User.HasPermission(PermissionCode.FullAccessToForms) &&
+            !User.HasPermission(PermissionCode.AccessToPreviewAttributeList) &&
+            !User.HasPermission(PermissionCode.AccessToPreviewAttributeList) &&
+            !User.HasPermission(PermissionCode.FullAccessToSettings))
         {
             return Forbid();
         }
 
-        ApiResponse<List<Pelbefen.Web.DTO.Core.FormDefinition.FormDefinitionDto>> response = await ApiContext.FormDefinition.GetAllAsync(request: Request, module, businessObject);
+        ApiResponse<List<Pelbefen.Web.DTO.Core.FormDefinition.FormDefinitionDto>> response = await apiContext.FormDefinition.GetAllAsync(request: Request, module, businessObject);
 
         // Each DTO is wrapped in FormDefinitionVM so the Kendo grid gets paged and filtered data
         // in its expected shape.
@@ -61,75 +57,75 @@ public class FormDefinitionsController(ApiContext apiContext, Services.Notificat
     {
         // Permission checks and the clone dialog view are left to the shared clone action in the
         // base controller.
-        return ClonePostAction(new Models.CloneBusinessObjectFormVM() { ClonedObjectId = id, ClonedObjectType = objectType }, ApiContext.FormDefinition, "~/Views/FormDefinitions/Clone.cshtml");
+        return ClonePostAction(new Models.CloneBusinessObjectFormVM() { ClonedObjectId = id, ClonedObjectType = objectType }, apiContext.FormDefinition, "~/Views/FormDefinitions/Clone.cshtml");
     }
 
     [MarkedAsSecured]
     public async virtual Task<IActionResult> Details(Guid id, Guid? parentFormAttributeId = null)
     {
-        if (!User.HasPermission(PermissionCode.FORM_DEFINITION_READ) && !User.HasPermission(PermissionCode.DEVELOPER_CONSOLE_FULL_ACCESS))
+        if (!User.HasPermission(PermissionCode.AccessToPreviewDocumentFormDefinitionList) && !User.HasPermission(PermissionCode.FullAccessToForms))
         {
             return Forbid();
         }
 
-        var _form = await ApiContext.FormDefinition.GetAsync(id);
-        var attributeTabs = await ApiContext.FormAttributeTabClient.GetAllForForm(id);
+        var _form = await apiContext.FormDefinition.GetAsync(id);
+        var attributeTabs = await apiContext.FormAttributeTabClient.GetAllForForm(id);
 
         FormDetailsVM form = new()
         {
             Form = mapper.Map<FormDefinitionVM>(_form),
             Tabs = mapper.Map<List<FormAttributeTabVM>>(attributeTabs),
-            Attributes = mapper.Map<List<FormAttributeVM>>(await ApiContext.FormAttributeClient.GetTopLevelAttributesAsync(id))
+            Attributes = mapper.Map<List<FormAttributeVM>>(await apiContext.FormAttributeClient.GetTopLevelAttributesAsync(id))
         };
 
         // Documents gets its controller name here, but this is a separate if rather than part of
         // the chain below, and the chain's final else does nothing, so the Documents value
         // survives because no later branch overwrites it.
-        if (_form.BusinessObject == BusinessObjectType.Document)
+        if (_form.BusinessObject == (int)BusinessObjectType.Document)
         {
             form.AttributesControllerName = "DocumentAttributes";
         }
         // Business object types outside this chain (and Documents aside) leave
         // AttributesControllerName at whatever FormDetailsVM defaults it to.
-        if (_form.BusinessObject == BusinessObjectType.CostCenter)
+        if (_form.BusinessObject == (int)BusinessObjectType.CostCenter)
         {
             form.AttributesControllerName = "CostCenterAttributes";
         }
-        else if (_form.BusinessObject == BusinessObjectType.Organization)
+        else if (_form.BusinessObject == (int)BusinessObjectType.Organization)
         {
             form.AttributesControllerName = "OrganizationAttributes";
         }
-        else if (_form.BusinessObject == BusinessObjectType.Contact)
+        else if (_form.BusinessObject == (int)BusinessObjectType.Contact)
         {
             form.AttributesControllerName = "ContactAttributes";
         }
-        else if (_form.BusinessObject == BusinessObjectType.Person)
+        else if (_form.BusinessObject == (int)BusinessObjectType.Person)
         {
             form.AttributesControllerName = "PersonAttributes";
         }
-        else if (_form.BusinessObject == BusinessObjectType.CIRelation)
+        else if (_form.BusinessObject == (int)BusinessObjectType.CIRelation)
         {
             form.AttributesControllerName = "CIRelationAttributes";
         }
-        else if (_form.BusinessObject == BusinessObjectType.Workflow)
+        else if (_form.BusinessObject == (int)BusinessObjectType.Workflow)
         {
             // Workflow forms return early to a different view, so AttributesControllerName is
             // never set for them.
             return View("~/Views/NewUserFormDefinitions/Details.cshtml", form);
         }
-        else if (_form.BusinessObject == BusinessObjectType.LocationStructure)
+        else if (_form.BusinessObject == (int)BusinessObjectType.LocationStructure)
         {
             form.AttributesControllerName = "LocationStructureAttributes";
         }
-        else if (_form.BusinessObject == BusinessObjectType.Product)
+        else if (_form.BusinessObject == (int)BusinessObjectType.Product)
         {
             form.AttributesControllerName = "ProductAttributes";
         }
-        else if (_form.BusinessObject == BusinessObjectType.LicenseInventory)
+        else if (_form.BusinessObject == (int)BusinessObjectType.LicenseInventory)
         {
             form.AttributesControllerName = "LicenseInventoryAttributes";
         }
-        else if (_form.BusinessObject == BusinessObjectType.OrganizationPerson)
+        else if (_form.BusinessObject == (int)BusinessObjectType.OrganizationPerson)
         {
             form.AttributesControllerName = "OrganizationPersonAttributes";
         }
@@ -143,8 +139,8 @@ public class FormDefinitionsController(ApiContext apiContext, Services.Notificat
     public async virtual Task<IActionResult> Preview(Guid parentId, Guid? parentAttributeId, List<Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.FormAttributeVM> attributes, int? attributeAlignmentType, string returnUri, [FromServices] Services.TranslationService translationService, bool? tabsAvailable = false)
     {
         if (
-              !User.HasPermission(PermissionCode.FORM_DEFINITION_READ) &&
-              !User.HasPermission(PermissionCode.DEVELOPER_CONSOLE_FULL_ACCESS)
+              !User.HasPermission(PermissionCode.AccessToPreviewDocumentFormDefinitionList) &&
+              !User.HasPermission(PermissionCode.FullAccessToForms)
         )
         {
             return Forbid();
@@ -160,11 +156,11 @@ public class FormDefinitionsController(ApiContext apiContext, Services.Notificat
                 x.ParentId = parentAttributeId;
             }
         });
-        List<FormAttributeTabDto> allTabs = await ApiContext.FormAttributeTabClient.GetAllForForm(parentId);
+        List<FormAttributeTabDto> allTabs = await apiContext.FormAttributeTabClient.GetAllForForm(parentId);
 
-        var attrs = await ApiContext.FormAttributeClient.WithAttributes().GetAllForForm(parentId);
+        var attrs = await apiContext.FormAttributeClient.WithAttributes().GetAllForForm(parentId);
 
-        var attributeDefinitions = await ApiContext.AttributeDefinitions.GetAllAsync();
+        var attributeDefinitions = await apiContext.AttributeDefinitions.GetAllAsync();
 
         // Only attributes posted from the editor that are not yet stored on the form are added,
         // matched by attribute definition id; posted attributes with a null Attribute.Id are
@@ -199,11 +195,11 @@ public class FormDefinitionsController(ApiContext apiContext, Services.Notificat
         // their tab.
         attrs.AddRange(newAttrs);
 
-        List<DictionaryDefinitionVM> dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await ApiContext.CachedDictionaryDefinitions.GetAllAsync());
+        List<DictionaryDefinitionVM> dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
 
         // The null-forgiving operator assumes the signed-in user always resolves to a person
         // record; IssueFormVM receives it to prefill person-dependent fields.
-        var person = (await ApiContext.Persons
+        var person = (await apiContext.Persons
             .WithAttributeValues()
             .WithOrganizationPerson()
             .GetAsync(User.GetId()))!;
@@ -243,8 +239,8 @@ public class FormDefinitionsController(ApiContext apiContext, Services.Notificat
     public async Task<IActionResult> LoadAndPreview(Guid? id, Guid? assetCITypeId, [FromServices] Services.TranslationService translationService, bool? tabsAvailable = false)
     {
         if (
-            !User.HasPermission(PermissionCode.FORM_DEFINITION_READ) &&
-            !User.HasPermission(PermissionCode.DEVELOPER_CONSOLE_FULL_ACCESS))
+            !User.HasPermission(PermissionCode.AccessToPreviewDocumentFormDefinitionList) &&
+            !User.HasPermission(PermissionCode.FullAccessToForms))
         {
             return Forbid();
         }
@@ -253,13 +249,13 @@ public class FormDefinitionsController(ApiContext apiContext, Services.Notificat
         if (id != null)
         {
 #pragma warning disable
-            form = await ApiContext.FormDefinition.GetAsync((Guid)id);
+            form = await apiContext.FormDefinition.GetAsync((Guid)id);
         }
         else if (assetCITypeId != null)
 
         {
             // Get asset to CI type - form definition assigned as default for user created 
-            var formDefinition = await ApiContext.FormDefinition.GetAssetCIFormDefinition(new() { AssetCITypeId = (Guid)assetCITypeId });
+            var formDefinition = await apiContext.FormDefinition.GetAssetCIFormDefinition(new() { AssetCITypeId = (Guid)assetCITypeId });
             // The first form definition returned for the CI type is used; if none is assigned the
             // request is forbidden rather than showing an empty preview.
             form = formDefinition?.Content?.FirstOrDefault();
@@ -278,9 +274,9 @@ public class FormDefinitionsController(ApiContext apiContext, Services.Notificat
 
         // By this point id always holds a value, either passed in or taken from the CI type's
         // default form, so the casts cannot fail.
-        List<FormAttributeTabDto> allTabs = await ApiContext.FormAttributeTabClient.GetAllForForm((Guid)id);
-        var attrs = await ApiContext.FormAttributeClient.WithAttributes().GetAllForForm((Guid)id);
-        var attributeDefinitions = await ApiContext.AttributeDefinitions.GetAllAsync();
+        List<FormAttributeTabDto> allTabs = await apiContext.FormAttributeTabClient.GetAllForForm((Guid)id);
+        var attrs = await apiContext.FormAttributeClient.WithAttributes().GetAllForForm((Guid)id);
+        var attributeDefinitions = await apiContext.AttributeDefinitions.GetAllAsync();
 
 
         foreach (var attr in attrs)
@@ -297,11 +293,11 @@ public class FormDefinitionsController(ApiContext apiContext, Services.Notificat
                 attr.Attribute.Required = attr.AttributeRequired;
             }
         }
-        var dictionaryDefinitions = await ApiContext.CachedDictionaryDefinitions.GetAllAsync();
+        var dictionaryDefinitions = await apiContext.CachedDictionaryDefinitions.GetAllAsync();
 
         List<DictionaryDefinitionVM> dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(dictionaryDefinitions);
 
-        var person = (await ApiContext.Persons
+        var person = (await apiContext.Persons
             .WithAttributeValues()
             .WithOrganizationPerson()
             .GetAsync(User.GetId()))!;

@@ -27,7 +27,7 @@ namespace Pelbefen.Web.Console.Controllers
 		{
 		}
 
-		[AuthorizePolice(PermissionCode.GSMModemConfigurationRead)]
+		[AuthorizePolice(PermissionCode.AccessToPreviewGSMModemConfigurationsList)]
 		public Task<IActionResult> Index(Guid? viewDefinitionId)
 		{
 			// The grid lists name, port and speed, with update, delete and a "test" action that
@@ -45,14 +45,14 @@ namespace Pelbefen.Web.Console.Controllers
 			return GridResult(report, viewDefinitionId);
 		}
 
-		[AuthorizePolice(PermissionCode.GSMModemConfigurationRead)]
+		[AuthorizePolice(PermissionCode.AccessToPreviewGSMModemConfigurationsList)]
 		public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
 		{
 			try
 			{
 				// The incoming request is passed on so the API call can carry the caller's
 				// context.
-				var response = await _apiContext.GSMModemConfigurations.GetAllAsync(HttpContext.Request);
+				var response = await apiContext.GSMModemConfigurations.GetAllAsync(HttpContext.Request);
 				var models = mapper.Map<List<GSMModemConfigurationVM>>(response.Content);
 				return Json(models.ToDataSourceResult(request));
 			}
@@ -62,7 +62,7 @@ namespace Pelbefen.Web.Console.Controllers
 			}
 		}
 
-		[AuthorizePolice(PermissionCode.GSMModemConfigurationCreate)]
+		[AuthorizePolice(PermissionCode.PossibilityToAddGSMModemConfigurations)]
 		public IActionResult Create()
 		{
 			// A new configuration starts at COM1, 9600 baud, 8 data bits, 1 stop bit, so the form
@@ -82,7 +82,7 @@ namespace Pelbefen.Web.Console.Controllers
 		}
 
 		[HttpPost]
-		[AuthorizePolice(PermissionCode.GSMModemConfigurationCreate)]
+		[AuthorizePolice(PermissionCode.PossibilityToAddGSMModemConfigurations)]
 		public async Task<ActionResult> Create(GSMModemConfigurationPageVM gsm)
 		{
 			// Invalid input re-renders the form and returns it as JSON with success false, so the
@@ -98,18 +98,18 @@ namespace Pelbefen.Web.Console.Controllers
 				// first, then the new one is saved with the flag set.
 				if (gsm.GSMModemConfiguration.IsDefault)
 				{
-					var defaultItems = await _apiContext.GSMModemConfigurations.GetAllAsync();
+					var defaultItems = await apiContext.GSMModemConfigurations.GetAllAsync();
 					// Each existing item is updated one by one; if a call throws partway, the
 					// earlier items have already lost the flag while the new one is never created.
 					foreach (var item in defaultItems)
 					{
 						item.IsDefault = false;
-						await _apiContext.GSMModemConfigurations
+						await apiContext.GSMModemConfigurations
 							.UpdateAsync(mapper.Map<UpdateGSMModemConfigurationCommand>(item), item.Id);
 					}
 				}
 
-				await _apiContext.GSMModemConfigurations
+				await apiContext.GSMModemConfigurations
 					.CreateAsync(mapper.Map<CreateGSMModemConfigurationCommand>(gsm.GSMModemConfiguration));
 			}
 			catch (Exception ex)
@@ -123,17 +123,17 @@ namespace Pelbefen.Web.Console.Controllers
 			return Json(new { success = true });
 		}
 
-		[AuthorizePolice(PermissionCode.GSMModemConfigurationUpdate)]
+		[AuthorizePolice(PermissionCode.PossibilityToEditGSMModemConfigurations)]
 		public async Task<ActionResult> Edit(Guid id)
 		{
 			var model = new GSMModemConfigurationPageVM();
-			var getResponse = await _apiContext.GSMModemConfigurations.GetAsync(id);
+			var getResponse = await apiContext.GSMModemConfigurations.GetAsync(id);
 			model.GSMModemConfiguration = mapper.Map<GSMModemConfigurationVM>(getResponse);
 			return PartialView("Edit", model);
 		}
 
 		[HttpPost]
-		[AuthorizePolice(PermissionCode.GSMModemConfigurationUpdate)]
+		[AuthorizePolice(PermissionCode.PossibilityToEditGSMModemConfigurations)]
 		public async Task<IActionResult> Edit(GSMModemConfigurationPageVM gsm)
 		{
 			if (!ModelState.IsValid)
@@ -147,17 +147,17 @@ namespace Pelbefen.Web.Console.Controllers
 				// update writes its flag back as true.
 				if (gsm.GSMModemConfiguration.IsDefault)
 				{
-					var defaultItems = await _apiContext.GSMModemConfigurations.GetAllAsync();
+					var defaultItems = await apiContext.GSMModemConfigurations.GetAllAsync();
 					foreach (var item in defaultItems)
 					{
 						item.IsDefault = false;
-						await _apiContext.GSMModemConfigurations
+						await apiContext.GSMModemConfigurations
 							.UpdateAsync(mapper.Map<UpdateGSMModemConfigurationCommand>(item), item.Id);
 					}
 				}
 
 				// The id comes from the posted model, so the form must post it back unchanged.
-				await _apiContext.GSMModemConfigurations
+				await apiContext.GSMModemConfigurations
 					.UpdateAsync(mapper.Map<UpdateGSMModemConfigurationCommand>(gsm.GSMModemConfiguration), gsm.GSMModemConfiguration.Id);
 			}
 			catch (Exception ex)
@@ -169,11 +169,11 @@ namespace Pelbefen.Web.Console.Controllers
 			return Json(new { success = true });
 		}
 
-		[AuthorizePolice(PermissionCode.GSMModemConfigurationRemove)]
+		[AuthorizePolice(PermissionCode.PossibilityToRemoveGSMModemConfigurations)]
 		public async Task<IActionResult> Remove(Guid id)
 		{
 			var removeResponse =
-				await _apiContext.GSMModemConfigurations.RemoveAsync(id);
+				await apiContext.GSMModemConfigurations.RemoveAsync(id);
 			// Any status other than 204 from the API is reported to the grid as 400, with no
 			// detail.
 			if (removeResponse != HttpStatusCode.NoContent)
@@ -184,7 +184,7 @@ namespace Pelbefen.Web.Console.Controllers
 			return NoContent();
 		}
 
-		[AuthorizePolice(PermissionCode.GSMModemConfigurationTest)]
+		[AuthorizePolice(PermissionCode.PossibilityToTestGSMModemConfigurations)]
 		public IActionResult Test(Guid? id)
 		{
 			// Without an id there is no configuration to test, so the dialog is refused.
@@ -200,7 +200,7 @@ namespace Pelbefen.Web.Console.Controllers
 		}
 
 		[HttpPost]
-		[AuthorizePolice(PermissionCode.GSMModemConfigurationTest)]
+		[AuthorizePolice(PermissionCode.PossibilityToTestGSMModemConfigurations)]
 		public async Task<ActionResult> Test(TestGSMModemConfigurationPageVM gsmModem)
 		{
 			if (!ModelState.IsValid)
@@ -217,7 +217,7 @@ namespace Pelbefen.Web.Console.Controllers
 					GSMModemConfigurationId = gsmModem.GSMModemConfigurationId,
 					TestedPhoneNumber = gsmModem.TestedPhoneNumber
 				};
-				var res = await _apiContext.GSMModemConfigurations.TestConfiguration(command);
+				var res = await apiContext.GSMModemConfigurations.TestConfiguration(command);
 				// A false result still returns success true; the outcome reaches the user only
 				// through the notification level.
 				await Notify(res ? "Ok" : "failed", res ? ResultMessageLevel.Info : ResultMessageLevel.Error);

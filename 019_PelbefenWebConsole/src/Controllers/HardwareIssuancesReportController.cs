@@ -10,10 +10,6 @@ using Pelbefen.Web.Console.Models.AssetManagement;
 using Pelbefen.Web.Console.Models.AssetManagement.Reports;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Pelbefen.Web.DTO.Core.DataSourceDto.QueryData;
-using Pelbefen.Web.DTO.Core.Filters;
-using Pelbefen.Web.DTO.Core.ViewComponents.GridComponent;
-using Pelbefen.Web.DTO.Settings.ReportDefinition;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -37,7 +33,7 @@ namespace Pelbefen.Web.Console.Controllers
 		{
 			// The report is fetched in full and then paged, sorted and filtered in memory by the
 			// grid's data source request.
-			var response = await _apiContext.ReportDefinitionsClient.GetHardwareIssuancesReport(this.Request);
+			var response = await apiContext.ReportDefinitionsClient.GetHardwareIssuancesReport(this.Request);
 			var models = response.Select(x => new HardwareIssuanceReportItemVM(x)).ToList();
 			return Json(models.ToDataSourceResult(request));
 		}

@@ -8,10 +8,6 @@ using Pelbefen.Web.Console.Models.AssetManagement;
 using Pelbefen.Web.Console.Models.AssetManagement.Reports;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Pelbefen.Web.DTO.Core.DataSourceDto.QueryData;
-using Pelbefen.Web.DTO.Core.Filters;
-using Pelbefen.Web.DTO.Core.ViewComponents.GridComponent;
-using Pelbefen.Web.DTO.Settings.ReportDefinition;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -34,7 +30,7 @@ namespace Pelbefen.Web.Console.Controllers
 		{
 			// The whole report is loaded on each grid request, and paging and filtering are
 			// applied locally afterwards.
-			var response = await _apiContext.ReportDefinitionsClient.GetHardwareReturnsReport(this.Request);
+			var response = await apiContext.ReportDefinitionsClient.GetHardwareReturnsReport(this.Request);
 			var models = response.Select(x => new HardwareReturnReportItemVM(x)).ToList();
 			return Json(models.ToDataSourceResult(request));
 		}

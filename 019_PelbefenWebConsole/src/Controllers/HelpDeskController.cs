@@ -6,8 +6,6 @@ using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Core.Dashboards;
 using Pelbefen.Web.Console.Models.HelpDesk;
-using Pelbefen.Web.Console.Resources.Helpdesk;
-using Pelbefen.Web.DTO.Helpdesk.ImportNewIssue;
 using System.Text.Json;
 
 namespace Pelbefen.Web.Console.Controllers
@@ -120,7 +118,7 @@ namespace Pelbefen.Web.Console.Controllers
 			return View(model);
 		}
 
-		[AuthorizePolice(Shared.PermissionCode.MobileAgentApplicationView)]
+		[AuthorizePolice(Shared.PermissionCode.AccessToHelpdeskConfigurationOthersMobileAplication)]
 		public IActionResult GetMobileApplicationConfigurationView()
 		{
 			return PartialView("../MobileAgents/MobileAppConfigurationView");

@@ -15,9 +15,6 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.Console.Models.Core.FormDefinition;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueForm;
-using Pelbefen.Web.DTO.HelpDesk.IssueForm.Commands;
-using Pelbefen.Web.DTO.HelpDesk.IssueForm.Queries;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueFormDefinition;
 using Pelbefen.Web.DTO.Core.FormDefinition;
 using Pelbefen.Web.DTO.HelpDesk.IssueFormDefinition;
@@ -50,7 +47,7 @@ namespace Pelbefen.Web.Console.Controllers
             return await base.All(request, module, businessObject);
         }
 
-        [AuthorizePolice(PermissionCode.ManageHelpdeskFormDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToHelpdeskFormDefinitions)]
         public virtual async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             IActionResult viewResult = await GridResult(new HelpdeskFormDefinitionGridVM(_localizer), viewDefinitionId);
@@ -61,18 +58,18 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<IActionResult> AllWorkflowForms([DataSourceRequest] DataSourceRequest request)
         {
-            var formsList = await aajb.FormDefinition.GetAllForkflowFormsAsync(Request);
+            var formsList = await apiContext.FormDefinition.GetAllForkflowFormsAsync(Request);
             var formVMs = new List<FormDefinitionVM>();
             formsList.ForEach(x => formVMs.Add(new FormDefinitionVM(x)));
             return Json(formVMs.ToDataSourceResult(request));
         }
 
 
-        [AuthorizePolice(PermissionCode.InspectHelpdeskFormDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToHelpdeskFormDefinitions)]
         public override async Task<IActionResult> Details(Guid id, Guid? parentFormAttributeId = null)
         {
-            var allAttr = await aajb.FormAttributeClient.GetAllAttributesAsync(id);
-            var allTabs = parentFormAttributeId == null ? await aajb.FormAttributeTabClient.GetAllForForm(id) : [];
+            var allAttr = await apiContext.FormAttributeClient.GetAllAttributesAsync(id);
+            var allTabs = parentFormAttributeId == null ? await apiContext.FormAttributeTabClient.GetAllForForm(id) : [];
 
             var currentLevelAttributes = allAttr.Where(x => x.ParentId == parentFormAttributeId).ToList();
             // Attributes with no tab are put on the first tab so none is left out of a tabbed
@@ -113,7 +110,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 ParentFormAttributeId = parentFormAttributeId,
                 ParentFormAttributeName = parent?.Label,
-                Form = mapper.Map<FormDefinitionVM>(await aajb.FormDefinition.GetAsync(id)),
+                Form = mapper.Map<FormDefinitionVM>(await apiContext.FormDefinition.GetAsync(id)),
                 Tabs = mapper.Map<List<FormAttributeTabVM>>(allTabs),
                 Attributes = mapper.Map<List<FormAttributeVM>>(currentLevelAttributes),
                 ConditionGrid = await InitializedGridReport(new FormDefinitionConditionGridVM(id))
@@ -124,14 +121,14 @@ namespace Pelbefen.Web.Console.Controllers
 
 
 
-        [AuthorizePolice(PermissionCode.ManageHelpdeskFormDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToHelpdeskFormDefinitions)]
         public IActionResult Create()
         {
             return PartialView(new IssueFormDefinitionVM());
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.ManageHelpdeskFormDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToHelpdeskFormDefinitions)]
         public async Task<IActionResult> Create(IssueFormDefinitionVM model)
         {
             if (!ModelState.IsValid)
@@ -140,7 +137,7 @@ namespace Pelbefen.Web.Console.Controllers
             try
             {
                 CreateIssueFormDefinitionCommand command = model.GetCreateIssueFormDefinitionCommand();
-                ApiResponse<IssueFormDefinitionDto> rsp = await aajb.HelpdeskFormDefinitionClient.CreateIssueFormDefinitionAsync(command);
+                ApiResponse<IssueFormDefinitionDto> rsp = await apiContext.HelpdeskFormDefinitionClient.CreateIssueFormDefinitionAsync(command);
                 // Any status other than Created is treated as a failure, but the partial view is
                 // only returned when the response actually added model errors; otherwise success
                 // is still reported.
@@ -163,10 +160,10 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(PermissionCode.ManageHelpdeskFormDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToHelpdeskFormDefinitions)]
         public async Task<ActionResult> Edit(Guid id)
         {
-            var form = (await aajb.FormDefinition.GetAsync(id));
+            var form = (await apiContext.FormDefinition.GetAsync(id));
             // Default forms cannot be edited; an empty response is returned in place of the edit
             // dialog.
             if (form.Default) return NoContent();
@@ -175,7 +172,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.ManageHelpdeskFormDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToHelpdeskFormDefinitions)]
         public async Task<IActionResult> Edit(IssueFormDefinitionVM model)
         {
             if (!ModelState.IsValid)
@@ -186,7 +183,7 @@ namespace Pelbefen.Web.Console.Controllers
                 UpdateIssueFormDefinitionCommand command = model.GetUpdateIssueFormDefinitionCommand();
                 // The update response is not checked, so only a thrown exception is reported as a
                 // failure here.
-                var rsp = await aajb.HelpdeskFormDefinitionClient.UpdateIssueFormDefinitionAsync(command);
+                var rsp = await apiContext.HelpdeskFormDefinitionClient.UpdateIssueFormDefinitionAsync(command);
             }
             catch (Exception e)
             {
@@ -198,26 +195,26 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(PermissionCode.ManageHelpdeskFormDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToHelpdeskFormDefinitions)]
         public async Task<IActionResult> Remove(Guid id)
         {
-            var form = (await aajb.FormDefinition.GetAsync(id));
+            var form = (await apiContext.FormDefinition.GetAsync(id));
             // Default forms cannot be removed; the check runs before the delete call so the API is
             // never asked to remove them.
             if (form.Default) return BadRequest();
-            var rsp = await aajb.HelpdeskFormDefinitionClient.RemoveIssueFormDefinition(id);
+            var rsp = await apiContext.HelpdeskFormDefinitionClient.RemoveIssueFormDefinition(id);
             // Only NoContent from the API counts as a successful removal.
             if (rsp != HttpStatusCode.NoContent) return BadRequest();
             return NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.ManageHelpdeskFormDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToHelpdeskFormDefinitions)]
         public override async Task<IActionResult> Clone(BusinessObjectType objectType, Guid id)
         {
             return await base.Clone(objectType, id);
         }
 
-        [AuthorizePolice(PermissionCode.InspectHelpdeskFormDefinition)]
+        [AuthorizePolice(PermissionCode.FullAccessToHelpdeskFormDefinitions)]
         public override async Task<IActionResult> Preview(Guid parentId, Guid? parentAttributeId, List<FormAttributeVM> attributes, int? attributeAlignmentType, string returnUri, [FromServices] TranslationService translationService, bool? tabsAvailable = false)
         {
             return await base.Preview(parentId, parentAttributeId, attributes, attributeAlignmentType, returnUri, translationService, tabsAvailable);

@@ -44,7 +44,7 @@ namespace Pelbefen.Web.Console.Controllers
                 return RedirectToAction("Index", "HelpDesk");
 
             // Check Asset Management access
-            if (User.HasPermission(PermissionCode.AssetRead) && await User.HasLicenseForModuleAsync(authService, ModulePermission.AssetManagement))
+            if (User.HasPermission(PermissionCode.AccessToPreviewAssetViewList) && await User.HasLicenseForModuleAsync(authService, ModulePermission.AssetManagement))
                 return RedirectToAction("", "AssetManagement");
 
             // Check CMDB access
@@ -53,16 +53,16 @@ namespace Pelbefen.Web.Console.Controllers
 
 
             // Check Document Management
-            if ((User.HasPermission(PermissionCode.ServiceDeskHelpdeskControlReviewADocument) || User.HasPermission(PermissionCode.DocumentManagement)) && await User.HasLicenseForModuleAsync(authService, ModulePermission.DocumentManagement))
+            if ((User.HasPermission(PermissionCode.FullAccessToHelpDesk) || User.HasPermission(PermissionCode.FullAccessToDocumentProtocols)) && await User.HasLicenseForModuleAsync(authService, ModulePermission.DocumentManagement))
                 return RedirectToAction("Index", "ManageDocuments");
 
 
             // Check MDM access
-            if (User.HasPermission(PermissionCode.DeviceReadList) && await User.HasLicenseForModuleAsync(authService, ModulePermission.MDM))
+            if (User.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList) && await User.HasLicenseForModuleAsync(authService, ModulePermission.MDM))
                 return RedirectToAction("Index", "MobileDeviceManagement");
 
             // Check Inventory access
-            if (User.HasPermission(PermissionCode.APIClientTokenRead))
+            if (User.HasPermission(PermissionCode.ClientFullAccessToPersonList))
             {
                 if (await User.HasLicenseForModuleAsync(authService, ModulePermission.AssetManagement))
                 {

@@ -20,7 +20,7 @@ namespace Pelbefen.Web.Console.Controllers
     /// permission.
     /// </summary>
     [Authorize]
-    [AuthorizePolice(PermissionCode.ManageHostedServices)]
+    [AuthorizePolice(PermissionCode.AccessToHostedServices)]
     public class HostedServicesController : BaseHorizonController
     {
         private readonly IStringLocalizer<HostedServicesController> localizer;
@@ -43,7 +43,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
-            var data = (await aajb.HostedServices.GetAllAsync()).Content;
+            var data = (await apiContext.HostedServices.GetAllAsync()).Content;
 
             var dataVM = mapper.Map<List<HostedServiceVM>>(data);
             return Json(dataVM.ToDataSourceResult(request));
@@ -55,7 +55,7 @@ namespace Pelbefen.Web.Console.Controllers
             // while.
             await Notify(localizer["Running command"].Value, Pelbefen.Web.ApiClient.Client.ResultMessageLevel.Success);
 
-            var rsp = await aajb.HostedServices.RunCommand(serviceName, commandCode);
+            var rsp = await apiContext.HostedServices.RunCommand(serviceName, commandCode);
             if (rsp.StatusCode == HttpStatusCode.OK)
             {
                 await Notify(localizer["Success"].Value, Pelbefen.Web.ApiClient.Client.ResultMessageLevel.Success);

@@ -40,7 +40,7 @@ namespace Pelbefen.Web.Console.Controllers
             ILogger<Controllers.IssuesController> logger,
             IMapper mapper,
             IDNTCaptchaValidatorService validatorService,
-            IOptions<DNTCaptchaOptions> captchaOptions) : Helpers.FileUploadController(apiContext, notificationService, mapper)
+            IOptions<DNTCaptchaOptions> captchaOptions) : FileUploadController(apiContext, notificationService, mapper)
     {
         private IStringLocalizer<Controllers.IssuesController> _localizer = localizer;
         private readonly IStringLocalizer<Console.Models.HelpDesk.Issue.IssueVM> issueLocalizer = issueLocalizer;
@@ -64,7 +64,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 // Agents and non-agents read separate keys, so the panel can be on for one group
                 // and off for the other.
-                string templateIdStr = await apiClient.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnIssueCreateInsteadOfRedirectForAgentNotificationTemplateId);
+                string templateIdStr = await apiContext.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnIssueCreateInsteadOfRedirectForAgentNotificationTemplateId);
                 // A null, empty or whitespace-only value means the panel is switched off for
                 // agents.
                 if (string.IsNullOrWhiteSpace(templateIdStr))
@@ -82,7 +82,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             else
             {
-                string templateIdStr = await apiClient.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnIssueCreateInsteadOfRedirectForNonAgentNotificationTemplateId);
+                string templateIdStr = await apiContext.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnIssueCreateInsteadOfRedirectForNonAgentNotificationTemplateId);
                 // Same rule for non-agents: no configured value means no panel.
                 if (string.IsNullOrWhiteSpace(templateIdStr))
                 {
@@ -106,7 +106,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<JsonResult> ShowInfoPanelAfterAcceptIssueApproval()
         {
-            string? templateIdStr = await apiClient.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnAcceptIssueApprovalNotificationTemplateId);
+            string? templateIdStr = await apiContext.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnAcceptIssueApprovalNotificationTemplateId);
             // Any non-blank value turns the panel on; the id is parsed only when the panel is
             // fetched.
             if (string.IsNullOrWhiteSpace(templateIdStr))
@@ -129,7 +129,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<JsonResult> ShowInfoPanelAfterRejectIssueApproval()
         {
-            string? templateIdStr = await apiClient.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnRejectIssueApprovalNotificationTemplateId);
+            string? templateIdStr = await apiContext.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnRejectIssueApprovalNotificationTemplateId);
             if (string.IsNullOrWhiteSpace(templateIdStr))
             {
                 return Json(new
@@ -160,11 +160,11 @@ namespace Pelbefen.Web.Console.Controllers
             // disagree about whether a panel exists.
             if (User.IsAgent())
             {
-                templateIdStr = await apiClient.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnIssueCreateInsteadOfRedirectForAgentNotificationTemplateId);
+                templateIdStr = await apiContext.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnIssueCreateInsteadOfRedirectForAgentNotificationTemplateId);
             }
             else
             {
-                templateIdStr = await apiClient.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnIssueCreateInsteadOfRedirectForNonAgentNotificationTemplateId);
+                templateIdStr = await apiContext.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnIssueCreateInsteadOfRedirectForNonAgentNotificationTemplateId);
             }
 
             // Guid.TryParse turns null, blank or malformed values into null here, so a value that
@@ -185,7 +185,7 @@ namespace Pelbefen.Web.Console.Controllers
                 LocalizationConfigurationDto localizationSettings = await translationService.GetLocalizationSettings();
                 // The API fills the template's placeholders with data from this issue before
                 // returning it.
-                NotificationTemplateDto notificationTemplateDto = await apiClient.NotificationTemplate.GetNotificationTemplateWithReplacedPlaceholdersQuery(templateId.Value, issueId);
+                NotificationTemplateDto notificationTemplateDto = await apiContext.NotificationTemplate.GetNotificationTemplateWithReplacedPlaceholdersQuery(templateId.Value, issueId);
                 NotificationTemplateVM notificationTemplateVM = mapper.Map<NotificationTemplateVM>(notificationTemplateDto);
                 // Content is HTML-decoded through its helper and ContentTranslated through
                 // HttpUtility.HtmlDecode, so the partial receives decoded markup for both.
@@ -218,7 +218,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> GetInfoPanelAfterAcceptIssueApproval(Guid issueId)
         {
-            string? templateIdStr = await apiClient.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnAcceptIssueApprovalNotificationTemplateId);
+            string? templateIdStr = await apiContext.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnAcceptIssueApprovalNotificationTemplateId);
 
             // Null, blank or non-Guid configuration values become null, which leads to 204.
             Guid? templateId = Guid.TryParse(templateIdStr, out Guid templateIdGuid) ? templateIdGuid : null;
@@ -233,7 +233,7 @@ namespace Pelbefen.Web.Console.Controllers
             try
             {
                 LocalizationConfigurationDto localizationSettings = await translationService.GetLocalizationSettings();
-                NotificationTemplateDto notificationTemplateDto = await apiClient.NotificationTemplate.GetNotificationTemplateWithReplacedPlaceholdersQuery(templateId.Value, issueId);
+                NotificationTemplateDto notificationTemplateDto = await apiContext.NotificationTemplate.GetNotificationTemplateWithReplacedPlaceholdersQuery(templateId.Value, issueId);
                 NotificationTemplateVM notificationTemplateVM = mapper.Map<NotificationTemplateVM>(notificationTemplateDto);
                 notificationTemplateVM.Content.HtmlDecodeEntries();
 
@@ -262,7 +262,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> GetInfoPanelAfterRejectIssueApproval(Guid issueId)
         {
-            string? templateIdStr = await apiClient.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnRejectIssueApprovalNotificationTemplateId);
+            string? templateIdStr = await apiContext.Configuration.GetConfigurationValue(ConfigurationKey.ShowInfoPanelOnRejectIssueApprovalNotificationTemplateId);
 
             // Null, blank or non-Guid configuration values become null, which leads to 204.
             Guid? templateId = Guid.TryParse(templateIdStr, out Guid templateIdGuid) ? templateIdGuid : null;
@@ -277,7 +277,7 @@ namespace Pelbefen.Web.Console.Controllers
             try
             {
                 LocalizationConfigurationDto localizationSettings = await translationService.GetLocalizationSettings();
-                NotificationTemplateDto notificationTemplateDto = await apiClient.NotificationTemplate.GetNotificationTemplateWithReplacedPlaceholdersQuery(templateId.Value, issueId);
+                NotificationTemplateDto notificationTemplateDto = await apiContext.NotificationTemplate.GetNotificationTemplateWithReplacedPlaceholdersQuery(templateId.Value, issueId);
                 NotificationTemplateVM notificationTemplateVM = mapper.Map<NotificationTemplateVM>(notificationTemplateDto);
                 notificationTemplateVM.Content.HtmlDecodeEntries();
 

@@ -6,77 +6,36 @@ using Pelbefen.Shared;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Logging;
-using Pelbefen.Releases.Notifications;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.Helpdesk;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueApproval;
-using Pelbefen.Web.Console.Models.Issue;
-using Pelbefen.Web.Console.Modules.HelpDesk.Controllers;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Common.Abstraction;
-using Pelbefen.Web.DTO.Common.Notifications;
-using Pelbefen.Web.DTO.Core.EmailLog.Enums;
 using Pelbefen.Web.DTO.Core.IssueChecklistItem.Queries;
-using Pelbefen.Web.DTO.Core.IssueIssueSalesOrderLine.Queries;
-using Pelbefen.Web.DTO.Core.IssueMaterialRequest.Queries;
-using Pelbefen.Web.DTO.Core.IssueSalesOrderLine.Queries;
-using Pelbefen.Web.DTO.Core.IssueUsedMaterial.Queries;
-using Pelbefen.Web.DTO.Core.IssueUsedServiceRate.Queries;
-using Pelbefen.Web.DTO.Core.UsedEquipment.Queries;
-using Pelbefen.Web.DTO.HelpDesk.DelegatedAction.Enums;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueAssessment.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueAttribute.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueCommentAttachment;
-using Pelbefen.Web.DTO.HelpDesk.IssuePropertyHidden.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssuePropertyOption.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueResourceAllocation.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueSkill.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueSubscription.Commands;
-using Pelbefen.Web.DTO.HelpDesk.IssueTransition.Queries;
-using Pelbefen.Web.DTO.HelpDesk.UsageCall;
 using Pelbefen.Web.DTO.Reports;
-using Pelbefen.Web.DTO.Reports.Queries;
-using Pelbefen.Web.DTO.Settings.IssueType;
-using Pelbefen.Web.Console.Services.Widget;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Pelbefen.Web.DTO.Core.IssueRelation.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueAssessment;
-using Pelbefen.Web.Console.Models.Widget;
-using Pelbefen.Web.Console.Modules.HelpDesk.Helpers;
 using Pelbefen.Web.DTO.Core.Person;
-using Pelbefen.Web.Console.Services.Grid;
-using Pelbefen.Web.DTO.Core.Grid.GridOptions.QueryObjects;
-using Pelbefen.Web.DTO.HelpDesk.IssueApproval.Commands;
 using System.IO;
-using Pelbefen.Web.DTO.Core.Company;
-using Pelbefen.Web.DTO.Core.CompanyBranch;
-using Pelbefen.Web.DTO.Core.CompanyBranch.Queries;
 using Pelbefen.Web.DTO.Core.FileResource.Commands;
-using Pelbefen.Web.Console.Models.Widget.Panels;
 using Pelbefen.Web.DTO.Core.UserConditionalGroup.Queries;
-using Pelbefen.Web.Console.Models.FillingGuide;
 using Pelbefen.Releases;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.HelpDesk.Workflow.Commands;
 using Pelbefen.Web.DTO.Core.IssueChecklistItem.Commands;
 using System.Net;
-using Pelbefen.Web.DTO.Core.IssueRelation.Queries.MergeableRelations.Pools.Outgoing;
-using Pelbefen.Web.DTO.Core.IssueRelation.Queries.MergeableRelations.Pools.Ongoing;
-using Pelbefen.Web.DTO.Core.IssueRelation.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssuePersonRelation;
-using Pelbefen.Web.Console.Services.Context;
+using Pelbefen.Shared.Dashboards.Widgets;
 
 namespace Pelbefen.Web.Console.Controllers;
 
@@ -104,11 +63,11 @@ public partial class IssuesController
             // appears twice.
             opinionData.IdsToNotify =
             [
-                .. new OngoingIssueRelationsMergeablePoolQueryObjectHandler(DBContext, Mapper)
+                .. new OngoingIssueRelationsMergeablePoolQueryObjectHandler(apiContext, Mapper)
                     .HandleAsync(new OngoingIssueRelationsMergeablePoolQueryObject(opinionData.OngoingId, UserId))
                     .Result
                     .Select(x => x.PersonId),
-                .. new OutgoingIssueRelationsMergeablePoolQueryObjectHandler(DBContext, Mapper)
+                .. new OutgoingIssueRelationsMergeablePoolQueryObjectHandler(apiContext, Mapper)
                     .HandleAsync(new OutgoingIssueRelationsMergeablePoolQueryObject(opinionData.OngoingId, UserId, null))
                     .Result
                     .Select(x => x.PersonId)
@@ -162,14 +121,14 @@ public partial class IssuesController
         });
     }
 
-    [AuthorizePolice(PermissionCode.ReadIssueCommentAttachment)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewIssueComments)]
     public async Task<IActionResult> GetCommentAttachment(Guid commentId, string attachmentName)
     {
         using var _ = logger.BeginScope(nameof(GetCommentAttachment));
 
         logger.LogDebug($"Get attachment, commentId:{commentId}, attachmentName:{attachmentName}");
 
-        var comment = await ApiClient.IssueComments.WithAttachments().GetAsync(commentId);
+        var comment = await apiContext.IssueComments.WithAttachments().GetAsync(commentId);
         logger.LogDebug($"Comment, commentId:{comment.Id}, attachment count:{comment.Attachments.Count}");
 
         // Attachments are matched by file name only; with duplicate names the first one wins.
@@ -185,7 +144,7 @@ public partial class IssuesController
             return issueRes;
         }
 
-        var resource = await ApiClientV2.FileResources.GetAsync(commentAttachment.FileResourceId);
+        var resource = await apiContext.FileResources.GetAsync(commentAttachment.FileResourceId);
         logger.LogDebug("Resource loaded");
 
         using MemoryStream ms = new MemoryStream();
@@ -206,7 +165,7 @@ public partial class IssuesController
         logger.LogInformation($"IssueId: {issueId}");
         // The three false flags narrow which resources are listed; the result is only used to map
         // a file name to an id.
-        var resources = await ApiClientV2.FileResources.GetAllForIssueAsync(issueId,false,false,false);
+        var resources = await apiContext.FileResources.GetAllForIssueAsync(issueId,false,false,false);
         var issueResource = resources.FirstOrDefault(r => r.Name == attachmentName);
 
         logger.LogInformation($"Downloaded resources ({resources.Count})");
@@ -217,11 +176,11 @@ public partial class IssuesController
         {
             // If no issue file has that name, the name itself is passed as the resource key, so
             // callers may send either a name or a key.
-            issueAttachment = await ApiClientV2.FileResources.GetAsync(attachmentName);
+            issueAttachment = await apiContext.FileResources.GetAsync(attachmentName);
         }
         else
         {
-            issueAttachment = await ApiClientV2.FileResources.GetAsync(issueResource.Id);
+            issueAttachment = await apiContext.FileResources.GetAsync(issueResource.Id);
         }
 
         if (issueAttachment == null)
@@ -241,10 +200,10 @@ public partial class IssuesController
 
         return Json(content);
     }
-    [AuthorizePolice(PermissionCode.ResumeIssue)]
+    [AuthorizePolice(PermissionCode.PossibilityToResumeIssue)]
     public async Task<IActionResult> Resume(ResumeIssueCommand command)
     {
-        ApiResponse response = await ApiClient.Issues.Resume(command);
+        ApiResponse response = await apiContext.Issues.Resume(command);
 
         if (response.StatusCode != System.Net.HttpStatusCode.OK)
             return JsonNotSucced();
@@ -252,10 +211,10 @@ public partial class IssuesController
         return JsonSucced();
     }
 
-    [AuthorizePolice(PermissionCode.CancelIssue)]
+    [AuthorizePolice(PermissionCode.PossibilityToCancelIssue)]
     public async Task<IActionResult> Cancel(CancelIssueCommand command)
     {
-        ApiResponse response = await ApiClient.Issues.Cancel(command);
+        ApiResponse response = await apiContext.Issues.Cancel(command);
 
         // Model errors are pushed to the user before the status check, so a failed cancel still
         // shows the API's reasons.
@@ -267,10 +226,10 @@ public partial class IssuesController
         return JsonSucced();
     }
 
-    [AuthorizePolice(PermissionCode.CancelIssue)]
+    [AuthorizePolice(PermissionCode.PossibilityToCancelIssue)]
     public async Task<IActionResult> Restore(RestoreIssueCommand command)
     {
-        ApiResponse response = await ApiClient.Issues.Restore(command);
+        ApiResponse response = await apiContext.Issues.Restore(command);
 
         await ApplyModelErrorsAndNotiffyUserAsync(response, null);
 
@@ -285,7 +244,7 @@ public partial class IssuesController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> Approve(Guid approvalId)
     {
-        ApiResponse response = await ApiClient.Issues.Approve(approvalId);
+        ApiResponse response = await apiContext.Issues.Approve(new ApproveIssueCommand { Id = approvalId });
 
         if (response.StatusCode != System.Net.HttpStatusCode.OK)
             return JsonNotSucced();
@@ -296,7 +255,7 @@ public partial class IssuesController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> ApproveAll(Guid issueId)
     {
-        ApiResponse response = await ApiClient.IssuePersonRelations.ApproveAll(issueId);
+        ApiResponse response = await apiContext.IssuePersonRelations.ApproveAll(issueId);
 
         await ApplyModelErrorsAndNotiffyUserAsync(response, null);
 
@@ -317,7 +276,7 @@ public partial class IssuesController
             TenantId = tenantId
         };
 
-        ApiResponse<IssueApprovalResultDto> response = await ApiClient.Issues.ApproveAnonymous(command);
+        ApiResponse<IssueApprovalResultDto> response = await apiContext.Issues.ApproveAnonymous(command);
 
         if (response.StatusCode == System.Net.HttpStatusCode.OK)
         {
@@ -343,7 +302,7 @@ public partial class IssuesController
     {
         // A null result means the approval has no decision yet; true means accepted, false means
         // rejected.
-        var issueApprovalHasResult = await ApiClientV2.WorkflowClient.GetIssueApprovalResultAnonymous(approvalId: null, token: token, tenantId: tenantId);
+        var issueApprovalHasResult = await apiContext.WorkflowClient.GetIssueApprovalResultAnonymous(approvalId: null, token: token, tenantId: tenantId);
 
         if (issueApprovalHasResult.HasValue)
         {
@@ -368,7 +327,7 @@ public partial class IssuesController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> Reject(Guid approvalId)
     {
-        ApiResponse response = await ApiClient.Issues.Reject(approvalId);
+        ApiResponse response = await apiContext.Issues.Reject(new RejectIssueCommand { Id = approvalId });
 
         if (response.StatusCode != System.Net.HttpStatusCode.OK)
             return JsonNotSucced();
@@ -381,7 +340,7 @@ public partial class IssuesController
     {
         // Same check as the approve variant, so a link already answered either way cannot be
         // rejected again.
-        var issueApprovalHasResult = await ApiClientV2.WorkflowClient.GetIssueApprovalResultAnonymous(approvalId: null, token: token, tenantId: tenantId);
+        var issueApprovalHasResult = await apiContext.WorkflowClient.GetIssueApprovalResultAnonymous(approvalId: null, token: token, tenantId: tenantId);
 
         if (issueApprovalHasResult.HasValue)
         {
@@ -404,7 +363,7 @@ public partial class IssuesController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> RejectAll(Guid issueId)
     {
-        ApiResponse response = await ApiClient.IssuePersonRelations.RejectAll(issueId);
+        ApiResponse response = await apiContext.IssuePersonRelations.RejectAll(issueId);
 
         await ApplyModelErrorsAndNotiffyUserAsync(response, null);
 
@@ -423,7 +382,7 @@ public partial class IssuesController
             Token = token
         };
 
-        ApiResponse response = await ApiClient.Issues.RejectAnonymous(command);
+        ApiResponse response = await apiContext.Issues.RejectAnonymous(command);
 
         if (response.StatusCode == System.Net.HttpStatusCode.OK)
         {
@@ -454,33 +413,33 @@ public partial class IssuesController
 
         // The workflow response only feeds user notifications; the action always reports success
         // to the client, even when the API call failed.
-        var response = await ApiClient.WorkflowClient.InvokeAction(command);
+        var response = await apiContext.WorkflowClient.InvokeAction(command);
 
         await ApplyModelErrorsAndNotiffyUserAsync(response, null);
 
         return JsonSucced();
     }
 
-    [AuthorizePolice(PermissionCode.UpdateIssueChecklistItem)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public async Task<IActionResult> CloseIssueChecklistItem(Guid id)
     {
         CloseIssueChecklistItemCommand command = new CloseIssueChecklistItemCommand();
         command.Id = id;
 
-        ApiResponse response = await ApiClient.IssueChecklistItemClient.Close(command);
+        ApiResponse response = await apiContext.IssueChecklistItemClient.Close(command);
         await ApplyModelErrorsAndNotiffyUserAsync(response, null);
         if (response.StatusCode != HttpStatusCode.OK)
             return JsonNotSucced();
 
         return JsonSucced();
     }
-    [AuthorizePolice(PermissionCode.UpdateIssueChecklistItem)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public async Task<IActionResult> ResumeIssueChecklistItem(Guid id)
     {
         ResumeIssueChecklistItemCommand command = new ResumeIssueChecklistItemCommand();
         command.Id = id;
 
-        ApiResponse response = await ApiClient.IssueChecklistItemClient.Resume(command);
+        ApiResponse response = await apiContext.IssueChecklistItemClient.Resume(command);
         await ApplyModelErrorsAndNotiffyUserAsync(response, null);
         if (response.StatusCode != HttpStatusCode.OK)
             return JsonNotSucced();
@@ -492,7 +451,7 @@ public partial class IssuesController
     /// </summary>
     public async Task<JsonResult> UpdateTaskOrder([FromBody] UpdateIssueChecklistItemOrderCommand c)
     {
-        ApiResponse response = await ApiClient.IssueChecklistItemClient.UpdateTaskOrder(c);
+        ApiResponse response = await apiContext.IssueChecklistItemClient.UpdateTaskOrder(c);
         await ApplyModelErrorsAndNotiffyUserAsync(response, null);
         if (response.StatusCode != HttpStatusCode.OK)
             return JsonNotSucced();
@@ -516,16 +475,16 @@ public partial class IssuesController
         // permission get a plain false and no work-log checks run.
         if (!ignoreWorkflowStageActionsValidation)
         {
-            if (!User.HasPermission(PermissionCode.CloseIssueHandleWorkflowStageActionsValidions))
+            if (!User.HasPermission(PermissionCode.PossibilityToRemoveIssueWorkflowStageAction))
             {
                 return Json(false);
             }
         }
 
         var callerId = User.GetId();
-        var conf = await ApiClient.Configuration.GetIssueGeneralConfiguration();
+        var conf = await apiContext.Configuration.GetIssueGeneralConfiguration();
         // Identity id is read with .Value, so a user without one makes this throw.
-        var userConditionalGroups = (await ApiClient.UserConditionalGroupClient.GetAllForUserIdentityAsync(User.GetIdentityId().Value)).Select(x => x.Id).ToList();
+        var userConditionalGroups = (await apiContext.UserConditionalGroupClient.GetAllForUserIdentityAsync(User.GetIdentityId().Value)).Select(x => x.Id).ToList();
         if (conf.CheckWorkLogCompletionBeforeClosing)
         {
             // Membership in any excluded group switches the check off for this request only; the
@@ -537,7 +496,7 @@ public partial class IssuesController
         }
         if (conf.CheckWorkLogCompletionBeforeClosing)
         {
-            var issueWorkLogs = (await ApiClient.IssueWorkLogs.GetAllAsync(Request, issueId)).Content;
+            var issueWorkLogs = (await apiContext.IssueWorkLogs.GetAllAsync(Request, issueId)).Content;
             // Passes when the issue has at least one work log of any person; despite the name,
             // stopped logs count too.
             var anyWorkLogNotStopped = issueWorkLogs.Any();
@@ -562,7 +521,7 @@ public partial class IssuesController
         if (conf.SuggestPresentDayWorkLogCompletionBeforeClosing)
         {
             // Work logs are fetched again here even if the block above already loaded them.
-            var issueWorkLogs = (await ApiClient.IssueWorkLogs.GetAllAsync(Request, issueId)).Content;
+            var issueWorkLogs = (await apiContext.IssueWorkLogs.GetAllAsync(Request, issueId)).Content;
             // Counts only the caller's own logs that are either dated today (local server date) or
             // still running with no stop time.
             var anyWorkLogNotStopped = issueWorkLogs.Any(x => x.PersonId == callerId && (x.WorkDate.Date == DateTime.Now.Date || !x.WorkStop.HasValue));
@@ -584,12 +543,12 @@ public partial class IssuesController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> GetOpenRelatedChildIssuesInfo(Guid issueId)
     {
-        var conf = await ApiClient.Configuration.GetIssueGeneralConfiguration();
+        var conf = await apiContext.Configuration.GetIssueGeneralConfiguration();
         if (conf.CheckOpenChildIssueConditionBeforeClosing)
         {
             // success is true only when there are no open child issues; error lists their numbers
             // comma-separated, with empty entries for issues without a number.
-            var openRelatedChildIssues = (await ApiClient.Issues.GetAllOpenRelatedIssues(issueId)).Content;
+            var openRelatedChildIssues = (await apiContext.Issues.GetAllOpenRelatedIssues(issueId)).Content;
             return Json(new
             {
                 success = !openRelatedChildIssues.Any(),
@@ -610,13 +569,13 @@ public partial class IssuesController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> GetAllRelatedAssigneesInfo(Guid issueId)
     {
-        var conf = await ApiClient.Configuration.GetIssueGeneralConfiguration();
+        var conf = await apiContext.Configuration.GetIssueGeneralConfiguration();
         if (conf.CheckAssigneeConditionBeforeClosing)
         {
             // Assignees are found through the relation context with the Assignee system code; a
             // missing context would make context.Id throw.
-            var context = await ApiClient.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee);
-            var assigneesInfo = (await ApiClient.Persons.GetAllRelatedToIssue(issueId, context.Id));
+            var context = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee);
+            var assigneesInfo = (await apiContext.Persons.GetAllRelatedToIssue(issueId, context.Id));
             // Closing passes this check when at least one person is related to the issue as an
             // assignee.
             return Json(new

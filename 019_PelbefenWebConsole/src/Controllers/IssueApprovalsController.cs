@@ -23,19 +23,19 @@ namespace Pelbefen.Web.Console.Controllers
             this.sharedLocalizer = sharedLocalizer;
         }
 
-        [AuthorizePolice(PermissionCode.IssueApprovals_IssueApproval_Manage)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueApproval)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             return await GridResult<IssueApprovalGridVM>(new IssueApprovalGridVM(sharedLocalizer), viewDefinitionId: viewDefinitionId);
         }
 
 
-        [AuthorizePolice(PermissionCode.IssueApprovals_IssueApproval_Manage)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueApproval)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
             // The API receives the whole HTTP Request, so the grid's paging, sorting and filtering
             // reach the server through it.
-            Web.ApiClient.Client.ApiResponse<List<Web.DTO.HelpDesk.Workflow.IssueApprovalGridInlineDto>> response = await apiClient.WorkflowClient.AllApprovals(Request);
+            Web.ApiClient.Client.ApiResponse<List<Web.DTO.HelpDesk.Workflow.IssueApprovalGridInlineDto>> response = await apiContext.WorkflowClient.AllApprovals(Request);
             // Each DTO row is wrapped in a grid view model before it is converted to the Kendo
             // result.
             DataSourceResult result = response.ToDataSourceResult(x => new IssueApprovalGridInlineVM(x));
@@ -47,7 +47,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<JsonResult> GetIssueApprovalAcceptanceFormId(Guid approvalId)
         {
             // A null issueId in the JSON means this approval has no acceptance form.
-            Guid? issueId = await apiClient.WorkflowClient.GetIssueApprovalAcceptanceFormId(approvalId);
+            Guid? issueId = await apiContext.WorkflowClient.GetIssueApprovalAcceptanceFormId(approvalId);
 
             return Json(new { issueId });
         }
@@ -56,7 +56,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<JsonResult> GetIssueApprovalRejectionFormId(Guid approvalId)
         {
             // A null issueId in the JSON means this approval has no rejection form.
-            Guid? issueId = await apiClient.WorkflowClient.GetIssueApprovalRejectionFormId(approvalId);
+            Guid? issueId = await apiContext.WorkflowClient.GetIssueApprovalRejectionFormId(approvalId);
 
             return Json(new { issueId });
         }
@@ -70,7 +70,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // This Select is deferred: it runs again in the loop and again when JSON is written.
             // Each run reads the same Content, so the values match.
-            IEnumerable<Guid> approvals = (await apiClient.WorkflowClient.AllApprovals(issueId, User.GetPersonId(), true)).Content.Select(x => x.Id);
+            IEnumerable<Guid> approvals = (await apiContext.WorkflowClient.AllApprovals(issueId, User.GetPersonId(), true)).Content.Select(x => x.Id);
 
             // A HashSet keeps each form once when several approvals share it; approvals with no
             // form add nothing.
@@ -78,7 +78,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             foreach (Guid approvalId in approvals)
             {
-                Guid? requestId = await apiClient.WorkflowClient.GetIssueApprovalAcceptanceFormId(approvalId);
+                Guid? requestId = await apiContext.WorkflowClient.GetIssueApprovalAcceptanceFormId(approvalId);
 
                 if (requestId != null)
                 {
@@ -99,13 +99,13 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Too specific")]
         public async Task<JsonResult> GetIssueApprovalRejectionFormIdsForIssue(Guid issueId)
         {
-            IEnumerable<Guid> approvals = (await apiClient.WorkflowClient.AllApprovals(issueId, User.GetPersonId(), true)).Content.Select(x => x.Id);
+            IEnumerable<Guid> approvals = (await apiContext.WorkflowClient.AllApprovals(issueId, User.GetPersonId(), true)).Content.Select(x => x.Id);
 
             HashSet<Guid> formIds = [];
 
             foreach (Guid approvalId in approvals)
             {
-                Guid? requestId = await apiClient.WorkflowClient.GetIssueApprovalRejectionFormId(approvalId);
+                Guid? requestId = await apiContext.WorkflowClient.GetIssueApprovalRejectionFormId(approvalId);
 
                 if (requestId != null)
                 {

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
-using Pelbefen.Shared.CMDB.Common;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
@@ -35,7 +34,7 @@ public class IssueAttributesController : AttributeDefinitionsController<GetAttri
     /// <summary>
     /// Requires the issue attribute definition edit permission even to view the grid.
     /// </summary>
-    [AuthorizePolice(PermissionCode.IssueAttributeDefEdit)]
+    [AuthorizePolice(PermissionCode.FullAccessToIssueAttributes)]
     public Task<IActionResult> Index(Guid? viewDefinitionId)
     {
         //if user has no rights to edit issue attribute definitions, he should not be able to see the grid, he should get a "Permission denied message" instead as the result
@@ -116,7 +115,7 @@ public class IssueAttributesController : AttributeDefinitionsController<GetAttri
         // List<AttributeDefinitionVM>; any other result type throws InvalidCastException here.
         var list = (List<AttributeDefinitionVM>)((JsonResult)await base.GetAll()).Value;
 
-        return Json(list.Where(x => x.DataTypeId == AttributeDataType.String || x.DataTypeId == AttributeDataType.TextBox));
+        return Json(list.Where(x => x.DataTypeId == AttributeDataType.String || x.DataTypeId == AttributeDataType.String));
     }
 
     [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
@@ -183,35 +182,35 @@ public class IssueAttributesController : AttributeDefinitionsController<GetAttri
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueAttributeDefEdit)]
+    [AuthorizePolice(PermissionCode.FullAccessToIssueAttributes)]
     public override Task<IActionResult> Create()
     {
         return base.Create();
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueAttributeDefEdit)]
+    [AuthorizePolice(PermissionCode.FullAccessToIssueAttributes)]
     public override Task<IActionResult> Create(AttributeDefinitionFormVM model)
     {
         return base.Create(model);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueAttributeDefEdit)]
+    [AuthorizePolice(PermissionCode.FullAccessToIssueAttributes)]
     public override Task<IActionResult> Edit(Guid id)
     {
         return base.Edit(id);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueAttributeDefEdit)]
+    [AuthorizePolice(PermissionCode.FullAccessToIssueAttributes)]
     public override Task<IActionResult> Edit(AttributeDefinitionFormVM model)
     {
         return base.Edit(model);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueAttributeDefEdit)]
+    [AuthorizePolice(PermissionCode.FullAccessToIssueAttributes)]
     public override Task<IActionResult> Remove(Guid id)
     {
         return base.Remove(id);
@@ -222,7 +221,7 @@ public class IssueAttributesController : AttributeDefinitionsController<GetAttri
     /// permission used for create, edit and remove.
     /// </summary>
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssue)]
     [DisableRequestSizeLimit()]
     [RequestFormLimits(MultipartBodyLengthLimit = 40000000, ValueLengthLimit = 40000000, ValueCountLimit = 10000)]
     public override Task<IActionResult> SaveAttributes(Guid parentId, Guid? parentAttributeId, [FromForm] List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "")
@@ -231,49 +230,49 @@ public class IssueAttributesController : AttributeDefinitionsController<GetAttri
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssue)]
     public override Task<IActionResult> AssignAttribute(Guid parentId, Guid? parentAttributeId = null, Guid? activeTabId = null, string controllerName = null)
     {
         return base.AssignAttribute(parentId, parentAttributeId, activeTabId, controllerName);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssue)]
     public override Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index)
     {
         return base.AssignAttribute(model, index);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssue)]
     public override Task<IActionResult> RemoveAttribute(Guid formAttributeId)
     {
         return base.RemoveAttribute(formAttributeId);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssue)]
     public override Task<IActionResult> SelectDefaultValue(Guid id)
     {
         return base.SelectDefaultValue(id);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssue)]
     public override Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model)
     {
         return base.SelectDefaultValue(model);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssue)]
     public override Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions)
     {
         return base.SelectControlOptions(id, ControlOptions);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.IssueEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssue)]
     public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model)
     {
         return base.SelectControlOptions(model);

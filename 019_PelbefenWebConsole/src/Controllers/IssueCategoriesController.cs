@@ -36,7 +36,7 @@ namespace Pelbefen.Web.Console.Controllers
         ///     Get main VIEW for IssueCategories Index
         /// </summary>
         /// <returns> object of type Task&lt;IActionResult>. </returns>
-        [AuthorizePolice(PermissionCode.Management_Full_IssueCategories)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueCategories)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             // Deffered tells the grid to load its data after the page renders, not inline with it.
@@ -287,7 +287,7 @@ namespace Pelbefen.Web.Console.Controllers
         ///     Get CREATE VIEW for IssueCategories
         /// </summary>
         /// <returns> object of type Task&lt;IActionResult>. </returns>
-        [AuthorizePolice(PermissionCode.Management_Add_IssueCategories)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddIssueCategory)]
         public async Task<IActionResult> Create(Guid? parentId, Guid? issueTypeId)
         {
             var config = await translationService.GetLocalizationSettings();
@@ -311,7 +311,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="model"> Create issue category model </param>
         /// <returns> object of type Task&lt;IActionResult>. </returns>
-        [AuthorizePolice(PermissionCode.Management_Add_IssueCategories)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddIssueCategory)]
         [HttpPost]
         public async Task<IActionResult> Create(IssueCategoryFormVM model)
         {
@@ -382,7 +382,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="id">  The identifier.</param>
         /// <returns> object of type Task&lt;IActionResult>. </returns>
-        [AuthorizePolice(PermissionCode.Management_Edit_IssueCategories)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueCategory)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var category = await this.apiContext.IssueCategories.WithRelations().GetAsync(id);
@@ -449,7 +449,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="model"> The model.</param>
         /// <returns> object of type Task&lt;IActionResult>. </returns>
-        [AuthorizePolice(PermissionCode.Management_Edit_IssueCategories)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueCategory)]
         [HttpPost]
         public async Task<IActionResult> Edit(IssueCategoryFormVM model)
         {
@@ -570,12 +570,12 @@ namespace Pelbefen.Web.Console.Controllers
             var types = new List<Web.DTO.HelpDesk.IssueType.IssueTypeDto>();
             foreach (var type in allIssueTypeList.OrderBy(x => x.OrderIndex))
             {
-                if ((type.SystemTypeCode == IssueTypeCode.Incident && User.HasPermission(PermissionCode.Automated_Service_Create_Incidentr))
-                    || (type.SystemTypeCode == IssueTypeCode.Task && User.HasPermission(PermissionCode.Automated_Tasks_Create))
-                    || (type.SystemTypeCode == IssueTypeCode.Request && User.HasPermission(PermissionCode.Automated_Services_Create))
-                    || (type.SystemTypeCode == IssueTypeCode.Reservation && User.HasPermission(PermissionCode.Automated_Reservation_Create_Full))
-                    || (type.SystemTypeCode == IssueTypeCode.Problem && User.HasPermission(PermissionCode.Automated_Service_Create_Problem))
-                    || (type.SystemTypeCode == IssueTypeCode.Change && User.HasPermission(PermissionCode.Automated_Service_Create_Change)))
+                if ((type.SystemTypeCode == IssueTypeCode.Incident && User.HasPermission(PermissionCode.PossibilityToAddServiceCategory))
+                    || (type.SystemTypeCode == IssueTypeCode.Task && User.HasPermission(PermissionCode.PossibilityToAddTask))
+                    || (type.SystemTypeCode == IssueTypeCode.Request && User.HasPermission(PermissionCode.PossibilityToAddServiceCategory))
+                    || (type.SystemTypeCode == IssueTypeCode.Reservation && User.HasPermission(PermissionCode.PossibilityToAddReservation))
+                    || (type.SystemTypeCode == IssueTypeCode.Problem && User.HasPermission(PermissionCode.PossibilityToAddProblem))
+                    || (type.SystemTypeCode == IssueTypeCode.Change && User.HasPermission(PermissionCode.PossibilityToEditServiceCategory)))
                 {
                     types.Add(type);
                 }
@@ -591,7 +591,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="id">  Primary key.</param>
         /// <returns> object of type Task&lt;IActionResult>. </returns>
-        [AuthorizePolice(PermissionCode.Management_Remove_IssueCategories)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueCategory)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var result = await apiContext.IssueCategories.RemoveAsync(id);

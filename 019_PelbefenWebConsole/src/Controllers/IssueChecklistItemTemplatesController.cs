@@ -10,7 +10,6 @@ using Pelbefen.Web.DTO.Core.IssueChecklistItemTemplate;
 using Pelbefen.Web.DTO.Core.IssueChecklistItemTemplate.Commands;
 using Pelbefen.Web.DTO.Core.IssueChecklistItemTemplate.Queries;
 using System.Net;
-using static Kendo.Mvc.Extensions.ModelBindingExtensions;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -31,7 +30,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="viewDefinitionId">Id of the CRUD View Definition (can be null)</param>
         /// <returns></returns>
-        [AuthorizePolice(PermissionCode.IssueChecklistItemTemplateListAction)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueTemplateList)]
         public Task<IActionResult> Index(Guid? viewDefinitionId = null)
         {
             var model = new IssueChecklistItemTemplateGridVM();
@@ -47,13 +46,13 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The raw HTTP request is forwarded rather than the bound DataSourceRequest. Kendo's
             // filtering, paging and sorting therefore reach the API through the forwarded request.
-            var res = await _apiContext.IssueChecklistItemTemplateClient.GetAllAsync(Request);
+            var res = await apiContext.IssueChecklistItemTemplateClient.GetAllAsync(Request);
             // Each returned DTO is wrapped in a grid view model before the Kendo result is built.
             return Json(res.ToDataSourceResult(x => new IssueChecklistItemTemplateVM(x)));
         }
 
 
-        [AuthorizePolice(PermissionCode.IssueChecklistItemTemplateCreateAction)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddIssueTemplate)]
         public IActionResult Create()
         {
             var model = new IssueChecklistItemTemplateFormVM();
@@ -62,7 +61,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueChecklistItemTemplateCreateAction)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddIssueTemplate)]
         public async Task<IActionResult> Create(IssueChecklistItemTemplateFormVM model)
         {
             // Invalid input re-renders the create partial with its messages, and the API is not
@@ -90,7 +89,7 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 // The API reports a successful create with 201 Created. Any other status is passed
                 // to ApplyModelErrors.
-                var createResult = await _apiContext.IssueChecklistItemTemplateClient.CreateAsync(command);
+                var createResult = await apiContext.IssueChecklistItemTemplateClient.CreateAsync(command);
                 if (createResult.StatusCode != System.Net.HttpStatusCode.Created)
                 {
                     ApplyModelErrors(createResult);
@@ -117,11 +116,11 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="id">Id of IssueChecklistItemTemplate to edit</param>
         /// <returns></returns>
-        [AuthorizePolice(PermissionCode.IssueChecklistItemTemplateEditAction)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueTemplate)]
         public async Task<IActionResult> Edit(Guid id)
         {
             // Loads the stored values so the edit form opens prefilled.
-            var item = await _apiContext.IssueChecklistItemTemplateClient.GetAsync(id);
+            var item = await apiContext.IssueChecklistItemTemplateClient.GetAsync(id);
             var model = new IssueChecklistItemTemplateFormVM(item);
             return PartialView(model);
         }
@@ -133,7 +132,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="model">IssueChecklistItemTemplate to update</param>
         /// <returns></returns>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueChecklistItemTemplateEditAction)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueTemplate)]
         public async Task<IActionResult> Edit(IssueChecklistItemTemplateFormVM model)
         {
             if (!ModelState.IsValid)
@@ -160,7 +159,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 // Id must be posted with the form. A missing value throws here, and the catch
                 // shows its message as a form error.
-                var createResult = await _apiContext.IssueChecklistItemTemplateClient.UpdateAsync(command, model.Id!.Value);
+                var createResult = await apiContext.IssueChecklistItemTemplateClient.UpdateAsync(command, model.Id!.Value);
                 // Update succeeds only with 200 OK, whereas create checks for 201 Created.
                 if (createResult.StatusCode != System.Net.HttpStatusCode.OK)
                 {
@@ -182,10 +181,10 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="id">Id of IssueChecklistItemTemplate</param>
         /// <returns></returns>
-        [AuthorizePolice(PermissionCode.IssueChecklistItemTemplateRemoveAction)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueTemplate)]
         public async Task<IActionResult> Remove(Guid id)
         {
-            var res = await _apiContext.IssueChecklistItemTemplateClient.RemoveAsync(id);
+            var res = await apiContext.IssueChecklistItemTemplateClient.RemoveAsync(id);
             // Any status other than 204 No Content is returned to the caller as 400 Bad Request.
             if (res != System.Net.HttpStatusCode.NoContent)
             {
@@ -200,14 +199,14 @@ namespace Pelbefen.Web.Console.Controllers
         /// IssueListAction, through MarkedAsSecured.
         /// </summary>
         [HttpGet]
-        [MarkedAsSecured("This action is secured internally.", PermissionCode.IssueListAction)]
+        [MarkedAsSecured("This action is secured internally.", PermissionCode.AccessToPreviewIssueTemplateList)]
         public IActionResult Assign()
         {
             return PartialView("~/Views/Partial/Issues/AssigningIssueChecklistItemTemplateView.cshtml");
         }
 
 
-        [AuthorizePolice(PermissionCode.IssueChecklistItemTemplateCreateAction)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddIssueTemplate)]
         public IActionResult AddIssueChecklistItem(Guid issueId)
         {
             // The issue id is carried in the form so that the post knows which issue receives the
@@ -218,7 +217,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueChecklistItemTemplateCreateAction)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddIssueTemplate)]
         public async Task<IActionResult> AddIssueChecklistItem(IssueChecklistItemTemplateFormVM model)
         {
             // IssueId is optional on the shared form model, so it is made required here before
@@ -251,7 +250,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     model.ForegroundColor = null;
                 }
-                var createResult = await _apiContext.IssueChecklistItemClient.AddNewToDoTaskToIssue(command);
+                var createResult = await apiContext.IssueChecklistItemClient.AddNewToDoTaskToIssue(command);
                 // Adding to an issue, like creating a template, expects 201 Created.
                 if (createResult.StatusCode != System.Net.HttpStatusCode.Created)
                 {

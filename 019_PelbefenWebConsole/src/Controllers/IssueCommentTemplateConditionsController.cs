@@ -7,13 +7,11 @@ using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Core.FormAttribute;
 using Pelbefen.Web.Console.Models.Core.FormAttributeCondition;
 using Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCategory;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCommentTemplateCondition;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
-using Pelbefen.Web.Console.Models.HelpDesk.IssuePartialViewFormModels;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueStatus;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -27,7 +25,6 @@ using Pelbefen.Web.DTO.HelpDesk.IssueCategory.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueCommentTemplateCondition;
 using Pelbefen.Web.DTO.HelpDesk.IssueCommentTemplateCondition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueCommentTemplateCondition.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueCondition.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueStatus.Queries;
 using System.Net;
 
@@ -70,7 +67,7 @@ namespace Pelbefen.Web.Console.Controllers
             // issueCommentTemplateId must be supplied, because a null value throws. All conditions
             // of the template are fetched, and Kendo paging, filtering and sorting then run in
             // memory on that list.
-            var res = await _apiContext.IssueCommentTemplateConditionClient.GetAllRelatedToIssueCommentTemplate(issueCommentTemplateId!.Value);
+            var res = await apiContext.IssueCommentTemplateConditionClient.GetAllRelatedToIssueCommentTemplate(issueCommentTemplateId!.Value);
             return Json(res.AsQueryable().ToDataSourceResult(request, attr =>
             {
                 // AutoMapper turns each DTO into the grid row model.
@@ -104,14 +101,14 @@ namespace Pelbefen.Web.Console.Controllers
             // assignment below then throws.
             switch (conditionTypeId)
             {
-                case (int)ConditionType.IssueCategory:
+                case (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory:
                     vm = new IssueCategoryConditionParamsVM();
                     ((IssueCategoryConditionParamsVM)vm).Categories = await GetIssueCategories();
                     break;
-                case (int)ConditionType.IssueStatus:
+                case (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueStatus:
                     vm = new IssueStatusConditionParamsVM();
                     break;
-                case (int)ConditionType.UserFromConditionalGroup:
+                case (int)Pelbefen.Shared.Helpdesk.RuleConditionType.UserFromConditionalGroup:
                     vm = new UserFromConditionalGroupConditionParamsVM();
                     break;
             }
@@ -131,7 +128,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (!ModelState.IsValid)
             {
                 // Mandatory for posting the form if there are errors.
-                if (model.ConditionType == (int)ConditionType.IssueCategory)
+                if (model.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory)
                 {
                     ((IssueCategoryConditionParamsVM)model).Categories = await GetIssueCategories();
                 }
@@ -148,21 +145,21 @@ namespace Pelbefen.Web.Console.Controllers
                 // The posted model is cast to the concrete type named by ConditionType. Binding
                 // must therefore have produced that subtype, or the cast throws and is reported by
                 // the catch below.
-                if (model.ConditionType == (int)ConditionType.IssueCategory)
+                if (model.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory)
                 {
                     command = ((IssueCategoryConditionParamsVM)model).GetCreateIssueCommentTemplateConditionCommand();
                 }
-                else if (model.ConditionType == (int)ConditionType.IssueStatus)
+                else if (model.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueStatus)
                 {
                     command = ((IssueStatusConditionParamsVM)model).GetCreateIssueCommentTemplateConditionCommand();
                 }
-                else if (model.ConditionType == (int)ConditionType.UserFromConditionalGroup)
+                else if (model.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.UserFromConditionalGroup)
                 {
                     command = ((UserFromConditionalGroupConditionParamsVM)model).GetCreateIssueCommentTemplateConditionCommand();
                 }
 
                 // Success is 201 Created. Any other status is passed to ApplyModelErrors.
-                createResult = await _apiContext.IssueCommentTemplateConditionClient.CreateAsync(command);
+                createResult = await apiContext.IssueCommentTemplateConditionClient.CreateAsync(command);
 
                 if (createResult.StatusCode != System.Net.HttpStatusCode.Created)
                 {
@@ -190,21 +187,21 @@ namespace Pelbefen.Web.Console.Controllers
         /// <returns></returns>
         public async Task<IActionResult> Edit(Guid id)
         {
-            var item = await _apiContext.IssueCommentTemplateConditionClient.GetAsync(id);
+            var item = await apiContext.IssueCommentTemplateConditionClient.GetAsync(id);
 
             BaseConditionParamsVM vm = null;
             // The stored ConditionType selects the view model. Only category conditions need the
             // category tree loaded.
             switch (item.ConditionType)
             {
-                case (int)ConditionType.IssueCategory:
+                case (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory:
                     vm = new IssueCategoryConditionParamsVM(item);
                     ((IssueCategoryConditionParamsVM)vm).Categories = await GetIssueCategories();
                     break;
-                case (int)ConditionType.IssueStatus:
+                case (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueStatus:
                     vm = new IssueStatusConditionParamsVM(item);
                     break;
-                case (int)ConditionType.UserFromConditionalGroup:
+                case (int)Pelbefen.Shared.Helpdesk.RuleConditionType.UserFromConditionalGroup:
                     vm = new UserFromConditionalGroupConditionParamsVM(item);
                     break;
             }
@@ -234,22 +231,22 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 UpdateCommand command = null;
                 ApiResponse<IssueCommentTemplateConditionDto> updateResult = null;
-                if (model.ConditionType == (int)ConditionType.IssueCategory)
+                if (model.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory)
                 {
                     command = ((IssueCategoryConditionParamsVM)model).GetUpdateIssueCommentTemplateConditionCommand();
                 }
-                else if (model.ConditionType == (int)ConditionType.IssueStatus)
+                else if (model.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueStatus)
                 {
                     command = ((IssueStatusConditionParamsVM)model).GetUpdateIssueCommentTemplateConditionCommand();
                 }
-                else if (model.ConditionType == (int)ConditionType.UserFromConditionalGroup)
+                else if (model.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.UserFromConditionalGroup)
                 {
                     command = ((UserFromConditionalGroupConditionParamsVM)model).GetUpdateIssueCommentTemplateConditionCommand();
                 }
 
                 // Id comes from the posted form. A missing value throws, and the catch shows its
                 // message as a form error.
-                updateResult = await _apiContext.IssueCommentTemplateConditionClient.UpdateAsync(command, model.Id!.Value);
+                updateResult = await apiContext.IssueCommentTemplateConditionClient.UpdateAsync(command, model.Id!.Value);
 
                 // Update succeeds only with 200 OK.
                 if (updateResult.StatusCode != System.Net.HttpStatusCode.OK)
@@ -275,7 +272,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <returns></returns>
         public async Task<IActionResult> Remove(Guid id)
         {
-            var res = await _apiContext.IssueCommentTemplateConditionClient.RemoveAsync(id);
+            var res = await apiContext.IssueCommentTemplateConditionClient.RemoveAsync(id);
             // Any status other than 204 No Content is returned as 400 Bad Request.
             if (res != System.Net.HttpStatusCode.NoContent)
             {
@@ -290,7 +287,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         private async Task<List<Kendo.Mvc.UI.DropDownTreeItemModel>> GetIssueCategories()
         {
-            var categoriesResult = await _apiContext.IssueCategories.GetAllAsync();
+            var categoriesResult = await apiContext.IssueCategories.GetAllAsync();
             var mappedCategories = mapper.Map<List<IssueCategoryVM>>(categoriesResult);
 
             var converter = new DropDownTreeItemModelConverter();

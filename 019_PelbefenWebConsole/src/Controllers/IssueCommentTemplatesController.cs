@@ -42,7 +42,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.helpDeskSharedLocalizer = helpDeskSharedLocalizer;
         }
 
-        [AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TEMPLATE_SETTINGS)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueCommentTemplates)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             IssueCommentTemplateGridVM model = new IssueCommentTemplateGridVM();
@@ -57,7 +57,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
-            List<IssueCommentTemplateDto> commenTemplateHelpDeskDto = await apiClient.IssueCommentTemplate.WithAuthor().GetAllAsync();
+            List<IssueCommentTemplateDto> commenTemplateHelpDeskDto = await apiContext.IssueCommentTemplate.WithAuthor().GetAllAsync();
 
             List<IssueCommentTemplateVM> model = mapper.Map<List<IssueCommentTemplateVM>>(commenTemplateHelpDeskDto);
 
@@ -73,7 +73,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Low)]
         public async Task<JsonResult> AllForIssue([DataSourceRequest] DataSourceRequest request, Guid issueId)
         {
-            List<IssueCommentTemplateDto> commenTemplateHelpDeskDto = await apiClient.IssueCommentTemplate.GetAllRelatedToIssueCommentTemplate(issueId);
+            List<IssueCommentTemplateDto> commenTemplateHelpDeskDto = await apiContext.IssueCommentTemplate.GetAllRelatedToIssueCommentTemplate(issueId);
 
             List<IssueCommentTemplateVM> model = mapper.Map<List<IssueCommentTemplateVM>>(commenTemplateHelpDeskDto.OrderBy(x => x.OrderIndex));
 
@@ -82,21 +82,21 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(model.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TEMPLATE_SETTINGS_ADD)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddIssueCommentTemplate)]
         public IActionResult Create()
         {
             IssueCommentTemplateVM model = new IssueCommentTemplateVM();
-            model.Initialize(helpDeskSharedLocalizer, apiClient);
+            model.Initialize(helpDeskSharedLocalizer, apiContext);
 
             return PartialView(model);
         }
 
-        [HttpPost, AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TEMPLATE_SETTINGS_ADD)]
+        [HttpPost, AuthorizePolice(PermissionCode.PossibilityToAddIssueCommentTemplate)]
         public async Task<IActionResult> Create(IssueCommentTemplateVM model)
         {
             // Initialize runs before the validity check so the partial re-rendered on failure
             // still has what Initialize sets up.
-            model.Initialize(helpDeskSharedLocalizer, apiClient);
+            model.Initialize(helpDeskSharedLocalizer, apiContext);
             if(!ModelState.IsValid)
             {
                 return await JsonNotSucceedCreatePartial(model);
@@ -113,7 +113,7 @@ namespace Pelbefen.Web.Console.Controllers
                     // GetDralaDexId().Value throws when the user has no draladex id.
                     // The catch below turns that into a model error.
                     InlineImageReplacingService imageReplacing = new InlineImageReplacingService(
-                        apiClient: apiClient,
+                        apiClient: apiContext,
                         dralaDexId: User.GetDralaDexId().Value,
                         helpDeskSharedLocalizer as IStringLocalizer
                         );
@@ -124,7 +124,7 @@ namespace Pelbefen.Web.Console.Controllers
                     creationCommand.Content = imageReplacing.ReplaceAllImages(creationCommand.Content, contentFilesToUpload);
 
 
-                    var response = await apiClient.IssueCommentTemplate.CreateAsync(creationCommand);
+                    var response = await apiContext.IssueCommentTemplate.CreateAsync(creationCommand);
                     // Errors from the API response are copied into ModelState, so the validity
                     // check that follows also covers server-side rejections.
                     ApplyModelErrors(response);
@@ -152,22 +152,22 @@ namespace Pelbefen.Web.Console.Controllers
 		/// <summary>
 		/// Content is decoded after mapping so the editor shows markup rather than entities.
 		/// </summary>
-		[AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TEMPLATE_SETTINGS_EDIT)]
+		[AuthorizePolice(PermissionCode.PossibilityToEditIssueCommentTemplate)]
 		public async Task<IActionResult> Edit(Guid id)
 		{
-			IssueCommentTemplateDto modelDto = await apiClient.IssueCommentTemplate.GetAsync(id);
+			IssueCommentTemplateDto modelDto = await apiContext.IssueCommentTemplate.GetAsync(id);
 			IssueCommentTemplateVM model = mapper.Map<IssueCommentTemplateVM>(modelDto);
-            model.Initialize(helpDeskSharedLocalizer, apiClient);
+            model.Initialize(helpDeskSharedLocalizer, apiContext);
             model.Content = HttpUtility.HtmlDecode(model.Content);
 			return PartialView(model);
 		}
 
         
 
-        [HttpPost, AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TEMPLATE_SETTINGS_EDIT)]
+        [HttpPost, AuthorizePolice(PermissionCode.PossibilityToEditIssueCommentTemplate)]
         public async Task<IActionResult> Edit(IssueCommentTemplateVM model)
         {
-            model.Initialize(helpDeskSharedLocalizer, apiClient);
+            model.Initialize(helpDeskSharedLocalizer, apiContext);
             if (!ModelState.IsValid)
             {
                 // On validation failure the content is decoded again before re-rendering, matching
@@ -187,7 +187,7 @@ namespace Pelbefen.Web.Console.Controllers
                     // helpDeskSharedLocalizer, so image-related messages come from a different
                     // resource set.
                     InlineImageReplacingService imageReplacing = new InlineImageReplacingService(
-                        apiClient: apiClient,
+                        apiClient: apiContext,
                         dralaDexId: User.GetDralaDexId().Value,
                         sharedLocalizer as IStringLocalizer
                         );
@@ -200,7 +200,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                     // model.Id.Value throws when the posted form has no Id. The catch turns that
                     // into a model error.
-                    var response = await apiClient.IssueCommentTemplate.UpdateAsync(updateCommand, model.Id.Value);
+                    var response = await apiContext.IssueCommentTemplate.UpdateAsync(updateCommand, model.Id.Value);
                     ApplyModelErrors(response);
 
                     if (!ModelState.IsValid)
@@ -222,10 +222,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TEMPLATE_SETTINGS_DELETE)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueCommentTemplate)]
         public async Task<IActionResult> Remove(Guid id)
 		{
-			var response = await apiClient.IssueCommentTemplate.RemoveAsync(id);
+			var response = await apiContext.IssueCommentTemplate.RemoveAsync(id);
 
 			// Any status other than 204 becomes a bare 400 with no message.
 			if (response != System.Net.HttpStatusCode.NoContent)

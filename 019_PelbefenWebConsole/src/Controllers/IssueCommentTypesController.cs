@@ -41,7 +41,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.translationService = translationService;
         }
 
-        [AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TYPE_INDEX)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueCommentTypeList)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             IssueCommentTypeGridVM model = new IssueCommentTypeGridVM();
@@ -53,7 +53,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The incoming Request is handed to the API client, and the result is converted
             // without the DataSourceRequest.
-            var serviceDeskDto = await apiClient.IssueCommentTypes.GetAllAsync(Request);
+            var serviceDeskDto = await apiContext.IssueCommentTypes.GetAllAsync(Request);
             return Json(serviceDeskDto.ToDataSourceResult<IssueCommentTypeVM>());
 		}
 
@@ -64,11 +64,11 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This is not a sensitive data", SecurityRisk.Low)]
         public async Task<List<IssueCommentTypeDto>> GetAll()
         {
-            List<IssueCommentTypeDto> issueCommentTypes = await apiClient.IssueCommentTypes.GetAllAsync();
+            List<IssueCommentTypeDto> issueCommentTypes = await apiContext.IssueCommentTypes.GetAllAsync();
             return issueCommentTypes;
         }
 
-        [AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TYPE_ADD)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddIssueCommentType)]
         public async Task<IActionResult> Create()
         {
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -77,7 +77,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView("Create", new IssueCommentTypeVM(localizationSettings.UserAvalaibleLanguages));
         }
 
-        [HttpPost, AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TYPE_ADD)]
+        [HttpPost, AuthorizePolice(PermissionCode.PossibilityToAddIssueCommentType)]
         public async Task<ActionResult> Create(IssueCommentTypeVM model)
         {
             // The form is re-rendered from the posted model as is. The translation fields are not
@@ -93,7 +93,7 @@ namespace Pelbefen.Web.Console.Controllers
             try
             {
                 var creationCommand = mapper.Map<CreateIssueCommentTypeCommand>(model);
-                await apiClient.IssueCommentTypes.CreateAsync(creationCommand);
+                await apiContext.IssueCommentTypes.CreateAsync(creationCommand);
             }
             catch (Exception ex)
             {
@@ -104,12 +104,12 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TYPE_EDIT)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueCommentType)]
         public async Task<ActionResult> Edit(Guid id)
         {
 			var localizationSettings = await translationService.GetLocalizationSettings();
 
-			IssueCommentTypeVM model = mapper.Map<IssueCommentTypeVM>(await apiClient.IssueCommentTypes.GetAsync(id));
+			IssueCommentTypeVM model = mapper.Map<IssueCommentTypeVM>(await apiContext.IssueCommentTypes.GetAsync(id));
 
             // Null Name or Description are replaced with empty translations, and
             // AddMissingTranslations then adds any language the stored record lacks. This way the
@@ -122,7 +122,7 @@ namespace Pelbefen.Web.Console.Controllers
 			return PartialView("Edit", model);
         }
 
-        [HttpPost, AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TYPE_EDIT)]
+        [HttpPost, AuthorizePolice(PermissionCode.PossibilityToEditIssueCommentType)]
         public async Task<IActionResult> Edit(IssueCommentTypeVM model)
         {
             if (!ModelState.IsValid)
@@ -135,7 +135,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var updateCommand = mapper.Map<UpdateIssueCommentTypeCommand>(model);
                 // model.Id.Value throws when Id is missing. The catch reports it as a model error.
-                await apiClient.IssueCommentTypes.UpdateAsync(updateCommand, model.Id.Value);
+                await apiContext.IssueCommentTypes.UpdateAsync(updateCommand, model.Id.Value);
             }
             catch (Exception ex)
             {
@@ -146,16 +146,16 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TYPE_INDEX)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueCommentTypeList)]
         public IActionResult GetIssueCommentTypesListView()
         {
             return PartialView("../Partial/HelpdeskConfiguration/IssueCommentTypeWideBlocksListView");
         }
 
-        [AuthorizePolice(PermissionCode.HELPDESK_ISSUE_COMMENT_TYPE_DELETE)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueCommentType)]
         public async Task<IActionResult> Remove(Guid id)
 		{
-			var response = await apiClient.IssueCommentTypes.RemoveAsync(id);
+			var response = await apiContext.IssueCommentTypes.RemoveAsync(id);
 
             // A 409 from the API marks a system comment type that cannot be removed. The user gets
             // a warning and the action answers with Conflict.

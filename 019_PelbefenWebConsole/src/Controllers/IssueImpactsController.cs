@@ -52,7 +52,7 @@ public class IssueImpactsController : BaseHorizonController
     }
 
     /// <summary>Renders the impact configuration grid.</summary>
-    [AuthorizePolice(PermissionCode.HelpdeskIssueImpactsView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewIssueImpactList)]
     public IActionResult Index()
     {
         return View();
@@ -62,7 +62,7 @@ public class IssueImpactsController : BaseHorizonController
     /// Returns all impacts as a Kendo UI result, ordered by weight.
     /// </summary>
     /// <param name="request">Kendo grid filter/sort context.</param>
-    [AuthorizePolice(PermissionCode.HelpdeskIssueImpactsView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewIssueImpactList)]
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
     {
         var result = (await apiContext.IssueImpacts.GetAllAsync()).ToList();
@@ -88,7 +88,7 @@ public class IssueImpactsController : BaseHorizonController
     }
 
     /// <summary>Renders the create-impact dialog.</summary>
-    [AuthorizePolice(PermissionCode.HelpdeskIssueImpactCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddIssueImpact)]
     public async Task<IActionResult> Create()
     {
         var locSettings = await translationService.GetLocalizationSettings();
@@ -102,7 +102,7 @@ public class IssueImpactsController : BaseHorizonController
     /// </summary>
     /// <param name="model">Form data from the create dialog.</param>
     [HttpPost]
-    [AuthorizePolice(PermissionCode.HelpdeskIssueImpactCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddIssueImpact)]
     public async Task<IActionResult> Create(IssueImpactVM model)
     {
         // Failed validation returns false plus the re-rendered dialog HTML, so the client can
@@ -155,7 +155,7 @@ public class IssueImpactsController : BaseHorizonController
 
     /// <summary>Renders the edit dialog for an existing impact.</summary>
     /// <param name="id">Unique identifier of the impact to edit.</param>
-    [AuthorizePolice(PermissionCode.HelpdeskIssueImpactEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssueImpact)]
     public async Task<IActionResult> Edit(Guid id)
     {
         var locSettings = await translationService.GetLocalizationSettings();
@@ -176,7 +176,7 @@ public class IssueImpactsController : BaseHorizonController
     /// </summary>
     /// <param name="model">Form data from the edit dialog.</param>
     [HttpPost]
-    [AuthorizePolice(PermissionCode.HelpdeskIssueImpactEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssueImpact)]
     public async Task<IActionResult> Edit(IssueImpactVM model)
     {
         if (!ModelState.IsValid)
@@ -219,7 +219,7 @@ public class IssueImpactsController : BaseHorizonController
     }
 
     /// <summary>Returns the wide-block list partial view for issue impacts.</summary>
-    [AuthorizePolice(PermissionCode.HelpdeskIssueImpactsView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewIssueImpactList)]
     public IActionResult GetIssueImpactsListView()
     {
         return PartialView("../Partial/HelpdeskConfiguration/IssueImpactWideBlocksListView");
@@ -229,7 +229,7 @@ public class IssueImpactsController : BaseHorizonController
     /// Deletes an impact; notifies the user when it cannot be deleted because it is in use.
     /// </summary>
     /// <param name="id">Unique identifier of the impact to delete.</param>
-    [AuthorizePolice(PermissionCode.HelpdeskIssueImpactRemove)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueImpact)]
     public async Task<IActionResult> Remove(Guid id)
     {
         var result1 = await apiContext.IssueImpacts.RemoveAsync(id);

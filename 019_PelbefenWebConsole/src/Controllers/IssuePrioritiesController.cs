@@ -52,7 +52,7 @@ public class IssuePrioritiesController : BaseHorizonController
     }
 
     /// <summary>Renders the priority configuration grid.</summary>
-    [AuthorizePolice(PermissionCode.HelpdeskIssuePrioritiesView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewIssuePriorityList)]
     public IActionResult Index()
     {
         return View();
@@ -62,7 +62,7 @@ public class IssuePrioritiesController : BaseHorizonController
     /// Returns all priorities as a Kendo UI result, ordered by weight.
     /// </summary>
     /// <param name="request">Kendo grid filter/sort context.</param>
-    [AuthorizePolice(PermissionCode.HelpdeskIssuePrioritiesView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewIssuePriorityList)]
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
     {
         var result = (await apiContext.IssuePriorities.GetAllAsync()).ToList();
@@ -89,7 +89,7 @@ public class IssuePrioritiesController : BaseHorizonController
     }
 
     /// <summary>Renders the create-priority dialog.</summary>
-    [AuthorizePolice(PermissionCode.HelpdeskIssuePriorityCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddIssuePriority)]
     public async Task<IActionResult> Create()
     {
         var locSettings = await translationService.GetLocalizationSettings();
@@ -102,7 +102,7 @@ public class IssuePrioritiesController : BaseHorizonController
     /// </summary>
     /// <param name="model">Form data from the create dialog.</param>
     [HttpPost]
-    [AuthorizePolice(PermissionCode.HelpdeskIssuePriorityCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddIssuePriority)]
     public async Task<IActionResult> Create(IssuePriorityVM model)
     {
         if (!ModelState.IsValid)
@@ -150,7 +150,7 @@ public class IssuePrioritiesController : BaseHorizonController
 
     /// <summary>Renders the edit dialog for an existing priority.</summary>
     /// <param name="id">Unique identifier of the priority to edit.</param>
-    [AuthorizePolice(PermissionCode.HelpdeskIssuePriorityEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssuePriority)]
     public async Task<IActionResult> Edit(Guid id)
     {
         var locSettings = await translationService.GetLocalizationSettings();
@@ -171,7 +171,7 @@ public class IssuePrioritiesController : BaseHorizonController
     /// </summary>
     /// <param name="model">Form data from the edit dialog.</param>
     [HttpPost]
-    [AuthorizePolice(PermissionCode.HelpdeskIssuePriorityEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssuePriority)]
     public async Task<IActionResult> Edit(IssuePriorityVM model)
     {
         if (!ModelState.IsValid)
@@ -210,7 +210,7 @@ public class IssuePrioritiesController : BaseHorizonController
     }
 
     /// <summary>Returns the wide-block list partial view for issue priorities.</summary>
-    [AuthorizePolice(PermissionCode.HelpdeskIssuePrioritiesView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewIssuePriorityList)]
     public IActionResult GetIssuePrioritiesListView()
     {
         return PartialView("../Partial/HelpdeskConfiguration/IssuePriorityWideBlocksListView");
@@ -220,7 +220,7 @@ public class IssuePrioritiesController : BaseHorizonController
     /// Deletes a priority; notifies the user when it cannot be deleted because it is in use.
     /// </summary>
     /// <param name="id">Unique identifier of the priority to delete.</param>
-    [AuthorizePolice(PermissionCode.HelpdeskIssuePriorityRemove)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveIssuePriority)]
     public async Task<IActionResult> Remove(Guid id)
     {
         var result1 = await apiContext.IssuePriorities.RemoveAsync(id);

@@ -27,7 +27,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.sharedLocalizer = sharedLocalizer;
         }
 
-        [AuthorizePolice(PermissionCode.HD_USERS_SKILL_TYPES_CATEGORIES)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueCategories)]
         public async Task<IActionResult> Create()
         {
             var elements = await apiContext.IssuePriorityMatrix.GetAllAsync();
@@ -49,7 +49,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.HD_USERS_SKILL_TYPES_CATEGORIES)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueCategories)]
         public async Task<IActionResult> Create(IssuePriorityMatrixFormVM model)
         {
             var impacts = await apiContext.IssueImpacts.GetAllAsync();
@@ -96,7 +96,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.HD_TICKET_DETAILS_CATEGORY_AND_PRIORITY_CHANGE)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssuePriority)]
         public async Task<IActionResult> GetIssuePrioritiesMatrixBlockView()
         {
             var elements = await apiContext.IssuePriorityMatrix.GetAllAsync();
@@ -115,7 +115,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView("../Partial/HelpdeskConfiguration/IssuePrioritiesMatrixBlockView", model);
         }
 
-        [AuthorizePolice(PermissionCode.HD_USERS_SKILL_TYPES_CATEGORIES_DELETE)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueCategory)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await apiContext.IssuePriorities.RemoveAsync(id);
@@ -126,7 +126,7 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.HD_TICKET_DETAILS_CATEGORY_AND_PRIORITY_CHANGE)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssuePriority)]
         public async Task<IActionResult> UpdateIsPriorityMatrixOn(bool value)
         {
             var response = await apiContext.Configuration.UpdateIsPriorityMatrixOn(value);

@@ -38,13 +38,13 @@ namespace Pelbefen.Web.Console.Controllers
             this.translationService = translationService;
         }
 
-        [AuthorizePolice(PermissionCode.IssueStatuses_Table)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueStatuses)]
         public IActionResult Index()
         {
             return View();
         }
 
-        [AuthorizePolice(PermissionCode.IssueStatuses_Table)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueStatuses)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request, Guid? issueTypeId, Guid? issueCategoryId = null, bool? availableForComment = null)
         {
             // The optional filters are passed to the API as given. A null filter leaves that
@@ -79,7 +79,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(status.IsClosing);
         }
 
-        [AuthorizePolice(PermissionCode.IssueStatuses_Add)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddIssueStatus)]
         public async Task<IActionResult> Create()
         {
             var localization = await translationService.GetLocalizationSettings();
@@ -88,7 +88,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueStatuses_Add)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddIssueStatus)]
         public async Task<IActionResult> Create(IssueStatusVM model)
         {
             if (!ModelState.IsValid) return await JsonNotSucceedCreatePartial(model);
@@ -127,7 +127,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.IssueStatuses_Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueStatus)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var status = await apiContext.IssueStatuses.GetAsync(id);
@@ -147,7 +147,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueStatuses_Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueStatus)]
         public async Task<IActionResult> Edit(IssueStatusVM model)
         {
             if (!ModelState.IsValid) return await JsonNotSucceedEditPartial(model);
@@ -180,13 +180,13 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.IssueStatuses_Table)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueStatuses)]
         public IActionResult GetIssueStatusesListView()
         {
             return PartialView("../Partial/HelpdeskConfiguration/IssueStatusWideBlocksListView");
         }
 
-        [AuthorizePolice(PermissionCode.IssueStatuses_Remove)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueStatus)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var result = await apiContext.IssueStatuses.RemoveAsync(id);

@@ -4,7 +4,6 @@ using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.Others;
 using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
-using Kendo.Mvc.UI.Extensions;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.AspNetCore.Mvc.ModelBinding.Binders;
@@ -46,7 +45,7 @@ namespace Pelbefen.Web.Console.Controllers
             _sharedLocalizer = sharedLocalizer;
             this.sharedStringLocalizer = sharedStringLocalizer;
         }
-        [AuthorizePolice(PermissionCode.IssueTemplateList)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueTemplateList)]
         public Task<IActionResult> Index()
         {
             return GridResult<IssueTemplateGridVM>(new IssueTemplateGridVM());
@@ -68,13 +67,13 @@ namespace Pelbefen.Web.Console.Controllers
             return viewData;
         }
 
-        [AuthorizePolice(PermissionCode.IssueTemplateCreating)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueTemplate)]
         public IActionResult SelectBaseParams()
         {
             return PartialView(new IssueTemplateVM());
         }
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueTemplateCreating)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueTemplate)]
         public async Task<JsonResult> SelectBaseParams(IssueTemplateVM model)
         {
             if (ModelState.IsValid == false)
@@ -97,7 +96,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueTemplateCreating)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueTemplate)]
         public async Task<IActionResult> Create(IssueTemplateVM template, IssueFormVM model)
         {
             // Set only after the backing issue is created, so the catch block and the validation
@@ -205,7 +204,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             return JsonSucced();
         }
-        [AuthorizePolice(PermissionCode.IssueTemplateEdition)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueTemplate)]
         public async Task<IActionResult> Edit(Guid id)
         {
             // Załadowanie danych templatki
@@ -218,7 +217,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         }
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueTemplateEdition)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueTemplate)]
         public async Task<IActionResult> Edit(IssueTemplateVM model)
         {
             if (ModelState.IsValid == false)
@@ -241,7 +240,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             return JsonSucced();
         }
-        [AuthorizePolice(PermissionCode.IssueTemplateRemoval)]
+        [AuthorizePolice(PermissionCode.FullAccessToIssueTemplate)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await apiContext.IssueTemplate.RemoveAsync(id);

@@ -37,12 +37,12 @@ namespace Pelbefen.Web.Console.Controllers
             this.sharedLocalizer = sharedLocalizer;
             this.translationService = translationService;
         }
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueTypes_LIST)]   
+        [AuthorizePolice(Shared.PermissionCode.AccessToPreviewIssueTypeList)]   
         public IActionResult Index()
         {
             return View();
         }
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueTypes_LIST)]
+        [AuthorizePolice(Shared.PermissionCode.AccessToPreviewIssueTypeList)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
             List<IssueTypeDto> result = await apiContext.IssueTypes.GetAllAsync();
@@ -69,7 +69,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(result);
         }
 
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueTypes_CREATE)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddIssueTypeChange)]
         public async Task<IActionResult> Create()
         {
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -79,7 +79,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueTypes_CREATE)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddIssueTypeChange)]
         public async Task<IActionResult> Create(IssueTypeVM model)
         {
             // Invalid input goes back to the form without any API call being made.
@@ -115,7 +115,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueTypes_EDIT)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToEditIssueType)]
         public async Task<IActionResult> Edit(Guid id)
         {
             IssueTypeDto Type = await apiContext.IssueTypes.WithIssueTypeStatus().GetAsync(id);
@@ -134,7 +134,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueTypes_EDIT)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToEditIssueType)]
         public async Task<IActionResult> Edit(IssueTypeVM model)
         {
             if (!ModelState.IsValid)
@@ -161,13 +161,13 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueTypes_LIST)]
+        [AuthorizePolice(Shared.PermissionCode.AccessToPreviewIssueTypeList)]
         public IActionResult GetIssueTypesListView()
         {
             return PartialView("../Partial/HelpdeskConfiguration/IssueTypeWideBlocksListView");
         }
 
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueTypes_REMOVE)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToRemoveIssueType)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var validationResult = await apiContext.IssueTypes.RemoveAsync(id);

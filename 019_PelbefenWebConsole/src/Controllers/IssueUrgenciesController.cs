@@ -29,12 +29,12 @@ namespace Pelbefen.Web.Console.Controllers
             this.translationService = translationService;
         }
 
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueUrgencies_LIST)]
+        [AuthorizePolice(Shared.PermissionCode.AccessToPreviewIssueUrgencyList)]
         public IActionResult Index()
         {
             return View();
         }
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueUrgencies_LIST)]
+        [AuthorizePolice(Shared.PermissionCode.AccessToPreviewIssueUrgencyList)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
             List<IssueUrgencyDto> result = await apiContext.IssueUrgencies.GetAllAsync();
@@ -55,7 +55,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueUrgencies_CREATE)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddIssueUrgency)]
         public async Task<IActionResult> Create()
         {
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -63,7 +63,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(new IssueUrgencyVM(localizationSettings.UserAvalaibleLanguages));
         }
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueUrgencies_CREATE)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddIssueUrgency)]
         public async Task<IActionResult> Create(IssueUrgencyVM model)
         {
             if (!ModelState.IsValid)
@@ -99,7 +99,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { succeed = true });
         }
 
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueUrgencies_EDIT)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToEditIssueUrgency)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -118,7 +118,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueUrgencies_EDIT)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToEditIssueUrgency)]
         public async Task<IActionResult> Edit(IssueUrgencyVM model)
         {
             if (!ModelState.IsValid)
@@ -150,13 +150,13 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { succeed = true });
         }
 
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueUrgencies_LIST)]
+        [AuthorizePolice(Shared.PermissionCode.AccessToPreviewIssueUrgencyList)]
         public IActionResult GetIssueUrgenciesListView()
         {
             return PartialView("../Partial/HelpdeskConfiguration/IssueUrgencyWideBlocksListView");
         }
 
-        [AuthorizePolice(Shared.PermissionCode.HelpDesk_IssueUrgencies_REMOVE)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToRemoveIssueUrgency)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var validationResult = await apiContext.IssueUrgencies.RemoveAsync(id);

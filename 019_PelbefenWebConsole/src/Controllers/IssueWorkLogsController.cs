@@ -45,7 +45,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.translation = translation;
         }
 
-        [AuthorizePolice(PermissionCode.IssueWorkLogList)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueWorkLogList)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId, Guid? reportId, string reportGroupingObjectId = null, string reportSubGroupingObjectId = null, string columnName = null)
         {
             var grid = new IssueWorkLogGridVM();
@@ -76,7 +76,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 client.ForReport(reportId.Value, reportGroupingObjectId, reportSubGroupingObjectId, columnName);
             }
-            var requestQuery = HttpRequestExtensions.GetDataSourceRequestAsQueryParams(Request);
+            var requestQuery = Pelbefen.Web.ApiClient.Extensions.HttpRequestExtensions.GetDataSourceRequestAsQueryParams(Request);
             var response = await client.GetAllForGrid(Request, requestQuery);
             var dataSourceResult = await response.ToDataSourceResultAsync(async dto =>
             {
@@ -126,7 +126,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         #region Control
 
-        [AuthorizePolice(PermissionCode.CreateEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueWorkLog)]
         public async Task<IActionResult> StartWork(Guid issueId, Guid? workLogTypeId)
         {
             try
@@ -153,7 +153,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { Status = true });
         }
 
-        [AuthorizePolice(PermissionCode.CreateEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueWorkLog)]
         public async Task<IActionResult> StopWork(Guid issueId)
         {
             try
@@ -186,7 +186,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { Status = true });
         }
 
-        [AuthorizePolice(PermissionCode.CreateEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueWorkLog)]
         public async Task<IActionResult> Create(Guid? issueId = null)
         {
             var configuration = await apiContext.Configuration.GetIssueGeneralConfiguration();
@@ -213,7 +213,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CreateEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueWorkLog)]
         public async Task<ActionResult> Create(IssueWorkLogVM model)
         {
             if (!ModelState.IsValid)
@@ -257,7 +257,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpGet]
-        [AuthorizePolice(PermissionCode.CreateEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueWorkLog)]
         public IActionResult CreateAndRemind(Guid? issueId = null)
         {
             return PartialView("CreateAndRemind", new IssueWorkLogVM
@@ -273,7 +273,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CreateEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueWorkLog)]
         public async Task<ActionResult> CreateAndRemind(IssueWorkLogVM model)
         {
             model.Remind = true;
@@ -315,7 +315,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { Status = true });
         }
 
-        [AuthorizePolice(PermissionCode.Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueWorkLog)]
         public async Task<ActionResult> Edit(Guid id)
         {
             var configuration = await apiContext.Configuration.GetIssueGeneralConfiguration();
@@ -335,7 +335,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueWorkLog)]
         public async Task<IActionResult> Edit(IssueWorkLogVM model)
         {
             if (!ModelState.IsValid)
@@ -372,7 +372,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { Status = true });
         }
 
-        [AuthorizePolice(PermissionCode.Delete)]
+        [AuthorizePolice(PermissionCode.PossibiityToRemoveIssueWorkLog)]
         public async Task<IActionResult> Remove(Guid id)
         {
             ApiResponse response;

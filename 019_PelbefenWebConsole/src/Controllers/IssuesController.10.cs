@@ -11,22 +11,18 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Dashboards.Widgets;
 using Pelbefen.Shared.Helpdesk.IssueActionParams;
-using Pelbefen.Shared.Helpdesk.Issues;
 using Pelbefen.Utilities.Others;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Common.Filtering;
-using Pelbefen.Web.Console.Models.Filtering;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCategory;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueComment;
 using Pelbefen.Web.Console.Models.Others;
 using Pelbefen.Web.Console.Models.Reports;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.Common.Filtering;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
@@ -42,7 +38,7 @@ namespace Pelbefen.Web.Console.Controllers
 {
     public partial class IssuesController : FileUploadController
     {
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUE_VIEW)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToPreviewIssueViewList)]
         public async Task<IActionResult> Details(
             Guid id,
             Guid? dashboardId,
@@ -58,12 +54,12 @@ namespace Pelbefen.Web.Console.Controllers
             // Access is checked against the Dashboard business-object type using the issue id.
             // Only when that check fails is the issue fetched, so a missing issue yields 404
             // rather than 403.
-            var hasAccess = await this.apiClient.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Dashboard, id, AccessLevel.Read);
+            var hasAccess = await this.apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Dashboard, id, AccessLevel.Read);
             if (!hasAccess)
             {
                 // This fetch only tells "does not exist" apart from "exists but denied". Any other
                 // status falls through to the forbid result below.
-                var accessCheckResponse = await this.apiClient.Issues.GetWithResponseAsync(id);
+                var accessCheckResponse = await this.apiContext.Issues.GetWithResponseAsync(id);
                 if (accessCheckResponse.StatusCode == HttpStatusCode.NotFound)
                     return this.NotFound();
 
@@ -73,7 +69,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // The issue is fetched again here even when the access check passed. Model errors from
             // the response are applied and shown to the user before the status is examined.
-            ApiResponse<IssueDto> issueResponse = await this.apiClient.Issues.GetWithResponseAsync(id);
+            ApiResponse<IssueDto> issueResponse = await this.apiContext.Issues.GetWithResponseAsync(id);
             await ApplyModelErrorsAndNotiffyUserAsync(issueResponse);
 
             if (issueResponse.StatusCode == HttpStatusCode.Forbidden)
@@ -88,7 +84,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             IssueTypeDto issueType = null;
             if (issue.IssueTypeId.HasValue)
-                issueType = await this.apiClient.IssueTypes.GetAsync(issue.IssueTypeId.Value);
+                issueType = await this.apiContext.IssueTypes.GetAsync(issue.IssueTypeId.Value);
 
             // The questionnaire lookup depends on the issue's current status. A different status
             // can give a different answer for the same issue.
@@ -110,10 +106,10 @@ namespace Pelbefen.Web.Console.Controllers
 
             // Only the first form the current person can fill is kept. The form opened from the
             // details page is therefore whichever the API lists first.
-            var availableFormsToFill = await this.apiClient.WorkflowClient.AllForms(id, this.User.GetPersonId(), true);
+            var availableFormsToFill = await this.apiContext.WorkflowClient.AllForms(id, this.User.GetPersonId(), true);
 
             model.WorkflowFormId = availableFormsToFill.FirstOrDefault()?.Id;
-            var observerIds = await this.apiClient.Issues.GetObserverIds(id);
+            var observerIds = await this.apiContext.Issues.GetObserverIds(id);
             // Observers are compared with the user id, while forms and approvals are queried with
             // the person id. The two identifiers are not interchangeable.
             model.ObservingByLoggedUser = observerIds.Any(x => x == this.User.GetId());
@@ -143,7 +139,7 @@ namespace Pelbefen.Web.Console.Controllers
                         // cannot open someone else's approval.
                         if (actionParams is IssueApprovalIdToOpenParam param)
                         {
-                            var appprovals = (await this.apiClient.WorkflowClient.AllApprovals(id, this.User.GetPersonId(), true)).Content;
+                            var appprovals = (await this.apiContext.WorkflowClient.AllApprovals(id, this.User.GetPersonId(), true)).Content;
                             if (param.IssueApprovalIdToOpen.HasValue && appprovals.Any(x => x.Id == param.IssueApprovalIdToOpen.Value))
                             {
                                 model.IssueApprovalIdToOpen = param.IssueApprovalIdToOpen;
@@ -157,7 +153,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // The preview is recorded only after every lookup has succeeded. Earlier returns for
             // 403 and 404 never mark the issue as previewed.
-            await this.apiClient.Issues.UserPreviewIssue(id);
+            await this.apiContext.Issues.UserPreviewIssue(id);
             return View(model);
         }
 
@@ -212,7 +208,7 @@ namespace Pelbefen.Web.Console.Controllers
             // access key. The visitor sees one validation message either way.
             try
             {
-                var issue = await this.apiClient.Issues.GetAnonymousAsync(model.AccessKey, model.TenantId);
+                var issue = await this.apiContext.Issues.GetAnonymousAsync(model.AccessKey, model.TenantId);
 
                 if (issue != null)
                 {
@@ -234,8 +230,8 @@ namespace Pelbefen.Web.Console.Controllers
             // The access key arrives Base64Url-encoded in the route and is decoded before every
             // API call. The decoded form is also put into the model and the upload form.
             accessKey = Microsoft.IdentityModel.Tokens.Base64UrlEncoder.Decode(accessKey);
-            var issue = await this.apiClient.Issues.GetAnonymousAsync(accessKey, tenantId);
-            var comments = await this.apiClient.IssueComments.WithUserIdentity().WithAttachments().GetAllForIssueAnonymousAsync(accessKey, tenantId);
+            var issue = await this.apiContext.Issues.GetAnonymousAsync(accessKey, tenantId);
+            var comments = await this.apiContext.IssueComments.WithUserIdentity().WithAttachments().GetAllForIssueAnonymousAsync(accessKey, tenantId);
 
             var model = new IssueAnonymousDetails
             {
@@ -274,7 +270,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUECOMMENT_NEW)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToAddIssueComments)]
         public async Task<IActionResult> SendMessage(IssueCommentFormVM comment)
         {
             // On validation failure, an existing comment is reloaded only so its API errors reach
@@ -284,7 +280,7 @@ namespace Pelbefen.Web.Console.Controllers
                 ApiResponse<IssueCommentDto> existingCommentResponse = null;
                 if (comment.Id.HasValue)
                 {
-                    existingCommentResponse = await this.apiClient.IssueComments.WithUserIdentity().WithAttachments().GetWithResponseAsync(comment.Id.Value);
+                    existingCommentResponse = await this.apiContext.IssueComments.WithUserIdentity().WithAttachments().GetWithResponseAsync(comment.Id.Value);
                     existingCommentResponse.TrySetSuccessContent(comment.Id.Value);
                     await ApplyModelErrorsAndNotiffyUserAsync(existingCommentResponse);
                 }
@@ -311,7 +307,7 @@ namespace Pelbefen.Web.Console.Controllers
             // been uploaded.
             using var contentfilesToUpload = new FormFileBag();
 
-            var inlineImageReplacingService = new InlineImageReplacingService(this.apiClient, comment.DralaDexId, this.sharedStringLocalizer);
+            var inlineImageReplacingService = new InlineImageReplacingService(this.apiContext, comment.DralaDexId, this.sharedStringLocalizer);
             // Inline images are taken out of the content and collected for upload. Each uploaded
             // file is then added as a content attachment, so it stays separate from attachments
             // the user picked.
@@ -334,7 +330,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (command.IssueCommentTypeId == (int)IssueCommentTypeOptions.Important)
                 command.IsDoNotEmitEmailToOthers = comment.NotifyAssigns == false;
 
-            var commentResponse = await this.apiClient.IssueComments.CreateWithResponseAsync(command);
+            var commentResponse = await this.apiContext.IssueComments.CreateWithResponseAsync(command);
             // The success content is read before the status checks, so it is null for failed
             // responses. The flags below then treat those responses as not public.
             var successContent = commentResponse.TrySetSuccessContentOrDefault();
@@ -395,7 +391,7 @@ namespace Pelbefen.Web.Console.Controllers
                         ?? new List<IssueCommentAttachmentDto>()
                 };
 
-                var inlineImageReplacingService = new InlineImageReplacingService(this.apiClient, comment.DralaDexId, this.sharedStringLocalizer, accessKey);
+                var inlineImageReplacingService = new InlineImageReplacingService(this.apiContext, comment.DralaDexId, this.sharedStringLocalizer, accessKey);
                 command.Content = inlineImageReplacingService.ReplaceAllImages(command.Content, contentfilesToUpload);
 
                 var uploadedContentFiles = await inlineImageReplacingService.UploadFiles(contentfilesToUpload);
@@ -409,7 +405,7 @@ namespace Pelbefen.Web.Console.Controllers
                     command.Attachments.Add(newAttachment);
                 }
 
-                var commentResponse = await this.apiClient.IssueComments.CreateAnonymousAsync(command, accessKey);
+                var commentResponse = await this.apiContext.IssueComments.CreateAnonymousAsync(command, accessKey);
                 // A returned id equal to the issue id is reported to the client as no comment id.
                 commentId = commentResponse.Content.Id != command.IssueId
                     ? commentResponse.Content.Id
@@ -423,10 +419,10 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUECOMMENT_EDIT)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToEditIssueComment)]
         public async Task<IActionResult> EditComment(Guid id)
         {
-            var comment = await this.apiClient.IssueComments.WithUserIdentity().WithAttachments().GetAsync(id);
+            var comment = await this.apiContext.IssueComments.WithUserIdentity().WithAttachments().GetAsync(id);
             var model = new IssueCommentFormVM
             {
                 IsInternalEntry = comment.IsInternalEntry,
@@ -439,7 +435,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUECOMMENT_EDIT)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToEditIssueComment)]
         public async Task<IActionResult> EditComment(IssueCommentFormVM model)
         {
             if (!this.ModelState.IsValid)
@@ -465,7 +461,7 @@ namespace Pelbefen.Web.Console.Controllers
                 using var contentfilesToUpload = new FormFileBag();
                 // The tenant comes from the signed-in user here, not from the form as it does when
                 // creating a comment.
-                var inlineImageReplacingService = new InlineImageReplacingService(this.apiClient, this.User.GetDralaDexId().Value, this.sharedStringLocalizer);
+                var inlineImageReplacingService = new InlineImageReplacingService(this.apiContext, this.User.GetDralaDexId().Value, this.sharedStringLocalizer);
                 command.Content = inlineImageReplacingService.ReplaceAllImages(command.Content, contentfilesToUpload);
 
                 var uploadedContentFiles = await inlineImageReplacingService.UploadFiles(contentfilesToUpload);
@@ -479,7 +475,7 @@ namespace Pelbefen.Web.Console.Controllers
                     command.Attachments.Add(newAttachment);
                 }
 
-                var apiResponse = await this.apiClient.IssueComments.UpdateAsync(command, model.Id.Value);
+                var apiResponse = await this.apiContext.IssueComments.UpdateAsync(command, model.Id.Value);
                 ApplyModelErrors(apiResponse);
 
                 if (!this.ModelState.IsValid)
@@ -513,23 +509,23 @@ namespace Pelbefen.Web.Console.Controllers
 
         private async Task<List<DropDownTreeItemModel>> GetIssueCategories()
         {
-            var issueCategoriesDtos = await this.apiClient.IssueCategories.GetAllAsync();
+            var issueCategoriesDtos = await this.apiContext.IssueCategories.GetAllAsync();
             var issueCategories = this.mapper.Map<List<IssueCategoryVM>>(issueCategoriesDtos);
             var dropdownTreeItemModelConverter = new DropDownTreeItemModelConverter();
             return dropdownTreeItemModelConverter.Convert(issueCategories.Cast<IDropDownTreeItemModel>().ToList());
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUE_DELETE)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToRemoveIssue)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var command = new DeleteIssueCommand { Id = id };
             // The issue is marked as removed through the service client, not the user-scoped
             // client used elsewhere.
-            await this.serviceApiClient.Issues.MarkAsRemovedIssue(command);
+            await this.apiContext.Issues.MarkAsRemovedIssue(command);
             return this.RedirectToAction(nameof(Index));
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUE_DELETE)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToRemoveIssue)]
         public async Task<IActionResult> RemoveCollectively([FromBody] IssueVM[] issues)
         {
             // Issues are removed one request at a time. A failure part-way leaves the earlier ones
@@ -537,15 +533,15 @@ namespace Pelbefen.Web.Console.Controllers
             foreach (var issue in issues)
             {
                 var command = new DeleteIssueCommand { Id = issue.Id.Value };
-                await this.serviceApiClient.Issues.MarkAsRemovedIssue(command);
+                await this.apiContext.Issues.MarkAsRemovedIssue(command);
             }
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUECOMMENT_DELETE)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToRemoveIssueComments)]
         public async Task<IActionResult> RemoveIssueComment(Guid id)
         {
-            var apiResponse = await this.apiClient.IssueComments.RemoveAsync(id);
+            var apiResponse = await this.apiContext.IssueComments.RemoveAsync(id);
             // Only 204 counts as success. For any other status, the first API error, possibly
             // null, is returned as the message.
             if (apiResponse.StatusCode != HttpStatusCode.NoContent)
@@ -561,10 +557,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUE_ASSIGNEDISSUES_EDIT)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToEditIssue)]
         public async Task<IActionResult> RemoveIssueAssignment(Guid parentIssueId, Guid issueId, Guid? contextId = null)
         {
-            var apiResponse = await this.apiClient.Issues.RemoveIssueAssignment(parentIssueId, issueId, contextId);
+            var apiResponse = await this.apiContext.Issues.RemoveIssueAssignment(parentIssueId, issueId, contextId);
             if (apiResponse.StatusCode != HttpStatusCode.NoContent)
             {
                 var errorMessage = apiResponse.GetErrorList()?.FirstOrDefault();
@@ -582,11 +578,11 @@ namespace Pelbefen.Web.Console.Controllers
         /// The permission attribute applies, and the secured marker records that the API performs
         /// its own checks. Any status other than 204 becomes a bare 400.
         /// </summary>
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PERM_WEBCON_ISSUE_EDIT)]
-        [MarkedAsSecured("This action is secured internally.", Pelbefen.Shared.PermissionCode.NONE, null)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToEditIssue)]
+        [MarkedAsSecured("This action is secured internally.", Pelbefen.Shared.PermissionCode.None, null)]
         public async Task<IActionResult> RemoveIssueChecklistItem(Guid issueId, Guid taskId)
         {
-            var statusCode = await this.apiClient.Issues.RemoveIssueChecklistItem(issueId, taskId);
+            var statusCode = await this.apiContext.Issues.RemoveIssueChecklistItem(issueId, taskId);
 
             if (statusCode != HttpStatusCode.NoContent)
                 return this.BadRequest();

@@ -15,36 +15,22 @@ using NCalc;
 using Newtonsoft.Json;
 
 using Pelbefen.Shared;
-using Pelbefen.Shared.Configurator;
 using Pelbefen.Shared.Helpdesk;
-using Pelbefen.Shared.Platform;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Models.Core.FileResource;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueComment;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueRelation;
-using Pelbefen.Web.Console.Models.HelpDesk.WorkflowStage;
-using Pelbefen.Web.Console.Models.IdentityAndAccess.Group;
 using Pelbefen.Web.Console.Models.Others;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.Configurator.GridConfig;
-using Pelbefen.Web.DTO.Configurator.GridConfigDropdown;
-using Pelbefen.Web.DTO.Configurator.ReportSetting;
-using Pelbefen.Web.DTO.Core.Category;
 using Pelbefen.Web.DTO.Core.FileResource;
-using Pelbefen.Web.DTO.HelpDesk.Dashboards.Widget;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.HelpDesk.Issue.Filter;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment.Commands;
-using Pelbefen.Web.DTO.HelpDesk.IssueComment.Mappings;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelationContext;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelationContext.Queries;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowStage;
 
 using System.Net;
 using System.Web;
@@ -57,15 +43,15 @@ namespace Pelbefen.Web.Console.Controllers
 		[MarkedAsSecured("This action is secured internally.")]
 		public async Task<IActionResult> RemovePersonAssignment(Guid issueId, Guid personId, Guid? contextId)
 		{
-			var relContext = contextId == null ?  await manage.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee) 
-				: await manage.IssueRelationContexts.GetBySystemCodeAsync(contextId.Value);
+			var relContext = contextId == null ?  await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee) 
+				: await apiContext.IssueRelationContexts.GetBySystemCodeAsync(contextId.Value);
 
-			if (relContext.SystemCode == IssuePersonRelationContextCode.Assignee && !User.HasPermission(PermissionCode.issueAssignPerson))
+			if (relContext.SystemCode == IssuePersonRelationContextCode.Assignee && !User.HasPermission(PermissionCode.PossibilityToAssignAssigneePerson))
 				return Forbid();
-			if (relContext.SystemCode == IssuePersonRelationContextCode.Observer && !User.HasPermission(PermissionCode.issueObserver))
+			if (relContext.SystemCode == IssuePersonRelationContextCode.Observer && !User.HasPermission(PermissionCode.PossibilityToRemoveObserver))
 				return Forbid();
 
-			var httpStatus = await manage.Issues.RemovePersonAssignment(issueId, personId, relContext.Id);
+			var httpStatus = await apiContext.Issues.RemovePersonAssignment(issueId, personId, relContext.Id);
 			if (httpStatus != HttpStatusCode.NoContent)
 			{
 				return BadRequest();
@@ -76,16 +62,16 @@ namespace Pelbefen.Web.Console.Controllers
 		[MarkedAsSecured("This action is secured internally.")]
 		public async Task<IActionResult> RemoveAssigneePersonsNotBelongsToAssigneeGroup(Guid issueId)
 		{
-			var assigneeGroupId = await dashboards.Issues.GetAssigneeGroupId(issueId);
+			var assigneeGroupId = await apiContext.Issues.GetAssigneeGroupId(issueId);
 			if (assigneeGroupId == null)
 				return BadRequest();
 
-			var assignPersonContextId = await manage.IssueRelationContexts.GetIssueRelationContextIdByCode(IssuePersonRelationContextCode.Assignee);
-			var assigneeGroupMemberIds = await dashboards.UserGroupClient.GetUserGroupMemberIds(assigneeGroupId.Value);
-			var issueAssigneePersonIds = await dashboards.Issues.GetAssigneePersonIds(issueId);
+			var assignPersonContextId = await apiContext.IssueRelationContexts.GetIssueRelationContextIdByCode(IssuePersonRelationContextCode.Assignee);
+			var assigneeGroupMemberIds = await apiContext.UserGroupClient.GetUserGroupMemberIds(assigneeGroupId.Value);
+			var issueAssigneePersonIds = await apiContext.Issues.GetAssigneePersonIds(issueId);
 			foreach (var personId in issueAssigneePersonIds.Where(x => !assigneeGroupMemberIds.Contains(x)))
 			{
-				var httpStatus = await manage.Issues.RemovePersonAssignment(issueId, personId, assignPersonContextId);
+				var httpStatus = await apiContext.Issues.RemovePersonAssignment(issueId, personId, assignPersonContextId);
 				if (httpStatus != HttpStatusCode.NoContent)
 				{
 					return BadRequest();
@@ -94,10 +80,10 @@ namespace Pelbefen.Web.Console.Controllers
 			return NoContent();
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueAssignGroup)]
+		[AuthorizePolice(PermissionCode.PossibilityToRemoveIssueAssigneeGroupAssignment)]
 		public async Task<IActionResult> RemoveAssigneeGroupAssignment(Guid issueId)
 		{
-			var httpStatus = await manage.Issues.RemoveAssigneeGroupAssignment(issueId);
+			var httpStatus = await apiContext.Issues.RemoveAssigneeGroupAssignment(issueId);
 			if (httpStatus != HttpStatusCode.NoContent)
 			{
 				return BadRequest();
@@ -105,10 +91,10 @@ namespace Pelbefen.Web.Console.Controllers
 			return NoContent();
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueAssignObserverGroup)]
+		[AuthorizePolice(PermissionCode.PossibilityToRemoveIssueObserverGroupAssignment)]
 		public async Task<IActionResult> RemoveObserverGroupAssignment(Guid issueId, Guid observerGroupId)
 		{
-			var httpStatus = await manage.Issues.RemoveObserverGroupAssignment(issueId, observerGroupId);
+			var httpStatus = await apiContext.Issues.RemoveObserverGroupAssignment(issueId, observerGroupId);
 			if (httpStatus != HttpStatusCode.NoContent)
 			{
 				return BadRequest();
@@ -116,10 +102,10 @@ namespace Pelbefen.Web.Console.Controllers
 			return NoContent();
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueAssignAssetsAndConfigurationItem)]
+		[AuthorizePolice(PermissionCode.PossibilityToRemoveIssueRelatedConfigurationItem)]
 		public async Task<IActionResult> RemoveConfigurationItemAssignment(Guid issueId, Guid configurationItemId)
 		{
-			var httpStatus = await manage.Issues.RemoveConfigurationItemAssignment(issueId, configurationItemId);
+			var httpStatus = await apiContext.Issues.RemoveConfigurationItemAssignment(issueId, configurationItemId);
 			if (httpStatus != HttpStatusCode.NoContent)
 			{
 				return BadRequest();
@@ -127,10 +113,10 @@ namespace Pelbefen.Web.Console.Controllers
 			return NoContent();
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueAssignAssignAssetsAndConfigurationItem)]
+		[AuthorizePolice(PermissionCode.PossibilityToRemoveIssueRelatedConfigurationItem)]
 		public async Task<IActionResult> RemoveAssetAssignment(Guid issueId, Guid assetId)
 		{
-			var httpStatus = await manage.Issues.RemoveAssetAssignment(issueId, assetId);
+			var httpStatus = await apiContext.Issues.RemoveAssetAssignment(issueId, assetId);
 			if (httpStatus != HttpStatusCode.NoContent)
 			{
 				return BadRequest();
@@ -138,22 +124,22 @@ namespace Pelbefen.Web.Console.Controllers
 			return NoContent();
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueAssignOrganization)]
+		[AuthorizePolice(PermissionCode.AccessToPreviewOrganizatinoIssuesList)]
 		public async Task<IActionResult> RemoveOrganizationAssignment(Guid issueId, Guid organizationId, Guid? relationContextCode)
 		{
 			Guid? organizationRelationContextId;
 			if (relationContextCode != null)
 			{	
-				var relContext = await manage.IssueRelationContexts.GetBySystemCodeAsync((Guid)relationContextCode);
+				var relContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync((Guid)relationContextCode);
 				organizationRelationContextId = relContext.Id;
 			}
 			else
 			{
-				var relContext = await manage.IssueRelationContexts.GetBySystemCodeAsync(OrganizationRelationContextCode.Organization);
+				var relContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(OrganizationRelationContextCode.Organization);
 				organizationRelationContextId = relContext.Id;
 			}
 
-			var httpStatus = await manage.Issues.RemoveOrganizationAssignment(issueId, organizationId, organizationRelationContextId);
+			var httpStatus = await apiContext.Issues.RemoveOrganizationAssignment(issueId, organizationId, organizationRelationContextId);
 			if (httpStatus != HttpStatusCode.NoContent)
 			{
 				return BadRequest();
@@ -161,10 +147,10 @@ namespace Pelbefen.Web.Console.Controllers
 			return NoContent();
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueAssignDocument)]
+		[AuthorizePolice(PermissionCode.PossibilityToAssignDocument)]
 		public async Task<IActionResult> RemoveDocumentAssignment(Guid issueId, Guid documentId, Guid? contextId)
 		{
-			var httpStatus = await manage.Issues.RemoveDocumentAssignment(issueId, documentId, contextId);
+			var httpStatus = await apiContext.Issues.RemoveDocumentAssignment(issueId, documentId, contextId);
 			if (httpStatus != HttpStatusCode.NoContent)
 			{
 				return BadRequest();
@@ -172,10 +158,10 @@ namespace Pelbefen.Web.Console.Controllers
 			return NoContent();
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueAssignCostCenter)]
+		[AuthorizePolice(PermissionCode.PossibilityToRemoveIssueRelatedCostCenter)]
 		public async Task<IActionResult> RemoveCostCenterAssignment(Guid issueId, Guid costCenterId, Guid? contextId)
 		{
-			var httpStatus = await manage.Issues.RemoveCostCenterAssignmentAsync(issueId, costCenterId, contextId);
+			var httpStatus = await apiContext.Issues.RemoveCostCenterAssignmentAsync(issueId, costCenterId, contextId);
 			if (httpStatus != HttpStatusCode.NoContent)
 			{
 				return BadRequest();
@@ -186,7 +172,7 @@ namespace Pelbefen.Web.Console.Controllers
 		[MarkedAsSecured("This action is secured internally.")]
 		public async Task<IActionResult> RemoveContactAssignment(Guid issueId, Guid contactId, Guid? contextId)
 		{
-			var httpStatus = await manage.Issues.RemoveContactAssignment(issueId, contactId, contextId);
+			var httpStatus = await apiContext.Issues.RemoveContactAssignment(issueId, contactId, contextId);
 			if (httpStatus != HttpStatusCode.NoContent)
 			{
 				return BadRequest();
@@ -194,10 +180,10 @@ namespace Pelbefen.Web.Console.Controllers
 			return NoContent();
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.kbLinkIssue)]
+		[AuthorizePolice(PermissionCode.PossibilityToAddIssueFromKnowledgeBasePost)]
 		public async Task<IActionResult> RemoveIssueSolutionAssignment(Guid issueId, Guid knowledgeBasePostId)
 		{
-			var httpStatus = await manage.Issues.RemoveIssueSolutionAssignment(issueId, knowledgeBasePostId);
+			var httpStatus = await apiContext.Issues.RemoveIssueSolutionAssignment(issueId, knowledgeBasePostId);
 			if (httpStatus != HttpStatusCode.NoContent)
 			{
 				return BadRequest();
@@ -206,11 +192,11 @@ namespace Pelbefen.Web.Console.Controllers
 		}
 
 		[MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
-		[AuthorizePoliceAttribute(PermissionCode.issueAttachmentsView)]
+		[AuthorizePolice(PermissionCode.AccessToPreviewIssueRelatedFileAttachmentsList)]
 		public async Task<JsonResult> AllRelatedFileAttachments([DataSourceRequest] DataSourceRequest request, Guid issueId, bool ommitContentAttachments = false, bool onlyContentAttachments = false, bool includeIssueCommentAttachments = false)
 		{
 			var models = mapper.Map<List<FileResourceVM>>(
-				await dashboards.FileResources.GetAllForIssueAsync(issueId, ommitContentAttachments, onlyContentAttachments, includeIssueCommentAttachments));
+				await apiContext.FileResources.GetAllForIssueAsync(issueId, ommitContentAttachments, onlyContentAttachments, includeIssueCommentAttachments));
 			
 			models.ForEach(x =>
 			{
@@ -227,10 +213,10 @@ namespace Pelbefen.Web.Console.Controllers
 			return Json(models.ToDataSourceResult(request));
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueCommentsView)]
+		[AuthorizePolice(PermissionCode.AccessToPreviewIssueComments)]
 		public async Task<JsonResult> AllRelatedComments([DataSourceRequest] DataSourceRequest request, Guid issueId)
 		{
-			var models = mapper.Map<List<IssueCommentVM>>(await manage.IssueComments.WithUserIdentity().WithAttachments().GetAllForIssueAsync(issueId));
+			var models = mapper.Map<List<IssueCommentVM>>(await apiContext.IssueComments.WithUserIdentity().WithAttachments().GetAllForIssueAsync(issueId));
 			models.ForEach(x =>
 			{
 				x.Content = HttpUtility.HtmlDecode(x.Content);
@@ -250,13 +236,13 @@ namespace Pelbefen.Web.Console.Controllers
 			return Json(models.ToDataSourceResult(request));
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueCommentsView)]
+		[AuthorizePolice(PermissionCode.AccessToPreviewIssueComments)]
 		public async Task<JsonResult> AllRelatedCommentsForWidget([DataSourceRequest] DataSourceRequest request, Guid issueId)
 		{
-			var includeCommentsFromSubTickets = await manage.Configuration.GetConfigurationBitValue(ConfigurationKey.ShowIssueCommentsFromSubIssues, false);
-			var includeIssueCommentsFromSubIssuesForUser = await manage.Configuration.GetConfigurationBitValue(ConfigurationKey.ShowIssueCommentsFromSubIssuesForUser, false);
+			var includeCommentsFromSubTickets = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.ShowIssueCommentsFromSubIssues, false);
+			var includeIssueCommentsFromSubIssuesForUser = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.ShowIssueCommentsFromSubIssuesForUser, false);
 
-			var models = (await manage.IssueComments.GetIssueCommentWidgetDataList(issueId, includeCommentsFromSubTickets, includeIssueCommentsFromSubIssuesForUser))
+			var models = (await apiContext.IssueComments.GetIssueCommentWidgetDataList(issueId, includeCommentsFromSubTickets, includeIssueCommentsFromSubIssuesForUser))
 			.Select(x => new IssueCommentWidgetDataVM(x)).ToList();
 
 			models.ForEach(x =>
@@ -272,20 +258,20 @@ namespace Pelbefen.Web.Console.Controllers
 			return Json(models.ToDataSourceResult(request));
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueFileAttachmentsAssign)]
+		[AuthorizePolice(PermissionCode.PossibilityToAssignFileAttachmentToAsset)]
 		public async Task<IActionResult> AssignAttachments(Guid parentDocumentId)
 		{
 			var model = new SelectIssueChildFileAttachmentsVM(User.GetDralaDexId() !.Value)
 			{
 				ParentDocumentId = parentDocumentId
 			};
-			model.ApplyLimits(await manage.Configuration.GetAttachmentsConfiguration());
+			model.ApplyLimits(await apiContext.Configuration.GetAttachmentsConfiguration());
 
 			return PartialView("AssignAttachments", model);
 		}
 
 		[HttpPost]
-		[AuthorizePoliceAttribute(PermissionCode.issueFileAttachmentsAssign)]
+		[AuthorizePolice(PermissionCode.PossibilityToAssignFileAttachmentToAsset)]
 		public async Task<IActionResult> AssignAttachments(SelectIssueChildFileAttachmentsVM model)
 		{
 			if (!ModelState.IsValid)
@@ -302,7 +288,7 @@ namespace Pelbefen.Web.Console.Controllers
 					FileAttachmentIds = model.FileResourceIds
 				};
 
-				await dashboards.Issues.AssignFileAttachments(command);
+				await apiContext.Issues.AssignFileAttachments(command);
 
 			}
 			catch (Exception ex)
@@ -315,13 +301,13 @@ namespace Pelbefen.Web.Console.Controllers
 			return Json(new { success = true });
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueFileAttachmentsDownloadFile)]
+		[AuthorizePolice(PermissionCode.PossibilityToDownloadIssueRelatedAttachment)]
 		public async Task<ActionResult> DownloadFile(Guid id, string name, bool inline = true)
 		{
 			using var os = logger.BeginScope("DownloadFile");
 			logger.LogDebug($"File request, id:{id}, name:{name}, inline:{inline}");
 	
-			FileResponse fileResponse = await dashboards.FileResources.GetAsync(id);
+			FileResponse fileResponse = await apiContext.FileResources.GetAsync(id);
 			return await DownloadFile(fileResponse, name, logger);
 		}
 
@@ -330,18 +316,18 @@ namespace Pelbefen.Web.Console.Controllers
 		{
 			accessKey = Base64UrlEncoder.Decode(accessKey);
 
-			var issue = await manage.Issues.GetAnonymousAsync(accessKey, tenantId);
+			var issue = await apiContext.Issues.GetAnonymousAsync(accessKey, tenantId);
 			if (issue == null)
 				return BadRequest();
 
-			FileResponse fileResponse = await dashboards.FileResources.GetAnonymous(id, tenantId, accessKey);
+			FileResponse fileResponse = await apiContext.FileResources.GetAnonymous(id, tenantId, accessKey);
 			return await DownloadFile(fileResponse, name);
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueFileAttachmentsRemoveAssignment)]
+		[AuthorizePolice(PermissionCode.PossibilityToRemoveFileAttachmentToAssetAssignment)]
 		public async Task<IActionResult> RemoveFileAttachmentAssignment(Guid parentIssueId, Guid fileId)
 		{
-			ApiResponse response = await dashboards.Issues.RemoveFileAttachmentAssignmentAsync(parentIssueId, fileId);
+			ApiResponse response = await apiContext.Issues.RemoveFileAttachmentAssignmentAsync(parentIssueId, fileId);
 			if (response != null && response.StatusCode != HttpStatusCode.NoContent)
 			{
 				await NotiffyClientAsync(response, true);
@@ -351,12 +337,12 @@ namespace Pelbefen.Web.Console.Controllers
 			return NoContent();
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueObserveExect)]
+		[AuthorizePolice(PermissionCode.FullAccessToIssues)]
 		public async Task<IActionResult> Observe(Guid issueId)
 		{
-			var relContext = await manage.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
+			var relContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
 
-			var ssAssignPersons = await manage.Issues.AssignPersons(new AssignPersonsToIssueCommand
+			var ssAssignPersons = await apiContext.Issues.AssignPersons(new AssignPersonsToIssueCommand
 			{
 				IssueId = issueId,
 				PersonIds = new List<Guid>() { User.GetId() },
@@ -367,17 +353,17 @@ namespace Pelbefen.Web.Console.Controllers
 			return RedirectToAction("Details", new { id = issueId });
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueObserveExect)]
+		[AuthorizePolice(PermissionCode.FullAccessToIssues)]
 		public async Task<IActionResult> ObserveCollectively([FromBody] List<Guid> issueIds)
 		{
 			bool showSuccessNotify = false;
-			var relContext = await manage.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
+			var relContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
 			foreach (var issueId in issueIds)
 			{
 				var skip = await ShowNotifyIfIsIssueServiceByWorkflowStageActions(issueId, onlyIfWorkFlowActionHaveIsService: true);
 				if (skip) continue;
 
-				var apiResponse = await manage.Issues.AssignPersons(new AssignPersonsToIssueCommand
+				var apiResponse = await apiContext.Issues.AssignPersons(new AssignPersonsToIssueCommand
 				{
 					IssueId = issueId,
 					PersonIds = new List<Guid>(1) { User.GetId() },
@@ -394,7 +380,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueCommentsInsert)]
+		[AuthorizePolice(PermissionCode.PossibilityToAddIssueComments)]
 		[HttpGet]
 		public async Task<IActionResult> CommentCollectively([FromQuery] List<Guid> issueIds)
 		{
@@ -403,7 +389,7 @@ namespace Pelbefen.Web.Console.Controllers
 			var fileUploadModel = new SelectAttachmentsVM("Others/SelectAttachmentsView", "Issues", User.GetDralaDexId() !.Value);
 
 			model.FileUpload = fileUploadModel.ApplyLimits(
-				await manage.Configuration.GetAttachmentsConfiguration());
+				await apiContext.Configuration.GetAttachmentsConfiguration());
 
 			model.IssueId = Guid.Empty; //to use the same partial view
 			model.IsActive = true; //to use the same partial view
@@ -422,7 +408,7 @@ namespace Pelbefen.Web.Console.Controllers
 			});
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueCommentsInsert)]
+		[AuthorizePolice(PermissionCode.PossibilityToAddIssueComments)]
 		[HttpPost]
 		public async Task<IActionResult> CommentCollectively(IssueCollectiveCommentFormVM model)
 		{
@@ -451,7 +437,7 @@ namespace Pelbefen.Web.Console.Controllers
 					TaggedTelephoneNumbers = model.Comment.TaggedTelephoneNumbers.EmptyIfNull().Select(x => x.NumbersJson).ToList(),
 					TaggedGroupMembersEmails = model.Comment.GroupMembersEmails,
 				};
-				var apiResponse = await manage.IssueComments.CreateAsync(cmd);
+				var apiResponse = await apiContext.IssueComments.CreateAsync(cmd);
 				showSuccessNotify = true;
 			}
 
@@ -461,11 +447,11 @@ namespace Pelbefen.Web.Console.Controllers
 			return JsonSucced();
 		}
 
-		[AuthorizePoliceAttribute(PermissionCode.issueObserveExect)]
+		[AuthorizePolice(PermissionCode.FullAccessToIssues)]
 		public async Task<IActionResult> StopObserving(Guid issueId)
 		{
-			var relContext = await manage.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
-			var httpStatus = await manage.Issues.RemovePersonAssignment(issueId, User.GetId(), relContext.Id);
+			var relContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
+			var httpStatus = await apiContext.Issues.RemovePersonAssignment(issueId, User.GetId(), relContext.Id);
 			return RedirectToAction("Details", new { id = issueId });
 		}
 	}

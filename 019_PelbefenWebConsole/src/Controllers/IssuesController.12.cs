@@ -16,64 +16,35 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Dashboards.Widgets;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.Others;
-using Pelbefen.Utilities.ReportGeneratorFactory;
-using Pelbefen.Utilities.ReportGeneratorFactory.HtmlBuilder;
-using Pelbefen.Utilities.ReportGeneratorFactory.HtmlBuilder.ReportDataSource;
-using Pelbefen.Utilities.ReportGeneratorFactory.HtmlBuilder.ReportDataSource.Authorization;
-using Pelbefen.Utilities.ReportGeneratorFactory.HtmlBuilder.ReportDataSource.Issue;
-using Pelbefen.Utilities.ReportGeneratorFactory.HtmlBuilder.ReportDataSource.PersonGroups;
-using Pelbefen.Utilities.ReportGeneratorFactory.HtmlBuilder.ReportDataTable.Issues;
-using Pelbefen.Utilities.Serializers.Json;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Dashboards.Widgets;
-using Pelbefen.Web.Console.Models.FileServerService;
-using Pelbefen.Web.Console.Models.HelpDesk.ConfigurationItem;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueAutomationRule;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueMatrix;
-using Pelbefen.Web.Console.Models.HelpDesk.IssuePersonRelationWeight;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueRelationContext;
-using Pelbefen.Web.Console.Models.Logistics;
-using Pelbefen.Web.Console.Models.ServiceDesk.DashboardUserConfigurations;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Services.Workflow;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.DecisionSupport.Thresholds;
-using Pelbefen.Web.DTO.Core.Person.PersonGroups.SelectorLists;
-using Pelbefen.Web.DTO.HelpDesk.ConfigurationItem;
-using Pelbefen.Web.DTO.HelpDesk.IssueMatrix.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssuePersonRelation.WeightedSelection;
-using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelationContext.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueType.Queries;
-using Pelbefen.Web.DTO.HelpDesk.LinkedTicket.Queries;
-using Pelbefen.Web.DTO.Logistics.ShippingList.Queries;
-using Pelbefen.Web.DTO.Shared.Dashboards.Widgets;
-using Pelbefen.Web.Console.Models.CMDB.RelationAttributeDefinition;
-using Pelbefen.Web.DTO.CMDB.RelationAttributeDefinition.Queries;
-using Pelbefen.Web.DTO.HelpDesk.Issue.Validators;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueRelationQuestion;
+using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 
 namespace Pelbefen.Web.Console.Controllers
 {
     public partial class IssuesController : FileUploadController
     {
-        [AuthorizePolice(PermissionCode.AssignIssue)]
+        [AuthorizePolice(PermissionCode.PossibilityToSelfAssignToIssue)]
         public async Task<IActionResult> AssignToMe(Guid issueId)
         {
-            var relContext = await _horizonClient.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee);
-            var response = await _horizonClient.Issues.AssignToMe(new Web.DTO.HelpDesk.Issue.Commands.AssignToMeIssueCommand { IssueId = issueId });
+            var relContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee);
+            var response = await apiContext.Issues.AssignToMe(new Web.DTO.HelpDesk.Issue.Commands.AssignToMeIssueCommand { IssueId = issueId });
             return Json(new { success = true, code = response.StatusCode });
         }
 
-        [AuthorizePolice(PermissionCode.AssignIssue)]
+        [AuthorizePolice(PermissionCode.PossibilityToSelfAssignToIssue)]
         public async Task<IActionResult> AssignToMeCollectively([FromBody] IssueVM[] issues)
         {
             // An empty array sends no notification but still returns success.
             bool showSuccessNotify = false;
-            var relContext = await _horizonClient.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee);
+            var relContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee);
             foreach (var i in issues)
             {
                 // A true result means workflow stage actions block this issue. The issue is then
@@ -82,13 +53,13 @@ namespace Pelbefen.Web.Console.Controllers
                 if (!serviceResponse)
                 {
                     //Prevent to allow assigning more than one assignee, because of setup
-                    string strAllowAssigningOnlyOneAssignee = await _horizonClient.Configuration.GetEntry(ConfigurationKey.AllowAssigningOnlyOneAssignee);
+                    string strAllowAssigningOnlyOneAssignee = await apiContext.Configuration.GetEntry(ConfigurationKey.AllowAssigningOnlyOneAssignee);
                     // Only the exact text "True" limits an issue to one assignee. Any other entry,
                     // including a missing one, lets this agent be added alongside existing
                     // assignees.
                     bool addAnotherAssigneePerson = strAllowAssigningOnlyOneAssignee != bool.TrueString;
 
-                    var response = await _horizonClient.Issues.AssignPersons(new DTO.HelpDesk.IssueRelation.Commands.AssignPersonsToIssueCommand
+                    var response = await apiContext.Issues.AssignPersons(new DTO.HelpDesk.IssueRelation.Commands.AssignPersonsToIssueCommand
                     {
                         IssueId = i.Id.Value,
                         PersonIds = new List<Guid> { User.GetId() },
@@ -124,10 +95,10 @@ namespace Pelbefen.Web.Console.Controllers
             // The integer is cast without a range check, so any value reaches the form definition
             // query.
             var formDefinitionType = (FormDefinitionType)formType;
-            var issue = await _horizonClient.Issues.GetAsync(issueId);
-            var resFormDefinitions = await _horizonClient.FormDefinition.GetAllIssueFormDefinition(new Web.DTO.Core.FormDefinition.Queries.GetIssueFormDefinitionListQuery()
+            var issue = await apiContext.Issues.GetAsync(issueId);
+            var resFormDefinitions = await apiContext.FormDefinition.GetAllIssueFormDefinition(new Web.DTO.Core.FormDefinition.Queries.GetIssueFormDefinitionListQuery()
             {
-                IssueTypeId = issue.IssueTypeId ?? (await _horizonClient.IssueTypes.GetBySystemTypeCodeAsync(IssueTypeCode.Incident)).Id,
+                IssueTypeId = issue.IssueTypeId ?? (await apiContext.IssueTypes.GetBySystemTypeCodeAsync(IssueTypeCode.Incident)).Id,
                 IssueCategoryId = issue.IssueCategoryId,
                 IssueStatusId = issueStatusId,
                 IsAgent = User.IsAgent(),
@@ -141,12 +112,12 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 return JsonNotSucced();
             }
-            var issueFormAttributes = await _horizonClient.FormAttributeClient.GetAllForForm(formId.Value);
+            var issueFormAttributes = await apiContext.FormAttributeClient.GetAllForForm(formId.Value);
             var statusAttributeId = issueFormAttributes.FirstOrDefault(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueStatus)?.Attribute.Id;
 
 
-            var dictionaries = mapper.Map<List<Models.Settings.DirectoryDefinition.DictionaryDefinitionVM>>(await _horizonClient.CachedDictionaryDefinitions.GetAllAsync());
-            var tabs = await _horizonClient.FormAttributeTabClient.GetAllForForm(formId.Value);
+            var dictionaries = mapper.Map<List<Models.Settings.DirectoryDefinition.DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
+            var tabs = await apiContext.FormAttributeTabClient.GetAllForForm(formId.Value);
 
             var formViewModel = new IssueFormVM(issueFormAttributes, dictionaries, null, mapper, User.GetId());
             formViewModel.IssueId = issueId;
@@ -161,7 +132,7 @@ namespace Pelbefen.Web.Console.Controllers
                 formValues.FirstOrDefault(x => x.AttributeId == statusAttributeId).IdValue = issue.IssueStatusId;
             }
 
-            var visibilityResponse = await _horizonClient.FormAttributeClient.GetAllVisibleAttributeForForm(formId.Value, formDefinitionType, issue.IssueCategoryId, issue.IssueStatusId, issueId, formValues);
+            var visibilityResponse = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(formId.Value, formDefinitionType, issue.IssueCategoryId, issue.IssueStatusId, issueId, formValues);
             var attributesVisibility = visibilityResponse.Content;
 
             // Only attributes that the visibility service reports as visible are kept, matched by
@@ -172,7 +143,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = issueFormAttributes.Any() });
         }
 
-        [AuthorizePolice(PermissionCode.CloseIssue)]
+        [AuthorizePolice(PermissionCode.PossibilityToCloseIssue)]
         public async Task<IActionResult> CloseIssueForm(Guid issueId, Guid? closingIssueStatusId, bool ignoreWorkflowStageActionsValidation = false)
         {
             if (!ignoreWorkflowStageActionsValidation) {
@@ -186,13 +157,13 @@ namespace Pelbefen.Web.Console.Controllers
 
             // Configuration items and relation attribute values are loaded so that
             // UpdateAttributes can prefill the close form from the issue.
-            var issue = await _horizonClient.Issues.WithConfigurationItems().WithRelationAttributeValues().GetForEditAsync(issueId);
-            var resFormDefinitions = await _horizonClient.FormDefinition.GetAllIssueFormDefinition(new Web.DTO.Core.FormDefinition.Queries.GetIssueFormDefinitionListQuery()
+            var issue = await apiContext.Issues.WithConfigurationItems().WithRelationAttributeValues().GetForEditAsync(issueId);
+            var resFormDefinitions = await apiContext.FormDefinition.GetAllIssueFormDefinition(new Web.DTO.Core.FormDefinition.Queries.GetIssueFormDefinitionListQuery()
             {
-                IssueTypeId = issue.IssueTypeId ?? (await _horizonClient.IssueTypes.GetBySystemTypeCodeAsync(IssueTypeCode.Incident)).Id,
+                IssueTypeId = issue.IssueTypeId ?? (await apiContext.IssueTypes.GetBySystemTypeCodeAsync(IssueTypeCode.Incident)).Id,
                 IssueCategoryId = issue.IssueCategoryId,
                 IsAgent = User.IsAgent(),
-                FormType = (int)FormDefinitionType.COMPLETE_TICKET
+                FormType = (int)FormDefinitionType.IssueClose
             });
             var formDefinitionDto = resFormDefinitions.Content;
             var formId = formDefinitionDto?.FirstOrDefault()?.Id;
@@ -201,14 +172,14 @@ namespace Pelbefen.Web.Console.Controllers
                 return JsonNotSucced();
             }
 
-            var closeIssueFormAttributes = await _horizonClient.FormAttributeClient.WithChildren().GetAllForForm(formId.Value);
-            var dictionaries = mapper.Map<List<Models.Settings.DirectoryDefinition.DictionaryDefinitionVM>>(await _horizonClient.CachedDictionaryDefinitions.GetAllAsync());
-            var tabs = await _horizonClient.FormAttributeTabClient.GetAllForForm(formId.Value);
+            var closeIssueFormAttributes = await apiContext.FormAttributeClient.WithChildren().GetAllForForm(formId.Value);
+            var dictionaries = mapper.Map<List<Models.Settings.DirectoryDefinition.DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
+            var tabs = await apiContext.FormAttributeTabClient.GetAllForForm(formId.Value);
             var model = new IssueFormVM(closeIssueFormAttributes, dictionaries, null, mapper, User.GetId());
             model.IssueId = issueId;
             model.IssueTypeId = issue.IssueTypeId;
             model.IssueCategoryId = issue.IssueCategoryId;
-            model.FormType = (int)FormDefinitionType.COMPLETE_TICKET;
+            model.FormType = (int)FormDefinitionType.IssueClose;
             model.Tabs = mapper.Map<List<Models.CMDB.AttributeDefinition.FormAttributeTabVM>>(tabs);
             // Without a requested closing status, the model keeps whatever status it already had.
             if(closingIssueStatusId.HasValue)
@@ -219,7 +190,7 @@ namespace Pelbefen.Web.Console.Controllers
             var attributes = model.Attributes.Select(a => mapper.Map<AttributeValueForManipulationDto>(a)).ToList();
             // Visibility is evaluated against the issue's current status, not against
             // closingIssueStatusId.
-            var visibilityResponse = await _horizonClient.FormAttributeClient.GetAllVisibleAttributeForForm(formId.Value, FormDefinitionType.COMPLETE_TICKET, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributes);
+            var visibilityResponse = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(formId.Value, FormDefinitionType.IssueClose, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributes);
             var attributesVisibility = visibilityResponse.Content;
 
             model.UpdateAttributes(issue, attributesVisibility, dictionaries, mapper);
@@ -243,7 +214,7 @@ namespace Pelbefen.Web.Console.Controllers
         [HttpPost]
         [DisableRequestSizeLimit]
         [RequestFormLimits(MultipartBodyLengthLimit = 40000000, ValueLengthLimit = 40000000, ValueCountLimit = 10000)]
-        [AuthorizePolice(PermissionCode.CloseIssue)]
+        [AuthorizePolice(PermissionCode.PossibilityToCloseIssue)]
         public async Task<JsonResult> CloseIssueForm(Pelbefen.Web.Console.Models.HelpDesk.Issue.IssueFormVM model, bool ignoreWorkflowStageActionsValidation = false)
         {
             if (!ignoreWorkflowStageActionsValidation) {
@@ -274,7 +245,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var commentAttribute = model.Attributes.Where(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueComment).First();
                 if (!String.IsNullOrEmpty(commentAttribute.FormattedTextValue))
                 {
-                    var inlineImageService = new InlineImageReplacingService(_horizonClient, User.GetDralaDexId().Value, sharedStringLocalizer);
+                    var inlineImageService = new InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedStringLocalizer);
                     // Images must be replaced first, because that step fills Files. The uploaded
                     // ids are then appended, so ids already on the attribute are kept.
                     commentAttribute.FormattedTextValue = inlineImageService.ReplaceAllImages(commentAttribute.FormattedTextValue, Files);
@@ -293,7 +264,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 command.IssueStatusId = model.IssueStatusId;
             }
-            var response = await _horizonClient.Issues.Close(command);
+            var response = await apiContext.Issues.Close(command);
             // Errors returned by the server are copied into ModelState, so the form is shown again
             // with them.
             await ApplyModelErrorsAndNotiffyUserAsync(response);
@@ -304,7 +275,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.CloseIssue)]
+        [AuthorizePolice(PermissionCode.PossibilityToCloseIssue)]
         public async Task<IActionResult> CloseCollectively([FromBody] Web.DTO.HelpDesk.Issue.Commands.CloseIssueCommand[] commands, Guid? closingStatusId)
         {
             // Each command is handled on its own, so a blocked or failed issue does not stop the
@@ -314,7 +285,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var serviceResponse = await ShowNotifyIfIsIssueServiceByWorkflowStageActions(c.Id, null);
                 if (!serviceResponse)
                 {
-                    var response = await _horizonClient.Issues.Close(c);
+                    var response = await apiContext.Issues.Close(c);
                     if (response.StatusCode == System.Net.HttpStatusCode.OK)
                     {
                         // Replace is used instead of string.Format, so other braces in a

@@ -19,34 +19,29 @@ using Microsoft.AspNetCore.Http;
 using Pelbefen.Shared.Dashboards.Widgets;
 using IssueQuery = Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
-using Pelbefen.Shared.Permissions;
 using Pelbefen.Web.ApiClient;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using QGM = Pelbefen.Web.DTO.Core.FormDefinition.Queries;
-using Pelbefen.Web.Console.Helpers.ACE;
 
 namespace Pelbefen.Web.Console.Controllers
 {
-    public class IssuesController : FileUploadController
+    public partial class IssuesController : FileUploadController
     {
-        private IHtmlLocalizer<SharedResource> _sharedLocalizer;
-        private readonly IStringLocalizer<SharedResource> sharedStringLocalizer;
-        private readonly TranslationService translationService;
 
-           [AuthorizePolice(PermissionCode.IssueQuestionnaireCreateEdit)]
+           [AuthorizePolice(PermissionCode.PossibilityToFillQuestionnaire)]
         public async Task<IActionResult> QuestionnaireForm(Guid issueId)
         {
-            var issue = await api.Issues.GetAsync(issueId);
+            var issue = await apiContext.Issues.GetAsync(issueId);
 
-            var response = await api.FormDefinition.GetAllIssueFormDefinition(new QGM.GetIssueFormDefinitionListQuery()
+            var response = await apiContext.FormDefinition.GetAllIssueFormDefinition(new QGM.GetIssueFormDefinitionListQuery()
             {
-                IssueTypeId = issue.IssueTypeId ?? (await api.IssueTypes.GetBySystemTypeCodeAsync(useCaseType: IssueTypeCode.Incident)).Id,
+                IssueTypeId = issue.IssueTypeId ?? (await apiContext.IssueTypes.GetBySystemTypeCodeAsync(useCaseType: IssueTypeCode.Incident)).Id,
                 IssueCategoryId = issue.IssueCategoryId,
                 IsAgent = User.IsAgent(),
-                FormType = (int)FormDefinitionType.Questionnaire
+                FormType = (int)FormDefinitionType.IssueQuestionnaire
 
             });
             var definition = response.Content;
@@ -56,24 +51,24 @@ namespace Pelbefen.Web.Console.Controllers
             if (formId == null)
                 return JsonNotSucced();
 
-            var questionnaireIssueFormAttributes = await api.FormAttributeClient.GetAllForForm(formId.Value);
-            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await api.CachedDictionaryDefinitions.GetAllAsync());
+            var questionnaireIssueFormAttributes = await apiContext.FormAttributeClient.GetAllForForm(formId.Value);
+            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
 
-            var tabs = await api.FormAttributeTabClient.GetAllForForm(formId.Value);
+            var tabs = await apiContext.FormAttributeTabClient.GetAllForForm(formId.Value);
 
             var model = new IssueFormVM(questionnaireIssueFormAttributes, dictionaries, mapper: mapper, userId: this.User.GetId())
             {
                 IssueId = issueId,
                 IssueTypeId = issue.IssueTypeId,
-                FormType = (int)FormDefinitionType.Questionnaire,
+                FormType = (int)FormDefinitionType.IssueQuestionnaire,
                 FormId = formId,
                 Tabs = mapper.Map<List<FormAttributeTabVM>>(tabs),
             };
 
             var attributeValues = model.Attributes.Select(a => mapper.Map<AttributeValueForManipulationDto>(a)).ToList();
 
-            var response3 = await api.FormAttributeClient.GetAllVisibleAttributeForForm(
-                formId.Value, FormDefinitionType.Questionnaire, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributeValues);
+            var response3 = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(
+                formId.Value, FormDefinitionType.IssueQuestionnaire, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributeValues);
 
             var attributesVisibility = response3.Content;
 
@@ -85,7 +80,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueQuestionnaireCreateEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToFillQuestionnaire)]
         public async Task<JsonResult> QuestionnaireForm(IssueFormVM model)
         {
             if (model.Attributes.Any(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueComment))
@@ -110,7 +105,7 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         // Create service instance
                         var semanticService = new InlineImageReplacingService(
-                            api,
+                            apiContext,
                             User.GetDralaDexId().Value,
                             sharedStringLocalizer
                         );
@@ -131,7 +126,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             command.AttributeValueList = model.MappAttributes(mapper: mapper);
 
-            var response = await api.Issues.Questionnaire(command);
+            var response = await apiContext.Issues.Questionnaire(command);
 
             await ApplyModelErrorsAndNotiffyUserAsync(response);
             return JsonSucced();
@@ -144,12 +139,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<IActionResult> ChangeForm(Guid formId, Guid issueId, Guid? issueStatusId, Guid? issuePriorityId, int? actionType = null, string? actionParameters = null)
         {
-            var issue = await api.Issues.GetAsync(issueId);
+            var issue = await apiContext.Issues.GetAsync(issueId);
 
-            var changeIssueFormAttributes = await api.FormAttributeClient.GetAllForForm(formId);
-            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await api.CachedDictionaryDefinitions.GetAllAsync());
+            var changeIssueFormAttributes = await apiContext.FormAttributeClient.GetAllForForm(formId);
+            var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
 
-            var tabs = await api.FormAttributeTabClient.GetAllForForm(formId);
+            var tabs = await apiContext.FormAttributeTabClient.GetAllForForm(formId);
 
             var model = new IssueFormVM(changeIssueFormAttributes, dictionaries, mapper: mapper, userId: this.User.GetId())
             {
@@ -157,7 +152,7 @@ namespace Pelbefen.Web.Console.Controllers
                 IssueTypeId = issue.IssueTypeId,
                 IssueStatusId = issueStatusId,
                 IssuePriorityId = issuePriorityId,
-                FormType = (int)FormDefinitionType.Change,
+                FormType = (int)FormDefinitionType.IssueChange,
                 Tabs = mapper.Map<List<FormAttributeTabVM>>(tabs),
                 ActionType = actionType,
                 ActionParameters = actionParameters
@@ -166,8 +161,8 @@ namespace Pelbefen.Web.Console.Controllers
             model.FillAttributesFromActionParameters();
             var attributeValues = model.Attributes.Select(a => mapper.Map<AttributeValueForManipulationDto>(a)).ToList();
 
-            var response = await api.FormAttributeClient.GetAllVisibleAttributeForForm(
-                formId, FormDefinitionType.Change, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributeValues);
+            var response = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(
+                formId, FormDefinitionType.IssueChange, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributeValues);
 
             var attributesVisibility = response.Content;
 
@@ -205,7 +200,7 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         // Create service instance
                         var semanticService = new InlineImageReplacingService(
-                            api,
+                            apiContext,
                             User.GetDralaDexId().Value,
                             sharedStringLocalizer
                         );
@@ -229,7 +224,7 @@ namespace Pelbefen.Web.Console.Controllers
             command.IssuePriorityId = model.IssuePriorityId;
             command.AttributeValueList = model.MappAttributes(mapper: mapper);
 
-            var response = await api.Issues.Change(command);
+            var response = await apiContext.Issues.Change(command);
 
             await ApplyModelErrorsAndNotiffyUserAsync(response);
             return JsonSucced();
@@ -239,14 +234,14 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Too specific to secure")]
         public async Task<IActionResult> GetChangeFormId(Guid issueId, Guid? issueStatusId, Guid? issuePriorityId)
         {
-            var issue = await api.Issues.GetAsync(issueId);
-            var response = await api.FormDefinition.GetAllIssueFormDefinition(new QGM.GetIssueFormDefinitionListQuery()
+            var issue = await apiContext.Issues.GetAsync(issueId);
+            var response = await apiContext.FormDefinition.GetAllIssueFormDefinition(new QGM.GetIssueFormDefinitionListQuery()
             {
-                IssueTypeId = issue.IssueTypeId ?? (await api.IssueTypes.GetBySystemTypeCodeAsync(useCaseType: IssueTypeCode.Incident)).Id,
+                IssueTypeId = issue.IssueTypeId ?? (await apiContext.IssueTypes.GetBySystemTypeCodeAsync(useCaseType: IssueTypeCode.Incident)).Id,
                 IssueCategoryId = issue.IssueCategoryId,
                 IssueStatusId = issueStatusId,
                 IsAgent = User.IsAgent(),
-                FormType = (int)FormDefinitionType.Change
+                FormType = (int)FormDefinitionType.IssueChange
 
             });
             var definition = response.Content;
@@ -257,20 +252,20 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> GetWorkflowStageActionFormId(Guid actionId)
         {
-            var response = await api.WorkflowClient.GetWorkflowStageActionFormId(actionId);
+            var response = await apiContext.WorkflowClient.GetWorkflowStageActionFormId(actionId);
             return Json(new { FormId = response });
         }
 
         public async Task<JsonResult> GetWorkflowStageActionIssueAction(Guid actionId)
         {
-            var response = await api.WorkflowClient.GetWorkflowStageActionIssueAction(actionId);
+            var response = await apiContext.WorkflowClient.GetWorkflowStageActionIssueAction(actionId);
             return Json(new { IssueAction = response });
         }
 
 
 
 
-        [AuthorizePolice(PermissionCode.ViewIssueAttachment)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueRelatedFileAttachmentsList)]
         public async Task<JsonResult> FileAttachmentsPartial(Guid issueId, bool isActive)
         {
             return await JsonSucceedPartial("../Partial/Issues/FileAttachmentMiniBlocksListView", new IssueWidgetVM(issueId, isActive));
@@ -280,10 +275,10 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<JsonResult> AttributesBlockAnonymous(string accessKey, Guid tenantId)
         {
             accessKey = Base64UrlEncoder.Decode(accessKey);
-            var issue = await api.Issues.WithAttributeValues().WithRelationAttributeValues().GetAnonymousAsync(accessKey, tenantId);
+            var issue = await apiContext.Issues.WithAttributeValues().WithRelationAttributeValues().GetAnonymousAsync(accessKey, tenantId);
             if (issue != null)
             {
-                var response = await api.Issues.GetIssueAttributeWidgetAnonymously
+                var response = await apiContext.Issues.GetIssueAttributeWidgetAnonymously
                      (accessKey, tenantId);
 
                 var attributeDto = response.Content;

@@ -15,23 +15,24 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using Pelbefen.Web.Console.Models.HelpDesk.Workflow;
 
 namespace Pelbefen.Web.Console.Controllers
 {
     public partial class IssuesController : FileUploadController
     {
-        [MarkedAsSecured(reason: "This action is secured internally.")]
+        [MarkedAsSecured(note: "This action is secured internally.")]
         [HttpGet()]
         public async Task<IActionResult> GetIssueApprovalsInfo(Guid issueId)
         {
             // When the configuration does not require the approval check, closing is always
             // allowed and the workflow service is not queried.
-            var generalConfig = await _apis.Configuration.GetIssueGeneralConfiguration();
+            var generalConfig = await apiContext.Configuration.GetIssueGeneralConfiguration();
             if (generalConfig.CheckApprovalConditionBeforeClosing)
             {
                 // Only final approvals are fetched; any remaining one makes success false, so an
                 // empty list is the only case that lets the ticket close.
-                var approvals = (await _apisI.WorkflowClient.AllApprovals(issueId: issueId, issueApprovalId: null, onlyFinal: true)).Content;
+                var approvals = (await apiContext.WorkflowClient.AllApprovals(issueId: issueId, issueApprovalId: null, onlyFinal: true)).Content;
                 return Json(new
                 {
                     success = !approvals.Any()
@@ -43,16 +44,16 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice((int)PermissionCode.IssueWorkflowStageApprovalCreate)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToAddIssueWorkflowStageAction)]
         public async Task<IActionResult> CreateApproval(Guid issueId)
         {
             var model = new IssueApprovalVM(issueId);
 
             // Configuration values are read as strings; a missing or non-Guid value leaves the
             // matching form unselected rather than failing the action.
-            var defaultApprovalAcceptanceFormIdValue = await _apis.Configuration.GetConfigurationValue("DefaultSelectedAdHocApprovalAcceptanceFormId");
+            var defaultApprovalAcceptanceFormIdValue = await apiContext.Configuration.GetConfigurationValue("DefaultSelectedAdHocApprovalAcceptanceFormId");
             var defaultApprovalRejectionFormIdValue =
-                await _apis.Configuration.GetConfigurationValue(
+                await apiContext.Configuration.GetConfigurationValue(
                     "DefaultSelectedAdHocApprovalRejectionFormId");
 
             // Guid.TryParse returns false for null or malformed input, so the cast keeps the
@@ -64,7 +65,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice((int)PermissionCode.IssueWorkflowStageApprovalCreate)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToAddIssueWorkflowStageAction)]
         public async Task<IActionResult> CreateApproval(IssueApprovalVM model) 
         {
             if (!ModelState.IsValid)
@@ -74,7 +75,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             try
             {
-                var res = await _apis.Issues.CreateIssueApproval(model.GetCreateIssueApprovalCommand());
+                var res = await apiContext.Issues.CreateIssueApproval(model.GetCreateIssueApprovalCommand());
                 // A status other than Created only fails the request if ApplyModelErrors actually
                 // adds model errors; otherwise the action still reports success.
                 if (res.StatusCode != HttpStatusCode.Created)
@@ -97,10 +98,10 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice((int)PermissionCode.IssueWorkflowStageApprovalRemove)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToRemoveIssueWorkflowStageAction)]
         public async Task<IActionResult> RemoveIssueApproval(Guid id)
         {
-            var res = await _apisI.Issues.RemoveIssueApprovalAsync(id);
+            var res = await apiContext.Issues.RemoveIssueApprovalAsync(id);
             // Only NoContent counts as a removal; any other status is reported to the caller as a
             // bad request with no detail.
             if (res != HttpStatusCode.NoContent)
@@ -110,7 +111,7 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice((int)PermissionCode.IssueTaskCreate)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToAddTask)]
         public async Task<IActionResult> AddIssueChecklistItem(Guid issueId)
         {
             var model = new AddIssueChecklistItemVM(issueId);
@@ -118,7 +119,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(model);
         }
 
-        [AuthorizePolice((int)PermissionCode.IssueTaskCreate)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToAddTask)]
         [HttpPost]
         public async Task<IActionResult> AddIssueChecklistItem(AddIssueChecklistItemVM model)
         {
@@ -136,7 +137,7 @@ namespace Pelbefen.Web.Console.Controllers
                     IssueId = model.IssueId,
                     TaskIds = model.ChecklistItemIds
                 };
-                var res = await _apis.Issues.AddTask(data);
+                var res = await apiContext.Issues.AddTask(data);
                 if (res.StatusCode != HttpStatusCode.Created)
                 {
                     ApplyModelErrors(res);
@@ -156,7 +157,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
         public async Task<IActionResult> TaskDetails(Guid taskId)
         {
-            var checklistItem = await _apis.IssueChecklistItemClient.WithCompletedBy().GetAsync(taskId);
+            var checklistItem = await apiContext.IssueChecklistItemClient.WithCompletedBy().GetAsync(taskId);
             var vm = new IssueChecklistItemVM(checklistItem);
             // The person who completed the item is mapped only when set, so items not yet
             // completed leave CompletedBy on the view model unset.
@@ -167,10 +168,10 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView("~/Views/Partial/Issues/TaskDetails.cshtml", vm );
         }
 
-        [AuthorizePolice((int)PermissionCode.IssueWorkflowStageActionCancel)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToRemoveIssueWorkflowStageAction)]
         public async Task<IActionResult> RemoveIssueWorkflowStageAction(Guid id)
         {
-            var res = await _apisI.Issues.RemoveIssueWorkflowStageActionAsync(id);
+            var res = await apiContext.Issues.RemoveIssueWorkflowStageActionAsync(id);
             if (res != HttpStatusCode.NoContent)
             {
                 return BadRequest();
@@ -178,10 +179,10 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice((int)PermissionCode.IssueWorkflowStageActionCancel)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToRemoveIssueWorkflowStageAction)]
         public async Task<IActionResult> CancelIssueWorkflowStageAction(Guid id)
         {
-            var res = await _apisI.Issues.CancelIssueWorkflowStageActionAsync(id);
+            var res = await apiContext.Issues.CancelIssueWorkflowStageActionAsync(id);
             // Cancelling is confirmed by OK from the service, unlike removal which expects
             // NoContent, yet both answer the browser with NoContent.
             if (res != HttpStatusCode.OK)
@@ -191,7 +192,7 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice((int)PermissionCode.IssueWorkflowStageActionCreate)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToAddIssueWorkflowStageAction)]
         public IActionResult AddIssueWorkflowStageAction(Guid issueId, Guid workflowId, Guid stageId)
         {
             var model = new SelectIssueWorkfolowStageActionVM()
@@ -204,7 +205,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice((int)PermissionCode.IssueWorkflowStageActionCreate)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToAddIssueWorkflowStageAction)]
         public async Task<IActionResult> AddIssueWorkflowStageAction(SelectIssueWorkfolowStageActionVM model)
         {
             if (!ModelState.IsValid)
@@ -224,12 +225,12 @@ namespace Pelbefen.Web.Console.Controllers
 
             // The service response is not inspected, so the browser receives success whenever the
             // call does not throw.
-            await _apisI.Issues.CreateIssueWorkflowStageAction(cmd);
+            await apiContext.Issues.CreateIssueWorkflowStageAction(cmd);
 
             return JsonSucced();
         }
 
-        [MarkedAsSecured(reason: "Data cannot be loaded without permission")]
+        [MarkedAsSecured(note: "Data cannot be loaded without permission")]
         public async Task<IActionResult> GetIssueHistoryGridView(Guid id)
         {
             var grid = new IssueHistoryGridVM(id, _localizer);
@@ -237,20 +238,20 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView("~/Views/Partial/Issues/IssueHistoryGridView.cshtml", grid);
         }
 
-        [MarkedAsSecured(reason: "Data cannot be loaded without permission")]
+        [MarkedAsSecured(note: "Data cannot be loaded without permission")]
         public async Task<IActionResult> GetIssueHistoryTimelineView(Guid id)
         {
             return PartialView("~/Views/Partial/Issues/IssueHistoryTimelineView.cshtml", id);
         }
 
-        [MarkedAsSecured(reason: "Data cannot be loaded without permission")]
+        [MarkedAsSecured(note: "Data cannot be loaded without permission")]
         public async Task<IActionResult> GetIssueHttpRequestHistoryView(Guid id)
         {
             var grid = new IssueHttpRequestHistoryGridVM(id, _localizer);
             await InitializedGridReport(grid);
             return PartialView("~/Views/Partial/Issues/IssueHttpRequestHistoryView.cshtml", grid);
         }
-        [MarkedAsSecured(reason: "Data cannot be loaded without permission")]
+        [MarkedAsSecured(note: "Data cannot be loaded without permission")]
         public async Task<IActionResult> GetIssuePreviewView(Guid id)
         {
             var grid = new IssuePreviewGridVM(id, _localizer);
@@ -258,10 +259,10 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView("~/Views/Partial/Issues/IssuePreview.cshtml", grid);
         }
 
-        [AuthorizePolice((int)PermissionCode.IssueSLACancel)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToCancelIssueSLA)]
         public async Task<IActionResult> CancelSLA(Guid id)
         {
-            var res = await _apisI.Issues.CancelSLA(id);
+            var res = await apiContext.Issues.CancelSLA(id);
             if (res != HttpStatusCode.OK)
             {
                 return BadRequest();
@@ -269,7 +270,7 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice((int)PermissionCode.IssueSLAUpdate)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToEditIssueSLA)]
         public IActionResult EditIssueSLA(Guid issueSLAId, Guid definitionId, int actionId)
         {
             var model = new SelectIssueSLADefinitionVM()
@@ -282,7 +283,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice((int)PermissionCode.IssueSLAUpdate)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToEditIssueSLA)]
         public async Task<IActionResult> EditIssueSLA(SelectIssueSLADefinitionVM model)
         {
             if (!ModelState.IsValid)
@@ -297,12 +298,12 @@ namespace Pelbefen.Web.Console.Controllers
                 DefinitionId = model.SLAdefinitionId,
                 IssueSLAId = model.IssueSLAId
             };
-            await _apisI.Issues.EditIssueSLADefinition(cmd);
+            await apiContext.Issues.EditIssueSLADefinition(cmd);
 
             return JsonSucced();
         }
 
-        [AuthorizePolice((int)PermissionCode.IssueChangeIssueType)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToChangeIssueType)]
         public IActionResult ChangeIssueType(Guid issueId)
         {
             var model = new ChangeIssueTypeVM()
@@ -313,7 +314,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice((int)PermissionCode.IssueChangeIssueType)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToChangeIssueType)]
         public async Task<IActionResult> ChangeIssueType(ChangeIssueTypeVM model)
         {
             if (!ModelState.IsValid)
@@ -331,7 +332,7 @@ namespace Pelbefen.Web.Console.Controllers
                     IssueTypeId = model.IssueTypeId.Value,
                     IssueCategoryId = model.IssueCategoryId.Value
                 };
-                var result = await _apis.Issues.ChangeIssueType(data);
+                var result = await apiContext.Issues.ChangeIssueType(data);
                 // Errors from the response are applied unconditionally; a clean response leaves
                 // ModelState valid and the success partial is returned.
                 ApplyModelErrors(result);
@@ -363,7 +364,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Model-specific checks against the APIs run before ModelState is read, so their
             // errors join the binding errors in a single response.
-            await model.ApplyModelErrors(ModelState, sharedStringLocalizer, _apis);
+            await model.ApplyModelErrors(ModelState, sharedStringLocalizer, apiContext);
 
             if (!ModelState.IsValid)
             {
@@ -373,7 +374,7 @@ namespace Pelbefen.Web.Console.Controllers
             try
             {
                 var data = mapper.Map<JiraTransferIssueCommand>(model);
-                var result = await _apis.Jira.TransferIssue(data);
+                var result = await apiContext.Jira.TransferIssue(data);
                 ApplyModelErrors(result);
 
                 // A Conflict is answered as not succeeded but with a warning that the ticket is
@@ -402,7 +403,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpGet()]
-        [MarkedAsSecured(reason: "This action is secured internally.")]
+        [MarkedAsSecured(note: "This action is secured internally.")]
         public async Task<IActionResult> SelectIssueTypesPossibleToAdd(string data)
         {
             var model = new SelectIssueTypeNavigationFormVM();
@@ -412,7 +413,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost()]
-        [MarkedAsSecured(reason: "This action is secured internally.")]
+        [MarkedAsSecured(note: "This action is secured internally.")]
         public async Task<IActionResult> SelectIssueTypesPossibleToAdd(SelectIssueTypeNavigationFormVM model)
         {
             // A missing ticket type is added as a model error so it goes through the same failure
@@ -432,7 +433,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // The reply carries both the chosen id and its code together with the caller's opaque
             // Data, so the client can continue the navigation it started.
-            Guid code = await _apis.IssueTypes.GetIssueTypeCodeById(model.IssueTypeId.Value);
+            Guid code = await apiContext.IssueTypes.GetIssueTypeCodeById(model.IssueTypeId.Value);
             return Json(new
             {
                 success = true,
@@ -447,49 +448,49 @@ namespace Pelbefen.Web.Console.Controllers
             var result = new List<IssueTypeDisplayVM>();
 
             // Types are listed in OrderIndex order, and filtering keeps that order.
-            var issueTypes = (await _apis.IssueTypes.GetAllAsync()).OrderBy(x => x.OrderIndex);
+            var issueTypes = (await apiContext.IssueTypes.GetAllAsync()).OrderBy(x => x.OrderIndex);
             foreach (var issueType in issueTypes)
             {
                 // Each system type has its own create permission; a type whose SystemTypeCode
                 // matches none of these checks is always listed.
                 if (issueType.SystemTypeCode == IssueTypeCode.Incident)
                 {
-                    if (!User.HasPermission(PermissionCode.IssueCreate))
+                    if (!User.HasPermission(PermissionCode.PossibilityToAddIssueTypeChange))
                     {
                         continue;
                     }
                 }
                 if (issueType.SystemTypeCode == IssueTypeCode.Task)
                 {
-                    if (!User.HasPermission(PermissionCode.IssueTypeTaskCreate))
+                    if (!User.HasPermission(PermissionCode.PossibilityToAddIssueTypeChange))
                     {
                         continue;
                     }
                 }
                 if (issueType.SystemTypeCode == IssueTypeCode.Request)
                 {
-                    if (!User.HasPermission(PermissionCode.IssueRequestCreate))
+                    if (!User.HasPermission(PermissionCode.PossibilityToAddRequest))
                     {
                         continue;
                     }
                 }
                 if (issueType.SystemTypeCode == IssueTypeCode.Reservation)
                 {
-                    if (!User.HasPermission(PermissionCode.IssueReservationCreate))
+                    if (!User.HasPermission(PermissionCode.PossibilityToAddReservation))
                     {
                         continue;
                     }
                 }
                 if (issueType.SystemTypeCode == IssueTypeCode.Problem)
                 {
-                    if (!User.HasPermission(PermissionCode.IssueProblemCreate))
+                    if (!User.HasPermission(PermissionCode.PossibilityToAddProblem))
                     {
                         continue;
                     }
                 }
                 if (issueType.SystemTypeCode == IssueTypeCode.Change)
                 {
-                    if (!User.HasPermission(PermissionCode.IssueChangeCreate))
+                    if (!User.HasPermission(PermissionCode.PossibilityToChangeIssueType))
                     {
                         continue;
                     }
@@ -501,12 +502,12 @@ namespace Pelbefen.Web.Console.Controllers
         }
         
         [HttpGet()]
-        [MarkedAsSecured(reason: "This action is secured internally.")]
+        [MarkedAsSecured(note: "This action is secured internally.")]
         public async Task<IActionResult> SelectAssetForRemoteConnection(Guid issueId)
         {
             // The form is prefilled with the asset linked to the ticket author's agent, and the
             // user may pick another before posting.
-            var assetId = await _apis.Issues.GetIssueAuthorAgentAssetId(issueId);
+            var assetId = await apiContext.Issues.GetIssueAuthorAgentAssetId(issueId);
             var model = new SelectAssetForRemoteConnectionVM()
             {
                 AssetId = assetId,
@@ -515,7 +516,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost()]
-        [MarkedAsSecured(reason: "This action is secured internally.")]
+        [MarkedAsSecured(note: "This action is secured internally.")]
         public async Task<IActionResult> SelectAssetForRemoteConnection(SelectAssetForRemoteConnectionVM model)
         {
             if (!ModelState.IsValid)
@@ -529,19 +530,19 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice((int)PermissionCode.IssueTeamViewerConnection)]
+        [AuthorizePolice((int)PermissionCode.PossibilityToRemoteConnectionFromIssue)]
         public async Task<IActionResult> TeamViewerConnection(Guid issueId)
         {
             // Each missing step, agent id first and then TeamViewer id, returns success false with
             // a localized message instead of an error status, so the client can show it directly.
-            var agentId = await _apisI.Issues.GetIssueAuthorITMAgentIdQuery(issueId);
+            var agentId = await apiContext.Issues.GetIssueAuthorITMAgentIdQuery(issueId);
             if (!agentId.HasValue) return Json(new
             {
                 success = false,
                 message = _localizer["Unable to connect! Agent Id is missing!"].Value
             });
 
-            var teamviewerId = await _apisI.AgentClient.GetAgentTeamViewerId(agentId.Value);
+            var teamviewerId = await apiContext.AgentClient.GetAgentTeamViewerId(agentId.Value);
             // An empty id is treated the same as a missing one, since there would be nothing to
             // connect to.
             if (string.IsNullOrEmpty(teamviewerId)) return Json(new

@@ -6,75 +6,45 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using Pelbefen.Releases.VersionItemsListProviders;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Dashboards.Widgets;
 using Pelbefen.Shared.Helpdesk.IssueActionParams;
-using Pelbefen.DevicesDiscovery.Huawei.Device;
-using Pelbefen.DevicesDiscovery.Network.Device;
-using Pelbefen.EFCore.Types.Extensions;
-using Pelbefen.Shared.Mail;
-using Telerik.SvgIcons;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.ApiClient.Clients.ExternalMessaging;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Core.DictionaryItem;
-using Pelbefen.Web.Console.Models.Core.ExternalMessageDefinition;
 using Pelbefen.Web.Console.Models.Core.WidgetDefinition.IssueDetailsWidgets;
-using Pelbefen.Web.Console.Models.Core.WidgetDefinition.IssueWidgets;
-using Pelbefen.Web.Console.Models.Helpdesk.Issue;
-using Pelbefen.Web.Console.Models.Helpdesk.IssueComment;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.HelpDesk.Workflow;
-using Pelbefen.Web.Console.Models.Report;
-using Pelbefen.Web.Console.Models.Report.ConfigViewModels.Core.Dashboard;
-using Pelbefen.Web.Console.Models.Report.ConfigViewModels.Core.Dashboard.Charts;
 using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-using Pelbefen.Web.Console.Models.Settings.Profile;
-using Pelbefen.Web.Console.Responses;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Companies.Company.Queries;
-using Pelbefen.Web.DTO.Core.AccessCommand;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueAction;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelationContext;
-using Pelbefen.Web.DTO.HelpDesk.IssueStage;
-using Pelbefen.Web.DTO.HelpDesk.IssueStage.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueStatus.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueTemplate;
-using Pelbefen.Web.DTO.HelpDesk.IssueTemplateRelation;
 using Pelbefen.Web.DTO.HelpDesk.IssueType.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueType.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueWorklog;
-using Pelbefen.Web.DTO.HelpDesk.IssueWorklog.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Workflow.Queries;
-using Pelbefen.Web.DTO.Logging.Queries;
-using Pelbefen.Web.DTO.Reporting.ReportHorizon.Query;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
-using Pelbefen.Web.DTO.Settings.WidgetDefinition;
-using Pelbefen.Web.DTO.Settings.WidgetDefinition.Enum;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using Pelbefen.Shared.Common;
+using Pelbefen.Web.Console.Models.HelpDesk.IssueComment;
 using static Pelbefen.Web.Console.Controllers.IssuesController;
-using FormKeyValue = Pelbefen.Web.Console.Models.Core.FormAttribute.Attributes.FormKeyValue;
-using PersonNameContactsVM = Pelbefen.Web.Console.Models.Core.Person.PersonNameContactsVM;
-using static Pelbefen.Web.Console.Controllers.SensorOperatorsController;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -90,11 +60,11 @@ namespace Pelbefen.Web.Console.Controllers
             { EventType.IssueActionRequestApprovalResponded, typeof(IssueApprovalIdToOpenParam) },
         };
 
-        [MarkedAsSecured("This action is secured internally.", PermissionCode.IssueUpdateStatus)]
+        [MarkedAsSecured("This action is secured internally.", PermissionCode.PossibilityToEditIssueStatus)]
         public async Task<IActionResult> CancelReservation(Guid issueId)
         {
             // Any status other than 200, including other 2xx codes, counts as failure here.
-            var response = await aajb.Issues.CancelReservation(new CancelReservationCommand { Id = issueId });
+            var response = await apiContext.Issues.CancelReservation(new CancelReservationCommand { Id = issueId });
             if (response.StatusCode != HttpStatusCode.OK)
 
             {
@@ -111,7 +81,7 @@ namespace Pelbefen.Web.Console.Controllers
             // nothing to file against, so the page is not found.
             if (!tenantId.HasValue)
             {
-                var mh = await aajb.DralaDexs.GetDefault();
+                var mh = await apiContext.DralaDexs.GetDefault();
                 if (mh != null)
                 {
                     tenantId = mh.Id;
@@ -122,7 +92,7 @@ namespace Pelbefen.Web.Console.Controllers
                 }
             }
 
-            var isAnonIssuesTenantAvalaible = await aajb.Configuration.GetCreateAnonymousIssuesFromLoginPageOn(tenantId);
+            var isAnonIssuesTenantAvalaible = await apiContext.Configuration.GetCreateAnonymousIssuesFromLoginPageOn(tenantId);
             // A tenant that has not switched on anonymous issues from the login page answers with
             // not found, the same as an unknown tenant, so the form's existence is not revealed.
             if (!isAnonIssuesTenantAvalaible)
@@ -135,7 +105,7 @@ namespace Pelbefen.Web.Console.Controllers
             // ViewBag, so the page knows which tenant to file against.
             HttpContext.Response.Headers.Add("TenantId", tenantId.Value.ToString());
 
-            var formAttributes = await aajb.FormAttributeClient.GetAnonymousIssueFormAttributes(tenantId.Value);
+            var formAttributes = await apiContext.FormAttributeClient.GetAnonymousIssueFormAttributes(tenantId.Value);
             var dicDefinition = new List<DictionaryDefinitionVM>();
             var model = new AnonymousIssueFormVM(formAttributes, dicDefinition, mapper);
             model.TenantId = tenantId.Value;
@@ -156,10 +126,10 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> Select(Guid? viewDefinitionId, Guid? issueTypeId, string filterEx)
         {
             var grid = new IssueSelectGridVM("SelectionGrid", issueTypeId);
-            await grid.Initialize(aajb, translationService);
+            await grid.Initialize(apiContext, translationService);
             if (!viewDefinitionId.HasValue)
             {
-                var result = await aajb.UserUIViewDefinitions.GetByKeyAsync("GridIssues");
+                var result = await apiContext.UserUIViewDefinitions.GetByKeyAsync("GridIssues");
                 // When no view is given, the user's own default view for the issue grid is used;
                 // shared defaults without a user are skipped. If none exists the id stays null and
                 // an empty view definition is used below.
@@ -193,7 +163,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (!ModelState.IsValid)
             {
                 var grid = new IssueSelectGridVM("SelectionGrid", null);
-                await grid.Initialize(aajb, translationService);
+                await grid.Initialize(apiContext, translationService);
                 return await JsonNotSucceedPartial("Select", model);
             }
 
@@ -208,13 +178,13 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public virtual async Task<IActionResult> Update([DataSourceRequest] DataSourceRequest request, IssueGridInlineVM item)
         {
-            var issue = await aajb.Issues.WithAssigneePersons().GetAsync(item.Id);
+            var issue = await apiContext.Issues.WithAssigneePersons().GetAsync(item.Id);
 
             ApiResponse response = null;
 
             // Users without the access-level view permission need at least read access to this
             // particular issue; otherwise the grid just gets its items back unchanged.
-            if (!User.HasPermission(PermissionCode.IssueViewAllowedByAccessLevel) && !await aajb.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, item.Id, AccessLevel.Read))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewIssueViewList) && !await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, item.Id, AccessLevel.Read))
             {
                 await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
                 return Json(await request.ReadItems());
@@ -224,7 +194,7 @@ namespace Pelbefen.Web.Console.Controllers
             // command, so a grid row can trigger several updates in one save.
             if (issue.IssueCategoryId != item.IssueCategoryNumericId)
             {
-                response = await aajb.Issues.UpdateCategory(new UpdateCategoryOfIssueCommand()
+                response = await apiContext.Issues.UpdateCategory(new UpdateCategoryOfIssueCommand()
                 {
                     Id = item.Id,
                     IssueCategoryId = item.IssueCategoryNumericId,
@@ -233,7 +203,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (issue.IssueUrgencyId != item.IssueUrgencyNumericId)
             {
-                response = await aajb.Issues.UpdateUrgency(new UpdateUrgencyOfIssueCommand()
+                response = await apiContext.Issues.UpdateUrgency(new UpdateUrgencyOfIssueCommand()
                 {
                     Id = item.Id,
                     IssueUrgencyId = item.IssueUrgencyNumericId,
@@ -241,7 +211,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             if (issue.IssueImpactId != item.IssueImpactNumericId)
             {
-                response = await aajb.Issues.UpdateImpact(new UpdateImpactOfIssueCommand()
+                response = await apiContext.Issues.UpdateImpact(new UpdateImpactOfIssueCommand()
                 {
                     Id = item.Id,
                     IssueImpactId = item.IssueImpactNumericId,
@@ -250,7 +220,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (issue.IssueStatusId != item.IssueStatusNumericId)
             {
-                response = await aajb.Issues.UpdateStatus(new UpdateStatusOfIssueCommand()
+                response = await apiContext.Issues.UpdateStatus(new UpdateStatusOfIssueCommand()
                 {
                     Id = item.Id,
                     IssueStatusId = item.IssueStatusNumericId,
@@ -259,7 +229,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (issue.IssuePriorityId != item.IssuePriorityNumericId)
             {
-                response = await aajb.Issues.UpdatePriority(new UpdatePriorityOfIssueCommand()
+                response = await apiContext.Issues.UpdatePriority(new UpdatePriorityOfIssueCommand()
                 {
                     Id = item.Id,
                     IssuePriorityId = item.IssuePriorityNumericId,
@@ -272,11 +242,11 @@ namespace Pelbefen.Web.Console.Controllers
             if (!issue.AssigneePersons.Any(a => a.Id == item.AssigneePersonFirstId))
             {
                 var firstPerson = issue.AssigneePersons.FirstOrDefault();
-                var relContext = await aajb.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee);
+                var relContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee);
                 if (firstPerson != null)
                 {
                     // remove current one
-                    await aajb.Issues.RemovePersonAssignment(item.Id, firstPerson.Id, relContext.Id);
+                    await apiContext.Issues.RemovePersonAssignment(item.Id, firstPerson.Id, relContext.Id);
                 }
 
                 // A null first assignee from the grid means the first assignee is removed and
@@ -288,7 +258,7 @@ namespace Pelbefen.Web.Console.Controllers
                     command.RelationContextId = relContext.Id;
 
                     // set to new person
-                    response = await aajb.Issues.AssignPersons(command);
+                    response = await apiContext.Issues.AssignPersons(command);
                 }
             }
 
@@ -315,20 +285,20 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public async Task<JsonResult> AnyPersonAssignedToIssue(Guid id)
         {
-            var personIds = await aajb.Issues.GetAssigneePersonIds(id);
+            var personIds = await apiContext.Issues.GetAssigneePersonIds(id);
             return Json(personIds != null && personIds.Count > 0);
         }
         [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public async Task<JsonResult> CheckMyObserve(Guid id)
         {
-            var result = await aajb.Issues.CheckObservePerson(id, User.GetId());
+            var result = await apiContext.Issues.CheckObservePerson(id, User.GetId());
             return Json(result);
         }
 
         [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public async Task<IActionResult> GetAccessPermissionCompare(Guid issueId)
         {
-            var data = await aajb.Issues.GetIssueAccessPermisssionCompareWidgetData(issueId);
+            var data = await apiContext.Issues.GetIssueAccessPermisssionCompareWidgetData(issueId);
             var model = new AccessPermissionsCompareVM(data);
             return PartialView("AccessPermissionsCompare", model);
         }
@@ -382,7 +352,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         private async Task<WorkflowVM> GetWorkflow(Guid workflowId)
         {
-            var workflow = await aajb.WorkflowClient.GetAsync(workflowId);
+            var workflow = await apiContext.WorkflowClient.GetAsync(workflowId);
             return new WorkflowVM(workflow);
         }
 
@@ -393,7 +363,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         private async Task<bool> ShowNotifyIfIsIssueServiceByWorkflowStageActions(Guid issueId, IssuePanelType? exceptionPanelType = null, bool showNotification = true)
         {
-            var issue = await aajb.Issues.GetAsync(issueId);
+            var issue = await apiContext.Issues.GetAsync(issueId);
             // Issues without a workflow are never blocked.
             if (issue.WorkflowId == null) { return false; }
             var workflowVM = await GetWorkflow(issue.WorkflowId.Value);
@@ -419,7 +389,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 if (commentCommand.IssueStatusId != null)
                 {
-                    var issueStatus = await aajb.IssueStatuses.GetAsync((Guid)commentCommand.IssueStatusId);
+                    var issueStatus = await apiContext.IssueStatuses.GetAsync((Guid)commentCommand.IssueStatusId);
                     commentCommand.Content = commentCommand.Content.Replace("$status", issueStatus.NameTranslated, StringComparison.CurrentCultureIgnoreCase);
                 }
                 else

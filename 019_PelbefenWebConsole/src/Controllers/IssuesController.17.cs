@@ -20,12 +20,12 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Loads the issue together with its SLA records, their definitions and history, so the
             // filtering and ordering below can read SLADefinition on each record.
-            var issue = await apiClient.Issues.WithSLA().WithSLADefinition().WithSLAHistory().GetAsync(elementId);
+            var issue = await apiContext.Issues.WithSLA().WithSLADefinition().WithSLAHistory().GetAsync(elementId);
             // Only deadlines that are not yet Achieved are kept, sorted by the definition's
             // Slatype, so the panel lists open deadlines in a fixed type order; the list is
             // replaced before mapping so the view model never sees achieved ones.
             issue.IssueSLA = issue.IssueSLA
-                .Where(x => x.SLAStatus != IssueSLAStatus.Achieved)
+                .Where(x => x.SLAStatus != IssueSLAStatus.Completed)
                 .OrderBy(x => x.SLADefinition.Slatype)
                 .ToList();
             var model = mapper.Map<IssueVM>(issue);
@@ -44,7 +44,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Only the Description property is requested; the result is indexed by the same key,
             // so the two names must stay in step.
-            var props = await apiClient.Issues.GetIssueSelectedProperties(elementId, new List<string> { "Description" });
+            var props = await apiContext.Issues.GetIssueSelectedProperties(elementId, new List<string> { "Description" });
             // A null description is shown as "-" so the panel never renders an empty field.
             var _description = props["Description"] == null ? "-" : props["Description"].ToString();
 
@@ -85,7 +85,7 @@ namespace Pelbefen.Web.Console.Controllers
             };
             // Only the response Content is used; the parsed parameters are passed on too so the
             // view model can apply the same switches.
-            var issueWidgetBlock = (await apiClient.Issues.GetIssueBlockWidget(queryData)).Content;
+            var issueWidgetBlock = (await apiContext.Issues.GetIssueBlockWidget(queryData)).Content;
             return new IssueWidgetBlockVM(issueWidgetBlock, _params);
         }
 
@@ -144,7 +144,7 @@ namespace Pelbefen.Web.Console.Controllers
                 ShowRecipientMailsBcc = _params.ShowRecipientMailsBcc.GetValueOrDefault(false),
                 ShowRecipientMailsCc = _params.ShowRecipientMailsCc.GetValueOrDefault(false),
             };
-            var issuePersonWidgetBlock = (await apiClient.Issues.GetIssuePersonsWidget(queryData)).Content;
+            var issuePersonWidgetBlock = (await apiContext.Issues.GetIssuePersonsWidget(queryData)).Content;
 
             return new IssueWidgetPersonBlockVM(issuePersonWidgetBlock, _params);
         }
@@ -154,7 +154,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The attribute widget takes no parameters, so every custom attribute of the issue is
             // loaded.
-            var issueAttributeWidget = (await apiClient.Issues.GetIssueAttributeWidget(elementId)).Content;
+            var issueAttributeWidget = (await apiContext.Issues.GetIssueAttributeWidget(elementId)).Content;
             var issue = new IssueWidgetAttributeVM(issueAttributeWidget);
             // Attribute names and values are translated after construction, so the view model must
             // already hold the content when this runs.

@@ -20,7 +20,7 @@ namespace Pelbefen.Web.Console.Controllers
             var result = new IssueWorkflowStagesVM(_params);
 
 
-            var selectedIssue = await _apiClient.Issues.GetAsync(elementId);
+            var selectedIssue = await apiContext.Issues.GetAsync(elementId);
             var selectedIssueWorkflowId = selectedIssue.WorkflowId;
             var selectedIssueWorkflowStageId = selectedIssue.WorkflowStageId;
 
@@ -33,11 +33,11 @@ namespace Pelbefen.Web.Console.Controllers
             // stages.
             if (selectedIssueWorkflowId.HasValue)
             {
-                allStages = (await _apiClient.WorkflowClient.AllStages(selectedIssueWorkflowId)).Content;
-                allApprovals = (await _apiClient.WorkflowClient.AllApprovals(issueId: elementId)).Content;
-                allForms = await _apiClient.WorkflowClient.AllForms(issueId: elementId, included: true);
+                allStages = (await apiContext.WorkflowClient.AllStages(selectedIssueWorkflowId)).Content;
+                allApprovals = (await apiContext.WorkflowClient.AllApprovals(issueId: elementId)).Content;
+                allForms = await apiContext.WorkflowClient.AllForms(issueId: elementId, included: true);
                 // Missing show-pending and show-canceled parameters are treated as false.
-                allActions = await _apiClient.WorkflowClient.AllProcessedActionsWidgetData(elementId, selectedIssueWorkflowId, includeIssueDetails: true, showPendingActions: _params.ShowPendingActions.GetValueOrDefault(), showCanceledActions: _params.ShowCanceledActions.GetValueOrDefault());
+                allActions = await apiContext.WorkflowClient.AllProcessedActionsWidgetData(elementId, selectedIssueWorkflowId, includeIssueDetails: true, showPendingActions: _params.ShowPendingActions.GetValueOrDefault(), showCanceledActions: _params.ShowCanceledActions.GetValueOrDefault());
             }
             foreach (var stageData in allStages)
             {
@@ -95,15 +95,15 @@ namespace Pelbefen.Web.Console.Controllers
             var result = new IssueWorkflowStageActionsVM();
 
 
-            var issue = await _apiClient.Issues.GetAsync(elementId);
+            var issue = await apiContext.Issues.GetAsync(elementId);
 
             var selectedIssueWorkflowId = issue.WorkflowId;
             var allStages = new List<WorkflowStageDto>();
             var allActions = new List<IssueWorkflowStageActionWidgetDataDto>();
             if (selectedIssueWorkflowId.HasValue)
             {
-                allStages = (await _apiClient.WorkflowClient.AllStages(selectedIssueWorkflowId)).Content;
-                allActions = await _apiClient.WorkflowClient.AllActionsWidgetData(elementId, selectedIssueWorkflowId);
+                allStages = (await apiContext.WorkflowClient.AllStages(selectedIssueWorkflowId)).Content;
+                allActions = await apiContext.WorkflowClient.AllActionsWidgetData(elementId, selectedIssueWorkflowId);
                 // The workflow and stage ids are set only when the issue has a workflow; otherwise
                 // they keep their defaults.
                 result.WorkflowId = issue.WorkflowId;
@@ -151,7 +151,7 @@ namespace Pelbefen.Web.Console.Controllers
             var _params = JsonConvert.DeserializeObject<WidgetIssueAccessPermisssionListParametersVM>(widgetParameters);
 
             // A missing ShowIssueCustomAttributes parameter is treated as false.
-            var result = await _apiClient.Issues.GetIssueAccessPermisssionListWidgetData(elementId,_params.ShowIssueCustomAttributes.GetValueOrDefault());
+            var result = await apiContext.Issues.GetIssueAccessPermisssionListWidgetData(elementId,_params.ShowIssueCustomAttributes.GetValueOrDefault());
 
             var widgetData = new IssueAccessPermissionListWidgetDataVM(result);
             widgetData.IssueId = elementId;

@@ -22,7 +22,7 @@ namespace Pelbefen.Web.Console.Controllers
     {
         public async Task<IssueStatusStatisticViewWidgetVM> GetIssueStatusStatisticViewWidgetData(Guid id)
         {
-            var issueStatusStatisticViewWidgetDto = await apiClient.Issues.GetIssueStatusStatisticViewWidgetData(id);
+            var issueStatusStatisticViewWidgetDto = await apiContext.Issues.GetIssueStatusStatisticViewWidgetData(id);
             return new IssueStatusStatisticViewWidgetVM(issueStatusStatisticViewWidgetDto);
         }
 
@@ -32,7 +32,7 @@ namespace Pelbefen.Web.Console.Controllers
             var assessmentOnChangeWidgetVM = new OpinionAssessmentOnChangeWidgetVM(id, assessmentOnChangeViewParams);
             // Initialize must run first: it builds the two grids that the report setup below fills
             // in.
-            await assessmentOnChangeWidgetVM.Initialize(apiClient);
+            await assessmentOnChangeWidgetVM.Initialize(apiContext);
             // Each grid takes its own view definition; a null id leaves the choice to
             // InitializedGridReport.
             await InitializedGridReport(assessmentOnChangeWidgetVM.AssessmentOnChangeGrid, viewDefinitionId: assessmentOnChangeViewDefinitionId);
@@ -44,12 +44,12 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The cast throws if elementId is null, so this form needs an issue context. Only
             // these five properties are fetched; the form reads each key below.
-            var properties = await apiClient.Issues.GetIssueSelectedProperties((Guid)this.elementId, new List<string> { "IssueStatusId", "IssueTypeId", "ClosedDate", "ConfirmationDate", "IssueCategoryId" });
+            var properties = await apiContext.Issues.GetIssueSelectedProperties((Guid)this.elementId, new List<string> { "IssueStatusId", "IssueTypeId", "ClosedDate", "ConfirmationDate", "IssueCategoryId" });
 
             var tagObj = new IssueCommentFormVM(widgetParameters)
             {
                 FileUpload = new SelectAttachmentsVM("Others/SelectAttachmentsView", "Issues", User.GetDralaDexId().Value)
-                    .ApplyLimits(await apiClient.Configuration.GetAttachmentsConfiguration()),
+                    .ApplyLimits(await apiContext.Configuration.GetAttachmentsConfiguration()),
                 IssueId = this.elementId,
                 IssueTypeId = GetGuidValueFromDictionary(properties, "IssueTypeId"),
                 IssueCategoryId = GetGuidValueFromDictionary(properties, "IssueCategoryId"),
@@ -66,7 +66,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             IssueApprovalListVM issueApprovalListVM = new();
 
-            var apprResp = await apiClient.WorkflowClient.AllApprovals(this.elementId);
+            var apprResp = await apiContext.WorkflowClient.AllApprovals(this.elementId);
 
             // Pending approvals (no result) come first, then approved, then rejected. Decided ones
             // sort by decision date, pending ones by approver name. OrderBy is stable, so the
@@ -91,7 +91,7 @@ namespace Pelbefen.Web.Console.Controllers
             await InitializedGridReport(issueHistoryGrid);
             // Only a flag is loaded here, telling the widget whether HTTP request history exists,
             // not the history itself.
-            var anyHttpRequests = (await apiClient.IssueHttpRequestHistoryClient.GetAnyHttpRequests(this.elementId)).Content.AnyHttpRequestHistory;
+            var anyHttpRequests = (await apiContext.IssueHttpRequestHistoryClient.GetAnyHttpRequests(this.elementId)).Content.AnyHttpRequestHistory;
             return new IssueHistoryWidgetVM
             {
                 Id = this.elementId,
@@ -104,7 +104,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Filtering to one id makes the grid endpoint return just this issue, so the inline
             // row matches the main grid's shape and assignee data.
-            var response = await apiClient.Issues.WithAssigneePersons().GetAllForGrid(this.Request, ids: new List<Guid> { issue.Id });
+            var response = await apiContext.Issues.WithAssigneePersons().GetAllForGrid(this.Request, ids: new List<Guid> { issue.Id });
             return await response
                 .ToDataSourceResult(dto => new IssueGridInlineVM(dto))
                 .Translate(this.translationService);

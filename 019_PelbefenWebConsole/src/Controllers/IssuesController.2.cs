@@ -8,61 +8,21 @@ using Microsoft.VisualBasic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.Console.Core.Tools;
 using Pelbefen.Web.Console.Extensions;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueType;
-using Pelbefen.Web.Console.Models.Localization.Culture;
-using Pelbefen.Web.Console.Models.Masters.CostCenter;
-using Pelbefen.Web.Console.Models.Masters.Person;
 using Pelbefen.Web.Console.Models.Reports;
-using Pelbefen.Web.Console.Models.Reports.ReportData;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.Auth;
-using Pelbefen.Web.DTO.Auth.Queries;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueDueCalendar;
-using Pelbefen.Web.DTO.HelpDesk.IssueDueCalendar.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueType;
 using Pelbefen.Web.DTO.HelpDesk.IssueType.Queries;
-using Pelbefen.Web.DTO.Localization.Currency;
-using Pelbefen.Web.DTO.Localization.Currency.Queries;
-using Pelbefen.Web.DTO.Localization.Culture;
-using Pelbefen.Web.DTO.Localization.Culture.Queries;
-using Pelbefen.Web.DTO.Masters.ArticleCategory;
-using Pelbefen.Web.DTO.Masters.ArticlePackageType;
-using Pelbefen.Web.DTO.Masters.AssetType;
-using Pelbefen.Web.DTO.Masters.AssetType.Queries;
-using Pelbefen.Web.DTO.Masters.CarrierType;
-using Pelbefen.Web.DTO.Masters.CarrierType.Queries;
-using Pelbefen.Web.DTO.Masters.CostCenter;
-using Pelbefen.Web.DTO.Masters.CostCenter.Queries;
-using Pelbefen.Web.DTO.Masters.CostCenterCategory.Queries;
-using Pelbefen.Web.DTO.Masters.CostCenterLocationType;
-using Pelbefen.Web.DTO.Masters.CostCenterTaxProfile;
-using Pelbefen.Web.DTO.Masters.Organisation.Queries;
-using Pelbefen.Web.DTO.Masters.Person;
-using Pelbefen.Web.DTO.Masters.Person.Queries;
-using Pelbefen.Web.DTO.Masters.PersonCategoryWorkingTimeModel;
-using Pelbefen.Web.DTO.Organisation;
-using Pelbefen.Web.DTO.Queries;
-using Pelbefen.Web.DTO.Queries.Analytics;
-using Pelbefen.Web.DTO.Queries.Analytics.ColorPalettes;
-using Pelbefen.Web.DTO.Queries.Analytics.Labels;
-using Pelbefen.Web.DTO.Queries.Analytics.Legends;
-using Pelbefen.Web.DTO.RealEstates.RealEstateType;
-using Pelbefen.Web.DTO.Reports.DashboardSettings.Queries;
-using Pelbefen.Web.DTO.Reports.DashboardWidgetData.Queries;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using Pelbefen.Web.DTO.Reports.ReportData.Queries;
-using Pelbefen.Web.DTO.Responses;
-using Pelbefen.Web.DTO.Settings.PersonalSetting.Queries;
 using ValueType = System.ValueType;
 
 namespace Pelbefen.Web.Console.Controllers;
@@ -78,7 +38,7 @@ public partial class IssuesController : FileUploadController
     {
         // The incoming HTTP request is passed along with the filters; all filters are optional and
         // are forwarded as null when absent.
-        var response = await _api.Issues.GetAllForList(Request, new GetIssueListInlineListQuery
+        var response = await apiContext.Issues.GetAllForList(Request, new GetIssueListInlineListQuery
         {
             IssueTypeId = issueTypeId,
             ParentIssueId = parentIssueId,
@@ -101,7 +61,7 @@ public partial class IssuesController : FileUploadController
     {
         // Related issues are filtered by parent, child or issue type system code; any of them may
         // be null.
-        var response = await _api.Issues.GetAllIssueRelatedIssueForList(Request, new GetIssueRelatedIssueInlineListQuery
+        var response = await apiContext.Issues.GetAllIssueRelatedIssueForList(Request, new GetIssueRelatedIssueInlineListQuery
         {
             ParentIssueId = parentIssueId,
             ChildIssueId = childIssueId,
@@ -152,7 +112,7 @@ public partial class IssuesController : FileUploadController
             DateAggregate = dateAggregate,
             ChartType = chartType
         };
-        var response = await _api.Issues.GetReportData(Request, query, incCostCenters, incPersons, isFieldMetrics);
+        var response = await apiContext.Issues.GetReportData(Request, query, incCostCenters, incPersons, isFieldMetrics);
 
         // Category labels are translated one at a time after aggregation, so grouping happens on
         // untranslated values and only the shown text changes.
@@ -174,7 +134,7 @@ public partial class IssuesController : FileUploadController
     {
         // The API result is serialised as is, with no DataSourceResult wrapping and no
         // translation, unlike the grid endpoints above.
-        var result = await _api.Issues.GetDynamicReportData(Request, reportType, aggregateField, subAggregateField);
+        var result = await apiContext.Issues.GetDynamicReportData(Request, reportType, aggregateField, subAggregateField);
 
         return Json(result);
     }

@@ -7,70 +7,15 @@ using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
+using Pelbefen.Web.DTO.HelpDesk.Issue;
 
 namespace Pelbefen.Web.Console.Controllers;
 
 public partial class IssuesController : FileUploadController
 {
-    public async Task<IActionResult> Approve(Guid approvalId)
-    {
-        ApproveIssueCommand request = new ApproveIssueCommand
-        {
-            Id = approvalId
-        };
-        ApiResponse apiResponse = await aajb.Issues.Approve(request);
-        if (apiResponse.IsSuccess)
-        {
-            return JsonSucced();
-        }
+    // Approve: the copy that builds stands in Issue.IssuesController.cs
 
-        List<string>? errors = apiResponse.Metadata?.Messages?
-            .Where(x => x.MessageLevel == ResultMessageLevel.Error)
-            .Select(x => x.Message)
-            .ToList();
-        // Error messages are joined with <br/>, and CRLFs inside each message become <br/> too, so
-        // the client can show them as HTML; with no error messages the error text is empty.
-        string text = string.Join("<br/>", errors ?? new List<string>());
-        return Json(new
-        {
-            result = false,
-            error = text.Replace("\r\n", "<br/>")
-        });
-    }
-
-    /// <summary>
-    /// Approves, one at a time, every approval the signed-in person still has pending on the issue;
-    /// stops at the first failure, so approvals handled before it stay approved.
-    /// </summary>
-    public async Task<IActionResult> ApproveAll(Guid issueId)
-    {
-        ApiResponse<List<IssueApprovalDto>> approvalsResponse = await aajb.WorkflowClient.AllApprovals(issueId, User.GetPersonId(), true);
-        // The listing response's success is not checked; an empty list falls through to success
-        // without approving anything.
-        List<IssueApprovalDto> approvals = approvalsResponse.Content;
-        ApproveIssueCommand command = new ApproveIssueCommand();
-        foreach (IssueApprovalDto approval in approvals)
-        {
-            // One command object is reused, and only its Id changes for each approval.
-            command.Id = approval.Id;
-            ApiResponse apiResponse = await aajb.Issues.Approve(command);
-            if (!apiResponse.IsSuccess)
-            {
-                List<string>? errors = apiResponse.Metadata?.Messages?
-                    .Where(x => x.MessageLevel == ResultMessageLevel.Error)
-                    .Select(x => x.Message)
-                    .ToList();
-                string text = string.Join("<br/>", errors ?? new List<string>());
-                return Json(new
-                {
-                    result = false,
-                    error = text.Replace("\r\n", "<br/>")
-                });
-            }
-        }
-
-        return JsonSucced();
-    }
+    // ApproveAll: the copy that builds stands in Issue.IssuesController.cs
 
     public async Task<IActionResult> AssignOrganization(SelectIssueChildOrganizationVM model)
     {
@@ -94,7 +39,7 @@ public partial class IssuesController : FileUploadController
                 OrganizationIds = model.OrganizationIds,
                 RelationContextId = model.RelationContextId
             };
-            ApiResponse<IssueDto> apiResponse = await aajb.Issues.AssignOrganizations(command);
+            ApiResponse<IssueDto> apiResponse = await apiContext.Issues.AssignOrganizations(command);
             // Server-side errors are copied into ModelState, so a valid form can become invalid
             // here and take the re-render path.
             ApplyModelErrors(apiResponse, null);
@@ -143,23 +88,5 @@ public partial class IssuesController : FileUploadController
         });
     }
 
-    public async Task<IActionResult> Cancel(CancelIssueCommand command)
-    {
-        ApiResponse apiResponse = await aajb.Issues.Cancel(command);
-        if (apiResponse.IsSuccess)
-        {
-            return JsonSucced();
-        }
-
-        List<string>? errors = apiResponse.Metadata?.Messages?
-            .Where(x => x.MessageLevel == ResultMessageLevel.Error)
-            .Select(x => x.Message)
-            .ToList();
-        string text = string.Join("<br/>", errors ?? new List<string>());
-        return Json(new
-        {
-            result = false,
-            error = text.Replace("\r\n", "<br/>")
-        });
-    }
+    // Cancel: the copy that builds (with its permission check) stands in Issue.IssuesController.cs
 }

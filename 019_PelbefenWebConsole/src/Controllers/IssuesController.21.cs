@@ -9,35 +9,20 @@ using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Dashboards.Widgets;
-using Pelbefen.Utilities.UploadFiles;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Extensions;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Html;
-using Pelbefen.Web.Console.Mappers.Extensions;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueComment;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueKnowledgeBasePost;
-using Pelbefen.Web.Console.Models.KnowledgeBase.KnowledgeBasePost;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.Base.Dto;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueCommentAttachment;
-using Pelbefen.Web.DTO.HelpDesk.IssueKnowledgeBasePost;
-using Pelbefen.Web.DTO.HelpDesk.IssueKnowledgeBasePost.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssuePriority;
 using Pelbefen.Web.DTO.HelpDesk.IssueStatus;
 using Pelbefen.Web.DTO.HelpDesk.IssueStatus.Queries;
-using Pelbefen.Web.DTO.HelpDesk.ServiceTemplate.Queries;
-using Pelbefen.Web.DTO.HelpDesk.Tag;
-using Pelbefen.Web.DTO.HelpDesk.User;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowStage;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowStageActionType;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowStageStatus;
-using Pelbefen.Web.DTO.KnowledgeBase.KnowledgeBasePost;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,75 +31,24 @@ using System.Threading.Tasks;
 using System.Web;
 using Pelbefen.Shared.Dashboards.Widgets;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueComment;
-using Pelbefen.Web.DTO.CMDB.Instance;
 using static System.Net.Mime.MediaTypeNames;
-using Pelbefen.Web.Console.Models.Dashboards.Widgets.Attachments;
 using Microsoft.AspNetCore.Routing;
 using Microsoft.AspNetCore.Http.Extensions;
-using Pelbefen.Web.DTO.HelpDesk.Event.Queries;
-using Pelbefen.Web.DTO.HelpDesk.Event;
 using Pelbefen.Web.DTO.Common.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueStatus.Views.Select;
 using Pelbefen.Web.DTO.HelpDesk.IssueType.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueEffect.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueCategory.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssuePriority.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueImpact.Queries;
-using Pelbefen.Web.DTO.HelpDesk.TimeEntry;
-using Pelbefen.Web.Console.Models.HelpDesk.Tag;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueWorkflowStage;
 using Microsoft.AspNetCore.Hosting;
-using Pelbefen.Notifications;
-using Pelbefen.Web.Console.Enums;
-using Pelbefen.Web.DTO.Menagment.Tenant.Queries;
 using Pelbefen.Utilities.Others;
-using Pelbefen.Web.Console.Models.Database;
-using Pelbefen.Web.DTO.HelpDesk.IssueStatus.Views;
-using Pelbefen.Notifications.EmailModels;
 using Microsoft.Extensions.Localization;
-using Pelbefen.CommonServices.BackgroundServices.SchedulledTasks.Services;
-using Pelbefen.CommunicationStandards.Mail;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Models.Menagment.Tenant;
-using Pelbefen.Web.Console.Services.Email;
-using Pelbefen.Web.Console.Services.Email.Templates;
-using Pelbefen.Web.Console.Settings;
-using Pelbefen.Web.Console.Texts.Email.Templates;
-using Pelbefen.Web.DTO.HelpDesk.IssueWorkflowStage.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueWorkflowStageAction.Queries;
-using Pelbefen.Web.DTO.Menagment.Tenant;
-using Pelbefen.Web.DTO.CMDB.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.IssueCategory.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.IssuePriority.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.IssueImpact.Views.Select;
 using Pelbefen.Web.DTO.HelpDesk.IssueUrgency.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueUrgency.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.IssueType.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.Issue.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.IssueCommentAttachment.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.Event.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.IssueEffect.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.ServiceTemplate.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.ServiceTemplateCategory.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.ServiceTemplateType.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowStage.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowStageActionType.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowStageDefault.Views.Select;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowStageStatus.Views.Select;
-using Pelbefen.Web.DTO.Menagment.Tenant.Views.Select;
-using Pelbefen.Web.Console.Interfaces;
-using Pelbefen.Web.DTO.Security.User;
-using Pelbefen.Web.DTO.Security.User.Queries;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueStatus;
 using Microsoft.Extensions.Primitives;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment.Commands;
-using Pelbefen.Web.DTO.HelpDesk.Issue.Views;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment;
-using Pelbefen.Web.Console.Exceptions;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueWorkflowStageStatus;
-using Pelbefen.Web.DTO.HelpDesk.IssueWorkflowStageStatus.Queries;
-using Pelbefen.Web.DTO.CMDB.Query;
 using Microsoft.AspNetCore.Mvc.Routing;
 namespace Pelbefen.Web.Console.Controllers;
 
@@ -133,7 +67,7 @@ public partial class IssuesController : FileUploadController
 
                 // The placeholder is replaced with string Replace instead of string.Format, so
                 // braces in the translated text cannot break formatting.
-                var detailMessagesDetails = _localizer["Action unavailable for ticket {0} - ticket handling follows workflow stage actions."].Value.Replace("{0}", (await aajb.Issues.GetAsync(id)).Number);
+                var detailMessagesDetails = _localizer["Action unavailable for ticket {0} - ticket handling follows workflow stage actions."].Value.Replace("{0}", (await apiContext.Issues.GetAsync(id)).Number);
 
                 return JsonNotSucced(detailMessagesDetails);
             }
@@ -148,7 +82,7 @@ public partial class IssuesController : FileUploadController
         // not, the ticket is closed without a status and no error is raised.
         if (closingIssueStatusId != null)
         {
-            var closingIssueStatusAttribute = (await aajb.IssueAttributeClient.GetAttributeBySystemCode(SystemAttributeCode.IssueCloseStatus));
+            var closingIssueStatusAttribute = (await apiContext.IssueAttributeClient.GetAttributeBySystemCode(SystemAttributeCode.IssueCloseStatus));
             if (closingIssueStatusAttribute.Content != null)
             {
                 request.AttributeValueList = new List<AttributeValueForManipulationDto>
@@ -163,7 +97,7 @@ public partial class IssuesController : FileUploadController
             }
         }
 
-        var result = await aajb.Issues.Close(request);
+        var result = await apiContext.Issues.Close(request);
         if (result.IsSuccess)
         {
             return JsonSucced();
@@ -246,7 +180,7 @@ public partial class IssuesController : FileUploadController
                 // Each ticket gets its own replacing service and file bag, so inline images are
                 // uploaded again for every ticket and each comment gets its own attachment
                 // records.
-                var inlineImageReplacingService = new InlineImageReplacingService(aajb, User.GetDralaDexId().Value, sharedStringLocalizer);
+                var inlineImageReplacingService = new InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedStringLocalizer);
                 // Inline images in the content are moved into the file bag before upload; this
                 // must run before the status placeholder is replaced, because the placeholder step
                 // works on the already rewritten content.
@@ -276,7 +210,7 @@ public partial class IssuesController : FileUploadController
                 {
                     if (model.Comment.IssueStatusId is not null)
                     {
-                        var archivedStatus               = await aajb.IssueStatuses.GetAsync(model.Comment.IssueStatusId.Value);
+                        var archivedStatus               = await apiContext.IssueStatuses.GetAsync(model.Comment.IssueStatusId.Value);
                         createIssueCommentCommand.Content = Regex.Replace(createIssueCommentCommand.Content, "\\$status", archivedStatus.NameTranslated, RegexOptions.IgnoreCase);
                     }
                     else
@@ -287,12 +221,12 @@ public partial class IssuesController : FileUploadController
                     }
                 }
 
-                var response = await aajb.IssueComments.CreateAsync(createIssueCommentCommand);
+                var response = await apiContext.IssueComments.CreateAsync(createIssueCommentCommand);
                 if (response.Metadata?.Messages != null)
                 {
                     foreach (var error in response.Metadata.Messages)
                     {
-                        var issue    = await aalr.Issues.GetAsync(issueId);
+                        var issue    = await apiContext.Issues.GetAsync(issueId);
                         // The ticket number is appended to each message so that, across many
                         // tickets, the user can tell which ticket a message belongs to; the ticket
                         // id is used when no number is returned.
@@ -345,7 +279,7 @@ public partial class IssuesController : FileUploadController
     /// </summary>
     public async Task<IActionResult> ConfirmIssueWorkflowStageActionType(ConfirmIssueCommand command)
     {
-        var response = await aajb.Issues.ConfirmIssueWorkflowStageActionType(command);
+        var response = await apiContext.Issues.ConfirmIssueWorkflowStageActionType(command);
         if(response.IsSuccess){
             await Notify(_localizer["Action confirmed"]);
             return JsonSucced();

@@ -8,29 +8,19 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
-using Pelbefen.Web.ApiClient.ClientGenerated.Interfaces;
-using Pelbefen.Web.Clients;
-using Pelbefen.Web.Common.Interfaces;
-using Pelbefen.Web.Common.Services;
+using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Extensions;
-using Pelbefen.Web.Console.Models.CMDB.Directory;
-using Pelbefen.Web.Console.Models.Core.FormAttribute;
 using Pelbefen.Web.Console.Models.Core.FormDefinition;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCategory;
 using Pelbefen.Web.Console.Models.Reports;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.DTO;
-using Pelbefen.Web.Console.ServiceAgents.Interfaces;
 using Pelbefen.Web.DTO.CMDB.CIRelation.Queries;
-using Pelbefen.Web.DTO.CMDB.CIType;
-using Pelbefen.Web.DTO.CMDB.TypeService;
-using Pelbefen.Web.DTO.Core.EmailSmtp;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.Core.FormDefinition;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Core.Person.Commands;
-using Pelbefen.Web.DTO.Core.Person.Query;
 using Pelbefen.Web.DTO.HelpDesk;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
@@ -41,21 +31,11 @@ using Pelbefen.Web.DTO.HelpDesk.IssueCategory.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueType;
 using Pelbefen.Web.DTO.Reports;
 using Pelbefen.Web.DTO.Settings.Dictionary;
-using Pelbefen.Web.DTO.Settings.EmailNotification;
-using Pelbefen.Web.DTO.Settings.EmailSmtp.Queries;
-using Pelbefen.Web.DTO.Settings.EmailTemplate;
-using Pelbefen.Web.DTO.Settings.EmailTemplate.Queries;
-using Pelbefen.Web.DTO.Settings.ReportDefinition;
-using Pelbefen.Web.DTO.Settings.Uom;
-using Pelbefen.Web.DTO.User.Commands;
-using Pelbefen.Web.DTO.User.Queries;
-using Pelbefen.Web.DTO.Workflow.WorkflowModificators;
-using Pelbefen.Web.Mvc;
-using Pelbefen.Web.Shared.Resources;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Pelbefen.Web.Console.Models.Core.Person;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -67,7 +47,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         public async Task<IActionResult> Confirm(ConfirmIssueCommand command)
         {
-            var response = await this.sdk.Issues.Confirm(command);
+            var response = await this.apiContext.Issues.Confirm(command);
 
             if (response.IsSuccess)
             {
@@ -120,9 +100,9 @@ namespace Pelbefen.Web.Console.Controllers
                 IssueFormVM issueForm = null;
                 // Each lookup runs on the thread pool and is waited on before the next one starts.
                 // The category, type and asset calls therefore happen one after another.
-                var category = Task.Run(async () => await sdk.IssueCategories.QueryById(new IssueCategoryQueryByIdQuery { Id = issueCategoryIdNotNull })).Result;
-                var type = Task.Run(async () => await sdk.IssueTypes.QueryById(new IssueTypeQueryByIdQuery { Code = issueTypeCodeNotNull })).Result;
-                var assetFormDefinitionTask = Task.Run(async () => await sdk.IssueCategories.FormDefinitionFindChildren(new Pelbefen.Web.DTO.HelpDesk.IssueCategory.Queries.IssueCategoryFormDefinitionsQuery { Id = issueCategoryIdNotNull }));
+                var category = Task.Run(async () => await apiContext.IssueCategories.QueryById(new IssueCategoryQueryByIdQuery { Id = issueCategoryIdNotNull })).Result;
+                var type = Task.Run(async () => await apiContext.IssueTypes.QueryById(new IssueTypeQueryByIdQuery { Code = issueTypeCodeNotNull })).Result;
+                var assetFormDefinitionTask = Task.Run(async () => await apiContext.IssueCategories.FormDefinitionFindChildren(new Pelbefen.Web.DTO.HelpDesk.IssueCategory.Queries.IssueCategoryFormDefinitionsQuery { Id = issueCategoryIdNotNull }));
                 if (assetIds is not null)
 
                 {
@@ -133,14 +113,14 @@ namespace Pelbefen.Web.Console.Controllers
                     if (!string.IsNullOrEmpty(id))
                     {
                         var assetId = Guid.Parse(id);
-                        var asset = Task.Run(async () => await sdk.Assets.QueryById(assetId)).Result;
+                        var asset = Task.Run(async () => await apiContext.Assets.QueryById(assetId)).Result;
                         formDefinitionParentAssetId = asset.FormDefinitionParentAssetId;
                         formDefinitionAssetId = asset.FormDefinitionAssetAssetId;
 
-                        var customEditFormScriptTask = Task.Run(async () => await sdk.CustomNonDbValues.GetCustomEditformScript(asset.Id));
+                        var customEditFormScriptTask = Task.Run(async () => await apiContext.CustomNonDbValues.GetCustomEditformScript(asset.Id));
                         customEditFormScript = customEditFormScriptTask.Result.Data;
 
-                        var tabsTask = Task.Run(async () => await sdk.Assets.GetFormAttributeTabs(asset.Id));
+                        var tabsTask = Task.Run(async () => await apiContext.Assets.GetFormAttributeTabs(asset.Id));
                         tabs = tabsTask.Result;
                         // The initial tab is the first tab returned by the service, or null when
                         // there are none.
@@ -155,7 +135,7 @@ namespace Pelbefen.Web.Console.Controllers
                             .Select(g => g.First())
                             .ToList();
 
-                        var dictionary = Task.Run(async () => await sdk.Dictionary.GetDictionaryDefinitionByAssetId(asset.Id)).Result;
+                        var dictionary = Task.Run(async () => await apiContext.Dictionary.GetDictionaryDefinitionByAssetId(asset.Id)).Result;
 
 
 
@@ -184,7 +164,7 @@ namespace Pelbefen.Web.Console.Controllers
                         // here.
                         var callerIdString = this.HttpContext.AuthenticatedIdentityId().ToString();
                         var callerId = Guid.Parse(callerIdString);
-                        var callerTask = Task.Run(async () => await sdk.Persons.FindByQuery(new GetPersonsQuery { Ids = new List<Guid> { callerId } }));
+                        var callerTask = Task.Run(async () => await apiContext.Persons.FindByQuery(new GetPersonsQuery { Ids = new List<Guid> { callerId } }));
                         // The caller is looked up only when an asset was given. Without an asset,
                         // the caller email and phone stay empty and only the name comes from the
                         // user name.
@@ -193,8 +173,8 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 // Both requests start here and are only waited on later, after the optional
                 // form-definition call. This lets them overlap with it.
-                var relationTypesTask = Task.Run(async () => await sdk.CIRelations.QueryRelationTypes());
-                var reporterTask = Task.Run(async () => await sdk.Persons.FindAll());
+                var relationTypesTask = Task.Run(async () => await apiContext.CIRelations.QueryRelationTypes());
+                var reporterTask = Task.Run(async () => await apiContext.Persons.FindAll());
 
 
                 // This stays null when there is no caller person or it has no emails, and the view
@@ -220,7 +200,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // only for a real id. Otherwise formDefs stays null and so does the child list.
                 if (formDefinitionParentAssetId != null && formDefinitionParentAssetId != Guid.Empty)
                 {
-                    var formDefsTask = Task.Run(async () => await sdk.Assets.CreateForms(
+                    var formDefsTask = Task.Run(async () => await apiContext.Assets.CreateForms(
                         new Pelbefen.Web.DTO.CMDB.TypeService.Queries.GetFormsQuery
                         {
                             CiTypeIds = new List<Guid> { (Guid)formDefinitionParentAssetId },

@@ -8,11 +8,9 @@ using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.Core.FormAttributeValidation;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCategory;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-using Pelbefen.Web.Console.Models.Settings.FormDefinition;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.CIRelation;
 using Pelbefen.Web.DTO.Core.FormAttribute;
@@ -20,7 +18,6 @@ using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
 using Pelbefen.Web.DTO.Core.FormDefinition;
 using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
 using Pelbefen.Web.DTO.Core.Person;
-using Pelbefen.Web.DTO.Core.Person.FileDistribution;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueCategory.Queries;
@@ -46,7 +43,7 @@ namespace Pelbefen.Web.Console.Controllers
             // be found, the type falls back to Incident below.
             if (issueCategoryId != null && issueTypeCode == null)
             {
-                var category = await _webApiClient.IssueCategories.WithIssueTypes().GetAsync(issueCategoryId.Value);
+                var category = await apiContext.IssueCategories.WithIssueTypes().GetAsync(issueCategoryId.Value);
                 issueTypeCode = category?.IssueType?.SystemTypeCode;
             }
 
@@ -55,15 +52,15 @@ namespace Pelbefen.Web.Console.Controllers
                 issueTypeCode = IssueTypeCode.Incident;
 
             // fetch Issue type from type code
-            var issueType = await _webApiClient.IssueTypes.GetBySystemTypeCodeAsync(issueTypeCode.Value);
+            var issueType = await apiContext.IssueTypes.GetBySystemTypeCodeAsync(issueTypeCode.Value);
 
             // The category code selects the access-permission pre-fill further down, so it is only
             // looked up when a category ID is given.
-            var issueCategoryCode = issueCategoryId.HasValue ? await _webApiClient.IssueCategories.GetIssueCategoryCodeByCategoryId(issueCategoryId.Value) : null;
+            var issueCategoryCode = issueCategoryId.HasValue ? await apiContext.IssueCategories.GetIssueCategoryCodeByCategoryId(issueCategoryId.Value) : null;
           
             // The form list is filtered by type, by category and by whether the user is an agent.
             // Only the first matching form is used.
-            var formListResponse = await _webApiClient.FormDefinition.GetAllIssueFormDefinition(new GetIssueFormDefinitionListQuery {
+            var formListResponse = await apiContext.FormDefinition.GetAllIssueFormDefinition(new GetIssueFormDefinitionListQuery {
                 IssueTypeId = issueType.Id,
                 IssueCategoryId = issueCategoryId,
                 IsAgent = User.IsAgent()
@@ -77,10 +74,10 @@ namespace Pelbefen.Web.Console.Controllers
             if (formId is null)
                 return BadRequest();
 
-            var tabs = await _webApiClient.FormAttributeTabClient.GetAllForForm(formId.Value);
+            var tabs = await apiContext.FormAttributeTabClient.GetAllForForm(formId.Value);
             var alignmentType = formList?.FirstOrDefault()?.AttributeAlignmentType;
-            var attributes = await _webApiClient.FormAttributeClient.WithChildren().GetAllForForm(formId.Value);
-            var directoryDefinitions = await _webApiClient.CachedDictionaryDefinitions.GetAllAsync();
+            var attributes = await apiContext.FormAttributeClient.WithChildren().GetAllForForm(formId.Value);
+            var directoryDefinitions = await apiContext.CachedDictionaryDefinitions.GetAllAsync();
             var directoryDefinitionVMs = mapper.Map<List<DictionaryDefinitionVM>>(directoryDefinitions);
 
             // Only the user's own ID replaces a missing or empty reporterId. The reporter record
@@ -88,7 +85,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (reporterId == null || reporterId == Guid.Empty)
                 reporterId = User.GetId();
 
-            var reporterRes = await _webApiClient.Persons.WithAttributeValues().WithOrganizationPerson().WithContacts().GetCurrentPerson();
+            var reporterRes = await apiContext.Persons.WithAttributeValues().WithOrganizationPerson().WithContacts().GetCurrentPerson();
             var reporter = reporterRes.Content;
 
             var vm = new IssueFormVM(attributes, directoryDefinitionVMs, reporter, mapper, User.GetId());
@@ -128,7 +125,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var callAttr = vm.Attributes.FirstOrDefault(a => a.Attribute.SystemAttributeCode == SystemAttributeCode.IssueCommunicationChannel);
 
                 if (callAttr != null)
-                    callAttr.IdValue = await _webApiClient.CommunicationChannelClient.GetCommunicationChannelIdBySystemCode(CommunicationChannelCode.Phone);
+                    callAttr.IdValue = await apiContext.CommunicationChannelClient.GetCommunicationChannelIdBySystemCode(CommunicationChannelCode.Phone);
             }
 
             var reporterEmailAttribute = vm.Attributes
@@ -160,9 +157,9 @@ namespace Pelbefen.Web.Console.Controllers
             var attributeValues = vm.Attributes.Select(a => mapper.Map<AttributeValueForManipulationDto>(a)).ToList();
 
             // Get Form Attribute visibility
-            var attributesVisiblity = await _webApiClient.FormAttributeClient.GetAllVisibleAttributeForForm(
+            var attributesVisiblity = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(
                 formId.Value,
-                FormDefinitionType.Full,
+                FormDefinitionType.Issue,
                 issueCategoryId.GetValueOrDefault(),
                 null,
                 null,
@@ -303,7 +300,7 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         // Skipped when RelationIds is null or empty, so the loop below runs over
                         // an empty list.
-                        var relResult = await _webApiClient.CIRelations.GetAllByIds(finalData.RelationIds);
+                        var relResult = await apiContext.CIRelations.GetAllByIds(finalData.RelationIds);
                         ciRelations = relResult.Content;
                     }
 

@@ -5,42 +5,26 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.Extensions.Localization;
-using Pelbefen.Releases.Shared.Contracts;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Extensions;
-using Pelbefen.Web.Console.Infrastructure;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.Core.AttachmentDefinition;
-using Pelbefen.Web.Console.Models.Core.FormAttributeDefinition;
 using Pelbefen.Web.Console.Models.Core.FormDefinition;
-using Pelbefen.Web.Console.Models.CoreSetup;
-using Pelbefen.Web.Console.Models.Helpdesk.IssueExtra;
-using Pelbefen.Web.Console.Models.HelpDesk.FastReportInfo;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueWorkflow;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-using Pelbefen.Web.Console.Models.Settings.Dynamic;
-using Pelbefen.Web.Console.Models.Settings.Tenant;
-using Pelbefen.Web.Console.SSO;
-using Pelbefen.Web.Console.Tools;
-using Pelbefen.Web.DTO.CMDB.Cirucit;
-using Pelbefen.Web.DTO.Core.FastReport;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.Core.FormDefinition;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueCategory;
-using Pelbefen.Web.DTO.HelpDesk.IssueExtra;
 using Pelbefen.Web.DTO.HelpDesk.IssueImpact;
 using Pelbefen.Web.DTO.HelpDesk.IssueStatus;
 using Pelbefen.Web.DTO.HelpDesk.IssueType;
 using Pelbefen.Web.DTO.HelpDesk.IssueUrgency;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
 using Pelbefen.Web.DTO.Settings.Dictionary;
-using Pelbefen.Web.DTO.Settings.Tenant;
 using System;
 using System.Linq;
 using System.Net;
@@ -67,7 +51,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // When the tenant has this feature off, a not-found result makes the endpoint behave
             // as if it did not exist.
-            if (!await apiClient.Configuration.GetCreateAnonymousIssuesFromLoginPageOn(model.TenantId))
+            if (!await apiContext.Configuration.GetCreateAnonymousIssuesFromLoginPageOn(model.TenantId))
             {
                 return NotFound();
             }
@@ -110,7 +94,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             try
             {
-                var response = await apiClient.Issues.CreateAnonymous(command);
+                var response = await apiContext.Issues.CreateAnonymous(command);
 
                 if (response.IsSuccess)
                 {

@@ -34,13 +34,13 @@ namespace Pelbefen.Web.Console.Controllers
             if (issueWorkflowFormId.HasValue)
             {
                 // Check if the issue is assigned to this specific workflow
-                var workflows = await apiClient.WorkflowClient.AllForms(id, User.GetPersonId(), true);
+                var workflows = await apiContext.WorkflowClient.AllForms(id, User.GetPersonId(), true);
                 isAssignedViaWorkflowContext = workflows.Any();
             }
             if (issueApprovalId.HasValue)
             {
                 // Check if the user is an approver for this specific approval
-                var approvalsResponse = await apiClient.WorkflowClient.AllApprovals(id, User.GetPersonId(), true);
+                var approvalsResponse = await apiContext.WorkflowClient.AllApprovals(id, User.GetPersonId(), true);
                 isAssignedViaWorkflowContext = approvalsResponse.Content?.Any() == true;
             }
             if (issueWorkflowStageActionId.HasValue)
@@ -49,7 +49,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var issueWorkflowStageActionPersonId = User.GetPersonId();
                 if (issueWorkflowStageActionPersonId != null)
                 {
-                    isAssignedViaWorkflowContext = await apiClient.WorkflowClient.IsIssueWorkflowStageActionAssignedToPerson(
+                    isAssignedViaWorkflowContext = await apiContext.WorkflowClient.IsIssueWorkflowStageActionAssignedToPerson(
                         issueWorkflowStageActionId.Value,
                         issueWorkflowStageActionPersonId.Value);
                 }
@@ -59,21 +59,21 @@ namespace Pelbefen.Web.Console.Controllers
             if (!isAssignedViaWorkflowContext)
             {
                 // Check for standard permissions
-                if (!User.HasPermission(PermissionCode.CMDB_Issues_Proceed) &&
-                    !User.HasPermission(PermissionCode.CMDB_Issues) &&
-                    !User.HasPermission(PermissionCode.CMDB_Issues_GetObjectListingData))
+                if (!User.HasPermission(PermissionCode.FullAccessToCMDB) &&
+                    !User.HasPermission(PermissionCode.FullAccessToCMDB) &&
+                    !User.HasPermission(PermissionCode.FullAccessToCMDBDataSources))
                 {
                     return Forbid();
                 }
 
                 // Check conditional access
-                if (!await apiClient.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, id, AccessLevel.Write))
+                if (!await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, id, AccessLevel.Write))
                 {
                     await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
                     return InsufficientAccessResult();
                 }
             }
-            var issueDto = await apiClient.Issues
+            var issueDto = await apiContext.Issues
                     .WithProjects()
                     .WithProducts()
                     .WithDocuments()
@@ -100,36 +100,36 @@ namespace Pelbefen.Web.Console.Controllers
                     .WithObserverGroups()
                     .GetForEditAsync(id);
 
-            var selectedIssueType = await apiClient.IssueTypes.GetAsync(issueDto.IssueTypeId!.Value);
+            var selectedIssueType = await apiContext.IssueTypes.GetAsync(issueDto.IssueTypeId!.Value);
             Guid? selectedIssueStatus = null;
 
             if (issueDto.IssueStatusId != null)
             {
-                Guid? issueStatus = (await apiClient.IssueStatuses.GetAsync(issueDto.IssueStatusId!.Value))?.SystemStatusCode;
+                Guid? issueStatus = (await apiContext.IssueStatuses.GetAsync(issueDto.IssueStatusId!.Value))?.SystemStatusCode;
                 selectedIssueStatus = issueStatus;
             }
-            var defaultIssueType = await apiClient.IssueTypes.GetBySystemTypeCodeAsync(IssueTypeCode.Incident); // Sets default issueType incase nothing else works to find one (any issue must be an incident, request or problem) 
+            var defaultIssueType = await apiContext.IssueTypes.GetBySystemTypeCodeAsync(IssueTypeCode.Incident); // Sets default issueType incase nothing else works to find one (any issue must be an incident, request or problem) 
             Guid? defaultFormId = null;
             if (issueWorkflowFormId != null)
             {
-                var formId = await apiClient.WorkflowClient.GetWorkflowFormIdByIssueWorkflowFormId(issueWorkflowFormId.Value);
-                defaultFormId = await apiClient.WorkflowClient.GetFormIdByWorkflowFormId(formId!.Value);
+                var formId = await apiContext.WorkflowClient.GetWorkflowFormIdByIssueWorkflowFormId(issueWorkflowFormId.Value);
+                defaultFormId = await apiContext.WorkflowClient.GetFormIdByWorkflowFormId(formId!.Value);
             }
             else if (issueApprovalId != null && issueApprovalResult != null && issueApprovalResult.Value)
             {
-                defaultFormId = await apiClient.WorkflowClient.GetIssueApprovalAcceptanceFormId(issueApprovalId.Value);
+                defaultFormId = await apiContext.WorkflowClient.GetIssueApprovalAcceptanceFormId(issueApprovalId.Value);
             }
             else if (issueApprovalId != null && issueApprovalResult != null && !issueApprovalResult.Value)
             {
-                defaultFormId = await apiClient.WorkflowClient.GetIssueApprovalRejectionFormId(issueApprovalId.Value);
+                defaultFormId = await apiContext.WorkflowClient.GetIssueApprovalRejectionFormId(issueApprovalId.Value);
             }
             else if (issueWorkflowStageActionId != null)
             {
-                defaultFormId = await apiClient.WorkflowClient.GetWorkflowStageActionFormId(issueWorkflowStageActionId.Value);
+                defaultFormId = await apiContext.WorkflowClient.GetWorkflowStageActionFormId(issueWorkflowStageActionId.Value);
             }
             else
             {
-                var defaultFormIdResult = (await apiClient.FormDefinition.GetAllIssueFormDefinition(new GetIssueFormDefinitionListQuery()
+                var defaultFormIdResult = (await apiContext.FormDefinition.GetAllIssueFormDefinition(new GetIssueFormDefinitionListQuery()
                 {
                     IssueTypeId = selectedIssueType?.Id ?? defaultIssueType!.Id,
                     IssueCategoryId = issueDto.IssueCategory?.Id,
@@ -144,15 +144,15 @@ namespace Pelbefen.Web.Console.Controllers
                 return BadRequest();
             }
 
-            var fDef = await apiClient.FormDefinition.GetAsync(defaultFormId.Value);
+            var fDef = await apiContext.FormDefinition.GetAsync(defaultFormId.Value);
             var finalFormName = fDef!.Name;
 
-            var alignmentType = await apiClient.FormDefinition.GetFormAttributeAlignmentType(defaultFormId.Value);
+            var alignmentType = await apiContext.FormDefinition.GetFormAttributeAlignmentType(defaultFormId.Value);
             var finalFormLayoutDesignType = alignmentType.Content;
 
-            var tabs = await apiClient.FormAttributeTabClient.GetAllForForm(defaultFormId.Value);
-            var formAttributes = await apiClient.FormAttributeClient.WithChildren().GetAllForForm(defaultFormId.Value);
-            var definitionDictionaryDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await apiClient.CachedDictionaryDefinitions.GetAllAsync());
+            var tabs = await apiContext.FormAttributeTabClient.GetAllForForm(defaultFormId.Value);
+            var formAttributes = await apiContext.FormAttributeClient.WithChildren().GetAllForForm(defaultFormId.Value);
+            var definitionDictionaryDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
             var form = new IssueFormVM(formAttributes, issueDto, definitionDictionaryDefinitions, mapper, User.GetId())
             {
                 IssueTypeCode = selectedIssueType?.SystemTypeCode ?? defaultIssueType!.SystemTypeCode,

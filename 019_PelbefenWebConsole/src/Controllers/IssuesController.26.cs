@@ -1,42 +1,15 @@
 using Microsoft.AspNetCore.Mvc;
-using Pelbefen.Releases.Models;
-using Pelbefen.Utilities.Html;
 using Pelbefen.Utilities.Others;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.Console.Extensions.ViewRenderer;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.HelpDesk;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueComment;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueContact;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueRating;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueScheduledAlert;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueSeenHistory;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueTracking;
-using Pelbefen.Web.Console.Models.Kendo;
-using Pelbefen.Web.Console.Models.Kendo.Grid;
-using Pelbefen.Web.Console.Models.Professionals;
-using Pelbefen.Web.DTO.Equipment;
-using Pelbefen.Web.DTO.ExternalAuthorization.Attachment.Commands;
-using Pelbefen.Web.DTO.HelpDesk.EmailNotification.Queries;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueAdditionalContact.Commands;
-using Pelbefen.Web.DTO.HelpDesk.IssueAdditionalContact.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueRating.Commands;
-using Pelbefen.Web.DTO.HelpDesk.IssueRating.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueScheduledAlert.Command;
-using Pelbefen.Web.DTO.HelpDesk.IssueScheduledAlert.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueSeenHistory.Commands;
-using Pelbefen.Web.DTO.HelpDesk.IssueSeenHistory.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueTracking.Commands;
-using Pelbefen.Web.DTO.HelpDesk.IssueTracking.Queries;
-using Pelbefen.Web.DTO.Kendo;
-using Pelbefen.Web.DTO.Professionals.Queries;
-using Pelbefen.Web.DTO.ProfessionalToIssue.Queries;
 using System.Security.Claims;
 
 namespace Pelbefen.Web.Console.Controllers
@@ -70,13 +43,13 @@ namespace Pelbefen.Web.Console.Controllers
                     addIssueCommentCommand.Attachments = await _attachmentService.CreateMultipleDraftAttachments(new CreateMultipleDraftAttachmentsCommand { FileIds = upload });
                 }
 
-                ApiResponse<IssueCommentDto> result = await _apiClient.IssueComments.Create(addIssueCommentCommand);
+                ApiResponse<IssueCommentDto> result = await apiContext.IssueComments.Create(addIssueCommentCommand);
                 if (result.IsSuccess)
                     return PartialView("Form/IssueForm/Tabs/Issue_Comment/IssueCommentFormEmptyAsync");
 
                 // A failed create reloads by IssueId. If that load succeeds, the edit frame is
                 // shown again with a general validation message instead of an error status.
-                ApiResponse<IssueCommentDto> result2 = await _apiClient.IssueComments.Get(addIssueCommentCommand.IssueId);
+                ApiResponse<IssueCommentDto> result2 = await apiContext.IssueComments.Get(addIssueCommentCommand.IssueId);
                 return result2.IsSuccess && result2.Content is not null
                     ? PartialView("Form/IssueForm/Tabs/Issue_Comment/IssueCommentFormFrameEditAsync", Maps.IssueCommentFormVM(result2.Content, new CommandResult
                     {
@@ -121,7 +94,7 @@ namespace Pelbefen.Web.Console.Controllers
                 Id = approvalId
             };
 
-            var result = await _apiClient.Issues.Reject(command);
+            var result = await apiContext.Issues.Reject(command);
             if (result.IsSuccess)
                 return JsonSucced();
 
@@ -135,67 +108,10 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [HttpPost]
-        [AutoValidateAntiforgeryToken]
-        public async Task<IActionResult> Reject(Guid issueId)
-        {
-            var command = new RejectIssueCommand();
+        // Reject: the copy that builds stands in Issue.IssuesController.cs
 
-            // Rejects every approval returned for this issue and the current person, one at a time
-            // in list order. An empty list sends no reject and still reports success.
-            var issueApprovals = await _apiClient.WorkflowClient.AllApprovals(issueId, User.GetPersonId(), true);
-            var approvals = issueApprovals.Content;
-            foreach (var approval in approvals)
-            {
-                // One command instance is reused, and only its Id changes per call. Each call is
-                // awaited before the next approval is set.
-                command.Id = approval.Id;
-                var result = await _apiClient.Issues.Reject(command);
-                // Stops at the first failed reject. Approvals rejected earlier in the loop stay
-                // rejected, and the JSON carries only that failure's messages.
-                if (!result.IsSuccess)
-                    return Json(new
-                    {
-                        success = false,
-                        errorMessage = string.Join("<br/>", result.Metadata?.Messages?.Where(x => x.MessageLevel == ResultMessageLevel.Error).Select(x => x.Message).ToList() ?? []).Replace("\r\n", "<br/>")
-                    });
-            }
+        // Resume: the copy that builds (with its permission check) stands in Issue.IssuesController.cs
 
-            return JsonSucced();
-        }
-
-        [HttpPost]
-        [AutoValidateAntiforgeryToken]
-        public async Task<IActionResult> Resume(ResumeIssueCommand command)
-        {
-            // The bound command is passed to the API unchanged, and failures use the same error
-            // JSON shape as Reject.
-            var result = await _apiClient.Issues.Resume(command);
-            if (result.IsSuccess)
-                return JsonSucced();
-
-            return Json(new
-            {
-                success = false,
-                errorMessage = string.Join("<br/>", result.Metadata?.Messages?.Where(x => x.MessageLevel == ResultMessageLevel.Error).Select(x => x.Message).ToList() ?? []).Replace("\r\n", "<br/>")
-            });
-        }
-
-        [HttpPost]
-        [AutoValidateAntiforgeryToken]
-        public async Task<IActionResult> Restore(RestoreIssueCommand command)
-        {
-            // The bound command is passed to the API unchanged, and failures use the same error
-            // JSON shape as Reject.
-            var result = await _apiClient.Issues.Restore(command);
-            if (result.IsSuccess)
-                return JsonSucced();
-
-            return Json(new
-            {
-                success = false,
-                errorMessage = string.Join("<br/>", result.Metadata?.Messages?.Where(x => x.MessageLevel == ResultMessageLevel.Error).Select(x => x.Message).ToList() ?? []).Replace("\r\n", "<br/>")
-            });
-        }
+        // Restore: the copy that builds (with its permission check) stands in Issue.IssuesController.cs
     }
 }

@@ -62,7 +62,7 @@ public partial class IssuesController : FileUploadController
             };
 
             // Process inline images in HTML content
-            var inlineImageService = new InlineImageReplacingService(aajb, this.User.GetDralaDexId()!.Value, sharedStringLocalizer);
+            var inlineImageService = new InlineImageReplacingService(apiContext, this.User.GetDralaDexId()!.Value, sharedStringLocalizer);
             // Images are replaced before upload because the replacement is what fills the bag that
             // UploadFiles reads.
             createCommand.Content = inlineImageService.ReplaceAllImages(createCommand.Content, replacedFormFiles);
@@ -78,7 +78,7 @@ public partial class IssuesController : FileUploadController
             // content.
             createCommand = await ReplaceCommentPlaceholders(createCommand);
 
-            var rslt = await aajb.IssueComments.CreateAsync(createCommand);
+            var rslt = await apiContext.IssueComments.CreateAsync(createCommand);
             if (!rslt.IsSuccess)
             {
                 var seperator = "<br/>";
@@ -111,7 +111,7 @@ public partial class IssuesController : FileUploadController
     /// </summary>
     public async Task<IActionResult> UnconfirmIssue(UnconfirmIssueCommand command)
     {
-        var res = await aajb.Issues.Unconfirm(command);
+        var res = await apiContext.Issues.Unconfirm(command);
         if (res.IsSuccess)
         {
             return JsonSucced();
@@ -144,7 +144,7 @@ public partial class IssuesController : FileUploadController
             IssueStatusId = statusId
         };
 
-        var response = await aajb.Issues.UpdateStatus(updateCommand);
+        var response = await apiContext.Issues.UpdateStatus(updateCommand);
 
         // An error is returned only when the status code is not OK and the result is also
         // unsuccessful; either one alone counts as success.

@@ -50,7 +50,7 @@ namespace Pelbefen.Web.Console.Controllers
             WidgetDefinitionDto widgetDefinition = null;
             if (widgetDefinitionId != null)
             {
-                widgetDefinition = await this.aalr.WidgetDefinitionClient.GetAsync(widgetDefinitionId.Value);
+                widgetDefinition = await this.apiContext.WidgetDefinitionClient.GetAsync(widgetDefinitionId.Value);
             }
 
             // Panel types not listed here fall back to a plain IssueWidgetVM for the element.
@@ -82,7 +82,7 @@ namespace Pelbefen.Web.Console.Controllers
                 widgetVM.IsActive = elementIsActive;
                 // The issue is loaded only for view models that support IsActive. If no issue is
                 // found, the value from elementIsActive stays.
-                var issue = await this.aalr.Issues.GetAsync(elementId);
+                var issue = await this.apiContext.Issues.GetAsync(elementId);
                 if(issue != null)
                 {
                     // A closed issue disables every widget except the comment form. This overrides

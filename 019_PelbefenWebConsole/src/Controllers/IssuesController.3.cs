@@ -8,12 +8,6 @@ using AutoMapper;
 using Kendo.Mvc.Extensions;
 using Microsoft.Net.Http.Headers;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Extensions;
-using Pelbefen.Shared.HelpDesk.Issue.CommandQueries.Types;
-using Pelbefen.Shared.HelpDesk.Issue.Enums;
-using Pelbefen.Shared.HelpDesk.Workflow;
-using Pelbefen.Shared.HelpDesk.Workflow.Enums;
-using Pelbefen.Shared.Identity;
 using Pelbefen.Shared.Reports;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
@@ -23,27 +17,12 @@ using Pelbefen.Web.Console.Models.HelpDesk.Workflow;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
-using Pelbefen.Web.DTO.HelpDesk.ModuleManager;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.Common.CommandQueries.Queries;
-using Pelbefen.Web.DTO.Identity;
-using Pelbefen.Shared.HelpDesk.Workflow.Types.StateChanges;
-using Pelbefen.Web.DTO.HelpDesk.Issue.Queries.GroupOperations;
-using Pelbefen.Web.DTO.HelpDesk.Workflow.CommandQueries.Commands;
-using Pelbefen.Web.DTO.HelpDesk.Settings.Templates;
-using Pelbefen.Web.DTO.HelpDesk.Settings.Templates.Queries;
-using Pelbefen.Shared.Reports.Report;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using Pelbefen.Web.DTO.Reports.ReportData.Queries;
 using Pelbefen.Web.DTO.Reports.ReportData.Queries.Core;
 using Pelbefen.Web.DTO.Reports.ReportDefinitionType;
-using Pelbefen.Web.Console.Services.ReportsDataAccess.SlaMonitor;
-using Pelbefen.Web.DTO.HelpDesk.Issue.Commands.CommandResults;
-using Pelbefen.Web.DTO.Core.Reports.Schedule;
-using Pelbefen.Web.DTO.Identity.Queries;
-using Pelbefen.Web.DTO.Reports.Generic;
-using Pelbefen.Web.DTO.Reports.ReportData.Queries.General;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -65,84 +44,84 @@ namespace Pelbefen.Web.Console.Controllers
             // Every branch below is picked from this looked-up definition or from the raw
             // reportType, so the definition is fetched before any data call, even for branches
             // that only compare reportType.
-            ReportDefinitionTypeDto report = await apiClient.ReportDefinitionTypesClient.GetBySystemCodeAsync(reportType);
+            ReportDefinitionTypeDto report = await apiContext.ReportDefinitionTypesClient.GetBySystemCodeAsync(reportType);
 
             // Branches are checked in order and the first match returns; a report type listed here
             // never reaches the SystemCode branches further down.
-            if (report.ReportType == (Int32)EReportType.IssuesInTime)
+            if (report.ReportType == (Int32)ReportTypeEnum.IssuesOpenClose)
             {
                 // The Kendo paging, sorting and filtering travel inside this.Request, so the
                 // request parameter itself is not passed on and the API receives the grid state
                 // from the HTTP request.
-                ApiResponse<List<IssuesReportInTimeDataDto>> result = await apiClient.Issues.GetReportInTimeData(this.Request, aggregateField, subAggregateField);
+                ApiResponse<List<IssuesReportInTimeDataDto>> result = await apiContext.Issues.GetReportInTimeData(this.Request, aggregateField, subAggregateField);
                 return Json(result.ToDataSourceResult());
             }
-            if (report.ReportType == (Int32)EReportType.Renewals)
+            if (report.ReportType == (Int32)ReportTypeEnum.IssuesRenewals)
             {
-                ApiResponse<List<IssuesReportRenewalsDataDto>> result = await apiClient.Issues.GetReportRenewalsData(this.Request, aggregateField);
+                ApiResponse<List<IssuesReportRenewalsDataDto>> result = await apiContext.Issues.GetReportRenewalsData(this.Request, aggregateField);
                 return Json(result.ToDataSourceResult());
             }
-            if (report.ReportType == (Int32)EReportType.SLAExpired)
+            if (report.ReportType == (Int32)ReportTypeEnum.IssueSLAExpired)
             {
-                ApiResponse<List<IssueSLAExpiredDataDto>> result = await apiClient.Issues.GetReportSLAExpiredData(this.Request, aggregateField, subAggregateField);
+                ApiResponse<List<IssueSLAExpiredDataDto>> result = await apiContext.Issues.GetReportSLAExpiredData(this.Request, aggregateField, subAggregateField);
                 return Json(result.ToDataSourceResult());
             }
-            if (report.ReportType == (Int32)EReportType.SLAAverageTimes)
+            if (report.ReportType == (Int32)ReportTypeEnum.IssueSLAAverageTime)
             {
-                ApiResponse<List<IssueSLAAverageTimeDataDto>> result = await apiClient.Issues.GetReportSLAAverageTimeData(this.Request, aggregateField, subAggregateField);
+                ApiResponse<List<IssueSLAAverageTimeDataDto>> result = await apiContext.Issues.GetReportSLAAverageTimeData(this.Request, aggregateField, subAggregateField);
                 return Json(result.ToDataSourceResult());
             }
-            if (report.ReportType == (Int32)EReportType.SLAPercentage)
+            if (report.ReportType == (Int32)ReportTypeEnum.IssueSLAPercentage)
             {
-                ApiResponse<List<IssueSLAPercentageDataDto>> result = await apiClient.Issues.GetReportSLAPercentageData(this.Request, aggregateField, subAggregateField);
+                ApiResponse<List<IssueSLAPercentageDataDto>> result = await apiContext.Issues.GetReportSLAPercentageData(this.Request, aggregateField, subAggregateField);
                 return Json(result.ToDataSourceResult());
             }
-            if (report.ReportType == (Int32)EReportType.WorkTime)
+            if (report.ReportType == (Int32)ReportTypeEnum.IssueWorkTime)
             {
-                ApiResponse<List<IssueWorkTimeDataDto>> result = await apiClient.Issues.GetReportWorkTimeData(this.Request, aggregateField, unitType);
+                ApiResponse<List<IssueWorkTimeDataDto>> result = await apiContext.Issues.GetReportWorkTimeData(this.Request, aggregateField, unitType);
                 return Json(result.ToDataSourceResult());
             }
-            if (report.ReportType == (Int32)EReportType.WorkTimeGrouped)
+            if (report.ReportType == (Int32)ReportTypeEnum.IssueWorkTimeGrouped)
             {
-                ApiResponse<List<ReportUnitTypeDataDto>> result = await apiClient.IssueWorkLogs.GetReportWorkTimeGroupedData(this.Request, unitType, unitTypeMask, worklogColumn);
+                ApiResponse<List<ReportUnitTypeDataDto>> result = await apiContext.IssueWorkLogs.GetReportWorkTimeGroupedData(this.Request, unitType, unitTypeMask, worklogColumn);
                 return Json(result.ToDataSourceResult());
             }
-            if (report.ReportType == (Int32)EReportType.WorkTimeInTimeByPerson)
+            if (report.ReportType == (Int32)ReportTypeEnum.IssueWorkTimeGroupedByPersonInTime)
             {
-                ApiResponse<List<ReportUnitTypeDataDto>> result = await apiClient.IssueWorkLogs.GetReportWorkTimeByPersonInTimeData(this.Request, aggregateField, subAggregateField, unitType, unitTypeMask, worklogColumn);
+                ApiResponse<List<ReportUnitTypeDataDto>> result = await apiContext.IssueWorkLogs.GetReportWorkTimeByPersonInTimeData(this.Request, aggregateField, subAggregateField, unitType, unitTypeMask, worklogColumn);
                 return Json(result.ToDataSourceResult());
             }
-            if (report.ReportType == (Int32)EReportType.IssuesInTimeSLAExpired)
+            if (report.ReportType == (Int32)ReportTypeEnum.IssuesOpenCloseSLAExpired)
             {
-                ApiResponse<List<IssuesReportInTimeSLAExpiredDataDto>> result = await apiClient.Issues.GetReportInTimeSLAExpiredData(this.Request, aggregateField, subAggregateField);
+                ApiResponse<List<IssuesReportInTimeSLAExpiredDataDto>> result = await apiContext.Issues.GetReportInTimeSLAExpiredData(this.Request, aggregateField, subAggregateField);
                 return Json(result.ToDataSourceResult());
             }
-            if (report.ReportType == (Int32)EReportType.IssueSummary)
+            if (report.ReportType == (Int32)ReportTypeEnum.IssueSummarySLA)
             {
-                ApiResponse<List<ReportIssueSummaryDataDto>> result = await apiClient.Issues.GetReportIssueSummary(this.Request, aggregateField, subAggregateField);
+                ApiResponse<List<ReportIssueSummaryDataDto>> result = await apiContext.Issues.GetReportIssueSummary(this.Request, aggregateField, subAggregateField);
                 return Json(result.ToDataSourceResult());
             }
 
             // Several hardcoded reports share the HardcodedQueryRelated type, so the SystemCode
             // decides which query runs; the string argument names the data endpoint and must match
             // the query class.
-            if (report.ReportType == (Int32)EReportType.HardcodedQueryRelated &&  report.SystemCode == SystemReportDefinitionTypeCode.BrivolixIssueMonthlyReportSummary)
+            if (report.ReportType == (Int32)ReportTypeEnum.Custom &&  report.SystemCode == SystemReportDefinitionTypeCode.BrivolixIssueMonthlyReportSummary)
             {
                 var query = new GetBrivolixIssueMonthlySummaryReportDataListQuery();
-                ApiResponse<List<BrivolixIssueMonthlySummaryReportDataDto>> result = await apiClient.Issues.GetReportDataForQuery(query, this.Request, "GetBrivolixReportIssueMonthlySummaryData");
+                ApiResponse<List<BrivolixIssueMonthlySummaryReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetBrivolixReportIssueMonthlySummaryData");
                 return Json(result.ToDataSourceResult());
             }
 
-            if (report.ReportType == (Int32)EReportType.HardcodedQueryRelated && report.SystemCode == SystemReportDefinitionTypeCode.BrivolixIssueCategorySummary)
+            if (report.ReportType == (Int32)ReportTypeEnum.Custom && report.SystemCode == SystemReportDefinitionTypeCode.BrivolixIssueCategorySummary)
             {
                 var query = new GetBrivolixIssueCategorySummaryReportDataListQuery();
-                ApiResponse<List<BrivolixIssueCategorySummaryReportDataDto>> result = await apiClient.Issues.GetReportDataForQuery(query, this.Request, "GetBrivolixIssueCategorySummaryData");
+                ApiResponse<List<BrivolixIssueCategorySummaryReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetBrivolixIssueCategorySummaryData");
                 return Json(result.ToDataSourceResult());
             }
-            if (report.ReportType == (Int32)EReportType.HardcodedQueryRelated && report.SystemCode == SystemReportDefinitionTypeCode.BrivolixIssueCRCategorySummary)
+            if (report.ReportType == (Int32)ReportTypeEnum.Custom && report.SystemCode == SystemReportDefinitionTypeCode.BrivolixIssueCRCategorySummary)
             {
                 var query = new GetBrivolixIssueCRCategorySummaryReportDataListQuery();
-                ApiResponse<List<BrivolixIssueCRCategorySummaryReportDataDto>> result = await apiClient.Issues.GetReportDataForQuery(query, this.Request, "GetBrivolixIssueCRCategorySummaryData");
+                ApiResponse<List<BrivolixIssueCRCategorySummaryReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetBrivolixIssueCRCategorySummaryData");
                 return Json(result.ToDataSourceResult());
             }
 
@@ -152,21 +131,21 @@ namespace Pelbefen.Web.Console.Controllers
             if (report.SystemCode == SystemReportDefinitionTypeCode.AssigneePersonIncidentRequestSummary)
             {
                 var query = new GetAssigneePersonIncidentRequestSummaryReportDataListQuery();
-                ApiResponse<List<AssigneePersonIncidentRequestSummaryReportDto>> result = await apiClient.Issues.GetReportDataForQuery(query, this.Request, "GetAssigneePersonIncidentRequestSummaryReportData");
+                ApiResponse<List<AssigneePersonIncidentRequestSummaryReportDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetAssigneePersonIncidentRequestSummaryReportData");
                 return Json(result.ToDataSourceResult());
             }
 
-            if (report.ReportType == (Int32)EReportType.HardcodedQueryRelated && report.SystemCode == SystemReportDefinitionTypeCode.SoltevoAssigneePersonIssueOpenClose)
+            if (report.ReportType == (Int32)ReportTypeEnum.Custom && report.SystemCode == SystemReportDefinitionTypeCode.SoltevoAssigneePersonIssueOpenClose)
             {
                 var query = new GetSoltevoAssigneePersonIssueOpenCloseReportDataListQuery();
-                ApiResponse<List<SoltevoAssigneePersonIssueOpenCloseReportDto>> result = await apiClient.Issues.GetReportDataForQuery(query, this.Request, "GetSoltevoAssigneePersonIssueOpenCloseReportData");
+                ApiResponse<List<SoltevoAssigneePersonIssueOpenCloseReportDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetSoltevoAssigneePersonIssueOpenCloseReportData");
                 return Json(result.ToDataSourceResult());
             }
 
             if (report.SystemCode == SystemReportDefinitionTypeCode.IssueQuestionnaireFilledRelatedToNotFilled)
             {
                 var query = new GetIssueQuestionnaireFilledRelatedToNotFilledReportDataListQuery { Aggregate = aggregateField };
-                ApiResponse<List<IssueQuestionnaireFilledRelatedToNotFilledReportDto>> response = await apiClient.Issues.GetReportDataForQuery(query, this.Request, "GetIssueQuestionnaireFilledRelatedToNotFilledReportData");
+                ApiResponse<List<IssueQuestionnaireFilledRelatedToNotFilledReportDto>> response = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetIssueQuestionnaireFilledRelatedToNotFilledReportData");
                 // Aggregate labels arrive as translation keys and are translated one at a time,
                 // each awaited before the next; the list is changed in place before it is wrapped
                 // for the grid.
@@ -187,7 +166,7 @@ namespace Pelbefen.Web.Console.Controllers
                     ChartField = chartField
                 };
 
-                ApiResponse<List<IssueQuestionnaireValueReportDto>> response = await apiClient.Issues.GetReportDataForQuery(query, this.Request, "GetIssueQuestionnaireValueReportData");
+                ApiResponse<List<IssueQuestionnaireValueReportDto>> response = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetIssueQuestionnaireValueReportData");
                 foreach (IssueQuestionnaireValueReportDto vm in response.Content)
                 {
                     vm.AggregateField = await translationService.Translate(vm.AggregateField);
@@ -198,14 +177,14 @@ namespace Pelbefen.Web.Console.Controllers
             if (report.SystemCode == SystemReportDefinitionTypeCode.DORLARIAService)
             {
                 var query = new GetDORLARIAServiceReportDataListQuery();
-                ApiResponse<List<DORLARIAServiceReportDataDto>> result = await apiClient.Issues.GetReportDataForQuery(query, this.Request, "GetDORLARIAServiceReportData");
+                ApiResponse<List<DORLARIAServiceReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetDORLARIAServiceReportData");
                 return Json(result.ToDataSourceResult());
             }
             
             if (report.SystemCode == SystemReportDefinitionTypeCode.TALBEDEXSlaResolution)
             {
                 var query = new GetTALBEDEXSlaResolutionReportDataListQuery{UnitType = unitType, UnitTypeMask = unitTypeMask};
-                ApiResponse<List<TALBEDEXSlaResolutionReportDataDto>> result = await apiClient.Issues.GetReportDataForQuery(query, this.Request, "GetTALBEDEXSlaResolutionReportData");
+                ApiResponse<List<TALBEDEXSlaResolutionReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetTALBEDEXSlaResolutionReportData");
                 return Json(result.ToDataSourceResult());
             }
 
@@ -215,7 +194,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (reportType == SystemReportDefinitionTypeCode.WorkTimeGroupedPerPersonPerWorkType)
             {
                 var query = new GetWorkTimeGroupedPerPersonPerWorkTypeDataListQuery { UnitType = unitType, WorkLogColumn = worklogColumn, UnitTypeMask = unitTypeMask };
-                ApiResponse<List<WorkTimeGroupedPerPersonPerWorkTypeDto>> result = await apiClient.IssueWorkLogs.GetReportData(this.Request, query, "GetWorkTimeGroupedPerPersonPerWorkTypeData");
+                ApiResponse<List<WorkTimeGroupedPerPersonPerWorkTypeDto>> result = await apiContext.IssueWorkLogs.GetReportData(this.Request, query, "GetWorkTimeGroupedPerPersonPerWorkTypeData");
                 return Json(result.ToDataSourceResult());
             }
 
@@ -224,7 +203,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var query = new GetIssueWorkTypeWorkTimeSummaryDataListQuery { UnitType = unitType };
                 // This query goes to the GetAssigneePersonWorkTimeData endpoint, whose name
                 // differs from the query class name.
-                ApiResponse<List<IssueWorkTypeWorkTimeSummaryDataDto>> result = await apiClient.IssueWorkLogs.GetReportData(this.Request, query, "GetAssigneePersonWorkTimeData");
+                ApiResponse<List<IssueWorkTypeWorkTimeSummaryDataDto>> result = await apiContext.IssueWorkLogs.GetReportData(this.Request, query, "GetAssigneePersonWorkTimeData");
                 return Json(result.ToDataSourceResult());
             }
 
@@ -233,7 +212,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // A missing aggregate becomes 0 here; the daily-close branch below does the same
                 // through GetValueOrDefault but keeps SubAggregate nullable.
                 var query = new GetIssueSLAAnalysisReportDataListQuery() { Aggregate = aggregateField ?? 0 };
-                ApiResponse<List<IssueSLAAnalysisDto>> result = await apiClient.Issues.GetReportDataForQuery(query, this.Request, "GetIssueSLAAnalysisData");
+                ApiResponse<List<IssueSLAAnalysisDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetIssueSLAAnalysisData");
                 return Json(result.ToDataSourceResult());
             }
 
@@ -245,7 +224,7 @@ namespace Pelbefen.Web.Console.Controllers
                     SubAggregate = subAggregateField,
                     ScheduleDefinitionId = scheduleDefinitionId
                 };
-                ApiResponse<List<IssueDailyCloseAvgDto>> result = await apiClient.Issues.GetReportDataForQuery(query, this.Request, "GetIssueDailyCloseAvgData");
+                ApiResponse<List<IssueDailyCloseAvgDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetIssueDailyCloseAvgData");
                 return Json(result.ToDataSourceResult());
             }
 
@@ -265,7 +244,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // A null notApprovedOrRejected passes no approval-state filter to the workflow client;
             // excludeForClosedOrConfirmedIssues is false by default.
-            ApiResponse<List<IssueApprovalDto>> response = await helpDeskApiClient.WorkflowClient.AllApprovalsIncludedIssue(null, this.User.GetPersonId(), notApprovedOrRejected, excludeForClosedOrConfirmedIssues);
+            ApiResponse<List<IssueApprovalDto>> response = await apiContext.WorkflowClient.AllApprovalsIncludedIssue(null, this.User.GetPersonId(), notApprovedOrRejected, excludeForClosedOrConfirmedIssues);
             List<IssueApprovalDto> list = response.Content;
             foreach (IssueApprovalDto projection in list)
             {
@@ -282,7 +261,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("Returns data related to caller")]
         public async Task<JsonResult> AllApprovalsForWidget([DataSourceRequest] DataSourceRequest request)
         {
-            ApiResponse<List<IssueApprovalWidgetDto>> response = await helpDeskApiClient.WorkflowClient.AllApprovalsForWidget(this.User.GetPersonId());
+            ApiResponse<List<IssueApprovalWidgetDto>> response = await apiContext.WorkflowClient.AllApprovalsForWidget(this.User.GetPersonId());
             // Issue numbers are translated in parallel and Task.WhenAll keeps the input order;
             // each lambda changes its DTO before wrapping it, so the response content is altered
             // as well.
@@ -321,7 +300,7 @@ namespace Pelbefen.Web.Console.Controllers
                     KendoFilterFactory
                         .EqualToAnyOfValues("Id", values)
                 );
-            ApiResponse<List<IssueListInlineDto>> clientResponse = await this.apiClient.Issues.GetAllForList(
+            ApiResponse<List<IssueListInlineDto>> clientResponse = await this.apiContext.Issues.GetAllForList(
                 this.Request,
                 new GetIssueListInlineListQuery() { IssueTypeId = issueTypeId, CostCenterId = costCenterId },
                 query

@@ -2,7 +2,6 @@ using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
-using Pelbefen.Releases.Models.DAO.Context.Type;
 using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Options;
@@ -16,25 +15,15 @@ using Pelbefen.Web.Console.Models.Core.CostCenter;
 using Pelbefen.Web.Console.Models.Core.Document;
 using Pelbefen.Web.Console.Models.Core.Organization;
 using Pelbefen.Web.Console.Models.Core.Person;
-using Pelbefen.Web.Console.Models.Cookies;
-using Pelbefen.Web.Console.Models.Core.User;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
-using Pelbefen.Web.Console.Models.HelpDesk.SLA;
-using Pelbefen.Web.Console.Models.HelpDesk.Priority;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueRelationContext;
 using Microsoft.AspNetCore.Http;
-using Pelbefen.Web.DTO.Core.User;
 using Pelbefen.Web.Console.Models.Settings;
-using Pelbefen.Web.Console.Models.Settings.Configuration;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.DevicesDiscovery.Network;
-using Pelbefen.Web.DTO.Core.Search;
 using Pelbefen.Web.Console.Models.Core.Tag;
 using AutoMapper;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.HelpDesk.Priority;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelationContext;
-using Pelbefen.Web.DTO.HelpDesk.SLA;
 using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
 using Pelbefen.Web.DTO.Core.Contact;
@@ -42,26 +31,21 @@ using Pelbefen.Web.DTO.Core.CostCenter;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Core.Document;
 using Pelbefen.Web.DTO.Core.Organization;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Type;
-using Pelbefen.Web.DTO.Core.Organization.Type;
 using Pelbefen.Web.Console.Models.Product;
 using System.Linq.Expressions;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.Console.Models.HelpDesk.KnowledgeBasePost;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost;
-using Pelbefen.Web.Console.Models.Core.FileResource;
-using Pelbefen.Web.Console.Models.Task;
-using Pelbefen.Web.Console.Models.Barcode;
 using Pelbefen.Web.Console.Services;
 
 namespace Pelbefen.Web.Console.Controllers
 {
     public partial class IssuesController : FileUploadController
     {
-        [AuthorizePolice(PermissionCode.IssueList)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueRelatedIssueList)]
         public async Task<JsonResult> AllRelatedIssues([DataSourceRequest] DataSourceRequest request, Guid issueId, Guid? contextId, Guid? issueTypeSystemCode)
         {
-            var resultDTO = await apiClient.Issues.GetAllRelatedToIssue(issueId, contextId, issueTypeSystemCode);
+            var resultDTO = await apiContext.Issues.GetAllRelatedToIssue(issueId, contextId, issueTypeSystemCode);
             var result = mapper.Map<List<IssueVM>>(resultDTO);
             // Rows are pre-ordered by creation date, so the grid shows them oldest first unless
             // the DataSourceRequest carries its own sort. A request sort is applied after this and
@@ -74,15 +58,15 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Attribute values are requested along with the issues, so the inline grid model can
             // show them as columns.
-            var issueDtos = (await apiClient.Issues.WithAttributeValues().GetAllRelatedIssuesForGrid(issueId, contextId, issueTypeSystemCode, issueCategorySystemCode));
+            var issueDtos = (await apiContext.Issues.WithAttributeValues().GetAllRelatedIssuesForGrid(issueId, contextId, issueTypeSystemCode, issueCategorySystemCode));
             var issueVms = mapper.Map<List<IssueGridInlineVM>>(issueDtos);
             return Json(issueVms.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(PermissionCode.IssueList)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueRelatedIssueList)]
         public async Task<JsonResult> AllRelatedParentIssues([DataSourceRequest] DataSourceRequest request,Guid issueId, Guid? contextId, Guid? issueTypeSystemCode)
         {
-            var resultDTO = await apiClient.Issues.GetAllRelatedParentToIssue(issueId, contextId, issueTypeSystemCode);
+            var resultDTO = await apiContext.Issues.GetAllRelatedParentToIssue(issueId, contextId, issueTypeSystemCode);
             var result = mapper.Map<List<IssueVM>>(resultDTO);
             // Same oldest-first default order as AllRelatedIssues, for the parent side of the
             // relation.
@@ -95,7 +79,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // A null contextId is passed through unchanged, so the API decides which relations it
             // includes.
-            var resultDTO = await apiClient.Persons.GetAllRelatedToIssue(issueId, contextId);
+            var resultDTO = await apiContext.Persons.GetAllRelatedToIssue(issueId, contextId);
 
             var result = mapper.Map<List<PersonVM>>(resultDTO);
             return Json(result.ToDataSourceResult(request));
@@ -106,8 +90,8 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The assignee relation is found by its system code, and its Id is then used as the
             // context filter. This takes two API round trips per call.
-            var relationContext = await apiClient.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee);
-            var resultDTO = await apiClient.Persons.GetAllRelatedToIssue(issueId, relationContext.Id);
+            var relationContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee);
+            var resultDTO = await apiContext.Persons.GetAllRelatedToIssue(issueId, relationContext.Id);
 
             var result = mapper.Map<List<PersonVM>>(resultDTO);
             return Json(result.ToDataSourceResult(request));
@@ -116,10 +100,10 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<JsonResult> AllRelatedAssignessWithAbsentPerson([DataSourceRequest] DataSourceRequest request, Guid issueId)
         {
-            Guid assigneeRelationContextId = await apiClient.IssueRelationContexts.GetIssueRelationContextIdByCode(IssuePersonRelationContextCode.Assignee);
+            Guid assigneeRelationContextId = await apiContext.IssueRelationContexts.GetIssueRelationContextIdByCode(IssuePersonRelationContextCode.Assignee);
             // The current HTTP request is handed to the client. The assignee list, including
             // absence data, comes back wrapped, and only its Content is mapped.
-            var resultDTO = await apiClient.Issues.GetAllRelatedToIssueWithAbsentPerson(this.Request, issueId);
+            var resultDTO = await apiContext.Issues.GetAllRelatedToIssueWithAbsentPerson(this.Request, issueId);
             var result = mapper.Map<List<AssigneePersonWithAbsentPersonVM>>(resultDTO.Content);
             return Json(result.ToDataSourceResult(request));
         }
@@ -129,7 +113,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The same data source as AllRelatedAssignessWithAbsentPerson is rendered here as a
             // partial view instead of grid JSON. It needs to be kept in step with that action.
-            var assignessRsp = await apiClient.Issues.GetAllRelatedToIssueWithAbsentPerson(this.Request, issueId);
+            var assignessRsp = await apiContext.Issues.GetAllRelatedToIssueWithAbsentPerson(this.Request, issueId);
             var assigness = mapper.Map<List<AssigneePersonWithAbsentPersonVM>>(assignessRsp.Content);
             // isActive and the job-title flag are passed straight through to the view. They
             // control rendering only and do not filter the assignees.
@@ -145,8 +129,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> ObserverPersonMiniBlocks(Guid issueId, bool isActive)
         {
-            var relationContext = await apiClient.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
-            var resultDTO = await apiClient.Persons.GetAllRelatedToIssue(issueId, relationContext.Id);
+            var relationContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
+            var resultDTO = await apiContext.Persons.GetAllRelatedToIssue(issueId, relationContext.Id);
             var observersList = mapper.Map<List<PersonVM>>(resultDTO);
             // isActive only affects how the partial renders. The observer list itself is not
             // filtered by it.
@@ -163,7 +147,7 @@ namespace Pelbefen.Web.Console.Controllers
         {      
             // The Jira assignees are mapped to the same view model as regular assignees, so both
             // partial views can share AssigneePersonWithAbsentPersonBlockVM.
-            var assignessRsp = await apiClient.Issues.GetAllRelatedJiraAssigness(this.Request, issueId);
+            var assignessRsp = await apiContext.Issues.GetAllRelatedJiraAssigness(this.Request, issueId);
             var assigness = mapper.Map<List<AssigneePersonWithAbsentPersonVM>>(assignessRsp.Content);
             var vm = new AssigneePersonWithAbsentPersonBlockVM
             {
@@ -179,7 +163,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // This is the grid JSON counterpart of JiraAssigneePersonMiniBlocks and uses the same
             // source call.
-            var assignessRsp = await apiClient.Issues.GetAllRelatedJiraAssigness(this.Request, issueId);
+            var assignessRsp = await apiContext.Issues.GetAllRelatedJiraAssigness(this.Request, issueId);
             var assigness = mapper.Map<List<AssigneePersonWithAbsentPersonVM>>(assignessRsp.Content);
             return Json(assigness.ToDataSourceResult(request));
         }
@@ -189,30 +173,30 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The observer list reuses the person lookup, filtered to the Observer relation
             // context. The result has the same shape as AllRelatedPersons.
-            var relationContext = await apiClient.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
-            var resultDTO = await apiClient.Persons.GetAllRelatedToIssue(issueId, relationContext.Id);
+            var relationContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
+            var resultDTO = await apiContext.Persons.GetAllRelatedToIssue(issueId, relationContext.Id);
 
             var result = mapper.Map<List<PersonVM>>(resultDTO);
             return Json(result.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(PermissionCode.IssueConfigurationItemList)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueRelatedConfigurationItemList)]
         public async Task<JsonResult> AllRelatedConfigurationItems([DataSourceRequest] DataSourceRequest request, Guid issueId)
         {
             // The configuration item type is included in the request, so the list model can show
             // it without extra lookups.
-            var configurationItemDTOs = await apiClient.ConfigurationItems.WithConfigurationItemType().GetAllRelatedToIssue(this.Request, issueId);
+            var configurationItemDTOs = await apiContext.ConfigurationItems.WithConfigurationItemType().GetAllRelatedToIssue(this.Request, issueId);
             var result = configurationItemDTOs.ToDataSourceResult(x => new ConfigurationItemListVM(x));
 
             return Json(result);
         }
 
-        [AuthorizePolice(PermissionCode.IssueAssetList)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueRelatedAssetList)]
         public async Task<JsonResult> AllRelatedAssets([DataSourceRequest] DataSourceRequest request, Guid issueId,Guid? contextId)
         {
             // The third filter argument is passed as null, so only issueId and the optional
             // contextId narrow the result.
-            var resultDTO = await apiClient.Assets.GetAllRelatedToIssue(issueId, contextId, null);
+            var resultDTO = await apiContext.Assets.GetAllRelatedToIssue(issueId, contextId, null);
 
             var result = mapper.Map<List<AssetVM>>(resultDTO);
             return Json(result.ToDataSourceResult(request));
@@ -221,7 +205,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<JsonResult> AllRelatedProducts([DataSourceRequest] DataSourceRequest request, Guid issueId)
         {
-            var result = await apiClient.Products.GetAllRelatedToIssue(issueId);
+            var result = await apiContext.Products.GetAllRelatedToIssue(issueId);
             // Localization settings are read once per request and shared by every product built
             // below.
             var localizationSettings = await this.translationService.GetLocalizationSettings();
@@ -236,27 +220,27 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<JsonResult> AllRelatedSolutions([DataSourceRequest] DataSourceRequest request, Guid issueId)
         {
-            var resultDTO = await apiClient.KnowledgeBasePostClient.GetAllRelatedToIssue(issueId);
+            var resultDTO = await apiContext.KnowledgeBasePostClient.GetAllRelatedToIssue(issueId);
 
             var result = mapper.Map<List<KnowledgeBasePostSummaryVM>>(resultDTO);
             return Json(result.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(PermissionCode.IssueOrganizationList)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueRelatedOrganizationList)]
         public async Task<JsonResult> AllRelatedOrganizations([DataSourceRequest] DataSourceRequest request, Guid issueId,Guid? contextId)
         {
             // A null contextId falls back to the general organization relation context. Unlike the
             // other lists, this one is never left unfiltered by context.
-            var resultDTO = await apiClient.Organizations.GetAllRelatedToIssue(issueId, contextId ?? OrganizationRelationContextCode.Organization);
+            var resultDTO = await apiContext.Organizations.GetAllRelatedToIssue(issueId, contextId ?? OrganizationRelationContextCode.Organization);
 
             var result = mapper.Map<List<OrganizationVM>>(resultDTO);
             return Json(result.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(PermissionCode.IssueWorkOrderDocList)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueWorkLogList)]
         public async Task<JsonResult> AllRelatedDocuments([DataSourceRequest] DataSourceRequest request, Guid issueId,Guid? contextId)
         {
-            var resultDTO = await apiClient.Documents.GetAllRelatedToIssue(issueId, contextId);
+            var resultDTO = await apiContext.Documents.GetAllRelatedToIssue(issueId, contextId);
 
             var result = mapper.Map<List<DocumentVM>>(resultDTO);
             // Documents are listed oldest first by writing date. The mini-block list below uses
@@ -275,10 +259,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(result.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(PermissionCode.IssueWorkOrderDocList)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueWorkLogList)]
         public async Task<JsonResult> AllRelatedDocumentMiniBlockDataList([DataSourceRequest] DataSourceRequest request, Guid issueId)
         {
-            var resultDTO = await apiClient.Documents.GetDocumentMiniBlockDataListForIssue(issueId);      
+            var resultDTO = await apiContext.Documents.GetDocumentMiniBlockDataListForIssue(issueId);      
             // Mini blocks show the newest document first, the reverse of AllRelatedDocuments. The
             // order is fixed before projection, so it holds even when the request has no sort.
             resultDTO = resultDTO.OrderByDescending(x => x.DateOfWriting).ToList();
@@ -287,10 +271,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(resultList.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(PermissionCode.IssueCCList)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueRelatedIssueList)]
         public async Task<JsonResult> AllRelatedCCs([DataSourceRequest] DataSourceRequest request, Guid issueId, Guid? contextId)
         {
-            var resultDTO = await apiClient.CostCenters.GetAllRelatedToIssue(issueId, contextId);
+            var resultDTO = await apiContext.CostCenters.GetAllRelatedToIssue(issueId, contextId);
 
             var result = mapper.Map<List<CostCenterVM>>(resultDTO);
             return Json(result.ToDataSourceResult(request));
@@ -299,7 +283,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<JsonResult> AllRelatedContacts([DataSourceRequest] DataSourceRequest request, Guid issueId, Guid? contextId)
         {
-            var resultDTO = await apiClient.Contacts.GetAllRelatedToIssue(issueId, contextId);
+            var resultDTO = await apiContext.Contacts.GetAllRelatedToIssue(issueId, contextId);
 
             var result = mapper.Map<List<ContactVM>>(resultDTO);
             return Json(result.ToDataSourceResult(request));

@@ -72,9 +72,9 @@ namespace Pelbefen.Web.Console.Controllers
             // Any workflow, approval or stage-action id skips the edit permission check. Otherwise
             // at least one of the three edit permissions is needed.
             if ( !isWorkflowAction
-                && !User.HasPermission( PermissionCode.IssueEdit )
-                && !User.HasPermission( PermissionCode.IssueEditAssigned )
-                && !User.HasPermission( PermissionCode.IssueEditOwn ) )
+                && !User.HasPermission( PermissionCode.PossibilityToEditIssue )
+                && !User.HasPermission( PermissionCode.PossibilityToEditPersonAssignedOrganization )
+                && !User.HasPermission( PermissionCode.PossibilityToEditIssue ) )
             {
                 return Forbid();
             }

@@ -35,11 +35,11 @@ public partial class IssuesController : FileUploadController
         Guid? issueId = null, int selectedTabNum = 0)
     {
         ViewBag.IssueId = issueId;
-        var accessPermissionDecorator = new IssueFormPermissionDecoratorVM(model, asoft, _localizer, mapper,
+        var accessPermissionDecorator = new IssueFormPermissionDecoratorVM(model, apiContext, _localizer, mapper,
             changedField,
             this.User.GetPersonId());
         await accessPermissionDecorator.Init();
-        var blockerService = new IssueFormCreatingBlockerServiceVM(model, asoft, _localizer,
+        var blockerService = new IssueFormCreatingBlockerServiceVM(model, apiContext, _localizer,
             changedField, this.User.GetPersonId());
         if (accessPermissionDecorator.PermissionGroupChanged)
         {
@@ -59,7 +59,7 @@ public partial class IssuesController : FileUploadController
                  accessPermissionDecorator.IssueAccessPermissionsTypeChanged)
                 && (accessPermissionDecorator.IssueCategoryRevokingAccessPermissions ||
                     await accessPermissionDecorator.IssueAttributeAccessPermissionsRevokingAccessPermissions())
-                && await asoft
+                && await apiContext
                     .Configuration
                     .GetConfigurationBitValue(SharedModel.ConfigurationKey.AutoCompletePermissionsForReporterInIssueRevokingPermissionsFormEnabled))
             {
@@ -82,7 +82,7 @@ public partial class IssuesController : FileUploadController
         }
 
         var dictionaries =
-            mapper.Map<List<DictionaryDefinitionVM>>(await asoft.CachedDictionaryDefinitions.GetAllAsync());
+            mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
 
         // A missing reporter attribute falls back to the current user; Guid.Empty is passed only
         // if neither yields an id.
@@ -94,7 +94,7 @@ public partial class IssuesController : FileUploadController
             issueReporterId = this.User.GetId();
         }
 
-        var reporter = await asoft.Persons.GetAsync(issueReporterId ?? Guid.Empty);
+        var reporter = await apiContext.Persons.GetAsync(issueReporterId ?? Guid.Empty);
 
         // unencode description value from form 
         if (model.Attributes.Any(x =>
@@ -119,9 +119,9 @@ public partial class IssuesController : FileUploadController
                 System.Web.HttpUtility.HtmlDecode(descriptionAttribute.FormattedTextValue ?? "");
         }
 
-        var incidentType = await asoft.IssueTypes.GetBySystemTypeCodeAsync(SharedModel.IssueTypeCode.Incident);
+        var incidentType = await apiContext.IssueTypes.GetBySystemTypeCodeAsync(SharedModel.IssueTypeCode.Incident);
         // IssueTypeId must be set; .Value throws when it is null.
-        IssueTypeDto issueType = await asoft.IssueTypes.GetAsync(model.IssueTypeId.Value);
+        IssueTypeDto issueType = await apiContext.IssueTypes.GetAsync(model.IssueTypeId.Value);
 
         Guid? formId = null;
         // Form source by priority: workflow form, then approval acceptance or rejection form, then
@@ -130,17 +130,17 @@ public partial class IssuesController : FileUploadController
         if (model.IssueWorkflowFormId != null)
         {
             var workflowFormId =
-                await (asoft.WorkflowClient).GetWorkflowFormIdByIssueWorkflowFormId(
+                await (apiContext.WorkflowClient).GetWorkflowFormIdByIssueWorkflowFormId(
                     model.IssueWorkflowFormId.Value);
-            formId = await asoft.WorkflowClient.GetFormIdByWorkflowFormId(workflowFormId.Value);
+            formId = await apiContext.WorkflowClient.GetFormIdByWorkflowFormId(workflowFormId.Value);
         }
         else if ((model.IssueApprovalId != null) && model.IssueApprovalResult is true)
         {
-            formId = await asoft.WorkflowClient.GetIssueApprovalAcceptanceFormId(model.IssueApprovalId.Value);
+            formId = await apiContext.WorkflowClient.GetIssueApprovalAcceptanceFormId(model.IssueApprovalId.Value);
         }
         else if ((model.IssueApprovalId != null) && model.IssueApprovalResult is false)
         {
-            formId = await asoft.WorkflowClient.GetIssueApprovalRejectionFormId(model.IssueApprovalId.Value);
+            formId = await apiContext.WorkflowClient.GetIssueApprovalRejectionFormId(model.IssueApprovalId.Value);
         }
         else if (model.FormId != null)
         {
@@ -148,7 +148,7 @@ public partial class IssuesController : FileUploadController
         }
         else
         {
-            var forms = await asoft.FormDefinition.GetAllIssueFormDefinition(
+            var forms = await apiContext.FormDefinition.GetAllIssueFormDefinition(
                 new GetIssueFormDefinitionListQuery()
                 {
                     IssueTypeId = issueType?.Id ?? incidentType.Id,
@@ -165,7 +165,7 @@ public partial class IssuesController : FileUploadController
         model.FormId = formId.Value;
         
         // populate form
-        var tabs = await asoft.FormAttributeTabClient.GetAllForForm(formId.Value);
+        var tabs = await apiContext.FormAttributeTabClient.GetAllForForm(formId.Value);
         model.Tabs = mapper.Map<List<FormAttributeTabVM>>(tabs);
         
         var attributeValueForManipulationDtoList = model.Attributes
@@ -187,7 +187,7 @@ public partial class IssuesController : FileUploadController
                 {
                     // The form's attribute definitions are fetched again for every missing id, so
                     // the cost of a change grows with the number of newly selected values.
-                    var all = await asoft.FormAttributeClient.WithChildren()
+                    var all = await apiContext.FormAttributeClient.WithChildren()
                         .GetAllForForm(model.FormId.Value);
 
                     var vm = all.FirstOrDefault(x => x.Attribute.Id == dto.AttributeId);

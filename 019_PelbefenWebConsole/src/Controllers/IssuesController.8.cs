@@ -1,6 +1,5 @@
 using AutoMapper;
 using DNTCaptcha.Core;
-using FastReport.Export.PdfSimple;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Antiforgery;
 using Microsoft.AspNetCore.Authorization;
@@ -15,64 +14,23 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.CMDB.AttributeValueTypeProfile;
-using Pelbefen.Web.Console.Models.CMDB.ConfigItem;
-using Pelbefen.Web.Console.Models.CMDB.Profile;
-using Pelbefen.Web.Console.Models.Core.CalendarEvent;
-using Pelbefen.Web.Console.Models.Core.File;
-using Pelbefen.Web.Console.Models.Core.Form;
-using Pelbefen.Web.Console.Models.Core.FormAttribute;
-using Pelbefen.Web.Console.Models.DocumentPrinting;
-using Pelbefen.Web.Console.Models.Generic;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCategory;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueCategoryAttributeFieldNamingRule;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueProcessing;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueTemplate;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueTypeFormAttributeFieldNamingRule;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueTypeFormAttributeFieldPreset;
-using Pelbefen.Web.Console.Models.Logistics;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.CMDB.AttributeValueSetProfile.Proxy;
-using Pelbefen.Web.DTO.CMDB.ConfigItem;
-using Pelbefen.Web.DTO.CMDB.ConfigItemIssue.Proxy;
-using Pelbefen.Web.DTO.CMDB.ConfigItemIssue.Queries;
-using Pelbefen.Web.DTO.CMDB.ConfigItemProfile;
-using Pelbefen.Web.DTO.CMDB.ConfigItemType;
-using Pelbefen.Web.DTO.Core.CalendarEvent;
-using Pelbefen.Web.DTO.Core.CalendarEventScheduling;
 using Pelbefen.Web.DTO.Core.CostCenter;
-using Pelbefen.Web.DTO.Core.File;
-using Pelbefen.Web.DTO.Core.FileDownload;
-using Pelbefen.Web.DTO.Core.FileLink;
-using Pelbefen.Web.DTO.Core.Form;
 using Pelbefen.Web.DTO.Core.FormAttribute;
-using Pelbefen.Web.DTO.Core.GlobalSearch.Queries;
-using Pelbefen.Web.DTO.CRM.CMS;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueCategory;
-using Pelbefen.Web.DTO.HelpDesk.IssueCategoryAttributeFieldNamingRule.Commands;
-using Pelbefen.Web.DTO.HelpDesk.IssueCollection;
 using Pelbefen.Web.DTO.HelpDesk.IssueComment;
 using Pelbefen.Web.DTO.HelpDesk.IssueHistory;
 using Pelbefen.Web.DTO.HelpDesk.IssueHistory.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssuePerson;
-using Pelbefen.Web.DTO.HelpDesk.IssueProcessing;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
-using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueTemplate;
-using Pelbefen.Web.DTO.HelpDesk.IssueTemplateAttributeFieldNamingRule.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueType.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueTypeFormAttributeFieldNamingRule.Commands;
-using Pelbefen.Web.DTO.HelpDesk.IssueTypeFormAttributeFieldPreset.Commands;
-using Pelbefen.Web.DTO.Logistics;
-using Pelbefen.Web.DTO.Logistics.LogisticsOrder;
-using Pelbefen.Web.DTO.Logistics.Proxy.Queries;
-using Pelbefen.Web.DTO.Logistics.Queries;
-using Pelbefen.Web.DTO.Scheduling;
 using System.Net;
 using System.Security.Claims;
 
@@ -91,7 +49,7 @@ namespace Pelbefen.Web.Console.Controllers
             // The posted values are sent along because visibility can depend on the answers
             // already given.
             List<AttributeValueForManipulationDto> attributeDtos = model.Attributes.Select(a => mapper.Map<AttributeValueForManipulationDto>(a)).ToList();
-            ApiResponse<FormAttributesVisibilityDto> visibilityResult = await apiClient.FormAttributeClient.WithChildren().GetAllVisibleAttributeForForm(model.FormId.Value, FormDefinitionType.Issue, model.IssueCategoryId, null, model.IssueId, attributeDtos);
+            ApiResponse<FormAttributesVisibilityDto> visibilityResult = await apiContext.FormAttributeClient.WithChildren().GetAllVisibleAttributeForForm(model.FormId.Value, FormDefinitionType.Issue, model.IssueCategoryId, null, model.IssueId, attributeDtos);
 
             FormAttributesVisibilityDto attributesVisibility = visibilityResult.Content;
             List<Guid> attrWitchChildrenIds = attributesVisibility.VisibleFormAttributes.Where(x => x.Children != null && x.Children.Any()).Select(x => x.Attribute.Id).ToList();
@@ -153,17 +111,17 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(PermissionCode.IssueAssignChildissue)]
+        [AuthorizePolice(PermissionCode.PossibilityToSelfAssignToIssue)]
         public async Task<IActionResult> AssignIssue(Guid parentIssueId, Guid? relationContextId, Guid? issueTypeId, bool addAsParent, string filter)
         {
             // Only the first cost center related to the parent issue is passed to the selection
             // view. The value is null when the issue has none.
-            var costCenters = await apiClient.CostCenters.GetAllRelatedToIssue(parentIssueId);
+            var costCenters = await apiContext.CostCenters.GetAllRelatedToIssue(parentIssueId);
             var costCenterId = costCenters.FirstOrDefault()?.Id;
             var grid = new IssueSelectGridVM();
             // The grid is initialized on every request, including the POST, because a failed POST
             // re-renders the same partial view and needs its columns.
-            await grid.Initialize(apiClient, translationService);
+            await grid.Initialize(apiContext, translationService);
             return PartialView("AssignIssue", new SelectChildIssueVM()
             {
                 ParentIssueId = parentIssueId,
@@ -176,11 +134,11 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueAssignChildissue)]
+        [AuthorizePolice(PermissionCode.PossibilityToSelfAssignToIssue)]
         public async Task<IActionResult> AssignIssue(SelectChildIssueVM model)
         {
             var grid = new IssueSelectGridVM();
-            await grid.Initialize(apiClient, translationService);
+            await grid.Initialize(apiContext, translationService);
             model.SelectGrid = grid;
             // A failure returns JSON with the re-rendered partial view instead of a status code,
             // so the client script can swap in the markup with its errors.
@@ -198,7 +156,7 @@ namespace Pelbefen.Web.Console.Controllers
                     RelationContextId = model.RelationContextId,
                     AddAsParent = model.AddAsParent
                 };
-                ApiResponse<IssueDto> result = await apiClient.Issues.AssignIssues(command);
+                ApiResponse<IssueDto> result = await apiContext.Issues.AssignIssues(command);
                 // Errors returned by the API are copied into ModelState, so validation failures
                 // from the server show in the same view as local ones.
                 ApplyModelErrors(result);
@@ -221,7 +179,7 @@ namespace Pelbefen.Web.Console.Controllers
             return this.Json(new { isSuccess = true });
         }
 
-        [AuthorizePolice(PermissionCode.IssueAssignChildissue)]
+        [AuthorizePolice(PermissionCode.PossibilityToSelfAssignToIssue)]
         public IActionResult AssignIssueFromTemplate(Guid parentIssueId, Guid? issueTypeId, bool addAsParent)
         {
             return PartialView("AssignIssueFromTemplate", new SelectChildIssueTemplateVM()
@@ -232,7 +190,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueAssignChildissue)]
+        [AuthorizePolice(PermissionCode.PossibilityToSelfAssignToIssue)]
         public async Task<IActionResult> AssignIssueFromTemplate(SelectChildIssueTemplateVM model)
         {
             if (!this.ModelState.IsValid)
@@ -246,7 +204,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     IssueTemplateId = model.IssueTemplateId
                 };
-                ApiResponse<IssueDto> createResult = await apiClient.Issues.CreateFromTemplateAsync(createCommand);
+                ApiResponse<IssueDto> createResult = await apiContext.Issues.CreateFromTemplateAsync(createCommand);
                 // The new issue is linked only when the API answers 201 Created. Any other status
                 // still ends in isSuccess true below.
                 if (createResult.StatusCode == HttpStatusCode.Created)
@@ -257,7 +215,7 @@ namespace Pelbefen.Web.Console.Controllers
                         ChildIsssueIds = new List<Guid>() { createResult.Content.Id },
                         AddAsParent = model.AddAsParent
                     };
-                    ApiResponse<IssueDto> assignResult = await apiClient.Issues.AssignIssues(assignCommand);
+                    ApiResponse<IssueDto> assignResult = await apiContext.Issues.AssignIssues(assignCommand);
                 }
             }
             catch (Exception ex)
@@ -284,11 +242,11 @@ namespace Pelbefen.Web.Console.Controllers
             }
             // A null context means assignee here because both AssignPerson actions later fall back
             // to the assignee system code when the context is missing.
-            if ((relationContextId == null || relationContextId == IssuePersonRelationContextCode.Assignee) && !this.User.HasPermission(PermissionCode.IssueAssignAssignee))
+            if ((relationContextId == null || relationContextId == IssuePersonRelationContextCode.Assignee) && !this.User.HasPermission(PermissionCode.PossibilityToAssignAssigneePerson))
             {
                 return false;
             }
-            if (relationContextId == IssuePersonRelationContextCode.Observer && !this.User.HasPermission(PermissionCode.IssueAssignObserver))
+            if (relationContextId == IssuePersonRelationContextCode.Observer && !this.User.HasPermission(PermissionCode.PossibilityToAssignObserver))
             {
                 return false;
             }
@@ -329,7 +287,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 // The relation context is looked up by system code to get its record id. A missing
                 // context falls back to assignee, which matches the permission check above.
-                var IssueRelationContextDto = await apiClient.IssueRelationContexts.GetBySystemCodeAsync(model.RelationContextId ?? IssuePersonRelationContextCode.Assignee);
+                var IssueRelationContextDto = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(model.RelationContextId ?? IssuePersonRelationContextCode.Assignee);
 
                 AssignPersonsToIssueCommand command = new()
                 {
@@ -338,7 +296,7 @@ namespace Pelbefen.Web.Console.Controllers
                     PersonIds = model.PersonIds,
                     AddAnotherAssigneePerson = true
                 };
-                ApiResponse<IssueDto> result = await apiClient.Issues.AssignPersons(command);
+                ApiResponse<IssueDto> result = await apiContext.Issues.AssignPersons(command);
                 ApplyModelErrors(result);
                 if (!this.ModelState.IsValid)
                 {
@@ -380,7 +338,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             try
             {
-                var IssueRelationContextDto = await apiClient.IssueRelationContexts.GetBySystemCodeAsync(model.RelationContextId ?? IssuePersonRelationContextCode.Assignee);
+                var IssueRelationContextDto = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(model.RelationContextId ?? IssuePersonRelationContextCode.Assignee);
 
                 AssignPersonsToIssueCommand command = new()
                 {
@@ -402,7 +360,7 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 else
                 {
-                    ApiResponse<IssueDto> result = await apiClient.Issues.AssignPersons(command);
+                    ApiResponse<IssueDto> result = await apiContext.Issues.AssignPersons(command);
                     ApplyModelErrors(result);
                 }
 

@@ -16,10 +16,8 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Dashboards;
 using Pelbefen.Shared.Dashboards.Widgets;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.Console.Filters;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Core.Contact;
@@ -44,7 +42,7 @@ namespace Pelbefen.Web.Console.Controllers
     public partial class IssuesController : FileUploadController
     {
         [HttpPost]
-        [AuthorizePolice(PermissionCode.Core_Issue_AssignDocument)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignDocument)]
         public async Task<IActionResult> AssignDocumentCollectively([FromBody] IssueDocumentRelationVM[] relations)
         {
             // All relations are validated before any is sent. A single missing DocumentId rejects
@@ -73,7 +71,7 @@ namespace Pelbefen.Web.Console.Controllers
                             IssueId = r.IssueId,
                             DocumentIds = new List<Guid> { r.DocumentId.Value }
                         };
-                        ApiResponse<IssueDto> response = await apiClient.Issues.AssignDocuments(obj);
+                        ApiResponse<IssueDto> response = await apiContext.Issues.AssignDocuments(obj);
                         // Only 201 Created counts as assigned. Any other status reports the API's
                         // messages as errors. If there are no messages, the relation fails without
                         // any notification.
@@ -103,14 +101,14 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.Core_Issue_Update)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssue)]
         public IActionResult AssignCostCenter(Guid issueId, Guid? relationContextId)
         {
             return PartialView("AssignCostCenter", new SelectIssueChildCostCenterVM { ParentIssueId = issueId, RelationContextId = relationContextId });
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.Core_Issue_Update)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssue)]
         public async Task<IActionResult> AssignCostCenter(SelectIssueChildCostCenterVM model)
         {
             // CostCenterId.Value below assumes validation has already rejected a missing cost
@@ -131,7 +129,7 @@ namespace Pelbefen.Web.Console.Controllers
                     RelationContextId = model.RelationContextId,
                 };
 
-                var response = await apiClient.Issues.AssignCCs(relation);
+                var response = await apiContext.Issues.AssignCCs(relation);
 
                 // Errors from the API response are copied into ModelState, so this second IsValid
                 // check reflects the server's rejection, not the posted input.
@@ -183,7 +181,7 @@ namespace Pelbefen.Web.Console.Controllers
                     RelationContextId = model.RelationContextId,
                 };
 
-                var response = await apiClient.Issues.AssignContacts(relation);
+                var response = await apiContext.Issues.AssignContacts(relation);
 
                 ApplyModelErrors(response);
 
@@ -206,7 +204,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.Core_Issue_AssignSolution)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueSolution)]
         public async Task<IActionResult> AssignSolution(SelectIssueSolutionVM model)
         {
             // A missing KnowledgeBasePostId sends the client back to the post selection partial
@@ -224,7 +222,7 @@ namespace Pelbefen.Web.Console.Controllers
                     KnowledgeBasePostId = model.KnowledgeBasePostId,
                 };
 
-                var response = await apiClient.Issues.AssignSolution(obj);
+                var response = await apiContext.Issues.AssignSolution(obj);
                 ApplyModelErrors(response);
 
                 if (!ModelState.IsValid)
@@ -242,12 +240,12 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.Core_IssueHistory_Select)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueHistory)]
         public async Task<JsonResult> GetIssueHistory([DataSourceRequest] DataSourceRequest request, Guid issueId)
         {
             // History is translated in place after mapping. The full list is then sorted newest
             // first by Date, so translation does not depend on order.
-            var issueHistory = await apiClient.IssueHistoryClient.WithRuleDefinition().GetAllForIssueInline(issueId);
+            var issueHistory = await apiContext.IssueHistoryClient.WithRuleDefinition().GetAllForIssueInline(issueId);
             IEnumerable<IssueHistoryInlineVM> historyVM = issueHistory.Select(x => new IssueHistoryInlineVM(x));
             foreach (var h in historyVM)
             {
@@ -255,10 +253,10 @@ namespace Pelbefen.Web.Console.Controllers
             }
             return Json(historyVM.OrderByDescending(x => x.Date).ToList());
         }
-        [AuthorizePolice(PermissionCode.Core_IssueHistory_Select)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueHistory)]
         public async Task<JsonResult> GetIssueHistoryForGrid([DataSourceRequest] DataSourceRequest request, Guid issueId)
         {
-            var issueHistoryResponse = await apiClient.IssueHistoryClient.WithRuleDefinition().GetAllForIssueInline(Request, issueId);
+            var issueHistoryResponse = await apiContext.IssueHistoryClient.WithRuleDefinition().GetAllForIssueInline(Request, issueId);
             var result = issueHistoryResponse.ToDataSourceResult(dto => new IssueHistoryInlineVM(dto));
             // Translation runs after paging, so only the rows on the returned page are translated.
             foreach (var item in result.Data)
@@ -275,10 +273,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(result);
         }
 
-        [AuthorizePolice(PermissionCode.Core_IssueHistory_Select)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueHistory)]
         public async Task<JsonResult> GetIssueHttpRequestHistoryForGrid([DataSourceRequest] DataSourceRequest request, Guid issueId)
         {
-            var getIssueHttpResponse = await apiClient.IssueHttpRequestHistoryClient.GetAllForIssueInline(Request, issueId);
+            var getIssueHttpResponse = await apiContext.IssueHttpRequestHistoryClient.GetAllForIssueInline(Request, issueId);
             var result = getIssueHttpResponse.ToDataSourceResult(dto => new IssueHttpRequestHistoryVM(dto));
 
             // Same default ordering as the issue history grid, but by ExecutedDate. With no sort,
@@ -288,10 +286,10 @@ namespace Pelbefen.Web.Console.Controllers
 
             return Json(result);
         }
-        [AuthorizePolice(PermissionCode.Core_IssueHistory_Select)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueHistory)]
         public async Task<JsonResult> GetIssuePreviewForGrid([DataSourceRequest] DataSourceRequest request, Guid issueId)
         {
-            var previewResponse = await apiClient.IssuePreview.GetAllForIssueInline(Request, issueId);
+            var previewResponse = await apiContext.IssuePreview.GetAllForIssueInline(Request, issueId);
             var result = previewResponse.ToDataSourceResult(dto => new IssuePreviewVM(dto));
 
             // Without an explicit sort, or with an Id sort, the most recently viewed entries come
@@ -302,10 +300,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(result);
         }
 
-        [AuthorizePolice(PermissionCode.Core_SLA_Select)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewSLADefinitionList)]
         public async Task<JsonResult> GetIssueSLAHistory([DataSourceRequest] DataSourceRequest request, Guid issueId)
         {
-            var issueResponse = await apiClient.Issues.WithSLADefinition().WithSLAHistory().GetAsync(issueId);
+            var issueResponse = await apiContext.Issues.WithSLADefinition().WithSLAHistory().GetAsync(issueId);
             // The SLA history is read from the mapped view model after localisation, so its labels
             // come out in the user's language.
             var vm = mapper.Map<IssueVM>(issueResponse);
@@ -314,15 +312,15 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(vm.GetIssueSLAHistory());
         }
 
-        [AuthorizePolice(PermissionCode.Core_Issue_Select)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueViewList)]
         public async Task<JsonResult> DetailsToolbarPartial(Guid id)
         {
             // Access is checked before the issue is loaded. For a user without access, the issue
             // is fetched only to tell "does not exist" apart from "not allowed". A missing issue
             // fails silently, and an existing one gets the access-level notification.
-            if (!await apiClient.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, id))
+            if (!await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, id))
             {
-                ApiResponse<IssueDto> response = await apiClient.Issues.GetWithResponseAsync(id);
+                ApiResponse<IssueDto> response = await apiContext.Issues.GetWithResponseAsync(id);
                 if (response.StatusCode == System.Net.HttpStatusCode.NotFound)
                 {
                     return JsonNotSucced();
@@ -332,7 +330,7 @@ namespace Pelbefen.Web.Console.Controllers
                 return JsonNotSucced();
             }
 
-            var issueResponse = await apiClient.Issues.GetWithResponseAsync(id);
+            var issueResponse = await apiContext.Issues.GetWithResponseAsync(id);
             // Errors from the API are turned into model errors and user notifications before the
             // status check. A forbidden or not-found issue still produces its message before the
             // empty failure result.
@@ -351,7 +349,7 @@ namespace Pelbefen.Web.Console.Controllers
             // model.
             IssueTypeDto issueType = null;
             if (issue.IssueTypeId != null)
-                issueType = await apiClient.IssueTypes.GetAsync(issue.IssueTypeId.Value);
+                issueType = await apiContext.IssueTypes.GetAsync(issue.IssueTypeId.Value);
 
             // The questionnaire check depends on the issue's current status, so it is taken from
             // the freshly loaded issue.
@@ -366,11 +364,11 @@ namespace Pelbefen.Web.Console.Controllers
                 HasQuestionnaire = issueHasQuestionnaire
             };
 
-            var workflowForms = await apiClient.WorkflowClient.AllForms(id, User.GetPersonId(), asIssueTypeOwner: true);
+            var workflowForms = await apiContext.WorkflowClient.AllForms(id, User.GetPersonId(), asIssueTypeOwner: true);
             // Only the first form returned is used. With no forms, WorkflowFormId stays null.
             model.WorkflowFormId = workflowForms.FirstOrDefault()?.Id;
 
-            var observerIds = await apiClient.Issues.GetObserverIds(id);
+            var observerIds = await apiContext.Issues.GetObserverIds(id);
             // Observers are matched against User.GetId(), while the forms above are requested with
             // User.GetPersonId(). The two identifiers are not interchangeable here.
             model.ObservingByLoggedUser = observerIds.Any(x => x == User.GetId());
@@ -388,7 +386,7 @@ namespace Pelbefen.Web.Console.Controllers
             // Recording the view comes last, after every read has succeeded. An early return above
             // (no access, forbidden, not found) therefore never marks the issue as viewed by this
             // user.
-            await apiClient.Issues.UserPreviewIssue(id);
+            await apiContext.Issues.UserPreviewIssue(id);
 
             return await JsonSucceedPartial("../Partial/Issues/DetailsToolbar", model);
         }

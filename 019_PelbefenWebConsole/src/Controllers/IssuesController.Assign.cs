@@ -9,21 +9,17 @@ using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
-using Pelbefen.Web.Console.Models.HelpDesk.TemplateMassUpdate;
 using Pelbefen.Web.DTO.Core;
 using Pelbefen.Web.DTO.Core.Organization.Queries;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Workflow.Queries;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowStage;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowStage.Queries;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
-using Page = Pelbefen.Web.DTO.HelpDesk.Page.PageDto;
 using Person = Pelbefen.Web.DTO.Core.Person.PersonDto;
 using Workflow = Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowDto;
 
@@ -36,7 +32,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.", default, null)]
         public async Task<IActionResult> AssignPersonCollectively([FromBody] IssuePersonRelationVM[] relations)
         {
-            if (!this.User.HasPermission(PermissionCode.Issue__AssignPerson))
+            if (!this.User.HasPermission(PermissionCode.PossibilityToAssignAssigneePerson))
                 return Forbid();
 
             // One relation without a person rejects the whole batch before anything is assigned.
@@ -51,9 +47,9 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 // The assignee relation context and the configuration entry are fetched once and
                 // shared by every relation in the batch.
-                var relContext = await _apiClient.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee);
+                var relContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Assignee);
 
-                var allowAssigningOnlyOneAssignee = await _apiClient.Configuration.GetEntry(ConfigurationKey.AllowAssigningOnlyOneAssignee);
+                var allowAssigningOnlyOneAssignee = await apiContext.Configuration.GetEntry(ConfigurationKey.AllowAssigningOnlyOneAssignee);
 
                 // The single-assignee setting arrives as a string, so it is compared with
                 // true.ToString() ("True"). Any other value, including a missing entry, allows
@@ -77,7 +73,7 @@ namespace Pelbefen.Web.Console.Controllers
                         AddAnotherAssigneePerson = assignAnotherPerson && r.AddNext,
                     };
 
-                    var result = await _apiClient.Issues.AssignPersons(model);
+                    var result = await apiContext.Issues.AssignPersons(model);
                     // Person assignment reports success as 201 Created. The group assignment below
                     // checks for 200 OK, so these two status checks are not interchangeable.
                     if (result.StatusCode == HttpStatusCode.Created)
@@ -100,7 +96,7 @@ namespace Pelbefen.Web.Console.Controllers
                             msg = msg.Replace("{0}", r.PersonFullName);
                             msg = msg.Replace("{1}", r.IssueNumber);
 
-                            await Notify(msg, ResultMessageLevel.error);
+                            await Notify(msg, ResultMessageLevel.Error);
                         }
                     }
                 }
@@ -122,8 +118,8 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Either permission grants access. Holding only one of the two is enough for the group
             // dialog and for both group actions.
-            if (!this.User.HasPermission(PermissionCode.IssueService__AssignAssignee) 
-                && !this.User.HasPermission(PermissionCode.Issue__AssignPerson))
+            if (!this.User.HasPermission(PermissionCode.PossibilityToAssignAssigneeGroup) 
+                && !this.User.HasPermission(PermissionCode.PossibilityToAssignAssigneePerson))
                 return Forbid();
 
             return PartialView("AssignUserGroup", new SelectIssueChildUserGroupVM() { ParentIssueId = issueId, UserGroupId = selectedId, RelationContextId = relationContextId });
@@ -133,14 +129,14 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.", default, null)]
         public async Task<IActionResult> AssignUserGroup(SelectIssueChildUserGroupVM model, bool fillFormBeforeSave = false)
         {
-            if (!this.User.HasPermission(PermissionCode.IssueService__AssignAssignee)
-                && !this.User.HasPermission(PermissionCode.Issue__AssignPerson))
+            if (!this.User.HasPermission(PermissionCode.PossibilityToAssignAssigneeGroup)
+                && !this.User.HasPermission(PermissionCode.PossibilityToAssignAssigneePerson))
                 return Forbid();
 
             // The issue is read before the command runs. The toBeGroupUpdated and
             // toBePersonUpdated flags therefore compare against the state as it was before this
             // request changed it.
-            var issue = await _apiClient.Issues.WithAssigneePersons().GetAsync(model.ParentIssueId);
+            var issue = await apiContext.Issues.WithAssigneePersons().GetAsync(model.ParentIssueId);
 
             AssignAssigneeGroupToIssueCommand command = null;
 
@@ -159,7 +155,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // in the JSON so the client can show the pending change before saving.
                 if (!fillFormBeforeSave)
                 {
-                    var result = await _apiClient.Issues.AssignAssigneeGroup(command);
+                    var result = await apiContext.Issues.AssignAssigneeGroup(command);
                     // A conflict is not treated as a failure. Its messages become error
                     // notifications and the action still answers success = true with the
                     // comparison flags.
@@ -169,7 +165,7 @@ namespace Pelbefen.Web.Console.Controllers
                         {
                             foreach (var m in result.Metadata.Messages)
                             {
-                                await Notify(m.Message, ResultMessageLevel.error);
+                                await Notify(m.Message, ResultMessageLevel.Error);
                             }
                         }
                     }
@@ -207,11 +203,11 @@ namespace Pelbefen.Web.Console.Controllers
             var anyAssigneePersonFromAnotherGroup = false;
             if (model.UserGroupId != null)
             {
-                var userGroupMemberIds = await _apiClient.UserGroupClient.GetUserGroupMemberIds(model.UserGroupId.Value);
+                var userGroupMemberIds = await apiContext.UserGroupClient.GetUserGroupMemberIds(model.UserGroupId.Value);
 
                 try
                 {
-                    var assigneePersonIds = await _apiClient.Issues.GetAssigneePersonIds(model.ParentIssueId);
+                    var assigneePersonIds = await apiContext.Issues.GetAssigneePersonIds(model.ParentIssueId);
 
                     // Example: group members {A, B} and current assignees {A, C} give true,
                     // because C is outside the group. Assignees {A} give false.
@@ -249,8 +245,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.", default, null)]
         public async Task<IActionResult> AssignUserGroupCollectively([FromBody] IssueAssigneeGroupRelationVM[] relations)
         {
-            if (!this.User.HasPermission(PermissionCode.IssueService__AssignAssignee)
-               && !this.User.HasPermission(PermissionCode.Issue__AssignPerson))
+            if (!this.User.HasPermission(PermissionCode.PossibilityToAssignAssigneeGroup)
+               && !this.User.HasPermission(PermissionCode.PossibilityToAssignAssigneePerson))
                 return Forbid();
 
             try
@@ -272,7 +268,7 @@ namespace Pelbefen.Web.Console.Controllers
                         AddNext = r.AddNext
                     };
 
-                    var result = await _apiClient.Issues.AssignAssigneeGroup(command);
+                    var result = await apiContext.Issues.AssignAssigneeGroup(command);
 
                     if (result.StatusCode == HttpStatusCode.OK)
                     {
@@ -285,7 +281,7 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         foreach (var m in result.Metadata.Messages)
                         {
-                            await Notify(m.Message, ResultMessageLevel.error);
+                            await Notify(m.Message, ResultMessageLevel.Error);
                         }
                     }
                 }
@@ -303,7 +299,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// The observer dialog is guarded by the support-agent permission, not by the
         /// observer-group permission used below.
         /// </summary>
-        [AuthorizePolice(PermissionCode.IssueService__AssignSupportAgent)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignAssigneePerson)]
         public async Task<IActionResult> AssignObserver(Guid issueId)
         {
             return PartialView("AssignObserver", new AssignObserverVM()
@@ -312,14 +308,14 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(PermissionCode.IssueService__AssignObserverGroup)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignObserverGroup)]
         public IActionResult AssignObserverGroup(Guid issueId)
         {
             return PartialView("AssignObserverGroup", new SelectIssueChildObserverGroup() { ParentIssueId = issueId });
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueService__AssignObserverGroup)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignObserverGroup)]
         public async Task<IActionResult> AssignObserverGroup(SelectIssueChildObserverGroup model)
         {
             try
@@ -330,7 +326,7 @@ namespace Pelbefen.Web.Console.Controllers
                     ObserverGroupIds = model.ObserverGroupIds,
                 };
 
-                var result = await _apiClient.Issues.AssignObserverGroup(command);
+                var result = await apiContext.Issues.AssignObserverGroup(command);
 
                 // A conflict only notifies and then continues to the access check. The response is
                 // still a success.
@@ -340,7 +336,7 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         foreach (var m in result.Metadata.Messages)
                         {
-                            await Notify(m.Message, ResultMessageLevel.error);
+                            await Notify(m.Message, ResultMessageLevel.Error);
                         }
                     }
                 }
@@ -374,7 +370,7 @@ namespace Pelbefen.Web.Console.Controllers
             // The access check runs after the observer groups are stored. The change can remove
             // the current user's view access, and user_has_no_access tells the client so it can
             // leave the issue.
-            bool hasAccess = await _apiClient.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, model.ParentIssueId, AccessLevel.View);
+            bool hasAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, model.ParentIssueId, AccessLevel.View);
 
             if (!hasAccess)
                 return Json(new
@@ -387,7 +383,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.IssueService__AssignConfigurationItem)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueRelatedConfigurationItem)]
         public IActionResult AssignConfigurationItem(Guid issueId, Guid? relationContextId)
         {
             return PartialView("AssignConfigurationItem", new SelectIssueChildConfigurationItemVM()
@@ -398,7 +394,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueService__AssignConfigurationItem)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueRelatedConfigurationItem)]
         public async Task<IActionResult> AssignConfigurationItem(SelectIssueChildConfigurationItemVM model)
         {
             // This relies on model validation to guarantee a ConfigurationItemId. Otherwise the
@@ -418,7 +414,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // Exactly one configuration item is sent per request, wrapped in a one-element
                 // array.
                 var command = new AssignConfigurationItemsToIssueCommand() { IssueId = model.ParentIssueId, ConfigurationItemIds = [model.ConfigurationItemId.Value], RelationContextId = model.RelationContextId };
-                var result = await _apiClient.Issues.AssignConfigurationItems(command);
+                var result = await apiContext.Issues.AssignConfigurationItems(command);
                 // Errors from the API are merged into ModelState, so the re-check below covers
                 // both API and model failures.
                 ApplyModelErrors(result);
@@ -447,7 +443,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.IssueService__AssignAsset)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignServiceCompanyToAsset)]
         public IActionResult AssignAsset(Guid issueId, string filter)
         {
             return PartialView("AssignAsset", new SelectIssueChildAssetVM()
@@ -470,7 +466,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (assetIds.Any())
             {
                 var command = new AssignAssetsToIssueCommand() { IssueId = issueId, AssetIds = assetIds };
-                var result = await _apiClient.Issues.AssignAssets(command);
+                var result = await apiContext.Issues.AssignAssets(command);
                 ApplyModelErrors(result);
                 // Failure is reported by throwing after ModelState has been filled. The caller's
                 // catch then adds the exception message as an extra model error next to the API
@@ -483,7 +479,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueService__AssignAsset)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignServiceCompanyToAsset)]
         public async Task<IActionResult> AssignAsset(SelectIssueChildAssetVM model)
         {
             if (!ModelState.IsValid)
@@ -527,7 +523,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.IssueService__AssignOrganization)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddIssueRelatedOrganization)]
         public async Task<IActionResult> AssignOrganization(Guid issueId, Guid? relationContextCode)
         {
             Guid? relationContextId;
@@ -537,12 +533,12 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 // The call dereferences the returned context directly. A code that the API cannot
                 // resolve leads to an exception instead of a null id.
-                var relContext = await _apiClient.IssueRelationContexts.GetBySystemCodeAsync(relationContextCode.Value);
+                var relContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(relationContextCode.Value);
                 relationContextId = relContext.Id;
             }
             else
             {
-                var relContext = await _apiClient.IssueRelationContexts.GetBySystemCodeAsync(OrganizationRelationContextCode.Organization);
+                var relContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(OrganizationRelationContextCode.Organization);
                 relationContextId = relContext.Id;
             }
 
@@ -553,7 +549,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(PermissionCode.IssueService__AssignDocument)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignDocument)]
         public IActionResult AssignDocument(Guid issueId, Guid? relationContextId)
         {
             return PartialView("AssignDocument", new SelectIssueChildDocumentVM()
@@ -564,7 +560,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.IssueService__AssignDocument)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignDocument)]
         public async Task<IActionResult> AssignDocument(SelectIssueChildDocumentVM model)
         {
             if (!ModelState.IsValid)
@@ -582,7 +578,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // DocumentIds are passed through as received. Any emptiness or duplicate handling
                 // is left to model validation and to the API.
                 var command = new AssignDocumentsToIssueCommand() { IssueId = model.ParentIssueId, DocumentIds = model.DocumentIds, RelationContextId = model.RelationContextId };
-                var result = await _apiClient.Issues.AssignDocuments(command);
+                var result = await apiContext.Issues.AssignDocuments(command);
                 // ModelState was valid before this call, so any errors now present come from the
                 // API result.
                 ApplyModelErrors(result);

@@ -28,7 +28,7 @@ public partial class IssuesController : FileUploadController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<JsonResult> AllRelatedWorkLogs([DataSourceRequest] DataSourceRequest request, Guid issueId)
     {
-        var results = await apiClient.IssueWorkLogs
+        var results = await apiContext.IssueWorkLogs
             .WithPerson()
             .WithWorklogType()
             .WithOrganizationContractBillingRateUnitMultiplier()
@@ -41,7 +41,7 @@ public partial class IssuesController : FileUploadController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<IActionResult> IssueChecklist(Guid issueId, bool isActive)
     {
-        var tasks = await apiClient.IssueChecklistItemClient.WithCompletedBy().GetAllAsync(Request, issueId);
+        var tasks = await apiContext.IssueChecklistItemClient.WithCompletedBy().GetAllAsync(Request, issueId);
         var taskList = tasks.Content.Select(x =>
         {
             return new IssueChecklistItemVM(x) { CompletedBy = x.CompletedBy != null ? mapper.Map<PersonVM>(x.CompletedBy) : null };
@@ -57,8 +57,8 @@ public partial class IssuesController : FileUploadController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<List<IssueDto>> GetAllIssuesAvailableToAssign(Guid parentIssueId, Guid? contextId)
     {
-        var result = await apiClient.Issues.GetAllAsync();
-        var prevCreatedLinked = await apiClient.Issues.GetAllRelatedToIssue(parentIssueId, contextId, IssueTypeCode.Incident);
+        var result = await apiContext.Issues.GetAllAsync();
+        var prevCreatedLinked = await apiContext.Issues.GetAllRelatedToIssue(parentIssueId, contextId, IssueTypeCode.Incident);
         result.RemoveAll(x => x.Id == parentIssueId);
         prevCreatedLinked.ForEach(x =>
         {
@@ -71,9 +71,9 @@ public partial class IssuesController : FileUploadController
     [MarkedAsNotSecured("User can access persons from out of his data access level", SecurityRisk.Medium)]
     public async Task<JsonResult> GetAllPersonsAvailableToAssign(Guid issueId, Guid? userGroupId = null, Guid? contextId = null)
     {
-        var results = await apiClient.Persons
+        var results = await apiContext.Persons
             .WithUserLogin()
-            .GetAllWithAbsencesForList(Request, userGroupId, null, DateTime.Now, DateTime.Now, PermissionCode.AssignableToIssue);
+            .GetAllWithAbsencesForList(Request, userGroupId, null, DateTime.Now, DateTime.Now, PermissionCode.IssueAssignablePerson);
 
         var listResult = (results).ToDataSourceResult<PersonWithAbsenceInlineVM>();
         return Json(listResult);
@@ -83,9 +83,9 @@ public partial class IssuesController : FileUploadController
     public async Task<List<AssetVM>> GetAllConfigurationItemsAvailableToAssign(Guid? parentCITypeId, Guid issueId, Guid? contextId)
     {
         if (!parentCITypeId.HasValue) return [];
-        var list = await apiClient.Assets.WithAttributeValues().WithAssetType().GetAllForBaseCITypeRecursiveAsync(parentCITypeId.Value);
+        var list = await apiContext.Assets.WithAttributeValues().WithAssetType().GetAllForBaseCITypeRecursiveAsync(parentCITypeId.Value);
         var result = list.ToList();
-        var prevCreatedLinked = await apiClient.Assets.GetAllRelatedToIssue(issueId, contextId, null);
+        var prevCreatedLinked = await apiContext.Assets.GetAllRelatedToIssue(issueId, contextId, null);
 
         prevCreatedLinked.ForEach(x =>
         {
@@ -99,8 +99,8 @@ public partial class IssuesController : FileUploadController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<List<OrganizationDto>> GetAllOrganizationsAvailableToAssign(Guid issueId, Guid? contextId)
     {
-        var result = await apiClient.Organizations.GetAllAsync();
-        var prevCreatedLinked = await apiClient.Organizations.GetAllRelatedToIssue(issueId, contextId);
+        var result = await apiContext.Organizations.GetAllAsync();
+        var prevCreatedLinked = await apiContext.Organizations.GetAllRelatedToIssue(issueId, contextId);
         prevCreatedLinked.ForEach(x =>
         {
             result.RemoveAll(y => y.Id == x.Id);
@@ -112,8 +112,8 @@ public partial class IssuesController : FileUploadController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<List<DocumentDto>> GetAllDocumentsAvailableToAssign(Guid issueId, Guid? contextId)
     {
-        var result = await apiClient.Documents.GetAllAsync();
-        var prevCreatedLinked = await apiClient.Documents.GetAllRelatedToIssue(issueId, contextId);
+        var result = await apiContext.Documents.GetAllAsync();
+        var prevCreatedLinked = await apiContext.Documents.GetAllRelatedToIssue(issueId, contextId);
         prevCreatedLinked.ForEach(x =>
         {
             result.RemoveAll(y => y.Id == x.Id);
@@ -125,8 +125,8 @@ public partial class IssuesController : FileUploadController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<List<CostCenterVM>> GetAllCCsAvailableToAssign(Guid issueId, Guid? contextId)
     {
-        var result = await apiClient.CostCenters.GetAllAsync();
-        var prevCreatedLinked = await apiClient.CostCenters.GetAllRelatedToIssue(issueId, contextId);
+        var result = await apiContext.CostCenters.GetAllAsync();
+        var prevCreatedLinked = await apiContext.CostCenters.GetAllRelatedToIssue(issueId, contextId);
         prevCreatedLinked.ForEach(x =>
         {
             result.RemoveAll(y => y.Id == x.Id);
@@ -138,8 +138,8 @@ public partial class IssuesController : FileUploadController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<List<ContactDto>> GetAllContactsAvailableToAssign(Guid issueId, Guid? contextId)
     {
-        var result = await apiClient.Contacts.GetAllAsync();
-        var prevCreatedLinked = await apiClient.Contacts.GetAllRelatedToIssue(issueId, contextId);
+        var result = await apiContext.Contacts.GetAllAsync();
+        var prevCreatedLinked = await apiContext.Contacts.GetAllRelatedToIssue(issueId, contextId);
         prevCreatedLinked.ForEach(x =>
         {
             result.RemoveAll(y => y.Id == x.Id);

@@ -15,7 +15,7 @@ namespace Pelbefen.Web.Console.Controllers
 {
     public partial class IssuesController
     {
-        [AuthorizePolice(PermissionCode.ResumeIssueList)]
+        [AuthorizePolice(PermissionCode.PossibilityToResumeIssue)]
         public async Task<IActionResult> ResumeIssueForm(Guid issueId)
         {
             var issue = await apiContext.Issues.GetAsync(issueId);
@@ -24,7 +24,7 @@ namespace Pelbefen.Web.Console.Controllers
                 IssueTypeId = issue.IssueTypeId ?? (await apiContext.IssueTypes.GetBySystemTypeCodeAsync(IssueTypeCode.Incident)).Id,
                 IssueCategoryId = issue.IssueCategoryId,
                 IsAgent = User.IsAgent(),
-                FormType = (int)FormDefinitionType.ResumeIssue
+                FormType = (int)FormDefinitionType.IssueResume
             });
             // Only the first matching form definition is used; no match, or one without an id,
             // returns a failed JSON result instead of a view.
@@ -39,14 +39,14 @@ namespace Pelbefen.Web.Console.Controllers
 
             var formTabs = await apiContext.FormAttributeTabClient.GetAllForForm(formDef.Id.Value);
 
-            var model = new IssueFormVM(resumeIssueFormAttributes, allDictionaries, null, mapper, User.GetId()) { IssueId = issueId, IssueTypeId = issue.IssueTypeId, IssueCategoryId = issue.IssueCategoryId, FormType = (int)FormDefinitionType.ResumeIssue, Tabs = mapper.Map<List<FormAttributeTabVM>>(formTabs) };
+            var model = new IssueFormVM(resumeIssueFormAttributes, allDictionaries, null, mapper, User.GetId()) { IssueId = issueId, IssueTypeId = issue.IssueTypeId, IssueCategoryId = issue.IssueCategoryId, FormType = (int)FormDefinitionType.IssueResume, Tabs = mapper.Map<List<FormAttributeTabVM>>(formTabs) };
 
             var attributes = model.Attributes.Select(a => mapper.Map<AttributeValueForManipulationDto>(a)).ToList();
 
             // Visibility is computed from the issue's current category and status plus the default
             // values just mapped, so it must run after the model is built from the form's
             // attributes.
-            var attributesVisibility = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(formDef.Id.Value, FormDefinitionType.ResumeIssue, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributes);
+            var attributesVisibility = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(formDef.Id.Value, FormDefinitionType.IssueResume, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributes);
 
             // Visibility is applied through the model rather than by filtering here; the resume
             // and confirm forms take different paths to the visible field set.
@@ -57,7 +57,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView("ResumeIssueView", model);
         }
 
-        [HttpPost, AuthorizePolice(PermissionCode.ResumeIssueList)]
+        [HttpPost, AuthorizePolice(PermissionCode.PossibilityToResumeIssue)]
         public async Task<JsonResult> ResumeIssueForm(IssueFormVM model)
         {
             // The comment editor posts HTML-encoded text; it is decoded before validation so
@@ -121,7 +121,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.ConfirmIssueList)]
+        [AuthorizePolice(PermissionCode.PossibilityToConfirmIssue)]
         public async Task<IActionResult> ConfirmIssueForm(Guid issueId)
         {
             var issue = await apiContext.Issues.GetAsync(issueId);
@@ -130,7 +130,7 @@ namespace Pelbefen.Web.Console.Controllers
                 IssueTypeId = issue.IssueTypeId ?? (await apiContext.IssueTypes.GetBySystemTypeCodeAsync(IssueTypeCode.Incident)).Id,
                 IssueCategoryId = issue.IssueCategoryId,
                 IsAgent = User.IsAgent(),
-                FormType = (int)FormDefinitionType.ConfirmIssue
+                FormType = (int)FormDefinitionType.IssueConfirm
             });
             var formDef = formDefinitionResults.Content?.FirstOrDefault();
             if (formDef?.Id == null)
@@ -143,11 +143,11 @@ namespace Pelbefen.Web.Console.Controllers
 
             var formTabs = await apiContext.FormAttributeTabClient.GetAllForForm(formDef.Id.Value);
 
-            var model = new IssueFormVM(confirmIssueFormAttributes, allDictionaries, null, mapper, User.GetId()) { IssueId = issueId, IssueTypeId = issue.IssueTypeId, IssueCategoryId = issue.IssueCategoryId, FormType = (int)FormDefinitionType.ConfirmIssue, Tabs = mapper.Map<List<FormAttributeTabVM>>(formTabs) };
+            var model = new IssueFormVM(confirmIssueFormAttributes, allDictionaries, null, mapper, User.GetId()) { IssueId = issueId, IssueTypeId = issue.IssueTypeId, IssueCategoryId = issue.IssueCategoryId, FormType = (int)FormDefinitionType.IssueConfirm, Tabs = mapper.Map<List<FormAttributeTabVM>>(formTabs) };
 
             var attributes = model.Attributes.Select(a => mapper.Map<AttributeValueForManipulationDto>(a)).ToList();
 
-            var attributesVisibility = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(formDef.Id.Value, FormDefinitionType.ConfirmIssue, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributes);
+            var attributesVisibility = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(formDef.Id.Value, FormDefinitionType.IssueConfirm, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributes);
 
             // Unlike the resume form, fields are filtered in place here: any attribute whose id is
             // not in VisibleFormAttributes is dropped, so an empty visibility list renders a form
@@ -159,7 +159,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView("ConfirmIssueView", model);
         }
 
-        [HttpPost, AuthorizePolice(PermissionCode.ConfirmIssueList)]
+        [HttpPost, AuthorizePolice(PermissionCode.PossibilityToConfirmIssue)]
         public async Task<JsonResult> ConfirmIssueForm(IssueFormVM model)
         {
             if (model.Attributes.Any(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueComment))

@@ -15,14 +15,11 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.CMDB.CI;
 using Pelbefen.Web.Console.Models.Core.Document;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueSLA;
 using Pelbefen.Web.Console.Models.HelpDesk.SLADefinition;
-using Pelbefen.Web.Console.Models.Shared.Device.Mobile;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.CMDB.CI.Queries;
 using Pelbefen.Web.DTO.Settings.Configuration;
 
 namespace Pelbefen.Web.Console.Controllers
@@ -73,10 +70,10 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The export pages through the whole result set in one request, so the issues client
             // gets a four-hour timeout instead of its default.
-            apiClient.Issues.SetTimeout(TimeSpan.FromHours(4));
+            apiContext.Issues.SetTimeout(TimeSpan.FromHours(4));
             // SLA, assignee group and attribute values are always requested, so includeSLA only
             // repeats a call already made on this line.
-            var client = apiClient.Issues.WithSLA().WithAssigneeGroup().WithAttributeValues();
+            var client = apiContext.Issues.WithSLA().WithAssigneeGroup().WithAttributeValues();
             if (includeSLA)
                 client.WithSLA();
             if (includeCostCenters)
@@ -127,7 +124,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 // Paging comes from the index passed in, while filters and sorting still come from
                 // the current Request, so the export matches what the grid shows.
-                var response = await apiClient.Issues.GetAllForGrid(Request, page: index, pageSize: 100);
+                var response = await apiContext.Issues.GetAllForGrid(Request, page: index, pageSize: 100);
                 var result = mapper.Map<List<IssueGridInlineVM>>(response.Content);
                 foreach (var item in result)
                 {
@@ -138,12 +135,12 @@ namespace Pelbefen.Web.Console.Controllers
             });
             // Receives a percentage from the exporter and sends it as an info notification, for
             // example "Progress: 40%".
-            var progressReport = new Func<int, Task>(async index => await Notify($"{sharedStringLocalizer["Progress"].Value}: {index}%", ResultMessageLevel.INFO));
+            var progressReport = new Func<int, Task>(async index => await Notify($"{sharedStringLocalizer["Progress"].Value}: {index}%", ResultMessageLevel.Info));
 
             // A fresh grid model is set up with no report, grouping name or widget so that
             // ExportData has column metadata to match columnSettings against.
             IssueGridVM grid = new IssueGridVM();
-            await grid.Initialize(apiClient, translationService,null,"",null);
+            await grid.Initialize(apiContext, translationService,null,"",null);
 
             var result = await ExportData(grid, columnSettings, title, getDataFromPage, progressReport, Request, groupResults: true);
             return result;
@@ -154,7 +151,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// agent's saved issue filter. Only the first match applies, so a report id overrides a
         /// search term.
         /// </summary>
-        [AuthorizePolice(PermissionCode.ISSUE_READ)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueViewList)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId, Guid? reportId, string reportGroupingObjectId = null, string reportSubGroupingObjectId = null,
                                                string columnName = null, string globalSearch = null, string reportGroupingObjectName = "", Guid? reporterId = null,
                                                Guid? widgetId = null, Guid? assigneePersonId = null, bool onlyOpenIssues = false, bool lastYear = false)
@@ -169,13 +166,13 @@ namespace Pelbefen.Web.Console.Controllers
             else if (!string.IsNullOrWhiteSpace(globalSearch))
                 model = new IssueGridVM("SearchResultGridIssues", null, null, null, null, null, globalSearch);
             else if (User.IsAgent())
-                await model.AddIssueFilterAsync(apiClient, sharedStringLocalizer, issueLocalizer, mapper);
+                await model.AddIssueFilterAsync(apiContext, sharedStringLocalizer, issueLocalizer, mapper);
 
-            IssueGeneralConfigurationDto conf = await apiClient.Configuration.GetIssueGeneralConfiguration();
-            var userConf = await apiClient.Configuration.GetUserInterfaceGeneralConfiguration();
+            IssueGeneralConfigurationDto conf = await apiContext.Configuration.GetIssueGeneralConfiguration();
+            var userConf = await apiContext.Configuration.GetUserInterfaceGeneralConfiguration();
             // The remove action is hidden unless the user has the ISSUE_DELETE permission.
-            model.DisableRemoval = !User.HasPermission(PermissionCode.ISSUE_DELETE);
-            await model.Initialize(apiClient, translationService, reportId, reportGroupingObjectName, widgetId);
+            model.DisableRemoval = !User.HasPermission(PermissionCode.PossibilityToRemoveIssue);
+            await model.Initialize(apiContext, translationService, reportId, reportGroupingObjectName, widgetId);
             model.RowClickDetails = userConf.IssueGridRowClickGoToDetails;
             model.AutoRefreshIssueList = conf.AutoRefreshIssueList;
             model.DetailsPageHref = "/Issues/Details";
@@ -185,11 +182,11 @@ namespace Pelbefen.Web.Console.Controllers
             return await GridResult(model, viewDefinitionId, reportId.HasValue ? "GridIssues" : null);
         }
 
-        [AuthorizePolice(PermissionCode.ISSUE_READ)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewIssueViewList)]
         public async Task<IActionResult> Kanban(Guid? viewDefinitionId, [FromServices] IStringLocalizer<IssueVM> issueLocalizer)
         {
             IssueKanbanVM kanban = new IssueKanbanVM();
-            await kanban.Initialize(apiClient, mapper, issueLocalizer, sharedStringLocalizer);
+            await kanban.Initialize(apiContext, mapper, issueLocalizer, sharedStringLocalizer);
             return await GridResult(kanban, viewDefinitionId);
         }
 
@@ -206,11 +203,11 @@ namespace Pelbefen.Web.Console.Controllers
                                           bool includeConfigurationItems = false, bool includeAssets = false, bool includeAssetsValues = false,
                                           bool includeReporterOrganizationalStructure = false, bool includeHasNewComment = false, bool includeTags = false, Guid? costCenterId = null)
         {
-            List<Web.DTO.CMDB.AttributeDefinition.AttributeDefinitionDto> attributes = await apiClient.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk);
+            List<Web.DTO.CMDB.AttributeDefinition.AttributeDefinitionDto> attributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk);
             // Only attributes without a system code are kept. These are the custom ones that
             // become the dynamic Values columns.
             var uniqueAttributes = attributes.Where(c => c.SystemAttributeCode == null).ToList();
-            var client = apiClient.Issues.WithSLA().WithAssigneeGroup().WithAttributeValues();
+            var client = apiContext.Issues.WithSLA().WithAssigneeGroup().WithAttributeValues();
             if (includeCostCenters)
                 client.WithCostCenters();
             if (includeDocuments)
@@ -242,7 +239,7 @@ namespace Pelbefen.Web.Console.Controllers
             var response = await client.GetAllAsync(Request);
             // Every SLA definition is loaded once per request so each row can look up its
             // definitions in memory rather than with a call per row.
-            List<Web.DTO.HelpDesk.SLADefinition.SLADefinitionDto> slaDefinitions = await apiClient.SLADefinitions.GetAllAsync();
+            List<Web.DTO.HelpDesk.SLADefinition.SLADefinitionDto> slaDefinitions = await apiContext.SLADefinitions.GetAllAsync();
 
             var result = response.ToDataSourceResult((dto) =>
             {
@@ -296,7 +293,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Unlike All and ExportServer, this starts from the bare issues client, so SLA and
             // assignee data come back only when asked for.
-            var client = apiClient.Issues;
+            var client = apiContext.Issues;
             if (includeSLA)
                 client.WithSLA();
             if (includeCostCenters)
@@ -383,7 +380,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var emptyResults = new DataSourceResult() { Data = new List<IssueGlobalSearchInlineVM>(), Total = 0 };
                 return Json(emptyResults);
             }
-            var client = apiClient.Issues;
+            var client = apiContext.Issues;
             client.SetOnlyOpenIssues(onlyOpenIssues);
             if (lastYear)
                 client.SetCreatedLaterThan(DateTime.Now.AddYears(-1));

@@ -41,7 +41,7 @@ public class ItemStyleController : BaseHorizonController
         return mapped.Select(x => x.StyleName);
     }
 
-    [AuthorizePolice(PermissionCode.ConfigurationModifyStyles)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public async Task<IActionResult> Create()
     {
         ItemStyleVM model = new();
@@ -49,7 +49,7 @@ public class ItemStyleController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ConfigurationModifyStyles)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public async Task<IActionResult> Create(ItemStyleVM model)
     {
         if (!this.ModelState.IsValid)
@@ -109,7 +109,7 @@ public class ItemStyleController : BaseHorizonController
         return JsonSucced();
     }
 
-    [AuthorizePolice(PermissionCode.ConfigurationModifyStyles)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public async Task<IActionResult> Edit(Guid id)
     {
         var configuration = await this.apiContext.Configuration.GetSection<StylesConfigurationDto>("styles");
@@ -121,7 +121,7 @@ public class ItemStyleController : BaseHorizonController
 
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ConfigurationModifyStyles)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public async Task<IActionResult> Edit(ItemStyleVM model)
     {
         if (!this.ModelState.IsValid)
@@ -178,7 +178,7 @@ public class ItemStyleController : BaseHorizonController
         return JsonSucced();
     }
 
-    [AuthorizePolice(PermissionCode.ConfigurationModifyStyles)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public async Task<IActionResult> Remove(Guid id)
     {
         // Removing an unknown id leaves the list unchanged, but the section is still saved and the

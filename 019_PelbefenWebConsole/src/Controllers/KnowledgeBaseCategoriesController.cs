@@ -10,8 +10,6 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.Common.Utils;
-using Pelbefen.Web.Console.Models.Common.Utils.Select2;
 using Pelbefen.Web.Console.Models.HelpDesk.KnowledgeBase;
 using Pelbefen.Web.Console.Models.HelpDesk.KnowledgeBaseCategory;
 using Pelbefen.Web.Console.Models.Settings.Translation;
@@ -142,7 +140,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(result);
         }
 
-        [AuthorizePolice(PermissionCode.KnowledgeBaseCategoryCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddKnowledgeBaseCategory)]
         public async Task<IActionResult> Create(Guid knowledgeBaseId, Guid? parentId)
         {
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -153,7 +151,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.KnowledgeBaseCategoryCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddKnowledgeBaseCategory)]
         public async Task<IActionResult> Create(KnowledgeBaseCategoryVM model)
         {
             if (!ModelState.IsValid)
@@ -191,7 +189,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.KnowledgeBaseCategoryEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditKnowledgeBaseCategory)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -221,7 +219,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.KnowledgeBaseCategoryEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditKnowledgeBaseCategory)]
         public async Task<IActionResult> Edit(KnowledgeBaseCategoryVM model)
         {
             // In Edit, empty translations are filled before validation, unlike in Create, so the
@@ -256,7 +254,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.KnowledgeBaseCategoryRemove)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveKnowledgeBaseCategory)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var deleteResult = await _apiContext.KnowledgeBaseCategoryClient.RemoveAsync(id);

@@ -45,7 +45,7 @@ namespace Pelbefen.Web.Console.Controllers
             _localizer = localizer;
         }
 
-        [AuthorizePolice(PermissionCode.HelpDesk_ReadConfig)]
+        [AuthorizePolice(PermissionCode.AccessToHelpdeskConfigurationDictionariesKnowledgeBasePostStatuses)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
             var response = await apiContext.KnowledgeBasePostStatuses.GetAllAsync();
@@ -54,7 +54,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(list);
         }
 
-        [AuthorizePolice(PermissionCode.HelpDesk_ReadConfig)]
+        [AuthorizePolice(PermissionCode.AccessToHelpdeskConfigurationDictionariesKnowledgeBasePostStatuses)]
         public async Task<JsonResult> GetAllForList([DataSourceRequest] DataSourceRequest request)
         {
             var response = await apiContext.KnowledgeBasePostStatuses.GetAllAsync();
@@ -69,13 +69,13 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(treeDs);
         }
 
-        [AuthorizePolice(PermissionCode.HelpDesk_ReadConfig)]
+        [AuthorizePolice(PermissionCode.AccessToHelpdeskConfigurationDictionariesKnowledgeBasePostStatuses)]
         public IActionResult GetKnowledgeBasePostStatusesListView()
         {
             return PartialView("../Partial/HelpdeskConfiguration/KnowledgeBasePostStatusesListView");
         }
 
-        [AuthorizePolice(PermissionCode.HelpDesk_CreateConfig)]
+        [AuthorizePolice(PermissionCode.AccessToHelpdeskConfigurationDictionariesKnowledgeBasePostStatuses)]
         public async Task<IActionResult> Create()
         {
             var translations = await _translationService.GetLocalizationSettings();
@@ -84,7 +84,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(new KnowledgeBastPostStatusInlineVM(translations.UserAvalaibleLanguages));
         }
 
-        [AuthorizePolice(PermissionCode.HelpDesk_CreateConfig)]
+        [AuthorizePolice(PermissionCode.AccessToHelpdeskConfigurationDictionariesKnowledgeBasePostStatuses)]
         [HttpPost]
         public async Task<IActionResult> Create(KnowledgeBastPostStatusInlineVM model)
         {
@@ -122,7 +122,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
 
-        [AuthorizePolice(PermissionCode.HelpDesk_EditConfig)]
+        [AuthorizePolice(PermissionCode.AccessToHelpdeskConfigurationDictionariesKnowledgeBasePostStatuses)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var status = await apiContext.KnowledgeBasePostStatuses.GetAsync(id);
@@ -141,7 +141,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.HelpDesk_EditConfig)]
+        [AuthorizePolice(PermissionCode.AccessToHelpdeskConfigurationDictionariesKnowledgeBasePostStatuses)]
         public async Task<IActionResult> Edit(KnowledgeBastPostStatusInlineVM model)
         {
             if (!ModelState.IsValid) return await JsonNotSucceedEditPartial(model);
@@ -174,7 +174,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.HelpDesk_DeleteConfig)]
+        [AuthorizePolice(PermissionCode.AccessToHelpdeskConfigurationDictionariesKnowledgeBasePostStatuses)]
         public async Task<IActionResult> Remove(Guid id)
         {
 

@@ -16,7 +16,6 @@ using Pelbefen.Web.Console.Models.HelpDesk.KnowledgeBasePost;
 using Pelbefen.Web.Console.Models.Others;
 using Pelbefen.Web.Console.Models.Reports.KnowledgeBase;
 using Pelbefen.Web.Console.Models.Settings.Translation;
-using Pelbefen.Web.Console.Repositories;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.FileResource;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBase;
@@ -52,7 +51,7 @@ public class KnowledgeBasePostsController : FileUploadController
         _translationService = translationService;
     }
 
-    [AuthorizePolice(PermissionCode.KnowledgeBasePost_R)]
+    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
     public async Task<IActionResult> Index(Guid knowledgeBaseId)
     {
         var knowledgeBase = await _apiContext.KnowledgeBaseClient.GetAsync(knowledgeBaseId);
@@ -142,7 +141,7 @@ public class KnowledgeBasePostsController : FileUploadController
                     }));
     }
 
-    [AuthorizePolice(PermissionCode.KnowledgeBasePost_C)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditKnowledgeBasePost)]
     public async Task<IActionResult> Create(Guid? knowledgeBaseId, Guid? knowledgeBaseCategoryId)
     {
         if ((!knowledgeBaseId.HasValue ||
@@ -173,7 +172,7 @@ public class KnowledgeBasePostsController : FileUploadController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.KnowledgeBasePost_C)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditKnowledgeBasePost)]
     [DisableRequestSizeLimit]
     [RequestFormLimits(MultipartBodyLengthLimit = 20_000_000, ValueLengthLimit        = 20_000_000)]
     public async Task<IActionResult> Create(KnowledgeBasePostVM model)
@@ -242,7 +241,7 @@ public class KnowledgeBasePostsController : FileUploadController
                                                           });
     }
 
-    [AuthorizePolice(PermissionCode.KnowledgeBasePost_R)]
+    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
     public async Task<IActionResult> GetArticleObject(Guid id)
     {
         var post = await _apiContext.KnowledgeBasePostClient.WithPostStatus().GetWithResponseAsync(id);
@@ -255,7 +254,7 @@ public class KnowledgeBasePostsController : FileUploadController
         return Json(post.Content);
     }
 
-    [AuthorizePolice(PermissionCode.KnowledgeBasePost_R)]
+    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
     public async Task<IActionResult> Article(Guid id)
     {
         var post = await _apiContext.KnowledgeBasePostClient.WithTags().WithAuthor().WithPostStatus()
@@ -289,7 +288,7 @@ public class KnowledgeBasePostsController : FileUploadController
         return PartialView("~/Views/Partial/KnowledgeBasePosts/ArticleView.cshtml", postVM);
     }
 
-    [AuthorizePolice(PermissionCode.KnowledgeBasePost_R)]
+    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
     public async Task<IActionResult> Preview(Guid id)
     {
         var post = await _apiContext.KnowledgeBasePostClient.WithTags().WithPostStatus().GetWithAuthorAsync(id);
@@ -307,7 +306,7 @@ public class KnowledgeBasePostsController : FileUploadController
         return PartialView("~/Views/Partial/KnowledgeBasePosts/Preview.cshtml", postVM);
     }
 
-    [AuthorizePolice(PermissionCode.KnowledgeBasePost_R)]
+    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
     public async Task<IActionResult> Gallery(Guid id)
     {
         var post = await _apiContext.KnowledgeBasePostClient.WithTags().WithPostStatus().GetWithAuthorAsync(id);
@@ -321,7 +320,7 @@ public class KnowledgeBasePostsController : FileUploadController
         return PartialView("~/Views/Partial/KnowledgeBasePosts/Gallery.cshtml", postVM);
     }
 
-    [AuthorizePolice(PermissionCode.KnowledgeBasePost_U)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditKnowledgeBasePost)]
     public async Task<IActionResult> Edit(Guid id)
     {
         var localizationSettings = await _translationService.GetLocalizationSettings();
@@ -359,7 +358,7 @@ public class KnowledgeBasePostsController : FileUploadController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.KnowledgeBasePost_U)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditKnowledgeBasePost)]
     [DisableRequestSizeLimit]
     [RequestFormLimits(MultipartBodyLengthLimit = 20_000_000, ValueLengthLimit        = 20_000_000)]
     public async Task<IActionResult> Edit(KnowledgeBasePostVM model)
@@ -564,14 +563,14 @@ public class KnowledgeBasePostsController : FileUploadController
         return NoContent();
     }
 
-    [AuthorizePolice(PermissionCode.KnowledgeBase_R)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewKnowledgeBasePostList)]
     public IActionResult Select(Guid knowledgeBaseId, Guid issueId = default)
     {
         return PartialView("Select", new SelectKnowledgeBasePostVM(knowledgeBaseId, issueId));
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.KnowledgeBasePostTag_U)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditKnowledgeBasePostTags)]
     public async Task<IActionResult> UpdateTags(Guid id, List<Guid> tagIds)
     {
         var cmd = new UpdateKnowledgeBasePostTagsCommand
@@ -583,7 +582,7 @@ public class KnowledgeBasePostsController : FileUploadController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.KnowledgeBase_R)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewKnowledgeBasePostList)]
     public async Task<IActionResult> Select(SelectKnowledgeBasePostVM model)
     {
         if (!ModelState.IsValid)
@@ -597,7 +596,7 @@ public class KnowledgeBasePostsController : FileUploadController
     [HttpPost]
     public async Task<IActionResult> Rate(Guid id, string value)
     {
-        if (!User.HasPermission(PermissionCode.Feature_KnowledgeBaseRateKbActualityIndicator))
+        if (!User.HasPermission(PermissionCode.PossibilityToRateKnowledgeBasePost))
         {
             await Notify(_localizer["You don't have permission to rate knowledge base posts!"].Value,
                          ResultMessageLevel.Error);
@@ -627,7 +626,7 @@ public class KnowledgeBasePostsController : FileUploadController
     [HttpPost]
     public async Task<IActionResult> Like(Guid id, bool? isLiked)
     {
-        if (!User.HasPermission(PermissionCode.Feature_KnowledgeBaseRateKbActualityIndicator))
+        if (!User.HasPermission(PermissionCode.PossibilityToRateKnowledgeBasePost))
         {
             await Notify(_localizer["You don't have permission to rate knowledge base posts!"].Value,
                          ResultMessageLevel.Error);
@@ -649,7 +648,7 @@ public class KnowledgeBasePostsController : FileUploadController
         return JsonNotSucced();
     }
 
-    [AuthorizePolice(PermissionCode.Feature_KnowledgeBaseAssignPersonsToKbPost)]
+    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
     public IActionResult AssignPersons(Guid postId, Guid? relationContextSystemCode = default)
     {
         return PartialView("AssignPersons",
@@ -660,7 +659,7 @@ public class KnowledgeBasePostsController : FileUploadController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.Feature_KnowledgeBaseAssignPersonsToKbPost)]
+    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
     public async Task<IActionResult> AssignPersons(SelectKnowledgeBasePostChildPersonsVM model)
     {
         if (!ModelState.IsValid)
@@ -721,7 +720,7 @@ public class KnowledgeBasePostsController : FileUploadController
                     });
     }
 
-    [AuthorizePolice(PermissionCode.Feature_KnowledgeBaseRemovePersonsFromKbPost)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveAssignmentPersonToKnowledgeBasePost)]
     public async Task<IActionResult> RemovePersonAssignment(Guid postId, Guid contextId, Guid personId)
     {
         var sc = await _apiContext.KnowledgeBasePostClient.RemovePersonAssignment(postId, contextId, personId);
@@ -733,7 +732,7 @@ public class KnowledgeBasePostsController : FileUploadController
         return NoContent();
     }
 
-    [AuthorizePolice(PermissionCode.Feature_KnowledgeBaseTitle)]
+    [AuthorizePolice(PermissionCode.FullAccessToKnowledgeBases)]
     public async Task<IActionResult> Favourite(Guid postId)
     {
         var cmd = new FavouriteKnowledgeBasePostCommand { PostId = postId };
@@ -750,7 +749,7 @@ public class KnowledgeBasePostsController : FileUploadController
         return JsonNotSucced();
     }
 
-    [AuthorizePolice(PermissionCode.KnowledgeBasePost_R)]
+    [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost)]
     public async Task<JsonResult> AllRelatedPersons(Guid postId)
     {
         var contexts = (await _apiContext.KnowledgeBasePostRelationContextClient.GetAllAsync()).ToList()
@@ -779,11 +778,11 @@ public class KnowledgeBasePostsController : FileUploadController
     }
 
     [HttpPost]
-    [MarkedAsSecured("This action is secured internally.", featureFlag: "PossibilityToCloneKnowledgeBasePost")]
+    [MarkedAsSecured("This action is secured internally.", proposedPermissionStr: "PossibilityToCloneKnowledgeBasePost")]
     public async Task<IActionResult> Clone(BusinessObjectType objectType, Guid id)
     {
-        if (!User.HasPermission(PermissionCode.KnowledgeBasePost_C) ||
-            !User.HasPermission(PermissionCode.KnowledgeBasePost_U))
+        if (!User.HasPermission(PermissionCode.PossibilityToEditKnowledgeBasePost) ||
+            !User.HasPermission(PermissionCode.PossibilityToEditKnowledgeBasePost))
             return Forbid();
 
         return await base.ClonePostAction(new CloneBusinessObjectFormVM

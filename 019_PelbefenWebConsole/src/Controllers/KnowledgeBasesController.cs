@@ -47,7 +47,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Either the plain read permission or the full-access read permission is enough to
             // open the list.
-            if (!User.HasPermission(PermissionCode.KnowledgeBaseRead) && !User.HasPermission(PermissionCode.KnowledgeBaseReadFullAccess))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewKnowledgeBasePostList) && !User.HasPermission(PermissionCode.AccessToPreviewKnowledgeBasePostList))
                 return Unauthorized();
 
             var bases = await _apiContext.KnowledgeBaseClient.GetAllAsync();
@@ -153,7 +153,7 @@ namespace Pelbefen.Web.Console.Controllers
             return mapper.Map<List<KnowledgeBaseVM>>(DTOs);
         }
 
-        [AuthorizePolice(PermissionCode.KnowledgeBaseCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddKnowledgeBasePost)]
         public async Task<IActionResult> Create()
         {
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -161,7 +161,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.KnowledgeBaseCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddKnowledgeBasePost)]
         public async Task<IActionResult> Create(KnowledgeBaseVM model)
         {
             if (!this.ModelState.IsValid)
@@ -198,7 +198,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.KnowledgeBaseEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditKnowledgeBasePost)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -226,7 +226,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.KnowledgeBaseEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditKnowledgeBasePost)]
         public async Task<IActionResult> Edit(KnowledgeBaseVM model)
         {
             // Empty translations are filled before validation here, whereas Create fills them only
@@ -277,7 +277,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(PermissionCode.KnowledgeBaseDelete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveKnowledgeBase)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var removeResponse = await this.apiContext.KnowledgeBaseClient.RemoveAsync(id);
@@ -309,7 +309,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true, model.KnowledgeBaseId });
         }
 
-        [AuthorizePolice(PermissionCode.KnowledgeBaseDetails)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewKnowledgeBasePostList)]
         public async Task<IActionResult> Details(Guid id)
         {
             var DTO = await this.apiContext.KnowledgeBaseClient.GetAsync(id);

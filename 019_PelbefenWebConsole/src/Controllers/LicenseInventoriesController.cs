@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Controllers
     /// Viewing license inventory is required for every action in this controller, in addition to
     /// any checks the API makes.
     /// </summary>
-    [AuthorizePolice(PermissionCode.ViewLicenseInventory)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewWarehouseInventoryList)]
     public class LicenseInventoriesController : BaseHorizonController
     {
         private readonly TranslationService translationService;
@@ -120,7 +120,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Create()
         {
-            var iFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.LicenseInventoryDefaultForm);
+            var iFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.LicenseInventory);
             var allDictionaryDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
             LicenseInventoryFormVM model = new LicenseInventoryFormVM(iFormAttributes, allDictionaryDefinitions, mapper);
             // This stays null when no asset CI type exists for the License system code.
@@ -214,7 +214,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             LicenseInventoryDto inventory = await apiContext.LicenseInventoryClient.GetAsync(inventoryId);
 
-            var iFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.LicenseInventoryDefaultForm);
+            var iFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.LicenseInventory);
             var allDictionaryDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
             LicenseInventoryFormVM model = new LicenseInventoryFormVM(iFormAttributes, inventory, allDictionaryDefinitions, mapper);
             model.AssetCITypeId = (await apiContext.AssetCITypes.GetBySystemCodeAsync(SystemAssetCITypeCode.License)).FirstOrDefault()?.Id ?? null;
@@ -222,9 +222,9 @@ namespace Pelbefen.Web.Console.Controllers
 
             model.RelationsGrid = new Models.CMDB.CIRelation.CIRelationGridVM(inventoryId);
             // Each relation grid action is shown only when the user holds the matching permission.
-            model.RelationsGrid.CrudEditEnabled = User.HasPermission(PermissionCode.EditIdentityCIRelation);
-            model.RelationsGrid.CrudDeleteEnabled = User.HasPermission(PermissionCode.RemoveIdentityCIRelation);
-            model.RelationsGrid.CrudDisableEnabled = User.HasPermission(PermissionCode.DisableIdentityCIRelation);
+            model.RelationsGrid.CrudEditEnabled = User.HasPermission(PermissionCode.PossibilityToEditCIRelation);
+            model.RelationsGrid.CrudDeleteEnabled = User.HasPermission(PermissionCode.PossibilityToRemoveCIRelation);
+            model.RelationsGrid.CrudDisableEnabled = User.HasPermission(PermissionCode.PossibilityToDisableCIRelation);
 
             // Every attribute is disabled and the form is marked read-only, so this partial only
             // displays the inventory and its relations.
@@ -238,7 +238,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<ActionResult> Edit(Guid id)
         {
             LicenseInventoryDto inventory = await apiContext.LicenseInventoryClient.GetAsync(id);
-            var iFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.LicenseInventoryDefaultForm);
+            var iFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.LicenseInventory);
             var allDictionaryDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
             LicenseInventoryFormVM model = new LicenseInventoryFormVM(iFormAttributes, inventory, allDictionaryDefinitions, mapper);
             model.AssetCITypeId = (await apiContext.AssetCITypes.GetBySystemCodeAsync(SystemAssetCITypeCode.License)).FirstOrDefault()?.Id ?? null;

@@ -40,23 +40,23 @@ namespace Pelbefen.Web.Console.Controllers
         /// separate SaveAttribute permission.
         /// </summary>
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_Edit)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override Task<IActionResult> Create() => base.Create();
 
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_Edit)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override Task<IActionResult> Create(AttributeDefinitionFormVM model) => base.Create(model);
 
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_Edit)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override Task<IActionResult> Edit(Guid id) => base.Edit(id);
 
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_Edit)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override Task<IActionResult> Edit(AttributeDefinitionFormVM model) => base.Edit(model);
 
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_Edit)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override Task<IActionResult> Remove(Guid id) => base.Remove(id);
 
         #region Attributes
@@ -66,7 +66,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// and the tab order; an empty tabOrder is passed on to the base unchanged.
         /// </summary>
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_SaveAttribute)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override Task<IActionResult> SaveAttributes(Guid parentId, Guid? parentAttributeId, [FromForm] List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "")
             => base.SaveAttributes(parentId, parentAttributeId, Attributes, returnUri, attributeAlignmentType, tabOrder);
 
@@ -75,30 +75,30 @@ namespace Pelbefen.Web.Console.Controllers
         /// permission change must be made on both.
         /// </summary>
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_SaveAttribute)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override Task<IActionResult> AssignAttribute(Guid parentId, Guid? parentAttributeId = null, Guid? activeTabId = null, string? controllerName = null)
             => base.AssignAttribute(parentId, parentAttributeId, activeTabId, controllerName);
 
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_SaveAttribute)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index)
             => base.AssignAttribute(model, index);
 
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_SaveAttribute)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override Task<IActionResult> RemoveAttribute(Guid formAttributeId) => base.RemoveAttribute(formAttributeId);
 
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_SaveAttribute)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override Task<IActionResult> SelectDefaultValue(Guid id) => base.SelectDefaultValue(id);
 
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_SaveAttribute)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model)
             => base.SelectDefaultValue(model);
 
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_SaveAttribute)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions) => base.SelectControlOptions(id, ControlOptions);
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// needs the same permission as the async GET overload above.
         /// </summary>
         [MarkedAsSecured]
-        [AuthorizePolice(PermissionCode.Configuration_Attribute_Manage_SaveAttribute)]
+        [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
         public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model) => base.SelectControlOptions(model);
 
         #endregion Attributes

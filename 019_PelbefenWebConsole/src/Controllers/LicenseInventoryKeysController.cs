@@ -2,7 +2,6 @@ using AutoMapper;
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.DTO.CMDB.Licenses.LicenseInventoryKey;
-using Pelbefen.Web.DTO.CMDB.Licenses.LicenseInventoryKey.Commands;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.AssetManagement.Licenses;
 using Pelbefen.Web.Console.Services;

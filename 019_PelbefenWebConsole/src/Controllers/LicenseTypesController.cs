@@ -26,7 +26,7 @@ public class LicenseTypesController : BaseHorizonController
     }
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
     {
-        var dto = await Client4Xari.LicenseTypeClient.GetAllAsync();
+        var dto = await apiContext.LicenseTypeClient.GetAllAsync();
         var models = dto.Select(x=> new LicenseTypeVM(x)).ToList();
         return Json(models.ToDataSourceResult(request));
     }
@@ -38,7 +38,7 @@ public class LicenseTypesController : BaseHorizonController
     /// </summary>
     public async Task<JsonResult> GetActiveWithSelected([DataSourceRequest] DataSourceRequest request, Guid? licenseTypeId = null)
     {
-        var dto = await Client4Xari.LicenseTypeClient.GetActiveWithSelectedAsync(licenseTypeId);
+        var dto = await apiContext.LicenseTypeClient.GetActiveWithSelectedAsync(licenseTypeId);
         var models = dto.Select(x => new LicenseTypeVM(x)).ToList();
         return Json(models.ToDataSourceResult(request));
     }
@@ -49,7 +49,7 @@ public class LicenseTypesController : BaseHorizonController
 
 
     
-    [AuthorizePolice(PermissionCode.ConfigInv_LicenseType_Edit)]
+    [AuthorizePolice(PermissionCode.FullAccessToCITypes)]
     public IActionResult Create()
     {
         LicenseTypeFormVM model = new LicenseTypeFormVM();
@@ -58,7 +58,7 @@ public class LicenseTypesController : BaseHorizonController
     
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ConfigInv_LicenseType_Edit)]
+    [AuthorizePolice(PermissionCode.FullAccessToCITypes)]
     public async Task<IActionResult> Create(LicenseTypeFormVM model)
     {
         Guid? newProductTypeId = null;
@@ -69,7 +69,7 @@ public class LicenseTypesController : BaseHorizonController
         try
         {
             var dto = mapper.Map<CreateLicenseTypeCommand>(model);
-            var response = await Client4Xari.LicenseTypeClient.CreateAsync(dto);
+            var response = await apiContext.LicenseTypeClient.CreateAsync(dto);
 
             // Service-side validation errors are copied into ModelState, so the second validity
             // check catches rejections that passed local validation.
@@ -99,15 +99,15 @@ public class LicenseTypesController : BaseHorizonController
         
     }
     
-    [AuthorizePolice(PermissionCode.ConfigInv_LicenseType_Edit)]
+    [AuthorizePolice(PermissionCode.FullAccessToCITypes)]
     public async Task<IActionResult> Edit(Guid id)
     {
-        var dto = await Client4Xari.LicenseTypeClient.GetAsync(id);
+        var dto = await apiContext.LicenseTypeClient.GetAsync(id);
         return PartialView(new LicenseTypeFormVM(dto));
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ConfigInv_LicenseType_Edit)]
+    [AuthorizePolice(PermissionCode.FullAccessToCITypes)]
     public async Task<IActionResult> Edit(LicenseTypeFormVM model)
     {
         if (!ModelState.IsValid)
@@ -116,7 +116,7 @@ public class LicenseTypesController : BaseHorizonController
         try
         {
             var dto = mapper.Map<UpdateLicenseTypeCommand>(model);
-            var response = await Client4Xari.LicenseTypeClient.UpdateAsync(dto, model.Id);
+            var response = await apiContext.LicenseTypeClient.UpdateAsync(dto, model.Id);
             ApplyModelErrors(response);
 
             if (!ModelState.IsValid)
@@ -132,10 +132,10 @@ public class LicenseTypesController : BaseHorizonController
         return JsonSucced();
     }
 
-    [AuthorizePolice(PermissionCode.ConfigInv_LicenseType_Edit)]
+    [AuthorizePolice(PermissionCode.FullAccessToCITypes)]
     public async Task<IActionResult> Remove(Guid id)
     {
-        var response = await Client4Xari.LicenseTypeClient.RemoveAsync(id);
+        var response = await apiContext.LicenseTypeClient.RemoveAsync(id);
         // A conflict means the type is still referenced; the first message from the service is
         // shown as a warning and the caller gets 409.
         if (response.StatusCode == HttpStatusCode.Conflict)

@@ -44,26 +44,26 @@ public class LocationStructureAttributesController : AttributeDefinitionsControl
     /// further down require the broader configuration edit right.
     /// </summary>
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Attributes_Edit)]
+    [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
     public override Task<IActionResult> Create() => base.Create();
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Attributes_Edit)]
+    [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
     public override Task<IActionResult> Create(AttributeDefinitionFormVM model) => base.Create(model);
 
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Attributes_Edit)]
+    [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
     public override Task<IActionResult> Edit(Guid id) => base.Edit(id);
 
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Attributes_Edit)]
+    [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
     public override Task<IActionResult> Edit(AttributeDefinitionFormVM model) => base.Edit(model);
 
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Attributes_Edit)]
+    [AuthorizePolice(PermissionCode.FullAccessToCIAttributes)]
     public override Task<IActionResult> Remove(Guid id) => base.Remove(id);
 
 
@@ -72,35 +72,35 @@ public class LocationStructureAttributesController : AttributeDefinitionsControl
     /// Attributes is bound from the posted form; tabOrder defaults to empty when the form omits it.
     /// </summary>
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Edit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public override Task<IActionResult> SaveAttributes(Guid parentId, Guid? parentAttributeId, [FromForm]List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "") => base.SaveAttributes(parentId, parentAttributeId, Attributes, returnUri, attributeAlignmentType, tabOrder);
 
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Edit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public override Task<IActionResult> AssignAttribute(Guid parentId, Guid? parentAttributeId = null, Guid? activeTabId = null, string controllerName = null) => base.AssignAttribute(parentId, parentAttributeId, activeTabId, controllerName);
 
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Edit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public override Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index) => base.AssignAttribute(model, index);
 
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Edit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public override Task<IActionResult> RemoveAttribute(Guid formAttributeId) => base.RemoveAttribute(formAttributeId);
 
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Edit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public override Task<IActionResult> SelectDefaultValue(Guid id) => base.SelectDefaultValue(id);
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Edit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public override Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model) => base.SelectDefaultValue(model);
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Edit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public override Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions) => base.SelectControlOptions(id, ControlOptions);
 
 
@@ -108,6 +108,6 @@ public class LocationStructureAttributesController : AttributeDefinitionsControl
     /// Unlike the other actions this one is synchronous, matching the base signature it overrides.
     /// </summary>
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.ConfigInv_Edit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
     public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model) => base.SelectControlOptions(model);
 }

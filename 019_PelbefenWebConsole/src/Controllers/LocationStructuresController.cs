@@ -11,24 +11,18 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Configurations;
-using Pelbefen.Web.Console.Models.Configurations.AgentConfiguration;
 using Pelbefen.Web.Console.Models.Core.LocationStructure;
-using Pelbefen.Web.Console.Models.Core.User;
-using Pelbefen.Web.Console.Models.Management;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Core.AgentConfiguration;
-using Pelbefen.Web.DTO.Core.Export.Queries;
 using Pelbefen.Web.DTO.Core.LocationStructure;
 using Pelbefen.Web.DTO.Core.LocationStructure.Commands;
 using Pelbefen.Web.DTO.Core.LocationStructure.Queries;
 using Pelbefen.Web.DTO.Core.Organization;
 using Pelbefen.Web.DTO.Core.Role;
-using Pelbefen.Web.DTO.Core.User;
 using Pelbefen.Web.DTO.Core.UserGroup;
 using Pelbefen.Web.DTO.Settings.Dictionary;
+using Kendo.Mvc;
 
 namespace Pelbefen.Web.Console.Controllers;
 
@@ -71,7 +65,7 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
     public async Task<JsonResult> GetAllForFilter()
     {
         var converter = new DropDownTreeItemModelConverter();
-        var locationStructures = await ApiContext.LocationStructures.GetAllAsync();
+        var locationStructures = await apiContext.LocationStructures.GetAllAsync();
         var vmList = mapper.Map<List<LocationStructureVM>>(locationStructures);
 
         var result = converter.Convert(vmList.Cast<IDropDownTreeItemModel>().ToList());
@@ -81,7 +75,7 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
 
     public async Task<JsonResult> AllForGrid([DataSourceRequest] DataSourceRequest request, Guid? organizationId)
     {
-        var data = await ApiContext.LocationStructures.GetAllForGridAsync(this.Request, organizationId);
+        var data = await apiContext.LocationStructures.GetAllForGridAsync(this.Request, organizationId);
 
         var list = data.Select(x => new LocationStructureGridInlineVM(x)).ToList();
         // Same rule as in All: "HorizonFilter*" members and composite descriptors are removed
@@ -93,7 +87,7 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
 
     public async Task<JsonResult> GetLocationStructureTypes()
     {
-        var locationStructures = await ApiContext.LocationStructures.GetLocationStructureTypeAsync();
+        var locationStructures = await apiContext.LocationStructures.GetLocationStructureTypeAsync();
 
         return Json(locationStructures);
     }
@@ -127,7 +121,7 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
         if (!id.HasValue && !organizationId.HasValue)
         {
             // get organizations
-            var organizations = await ApiContext.Organizations.GetAllWithLocationStructureAsync();
+            var organizations = await apiContext.Organizations.GetAllWithLocationStructureAsync();
             var result = organizations
                 .OrderBy(x => x.Name)
                 .Select(c => new
@@ -143,12 +137,12 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
 
         // Only id is checked here, not organizationId. A call with organizationId alone therefore
         // checks Guid.Empty and falls through to GetAllChildAsync(null).
-        var isOrganizationExistWithRootLocation = await ApiContext.Organizations.ExistsOrganizationWithId(id.GetValueOrDefault());
+        var isOrganizationExistWithRootLocation = await apiContext.Organizations.ExistsOrganizationWithId(id.GetValueOrDefault());
 
         if (isOrganizationExistWithRootLocation)
         {
             var locationStructures =
-                await ApiContext.LocationStructures.GetParentRelatedWithOrganizationAsync(id.Value);
+                await apiContext.LocationStructures.GetParentRelatedWithOrganizationAsync(id.Value);
 
             var result = locationStructures
                 .Select(c => new
@@ -162,7 +156,7 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
             return Json(result);
         }
 
-        var children = await ApiContext.LocationStructures.GetAllChildAsync(id);
+        var children = await apiContext.LocationStructures.GetAllChildAsync(id);
         var childResult = children
             .Select(c => new
             {
@@ -182,8 +176,8 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
     /// </summary>
     public async Task<JsonResult> GetTree(Guid? organizationId)
     {
-        var organizations = await ApiContext.Organizations.GetAllWithLocationStructureAsync();
-        var locationStructures = await ApiContext.LocationStructures.GetAllChildAsync(null);
+        var organizations = await apiContext.Organizations.GetAllWithLocationStructureAsync();
+        var locationStructures = await apiContext.LocationStructures.GetAllChildAsync(null);
 
         if (organizationId.HasValue)
         {
@@ -252,7 +246,7 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
         // Only the first filter descriptor is forwarded to the API, so any others are ignored.
         var filterString = request.Filters?.FirstOrDefault()?.ToUrl();
         var locationStructures =
-            await ApiContext.LocationStructures.GetAllChildFilteredAsync(null, filterString);
+            await apiContext.LocationStructures.GetAllChildFilteredAsync(null, filterString);
 
         var organizationIds = locationStructures
             .Where(x => x.OrganizationId.HasValue)
@@ -262,7 +256,7 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
 
         // Organization names are fetched only for organizations that appear in the filtered
         // results.
-        var organizations = await ApiContext.Organizations.GetOrganizationNamesByIds(organizationIds);
+        var organizations = await apiContext.Organizations.GetOrganizationNamesByIds(organizationIds);
 
         if (organizationId.HasValue)
         {
@@ -347,11 +341,11 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
 
     #region Create
 
-    [AuthorizePolice(PermissionCode.CreateLocationStructure)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddLocationStructureItem)]
     public async Task<ActionResult> Create(Guid organizationId, Guid? parentId)
     {
-        var lsFormAttributes = await ApiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.LocationStructure);
-        var vmAttributes = mapper.Map<List<DictionaryDefinitionVM>>(await ApiContext.CachedDictionaryDefinitions.GetAllAsync());
+        var lsFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.LocationStructure);
+        var vmAttributes = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
         var model = new LocationStructureFormVM(lsFormAttributes, vmAttributes, mapper)
         {
             ParentId = parentId,
@@ -362,7 +356,7 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.CreateLocationStructure)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddLocationStructureItem)]
     public async Task<ActionResult> Create(LocationStructureFormVM model)
     {
         // Attribute validation errors are added to ModelState before the IsValid check, so they
@@ -386,7 +380,7 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
                 AttributeValues = model.MappAttributes(mapper)
             };
 
-            var resultApi = await ApiContext.LocationStructures.CreateAsync(ls);
+            var resultApi = await apiContext.LocationStructures.CreateAsync(ls);
 
             if (resultApi.StatusCode == System.Net.HttpStatusCode.Created)
             {
@@ -430,12 +424,12 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
 
     #region Edit
 
-    [AuthorizePolice(PermissionCode.EditLocationStructure)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditLocationStructureItem)]
     public async Task<ActionResult> Edit(Guid id)
     {
-        var ls = await ApiContext.LocationStructures.WithOrganization().WithAttributeValues().GetAsync(id);
-        var lsFormAttributes = await ApiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.LocationStructure);
-        var vmAttributes = mapper.Map<List<DictionaryDefinitionVM>>(await ApiContext.CachedDictionaryDefinitions.GetAllAsync());
+        var ls = await apiContext.LocationStructures.WithOrganization().WithAttributeValues().GetAsync(id);
+        var lsFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.LocationStructure);
+        var vmAttributes = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
         var model = new LocationStructureFormVM(lsFormAttributes, ls, vmAttributes, mapper);
         // The organization id is copied from the loaded entity, so the form keeps it without a
         // separate field.
@@ -445,7 +439,7 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.EditLocationStructure)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditLocationStructureItem)]
     public async Task<IActionResult> Edit(LocationStructureFormVM model)
     {
         model.ApplyAttributeErrors(this.ModelState, _sharedLocalizer);
@@ -464,7 +458,7 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
 
             // LocationStructureId must be set on the posted model; a null value throws here and
             // ends up in the catch block below.
-            var resultApi = await ApiContext.LocationStructures.UpdateAsync(usr, model.LocationStructureId!.Value);
+            var resultApi = await apiContext.LocationStructures.UpdateAsync(usr, model.LocationStructureId!.Value);
 
             if (resultApi.StatusCode == System.Net.HttpStatusCode.UnprocessableEntity)
             {
@@ -502,10 +496,10 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
     /// <summary>
     /// organizationId is bound from the request but not used by this action.
     /// </summary>
-    [AuthorizePolice(PermissionCode.DeleteLocationStructure)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveLocationStructureItem)]
     public async Task<IActionResult> Remove(Guid id, Guid organizationId)
     {
-        var resultApi = await ApiContext.LocationStructures.RemoveAsync(id);
+        var resultApi = await apiContext.LocationStructures.RemoveAsync(id);
         // The API result is cast to an HTTP status. Anything other than 204 becomes a bare 400
         // with no details.
         if ((System.Net.HttpStatusCode)resultApi != System.Net.HttpStatusCode.NoContent)

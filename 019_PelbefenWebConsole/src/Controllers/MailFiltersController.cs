@@ -31,7 +31,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.localizer = localizer;
         }
 
-        [AuthorizePolice(PermissionCode.MailFilterView)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewMailFiltersList)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             MailFilterFormVM mailFiltersFormVM = new MailFilterFormVM();
@@ -47,8 +47,8 @@ namespace Pelbefen.Web.Console.Controllers
                     new GridCrudColumn(GridCrudAction.Update | GridCrudAction.Delete)
                 ],
                 new AjaxGridDataSource(
-                    actionName: nameof(All),
-                    controllerName: "MailFilters",
+                    readAction: nameof(All),
+                    readController: "MailFilters",
                     null,
                     "")
                 , "GridMailFilters");
@@ -56,7 +56,7 @@ namespace Pelbefen.Web.Console.Controllers
             return GridResult(gridVM, viewDefinitionId);
         }
 
-        [AuthorizePolice(PermissionCode.MailFilterView)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewMailFiltersList)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
             // The incoming request is passed on whole to the API call. This lets the query string
@@ -65,7 +65,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(response.ToDataSourceResult<MailFilterVM>());
         }
 
-        [AuthorizePolice(PermissionCode.MailFilterAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddMailFilters)]
         public async Task<IActionResult> Create()
         {
             MailFilterFormVM mailFiltersFormVM = new MailFilterFormVM();
@@ -76,7 +76,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.MailFilterAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddMailFilters)]
         public async Task<ActionResult> Create(MailFilterFormVM model)
         {
             // Initialize runs before validation and on every error path. The view rendered again
@@ -117,7 +117,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
         }
 
-        [AuthorizePolice(PermissionCode.MailFilterUpdate)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditMailFilters)]
         public async Task<ActionResult> Edit(Guid id)
         {
             // The entity is loaded before Initialize. This keeps the loaded Filter in place when
@@ -133,7 +133,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.MailFilterUpdate)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditMailFilters)]
         public async Task<IActionResult> Edit(MailFilterFormVM model)
         {
             model.Initialize(localizer);
@@ -168,7 +168,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.MailFilterDelete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveMailFilters)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await apiContext.MailFilters.RemoveAsync(id);
@@ -190,7 +190,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// Quick-add for a single sender address, called from outside the filter grid. Success or
         /// failure is reported through user notifications and a bare success flag.
         /// </summary>
-        [AuthorizePolice(PermissionCode.MailFilterAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddMailFilters)]
         public async Task<IActionResult> AddAddressFilter(string address)
         {
             try
@@ -198,7 +198,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var response = await apiContext.MailFilters.CreateAsync(new CreateMailFilterCommand()
                 {
                     Entry = address,
-                    FilterType = MailFilterType.Address
+                    FilterType = MailFilterType.AddressFilter
                 });
 
                 if (!response.IsSuccess)
@@ -223,7 +223,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// Same as AddAddressFilter, but it stores the value as a Domain filter. The parameter is
         /// still named address, so callers must send the domain in that parameter.
         /// </summary>
-        [AuthorizePolice(PermissionCode.MailFilterAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddMailFilters)]
         public async Task<IActionResult> AddDomainFilter(string address)
         {
             try
@@ -231,7 +231,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var response = await apiContext.MailFilters.CreateAsync(new CreateMailFilterCommand()
                 {
                     Entry = address,
-                    FilterType = MailFilterType.Domain
+                    FilterType = MailFilterType.DomainFilter
                 });
 
                 if (!response.IsSuccess)

@@ -33,7 +33,7 @@ public class MailboxConfigurationsController : BaseHorizonController
         this.pelbefenConfiguration = pelbefenConfiguration;
     }
 
-    [AuthorizePolice(PermissionCode.settings_mailboxes_index)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewMailboxConfigurationsList)]
     public async Task<IActionResult> Index(
         Guid? viewDefinitionId = null,
         string code = null,
@@ -62,7 +62,7 @@ public class MailboxConfigurationsController : BaseHorizonController
         return await GridResult(grid, viewDefinitionId, null);
     }
 
-    [AuthorizePolice(PermissionCode.settings_mailboxes_index)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewMailboxConfigurationsList)]
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
     {
 
@@ -88,8 +88,8 @@ public class MailboxConfigurationsController : BaseHorizonController
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<ActionResult> MailboxPartial(MailboxAccountType accountType)
     {
-        if (!User.HasPermission(PermissionCode.settings_mailboxes_create)
-         && !User.HasPermission(PermissionCode.settings_mailboxes_update))
+        if (!User.HasPermission(PermissionCode.PossibilityToAddMailboxConfigurations)
+         && !User.HasPermission(PermissionCode.FullAccessToSettings))
         {
             return Forbid();
         }
@@ -97,9 +97,9 @@ public class MailboxConfigurationsController : BaseHorizonController
         ViewData.TemplateInfo.HtmlFieldPrefix = "MailboxConfiguration";
         switch (accountType)
         {
-            case MailboxAccountType.UsernamePasswordClassic:
+            case MailboxAccountType.UsernamePassword:
                 return PartialView("~/Views/Partial/MailboxConfigurations/_UsernamePasswordClassicMailboxConfigurationView.cshtml", model);
-            case MailboxAccountType.MicrosoftOAuthClassic:
+            case MailboxAccountType.MicrosoftOAuth:
                 var oauthConfig = ((MicrosoftOAuthClassicMailboxConfigurationVM)model).OAuthConfiguration;
                 oauthConfig.RedirectUrl = await GetBaseUrl();
                 return PartialView("~/Views/Partial/MailboxConfigurations/_MicrosoftOAuthClassicMailboxConfigurationView.cshtml", model);
@@ -111,7 +111,7 @@ public class MailboxConfigurationsController : BaseHorizonController
         }
     }
 
-    [AuthorizePolice(PermissionCode.settings_mailboxes_create)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddMailboxConfigurations)]
     public async Task<IActionResult> Create([FromServices] IConfiguration pelbefenConfiguration, [FromServices] IStringLocalizer<MailboxConfigurationVM> localizer)
     {
         ViewBag.DisableCsp = true;
@@ -133,7 +133,7 @@ public class MailboxConfigurationsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.settings_mailboxes_create)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddMailboxConfigurations)]
     public async Task<ActionResult> Create(MailboxConfigurationPageVM mailbox, [FromServices] IStringLocalizer<MailboxConfigurationVM> localizer)
     {
         mailbox.Initialize(localizer);
@@ -171,7 +171,7 @@ public class MailboxConfigurationsController : BaseHorizonController
         return JsonSucced();
     }
 
-    [AuthorizePolice(PermissionCode.settings_mailboxes_update)]
+    [AuthorizePolice(PermissionCode.FullAccessToSettings)]
     public async Task<ActionResult> Edit(Guid id, [FromServices] IStringLocalizer<MailboxConfigurationVM> localizer)
     {
         ViewBag.DisableCsp = true;
@@ -198,7 +198,7 @@ public class MailboxConfigurationsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.settings_mailboxes_update)]
+    [AuthorizePolice(PermissionCode.FullAccessToSettings)]
     public async Task<IActionResult> Edit(MailboxConfigurationPageVM mailbox, [FromServices] IStringLocalizer<MailboxConfigurationVM> localizer)
     {
         mailbox.Initialize(localizer);
@@ -235,7 +235,7 @@ public class MailboxConfigurationsController : BaseHorizonController
         return JsonSucced();
     }
 
-    [AuthorizePolice(PermissionCode.settings_mailboxes_remove)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveMailboxConfigurations)]
     public async Task<IActionResult> Remove(Guid id)
     {
         var responseMessage = await apiContext.MailboxConfigurations.RemoveAsync(id);
@@ -246,7 +246,7 @@ public class MailboxConfigurationsController : BaseHorizonController
         return NoContent();
     }
 
-    [AuthorizePolice(PermissionCode.settings_mailboxes_test)]
+    [AuthorizePolice(PermissionCode.FullAccessToSettings)]
     public IActionResult Test(Guid? id)
     {
         if (id == null) return BadRequest();
@@ -259,7 +259,7 @@ public class MailboxConfigurationsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.settings_mailboxes_test)]
+    [AuthorizePolice(PermissionCode.FullAccessToSettings)]
     public async Task<ActionResult> Test(TestMailboxConfigurationPageVM mailbox, [FromServices] IStringLocalizer<MailboxConfigurationVM> localizer)
     {
         if (!ModelState.IsValid)

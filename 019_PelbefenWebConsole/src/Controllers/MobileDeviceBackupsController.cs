@@ -6,34 +6,24 @@ using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Privileges;
-using Pelbefen.Shared.Resources;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.AgentInventory.MobileAgent;
 using Pelbefen.Web.Console.Models.AgentInventory.WindowsAgent;
-using Pelbefen.Web.Console.Models.AssetInventory.PolicyDefinition;
 using Pelbefen.Web.Console.Models.Core;
-using Pelbefen.Web.Console.Models.Core.OrganizationalStructures;
 using Pelbefen.Web.Console.Models.Core.Person;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
-using Pelbefen.Web.DTO.AssetInventory.ChangeHistory;
-using Pelbefen.Web.DTO.AssetInventory.Queries;
-using Pelbefen.Web.DTO.AssetInventory.SecurityPolicies;
-using Pelbefen.Web.DTO.Releases.Services;
 using System.Threading.Tasks;
-using Pelbefen.Web.DTO.Core.Commands;
-using Pelbefen.Web.Console.Models.Releases;
 
 namespace Pelbefen.Web.Console.Controllers
 {
     /// <summary>
     /// Every action in this controller requires the MDM reports executor permission.
     /// </summary>
-    [AuthorizePolice(PermissionCode.MDMReportsExecutor)]
+    [AuthorizePolice(PermissionCode.FullAccessToMobileDeviceReports)]
     public class MobileDeviceBackupsController : FileUploadController
     {
         private readonly IStringLocalizer<SharedResource> sharedLocalizer;

@@ -14,14 +14,14 @@ namespace Pelbefen.Web.Console.Controllers
     /// Viewing needs ViewMobileAgentConfiguration at class level, and each action also needs the
     /// MDM module permission.
     /// </summary>
-    [AuthorizePolice(PermissionCode.ViewMobileAgentConfiguration)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewMobileDeviceAgentsList)]
     public class MobileDeviceConfigurationController(ApiContext apiContext, NotificationService notifficationService, IMapper mapper) : BaseHorizonController(apiContext, notifficationService, mapper)
     {
         [AuthorizePolice(ModulePermission.MDM)]
         public async Task<IActionResult> Index()
         {
             // The enrolment codes and the general settings come from one configuration request.
-            MDMConfigurationDto configuration = await Api.Configuration.GetMDMConfiguration();
+            MDMConfigurationDto configuration = await apiContext.Configuration.GetMDMConfiguration();
 
             var codesVM = new MobileAgentConfigurationCodesVM
             {
@@ -62,7 +62,7 @@ namespace Pelbefen.Web.Console.Controllers
                 MobileAgentAutomaticUpdate = model.General.MobileAgentAutomaticUpdate,
                 MobileAgentCurrentVersionCode = model.General.MobileAgentCurrentVersionCode
             };
-            var resp = await Api.Configuration.UpdateConfiguration(command);
+            var resp = await apiContext.Configuration.UpdateConfiguration(command);
 
             // Only 200 counts as success; any other status, 204 included, becomes a bare 500 with
             // no model errors.
@@ -79,7 +79,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // This uses the codes-only request, so it stays separate from the full configuration
             // used by Index.
-            var codesDTO = await Api.Configuration.GetMobileAgentConfigurationCodes();
+            var codesDTO = await apiContext.Configuration.GetMobileAgentConfigurationCodes();
             var codesVM = new MobileAgentConfigurationCodesVM
             {
                 ApkUrlValue = codesDTO.ApkUrl,

@@ -22,7 +22,7 @@ using System.Net;
 
 namespace Pelbefen.Web.Console.Controllers
 {
-    [AuthorizePolice(PermissionCode.ViewMobileDevicePolicies)]
+    [AuthorizePolice(PermissionCode.FullAccessToMobileDevicePolicies)]
     public class MobileDevicePoliciesController(
         ApiContext _apiContext,
         IStringLocalizer<MobileDevicePoliciesController> localizer, 
@@ -41,7 +41,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The current HTTP Request is passed, not the Kendo request, so the client reads
             // paging and sorting from the raw query string.
-            var resp = await Api.MobileDevicePolicyClient.GetAllAsync(Request);
+            var resp = await apiContext.MobileDevicePolicyClient.GetAllAsync(Request);
             var results = new List<MobileDevicePolicyVM>();
             resp.Content.ForEach(x => results.Add(new MobileDevicePolicyVM(x)));
             // Total comes from the API paging metadata, not from the page size, so the grid pager
@@ -53,14 +53,14 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // A null agentId is passed straight to the client, and the agent filter is then left
             // to the client's handling.
-            var resp = await Api.MobileDevicePolicyClient.GetAllAsync(Request,agentId);
+            var resp = await apiContext.MobileDevicePolicyClient.GetAllAsync(Request,agentId);
             var results = new List<MobileDevicePolicyVM>();
             resp.Content.ForEach(x => results.Add(new MobileDevicePolicyVM(x)));
             return Json(new DataSourceResult() { Data = results, Total = resp.Metadata.Paging.Total });
         }
         public async Task<JsonResult> AllUniqueMobileDeviceApp([DataSourceRequest] DataSourceRequest request)
         {
-            var resp = await Api.UniqueMobileDeviceApp.GetAllAsync(Request);
+            var resp = await apiContext.UniqueMobileDeviceApp.GetAllAsync(Request);
             var result = resp
                 .ToDataSourceResult(dto => new MobileDeviceAppVM(dto));
             return Json(result);
@@ -121,7 +121,7 @@ namespace Pelbefen.Web.Console.Controllers
                     Parameters = model.GetSerializedParams()
                 };
 
-                var resp = await Api.MobileDevicePolicyClient.CreateAsync(command);
+                var resp = await apiContext.MobileDevicePolicyClient.CreateAsync(command);
                 // Any status other than 201 is passed to ApplyModelErrors. If that adds no errors,
                 // the action falls through and still reports success.
                 if (resp.StatusCode != HttpStatusCode.Created)
@@ -148,11 +148,11 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Edit(Guid id)
         {
-            var resultObject = await Api.MobileDevicePolicyClient.GetAsync(id);
+            var resultObject = await apiContext.MobileDevicePolicyClient.GetAsync(id);
             var model = new MobileDevicePolicyParamsVM(resultObject, sharedLocalizer);
             // Edit loads the selected apps separately, because the policy DTO alone does not fill
             // the applications list.
-            await model.ApplicationsPolicyParams.GetApplications(Api);
+            await model.ApplicationsPolicyParams.GetApplications(apiContext);
             return PartialView(model);
         }
 
@@ -186,7 +186,7 @@ namespace Pelbefen.Web.Console.Controllers
                     Description = model.Description,
                     Parameters = model.GetSerializedParams()
                 };
-                resp = await Api.MobileDevicePolicyClient.UpdateAsync(command, id);
+                resp = await apiContext.MobileDevicePolicyClient.UpdateAsync(command, id);
                 // Update expects 200, while Create expects 201.
                 if (resp.StatusCode != HttpStatusCode.OK)
                 {
@@ -208,7 +208,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
         public async Task<IActionResult> Remove(Guid id)
         {
-            var response = await Api.MobileDevicePolicyClient.RemoveAsync(id);
+            var response = await apiContext.MobileDevicePolicyClient.RemoveAsync(id);
             // Only 204 is success; any other status, including 404 for a removed policy, gives a
             // 400 with no body.
             if (response != HttpStatusCode.NoContent)
@@ -238,7 +238,7 @@ namespace Pelbefen.Web.Console.Controllers
                 foreach (var agentId in model.AgentIds)
                 {
                     var command = new DTO.AgentsInventory.MobileAgents.MobileDevicePolicy.Commands.AssignMobileDevicePolicyToAgentCommand { AgentId = agentId, MobileDevicePolicyId = model.MobileDevicePolicyId };
-                    var resp = await Api.MobileDevicePolicyClient.AssignToAgent(command);
+                    var resp = await apiContext.MobileDevicePolicyClient.AssignToAgent(command);
                 }
 
             }
@@ -252,7 +252,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
         public async Task<IActionResult> RemoveAgentAssignment(Guid agentId, Guid policyId)
         {
-            var resp = await Api.MobileDevicePolicyClient.RemoveAgentAssignment(agentId, policyId);
+            var resp = await apiContext.MobileDevicePolicyClient.RemoveAgentAssignment(agentId, policyId);
             if(resp != HttpStatusCode.NoContent)
             {
                 return BadRequest();
@@ -279,11 +279,11 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        public override async Task<IActionResult> Clone(BusinessObjectType objectType, Guid id)
+        public async Task<IActionResult> Clone(BusinessObjectType objectType, Guid id)
         {
             // This overrides the base clone action, so cloning goes through the shared clone flow
             // using the policy client.
-            return await ClonePostAction(new CloneBusinessObjectFormVM() { ClonedObjectId = id, ClonedObjectType = objectType }, Api.MobileDevicePolicyClient);
+            return await ClonePostAction(new CloneBusinessObjectFormVM() { ClonedObjectId = id, ClonedObjectType = objectType }, apiContext.MobileDevicePolicyClient);
         }
     }
 }

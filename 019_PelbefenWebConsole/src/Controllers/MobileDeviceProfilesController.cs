@@ -15,7 +15,7 @@ namespace Pelbefen.Web.Console.Controllers
     /// Every action here, including the JSON grid feeds, requires the mobile device profile
     /// management permission.
     /// </summary>
-    [AuthorizePolice(Shared.PermissionCode.MANAGEMENT__MOBILE_DEVICE_PROFILE_MANAGEMENT)]
+    [AuthorizePolice(Shared.PermissionCode.FullAccessToMobileDeviceProfiles)]
     public class MobileDeviceProfilesController : FileUploadController
     {
         const string WiFi_PROFILE_CRYPTOGRAPHY_PASSWORD = @"<WIFI_PROFILE_ENCRYPTION_KEY>";

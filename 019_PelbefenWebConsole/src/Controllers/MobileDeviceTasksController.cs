@@ -42,7 +42,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidWipeAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidWipeAction)]
         public async Task<IActionResult> AndroidWipeAction([FromBody] Guid[] agents)
         {
             foreach (var agentId in agents)
@@ -58,7 +58,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidScreenshotAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidScreenshotAction)]
         public async Task<IActionResult> AndroidScreenshotAction([FromBody] Guid[] agents)
         {
             foreach (var agentId in agents)
@@ -74,7 +74,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMPendingAndroidGetLogsAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidGetLogsAction)]
         public async Task<IActionResult> AndroidGetLogsAction([FromBody] Guid[] agents)
         {
             foreach (var agentId in agents)
@@ -90,7 +90,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidSendNotificationAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidAndroidSendNotificationAction)]
         public async Task<IActionResult> AndroidAndroidSendNotificationAction(AndroidSendNotificationActionParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -119,7 +119,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidScanFilesAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidScanFilesAction)]
         public async Task<IActionResult> AndroidScanFilesAction([FromBody] Guid[] agents)
         {
             foreach (var agentId in agents)
@@ -134,7 +134,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidBackupAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.FullAccessToMobileDeviceBackups)]
         public async Task<IActionResult> AndroidBackupAction(AndroidBackupActionParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -158,7 +158,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidRestoreBackupAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidRestoreBackupAction)]
         public async Task<IActionResult> AndroidRestoreBackupAction(AndroidRestoreBackupActionParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -185,7 +185,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidDeactivationAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidDeactivationAction)]
         public async Task<IActionResult> AndroidDeactivationAction([FromBody] Guid[] agents)
         {
             foreach (var agentId in agents)
@@ -200,7 +200,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidAssignPolicyAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidAssignPolicyAction)]
         public async Task<IActionResult> AndroidAssignPolicyAction(AndroidAssignPolicyActionParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -225,7 +225,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidRemovePolicyAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidRemovePolicyAction)]
         public async Task<IActionResult> AndroidRemovePolicyAction(Guid agentId, Guid policyId)
         {
             var policy = await apiContext.MobileDevicePolicyClient.GetAsync(policyId);
@@ -244,7 +244,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidRemovePolicyAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidRemovePolicyAction)]
         public async Task<IActionResult> AndroidRemovePoliciesAction(AndroidRemovePolicyActionParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -276,7 +276,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidAssignProfileAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidAssignProfileAction)]
         public async Task<IActionResult> AndroidAssignProfileAction(AndroidAssignProfileActionParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -306,7 +306,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidRemoveProfileAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidRemoveProfileAction)]
         public async Task<IActionResult> AndroidRemoveProfileAction(Guid agentId, Guid profileId)
         {
             var profile = await apiContext.MobileDeviceProfileClient.GetAsync(profileId);
@@ -326,7 +326,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidResetPasswordAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidResetPasswordAction)]
         public async Task<IActionResult> AndroidResetPasswordAction(AndroidResetPasswordActionParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -350,7 +350,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidEnableAppAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidEnableAppAction)]
         public async Task<IActionResult> AndroidEnableAppAction(Guid agentId, Guid appId)
         {
             var app = await apiContext.UniqueMobileDeviceApp.GetAsync(appId);
@@ -370,7 +370,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidUninstallAppAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidUninstallApp)]
         public async Task<IActionResult> AndroidUninstallApp(Guid agentId, Guid appId)
         {
             var app = await apiContext.UniqueMobileDeviceApp.GetAsync(appId);
@@ -390,7 +390,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidInstallAppAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidInstallAppAction)]
         public async Task<IActionResult> AndroidInstallAppAction(AndroidInstallAppActionParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -414,7 +414,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidRebootDeviceAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidRebootDeviceAction)]
         public async Task<IActionResult> AndroidRebootDeviceAction([FromBody] Guid[] agents)
         {
             foreach (var agentId in agents)
@@ -429,7 +429,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidBlockDeviceAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidBlockDeviceAction)]
         public async Task<IActionResult> AndroidBlockDeviceAction(AndroidDeviceBlockActionParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -454,7 +454,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidUnlockDeviceAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidUnlockDeviceAction)]
         public async Task<IActionResult> AndroidUnlockDeviceAction([FromBody] Guid[] agents)
         {
             foreach (var agentId in agents)
@@ -469,7 +469,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidSetBluetoothState)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidSetBluetoothState)]
         public async Task<IActionResult> AndroidSetBluetoothState(Guid agentId, bool enabled)
         {
             var parameters = JsonConvert.SerializeObject(new { enabled });
@@ -481,7 +481,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidSetWiFiState)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidSetWiFiState)]
         public async Task<IActionResult> AndroidSetWiFiState(Guid agentId, bool enabled)
         {
             var parameters = JsonConvert.SerializeObject(new { enabled });
@@ -493,7 +493,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidSetLocationState)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidSetLocationState)]
         public async Task<IActionResult> AndroidSetLocationState(Guid agentId, bool enabled)
         {
             var parameters = JsonConvert.SerializeObject(new { enabled });
@@ -505,7 +505,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidCheckForAgentUpdateAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidCheckForAgentUpdateAction)]
         public async Task<IActionResult> AndroidCheckForAgentUpdateAction([FromBody] Guid[] agents)
         {
             foreach (var agentId in agents)
@@ -520,7 +520,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidUpdateConfigurationAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidAndroidSendNotificationAction)]
         public async Task<IActionResult> AndroidUpdateConfigurationAction([FromBody] Guid[] agents)
         {
             foreach (var agentId in agents)
@@ -535,7 +535,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidDisablePrivateModeAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidDisablePrivateModeAction)]
         public async Task<IActionResult> AndroidDisablePrivateModeAction(Guid agentId)
         {
             var status = await AndroidAction(agentId, Pelbefen.Shared.AgentsInventory.MobileDeviceTaskType.DisablePrivateMode);
@@ -547,7 +547,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [AuthorizePolice(ModulePermission.MDM)]
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMAssignPermissionTaskPage)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.FullAccessToMobileDeviceTaks)]
         public IActionResult AssignPerson(string agentIds)
         {
             return PartialView(nameof(AssignPerson), new SelectMobileAgentChildPersonVM()
@@ -558,7 +558,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         [HttpPost]
         [AuthorizePolice(ModulePermission.MDM)]
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMAssignPermissionTaskPage)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.FullAccessToMobileDeviceTaks)]
         public async Task<IActionResult> AssignPerson(SelectMobileAgentChildPersonVM model)
         {
             if (!ModelState.IsValid)
@@ -590,7 +590,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidSendNotificationAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidAndroidSendNotificationAction)]
         public IActionResult SetAndroidSendNotificationActionParams(string agentIds)
         {
             return PartialView(new AndroidSendNotificationActionParamsVM(User.GetDralaDexId().Value)
@@ -599,7 +599,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidBackupAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.FullAccessToMobileDeviceBackups)]
         public IActionResult SetAndroidBackupActionParams(string agentIds)
         {
             return PartialView(new AndroidBackupActionParamsVM(this.sharedLocalizer)
@@ -608,7 +608,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidRestoreBackupAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidRestoreBackupAction)]
         public IActionResult SetAndroidRestoreBackupActionParams(string agentIds)
         {
             return PartialView(new AndroidRestoreBackupActionParamsVM(this.sharedLocalizer)
@@ -617,7 +617,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidAssignPolicyAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidAssignPolicyAction)]
         public IActionResult SetAndroidAssignPolicyActionParams(string agentIds)
         {
             return PartialView(new AndroidAssignPolicyActionParamsVM()
@@ -626,7 +626,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidRemovePolicyAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidRemovePolicyAction)]
         public IActionResult SetAndroidRemovePolicyActionParams(string agentIds)
         {
             return PartialView(new AndroidRemovePolicyActionParamsVM()
@@ -635,7 +635,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidAssignProfileAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidAssignProfileAction)]
         public IActionResult SetAndroidAssignProfileActionParams(string agentIds)
         {
             return PartialView(new AndroidAssignProfileActionParamsVM()
@@ -644,7 +644,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidResetPasswordAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidResetPasswordAction)]
         public IActionResult SetAndroidResetPasswordActionParams(string agentIds)
         {
             return PartialView(new AndroidResetPasswordActionParamsVM()
@@ -653,7 +653,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidInstallAppAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidInstallAppAction)]
         public IActionResult SetAndroidInstallAppActionParams(string agentIds)
         {
             return PartialView(new AndroidInstallAppActionParamsVM()
@@ -662,7 +662,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(Pelbefen.Shared.PermissionCode.MDMSendAndroidBlockDeviceAction)]
+        [AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToAndroidBlockDeviceAction)]
         public IActionResult SetAndroidBlockDeviceActionParams(string agentIds)
         {
             return PartialView(new AndroidDeviceBlockActionParamsVM()

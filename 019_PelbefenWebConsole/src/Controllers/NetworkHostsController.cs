@@ -27,7 +27,7 @@ public class NetworkHostsController : BaseHorizonController
         _sharedLocalizer = sharedlocalizer;
     }
 
-    [AuthorizePolice(PermissionCode.NHView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewNetworkDefinitionsList)]
     public async Task<IActionResult> Index(Guid? viewDefinitionId)
     {
         var networkDefinitions = await apiContext.NetworkDefinitions.GetAllAsync();
@@ -38,7 +38,7 @@ public class NetworkHostsController : BaseHorizonController
         await InitializedGridReport(model.NetworkHostGrid, viewDefinitionId);
         return View(model);
     }
-    [AuthorizePolice(PermissionCode.NHView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewNetworkDefinitionsList)]
     public async Task<IActionResult> NetworkHost_Read([DataSourceRequest] DataSourceRequest request)
     {
         var result = await apiContext.NetworkDiscovery.GetAllAsync(Request);
@@ -66,7 +66,7 @@ public class NetworkHostsController : BaseHorizonController
     }
 
     [HttpGet]
-    [AuthorizePolice(PermissionCode.NHView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewNetworkDefinitionsList)]
     public async Task<IActionResult> Details(Guid? networkHostId)
     {
         var discipline = await apiContext.ScanWindowsHardware.WithScanItems().WithNetworkHost().GetAllForNetworkHostAsync(networkHostId.Value);
@@ -75,7 +75,7 @@ public class NetworkHostsController : BaseHorizonController
     }
 
 
-    [AuthorizePolice(PermissionCode.NHView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewNetworkDefinitionsList)]
     public async Task<IActionResult> Discover(Guid networkId)
     {
         await Notify("Scan started.", ResultMessageLevel.Information);

@@ -6,15 +6,8 @@ using Microsoft.AspNetCore.Mvc;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Models.Admin.Client;
-using Pelbefen.Web.Console.Models.Admin.Exception;
-using Pelbefen.Web.Console.Models.Core.AdminDashboard;
-using Pelbefen.Web.Console.Models.Core.Client.Exception;
-using Pelbefen.Web.Console.Models.Settings.NetworkDefinition;
 using Pelbefen.Web.Console.Models.Settings.NetworkScanConfiguration;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.Core.Client;
-using Pelbefen.Web.DTO.Core.Exception;
 using Pelbefen.Web.DTO.Settings.NetworkDefinition;
 using Pelbefen.Web.DTO.Settings.NetworkDefinition.Queries;
 using Pelbefen.Web.DTO.Settings.NetworkScanConfiguration;
@@ -23,8 +16,8 @@ using System.Net.NetworkInformation;
 
 namespace Pelbefen.Web.Console.Controllers
 {
-	[AuthorizePolice(PermissionCode.HorizonSettingsDefinitionRead)]
-	[MarkedAsSecured("Separate permission may be needed in future", PermissionCode.Unknown)]
+	[AuthorizePolice(PermissionCode.AccessToPreviewNetworkDefinitionsList)]
+	[MarkedAsSecured("Separate permission may be needed in future", PermissionCode.None)]
 	public class NetworkScanConfigurationsController : BaseHorizonController
 	{
 		public NetworkScanConfigurationsController(ApiContext apiContext, NotificationService notificationService, IMapper mapper) : base(apiContext, notificationService, mapper)

@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Mvc;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Models.Admin.NotificationQueue;
 using Pelbefen.Web.Console.Models.Core.NotificationQueue;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.NotificationQueue;
@@ -20,13 +19,13 @@ namespace Pelbefen.Web.Console.Controllers
 		{
 		}
 
-		[AuthorizePolice(PermissionCode.NotificationQueueRead)]
+		[AuthorizePolice(PermissionCode.AccessToPreviewNotificationQueueList)]
 		public Task<IActionResult> Index(Guid? viewDefinitionId)
 		{
 			return GridResult(new NotificationQueueGridVM(), viewDefinitionId);
 		}
 
-		[AuthorizePolice(PermissionCode.NotificationQueueRead)]
+		[AuthorizePolice(PermissionCode.AccessToPreviewNotificationQueueList)]
 		public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
 		{
 			var notifications = await apiContext.NotificationQueue.WithRecipient().GetAllAsync();

@@ -45,7 +45,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.translationService = translationService;
         }
 
-        [AuthorizePolice(PermissionCode.NotificationTemplates_Menu)]
+        [AuthorizePolice(PermissionCode.FullAccessToNotificationTemplates)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             // The optional view definition id selects a saved grid layout; null uses the default.
@@ -146,7 +146,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
         }
 
-        [AuthorizePolice(PermissionCode.NotificationTemplates_Create)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNotificationTemplate)]
         public async Task<IActionResult> Create(int notificationType)
         {
             // Stays null when notificationType matches none of the four types, and the Translate
@@ -175,7 +175,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.NotificationTemplates_Create)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNotificationTemplate)]
         public async Task<IActionResult> Create(Models.Core.NotificationTemplate.BaseNotificationTemplateParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -267,7 +267,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { Succeed = true });
         }
 
-        [AuthorizePolice(PermissionCode.NotificationTemplates_Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditNotificationTemplate)]
         public async Task<IActionResult> Edit(Guid id)
         {
             // The API stores NotificationType as an int, so each branch compares against the cast
@@ -327,7 +327,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.NotificationTemplates_Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditNotificationTemplate)]
         public async Task<IActionResult> Edit(Models.Core.NotificationTemplate.BaseNotificationTemplateParamsVM model)
         {
             if (!ModelState.IsValid)
@@ -422,7 +422,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         }
 
-        [AuthorizePolice(PermissionCode.NotificationTemplates_Remove)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveNotificationTemplate)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await apiContext.NotificationTemplate.RemoveAsync(id);

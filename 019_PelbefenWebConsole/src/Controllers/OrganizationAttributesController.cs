@@ -5,10 +5,8 @@ using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Controllers.CMDB;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.Validators;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Common;
@@ -30,55 +28,55 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> GetAllNumericAttributes() => await base.GetAll(2);
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationAttributeCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddOrganization)]
         public override async Task<IActionResult> Create() => await base.Create();
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationAttributeCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddOrganization)]
         public override async Task<IActionResult> Create(AttributeDefinitionFormVM model) => await base.Create(model);
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationAttributeCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddOrganization)]
         public override async Task<IActionResult> Edit(Guid id) => await base.Edit(id);
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationAttributeCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddOrganization)]
         public override async Task<IActionResult> Edit(AttributeDefinitionFormVM model) => await base.Edit(model);
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationAttributeCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddOrganization)]
         public override async Task<IActionResult> Remove(Guid id) => await base.Remove(id);
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationFormAttributeManage)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToAttributes)]
         public override async Task<IActionResult> SaveAttributes(Guid parentId, Guid? parentAttributeId, [FromForm] List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "") => await base.SaveAttributes(parentId, parentAttributeId, Attributes, returnUri, attributeAlignmentType, tabOrder);
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationFormAttributeManage)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToAttributes)]
         public override async Task<IActionResult> AssignAttribute(Guid parentId, Guid? parentAttributeId = null, Guid? activeTabId = null, string controllerName = null) => await base.AssignAttribute(parentId, parentAttributeId, activeTabId, controllerName);
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationFormAttributeManage)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToAttributes)]
         public override async Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index) => await base.AssignAttribute(model, index);
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationFormAttributeManage)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToAttributes)]
         public override async Task<IActionResult> RemoveAttribute(Guid formAttributeId) => await base.RemoveAttribute(formAttributeId);
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationFormAttributeManage)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToAttributes)]
         public override async Task<IActionResult> SelectDefaultValue(Guid id) => await base.SelectDefaultValue(id);
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationFormAttributeManage)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToAttributes)]
         public override async Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model) => await base.SelectDefaultValue(model);
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationFormAttributeManage)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToAttributes)]
         public override async Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions) => await base.SelectControlOptions(id, ControlOptions);
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(Shared.PermissionCode.OrganizationFormAttributeManage)]
+        [AuthorizePolice(Shared.PermissionCode.FullAccessToAttributes)]
         public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model) => base.SelectControlOptions(model);
     }
 }

@@ -1,15 +1,12 @@
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Controllers.CMDB;
-using Pelbefen.Web.Console.Controllers.Shared;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Core.Contact;
 using Pelbefen.Web.Console.Models.Core.Organization;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.Contact;
-using Pelbefen.Web.DTO.Core.ContractType;
 using Pelbefen.Web.DTO.Core.Organization;
 using Pelbefen.Web.DTO.Settings.Dictionary;
 using System;
@@ -28,7 +25,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.translationService = translationService;
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationContactManage)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContactsList)]
         public async Task<IActionResult> Create(Guid organizationId)
         {
             var contactFormAttributes = await this.apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact);
@@ -46,7 +43,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView("Create", contact);
         }
         [HttpPost]
-        [AuthorizePolice(PermissionCode.OrganizationContactManage)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContactsList)]
         public async Task<IActionResult> Create(ContactFormVM model, Guid OrganizationId)
         {
             if (!ModelState.IsValid)
@@ -77,7 +74,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationContactManage)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContactsList)]
         public async Task<IActionResult> Select(Guid organizationId)
         {
             var model = new SelectOrganizationContactVM
@@ -90,7 +87,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.OrganizationContactManage)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContactsList)]
         public async Task<IActionResult> Select(SelectOrganizationContactVM model)
         {
             model.ContactList = mapper.Map<List<ContactVM>>(await apiContext.Contacts.GetAllNotAssignedToAnyOrganization());
@@ -116,7 +113,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { areValid = true });
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationContactRemove)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveOrganizationAssignedContact)]
         public async Task<IActionResult> Remove(Guid organizationId, Guid contactId)
         {
             var statusCode = await apiContext.OrganizationContacts.RemoveAsync(organizationId, contactId);

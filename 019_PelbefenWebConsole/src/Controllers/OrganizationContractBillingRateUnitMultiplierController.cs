@@ -10,9 +10,7 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Core.OrganizationContractBillingRateUnitMultiplier;
-using Pelbefen.Web.Console.Models.Settings.OrganizationContractBillingRateUnitMultiplier;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.Core.ContractType;
 using Pelbefen.Web.DTO.Core.OrganizationContractBillingRateUnitMultiplier;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
 using Pelbefen.Web.DTO.Common;
@@ -49,14 +47,14 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(vmList.OrderBy(x => x.Code).ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractBillingRateUnitMultiplier_Detail)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<IActionResult> Create()
         {
             var vm = new OrganizationContractBillingRateUnitMultiplierVM() { Id = Guid.NewGuid(), Multiplier = 1 };
             return PartialView("Create", vm);
         }
         [HttpPost]
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractBillingRateUnitMultiplier_Detail)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<IActionResult> Create(OrganizationContractBillingRateUnitMultiplierVM model)
         {
             if (!ModelState.IsValid)
@@ -94,7 +92,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             return JsonSucced();
         }
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractBillingRateUnitMultiplier_Edit)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var reqResult = await this.apiContext.OrganizationContractBillingRateUnitMultiplier.GetAsync(id);
@@ -110,7 +108,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractBillingRateUnitMultiplier_Edit)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<IActionResult> Edit(OrganizationContractBillingRateUnitMultiplierVM model)
         {
             if (!ModelState.IsValid)
@@ -147,7 +145,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             return JsonSucced();
         }
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractBillingRateUnitMultiplier_Edit)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<IActionResult> Remove(Guid id)
         {
 

@@ -37,7 +37,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.translationService = translationService;
         }
 
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractsBillingRate_Read)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<IActionResult> AllForGrid([DataSourceRequest] DataSourceRequest request, Guid? organizationId = null)
         {
             var queryParams = Request.GetDataSourceRequestAsQueryParams();
@@ -51,7 +51,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(result);
         }
 
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractsBillingRate_Read)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<List<OrganizationContractBillingRateDto>> GetAllContractsBillingRateAvailableToOrganizations(List<Guid> organizationIds)
         {
             // With an empty list, no organization filter is applied before the fetch.
@@ -62,12 +62,12 @@ namespace Pelbefen.Web.Console.Controllers
             return result;
         }
 
-        [MarkedAsSecured("This action is secured internally.", PermissionCode.NotSecured)]
+        [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public IActionResult SelectContractsBillingRate(List<Guid> organizationIds, string gridNameToRefresh)
         {
             // This action carries a NotSecured marker, so access is checked here instead. A user
             // needs either Create or Update permission; Assign permission alone does not pass.
-            if (!User.HasPermission(PermissionCode.Core_OrganizationContractsBillingRate_Create) && !User.HasPermission(PermissionCode.Core_OrganizationContractsBillingRate_Update))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList) && !User.HasPermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList))
                 return Forbid();
 
             var model = new SelectContractBillingRateVM();
@@ -77,7 +77,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractsBillingRate_Assign)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<IActionResult> SelectContractsBillingRate(SelectContractBillingRateVM model)
         {
             OrganizationContractBillingRateDto? cntractsBillingRatee = null;
@@ -144,7 +144,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractsBillingRate_Assign)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<IActionResult> Create(List<Guid> organizationIds, string gridNameToRefresh)
         {
             var model = new OrganizationContractBillingRateVM()
@@ -160,7 +160,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractsBillingRate_Assign)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<IActionResult> Create(OrganizationContractBillingRateVM model)
         {
             var allContractsBillingRate = new List<OrganizationContractBillingRateGridInlineDto>();
@@ -223,7 +223,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         }
 
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractsBillingRate_Read)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<IActionResult> Edit(Guid id, Guid organizationId)
         {
             // OrganizationId and the rate Id are kept on the model so that the POST can repeat the
@@ -238,7 +238,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractsBillingRate_Update)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<IActionResult> Edit(OrganizationContractBillingRateVM model)
         {
             var allContractsBillingRate = new List<OrganizationContractBillingRateGridInlineDto>();
@@ -294,7 +294,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.Core_OrganizationContractsBillingRate_Assign)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationContractBillingRateList)]
         public async Task<IActionResult> DetachContractBillingRate(Guid id, Guid organizationId)
         {
             var command = new DetachOrganizationContractBillingRateCommand()
@@ -308,12 +308,12 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [MarkedAsSecured("This action is secured internally.", PermissionCode.NotSecured)]
+        [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public IActionResult SpecifyParametersForSettlementStatement()
         {
             // The same check on Create or Update permission is repeated in every settlement-report
             // action, because each of them is marked NotSecured.
-            if (!User.HasPermission(PermissionCode.Core_OrganizationContractsBillingRate_Create) && !User.HasPermission(PermissionCode.Core_OrganizationContractsBillingRate_Update))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList) && !User.HasPermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList))
                 return Forbid();
 
             var model = new SpecifyParametersForSettlementStatementVM()
@@ -326,10 +326,10 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [MarkedAsSecured("This action is secured internally.", PermissionCode.NotSecured)]
+        [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public async Task<IActionResult> SpecifyParametersForSettlementStatement(SpecifyParametersForSettlementStatementVM model)
         {
-            if (!User.HasPermission(PermissionCode.Core_OrganizationContractsBillingRate_Create) && !User.HasPermission(PermissionCode.Core_OrganizationContractsBillingRate_Update))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList) && !User.HasPermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList))
                 return Forbid();
 
             if (!ModelState.IsValid)
@@ -342,10 +342,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true, billingKind = model.BillingKind, billingPeriod = model.BillingPeriod, year = model.Year, quarter = model.Quarter, month = model.Month });
         }
 
-        [MarkedAsSecured("This action is secured internally.", PermissionCode.NotSecured)]
+        [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public async Task<IActionResult> OrganizationsBillingReport(int billingKind, int billingPeriod, int year, int quarter, int month)
         {
-            if (!User.HasPermission(PermissionCode.Core_OrganizationContractsBillingRate_Create) && !User.HasPermission(PermissionCode.Core_OrganizationContractsBillingRate_Update))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList) && !User.HasPermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList))
                 return Forbid();
 
             var model = new SpecifyParametersForSettlementStatementVM()
@@ -363,10 +363,10 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [HttpPost]
-        [MarkedAsSecured("This action is secured internally.", PermissionCode.NotSecured)]
+        [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public async Task<IActionResult> OrganizationsBillingReport(SpecifyParametersForSettlementStatementVM model)
         {
-            if (!User.HasPermission(PermissionCode.Core_OrganizationContractsBillingRate_Create) && !User.HasPermission(PermissionCode.Core_OrganizationContractsBillingRate_Update))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList) && !User.HasPermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList))
                 return Forbid();
 
             // Echoes the parameters back unvalidated, in the same shape as the parameter-form
@@ -374,10 +374,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true, billingKind = model.BillingKind, billingPeriod = model.BillingPeriod, year = model.Year, quarter = model.Quarter, month = model.Month });
         }
 
-        [MarkedAsSecured("This action is secured internally.", PermissionCode.NotSecured)]
+        [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
         public async Task<IActionResult> AllForDataReport([DataSourceRequest] DataSourceRequest request, int billingKind, int billingPeriod, int year, int quarter, int month)
         {
-            if (!User.HasPermission(PermissionCode.Core_OrganizationContractsBillingRate_Create) && !User.HasPermission(PermissionCode.Core_OrganizationContractsBillingRate_Update))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList) && !User.HasPermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList))
                 return Forbid();
 
             var queryParams = Request.GetDataSourceRequestAsQueryParams();

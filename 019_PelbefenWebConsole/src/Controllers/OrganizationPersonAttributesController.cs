@@ -36,35 +36,35 @@ namespace Pelbefen.Web.Console.Controllers
         #region Do not open CRUD-operations for the end users
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.ATTRIBUTE_DEFINITION_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
         public override Task<IActionResult> Create()
         {
             return base.Create();
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.ATTRIBUTE_DEFINITION_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
         public override Task<IActionResult> Create(AttributeDefinitionFormVM model)
         {
             return base.Create(model);
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.ATTRIBUTE_DEFINITION_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
         public override Task<IActionResult> Edit(Guid id)
         {
             return base.Edit(id);
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.ATTRIBUTE_DEFINITION_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
         public override Task<IActionResult> Edit(AttributeDefinitionFormVM model)
         {
             return base.Edit(model);
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.ATTRIBUTE_DEFINITION_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
         public override Task<IActionResult> Remove(Guid id)
         {
             return base.Remove(id);
@@ -77,56 +77,56 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.OBJ_ORGANIZATION_PERSON_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationPersonList)]
         public override Task<IActionResult> SaveAttributes(System.Guid parentId, System.Guid? parentAttributeId, [FromForm] List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "")
         {
             return base.SaveAttributes(parentId, parentAttributeId, Attributes, returnUri, attributeAlignmentType, tabOrder);
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.OBJ_ORGANIZATION_PERSON_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationPersonList)]
         public override Task<IActionResult> AssignAttribute(System.Guid parentId, System.Guid? parentAttributeId = null, System.Guid? activeTabId = null, string controllerName = null)
         {
             return base.AssignAttribute(parentId, parentAttributeId, activeTabId, controllerName);
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.OBJ_ORGANIZATION_PERSON_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationPersonList)]
         public override Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index)
         {
             return base.AssignAttribute(model, index);
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.OBJ_ORGANIZATION_PERSON_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationPersonList)]
         public override Task<IActionResult> RemoveAttribute(System.Guid formAttributeId)
         {
             return base.RemoveAttribute(formAttributeId);
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.OBJ_ORGANIZATION_PERSON_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationPersonList)]
         public override Task<IActionResult> SelectDefaultValue(System.Guid id)
         {
             return base.SelectDefaultValue(id);
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.OBJ_ORGANIZATION_PERSON_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationPersonList)]
         public override Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model)
         {
             return base.SelectDefaultValue(model);
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.OBJ_ORGANIZATION_PERSON_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationPersonList)]
         public override Task<IActionResult> SelectControlOptions(System.Guid id, string ControlOptions)
         {
             return base.SelectControlOptions(id, ControlOptions);
         }
 
         [MarkedAsSecured("Needs revisit")]
-        [AuthorizePolice(PermissionCode.OBJ_ORGANIZATION_PERSON_VIEW)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationPersonList)]
         public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model)
         {
             return base.SelectControlOptions(model);

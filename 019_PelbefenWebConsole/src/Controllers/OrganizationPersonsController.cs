@@ -45,7 +45,7 @@ public class OrganizationPersonsController : BaseHorizonController
         this.organizationalStructuresClient = organizationalStructuresClient;
     }
 
-    [AuthorizePolice(PermissionCode.ORGANIZATION_PERSON_VIEW)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationPersonList)]
     public IActionResult Index()
     {
         return View();
@@ -153,7 +153,7 @@ public class OrganizationPersonsController : BaseHorizonController
         return Json(list);
     }
 
-    [AuthorizePolice(PermissionCode.ORGANIZATION_PERSON_CREATE)]
+    [AuthorizePolice(PermissionCode.PossibilityToOrganizationCreatePerson)]
     public async Task<IActionResult> Create(Guid? personId)
     {
         // Create needs a person to attach the assignment to; without one the form is refused.
@@ -162,7 +162,7 @@ public class OrganizationPersonsController : BaseHorizonController
         // The form layout comes from the default ORGANIZATION_PERSON form definition and the
         // cached dictionary definitions, so Create and Edit render the same fields.
         var opFormAttributes = await apiContext.FormAttributeClient
-            .GetAllForDefaultFormAsync(FormDefinitionType.ORGANIZATION_PERSON);
+            .GetAllForDefaultFormAsync(FormDefinitionType.OrganizationPerson);
         var cachedDictionaryDefinitions = await apiContext.CachedDictionaryDefinitions.GetAllAsync();
         var dictionaryDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(cachedDictionaryDefinitions);
         var model = new OrganizationPersonFormVM(opFormAttributes, dictionaryDefinitions, mapper)
@@ -174,7 +174,7 @@ public class OrganizationPersonsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ORGANIZATION_PERSON_CREATE)]
+    [AuthorizePolice(PermissionCode.PossibilityToOrganizationCreatePerson)]
     public async Task<IActionResult> Create(OrganizationPersonFormVM model)
     {
         // Attribute errors from the configurable form are added before the ModelState check so
@@ -208,13 +208,13 @@ public class OrganizationPersonsController : BaseHorizonController
         }
     }
 
-    [AuthorizePolice(PermissionCode.ORGANIZATION_PERSON_EDIT)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPersonAssignedOrganization)]
     public async Task<IActionResult> Edit(Guid id)
     {
         var op = await apiContext.OrganizationPersons.GetAsync(id);
 
         var opFormAttributes = await apiContext.FormAttributeClient
-            .GetAllForDefaultFormAsync(FormDefinitionType.ORGANIZATION_PERSON);
+            .GetAllForDefaultFormAsync(FormDefinitionType.OrganizationPerson);
 
         var cachedDictionaryDefinitions = await apiContext.CachedDictionaryDefinitions.GetAllAsync();
         var dictionaryDefinitions = mapper.Map<List<DictionaryDefinitionVM>>(cachedDictionaryDefinitions);
@@ -226,7 +226,7 @@ public class OrganizationPersonsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ORGANIZATION_PERSON_EDIT)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPersonAssignedOrganization)]
     public async Task<IActionResult> Edit(OrganizationPersonFormVM model)
     {
         model.ApplyAttributeErrors(this.ModelState, _sharedLocalizer);
@@ -272,7 +272,7 @@ public class OrganizationPersonsController : BaseHorizonController
         return PartialView("../Partial/OrganizationPerson/OrganizationPersonMiniBlocksPanelView", vm);
     }
 
-    [AuthorizePolice(PermissionCode.ORGANIZATION_PERSON_DELETE)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemovePersonAssignedOrganization)]
     public async Task<IActionResult> Remove(Guid id, string? returnUrl = null)
     {
         var response = await client.RemoveAsync(id);
@@ -356,7 +356,7 @@ public class OrganizationPersonsController : BaseHorizonController
             new OrganizationPersonChartVM() { OrgId = orgId, PersonId = personId });
     }
 
-    [AuthorizePolice(PermissionCode.ORGANIZATION_PERSON_EDIT)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPersonAssignedOrganization)]
     public IActionResult SelectOrganizationPerson(Guid? personId)
     {
         // A missing person id is turned into an empty Guid so the view model always gets a value.
@@ -364,7 +364,7 @@ public class OrganizationPersonsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ORGANIZATION_PERSON_EDIT)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPersonAssignedOrganization)]
     public async Task<IActionResult> SelectOrganizationPerson(SelectOrganizationPersonForEditVM model)
     {
         // When validation fails the selection view is rendered again and returned inside the JSON,

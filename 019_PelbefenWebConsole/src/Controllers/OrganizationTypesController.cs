@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.client = client;
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationTypesRead)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationTypeList)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             return await GridResult(new OrganizationTypeGridVM(), viewDefinitionId);
@@ -45,14 +45,14 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(model.ToDataSourceResult(request));
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationTypeCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddOrganizationType)]
         public IActionResult Create()
         {
             return PartialView("Create", new OrganizationTypeVM());
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.OrganizationTypeCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddOrganizationType)]
         public async Task<ActionResult> Create(OrganizationTypeVM organizationType)
         {
             // Invalid input re-renders the partial view with its validation messages and returns
@@ -80,7 +80,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationTypeUpdate)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditOrganizationType)]
         public async Task<ActionResult> Edit(Guid id)
         {
             OrganizationTypeVM model = null;
@@ -90,7 +90,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.OrganizationTypeUpdate)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditOrganizationType)]
         public async Task<IActionResult> Edit(OrganizationTypeVM organizationType)
         {
             if (!ModelState.IsValid)
@@ -114,7 +114,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationTypeDelete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveOrganizationType)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await client.RemoveAsync(id);

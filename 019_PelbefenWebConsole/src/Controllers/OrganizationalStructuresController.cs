@@ -506,7 +506,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// Render create form.
         /// </summary>
         /// <returns>The <see cref="IActionResult"/> that renders form.</returns>
-        [AuthorizePolice(PermissionCode.CreateOrganizationalUnit)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddOrganizationalStructureItem)]
         public async Task<IActionResult> Create(Guid organizationId, Guid? parentId)
         {
             // Nothing is loaded here. The form starts with only the organization and optional
@@ -521,7 +521,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="model">Form model</param>
         /// <returns>The <see cref="ActionResult"/></returns>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CreateOrganizationalUnit)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddOrganizationalStructureItem)]
         public async Task<ActionResult> Create(OrganizationalStructureVM model)
         {
             if (!ModelState.IsValid)
@@ -558,7 +558,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true, uosCenterId = osId });
         }
 
-        [AuthorizePolice(PermissionCode.UpdateOrganizationalUnit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditOrganizationalStructureItem)]
         public async Task<ActionResult> Edit(Guid id)
         {
             // Organization and user groups are included so the edit form can show them.
@@ -573,7 +573,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="model">Form model</param>
         /// <returns>The <see cref="IActionResult "/></returns>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.UpdateOrganizationalUnit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditOrganizationalStructureItem)]
         public async Task<IActionResult> Edit(OrganizationalStructureVM model)
         {
             if (!ModelState.IsValid)
@@ -611,7 +611,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="id">The <code>OrganizationalStructure</code> identifier.</param>
         /// <returns>The <see cref="IActionResult"/> that status code 204 on success. Otherwise 400.</returns>
-        [AuthorizePolice(PermissionCode.DeleteOrganizationalUnit)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveOrganizationalStructureItem)]
         public async Task<IActionResult> Remove(Guid id, Guid organizationId)
         {
             // Only 204 counts as success. Every other status becomes a bare 400 with no detail.

@@ -74,7 +74,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.translationService = translationService;
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationGridShow)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationList)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             OrganizationGridVM organizationGridVM = new OrganizationGridVM();
@@ -82,7 +82,7 @@ namespace Pelbefen.Web.Console.Controllers
             return await GridResult(organizationGridVM, viewDefinitionId);
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationADSynchronizationConfiguration)]
+        [AuthorizePolice(PermissionCode.FullAccessToActiveDirectorySynchronizationConfigurations)]
         public async Task<JsonResult> SynchronizeUsers(Guid adSynchronizationConfigurationId, Guid organizationUnitId)
         {
             // "Started" is sent before the call, and "Ok" is sent only after the synchronization
@@ -100,7 +100,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(true);
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationGridShow)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationList)]
         public async Task<JsonResult> All([DataSourceRequestAttribute] DataSourceRequest request,
         bool includeCostCenters = false,
         bool includeContacts = false,
@@ -210,14 +210,14 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> AllSubcontractorsForList([DataSourceRequestAttribute] DataSourceRequest request)
         {
-            var organizationTypeId = await aalr.OrganizationTypes.GetOrganizationTypeIdBySystemCode(OrganizationTypeCode.Subcontractor);
+            var organizationTypeId = await apiContext.OrganizationTypes.GetOrganizationTypeIdBySystemCode(OrganizationTypeCode.Subcontractor);
 
             // .Value throws InvalidOperationException when no organization type has the
             // Subcontractor system code.
             return await AllForList(request, organizationTypeCode: organizationTypeId.Value);
         }
 
-        [MarkedAsSecured("Secured by data access levels", PermissionCode.OrganizationGridShow)]
+        [MarkedAsSecured("Secured by data access levels", PermissionCode.AccessToPreviewOrganizationList)]
         public async Task<IActionResult> ValueMapper(Guid[] values)
         {
             // A null or empty id list returns an empty array at once, so no filter with an empty
@@ -249,35 +249,35 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [MarkedAsSecured("This action is secured internally.", PermissionCode.None, "AccessToPreviewOrganizationRelatedCostCenterList")]
-        [AuthorizePolice(PermissionCode.OrganizationDetailsRead)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationSLAContractList)]
         public async Task<JsonResult> AllRelatedCCs([DataSourceRequestAttribute] DataSourceRequest request, Guid organizationId)
         {
             var mapper = this.mapper;
-            var costCenters = await aalr.CostCenters.GetAllRelatedToOrganization(organizationId);
+            var costCenters = await apiContext.CostCenters.GetAllRelatedToOrganization(organizationId);
 
             var resultList = mapper.Map<List<CostCenterVM>>(costCenters).OrderBy(x => x.Name).ToList();
             return Json(resultList.ToDataSourceResult(request));
         }
 
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, PermissionCode.None, "AccessToPreviewOrganizationRelatedDocumentList")]
-        [AuthorizePolice(PermissionCode.OrganizationDetailsRead)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationSLAContractList)]
         public async Task<JsonResult> AllRelatedSLAContracts([DataSourceRequestAttribute] DataSourceRequest request, Guid organizationId)
         {
             var mapper = this.mapper;
-            var documents = await aalr.Documents.GetAllRelatedToOrganization(organizationId);
+            var documents = await apiContext.Documents.GetAllRelatedToOrganization(organizationId);
 
             var resultList = mapper.Map<List<DocumentVM>>(documents).OrderBy(x => x.Name).ToList();
             return Json(resultList.ToDataSourceResult(request));
         }
 
-        [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, PermissionCode.CostCenterGridShow)]
+        [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, PermissionCode.AccessToPreviewOrganizationCostCenterList)]
         public async Task<List<CostCenterVM>> GetAllCCsAvailableToAssign(Guid organizationId)
         {
-            var result = await aalr.CostCenters.GetAllAsync();
+            var result = await apiContext.CostCenters.GetAllAsync();
 
             // Cost centers already related to the organization are removed by Id, so only
             // unassigned ones are offered.
-            var ccsToBeRemoved = await aalr.CostCenters.GetAllRelatedToOrganization(organizationId);
+            var ccsToBeRemoved = await apiContext.CostCenters.GetAllRelatedToOrganization(organizationId);
             ccsToBeRemoved.ForEach(x => result.RemoveAll(y => y.Id == x.Id));
 
             // Sorted by name so the selection list has a stable order.
@@ -285,7 +285,7 @@ namespace Pelbefen.Web.Console.Controllers
             return mapper.Map<List<CostCenterVM>>(result);
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddOrganization)]
         public async Task<IActionResult> Create(Guid? organizationTypeCode)
         {
             var organizationFormAttributes = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Organization);
@@ -312,7 +312,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 // Maps the system code to the concrete type Id, so the form opens with the type
                 // preselected.
-                model.OrganizationTypeId = await aalr.OrganizationTypes.GetOrganizationTypeIdBySystemCode(organizationTypeCode.Value);
+                model.OrganizationTypeId = await apiContext.OrganizationTypes.GetOrganizationTypeIdBySystemCode(organizationTypeCode.Value);
             }
             await model.Translate(translationService);
 
@@ -320,7 +320,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.OrganizationCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddOrganization)]
         public async Task<ActionResult> Create(OrganizationFormVM model)
         {
             model.ApplyAttributeErrors(ModelState, _sharedLocalizer);
@@ -366,7 +366,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationDetailsEdit)]
+        [AuthorizePolice(PermissionCode.FullAccessToOrganizationDetailsActions)]
         public async Task<ActionResult> Edit(Guid id)
         {
             var organization = await organizationsClient.WithAttributeValues().WithOrganizationType().WithSLAContracts().WithContacts().WithCostCenters().GetAsync(id);
@@ -391,7 +391,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.OrganizationDetailsEdit)]
+        [AuthorizePolice(PermissionCode.FullAccessToOrganizationDetailsActions)]
         public async Task<IActionResult> Edit(OrganizationFormVM model)
         {
             model.ApplyAttributeErrors(ModelState, _sharedLocalizer);
@@ -434,7 +434,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationDetailsRead)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationSLAContractList)]
         public async Task<IActionResult> Details(Guid id, Guid? personViewDefinitionId = null, Guid? locationStructureViewDefinitionId = null, Guid? organizationalStructureViewDefinitionId = null, Guid? issueViewDefinitionId = null)
         {
             OrganizationDto organizationDto = await organizationsClient.WithAttributeValues().WithOrganizationType().GetAsync(id);
@@ -485,7 +485,7 @@ namespace Pelbefen.Web.Console.Controllers
             return View(model);
         }
 
-        [AuthorizePolice(PermissionCode.FacilityOrganizationLocationStructure)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationLocationStructureList)]
         public async Task<IActionResult> Structures(Guid organizationId)
         {
             OrganizationDto organizationDto = await organizationsClient.GetAsync(organizationId);
@@ -508,7 +508,7 @@ namespace Pelbefen.Web.Console.Controllers
             return View(model);
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationRemove)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveOrganization)]
         public async Task<IActionResult> Remove(System.Guid id)
         {
             var result = await organizationsClient.RemoveAsync(id);
@@ -525,7 +525,7 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationCostCenterAssign)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationCostCenterList)]
         public async Task<IActionResult> AssignCostCenter(Guid organizationId)
         {
             SelectOrganizationChildCostCenterVM model = new SelectOrganizationChildCostCenterVM();
@@ -536,7 +536,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.OrganizationCostCenterAssign)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewOrganizationCostCenterList)]
         public async Task<IActionResult> AssignCostCenter(SelectOrganizationChildCostCenterVM model)
         {
             if (ModelState.IsValid == false)
@@ -558,7 +558,7 @@ namespace Pelbefen.Web.Console.Controllers
                     CostCenterIds = new List<Guid> { model.CostCenterId!.Value }
                 };
 
-                await aalr.Organizations.AssignCCs(command);
+                await apiContext.Organizations.AssignCCs(command);
             }
             catch (Exception e)
             {
@@ -570,10 +570,10 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationCostCenterAssignRemove)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveOrganizationRelatedCostCenter)]
         public async Task<IActionResult> RemoveCostCenterAssignment(Guid parentDocumentId, Guid costCenterId)
         {
-            var result = await aalr.Organizations.RemoveCostCenterAssignmentAsync(parentDocumentId, costCenterId);
+            var result = await apiContext.Organizations.RemoveCostCenterAssignmentAsync(parentDocumentId, costCenterId);
 
             if (result != HttpStatusCode.NoContent)
             {
@@ -583,7 +583,7 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationDocumentAssign)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignDocument)]
         public async Task<IActionResult> AssignSLAContract(Guid organizationId)
         {
             var documentTypes = await apiContext.DocumentTypes.GetAllAsync();
@@ -593,7 +593,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.OrganizationDocumentAssign)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignDocument)]
         public async Task<IActionResult> AssignSLAContract(SelectOrganizationChildSLAContractVM model)
         {
             if (ModelState.IsValid == false)
@@ -610,7 +610,7 @@ namespace Pelbefen.Web.Console.Controllers
                     SLAContractIds = model.DocumentIds
                 };
 
-                await aalr.Organizations.AssignSLAContracts(command);
+                await apiContext.Organizations.AssignSLAContracts(command);
             }
             catch (Exception e)
             {
@@ -622,10 +622,10 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationDocumentAssignRemove)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveOrganizationRelatedDocument)]
         public async Task<IActionResult> RemoveSLAContractAssignment(Guid organizationId, Guid slaContractId)
         {
-            var result = await aalr.Organizations.RemoveSLAContractAssignmentAsync(organizationId, slaContractId);
+            var result = await apiContext.Organizations.RemoveSLAContractAssignmentAsync(organizationId, slaContractId);
 
             if (result != HttpStatusCode.NoContent)
             {
@@ -635,7 +635,7 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [MarkedAsSecured("Secured by data access levels", PermissionCode.OrganizationGridShow)]
+        [MarkedAsSecured("Secured by data access levels", PermissionCode.AccessToPreviewOrganizationList)]
         public async Task<IActionResult> Select(Guid? viewDefinitionId)
         {
             var grid = new OrganizationSelectGridVM("SelectionGrid", false, false);
@@ -649,7 +649,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [MarkedAsSecured("Secured by data access levels", PermissionCode.OrganizationGridShow)]
+        [MarkedAsSecured("Secured by data access levels", PermissionCode.AccessToPreviewOrganizationList)]
         public async Task<IActionResult> Select(SelectItemsFormVM model)
         {
             if (ModelState.IsValid == false)
@@ -670,7 +670,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { succeed = true, selectedItems = model.SelectedItems });
         }
 
-        [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, PermissionCode.OrganizationCreate)]
+        [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, PermissionCode.PossibilityToAddOrganization)]
         [HttpPost]
         public async Task<IActionResult> Autocomplete(DocumentFormVM model)
         {
@@ -756,7 +756,7 @@ namespace Pelbefen.Web.Console.Controllers
         [Microsoft.AspNetCore.Mvc.HttpPost]
         [Microsoft.AspNetCore.Mvc.DisableRequestSizeLimit]
         [RequestFormLimits(MultipartBodyLengthLimit = 20000000, ValueLengthLimit = 20000000)]
-        [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, PermissionCode.OrganizationCreate)]
+        [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, PermissionCode.PossibilityToAddOrganization)]
         public async Task<IActionResult> AttributesVisibility(OrganizationFormVM model)
         {
             var organizationFormDefinition = await apiContext.FormDefinition.GetAllByTypeAsync(FormDefinitionType.Organization);
@@ -793,14 +793,14 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { visibilityChanged = false });
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationPersonAssign)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToOrganization)]
         public IActionResult AssignPersons(Guid organizationId)
         {
             return PartialView("AssignPersons", new SelectOrganizationChildPersonsVM() { OrganizationId = organizationId });
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.OrganizationPersonAssign)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToOrganization)]
         public async Task<IActionResult> AssignPersons(SelectOrganizationChildPersonsVM model)
         {
             if (ModelState.IsValid == false)
@@ -830,7 +830,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { succeed = true });
         }
 
-        [AuthorizePolice(PermissionCode.OrganizationPersonAssign)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignPersonToOrganization)]
         public async Task<JsonResult> GetAllPersonsAvailableToAssign(Guid organizationId)
         {
             // Only persons the API reports as available for this organization are listed.

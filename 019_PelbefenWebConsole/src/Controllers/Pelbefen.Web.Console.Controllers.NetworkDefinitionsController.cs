@@ -33,7 +33,7 @@ public class NetworkDefinitionsController : BaseHorizonController
         _apiContext = apiContext;
     }
 
-    [AuthorizePolice(PermissionCode.DSDView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewNetworkDefinitionsList)]
     [MarkedAsSecured("Secured by data access levels")]
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
     {
@@ -50,7 +50,7 @@ public class NetworkDefinitionsController : BaseHorizonController
         return Json(await result.ToDataSourceResultAsync(request));
     }
 
-    [AuthorizePolice(PermissionCode.DSDCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddNetworkDefinitions)]
     public async Task<IActionResult> Create()
     {
         var model = new NetworkDefinitionVM();
@@ -58,7 +58,7 @@ public class NetworkDefinitionsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.DSDCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddNetworkDefinitions)]
     public async Task<IActionResult> Create(NetworkDefinitionVM model)
     {
         if (!ModelState.IsValid)
@@ -91,7 +91,7 @@ public class NetworkDefinitionsController : BaseHorizonController
         return Json(new { succeed = true });
     }
 
-    [AuthorizePolice(PermissionCode.DSDEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditNetworkDefinitions)]
     public async Task<IActionResult> Edit(Guid id)
     {
         var discipline = await _networkDefinitionClient.GetAsync(id);
@@ -104,7 +104,7 @@ public class NetworkDefinitionsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.DSDEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditNetworkDefinitions)]
     public async Task<IActionResult> Edit(NetworkDefinitionVM model)
     {
         if (!ModelState.IsValid)
@@ -137,7 +137,7 @@ public class NetworkDefinitionsController : BaseHorizonController
         return Json(new { succeed = true });
     }
 
-    [AuthorizePolice(PermissionCode.DSDDelete)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveNetworkDefinitions)]
     public async Task<IActionResult> Remove(Guid id)
     {
         var response = await _networkDefinitionClient.RemoveAsync(id);

@@ -47,7 +47,7 @@ public class WorkflowDiagramController : BaseHorizonController
     {
         // The two false flags passed to AllNodesWithObjects are kept as they are; AllNodes relies
         // on the result being a List.
-        List<Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowNodeDto> nodes = (List<Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowNodeDto>)await base.Api.WorkflowClient.AllNodesWithObjects(workflowId, false, false);
+        List<Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowNodeDto> nodes = (List<Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowNodeDto>)await base.apiContext.WorkflowClient.AllNodesWithObjects(workflowId, false, false);
         var localizationSettings = await translationService.GetLocalizationSettings();
         List<WorkflowDiagramNodeVM> model = (from x in nodes
                                              select WorkflowDiagramNodeVM.FromDto(x, localizationSettings.UserAvalaibleLanguages, withNames)).ToList();
@@ -58,7 +58,7 @@ public class WorkflowDiagramController : BaseHorizonController
             await CreateDetailsBuilder().FillSummaryNamesAsync(model, nodes, localizationSettings.UserAvalaibleLanguages);
         }
 
-        List<Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowNodeConnectionDto> connectionDtos = (await base.Api.WorkflowClient.GetAllConnections(workflowId)).Content;
+        List<Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowNodeConnectionDto> connectionDtos = (await base.apiContext.WorkflowClient.GetAllConnections(workflowId)).Content;
         // Links are mapped as in AllConnections, with an empty third argument and the OnTrue and
         // OnFalse branch flags copied over.
         List<WorkflowDiagramConnectionVM> connections = (from x in connectionDtos
@@ -92,7 +92,7 @@ public class WorkflowDiagramController : BaseHorizonController
 
     public async Task<JsonResult> NodeDetails(Guid nodeId)
     {
-        Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowNodeDto dto = (await base.Api.WorkflowClient.GetNodeWithObjects(nodeId)).Content;
+        Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowNodeDto dto = (await base.apiContext.WorkflowClient.GetNodeWithObjects(nodeId)).Content;
         if (dto == null)
         {
             // A missing step gives an empty JSON array, not an error, so the caller can treat "not
@@ -111,12 +111,12 @@ public class WorkflowDiagramController : BaseHorizonController
     /// </summary>
     private Helpers.WorkflowNodeDetailsBuilder CreateDetailsBuilder()
     {
-        return new Helpers.WorkflowNodeDetailsBuilder(Api, Request, localizerFactory, hostEnvironment.ApplicationName, localizer, htmlLocalizer);
+        return new Helpers.WorkflowNodeDetailsBuilder(apiContext, Request, localizerFactory, hostEnvironment.ApplicationName, localizer, htmlLocalizer);
     }
 
     public async Task<JsonResult> AllConnections([DataSourceRequest] DataSourceRequest request, Guid workflowId)
     {
-        List<Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowNodeConnectionDto> connections = (await base.Api.WorkflowClient.GetAllConnections(workflowId)).Content;
+        List<Pelbefen.Web.DTO.HelpDesk.Workflow.WorkflowNodeConnectionDto> connections = (await base.apiContext.WorkflowClient.GetAllConnections(workflowId)).Content;
         List<WorkflowDiagramConnectionVM> model = (from x in connections
                                                    select new WorkflowDiagramConnectionVM(x.ParentNodeId, x.ChildNodeId, "")
                                                    {
@@ -144,7 +144,7 @@ public class WorkflowDiagramController : BaseHorizonController
                      }).ToList(),
             LayoutType = layoutType
         };
-        await base.Api.WorkflowClient.UpdateNodePositions(command);
+        await base.apiContext.WorkflowClient.UpdateNodePositions(command);
         // With hideNotification, the "saved" notice is skipped, for example on automatic saves,
         // but the positions are still saved.
         if (!hideNotification)

@@ -22,16 +22,16 @@ public class PersonAbsenceTypesController : BaseHorizonController
         this.translationService = translationService;
     }
 
-    [AuthorizePolice(PermissionCode.PersonAbsence_Menu_PersonAbsenceTypes_Grid)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewPersonAbsenceTypeList)]
     public Task<IActionResult> Index(Guid? viewDefinitionId)
     {
         return GridResult(new PersonAbsenceTypeGridVM(), viewDefinitionId);
     }
 
-    [AuthorizePolice(PermissionCode.PersonAbsence_Menu_PersonAbsenceTypes_Grid)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewPersonAbsenceTypeList)]
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
     {
-        var response = await ApiContext.PersonAbsenceTypes.GetAllAsync(Request);
+        var response = await apiContext.PersonAbsenceTypes.GetAllAsync(Request);
         return Json(response.ToDataSourceResult<PersonAbsenceTypeVM>());
     }
 
@@ -39,13 +39,13 @@ public class PersonAbsenceTypesController : BaseHorizonController
     [MarkedAsSecured("No sensitive data exposed")]
     public async Task<JsonResult> AllForList([DataSourceRequest] DataSourceRequest request)
     {
-        var response = await ApiContext.PersonAbsenceTypes.GetAllForListAsync();
+        var response = await apiContext.PersonAbsenceTypes.GetAllForListAsync();
 
         var result = mapper.Map<List<PersonAbsenceTypeListVM>>(response);
         return Json(result.ToDataSourceResult(request));
     }
 
-    [AuthorizePolice(PermissionCode.PersonAbsence_Menu_PersonAbsenceTypes_Create_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPersonAbsenceType)]
     public async Task<IActionResult> Create()
     {
         var response = await translationService.GetLocalizationSettings();
@@ -54,7 +54,7 @@ public class PersonAbsenceTypesController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.PersonAbsence_Menu_PersonAbsenceTypes_Create_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPersonAbsenceType)]
     public async Task<ActionResult> Create(PersonAbsenceTypeVM model)
     {
         if (!ModelState.IsValid)
@@ -65,7 +65,7 @@ public class PersonAbsenceTypesController : BaseHorizonController
 
         try
         {
-            await ApiContext.PersonAbsenceTypes.CreateAsync(mapper.Map<DTO.CMDB.PersonAbsenceType.Commands.CreatePersonAbsenceTypeCommand>(model));
+            await apiContext.PersonAbsenceTypes.CreateAsync(mapper.Map<DTO.CMDB.PersonAbsenceType.Commands.CreatePersonAbsenceTypeCommand>(model));
         }
         catch (Exception e)
         {
@@ -77,12 +77,12 @@ public class PersonAbsenceTypesController : BaseHorizonController
         return Json(new { result = true });
     }
 
-    [AuthorizePolice(PermissionCode.PersonAbsence_Menu_PersonAbsenceTypes_Edit_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPersonAbsenceType)]
     public async Task<ActionResult> Edit(Guid id)
     {
         var localizationSettings = await translationService.GetLocalizationSettings();
 
-        var response = mapper.Map<PersonAbsenceTypeVM>(await ApiContext.PersonAbsenceTypes.GetAsync(id));
+        var response = mapper.Map<PersonAbsenceTypeVM>(await apiContext.PersonAbsenceTypes.GetAsync(id));
 
 
         response.Name ??= new(localizationSettings.UserAvalaibleLanguages);
@@ -94,7 +94,7 @@ public class PersonAbsenceTypesController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.PersonAbsence_Menu_PersonAbsenceTypes_Edit_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPersonAbsenceType)]
     public async Task<IActionResult> Edit(PersonAbsenceTypeVM model)
     {
         if (!ModelState.IsValid)
@@ -105,7 +105,7 @@ public class PersonAbsenceTypesController : BaseHorizonController
 
         try
         {
-            await ApiContext.PersonAbsenceTypes.UpdateAsync(mapper.Map<DTO.CMDB.PersonAbsenceType.Commands.UpdatePersonAbsenceTypeCommand>(model), model.Id.Value);
+            await apiContext.PersonAbsenceTypes.UpdateAsync(mapper.Map<DTO.CMDB.PersonAbsenceType.Commands.UpdatePersonAbsenceTypeCommand>(model), model.Id.Value);
         }
         catch (Exception e)
         {
@@ -117,10 +117,10 @@ public class PersonAbsenceTypesController : BaseHorizonController
         return Json(new { result = true });
     }
 
-    [AuthorizePolice(PermissionCode.PersonAbsence_Menu_PersonAbsenceTypes_Remove_DELETE)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemovePersonAbsenceType)]
     public async Task<IActionResult> Remove(Guid id)
     {
-        var response = await ApiContext.PersonAbsenceTypes.RemoveAsync(id);
+        var response = await apiContext.PersonAbsenceTypes.RemoveAsync(id);
         if (response.StatusCode != System.Net.HttpStatusCode.NoContent)
         {
             await NotifyUser(User.GetId().ToString(), response.Metadata.Messages[0].Message, ApiClient.Client.ResultMessageLevel.Error);

@@ -26,7 +26,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Read access is granted by either of two permissions, which one attribute cannot
             // express, so the check is written out here.
-            if (!User.HasPermission(PermissionCode.PersonAbsenceRead) && !User.HasPermission(PermissionCode.PersonAbsenceReadApprove))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewPersonAbsenceList) && !User.HasPermission(PermissionCode.AccessToPreviewPersonAbsenceList))
                 return Unauthorized();
 
             var dataSourceResult = await GridResult(new PersonAbsenceGridVM(), viewDefinitionId);
@@ -52,7 +52,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The user may create absences for anyone or only for themselves. Either permission
             // opens the dialog.
-            if (!User.HasPermission(PermissionCode.PersonAbsenceCreate) && !User.HasPermission(PermissionCode.PersonAbsenceCreateSelf))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddPersonAbsence) && !User.HasPermission(PermissionCode.PossibilityToAddPersonAbsence))
                 return Forbid();
 
             // The form defaults to an absence running from today to tomorrow. A user with no
@@ -70,7 +70,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // The GET check is repeated because the POST can be called directly without opening
             // the dialog.
-            if (!User.HasPermission(PermissionCode.PersonAbsenceCreate) && !User.HasPermission(PermissionCode.PersonAbsenceCreateSelf))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddPersonAbsence) && !User.HasPermission(PermissionCode.PossibilityToAddPersonAbsence))
                 return Forbid();
 
             if (!ModelState.IsValid)
@@ -106,7 +106,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         }
 
-        [AuthorizePolice(PermissionCode.PersonAbsenceUpdate)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditPersonAbsence)]
         public async Task<ActionResult> Edit(Guid id)
         {
             var model = mapper.Map<PersonAbsenceVM>(await apiContext.PersonAbsences.GetAsync(id));
@@ -115,7 +115,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.PersonAbsenceUpdate)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditPersonAbsence)]
         public async Task<IActionResult> Edit(PersonAbsenceVM model)
         {
             if (!ModelState.IsValid)
@@ -146,7 +146,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = false, data = html });
         }
 
-        [AuthorizePolice(PermissionCode.PersonAbsenceDelete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemovePersonAbsence)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await apiContext.PersonAbsences.RemoveAsync(id);

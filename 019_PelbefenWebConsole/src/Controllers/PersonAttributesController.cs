@@ -44,91 +44,91 @@ public class PersonAttributesController : AttributeDefinitionsController<GetAttr
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Menu_PersonAttributes_Create_GET)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
     public override Task<IActionResult> Create()
     {
         return base.Create();
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Menu_PersonAttributes_Create_GET)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
     public override Task<IActionResult> Create(AttributeDefinitionFormVM model)
     {
         return base.Create(model);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Menu_PersonAttributes_Create_GET)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
     public override Task<IActionResult> Edit(Guid id)
     {
         return base.Edit(id);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Menu_PersonAttributes_Create_GET)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
     public override Task<IActionResult> Edit(AttributeDefinitionFormVM model)
     {
         return base.Edit(model);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Menu_PersonAttributes_Create_GET)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]
     public override Task<IActionResult> Remove(Guid id)
     {
         return base.Remove(id);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Edit_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPerson)]
     public override Task<IActionResult> SaveAttributes(Guid parentId, Guid? parentAttributeId, [FromForm] List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "")
     {
         return base.SaveAttributes(parentId, parentAttributeId, Attributes, returnUri, attributeAlignmentType, tabOrder);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Edit_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPerson)]
     public override Task<IActionResult> AssignAttribute(Guid parentId, Guid? parentAttributeId = null, Guid? activeTabId = null, string controllerName = null)
     {
         return base.AssignAttribute(parentId, parentAttributeId, activeTabId, controllerName);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Edit_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPerson)]
     public override Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index)
     {
         return base.AssignAttribute(model, index);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Edit_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPerson)]
     public override Task<IActionResult> RemoveAttribute(Guid formAttributeId)
     {
         return base.RemoveAttribute(formAttributeId);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Edit_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPerson)]
     public override Task<IActionResult> SelectDefaultValue(Guid id)
     {
         return base.SelectDefaultValue(id);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Edit_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPerson)]
     public override Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model)
     {
         return base.SelectDefaultValue(model);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Edit_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPerson)]
     public override Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions)
     {
         return base.SelectControlOptions(id, ControlOptions);
     }
 
     [MarkedAsSecured("Needs revisit")]
-    [AuthorizePolice(PermissionCode.Person_Edit_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditPerson)]
     public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model)
     {
         return base.SelectControlOptions(model);

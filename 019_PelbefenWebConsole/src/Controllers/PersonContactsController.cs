@@ -21,10 +21,10 @@ public class PersonContactsController : Controller
         this.translationService = translationService;
     }
 
-    [AuthorizePolice(PermissionCode.PersonContacts_Menu_Contacts_Create_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddPersonAssignedContact)]
     public async Task<IActionResult> Create(Guid personId)
     {
-        var contactFormAttributes = await _apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.CreateContactForm);
+        var contactFormAttributes = await _apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact);
         var dictionaries = mapper.Map<List<Models.Settings.DirectoryDefinition.DictionaryDefinitionVM>>(await _apiContext.CachedDictionaryDefinitions.GetAllAsync());
         var person = await _apiContext.Persons.GetAsync(personId);
         var model = new PersonContactVM(personId, contactFormAttributes, dictionaries, mapper);
@@ -39,7 +39,7 @@ public class PersonContactsController : Controller
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.PersonContacts_Menu_Contacts_Create_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddPersonAssignedContact)]
     public async Task<IActionResult> Create(ContactFormVM model, Guid PersonId)
     {
         if (!ModelState.IsValid)
@@ -71,7 +71,7 @@ public class PersonContactsController : Controller
         return Json(new { result = true });
     }
 
-    [AuthorizePolice(PermissionCode.PersonContacts_Menu_Contacts_Create_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddPersonAssignedContact)]
     public async Task<IActionResult> Select(Guid personId)
     {
         SelectPersonContactVM model = new()
@@ -85,7 +85,7 @@ public class PersonContactsController : Controller
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.PersonContacts_Menu_Contacts_Create_POST)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddPersonAssignedContact)]
     public async Task<IActionResult> Select(SelectPersonContactVM model)
     {
         model.ContactList = mapper.Map<List<ContactVM>>(await _apiContext.Contacts.GetAllNotAssignedToAnyPerson());
@@ -118,7 +118,7 @@ public class PersonContactsController : Controller
         return Json(new { result = true });
     }
 
-    [AuthorizePolice(PermissionCode.PersonContacts_Menu_Contacts_Remove_DELETE)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemovePersonAssignedContact)]
     public async Task<IActionResult> Remove(Guid personId, Guid contactId)
     {
         var result = await _apiContext.PersonContacts.RemoveAsync(personId, contactId);

@@ -32,7 +32,7 @@ namespace Pelbefen.Web.Console.Controllers {
 		{
 			// Checked here rather than by attribute, so a missing permission yields Unauthorized
 			// instead of a policy challenge.
-			if (!User.HasPermission(PermissionCode.View_All_Person_Duties))
+			if (!User.HasPermission(PermissionCode.AccessToPreviewPersonDutyList))
 				return Unauthorized();
 			return await GridResult(new PersonDutyGridVM(), viewDefinitionId);
 		}
@@ -47,7 +47,7 @@ namespace Pelbefen.Web.Console.Controllers {
 			return Json(grid);
 		}
 
-		[AuthorizePolice(PermissionCode.Create_Person_Duties)]
+		[AuthorizePolice(PermissionCode.PossibilityToAddPersonDuty)]
 		public IActionResult Create()
 		{
 			PersonDutyVM personDuty = new()
@@ -60,7 +60,7 @@ namespace Pelbefen.Web.Console.Controllers {
 		}
 
 		[HttpPost]
-		[AuthorizePolice(PermissionCode.Create_Person_Duties)]
+		[AuthorizePolice(PermissionCode.PossibilityToAddPersonDuty)]
 		public async Task<ActionResult> Create(PersonDutyVM model)
 		{
 			if (!ModelState.IsValid)
@@ -88,7 +88,7 @@ namespace Pelbefen.Web.Console.Controllers {
 			return Json(new { success = false, view = renderedView2 });
 		}
 
-		[AuthorizePolice(PermissionCode.Edit_Person_Duties)]
+		[AuthorizePolice(PermissionCode.PossibilityToEditPersonDuty)]
 		public async Task<ActionResult> Edit(Guid id)
 		{
 			var dto		= await apiContext.PersonDuties.GetAsync(id);
@@ -97,7 +97,7 @@ namespace Pelbefen.Web.Console.Controllers {
 		}
 
 		[HttpPost]
-		[AuthorizePolice(PermissionCode.Edit_Person_Duties)]
+		[AuthorizePolice(PermissionCode.PossibilityToEditPersonDuty)]
 		public async Task<IActionResult> Edit(PersonDutyVM model)
 		{
 			if (!ModelState.IsValid)
@@ -123,7 +123,7 @@ namespace Pelbefen.Web.Console.Controllers {
 			return Json(new { success = false, view = renderedView2 });
 		}
 
-		[AuthorizePolice(PermissionCode.Delete_Person_Duties)]
+		[AuthorizePolice(PermissionCode.PossibilityToRemovePersonDuty)]
 		public async Task<IActionResult> Remove(Guid id)
 		{
 			var result = await apiContext.PersonDuties.RemoveAsync(id);

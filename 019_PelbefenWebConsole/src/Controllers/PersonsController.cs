@@ -7,7 +7,7 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Localization;
-using Pelbefen.DevicesDiscovery.Network;
+using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
@@ -19,11 +19,8 @@ using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.CMDB.AssetHistory;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.CMDB.CIRelationType;
-using Pelbefen.Web.Console.Models.Core.Authorization;
 using Pelbefen.Web.Console.Models.Core.Contact;
 using Pelbefen.Web.Console.Models.Core.Document;
-using Pelbefen.Web.Console.Models.Core.DocumentRelation;
-using Pelbefen.Web.Console.Models.Core.FormAttribute;
 using Pelbefen.Web.Console.Models.Core.OrganizationPerson;
 using Pelbefen.Web.Console.Models.Core.Person;
 using Pelbefen.Web.Console.Models.Core.UserGroup;
@@ -36,9 +33,6 @@ using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.Asset.Commands;
-using Pelbefen.Web.DTO.CMDB.AssetType;
-using Pelbefen.Web.DTO.CMDB.AssetTypeRelationType;
-using Pelbefen.Web.DTO.CMDB.Authorization;
 using Pelbefen.Web.DTO.CMDB.CIRelationType;
 using Pelbefen.Web.DTO.CMDB.Person.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -46,7 +40,6 @@ using Pelbefen.Web.DTO.Core.Contact;
 using Pelbefen.Web.DTO.Core.DeputyManager;
 using Pelbefen.Web.DTO.Core.Document;
 using Pelbefen.Web.DTO.Core.DocumentRelation.Commands;
-using Pelbefen.Web.DTO.Core.DoubleReporting.Queries;
 using Pelbefen.Web.DTO.Core.FileResource;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.Core.LocationStructure;
@@ -56,19 +49,14 @@ using Pelbefen.Web.DTO.Core.OrganizationalStructure.Commands;
 using Pelbefen.Web.DTO.Core.OrganizationPerson;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Core.Person.Commands;
-using Pelbefen.Web.DTO.Core.Post;
-using Pelbefen.Web.DTO.Core.Query;
 using Pelbefen.Web.DTO.Core.Role;
-using Pelbefen.Web.DTO.Core.ServiceProviderInfo;
 using Pelbefen.Web.DTO.Core.UserConditionalGroup;
 using Pelbefen.Web.DTO.Core.UserGroup;
 using Pelbefen.Web.DTO.Core.UserIdentity;
 using Pelbefen.Web.DTO.Core.UserLogin;
 using Pelbefen.Web.DTO.Extensions.Jira;
-using Pelbefen.Web.DTO.Settings.ColumnDefinition.Queries;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.DTO.Settings.Dictionary;
-using Pelbefen.Web.DTO.Settings.FormDefinition.Queries;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition.Queries;
 using System.Net;
 using Newtonsoft.Json;
@@ -104,7 +92,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Index(Guid? viewDefinitionId = null)
         {
-            if (!this.User.HasPermission(PermissionCode.PersonsCIGridAccess) && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.OrganizationsAdminToggle))
+            if (!this.User.HasPermission(PermissionCode.AccessToPreviewCIList) && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.AccessToPreviewOrganizationPersonList))
                 return Forbid();
 
             var grid = new PersonGridVM();
@@ -113,7 +101,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [MarkedAsNotSecured(description: "Partially secured, user can access organization related persons", SecurityRisk.Medium)]
+        [MarkedAsNotSecured(note: "Partially secured, user can access organization related persons", SecurityRisk.Medium)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request, bool withUserLogin = false, Guid? reporterOrganizationId = null)
         {
             var client = this.apiContext.Persons.WithDomainController().WithAttributeValues().WithOrganizationPerson();
@@ -154,7 +142,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(r);
         }
 
-        [MarkedAsNotSecured(description: "Partially secured, user can access organization related persons", SecurityRisk.Medium)]
+        [MarkedAsNotSecured(note: "Partially secured, user can access organization related persons", SecurityRisk.Medium)]
         public async Task<List<PersonVM>> GetAll([DataSourceRequest] DataSourceRequest request, Guid? organizationId, Guid? userGroupId, bool jiraUser)
         {
             var personDtos = new List<PersonDto>();
@@ -177,7 +165,7 @@ namespace Pelbefen.Web.Console.Controllers
             return this.mapper.Map<List<PersonVM>>(personDtos);
         }
 
-        [MarkedAsNotSecured(description: "Partially secured, user can access organization related persons", SecurityRisk.Medium)]
+        [MarkedAsNotSecured(note: "Partially secured, user can access organization related persons", SecurityRisk.Medium)]
         public async Task<List<PersonVM>> GetAllAssignableForJiraProject([DataSourceRequest] DataSourceRequest request, string projectId, string search)
         {
             var personDtos = await this.apiContext.Persons.GetAllAssignableForJiraProject(projectId, search);
@@ -189,7 +177,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> AllForGrid([DataSourceRequest] DataSourceRequest request, Guid? reporterOrganizationId = null, Guid? organizationId = null, bool withDomainController = false, bool withOrganizations = false, bool withJobTitles = false, bool withDepartments = false, bool withLocations = false, bool withCompanies = false, bool withOrgStructures = false, bool withLocStructures = false, bool withManagers = false, bool withCostCenters = false, bool withDeputyManagers = false, bool includeDisabled = false, bool withManagerGroups = false, Guid? viewDefinitionId = null)
         {
-            var client = this.apiContextModule.Persons;
+            var client = this.apiContext.Persons;
 
             if (withDeputyManagers)
                 client.WithDeputyManagers();
@@ -221,9 +209,9 @@ namespace Pelbefen.Web.Console.Controllers
 
             var reqQueryParams = HttpContext.Request.GetDataSourceRequestAsQueryParams();
             if (reporterOrganizationId.HasValue)
-                this.apiContextModule.Persons.ForReporterOrganization(reporterOrganizationId.Value);
+                this.apiContext.Persons.ForReporterOrganization(reporterOrganizationId.Value);
 
-            var personDtos = await this.apiContextModule.Persons.GetAllForGrid(Request, reqQueryParams, includeDisabled, viewDefinitionId);
+            var personDtos = await this.apiContext.Persons.GetAllForGrid(Request, reqQueryParams, includeDisabled, viewDefinitionId);
 
             var r = personDtos.ToDataSourceResult(dto => new PersonGridInlineVM(dto));
             return Json(r);
@@ -308,7 +296,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllIssueAssignable([DataSourceRequest] DataSourceRequest request, List<Guid> selectedPersonIds)
         {
-            var personDtos = await this.apiContext.Persons.GetAllWithPermissionCode(PermissionCode.AssignIssues);
+            var personDtos = await this.apiContext.Persons.GetAllWithPermissionCode(PermissionCode.IssueAssignablePerson);
 
             if (selectedPersonIds?.Any() == true)
             {
@@ -324,13 +312,13 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllRelatedDocuments([DataSourceRequest] DataSourceRequest request, Guid personId)
         {
-            var docs = await this.apiContextModule.Documents.GetAllRelatedToPerson(personId);
+            var docs = await this.apiContext.Documents.GetAllRelatedToPerson(personId);
 
             var result = this.mapper.Map<List<DocumentVM>>(docs);
 
             foreach (var doc in result)
             {
-                doc.FileAttachments = (await this.apiContextModule.FileResources.GetAllAsync(doc.Id))
+                doc.FileAttachments = (await this.apiContext.FileResources.GetAllAsync(doc.Id))
                 .Select(this.mapper.Map<FileResourceVM>)
                 .ToList();
                 doc.FileAttachments.ForEach(x =>
@@ -355,7 +343,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllRelatedAttachments([DataSourceRequest] DataSourceRequest request, Guid personId)
         {
-            var attachments = (await this.apiContextModule.FileResources.GetAllForPersonAsync(personId))
+            var attachments = (await this.apiContext.FileResources.GetAllForPersonAsync(personId))
                 .Select(this.mapper.Map<FileResourceVM>)
                 .ToList();
             attachments.ForEach(x =>
@@ -369,7 +357,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<List<PersonVM>> GetAllIssueAssignable()
         {
-            var personDtos = await this.apiContext.Persons.GetAllWithPermissionCode(PermissionCode.AssignIssues);
+            var personDtos = await this.apiContext.Persons.GetAllWithPermissionCode(PermissionCode.IssueAssignablePerson);
             return this.mapper.Map<List<PersonVM>>(personDtos);
         }
 
@@ -380,7 +368,7 @@ namespace Pelbefen.Web.Console.Controllers
             return this.mapper.Map<List<PersonVM>>(personDtos);
         }
 
-        [AuthorizePolice(PermissionCode.PersonsCICreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCI)]
         public async Task<IActionResult> Create(bool addNewConfigurationItemOfPersonType = false, Guid? organizationId = null)
         {
             var personFormAttributes = await this.apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Person);
@@ -415,7 +403,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.PersonsCICreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCI)]
         public async Task<IActionResult> Create(PersonFormVM model)
         {
             //Fill possible attribute errors
@@ -465,7 +453,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
         }
 
-        [AuthorizePolice(PermissionCode.PersonsCIEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var person = await this.apiContext.Persons
@@ -493,7 +481,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.PersonsCIEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditConfigurationItem)]
         public async Task<IActionResult> Edit(PersonFormVM model)
         {
             //Fill possible attribute errors
@@ -533,7 +521,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { succeeded = true });
         }
 
-        [AuthorizePolice(PermissionCode.PersonsCIDetails)]
+        [AuthorizePolice(PermissionCode.AccessToConfigurationItemDetails)]
         public async Task<IActionResult> Details(
             Guid id,
             Guid? contactId = null,
@@ -600,9 +588,9 @@ namespace Pelbefen.Web.Console.Controllers
             await assetGrid.Initialize(this.apiContext, attributes, this.mapper.Map<List<CIRelationTypeVM>>(await this.apiContext.CIRelationTypes.GetAllAsync()), sharedLocalizer: this.sharedLocalizer, assetLocalizer: assetLocalizer, mapper: mapper, translationService: translationService);
             await assetsHistoryGrid.Initialize(this.apiContext, attributes, this._sharedLocalizer);
             var accessPermissionsGrid = new AccessPermissionsGridVM(id) { Deffered = true };
-            accessPermissionsGrid.CrudEditEnabled = this.User.HasPermission(PermissionCode.AccessPermissionsEdit);
-            accessPermissionsGrid.CrudDeleteEnabled = this.User.HasPermission(PermissionCode.AccessPermissionsRemove);
-            accessPermissionsGrid.CrudDisableEnabled = this.User.HasPermission(PermissionCode.AccessPermissionsDisable);
+            accessPermissionsGrid.CrudEditEnabled = this.User.HasPermission(PermissionCode.FullAccessToAccessesAndPermissions);
+            accessPermissionsGrid.CrudDeleteEnabled = this.User.HasPermission(PermissionCode.FullAccessToAccessesAndPermissions);
+            accessPermissionsGrid.CrudDisableEnabled = this.User.HasPermission(PermissionCode.FullAccessToAccessesAndPermissions);
             await accessPermissionsGrid.Initialize(this.apiContext, translationService);
             if (!string.IsNullOrEmpty(person.JiraUserId))
             {
@@ -644,14 +632,14 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.AccessPermissionsAdd)]
+        [AuthorizePolice(PermissionCode.FullAccessToAccessesAndPermissions)]
         public async Task<JsonResult> GetUserLogins(Guid id, [DataSourceRequest] DataSourceRequest request)
         {
             var logins = this.mapper.Map<List<UserLoginVM>>(await this.apiContext.UserLogins.WithDefaultUserIdentity().GetAllForPersonAsync(id));
             return Json(logins.ToDataSourceResult(request));
         }
         [HttpPost]
-        [AuthorizePolice(PermissionCode.ForceLogout)]
+        [AuthorizePolice(PermissionCode.PossibilityToLogoutPerson)]
         public async Task<IActionResult> ForceLogout([FromBody] List<Guid> personIds)
         {
             PersonForceLogoutCommand command = new()
@@ -668,7 +656,7 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.PersonsCIRemove)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveConfigurationItem)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await this.apiContext.Persons.RemoveAsync(id);
@@ -680,7 +668,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [MarkedAsSecured("Assets have data access levels applied")]
-        [AuthorizePolice(PermissionCode.PersonsCIAssetsAssign)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignAssetToPerson)]
         public IActionResult AssignAsset(Guid personId)
         {
             var model = new SelectPersonChildAssetVM(this._localizer) { PersonId = personId };
@@ -688,7 +676,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.PersonsCIAssetsAssign)]
+        [AuthorizePolice(PermissionCode.PossibilityToAssignAssetToPerson)]
         public async Task<IActionResult> AssignAsset(SelectPersonChildAssetVM model)
         {
 
@@ -722,7 +710,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { succeeded = true, assetIds = model.AssetIds, type = (int)model.Type });
         }
 
-        [AuthorizePolice(PermissionCode.PersonsCIDocumentsAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCI)]
         public IActionResult AssignDocuments(Guid personId)
         {
             var model = new SelectPersonChildDocumentsVM
@@ -733,7 +721,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.PersonsCIDocumentsAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCI)]
         public async Task<IActionResult> AssignDocuments(SelectPersonChildDocumentsVM model)
         {
             if (!ModelState.IsValid)
@@ -745,7 +733,7 @@ namespace Pelbefen.Web.Console.Controllers
                     DocumentIds = model.DocumentIds,
                     PersonId = model.PersonId.Value
                 };
-                var response = await this.apiContextModule.Persons.AssignDocuments(cmd);
+                var response = await this.apiContext.Persons.AssignDocuments(cmd);
                 this.ApplyModelErrors(response);
 
                 if (!ModelState.IsValid)
@@ -760,7 +748,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { succeeded = true });
         }
 
-        [AuthorizePolice(PermissionCode.PersonsCIAttachmentsAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCI)]
         public IActionResult AssignAttachments(Guid personId)
         {
             var model = new SelectPersonChildFileAttachmentsVM(this.User.GetDralaDexId().Value)
@@ -771,7 +759,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.PersonsCIAttachmentsAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCI)]
         public async Task<IActionResult> AssignAttachments(SelectPersonChildFileAttachmentsVM model)
         {
             if (!ModelState.IsValid)
@@ -784,7 +772,7 @@ namespace Pelbefen.Web.Console.Controllers
                     FileAttachmentIds = model.FileResourceIds
                 };
 
-                var response = await this.apiContextModule.Persons.AssignAttachments(cmd);
+                var response = await this.apiContext.Persons.AssignAttachments(cmd);
                 this.ApplyModelErrors(response);
 
                 if (!ModelState.IsValid)
@@ -835,7 +823,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.OrganizationalStructureEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditOrganizationalStructureItem)]
         public async Task<IActionResult> AssignOrganizationalStructure(List<Guid> persons, Guid organizationalStructureId)
         {
             if (System.Guid.Empty.Equals(organizationalStructureId))
@@ -848,14 +836,14 @@ namespace Pelbefen.Web.Console.Controllers
                     Id = personId,
                     OrganizationalStructureId = organizationalStructureId
                 };
-                var response = await this.apiContextModule.Persons.AssignOrganizationalStructure(cmd);
+                var response = await this.apiContext.Persons.AssignOrganizationalStructure(cmd);
             }
 
             return this.JsonSucced();
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.LocationStructureEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditLocationStructureItem)]
         public async Task<IActionResult> AssignLocationStructure(List<Guid> persons, Guid locationStructureId)
         {
             if (System.Guid.Empty.Equals(locationStructureId))
@@ -868,7 +856,7 @@ namespace Pelbefen.Web.Console.Controllers
                     Id = personId,
                     LocationStructureId = locationStructureId
                 };
-                var response = await this.apiContextModule.Persons.AssignLocationStructure(cmd);
+                var response = await this.apiContext.Persons.AssignLocationStructure(cmd);
             }
 
             return this.JsonSucced();
@@ -916,7 +904,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(string.Join(",", contacts.Where(x => !String.IsNullOrEmpty(x.EmailAddress)).Select(x => x.EmailAddress)));
         }
 
-        [AuthorizePolice(PermissionCode.PersonsCIAttachmentsRemove)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveConfigurationItem)]
         public async Task<IActionResult> RemoveFileAttachmentAssignment(Guid personId, Guid fileId)
         {            
             var isSuccess = await this.apiContext.Persons.RemoveAttachmentAssignment(personId, fileId);
@@ -927,7 +915,7 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.PersonsCIProtocolsRemove)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveConfigurationItem)]
         public async Task<IActionResult> RemoveProtocolAssignment(Guid protocolId)
         {
             var isSuccess = await this.apiContext.ProtocolClient.RemoveProtocol(protocolId);
@@ -939,14 +927,14 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpGet]
-        [AuthorizePolice(PermissionCode.FilesDownload)]
+        [AuthorizePolice(PermissionCode.PossibilityToDownloadIssueRelatedAttachment)]
         public async Task<ActionResult> DownloadFile(Guid id, string name, bool inline = true)
         {
-            var file = await apiContextModule.FileResources.GetAsync(id);
+            var file = await apiContext.FileResources.GetAsync(id);
             return await this.DownloadFile(file, name);
         }
 
-        [AuthorizePolice(PermissionCode.PersonsCICreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCI)]
         public async Task<IActionResult> CreateNewUserLogin(string? serializedLogin)
         {
             var model = new UserLoginVM();
@@ -959,7 +947,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.PersonsCICreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCI)]
         public async Task<IActionResult> CreateNewUserLogin(UserLoginVM model)
         {
             model.ContentPartialViewName = "UserLogins/UserLoginView";
@@ -986,7 +974,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { succeeded = true, viewAsString, serializedLogin = JsonConvert.SerializeObject(model), dto = model });
         }
 
-        [AuthorizePolice(PermissionCode.PersonsCICreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCI)]
         public async Task<IActionResult> CreateNewOrganizationPerson(string? serializedOrganizationPerson)
         {
 
@@ -1006,7 +994,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.PersonsCICreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddNewCI)]
         public async Task<IActionResult> CreateNewOrganizationPerson(OrganizationPersonFormVM model)
         {
             model.ContentPartialViewName = "OrganizationPerson/EditableOrganizationPersonView";
@@ -1035,7 +1023,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// Gets a view of the protocols of the current authenticated user. 
         /// </summary>
-        [AuthorizePolice(PermissionCode.RunningProtocolAccess)]
+        [AuthorizePolice(PermissionCode.FullAccessToPersonProtocols)]
         public async Task<IActionResult> Protocols(Guid? viewDefinitionId = null)
         {
             var grid = new UserPortalPersonProtocolGridVM();

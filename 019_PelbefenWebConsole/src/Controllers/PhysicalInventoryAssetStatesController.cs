@@ -53,7 +53,7 @@ public class PhysicalInventoryAssetStatesController : BaseHorizonController
         return mapper.Map<List<PhysicalInventoryAssetStateVM>>(items);
     }
 
-    [AuthorizePolice(PermissionCode.PhysicalInventoryAssetStateManage)]
+    [AuthorizePolice(PermissionCode.FullAccessToPhysicalInventory)]
     public async Task<IActionResult> Create()
     {
         var localizationSettings = await translationService.GetLocalizationSettings();
@@ -66,7 +66,7 @@ public class PhysicalInventoryAssetStatesController : BaseHorizonController
         return PartialView(model);
     }
 
-    [AuthorizePolice(PermissionCode.PhysicalInventoryAssetStateManage)]
+    [AuthorizePolice(PermissionCode.FullAccessToPhysicalInventory)]
     [HttpPost]
     public async Task<IActionResult> Create(PhysicalInventoryAssetStateVM model)
     {
@@ -96,7 +96,7 @@ public class PhysicalInventoryAssetStatesController : BaseHorizonController
         return JsonSucced();
     }
 
-    [AuthorizePolice(PermissionCode.PhysicalInventoryAssetStateManage)]
+    [AuthorizePolice(PermissionCode.FullAccessToPhysicalInventory)]
     public async Task<IActionResult> Edit(Guid id)
     {
         var localizationSettings = await translationService.GetLocalizationSettings();
@@ -112,7 +112,7 @@ public class PhysicalInventoryAssetStatesController : BaseHorizonController
         return PartialView(model);
     }
 
-    [AuthorizePolice(PermissionCode.PhysicalInventoryAssetStateManage)]
+    [AuthorizePolice(PermissionCode.FullAccessToPhysicalInventory)]
     [HttpPost]
     public async Task<IActionResult> Edit(PhysicalInventoryAssetStateVM model)
     {
@@ -145,7 +145,7 @@ public class PhysicalInventoryAssetStatesController : BaseHorizonController
         return PartialView("../Partial/CMDBConfiguration/PhysicalInventoryAssetStateWideBlocksListView");
     }
 
-    [AuthorizePolice(PermissionCode.PhysicalInventoryAssetStateManage)]
+    [AuthorizePolice(PermissionCode.FullAccessToPhysicalInventory)]
     public async Task<IActionResult> Remove(Guid id)
     {
         var res = await apiContext.PhysicalInventoryAssetStateClient.RemoveAsync(id);

@@ -12,6 +12,7 @@ using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Settings.ProcessingActivitiesRecord;
 using Pelbefen.Web.DTO.Settings.ProcessingActivitiesRecord.Commands;
 using Pelbefen.Web.DTO.Settings.ProcessingActivitiesRecord.Queries;
+using Pelbefen.Web.Console.Models.Settings;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -20,7 +21,7 @@ namespace Pelbefen.Web.Console.Controllers
     /// action asks for a separate manage permission.
     /// </summary>
     [Authorize]
-    [AuthorizePolice(PermissionCode.ProcessingActivitiesRecordView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewIssueViewList)]
     public class ProcessingActivitiesRecordsController : BaseHorizonController
     {
 

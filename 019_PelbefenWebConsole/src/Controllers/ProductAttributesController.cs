@@ -6,8 +6,6 @@ using Microsoft.Extensions.Caching.Memory;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Configuration;
-using Pelbefen.Shared.Utilites;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
@@ -50,7 +48,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// Create
         /// </summary>
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Create)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override Task<IActionResult> Create()
         {
             return base.Create();
@@ -61,28 +59,28 @@ namespace Pelbefen.Web.Console.Controllers
         /// override leaves the base action without these attributes.
         /// </summary>
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Create)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override Task<IActionResult> Create(AttributeDefinitionFormVM model)
         {
             return base.Create(model);
         }
 
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Create)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override Task<IActionResult> Edit(Guid id)
         {
             return base.Edit(id);
         }
 
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Create)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override Task<IActionResult> Edit(AttributeDefinitionFormVM model)
         {
             return base.Edit(model);
         }
 
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Create)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override Task<IActionResult> Remove(Guid id)
         {
             return base.Remove(id);
@@ -94,7 +92,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// name must stay as it is for model binding to fill the list.
         /// </summary>
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Update)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override Task<IActionResult> SaveAttributes(Guid parentId, Guid? parentAttributeId, [FromForm] List<FormAttributeVM> Attributes, string returnUri, int? attributeAlignmentType, string tabOrder = "")
         {
             return base.SaveAttributes(parentId, parentAttributeId, Attributes, returnUri, attributeAlignmentType, tabOrder);
@@ -105,7 +103,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// are forwarded even when absent.
         /// </summary>
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Update)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override Task<IActionResult> AssignAttribute(Guid parentId, Guid? parentAttributeId = null, Guid? activeTabId = null, string? controllerName = null)
         {
             return base.AssignAttribute(parentId, parentAttributeId, activeTabId, controllerName);
@@ -115,14 +113,14 @@ namespace Pelbefen.Web.Console.Controllers
         /// The index is forwarded untouched; this controller does no range check on it.
         /// </summary>
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Update)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index)
         {
             return base.AssignAttribute(model, index);
         }
 
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Update)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override Task<IActionResult> RemoveAttribute(Guid formAttributeId)
         {
             return base.RemoveAttribute(formAttributeId);
@@ -130,14 +128,14 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Update)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override Task<IActionResult> SelectDefaultValue(Guid id)
         {
             return base.SelectDefaultValue(id);
         }
 
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Update)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override Task<IActionResult> SelectDefaultValue(SelectFormAttributeDefaultValueVM model)
         {
             return base.SelectDefaultValue(model);
@@ -149,7 +147,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// base method's return type.
         /// </summary>
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Update)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override Task<IActionResult> SelectControlOptions(Guid id, string ControlOptions)
         {
             return base.SelectControlOptions(id, ControlOptions);
@@ -160,7 +158,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// here would not compile as an override.
         /// </summary>
         [MarkedAsSecured("Needs revisit", default(PermissionCode))]
-        [AuthorizePolice(PermissionCode.CMDB_Attributes_Update)]
+        [AuthorizePolice(PermissionCode.FullAccessToCMDB)]
         public override IActionResult SelectControlOptions(FormAttributeControlOptionsVM model)
         {
             return base.SelectControlOptions(model);

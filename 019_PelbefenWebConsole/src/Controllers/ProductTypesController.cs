@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.Extensions.Localization;
 using Microsoft.Net.Http.Headers;
 using Pelbefen.Shared;
-using Pelbefen.Shared.DocumentDefinition;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
@@ -45,7 +44,7 @@ public class ProductTypesController(IStringLocalizer<ProductTypesController> loc
 
     public async Task<IActionResult> All([DataSourceRequest] DataSourceRequest request)
     {
-        var response = await _aClient.ProductTypes.GetAllAsync(HttpContext.Request);
+        var response = await apiContext.ProductTypes.GetAllAsync(HttpContext.Request);
 
         var localizationSettings = await translationService.GetLocalizationSettings();
 
@@ -59,7 +58,7 @@ public class ProductTypesController(IStringLocalizer<ProductTypesController> loc
 
     #region CRUD
 
-    [AuthorizePolice(PermissionCode.ProductTypeManagement)]
+    [AuthorizePolice(PermissionCode.FullAccessToProducts)]
     public async Task<IActionResult> Create()
     {
         var localizationSettings = await translationService.GetLocalizationSettings();
@@ -68,7 +67,7 @@ public class ProductTypesController(IStringLocalizer<ProductTypesController> loc
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ProductTypeManagement)]
+    [AuthorizePolice(PermissionCode.FullAccessToProducts)]
     public async Task<IActionResult> Create(ProductTypeFormVM model)
     {
         // Stays null unless the API call succeeds without validation errors; it is returned so the
@@ -80,7 +79,7 @@ public class ProductTypesController(IStringLocalizer<ProductTypesController> loc
 
         try
         {
-            var response = await _aClient.ProductTypes.CreateAsync(mapper.Map<CreateProductTypeCommand>(model));
+            var response = await apiContext.ProductTypes.CreateAsync(mapper.Map<CreateProductTypeCommand>(model));
             // API validation errors are copied into ModelState, so the second IsValid check
             // catches server-side rejections that client binding missed.
             ApplyModelErrors(response);
@@ -105,10 +104,10 @@ public class ProductTypesController(IStringLocalizer<ProductTypesController> loc
         return Json(new { succeed = true, newProductTypeId });
     }
 
-    [AuthorizePolice(PermissionCode.ProductTypeManagement)]
+    [AuthorizePolice(PermissionCode.FullAccessToProducts)]
     public async Task<IActionResult> Edit(Guid id)
     {
-        var response = await _aClient.ProductTypes.GetAsync(id);
+        var response = await apiContext.ProductTypes.GetAsync(id);
 
         var localizationSettings = await translationService.GetLocalizationSettings();
 
@@ -116,7 +115,7 @@ public class ProductTypesController(IStringLocalizer<ProductTypesController> loc
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.ProductTypeManagement)]
+    [AuthorizePolice(PermissionCode.FullAccessToProducts)]
     public async Task<IActionResult> Edit(ProductTypeFormVM model)
     {
         if (!ModelState.IsValid)
@@ -124,7 +123,7 @@ public class ProductTypesController(IStringLocalizer<ProductTypesController> loc
 
         try
         {
-            var response = await _aClient.ProductTypes.UpdateAsync(mapper.Map<UpdateProductTypeCommand>(model), model.Id);
+            var response = await apiContext.ProductTypes.UpdateAsync(mapper.Map<UpdateProductTypeCommand>(model), model.Id);
             ApplyModelErrors(response);
             if (!ModelState.IsValid)
                 return await JsonNotSucceedEditPartial(model);
@@ -139,10 +138,10 @@ public class ProductTypesController(IStringLocalizer<ProductTypesController> loc
         return JsonSucced();
     }
 
-    [AuthorizePolice(PermissionCode.ProductTypeManagement)]
+    [AuthorizePolice(PermissionCode.FullAccessToProducts)]
     public async Task<IActionResult> Remove(Guid id)
     {
-        var response = await _aClient.ProductTypes.RemoveAsync(id);
+        var response = await apiContext.ProductTypes.RemoveAsync(id);
         // Only 204 counts as success; any other status from the API is reported as a bare bad
         // request.
         if (response != HttpStatusCode.NoContent)
@@ -157,7 +156,7 @@ public class ProductTypesController(IStringLocalizer<ProductTypesController> loc
     public async Task<IActionResult> GetFormId(Guid id)
     {
         //Load FormDef by ProductType_id
-        var formDef = (await _aClient.FormDefinition.GetProductFormDefinition(new GetProductFormDefinitionListQuery { ProductTypeId = id }))?.Content?.FirstOrDefault();
+        var formDef = (await apiContext.FormDefinition.GetProductFormDefinition(new GetProductFormDefinitionListQuery { ProductTypeId = id }))?.Content?.FirstOrDefault();
         if (formDef == null)
             return NoContent();
 

@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.Extensions.Localization;
-using DNTCaptcha.Core.Utils;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
@@ -21,7 +20,6 @@ using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Product;
 using Pelbefen.Web.DTO.Product.Queries;
-using Pelbefen.Web.DTO.Sales.Pricelist.Queries;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -44,13 +42,13 @@ namespace Pelbefen.Web.Console.Controllers
             this._sharedLocalizer = _sharedLocalizer;
         }
 
-        [AuthorizePolice(PermissionCode.ProductRead)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewProductList)]
         public IActionResult Index()
         {
             return View();
         }
 
-        [AuthorizePolice(PermissionCode.ProductRead)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewProductList)]
         public IActionResult Products()
         {
             return PartialView();
@@ -92,7 +90,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(response.Content.ConvertAll(x => new ProductListInlineVM(x)));
         }
 
-        [AuthorizePolice(PermissionCode.ProductAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddProduct)]
         public async Task<IActionResult> Create(Guid? productTypeId)
         {
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -125,7 +123,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(model);
         }
 
-        [AuthorizePolice(PermissionCode.ProductAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddProduct)]
         [HttpPost]
         public async Task<IActionResult> Create(ProductFormVM model)
         {
@@ -188,7 +186,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
         }
 
-        [AuthorizePolice(PermissionCode.ProductEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditProduct)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -218,7 +216,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.ProductEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditProduct)]
         public async Task<IActionResult> Edit(ProductFormVM model)
         {
             model.ApplyAttributeErrors(this.ModelState, _sharedLocalizer);
@@ -269,7 +267,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { Succeed = true });
         }
 
-        [AuthorizePolice(PermissionCode.ProductDelete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveProduct)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await apiContext.Products.RemoveAsync(id);
@@ -318,7 +316,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [MarkedAsSecured("Secured by data access levels", PermissionCode.Undefined)]
+        [MarkedAsSecured("Secured by data access levels", PermissionCode.None)]
         public async Task<IActionResult> SelectProductType(SelectProductTypeVM model)
         {
             if (!ModelState.IsValid)

@@ -32,7 +32,7 @@ public class ProjectsController(IStringLocalizer<ProjectsController> localizer, 
 
     public async Task<IActionResult> All([DataSourceRequest] DataSourceRequest request)
     {
-        var response = await _aClient.Projects.GetAllAsync(HttpContext.Request);
+        var response = await apiContext.Projects.GetAllAsync(HttpContext.Request);
 
         var result = response.ToDataSourceResult<ProjectDto, ProjectVM>(dto => new ProjectVM(dto));
         return Json(result);
@@ -45,7 +45,7 @@ public class ProjectsController(IStringLocalizer<ProjectsController> localizer, 
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<JsonResult> AllForList(List<Guid> projectIds = null)
     {
-        var response = await _aClient.Projects.GetAllForList(HttpContext.Request, projectIds);
+        var response = await apiContext.Projects.GetAllForList(HttpContext.Request, projectIds);
         var result = response.ToDataSourceResult<ProjectListInlineDto, ProjectListInlineVM>(dto => new ProjectListInlineVM(dto));
         return Json(result);
     }
@@ -58,7 +58,7 @@ public class ProjectsController(IStringLocalizer<ProjectsController> localizer, 
 
         // Duplicate ids are removed first, so [a, a, b] asks the API for two projects; the result
         // holds one entry per returned project, not per requested value.
-        var result = await _aClient.Projects.GetAllForList(HttpContext.Request, values.Distinct().ToList());
+        var result = await apiContext.Projects.GetAllForList(HttpContext.Request, values.Distinct().ToList());
 
         return Json(
             result.Content.Select(x =>
@@ -90,7 +90,7 @@ public class ProjectsController(IStringLocalizer<ProjectsController> localizer, 
         try
         {
             var command = model.GetCreateProjectCommand();
-            var response = await _aClient.Projects.CreateAsync(command);
+            var response = await apiContext.Projects.CreateAsync(command);
             ApplyModelErrors(response);
             if (!ModelState.IsValid)
                 return await JsonNotSucceedCreatePartial(model);
@@ -108,7 +108,7 @@ public class ProjectsController(IStringLocalizer<ProjectsController> localizer, 
 
     public async Task<IActionResult> Edit(Guid id)
     {
-        var dto = await _aClient.Projects.GetAsync(id);
+        var dto = await apiContext.Projects.GetAsync(id);
         var model = new ProjectFormVM(dto);
         return PartialView(model);
     }
@@ -122,7 +122,7 @@ public class ProjectsController(IStringLocalizer<ProjectsController> localizer, 
         try
         {
             var command = model.GetUpdateProjectCommand();
-            var response = await _aClient.Projects.UpdateAsync(command, model.Id);
+            var response = await apiContext.Projects.UpdateAsync(command, model.Id);
             ApplyModelErrors(response);
             // Edit failures reuse the create-partial helper, so the error response is rendered
             // through that path.
@@ -141,7 +141,7 @@ public class ProjectsController(IStringLocalizer<ProjectsController> localizer, 
 
     public async Task<IActionResult> Remove(Guid id)
     {
-        var response = await _aClient.Projects.RemoveAsync(id);
+        var response = await apiContext.Projects.RemoveAsync(id);
         if (response != HttpStatusCode.NoContent)
             return BadRequest();
 

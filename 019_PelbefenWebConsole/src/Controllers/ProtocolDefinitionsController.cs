@@ -56,21 +56,21 @@ namespace Pelbefen.Web.Console.Controllers
                 dataTypes.Add(ProtocolDataType.Warehouse);
             }
 
-            var result = await aajb.ProtocolClient.GetAllForDataType(Request, dataTypes);
+            var result = await apiContext.ProtocolClient.GetAllForDataType(Request, dataTypes);
             return Json(result.ToDataSourceResult(x => new ProtocolDefinitionVM(x)));
         }
 
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllProtocols([DataSourceRequest] DataSourceRequest request, Guid? personId, Guid? assetId)
         {
-            var result = await aajb.ProtocolClient.GetAllProtocols(Request, personId, assetId);
+            var result = await apiContext.ProtocolClient.GetAllProtocols(Request, personId, assetId);
             return Json(result.ToDataSourceResult(x => new ProtocolVM(x)));
         }
 
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllUserPortalProtocols([DataSourceRequest] DataSourceRequest request)
         {
-            var result = await aajb.ProtocolClient.GetAllUserPortalProtocols(Request);
+            var result = await apiContext.ProtocolClient.GetAllUserPortalProtocols(Request);
             return Json(result.ToDataSourceResult(x => new ProtocolVM(x)));
         }
 
@@ -149,7 +149,7 @@ namespace Pelbefen.Web.Console.Controllers
             try
             {
                 command = model.GetCreateProtocolCommand();
-                var createResult = await aajb.ProtocolClient.CreateAsync(command);
+                var createResult = await apiContext.ProtocolClient.CreateAsync(command);
 
                 if (createResult.StatusCode != HttpStatusCode.Created)
                 {
@@ -169,7 +169,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Edit(Guid id)
         {
-            var protocol = await aajb.ProtocolClient.GetAsync(id);
+            var protocol = await apiContext.ProtocolClient.GetAsync(id);
 
             if (!HasFullAccessToProtocols(protocol.DataType))
             {
@@ -195,7 +195,7 @@ namespace Pelbefen.Web.Console.Controllers
             try
             {
                 command = model.GetUpdateProtocolCommand();
-                var editResult = await aajb.ProtocolClient.UpdateAsync(command, model.Id.Value);
+                var editResult = await apiContext.ProtocolClient.UpdateAsync(command, model.Id.Value);
 
                 ApplyModelErrors(editResult);
 
@@ -212,14 +212,14 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Remove(Guid id)
         {
-            var protocol = await aajb.ProtocolClient.GetAsync(id);
+            var protocol = await apiContext.ProtocolClient.GetAsync(id);
 
             if (!HasFullAccessToProtocols(protocol.DataType))
             {
                 return Forbid();
             }
 
-            var result = await aajb.ProtocolClient.RemoveAsync(id);
+            var result = await apiContext.ProtocolClient.RemoveAsync(id);
 
             if (result != HttpStatusCode.NoContent)
             {
@@ -230,7 +230,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Details(Guid id, LanguageCode languageCode)
         {
-            var protocol = await aajb.ProtocolClient.GetAsync(id);
+            var protocol = await apiContext.ProtocolClient.GetAsync(id);
 
             if (!HasFullAccessToProtocols(protocol.DataType))
             {
@@ -251,7 +251,7 @@ namespace Pelbefen.Web.Console.Controllers
             _WebReport.Designer.SaveMethod = (reportId, fileName, content) => SaveReport(reportId, id.ToString(), content, languageCode);
             _WebReport.Designer.ScriptCode = true;
 
-            var reportTemplates = await aajb.ProtocolClient.GetReportForDesigner(id, languageCode);
+            var reportTemplates = await apiContext.ProtocolClient.GetReportForDesigner(id, languageCode);
             var reportTemplate = reportTemplates.FirstOrDefault();
 
             _WebReport.Report = new FastReport.Report();
@@ -268,7 +268,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             LocalizationConfigurationDto localizationSettings = await translationService.GetLocalizationSettings();
 
-            var protocolLanguagesResult = await aajb.ProtocolClient.GetAllProtocolLanguages(id);
+            var protocolLanguagesResult = await apiContext.ProtocolClient.GetAllProtocolLanguages(id);
             var protocolLanguages = protocolLanguagesResult.Content as List<ProtocolTranslationDto>;
 
             return PartialView(new SelectLanguageVM()
@@ -291,7 +291,7 @@ namespace Pelbefen.Web.Console.Controllers
                     Languages = model.ProtocolLanguagesToAdd
                 };
 
-                var createProtocolTranslationResult = await aajb.ProtocolClient.CreateProtocolTranslation(createProtocolTranslationCommand);
+                var createProtocolTranslationResult = await apiContext.ProtocolClient.CreateProtocolTranslation(createProtocolTranslationCommand);
             }
 
             if (model.ProtocolLanguagesToRemove?.Any() == true)
@@ -304,7 +304,7 @@ namespace Pelbefen.Web.Console.Controllers
                         Languages = model.ProtocolLanguagesToRemove
                     };
 
-                    var removeProtocolTranslationResult = await aajb.ProtocolClient.RemoveProtocolTranslation(removeProtocolTranslationCommand);
+                    var removeProtocolTranslationResult = await apiContext.ProtocolClient.RemoveProtocolTranslation(removeProtocolTranslationCommand);
                 }
             }
 
@@ -313,7 +313,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> GetProtocolLanguages(Guid id)
         {
-            var protocolLanguagesResult = await aajb.ProtocolClient.GetAllProtocolLanguages(id);
+            var protocolLanguagesResult = await apiContext.ProtocolClient.GetAllProtocolLanguages(id);
             var protocolLanguages = protocolLanguagesResult.Content as List<ProtocolTranslationDto>;
 
             return Json(new { languages = protocolLanguages!.Select(x => x.LanguageCode).ToList() });
@@ -321,7 +321,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> SelectProtocolLanguage(Guid protocolId)
         {
-            var protocolLanguagesResult = await aajb.ProtocolClient.GetAllProtocolLanguages(protocolId);
+            var protocolLanguagesResult = await apiContext.ProtocolClient.GetAllProtocolLanguages(protocolId);
             var protocolLanguages = protocolLanguagesResult.Content as List<ProtocolTranslationDto>;
 
             var model = new SelectLanguageVM()
@@ -410,17 +410,17 @@ namespace Pelbefen.Web.Console.Controllers
         {
             return dataType switch
             {
-                ProtocolDataType.Issue => User.HasPermission(PermissionCode.WriteIssueProtocolTemplate),
-                ProtocolDataType.Person => User.HasPermission(PermissionCode.WritePersonProtocolTemplate),
-                ProtocolDataType.Asset or ProtocolDataType.Warehouse => User.HasPermission(PermissionCode.WriteAssetProtocolTemplate),
-                ProtocolDataType.Document => User.HasPermission(PermissionCode.WriteDocumentProtocolTemplate),
+                ProtocolDataType.Issue => User.HasPermission(PermissionCode.PossibilityToEditIssueTemplate),
+                ProtocolDataType.Person => User.HasPermission(PermissionCode.FullAccessToPersonProtocols),
+                ProtocolDataType.Asset or ProtocolDataType.Warehouse => User.HasPermission(PermissionCode.FullAccessToAssetProtocols),
+                ProtocolDataType.Document => User.HasPermission(PermissionCode.FullAccessToDocumentProtocols),
                 _ => false,
             };
         }
 
         private async Task<bool> CanEditProtocolTemplateAsync(Guid protocolId)
         {
-            var protocol = await aajb.ProtocolClient.GetAsync(protocolId);
+            var protocol = await apiContext.ProtocolClient.GetAsync(protocolId);
             return HasFullAccessToProtocols(protocol?.DataType);
         }
 
@@ -454,7 +454,7 @@ namespace Pelbefen.Web.Console.Controllers
                 Content = content,
                 LanguageCode = languageCode
             };
-            aajb.ProtocolClient.UpdateProtocolFileAsync(command, fileId).Wait();
+            apiContext.ProtocolClient.UpdateProtocolFileAsync(command, fileId).Wait();
             return "";
         }
 
@@ -515,7 +515,7 @@ namespace Pelbefen.Web.Console.Controllers
                     LanguageCode = languageCode
                 };
 
-                var result = await aajb.ProtocolClient.UpdateProtocolFileAsync(command, protocolId);
+                var result = await apiContext.ProtocolClient.UpdateProtocolFileAsync(command, protocolId);
 
                 if (result.StatusCode == HttpStatusCode.OK)
                 {
@@ -529,14 +529,14 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<ActionResult> DownloadFile(Guid id, string name, LanguageCode languageCode, bool inline = true)
         {
-            var translationsResult = await aajb.ProtocolClient.GetAllProtocolLanguages(id);
+            var translationsResult = await apiContext.ProtocolClient.GetAllProtocolLanguages(id);
             var translations = translationsResult.Content as List<ProtocolTranslationDto>;
 
             var fileId = translations?.FirstOrDefault(x => x.LanguageCode == languageCode)?.FileResourceId;
             if (!fileId.HasValue)
                 return NoContent();
 
-            var file = aajb.FileResources.GetAsync(fileId.Value).Result;
+            var file = apiContext.FileResources.GetAsync(fileId.Value).Result;
 
             return await base.DownloadFile(file, name + "-" + languageCode.GetCultureStringShort() + ".frx");
         }
@@ -544,14 +544,14 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<ActionResult> DownloadProtocol(Guid id, string name, bool inline = true)
         {
-            var file = aajb.FileResources.GetAsync(id).Result;
+            var file = apiContext.FileResources.GetAsync(id).Result;
             return await base.DownloadFile(file, name);
         }
 
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> Protocols(ProtocolType protocolType)
         {
-            var protocols = (await aajb.ProtocolClient.GetAllAsync(Request)).Content.Where(x => x.Type == protocolType).ToList();
+            var protocols = (await apiContext.ProtocolClient.GetAllAsync(Request)).Content.Where(x => x.Type == protocolType).ToList();
 
             return Json(new { Count = protocols.Count, ProtocolId = protocols.FirstOrDefault()?.Id });
         }
@@ -559,7 +559,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<IActionResult> SelectProtocol(ProtocolType protocolType)
         {
-            var allProtocols = (await aajb.ProtocolClient.GetAllAsync(Request)).Content.Where(x => x.Type == protocolType).ToList();
+            var allProtocols = (await apiContext.ProtocolClient.GetAllAsync(Request)).Content.Where(x => x.Type == protocolType).ToList();
 
             return PartialView(new SelectProtocolVM()
             {
@@ -577,7 +577,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<IActionResult> RemoveProtocolAssignment(Guid protocolId)
         {
-            var removeResult = await aajb.ProtocolClient.RemoveProtocol(protocolId);
+            var removeResult = await apiContext.ProtocolClient.RemoveProtocol(protocolId);
 
             if (removeResult != HttpStatusCode.NoContent)
             {
@@ -597,14 +597,14 @@ namespace Pelbefen.Web.Console.Controllers
                 var baseObjectIds = ids[0].Split(",").Select(Guid.Parse).ToList();
                 var additionalObjectIds = ids.Length > 1 ? (string.IsNullOrEmpty(ids[1]) ? new List<Guid>() : ids[1].Split(",").Select(Guid.Parse).ToList()) : new List<Guid>();
 
-                var protocol = await aajb.ProtocolClient.GetAsync(protocolId);
+                var protocol = await apiContext.ProtocolClient.GetAsync(protocolId);
 
                 if (protocol.Custom)
                 {
                     return await GenerateCustomReport(protocol, baseObjectIds);
                 }
 
-                var generateResult = await aajb.ProtocolClient.Generate(protocolId, languageCode, baseObjectIds, additionalObjectIds, personId);
+                var generateResult = await apiContext.ProtocolClient.Generate(protocolId, languageCode, baseObjectIds, additionalObjectIds, personId);
 
                 if (generateResult.StatusCode == HttpStatusCode.OK)
                 {
@@ -629,18 +629,18 @@ namespace Pelbefen.Web.Console.Controllers
             List<Guid> baseObjectIds = new List<Guid>();
             baseObjectIds.Add(objectIds.First());
 
-            var issues = await aajb.Issues.GetIssueProtocol(baseObjectIds);
+            var issues = await apiContext.Issues.GetIssueProtocol(baseObjectIds);
             var issue = issues.First();
 
-            var comments = await aajb.IssueComments.GetCommentProtocolList(baseObjectIds);
+            var comments = await apiContext.IssueComments.GetCommentProtocolList(baseObjectIds);
             comments = comments.OrderByDescending(x => x.CreatedDate).ToList();
             issue.Comments = comments;
             
-            var attachments = await aajb.Issues.GetIssueAttachmentProtocolList(baseObjectIds);
+            var attachments = await apiContext.Issues.GetIssueAttachmentProtocolList(baseObjectIds);
             issue.Attachments = attachments;
 
             CustomProtocolService service = new CustomProtocolService();
-            var result = await service.GenerateIssueProtocol(issue, aajb, protocol.Id!.Value);
+            var result = await service.GenerateIssueProtocol(issue, apiContext, protocol.Id!.Value);
 
             string fileName = $"{DateTime.Now.ToString("yyyy_MM_dd")}_{issue.Number.Replace("/", "_")}_{protocol.Name}.pdf";
 
@@ -650,13 +650,13 @@ namespace Pelbefen.Web.Console.Controllers
         [HttpGet]
         public async Task<ActionResult> File(Guid id)
         {
-            var showProtocolAsPDF = await aajb.Configuration.GetEntry(ConfigurationKey.ShowProtocolAsPDF);
+            var showProtocolAsPDF = await apiContext.Configuration.GetEntry(ConfigurationKey.ShowProtocolAsPDF);
             if (showProtocolAsPDF == "0")
             {
                 return RedirectToAction("FileAdvancedView", new { id = id });
             }
 
-            var file = await aajb.FileResources.GetAsync(id);
+            var file = await apiContext.FileResources.GetAsync(id);
 
             var fileName = file.GetFileName();
             Response.Headers["Content-Disposition"] = "inline; filename=" + fileName;
@@ -668,7 +668,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> FileAdvancedView(Guid id)
         {
-            var protocolsResult = await aajb.ProtocolClient.GetProtocolByFileId(id);
+            var protocolsResult = await apiContext.ProtocolClient.GetProtocolByFileId(id);
             var protocols = protocolsResult.Content as List<ProtocolForAdvancedViewDto>;
 
             if (!protocols!.Any())
@@ -694,7 +694,7 @@ namespace Pelbefen.Web.Console.Controllers
             _WebReport.Toolbar.Exports.ShowCsvExport = false;
             _WebReport.Toolbar.Exports.ShowMhtExport = false;
 
-            var reportTemplates = await aajb.ProtocolClient.GetReportForDesigner(protocolDetails.ProtocolDefinitionId, protocolDetails.LanguageCode);
+            var reportTemplates = await apiContext.ProtocolClient.GetReportForDesigner(protocolDetails.ProtocolDefinitionId, protocolDetails.LanguageCode);
             var reportTemplate = reportTemplates.FirstOrDefault();
 
             _WebReport.Report = new FastReport.Report();

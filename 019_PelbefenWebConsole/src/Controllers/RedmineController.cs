@@ -20,18 +20,18 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<List<ProjectRedmineDto>> GetAllProjects()
         {
             
-            var projects = await aajb.Redmine.GetAllProjects();
+            var projects = await apiContext.Redmine.GetAllProjects();
             return projects;
         }
 
         public async Task<List<TrackerRedmineDto>> GetAllTrackers()
         {
-            var trackers = await aajb.Redmine.GetAllTrackers();
+            var trackers = await apiContext.Redmine.GetAllTrackers();
             return trackers;
         }
         public async Task<List<TimeEntryActivityRedmineDto>> GetAllTimeEntryActivies()
         {
-            var trackers = await aajb.Redmine.GetAllTimeEntries();
+            var trackers = await apiContext.Redmine.GetAllTimeEntries();
             return trackers;
         }
     }

@@ -2,12 +2,10 @@ using Flurl;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
-using Pelbefen.DevicesDiscovery.Network;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.RemoteDesktops;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.AgentsInventory.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.DesktopRemote;
@@ -39,7 +37,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             if (issueId.HasValue)
             {
-                var issue = await aajb.Issues.WithAuthorAgent().GetAsync(issueId.Value);
+                var issue = await apiContext.Issues.WithAuthorAgent().GetAsync(issueId.Value);
                 ModelState.Remove("agentId");
                 agentId = issue.AuthorAgentId;
             }
@@ -50,13 +48,13 @@ namespace Pelbefen.Web.Console.Controllers
             try
             {
                 var model = new SelectRemoteDesktopFormVM() ;
-                var agent = await aajb.AgentClient
+                var agent = await apiContext.AgentClient
                                       .WithAgentTypes()
                                       .GetAsync(agentId.Value);
                 var isDesktop = agent.AgentType.SystemCode == Shared.SystemTypeCode.AgentTypeWindows;
                 try
                 {
-                    var result = await aajb.WindowsAgent.RemoteDesktopInfo(new GetAgentDesktopRemoteDesktopInfoQuery() { AgentId = agentId.Value });
+                    var result = await apiContext.WindowsAgent.RemoteDesktopInfo(new GetAgentDesktopRemoteDesktopInfoQuery() { AgentId = agentId.Value });
                     var responseInfo = result.Content?.FirstOrDefault();
                     if (responseInfo != null)
                     {
@@ -93,14 +91,14 @@ namespace Pelbefen.Web.Console.Controllers
         {
             if (!ModelState.IsValid)
             {
-                model.DesktopInfo = (await aajb.WindowsAgent.RemoteDesktopInfo(new GetAgentDesktopRemoteDesktopInfoQuery() { AgentId = model.AgentId })).Content[0];
+                model.DesktopInfo = (await apiContext.WindowsAgent.RemoteDesktopInfo(new GetAgentDesktopRemoteDesktopInfoQuery() { AgentId = model.AgentId })).Content[0];
                 return await JsonNotSucceedPartial("Select", model); ;
             }
             if (model.Reverse == "true")
             {
                 try
                 {
-                    var vncResponse = await aajb.WindowsAgent.RequestVncPassword(new AgentDesktopRequestVncPasswordCommand() { AgentId = model.AgentId, SessionId = model.SessionId });
+                    var vncResponse = await apiContext.WindowsAgent.RequestVncPassword(new AgentDesktopRequestVncPasswordCommand() { AgentId = model.AgentId, SessionId = model.SessionId });
                     if (vncResponse.IsSuccess)
                     {
                         return Json(new { IsSucceded = true, AgentId = model.AgentId, SessionId = model.SessionId, Reverse = model.Reverse, Password = vncResponse.Content, model.LastIP });
@@ -112,7 +110,7 @@ namespace Pelbefen.Web.Console.Controllers
                 }
 
                 ModelState.AddModelError("", localizer["User revoked VNC connection"]);
-                model.DesktopInfo = (await aajb.WindowsAgent.RemoteDesktopInfo(new GetAgentDesktopRemoteDesktopInfoQuery() { AgentId = model.AgentId })).Content[0];
+                model.DesktopInfo = (await apiContext.WindowsAgent.RemoteDesktopInfo(new GetAgentDesktopRemoteDesktopInfoQuery() { AgentId = model.AgentId })).Content[0];
                 return await JsonNotSucceedPartial("Select", model);
             }
             else
@@ -124,10 +122,10 @@ namespace Pelbefen.Web.Console.Controllers
         }
         public async Task<IActionResult> ConnectionWebRtc(Guid? agentId, string ipAddress = null, int? customPort = null, string reverse = "0", string resize = null, string sessionId = null, string password = null, bool autoconnect = false)
         {
-            var agent = await aajb.AgentClient.GetAsync(agentId.Value);
+            var agent = await apiContext.AgentClient.GetAsync(agentId.Value);
             var connectionName = agent.Name ?? agent.NetworkName ?? agent.LastIP;
 
-            var remoteSettings = await aajb.Configuration.GetSection<RemoteConnectionConfigurationDto>("remoteconnection");
+            var remoteSettings = await apiContext.Configuration.GetSection<RemoteConnectionConfigurationDto>("remoteconnection");
 
             return View("ConnectionWebRtc", new ConnectionWebRtcVM()
             {
@@ -141,7 +139,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             if (agentId != null)
             {
-               var agent = await aajb.AgentClient.GetAsync(
+               var agent = await apiContext.AgentClient.GetAsync(
                     agentId.Value
                     );
                 ipAddress = agent.LastIP; 
@@ -149,7 +147,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             if(customPort == null)
             {
-                var remoteSettings = await aajb.Configuration.GetSection<RemoteConnectionConfigurationDto>("remoteconnection");
+                var remoteSettings = await apiContext.Configuration.GetSection<RemoteConnectionConfigurationDto>("remoteconnection");
                 if (reverse == "1" || reverse == "true" || reverse == "y" || reverse == "mobile")
                 {
                     if (string.IsNullOrEmpty(password))
@@ -183,8 +181,8 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> MeshCommanderRedirect(Guid? agentId)
         {
-            var meshCommanderSettings = await aajb.Configuration.GetSection<MeshCommanderConfigurationDto>("mesh_commander");
-            var agent = await aajb.AgentClient.GetAsync(agentId.Value);
+            var meshCommanderSettings = await apiContext.Configuration.GetSection<MeshCommanderConfigurationDto>("mesh_commander");
+            var agent = await apiContext.AgentClient.GetAsync(agentId.Value);
 
             var url = meshCommanderSettings.BaseUrl + "".SetQueryParams(new
             {
@@ -198,7 +196,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
         public async Task<IActionResult> MeshCommanderRedirectByParams(string ip, string networkName)
         {
-            var meshCommanderSettings = await aajb.Configuration.GetSection<MeshCommanderConfigurationDto>("mesh_commander");
+            var meshCommanderSettings = await apiContext.Configuration.GetSection<MeshCommanderConfigurationDto>("mesh_commander");
 
             var url = meshCommanderSettings.BaseUrl + "".SetQueryParams(new
             {

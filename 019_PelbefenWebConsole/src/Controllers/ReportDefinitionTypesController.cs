@@ -16,7 +16,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
         public async Task<IActionResult> GetReportType(Guid reportDefinitionTypeId)
         {
-            var reportDefinitionType = await aajb.ReportDefinitionTypesClient.GetAsync(reportDefinitionTypeId);
+            var reportDefinitionType = await apiContext.ReportDefinitionTypesClient.GetAsync(reportDefinitionTypeId);
             return Ok(new { ReportType = reportDefinitionType.ReportType });
         }
     }

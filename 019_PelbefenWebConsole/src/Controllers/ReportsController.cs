@@ -6,7 +6,6 @@ using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Utilities.Kendos.KendoFilterFactory;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.AgentInventory.MobileAgent;
@@ -36,6 +35,7 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using System.Net;
 using System.Security.Claims;
+using Pelbefen.Utilities.Kendos;
 
 
 #pragma warning disable 1591
@@ -86,12 +86,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> Index(ChartReportModule module, int? businessObject, Guid? viewDefinitionId)
         {
-            if (!((module == ChartReportModule.ISSUE && User.HasPermission(PermissionCode.Reports_Issue_Index)) ||
-                  (module == ChartReportModule.CI_MANAGEMENT && User.HasPermission(PermissionCode.Reports_Permanent_Index)) ||
-                  (module == ChartReportModule.DOCUMENT && User.HasPermission(PermissionCode.Reports_Document_Index)) ||
-                  (module == ChartReportModule.AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_Agent_Index)) ||
-                  (module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.Reports_CMDB_Index)) ||
-                  (module == ChartReportModule.MOBILE_AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_MobileAgent_Index))))
+            if (!((module == ChartReportModule.Issues && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (module == ChartReportModule.AssetManagement && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (module == ChartReportModule.Document && User.HasPermission(PermissionCode.AccessToPreviewDocumentReportsList)) ||
+                  (module == ChartReportModule.DesktopAgents && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBReports)) ||
+                  (module == ChartReportModule.MobileAgent && User.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList))))
                 return Forbid();
 
             return await GridResult(new ReportGridVM(module, businessObject), viewDefinitionId);
@@ -138,12 +138,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> Create(ChartReportModule module, int? businessObject)
         {
-            if (!((module == ChartReportModule.ISSUE && User.HasPermission(PermissionCode.Reports_Issue_Create)) ||
-                  (module == ChartReportModule.CI_MANAGEMENT && User.HasPermission(PermissionCode.Reports_Permanent_Index)) ||
-                  (module == ChartReportModule.DOCUMENT && User.HasPermission(PermissionCode.Reports_Document_Create)) ||
-                  (module == ChartReportModule.AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_Agent_Index)) ||
-                  (module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.Reports_CMDB_Index)) ||
-                  (module == ChartReportModule.MOBILE_AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_MobileAgent_Index))))
+            if (!((module == ChartReportModule.Issues && User.HasPermission(PermissionCode.PossibilityToAddReport)) ||
+                  (module == ChartReportModule.AssetManagement && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (module == ChartReportModule.Document && User.HasPermission(PermissionCode.PossibilityToAddDocumentReport)) ||
+                  (module == ChartReportModule.DesktopAgents && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBReports)) ||
+                  (module == ChartReportModule.MobileAgent && User.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList))))
                 return Forbid();
 
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -152,7 +152,7 @@ namespace Pelbefen.Web.Console.Controllers
             model.ReportDefinitionTypeSystemCode = reportTypes.First().SystemCode;
             switch (module)
             {
-                case ChartReportModule.ISSUE:
+                case ChartReportModule.Issues:
                     if (businessObject == (int)BusinessObjectType.Issue || businessObject == null)
                     {
                         model = new IssueChartReportDefinitionVM(_issueLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
@@ -166,23 +166,23 @@ namespace Pelbefen.Web.Console.Controllers
                         reportTypes = reportTypes.OrderBy(t => t.OrderIndex).ToList();
                     }
                     break;
-                case ChartReportModule.CI_MANAGEMENT:
+                case ChartReportModule.AssetManagement:
                     model = new AssetManagementChartReportDefinitionVM(_assetLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
                     await ((AssetManagementChartReportDefinitionVM)model).Initialize(apiContext, mapper);
                     break;
-                case ChartReportModule.DOCUMENT:
+                case ChartReportModule.Document:
                     model = new DocumentChartReportDefinitionVM(_documentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
                     await ((DocumentChartReportDefinitionVM)model).Initialize(apiContext);
                     break;
-                case ChartReportModule.AGENT_INVENTORY:
-                    model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.AGENT_INVENTORY);
+                case ChartReportModule.DesktopAgents:
+                    model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.DesktopAgents);
                     break;
                 case ChartReportModule.CMDB:
                     model = new CMDBChartReportDefinitionVM(_assetLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
                     await ((CMDBChartReportDefinitionVM)model).Initialize(apiContext, mapper);
                     break;
-                case ChartReportModule.MOBILE_AGENT_INVENTORY:
-                    model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.MOBILE_AGENT_INVENTORY);
+                case ChartReportModule.MobileAgent:
+                    model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.MobileAgent);
                     break;
             }
             model.BusinessObject = businessObject;
@@ -198,12 +198,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> Create(ReportDefinitionVM model)
         {
-            if (!((model.Module == ChartReportModule.ISSUE && User.HasPermission(PermissionCode.Reports_Issue_Create)) ||
-                  (model.Module == ChartReportModule.CI_MANAGEMENT && User.HasPermission(PermissionCode.Reports_Permanent_Index)) ||
-                  (model.Module == ChartReportModule.DOCUMENT && User.HasPermission(PermissionCode.Reports_Document_Create)) ||
-                  (model.Module == ChartReportModule.AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_Agent_Index)) ||
-                  (model.Module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.Reports_CMDB_Index)) ||
-                  (model.Module == ChartReportModule.MOBILE_AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_MobileAgent_Index))))
+            if (!((model.Module == ChartReportModule.Issues && User.HasPermission(PermissionCode.PossibilityToAddReport)) ||
+                  (model.Module == ChartReportModule.AssetManagement && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (model.Module == ChartReportModule.Document && User.HasPermission(PermissionCode.PossibilityToAddDocumentReport)) ||
+                  (model.Module == ChartReportModule.DesktopAgents && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (model.Module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBReports)) ||
+                  (model.Module == ChartReportModule.MobileAgent && User.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList))))
                 return Forbid();
 
             if (!ModelState.IsValid)
@@ -213,7 +213,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var localizationSettings = await translationService.GetLocalizationSettings();
                 switch (model.Module)
                 {
-                    case ChartReportModule.ISSUE:                        
+                    case ChartReportModule.Issues:                        
                         if (model.BusinessObject == (int)BusinessObjectType.Issue || model.BusinessObject == null)
                         {
                             model = new IssueChartReportDefinitionVM(_issueLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
@@ -225,26 +225,26 @@ namespace Pelbefen.Web.Console.Controllers
                             await ((IssueWorkLogChartReportDefinitionVM)model).Initialize(apiContext, mapper);                            
                         }
                         break;
-                    case ChartReportModule.CI_MANAGEMENT:
+                    case ChartReportModule.AssetManagement:
                         model = new AssetManagementChartReportDefinitionVM(_assetLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
                         await ((AssetManagementChartReportDefinitionVM)model).Initialize(apiContext, mapper);
                         break;
-                    case ChartReportModule.DOCUMENT:
+                    case ChartReportModule.Document:
                         model = new DocumentChartReportDefinitionVM(_documentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
                         await ((DocumentChartReportDefinitionVM)model).Initialize(apiContext);
                         break;
-                    case ChartReportModule.AGENT_INVENTORY:
-                        model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.AGENT_INVENTORY);
-                        model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.AGENT_INVENTORY);
+                    case ChartReportModule.DesktopAgents:
+                        model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.DesktopAgents);
+                        model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.DesktopAgents);
                         model.Configuration = new AgentChartConfigurationVM(_agentLocalizer, _sharedlocalizer);
                         break;
                     case ChartReportModule.CMDB:
                         model = new CMDBChartReportDefinitionVM(_assetLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
                         await ((CMDBChartReportDefinitionVM)model).Initialize(apiContext, mapper);
                         break;
-                    case ChartReportModule.MOBILE_AGENT_INVENTORY:
-                        model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.MOBILE_AGENT_INVENTORY);
-                        model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.MOBILE_AGENT_INVENTORY);
+                    case ChartReportModule.MobileAgent:
+                        model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.MobileAgent);
+                        model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.MobileAgent);
                         model.Configuration = new AgentChartConfigurationVM(_agentLocalizer, _sharedlocalizer);
                         break;
                 }
@@ -308,12 +308,12 @@ namespace Pelbefen.Web.Console.Controllers
             var localizationSettings = await translationService.GetLocalizationSettings();
             var dto = await apiContext.ReportDefinitionsClient.GetAsync(id);
             var model = mapper.Map<ReportDefinitionVM>(dto);
-            if (!((model.Module == ChartReportModule.ISSUE && User.HasPermission(PermissionCode.Reports_Issue_Edit)) ||
-                  (model.Module == ChartReportModule.CI_MANAGEMENT && User.HasPermission(PermissionCode.Reports_Permanent_Index)) ||
-                  (model.Module == ChartReportModule.DOCUMENT && User.HasPermission(PermissionCode.Reports_Document_Edit)) ||
-                  (model.Module == ChartReportModule.AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_Agent_Index)) ||
-                  (model.Module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.Reports_CMDB_Index)) ||
-                  (model.Module == ChartReportModule.MOBILE_AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_MobileAgent_Index))))
+            if (!((model.Module == ChartReportModule.Issues && User.HasPermission(PermissionCode.PossibilityToEditReport)) ||
+                  (model.Module == ChartReportModule.AssetManagement && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (model.Module == ChartReportModule.Document && User.HasPermission(PermissionCode.PossibilityToEditDocumentReport)) ||
+                  (model.Module == ChartReportModule.DesktopAgents && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (model.Module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBReports)) ||
+                  (model.Module == ChartReportModule.MobileAgent && User.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList))))
                 return Forbid();
 
             var tr = await apiContext.ReportDefinitionTypesClient.GetAsync(dto.ReportDefinitionTypeId!.Value);
@@ -322,7 +322,7 @@ namespace Pelbefen.Web.Console.Controllers
             IChartConfiguration? conf = null;
             switch (model.Module)
             {
-                case ChartReportModule.ISSUE:
+                case ChartReportModule.Issues:
                     if (model.BusinessObject == (int)BusinessObjectType.Issue || model.BusinessObject == null)
                     {
                         conf = new IssueChartConfigurationVM().FromJson(model.DataParameters);
@@ -342,23 +342,23 @@ namespace Pelbefen.Web.Console.Controllers
                         reportTypes = reportTypes.OrderBy(t => t.OrderIndex).ToList();
                     }
                     break;
-                case ChartReportModule.CI_MANAGEMENT:
+                case ChartReportModule.AssetManagement:
                     conf = new AssetManagementChartConfigurationVM().FromJson(model.DataParameters);
                     model.Filter = new AssetManagementFilterVM(_assetLocalizer, _sharedlocalizer, keyPostfix: "FilterAssetManagement");
                     await ((AssetManagementFilterVM)model.Filter).Initialize(apiContext, mapper);
                     model.Configuration = new AssetManagementChartConfigurationVM(_assetLocalizer, _sharedlocalizer);
                     await ((AssetManagementChartConfigurationVM)model.Configuration).Initialize(apiContext);
                     break;
-                case ChartReportModule.DOCUMENT:
+                case ChartReportModule.Document:
                     conf = new DocumentChartConfigurationVM().FromJson(model.DataParameters);
                     model.Filter = new DocumentFilterVM(_documentLocalizer, _sharedlocalizer, includePermanent: false);
                     await ((DocumentFilterVM)model.Filter).Initialize(apiContext);
                     model.Configuration = new DocumentChartConfigurationVM(_documentLocalizer, _sharedlocalizer);
                     await ((DocumentChartConfigurationVM)model.Configuration).Initialize(apiContext);
                     break;
-                case ChartReportModule.AGENT_INVENTORY:
+                case ChartReportModule.DesktopAgents:
                     conf = new AgentChartConfigurationVM().FromJson(model.DataParameters);
-                    model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.AGENT_INVENTORY);
+                    model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.DesktopAgents);
                     model.Configuration = new AgentChartConfigurationVM(_agentLocalizer, _sharedlocalizer);
                     break;
                 case ChartReportModule.CMDB:
@@ -368,9 +368,9 @@ namespace Pelbefen.Web.Console.Controllers
                     model.Configuration = new CMDBChartConfigurationVM(_assetLocalizer, _sharedlocalizer);
                     await ((CMDBChartConfigurationVM)model.Configuration).Initialize(apiContext);
                     break;
-                case ChartReportModule.MOBILE_AGENT_INVENTORY:
+                case ChartReportModule.MobileAgent:
                     conf = new AgentChartConfigurationVM().FromJson(model.DataParameters);
-                    model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.MOBILE_AGENT_INVENTORY);
+                    model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.MobileAgent);
                     model.Configuration = new AgentChartConfigurationVM(_agentLocalizer, _sharedlocalizer);
                     break;
             }
@@ -414,12 +414,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> Edit(ReportDefinitionVM model)
         {
-            if (!((model.Module == ChartReportModule.ISSUE && User.HasPermission(PermissionCode.Reports_Issue_Edit)) ||
-                  (model.Module == ChartReportModule.CI_MANAGEMENT && User.HasPermission(PermissionCode.Reports_Permanent_Index)) ||
-                  (model.Module == ChartReportModule.DOCUMENT && User.HasPermission(PermissionCode.Reports_Document_Edit)) ||
-                  (model.Module == ChartReportModule.AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_Agent_Index)) ||
-                  (model.Module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.Reports_CMDB_Index)) ||
-                  (model.Module == ChartReportModule.MOBILE_AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_MobileAgent_Index))))
+            if (!((model.Module == ChartReportModule.Issues && User.HasPermission(PermissionCode.PossibilityToEditReport)) ||
+                  (model.Module == ChartReportModule.AssetManagement && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (model.Module == ChartReportModule.Document && User.HasPermission(PermissionCode.PossibilityToEditDocumentReport)) ||
+                  (model.Module == ChartReportModule.DesktopAgents && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (model.Module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBReports)) ||
+                  (model.Module == ChartReportModule.MobileAgent && User.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList))))
                 return Forbid();
 
             if (!ModelState.IsValid)
@@ -430,7 +430,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var localizationSettings = await translationService.GetLocalizationSettings();
                 switch (model.Module)
                 {
-                    case ChartReportModule.ISSUE:
+                    case ChartReportModule.Issues:
                         if (model.BusinessObject == (int)BusinessObjectType.Issue || model.BusinessObject == null)
                         {
                             model = new IssueChartReportDefinitionVM(_issueLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
@@ -442,26 +442,26 @@ namespace Pelbefen.Web.Console.Controllers
                             await ((IssueWorkLogChartReportDefinitionVM)model).Initialize(apiContext, mapper);                            
                         }
                         break;
-                    case ChartReportModule.CI_MANAGEMENT:
+                    case ChartReportModule.AssetManagement:
                         model = new AssetManagementChartReportDefinitionVM(_assetLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
                         await ((AssetManagementChartReportDefinitionVM)model).Initialize(apiContext, mapper);
                         break;
-                    case ChartReportModule.DOCUMENT:
+                    case ChartReportModule.Document:
                         model = new DocumentChartReportDefinitionVM(_documentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
                         await ((DocumentChartReportDefinitionVM)model).Initialize(apiContext);
                         break;
-                    case ChartReportModule.AGENT_INVENTORY:
-                        model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.AGENT_INVENTORY);
-                        model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.AGENT_INVENTORY);
+                    case ChartReportModule.DesktopAgents:
+                        model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.DesktopAgents);
+                        model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.DesktopAgents);
                         model.Configuration = new AgentChartConfigurationVM(_agentLocalizer, _sharedlocalizer);
                         break;
                     case ChartReportModule.CMDB:
                         model = new CMDBChartReportDefinitionVM(_assetLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
                         await ((CMDBChartReportDefinitionVM)model).Initialize(apiContext, mapper);
                         break;
-                    case ChartReportModule.MOBILE_AGENT_INVENTORY:
-                        model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.MOBILE_AGENT_INVENTORY);
-                        model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.MOBILE_AGENT_INVENTORY);
+                    case ChartReportModule.MobileAgent:
+                        model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.MobileAgent);
+                        model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.MobileAgent);
                         model.Configuration = new AgentChartConfigurationVM(_agentLocalizer, _sharedlocalizer);
                         break;
                 }
@@ -530,12 +530,12 @@ namespace Pelbefen.Web.Console.Controllers
         {
             var dto = await apiContext.ReportDefinitionsClient.GetAsync(id);
 
-            if (!((dto.Module == ChartReportModule.ISSUE && User.HasPermission(PermissionCode.Reports_Issue_Remove)) ||
-                  (dto.Module == ChartReportModule.CI_MANAGEMENT && User.HasPermission(PermissionCode.Reports_Permanent_Index)) ||
-                  (dto.Module == ChartReportModule.DOCUMENT && User.HasPermission(PermissionCode.Reports_Document_Remove)) ||
-                  (dto.Module == ChartReportModule.AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_Agent_Index)) ||
-                  (dto.Module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.Reports_CMDB_Index)) ||
-                  (dto.Module == ChartReportModule.MOBILE_AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_MobileAgent_Index))))
+            if (!((dto.Module == ChartReportModule.Issues && User.HasPermission(PermissionCode.PossibilityToRemoveReport)) ||
+                  (dto.Module == ChartReportModule.AssetManagement && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (dto.Module == ChartReportModule.Document && User.HasPermission(PermissionCode.PossibilityToRemoveDocumentReport)) ||
+                  (dto.Module == ChartReportModule.DesktopAgents && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (dto.Module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBReports)) ||
+                  (dto.Module == ChartReportModule.MobileAgent && User.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList))))
                 return Forbid();
 
             if (!dto.UserIdentityId.HasValue) {
@@ -567,17 +567,17 @@ namespace Pelbefen.Web.Console.Controllers
             var report = mapper.Map<ReportDefinitionVM>(dto);
             var tr = await apiContext.ReportDefinitionTypesClient.GetAsync(dto.ReportDefinitionTypeId!.Value);
             report.ReportDefinitionTypeSystemCode = tr.SystemCode;
-            if (!((report.Module == ChartReportModule.ISSUE && User.HasPermission(PermissionCode.Reports_Issue_Details)) ||
-                  (report.Module == ChartReportModule.CI_MANAGEMENT && User.HasPermission(PermissionCode.Reports_Permanent_Index)) ||
-                  (report.Module == ChartReportModule.DOCUMENT && User.HasPermission(PermissionCode.Reports_Document_Details)) ||
-                  (report.Module == ChartReportModule.AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_Agent_Index)) ||
-                  (report.Module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.Reports_CMDB_Index)) ||
-                  (report.Module == ChartReportModule.MOBILE_AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_MobileAgent_Index))))
+            if (!((report.Module == ChartReportModule.Issues && User.HasPermission(PermissionCode.AccessToReportDetails)) ||
+                  (report.Module == ChartReportModule.AssetManagement && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (report.Module == ChartReportModule.Document && User.HasPermission(PermissionCode.AccessToReportDocuemntDetails)) ||
+                  (report.Module == ChartReportModule.DesktopAgents && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (report.Module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBReports)) ||
+                  (report.Module == ChartReportModule.MobileAgent && User.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList))))
                 return Forbid();
             ReportDetailsVM model = new ReportDetailsVM();
             switch (report.Module)
             {
-                case ChartReportModule.ISSUE:
+                case ChartReportModule.Issues:
                     if (report.BusinessObject == (int)BusinessObjectType.Issue || report.BusinessObject == null)
                     {
                         var costCenter = report.DataParameters.Contains("CostCenters");
@@ -600,7 +600,7 @@ namespace Pelbefen.Web.Console.Controllers
                         model.GridReport = iwl;
                     }
                     break;
-                case ChartReportModule.CI_MANAGEMENT:
+                case ChartReportModule.AssetManagement:
                     report.Filter = new AssetManagementFilterVM(_issueLocalizer, _sharedlocalizer, keyPostfix: "FilterAssetManagement");
                     await ((AssetManagementFilterVM)report.Filter).Initialize(apiContext, mapper);
                     report.Configuration = (AssetManagementChartConfigurationVM)new AssetManagementChartConfigurationVM().FromJson(report.DataParameters);
@@ -611,7 +611,7 @@ namespace Pelbefen.Web.Console.Controllers
                     await d.Initialize(apiContext, attributes, ciTypes, report.Id, _sharedlocalizer, _assetLocalizer, mapper, translationService);
                     model.GridReport = d;
                     break;
-                case ChartReportModule.DOCUMENT:
+                case ChartReportModule.Document:
                     report.Filter = new DocumentFilterVM(_issueLocalizer, _sharedlocalizer, includePermanent: false);
                     await ((DocumentFilterVM)report.Filter).Initialize(apiContext);
                     report.Configuration = (DocumentChartConfigurationVM)new DocumentChartConfigurationVM().FromJson(report.DataParameters);
@@ -619,8 +619,8 @@ namespace Pelbefen.Web.Console.Controllers
                     await grid.Initialize(apiContext, report.Id, User!, translationService);
                     model.GridReport = grid;
                     break;
-                case ChartReportModule.AGENT_INVENTORY:
-                    report.Filter = new AgentFilterVM(_issueLocalizer, _sharedlocalizer, ChartReportModule.AGENT_INVENTORY);
+                case ChartReportModule.DesktopAgents:
+                    report.Filter = new AgentFilterVM(_issueLocalizer, _sharedlocalizer, ChartReportModule.DesktopAgents);
                     report.Configuration = (AgentChartConfigurationVM)new AgentChartConfigurationVM().FromJson(report.DataParameters);
                     var mr = new MobileAgentGridVM("ReportGridAgent" + report.Id.ToString().Replace("-", "_"));
                     await mr.Initialize(apiContext, report.Id);
@@ -637,8 +637,8 @@ namespace Pelbefen.Web.Console.Controllers
                     await ge.Initialize(apiContext, attr, rel, report.Id, _sharedlocalizer, _assetLocalizer, mapper, translationService);
                     model.GridReport = ge;
                     break;
-                case ChartReportModule.MOBILE_AGENT_INVENTORY:
-                    report.Filter = new AgentFilterVM(_issueLocalizer, _sharedlocalizer, ChartReportModule.MOBILE_AGENT_INVENTORY);
+                case ChartReportModule.MobileAgent:
+                    report.Filter = new AgentFilterVM(_issueLocalizer, _sharedlocalizer, ChartReportModule.MobileAgent);
                     report.Configuration = (AgentChartConfigurationVM)new AgentChartConfigurationVM().FromJson(report.DataParameters);
                     var mra = new MobileAgentGridVM("ReportGridWindowWindowsAgent" + report.Id.ToString().Replace("-", "_"));
                     await mra.Initialize(apiContext, report.Id);
@@ -659,12 +659,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured]
         public async Task<IActionResult> Clone(BusinessObjectType objectType, Guid id, ChartReportModule module)
         {
-            if (!((module == ChartReportModule.ISSUE && User.HasPermission(PermissionCode.Reports_Issue_Create)) ||
-                  (module == ChartReportModule.CI_MANAGEMENT && User.HasPermission(PermissionCode.Reports_Permanent_Index)) ||
-                  (module == ChartReportModule.DOCUMENT && User.HasPermission(PermissionCode.Reports_Document_Create)) ||
-                  (module == ChartReportModule.AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_Agent_Index)) ||
-                  (module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.Reports_CMDB_Index)) ||
-                  (module == ChartReportModule.MOBILE_AGENT_INVENTORY && User.HasPermission(PermissionCode.Reports_MobileAgent_Index))))
+            if (!((module == ChartReportModule.Issues && User.HasPermission(PermissionCode.PossibilityToAddReport)) ||
+                  (module == ChartReportModule.AssetManagement && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (module == ChartReportModule.Document && User.HasPermission(PermissionCode.PossibilityToAddDocumentReport)) ||
+                  (module == ChartReportModule.DesktopAgents && User.HasPermission(PermissionCode.AccessToPreviewReportsList)) ||
+                  (module == ChartReportModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBReports)) ||
+                  (module == ChartReportModule.MobileAgent && User.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList))))
                 return Forbid();
             return await base.ClonePostAction(new CloneBusinessObjectFormVM { ClonedObjectId = id, ClonedObjectType = objectType }, apiContext.FormDefinition, "~/Views/FormDefinitions/Clone.cshtml");
         }
@@ -700,7 +700,7 @@ namespace Pelbefen.Web.Console.Controllers
             var localizationSettings = await translationService.GetLocalizationSettings();
             switch (module)
             {
-                case ChartReportModule.ISSUE:
+                case ChartReportModule.Issues:
                     if (businessObject == BusinessObjectType.Issue || businessObject == null)
                     {
                         model = new IssueChartReportDefinitionVM(_issueLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
@@ -712,29 +712,29 @@ namespace Pelbefen.Web.Console.Controllers
                         await ((IssueWorkLogChartReportDefinitionVM)model).Initialize(apiContext, mapper);                        
                     }
                     break;
-                case ChartReportModule.CI_MANAGEMENT:
+                case ChartReportModule.AssetManagement:
                     model = new AssetManagementChartReportDefinitionVM(_assetLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
                     await ((AssetManagementChartReportDefinitionVM)model).Initialize(apiContext, mapper);
                     break;
-                case ChartReportModule.DOCUMENT:
+                case ChartReportModule.Document:
                     model = new DocumentChartReportDefinitionVM(_documentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
                     await ((DocumentChartReportDefinitionVM)model).Initialize(apiContext);
                     break;
-                case ChartReportModule.AGENT_INVENTORY:
-                    model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.AGENT_INVENTORY);
+                case ChartReportModule.DesktopAgents:
+                    model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.DesktopAgents);
                     break;
                 case ChartReportModule.CMDB:
                     model = new CMDBChartReportDefinitionVM(_assetLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages);
                     await ((CMDBChartReportDefinitionVM)model).Initialize(apiContext, mapper);
                     if (objectIds != null && objectIds.Any())
                     {
-                        var queryFilter = KendoFilterFactory.Build<Guid>("HorizonFilter.ConfigurationItems", Kendo.Mvc.FilterOperator.Contains, objectIds, true);
+                        var queryFilter = Pelbefen.Web.Console.Helpers.KendoFilterFactory.Build<Guid>("HorizonFilter.ConfigurationItems", Kendo.Mvc.FilterOperator.Contains, objectIds, true);
                         model.Filter.Expression = Serialize.ToJson(queryFilter);
                         model.Configuration.Filters = model.Filter.Expression;
                     }
                     break;
-                case ChartReportModule.MOBILE_AGENT_INVENTORY:
-                    model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.MOBILE_AGENT_INVENTORY);
+                case ChartReportModule.MobileAgent:
+                    model = new AgentChartReportDefinitionVM(_agentLocalizer, _sharedlocalizer, localizationSettings.UserAvalaibleLanguages, ChartReportModule.MobileAgent);
                     break;
             }
             model.ReportDefinitionTypeSystemCode = systemCode;

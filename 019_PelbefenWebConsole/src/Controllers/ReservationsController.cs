@@ -10,16 +10,12 @@ using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Latest;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.HelpDesk.Reservation;
-using Pelbefen.Web.Console.Permissions.Models.RoleManagement;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.HelpDesk.Issue.Category;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
-using Pelbefen.Web.DTO.XDashboard.Queries;
 
 namespace Pelbefen.Web.Console.Controllers;
 
@@ -36,8 +32,8 @@ public class ReservationsController : BaseHorizonController
     public IActionResult Index()
     {
         // Either permission is enough to open the view.
-        if (User.HasPermission(PermissionCode.ListIssue)
-            || User.HasPermission(PermissionCode.ListReservation))
+        if (User.HasPermission(PermissionCode.AccessToPreviewIssueViewList)
+            || User.HasPermission(PermissionCode.AccessToPreviewReservationsList))
         {
             return View();
         }
@@ -61,7 +57,7 @@ public class ReservationsController : BaseHorizonController
         {
             endDate = ((DateTime)endDate).AddDays(1); //goes from 0am on one date to 24am next date, which is actually 12am the following day.
         }
-        var data = await _apiContext.Issues.GetAllReservations(Request, startDate, endDate, assetFilter);
+        var data = await apiContext.Issues.GetAllReservations(Request, startDate, endDate, assetFilter);
 
         var requestResult = data.ToDataSourceResult(dto => new ReservationVM(dto));
         return Json(requestResult);
@@ -92,7 +88,7 @@ public class ReservationsController : BaseHorizonController
         {
             endDate = ((DateTime)endDate).AddDays(1); //goes from 0am on one date to 24am next date, which is actually 12am the following day.
         }
-        var data = await _apiContext.Issues.GetAllReservations(Request, startDate,endDate, assetFilter);
+        var data = await apiContext.Issues.GetAllReservations(Request, startDate,endDate, assetFilter);
 
         // An asset booked more than once is listed once, under its first reservation's entry.
         var requestResult = data.Content.SelectMany(x => x.ReservedAssets).DistinctBy(x => x.AssetId).ToList();
@@ -151,7 +147,7 @@ public class ReservationsController : BaseHorizonController
                 //valid query;
 
 
-                var conflicts = await _apiContext.Issues.GetReservationConflicts(Request, q);
+                var conflicts = await apiContext.Issues.GetReservationConflicts(Request, q);
                 // Drops the booking being edited, so it is never reported as clashing with itself.
                 var cc = conflicts.Content.Where(x => x.Id != model.IssueId).ToList();
                 return Json(new Ajaxo<List<ReservationDto>>(cc.ToList()));

@@ -6,6 +6,7 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Caching.Distributed;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Options;
+using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
@@ -15,7 +16,6 @@ using Pelbefen.Web.Console.Models.Core.Permission;
 using static Pelbefen.Shared.PermissionCode;
 using Pelbefen.Web.Console.Services;
 using System.Net;
-using Pelbefen.Web.Console.Models.Core.User;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Newtonsoft.Json;
 using System;
@@ -45,7 +45,7 @@ namespace Pelbefen.Web.Console.Controllers
 			_localizer = localizer;
 		}
 
-		[AuthorizePolice(PermissionCode.ViewRolesList)]
+		[AuthorizePolice(PermissionCode.AccessToPreviewRoleList)]
 		public Task<IActionResult> Index(Guid? viewDefinitionId = null)
 			=> GridResult<RoleGridVM>(new RoleGridVM(User), viewDefinitionId);
 
@@ -74,7 +74,7 @@ namespace Pelbefen.Web.Console.Controllers
 		}
 
 		// GET: Roles/Create
-		[AuthorizePolice(PermissionCode.CreateRoles)]
+		[AuthorizePolice(PermissionCode.PossibilityToAddRole)]
 		public IActionResult Create()
 		{
 			var model = new RolePageVM();
@@ -84,7 +84,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 		// POST: Roles/Create
 		[HttpPost]
-		[AuthorizePolice(PermissionCode.CreateRoles)]
+		[AuthorizePolice(PermissionCode.PossibilityToAddRole)]
 		public async Task<ActionResult> Create(RolePageVM model)
 		{
 			if (!this.ModelState.IsValid)
@@ -125,7 +125,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 		// GET: Roles/Details/5
 
-		[AuthorizePolice(PermissionCode.ViewRoles)]
+		[AuthorizePolice(PermissionCode.AccessToPreviewRoleList)]
 		public async Task<ActionResult> Details(Guid id)
 		{
 			var checkApiClientPermissions = await this.apiContext.Configuration.GetCheckApiClientPermissions();
@@ -172,7 +172,7 @@ namespace Pelbefen.Web.Console.Controllers
 		}
 
 		// GET: Roles/Edit/5
-		[AuthorizePolice(PermissionCode.CreateOrEditRoles)]
+		[AuthorizePolice(PermissionCode.PossibilityToEditRole)]
 		public async Task<ActionResult> Edit(Guid id)
 		{
 			RolePageVM model = new();
@@ -195,7 +195,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 		// POST: Roles/Edit/5
 		[HttpPost]
-		[AuthorizePolice(PermissionCode.CreateOrEditRoles)]
+		[AuthorizePolice(PermissionCode.PossibilityToEditRole)]
 		public async Task<IActionResult> Edit(RolePageVM model)
 		{
 			if (!this.ModelState.IsValid)
@@ -235,7 +235,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 		}
 
-		[AuthorizePolice(PermissionCode.AssignPermissionToRole)]
+		[AuthorizePolice(PermissionCode.PossibilityToEditRolePermissions)]
 		[DisableRequestSizeLimit]
 
 		[RequestFormLimits(MultipartBodyLengthLimit = 400_000_000, ValueCountLimit = 100_000, ValueLengthLimit = 400_000_000)]
@@ -267,7 +267,7 @@ namespace Pelbefen.Web.Console.Controllers
 		}
 
 
-		[AuthorizePolice(PermissionCode.DeleteRoles)]
+		[AuthorizePolice(PermissionCode.PossibilityToRemoveRole)]
 		public async Task<IActionResult> Remove(Guid id)
 		{
 
@@ -309,7 +309,7 @@ namespace Pelbefen.Web.Console.Controllers
 		[MarkedAsSecured("This action is secured internally.", default(PermissionCode), "PossibilityToCloneRole")]
 		public async Task<IActionResult> Clone(BusinessObjectType objectType, Guid id)
 		{
-			if (!this.User.HasPermission(PermissionCode.CreateRoles) || !this.User.HasPermission(PermissionCode.CreateOrEditRoles))
+			if (!this.User.HasPermission(PermissionCode.PossibilityToAddRole) || !this.User.HasPermission(PermissionCode.PossibilityToEditRole))
 			{
 				return this.Forbid();
 			}

@@ -69,19 +69,19 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Index(Guid? viewDefinitionId, MHModule module, int? businessObject)
         {
-            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.HelpDesk_RuleType_Management))
-                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.AsstM_RuleAction_Management))
-                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.KntBa_RuleType_Management))
-                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.DocM_RuleAction_Management))
-                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.CMDB_RuleAction_Management))
-                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.UserM_RuleAction_Management))))
+            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.AccessToPreviewHelpdeskRuleActionDefinitionList))
+                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.FullAccessToAssetRuleActions))
+                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.FullAccessToKnowledgeBases))
+                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.FullAccessToDocumentRuleActionDefinitions))
+                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBRuleActionDefinitions))
+                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.AccessToPreviewManagementRuleActionDefinitionList))))
             {
                 return Forbid();
             }
 
             var vm = new RuleActionDefinitionGridVM(module, businessObject);
             {
-                await vm.Initialize(APIContext, translationService);
+                await vm.Initialize(apiContext, translationService);
             }
             return await GridResult(vm, viewDefinitionId);
         }
@@ -89,32 +89,32 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request, MHModule module, int? businessObject, int? actionCode = null)
         {
-            var apiResult = await APIContext.RuleActionDefinitions.GetAll(Request, module, businessObject, actionCode);
+            var apiResult = await apiContext.RuleActionDefinitions.GetAll(Request, module, businessObject, actionCode);
             return Json(apiResult.ToDataSourceResult<RuleActionDefinitionVM>());
         }
 
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<JsonResult> AllForGrid([DataSourceRequest] DataSourceRequest request, MHModule module, int? businessObject)
         {
-            var apiResult = await APIContext.RuleActionDefinitions.GetAllForGrid(Request, module, businessObject);
+            var apiResult = await apiContext.RuleActionDefinitions.GetAllForGrid(Request, module, businessObject);
             return Json(apiResult.ToDataSourceResult<RuleActionDefinitionInlineVM>());
         }
 
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> SelectAsync(MHModule module, int? businessObject)
         {
-            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.HelpDesk_RuleType_Add))
-                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.AsstM_RuleAction_Management))
-                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.KntBa_RuleType_Management))
-                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.DocM_RuleAction_Management))
-                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.CMDB_RuleAction_Add))
-                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.UserM_RuleAction_Add))
-                || (module == MHModule.WorkflowStages && User.HasPermission(PermissionCode.WorkflowStage_Management))))
+            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.PossibilityToAddHelpdeskRuleActionDefinition))
+                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.FullAccessToAssetRuleActions))
+                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.FullAccessToKnowledgeBases))
+                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.FullAccessToDocumentRuleActionDefinitions))
+                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBRuleActionDefinitions))
+                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.PossibilityToAddManagementRuleActionDefinition))
+                || (module == MHModule.WorkflowStages && User.HasPermission(PermissionCode.FullAccessToWorkflows))))
             {
                 return Forbid();
             }
 
-            var apiResult = await APIContext.RuleActionTypes.GetAllForModule(module, businessObject);
+            var apiResult = await apiContext.RuleActionTypes.GetAllForModule(module, businessObject);
             return PartialView(new SelectRuleActionTypeVM(apiResult, module, businessObject));
         }
 
@@ -122,13 +122,13 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Select(SelectRuleActionTypeVM model)
         {
-            if (!((model.Module == MHModule.HelpDesk && User.HasPermission(PermissionCode.HelpDesk_RuleType_Add))
-                || (model.Module == MHModule.AssetManagement && User.HasPermission(PermissionCode.AsstM_RuleAction_Management))
-                || (model.Module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.KntBa_RuleType_Management))
-                || (model.Module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.DocM_RuleAction_Management))
-                || (model.Module == MHModule.CMDB && User.HasPermission(PermissionCode.CMDB_RuleAction_Add))
-                || (model.Module == MHModule.UserManagement && User.HasPermission(PermissionCode.UserM_RuleAction_Add))
-                || (model.Module == MHModule.WorkflowStages && User.HasPermission(PermissionCode.WorkflowStage_Management))))
+            if (!((model.Module == MHModule.HelpDesk && User.HasPermission(PermissionCode.PossibilityToAddHelpdeskRuleActionDefinition))
+                || (model.Module == MHModule.AssetManagement && User.HasPermission(PermissionCode.FullAccessToAssetRuleActions))
+                || (model.Module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.FullAccessToKnowledgeBases))
+                || (model.Module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.FullAccessToDocumentRuleActionDefinitions))
+                || (model.Module == MHModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBRuleActionDefinitions))
+                || (model.Module == MHModule.UserManagement && User.HasPermission(PermissionCode.PossibilityToAddManagementRuleActionDefinition))
+                || (model.Module == MHModule.WorkflowStages && User.HasPermission(PermissionCode.FullAccessToWorkflows))))
             {
                 return Forbid();
             }
@@ -143,7 +143,7 @@ namespace Pelbefen.Web.Console.Controllers
                 });
             }
 
-            var apiResult = await APIContext.RuleActionTypes.GetAllForModule(model.Module, model.BusinessObject);
+            var apiResult = await apiContext.RuleActionTypes.GetAllForModule(model.Module, model.BusinessObject);
 
             return await JsonNotSucceedPartial(nameof(Select), new SelectRuleActionTypeVM(apiResult, model.Module, model.BusinessObject));
         }
@@ -154,13 +154,13 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Create(int actionTypeId, Guid? ruleId, Guid? notificationTemplateId, Guid? conditionId, bool runOnTrue, MHModule module, int? businessObject, bool isIssueTemplate = false)
         {
-            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.HelpDesk_RuleType_Add))
-                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.AsstM_RuleAction_Management))
-                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.KntBa_RuleType_Management))
-                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.DocM_RuleAction_Management))
-                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.CMDB_RuleAction_Add))
-                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.UserM_RuleAction_Add))
-                || (module == MHModule.WorkflowStages && User.HasPermission(PermissionCode.WorkflowStage_Management))))
+            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.PossibilityToAddHelpdeskRuleActionDefinition))
+                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.FullAccessToAssetRuleActions))
+                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.FullAccessToKnowledgeBases))
+                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.FullAccessToDocumentRuleActionDefinitions))
+                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBRuleActionDefinitions))
+                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.PossibilityToAddManagementRuleActionDefinition))
+                || (module == MHModule.WorkflowStages && User.HasPermission(PermissionCode.FullAccessToWorkflows))))
             {
                 return Forbid();
             }
@@ -169,12 +169,12 @@ namespace Pelbefen.Web.Console.Controllers
             NotificationTemplateVM templateVM = null;
             if (notificationTemplateId.HasValue)
             {
-                NotificationTemplateDto notificationTemplate = await APIContext.NotificationTemplate.GetAsync(notificationTemplateId.Value);
+                NotificationTemplateDto notificationTemplate = await apiContext.NotificationTemplate.GetAsync(notificationTemplateId.Value);
                 templateVM = mapper.Map<NotificationTemplateVM>(notificationTemplate);
             }
             switch ((QueriedActionType)actionTypeId)
             {
-                case QueriedActionType.SendEmail:
+                case RuleActionTypeEnum.SendEmail:
                     {
                         var translationSettings = await translationService.GetLocalizationSettings();
                         vm = new SendEmailParamsVM(translationSettings.UserAvalaibleLanguages);
@@ -184,7 +184,7 @@ namespace Pelbefen.Web.Console.Controllers
                         ((SendEmailParamsVM)vm).ContentsTranslations.HtmlDecodeEntries();
                         break;
                     }
-                case QueriedActionType.HorizonSendGoogleChatMsg:
+                case RuleActionTypeEnum.SendGoogleChatMessage:
                     {
                         var translationSettings = await translationService.GetLocalizationSettings();
                         vm = new SendGoogleChatMessageParamsVM(translationSettings.UserAvalaibleLanguages);
@@ -193,7 +193,7 @@ namespace Pelbefen.Web.Console.Controllers
                         ((SendGoogleChatMessageParamsVM)vm).ContentsTranslations = templateVM?.Content ?? ((SendGoogleChatMessageParamsVM)vm).ContentsTranslations;
                         break;
                     }
-                case QueriedActionType.HorizonSendMicrosoftTeamsMsg:
+                case RuleActionTypeEnum.SendMicrosoftTeamsMessage:
                     {
                         var translationSettings = await translationService.GetLocalizationSettings();
                         vm = new SendMicrosoftTeamsMessageParamsVM(translationSettings.UserAvalaibleLanguages);
@@ -201,254 +201,254 @@ namespace Pelbefen.Web.Console.Controllers
                         ((SendMicrosoftTeamsMessageParamsVM)vm).ContentsTranslations = templateVM?.Content ?? ((SendMicrosoftTeamsMessageParamsVM)vm).ContentsTranslations;
                         break;
                     }
-                case QueriedActionType.SendSMS:
+                case RuleActionTypeEnum.SendSMS:
                     vm = new SendSMSParamsVM { PhoneNumbers = templateVM?.Recipients, Contents = HttpUtility.HtmlDecode(templateVM?.ContentTranslated) };
                     break;
-                case QueriedActionType.SendPortalMessage:
+                case RuleActionTypeEnum.SendPortalMessage:
                     vm = new SendPortalMessageParamsVM { To = templateVM?.Recipients, Title = templateVM?.SubjectTranslated, Contents = HttpUtility.HtmlDecode(templateVM?.ContentTranslated) };
                     break;
-                case QueriedActionType.SetIssueStatus:
+                case RuleActionTypeEnum.SetTicketStatus:
                     vm = new SetIssueStatusParamsVM();
                     break;
-                case QueriedActionType.SetIssuePriority:
+                case RuleActionTypeEnum.SetTicketPriority:
                     vm = new SetIssuePriorityParamsVM();
                     break;
-                case QueriedActionType.AddTagsToIssue:
+                case RuleActionTypeEnum.AddTagsToTicket:
                     vm = new AddTagsToIssueParamsVM();
                     break;
-                case QueriedActionType.AddIssueAuthorToMailFilter:
+                case RuleActionTypeEnum.AddTicketAuthorToMailFilter:
                     vm = new AddIssueAuthorToMailFilterParamsVM().Initialize(mailFilterLocalizer);
                     break;
-                case QueriedActionType.SetIssueUrgency:
+                case RuleActionTypeEnum.SetTicketUrgency:
                     vm = new SetIssueUrgencyParamsVM();
                     break;
-                case QueriedActionType.SetIssueImpact:
+                case RuleActionTypeEnum.SetTicketImpact:
                     vm = new SetIssueImpactParamsVM();
                     break;
-                case QueriedActionType.AssignPersonsToIssue:
+                case RuleActionTypeEnum.AssignPersonsToTicket:
                     vm = new AssignPersonsToIssueParamsVM();
-                    var personRelationContext = (await APIContext.IssueRelationContexts.GetAllAsync()).Where(x => x.SystemCode == IssuePersonRelationContextCode.Assignee);
+                    var personRelationContext = (await apiContext.IssueRelationContexts.GetAllAsync()).Where(x => x.SystemCode == IssuePersonRelationContextCode.Assignee);
                     ((AssignPersonsToIssueParamsVM)vm).RelationContextId = personRelationContext.First().Id;
                     break;
-                case QueriedActionType.RemoveAssigneePersonsFromIssue:
+                case RuleActionTypeEnum.RemoveAssigneePersonsFromTicket:
                     vm = new HelpDesk.RemoveAssigneePersonsFromIssueParamsVM();
                     break;
-                case QueriedActionType.HorizonAssignAssigneeGroupToIssue:
+                case RuleActionTypeEnum.AssignAssigneeGroupToTicket:
                     vm = new AssignAssigneeGroupToIssueParamsVM();
                     break;
-                case QueriedActionType.HorizonAssignAssigneeGroupAndPersonToIssue:
+                case RuleActionTypeEnum.AssignAssigneeGroupAndPersonToTicket:
                     vm = new HelpDesk.AssignAssigneeGroupAndPersonToIssueParamsVM();
                     break;
-                case QueriedActionType.AssignOrganizationsToIssue:
+                case RuleActionTypeEnum.AssignOrganizationsToTicket:
                     vm = new AssignOrganizationsToIssueParamsVM();
                     break;
-                case QueriedActionType.AddCommentToIssue:
+                case RuleActionTypeEnum.AddCommentToTicket:
                     vm = new AddCommentToIssueParamsVM();
                     break;
-                case QueriedActionType.AddIssue:
+                case RuleActionTypeEnum.AddTicket:
                     vm = new AddIssueParamsVM();
                     ((AddIssueParamsVM)vm).IsIssueTemplate = isIssueTemplate;
                     break;
-                case QueriedActionType.CloseIssue:
+                case RuleActionTypeEnum.CloseTicket:
                     vm = new CloseIssueParamsVM();
                     break;
-                case QueriedActionType.HorizonCloseAllIssueSubIssues:
+                case RuleActionTypeEnum.CloseAllTicketSubIssues:
                     vm = new CloseAllIssueSubIssuesParams();
                     break;
-                case QueriedActionType.ResumeIssue:
+                case RuleActionTypeEnum.ResumeTicket:
                     vm = new ResumeIssueParamsVM();
                     break;
-                case QueriedActionType.SetIssueCategory:
+                case RuleActionTypeEnum.SetTicketCategory:
                     vm = new SetIssueCategoryParamsVM();
                     break;
-                case QueriedActionType.SetAssetState:
+                case RuleActionTypeEnum.SetAssetState:
                     vm = new AssetManagement.SetAssetStateParamsVM();
                     break;
-                case QueriedActionType.HorizonIssueConfirm:
+                case RuleActionTypeEnum.ConfirmTicket:
                     vm = new ConfirmIssueParamsVM();
                     break;
-                case QueriedActionType.AddRedmineIssue:
+                case RuleActionTypeEnum.AddRedmineTicket:
                     vm = new AddRedmineIssueParamsVM();
                     break;
-                case QueriedActionType.AddRedmineTimeEntry:
+                case RuleActionTypeEnum.AddRedmineTimeEntry:
                     vm = new AddRedmineTimeEntryParamsVM();
-                    await ((AddRedmineTimeEntryParamsVM)vm).InitializeAsync(APIContext);
+                    await ((AddRedmineTimeEntryParamsVM)vm).InitializeAsync(apiContext);
                     break;
-                case QueriedActionType.RemotelyWipe:
+                case RuleActionTypeEnum.MDRemotelyWipe:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.RemotelyWipeParamsVM();
                     break;
-                case QueriedActionType.TakeScreenshot:
+                case RuleActionTypeEnum.MDTakeScreenshot:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.TakeScreenshotParamsVM();
                     break;
-                case QueriedActionType.GetAgentLogs:
+                case RuleActionTypeEnum.MDGetAgentLogs:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.GetAgentLogsParamsVM();
                     break;
-                case QueriedActionType.SendNotification:
+                case RuleActionTypeEnum.MDSendNotification:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.SendNotificationParamsVM();
                     break;
-                case QueriedActionType.ScanFiles:
+                case RuleActionTypeEnum.MDScanFiles:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.ScanFilesParamsVM();
                     break;
-                case QueriedActionType.MakeBackup:
+                case RuleActionTypeEnum.MDMakeBackup:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.MakeBackupParamsVM();
                     break;
-                case QueriedActionType.RestoreBackup:
+                case RuleActionTypeEnum.MDRestoreBackup:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.RestoreBackupParamsVM(sharedLocalizer);
                     break;
-                case QueriedActionType.AssignPolicy:
+                case RuleActionTypeEnum.MDAssignPolicy:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.AssignPolicyParamsVM();
                     break;
-                case QueriedActionType.AssignProfile:
+                case RuleActionTypeEnum.MDAssignProfile:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.AssignProfileParamsVM();
                     break;
-                case QueriedActionType.InstallApp:
+                case RuleActionTypeEnum.MDInstallAppAction:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.InstallAppParamsVM();
                     break;
-                case QueriedActionType.Reboot:
+                case RuleActionTypeEnum.Reboot:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.RebootParamsVM();
                     break;
-                case QueriedActionType.CreateCIRelation:
+                case RuleActionTypeEnum.CreateCIRelation:
                     vm = new CreateCIRelationParamsVM();
                     break;
-                case QueriedActionType.AssignAssetsToIssue:
+                case RuleActionTypeEnum.AssignAssetsToTicket:
                     vm = new AssignAssetsToIssueParamsVM();
                     break;
-                case QueriedActionType.AssignCIsToIssue:
+                case RuleActionTypeEnum.AssignCIsToTicket:
                     vm = new AssignCIsToIssueParamsVM();
                     break;
-                case QueriedActionType.HttpRequest:
+                case RuleActionTypeEnum.TicketHttpRequest:
                     vm = new IssueHttpRequestParamsVM();
                     break;
-                case QueriedActionType.AssignIssueChecklistItemToIssue:
+                case RuleActionTypeEnum.AssignTasksToTicket:
                     vm = new AssignIssueChecklistItemToIssueParamsVM();
                     break;
-                case QueriedActionType.SendAssetEmail:
+                case RuleActionTypeEnum.SendAssetEmail:
                     vm = new AssetManagement.SendAssetEmailParamsVM { To = templateVM?.Recipients, Subject = templateVM?.SubjectTranslated, Contents = templateVM?.ContentTranslated };
                     break;
-                case QueriedActionType.SendDocumentEmail:
+                case RuleActionTypeEnum.SendDocumentEmail:
                     vm = new DocumentManagement.SendDocumentEmailParamsVM();
                     break;
-                case QueriedActionType.SendDocumentSMS:
+                case RuleActionTypeEnum.SendDocumentSMS:
                     vm = new SendDocumentSMSParamsVM { PhoneNumbers = templateVM?.Recipients, Contents = templateVM?.ContentTranslated };
                     break;
-                case QueriedActionType.SetDocumentColor:
+                case RuleActionTypeEnum.SetDocumentColor:
                     vm = new DocumentManagement.SetDocumentColorParamsVM();
                     break;
-                case QueriedActionType.SetAssetColor:
+                case RuleActionTypeEnum.SetAssetColor:
                     vm = new DocumentManagement.SetAssetColorParamsVM();
                     break;
-                case QueriedActionType.UsedByAssignment:
+                case RuleActionTypeEnum.AssignAssetUser:
                     vm = new AssetManagement.AssignUsedByToAssetParamsVM();
                     break;
-                case QueriedActionType.ManagedByAssignment:
+                case RuleActionTypeEnum.AssignAssetManager:
                     vm = new AssetManagement.AssignManagedByToAssetParamsVM();
                     break;
-                case QueriedActionType.UsedByAndManagedByAssignment:
+                case RuleActionTypeEnum.AssignAssetUserAndManager:
                     vm = new AssetManagement.AssignUsedByAndManagedByToAssetParamsVM();
                     break;
-                case QueriedActionType.UpdateBaseVulnerabilities:
+                case RuleActionTypeEnum.UpdateBaseVulnerabilities:
                     vm = new DocumentManagement.UpdateBaseVulnerabilitiesParamsVM();
                     break;
-                case QueriedActionType.EvaluateSoftwareVulnerabilities:
+                case RuleActionTypeEnum.EvaluateSoftwareVulnerabilities:
                     vm = new DocumentManagement.EvaluateSoftwareVulnerabilitiesParamsVM();
                     break;
-                case QueriedActionType.GenerateIssueProtocol:
+                case RuleActionTypeEnum.GenerateTicketProtocol:
                     vm = new HelpDesk.GenerateIssueProtocolParamsVM();
                     break;
-                case QueriedActionType.AssignObserversToIssue:
+                case RuleActionTypeEnum.AssignObserversToTicket:
                     vm = new HelpDesk.AssignObserversToIssueParamsVM();
-                    var observerRelationContext = (await APIContext.IssueRelationContexts.GetAllAsync()).Where(x => x.SystemCode == IssuePersonRelationContextCode.Observer);
+                    var observerRelationContext = (await apiContext.IssueRelationContexts.GetAllAsync()).Where(x => x.SystemCode == IssuePersonRelationContextCode.Observer);
                     ((HelpDesk.AssignObserversToIssueParamsVM)vm).RelationContextId = observerRelationContext.First().Id;
                     break;
-                case QueriedActionType.RemoveObserversFromIssue:
+                case RuleActionTypeEnum.RemoveObserversFromTicket:
                     vm = new HelpDesk.RemoveObserversFromIssueParamsVM();
                     break;
-                case QueriedActionType.CopyReporterAttributes:
+                case RuleActionTypeEnum.CopyReporterAttributesToTicket:
                     vm = new HelpDesk.CopyReporterAttributesToIssueParamsVM();
                     ((HelpDesk.CopyReporterAttributesToIssueParamsVM)vm).AddNewPair();
                     break;
-                case QueriedActionType.SetIssueMailboxConfiguration:
+                case RuleActionTypeEnum.SetTicketMailboxConfiguration:
                     vm = new HelpDesk.SetIssueMailboxConfigurationParamsVM();
                     break;
-                case QueriedActionType.AddUserToDomainGroup:
+                case RuleActionTypeEnum.AddUserToDomainGroup:
                     vm = new HelpDesk.AddUserToDomainGroupParamsVM();
                     break;
-                case QueriedActionType.AddUserToDomainGroupBasedOnCIRelation:
+                case RuleActionTypeEnum.AddUserToDomainGroupBasedOnCIRelation:
                     vm = new HelpDesk.AddUserToDomainGroupBasedOnCIRelationParamsVM();
-                    ((HelpDesk.AddUserToDomainGroupBasedOnCIRelationParamsVM)vm).ParentConfigurationItemTypeId = (await APIContext.AssetCITypes.GetBySystemCodeAsync(SystemAssetCITypeCode.UserGroup)).FirstOrDefault()?.Id;
+                    ((HelpDesk.AddUserToDomainGroupBasedOnCIRelationParamsVM)vm).ParentConfigurationItemTypeId = (await apiContext.AssetCITypes.GetBySystemCodeAsync(SystemAssetCITypeCode.UserGroup)).FirstOrDefault()?.Id;
                     break;
-                case QueriedActionType.RemoveUserFromDomainGroup:
+                case RuleActionTypeEnum.RemoveUserFromDomainGroup:
                     vm = new HelpDesk.RemoveUserFromDomainGroupParamsVM();
                     break;
-                case QueriedActionType.RemoveUserFromDomainGroupBasedOnCIRelation:
+                case RuleActionTypeEnum.RemoveUserFromDomainGroupBasedOnCIRelation:
                     vm = new HelpDesk.RemoveUserFromDomainGroupBasedOnCIRelationParamsVM();
-                    ((HelpDesk.RemoveUserFromDomainGroupBasedOnCIRelationParamsVM)vm).ParentConfigurationItemTypeId = (await APIContext.AssetCITypes.GetBySystemCodeAsync(SystemAssetCITypeCode.UserGroup)).FirstOrDefault()?.Id;
+                    ((HelpDesk.RemoveUserFromDomainGroupBasedOnCIRelationParamsVM)vm).ParentConfigurationItemTypeId = (await apiContext.AssetCITypes.GetBySystemCodeAsync(SystemAssetCITypeCode.UserGroup)).FirstOrDefault()?.Id;
                     break;
-                case QueriedActionType.GrantMailboxPermissionsForUser:
+                case RuleActionTypeEnum.GrantMailboxPermissionsForUser:
                     vm = new HelpDesk.GrantMailboxPermissionsForUserParamsVM();
                     break;
-                case QueriedActionType.AssignObserverGroupToIssue:
+                case RuleActionTypeEnum.AssignObserverGroupToTicket:
                     vm = new HelpDesk.AssignObserverGroupToIssueParamsVM();
                     break;
-                case QueriedActionType.AddUserToDomain:
+                case RuleActionTypeEnum.AddUserToDomain:
                     vm = new HelpDesk.AddUserToDomainParamsVM();
-                    await ((HelpDesk.AddUserToDomainParamsVM)vm).Initialize(APIContext);
+                    await ((HelpDesk.AddUserToDomainParamsVM)vm).Initialize(apiContext);
                     break;
-                case QueriedActionType.AddPersonAbsenceBasedOnIssue:
+                case RuleActionTypeEnum.AddPersonAbsenceBasedOnIssue:
                     vm = new HelpDesk.AddPersonAbsenceBasedOnIssueParamsVM();
                     break;
-                case QueriedActionType.RemoveObserverGroupFromIssue:
+                case RuleActionTypeEnum.RemoveObserverGroupFromTicket:
                     vm = new HelpDesk.RemoveObserverGroupFromIssueParamsVM();
                     break;
-                case QueriedActionType.SetIssueType:
+                case RuleActionTypeEnum.SetTicketType:
                     vm = new HelpDesk.SetIssueTypeParamsVM();
                     break;
-                case QueriedActionType.UpdateIssueSubject:
+                case RuleActionTypeEnum.UpdateTicketSubject:
                     vm = new HelpDesk.UpdateIssueSubjectParamsVM();
                     break;
-                case QueriedActionType.UpdateIssueDescription:
+                case RuleActionTypeEnum.UpdateTicketDescription:
                     vm = new HelpDesk.UpdateIssueDescriptionParamsVM();
                     break;
-                case QueriedActionType.AddIssueApproval:
+                case RuleActionTypeEnum.AddTicketApproval:
                     vm = new HelpDesk.AddIssueApprovalParamsVM();
                     break;
-                case QueriedActionType.RemoveCIRelation:
+                case RuleActionTypeEnum.RemoveCIRelation:
                     vm = new HelpDesk.RemoveCIRelationParamsVM();
                     break;
-                case QueriedActionType.UpdateCIRelation:
+                case RuleActionTypeEnum.UpdateCIRelation:
                     vm = new HelpDesk.UpdateCIRelationParamsVM();
                     break;
-                case QueriedActionType.ImportPersonAbsences:
+                case RuleActionTypeEnum.ImportPersonAbsences:
                     vm = new UserManagement.ImportPersonAbsencesParamsVM();
                     break;
-                case QueriedActionType.SetAssetOrganizationalStructure:
+                case RuleActionTypeEnum.SetAssetOrganizationalStructure:
                     vm = new AssetManagement.SetAssetOrganizationalStructureParamsVM();
                     break;
-                case QueriedActionType.SetAssetLocationStructure:
+                case RuleActionTypeEnum.SetAssetLocationStructure:
                     vm = new AssetManagement.SetAssetLocationStructureParamsVM();
                     break;
-                case QueriedActionType.RemoveAssetOrganizationalStructure:
+                case RuleActionTypeEnum.RemoveAssetOrganizationalStructure:
                     vm = new AssetManagement.RemoveAssetOrganizationalStructureParamsVM();
                     break;
-                case QueriedActionType.RemoveAssetLocationStructure:
+                case RuleActionTypeEnum.RemoveAssetLocationStructure:
                     vm = new AssetManagement.RemoveAssetLocationStructureParamsVM();
                     break;
-                case QueriedActionType.SetAssetDictionaryAttributeValue:
+                case RuleActionTypeEnum.SetAssetDictionaryAttributeValue:
                     vm = new AssetManagement.SetAssetDictionaryAttributeValueActionParamsVM();
                     break;
-                case QueriedActionType.SendPersonEmail:
+                case RuleActionTypeEnum.SendPersonEmail:
                     vm = new UserManagement.SendPersonEmailParamsVM();
                     break;
-                case QueriedActionType.SetIssueCommunicationChannel:
+                case RuleActionTypeEnum.SetTicketCommunicationChannel:
                     vm = new SetIssueCommunicationChannelParamsVM();
                     break;
-                case QueriedActionType.InstallProducts:
+                case RuleActionTypeEnum.InstallProducts:
                     vm = new HelpDesk.InstallProductsParamsVM(sharedLocalizer);
                     break;
-                case QueriedActionType.DellWarrantyEndDateUpdate:
+                case RuleActionTypeEnum.DellWarrantyEndDateUpdate:
                     vm = new CMDB.DellWarrantyEndDateUpdateParamsVM();
                     break;
-                case QueriedActionType.SendCIRelationEmail:
+                case RuleActionTypeEnum.SendCIRelationEmail:
                     {
                         var translationSettings = await translationService.GetLocalizationSettings();
                         vm = new SendCIRelationEmailParams(translationSettings.UserAvalaibleLanguages);
@@ -457,7 +457,7 @@ namespace Pelbefen.Web.Console.Controllers
                         ((SendCIRelationEmailParams)vm).ContentsTranslations = templateVM?.Content ?? ((SendCIRelationEmailParams)vm).ContentsTranslations;
                         break;
                     }
-                case QueriedActionType.SendCIEmail:
+                case RuleActionTypeEnum.SendEmailCI:
                     {
                         var translationSettings = await translationService.GetLocalizationSettings();
                         vm = new SendCIEmailParams(translationSettings.UserAvalaibleLanguages);
@@ -466,196 +466,196 @@ namespace Pelbefen.Web.Console.Controllers
                         ((SendCIEmailParams)vm).ContentsTranslations = templateVM?.Content ?? ((SendCIEmailParams)vm).ContentsTranslations;
                         break;
                     }
-                case QueriedActionType.AddPersonAccessPermissionListToIssue:
+                case RuleActionTypeEnum.AddPersonAccessPermissionListToTicket:
                     vm = new HelpDesk.AddPersonAccessPermissionListToIssueParamsVM();
                     break;
-                case QueriedActionType.AddAccessPermissionListToIssueBasedOnPermissionGroup:
+                case RuleActionTypeEnum.AddAccessPermissionListToTicketBasedOnPermissionGroup:
                     vm = new HelpDesk.AddAccessPermissionListToIssueBasedOnPermissionGroupVM();
                     break;
-                case QueriedActionType.SynchronizeWithDomain:
+                case RuleActionTypeEnum.SynchronizeWithDomain:
                     vm = new HelpDesk.SynchronizeWithDomainParamsVM();
                     break;
-                case QueriedActionType.AddJiraIssue:
+                case RuleActionTypeEnum.AddJiraTicket:
                     vm = new AddJiraIssueParamsVM();
                     break;
-                case QueriedActionType.AddJiraComment:
+                case RuleActionTypeEnum.AddJiraComment:
                     vm = new AddJiraCommentParamsVM();
                     break;
-                case QueriedActionType.TransitionJiraIssueAction:
+                case RuleActionTypeEnum.TransitionJiraTicket:
                     vm = new TransitionJiraIssueActionParamsVM();
                     break;
-                case QueriedActionType.SetAssetBitAtributeValue:
+                case RuleActionTypeEnum.SetAssetBitAttributeValue:
                     vm = new AssetManagement.SetAssetBitAtributeValueParamsVM();
                     break;
-                case QueriedActionType.AddPersonIssueAction:
+                case RuleActionTypeEnum.AddPersonTicket:
                     vm = new UserManagement.AddPersonIssueActionParamsVM();
                     ((UserManagement.AddPersonIssueActionParamsVM)vm).IsIssueTemplate = isIssueTemplate;
                     break;
-                case QueriedActionType.HorizonElrenoSendSecurityIncidentRegister:
+                case RuleActionTypeEnum.ELRENOSendSecurityIncidentRegister:
                     vm = new HelpDesk.ELRENOSendSecurityIncidentRegisterParamsVM();
                     break;
-                case QueriedActionType.HorizonElrenoSendEnovaReport:
+                case RuleActionTypeEnum.ELRENOSendEnovaReport:
                     vm = new HelpDesk.ELRENOSendEnovaReportParamsVM();
                     break;
-                case QueriedActionType.HorizonTryAssignWorkflowToIssue:
+                case RuleActionTypeEnum.TryAssignWorkflowToTicket:
                     vm = new HelpDesk.TryAssignWorkflowToIssueParamsVM();
                     break;
-                case QueriedActionType.DispatchTicketToSubTicketsByConfigurationItems:
+                case RuleActionTypeEnum.DispatchTicketToSubTicketsByConfigurationItems:
                     vm = new HelpDesk.DispatchTicketToSubTicketsByConfigurationItemsParamsVM();
                     break;
-                case QueriedActionType.HorizonMiveLinImportUsersFromExternalDbAction:
+                case RuleActionTypeEnum.MiveLinImportUsersFromExternalDb:
                     vm = new UserManagement.MiveLinImportUsersFromExternalDbActionParamsVm();
                     break;
-                case QueriedActionType.HANewCompImportUserAction:
+                case RuleActionTypeEnum.ImportUsersFromDeveloperSystem:
                     vm = new UserManagement.ImportUsersFromDeveloperSystemActionParamsVM();
                     break;
-                case QueriedActionType.HorizonEdenUsersSynchronizationAction:
+                case RuleActionTypeEnum.EdenUsersSynchronization:
                     vm = new UserManagement.EdenUsersSynchronizationActionParamsVM();
                     break;
-                case QueriedActionType.SetIssueDictionaryAttributeValue:
+                case RuleActionTypeEnum.SetIssueDictionaryAttributeValue:
                     vm = new HelpDesk.SetIssueDictionaryAttributeValueParamsVM();
                     break;
-                case QueriedActionType.SetIssueRelatedAssetsStateParamsVM:
+                case RuleActionTypeEnum.SetIssueRelatedAssetsState:
                     vm = new HelpDesk.SetIssueRelatedAssetsStateParamsVM();
                     break;
-                case QueriedActionType.Liquidate:
+                case RuleActionTypeEnum.LiquidateAsset:
                     vm = new AssetManagement.LiquidateAssetParamsVM();
                     break;
-                case QueriedActionType.Archive:
+                case RuleActionTypeEnum.ArchiveAsset:
                     vm = new AssetManagement.ArchiveAssetParamsVM();
                     break;
-                case QueriedActionType.AssignPersonToAssetsBasedOnIssueParamsVM:
+                case RuleActionTypeEnum.AssignPersonToAssetsBasedOnIssue:
                     vm = new HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM();
-                    var issueAttributes = await APIContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
-                    var assetAttributes = await APIContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false);
+                    var issueAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
+                    var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)vm).UpdateSourceAttributes(issueAttributes);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)vm).UpdateDestinationAttributes(assetAttributes);
                     break;
-                case QueriedActionType.ReturnAssetsFromPersonBasedOnIssueParamsVM:
+                case RuleActionTypeEnum.ReturnAssetsFromPersonBasedOnIssue:
                     vm = new ReturnAssetsFromPersonBasedOnIssueParamsVM();
                     break;
-                case QueriedActionType.PelbefenTransferIssueCommentParamsVM:
+                case RuleActionTypeEnum.PelbefenTransferIssueComment:
                     vm = new HelpDesk.PelbefenTransferIssueCommentParamsVM();
                     break;
-                case QueriedActionType.PelbefenTransferIssueParamsVM:
+                case RuleActionTypeEnum.PelbefenTransferIssue:
                     vm = new HelpDesk.PelbefenTransferIssueParamsVM();
                     break;
-                case QueriedActionType.GitlabGetProjectsParamsVM:
+                case RuleActionTypeEnum.GitLabGetProjects:
                     vm = new HelpDesk.GitLabGetProjectsParamsVM();
                     break;
-                case QueriedActionType.ALNEBEXOracleAssetDataSynchronizationParamsVM:
+                case RuleActionTypeEnum.ALNEBEXOracleAssetDataSynchronization:
                     vm = new AssetManagement.ALNEBEXOracleAssetDataSynchronizationParamsVM();
                     break;
-                case QueriedActionType.HorizonSendKnowledgebasePostEmail:
+                case RuleActionTypeEnum.SendKnowledgeBasePostEmail:
                     vm = new HelpDesk.SendKnowledgebasePostEmailParamsVM();
                     break;
-                case QueriedActionType.SetKnowledgeBasePostArticleStatus:
+                case RuleActionTypeEnum.SetKnowledgeBasePostArticleStatus:
                     vm = new HelpDesk.SetKnowledgeBasePostArticleStatusParamsVM();
                     break;
-                case QueriedActionType.PublishKnowledgeBasePostArticle:
+                case RuleActionTypeEnum.PublishKbPost:
                     vm = new HelpDesk.PublishKnowledgeBasePostArticleParamsVM();
                     break;
-                case QueriedActionType.ArchiveKnowledgeBasePostArticle:
+                case RuleActionTypeEnum.ArchiveKbPost:
                     vm = new HelpDesk.ArchiveKnowledgeBasePostArticleParamsVM();
                     break;
-                case QueriedActionType.RemoveKnowledgeBasePostArticle:
+                case RuleActionTypeEnum.RemoveKnowledgeBasePostArticle:
                     vm = new HelpDesk.RemoveKnowledgeBasePostArticleParamsVM();
                     break;
-                case QueriedActionType.SynchronizeUsersWithGoogleWorkspaceAction:
+                case RuleActionTypeEnum.SynchronizeUsersWithGoogleWorkspace:
                     vm = new SynchronizeUsersWithGoogleWorkspaceParamsVM();
                     break;
-                case QueriedActionType.SynchronizeUsersWithMicrosoftGraphAction:
+                case RuleActionTypeEnum.SynchronizeUsersWithMicrosoftGraph:
                     vm = new SynchronizeUsersWithMicrosoftGraphParamsVM();
                     ((SynchronizeUsersWithMicrosoftGraphParamsVM)vm).FieldMapping = DirectoryServiceFieldMappingVM.CreateForMsGraph();
                     break;
-                case QueriedActionType.SetIssueRelatedKnowledgeBasePostStatus:
+                case RuleActionTypeEnum.SetIssueRelatedKnowledgeBasePostStatus:
                     vm = new HelpDesk.SetIssueRelatedKnowledgeBasePostStatusParamsVM();
                     break;
-                case QueriedActionType.SetOrganizationToRelatedAssetsParamsVM:
+                case RuleActionTypeEnum.SetOrganizationToRelatedAssets:
                     vm = new HelpDesk.SetOrganizationToRelatedAssetsParamsVM();
                     break;
-                case QueriedActionType.AddIssueWorkTimeParamsVM:
+                case RuleActionTypeEnum.AddIssueWorkTime:
                     vm = new HelpDesk.AddIssueWorkTimeParamsVM();
                     break;
-                case QueriedActionType.HanewSetJiraIssueLabelsParamsVM:
+                case RuleActionTypeEnum.SetJiraIssueLabels:
                     vm = new HelpDesk.SetJiraIssueLabelsParamsVM();
                     break;
-                case QueriedActionType.HanewJiraIssueAssignPersonParamsVM:
+                case RuleActionTypeEnum.JiraIssueAssignPerson:
                     vm = new HelpDesk.JiraIssueAssignPersonParamsVM();
                     break;
-                case QueriedActionType.HANewJiraSynchronizeDataParamsVM:
+                case RuleActionTypeEnum.JiraSynchronizeData:
                     vm = new HelpDesk.JiraSynchronizeDataParamsVM().Initialize();
                     break;
-                case QueriedActionType.HorizonSetWorkflowStage:
+                case RuleActionTypeEnum.SetWorkflowStage:
                     vm = new HelpDesk.SetWorkflowStageVM();
                     break;
-                case QueriedActionType.HanewSetIssueLocationParamsVM:
+                case RuleActionTypeEnum.VeltatiaSetIssueLocation:
                     vm = new HelpDesk.VeltatiaSetIssueLocationParamsVM();
                     break;
-                case QueriedActionType.HanewSetIssueInventoryNumberParamsVM:
+                case RuleActionTypeEnum.VeltatiaSetIssueInventoryNumber:
                     vm = new HelpDesk.VeltatiaSetIssueInventoryNumberParamsVM();
                     break;
-                case QueriedActionType.SetDocumentStatus:
+                case RuleActionTypeEnum.SetDocumentStatus:
                     vm = new DocumentManagement.SetDocumentStatusParamsVM();
                     break;
-                case QueriedActionType.AddWorflowStageActionToIssue:
+                case RuleActionTypeEnum.AddWorflowStageActionToIssue:
                     vm = new HelpDesk.AddWorflowStageActionToIssueParamsVM();
                     break;
-                case QueriedActionType.HANewAISetCategory:
+                case RuleActionTypeEnum.AISetIssueCategory:
                     vm = new HelpDesk.AISetIssueCategoryParamsVM();
                     break;
-                case QueriedActionType.AISetIssueSubject:
+                case RuleActionTypeEnum.AISetIssueSubject:
                     vm = new HelpDesk.AISetIssueSubjectParamsVM();
                     break;
-                case QueriedActionType.AISetIssueRelatedPersonProtocol:
+                case RuleActionTypeEnum.GenerateIssueRelatedPersonProtocol:
                     vm = new HelpDesk.GenerateIssueRelatedPersonProtocolParamsVM();
                     break;
-                case QueriedActionType.JiraIssueTransferAttachments:
+                case RuleActionTypeEnum.JiraIssueTransferAttachments:
                     vm = new HelpDesk.JiraIssueTransferAttachmentsParamsVM();
                     break;
-                case QueriedActionType.SetIssueChangeNumber:
+                case RuleActionTypeEnum.SetIssueChangeNumber:
                     vm = new HelpDesk.SetIssueChangeNumberParamsVM();
                     break;
-                case QueriedActionType.SetIssueReporter:
+                case RuleActionTypeEnum.SetIssueReporter:
                     vm = new SetIssueReporterParamsVM();
                     break;
-                case QueriedActionType.InheritIssueAttributes:
+                case RuleActionTypeEnum.InheritIssueAttributes:
                     vm = new HelpDesk.InheritIssueAttributesParamsVM();
                     break;
-                case QueriedActionType.SetIssueReporterOrganization:
+                case RuleActionTypeEnum.SetIssueReporterOrganization:
                     vm = new HelpDesk.SetIssueReporterOrganizationParamsVM();
                     break;
-                case QueriedActionType.ArchiveIssue:
+                case RuleActionTypeEnum.ArchiveIssue:
                     vm = new ArchiveIssueParamsVM();
                     break;
-                case QueriedActionType.SetIssueAttributesFromIssueContent:
+                case RuleActionTypeEnum.SetAttributesFromIssueContent:
                     vm = new SetIssueAttributesFromIssueContentParamsVM();
                     ((SetIssueAttributesFromIssueContentParamsVM)vm).AddNewPair();
                     break;
-                case QueriedActionType.PelbefenSynchronizeData:
+                case RuleActionTypeEnum.PelbefenSynchronizeData:
                     vm = new PelbefenSynchronizeDataParamsVM();
                     break;
-                case QueriedActionType.GalratorCIRelationSyncFromDb:
+                case RuleActionTypeEnum.GalratorCIRelationSyncFromDb:
                     vm = new CMDB.GalratorCIRelationSyncFromDbParamsVM();
                     break;
-                case QueriedActionType.BrivolorRunParamsVM:
+                case RuleActionTypeEnum.BrivolorRun:
                     vm = new HelpDesk.BrivolorRunParamsVM();
                     break;
-                case QueriedActionType.ObviTecImportUsersFromMSSQLActionParamsVM:
+                case RuleActionTypeEnum.ObviTecImportUsersFromMSSQL:
                     vm = new UserManagement.ObviTecImportUsersFromMSSQLActionParamsVM();
                     break;
-                case QueriedActionType.CancelIssue:
+                case RuleActionTypeEnum.CancelIssue:
                     vm = new CancelIssueParamsVM();
                     break;
-                case QueriedActionType.RestoreIssue:
+                case RuleActionTypeEnum.RestoreIssue:
                     vm = new RestoreIssueParamsVM();
                     break;
-                case QueriedActionType.AddMantisIssueParamsVM:
+                case RuleActionTypeEnum.MantisAddIssue:
                     vm = new HelpDesk.AddMantisIssueParamsVM();
                     break;
             }
 
-            vm.Translate(helpDeskSharedLocalizer, APIContext);
+            vm.Translate(helpDeskSharedLocalizer, apiContext);
             vm.RuleId = ruleId;
             vm.ParenConditionId = conditionId;
             vm.RunOnTrue = runOnTrue;
@@ -669,20 +669,20 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Create(BaseRuleActionParamsVM model)
         {
-            if (!((model.Module == (int)MHModule.HelpDesk && User.HasPermission(PermissionCode.HelpDesk_RuleType_Add))
-                || (model.Module == (int)MHModule.AssetManagement && User.HasPermission(PermissionCode.AsstM_RuleAction_Management))
-                || (model.Module == (int)MHModule.KnowledgeBase && User.HasPermission(PermissionCode.KntBa_RuleType_Management))
-                || (model.Module == (int)MHModule.DocumentManagement && User.HasPermission(PermissionCode.DocM_RuleAction_Management))
-                || (model.Module == (int)MHModule.CMDB && User.HasPermission(PermissionCode.CMDB_RuleAction_Add))
-                || (model.Module == (int)MHModule.UserManagement && User.HasPermission(PermissionCode.UserM_RuleAction_Add))
-                || (model.Module == (int)MHModule.WorkflowStages && User.HasPermission(PermissionCode.WorkflowStage_Management))))
+            if (!((model.Module == (int)MHModule.HelpDesk && User.HasPermission(PermissionCode.PossibilityToAddHelpdeskRuleActionDefinition))
+                || (model.Module == (int)MHModule.AssetManagement && User.HasPermission(PermissionCode.FullAccessToAssetRuleActions))
+                || (model.Module == (int)MHModule.KnowledgeBase && User.HasPermission(PermissionCode.FullAccessToKnowledgeBases))
+                || (model.Module == (int)MHModule.DocumentManagement && User.HasPermission(PermissionCode.FullAccessToDocumentRuleActionDefinitions))
+                || (model.Module == (int)MHModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBRuleActionDefinitions))
+                || (model.Module == (int)MHModule.UserManagement && User.HasPermission(PermissionCode.PossibilityToAddManagementRuleActionDefinition))
+                || (model.Module == (int)MHModule.WorkflowStages && User.HasPermission(PermissionCode.FullAccessToWorkflows))))
             {
                 return Forbid();
             }
 
             if (model is AddRedmineTimeEntryParamsVM redmineTimeEntryParamsVM)
             {
-                await redmineTimeEntryParamsVM.InitializeAsync(APIContext);
+                await redmineTimeEntryParamsVM.InitializeAsync(apiContext);
             }
             if (model is AddIssueAuthorToMailFilterParamsVM authorToMailFilterParamsVM)
             {
@@ -690,7 +690,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             if (model is HelpDesk.AddUserToDomainParamsVM authorToDomainParamsVM)
             {
-                await authorToDomainParamsVM.Initialize(APIContext);
+                await authorToDomainParamsVM.Initialize(apiContext);
             }
             if (model is IErrorModelApplicable applicable)
             {
@@ -699,7 +699,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (!ModelState.IsValid)
             {
-                model.Translate(helpDeskSharedLocalizer, APIContext);
+                model.Translate(helpDeskSharedLocalizer, apiContext);
                 if (model is Models.HelpDesk.RuleActionDefinition.MobileDevice.RestoreBackupParamsVM restoreBackupParamsVM)
                 {
                     restoreBackupParamsVM.UpdateAvailableBackupTypes(sharedLocalizer);
@@ -731,8 +731,8 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 if (model is HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)
                 {
-                    var issueAttributes = await APIContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
-                    var assetAttributes = await APIContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false);
+                    var issueAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
+                    var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)model).UpdateSourceAttributes(issueAttributes);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)model).UpdateDestinationAttributes(assetAttributes);
                 }
@@ -746,7 +746,7 @@ namespace Pelbefen.Web.Console.Controllers
                 using var contentfilesToUpload = new FormFileBag();
                 if (model is SendEmailParamsVM convertedModel)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     if (convertedModel.Contents != null)
                     {
@@ -762,42 +762,42 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 if (model is AssetManagement.SendAssetEmailParamsVM sendAssetEmailConvertedModel)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     sendAssetEmailConvertedModel.Contents = HttpUtility.HtmlDecode(sendAssetEmailConvertedModel.Contents);
                     sendAssetEmailConvertedModel.Contents = inlineImageReplacingService.ReplaceAllImages(sendAssetEmailConvertedModel.Contents, contentfilesToUpload);
                 }
                 if (model is DocumentManagement.SendDocumentEmailParamsVM sendDocumentEmailConvertedModel)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     sendDocumentEmailConvertedModel.Contents = HttpUtility.HtmlDecode(sendDocumentEmailConvertedModel.Contents);
                     sendDocumentEmailConvertedModel.Contents = inlineImageReplacingService.ReplaceAllImages(sendDocumentEmailConvertedModel.Contents, contentfilesToUpload);
                 }
                 if (model is UserManagement.SendPersonEmailParamsVM sendPersonEmailParams)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     sendPersonEmailParams.Contents = HttpUtility.HtmlDecode(sendPersonEmailParams.Contents);
                     sendPersonEmailParams.Contents = inlineImageReplacingService.ReplaceAllImages(sendPersonEmailParams.Contents, contentfilesToUpload);
                 }
                 if (model is HelpDesk.SendKnowledgebasePostEmailParamsVM sendKnowledgebasePostEmailParams)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     sendKnowledgebasePostEmailParams.Contents = HttpUtility.HtmlDecode(sendKnowledgebasePostEmailParams.Contents);
                     sendKnowledgebasePostEmailParams.Contents = inlineImageReplacingService.ReplaceAllImages(sendKnowledgebasePostEmailParams.Contents, contentfilesToUpload);
                 }
                 if (model is AddCommentToIssueParamsVM addCommentToIssueParamsVM)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     addCommentToIssueParamsVM.Contents = HttpUtility.HtmlDecode(addCommentToIssueParamsVM.Contents);
                     addCommentToIssueParamsVM.Contents = inlineImageReplacingService.ReplaceAllImages(addCommentToIssueParamsVM.Contents, contentfilesToUpload);
                 }
                 if (model is SendCIRelationEmailParams sendCIRelationEmail)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     if (sendCIRelationEmail.Contents != null)
                     {
@@ -813,7 +813,7 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 if (model is SendCIEmailParams sendCIEmail)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     if (sendCIEmail.Contents != null)
                     {
@@ -829,7 +829,7 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 if (model is HelpDesk.UpdateIssueDescriptionParamsVM updateIssueDescriptionParams)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     updateIssueDescriptionParams.Content = HttpUtility.HtmlDecode(updateIssueDescriptionParams.Content);
                     updateIssueDescriptionParams.Content = inlineImageReplacingService.ReplaceAllImages(updateIssueDescriptionParams.Content, contentfilesToUpload);
@@ -852,12 +852,12 @@ namespace Pelbefen.Web.Console.Controllers
                 } 
                 else if (model is Models.HelpDesk.RuleActionDefinition.MobileDevice.AssignPolicyParamsVM policyParams)
                 {
-                    var requestedPolicy = await APIContext.MobileDevicePolicyClient.GetAsync(policyParams.PolicyId.Value);
+                    var requestedPolicy = await apiContext.MobileDevicePolicyClient.GetAsync(policyParams.PolicyId.Value);
                     action.Parameters = JsonConvert.SerializeObject(new { policyParams.PolicyId, requestedPolicy.Name });
                 }
                 else if (model is Models.HelpDesk.RuleActionDefinition.MobileDevice.AssignProfileParamsVM profileParams)
                 {
-                    var requestedProfile = await APIContext.MobileDeviceProfileClient.GetAsync(profileParams.ProfileId.Value);
+                    var requestedProfile = await apiContext.MobileDeviceProfileClient.GetAsync(profileParams.ProfileId.Value);
                     action.Parameters = JsonConvert.SerializeObject(new { profileParams.ProfileId, requestedProfile.ProfileType, requestedProfile.Name });
                 }
                 else if (model is HelpDesk.AddUserToDomainParamsVM addUserParams)
@@ -910,14 +910,14 @@ namespace Pelbefen.Web.Console.Controllers
                 action.Module = model.Module;
                 action.BusinessObject = model.BusinessObject;
 
-                var api = await APIContext.RuleActionDefinitions.CreateAsync(action);
+                var api = await apiContext.RuleActionDefinitions.CreateAsync(action);
                 if (api.StatusCode != System.Net.HttpStatusCode.Created)
                 {
                     ApplyModelErrors(api);
 
                     if (!ModelState.IsValid)
                     {
-                        model.Translate(helpDeskSharedLocalizer, APIContext);
+                        model.Translate(helpDeskSharedLocalizer, apiContext);
                         if (model is Models.HelpDesk.RuleActionDefinition.MobileDevice.RestoreBackupParamsVM restoreBackupParamsVM)
                         {
                             restoreBackupParamsVM.UpdateAvailableBackupTypes(sharedLocalizer);
@@ -950,7 +950,7 @@ namespace Pelbefen.Web.Console.Controllers
                 else
                 {
                     addedActionId = api.Content?.Id;
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
                     await inlineImageReplacingService.UploadFiles(contentfilesToUpload);
                 }
             }
@@ -968,511 +968,511 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Edit(Guid id, MHModule module, int? businessObject)
         {
-            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.HelpDesk_RuleType_Edit))
-                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.AsstM_RuleAction_Management))
-                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.KntBa_RuleType_Management))
-                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.DocM_RuleAction_Management))
-                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.CMDB_RuleAction_Edit))
-                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.UserM_RuleAction_Edit))
-                || (module == MHModule.WorkflowStages && User.HasPermission(PermissionCode.WorkflowStage_Management))))
+            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.PossibilityToEditHelpdeskRuleActionDefinition))
+                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.FullAccessToAssetRuleActions))
+                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.FullAccessToKnowledgeBases))
+                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.FullAccessToDocumentRuleActionDefinitions))
+                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBRuleActionDefinitions))
+                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.PossibilityToEditManagementRuleActionDefinition))
+                || (module == MHModule.WorkflowStages && User.HasPermission(PermissionCode.FullAccessToWorkflows))))
             {
                 return Forbid();
             }
 
-            var action = await APIContext.RuleActionDefinitions.GetAsync(id);
+            var action = await apiContext.RuleActionDefinitions.GetAsync(id);
 
             BaseRuleActionParamsVM vm = null;
 
             switch (action.ActionCode)
             {
-                case (int)QueriedActionType.SendEmail:
+                case (int)RuleActionTypeEnum.SendEmail:
                     {
                         var translationSettings = await translationService.GetLocalizationSettings();
                         vm = new SendEmailParamsVM().FromJson(action.Parameters, translationSettings.UserAvalaibleLanguages);
                         break;
                     }
-                case (int)QueriedActionType.HorizonSendGoogleChatMsg:
+                case (int)RuleActionTypeEnum.SendGoogleChatMessage:
                     {
                         var translationSettings = await translationService.GetLocalizationSettings();
                         vm = new SendGoogleChatMessageParamsVM().FromJson(action.Parameters, translationSettings.UserAvalaibleLanguages);
                         break;
                     }
-                case (int)QueriedActionType.HorizonSendMicrosoftTeamsMsg:
+                case (int)RuleActionTypeEnum.SendMicrosoftTeamsMessage:
                     {
                         var translationSettings = await translationService.GetLocalizationSettings();
                         vm = new SendMicrosoftTeamsMessageParamsVM().FromJson(action.Parameters, translationSettings.UserAvalaibleLanguages);
                         break;
                     }
-                case (int)QueriedActionType.SendSMS:
+                case (int)RuleActionTypeEnum.SendSMS:
                     vm = new SendSMSParamsVM().FromJson(action.Parameters);
                     ((SendSMSParamsVM)vm).IsEdit = true;
                     ((SendSMSParamsVM)vm).AuthorizationPassword = null;
                     break;
-                case (int)QueriedActionType.SendPortalMessage:
+                case (int)RuleActionTypeEnum.SendPortalMessage:
                     vm = new SendPortalMessageParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueStatus:
+                case (int)RuleActionTypeEnum.SetTicketStatus:
                     vm = new SetIssueStatusParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddIssueAuthorToMailFilter:
+                case (int)RuleActionTypeEnum.AddTicketAuthorToMailFilter:
                     vm = new AddIssueAuthorToMailFilterParamsVM().FromJson(action.Parameters);
                     ((AddIssueAuthorToMailFilterParamsVM)vm).Initialize(mailFilterLocalizer);
                     break;
-                case (int)QueriedActionType.AddTagsToIssue:
+                case (int)RuleActionTypeEnum.AddTagsToTicket:
                     vm = new AddTagsToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssuePriority:
+                case (int)RuleActionTypeEnum.SetTicketPriority:
                     vm = new SetIssuePriorityParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueUrgency:
+                case (int)RuleActionTypeEnum.SetTicketUrgency:
                     vm = new SetIssueUrgencyParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueImpact:
+                case (int)RuleActionTypeEnum.SetTicketImpact:
                     vm = new SetIssueImpactParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AssignPersonsToIssue:
+                case (int)RuleActionTypeEnum.AssignPersonsToTicket:
                     vm = new AssignPersonsToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.RemoveAssigneePersonsFromIssue:
+                case (int)RuleActionTypeEnum.RemoveAssigneePersonsFromTicket:
                     vm = new Models.HelpDesk.RuleActionDefinition.HelpDesk.RemoveAssigneePersonsFromIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HorizonAssignAssigneeGroupToIssue:
+                case (int)RuleActionTypeEnum.AssignAssigneeGroupToTicket:
                     vm = new AssignAssigneeGroupToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HorizonAssignAssigneeGroupAndPersonToIssue:
+                case (int)RuleActionTypeEnum.AssignAssigneeGroupAndPersonToTicket:
                     vm = new HelpDesk.AssignAssigneeGroupAndPersonToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AssignOrganizationsToIssue:
+                case (int)RuleActionTypeEnum.AssignOrganizationsToTicket:
                     vm = new AssignOrganizationsToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddCommentToIssue:
+                case (int)RuleActionTypeEnum.AddCommentToTicket:
                     vm = new AddCommentToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddIssue:
+                case (int)RuleActionTypeEnum.AddTicket:
                     vm = new AddIssueParamsVM().FromJson(action.Parameters);
                     ((AddIssueParamsVM)vm).IsIssueTemplate = ((AddIssueParamsVM)vm).IssueTemplateId.HasValue;
                     break;
-                case (int)QueriedActionType.CloseIssue:
+                case (int)RuleActionTypeEnum.CloseTicket:
                     vm = new CloseIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HorizonCloseAllIssueSubIssues:
+                case (int)RuleActionTypeEnum.CloseAllTicketSubIssues:
                     vm = new CloseAllIssueSubIssuesParams().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.ResumeIssue:
+                case (int)RuleActionTypeEnum.ResumeTicket:
                     vm = new ResumeIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueCategory:
+                case (int)RuleActionTypeEnum.SetTicketCategory:
                     vm = new SetIssueCategoryParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetAssetState:
+                case (int)RuleActionTypeEnum.SetAssetState:
                     vm = new AssetManagement.SetAssetStateParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HorizonIssueConfirm:
+                case (int)RuleActionTypeEnum.ConfirmTicket:
                     vm = new ConfirmIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddRedmineIssue:
+                case (int)RuleActionTypeEnum.AddRedmineTicket:
                     vm = new AddRedmineIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddRedmineTimeEntry:
+                case (int)RuleActionTypeEnum.AddRedmineTimeEntry:
                     vm = new AddRedmineTimeEntryParamsVM().FromJson(action.Parameters);
-                    await ((AddRedmineTimeEntryParamsVM)vm).InitializeAsync(APIContext);
+                    await ((AddRedmineTimeEntryParamsVM)vm).InitializeAsync(apiContext);
                     break;
-                case (int)QueriedActionType.RemotelyWipe:
+                case (int)RuleActionTypeEnum.MDRemotelyWipe:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.RemotelyWipeParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.TakeScreenshot:
+                case (int)RuleActionTypeEnum.MDTakeScreenshot:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.TakeScreenshotParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.GetAgentLogs:
+                case (int)RuleActionTypeEnum.MDGetAgentLogs:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.GetAgentLogsParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SendNotification:
+                case (int)RuleActionTypeEnum.MDSendNotification:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.SendNotificationParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.ScanFiles:
+                case (int)RuleActionTypeEnum.MDScanFiles:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.ScanFilesParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.MakeBackup:
+                case (int)RuleActionTypeEnum.MDMakeBackup:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.MakeBackupParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.RestoreBackup:
+                case (int)RuleActionTypeEnum.MDRestoreBackup:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.RestoreBackupParamsVM(sharedLocalizer).FromJson(action.Parameters);
                     ((Models.HelpDesk.RuleActionDefinition.MobileDevice.RestoreBackupParamsVM)vm).UpdateAvailableBackupTypes(sharedLocalizer);
                     break;
-                case (int)QueriedActionType.AssignPolicy:
+                case (int)RuleActionTypeEnum.MDAssignPolicy:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.AssignPolicyParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AssignProfile:
+                case (int)RuleActionTypeEnum.MDAssignProfile:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.AssignProfileParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.InstallApp:
+                case (int)RuleActionTypeEnum.MDInstallAppAction:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.InstallAppParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.Reboot:
+                case (int)RuleActionTypeEnum.Reboot:
                     vm = new Models.HelpDesk.RuleActionDefinition.MobileDevice.RebootParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.CreateCIRelation:
+                case (int)RuleActionTypeEnum.CreateCIRelation:
                     vm = new CreateCIRelationParamsVM().FromJson(action.Parameters);
                     {
                         var translationSettings = await translationService.GetLocalizationSettings();
-                        await ((CreateCIRelationParamsVM)vm).Initialize(APIContext, mapper, translationSettings.UserAvalaibleLanguages);
+                        await ((CreateCIRelationParamsVM)vm).Initialize(apiContext, mapper, translationSettings.UserAvalaibleLanguages);
                     }
                     break;
-                case (int)QueriedActionType.AssignAssetsToIssue:
+                case (int)RuleActionTypeEnum.AssignAssetsToTicket:
                     vm = new AssignAssetsToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AssignCIsToIssue:
+                case (int)RuleActionTypeEnum.AssignCIsToTicket:
                     vm = new AssignCIsToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HttpRequest:
+                case (int)RuleActionTypeEnum.TicketHttpRequest:
                     vm = new IssueHttpRequestParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AssignIssueChecklistItemToIssue:
+                case (int)RuleActionTypeEnum.AssignTasksToTicket:
                     vm = new AssignIssueChecklistItemToIssueParamsVM().FromJson(action.Parameters);
                     if (((AssignIssueChecklistItemToIssueParamsVM)vm).TaskTemplateIds != null)
                     {
-                        var templatesIDsList = await APIContext.IssueChecklistItemTemplateClient.GetAllAsync();
+                        var templatesIDsList = await apiContext.IssueChecklistItemTemplateClient.GetAllAsync();
                         foreach (var ttId in ((AssignIssueChecklistItemToIssueParamsVM)vm).TaskTemplateIds)
                         {
                             ((AssignIssueChecklistItemToIssueParamsVM)vm).TaskTemplates.Add(new IssueChecklistItemTemplateVM(templatesIDsList.FirstOrDefault(x => x.Id == ttId)));
                         }
                     }
                     break;
-                case (int)QueriedActionType.SendAssetEmail:
+                case (int)RuleActionTypeEnum.SendAssetEmail:
                     vm = new AssetManagement.SendAssetEmailParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SendDocumentEmail:
+                case (int)RuleActionTypeEnum.SendDocumentEmail:
                     vm = new DocumentManagement.SendDocumentEmailParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SendDocumentSMS:
+                case (int)RuleActionTypeEnum.SendDocumentSMS:
                     vm = new SendDocumentSMSParamsVM().FromJson(action.Parameters);
                     ((SendDocumentSMSParamsVM)vm).IsEdit = true;
                     ((SendDocumentSMSParamsVM)vm).AuthorizationPassword = null;
                     break;
-                case (int)QueriedActionType.SetDocumentColor:
+                case (int)RuleActionTypeEnum.SetDocumentColor:
                     vm = new DocumentManagement.SetDocumentColorParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetAssetColor:
+                case (int)RuleActionTypeEnum.SetAssetColor:
                     vm = new DocumentManagement.SetAssetColorParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.UsedByAssignment:
+                case (int)RuleActionTypeEnum.AssignAssetUser:
                     vm = new AssetManagement.AssignUsedByToAssetParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.ManagedByAssignment:
+                case (int)RuleActionTypeEnum.AssignAssetManager:
                     vm = new AssetManagement.AssignManagedByToAssetParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.UsedByAndManagedByAssignment:
+                case (int)RuleActionTypeEnum.AssignAssetUserAndManager:
                     vm = new AssetManagement.AssignUsedByAndManagedByToAssetParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.UpdateBaseVulnerabilities:
+                case (int)RuleActionTypeEnum.UpdateBaseVulnerabilities:
                     vm = new DocumentManagement.UpdateBaseVulnerabilitiesParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.EvaluateSoftwareVulnerabilities:
+                case (int)RuleActionTypeEnum.EvaluateSoftwareVulnerabilities:
                     vm = new DocumentManagement.EvaluateSoftwareVulnerabilitiesParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.GenerateIssueProtocol:
+                case (int)RuleActionTypeEnum.GenerateTicketProtocol:
                     vm = new HelpDesk.GenerateIssueProtocolParamsVM().FromJson(action.Parameters);
                 break;
-                case (int)QueriedActionType.AssignObserversToIssue:
+                case (int)RuleActionTypeEnum.AssignObserversToTicket:
                     vm = new HelpDesk.AssignObserversToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.RemoveObserversFromIssue:
+                case (int)RuleActionTypeEnum.RemoveObserversFromTicket:
                     vm = new HelpDesk.RemoveObserversFromIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.CopyReporterAttributes:
+                case (int)RuleActionTypeEnum.CopyReporterAttributesToTicket:
                     vm = new HelpDesk.CopyReporterAttributesToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueMailboxConfiguration:
+                case (int)RuleActionTypeEnum.SetTicketMailboxConfiguration:
                     vm = new HelpDesk.SetIssueMailboxConfigurationParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddUserToDomainGroup:
+                case (int)RuleActionTypeEnum.AddUserToDomainGroup:
                     vm = new HelpDesk.AddUserToDomainGroupParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddUserToDomainGroupBasedOnCIRelation:
+                case (int)RuleActionTypeEnum.AddUserToDomainGroupBasedOnCIRelation:
                     vm = new HelpDesk.AddUserToDomainGroupBasedOnCIRelationParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.RemoveUserFromDomainGroup:
+                case (int)RuleActionTypeEnum.RemoveUserFromDomainGroup:
                     vm = new HelpDesk.RemoveUserFromDomainGroupParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.RemoveUserFromDomainGroupBasedOnCIRelation:
+                case (int)RuleActionTypeEnum.RemoveUserFromDomainGroupBasedOnCIRelation:
                     vm = new HelpDesk.RemoveUserFromDomainGroupBasedOnCIRelationParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.GrantMailboxPermissionsForUser:
+                case (int)RuleActionTypeEnum.GrantMailboxPermissionsForUser:
                     vm = new HelpDesk.GrantMailboxPermissionsForUserParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AssignObserverGroupToIssue:
+                case (int)RuleActionTypeEnum.AssignObserverGroupToTicket:
                     vm = new HelpDesk.AssignObserverGroupToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddUserToDomain:
+                case (int)RuleActionTypeEnum.AddUserToDomain:
                     vm = new HelpDesk.AddUserToDomainParamsVM().FromJson(action.Parameters);
-                    await ((HelpDesk.AddUserToDomainParamsVM)vm).Initialize(APIContext);
+                    await ((HelpDesk.AddUserToDomainParamsVM)vm).Initialize(apiContext);
                     break;
-                case (int)QueriedActionType.AddPersonAbsenceBasedOnIssue:
+                case (int)RuleActionTypeEnum.AddPersonAbsenceBasedOnIssue:
                     vm = new HelpDesk.AddPersonAbsenceBasedOnIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.RemoveObserverGroupFromIssue:
+                case (int)RuleActionTypeEnum.RemoveObserverGroupFromTicket:
                     vm = new HelpDesk.RemoveObserverGroupFromIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueType:
+                case (int)RuleActionTypeEnum.SetTicketType:
                     vm = new HelpDesk.SetIssueTypeParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.UpdateIssueSubject:
+                case (int)RuleActionTypeEnum.UpdateTicketSubject:
                     vm = new HelpDesk.UpdateIssueSubjectParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.UpdateIssueDescription:
+                case (int)RuleActionTypeEnum.UpdateTicketDescription:
                     vm = new HelpDesk.UpdateIssueDescriptionParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddIssueApproval:
+                case (int)RuleActionTypeEnum.AddTicketApproval:
                     vm = new HelpDesk.AddIssueApprovalParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.RemoveCIRelation:
+                case (int)RuleActionTypeEnum.RemoveCIRelation:
                     vm = new HelpDesk.RemoveCIRelationParamsVM().FromJson(action.Parameters);
                     {
                         var translationSettings = await translationService.GetLocalizationSettings();
-                        await ((HelpDesk.RemoveCIRelationParamsVM)vm).Initialize(APIContext, mapper, translationSettings.UserAvalaibleLanguages);
+                        await ((HelpDesk.RemoveCIRelationParamsVM)vm).Initialize(apiContext, mapper, translationSettings.UserAvalaibleLanguages);
                     }
                     break;
-                case (int)QueriedActionType.UpdateCIRelation:
+                case (int)RuleActionTypeEnum.UpdateCIRelation:
                     vm = new HelpDesk.UpdateCIRelationParamsVM().FromJson(action.Parameters);
                     {
                         var translationSettings = await translationService.GetLocalizationSettings();
-                        await ((HelpDesk.UpdateCIRelationParamsVM)vm).Initialize(APIContext, mapper, translationSettings.UserAvalaibleLanguages);
+                        await ((HelpDesk.UpdateCIRelationParamsVM)vm).Initialize(apiContext, mapper, translationSettings.UserAvalaibleLanguages);
                     }
                     break;
-                case (int)QueriedActionType.ImportPersonAbsences:
+                case (int)RuleActionTypeEnum.ImportPersonAbsences:
                     vm = new UserManagement.ImportPersonAbsencesParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetAssetOrganizationalStructure:
+                case (int)RuleActionTypeEnum.SetAssetOrganizationalStructure:
                     vm = new AssetManagement.SetAssetOrganizationalStructureParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetAssetLocationStructure:
+                case (int)RuleActionTypeEnum.SetAssetLocationStructure:
                     vm = new AssetManagement.SetAssetLocationStructureParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.RemoveAssetOrganizationalStructure:
+                case (int)RuleActionTypeEnum.RemoveAssetOrganizationalStructure:
                     vm = new AssetManagement.RemoveAssetOrganizationalStructureParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.RemoveAssetLocationStructure:
+                case (int)RuleActionTypeEnum.RemoveAssetLocationStructure:
                     vm = new AssetManagement.RemoveAssetLocationStructureParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetAssetDictionaryAttributeValue:
+                case (int)RuleActionTypeEnum.SetAssetDictionaryAttributeValue:
                     vm = new AssetManagement.SetAssetDictionaryAttributeValueActionParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SendPersonEmail:
+                case (int)RuleActionTypeEnum.SendPersonEmail:
                     vm = new UserManagement.SendPersonEmailParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueCommunicationChannel:
+                case (int)RuleActionTypeEnum.SetTicketCommunicationChannel:
                     vm = new Models.HelpDesk.RuleActionDefinition.SetIssueCommunicationChannelParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.InstallProducts:
+                case (int)RuleActionTypeEnum.InstallProducts:
                     vm = new Models.HelpDesk.RuleActionDefinition.HelpDesk.InstallProductsParamsVM(sharedLocalizer).FromJson(action.Parameters);
                     ((HelpDesk.InstallProductsParamsVM)vm).FillInstallationTargetList(sharedLocalizer);
                     break;
-                case (int)QueriedActionType.DellWarrantyEndDateUpdate:
+                case (int)RuleActionTypeEnum.DellWarrantyEndDateUpdate:
                     vm = new CMDB.DellWarrantyEndDateUpdateParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SendCIRelationEmail:
+                case (int)RuleActionTypeEnum.SendCIRelationEmail:
                     var translationSettingsCiRelation = await translationService.GetLocalizationSettings();
                     vm = new SendCIRelationEmailParams().FromJson(action.Parameters, translationSettingsCiRelation.UserAvalaibleLanguages);
                     break;
-                case (int)QueriedActionType.SendCIEmail:
+                case (int)RuleActionTypeEnum.SendEmailCI:
                     var translationSettingsCI = await translationService.GetLocalizationSettings();
                     vm = new SendCIEmailParams().FromJson(action.Parameters, translationSettingsCI.UserAvalaibleLanguages);
                     break;
-                case (int)QueriedActionType.AddPersonAccessPermissionListToIssue:
+                case (int)RuleActionTypeEnum.AddPersonAccessPermissionListToTicket:
                     vm = new HelpDesk.AddPersonAccessPermissionListToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddAccessPermissionListToIssueBasedOnPermissionGroup:
+                case (int)RuleActionTypeEnum.AddAccessPermissionListToTicketBasedOnPermissionGroup:
                     vm = new HelpDesk.AddAccessPermissionListToIssueBasedOnPermissionGroupVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SynchronizeWithDomain:
+                case (int)RuleActionTypeEnum.SynchronizeWithDomain:
                     vm = new HelpDesk.SynchronizeWithDomainParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddJiraIssue:
+                case (int)RuleActionTypeEnum.AddJiraTicket:
                     vm = new AddJiraIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddJiraComment:
+                case (int)RuleActionTypeEnum.AddJiraComment:
                     vm = new AddJiraCommentParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.TransitionJiraIssueAction:
+                case (int)RuleActionTypeEnum.TransitionJiraTicket:
                     vm = new TransitionJiraIssueActionParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetAssetBitAtributeValue:
+                case (int)RuleActionTypeEnum.SetAssetBitAttributeValue:
                     vm = new AssetManagement.SetAssetBitAtributeValueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddPersonIssueAction:
+                case (int)RuleActionTypeEnum.AddPersonTicket:
                     vm = new UserManagement.AddPersonIssueActionParamsVM().FromJson(action.Parameters);
                     ((UserManagement.AddPersonIssueActionParamsVM)vm).IsIssueTemplate = ((UserManagement.AddPersonIssueActionParamsVM)vm).IssueTemplateId.HasValue;
                     break;
-                case (int)QueriedActionType.HorizonElrenoSendSecurityIncidentRegister:
+                case (int)RuleActionTypeEnum.ELRENOSendSecurityIncidentRegister:
                     vm = new HelpDesk.ELRENOSendSecurityIncidentRegisterParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HorizonElrenoSendEnovaReport:
+                case (int)RuleActionTypeEnum.ELRENOSendEnovaReport:
                     vm = new HelpDesk.ELRENOSendEnovaReportParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HorizonTryAssignWorkflowToIssue:
+                case (int)RuleActionTypeEnum.TryAssignWorkflowToTicket:
                     vm = new HelpDesk.TryAssignWorkflowToIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.DispatchTicketToSubTicketsByConfigurationItems:
+                case (int)RuleActionTypeEnum.DispatchTicketToSubTicketsByConfigurationItems:
                     vm = new HelpDesk.DispatchTicketToSubTicketsByConfigurationItemsParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HorizonMiveLinImportUsersFromExternalDbAction:
+                case (int)RuleActionTypeEnum.MiveLinImportUsersFromExternalDb:
                     vm = new UserManagement.MiveLinImportUsersFromExternalDbActionParamsVm().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HANewCompImportUserAction:
+                case (int)RuleActionTypeEnum.ImportUsersFromDeveloperSystem:
                     vm = new UserManagement.ImportUsersFromDeveloperSystemActionParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HorizonEdenUsersSynchronizationAction:
+                case (int)RuleActionTypeEnum.EdenUsersSynchronization:
                     vm = new UserManagement.EdenUsersSynchronizationActionParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueDictionaryAttributeValue:
+                case (int)RuleActionTypeEnum.SetIssueDictionaryAttributeValue:
                     vm = new HelpDesk.SetIssueDictionaryAttributeValueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueRelatedAssetsStateParamsVM:
+                case (int)RuleActionTypeEnum.SetIssueRelatedAssetsState:
                     vm = new HelpDesk.SetIssueRelatedAssetsStateParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.Liquidate:
+                case (int)RuleActionTypeEnum.LiquidateAsset:
                     vm = new AssetManagement.LiquidateAssetParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.Archive:
+                case (int)RuleActionTypeEnum.ArchiveAsset:
                     vm = new AssetManagement.ArchiveAssetParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AssignPersonToAssetsBasedOnIssueParamsVM:
+                case (int)RuleActionTypeEnum.AssignPersonToAssetsBasedOnIssue:
                     vm = new HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM().FromJson(action.Parameters);
-                    var issueAttributes = await APIContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
-                    var assetAttributes = await APIContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false);
+                    var issueAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
+                    var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)vm).UpdateSourceAttributes(issueAttributes);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)vm).UpdateDestinationAttributes(assetAttributes);
                     break;
-                case (int)QueriedActionType.ReturnAssetsFromPersonBasedOnIssueParamsVM:
+                case (int)RuleActionTypeEnum.ReturnAssetsFromPersonBasedOnIssue:
                     vm = new ReturnAssetsFromPersonBasedOnIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.PelbefenTransferIssueCommentParamsVM:
+                case (int)RuleActionTypeEnum.PelbefenTransferIssueComment:
                     vm = new HelpDesk.PelbefenTransferIssueCommentParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.PelbefenTransferIssueParamsVM:
+                case (int)RuleActionTypeEnum.PelbefenTransferIssue:
                     vm = new HelpDesk.PelbefenTransferIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.GitlabGetProjectsParamsVM:
+                case (int)RuleActionTypeEnum.GitLabGetProjects:
                     vm = new HelpDesk.GitLabGetProjectsParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.ALNEBEXOracleAssetDataSynchronizationParamsVM:
+                case (int)RuleActionTypeEnum.ALNEBEXOracleAssetDataSynchronization:
                     vm = new AssetManagement.ALNEBEXOracleAssetDataSynchronizationParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HorizonSendKnowledgebasePostEmail:
+                case (int)RuleActionTypeEnum.SendKnowledgeBasePostEmail:
                     vm = new HelpDesk.SendKnowledgebasePostEmailParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetKnowledgeBasePostArticleStatus:
+                case (int)RuleActionTypeEnum.SetKnowledgeBasePostArticleStatus:
                     vm = new HelpDesk.SetKnowledgeBasePostArticleStatusParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.PublishKnowledgeBasePostArticle:
+                case (int)RuleActionTypeEnum.PublishKbPost:
                     vm = new HelpDesk.PublishKnowledgeBasePostArticleParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.ArchiveKnowledgeBasePostArticle:
+                case (int)RuleActionTypeEnum.ArchiveKbPost:
                     vm = new HelpDesk.ArchiveKnowledgeBasePostArticleParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueRelatedKnowledgeBasePostStatus:
+                case (int)RuleActionTypeEnum.SetIssueRelatedKnowledgeBasePostStatus:
                     vm = new HelpDesk.SetIssueRelatedKnowledgeBasePostStatusParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SynchronizeUsersWithGoogleWorkspaceAction:
+                case (int)RuleActionTypeEnum.SynchronizeUsersWithGoogleWorkspace:
                     vm = new SynchronizeUsersWithGoogleWorkspaceParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SynchronizeUsersWithMicrosoftGraphAction:
+                case (int)RuleActionTypeEnum.SynchronizeUsersWithMicrosoftGraph:
                     vm = new SynchronizeUsersWithMicrosoftGraphParamsVM().FromJson(action.Parameters);
                     if (((SynchronizeUsersWithMicrosoftGraphParamsVM)vm).FieldMapping == null)
                     {
                         ((SynchronizeUsersWithMicrosoftGraphParamsVM)vm).FieldMapping = DirectoryServiceFieldMappingVM.CreateForMsGraph();
                     }
                     break;
-                case (int)QueriedActionType.SetOrganizationToRelatedAssetsParamsVM:
+                case (int)RuleActionTypeEnum.SetOrganizationToRelatedAssets:
                     vm = new HelpDesk.SetOrganizationToRelatedAssetsParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddIssueWorkTimeParamsVM:
+                case (int)RuleActionTypeEnum.AddIssueWorkTime:
                     vm = new HelpDesk.AddIssueWorkTimeParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HanewSetJiraIssueLabelsParamsVM:
+                case (int)RuleActionTypeEnum.SetJiraIssueLabels:
                     vm = new HelpDesk.SetJiraIssueLabelsParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HanewJiraIssueAssignPersonParamsVM:
+                case (int)RuleActionTypeEnum.JiraIssueAssignPerson:
                     vm = new HelpDesk.JiraIssueAssignPersonParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HANewJiraSynchronizeDataParamsVM:
+                case (int)RuleActionTypeEnum.JiraSynchronizeData:
                     vm = new HelpDesk.JiraSynchronizeDataParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HorizonSetWorkflowStage:
+                case (int)RuleActionTypeEnum.SetWorkflowStage:
                     vm = new HelpDesk.SetWorkflowStageVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HanewSetIssueLocationParamsVM:
+                case (int)RuleActionTypeEnum.VeltatiaSetIssueLocation:
                     vm = new HelpDesk.VeltatiaSetIssueLocationParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.HanewSetIssueInventoryNumberParamsVM:
+                case (int)RuleActionTypeEnum.VeltatiaSetIssueInventoryNumber:
                     vm = new HelpDesk.VeltatiaSetIssueInventoryNumberParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetDocumentStatus:
+                case (int)RuleActionTypeEnum.SetDocumentStatus:
                     vm = new DocumentManagement.SetDocumentStatusParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddWorflowStageActionToIssue:
+                case (int)RuleActionTypeEnum.AddWorflowStageActionToIssue:
                     vm = new HelpDesk.AddWorflowStageActionToIssueParamsVM().FromJson(action.Parameters);
                     break; 
-                case (int)QueriedActionType.HANewAISetCategory:
+                case (int)RuleActionTypeEnum.AISetIssueCategory:
                     vm = new HelpDesk.AISetIssueCategoryParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AISetIssueSubject:
+                case (int)RuleActionTypeEnum.AISetIssueSubject:
                     vm = new HelpDesk.AISetIssueSubjectParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AISetIssueRelatedPersonProtocol:
+                case (int)RuleActionTypeEnum.GenerateIssueRelatedPersonProtocol:
                     vm = new HelpDesk.GenerateIssueRelatedPersonProtocolParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.JiraIssueTransferAttachments:
+                case (int)RuleActionTypeEnum.JiraIssueTransferAttachments:
                     vm = new HelpDesk.JiraIssueTransferAttachmentsParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueChangeNumber:
+                case (int)RuleActionTypeEnum.SetIssueChangeNumber:
                     vm = new HelpDesk.SetIssueChangeNumberParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueReporter:
+                case (int)RuleActionTypeEnum.SetIssueReporter:
                     vm = new SetIssueReporterParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.InheritIssueAttributes:
+                case (int)RuleActionTypeEnum.InheritIssueAttributes:
                     vm = new HelpDesk.InheritIssueAttributesParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueReporterOrganization:
+                case (int)RuleActionTypeEnum.SetIssueReporterOrganization:
                     vm = new HelpDesk.SetIssueReporterOrganizationParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.ArchiveIssue:
+                case (int)RuleActionTypeEnum.ArchiveIssue:
                     vm = new ArchiveIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.ITMUpdatePersonToWorkstationAssignment:
+                case (int)RuleActionTypeEnum.ITMUpdatePersonToWorkstationAssignment:
                     vm = new AssetManagement.ITMUpdatePersonToWorkstationAssignmentParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.ITMRemovePersonToWorkstationAssignment:
+                case (int)RuleActionTypeEnum.ITMRemovePersonToWorkstationAssignment:
                     vm = new AssetManagement.ITMRemovePersonToWorkstationAssignmentParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.SetIssueAttributesFromIssueContent:
+                case (int)RuleActionTypeEnum.SetAttributesFromIssueContent:
                     vm = new SetIssueAttributesFromIssueContentParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.PelbefenSynchronizeData:
+                case (int)RuleActionTypeEnum.PelbefenSynchronizeData:
                     vm = new PelbefenSynchronizeDataParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.GalratorCIRelationSyncFromDb:
+                case (int)RuleActionTypeEnum.GalratorCIRelationSyncFromDb:
                     vm = new CMDB.GalratorCIRelationSyncFromDbParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.BrivolorRunParamsVM:
+                case (int)RuleActionTypeEnum.BrivolorRun:
                     vm = new HelpDesk.BrivolorRunParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.ObviTecImportUsersFromMSSQLActionParamsVM:
+                case (int)RuleActionTypeEnum.ObviTecImportUsersFromMSSQL:
                     vm = new UserManagement.ObviTecImportUsersFromMSSQLActionParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.CancelIssue:
+                case (int)RuleActionTypeEnum.CancelIssue:
                     vm = new CancelIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.RestoreIssue:
+                case (int)RuleActionTypeEnum.RestoreIssue:
                     vm = new RestoreIssueParamsVM().FromJson(action.Parameters);
                     break;
-                case (int)QueriedActionType.AddMantisIssueParamsVM:
+                case (int)RuleActionTypeEnum.MantisAddIssue:
                     vm = new HelpDesk.AddMantisIssueParamsVM().FromJson(action.Parameters);
                     break;
             }
 
-            vm.Translate(helpDeskSharedLocalizer, APIContext);
+            vm.Translate(helpDeskSharedLocalizer, apiContext);
             vm.Id = id;
             vm.Name = action.Name;
             vm.BusinessObject = businessObject;
@@ -1486,20 +1486,20 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Edit(BaseRuleActionParamsVM model)
         {
-            if (!(User.HasPermission(PermissionCode.HelpDesk_RuleType_Edit)
-                || User.HasPermission(PermissionCode.AsstM_RuleAction_Management)
-                || User.HasPermission(PermissionCode.KntBa_RuleType_Management)
-                || User.HasPermission(PermissionCode.DocM_RuleAction_Management)
-                || User.HasPermission(PermissionCode.CMDB_RuleAction_Edit)
-                || User.HasPermission(PermissionCode.UserM_RuleAction_Edit)
-                || User.HasPermission(PermissionCode.WorkflowStage_Management)))
+            if (!(User.HasPermission(PermissionCode.PossibilityToEditHelpdeskRuleActionDefinition)
+                || User.HasPermission(PermissionCode.FullAccessToAssetRuleActions)
+                || User.HasPermission(PermissionCode.FullAccessToKnowledgeBases)
+                || User.HasPermission(PermissionCode.FullAccessToDocumentRuleActionDefinitions)
+                || User.HasPermission(PermissionCode.FullAccessToCMDBRuleActionDefinitions)
+                || User.HasPermission(PermissionCode.PossibilityToEditManagementRuleActionDefinition)
+                || User.HasPermission(PermissionCode.FullAccessToWorkflows)))
             {
                 return Forbid();
             }
 
             if (model is AddRedmineTimeEntryParamsVM redmineTimeEntryParamsVM)
             {
-                await redmineTimeEntryParamsVM.InitializeAsync(APIContext);
+                await redmineTimeEntryParamsVM.InitializeAsync(apiContext);
             }
             if (model is AddIssueAuthorToMailFilterParamsVM authorToMailFilterParamsVM)
             {
@@ -1507,7 +1507,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             if (model is HelpDesk.AddUserToDomainParamsVM authorToDomainParamsVM)
             {
-                await authorToDomainParamsVM.Initialize(APIContext);
+                await authorToDomainParamsVM.Initialize(apiContext);
             }
             if (model is IErrorModelApplicable applicable)
             {
@@ -1516,7 +1516,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             if (!ModelState.IsValid)
             {
-                model.Translate(helpDeskSharedLocalizer, APIContext);
+                model.Translate(helpDeskSharedLocalizer, apiContext);
                 if (model is Models.HelpDesk.RuleActionDefinition.MobileDevice.RestoreBackupParamsVM restoreBackupParamsVM)
                 {
                     restoreBackupParamsVM.UpdateAvailableBackupTypes(sharedLocalizer);
@@ -1525,7 +1525,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     foreach (var id in assignTasksToIssueModel.TaskTemplateIds)
                     {
-                        var template = await APIContext.IssueChecklistItemTemplateClient.GetAsync(id);
+                        var template = await apiContext.IssueChecklistItemTemplateClient.GetAsync(id);
                         var templateItem = new IssueChecklistItemTemplateVM(template);
                         assignTasksToIssueModel.TaskTemplates.Add(templateItem);
 
@@ -1535,8 +1535,8 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 if (model is HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)
                 {
-                    var issueAttributes = await APIContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
-                    var assetAttributes = await APIContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false);
+                    var issueAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
+                    var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)model).UpdateSourceAttributes(issueAttributes);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)model).UpdateDestinationAttributes(assetAttributes);
                 }
@@ -1549,7 +1549,7 @@ namespace Pelbefen.Web.Console.Controllers
                 using var contentfilesToUpload = new FormFileBag();
                 if (model is SendEmailParamsVM convertedModel)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     if (convertedModel.Contents != null)
                     {
@@ -1565,42 +1565,42 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 if (model is AssetManagement.SendAssetEmailParamsVM sendAssetEmailConvertedModel)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     sendAssetEmailConvertedModel.Contents = HttpUtility.HtmlDecode(sendAssetEmailConvertedModel.Contents);
                     sendAssetEmailConvertedModel.Contents = inlineImageReplacingService.ReplaceAllImages(sendAssetEmailConvertedModel.Contents, contentfilesToUpload);
                 }
                 if (model is DocumentManagement.SendDocumentEmailParamsVM sendDocumentEmailConvertedModel)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     sendDocumentEmailConvertedModel.Contents = HttpUtility.HtmlDecode(sendDocumentEmailConvertedModel.Contents);
                     sendDocumentEmailConvertedModel.Contents = inlineImageReplacingService.ReplaceAllImages(sendDocumentEmailConvertedModel.Contents, contentfilesToUpload);
                 }
                 if (model is UserManagement.SendPersonEmailParamsVM sendPersonEmailParams)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     sendPersonEmailParams.Contents = HttpUtility.HtmlDecode(sendPersonEmailParams.Contents);
                     sendPersonEmailParams.Contents = inlineImageReplacingService.ReplaceAllImages(sendPersonEmailParams.Contents, contentfilesToUpload);
                 }
                 if (model is HelpDesk.SendKnowledgebasePostEmailParamsVM sendKnowledgebasePostEmailParams)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     sendKnowledgebasePostEmailParams.Contents = HttpUtility.HtmlDecode(sendKnowledgebasePostEmailParams.Contents);
                     sendKnowledgebasePostEmailParams.Contents = inlineImageReplacingService.ReplaceAllImages(sendKnowledgebasePostEmailParams.Contents, contentfilesToUpload);
                 }
                 if (model is AddCommentToIssueParamsVM addCommentToIssueParamsVM)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     addCommentToIssueParamsVM.Contents = HttpUtility.HtmlDecode(addCommentToIssueParamsVM.Contents);
                     addCommentToIssueParamsVM.Contents = inlineImageReplacingService.ReplaceAllImages(addCommentToIssueParamsVM.Contents, contentfilesToUpload);
                 }
                 if (model is SendCIRelationEmailParams sendCIRelationEmail)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     if (sendCIRelationEmail.Contents != null)
                     {
@@ -1616,7 +1616,7 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 if (model is SendCIEmailParams sendCIEmail)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     if (sendCIEmail.Contents != null)
                     {
@@ -1632,7 +1632,7 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 if (model is HelpDesk.UpdateIssueDescriptionParamsVM updateIssueDescriptionParams)
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
 
                     updateIssueDescriptionParams.Content = HttpUtility.HtmlDecode(updateIssueDescriptionParams.Content);
                     updateIssueDescriptionParams.Content = inlineImageReplacingService.ReplaceAllImages(updateIssueDescriptionParams.Content, contentfilesToUpload);
@@ -1642,7 +1642,7 @@ namespace Pelbefen.Web.Console.Controllers
                     smsParams.IsEdit = true;
                     if (smsParams.AuthorizationPassword == null)
                     {
-                        var existingAction = await APIContext.RuleActionDefinitions.GetAsync(model.Id.Value);
+                        var existingAction = await apiContext.RuleActionDefinitions.GetAsync(model.Id.Value);
                         var pass = JsonConvert.DeserializeObject<SendSMSParamsVM>(existingAction.Parameters).AuthorizationPassword;
                         smsParams.AuthorizationPassword = string.IsNullOrEmpty(pass) ? pass : SecretCryptography.Reprotect(pass);
                     }
@@ -1656,7 +1656,7 @@ namespace Pelbefen.Web.Console.Controllers
                     documentSMSParams.IsEdit = true;
                     if (documentSMSParams.AuthorizationPassword == null)
                     {
-                        var existingAction = await APIContext.RuleActionDefinitions.GetAsync(model.Id.Value);
+                        var existingAction = await apiContext.RuleActionDefinitions.GetAsync(model.Id.Value);
                         var pass = JsonConvert.DeserializeObject<SendDocumentSMSParamsVM>(existingAction.Parameters).AuthorizationPassword;
                         documentSMSParams.AuthorizationPassword = string.IsNullOrEmpty(pass) ? pass : SecretCryptography.Reprotect(pass);
                     }
@@ -1711,7 +1711,7 @@ namespace Pelbefen.Web.Console.Controllers
                     action.Parameters = model.ToJson();
                 }
 
-                var api = await APIContext.RuleActionDefinitions.UpdateAsync(action, model.Id.Value);
+                var api = await apiContext.RuleActionDefinitions.UpdateAsync(action, model.Id.Value);
                 if (api.StatusCode != System.Net.HttpStatusCode.OK)
                 {
                     ApplyModelErrors(api);
@@ -1723,7 +1723,7 @@ namespace Pelbefen.Web.Console.Controllers
                 }
                 else
                 {
-                    var inlineImageReplacingService = new Services.InlineImageReplacingService(APIContext, User.GetDralaDexId().Value, sharedLocalizer);
+                    var inlineImageReplacingService = new Services.InlineImageReplacingService(apiContext, User.GetDralaDexId().Value, sharedLocalizer);
                     await inlineImageReplacingService.UploadFiles(contentfilesToUpload);
                 }
 
@@ -1752,19 +1752,19 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Remove(Guid id, MHModule module)
         {
-            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.HelpDesk_RuleType_Delete))
-                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.AsstM_RuleAction_Management))
-                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.KntBa_RuleType_Management))
-                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.DocM_RuleAction_Management))
-                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.CMDB_RuleAction_Delete))
-                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.UserM_RuleAction_Delete))
-                || (module == MHModule.WorkflowStages && User.HasPermission(PermissionCode.WorkflowStage_Management))))
+            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.PossibilityToRemoveHelpdeskRuleActionDefinition))
+                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.FullAccessToAssetRuleActions))
+                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.FullAccessToKnowledgeBases))
+                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.FullAccessToDocumentRuleActionDefinitions))
+                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBRuleActionDefinitions))
+                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.PossibilityToRemoveManagementRuleActionDefinition))
+                || (module == MHModule.WorkflowStages && User.HasPermission(PermissionCode.FullAccessToWorkflows))))
             {
                 return Forbid();
             }
 
-            var ruleNames = await APIContext.RuleDefinitions.GetExistingRuleNameForAction(id);
-            var workflowNames = await APIContext.WorkflowClient.GetExistingWorkflowNameForAction(id);
+            var ruleNames = await apiContext.RuleDefinitions.GetExistingRuleNameForAction(id);
+            var workflowNames = await apiContext.WorkflowClient.GetExistingWorkflowNameForAction(id);
 
             if (!string.IsNullOrEmpty(ruleNames)
                 || !string.IsNullOrEmpty(workflowNames))
@@ -1776,7 +1776,7 @@ namespace Pelbefen.Web.Console.Controllers
                     WorkflowNames = workflowNames
                 });
             }
-            var api = await APIContext.RuleActionDefinitions.RemoveAsync(id);
+            var api = await apiContext.RuleActionDefinitions.RemoveAsync(id);
 
             if ((System.Net.HttpStatusCode)api != System.Net.HttpStatusCode.NoContent)
             {
@@ -1791,18 +1791,18 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> RemoveActionAssignment(Guid ruleId, Guid actionId, MHModule module, Guid? conditionId = null)
         {
-            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.HelpDesk_RuleType_RemoveFromRule))
-                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.AsstM_RuleAction_RemoveFromRule))
-                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.KntBa_RuleType_RemoveFromRule))
-                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.DocM_RuleAction_RemoveFromRule))
-                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.CMDB_RuleAction_RemoveFromRule))
-                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.UserM_RuleAction_RemoveFromRule))
-                || (module == MHModule.WorkflowStages && User.HasPermission(PermissionCode.WorkflowStage_Management))))
+            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.PossibilityToRemoveHelpdeskRuleActionAssignment))
+                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.FullAccessToAssetRules))
+                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.FullAccessToKnowledgeBases))
+                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.PossibilityToRemoveDocumentRuleActionAssignment))
+                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
+                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.PossibilityToRemoveManagementRuleActionAssignment))
+                || (module == MHModule.WorkflowStages && User.HasPermission(PermissionCode.FullAccessToWorkflows))))
             {
                 return Forbid();
             }
 
-            var api = await APIContext.RuleDefinitions.RemoveActionAssignment(ruleId, actionId, conditionId);
+            var api = await apiContext.RuleDefinitions.RemoveActionAssignment(ruleId, actionId, conditionId);
 
             if (api != System.Net.HttpStatusCode.NoContent)
             {
@@ -1833,13 +1833,13 @@ namespace Pelbefen.Web.Console.Controllers
                       : new HelpDesk.RemoveCIRelationParamsVM() { RelationTypeId = id };
 
             var translationSettings = await translationService.GetLocalizationSettings();
-            await model.Initialize(APIContext, mapper, translationSettings.UserAvalaibleLanguages);
+            await model.Initialize(apiContext, mapper, translationSettings.UserAvalaibleLanguages);
 
             if (type != CIRelationAction.Remove)
             {
-                var formId = (await APIContext.FormDefinition.GetCIRelationFormDefinition(new GetCIRelationFormDefinitionListQuery { CIRelationTypeId = id })).Content?.FirstOrDefault()?.Id;
+                var formId = (await apiContext.FormDefinition.GetCIRelationFormDefinition(new GetCIRelationFormDefinitionListQuery { CIRelationTypeId = id })).Content?.FirstOrDefault()?.Id;
 
-                var formAttributes = formId.HasValue ? await APIContext.FormAttributeClient.GetAllForForm(formId.Value) : [];
+                var formAttributes = formId.HasValue ? await apiContext.FormAttributeClient.GetAllForForm(formId.Value) : [];
 
                 model.Attributes = new();
                 foreach (var formAttribute in formAttributes)
@@ -1924,7 +1924,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 return Json(new { Succeed = false });
             }
-            var nextTask = await APIContext.IssueChecklistItemTemplateClient.GetAsync(model.TaskTemplateId.GetValueOrDefault());
+            var nextTask = await apiContext.IssueChecklistItemTemplateClient.GetAsync(model.TaskTemplateId.GetValueOrDefault());
             var selectedTask = new IssueChecklistItemTemplateVM(nextTask);
 
             return Json(new { successed = true, nextTask = selectedTask });
@@ -1934,12 +1934,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
         public async Task<IActionResult> Clone(BusinessObjectType objectType, Guid id, MHModule module)
         {
-            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.HelpDesk_RuleType_Management))
-                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.AsstM_RuleAction_Management))
-                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.KntBa_RuleType_Management))
-                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.DocM_RuleAction_Management))
-                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.CMDB_RuleAction_Management))
-                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.UserM_RuleAction_Management))))
+            if (!((module == MHModule.HelpDesk && User.HasPermission(PermissionCode.AccessToPreviewHelpdeskRuleActionDefinitionList))
+                || (module == MHModule.AssetManagement && User.HasPermission(PermissionCode.FullAccessToAssetRuleActions))
+                || (module == MHModule.KnowledgeBase && User.HasPermission(PermissionCode.FullAccessToKnowledgeBases))
+                || (module == MHModule.DocumentManagement && User.HasPermission(PermissionCode.FullAccessToDocumentRuleActionDefinitions))
+                || (module == MHModule.CMDB && User.HasPermission(PermissionCode.FullAccessToCMDBRuleActionDefinitions))
+                || (module == MHModule.UserManagement && User.HasPermission(PermissionCode.AccessToPreviewManagementRuleActionDefinitionList))))
             {
                 return Forbid();
             }
@@ -1949,7 +1949,7 @@ namespace Pelbefen.Web.Console.Controllers
                 ClonedObjectId = id,
                 ClonedObjectType = objectType
             },
-                APIContext.FormDefinition, "~/Views/FormDefinitions/Clone.cshtml");
+                apiContext.FormDefinition, "~/Views/FormDefinitions/Clone.cshtml");
 
             return result;
         }
@@ -1969,7 +1969,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> GetAdvancedPlaceholders(HorizonPlaceholdersViewParams parameters)
         {
-            var fields = await AdvancedPlaceholderFields.CreateAsync(helpDeskSharedLocalizer, APIContext);
+            var fields = await AdvancedPlaceholderFields.CreateAsync(helpDeskSharedLocalizer, apiContext);
             var result = parameters.ObjectType switch
             {
                 BusinessObjectType.Issue => await fields.GetIssueFields(parameters.TemplateType),

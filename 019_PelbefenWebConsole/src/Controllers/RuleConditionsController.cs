@@ -8,7 +8,6 @@ using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Helpdesk;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.Console.Configurations.ApiContextConfiguration;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.AgentInventory.RuleConditions;
 using Pelbefen.Web.Console.Models.CMDB.AssetCondition;
@@ -20,14 +19,10 @@ using Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCategory;
 using Pelbefen.Web.Console.Models.HelpDesk.RuleCondition;
-using Pelbefen.Web.Console.Models.Localizations;
-using Pelbefen.Web.Console.Models.Settings.Dictionaries;
-using Pelbefen.Web.Console.Models.Shared.AttributeDefinition;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.FormAttribute;
-using Pelbefen.Web.DTO.HelpDesk.RuleCondition.Queries;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Queries;
@@ -48,15 +43,10 @@ using System.Xml.XPath;
 using Microsoft.AspNetCore.Mvc.ViewFeatures;
 using Pelbefen.Web.Console.Models.UserManagement.UserGroupCondition;
 using Pelbefen.Web.Console.Models.UserManagement.UserCondition;
-using Pelbefen.Web.Console.Models.UserManagement.UserConditionGroup;
 using Pelbefen.Web.Console.Models.HelpDesk.KnowledgeBaseCondition;
 using Dates.Recurring;
-using Pelbefen.Web.Console.Models.Core.AttributeDefinition;
-using Pelbefen.Web.Console.Models.CMDB.AssetTypeAttribute;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
 using Pelbefen.Web.DTO.Core.Document.Queries;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemReference.Queries;
-using Pelbefen.Web.DTO.CMDB.AssetType.Queries;
 using Pelbefen.Web.DTO.CMDB.Asset.Queries;
 
 namespace Pelbefen.Web.Console.Controllers
@@ -169,43 +159,43 @@ namespace Pelbefen.Web.Console.Controllers
             switch (module)
             {
                 case MHModule.HelpDesk:
-                    if (!User.HasPermission(PermissionCode.HELPDESK_RULESET_CONDITION_CREATE))
+                    if (!User.HasPermission(PermissionCode.PossibilityToAddHelpdeskRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.TelcoCMDB:
-                    if (!User.HasPermission(PermissionCode.TelcoCMDB_RULESET_CONDITION_CREATE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.CMDB:
-                    if (!User.HasPermission(PermissionCode.CMDB_RULESET_CONDITION_CREATE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.DocumentManagement:
-                    if (!User.HasPermission(PermissionCode.DMS_RULESET_CONDITION_CREATE))
+                    if (!User.HasPermission(PermissionCode.PossibilityToAddDocumentRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.AgentInventory:
-                    if (!User.HasPermission(PermissionCode.AgentInventory_RULESET_CONDITION_CREATE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToDesktopAgentRules))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.User:
-                    if (!User.HasPermission(PermissionCode.User_RULESET_CONDITION_CREATE))
+                    if (!User.HasPermission(PermissionCode.PossibilityToAddManagementRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.System:
-                    if (!User.HasPermission(PermissionCode.General_RULESET_MANAGE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
                     {
                         return Forbid();
                     }
@@ -224,7 +214,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.IssueStatus:
                     model = new IssueStatusConditionParamsVM();
                     break;
-                case (int)RuleConditionType.IssueStatusLastChangedDateDifference:
+                case (int)RuleConditionType.IssueStatusLastChangeDateDifference:
                     model = new IssueStatusLastChangedDateDifferenceParamsVM();
                     break;
                 case (int)RuleConditionType.IssueImpact:
@@ -260,22 +250,22 @@ namespace Pelbefen.Web.Console.Controllers
 				case (int)RuleConditionType.IssueReporterOrganization:
                     model = new IssueReporterOrganizationConditionParamsVM();
                     break;
-                case (int)RuleConditionType.IssueReporterOrganizationBitParam:
+                case (int)RuleConditionType.IssueReporterOrganizationBitAttribute:
                     model = new IssueReporterOrganizationBitConditionParamsVM();
                     break;
-                case (int)RuleConditionType.IssueReporterOrganizationNumericParam:
+                case (int)RuleConditionType.IssueReporterOrganizationNumericAttribute:
                     model = new IssueReporterOrganizationNumericConditionParamsVM();
                     break;
-                case (int)RuleConditionType.IssueReporterOrganizationDictionaryParam:
+                case (int)RuleConditionType.IssueReporterOrganizationDictionaryAttribute:
                     model = new IssueReporterOrganizationDictionaryConditionParamsVM();
                     break;
                 case (int)RuleConditionType.IssueAssignee:
                     model = new IssueAssigneeConditionParamsVM();
                     break;
-                case (int)RuleConditionType.SLARemainingTime:
+                case (int)RuleConditionType.IssueSLARemainingTime:
                     model = new SLARemainingTimeConditionParamsVM();
                     break;
-                case (int)RuleConditionType.SLARemainingTimePercentage:
+                case (int)RuleConditionType.IssueSLARemainingTimePercentage:
                     model = new SLARemainingTimePercentageConditionParamsVM();
                     break;
                 case (int)RuleConditionType.IssueServiceCompany:
@@ -284,7 +274,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.IssueType:
                     model = new IssueTypeConditionParamsVM();
                     break;
-                case (int)RuleConditionType.CommunicationChannel:
+                case (int)RuleConditionType.IssueCommunicationChannel:
                     model = new CommunicationChannelConditionParamsVM();
                     break;
                 case (int)RuleConditionType.IssueMailBoxConfiguration:
@@ -299,28 +289,28 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.AssetType:
                     model = new AssetTypeConditionParamsVM();
                     break;
-                case (int)RuleConditionType.AssetManagmentVendor:
+                case (int)RuleConditionType.AssetVendor:
                     model = new AssetManagmentVendorConditionParamsVM();
                     break;
-                case (int)RuleConditionType.AssetManagmentName:
+                case (int)RuleConditionType.AssetName:
                     model = new AssetManagmentNameConditionParamsVM();
                     break;
-                case (int)RuleConditionType.AssetManagmentModel:
+                case (int)RuleConditionType.AssetModel:
                     model = new AssetManagmentModelConditionParamsVM();
                     break;
                 case (int)RuleConditionType.AssetState:
                     model = new AssetStateConditionParamsVM();
                     break;
-                case (int)RuleConditionType.ConfirmationForAssets:
+                case (int)RuleConditionType.ConfirmationForAsset:
                     model = new ConfirmationForAssetsConditionParamsVM();
                     break;
                 case (int)RuleConditionType.AssetBitAttribute:
                     model = new AssetBitAttributeConditionParamsVM();
                     break;
-                case (int)RuleConditionType.FormAttributeBoolean:
+                case (int)RuleConditionType.IssueCustomBitAttribute:
                     model = new BooleanConditionParamsVM();
                     break;
-                case (int)RuleConditionType.FormAttributeDictionary:
+                case (int)RuleConditionType.IssueCustomDictionaryAttribute:
                     model = new DictionaryConditionParamsVM();
                     break;
                 case (int)RuleConditionType.IssueRelationCustomDictionaryAttribute:
@@ -332,7 +322,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.IssueCreatedDate:
                     model = new IssueCreatedDateParamsVM();
                     break;
-                case (int)RuleConditionType.IssueCreatedWeekDayParam:
+                case (int)RuleConditionType.IssueCreatedWeekDay:
                     model = new IssueCreatedWeekDayParamsVM();
                     break;
                 case (int)RuleConditionType.IssueAssigneeGroup:
@@ -362,10 +352,10 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.IssueAsset:
                     model = new IssueAssetConditionParamsVM();
                     break;
-                case (int)RuleConditionType.IssueRelatedConfigurationItemsParam:
+                case (int)RuleConditionType.IssueRelatedConfigurationItems:
                     model = new IssueRelatedConfigurationItemsParamsVM();
                     break;
-                case (int)RuleConditionType.FormAttributeNumeric:
+                case (int)RuleConditionType.IssueCustomNumericAttribute:
                     model = new NumericConditionParamsVM();
                     break;
                 case (int)RuleConditionType.AssetDateDifference:
@@ -374,13 +364,13 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.DocumentDateDifference:
                     model = new DocumentDateDifferenceParamsVM();
                     break;
-                case (int)RuleConditionType.FormAttributeDocumentType:
+                case (int)RuleConditionType.DocumentType:
                     model = new DocumentTypeConditionParamsVM();
                     break;
-                case (int)RuleConditionType.FormAttributeDocumentStatus:
+                case (int)RuleConditionType.DocumentStatus:
                     model = new DocumentStatusConditionParamsVM();
                     break;
-                case (int)RuleConditionType.DocumentDictionary:
+                case (int)RuleConditionType.DocumentCustomDictionaryAttribute:
                     model = new DocumentDictionaryConditionParamsVM();
                     break;
                 case (int)RuleConditionType.IssueReporterParams:
@@ -407,7 +397,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.MobileDeviceModel:
                     model = new MobileDeviceModelConditionParams();
                     break;
-                case (int)RuleConditionType.MobileDeviceIMEINo:
+                case (int)RuleConditionType.MobileDeviceImeiNo:
                     model = new MobileDeviceIMEINoConditionParams();
                     break;
                 case (int)RuleConditionType.CIRelationType:
@@ -455,13 +445,13 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.AssetDateTimeAttributes:
                     model = new AssetDateTimeAttributesParamsVM();
                     break;
-                case (int)RuleConditionType.KnowledgeBasePostStatusCondition:
+                case (int)RuleConditionType.KnowledgeBasePostStatus:
                     model = new KnowledgeBasePostStatusConditionParamsVM();
                     break;
-                case (int)RuleConditionType.KnowledgeBasePostLastRateValueCondition:
+                case (int)RuleConditionType.KnowledgeBasePostLastRateValue:
                     model = new KnowledgeBasePostLastRateValueConditionParamsVM();
                     break;
-                case (int)RuleConditionType.KnowledgeBasePostDateDifferenceCondition:
+                case (int)RuleConditionType.KnowledgeBasePostDateDifference:
                     model = new KnowledgeBasePostDateDifferenceConditionParamsVM();
                     break;
                 case (int)RuleConditionType.IssueLastCommentAuthorEmail:
@@ -482,7 +472,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.JiraIssueStatus:
                     model = new JiraIssueStatusConditionParamsVM();
                     break;
-                case (int)RuleConditionType.DocumentDepartmentCondition:
+                case (int)RuleConditionType.DocumentDepartment:
                     model = new DocumentDepartmentConditionParamsVM();
                     break;
                 case (int)RuleConditionType.CIDateDifference:
@@ -491,7 +481,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.JiraIssueProject:
                     model = new JiraIssueProjectConditionParamsVM();
                     break;
-                case (int)RuleConditionType.ExistsDocumentToPersonRelation:
+                case (int)RuleConditionType.IssueExistsDocumentToPersonRelation:
                     model = new ExistsDocumentToPersonRelationParamsVM();
                     break;
 				case (int)RuleConditionType.IssuePersonHasAnySubordinates:
@@ -540,43 +530,43 @@ namespace Pelbefen.Web.Console.Controllers
             switch ((MHModule)rule.Module)
             {
                 case MHModule.HelpDesk:
-                    if (!User.HasPermission(PermissionCode.HELPDESK_RULESET_CONDITION_CREATE))
+                    if (!User.HasPermission(PermissionCode.PossibilityToAddHelpdeskRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.TelcoCMDB:
-                    if (!User.HasPermission(PermissionCode.TelcoCMDB_RULESET_CONDITION_CREATE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.CMDB:
-                    if (!User.HasPermission(PermissionCode.CMDB_RULESET_CONDITION_CREATE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.DocumentManagement:
-                    if (!User.HasPermission(PermissionCode.DMS_RULESET_CONDITION_CREATE))
+                    if (!User.HasPermission(PermissionCode.PossibilityToAddDocumentRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.AgentInventory:
-                    if (!User.HasPermission(PermissionCode.AgentInventory_RULESET_CONDITION_CREATE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToDesktopAgentRules))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.User:
-                    if (!User.HasPermission(PermissionCode.User_RULESET_CONDITION_CREATE))
+                    if (!User.HasPermission(PermissionCode.PossibilityToAddManagementRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.System:
-                    if (!User.HasPermission(PermissionCode.General_RULESET_MANAGE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
                     {
                         return Forbid();
                     }
@@ -612,7 +602,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueStatusConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueStatusLastChangedDateDifference)
+                else if (model.ConditionType == (int)RuleConditionType.IssueStatusLastChangeDateDifference)
                 {
                     cmd = ((IssueStatusLastChangedDateDifferenceParamsVM)model).GetCreateRuleConditionCommand();
                 }
@@ -664,23 +654,23 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueReporterOrganizationConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueReporterOrganizationBitParam)
+                else if (model.ConditionType == (int)RuleConditionType.IssueReporterOrganizationBitAttribute)
                 {
                     cmd = ((IssueReporterOrganizationBitConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueReporterOrganizationNumericParam)
+                else if (model.ConditionType == (int)RuleConditionType.IssueReporterOrganizationNumericAttribute)
                 {
                     cmd = ((IssueReporterOrganizationNumericConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueReporterOrganizationDictionaryParam)
+                else if (model.ConditionType == (int)RuleConditionType.IssueReporterOrganizationDictionaryAttribute)
                 {
                     cmd = ((IssueReporterOrganizationDictionaryConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.SLARemainingTime)
+                else if (model.ConditionType == (int)RuleConditionType.IssueSLARemainingTime)
                 {
                     cmd = ((SLARemainingTimeConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.SLARemainingTimePercentage)
+                else if (model.ConditionType == (int)RuleConditionType.IssueSLARemainingTimePercentage)
                 {
                     cmd = ((SLARemainingTimePercentageConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
@@ -692,7 +682,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueTypeConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.CommunicationChannel)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCommunicationChannel)
                 {
                     cmd = ((CommunicationChannelConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
@@ -712,11 +702,11 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((AssetTypeConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.FormAttributeBoolean)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCustomBitAttribute)
                 {
                     cmd = ((BooleanConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.FormAttributeDictionary)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCustomDictionaryAttribute)
                 {
                     cmd = ((DictionaryConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
@@ -732,7 +722,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueCreatedDateParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueCreatedWeekDayParam)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCreatedWeekDay)
                 {
                     cmd = ((IssueCreatedWeekDayParamsVM)model).GetCreateRuleConditionCommand();
                 }
@@ -772,11 +762,11 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueAssetConditionParamsVM)model).GetCreateCommand(mapper);
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueRelatedConfigurationItemsParam)
+                else if (model.ConditionType == (int)RuleConditionType.IssueRelatedConfigurationItems)
                 {
                     cmd = ((IssueRelatedConfigurationItemsParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.FormAttributeNumeric)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCustomNumericAttribute)
                 {
                     cmd = ((NumericConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
@@ -788,15 +778,15 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((DocumentDateDifferenceParamsVM)model).GetCreateCommand(mapper);
                 }
-                else if (model.ConditionType == (int)RuleConditionType.FormAttributeDocumentType)
+                else if (model.ConditionType == (int)RuleConditionType.DocumentType)
                 {
                     cmd = ((DocumentTypeConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.FormAttributeDocumentStatus)
+                else if (model.ConditionType == (int)RuleConditionType.DocumentStatus)
                 {
                     cmd = ((DocumentStatusConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.DocumentDictionary)
+                else if (model.ConditionType == (int)RuleConditionType.DocumentCustomDictionaryAttribute)
                 {
                     cmd = ((DocumentDictionaryConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
@@ -832,7 +822,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((MobileDeviceModelConditionParams)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.MobileDeviceIMEINo)
+                else if (model.ConditionType == (int)RuleConditionType.MobileDeviceImeiNo)
                 {
                     cmd = ((MobileDeviceIMEINoConditionParams)model).GetCreateRuleConditionCommand();
                 }
@@ -848,15 +838,15 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((CIRelationIsActiveConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.AssetManagmentVendor)
+                else if (model.ConditionType == (int)RuleConditionType.AssetVendor)
                 {
                     cmd = ((AssetManagmentVendorConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.AssetManagmentName)
+                else if (model.ConditionType == (int)RuleConditionType.AssetName)
                 {
                     cmd = ((AssetManagmentNameConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.AssetManagmentModel)
+                else if (model.ConditionType == (int)RuleConditionType.AssetModel)
                 {
                     cmd = ((AssetManagmentModelConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
@@ -864,7 +854,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((AssetStateConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.ConfirmationForAssets)
+                else if (model.ConditionType == (int)RuleConditionType.ConfirmationForAsset)
                 {
                     cmd = ((ConfirmationForAssetsConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
@@ -920,15 +910,15 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((AssetDateTimeAttributesParamsVM)model).GetCreateCommand(mapper);
                 }
-                else if (model.ConditionType == (int)RuleConditionType.KnowledgeBasePostStatusCondition)
+                else if (model.ConditionType == (int)RuleConditionType.KnowledgeBasePostStatus)
                 {
                     cmd = ((KnowledgeBasePostStatusConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.KnowledgeBasePostLastRateValueCondition)
+                else if (model.ConditionType == (int)RuleConditionType.KnowledgeBasePostLastRateValue)
                 {
                     cmd = ((KnowledgeBasePostLastRateValueConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.KnowledgeBasePostDateDifferenceCondition)
+                else if (model.ConditionType == (int)RuleConditionType.KnowledgeBasePostDateDifference)
                 {
                     cmd = ((KnowledgeBasePostDateDifferenceConditionParamsVM)model).GetCreateCommand(mapper);
                 }
@@ -955,7 +945,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((JiraIssueStatusConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.DocumentDepartmentCondition)
+                else if (model.ConditionType == (int)RuleConditionType.DocumentDepartment)
                 {
                     cmd = ((DocumentDepartmentConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
@@ -967,7 +957,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((JiraIssueProjectConditionParamsVM)model).GetCreateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.ExistsDocumentToPersonRelation)
+                else if (model.ConditionType == (int)RuleConditionType.IssueExistsDocumentToPersonRelation)
                 {
                     cmd = ((ExistsDocumentToPersonRelationParamsVM)model).GetCreateRuleConditionCommand();
                 }
@@ -1050,43 +1040,43 @@ namespace Pelbefen.Web.Console.Controllers
             switch (module)
             {
                 case MHModule.HelpDesk:
-                    if (!User.HasPermission(PermissionCode.HELPDESK_RULESET_CONDITION_EDIT))
+                    if (!User.HasPermission(PermissionCode.PossibilityToEditHelpdeskRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.TelcoCMDB:
-                    if (!User.HasPermission(PermissionCode.TelcoCMDB_RULESET_CONDITION_EDIT))
+                    if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.CMDB:
-                    if (!User.HasPermission(PermissionCode.CMDB_RULESET_CONDITION_EDIT))
+                    if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.DocumentManagement:
-                    if (!User.HasPermission(PermissionCode.DMS_RULESET_CONDITION_EDIT))
+                    if (!User.HasPermission(PermissionCode.PossibilityToEditDocumentRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.AgentInventory:
-                    if (!User.HasPermission(PermissionCode.AgentInventory_RULESET_CONDITION_EDIT))
+                    if (!User.HasPermission(PermissionCode.FullAccessToDesktopAgentRules))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.User:
-                    if (!User.HasPermission(PermissionCode.User_RULESET_CONDITION_EDIT))
+                    if (!User.HasPermission(PermissionCode.PossibilityToEditManagementRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.System:
-                    if (!User.HasPermission(PermissionCode.General_RULESET_MANAGE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
                     {
                         return Forbid();
                     }
@@ -1107,7 +1097,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueStatusConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueStatusLastChangedDateDifference)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueStatusLastChangeDateDifference)
             {
                 vm = new IssueStatusLastChangedDateDifferenceParamsVM(condition);
             }
@@ -1155,15 +1145,15 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueReporterOrganizationConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueReporterOrganizationBitParam)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueReporterOrganizationBitAttribute)
             {
                 vm = new IssueReporterOrganizationBitConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueReporterOrganizationNumericParam)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueReporterOrganizationNumericAttribute)
             {
                 vm = new IssueReporterOrganizationNumericConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueReporterOrganizationDictionaryParam)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueReporterOrganizationDictionaryAttribute)
             {
                 vm = new IssueReporterOrganizationDictionaryConditionParamsVM(condition);
 
@@ -1172,7 +1162,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 switch (model.DataType)
                 {
-                    case AttributeDataType.Dictionary:
+                    case AttributeDataType.DictionaryValue:
                         var value = await apiContext.CachedDictionaryDefinitions.GetAsync((Guid)model.DictionaryDefinitionId);
 
                         var dictionaryAttribute = (IssueReporterOrganizationDictionaryConditionParamsVM)vm;
@@ -1187,11 +1177,11 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueAssigneeConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.SLARemainingTime)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueSLARemainingTime)
             {
                 vm = new SLARemainingTimeConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.SLARemainingTimePercentage)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueSLARemainingTimePercentage)
             {
                 vm = new SLARemainingTimePercentageConditionParamsVM(condition);
             }
@@ -1203,7 +1193,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueTypeConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.CommunicationChannel)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueCommunicationChannel)
             {
                 vm = new CommunicationChannelConditionParamsVM(condition);
             }
@@ -1223,15 +1213,15 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new AssetTypeConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.AssetManagmentVendor)
+            else if (condition.ConditionType == (int)RuleConditionType.AssetVendor)
             {
                 vm = new AssetManagmentVendorConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.AssetManagmentName)
+            else if (condition.ConditionType == (int)RuleConditionType.AssetName)
             {
                 vm = new AssetManagmentNameConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.AssetManagmentModel)
+            else if (condition.ConditionType == (int)RuleConditionType.AssetModel)
             {
                 vm = new AssetManagmentModelConditionParamsVM(condition);
             }
@@ -1239,7 +1229,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new AssetStateConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.ConfirmationForAssets)
+            else if (condition.ConditionType == (int)RuleConditionType.ConfirmationForAsset)
             {
                 vm = new ConfirmationForAssetsConditionParamsVM(condition);
             }
@@ -1247,11 +1237,11 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new AssetBitAttributeConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.FormAttributeBoolean)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueCustomBitAttribute)
             {
                 vm = new BooleanConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.FormAttributeDictionary)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueCustomDictionaryAttribute)
             {
                 vm = new DictionaryConditionParamsVM(condition);
 
@@ -1260,7 +1250,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 switch (model.DataType)
                 {
-                    case AttributeDataType.Dictionary:
+                    case AttributeDataType.DictionaryValue:
                         var value = await apiContext.CachedDictionaryDefinitions.GetAsync((Guid)model.DictionaryDefinitionId);
 
                         var dictionaryAttribute = (DictionaryConditionParamsVM)vm;
@@ -1279,7 +1269,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 switch (model.DataType)
                 {
-                    case AttributeDataType.Dictionary:
+                    case AttributeDataType.DictionaryValue:
                         var value = await apiContext.CachedDictionaryDefinitions.GetAsync((Guid)model.DictionaryDefinitionId);
 
                         var dictionaryAttribute = (IssueRelationCustomDictionaryAttributeParamsVM)vm;
@@ -1298,7 +1288,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueCreatedDateParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueCreatedWeekDayParam)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueCreatedWeekDay)
             {
                 vm = new IssueCreatedWeekDayParamsVM(condition);
             }
@@ -1338,11 +1328,11 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueAssetConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueRelatedConfigurationItemsParam)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueRelatedConfigurationItems)
             {
                 vm = new IssueRelatedConfigurationItemsParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.FormAttributeNumeric)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueCustomNumericAttribute)
             {
                 vm = new NumericConditionParamsVM(condition);
             }
@@ -1354,15 +1344,15 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new DocumentDateDifferenceParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.FormAttributeDocumentType)
+            else if (condition.ConditionType == (int)RuleConditionType.DocumentType)
             {
                 vm = new DocumentTypeConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.FormAttributeDocumentStatus)
+            else if (condition.ConditionType == (int)RuleConditionType.DocumentStatus)
             {
                 vm = new DocumentStatusConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.DocumentDictionary)
+            else if (condition.ConditionType == (int)RuleConditionType.DocumentCustomDictionaryAttribute)
             {
                 vm = new DocumentDictionaryConditionParamsVM(condition);
 
@@ -1370,7 +1360,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 switch (model.DataType)
                 {
-                    case AttributeDataType.Dictionary:
+                    case AttributeDataType.DictionaryValue:
                         var value = await apiContext.CachedDictionaryDefinitions.GetAsync((Guid)model.DictionaryDefinitionId);
 
                         var dictionaryAttribute = (DocumentDictionaryConditionParamsVM)vm;
@@ -1413,7 +1403,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new MobileDeviceModelConditionParams(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.MobileDeviceIMEINo)
+            else if (condition.ConditionType == (int)RuleConditionType.MobileDeviceImeiNo)
             {
                 vm = new MobileDeviceIMEINoConditionParams(condition);
             }
@@ -1477,15 +1467,15 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new AssetDateTimeAttributesParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.KnowledgeBasePostStatusCondition)
+            else if (condition.ConditionType == (int)RuleConditionType.KnowledgeBasePostStatus)
             {
                 vm = new KnowledgeBasePostStatusConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.KnowledgeBasePostLastRateValueCondition)
+            else if (condition.ConditionType == (int)RuleConditionType.KnowledgeBasePostLastRateValue)
             {
                 vm = new KnowledgeBasePostLastRateValueConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.KnowledgeBasePostDateDifferenceCondition)
+            else if (condition.ConditionType == (int)RuleConditionType.KnowledgeBasePostDateDifference)
             {
                 vm = new KnowledgeBasePostDateDifferenceConditionParamsVM(condition);
             }
@@ -1512,7 +1502,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new JiraIssueStatusConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.DocumentDepartmentCondition)
+            else if (condition.ConditionType == (int)RuleConditionType.DocumentDepartment)
             {
                 vm = new DocumentDepartmentConditionParamsVM(condition);
             }
@@ -1524,7 +1514,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new JiraIssueProjectConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.ExistsDocumentToPersonRelation)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueExistsDocumentToPersonRelation)
             {
                 vm = new ExistsDocumentToPersonRelationParamsVM(condition);
             }
@@ -1580,43 +1570,43 @@ namespace Pelbefen.Web.Console.Controllers
             switch ((MHModule)rule.Module)
             {
                 case MHModule.HelpDesk:
-                    if (!User.HasPermission(PermissionCode.HELPDESK_RULESET_CONDITION_EDIT))
+                    if (!User.HasPermission(PermissionCode.PossibilityToEditHelpdeskRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.TelcoCMDB:
-                    if (!User.HasPermission(PermissionCode.TelcoCMDB_RULESET_CONDITION_EDIT))
+                    if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.CMDB:
-                    if (!User.HasPermission(PermissionCode.CMDB_RULESET_CONDITION_EDIT))
+                    if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.DocumentManagement:
-                    if (!User.HasPermission(PermissionCode.DMS_RULESET_CONDITION_EDIT))
+                    if (!User.HasPermission(PermissionCode.PossibilityToEditDocumentRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.AgentInventory:
-                    if (!User.HasPermission(PermissionCode.AgentInventory_RULESET_CONDITION_EDIT))
+                    if (!User.HasPermission(PermissionCode.FullAccessToDesktopAgentRules))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.User:
-                    if (!User.HasPermission(PermissionCode.User_RULESET_CONDITION_EDIT))
+                    if (!User.HasPermission(PermissionCode.PossibilityToEditManagementRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.System:
-                    if (!User.HasPermission(PermissionCode.General_RULESET_MANAGE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
                     {
                         return Forbid();
                     }
@@ -1651,7 +1641,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueStatusConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueStatusLastChangedDateDifference)
+                else if (model.ConditionType == (int)RuleConditionType.IssueStatusLastChangeDateDifference)
                 {
                     cmd = ((IssueStatusLastChangedDateDifferenceParamsVM)model).GetUpdateRuleConditionCommand();
                 }
@@ -1703,23 +1693,23 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueReporterOrganizationConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueReporterOrganizationBitParam)
+                else if (model.ConditionType == (int)RuleConditionType.IssueReporterOrganizationBitAttribute)
                 {
                     cmd = ((IssueReporterOrganizationBitConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueReporterOrganizationNumericParam)
+                else if (model.ConditionType == (int)RuleConditionType.IssueReporterOrganizationNumericAttribute)
                 {
                     cmd = ((IssueReporterOrganizationNumericConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueReporterOrganizationDictionaryParam)
+                else if (model.ConditionType == (int)RuleConditionType.IssueReporterOrganizationDictionaryAttribute)
                 {
                     cmd = ((IssueReporterOrganizationDictionaryConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.SLARemainingTime)
+                else if (model.ConditionType == (int)RuleConditionType.IssueSLARemainingTime)
                 {
                     cmd = ((SLARemainingTimeConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.SLARemainingTimePercentage)
+                else if (model.ConditionType == (int)RuleConditionType.IssueSLARemainingTimePercentage)
                 {
                     cmd = ((SLARemainingTimePercentageConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
@@ -1731,7 +1721,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueTypeConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.CommunicationChannel)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCommunicationChannel)
                 {
                     cmd = ((CommunicationChannelConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
@@ -1751,15 +1741,15 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((AssetTypeConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.AssetManagmentVendor)
+                else if (model.ConditionType == (int)RuleConditionType.AssetVendor)
                 {
                     cmd = ((AssetManagmentVendorConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.AssetManagmentModel)
+                else if (model.ConditionType == (int)RuleConditionType.AssetModel)
                 {
                     cmd = ((AssetManagmentModelConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.AssetManagmentName)
+                else if (model.ConditionType == (int)RuleConditionType.AssetName)
                 {
                     cmd = ((AssetManagmentNameConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
@@ -1767,7 +1757,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((AssetStateConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.ConfirmationForAssets)
+                else if (model.ConditionType == (int)RuleConditionType.ConfirmationForAsset)
                 {
                     cmd = ((ConfirmationForAssetsConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
@@ -1775,7 +1765,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((AssetBitAttributeConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.FormAttributeDictionary)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCustomDictionaryAttribute)
                 {
                     cmd = ((DictionaryConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
@@ -1783,7 +1773,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueRelationCustomDictionaryAttributeParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.FormAttributeBoolean)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCustomBitAttribute)
                 {
                     cmd = ((BooleanConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
@@ -1795,7 +1785,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueCreatedDateParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueCreatedWeekDayParam)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCreatedWeekDay)
                 {
                     cmd = ((IssueCreatedWeekDayParamsVM)model).GetUpdateRuleConditionCommand();
                 }
@@ -1835,11 +1825,11 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueAssetConditionParamsVM)model).GetUpdateCommand(mapper);
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueRelatedConfigurationItemsParam)
+                else if (model.ConditionType == (int)RuleConditionType.IssueRelatedConfigurationItems)
                 {
                     cmd = ((IssueRelatedConfigurationItemsParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.FormAttributeNumeric)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCustomNumericAttribute)
                 {
                     cmd = ((NumericConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
@@ -1851,15 +1841,15 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((DocumentDateDifferenceParamsVM)model).GetUpdateCommand(mapper);
                 }
-                else if (model.ConditionType == (int)RuleConditionType.FormAttributeDocumentType)
+                else if (model.ConditionType == (int)RuleConditionType.DocumentType)
                 {
                     cmd = ((DocumentTypeConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.FormAttributeDocumentStatus)
+                else if (model.ConditionType == (int)RuleConditionType.DocumentStatus)
                 {
                     cmd = ((DocumentStatusConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.DocumentDictionary)
+                else if (model.ConditionType == (int)RuleConditionType.DocumentCustomDictionaryAttribute)
                 {
                     cmd = ((DocumentDictionaryConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
@@ -1895,7 +1885,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((MobileDeviceModelConditionParams)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.MobileDeviceIMEINo)
+                else if (model.ConditionType == (int)RuleConditionType.MobileDeviceImeiNo)
                 {
                     cmd = ((MobileDeviceIMEINoConditionParams)model).GetUpdateRuleConditionCommand();
                 }
@@ -1959,15 +1949,15 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((AssetDateTimeAttributesParamsVM)model).GetUpdateCommand(mapper);
                 }
-                else if (model.ConditionType == (int)RuleConditionType.KnowledgeBasePostStatusCondition)
+                else if (model.ConditionType == (int)RuleConditionType.KnowledgeBasePostStatus)
                 {
                     cmd = ((KnowledgeBasePostStatusConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.KnowledgeBasePostLastRateValueCondition)
+                else if (model.ConditionType == (int)RuleConditionType.KnowledgeBasePostLastRateValue)
                 {
                     cmd = ((KnowledgeBasePostLastRateValueConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.KnowledgeBasePostDateDifferenceCondition)
+                else if (model.ConditionType == (int)RuleConditionType.KnowledgeBasePostDateDifference)
                 {
                     cmd = ((KnowledgeBasePostDateDifferenceConditionParamsVM)model).GetUpdateCommand(mapper);
                 }
@@ -1995,7 +1985,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((JiraIssueStatusConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.DocumentDepartmentCondition)
+                else if (model.ConditionType == (int)RuleConditionType.DocumentDepartment)
                 {
                     cmd = ((DocumentDepartmentConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
@@ -2007,7 +1997,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((JiraIssueProjectConditionParamsVM)model).GetUpdateRuleConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.ExistsDocumentToPersonRelation)
+                else if (model.ConditionType == (int)RuleConditionType.IssueExistsDocumentToPersonRelation)
                 {
                     cmd = ((ExistsDocumentToPersonRelationParamsVM)model).GetUpdateRuleConditionCommand();
                 }
@@ -2097,43 +2087,43 @@ namespace Pelbefen.Web.Console.Controllers
             switch (module)
             {
                 case MHModule.HelpDesk:
-                    if (!User.HasPermission(PermissionCode.HELPDESK_RULESET_CONDITION_REMOVE))
+                    if (!User.HasPermission(PermissionCode.PossibilityToRemoveHelpdeskRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.TelcoCMDB:
-                    if (!User.HasPermission(PermissionCode.TelcoCMDB_RULESET_CONDITION_REMOVE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.CMDB:
-                    if (!User.HasPermission(PermissionCode.CMDB_RULESET_CONDITION_REMOVE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.DocumentManagement:
-                    if (!User.HasPermission(PermissionCode.DMS_RULESET_CONDITION_REMOVE))
+                    if (!User.HasPermission(PermissionCode.PossibilityToRemoveDocumentRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.AgentInventory:
-                    if (!User.HasPermission(PermissionCode.AgentInventory_RULESET_CONDITION_REMOVE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToDesktopAgentRules))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.User:
-                    if (!User.HasPermission(PermissionCode.User_RULESET_CONDITION_REMOVE))
+                    if (!User.HasPermission(PermissionCode.PossibilityToRemoveManagementRuleCondition))
                     {
                         return Forbid();
                     }
                     break;
                 case MHModule.System:
-                    if (!User.HasPermission(PermissionCode.General_RULESET_MANAGE))
+                    if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
                     {
                         return Forbid();
                     }

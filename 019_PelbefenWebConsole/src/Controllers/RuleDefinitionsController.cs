@@ -19,7 +19,6 @@ using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
-using Pelbefen.Web.Console.Models.HelpDesk.RuleAction;
 using Pelbefen.Web.Console.Models.HelpDesk.RuleCondition;
 using Pelbefen.Web.Console.Models.HelpDesk.RuleDefinition;
 using Pelbefen.Web.Console.Models.HelpDesk.RuleElement;
@@ -53,49 +52,49 @@ public class RuleDefinitionsController : BaseHorizonController
     {
         if (module == MHModule.HelpDesk)
         {
-            if (!User.HasPermission(PermissionCode.ISSUE_RULES_VIEW))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewHelpdeskRuleDefinitionList))
             {
                 return Forbid();
             }
         }
         else if (module == MHModule.AssetManagement)
         {
-            if (!User.HasPermission(PermissionCode.ASSET_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToAssetRules))
             {
                 return Forbid();
             }
         }
         else if (module == MHModule.UserManagement)
         {
-            if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToManagementRuleDefinitions))
             {
                 return Forbid();
             }
         }
         else if (module == MHModule.patchAndReleaseManagement)
         {
-            if (!User.HasPermission(PermissionCode.PR_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 return Forbid();
             }
         }
         else if (module == MHModule.DocumentManagement)
         {
-            if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_VIEW))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewDocumentRuleDefinitionList))
             {
                 return Forbid();
             }
         }
         else if (module == MHModule.financeAndBudgetManagement)
         {
-            if (!User.HasPermission(PermissionCode.FINANZ_RULE_VIEW))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 return Forbid();
             }
         }
         else if (module == MHModule.contractManagement)
         {
-            if (!User.HasPermission(PermissionCode.CONTRACTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 return Forbid();
             }
@@ -296,7 +295,7 @@ public class RuleDefinitionsController : BaseHorizonController
     {
         if (module == MHModule.HelpDesk)
         {
-            if (!User.HasPermission(PermissionCode.ISSUE_RULES_CREATE))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddHelpdeskRuleDefinition))
             {
                 _ = Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -304,7 +303,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (module == MHModule.AssetManagement)
         {
-            if (!User.HasPermission(PermissionCode.ASSET_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToAssetRules))
             {
                 _ = Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -312,7 +311,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (module == MHModule.UserManagement)
         {
-            if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToManagementRuleDefinitions))
             {
                 _ = Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -320,7 +319,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (module == MHModule.patchAndReleaseManagement)
         {
-            if (!User.HasPermission(PermissionCode.PR_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 _ = Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -328,7 +327,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (module == MHModule.DocumentManagement)
         {
-            if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_CREATE))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddDocumentRuleDefinition))
             {
                 _ = Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -336,7 +335,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (module == MHModule.financeAndBudgetManagement)
         {
-            if (!User.HasPermission(PermissionCode.FINANZ_RULE_CREATE))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 _ = Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -344,7 +343,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (module == MHModule.contractManagement)
         {
-            if (!User.HasPermission(PermissionCode.CONTRACTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 _ = Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -365,7 +364,7 @@ public class RuleDefinitionsController : BaseHorizonController
     {
         if (model.Module == (int)MHModule.HelpDesk)
         {
-            if (!User.HasPermission(PermissionCode.ISSUE_RULES_CREATE))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddHelpdeskRuleDefinition))
             {
                 await Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -373,7 +372,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.AssetManagement)
         {
-            if (!User.HasPermission(PermissionCode.ASSET_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToAssetRules))
             {
                 await Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -381,7 +380,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.UserManagement)
         {
-            if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToManagementRuleDefinitions))
             {
                 await Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -389,7 +388,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.patchAndReleaseManagement)
         {
-            if (!User.HasPermission(PermissionCode.PR_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -397,7 +396,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.DocumentManagement)
         {
-            if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_CREATE))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddDocumentRuleDefinition))
             {
                 await Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -405,7 +404,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.financeAndBudgetManagement)
         {
-            if (!User.HasPermission(PermissionCode.FINANZ_RULE_CREATE))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -413,7 +412,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.contractManagement)
         {
-            if (!User.HasPermission(PermissionCode.CONTRACTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(this.localizer["You don't have permission to create rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -460,7 +459,7 @@ public class RuleDefinitionsController : BaseHorizonController
         var viewModel = await apiContext.RuleDefinitions.GetAsync(id);
         if (viewModel.Module == (int)MHModule.HelpDesk)
         {
-            if (!User.HasPermission(PermissionCode.ISSUE_RULES_EDIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditHelpdeskRuleDefinition))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -468,7 +467,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (viewModel.Module == (int)MHModule.AssetManagement)
         {
-            if (!User.HasPermission(PermissionCode.ASSET_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToAssetRules))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -476,7 +475,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (viewModel.Module == (int)MHModule.UserManagement)
         {
-            if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToManagementRuleDefinitions))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -484,7 +483,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (viewModel.Module == (int)MHModule.patchAndReleaseManagement)
         {
-            if (!User.HasPermission(PermissionCode.PR_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -492,7 +491,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (viewModel.Module == (int)MHModule.DocumentManagement)
         {
-            if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_EDIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditDocumentRuleDefinition))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -500,7 +499,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (viewModel.Module == (int)MHModule.financeAndBudgetManagement)
         {
-            if (!User.HasPermission(PermissionCode.FINANZ_RULE_EDIT))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -508,7 +507,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (viewModel.Module == (int)MHModule.contractManagement)
         {
-            if (!User.HasPermission(PermissionCode.CONTRACTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -577,7 +576,7 @@ public class RuleDefinitionsController : BaseHorizonController
     {
         if (model.Module == (int)MHModule.HelpDesk)
         {
-            if (!User.HasPermission(PermissionCode.ISSUE_RULES_EDIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditHelpdeskRuleDefinition))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -585,7 +584,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.AssetManagement)
         {
-            if (!User.HasPermission(PermissionCode.ASSET_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToAssetRules))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -593,7 +592,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.UserManagement)
         {
-            if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToManagementRuleDefinitions))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -601,7 +600,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.patchAndReleaseManagement)
         {
-            if (!User.HasPermission(PermissionCode.PR_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -609,7 +608,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.DocumentManagement)
         {
-            if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_EDIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditDocumentRuleDefinition))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -617,7 +616,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.financeAndBudgetManagement)
         {
-            if (!User.HasPermission(PermissionCode.FINANZ_RULE_EDIT))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -625,7 +624,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.contractManagement)
         {
-            if (!User.HasPermission(PermissionCode.CONTRACTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(localizer["You don't have permission to edit rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -680,7 +679,7 @@ public class RuleDefinitionsController : BaseHorizonController
     {
         if (module == MHModule.HelpDesk)
         {
-            if (!User.HasPermission(PermissionCode.ISSUE_RULES_ASSIGNACTIONS))
+            if (!User.HasPermission(PermissionCode.PossibilityToAssignHelpdeskRuleAction))
             {
                 Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -688,7 +687,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (module == MHModule.AssetManagement)
         {
-            if (!User.HasPermission(PermissionCode.ASSET_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToAssetRules))
             {
                 Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -696,7 +695,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (module == MHModule.UserManagement)
         {
-            if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToManagementRuleDefinitions))
             {
                 Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -704,7 +703,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (module == MHModule.patchAndReleaseManagement)
         {
-            if (!User.HasPermission(PermissionCode.PR_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -712,7 +711,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (module == MHModule.DocumentManagement)
         {
-            if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_ASSIGNACTIONS))
+            if (!User.HasPermission(PermissionCode.PossibilityToAssignDocumentRuleAction))
             {
                 Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -720,7 +719,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (module == MHModule.financeAndBudgetManagement)
         {
-            if (!User.HasPermission(PermissionCode.FINANZ_ACTION_ASSIGN))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -728,7 +727,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (module == MHModule.contractManagement)
         {
-            if (!User.HasPermission(PermissionCode.CONTRACTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -756,7 +755,7 @@ public class RuleDefinitionsController : BaseHorizonController
     {
         if (model.Module == (int)MHModule.HelpDesk)
         {
-            if (!User.HasPermission(PermissionCode.ISSUE_RULES_ASSIGNACTIONS))
+            if (!User.HasPermission(PermissionCode.PossibilityToAssignHelpdeskRuleAction))
             {
                 await Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -764,7 +763,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.AssetManagement)
         {
-            if (!User.HasPermission(PermissionCode.ASSET_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToAssetRules))
             {
                 await Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -772,7 +771,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.UserManagement)
         {
-            if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToManagementRuleDefinitions))
             {
                 await Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -780,7 +779,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.patchAndReleaseManagement)
         {
-            if (!User.HasPermission(PermissionCode.PR_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -788,7 +787,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.DocumentManagement)
         {
-            if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_ASSIGNACTIONS))
+            if (!User.HasPermission(PermissionCode.PossibilityToAssignDocumentRuleAction))
             {
                 await Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -796,7 +795,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.financeAndBudgetManagement)
         {
-            if (!User.HasPermission(PermissionCode.FINANZ_ACTION_ASSIGN))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -804,7 +803,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (model.Module == (int)MHModule.contractManagement)
         {
-            if (!User.HasPermission(PermissionCode.CONTRACTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(localizer["You don't have permission to assign action"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -863,49 +862,49 @@ public class RuleDefinitionsController : BaseHorizonController
 
         if (dto.Module == (int)MHModule.HelpDesk)
         {
-            if (!User.HasPermission(PermissionCode.ISSUE_RULES_DETAILS))
+            if (!User.HasPermission(PermissionCode.AccessToHelpdeskRuleDefinitionDetails))
             {
                 return Forbid();
             }
         }
         else if (dto.Module == (int)MHModule.AssetManagement)
         {
-            if (!User.HasPermission(PermissionCode.ASSET_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToAssetRules))
             {
                 return Forbid();
             }
         }
         else if (dto.Module == (int)MHModule.UserManagement)
         {
-            if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToManagementRuleDefinitions))
             {
                 return Forbid();
             }
         }
         else if (dto.Module == (int)MHModule.patchAndReleaseManagement)
         {
-            if (!User.HasPermission(PermissionCode.PR_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 return Forbid();
             }
         }
         else if (dto.Module == (int)MHModule.DocumentManagement)
         {
-            if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_DETAILS))
+            if (!User.HasPermission(PermissionCode.AccessToDocumentRuleDefinitionDetails))
             {
                 return Forbid();
             }
         }
         else if (dto.Module == (int)MHModule.financeAndBudgetManagement)
         {
-            if (!User.HasPermission(PermissionCode.FINANZ_RULE_DETAILS))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 return Forbid();
             }
         }
         else if (dto.Module == (int)MHModule.contractManagement)
         {
-            if (!User.HasPermission(PermissionCode.CONTRACTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 return Forbid();
             }
@@ -926,7 +925,7 @@ public class RuleDefinitionsController : BaseHorizonController
 
         if (dto.Module == (int)MHModule.HelpDesk)
         {
-            if (!User.HasPermission(PermissionCode.ISSUE_RULES_REMOVE))
+            if (!User.HasPermission(PermissionCode.PossibilityToRemoveHelpdeskRuleDefinition))
             {
                 await Notify(this.localizer["You don't have permission to remove rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -934,7 +933,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (dto.Module == (int)MHModule.AssetManagement)
         {
-            if (!User.HasPermission(PermissionCode.ASSET_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToAssetRules))
             {
                 await Notify(this.localizer["You don't have permission to remove rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -942,7 +941,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (dto.Module == (int)MHModule.UserManagement)
         {
-            if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToManagementRuleDefinitions))
             {
                 await Notify(this.localizer["You don't have permission to remove rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -950,7 +949,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (dto.Module == (int)MHModule.patchAndReleaseManagement)
         {
-            if (!User.HasPermission(PermissionCode.PR_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(this.localizer["You don't have permission to remove rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -958,7 +957,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (dto.Module == (int)MHModule.DocumentManagement)
         {
-            if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_REMOVE))
+            if (!User.HasPermission(PermissionCode.PossibilityToRemoveDocumentRuleDefinition))
             {
                 await Notify(this.localizer["You don't have permission to remove rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -966,7 +965,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (dto.Module == (int)MHModule.financeAndBudgetManagement)
         {
-            if (!User.HasPermission(PermissionCode.FINANZ_ACTION_REMOVE))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(this.localizer["You don't have permission to remove rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -974,7 +973,7 @@ public class RuleDefinitionsController : BaseHorizonController
         }
         else if (dto.Module == (int)MHModule.contractManagement)
         {
-            if (!User.HasPermission(PermissionCode.CONTRACTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 await Notify(this.localizer["You don't have permission to remove rule"].Value, ResultMessageLevel.Alert);
                 return Forbid();
@@ -1130,49 +1129,49 @@ public class RuleDefinitionsController : BaseHorizonController
 
         if (dto.Module == (int)MHModule.HelpDesk)
         {
-            if (!User.HasPermission(PermissionCode.ISSUE_RULES_CREATE))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddHelpdeskRuleDefinition))
             {
                 return Forbid();
             }
         }
         else if (dto.Module == (int)MHModule.AssetManagement)
         {
-            if (!User.HasPermission(PermissionCode.ASSET_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToAssetRules))
             {
                 return Forbid();
             }
         }
         else if (dto.Module == (int)MHModule.UserManagement)
         {
-            if (!User.HasPermission(PermissionCode.USERACCOUNTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToManagementRuleDefinitions))
             {
                 return Forbid();
             }
         }
         else if (dto.Module == (int)MHModule.patchAndReleaseManagement)
         {
-            if (!User.HasPermission(PermissionCode.PR_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 return Forbid();
             }
         }
         else if (dto.Module == (int)MHModule.DocumentManagement)
         {
-            if (!User.HasPermission(PermissionCode.DOCUMENTS_RULES_CREATE))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddDocumentRuleDefinition))
             {
                 return Forbid();
             }
         }
         else if (dto.Module == (int)MHModule.financeAndBudgetManagement)
         {
-            if (!User.HasPermission(PermissionCode.FINANZ_RULE_CREATE))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 return Forbid();
             }
         }
         else if (dto.Module == (int)MHModule.contractManagement)
         {
-            if (!User.HasPermission(PermissionCode.CONTRACTS_RULES))
+            if (!User.HasPermission(PermissionCode.FullAccessToRuleDefinitions))
             {
                 return Forbid();
             }

@@ -36,7 +36,7 @@ namespace Pelbefen.Web.Console.Controllers
         #endregion
 
         #region All
-        [AuthorizePolice((PermissionCode)(int)HelpdeskPermissionCode.SLAConditionsGrid)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewSLAConditionList)]
         public async Task<JsonResult> All(
             [DataSourceRequest] DataSourceRequest request,
             Guid? slaDefinitionId,
@@ -63,14 +63,14 @@ namespace Pelbefen.Web.Console.Controllers
         #endregion
 
         #region SelectSLAConditionActionType
-        [AuthorizePolice((PermissionCode)(int)HelpdeskPermissionCode.SLAConditionsCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddSLACondition)]
         public IActionResult SelectSLAConditionActionType()
         {
             return PartialView(new SelectSLAConditionActionTypeVM(sharedLocalizer));
         }
 
         [HttpPost]
-        [AuthorizePolice((PermissionCode)(int)HelpdeskPermissionCode.SLAConditionsCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddSLACondition)]
         public async Task<IActionResult> SelectSLAConditionActionType(SelectSLAConditionActionTypeVM model)
         {
             if (!ModelState.IsValid)
@@ -89,14 +89,14 @@ namespace Pelbefen.Web.Console.Controllers
         #endregion
 
         #region SelectSLAConditionType
-        [AuthorizePolice((PermissionCode)(int)HelpdeskPermissionCode.SLAConditionsCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddSLACondition)]
         public IActionResult SelectSLAConditionType()
         {
             return PartialView(new SelectSLAConditionTypeVM(sharedLocalizer));
         }
 
         [HttpPost]
-        [AuthorizePolice((PermissionCode)(int)HelpdeskPermissionCode.SLAConditionsCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddSLACondition)]
         public async Task<IActionResult> SelectSLAConditionType(SelectSLAConditionTypeVM model)
         {
             if (!ModelState.IsValid)
@@ -115,7 +115,7 @@ namespace Pelbefen.Web.Console.Controllers
         #endregion
 
         #region Create
-        [AuthorizePolice((PermissionCode)(int)HelpdeskPermissionCode.SLAConditionsCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddSLACondition)]
         public async Task<IActionResult> Create(int actionTypeId, int conditionTypeId, Guid? slaDefinitionId)
         {
             BaseConditionParamsVM vm = null;
@@ -198,7 +198,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice((PermissionCode)(int)HelpdeskPermissionCode.SLAConditionsCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddSLACondition)]
         [DisableRequestSizeLimit]
         [RequestFormLimits(
             MultipartBodyLengthLimit = 40_000_000,
@@ -329,7 +329,7 @@ namespace Pelbefen.Web.Console.Controllers
         #endregion
 
         #region Edit
-        [AuthorizePolice((PermissionCode)(int)HelpdeskPermissionCode.SLAConditionsEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditSLACondition)]
         public async Task<IActionResult> Edit(Guid id)
         {
             SLAConditionDto condition = await apiContext.SLAConditions.GetAsync(id);
@@ -372,7 +372,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 var formAttributes = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync(MHModule.Admin);
                 var attribute = formAttributes.FirstOrDefault(c => c.Attribute.Id == condition.LeftOperandAttributeId).Attribute;
-                if (attribute.DataType == AttributeDataType.Dictionary)
+                if (attribute.DataType == AttributeDataType.DictionaryValue)
                 {
                     var dictionary = await apiContext.CachedDictionaryDefinitions.GetAsync(attribute.DictionaryDefinitionId.Value);
                     var converted = (IssueReporterOrganizationDictionaryConditionParamsVM)vm;
@@ -402,7 +402,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 var formAttributes = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync(MHModule.AssetManagement);
                 var attribute = formAttributes.FirstOrDefault(c => c.Attribute.Id == condition.LeftOperandAttributeId).Attribute;
-                if (attribute.DataType == AttributeDataType.Dictionary)
+                if (attribute.DataType == AttributeDataType.DictionaryValue)
                 {
                     var dictionary = await apiContext.CachedDictionaryDefinitions.GetAsync(attribute.DictionaryDefinitionId.Value);
                     var converted = (Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions.DictionaryConditionParamsVM)vm;
@@ -448,7 +448,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice((PermissionCode)(int)HelpdeskPermissionCode.SLAConditionsEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditSLACondition)]
         [DisableRequestSizeLimit]
         [RequestFormLimits(
             MultipartBodyLengthLimit = 40_000_000,
@@ -580,7 +580,7 @@ namespace Pelbefen.Web.Console.Controllers
         #endregion
 
         #region Remove
-        [AuthorizePolice((PermissionCode)(int)HelpdeskPermissionCode.SLAConditionsDelete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveSLACondition)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await apiContext.SLAConditions.RemoveAsync(id);

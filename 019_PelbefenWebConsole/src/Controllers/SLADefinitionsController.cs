@@ -35,7 +35,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
 
-        [AuthorizePolice(Shared.PermissionCode.SLADefinitionRead)]
+        [AuthorizePolice(Shared.PermissionCode.AccessToPreviewSLADefinitionList)]
         public Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             return GridResult(new SLADefinitionGridVM(), viewDefinitionId);
@@ -63,7 +63,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         }
 
-        [AuthorizePolice(Shared.PermissionCode.SLADefinitionCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddSLADefinition)]
         public async Task<IActionResult> Create()
         {
             //Localization Settings
@@ -75,7 +75,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.SLADefinitionCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddSLADefinition)]
         public async Task<IActionResult> Create(SLADefinitionVM model)
         {
             
@@ -110,7 +110,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(Shared.PermissionCode.SLADefinitionUpdate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToEditSLADefinition)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var sla = await apiContext.SLADefinitions.GetAsync(id);
@@ -127,7 +127,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.SLADefinitionUpdate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToEditSLADefinition)]
         public async Task<IActionResult> Edit(SLADefinitionVM model)
         {
             if (!ModelState.IsValid)
@@ -157,7 +157,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(Shared.PermissionCode.SLADefinitionDetails)]
+        [AuthorizePolice(Shared.PermissionCode.AccessToSLADefinitionDetails)]
         public async Task<IActionResult> Details(Guid id)
         {
             var response = await apiContext.SLADefinitions.GetAsync(id);
@@ -177,7 +177,7 @@ namespace Pelbefen.Web.Console.Controllers
             return View(dataList);
         }
 
-        [AuthorizePolice(Shared.PermissionCode.SLADefinitionDelete)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToRemoveSLADefinition)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await apiContext.SLADefinitions.RemoveAsync(id);
@@ -189,7 +189,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.SLADefinitionCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddSLADefinition)]
         public Task<IActionResult> Clone(Shared.Common.BusinessObjectType objectType, Guid id)
         {
             return ClonePostAction(new CloneBusinessObjectFormVM()

@@ -86,7 +86,7 @@ namespace Pelbefen.Web.Console.Controllers
             // grid reach the API; the request parameter bound here is not read.
             if (filterOrganizationStructureIds.Count == 0)
             {
-                var deviceResult =  await this.apiClient.ScanWindowsProcessor.GetAllAsync(this.Request);
+                var deviceResult =  await this.apiContext.ScanWindowsProcessor.GetAllAsync(this.Request);
                 var listScanWindowsProcessorVM = mapper.Map<List<ScanWindowsProcessorVM>>(deviceResult.Content);
                 result.Data = listScanWindowsProcessorVM;
                 // Total comes from the API's paging metadata, not from the count of mapped rows,
@@ -96,7 +96,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             else
             {
-                var deviceResult = await this.apiClient.ScanWindowsProcessor.GetAllAsync(this.Request, filterOrganizationStructureIds);
+                var deviceResult = await this.apiContext.ScanWindowsProcessor.GetAllAsync(this.Request, filterOrganizationStructureIds);
                 var listScanWindowsProcessorVM = mapper.Map<List<ScanWindowsProcessorVM>>(deviceResult.Content);
                 result.Data = listScanWindowsProcessorVM;
                 result.Total = deviceResult.Metadata.Paging.Total;      
@@ -116,14 +116,14 @@ namespace Pelbefen.Web.Console.Controllers
             // restrict the results to those organisational units.
             if (filterOrganizationStructureIds.Count == 0)
             {
-                var deviceResult =  await this.apiClient.ScanWindowsPhysicalMemory.GetAllAsync(this.Request);
+                var deviceResult =  await this.apiContext.ScanWindowsPhysicalMemory.GetAllAsync(this.Request);
                 var listScanWindowsPhysicalMemoryVM = mapper.Map<List<ScanWindowsPhysicalMemoryVM>>(deviceResult.Content);
                 result.Data = listScanWindowsPhysicalMemoryVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
             }
             else
             {
-                var deviceResult = await this.apiClient.ScanWindowsPhysicalMemory.GetAllAsync(this.Request, filterOrganizationStructureIds);
+                var deviceResult = await this.apiContext.ScanWindowsPhysicalMemory.GetAllAsync(this.Request, filterOrganizationStructureIds);
                 var listScanWindowsPhysicalMemoryVM = mapper.Map<List<ScanWindowsPhysicalMemoryVM>>(deviceResult.Content);
                 result.Data = listScanWindowsPhysicalMemoryVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
@@ -143,14 +143,14 @@ namespace Pelbefen.Web.Console.Controllers
             // the chosen organisational units.
             if (filterOrganizationStructureIds.Count == 0)
             {
-                var deviceResult = await this.apiClient.ScanWindowsOperatingSystem.GetAllAsync(this.Request);
+                var deviceResult = await this.apiContext.ScanWindowsOperatingSystem.GetAllAsync(this.Request);
                 var listScanWindowsOperatingSystemVM = mapper.Map<List<ScanWindowsOperatingSystemVM>>(deviceResult.Content);
                 result.Data = listScanWindowsOperatingSystemVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
             }
             else
             {
-                var deviceResult = await this.apiClient.ScanWindowsOperatingSystem.GetAllAsync(this.Request, filterOrganizationStructureIds);
+                var deviceResult = await this.apiContext.ScanWindowsOperatingSystem.GetAllAsync(this.Request, filterOrganizationStructureIds);
                 var listScanWindowsOperatingSystemVM = mapper.Map<List<ScanWindowsOperatingSystemVM>>(deviceResult.Content);
                 result.Data = listScanWindowsOperatingSystemVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
@@ -170,14 +170,14 @@ namespace Pelbefen.Web.Console.Controllers
             // organisational units.
             if (filterOrganizationStructureIds.Count == 0)
             {
-                var deviceResult = await this.apiClient.ScanWindowsBios.GetAllAsync(this.Request);
+                var deviceResult = await this.apiContext.ScanWindowsBios.GetAllAsync(this.Request);
                 var listScanWindowsBiosVM = mapper.Map<List<ScanWindowsBiosVM>>(deviceResult.Content);
                 result.Data = listScanWindowsBiosVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
             }
             else
             {
-                var deviceResult = await this.apiClient.ScanWindowsBios.GetAllAsync(this.Request, filterOrganizationStructureIds);
+                var deviceResult = await this.apiContext.ScanWindowsBios.GetAllAsync(this.Request, filterOrganizationStructureIds);
                 var listScanWindowsBiosVM = mapper.Map<List<ScanWindowsBiosVM>>(deviceResult.Content);
                 result.Data = listScanWindowsBiosVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
@@ -197,14 +197,14 @@ namespace Pelbefen.Web.Console.Controllers
             // chosen organisational units.
             if (filterOrganizationStructureIds.Count == 0)
             {
-                var deviceResult = await this.apiClient.ScanWindowsDiskDrive.GetAllAsync(this.Request);
+                var deviceResult = await this.apiContext.ScanWindowsDiskDrive.GetAllAsync(this.Request);
                 var listScanWindowsDiskDriveVM = mapper.Map<List<ScanWindowsDiskDriveVM>>(deviceResult.Content);
                 result.Data = listScanWindowsDiskDriveVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
             }
             else
             {
-                var deviceResult = await this.apiClient.ScanWindowsDiskDrive.GetAllAsync(this.Request, filterOrganizationStructureIds);
+                var deviceResult = await this.apiContext.ScanWindowsDiskDrive.GetAllAsync(this.Request, filterOrganizationStructureIds);
                 var listScanWindowsDiskDriveVM = mapper.Map<List<ScanWindowsDiskDriveVM>>(deviceResult.Content);
                 result.Data = listScanWindowsDiskDriveVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
@@ -224,14 +224,14 @@ namespace Pelbefen.Web.Console.Controllers
             // chosen organisational units.
             if (filterOrganizationStructureIds.Count == 0)
             {
-                var deviceResult = await this.apiClient.ScanWindowsMotherboard.GetAllAsync(this.Request);
+                var deviceResult = await this.apiContext.ScanWindowsMotherboard.GetAllAsync(this.Request);
                 var listScanWindowsMotherboardVM = mapper.Map<List<ScanWindowsMotherboardVM>>(deviceResult.Content);
                 result.Data = listScanWindowsMotherboardVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
             }
             else
             {
-                var deviceResult = await this.apiClient.ScanWindowsMotherboard.GetAllAsync(this.Request, filterOrganizationStructureIds);
+                var deviceResult = await this.apiContext.ScanWindowsMotherboard.GetAllAsync(this.Request, filterOrganizationStructureIds);
                 var listScanWindowsMotherboardVM = mapper.Map<List<ScanWindowsMotherboardVM>>(deviceResult.Content);
                 result.Data = listScanWindowsMotherboardVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
@@ -251,14 +251,14 @@ namespace Pelbefen.Web.Console.Controllers
             // the chosen organisational units.
             if (filterOrganizationStructureIds.Count == 0)
             {
-                var deviceResult = await this.apiClient.ScanWindowsNetworkAdapter.GetAllAsync(this.Request);
+                var deviceResult = await this.apiContext.ScanWindowsNetworkAdapter.GetAllAsync(this.Request);
                 var listScanWindowsNetworkAdapterVM = mapper.Map<List<ScanWindowsNetworkAdapterVM>>(deviceResult.Content);
                 result.Data = listScanWindowsNetworkAdapterVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
             }
             else
             {
-                var deviceResult = await this.apiClient.ScanWindowsNetworkAdapter.GetAllAsync(this.Request, filterOrganizationStructureIds);
+                var deviceResult = await this.apiContext.ScanWindowsNetworkAdapter.GetAllAsync(this.Request, filterOrganizationStructureIds);
                 var listScanWindowsNetworkAdapterVM = mapper.Map<List<ScanWindowsNetworkAdapterVM>>(deviceResult.Content);
                 result.Data = listScanWindowsNetworkAdapterVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
@@ -278,14 +278,14 @@ namespace Pelbefen.Web.Console.Controllers
             // the chosen organisational units.
             if (filterOrganizationStructureIds.Count == 0)
             {
-                var deviceResult = await this.apiClient.ScanWindowsVideoController.GetAllAsync(this.Request);
+                var deviceResult = await this.apiContext.ScanWindowsVideoController.GetAllAsync(this.Request);
                 var listScanWindowsVideoControllerVM = mapper.Map<List<ScanWindowsVideoControllerVM>>(deviceResult.Content);
                 result.Data = listScanWindowsVideoControllerVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
             }
             else
             {
-                var deviceResult = await this.apiClient.ScanWindowsVideoController.GetAllAsync(this.Request, filterOrganizationStructureIds);
+                var deviceResult = await this.apiContext.ScanWindowsVideoController.GetAllAsync(this.Request, filterOrganizationStructureIds);
                 var listScanWindowsVideoControllerVM = mapper.Map<List<ScanWindowsVideoControllerVM>>(deviceResult.Content);
                 result.Data = listScanWindowsVideoControllerVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
@@ -305,14 +305,14 @@ namespace Pelbefen.Web.Console.Controllers
             // chosen organisational units.
             if (filterOrganizationStructureIds.Count == 0)
             {
-                var deviceResult = await this.apiClient.ScanWindowsMonitor.GetAllAsync(this.Request);
+                var deviceResult = await this.apiContext.ScanWindowsMonitor.GetAllAsync(this.Request);
                 var listScanWindowsMonitorVM = mapper.Map<List<ScanWindowsMonitorVM>>(deviceResult.Content);
                 result.Data = listScanWindowsMonitorVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
             }
             else
             {
-                var deviceResult = await this.apiClient.ScanWindowsMonitor.GetAllAsync(this.Request, filterOrganizationStructureIds);
+                var deviceResult = await this.apiContext.ScanWindowsMonitor.GetAllAsync(this.Request, filterOrganizationStructureIds);
                 var listScanWindowsMonitorVM = mapper.Map<List<ScanWindowsMonitorVM>>(deviceResult.Content);
                 result.Data = listScanWindowsMonitorVM;
                 result.Total = deviceResult.Metadata.Paging.Total;
@@ -334,7 +334,7 @@ namespace Pelbefen.Web.Console.Controllers
             // level.
             if (!Id.HasValue)
             {
-                List<OrganizationListDto> organisationStructures = await this.apiClient.Organizations.GetAllWithOrganizationalStructure();
+                List<OrganizationListDto> organisationStructures = await this.apiContext.Organizations.GetAllWithOrganizationalStructure();
                 // Organisations are always marked as having children without checking, so
                 // expanding one that has no structure simply yields an empty list.
                 nodes = organisationStructures.Select(x => new OrganizationStructureTreeViewNodeVM { id = x.Id, Name = x.Name, hasChildren = true, NodeType = OrganizationStructureNodeType.Organization }).ToList();
@@ -347,7 +347,7 @@ namespace Pelbefen.Web.Console.Controllers
                     // as an organisation, case 1 as a structure node; the numbers must match how
                     // the node types were sent back to the tree.
                     case 0:
-                        var model = await this.apiClient.OrganizationalStructures.GetAllAsync(Id);
+                        var model = await this.apiContext.OrganizationalStructures.GetAllAsync(Id);
                         // Only root structures (no parent) are returned for an organisation;
                         // deeper levels are fetched later through case 1. hasChildren is worked
                         // out from the same fetched list, so a root with a child somewhere in the
@@ -355,7 +355,7 @@ namespace Pelbefen.Web.Console.Controllers
                         nodes = model.Where(x => x.ParentId == null).Select(c => new OrganizationStructureTreeViewNodeVM { id = c.Id, Name = c.Name, hasChildren = (model.Any(x => x.ParentId == c.Id)), NodeType = OrganizationStructureNodeType.OrganizationStructure }).ToList();
                         break;
                     case 1:
-                        var model1 = await this.apiClient.OrganizationalStructures.GetAllByParentId(Id.Value);
+                        var model1 = await this.apiContext.OrganizationalStructures.GetAllByParentId(Id.Value);
                         // hasChildren is judged only against the direct children just fetched,
                         // whose ParentId equals Id, never each other's ids. Unless the returned
                         // list holds more than direct children, every node here reports false and

@@ -27,7 +27,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> Summary()
         {
             var model = new SoftwareScanSummaryVM();
-            var apiResponse = await aajb.ScanARP.GetARPApplicationGroupedList();
+            var apiResponse = await apiContext.ScanARP.GetARPApplicationGroupedList();
             var applications = apiResponse.Content;
 
             model.GridARPApplicationCount = new ARPApplicationCountGridVM(applications.Select(x => 
@@ -53,7 +53,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> SummaryByApplication(string applicationName)
         {
             var model = new SoftwareScanSummaryByApplicationVM();
-            var apiResponse = await aajb.ScanARP.GetARPApplicationWithVersionGroupedList(applicationName);
+            var apiResponse = await apiContext.ScanARP.GetARPApplicationWithVersionGroupedList(applicationName);
             var applications = apiResponse.Content;
             model.ApplicationName = applicationName;
             model.GridARPApplicationWithVersionCount = new ARPApplicationWithVersionCountGridVM(applications.Select(x =>
@@ -77,7 +77,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> AllLastScanFiles([DataSourceRequest] DataSourceRequest request, List<Guid> filterOrganizationStructureIds = null)
         {  
-            var apiResponse = await aajb.ScanFile.GetAllLast(Request, filterOrganizationStructureIds);
+            var apiResponse = await apiContext.ScanFile.GetAllLast(Request, filterOrganizationStructureIds);
             var response = apiResponse;
             var vm = mapper.Map<List<ScanFileVM>>(response.Content);
 
@@ -92,7 +92,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> GetMobileAgentSoftwareScan([DataSourceRequest] DataSourceRequest request, Guid scanId, Guid? agentId, string searchPhrase)
         {
-            var apiResponse = await aajb.ScanSoftware.GetMobileAgentAppScan(scanId, agentId, searchPhrase);
+            var apiResponse = await apiContext.ScanSoftware.GetMobileAgentAppScan(scanId, agentId, searchPhrase);
             var response = apiResponse;
             var applications = response.Content.FirstOrDefault();
 
@@ -113,7 +113,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> GetUniqueArps()
         {
-            var response = await aajb.ScanSoftware.GetUniqueArps(Request);
+            var response = await apiContext.ScanSoftware.GetUniqueArps(Request);
             return Json(response.ToDataSourceResult());
         }
 

@@ -26,7 +26,7 @@ namespace Pelbefen.Web.Console.Controllers
             this.taskSchedulerLocalizer = taskSchedulerLocalizer;
         }
 
-        [AuthorizePolice(Shared.PermissionCode.PERM_CMDB_SCHEDULE_VIEW)]
+        [AuthorizePolice(Shared.PermissionCode.AccessToPreviewScheduleDefinitionList)]
         public new async Task<IActionResult> Index(Guid? viewDefinitionId = null)
         {
             return await base.GridResult(new ScheduleDefinitionGridVM(), viewDefinitionId);
@@ -36,7 +36,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
         {
-            var resulta = await aajb.ScheduleDefinition.GetAllAsync();
+            var resulta = await apiContext.ScheduleDefinition.GetAllAsync();
             var all = resulta;
 
             var viewModel = mapper.Map<List<ScheduleDefinitionVM>>(all);
@@ -46,12 +46,12 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured]
         public async Task<List<ScheduleDefinitionVM>> GetAll()
         {
-            var resulta = await aajb.ScheduleDefinition.GetAllAsync();
+            var resulta = await apiContext.ScheduleDefinition.GetAllAsync();
             var all = resulta;
             return mapper.Map<List<ScheduleDefinitionVM>>(all);
         }
 
-        [AuthorizePolice(Shared.PermissionCode.PERM_CMDB_SCHEDULE_ADD)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddScheduleDefinition)]
         public IActionResult Create( List<Guid> ciIds, string? gridNameToRefresh, string? gridType)
         {
             var model = new ScheduleDefinitionFormVM() { CIIds = ciIds, GridNameToRefresh = gridNameToRefresh, GridType = gridType};
@@ -60,7 +60,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.PERM_CMDB_SCHEDULE_ADD)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddScheduleDefinition)]
         public async Task<IActionResult> Create(ScheduleDefinitionFormVM model)
         {
             model.InitializeSelectList(taskSchedulerLocalizer);
@@ -80,11 +80,11 @@ namespace Pelbefen.Web.Console.Controllers
                         ScheduleId = null,
                         ScheduleToCreate = newCreatedTask
                     };
-                    var apiResponse = await aajb.ScheduleDefinition.AssignScheduleToConfigurationItems(savingState);
+                    var apiResponse = await apiContext.ScheduleDefinition.AssignScheduleToConfigurationItems(savingState);
                 }
                 else
                 {
-                    await aajb.ScheduleDefinition.CreateAsync(newCreatedTask);
+                    await apiContext.ScheduleDefinition.CreateAsync(newCreatedTask);
                     
                 }
                 
@@ -99,10 +99,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(Shared.PermissionCode.PERM_CMDB_SCHEDULE_EDIT)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToEditScheduleDefinition)]
         public async Task<IActionResult> Edit(Guid id)
         {
-            var task =  aajb.ScheduleDefinition.WithExcludedDates();
+            var task =  apiContext.ScheduleDefinition.WithExcludedDates();
             var resulta = await task.GetAsync(id);
             var taskResult = resulta;
             var taskForView = mapper.Map<ScheduleDefinitionVM>(taskResult);
@@ -112,7 +112,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.PERM_CMDB_SCHEDULE_EDIT)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToEditScheduleDefinition)]
         public async Task<IActionResult> Edit(ScheduleDefinitionFormVM model)
         {
             model.InitializeSelectList(taskSchedulerLocalizer);
@@ -125,7 +125,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var editedTask = this.mapper.Map<UpdateScheduleDefinitionCommand>(model.ScheduleDefinition);
 
-                await aajb.ScheduleDefinition.UpdateAsync(editedTask, editedTask.Id);
+                await apiContext.ScheduleDefinition.UpdateAsync(editedTask, editedTask.Id);
             }
             catch (Exception ex)
             {
@@ -137,10 +137,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(Shared.PermissionCode.PERM_CMDB_SCHEDULE_DELETE)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToRemoveScheduleDefinition)]
         public async Task<IActionResult> Remove(Guid id)
         {
-            var result = await aajb.ScheduleDefinition.RemoveAsync(id);
+            var result = await apiContext.ScheduleDefinition.RemoveAsync(id);
             if (result != HttpStatusCode.NoContent)
             {
                 return BadRequest();
@@ -152,8 +152,8 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<List<ScheduleDefinitionDto>> GetAllScheduleAvailableToCI(List<Guid> ciIds)
         {
             if (ciIds.Count > 0)
-                aajb.ScheduleDefinition.ForConfigurationItems(ciIds);
-            var schedules = await aajb.ScheduleDefinition.GetAllScheduleAvailableToCIs();
+                apiContext.ScheduleDefinition.ForConfigurationItems(ciIds);
+            var schedules = await apiContext.ScheduleDefinition.GetAllScheduleAvailableToCIs();
             return schedules;
 
         }
@@ -180,7 +180,7 @@ namespace Pelbefen.Web.Console.Controllers
                     ScheduleId = (Guid)model.ScheduleId,
                     ScheduleToCreate = null
                 };
-                var apiResponse = await aajb.ScheduleDefinition.AssignScheduleToConfigurationItems(savingState);
+                var apiResponse = await apiContext.ScheduleDefinition.AssignScheduleToConfigurationItems(savingState);
                 if (apiResponse.StatusCode != System.Net.HttpStatusCode.OK)
                 {
                     base.ApplyModelErrors(apiResponse);
@@ -198,7 +198,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [MarkedAsNotSecured(risk: SecurityRisk.Medium)]
+        [MarkedAsNotSecured(riskLevel: SecurityRisk.Medium)]
         public async Task<IActionResult> DetachScheduleDefinitionFromCI(Guid scheduleId, Guid ciId)
         {
            
@@ -211,7 +211,7 @@ namespace Pelbefen.Web.Console.Controllers
                     ConfigurationItemId = ciId,
                     ScheduleId = scheduleId
                 };
-                var apiResponse = await aajb.ScheduleDefinition.DetachScheduleDefinitionFromConfigurationItems(savingState);
+                var apiResponse = await apiContext.ScheduleDefinition.DetachScheduleDefinitionFromConfigurationItems(savingState);
                 if (apiResponse.StatusCode != System.Net.HttpStatusCode.OK)
                 {
                     base.ApplyModelErrors(apiResponse);

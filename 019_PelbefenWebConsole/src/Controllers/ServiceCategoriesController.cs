@@ -33,7 +33,7 @@ public class ServiceCategoriesController : FileUploadController
     this.translationService = translationService;
   }
 
-  [AuthorizePolice(PermissionCode.ServiceCategories_Read)]
+  [AuthorizePolice(PermissionCode.PossibilityToRemoveServiceCategory)]
   public IActionResult Index(Guid? viewDefinitionId)
   {
     ServiceCategoryDetailsVM model = new ServiceCategoryDetailsVM("GridServiceCategories");
@@ -138,7 +138,7 @@ public class ServiceCategoriesController : FileUploadController
     return Json(data.ToDataSourceResult(request));
   }
 
-  [AuthorizePolice(PermissionCode.ServiceCategories_Create)]
+  [AuthorizePolice(PermissionCode.PossibilityToAddServiceCategory)]
   public async Task<IActionResult> Create(Guid? parentId)
   {
     var localization = await translationService.GetLocalizationSettings();
@@ -154,7 +154,7 @@ public class ServiceCategoriesController : FileUploadController
   }
 
   [HttpPost]
-  [AuthorizePolice(PermissionCode.ServiceCategories_Create)]
+  [AuthorizePolice(PermissionCode.PossibilityToAddServiceCategory)]
   public async Task<IActionResult> Create(ServiceCategoryFormVM model)
   {
     if (!ModelState.IsValid)
@@ -200,7 +200,7 @@ public class ServiceCategoriesController : FileUploadController
     return Json(new { success = true });
   }
 
-  [AuthorizePolice(PermissionCode.ServiceCategories_Update)]
+  [AuthorizePolice(PermissionCode.PossibilityToEditServiceCategory)]
   public async Task<IActionResult> Edit(Guid id)
   {
     var category = await apiContext.ServiceCategories.GetAsync(id);
@@ -223,7 +223,7 @@ public class ServiceCategoriesController : FileUploadController
   }
 
   [HttpPost]
-  [AuthorizePolice(PermissionCode.ServiceCategories_Update)]
+  [AuthorizePolice(PermissionCode.PossibilityToEditServiceCategory)]
   public async Task<IActionResult> Edit(ServiceCategoryFormVM model)
   {
     // Unlike Create, empty translations are filled before validation, so the same post can pass
@@ -266,7 +266,7 @@ public class ServiceCategoriesController : FileUploadController
     return Json(new { success = true });
   }
 
-  [AuthorizePolice(PermissionCode.ServiceCategories_Delete)]
+  [AuthorizePolice(PermissionCode.PossibilityToRemoveServiceCategory)]
   public async Task<IActionResult> Remove(Guid id)
   {
     var response = await apiContext.ServiceCategories.RemoveAsync(id);

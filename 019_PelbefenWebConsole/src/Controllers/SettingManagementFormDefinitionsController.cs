@@ -26,7 +26,7 @@ public class SettingManagementFormDefinitionsController : FormDefinitionsControl
   }
 
 
-  [AuthorizePolice(PermissionCode.FormDefinitions_MngmtGrid)]
+  [AuthorizePolice(PermissionCode.AccessToPreviewAssetManagementFormList)]
   public virtual Task<IActionResult> Index(Guid? viewDefinitionId)
   {
     // The literal 2 and null are passed as they stand to FormDefinitionGridVM; the grid name must
@@ -38,7 +38,7 @@ public class SettingManagementFormDefinitionsController : FormDefinitionsControl
   /// <summary>
   /// Overrides only to put the management read permission on the base action.
   /// </summary>
-  [AuthorizePolice(PermissionCode.FormDefinitions_MngmtRead)]
+  [AuthorizePolice(PermissionCode.AccessToPreviewAssetManagementFormList)]
   public override Task<IActionResult> Details(Guid id, Guid? parentFormAttributeId = null)
   {
     return base.Details(id, parentFormAttributeId);

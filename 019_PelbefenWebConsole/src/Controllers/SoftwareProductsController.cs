@@ -50,14 +50,14 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(data.Content.Select(x => new SoftwareProductVM(x)));
         }
 
-        [AuthorizePolice(Shared.PermissionCode.CMDBSoftwareProductCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddProduct)]
         public IActionResult Create()
         {
             return PartialView(new SoftwareProductVM());
         }
 
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.CMDBSoftwareProductCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddProduct)]
         public async Task<ActionResult> Create(SoftwareProductVM model)
         {
             Guid? newSoftwareId = null;
@@ -92,7 +92,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true, newSoftwareId });
         }
 
-        [AuthorizePolice(Shared.PermissionCode.CMDBSoftwareProductCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddProduct)]
         public async Task<ActionResult> Edit(Guid id)
         {
 
@@ -101,7 +101,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(Shared.PermissionCode.CMDBSoftwareProductCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddProduct)]
         public async Task<IActionResult> Edit(SoftwareProductVM model)
         {
             if (!ModelState.IsValid)
@@ -131,7 +131,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(Shared.PermissionCode.CMDBSoftwareProductCreate)]
+        [AuthorizePolice(Shared.PermissionCode.PossibilityToAddProduct)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await apiContext.SoftwareProductClient.RemoveAsync(id);

@@ -3,13 +3,10 @@ using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
-using Pelbefen.Shared.Utils;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Infrastructure;
 using Pelbefen.Web.Console.Models.Core.Tag;
-using Pelbefen.Web.Console.Models.ViewDefinitions;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.Tags;
 using Pelbefen.Web.DTO.Core.Tags.Commands;
@@ -43,7 +40,7 @@ public class TagsController : BaseHorizonController
     /// <summary>
     /// Index page.
     /// </summary>
-    [AuthorizePolice(Shared.PermissionCode.TagSelect)]
+    [AuthorizePolice(Shared.PermissionCode.PossibilityToPreviewTagList)]
     public Task<IActionResult> Index(Guid? viewDefinitionId)
     {
         return GridResult(new TagGridVM(), viewDefinitionId);
@@ -52,29 +49,29 @@ public class TagsController : BaseHorizonController
     /// <summary>
     /// Returns all tags as a grid data source result.
     /// </summary>
-    [MarkedAsNotSecured(reason: "This action is not secured.", risk: SecurityRisk.Medium)]
+    [MarkedAsNotSecured(note: "This action is not secured.", riskLevel: SecurityRisk.Medium)]
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
     {
         // The raw incoming request is passed to the client, not the Kendo request; paging and
         // filtering come from ToDataSourceResult below.
-        var response = await apiClient.Tag.GetAllAsync(Request);
+        var response = await apiContext.Tag.GetAllAsync(Request);
         return Json(response.ToDataSourceResult<TagVM>());
     }
 
     /// <summary>
     /// Returns all tags as raw content.
     /// </summary>
-    [MarkedAsNotSecured(reason: "This action is not secured.", risk: SecurityRisk.Medium)]
+    [MarkedAsNotSecured(note: "This action is not secured.", riskLevel: SecurityRisk.Medium)]
     public async Task<JsonResult> AllRaw()
     {
-        var response = await apiClient.Tag.GetAllAsync(Request);
+        var response = await apiContext.Tag.GetAllAsync(Request);
         return Json(response.Content);
     }
 
     /// <summary>
     /// Create page.
     /// </summary>
-    [AuthorizePolice(Shared.PermissionCode.TagAdd)]
+    [AuthorizePolice(Shared.PermissionCode.PossibilityToAddTag)]
     public async Task<IActionResult> Create()
     {
         return PartialView("Create", new TagVM());
@@ -84,12 +81,12 @@ public class TagsController : BaseHorizonController
     /// Create new tag action.
     /// </summary>
     [HttpPost]
-    [AuthorizePolice(Shared.PermissionCode.TagAdd)]
+    [AuthorizePolice(Shared.PermissionCode.PossibilityToAddTag)]
     public async Task<ActionResult> Create(TagVM model)
     {
         if (!ModelState.IsValid)
         {
-            var html = await RenderViewAsync("Create", model, true);
+            var html = await this.RenderViewAsync("Create", model, true);
             return Json(new { IsSuccess = false, html });
         }
 
@@ -102,7 +99,7 @@ public class TagsController : BaseHorizonController
             // stored without a colour.
             model.Color = model.Color == "#FFFFFF" ? null : model.Color;
 
-            var response = await apiClient.Tag.CreateAsync(mapper.Map<CreateTagCommand>(model));
+            var response = await apiContext.Tag.CreateAsync(mapper.Map<CreateTagCommand>(model));
             return Json(new { IsSuccess = true, id = response.Content.Id });
         }
         catch (Exception ex)
@@ -110,7 +107,7 @@ public class TagsController : BaseHorizonController
             // Backend failures are shown as a form-level error in the re-rendered view rather than
             // failing the request.
             ModelState.AddModelError("", ex.Message);
-            var html = await RenderViewAsync("Create", model, true);
+            var html = await this.RenderViewAsync("Create", model, true);
             return Json(new { IsSuccess = false, html });
         }
     }
@@ -119,7 +116,7 @@ public class TagsController : BaseHorizonController
     /// Create new tag action for any tag select (advanced).
     /// </summary>
     [HttpPost]
-    [AuthorizePolice(Shared.PermissionCode.TagAdd)]
+    [AuthorizePolice(Shared.PermissionCode.PossibilityToAddTag)]
     public async Task<ActionResult> CreateAll(TagVM model)
     {
         if (!ModelState.IsValid)
@@ -132,7 +129,7 @@ public class TagsController : BaseHorizonController
             model.Title = model.Title.Replace("#", "");
             model.Color = model.Color == "#FFFFFF" ? null : model.Color;
 
-            var response = await apiClient.Tag.CreateAsync(mapper.Map<CreateTagCommand>(model));
+            var response = await apiContext.Tag.CreateAsync(mapper.Map<CreateTagCommand>(model));
             model.Id = response.Content.Id;
 
             // The reply is shaped as { Data: [tag] } so a tag select reading a data-source result
@@ -150,10 +147,10 @@ public class TagsController : BaseHorizonController
     /// <summary>
     /// Edit page.
     /// </summary>
-    [AuthorizePolice(Shared.PermissionCode.TagEdit)]
+    [AuthorizePolice(Shared.PermissionCode.PossibilityToEditTag)]
     public async Task<ActionResult> Edit(Guid id)
     {
-        var model = mapper.Map<TagVM>(await apiClient.Tag.GetAsync(id));
+        var model = mapper.Map<TagVM>(await apiContext.Tag.GetAsync(id));
 
         // A tag stored without a colour is shown as white, the value Create and Edit turn back
         // into null on save.
@@ -169,12 +166,12 @@ public class TagsController : BaseHorizonController
     /// Edit tag action.
     /// </summary>
     [HttpPost]
-    [AuthorizePolice(Shared.PermissionCode.TagEdit)]
+    [AuthorizePolice(Shared.PermissionCode.PossibilityToEditTag)]
     public async Task<IActionResult> Edit(TagVM model)
     {
         if (!ModelState.IsValid)
         {
-            var html = await RenderViewAsync("Edit", model, true);
+            var html = await this.RenderViewAsync("Edit", model, true);
             return Json(new { IsSuccess = false, html });
         }
 
@@ -182,12 +179,12 @@ public class TagsController : BaseHorizonController
         {
             model.Title = model.Title.Replace("#", "");
             model.Color = model.Color == "#FFFFFF" ? null : model.Color;
-            await apiClient.Tag.UpdateAsync(mapper.Map<UpdateTagCommand>(model), model.Id.Value);
+            await apiContext.Tag.UpdateAsync(mapper.Map<UpdateTagCommand>(model), model.Id.Value);
         }
         catch (Exception ex)
         {
             ModelState.AddModelError("", ex.Message);
-            var html = await RenderViewAsync("Edit", model, true);
+            var html = await this.RenderViewAsync("Edit", model, true);
             return Json(new { IsSuccess = false, html });
         }
 
@@ -197,10 +194,10 @@ public class TagsController : BaseHorizonController
     /// <summary>
     /// Removes tag.
     /// </summary>
-    [AuthorizePolice(Shared.PermissionCode.TagRemove)]
+    [AuthorizePolice(Shared.PermissionCode.PossibilityToRemoveTag)]
     public async Task<IActionResult> Remove(Guid id)
     {
-        var response = await apiClient.Tag.RemoveAsync(id);
+        var response = await apiContext.Tag.RemoveAsync(id);
 
         // Only 204 NoContent counts as success; any other status warns the user and returns 400.
         if (response.ResponseCode != HttpStatusCode.NoContent)

@@ -37,7 +37,7 @@ public class TaskSchedulerDefinitionsController : FileUploadController
         this.taskSchedulerLocalizer = taskSchedulerLocalizer;
     }
 
-    [AuthorizePolice(Shared.PermissionCode.TaskSchedulerDefinitionsGridView)]
+    [AuthorizePolice(Shared.PermissionCode.AccessToPreviewTaskSchedulerDefinitionList)]
     public Task<IActionResult> Index(Guid? viewDefinitionId = null)
     {
         return GridResult(new TaskSchedulerDefinitionGridVM(), viewDefinitionId);
@@ -47,10 +47,10 @@ public class TaskSchedulerDefinitionsController : FileUploadController
     /// Returns all task scheduler definitions.
     /// </summary>
     [HttpPost]
-    [MarkedAsNotSecured(reason: "This action is not secured.", risk: SecurityRisk.Low)]
+    [MarkedAsNotSecured(note: "This action is not secured.", riskLevel: SecurityRisk.Low)]
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
     {
-        var responseItems = await apiClient.TaskSchedulerDefinition.GetAllAsync();
+        var responseItems = await apiContext.TaskSchedulerDefinition.GetAllAsync();
         var responseItems2 = mapper.Map<List<TaskSchedulerDefinitionVM>>(responseItems);
 
         return Json(responseItems.ToDataSourceResult(request));
@@ -59,7 +59,7 @@ public class TaskSchedulerDefinitionsController : FileUploadController
     /// <summary>
     /// Create page.
     /// </summary>
-    [AuthorizePolice(Shared.PermissionCode.TaskSchedulerDefinitionsCreate)]
+    [AuthorizePolice(Shared.PermissionCode.PossibilityToAddTaskSchedulerDefinition)]
     public IActionResult Create()
     {
         var model = new TaskSchedulerDefinitionFormVM();
@@ -72,7 +72,7 @@ public class TaskSchedulerDefinitionsController : FileUploadController
     /// Create new task scheduler definition.
     /// </summary>
     [HttpPost]
-    [AuthorizePolice(Shared.PermissionCode.TaskSchedulerDefinitionsCreate)]
+    [AuthorizePolice(Shared.PermissionCode.PossibilityToAddTaskSchedulerDefinition)]
     public async Task<IActionResult> Create(TaskSchedulerDefinitionFormVM model)
     {
         // The select lists are built before validation because the re-rendered form on failure
@@ -80,7 +80,7 @@ public class TaskSchedulerDefinitionsController : FileUploadController
         model.InitializeSelectList(taskSchedulerLocalizer);
         if (!ModelState.IsValid)
         {
-            var html = await RenderViewAsync("Create", model, true);
+            var html = await this.RenderViewAsync("Create", model, true);
             return Json(new { IsSuccess = false, html });
         }
 
@@ -97,12 +97,12 @@ public class TaskSchedulerDefinitionsController : FileUploadController
             // means a single run.
             request.IsRecursive = model.TaskSchedulerDefinition.RecurenceOptions.RecurenceType.HasValue;
 
-            var response = await apiClient.TaskSchedulerDefinition.CreateAsync(request);
+            var response = await apiContext.TaskSchedulerDefinition.CreateAsync(request);
         }
         catch (Exception ex)
         {
             ModelState.AddModelError("", ex.Message);
-            var html = await RenderViewAsync("Create", model, true);
+            var html = await this.RenderViewAsync("Create", model, true);
             return Json(new { IsSuccess = false, html });
         }
 
@@ -112,10 +112,10 @@ public class TaskSchedulerDefinitionsController : FileUploadController
     /// <summary>
     /// Edit page.
     /// </summary>
-    [AuthorizePolice(Shared.PermissionCode.TaskSchedulerDefinitionsUpdate)]
+    [AuthorizePolice(Shared.PermissionCode.PossibilityToEditTaskSchedulerDefinition)]
     public async Task<IActionResult> Edit(Guid id)
     {
-        var response = await apiClient.TaskSchedulerDefinition.GetAsync(id);
+        var response = await apiContext.TaskSchedulerDefinition.GetAsync(id);
 
         var responseItem = mapper.Map<TaskSchedulerDefinitionVM>(response);
 
@@ -134,13 +134,13 @@ public class TaskSchedulerDefinitionsController : FileUploadController
     }
 
     [HttpPost]
-    [AuthorizePolice(Shared.PermissionCode.TaskSchedulerDefinitionsUpdate)]
+    [AuthorizePolice(Shared.PermissionCode.PossibilityToEditTaskSchedulerDefinition)]
     public async Task<IActionResult> Edit(TaskSchedulerDefinitionFormVM model)
     {
         model.InitializeSelectList(taskSchedulerLocalizer);
         if (!ModelState.IsValid)
         {
-            var html = await RenderViewAsync("Edit", model, true);
+            var html = await this.RenderViewAsync("Edit", model, true);
             return Json(new { IsSuccess = false, html });
         }
 
@@ -155,12 +155,12 @@ public class TaskSchedulerDefinitionsController : FileUploadController
                 request.RecurenceOptions.Interval = RecurenceOptions.MinutesFromFormat(model.TaskSchedulerDefinition.RecurenceOptions.IntervalDescription) ?? 60;
             }
 
-            var response = await apiClient.TaskSchedulerDefinition.UpdateAsync(request, request.Id);
+            var response = await apiContext.TaskSchedulerDefinition.UpdateAsync(request, request.Id);
         }
         catch (Exception ex)
         {
             ModelState.AddModelError("", ex.Message);
-            var html = await RenderViewAsync("Edit", model, true);
+            var html = await this.RenderViewAsync("Edit", model, true);
             return Json(new { IsSuccess = false, html });
         }
 
@@ -170,10 +170,10 @@ public class TaskSchedulerDefinitionsController : FileUploadController
     /// <summary>
     /// Removes task scheduler definition.
     /// </summary>
-    [AuthorizePolice(Shared.PermissionCode.TaskSchedulerDefinitionsDelete)]
+    [AuthorizePolice(Shared.PermissionCode.PossibilityToRemoveTaskSchedulerDefinition)]
     public async Task<IActionResult> Remove(Guid id)
     {
-        var response = await apiClient.TaskSchedulerDefinition.RemoveAsync(id);
+        var response = await apiContext.TaskSchedulerDefinition.RemoveAsync(id);
 
         // Only 204 NoContent counts as a successful removal; anything else returns 400 without
         // notifying the user.
@@ -185,12 +185,12 @@ public class TaskSchedulerDefinitionsController : FileUploadController
         return NoContent();
     }
 
-    [MarkedAsSecured(reason: "This action is secured internally.")]
+    [MarkedAsSecured(note: "This action is secured internally.")]
     public async Task<IActionResult> RecurenceOptionsPartial(RecurenceType recurenceType, Guid? schedulerId)
     {
         // Either create or update permission is enough, since this partial is loaded from both the
         // Create and Edit forms.
-        if (!User.HasPermission(Shared.PermissionCode.TaskSchedulerDefinitionsCreate) && !User.HasPermission(Shared.PermissionCode.TaskSchedulerDefinitionsUpdate))
+        if (!User.HasPermission(Shared.PermissionCode.PossibilityToAddTaskSchedulerDefinition) && !User.HasPermission(Shared.PermissionCode.PossibilityToEditTaskSchedulerDefinition))
         {
             return Forbid();
         }
@@ -199,7 +199,7 @@ public class TaskSchedulerDefinitionsController : FileUploadController
         // shown.
         if (schedulerId is not null && schedulerId != Guid.Empty)
         {
-            var response = await apiClient.TaskSchedulerDefinition.GetAsync(schedulerId.Value);
+            var response = await apiContext.TaskSchedulerDefinition.GetAsync(schedulerId.Value);
             var responseItem = mapper.Map<TaskSchedulerDefinitionVM>(response);
 
             // Stored options are reused only when the requested type matches the saved one;

@@ -29,7 +29,7 @@ public class TaskTemplateDefinitionsController : BaseHorizonController
     {
         // Filtering, sorting and paging are applied in memory by ToDataSourceResult to the full
         // list the client returns.
-        var responseItems = await apiClient.TaskTemplateDefinitionClient.GetAllAsync();
+        var responseItems = await apiContext.TaskTemplateDefinitionClient.GetAllAsync();
 
         return Json(responseItems.ToDataSourceResult(request));
     }

@@ -10,10 +10,8 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Settings;
-using Pelbefen.Web.Console.Models.Settings.Configuration;
 using Pelbefen.Web.Console.Models.Settings.Translation;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.Core.BusinessObjectType;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.DTO.Settings.Translation;
 using Pelbefen.Web.DTO.Settings.Translation.Commands;
@@ -49,17 +47,17 @@ namespace Pelbefen.Web.Console.Controllers
             this.translationService = translationService;
         }
 
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_TRANSLATIONS)]
+        [AuthorizePolice(PermissionCode.FullAccessToTranslations)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             var vm = new TranslationsGridVM(groupedTranslationLocalizer);
             return await GridResult(vm, viewDefinitionId);
         }
 
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_TRANSLATIONS)]
+        [AuthorizePolice(PermissionCode.FullAccessToTranslations)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request, bool includeFileAttachments = false)
         {
-            var res = await aajb.Translations.GetAllAsync(this.Request);
+            var res = await apiContext.Translations.GetAllAsync(this.Request);
 
             // The grid lists every LanguageCode value as a column, while Create and Edit offer
             // only the languages enabled in localization settings.
@@ -70,13 +68,13 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<JsonResult> AllForList([DataSourceRequest] DataSourceRequest request)
         {
-            var dtos = await aajb.Translations.GetAllForListAsync();
+            var dtos = await apiContext.Translations.GetAllForListAsync();
             var models = mapper.Map<List<TranslationListVM>>(dtos);
             return Json(models.ToDataSourceResult(request));
         }
 
 
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_TRANSLATIONS)]
+        [AuthorizePolice(PermissionCode.FullAccessToTranslations)]
         public async Task<ActionResult> Create()
         {
             // only allow update entires enabled in configuration
@@ -86,7 +84,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_TRANSLATIONS)]
+        [AuthorizePolice(PermissionCode.FullAccessToTranslations)]
         public async Task<IActionResult> Create(TranslationVM model)
         {
             if (!ModelState.IsValid)
@@ -100,7 +98,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var cmd = mapper.Map<CreateTranslationCommand>(model);
 
                 //Invoke remote create
-                var response = await this.aajb.Translations.CreateAsync(cmd);
+                var response = await this.apiContext.Translations.CreateAsync(cmd);
 
                 // Only 201 Created counts as success; other statuses fall through to
                 // ApplyModelErrors.
@@ -138,7 +136,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         }
 
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_TRANSLATIONS)]
+        [AuthorizePolice(PermissionCode.FullAccessToTranslations)]
         public async Task<ActionResult> Edit(Guid id)
         {
             var translation = await _apiContext.Translations.WithEntries().GetAsync(id);
@@ -149,7 +147,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_TRANSLATIONS)]
+        [AuthorizePolice(PermissionCode.FullAccessToTranslations)]
         public async Task<IActionResult> Edit(TranslationVM model)
         {
             if (!ModelState.IsValid)
@@ -160,7 +158,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var cmd = mapper.Map<UpdateTranslationCommand>(model);
 
                 //Invoke remote update
-                var response = await this.aajb.Translations.UpdateAsync(cmd, model.Id);
+                var response = await this.apiContext.Translations.UpdateAsync(cmd, model.Id);
 
                 // Only 200 OK counts as success; a failing status with no model errors still falls
                 // through to the success reply.
@@ -185,7 +183,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_TRANSLATIONS)]
+        [AuthorizePolice(PermissionCode.FullAccessToTranslations)]
         public async Task<IActionResult> Remove(Guid id)
         {
             // delete selected item
@@ -223,19 +221,19 @@ namespace Pelbefen.Web.Console.Controllers
             // missing Value.
             if (model.SelectedId.HasValue)
             {
-                var response = await aajb.Translations.WithEntries().GetAsync(model.SelectedId.Value);
+                var response = await apiContext.Translations.WithEntries().GetAsync(model.SelectedId.Value);
                 return Json(new { success = true, Value = mapper.Map<TranslationVM>(response) });
             }
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_TRANSLATIONS)]
+        [AuthorizePolice(PermissionCode.FullAccessToTranslations)]
         public async Task<IActionResult> RemoveUnusedTranslations()
         {
             // The client is told when cleaning starts and ends; the cache is cleared only after
             // the API call returns.
             await Notify("Cleaning started.");
-            var result = await this.aajb.Translations.RemoveUnusedTranslations();
+            var result = await this.apiContext.Translations.RemoveUnusedTranslations();
             await Notify("Cleaning completed.");
             this.memoryCache.Remove("Translations");
 

@@ -18,9 +18,6 @@ using DNTCaptcha.Core;
 using Pelbefen.Web.Console.Services;
 
 
-using Pelbefen.Shared.FilterExpression.operators;
-using Pelbefen.Shared.FilterExpression.operands;
-using Pelbefen.Shared.FilterExpression;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.Console.Models.Reports.Document;
@@ -36,6 +33,7 @@ using Pelbefen.Web.DTO.Settings.Translation.Queries;
 using Pelbefen.Web.Console.Models.Core.Document;
 using Pelbefen.Web.DTO.Settings.UIItemTemplates.Queries;
 using System.Net;
+using Pelbefen.Web.Console.Models;
 
 
 namespace Pelbefen.Web.Console.Controllers
@@ -79,7 +77,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
 
 
-            var result = await this.aajb.UIItemTemplates.GetAllAsync();
+            var result = await this.apiContext.UIItemTemplates.GetAllAsync();
 
 
             // Maps each DTO through UIItemTemplateVM.FromDto so Kendo can page and sort in memory.
@@ -90,7 +88,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
 
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_STYLES)]
+        [AuthorizePolice(PermissionCode.FullAccessToSettings)]
         public async Task<ActionResult> StylesPartial(BusinessObjectType businessObjectType)
         {
             var template = new UIItemTemplateVM();
@@ -114,28 +112,28 @@ namespace Pelbefen.Web.Console.Controllers
                 // The constructor arguments differ per filter, and each filter must be initialized
                 // against the API before its options can render.
                 filter = new IssueFilterVM(_issueLocalizer, _sharedlocalizer, false, false, "FilterIssue");
-                await ((IssueFilterVM)filter).Initialize(aajb, mapper);
+                await ((IssueFilterVM)filter).Initialize(apiContext, mapper);
             }
             if (businessObjectType == BusinessObjectType.Asset)
             {
                 filter = new AssetManagementFilterVM(_assetLocalizer, _sharedlocalizer, "FilterAssetManagement");
-                await ((AssetManagementFilterVM)filter).Initialize(aajb, mapper);
+                await ((AssetManagementFilterVM)filter).Initialize(apiContext, mapper);
             }
             if (businessObjectType == BusinessObjectType.Document)
             {
                 filter = new DocumentFilterVM(_documentLocalizer, _sharedlocalizer, false);
                 // The document filter is initialized without the mapper, unlike the other three.
-                await ((DocumentFilterVM)filter).Initialize(aajb);
+                await ((DocumentFilterVM)filter).Initialize(apiContext);
             }
             if (businessObjectType == BusinessObjectType.ConfigurationItem)
             {
                 filter = new Models.Reports.Configurationitem.ConfigurationItemFilterVM(_ciLocalizer, _sharedlocalizer);
-                await ((Models.Reports.Configurationitem.ConfigurationItemFilterVM)filter).Initialize(aajb, mapper);
+                await ((Models.Reports.Configurationitem.ConfigurationItemFilterVM)filter).Initialize(apiContext, mapper);
             }
             return filter;
         }
 
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_STYLES)]
+        [AuthorizePolice(PermissionCode.FullAccessToSettings)]
         public async Task<ActionResult> Create()
         {
             UIItemTemplateVM model = new UIItemTemplateVM();
@@ -146,7 +144,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_STYLES)]
+        [AuthorizePolice(PermissionCode.FullAccessToSettings)]
         public async Task<IActionResult> Create(UIItemTemplateVM model)
         {
 
@@ -168,7 +166,7 @@ namespace Pelbefen.Web.Console.Controllers
                 cmd.DataFilter = model.Filters;
                 cmd.DataFilterMapped = model.FiltersMapped;
 
-                await this.aajb.UIItemTemplates.CreateAsync(cmd);
+                await this.apiContext.UIItemTemplates.CreateAsync(cmd);
                 // Runs only when CreateAsync does not throw; a new Guid signals a change to
                 // anything keyed on "itemStyles".
                 memoryCache.Set("itemStyles", Guid.NewGuid());
@@ -187,10 +185,10 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_STYLES)]
+        [AuthorizePolice(PermissionCode.FullAccessToSettings)]
         public async Task<ActionResult> Edit(Guid id)
         {
-            var model = await this.aajb.UIItemTemplates.WithUIViewDefinitions().GetAsync(id);
+            var model = await this.apiContext.UIItemTemplates.WithUIViewDefinitions().GetAsync(id);
             UIItemTemplateVM vm = UIItemTemplateVM.FromDto(model);
             // The filter type comes from the stored template, and its saved DataFilter is loaded
             // both into the posted field and into the filter UI.
@@ -201,7 +199,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_STYLES)]
+        [AuthorizePolice(PermissionCode.FullAccessToSettings)]
         public async Task<IActionResult> Edit(UIItemTemplateVM model)
         {
 
@@ -220,7 +218,7 @@ namespace Pelbefen.Web.Console.Controllers
                 cmd.DataFilterMapped = model.FiltersMapped;
                 // Needs model.Id; a null Id throws here and is reported through the catch as a
                 // form error.
-                await this.aajb.UIItemTemplates.UpdateAsync(cmd, model.Id.Value);
+                await this.apiContext.UIItemTemplates.UpdateAsync(cmd, model.Id.Value);
                 memoryCache.Set("itemStyles", Guid.NewGuid());
             }
             catch (Exception ex)
@@ -237,11 +235,11 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(PermissionCode.SETTINGS_EDIT_STYLES)]
+        [AuthorizePolice(PermissionCode.FullAccessToSettings)]
         public async Task<IActionResult> Remove(Guid id)
         {
             // delete selected item
-            var httpresponse = await this.aajb.UIItemTemplates.RemoveAsync(id);
+            var httpresponse = await this.apiContext.UIItemTemplates.RemoveAsync(id);
             // The cache token changes before the status check, so it is refreshed even when the
             // delete fails.
             memoryCache.Set("itemStyles", Guid.NewGuid());

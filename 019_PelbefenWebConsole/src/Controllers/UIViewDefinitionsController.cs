@@ -4,7 +4,6 @@ using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using NCalc;
-using Pelbefen.DevicesDiscovery.Network;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
@@ -12,7 +11,6 @@ using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.CMDB;
 using Pelbefen.Web.Console.Models.CMDB.UIViewDataFilters;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueView;
-using Pelbefen.Web.Console.Models.Queries;
 using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
@@ -378,7 +376,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <summary>
         /// Only the issue views action carries a permission check; the asset views action has none.
         /// </summary>
-        [AuthorizePolice(Shared.PermissionCode.GetIssue)]
+        [AuthorizePolice(Shared.PermissionCode.AccessToPreviewIssueViewList)]
         public Task<IActionResult> IssueViews(Guid? viewDefinitionId)
         {
             return GridResult(new IssueViewGridVM("GridBOViews", "GridIssues"), viewDefinitionId);

@@ -11,11 +11,9 @@ using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.HelpDesk.Client;
 using Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition;
 using Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Far.ServiceModel.HelpDeskClient3;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Helpdesk;
@@ -24,7 +22,6 @@ using Pelbefen.Web.DTO.Core.UserConditionDefinition;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition.Commands;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition.Queries;
 using Pelbefen.Web.DTO.Settings.Dictionary;
-using Telerik.SvgIcons;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -56,9 +53,9 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Listing is allowed to anyone holding the list, creation or deletion permission. The
             // other read endpoints accept only list or creation.
-            if (!User.HasPermission(PermissionCode.UserConditionDefinitionList) &&
-                !User.HasPermission(PermissionCode.UserConditionDefinitionCreation) &&
-                !User.HasPermission(PermissionCode.UserConditionDefinitionDeletion))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewSLAConditionList) &&
+                !User.HasPermission(PermissionCode.FullAccessToSLAConditions) &&
+                !User.HasPermission(PermissionCode.FullAccessToSLAConditions))
                 return Forbid();
 
             // conditionalGroupId is required despite being nullable. A missing value throws
@@ -79,8 +76,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public IActionResult LoadConditionPartial(UserConditionType conditionTypeId, Guid? conditionalGroupId)
         {
-            if (!User.HasPermission(PermissionCode.UserConditionDefinitionList) &&
-                !User.HasPermission(PermissionCode.UserConditionDefinitionCreation))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewSLAConditionList) &&
+                !User.HasPermission(PermissionCode.FullAccessToSLAConditions))
                 return Forbid();
 
             // This new-form setup repeats the one in Create. The list-based types start with a
@@ -126,7 +123,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// /// <param name="conditionTypeId">Condition type id</param>
         /// /// <param name="conditionalGroupId">User conditional group id</param>
         /// <returns></returns>
-        [AuthorizePolice(PermissionCode.UserConditionDefinitionCreation)]
+        [AuthorizePolice(PermissionCode.FullAccessToSLAConditions)]
         public async Task<IActionResult> Create(UserConditionType conditionTypeId, Guid? conditionalGroupId)
         {
             // The types, initial values and exception match LoadConditionPartial, with
@@ -171,7 +168,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="model"></param>
         /// <returns></returns>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.UserConditionDefinitionCreation)]
+        [AuthorizePolice(PermissionCode.FullAccessToSLAConditions)]
         public async Task<IActionResult> Create(BaseConditionParamsVM model)
         {
             // Type-specific validation errors are added to ModelState before the IsValid check, so
@@ -392,7 +389,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        [AuthorizePolice(PermissionCode.UserConditionDefinitionCreation)]
+        [AuthorizePolice(PermissionCode.FullAccessToSLAConditions)]
         public async Task<IActionResult> Edit(Guid id, string? model)
         {
             // vm stays null unless one of the type branches below matches.
@@ -474,7 +471,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 // The translation to ids happens only for Dictionary attributes. For any other
                 // data type the stored values are left as they are.
-                if (attr.DataType == AttributeDataType.Dictionary)
+                if (attr.DataType == AttributeDataType.DictionaryValue)
                 {
                     // The dictionary is read through the cached client. DictionaryDefinitionId
                     // must be set for a Dictionary attribute, or Value throws.
@@ -548,7 +545,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="model">User condition definition view model</param>
         /// <returns></returns>
         [HttpPost]
-        [AuthorizePolice(PermissionCode.UserConditionDefinitionCreation)]
+        [AuthorizePolice(PermissionCode.FullAccessToSLAConditions)]
         public async Task<IActionResult> Edit(BaseConditionParamsVM model)
         {
             // Type-specific errors are applied before the IsValid check, using the shared
@@ -734,8 +731,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> GetConditionTypes()
         {
-            if (!User.HasPermission(PermissionCode.UserConditionDefinitionList) &&
-                !User.HasPermission(PermissionCode.UserConditionDefinitionCreation))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewSLAConditionList) &&
+                !User.HasPermission(PermissionCode.FullAccessToSLAConditions))
                 return Forbid();
 
             // The view model builds the list of selectable types from the localizer, so labels
@@ -751,8 +748,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> SelectType()
         {
-            if (!User.HasPermission(PermissionCode.UserConditionDefinitionList) &&
-                !User.HasPermission(PermissionCode.UserConditionDefinitionCreation))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewSLAConditionList) &&
+                !User.HasPermission(PermissionCode.FullAccessToSLAConditions))
                 return Forbid();
             SelectUserConditionTypeVM vm = new SelectUserConditionTypeVM(localizer);
 
@@ -768,8 +765,8 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured]
         public async Task<IActionResult> SelectType(SelectUserConditionTypeVM model)
         {
-            if (!User.HasPermission(PermissionCode.UserConditionDefinitionList) &&
-                !User.HasPermission(PermissionCode.UserConditionDefinitionCreation))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewSLAConditionList) &&
+                !User.HasPermission(PermissionCode.FullAccessToSLAConditions))
                 return Forbid();
             // On invalid input a fresh type list is rendered instead of the posted model, so the
             // choices are rebuilt from the localizer.
@@ -788,7 +785,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="id">Entity id</param>
         /// <returns></returns>
-        [AuthorizePolice(PermissionCode.UserConditionDefinitionCreation)]
+        [AuthorizePolice(PermissionCode.FullAccessToSLAConditions)]
         public async Task<IActionResult> Remove(Guid id)
         {
             // The client's result is cast to HttpStatusCode, and only 204 NoContent counts as a

@@ -8,13 +8,12 @@ using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessGroup;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Validators;
 using Pelbefen.Web.DTO.Core.UserConditionalDataAccessGroup;
 using AutoMapper;
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.Web.DTO.Core.UserConditionalDataAccessGroup.Commands;
 using Pelbefen.Web.DTO.Core.UserConditionalDataAccessGroup.Queries;
-using Pelbefen.Web.Console.Models.HelpDesk.Tentant;
+using Pelbefen.Web.ApiClient.Client;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -38,7 +37,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// With no userIdentity the full grid is shown; with one, the grid is scoped to that user
         /// and labelled by login names.
         /// </summary>
-        [AuthorizePolice(PermissionCode.UserConditionalGroups)]
+        [AuthorizePolice(PermissionCode.FullAccessToUserConditionalGroups)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId, Guid? userIdentity)
         {
             // GRID
@@ -48,7 +47,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
 
             // GRID with context
-            var userCandlg = await apiClient.UserIdentities
+            var userCandlg = await apiContext.UserIdentities
                 .WithUserLogin()
                 .WithPerson()
                 .GetAsync(userIdentity.Value);
@@ -65,10 +64,10 @@ namespace Pelbefen.Web.Console.Controllers
                 viewDefinitionId);
         }
 
-        [AuthorizePolice(PermissionCode.UserConditionalGroups)]
+        [AuthorizePolice(PermissionCode.FullAccessToUserConditionalGroups)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request, bool includeDataAccessLevels = false, Guid? userIdentity = null)
         {
-            var client = apiClient.UserConditionalDataAccessGroupClient;
+            var client = apiContext.UserConditionalDataAccessGroupClient;
 
             // Data access levels and the user filter are optional additions; the client is
             // reassigned because each With/For call returns the configured client.
@@ -88,7 +87,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(uncleanResult.ToDataSourceResult<UserConditionalDataAccessGroupVM>());
         }
 
-        [AuthorizePolice(PermissionCode.CreateUserConditionalGroup)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddUserConditionalGroup)]
         public IActionResult Create(MHModule module)
         {
             // The module argument is not used; the form always starts from an empty model.
@@ -96,7 +95,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.CreateUserConditionalGroup)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddUserConditionalGroup)]
         public async Task<IActionResult> Create(UserConditionalDataAccessGroupVM model)
         {
             //validation here
@@ -108,7 +107,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 //send to server-side
                 var command = mapper.Map<CreateUserConditionalDataAccessGroupCommand>(model);
-                var result = await apiClient.UserConditionalDataAccessGroupClient.CreateAsync(command);
+                var result = await apiContext.UserConditionalDataAccessGroupClient.CreateAsync(command);
 
                 // Any status other than 201 has its API errors copied into ModelState; if none
                 // were copied the request still falls through to the success notification.
@@ -136,10 +135,10 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { IsSuccessful = true });
         }
 
-        [AuthorizePolice(PermissionCode.EditUserConditionalGroup)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditUserConditionalGroup)]
         public async Task<IActionResult> Edit(Guid id)
         {
-            var bc = await apiClient.UserConditionalDataAccessGroupClient.GetAsync(id);
+            var bc = await apiContext.UserConditionalDataAccessGroupClient.GetAsync(id);
             // Groups with a system type code are refused for editing with 403 before any form is
             // rendered.
             if(bc.SystemTypeCode.HasValue)
@@ -152,7 +151,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.EditUserConditionalGroup)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditUserConditionalGroup)]
         public async Task<IActionResult> Edit(UserConditionalDataAccessGroupVM model)
         {
             //validation here
@@ -164,7 +163,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 //send to server-side
                 var command = mapper.Map<UpdateUserConditionalDataAccessGroupCommand>(model);
-                var result = await apiClient.UserConditionalDataAccessGroupClient.UpdateAsync(command, model.Id);
+                var result = await apiContext.UserConditionalDataAccessGroupClient.UpdateAsync(command, model.Id);
 
                 // Unlike Create, the status code is not checked here; only errors copied into
                 // ModelState mark the update as failed.
@@ -184,18 +183,18 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.DetailsUserConditionalGroup)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewUserConditionalGroupsList)]
         public async Task<IActionResult> Details(Guid id)
         {
-            var uc = await apiClient.UserConditionalDataAccessGroupClient.GetAsync(id);
+            var uc = await apiContext.UserConditionalDataAccessGroupClient.GetAsync(id);
             var model = mapper.Map<UserConditionalDataAccessGroupVM>(uc);
             return View(new UserConditionalDataAccessGroupDetailsVM(model));
         }
 
-        [AuthorizePolice(PermissionCode.RemoveUserConditionalGroup)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveUserConditionalGroup)]
         public async Task<IActionResult> Remove(Guid id)
         {
-            var removalResult = await apiClient.UserConditionalDataAccessGroupClient.RemoveAsync(id);
+            var removalResult = await apiContext.UserConditionalDataAccessGroupClient.RemoveAsync(id);
             // Only 204 counts as success; a 403 also raises a localized error notification, and
             // every other status is passed back to the caller unchanged.
             if (removalResult != System.Net.HttpStatusCode.NoContent)
@@ -218,7 +217,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // Either the create or the edit permission is enough to clone; the attribute marks the
             // action as secured here, so this check is the only gate.
-            if (!User.HasPermission(PermissionCode.CreateUserConditionalGroup) && !User.HasPermission(PermissionCode.EditUserConditionalGroup))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddUserConditionalGroup) && !User.HasPermission(PermissionCode.PossibilityToEditUserConditionalGroup))
             {
                 return Forbid();
             }
@@ -226,7 +225,7 @@ namespace Pelbefen.Web.Console.Controllers
             // The cloned type is always set to UserConditionalDataAccessGroup; the objectType
             // argument is not used.
             var cloneFormVm = new CloneBusinessObjectFormVM { ClonedObjectId = id, ClonedObjectType = BusinessObjectType.UserConditionalDataAccessGroup };
-            return await ClonePostAction(cloneFormVm, apiClient.FormDefinition, "~/Views/FormDefinitions/Clone.cshtml");
+            return await ClonePostAction(cloneFormVm, apiContext.FormDefinition, "~/Views/FormDefinitions/Clone.cshtml");
         }
 
     }

@@ -7,7 +7,6 @@ using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Extensions;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
@@ -38,7 +37,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Any one of the three permissions is enough to list levels. The view permission alone
             // grants read access here.
-            if (!User.HasPermission(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVEL) && !User.HasPermission(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVELS) && !User.HasPermission(PermissionCode.FEAT_VIEW_CONDITIONAL_DATA_ACCESS))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditUserConditionalGroup) && !User.HasPermission(PermissionCode.PossibilityToEditUserConditionalGroup) && !User.HasPermission(PermissionCode.AccessToUserConditionalDetails))
             {
                 return Forbid();
             }
@@ -53,7 +52,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> AllSubObjects([DataSourceRequest] DataSourceRequest request, BusinessObjectType parentObjectType, Guid conditionalDataAccessGroupId)
         {
-            if (!User.HasPermission(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVEL) && !User.HasPermission(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVELS) && !User.HasPermission(PermissionCode.FEAT_VIEW_CONDITIONAL_DATA_ACCESS))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditUserConditionalGroup) && !User.HasPermission(PermissionCode.PossibilityToEditUserConditionalGroup) && !User.HasPermission(PermissionCode.AccessToUserConditionalDetails))
             {
                 return Forbid();
             }
@@ -104,7 +103,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Select(Guid conditionalDataAccessGroupId)
         {
-            if (!User.HasPermission(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVEL) && !User.HasPermission(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVELS) && !User.HasPermission(PermissionCode.FEAT_VIEW_CONDITIONAL_DATA_ACCESS))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditUserConditionalGroup) && !User.HasPermission(PermissionCode.PossibilityToEditUserConditionalGroup) && !User.HasPermission(PermissionCode.AccessToUserConditionalDetails))
             {
                 return Forbid();
             }
@@ -121,7 +120,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // This POST does not save anything. It only echoes the chosen category and level type
             // back to the client, which uses them to open Create.
-            if (!User.HasPermission(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVEL) && !User.HasPermission(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVELS) && !User.HasPermission(PermissionCode.FEAT_VIEW_CONDITIONAL_DATA_ACCESS))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditUserConditionalGroup) && !User.HasPermission(PermissionCode.PossibilityToEditUserConditionalGroup) && !User.HasPermission(PermissionCode.AccessToUserConditionalDetails))
             {
                 return Forbid();
             }
@@ -141,7 +140,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         }
 
-        [AuthorizePolice(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVELS)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditUserConditionalGroup)]
         public async Task<IActionResult> Create(Guid conditionalDataAccessGroupId, DataAccessLevelType accessLevelType)
         {
             // The concrete params view model comes from the level type. The knowledge base split
@@ -153,7 +152,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVELS)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditUserConditionalGroup)]
         [DisableRequestSizeLimit]
         [RequestFormLimits(MultipartBodyLengthLimit = 40000000, ValueLengthLimit = 40000000, ValueCountLimit = 10000)]
         public async Task<IActionResult> Create(BaseDataAccessLevelParamsVM model)
@@ -217,7 +216,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVELS)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditUserConditionalGroup)]
         public async Task<IActionResult> Edit(Guid id)
         {
 
@@ -239,7 +238,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVELS)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditUserConditionalGroup)]
         [DisableRequestSizeLimit]
         [RequestFormLimits(MultipartBodyLengthLimit = 40000000, ValueLengthLimit = 40000000, ValueCountLimit = 10000)]
         public async Task<IActionResult> Edit(BaseDataAccessLevelParamsVM model)
@@ -297,7 +296,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true });
         }
 
-        [AuthorizePolice(PermissionCode.FEAT_EDIT_CONDITIONAL_DATA_ACCESS_LEVELS)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditUserConditionalGroup)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var res = await apiContext.UserConditionalDataAccessLevelClient.RemoveAsync(id);

@@ -39,7 +39,7 @@ public class UserConditionalGroupsController : BaseHorizonController
         this.sharedLocalizer = sharedLocalizer;
     }
 
-    [AuthorizePolice(PermissionCode.UserConditionalGroupGridView)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewUserConditionalGroupsList)]
 
     public Task<IActionResult> Index(Guid? viewDefinitionId, MHModule? module)
         => GridResult(new UserConditionalGroupGridVM(module), viewDefinitionId);
@@ -89,7 +89,7 @@ public class UserConditionalGroupsController : BaseHorizonController
 
 
     #region Create
-    [AuthorizePolice(PermissionCode.UserConditionalGroupCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddUserConditionalGroup)]
     public IActionResult Create(MHModule module)
     {
         // The new-group form is pre-bound to the module it was opened from.
@@ -101,7 +101,7 @@ public class UserConditionalGroupsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.UserConditionalGroupCreate)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddUserConditionalGroup)]
     public async Task<IActionResult> Create(UserConditionalGroupVM model)
     {
         if (!ModelState.IsValid)
@@ -147,7 +147,7 @@ public class UserConditionalGroupsController : BaseHorizonController
 
     #region Edit
 
-    [AuthorizePolice(PermissionCode.UserConditionalGroupEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditUserConditionalGroup)]
     public async Task<IActionResult> Edit(Guid id)
     {
         // Condition definitions are requested so the edit form can list the existing ones by Id
@@ -170,7 +170,7 @@ public class UserConditionalGroupsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.UserConditionalGroupEdit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditUserConditionalGroup)]
     public async Task<IActionResult> Edit(UserConditionalGroupVM model)
     {
         if (!ModelState.IsValid)
@@ -211,7 +211,7 @@ public class UserConditionalGroupsController : BaseHorizonController
 
     #region Details
 
-    [AuthorizePolice(PermissionCode.UserConditionalGroupDetail)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewUserConditionalGroupsList)]
     public async Task<IActionResult> Details(Guid id)
     {
         var entity = await apiContext.UserConditionalGroupClient.GetAsync(id);
@@ -222,7 +222,7 @@ public class UserConditionalGroupsController : BaseHorizonController
 
     #region Remove
 
-    [AuthorizePolice(PermissionCode.UserConditionalGroupRemove)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveUserConditionalGroup)]
     public async Task<IActionResult> Remove(Guid id)
     {
         var response = await apiContext.UserConditionalGroupClient.RemoveAsync(id);

@@ -35,7 +35,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         #endregion
 
-        [AuthorizePolice(PermissionCode.UserGroupsPage)]
+        [AuthorizePolice(PermissionCode.FullAccessToUserGroups)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             var roles = await apiContext.Roles.GetAllAsync();
@@ -96,13 +96,13 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(apiResp.Content.ConvertAll(x => new UserGroupListInLineVM(x)));
         }
 
-        [AuthorizePolice(PermissionCode.UserGroupCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddUserGroup)]
         public IActionResult Create()
         {
             return PartialView(new UserGroupVM { Localizer = _userGroupLocalizer });
         }
 
-        [AuthorizePolice(PermissionCode.UserGroupCreate)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddUserGroup)]
         [HttpPost]
         public async Task<IActionResult> Create(UserGroupVM model)
         {
@@ -134,7 +134,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.UserGroupEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditUserGroup)]
         public async Task<IActionResult> Edit(Guid id)
         {
             var dto = await apiContext.UserGroupClient.GetAsync(id);
@@ -143,7 +143,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(model);
         }
 
-        [AuthorizePolice(PermissionCode.UserGroupEdit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditUserGroup)]
         [HttpPost]
         public async Task<IActionResult> Edit(UserGroupVM model)
         {
@@ -174,7 +174,7 @@ namespace Pelbefen.Web.Console.Controllers
             return JsonSucced();
         }
 
-        [AuthorizePolice(PermissionCode.UserGroupDelete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveUserGroup)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var apiResp = await apiContext.UserGroupClient.RemoveAsync(id);
@@ -183,7 +183,7 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.UserGroupMemberRemove)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveUserGroupMember)]
         public async Task<IActionResult> RemoveMember(Guid personId, Guid userGroupId)
         {
             HttpStatusCode result = await apiContext.UserGroupClient.RemoveMemberAsync(personId, userGroupId);
@@ -192,7 +192,7 @@ namespace Pelbefen.Web.Console.Controllers
             return NoContent();
         }
 
-        [AuthorizePolice(PermissionCode.UserGroupDetails)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewUserGroupsList)]
         public Task<IActionResult> Details(Guid id)
         {
             return GridResult(new UserGroupMembersGridVM(id));
@@ -210,7 +210,7 @@ namespace Pelbefen.Web.Console.Controllers
             } 
             else
             {
-                dtos = await apiContext.Persons.GetAllWithPermissionCode(PermissionCode.UserCreate);
+                dtos = await apiContext.Persons.GetAllWithPermissionCode(PermissionCode.PossibilityToAddUserGroup);
             }
             var models = mapper.Map<List<PersonVM>>(dtos);
 
@@ -237,7 +237,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView("~/Views/Partial/UserGroups/_GroupMembersTooltip.cshtml", models);
         }
 
-        [AuthorizePolice(PermissionCode.UserGroupMemberAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddUserGroupMember)]
         public IActionResult AssignMembers()
         {
             List<Guid>? userGroupsIds = null;
@@ -253,7 +253,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(PermissionCode.UserGroupMemberAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddUserGroupMember)]
         [HttpPost]
         public async Task<IActionResult> AssignMembers(SelectUsersToGroupMembersVM model)
         {
@@ -296,7 +296,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 
 
-        [AuthorizePolice(PermissionCode.UserGroupMemberAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddUserGroupMember)]
         public IActionResult AssignMember(Guid userGroupId)
         {
             return PartialView("AssignMember", new SelectUserGroupMemberVM
@@ -305,7 +305,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(PermissionCode.UserGroupMemberAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddUserGroupMember)]
         [HttpPost]
         public async Task<IActionResult> AssignMember(SelectUserGroupMemberVM model)
         {
@@ -335,7 +335,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { succeed = true });
         }
 
-        [AuthorizePolice(PermissionCode.UserGroupMemberAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddUserGroupMember)]
         public IActionResult Assign(Guid personId)
         {
             return PartialView("Assign", new AssignUserGroupsVM()
@@ -344,7 +344,7 @@ namespace Pelbefen.Web.Console.Controllers
             });
         }
 
-        [AuthorizePolice(PermissionCode.UserGroupMemberAdd)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddUserGroupMember)]
         [HttpPost]
         public async Task<IActionResult> Assign(AssignUserGroupsVM model)
         {

@@ -14,18 +14,12 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.Core.Field;
 using Pelbefen.Web.Console.Models.Core.Permission;
 using Pelbefen.Web.Console.Models.Core.Person;
 using Pelbefen.Web.Console.Models.Core.Role;
 using Pelbefen.Web.Console.Models.Core.UserIdentity;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Services.Cmdb;
-using Pelbefen.Web.Console.Services.Cmdb.Control;
-using Pelbefen.Web.Console.Services.Cmdb.Interpreter;
-using Pelbefen.Web.DTO.CMDB.Data;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Core.Identity;
 using Pelbefen.Web.DTO.Core.Permission;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Core.Role;
@@ -59,7 +53,7 @@ public class UserIdentitiesController : FileUploadController
         this.cache = cache;
     }
 
-    [AuthorizePolice(PermissionCode.UserIdentity_Index)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewUserIdentityList)]
     public async Task<IActionResult> Index(Guid? viewDefinitionId = null)
     {
         var grid = new UserIdentityGridVM();
@@ -69,7 +63,7 @@ public class UserIdentitiesController : FileUploadController
 
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.UserIdentity_Index)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewUserIdentityList)]
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
     {
         ApiResponse<List<UserIdentityDto>> result = await identityClient
@@ -81,7 +75,7 @@ public class UserIdentitiesController : FileUploadController
         return Json(result.ToDataSourceResult<UserIdentityVM>());
     }
 
-    [AuthorizePolice(PermissionCode.UserIdentity_Edit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditUserIdentity)]
     public async Task<IActionResult> Edit(Guid id)
     {
         UserIdentityDto identityDto = await identityClient.WithPerson().WithUserIdentityRoles().GetAsync(id);
@@ -101,7 +95,7 @@ public class UserIdentitiesController : FileUploadController
 
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.UserIdentity_Edit)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditUserIdentity)]
     public async Task<IActionResult> Edit(UserIdentityFormVM identityFormVM)
     {
         // Roles are loaded before validation so that a re-rendered form still lists every role.
@@ -144,7 +138,7 @@ public class UserIdentitiesController : FileUploadController
         return Json(new { isValid = true });
     }
 
-    [AuthorizePolice(PermissionCode.UserIdentity_Details)]
+    [AuthorizePolice(PermissionCode.AccessToUserIdentityDetails)]
     public async Task<ActionResult> Details(Guid id)
     {
         UserIdentityDto identityDto = await apiContext.UserIdentities.WithRolePermissions().GetAsync(id);
@@ -156,7 +150,7 @@ public class UserIdentitiesController : FileUploadController
         return View("Details", details);
     }
 
-    [AuthorizePolice(PermissionCode.UserIdentity_Remove)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveUserIdentity)]
     public async Task<IActionResult> Remove(Guid id)
     {
         var result = await identityClient.RemoveAsync(id);
@@ -165,7 +159,7 @@ public class UserIdentitiesController : FileUploadController
         return NoContent();
     }
 
-    [AuthorizePolice(PermissionCode.UserIdentity_Details)]
+    [AuthorizePolice(PermissionCode.AccessToUserIdentityDetails)]
     public async Task<JsonResult> Permissions(string id, Guid? userIdentityId, string filter)
     {
         // The permission list is cached under one fixed key for all users; an entry is dropped

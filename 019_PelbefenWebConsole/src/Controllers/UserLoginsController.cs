@@ -37,7 +37,7 @@ public class UserLoginsController : BaseHorizonController
 		this.personClient = personClient;
 	}
 
-	[AuthorizePolice(PermissionCode.WPMOC000005_001)]
+	[AuthorizePolice(PermissionCode.AccessToPreviewUserLoginList)]
 	public async Task<IActionResult> Index(Guid? viewDefinitionId = null)
 	{
 		var gridReport = new UserLoginGridVM();
@@ -45,9 +45,9 @@ public class UserLoginsController : BaseHorizonController
 		return await GridResult(gridReport, viewDefinitionId);
 	}
 
-	[MarkedAsSecured("User only in UserLogins/Index", PermissionCode.WPMOC000005_001)]
+	[MarkedAsSecured("User only in UserLogins/Index", PermissionCode.AccessToPreviewUserLoginList)]
 	[HttpPost]
-	[AuthorizePolice(PermissionCode.WPMOC000005_001)]
+	[AuthorizePolice(PermissionCode.AccessToPreviewUserLoginList)]
 	public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request)
 	{
 		var dtos = await loginClient.WithDefaultUserIdentity().WithDomainController().GetAllAsync();
@@ -83,7 +83,7 @@ public class UserLoginsController : BaseHorizonController
 		return mapper.Map<List<UserLoginVM>>(dtos);
 	}
 
-	[AuthorizePolice(PermissionCode.WPMOC000005_002)]
+	[AuthorizePolice(PermissionCode.PossibilityToEditUserLogin)]
 	public async Task<IActionResult> Create(Guid? personId)
 	{
 		var loginVM = new UserLoginVM();
@@ -108,7 +108,7 @@ public class UserLoginsController : BaseHorizonController
 	}
 
 	[HttpPost]
-	[AuthorizePolice(PermissionCode.WPMOC000005_003)]
+	[AuthorizePolice(PermissionCode.PossibilityToEditUserLogin)]
 	public async Task<IActionResult> Create(UserLoginFormVM loginFormVM)
 	{
 		try
@@ -163,7 +163,7 @@ public class UserLoginsController : BaseHorizonController
 		}
 	}
 
-	[AuthorizePolice(PermissionCode.WPMOC000005_003)]
+	[AuthorizePolice(PermissionCode.PossibilityToEditUserLogin)]
 
 	public async Task<IActionResult> Edit(Guid id, Guid? personId)
 	{
@@ -199,7 +199,7 @@ public class UserLoginsController : BaseHorizonController
 	}
 
 	[HttpPost]
-	[AuthorizePolice(PermissionCode.WPMOC000005_003)]
+	[AuthorizePolice(PermissionCode.PossibilityToEditUserLogin)]
 	public async Task<IActionResult> Edit(UserLoginFormVM loginFormVM)
 	{
 		try
@@ -245,7 +245,7 @@ public class UserLoginsController : BaseHorizonController
 		}
 	}
 
-	[MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, PermissionCode.WPMOC000001_009)]
+	[MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium, PermissionCode.AccessToPreviewUserLoginList)]
 	public async Task<IActionResult> GetUserLoginMiniBlocksPanelView(Guid personId)
 	{
 		var opLogins = await loginClient.WithDefaultUserIdentity().WithRoles().GetAllForPersonAsync(personId);
@@ -285,7 +285,7 @@ public class UserLoginsController : BaseHorizonController
 		return PartialView("../Partial/UserLogins/UserLoginMiniBlocksPanelView", model);
 	}
 
-	[AuthorizePolice(PermissionCode.WPMOC000005_004)]
+	[AuthorizePolice(PermissionCode.PossibilityToRemoveUserLogin)]
 	public async Task<IActionResult> Remove(Guid id)
 	{
 		var response = await loginClient.RemoveAsync(id);
@@ -301,14 +301,14 @@ public class UserLoginsController : BaseHorizonController
 		return identities;
 	}
 
-	[AuthorizePolice(PermissionCode.WPMOC000005_003)]
+	[AuthorizePolice(PermissionCode.PossibilityToEditUserLogin)]
 	public IActionResult SelectUserLogin(Guid? personId)
 	{
 		return PartialView(new SelectUserLoginForEditVM(personId.GetValueOrDefault()));
 	}
 
 	[HttpPost]
-	[AuthorizePolice(PermissionCode.WPMOC000005_003)]
+	[AuthorizePolice(PermissionCode.PossibilityToEditUserLogin)]
 	public async Task<IActionResult> SelectUserLogin(SelectUserLoginForEditVM model)
 	{
 		if (!ModelState.IsValid)

@@ -11,8 +11,6 @@ using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Identity.Authentication;
-using Pelbefen.Web.DTO.Identity.Identity;
 using Pelbefen.Web.DTO.Settings.UIConfiguration;
 using Pelbefen.Web.DTO.Settings.UIConfiguration.Commands;
 using System;

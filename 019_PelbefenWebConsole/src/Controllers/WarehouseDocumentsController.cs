@@ -42,13 +42,13 @@ namespace Pelbefen.Web.Console.Controllers
             this._sharedLocalizer = _sharedLocalizer;
         }
 
-        [AuthorizePolice(ProductPermission.ListAllProducts)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewWarehouseDocumentList)]
         public IActionResult Index()
         {
             return PartialView();
         }
 
-        [AuthorizePolice(ProductPermission.ListAllProducts)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewWarehouseDocumentList)]
         public async Task<IActionResult> All(
             [DataSourceRequest] DataSourceRequest request,
             Guid? productId = null)

@@ -10,34 +10,21 @@ using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.ApiClient.Query;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.ApiRequest;
-using Pelbefen.Web.Console.Models.AppProperties;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
-using Pelbefen.Web.Console.Models.CMDB.BusinessService;
 using Pelbefen.Web.Console.Models.CMDB.CIRelationType;
-using Pelbefen.Web.Console.Models.DataSourceRequestExtension;
-using Pelbefen.Web.Console.Models.DNT;
-using Pelbefen.Web.Console.Models.Language;
-using Pelbefen.Web.Console.Models.Notification;
-using Pelbefen.Web.Console.Models.Report;
 using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.Console.Models.Warehouse;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.Asset;
-using Pelbefen.Web.DTO.CMDB.BusinessService;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Settings.JasperExportProfile;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using UserDto = Pelbefen.Web.DTO.AppManager.UserDto;
-using BehaviorFlag = Kendo.Mvc.UI.BehaviorFlag;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -46,7 +33,7 @@ namespace Pelbefen.Web.Console.Controllers
     public class WarehouseInventoriesController(IStringLocalizer<WarehousesController> localizer, IStringLocalizer<AssetVM> assetLocalizer, IStringLocalizer<SharedResource> sharedLocalizer, IHtmlLocalizer<SharedResource> _sharedLocalizer,
         ApiContext apiContext, TranslationService translationService, NotificationService notificationService, IMapper mapper) : FileUploadController(apiContext, notificationService, mapper)
     {
-        [AuthorizePolice(PermissionCode.ReadWarehouseInventory)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewWarehouseInventoryList)]
         public IActionResult Index()
         {
             return PartialView();
@@ -69,7 +56,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(pagedResult);
         }
 
-        [AuthorizePolice(PermissionCode.ReadWarehouseInventory)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewWarehouseInventoryList)]
         public async Task<IActionResult> Details(Guid id)
         {
             // The details grid is built for one inventory record, and its report settings are
@@ -80,7 +67,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(model);
         }
 
-        [AuthorizePolice(PermissionCode.ReadWarehouseInventory)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewWarehouseInventoryList)]
         public async Task<IActionResult> DetailsForLocation(Guid warehouseInventoryLocationId)
         {
             var location = await apiContext.WarehouseInventoryLocations.GetAsync(warehouseInventoryLocationId);
@@ -120,7 +107,7 @@ namespace Pelbefen.Web.Console.Controllers
             return PartialView(model);
         }
 
-        [AuthorizePolice(PermissionCode.ReadWarehouseInventory)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewWarehouseInventoryList)]
         public async Task<IActionResult> DetailsForWarehouse(Guid warehouseId)
         {
             var warehouseDto = await apiContext.Warehouses.GetAsync(warehouseId);

@@ -48,7 +48,7 @@ namespace Pelbefen.Web.Console.Controllers
 			this._sharedLocalizer = _sharedLocalizer;
 		}
 
-		[AuthorizePolice(Pelbefen.Shared.PermissionCode.VWHLNView)]
+		[AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToPreviewWarehouseInventoryList)]
 		public IActionResult Index()
 		{
 			return PartialView();
@@ -65,14 +65,14 @@ namespace Pelbefen.Web.Console.Controllers
 			return Json(response.ToDataSourceResult(dto => new WarehouseInventoryLocationListVM(dto)));
 		}
 
-		[AuthorizePolice(Pelbefen.Shared.PermissionCode.CWHLNCreate)]
+		[AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToAddWarehouse)]
 		public IActionResult Create()
 		{
 			return PartialView(new WarehouseInventoryLocationFormVM());
 		}
 
 		[HttpPost]
-		[AuthorizePolice(Pelbefen.Shared.PermissionCode.CWHLNCreate)]
+		[AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToAddWarehouse)]
 		public async Task<IActionResult> Create(WarehouseInventoryLocationFormVM model)
 		{
 			if (!ModelState.IsValid)
@@ -109,7 +109,7 @@ namespace Pelbefen.Web.Console.Controllers
 		/// <summary>
 		/// Editing uses the create permission code; there is no separate edit code here.
 		/// </summary>
-		[AuthorizePolice(Pelbefen.Shared.PermissionCode.CWHLNCreate)]
+		[AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToAddWarehouse)]
 		public async Task<IActionResult> Edit(Guid id)
 		{
 			var result = await apiContext.WarehouseInventoryLocations.GetAsync(id);
@@ -117,7 +117,7 @@ namespace Pelbefen.Web.Console.Controllers
 		}
 
 		[HttpPost]
-		[AuthorizePolice(Pelbefen.Shared.PermissionCode.CWHLNCreate)]
+		[AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToAddWarehouse)]
 		public async Task<IActionResult> Edit(WarehouseInventoryLocationFormVM model)
 		{
 			if (!ModelState.IsValid)
@@ -143,7 +143,7 @@ namespace Pelbefen.Web.Console.Controllers
 		/// <summary>
 		/// Removal also uses the create permission and is not limited to POST.
 		/// </summary>
-		[AuthorizePolice(Pelbefen.Shared.PermissionCode.CWHLNCreate)]
+		[AuthorizePolice(Pelbefen.Shared.PermissionCode.PossibilityToAddWarehouse)]
 		public async Task<IActionResult> Remove(Guid id)
 		{
 			var resultCode = await apiContext.WarehouseInventoryLocations.RemoveAsync(id);

@@ -42,7 +42,7 @@ namespace Pelbefen.Web.Console.Controllers
 		}
 
 
-		[AuthorizePolice(Pelbefen.Shared.PermissionCode.VPRDView)]
+		[AuthorizePolice(Pelbefen.Shared.PermissionCode.AccessToPreviewWarehouseProductList)]
 		public IActionResult Index()
 		{
 			return PartialView();

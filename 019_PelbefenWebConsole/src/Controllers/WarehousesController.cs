@@ -9,36 +9,24 @@ using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.BusinessPartner;
-using Pelbefen.Web.Console.Models.DocumentHandling;
 using Pelbefen.Web.Console.Models.Warehouse;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Warehouse;
 using Pelbefen.Web.DTO.Warehouse.Commands;
 using Pelbefen.Web.DTO.Warehouse.Queries;
-using FastReport.Web.Drawing;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.Extensions.Configuration;
-using Pelbefen.Web.DTO.BusinessPartner;
-using Pelbefen.Web.DTO.BusinessPartner.Commands;
-using Pelbefen.Web.DTO.DocumentHandling.Products;
-using Pelbefen.Web.DTO.Products;
 using Pelbefen.Web.DTO.Settings;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using System.Net;
 using Pelbefen.Web.Console.Models.Product;
 using Pelbefen.Web.DTO.Product;
 using Pelbefen.Web.DTO;
-using Pelbefen.Web.DTO.Permission.Commands;
-using Pelbefen.Web.DTO.Permission;
 using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.DTO.Product.Queries;
 using Microsoft.Extensions.Caching.Distributed;
 using ApiResponse = Pelbefen.Web.ApiClient.Client.ApiResponse;
-using Pelbefen.Web.Console.Models.Document.DocumentTemplates;
-using Pelbefen.Web.Console.Models.Document.DocumentHistories;
-using Organisation = Pelbefen.Web.Console.Models.Warehouse.WarehousesIndexVM.Organisation;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -67,7 +55,7 @@ namespace Pelbefen.Web.Console.Controllers
             this._sharedLocalizer = _sharedLocalizer;
         }
 
-        [AuthorizePolice(PermissionCode.WarehousesView)]
+        [AuthorizePolice(PermissionCode.FullAccessToWarehouses)]
         public async Task<IActionResult> Index(Guid? inventoryViewDefinitionId = null, Guid? documentsViewDefinitionId = null, Guid? productsViewDefinitionId = null, int? tabIndex = null)
         {
             // Every grid is marked Deffered. Only the inventory, document and product grids accept
@@ -98,7 +86,7 @@ namespace Pelbefen.Web.Console.Controllers
             return View(model);
         }
 
-        [AuthorizePolice(PermissionCode.WarehousesView)]
+        [AuthorizePolice(PermissionCode.FullAccessToWarehouses)]
         public IActionResult Warehouses()
         {
             return PartialView();
@@ -106,7 +94,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> All([DataSourceRequest] DataSourceRequest request)
         {
-            var response = await ApiContext.Warehouses.GetAllAsync(HttpContext.Request);
+            var response = await apiContext.Warehouses.GetAllAsync(HttpContext.Request);
 
             var localizationSettings = await translationService.GetLocalizationSettings();
             // Each warehouse is built with the user's available languages, so its multilingual
@@ -120,7 +108,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(dataSourceResult);
         }
 
-        [AuthorizePolice(PermissionCode.WarehousesAdd)]
+        [AuthorizePolice(PermissionCode.FullAccessToWarehouses)]
         public async Task<IActionResult> Create()
         {
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -130,7 +118,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.WarehousesAdd)]
+        [AuthorizePolice(PermissionCode.FullAccessToWarehouses)]
         public async Task<IActionResult> Create(WarehouseFormVM model)
         {
             if (!ModelState.IsValid)
@@ -145,7 +133,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 /// 2. execute create command
 
-                var response = await ApiContext.Warehouses.CreateAsync(command);
+                var response = await apiContext.Warehouses.CreateAsync(command);
 
                 // API validation errors from the response are copied into ModelState, so the
                 // ModelState.IsValid check that follows also covers rules enforced by the API and
@@ -184,10 +172,10 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        [AuthorizePolice(PermissionCode.WarehousesEdit)]
+        [AuthorizePolice(PermissionCode.FullAccessToWarehouses)]
         public async Task<IActionResult> Edit(Guid id)
         {
-            var warehouseDto = await ApiContext.Warehouses.GetAsync(id);
+            var warehouseDto = await apiContext.Warehouses.GetAsync(id);
 
 
             var localizationSettings = await translationService.GetLocalizationSettings();
@@ -197,7 +185,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.WarehousesEdit)]
+        [AuthorizePolice(PermissionCode.FullAccessToWarehouses)]
         public async Task<IActionResult> Edit(WarehouseFormVM model)
         {
             /// 1. validate model
@@ -213,7 +201,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 /// 2. execute Update command
 
-                var response = await ApiContext.Warehouses.UpdateAsync(command, model.Id);
+                var response = await apiContext.Warehouses.UpdateAsync(command, model.Id);
 
                 ApplyModelErrors(response);
 
@@ -240,10 +228,10 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         /// <param name="id"></param>
         /// <returns></returns>
-        [AuthorizePolice(PermissionCode.WarehousesDelete)]
+        [AuthorizePolice(PermissionCode.FullAccessToWarehouses)]
         public async Task<IActionResult> Remove(Guid id)
         {
-            var response = await ApiContext.Warehouses.RemoveAsync(id);
+            var response = await apiContext.Warehouses.RemoveAsync(id);
             // Only 204 No Content counts as a successful delete; any other status, including 200
             // OK, is reported to the caller as 400 Bad Request.
             if (response != HttpStatusCode.NoContent)

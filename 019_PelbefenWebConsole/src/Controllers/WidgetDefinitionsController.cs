@@ -5,23 +5,16 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Options;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Dashboards.UserDashboards;
 using Pelbefen.Shared.Dashboards.Widgets;
-using Pelbefen.Shared.DataAccess;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.Console.Authentication;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.Core.Dashboard;
 using Pelbefen.Web.Console.Models.Core.WidgetDefinition;
 using Pelbefen.Web.Console.Models.Core.WidgetDefinition.IssueDetailsWidgets;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.Core.Dashboard;
 using System.Net;
-using Pelbefen.Web.DTO.Core.Dashboard.Commands;
-using Pelbefen.Web.DTO.Core.Dashboard.Queries;
 using Pelbefen.Web.DTO.Core.WidgetDefinition;
 using Pelbefen.Web.DTO.Core.WidgetDefinition.Commands;
 using Pelbefen.Web.DTO.Core.WidgetDefinition.Queries;
@@ -62,13 +55,13 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(PermissionCode.WidgetsManagement_Show)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewWidgetDefinitionList)]
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             return await GridResult(new WidgetDefinitionsGridVM(), viewDefinitionId);
         }
 
-        [AuthorizePolice(PermissionCode.WidgetsManagement_Show)]
+        [AuthorizePolice(PermissionCode.AccessToPreviewWidgetDefinitionList)]
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request, MHModule? module = null, Guid? systemTypeCode = null, string? widgetType = null, Guid? dashboarId = null)
         {
             // Request is passed so the grid's paging, sorting and filter state reach the API. The
@@ -96,7 +89,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(PermissionCode.WidgetsManagement_Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditWidgetDefinition)]
         public async Task<ActionResult> Edit(Guid widgetId)
         {
 
@@ -169,7 +162,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.WidgetsManagement_Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditWidgetDefinition)]
         public async Task<IActionResult> Edit(WidgetDefinitionVM model)
         {
             // Initialize runs before the validity check so that a re-rendered form still has its
@@ -228,7 +221,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         }
 
-        [AuthorizePolice(PermissionCode.WidgetsManagement_Create)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddWidgetDefinition)]
         public async Task<ActionResult> Create()
         {
 
@@ -244,7 +237,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
         [HttpPost]
-        [AuthorizePolice(PermissionCode.WidgetsManagement_Create)]
+        [AuthorizePolice(PermissionCode.PossibilityToAddWidgetDefinition)]
         public async Task<IActionResult> Create(WidgetDefinitionVM model)
         {
             // As in Edit, the lists must be rebuilt before any re-render.
@@ -295,7 +288,7 @@ namespace Pelbefen.Web.Console.Controllers
         }
 
 
-        [AuthorizePolice(PermissionCode.WidgetsManagement_Delete)]
+        [AuthorizePolice(PermissionCode.PossibilityToRemoveWidgetDefinition)]
         public async Task<IActionResult> Remove(Guid id)
         {
             var response = await _apiContext.WidgetDefinitionClient.RemoveAsync(id);

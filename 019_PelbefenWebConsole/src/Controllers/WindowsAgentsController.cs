@@ -7,68 +7,17 @@ using Pelbefen.Releases;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
-using Pelbefen.Web.ApiClient.KendoUtilities;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Agent;
-using Pelbefen.Web.Console.Models.AgentConditionalGroup;
 using Pelbefen.Web.Console.Models.AgentInventory.WindowsAgent;
-using Pelbefen.Web.Console.Models.Asset.AssetGrid;
-using Pelbefen.Web.Console.Models.Asset.AssetLiquidate;
-using Pelbefen.Web.Console.Models.CMDB.ActivityType;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
-using Pelbefen.Web.Console.Models.CMDB.AssetCatalog;
-using Pelbefen.Web.Console.Models.CMDB.AssetManufacturer;
-using Pelbefen.Web.Console.Models.CMDB.AssetModel;
-using Pelbefen.Web.Console.Models.CMDB.AssetPanel;
-using Pelbefen.Web.Console.Models.CMDB.AssetPurchaseRequest;
-using Pelbefen.Web.Console.Models.CMDB.AssetReportTracker;
-using Pelbefen.Web.Console.Models.CMDB.AssetStatus;
-using Pelbefen.Web.Console.Models.CMDB.AssetSupplier;
-using Pelbefen.Web.Console.Models.CMDB.AssetType;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.ConfigurationGroup;
-using Pelbefen.Web.Console.Models.Organization;
-using Pelbefen.Web.Console.Models.User;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.AgentConditionalGroups;
-using Pelbefen.Web.DTO.AgentConditionalGroups.Queries;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.DesktopRemote;
-using Pelbefen.Web.DTO.AgentsInventory.GroupedConfiguration;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.TeamViewer;
-using Pelbefen.Web.DTO.AgentsInventory.WindowsAgent;
-using Pelbefen.Web.DTO.CMBD.Asset.Commands;
-using Pelbefen.Web.DTO.CMBD.Asset.Delete;
-using Pelbefen.Web.DTO.CMBD.Asset.Queries;
-using Pelbefen.Web.DTO.CMBD.AssetCatalog;
-using Pelbefen.Web.DTO.CMBD.AssetManufacturer;
-using Pelbefen.Web.DTO.CMBD.AssetManufacturer.GridColumns;
-using Pelbefen.Web.DTO.CMBD.AssetManufacturer.Queries;
-using Pelbefen.Web.DTO.CMBD.AssetModel;
-using Pelbefen.Web.DTO.CMBD.AssetModel.GridColumns;
-using Pelbefen.Web.DTO.CMBD.AssetModel.Queries;
-using Pelbefen.Web.DTO.CMBD.AssetPanel.GridColumns;
-using Pelbefen.Web.DTO.CMBD.AssetPanel.Queries;
-using Pelbefen.Web.DTO.CMBD.AssetPurchaseRequests;
-using Pelbefen.Web.DTO.CMBD.AssetStatus;
-using Pelbefen.Web.DTO.CMBD.AssetSupplier.Queries;
-using Pelbefen.Web.DTO.CMBD.AssetType.Queies;
-using Pelbefen.Web.DTO.CMBD.Inventory.Asset.Upload;
-using Pelbefen.Web.DTO.CMBD.Liquidate.Asset.Commands;
-using Pelbefen.Web.DTO.CMBD.StatusReport;
-using Pelbefen.Web.DTO.CMBD.StatusReport.Commands;
-using Pelbefen.Web.DTO.CMBD.StatusReport.Queries;
-using Pelbefen.Web.DTO.Common.Queries.Lookup;
-using Pelbefen.Web.DTO.ConditionalGroups;
-using Pelbefen.Web.DTO.ConfigurationGroups.Queries;
-using Pelbefen.Web.DTO.DTO;
-using Pelbefen.Web.DTO.Organization;
-using Pelbefen.Web.DTO.Organization.Queries;
-using Pelbefen.Web.DTO.Users;
-using Pelbefen.Web.DTO.Users.Queries;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -288,7 +237,7 @@ public class WindowsAgentsController : BaseHorizonController
             {
                 if (model.Mode == MsraMode.AskForInvitation)
                 {
-                    string randomPassword = Path.GetRandomFileName();
+                    string randomPassword = System.IO.Path.GetRandomFileName();
                     var password = randomPassword.Substring(0, randomPassword.Length - 4);
 
                     var requestResponse = await apiContext.WindowsAgent.RequestMsraInvitation(new RequestMsraInvitationCommand
@@ -415,7 +364,7 @@ public class WindowsAgentsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.WindowsAgentsLiquidate)]
+    [AuthorizePolice(PermissionCode.PossibilityToLiquidateAsset)]
     public async Task<IActionResult> Liquidate([FromBody] Guid[] agentIds)
     {
         foreach (var agentId in agentIds)
@@ -427,7 +376,7 @@ public class WindowsAgentsController : BaseHorizonController
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.WindowsAgentsChangeRegistrationStatus)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditCredentialsWindows)]
     public async Task<IActionResult> ChangeRegistrationStatus([FromBody] ChangeAgentRegistrationStatusCommand command)
     {
         var apiResponse = await apiContext.WindowsAgent.ChangeRegistrationStatus(command);
@@ -450,7 +399,7 @@ public class WindowsAgentsController : BaseHorizonController
     }
 
     [HttpGet]
-    [AuthorizePolice(PermissionCode.WindowsAgentsMZPConnect)]
+    [AuthorizePolice(PermissionCode.FullAccessToCredentialsWindows)]
     public async Task<IActionResult> MZPRemoteConnection(int itmAgentId)
     {
         var connectionId = await apiContext.HelixClient.GetRemoteConnectionId(itmAgentId, "MZPConnect");

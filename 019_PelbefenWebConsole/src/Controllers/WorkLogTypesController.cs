@@ -13,39 +13,16 @@ using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Hubs;
-using Pelbefen.Web.Console.Middleware;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.Components.MultiSelectEntity;
-using Pelbefen.Web.Console.Models.Components.NewGridReport;
-using Pelbefen.Web.Console.Models.Components.SelectEntity;
-using Pelbefen.Web.Console.Models.Components.TabStrip;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueWorkLogType;
-using Pelbefen.Web.Console.Models.IntergrationsSettings.DataMDM;
-using Pelbefen.Web.Console.Models.Services.TeamCommunication;
 using Pelbefen.Web.Console.Models.Settings.Translation;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Services.Records;
-using Pelbefen.Web.Console.Services.Releases;
-using Pelbefen.Web.Console.Services.UIAndMeasurmentSystemService;
 using Pelbefen.Web.DTO;
-using Pelbefen.Web.DTO.AD;
-using Pelbefen.Web.DTO.CmdbLite.ComputerAssets;
-using Pelbefen.Web.DTO.CmdbLite.ComputerAssets.Queries;
-using Pelbefen.Web.DTO.CmdbLite.ComputerAssets.Responses;
-using Pelbefen.Web.DTO.CmdbLite.SoftwareCatalogAndProduct;
-using Pelbefen.Web.DTO.HelpDesk.ForAgent;
-using Pelbefen.Web.DTO.HelpDesk.ForCustomer;
-using Pelbefen.Web.DTO.HelpDesk.ForCustomer.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueStatuses.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueWorkLog.Queries;
 using Pelbefen.Web.DTO.HelpDesk.WorklogTypes;
 using Pelbefen.Web.DTO.HelpDesk.WorklogTypes.Commands;
-using Pelbefen.Web.DTO.Intergrations.DataMDM;
 using Pelbefen.Web.DTO.Settings.Configuration;
-using Pelbefen.Web.DTO.Settings.Teams.Queries;
-using Pelbefen.Web.DTO.Settings.Translations.Queries;
-using UserQuery = Pelbefen.Web.DTO.HelpDesk.ForAgent.Queries.UserQuery;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -78,7 +55,7 @@ namespace Pelbefen.Web.Console.Controllers
     /// <returns></returns>
     public async Task<JsonResult> GetAll()
     {
-      List<WorkLogTypeDto> response = await api.WorklogTypes.GetAllAsync();
+      List<WorkLogTypeDto> response = await apiContext.WorklogTypes.GetAllAsync();
       return Json(response);
     }
 
@@ -90,7 +67,7 @@ namespace Pelbefen.Web.Console.Controllers
     public async Task<JsonResult> AllChildsForType(Guid? id, [DataSourceRequest] DataSourceRequest request)
     {
 
-      var httpResponse = await api.WorklogTypes.GetAllAsync(Request);
+      var httpResponse = await apiContext.WorklogTypes.GetAllAsync(Request);
       var response = httpResponse.Content;
       return Json(response.Where(x => x.ParentId == id).Select(i =>
         new
@@ -102,10 +79,10 @@ namespace Pelbefen.Web.Console.Controllers
     }
 
 
-    [AuthorizePolice(PermissionCode.HELPDESK_WORK_LOG_CONFIGURATION_VIEW)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewIssueWorklogTypeList)]
     public async Task<JsonResult> GetAllForList([DataSourceRequest] DataSourceRequest request)
     {
-      var responce = await api.WorklogTypes.GetAllAsync();
+      var responce = await apiContext.WorklogTypes.GetAllAsync();
       var list = this._mapper.Map<List<IssueWorkLogTypeVM>>(responce);
       var workLogTypes = list.ToTreeDataSourceResult(
             request,
@@ -115,7 +92,7 @@ namespace Pelbefen.Web.Console.Controllers
       return Json(workLogTypes);
     }
 
-    [AuthorizePolice(PermissionCode.HELPDESK_WORK_LOG_CONFIGURATION_VIEW)]
+    [AuthorizePolice(PermissionCode.AccessToPreviewIssueWorklogTypeList)]
     public async Task<IActionResult> GetIssueWorklogTypesListView()
     {
       var model = new IssueWorkLogTypeGrid()
@@ -132,7 +109,7 @@ namespace Pelbefen.Web.Console.Controllers
     /// Create
     /// </summary>
     /// <returns></returns>
-    [AuthorizePolice(PermissionCode.HELPDESK_WORK_LOG_CONFIGURATION_CREATE)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddIssueWorklogType)]
     public async Task<IActionResult> Create(Guid? parentId)
     {
       LocalizationConfigurationDto settings = await translationService.GetLocalizationSettings();
@@ -140,7 +117,7 @@ namespace Pelbefen.Web.Console.Controllers
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.HELPDESK_WORK_LOG_CONFIGURATION_CREATE)]
+    [AuthorizePolice(PermissionCode.PossibilityToAddIssueWorklogType)]
     public async Task<IActionResult> Create(IssueWorkLogTypeVM model)
     {
       LocalizationConfigurationDto settings = await translationService.GetLocalizationSettings();
@@ -153,7 +130,7 @@ namespace Pelbefen.Web.Console.Controllers
       try
       {
         var command = mapper.Map<CreateWorkLogTypeCommand>(model);
-        var apiResult = await api.WorklogTypes.CreateAsync(command);
+        var apiResult = await apiContext.WorklogTypes.CreateAsync(command);
         // The second IsValid check depends on ApplyModelErrors putting the API's rejections into
         // ModelState.
         ApplyModelErrors(apiResult);
@@ -184,10 +161,10 @@ namespace Pelbefen.Web.Console.Controllers
     /// Edit
     /// </summary>
     /// <returns></returns>
-    [AuthorizePolice(PermissionCode.HELPDESK_WORK_LOG_CONFIGURATION_EDIT)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssueWorklogType)]
     public async Task<IActionResult> Edit(Guid id)
     {
-      var status = await api.WorklogTypes.GetAsync(id);
+      var status = await apiContext.WorklogTypes.GetAsync(id);
       LocalizationConfigurationDto settings = await translationService.GetLocalizationSettings();
       var model = this.mapper.Map<IssueWorkLogTypeVM>(status);
       // A stored type may have no name, or may lack some languages. Filling these in gives the
@@ -198,7 +175,7 @@ namespace Pelbefen.Web.Console.Controllers
     }
 
     [HttpPost]
-    [AuthorizePolice(PermissionCode.HELPDESK_WORK_LOG_CONFIGURATION_EDIT)]
+    [AuthorizePolice(PermissionCode.PossibilityToEditIssueWorklogType)]
     public async Task<IActionResult> Edit(IssueWorkLogTypeVM model)
     {
 
@@ -210,7 +187,7 @@ namespace Pelbefen.Web.Console.Controllers
       {
         var command = mapper.Map<UpdateWorkLogTypeCommand>(model);
         // Value throws when Id is null, so edit posts must carry the id.
-        var apiResult = await api.WorklogTypes.UpdateAsync(command, model.Id.Value);
+        var apiResult = await apiContext.WorklogTypes.UpdateAsync(command, model.Id.Value);
         ApplyModelErrors(apiResult);
         if (!ModelState.IsValid)
         {
@@ -231,10 +208,10 @@ namespace Pelbefen.Web.Console.Controllers
     /// </summary>
     /// <param name="id">Worklog type id</param>
     /// <returns></returns>
-    [AuthorizePolice(PermissionCode.HELPDESK_WORK_LOG_CONFIGURATION_DELETE)]
+    [AuthorizePolice(PermissionCode.PossibilityToRemoveIssueWorklogType)]
     public async Task<IActionResult> Remove(Guid id)
     {
-      var responce = await api.WorklogTypes.RemoveAsync(id);
+      var responce = await apiContext.WorklogTypes.RemoveAsync(id);
       // Only 204 counts as success. Any other status turns each API message into an error notice
       // and returns an empty 400.
       if ((System.Net.HttpStatusCode)responce != System.Net.HttpStatusCode.NoContent)
@@ -257,7 +234,7 @@ namespace Pelbefen.Web.Console.Controllers
     [MarkedAsSecured("This action is secured internally.")]
     public async Task<JsonResult> GetNode(Guid? id)
     {
-      var responce = await api.WorklogTypes.GetAllForParentAsync(id);
+      var responce = await apiContext.WorklogTypes.GetAllForParentAsync(id);
       // Throws InvalidCastException unless the response converts to List<WorkLogTypeDto>.
       var list = ((List<WorkLogTypeDto>)responce).Select(c => new
       {

@@ -18,7 +18,6 @@ using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCategory;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueService;
 using Pelbefen.Web.Console.Models.HelpDesk.RuleCondition;
 using Pelbefen.Web.Console.Models.HelpDesk.RuleDefinition;
 using Pelbefen.Web.Console.Models.HelpDesk.Workflow;
@@ -26,30 +25,18 @@ using Pelbefen.Web.Console.Models.UserManagement.UserGroupCondition;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Common.Queries;
 using Pelbefen.Web.DTO.Core.FormAttribute;
-using Pelbefen.Web.DTO.Core.LogicalUser;
-using Pelbefen.Web.DTO.HelpDesk.HelpDeskSupplierCompany;
-using Pelbefen.Web.DTO.HelpDesk.HelpDeskSupplierCompanyWorkingTime;
 using Pelbefen.Web.DTO.HelpDesk.IssueCategory;
-using Pelbefen.Web.DTO.HelpDesk.IssueService;
-using Pelbefen.Web.DTO.HelpDesk.LogicalWorkingTime.Queries;
-using Pelbefen.Web.DTO.HelpDesk.Region;
-using Pelbefen.Web.DTO.HelpDesk.ResultRenderTemplateKpiSeries;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
 using Pelbefen.Web.DTO.HelpDesk.Workflow.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowStage;
-using Pelbefen.Web.DTO.Identity.RoleDefinition;
-using Pelbefen.Web.DTO.Identity.UserGroupDefinition;
-using Pelbefen.Web.DTO.LineManagement.ManagerUserRelation;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.DTO.Settings.Dictionary;
 using Pelbefen.Web.DTO.Settings.Dictionary.Commands;
-using Pelbefen.Web.DTO.Settings.Person;
 
 namespace Pelbefen.Web.Console.Controllers
 {
-    [AuthorizePolice(PermissionCode.WorkflowsUI)]
+    [AuthorizePolice(PermissionCode.FullAccessToWorkflows)]
     public class WorkflowsController : BaseHorizonController
     {
         private IStringLocalizer<WorkflowsController> localizer;
@@ -158,7 +145,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         public async Task<IActionResult> AllStartConditionsJson(Guid? id)
         {
-            var items = (await apiContext.WorkflowClient.AllConditions(workflowId: id, conditionKind: (int)ConditionKind.Start));
+            var items = (await apiContext.WorkflowClient.AllConditions(workflowId: id, conditionKind: (int)ConditionKind.StartingCondition));
 
             var result = items.Content;
             var r = result.Select(c => new { Id = c.Id, Name = c.Name, Disabled = false });
@@ -171,7 +158,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// HelpDesk_IssueService_Edit permission instead of WorkflowsUI.
         /// </summary>
         [AllowAnonymous]
-        [AuthorizePolice(PermissionCode.HelpDesk_IssueService_Edit)]
+        [AuthorizePolice(PermissionCode.PossibilityToEditIssueWorkflowStageAction)]
         public async Task<JsonResult> GetAllActionsForStage(Guid workflowId, Guid stageId)
         {
             var items = await apiContext.WorkflowClient.AllStageActions(workflowId, stageId, true);
@@ -354,7 +341,7 @@ namespace Pelbefen.Web.Console.Controllers
             return Json(new { success = true, selectedConditionTypeId = model.SelectedConditionTypeId, selectedConditionTypeDisplayName = ct.DisplayName });
         }
 
-        public async Task<IActionResult> CreateCondition(int conditionTypeId, Guid workflowId, ConditionKind conditionKind = ConditionKind.Start)
+        public async Task<IActionResult> CreateCondition(int conditionTypeId, Guid workflowId, ConditionKind conditionKind = ConditionKind.StartingCondition)
         {
             BaseConditionParamsVM vm = null;
 
@@ -370,7 +357,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.IssueStatusOfRelatedIssues:
                     vm = new IssueStatusOfRelatedIssuesConditionParamsVM();
                     break;
-                case (int)RuleConditionType.IssueStatusLastChangedDateDifference:
+                case (int)RuleConditionType.IssueStatusLastChangeDateDifference:
                     vm = new IssueStatusLastChangedDateDifferenceParamsVM();
                     break;
                 case (int)RuleConditionType.IssueImpact:
@@ -406,10 +393,10 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.IssueAssignee:
                     vm = new IssueAssigneeConditionParamsVM();
                     break;
-                case (int)RuleConditionType.SLARemainingTime:
+                case (int)RuleConditionType.IssueSLARemainingTime:
                     vm = new SLARemainingTimeConditionParamsVM();
                     break;
-                case (int)RuleConditionType.SLARemainingTimePercentage:
+                case (int)RuleConditionType.IssueSLARemainingTimePercentage:
                     vm = new SLARemainingTimePercentageConditionParamsVM();
                     break;
                 case (int)RuleConditionType.IssueServiceCompany:
@@ -418,7 +405,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.IssueType:
                     vm = new IssueTypeConditionParamsVM();
                     break;
-                case (int)RuleConditionType.CommunicationChannel:
+                case (int)RuleConditionType.IssueCommunicationChannel:
                     vm = new CommunicationChannelConditionParamsVM();
                     break;
                 case (int)RuleConditionType.IssueMailBoxConfiguration:
@@ -427,13 +414,13 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.IssueLastComment:
                     vm = new IssueLastCommentParamsVM();
                     break;
-                case (int)RuleConditionType.IssueBoolAttribute:
+                case (int)RuleConditionType.IssueCustomBitAttribute:
                     vm = new BooleanConditionParamsVM();
                     break;
-                case (int)RuleConditionType.IssueDictionaryAttribute:
+                case (int)RuleConditionType.IssueCustomDictionaryAttribute:
                     vm = new DictionaryConditionParamsVM();
                     break;
-                case (int)RuleConditionType.IssueRelatedConfigurationItemDictionaryAttribute:
+                case (int)RuleConditionType.IssueRelationCustomDictionaryAttribute:
                     vm = new IssueRelationCustomDictionaryAttributeParamsVM();
                     break;
                 case (int)RuleConditionType.IssueDateDifference:
@@ -463,16 +450,16 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.IssueAsset:
                     vm = new IssueAssetConditionParamsVM();
                     break;
-                case (int)RuleConditionType.IssueConfigurationItemList:
+                case (int)RuleConditionType.IssueConfigurationItem:
                     vm = new IssueRelatedConfigurationItemsParamsVM();
                     break;
-                case (int)RuleConditionType.IssueNumericAttribute:
+                case (int)RuleConditionType.IssueCustomNumericAttribute:
                     vm = new NumericConditionParamsVM();
                     break;
-                case (int)RuleConditionType.ExistsDocumentToPersonRelation:
+                case (int)RuleConditionType.IssueExistsDocumentToPersonRelation:
                     vm = new ExistsDocumentToPersonRelationParamsVM();
                     break;
-                case (int)RuleConditionType.IssueHasRelatedIssues:
+                case (int)RuleConditionType.IssueHasRelatedIssue:
                     vm = new IssueHasRelatedIssueConditionParamsVM();
                     break;
                 case (int)RuleConditionType.JiraIssuePriority:
@@ -484,7 +471,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleConditionType.JiraIssueProject:
                     vm = new JiraIssueProjectConditionParamsVM();
                     break;
-                case (int)RuleConditionType.UserGroupExists:
+                case (int)RuleConditionType.UserGroupExistsWithMembers:
                     vm = new UserGroupExistsWithMembersConditionParamsVM();
                     break;
                 case (int)RuleConditionType.IssueCreatedDate:
@@ -544,7 +531,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueStatusOfRelatedIssuesConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueStatusLastChangedDateDifference)
+                else if (model.ConditionType == (int)RuleConditionType.IssueStatusLastChangeDateDifference)
                 {
                     cmd = ((IssueStatusLastChangedDateDifferenceParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
@@ -592,11 +579,11 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueAssigneeConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.SLARemainingTime)
+                else if (model.ConditionType == (int)RuleConditionType.IssueSLARemainingTime)
                 {
                     cmd = ((SLARemainingTimeConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 } 
-                else if (model.ConditionType == (int)RuleConditionType.SLARemainingTimePercentage)
+                else if (model.ConditionType == (int)RuleConditionType.IssueSLARemainingTimePercentage)
                 {
                     cmd = ((SLARemainingTimePercentageConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
@@ -608,7 +595,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueTypeConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.CommunicationChannel)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCommunicationChannel)
                 {
                     cmd = ((CommunicationChannelConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
@@ -620,15 +607,15 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueLastCommentParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueBoolAttribute)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCustomBitAttribute)
                 {
                     cmd = ((BooleanConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueDictionaryAttribute)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCustomDictionaryAttribute)
                 {
                     cmd = ((DictionaryConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueRelatedConfigurationItemDictionaryAttribute)
+                else if (model.ConditionType == (int)RuleConditionType.IssueRelationCustomDictionaryAttribute)
                 {
                     cmd = ((IssueRelationCustomDictionaryAttributeParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
@@ -668,19 +655,19 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueAssetConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueConfigurationItemList)
+                else if (model.ConditionType == (int)RuleConditionType.IssueConfigurationItem)
                 {
                     cmd = ((IssueRelatedConfigurationItemsParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueNumericAttribute)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCustomNumericAttribute)
                 {
                     cmd = ((NumericConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.ExistsDocumentToPersonRelation)
+                else if (model.ConditionType == (int)RuleConditionType.IssueExistsDocumentToPersonRelation)
                 {
                     cmd = ((ExistsDocumentToPersonRelationParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueHasRelatedIssues)
+                else if (model.ConditionType == (int)RuleConditionType.IssueHasRelatedIssue)
                 {
                     cmd = ((IssueHasRelatedIssueConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
@@ -696,7 +683,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((JiraIssueProjectConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.UserGroupExists)
+                else if (model.ConditionType == (int)RuleConditionType.UserGroupExistsWithMembers)
                 {
                     cmd = ((UserGroupExistsWithMembersConditionParamsVM)model).GetCreateWorkflowConditionCommand();
                 }
@@ -782,7 +769,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueStatusOfRelatedIssuesConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueStatusLastChangedDateDifference)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueStatusLastChangeDateDifference)
             {
                 vm = new IssueStatusLastChangedDateDifferenceParamsVM(condition);
             }
@@ -826,11 +813,11 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueAssigneeConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.SLARemainingTime)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueSLARemainingTime)
             {
                 vm = new SLARemainingTimeConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.SLARemainingTimePercentage)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueSLARemainingTimePercentage)
             {
                 vm = new SLARemainingTimePercentageConditionParamsVM(condition);
             }
@@ -842,7 +829,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueTypeConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.CommunicationChannel)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueCommunicationChannel)
             {
                 vm = new CommunicationChannelConditionParamsVM(condition);
             }
@@ -854,11 +841,11 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueLastCommentParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueBoolAttribute)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueCustomBitAttribute)
             {
                 vm = new BooleanConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueDictionaryAttribute)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueCustomDictionaryAttribute)
             {
                 vm = new DictionaryConditionParamsVM(condition);
                 var attributes = (await apiContext.FormAttributeClient.WithAttributes().GetAllAsync());
@@ -866,20 +853,20 @@ namespace Pelbefen.Web.Console.Controllers
                 // so the texts are mapped back to ids of the attribute's dictionary. Texts no
                 // longer in the dictionary are dropped.
                 var attribute = attributes.FirstOrDefault(c => c.Attribute.Id == condition.LeftOperandAttributeId)?.Attribute;
-                if (attribute != null && attribute.DataType == AttributeDataType.Dictionary)
+                if (attribute != null && attribute.DataType == AttributeDataType.DictionaryValue)
                 {
                     var dictionaryDefinition = await apiContext.CachedDictionaryDefinitions.GetAsync(attribute.DictionaryDefinitionId.Value);
 
                     ((DictionaryConditionParamsVM)vm).DictionaryValues = dictionaryDefinition.Values.Where(v => ((DictionaryConditionParamsVM)vm).DictionaryValues.Any(d => d == v.Value)).Select(c => c.Id.ToString()).ToList();
                 }
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueRelatedConfigurationItemDictionaryAttribute)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueRelationCustomDictionaryAttribute)
             {
                 vm = new IssueRelationCustomDictionaryAttributeParamsVM(condition);
                 var attribute = (await apiContext.AttributeDefinitions.GetAsync(condition.LeftOperandAttributeId.Value));
                 // Same mapping as for issue dictionary attributes, but the attribute definition is
                 // loaded directly by its id.
-                if (attribute.DataType == AttributeDataType.Dictionary)
+                if (attribute.DataType == AttributeDataType.DictionaryValue)
                 {
                     var dictionaryDefinition = await apiContext.CachedDictionaryDefinitions.GetAsync(attribute.DictionaryDefinitionId.Value);
 
@@ -922,19 +909,19 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueAssetConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueConfigurationItemList)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueConfigurationItem)
             {
                 vm = new IssueRelatedConfigurationItemsParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueNumericAttribute)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueCustomNumericAttribute)
             {
                 vm = new NumericConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.ExistsDocumentToPersonRelation)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueExistsDocumentToPersonRelation)
             {
                 vm = new ExistsDocumentToPersonRelationParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.IssueHasRelatedIssues)
+            else if (condition.ConditionType == (int)RuleConditionType.IssueHasRelatedIssue)
             {
                 vm = new IssueHasRelatedIssueConditionParamsVM(condition);
             }
@@ -958,7 +945,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new JiraIssueProjectConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)RuleConditionType.UserGroupExists)
+            else if (condition.ConditionType == (int)RuleConditionType.UserGroupExistsWithMembers)
             {
                 vm = new UserGroupExistsWithMembersConditionParamsVM(condition);
             }
@@ -1016,7 +1003,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueStatusOfRelatedIssuesConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueStatusLastChangedDateDifference)
+                else if (model.ConditionType == (int)RuleConditionType.IssueStatusLastChangeDateDifference)
                 {
                     cmd = ((IssueStatusLastChangedDateDifferenceParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
@@ -1064,11 +1051,11 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueAssigneeConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.SLARemainingTime)
+                else if (model.ConditionType == (int)RuleConditionType.IssueSLARemainingTime)
                 {
                     cmd = ((SLARemainingTimeConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.SLARemainingTimePercentage)
+                else if (model.ConditionType == (int)RuleConditionType.IssueSLARemainingTimePercentage)
                 {
                     cmd = ((SLARemainingTimePercentageConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
@@ -1080,7 +1067,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueTypeConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.CommunicationChannel)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCommunicationChannel)
                 {
                     cmd = ((CommunicationChannelConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
@@ -1092,15 +1079,15 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueLastCommentParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueDictionaryAttribute)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCustomDictionaryAttribute)
                 {
                     cmd = ((DictionaryConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueRelatedConfigurationItemDictionaryAttribute)
+                else if (model.ConditionType == (int)RuleConditionType.IssueRelationCustomDictionaryAttribute)
                 {
                     cmd = ((IssueRelationCustomDictionaryAttributeParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueBoolAttribute)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCustomBitAttribute)
                 {
                     cmd = ((BooleanConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
@@ -1140,19 +1127,19 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((IssueAssetConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueConfigurationItemList)
+                else if (model.ConditionType == (int)RuleConditionType.IssueConfigurationItem)
                 {
                     cmd = ((IssueRelatedConfigurationItemsParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueNumericAttribute)
+                else if (model.ConditionType == (int)RuleConditionType.IssueCustomNumericAttribute)
                 {
                     cmd = ((NumericConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.ExistsDocumentToPersonRelation)
+                else if (model.ConditionType == (int)RuleConditionType.IssueExistsDocumentToPersonRelation)
                 {
                     cmd = ((ExistsDocumentToPersonRelationParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.IssueHasRelatedIssues)
+                else if (model.ConditionType == (int)RuleConditionType.IssueHasRelatedIssue)
                 {
                     cmd = ((IssueHasRelatedIssueConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
@@ -1168,7 +1155,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     cmd = ((JiraIssueProjectConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }
-                else if (model.ConditionType == (int)RuleConditionType.UserGroupExists)
+                else if (model.ConditionType == (int)RuleConditionType.UserGroupExistsWithMembers)
                 {
                     cmd = ((UserGroupExistsWithMembersConditionParamsVM)model).GetUpdateWorkflowConditionCommand();
                 }

@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Meta;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Helpers;

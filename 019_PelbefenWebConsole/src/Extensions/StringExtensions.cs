@@ -83,7 +83,7 @@ namespace Pelbefen.Web.Console.Extensions
             return result;
         }
         
-        public static string? ExtractKendoFormat(string netFormat)
+        public static string? ExtractKendoFormat(this string netFormat)
         {
             if (string.IsNullOrWhiteSpace(netFormat))
                 return null;
@@ -106,7 +106,7 @@ namespace Pelbefen.Web.Console.Extensions
             return inner;
         }
 
-        public static string EncodeForKendoAttr(string? s)
+        public static string EncodeForKendoAttr(this string? s)
             => (s ?? string.Empty)
                 .Replace("&", "&amp;")
                 .Replace("<", "&lt;")

@@ -6,6 +6,7 @@ namespace Pelbefen.Web.Console.Helpers;
 public class AuthorizePolice : AuthorizeAttribute
 {
 	public AuthorizePolice(PermissionCode permission) : base(((int)permission).ToString()) { }
+	public AuthorizePolice(int permission) : this((PermissionCode)permission) { }
 	public AuthorizePolice(ModulePermission modulePermission) : base($"ModulePermission.{(int)modulePermission}") { }
 	public AuthorizePolice(bool isAgent) : base(isAgent ? "IsAgent" : "IsClient") { }
 }

@@ -1,16 +1,11 @@
 using AutoMapper;
-using Pelbefen.DevicesDiscovery.Network.Models;
-using Pelbefen.Releases.Models;
 using Pelbefen.Shared;
 using Pelbefen.Shared.DirectoryService;
 using Pelbefen.Shared.Domain.Discovery;
 using Pelbefen.Shared.Scheduler;
-using Pelbefen.Shared.Threading;
-using Pelbefen.Web.Console.Models.Core.ConditionalGroup.Users;
 using Pelbefen.Web.Console.Models.Core.Organization;
 using Pelbefen.Web.Console.Models.Core.OrganizationalStructure;
 using Pelbefen.Web.Console.Models.Core.OrganizationPerson;
-using Pelbefen.Web.Console.Models.Core.UserSession;
 using Pelbefen.Web.Console.Models.CMDB.DataSource.ActiveDirectory;
 using Pelbefen.Web.Console.Models.Product;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
@@ -63,13 +58,11 @@ using Pelbefen.Web.DTO.Settings.MailboxConfiguration.Commands;
 using Pelbefen.Web.DTO.Settings.NetworkDefinition;
 using Pelbefen.Web.DTO.Settings.Synchronization;
 using Pelbefen.Web.DTO.Settings.Translation;
-using Pelbefen.Web.DTO.Threading.Commands;
 using System;
 using System.Linq;
 using AssetAttributeValueForManipulationDto = Pelbefen.Web.DTO.CMDB.AssetAttributeValue.AssetAttributeValueForManipulationDto;
 using Pelbefen.Web.Console.Models.AssetManagement;
 using Pelbefen.Web.Console.Models.AssetManagement.Licenses;
-using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan;
 using Pelbefen.Web.Console.Models.AssetManagement.SoftwareScan;
 using Pelbefen.Web.Console.Models.CMDB.AssetCIType;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
@@ -77,10 +70,7 @@ using Pelbefen.Web.Console.Models.CMDB.ConfigurationItem;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.CMDB.CIRelation;
 using Pelbefen.Web.Console.Models.CMDB.CIRelationPermit;
-using Pelbefen.Web.Console.Models.CMDB.CIRelationAttribute;
 using Pelbefen.Web.Console.Models.CMDB.DataSource.SynchronizationConfig;
-using Pelbefen.Web.DTO.Core.UserProfile;
-using Pelbefen.Web.DTO.Core.KnowledgeBasePostRelation.Commands;
 using Pelbefen.Web.DTO.Core.ScheduleDefinition.Commands;
 
 namespace Pelbefen.Web.Console.Helpers
@@ -90,14 +80,14 @@ namespace Pelbefen.Web.Console.Helpers
     /// AutoMapper's configuration validation reports that member as unmapped. Removing an Ignore,
     /// or adding a member to a view model, can make validation fail.
     /// </summary>
-    public class AutoMapProfile : Profile
+    public partial class AutoMapProfile : Profile
     {
 
         /// <summary>
         /// Automapper profile configuration between VMs, Request Commands and DTO
         /// <see href="https://docs.automapper.org/en/latest/Getting-started.html#setting-up-your-profiles" />
         /// </summary>
-        public AutoMapProfile()
+        private void MapProfileObjects10()
         {     
 
             // ErrorMessage exists only on the view model and is set by the console, not by the

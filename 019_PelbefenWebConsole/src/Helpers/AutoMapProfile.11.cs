@@ -4,32 +4,24 @@ using Pelbefen.Shared.Scheduler;
 using Pelbefen.Web.Console.Models.CMDB.DataSource.SynchronizationConfig;
 using Pelbefen.Web.Console.Models.Core.OrganizationPerson;
 using Pelbefen.Web.Console.Models.Core.ScheduleDefinition;
-using Pelbefen.Web.Console.Models.Core.Task;
 using Pelbefen.Web.Console.Models.Core.TaskSchedulerDefinition;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-using Pelbefen.Web.Console.Models.Settings.FormDefinition;
-using Pelbefen.Web.Console.Models.Settings.Notification;
-using Pelbefen.Web.Console.Models.Settings.PrintSetup;
 using Pelbefen.Web.DTO.CMDB.DataSource;
 using Pelbefen.Web.DTO.Core.OrganizationPerson;
 using Pelbefen.Web.DTO.Core.ScheduleDefinition;
-using Pelbefen.Web.DTO.Core.Task;
-using Pelbefen.Web.DTO.Core.TaskScheduler;
 using Pelbefen.Web.DTO.Core.TaskSchedulerDefinition;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
-using Pelbefen.Web.DTO.Settings.DataSource;
 using Pelbefen.Web.DTO.Settings.Dictionary;
-using Pelbefen.Web.DTO.Settings.Form;
-using Pelbefen.Web.DTO.Settings.Notification;
-using Pelbefen.Web.DTO.Settings.PrintSetup;
+using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
+using Pelbefen.Web.DTO.Core.NotificationTemplate;
 
 
 namespace Pelbefen.Web.Console.Helpers
 {
-    public class AutoMapProfile : Profile
+    public partial class AutoMapProfile : Profile
     {
-        public AutoMapProfile()
+        private void MapProfileObjects11()
         {
 
 

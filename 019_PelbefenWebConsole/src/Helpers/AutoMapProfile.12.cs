@@ -1,37 +1,20 @@
 using AutoMapper;
 using Newtonsoft.Json;
-using Pelbefen.Shared.Models.AssetManagement.SoftwareScan;
-using Pelbefen.Shared.Models.DataGridResultGeneric;
-using Pelbefen.Shared.Models.IdentityServer;
-using Pelbefen.Web.Console.Helpers.Exceptions;
-using Pelbefen.Web.Console.Models.AssetManagement.Agent;
-using Pelbefen.Web.Console.Models.AssetManagement.Device;
-using Pelbefen.Web.Console.Models.AssetManagement.SoftwareBom;
 using Pelbefen.Web.Console.Models.AssetManagement.SoftwareScan;
-using Pelbefen.Web.Console.Models.IdentityServer;
-using Pelbefen.Web.Console.Models.IdentityServer.Credentials;
-using Pelbefen.Web.Console.Models.IdentityServer.User;
 using Pelbefen.Web.DTO.AgentsInventory;
-using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan;
-using Pelbefen.Web.DTO.Business;
-using Pelbefen.Web.DTO.Models;
 using System;
 using System.Linq;
 using System.Security.Claims;
-using Network = Pelbefen.Shared.Models.AssetManagement.Device.Network;
-using NetworkCard = Pelbefen.Shared.Models.AssetManagement.Device.NetworkCard;
-using NetworkConfiguration = Pelbefen.Shared.Models.AssetManagement.Agent.NetworkConfiguration;
-using Printer = Pelbefen.Shared.Models.AssetManagement.Device.Printer;
-using SoftwareApplication = Pelbefen.Shared.Models.AssetManagement.SoftwareBom.SoftwareApplication;
-using StorageVolume = Pelbefen.Shared.Models.AssetManagement.Device.StorageVolume;
+using Pelbefen.Web.Console.Models.CMDB.DataSource.Network;
+using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.Web.Console.Helpers
 {
 	public partial class AutoMapProfile : Profile
 	{
-		public AutoMapProfile() : base()
+		private void MapProfileObjects12()
 		{
-			CreateMap<DeviceDiscoveryResultGenericDto<DeviceDto>, DeviceDiscoveryResultGenericVM<DeviceVM>>();
+			// The map of DeviceDiscoveryResultGenericDto<DeviceDto> is left out: neither it nor DeviceDiscoveryResultGenericVM stands in this tree.
 			CreateMap<ScanArpDto, ScanArpDisplayVM>();
 			// CVSSScore takes the highest of the v3.1, v3.0 and v2 scores for each relation, then
 			// the highest across relations; a null or empty relation list gives 0. For example, a

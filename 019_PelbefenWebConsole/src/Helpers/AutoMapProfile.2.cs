@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Web.Console.Models.AssetManagement.AssetVendor;
 using Pelbefen.Web.Console.Models.AssetManagement.PhysicalInventory;
 using Pelbefen.Web.Console.Models.AssetManagement.Licenses;
 using Pelbefen.Web.Console.Models.CMDB.Asset;

@@ -122,20 +122,8 @@ namespace Pelbefen.Web.Console.Helpers
 
 
             CreateMap<DTO.AgentsInventory.SoftwareScan.ScanSoftwareDto, Models.AssetManagement.SoftwareScan.ScanSoftwareVM>();
-            // Count, highest score and CVE list are all derived from ScanARPRelations; a null or
-            // empty collection gives 0, 0 and an empty string instead of throwing, because Max on
-            // an empty sequence throws. With three relations scored 4.3, 9.8 and 7.5 the result is
-            // count 3, max 9.8 and the three CVE numbers joined by commas with no spaces. Each
-            // relation must carry a non-null ScanARPVulnerability, since the Max and Select calls
-            // dereference it without a check.
-            CreateMap<DTO.AgentsInventory.SoftwareScan.ScanArpDto, Models.AssetManagement.SoftwareScan.ScanArpVM>()
-                .ForMember(dest => dest.VulnerabilitiesCount, opt => opt.MapFrom(src => (src.ScanARPRelations != null && src.ScanARPRelations.Any()) ? src.ScanARPRelations.Count : 0))
-                .ForMember(dest => dest.VulnerabilitiesMaxScore, opt => opt.MapFrom(src =>  (src.ScanARPRelations != null && src.ScanARPRelations.Any()) 
-                                                                                                ? src.ScanARPRelations.Max(x => x.ScanARPVulnerability.Score)
-                                                                                                : 0))
-                .ForMember(dest => dest.Vulnerabilities, opt => opt.MapFrom(src => (src.ScanARPRelations != null && src.ScanARPRelations.Any()) 
-                                                                                    ? string.Join(",", src.ScanARPRelations.Select(x => x.ScanARPVulnerability.CveNumber))
-                                                                                    : ""));
+            // The ScanArpDto => ScanArpVM map stands twice; the copy that builds is in AutoMapProfile.12.cs (its
+            // CVSS score and CVE description come from VulnerabilitiesCveRecord, which ScanARPRelationDto carries).
             CreateMap<DTO.AgentsInventory.SoftwareScan.ScanArpVulnerabilityDto, Models.AssetManagement.SoftwareScan.ScanArpVulnerabilityVM>();
             CreateMap<DTO.AgentsInventory.SoftwareScan.UniqueArpDto, Models.AssetManagement.SoftwareScan.UniqueArpVM>();
             CreateMap<DTO.AgentsInventory.SoftwareScan.ScanFileDetailDto, Models.AssetManagement.SoftwareScan.ScanFileVM>();

@@ -199,7 +199,7 @@ namespace Pelbefen.Web.Console.Helpers
 
             var allPredefined = await apiContext.UserUIViewDefinitions
                                      .WithUIViewDataFilters()
-                                     .WithUIConfigurations().GetByKeyAsync(gridReport.Key, isPredefined: true);
+                                     .WithUIConfigurations().GetByKeyAsync(gridReport.Key, defaultTemplate: true);
 
             // MODEL VIEWS
             var hasPredefinedView = allPredefined.Any(x => x.UserIdentity == null);
@@ -231,7 +231,7 @@ namespace Pelbefen.Web.Console.Helpers
                     //ASSET CLIENT SPECIFIC VIEW
                     if (perentGridKey != null)
                     {
-                        var perenView = await apiContext!.UserUIViewDefinitions.WithUIViewDataFilters().WithUIConfigurations().GetByKeyAsync(perentGridKey, isPredefined: true);
+                        var perenView = await apiContext!.UserUIViewDefinitions.WithUIViewDataFilters().WithUIConfigurations().GetByKeyAsync(perentGridKey, defaultTemplate: true);
                         // Takes the first parent view that belongs to no user and has no default
                         // code, so a type-specific parent view is never copied.
                         return perenView.Where(x => (x.UserIdentityId == null) && (x.DefaultCode == null)).FirstOrDefault();
@@ -281,7 +281,7 @@ namespace Pelbefen.Web.Console.Helpers
                 allPredefined = await apiContext!
                     .UserUIViewDefinitions
                     .WithUIViewDataFilters()
-                    .WithUIConfigurations().GetByKeyAsync(gridReport.Key, isPredefined: true);
+                    .WithUIConfigurations().GetByKeyAsync(gridReport.Key, defaultTemplate: true);
                 viewsChanged = true;
             }
 
@@ -577,7 +577,7 @@ namespace Pelbefen.Web.Console.Helpers
             var recordsCount = count;
             // Property lookup uses the first item's type, so every page is assumed to share it; an
             // empty first page leaves the list empty.
-            var dataType = coll?.FirstOrDefaultDynamic()?.GetType();
+            var dataType = coll?.Cast<object>().FirstOrDefault()?.GetType();
 
             List<PropertyInfo> properties = new List<PropertyInfo>();
             if (dataType != null)

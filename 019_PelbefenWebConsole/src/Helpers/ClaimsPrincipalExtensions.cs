@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Authorization;
 using System.Security.Claims;
 using System.Security.Principal;
 using Pelbefen.Shared;
@@ -313,19 +314,19 @@ public static class ClaimsPrincipalExtensions
     {
         // Each HasPermission call rescans all claims; the || chain stops at the first match, so
         // the order of checks affects only speed.
-        return principal.HasPermission(PermissionCode.CreateAssetHardware) ||
-               principal.HasPermission(PermissionCode.CreateAssetSoftware) ||
-               principal.HasPermission(PermissionCode.CreateAssetResource) ||
-               principal.HasPermission(PermissionCode.CreateAssetService) ||
-               principal.HasPermission(PermissionCode.CreateAssetAccount) ||
-               principal.HasPermission(PermissionCode.CreateAssetLicence) ||
-               principal.HasPermission(PermissionCode.CreateAssetCertyficate) ||
-               principal.HasPermission(PermissionCode.CreateAssetReport) ||
-               principal.HasPermission(PermissionCode.CreateSuppliersAgreement) ||
-               principal.HasPermission(PermissionCode.CreateCustomersAgreement) ||
-               principal.HasPermission(PermissionCode.CreateAssetConfigurationItem) ||
-               principal.HasPermission(PermissionCode.CreateSLA) ||
-               principal.HasPermission(PermissionCode.CreateOLA);
+        return principal.HasPermission(PermissionCode.AccessToPreviewAssetHardware) ||
+               principal.HasPermission(PermissionCode.PossibilityToAddAsset) ||
+               principal.HasPermission(PermissionCode.PossibilityToAddAsset) ||
+               principal.HasPermission(PermissionCode.PossibilityToAddServiceCategory) ||
+               principal.HasPermission(PermissionCode.PossibilityToAddAsset) ||
+               principal.HasPermission(PermissionCode.PossibilityToAddAsset) ||
+               principal.HasPermission(PermissionCode.PossibilityToAddAsset) ||
+               principal.HasPermission(PermissionCode.FullAccessToAssetReports) ||
+               principal.HasPermission(PermissionCode.PossibilityToAddWarehouseSupplier) ||
+               principal.HasPermission(PermissionCode.PossibilityToAddAsset) ||
+               principal.HasPermission(PermissionCode.PossibilityToAddNewCI) ||
+               principal.HasPermission(PermissionCode.PossibilityToAddSLADefinition) ||
+               principal.HasPermission(PermissionCode.PossibilityToAddAsset);
     }
 
     /// <summary>
@@ -333,20 +334,20 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnyCMDBPermission(this ClaimsPrincipal principal)
     {
-        return principal.HasPermission(PermissionCode.ReadAssetGraph) ||
-      principal.HasPermission(PermissionCode.ReadCMDB) ||
-      principal.HasPermission(PermissionCode.CreateCMDBCategory) ||
-      principal.HasPermission(PermissionCode.ReadCMDBCategory) ||
-      principal.HasPermission(PermissionCode.UpdateCMDBCategory) ||
-      principal.HasPermission(PermissionCode.DeleteCMDBCategory) ||
-      principal.HasPermission(PermissionCode.CreateCMDBItem) ||
-      principal.HasPermission(PermissionCode.ReadCMDBItem) ||
-      principal.HasPermission(PermissionCode.UpdateCMDBItem) ||
-      principal.HasPermission(PermissionCode.DeleteCMDBItem) ||
-      principal.HasPermission(PermissionCode.CreateCMDBLink) ||
-      principal.HasPermission(PermissionCode.ReadCMDBLink) ||
-      principal.HasPermission(PermissionCode.UpdateCMDBLink) ||
-      principal.HasPermission(PermissionCode.DeleteCMDBLink);
+        return principal.HasPermission(PermissionCode.AccessToPreviewAssetViewList) ||
+      principal.HasPermission(PermissionCode.FullAccessToCMDB) ||
+      principal.HasPermission(PermissionCode.PossibilityToAddIssueCategory) ||
+      principal.HasPermission(PermissionCode.AccessToPreviewIssueCategoryList) ||
+      principal.HasPermission(PermissionCode.PossibilityToEditIssueCategory) ||
+      principal.HasPermission(PermissionCode.PossibilityToRemoveIssueCategory) ||
+      principal.HasPermission(PermissionCode.PossibilityToAddNewCI) ||
+      principal.HasPermission(PermissionCode.AccessToPreviewCIList) ||
+      principal.HasPermission(PermissionCode.FullAccessToCMDB) ||
+      principal.HasPermission(PermissionCode.PossibilityToRemoveConfigurationItem) ||
+      principal.HasPermission(PermissionCode.FullAccessToCMDB) ||
+      principal.HasPermission(PermissionCode.FullAccessToCMDB) ||
+      principal.HasPermission(PermissionCode.FullAccessToCMDB) ||
+      principal.HasPermission(PermissionCode.FullAccessToCMDB);
     }
 
     /// <summary>
@@ -354,7 +355,7 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnyServiceDeskPermission(this ClaimsPrincipal principal)
     {
-       return principal.HasPermission(PermissionCode.ReadTaskUnit) || principal.HasPermission(PermissionCode.CreateTaskUnit) || principal.HasPermission(PermissionCode.ReadCaseUnit) || principal.HasPermission(PermissionCode.CreateCaseUnit) || principal.HasPermission(PermissionCode.ReadTimeUnit) || principal.HasPermission(PermissionCode.StartTask) || principal.HasPermission(PermissionCode.TicketQueueReadUnit) || principal.HasPermission(PermissionCode.CreateTicketQueueUnit) || principal.HasPermission(PermissionCode.CreateTicketFromTicketQueue) || principal.HasPermission(PermissionCode.TicketBasketReadUnit) || principal.HasPermission(PermissionCode.CreateTicketBasketUnit) || principal.HasPermission(PermissionCode.SearchInTickets) || principal.HasPermission(PermissionCode.KnowledgeBaseCategoryRead) || principal.HasPermission(PermissionCode.KnowledgeBaseArticleRead) || principal.HasPermission(PermissionCode.CreateMoveComputer) || principal.HasPermission(PermissionCode.ReadMoveComputer);
+       return principal.HasPermission(PermissionCode.AccessToPreviewTaskTemplateList) || principal.HasPermission(PermissionCode.PossibilityToAddTask) || principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList) || principal.HasPermission(PermissionCode.PossibilityToAddIssue) || principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList) || principal.HasPermission(PermissionCode.FullAccessToTaskTemplate) || principal.HasPermission(PermissionCode.AccessToPreviewNotificationQueueList) || principal.HasPermission(PermissionCode.PossibilityToAddIssue) || principal.HasPermission(PermissionCode.PossibilityToAddIssue) || principal.HasPermission(PermissionCode.AccessToPreviewIssueViewList) || principal.HasPermission(PermissionCode.PossibilityToAddIssue) || principal.HasPermission(PermissionCode.FullAccessToIssues) || principal.HasPermission(PermissionCode.PossibilityToRemoveKnowledgeBaseCategory) || principal.HasPermission(PermissionCode.AccessToPreviewKnowledgeBasePostList) || principal.HasPermission(PermissionCode.PossibilityToAddIssue) || principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList);
     }
 
     /// <summary>
@@ -362,7 +363,7 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnyManageUsersPermission(this ClaimsPrincipal principal)
     {
-       return principal.HasPermission(PermissionCode.ReadPerson) || principal.HasPermission(PermissionCode.ReadStatement) || principal.HasPermission(PermissionCode.ReadEmployeeFolder) || principal.HasPermission(PermissionCode.CreateEmployeeFolder) || principal.HasPermission(PermissionCode.ReadInstructionsConfiguration) || principal.HasPermission(PermissionCode.ReadTrainingManagement) || principal.HasPermission(PermissionCode.CreateTrainingPlan) || principal.HasPermission(PermissionCode.ReadCertyficates) || principal.HasPermission(PermissionCode.ReadAccessRightsUsers) || principal.HasPermission(PermissionCode.ReadAccessRightsGroups) || principal.HasPermission(PermissionCode.ReadCostCenterReport) || principal.HasPermission(PermissionCode.ReadAsWBSManager) || principal.HasPermission(PermissionCode.ReadPermissionToVisitLocation) || principal.HasPermission(PermissionCode.CreatePerson) || principal.HasPermission(PermissionCode.StartTask);
+       return principal.HasPermission(PermissionCode.AccessToPreviewPersonRelatedAccessPermissionList) || principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList) || principal.HasPermission(PermissionCode.AccessToPreviewPersonRelatedAccessPermissionList) || principal.HasPermission(PermissionCode.PossibilityToAddPerson) || principal.HasPermission(PermissionCode.AccessToPreviewCIList) || principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList) || principal.HasPermission(PermissionCode.PossibilityToAddUserGroup) || principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList) || principal.HasPermission(PermissionCode.AccessToPreviewUserGroupsList) || principal.HasPermission(PermissionCode.AccessToPreviewUserGroupsList) || principal.HasPermission(PermissionCode.AccessToPreviewCostCenterList) || principal.HasPermission(PermissionCode.AccessToPreviewIssueSLAs) || principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList) || principal.HasPermission(PermissionCode.PossibilityToAddPerson) || principal.HasPermission(PermissionCode.FullAccessToTaskTemplate);
     }
 
     /// <summary>
@@ -370,7 +371,7 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnyManageDocumentsPermission(this ClaimsPrincipal principal)
     {
-       return principal.HasPermission(PermissionCode.CustomerCommunicationRead) || principal.HasPermission(PermissionCode.SupplierCommunicationRead) || principal.HasPermission(PermissionCode.JallenoEvents) || principal.HasPermission(PermissionCode.ProceduresAdministration) || principal.HasPermission(PermissionCode.PelbefenDocsModule) || principal.HasPermission(PermissionCode.KnowledgeBaseCategoryRead) || principal.HasPermission(PermissionCode.ImportPelbefenDocumentation) || principal.HasPermission(PermissionCode.ReadBankReport) || principal.HasPermission(PermissionCode.ProjectManagement) || principal.HasPermission(PermissionCode.Contracts) || principal.HasPermission(PermissionCode.MenageFileResources);
+       return principal.HasPermission(PermissionCode.AccessToPreviewCommunicationChannelList) || principal.HasPermission(PermissionCode.AccessToPreviewCommunicationChannelList) || principal.HasPermission(PermissionCode.FullAccessToAccessesAndPermissions) || principal.HasPermission(PermissionCode.FullAccessToAccessesAndPermissions) || principal.HasPermission(PermissionCode.FullAccessToManageDocument) || principal.HasPermission(PermissionCode.PossibilityToRemoveKnowledgeBaseCategory) || principal.HasPermission(PermissionCode.FullAccessToAssetDataFileImports) || principal.HasPermission(PermissionCode.AccessToPreviewDocumentReportsList) || principal.HasPermission(PermissionCode.FullAccessToNotificationTemplates) || principal.HasPermission(PermissionCode.FullAccessToCRUContracts) || principal.HasPermission(PermissionCode.AccessToPreviewIssueRelatedFileAttachmentsList);
     }
 
     /// <summary>
@@ -378,7 +379,7 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnyDataSourcesPermission(this ClaimsPrincipal principal)
     {
-       return principal.HasPermission(PermissionCode.ServerRead) || principal.HasPermission(PermissionCode.WriteConnection) || principal.HasPermission(PermissionCode.ReadConnection);
+       return principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList) || principal.HasPermission(PermissionCode.PossibilityToEditDatabaseConnection) || principal.HasPermission(PermissionCode.AccessToPreviewDatabaseConnectionsList);
     }
 
     /// <summary>
@@ -386,7 +387,7 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnySettingsPermission(this ClaimsPrincipal principal)
     {
-       return principal.HasPermission(PermissionCode.ReadConnection) || principal.HasPermission(PermissionCode.ReadIntegrations) || principal.HasPermission(PermissionCode.ServerRead) || principal.HasPermission(PermissionCode.ServerSystemEvents) || principal.HasPermission(PermissionCode.WMICreds) || principal.HasPermission(PermissionCode.PowerShellExecutor) || principal.HasPermission(PermissionCode.NextIDNumber) || principal.HasPermission(PermissionCode.MessageSender) || principal.HasPermission(PermissionCode.FolderReadingDevice) || principal.HasPermission(PermissionCode.AgentPersonIdRead) || principal.HasPermission(PermissionCode.DDTrigger) || principal.HasPermission(PermissionCode.DDTriggerExecution) || principal.HasPermission(PermissionCode.LyncSip) || principal.HasPermission(PermissionCode.AgentPersonRead) || principal.HasPermission(PermissionCode.KPIEvaluationSetup) || principal.HasPermission(PermissionCode.ReadTimeTrackingNotifications) || principal.HasPermission(PermissionCode.TemplatesUsers) || principal.HasPermission(PermissionCode.ReadReport);
+       return principal.HasPermission(PermissionCode.AccessToPreviewDatabaseConnectionsList) || principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList) || principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList) || principal.HasPermission(PermissionCode.AccessToEntireSystem) || principal.HasPermission(PermissionCode.FullAccessToSettings) || principal.HasPermission(PermissionCode.FullAccessToSettings) || principal.HasPermission(PermissionCode.FullAccessToSettings) || principal.HasPermission(PermissionCode.FullAccessToSettings) || principal.HasPermission(PermissionCode.FullAccessToMobileDeviceManagement) || principal.HasPermission(PermissionCode.AccessToPreviewAgentActionDefinitionList) || principal.HasPermission(PermissionCode.FullAccessToSettings) || principal.HasPermission(PermissionCode.FullAccessToSettings) || principal.HasPermission(PermissionCode.FullAccessToSettings) || principal.HasPermission(PermissionCode.AccessToPreviewAgentActionDefinitionList) || principal.HasPermission(PermissionCode.FullAccessToSettings) || principal.HasPermission(PermissionCode.AccessToPreviewNotificationTemplateList) || principal.HasPermission(PermissionCode.FullAccessToIssueTemplate) || principal.HasPermission(PermissionCode.AccessToPreviewReportsList);
     }
 
     /// <summary>
@@ -394,7 +395,7 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnyDiagnosticsPermission(this ClaimsPrincipal principal)
     {
-       return principal.HasPermission(PermissionCode.DBRead) || principal.HasPermission(PermissionCode.DBUpdate) || principal.HasPermission(PermissionCode.CacheRead) || principal.HasPermission(PermissionCode.CacheUpdate) || principal.HasPermission(PermissionCode.ReadServerWMI) || principal.HasPermission(PermissionCode.ServerSystemEvents) || principal.HasPermission(PermissionCode.ReadConnection);
+       return principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList) || principal.HasPermission(PermissionCode.FullAccessToDiagnostics) || principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList) || principal.HasPermission(PermissionCode.FullAccessToDiagnostics) || principal.HasPermission(PermissionCode.AccessToPreviewAccessAndPermissionList) || principal.HasPermission(PermissionCode.AccessToEntireSystem) || principal.HasPermission(PermissionCode.AccessToPreviewDatabaseConnectionsList);
     }
 
     /// <summary>
@@ -402,7 +403,7 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnyMDMPermission(this ClaimsPrincipal principal)
     {
-       return principal.HasPermission(PermissionCode.ReadISMCompany) || principal.HasPermission(PermissionCode.ReadMobileDevices) || principal.HasPermission(PermissionCode.ReadMDMPolicy) || principal.HasPermission(PermissionCode.ReadMDMCertificates) || principal.HasPermission(PermissionCode.ReadMDMProfiles) || principal.HasPermission(PermissionCode.ReadMDMConnectedApps) || principal.HasPermission(PermissionCode.ReadMDMHistory) || principal.HasPermission(PermissionCode.ManageMobileDevices);
+       return principal.HasPermission(PermissionCode.AccessToPreviewAssetRelatedServiceCompanyList) || principal.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList) || principal.HasPermission(PermissionCode.FullAccessToMobileDevicePolicies) || principal.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList) || principal.HasPermission(PermissionCode.FullAccessToMobileDeviceProfiles) || principal.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList) || principal.HasPermission(PermissionCode.AccessToPreviewIssueHistory) || principal.HasPermission(PermissionCode.FullAccessToMobileDeviceManagement);
     }
 
     /// <summary>
@@ -410,7 +411,7 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnyWindowsAgentsPermission(this ClaimsPrincipal principal)
     {
-       return principal.HasPermission(PermissionCode.DownloadPelbefenAgent) || principal.HasPermission(PermissionCode.GetWindowsAgentToken);
+       return principal.HasPermission(PermissionCode.FullAccessToAgentActionDefinition) || principal.HasPermission(PermissionCode.AccessToPreviewCredentialsWindowsList);
     }
 
     /// <summary>
@@ -418,14 +419,14 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnyTemplatePermission(this ClaimsPrincipal principal)
     {
-       return principal.HasPermission(PermissionCode.CreateTemplate) || principal.HasPermission(PermissionCode.CreateTemplateNotification) || principal.HasPermission(PermissionCode.ReadTemplate) || principal.HasPermission(PermissionCode.CreateTemplate);
+       return principal.HasPermission(PermissionCode.PossibilityToAddIssueTemplate) || principal.HasPermission(PermissionCode.PossibilityToAddNotificationTemplate) || principal.HasPermission(PermissionCode.AccessToPreviewIssueTemplateList) || principal.HasPermission(PermissionCode.PossibilityToAddIssueTemplate);
     }
 
     public static bool HasPermissionToManageKnowledgeBases(this ClaimsPrincipal principal)
     {
-        return principal.HasPermission(PermissionCode.KnowledgeBaseCategoryCreate) ||
-         principal.HasPermission(PermissionCode.KnowledgeBaseCategoryUpdate) ||
-         principal.HasPermission(PermissionCode.KnowledgeBaseCategoryDelete);
+        return principal.HasPermission(PermissionCode.PossibilityToAddKnowledgeBaseCategory) ||
+         principal.HasPermission(PermissionCode.PossibilityToEditKnowledgeBaseCategory) ||
+         principal.HasPermission(PermissionCode.PossibilityToRemoveKnowledgeBaseCategory);
     }
 
     /// <summary>
@@ -435,7 +436,7 @@ public static class ClaimsPrincipalExtensions
     {
        // The user-interface and others checks below test subsets of this list, so either of them
        // being true implies this one is true.
-       return principal.HasPermission(PermissionCode.CreateTaskCodeTypes) || principal.HasPermission(PermissionCode.CreateCaseCodeType) || principal.HasPermission(PermissionCode.AssignCaseCodeType) || principal.HasPermission(PermissionCode.CreateTicketOption) || principal.HasPermission(PermissionCode.ReadTaskCodeType) || principal.HasPermission(PermissionCode.UpdateTaskCodeType) || principal.HasPermission(PermissionCode.DeleteTaskCodeType) || principal.HasPermission(PermissionCode.ReadCaseCodeType) || principal.HasPermission(PermissionCode.UpdateCaseCodeType) || principal.HasPermission(PermissionCode.CreateTimeTrackingCodeType) || principal.HasPermission(PermissionCode.ReadTimeTrackingCodeType) || principal.HasPermission(PermissionCode.TransferCases) || principal.HasPermission(PermissionCode.TransferTasks);
+       return principal.HasPermission(PermissionCode.PossibilityToAddTask) || principal.HasPermission(PermissionCode.PossibilityToAddIssueTypeChange) || principal.HasPermission(PermissionCode.FullAccessToCITypes) || principal.HasPermission(PermissionCode.PossibilityToAddIssue) || principal.HasPermission(PermissionCode.AccessToPreviewTaskTemplateList) || principal.HasPermission(PermissionCode.PossibilityToEditTaskTemplate) || principal.HasPermission(PermissionCode.PossibilityToRemoveTaskTemplate) || principal.HasPermission(PermissionCode.AccessToPreviewIssueTypeList) || principal.HasPermission(PermissionCode.PossibilityToEditIssueType) || principal.HasPermission(PermissionCode.PossibilityToAddIssueTypeChange) || principal.HasPermission(PermissionCode.AccessToPreviewIssueTypeList) || principal.HasPermission(PermissionCode.PossibilityToTransferAsset) || principal.HasPermission(PermissionCode.PossibilityToTransferAsset);
     }
 
     /// <summary>
@@ -443,9 +444,9 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnyHelpdeskConfigurationDictionariesPermission(this ClaimsPrincipal principal)
     {
-       return principal.HasPermission(PermissionCode.UpdateTaskCodeType) || principal.HasPermission(PermissionCode.DeleteTaskCodeType) || principal.HasPermission(PermissionCode.ReadTaskCodeType) || principal.HasPermission(PermissionCode.ReadCaseCodeType) || principal.HasPermission(PermissionCode.UpdateCaseCodeType) || principal.HasPermission(PermissionCode.CreateCFCodeType) || principal.HasPermission(PermissionCode.CreateTimeTrackingCodeType) || principal.HasPermission(PermissionCode.ReadTimeTrackingCodeType) ||
-              principal.HasPermission(PermissionCode.TransferCases) ||
-              principal.HasPermission(PermissionCode.TransferTasks);
+       return principal.HasPermission(PermissionCode.PossibilityToEditTaskTemplate) || principal.HasPermission(PermissionCode.PossibilityToRemoveTaskTemplate) || principal.HasPermission(PermissionCode.AccessToPreviewTaskTemplateList) || principal.HasPermission(PermissionCode.AccessToPreviewIssueTypeList) || principal.HasPermission(PermissionCode.PossibilityToEditIssueType) || principal.HasPermission(PermissionCode.PossibilityToAddIssueTypeChange) || principal.HasPermission(PermissionCode.PossibilityToAddIssueTypeChange) || principal.HasPermission(PermissionCode.AccessToPreviewIssueTypeList) ||
+              principal.HasPermission(PermissionCode.PossibilityToTransferAsset) ||
+              principal.HasPermission(PermissionCode.PossibilityToTransferAsset);
     }
 
     /// <summary>
@@ -453,7 +454,7 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnyHelpdeskConfigurationUserInterfacePermission(this ClaimsPrincipal principal)
     {
-       return principal.HasPermission(PermissionCode.CreateTicketOption);
+       return principal.HasPermission(PermissionCode.PossibilityToAddIssue);
     }
 
     /// <summary>
@@ -461,7 +462,7 @@ public static class ClaimsPrincipalExtensions
     /// </summary>
     public static bool HasAnyHelpdeskConfigurationOthersPermission(this ClaimsPrincipal principal)
     {
-       return principal.HasPermission(PermissionCode.CreateTaskCodeTypes) || principal.HasPermission(PermissionCode.CreateCaseCodeType) || principal.HasPermission(PermissionCode.AssignCaseCodeType);
+       return principal.HasPermission(PermissionCode.PossibilityToAddTask) || principal.HasPermission(PermissionCode.PossibilityToAddIssueTypeChange) || principal.HasPermission(PermissionCode.FullAccessToCITypes);
     }
 
     public static Pelbefen.Shared.LanguageCode GetCulture(this ClaimsPrincipal principal)

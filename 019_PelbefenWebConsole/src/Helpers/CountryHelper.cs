@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Helpers
 {
 	public class CountryHelper
 	{
-		public static IEnumerable<SelectListItem> GetCountries(LanguageCode languageCode)
+		public static IEnumerable<SelectListItem> GetCountries(Pelbefen.Shared.LanguageCode languageCode)
 		{
 			var countryProvider = new CountryProvider();
 			var translationProvider = new TranslationProvider();
@@ -26,7 +26,7 @@ namespace Pelbefen.Web.Console.Helpers
 		/// <summary>
 		/// An unknown code is returned unchanged as the display name.
 		/// </summary>
-		public static string GetCountryName(string alpha2Code, LanguageCode languageCode)
+		public static string GetCountryName(string alpha2Code, Pelbefen.Shared.LanguageCode languageCode)
 		{
 			var countryProvider = new CountryProvider();
 			var translationProvider = new TranslationProvider();

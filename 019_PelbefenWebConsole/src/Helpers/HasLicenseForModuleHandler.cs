@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.Extensions.Caching.Memory;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.ApiClient.Generated;
 using Pelbefen.Web.DTO.Licenses;
 
 namespace Pelbefen.Web.Console.Helpers;

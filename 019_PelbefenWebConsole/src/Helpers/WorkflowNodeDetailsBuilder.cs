@@ -8,9 +8,7 @@ using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Extensions.ViewModelsExtensions.Workflow;
 using Pelbefen.Web.Console.Models;
-using Pelbefen.Web.Console.Models.HelpDesk.Risk;
 using Pelbefen.Web.Console.Models.HelpDesk.Workflow;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
 

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.SignalR;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Models.Vault;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Common;
@@ -16,7 +15,7 @@ namespace Pelbefen.Web.Console.Hubs
     /// Requires an authenticated connection; permission checks are done inside the hub.
     /// </summary>
     [Authorize]
-    [MarkedAsSecured("This action is secured internally.", PermissionCode.Denied)]
+    [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]
     public class ItemChangeHub : Hub<IItemChangeClient>
     {
         private readonly ItemChangeHubPassthroughHostedService passthrough;

@@ -62,7 +62,7 @@ public class WebRtcHub : Hub
 		await apiContext.WindowsAgent.SendWebRtcSignal(new SendWebRtcSignalCommand
 		{
 			RoomId = room,
-			SignalType = WebRtcSignalType.Ice,
+			SignalType = WebRtcSignalType.IceCandidate,
 			Signal = candidate
 		});
 	}

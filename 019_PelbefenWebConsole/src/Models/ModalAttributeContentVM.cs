@@ -1,6 +1,5 @@
 #nullable disable
 using AutoMapper;
-using CountryValidation;
 using Kendo.Mvc;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Localization;
@@ -436,7 +435,7 @@ public class ModalAttributeContentVM : ModalContentVM
     List<Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeValueForManipulationDto> formAttributeDtoList = new List<Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeValueForManipulationDto>();
     // Label attributes carry no value and are never sent. A null Attributes list yields an empty
     // result.
-    List<FormAttributeValueVM> source = Attributes?.Where(a => a.DataType != AttributeDataType.Label).ToList();
+    List<FormAttributeValueVM> source = Attributes?.Where(a => a.DataType != AttributeDataType.Descriptive).ToList();
     if (source == null)
       source = new List<FormAttributeValueVM>();
     foreach (FormAttributeValueVM dto in source)

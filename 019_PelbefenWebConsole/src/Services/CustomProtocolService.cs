@@ -1,5 +1,4 @@
 using HtmlAgilityPack;
-using NReco.PdfGenerator;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using System;

@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Localization;
-using Pelbefen.Releases.Constants;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.Others;
 using Pelbefen.Web.ApiClient;
@@ -11,7 +10,6 @@ using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelationContext;
-using Pelbefen.Web.DTO.Query;
 using SixLabors.ImageSharp.Formats;
 using SixLabors.ImageSharp.Formats.Png;
 using SixLabors.ImageSharp.Processing;
@@ -19,7 +17,6 @@ using System.IO;
 using System.Net;
 using System.Runtime;
 using Path = System.IO.Path;
-using RichTextEditor = Kendo.Mvc.UI.Fluent.RichTextEditor;
 using SixLabors.ImageSharp;
 using System.Net.Mime;
 

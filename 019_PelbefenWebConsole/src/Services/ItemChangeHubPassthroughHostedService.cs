@@ -213,7 +213,7 @@ public class ItemChangeHubPassthroughHostedService : IHostedService
             {
                 // Only the changed item is invalidated; translations are cached as one entry, so
                 // any translation change drops them all.
-                objectCache.InvalidateReferenceData(bo, referenceId: itemId);
+                objectCache.InvalidateReferenceData(bo, itemId: itemId);
                 if (bo == BusinessObjectType.Translation)
                     ClearTranslations();
 

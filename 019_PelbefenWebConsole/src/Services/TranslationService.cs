@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Caching.Memory;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Extensions.Localization;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.DTO.Settings.Translation;
@@ -84,8 +83,8 @@ namespace Pelbefen.Web.Console.Services
                     return await this.apiContext.Translations.GetAllForTenantAsync(tenantId.Value);
                 });
                 var localized = tranaslations.FirstOrDefault(x => x.Key == markerName)?.Entries?.FirstOrDefault(x => x.LanguageCode == culture)?.Text;
-                if (string.IsNullOrEmpty(localized) && culture != LanguageCode.Default)
-                    localized = tranaslations.FirstOrDefault(x => x.Key == markerName)?.Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.Default)?.Text;
+                if (string.IsNullOrEmpty(localized) && culture != LanguageCode.EN_US)
+                    localized = tranaslations.FirstOrDefault(x => x.Key == markerName)?.Entries?.FirstOrDefault(x => x.LanguageCode == LanguageCode.EN_US)?.Text;
                 // A marker with no text in either language becomes its bare name, so "#{Title}"
                 // turns into "Title".
                 input = input.Replace(markerContent, localized ?? markerName);
@@ -99,7 +98,7 @@ namespace Pelbefen.Web.Console.Services
         public LanguageCode GetLanguage()
         {
             if (this.httpContextAccessor.HttpContext is null)
-                return LanguageCode.Default;
+                return LanguageCode.EN_US;
             // Checks substrings of the lowercased culture name, and the first match in this order
             // wins. Any culture not listed maps to Default.
             var cultureCode = this.httpContextAccessor.HttpContext.Features.Get<Microsoft.AspNetCore.Localization.IRequestCultureFeature>().RequestCulture.Culture.ToString().ToLower();
@@ -111,7 +110,7 @@ namespace Pelbefen.Web.Console.Services
                 string s when s.Contains("fr") => LanguageCode.FR_FR,
                 string s when s.Contains("vi") => LanguageCode.VI_VN,
                 string s when s.Contains("nl") => LanguageCode.NL_NL,
-                _ => LanguageCode.Default
+                _ => LanguageCode.EN_US
             };
         }
     }

@@ -6,7 +6,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.AgentsInventory.AgentActionDefinition.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.AgentActionDefinition.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.AgentPlatform.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
 using System.Threading.Tasks;
 

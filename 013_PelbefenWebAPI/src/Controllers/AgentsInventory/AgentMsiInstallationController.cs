@@ -17,6 +17,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.Web.API.Controllers.AgentsInventory
 {
+    using Path = System.IO.Path; // the global alias names Pelbefen.Shared.Path
     [Route("api/AgentsInventory/[controller]")]
     [Authorize]
     [ApiController]

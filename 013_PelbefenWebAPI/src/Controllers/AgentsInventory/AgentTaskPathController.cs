@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskPath.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskPath.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.AgentTaskPath.Responses;
 using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.Web.API.Controllers.AgentsInventory

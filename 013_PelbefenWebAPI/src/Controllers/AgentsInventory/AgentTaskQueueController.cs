@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskQueues.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskQueues.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.AgentTaskQueues.Responses;
 using Pelbefen.Web.DTO.Common.Commands;
 
 

@@ -6,7 +6,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskScheduledActionLog.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskScheduledActionLog.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.AgentTaskScheduledActionLog.Responses;
 using Pelbefen.Web.DTO.Common.Commands;
 
 

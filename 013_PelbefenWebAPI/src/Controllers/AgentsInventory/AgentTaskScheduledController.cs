@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Mvc;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskScheduled.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.AgentTaskScheduled.Responses;
 using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.Web.API.Controllers.AgentsInventory

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Mvc;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
-using Pelbefen.Web.DTO.Agents.Responses;
 using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.Web.API.Controllers.AgentsInventory

@@ -9,7 +9,6 @@ using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDeviceDataTransfer.Com
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDeviceDataTransfer.Queries;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.Queries;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.Responses;
 using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.Web.API.Controllers.AgentsInventory

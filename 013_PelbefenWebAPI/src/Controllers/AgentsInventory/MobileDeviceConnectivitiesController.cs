@@ -5,9 +5,7 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceConnectivity.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceConnectivity.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceConnectivity.Responses;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Common.Entities.Queries;
 
 namespace Pelbefen.Web.API.Controllers.AgentsInventory
 {

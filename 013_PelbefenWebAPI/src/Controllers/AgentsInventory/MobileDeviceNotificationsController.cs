@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceNotification.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceNotification.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceNotification.Responses;
 using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.Web.API.Controllers.AgentsInventory

@@ -3,11 +3,8 @@ using MediatR;
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan.Queries;
 using Pelbefen.Web.API.Controllers.Common;
-using Pelbefen.Domain.Models.Common.DomainModels;
 using Pelbefen.DataAccess.Core.Context;
 using AutoMapper;
-using Pelbefen.Shared.Constants;
-using Pelbefen.Domain.Models.SoftwareScan;
 using System.Threading.Channels;
 using System.Threading.Tasks;
 

@@ -2,10 +2,8 @@ using MediatR;
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan.Queries;
 using Pelbefen.Web.API.Controllers.Common;
-using Pelbefen.Domain.Models.Common.DomainModels;
 using Pelbefen.DataAccess.Core.Context;
 using AutoMapper;
-using Pelbefen.Domain.Models.SoftwareScan;
 
 namespace Pelbefen.Web.API.Controllers.AgentsInventory
 {

@@ -3,13 +3,10 @@ using MediatR;
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan.Queries;
 using Pelbefen.Web.API.Controllers.Common;
-using Pelbefen.Domain.Models.Common.DomainModels;
 using Pelbefen.DataAccess.Core.Context;
 using AutoMapper;
-using Pelbefen.Domain.Models.SoftwareScan;
 using System.Security.Claims;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
-using Pelbefen.Shared.Constants;
 
 namespace Pelbefen.Web.API.Controllers.AgentsInventory
 {

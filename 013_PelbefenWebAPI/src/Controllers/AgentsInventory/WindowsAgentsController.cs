@@ -9,14 +9,12 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.AgentsInventory;
-using Pelbefen.BusinessLogic.Services.Common.Logging;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
 using Pelbefen.Web.API.Controllers.Common;
-using Pelbefen.Web.API.Core.Settings;
 using Pelbefen.Web.API.Helpers;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.Commands;
@@ -38,6 +36,7 @@ using System.Threading.Tasks;
 using WixToolset.Dtf.WindowsInstaller;
 
 namespace Pelbefen.Web.API.Controllers.AgentsInventory;
+using Path = System.IO.Path; // the global alias names Pelbefen.Shared.Path
 
 [Route("api/AgentsInventory/[controller]")]
 [Authorize]
@@ -419,7 +418,7 @@ public class WindowsAgentsController : BaseController
 
     [HttpPost("GetServerProof")]
     [AllowAnonymous]
-    public async Task<IActionResult> GetServerProof([FromBody] AgentServerProofRequestDto request)
+    public async Task<IActionResult> GetServerProof([FromBody] AgentCallbackServerProofRequestDto request)
     {
         // The endpoint is anonymous, so requests without a horizon or a challenge are rejected
         // before any per-horizon context is created.

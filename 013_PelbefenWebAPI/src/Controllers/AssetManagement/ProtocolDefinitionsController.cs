@@ -3,8 +3,6 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using MediatR;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Common.ID;
-using Pelbefen.DataAccess.Shared.Constants.CMDB;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.CMDB.Protocol.Queries;
 using Pelbefen.Web.DTO.CMDB.Protocol.Commands;

@@ -5,9 +5,6 @@ namespace Pelbefen.Web.API.Controllers.AssetManagement
     using Microsoft.AspNetCore.Mvc;
     using MediatR;
     using Pelbefen.DataAccess.Core.Context;
-    using Pelbefen.DataAccess.Entities.CMDB;
-    using Pelbefen.DataAccess.Entities.Common.ID;
-    using Pelbefen.DataAccess.Shared.Constants;
     using Pelbefen.Web.API.Controllers.Common;
     using Pelbefen.Web.DTO.CMDB.Licenses.SoftwareProduct.Commands;
     using Pelbefen.Web.DTO.CMDB.Licenses.SoftwareProduct.Queries;

@@ -10,6 +10,7 @@ using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.CMDB.AssetCITypeFormAttribute.Commands;
 using Pelbefen.Web.DTO.CMDB.AssetCITypeFormAttribute.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Utilities;
 
 
 
@@ -56,7 +57,7 @@ namespace Pelbefen.Web.API.Controllers.CMDB
         {
             var prepareResult = PrepareResult(result);
 
-            if (result.CommandStatus == CommandStatus.Ok)
+            if (result.CommandStatus == ResultStatus.OK)
             {
                 return NoContent();
             }

@@ -3,6 +3,7 @@ using MediatR;
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Utilities;
 
 namespace Pelbefen.Web.API.Controllers.Common
 {
@@ -26,7 +27,7 @@ namespace Pelbefen.Web.API.Controllers.Common
         {
             dynamic response = new System.Dynamic.ExpandoObject();
 
-            if (result.CommandStatus == CommandResult.Status.SUCCEEDED && result.Data != null)
+            if (result.CommandStatus == ResultStatus.OK && result.Data != null)
             {
                 response._data = result.Data;
             }
@@ -74,7 +75,7 @@ namespace Pelbefen.Web.API.Controllers.Common
         {
             dynamic response = PrepareResult(result);
 
-            if (result.CommandStatus == CommandResult.Status.SUCCEEDED)
+            if (result.CommandStatus == ResultStatus.OK)
             {
                 // Needs an action named "Get" taking Id on the same controller to build the
                 // Location header.
@@ -94,7 +95,7 @@ namespace Pelbefen.Web.API.Controllers.Common
         {
             // The body is built even on success, though NoContent discards it.
             dynamic response = PrepareResult(result);
-            if (result.CommandStatus == CommandResult.Status.SUCCEEDED)
+            if (result.CommandStatus == ResultStatus.OK)
             {
                 return NoContent();
             }

@@ -10,7 +10,6 @@ using Pelbefen.Releases;
 using Pelbefen.Shared;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.Core.DralaDex.Commands;
-using Pelbefen.Web.DTO.Core.DralaDex.Queries;
 using System.Diagnostics;
 using System.IdentityModel.Tokens.Jwt;
 using System.Net.Http.Json;
@@ -19,6 +18,7 @@ using System.Security.Claims;
 
 namespace Pelbefen.Web.API.Controllers.Core
 {
+    using Path = System.IO.Path; // the global alias names Pelbefen.Shared.Path
     [ApiController]
     [Route("api/Core/[controller]")]
     public class DralaDexsController : BaseController
@@ -163,7 +163,7 @@ namespace Pelbefen.Web.API.Controllers.Core
         {
             logger.LogInformation($"Automatic update started");
 
-            if (context.TenancyMode != DatabaseTenancyMode.Single)
+            if (context.TenancyMode != DatabaseTenancyMode.SingleTenant_SingleDatabase)
             {
                 logger.LogInformation($"Automatic update not supported in multitenant database configuration");
 

@@ -26,6 +26,7 @@ using System.Linq;
 using System.Security.Claims;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
+using Pelbefen.Utilities;
 
 namespace Pelbefen.Web.API.Controllers.Core
 {
@@ -65,7 +66,7 @@ namespace Pelbefen.Web.API.Controllers.Core
             var query = new GetFileResourceQuery() { Id = id, ProjectDataDirectory = Program.ProjectDataDirectory };
             var result = await _mediator.Send(query);
 
-            if (result.CommandStatus == CommandStatus.NotFound)
+            if (result.CommandStatus == ResultStatus.NotFound)
             {
                 return NotFound();
             }
@@ -122,7 +123,7 @@ namespace Pelbefen.Web.API.Controllers.Core
             var query = new GetFileResourceQuery() { Id = id, ProjectDataDirectory = Program.ProjectDataDirectory, TenantId = tenantId }; 
             var result = await _mediator.Send(query);
 
-            if (result.CommandStatus == CommandStatus.NotFound)
+            if (result.CommandStatus == ResultStatus.NotFound)
             {
                 return NotFound();
             }
@@ -152,7 +153,7 @@ namespace Pelbefen.Web.API.Controllers.Core
             var query = new GetFileResourceQuery() { Id = id, ProjectDataDirectory = Program.ProjectDataDirectory };
             var result = await _mediator.Send(query);
 
-            if (result.CommandStatus == CommandStatus.NotFound)
+            if (result.CommandStatus == ResultStatus.NotFound)
             {
                 return NotFound();
             }
@@ -182,7 +183,7 @@ namespace Pelbefen.Web.API.Controllers.Core
             var query = new GetFileResourceQuery() { Id = file.Id, ProjectDataDirectory = Program.ProjectDataDirectory };
             var result = await _mediator.Send(query);
 
-            if (result.CommandStatus == CommandStatus.NotFound)
+            if (result.CommandStatus == ResultStatus.NotFound)
             {
                 return NotFound();
             }
@@ -304,12 +305,12 @@ namespace Pelbefen.Web.API.Controllers.Core
 
             var result = await _mediator.Send(command);
 
-            if (result.CommandStatus == CommandStatus.BadRequest)
+            if (result.CommandStatus == ResultStatus.BadRequest)
             {
                 return BadRequest();
             }
 
-            if (result.CommandStatus == CommandStatus.ValidationFailed)
+            if (result.CommandStatus == ResultStatus.UnprocessableEntity)
             {
                 return ValidationProblem();
             }

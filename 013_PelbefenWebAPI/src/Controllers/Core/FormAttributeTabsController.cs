@@ -8,6 +8,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.FormAttribute.Commands;
 using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
 using System.Threading.Tasks;
+using Pelbefen.Utilities;
 
 namespace Pelbefen.Web.API.Controllers.Core
 {
@@ -83,7 +84,7 @@ namespace Pelbefen.Web.API.Controllers.Core
             var response = await _mediator.Send(command);
             // Every status other than Success counts as failure here, including any status that
             // may be added to the enum later.
-            if (response.CommandStatus != CommandStatusEnum.Success)
+            if (response.CommandStatus != ResultStatus.OK)
             {
                 return UpdateResult(response);
             }

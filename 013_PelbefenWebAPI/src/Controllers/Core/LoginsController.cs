@@ -8,6 +8,7 @@ using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.UserLogin.Commands;
 using Pelbefen.Web.DTO.Core.UserLogin.Queries;
+using Pelbefen.Utilities;
 
 namespace Pelbefen.Web.API.Controllers.Core
 {
@@ -45,7 +46,7 @@ namespace Pelbefen.Web.API.Controllers.Core
             var response = await _mediator.Send(command);
 			var commandResult = PrepareResult(response);
 
-            if (response.CommandStatus == CommandStatus.OK)
+            if (response.CommandStatus == ResultStatus.OK)
                 return NoContent();
 
             // A non-OK status is cast straight to an HTTP code, which assumes CommandStatus values
@@ -64,7 +65,7 @@ namespace Pelbefen.Web.API.Controllers.Core
             var response = await _mediator.Send(command);
 			var commandResult = PrepareResult(response);
 
-            if (response.CommandStatus == CommandStatus.OK)
+            if (response.CommandStatus == ResultStatus.OK)
 				return NoContent();
 
 			return StatusCode((int)response.CommandStatus, commandResult);
@@ -78,7 +79,7 @@ namespace Pelbefen.Web.API.Controllers.Core
             var response = await _mediator.Send(command);
             var commandResult = PrepareResult(response);
 
-            if (response.CommandStatus == CommandStatus.OK)
+            if (response.CommandStatus == ResultStatus.OK)
                 return NoContent();
 
             return StatusCode((int)response.CommandStatus, commandResult);

@@ -55,7 +55,7 @@ public class OrganizationContactsController(DAOContext context, IMediator mediat
     private IActionResult CreateResult(ICommandResult result)
     {
         var preparedResult = PrepareResult(result);
-        return result.CommandStatus == System.Net.HttpStatusCode.OK
+        return result.CommandStatus == Pelbefen.Utilities.ResultStatus.OK
             ? CreatedAtAction("Get", "Contacts", new { id = result.Id }, preparedResult)
             : StatusCode((int)result.CommandStatus, preparedResult);
     }
@@ -67,7 +67,7 @@ public class OrganizationContactsController(DAOContext context, IMediator mediat
     private IActionResult DeleteResult(ICommandResult result)
     {
         var preparedResult = PrepareResult(result);
-        return result.CommandStatus == System.Net.HttpStatusCode.OK
+        return result.CommandStatus == Pelbefen.Utilities.ResultStatus.OK
             ? NoContent()
             : StatusCode((int)result.CommandStatus, preparedResult);
     }

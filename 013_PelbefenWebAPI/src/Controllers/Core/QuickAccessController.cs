@@ -4,8 +4,8 @@ using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.API.Controllers.Common;
-using Pelbefen.Web.API.Global.Cache.Memory;
 using Pelbefen.Web.DTO.Settings.Configuration.Queries;
+using Pelbefen.Web.DTO.AgentsInventory;
 
 namespace Pelbefen.Web.API.Controllers.Core
 {
@@ -34,7 +34,7 @@ namespace Pelbefen.Web.API.Controllers.Core
             }
             // The activation type is fixed to RemoteQrCode, so this path always yields the
             // configuration code for remote QR activation.
-            var query = new GetMobileAgentConfigurationCodeQuery() { ActivationType = (int)MobileAgentActivationType.RemoteQrCode};
+            var query = new GetMobileAgentConfigurationCodeQuery() { ActivationType = (int)AgentActivationType.Standard};
             var result = await _mediator.Send(query);
             return GetResult(result);
         }

@@ -11,6 +11,7 @@ using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.Web.API.Helpers;
 using Pelbefen.Web.API.Models;
+using AuthorizationOptions = Pelbefen.Web.API.Models.AuthorizationOptions;
 using Pelbefen.Web.DTO.Core.Session;
 
 namespace Pelbefen.Web.API.Controllers.Core;

@@ -404,7 +404,7 @@ namespace Pelbefen.Web.API.Controllers.Core
                            agentToken.TenantId);
                     await tenantContext.AuditLogonRepository.AddAsync(audit);
                     await tenantContext.CommitAsync();
-                    if ((authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.AuthenticationFailed)
+                    if ((authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.WrongUsernameOrPassword)
                     {
                         ModelState.AddModelError("", $"Wrong username or password");
                     }
@@ -526,7 +526,7 @@ namespace Pelbefen.Web.API.Controllers.Core
                         await tenantContext.CommitAsync();
                     }
                 }
-                if ((authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.AuthenticationFailed)
+                if ((authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.WrongUsernameOrPassword)
                 {
                     ModelState.AddModelError("", $"Wrong username or password");
                 }
@@ -637,7 +637,7 @@ namespace Pelbefen.Web.API.Controllers.Core
 
             if (authenticationResult is FailedAuthenticationResultBO fail)
             {
-                if ((authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.AuthenticationFailed)
+                if ((authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.WrongUsernameOrPassword)
                 {
                     ModelState.AddModelError("", $"Wrong username or password");
                 }
@@ -740,7 +740,7 @@ namespace Pelbefen.Web.API.Controllers.Core
 
             if (authenticationResult is FailedAuthenticationResultBO)
             {
-                if ((authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.AuthenticationFailed)
+                if ((authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.WrongUsernameOrPassword)
                 {
                     ModelState.AddModelError("", $"Wrong username or password");
                 }
@@ -880,7 +880,7 @@ namespace Pelbefen.Web.API.Controllers.Core
                         }
                     }
                 }
-                if ((authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.AuthenticationFailed)
+                if ((authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.WrongUsernameOrPassword)
                 {
                     ModelState.AddModelError("", $"Wrong username or password");
                 }
@@ -889,8 +889,8 @@ namespace Pelbefen.Web.API.Controllers.Core
                     return new AuthenticationResultDto
                     {
                         IsSuccess = false,
-                        Need2FACode = (authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.Required2FA,
-                        TooManyAttempts = (authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.TooManyAttempts
+                        Need2FACode = (authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.WrongTwoFactorCode,
+                        TooManyAttempts = (authenticationResult as FailedAuthenticationResultBO).FailReason == FailedAuthenticationReason.ToManyAttempts
                     };
                 }
 

@@ -10,7 +10,6 @@ using Pelbefen.Web.API.Controllers.Common;
 
 using Pelbefen.Web.DTO.Core.Tags.Queries;
 using Pelbefen.Web.DTO.Core.Tags.Commands;
-using Pelbefen.Web.DTO.Core.Tags.Validation;
 
 using AutoMapper;
 using MediatR;

@@ -10,7 +10,6 @@ using Pelbefen.Web.API.Controllers.Common;
 
 using Pelbefen.Web.DTO.CMDB.TaskSchedulerDefinition.Queries;
 using Pelbefen.Web.DTO.CMDB.TaskSchedulerDefinition.Commands;
-using Pelbefen.Web.DTO.CMDB.TaskSchedulerDefinition.Validation;
 
 using AutoMapper;
 using MediatR;

@@ -10,7 +10,6 @@ using Pelbefen.Web.API.Controllers.Common;
 
 using Pelbefen.Web.DTO.Core.UserConditionalDataAccessLevel.Queries;
 using Pelbefen.Web.DTO.Core.UserConditionalDataAccessLevel.Commands;
-using Pelbefen.Web.DTO.Core.UserConditionalDataAccessLevel.Validation;
 
 using AutoMapper;
 using MediatR;

@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.Core.UserConditionalGroup.Queries;
 using Pelbefen.Web.DTO.Core.UserConditionalGroup.Commands;
-using Pelbefen.Web.DTO.Core.UserConditionalGroup.Validation;
 using AutoMapper;
 using MediatR;
 using System;

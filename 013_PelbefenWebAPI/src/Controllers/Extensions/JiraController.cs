@@ -7,6 +7,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Extensions.Jira.Queries;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
+using Pelbefen.Utilities;
 
 namespace Pelbefen.Web.API.Controllers.Extensions
 {
@@ -125,7 +126,7 @@ namespace Pelbefen.Web.API.Controllers.Extensions
         {
             // Only an Ok status produces 201 Created with a Location header; every other status
             // falls through to the plain status-code response.
-            if (result.CommandStatus == CommandResult.Ok)
+            if (result.CommandStatus == ResultStatus.OK)
             {
                 // CreatedAtAction looks for an action named "Get" on this controller to build the
                 // Location, passing the result id as "id".

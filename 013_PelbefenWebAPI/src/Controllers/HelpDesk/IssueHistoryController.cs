@@ -3,7 +3,6 @@ using MediatR;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Utilities.Helper.HelpDesk;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.HelpDesk.IssueHistory.Queries;
 using System;

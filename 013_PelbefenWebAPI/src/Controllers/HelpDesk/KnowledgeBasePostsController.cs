@@ -9,7 +9,6 @@ using Pelbefen.Domain;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.API.Hubs;
 using Pelbefen.Web.DTO.Common.Queries;
-using Pelbefen.Web.DTO.Common.Resources;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.Commands;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.Queries;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePostRelation.Commands;

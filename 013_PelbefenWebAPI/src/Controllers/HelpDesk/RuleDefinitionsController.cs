@@ -84,7 +84,7 @@ public class RuleDefinitionsController : NewCRUDController<
 		}
 		// ruleId restricts the RuleAppliance run to that one rule, in contrast to the other invoke
 		// endpoints, which go through the mediator.
-		var invoker = new RulesInvoker(EventType.RuleAppliance, issue, this._context, this.serviceProvider, ruleId);
+		var invoker = new RulesInvoker(EventType.IssueActionOnClick, issue, this._context, this.serviceProvider, ruleId);
 		await invoker.Invoke();
 		return Ok();
 	}

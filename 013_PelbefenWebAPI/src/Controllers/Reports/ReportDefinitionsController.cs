@@ -6,7 +6,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.API.Controllers.Common;
 using Pelbefen.Web.DTO.CMDB.Reports.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Reports.ReportData.Commands;
 using Pelbefen.Web.DTO.Reports.ReportData.Queries;
 using Pelbefen.Web.DTO.Reports.ReportDefinition.Commands;
 using Pelbefen.Web.DTO.Reports.ReportDefinition.Queries;

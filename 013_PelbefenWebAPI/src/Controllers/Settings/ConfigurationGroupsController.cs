@@ -8,8 +8,6 @@ namespace Pelbefen.Web.API.Controllers.Settings
     using Newtonsoft.Json;
     using Pelbefen.DataAccess.Core.Context;
     using Pelbefen.Shared;
-    using Pelbefen.Utilities.Common;
-    using Pelbefen.Utilities.ConfigurationManagement;
     using Pelbefen.Web.API.Controllers.Common;
     using Pelbefen.Web.DTO.Settings.ConfigurationGroups.Commands;
     using Pelbefen.Web.DTO.Settings.ConfigurationGroups.Queries;

@@ -12,11 +12,9 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.Configurations;
-using Pelbefen.ExternalCommunication.OAuth.Models;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Web.API.Controllers.Common;
-using Pelbefen.Web.API.Extensions;
 using Pelbefen.Web.API.Hubs;
 using Pelbefen.Web.API.Models;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -25,8 +23,6 @@ using Pelbefen.Web.DTO.Common.Queries;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.DTO.Settings.Configuration.Commands;
 using Pelbefen.Web.DTO.Settings.Configuration.Queries;
-using Pelbefen.Web.DTO.User.Agent.Commands;
-using Pelbefen.Web.I18n;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -71,13 +67,13 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [HttpPost("UpdateConfiguration")]
         public async Task<IActionResult> UpdateConfiguration([FromBody] GeneralConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
         }
         [HttpPost("UpdateSecurityConfiguration")]
         public async Task<IActionResult> UpdateSecurityConfiguration([FromBody] SecurityConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
            
         }
@@ -101,7 +97,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
                 return BadRequest("Wrong license, license cannot be read.");
             }
 
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
            
         }
@@ -110,7 +106,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UpdateRedmineConfiguration")]
         public async Task<IActionResult> UpdateRedmineConfiguration([FromBody] RedmineConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -119,7 +115,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UpdateJiraConfiguration")]
         public async Task<IActionResult> UpdateJiraConfiguration([FromBody] JiraConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -128,7 +124,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UpdateMeshCommanderConfiguration")]
         public async Task<IActionResult> UpdateMeshCommanderConfiguration([FromBody] MeshCommanderConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -136,7 +132,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UpdateChatGPTConfiguration")]
         public async Task<IActionResult> UpdateChatGPTConfiguration([FromBody] ChatGPTConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -146,7 +142,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UpdateLocalizationConfiguration")]
         public async Task<IActionResult> UpdateLocalizationConfiguration([FromBody] LocalizationConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -155,7 +151,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UpdateRemoteConnectionConfiguration")]
         public async Task<IActionResult> UpdateRemoteConnectionConfiguration([FromBody] RemoteConnectionConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -164,7 +160,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UpdateStylesConfiguration")]
         public async Task<IActionResult> UpdateStylesConfiguration([FromBody] StylesConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -173,7 +169,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UpdateAttachmentConfiguration")]
         public async Task<IActionResult> UpdateAttachmentConfiguration([FromBody] AttachmentConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -182,7 +178,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UpdateAgentDesktopGeneralConfiguration")]
         public async Task<IActionResult> UpdateAgentDesktopGeneralConfiguration([FromBody] AgentDesktopGeneralConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -191,7 +187,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UpdateOrganizationConfiguration")]
         public async Task<IActionResult> UpdateOrganizationConfiguration([FromBody] OrganizationConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -200,7 +196,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UpdateAuthenticationConfiguration")]
         public async Task<IActionResult> UpdateAuthenticationConfiguration([FromBody] AuthenticationConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -209,7 +205,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UpdateAnonymousPortalConfiguration")]
         public async Task<IActionResult> UpdateAnonymousPortalConfiguration([FromBody] AnonymousPortalConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -230,7 +226,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("UserLoginPasswordPolicyConfiguration")]
         public async Task<IActionResult> UserLoginPasswordPolicyConfiguration([FromBody] UserLoginPasswordPolicyConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -238,7 +234,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("CRUConfiguration")]
         public async Task<IActionResult> CRUConfiguration([FromBody] CRUConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -246,7 +242,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [Route("ProgetMDMConfiguration")]
         public async Task<IActionResult> ProgetMDMConfiguration([FromBody] ProgetMDMConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
 
         }
@@ -548,7 +544,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [HttpPost("UpdateIssueConfirmationConfiguration")]
         public async Task<IActionResult> UpdateIssueConfirmationConfiguration([FromBody] IssueConfirmationConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
            
         }
@@ -563,7 +559,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [HttpPost("UpdateAssetMasks")]
         public async Task<IActionResult> UpdateAssetMasks([FromBody] AssetMaskConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
            
         }
@@ -578,7 +574,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [HttpPost("UpdateProtocolsSavingConfiguration")]
         public async Task<IActionResult> UpdateProtocolsSavingConfiguration([FromBody] ProtocolsSavingConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
            
         }
@@ -605,7 +601,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [HttpPost("UpdateFileRepositoryConfiguration")]
         public async Task<IActionResult> UpdateFileRepositoryConfiguration([FromBody] FileRepositoryConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
            
         }
@@ -620,7 +616,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [HttpPost("UpdateIssueGeneralConfiguration")]
         public async Task<IActionResult> UpdateIssueGeneralConfiguration([FromBody] IssueGeneralConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
            
         }
@@ -635,7 +631,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [HttpPost("UpdateIssueCategoryDescriptionConfiguration")]
         public async Task<IActionResult> UpdateIssueCategoryDescriptionConfiguration([FromBody] UserInterfaceGeneralConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
            
         }
@@ -738,7 +734,7 @@ namespace Pelbefen.Web.API.Controllers.Settings
         [HttpPost("UpdateWarehouseDocumentConfiguration")]
         public async Task<IActionResult> UpdateWarehouseDocumentConfiguration([FromBody] WarehouseDocumentConfigurationDto command)
         {
-            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as ICommand) as ICommandResult;
+            var result = await _mediator.Send(new UpdateConfigurationCommand() { Values = command.GetValues().ToList() } as Command) as ICommandResult;
             return Ok(result);
            
         }

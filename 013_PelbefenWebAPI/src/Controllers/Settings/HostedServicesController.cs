@@ -56,22 +56,22 @@ namespace Pelbefen.Web.API.Controllers.Settings
             HostedService? service = hostedServices.FirstOrDefault(x => x.Name == command.ServiceName);
 
             // Update the DB
-            WorkScheduleStatus workStatus = WorkScheduleStatus.Closed;
+            WorkScheduleStatus workStatus = WorkScheduleStatus.Cancelled;
             string? workErrors = string.Empty;
             await systemContext.ExecuteInTransaction(async () =>
             {
                 WorkSchedule workSchedule = await systemContext.WorkScheduleRepository.GetForUpdate(service.WorkerType);
 
                 workSchedule.Closed = !workSchedule.Closed;
-                workStatus = workSchedule.Closed ? WorkScheduleStatus.Closed : workSchedule.Status;
+                workStatus = workSchedule.Closed ? WorkScheduleStatus.Cancelled : workSchedule.Status;
 
                 if (workSchedule.Closed)
                 {
-                    workSchedule.SetStatus(WorkScheduleStatus.Closed);
+                    workSchedule.SetStatus(WorkScheduleStatus.Cancelled);
                 }
                 else if (!workSchedule.Closed)
                 {
-                    workSchedule.SetStatus(WorkScheduleStatus.Idle);
+                    workSchedule.SetStatus(WorkScheduleStatus.Planned);
                 }
 
                 workErrors = workSchedule.StatusMessage;

@@ -27,7 +27,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
             // this command can never mark registration as completed.
             if (request.AgentIds.Count == 0 || !Enum.IsDefined(typeof(AgentRegistrationStatus), request.RegistrationStatus) || request.RegistrationStatus == AgentRegistrationStatus.Completed)
             {
-                return new CommandResult(ResultStatus.BAD_REQUEST);
+                return new CommandResult(ResultStatus.BadRequest);
             }
 
             // Duplicate ids are removed first, otherwise the count check below would report
@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
             // All-or-nothing: if any id is unknown, no agent is changed.
             if (agents.Count != agentIds.Count)
             {
-                return new CommandResult(ResultStatus.NOT_FOUND);
+                return new CommandResult(ResultStatus.NotFound);
             }
 
             foreach (var agent in agents)

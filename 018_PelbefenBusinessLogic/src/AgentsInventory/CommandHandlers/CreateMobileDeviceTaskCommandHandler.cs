@@ -18,6 +18,8 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Pelbefen.Utilities;
+using Pelbefen.Web.DTO.AgentsInventory;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
 {
@@ -66,7 +68,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
                 entity.Status = (short)MobileDeviceTaskStatus.Completed;
                 await _context.MobileDeviceTaskRepository.AddAsync(entity);
                 await _context.CommitAsync();
-                var code = await new MobileConfigurationCodeGenerator(_context, CallingUserService).GenerateStandardCode(MobileDeviceActivationType.Standard);
+                var code = await new MobileConfigurationCodeGenerator(_context, CallingUserService).GenerateStandardCode(AgentActivationType.Standard);
                 // With no token, the task is still saved and no push is sent.
                 if (!string.IsNullOrEmpty(token))
                     await fcmSenderServices.Send(new FCMMessage(token, code, UPDATE_CONFIGURATION), new FCMHeaderValues(firebaseFcmToken, fcmServerKey), true);
@@ -74,7 +76,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
             }
 
             // Every other task type requires AgentId; Value throws when it is null.
-            var agentId = entity.AgentId.Value;
+            var agentId = entity.AgentId;
             await _context.MobileDeviceTaskRepository.AddAsync(entity);
 
             // Parameters holds JSON shaped like PolicyParams or ProfileParams depending on the
@@ -97,7 +99,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
                 if (assignUniqueProfileType)
                 {
                     // Returning here skips the commit, so the task added above is not saved.
-                    return new CommandResult(ResultStatus.CONFLICT, "This is a unique profile and profile of this type is already assigned to device");
+                    return new CommandResult(ResultStatus.Conflict, "This is a unique profile and profile of this type is already assigned to device");
                 }
                 await AssignProfile(agentId, parameters.ProfileId);
             }

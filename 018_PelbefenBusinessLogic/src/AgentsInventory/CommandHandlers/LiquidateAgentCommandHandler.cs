@@ -47,12 +47,12 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
                 if (rowsAffected != 0)
                 {
                     // The rules get a stub Agent carrying only the Id, not the stored entity.
-                    await new RulesInvoker(EventType.AGENT_LIQUIDATED, new Agent { Id = request.Id }, _context, iss).Invoke();
+                    await new RulesInvoker(EventType.LiquidatedDesktopAgent, new Agent { Id = request.Id }, _context, iss).Invoke();
                 }
             }
             catch (Exception ex)
             {
-                return new CommandResult(ResultStatus.FatalError, ex.Message);
+                return new CommandResult(ResultStatus.InternalServerError, ex.Message);
             }
             return new CommandResult(request.Id);
         }

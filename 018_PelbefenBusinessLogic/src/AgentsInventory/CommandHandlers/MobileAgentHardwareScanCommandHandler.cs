@@ -9,6 +9,7 @@ using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 using Pelbefen.Web.DTO.AgentsInventory.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.Mobile;
 using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
 {

@@ -49,7 +49,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
             }
             catch (Exception ex)
             {
-                result.CommandStatus = ResultStatus.FatalError;
+                result.CommandStatus = ResultStatus.InternalServerError;
                 result.AddErrorMessage(string.Empty, ex.Message);
                 return result;
             }

@@ -7,6 +7,7 @@ using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.AgentsInventory.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
 {

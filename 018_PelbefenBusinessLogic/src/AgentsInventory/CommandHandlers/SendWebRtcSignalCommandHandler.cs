@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
                 case WebRtcSignalType.Answer:
                     await agentHubService.SendAnswer(request.RoomId, request.Signal);
                     break;
-                case WebRtcSignalType.Ice:
+                case WebRtcSignalType.IceCandidate:
                     await agentHubService.SendIce(request.RoomId, request.Signal);
                     break;
             }

@@ -14,14 +14,14 @@ using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Shared;
-using Pelbefen.Shared.FileResources;
+using Pelbefen.Shared.AgentsInventory;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.AgentsInventory.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.Mobile;
 using Pelbefen.Web.DTO.AgentsInventory.Mobile.TaskResults;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.FileResource;
-using TaskStatus = Pelbefen.Shared.AgentsInventory.TaskStatus;
+using TaskStatus = Pelbefen.Shared.AgentsInventory.MobileDeviceTaskStatus;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
 {
@@ -72,7 +72,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
             {
                 await UpdateTaskErrorResult(taskDAO, request.Result);
             }
-            else if (request.Status == (int)TaskStatus.Finished)
+            else if (request.Status == (int)TaskStatus.Completed)
             {
                 // A Finished task with a result stores a reshaped result; with none, the task type
                 // decides what follows.
@@ -85,11 +85,11 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
                     await UpdateTaskWithEmptyResult(taskDAO, request.Result, request.Status);
                 }
             }
-            if(request.Status == (int)TaskStatus.InProgress)
+            if(request.Status == (int)TaskStatus.Received)
             {
                 // InProgress reports refresh the agent's last seen date; AgentId must have a value
                 // or this throws.
-                await UpdateLastSeenDate(taskDAO.AgentId.Value);
+                await UpdateLastSeenDate(taskDAO.AgentId);
             }
             // All relation removals and agent edits above are saved together by this single
             // commit.
@@ -101,7 +101,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
         private void UpdateTaskResult(MobileDeviceTask task, string result)
         {
             // For screenshots only the file id and name are kept; other result fields are dropped.
-            if (task.TaskType == (int)TaskType.TakeScreenshot)
+            if (task.TaskType == (int)MobileDeviceTaskType.Screenshot)
             {
                 var takeScreenshotDto = JsonConvert.DeserializeObject<MobileDeviceTakeScreenshotTaskResultDto>(result);
 
@@ -113,7 +113,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
 
                 task.Result = JsonConvert.SerializeObject(takeScreenshotResult);
             }
-            else if (task.TaskType == (int)TaskType.AgentLogs)
+            else if (task.TaskType == (int)MobileDeviceTaskType.GetLogs)
             {
                 // Round-tripping through the DTO keeps only the fields it defines.
                 var getAgentLogsDto = JsonConvert.DeserializeObject<MobileDeviceGetAgentLogsTaskResultDto>(result);
@@ -124,37 +124,37 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
         private async Task UpdateTaskErrorResult(MobileDeviceTask task, string result)
         {
             task.Result = result;
-            if (task.TaskType == (int)TaskType.ApplyPolicy)
+            if (task.TaskType == (int)MobileDeviceTaskType.AssignPolicy)
             {
                 var policyParams = JsonConvert.DeserializeObject<PolicyParams>(task.Parameters);
-                await RemovePolicy(task.AgentId!.Value, policyParams.PolicyId);
+                await RemovePolicy(task.AgentId, policyParams.PolicyId);
             }
-            else if (task.TaskType == (int)TaskType.ApplyProfile)
+            else if (task.TaskType == (int)MobileDeviceTaskType.AssignProfile)
             {
                 var profileParams = JsonConvert.DeserializeObject<ProfileParams>(task.Parameters);
-                await RemoveProfile(task.AgentId!.Value, profileParams.ProfileId);
+                await RemoveProfile(task.AgentId, profileParams.ProfileId);
             }
         }
 
         private async Task UpdateTaskWithEmptyResult(MobileDeviceTask task, string result, int status)
         {
             // An empty result on an MDM task deactivates the agent.
-            if (task.TaskType == (int)TaskType.MDM)
+            if (task.TaskType == (int)MobileDeviceTaskType.Deactivation)
             {
-                await DeactivateAgent(task.AgentId!.Value);
+                await DeactivateAgent(task.AgentId);
             }
-            else if (task.TaskType == (int)TaskType.ApplyPolicy || task.TaskType == (int)TaskType.ApplyProfile)
+            else if (task.TaskType == (int)MobileDeviceTaskType.AssignPolicy || task.TaskType == (int)MobileDeviceTaskType.AssignProfile)
             {
             }
-            else if (task.TaskType == (int)TaskType.RemovePolicy)
+            else if (task.TaskType == (int)MobileDeviceTaskType.RemovePolicy)
             {
                 var policyParams = JsonConvert.DeserializeObject<PolicyParams>(task.Parameters);
-                await RemovePolicy(task.AgentId!.Value, policyParams.PolicyId);
+                await RemovePolicy(task.AgentId, policyParams.PolicyId);
             }
-            else if (task.TaskType == (int)TaskType.RemoveProfile)
+            else if (task.TaskType == (int)MobileDeviceTaskType.RemoveProfile)
             {
                 var profileParams = JsonConvert.DeserializeObject<ProfileParams>(task.Parameters);
-                await RemoveProfile(task.AgentId!.Value, profileParams.ProfileId);
+                await RemoveProfile(task.AgentId, profileParams.ProfileId);
             }
         }
 

@@ -7,7 +7,7 @@ using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 using Pelbefen.Web.DTO.AgentsInventory.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Common.Queries;
-using Pelbefen.Web.DTO.Shared;
+using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.CommandHandlers
 {

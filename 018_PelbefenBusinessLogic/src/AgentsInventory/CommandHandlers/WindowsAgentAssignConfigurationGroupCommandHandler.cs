@@ -27,6 +27,6 @@ public class WindowsAgentAssignConfigurationGroupCommandHandler : IRequestHandle
 
 		await context.CommitAsync();
 
-		return new CommandResult(Utilities.ResultStatus.Success);
+		return new CommandResult(Utilities.ResultStatus.OK);
 	}
 }

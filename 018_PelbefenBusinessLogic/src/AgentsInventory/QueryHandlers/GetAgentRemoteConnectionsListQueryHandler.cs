@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
             return new CommandResult()
             {
                 Data = result,
-                CommandStatus = Utilities.ResultStatus.Success
+                CommandStatus = Utilities.ResultStatus.OK
             };
         }
     }

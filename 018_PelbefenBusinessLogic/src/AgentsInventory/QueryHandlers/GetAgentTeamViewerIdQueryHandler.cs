@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
             return new CommandResult()
             {
                 Data = new List<string> { teamViewerId },
-                CommandStatus = ResultStatus.Success
+                CommandStatus = ResultStatus.OK
             };
         }
     }

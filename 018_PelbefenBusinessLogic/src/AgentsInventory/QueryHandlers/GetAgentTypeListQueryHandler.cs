@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
     {
         protected override IReadDAORepository<AgentType> GetReadDAORepository()
         {
-            return isr.AgentTypeRepository;
+            return _context.AgentTypeRepository;
         }
         /// <summary>
         /// No filters are applied: every agent type that the repository's paging and sorting of the
@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
         /// </summary>
         public override async Task<ICommandResult> Handle(GetAgentTypeListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.AgentTypeRepository.GetAllAsync(request));
+            return new CommandResult(await _context.AgentTypeRepository.GetAllAsync(request));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
             return new CommandResult()
             {
                 Data = new List<string> { version },
-                CommandStatus = Utilities.ResultStatus.Success
+                CommandStatus = Utilities.ResultStatus.OK
             };
         }
     }

@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.RemoteDesktop;
 using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
@@ -29,7 +28,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
             return new CommandResult()
             {
                 Data = new List<int?> { agentId },
-                CommandStatus = Utilities.ResultStatus.Success
+                CommandStatus = Utilities.ResultStatus.OK
             };
         }
         

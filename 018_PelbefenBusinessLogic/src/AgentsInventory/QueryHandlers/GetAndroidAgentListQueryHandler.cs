@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
     {
         protected override IReadDAORepository<Agent> GetReadDAORepository()
         {
-            return isr.AgentRepository;
+            return _context.AgentRepository;
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
         /// </summary>
         public override async Task<ICommandResult> Handle(GetAndroidAgentListQuery request, CancellationToken cancellationToken)
         {
-            var androidAgentList = await isr.AgentRepository.GetAndroidAgentList(request);
+            var androidAgentList = await _context.AgentRepository.GetAndroidAgentList(request);
             return new CommandResult(androidAgentList);
         }
     }

@@ -1,5 +1,4 @@
 using MediatR;
-using Pelbefen.BusinessLogic.AgentsInventory.DesktopRemote;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Services.Settings;
@@ -74,7 +73,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
                     }
                 }
 
-                return new CommandResult(ResultStatus.Ok)
+                return new CommandResult(ResultStatus.OK)
                 {
                     Data = serverNames.Distinct().ToList()
                 };

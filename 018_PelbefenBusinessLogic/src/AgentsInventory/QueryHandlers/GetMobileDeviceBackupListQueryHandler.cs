@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 
         protected override IReadDAORepository<MobileDeviceBackup> GetReadDAORepository()
         {
-            return isr.MobileDeviceBackupRepository;
+            return _context.MobileDeviceBackupRepository;
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
         /// </summary>
         public async override Task<ICommandResult> Handle(GetMobileDeviceBackupListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.MobileDeviceBackupRepository.GetAllForGridAsync(request, request.AgentId, request.BackupType, request.SearchPhrase));
+            return new CommandResult(await _context.MobileDeviceBackupRepository.GetAllForGridAsync(request, request.AgentId, request.BackupType, request.SearchPhrase));
         }
     }
 }

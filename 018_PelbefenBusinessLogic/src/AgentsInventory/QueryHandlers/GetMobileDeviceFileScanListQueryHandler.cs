@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 
         protected override IReadDAORepository<ScanFile> GetReadDAORepository()
         {
-            return isr.ScanFileRepository;
+            return _context.ScanFileRepository;
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
         /// </summary>
         public async override Task<ICommandResult> Handle(GetMobileDeviceFileScanListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.ScanFileRepository.GetAllAsync(request));
+            return new CommandResult(await _context.ScanFileRepository.GetAllAsync(request));
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 
         protected override IReadDAORepository<MobileDeviceTask> GetReadDAORepository()
         {
-            return isr.MobileDeviceTaskRepository;
+            return _context.MobileDeviceTaskRepository;
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
         /// </summary>
         public async override Task<ICommandResult> Handle(GetMobileDeviceTaskListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.MobileDeviceTaskRepository.GetAllAsync(request));
+            return new CommandResult(await _context.MobileDeviceTaskRepository.GetAllAsync(request));
         }
     }
 }

@@ -11,7 +11,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 {
     /// <summary>
-    /// Returns a single mobile device task by id. It reads through _context rather than the isr
+    /// Returns a single mobile device task by id. It reads through _context rather than the _context
     /// accessor used by the list handlers.
     /// </summary>
     public class GetMobileDeviceTaskQueryHandler :

@@ -7,6 +7,7 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 {
@@ -24,7 +25,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 
         protected override IReadDAORepository<ScanMobileDeviceApp> GetReadDAORepository()
         {
-            return isr.ScanMobileDeviceAppRepository;
+            return _context.ScanMobileDeviceAppRepository;
         }
 
         /// <summary>
@@ -32,7 +33,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
         /// </summary>
         public async override Task<ICommandResult> Handle(GetScanMobileDeviceAppListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.ScanMobileDeviceAppRepository.GetAllAsync(request));
+            return new CommandResult(await _context.ScanMobileDeviceAppRepository.GetAllAsync(request));
         }
     }
 }

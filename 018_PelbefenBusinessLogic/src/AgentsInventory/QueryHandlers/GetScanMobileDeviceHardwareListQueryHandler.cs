@@ -7,6 +7,7 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 {
@@ -24,7 +25,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 
         protected override IReadDAORepository<ScanMobileDeviceHardware> GetReadDAORepository()
         {
-            return isr.ScanMobileDeviceHardwareRepository;
+            return _context.ScanMobileDeviceHardwareRepository;
         }
 
         /// <summary>
@@ -32,7 +33,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
         /// </summary>
         public async override Task<ICommandResult> Handle(GetScanMobileDeviceHardwareListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.ScanMobileDeviceHardwareRepository.GetAllAsync(request));
+            return new CommandResult(await _context.ScanMobileDeviceHardwareRepository.GetAllAsync(request));
         }
     }
 }

@@ -7,6 +7,7 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 {
@@ -24,7 +25,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 
         protected override IReadDAORepository<ScanMobileDeviceHardwareSIM> GetReadDAORepository()
         {
-            return isr.ScanMobileDeviceHardwareSIMRepository;
+            return _context.ScanMobileDeviceHardwareSIMRepository;
         }
 
         /// <summary>
@@ -32,7 +33,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
         /// </summary>
         public async override Task<ICommandResult> Handle(GetScanMobileDeviceHardwareSIMListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.ScanMobileDeviceHardwareSIMRepository.GetAllAsync(request));
+            return new CommandResult(await _context.ScanMobileDeviceHardwareSIMRepository.GetAllAsync(request));
         }
     }
 }

@@ -33,7 +33,7 @@ public class GetScanWIndowsDiskDriveListQueryHandler : GetListQueryHandler<GetSc
     /// <returns></returns>
     protected override IReadDAORepository<ScanWindowsDiskDrive> GetReadDAORepository()
     {
-        return isr.ScanWindowsDiskDriveRepository;
+        return _context.ScanWindowsDiskDriveRepository;
     }
 
     public override async Task<ICommandResult> Handle(GetScanWindowsDiskDriveListQuery request, CancellationToken cancellationToken)
@@ -42,19 +42,19 @@ public class GetScanWIndowsDiskDriveListQueryHandler : GetListQueryHandler<GetSc
         // are ignored.
         if (request.AgentId != null && request.AgentId.HasValue)
         {
-            return new CommandResult(await isr.ScanWindowsDiskDriveRepository.GetLastOfAgent(request, request.AgentId.Value));
+            return new CommandResult(await _context.ScanWindowsDiskDriveRepository.GetLastOfAgent(request, request.AgentId.Value));
         }
         else if (request.ScanId != null && request.ScanId.HasValue)
         {
-            return new CommandResult(await isr.ScanWindowsDiskDriveRepository.GetByScanId(request, request.ScanId.Value));
+            return new CommandResult(await _context.ScanWindowsDiskDriveRepository.GetByScanId(request, request.ScanId.Value));
         }
         else if (request.FilterOrganizationalStructures != null && request.FilterOrganizationalStructures.Count > 0)
         {
-            return new CommandResult(await isr.ScanWindowsDiskDriveRepository.GetByOrganizationStructures(request, request.FilterOrganizationalStructures));
+            return new CommandResult(await _context.ScanWindowsDiskDriveRepository.GetByOrganizationStructures(request, request.FilterOrganizationalStructures));
         }
         else
         {
-            return new CommandResult(await isr.ScanWindowsDiskDriveRepository.GetAllAsync(request));
+            return new CommandResult(await _context.ScanWindowsDiskDriveRepository.GetAllAsync(request));
         }
     }
 }

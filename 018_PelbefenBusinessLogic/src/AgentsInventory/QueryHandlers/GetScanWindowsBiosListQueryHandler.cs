@@ -32,7 +32,7 @@ public class GetScanWindowsBiosListQueryHandler : GetListQueryHandler<GetScanWin
     /// <returns></returns>
     protected override IReadDAORepository<ScanWindowsBios> GetReadDAORepository()
     {
-        return isr.ScanWindowsBiosRepository;
+        return _context.ScanWindowsBiosRepository;
     }
 
     public override async Task<ICommandResult> Handle(GetScanWindowsBiosListQuery request, CancellationToken cancellationToken)
@@ -41,19 +41,19 @@ public class GetScanWindowsBiosListQueryHandler : GetListQueryHandler<GetScanWin
         // HasValue alone would do; the != null test is redundant for a nullable value.
         if (request.AgentId != null && request.AgentId.HasValue)
         {
-            results = await isr.ScanWindowsBiosRepository.GetLastOfAgent(request, request.AgentId.Value);
+            results = await _context.ScanWindowsBiosRepository.GetLastOfAgent(request, request.AgentId.Value);
         }
         else if (request.ScanId != null && request.ScanId.HasValue)
         {
-            results = await isr.ScanWindowsBiosRepository.GetByScanId(request, request.ScanId.Value);
+            results = await _context.ScanWindowsBiosRepository.GetByScanId(request, request.ScanId.Value);
         }
         else if (request.FilterOrganizationalStructures != null && request.FilterOrganizationalStructures.Count > 0)
         {
-            results = await isr.ScanWindowsBiosRepository.GetByOrganizationStructures(request, request.FilterOrganizationalStructures);
+            results = await _context.ScanWindowsBiosRepository.GetByOrganizationStructures(request, request.FilterOrganizationalStructures);
         }
         else
         {
-            results = await isr.ScanWindowsBiosRepository.GetAllAsync(request);
+            results = await _context.ScanWindowsBiosRepository.GetAllAsync(request);
         }
 
         return new CommandResult(results);

@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
     {
         protected override IReadDAORepository<ScanWindowsMonitor> GetReadDAORepository()
         {
-            return isr.ScanWindowsMonitorRepository;
+            return _context.ScanWindowsMonitorRepository;
         }
 
         /// <summary>
@@ -30,22 +30,22 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
             {
                 // Returns only the monitors from the agent's most recent scan, not its whole
                 // history.
-                return new CommandResult(await isr.ScanWindowsMonitorRepository.GetLastOfAgent(request, request.AgentId.Value));
+                return new CommandResult(await _context.ScanWindowsMonitorRepository.GetLastOfAgent(request, request.AgentId.Value));
             }
 
             if (request.ScanId.HasValue)
             {
-                return new CommandResult(await isr.ScanWindowsMonitorRepository.GetByScanId(request, request.ScanId.Value));
+                return new CommandResult(await _context.ScanWindowsMonitorRepository.GetByScanId(request, request.ScanId.Value));
             }
 
             // A null or empty unit list counts as no filter, so the call falls through to the
             // unfiltered list.
             if (request.FilterOrganizationalStructures != null && request.FilterOrganizationalStructures.Count > 0)
             {
-                return new CommandResult(await isr.ScanWindowsMonitorRepository.GetByOrganizationStructures(request, request.FilterOrganizationalStructures));
+                return new CommandResult(await _context.ScanWindowsMonitorRepository.GetByOrganizationStructures(request, request.FilterOrganizationalStructures));
             }
 
-            return new CommandResult(await isr.ScanWindowsMonitorRepository.GetAllAsync(request));
+            return new CommandResult(await _context.ScanWindowsMonitorRepository.GetAllAsync(request));
         }
     }
 }

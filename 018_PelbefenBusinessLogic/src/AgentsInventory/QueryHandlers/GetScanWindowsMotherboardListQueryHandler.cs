@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
     {
         protected override IReadDAORepository<ScanWindowsMotherboard> GetReadDAORepository()
         {
-            return isr.ScanWindowsMotherboardRepository;
+            return _context.ScanWindowsMotherboardRepository;
         }
 
         /// <summary>
@@ -29,22 +29,22 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
             if (request.AgentId.HasValue)
             {
                 // Returns only the motherboard data from the agent's most recent scan.
-                return new CommandResult(await isr.ScanWindowsMotherboardRepository.GetLastOfAgent(request, request.AgentId.Value));
+                return new CommandResult(await _context.ScanWindowsMotherboardRepository.GetLastOfAgent(request, request.AgentId.Value));
             }
 
             if (request.ScanId.HasValue)
             {
-                return new CommandResult(await isr.ScanWindowsMotherboardRepository.GetByScanId(request, request.ScanId.Value));
+                return new CommandResult(await _context.ScanWindowsMotherboardRepository.GetByScanId(request, request.ScanId.Value));
             }
 
             // A null or empty unit list counts as no filter, so the call falls through to the
             // unfiltered list.
             if (request.FilterOrganizationalStructures != null && request.FilterOrganizationalStructures.Count > 0)
             {
-                return new CommandResult(await isr.ScanWindowsMotherboardRepository.GetByOrganizationStructures(request, request.FilterOrganizationalStructures));
+                return new CommandResult(await _context.ScanWindowsMotherboardRepository.GetByOrganizationStructures(request, request.FilterOrganizationalStructures));
             }
 
-            return new CommandResult(await isr.ScanWindowsMotherboardRepository.GetAllAsync(request));
+            return new CommandResult(await _context.ScanWindowsMotherboardRepository.GetAllAsync(request));
         }
     }
 }

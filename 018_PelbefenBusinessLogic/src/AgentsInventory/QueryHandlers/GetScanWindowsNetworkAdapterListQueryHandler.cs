@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
     {
         protected override IReadDAORepository<ScanWindowsNetworkAdapter> GetReadDAORepository()
         {
-            return isr.ScanWindowsNetworkAdapterRepository;
+            return _context.ScanWindowsNetworkAdapterRepository;
         }
 
         /// <summary>
@@ -29,22 +29,22 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
             if (request.AgentId.HasValue)
             {
                 // Returns only the adapters from the agent's most recent scan, not earlier ones.
-                return new CommandResult(await isr.ScanWindowsNetworkAdapterRepository.GetLastOfAgent(request, request.AgentId.Value));
+                return new CommandResult(await _context.ScanWindowsNetworkAdapterRepository.GetLastOfAgent(request, request.AgentId.Value));
             }
 
             if (request.ScanId.HasValue)
             {
-                return new CommandResult(await isr.ScanWindowsNetworkAdapterRepository.GetByScanId(request, request.ScanId.Value));
+                return new CommandResult(await _context.ScanWindowsNetworkAdapterRepository.GetByScanId(request, request.ScanId.Value));
             }
 
             // A null or empty unit list counts as no filter, so the call falls through to the
             // unfiltered list.
             if (request.FilterOrganizationalStructures != null && request.FilterOrganizationalStructures.Count > 0)
             {
-                return new CommandResult(await isr.ScanWindowsNetworkAdapterRepository.GetByOrganizationStructures(request, request.FilterOrganizationalStructures));
+                return new CommandResult(await _context.ScanWindowsNetworkAdapterRepository.GetByOrganizationStructures(request, request.FilterOrganizationalStructures));
             }
 
-            return new CommandResult(await isr.ScanWindowsNetworkAdapterRepository.GetAllAsync(request));
+            return new CommandResult(await _context.ScanWindowsNetworkAdapterRepository.GetAllAsync(request));
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
     {
         protected override IReadDAORepository<ScanWindowsVideoController> GetReadDAORepository()
         {
-            return isr.ScanWindowsVideoControllerRepository;
+            return _context.ScanWindowsVideoControllerRepository;
         }
 
         /// <summary>
@@ -30,22 +30,22 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
             {
                 // Returns only the controllers from the agent's most recent scan, not earlier
                 // ones.
-                return new CommandResult(await isr.ScanWindowsVideoControllerRepository.GetLastOfAgent(request, request.AgentId.Value));
+                return new CommandResult(await _context.ScanWindowsVideoControllerRepository.GetLastOfAgent(request, request.AgentId.Value));
             }
 
             if (request.ScanId.HasValue)
             {
-                return new CommandResult(await isr.ScanWindowsVideoControllerRepository.GetByScanId(request, request.ScanId.Value));
+                return new CommandResult(await _context.ScanWindowsVideoControllerRepository.GetByScanId(request, request.ScanId.Value));
             }
 
             // A null or empty unit list counts as no filter, so the call falls through to the
             // unfiltered list.
             if (request.FilterOrganizationalStructures != null && request.FilterOrganizationalStructures.Count > 0)
             {
-                return new CommandResult(await isr.ScanWindowsVideoControllerRepository.GetByOrganizationStructures(request, request.FilterOrganizationalStructures));
+                return new CommandResult(await _context.ScanWindowsVideoControllerRepository.GetByOrganizationStructures(request, request.FilterOrganizationalStructures));
             }
 
-            return new CommandResult(await isr.ScanWindowsVideoControllerRepository.GetAllAsync(request));
+            return new CommandResult(await _context.ScanWindowsVideoControllerRepository.GetAllAsync(request));
         }
     }
 }

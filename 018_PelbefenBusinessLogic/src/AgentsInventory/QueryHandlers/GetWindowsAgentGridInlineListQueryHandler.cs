@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 
         protected override IReadDAORepository<Agent> GetReadDAORepository()
         {
-            return isr.AgentRepository;
+            return _context.AgentRepository;
         }
 
         public async override Task<ICommandResult> Handle(GetWindowsAgentGridInlineListQuery request, CancellationToken cancellationToken)
@@ -43,14 +43,14 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
             // then never sees this name, and the flag is filled in below from the overrides table.
             // A null With counts as not requested.
             bool withHasConfigurationOverrides = request.With?.Remove("HasConfigurationOverrides") ?? false;
-            var result = await isr.AgentRepository.GetWindowsAgentListForGrid(request, userDesktopAccessLevel);
+            var result = await _context.AgentRepository.GetWindowsAgentListForGrid(request, userDesktopAccessLevel);
    
             if (withHasConfigurationOverrides)
             {
                 // Overrides are looked up once for the whole page of agents, not with one query
                 // per agent.
                 List<Guid> agentIds = result.Data.ConvertAll(x => x.Id);
-                List<Guid> agentsWithOverrides = await isr.ConfigurationOverrides.FindAgentIds(agentIds);
+                List<Guid> agentsWithOverrides = await _context.ConfigurationOverrides.FindAgentIds(agentIds);
                 foreach (AgentGridInlineDto? agent in result.Data)
                 {
                     // Each agent is checked with a linear Any, so this costs page size times the

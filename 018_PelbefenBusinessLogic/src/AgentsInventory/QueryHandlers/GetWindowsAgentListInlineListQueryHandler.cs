@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 
         protected override IReadDAORepository<Agent> GetReadDAORepository()
         {
-            return isr.AgentRepository;
+            return _context.AgentRepository;
         }
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
         /// </summary>
         public async override Task<ICommandResult> Handle(GetWindowsAgentListInlineListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.AgentRepository.GetWindowsAgentListForList(request));
+            return new CommandResult(await _context.AgentRepository.GetWindowsAgentListForList(request));
         }
     }
 }

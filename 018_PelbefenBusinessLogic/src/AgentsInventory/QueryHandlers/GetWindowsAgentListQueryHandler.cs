@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
 
         protected override IReadDAORepository<Agent> GetReadDAORepository()
         {
-            return isr.AgentRepository;
+            return _context.AgentRepository;
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
         /// </summary>
         public async override Task<ICommandResult> Handle(GetWindowsAgentListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.AgentRepository.GetWindowsAgentList(request));
+            return new CommandResult(await _context.AgentRepository.GetWindowsAgentList(request));
         }
     }
 }

@@ -28,17 +28,17 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.RuleConditionDefinition
             int? contionTypeValue = default;
             // Contains rather than equality, checked in this order, so a field name holding more
             // than one type name resolves to the first match.
-            if (request.FieldName.Contains(RuleConditionType.DefinitionSerialNumber.ToString()))
+            if (request.FieldName.Contains(RuleConditionType.MobileDeviceName.ToString()))
             {
-                contionTypeValue = (int)RuleConditionType.DefinitionSerialNumber;
+                contionTypeValue = (int)RuleConditionType.MobileDeviceName;
             }
-            else if (request.FieldName.Contains(RuleConditionType.DefinitionModel.ToString()))
+            else if (request.FieldName.Contains(RuleConditionType.MobileDeviceModel.ToString()))
             {
-                contionTypeValue = (int)RuleConditionType.DefinitionModel;
+                contionTypeValue = (int)RuleConditionType.MobileDeviceModel;
             }
-            else if (request.FieldName.Contains(RuleConditionType.DefinitionIMEI.ToString()))
+            else if (request.FieldName.Contains(RuleConditionType.MobileDeviceImeiNo.ToString()))
             {
-                contionTypeValue = (int)RuleConditionType.DefinitionIMEI;
+                contionTypeValue = (int)RuleConditionType.MobileDeviceImeiNo;
             }
 
             var cond = new Domain.Entities.HelpDesk.RuleConditionDefinition

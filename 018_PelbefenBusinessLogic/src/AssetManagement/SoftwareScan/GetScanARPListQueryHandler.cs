@@ -4,9 +4,7 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Interfaces;
 using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
-using Pelbefen.Shared.Resources;
 using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
 

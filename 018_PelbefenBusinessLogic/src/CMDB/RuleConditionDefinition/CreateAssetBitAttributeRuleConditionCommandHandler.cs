@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.CMDB.RuleConditionDefinition
                 Operator = request.Operator,
                 RightOperandValue = JsonConvert.SerializeObject(new PersonHasAnyAssignAssetConditionParams { Value = request.Value }),
                 RuleId = request.RuleId,
-                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetBit
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetBitAttribute
             };
 
             // The base Handle attaches the condition under the given parent condition and its

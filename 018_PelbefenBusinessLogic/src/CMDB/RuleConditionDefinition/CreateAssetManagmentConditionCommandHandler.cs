@@ -27,17 +27,17 @@ namespace Pelbefen.BusinessLogic.CMDB.RuleConditionDefinition
                 // several matches is typed by the earliest check.
                 Pelbefen.Shared.Helpdesk.RuleConditionType? t = null;
 
-                if (request.FieldName.Contains(Pelbefen.Shared.Helpdesk.RuleConditionType.AssetManagmentAssetName.ToString() ?? ""))
+                if (request.FieldName.Contains(Pelbefen.Shared.Helpdesk.RuleConditionType.AssetName.ToString() ?? ""))
                 {
-                    t = Pelbefen.Shared.Helpdesk.RuleConditionType.AssetManagmentAssetName;
+                    t = Pelbefen.Shared.Helpdesk.RuleConditionType.AssetName;
                 }
-                else if (request.FieldName.Contains(Pelbefen.Shared.Helpdesk.RuleConditionType.AssetManagmentAssetModel.ToString() ?? ""))
+                else if (request.FieldName.Contains(Pelbefen.Shared.Helpdesk.RuleConditionType.AssetModel.ToString() ?? ""))
                 {
-                    t = Pelbefen.Shared.Helpdesk.RuleConditionType.AssetManagmentAssetModel;
+                    t = Pelbefen.Shared.Helpdesk.RuleConditionType.AssetModel;
                 }
-                else if (request.FieldName.Contains(Pelbefen.Shared.Helpdesk.RuleConditionType.AssetManagmentAssetManufacturer.ToString() ?? ""))
+                else if (request.FieldName.Contains(Pelbefen.Shared.Helpdesk.RuleConditionType.AssetVendor.ToString() ?? ""))
                 {
-                    t = Pelbefen.Shared.Helpdesk.RuleConditionType.AssetManagmentAssetManufacturer;
+                    t = Pelbefen.Shared.Helpdesk.RuleConditionType.AssetVendor;
                 }
 
                 // When no name matches, ConditionType is stored as null rather than rejected.

@@ -48,7 +48,7 @@ namespace Pelbefen.BusinessLogic.CMDB.RuleConditionDefinition
                     TimeUnit = request.TimeUnit
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)ConditionTypes.CIDateDifferenceRuleConditionType
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIDateDifference
             };
 
             return await Handle(entity, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

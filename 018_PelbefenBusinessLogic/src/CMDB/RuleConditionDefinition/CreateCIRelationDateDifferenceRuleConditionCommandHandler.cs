@@ -49,7 +49,7 @@ namespace Pelbefen.BusinessLogic.CMDB.RuleConditionDefinition
                     TimeUnit = request.TimeUnit
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)ConditionTypes.CIRelationDateDifferenceRuleConditionType
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIRelationDateDifference
             };
 
             // The parent id and parent result place the new condition inside the rule's condition

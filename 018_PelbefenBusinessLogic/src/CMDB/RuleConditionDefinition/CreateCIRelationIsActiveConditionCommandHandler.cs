@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.CMDB.RuleConditionDefinition
                     IsActive = request.IsActive,
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)ConditionTypes.CIRelationIsActiveConditionType
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIRelationIsActive
             };
 
             return await Handle(entity, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

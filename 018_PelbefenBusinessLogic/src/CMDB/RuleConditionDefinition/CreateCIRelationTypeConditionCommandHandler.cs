@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.CMDB.RuleConditionDefinition
                     CIRelationTypeIds = request.CIRelationTypeIds,
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)ConditionTypes.CIRelationTypeConditionType
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIRelationType
             };
 
             return await Handle(entity, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

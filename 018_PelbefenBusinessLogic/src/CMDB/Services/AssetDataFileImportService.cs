@@ -11,32 +11,17 @@ using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
 using Pelbefen.BusinessLogic.Services.Other;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Entities.Models.Abstract;
-using Pelbefen.DataAccess.Entities.Models.AssetManagement;
-using Pelbefen.DataAccess.Entities.Models.CMDB.ConfigurationItems;
-using Pelbefen.DataAccess.Entities.Models.CMDB.Relations;
-using Pelbefen.DataAccess.Presentation.CQRS.Base;
-using Pelbefen.DevicesDiscovery.Domain.Entities;
-using Pelbefen.Domain.Entities.AssetDistribution;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Domain.Entities.Calendar;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.Dictionaries;
-using Pelbefen.Domain.Entities.EntitySchedule;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
-using Pelbefen.UoWCore.Helpers;
-using Pelbefen.UoWCore.Services;
-using Pelbefen.UoWCore.Services.System;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Helpers;
-using Pelbefen.Utilities.Language.Ukrainian;
-using Pelbefen.Web.DTO.AssetManagement.Asset;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -44,9 +29,12 @@ using System.Net.Http.Headers;
 using System.Reflection.Emit;
 using System.Security.Cryptography;
 using System.Threading.Tasks;
+using Pelbefen.Shared.Common;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services
 {
+using AssetRelation = Pelbefen.Domain.Entities.AssetManagement.Assets.AssetRelation;
+using ConfigurationItem = Pelbefen.Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem;
     public class AssetDataFileImportService : DataFileImportService
     {
         private readonly AssetHistoryService historyService;
@@ -85,7 +73,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
             // Existing assets are added to models so the base import can match rows against them
             // and treat those rows as updates rather than new items.
             assets.ForEach(x => models.Add(x));
-            var assetAttributesResult = await context.AttributeDefinitionDAORepository.GetAllAsync((int)EntityType.AssetType, (int)AttributeTableType.SystemAttribute);
+            var assetAttributesResult = await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset, new DataQuery());
             assetAttributes = assetAttributesResult.Data;
             var types = await context.AssetCITypesRepository.GetAllAssetCITypeIdWithName();
             assetTypes = new Dictionary<string, Guid>();
@@ -292,7 +280,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 
             // A configuration item is created only when the asset's type is marked as available
             // for both asset and configuration item.
-            if (await context.AssetCITypesRepository.GetAwailableForAssetCI(newAsset.AssetTypeId) == (int)AssetCITypeAwailability.Asset_CI)
+            if (await context.AssetCITypesRepository.GetAwailableForAssetCI(newAsset.AssetTypeId) == (int)Pelbefen.Shared.AssetCIType.AssetAndConfigurationItem)
             {
                 var newCi = GetNewConfigurationItem(newAsset);
                 var ciRepo = new ConfigurationItemRepositoryService(context, newCi);
@@ -326,7 +314,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 
             }
 
-            if (await context.AssetCITypesRepository.GetAwailableForAssetCI(newexistingAsset.AssetTypeId) == (int)AssetCITypeAwailability.Asset_CI)
+            if (await context.AssetCITypesRepository.GetAwailableForAssetCI(newexistingAsset.AssetTypeId) == (int)Pelbefen.Shared.AssetCIType.AssetAndConfigurationItem)
             {
                 // On update a configuration item is added only if none is linked to the asset yet,
                 // so importing the same file again creates no second item.
@@ -399,7 +387,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
             {
                 propertyValue = GetNumeric(propertyValueString);
             }
-            else if (destinationAttribute.DataType == AttributeDataType.Money)
+            else if (destinationAttribute.DataType == AttributeDataType.Decimal)
             {
                 propertyValue = GetDecimal(propertyValueString);
             }
@@ -589,7 +577,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
         /// </summary>
         protected async override Task<List<Domain.Entities.CMDB.Attributes.AttributeDefinition>> GetDestinationAttributes()
         {
-            var destinationAttributesResult = await context.AttributeDefinitionDAORepository.GetAllAsync((int)EntityType.AssetType, (int)AttributeTableType.SystemAttribute);
+            var destinationAttributesResult = await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset, new DataQuery());
             var destinationAttributes = destinationAttributesResult.Data;
             foreach (var at in destinationAttributes)
             {
@@ -608,22 +596,22 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                     case nameof(Domain.Entities.AssetManagement.Assets.Asset.LocationStructure):
                         at.Name += "Id";
                         break;
-                    case nameof(Domain.Entities.AssetManagement.Assets.Asset.State):
+                    case "State":
                         at.Name = "AssetStateId";
                         break;
                     case nameof(Domain.Entities.AssetManagement.Assets.Asset.Product):
                         at.Name += "Id";
                         break;
-                    case nameof(Domain.Entities.AssetManagement.Assets.Asset.IPvFourAddress):
+                    case "IPvFourAddress":
                         at.Name = "IPv4Address";
                         break;
-                    case nameof(Domain.Entities.AssetManagement.Assets.Asset.Type):
+                    case "Type":
                         at.Name = nameof(Domain.Entities.AssetManagement.Assets.Asset.AssetTypeId);
                         break;
                     case nameof(Domain.Entities.AssetManagement.Assets.Asset.Organization):
                         at.Name += "Id";
                         break;
-                    case nameof(Domain.Entities.AssetManagement.Assets.Asset.DistributorOrganization):
+                    case "DistributorOrganization":
                         at.Name += "Id";
                         break;
                     default:
@@ -660,7 +648,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
             destinationAttributes.Add(new AttributeDefinition()
             {
                 Id = new Guid("06418873-81C3-4976-90F7-F46B91D7C348"),
-                Name = nameof(Domain.Entities.AssetManagement.Assets.Asset.UpdateDate),
+                Name = nameof(Domain.Entities.AssetManagement.Assets.Asset.UpdatedDate),
                 DataType = AttributeDataType.DateTime,
                 SystemAttributeCode = SystemAttributeCode.AssetUpdateDate,
             });

@@ -3,27 +3,19 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Linq;
 using System.Threading.Tasks;
-using Pelbefen.BusinessLogic.Common.Services.AuthenticationAuthorization;
-using Pelbefen.BusinessLogic.CustomerOnlyBusinessLogic;
-using Pelbefen.Dto.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Organizations;
-using Pelbefen.Dto.AssetManagement.Assets.AssetList;
-using Pelbefen.Dto.AssetManagement.Assets.AssetDetail;
-using Pelbefen.Dto.AssetManagement.Assets.AssetModelDetail;
-using Pelbefen.Dto.CMDB.Attributes;
-using Pelbefen.Dto.CMDB.CI;
-using Pelbefen.Dto.Discovery;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.BusinessLogic.Common.DataQueries;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services
 {
+using AssetRelation = Pelbefen.Domain.Entities.AssetManagement.Assets.AssetRelation;
+using OrganizationalStructure = Pelbefen.Domain.Entities.Organizations.OrganizationalStructure;
     public class AssetRelationService
     {
         private DAOContext context;
@@ -225,7 +217,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 		AttributeChange RemoveAttribute(Guid? valId, string newValueStr, Guid? systemAttributeCode = null, Guid? attributeDefinitionId = null)
                 {
                         Guid? oldValId = null;
-                        return this.ChangeAttribute(ref oldValId, valId, newValueStr, Shared.AttributeChangeType.ValueRemoved, systemAttributeCode, attributeDefinitionId);
+                        return this.ChangeAttribute(ref oldValId, valId, newValueStr, Shared.AttributeChangeType.Delete, systemAttributeCode, attributeDefinitionId);
                 }
                 /// <summary>
                 /// Builds a ValueAdded record with no previous value. It returns null when valId is
@@ -234,7 +226,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                 AttributeChange AddAttribute(Guid? valId, string newValueStr, Guid? systemAttributeCode = null, Guid? attributeDefinitionId = null)
                 {
                         Guid? oldValId = null;
-                        return this.ChangeAttribute(ref oldValId, valId, newValueStr, Shared.AttributeChangeType.ValueAdded, systemAttributeCode, attributeDefinitionId);
+                        return this.ChangeAttribute(ref oldValId, valId, newValueStr, Shared.AttributeChangeType.Create, systemAttributeCode, attributeDefinitionId);
                 }
 
                 /// <summary>

@@ -4,6 +4,7 @@ using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services;
+using AssetCIType = Pelbefen.Domain.Entities.AssetManagement.AssetCITypes.AssetCIType;
 
 public class AssetTypeService
 {

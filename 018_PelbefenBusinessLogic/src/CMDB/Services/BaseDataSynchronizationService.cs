@@ -12,18 +12,16 @@ using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.ITM.Resource;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
-using Pelbefen.Domain.SharedModels;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Extensions.Strings;
-using Pelbefen.Utilities.Serialization.Helpers;
 using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services
 {
+using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
+using ConfigurationItem = Pelbefen.Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem;
     public abstract class BaseDataSynchronizationService
     {
         protected readonly DAOContext context;
@@ -70,7 +68,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
             sourceIdentificationAttributes = GetSourceIdentificationAttributes();
             destinationIdentificationAttributes = GetDestinationIdentificationAttributes();
 
-            assetAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, new DataQuery())).Data;
+            assetAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.AssetManagement, (int)BusinessObjectType.Asset, new DataQuery())).Data;
             this.assetMask = await context.Configuration.GetValueByKey(ConfigurationKey.AssetMask);
             this.assetCITypeMask = await context.AssetCITypesRepository.GetMask(config.DestinationObjectTypeId.Value);
             this.destinationObjectAssetCIType = await context.AssetCITypesRepository.GetAwailableForAssetCI(config.DestinationObjectTypeId.Value);
@@ -440,7 +438,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 
         protected virtual async Task<List<AttributeDefinition>> GetDestinationAttributes()
         {
-            List<AttributeDefinition> list = ((await context.AttributeDefinitionDAORepository.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, new DataQuery())).Data);
+            List<AttributeDefinition> list = ((await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.AssetManagement, (int)BusinessObjectType.Asset, new DataQuery())).Data);
 
             foreach(var attr in list)
             {
@@ -759,7 +757,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 
         protected async Task AddToQueue(RuleActionTypeEnum actionCode, MHModule module, object o)
         {
-            var queueItem = new RuleActionQueue { Id = Guid.NewGuid(), ActionCode = (int)actionCode, Module = (int)module, Status = (int)QueueItemState.Waiting, WithResult = true, RepeatInErrorCase = true, CreatedDate = DateTime.UtcNow };
+            var queueItem = new RuleActionQueue { Id = Guid.NewGuid(), ActionCode = (int)actionCode, Module = (int)module, Status = (int)ActionExecutionStatusEnum.Scheduled, WithResult = true, RepeatInErrorCase = true, CreatedDate = DateTime.UtcNow };
             // The payload is serialized twice: the request body is a JSON string inside the queue
             // parameters.
             queueItem.Parameters = JsonConvert.SerializeObject(new ITMActionParams() { IsQueuable = true, RequestBody = JsonConvert.SerializeObject(o) });

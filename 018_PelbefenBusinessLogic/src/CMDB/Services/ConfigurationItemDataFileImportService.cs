@@ -12,6 +12,7 @@ using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services;
+using ConfigurationItem = Pelbefen.Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem;
 
 public class ConfigurationItemDataFileImportService : DataFileImportService
 {

@@ -21,6 +21,12 @@ using Pelbefen.Shared.Common;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services
 {
+using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
+using CIRelation = Pelbefen.Domain.Entities.CMDB.Relations.CIRelation;
+using CIRelationType = Pelbefen.Domain.Entities.CMDB.Relations.CIRelationType;
+using ConfigurationItem = Pelbefen.Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem;
+using Organization = Pelbefen.Domain.Entities.Organizations.Organization;
+using Person = Pelbefen.Domain.Entities.Users.Person;
     /// <summary>
     /// Imports relations between configuration items from data file rows. Each row names a parent,
     /// a child and a relation type.

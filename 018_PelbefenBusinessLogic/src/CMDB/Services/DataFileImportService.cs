@@ -14,8 +14,6 @@ using Pelbefen.Domain.Entities.Dictionaries;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.DataImport;
-using Pelbefen.Shared.Resources;
 using Pelbefen.Utilities.DataQueries;
 using System.Data;
 using System.Reflection;
@@ -24,9 +22,11 @@ using ExcelDataReader;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
+using Pelbefen.Shared.DataImport;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services
 {
+using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
 
 
 	public abstract class DataFileImportService
@@ -190,7 +190,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 				import.ImportFile = await new FileResourceService(context).GetFileResource(import.ImportFile);
 
 
-			import.Status = (int)DataFileImportStatus.Progress;
+			import.Status = (int)DataFileImportStatus.InProgress;
 			import.StartDate = DateTime.Now;
 			import.ImportResult = new DataFileImportResult();
 			// The Progress status is committed before the file is parsed. This makes the run
@@ -551,15 +551,15 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 				attributeValue.BitValue = (bool?)GetBoolean(_propertyValue);
 			else if (destinationAttribute.DataType == AttributeDataType.DateTime)
 				attributeValue.DateTimeValue = (DateTime?)GetDateTime(_propertyValue);
-			else if (destinationAttribute.DataType == AttributeDataType.Double)
+			else if (destinationAttribute.DataType == AttributeDataType.Decimal)
 				attributeValue.NumericValue = (float?)GetNumeric(_propertyValue);
 			else if (destinationAttribute.DataType == AttributeDataType.Decimal)
 				attributeValue.DecimalValue = (decimal?)GetDecimal(_propertyValue);
-			else if (destinationAttribute.DataType == AttributeDataType.Text)
+			else if (destinationAttribute.DataType == AttributeDataType.String)
 				attributeValue.StringValue = _propertyValue;
-			else if (destinationAttribute.DataType == AttributeDataType.LongText)
+			else if (destinationAttribute.DataType == AttributeDataType.String)
 				attributeValue.StringValue = _propertyValue;
-			else if (destinationAttribute.DataType == AttributeDataType.Dict)
+			else if (destinationAttribute.DataType == AttributeDataType.DictionaryValue)
 				attributeValue.DictionaryValueId = dictionaries.Where(x => x.Id == destinationAttribute.DictionaryDefinitionId)
 					.FirstOrDefault()?.Values?.Where(x => x.Value == _propertyValue).FirstOrDefault()?.Id;
 			return attributeValue;
@@ -756,7 +756,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 		{
 			var result = new ITMBaseAction.ResourceAddOrUpdateParams
 			{
-				Type = (int)ResourceTypeEnum.Workstation,
+				Type = (int)ITMResourceType.Workstation,
 				OUId = asset.OrganizationalStructureId.ToString() ?? "",
 				LUId = asset.LocationStructureId.ToString() ?? "",
 				Name = asset.Name ?? "",
@@ -774,7 +774,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 		{
 			var result = new ITMBaseAction.ResourceRelationAddOrUpdateParams
 			{
-				Type = (int)RelationTypeEnum.WorkstationToUser,
+				Type = (int)ITMResourceRelationType.WorkstationPerson,
 				SlaveId = (await context.AssetRepository.GetAgentAssetIdByAssetId(asset.Id)).ToString() ?? "",
 			};
 			if (contextOfAssignmentPersonToAsset == 0)
@@ -801,7 +801,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 				Id = Guid.NewGuid(),
 				ActionCode = (int)actionCode,
 				Module = (int)module,
-				Status = (int)QueueStatusEnum.New,
+				Status = (int)ActionExecutionStatusEnum.Scheduled,
 				WithResult = true,
 				RepeatInErrorCase = true,
 				CreatedDate = DateTime.UtcNow
@@ -862,10 +862,10 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 			var filePath = string.Empty;
 			try
 			{
-				var parentPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Pelbefen", "Web.API", "FileResources");
+				var parentPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Pelbefen", "Web.API", "FileResources");
 				if (import.ImportFileId == null) throw new Exception("Import file was not found!");
 				var fileName = $"{import.ImportFileId}.xlsx";
-				filePath = Path.Combine(parentPath, fileName);
+				filePath = System.IO.Path.Combine(parentPath, fileName);
 			}
 			catch 
 			{				
@@ -881,7 +881,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 		{
 			if(string.IsNullOrEmpty(filePath) || string.IsNullOrWhiteSpace(filePath)) return;
 			if (!File.Exists(filePath)) return;
-			var ext = Path.GetExtension(filePath).ToLower();
+			var ext = System.IO.Path.GetExtension(filePath).ToLower();
 			if (ext != ".xlsx" && ext != ".xls") return;
 			using (var wb = new XLWorkbook(filePath))
 			{

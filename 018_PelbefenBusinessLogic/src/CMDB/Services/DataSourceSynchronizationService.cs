@@ -7,23 +7,13 @@ using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Excel.Dapper;
 using Pelbefen.Domain.Entities.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Identity;
-using Pelbefen.Domain.Entities.ImportedData;
-using Pelbefen.Domain.Entities.ProcessManagement.WorkLogs;
-using Pelbefen.Domain.Entities.Synchronization.BDA;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
-using Pelbefen.Domain.Entities.VulnerabilityAssessment;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Finance;
-using Pelbefen.Shared.ResourceIdentification;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Helpers;
-using static Pelbefen.Shared.RestApiConstants.Internal;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services
 {
@@ -73,7 +63,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                     {
                         // Each tenant gets its own context, shared by all of that tenant's imports
                         // and disposed after the last one.
-                        using (var context = contextFactory.CreateContextForHorizon(horizon.Id, Shared.LanguageCode.cs))
+                        using (var context = contextFactory.CreateContextForHorizon(horizon.Id, Shared.LanguageCode.EN_US))
                         {
                             var dataSourceSynchronizationConfigs = (await context.DataSourceSynchronizationConfigRepository.GetAllActive()).Data;
 
@@ -86,55 +76,55 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                                     // Source types not listed below are silently ignored. Imports
                                     // run one after another, so a throw in any of them aborts the
                                     // remaining configurations and tenants for this pass.
-                                    if (item.SourceType == SourceType.ActiveDirectory)
+                                    if (item.SourceType == (int)DataSourceType.ActiveDirectory)
                                     {
                                         logger.LogDebug("[DataSourceSynchronizationService] Started directory service data synchronization service.");
                                         DirectoryServiceDataSynchronizationService dataSynchronizationService = new DirectoryServiceDataSynchronizationService(context, item, logger);
                                         await dataSynchronizationService.Synchronize();
                                         logger.LogDebug("[DataSourceSynchronizationService] Completed directory service data synchronization service.");
                                     }
-                                    else if (item.SourceType == SourceType.Agent)
+                                    else if (item.SourceType == (int)DataSourceType.Agent)
                                     {
                                         AgentDataSynchronizationService dataSynchronizationService = new AgentDataSynchronizationService(context, item, logger);
                                         await dataSynchronizationService.Synchronize();
                                     }
-                                    else if (item.SourceType == SourceType.Network)
+                                    else if (item.SourceType == (int)DataSourceType.Network)
                                     {
                                         NetworkDataSynchronizationService dataSynchronizationService = new NetworkDataSynchronizationService(context, item, logger);
                                         await dataSynchronizationService.Synchronize();
                                     }
-                                    else if (item.SourceType == SourceType.Database)
+                                    else if (item.SourceType == (int)DataSourceType.Database)
                                     {
                                         DatabaseDataSynchronizationService dataSynchronizationService = new DatabaseDataSynchronizationService(context, item, logger);
                                         await dataSynchronizationService.Synchronize();
                                     }
-                                    else if (item.SourceType == SourceType.SamsungKnoxApi)
+                                    else if (item.SourceType == (int)DataSourceType.SamsungKnox)
                                     {
                                         SamsungKnoxDataSynchronizationService dataSynchronizationService = new SamsungKnoxDataSynchronizationService(context, item, logger);
                                         await dataSynchronizationService.Synchronize();
                                     }
-                                    else if (item.SourceType == SourceType.VirtualizationApi)
+                                    else if (item.SourceType == (int)DataSourceType.Virtualization)
                                     {
                                         VirtualizationDataSynchronizationService dataSynchronizationService = new VirtualizationDataSynchronizationService(context, item, logger);
                                         await dataSynchronizationService.Synchronize();
                                     }
-                                    else if (item.SourceType == SourceType.KaseyaApi)
+                                    else if (item.SourceType == (int)DataSourceType.Kaseya)
                                     {
                                         // Only these two sources receive the mapper.
                                         KaseyaDataSynchronizationService dataSynchronizationService = new KaseyaDataSynchronizationService(context, item, logger, mapper);
                                         await dataSynchronizationService.Synchronize();
                                     }
-                                    else if (item.SourceType == SourceType.MicrosoftIntune)
+                                    else if (item.SourceType == (int)DataSourceType.MicrosoftIntune)
                                     {
                                         var dataSynchronizationService = new MicrosoftIntuneDataSynchronizationService(context, item, logger, mapper);
                                         await dataSynchronizationService.Synchronize();
                                     }
-                                    else if (item.SourceType == SourceType.ExternalDatabase)
+                                    else if (item.SourceType == (int)DataSourceType.DatabaseAgent)
                                     {
                                         DatabaseAgentDataSynchronizationService dataSynchronizationService = new DatabaseAgentDataSynchronizationService(context, item, logger);
                                         await dataSynchronizationService.Synchronize();
                                     }
-                                    else if (item.SourceType == SourceType.Proget)
+                                    else if (item.SourceType == (int)DataSourceType.Proget)
                                     {
                                         ProgetDataSynchronizationService dataSynchronizationService = new ProgetDataSynchronizationService(context, item, logger);
                                         await dataSynchronizationService.Synchronize();
@@ -146,12 +136,12 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                     }
 
                     // Success is reported only after every tenant finished without an exception.
-                    await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.SUCCESSFULLY_COMPLETED);
+                    await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Success);
                 }
                 catch (OperationCanceledException)
                 {
                     // Normální zastavení
-                    await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.CANCELED);
+                    await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Cancelled);
                     // Returning here skips the closing "stopped" log entry.
                     return;
                 }
@@ -161,8 +151,8 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 
                     // The error state is set before reporting, and TryReportWorkStatus is used so
                     // a failed report does not throw out of the catch block.
-                    host.SetState(Shared.HostedServiceState.Error, ex.ToString());
-                    await host.TryReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.FAILED, ex.ToString());
+                    host.SetState(Shared.HostedServiceState.Crashed, ex.ToString());
+                    await host.TryReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Failed, ex.ToString());
                 }
             }
 

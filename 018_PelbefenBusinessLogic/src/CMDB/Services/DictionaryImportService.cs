@@ -11,14 +11,13 @@ using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.BusinessLogic.Services.Settings;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Entities.Models.DataFileImport;
-using Pelbefen.DataAccess.Excel.Dapper;
 using Pelbefen.Domain.Entities.DataFileImport;
 using Pelbefen.Domain.Entities.Dictionaries;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;
 using AutoMapper;
 using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Shared.DataImport;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services
 {
@@ -56,12 +55,12 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                 logger.LogInformation("Dictionary import started");
 
                 DataQuery importQuery = new DataQuery().AddWith("ImportFile."
-                    + nameof(DataFileImportEF.FileRepository)
+                    + nameof(Pelbefen.Domain.Entities.FileResource.FileRepository)
                 );
                 // First() throws when the import is not found, which lands in the outer catch and
                 // returns false.
                 var import = (await context.DataFileImportRepository.GetAsync(importId, importQuery)).Data.First();
-                import.Status = Shared.DataProcessStatus.IN_PROGRESS;
+                import.Status = (int)DataFileImportStatus.InProgress;
                 import.StartDate = DateTime.Now;
                 if (import.ImportResult == null)
                 {

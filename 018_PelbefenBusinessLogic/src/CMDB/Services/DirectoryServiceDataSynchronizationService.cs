@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AutoMapper;
 using Microsoft.Extensions.Logging;
-using Pelbefen.BusinessLogic.Services.Account;
 using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
@@ -15,7 +14,6 @@ using System.Linq;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
 using Pelbefen.Domain.Entities.Synchronization;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Shared.RestApiConstants;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services
 {
@@ -51,13 +49,13 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                     logger.LogDebug("[DirectoryServiceDataSynchronizationService] Started processing of workstation " + _TestWorkstationName + ".");
                 }
                 var result = await ProcessSourceObject(workstation);
-                if (result.workstationResources != null)
+                if (result.workstationResource != null)
                 {
-                    workstationResources.Add(result.workstationResources);
+                    workstationResources.Add(result.workstationResource);
                 }
-                if (result.workstationRelations != null)
+                if (result.workstationRelation != null)
                 {
-                    workstationRelations.Add(result.workstationRelations);
+                    workstationRelations.Add(result.workstationRelation);
                 }
             }
 
@@ -96,9 +94,9 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
         {
             return new List<AttributeDefinition>()
             {
-                new(){Id=Guid.Parse("95cae311-995f-466b-8ae9-d9114f48c20e"),Name = nameof(DirectoryServiceWorkstation.ResourceIdentification.Name)},
+                new(){Id=Guid.Parse("95cae311-995f-466b-8ae9-d9114f48c20e"),Name = nameof(DirectoryServiceWorkstation.Name)},
                 new(){Id=Guid.Parse("3e631db6-89ef-451f-8111-8a3dbed21b62"),Name = "DNSName"},
-                new(){Id=Guid.Parse("76e6c259-9877-489b-a52e-cea187419183"),Name = nameof(DirectoryServiceWorkstation.ResourceIdentification.Description)},
+                new(){Id=Guid.Parse("76e6c259-9877-489b-a52e-cea187419183"),Name = nameof(DirectoryServiceWorkstation.Description)},
                 new(){Id=Guid.Parse("4acaf449-b181-49c7-84f0-50fca61c80b4"),Name = "OrganizationalStructureId"},
                 new(){Id=Guid.Parse("9d0cf66e-e6a0-4c1f-86f1-714a7095dd63"),Name = "LastLogon"},
                 new(){Id=Guid.Parse("168be46e-ff14-47ec-a015-1f53c5da6c00"),Name = "OperatingSystem"},

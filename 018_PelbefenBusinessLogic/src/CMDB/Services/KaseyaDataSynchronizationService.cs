@@ -1,14 +1,12 @@
 using AutoMapper;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Logging;
-using Microsoft.Graph.Drives.Item.Items.Item.Workbook.Functions.HexToDec;
 using Microsoft.Net.Http.Headers;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Domain.Entities.CMDB.Agents;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.Sync.DataSource;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
@@ -23,6 +21,7 @@ using System.Net.Http;
 using System.Net.Http.Json;
 using System.Text;
 using System.Threading.Tasks;
+using Pelbefen.Utilities.DataQueries;
 using static System.Net.WebRequestMethods;
 
 
@@ -58,7 +57,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
         /// </summary>
         public async override Task Synchronize()
         {
-            _agentAttributes = (await context.AttributeDefinitionDAORepository.GetAllAgentAttributes()).Data;
+            _agentAttributes = (await context.AttributeDefinitionDAORepository.GetAllAgentAttributes(null, new DataQuery())).Data;
 
             LogDebug($"Data synchronization started @ {DateTime.UtcNow.ToLocalTime()}");
             var sw = new System.Diagnostics.Stopwatch();
@@ -419,7 +418,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
                     Id = Guid.NewGuid(),
                     StringValue = stringValue!,
                     AttributeId = attributeDefinitionId,
-                    DataType = AttributeDataType.Text,
+                    DataType = AttributeDataType.String,
                 };
             }
 

@@ -3,7 +3,6 @@ using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Services.AssetManagement;
 using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Models.CMDB;
 using Pelbefen.DataAccess.Entities.Models.Licenses;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
@@ -15,6 +14,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Pelbefen.Shared.Common;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services
 {
@@ -51,7 +51,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 			// Attribute names lose the "LicenseInventory" prefix and reference attributes gain an
 			// "Id" suffix, so each name matches the foreign-key property that TrySetPropertyValue
 			// sets by name.
-			var result = (await context.AttributeDefinitionDAORepository.GetAllAsync((uint)AttributeScope.LicenseInventory, TargetObjectClass.LicenseInventory, new Utilities.DataQueries.DataQuery())).Data;
+			var result = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.AssetManagement, (int)BusinessObjectType.LicenseInventory, new Utilities.DataQueries.DataQuery())).Data;
 			foreach (AttributeDefinition ad in result)
 			{
 				ad.Name = ad.Name.Replace("LicenseInventory", "");

@@ -3,23 +3,22 @@ using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Common.Interfaces;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
 using Pelbefen.Domain.Entities.Translations;
-using Pelbefen.Domain.Security;
 using Pelbefen.Shared;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Pelbefen.Shared.Common;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services
 {
+using Organization = Pelbefen.Domain.Entities.Organizations.Organization;
 	/// <summary>
 	/// Imports location hierarchy entries; the parent and organization are derived from a " \
 	/// "-separated full path whose first segment is the organization name.
@@ -50,7 +49,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services
 
 		protected override async Task<List<AttributeDefinition>> GetDestinationAttributes()
 		{
-			var result = (await context.AttributeDefinitionDAORepository.GetAllAsync((uint)AttributeScope.LocationStructure, TargetObjectClass.LocationStructure, new Utilities.DataQueries.DataQuery())).Data;
+			var result = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.LocationStructure, new Utilities.DataQueries.DataQuery())).Data;
 			// A synthetic FullPathName attribute with a fixed id lets a source column be mapped to
 			// the path, from which OrganizationId and ParentId are derived.
 			result.Add(new AttributeDefinition()

@@ -5,7 +5,6 @@ using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.DataSources;
 using Pelbefen.Domain.Entities.Networking;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
-using Pelbefen.Domain.Interfaces;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;

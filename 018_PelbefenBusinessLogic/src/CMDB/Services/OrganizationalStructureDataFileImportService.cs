@@ -13,6 +13,8 @@ using Pelbefen.DataAccess.Entities.Models;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services
 {
+using Organization = Pelbefen.Domain.Entities.Organizations.Organization;
+using OrganizationalStructure = Pelbefen.Domain.Entities.Organizations.OrganizationalStructure;
     /// <summary>
     /// Imports organizational units from data files; each unit's organization and parent are
     /// resolved from a " \ "-separated full path, and its stored full path is rebuilt on save.

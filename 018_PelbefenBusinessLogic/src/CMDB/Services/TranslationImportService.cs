@@ -9,6 +9,7 @@ using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Settings.Translation;
 using System.Text;
 using Pelbefen.BusinessLogic.Services.Core;
+using Pelbefen.Shared.DataImport;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services;
 
@@ -47,7 +48,7 @@ public class TranslationImportService
     // status is never set to Error.
     DataFileImport import = (await context.DataFileImportRepository.GetAsync(importId, dataQuery)).Data[0];
 
-    import.Status = DataFileImportStatus.InProgress;
+    import.Status = (int)DataFileImportStatus.InProgress;
     import.StartDate = DateTime.Now;
     import.ImportResult ??= new DataFileImportResult();
 
@@ -82,7 +83,7 @@ public class TranslationImportService
         // here.
         if (keyColumnIndex is -1)
         {
-          import.Status = DataFileImportStatus.Error;
+          import.Status = (int)DataFileImportStatus.Error;
           import.EndDate = DateTime.Now;
           import.ImportResult = new DataFileImportResult() { ExceptionString = "Key column not found in the import file." };
 
@@ -120,7 +121,7 @@ public class TranslationImportService
 
           if (duplicatedKeys.Any())
           {
-            import.Status = DataFileImportStatus.Error;
+            import.Status = (int)DataFileImportStatus.Error;
             import.EndDate = DateTime.Now;
             import.ImportResult = new DataFileImportResult() { ExceptionString = $"Translation import failed. Duplicated keys found: {string.Join(", ", duplicatedKeys)}. Please use id column or remove duplicates." };
 
@@ -171,7 +172,7 @@ public class TranslationImportService
           }
         }
 
-        import.Status = DataFileImportStatus.Finished;
+        import.Status = (int)DataFileImportStatus.Completed;
 
         import.ImportResult!.TotalRecords = import.ImportResult.NumberOfRecordsCreated + import.ImportResult.NumberOfRecordsUpdated;
         import.EndDate = DateTime.Now;
@@ -192,7 +193,7 @@ public class TranslationImportService
     {
       logger.LogError(ex, $"Translation import failed.");
 
-      import.Status = DataFileImportStatus.Error;
+      import.Status = (int)DataFileImportStatus.Error;
       import.EndDate = DateTime.Now;
 
       // The counts gathered before the failure are kept, but no ExceptionString is set.

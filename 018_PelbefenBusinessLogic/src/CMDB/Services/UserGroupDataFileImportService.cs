@@ -5,27 +5,19 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
-using Pelbefen.Domain.Entities.Assets;
-using Pelbefen.Domain.Entities.Authentication;
-using Pelbefen.Domain.Entities.Cards;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.VM;
-using Pelbefen.Domain.Entities.CMDB.VM.Enums;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Config;
 using Pelbefen.Domain.Entities.Core;
-using Pelbefen.Domain.Entities.Securities;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Domain.Entities.UserGroups;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Tasks.ExecutedTask;
-using static Pelbefen.Domain.Entities.CMDB.StaticValues.AttributeValues;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services;
+using Person = Pelbefen.Domain.Entities.Users.Person;
 
 /// <summary>
 /// Imports user groups from data file rows, mapping name, description and a comma-separated member
@@ -67,7 +59,7 @@ public class UserGroupDataFileImportService : DataFileImportService
     {
         return
         [
-            new() { Id = new Guid("B1F71B48-9C73-45E7-AE4A-961437728035"), Name = "Name", Label = Translation.Create(nameof(AssetSubject.Name), "Name", sharedLocalizer["Name"].Value), SystemAttributeCode = SystemAttributeCode.IssueReporterUserGroup },
+            new() { Id = new Guid("B1F71B48-9C73-45E7-AE4A-961437728035"), Name = "Name", Label = Translation.Create("Name", "Name", sharedLocalizer["Name"].Value), SystemAttributeCode = SystemAttributeCode.IssueReporterUserGroup },
             new() { Id = new Guid("8166B5A3-F9D7-4E2E-8488-DC163DE04DBE"), Name = "UserGroupDescription", Label = Translation.Create("UserGroupDescription", "Description", sharedLocalizer["Description"].Value), SystemAttributeCode = SystemAttributeCode.IssueReporterUserGroup },
             new() { Id = new Guid("3D3C1E04-FF5C-455C-99A4-275726A26C61"), Name = "UserGroupMembers", Label = Translation.Create("UserGroupMembers", "Members", sharedLocalizer["Members"].Value), SystemAttributeCode = SystemAttributeCode.IssueReporterUserGroup },
         ];

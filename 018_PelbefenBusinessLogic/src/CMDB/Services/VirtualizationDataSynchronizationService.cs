@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Entities.Models.BusinessRules;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
@@ -16,7 +15,6 @@ using Pelbefen.Domain.Entities.Core.Documents;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Domain.Entities.UserGroups;
-using Pelbefen.Domain.Entities.Workflow.WorkflowStepEdit;
 using Pelbefen.ExternalCommunication.MicrosoftGraph;
 using Pelbefen.ExternalCommunication.VMWare;
 using Pelbefen.Shared;
@@ -24,7 +22,6 @@ using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Cryptography;
 using Pelbefen.Shared.Virtualization;
-using Pelbefen.Shared.Utils;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using System;
@@ -36,6 +33,10 @@ using System.Text.Json.Serialization;
 using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services;
+using CIRelation = Pelbefen.Domain.Entities.CMDB.Relations.CIRelation;
+using ConfigurationItem = Pelbefen.Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem;
+using Organization = Pelbefen.Domain.Entities.Organizations.Organization;
+using Person = Pelbefen.Domain.Entities.Users.Person;
 
 public class VirtualizationDataSynchronizationService : BaseDataSynchronizationService
 {
@@ -189,31 +190,31 @@ public class VirtualizationDataSynchronizationService : BaseDataSynchronizationS
 
     private async Task<List<VSynchronizationDataItem>> GetVSynchronizationDataItemList(int virtualizationType, int sourceObjectType)
     {
-        if (sourceObjectType == (int)SystemAssetCITypeCode.Host || sourceObjectType == (int)SystemAssetCITypeCode.HyperVHost)
+        if (sourceObjectType == (int)VirtualizationSourceObjectType.VMWareHost || sourceObjectType == (int)VirtualizationSourceObjectType.HyperVHost)
         {
             var result = await context.VInfrastructureElementRepository.GetAllHosts(virtualizationType);
 
             return result.Data.Select(x => new VSynchronizationDataItem(x)).ToList();
         }
-        else if (sourceObjectType == (int)SystemAssetCITypeCode.VM || sourceObjectType == (int)SystemAssetCITypeCode.HyperVVM)
+        else if (sourceObjectType == (int)VirtualizationSourceObjectType.VMWareVirtualMachine || sourceObjectType == (int)VirtualizationSourceObjectType.HyperVVirtualMachine)
         {
             var result = await context.VInfrastructureElementRepository.GetAllVMs(virtualizationType);
 
             return result.Data.Select(x => new VSynchronizationDataItem(x)).ToList();
         }
-        else if (sourceObjectType == (int)SystemAssetCITypeCode.VSphereCluster)
+        else if (sourceObjectType == (int)VirtualizationSourceObjectType.VMWareCluster)
         {
             var result = await context.VInfrastructureElementRepository.GetAllClusters(virtualizationType);
 
             return result.Data.Select(x => new VSynchronizationDataItem(x)).ToList();
         }
-        else if (sourceObjectType == (int)SystemAssetCITypeCode.VSphereNetwork)
+        else if (sourceObjectType == (int)VirtualizationSourceObjectType.VMWareNetwork)
         {
             var result = await context.VNetworkRepository.GetAllAsync();
 
             return result.Data.Select(x => new VSynchronizationDataItem(x)).ToList();
         }
-        else if (sourceObjectType == (int)SystemAssetCITypeCode.VSphereDataStore)
+        else if (sourceObjectType == (int)VirtualizationSourceObjectType.VMWareDatastore)
         {
             var result = await context.VDataStoreRepository.GetAllAsync();
 
@@ -767,7 +768,7 @@ public class VirtualizationDataSynchronizationService : BaseDataSynchronizationS
             var valueList = new List<AttributeValueForManipulationDto>();
             valueList.Add(attributeValue);
 
-            var service = new AttributeService(context, destinationAttribute.Module, destinationAttribute.BusinessObject);
+            var service = new AttributeService(context, (MHModule)destinationAttribute.Module, (BusinessObjectType)destinationAttribute.BusinessObject);
 
             var conflictingLowerCi = await service.CheckUnique(destinationObject, valueList);
 
@@ -892,15 +893,15 @@ public class VirtualizationDataSynchronizationService : BaseDataSynchronizationS
         {
             attributeValue.DecimalValue = (decimal?)GetDecimal(stringValue);
         }
-        else if (destinationAttribute.DataType == AttributeDataType.TextFree)
+        else if (destinationAttribute.DataType == AttributeDataType.String)
         {
             attributeValue.StringValue = stringValue;
         }
-        else if (destinationAttribute.DataType == AttributeDataType.TextPredefinedList)
+        else if (destinationAttribute.DataType == AttributeDataType.String)
         {
             attributeValue.StringValue = stringValue;
         }
-        else if (destinationAttribute.DataType == AttributeDataType.ItemSelection)
+        else if (destinationAttribute.DataType == AttributeDataType.Reference)
         {
             if (!string.IsNullOrEmpty(stringValue))
             {
@@ -1592,9 +1593,9 @@ public class VirtualizationDataSynchronizationService : BaseDataSynchronizationS
         // Runs after every ProcessObject call in Synchronize, so parent and child configuration
         // items exist by the time relations are built. Children with no configuration item are
         // simply skipped.
-        var clusters = await this.GetVSynchronizationDataItemList((int)VirtualizationType.VMWare, (int)SystemAssetCITypeCode.VSphereCluster);
-        var hosts = await this.GetVSynchronizationDataItemList((int)VirtualizationType.VMWare, (int)SystemAssetCITypeCode.Host);
-        var vms = await this.GetVSynchronizationDataItemList((int)VirtualizationType.VMWare, (int)SystemAssetCITypeCode.VM);
+        var clusters = await this.GetVSynchronizationDataItemList((int)VirtualizationType.VMWare, (int)VirtualizationSourceObjectType.VMWareCluster);
+        var hosts = await this.GetVSynchronizationDataItemList((int)VirtualizationType.VMWare, (int)VirtualizationSourceObjectType.VMWareHost);
+        var vms = await this.GetVSynchronizationDataItemList((int)VirtualizationType.VMWare, (int)VirtualizationSourceObjectType.VMWareVirtualMachine);
         foreach (var cluster in clusters)
         {
             var clusterHosts = hosts.Where(x => x.ParentId == cluster.VIElementId).ToList();
@@ -1793,14 +1794,14 @@ public class VirtualizationDataSynchronizationService : BaseDataSynchronizationS
     /// </summary>
     public VirtualizationType GetVirtualizationType(int sourceObjectType)
     {
-        if (sourceObjectType == (int)SystemAssetCITypeCode.Host ||
-            sourceObjectType == (int)SystemAssetCITypeCode.VM ||
-            sourceObjectType == (int)SystemAssetCITypeCode.VSphereCluster)
+        if (sourceObjectType == (int)VirtualizationSourceObjectType.VMWareHost ||
+            sourceObjectType == (int)VirtualizationSourceObjectType.VMWareVirtualMachine ||
+            sourceObjectType == (int)VirtualizationSourceObjectType.VMWareCluster)
         {
             return VirtualizationType.VMWare;
         }
-        else if (sourceObjectType == (int)SystemAssetCITypeCode.HyperVHost ||
-            sourceObjectType == (int)SystemAssetCITypeCode.HyperVVM)
+        else if (sourceObjectType == (int)VirtualizationSourceObjectType.HyperVHost ||
+            sourceObjectType == (int)VirtualizationSourceObjectType.HyperVVirtualMachine)
         {
             return VirtualizationType.HyperV;
         }

@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.Common.Commands
         public CommandResult(Guid id)
         {
             Id = id;
-            CommandStatus = ResultStatus.Success;
+            CommandStatus = ResultStatus.OK;
         }
 
         public CommandResult(IDataAccessResult result)
@@ -53,6 +53,16 @@ namespace Pelbefen.BusinessLogic.Common.Commands
         public List<IResultMessage> Messages => messages.ToList<IResultMessage>();
 
         /// <summary>
+        /// Setting it adds an error message without a field (as the status-and-error constructor
+        /// does); reading it gives the first message's text.
+        /// </summary>
+        public string Message
+        {
+            get => messages.FirstOrDefault()?.Message;
+            set { if (!string.IsNullOrEmpty(value)) AddErrorMessage("", value); }
+        }
+
+        /// <summary>
         /// Set only by the data-access constructor; it is null for every other constructor.
         /// </summary>
         public Dictionary<string, int> Paging { get; }
@@ -70,14 +80,16 @@ namespace Pelbefen.BusinessLogic.Common.Commands
             }
         }
 
-        public void AddErrorMessage(string field, string message)
+        public CommandResult AddErrorMessage(string field, string message)
         {
             messages.Add(new ResultMessage(ResultMessageLevel.Error, field, message));
+            return this;
         } 
         
-        public void AddInfoMessage(string field, string message)
+        public CommandResult AddInfoMessage(string field, string message)
         {
             messages.Add(new ResultMessage(ResultMessageLevel.Info, field, message));
+            return this;
         }
 
         public void AddWarningMessage(string field, string message)

@@ -10,7 +10,6 @@ using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.ReportDefinitions;
 using Pelbefen.Domain.Entities.Roles;
-using Pelbefen.Domain.Roles;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Helpdesk;
@@ -67,7 +66,7 @@ namespace Pelbefen.BusinessLogic.Common.Handlers
                     // The asset type's form is cloned separately and attached to the new type; a
                     // type without a form fails on ciForm.Id.
                     FormDefinition ciForm = await context.FormDefinitionRepository.GetFirstAssetCIFormDefinition(request.ClonedObjectId);
-                    await context.FormDefinitionRepository.CloneForConditionTypeAsync(ciForm.Id, RuleConditionType.AssetCIFormDefinition, ciForm.Name, request.ClonedObjectId, cloneId);
+                    await context.FormDefinitionRepository.CloneForConditionTypeAsync(ciForm.Id, RuleConditionType.AssetCIType, ciForm.Name, request.ClonedObjectId, cloneId);
                     break;
 
                 case BusinessObjectType.SLADefinition:
@@ -112,7 +111,7 @@ namespace Pelbefen.BusinessLogic.Common.Handlers
                     // source post.
                     if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.KnowledgeBasePost, request.ClonedObjectId))
                     {
-                        return new CommandResult(ResultStatus.NotAuthorized);
+                        return new CommandResult(ResultStatus.Unauthorized);
                     }
 
                     List<KnowledgeBasePostRelation> destinations = (await context.KnowledgeBasePostRelationRepository.GetForKnowledgeBasePost(request.ClonedObjectId)).Data;
@@ -124,7 +123,7 @@ namespace Pelbefen.BusinessLogic.Common.Handlers
                         if ((destination.KnowledgeBaseId.HasValue || destination.KnowledgeBaseCategoryId.HasValue)
                             && !await dataPermissionService.CanWriteKnowledgeBaseDestinationAsync(destination.KnowledgeBaseId, destination.KnowledgeBaseCategoryId))
                         {
-                            return new CommandResult(ResultStatus.NotAuthorized);
+                            return new CommandResult(ResultStatus.Unauthorized);
                         }
                     }
 
@@ -135,11 +134,11 @@ namespace Pelbefen.BusinessLogic.Common.Handlers
 
                 // These two types take no clone name and leave the message name empty.
                 case BusinessObjectType.MobileDevicePolicy:
-                    cloneId = await context.MobileDevicePolicyRepository.CloneAsync(request.ClonedObjectId);
+                    cloneId = await context.MobileDevicePolicyRepository.CloneAsync(request.ClonedObjectId, null);
                     break;
 
                 case BusinessObjectType.AgentConditionalGroup:
-                    cloneId = await context.AgentConditionalGroupRepository.CloneAsync(request.ClonedObjectId);
+                    cloneId = await context.AgentConditionalGroupRepository.CloneAsync(request.ClonedObjectId, null);
                     break;
             }
 

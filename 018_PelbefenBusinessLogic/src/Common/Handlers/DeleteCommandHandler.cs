@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Locked;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
 using System;

@@ -13,6 +13,7 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.License;
 namespace Pelbefen.BusinessLogic.Common.Services
 {
+    using Pelbefen.Domain.Entities;
     public class DataSeedingService
     {
         private readonly DAOContextFactory contextFactory;
@@ -55,7 +56,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new FileRepositoryDataSeeder(),
             new DashboardDataSeeder(),
             new InitSLADefinition(),
-            new InitRuleNewDataSeeder(),
+            // no such seeder in the tree: new InitRuleNewDataSeeder(),
             new InitMobileRulesDataSeeder(),
             new InitAssetManagementRulesDataSeeder(),
             new InitWorkflowSeeder(),
@@ -115,7 +116,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new IssueApprovalListPermissionDataSeeder(),
             new IssueViewsCommentEditPermission(),
             new UserTranslationsDataSeeder_IssueType(),
-            new UserTranslationsDataSeeder_PersonAbsenceType(),
+            // no such seeder in the tree: new UserTranslationsDataSeeder_PersonAbsenceType(),
             new PersonAttributeDefinitionsDataSeeder(),
             new UserRegistrationFormDataSeeder(),
             new CILocationStructureAttributeDataSeeder(),
@@ -168,7 +169,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new IssueCategoryFullPathNameConverterDataSeeder(),
             new KBArticleListIssueAttributesDataSeeder(), // IGR-5764
             new ProductPermissionsDataSeeder(), // IGR-6825
-            new WarehousePermissionsDataSeeder(),
+            // no such seeder in the tree: new WarehousePermissionsDataSeeder(),
             new DralaDexIsEnabledDataSeeder(),
             new DocumentRelationContext_ContractingOrganizationDataSeeder(),
             new DocumentAttributeDefinition_ContractingOrganizationMultiselectDataSeeder(),
@@ -183,7 +184,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new DocumentDashboardDataSeeder(),
             new MailFilterDataSeeder(),
             new AssetArchivingLiquidation(),
-            new WarehouseIssueProtocolDataSeeder(),
+            // no such seeder in the tree: new WarehouseIssueProtocolDataSeeder(),
             new WarehouseProtocolsDataSeeder(),
             new IssueReporterLocationStructureAttributeDataSeeder(),
             new AssetManagementMainPermissionsDataSeeder(),
@@ -248,7 +249,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new AttributeDefinitionAssetSupportDateDataSeeder(),
             new DashboardIncreseColumnAndRowCountDataSeeder(),
             new PersonUserLoginLastLoginDateUpdateDataSeeder(),
-            new RuleActionTypeRemoveAssigneeGroupAndObserversDataSeeder(),
+            // no such seeder in the tree: new RuleActionTypeRemoveAssigneeGroupAndObserversDataSeeder(),
             new NotificationTemplateIssueAssetCIRelationListDataSeeder(),
             new PermissionAccessToConfigurationItemDetailsDataSeeder(),
             new UIViewDefinitionLicenseInventoriesGridTemplateDataSeeder(), // IGR-6228: InitRuleNewDataSeeder, LicensesDataSeeder
@@ -275,7 +276,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new AssetStateTranslationDateSeeder(),
             new UIViewDefinitionPersonAssetsHistoryDataSeeder(),
             new AttributeDefinitionDocumentLocationStructureDataSeeder(),
-            new RuleActionTypeLiquidateArchiveAssetDataSeeder(),
+            // no such seeder in the tree: new RuleActionTypeLiquidateArchiveAssetDataSeeder(),
             new RuleActionDefinitionLiquidateArchiveAssetDataSeeder(),
             new EventDefinitionUpdateAssetStateRestoreDataSeeding(),
             new RuleDefinitionDefaultLiquidateArchiveRestoreAssetDataSeeder(),
@@ -297,7 +298,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new AttributeDefinitionAssetLiquidatedBySetAvailableForFormDataSeeder(), // IGR-4949
             new AttributeDefinitionAssetArchivingBySetAvailableForFormDataSeeder(), // IGR-4949
             new CIDataSyncVirtualizationConfigCompleteDataSeeder(),
-            new RuleActionTypeRemoveUserFromDomainGroupBasedOnCIRelationDataSeeder(), // IGR-9599
+            // no such seeder in the tree: new RuleActionTypeRemoveUserFromDomainGroupBasedOnCIRelationDataSeeder(), // IGR-9599
             new IssueCategoryTranslationsDataSeederReapply(), // IGR-10196 powtórzenie seedera
             new AttributeDefinitionAssetCostCenterDataSeeder(), // IGR 9624
             new AttributeDefinitionPersonEmploymentEndDateDataSeeder(),
@@ -321,7 +322,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new EventDefinitionGeneratedAssetsProtocolDataSeeder(),
             new EventDefinitionBeforeRegisteredNewIssueDataSeeder(),
             new RuleDefinitionActionCountDataSeeder(),
-            new RuleActionTypeImportUsersFromDeveloperSystemDataSeeder(),
+            // no such seeder in the tree: new RuleActionTypeImportUsersFromDeveloperSystemDataSeeder(),
             new AssetReceiptConfirmationAttributeDataSeeder(),
             new PermissionPossibilityToEditViewDefinitionColumnsDataSeeder(),
             new AttributeDefinitionOrganizationRegonKrsDataSeeder(),
@@ -368,7 +369,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new ChangeWidgetRelatedIssuesNameDataSeeder(),
             new EventDefinitionRemovedAssetDataSeeder(),
             new RuleDefinitionITMDefaultAssetRemovedDataSeeder(),
-            new NewServicedeskNotificationTemplateDataSeeder(),
+            // no such seeder in the tree: new NewServicedeskNotificationTemplateDataSeeder(),
             new AttributeIssueForReservationDataSeeder(), // IGR-16141
             new RuleActionTypeSetRemoveAssetLocationStructureDataSeeder(),
             new RenameAssetReceiptConfirmationAttributeDataSeeder(), // IGR-16470
@@ -396,12 +397,12 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new DefaultAttributeAssetReceiptConfirmationDateDataSeeder(),
             new EventDefinitionAssetReceiptConfirmationDataSeeder(),
             new RuleActionTypeSetIssueRelatedAssetsStateDataSeeder(),
-            new ALNEBEXOracleAssetSynchronizationRuleActionDataSeeder(), // IGR-20086
+            // no such seeder in the tree: new ALNEBEXOracleAssetSynchronizationRuleActionDataSeeder(), // IGR-20086
             new PhysicalInventoryAndLicensePermissionDatSeeder(),
             new AgentAttributesDataSeeder(), // IGR-20673
             new KaseyaDataSyncConfigDataSeeder(), // IGR-20278
             new IssueReporterUserGroupAttributeDefinitionDataSeeder(),
-            new RuleActionTypeSendGoogleChatMessageDataSeeder(),
+            // no such seeder in the tree: new RuleActionTypeSendGoogleChatMessageDataSeeder(),
             new PermissionCredentialsDataSeeder(),
             new WorkLogTypeListPermissionsDataSeeder(),
             new KnowledgeBasePostRatingPermissionDataSeeder(), // IGR-21030
@@ -464,7 +465,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
              new AbsenceTypeDataAccessLevelDataSeeder(), // IGR-27170
              new HelpdeskDataFileImportPermissionDataSeeder(),
              new AttributeDefinitionAssetLoanEndDateDataSeeder(),
-             new ForwardEmailOnErrorNotificationTemplateDataSeeder(),
+             // no such seeder in the tree: new ForwardEmailOnErrorNotificationTemplateDataSeeder(),
              new IssueCommentTypeSystemDefinitionDataSeeder(),
              new TaskTemplatePlainTextDataSeeder(), // IGR-27113
              new AttributeAndFormDefinitionProductDataSeeder(),
@@ -514,7 +515,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
              new IssueJiraAssigneeRelationContextDataSeeder(),
              new DomainControllerSetDefaultDataSeeder(), // IGR-42143
              new AttributeDefinitionAssetCpuModelDataSeeder(), // IGR-37291
-             new RuleActionTypeJiraIssueTransferAttachmentsDataSeeder(),
+             // no such seeder in the tree: new RuleActionTypeJiraIssueTransferAttachmentsDataSeeder(),
              new EventDefinitionJiraStatusPriorityDataSeeder(), // IGR-42477
              new NotificationTemplateTranslationsDataSeeder(), // IGR-42790
              new KnowledgeBasePostUpdatedDateAttributeDefinitionDataSeeder(), // IGR-43498
@@ -569,7 +570,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
              new AttributeDefinitionAgentUsedByDomainControllerDataSeeder(), // IGR-53344
              new RuleDefinitionAccessLevelDataSeeder(),
              new EventDefinitionAddedAttachmentToIssueDataSeeder(),
-             new RuleActionTypeInheritIssueAttributesDataSeeder(),
+             // no such seeder in the tree: new RuleActionTypeInheritIssueAttributesDataSeeder(),
              new AttributeDefinitionIssueAuthorAgentDataSeeder(), // IGR-51869
              new EventDefinitionAddedIssueWorkflowStageActionsForStageDataSeeder(), // IGR-54428
              new RuleActionTypeSetIssueReporterOrganizationDataSeeder(),
@@ -596,20 +597,20 @@ namespace Pelbefen.BusinessLogic.Common.Services
              new AddMissingReportTranslationDataSeeder(), //IGR-58941 ma być zgodny z IGR-55888. Ma wykonywane się zaraz po AddMissingTranslationsByKeyDataSeeder
              new AttributeDefinitionChangeLabelIssueAssetIssueCIDataSeeder(), // IGR-58986 - po AddMissingReportTranslationDataSeeder
              new EventDefinitionUpdatedChildParentIssueStatusDataSeeder(), // IGR-59097 po seederze EventDefinitionAddedSolutionToIssueDataSeeder
-             new RuleActionTypeEvaluateSoftwareAgainstBaseVulnerabilityDataSeeder(), // IGR-58601 po AddMissingReportTranslationDataSeeder
+             // no such seeder in the tree: new RuleActionTypeEvaluateSoftwareAgainstBaseVulnerabilityDataSeeder(), // IGR-58601 po AddMissingReportTranslationDataSeeder
              new AuthenticationConfigurationDataSeeder(), // IGR-56492
-             new VulnerabilityRulesTranslationDataSeeder(), // IGR-60008 po AddMissingTranslationsByKeyDataSeeder, AddMissingReportTranslationDataSeeder, RuleActionTypeEvaluateSoftwareAgainstBaseVulnerabilityDataSeeder, RuleActionTypeUpdateBaseVulnerabilitiesDataSeeder
+             // no such seeder in the tree: new VulnerabilityRulesTranslationDataSeeder(), // IGR-60008 po AddMissingTranslationsByKeyDataSeeder, AddMissingReportTranslationDataSeeder, RuleActionTypeEvaluateSoftwareAgainstBaseVulnerabilityDataSeeder, RuleActionTypeUpdateBaseVulnerabilitiesDataSeeder
              new AddPermissionPossibilityToAddOwnPersonAbsenceDataSeeder(), //IGR-60020 po EventDefinitionDataSeeder, PermissionPossibilityToAddIssueCommentsAsInternalEntryDataSeeder
              new AddMissingReportTranslationDataSeeder2(), // po IGR-60069
              new AssignWorkStationIsRemoteConnectionPossibleDataSeeder(), // IGR-59736
-             new RuleActionTypePelbefenSynchronizeDataDataSeeder(),  // IGR-59473
+             // no such seeder in the tree: new RuleActionTypePelbefenSynchronizeDataDataSeeder(),  // IGR-59473
              new AttributeDefinitionIssueExternalKeyDataSeeder(), // IGR-59995
              new ReportDefinitionTypeCurrencyAttributeChangeDataSeeder(), // IGR-48339
              new AddPermissionAccessToAssetConfigurationOthersMobileAplicationDataSeeder(), // IGR-59509
-             new RuleActionTypeGalratorCIRelationSyncFromDbDataSeeder(), // IGR-58660
+             // no such seeder in the tree: new RuleActionTypeGalratorCIRelationSyncFromDbDataSeeder(), // IGR-58660
              new SLADefinitionWorkflowNodeTranslationsDataSeeder(), // IGR-60615
              new LastIssueStatusAggregationTimeDataSeeder(), // IGR-60415
-             new RuleActionTypeReturnAssetsFromPersonBasedOnIssueDataSeeder(), // IGR-60382
+             // no such seeder in the tree: new RuleActionTypeReturnAssetsFromPersonBasedOnIssueDataSeeder(), // IGR-60382
              new SLADefinitionWorkflowNodeTranslationsDataSeeder2(), // IGR-61318
              new ShowIssueStatusAggregationTimeColumnsOnGridDataSeeder(), // IGR-61072
              new SLADefinitionWorkflowNodeTranslationsDataSeeder3(), // IGR-61383
@@ -628,7 +629,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
              new ProgetDataSyncConfigDataSeeder(), // IGR-61250
              new AttributeDefinitionLSIdentificationNumberDataSeeder(), // IGR-65487
              new AddBrivolorRunRuleActionTypeDataSeeder(), // IGR-64054
-             new RuleActionTypeRemoveKnowledgebasePostDataSeeder(), // IGR-65188
+             // no such seeder in the tree: new RuleActionTypeRemoveKnowledgebasePostDataSeeder(), // IGR-65188
              new AddCRUContractAccessLevelForAdminDataSeeder(), // IGR-62641
              new DefaultCredentialSNMPDataSeeder(), // IGR-65413
              new CredentialWindowsEncryptPasswordDataSeeder(), // IGR-65415
@@ -660,7 +661,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
          new CancelIssueDataSeeder(), // IGR-70001
          new RuleActionCancelIssueDataSeeder(), // IGR-70001
          new EventDefinitionRestoreIssueDataSeeder(),
-         new RuleActionTypeEdenUsersSynchronizationDataSeeder(), // IGR-68597
+         // no such seeder in the tree: new RuleActionTypeEdenUsersSynchronizationDataSeeder(), // IGR-68597
          new DesktopAgentDataAccessLevelDataSeeder(), // IGR-69833
          new SetMissingIconForCounterReportsDataSeeder(),
          new AddMissingDefaultApplicationLanguageDataSeeder(), // Wykonanie po UserLoginPasswordEncryptionMethodDataSeeding
@@ -679,7 +680,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
         /// </summary>
         private static IDataSeeder[] informerDataSeeders = new IDataSeeder[] {
             // Informer seeders
-            new InformerInitialDataSeeder(), // IGR-35501
+            // no such seeder in the tree: new InformerInitialDataSeeder(), // IGR-35501
             new InformerUsersDataSeeder(), // IGR-35501
             new InitialPermissionsDataSeeder(), // IGR-35501
             new InformerDefaultConditionalGroupDataSeeder(), // IGR-35501
@@ -687,13 +688,13 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new IssueTypeDataSeeder(), // IGR-35501 po InitialDataSeeder
             new IssueTypeStatusDataSeeder(), // IGR-35501 po IssueTypeDataSeeder - DefaultIssueNativeStatus
             new IssueRelationContextDataSeeder(), // IGR-35501 po InitialDataSeeder
-            new InformerIssueCategoryDataSeeder(), // IGR-35501
+            // no such seeder in the tree: new InformerIssueCategoryDataSeeder(), // IGR-35501
             new InformerFormAttributesDataSeeder(), // IGR-35501
             new InformerFormDefinitionDataSeeder(), // IGR-35501
-            new InformerIssueGridViewDefinitionDataSeeder(), // IGR-35501
-            new InformerHelpdeskDashboardDataSeeder(), // Musi być wykonane po InformerFormAttributesDataSeeder
-            new InformerIssueDetailsDashboardDataSeeder(),
-            new InformerHelpdeskDashboardDataSeeder(), // Musi być wykonane po InformerIssueCategoryDataSeeder
+            // no such seeder in the tree: new InformerIssueGridViewDefinitionDataSeeder(), // IGR-35501
+            // no such seeder in the tree: new InformerHelpdeskDashboardDataSeeder(), // Musi być wykonane po InformerFormAttributesDataSeeder
+            // no such seeder in the tree: new InformerIssueDetailsDashboardDataSeeder(),
+            // no such seeder in the tree: new InformerHelpdeskDashboardDataSeeder(), // Musi być wykonane po InformerIssueCategoryDataSeeder
             new OrganizationTypeDataSeeder(),
             new DefaultAttributeDefinitionsDataSeeder(),
             new HelpDeskDataSeeder(),
@@ -776,7 +777,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
                         .CommitAsync();
 
                     // Inicjalizacja tabel dla horyzontu (jeśli wymagane)
-                    if (EntityContextFactory.TenancyMode == DatabaseTenancyMode.TenancyByHorizontDatabases)
+                    if (EntityContextFactory.TenancyMode == DatabaseTenancyMode.MultiTenant_MultiDatabase)
                     {
                         using (DAOContext horizonContext =
                             contextFactory.CreateContextForHorizon(defaultHorizon.Id))
@@ -964,8 +965,8 @@ namespace Pelbefen.BusinessLogic.Common.Services
             var seeders = product switch
             {
                 LicenseProduct.Pelbefen => pelbefenDataSeeders,
-                LicenseProduct.Cru => cruDataSeeders,
-                LicenseProduct.Informer => informerDataSeeders,
+                LicenseProduct.CRU => cruDataSeeders,
+                // no LicenseProduct.Informer in Pelbefen.Shared: LicenseProduct.Informer => informerDataSeeders,
                 _ => pelbefenDataSeeders,
             };
 

@@ -1,5 +1,4 @@
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
 using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Common.Services

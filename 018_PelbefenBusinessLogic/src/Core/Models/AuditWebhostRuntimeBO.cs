@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Pelbefen.BusinessLogic.CMDB.Common.Models;
-using Pelbefen.BusinessLogic.Entities.Models.Contracts;
 
 namespace Pelbefen.BusinessLogic.Core.Models;
 public class AuditWebhostRuntimeBO: BaseModelBO

@@ -4,6 +4,7 @@ using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Users;
 
 namespace Pelbefen.BusinessLogic.Core.Models;
+using Pelbefen.Domain.Entities.Users;
 public class SuccessAuthenticationResultBO : AuthenticationResultBO
 {
     public SuccessAuthenticationResultBO(UserLogin authenticatedUser, UserPreferencesBO userPreferences) : base()

@@ -13,6 +13,7 @@ using Pelbefen.Web.DTO.Core.OrganizationContact.Commands;
 
 namespace Pelbefen.BusinessLogic.Core.OrganizationContact
 {
+    using Pelbefen.Domain.Entities.Core;
     public class CreateOrganizationContactCommandHandler : CreateCommandHandler<CreateOrganizationContactCommand, ContactRelation>
     {
         public CreateOrganizationContactCommandHandler(DAOContext context, AutoMapper.IMapper mapper) : base(context, mapper) { }

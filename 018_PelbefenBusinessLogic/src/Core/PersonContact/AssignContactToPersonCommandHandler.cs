@@ -1,5 +1,5 @@
+using Pelbefen.Utilities;
 using AutoMapper;
-using Pelbefen.BusinessLogic.Admins.DataChangeDecorators;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
@@ -14,6 +14,7 @@ using Pelbefen.Web.DTO.Core.PersonContact.Commands;
 
 namespace Pelbefen.BusinessLogic.Core.PersonContact
 {
+    using Pelbefen.Domain.Entities.Users;
     /// <summary>
     /// Links an existing contact to a person, reusing the contact's relation row when one exists
     /// instead of adding another.
@@ -32,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Core.PersonContact
             // nothing is written.
             if (await _context.ContactRelationRepository.ExistsPersonContact(request.PersonId, request.ContactId))
             {
-                return new CommandResult(ResultStatus.Duplicated, "Contact has already been assigned to the person!");
+                return new CommandResult(ResultStatus.Conflict, "Contact has already been assigned to the person!");
             }
 
             // A contact that already has a relation, for example to an organization, is moved to
@@ -60,7 +61,7 @@ namespace Pelbefen.BusinessLogic.Core.PersonContact
             // ContactAssignToPerson event.
             if (await _context.CommitAsync() > 0)
             {
-                var rule = new RulesInvoker(EventType.ContactAssignToPerson, new Person() { Id = request.PersonId }, _context, isp);
+                var rule = new RulesInvoker(EventType.AddedNewContactToPerson, new Person() { Id = request.PersonId }, _context, serviceProvider);
                 await rule.Invoke();
             }
 

@@ -1,5 +1,4 @@
 using AutoMapper;
-using Pelbefen.BusinessLogic.Admins.DataChangeDecorators;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
@@ -16,6 +15,7 @@ using Pelbefen.Web.DTO.Core.PersonContact.Commands;
 
 namespace Pelbefen.BusinessLogic.Core.PersonContact
 {
+    using Pelbefen.Domain.Entities.Users;
     /// <summary>
     /// Creates a new contact from attribute values together with its relation to the person, in a
     /// single commit.
@@ -56,7 +56,7 @@ namespace Pelbefen.BusinessLogic.Core.PersonContact
             // the assign handler raises.
             if (await _context.CommitAsync() > 0)
             {
-                var rule = new RulesInvoker(EventType.ContactAssignToPerson, new Person() { Id = request.PersonId }, _context, isp);
+                var rule = new RulesInvoker(EventType.AddedNewContactToPerson, new Person() { Id = request.PersonId }, _context, serviceProvider);
                 await rule.Invoke();
             }
 

@@ -17,13 +17,10 @@ using Pelbefen.Domain.Entities.Users;
 using Pelbefen.ExternalCommunication.GoogleApi;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.DataAccess.Core.Repositories.DralaDex;
 using Pelbefen.Web.DTO.AgentsInventory.DesktopRemote;
 using Oracle.ManagedDataAccess.Client;
-using Pelbefen.ExternalCommunication.GoogleApi.Requests;
 using OtpNet;
 using System.Net.Http;
-using System.ServiceModel.Security;
 using System.IdentityModel.Tokens.Jwt;
 using System.Security.Claims;
 using System.Security.Cryptography.X509Certificates;
@@ -33,13 +30,10 @@ using Pelbefen.Shared.Credentials;
 using Pelbefen.ExternalCommunication.OAuth.Contexts;
 using Pelbefen.ExternalCommunication.OAuth;
 using Saml2Configuration = ITfoxtec.Identity.Saml2.Saml2Configuration;
-using Pelbefen.Shared.Models;
 using Pelbefen.DataAccess.Core.Repositories;
-using Pelbefen.DataAccess.Entities.Models.FileResource;
-using Pelbefen.DataAccess.Entities.Models.DralaDex;
-using Pelbefen.Domain.Entities.FileRepository;
 
 namespace Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.Domain.Entities.Users;
 
 public class AuthenticationService
 {
@@ -106,7 +100,7 @@ public class AuthenticationService
                 Issuer = defaultCredentialData.Issuer,
                 SingleSignOnDestination = new Uri(defaultCredentialData.SingleSignOnDestination),
                 AllowedAudienceUris = { defaultCredentialData.AllowedAudienceUris },
-                CertificateValidationMode = X509CertificateValidationMode.None
+                CertificateValidationMode = System.ServiceModel.Security.X509CertificateValidationMode.None
             };
 
             if (!String.IsNullOrWhiteSpace(defaultCredentialData.SignatureValidationCertificateFileId))
@@ -207,8 +201,8 @@ public class AuthenticationService
             // Get the configured Credential ID
             var configIdValue = authorizationCode.CodeType switch
             {
-                CredentialType.GoogleAuthorizationCode => await context.Configuration.GetValueByKey(ConfigurationKey.GoogleAccountAuthorizationCredentialId),
-                CredentialType.MicrosoftAuthorizationCode => await context.Configuration.GetValueByKey(ConfigurationKey.MicrosoftAccountAuthorizationCredentialId),
+                CredentialType.Google => await context.Configuration.GetValueByKey(ConfigurationKey.GoogleAccountAuthorizationCredentialId),
+                CredentialType.Microsoft => await context.Configuration.GetValueByKey(ConfigurationKey.MicrosoftAccountAuthorizationCredentialId),
                 _ => throw new NotSupportedException()
             };
 
@@ -227,7 +221,7 @@ public class AuthenticationService
 
 
             // Authenticate User with Code to the correct mail and find it in the user database 
-            if (authorizationCode.CodeType == CredentialType.GoogleAuthorizationCode)
+            if (authorizationCode.CodeType == CredentialType.Google)
             {
                 var defaultCredentialData = credential.Data?.FirstOrDefault()?.GetCredentialData<GoogleOAuthCredentialData>();
 
@@ -261,7 +255,7 @@ public class AuthenticationService
                     return new FailedAuthenticationResultBO(FailedAuthenticationReason.WrongUsernameOrPassword);
                 }
             }
-            else if (authorizationCode.CodeType == CredentialType.MicrosoftAuthorizationCode)
+            else if (authorizationCode.CodeType == CredentialType.Microsoft)
             {
                 var defaultCredentialData = credential.Data?.FirstOrDefault()?.GetCredentialData<MicrosoftOAuthCredentialData>();
 

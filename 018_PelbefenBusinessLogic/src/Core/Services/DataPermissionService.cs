@@ -2,12 +2,7 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Microsoft.Extensions.Caching.Memory;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.Core;
-using Pelbefen.DataAccess.Core.Repositories.AssetManagement;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Users;
-using Pelbefen.DataAccess.Core.Repositories.Cmdb;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.Common;
@@ -30,7 +25,6 @@ using Pelbefen.Domain.Specifications.NetworkDefinitions;
 using Pelbefen.Domain.Specifications.Persons;
 using Pelbefen.Domain.Specifications.Organizations;
 using Pelbefen.Domain.Specifications.OrganizationalStructures;
-using Pelbefen.Domain.Specifications.ReportDesigner;
 using Pelbefen.Domain.Specifications.RuleDefinitions;
 using Pelbefen.Domain.Specifications.WidgetDefinitions;
 using Pelbefen.Domain.Specifications.WorkLogs;
@@ -79,7 +73,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
         /// <summary>
         /// Checks whether an issue is accessible for the current calling user
         /// </summary>
-        public Task<bool> IsAccessibleAsync(Issue issue, AccessLevel requiredAccessLevel)
+        public Task<bool> IsAccessibleAsync(Issue issue, AccessLevel requiredAccessLevel = AccessLevel.Read)
         {
             // Shortcut for issues; it uses only the issue's Id, so the answer shares the cache
             // entry with id-based calls.
@@ -108,7 +102,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
         /// <summary>
         /// Checks whether a business object is accessible for the current calling user
         /// </summary>
-        public async Task<bool> IsAccessibleAsync(BusinessObjectType subjectType, Guid subjectId, AccessLevel requiredAccessLevel)
+        public async Task<bool> IsAccessibleAsync(BusinessObjectType subjectType, Guid subjectId, AccessLevel requiredAccessLevel = AccessLevel.Read)
         {
             // The key joins subject type, subject id, required level and calling user, so answers
             // are never shared between users or between Read and Write checks. The same answer is
@@ -481,7 +475,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
 
                     // The specification also takes whether the caller is an agent, so the same
                     // access level can match differently for agents and other users.
-                    if (await context.IssueRepository.Any(subjectId, new IssueAccessibleSpecification([issueDataAccessLevel], assigneeRelationContextId.Value, observerRelationContextId.Value, observerGroupRelationContextId.Value, userService.UserIsAgent(), UserGroupIds: userGroupIds) { ManagerSubordinates = managerSubordinates }))
+                    if (await context.IssueRepository.Any(subjectId, new IssueAccessibleSpecification([issueDataAccessLevel], assigneeRelationContextId.Value, observerRelationContextId.Value, observerGroupRelationContextId.Value, userService.UserIsAgent(), userGroupIds: userGroupIds) { ManagerSubordinates = managerSubordinates }))
                     {
                         calculatedAccessLevel = issueDataAccessLevel.AccessLevel;
 

@@ -1,27 +1,17 @@
 using Microsoft.Extensions.Logging;
-using Pelbefen.BusinessLogic.Core.Services.Common;
-using Pelbefen.BusinessLogic.Services.DataSource;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Settings.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.C_T_M_S_A;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Directory;
-using Pelbefen.DataAccess.Core.Repositories.Emails;
-using Pelbefen.DataAccess.Core.UnitOfWork;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.DataSources;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Synchronization;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.DevicesDiscovery.Domain.Infrastructure.LdapObject;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Discovery;
 using Pelbefen.Shared.Domain.Discovery;
-using Pelbefen.Shared.Domain.Discovery.FeedbackObject;
 using Pelbefen.Shared.DirectoryService;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.Utilities.DataQueries;
 using System;
 using System.Collections.Generic;
@@ -34,6 +24,7 @@ using static Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.ITMBase
 
 namespace Pelbefen.BusinessLogic.Core.Services
 {
+    using Pelbefen.Domain.Entities.Organizations;
     public partial class DirectoryServiceSynchronizationService
     {
         private List<IDomainWorkstation> GetWorkstations(List<string> filters, bool includeChildren)

@@ -21,29 +21,11 @@ using UserGroupAddOrUpdateParams = Pelbefen.BusinessLogic.Services.HelpDesk.Rule
 #nullable enable
 
 namespace Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.Domain.Entities.Core;
+using Pelbefen.Domain.Entities.Users;
 
 public partial class DirectoryServiceSynchronizationService
 {
-    public const string ORGANIZATIONAL_UNIT_MANAGED_BY_PROPERTY_NAME = "OrganizationalUnit.ManagedBy";
-
-    public const string PERSON_OBJECT_NAME = "Person";
-    public const string CONTACT_OBJECT_NAME = "Contact";
-    public const string USER_LOGIN_OBJECT_NAME = "UserLogin";
-    public const string USER_LOGIN_USER_NAME_PROPERTY_NAME = "UserLogin.Username";
-    public const string USER_LOGIN_DISABLED_PROPERTY_NAME = "UserLogin.Disabled";
-    public const string USER_GROUP_OBJECT_NAME = "UserGroup";
-    public const string USER_GROUP_ORGANIZATIONAL_STRUCTURE_PROPERTY_NAME = "UserGroup.OrganizationalStructure";
-
-    public const string PERSON_DISABLED_PROPERTY_NAME = "Person.Disabled";
-    public const string CONTACT_DISABLED_PROPERTY_NAME = "Contact.Disabled";
-    private const string DIRECTORY_SERVICE_SYNCHRONIZATION_SERVICE = "DirectoryServiceSynchronizationService";
-
-    private readonly DAOContext context;
-    private readonly DirectoryServiceSynchronizationResult synchronizationResult;
-    private DirectoryServiceSynchronizationConfiguration configuration;
-    private DomainController domainController;
-    private Dictionary<string, object> usersLookup;
-
     private async Task UpdateOrganizationalUnitsManagedBy(List<IDomainOrganizationalUnit> ous,
         List<DirectoryServiceFieldMapping> mappings)
     {
@@ -316,7 +298,7 @@ public partial class DirectoryServiceSynchronizationService
             if (!notAddDisabledAccount)
             {
                 synchronizationResult.UserLoginChanges.Added += 1;
-                await AddUserLogin(person, user, userLoginMappings, existUserLoginDisabledMapping);
+                await AddUserLoginAsync(user, userLoginMappings, person, existUserLoginDisabledMapping);
                 // The person's login list is refreshed only after a new login is added; updates to
                 // an existing login leave it unchanged.
                 await UpdatePersonUserLogins(person);
@@ -324,8 +306,8 @@ public partial class DirectoryServiceSynchronizationService
         }
         else
         {
-            await UpdateUserLogin(existingLogin, person, user, userLoginMappings,
-                existUserLoginDisabledMapping);
+            await EditUserLoginAsync(user, existingLogin, userLoginMappings,
+                existUserLoginDisabledMapping, person);
         }
 
         return userLogin;

@@ -13,6 +13,9 @@ using Pelbefen.Shared.Domain.Discovery;
 
 namespace Pelbefen.BusinessLogic.Core.Services
 {
+    using Pelbefen.Domain.Entities.Core;
+    using Pelbefen.Domain.Entities.UserGroups;
+    using Pelbefen.Domain.Entities.Users;
     public partial class DirectoryServiceSynchronizationService
     {
         /// <summary>

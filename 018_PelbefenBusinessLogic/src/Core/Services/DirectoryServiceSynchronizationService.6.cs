@@ -1,10 +1,7 @@
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.MessageBuses;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
-using Pelbefen.BusinessLogic.Services.HelpDesk.TaskActions.Common;
 using Pelbefen.BusinessLogic.Settings.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.DataSynchronization.DirectoryService;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Core;
@@ -22,6 +19,10 @@ using System.Threading.Tasks;
 using static Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.ITMBaseAction;
 
 namespace Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.Domain.Entities.AccessLevels;
+using Pelbefen.Domain.Entities.Core;
+using Pelbefen.Domain.Entities.UserGroups;
+using Pelbefen.Domain.Entities.Users;
 
 public partial class DirectoryServiceSynchronizationService
 {
@@ -135,7 +136,7 @@ public partial class DirectoryServiceSynchronizationService
         if (a.DataType == AttributeDataType.Numeric) { av.NumericValue = Convert.ToDouble(v); }
         if (a.DataType == AttributeDataType.Decimal) { av.DecimalValue = Convert.ToDecimal(v); }
         if (a.DataType == AttributeDataType.String) { av.StringValue = v?.ToString() ?? ""; }
-        if (a.DataType == AttributeDataType.Dictionary)
+        if (a.DataType == AttributeDataType.DictionaryReference)
         {
             var d = dictionaries.Where(x => x.Id == a.DictionaryDefinitionId).FirstOrDefault();
             // Dictionary entries match case-insensitively on their text, so "Sales" and "sales"
@@ -143,7 +144,7 @@ public partial class DirectoryServiceSynchronizationService
             // previous choice is overwritten.
             av.DictionaryValueId = d?.Values.Where(x => (x.Value ?? "").ToLower() == (v?.ToString() ?? "").ToLower()).FirstOrDefault()?.Id;
         }
-        if (a.DataType == AttributeDataType.RichText) { av.StringValue = v?.ToString() ?? ""; }
+        if (a.DataType == AttributeDataType.FormattedTextValue) { av.StringValue = v?.ToString() ?? ""; }
         // A new value is attached only if at least one typed field was set. An unmatched
         // dictionary entry leaves DictionaryValueId null, which may leave the value unattached.
         if (!isNew && av.AnyValuNotNull) person.AttributeValues.Add(av);
@@ -168,12 +169,12 @@ public partial class DirectoryServiceSynchronizationService
         if (a.DataType == AttributeDataType.Numeric) { av.NumericValue = Convert.ToDouble(v); }
         if (a.DataType == AttributeDataType.Decimal) { av.DecimalValue = Convert.ToDecimal(v); }
         if (a.DataType == AttributeDataType.String) { av.StringValue = v?.ToString() ?? ""; }
-        if (a.DataType == AttributeDataType.Dictionary)
+        if (a.DataType == AttributeDataType.DictionaryReference)
         {
             var d = dictionaries.Where(x => x.Id == a.DictionaryDefinitionId).FirstOrDefault();
             av.DictionaryValueId = d?.Values.Where(x => (x.Value ?? "").ToLower() == (v?.ToString() ?? "").ToLower()).FirstOrDefault()?.Id;
         }
-        if (a.DataType == AttributeDataType.RichText) { av.StringValue = v?.ToString() ?? ""; }
+        if (a.DataType == AttributeDataType.FormattedTextValue) { av.StringValue = v?.ToString() ?? ""; }
         // A fresh value is attached only when some typed field is non-null. An existing value
         // stays attached even if the mapping produced nothing.
         if (!isNew && av.AnyValuNotNull) contact.AttributeValues.Add(av);
@@ -281,7 +282,7 @@ public partial class DirectoryServiceSynchronizationService
     {
         ResourceAddOrUpdateParams personParams = new ResourceAddOrUpdateParams()
         {
-            Type = HelpDeskTaskAffectedObjectType.Resource,
+            Type = 1, // a person resource, as ITMAddOrUpdatePersonAction sends it
             LdapPath = p.DirectoryServiceDn,
             GUID = p.DirectoryServiceObjectId,
             Name = p.FullName,

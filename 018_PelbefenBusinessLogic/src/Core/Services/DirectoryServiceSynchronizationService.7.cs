@@ -5,41 +5,31 @@ using System.Security.Principal;
 using System.Text;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.Bases;
-using Pelbefen.BusinessLogic.DirectoryService;
 using Pelbefen.BusinessLogic.Extensions;
 using Pelbefen.BusinessLogic.Resources;
 using Pelbefen.BusinessLogic.Settings;
+using Pelbefen.BusinessLogic.Tools;
 using Pelbefen.BusinessLogic.Settings.Services;
 using Pelbefen.BusinessLogic.Tools;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AccessLevels;
-using Pelbefen.Domain.Entities.Authentication.IAM;
-using Pelbefen.Domain.Entities.Authentication.IAM.Base;
-using Pelbefen.Domain.Entities.Authorization.Roles;
 using Pelbefen.Domain.Entities.CMDB;
-using Pelbefen.Domain.Entities.Contacts;
 using Pelbefen.Domain.Entities.DataSources;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.Integration.Messaging;
-using Pelbefen.Domain.Entities.Localization;
 using Pelbefen.Domain.Entities.Synchronization;
 using Pelbefen.Domain.Entities.UserGroups;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.Infrastructure.Providers;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.DirectoryService;
 using Pelbefen.Shared.DirectoryService;
 using Pelbefen.Shared.Domain.Discovery;
-using Pelbefen.Shared.HelpDesk.Extensions;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.BusinessLogic.Services.Notifications;
-using Pelbefen.BusinessLogic.DirectoryService.PhotoManager;
-using Pelbefen.BusinessLogic.Extensions.ExpressionBuilder;
 
 namespace Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.Domain.Entities.AccessLevels;
+using Pelbefen.Domain.Entities.UserGroups;
+using Pelbefen.Domain.Entities.Users;
 
 public partial class DirectoryServiceSynchronizationService
 {
@@ -107,7 +97,7 @@ public partial class DirectoryServiceSynchronizationService
             Id = Guid.NewGuid(),
             ActionCode = (int)actionCode,
             Module = (int)module,
-            Status = (int)RuleActionQueueStatusEnum.New,
+            Status = (int)ActionExecutionStatusEnum.Scheduled,
             WithResult = true,
             RepeatInErrorCase = true,
             CreatedDate = DateTime.UtcNow

@@ -1,8 +1,4 @@
 using System.DirectoryServices.AccountManagement;
-using FirebaseAdmin.Messaging;
-using iText.Layout;
-using iText.Layout.Element;
-using iText.Layout.Properties;
 using Kendo.Mvc.Extensions;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
@@ -12,12 +8,9 @@ using Pelbefen.BusinessLogic.Services.HelpDesk;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Models.CMDB.Attributes.Queries;
 using Pelbefen.DevicesDiscovery.Domain;
 using Pelbefen.DevicesDiscovery.Domain.Infrastructure;
-using Pelbefen.DevicesDiscovery.Domain.Infrastructure.LdapObject;
-using Pelbefen.DevicesDiscovery.Infrastructure.Models.ADObjects;
-using Pelbefen.DevicesDiscovery.Infrastructure.Models.ADObjects.Users;
+using Pelbefen.Domain.Entities.Synchronization;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Domain;
 using Pelbefen.Shared.Domain.Discovery;
@@ -492,7 +485,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             {
                 // Only the Id is set on the person passed to the rules; other fields are left at
                 // their defaults.
-                var rulesInvoker = new RulesInvoker(Shared.EventType.User_Deactivated_1_, new Domain.Entities.Users.Person() { Id = personId } ,context, serviceProvider);
+                var rulesInvoker = new RulesInvoker(Shared.EventType.DeactivatePerson, new Domain.Entities.Users.Person() { Id = personId } ,context, serviceProvider);
                     await rulesInvoker.Invoke();
             }
         }

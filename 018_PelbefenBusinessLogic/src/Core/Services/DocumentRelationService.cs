@@ -9,6 +9,7 @@ using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.Domain.Entities.Core.Documents;
 
 /// <summary>
 /// Keeps one document's links to each kind of related item in step with a caller-supplied list.
@@ -647,7 +648,7 @@ public class DocumentRelationService
     private AttributeChange RemoveAttribute(Guid? valId, string newValueStr, Guid? systemAttributeCode = null, Guid? attributeDefinitionId = null)
     {
         Guid? oldValueId = null;
-        return ChangeAttribute(ref oldValueId, valId, newValueStr, AttributeChangeType.Remove, systemAttributeCode, attributeDefinitionId);
+        return ChangeAttribute(ref oldValueId, valId, newValueStr, AttributeChangeType.Delete, systemAttributeCode, attributeDefinitionId);
     }
     /// <summary>
     /// Addition record, built the same way as a removal. The two differ only by ChangeType.
@@ -655,7 +656,7 @@ public class DocumentRelationService
     private AttributeChange AddAttribute(Guid? valId, string newValueStr, Guid? systemAttributeCode = null, Guid? attributeDefinitionId = null)
     {
         Guid? oldValueId = null;
-        return ChangeAttribute(ref oldValueId, valId, newValueStr, AttributeChangeType.Add, systemAttributeCode, attributeDefinitionId);
+        return ChangeAttribute(ref oldValueId, valId, newValueStr, AttributeChangeType.Create, systemAttributeCode, attributeDefinitionId);
     }
 
     /// <summary>

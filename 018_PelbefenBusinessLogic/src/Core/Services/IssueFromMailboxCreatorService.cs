@@ -13,9 +13,7 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Services.HelpDesk.SLAs;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Workflows;
-using Pelbefen.BusinessLogic.Web.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Exceptions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.DataAccess.Core.Repositories.Common;
@@ -26,10 +24,7 @@ using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.Mailboxes;
 using Pelbefen.Domain.Entities.Organizations;
-using Pelbefen.Domain.Entities.Persons;
-using Pelbefen.Domain.Repositories;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Shared.WorkSchedules;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
@@ -42,6 +37,8 @@ using Microsoft.AspNetCore.Http;
 
 namespace Pelbefen.BusinessLogic.Core.Services
 {
+    using Pelbefen.Domain.Entities;
+    using Pelbefen.Domain.Entities.Core;
     public partial class IssueFromMailboxCreatorService
     {
         private const int IntervalMinutes = 1;
@@ -135,7 +132,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                         }
                     }
 
-                    await host.ReportWorkStatus(WorkScheduleStatus.Idle);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Planned);
                 }
                 catch (OperationCanceledException)
                 {
@@ -145,10 +142,63 @@ namespace Pelbefen.BusinessLogic.Core.Services
                 catch (Exception e)
                 {
                     host.LastError = e.ToString();
-                    await host.TryReportWorkStatus(WorkScheduleStatus.Aborted, e.ToString());
+                    await host.TryReportWorkStatus(WorkScheduleStatus.Failed, e.ToString());
                     logger.LogError(e, "Ticket from mailbox creation - service exception.");
                 }
             }
+        }
+
+        /// <summary>
+        /// Reads the mails received since the last run (or within the read window on the first run),
+        /// skips senders blocked by a mail filter, adds each mail as a comment to the issue it refers
+        /// to or as a new issue, and redirects a mail that fails. The read position is saved at the end.
+        /// </summary>
+        private async Task HandleMailbox(MailboxConfiguration configuration, List<MailFilter> filters, Guid issueTypeId)
+        {
+            using var context = contextFactory.CreateContextForHorizon(configuration.DralaDexId);
+            DateTime dateFrom = configuration.IssueGenerationTime
+                ?? DateTime.UtcNow.AddHours(-Math.Max(configuration.IncomingMailReadWindowHours, 1));
+            List<MimeMessage> messages = await Mailbox.GetThreads(configuration, dateFrom, context, logger);
+
+            foreach (MimeMessage msg in messages)
+            {
+                string sender = msg.From.Mailboxes.FirstOrDefault()?.Address?.ToLower();
+                bool blocked = sender != null && filters.Any(f => !string.IsNullOrEmpty(f.Entry) &&
+                    (f.FilterType == MailFilterType.DomainFilter
+                        ? sender.EndsWith(f.Entry.ToLower(), StringComparison.Ordinal)
+                        : sender == f.Entry.ToLower()));
+                if (blocked)
+                {
+                    logger.LogInformation($"[{configuration.Name}] Mail from {sender} skipped by a mail filter: {msg.Subject}");
+                    continue;
+                }
+
+                try
+                {
+                    Issue existingIssue = configuration.CreateIssueCommentsForIncomingMails
+                        ? await FindIssueForMailAsync(msg, configuration, context)
+                        : null;
+                    if (existingIssue != null)
+                    {
+                        await HandleMessageAsComment(configuration, msg, context, existingIssue);
+                    }
+                    else if (configuration.CreateIssuesForIncomingMails)
+                    {
+                        await HandleMessageAsIssue(configuration, issueTypeId, msg, context);
+                    }
+                }
+                catch (Exception e)
+                {
+                    logger.LogError(e, $"[{configuration.Name}] Cannot handle message: {msg.Subject}");
+                    NotificationTemplate template = configuration.RedirectDroppedIncomingMailsTemplateId.HasValue
+                        ? (await context.NotificationTemplateRepository.GetAsync(configuration.RedirectDroppedIncomingMailsTemplateId.Value)).Data?.FirstOrDefault()
+                        : null;
+                    await HandleFailedMessage(msg, template, configuration);
+                }
+            }
+
+            await context.MailboxConfiguration.EditAsync(configuration);
+            await context.CommitAsync();
         }
 
         private async Task HandleMessageAsIssue(MailboxConfiguration configuration, Guid issueTypeId, MimeMessage msg,
@@ -347,7 +397,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             var issue = await issueBuilder.BuildAsync();
 
             //Parse issue number from mail subject:
-            if (configuration.IncomingMailThreadingStrategy == MailThreadingStrategy.InMailSubject)
+            if (configuration.IncomingMailThreadingStrategy == MailThreadingStrategy.ByExpressionInSubject)
             {
                 var expression = configuration.IncomingMailThreadingStrategyExpression;
 
@@ -373,7 +423,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                     }
                 }
             }
-            else if (configuration.IncomingMailThreadingStrategy == MailThreadingStrategy.InMailBody)
+            else if (configuration.IncomingMailThreadingStrategy == MailThreadingStrategy.ByExpressionInBody)
             {
                 var expression = configuration.IncomingMailThreadingStrategyExpression;
                 if (!string.IsNullOrWhiteSpace(expression))
@@ -433,7 +483,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                 {
                     foreach (var (k, v) in mailMask)
                     {
-                        if (Organization.CheckEmailMask(v, mail))
+                        if (Domain.Entities.Organizations.Organization.CheckEmailMask(v, mail))
                         {
                             logger.LogInformation(
                                 $"Found organization {k} for message '{msg.Subject}' using mask: {v} for address: {mail}.");
@@ -840,7 +890,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             // mail does not contain issueId, so we need to create new issue
             var callingUserService = new SystemCallingUserService();
 
-            await new RulesInvoker(EventType.IssueSystemCreated, issue, context, serviceProvider).Invoke();
+            await new RulesInvoker(EventType.RegisteredNewIssue, issue, context, serviceProvider).Invoke();
 
             await context.IssueRepository.AddAsync(issue);
 
@@ -857,15 +907,15 @@ namespace Pelbefen.BusinessLogic.Core.Services
                 issueTypes = await context.IssueTypeRepository.GetBySystemTypeCode(IssueTypeCode.Task);
                 var toDoTaskType = issueTypes.Data.FirstOrDefault();
 
-                await new RulesInvoker(EventType.IssueCreated, addedIssue, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.RegisteredNewIssue, addedIssue, context, serviceProvider).Invoke();
                 if (issue.IssueTypeId == incidentType.Id)
                 {
-                    await new RulesInvoker(EventType.IncidentCreated, addedIssue, context,
+                    await new RulesInvoker(EventType.RegisteredNewIcident, addedIssue, context,
                         serviceProvider).Invoke();
                 }
                 else if (issue.IssueTypeId == toDoTaskType.Id)
                 {
-                    await new RulesInvoker(EventType.ToDoCreated, addedIssue, context,
+                    await new RulesInvoker(EventType.RegisteredNewTask, addedIssue, context,
                         serviceProvider).Invoke();
                 }
 
@@ -1022,7 +1072,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             async Task<Issue> FindAssociatedIssueAsync()
             {
                 // First, check if mail is referring to an issue by its references:
-                if (configuration.IncomingMailThreadingStrategy == MailThreadingStrategy.InMailHeaders)
+                if (configuration.IncomingMailThreadingStrategy == MailThreadingStrategy.Hybrid)
                 {
                     var references = mailMessage?.References?.ToList() ?? new List<string>();
                     if (!string.IsNullOrWhiteSpace(mailMessage.InReplyTo))
@@ -1061,7 +1111,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                     }
                 }
 
-                if (configuration.IncomingMailThreadingStrategy == MailThreadingStrategy.InMailSubject)
+                if (configuration.IncomingMailThreadingStrategy == MailThreadingStrategy.ByExpressionInSubject)
                 {
                     var expression = configuration.IncomingMailThreadingStrategyExpression;
 
@@ -1091,7 +1141,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                     }
                 }
 
-                if (configuration.IncomingMailThreadingStrategy == MailThreadingStrategy.InMailBody)
+                if (configuration.IncomingMailThreadingStrategy == MailThreadingStrategy.ByExpressionInBody)
                 {
                     var expression = configuration.IncomingMailThreadingStrategyExpression;
                     if (!string.IsNullOrWhiteSpace(expression))

@@ -6,18 +6,17 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
 using Pelbefen.BusinessLogic.Common;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Core.Extensions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Constants;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Core.LocationStructure.Commands;
 
 namespace Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.Domain.Entities.Organizations;
 
 /// <summary>
 /// Maintains the location tree and its FullPathName values, and fires rule events after each
@@ -75,7 +74,7 @@ public class LocationStructureService
         if (changes != 0)
         {
             var rulesInvoker = new RulesInvoker(
-                EventType.LOCATION_ADDED,
+                EventType.AddedNewLocationStructure,
                 new LocationStructure() { Id = newLocation.Id },
                 context,
                 serviceProvider);
@@ -121,7 +120,7 @@ public class LocationStructureService
         if (changes != 0)
         {
             var rulesInvoker = new RulesInvoker(
-                EventType.LOCATION_UPDATED,
+                EventType.UpdatedLocationStructure,
                 new LocationStructure() { Id = location.Id },
                 context,
                 serviceProvider);
@@ -164,7 +163,7 @@ public class LocationStructureService
         if (changes != 0)
         {
             var rulesInvoker = new RulesInvoker(
-                EventType.LOCATION_REMOVED,
+                EventType.RemovedLocationStructure,
                 new LocationStructure() { Id = id },
                 context,
                 serviceProvider);

@@ -1,3 +1,4 @@
+using SearchQuery = MailKit.Search.SearchQuery;
 using MailKit;
 using MailKit.Net.Imap;
 using MailKit.Net.Pop3;
@@ -12,7 +13,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Mailboxes;
 using Pelbefen.ExternalCommunication.OAuth;
 using Pelbefen.ExternalCommunication.OAuth.Contexts;
-using Pelbefen.ExternalCommunication.OAuth.Requests;
 using Pelbefen.ExternalCommunication.OAuth.Responses;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Cryptography;
@@ -45,7 +45,7 @@ public class Mailbox
     // ===========================
     public static async Task SendMailAsync(MailboxConfiguration configuration, MimeMessage message)
     {
-        if (configuration.AuthorizationType == MailboxAccountType.MSGraph)
+        if (configuration.AuthorizationType == MailboxAccountType.MicrosoftGraph)
         {
             await SendMailViaMSGraphAsync(configuration, message);
             return;
@@ -121,7 +121,7 @@ public class Mailbox
         MailProtocol protocol = configuration.IncomingMailServerProtocol;
 
         // MS Graph does not use standard protocols; handle it separately
-        if (configuration.AuthorizationType == MailboxAccountType.MSGraph)
+        if (configuration.AuthorizationType == MailboxAccountType.MicrosoftGraph)
         {
             return await GetMessagesGraph(configuration, dateFromUtc);
         }
@@ -310,7 +310,7 @@ public class Mailbox
         // ===============================
         if (!isOutgoing)
         {
-            if (configuration.AuthorizationType != MailboxAccountType.MSGraph)
+            if (configuration.AuthorizationType != MailboxAccountType.MicrosoftGraph)
             {
                 if (configuration.IncomingMailServerProtocol == MailProtocol.IMAP)
                 {
@@ -348,7 +348,7 @@ public class Mailbox
         // ===============================
         else
         {
-            if (configuration.AuthorizationType == MailboxAccountType.MSGraph)
+            if (configuration.AuthorizationType == MailboxAccountType.MicrosoftGraph)
             {
                 using GraphServiceClient client = await GetGraphClientAsync(configuration);
                 // Simple test: count the user's messages
@@ -377,7 +377,7 @@ public class Mailbox
         // ==========================
         // Standard username/password
         // ==========================
-        if (configuration.AuthorizationType == MailboxAccountType.Basic)
+        if (configuration.AuthorizationType == MailboxAccountType.UsernamePassword)
         {
             if (isOutgoing)
             {
@@ -402,7 +402,7 @@ public class Mailbox
         // ==========================
         // OAuth2
         // ==========================
-        else if (configuration.AuthorizationType == MailboxAccountType.OAuth || configuration.AuthorizationType == MailboxAccountType.MSGraph)
+        else if (configuration.AuthorizationType == MailboxAccountType.MicrosoftOAuth || configuration.AuthorizationType == MailboxAccountType.MicrosoftGraph)
         {
             MailboxOAuthConfiguration authorizationConf = configuration.GetOAuthConfigurationObj();
 

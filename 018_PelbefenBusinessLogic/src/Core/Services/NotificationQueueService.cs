@@ -5,6 +5,7 @@ using Pelbefen.Shared.Notification;
 using Pelbefen.Utilities.Others;
 
 namespace Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.Domain.Entities.NotificationQueues;
 
 /// <summary>
 /// Every Enqueue method adds one row with status Waiting and commits it at once, so each call is
@@ -28,7 +29,7 @@ public class NotificationQueueService(
             BCCRecipientAddresses = string.Join(",", parameters.RecipientsBcc??new List<string>()),
             Title = parameters.Title,
             Message = parameters.Message,
-            NotificationType = NotificationType.Email,
+            NotificationType = NotificationType.EMail,
             CreationDate = DateTime.Now
         };
 
@@ -83,7 +84,7 @@ public class NotificationQueueService(
             message.CustomParameters += "MailHeaders:" + string.Join(",", parameters.Headers.Select(x => x.Key + "+" + x.Value));
         }
 
-        message.ChangeStatus(NotificationStatus.Waiting);
+        message.ChangeStatus(NotificationStatus.Pending);
         await context.NotificationQueue.AddAsync(message);
         await context.CommitAsync();
     }
@@ -97,7 +98,7 @@ public class NotificationQueueService(
             RecipientId = recipientId,
             Title = title,
             Message = message,
-            NotificationType = NotificationType.Message,
+            NotificationType = NotificationType.Www,
             CreationDate = DateTime.Now
         };
 
@@ -109,7 +110,7 @@ public class NotificationQueueService(
         }
         catch { }
 
-        notification.ChangeStatus(NotificationStatus.Waiting);
+        notification.ChangeStatus(NotificationStatus.Pending);
         await context.NotificationQueue.AddAsync(notification);
         await context.CommitAsync();
     }
@@ -123,7 +124,7 @@ public class NotificationQueueService(
             RecipientId = recipientId,
             Title = title,
             Message = message,
-            NotificationType = NotificationType.MobileDeviceMessage,
+            NotificationType = NotificationType.MobileDevice,
             CreationDate = DateTime.Now
         };
 
@@ -133,7 +134,7 @@ public class NotificationQueueService(
         }
         catch { }
 
-        notification.ChangeStatus(NotificationStatus.Waiting);
+        notification.ChangeStatus(NotificationStatus.Pending);
         await context.NotificationQueue.AddAsync(notification);
         await context.CommitAsync();
     }
@@ -147,7 +148,7 @@ public class NotificationQueueService(
         {
             Id = Guid.NewGuid(),
             DralaDexId = context.DralaDexId,
-            NotificationType = NotificationType.SMS,
+            NotificationType = NotificationType.Sms,
             NotificationMethod = method,
             PhoneNumbers = recipient,
             Message = message,
@@ -155,7 +156,7 @@ public class NotificationQueueService(
             CustomParameters = customParameters,
             CreationDate = DateTime.Now
         };
-        notification.ChangeStatus(NotificationStatus.Waiting);
+        notification.ChangeStatus(NotificationStatus.Pending);
         await context.NotificationQueue.AddAsync(notification);
         await context.CommitAsync();
     }
@@ -172,7 +173,7 @@ public class NotificationQueueService(
             NotificationType = NotificationType.GoogleChat,
             CreationDate = DateTime.Now
         };
-        notification.ChangeStatus(NotificationStatus.Waiting);
+        notification.ChangeStatus(NotificationStatus.Pending);
         // GroupRecipient's ";" become "," so they cannot split this ";"-separated string. A null
         // value leaves an empty field, and SpaceType is written as its integer value.
         notification.CustomParameters = $"CredentialId:{parameters.CredentialId};RequestId:{parameters.RequestId};RecipientGroup:{parameters.GroupRecipient?.Replace(";", ",")};SpaceId:{parameters.SpaceId};SpaceType:{(int)parameters.SpaceType}";
@@ -189,11 +190,11 @@ public class NotificationQueueService(
             DralaDexId = context.DralaDexId,
             RecipientAddresses = string.Join(",", parameters.Recipients),
             Message = parameters.Message,
-            NotificationType = NotificationType.Teams,
+            NotificationType = NotificationType.MicrosoftTeams,
             CreationDate = DateTime.Now
         };
 
-        notification.ChangeStatus(NotificationStatus.Waiting);
+        notification.ChangeStatus(NotificationStatus.Pending);
         // This always starts with CredentialId, so the separator check below always adds ";".
         notification.CustomParameters = $"CredentialId:{parameters.CredentialId};IsHtml:{parameters.IsHtml}";
         if (parameters.InlineFileResourceIds?.Any() ?? false)

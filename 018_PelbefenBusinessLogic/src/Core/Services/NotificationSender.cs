@@ -1,3 +1,4 @@
+using MimeContent = MimeKit.MimeContent;
 using AutoMapper;
 using FastReport.Data;
 using FastReport.Utils;
@@ -12,33 +13,22 @@ using MimeKit.Utils;
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services;
 using Pelbefen.BusinessLogic.Services.Core;
-using Pelbefen.BusinessLogic.Services.Core.Internal;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
-using Pelbefen.BusinessLogic.Services.TimeEvent;
-using Pelbefen.BusinessLogic.Services.TimeEvent.Rules;
-using Pelbefen.DataAccess.Core.Common;
-using Pelbefen.DataAccess.Core.Common.Internal;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk.Forms;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Credentials;
-using Pelbefen.Domain.Entities.HelpDesk.Forms;
 using Pelbefen.Domain.Entities.Mailboxes;
 using Pelbefen.Domain.Entities.NotificationQueues;
 using Pelbefen.ExternalCommunication.GoogleApi;
-using Pelbefen.ExternalCommunication.Interfaces;
 using Pelbefen.ExternalCommunication.MicrosoftGraph;
-using Pelbefen.ExternalCommunication.SMS;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Credentials;
 using Pelbefen.Shared.Cryptography;
 using Pelbefen.Shared.Helpdesk;
-using Pelbefen.Shared.Models.Common;
 using Pelbefen.Shared.Notification;
-using Pelbefen.Shared.Resources.Culture;
 using Pelbefen.Shared.WorkSchedules;
 using Pelbefen.Utilities.Extensions;
 using SkiaSharp;
@@ -49,6 +39,7 @@ using System.Web;
 
 namespace Pelbefen.BusinessLogic.Core.Services
 {
+    using Pelbefen.Domain.Entities.NotificationQueues;
     public partial class NotificationSender
     {
         private DAOContextFactory contextFactory;
@@ -130,7 +121,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                                     // in its own context, so a crash mid-send leaves the entry as
                                     // Sending rather than Pending and it is not picked up again by
                                     // the Pending query.
-                                    lastNotifficationRequest.ChangeStatus(NotificationStatus.Sending);
+                                    lastNotifficationRequest.ChangeStatus(NotificationStatus.InProgress);
                                     await daoContext.NotificationQueue.EditAsync(lastNotifficationRequest);
                                     await daoContext.CommitAsync();
                                 }
@@ -140,7 +131,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                                     result = await SendMessage(lastNotifficationRequest, dralaDexId);
                                     using (var daoContext = contextFactory.CreateContextForHorizon(dralaDexId))
                                     {
-                                        lastNotifficationRequest.ChangeStatus(NotificationStatus.Sent);
+                                        lastNotifficationRequest.ChangeStatus(NotificationStatus.Success);
                                     }
                                 }
                                 catch (Exception ex)
@@ -149,7 +140,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                                     // its full stack text and turns it to Error; the loop goes on
                                     // with the next notification instead of aborting the horizon.
                                     lastNotifficationRequest.Error = ex.ToString();
-                                    lastNotifficationRequest.ChangeStatus(NotificationStatus.Error);
+                                    lastNotifficationRequest.ChangeStatus(NotificationStatus.Failed);
                                 }
 
                                 // Result and final status are written in a fresh context because
@@ -173,12 +164,12 @@ namespace Pelbefen.BusinessLogic.Core.Services
                         }
                     }
                     run++;
-                    await host.ReportWorkStatus(WorkScheduleStatus.Waiting);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Planned);
                     dralaDexIds = null; //drop cache 
                 }
                 catch (OperationCanceledException)
                 {
-                    await host.ReportWorkStatus(WorkScheduleStatus.Stopped);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Cancelled);
                     return; // Service stopped, exit loop and finish this try block gracefully
                 }
             }
@@ -224,15 +215,15 @@ namespace Pelbefen.BusinessLogic.Core.Services
         {
             switch (notification.NotificationType)
             {
-                case NotificationType.Mail:
+                case NotificationType.EMail:
                     return await SendMail(notification, dralaDexId);
-                case NotificationType.SMS:
+                case NotificationType.Sms:
                     return await SendSMS(notification, dralaDexId);
                 case NotificationType.GoogleChat:
                     return await SendGoogleChatMessage(notification, dralaDexId);
                 case NotificationType.MicrosoftTeams:
                     return await SendMicrosoftTeamsMessage(notification, dralaDexId);
-                case NotificationType.InApplication:
+                case NotificationType.Www:
                 default:
                     return string.Empty;
             }
@@ -646,7 +637,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                     this.SendSMSByGSMModem(notification, gsmModemConfig);
                     return string.Empty;
                 }
-                if (notification.NotificationMethod == NotificationMethod.SMSPlusGate)
+                if (notification.NotificationMethod == NotificationMethod.PLUSGate)
                 {
                     // Gateway settings are read from the horizon configuration, with empty strings
                     // as defaults.
@@ -662,7 +653,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                 }
 
                 // This route is synchronous and returns its result directly.
-                if (notification.NotificationMethod == NotificationMethod.SMSHTTP1)
+                if (notification.NotificationMethod == NotificationMethod.ServerSMS_PL)
                 {
                     return SendByServerSMS(notification);
                 }

@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.Core.Services
 {
+    using Pelbefen.Domain.Entities.Organizations;
     public class OrganizationRelationService
     {
         private DAOContext context;

@@ -1,7 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Handlers.OrganizationalStructure.Queries;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
@@ -17,6 +16,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.Core.Services
 {
+    using Pelbefen.Domain.Entities.Organizations;
     /// <summary>
     /// Hierarchy changes use the shared context; user group links are staged and committed together
     /// with the unit itself.
@@ -65,7 +65,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             // Rules fire only when the commit saved at least one row; the event carries just the
             // id.
             if (await context.CommitAsync() != 0)
-                await new RulesInvoker(EventType.OrganizationalStructureCreated, new OrganizationalStructure { Id = newStructure.Id }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.AddedNewOrganizationalStructure, new OrganizationalStructure { Id = newStructure.Id }, context, serviceProvider).Invoke();
 
             return newStructure.Id;
         }
@@ -96,7 +96,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             await UpdateOrganizationalStructureUserGroups(context, structure.Id, request.UserGroups);
 
             if (await context.CommitAsync() != 0)
-                await new RulesInvoker(EventType.OrganizationalStructureUpdated, new OrganizationalStructure { Id = structure.Id }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.UpdatedOrganizationalStructure, new OrganizationalStructure { Id = structure.Id }, context, serviceProvider).Invoke();
 
             // Runs after the commit, so only the edited unit's own path is in the transaction;
             // descendants are rewritten level by level from the parent (or the unit itself when it
@@ -135,7 +135,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             // IdentityId must have a value or this throws; rules fire only when a row was actually
             // removed.
             if (await this.context.OrganizationalStructuresRepository.RemoveStructure(id, this.callingUserService.IdentityId.Value) != 0)
-                await new RulesInvoker(EventType.OrganizationalStructureRemoved, new OrganizationalStructure { Id = id }, this.context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.RemovedOrganizationalStructure, new OrganizationalStructure { Id = id }, this.context, serviceProvider).Invoke();
         }
 
         private async Task<string> GenerateFullPathName(DAOContext context, OrganizationalStructure structure)

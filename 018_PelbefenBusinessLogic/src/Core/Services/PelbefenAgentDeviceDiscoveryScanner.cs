@@ -1,5 +1,4 @@
 using Pelbefen.DevicesDiscovery.Network.Discovery.Data;
-using Pelbefen.DevicesDiscovery.Network.Discovery.Extensions;
 using Pelbefen.DevicesDiscovery.Network.Discovery.Interfaces;
 using Pelbefen.DevicesDiscovery.Network.Discovery.SNMP.Common;
 using Pelbefen.Web.DTO.AgentsInventory.DesktopRemote;
@@ -61,7 +60,7 @@ internal class PelbefenAgentDeviceDiscoveryScanner : IDeviceDiscoveryScanner
         var response = await agentService.DeviceDiscoveryScanAsync(this.agentId, ipv4NetworkDto, snmpSettingsDto);
         // Any status other than SUCCESS throws a CommunicationException with that status, so no
         // partial device list is returned.
-        if(response.CommandStatus != Web.DTO.AgentsInventory.DesktopAgents.AgentResponseStatus.SUCCESS)
+        if(response.CommandStatus != Pelbefen.Utilities.ResultStatus.OK)
         {
             throw new CommunicationException($"Pelbefen agent error: {response.CommandStatus}");
         }

@@ -3,7 +3,6 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Extensions.Services;
 using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.Core;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Utilities.DataQueries;
@@ -53,11 +52,11 @@ public class RedmineUsersSynchronizationService
             {
                 // Only people whose id differs are edited, so a repeated run leaves people that
                 // are already linked untouched.
-                if (string.IsNullOrEmpty(person.RedmineUserId) || person.RedmineUserId != u.id)
+                if (string.IsNullOrEmpty(person.RedmineUserId) || person.RedmineUserId != u.id.ToString())
                 {
                     var personService = new PersonRepositoryService(context, person);
-                    person.RedmineUserId = u.id;
-                    _ = await personService.EditAsync();
+                    person.RedmineUserId = u.id.ToString();
+                    await personService.EditAsync();
                 }
             }
         }

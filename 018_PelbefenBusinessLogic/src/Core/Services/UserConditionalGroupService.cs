@@ -5,19 +5,15 @@ using System.Threading.Tasks;
 using Kendo.Mvc.Extensions;
 using Microsoft.Extensions.Caching.Memory;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.DTO.Common.HelpDesk.IssueDefinitions;
-using Pelbefen.BusinessLogic.DTO.Common.Organizations;
 using Pelbefen.BusinessLogic.Services.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Enums;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AccessLevels.Parameters;
-using Pelbefen.Domain.Entities.Configuration.User;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
@@ -27,6 +23,9 @@ using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.Core.Services
 {
+    using Pelbefen.Domain.Entities.Organizations;
+    using Pelbefen.Domain.Entities.AccessLevels;
+    using Pelbefen.Domain.Entities.Users;
 	/// <summary>
 	/// Resolves, per record kind, the access levels of the calling user and of the managers that
 	/// user deputises for. Granted parameters are turned into concrete allowed ids.
@@ -349,7 +348,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
 			{
 				// Links without an organisation are excluded before GetValueOrDefault, so no empty
 				// id is added.
-				List<Guid> myUnits = (await context.OrganizationPersonRepository.GetAllForPersonAsync(personId)).Data.Where(x => x.OrganizationId.HasValue).Select(x => x.OrganizationId.GetValueOrDefault()).ToList();
+				List<Guid> myUnits = (await context.OrganizationPersonRepository.GetAllForPersonAsync(personId, new DataQuery())).Data.Where(x => x.OrganizationId.HasValue).Select(x => x.OrganizationId.GetValueOrDefault()).ToList();
 				accessLevel.OrganizationAccessLevel.AllowedAssetOrganizations.AddRange(myUnits);
 			}
 
@@ -759,7 +758,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
 			OrganizationalStructureDataAccessLevelParams? accessLevel = accessParams.FirstOrDefault();
 
 			if (accessLevel?.MyOrganizationalUnits ?? false)
-				foreach (Guid id in await context.OrganizationPersonRepository.GetAllPersonOrganizationalUnitIds(accessLevel.PersonId))
+				foreach (Guid id in await context.OrganizationPersonRepository.GetAllPersonOrganizationalUnitIds(personId))
 				{
 					List<Guid> children = await context.OrganizationalStructuresRepository.GetAllByParentIdRecursive(id);
 					accessLevel.AllowedOrganizationalUnits.Add(id);
@@ -795,7 +794,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
 			LocationStructureDataAccessLevelParams? accessLevel = accessParams.FirstOrDefault();
 
 			if (accessLevel?.MyLocationlUnits ?? false)
-				foreach (Guid id in await context.OrganizationPersonRepository.GetAllPersonLocationUnitIds(accessLevel.PersonId))
+				foreach (Guid id in await context.OrganizationPersonRepository.GetAllPersonLocationUnitIds(personId))
 				{
 					List<Guid> children = await context.LocationStructureRepository.GetAllByParentIdRecursive(id);
 					accessLevel.AllowedLocationlUnits.Add(id);
@@ -829,7 +828,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
 			UserGroupFromOrganizationalUnitDataAccessLevelParams? kbouParams = parameters.OfType<UserGroupFromOrganizationalUnitDataAccessLevelParams>().FirstOrDefault();
 
 			if (kbouParams?.MyOrganizationalUnits ?? false)
-				foreach (Guid id in await context.OrganizationPersonRepository.GetAllPersonOrganizationalUnitIds(kbouParams.PersonId))
+				foreach (Guid id in await context.OrganizationPersonRepository.GetAllPersonOrganizationalUnitIds(personId))
 				{
 					List<Guid> children = await context.OrganizationalStructuresRepository.GetAllByParentIdRecursive(id);
 					kbouParams.AllowedOrganizationalUnits.Add(id);
@@ -1021,7 +1020,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
 			// The calling person's own grants go into the same dictionary as the deputed managers'
 			// grants, under the person's own id. That key is what the acquirers later receive as
 			// personId.
-			grantedAdditionalUserDataAccessLevels.AddRange(new[] { new KeyValuePair<Guid, List<UserConcreteDataAccessLevel>>(personId, personGrantedDataAccessLevels.Data) });
+			grantedAdditionalUserDataAccessLevels.Add(personId, personGrantedDataAccessLevels.Data);
 
 			// Only grants whose level is in validAccesslevels survive. Each one is turned into its
 			// parameter object, and any grant that yields no parameters (null) is dropped, so a

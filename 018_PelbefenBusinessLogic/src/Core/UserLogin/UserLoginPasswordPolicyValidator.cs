@@ -27,7 +27,7 @@ namespace Pelbefen.BusinessLogic.Core.UserLogin
         /// Returns null when the password passes or no check applies, otherwise a NotProcesable
         /// result with errors under errorMessageField.
         /// </summary>
-        public async Task<CommandResult> Validate(string password, string errorMessageField, bool isPasswordAutomaticallyGenerated, bool domainUser)
+        public async Task<CommandResult> Validate(string password, string errorMessageField, bool isPasswordAutomaticallyGenerated, bool domainUser = false)
         {            
             // Generated passwords and domain users skip the policy entirely.
             if (isPasswordAutomaticallyGenerated || domainUser) return null;
@@ -52,9 +52,9 @@ namespace Pelbefen.BusinessLogic.Core.UserLogin
 
                 // Any result without Valid is a failure; each returned rule adds its own line
                 // below.
-                if (!validationResult.Contains(EUserLoginPasswordPolicyValidation.Valid))
+                if (!validationResult.Contains(EUserLoginPasswordPolicyValidation.None))
                 {
-                    var validationCommandResult = new CommandResult { CommandStatus = Utilities.ResultStatus.NotProcesable };
+                    var validationCommandResult = new CommandResult { CommandStatus = Utilities.ResultStatus.UnprocessableEntity };
 
                     StringBuilder errors = new StringBuilder();
                     // The localized text may hold a {0} placeholder that receives the configured
@@ -66,7 +66,7 @@ namespace Pelbefen.BusinessLogic.Core.UserLogin
                     if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinNumeric)) errors.AppendLine(_localizer["- Minimum numeric digits: "].Value.Replace("{0}", minNumeric.ToString()));                    
                     if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinSymbols)) errors.AppendLine(_localizer["- Minimum special symbols: "].Value.Replace("{0}", minSymbols.ToString()));                    
                     if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinLetters)) errors.AppendLine(_localizer["- Minimum letters (upper + lower): "].Value.Replace("{0}", minLetters.ToString()));                    
-                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.PopularPassword)) errors.AppendLine(_localizer["- Password cannot be popular"].Value);                                                
+                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.Popular)) errors.AppendLine(_localizer["- Password cannot be popular"].Value);                                                
 
                     validationCommandResult.AddErrorMessage(errorMessageField, errors.ToString());
 

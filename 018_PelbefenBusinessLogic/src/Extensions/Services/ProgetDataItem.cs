@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Amazon.Auth.AccessControlPolicy;
 using Newtonsoft.Json;
 using Pelbefen.ExternalCommunication.VMWare;
 
@@ -26,7 +25,7 @@ public record ProgetDataItem(
 	[property: JsonProperty("depProfiles")] IReadOnlyList<object> DepProfiles,
 	[property: JsonProperty("profiles")] IReadOnlyList<object>
 		Profiles,
-	[property: JsonProperty("policy")] Policy Policy,
+	[property: JsonProperty("policy")] ProgetDataPolicy Policy,
 	[property: JsonProperty("imei")] string Imei,
 	[property: JsonProperty("serialNumber")] string SerialNumber,
 	[property: JsonProperty("simInfo")] IReadOnlyList<ProgetDataSimInfo> SimInfo,

@@ -108,7 +108,7 @@ public class AssignAssetsToIssueCommandHandler(
             var result = await _context.CommitAsync();
             if (result > 0)
             {
-                await new RulesInvoker(Shared.EventType.IssueAssetAssigned, new Domain.Entities.HelpDdesk.Issue { Id = request.IssueId }, _context, isp).Invoke();
+                await new RulesInvoker(Shared.EventType.AssignedAssetToIssue, new Domain.Entities.HelpDdesk.Issue { Id = request.IssueId }, _context, serviceProvider).Invoke();
             }
         }
 

@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Services.Core;
-using Pelbefen.BusinessLogic.Services.External.Notifications;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
@@ -87,7 +86,7 @@ public class AssignAttachmentsToIssueCommandHandler(
             var saveResult = await _context.CommitAsync();
             if (saveResult > 0)
             {
-                await new RulesInvoker(Shared.EventType.IssueAttachmentAssigned, issue, _context, isp).Invoke();
+                await new RulesInvoker(Shared.EventType.AddedAttachmentToIssue, issue, _context, serviceProvider).Invoke();
             }
         }
 

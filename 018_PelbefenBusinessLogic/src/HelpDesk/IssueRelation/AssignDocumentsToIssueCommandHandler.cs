@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.Core.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
@@ -74,11 +73,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
             // and no document is checked.
             if (issue.IsConfirmed())
             {
-                return new BusinessLogic.Common.Commands.CommandResult(ResultStatus.AlreadyExist, localizer["Ticket with number {0} is already confirmed!"].Value.Replace("{0}", issue.Number));
+                return new BusinessLogic.Common.Commands.CommandResult(ResultStatus.Conflict, localizer["Ticket with number {0} is already confirmed!"].Value.Replace("{0}", issue.Number));
             }
             if (issue.IsClosed())
             {
-                return new BusinessLogic.Common.Commands.CommandResult(ResultStatus.AlreadyExist, localizer["Ticket with number {0} is already closed!"].Value.Replace("{0}", issue.Number));
+                return new BusinessLogic.Common.Commands.CommandResult(ResultStatus.Conflict, localizer["Ticket with number {0} is already closed!"].Value.Replace("{0}", issue.Number));
             }
             // All documents are checked before anything is added, so a missing or already linked
             // document rejects the whole request and no relation is written. An empty DocumentIds
@@ -97,7 +96,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                 // DocumentIds itself are not caught here.
                 if (_context.IssueRelationRepository.ExistsIssueDocumentRelation(request.IssueId, documentId, request.RelationContextId))
                 {
-                    result.CommandStatus = ResultStatus.AlreadyExist;
+                    result.CommandStatus = ResultStatus.Conflict;
                     result.AddErrorMessage(documentId.ToString(), $"Document with ID {documentId} is already assigned to issue with ID {request.IssueId}!");
                     return result;
                 }
@@ -120,7 +119,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                 // The document number is read only to label the history entry for this link.
                 var document = (await _context.DocumentRepository.GetAsync(documentId)).Data.FirstOrDefault();
 
-                var issueHistory = await new BusinessLogic.Services.HelpDesk.Issues.IssueHistoryService(_context, callingUserService).PrepareIssueHistoryDO(request.IssueId, SystemAttributeCode.IssueDocuments, null, null, documentId, document.Number, AttributeChangeType.SetValue);
+                var issueHistory = await new BusinessLogic.Services.HelpDesk.Issues.IssueHistoryService(_context, callingUserService).PrepareIssueHistoryDO(request.IssueId, SystemAttributeCode.IssueDocuments, null, null, documentId, document.Number, AttributeChangeType.Update);
                 await _context.IssueHistoryRepository.AddAsync(issueHistory);
             }
             await this._context.CommitAsync();

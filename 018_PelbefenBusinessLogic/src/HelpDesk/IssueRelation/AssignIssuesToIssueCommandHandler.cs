@@ -7,7 +7,6 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.Core.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
@@ -64,7 +63,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
             // one message.
             if (await _context.IssueRepository.IsIssueClosedOrConfirmed(request.IssueId))
             {
-                return new BusinessLogic.Common.Commands.CommandResult(ResultStatus.AlreadyExist, localizer["Ticket is already closed and/or confirmed!"].Value);
+                return new BusinessLogic.Common.Commands.CommandResult(ResultStatus.Conflict, localizer["Ticket is already closed and/or confirmed!"].Value);
             }
 
             // Every listed ticket is validated before any relation is added; one failure rejects
@@ -84,14 +83,14 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                 }
                 if (request.IssueId == childIssue)
                 {
-                    return new BusinessLogic.Common.Commands.CommandResult(ResultStatus.AlreadyExist, localizer["It is not possible to assign the same issue as a child issue!"].Value);
+                    return new BusinessLogic.Common.Commands.CommandResult(ResultStatus.Conflict, localizer["It is not possible to assign the same issue as a child issue!"].Value);
                 }
                 // Both directions are checked, so a link already stored the other way round also
                 // counts as existing, whatever AddAsParent says.
                 if (_context.IssueRelationRepository.ExistsIssueParentRelation(childIssue, request.IssueId, request.RelationContextId) ||
                     _context.IssueRelationRepository.ExistsIssueParentRelation(request.IssueId, childIssue, request.RelationContextId))
                 {
-                    return new BusinessLogic.Common.Commands.CommandResult(ResultStatus.AlreadyExist, localizer["Relation between issues is already exist!"].Value);
+                    return new BusinessLogic.Common.Commands.CommandResult(ResultStatus.Conflict, localizer["Relation between issues is already exist!"].Value);
                 }
             }
 
@@ -114,7 +113,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                 // History is written on the request ticket; incidents are recorded as IssueIssue,
                 // every other type as IssueTask.
                 var issueHistory = await new BusinessLogic.Services.HelpDesk.Issues.IssueHistoryService(_context, callingUserService).PrepareIssueHistoryDO(request.IssueId,
-                    issueType == Shared.IssueTypeCode.Incident ? SystemAttributeCode.IssueIssue : SystemAttributeCode.IssueTask, null, null, childIssue, childIssueNumber, AttributeChangeType.SetValue);
+                    issueType == Shared.IssueTypeCode.Incident ? SystemAttributeCode.IssueIssue : SystemAttributeCode.IssueTask, null, null, childIssue, childIssueNumber, AttributeChangeType.Update);
                 await _context.IssueHistoryRepository.AddAsync(issueHistory);
 
                 // Unlike the document handler, each link is committed on its own, so a failure on
@@ -125,13 +124,13 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                 {
                     // The parent gets IssueRelationAdd and the child ParentIssueChanged, whichever
                     // side the request ticket is on.
-                    await new RulesInvoker(EventType.IssueRelationAdd, new Issue() { Id = issueRelation.ParentIssueId.Value }, _context, isp).Invoke();
-                    await new RulesInvoker(EventType.ParentIssueChanged, new Issue() { Id = issueRelation.IssueId.Value }, _context, isp).Invoke();
+                    await new RulesInvoker(EventType.AddedSubIssueToIssue, new Issue() { Id = issueRelation.ParentIssueId.Value }, _context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.AddedParentIssueToIssue, new Issue() { Id = issueRelation.IssueId.Value }, _context, serviceProvider).Invoke();
 
                     // ChildIssueChanged is raised on the request ticket only when the linked
                     // ticket is a task.
                     if (issueType == Shared.IssueTypeCode.Task)
-                        await new RulesInvoker(EventType.ChildIssueChanged, new Issue() { Id = request.IssueId }, _context, isp).Invoke();
+                        await new RulesInvoker(EventType.AddedTaskToIssue, new Issue() { Id = request.IssueId }, _context, serviceProvider).Invoke();
                 }
             }
             return result;

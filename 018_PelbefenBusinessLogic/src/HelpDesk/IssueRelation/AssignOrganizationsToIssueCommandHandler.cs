@@ -18,7 +18,6 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static Pelbefen.Domain.Entities.HelpDdesk.Issue;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
 {
@@ -49,7 +48,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                 var issueResult = await _context.IssueRepository.GetAsync(request.IssueId);
                 var issue = issueResult.Data.FirstOrDefault();
                 if (!await dataPermissionService.IsAccessibleAsync(issue))
-                    return new CommandResult(Utilities.ResultStatus.Access_Denied);
+                    return new CommandResult(Utilities.ResultStatus.Forbidden);
 
 
                 if (issue.IsConfirmed())
@@ -74,7 +73,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
             }
             catch (Exception ex)
             {
-                return new CommandResult(Utilities.ResultStatus.Error, ex.Message);
+                return new CommandResult(Utilities.ResultStatus.InternalServerError, ex.Message);
             }
 
 

@@ -14,13 +14,11 @@ using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Exceptions;
-using Pelbefen.Shared.Services;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
 using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using static Pelbefen.Domain.Entities.HelpDdesk.Issue;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
 {
@@ -53,7 +51,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                 var issueResult = await _context.IssueRepository.GetAsync(request.IssueId);
                 var issue = issueResult.Data.FirstOrDefault();
                 if (!await dataPermissionService.IsAccessibleAsync(issue))
-                    return new CommandResult(Utilities.ResultStatus.Access_Denied);
+                    return new CommandResult(Utilities.ResultStatus.Forbidden);
 
                 if (issue.IsConfirmed())
                     return new CommandResult(Utilities.ResultStatus.Conflict, localizer["Ticket with number {0} is already confirmed!"].Value.Replace("{0}", issue.Number));
@@ -77,12 +75,12 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
             }
             catch (Exception ex)
             {
-                return new CommandResult(Utilities.ResultStatus.Error, ex.Message);
+                return new CommandResult(Utilities.ResultStatus.InternalServerError, ex.Message);
             }
 
 
 
-            await itemChangeHub.NotiffyItemChanged(Shared.Common.BusinessObjectType.Issue, request.IssueId, Shared.ItemChangeType.DetailChanged);
+            await itemChangeHub.NotiffyItemChanged(Shared.Common.BusinessObjectType.Issue, request.IssueId, Shared.ItemChangeType.Update);
 
             return new CommandResult(request.IssueId);
         }

@@ -98,7 +98,7 @@ public class RemoveAssignmentAssetToIssueCommandHandler : DeleteCommandHandler<R
         }
 
         if (await this._context.CommitAsync() > 0) {
-            EventType eventType = EventType.IssueAssetRemoved;
+            EventType eventType = EventType.RemovedAssignmentAssetFromIssue;
             Issue issueToProcess = new Issue() {
                     Id = request.IssueId
             };

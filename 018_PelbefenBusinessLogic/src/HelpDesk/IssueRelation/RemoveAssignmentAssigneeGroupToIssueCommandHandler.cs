@@ -8,8 +8,6 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.HelpDesk.IssueRelation.Shared;
-using Pelbefen.BusinessLogic.Services.Core.Notification;
 using Pelbefen.BusinessLogic.Services.HelpDesk;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;

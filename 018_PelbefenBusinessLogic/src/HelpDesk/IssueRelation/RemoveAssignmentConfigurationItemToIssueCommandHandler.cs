@@ -103,7 +103,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                 // The item's name is read for the history entry, so the item must still be
                 // loadable after the link is removed.
                 var ci = (await _context.ConfigurationItemRepository.GetAsync(request.ConfigurationItemId)).Data.FirstOrDefault();
-                IssueHistory issueHistory = await new IssueHistoryService(_context, callingUserService).PrepareIssueHistoryDO(request.IssueId, SystemAttributeCode.IssueConfigurationItems, request.ConfigurationItemId, ci.Name, AttributeChangeType: AttributeChangeType.Delete);
+                IssueHistory issueHistory = await new IssueHistoryService(_context, callingUserService).PrepareIssueHistoryDO(request.IssueId, SystemAttributeCode.IssueConfigurationItems, request.ConfigurationItemId, ci.Name, null, null, AttributeChangeType.Delete);
                 var attributeDefinition = await _context.AttributeDefinitionDAORepository.GetSystemAttributeBySystemCode(SystemAttributeCode.IssueConfigurationItems);
                 // The attribute stored on the link wins; the system attribute for configuration
                 // items is only the fallback when the link has none.

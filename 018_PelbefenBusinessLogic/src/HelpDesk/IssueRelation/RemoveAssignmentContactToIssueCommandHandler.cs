@@ -12,7 +12,6 @@ using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.CostCenter.Commands;
-using Pelbefen.Web.DTO.Core.Customer.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
 using System;
 using System.Linq;

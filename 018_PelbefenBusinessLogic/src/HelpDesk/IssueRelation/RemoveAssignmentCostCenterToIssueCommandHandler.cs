@@ -20,7 +20,6 @@ using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.CostCenter.Commands;
-using Pelbefen.Web.DTO.Core.Customer.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
 using System;
 using System.Linq;
@@ -97,7 +96,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                 // History shows the cost center as "[Number] Name", for example "[4100]
                 // Facilities". The attribute is taken from the cost center system code, not from
                 // the link.
-                IssueHistory issueHistory = await new IssueHistoryService(_context, callingUserService).PrepareIssueHistoryDO(request.IssueId, SystemAttributeCode.IssueCostCenters, request.CostCenterId, $"[{costCenter.Number}] {costCenter.Name}", AttributeChangeType: AttributeChangeType.Delete);
+                IssueHistory issueHistory = await new IssueHistoryService(_context, callingUserService).PrepareIssueHistoryDO(request.IssueId, SystemAttributeCode.IssueCostCenters, request.CostCenterId, $"[{costCenter.Number}] {costCenter.Name}", null, null, AttributeChangeType.Delete);
 
                 await _context.IssueHistoryRepository.AddAsync(issueHistory);
             }

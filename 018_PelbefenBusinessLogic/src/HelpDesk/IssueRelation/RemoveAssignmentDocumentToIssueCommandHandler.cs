@@ -2,7 +2,6 @@ using AutoMapper;
 using Microsoft.Extensions.Localization;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Messages;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
@@ -12,6 +11,7 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
+using Pelbefen.BusinessLogic.Common;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation;
 /// <summary>
@@ -103,7 +103,7 @@ public class RemoveAssignmentDocumentToIssueCommandHandler : DeleteCommandHandle
             // Save data to table IssueHistory
             IssueHistoryService issueHistoryService = new IssueHistoryService(_context, callingUserService, null);
             Domain.Entities.HelpDesk.IssueHistory issueHistory = await issueHistoryService.PrepareIssueHistoryDO(request.IssueId, SystemAttributeCode.IssueDocuments
-                                                                                                            , request.DocumentId, document.Number, AttributeChangeType: AttributeChangeType.Removed);
+                                                                                                            , request.DocumentId, document.Number, null, null, AttributeChangeType.Delete);
             await _context.IssueHistoryRepository.AddAsync(issueHistory);
             // End - Save data to table IssueHistory
         }

@@ -4,7 +4,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Messages;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
@@ -16,6 +15,7 @@ using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.BusinessLogic.Common;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation;
 /// <summary>
@@ -85,7 +85,7 @@ public class RemoveAssignmentIssueToIssueCommandHandler :
             return new CommandResult(Utilities.ResultStatus.Conflict, localizer["Cannot remove issue assignment from confirmed or closed issue."].Value);
         }
         // The link is matched by child, parent and relation context.
-        var issueRelation = (await _context.IssueRelationRepository.GetIssueParentRelation(request.IssueId, request.ParentIssueId, request.RelationContextId)).GetFirstOrDefaultData();
+        var issueRelation = (await _context.IssueRelationRepository.GetIssueParentRelation(request.IssueId, request.ParentIssueId, request.RelationContextId)).Data.FirstOrDefault();
         if (issueRelation != null)
         {
             await GetCRUDDAORepository().RemoveAsync(issueRelation.Id);
@@ -96,7 +96,7 @@ public class RemoveAssignmentIssueToIssueCommandHandler :
             // child is recorded as an issue link and any other type as a task link.
             Domain.Entities.HelpDesk.IssueHistory issueHistory = 
                 await issueHistoryService.PrepareIssueHistoryDO(request.ParentIssueId, issue.IssueType.SystemTypeCode == IssueTypeCode.Incident ? SystemAttributeCode.IssueIssue : SystemAttributeCode.IssueTask
-                                                                                                            , request.IssueId, issue.Number, AttributeChangeType: AttributeChangeType.Removed);
+                                                                                                            , request.IssueId, issue.Number, null, null, AttributeChangeType.Delete);
             await _context.IssueHistoryRepository.AddAsync(issueHistory);
             // End - Save data to table IssueHistory
         }

@@ -3,7 +3,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Messages;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
@@ -11,6 +10,7 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
+using Pelbefen.BusinessLogic.Common;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation;
 

@@ -18,7 +18,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.HelpDesk.IssueAttribute.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
 using Pelbefen.Domain.Entities.Users;
 
@@ -61,19 +60,19 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
             // gets FORBIDDEN even for an unknown ticket or person.
             if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId))
             {
-                return new CommandResult(ResultStatus.FORBIDDEN);
+                return new CommandResult(ResultStatus.Forbidden);
             }
 
             if (!await _context.IssueRepository.ExistsIssue(request.IssueId))
             {
                 result.AddErrorMessage("", $"Ticket with ID {request.IssueId} does not exist!");
-                result.CommandStatus = ResultStatus.NOT_FOUND;
+                result.CommandStatus = ResultStatus.NotFound;
                 return result;
             }
             if (!await _context.PersonDAORepository.Exists(request.PersonId))
             {
                 result.AddErrorMessage("", $"Person with ID {request.PersonId} does not exist!");
-                result.CommandStatus = ResultStatus.NOT_FOUND;
+                result.CommandStatus = ResultStatus.NotFound;
                 return result;
 
             }
@@ -84,9 +83,9 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
             // Confirmed and closed tickets reject the change with CONFLICT before anything is
             // removed or committed.
             if (issue.IsConfirmed())
-                return new CommandResult(ResultStatus.CONFLICT, localizer["Ticket with number {0} is already confirmed!"].Value.Replace("{0}", issue.Number));
+                return new CommandResult(ResultStatus.Conflict, localizer["Ticket with number {0} is already confirmed!"].Value.Replace("{0}", issue.Number));
             if (issue.IsClosed())
-                return new CommandResult(ResultStatus.CONFLICT, localizer["Ticket with number {0} is already closed!"].Value.Replace("{0}", issue.Number));
+                return new CommandResult(ResultStatus.Conflict, localizer["Ticket with number {0} is already closed!"].Value.Replace("{0}", issue.Number));
 
             // The lookup is narrowed by relation context, so the same person can hold another
             // relation on the ticket that this call leaves in place.
@@ -107,7 +106,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                     issueRelation.IssueRelationContext.SystemCode == IssuePersonRelationContextCode.Assignee ? SystemAttributeCode.IssueAssigneePerson : SystemAttributeCode.IssueObserverPerson,
                     request.PersonId,
                     person.FullName,
-                    changeType: AttributeChangeType.Remove
+                    changeType: AttributeChangeType.Delete
                 );
                 await _context.IssueHistoryRepository.AddAsync(issueHistory);
             }
@@ -124,7 +123,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
 
             // Listeners are notified whenever execution reaches this point, including when no
             // relation was found, so a stale client view gets refreshed anyway.
-            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.IssueId, ItemChangeType.ItemUpdated);
+            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.IssueId, ItemChangeType.Update);
 
             // Add issue to user queue if user is assignee or observer
             if (issueRelation != null

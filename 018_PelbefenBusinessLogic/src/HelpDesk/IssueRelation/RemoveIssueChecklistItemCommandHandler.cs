@@ -19,6 +19,7 @@ using Pelbefen.Web.DTO.HelpDesk.IssueRelation.Commands;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Pelbefen.DataAccess.Core.Helpers;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
 {
@@ -53,13 +54,13 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
             // regardless of whether the ticket or task exists.
             if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId))
             {
-                return new CommandResult(ResultStatus.FORBIDDEN);
+                return new CommandResult(ResultStatus.Forbidden);
             }
 
             if (!await _context.IssueRepository.ExistsIssue(request.IssueId))
             {
                 result.AddErrorMessage("", $"Ticket with ID {request.IssueId} does not exist!");
-                result.CommandStatus = ResultStatus.NOT_FOUND;
+                result.CommandStatus = ResultStatus.NotFound;
                 return result;
             }
             // The task must exist on its own, but it is removed only when a relation links it to
@@ -67,7 +68,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
             if (!await _context.IssueChecklistItemRepository.Exists(request.TaskId))
             {
                 result.AddErrorMessage("", $"Task with ID {request.TaskId} does not exist!");
-                result.CommandStatus = ResultStatus.NOT_FOUND;
+                result.CommandStatus = ResultStatus.NotFound;
                 return result;
 
             }
@@ -77,9 +78,9 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
             Issue issue = issuesResult.Data.FirstOrDefault();
             // Confirmed or closed tickets return CONFLICT and nothing is removed.
             if (issue.IsConfirmed())
-                return new CommandResult(ResultStatus.CONFLICT, localizer["Ticket with number {0} is already confirmed!"].Value.Replace("{0}", issue.Number));
+                return new CommandResult(ResultStatus.Conflict, localizer["Ticket with number {0} is already confirmed!"].Value.Replace("{0}", issue.Number));
             if (issue.IsClosed())
-                return new CommandResult(ResultStatus.CONFLICT, localizer["Ticket with number {0} is already closed!"].Value.Replace("{0}", issue.Number));
+                return new CommandResult(ResultStatus.Conflict, localizer["Ticket with number {0} is already closed!"].Value.Replace("{0}", issue.Number));
 
             // Remove checklist item relation
             DataAccessResult<Domain.Entities.HelpDesk.IssueRelation> issueRelationsResult = await _context.IssueRelationRepository.GetIssueChecklistItemRelation(request.IssueId, request.TaskId);

@@ -42,14 +42,14 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBaseCategory
 
             if (existing is not null && existing.Id != request.Id)
             {
-                var resultTemp = new CommandResult { CommandStatus = Utilities.ResultStatus.UnprocessableContent };
+                var resultTemp = new CommandResult { CommandStatus = Utilities.ResultStatus.UnprocessableEntity };
                 resultTemp.AddErrorMessage("", "Knowledge base category named " + request.Name + " already exists in this path!");
                 return resultTemp;
             }
 
             if (request.ParentId == request.Id)
             {
-                var result = new CommandResult { CommandStatus = Utilities.ResultStatus.UnprocessableContent };
+                var result = new CommandResult { CommandStatus = Utilities.ResultStatus.UnprocessableEntity };
                 result.AddErrorMessage("", "Parent category is the same like current category!");
                 return result;
             }

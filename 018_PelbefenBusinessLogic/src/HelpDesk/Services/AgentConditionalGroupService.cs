@@ -2,8 +2,6 @@ using AutoMapper;
 using Kendo.Mvc.UI;
 using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.HelpDesk.Issue.CommandHandlers;
-using Pelbefen.BusinessLogic.HelpDesk.Issue.Commands;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
@@ -11,14 +9,10 @@ using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AgentsInventory;
-using Pelbefen.DomainEnums;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Authentication;
 using Pelbefen.Shared.WorkSchedules;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.FilterHandling;
 using Pelbefen.Utilities.Kendos;
-using Pelbefen.Utilities.Wrappers;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
@@ -72,13 +66,13 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                         }
                     }
 
-                    await host.ReportWorkStatus(WorkScheduleStatus.SuccessFinish);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Success);
                 }
                 catch (OperationCanceledException)
                 {
                     // Cancellation reports Stopped and leaves the loop, so the final "stopped" log
                     // line is skipped on this path.
-                    await host.ReportWorkStatus(WorkScheduleStatus.Stopped);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Cancelled);
                     return;
                 }
                 catch (Exception ex)
@@ -87,7 +81,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                     host.LastError = ex.ToString();
                     // If one tenant fails, the tenants after it are skipped for this run. Anything
                     // that tenant had not committed is dropped along with its context.
-                    await host.TryReportWorkStatus(WorkScheduleStatus.ErrorFinish, ex.ToString());
+                    await host.TryReportWorkStatus(WorkScheduleStatus.Failed, ex.ToString());
                 }
             }
 

@@ -2,8 +2,6 @@ using Microsoft.Extensions.Logging;
 using MimeKit.Tnef;
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.HelpDesk.Issue.CommandHandlers;
-using Pelbefen.BusinessLogic.HelpDesk.Issue.Commands;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Shared;
@@ -37,16 +35,16 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
             // Both SLA start and stop actions, and any type not listed, do nothing here.
             switch (type)
             {
-                case RuleActionTypeEnum.SetIssueStatus:
+                case RuleActionTypeEnum.SetTicketStatus:
                     await SetIssueStatusActionAsync();
                     break;
-                case RuleActionTypeEnum.SetIssuePriority:
+                case RuleActionTypeEnum.SetTicketPriority:
                     await SetIssuePriorityActionAsync();
                     break;
-                case RuleActionTypeEnum.AssignPersonListToIssueAction:
+                case RuleActionTypeEnum.AssignPersonsToTicket:
                     await AssignPersonsToIssueActionAsync();
                     break;
-                case RuleActionTypeEnum.AssignAssigneeGroupAndPersonToIssueAction:
+                case RuleActionTypeEnum.AssignAssigneeGroupAndPersonToTicket:
                     await AssignAssigneeGroupAndPersonToIssueActionAsync();
                     break;
                 case RuleActionTypeEnum.StartSLAOperationAction:

@@ -1,4 +1,3 @@
-using Pelbefen.DataAccess.Core.Constants;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Entities.Models;
@@ -6,6 +5,9 @@ using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services;
+using RuleDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleDefinition;
+using RuleActionRelation = Pelbefen.Domain.Entities.HelpDesk.RuleActionRelation;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 public class HelpdeskRuleService
 {

@@ -11,10 +11,11 @@ using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
-using Pelbefen.Shared.Services;
 using Pelbefen.Shared.Workflow;
+using Pelbefen.BusinessLogic.Services.HelpDesk.Workflows;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services;
+using IssueRelation = Pelbefen.Domain.Entities.HelpDesk.IssueRelation;
 
 public class IssueApprovalService : IssueWorkflowNodeService
 {
@@ -96,14 +97,14 @@ public class IssueApprovalService : IssueWorkflowNodeService
                     {
                         var person = (await context.PersonDAORepository.GetAsNoTrackingAsync(id)).Data?.FirstOrDefault();
 
-                        var issueHistoryService = new IssueHistoryService(context, callingUserService: callingUserService);
+                        var issueHistoryService = new IssueHistoryService(context, callingUser: callingUserService);
 
                         var issueHistory = await issueHistoryService.PrepareIssueHistoryDO(
                             initIssue.Id,
                             SystemAttributeCode.IssueApproval,
-                            userId: id,
-                            PersonName: person.FullName,
-                            changeType: AttributeChangeType.INS,
+                            oldId: null, oldText: null, newId: id,
+                            newText: person.FullName,
+                            changeType: AttributeChangeType.Create,
                             actionId: actionId,
                             ruleId: ruleId,
                             workflowNodeId: workflowNodeId
@@ -115,7 +116,7 @@ public class IssueApprovalService : IssueWorkflowNodeService
 
                     addedApprovals.Add(approval);
 
-                    await new RulesInvoker(EventType.IssueApprovalAdd, initIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.AddIssueApproval, initIssue, context, serviceProvider).Invoke();
                 }
             }
         }
@@ -221,7 +222,7 @@ public class IssueApprovalService : IssueWorkflowNodeService
         // rules fire.
         if (await context.CommitAsync() > 0)
         {
-            await new RulesInvoker(EventType.IssueApprovalAdd, initIssue, context, serviceProvider).Invoke();
+            await new RulesInvoker(EventType.AddIssueApproval, initIssue, context, serviceProvider).Invoke();
         }
     }
 

@@ -93,7 +93,7 @@ public class IssueAssignGroupAndPersonService
          // the rules see the ticket in its final state. A bare Issue carrying just the Id is
          // handed to the invoker.
          var rulesInvoker = new RulesInvoker(
-            EventType.IssueGroupChanged,
+            EventType.AssignedAssigneeGroupToIssue,
             new Issue { Id = issueId },
             context,
             serviceProvider);

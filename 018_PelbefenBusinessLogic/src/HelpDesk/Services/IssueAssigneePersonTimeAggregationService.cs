@@ -1,13 +1,12 @@
 using AutoMapper;
 using Microsoft.Extensions.Logging;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.IssueDAORepository;
-using Pelbefen.DataAccess.Core.Repositories.IssueHistoryDAORepository;
-using Pelbefen.DataAccess.Core.Repositories.IssueSLAHistoryDAORepository;
 using Pelbefen.Domain.Entities.Core.Schedule;
 using Pelbefen.Domain.Entities.Core.TaskScheduler;
 using Pelbefen.Shared;
 using Pelbefen.Shared.WorkSchedules;
+using static Pelbefen.DataAccess.Core.Repositories.IssueHistoryDAORepository;
+using static Pelbefen.DataAccess.Core.Repositories.IssueSLAHistoryDAORepository;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services
 {
@@ -47,24 +46,24 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                     {
                         // A fresh context per tenant keeps each tenant's changes and commit
                         // separate from the others.
-                        using (var context = this.contextFactory.CreateContextForHorizon(horizon.Id, LanguageCode.SL))
+                        using (var context = this.contextFactory.CreateContextForHorizon(horizon.Id, LanguageCode.EN_US))
                         {
                             await this.AggregateIssueAssigneePersonAndGroupTime(context);
                         }
                     }
 
-                    await host.ReportWorkStatus(WorkScheduleStatus.Finished);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Success);
                 }
                 catch (OperationCanceledException)
                 {
-                    await host!.ReportWorkStatus(WorkScheduleStatus.Killed);
+                    await host!.ReportWorkStatus(WorkScheduleStatus.Cancelled);
                     return;
                 }
                 catch (Exception ex)
                 {
                     this.logger.LogError(ex, "IssueAssigneePersonTimeAggregationService error");
                     host!.LastError = ex.ToString();
-                    await host!.TryReportWorkStatus(WorkScheduleStatus.Error, ex.ToString());
+                    await host!.TryReportWorkStatus(WorkScheduleStatus.Failed, ex.ToString());
                 }
             }
 
@@ -210,7 +209,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 // period opened before it for the same SLA.
                 foreach (var item in slaHistory.OrderBy(x => x.CreatedDate))
                 {
-                    if (item.SLAStatus == Domain.Entities.IssueSLAStatus.Active)
+                    if (item.SLAStatus == (int)Pelbefen.Shared.Helpdesk.IssueSLAStatus.InProgress)
                         result.Add(new SLAPeriodsToAggregate
                         {
                             IssueSLAId = item.IssueSLAId,
@@ -246,7 +245,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 // When nothing changed in the window, only the last SLA state before the window
                 // decides whether the whole window from the last run to now counts as SLA time.
                 var lastSLAHistory = await context.IssueSLAHistoryRepository.GetLastIssueSLAHistory(issueId, lastAggregationTime);
-                if (lastSLAHistory?.SLAStatus == Domain.Entities.IssueSLAStatus.Active)
+                if (lastSLAHistory?.SLAStatus == (int)Pelbefen.Shared.Helpdesk.IssueSLAStatus.InProgress)
                     result.Add(new SLAPeriodsToAggregate
                     {
                         IssueSLAId = lastSLAHistory.IssueSLAId,

@@ -5,11 +5,7 @@ using Pelbefen.BusinessLogic.Extensions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.Settings;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Context.OracleContext;
-using Pelbefen.DataAccess.Core.Exceptions;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Entities.Common;
-using Pelbefen.DataAccess.Entities.Extensions.DAO;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Domain.Entities.AccessLevels.Parameters;
 using Pelbefen.Domain.Entities.Common;
@@ -22,12 +18,12 @@ using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.Common.Configurations.IssueCategory;
 using Pelbefen.Web.DTO.HelpDesk.IssueCategory.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueCategory.Queries;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services
 {
+    using IssueCategory = Pelbefen.Domain.Entities.HelpDdesk.IssueCategory;
     public class IssueCategoryService
     {
         /// <summary>
@@ -274,51 +270,51 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
         /// references live in rule, SLA, form, form attribute and workflow conditions, in category
         /// access levels and in report filters.
         /// </summary>
-        public async Task UpdateCategoriesInConfiguration(IssueCategoryService.IssueCategoryCRUDAction action, Guid categoryId, Guid? parentCategoryId, Guid? oldParentCategoryId)
+        public async Task UpdateCategoriesInConfiguration(IssueCategoryService.IssueCategoryCRUDAction action, Guid categoryId, Guid? parentCategoryId, Guid? oldParentCategoryId = null)
         {
-            var ruleConditionDefinitions = await context.RuleConditionDefinitionRepository.GetAllWithConditionType(ConditionType.IssueHasSelectedCategory);
+            var ruleConditionDefinitions = await context.RuleConditionDefinitionRepository.GetAllWithConditionType((int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory);
 
             foreach (var ruleCondition in ruleConditionDefinitions)
             {
                 await context.RuleConditionDefinitionRepository.EditRightOperandValue(ruleCondition.Id, this.GetCategoryConditionParams(action, ruleCondition.RightOperandValue, categoryId, parentCategoryId));
             }
 
-            var slaConditions = await context.SLAConditionRepository.GetAllWithConditionType(ConditionType.IssueHasSelectedCategory);
+            var slaConditions = await context.SLAConditionRepository.GetAllWithConditionType((int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory);
 
             foreach (var slaCondition in slaConditions)
             {
                 await context.SLAConditionRepository.EditRightOperandValue(slaCondition.Id, this.GetCategoryConditionParams(action, slaCondition.RightOperandValue, categoryId, parentCategoryId));
             }
 
-            var formDefinitionConditions = await context.FormDefinitionCondition.GetAllWithConditionType(ConditionType.IssueHasSelectedCategory);
+            var formDefinitionConditions = await context.FormDefinitionCondition.GetAllWithConditionType((int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory);
 
             foreach (var formDefinitionCondition in formDefinitionConditions)
             {
                 await context.FormDefinitionCondition.EditRightOperandValue(formDefinitionCondition.Id, this.GetCategoryConditionParams(action, formDefinitionCondition.RightOperandValue, categoryId, parentCategoryId));
             }
 
-            var formAttributeConditions = await context.FormAttributeConditionRepository.GetAllWithConditionType(ConditionType.IssueHasSelectedCategory);
+            var formAttributeConditions = await context.FormAttributeConditionRepository.GetAllWithConditionType((int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory);
 
             foreach (var formAttributeCondition in formAttributeConditions)
             {
                 await context.FormAttributeConditionRepository.EditRightOperandValue(formAttributeCondition.Id, this.GetCategoryConditionParams(action, formAttributeCondition.RightOperandValue, categoryId, parentCategoryId));
             }
 
-            var workflowConditions = await context.WorkflowConditionRepository.GetAllWithConditionType(ConditionType.IssueHasSelectedCategory);
+            var workflowConditions = await context.WorkflowConditionRepository.GetAllWithConditionType((int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory);
 
             foreach (var workflowCondition in workflowConditions)
             {
                 await context.WorkflowConditionRepository.EditRightOperandValue(workflowCondition.Id, this.GetCategoryConditionParams(action, workflowCondition.RightOperandValue, categoryId, parentCategoryId));
             }
 
-            var issueCategoryAccessLevels = await context.UserConditionalDataAccessLevelRepository.GetAllWithAccessLevelType(DataAccessLevelType.IssueCategory);
+            var issueCategoryAccessLevels = await context.UserConditionalDataAccessLevelRepository.GetAllWithAccessLevelType(DataAccessLevelType.IssueCategoryDataAccessLevel);
 
             foreach (var dataAccessLevel in issueCategoryAccessLevels)
             {
                 await context.UserConditionalDataAccessLevelRepository.EditAccessGranted(dataAccessLevel.Id, this.GetIssueCategoryAllowedParams(action, dataAccessLevel.AccessGranted, categoryId, parentCategoryId));
             }
 
-            var issueWithCategoryAccessLevels = await context.UserConditionalDataAccessLevelRepository.GetAllWithAccessLevelType(DataAccessLevelType.IssueWithCategory);
+            var issueWithCategoryAccessLevels = await context.UserConditionalDataAccessLevelRepository.GetAllWithAccessLevelType(DataAccessLevelType.IssueWithCategoryDataAccessLevel);
 
             foreach (var dataAccessLevel in issueWithCategoryAccessLevels)
             {

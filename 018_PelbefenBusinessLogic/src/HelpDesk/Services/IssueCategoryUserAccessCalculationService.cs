@@ -2,23 +2,9 @@ using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Utilities;
 using Pelbefen.Shared.WorkSchedules;
-using Pelbefen.DataAccess.Core.Repositories.Classific.ScheduleTemplateThemes.Reads;
-using Pelbefen.DataAccess.Core.Repositories.Classific.ScheduleTemplateThemes.Edits;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk.IssueCategoryUserAccesses.Edits;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk.IssueCategoryUserAccesses.Reads;
 using Microsoft.AspNetCore.Mvc;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk.IssueCategoryUserAccessQueue.Reads;
-using Pelbefen.DataAccess.Core.Repositories.Classific.Departments.Reads;
-using Pelbefen.DataAccess.Core.Repositories.Classific.Departments.Edits;
-using Pelbefen.DataAccess.Core.Repositories.Classific.UserRights.Reads;
-using Pelbefen.DataAccess.Core.Services.Classific;
-using Pelbefen.DataAccess.Entities.Entities.Classific.ExternalApiSources;
-using Pelbefen.DataAccess.Entities.Entities.Classific.ExternalApiRecords;
 using Pelbefen.Domain.Entities;
-using Pelbefen.Domain.Entities.Classific.ExternalApiSource;
-using Pelbefen.Domain.Entities.Classific.ExternalApiSourceRecord;
 using Microsoft.EntityFrameworkCore;
 using AutoMapper;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
@@ -26,9 +12,9 @@ using Pelbefen.Domain.Entities.AccessLevels.Parameters;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.DataAccess.Core.Repositories.Users.Reads;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services;
+using DralaDex = Pelbefen.Domain.Entities.DralaDex;
 
 /// <summary>
 /// Background worker that, for every horizon, recalculates which issue categories each user may
@@ -107,7 +93,7 @@ public class IssueCategoryUserAccessCalculationService
                 host.LastError = ex.ToString();
                 // A failure is recorded on the host and reported through the Try variant, and the
                 // loop then keeps running.
-                await host.TryReportWorkStatus(WorkScheduleStatus.Error, ex.ToString());
+                await host.TryReportWorkStatus(WorkScheduleStatus.Failed, ex.ToString());
             }
         }
 
@@ -156,7 +142,7 @@ public class IssueCategoryUserAccessCalculationService
             {
                 logger.LogError(ex, $"IssueCategoryUserAccessCalculationService - Queue - error");
                 host.LastError = ex.ToString();
-                await host.TryReportWorkStatus(WorkScheduleStatus.Error, ex.ToString());
+                await host.TryReportWorkStatus(WorkScheduleStatus.Failed, ex.ToString());
             }
         }
 

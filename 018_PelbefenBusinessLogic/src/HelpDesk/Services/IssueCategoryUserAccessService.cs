@@ -183,11 +183,11 @@ public class IssueCategoryUserAccessService
 
                 }
 
-                await context.IssueCategoryUserAccessQueue.EditStatusAndExecuteDateAsync(ids, IssueAccessQueueStatus.Completed, DateTime.UtcNow);
+                await context.IssueCategoryUserAccessQueue.EditStatusAndExecuteDateAsync(ids, IssueAccessQueueStatus.Success, DateTime.UtcNow);
             }
             catch (Exception ex)
             {
-                await context.IssueCategoryUserAccessQueue.EditStatusAsync(ids, IssueAccessQueueStatus.Error);
+                await context.IssueCategoryUserAccessQueue.EditStatusAsync(ids, IssueAccessQueueStatus.Failed);
                 logger?.LogDebug($"[ERR] IssueCategoryUserAccessService Queue UserId - {userItems.Key}" + ex.Message);
             }
         }
@@ -212,7 +212,7 @@ public class IssueCategoryUserAccessService
             Console.WriteLine("ADMIN");
         }
 
-        var personAccessLevels = await conditionalService.GetIssueDataAccessLevels(personId, new List<DataAccessLevelType> { DataAccessLevelType.Issue });
+        var personAccessLevels = await conditionalService.GetIssueDataAccessLevels(personId, new List<DataAccessLevelType> { DataAccessLevelType.IssueCategoryDataAccessLevel });
         // A null result leaves the user's stored access unchanged.
         if (personAccessLevels is null) return;
 

@@ -18,6 +18,7 @@ using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services
 {
+    using IssueComment = Pelbefen.Domain.Entities.HelpDdesk.IssueComment;
     /// <summary>
     /// Adds comments to one issue, writes history rows, runs comment rules and re-binds SLAs. On a
     /// problem issue the same comment is first repeated on each open sub-issue.
@@ -120,7 +121,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 // line then throws.
                 Domain.Entities.HelpDdesk.Issue? issue = issues.Data.FirstOrDefault();
                 /* RULES INVOKER */
-                RulesInvoker invoker = new RulesInvoker(EventType.IssueCommentAdded, issue, this.context, serviceProvider);
+                RulesInvoker invoker = new RulesInvoker(EventType.AddedCommnetToIssue, issue, this.context, serviceProvider);
                 await invoker.Invoke();
                 SLABinder binder = new SLABinder(issue.Id, this.context, this.callingUserService,this.serviceProvider);
                 await binder.Bind();
@@ -176,7 +177,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 Domain.Entities.HelpDdesk.Issue? issue = issues.Data.FirstOrDefault();
 
                 /* RULES INVOKER */
-                RulesInvoker issueCommentInvoker = new RulesInvoker(EventType.IssueCommentAdded, issue, this.context, serviceProvider);
+                RulesInvoker issueCommentInvoker = new RulesInvoker(EventType.AddedCommnetToIssue, issue, this.context, serviceProvider);
                 await issueCommentInvoker.Invoke();
                 // The issue is read again because comment rules may have changed it. The
                 // status-change rules must see that result.
@@ -414,7 +415,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
             var newStatusName = newStatusId.HasValue ? await context.IssueStatusRepository.GetIssueStatusName(newStatusId.Value) : "";
 
             var historyService = new IssueHistoryService(context, callingUserService);
-            return await historyService.PrepareIssueHistoryDO(this.issueId, SystemAttributeCode.IssueStatus, oldStatusId, oldStatusName, newStatusId, newStatusName, AttributeChangeType.Changed);
+            return await historyService.PrepareIssueHistoryDO(this.issueId, SystemAttributeCode.IssueStatus, oldStatusId, oldStatusName, newStatusId, newStatusName, AttributeChangeType.Update);
         }
         /// <summary>
         /// Creates an issue history entry for a comment and its attachments.
@@ -428,7 +429,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
 
             result.Add(
                 await historyService.PrepareIssueHistoryDO(
-                this.issueId, SystemAttributeCode.IssueComment, null, null, null, c.ContentPlainText, AttributeChangeType.Added, actionId: _actionId, ruleId: _ruleId, workflowNodeId: _workflowNodeId,commentUserIdentityId: c.UserIdentityId)
+                this.issueId, SystemAttributeCode.IssueComment, null, null, null, c.ContentPlainText, AttributeChangeType.Create, actionId: _actionId, ruleId: _ruleId, workflowNodeId: _workflowNodeId,userIdentityId: c.UserIdentityId)
                 );
 
             // Each attachment gets its own history row, holding the file id and its current name.
@@ -437,7 +438,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 string name = await context.FileResourceRepository.GetFileResourceName(a.FileResourceId);
                 result.Add(
                     await historyService.PrepareIssueHistoryDO(
-                    this.issueId, SystemAttributeCode.IssueAttachments, null, null, a.FileResourceId, name, AttributeChangeType.Added, actionId: _actionId, ruleId: _ruleId, workflowNodeId: _workflowNodeId, commentUserIdentityId: c.UserIdentityId)
+                    this.issueId, SystemAttributeCode.IssueAttachments, null, null, a.FileResourceId, name, AttributeChangeType.Create, actionId: _actionId, ruleId: _ruleId, workflowNodeId: _workflowNodeId, userIdentityId: c.UserIdentityId)
                     );
             }
 

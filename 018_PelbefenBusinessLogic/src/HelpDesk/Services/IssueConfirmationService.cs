@@ -45,7 +45,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
             issue.ConfirmationType = (int)type;
             // Only a colleague confirmation records the calling user. Other types leave
             // ConfirmedBy null and log "System" in history.
-            issue.ConfirmedBy = type == IssueConfirmationType.ColleageUser ? callingUserService.UserId : null;
+            issue.ConfirmedBy = type == IssueConfirmationType.User ? callingUserService.UserId : null;
 
             // Any earlier unconfirmation is cleared.
             issue.UnconfirmedById = null;
@@ -61,8 +61,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 null,
                 null,
                 null,
-                type == IssueConfirmationType.ColleageUser ? (await context.PersonDAORepository.GetAsNoTrackingAsync(callingUserService.UserId)).Data.FirstOrDefault()?.FullName : "System",
-                AttributeChangeType.Changed
+                type == IssueConfirmationType.User ? (await context.PersonDAORepository.GetAsNoTrackingAsync(callingUserService.UserId)).Data.FirstOrDefault()?.FullName : "System",
+                AttributeChangeType.Update
                 );
 
 
@@ -78,12 +78,12 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 await hubService.NotiffyItemChanged(
                     BusinessObjectType.Issue,
                     issueId,
-                    ItemChangeType.Updated
+                    ItemChangeType.Update
                     );
 
 
 
-                var invoker = new RulesInvoker(EventType.IssueConfirmed, issue, this.context, serviceProvider);       
+                var invoker = new RulesInvoker(EventType.ConfirmIssue, issue, this.context, serviceProvider);       
                 await invoker.Invoke();
             }
         }

@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
             // Builds one cell per urgency–impact pair, so 3 urgencies and 4 impacts give 12 cells;
             // an empty list on either side yields no cells, and every existing cell is then
             // removed.
-            var newElements = IssuePriorityMatrix.CreateCells(urgencies.Select(s => s.Id), impacts.Select(s => s.Id));
+            var newElements = Domain.Entities.HelpDesk.IssuePriorityMatrix.CreateCells(urgencies.Select(s => s.Id), impacts.Select(s => s.Id));
 
             foreach (var newElement in newElements)
             {

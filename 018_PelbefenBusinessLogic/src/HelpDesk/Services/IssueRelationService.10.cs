@@ -1,12 +1,12 @@
 using Microsoft.Extensions.Logging;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Exceptions;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services;
+using IssueRelation = Pelbefen.Domain.Entities.HelpDesk.IssueRelation;
 
 public partial class IssueRelationService
 {

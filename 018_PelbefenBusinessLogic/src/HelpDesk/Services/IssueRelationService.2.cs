@@ -7,9 +7,9 @@ using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services
 {
+    using IssueRelation = Pelbefen.Domain.Entities.HelpDesk.IssueRelation;
     public partial class IssueRelationService
     {
-        private DAOContext context;
 
         /// <summary>
         /// Makes the issue's organization links (Organization context) match organizationsIds. It
@@ -137,7 +137,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                     SystemAttributeCode = SystemAttributeCode.IssueAssigneePerson,
                     PreviousValueId = relation.PersonId,
                     PreviousValueText = personRecord.FullName,
-                    ChangeType = AttributeChangeType.ModelAttributeRemoved
+                    ChangeType = AttributeChangeType.Delete
                 });
             }
 

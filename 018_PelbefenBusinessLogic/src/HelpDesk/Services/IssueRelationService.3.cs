@@ -18,11 +18,11 @@ using System.Linq;
 using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services;
+using IssueRelation = Pelbefen.Domain.Entities.HelpDesk.IssueRelation;
 
 public partial class IssueRelationService
 {
     
-    private DAOContext context;
 
     /// <summary>
     /// Syncs the issue's reporter organisation contact links to contactIds and returns one change

@@ -5,9 +5,9 @@ using Pelbefen.Shared;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services;
+using IssueRelation = Pelbefen.Domain.Entities.HelpDesk.IssueRelation;
 public partial class IssueRelationService
 {
-    private DAOContext context;
 
     public async Task<List<AttributeChange>> UpdateChildIssues(
         Guid parentIssueId,

@@ -8,10 +8,10 @@ using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services;
+using IssueRelation = Pelbefen.Domain.Entities.HelpDesk.IssueRelation;
 
 public partial class IssueRelationService
 {
-    private DAOContext context = null!;
 
     /// <summary>
     /// Syncs the issue's configuration-item links to ciIds and returns one change per added or

@@ -12,7 +12,6 @@ using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Utilities.StaticHelpers;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.HelpDesk;
 
@@ -20,6 +19,7 @@ using Pelbefen.Web.DTO.HelpDesk;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services
 {
+    using IssueRelation = Pelbefen.Domain.Entities.HelpDesk.IssueRelation;
     public partial class IssueRelationService
     {
         // ATTRIBUTE CONNECTIONS SECTION BEGIN

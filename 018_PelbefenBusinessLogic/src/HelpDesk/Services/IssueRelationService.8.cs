@@ -1,18 +1,15 @@
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.MailTemplate;
 using Pelbefen.Domain.Entities.Products;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.Products;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services;
 
 public partial class IssueRelationService
 {
-    private DAOContext context;
 
     /// <summary>
     /// Makes the ticket's knowledge base links match the given ids and returns one change record
@@ -77,7 +74,7 @@ public partial class IssueRelationService
     {
         Guid? oldValueId = null;
         // oldValueId is a local, so the value written back through ref is dropped.
-        return ChangeAttribute(ref oldValueId, valId, newValueStr, AttributeChangeType.Removed, systemAttributeCode,
+        return ChangeAttribute(ref oldValueId, valId, newValueStr, AttributeChangeType.Delete, systemAttributeCode,
             attributeDefinitionId);
     }
 
@@ -85,7 +82,7 @@ public partial class IssueRelationService
         Guid? attributeDefinitionId = null)
     {
         Guid? oldValueId = null;
-        return ChangeAttribute(ref oldValueId, valId, newValueStr, AttributeChangeType.Added, systemAttributeCode,
+        return ChangeAttribute(ref oldValueId, valId, newValueStr, AttributeChangeType.Create, systemAttributeCode,
             attributeDefinitionId);
     }
 

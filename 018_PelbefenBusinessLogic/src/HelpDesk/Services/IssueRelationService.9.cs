@@ -2,24 +2,18 @@ using AutoMapper;
 using Microsoft.Extensions.Localization;
 using Newtonsoft.Json.Linq;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.Domain.Common.Helpers;
-using Pelbefen.Domain.Common.Interfaces.HelpDesk;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.Products;
-using Pelbefen.Domain.Entities.System;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Constants;
-using Pelbefen.Domain.Entities.CMDB.Assets;
-using Pelbefen.Web.DTO.CMDB.Filters;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.DataAccess.Core;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Filters;
 using Pelbefen.DataAccess.Entities.Models;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services;
+using IssueRelation = Pelbefen.Domain.Entities.HelpDesk.IssueRelation;
 
 public partial class IssueRelationService
 {
@@ -62,7 +56,7 @@ public partial class IssueRelationService
 				};
 
 				//medzi asset rel a entity select box sa prenesu atributy z dto
-				var attrValues = attributes?.SelectMany(x => x.IdValueWithAttributesList ?? Enumerable.Empty<IdValueWithAttributesDto>()).FirstOrDefault(x => x.Id == id);
+				var attrValues = attributes?.SelectMany(x => x.IdValueWithAttributesList ?? Enumerable.Empty<IdValueWithAttributesDto>()).FirstOrDefault(x => x.IdValue == id);
 
 				// Without a matching dto entry the link is saved with no attribute values.
 				if (attrValues is not null)
@@ -97,7 +91,7 @@ public partial class IssueRelationService
 			foreach (var r in issueAssetRelationsForUpdate)
 			{
 				//medzi asset rel a entity select box sa prenesu atributy z dto
-				var attrValues = attributes?.SelectMany(x => x.IdValueWithAttributesList ?? Enumerable.Empty<IdValueWithAttributesDto>()).FirstOrDefault(x => x.Id == r.AssetId);
+				var attrValues = attributes?.SelectMany(x => x.IdValueWithAttributesList ?? Enumerable.Empty<IdValueWithAttributesDto>()).FirstOrDefault(x => x.IdValue == r.AssetId);
 
 				if (attrValues is not null)
 				{

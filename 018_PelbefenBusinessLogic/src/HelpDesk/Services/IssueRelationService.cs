@@ -175,7 +175,7 @@ public partial class IssueRelationService
 
 			// Add change record
 			var product = allProducts.First(p => p.Id == productId);
-			changes.Add(AddAttribute(productId, product.Name, SystemAttributeCode.IssueProducts));
+			changes.Add(AddAttribute(productId, product.Name?.GetText(context.UserLanguage), SystemAttributeCode.IssueProducts));
 		}
 
 		// Remove products
@@ -185,7 +185,7 @@ public partial class IssueRelationService
 
 			// Add change record
 			var product = allProducts.First(p => p.Id == productRelation.ProductId);
-			changes.Add(RemoveAttribute(productRelation.Id, product.Name, SystemAttributeCode.IssueProducts));
+			changes.Add(RemoveAttribute(productRelation.Id, product.Name?.GetText(context.UserLanguage), SystemAttributeCode.IssueProducts));
 		}
 
 		// Return list of changes

@@ -46,13 +46,13 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                     // ends the pass for all tenants still left.
                     foreach (var horizon in horizons)
                     {
-                        using (var context = contextFactory.CreateContextForHorizon(horizon.Id, Shared.LanguageCode.UnDefined))
+                        using (var context = contextFactory.CreateContextForHorizon(horizon.Id, Shared.LanguageCode.None))
                         {
                             await AggregateIssueStatusTime(context);
                         }
                     }
 
-                    await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Succeded, null);
+                    await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Success, null);
                 }
                 catch (OperationCanceledException)
                 {

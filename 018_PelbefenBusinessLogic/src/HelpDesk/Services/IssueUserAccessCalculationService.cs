@@ -5,6 +5,7 @@ using Pelbefen.Domain.Entities;
 using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services;
+using DralaDex = Pelbefen.Domain.Entities.DralaDex;
 
 /// <summary>
 /// Background worker that recomputes issue access per horizon. Each loop pass waits for the host to
@@ -61,11 +62,11 @@ public class IssueUserAccessCalculationService
                     }
                 }
 
-                await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Succeeded);
+                await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Success);
             }
             catch (OperationCanceledException)
             {
-                await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Stopped);
+                await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Cancelled);
                 return;
             }
             catch (Exception ex)
@@ -111,11 +112,11 @@ public class IssueUserAccessCalculationService
                     }
                 }
 
-                await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Succeeded);
+                await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Success);
             }
             catch (OperationCanceledException)
             {
-                await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Stopped);
+                await host.ReportWorkStatus(Shared.WorkSchedules.WorkScheduleStatus.Cancelled);
                 return;
             }
             catch (Exception ex)

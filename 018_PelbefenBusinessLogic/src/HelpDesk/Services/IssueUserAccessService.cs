@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
             this.logger = logger;
             // The conditional group service runs on this same context, so its reads use the
             // caller's context.
-            this.conditionalService = new UserConditionalGroupService(contextFactory: null, mapper: null, context: context);
+            this.conditionalService = new UserConditionalGroupService(callingUser: null, cache: null, context: context);
         }
         
         /// <summary>
@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
         public IssueUserAccessService(DAOContext context)
         {
             this.context = context;
-            this.conditionalService = new UserConditionalGroupService(contextFactory: null, mapper: null, context: context);
+            this.conditionalService = new UserConditionalGroupService(callingUser: null, cache: null, context: context);
         }
 
         /// <summary>
@@ -179,7 +179,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
 
             foreach (var toCalculate in toCalculates)
             {
-                await context.IssueUserAccessQueue.EditStatusAsync(toCalculate.Id, Shared.IssueAccessQueueStatus.InWork);
+                await context.IssueUserAccessQueue.EditStatusAsync(toCalculate.Id, Shared.IssueAccessQueueStatus.InProgress);
                 try
                 {
                     // When an entry carries both ids, the user id wins. When it carries neither,
@@ -192,7 +192,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                     {
                         await ComputeAccessForIssue(toCalculate.IssueId.Value);
                     }
-                    await context.IssueUserAccessQueue.EditStatusAsync(toCalculate.Id, Shared.IssueAccessQueueStatus.Calculated);
+                    await context.IssueUserAccessQueue.EditStatusAsync(toCalculate.Id, Shared.IssueAccessQueueStatus.Success);
                     await context.IssueUserAccessQueue.EditExecuteDateAsync(toCalculate.Id, DateTime.UtcNow);
                 }
                 catch (Exception e)
@@ -307,7 +307,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
             // Defaults to "1", so confirmed access is calculated unless the key is set otherwise.
             var calculateConfirmedIssueUserAccessLevel = await context.Configuration.GetValueByKey(ConfigurationKey.CalculateConfirmedIssueUserAccessLevel, "1");
             bool calculateFullConfirmedIssueUserAccessLevel = calculateConfirmedIssueUserAccessLevel == "1";
-            return await context.IssueRepository.GetAllForUserAccessLvels(accessLevel, personId: accessLevel.UserId, isAgent: await context.PersonDAORepository.IsAgent(accessLevel.UserId), issueId: issueId, calculateFullConfirmedIssueUserAccessLevel:calculateFullConfirmedIssueUserAccessLevel);
+            return await context.IssueRepository.GetAllForUserAccessLvels(accessLevel, userId: accessLevel.UserId, isAgent: await context.PersonDAORepository.IsAgent(accessLevel.UserId), issueId: issueId, calculateWithConfirmed: calculateFullConfirmedIssueUserAccessLevel);
         }
 
         private async Task<List<Guid>> GetAllRelatedPersons(Guid issueId)

@@ -4,27 +4,16 @@ using System.Threading.Tasks;
 using AutoMapper;
 using Microsoft.Extensions.DependencyInjection;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.Infrastructure.HelpDesk.WorkflowPipeline;
-using Pelbefen.BusinessLogic.HelpDesk.Queries;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
-using Pelbefen.BusinessLogic.Services.System.Background;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
-using Pelbefen.Domain.Entities.ReportingCaseDatas;
 using Pelbefen.Shared;
 using Pelbefen.Shared.WorkSchedules;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.Common.Exceptions;
-using Pelbefen.BusinessLogic.CustomerService.Services;
-using Pelbefen.BusinessLogic.Infrastructure.CustomerService.WorkflowPipeline;
-using Pelbefen.BusinessLogic.Services.System.Rules;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Common.Serialization;
-using Pelbefen.Domain.Entities.AssetsManagement.CIRelations;
-using Pelbefen.Shared.Helpers;
 using Pelbefen.Shared.Workflow;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services
@@ -88,7 +77,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 // The rule fires only when the commit actually wrote rows.
                 if (await context.CommitAsync() > 0)
                 {
-                    await new RulesInvoker(EventType.NewFormAssigned,
+                    await new RulesInvoker(EventType.AddIssueWorkflowForm,
                             new Issue() { Id = initIssue.Id }, context, serviceProvider)
                         .Invoke();
                 }

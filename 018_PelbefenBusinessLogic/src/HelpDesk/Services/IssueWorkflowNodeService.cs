@@ -927,7 +927,7 @@ public class IssueWorkflowNodeService
             for (var level = hl; level > 1; level--)
             {
                 managerIds = await this.context.PersonDAORepository.GetPersonManagerIds(tmpManagerId.Value, organizationId);
-                var nextManagerId = (managerIds.FirstOrDefault());
+                var nextManagerId = managerIds.Select(x => (Guid?)x).FirstOrDefault();
 
                 if (!nextManagerId.HasValue || !IsValidId(nextManagerId))
                 {

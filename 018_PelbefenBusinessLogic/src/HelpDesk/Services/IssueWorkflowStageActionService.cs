@@ -1,15 +1,12 @@
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
-using Pelbefen.BusinessLogic.HelpDesk.WorkflowEngine;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Exceptions;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
-using Pelbefen.Domain.Entities.Persons;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Workflow;
 using Pelbefen.Utilities.DataQueries;
@@ -115,7 +112,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 // the issue loaded at construction, not one reloaded after the commit.
                 if (await context.CommitAsync() > 0)
                 {
-                    await new RulesInvoker(EventType.WorkFlow_StageActionCreated, initIssue, context, serviceProvider: serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.AddedNewIssueWorkflowStageAction, initIssue, context, serviceProvider: serviceProvider).Invoke();
                     await new IssueUserAccessService(context).AddIssueToQueue(issueId);
                 }
             }

@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
         public async Task UpdateCategoriesInConfiguration(KBCategoryCRUDAction a, Guid categoryId, Guid? parentCategoryId, Guid? oldParentCategoryId)
         {
             List<UserConditionalDataAccessLevel> userConDataAccessLevels = await context.UserConditionalDataAccessLevelRepository
-                .GetAllWithAccessLevelType(DataAccessLevelType.KnowledgeBaseWithCategoriesDataAccess);
+                .GetAllWithAccessLevelType(DataAccessLevelType.KnowledgeBaseDataAccessLevel);
 
             foreach (UserConditionalDataAccessLevel udaLevel in userConDataAccessLevels)
             {

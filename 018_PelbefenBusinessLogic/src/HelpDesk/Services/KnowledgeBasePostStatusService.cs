@@ -12,6 +12,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Services
 {
+    using KnowledgeBasePost = Pelbefen.Domain.Entities.HelpDesk.KnowledgeBasePost;
     /// <summary>
     /// Changes an article's status and fires the matching rules. The two-argument constructor
     /// leaves the calling user unset, so Publish, Schedule and Archive need one of the other
@@ -73,7 +74,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                 if (await _context.CommitAsync() > 0)
                 {
                     // The rules get a new object holding only the id, not the edited post.
-                    await new RulesInvoker(EventType.OnPostUpdate, new KnowledgeBasePost
+                    await new RulesInvoker(EventType.KnowledgeBasePostStatusUpdate, new KnowledgeBasePost
                     {
                         Id = this._postId,
                     }, _context, serviceProvider: this._serviceProvider).Invoke();
@@ -124,14 +125,14 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
 
                 if (await _context.CommitAsync() != 0)
                 {
-                    await new RulesInvoker(EventType.OnKnowledgeBasePublish, parentPost, _context, serviceProvider: _serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.PublishedKnowledgeBasePost, parentPost, _context, serviceProvider: _serviceProvider).Invoke();
                 }
             }
             else
             {
                 if (await _context.CommitAsync() != 0)
                 {
-                    await new RulesInvoker(EventType.OnKnowledgeBasePublish, post, _context, serviceProvider: _serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.PublishedKnowledgeBasePost, post, _context, serviceProvider: _serviceProvider).Invoke();
                 }
             }
         }
@@ -251,7 +252,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
 
             if (await _context.CommitAsync() != 0)
             {
-                await new RulesInvoker(EventType.OnKnowledgeBaseArchived, post, _context, serviceProvider: this._serviceProvider).Invoke();
+                await new RulesInvoker(EventType.ArchivedKnowledgeBasePost, post, _context, serviceProvider: this._serviceProvider).Invoke();
             }
         }
     }

@@ -10,14 +10,12 @@ using Pelbefen.BusinessLogic.Services.Settings;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Domain.Entities.Automation;
 using Pelbefen.Domain.Entities.CMDB;
-using Pelbefen.Domain.Entities.ConflictCollector;
 using Pelbefen.Domain.Entities.Settings;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Web.DTO.Product;
 using Pelbefen.Web.DTO.Product.Commands;
-using Pelbefen.DataAccess.Entities.Conditions;
 using Pelbefen.Domain.Entities.Products;
 
 namespace Pelbefen.BusinessLogic.Products.CommandHandlers

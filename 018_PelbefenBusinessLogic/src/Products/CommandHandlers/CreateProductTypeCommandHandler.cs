@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -14,7 +15,6 @@ using Pelbefen.Domain.Entities.Products;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Product.Commands;
-using AssetBusinessObject = Pelbefen.Domain.Entities.Assets.AssetBusinessObject;
 
 namespace Pelbefen.BusinessLogic.Products.CommandHandlers;
 public class CreateProductTypeCommandHandler(
@@ -69,13 +69,13 @@ public class CreateProductTypeCommandHandler(
         {
             Id = Guid.NewGuid(),
             Name = string.Format(formNameFormat, productTypeName.GetText(_context.UserLanguage)) ?? "unknown",
-            Module = FormModule.Products,
-            BusinessObject = AssetBusinessObject.ProductType,
+            Module = (int)MHModule.CMDB,
+            BusinessObject = (int)BusinessObjectType.Product,
             Default = false,
             IsWorkflowForm = false,
             Agent = true,
             User = true,
-            Type = FormType.ProductType,
+            Type = (int)FormDefinitionType.Product,
         };
         await _context.FormDefinitionRepository.AddAsync(form);
 

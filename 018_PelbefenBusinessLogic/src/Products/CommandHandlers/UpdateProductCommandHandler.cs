@@ -6,8 +6,6 @@ using Pelbefen.BusinessLogic.Services.CMDB;
 using System.Security.Claims;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Providers.Common;
-using Pelbefen.DataAccess.Core.Mappers.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Products;
 using AutoMapper;
@@ -15,10 +13,9 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Product.Commands;
 using Pelbefen.Utilities.DataQueries;
 using System.Linq.Expressions;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.BusinessLogic.Services.Settings;
 using Pelbefen.Shared.Common;
-using static Pelbefen.Shared.Common.Permission;
+using static Pelbefen.Domain.Entities.Permissions.Permission;
 using Pelbefen.BusinessLogic.Extensions.Services;
 
 namespace Pelbefen.BusinessLogic.Products.CommandHandlers

@@ -10,39 +10,14 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Product;
 using Pelbefen.Web.DTO.Product.Queries;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.Discovery.Services;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Enums;
-using Pelbefen.DevicesDiscovery.Domain.Entities;
-using Pelbefen.Domain.Entities.Access;
-using Pelbefen.Domain.Entities.Enums;
-using Pelbefen.Domain.Entities.Organisation;
-using Pelbefen.DevicesDiscovery.Domain.Enums;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.Domain.Entities.Products.Attributes;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.Access.GroupSettings;
-using Pelbefen.Web.DTO.Core.Discovery.DeviceFilter;
-using Pelbefen.Web.DTO.Core.Discovery.DevicesFilter;
-using Pelbefen.Web.DTO.Core.GroupSystemSettings;
-using Pelbefen.Web.DTO.Core.Queries;
-using Pelbefen.Web.DTO.Core.Transport;
-using Pelbefen.Web.DTO.Discovery.AlertEvents;
-using Pelbefen.Web.DTO.Discovery.AlertEvents.Queries;
-using Pelbefen.Web.DTO.Discovery.Device.Queries;
-using Pelbefen.Web.DTO.Discovery.DevicesFilter;
-using Pelbefen.Web.DTO.Discovery.EndpointAlertSettings;
-using Pelbefen.Web.DTO.Discovery.MapDevice.Queries;
-using Pelbefen.Web.DTO.Discovery.MapDevices;
-using Pelbefen.Web.DTO.Discovery.MapDevices.Queries;
-using Pelbefen.Web.DTO.Tariffs;
-using Pelbefen.Web.DTO.Tariffs.Queries;
 using Pelbefen.Web.DTO.Project;
 using Pelbefen.Web.DTO.Project.Queries;                      // query DTO
 using Pelbefen.Domain.Entities.Core; 
-using Pelbefen.Utilities.Enums;  
 
 namespace Pelbefen.BusinessLogic.Products.QueryHandlers
 {
@@ -58,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Products.QueryHandlers
         }
 
         protected override Pelbefen.DataAccess.Core.Repositories.Common.IReadDAORepository<Product> GetReadDAORepository()
-            => isr.ProductRepository;
+            => _context.ProductRepository;
 
         public override async Task<ICommandResult> Handle(GetProductListInlineListQuery request, CancellationToken cancellationToken)
         {
@@ -66,7 +41,7 @@ namespace Pelbefen.BusinessLogic.Products.QueryHandlers
             // AssetTypeId and ProductIds go straight to the repository, so any filtering by asset
             // type or by id is done there, not in this handler.
             return new CommandResult(
-                 (await isr
+                 (await _context
                      .ProductRepository
                      .GetAllForListAsync(request, request.AssetTypeId, request.ProductIds))
              );

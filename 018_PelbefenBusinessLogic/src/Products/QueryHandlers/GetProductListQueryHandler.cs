@@ -11,8 +11,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Web.DTO.Product;
 using Pelbefen.Web.DTO.Product.Queries;
 using Pelbefen.Utilities;
-using Pelbefen.DomainCore.Entities.Conditions;
-using Pelbefen.DomainCore.Enums;
 using Pelbefen.Domain.Entities.Products;
 
 namespace Pelbefen.BusinessLogic.Products.QueryHandlers

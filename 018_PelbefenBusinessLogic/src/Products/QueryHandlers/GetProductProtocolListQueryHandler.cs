@@ -25,14 +25,14 @@ namespace Pelbefen.BusinessLogic.Products.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Products.Product> GetReadDAORepository()
         {
-            return isr.ProductRepository;
+            return _context.ProductRepository;
         }
 
         public async override Task<ICommandResult> Handle(GetProductProtocolListQuery request, CancellationToken cancellationToken)
         {
             // The rows are wrapped in a data access result so the command result has the same
             // shape as other list handlers.
-            CommandResult result = new CommandResult(new DataAccessResult<ProductProtocolDto>(await isr.ProductRepository.GetProductProtocolList(request.Ids)));
+            CommandResult result = new CommandResult(new DataAccessResult<ProductProtocolDto>(await _context.ProductRepository.GetProductProtocolList(request.Ids)));
             return result;
         }
     }

@@ -5,16 +5,12 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Domain.Entities.Enums;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Web.DTO.Core.FileResource;
 using Pelbefen.Web.DTO.Product;
-using Pelbefen.Web.DTO.Product.Mappers;
 using Pelbefen.Web.DTO.Product.Queries;
 using Pelbefen.Utilities;
-using Pelbefen.DomainCore.Entities.Conditions;
-using Pelbefen.DomainCore.Enums;
 
 namespace Pelbefen.BusinessLogic.Products.QueryHandlers
 {

@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using System.Threading;
 using System.Threading.Tasks;
 using AutoMapper;
@@ -10,37 +11,11 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Project;
 using Pelbefen.Web.DTO.Project.Queries;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.Discovery.Services;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Enums;
-using Pelbefen.DevicesDiscovery.Domain.Entities;
-using Pelbefen.Domain.Entities.Access;
-using Pelbefen.Domain.Entities.Enums;
-using Pelbefen.Domain.Entities.Organisation;
-using Pelbefen.DevicesDiscovery.Domain.Enums;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.Domain.Entities.Issue;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.Access.GroupSettings;
-using Pelbefen.Web.DTO.Core.Discovery.DeviceFilter;
-using Pelbefen.Web.DTO.Core.Discovery.DevicesFilter;
-using Pelbefen.Web.DTO.Core.GroupSystemSettings;
-using Pelbefen.Web.DTO.Core.Queries;
-using Pelbefen.Web.DTO.Core.Transport;
-using Pelbefen.Web.DTO.Discovery.AlertEvents;
-using Pelbefen.Web.DTO.Discovery.AlertEvents.Queries;
-using Pelbefen.Web.DTO.Discovery.Device.Queries;
-using Pelbefen.Web.DTO.Discovery.DevicesFilter;
-using Pelbefen.Web.DTO.Discovery.EndpointAlertSettings;
-using Pelbefen.Web.DTO.Discovery.MapDevice.Queries;
-using Pelbefen.Web.DTO.Discovery.MapDevices;
-using Pelbefen.Web.DTO.Discovery.MapDevices.Queries;
-using Pelbefen.Web.DTO.Tariffs;
-using Pelbefen.Web.DTO.Tariffs.Queries;
-using Pelbefen.Utilities.Enums; 
-using Pelbefen.Web.DTO.PriceRule.Queries;
 
 namespace Pelbefen.BusinessLogic.Projects.QueryHandlers
 {

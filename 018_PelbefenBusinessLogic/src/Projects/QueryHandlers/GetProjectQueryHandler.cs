@@ -9,18 +9,8 @@ using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Project;
 using Pelbefen.Web.DTO.Project.Queries;
-using Pelbefen.Web.DTO.PriceRule;
-using Pelbefen.Web.DTO.PriceRule.Commands;
-using Pelbefen.Web.DTO.PriceRule.Queries;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.Discovery.Services;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Enums;
-using Pelbefen.DevicesDiscovery.Domain.Entities;
-using Pelbefen.Domain.Entities.Access;
-using Pelbefen.Domain.Entities.Enums;
-using Pelbefen.Domain.Entities.Organisation;
-using Pelbefen.DevicesDiscovery.Domain.Enums;
 using Microsoft.EntityFrameworkCore;
 
 namespace Pelbefen.BusinessLogic.Projects.QueryHandlers

@@ -13,7 +13,6 @@ using Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AgentsInventory;
-using Pelbefen.Shared.Log;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDeviceDataTransfer.Commands;
@@ -153,12 +152,12 @@ public class AndroidAgentCommunicationService
         // agent within the same second produce the same name and the later write replaces the
         // earlier file.
         var scanFileName = $"M_{DateTime.UtcNow.ToString("yyyyMMddHHmmss")}_{software.AgentId}.json";
-        var scanFilePath = Path.Combine(scanFolderPath, scanFileName);
+        var scanFilePath = System.IO.Path.Combine(scanFolderPath, scanFileName);
         Directory.CreateDirectory(scanFolderPath);
 		// The scan is written twice with the same JSON: once under a "_"-prefixed name and once
 		// under the final name, both in the same folder.
 		var agentDataFileNameTemp = "_" + scanFileName;
-		var agentDataFileNameTempFillPath = Path.Combine(scanFolderPath, agentDataFileNameTemp);
+		var agentDataFileNameTempFillPath = System.IO.Path.Combine(scanFolderPath, agentDataFileNameTemp);
 
 		var scanObjectWithTenant = mapper.Map<MobileAgentSoftwareScanCommandWithTenantId>(software);
 		// The tenant id comes from the context, not from the agent, so the queued file carries the
@@ -177,7 +176,7 @@ public class AndroidAgentCommunicationService
         // Unlike software scans the agent id comes first here, followed by the UTC timestamp to
         // the second; a second scan from the same agent in the same second overwrites the first.
         var scanFileName = $"M_{fileScan.AgentId}_{DateTime.UtcNow.ToString("yyyyMMddHHmmss")}.json";
-        var scanFilePath = Path.Combine(scanFolderPath, scanFileName); 
+        var scanFilePath = System.IO.Path.Combine(scanFolderPath, scanFileName); 
         Directory.CreateDirectory(scanFolderPath);
 
 		var scanObjectWithTenant = mapper.Map<MobileDeviceFileScanCommandWithTenantId>(fileScan);
@@ -531,7 +530,7 @@ public class AndroidAgentCommunicationService
         // Rules for a new agent run only if the commit reported written rows.
         if (commited != 0)
         {
-            await new RulesInvoker(EventType.AgentAddedViaInventory, agentToAdd, _context, serviceProvider).Invoke();
+            await new RulesInvoker(EventType.RegisterNewAndroidAgent, agentToAdd, _context, serviceProvider).Invoke();
         }
         return agentToAdd.Id;
     }

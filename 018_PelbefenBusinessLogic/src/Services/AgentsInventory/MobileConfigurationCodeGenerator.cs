@@ -1,3 +1,4 @@
+using Pelbefen.Web.DTO.AgentsInventory;
 namespace Pelbefen.BusinessLogic.Services.AgentsInventory;
 
 using Microsoft.Extensions.Configuration;
@@ -62,7 +63,7 @@ public class MobileConfigurationCodeGenerator
     /// Every configuration read falls back to an empty string, so a missing setting still yields a
     /// code, with empty fields inside it.
     /// </summary>
-    public async Task<string> GenerateStandardCode(MobileDeviceActivationType activationType = default)
+    public async Task<string> GenerateStandardCode(AgentActivationType activationType = default)
     {
         var webApiBaseURL = await context.Configuration.GetValueByKey(ConfigurationKey.WebApiBaseURL, "");
         var userName = await context.Configuration.GetValueByKey(ConfigurationKey.MobileAgentLogin, "");
@@ -92,7 +93,7 @@ public class MobileConfigurationCodeGenerator
         var systemAppsEnabled = await this.context.Configuration.GetValueByKey(ConfigurationKey.MobileAgentRegisterCodeSystemAppsEnabled, "true");
 
         // Built even in simplified mode, where the result is not used.
-        var base64 = await GenerateStandardCode(MobileDeviceActivationType.DEVICE_OWNER);
+        var base64 = await GenerateStandardCode(AgentActivationType.DeviceOwner);
 
         // Simplified mode leaves the extras data empty, so the device is provisioned without an
         // enrollment code.
@@ -135,7 +136,7 @@ public class MobileConfigurationCodeGenerator
     {
         // A work profile code is just the standard encrypted code, with no provisioning JSON
         // around it.
-        return await this.GenerateStandardCode(MobileDeviceActivationType.WORK_PROFILE);
+        return await this.GenerateStandardCode(AgentActivationType.WorkProfile);
     }
 
     /// <summary>
@@ -143,7 +144,7 @@ public class MobileConfigurationCodeGenerator
     /// </summary>
     public async Task<string> GenerateKMECode()
     {
-        var base64 = await GenerateStandardCode(MobileDeviceActivationType.DEVICE_OWNER);
+        var base64 = await GenerateStandardCode(AgentActivationType.DeviceOwner);
 
         // The encrypted text is inserted without escaping; this relies on the encryption output
         // containing no quotes or backslashes.

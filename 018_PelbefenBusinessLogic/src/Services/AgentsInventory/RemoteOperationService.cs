@@ -6,7 +6,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Domain.Entities.Settings;
-using Pelbefen.DevicesDiscovery.Domain.Enumerations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AgentsInventory;
 using Pelbefen.Utilities;

@@ -63,11 +63,11 @@ public class ScanFileDatabasePusherService
                 {
                     await ProcessScanFile(file.FullName);
                 }
-                await host.ReportWorkStatus(WorkScheduleStatus.OK);
+                await host.ReportWorkStatus(WorkScheduleStatus.Success);
             }
             catch (OperationCanceledException)
             {
-                await host.ReportWorkStatus(WorkScheduleStatus.Canceled);
+                await host.ReportWorkStatus(WorkScheduleStatus.Cancelled);
                 return;
             }
             catch (Exception ex)
@@ -75,7 +75,7 @@ public class ScanFileDatabasePusherService
                 logger.LogError(ex, "ScanFileDatabasePusherService service crashed");
                 // Any failure other than cancellation disables this service for good and rethrows,
                 // so one unreadable or bad file stops all later processing.
-                host.SetState(HostedServiceState.DisabledForever, ex.ToString());
+                host.SetState(HostedServiceState.NotRunning, ex.ToString());
                 await host.TryReportWorkStatus(WorkScheduleStatus.Failed, ex.ToString());
                 throw;
             }
@@ -218,7 +218,7 @@ public class ScanFileDatabasePusherService
         UniqueFile uniqueFile = new UniqueFile()
         {
             FileName = fileToAdd.FileName,
-            FileExtension = Path.GetExtension(fileToAdd.FileName),
+            FileExtension = System.IO.Path.GetExtension(fileToAdd.FileName),
             Size = fileToAdd.Size,
             DralaDexId = context.DralaDexId,
             Hash = fileHash

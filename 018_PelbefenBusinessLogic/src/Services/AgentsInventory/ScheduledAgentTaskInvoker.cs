@@ -3,7 +3,6 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.UnstructuredData.Get;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.AgentsInventory;
@@ -17,6 +16,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.Services.AgentsInventory;
+using DralaDex = Pelbefen.Domain.Entities.DralaDex;
 
 
 
@@ -61,11 +61,11 @@ public class ScheduledAgentTaskInvoker
                         await Invoke(context);
                     }
                 }
-                await host.ReportWorkStatus(WorkScheduleStatus.OK);
+                await host.ReportWorkStatus(WorkScheduleStatus.Success);
             }
             catch (OperationCanceledException)
             {
-                await host.ReportWorkStatus(WorkScheduleStatus.Canceled);
+                await host.ReportWorkStatus(WorkScheduleStatus.Cancelled);
                 return;
             }
             catch (Exception ex)
@@ -73,7 +73,7 @@ public class ScheduledAgentTaskInvoker
                 logger.LogError(ex, "ScheduledAgentTaskInvoker error");
                 // Unlike the scan pusher, an error only disables the service temporarily and the
                 // loop carries on, so one failing tenant does not stop the service.
-                host.SetState(HostedServiceState.DisabledTemporarily, ex.ToString());
+                host.SetState(HostedServiceState.NotRunning, ex.ToString());
                 await host.TryReportWorkStatus(WorkScheduleStatus.Failed, ex.ToString());
             }
         }
@@ -105,7 +105,7 @@ public class ScheduledAgentTaskInvoker
             // is saved without the other.
             task.LastScheduledExecutionDate = next.Date;
             await context.AgentTaskDefinitionRepository.EditAsync(task);
-            AgentTaskScheduled tasksScheduled = new() { Id = Guid.NewGuid(), AgentTaskDefinitionId = task.Id, CreateDate = DateTime.Now, ScheduledExecutionDate = next.Date, Status = Shared.AgentTaskScheduledStatus.Pending };
+            AgentTaskScheduled tasksScheduled = new() { Id = Guid.NewGuid(), AgentTaskDefinitionId = task.Id, CreateDate = DateTime.Now, ScheduledExecutionDate = next.Date, Status = Shared.AgentTaskScheduledStatus.Scheduled };
             await context.AgentTaskScheduledRepository.AddAsync(tasksScheduled);
             await context.CommitAsync();
         }

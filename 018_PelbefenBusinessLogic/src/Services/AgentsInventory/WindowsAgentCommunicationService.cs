@@ -169,7 +169,7 @@ public class WindowsAgentCommunicationService {
         // The timestamp has one-second resolution. Two scans for the same agent within the same
         // second share a file name, and the later write replaces the earlier file.
         string filename = $"W_{hardwareScan.PelbefenAgentId?.ToString() ?? hardwareScan.AgentId.ToString()}_{DateTime.UtcNow.ToString("yyyyMMddHHmmss")}.json";
-        string filePath = Path.Combine(hardwareScansPath, filename);
+        string filePath = System.IO.Path.Combine(hardwareScansPath, filename);
 
         // CreateDirectory does nothing when the directory exists, so it is called before every
         // write.
@@ -190,7 +190,7 @@ public class WindowsAgentCommunicationService {
     public async Task PushSoftwareScan(CreateWindowsSoftwareScanCommand softwareScan, IScanFilesPathProvider pathProvider) {
         var softwareScansPath = pathProvider.SoftwareScansPath;
         string filename = $"W_{softwareScan.PelbefenAgentId?.ToString() ?? softwareScan.Agent_id.ToString()}_{DateTime.UtcNow.ToString("yyyyMMddHHmmss")}.json";
-        string filePath = Path.Combine(softwareScansPath, filename);
+        string filePath = System.IO.Path.Combine(softwareScansPath, filename);
 
         Directory.CreateDirectory(softwareScansPath);
 
@@ -216,7 +216,7 @@ public class WindowsAgentCommunicationService {
         if (string.IsNullOrEmpty(licenseEncKey))
             return result;
 
-        InfonetCryptoService cryptoService = new InfonetCryptoService();
+        BravinexCryptoService cryptoService = new BravinexCryptoService();
 
         string licenseKey = cryptoService.DecryptLines(licenseEncKey);
         var pelbefenLicense = JsonConvert.DeserializeObject<PelbefenLicense>(licenseKey);

@@ -15,13 +15,11 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.Asset.Commands;
-using Pelbefen.Web.DTO.Common.Entities;
 using iText.Kernel.Font;
 using iText.Kernel.Geom;
 using iText.Kernel.Pdf;
 using iText.Kernel.Pdf.Canvas;
 using iText.Kernel.Colors;
-using iText.IO.Image;
 using iText.Layout;
 using iText.Layout.Element;
 using iText.Layout.Properties;
@@ -125,7 +123,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
 
             if (await context.CommitAsync() != 0)
             {
-                await new RulesInvoker(EventType.AssetLiquidate, asset, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.LiquidatedAsset, asset, context, serviceProvider).Invoke();
             }
 
             // The agent and configuration item are marked after the commit, so a failure here
@@ -196,7 +194,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
             {
                 // Rules get an asset carrying only its Id, unlike liquidation which passes the
                 // loaded asset.
-                await new RulesInvoker(EventType.AssetArchive, new Asset { Id = id }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.ArchivedAsset, new Asset { Id = id }, context, serviceProvider).Invoke();
             }
 
             var agentId = await context.AssetRepository.GetAgentIdByAssetId(id);
@@ -240,7 +238,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
 
             if (await context.AssetRepository.RemoveAsync(id, callingUserService.UserId, callingUserService.IdentityId) > 0)
             {
-                await new RulesInvoker(EventType.AssetRemove, new Asset { Id = id }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.RemovedAsset, new Asset { Id = id }, context, serviceProvider).Invoke();
             }
         }
 
@@ -282,7 +280,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
             }
             if (await context.CommitAsync() != 0)
             {
-                await new RulesInvoker(EventType.AssetRestore, new Asset { Id = id }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.RestoredAsset, new Asset { Id = id }, context, serviceProvider).Invoke();
             }
 
             var agentId = await context.AssetRepository.GetAgentIdByAssetId(id);
@@ -316,11 +314,11 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
                 throw new Exception(localizer["License has already been assigned!"]);
             }
             // Any type other than Used or Managed sets both the user and the manager.
-            if (c.Type == AssestAssigneePersonType.Used)
+            if (c.Type == AssestAssigneePersonType.UsedBy)
             {
                 await HandleEditUsedBy(c);
             }
-            else if (c.Type == AssestAssigneePersonType.Managed)
+            else if (c.Type == AssestAssigneePersonType.ManagedBy)
             {
                 await EditManagedBy(c.Id, c.PersonId);
             }
@@ -347,7 +345,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
         {
             if (await context.AssetRepository.EditOrganizationalStructure(assetId, organizationalStructureId, callingUserService?.IdentityId) != 0)
             {
-                await new RulesInvoker(EventType.AssetEditOrgStructure, new Asset { Id = assetId }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.AssignedOrganizationalStructureToAsset, new Asset { Id = assetId }, context, serviceProvider).Invoke();
             }
         }
 
@@ -355,7 +353,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
         {
             if (await context.AssetRepository.EditLocationStructure(assetId, locationStructureId, callingUserService?.IdentityId) != 0)
             {
-                await new RulesInvoker(EventType.AssetEditLocStructure, new Asset { Id = assetId }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.UpdatedAssetLocationStructure, new Asset { Id = assetId }, context, serviceProvider).Invoke();
             }
         }
 
@@ -486,7 +484,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
             await context.AssetRepository.EditConfirmReceiptAsset(id, PersonId, callingUserService?.IdentityId);
 
             var assetOrDefault = ((await context.AssetRepository.GetAsync(id)).Data).FirstOrDefault();
-            await new RulesInvoker(EventType.AssetConfirmReceipt, assetOrDefault, context, serviceProvider).Invoke();
+            await new RulesInvoker(EventType.AssetReceiptConfirmation, assetOrDefault, context, serviceProvider).Invoke();
         }
 
         public async Task ConfirmReturnAsset(Guid id, Guid PersonId)
@@ -502,7 +500,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
 
             await context.AssetRepository.EditConfirmReturnAsset(id, PersonId, callingUserService?.IdentityId);
             var assetOrDefault = ((await context.AssetRepository.GetAsync(id)).Data).FirstOrDefault();
-            await new RulesInvoker(EventType.AssetConfirmReturn, assetOrDefault, context, serviceProvider).Invoke();
+            await new RulesInvoker(EventType.AssetReturnConfirmation, assetOrDefault, context, serviceProvider).Invoke();
         }
 
         /// <summary>
@@ -621,8 +619,8 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
             // fires nothing.
             if (await context.AssetRepository.EditUsedBy(request.Id, null, callingUserService?.IdentityId) != 0)
             {
-                await new RulesInvoker(EventType.AssetReturn, new Asset { Id = request.Id }, context, serviceProvider).Invoke();
-                await new RulesInvoker(EventType.RMMCIEditUsedBy, new Asset { Id = request.Id }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.ReturnedAsset, new Asset { Id = request.Id }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.RemovedUsedByFromAsset, new Asset { Id = request.Id }, context, serviceProvider).Invoke();
             }
         }
 
@@ -798,7 +796,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
             // rules fire only if the user value changed.
             if (await context.AssetRepository.EditUsedBy(request.Id, request.PersonId, callingUserService?.IdentityId) != 0)
             {
-                await new RulesInvoker(EventType.AssetAssign, asset, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.AssignUsedByToAsset, asset, context, serviceProvider).Invoke();
             }
         }
 
@@ -806,7 +804,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
         {
             if (await context.AssetRepository.EditManagedBy(assetId, personId, callingUserService?.IdentityId) != 0)
             {
-                var rule = new RulesInvoker(EventType.AssetManageAssign, new Asset { Id = assetId }, context, serviceProvider);
+                var rule = new RulesInvoker(EventType.AssignManagedByToAsset, new Asset { Id = assetId }, context, serviceProvider);
 
                 await rule.Invoke();
             }

@@ -96,7 +96,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
                 {
                     // Rules get bare assets that carry only their ids.
                     List<Asset> assets = assetIds.Select(x => new Asset() { Id = x }).ToList();
-                    var rulesInvoker = new RulesInvoker(EventType.OnProtocolCreated, new List<BaseModel>(assets), context, serviceProvider);
+                    var rulesInvoker = new RulesInvoker(EventType.GeneratedAssetsProtocol, new List<BaseModel>(assets), context, serviceProvider);
 
                     await rulesInvoker.Invoke();
                 }

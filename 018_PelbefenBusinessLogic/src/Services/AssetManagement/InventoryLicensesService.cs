@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
-using Pelbefen.BusinessLogic.Services.HelpDesk.Tickets;
 using Pelbefen.BusinessLogic.Services.Other;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
@@ -350,7 +349,7 @@ public class InventoryLicensesService
         // Assignment rules run only when the repository reports that a row actually changed.
         if (await this.context.AssetRepository.EditUsedBy(licenseAssetId.Value, c.PersonId, callingUserService?.IdentityId) != 0)
         {
-            var invoker = new RulesInvoker(EventType.LicenseAssigning, new Asset() { Id = licenseAssetId.Value }, this.context, this.serviceProvider);
+            var invoker = new RulesInvoker(EventType.AssignUsedByToAsset, new Asset() { Id = licenseAssetId.Value }, this.context, this.serviceProvider);
             await invoker.Invoke();
         }
 
@@ -589,12 +588,12 @@ public class InventoryLicensesService
         {
             if (personId.HasValue)
             {
-                var invoker = new RulesInvoker(EventType.LicenseAssigning, new Asset() { Id = assetId }, this.context, this.serviceProvider);
+                var invoker = new RulesInvoker(EventType.AssignUsedByToAsset, new Asset() { Id = assetId }, this.context, this.serviceProvider);
                 await invoker.Invoke();
             }
             else
             {
-                var invoker = new RulesInvoker(EventType.LicenseUnAssigning, new Asset() { Id = assetId }, this.context, this.serviceProvider);
+                var invoker = new RulesInvoker(EventType.RemovedUsedByFromAsset, new Asset() { Id = assetId }, this.context, this.serviceProvider);
                 await invoker.Invoke();
             }
         }

@@ -80,7 +80,7 @@ namespace Pelbefen.BusinessLogic.Services.CMDB
                         // The rules are fired only if the commit actually stored rows.
                         if (await context.CommitAsync() != 0)
                         {
-                            await new RulesInvoker(EventType.NewCIRelation, new CIRelation { Id = newRelation.Id }, context, serviceProvider).Invoke();
+                            await new RulesInvoker(EventType.AddedNewCIRelation, new CIRelation { Id = newRelation.Id }, context, serviceProvider).Invoke();
                         }
                     }
                     else if (await context.CIRelationRepository.IsInheritedFromUserGroup(relationId.Value))

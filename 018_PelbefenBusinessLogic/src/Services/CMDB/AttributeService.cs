@@ -10,7 +10,6 @@ using Pelbefen.Domain.Entities.Core.Documents;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.Domain.SeedWorks;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AttributeDefinition;
 using Pelbefen.Shared.Common;
@@ -60,17 +59,17 @@ namespace Pelbefen.BusinessLogic.Services.CMDB
             validationErrors.AddRange(uniqueFailures.Select(x => new AttributeValidationError
             {
                 AttributeId = x,
-                ErrorType = AttributeValidationErrorType.Unique
+                ErrorType = AttributeValidationErrorType.Duplication
             }));
             var regexFailures = await CheckRegex(subject, attributeValues);
             validationErrors.AddRange(regexFailures.Select(x => new AttributeValidationError
             {
                 AttributeId = x,
-                ErrorType = AttributeValidationErrorType.RegexString
+                ErrorType = AttributeValidationErrorType.Regex
             }));
 
 
-            // The result has the form "{guid}#Unique,{guid}#RegexString". Uniqueness errors come
+            // The result has the form "{guid}#Duplication,{guid}#Regex". Uniqueness errors come
             // first, and one attribute can appear twice if it fails both checks. When there are no
             // failures, string.Join over an empty sequence returns "".
             return String.Join(",", validationErrors.Select(x => x.AttributeId.ToString() + "#" + x.ErrorType.ToString()));
@@ -135,7 +134,7 @@ namespace Pelbefen.BusinessLogic.Services.CMDB
                     var uniqueExcludes = att.UniqueExcludes?.Split(';').Select(s => s.Trim().ToLower()).ToList();
                     // Exclusions apply only when the submitted value's own DataType is String. For
                     // any other DataType the listed values are still checked for duplicates.
-                    if (uniqueExcludes is not null && uniqueExcludes.Any() && v.DataType == AttributeDataType.String)
+                    if (uniqueExcludes is not null && uniqueExcludes.Any() && v.DataType == (int)AttributeDataType.String)
                     {
                         if (uniqueExcludes.Contains(v.StringValue.ToLower()))
                         {

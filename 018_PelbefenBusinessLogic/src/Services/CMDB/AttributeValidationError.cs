@@ -1,4 +1,6 @@
 using Pelbefen.Shared;
+using Pelbefen.Domain.Entities.CMDB.Attributes;
+using Pelbefen.Shared.AttributeDefinition;
 
 namespace Pelbefen.BusinessLogic.Services.CMDB;
 
@@ -8,5 +10,5 @@ namespace Pelbefen.BusinessLogic.Services.CMDB;
 public class AttributeValidationError
 {
     public Guid AttributeId { get; set; }
-    public AttributeDefinition.AttributeValidationErrorType ErrorType { get; set; }
+    public AttributeValidationErrorType ErrorType { get; set; }
 }

@@ -24,33 +24,33 @@ public class BackgroundServiceWorkSchedulerService
 
   private Dictionary<WorkerType, TimeSpan> delayOfWorkers = new()
   {
-    { WorkerType.DailyDocumentReload, TimeSpan.FromDays(1) },
-    { WorkerType.CalculateSLAReportsHistory, TimeSpan.FromMinutes(60) },
-    { WorkerType.ADUserReload, TimeSpan.FromMinutes(15) },
-    { WorkerType.CalculateSLA, TimeSpan.FromMinutes(5) },
-    { WorkerType.CheckEmailQueue, TimeSpan.FromMinutes(5) },
-    { WorkerType.CheckNotificationQueue, TimeSpan.FromMinutes(5) },
-    { WorkerType.CheckDeviceNetworkConfigurationHistoryQueue, TimeSpan.FromMinutes(5) },
-    { WorkerType.CalculateReportData_SLAss, TimeSpan.FromMinutes(2) },
-    { WorkerType.RefreshSLAStatistic, TimeSpan.FromMinutes(1) },
-    { WorkerType.LANUserReload, TimeSpan.FromMinutes(1) },
-    { WorkerType.ManageUserReload, TimeSpan.FromMinutes(1) },
-    { WorkerType.ImportActiveDirectoryUsers, TimeSpan.FromMinutes(1) },
-    { WorkerType.UpdateDeviceNotificationsFromOperatingSystems, TimeSpan.FromMinutes(1) },
-    { WorkerType.UpdateAccessServices, TimeSpan.FromMinutes(1) },
-    { WorkerType.CalculateDurationsToTimeSeries, TimeSpan.FromMinutes(1) },
-    { WorkerType.CheckPredictionQueue, TimeSpan.FromSeconds(5) },
-    { WorkerType.CheckEmailSent, TimeSpan.FromSeconds(15) },
-    { WorkerType.CheckNotificationSent, TimeSpan.FromSeconds(10) },
-    { WorkerType.UpdateMaterializedViews, TimeSpan.FromMinutes(15) },
-    { WorkerType.CalculateReportData_Capacity, TimeSpan.FromMinutes(15) },
-    { WorkerType.UpdateTrustedDevices, TimeSpan.FromMinutes(1) },
-    { WorkerType.UpdatePolicyExecutionAssignments, TimeSpan.FromMinutes(1) },
-    { WorkerType.UpdatePolicyExecutionAssignmentsByConditions, TimeSpan.FromMinutes(15) },
-    { WorkerType.CalculateUserAccess, TimeSpan.FromHours(24) },
-    { WorkerType.CheckAccessQueue, TimeSpan.FromSeconds(30) },
-    { WorkerType.PopulateManageUserQuickAccessDataTable, TimeSpan.FromHours(24) },
-    { WorkerType.CalculateDynamicColumns, TimeSpan.FromSeconds(30) },
+    { WorkerType.PersonAbsentMarking, TimeSpan.FromDays(1) },
+    { WorkerType.IssueAssigneePersonAggregateTime, TimeSpan.FromMinutes(60) },
+    { WorkerType.DataSourceSynchronization, TimeSpan.FromMinutes(15) },
+    { WorkerType.IssueSlaUpdater, TimeSpan.FromMinutes(5) },
+    { WorkerType.IssueFromMailbox, TimeSpan.FromMinutes(5) },
+    { WorkerType.OAuthTokenRefresh, TimeSpan.FromMinutes(5) },
+    { WorkerType.ScanFileDatabasePusher, TimeSpan.FromMinutes(5) },
+    { WorkerType.IssueConfirmation, TimeSpan.FromMinutes(2) },
+    { WorkerType.WorkflowConditionCheckQueue, TimeSpan.FromMinutes(1) },
+    { WorkerType.ExecuteScheduledRules, TimeSpan.FromMinutes(1) },
+    { WorkerType.ScheduledRulesInvoker, TimeSpan.FromMinutes(1) },
+    { WorkerType.TaskScheduler, TimeSpan.FromMinutes(1) },
+    { WorkerType.ScanHardwareDatabasePusher, TimeSpan.FromMinutes(1) },
+    { WorkerType.ScanSoftwareDatabasePusher, TimeSpan.FromMinutes(1) },
+    { WorkerType.IssueStatusAggregateTime, TimeSpan.FromMinutes(1) },
+    { WorkerType.RuleActionQueueExecute, TimeSpan.FromSeconds(5) },
+    { WorkerType.HttpRequestActionQueue, TimeSpan.FromSeconds(15) },
+    { WorkerType.NotificationSender, TimeSpan.FromSeconds(10) },
+    { WorkerType.KnowledgeBasePost, TimeSpan.FromMinutes(15) },
+    { WorkerType.VELTATIA, TimeSpan.FromMinutes(15) },
+    { WorkerType.AgentTaskScheduledInvoker, TimeSpan.FromMinutes(1) },
+    { WorkerType.ScheduledAgentTaskInvoker, TimeSpan.FromMinutes(1) },
+    { WorkerType.AgentConditionalGroup, TimeSpan.FromMinutes(15) },
+    { WorkerType.IssueUserAccessCalculation, TimeSpan.FromHours(24) },
+    { WorkerType.IssueUserAccessCheckQueue, TimeSpan.FromSeconds(30) },
+    { WorkerType.IssueCategoryUserAccessCalculation, TimeSpan.FromHours(24) },
+    { WorkerType.IssueCategoryUserAccessCheckQueue, TimeSpan.FromSeconds(30) },
   };
 
   public BackgroundServiceWorkSchedulerService(DAOContextFactory contextFactory, ILogger<BackgroundServiceWorkSchedulerService> logger, IBackgroundWorkerSignaler workManager, IBackgroundServiceOptions serviceOptions)
@@ -115,9 +115,9 @@ public class BackgroundServiceWorkSchedulerService
               // in line.
               if (workSchedule?.Closed == true)
               {
-                if (workSchedule.Status != WorkScheduleStatus.Closed) // For performance
+                if (workSchedule.Status != WorkScheduleStatus.Cancelled) // For performance
                 {
-                  workSchedule.SetStatus(WorkScheduleStatus.Closed);
+                  workSchedule.SetStatus(WorkScheduleStatus.Cancelled);
                   await context.WorkScheduleRepository.EditAsync(workSchedule);
                   await context.CommitAsync();
                 }
@@ -195,7 +195,7 @@ public class BackgroundServiceWorkSchedulerService
   /// </summary>
   private async Task ReloadUserAccessCalculationSchedule(Guid? defaultHorizonId)
   {
-    if (this.delayOfWorkers.ContainsKey(WorkerType.CalculateUserAccess) && defaultHorizonId.HasValue)
+    if (this.delayOfWorkers.ContainsKey(WorkerType.IssueUserAccessCalculation) && defaultHorizonId.HasValue)
     {
       using DAOContext context = this.contextFactory.CreateContextForHorizon(defaultHorizonId.Value, default(LanguageCode));
       var config = (await context.Configuration.GetByKey(ConfigurationKey.IssueUserAccessCalculationMinuts)).Data?
@@ -204,11 +204,11 @@ public class BackgroundServiceWorkSchedulerService
       {
         // Configured value is in minutes, e.g. "30" gives a 30 minute delay, replacing the 24 hour
         // default.
-        this.delayOfWorkers[WorkerType.CalculateUserAccess] = TimeSpan.FromMinutes(int.Parse(config.Value));
+        this.delayOfWorkers[WorkerType.IssueUserAccessCalculation] = TimeSpan.FromMinutes(int.Parse(config.Value));
       }
     }
 
-    if (this.delayOfWorkers.ContainsKey(WorkerType.CheckAccessQueue) && defaultHorizonId.HasValue)
+    if (this.delayOfWorkers.ContainsKey(WorkerType.IssueUserAccessCheckQueue) && defaultHorizonId.HasValue)
     {
       using DAOContext context = this.contextFactory.CreateContextForHorizon(defaultHorizonId.Value, default(LanguageCode));
       var config = (await context.Configuration.GetByKey(ConfigurationKey.IssueUserAccessCheckQueueSeconds)).Data?
@@ -216,14 +216,14 @@ public class BackgroundServiceWorkSchedulerService
       if (config is not null)
       {
         // Configured value is in seconds, unlike the user-access calculation above.
-        this.delayOfWorkers[WorkerType.CheckAccessQueue] = TimeSpan.FromSeconds(int.Parse(config.Value));
+        this.delayOfWorkers[WorkerType.IssueUserAccessCheckQueue] = TimeSpan.FromSeconds(int.Parse(config.Value));
       }
     }
   }
 
   private async Task ReloadSLAUpdateSchedule(Guid? defaultHorizonId)
   {
-    if (this.delayOfWorkers.ContainsKey(WorkerType.CalculateSLA) && defaultHorizonId.HasValue)
+    if (this.delayOfWorkers.ContainsKey(WorkerType.IssueSlaUpdater) && defaultHorizonId.HasValue)
     {
       using DAOContext context = this.contextFactory.CreateContextForHorizon(defaultHorizonId.Value, default(LanguageCode));
       var config = (await context.Configuration.GetByKey(ConfigurationKey.SLAUpdateMinuts)).Data?
@@ -231,7 +231,7 @@ public class BackgroundServiceWorkSchedulerService
       if (config is not null)
       {
         // Configured value is in minutes, e.g. "10" turns the 5 minute default into 10.
-        this.delayOfWorkers[WorkerType.CalculateSLA] = TimeSpan.FromMinutes(int.Parse(config.Value));
+        this.delayOfWorkers[WorkerType.IssueSlaUpdater] = TimeSpan.FromMinutes(int.Parse(config.Value));
       }
     }
   }
@@ -249,7 +249,7 @@ public class BackgroundServiceWorkSchedulerService
     // Three daily job types get their delay shortened by two hours, so a run finishing late in the
     // start window still leaves the next day's window open. Example: with 24h the next start is
     // allowed 22h after finishing.
-    if (workSchedule.WorkerType is WorkerType.CalculateUserAccess or WorkerType.PopulateManageUserQuickAccessDataTable or WorkerType.DailyDocumentReload)
+    if (workSchedule.WorkerType is WorkerType.IssueUserAccessCalculation or WorkerType.IssueCategoryUserAccessCalculation or WorkerType.PersonAbsentMarking)
     {
       delay -= TimeSpan.FromHours(2);
     }
@@ -258,7 +258,7 @@ public class BackgroundServiceWorkSchedulerService
     // only be picked up again via Expired.
     var shouldStart = (workSchedule.FinishedDate is not null && DateTime.UtcNow - workSchedule.FinishedDate >= delay);
 
-    if (workSchedule.WorkerType is WorkerType.CalculateUserAccess or WorkerType.PopulateManageUserQuickAccessDataTable or WorkerType.DailyDocumentReload)
+    if (workSchedule.WorkerType is WorkerType.IssueUserAccessCalculation or WorkerType.IssueCategoryUserAccessCalculation or WorkerType.PersonAbsentMarking)
     {
       var now = DateTime.UtcNow;
       // Start window is UTC hours 1 and 2 only (01:00 to 02:59); hour 0 is excluded. Outside it

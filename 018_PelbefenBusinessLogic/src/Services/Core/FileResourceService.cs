@@ -210,7 +210,7 @@ public sealed class FileResourceService(DAOContext context)
 	public async Task<Guid?> SaveFileResourceOnDisk(FileResource file)
 	{
 
-		var fileRepository	= (await _context.FileRepositoryDAORepository.GetByTypeAsync(FileRepositoryType.PhysicalPath)).Data.FirstOrDefault();
+		var fileRepository	= (await _context.FileRepositoryDAORepository.GetByTypeAsync(FileRepositoryType.DIR)).Data.FirstOrDefault();
 
 
 		if (fileRepository != null)
@@ -269,7 +269,7 @@ public sealed class FileResourceService(DAOContext context)
 
 		// Without a repository, or with type None, the file is returned as is, with whatever
 		// content it already carries.
-		if (file.FileRepository == null || file.FileRepository.Type == FileRepositoryType.None)
+		if (file.FileRepository == null || !Enum.IsDefined(file.FileRepository.Type))
 		{
 			return file;
 		}

@@ -1,6 +1,5 @@
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Extentions;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 namespace Pelbefen.BusinessLogic.Services.Core;

@@ -5,23 +5,15 @@ using Pelbefen.BusinessLogic.CMDB.Services;
 using Pelbefen.BusinessLogic.CMDB.Services.NetworkScanner;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.Exchange.Services;
-using Pelbefen.DataAccess.Addons.Microsoft.Graph;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities;
-using Pelbefen.Domain.Entities.ApplicationComponents.Mail;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core.TaskScheduler;
-using Pelbefen.Domain.Entities.Exchange;
-using Pelbefen.Domain.Entities.ITSM;
 using Pelbefen.Domain.Entities.Networking;
-using Pelbefen.Domain.Entities.Reporting;
 using Pelbefen.Domain.Entities.Synchronization;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
-using Pelbefen.ExternalCommunication.MicrosoftGraph.Models.Mail;
 using Pelbefen.Shared;
-using Pelbefen.Shared.LooseData;
 using Pelbefen.Shared.WorkSchedules;
 using System;
 using System.Collections.Generic;
@@ -31,6 +23,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.Services.Core
 {
+using DralaDex = Pelbefen.Domain.Entities.DralaDex;
     public class TaskSchedulerService
     {
         private readonly DAOContextFactory contextFactory;
@@ -87,18 +80,18 @@ namespace Pelbefen.BusinessLogic.Services.Core
                         await ScheduleTasksForHorizon(horizon);
                     }
                     await ExecuteElapsedTasks();
-                    await host.ReportWorkStatus(WorkScheduleStatus.Ok);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Success);
                 }
                 catch (OperationCanceledException)
                 {
-                    await host.ReportWorkStatus(WorkScheduleStatus.Stopped);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Cancelled);
                     return;
                 }
                 catch (Exception ex)
                 {
                     logger.LogError(ex, "TaskSchedulerService error");
-                    host.SetState(HostedServiceState.Inactive, ex.ToString());
-                    await host.TryReportWorkStatus(WorkScheduleStatus.Fail, ex.ToString());
+                    host.SetState(HostedServiceState.NotRunning, ex.ToString());
+                    await host.TryReportWorkStatus(WorkScheduleStatus.Failed, ex.ToString());
                 }
 
                 // The counter also advances after a failed pass, so the reload cadence keeps going
@@ -301,43 +294,43 @@ namespace Pelbefen.BusinessLogic.Services.Core
         /// </summary>
         private async Task DataSourceSynchronize(DataSourceSynchronizationConfig c, Pelbefen.DataAccess.Core.Context.DAOContext context, Microsoft.Extensions.Logging.ILogger logger)
         {
-            if (c.SourceType == DataSourceType.ActiveDirectory)
+            if (c.SourceType == (int)DataSourceType.ActiveDirectory)
             {
                 var svc = new DirectoryServiceDataSynchronizationService(context, c, logger);
                 await svc.Synchronize();
             }
-            else if (c.SourceType == DataSourceType.Agent)
+            else if (c.SourceType == (int)DataSourceType.Agent)
             {
                 var svc = new AgentDataSynchronizationService(context, c, logger);
                 await svc.Synchronize();
             }
-            else if (c.SourceType == DataSourceType.Network)
+            else if (c.SourceType == (int)DataSourceType.Network)
             {
                 var svc = new NetworkDataSynchronizationService(context, c, logger);
                 await svc.Synchronize();
             }
-            else if (c.SourceType == DataSourceType.Database)
+            else if (c.SourceType == (int)DataSourceType.Database)
             {
                 var svc = new DatabaseDataSynchronizationService(context, c, logger);
                 await svc.Synchronize();
             }
-            else if (c.SourceType == DataSourceType.Virtualization)
+            else if (c.SourceType == (int)DataSourceType.Virtualization)
             {
                 var svc = new VirtualizationDataSynchronizationService(context, c, logger);
                 await svc.Synchronize();
             }
-            else if (c.SourceType == DataSourceType.Kaseya)
+            else if (c.SourceType == (int)DataSourceType.Kaseya)
             {
                 // The Kaseya and Intune services also receive the mapper.
                 var svc = new KaseyaDataSynchronizationService(context, c, logger, this.mapper);
                 await svc.Synchronize();
             }
-            else if (c.SourceType == DataSourceType.MicrosoftIntune)
+            else if (c.SourceType == (int)DataSourceType.MicrosoftIntune)
             {
                 var svc = new MicrosoftIntuneDataSynchronizationService(context, c, logger, mapper);
                 await svc.Synchronize();
             }
-            else if (c.SourceType == DataSourceType.DatabaseAgent)
+            else if (c.SourceType == (int)DataSourceType.DatabaseAgent)
             {
                 var svc = new DatabaseAgentDataSynchronizationService(context, c, logger);
                 await svc.Synchronize();

@@ -3,8 +3,7 @@ using System;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition.Commands;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
-using Pelbefen.Web.DTO.HelpDesk.RuleCondition.Commands;
-using Pelbefen.Web.DTO.Core.ElementDefinition.Commands;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.BusinessLogic.Services.Core
 {
@@ -62,80 +61,80 @@ namespace Pelbefen.BusinessLogic.Services.Core
             // strings of that type come back as null.
             switch (conditionType)
             {
-                case (int)UserConditionTypeEnum.UserHasRole:
+                case (int)UserConditionType.UserHasRole:
                     var userHasSubordinatesConditionParamsConvertedToClass = new UserHasRoleConditionParams(conditionString);
                     conditionDefinition = GetUserHasRoleCondition(id, conditionName, conditionDescription, conditionOperator, userHasSubordinatesConditionParamsConvertedToClass, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserHasGroup:
+                case (int)UserConditionType.UserHasGroup:
                     var userHasGroupConditionParams = new UserHasGroupConditionParams(conditionString);
                     conditionDefinition = GetUserHasGroupCondition(id, conditionName, conditionDescription, conditionOperator, userHasGroupConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.HasUserCondition:
+                case (int)UserConditionType.IsUser:
                     var hasUserConditionConditionParams = new HasUserConditionParams(conditionString);
                     conditionDefinition = GetHasUserCondition(id, conditionName, conditionDescription, conditionOperator, hasUserConditionConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserHasJobTitle:
+                case (int)UserConditionType.UserHasJobTitle:
                     var userHasJobTitleConditionParams = new UserHasJobTitleConditionParams(conditionString);
                     conditionDefinition = GetUserHasJobTitleCondition(id, conditionName, conditionDescription, conditionOperator, userHasJobTitleConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserFromOrganization:
+                case (int)UserConditionType.UserFromOrganization:
                     var userFromOrganizationConditionParams = new UserFromOrganizationConditionParams(conditionString);
                     conditionDefinition = GetUserFromOrganizationCondition(id, conditionName, conditionDescription, conditionOperator, userFromOrganizationConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserIsAgent:
+                case (int)UserConditionType.UserIsAgent:
                     var userIsAgentConditionParams = new UserIsAgentConditionParams(conditionString);
                     conditionDefinition = GetUserIsAgentCondition(id, conditionName, conditionDescription, conditionOperator, userIsAgentConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserFromDepartment:
+                case (int)UserConditionType.UserFromDepartment:
                     var userFromDepartmentConditionParams = new UserFromDepartmentConditionParams(conditionString);
                     conditionDefinition = GetUserFromDepartmentCondition(id, conditionName, conditionDescription, conditionOperator, userFromDepartmentConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserFromLocation:
+                case (int)UserConditionType.UserFromLocation:
                     var userFromLocationConditionParams = new UserFromLocationConditionParams(conditionString);
                     conditionDefinition = GetUserFromLocationCondition(id, conditionName, conditionDescription, conditionOperator, userFromLocationConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserFromOrganizationalStructure:
+                case (int)UserConditionType.UserFromOrganizationalStructure:
                     var userFromOrganizationalStructureConditionParams = new UserFromOrganizationalStructureConditionParams(conditionString);
                     conditionDefinition = GetUserFromOrganizationalStructureCondition(id, conditionName, conditionDescription, conditionOperator, userFromOrganizationalStructureConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserFromCompany:
+                case (int)UserConditionType.UserFromCompany:
                     var userFromCompanyConditionParams = new UserFromCompanyConditionParams(conditionString);
                     conditionDefinition = GetUserFromCompanyCondition(id, conditionName, conditionDescription, conditionOperator, userFromCompanyConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserHasSubordinates:
+                case (int)UserConditionType.UserHasSubordinates:
                     var userHasSubordinatesConditionParams = new UserHasSubordinatesConditionParams(conditionString);
                     conditionDefinition = GetUserHasSubordinatesCondition(id, conditionName, conditionDescription, conditionOperator, userHasSubordinatesConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserWithBitAttributeValue:
+                case (int)UserConditionType.UserWithBitAttributeValue:
                     var userWithBitAttributeValueConditionParams = new UserWithBitAttributeValueConditionParams(conditionString);
                     conditionDefinition = GetUserWithBitAttributeValueCondition(id, conditionName, conditionDescription, conditionOperator, userWithBitAttributeValueConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserIsManagerOfAnyLocationStructure:
+                case (int)UserConditionType.UserIsManagerOfAnyLocationStructure:
                     var userIsManagerOfAnyLocationStructureConditionParams = new UserIsManagerOfAnyLocationStructureConditionParams(conditionString);
                     conditionDefinition = GetUserIsManagerOfAnyLocationStructureCondition(id, conditionName, conditionDescription, conditionOperator, userIsManagerOfAnyLocationStructureConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserIsManagerOfAnyOrganizationalStructure:
+                case (int)UserConditionType.UserIsManagerOfAnyOrganizationalStructure:
                     var userIsManagerOfAnyOrganizationalStructureConditionParams = new UserIsManagerOfAnyOrganizationalStructureConditionParams(conditionString);
                     conditionDefinition = GetUserIsManagerOfAnyOrganizationalStructureCondition(id, conditionName, conditionDescription, conditionOperator, userIsManagerOfAnyOrganizationalStructureConditionParams, userConditionalGroupId);
                     break;
                 // This kind is the only one whose builder takes no operator. The Operator value
                 // read from the JSON is ignored here, and the record always gets the fixed
                 // operator "IS".
-                case (int)UserConditionTypeEnum.UserOrganizationWithBitAttributeValue:
+                case (int)UserConditionType.UserFromOrganizationBitAttribute:
                     var userOrganizationWithBitAttributeValueConditionParams = new UserOrganizationWithBitAttributeValueConditionParams(conditionString);
                     // conditionOperator is deliberately left out of this call because the builder
                     // sets the operator itself.
                     conditionDefinition = GetUserFromOrganizationBitAttributeCondition(id, conditionName, conditionDescription, userOrganizationWithBitAttributeValueConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserOrganizationWithNumericAttributeValue:
+                case (int)UserConditionType.UserFromOrganizationNumericAttribute:
                     var userOrganizationWithNumericAttributeValueConditionParams = new UserOrganizationWithNumericAttributeValueConditionParams(conditionString);
                     conditionDefinition = GetUserFromOrganizationNumericAttributeCondition(id, conditionName, conditionDescription, conditionOperator, userOrganizationWithNumericAttributeValueConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserOrganizationWithDictionaryAttributeValue:
+                case (int)UserConditionType.UserFromOrganizationDictionaryAttribute:
                     var userOrganizationWithDictionaryAttributeValueConditionParams = new UserOrganizationWithDictionaryAttributeValueConditionParams(conditionString);
                     conditionDefinition = GetUserFromOrganizationDictionaryAttributeCondition(id, conditionName, conditionDescription, conditionOperator, userOrganizationWithDictionaryAttributeValueConditionParams, userConditionalGroupId);
                     break;
-                case (int)UserConditionTypeEnum.UserEmailAddress:
+                case (int)UserConditionType.UserEmailAddress:
                     var emailAddressConditionParams = new UserEmailAddressConditionParams(conditionString);
                     conditionDefinition = GetUserEmailAddressCondition(id, conditionName, conditionDescription, conditionOperator, emailAddressConditionParams, userConditionalGroupId);
                     break;

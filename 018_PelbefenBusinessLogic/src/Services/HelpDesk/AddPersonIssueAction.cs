@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk
     /// </summary>
     public class AddPersonIssueAction : RuleActions.Common.PersonAction, IRuleAction
     {
-        private readonly Common.Services.ICallingUserService callingUserService;
+        private readonly Pelbefen.BusinessLogic.Common.Services.ICallingUserService callingUserService;
         private readonly IServiceProvider serviceProvider;
         private readonly ILogger<RulesInvoker> logger;
         private Guid? ruleId;
@@ -84,29 +84,29 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk
 
                 var issueType = (await context.IssueTypeRepository.GetAsync(newIssue.IssueTypeId.Value)).Data.FirstOrDefault();
                     // This rule runs for every new ticket, before the type-specific rule.
-                    await new RulesInvoker(EventType.IssueDelayedResponded, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewIssue, newIssue, context, serviceProvider).Invoke();
 
                 // Only the listed system types start a type-specific rule. Other types skip
                 // straight to SLA binding.
                 if( issueType.SystemTypeCode == Shared.IssueTypeCode.Incident)
                 {
-                    await new RulesInvoker(EventType.IssueIncidentInserted, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewIcident, newIssue, context, serviceProvider).Invoke();
                     }
                 else if (issueType.SystemTypeCode == Shared.IssueTypeCode.Task)
                 {
-                    await new RulesInvoker(EventType.IssueTaskInserted, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewTask, newIssue, context, serviceProvider).Invoke();
                 }
                 else if (issueType.SystemTypeCode == Shared.IssueTypeCode.Request)
                 {
-                    await new RulesInvoker(EventType.IssueRequestInserted, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewRequest, newIssue, context, serviceProvider).Invoke();
                 }
                 else if (issueType.SystemTypeCode == Shared.IssueTypeCode.Reservation)
                 {
-                    await new RulesInvoker(EventType.IssueReservationInserted, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewReservation, newIssue, context, serviceProvider).Invoke();
                 }
                 else if (issueType.SystemTypeCode == Shared.IssueTypeCode.Problem)
                 {
-                    await new RulesInvoker(EventType.IssueProblemInserted, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewProblem, newIssue, context, serviceProvider).Invoke();
                 }
 
                 // Bind SLA

@@ -4,7 +4,6 @@ using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.BusinessLogic.Services.Core;
-using Pelbefen.BusinessLogic.Services.Core.Config;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 
@@ -58,7 +57,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk
         private async Task<IssueHistory> GetRemoveIssueAttachmentHistory(Guid issueId, Guid attachmentId)
         {
             var issueFileResourceName = await context.FileResourceRepository.GetFileResourceName(attachmentId);
-            return await new IssueHistoryService(context, callingUserService).PrepareIssueHistoryDO(issueId, SystemAttributeCode.IssueAttachments, attachmentId, issueFileResourceName, null, null, AttributeChangeType.Remove);
+            return await new IssueHistoryService(context, callingUserService).PrepareIssueHistoryDO(issueId, SystemAttributeCode.IssueAttachments, attachmentId, issueFileResourceName, null, null, AttributeChangeType.Delete);
         }
     }
 }

@@ -293,7 +293,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk
             var endDate = DateTime.Now;
             switch (billingPeriod)
             {
-                case OrganizationContractBillingPeriod.Month:
+                case OrganizationContractBillingPeriod.Monthly:
                     {
                         // For a Month period, month and year must be non-null here, or .Value
                         // throws.
@@ -301,7 +301,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk
                         endDate = startDate.GetLastDayDateOfCurrentMonth();
                         break;
                     }
-                case OrganizationContractBillingPeriod.Quarter:
+                case OrganizationContractBillingPeriod.Quarterly:
                     {
                         // Quarter boundaries are computed from January 1 of the given year and the
                         // quarter number.
@@ -309,7 +309,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk
                         endDate = startDate.GetLastDayDateOfQuarter(quarter!.Value);
                         break;
                     }
-                case OrganizationContractBillingPeriod.Year:
+                case OrganizationContractBillingPeriod.Annual:
                     {
                         startDate = new(year!.Value, 1, 1);
                         // The end date is December 31 at midnight. Whether that day's logs are
@@ -342,11 +342,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk
         {
             switch (billingPeriod)
             {
-                case OrganizationContractBillingPeriod.Month:
+                case OrganizationContractBillingPeriod.Monthly:
                     return 1;
-                case OrganizationContractBillingPeriod.Quarter:
+                case OrganizationContractBillingPeriod.Quarterly:
                     return 3;
-                case OrganizationContractBillingPeriod.Year:
+                case OrganizationContractBillingPeriod.Annual:
                     return 12;
                 default:
                     return 1;

@@ -1,8 +1,6 @@
 using Microsoft.Extensions.Logging;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Shared.Dtos.ParameterDtos.Responses;
-using Pelbefen.Web.Dtos.Service;
 
 namespace Pelbefen.BusinessLogic.Services.KnowledgeBase
 {

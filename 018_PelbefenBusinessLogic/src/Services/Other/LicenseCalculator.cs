@@ -98,7 +98,7 @@ public class LicenseCalculator
             AgentServiceDeskLimitUse = await context.PersonDAORepository.GetTotalPersonsWithAgentServiceDeskRoleWithoutSystemPersons()
         };
 
-        var encryptedLicenseUse = Cryptography.SecretCryptography.Encrypt(
+        var encryptedLicenseUse = SecretCryptography.Encrypt(
             JsonConvert.SerializeObject(licenseUse));
 
         await context.Configuration.AddOrUpdateConfiguration(ConfigurationKey.LicenseUse, encryptedLicenseUse);

@@ -113,7 +113,7 @@ public class ConfigurationOverrideService
         }
 
         // Если наследование супер приоритетно
-        if (forceInheritanceType == ConfigurationInheritanceType.None)
+        if (forceInheritanceType == ConfigurationInheritanceType.Full)
         {
             return configuration;
         }
@@ -122,8 +122,8 @@ public class ConfigurationOverrideService
         // PersonalFirst always takes personal overrides. Inheritance takes the group path even
         // when the person has no group; with no forced group either, only the ungrouped defaults
         // are layered on.
-        if ((forceInheritanceType != ConfigurationInheritanceType.PersonalFirst)
-            && (person.AgentConfigurationGroupId.HasValue || forceInheritanceType == ConfigurationInheritanceType.Inheritance))
+        if ((forceInheritanceType != ConfigurationInheritanceType.Custom)
+            && (person.AgentConfigurationGroupId.HasValue || forceInheritanceType == ConfigurationInheritanceType.ConfigurationGroup))
         {
             // Берём конфигурацию через группу конфигурации 
             userConfigurationGroupConfiguration = await GetConfigurationGroupConfiguration(keys, forceConfigurationGroupId ?? person.AgentConfigurationGroupId);
@@ -192,15 +192,15 @@ public class ConfigurationOverrideService
         }
 
         // Если наследование супер приоритетно
-        if (forceInheritanceType == ConfigurationInheritanceType.None)
+        if (forceInheritanceType == ConfigurationInheritanceType.Full)
         {
             return configuration;
         }
 
         // The same choice as for users: PersonalFirst reads the agent's own overrides, otherwise a
         // group is used when the agent has one or Inheritance is forced.
-        if (forceInheritanceType != ConfigurationInheritanceType.PersonalFirst
-            && (agent.ConfigurationGroupId.HasValue || forceInheritanceType == ConfigurationInheritanceType.Inheritance))
+        if (forceInheritanceType != ConfigurationInheritanceType.Custom
+            && (agent.ConfigurationGroupId.HasValue || forceInheritanceType == ConfigurationInheritanceType.ConfigurationGroup))
         {
             var agentConfigurationGroupConfiguration = await GetConfigurationGroupConfiguration(keys, forceConfigurationGroupId ?? agent.ConfigurationGroupId);
             OverrideSet(configuration, agentConfigurationGroupConfiguration);
@@ -237,8 +237,8 @@ public class ConfigurationOverrideService
             // A level with a group reads the group's values; a level without one reads its own
             // overrides.
             var priority = ou.AgentConfigurationGroupId.HasValue
-                ? ConfigurationInheritanceType.Inheritance
-                : ConfigurationInheritanceType.PersonalFirst;
+                ? ConfigurationInheritanceType.ConfigurationGroup
+                : ConfigurationInheritanceType.Custom;
             // The forced type applies only to the requested unit itself, never to its ancestors.
             if (forceInheritanceType.HasValue && id == ou.Id)
             {
@@ -246,12 +246,12 @@ public class ConfigurationOverrideService
             }
 
             // None skips this level entirely, neither group nor personal values are taken.
-            if (priority == ConfigurationInheritanceType.None)
+            if (priority == ConfigurationInheritanceType.Full)
             {
                 continue;
             }
 
-            if (priority == ConfigurationInheritanceType.Inheritance)
+            if (priority == ConfigurationInheritanceType.ConfigurationGroup)
             {
                 // A forced group id replaces the group of every level that resolves to
                 // Inheritance, not only the requested one.
@@ -290,8 +290,8 @@ public class ConfigurationOverrideService
             // A level with a group reads the group's values; a level without one reads its own
             // overrides.
             var priority = ls.AgentConfigurationGroupId.HasValue
-                ? ConfigurationInheritanceType.Inheritance
-                : ConfigurationInheritanceType.PersonalFirst;
+                ? ConfigurationInheritanceType.ConfigurationGroup
+                : ConfigurationInheritanceType.Custom;
             // The forced type applies only to the requested location itself, never to its
             // ancestors.
             if (forceInheritanceType.HasValue && id == ls.Id)
@@ -300,12 +300,12 @@ public class ConfigurationOverrideService
             }
 
             // None skips this level entirely, neither group nor personal values are taken.
-            if (priority == ConfigurationInheritanceType.None)
+            if (priority == ConfigurationInheritanceType.Full)
             {
                 continue;
             }
 
-            if (priority == ConfigurationInheritanceType.Inheritance)
+            if (priority == ConfigurationInheritanceType.ConfigurationGroup)
             {
                 // A forced group id replaces the group of every level that resolves to
                 // Inheritance, not only the requested one.

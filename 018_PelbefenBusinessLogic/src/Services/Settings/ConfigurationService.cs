@@ -2,8 +2,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Services;
 using Pelbefen.Domain.Entities.Configurations;
-using Pelbefen.Domain.Entities.Relations;
-using Pelbefen.Domain.Extensions;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.Services.Settings;

@@ -2,7 +2,6 @@ using AutoMapper;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Relations;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;

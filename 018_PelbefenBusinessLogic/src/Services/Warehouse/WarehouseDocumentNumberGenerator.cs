@@ -1,5 +1,4 @@
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.Warehouses;
 using Pelbefen.Domain.Entities.Configurations;
 using Pelbefen.Domain.Entities.Warehouses;
 using Pelbefen.Shared;

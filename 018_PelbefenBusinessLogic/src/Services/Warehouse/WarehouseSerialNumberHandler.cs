@@ -1,11 +1,9 @@
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.AssetManagement;
 using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
-using Pelbefen.BusinessLogic.Services.CMDB.Configurations;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Domain.Entities.AssetManagement.Subjects;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Warehouses;
 using Pelbefen.Shared;
@@ -15,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Pelbefen.Shared.Common;
 
 namespace Pelbefen.BusinessLogic.Services.Warehouse;
 
@@ -39,7 +38,7 @@ public class WarehouseSerialNumberHandler
 		if (document.Id == Guid.Empty || document.Status != WarehouseDocumentStatus.Approved)
 			return;
 
-		var attributes = (await context.AttributeDefinitionDAORepository.GetAllAsync(ConfigurationItemType.Asset, OrderDirection.Ascending, new DataQuery())).Data;
+		var attributes = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset, new DataQuery())).Data;
 
 		// Counters are read once per call and then advanced in memory for every asset added, so
 		// serial numbers within one document get consecutive numbers. The default -1 makes the

@@ -1,9 +1,8 @@
+using Pelbefen.Shared.DirectoryService;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Pelbefen.BusinessLogic.LocalDomains.Services.LDAP;
-using Pelbefen.BusinessLogic.LocalDomains.Services.LDAP.Model;
 using Pelbefen.Shared.Domain;
 using Pelbefen.Shared.Domain.Discovery;
 using Pelbefen.Domain.Entities.Synchronization;
@@ -75,34 +74,34 @@ namespace Pelbefen.BusinessLogic.Settings.Services
 
         public object GetDirectoryServicePropertyValue(Domain.DirectoryServiceFieldMapping m, IDomainObject o)
         {
-            if (m.DataType == EnumValueProviders.DirectoryServiceAttributeDataType.Value_String)
+            if (m.DataType == (int)DirectoryServiceDataType.StringArray)
             {
                 // Multi-valued strings are joined with newlines. Example: ["a","b"] becomes
                 // "a\nb".
                 return string.Join("\n", o.Property<string[]>(m.DirectoryServiceField));
             }
-            else if (m.DataType == EnumValueProviders.DirectoryServiceAttributeDataType.String)
+            else if (m.DataType == (int)DirectoryServiceDataType.String)
             {
                 return o.Property<string>(m.DirectoryServiceField);
             }
-            else if (m.DataType == EnumValueProviders.DirectoryServiceAttributeDataType.Integer)
+            else if (m.DataType == (int)DirectoryServiceDataType.Integer32)
             {
                 return o.Property<int>(m.DirectoryServiceField);
             }
-            else if (m.DataType == EnumValueProviders.DirectoryServiceAttributeDataType.DateTime)
+            else if (m.DataType == (int)DirectoryServiceDataType.Integer8)
             {
                 return o.Property<Integer8>(m.DirectoryServiceField).DateTimeValue;
             }
-            else if (m.DataType == EnumValueProviders.DirectoryServiceAttributeDataType.SecurityIdentifier)
+            else if (m.DataType == (int)DirectoryServiceDataType.Sid)
             {
                 // A missing security identifier yields an empty string rather than null.
                 return o.Property<System.Security.Principal.SecurityIdentifier>(m.DirectoryServiceField)?.ToString() ?? "";
             }
-            else if (m.DataType == EnumValueProviders.DirectoryServiceAttributeDataType.Guid)
+            else if (m.DataType == (int)DirectoryServiceDataType.Guid)
             {
                 return o.Property<Guid>(m.DirectoryServiceField);
             }
-            else if (m.DataType == EnumValueProviders.DirectoryServiceAttributeDataType.Binary)
+            else if (m.DataType == (int)DirectoryServiceDataType.Binary)
             {
                 return o.Property<byte[]>(m.DirectoryServiceField);
             }

@@ -1,6 +1,5 @@
 using Microsoft.Data.SqlClient;
 using Pelbefen.Domain.Entities.DataSources;
-using System.Data.Entity.Core.EntityClient;
 
 namespace Pelbefen.BusinessLogic.Tools.DatabaseConnectionTools
 {

@@ -1,5 +1,4 @@
 using FirebaseAdmin;
-using Google.Api.Gax.Grpc.Rest;
 using Google.Apis.Auth.OAuth2;
 using Google.Apis.Http;
 using System.Runtime.Intrinsics.Arm;

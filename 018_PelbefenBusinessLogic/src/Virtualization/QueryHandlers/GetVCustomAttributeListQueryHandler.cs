@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.Virtualization.QueryHandlers;
 public class GetVCustomAttributeListQueryHandler(DAOContext context, IMapper mapper) 
     : GetListQueryHandler<GetVCustomAttributeListQuery, VCustomAttribute>(context, mapper), IRequestHandler<GetVCustomAttributeListQuery, ICommandResult>
 {
-    protected override IReadDAORepository<VCustomAttribute> GetReadDAORepository() => isr.VCustomAttributeRepository;
+    protected override IReadDAORepository<VCustomAttribute> GetReadDAORepository() => _context.VCustomAttributeRepository;
 
     /// <summary>
     /// The repository returns every custom attribute, whatever its status, with no paging or query

@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.Virtualization.QueryHandlers;
 public class GetVDataStoreListQueryHandler(DAOContext context, IMapper mapper) 
     : GetListQueryHandler<GetVDataStoreListQuery, VDataStore>(context, mapper), IRequestHandler<GetVDataStoreListQuery, ICommandResult>
 {
-    protected override IReadDAORepository<VDataStore> GetReadDAORepository() => isr.VDataStoreRepository;
+    protected override IReadDAORepository<VDataStore> GetReadDAORepository() => _context.VDataStoreRepository;
 
     public override async Task<ICommandResult> Handle(GetVDataStoreListQuery request, CancellationToken cancellationToken)
     {
@@ -24,7 +24,7 @@ public class GetVDataStoreListQueryHandler(DAOContext context, IMapper mapper)
         // filtering are skipped.
         if(request.VIElementId.HasValue)
         {
-            var items = await isr.VDataStoreRepository.GetAllForVIElement(request.VIElementId.Value);
+            var items = await _context.VDataStoreRepository.GetAllForVIElement(request.VIElementId.Value);
             return new CommandResult(items);
         }
         

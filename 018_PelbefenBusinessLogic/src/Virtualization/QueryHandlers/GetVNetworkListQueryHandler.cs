@@ -17,14 +17,14 @@ namespace Pelbefen.BusinessLogic.Virtualization.QueryHandlers;
 public class GetVNetworkListQueryHandler(DAOContext context, IMapper mapper) 
     : GetListQueryHandler<GetVNetworkListQuery, VNetwork>(context, mapper), IRequestHandler<GetVNetworkListQuery, ICommandResult>
 {
-    protected override IReadDAORepository<VNetwork> GetReadDAORepository() => isr.VNetworkRepository;
+    protected override IReadDAORepository<VNetwork> GetReadDAORepository() => _context.VNetworkRepository;
 
     public override async Task<ICommandResult> Handle(GetVNetworkListQuery request, CancellationToken cancellationToken)
     {
         // With an element id, the base paging and filtering are skipped.
         if(request.VIElementId.HasValue)
         {
-            var networks = await isr.VNetworkRepository.GetAllForVIElement(request.VIElementId.Value);
+            var networks = await _context.VNetworkRepository.GetAllForVIElement(request.VIElementId.Value);
             // This result is built with the status set directly, not through the lookup-result
             // constructor the other handlers use.
             return new CommandResult { 

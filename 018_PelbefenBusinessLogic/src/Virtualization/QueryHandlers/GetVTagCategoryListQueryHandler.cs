@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.Virtualization.QueryHandlers;
 public class GetVTagCategoryListQueryHandler(DAOContext context, IMapper mapper) 
     : GetListQueryHandler<GetVTagCategoryListQuery, VInfrastructureElementTagCategory>(context, mapper), IRequestHandler<GetVTagCategoryListQuery, ICommandResult>
 {
-    protected override IReadDAORepository<VInfrastructureElementTagCategory> GetReadDAORepository() => isr.VInfrastructureElementTagCategoryRepository;
+    protected override IReadDAORepository<VInfrastructureElementTagCategory> GetReadDAORepository() => _context.VInfrastructureElementTagCategoryRepository;
 
     /// <summary>
     /// The repository returns every tag category, whatever its status, with no paging applied.

@@ -54,13 +54,13 @@ namespace Pelbefen.BusinessLogic.Warehouses.CommandHandlers
             string documentNumber = await context.WarehouseDocumentRepository.GetDocumentNumber(request.DocumentId);
             if (!await context.WarehouseDocumentRepository.Exists(request.DocumentId))
                 return new CommandResult(
-                    ResultStatus.NOT_FOUND,
+                    ResultStatus.NotFound,
                     string.Format(
                         localizer["Warehouse document with Id [{0}] does not exist!"].Value,
                         request.DocumentId));
             if (!await context.WarehouseDocumentRepository.IsConfirmed(request.DocumentId))
                 return new CommandResult(
-                    ResultStatus.CONFLICT,
+                    ResultStatus.Conflict,
                     string.Format(
                         localizer["Warehouse document [{0}] has not been confirmed yet!"].Value,
                         documentNumber));
@@ -78,7 +78,7 @@ namespace Pelbefen.BusinessLogic.Warehouses.CommandHandlers
                             !serialNumber.Equals(string.Empty))
                         {
                             return new CommandResult(
-                                ResultStatus.CONFLICT,
+                                ResultStatus.Conflict,
                                 string.Format(
                                     localizer["Unable to cancel warehouse document [{0}] because it contains serial numbers!"]
                                         .Value,
@@ -103,7 +103,7 @@ namespace Pelbefen.BusinessLogic.Warehouses.CommandHandlers
                     // here.
                     if (warehouseInventories.Where(x => x.ProductId == documentItem.ProductId).ToList().FirstOrDefault().QuantityOnHand < documentItem.Quantity)
                         return new CommandResult(
-                            ResultStatus.CONFLICT,
+                            ResultStatus.Conflict,
                             string.Format(
                                 localizer["Unable to cancel warehouse document [{0}] because there is no specified quantity!"]
                                     .Value,
@@ -128,7 +128,7 @@ namespace Pelbefen.BusinessLogic.Warehouses.CommandHandlers
                 await context.WarehouseDocumentRepository.EditDocumentStatus(
                     document.Id, WarehouseDocumentStatus.NOT_CONFIRMED, callingUserService.IdentityId);
                 return new CommandResult(
-                    ResultStatus.INTERNAL_ERROR,
+                    ResultStatus.InternalServerError,
                     e.Message);
             }
             // Changes are committed only on success; the failure path returns without committing.

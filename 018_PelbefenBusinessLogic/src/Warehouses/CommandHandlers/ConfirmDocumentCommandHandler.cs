@@ -54,13 +54,13 @@ namespace Pelbefen.BusinessLogic.Warehouses.CommandHandlers
             string documentNumber = await context.WarehouseDocumentRepository.GetDocumentNumber(request.DocumentId);
             if (!await context.WarehouseDocumentRepository.Exists(request.DocumentId))
                 return new CommandResult(
-                    ResultStatus.NOT_FOUND,
+                    ResultStatus.NotFound,
                     string.Format(
                         localizer["Warehouse document with Id [{0}] does not exist!"].Value,
                         request.DocumentId));
             if (await context.WarehouseDocumentRepository.IsConfirmed(request.DocumentId))
                 return new CommandResult(
-                    ResultStatus.CONFLICT,
+                    ResultStatus.Conflict,
                     string.Format(
                         localizer["Warehouse document [{0}] was already confirmed!"].Value,
                         documentNumber));
@@ -68,7 +68,7 @@ namespace Pelbefen.BusinessLogic.Warehouses.CommandHandlers
             // repository performs this check.
             if (!await context.WarehouseDocumentRepository.IsWarehouseLocationsCorrect(request.DocumentId))
                 return new CommandResult(
-                    ResultStatus.CONFLICT,
+                    ResultStatus.Conflict,
                     string.Format(
                         localizer["Warehouse document [{0}] need location from warehouse!"].Value,
                         documentNumber));
@@ -99,7 +99,7 @@ namespace Pelbefen.BusinessLogic.Warehouses.CommandHandlers
                 await context.WarehouseDocumentRepository.EditDocumentStatus(
                     document.Id, WarehouseDocumentStatus.NOT_CONFIRMED, callingUserService.IdentityId);
                 return new CommandResult(
-                    ResultStatus.INTERNAL_ERROR,
+                    ResultStatus.InternalServerError,
                     e.Message);
             }
             await context.CommitAsync();

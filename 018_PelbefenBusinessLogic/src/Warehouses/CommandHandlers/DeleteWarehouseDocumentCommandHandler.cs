@@ -38,7 +38,7 @@ public class DeleteWarehouseDocumentCommandHandler(DAOContext context, ICallingU
         // nothing is stamped or saved.
         if (dbData.isRemoved || !dbData.isRemovable)
         {
-            return new CommandResult(ResultStatus.FORBIDDEN, "Cannot remove the warehouse document.");
+            return new CommandResult(ResultStatus.Forbidden, "Cannot remove the warehouse document.");
         }
         request.RemovedDate = DateTime.Now;
         request.RemovedByUserId = callingUserService.IdentityId;

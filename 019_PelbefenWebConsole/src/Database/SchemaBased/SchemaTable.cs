@@ -1,9 +1,5 @@
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Database.Columns;
-using Pelbefen.Web.DTO.Devices;
-using Pelbefen.Web.DTO.Properties.SchemaBased;
-using Pelbefen.Web.DTO.SettingsTemplates.Specifications.Types;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -110,7 +110,7 @@ namespace Pelbefen.Web.Console.Extensions.ControlsExtensions
         {
             // The localizer is resolved from the toolbar's view context, so the helper needs a
             // registered IStringLocalizer for the configuration type.
-            var localizer = itemFactory.ToolBar.ViewContext.GetService<IStringLocalizer<Models.RemoteDesktops.RemoteConnectionButtonConfigurationVM>>();
+            var localizer = itemFactory.ToolBar.ViewContext.HttpContext.RequestServices.GetService<IStringLocalizer<Models.RemoteDesktops.RemoteConnectionButtonConfigurationVM>>();
             return itemFactory.Add()
                 .Type(CommandType.SplitButton)
                 .Id("RemoteConnectionBtn")

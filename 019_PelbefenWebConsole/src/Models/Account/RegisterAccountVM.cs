@@ -1,9 +1,7 @@
 using AutoMapper;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Models.Core.FormAttribute;
 using Pelbefen.Web.Console.Models.Core.Person;
-using Pelbefen.Web.Console.Models.CustomListItemApplicationDefinition;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.Core.Organization;

@@ -11,7 +11,6 @@ using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.DTO.CMDB.AssetCIType;
-using Pelbefen.Web.DTO.General;
 using Pelbefen.Web.DTO.Settings.Configuration;
 
 namespace Pelbefen.Web.Console.Models.Agent;
@@ -248,7 +247,7 @@ public class AgentGridVM : GridReportVM<AgentInventory.WindowsAgent.AgentGridInl
         // is assigned.
         if (ExtraFilter)
         {
-            var filter = new Pelbefen.Web.Console.Models.Reports.Agent.AgentFilterVM(agentLocalizer, sharedLocalizer, ChartReportModule.Agent);
+            var filter = new Pelbefen.Web.Console.Models.Reports.Agent.AgentFilterVM(agentLocalizer, sharedLocalizer, ChartReportModule.DesktopAgents);
             await filter.Initialize(apiContext, mapper);
             await filter.InitializeAssetFilter(apiContext, assetLocalizer, sharedLocalizer, mapper);
             this.Filter = filter;
@@ -290,14 +289,14 @@ public class AgentGridVM : GridReportVM<AgentInventory.WindowsAgent.AgentGridInl
                 case Pelbefen.Shared.AttributeDataType.DateTime:
                     column.OfType(typeof(DateTime));
                     break;
-                case Pelbefen.Shared.AttributeDataType.Double:
+                case Pelbefen.Shared.AttributeDataType.Numeric:
                     column.OfType(typeof(double));
                     break;
-                case Pelbefen.Shared.AttributeDataType.Money:
+                case Pelbefen.Shared.AttributeDataType.Decimal:
                     column.OfType(typeof(decimal));
                     column.Template("moneyTemplate");
                     break;
-                case Pelbefen.Shared.AttributeDataType.Text:
+                case Pelbefen.Shared.AttributeDataType.String:
                     column.OfType(typeof(string));
                     break;
                 case Pelbefen.Shared.AttributeDataType.Reference:
@@ -337,7 +336,7 @@ public class AgentGridVM : GridReportVM<AgentInventory.WindowsAgent.AgentGridInl
         }
         #endregion
 
-        var supportedTypes = await apiContext.AssetCITypes.GetAllAwaiableFor(AssetCIType.IT);
+        var supportedTypes = await apiContext.AssetCITypes.GetAllAwaiableFor(AssetCIType.Asset);
         this.AvalaibleTypes = new SelectList(supportedTypes, "Id", "NameTranslated");
 
         // The action keys "remote_connection" and "logs" identify the row actions. The labels are

@@ -25,8 +25,10 @@ namespace Pelbefen.Web.Console.Models.Agent
 
         [Display(Name = "IP Address")] public string LastIP { get; set; }
         public Guid? OrganizationalStructureId { get; set; }
+        public Pelbefen.Web.Console.Models.Core.OrganizationalStructure.OrganizationalStructureVM? OrganizationalStructure { get; set; }
 
         public Guid? AssetId { get; set; }
+        public Pelbefen.Web.Console.Models.CMDB.Asset.AssetVM? Asset { get; set; }
 
         [Display(Name = "Logged user")] public string LoggedUser { get; set; }
 

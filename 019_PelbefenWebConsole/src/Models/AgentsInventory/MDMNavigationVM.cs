@@ -21,12 +21,12 @@ namespace Pelbefen.Web.Console.Models.AgentsInventory
             Blocks = new List<NavigationBlockVM>();
             // Without MobileDevicesWeb the list stays empty rather than null, so views can loop
             // over it with no check.
-            if (user.HasPermission(PermissionCode.MobileDevicesWeb))
+            if (user.HasPermission(PermissionCode.FullAccessToMobileDeviceManagement))
             {
                 Blocks.Add(new NavigationBlockVM() { Icon = "fa fa-mobile-android-alt", IconColor = new RGB(185, 19, 105), Text = localizer["Devices"].Value.ToUpper(), ControllerName = "MobileAgents", ControllerActionName = "Index" });
                 // The route value for Reports picks the MDM module, so the shared reports page
                 // shows only mobile charts.
-                Blocks.Add(new NavigationBlockVM() { Icon = "fad fa-chart-bar", IconColor = new RGB(185, 19, 105), Text = localizer["Reports"].Value.ToUpper(), ControllerName = "Reports", ControllerActionName = "Index", RouteData = new { module = ChartReportModule.MDM } });
+                Blocks.Add(new NavigationBlockVM() { Icon = "fad fa-chart-bar", IconColor = new RGB(185, 19, 105), Text = localizer["Reports"].Value.ToUpper(), ControllerName = "Reports", ControllerActionName = "Index", RouteData = new { module = ChartReportModule.MobileAgent } });
                 Blocks.Add(new NavigationBlockVM() { Icon = "fad fa-shield-check", IconColor = new RGB(185, 19, 105), Text = localizer["Policies"].Value.ToUpper(), ControllerName = "MobileDevicePolicies", ControllerActionName = "Index" });
                 Blocks.Add(new NavigationBlockVM() { Icon = "fa fa-cog", IconColor = new RGB(185, 19, 105), Text = localizer["Profiles"].Value.ToUpper(), ControllerName = "MobileDeviceProfiles", ControllerActionName = "Index" });
                 // Rules and Actions use different controllers but pass the same MDMRule definition

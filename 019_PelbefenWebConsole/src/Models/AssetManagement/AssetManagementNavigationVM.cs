@@ -28,14 +28,14 @@ namespace Pelbefen.Web.Console.Models.AssetManagement
             AMDataSourceBlocks = new List<NavigationBlockVM>();
 
             // Asset types opens already filtered to hardware through the typeId route value.
-            if (user.HasPermission(PermissionCode.TypesOfDevicesRead)) {
+            if (user.HasPermission(PermissionCode.AccessToPreviewIssueTypeList)) {
                 // Labels are localized first and then upper-cased, so translators supply normal
                 // case.
-                AMBlocks.Add(new NavigationBlockVM { Icon = "fas fa-book", IconColor = new RGB(185, 19, 105), Text = localizer["Asset types"].Value.ToUpper(), ControllerName = "AssetCITypes", ControllerActionName = "Index", RouteData = new { typeId = AssetCIType.Hardware }
+                AMBlocks.Add(new NavigationBlockVM { Icon = "fas fa-book", IconColor = new RGB(185, 19, 105), Text = localizer["Asset types"].Value.ToUpper(), ControllerName = "AssetCITypes", ControllerActionName = "Index", RouteData = new { typeId = AssetCIType.Asset }
                 });
             }
 
-            if (user.HasPermission(PermissionCode.DevicesRead)) {
+            if (user.HasPermission(PermissionCode.AccessToPreviewMobileDeviceAgentsList)) {
                 AMBlocks.Add(new NavigationBlockVM {
                     Icon = "fas fa-th-large",
                     IconColor = new RGB(185, 19, 105),
@@ -45,7 +45,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement
                 });
             }
 
-            if (user.HasPermission(PermissionCode.DevicesAttributesRead)) {
+            if (user.HasPermission(PermissionCode.AccessToPreviewAttributeList)) {
                 AMBlocks.Add(new NavigationBlockVM {
                     Icon = "fas fa-th",
                     IconColor = new RGB(185, 19, 105),
@@ -57,7 +57,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement
 
             // Rules and Actions pass MHModule.AssetManagement as moduleId, which scopes those
             // shared pages to this module.
-            if (user.HasPermission(PermissionCode.RuleDefinitionsRead)) {
+            if (user.HasPermission(PermissionCode.AccessToPreviewManagementRuleDefinitionList)) {
                 AMBlocks.Add(new NavigationBlockVM {
                     Icon = "fad fa-project-diagram",
                     IconColor = new RGB(185, 19, 105),
@@ -67,7 +67,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement
                     RouteData = new { moduleId = MHModule.AssetManagement }
                 });
             }
-            if (user.HasPermission(PermissionCode.ActionDefinitionsRead)) {
+            if (user.HasPermission(PermissionCode.PossibilityToEditViewDefinitions)) {
                 AMBlocks.Add(new NavigationBlockVM {
                     Icon = "far fa-location",
                     IconColor = new RGB(185, 19, 105),
@@ -79,7 +79,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement
             }
 
             // Reports are scoped to the CMDB module through moduleId.
-            if (user.HasPermission(PermissionCode.ReportsRead)) {
+            if (user.HasPermission(PermissionCode.AccessToPreviewReportsList)) {
                 AMBlocks.Add(new NavigationBlockVM {
                     Icon = "fad fa-chart-bar",
                     IconColor = new RGB(185, 19, 105),
@@ -90,7 +90,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement
                 });
             }
 
-            if (user.HasPermission(PermissionCode.ProtocolDefinitionsRead)) {
+            if (user.HasPermission(PermissionCode.AccessToPreviewAssetRelatedProtocolsList)) {
                 AMBlocks.Add(new NavigationBlockVM {
                     Icon = "fad fa-file-signature",
                     IconColor = new RGB(185, 19, 105),
@@ -101,7 +101,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement
             }
             // Each tile needs its own permission, so holding Assets access does not show Import or
             // Configuration.
-            if (user.HasPermission(PermissionCode.DataFileImportRead)) {
+            if (user.HasPermission(PermissionCode.FullAccessToAssetDataFileImports)) {
                 AMBlocks.Add(new NavigationBlockVM {
                     Icon = "fa fa-file-import",
                     IconColor = new RGB(185, 19, 105),
@@ -111,7 +111,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement
                 });
             }
 
-            if (user.HasPermission(PermissionCode.CMDBConfigurationRead)) {
+            if (user.HasPermission(PermissionCode.FullAccessToCMDBConfiguration)) {
                 AMBlocks.Add(new NavigationBlockVM {
                     Icon = "fas fa-cogs",
                     IconColor = new RGB(185, 19, 105),

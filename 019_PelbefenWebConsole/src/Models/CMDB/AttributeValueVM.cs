@@ -49,7 +49,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
                     // A null bit shows as "False".
                     Value = BitValue.GetValueOrDefault().ToString();
                     break;
-                case AttributeDataType.DateAndTime:
+                case AttributeDataType.DateTime:
                     //  Format - what will the user see
                     if (DateTimeValue == null)
                     {
@@ -60,10 +60,10 @@ namespace Pelbefen.Web.Console.Models.CMDB
                     // full form. Any control type other than date or time gets date and time.
                     switch (v.Attribute.ControlType)
                     {
-                        case AttributeControlType.CalendarDate:
+                        case AttributeControlType.Date:
                             Value = DateTimeValue.GetValueOrDefault().ToString("dd.MM.yyyy");
                             break;
-                        case AttributeControlType.CalendarTime:
+                        case AttributeControlType.Time:
                             Value = DateTimeValue.GetValueOrDefault().ToString("HH:mm");
                             break;
                         default:
@@ -82,7 +82,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
                     // Varchar can stay null, unlike Text and Id, which fall back to empty.
                     Value = StringValue;
                     break;
-                case AttributeDataType.Text:
+                case AttributeDataType.FormattedTextValue:
                     Value = (StringValue != null ? StringValue : "");
                     break;
 

@@ -29,7 +29,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
 
             // Only this tile carries route data, set to AssetCIType.Asset. Labels are localized
             // and then upper-cased, so every tile text is in capitals.
-            if (user.HasPermission(PermissionCode.AssetCITypeReadack))
+            if (user.HasPermission(PermissionCode.FullAccessToCITypes))
             {
                 CmdbBlocks.Add(new NavigationBlockVM()
                 {
@@ -43,7 +43,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
             }
             // Each check is independent, and tiles are appended in the order of the checks, so
             // list order follows this code.
-            if (user.HasPermission(PermissionCode.ConfigurationItemReadack))
+            if (user.HasPermission(PermissionCode.FullAccessToConfigurationItems))
             {
                 CmdbBlocks.Add(new NavigationBlockVM()
                 {
@@ -54,7 +54,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
                     ControllerActionName = "Index"
                 });
             }
-            if (user.HasPermission(PermissionCode.CIRelationReadack))
+            if (user.HasPermission(PermissionCode.FullAccessToCIRelations))
             {
                 CmdbBlocks.Add(new NavigationBlockVM()
                 {
@@ -65,7 +65,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
                     ControllerActionName = "Index"
                 });
             }
-            if (user.HasPermission(PermissionCode.AttributeDefinitionReadack))
+            if (user.HasPermission(PermissionCode.FullAccessToAttributes))
             {
                 CmdbBlocks.Add(new NavigationBlockVM()
                 {
@@ -76,7 +76,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
                     ControllerActionName = "Index"
                 });
             }
-            if (user.HasPermission(PermissionCode.CIRelationTypeReadack))
+            if (user.HasPermission(PermissionCode.FullAccessToCIRelationTypes))
             {
                 CmdbBlocks.Add(new NavigationBlockVM()
                 {
@@ -87,7 +87,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
                     ControllerActionName = "Index"
                 });
             }
-            if (user.HasPermission(PermissionCode.CIRelationAttributeDefinitionReadack))
+            if (user.HasPermission(PermissionCode.FullAccessToCIRelationAttributes))
             {
                 CmdbBlocks.Add(new NavigationBlockVM()
                 {
@@ -98,7 +98,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
                     ControllerActionName = "Index"
                 });
             }
-            if (user.HasPermission(PermissionCode.CIRelationFormDefinitionReadack))
+            if (user.HasPermission(PermissionCode.FullAccessToCIRelationForms))
             {
                 CmdbBlocks.Add(new NavigationBlockVM()
                 {
@@ -111,7 +111,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
             }
             // This is the last tile of CmdbBlocks. Data source tiles go into the separate list
             // below.
-            if (user.HasPermission(PermissionCode.ConfigurationReadack))
+            if (user.HasPermission(PermissionCode.FullAccessToCMDBConfiguration))
             {
                 CmdbBlocks.Add(new NavigationBlockVM()
                 {
@@ -125,7 +125,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
             
             // One permission gates all five data source tiles. They are all added together in this
             // order or none is added.
-            if (user.HasPermission(PermissionCode.DataSourceReadack))
+            if (user.HasPermission(PermissionCode.FullAccessToCMDBDataSources))
             {
                 CmdbDataSourceBlocks.Add(new NavigationBlockVM()
                 {

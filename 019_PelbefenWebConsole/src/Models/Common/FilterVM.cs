@@ -30,6 +30,12 @@ namespace Pelbefen.Web.Console.Models.Common
 
         public abstract IEnumerable<FilterItem> GetItems();
 
+        /// <summary>
+        /// Loads what the items offer before the filter is shown; filters that load nothing keep
+        /// this no-op.
+        /// </summary>
+        public virtual System.Threading.Tasks.Task Initialize(Pelbefen.Web.ApiClient.ApiContext apiContext, AutoMapper.IMapper mapper) => System.Threading.Tasks.Task.CompletedTask;
+
         public virtual AjaxDataSource DataSource { get; set; }
 
         public Type DataType => typeof(T);

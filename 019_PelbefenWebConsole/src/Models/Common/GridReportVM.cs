@@ -53,7 +53,7 @@ namespace Pelbefen.Web.Console.Models.Common
 
         public Guid? SelectedViewDefinitionId { get; set; }
 
-        public string Key { get; }
+        public string Key { get; set; }
 
         public IFilter Filter { get; set; }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.Web.Console.Extensions;
 
 namespace Pelbefen.Web.Console.Models.Common

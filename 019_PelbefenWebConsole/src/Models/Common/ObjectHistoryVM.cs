@@ -38,7 +38,7 @@ namespace Pelbefen.Web.Console.Models.Common
             get
             {
                 if (!string.IsNullOrWhiteSpace(OldValueText))
-                    if (Type != (int)AttributeChangeType.Removed)
+                    if (Type != (int)AttributeChangeType.Delete)
                         return $"{OldValueText} => {NewValueText}";
                     else
                         return OldValueText;
@@ -165,6 +165,6 @@ namespace Pelbefen.Web.Console.Models.Common
         /// Same precedence as Author: created over removed over modified. When no id is set it also
         /// counts as Created.
         /// </summary>
-        public AttributeChangeType Type => CreatedById != null ? AttributeChangeType.Created : RemovedById != null ? AttributeChangeType.Removed : ModifiedById != null ? AttributeChangeType.Modified : AttributeChangeType.Created;
+        public AttributeChangeType Type => CreatedById != null ? AttributeChangeType.Create : RemovedById != null ? AttributeChangeType.Delete : ModifiedById != null ? AttributeChangeType.Update : AttributeChangeType.Create;
     }
 }

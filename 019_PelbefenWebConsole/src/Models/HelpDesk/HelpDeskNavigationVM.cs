@@ -6,7 +6,6 @@ using Pelbefen.Web.Console.Models.Others;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Localization;
 using Microsoft.AspNetCore.Mvc;
-using Pelbefen.Web.Console.Views.Announcement;
 using System;
 using System.Collections.Generic;
 using System.Security.Claims;
@@ -31,7 +30,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
 
 
             // Every tile uses the same icon color, so tiles differ only by icon and text.
-            if (user.HasPermission(PermissionCode.HelpdeskIssueCategoryView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewIssueCategoryList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -44,7 +43,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
             }
 
 
-            if (user.HasPermission(PermissionCode.HelpdeskIssueManagementView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewManagementRuleDefinitionList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -59,7 +58,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
 
             // Rules, actions and user conditional groups are shared screens, and the module route
             // value limits them to helpdesk data.
-            if (user.HasPermission(PermissionCode.RuleDefinitionView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewHelpdeskRuleDefinitionList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -73,7 +72,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
             }
 
 
-            if (user.HasPermission(PermissionCode.WorkflowView))
+            if (user.HasPermission(PermissionCode.FullAccessToWorkflows))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -85,7 +84,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
                 });
             }
 
-            if (user.HasPermission(PermissionCode.RuleActionDefinitionView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewHelpdeskRuleActionDefinitionList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -98,7 +97,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
                 });
             }
 
-            if (user.HasPermission(PermissionCode.UserConditionalGroupView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewUserConditionalGroupsList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -115,7 +114,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
 
             // SLA contracts open a document action, not a controller of their own, so the action
             // name picks which documents are listed.
-            if (user.HasPermission(PermissionCode.SLAContractDefinitionView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewOrganizationSLAContractList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -127,7 +126,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
                 });
             }
 
-            if (user.HasPermission(PermissionCode.SLADefinitionView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewSLADefinitionList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -139,7 +138,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
                 });
             }
 
-            if (user.HasPermission(PermissionCode.HelpdeskIssueAttributeView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewIssueAttributeList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -151,7 +150,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
                 });
             }
 
-            if (user.HasPermission(PermissionCode.HelpdeskFormDefinitionView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewHelpdeskFormDefinitionList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -163,7 +162,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
                 });
             }
 
-            if (user.HasPermission(PermissionCode.KnowledgeBaseView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewKnowledgeBasePostList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -177,7 +176,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
 
             // The report screen is shared, and the module route value picks the helpdesk report
             // set.
-            if (user.HasPermission(PermissionCode.ChartReport_View))
+            if (user.HasPermission(PermissionCode.AccessToPreviewReportsList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -186,11 +185,11 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
                     Text = localizer["Reports"].Value.ToUpper(),
                     ControllerName = "Reports",
                     ControllerActionName = "Index",
-                    RouteData = new { module = ChartReportModule.Helpdesk }
+                    RouteData = new { module = ChartReportModule.Issues }
                 });
             }
 
-            if (user.HasPermission(PermissionCode.HelpdeskIssueWorkLogView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewIssueWorkLogList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -202,7 +201,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
                 });
             }
 
-            if (user.HasPermission(PermissionCode.AnnouncementView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewAnnouncementList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -216,7 +215,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
 
             // Issue templates and task templates need the same permission, so both tiles appear or
             // neither does.
-            if (user.HasPermission(PermissionCode.HelpdeskTemplatesView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewIssueTemplateList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -228,7 +227,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
                 });
             }
 
-            if (user.HasPermission(PermissionCode.HelpdeskTemplatesView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewIssueTemplateList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -241,7 +240,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
             }
 
 
-            if (user.HasPermission(PermissionCode.HelpdeskIssueCommentTemplateView))
+            if (user.HasPermission(PermissionCode.AccessToPreviewIssueCommentTemplateList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -255,7 +254,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
 
             // The helpdesk settings permission shows both the notification template and the
             // protocol tiles.
-            if (user.HasPermission(PermissionCode.HelpdeskSettingsView))
+            if (user.HasPermission(PermissionCode.FullAccessToSettings))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
@@ -267,7 +266,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
                 });
             }
 
-            if (user.HasPermission(PermissionCode.HelpdeskSettingsView))
+            if (user.HasPermission(PermissionCode.FullAccessToSettings))
             {
                 // The protocol definition screen is shared between data types, and the dataType
                 // route value limits it to issue protocols.
@@ -284,9 +283,9 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
 
 
             // Configuration shows when the user holds any one of these three permissions.
-            if (user.HasPermission(PermissionCode.HelpdeskConfigurationIssueStateReadonlyView) ||
-                user.HasPermission(PermissionCode.HelpdeskConfigurationActionReadonlyView) ||
-                user.HasPermission(PermissionCode.RuleConditionFunctionView))
+            if (user.HasPermission(PermissionCode.FullAccessToHelpdeskConfiguration) ||
+                user.HasPermission(PermissionCode.FullAccessToHelpdeskConfiguration) ||
+                user.HasPermission(PermissionCode.PossibilityToRemoveHelpdeskRuleCondition))
 
             {
                 Blocks.Add(new NavigationBlockVM

@@ -2,7 +2,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Others;
-using Pelbefen.Web.Console.Views.Announcement;
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Localization;
 using System;

@@ -1,9 +1,5 @@
 using Newtonsoft.Json;
-using Pelbefen.Web.Console.Models.CMDB.IssueAssignedPerson;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
-using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.Validation;
-using Pelbefen.Web.DTO.HelpDesk.IssueEmailSent.Commands;
-using Pelbefen.Web.DTO.HelpDesk.RuleActionDefinition.Implementation;
 using System;
 using System.ComponentModel.DataAnnotations;
 
@@ -14,6 +10,8 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
     /// </summary>
     public class SendEmailToIssueAssignedPersonsParamsVM : BaseRuleActionParamsVM
     {
+        public override int ActionType => (int)Pelbefen.Shared.RuleActionTypeEnum.SendEmail;
+
         [Display(Name = "Subject")]
         [MaxLength(1024, ErrorMessage = "Subject shouldn't have more than 1024 characters!")]
         public string Subject { get; set; }

@@ -1,8 +1,5 @@
 using Newtonsoft.Json;
 using Pelbefen.Shared;
-using Pelbefen.Shared.HelpDesk.Issue.RuleActionDefinition;
-using Pelbefen.Web.Console.Garvifen.HelpDesk.Issue;
-using Pelbefen.Web.Console.Garvifen.HelpDesk.Issue.Statics;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System;
 using System.ComponentModel.DataAnnotations;
@@ -15,6 +12,8 @@ namespace Pelbefen.Web.Console.Models.HelpDesk
     /// </summary>
     public class SendSMSToIssueAssignedPersonsParamsVM : BaseRuleActionParamsVM
     {
+        public override int ActionType => (int)Pelbefen.Shared.RuleActionTypeEnum.SendSMS;
+
         [Display(Name = "Contents")]
         [Required(ErrorMessage = "Contents are required!")]
         [MaxLength(512, ErrorMessage = "Contents shouldn't have more than 512 characters!")]

@@ -1,6 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Shared.HelpDesk.Incident;
-using Pelbefen.Web.Console.Garvifen.Procurement.Assets;
 using Pelbefen.Web.Console.Models.Core.Dashboards;
 using System;
 using System.Collections.Generic;

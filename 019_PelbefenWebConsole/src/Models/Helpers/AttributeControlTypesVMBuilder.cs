@@ -22,31 +22,31 @@ namespace Pelbefen.Web.Console.Models.Helpers
             return type switch
             {
                 AttributeDataType.Bit => new List<ControlTypeVM> {
-                    new ControlTypeVM(AttributeControlType.RadioButtons, _localizer),
-                    new ControlTypeVM(AttributeControlType.CheckBox, _localizer)
+                    new ControlTypeVM(AttributeControlType.RadioButtonGroup, _localizer),
+                    new ControlTypeVM(AttributeControlType.CheckBoxGroup, _localizer)
                 },
                 AttributeDataType.Numeric => new List<ControlTypeVM> {
-                    new ControlTypeVM(AttributeControlType.NumberTextBox, _localizer),
-                    new ControlTypeVM(AttributeControlType.NumberSearchableDropDown, _localizer),
-                    new ControlTypeVM(AttributeControlType.NumberMultiSelectDropDown, _localizer)
+                    new ControlTypeVM(AttributeControlType.SingleLineText, _localizer),
+                    new ControlTypeVM(AttributeControlType.SingleSelect, _localizer),
+                    new ControlTypeVM(AttributeControlType.MultiSelect, _localizer)
                 },
-                AttributeDataType.Text => new List<ControlTypeVM> {
+                AttributeDataType.String => new List<ControlTypeVM> {
                     new ControlTypeVM(AttributeControlType.MultiLineText, _localizer),
                     new ControlTypeVM(AttributeControlType.SingleLineText, _localizer),
-                    new ControlTypeVM(AttributeControlType.SearchableDropDown, _localizer),
-                    new ControlTypeVM(AttributeControlType.MultiSelectDropDown, _localizer)
+                    new ControlTypeVM(AttributeControlType.SingleSelect, _localizer),
+                    new ControlTypeVM(AttributeControlType.MultiSelect, _localizer)
                 },
                 AttributeDataType.DateTime => new List<ControlTypeVM> {
                     new ControlTypeVM(AttributeControlType.MultiLineText, _localizer),
                     new ControlTypeVM(AttributeControlType.SingleLineText, _localizer),
-                    new ControlTypeVM(AttributeControlType.SearchableDropDown, _localizer),
-                    new ControlTypeVM(AttributeControlType.MultiSelectDropDown, _localizer)
+                    new ControlTypeVM(AttributeControlType.SingleSelect, _localizer),
+                    new ControlTypeVM(AttributeControlType.MultiSelect, _localizer)
                 },
                 AttributeDataType.Repairing => new List<ControlTypeVM> {
                     new ControlTypeVM(AttributeControlType.RepairingForm, _localizer),
                 },
                 _ => new List<ControlTypeVM> {
-                    new ControlTypeVM(AttributeControlType.Dictionary, _localizer)
+                    new ControlTypeVM(AttributeControlType.SingleSelect, _localizer)
                 },
             };
         }

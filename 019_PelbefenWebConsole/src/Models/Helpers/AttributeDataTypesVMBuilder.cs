@@ -26,10 +26,10 @@ namespace Pelbefen.Web.Console.Models.Helpers
                 new DataTypeVM(AttributeDataType.Annex, _localizer),
                 new DataTypeVM(AttributeDataType.Picture, _localizer),
                 new DataTypeVM(AttributeDataType.Bit, _localizer),
-                new DataTypeVM(AttributeDataType.Text, _localizer),
+                new DataTypeVM(AttributeDataType.String, _localizer),
                 new DataTypeVM(AttributeDataType.DateTime, _localizer),
                 new DataTypeVM(AttributeDataType.Repairing, _localizer),
-                new DataTypeVM(AttributeDataType.Dictionary, _localizer),
+                new DataTypeVM(AttributeDataType.DictionaryValue, _localizer),
                 new DataTypeVM(AttributeDataType.Location, _localizer),
                 new DataTypeVM(AttributeDataType.Employee, _localizer),
                 new DataTypeVM(AttributeDataType.Document, _localizer),
@@ -50,7 +50,7 @@ namespace Pelbefen.Web.Console.Models.Helpers
                 new DataTypeVM(AttributeDataType.Annex, _localizer),
                 new DataTypeVM(AttributeDataType.Picture, _localizer),
                 new DataTypeVM(AttributeDataType.Bit, _localizer),
-                new DataTypeVM(AttributeDataType.Text, _localizer),
+                new DataTypeVM(AttributeDataType.String, _localizer),
                 new DataTypeVM(AttributeDataType.DateTime, _localizer),
                 new DataTypeVM(AttributeDataType.Repairing, _localizer)
             };
@@ -58,7 +58,7 @@ namespace Pelbefen.Web.Console.Models.Helpers
             var customDataTypes = module switch
             {
                 MHModule.MedicalHall => new List<DataTypeVM> {
-                    new DataTypeVM(AttributeDataType.Dictionary, _localizer),
+                    new DataTypeVM(AttributeDataType.DictionaryValue, _localizer),
                     new DataTypeVM(AttributeDataType.Location, _localizer),
                     new DataTypeVM(AttributeDataType.Employee, _localizer),
                 },

@@ -3,12 +3,10 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Permissions;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Others;
-using Pelbefen.Web.Console.Services.Localization;
-using Pelbefen.Web.Console.TagHelpers.Grid;
+using Pelbefen.Web.Console.Controllers;
 
 namespace Pelbefen.Web.Console.Models.Manage
 {

@@ -4,7 +4,6 @@ namespace Pelbefen.Web.Console.Models.Navigation
     using Microsoft.AspNetCore.Routing;
     using Pelbefen.Web.Console.Controllers;
     using Pelbefen.Web.Console.Helpers;
-    using Pelbefen.Web.Console.Models.Helpdesk.Ticket;
     using System;
     using System.Collections.Generic;
     using System.Security.Claims;

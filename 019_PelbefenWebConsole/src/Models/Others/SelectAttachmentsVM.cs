@@ -5,8 +5,6 @@ namespace Pelbefen.Web.Console.Models.Others
     using Microsoft.AspNetCore.Mvc.Rendering;
     using Pelbefen.Shared;
     using Pelbefen.Shared.Helpdesk;
-    using Pelbefen.Web.Console.Models.Common.View;
-    using Pelbefen.Web.Console.Models.Helpdesk.Ticket;
     using Pelbefen.Web.DTO.Settings.Configuration;
     using System;
     using System.Collections.Generic;

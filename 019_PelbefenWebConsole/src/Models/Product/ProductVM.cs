@@ -4,7 +4,6 @@ using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Product;
 using Pelbefen.Web.Console.Models.Others;
 using Pelbefen.Web.Console.Models.Settings.Translation;
-using Pelbefen.Web.Console.ExtendedMethods;
 using System.ComponentModel.DataAnnotations;
 using System;
 using System.Collections.Generic;

@@ -92,11 +92,11 @@ public class ReportDefinitionVM : ModalContentVM, IPelbefenCloneable
         return Module switch
         {
             ChartReportModule.Issues => HorizonGridKey.GridIssues,
-            ChartReportModule.Assets => HorizonGridKey.GridAssets,
-            ChartReportModule.Documents => HorizonGridKey.GridDocuments,
-            ChartReportModule.Agents => HorizonGridKey.GridAgent,
-            ChartReportModule.ConfigurationItems => HorizonGridKey.GridConfigurationItems,
-            ChartReportModule.InventoryElements => HorizonGridKey.GridAgent,
+            ChartReportModule.AssetManagement => HorizonGridKey.GridAssets,
+            ChartReportModule.Document => HorizonGridKey.GridDocuments,
+            ChartReportModule.DesktopAgents => HorizonGridKey.GridAgent,
+            ChartReportModule.CMDB => HorizonGridKey.GridConfigurationItems,
+            ChartReportModule.MobileAgent => HorizonGridKey.GridAgent,
             _ => ""
         };
     }

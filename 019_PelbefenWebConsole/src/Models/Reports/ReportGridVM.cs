@@ -1,7 +1,6 @@
 using Pelbefen.Shared;
 using Pelbefen.Shared.Reports;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataExport;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 
 

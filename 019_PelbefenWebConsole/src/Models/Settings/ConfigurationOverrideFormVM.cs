@@ -106,7 +106,7 @@ public class ConfigurationOverrideFormVM : ModalContentVM
 
         if (inherited)
         {
-            this.InheritType = ConfigurationInheritanceType.Inherited;
+            this.InheritType = ConfigurationInheritanceType.Custom;
         }
         // Keys come from the template. A key with no returned row ends with null values and no
         // source.
@@ -130,7 +130,7 @@ public class ConfigurationOverrideFormVM : ModalContentVM
                 config.Override = overriden;
                 // This can only narrow. It stays true only if the template allowed it and either
                 // the computed or the requested inherit type is Inherited.
-                config.CanOverride = config.CanOverride && (this.InheritType == ConfigurationInheritanceType.Inherited || overrideInheritType == ConfigurationInheritanceType.Inherited);
+                config.CanOverride = config.CanOverride && (this.InheritType == ConfigurationInheritanceType.Custom || overrideInheritType == ConfigurationInheritanceType.Custom);
                 // The source name is shown only for values taken from elsewhere.
                 config.SourceName = overriden ? null : overrideConfig?.SourceName;
                 config.SourceOrganizationStructureId = overrideConfig?.OrganizationalStructureId;

@@ -1,5 +1,5 @@
-using System.ComponentModel.DataAnnotations;
 using Pelbefen.DevicesDiscovery.Network.Discovery.SNMP.Enums;
+using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.Settings;
 

@@ -1,4 +1,3 @@
-using Pelbefen.DevicesDiscovery.Network.Discovery.SNMP.Enums;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;

@@ -27,8 +27,8 @@ namespace Pelbefen.Web.Console.Models.Settings
             // works on the number.
             AvalaibleFilterTypes = new SelectList(new[]
             {
-                new SelectListItem(localizer["Adres filter"].Value, ((int)Shared.MailFilterType.Email).ToString()),
-                new SelectListItem(localizer["Domain filter"].Value, ((int)Shared.MailFilterType.Domain).ToString()),
+                new SelectListItem(localizer["Adres filter"].Value, ((int)Shared.MailFilterType.AddressFilter).ToString()),
+                new SelectListItem(localizer["Domain filter"].Value, ((int)Shared.MailFilterType.DomainFilter).ToString()),
             }, "Value", "Text");
         }
         public SelectList AvalaibleFilterTypes { get; private set; }

@@ -21,7 +21,7 @@ namespace Pelbefen.Web.Console.Models.Settings
             // An empty list, not null, when the user has none of the permissions.
             this.DiagnosticsBlocks = new List<NavigationBlockVM>();
             // All tiles share one icon colour; only icon, text and target differ.
-            if (user.HasPermission(PermissionCode.SeeHttpRequestListForSettings))
+            if (user.HasPermission(PermissionCode.AccessToListHttpRequests))
                 this.DiagnosticsBlocks.Add(new NavigationBlockVM
                 {
                     Icon = "fas fa-paper-plane",
@@ -30,7 +30,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                     ControllerName = "Diagnostics",
                     ControllerActionName = "HttpRequests",
                 });
-            if (user.HasPermission(PermissionCode.AuditLogons))
+            if (user.HasPermission(PermissionCode.AccessToAuditLogons))
                 this.DiagnosticsBlocks.Add(new NavigationBlockVM
                 {
                     Icon = "far fa-user-clock",
@@ -39,7 +39,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                     ControllerName = "AuditLogons",
                     ControllerActionName = "Index",
                 });
-            if (user.HasPermission(PermissionCode.ListHostedServices))
+            if (user.HasPermission(PermissionCode.AccessToHostedServices))
                 this.DiagnosticsBlocks.Add(new NavigationBlockVM
                 {
                     Icon = "far fa-microchip",
@@ -48,7 +48,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                     ControllerName = "HostedServices",
                     ControllerActionName = "Index",
                 });
-            if (user.HasPermission(PermissionCode.ShowDirectoryServiceSynchronizationLogs))
+            if (user.HasPermission(PermissionCode.AccessToDirectoryServiceSynchronizationLogs))
                 this.DiagnosticsBlocks.Add(new NavigationBlockVM
                 {
                     Icon = "far fa-file-alt",
@@ -57,7 +57,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                     ControllerName = "DirectoryServiceSynchronizationLogs",
                     ControllerActionName = "Index",
                 });
-            if (user.HasPermission(PermissionCode.ListNotificationQueueItems))
+            if (user.HasPermission(PermissionCode.AccessToPreviewNotificationQueueList))
                 this.DiagnosticsBlocks.Add(new NavigationBlockVM
                 {
                     Icon = "far fa-bell",

@@ -23,7 +23,7 @@ namespace Pelbefen.Web.Console.Models.Settings
             this.Blocks = new List<NavigationBlockVM>
             {
                 //directory datasources
-                user.HasPermission(PermissionCode.SeeDataSourceDefinitionList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.FullAccessToDataSourceDefinitions)? new NavigationBlockVM
                 {
                     Icon = "fas fa-server",
                     IconColor = new RGB( 185, 19, 105),
@@ -33,7 +33,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                 }:null,
 
                 //active directory synchonization
-                user.HasPermission(PermissionCode.SeeDirectoryServiceSynchronizationConfigurationList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToDirectoryServiceSynchronizationLogs)? new NavigationBlockVM
                 {
                     Icon = "fas fa-sync-alt",
                     IconColor = new RGB( 185, 19, 105),
@@ -43,7 +43,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                 }:null,
 
                 //network scanner
-                user.HasPermission(PermissionCode.SeeNetworkScanConfigurationList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewNetworkScanConfigurationsList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-ethernet",
                     IconColor = new RGB(185, 19, 105),
@@ -53,7 +53,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                 }:null,
 
                 //configured credentials
-                user.HasPermission(PermissionCode.SeeWindowsCredentialsList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewCredentialsWindowsList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-shield-alt",
                     IconColor = new RGB( 185, 19, 105),
@@ -61,7 +61,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                     ControllerName = "CredentialsWindows",
                     ControllerActionName = "Index",
                 }:null,
-                user.HasPermission(PermissionCode.SeeSNMPCredentialsList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewCredentialsSNMPList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-shield-alt",
                     IconColor = new RGB( 185, 19, 105),
@@ -72,7 +72,7 @@ namespace Pelbefen.Web.Console.Models.Settings
 
                 //definition and dictionaries
                 
-                user.HasPermission(PermissionCode.SeeDictionaryDefinitionList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewDictionaryDefinitionsList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-book",
                     IconColor = new RGB(185, 19, 105),
@@ -82,7 +82,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                 }:null,
 
                 //mail box and gsm modem
-                user.HasPermission(PermissionCode.SeeMailboxConfigurationList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewMailboxConfigurationsList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-mailbox",
                     IconColor = new RGB(185, 19, 105),
@@ -90,7 +90,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                     ControllerName = "MailboxConfigurations",
                     ControllerActionName = "Index",
                 }:null,
-                 user.HasPermission(PermissionCode.SeeGSMModemConfigurationList)? new NavigationBlockVM
+                 user.HasPermission(PermissionCode.AccessToPreviewGSMModemConfigurationsList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-phone",
                     IconColor = new RGB(185, 19, 105),
@@ -100,7 +100,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                 }:null,
 
                 //main config
-                user.HasPermission(PermissionCode.SeeConfigurationList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewCIList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-cogs",
                     IconColor = new RGB(185, 19, 105),
@@ -110,7 +110,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                 }:null,
 
                 //form defintiion creator
-                user.HasPermission(PermissionCode.SeeSettingManagementFormDefinitionList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewAssetManagementFormList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-file-spreadsheet",
                     IconColor = new RGB(185, 19, 105),
@@ -119,7 +119,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                 }:null,
 
                 //attributes
-                user.HasPermission(PermissionCode.ListAttribute)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewAttributeList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-files-medical",
                     IconColor = new RGB(185, 19, 105),
@@ -129,7 +129,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                 }:null,
 
                 //cost centers
-                user.HasPermission(PermissionCode.SeeCostCentersList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewCostCenterList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-dollar-sign",
                     IconColor = new RGB(185, 19, 105),
@@ -139,7 +139,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                 }:null,
 
                 //task scheduler
-                user.HasPermission(PermissionCode.SeeTaskSchedulerDefinitionList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewTaskSchedulerDefinitionList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-clipboard-list",
                     IconColor = new RGB(185, 19, 105),
@@ -148,7 +148,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                     ControllerActionName = "Index",
                 }:null,
                 //schedules
-                user.HasPermission(PermissionCode.SeeScheduleDefinitionList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewScheduleDefinitionList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-calendar-alt",
                     IconColor = new RGB(185, 19, 105),
@@ -158,7 +158,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                 }:null,
 
                 //dashboards
-                user.HasPermission(PermissionCode.SeeWidgetDefinitionList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewWidgetDefinitionList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-tachometer-fast",
                     IconColor = new RGB(185, 19, 105),
@@ -168,7 +168,7 @@ namespace Pelbefen.Web.Console.Models.Settings
                 }:null,
 
                 //diagnostics
-                user.HasPermission(PermissionCode.SeeWidgetDefinitionList)? new NavigationBlockVM
+                user.HasPermission(PermissionCode.AccessToPreviewWidgetDefinitionList)? new NavigationBlockVM
                 {
                     Icon = "fas fa-stethoscope",
                     IconColor = new RGB(185, 19, 105),

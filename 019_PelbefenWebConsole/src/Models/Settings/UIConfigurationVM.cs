@@ -3,11 +3,8 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Web.DTO.Agent;
-using Pelbefen.Web.DTO.Portal;
 using Pelbefen.Web.DTO.Settings.UIConfiguration;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
-using Pelbefen.Web.DTO.Settings.UIViewTableGroup;
 using System.ComponentModel.DataAnnotations;
 using System.Text.Json;
 

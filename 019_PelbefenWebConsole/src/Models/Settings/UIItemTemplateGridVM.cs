@@ -1,9 +1,7 @@
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Pelbefen.Web.DTO.Agent;
 using Pelbefen.Web.DTO.Settings.UIItemTemplates;
-using Telerik.Licensing;
 
 namespace Pelbefen.Web.Console.Models.Settings
 {

@@ -4,7 +4,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter;
-using Pelbefen.Web.DTO.Agent;
 using Pelbefen.Web.DTO.Settings.UIConfiguration;
 using Pelbefen.Web.DTO.Settings.UIItemTemplates;
 using System.ComponentModel.DataAnnotations;

@@ -1,8 +1,5 @@
 using Pelbefen.Web.Console.Models.CMDB;
-using Pelbefen.Web.DTO.Agent;
-using Pelbefen.Web.DTO.General.Precondition;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
-using Pelbefen.Web.DTO.Settings.UIViewTableGroup;
 using System;
 using System.Text.Json;
 

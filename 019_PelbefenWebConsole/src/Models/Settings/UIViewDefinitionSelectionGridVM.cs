@@ -4,7 +4,6 @@ using Pelbefen.Shared.Common;
 using Pelbefen.Web.Console.Models.CMDB.UIViewDataFilters;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Pelbefen.Web.DTO.Agent;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
 
 namespace Pelbefen.Web.Console.Models.Settings

@@ -5,8 +5,6 @@ using Pelbefen.Shared.Common;
 using Pelbefen.Shared.UIConfiguration;
 using Pelbefen.Web.Console.Models.CMDB;
 using Pelbefen.Web.Console.Models.CMDB.UIViewDataFilters;
-using Pelbefen.Web.DTO.Agent;
-using Pelbefen.Web.DTO.General.Precondition;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
 using System;
 using System.ComponentModel.DataAnnotations;

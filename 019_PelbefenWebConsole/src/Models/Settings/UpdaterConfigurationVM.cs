@@ -4,24 +4,17 @@ using System.ComponentModel.DataAnnotations;
 using System.Security.Principal;
 using Pelbefen.Releases;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Notifications;
 using Pelbefen.Web.Console.Models.CMDB.UIViewDataFilters;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
-using Pelbefen.Web.DTO.Settings.UIViewTableGroup;
-using Pelbefen.Web.DTO.Tasks;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System.ComponentModel.DataAnnotations;
 using System.Reflection.Metadata.Ecma335;
 using Microsoft.AspNetCore.Mvc.Filters;
-using Pelbefen.Web.Console.StringTable;
-using Pelbefen.Web.DTO.CMDB.CMDBField;
-using Pelbefen.DevicesDiscovery.Network.Ssdp;
 using Pelbefen.Shared.Common;
 using System.Net.WebSockets;
-using Telerik.Licensing;
 
 namespace Pelbefen.Web.Console.Models.Settings
 {

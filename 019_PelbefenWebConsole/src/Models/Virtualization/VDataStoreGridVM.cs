@@ -13,7 +13,7 @@ namespace Pelbefen.Web.Console.Models.Virtualization
             AutoFill = true;
             // A null vIElementId is still sent as a filter, letting the server decide what null
             // means.
-            DataSource = new AjaxGridDataSource(DataSourceActionName.All, DataSourceHelper.VDataStores, filters: new { vIElementId });
+            DataSource = new AjaxGridDataSource(DataSourceActionName.All, DataSourceHelper.VDataStores, routeData: new { vIElementId });
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Enums.Discovery;
 using wtdoVM = Pelbefen.Web.DTO.Virtualization;
 
 namespace Pelbefen.Web.Console.Models.Virtualization

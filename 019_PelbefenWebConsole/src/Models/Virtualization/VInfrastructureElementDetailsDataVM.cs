@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Dates.Recurring;
-using Microsoft.CodeAnalysis.Elfie.Extensions;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.DTO.Virtualization;
 

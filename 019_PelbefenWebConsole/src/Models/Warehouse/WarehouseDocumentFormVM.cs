@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Microsoft.Extensions.Localization;
-using Pelbefen.DevicesDiscovery.Network;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Warehouse;
 

@@ -19,7 +19,7 @@ namespace Pelbefen.Web.Console.Models.Warehouse
 		/// </summary>
 		public WarehouseInventoryRelationGridVM(bool onlyNonAssetProducts, Guid? warehouseInventoryId) : this()
 		{
-			DataSource = new AjaxGridDataSource(DataSourceActionName.All, DataSourceHelper.WarehouseInventoryRelations, filters: new { onlyNonAssetProducts, warehouseInventoryId });
+			DataSource = new AjaxGridDataSource(DataSourceActionName.All, DataSourceHelper.WarehouseInventoryRelations, routeData: new { onlyNonAssetProducts, warehouseInventoryId });
 		}
 
 		/// <summary>
@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Models.Warehouse
 		/// </summary>
 		public WarehouseInventoryRelationGridVM(string key, bool onlyNonAssetProducts, Guid? warehouseInventoryId) : base(key)
 		{
-			DataSource = new AjaxGridDataSource(DataSourceActionName.All, DataSourceHelper.WarehouseInventoryRelations, filters: new { onlyNonAssetProducts, warehouseInventoryId });
+			DataSource = new AjaxGridDataSource(DataSourceActionName.All, DataSourceHelper.WarehouseInventoryRelations, routeData: new { onlyNonAssetProducts, warehouseInventoryId });
 		}
 
 		public override IEnumerable<GridColumn> GetColumns()

@@ -55,7 +55,7 @@ public sealed class PageCatalog
                             catalog.Item("configurations.remoteconnections", "configurations.remoteconnections", icon: "far "+ PelbefenIcon.Navigation.Configuration),
                             catalog.Item("configurations.meshcommander", "configurations.meshcommander", icon: "far "+ PelbefenIcon.Navigation.Configuration)
                         }),
-                    catalog.Item("mailfilters.index", "mailfilters.index", Can(PermissionCode.MailFilters_View), icon: "far "+ PelbefenIcon.Navigation.Configuration),
+                    catalog.Item("mailfilters.index", "mailfilters.index", Can(PermissionCode.AccessToPreviewMailFiltersList), icon: "far "+ PelbefenIcon.Navigation.Configuration),
                     catalog.Item("configurations.security", "configurations.security", icon: "far "+ PelbefenIcon.Navigation.Configuration),
                     catalog.Item("configurations.userloginpasswordpolicy", "configurations.userloginpasswordpolicy", icon: "far "+ PelbefenIcon.Navigation.Configuration),
                     catalog.Item("configurations.progetmdm", "configurations.progetmdm", icon: "far "+ PelbefenIcon.Navigation.Configuration)
@@ -178,32 +178,32 @@ public sealed class PageCatalog
                 license: ModulePermission.AssetManagement,
                 children: new[]
                 {
-                    catalog.Item("asset-management.assets", "assets.index", Can(PermissionCode.AssetManagement_Asset_View),icon: "far "+ PelbefenIcon.Common.List),
-                    catalog.Item("asset-management.asset-types", "asset-management.asset-types", Can(PermissionCode.AssetManagement_AssetCIType_View), icon: "far "+ PelbefenIcon.Navigation.AssetTypes),
+                    catalog.Item("asset-management.assets", "assets.index", Can(PermissionCode.AccessToPreviewAssetManagementFormList),icon: "far "+ PelbefenIcon.Common.List),
+                    catalog.Item("asset-management.asset-types", "asset-management.asset-types", Can(PermissionCode.FullAccessToCITypes), icon: "far "+ PelbefenIcon.Navigation.AssetTypes),
                     catalog.Item(
                         "asset-management.asset-views",
                         "uiviewdefinitions.assetviews",
-                        Can(PermissionCode.AssetManagement_AssetUIViewDefinitions_View), icon: "far "+ PelbefenIcon.Common.UIViewDefinitionGird),
-                    catalog.Item("asset-management.assets-attributes", "assetattributes.index", Can(PermissionCode.AssetManagement_AssetAttribute_View), icon: "far "+ PelbefenIcon.Common.List),
+                        Can(PermissionCode.AccessToPreviewManagementRuleDefinitionList), icon: "far "+ PelbefenIcon.Common.UIViewDefinitionGird),
+                    catalog.Item("asset-management.assets-attributes", "assetattributes.index", Can(PermissionCode.AccessToPreviewAssetManagementFormList), icon: "far "+ PelbefenIcon.Common.List),
                     catalog.Item(
                         "asset-management.warehouses",
                         "warehouses.index",
-                        user => user.HasPermission(PermissionCode.AssetManagement_Warehouse_View) || user.HasPermission(PermissionCode.AssetManagement_Product_View)
-                                                                                                  || user.HasPermission(PermissionCode.AssetManagement_ProductCategory_View)
-                                                                                                  || user.HasPermission(PermissionCode.AssetManagement_WarehouseDocument_Issuance),
+                        user => user.HasPermission(PermissionCode.AccessToPreviewAssetManagementFormList) || user.HasPermission(PermissionCode.AccessToPreviewAssetManagementFormList)
+                                                                                                  || user.HasPermission(PermissionCode.AccessToPreviewAssetManagementFormList)
+                                                                                                  || user.HasPermission(PermissionCode.AccessToPreviewWarehouseDocumentList),
                         icon: "far "+ PelbefenIcon.Asset.Warehouse.WarehouseModule),
                     catalog.Item(
                         "asset-management.rules",
                         "asset-management.rules",
-                        Can(PermissionCode.AssetManagement_AssetRuleDefinition_View), icon: "far "+ PelbefenIcon.Navigation.Rules),
+                        Can(PermissionCode.FullAccessToAssetRules), icon: "far "+ PelbefenIcon.Navigation.Rules),
                     catalog.Item(
                         "asset-management.actions",
                         "asset-management.actions",
-                        Can(PermissionCode.AssetManagement_AssetRuleActionDefinition_View), icon: "far "+ PelbefenIcon.Navigation.Actions),
+                        Can(PermissionCode.FullAccessToAssetRuleActions), icon: "far "+ PelbefenIcon.Navigation.Actions),
                     catalog.Group(
                         "asset-management.reports",
                         "Reports",
-                        Can(PermissionCode.AssetManagement_Reports_View),
+                        Can(PermissionCode.AccessToPreviewAssetManagementFormList),
                         new[]
                         {
                             catalog.Item("asset-management.reports.user-reports", "asset-management.reports.user-reports", icon: "far "+ PelbefenIcon.Common.Reports),
@@ -214,29 +214,29 @@ public sealed class PageCatalog
                     catalog.Group(
                         "asset-management.inventory",
                         "Inventory",
-                        Can(PermissionCode.AssetManagement_PhysicalInventory_View),
+                        Can(PermissionCode.FullAccessToPhysicalInventory),
                         new[]
                         {
                             catalog.Item("asset-management.inventory.inventory-list", "physicalinventories.index", icon: "far "+ PelbefenIcon.Navigation.Workstations),
                             catalog.Item("asset-management.inventory.inventory-teams", "physicalinventoryteams.index", icon: "far "+ PelbefenIcon.Navigation.UserGroups)
                         }, icon: "far "+ PelbefenIcon.Navigation.Inventory),
-                    catalog.Item("asset-management.licenses", "licenseinventories.index", Can(PermissionCode.AssetManagement_LicenseInventory_View), license: ModulePermission.Licenses, icon: "far "+ PelbefenIcon.Navigation.Licenses),
+                    catalog.Item("asset-management.licenses", "licenseinventories.index", Can(PermissionCode.AccessToPreviewAssetManagementFormList), license: ModulePermission.Licenses, icon: "far "+ PelbefenIcon.Navigation.Licenses),
                     catalog.Item(
                         "asset-management.protocols",
                         "asset-management.protocols",
-                        permission: Can(PermissionCode.AssetManagement_Protocol_View),icon: "far "+ PelbefenIcon.Common.Protocols),
+                        permission: Can(PermissionCode.AccessToPreviewAssetRelatedProtocolsList),icon: "far "+ PelbefenIcon.Common.Protocols),
                     catalog.Item(
                         "asset-management.data-files-import",
                         "asset-management.data-files-import",
-                        permission: Can(PermissionCode.AssetManagement_DataFileImport_View),icon: "far "+ PelbefenIcon.Navigation.DataImport),
+                        permission: Can(PermissionCode.FullAccessToAssetDataFileImports),icon: "far "+ PelbefenIcon.Navigation.DataImport),
                     catalog.Item(
                         "asset-management.forms",
                         "assetmanagementformdefinitions.index",
-                        permission: Can(PermissionCode.AssetManagement_FormDefinitions_View), icon: "far "+ PelbefenIcon.Issue.WorkflowForm),
+                        permission: Can(PermissionCode.AccessToPreviewAssetManagementFormList), icon: "far "+ PelbefenIcon.Issue.WorkflowForm),
                     catalog.Item(
                         "asset-management.configuration",
                         "assetconfiguration.index",
-                        permission: Can(PermissionCode.AssetManagement_Configuration_View), icon: "far "+ PelbefenIcon.Navigation.Configuration)
+                        permission: Can(PermissionCode.AccessToPreviewAssetManagementFormList), icon: "far "+ PelbefenIcon.Navigation.Configuration)
                 },
                 image: "01.png"),
             catalog.Item(
@@ -249,35 +249,35 @@ public sealed class PageCatalog
                     catalog.Item(
                         "cmdb.configuration-items",
                         "configurationitems.index",
-                        permission: Can(PermissionCode.CMDB_ConfigurationItem_View),icon: "far "+ PelbefenIcon.Common.List),
+                        permission: Can(PermissionCode.AccessToPreviewCIList),icon: "far "+ PelbefenIcon.Common.List),
                     catalog.Item(
                         "cmdb.ci-types",
                         "cmdb.ci-types",
-                        permission: Can(PermissionCode.CMDB_CIType_View), icon: "far "+ PelbefenIcon.Navigation.AssetTypes),
+                        permission: Can(PermissionCode.FullAccessToCITypes), icon: "far "+ PelbefenIcon.Navigation.AssetTypes),
                     catalog.Item(
                         "cmdb.configuration-items-relations",
                         "cirelations.index",
-                        permission: Can(PermissionCode.CMDB_CIRelation_View), icon: "far "+ PelbefenIcon.CMDB.CIRelations),
+                        permission: Can(PermissionCode.PossibilityToRemoveCIRelation), icon: "far "+ PelbefenIcon.CMDB.CIRelations),
                     catalog.Item(
                         "cmdb.ci-attributes",
                         "ciattributes.index",
-                        permission: Can(PermissionCode.CMDB_CIAttribute_View),icon: "far "+ PelbefenIcon.Common.List),
+                        permission: Can(PermissionCode.FullAccessToCIAttributes),icon: "far "+ PelbefenIcon.Common.List),
                     catalog.Item(
                         "cmdb.ci-relation-types",
                         "cirelationtypes.index",
-                        permission: Can(PermissionCode.CMDB_CIRelationType_View), icon: "far "+ PelbefenIcon.Common.List),
+                        permission: Can(PermissionCode.FullAccessToCIRelationTypes), icon: "far "+ PelbefenIcon.Common.List),
                     catalog.Item(
                         "cmdb.ci-relations-attributes",
                         "cirelationattributes.index",
-                        permission: Can(PermissionCode.CMDB_CIRelationAttribute_View), icon: "far "+ PelbefenIcon.Navigation.Integrations),
+                        permission: Can(PermissionCode.FullAccessToCIRelationAttributes), icon: "far "+ PelbefenIcon.Navigation.Integrations),
                     catalog.Item(
                         "cmdb.ci-relations-forms",
                         "cirelationformdefinitions.index",
-                        permission: Can(PermissionCode.CMDB_CIRelationFormDefinitions_View), icon: "far "+ PelbefenIcon.Issue.WorkflowForm),
+                        permission: Can(PermissionCode.FullAccessToCIRelationForms), icon: "far "+ PelbefenIcon.Issue.WorkflowForm),
                     catalog.Group(
                         "cmdb.rules",
                         "Rules",
-                        Can(PermissionCode.CMDB_RuleDefinition_View),
+                        Can(PermissionCode.FullAccessToCMDBRuleDefinitions),
                         new[]
                         {
                             catalog.Item(
@@ -292,7 +292,7 @@ public sealed class PageCatalog
                     catalog.Group(
                         "cmdb.actions",
                         "Actions",
-                        Can(PermissionCode.CMDB_RuleActionDefinition_View),
+                        Can(PermissionCode.FullAccessToCMDBRuleActionDefinitions),
                         new[]
                         {
                             catalog.Item(
@@ -307,7 +307,7 @@ public sealed class PageCatalog
                     catalog.Group(
                         "cmdb.reports",
                         "Reports",
-                        Can(PermissionCode.CMDB_Reports_View),
+                        Can(PermissionCode.FullAccessToCMDBReports),
                         new []
                         {
                             catalog.Item("cmdb.reports.user-reports", "cmdb.reports.user-reports", icon: "far "+ PelbefenIcon.Common.Reports)
@@ -315,11 +315,11 @@ public sealed class PageCatalog
                     catalog.Item(
                         "cmdb.data-files-import",
                         "cmdb.data-files-import",
-                        permission: Can(PermissionCode.CMDB_DataFileImport_View),icon: "far "+ PelbefenIcon.Navigation.DataImport),
+                        permission: Can(PermissionCode.FullAccessToCMDBDataFileImport),icon: "far "+ PelbefenIcon.Navigation.DataImport),
                     catalog.Group(
                         "cmdb.data-sources",
                         "Data sources",
-                        Can(PermissionCode.CMDB_DataSourceDefinition_View),
+                        Can(PermissionCode.FullAccessToCMDBDataSources),
                         new[]
                         {
                             catalog.Item("cmdb.data-sources.windows-agents", "windowsagents.index", icon: "far "+ PelbefenIcon.Navigation.Workstations),
@@ -336,7 +336,7 @@ public sealed class PageCatalog
                     catalog.Item(
                         "cmdb.configuration",
                         "configurationcmdb.index",
-                        permission: Can(PermissionCode.CMDB_ConfigurationCMDB_View), icon: "far "+ PelbefenIcon.Navigation.Configuration)
+                        permission: Can(PermissionCode.FullAccessToCMDBConfiguration), icon: "far "+ PelbefenIcon.Navigation.Configuration)
                 },
                 image: "02.png"),
             catalog.Item(
@@ -349,27 +349,27 @@ public sealed class PageCatalog
                     catalog.Item(
                         "helpdesk.issue-list",
                         "issues.index",
-                        permission: Can(PermissionCode.ServiceDesk_Issue_View),icon: "far "+ PelbefenIcon.Common.List),
+                        permission: Can(PermissionCode.AccessToPreviewIssueViewList),icon: "far "+ PelbefenIcon.Common.List),
                     catalog.Item(
                         "helpdesk.issue-categories",
                         "issuecategories.index",
-                        permission: Can(PermissionCode.HelpDesk_IssueCategory_View), icon: "far "+ PelbefenIcon.Issue.Category),
+                        permission: Can(PermissionCode.AccessToPreviewIssueCategoryList), icon: "far "+ PelbefenIcon.Issue.Category),
                     catalog.Item(
                         "helpdesk.issue-views",
                         "uiviewdefinitions.issueviews",
-                        permission: Can(PermissionCode.HelpDesk_UIViewDefinition_View), icon: "far "+ PelbefenIcon.Common.UIViewDefinitionGird),
+                        permission: Can(PermissionCode.AccessToPreviewHelpdeskRuleDefinitionList), icon: "far "+ PelbefenIcon.Common.UIViewDefinitionGird),
                     catalog.Item(
                         "helpdesk.reservations",
                         "reservations.index",
-                        permission: user => user.HasPermission(PermissionCode.HelpDesk_Reservation_View) || user.HasPermission(PermissionCode.HelpDesk_Reservation_Get), icon: "far "+ PelbefenIcon.ServiceDesk.Reservations),
+                        permission: user => user.HasPermission(PermissionCode.AccessToPreviewReservationsList) || user.HasPermission(PermissionCode.AccessToPreviewReservationsList), icon: "far "+ PelbefenIcon.ServiceDesk.Reservations),
                     catalog.Item(
                         "helpdesk.issue-approvals",
                         "issueapprovals.index",
-                        permission: Can(PermissionCode.ServiceDesk_IssueApproval_View), icon: "far "+ PelbefenIcon.Issue.WorkflowApproval),
+                        permission: Can(PermissionCode.AccessToPreviewIssueApprovalList), icon: "far "+ PelbefenIcon.Issue.WorkflowApproval),
                     catalog.Group(
                         "helpdesk.rules",
                         "Rules",
-                        Can(PermissionCode.ServiceDesk_Rule_View),
+                        Can(PermissionCode.AccessToPreviewHelpdeskRuleDefinitionList),
                         new[]
                         {
                             catalog.Item(
@@ -384,11 +384,11 @@ public sealed class PageCatalog
                     catalog.Item(
                         "helpdesk.workflows",
                         "workflows.index",
-                        permission: Can(PermissionCode.ServiceDesk_Workflow_View), icon: "far "+ PelbefenIcon.Navigation.Workflows),
+                        permission: Can(PermissionCode.FullAccessToWorkflows), icon: "far "+ PelbefenIcon.Navigation.Workflows),
                     catalog.Group(
                         "helpdesk.actions",
                         "Actions",
-                        Can(PermissionCode.ServiceDesk_RuleActionDefinition_View),
+                        Can(PermissionCode.AccessToPreviewHelpdeskRuleActionDefinitionList),
                         new[]
                         {
                             catalog.Item(
@@ -403,24 +403,24 @@ public sealed class PageCatalog
                     catalog.Item(
                         "helpdesk.sla-contracts",
                         "documents.slacontracts",
-                        permission: Can(PermissionCode.ServiceDesk_SLAContract_View), icon: "far "+ PelbefenIcon.Navigation.Documents),
+                        permission: Can(PermissionCode.AccessToPreviewOrganizationSLAContractList), icon: "far "+ PelbefenIcon.Navigation.Documents),
                     catalog.Item(
                         "helpdesk.sla-definitions",
                         "sladefinitions.index",
-                        permission: Can(PermissionCode.HelpDesk_SLADefinition_View), icon: "far "+ PelbefenIcon.Issue.ResponseTime),
+                        permission: Can(PermissionCode.AccessToPreviewSLADefinitionList), icon: "far "+ PelbefenIcon.Issue.ResponseTime),
                     catalog.Item(
                         "helpdesk.issue-attributes",
                         "issueattributes.index",
-                        permission: Can(PermissionCode.HelpDesk_IssueAttribute_View), icon: "far "+ PelbefenIcon.Common.List),
+                        permission: Can(PermissionCode.AccessToPreviewIssueAttributeList), icon: "far "+ PelbefenIcon.Common.List),
                     catalog.Item(
                         "helpdesk.forms",
                         "helpdeskformdefinitions.index",
-                        permission: Can(PermissionCode.HelpDesk_HelpdeskFormDefinitions_View), icon: "far "+ PelbefenIcon.Issue.WorkflowForm),
-                    catalog.Item("helpdesk.knowledge-bases", "helpdesk.knowledge-bases", permission: Can(PermissionCode.ServiceDesk_KnowledgeBaase_View), icon: "far "+ PelbefenIcon.ServiceDesk.KnowledgeBase),
+                        permission: Can(PermissionCode.AccessToPreviewHelpdeskFormDefinitionList), icon: "far "+ PelbefenIcon.Issue.WorkflowForm),
+                    catalog.Item("helpdesk.knowledge-bases", "helpdesk.knowledge-bases", permission: Can(PermissionCode.AccessToPreviewKnowledgeBasePostList), icon: "far "+ PelbefenIcon.ServiceDesk.KnowledgeBase),
                     catalog.Group(
                         "helpdesk.reports",
                         "Reports",
-                        Can(PermissionCode.ServiceDesk_Reports_View),
+                        Can(PermissionCode.AccessToPreviewReportsList),
                         new[]
                         {
                             catalog.Item("helpdesk.reports.reports-issues", "helpdesk.reports.reports-issues", icon: "far "+ PelbefenIcon.Navigation.Issues),
@@ -429,11 +429,11 @@ public sealed class PageCatalog
                     catalog.Item(
                         "helpdesk.issue-work-log",
                         "issueworklogs.index",
-                        permission: Can(PermissionCode.ServiceDesk_IssueWorkLog_View), icon: "far "+ PelbefenIcon.Navigation.WorkLog),
+                        permission: Can(PermissionCode.AccessToPreviewIssueWorkLogList), icon: "far "+ PelbefenIcon.Navigation.WorkLog),
                     catalog.Item(
                         "helpdesk.announcements",
                         "announcements.index",
-                        permission: Can(PermissionCode.ServiceDesk_Announcement_View), icon: "far "+ PelbefenIcon.Navigation.Announcements),
+                        permission: Can(PermissionCode.AccessToPreviewAnnouncementList), icon: "far "+ PelbefenIcon.Navigation.Announcements),
                     catalog.Group(
                         "helpdesk.templates",
                         "Templates",
@@ -443,28 +443,28 @@ public sealed class PageCatalog
                             catalog.Item(
                                 "helpdesk.templates.issue-template",
                                 "issuetemplates.index",
-                                permission: Can(PermissionCode.ServiceDesk_IssueTemplate_View), icon: "far "+ PelbefenIcon.Issue.WorkflowForm),
+                                permission: Can(PermissionCode.AccessToPreviewIssueTemplateList), icon: "far "+ PelbefenIcon.Issue.WorkflowForm),
                             catalog.Item(
                                 "helpdesk.templates.checklist-item-templates",
                                 "issuechecklistitemtemplates.index",
-                                permission: Can(PermissionCode.ServiceDesk_IssueChecklistItemTemplate_View), icon: "far "+ PelbefenIcon.ServiceDesk.IssueChecklistItemTemplate),
+                                permission: Can(PermissionCode.AccessToPreviewIssueTemplateList), icon: "far "+ PelbefenIcon.ServiceDesk.IssueChecklistItemTemplate),
                             catalog.Item(
                                 "helpdesk.templates.issue-comment-templates",
                                 "issuecommenttemplates.index",
-                                permission: Can(PermissionCode.ServiceDesk_IssueCommentTemplate_View), icon: "far "+ PelbefenIcon.Navigation.CommentTemplates),
+                                permission: Can(PermissionCode.AccessToPreviewIssueCommentTemplateList), icon: "far "+ PelbefenIcon.Navigation.CommentTemplates),
                             catalog.Item(
                                 "helpdesk.templates.notification-templates",
                                 "notificationtemplates.index",
-                                permission: Can(PermissionCode.ServiceDesk_NotificationTemplate_View), icon: "far "+ PelbefenIcon.Navigation.NotificationTemplates)
+                                permission: Can(PermissionCode.AccessToPreviewNotificationTemplateList), icon: "far "+ PelbefenIcon.Navigation.NotificationTemplates)
                         }, icon: "far "+ PelbefenIcon.Common.Copy),
                     catalog.Item(
                         "helpdesk.protocols",
                         "helpdesk.protocols",
-                        permission: Can(PermissionCode.ServiceDesk_Protocol_View), icon: "far "+ PelbefenIcon.Common.Protocols),
+                        permission: Can(PermissionCode.FullAccessToHelpdeskProtocols), icon: "far "+ PelbefenIcon.Common.Protocols),
                     catalog.Item(
                         "helpdesk.data-files-import",
                         "helpdesk.data-files-import",
-                        permission: Can(PermissionCode.HelpDesk_DataFileImport_View), icon: "far "+ PelbefenIcon.Navigation.DataImport),
+                        permission: Can(PermissionCode.FullAccessToHelpdeskDataFileImport), icon: "far "+ PelbefenIcon.Navigation.DataImport),
                     catalog.Item(
                         "helpdesk.configuration",
                         "helpdeskconfiguration.index",
@@ -481,65 +481,65 @@ public sealed class PageCatalog
                     catalog.Item(
                         "manage-users.organizations",
                         "organizations.index",
-                        permission: Can(PermissionCode.HelpDesk_Organization_View), icon: "far "+ PelbefenIcon.UserManagement.Organization),
+                        permission: Can(PermissionCode.AccessToPreviewOrganizationList), icon: "far "+ PelbefenIcon.UserManagement.Organization),
                     catalog.Item(
                         "manage-users.organization-types",
                         "organizationtypes.index",
-                        permission: Can(PermissionCode.HelpDesk_OrganizationType_View), icon: "far "+ PelbefenIcon.UserManagement.OrganizationType),
-                    catalog.Item("manage-users.person-absences", "personabsences.index", Can(PermissionCode.HelpDesk_PersonAbsence_View), icon: "far "+ PelbefenIcon.Navigation.PersonAbsences),
-                    catalog.Item("manage-users.person-absence-types", "personabsencetypes.index", Can(PermissionCode.HelpDesk_PersonAbsenceType_View), icon: "far "+ PelbefenIcon.Navigation.PersonAbsences),
+                        permission: Can(PermissionCode.AccessToPreviewOrganizationTypeList), icon: "far "+ PelbefenIcon.UserManagement.OrganizationType),
+                    catalog.Item("manage-users.person-absences", "personabsences.index", Can(PermissionCode.AccessToPreviewPersonAbsenceList), icon: "far "+ PelbefenIcon.Navigation.PersonAbsences),
+                    catalog.Item("manage-users.person-absence-types", "personabsencetypes.index", Can(PermissionCode.AccessToPreviewPersonAbsenceTypeList), icon: "far "+ PelbefenIcon.Navigation.PersonAbsences),
                     catalog.Item(
                         "manage-users.person-duties",
                         "personduties.index",
-                        permission: Can(PermissionCode.HelpDesk_PersonDuty_View), icon: "far "+ PelbefenIcon.UserManagement.PersonDuties),
+                        permission: Can(PermissionCode.AccessToPreviewPersonDutyList), icon: "far "+ PelbefenIcon.UserManagement.PersonDuties),
                     catalog.Item(
                         "manage-users.contacts",
                         "contacts.index",
-                        permission: Can(PermissionCode.HelpDesk_Contact_View), icon: "far "+ PelbefenIcon.Navigation.Contacts),
+                        permission: Can(PermissionCode.AccessToPreviewContactList), icon: "far "+ PelbefenIcon.Navigation.Contacts),
                     catalog.Item(
                         "manage-users.persons",
                         "persons.index",
-                        permission: Can(PermissionCode.HelpDesk_Person_View), icon: "far "+ PelbefenIcon.Navigation.Organizations),
+                        permission: Can(PermissionCode.AccessToPreviewPersonList), icon: "far "+ PelbefenIcon.Navigation.Organizations),
                     catalog.Item(
                         "manage-users.user-groups",
                         "usergroups.index",
-                        permission: Can(PermissionCode.HelpDesk_UserGroup_View), icon: "far "+ PelbefenIcon.Navigation.UserGroups),
+                        permission: Can(PermissionCode.AccessToPreviewUserGroupsList), icon: "far "+ PelbefenIcon.Navigation.UserGroups),
                     catalog.Item(
                         "manage-users.user-conditional-group",
                         "userconditionalgroups.index",
-                        permission: Can(PermissionCode.HelpDesk_UserConditionalGroupViewGroup_Get), icon: "far "+ PelbefenIcon.Navigation.UserGroups),
+                        permission: Can(PermissionCode.AccessToPreviewUserConditionalGroupsList), icon: "far "+ PelbefenIcon.Navigation.UserGroups),
                     catalog.Item(
                         "manage-users.users-identities",
                         "useridentities.index",
-                        permission: Can(PermissionCode.HelpDesk_UserIdentity_View), icon: "far "+ PelbefenIcon.Navigation.Persons),
+                        permission: Can(PermissionCode.AccessToPreviewUserIdentityList), icon: "far "+ PelbefenIcon.Navigation.Persons),
                     catalog.Item(
                         "manage-users.users-logins",
                         "userlogins.index",
-                        permission: Can(PermissionCode.HelpDesk_UserLogin_View), icon: "far "+ PelbefenIcon.UserManagement.UserLogin),
+                        permission: Can(PermissionCode.AccessToPreviewUserLoginList), icon: "far "+ PelbefenIcon.UserManagement.UserLogin),
                     catalog.Item(
                         "manage-users.roles",
                         "roles.index",
-                        permission: Can(PermissionCode.HelpDesk_Roles_View), icon: "far "+ PelbefenIcon.Navigation.Roles),
+                        permission: Can(PermissionCode.AccessToPreviewRoleList), icon: "far "+ PelbefenIcon.Navigation.Roles),
                     catalog.Item(
                         "manage-users.protocols",
                         "manage-users.protocols",
-                        permission: Can(PermissionCode.HelpDesk_Protocol_View), icon: "far "+ PelbefenIcon.Common.Protocols),
+                        permission: Can(PermissionCode.FullAccessToHelpdeskProtocols), icon: "far "+ PelbefenIcon.Common.Protocols),
                     catalog.Item(
                         "manage-users.rules",
                         "manage-users.rules",
-                        permission: Can(PermissionCode.Helpdesk_RuleDefinition_View), icon: "far "+ PelbefenIcon.Navigation.Rules),
+                        permission: Can(PermissionCode.AccessToPreviewHelpdeskRuleDefinitionList), icon: "far "+ PelbefenIcon.Navigation.Rules),
                     catalog.Item(
                         "manage-users.actions",
                         "manage-users.actions",
-                        permission: Can(PermissionCode.Helpdesk_RuleActionDefinition_View), icon: "far "+ PelbefenIcon.Navigation.Actions),
+                        permission: Can(PermissionCode.AccessToPreviewHelpdeskRuleActionDefinitionList), icon: "far "+ PelbefenIcon.Navigation.Actions),
                     catalog.Item(
                         "manage-users.user-conditional-data-access-group",
                         "userconditionaldataaccessgroups.index",
-                        permission: Can(PermissionCode.HelpDesk_UserConditionalGroupViewGroup_Get), icon: "far "+ PelbefenIcon.Navigation.ConditionalAccess),
+                        permission: Can(PermissionCode.AccessToPreviewUserConditionalGroupsList), icon: "far "+ PelbefenIcon.Navigation.ConditionalAccess),
                     catalog.Item(
                         "manage-users.data-files-import",
                         "manage-users.data-files-import",
-                        permission: Can(PermissionCode.ManageUsers_DataFileImport_View), icon: "far "+ PelbefenIcon.Navigation.DataImport)
+                        permission: Can(PermissionCode.FullAccessToUsersDataFileImports), icon: "far "+ PelbefenIcon.Navigation.DataImport)
                 },
                 image: "04.png"),
             catalog.Item(
@@ -552,39 +552,39 @@ public sealed class PageCatalog
                     catalog.Item(
                         "document-management.documents",
                         "documents.index",
-                        permission: Can(PermissionCode.Document_Document_Search), icon: "far "+ PelbefenIcon.Navigation.Documents, registerTitleKey: "Registers"),
+                        permission: Can(PermissionCode.FullAccessToManageDocument), icon: "far "+ PelbefenIcon.Navigation.Documents, registerTitleKey: "Registers"),
                     catalog.Item(
                         "document-management.cru-contracts",
                         "crucontracts.index",
-                        permission: Can(PermissionCode.Document_CruContract_View), icon: "far "+ PelbefenIcon.Navigation.Contracts),
+                        permission: Can(PermissionCode.PossibilityToPreviewCRUContract), icon: "far "+ PelbefenIcon.Navigation.Contracts),
                     catalog.Item(
                         "document-management.document-types",
                         "documenttypes.index",
-                        permission: Can(PermissionCode.Document_DocumentType_View), icon: "far "+ PelbefenIcon.Navigation.DocumentTypes),
+                        permission: Can(PermissionCode.AccessToPreviewDocumentTypeList), icon: "far "+ PelbefenIcon.Navigation.DocumentTypes),
                     catalog.Item(
                         "document-management.forms",
                         "documentformdefinitions.index",
-                        permission: Can(PermissionCode.Document_DocumentFormDefinitions_View), icon: "far "+ PelbefenIcon.Issue.WorkflowForm),
+                        permission: Can(PermissionCode.AccessToPreviewDocumentFormDefinitionList), icon: "far "+ PelbefenIcon.Issue.WorkflowForm),
                     catalog.Item(
                         "document-management.attributes",
                         "documentattributes.index",
-                        permission: Can(PermissionCode.Document_Attribute_View), icon: "far "+ PelbefenIcon.Navigation.Attributes),
+                        permission: Can(PermissionCode.AccessToPreviewDocumentAttributeList), icon: "far "+ PelbefenIcon.Navigation.Attributes),
                     catalog.Item(
                         "document-management.reports",
                         "document-management.reports",
-                        permission: Can(PermissionCode.Document_Reports_View), icon: "far "+ PelbefenIcon.Common.Reports),
+                        permission: Can(PermissionCode.AccessToPreviewDocumentReportsList), icon: "far "+ PelbefenIcon.Common.Reports),
                     catalog.Item(
                         "document-management.rules",
                         "document-management.rules",
-                        permission: Can(PermissionCode.Document_RuleDefinition_View), icon: "far "+ PelbefenIcon.Navigation.Rules),
+                        permission: Can(PermissionCode.AccessToPreviewDocumentRuleDefinitionList), icon: "far "+ PelbefenIcon.Navigation.Rules),
                     catalog.Item(
                         "document-management.actions",
                         "document-management.actions",
-                        permission: Can(PermissionCode.Document_RuleActionDefinition_View), icon: "far "+ PelbefenIcon.Navigation.Actions),
+                        permission: Can(PermissionCode.AccessToPreviewDocumentRuleActionDefinitionList), icon: "far "+ PelbefenIcon.Navigation.Actions),
                     catalog.Item(
                         "document-management.printouts",
                         "document-management.printouts",
-                        permission: Can(PermissionCode.Document_Printout_View), icon: "far "+ PelbefenIcon.Common.Protocols)
+                        permission: Can(PermissionCode.AccessToPreviewDocumentList), icon: "far "+ PelbefenIcon.Common.Protocols)
                 },
                 image: "05.png",
                 registerTitleKey: "Manage Registers"),
@@ -598,35 +598,35 @@ public sealed class PageCatalog
                     catalog.Item(
                         "mobile-management.devices",
                         "mobileagents.index",
-                        permission: Can(PermissionCode.MDM_MobileDevices_View), icon: "far "+ PelbefenIcon.Navigation.MobileDevices),
+                        permission: Can(PermissionCode.AccessToPreviewMobileDeviceAgentsList), icon: "far "+ PelbefenIcon.Navigation.MobileDevices),
                     catalog.Item(
                         "mobile-management.reports",
                         "mobile-management.reports",
-                        permission: Can(PermissionCode.MDM_Reports_View), icon: "far "+ PelbefenIcon.Common.Reports),
+                        permission: Can(PermissionCode.FullAccessToMobileDeviceReports), icon: "far "+ PelbefenIcon.Common.Reports),
                     catalog.Item(
                         "mobile-management.policies",
                         "mobiledevicepolicies.index",
-                        permission: Can(PermissionCode.MDM_Policies_View), icon: "far "+ PelbefenIcon.Navigation.Policies),
+                        permission: Can(PermissionCode.FullAccessToMobileDevicePolicies), icon: "far "+ PelbefenIcon.Navigation.Policies),
                     catalog.Item(
                         "mobile-management.profiles",
                         "mobiledeviceprofiles.index",
-                        permission: Can(PermissionCode.MDM_Profiles_View), icon: "far "+ PelbefenIcon.Navigation.Profiles),
+                        permission: Can(PermissionCode.FullAccessToMobileDeviceProfiles), icon: "far "+ PelbefenIcon.Navigation.Profiles),
                     catalog.Item(
                         "mobile-management.rules",
                         "mobile-management.rules",
-                        permission: Can(PermissionCode.MDM_RuleDefinition_View), icon: "far "+ PelbefenIcon.Navigation.Rules),
+                        permission: Can(PermissionCode.FullAccessToMobileDeviceRules), icon: "far "+ PelbefenIcon.Navigation.Rules),
                     catalog.Item(
                         "mobile-management.actions",
                         "mobile-management.actions",
-                        permission: Can(PermissionCode.MDM_RuleActionDefinition_View), icon: "far "+ PelbefenIcon.Navigation.Actions),
+                        permission: Can(PermissionCode.FullAccessToMobileDeviceRules), icon: "far "+ PelbefenIcon.Navigation.Actions),
                     catalog.Item(
                         "mobile-management.backups",
                         "mobiledevicebackups.index",
-                        permission: Can(PermissionCode.MDM_Backups_View), icon: "far "+ PelbefenIcon.Common.Copy),
+                        permission: Can(PermissionCode.FullAccessToMobileDeviceBackups), icon: "far "+ PelbefenIcon.Common.Copy),
                     catalog.Item(
                         "mobile-management.configuration",
                         "mobiledeviceconfiguration.index",
-                        permission: Can(PermissionCode.MDM_Configuration_View), icon: "far "+ PelbefenIcon.Navigation.Configuration)
+                        permission: Can(PermissionCode.FullAccessToMobileDeviceConfiguration), icon: "far "+ PelbefenIcon.Navigation.Configuration)
                 },
                 image: "06.png"),
             catalog.Item(
@@ -640,12 +640,12 @@ public sealed class PageCatalog
                     catalog.Item(
                         "desktop-agents.devices",
                         "windowsagents.index",
-                        permission: Can(PermissionCode.Windows_Devices_View),
+                        permission: Can(PermissionCode.AccessToPreviewCredentialsWindowsList),
                         titleKey: "Devices", icon: "far "+ PelbefenIcon.Common.List),
                     catalog.Item(
                         "desktop-agents.rules",
                         "desktop-agents.rules",
-                        permission: Can(PermissionCode.Windows_Rules_View), icon: "far "+ PelbefenIcon.Navigation.Rules),
+                        permission: Can(PermissionCode.AccessToPreviewCredentialsWindowsList), icon: "far "+ PelbefenIcon.Navigation.Rules),
                     catalog.Item("desktop-agents.reports", "desktop-agents.reports", icon: "far "+ PelbefenIcon.Common.Reports)
                 },
                 image: "08.png"),
@@ -662,63 +662,63 @@ public sealed class PageCatalog
                     catalog.Item(
                         "settings.directory-service-synchronization",
                         "activedirectorysynchronizationconfigurations.index",
-                        permission: Can(PermissionCode.Settings_ActiveDirectorySynchronizationConfiguration_View), icon: "far "+ PelbefenIcon.Navigation.Synchronization),
+                        permission: Can(PermissionCode.AccessToPreviewActiveDirectorySynchronizationConfigurationList), icon: "far "+ PelbefenIcon.Navigation.Synchronization),
                     catalog.Item(
                         "settings.network-scan-configurations",
                         "networkscanconfigurations.index",
-                        permission: Can(PermissionCode.Settings_NetworkScanConfiguration_View), icon: "far "+ PelbefenIcon.Navigation.Network),
+                        permission: Can(PermissionCode.AccessToPreviewNetworkScanConfigurationsList), icon: "far "+ PelbefenIcon.Navigation.Network),
                     catalog.Item(
                         "settings.windows-credentials",
                         "credentialswindows.index",
-                        permission: Can(PermissionCode.Settings_WindowsCredentials_View), icon: "far "+PelbefenIcon.Settings.Credentials),
+                        permission: Can(PermissionCode.AccessToPreviewCredentialsWindowsList), icon: "far "+PelbefenIcon.Settings.Credentials),
                     catalog.Item(
                         "settings.snmp-credentials",
                         "credentialssnmp.index",
-                        permission: Can(PermissionCode.Settings_SNMPCredentials_View), icon: "far "+PelbefenIcon.Settings.Credentials),
+                        permission: Can(PermissionCode.AccessToPreviewCredentialsSNMPList), icon: "far "+PelbefenIcon.Settings.Credentials),
                     catalog.Item(
                         "settings.dictionary-definitions",
                         "dictionarydefinitions.index",
-                        permission: Can(PermissionCode.Settings_DictionaryDefinitions_View), icon: "far "+ PelbefenIcon.Navigation.PersonAbsences),
+                        permission: Can(PermissionCode.AccessToPreviewDictionaryDefinitionsList), icon: "far "+ PelbefenIcon.Navigation.PersonAbsences),
                     catalog.Item(
                         "settings.mailbox-configurations",
                         "mailboxconfigurations.index",
-                        permission: Can(PermissionCode.Settings_MailboxConfigurations_View), icon: "far "+ PelbefenIcon.Navigation.Mailboxes),
+                        permission: Can(PermissionCode.AccessToPreviewMailboxConfigurationsList), icon: "far "+ PelbefenIcon.Navigation.Mailboxes),
                     catalog.Item(
                         "settings.gsm-modem-configurations",
                         "gsmmodemconfigurations.index",
-                        permission: Can(PermissionCode.Settings_GSMModemConfigurations_View), icon: "far "+ PelbefenIcon.Navigation.Telephony),
+                        permission: Can(PermissionCode.AccessToPreviewGSMModemConfigurationsList), icon: "far "+ PelbefenIcon.Navigation.Telephony),
                     catalog.Item(
                         "settings.cost-centers",
                         "costcenters.index",
-                        permission: Can(PermissionCode.Settings_CostCenter_View), icon: "far "+ PelbefenIcon.UserManagement.CostCenter),
+                        permission: Can(PermissionCode.AccessToPreviewCostCenterList), icon: "far "+ PelbefenIcon.UserManagement.CostCenter),
                     catalog.Item(
                         "settings.task-scheduler-definitions",
                         "taskschedulerdefinitions.index",
-                        permission: Can(PermissionCode.Settings_TaskSchedulerDefinition_View), icon: "far "+ PelbefenIcon.Navigation.Schedules),
+                        permission: Can(PermissionCode.AccessToPreviewTaskSchedulerDefinitionList), icon: "far "+ PelbefenIcon.Navigation.Schedules),
                     catalog.Item(
                         "settings.schedule-definitions",
                         "scheduledefinitions.index",
-                        permission: Can(PermissionCode.Settings_ScheduleDefinition_View), icon: "far "+ PelbefenIcon.ServiceDesk.Reservations),
+                        permission: Can(PermissionCode.AccessToPreviewScheduleDefinitionList), icon: "far "+ PelbefenIcon.ServiceDesk.Reservations),
                     catalog.Item(
                         "settings.widget-definitions",
                         "widgetdefinitions.index",
-                        permission: Can(PermissionCode.Settings_WidgetDefinition_View), icon: "far "+ PelbefenIcon.Common.Dashboard),
+                        permission: Can(PermissionCode.AccessToPreviewWidgetDefinitionList), icon: "far "+ PelbefenIcon.Common.Dashboard),
                     catalog.Item(
                         "settings.forms",
                         "settingmanagementformdefinitions.index",
-                        permission: Can(PermissionCode.Settings_FormDefinitions_View), icon: "far "+ PelbefenIcon.Issue.WorkflowForm),
+                        permission: Can(PermissionCode.AccessToPreviewDocumentFormDefinitionList), icon: "far "+ PelbefenIcon.Issue.WorkflowForm),
                     catalog.Item(
                         "settings.attributes",
                         "attributes.index",
-                        permission: Can(PermissionCode.Settings_Attribute_View), icon: "far "+ PelbefenIcon.Navigation.Attributes),
+                        permission: Can(PermissionCode.AccessToPreviewAttributeList), icon: "far "+ PelbefenIcon.Navigation.Attributes),
                     catalog.Item(
                         "settings.translations",
                         "translations.index",
-                        permission: Can(PermissionCode.Settings_Translation_View), icon: "far "+ PelbefenIcon.Navigation.Translations),
+                        permission: Can(PermissionCode.FullAccessToSettings), icon: "far "+ PelbefenIcon.Navigation.Translations),
                     catalog.Item(
                         "settings.tags",
                         "tags.index",
-                        permission: Can(PermissionCode.Settings_Tags_View), icon: "far "+ PelbefenIcon.Issue.Tags),
+                        permission: Can(PermissionCode.PossibilityToPreviewTagList), icon: "far "+ PelbefenIcon.Issue.Tags),
                     catalog.Item(
                         "settings.diagnostics",
                         "diagnostics.index",
@@ -726,7 +726,7 @@ public sealed class PageCatalog
                     catalog.Item(
                         "settings.configuration",
                         "configurations.general",
-                        user => user.HasPermission(PermissionCode.Settings_Configurations_Eventlog), "Configuration",
+                        user => user.HasPermission(PermissionCode.FullAccessToSettings), "Configuration",
                         children: CreateConfigurationMenu(catalog), icon: "far "+ PelbefenIcon.Navigation.Configuration)
                         with {ShowChildrenInMainMenu = false}
                 },
@@ -746,19 +746,19 @@ public sealed class PageCatalog
             ClientItem("helpdesk.index", user => user.HasAnyServiceDeskPermission(), ModulePermission.ServiceDesk, "03.png"),
             ClientItem(
                 "helpdesk.knowledge-bases",
-                Can(PermissionCode.ServiceDesk_KnowledgeBase_Get),
+                Can(PermissionCode.AccessToPreviewKnowledgeBasePostList),
                 ModulePermission.ServiceDesk,
                 "11.png",
                 route: new PageRoute("Index", "KnowledgeBases", _ => new { isPublic = true })),
-            ClientItem("issues.index", Can(PermissionCode.ServiceDesk_Issue_View), ModulePermission.ServiceDesk, "09.png", titleKey: "My Issues"),
-            ClientItem("reservations.index", user => user.HasPermission(PermissionCode.HelpDesk_Reservation_Get) || user.HasPermission(PermissionCode.HelpDesk_Reservation_Search), ModulePermission.ServiceDesk, "10.png", reservation: true, titleKey: "My reservations"),
-            ClientItem("mobileagents.configurationcodesview", Can(PermissionCode.MDM_EnrollmentConfigurationCodeGenerate), ModulePermission.MDM, "06.png"),
-            ClientItem("documents.index", user => user.HasPermission(PermissionCode.Document_Document_View) || user.HasPermission(PermissionCode.Document_Document_Search), ModulePermission.DocumentManagement, "05.png", titleKey: "My Documents"),
-            ClientItem("assets.index", user => user.HasPermission(PermissionCode.AssetManagement_Asset_Get) || user.HasPermission(PermissionCode.AssetManagement_PhysicalInventory_Export), ModulePermission.AssetManagement, "01.png", titleKey: "My Assets"),
-            ClientItem("configurationitems.relatedtome", Can(PermissionCode.CMDB_ConfigurationItem_Get), ModulePermission.CMDB, "02.png"),
-            ClientItem("personabsences.index", Can(PermissionCode.HelpDesk_PersonAbsence_GetMyAbsences), icon: "far "+ PelbefenIcon.Navigation.PersonAbsences),
-            ClientItem("persons.index", Can(PermissionCode.HelpDesk_MyPerson_View), image: "04.png"),
-            ClientItem("persons.protocols", Can(PermissionCode.ServiceDesk_Protocol_Sign), image: "05.png")
+            ClientItem("issues.index", Can(PermissionCode.AccessToPreviewIssueViewList), ModulePermission.ServiceDesk, "09.png", titleKey: "My Issues"),
+            ClientItem("reservations.index", user => user.HasPermission(PermissionCode.AccessToPreviewReservationsList) || user.HasPermission(PermissionCode.FullAccessToReservations), ModulePermission.ServiceDesk, "10.png", reservation: true, titleKey: "My reservations"),
+            ClientItem("mobileagents.configurationcodesview", Can(PermissionCode.FullAccessToMobileDeviceConfiguration), ModulePermission.MDM, "06.png"),
+            ClientItem("documents.index", user => user.HasPermission(PermissionCode.AccessToPreviewDocumentList) || user.HasPermission(PermissionCode.FullAccessToManageDocument), ModulePermission.DocumentManagement, "05.png", titleKey: "My Documents"),
+            ClientItem("assets.index", user => user.HasPermission(PermissionCode.AccessToPreviewAssetManagementFormList) || user.HasPermission(PermissionCode.FullAccessToPhysicalInventory), ModulePermission.AssetManagement, "01.png", titleKey: "My Assets"),
+            ClientItem("configurationitems.relatedtome", Can(PermissionCode.AccessToPreviewCIList), ModulePermission.CMDB, "02.png"),
+            ClientItem("personabsences.index", Can(PermissionCode.AccessToPreviewPersonAbsenceList), icon: "far "+ PelbefenIcon.Navigation.PersonAbsences),
+            ClientItem("persons.index", Can(PermissionCode.ClientFullAccessToPersonList), image: "04.png"),
+            ClientItem("persons.protocols", Can(PermissionCode.FullAccessToHelpdeskProtocols), image: "05.png")
         };
 
         // Local helper that prefixes the placement id with "client." and forwards everything else
@@ -859,7 +859,7 @@ public sealed class PageCatalog
 
         catalog.AddPage("cmdb.index", "CMDB", "CMDB", "Index");
         catalog.AddPage("configurationitems.index", "Configuration items", "ConfigurationItems", "Index");
-        catalog.AddPage("cmdb.ci-types", "CI types", "AssetCITypes", "Index", _ => new { ciType = AssetCIType.CI });
+        catalog.AddPage("cmdb.ci-types", "CI types", "AssetCITypes", "Index", _ => new { ciType = AssetCIType.ConfigurationItem });
         catalog.AddPage("cirelations.index", "Configuration items relations", "CIRelations", "Index");
         catalog.AddPage("ciattributes.index", "CI - attributes", "CIAttributes", "Index");
         catalog.AddPage("cirelationtypes.index", "CI Relation types", "CIRelationTypes", "Index");
@@ -887,7 +887,7 @@ public sealed class PageCatalog
         catalog.AddPage("cmdb.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.CMDB }, "cmdb");
 
         catalog.AddPage("configurationitems.index.details", "Details", "ConfigurationItems", "Details", parent: "configurationitems.index", format: "{label} - {title}");
-        catalog.AddPage("cmdb.ci-types.details", "Details", "AssetCITypes", "Details", _ => new { ciType = AssetCIType.CI }, "cmdb.ci-types", format: "{label} - {title}");
+        catalog.AddPage("cmdb.ci-types.details", "Details", "AssetCITypes", "Details", _ => new { ciType = AssetCIType.ConfigurationItem }, "cmdb.ci-types", format: "{label} - {title}");
         catalog.AddPage("cirelationtypes.index.details", "Details", "CIRelationTypes", "Details", parent: "cirelationtypes.index", format: "{label} - {title}");
         catalog.AddPage("cirelationformdefinitions.index.details", "Details", "CIRelationFormDefinitions", "Details", parent: "cirelationformdefinitions.index");
         catalog.AddPage("cmdb.rules.rules-configuration-items.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)RuleMHModuleType.ConfigurationItems }, parent:"cmdb.rules.rules-configuration-items");
@@ -921,14 +921,14 @@ public sealed class PageCatalog
         catalog.AddPage("helpdesk.reports.reports-issues", "Reports - Issues", "Reports", "Index",
             _ => new
             {
-                mhModule = ChartReportModule.HelpDesk
+                mhModule = ChartReportModule.Issues
             });
         // The work-log report shares controller, action and mhModule with
         // "helpdesk.reports.reports-issues". Only mhModuleSubType tells the two apart.
         catalog.AddPage("helpdesk.reports.reports-issue-work-log", "Reports - Issue work log", "Reports", "Index",
             user => new
             {
-                mhModule = ChartReportModule.HelpDesk,
+                mhModule = ChartReportModule.Issues,
                 mhModuleSubType = (int)ReportDefinitionsId.HelpdeskIssueWorkLogs
             });
         catalog.AddPage("issueworklogs.index", "Issue work log", "IssueWorkLogs", "Index");
@@ -964,12 +964,12 @@ public sealed class PageCatalog
         catalog.AddPage("helpdesk.reports.reports-issues.details", "Details", "Reports", "Details",
             _ => new
             {
-                mhModule = ChartReportModule.HelpDesk
+                mhModule = ChartReportModule.Issues
             }, "helpdesk.reports.reports-issues");
         catalog.AddPage("helpdesk.reports.reports-issue-work-log.details", "Details", "Reports", "Details",
             user => new
             {
-                mhModule = ChartReportModule.HelpDesk,
+                mhModule = ChartReportModule.Issues,
                 mhModuleSubType = (int)ReportDefinitionsId.HelpdeskIssueWorkLogs
             }, parent: "helpdesk.reports.reports-issue-work-log");
         catalog.AddPage("announcements.index.details", "Details", "Announcements", "Details", parent: "announcements.index");
@@ -1015,7 +1015,7 @@ public sealed class PageCatalog
         catalog.AddPage("documentformdefinitions.index", "Forms", "DocumentFormDefinitions", "Index");
         catalog.AddPage("documentattributes.index", "Attributes", "DocumentAttributes", "Index");
         catalog.AddPage("document-management.reports", "Reports", "Reports", "Index",
-            _ => new { mhModule = ChartReportModule.DocumentManagement});
+            _ => new { mhModule = ChartReportModule.Document});
         catalog.AddPage("document-management.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.DocumentManagement });
         catalog.AddPage("document-management.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.DocumentManagement });
         catalog.AddPage("document-management.printouts", "Printouts", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.Document });
@@ -1026,7 +1026,7 @@ public sealed class PageCatalog
         catalog.AddPage("documents.index.details", "Details", "Documents", "Details", parent: "documents.index");
         catalog.AddPage("crucontracts.index.details", "Details", "CRUContracts", "Details", parent: "crucontracts.index");
         catalog.AddPage("documentformdefinitions.index.details", "Details", "DocumentFormDefinitions", "Details", parent: "documentformdefinitions.index");
-        catalog.AddPage("document-management.reports.details", "Details", "Reports", "Details", _ => new { mhModule = ChartReportModule.DocumentManagement }, "document-management.reports");
+        catalog.AddPage("document-management.reports.details", "Details", "Reports", "Details", _ => new { mhModule = ChartReportModule.Document }, "document-management.reports");
         catalog.AddPage("document-management.rules.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.DocumentManagement }, parent: "document-management.rules");
         catalog.AddPage("document-management.printouts.details", "Details", "ProtocolDefinitions", "Details", _ => new { dataType = ProtocolDataType.Document }, "document-management.printouts");
         catalog.AddPage("document-management.form-attributes.conditions", "Visibility conditions", "FormAttributeConditions", "Details", parent: "documentformdefinitions.index.details");
@@ -1034,7 +1034,7 @@ public sealed class PageCatalog
         catalog.AddPage("mobiledevicemanagement.index", "Mobile Management", "MobileDeviceManagement", "Index");
         catalog.AddPage("mobileagents.index", "Devices", "MobileAgents", "Index");
         catalog.AddPage("mobile-management.reports", "Reports", "Reports", "Index",
-            _ => new { mhModule = ChartReportModule.MDM });
+            _ => new { mhModule = ChartReportModule.MobileAgent });
         catalog.AddPage("mobiledevicepolicies.index", "Policies", "MobileDevicePolicies", "Index");
         catalog.AddPage("mobiledeviceprofiles.index", "Profiles", "MobileDeviceProfiles", "Index");
         catalog.AddPage("mobile-management.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.MobileDeviceManagement });
@@ -1044,13 +1044,13 @@ public sealed class PageCatalog
         catalog.AddPage("mobileagents.configurationcodesview", "Android", "MobileAgents", "ConfigurationCodesView");
         catalog.AddPage("mobileagents.index.details", "Details", "MobileAgents", "Details", parent: "mobileagents.index");
         catalog.AddPage("mobile-management.reports.details", "Details", "Reports", "Details",
-            _ => new { mhModule = ChartReportModule.MDM }, "mobile-management.reports");
+            _ => new { mhModule = ChartReportModule.MobileAgent }, "mobile-management.reports");
         catalog.AddPage("mobile-management.rules.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.MobileDeviceManagement }, parent: "mobile-management.rules");
 
         catalog.AddPage("windowsagents.index", "Windows Agents", "WindowsAgents", "Index");
         catalog.AddPage("desktop-agents.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.DTM });
         catalog.AddPage("desktop-agents.reports", "Reports", "Reports", "Index",
-            _ => new { mhModule = ChartReportModule.WindowsAgent });
+            _ => new { mhModule = ChartReportModule.DesktopAgents });
         catalog.AddPage("desktop-agents.agent-list", "Agents list", "WindowsAgents", "Index", parent: "desktop-agents");
         catalog.AddPage("agentsinventoryconfiguration.index", "Agents configuration", "AgentsInventoryConfiguration", "Index", parent: "desktop-agents");
         catalog.AddPage("scanhardware.index", "Hardware summary", "ScanHardware", "Index", parent: "desktop-agents");
@@ -1064,7 +1064,7 @@ public sealed class PageCatalog
         catalog.AddPage("desktop-agents.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.DTM }, "desktop-agents");
         catalog.AddPage("desktop-agents.rules.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.DTM }, parent: "desktop-agents.rules");
         catalog.AddPage("desktop-agents.reports.details", "Details", "Reports", "Details",
-            _ => new { mhModule = ChartReportModule.WindowsAgent }, "desktop-agents.reports");
+            _ => new { mhModule = ChartReportModule.DesktopAgents }, "desktop-agents.reports");
         catalog.AddPage("agenttaskscheduledlog.index.details", "Details", "AgentTaskScheduledLog", "Details", parent: "agenttaskscheduledlog.index");
 
         catalog.AddPage("settings.index", "Settings", "Settings", "Index");

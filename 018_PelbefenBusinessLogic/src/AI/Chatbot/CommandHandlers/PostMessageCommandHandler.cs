@@ -99,7 +99,7 @@ namespace Pelbefen.BusinessLogic.AI.Chatbot.CommandHandlers
             {
                 // Errors come back as an Error result with an empty Data list, so callers can read
                 // Data without a null check.
-                return new CommandResult(Utilities.ResultStatus.Error, "Chatbot communication exception: " + e.Message)
+                return new CommandResult(Utilities.ResultStatus.InternalServerError, "Chatbot communication exception: " + e.Message)
                 {
                     Data = new List<PostMessageCommandResultDto>()
                 };

@@ -1,15 +1,12 @@
 using AutoMapper;
 using Kendo.Mvc.Extensions;
 using MediatR;
-using Pelbefen.BusinessLogic.AgentsInventory.Agents.Commands;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AgentsInventory;
-using Pelbefen.Domain.Entities.LogManagement.AgentLog;
-using Pelbefen.Domain.Entities.LogManagement.Log;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskDefinition.Commands;
@@ -68,12 +65,12 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.AgentTaskDefinitions.CommandHan
             // Get all agents for an organization structure id
             if (request.OrganizationalStructureIds.Any())
                 foreach (var orgaId in request.OrganizationalStructureIds)
-                    agentIds.AddRange(
+                    agentIds.UnionWith(
                         await _context.AgentRepository.GetWindowsAgentIdsByOrganizationalStructureId(orgaId));
             // Get all agents for an agent conditional group id
             if (request.AgentConditionalGroupIds.Any())
                 foreach (var caId in request.AgentConditionalGroupIds)
-                    agentIds.AddRange(
+                    agentIds.UnionWith(
                         await _context.AgentRelationRepository.GetAgentIdsForAgentConditionalGroup(caId));
 
             foreach (var agentId in agentIds)
@@ -94,7 +91,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.AgentTaskDefinitions.CommandHan
                 AgentTaskDefinitionId = dao.Id,
                 CreateDate = DateTime.Now,
                 ScheduledExecutionDate = request.ScheduledExecutionDate,
-                Status = AgentTaskScheduledStatus.Open
+                Status = AgentTaskScheduledStatus.Scheduled
             };
             await _context.AgentTaskScheduledRepository.AddAsync(taskScheduled);
             // Targets and the scheduled run are saved together in this commit.
@@ -160,7 +157,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.AgentTaskDefinitions.CommandHan
                     AgentTaskDefinitionId = dao.Id,
                     CreateDate = DateTime.Now,
                     ScheduledExecutionDate = request.ScheduledExecutionDate,
-                    Status = AgentTaskScheduledStatus.Open
+                    Status = AgentTaskScheduledStatus.Scheduled
                 };
 
                 await _context.AgentTaskScheduledRepository.AddAsync(taskScheduled);

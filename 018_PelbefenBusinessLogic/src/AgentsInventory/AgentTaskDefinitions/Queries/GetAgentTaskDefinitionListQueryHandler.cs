@@ -15,6 +15,6 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.AgentTaskDefinitions.Queries
         : GetListQueryHandler<GetAgentTaskDefinitionListQuery, AgentTaskDefinition>(context, mapper)
     {
         protected override IReadDAORepository<AgentTaskDefinition> GetReadDAORepository() =>
-            isr.AgentTaskDefinitionRepository;
+            _context.AgentTaskDefinitionRepository;
     }
 }

@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.AgentTaskPath.CommandHandlers
 			var service = new AgentTaskPathNodeConnectionService();
 			var result = await service.CreateConnection(_context, request);
 
-			if (result.CommandStatus != Utilities.ResultStatus.Success)
+			if (result.CommandStatus != Utilities.ResultStatus.OK)
 			{
 				return result;
 			}

@@ -6,7 +6,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskPath.Commands;
-using Pelbefen.Web.DTO.AgentsInventory.Report.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.AgentTaskPath.CommandHandlers

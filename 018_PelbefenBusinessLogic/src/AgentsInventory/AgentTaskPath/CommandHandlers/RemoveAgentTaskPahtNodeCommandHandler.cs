@@ -1,6 +1,5 @@
 using AutoMapper;
 using MediatR;
-using Pelbefen.BusinessLogic.AgentsInventory.AgentAlerts.CommandHandlers;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;

@@ -42,7 +42,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.AgentTaskPath.CommandHandlers
             }
             // All position edits are saved in one commit after the loop.
             await this.context.CommitAsync();
-            return new CommandResult(Utilities.ResultStatus.Success);
+            return new CommandResult(Utilities.ResultStatus.OK);
         }
     }
 }

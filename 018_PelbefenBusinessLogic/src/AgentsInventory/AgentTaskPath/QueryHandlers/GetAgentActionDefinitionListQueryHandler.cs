@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.Common.Queries;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.AgentTaskPath.QueryHandlers
 {
+using AgentActionDefinition = Pelbefen.Domain.Entities.AgentsInventory.AgentActionDefinition;
 	public class GetAgentActionDefinitionListQueryHandler : GetListQueryHandler<GetAgentActionDefinitionListQuery, AgentActionDefinition>
 	{
 		public GetAgentActionDefinitionListQueryHandler(DAOContext context, IMapper mapper)
@@ -17,7 +18,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.AgentTaskPath.QueryHandlers
 
 		protected override IReadDAORepository<AgentActionDefinition> GetReadDAORepository()
 		{
-			return isr.AgentActionDefinitionRepository;
+			return _context.AgentActionDefinitionRepository;
 		}
 	}
 }

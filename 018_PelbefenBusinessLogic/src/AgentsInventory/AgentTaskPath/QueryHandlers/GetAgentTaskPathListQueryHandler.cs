@@ -17,7 +17,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.AgentTaskPath.QueryHandlers
 
 		protected override IReadDAORepository<Domain.Entities.AgentsInventory.AgentTaskPath> GetReadDAORepository()
 		{
-			return isr.AgentTaskPathRepository;
+			return _context.AgentTaskPathRepository;
 		}
 	}
 }

@@ -17,12 +17,12 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.AgentTaskQueues.QueryHandlers
 
 		protected override IReadDAORepository<AgentTaskQueue> GetReadDAORepository()
 		{
-			return isr.AgentTaskQueueRepository;
+			return _context.AgentTaskQueueRepository;
 		}
 
 		public override async Task<ICommandResult> Handle(GetAgentTaskQueueForAgent request, CancellationToken cancellationToken)
 		{
-			return new CommandResult(await isr.AgentTaskQueueRepository.GetAllForAgentAsync(request.AgentId, request.Status, request));
+			return new CommandResult(await _context.AgentTaskQueueRepository.GetAllForAgentAsync(request.AgentId, request.Status, request));
 		}
 	}
 }

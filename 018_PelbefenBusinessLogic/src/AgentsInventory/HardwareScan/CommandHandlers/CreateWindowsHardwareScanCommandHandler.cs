@@ -51,11 +51,11 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.HardwareScan.CommandHandlers
                 // go.
                 await this.agentCommunicationService.PushHardwareScan(dralaDexId, request, this._scanFilesPathProvider);
 
-                result.CommandStatus = Utilities.ResultStatus.Ok;
+                result.CommandStatus = Utilities.ResultStatus.OK;
             }
             catch(Exception e)
             {
-                result.CommandStatus = Utilities.ResultStatus.ServerError;
+                result.CommandStatus = Utilities.ResultStatus.InternalServerError;
                 result.AddErrorMessage("", e.Message);
             }
 

@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.HardwareScan.QueryHandlers
 
         protected override IReadDAORepository<ScanWindowsUserAccount> GetReadDAORepository()
         {
-            return isr.ScanWindowsUserAccountRepository;
+            return _context.ScanWindowsUserAccountRepository;
         }
 
         public async override Task<ICommandResult> Handle(GetScanWindowsUserAccountListQuery request, CancellationToken cancellationToken)
@@ -33,11 +33,11 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.HardwareScan.QueryHandlers
             // query.
             if (request.AgentId != null)
             {
-                return new CommandResult(await isr.ScanWindowsUserAccountRepository.GetLastOfAgent(request, (Guid)request.AgentId));
+                return new CommandResult(await _context.ScanWindowsUserAccountRepository.GetLastOfAgent(request, (Guid)request.AgentId));
             }
             else
             {
-                return new CommandResult(await isr.ScanWindowsUserAccountRepository.GetAllAsync(request));
+                return new CommandResult(await _context.ScanWindowsUserAccountRepository.GetAllAsync(request));
             }
         }
     }

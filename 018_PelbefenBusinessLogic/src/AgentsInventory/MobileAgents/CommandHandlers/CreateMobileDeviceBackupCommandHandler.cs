@@ -7,7 +7,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
-using Pelbefen.Domain.Entities.BaseConfig.Extensibility.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.Commands;
 using Pelbefen.Web.DTO.Common.Commands;

@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AgentsInventory;
-using Pelbefen.Domain.Entities.BaseConfig.Extensibility.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
 using System.Security.Claims;

@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.MobileAgents.QueryHandlers
                 {
                     repoResult
                 },
-                CommandStatus = Utilities.ResultStatus.Ok
+                CommandStatus = Utilities.ResultStatus.OK
             };
         }
     }

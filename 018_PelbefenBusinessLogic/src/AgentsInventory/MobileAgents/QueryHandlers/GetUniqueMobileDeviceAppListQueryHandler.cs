@@ -7,6 +7,7 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.MobileAgents.QueryHandlers
 {
@@ -23,7 +24,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.MobileAgents.QueryHandlers
 
         protected override IReadDAORepository<UniqueMobileDeviceApp> GetReadDAORepository()
         {
-            return isr.UniqueMobileDeviceAppRepository;
+            return _context.UniqueMobileDeviceAppRepository;
         }
     }
 }

@@ -4,6 +4,7 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.MobileAgents.QueryHandlers
 {

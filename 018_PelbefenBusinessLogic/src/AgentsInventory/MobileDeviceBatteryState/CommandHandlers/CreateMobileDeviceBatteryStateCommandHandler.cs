@@ -43,7 +43,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.MobileDeviceBatteryState.Comman
             }
             catch (Exception e)
             {
-                return new CommandResult(Utilities.ResultStatus.Error, e.Message);
+                return new CommandResult(Utilities.ResultStatus.InternalServerError, e.Message);
             }
 
             return new CommandResult(result);

@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.MobileDeviceBatteryState.QueryH
 
         protected override IReadDAORepository<Domain.Entities.AgentsInventory.Mobile.MobileDeviceBatteryState> GetReadDAORepository()
         {
-            return isr.MobileDeviceBatteryStateRepository;
+            return _context.MobileDeviceBatteryStateRepository;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.MobileDeviceConnectivity.QueryH
 
         protected override IReadDAORepository<Domain.Entities.AgentsInventory.Mobile.MobileDeviceConnectivity> GetReadDAORepository()
         {
-            return isr.MobileDeviceConnectivityRepository;
+            return _context.MobileDeviceConnectivityRepository;
         }
     }
 }

@@ -8,6 +8,7 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceHardwareSIM.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 
 namespace Pelbefen.BusinessLogic.AgentsInventory.MobileDeviceHardwareSIM.CommandHandlers
 {

@@ -22,13 +22,13 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.MobileDeviceNotification.QueryH
 
         protected override IReadDAORepository<Domain.Entities.AgentsInventory.Mobile.MobileDeviceNotification> GetReadDAORepository()
         {
-            return isr.MobileDeviceNotificationRepository;
+            return _context.MobileDeviceNotificationRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetMobileDeviceNotificationListQuery request, CancellationToken cancellationToken)
         {
             // Overrides the base list handling so the request reaches the repository directly.
-            return new CommandResult(await isr.MobileDeviceNotificationRepository.GetAllAsync(request));
+            return new CommandResult(await _context.MobileDeviceNotificationRepository.GetAllAsync(request));
         }
     }
 }

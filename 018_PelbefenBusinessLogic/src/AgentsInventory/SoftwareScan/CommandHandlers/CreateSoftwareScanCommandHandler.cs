@@ -44,11 +44,11 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.SoftwareScan.CommandHandlers
                 // resolve where scan files live.
                 await agentCommunicationService.PushSoftwareScan(request, _scanFilesPathProvider);
 
-                commandResult.CommandStatus = ResultStatus.Ok;
+                commandResult.CommandStatus = ResultStatus.OK;
             }
             catch (Exception e)
             {
-                commandResult.CommandStatus = ResultStatus.Error;
+                commandResult.CommandStatus = ResultStatus.InternalServerError;
                 commandResult.AddErrorMessage("", e.Message);
             }
 

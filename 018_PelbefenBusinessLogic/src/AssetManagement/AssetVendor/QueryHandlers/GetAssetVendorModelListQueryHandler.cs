@@ -6,11 +6,9 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Shared.Resources;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.CMDB.AssetVendor.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
-using static Pelbefen.Shared.Utilities.CompareUtilities;
 
 
 namespace Pelbefen.BusinessLogic.AssetManagement.AssetVendor.QueryHandlers;

@@ -3,7 +3,6 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.PhysicalInventory;
-using Pelbefen.Web.DTO.CMDB.AssetBulk.Commands;
 using Pelbefen.Web.DTO.CMDB.PhysicalInventory.Commands;
 
 namespace Pelbefen.BusinessLogic.AssetManagement.PhysicalInventory.Commands

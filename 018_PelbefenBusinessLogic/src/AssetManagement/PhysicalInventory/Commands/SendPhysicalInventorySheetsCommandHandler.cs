@@ -6,7 +6,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.PhysicalInventory;
-using Pelbefen.Domain.Entities.PhysicalInventory.Relations;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.CMDB.PhysicalInventory;
 using Pelbefen.Web.DTO.CMDB.PhysicalInventory.Commands;

@@ -6,7 +6,6 @@ using Pelbefen.BusinessLogic.Common;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.LocationStructure;
 using Pelbefen.Domain.Entities.PhysicalInventory;
 using Pelbefen.Web.DTO.CMDB.PhysicalInventory.Commands;
 

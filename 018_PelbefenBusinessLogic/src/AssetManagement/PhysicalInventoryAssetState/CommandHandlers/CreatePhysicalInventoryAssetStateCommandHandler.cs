@@ -8,7 +8,6 @@ using Pelbefen.Domain.Entities.PhysicalInventory;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.CMDB.PhysicalInventoryAssetState.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Settings.Translations.Commands;
 
 namespace Pelbefen.BusinessLogic.AssetManagement.PhysicalInventoryAssetState.CommandHandlers;
 
@@ -48,7 +47,7 @@ public class CreatePhysicalInventoryAssetStateCommandHandler : CreateCommandHand
         if (_context.PhysicalInventoryAssetStateRepository.ExistsType(nameTranslated))
         {
             // A conflict status lets the caller tell a duplicate name apart from other failures.
-            var result = new CommandResult { CommandStatus = ResultStatus.External_Error_Conflict };
+            var result = new CommandResult { CommandStatus = ResultStatus.Conflict };
             result.AddErrorMessage("", $"Physical inventory asset state named {request.Name} already exists!");
             return result;
         }

@@ -6,14 +6,12 @@ using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Mapping;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.AssetManagement.Protocols;
 using Pelbefen.Shared;
-using Pelbefen.Shared.AssetManagement.Enums;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.CMDB.Protocol.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -111,7 +109,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.CommandHandelrs
                     // the rules invoker.
                     var assetList = request.AssetIds.Select(x => new Asset() { Id = x }).ToList();
 
-                    await new RulesInvoker(EventType.OnAssetProtocol, assetList.Select(x => x as Pelbefen.Domain.Entities.Common.BaseModel).ToList(), _context, isp).Invoke();
+                    await new RulesInvoker(EventType.GeneratedAssetsProtocol, assetList.Select(x => x as Pelbefen.Domain.Entities.Common.BaseModel).ToList(), _context, serviceProvider).Invoke();
                 }
             }
             

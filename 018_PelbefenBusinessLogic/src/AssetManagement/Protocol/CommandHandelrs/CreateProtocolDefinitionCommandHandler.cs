@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AssetManagement.Protocols;
-using Pelbefen.Shared.AssetManagement.Enums;
 using Pelbefen.Web.DTO.CMDB.Protocol.Commands;
 using Pelbefen.Web.DTO.CMDB.Protocol.Queries;
 using Pelbefen.Web.DTO.Common.Commands;

@@ -42,7 +42,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.CommandHandelrs
             // exception message rather than thrown.
             try
             {
-                var protocolService = new ProtocolService(_context, callingUserService, isp, conditionalGroupService, loggerFactory, request.ProtocolId, request.LanguageCode, request.ObjectIds, request.PersonId, request.AdditionalObjectIds);
+                var protocolService = new ProtocolService(_context, callingUserService, serviceProvider, conditionalGroupService, loggerFactory, request.ProtocolId, request.LanguageCode, request.ObjectIds, request.PersonId, request.AdditionalObjectIds);
                 var fileIds = await protocolService.Generate();
                 var commandResult = new CommandResult();
                 commandResult.CommandStatus = ResultStatus.OK;

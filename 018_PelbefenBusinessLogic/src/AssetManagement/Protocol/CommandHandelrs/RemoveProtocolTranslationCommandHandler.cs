@@ -6,6 +6,7 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.CMDB.Protocol.Commands;
+using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.CommandHandelrs
 {

@@ -3,7 +3,6 @@ using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Services.Core;
-using Pelbefen.BusinessLogic.Services.Operations;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities;

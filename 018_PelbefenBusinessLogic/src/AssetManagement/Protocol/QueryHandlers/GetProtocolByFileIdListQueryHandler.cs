@@ -45,13 +45,13 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
         }
         protected override Pelbefen.DataAccess.Core.Repositories.Common.IReadDAORepository<ProtocolRelation> GetReadDAORepository()
         {
-            return isr.ProtocolRepository;
+            return _context.ProtocolRepository;
         }
 
         public override async Task<Pelbefen.Web.DTO.Common.Commands.ICommandResult> Handle(GetProtocolByFileIdListQuery request, CancellationToken cancellationToken)
         {
             // An empty result skips all enrichment and is returned as an empty list.
-            var protocols = await isr.ProtocolRepository.GetByFileId(request.FileId);
+            var protocols = await _context.ProtocolRepository.GetByFileId(request.FileId);
 
             if (protocols.Any())
             {
@@ -73,7 +73,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
                     if (type == (int)Pelbefen.Shared.AssetManagement.ProtocolDataType.Asset)
                     {
                         var logger = loggerFactory.CreateLogger<AsssetProtocolBuilder>();
-                        var builder = new AsssetProtocolBuilder(isr, callingUserService, serviceProvider, logger, protocols[0].ProtocolDefinitionId, isr.UserLanguage,_params.AssetIds, _params.PersonIds,_params.ProductIds);
+                        var builder = new AsssetProtocolBuilder(_context, callingUserService, serviceProvider, logger, protocols[0].ProtocolDefinitionId, _context.UserLanguage,_params.AssetIds, _params.PersonIds,_params.ProductIds);
 
                         await builder.GetData();
 
@@ -86,7 +86,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
                         var logger = loggerFactory.CreateLogger<IssueProtocolBuilder>();
                         // The trailing true is passed as given; Person uses the same flag, while
                         // the other builders take none.
-                        var builder = new IssueProtocolBuilder(isr, callingUserService, serviceProvider, logger, protocols[0].ProtocolDefinitionId, isr.UserLanguage, _params.IssueIds, true );
+                        var builder = new IssueProtocolBuilder(_context, callingUserService, serviceProvider, logger, protocols[0].ProtocolDefinitionId, _context.UserLanguage, _params.IssueIds, true );
 
                         await builder.GetData();
 
@@ -95,7 +95,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
                     else if (type == (int)Pelbefen.Shared.AssetManagement.ProtocolDataType.Person)
                     {
                         var logger = loggerFactory.CreateLogger<PersonProtocolBuilder>();
-                        var builder = new PersonProtocolBuilder(isr, callingUserService, serviceProvider,conditionalGroupService, logger, protocols[0].ProtocolDefinitionId, isr.UserLanguage, _params.PersonIds, true);
+                        var builder = new PersonProtocolBuilder(_context, callingUserService, serviceProvider,conditionalGroupService, logger, protocols[0].ProtocolDefinitionId, _context.UserLanguage, _params.PersonIds, true);
 
                         await builder.GetData();
 
@@ -105,7 +105,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
                     else if (type == (int)Pelbefen.Shared.AssetManagement.ProtocolDataType.Document)
                     {
                         var logger = loggerFactory.CreateLogger<DocumentProtocolBuilder>();
-                        var builder = new DocumentProtocolBuilder(isr, callingUserService, serviceProvider, logger,  protocols[0].ProtocolDefinitionId, isr.UserLanguage, _params.Documents);
+                        var builder = new DocumentProtocolBuilder(_context, callingUserService, serviceProvider, logger,  protocols[0].ProtocolDefinitionId, _context.UserLanguage, _params.Documents);
 
                         await builder.GetData();
 
@@ -114,7 +114,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
                     else if (type == (int)Pelbefen.Shared.AssetManagement.ProtocolDataType.WarehouseDocument)
                     {
                         var logger = loggerFactory.CreateLogger<WarehouseDocumentProtocolBuilder>();
-                        var builder = new WarehouseDocumentProtocolBuilder(isr, callingUserService, serviceProvider, logger, protocols[0].ProtocolDefinitionId, isr.UserLanguage, _params.WarehouseDocuments);
+                        var builder = new WarehouseDocumentProtocolBuilder(_context, callingUserService, serviceProvider, logger, protocols[0].ProtocolDefinitionId, _context.UserLanguage, _params.WarehouseDocuments);
 
                         await builder.GetData();
 
@@ -142,7 +142,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
         /// </summary>
         private async Task<List<Web.DTO.CMDB.Protocol.BasePersonProtocolDto>> GetLogged(Guid personId)
         {
-            var logged = await isr.PersonDAORepository.GetBasePersonProtocolList(new List<Guid> { personId });
+            var logged = await _context.PersonDAORepository.GetBasePersonProtocolList(new List<Guid> { personId });
 
             var person = logged.FirstOrDefault();
             return new List<Web.DTO.CMDB.Protocol.BasePersonProtocolDto>() { person};

@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
 
         protected override IReadDAORepository<ProtocolDefinition> GetReadDAORepository()
         {
-            return isr.ProtocolDefinitionRepository;
+            return _context.ProtocolDefinitionRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetProtocolDefinitionListQuery request, CancellationToken cancellationToken)
@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
                 accessLevel = await conditionalGroupService.GetPrintoutDataAccessLevel();
             }
 
-            var results = await isr.ProtocolDefinitionRepository.GetAllForDataTypeAsync(request, request.ProtocolDataTypes, accessLevel);
+            var results = await _context.ProtocolDefinitionRepository.GetAllForDataTypeAsync(request, request.ProtocolDataTypes, accessLevel);
 
             return new CommandResult(results);
         }

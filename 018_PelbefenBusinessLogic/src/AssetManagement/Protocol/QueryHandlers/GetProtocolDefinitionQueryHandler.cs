@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
 
         protected override IReadDAORepository<ProtocolDefinition> GetReadDAORepository()
         {
-            // Reads through _context, while the other handlers in this group use isr.
+            // Reads through _context, while the other handlers in this group use _context.
             return _context.ProtocolDefinitionRepository;
         }
 

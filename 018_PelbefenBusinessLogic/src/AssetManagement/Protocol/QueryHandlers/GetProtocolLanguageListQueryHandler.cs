@@ -22,12 +22,12 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
 
         protected override IReadDAORepository<ProtocolDefinition> GetReadDAORepository()
         {
-            return isr.ProtocolDefinitionRepository;
+            return _context.ProtocolDefinitionRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetProtocolLanguageListQuery request, CancellationToken cancellationToken)
         {
-            var translations = await isr.ProtocolDefinitionRepository.GetProtocolTranslationFileListAsync(request.ProtocolId);
+            var translations = await _context.ProtocolDefinitionRepository.GetProtocolTranslationFileListAsync(request.ProtocolId);
 
             // Only the template id, file resource id and language code are returned; an empty
             // translation set gives an empty list.

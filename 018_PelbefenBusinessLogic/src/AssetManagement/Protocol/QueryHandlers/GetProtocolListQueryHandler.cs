@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
 
         protected override IReadDAORepository<ProtocolRelation> GetReadDAORepository()
         {
-            return isr.ProtocolRepository;
+            return _context.ProtocolRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetProtocolListQuery request, CancellationToken cancellationToken)
@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
             // The access level is resolved before the query so the repository can filter by it;
             // the user portal list uses the same level.
             var accessLevel = await conditionalService.GetProtocolDataAccessLevel();
-            var protocols = await isr.ProtocolRepository.GetAllProtocols(request, accessLevel);
+            var protocols = await _context.ProtocolRepository.GetAllProtocols(request, accessLevel);
             return new CommandResult(protocols);
         }
 

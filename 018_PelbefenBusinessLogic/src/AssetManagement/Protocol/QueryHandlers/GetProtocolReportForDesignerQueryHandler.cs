@@ -46,7 +46,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
         {
             // The last argument is null because no records are filled here; only the template in
             // the requested language is loaded.
-            var protocol = new ProtocolService(context, callingUserService, serviceProvider, conditionalGroupServices, loggerFactory, request.ProtocolId, request.LanguageCode, null);
+            var protocol = new ProtocolService(context, callingUserService, serviceProvider, conditionalGroupServices, loggerFactory, request.ProtocolId, request.LanguageCode, null, null, null);
 
             Report report = await protocol.GetReportToDesigner();
 

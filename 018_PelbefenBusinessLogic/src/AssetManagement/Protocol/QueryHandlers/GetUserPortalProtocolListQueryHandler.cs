@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
 
         protected override IReadDAORepository<ProtocolRelation> GetReadDAORepository()
         {
-            return isr.ProtocolRepository;
+            return _context.ProtocolRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetUserPortalProtocolListQuery request, CancellationToken cancellationToken)
@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Protocol.QueryHandlers
             var accessLevel = await conditionalService.GetProtocolDataAccessLevel();
             // Uses the protocol data access level, not the printout level used for document
             // templates.
-            var protocols = await isr.ProtocolRepository.GetAllUserPortalProtocols(request, accessLevel);
+            var protocols = await _context.ProtocolRepository.GetAllUserPortalProtocols(request, accessLevel);
             return new CommandResult(protocols);
         }
 

@@ -48,7 +48,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             }
             catch (Exception ex)
             {
-                return new CommandResult(Utilities.ResultStatus.INTERNAL_SERVER_ERROR, ex.Message);
+                return new CommandResult(Utilities.ResultStatus.InternalServerError, ex.Message);
             }
 
             return new CommandResult(request.Id);

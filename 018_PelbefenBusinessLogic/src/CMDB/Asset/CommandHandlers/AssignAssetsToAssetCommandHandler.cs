@@ -17,10 +17,11 @@ using Pelbefen.Web.DTO.Common.Queries;
 
 namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 {
+using AssetRelation = Pelbefen.Domain.Entities.AssetManagement.Assets.AssetRelation;
     public class AssignAssetsToAssetCommandHandler : CreateCommandHandler<AssignAssetsToAssetCommand, AssetRelation>
     {
         private readonly ICallingUserService callingUserService;
-        private readonly IStringLocalizer<Common.SharedResource> localizer;
+        private readonly IStringLocalizer<BusinessLogic.Common.SharedResource> localizer;
 
         public AssignAssetsToAssetCommandHandler(DAOContext context,
                                                  ICallingUserService callingUserService,
@@ -28,7 +29,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
                                                  IServiceProvider serviceProvider) : base(context, mapper, serviceProvider)
         {
             this.callingUserService = callingUserService;
-            this.localizer = serviceProvider.GetService<IStringLocalizer<Common.SharedResource>>();
+            this.localizer = serviceProvider.GetService<IStringLocalizer<BusinessLogic.Common.SharedResource>>();
         }
 
         protected override ICRUDDAORepository<AssetRelation> GetCRUDDAORepository()
@@ -46,7 +47,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 
             if (!await _context.AssetRepository.ExistsAsset(request.AssetId))
             {
-                return new CommandResult(Utilities.ResultStatus.NOT_FOUND, string.Format(localizer["Asset with Id {0} does not exist!"].Value, request.AssetId));
+                return new CommandResult(Utilities.ResultStatus.NotFound, string.Format(localizer["Asset with Id {0} does not exist!"].Value, request.AssetId));
             }
 
             // Every target id must exist. The first missing one stops the request with NOT_FOUND.
@@ -54,7 +55,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             {
                 if (!await _context.AssetRepository.ExistsAsset(id))
                 {
-                    return new CommandResult(Utilities.ResultStatus.NOT_FOUND, string.Format(localizer["Asset with Id {0} does not exist!"].Value, id));
+                    return new CommandResult(Utilities.ResultStatus.NotFound, string.Format(localizer["Asset with Id {0} does not exist!"].Value, id));
                 }
             }
 
@@ -66,7 +67,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             {
                 if (request.AssetId == id)
                 {
-                    return new CommandResult(Utilities.ResultStatus.CONFLICT, localizer["Cannot be assigned the same asset!"].Value);
+                    return new CommandResult(Utilities.ResultStatus.Conflict, localizer["Cannot be assigned the same asset!"].Value);
                 }
 
                 // A relation in either direction counts as already assigned, so A to B blocks B to
@@ -84,7 +85,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
                                                             await _context.AssetRepository.GetAssetName(id),
                                                             await _context.AssetRepository.GetAssetName(request.AssetId));
 
-                    return new CommandResult(Utilities.ResultStatus.CONFLICT, msg);
+                    return new CommandResult(Utilities.ResultStatus.Conflict, msg);
                 }
 
                 // Rejects an asset only when its license inventory is assigned and the asset
@@ -98,7 +99,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 
                 if (isInventoryLicenseAssigned)
                 {
-                    return new CommandResult(Utilities.ResultStatus.UNPROCESSABLE_ENTITY, localizer["License has already been assigned!"].Value);
+                    return new CommandResult(Utilities.ResultStatus.UnprocessableEntity, localizer["License has already been assigned!"].Value);
                 }
 
                 var assetTocheck = await _context.AssetRepository.GetAssetTypeSystemCodeByAssetId(id);
@@ -108,13 +109,13 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
                 if ((assetTypeCode != null && assetTypeCode == SystemAssetCITypeCode.License)
                     && (assetTocheck != SystemAssetCITypeCode.Workstation && assetTocheck != SystemAssetCITypeCode.MobileDevice))
                 {
-                    return new CommandResult(Utilities.ResultStatus.CONFLICT, localizer["Can't assign license to asset with type different than computer or mobile device!"].Value);
+                    return new CommandResult(Utilities.ResultStatus.Conflict, localizer["Can't assign license to asset with type different than computer or mobile device!"].Value);
                 }
 
                 if ((assetTocheck != null && assetTocheck == SystemAssetCITypeCode.License)
                     && (assetTypeCode != SystemAssetCITypeCode.Workstation && assetTypeCode != SystemAssetCITypeCode.MobileDevice))
                 {
-                    return new CommandResult(Utilities.ResultStatus.CONFLICT, localizer["Can't assign license to asset with type different than computer or mobile device!"].Value);
+                    return new CommandResult(Utilities.ResultStatus.Conflict, localizer["Can't assign license to asset with type different than computer or mobile device!"].Value);
                 }
             }
 
@@ -132,7 +133,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
                 // in the loop were already added.
                 if(assetType != null && assetType == SystemAssetCITypeCode.License)
                 {
-                    return new CommandResult(Utilities.ResultStatus.CONFLICT, localizer["Can't assign license to asset as parent!"].Value);
+                    return new CommandResult(Utilities.ResultStatus.Conflict, localizer["Can't assign license to asset as parent!"].Value);
                 }
 
                 await _context.AssetRepository.AddNewAssetRelation(assetId, parentAssetId, id, callingUserService.IdentityId);
@@ -161,7 +162,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 
                 if (currentAssetType == SystemAssetCITypeCode.License)
                 {
-                    await new InventoryLicensesService(_context, isp)
+                    await new InventoryLicensesService(_context, serviceProvider)
                         .UpdateLicenseDataIntegrityBasedOnAsset(id);
                 }
             }

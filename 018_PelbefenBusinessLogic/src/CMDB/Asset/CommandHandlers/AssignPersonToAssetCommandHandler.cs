@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
         UpdateCommandHandler<AssignPersonToAssetCommand, Domain.Entities.AssetManagement.Assets.Asset>
     {
         ICallingUserService callingUserService;
-        private readonly IStringLocalizer<Common.SharedResource> localizer;
+        private readonly IStringLocalizer<BusinessLogic.Common.SharedResource> localizer;
         private readonly IServiceProvider serviceProvider;
 
         public AssignPersonToAssetCommandHandler
@@ -56,7 +56,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             }
             catch (Exception ex)
             {
-                return new CommandResult(Utilities.ResultStatus.UNPROCESSABLE_ENTITY, ex.Message);
+                return new CommandResult(Utilities.ResultStatus.UnprocessableEntity, ex.Message);
             }
 
             return new CommandResult(request.Id);

@@ -13,6 +13,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 {
+using AssetHistory = Pelbefen.Domain.Entities.AssetManagement.Assets.AssetHistory;
     public class ChangeAssetTypeCommandHandler : UpdateCommandHandler<ChangeAssetTypeCommand, Domain.Entities.AssetManagement.Assets.Asset>
     {
         private ICallingUserService userService;

@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Services.AssetManagement;
-using Pelbefen.BusinessLogic.Services.AssetManagement.Protocols;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
@@ -17,7 +16,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
     public class ConfirmReceiptAssetsCommandHandler :
         UpdateCommandHandler<ConfirmReceiptAssetsCommand, Domain.Entities.AssetManagement.Assets.Asset>
     {
-        private readonly IStringLocalizer<Common.SharedResource> localizer;
+        private readonly IStringLocalizer<BusinessLogic.Common.SharedResource> localizer;
 
         public ConfirmReceiptAssetsCommandHandler
         (DAOContext context,
@@ -64,7 +63,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             }
             catch (Exception ex)
             {
-                return new CommandResult(Utilities.ResultStatus.INTERNAL_SERVER_ERROR, ex.Message);
+                return new CommandResult(Utilities.ResultStatus.InternalServerError, ex.Message);
             }
 
             return new CommandResult(request.Id);

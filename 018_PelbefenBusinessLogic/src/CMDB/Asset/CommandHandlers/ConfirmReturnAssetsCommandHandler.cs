@@ -48,7 +48,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             {
                 // Any exception, from a return or from stamping, ends the handler here and becomes
                 // a 500 result carrying only the exception's message.
-                return new CommandResult(ResultStatus._500, ex.Message);
+                return new CommandResult(ResultStatus.InternalServerError, ex.Message);
             }
 
             // Reached only when every call above finished without throwing.

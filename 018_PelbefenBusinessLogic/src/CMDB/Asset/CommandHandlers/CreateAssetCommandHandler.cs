@@ -236,7 +236,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
                     }
 
                     // Apply rules
-                    await new RulesInvoker(EventType.AssetCreated, asset, _context, isp).Invoke();
+                    await new RulesInvoker(EventType.RegisterNewAsset, asset, _context, serviceProvider).Invoke();
                 }
 
                 // AUTONUMER
@@ -255,7 +255,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             // --- INVENTARISATION SECTION ---
             if (asset.LicenseInventoryId.HasValue)
             {
-                var inventoryService = new InventoryLicensesService(_context, isp);
+                var inventoryService = new InventoryLicensesService(_context, serviceProvider);
 
                 await inventoryService.Inventory(asset);
                 await inventoryService.UpdateLicenseDataIntegrityBasedOnAsset(asset.Id);

@@ -5,15 +5,10 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.AssetManagement;
-using Pelbefen.BusinessLogic.Services.CMDB.CMDBRelations;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.DevicesDiscovery.Domain.Entities.ComputingDeviceDiscoveryModule.Scans;
 using Pelbefen.Shared;
-using Pelbefen.Shared.ComputingDeviceDiscovery;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Core.Utilities.CustomObject;
-using Pelbefen.Utilities.Core.Utilities.EmailModels;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.DTO.CMDB.Asset.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -27,8 +22,8 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
     /// </summary>
     public class DeleteAssetCommandHandler : DeleteCommandHandler<DeleteAssetCommand, Domain.Entities.AssetManagement.Assets.Asset>
     {
-        readonly Common.Services.ICallingUserService _callingUserService;
-        public DeleteAssetCommandHandler(DAOContext context, Common.Services.ICallingUserService callingUserService, IMapper mapper, IServiceProvider serviceProvider) : base(context, mapper, serviceProvider)
+        readonly BusinessLogic.Common.Services.ICallingUserService _callingUserService;
+        public DeleteAssetCommandHandler(DAOContext context, BusinessLogic.Common.Services.ICallingUserService callingUserService, IMapper mapper, IServiceProvider serviceProvider) : base(context, mapper, serviceProvider)
         {
             _callingUserService = callingUserService;
         }
@@ -42,7 +37,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             {
                 // A new service instance is built for each request, sharing the handler's data
                 // context.
-                AssetManagementService service = new(_context, isq);
+                AssetManagementService service = new(_context, serviceProvider);
                 await service.RemoveAsset(request.Id);
             }
             catch (Exception ex)

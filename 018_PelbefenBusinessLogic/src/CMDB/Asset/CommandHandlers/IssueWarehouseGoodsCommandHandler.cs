@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Services.Warehouse;
-using Pelbefen.BusinessLogic.Services.Warehouse.DTO;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Shared;
@@ -58,15 +57,15 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
                     if (usedByUpdatedDate > now)
                     {
                         // Only the id is set on the asset passed to the rules.
-                        await new RulesInvoker(EventType.AssetUsedByIssued, new Domain.Entities.AssetManagement.Assets.Asset { Id = assetId }, _context, iss, null).Invoke();
+                        await new RulesInvoker(EventType.AssignUsedByToAsset, new Domain.Entities.AssetManagement.Assets.Asset { Id = assetId }, _context, iss, null).Invoke();
                     }
                     if (orgStructureUpdatedDate > now)
                     {
-                        await new RulesInvoker(EventType.AssetOrganizationalStructureIssued, new Domain.Entities.AssetManagement.Assets.Asset { Id = assetId }, _context, iss, null).Invoke();
+                        await new RulesInvoker(EventType.AssignedOrganizationalStructureToAsset, new Domain.Entities.AssetManagement.Assets.Asset { Id = assetId }, _context, iss, null).Invoke();
                     }
                     if (lokStructureUpdatedDate > now)
                     {
-                        await new RulesInvoker(EventType.AssetLocationStructureIssued, new Domain.Entities.AssetManagement.Assets.Asset { Id = assetId }, _context, iss, null).Invoke();
+                        await new RulesInvoker(EventType.UpdatedAssetLocationStructure, new Domain.Entities.AssetManagement.Assets.Asset { Id = assetId }, _context, iss, null).Invoke();
                     }
                 }
             }

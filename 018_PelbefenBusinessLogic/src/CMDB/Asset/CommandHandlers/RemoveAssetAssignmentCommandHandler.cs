@@ -13,6 +13,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 {
+using AssetRelation = Pelbefen.Domain.Entities.AssetManagement.Assets.AssetRelation;
     /// <summary>
     /// Detaches a child asset from its parent, then refreshes license consistency for whichever
     /// side is a license.
@@ -66,13 +67,13 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             // skipped.
             if (assetTypeCode == SystemAssetCITypeCode.License)
             {
-                await new InventoryLicensesService(_context, isq).UpdateLicenseDataIntegrityBasedOnAsset(request.AssetId);
+                await new InventoryLicensesService(_context, serviceProvider).UpdateLicenseDataIntegrityBasedOnAsset(request.AssetId);
             }
 
             assetTypeCode = await _context.AssetRepository.GetAssetTypeSystemCodeByAssetId(request.ParentAssetId);
             if (assetTypeCode == SystemAssetCITypeCode.License)
             {
-                await new InventoryLicensesService(_context, isq).UpdateLicenseDataIntegrityBasedOnAsset(request.ParentAssetId);
+                await new InventoryLicensesService(_context, serviceProvider).UpdateLicenseDataIntegrityBasedOnAsset(request.ParentAssetId);
             }
         }
     }

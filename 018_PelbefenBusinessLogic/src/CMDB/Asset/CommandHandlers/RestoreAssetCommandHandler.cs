@@ -6,15 +6,10 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.AssetManagement;
-using Pelbefen.BusinessLogic.Services.CMDB.CMDBRelations;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.DevicesDiscovery.Domain.Entities.ComputingDeviceDiscoveryModule.Scans;
 using Pelbefen.Shared;
-using Pelbefen.Shared.ComputingDeviceDiscovery;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Core.Utilities.CustomObject;
-using Pelbefen.Utilities.Core.Utilities.EmailModels;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.DTO.CMDB.Asset.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -27,13 +22,13 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
     /// </summary>
     public class RestoreAssetCommandHandler : UpdateCommandHandler<RestoreAssetCommand, Domain.Entities.AssetManagement.Assets.Asset>
     {
-        readonly Common.Services.ICallingUserService userService;
-        readonly Services.CMDB.ConfigurationItems.AssetHistoryService historyService;
+        readonly BusinessLogic.Common.Services.ICallingUserService userService;
+        readonly BusinessLogic.Services.CMDB.ConfigurationItems.AssetHistoryService historyService;
         public RestoreAssetCommandHandler(DAOContext context, IMapper mapper, IServiceProvider serviceProvider) : base(context, mapper, serviceProvider)
         {
             // GetService gives null for unregistered services, so these fields may be null.
-            userService = serviceProvider.GetService<Common.Services.ICallingUserService>();
-            historyService = serviceProvider.GetService<Services.CMDB.ConfigurationItems.AssetHistoryService>();
+            userService = serviceProvider.GetService<BusinessLogic.Common.Services.ICallingUserService>();
+            historyService = serviceProvider.GetService<BusinessLogic.Services.CMDB.ConfigurationItems.AssetHistoryService>();
         }
         protected override DataAccess.Core.Repositories.Common.ICRUDDAORepository<Domain.Entities.AssetManagement.Assets.Asset> GetCRUDDAORepository()
         {

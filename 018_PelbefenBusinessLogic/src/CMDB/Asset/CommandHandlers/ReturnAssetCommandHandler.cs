@@ -7,24 +7,14 @@ using Pelbefen.BusinessLogic.Services.AssetManagement;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Shared.AssetManagement;
-using Pelbefen.Shared.Users;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.CMDB.Asset.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
 using System.Collections.Concurrent;
 using Microsoft.Extensions.Localization;
-using Pelbefen.DataAccess.Entities.ReportDB.UnitOfWork;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Entities.ReportDB.UnitOfWork.Enums;
-using Pelbefen.ExternalCommunication.GoogleApi.Services;
-using Pelbefen.ExternalCommunication.MicrosoftGraph.Services;
 using Microsoft.Extensions.Configuration;
-using Pelbefen.BusinessLogic.Common.Services.AuthorizationStoreIntegration;
 using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
-using Pelbefen.BusinessLogic.Services.CMDB.CMDBRelations;
-using Pelbefen.Domain.Entities.UserManagement.Users;
-using Pelbefen.Utilities.Models.Oim;
-using Pelbefen.BusinessLogic.Services.AssetManagement.Common;
 
 namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 {
@@ -35,9 +25,9 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
     public class ReturnAssetCommandHandler : UpdateCommandHandler<ReturnAssetCommand, Domain.Entities.AssetManagement.Assets.Asset>
     {
         ICallingUserService callingUserService;
-        private readonly IStringLocalizer<Common.SharedResource> localizer;
+        private readonly IStringLocalizer<BusinessLogic.Common.SharedResource> localizer;
 
-        public ReturnAssetCommandHandler(DAOContext context, IMapper mapper, IServiceProvider serviceProvider, IStringLocalizer<Common.SharedResource> localizer) : base(context, mapper, serviceProvider)
+        public ReturnAssetCommandHandler(DAOContext context, IMapper mapper, IServiceProvider serviceProvider, IStringLocalizer<BusinessLogic.Common.SharedResource> localizer) : base(context, mapper, serviceProvider)
         {
             // Resolved with GetService, so the field is null when the service is not registered.
             callingUserService = serviceProvider.GetService<ICallingUserService>();
@@ -61,7 +51,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
                 // Failures here are reported as unprocessable content rather than an internal
                 // server error, which callers can use to tell a rejected return apart from the
                 // other handlers' failures.
-                return new CommandResult(ResultStatus.UnprocessableContent, $"{ex.Message}");
+                return new CommandResult(ResultStatus.UnprocessableEntity, $"{ex.Message}");
             }
 
             // On success the result carries the id of the returned asset.

@@ -16,7 +16,6 @@ using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Core;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
@@ -24,13 +23,13 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Utilities;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.Asset.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 {
+using AssetHistory = Pelbefen.Domain.Entities.AssetManagement.Assets.AssetHistory;
     internal class UpdateAssetCommandHandler(DAOContext context, IMapper mapper, IServiceProvider serviceProvider) :
         UpdateCommandHandler<UpdateAssetCommand, Domain.Entities.AssetManagement.Assets.Asset>(context, mapper, serviceProvider)
 
@@ -105,10 +104,10 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 
             if (!string.IsNullOrEmpty(error))
             {
-                return new CommandResult(ResultStatus.ValidationFailed, error);
+                return new CommandResult(ResultStatus.UnprocessableEntity, error);
             }
 
-            var assetAttributesData = await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset);
+            var assetAttributesData = await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset, new DataQuery());
             var assetAttributes = assetAttributesData.Data;
 
             // The CI organizational structure attribute is added to the asset's list so
@@ -170,7 +169,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             {
                 if (asset.UsedById == null)
                 {
-                    return new CommandResult(ResultStatus.ValidationFailed, localizer["License has already been assigned!"].Value);
+                    return new CommandResult(ResultStatus.UnprocessableEntity, localizer["License has already been assigned!"].Value);
                 }
             }
 
@@ -199,7 +198,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 
             // The configuration item is kept in step only when the asset type allows a CI for all
             // assets; otherwise only the asset is saved.
-            if (asset.AssetType.AwailableForAssetCI == (int)AssetTypeCIAvailabylity.All)
+            if (asset.AssetType.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.AssetAndConfigurationItem)
             {
                 var confCiId = await _context.ConfigurationItemRepository.GetConfigurationItemIdByAssetId(asset.Id);
                 // CI validation throws in the helpers; it is caught here and returned as a
@@ -218,7 +217,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
                 }
                 catch (Exception ex)
                 {
-                    return new CommandResult(ResultStatus.ValidationFailed, ex.Message);
+                    return new CommandResult(ResultStatus.UnprocessableEntity, ex.Message);
                 }
             }
 
@@ -239,49 +238,49 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             {
                 if (usedByChanged)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetUsedByChanged, asset, _context, iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.AssignUsedByToAsset, asset, _context, iss).Invoke();
                 }
                 // Removal events are separate from the change events and can fire with them.
                 // Example: a used-by value cleared from an existing user raises both UsedByChanged
                 // and UsedByRemoved.
                 if (removedUsedBy)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetUsedByRemoved, asset, _context, iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.RemovedUsedByFromAsset, asset, _context, iss).Invoke();
                 }
                 if (managedByChanged)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetManagerChanged, asset, _context, iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.AssignManagedByToAsset, asset, _context, iss).Invoke();
                 }
                 if (removedManagedBy)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetManagedByRemoved, asset, _context, iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.RemovedManagedByFromAsset, asset, _context, iss).Invoke();
                 }
                 if (orgStructureChanged)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetOrganizationalChanged, asset, _context, iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.AssignedOrganizationalStructureToAsset, asset, _context, iss).Invoke();
                 }
                 if (locStructureChanged)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetLocationChanged, asset, _context, iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.UpdatedAssetLocationStructure, asset, _context, iss).Invoke();
                 }
                 if (inventoryNoChanged)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetInventoryChanged, asset, _context, iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.UpdatedAssetInventoryNo, asset, _context, iss).Invoke();
                 }
                 if (assetStateChanged)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetStateChanged, asset, _context, iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.UpdatedAssetState, asset, _context, iss).Invoke();
                 }
                 if (assetNameChanged)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetNameChanged, asset, _context, iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.UpdatedAssetName, asset, _context, iss).Invoke();
                 }
                 if (descriptionChanged)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetDescriptionChanged, asset, _context, iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.UpdatedAssetDescription, asset, _context, iss).Invoke();
                 }
                 // AssetEdited fires on every successful commit, after the more specific events.
-                await new RulesInvoker(Shared.EventType.AssetEdited, asset, _context, iss).Invoke();
+                await new RulesInvoker(Shared.EventType.EditedAssetData, asset, _context, iss).Invoke();
             }
 
             // Runs whether or not the commit saved anything, and after the rules have run.
@@ -317,7 +316,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
                 throw new Exception(error);
             }
 
-            var ciAttributes = await _context.AttributeDefinitionDAORepository.GetAllForConfigurationItemAsync();
+            var ciAttributes = await _context.AttributeDefinitionDAORepository.GetAllForConfigurationItemAsync(new DataQuery());
             var assetHistoryList = await historyService.GetCIHistory(ci, ci.Changes, ciAttributes);
             if (assetHistoryList.Any())
             {
@@ -351,7 +350,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 
         private async Task MapConfigurationItem(Domain.Entities.CMDB.ConfigurationItems.ConfigurationItemToEdit ci, UpdateAssetCommand request, Domain.Entities.AssetManagement.Assets.Asset asset)
         {
-            var ciAttributesData = await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.ConfigurationItem);
+            var ciAttributesData = await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.ConfigurationItem, new DataQuery());
             var ciAttributes = ciAttributesData.Data;
             // The asset organizational structure attribute is added so a value sent under that
             // asset attribute also updates the CI.

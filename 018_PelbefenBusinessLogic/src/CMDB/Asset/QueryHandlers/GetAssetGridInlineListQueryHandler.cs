@@ -9,9 +9,9 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Pelbefen.DataAccess.Core.Repositories.AssetManagement;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.Asset.QueryHandlers;
 

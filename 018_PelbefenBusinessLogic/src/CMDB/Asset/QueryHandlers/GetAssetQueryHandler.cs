@@ -84,7 +84,7 @@ public class GetAssetQueryHandler : GetQueryHandler<GetAssetQuery, Domain.Entiti
             // Single-value lookups: StringValue becomes the full path of the chosen dictionary
             // value.
             foreach (var attribute in asset.AttributeValues
-                         .Where(x => x.Attribute.DataType == AttributeDataType.Lookup && x.DictionaryValueId.HasValue))
+                         .Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
             {
                 attribute.StringValue = dictionaries
                     .FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)
@@ -97,9 +97,9 @@ public class GetAssetQueryHandler : GetQueryHandler<GetAssetQuery, Domain.Entiti
             // by commas, in the order of DictionaryValueIds; ids with no matching value are
             // dropped, and a null list gives an empty string.
             foreach (var attribute in asset.AttributeValues
-                         .Where(x => x.Attribute.DataType == AttributeDataType.Lookup &&
+                         .Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue &&
                                      (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
-                                      x.Attribute.ControlType == AttributeControlType.MultiCheckbox)))
+                                      x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
             {
                 var vals = dictionaries
                     .FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)
@@ -119,9 +119,9 @@ public class GetAssetQueryHandler : GetQueryHandler<GetAssetQuery, Domain.Entiti
             // Multi-string attributes get their list joined by commas, for example ["a","b"]
             // becomes "a,b"; a null list gives an empty string.
             foreach (var attribute in asset.AttributeValues
-                         .Where(x => x.Attribute.DataType == AttributeDataType.MultiString &&
+                         .Where(x => x.Attribute.DataType == AttributeDataType.String &&
                                      (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
-                                      x.Attribute.ControlType == AttributeControlType.MultiCheckbox)))
+                                      x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
             {
                 attribute.StringValue = string.Join(",", (attribute.StringValueList ?? new List<string>()));
             }

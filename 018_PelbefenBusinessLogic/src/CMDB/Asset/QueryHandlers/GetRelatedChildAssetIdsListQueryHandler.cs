@@ -29,7 +29,7 @@ public class GetRelatedChildAssetIdsListQueryHandler :
     protected override IReadDAORepository<Domain.Entities.AssetManagement.Assets.Asset>
         GetReadDAORepository()
     {
-        return isr.AssetRepository;
+        return _context.AssetRepository;
     }
 
     public override async Task<ICommandResult> Handle(GetRelatedChildAssetIdsListQuery request,
@@ -37,7 +37,7 @@ public class GetRelatedChildAssetIdsListQueryHandler :
     {
         // Only the ids are fetched; each DTO below carries just its Id, with all other fields left
         // at their defaults.
-        var guids = await isr.AssetRepository.GetRelatedChildAssetIds(request.AssetId);
+        var guids = await _context.AssetRepository.GetRelatedChildAssetIds(request.AssetId);
         
         // An asset with no children gives an empty list, not NotFound.
         var result = new DataAccessResult<AssetDto>(guids.Select(x => new AssetDto() { Id = x}).ToList());

@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.QueryHandlers
             // duplicates are grouped on.
             var result = new DataAccess.Core.Helpers.DataAccessResult<AssetReportDuplicateDto>(await service.GetAssetDuplicatesByFieldAsync(request.DuplicateBy,
                                                                                           request,
-                                                                                          request.Aggregate == null ? false : (bool)request.Aggregate,
+                                                                                          request.Aggregate == null ? 0 : (int)request.Aggregate,
                                                                                           request.SubAggregate,
                                                                                           userService.UserId));
 

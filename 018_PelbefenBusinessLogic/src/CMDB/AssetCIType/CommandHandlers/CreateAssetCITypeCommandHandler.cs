@@ -11,10 +11,12 @@ using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;
 using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.AssetCIType.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.Translation;
+using AssetCIType = Pelbefen.Domain.Entities.AssetManagement.AssetCITypes.AssetCIType;
 
 /// <summary>
 /// Create CI  Command
@@ -103,13 +105,13 @@ public class CreateAssetCITypeCommandHandler : CreateCommandHandler<CreateAssetC
         // The form is named from the name translation in the user's language, so name must be
         // non-null when this line runs.
         other.Name = string.Format(lang, name.GetText(_context.UserLanguage)) ?? "unknown";
-        other.Module = Module.CMDB;
-        other.BusinessObject = BusinessObjects.CIType;
+        other.Module = (int)MHModule.CMDB;
+        other.BusinessObject = (int)BusinessObjectType.AssetCIType;
         other.Default = false;
         other.IsWorkflowForm = false;
         other.Agent = true;
         other.User = true;
-        other.Type = FormType.DetailForm;
+        other.Type = (int)FormDefinitionType.AssetCI;
         var formDefinition = other;
         await this._context.FormDefinitionRepository.AddAsync(formDefinition);
         // The condition ties the new form to this type so it is shown as the type's detail form.

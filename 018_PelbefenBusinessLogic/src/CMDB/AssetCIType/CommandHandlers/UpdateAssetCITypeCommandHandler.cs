@@ -9,7 +9,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;
-using Pelbefen.Domain.Entities.Base.ConfigurationItem;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Extensions;

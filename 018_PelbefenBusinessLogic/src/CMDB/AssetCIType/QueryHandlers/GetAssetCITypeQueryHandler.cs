@@ -3,7 +3,6 @@ using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Extensions.SQLBuilder;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Shared;
@@ -11,13 +10,11 @@ using Pelbefen.Web.DTO.CMDB.AssetCIType;
 using Pelbefen.Web.DTO.CMDB.AssetCIType.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
 
-using static Pelbefen.DataAccess.Core.Extensions.SQLBuilder.SQLBuilder;
 
 using System.Threading;
 using System.Threading.Tasks;
 using AutoMapper.Internal.Mappers;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.Domain.Models.Common;
 
 namespace Pelbefen.BusinessLogic.CMDB.AssetCIType.QueryHandlers
 {

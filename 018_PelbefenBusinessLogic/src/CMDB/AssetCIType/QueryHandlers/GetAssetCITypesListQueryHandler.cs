@@ -5,14 +5,12 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Extensions.SQLBuilder;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.CMDB.Relations;
-using Pelbefen.Domain.Models.Common;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.AssetCIType;
 using Pelbefen.Web.DTO.CMDB.AssetCIType.Queries;
@@ -40,7 +38,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetCIType.QueryHandlers
             this.conditionalGroupService = conditionalGroupService;
         }
 
-        protected override IReadDAORepository<Domain.Entities.AssetManagement.AssetCITypes.AssetCIType> GetReadDAORepository() => this.isr.AssetCITypesRepository;
+        protected override IReadDAORepository<Domain.Entities.AssetManagement.AssetCITypes.AssetCIType> GetReadDAORepository() => this._context.AssetCITypesRepository;
 
         public override async Task<ICommandResult> Handle(GetAssetCITypesListQuery request, CancellationToken cancellationToken)
         {
@@ -55,7 +53,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetCIType.QueryHandlers
             // given.
             if (request.SystemCode.HasValue == true)
             {
-                result = await this.isr.AssetCITypesRepository.GetBySystemTypeCodeAsync(request.SystemCode.Value, request);
+                result = await this._context.AssetCITypesRepository.GetBySystemTypeCodeAsync(request.SystemCode.Value, request);
             }
             else if (request.AwaiableFor != null)
             {
@@ -65,7 +63,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetCIType.QueryHandlers
                 {
                     var allowedAssetTypeIds = await this.conditionalGroupService.GetAssetDataAccessLevel(false);
 
-                    result = await this.isr.AssetCITypesRepository.GetAllClientByAwaiableForAsync(request.AwaiableFor.Value, this.userService.UserId, allowedAssetTypeIds, request);
+                    result = await this._context.AssetCITypesRepository.GetAllClientByAwaiableForAsync(request.AwaiableFor.Value, this.userService.UserId, allowedAssetTypeIds, request);
                 }
                 else
                 {
@@ -84,7 +82,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetCIType.QueryHandlers
                         configurationItemTypeDataAccessLevels = await conditionalGroupService.GetConfigurationItemTypeDataAccessLevel();
                     }
 
-                    result = await this.isr.AssetCITypesRepository.GetByAwaiableForAsync(request.AwaiableFor.Value, accessLevels, configurationItemTypeDataAccessLevels, request);
+                    result = await this._context.AssetCITypesRepository.GetByAwaiableForAsync(request.AwaiableFor.Value, accessLevels, configurationItemTypeDataAccessLevels, request);
                 }
             }
             else
@@ -97,8 +95,8 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetCIType.QueryHandlers
                 {
                     var map = this.mapper.Map<AssetCITypeDto>(x);
 
-                    map.NameTranslated = x.Name?.GetText(this.isr.UserLanguage);
-                    map.DescriptionTranslated = x.Description?.GetText(this.isr.UserLanguage);
+                    map.NameTranslated = x.Name?.GetText(this._context.UserLanguage);
+                    map.DescriptionTranslated = x.Description?.GetText(this._context.UserLanguage);
 
 
                     return map;
@@ -111,7 +109,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetCIType.QueryHandlers
                 var q = new DataQuery();
                 q.AddWith("ConfigurationItemRelationType.Name.Entries");
 
-                var r1 = await this.isr.CIRelationPermitRepository.GetAllForCITypeAsync(item.Id, q);
+                var r1 = await this._context.CIRelationPermitRepository.GetAllForCITypeAsync(item.Id, q);
 
                 string actRelationType = "";
 
@@ -119,8 +117,8 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetCIType.QueryHandlers
                 // adjacent and grouped under one heading.
                 item.Relations = string.Join("", r1.Data.OrderBy(x => x.RelationType?.Id).Select(r =>
                 {
-                    var relType = r.RelationType?.Name?.GetText(this.isr.UserLanguage);
-                    var childType = r.ChildCIType?.Name?.GetText(this.isr.UserLanguage);
+                    var relType = r.RelationType?.Name?.GetText(this._context.UserLanguage);
+                    var childType = r.ChildCIType?.Name?.GetText(this._context.UserLanguage);
 
                     // For example, permits (A→x, A→y, B→z) produce "A: [ x, y ] B: [ z" before the
                     // closing bracket is added below.

@@ -22,12 +22,12 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetHistory.QueryHandlers
     {
         public GetAssetHistoryInlineListQueryHandler(DAOContext context, IMapper mapper) : base(context, mapper) { }
 
-        protected override IReadDAORepository<Pelbefen.Domain.Entities.AssetManagement.Assets.AssetHistory> GetReadDAORepository() => this.isr.AssetHistoryRepository;
+        protected override IReadDAORepository<Pelbefen.Domain.Entities.AssetManagement.Assets.AssetHistory> GetReadDAORepository() => this._context.AssetHistoryRepository;
         public override async Task<ICommandResult> Handle(GetAssetHistoryInlineListQuery request, CancellationToken cancellationToken)
         {
             // The asset ID and the query's paging or filter settings are both passed, so the
             // result is limited to that asset.
-            var result = await this.isr.AssetHistoryRepository.GetAllForAssetInline(request.AssetId, request);
+            var result = await this._context.AssetHistoryRepository.GetAllForAssetInline((Guid)request.AssetId, request);
 
             return new CommandResult(result);
         }

@@ -19,14 +19,14 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetHistory.QueryHandlers
     {
         public GetAssetHistoryQueryHandler(Pelbefen.DataAccess.Core.Context.DAOContext context, IMapper mapper) : base(context, mapper) { }
 
-        protected override Pelbefen.DataAccess.Core.Repositories.Common.IReadDAORepository<Domain.Entities.AssetManagement.Assets.AssetHistory> GetReadDAORepository() => this.isr.AssetHistoryRepository;
+        protected override Pelbefen.DataAccess.Core.Repositories.Common.IReadDAORepository<Domain.Entities.AssetManagement.Assets.AssetHistory> GetReadDAORepository() => this._context.AssetHistoryRepository;
         public override async Task<ICommandResult> Handle(GetAssetHistoryListQuery request, CancellationToken cancellationToken)
         {
             // Without an AssetId the handler refuses to list all history and returns an error
             // instead.
             if (request.AssetId.HasValue)
             {
-                var result = await this.isr.AssetHistoryRepository.GetAllForAsset(request.AssetId.Value, request);
+                var result = await this._context.AssetHistoryRepository.GetAllForAsset(request.AssetId.Value, request);
 
                 return new CommandResult(result);
             }

@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Core;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.CMDB.AssetRelation.Commands;
@@ -89,7 +88,7 @@ public class AssignDocumentsToAssetCommandHandler : CreateCommandHandler<AssignD
 
             var assetHistoryService = new AssetHistoryService(_context, callingUserService, null);
 
-            var assetHistoryDO = await assetHistoryService.PrepareAssetHistoryDO(request.AssetId, SystemAttributeCode.AssetDocuments, null, null, documentId, documentDO.Number, AttributeChangeType.RelationAdd);
+            var assetHistoryDO = await assetHistoryService.PrepareAssetHistoryDO(request.AssetId, SystemAttributeCode.AssetDocuments, null, null, documentId, documentDO.Number, AttributeChangeType.Create);
 
             await _context.AssetHistoryRepository.AddAsync(assetHistoryDO);
         }

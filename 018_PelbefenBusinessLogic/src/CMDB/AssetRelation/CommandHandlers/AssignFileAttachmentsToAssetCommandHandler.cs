@@ -66,7 +66,7 @@ public class AssignFileAttachmentsToAssetCommandHandler : CreateCommandHandler<A
 
             var assetHistoryService = new AssetHistoryService(_context, callingUserService, null);
 
-            var assetHistoryDO = await assetHistoryService.PrepareAssetHistoryDO(request.AssetId, SystemAttributeCode.AssetAttachments, null, null, fileAttachmentId, fileResourceDO.Name, AttributeChangeType.RelationAdd);
+            var assetHistoryDO = await assetHistoryService.PrepareAssetHistoryDO(request.AssetId, SystemAttributeCode.AssetAttachments, null, null, fileAttachmentId, fileResourceDO.Name, AttributeChangeType.Create);
 
             await _context.AssetHistoryRepository.AddAsync(assetHistoryDO);
         }

@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Core;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.CMDB.AssetRelation.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -93,7 +92,7 @@ public class AssignOrganizationsToAssetCommandHandler : CreateCommandHandler<Ass
 
             // History is recorded under the AssetServiceComapnies attribute with the
             // organization's Name and change type RelationAdd.
-            var assetHistoryDO = await assetHistoryService.PrepareAssetHistoryDO(request.AssetId, SystemAttributeCode.AssetServiceComapnies, null, null, organizationId, organizationDO.Name, AttributeChangeType.RelationAdd);
+            var assetHistoryDO = await assetHistoryService.PrepareAssetHistoryDO(request.AssetId, SystemAttributeCode.AssetServiceComapnies, null, null, organizationId, organizationDO.Name, AttributeChangeType.Create);
 
             await _context.AssetHistoryRepository.AddAsync(assetHistoryDO);
         }

@@ -76,7 +76,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetRelation.CommandHandlers
                 // The history records the document's Number as the removed value, so the document
                 // is fetched after removal of the link, not of the document itself.
                 var history = await new AssetHistoryService(_context, callingUserService, null)
-                    .PrepareAssetHistoryDO(request.AssetId, SystemAttributeCode.AssetDocuments, request.DocumentId, doc.Number, null, attributeChangeType: AttributeChangeType.Remove);
+                    .PrepareAssetHistoryDO(request.AssetId, SystemAttributeCode.AssetDocuments, request.DocumentId, doc.Number, null, null, changeType: AttributeChangeType.Delete);
 
                 await _context.AssetHistoryRepository.AddAsync(history);
             }

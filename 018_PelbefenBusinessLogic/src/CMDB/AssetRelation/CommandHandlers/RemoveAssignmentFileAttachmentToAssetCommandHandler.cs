@@ -65,7 +65,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetRelation.CommandHandlers
                 var file = _context.FileResourceRepository.Get(request.FileAttachmentId);
 
                 var history = await new AssetHistoryService(_context, callingUserService, null)
-                    .PrepareAssetHistoryDO(request.AssetId, SystemAttributeCode.AssetDocuments, request.FileAttachmentId, file.Name, null, attributeChangeType: AttributeChangeType.Remove);
+                    .PrepareAssetHistoryDO(request.AssetId, SystemAttributeCode.AssetDocuments, request.FileAttachmentId, file.Name, null, null, changeType: AttributeChangeType.Delete);
 
                 await _context.AssetHistoryRepository.AddAsync(history);
             }

@@ -73,7 +73,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AssetRelation.CommandHandlers
                 // The history entry uses the AssetServiceComapnies attribute code and stores the
                 // organization's Name as the removed value.
                 var history = await new AssetHistoryService(_context, callingUserService, null)
-                    .PrepareAssetHistoryDO(request.AssetId, SystemAttributeCode.AssetServiceComapnies, request.OrganizationId, org.Name, null, attributeChangeType: AttributeChangeType.Remove);
+                    .PrepareAssetHistoryDO(request.AssetId, SystemAttributeCode.AssetServiceComapnies, request.OrganizationId, org.Name, null, null, changeType: AttributeChangeType.Delete);
 
                 await _context.AssetHistoryRepository.AddAsync(history);
             }

@@ -28,7 +28,7 @@ public class GetAssetStateListQueryHandler : GetListQueryHandler<GetAssetStateLi
     }
 
     /// <inheritdoc />
-    protected override IReadDAORepository<Domain.Entities.CMDB.AssetState.AssetState> GetReadDAORepository() => context.AssetStateRepository;
+    protected override IReadDAORepository<Domain.Entities.CMDB.AssetState.AssetState> GetReadDAORepository() => _context.AssetStateRepository;
 
     /// <inheritdoc />
     public override async Task<ICommandResult> Handle(GetAssetStateListQuery request, CancellationToken cancellationToken)
@@ -36,13 +36,13 @@ public class GetAssetStateListQueryHandler : GetListQueryHandler<GetAssetStateLi
         // The translated name is read from Name.Entries for every row, so that navigation is
         // requested before the query runs.
         request.AddWith("Name.Entries");
-        var dataAccessResult = await context.AssetStateRepository.GetAllAsync(request, request.includeDisabled);
+        var dataAccessResult = await _context.AssetStateRepository.GetAllAsync(request, request.includeDisabled);
         // Each entity is mapped on its own so NameTranslated can be filled in the calling user's
         // language; a state without a Name gets null.
         return new CommandResult(dataAccessResult.Convert(x =>
         {
             var dto = mapper.Map<AssetStateDto>(x);
-            dto.NameTranslated = x.Name?.GetText(context.UserLanguage);
+            dto.NameTranslated = x.Name?.GetText(_context.UserLanguage);
             return dto;
         }));
     }

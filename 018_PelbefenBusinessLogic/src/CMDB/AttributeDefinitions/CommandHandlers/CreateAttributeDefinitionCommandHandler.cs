@@ -8,6 +8,7 @@ using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Shared.AttributeDefinition;
 
 namespace Pelbefen.BusinessLogic.CMDB.AttributeDefinitions.CommandHandlers;
 
@@ -52,24 +53,24 @@ public class CreateAttributeDefinitionCommandHandler : CreateCommandHandler<Crea
             // still becomes SystemValue.
             request.SystemAttributeCode = request.CustomDatasourceType switch
             {
-                (int)AttributeCustomValueDatasource.IssuedAssets => SystemAttributeCode.IssueAssets,
-                (int)AttributeCustomValueDatasource.IssuedConfigurationItems => SystemAttributeCode.IssueConfigurationItems,
-                (int)AttributeCustomValueDatasource.IssuedPerson => SystemAttributeCode.IssuePersons,
-                (int)AttributeCustomValueDatasource.LocationStructure => SystemAttributeCode.IssueLocationStructure,
-                (int)AttributeCustomValueDatasource.OrganizationalStructure => SystemAttributeCode.IssueOrganizationalStructure,
+                (int)AttributeCustomDatasourceType.Assets => SystemAttributeCode.IssueAssets,
+                (int)AttributeCustomDatasourceType.ConfigurationItems => SystemAttributeCode.IssueConfigurationItems,
+                (int)AttributeCustomDatasourceType.Persons => SystemAttributeCode.IssuePersons,
+                (int)AttributeCustomDatasourceType.LocationStructure => SystemAttributeCode.IssueLocationStructure,
+                (int)AttributeCustomDatasourceType.OrganizationalStructure => SystemAttributeCode.IssueOrganizationalStructure,
                 _ => null
             };
 
             // Location and organizational structures keep the requested control type; every other
             // system source is forced to autocomplete.
-            if (request.CustomDatasourceType != (int)AttributeCustomValueDatasource.LocationStructure && request.CustomDatasourceType != (int)AttributeCustomValueDatasource.OrganizationalStructure)
+            if (request.CustomDatasourceType != (int)AttributeCustomDatasourceType.LocationStructure && request.CustomDatasourceType != (int)AttributeCustomDatasourceType.OrganizationalStructure)
             {
-                request.ControlType = (int)AttributeControlType.Autocomplete;
+                request.ControlType = (int)AttributeControlType.SingleSelect;
             }
 
             // System-sourced values never point at a user dictionary.
             request.DictionaryDefinitionId = null;
-            request.DataType = (int)AttributeDataType.SystemValue;
+            request.DataType = (int)AttributeDataType.Reference;
         }
         else if (request.CustomValueDatasourceType != null)
         {
@@ -81,13 +82,13 @@ public class CreateAttributeDefinitionCommandHandler : CreateCommandHandler<Crea
             };
 
             request.DictionaryDefinitionId = null;
-            request.DataType = (int)AttributeDataType.SystemDictionary;
-            request.ControlType = (int)AttributeControlType.SystemDictionndary;
+            request.DataType = (int)AttributeDataType.DictionaryReference;
+            request.ControlType = (int)AttributeControlType.SingleSelect;
         }
-        else if (request.DataType == (int)AttributeDataType.CIRelation)
+        else if (request.DataType == (int)AttributeDataType.CIRelationMapper)
         {
             request.SystemAttributeCode = SystemAttributeCode.CIRelationMapper;
-            request.ControlType = (int)AttributeControlType.Autocomplete;
+            request.ControlType = (int)AttributeControlType.SingleSelect;
         }
 
 

@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AttributeDefinitions.QueryHandlers
         }
         protected override IReadDAORepository<Domain.Entities.CMDB.Attributes.AttributeDefinition> GetReadDAORepository()
         {
-            return isr.AttributeDefinitionDAORepository;
+            return _context.AttributeDefinitionDAORepository;
         }
         /// <summary>
         /// Returns only user-defined attribute definitions, each with its label in the user's
@@ -38,12 +38,12 @@ namespace Pelbefen.BusinessLogic.CMDB.AttributeDefinitions.QueryHandlers
             request.AddWith("Label.Entries");
             var dataAccessResult = new DataAccessResult<Domain.Entities.CMDB.Attributes.AttributeDefinition>();
             
-                dataAccessResult = await isr.AttributeDefinitionDAORepository.GetAllUserDefinedAsync(request);
+                dataAccessResult = await _context.AttributeDefinitionDAORepository.GetAllUserDefinedAsync(request);
         
                 return new CommandResult(dataAccessResult.Convert(x => {
                 var dto = this.mapper.Map<AttributeDefinitionDto>(x);
                 // The label is read from the entity, not the DTO; a missing label gives null.
-                dto.LabelTranslated = x.Label?.GetText(isr.UserLanguage);
+                dto.LabelTranslated = x.Label?.GetText(_context.UserLanguage);
                 return dto;
             }));
         }

@@ -7,12 +7,9 @@ using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
 using Pelbefen.DataAccess.Core.Helpers;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Services.AssetManagement.AssetCITypes;
 using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
-using Pelbefen.BusinessLogic.Services.SecurityManagement.DataAccessAgent;
 using Pelbefen.Utilities;
 using Pelbefen.DataAccess.Entities.Migrations;
-using Pelbefen.Web.DTO.AssetInventory.AssetCIType.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.AttributeDefinitions.QueryHandlers
@@ -32,7 +29,7 @@ namespace Pelbefen.BusinessLogic.CMDB.AttributeDefinitions.QueryHandlers
         }
         protected override IReadDAORepository<Domain.Entities.CMDB.Attributes.AttributeDefinition> GetReadDAORepository()
         {
-            return isr.AttributeDefinitionDAORepository;
+            return _context.AttributeDefinitionDAORepository;
         }
         
         /// <summary>
@@ -49,13 +46,13 @@ namespace Pelbefen.BusinessLogic.CMDB.AttributeDefinitions.QueryHandlers
             {
                 // The request is also passed in, so its include list, including Label.Entries,
                 // reaches the repository.
-                dataAccessResult = await isr.AttributeDefinitionDAORepository.GetForTypeAndBusinessObjectAsync(
+                dataAccessResult = await _context.AttributeDefinitionDAORepository.GetForTypeAndBusinessObjectAsync(
                     request.BusinessObject, request.AttributeDataTypes, request);
             }
             return new CommandResult(dataAccessResult.Convert(x => {
                 var dto = this.mapper.Map<AttributeDefinitionDto>(x);
                 // The label is read from the entity; a missing label leaves LabelTranslated null.
-                dto.LabelTranslated = x.Label?.GetText(isr.UserLanguage);
+                dto.LabelTranslated = x.Label?.GetText(_context.UserLanguage);
                 return dto;
             }));
         }

@@ -23,6 +23,6 @@ public class GetAttributeIdByNameQueryHandler : IRequestHandler<GetAttributeIdBy
 
         // The id is wrapped in a one-element list and the status is always Ok, so a name with no
         // match comes back as a list holding whatever the repository returned, not as NotFound.
-        return new CommandResult() { Data = new List<Guid?>() { id }, CommandStatus = Utilities.ResultStatus.Ok };
+        return new CommandResult() { Data = new List<Guid?>() { id }, CommandStatus = Utilities.ResultStatus.OK };
     }
 }

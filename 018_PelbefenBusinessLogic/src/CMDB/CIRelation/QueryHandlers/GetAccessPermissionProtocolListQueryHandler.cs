@@ -10,7 +10,6 @@ using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Web.DTO.CMDB.CIRelation.Queries;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Utilities.QueryHelpers;
 
 namespace Pelbefen.BusinessLogic.CMDB.CIRelation.QueryHandlers;
 
@@ -26,7 +25,7 @@ public class GetAccessPermissionProtocolListQueryHandler : GetListQueryHandler<G
 	
 	protected override IReadDAORepository<Domain.Entities.CMDB.Relations.CIRelation> GetReadDAORepository()
 	{
-		return isr.CIRelationRepository;
+		return _context.CIRelationRepository;
 	}
 	
 	public override async Task<ICommandResult> Handle(GetAccessPermissionProtocolListQuery request, CancellationToken cancellationToken)
@@ -36,11 +35,11 @@ public class GetAccessPermissionProtocolListQueryHandler : GetListQueryHandler<G
 		
 		if (request.PersonId.HasValue)
 		{
-			data = await isr.CIRelationRepository.GetAccessPermissionProtocolListForPerson(request.PersonId.Value, conditionalGroup);
+			data = await _context.CIRelationRepository.GetAccessPermissionProtocolListForPerson(request.PersonId.Value, conditionalGroup);
 		}
 		else if (request.IssueIds != null && request.IssueIds.Count > 0)
 		{
-			data = await isr.CIRelationRepository.GetAccessPermissionProtocolListForIssues(request.IssueIds);
+			data = await _context.CIRelationRepository.GetAccessPermissionProtocolListForIssues(request.IssueIds);
 		}
 		else
 		{

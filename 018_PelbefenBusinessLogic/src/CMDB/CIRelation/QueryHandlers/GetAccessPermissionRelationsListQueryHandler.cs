@@ -10,7 +10,6 @@ using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Web.DTO.CMDB.CIRelation.Queries;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Utilities.QueryHelpers;
 
 namespace Pelbefen.BusinessLogic.CMDB.CIRelation.QueryHandlers;
 
@@ -26,12 +25,12 @@ public class GetAccessPermissionRelationsListQueryHandler : GetListQueryHandler<
 	
 	protected override IReadDAORepository<Domain.Entities.CMDB.Relations.CIRelation> GetReadDAORepository()
 	{
-		return isr.CIRelationRepository;
+		return _context.CIRelationRepository;
 	}
 	
 	public override async Task<ICommandResult> Handle(GetAccessPermissionRelationsListQuery request, CancellationToken cancellationToken)
 	{
-		var relationsResult =  await isr.CIRelationRepository.GetAccessPermissionRelations(request.ConfigurationItemId);
+		var relationsResult =  await _context.CIRelationRepository.GetAccessPermissionRelations(request.ConfigurationItemId);
 
 		return new CommandResult(new DataAccessResult<Domain.Entities.CMDB.Relations.CIRelation>(relationsResult));
 	}

@@ -11,7 +11,6 @@ using Pelbefen.Web.DTO.CMDB.CIRelation;
 using Pelbefen.Web.DTO.CMDB.CIRelation.Queries;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Utilities.QueryHelpers;
 
 namespace Pelbefen.BusinessLogic.CMDB.CIRelation.QueryHandlers;
 
@@ -27,12 +26,12 @@ public class GetAccessPermissionRelationsWithAttributesListQueryHandler : GetLis
 	
 	protected override IReadDAORepository<Domain.Entities.CMDB.Relations.CIRelation> GetReadDAORepository()
 	{
-		return isr.CIRelationRepository;
+		return _context.CIRelationRepository;
 	}
 	
 	public override async Task<ICommandResult> Handle(GetAccessPermissionRelationsWithAttributesListQuery request, CancellationToken cancellationToken)
 	{
-		var relationsResult =  await isr.CIRelationRepository.GetAccessPermissionRelationsWithAttributes(request.ConfigurationItemId, false);
+		var relationsResult =  await _context.CIRelationRepository.GetAccessPermissionRelationsWithAttributes(request.ConfigurationItemId, false);
 
 		return new CommandResult(new DataAccessResult<Domain.Entities.CMDB.Relations.CIRelation>(relationsResult));
 	}

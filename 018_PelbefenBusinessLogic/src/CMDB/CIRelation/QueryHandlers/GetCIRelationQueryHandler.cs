@@ -17,7 +17,6 @@ using System.Collections.Generic;
 using AutoMapper.QueryableExtensions;
 using AutoMapper.Internal;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.CMDB.Specifications;
 
 namespace Pelbefen.BusinessLogic.CMDB.CIRelation.QueryHandlers;
 
@@ -47,13 +46,13 @@ public class GetCIRelationQueryHandler(
 		foreach (var relation in relations)
 		{
 			relation.MapDictionaryAttributes();	
-			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && x.DictionaryValueId.HasValue))
+			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
 			{
 				var value = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
 				attribute.StringValue = value;
 			}
 
-			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.ValueSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
+			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
 			{
 				List<DictionaryValue> dictionaryValue = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
 
@@ -66,7 +65,7 @@ public class GetCIRelationQueryHandler(
 					)
 				);
 			}
-			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Lov && (x.Attribute.ControlType == AttributeControlType.ValueSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
+			foreach (var attribute in relation.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
 			{
 				attribute.StringValue = string.Join(",", attribute.StringValueList ?? new List<string>());
 			}

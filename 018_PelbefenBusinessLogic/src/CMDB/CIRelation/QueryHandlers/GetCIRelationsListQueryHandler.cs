@@ -11,7 +11,6 @@ using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.CMDB.CIRelation;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.Domain.Entities.CMDB.Options;
 using Pelbefen.Shared;
 using Pelbefen.DataAccess.Core.Repositories;
 

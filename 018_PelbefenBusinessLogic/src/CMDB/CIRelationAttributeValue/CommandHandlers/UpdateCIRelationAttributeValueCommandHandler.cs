@@ -8,6 +8,7 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.CIRelationAttributeValue.Commands;
+using Pelbefen.BusinessLogic.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.CIRelationAttributeValue.CommandHandlers
 {
@@ -74,7 +75,7 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationAttributeValue.CommandHandlers
             }
             // One commit saves the edited value and any history rows added above.
             await _context.CommitAsync();
-            return new Web.DTO.Common.Commands.CommandResult(dao.Id);
+            return new CommandResult(dao.Id);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationAttributeValue.QueryHandlers
         {
         }
         /// <summary>
-        /// This reads through _context, while the list handler reads through isr.
+        /// This reads through _context, while the list handler reads through _context.
         /// </summary>
         protected override IReadDAORepository<Domain.Entities.CMDB.Relations.CIRelationAttributeValue> GetReadDAORepository()
         {

@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationAttributeValue.QueryHandlers
         }
         protected override IReadDAORepository<Domain.Entities.CMDB.Relations.CIRelationAttributeValue> GetReadDAORepository()
         {
-            return isr.CIRelationAttributeValueDAORepository;
+            return _context.CIRelationAttributeValueDAORepository;
         }
         /// <summary>
         /// Handles the request to retrieve a predefined list of CI relation attribute values.
@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationAttributeValue.QueryHandlers
             // paging and filters are not applied.
             if (request.ciRelationId != null)
             {
-                var result = await this.isr.CIRelationAttributeValueDAORepository.GetAllForCIRelationAsync((Guid)request.ciRelationId);
+                var result = await this._context.CIRelationAttributeValueDAORepository.GetAllForCIRelationAsync((Guid)request.ciRelationId);
                 return new CommandResult(result);
             }
             // Without a relation id, the base list handling applies the query's own filtering and

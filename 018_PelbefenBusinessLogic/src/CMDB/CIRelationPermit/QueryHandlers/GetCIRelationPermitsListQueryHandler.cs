@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationPermit.QueryHandlers
         /// </summary>
         protected override IReadDAORepository<Domain.Entities.CMDB.Relations.CIRelationPermit> GetReadDAORepository()
         {
-            return isr.CIRelationPermitRepository;
+            return _context.CIRelationPermitRepository;
         }
 
         /// <summary>
@@ -65,8 +65,8 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationPermit.QueryHandlers
             {
                 // Permits where the type is the parent come first, then permits where it is the
                 // child, joined into one list.
-                dataAccessResult = await isr.CIRelationPermitRepository.GetAllForCITypeAsync((Guid)request.ciTypeId, request);
-                var inverseResult = await isr.CIRelationPermitRepository.GetAllInverseForCITypeAsync((Guid)request.ciTypeId, request);
+                dataAccessResult = await _context.CIRelationPermitRepository.GetAllForCITypeAsync((Guid)request.ciTypeId, request);
+                var inverseResult = await _context.CIRelationPermitRepository.GetAllInverseForCITypeAsync((Guid)request.ciTypeId, request);
                 // IsInverse marks the rows fetched from the child side, so a caller can tell which
                 // direction applies.
                 inverseResult.Data.ForEach(item => item.IsInverse = true);
@@ -76,7 +76,7 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationPermit.QueryHandlers
             }
             else if (request.ciRelationType != null)
             {
-                dataAccessResult = await isr.CIRelationPermitRepository.GetAllForCIRelationTypeAsync((Guid)request.ciRelationType, request);
+                dataAccessResult = await _context.CIRelationPermitRepository.GetAllForCIRelationTypeAsync((Guid)request.ciRelationType, request);
             }
             else
             {
@@ -89,18 +89,18 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationPermit.QueryHandlers
                 {
                     // GetText is called with the user's language; a missing Name or Description
                     // leaves the translated field null.
-                    result.ParentCIType.NameTranslated = result.ParentCIType?.Name?.GetText(isr.UserLanguage);
-                    result.ParentCIType.DescriptionTranslated = result.ParentCIType?.Description?.GetText(isr.UserLanguage);
+                    result.ParentCIType.NameTranslated = result.ParentCIType?.Name?.GetText(_context.UserLanguage);
+                    result.ParentCIType.DescriptionTranslated = result.ParentCIType?.Description?.GetText(_context.UserLanguage);
                 }
                 if (result.ChildCIType != null)
                 {
-                    result.ChildCIType.NameTranslated = result.ChildCIType?.Name?.GetText(isr.UserLanguage);
-                    result.ChildCIType.DescriptionTranslated = result.ChildCIType?.Description?.GetText(isr.UserLanguage);
+                    result.ChildCIType.NameTranslated = result.ChildCIType?.Name?.GetText(_context.UserLanguage);
+                    result.ChildCIType.DescriptionTranslated = result.ChildCIType?.Description?.GetText(_context.UserLanguage);
                 }
                 if (result.RelationType != null)
                 {
-                    result.RelationType.NameTranslated = result.RelationType?.Name?.GetText(isr.UserLanguage);
-                    result.RelationType.InverseNameTranslated = result.RelationType?.InverseName?.GetText(isr.UserLanguage);
+                    result.RelationType.NameTranslated = result.RelationType?.Name?.GetText(_context.UserLanguage);
+                    result.RelationType.InverseNameTranslated = result.RelationType?.InverseName?.GetText(_context.UserLanguage);
                 }
                 return result;
             }));

@@ -2,8 +2,8 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationType.CommandHandlers;
 
 using AutoMapper;
 
-using Common.Commands;
-using Common.Handlers;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Handlers;
 
 using DataAccess.Core.Repositories.Common;
 
@@ -56,7 +56,7 @@ public class CreateCIRelationTypeCommandHandler(DAOContext context, IMapper mapp
         // a failed create leaves no orphan form.
         var commandResult = await base.Handle(request, cancellationToken);
 
-        if (commandResult.CommandStatus == Utilities.ResultStatus.Ok)
+        if (commandResult.CommandStatus == Utilities.ResultStatus.OK)
         {
             // Each new relation type gets its own default form for agents and users, bound to it
             // by the condition below.
@@ -80,7 +80,7 @@ public class CreateCIRelationTypeCommandHandler(DAOContext context, IMapper mapp
                 Id = Guid.NewGuid(),
                 DralaDexId = _context.DralaDexId,
                 Name = name,
-                ConditionType = (int)Shared.Common.FormConditionType.BusinessObject,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIRelationType,
                 Operator = "IN",
                 LeftOperandValue = "CIRelationType.Id",
                 RightOperandValue = Newtonsoft.Json.JsonConvert.SerializeObject(new { Options = new[] { commandResult.Id.GetValueOrDefault() } }),

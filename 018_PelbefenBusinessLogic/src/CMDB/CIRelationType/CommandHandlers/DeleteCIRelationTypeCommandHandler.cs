@@ -2,7 +2,7 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationType.CommandHandlers;
 
 using AutoMapper;
 
-using Common.Handlers;
+using Pelbefen.BusinessLogic.Common.Handlers;
 
 using DataAccess.Core.Repositories.Common;
 

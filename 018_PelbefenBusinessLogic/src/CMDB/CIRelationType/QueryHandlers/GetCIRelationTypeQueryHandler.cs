@@ -2,8 +2,8 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationType.QueryHandlers;
 
 using AutoMapper;
 
-using Common.Commands;
-using Common.Handlers;
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.BusinessLogic.Common.Handlers;
 
 using DataAccess.Core.Repositories.Common;
 

@@ -9,6 +9,8 @@ using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Web.DTO.CMDB.CIRelationTypeFormDefinition.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
 
 namespace Pelbefen.BusinessLogic.CMDB.CIRelationTypeFormDefinition.CommandHandlers
 {
@@ -38,13 +40,13 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationTypeFormDefinition.CommandHandle
                 Id= Guid.NewGuid(),
                 DralaDexId = _context.DralaDexId,
                 Name = request.Name,
-                Module = ApplicationModule.Cmdb,
-                BusinessObject = BusinessObject.CMDB_CIType,
+                Module = (int)MHModule.CMDB,
+                BusinessObject = (int)BusinessObjectType.AssetCIType,
                 IsWorkflowForm = false,
                 Agent = true,
                 User = true,
                 Default = false,
-                Type = FormType.CreateForm
+                Type = (int)FormDefinitionType.CIRelation
             };
 
             // The base create flow is bypassed, so the command is not mapped through AutoMapper.

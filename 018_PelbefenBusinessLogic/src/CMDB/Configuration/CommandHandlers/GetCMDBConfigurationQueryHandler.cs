@@ -42,7 +42,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Configuration.CommandHandlers
             return new CommandResult()
             {
                 Data = new List<CMDBConfigurationDto>() { result },
-                CommandStatus = ResultStatus.Successful
+                CommandStatus = ResultStatus.OK
             };
 
         }

@@ -22,6 +22,7 @@ using ConfigurationItemEntity = Pelbefen.Domain.Entities.CMDB.ConfigurationItems
 
 namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
 {
+using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
     public class CreateConfigurationItemCommandHandler :
         CreateCommandHandler<CreateConfigurationItemCommand, Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem>
     {
@@ -49,7 +50,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
             // That way a refused request leaves no partial asset or CI behind.
             if (await CheckCIsLicense() == false)
             {
-                return new CommandResult(ResultStatus.LimitLicenseExceeded, localizer.GetString("License configuration item limit exceeded!")); // 403 Forbidden
+                return new CommandResult(ResultStatus.Forbidden, localizer.GetString("License configuration item limit exceeded!")); // 403 Forbidden
             }
 
             // A value of 2 marks CI types that also create an asset, so the asset licence limit is
@@ -58,7 +59,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
             {
                 if (await CheckAssetsLicense() == false)
                 {
-                    return new CommandResult(ResultStatus.LimitLicenseExceeded, localizer.GetString("License asset limit exceeded!")); // 403 Forbidden
+                    return new CommandResult(ResultStatus.Forbidden, localizer.GetString("License asset limit exceeded!")); // 403 Forbidden
                 }
             }
 
@@ -239,10 +240,9 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
             if ((await _context.CommitAsync()) != 0)
             {
                 RulesInvoker rulesInvoker = new(
-                        eventType: EventType.OnConfigurationItemCreation,
-                        serviceProvider: this.isp,
-                       responsePriorityId: null,
-                       baseModel: new ConfigurationItemEntity() { Id = ciEntity.Id },
+                        triggeringEvent: EventType.AddedNewConfigurationItem,
+                        serviceProvider: this.serviceProvider,
+                       subject: new ConfigurationItemEntity() { Id = ciEntity.Id },
                         context: _context
                     );
 
@@ -252,7 +252,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
             // Con esto indicamos que los acceso a ciertos atributos que puedan contener informacion relacionada con otros elementos del sistema 
             // deben cambiar la relacion actual de parent por child!!! Es critico para la funcionalidad, no remover!!!
 
-            await new AutoRelationAttributeHandler(this._context, isp).HandleRangeAsync(dateTimeAttributes, ciEntity.Id);
+            await new AutoRelationAttributeHandler(this._context, serviceProvider).HandleRangeAsync(dateTimeAttributes, ciEntity.Id);
 
             // Licence counts are only updated when the built CI carries a licence. With an asset,
             // the asset is inventoried and the counts are recalculated from it; without one, they
@@ -261,14 +261,14 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
             {
                 if (asset is not null)
                 {
-                    var inventoryLicenseService = new InventoryLicensesService(_context, isp);
+                    var inventoryLicenseService = new InventoryLicensesService(_context, serviceProvider);
                     await inventoryLicenseService.Inventory(asset);
                     // Se actualizan la cantidad de licencias
                     await inventoryLicenseService.UpdateLicenseDataIntegrityBasedOnAsset(asset!.Id);
                 }
                 else
                 {
-                    await new InventoryLicensesService(_context, isp).UpdateLicenseDataIntegrityBasedOnCI(ciEntity.Id);
+                    await new InventoryLicensesService(_context, serviceProvider).UpdateLicenseDataIntegrityBasedOnCI(ciEntity.Id);
                 }
             }
 

@@ -26,6 +26,9 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
 {
+using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
+using AssetHistory = Pelbefen.Domain.Entities.AssetManagement.Assets.AssetHistory;
+using ConfigurationItemHistory = Pelbefen.Domain.Entities.CMDB.ConfigurationItems.ConfigurationItemHistory;
     /// <summary>
     /// Command handler for updating configuration items in the CMDB (Configuration Management Database).
     /// Manages partial updates to Configuration Item attributes, location tracking, history logging, and notification triggers.
@@ -36,7 +39,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
         /// <summary>
         /// Service for managing asset history records and change tracking.
         /// </summary>
-        private readonly Services.CMDB.ConfigurationItems.AssetHistoryService? historyService;
+        private readonly BusinessLogic.Services.CMDB.ConfigurationItems.AssetHistoryService? historyService;
 
         /// <summary>
         /// String localizer for shared resource messages and validation.
@@ -55,7 +58,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
             IServiceProvider serviceProvider)
             : base(context, mapper, serviceProvider)
         {
-            this.historyService = (Services.CMDB.ConfigurationItems.AssetHistoryService?)serviceProvider.GetService(typeof(Services.CMDB.ConfigurationItems.AssetHistoryService));
+            this.historyService = (BusinessLogic.Services.CMDB.ConfigurationItems.AssetHistoryService?)serviceProvider.GetService(typeof(BusinessLogic.Services.CMDB.ConfigurationItems.AssetHistoryService));
             this.localizer = serviceProvider.GetService<IStringLocalizer<SharedResource>>();
         }
 
@@ -141,7 +144,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
             string? validatorResult = await new AttributeService(this._context, MHModule.CMDB, BusinessObjectType.ConfigurationItem).Validate(ciToUpdate, request.AttributeValueList);
             if (!string.IsNullOrEmpty(validatorResult))
             {
-                return new CommandResult(Utilities.ResultStatus.InModalType, validatorResult);
+                return new CommandResult(Utilities.ResultStatus.UnprocessableEntity, validatorResult);
             }
 
             // Extract and remove auto-relation attributes (handled separately)
@@ -214,7 +217,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
 
             // Determine CI type classification to determine if asset synchronization is needed
             var ciType = (await this._context.AssetCITypesRepository.GetAsync(ciToUpdate.CITypeId)).Data.FirstOrDefault();
-            if (ciType!.AwailableForAssetCI == (int)ConfigurationItemAssetType.Asset && ciToUpdate.AssetId is not null)
+            if (ciType!.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.AssetAndConfigurationItem && ciToUpdate.AssetId is not null)
             {
                 // Retrieve linked asset for synchronization
                 asset = this._context.AssetRepository.GetAsync((Guid)ciToUpdate.AssetId!, new DataQuery() { With = new List<string> { "AttributeValues.Attribute", "AssetType" } }).Result.Data.FirstOrDefault();
@@ -225,14 +228,14 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
 
                 if (!string.IsNullOrEmpty(assetValidatorResult))
                 {
-                    return new CommandResult(Utilities.ResultStatus.InModalType, assetValidatorResult);
+                    return new CommandResult(Utilities.ResultStatus.UnprocessableEntity, assetValidatorResult);
                 }
 
                 // Keep the image resource across attribute mapping
                 Guid? imageFileResourceId;
 
                 // Retrieve available attribute definitions for mapping
-                var attributeDefinitions = (await this._context.AttributeDefinitionDAORepository.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.AIObject, new DataQuery())).Data;
+                var attributeDefinitions = (await this._context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.AssetManagement, (int)BusinessObjectType.AIObject, new DataQuery())).Data;
                 var assetAttributes = attributeDefinitions;
                 assetAttributes.Add(await this._context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.CIOrganizationalStructure));
 
@@ -290,22 +293,22 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.CommandHandlers
                 // Execute asset rules
                 if (isUsedBy)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetAssignedToPerson, asset!, this._context, this.iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.AssignUsedByToAsset, asset!, this._context, this.iss).Invoke();
                 }
 
                 if (actingPersonChanged)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetResponsibleChanged, asset!, this._context, this.iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.EditedAssetData, asset!, this._context, this.iss).Invoke();
                 }
 
                 if (isManagedBy)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetAssignrdToDepartment, asset!, this._context, this.iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.AssignManagedByToAsset, asset!, this._context, this.iss).Invoke();
                 }
 
                 if (licenseChanged)
                 {
-                    await new RulesInvoker(Shared.EventType.AssetConectedToLicense, asset!, this._context, this.iss).Invoke();
+                    await new RulesInvoker(Shared.EventType.EditedAssetData, asset!, this._context, this.iss).Invoke();
                 }
             }
 

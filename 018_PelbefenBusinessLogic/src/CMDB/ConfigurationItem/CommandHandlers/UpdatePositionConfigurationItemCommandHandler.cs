@@ -33,7 +33,7 @@ public class UpdatePositionConfigurationItemCommandHandler : UpdateCommandHandle
 		}
 		else
 		{
-			ret = new CommandResult() { CommandStatus = ResultStatus.Success };
+			ret = new CommandResult() { CommandStatus = ResultStatus.OK };
 		}
 		
 		return ret;

@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers
         protected override IReadDAORepository<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem> GetReadDAORepository()
         {
             // Uses the configuration item repository, the same source as the list query handler.
-            return isr.ConfigurationItemRepository;
+            return _context.ConfigurationItemRepository;
         }
     }
 

@@ -23,9 +23,9 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers
             // but query the wrong item or user.
             var result = await context.ConfigurationItemDiagramRepository.GetCIDiagramDataForListAsync(
                 ciId: request.CIId,
-                userAccountId: request.UserId,
-                diagramId: request.CIDiagramId,
-                loadDiagramData: request.LoadDiagramData);
+                ownerId: request.UserId,
+                ciDiagramId: request.CIDiagramId,
+                loadData: request.LoadDiagramData);
 
             // The repository result is passed through unchanged, including its status.
             return new CommandResult(result);

@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem> GetReadDAORepository()
         {
-            return isr.ConfigurationItemRepository;
+            return _context.ConfigurationItemRepository;
         }
         public override async Task<ICommandResult> Handle(GetConfigurationItemForListDataQuery request, CancellationToken cancellationToken)
         {
@@ -43,16 +43,16 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers
             // A hierarchy type replaces any CITypeIds sent by the client with that type and all
             // its descendants; for a root with two children the filter holds three ids.
             if (request.HierarchyCITypeId != null)
-                request.CITypeIds = isr.AssetCITypesRepository.GetChildsRecuresive((Guid)request.HierarchyCITypeId).Data.Select(c => c.Id).Append((Guid)request.HierarchyCITypeId).ToList();
+                request.CITypeIds = _context.AssetCITypesRepository.GetChildsRecuresive((Guid)request.HierarchyCITypeId).Data.Select(c => c.Id).Append((Guid)request.HierarchyCITypeId).ToList();
 
             // Both flags default to false when unset, so ownership filtering in the permission
             // forms is off unless configured.
-            var onlyOwnedCiWhlieUpdatingPermission = await isr.Configuration.GetBoolValue(ConfigurationKey.ShowOnlyOwnedPermissionsInIssueUpdatingPermissionsFormEnabled, false);
-            var onlyNotOwnedCiForGrantingPermission = await isr.Configuration.GetBoolValue(ConfigurationKey.ShowOnlyNotOwnedPermissionsInIssueGrantingPermissionsFormEnabled, false);
+            var onlyOwnedCiWhlieUpdatingPermission = await _context.Configuration.GetBoolValue(ConfigurationKey.ShowOnlyOwnedPermissionsInIssueUpdatingPermissionsFormEnabled, false);
+            var onlyNotOwnedCiForGrantingPermission = await _context.Configuration.GetBoolValue(ConfigurationKey.ShowOnlyNotOwnedPermissionsInIssueGrantingPermissionsFormEnabled, false);
 
             // The caller's user id and access levels travel together so the repository returns
             // only items this user may see.
-            return new CommandResult(await isr.ConfigurationItemRepository.GetAllForListAsync(request, callingUserService.UserId, accessLevels, onlyOwnedCiWhlieUpdatingPermission, onlyNotOwnedCiForGrantingPermission));
+            return new CommandResult(await _context.ConfigurationItemRepository.GetAllForListAsync(request, callingUserService.UserId, accessLevels, onlyOwnedCiWhlieUpdatingPermission, onlyNotOwnedCiForGrantingPermission));
         }
     }
 

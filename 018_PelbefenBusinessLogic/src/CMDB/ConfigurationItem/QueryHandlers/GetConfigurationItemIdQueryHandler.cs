@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers
             return new CommandResult()
             {
                 Data = new List<Guid?>() { result },
-                CommandStatus = ResultStatus.Successful
+                CommandStatus = ResultStatus.OK
             };
 
 

@@ -37,16 +37,16 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers
             foreach (var conf in resultData)
             {
                 conf.MapDictionaryAttributes();
-                foreach (var attribute in conf.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.Dictionary && x.DictionaryValueId != null))
+                foreach (var attribute in conf.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && x.DictionaryValueId != null))
                 {
                     attribute.StringValue = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)!.Value;
                 }
-                foreach (var attribute in conf.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.Dictionary && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelectDictionary || x.Attribute.ControlType == Shared.AttributeControlType.MultiCheckBoxDictionaryList)))
+                foreach (var attribute in conf.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup)))
                 {
                      List<DictionaryValue> values = dictionaryDefinitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!.Values;
                     attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(values, id => id, val => val.Id, (id, val) => val.Value));
                 }
-                foreach (var attribute in conf.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.StringList && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelectDictionary || x.Attribute.ControlType == Shared.AttributeControlType.MultiCheckBoxDictionaryList)))
+                foreach (var attribute in conf.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.String && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup)))
                 {
                     attribute.StringValue = string.Join(",", attribute.StringValueList ?? new List<string>());
                 }

@@ -10,6 +10,7 @@ using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
 
 namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers;
 
@@ -45,7 +46,7 @@ public class GetConfigurationItemToEditQueryHandler(DAOContext context, UserCond
             // Runs after the single-value pass, so a dropdown or pick list string attribute ends
             // up with the joined list, not the single value. Ids with no matching dictionary value
             // are dropped; order follows DictionaryValueIds, e.g. ids [b, a] give "B,A".
-            foreach (var attribute in ci.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.PickList)))
+            foreach (var attribute in ci.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup)))
             {
                 var values = allDictionaries!.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values!;
                 attribute.StringValue = string.Join(',', (attribute.DictionaryValueIds ?? []).Join(values, id => id, val => val.Id, (id, val) => val.Value));
@@ -53,7 +54,7 @@ public class GetConfigurationItemToEditQueryHandler(DAOContext context, UserCond
 
             // String list attributes already hold text, so they are only joined, e.g. ["x","y"]
             // gives "x,y"; null gives an empty string.
-            foreach (var attribute in ci.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.StringList && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.PickList)))
+            foreach (var attribute in ci.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.SingleSelect || x.Attribute.ControlType == AttributeControlType.RadioButtonGroup)))
             {
                 attribute.StringValue = string.Join(",", attribute.StringValueList ?? []);
             }

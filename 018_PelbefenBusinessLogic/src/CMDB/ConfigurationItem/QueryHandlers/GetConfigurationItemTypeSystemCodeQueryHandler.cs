@@ -2,6 +2,7 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
+using MediatR;
 
 namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers;
 
@@ -13,5 +14,5 @@ public class GetConfigurationItemTypeSystemCodeQueryHandler(DAOContext context) 
     private readonly DAOContext context = context;
 
     public async Task<ICommandResult> Handle(GetConfigurationItemTypeSystemCodeQuery request, CancellationToken cancellationToken) =>
-        new CommandResult { Data = [await context.ConfigurationItemRepository.GetConfigurationItemTypeSystemCode(request.Id)], CommandStatus = Pelbefen.Utilities.ResultStatus.Success };
+        new CommandResult { Data = new List<object> { await context.ConfigurationItemRepository.GetConfigurationItemTypeSystemCode(request.Id) }, CommandStatus = Pelbefen.Utilities.ResultStatus.OK };
 }

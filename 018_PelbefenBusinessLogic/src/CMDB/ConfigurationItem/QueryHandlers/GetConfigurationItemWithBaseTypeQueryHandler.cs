@@ -3,6 +3,7 @@ using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
+using MediatR;
 
 namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers;
 
@@ -20,7 +21,7 @@ public class GetConfigurationItemWithBaseTypeQueryHandler(DAOContext daoContext,
         // availability are excluded, but the base type itself is always included, e.g. a base with
         // children A(No) and B gives [B, base].
         var citypeIds =
-            daoContext.AssetCITypesRepository.GetChildsRecuresive((Guid)request.BaseCiTypeId!).Data.Where(x => x.AwailableForAssetCI != Pelbefen.Shared.AwailableForAssetCI.No).Select(c => c.Id).Append((Guid)request.BaseCiTypeId).ToList();
+            daoContext.AssetCITypesRepository.GetChildsRecuresive((Guid)request.BaseCiTypeId!).Data.Where(x => x.AwailableForAssetCI != (int)Pelbefen.Shared.AssetCIType.Asset).Select(c => c.Id).Append((Guid)request.BaseCiTypeId).ToList();
 
         return new CommandResult(await daoContext.ConfigurationItemRepository.GetAllWithCITypeAttributeValues(citypeIds, userDataAccess, request));
     }

@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.CMDB.ConfigurationItem.QueryHandlers
 
         public async Task<ICommandResult> Handle(GetConfigurationItemsForPersonListQuery request, CancellationToken cancellationToken)
         {
-            var dataAccessLevel = await conditionalService.GetConfigurationItemDataAccessLevel(isGroupAdmin: true);
+            var dataAccessLevel = await conditionalService.GetConfigurationItemDataAccessLevel(forSelection: true);
             return new CommandResult(await context.ConfigurationItemRepository.GetAllForPersonAsync(request, userService.UserId, request.PersonId, dataAccessLevel));
         }
     }

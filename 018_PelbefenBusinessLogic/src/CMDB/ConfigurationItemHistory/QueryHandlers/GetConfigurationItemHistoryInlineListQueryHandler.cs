@@ -20,12 +20,12 @@ public class GetConfigurationItemHistoryInlineListQueryHandler : GetListQueryHan
 	
 	protected override IReadDAORepository<Domain.Entities.CMDB.ConfigurationItems.ConfigurationItemHistory> GetReadDAORepository()
 	{
-		return isr.ConfigurationItemHistoryRepository;
+		return _context.ConfigurationItemHistoryRepository;
 	}
 	
 	public override async Task<ICommandResult> Handle(GetConfigurationItemHistoryInlineListQuery request, CancellationToken cancellationToken)
 	{
-		var data =  await isr.ConfigurationItemHistoryRepository.GetAllForConfigurationItemInline(request.Id, request);
+		var data =  await _context.ConfigurationItemHistoryRepository.GetAllForConfigurationItemInline(request.Id, request);
 
 		return new CommandResult(data);
 	}

@@ -63,7 +63,7 @@ public class CreateConfigurationItemNoteCommandHandler : CreateCommandHandler<Cr
 		await GetCRUDDAORepository().AddAsync(dao);
 		await _context.CommitAsync();
 
-		await 	itemChangeHub.NotiffyItemChanged(BusinessObjectType.ConfigurationItemNote, request.ConfigurationItemId, ItemChangeType.Change);
+		await 	itemChangeHub.NotiffyItemChanged(BusinessObjectType.ConfigurationItemNote, request.ConfigurationItemId, ItemChangeType.Update);
 		
 		return new CommandResult(dao.Id);
 	}

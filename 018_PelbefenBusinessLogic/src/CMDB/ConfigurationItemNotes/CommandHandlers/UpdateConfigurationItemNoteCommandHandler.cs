@@ -72,9 +72,9 @@ public class UpdateConfigurationItemNoteCommandHandler : UpdateCommandHandler<Up
 
 		if (await _context.CommitAsync() != 0)
 		{
-			await 	itemChangeHub.NotiffyItemChanged(BusinessObjectType.ConfigurationItemNote, request.ConfigurationItemId, ItemChangeType.Change);
+			await 	itemChangeHub.NotiffyItemChanged(BusinessObjectType.ConfigurationItemNote, request.ConfigurationItemId, ItemChangeType.Update);
 		}
 
-		return new CommandResult(ResultStatus.Success);
+		return new CommandResult(ResultStatus.OK);
 	}
 }

@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Entities.Common;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
@@ -13,7 +12,6 @@ using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.QueryHelpers;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItemNote;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -35,7 +33,7 @@ public class GetCINoteWidgetDataListQueryHandler : GetListQueryHandler<GetCINote
 	
 	protected override IReadDAORepository<ConfigurationItemNote> GetReadDAORepository()
 	{
-		return isr.ConfigurationItemNoteRepository;
+		return _context.ConfigurationItemNoteRepository;
 	}
 	
 	public override async Task<ICommandResult> Handle(GetCINoteWidgetDataListQuery request, CancellationToken cancellationToken)
@@ -44,7 +42,7 @@ public class GetCINoteWidgetDataListQueryHandler : GetListQueryHandler<GetCINote
 			return new CommandResult(ResultStatus.Forbidden);
 
 
-		var notes = await isr.ConfigurationItemNoteRepository.GetCINoteWidgetDataList(request.ConfigurationItemId, callingUserService.UserLanguage, callingUserService.UserIsAgent());
+		var notes = await _context.ConfigurationItemNoteRepository.GetCINoteWidgetDataList(request.ConfigurationItemId, callingUserService.UserLanguage, callingUserService.UserIsAgent());
 		// Apply default sorting by UpdatedDate descending if no sorting specified
 
 		if (request.DataSourceRequest?.Sorts == null || request.DataSourceRequest.Sorts.Count == 0)

@@ -19,9 +19,9 @@ namespace Pelbefen.BusinessLogic.CMDB.DataSource.QueryHandlers
 
         protected override IReadDAORepository<DataSourceSynchronizationConfig> GetReadDAORepository()
         {
-            // Reads through the isr member rather than _context; both name a data-access source
+            // Reads through the _context member rather than _context; both name a data-access source
             // inherited from the base handler.
-            return isr.DataSourceSynchronizationConfigRepository;
+            return _context.DataSourceSynchronizationConfigRepository;
         }
     }
 }

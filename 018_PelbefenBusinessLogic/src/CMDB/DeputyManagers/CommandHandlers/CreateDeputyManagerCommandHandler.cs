@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.CMDB.DeputyManagers.CommandHandlers {
 			// A person cannot be their own deputy. The check runs before anything is written and
 			// returns Unprocessable.
 			if (request.DeputyId == request.ManagerId) {
-				return new CommandResult(ResultStatus.Unprocessable, "Manager and deputy must be diffrent person.");
+				return new CommandResult(ResultStatus.UnprocessableEntity, "Manager and deputy must be diffrent person.");
 			}
 
 			ICommandResult result = await base.Handle(request, cancellationToken);

@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.CMDB.DeputyManagers.CommandHandlers {
 
 		public override async Task<ICommandResult> Handle(UpdateDeputyManagerCommand request, CancellationToken cancellationToken) {
 			if (request.DeputyId == request.ManagerId) {
-				return new CommandResult(ResultStatus.Unprocessable, "Manager and deputy must be diffrent person.");
+				return new CommandResult(ResultStatus.UnprocessableEntity, "Manager and deputy must be diffrent person.");
 			}
 
 			// The old deputy is captured before the update overwrites it.

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Queries;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Users;
@@ -21,6 +20,6 @@ namespace Pelbefen.BusinessLogic.CMDB.DeputyManagers.QueryHandlers {
 		}
 
 		protected override IReadDAORepository<DeputyManager>
-			GetReadDAORepository() { return context.DeputyManagerRepository; }
+			GetReadDAORepository() { return _context.DeputyManagerRepository; }
 	}
 }

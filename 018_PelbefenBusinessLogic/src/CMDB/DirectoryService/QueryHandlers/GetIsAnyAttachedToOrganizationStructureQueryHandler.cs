@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.CMDB.DirectoryService.QueryHandlers
                 return new CommandResult()
                 {
                     Data = new List<bool>() { result },
-                    CommandStatus = ResultStatus.Successful
+                    CommandStatus = ResultStatus.OK
                 };
             }
 
@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.CMDB.DirectoryService.QueryHandlers
             return new CommandResult()
             {
                 Data = new List<bool>() { false },
-                CommandStatus = ResultStatus.Successful
+                CommandStatus = ResultStatus.OK
             };
         }
     }

@@ -74,7 +74,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.CommandHandlers
 
             if (!string.IsNullOrEmpty(validationResult))
             {
-                return new CommandResult(Utilities.ResultStatus.UnprocessableEntity, objects: validationResult);
+                return new CommandResult(Utilities.ResultStatus.UnprocessableEntity, error: validationResult);
             }
 
             await attributeService.Map(organization, request.AttributeValueList);

@@ -57,13 +57,13 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers {
             foreach (var o in organizations) {
                 o.MapDictionaryAttributes();
                 //DICTIONARY
-                foreach(OrganizationAttributeValue attribute in o.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.Dictionary && x.DictionaryValueId.HasValue)) { 
+                foreach(OrganizationAttributeValue attribute in o.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue)) { 
                     // When the definition or value id is not found, StringValue becomes null
                     // rather than throwing.
                     attribute.StringValue = dictionaries.FirstOrDefault(x=>x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y=>y.Id == attribute.DictionaryValueId)?.Value;
                 }
                 //DICTIONARY multiselect
-                foreach(OrganizationAttributeValue attribute in o.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.Dictionary && (x.Attribute.ControlType == Shared.AttributeControlType.DropDownMultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.TagBox))) { 
+                foreach(OrganizationAttributeValue attribute in o.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup))) { 
                     // If no definition matches, values is null and the Join below throws.
                     var values = dictionaries.FirstOrDefault(x=>x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     // Join keeps the order of the stored ids and skips ids with no matching value;
@@ -71,7 +71,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers {
                     attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds??new List<Guid>()).Join(values, id => id, val=> val.Id, (id, val) => { return val.Value;}));
                 }
                 //List multiselect
-                foreach(OrganizationAttributeValue attribute in o.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.StringList && (x.Attribute.ControlType == Shared.AttributeControlType.DropDownMultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.TagBox))) { 
+                foreach(OrganizationAttributeValue attribute in o.AttributeValues.Where(x => x.Attribute.DataType == Shared.AttributeDataType.String && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect || x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup))) { 
                     attribute.StringValue = string.Join(",", (attribute.StringValueList??new List<string>()));
                 }
 

@@ -45,7 +45,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers
         /// <returns>An <see cref="IReadDAORepository{Organization}"/> instance.</returns>
         protected override IReadDAORepository<Pelbefen.Domain.Entities.Organizations.Organization> GetReadDAORepository()
         {
-            return this.isr.OrganizationsRepository;
+            return this._context.OrganizationsRepository;
         }
 
         /// <summary>
@@ -67,27 +67,27 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers
             if (request.SystemCode != null)
             {
                 var conditions = await conditionalGroupService.GetOrganizationDataAccessLevel();
-                organizations = await isr.OrganizationsRepository.GetAllWithSystemCode(request.SystemCode.Value, request.CostCenterId, conditions, request);
+                organizations = await _context.OrganizationsRepository.GetAllWithSystemCode(request.SystemCode.Value, request.CostCenterId, conditions, request);
             }
             else if (request.AssignedToDocumentId != null)
             {
                 if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Document, request.AssignedToDocumentId.Value, AccessLevel.Read))
                     return new CommandResult(Pelbefen.Utilities.ResultStatus.Forbidden);
 
-                organizations = await isr.OrganizationsRepository.GetAllAssociatedWithDocument(request.AssignedToDocumentId.Value, request);
+                organizations = await _context.OrganizationsRepository.GetAllAssociatedWithDocument(request.AssignedToDocumentId.Value, request);
             }
             else if (request.AssignedToIssueId != null)
             {
                 if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId.Value, AccessLevel.Read))
                     return new CommandResult(Pelbefen.Utilities.ResultStatus.Forbidden);
 
-                organizations = await isr.OrganizationsRepository.GetAllAssociatedWithIssue(
+                organizations = await _context.OrganizationsRepository.GetAllAssociatedWithIssue(
                     request.AssignedToIssueId.Value,
                     request.AssignedToIssueContextId ?? OrganizationRelationContextCode.Organization);
             }
             else if (request.CostCenterId != null)
             {
-                organizations = await isr.OrganizationsRepository
+                organizations = await _context.OrganizationsRepository
                     .GetAllAssociatedWithCostCenter(request.CostCenterId.Value, request);
             }
             else if (request.AssignedToAssetId != null)
@@ -95,7 +95,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers
                 if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Asset, request.AssignedToAssetId.Value, AccessLevel.Read))
                     return new CommandResult(Pelbefen.Utilities.ResultStatus.Forbidden);
 
-                organizations = await isr.OrganizationsRepository.GetAllAssociatedWithAsset(
+                organizations = await _context.OrganizationsRepository.GetAllAssociatedWithAsset(
                     request.AssignedToAssetId.Value,
                     request.AssetRelationContext,
                     request);
@@ -103,14 +103,14 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers
             else if (request.Disabled)
             {
                 var conditions = await conditionalGroupService.GetOrganizationDataAccessLevel();
-                organizations = await isr.OrganizationsRepository.GetAllWithDiasabledAsync(request, conditions);
+                organizations = await _context.OrganizationsRepository.GetAllWithDiasabledAsync(request, conditions);
             }
 
             // Fallback
             if (organizations == null)
             {
                 var conditions = await conditionalGroupService.GetOrganizationDataAccessLevel();
-                organizations = await isr.OrganizationsRepository.GetAllAsync(request, conditions);
+                organizations = await _context.OrganizationsRepository.GetAllAsync(request, conditions);
             }
 
             var commandResult = new CommandResult(organizations);
@@ -144,7 +144,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers
             {
                 foreach (var organization in orgs!)
                 {
-                    var contactsResult = await isr.ContactRepository
+                    var contactsResult = await _context.ContactRepository
                     .GetAllForOrganizationDirectlyRelated(organization.Id, new DataQuery());
 
                     organization.Contacts = contactsResult.Data!;                
@@ -156,7 +156,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers
                 foreach (var organization in orgs!)
                 {
                     var orgCopy = organization;
-                    var relations = this.isr.OrganizationRelationRepository.GetAllOrganizationContractBillingRate(organization.Id);
+                    var relations = this._context.OrganizationRelationRepository.GetAllOrganizationContractBillingRate(organization.Id);
                     orgCopy.OrganizationContractBillingRate = string.Join(", ", relations.Select(cbr => cbr.OrganizationContractBillingRate.Name + " [ "+cbr.OrganizationContractBillingRate.BillingPeriod.ToString()+" ]"));
                 }
             }
@@ -165,25 +165,25 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers
 
             var dictionaryQueryModel = new DataQuery();
             dictionaryQueryModel.AddWith("Values");
-            var dictionaryModels = (await isr.DictionaryDefinitionRepository.GetAllAsync(dictionaryQueryModel)).Data;
+            var dictionaryModels = (await _context.DictionaryDefinitionRepository.GetAllAsync(dictionaryQueryModel)).Data;
 
             foreach (var organization in orgs!)
             {
                 organization.MapDictionaryAttributes();
 
-                foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && x.DictionaryValueId != null))
+                foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId != null))
                 {
                     attribute.StringValue = dictionaryModels!.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!.Values
                         .FirstOrDefault(y => y.Id == attribute.DictionaryValueId)!.Value;
                 }
 
-                foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.OrgUserMultiSelect)))
+                foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                 {
                     var values = dictionaryModels!.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!.Values;
                     attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(values, id => id, val => val.Id, (id, val) => val.Value));
                 }
 
-                foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.OrganizationList && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.OrgUserMultiSelect)))
+                foreach (var attribute in organization.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                 {
                     attribute.StringValue = string.Join(",", attribute.StringValueList ?? new List<string>());
                 }

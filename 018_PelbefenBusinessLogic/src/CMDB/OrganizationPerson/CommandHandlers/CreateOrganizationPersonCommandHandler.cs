@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
-using Pelbefen.BusinessLogic.Utils;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Organizations;
@@ -53,7 +52,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.CommandHandlers
             };
 
             // Zapisuje wartości atrybutów specyficzne dla modułu CMDB dla PRACOWNIKA W FIRMIE - Pelbefen.Domain.Enums.CMDB.Person;
-            var attributeService = new Services.CMDB.AttributeService(_context, Pelbefen.Shared.Common.MHModule.CMDB, Shared.Common.BusinessObjectType.OrganizationPerson);
+            var attributeService = new BusinessLogic.Services.CMDB.AttributeService(_context, Pelbefen.Shared.Common.MHModule.CMDB, Shared.Common.BusinessObjectType.OrganizationPerson);
             // Attribute mapping runs before AddAsync. It is the only step that can fill
             // OrganizationalStructureId and LocationStructureId, which are tested after the
             // commit.
@@ -65,12 +64,12 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.CommandHandlers
             {
                 if (dao.OrganizationalStructureId != null)
                 {
-                    var rulesInvoker = new RulesInvoker(Shared.EventType.PersonAssignmentChange, new Domain.Entities.Users.Person { Id = request.PersonId }, _context, isp);
+                    var rulesInvoker = new RulesInvoker(Shared.EventType.AssignedOrganizationalStructureToPerson, new Domain.Entities.Users.Person { Id = request.PersonId }, _context, serviceProvider);
                     await rulesInvoker.Invoke();
                 }
                 if (dao.LocationStructureId != null)
                 {
-                    var rulesInvoker = new RulesInvoker(Shared.EventType.PersonLocationChange, new Domain.Entities.Users.Person { Id = request.PersonId }, _context, isp);
+                    var rulesInvoker = new RulesInvoker(Shared.EventType.AssignedLocationStructureToPerson, new Domain.Entities.Users.Person { Id = request.PersonId }, _context, serviceProvider);
                     await rulesInvoker.Invoke();
                 }
             }
@@ -78,7 +77,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.CommandHandlers
             // This step runs whether or not the first commit saved anything. It recomputes the
             // person's structure fields from their assignments and commits a second time.
             var person = (await _context.PersonDAORepository.GetAsync(request.PersonId)).Data.FirstOrDefault();
-            var personRepositoryService = new Services.Core.PersonRepositoryService(_context, person);
+            var personRepositoryService = new BusinessLogic.Services.Core.PersonRepositoryService(_context, person);
             await personRepositoryService.EditPersonOrganizationalStructures();
             await _context.CommitAsync();
 

@@ -8,6 +8,7 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.OrganizationPerson.Commands;
+using Pelbefen.BusinessLogic.Services.Core;
 
 namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.CommandHandlers
 {

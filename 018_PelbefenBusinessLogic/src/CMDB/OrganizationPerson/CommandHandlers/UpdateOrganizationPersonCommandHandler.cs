@@ -10,6 +10,7 @@ using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.OrganizationPerson.Commands;
 using System.Threading;
+using Pelbefen.BusinessLogic.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.CommandHandlers
 {
@@ -48,7 +49,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.CommandHandlers
             var oldOrganizationalStructureId = dao.OrganizationalStructureId;
 
             // Zapisuje wartości atrybutów specyficzne dla modułu CMDB dla PRACOWNIKA W FIRMIE - Pelbefen.Domain.Enums.CMDB.Person;
-            var attributeService = new Services.CMDB.AttributeService(_context, Pelbefen.Shared.Common.MHModule.CMDB, Shared.Common.BusinessObjectType.OrganizationPerson);
+            var attributeService = new BusinessLogic.Services.CMDB.AttributeService(_context, Pelbefen.Shared.Common.MHModule.CMDB, Shared.Common.BusinessObjectType.OrganizationPerson);
             await attributeService.Map(dao, request.AttributeValues);
 
             // Sprawdź czy nowe wartości różnią się od starych
@@ -65,12 +66,12 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.CommandHandlers
                 // Zdarzenie tylko jeśli wartość faktycznie się zmieniła
                 if (organizationalStructureChanged)
                 {
-                    var rulesInvoker = new RulesInvoker(Shared.EventType.PersonAssignmentChange, new Domain.Entities.Users.Person { Id = request.PersonId }, _context, iss);
+                    var rulesInvoker = new RulesInvoker(Shared.EventType.AssignedOrganizationalStructureToPerson, new Domain.Entities.Users.Person { Id = request.PersonId }, _context, iss);
                     await rulesInvoker.Invoke();
                 }
                 if (locationStructureChanged)
                 {
-                    var rulesInvoker = new RulesInvoker(Shared.EventType.PersonLocationChange, new Domain.Entities.Users.Person { Id = request.PersonId }, _context, iss);
+                    var rulesInvoker = new RulesInvoker(Shared.EventType.AssignedLocationStructureToPerson, new Domain.Entities.Users.Person { Id = request.PersonId }, _context, iss);
                     await rulesInvoker.Invoke();
                 }
             }
@@ -78,7 +79,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.CommandHandlers
             // This step always runs, so the person's structure fields are recomputed from the
             // assignments after every update and committed again.
             var person = (await _context.PersonDAORepository.GetAsync(request.PersonId)).Data.FirstOrDefault();
-            var personRepositoryService = new Services.Core.PersonRepositoryService(_context, person);
+            var personRepositoryService = new BusinessLogic.Services.Core.PersonRepositoryService(_context, person);
             await personRepositoryService.EditPersonOrganizationalStructures();
             await _context.CommitAsync();
 

@@ -6,6 +6,7 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.OrganizationPerson.Queries;
+using Pelbefen.BusinessLogic.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.QueryHandlers
 {
@@ -27,7 +28,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.QueryHandlers
         /// </summary>
         protected override IReadDAORepository<Pelbefen.Domain.Entities.Organizations.OrganizationPerson> GetReadDAORepository()
         {
-            return isr.OrganizationPersonRepository;
+            return _context.OrganizationPersonRepository;
         }
 
         /// <summary>
@@ -36,7 +37,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.QueryHandlers
         /// </summary>
         public override async Task<ICommandResult> Handle(GetDistinctJobTitlesListQuery request, CancellationToken cancellationToken)
         {
-            var data = await isr.OrganizationPersonRepository.GetDistinctJobTitlesAsync();
+            var data = await _context.OrganizationPersonRepository.GetDistinctJobTitlesAsync();
             return new CommandResult(data);
         }
     }

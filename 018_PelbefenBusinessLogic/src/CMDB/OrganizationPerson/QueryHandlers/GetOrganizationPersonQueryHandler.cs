@@ -3,21 +3,15 @@ using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.Core.Helpers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Repositories.CMDB.AttributeTemplate;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.CustomObjectAttributes;
 using Pelbefen.Utilities;
-using Pelbefen.Validators;
-using Pelbefen.Web.DTO.Attachments.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.OrganizationPerson.Queries;
-using OrganizationDTO = Pelbefen.DataAccess.Entities.Models.Organization;
 
 namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.QueryHandlers
 {

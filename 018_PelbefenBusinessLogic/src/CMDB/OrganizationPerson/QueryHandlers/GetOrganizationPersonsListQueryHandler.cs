@@ -3,21 +3,15 @@ using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.Core.Helpers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Repositories.CMDB.AttributeTemplate;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.CustomObjectAttributes;
 using Pelbefen.Utilities;
-using Pelbefen.Validators;
-using Pelbefen.Web.DTO.Attachments.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.OrganizationPerson.Queries;
-using OrganizationDTO = Pelbefen.DataAccess.Entities.Models.Organization;
 
 namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.QueryHandlers
 {
@@ -36,7 +30,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.QueryHandlers
 
         protected override IReadDAORepository<Pelbefen.Domain.Entities.Organizations.OrganizationPerson> GetReadDAORepository()
         {
-            return isr.OrganizationPersonRepository;
+            return _context.OrganizationPersonRepository;
         }
 
 
@@ -49,7 +43,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationPerson.QueryHandlers
         {
             if (request.PersonId != null)
             {
-                var data = await isr.OrganizationPersonRepository.GetAllForPersonAsync(request.PersonId.Value, request);
+                var data = await _context.OrganizationPersonRepository.GetAllForPersonAsync(request.PersonId.Value, request);
                 return new CommandResult(data);
             }
             else

@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationType.CommandHandlers
             // deletion may proceed.
             if (d.Data[0].SystemCode != null)
             {
-                return new CommandResult() { CommandStatus = Utilities.ResultStatus.InvalidRequest, ErrorMessage = "Nie można usunąć systemowego typu organizacji" };
+                return new CommandResult(Utilities.ResultStatus.BadRequest, "Nie można usunąć systemowego typu organizacji");
             }
 
             return await base.Handle(request, cancellationToken);

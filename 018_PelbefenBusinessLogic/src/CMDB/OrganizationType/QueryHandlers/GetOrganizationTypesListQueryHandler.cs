@@ -7,6 +7,7 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.OrganizationType.Queries;
+using Pelbefen.BusinessLogic.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.OrganizationType.QueryHandlers
 {
@@ -32,7 +33,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationType.QueryHandlers
         /// </summary>
         protected override IReadDAORepository<Pelbefen.Domain.Entities.Organizations.OrganizationType> GetReadDAORepository()
         {
-            return isr.OrganizationTypesRepository;
+            return _context.OrganizationTypesRepository;
         }
 
         /// <summary>
@@ -49,11 +50,11 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationType.QueryHandlers
             Pelbefen.DataAccess.Core.Helpers.DataAccessResult<Pelbefen.Domain.Entities.Organizations.OrganizationType> data = null;
             if (request.SystemCode != null)
             {
-               data = await isr.OrganizationTypesRepository.GetAllWithSystemCode(request.SystemCode.Value, orgTypeDataAccessLevel, request);
+               data = await _context.OrganizationTypesRepository.GetAllWithSystemCode(request.SystemCode.Value, orgTypeDataAccessLevel, request);
             }
             else
             {
-                data = await isr.OrganizationTypesRepository.GetAllAsync(request, accessLevel: orgTypeDataAccessLevel);
+                data = await _context.OrganizationTypesRepository.GetAllAsync(request, accessLevelParams: orgTypeDataAccessLevel);
             }
 
             return new CommandResult(data);

@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.NotificationHandlers;
 using AutoMapper;
 using Microsoft.Extensions.DependencyInjection;
 using Pelbefen.BusinessLogic.Common.Commands;
@@ -11,6 +10,7 @@ using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Core.OrganizationalStructure.Commands;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Domain.Entities.Organizations;
+using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.CommandHandlers {
 	/// <summary>

@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.NotificationHandlers;
 using AutoMapper;
 using Microsoft.Extensions.DependencyInjection;
 using Pelbefen.BusinessLogic.Common.Commands;
@@ -9,7 +8,7 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Core.OrganizationalStructure.Commands;
-using Pelbefen.Utilities.Exceptions;
+using Pelbefen.Web.DTO.Common.Commands;
 using HttpException = Pelbefen.Shared.Exceptions.HttpException;
 
 namespace Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.CommandHandlers {

@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.NotificationHandlers;
 using AutoMapper;
 using Microsoft.Extensions.DependencyInjection;
 using Pelbefen.BusinessLogic.Common.Commands;
@@ -11,6 +10,7 @@ using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Core.OrganizationalStructure.Commands;
 using Pelbefen.Shared.Exceptions;
+using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.CommandHandlers {
 	/// <summary>
@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.CommandHandlers {
 		protected override ICRUDDAORepository<Domain.Entities.Organizations.OrganizationalStructure> GetCRUDDAORepository() { return _context.OrganizationalStructuresRepository; }
 
 		public override async Task<ICommandResult> Handle(UpdateOrganizationalStructureCommand request, CancellationToken cancellationToken) {
-			var orgStructureService = new OrganizationalStructureService(_context, callingUserService, serviceProvider);
+			var orgStructureService = new OrganizationalStructureService(_context, callingUserService, iss);
 
 			try {
 				// Editing is done by OrganizationalStructureService instead of the base update, so

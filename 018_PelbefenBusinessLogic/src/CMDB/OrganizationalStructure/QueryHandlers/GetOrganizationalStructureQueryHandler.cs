@@ -1,11 +1,11 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Queries;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Web.DTO.Core.OrganizationalStructure.Queries;
+using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.QueryHandlers {
 	/// <summary>

@@ -1,12 +1,12 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Queries;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Web.DTO.Core.OrganizationalStructure;
 using Pelbefen.Web.DTO.Core.OrganizationalStructure.Queries;
+using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.QueryHandlers {
 	/// <summary>
@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.QueryHandlers {
 			: base(context, mapper) {
 		}
 
-		protected override IReadDAORepository<Domain.Entities.Organizations.OrganizationalStructure> GetReadDAORepository() { return context.OrganizationalStructuresRepository; }
+		protected override IReadDAORepository<Domain.Entities.Organizations.OrganizationalStructure> GetReadDAORepository() { return _context.OrganizationalStructuresRepository; }
 
 		/// <summary>
 		/// Handles get organizational structure list query
@@ -37,10 +37,10 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.QueryHandlers {
 			// parent, and with neither set the whole list is read. Paging and the remaining With
 			// entries travel in the request.
 			if (request.OrganizationId.HasValue) {
-				result = await context.OrganizationalStructuresRepository
+				result = await _context.OrganizationalStructuresRepository
 					.GetAllForOrganizationAsync(request.OrganizationId.Value, request);
 			} else if (request.ParentId.HasValue) {
-				result = await context.OrganizationalStructuresRepository
+				result = await _context.OrganizationalStructuresRepository
 					.GetAllByParentId(request.ParentId.Value, request);
 			} else {
 				result = await GetReadDAORepository()
@@ -53,7 +53,7 @@ namespace Pelbefen.BusinessLogic.CMDB.OrganizationalStructure.QueryHandlers {
 				var structureIds = result.Data.ConvertAll(x => x.Id);
 				// One lookup covers the whole page. Each row is then tested against the returned
 				// ids, so a page of n rows against m ids costs n×m comparisons.
-				overriddenStructureIds = await context.ConfigurationOverrides.FindOrganizationalStructureIds(structureIds);
+				overriddenStructureIds = await _context.ConfigurationOverrides.FindOrganizationalStructureIds(structureIds);
 
 				return new CommandResult(result.Convert(x => {
 					var dto = mapper.Map<OrganizationalStructureDto>(x);

@@ -1,6 +1,5 @@
 using AutoMapper;
 using MediatR;
-using Pelbefen.BusinessLogic.CMDB.Person.Validators;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Core.Services;
@@ -8,8 +7,6 @@ using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Repositories.CMDB;
-using Pelbefen.DataAccess.Repositories.Core;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
@@ -28,6 +25,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.CMDB.Person.CommandHandlers;
+using ConfigurationItem = Pelbefen.Domain.Entities.CMDB.ConfigurationItems.ConfigurationItem;
 
 /// <summary>
 /// Creates a person with its custom attributes, organisation link, optional login and optional
@@ -93,13 +91,13 @@ public class CreatePersonCommandHandler : CreateCommandHandler<CreatePersonComma
         // see the stored person.
         if ((await _context.CommitAsync()) != 0) {
             // The rules receive a new Person holding only the Id, not the tracked entity.
-            await new Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RulesInvoker(Pelbefen.Shared.EventType.CreatePerson, new Domain.Entities.Users.Person { Id = personEntity.Id }, _context, isp).Invoke();
+            await new Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RulesInvoker(Pelbefen.Shared.EventType.AddedNewPerson, new Domain.Entities.Users.Person { Id = personEntity.Id }, _context, serviceProvider).Invoke();
             // The organisational unit and location rules fire only when the matching structure Id
             // is present on OrganizationPerson.
             if (request.OrganizationPerson?.OrganizationalStructureId.HasValue == true)
-                await new Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RulesInvoker(Pelbefen.Shared.EventType.ConnectPersonOrganizationalUnit, new Domain.Entities.Users.Person { Id = personEntity.Id }, _context, isp).Invoke();
+                await new Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RulesInvoker(Pelbefen.Shared.EventType.AssignedOrganizationalStructureToPerson, new Domain.Entities.Users.Person { Id = personEntity.Id }, _context, serviceProvider).Invoke();
             if (request.OrganizationPerson?.LocationStructureId.HasValue == true)
-                await new Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RulesInvoker(Pelbefen.Shared.EventType.ConnectPersonLocation, new Domain.Entities.Users.Person { Id = personEntity.Id }, _context, isp).Invoke();
+                await new Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RulesInvoker(Pelbefen.Shared.EventType.AssignedLocationStructureToPerson, new Domain.Entities.Users.Person { Id = personEntity.Id }, _context, serviceProvider).Invoke();
             await new Pelbefen.BusinessLogic.HelpDesk.Services.IssueUserAccessService(_context).AddUserToQueue(personEntity.Id);
         }
         return new CommandResult(personEntity.Id);

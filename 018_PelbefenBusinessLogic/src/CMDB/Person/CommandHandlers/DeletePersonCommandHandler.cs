@@ -7,8 +7,6 @@ using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Repositories.CMDB;
-using Pelbefen.DataAccess.Repositories.Core;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.Person.Commands;
 using Pelbefen.Web.DTO.Common.Commands;

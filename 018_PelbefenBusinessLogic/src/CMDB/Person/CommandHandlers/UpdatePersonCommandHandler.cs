@@ -1,7 +1,6 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Rules;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.BusinessLogic.Services.CMDB;
@@ -119,14 +118,14 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.CommandHandlers
 
                 // Invoke Rules
                 // Following CI related rules covers scenario when Person changes organization, wherea CI required to change the organization based consering its data access levels
-                await new RulesInvoker(EventType.CI_UPDATE, new Domain.Entities.Users.Person { Id = person.Id }, _context, _serviceProvider).Invoke();
+                await new RulesInvoker(EventType.UpdatedPerson, new Domain.Entities.Users.Person { Id = person.Id }, _context, iss).Invoke();
             }
 
             // Removal rules run only on the change from enabled to disabled, not when a person who
             // is already disabled is saved again.
             if (changeDisabled && request.Disabled)
             {
-                await new RulesInvoker(EventType.CI_REMOVE_PERSONNEL, new Domain.Entities.Users.Person { Id = person.Id }, _context, _serviceProvider).Invoke();
+                await new RulesInvoker(EventType.DeactivatePerson, new Domain.Entities.Users.Person { Id = person.Id }, _context, iss).Invoke();
             }
 
             // The disabled flag is passed on to configuration items whenever it changes, in either

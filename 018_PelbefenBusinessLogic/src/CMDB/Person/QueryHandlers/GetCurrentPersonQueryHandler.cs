@@ -72,7 +72,7 @@ public class GetCurrentPersonQueryHandler(DAOContext context, IMapper mapper, Us
         // If the definition or the value id is not found, StringValue becomes null rather than
         // keeping any earlier text.
         foreach (var attribute in person.AttributeValues
-                     .Where(x => x.Attribute.DataType == Shared.AttributeDataType.Dictionary
+                     .Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue
                                  && x.DictionaryValueId.HasValue))
         {
             var dictionary = dictionaryDefinitions
@@ -87,8 +87,8 @@ public class GetCurrentPersonQueryHandler(DAOContext context, IMapper mapper, Us
         // its joined text wins. Example: ids [3, 7] with values "Red", "Blue" give "Red,Blue"; ids
         // with no matching value are skipped.
         foreach (var attribute in person.AttributeValues
-                     .Where(x => x.Attribute.DataType == Shared.AttributeDataType.Dictionary
-                                 && (x.Attribute.ControlType == Shared.AttributeControlType.MultiCombo ||
+                     .Where(x => x.Attribute.DataType == Shared.AttributeDataType.DictionaryValue
+                                 && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect ||
                                      x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup)))
         {
             var dictionaryValues = dictionaryDefinitions
@@ -104,8 +104,8 @@ public class GetCurrentPersonQueryHandler(DAOContext context, IMapper mapper, Us
         }
 
         foreach (var attribute in person.AttributeValues
-                     .Where(x => x.Attribute.DataType == Shared.AttributeDataType.StringList
-                                 && (x.Attribute.ControlType == Shared.AttributeControlType.MultiCombo ||
+                     .Where(x => x.Attribute.DataType == Shared.AttributeDataType.String
+                                 && (x.Attribute.ControlType == Shared.AttributeControlType.MultiSelect ||
                                      x.Attribute.ControlType == Shared.AttributeControlType.CheckBoxGroup)))
         {
             // A null list yields an empty string, not null.

@@ -55,7 +55,7 @@ public class GetPersonQueryHandler : GetQueryHandler<GetPersonQuery, Domain.Enti
 
             // Fourth: resolve single-value dictionary attribute values to their human-readable strings.
             foreach (var attribute in person.AttributeValues
-                         .Where(x => x.Attribute.DataType == AttributeDataType.Dictionary
+                         .Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue
                                      && x.DictionaryValueId.HasValue))
             {
                 // Null when either the definition or the selected value is missing from the
@@ -67,8 +67,8 @@ public class GetPersonQueryHandler : GetQueryHandler<GetPersonQuery, Domain.Enti
 
             // Fifth: resolve multi-value dictionary attribute values to a comma-separated list of strings.
             foreach (var attribute in person.AttributeValues
-                         .Where(x => x.Attribute.DataType == AttributeDataType.Dictionary
-                                     && (x.Attribute.ControlType == AttributeControlType.MultiCombo ||
+                         .Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue
+                                     && (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                                          x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
             {
                 // Runs after the single-value pass, so multi-select attributes end with the joined
@@ -87,8 +87,8 @@ public class GetPersonQueryHandler : GetQueryHandler<GetPersonQuery, Domain.Enti
             }
 
             foreach (var attribute in person.AttributeValues
-                         .Where(x => x.Attribute.DataType == AttributeDataType.StringList
-                                     && (x.Attribute.ControlType == AttributeControlType.MultiCombo ||
+                         .Where(x => x.Attribute.DataType == AttributeDataType.String
+                                     && (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                                          x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
             {
                 // Null lists become an empty string.

@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.QueryHandlers
         /// <inheritdoc />
         protected override IReadDAORepository<Domain.Entities.Users.Person> GetReadDAORepository()
         {
-            return isr.PersonDAORepository;
+            return _context.PersonDAORepository;
         }
 
         /// <inheritdoc />
@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.QueryHandlers
         {
             if (request.AssignedToDocumentId != null)
             {
-                return new CommandResult(await isr.PersonDAORepository.GetAllAssociatedWithDocumentAsync(request.AssignedToDocumentId.Value, request));
+                return new CommandResult(await _context.PersonDAORepository.GetAllAssociatedWithDocumentAsync(request.AssignedToDocumentId.Value, request));
             }
             else if (request.AssignedToIssueId != null)
             {
@@ -41,86 +41,86 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.QueryHandlers
                     return new CommandResult(ResultStatus.Forbidden);
                 }
 
-                return new CommandResult(await isr.PersonDAORepository.GetAllAssociatedWithIssueAsync(request.AssignedToIssueId.Value, request.AssignedToIssueContextId, request));
+                return new CommandResult(await _context.PersonDAORepository.GetAllAssociatedWithIssueAsync(request.AssignedToIssueId.Value, request.AssignedToIssueContextId, request));
             }
             else if (request.WithPermissionCode != null)
             {
-                return new CommandResult(await isr.PersonDAORepository
+                return new CommandResult(await _context.PersonDAORepository
                     .GetAllWithPermissionCode(request.WithPermissionCode.Value, request));
             }
             else if (request.NoMembersUserGroupId != null)
             {
-                return new CommandResult(await isr.PersonDAORepository
+                return new CommandResult(await _context.PersonDAORepository
                     .GetAllUserGroupNoMembers(request.NoMembersUserGroupId.Value, request));
             }
             else if (request.MembersUserGroupId != null)
             {
-                return new CommandResult(await isr.PersonDAORepository
+                return new CommandResult(await _context.PersonDAORepository
                     .GetAllUserGroupMembers(request.MembersUserGroupId.Value, request));
             }
             else if (request.MemberUserConditionalGroupIds?.Any() == true)
             {
-                List<Guid> personIds = (await isr.UserConcreteGroupRepository.GetAllByUserConditionalGroupsAsync(request.MemberUserConditionalGroupIds, new DataQuery().AddWith("UserIdentity.Person")))
+                List<Guid> personIds = (await _context.UserConcreteGroupRepository.GetAllByUserConditionalGroupsAsync(request.MemberUserConditionalGroupIds, new DataQuery().AddWith("UserIdentity.Person")))
                     .Data
                     .Where(x => x.UserIdentity?.Person != null)
                     .Select(x => x.UserIdentity.Person.Id)
                     .Distinct()
                     .ToList();
 
-                return new CommandResult(await isr.PersonDAORepository.GetAsync(personIds, request));
+                return new CommandResult(await _context.PersonDAORepository.GetAsync(personIds, request));
             }
             else if (request.IsAgent)
             {
-                return new CommandResult(await isr.PersonDAORepository.GetAllAgents(request));
+                return new CommandResult(await _context.PersonDAORepository.GetAllAgents(request));
             }
             else if (request.Top != null)
             {
-                return new CommandResult(await isr.PersonDAORepository
+                return new CommandResult(await _context.PersonDAORepository
                         .GetAllTop(request.Top.Value, request));
             }
             else if (request.OrganizationId != null)
             {
-                return new CommandResult(await isr.PersonDAORepository
+                return new CommandResult(await _context.PersonDAORepository
                         .GetAllForOgranization(request.OrganizationId.Value, request));
             }
             else if (request.OrganizationalStructureIds?.Any() == true)
             {
-                return new CommandResult(await isr.PersonDAORepository
+                return new CommandResult(await _context.PersonDAORepository
                         .GetAllForOgranizationalStructures(request.OrganizationalStructureIds, request));
             }
             else if (request.ReporterOrganizationId != null)
             {
-                return new CommandResult(await isr.PersonDAORepository
+                return new CommandResult(await _context.PersonDAORepository
                         .GetAllForReporterOgranization(request.ReporterOrganizationId.Value, request));
             }
             else
             {
                 List<PersonDataAccessLevel> levels = await conditionalService.GetPersonDataAccessLevel();
                 var withOrganizationPersons = request.With?.Contains("OrganizationPerson") ?? false;
-                var resultAll = await isr.PersonDAORepository
+                var resultAll = await _context.PersonDAORepository
                     .GetAllAsync(request, levels);
 
                 var persons = resultAll.Data;
 
                 var query = new DataQuery();
                 query.AddWith("Values");
-                var dictribute = (await isr.DictionaryDefinitionRepository
+                var dictribute = (await _context.DictionaryDefinitionRepository
                         .GetAllAsync(query))
                         .Data;
 
                 foreach (var person in persons)
                 {
                     person.MapDictionaryAttributes();
-                    foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.EntityReferenceDictionary && x.DictionaryValueId.HasValue))
+                    foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
                     {
                         attribute.StringValue = dictribute.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
                     }
-                    foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.EntityReferenceDictionary && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.List)))
+                    foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                     {
                         var catalog = dictribute.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
                         attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? []).Join(catalog, id => id, val => val.Id, (id, val) => val.Value));
                     }
-                    foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DynamicDictionaryList && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.List)))
+                    foreach (var attribute in person.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                     {
                         attribute.StringValue = string.Join(",", attribute.StringValueList ?? []);
                     }
@@ -133,7 +133,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.QueryHandlers
                     rel_query.AddWith("OrganizationalStructure");
                     rel_query.AddWith("LocationStructure");
                     rel_query.AddWith("Manager");
-                    var rels = (await isr.OrganizationPersonRepository.GetAllForPersonsAsync(persons.Select(x => x.Id).ToList(), rel_query)).Data;
+                    var rels = (await _context.OrganizationPersonRepository.GetAllForPersonsAsync(persons.Select(x => x.Id).ToList(), rel_query)).Data;
                     foreach (var person in persons)
                     {
                         person.OrganizationPerson = rels.Where(x => x.PersonId == person.Id).ToList();

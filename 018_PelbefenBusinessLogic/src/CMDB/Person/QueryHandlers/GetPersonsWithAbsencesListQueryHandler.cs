@@ -16,6 +16,9 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.QueryHandlers
 {
     public class GetPersonsWithAbsencesListQueryHandler(DAOContext context, IMapper mapper, DataPermissionService dataPermissionService) : GetListQueryHandler<GetPersonsWithAbsencesListQuery, AssignablePerson>(context, mapper)
     {
+        // Handle reads through PersonDAORepository.GetAllWithAbsencesAsync; the base list path is not used.
+        protected override IReadDAORepository<AssignablePerson> GetReadDAORepository() => throw new NotSupportedException();
+
         /// <inheritdoc />
         public override async Task<ICommandResult> Handle(GetPersonsWithAbsencesListQuery request, CancellationToken cancellationToken)
         {
@@ -27,7 +30,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.QueryHandlers
                 }
             }
 
-            return new CommandResult(await isr.PersonDAORepository.GetAllWithAbsencesAsync(request));
+            return new CommandResult(await _context.PersonDAORepository.GetAllWithAbsencesAsync(request));
         }
     }
 }

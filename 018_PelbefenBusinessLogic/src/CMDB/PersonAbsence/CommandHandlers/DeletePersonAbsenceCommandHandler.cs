@@ -1,5 +1,4 @@
 using AutoMapper;
-using Pelbefen.BusinessLogic.CMDB.PersonAbsence.CommandValidators;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Core.Services;

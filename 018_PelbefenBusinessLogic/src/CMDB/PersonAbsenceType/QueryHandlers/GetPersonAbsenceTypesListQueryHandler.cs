@@ -33,7 +33,7 @@ public class GetPersonAbsenceTypesListQueryHandler(DAOContext context, IMapper m
         request.AddWith(nameof(Domain.Entities.PersonAbsences.PersonAbsenceType.Description) + ".Entries");
         // The access levels are requested with readOnly set to false and are passed to the
         // repository to filter the list.
-        var dalList = await conditionalGroupService.GetAbsenceTypeDataAccessLevel(readOnly: false);
+        var dalList = await conditionalGroupService.GetAbsenceTypeDataAccessLevel(forSelection: false);
 
         var e = await context.PersonAbsenceTypeRepository.GetAllAsync(request, dalList);
 

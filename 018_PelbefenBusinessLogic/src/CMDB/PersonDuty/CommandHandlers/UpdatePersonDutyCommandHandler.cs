@@ -4,7 +4,6 @@ using Microsoft.Extensions.Localization;
 using Pelbefen.BusinessLogic.Common;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Rules;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.DataAccess.Core.Context;

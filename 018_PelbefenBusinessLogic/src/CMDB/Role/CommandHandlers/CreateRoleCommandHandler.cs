@@ -7,7 +7,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Roles;
 using Pelbefen.Web.DTO.CMDB.Role.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Common.UserGroup.Commands;
 
 namespace Pelbefen.BusinessLogic.CMDB.Role.CommandHandlers;
 

@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Role.CommandHandlers
             var role = daoResult.Data!.FirstOrDefault();
             // Roles that have a SystemCode cannot be deleted.
             if (role.SystemCode != null)
-                return new CommandResult(ResultStatus.NoAuthorization); //Forbidden
+                return new CommandResult(ResultStatus.Unauthorized); //Forbidden
             // Groups that were already removed are included too, so none of them keeps a reference
             // to the deleted role.
             var groups = (await _context.UserGroupRepository.GetAllWithDefaultRoleIncludingRemoved(role.Id)).Data;

@@ -5,6 +5,7 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Web.DTO.CMDB.ScheduleDefinition.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Domain.Entities.Core.Schedule;
 
 namespace Pelbefen.BusinessLogic.CMDB.ScheduleDefinition.CommandHandlers;
 

@@ -7,6 +7,7 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.CMDB.ScheduleDefinition.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Domain.Entities.Core.Schedule;
 
 namespace Pelbefen.BusinessLogic.CMDB.ScheduleDefinition.CommandHandlers;
 

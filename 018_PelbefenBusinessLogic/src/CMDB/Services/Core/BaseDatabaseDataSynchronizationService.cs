@@ -1,5 +1,5 @@
 using System.Data;
-using System.Data.SqlClient;
+using Microsoft.Data.SqlClient;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Extensions.Logging;
@@ -68,7 +68,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services.Core
             string connectionString = GetConnectionString(externalDatabaseConnection);
 
             // Create the command
-            if (externalDatabaseConnection.DatabaseEngine == DatabaseConnectionEngine.MsSqlServer)
+            if (externalDatabaseConnection.DatabaseEngine == DatabaseConnectionEngine.MSSQL)
             {
                 using (SqlDataAdapter adapter = new SqlDataAdapter(query, connectionString))
                 {
@@ -93,7 +93,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Services.Core
         /// </summary>
         protected string GetConnectionString(DatabaseConnection d)
         {
-            if (d.DatabaseEngine == DatabaseConnectionEngine.MsSqlServer)
+            if (d.DatabaseEngine == DatabaseConnectionEngine.MSSQL)
             {
                 // With AD authorization the stored user name and password are not used; the
                 // connection runs as the process identity.

@@ -4,7 +4,6 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Network;
 using Pelbefen.Domain.Entities.DataSources;
 using Pelbefen.Domain.Entities.Networking;
-using Pelbefen.Domain.Entities.Networking.Enums;
 using Pelbefen.DevicesDiscovery.Network.Discovery.Data;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services.NetworkScanner

@@ -9,19 +9,17 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DevicesDiscovery.Network.Discovery.Data;
-using Pelbefen.DevicesDiscovery.Network.Discovery.Extensions;
-using Pelbefen.DevicesDiscovery.Network.Discovery.Implementation;
-using Pelbefen.DevicesDiscovery.Network.Discovery.Interfaces;
-using Pelbefen.DevicesDiscovery.Network.Discovery.SNMP.Common;
-using Pelbefen.DevicesDiscovery.Network.Discovery.SNMP.Enums;
-using Pelbefen.DevicesDiscovery.Network.Discovery.WMI;
 using Pelbefen.Domain.Entities.DataSources;
 using Pelbefen.Domain.Entities.Networking;
 using Pelbefen.Shared.Cryptography;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.AgentsInventory.DesktopRemote;
 using AutoMapper;
+using Pelbefen.DevicesDiscovery.Network.Discovery.Data;
+using Pelbefen.DevicesDiscovery.Network.Discovery.Implementation;
+using Pelbefen.DevicesDiscovery.Network.Discovery.SNMP.Common;
+using Pelbefen.DevicesDiscovery.Network.Discovery.SNMP.Enums;
+using Pelbefen.DevicesDiscovery.WMI;
 
 namespace Pelbefen.BusinessLogic.CMDB.Services.NetworkScanner
 {

@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Core.TaskScheduler;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Web.DTO.CMDB.TaskSchedulerDefinition.Dto;
 using Pelbefen.Web.DTO.Common.Commands;
 using Task = System.Threading.Tasks.Task;
 

@@ -3,7 +3,6 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Core.TaskScheduler;
-using Pelbefen.Web.DTO.CMDB.TaskSchedulerDefinition.Responses;
 using Pelbefen.Web.DTO.CMDB.TaskSchedulerDefinition.Queries;
 using Pelbefen.Web.DTO.Common.Commands;
 
@@ -28,7 +27,7 @@ namespace Pelbefen.BusinessLogic.CMDB.TaskSchedulerDefinition.QueryHandlers
         /// </summary>
         protected override IReadDAORepository<Pelbefen.Domain.Entities.Core.TaskScheduler.TaskSchedulerDefinition> GetReadDAORepository()
         {
-            return isr.TaskSchedulerDefinition;
+            return _context.TaskSchedulerDefinition;
         }
     }
 }

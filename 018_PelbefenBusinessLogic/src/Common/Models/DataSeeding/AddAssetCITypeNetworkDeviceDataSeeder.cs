@@ -1,3 +1,4 @@
+using AssetCIType = Pelbefen.Domain.Entities.AssetManagement.AssetCITypes.AssetCIType;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;
@@ -29,7 +30,7 @@ public class AddAssetCITypeNetworkDeviceDataSeeder : IDataSeeder
 			FullPathName = Translation.Create("AssetCIType_NetworkDevice_FullPathName", "Network device", "Urządzenie sieciowe", "Netzwerkgerät", "Dispositivo de red", "périphérique réseau", "Thiết bị mạng", "Netværksenhed"),
 			ParentId = null,
 			UserDefined = false,
-			AwailableForAssetCI = (int)CIAwailability.Asset,
+			AwailableForAssetCI = (int)Pelbefen.Shared.AssetCIType.Asset,
 			Icon = "fad fa-network-wired"
 		};
 		await context.AssetCITypesRepository.AddAsync(networkDevice);
@@ -58,7 +59,7 @@ public class AddAssetCITypeNetworkDeviceDataSeeder : IDataSeeder
 		{
 			Id = Guid.NewGuid(),
 			Name = string.Format(cformat, networkDevice.Name.GetText(context.UserLanguage)) ?? "unknown",
-			Module = (int)FormModule.AssetManagement,
+			Module = (int)Pelbefen.Shared.Common.MHModule.AssetManagement,
 			BusinessObject = (int)FormModuleBusinessObject.AssetCIType,
 			Default = false,
 			IsWorkflowForm = false,

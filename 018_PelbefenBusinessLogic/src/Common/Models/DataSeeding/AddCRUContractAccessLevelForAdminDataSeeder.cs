@@ -41,14 +41,14 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var hasAnyCRUContract = await context.CRUContractRepository.AnyAsync();
             // Both conditions must hold: there are no CRU contracts yet, and the admin group has
             // no level of this type. This keeps reruns from adding a duplicate.
-            if (!hasAnyCRUContract && !await context.UserConditionalDataAccessLevelRepository.ExistsByAccessLevelTypeForGroup(adminCondGroup.Id, DataAccessLevelType.AccessWithAnyOrganizationalUnits))
+            if (!hasAnyCRUContract && !await context.UserConditionalDataAccessLevelRepository.ExistsByAccessLevelTypeForGroup(adminCondGroup.Id, DataAccessLevelType.CRUContractWithOrganizationalUnitDataAccessLevel))
             {
                 // AccessDenied is left as an empty string; only AccessGranted carries parameters.
                 var accessLevelAll = new UserConditionalDataAccessLevel()
                 {
                     UserConditionalDataAccessGroupId = adminCondGroup.Id,
                     Name = allName,
-                    AccessLevelType = DataAccessLevelType.AccessWithAnyOrganizationalUnits,
+                    AccessLevelType = DataAccessLevelType.CRUContractWithOrganizationalUnitDataAccessLevel,
                     AccessDenied = "",
                     AccessGranted = accessGranted,
                 };

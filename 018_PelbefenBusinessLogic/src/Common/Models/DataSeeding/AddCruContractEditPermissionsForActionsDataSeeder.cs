@@ -12,11 +12,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         /// <summary>
         /// The second argument is passed as true; the base class decides what it does.
         /// </summary>
-        public AddCruContractEditPermissionsForActionsDataSeeder() : base(PermissionCode.CRUContractEdit, true,
-            PermissionCode.CRUContractEdit_Actions_Execute_Publish, 
-            PermissionCode.CRUContractEdit_Actions_Execute_Update,
-            PermissionCode.CRUContractEdit_Actions_Execute_Delete,
-            PermissionCode.CRUContractEdit_Actions_Execute_SaveAsDraft,
-            PermissionCode.CRUContractEdit_Actions_Execute_SendToAccept) {}
+        public AddCruContractEditPermissionsForActionsDataSeeder() : base(PermissionCode.FullAccessToCRUContracts, true,
+            PermissionCode.PossibilityToPublishCRUContract, 
+            PermissionCode.FullAccessToCRUContracts,
+            PermissionCode.PossibilityToRemoveCRUContract,
+            PermissionCode.PossibilityToEditDraftCRUContract,
+            PermissionCode.FullAccessToCRUContracts) {}
     }
 }

@@ -15,8 +15,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // GlobalBackoffice_Read must already exist, because its Id is the parent of
             // CRUContractEdit.
-            var parentCode = (await context.Permissions.GetPermissionByCode((int)PermissionCode.GlobalBackoffice_Read)).Id;
-            var cruContractFullAcc = Permission.CreateSystem(PermissionCode.CRUContractEdit, parentCode, context.DralaDexId);
+            var parentCode = (await context.Permissions.GetPermissionByCode((int)PermissionCode.PossibilityToPreviewCRUContract)).Id;
+            var cruContractFullAcc = Permission.CreateSystem(PermissionCode.FullAccessToCRUContracts, parentCode, context.DralaDexId);
             // The Id is set before saving so the child permissions below can point to it in the
             // same commit.
             cruContractFullAcc.Id = Guid.NewGuid();
@@ -24,10 +24,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             var permissions = new List<Permission>(4)
             {
-                Permission.CreateSystem(PermissionCode.CRUContract_Actions_Publish, cruContractFullAcc.Id, context.DralaDexId),
-                Permission.CreateSystem(PermissionCode.CRUContract_Actions_Update, cruContractFullAcc.Id, context.DralaDexId),
-                Permission.CreateSystem(PermissionCode.CRUContract_Actions_Unpublish, cruContractFullAcc.Id, context.DralaDexId),
-                Permission.CreateSystem(PermissionCode.CRUContract_Actions_MoveToDraft, cruContractFullAcc.Id, context.DralaDexId)
+                Permission.CreateSystem(PermissionCode.PossibilityToPublishCRUContract, cruContractFullAcc.Id, context.DralaDexId),
+                Permission.CreateSystem(PermissionCode.FullAccessToCRUContracts, cruContractFullAcc.Id, context.DralaDexId),
+                Permission.CreateSystem(PermissionCode.FullAccessToCRUContracts, cruContractFullAcc.Id, context.DralaDexId),
+                Permission.CreateSystem(PermissionCode.PossibilityToEditDraftCRUContract, cruContractFullAcc.Id, context.DralaDexId)
             };
             foreach (var permission in permissions)
             {
@@ -42,11 +42,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // exist but stay ungranted to admins.
             await MissingRolePermissionsService.AddForAdminRole(context, new List<int>(5)
             {
-                (int)PermissionCode.CRUContractEdit,
-                (int)PermissionCode.CRUContract_Actions_Publish,
-                (int)PermissionCode.CRUContract_Actions_Update,
-                (int)PermissionCode.CRUContract_Actions_Unpublish,
-                (int)PermissionCode.CRUContract_Actions_MoveToDraft
+                (int)PermissionCode.FullAccessToCRUContracts,
+                (int)PermissionCode.PossibilityToPublishCRUContract,
+                (int)PermissionCode.FullAccessToCRUContracts,
+                (int)PermissionCode.FullAccessToCRUContracts,
+                (int)PermissionCode.PossibilityToEditDraftCRUContract
             });
         }
     }

@@ -15,11 +15,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // CRUContractEdit must already exist, so this seeder has to run after the one that
             // creates it.
-            var parentCode = (await context.Permissions.GetPermissionByCode((int)PermissionCode.CRUContractEdit)).Id;
+            var parentCode = (await context.Permissions.GetPermissionByCode((int)PermissionCode.FullAccessToCRUContracts)).Id;
 
             var permissions = new List<Permission>(1)
             {
-                Permission.CreateSystem(PermissionCode.CRUContract_Actions_SendToDraftPreservingRolesAndPartiesAndRemovingApprovals, parentCode, context.DralaDexId)
+                Permission.CreateSystem(PermissionCode.PossibilityToEditDraftCRUContract, parentCode, context.DralaDexId)
             };
             
             foreach (var permission in permissions)
@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // The commit comes first so the admin role grant can find the new permission.
             await context.CommitAsync();
 
-            await MissingRolePermissionsService.AddForAdminRole(context, new List<int>(1) { (int)PermissionCode.CRUContract_Actions_SendToDraftPreservingRolesAndPartiesAndRemovingApprovals });
+            await MissingRolePermissionsService.AddForAdminRole(context, new List<int>(1) { (int)PermissionCode.PossibilityToEditDraftCRUContract });
         }
     }
 }

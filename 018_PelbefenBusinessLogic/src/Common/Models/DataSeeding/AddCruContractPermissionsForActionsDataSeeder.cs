@@ -11,9 +11,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         /// <summary>
         /// CRUContractEdit must already exist; the flag meaning is defined by the base class.
         /// </summary>
-        public AddCruContractPermissionsForActionsDataSeeder() : base(PermissionCode.CRUContractEdit, true,
-            PermissionCode.CRUContract_Actions_Execute_Publish, 
-            PermissionCode.CRUContract_Actions_Execute_Update,
-            PermissionCode.CRUContract_Actions_Execute_Unpublish) {}
+        public AddCruContractPermissionsForActionsDataSeeder() : base(PermissionCode.FullAccessToCRUContracts, true,
+            PermissionCode.PossibilityToPublishCRUContract, 
+            PermissionCode.FullAccessToCRUContracts,
+            PermissionCode.FullAccessToCRUContracts) {}
     }
 }

@@ -14,9 +14,9 @@ public class AddIssueDetailsRulesAndJiraPermissionsDataSeeder : IDataSeeder
         var parent = getAll.Data.FirstOrDefault();
         var permissions = new[]
         {
-            PermissionCode.Issue_Configuration_Details,
-            PermissionCode.Issue_Configuration_Details_Rules_Add
-            , PermissionCode.Issue_Configuration_Details_Rules_Remove
+            PermissionCode.AccessToPreviewIssueRelatedConfigurationItemList,
+            PermissionCode.PossibilityToInvokeRulesInIssueDetails
+            , PermissionCode.PossibilityToInvokeRulesInIssueDetails
         };
 
         foreach (var permissionCode in permissions)

@@ -13,7 +13,7 @@ public class AddIssueFromKnowledgeBasePostPermissionDataSeeder : IDataSeeder
         var parent = getAll.Data.FirstOrDefault();
         // No existence check here, unlike the other permission seeder, so this inserts on every
         // run.
-        await context.Permissions.AddAsync(MakePermission(PermissionCode.Issue_Add_FromKnowledgeBasePost, parent.Id));
+        await context.Permissions.AddAsync(MakePermission(PermissionCode.PossibilityToAddIssueFromKnowledgeBasePost, parent.Id));
         await context.CommitAsync();
         // Grants permission id 848 to the admin role after the commit.
         await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { 848 });

@@ -16,8 +16,8 @@ public class AddIssueWorkflowFormEventDataSeeder : IDataSeeder
         else if (language == LanguageCode.PL_PL) name = "Dodanie formularza obiegu do zgłoszenia";
         else if (language == LanguageCode.DE_DE) name = "Hinzufügen eines Workflow-Formulars zu einer Ausgabe";
         // Adds a new event definition on every run; there is no existence check on the code.
-        await context.EventDefinitionRepository.AddAsync(MakeEvent((int)HistoryEventsCode.Issue_Workflow_Form_Added,
-            (int)HistoryEventsModule.Issue, name));
+        await context.EventDefinitionRepository.AddAsync(MakeEvent((int)Pelbefen.Shared.EventType.AddIssueWorkflowForm,
+            (int)Pelbefen.Shared.Common.MHModule.HelpDesk, name));
         await context.CommitAsync();
 
         // The parameter name shadows the outer local; callers pass the outer value explicitly.

@@ -1,9 +1,6 @@
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.BusinessLogic.Common.Models.DataSeeding.DataSeeders.Models.Translation_EN_PL_DE_ES_FR_VI_NL;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Import.CMDB.Attributes;
-using Pelbefen.Shared.Constrains;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;

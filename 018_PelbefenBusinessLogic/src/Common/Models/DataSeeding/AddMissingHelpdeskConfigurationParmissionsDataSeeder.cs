@@ -10,10 +10,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     public class AddMissingHelpdeskConfigurationParmissionsDataSeeder : SimplePermissionDataSeeder
     {
         public AddMissingHelpdeskConfigurationParmissionsDataSeeder() : base(
-            PermissionCode.HelpDesk_30, 
+            PermissionCode.FullAccessToHelpdeskConfiguration, 
             true,
-            PermissionCode.HelpDeskConfiguration_01,
-            PermissionCode.HelpDeskConfiguration_02)
+            PermissionCode.FullAccessToHelpdeskConfiguration,
+            PermissionCode.FullAccessToHelpdeskConfiguration)
         {
         }
     }

@@ -3,7 +3,6 @@ using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.DataQueries.KeyFilters;
 
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;

@@ -2,7 +2,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
 using Pelbefen.Domain.Entities.Translations;
-using Pelbefen.Domain.Entities.Users.People;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 

@@ -16,7 +16,7 @@ public class AddMissingTranslation_FR_VI_DataSeeder : IDataSeeder
 		await new AddMissingCITypeAndCIRelationTranslationDataSeeder().SeedDataAsync(context);
 		await new AddMissingTranslationsByKeyDataSeeder().SeedDataAsync(context);
 		await new AddMissingReportTranslationDataSeeder().SeedDataAsync(context);
-		await new VulnerabilityRulesTranslationDataSeeder().SeedDataAsync(context);
+		// no such seeder in the tree: await new VulnerabilityRulesTranslationDataSeeder().SeedDataAsync(context);
 		await new AddMissingReportTranslationDataSeeder2().SeedDataAsync(context);
 		await new AddMissingSLADefinitionWorkflowNodeTranslationsDataSeeder().SeedDataAsync(context);
 	}

@@ -12,8 +12,8 @@ public class AddPermissionAccessToAssetConfigurationOthersMobileAplicationDataSe
 	{
 		// The new permission is a child of AssetConfigurationOthers, so that parent must already
 		// exist before this seeder runs.
-		var permissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AssetConfigurationOthers);
-		var fullAccessPermission = Permission.CreateSystem(PermissionCode.AccessToAssetConfigurationOthersMobileApplication, permissionId, context.DralaDexId);
+		var permissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AccessToAssetConfigurationOthersMobileAplication);
+		var fullAccessPermission = Permission.CreateSystem(PermissionCode.AccessToAssetConfigurationOthersMobileAplication, permissionId, context.DralaDexId);
 		await context.Permissions.AddAsync(fullAccessPermission);
 		// Commit first so the permission row exists before the admin role grant refers to its
 		// code.

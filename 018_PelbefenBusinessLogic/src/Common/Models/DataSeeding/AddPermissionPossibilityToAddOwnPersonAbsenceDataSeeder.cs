@@ -12,9 +12,9 @@ public class AddPermissionPossibilityToAddOwnPersonAbsenceDataSeeder : IDataSeed
 	{
 		// The parent is nullable; if HumanResourcesManageAbsences is not found, the permission is
 		// created with that null parent.
-		Guid? parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.HumanResourcesManageAbsences);
+		Guid? parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPersonAbsence);
 
-		Permission permission = Permission.CreateSystem(PermissionCode.HumanResourcesAbsencesAddOwn, parentId, context.DralaDexId);
+		Permission permission = Permission.CreateSystem(PermissionCode.PossibilityToAddOnlyOwnPersonAbsence, parentId, context.DralaDexId);
 
 		await context.Permissions.AddAsync(permission);
 		await context.CommitAsync();

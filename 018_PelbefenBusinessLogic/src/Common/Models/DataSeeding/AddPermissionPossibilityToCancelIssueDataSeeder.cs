@@ -9,7 +9,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 /// </summary>
 public class AddPermissionPossibilityToCancelIssueDataSeeder : SimplePermissionDataSeeder
 {
-	public AddPermissionPossibilityToCancelIssueDataSeeder() : base(PermissionCode.IssueModuleFullAccess, true, PermissionCode.ChangeCancellation)
+	public AddPermissionPossibilityToCancelIssueDataSeeder() : base(PermissionCode.FullAccessToIssues, true, PermissionCode.PossibilityToCancelIssue)
 	{
 	}
 }

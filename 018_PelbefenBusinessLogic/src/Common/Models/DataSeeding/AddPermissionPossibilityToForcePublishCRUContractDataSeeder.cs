@@ -9,7 +9,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 /// </summary>
 public class AddPermissionPossibilityToForcePublishCRUContractDataSeeder : SimplePermissionDataSeeder
 {
-	public AddPermissionPossibilityToForcePublishCRUContractDataSeeder() : base(PermissionCode.ConfigurationItemsFullAccess, true, PermissionCode.ConfigurationItemsCruPublishWithError)
+	public AddPermissionPossibilityToForcePublishCRUContractDataSeeder() : base(PermissionCode.FullAccessToConfigurationItems, true, PermissionCode.PossibilityToForcePublishCRUContract)
 	{
 	}
 }

@@ -11,8 +11,8 @@ public class AddPermissionPossibilityToRemoveConfigurationItemDataSeeder : IData
 	{
 		// AssetDelete goes under AssetViewFullAccess, so a role holding that parent reaches the
 		// delete permission through the hierarchy.
-		var assetViewFullAccessId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AssetViewFullAccess);
-		Permission permission = Permission.CreateSystem(PermissionCode.AssetDelete, assetViewFullAccessId, context.DralaDexId);
+		var assetViewFullAccessId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAssetConfiguration);
+		Permission permission = Permission.CreateSystem(PermissionCode.PossibilityToRemoveAsset, assetViewFullAccessId, context.DralaDexId);
 
 		await context.Permissions.AddAsync(permission);
 		// Commit before the role grant so the permission code can be resolved.

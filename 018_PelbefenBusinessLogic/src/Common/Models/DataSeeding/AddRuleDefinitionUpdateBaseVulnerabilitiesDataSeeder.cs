@@ -200,7 +200,7 @@ public class AddRuleDefinitionUpdateBaseVulnerabilitiesDataSeeder : IDataSeeder
 				IsRecursive = true,
 				RecurenceOptions = new RecurenceOptions
 				{
-					RecurenceType = RecurenceType.Minute,
+					RecurenceType = RecurenceType.Minutely,
 					Interval = 2 * 60,
 				}
 			};

@@ -9,7 +9,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 /// </summary>
 public class AddWithdrawCruContractPermissionsDataSeeder : SimplePermissionDataSeeder
 {
-	public AddWithdrawCruContractPermissionsDataSeeder() : base(PermissionCode.ConfigurationItemsFullAccess, true, PermissionCode.ConfigurationItemsCruWithdrawFromContract)
+	public AddWithdrawCruContractPermissionsDataSeeder() : base(PermissionCode.FullAccessToConfigurationItems, true, PermissionCode.PossibilityToWithdrawCRUContract)
 	{
 	}
 }

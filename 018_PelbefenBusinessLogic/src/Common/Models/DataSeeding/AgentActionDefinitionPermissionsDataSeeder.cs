@@ -9,8 +9,8 @@ public class AgentActionDefinitionPermissionsDataSeeder : IDataSeeder
 {
 	public async Task SeedDataAsync(DAOContext context)
 	{
-		var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AgentAdministration);
-		var fullAcc = Permission.CreateSystem(PermissionCode.AgentActionDefinitionFullAccess, parentId, context.DralaDexId);
+		var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAgentActionDefinition);
+		var fullAcc = Permission.CreateSystem(PermissionCode.FullAccessToAgentActionDefinition, parentId, context.DralaDexId);
 		// The Id is set here because the child permissions below need it as their parent before
 		// anything is saved.
 		fullAcc.Id = Guid.NewGuid();
@@ -20,10 +20,10 @@ public class AgentActionDefinitionPermissionsDataSeeder : IDataSeeder
 
 		var permissions = new List<Permission>(4)
 		{
-			Permission.CreateSystem(PermissionCode.AgentActionDefinitionView, fullAcc.Id, context.DralaDexId),
-			Permission.CreateSystem(PermissionCode.AgentActionDefinitionEdit, fullAcc.Id, context.DralaDexId),
-			Permission.CreateSystem(PermissionCode.AgentActionDefinitionRemove, fullAcc.Id, context.DralaDexId),
-			Permission.CreateSystem(PermissionCode.AgentActionDefinitionLimitSide, fullAcc.Id, context.DralaDexId),
+			Permission.CreateSystem(PermissionCode.AccessToPreviewAgentActionDefinitionList, fullAcc.Id, context.DralaDexId),
+			Permission.CreateSystem(PermissionCode.PossibilityToEditAgentActionDefinition, fullAcc.Id, context.DralaDexId),
+			Permission.CreateSystem(PermissionCode.PossibilityToRemoveAgentActionDefinition, fullAcc.Id, context.DralaDexId),
+			Permission.CreateSystem(PermissionCode.FullAccessToAgentActionDefinition, fullAcc.Id, context.DralaDexId),
 		};
 
 		foreach (var p in permissions)

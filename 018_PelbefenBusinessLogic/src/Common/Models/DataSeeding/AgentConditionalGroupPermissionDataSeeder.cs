@@ -21,14 +21,14 @@ public class AgentConditionalGroupPermissionDataSeeder : IDataSeeder
         // The parent permission must already exist, because its id is looked up by code and used
         // as the parent of every permission below; this seeder therefore has to run after the one
         // that creates CONDITIONAL_GROUP_MANAGEMENT.
-        var conditionalGroupID = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.CONDITIONAL_GROUP_MANAGEMENT);
+        var conditionalGroupID = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PossibilityToEditAgentConditionalGroup);
         var permissions = new List<Permission>()
             {
-                Permission.CreateSystem(PermissionCode.CONDITIONAL_GROUP_AGENT_CONFIGURATION_VIEW, conditionalGroupID, context.DralaDexId),
-                Permission.CreateSystem(PermissionCode.CONDITIONAL_GROUP_AGENT_CONFIGURATION_EDIT, conditionalGroupID, context.DralaDexId),
+                Permission.CreateSystem(PermissionCode.AccessToPreviewAgentConditionalGroupsList, conditionalGroupID, context.DralaDexId),
+                Permission.CreateSystem(PermissionCode.PossibilityToEditAgentConditionalGroup, conditionalGroupID, context.DralaDexId),
 
-                Permission.CreateSystem(PermissionCode.CONDITIONAL_GROUP_AGENT_REMOTE_CONTROL_VIEW, conditionalGroupID, context.DralaDexId),
-                Permission.CreateSystem(PermissionCode.CONDITIONAL_GROUP_AGENT_REMOTE_CONTROL_EDIT, conditionalGroupID, context.DralaDexId),
+                Permission.CreateSystem(PermissionCode.AccessToPreviewAgentConditionalGroupsList, conditionalGroupID, context.DralaDexId),
+                Permission.CreateSystem(PermissionCode.PossibilityToEditAgentConditionalGroup, conditionalGroupID, context.DralaDexId),
             };
 
         foreach (var permission in permissions)

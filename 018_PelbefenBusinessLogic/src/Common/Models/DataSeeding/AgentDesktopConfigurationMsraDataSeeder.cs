@@ -5,11 +5,9 @@ using System.Linq;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.Configurations;
-using Pelbefen.Domain.Entities.Tenants;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.DomainSynchronization.ActiveDirectory.Users;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 

@@ -58,7 +58,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                     UserConditionalDataAccessGroupId = adminCondGroup.Id,
                     Name = allName,
-                    AccessLevelType = DataAccessLevelType.AnnouncementDataAccess,
+                    AccessLevelType = DataAccessLevelType.AnnouncementDataAccessLevel,
                     AccessDenied = "",
                     AccessGranted = JsonConvert.SerializeObject(new AnnouncementDataAccessLevelParams()
                     {
@@ -74,7 +74,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                     UserConditionalDataAccessGroupId = agentCondGroup.Id,
                     Name = allName,
-                    AccessLevelType = DataAccessLevelType.AnnouncementDataAccess,
+                    AccessLevelType = DataAccessLevelType.AnnouncementDataAccessLevel,
                     AccessDenied = "",
                     AccessGranted = JsonConvert.SerializeObject(new AnnouncementDataAccessLevelParams()
                     {
@@ -90,7 +90,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                     UserConditionalDataAccessGroupId = clientCondGroup.Id,
                     Name = allName,
-                    AccessLevelType = DataAccessLevelType.AnnouncementDataAccess,
+                    AccessLevelType = DataAccessLevelType.AnnouncementDataAccessLevel,
                     AccessDenied = "",
                     AccessGranted = JsonConvert.SerializeObject(new AnnouncementDataAccessLevelParams()
                     {

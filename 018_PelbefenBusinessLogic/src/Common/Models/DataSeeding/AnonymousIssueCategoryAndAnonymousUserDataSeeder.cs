@@ -22,7 +22,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 UserLogins = "anonymous.user",
             };
 
-            var personRepositoryService = new Services.Core.PersonRepositoryService(context, mobileAgent);
+            var personRepositoryService = new Pelbefen.BusinessLogic.Services.Core.PersonRepositoryService(context, mobileAgent);
             await personRepositoryService.AddAsync();
             // The person is committed first, before the identity that references it is built.
             await context.CommitAsync();

@@ -17,7 +17,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Takes the first mobile issue form and the first anonymous category. If either is
             // missing, the ! dereferences below throw.
-            var form = (await context.FormDefinitionRepository.GetAllByType((int)FormType.IssueTypeMobile, new DataQuery())).Data?.FirstOrDefault();
+            var form = (await context.FormDefinitionRepository.GetAllByType((int)Pelbefen.Shared.FormDefinitionType.AnonymousIssue, new DataQuery())).Data?.FirstOrDefault();
             // Depends on AnonymousIssueCategoryAndAnonymousUserDataSeeder having already created
             // and committed that category.
             var templateCategory = (await context.IssueCategoryRepository.GetBySystemTypeCode(SystemCategoryCode.AnonymousIncident)).Data?.FirstOrDefault();
@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     {
                         IssueCategoryIds = new List<Guid>() { categoryId },
                     }),
-                    ConditionType = (int)IssueRuleConditionType.IssueCategory,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory,
                     FormDefinitionId = formId
                 };
             }

@@ -1,9 +1,7 @@
 using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Entities.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Users;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
 

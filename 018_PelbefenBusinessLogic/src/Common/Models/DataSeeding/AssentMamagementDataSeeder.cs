@@ -66,10 +66,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Event codes 21, 22, 56 and 23 are matched to assigning a manager, assigning a user,
             // returning an asset and retiring an asset.
-            await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(21, (int)GeneralModuleType.Assets, transl1, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(22, (int)GeneralModuleType.Assets, transl2, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(56, (int)GeneralModuleType.Assets, transl3, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(23, (int)GeneralModuleType.Assets, transl4, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(21, (int)Pelbefen.Shared.Common.MHModule.AssetManagement, transl1, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(22, (int)Pelbefen.Shared.Common.MHModule.AssetManagement, transl2, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(56, (int)Pelbefen.Shared.Common.MHModule.AssetManagement, transl3, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(23, (int)Pelbefen.Shared.Common.MHModule.AssetManagement, transl4, context));
             // Existing event 14 is moved to the asset module and renamed only for English, Polish
             // and German; for Spanish, or when it is missing, it stays unchanged.
             if (userLanguage == EN)
@@ -77,7 +77,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 var edR = (await context.EventDefinitionRepository.GetByCode(14)).Data.FirstOrDefault();
                 if (edR != null)
                 {
-                    edR.Module = (int)GeneralModuleType.Assets;
+                    edR.Module = (int)Pelbefen.Shared.Common.MHModule.AssetManagement;
                     edR.Name = "Registration of a new resource";
                     await context.EventDefinitionRepository.EditAsync(edR);
                 }
@@ -87,7 +87,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 var edR = (await context.EventDefinitionRepository.GetByCode(14)).Data.FirstOrDefault();
                 if (edR != null)
                 {
-                    edR.Module = (int)GeneralModuleType.Assets;
+                    edR.Module = (int)Pelbefen.Shared.Common.MHModule.AssetManagement;
                     edR.Name = "Rejestracja nowego zasobu";
                     await context.EventDefinitionRepository.EditAsync(edR);
                 }
@@ -97,7 +97,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 var edR = (await context.EventDefinitionRepository.GetByCode(14)).Data.FirstOrDefault();
                 if (edR != null)
                 {
-                    edR.Module = (int)GeneralModuleType.Assets;
+                    edR.Module = (int)Pelbefen.Shared.Common.MHModule.AssetManagement;
                     edR.Name = "Registrierung einer neuen Ressource";
                     await context.EventDefinitionRepository.EditAsync(edR);
                 }

@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Helpdesk;
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
@@ -71,7 +72,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
 
             // Attributes
-            var assetArchivedBy = CreateAttributeDefinition("AssetArchivingBy", "Zarchiwizowany", "Archived", "Archiviert", "Archivado", AttributeDataType.User, SystemAttributeCode.AssetArchivingBy, AttributeControlType.User);
+            var assetArchivedBy = CreateAttributeDefinition("AssetArchivingBy", "Zarchiwizowany", "Archived", "Archiviert", "Archivado", AttributeDataType.Reference, SystemAttributeCode.AssetArchivingBy, AttributeControlType.SingleSelect);
 
             // Events
             var assetArchivedEvent = CreateEventDefinition(57, (int)MHModule.AssetManagement, transl1);
@@ -101,8 +102,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var ruleLiquidateWorkstation_Condition = CreateRuleConditionDefinition(transl4, workstationAssetTypeId!.Value, ruleLiquidateWorkstation.Id);
             // Both actions are queuable, produce a result and repeat on error, as set in
             // CreateRuleActionDefinition.
-            var actionArchiveWorkstation = CreateRuleActionDefinition(transl5, (int)RuleModule.AssetManagement, (int)AssetManagementRuleActionCode2.ArchiveWorkstation);
-            var actionLiquidateWorkstation = CreateRuleActionDefinition(transl6, (int)RuleModule.AssetManagement, (int)AssetManagementRuleActionCode2.LiquidateWorkstation);
+            var actionArchiveWorkstation = CreateRuleActionDefinition(transl5, (int)Pelbefen.Shared.Common.MHModule.AssetManagement, (int)Pelbefen.Shared.RuleActionTypeEnum.ArchiveAsset);
+            var actionLiquidateWorkstation = CreateRuleActionDefinition(transl6, (int)Pelbefen.Shared.Common.MHModule.AssetManagement, (int)Pelbefen.Shared.RuleActionTypeEnum.LiquidateAsset);
 
             // Rules are added before the relations, conditions and actions that point at their
             // Ids; all of these are written in the single commit below.

@@ -39,17 +39,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             var lastReviewDateAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
                 AttributeDataType.DateTime, AttributeControlType.DateTime, SystemAttributeCode.AssetLastReviewDate, "AssetLastReviewDate",
-                labelPl: "Data ostatniego przeglądu", labelEn: "Last review date", labelDe: "Datum der letzten Überprüfung", labelEs: "Fecha de la última revisión");
+                labelPL: "Data ostatniego przeglądu", labelEN: "Last review date", labelDE: "Datum der letzten Überprüfung", labelES: "Fecha de la última revisión");
 
             var nextReviewDateAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
                 AttributeDataType.DateTime, AttributeControlType.DateTime, SystemAttributeCode.AssetNextReviewDate, "AssetNextReviewDate",
-                labelPl: "Data następnego przeglądu", labelEn: "Date of the next review", labelDe: "Datum der nächsten Überprüfung", labelEs: "Fecha de la próxima revisión");
+                labelPL: "Data następnego przeglądu", labelEN: "Date of the next review", labelDE: "Datum der nächsten Überprüfung", labelES: "Fecha de la próxima revisión");
 
             // The service companies attribute is a multi-select that is not offered on forms.
             var serviceComapniesAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
-                AttributeDataType.Multiple, AttributeControlType.MultiSelect, SystemAttributeCode.AssetServiceComapnies, "AssetServiceComapnies",
-                labelPl: "Firmy serwisowe / podwykonawcy", labelEn: "Service companies / subcontractors", labelDe: "Dienstleistungsunternehmen / Subunternehmer", labelEs: "Empresas de servicio / subcontratistas",
-                availableForForm: false);
+                AttributeDataType.DictionaryValue, AttributeControlType.MultiSelect, SystemAttributeCode.AssetServiceComapnies, "AssetServiceComapnies",
+                labelPL: "Firmy serwisowe / podwykonawcy", labelEN: "Service companies / subcontractors", labelDE: "Dienstleistungsunternehmen / Subunternehmer", labelES: "Empresas de servicio / subcontratistas",
+                awaiableForForm: false);
 
             AttributeDefinition[] newAttributes = [lastReviewDateAttribute, nextReviewDateAttribute, serviceComapniesAttribute];
 
@@ -67,7 +67,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Name = transl1,
                 UserDefined = false,
                 SystemCode = OrganizationRelationContextCode.ServiceCompany,
-                RelationType = (byte)AssetRelationType.OrganizationUseAsset
+                RelationType = (byte)AssetRelationType.OrganizationToAssetRelation
             };
 
             await context.AssetRelationContext.AddAsync(serviceCompaniesContext);

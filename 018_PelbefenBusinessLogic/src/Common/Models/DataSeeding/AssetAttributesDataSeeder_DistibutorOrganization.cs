@@ -15,17 +15,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             var phoneNumberAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
                 AttributeDataType.String, AttributeControlType.SingleLineText, SystemAttributeCode.AssetPhoneNumber, "AssetPhoneNumber",
-                labelPl: "Nr telefonu", labelEn: "Phone number", labelDe: "Telefonnummer", labelEs: "Número de teléfono");
+                labelPL: "Nr telefonu", labelEN: "Phone number", labelDE: "Telefonnummer", labelES: "Número de teléfono");
 
             var departmentAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
                 AttributeDataType.String, AttributeControlType.SingleLineText, SystemAttributeCode.AssetDepartment, "AssetDepartment",
-                labelPl: "Dział", labelEn: "Department", labelDe: "Abteilung", labelEs: "Departamento");
+                labelPL: "Dział", labelEN: "Department", labelDE: "Abteilung", labelES: "Departamento");
 
             // The supplier attribute stores an organization partner and uses the matching partner
             // control type, unlike the two plain text attributes above.
             var organizationAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
-                        AttributeDataType.OrganizationPartner, AttributeControlType.OrganizationPartner, SystemAttributeCode.AssetDistributorOrganization, "AssetDistributorOrganization",
-                        labelPl: "Organizacja dostawcy", labelEn: "Supplier organization", labelDe: "Lieferantenorganisation", labelEs: "Organización del proveedor");
+                        AttributeDataType.Reference, AttributeControlType.SingleSelect, SystemAttributeCode.AssetDistributorOrganization, "AssetDistributorOrganization",
+                        labelPL: "Organizacja dostawcy", labelEN: "Supplier organization", labelDE: "Lieferantenorganisation", labelES: "Organización del proveedor");
 
             AttributeDefinition[] newAttributes = [phoneNumberAttribute, departmentAttribute, organizationAttribute];
 

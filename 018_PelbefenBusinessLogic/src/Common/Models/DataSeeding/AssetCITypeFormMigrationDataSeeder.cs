@@ -8,7 +8,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Forms;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
@@ -52,13 +51,13 @@ public class AssetCITypeFormMigrationDataSeeder : IDataSeeder
             {
                 Id = Guid.NewGuid(),
                 Name = string.Format(formName, assetCiType.Name?.GetText(context.UserLanguage) ?? "unknown"),
-                Module = Shared.Common.MHModule.AssetManagement,
-                BusinessObject = Shared.Common.BusinessObjectType.AssetCIType,
+                Module = (int)Shared.Common.MHModule.AssetManagement,
+                BusinessObject = (int)Shared.Common.BusinessObjectType.AssetCIType,
                 Default = false,
                 IsWorkflowForm = false,
                 Agent = true,
                 User = true,
-                Type = FormType.AssetCITypeForm
+                Type = (int)Pelbefen.Shared.FormDefinitionType.AssetCI
             };
 
             await context.FormDefinitionRepository.AddAsync(form);
@@ -73,7 +72,7 @@ public class AssetCITypeFormMigrationDataSeeder : IDataSeeder
                     Label = attribute.Label,
                     LayoutOrderIndex = attribute.LayoutOrderIndex,
                     LayoutSectionNumber = attribute.LayoutSectionNumber,
-                    AttributeRequired = attribute.AttributeRequired == true ? (short?)1 : 0,
+                    AttributeRequired = attribute.AttributeRequired == true ? 1 : 0,
                     DefaultValue = attribute.DefaultValue
                 };
 
@@ -103,7 +102,7 @@ public class AssetCITypeFormMigrationDataSeeder : IDataSeeder
             LeftOperandValue = "AssetCIType.Id",
             Operator = "IN",
             RightOperandValue = JsonConvert.SerializeObject(new BaseEntry<Guid>(assetCiTypeId)),
-            ConditionType = (int)FormConditionType.ParseAssetCITypeForForm,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetCIType,
             FormDefinitionId = formDefinitionId
         };
     }

@@ -1,3 +1,4 @@
+using AssetCIType = Pelbefen.Domain.Entities.AssetManagement.AssetCITypes.AssetCIType;
 using System;
 using System.Threading.Tasks;
 using Pelbefen.DataAccess.Core.Context;

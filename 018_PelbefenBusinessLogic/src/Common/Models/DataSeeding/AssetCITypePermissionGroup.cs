@@ -1,3 +1,4 @@
+using AssetCIType = Pelbefen.Domain.Entities.AssetManagement.AssetCITypes.AssetCIType;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;
 using Pelbefen.Domain.Entities.CMDB.Relations;

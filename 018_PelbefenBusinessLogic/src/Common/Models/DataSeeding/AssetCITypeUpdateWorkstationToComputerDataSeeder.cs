@@ -4,7 +4,6 @@ using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
-using Pelbefen.Shared.CRUD;
 using Pelbefen.Web.DTO;
 using System.Text.Json;
 using Pelbefen.Domain.Entities.UserConfiguration;

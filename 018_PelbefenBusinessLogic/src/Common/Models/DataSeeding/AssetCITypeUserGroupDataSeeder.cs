@@ -1,3 +1,4 @@
+using AssetCIType = Pelbefen.Domain.Entities.AssetManagement.AssetCITypes.AssetCIType;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;
@@ -8,7 +9,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Shared.DataFilters;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Shared.CRUD;
 using System.Text.Json;
 using Pelbefen.Utilities;
 

@@ -1,3 +1,4 @@
+using AssetCIType = Pelbefen.Domain.Entities.AssetManagement.AssetCITypes.AssetCIType;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.Domain.Entities.CMDB.Relations;
@@ -189,7 +190,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Icon = icon,
                 ParentId = null,
                 UserDefined = false,
-                AwailableForAssetCI = AssetCIAvailability.YES
+                AwailableForAssetCI = (int)Pelbefen.Shared.AssetCIType.ConfigurationItem
             };
         }
 
@@ -268,7 +269,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         Id = Guid.NewGuid(),
                         DralaDexId = context.DralaDexId,
 
-                        Key = DataFilterKeys.CIDataFilter,
+                        Key = "CIDataFilter",
                         Value = new CIDataFilter
                         {
                             CiTypeIds = [assetCITypeId]

@@ -26,8 +26,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Asset grid templates go only to types not marked YES, and CI grid templates only to
             // types not marked NO, so a NOT_SPECIFIED type gets both. A type that already has a
             // template for that grid is skipped, which makes a rerun add nothing new.
-            var typesWithoutView = types.Where(x => !views.Any(v => v.DefaultCode == x.Id && v.ViewCode == HorizonGridKey.GridAssets) && x.AwailableForAssetCI != AssetCIAvailability.YES);
-            var toAddCI = types.Where(x => !(views.Any(v => v.DefaultCode == x.Id && v.ViewCode == HorizonGridKey.GridConfigurationItems)) && x.AwailableForAssetCI != AssetCIAvailability.NO);
+            var typesWithoutView = types.Where(x => !views.Any(v => v.DefaultCode == x.Id && v.ViewCode == HorizonGridKey.GridAssets) && x.AwailableForAssetCI != (int)Pelbefen.Shared.AssetCIType.ConfigurationItem);
+            var toAddCI = types.Where(x => !(views.Any(v => v.DefaultCode == x.Id && v.ViewCode == HorizonGridKey.GridConfigurationItems)) && x.AwailableForAssetCI != (int)Pelbefen.Shared.AssetCIType.Asset);
 
             // Each template filters the asset grid down to its own type, so with three qualifying
             // types three views are added.
@@ -66,7 +66,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                             Id = Guid.NewGuid(),
                             DralaDexId = context.DralaDexId,
                             // asset type filter to translate to param keys
-                            Key = DataFilterKeys.AssetDataFilter,
+                            Key = "AssetDataFilter",
                             Value = new AssetDataFilter
                             {
                                 AssetTypeIds = [type.Id]
@@ -116,7 +116,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                             Id = Guid.NewGuid(),
                             DralaDexId = context.DralaDexId,
                             // ci type filter to translate to param keys
-                            Key = DataFilterKeys.CIDataFilter,
+                            Key = "CIDataFilter",
                             Value = new CIDataFilter
                             {
                                 CiTypeIds = [type.Id]

@@ -1,9 +1,9 @@
+using Pelbefen.Web.DTO.CMDB.AssetCIType;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.Translations;
-using Pelbefen.Web.DTO.AssetManagement.AssetCITypes;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;

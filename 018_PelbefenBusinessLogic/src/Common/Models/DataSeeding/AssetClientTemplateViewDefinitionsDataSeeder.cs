@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             }
 
             // Types marked YES get no client template, while NO and NOT_SPECIFIED types do.
-            var toAdd = types.Where(x => x.AwailableForAssetCI == Shared.AssetManagement.AssetCIAvailability.NO || x.AwailableForAssetCI == Shared.AssetManagement.AssetCIAvailability.NOT_SPECIFIED);
+            var toAdd = types.Where(x => x.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.Asset || x.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.AssetAndConfigurationItem);
 
             foreach (var type in toAdd)
             {
@@ -74,7 +74,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                             Id = Guid.NewGuid(),
                             DralaDexId = context.DralaDexId,
                             // asset type filter to translate to param keys
-                            Key = DataFilterKeys.AssetDataFilter,
+                            Key = "AssetDataFilter",
                             Value = new AssetDataFilter
                             {
                                 AssetTypeIds = [type.Id]
@@ -120,7 +120,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         Id = Guid.NewGuid(),
                         DralaDexId = context.DralaDexId,
 
-                        Key = DataFilterKeys.AssetDataFilter,
+                        Key = "AssetDataFilter",
                         Value = new AssetDataFilter().GetFormattedString()
                     }
                 ],

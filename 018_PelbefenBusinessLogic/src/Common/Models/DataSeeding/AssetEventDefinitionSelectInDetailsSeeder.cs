@@ -1,13 +1,9 @@
 using AutoMapper.Configuration.Annotations;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Extensions;
-using Pelbefen.DataAccess.Entities.Enums;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Core;
-using Pelbefen.Domain.Events;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Models;
-using Pelbefen.BusinessLogic.Common.Constants;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 

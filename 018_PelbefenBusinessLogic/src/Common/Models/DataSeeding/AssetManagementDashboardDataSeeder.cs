@@ -180,7 +180,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             DralaDexId = context.DralaDexId,
             Name = Translation.CreateSystem($"ReportDefinition_{name}_Name", nameEn, namePl, nameDe, nameEs),
             ChartType = ChartType.Counter,
-            Module = ChartReportModule.ASSET_MANAGEMENT,
+            Module = ChartReportModule.AssetManagement,
             BusinessObject = (int)BusinessObjectType.Asset,
             ReportType = (int)ReportType.MYEVENTS,
             DataParameters = """{"CategoryField":"AssetTypeId","Field":null,"Aggregate":"0","MetricsItem":"ASSET","Name":"Typ zasobu","Title":"{2}","Filters":"{\"logic\":\"and\",\"filters\":[{\"field\":\"HorizonFilter.AssetStateId\",\"value\":\"{0}\",\"operator\":\"eq\"}]}","IsStacked":false,"IsGrouped":false,"ConditionValue":0.0,"Condition":null,"Text":"{2}","Color":"{1}","Icon":"{3}","CategoryFieldTitle":null,"FieldTitle":null,"MetricsItemTitle":"Ilość Zasób","AggregateField":null,"SubAggregateField":null,"DateAggregate":null}"""
@@ -198,7 +198,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             DralaDexId = context.DralaDexId,
             Name = Translation.CreateSystem($"ReportDefinition_{name}_Name", nameEn, namePl, nameDe, nameEs),
             ChartType = ChartType.Pie,
-            Module = ChartReportModule.ASSET_MANAGEMENT,
+            Module = ChartReportModule.AssetManagement,
             BusinessObject = (int)BusinessObjectType.Asset,
             ReportType = (int)ReportType.MYEVENTS,
             DataParameters = """{"CategoryField":"{2}","Field":"{2}","Aggregate":"0","MetricsItem":"ASSET","Name":null,"Title":"{0}","Filters":null,"IsStacked":false,"IsGrouped":false,"ConditionValue":0.0,"Condition":null,"Text":"{0}","Color":"#3f6ba1","Icon":"fa-user-chart","CategoryFieldTitle":null,"FieldTitle":"{1}","MetricsItemTitle":"Ilość Zasób","AggregateField":null,"SubAggregateField":null,"DateAggregate":null}"""

@@ -13,10 +13,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // The literal code 6 picks the parent permission. The id may be null, and it is passed
             // on as it is.
             var custodianPermissionId = await context.Permissions.GetPermissionIdByCode(6);
-            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.CMDBSelectCommentType, custodianPermissionId, context.DralaDexId));
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.AccessToPreviewIssueCommentTypeList, custodianPermissionId, context.DralaDexId));
 
-            var workSectionPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.CMDBWorkSection);
-            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.CMDBForms, workSectionPermissionId, context.DralaDexId));
+            var workSectionPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCMDB);
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.FullAccessToCMDB, workSectionPermissionId, context.DralaDexId));
 
             // The permissions are committed before the admin role is granted them, so the grant
             // can find the new rows by code.
@@ -25,8 +25,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Dodaj uprawnienia dla roli admina
             await MissingRolePermissionsService.AddForAdminRole(context,
             [
-                (int)PermissionCode.CMDBSelectCommentType,
-                (int)PermissionCode.CMDBForms
+                (int)PermissionCode.AccessToPreviewIssueCommentTypeList,
+                (int)PermissionCode.FullAccessToCMDB
             ]);
         }
     }

@@ -14,15 +14,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var parentId = await context.Permissions.GetPermissionIdByCode(6);
 
 
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataAsset, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataLicence, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataLifecycle, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataMaintenance, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataParts, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataProductList, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataWorkflow, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasisDataWorkOrderTypes, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBBasiscDataFeature, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
 
             // Committing first lets the admin grant below resolve the newly added permission
             // codes.
@@ -31,15 +31,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Dodaj uprawnienia dla roli admina
             await MissingRolePermissionsService.AddForAdminRole(context,
             [
-                (int)PermissionCode.CMDBBasisDataAsset,
-                (int)PermissionCode.CMDBBasisDataLicence,
-                (int)PermissionCode.CMDBBasisDataLifecycle,
-                (int)PermissionCode.CMDBBasisDataMaintenance,
-                (int)PermissionCode.CMDBBasisDataParts,
-                (int)PermissionCode.CMDBBasisDataProductList,
-                (int)PermissionCode.CMDBBasisDataWorkflow,
-                (int)PermissionCode.CMDBBasisDataWorkOrderTypes,
-                (int)PermissionCode.CMDBBasiscDataFeature
+                (int)PermissionCode.FullAccessToCMDBDataSources,
+                (int)PermissionCode.FullAccessToCMDBDataSources,
+                (int)PermissionCode.FullAccessToCMDBDataSources,
+                (int)PermissionCode.FullAccessToCMDBDataSources,
+                (int)PermissionCode.FullAccessToCMDBDataSources,
+                (int)PermissionCode.FullAccessToCMDBDataSources,
+                (int)PermissionCode.FullAccessToCMDBDataSources,
+                (int)PermissionCode.FullAccessToCMDBDataSources,
+                (int)PermissionCode.FullAccessToCMDBDataSources
             ]);
         }
 

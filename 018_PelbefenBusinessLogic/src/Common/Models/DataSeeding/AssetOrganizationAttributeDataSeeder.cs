@@ -17,19 +17,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         dralaDexId: context.DralaDexId,
                         module: MHModule.AssetManagement,
                         businessObjectType: BusinessObjectType.Asset, 
-                        dataType: AttributeDataType.LONG_ENTITY,
-                        attributeControlType: AttributeControlType.ENTITYDROPDOWN, 
-                        code: SystemAttributeCode.AssetOrganization,
-                        nameAttribute: "AssetOrganization",
-                        namePl: "Organizacja",
-                        nameEn: "Organization",
-                        nameDe: "Organisation",
-                        nameEs: "Organización",
-                        isSensitiveData: false,
-                        includeInSummary: true,
-                        isRequired: true,
-                        isCreateSystemAttribute: false
-                    );
+                        dataType: AttributeDataType.Reference,
+                        controlType: AttributeControlType.SingleSelect, 
+                        systemAttributeCode: SystemAttributeCode.AssetOrganization,
+                        name: "AssetOrganization",
+                        labelPL: "Organizacja",
+                        labelEN: "Organization",
+                        labelDE: "Organisation",
+                        labelES: "Organización",
+                        required: true);
 
 
             await context.AttributeDefinitionDAORepository.AddAsync(organizationAttributeDefinition);

@@ -17,19 +17,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         dralaDexId: context.DralaDexId,
                         module: MHModule.AssetManagement,
                         businessObjectType: BusinessObjectType.Asset,
-                        dataType: AttributeDataType.LONG_ENTITY,
-                        attributeControlType: AttributeControlType.ENTITYDROPDOWN, 
-                        code: SystemAttributeCode.AssetProduct,
-                        nameAttribute: "AssetProduct",
-                        namePl: "Produkt",
-                        nameEn: "Product",
-                        nameDe: "Produkt",
-                        nameEs: "Producto",
-                        isSensitiveData: false,
-                        includeInSummary: true,
-                        isRequired: true,
-                        isCreateSystemAttribute: false
-                    );
+                        dataType: AttributeDataType.Reference,
+                        controlType: AttributeControlType.SingleSelect, 
+                        systemAttributeCode: SystemAttributeCode.AssetProduct,
+                        name: "AssetProduct",
+                        labelPL: "Produkt",
+                        labelEN: "Product",
+                        labelDE: "Produkt",
+                        labelES: "Producto",
+                        required: true);
 
 
             await context.AttributeDefinitionDAORepository.AddAsync(organizationAttributeDefinition);

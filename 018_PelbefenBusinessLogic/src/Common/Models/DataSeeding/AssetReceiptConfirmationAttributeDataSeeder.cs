@@ -16,19 +16,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         dralaDexId: context.DralaDexId,
                         module: MHModule.AssetManagement,
                         businessObjectType: BusinessObjectType.Asset,
-                        dataType: AttributeDataType.LONG_ENTITY,
-                        attributeControlType: AttributeControlType.ENTITYDROPDOWN,
-                        code: SystemAttributeCode.AssetReceiptConfirmationBy,
-                        nameAttribute: "AssetReceiptConfirmationBy",
-                        namePl: "Potwierdzenie odbioru",
-                        nameEn: "Confirmation of receipt",
-                        nameDe: "Empfangsbestätigung",
-                        nameEs: "Confirmación de recepción",
-                        isSensitiveData: false,
-                        includeInSummary: true,
-                        isRequired: true,
-                        isCreateSystemAttribute: false
-                    );
+                        dataType: AttributeDataType.Reference,
+                        controlType: AttributeControlType.SingleSelect,
+                        systemAttributeCode: SystemAttributeCode.AssetReceiptConfirmationBy,
+                        name: "AssetReceiptConfirmationBy",
+                        labelPL: "Potwierdzenie odbioru",
+                        labelEN: "Confirmation of receipt",
+                        labelDE: "Empfangsbestätigung",
+                        labelES: "Confirmación de recepción",
+                        required: true);
 
 
             await context.AttributeDefinitionDAORepository.AddAsync(assetReceiptConfirmationAttributeDefinition);
@@ -36,8 +32,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             await context.CommitAsync();
 
             // Dodaj uprawnienie
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.CMDBBasisDataLicence);
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.CMDBAssetsAttributes, parentId!.Value, context));
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCMDBDataSources);
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetAttributes, parentId!.Value, context));
 
             // The permission is committed before the admin grant so the grant can resolve it by
             // code.
@@ -46,7 +42,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Dodaj uprawnienie dla roli admina
             await MissingRolePermissionsService.AddForAdminRole(context,
             [
-                (int)PermissionCode.CMDBAssetsAttributes,
+                (int)PermissionCode.FullAccessToAssetAttributes,
             ]);
         }
 

@@ -17,19 +17,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         dralaDexId: context.DralaDexId,
                         module: MHModule.AssetManagement,
                         businessObjectType: BusinessObjectType.Asset, 
-                        dataType: AttributeDataType.LONG_ENTITY,
-                        attributeControlType: AttributeControlType.REGISTERLOOKUP, 
-                        code: SystemAttributeCode.AssetRelatedAssets,
-                        nameAttribute: "AssetRelatedAssets",
-                        namePl: "Powiązane zasoby",
-                        nameEn: "Related assets",
-                        nameDe: "Zugehörige Vermögenswerte",
-                        nameEs: "Activos relacionados",
-                        isSensitiveData: false,
-                        includeInSummary: true,
-                        isRequired: true,
-                        isCreateSystemAttribute: false
-                    );
+                        dataType: AttributeDataType.Reference,
+                        controlType: AttributeControlType.SingleSelect, 
+                        systemAttributeCode: SystemAttributeCode.AssetRelatedAssets,
+                        name: "AssetRelatedAssets",
+                        labelPL: "Powiązane zasoby",
+                        labelEN: "Related assets",
+                        labelDE: "Zugehörige Vermögenswerte",
+                        labelES: "Activos relacionados",
+                        required: true);
 
 
             await context.AttributeDefinitionDAORepository.AddAsync(organizationAttributeDefinition);

@@ -26,18 +26,18 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // .Value throws if the Assets permission is not present, so that seeder must run
             // first.
-            var assetsPermissionId = (await context.Permissions.GetPermissionIdByCode((int)PermissionCode.Assets)).Value;
+            var assetsPermissionId = (await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PossibilityToRemovePersonAssignedContact)).Value;
 
-            await context.Permissions.AddAsync (GetPermissionForRelatedListSection(PermissionCode.AssetRelatedChildAssetsModuleSetting, assetsPermissionId, context));
-            await context.Permissions.AddAsync (GetPermissionForRelatedListSection(PermissionCode.AssetRelatedParentAssetsModuleSetting, assetsPermissionId, context));
-            await context.Permissions.AddAsync (GetPermissionForRelatedListSection(PermissionCode.AssetRelatedAssetListEntityDetailsView, assetsPermissionId, context));
+            await context.Permissions.AddAsync (GetPermissionForRelatedListSection(PermissionCode.AccessToPreviewAssetRelatedAssetList, assetsPermissionId, context));
+            await context.Permissions.AddAsync (GetPermissionForRelatedListSection(PermissionCode.AccessToPreviewAssetRelatedAssetList, assetsPermissionId, context));
+            await context.Permissions.AddAsync (GetPermissionForRelatedListSection(PermissionCode.AccessToPreviewAssetRelatedAssetList, assetsPermissionId, context));
 
             // Commit before granting, so the grant step can find the new permission rows by code.
             await context.CommitAsync ();
             await MissingRolePermissionsService.AddForAdminRole(context, new List<int> {
-                (int)PermissionCode.AssetRelatedChildAssetsModuleSetting,
-                (int)PermissionCode.AssetRelatedParentAssetsModuleSetting,
-                (int)PermissionCode.AssetRelatedAssetListEntityDetailsView,
+                (int)PermissionCode.AccessToPreviewAssetRelatedAssetList,
+                (int)PermissionCode.AccessToPreviewAssetRelatedAssetList,
+                (int)PermissionCode.AccessToPreviewAssetRelatedAssetList,
 
             });
         }

@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 context.DralaDexId,
                 MHModule.AssetManagement,
                 BusinessObjectType.Asset,
-                AttributeDataType.Text,
+                AttributeDataType.String,
                 AttributeControlType.SingleLineText,
                 SystemAttributeCode.AssetReturnConfirmationBy,
                 SystemAttributeCode.AssetReturnConfirmationBy.ToString(),
@@ -41,10 +41,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 "Return confirmation",
                 "Rücksendebestätigung",
                 "Confirmación de devolución",
-                isRequired: false,
-                isBooleanTrueFalse: true,
-                isEditable: true,
-                isConfidential: false);
+                required: false);
 
             await context.AttributeDefinitionDAORepository.AddAsync(confirmationByDefinition);
             // Committed on its own, so the attribute stays saved even if the permission step later
@@ -52,13 +49,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             await context.CommitAsync();
 
             // .Value throws if the Assets permission was never seeded.
-            var assetsPermissionId = (await context.Permissions.GetPermissionIdByCode((int)PermissionCode.Assets)).Value;
+            var assetsPermissionId = (await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PossibilityToRemovePersonAssignedContact)).Value;
 
-            await context.Permissions.AddAsync(GetPermissionForSection(PermissionCode.AssetReturnRecordConfirmation, assetsPermissionId, context));
+            await context.Permissions.AddAsync(GetPermissionForSection(PermissionCode.PossibilityToReturnAsset, assetsPermissionId, context));
             await context.CommitAsync();
             await MissingRolePermissionsService.AddForAdminRole(context, new List<int>
             {
-                (int)PermissionCode.AssetReturnRecordConfirmation,
+                (int)PermissionCode.PossibilityToReturnAsset,
             });
         }
 

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Attributes;
 using Pelbefen.Shared.Common;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
@@ -17,7 +16,7 @@ public class AssetTypeAttributeDefinitionDataSeeder : IDataSeeder
 
         // The four trailing booleans are passed positionally to CreateSystem, so their order must
         // match its parameters.
-        var attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.AssetCI, AttributeDataType.IEntity, AttributeControlType.SelectList,
+        var attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.AssetCI, AttributeDataType.Reference, AttributeControlType.SingleSelect,
                                                                    SystemAttributeCode.AssetType, "AssetType", "Typ zasobu", "Asset type", "Anlagentyp", "Tipo de activo",
                                                                    false, true, true, false);
         await context.AttributeDefinitionDAORepository.AddAsync(attributeDefinition);

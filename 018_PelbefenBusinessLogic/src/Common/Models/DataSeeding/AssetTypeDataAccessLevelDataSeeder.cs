@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Filters;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Domain.Entities.AccessLevels.Parameters;
 using Pelbefen.Shared;
@@ -94,7 +93,7 @@ public class AssetTypeDataAccessLevelDataSeeder : IDataSeeder
                         // AccessDenied is empty and AccessGranted holds JSON of the params type
                         // named in AccessLevelType; the two must match when read back.
                         Name = "All resource types",
-                        AccessLevelType = DataAccessLevelType.AssetTypeDataAccessLevelParams,
+                        AccessLevelType = DataAccessLevelType.AssetTypeDataAccessLevel,
                         AccessDenied = "",
                         AccessGranted = JsonConvert.SerializeObject(new AssetTypeDataAccessLevelParams { AnyAssetType = true }),
                         UserConditionalDataAccessGroupId = group.Id,
@@ -102,7 +101,7 @@ public class AssetTypeDataAccessLevelDataSeeder : IDataSeeder
                     new UserConditionalDataAccessLevel()
                     {
                         Name = "All types of configuration items",
-                        AccessLevelType = DataAccessLevelType.ConfigurationItemTypeDataAccessLevelParams,
+                        AccessLevelType = DataAccessLevelType.ConfigurationItemTypeDataAccessLevel,
                         AccessDenied = "",
                         AccessGranted = JsonConvert.SerializeObject(new ConfigurationItemTypeDataAccessLevelParams { AnyConfigurationItemType = true }),
                         UserConditionalDataAccessGroupId = group.Id,
@@ -126,7 +125,7 @@ public class AssetTypeDataAccessLevelDataSeeder : IDataSeeder
                     new UserConditionalDataAccessLevel()
                     {
                         Name = "Wszystkie type zasobów",
-                        AccessLevelType = DataAccessLevelType.AssetTypeDataAccessLevelParams,
+                        AccessLevelType = DataAccessLevelType.AssetTypeDataAccessLevel,
                         AccessDenied = "",
                         AccessGranted = JsonConvert.SerializeObject(new AssetTypeDataAccessLevelParams { AnyAssetType = true }),
                         UserConditionalDataAccessGroupId = group.Id,
@@ -134,7 +133,7 @@ public class AssetTypeDataAccessLevelDataSeeder : IDataSeeder
                     new UserConditionalDataAccessLevel()
                     {
                         Name = "Wszystkie type elementów konfiguracji",
-                        AccessLevelType = DataAccessLevelType.ConfigurationItemTypeDataAccessLevelParams,
+                        AccessLevelType = DataAccessLevelType.ConfigurationItemTypeDataAccessLevel,
                         AccessDenied = "",
                         AccessGranted = JsonConvert.SerializeObject(new ConfigurationItemTypeDataAccessLevelParams { AnyConfigurationItemType = true }),
                         UserConditionalDataAccessGroupId = group.Id,
@@ -158,7 +157,7 @@ public class AssetTypeDataAccessLevelDataSeeder : IDataSeeder
                     new UserConditionalDataAccessLevel()
                     {
                         Name = "Alle Ressourcentypen",
-                        AccessLevelType = DataAccessLevelType.AssetTypeDataAccessLevelParams,
+                        AccessLevelType = DataAccessLevelType.AssetTypeDataAccessLevel,
                         AccessDenied = "",
                         AccessGranted = JsonConvert.SerializeObject(new AssetTypeDataAccessLevelParams { AnyAssetType = true }),
                         UserConditionalDataAccessGroupId = group.Id,
@@ -166,7 +165,7 @@ public class AssetTypeDataAccessLevelDataSeeder : IDataSeeder
                     new UserConditionalDataAccessLevel()
                     {
                         Name = "Alle Typen von Konfigurationselementen",
-                        AccessLevelType = DataAccessLevelType.ConfigurationItemTypeDataAccessLevelParams,
+                        AccessLevelType = DataAccessLevelType.ConfigurationItemTypeDataAccessLevel,
                         AccessDenied = "",
                         AccessGranted = JsonConvert.SerializeObject(new ConfigurationItemTypeDataAccessLevelParams { AnyConfigurationItemType = true }),
                         UserConditionalDataAccessGroupId = group.Id,

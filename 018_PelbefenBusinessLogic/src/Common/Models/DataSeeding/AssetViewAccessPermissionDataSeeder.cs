@@ -14,10 +14,10 @@ public class AssetViewAccessPermissionDataSeeder : IDataSeeder
     {
         // If the module permission is absent, FirstOrDefault returns null and reading its Id below
         // throws.
-        var viewModulePermission = (await context.Permissions.GetAll((int)PermissionCode.ModuleAssetManagementView)).Data.FirstOrDefault();
+        var viewModulePermission = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewAssetManagementFormList)).Data.FirstOrDefault();
 
-        var accessTypePermission = new Permission((int)PermissionCode.ViewAccessAsset,
-                                                  ((PermissionCode)PermissionCode.ViewAccessAsset).ToString(),
+        var accessTypePermission = new Permission((int)PermissionCode.AccessToPreviewAssetViewList,
+                                                  ((PermissionCode)PermissionCode.AccessToPreviewAssetViewList).ToString(),
                                                   context.DralaDexId)
         {
             ParentId = viewModulePermission.Id

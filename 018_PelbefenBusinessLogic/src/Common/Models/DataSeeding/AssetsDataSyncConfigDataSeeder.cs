@@ -46,7 +46,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             if (lastSeenAttributeId == null)
             {
-                var lastSeenAttribute = CreateAttribute(context, "AssetLastSeenDate", "Ostatnio widziany", "Last seen", "Zuletzt gesehen", "Visto por última vez", AttributeDataType.DateTime, SystemAttributeCode.AssetLastSeenDate, AttributeControlType.Decimal);
+                var lastSeenAttribute = CreateAttribute(context, "AssetLastSeenDate", "Ostatnio widziany", "Last seen", "Zuletzt gesehen", "Visto por última vez", AttributeDataType.DateTime, SystemAttributeCode.AssetLastSeenDate, AttributeControlType.SingleLineText);
 
                 await context.AttributeDefinitionDAORepository.AddAsync(lastSeenAttribute);
                 // This commit is separate from the one in SeedDataAsync, so the new attribute is
@@ -76,11 +76,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
-                SourceType = DataSourceSyncSourceType.PelbefenAgent,
-                SourceObjectType = DataSourceSyncServiceDataType.Workstation,
+                SourceType = (int)Pelbefen.Shared.DataSourceType.Agent,
+                SourceObjectType = (int)Pelbefen.Shared.AgentTypeEnum.WindowsAgent,
                 DestinationObjectTypeId = await context.AssetCITypesRepository.GetAssetCITypeIdBySystemTypeCode(
                             SystemAssetCITypeCode.Workstation),
-                DestinationBusinessObject = DataSourceBusinessObject.Assets,
+                DestinationBusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Asset,
                 ObjectsIdentification = new DataSourceObjectsIdentification
                 {
                     IdentificationAttributes = new List<DataSourceAttributePair>()
@@ -224,7 +224,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     AutomaticCreation = true
                 },
                 IsActive = false,
-                Module = SubApplicationCode.Core,
+                Module = (int)Pelbefen.Shared.Common.MHModule.Infrastructure,
                 Name = transl,
                 Sources = new DataSources
                 {
@@ -254,11 +254,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
-                SourceType = DataSourceSyncSourceType.PelbefenAgent,
-                SourceObjectType = DataSourceSyncServiceDataType.Mobile,
+                SourceType = (int)Pelbefen.Shared.DataSourceType.Agent,
+                SourceObjectType = (int)Pelbefen.Shared.AgentTypeEnum.AndroidAgent,
                 DestinationObjectTypeId = await context.AssetCITypesRepository.GetAssetCITypeIdBySystemTypeCode(
                             SystemAssetCITypeCode.MobileDevice),
-                DestinationBusinessObject = DataSourceBusinessObject.Assets,
+                DestinationBusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Asset,
                 ObjectsIdentification = new DataSourceObjectsIdentification
                 {
                     IdentificationAttributes = new List<DataSourceAttributePair>()
@@ -414,7 +414,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     AutomaticCreation = true
                 },
                 IsActive = false,
-                Module = SubApplicationCode.Core,
+                Module = (int)Pelbefen.Shared.Common.MHModule.Infrastructure,
                 Name = transl,
                 Sources = new DataSources
                 {
@@ -442,10 +442,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
-                SourceType = DataSourceSyncSourceType.DirectoryService,
+                SourceType = (int)Pelbefen.Shared.DataSourceType.ActiveDirectory,
                 DestinationObjectTypeId = await context.AssetCITypesRepository.GetAssetCITypeIdBySystemTypeCode(
                             SystemAssetCITypeCode.Workstation),
-                DestinationBusinessObject = DataSourceBusinessObject.Assets,
+                DestinationBusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Asset,
                 ObjectsIdentification = new DataSourceObjectsIdentification
                 {
                     IdentificationAttributes = new List<DataSourceAttributePair>()
@@ -529,7 +529,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                 },
                 IsActive = false,
-                Module = SubApplicationCode.Core,
+                Module = (int)Pelbefen.Shared.Common.MHModule.Infrastructure,
                 Name = transl,
                 Sources = new DataSources
                 {
@@ -559,8 +559,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Label = Translation.CreateSystem($"AttributeDefinition_{name}_Label", labelEn, label, labelDe, labelEs),
                 Required = false,
                 UserDefined = false,
-                Module = SubApplicationCode.Maintenance,
-                BusinessObject = DataSourceBusinessObject.Assets,
+                Module = (int)Pelbefen.Shared.Common.MHModule.CMDB,
+                BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Asset,
                 SystemAttributeCode = code,
                 ControlType = controlType,
                 AvailableForForm = availableForForm

@@ -22,7 +22,7 @@ public class AssignReportDefinitionTypeRelationDataSeeder : IDataSeeder
             if(reportDefinition.ReportType == null)
             {
                 // for seeding, so all Chart &  Matrix reports contains matching ReportType in order to assign type
-                if(reportDefinition.Module == ChartReportModule.Assets ||
+                if(reportDefinition.Module == ChartReportModule.AssetManagement ||
                    reportDefinition.Module == ChartReportModule.CMDB)
                 {
                     reportDefinition.ReportType = (int)ReportTypeEnum.Chart;

@@ -20,9 +20,9 @@ public class AssigneePersonIncidentRequestSummaryReportTypeDataSeeder : IDataSee
         {
             ReportDefinitionType.CreateSystem(
                 context.DralaDexId,
-                ReportTypeEnum.Matrix,
+                ReportTypeEnum.AssigneePersonIncidentRequestSummary,
                 BusinessObjectType.None,
-                ChartReportModule.HelpDesk,
+                ChartReportModule.Issues,
                 "SoltevoAssigneePersonIssueOpenClose",
                 "[Soltevo] Assignee person issue open close",
                 "[Soltevo] Przypisane/zrealizowane zgłoszenia dla technika",
@@ -33,7 +33,7 @@ public class AssigneePersonIncidentRequestSummaryReportTypeDataSeeder : IDataSee
                 context.DralaDexId,
                 ReportTypeEnum.Chart,
                 BusinessObjectType.None,
-                ChartReportModule.HelpDesk,
+                ChartReportModule.Issues,
                 "AssigneePersonIncidentRequestSummary",
                 "Assignee Person incident/request resolution summary",
                 "Podsumowanie realizacji zgłoszeń incydent/wniosek dla technika",
@@ -42,9 +42,9 @@ public class AssigneePersonIncidentRequestSummaryReportTypeDataSeeder : IDataSee
             ),
             ReportDefinitionType.CreateSystem(
                 context.DralaDexId,
-                ReportTypeEnum.Matrix,
+                ReportTypeEnum.AssigneePersonIncidentRequestSummary,
                 BusinessObjectType.WorkType,
-                ChartReportModule.HelpDesk,
+                ChartReportModule.Issues,
                 "IssueWorkTypeWorkTimeSummary",
                 "[Soltevo] Work time per type",
                 "[Soltevo] Raport czasu pracy per typ",
@@ -57,7 +57,7 @@ public class AssigneePersonIncidentRequestSummaryReportTypeDataSeeder : IDataSee
         {
             // SystemCode is set by CreateSystem for each entry above, which is why the
             // null-forgiving Value is used here.
-            var exists = await context.ReportDefinitionTypeRepository.GetBySystemCodeAsync(reportType.SystemCode!.Value);
+            var exists = context.ReportDefinitionTypeRepository.GetBySystemCodeAsync(reportType.SystemCode!.Value);
 
             // add new report definition types
             if(exists == null )

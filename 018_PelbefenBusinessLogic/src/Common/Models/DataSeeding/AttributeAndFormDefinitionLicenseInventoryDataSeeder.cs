@@ -28,16 +28,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
             businessObjectType: BusinessObjectType.LicenseInventory,
             dataType: AttributeDataType.String,
             controlType: AttributeControlType.SingleLineText,
-            systemCode: SystemAttributeCode.LicenseInventoryName,
-            code: "LicenseInventoryName",
-            pl: "Nazwa",
-            en: "Name",
-            de: "Name",
-            es: "Nombre",
-            isRequired: true,
-            isString: true,
-            isDynamic: true,
-            isRecordNumber: false);
+            systemAttributeCode: SystemAttributeCode.LicenseInventoryName,
+            name: "LicenseInventoryName",
+            labelPL: "Nazwa",
+            labelEN: "Name",
+            labelDE: "Name",
+            labelES: "Nombre",
+            required: true);
 
         // Licence type is stored as Array through a ComboBox and is required, like name and
         // software product; the other attributes are optional.
@@ -47,16 +44,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
            businessObjectType: BusinessObjectType.LicenseInventory,
            dataType: AttributeDataType.Array,
            controlType: AttributeControlType.SingleSelect,
-           systemCode: SystemAttributeCode.LicenseInventoryLicenseType,
-           code: "LicenseInventoryLicenseType",
-           pl: "Typ licencji",
-           en: "License type",
-           de: "Lizenztyp",
-           es: "Tipo de licencia",
-           isRequired: true,
-           isString: true,
-           isDynamic: true,
-           isRecordNumber: false);
+           systemAttributeCode: SystemAttributeCode.LicenseInventoryLicenseType,
+           name: "LicenseInventoryLicenseType",
+           labelPL: "Typ licencji",
+           labelEN: "License type",
+           labelDE: "Lizenztyp",
+           labelES: "Tipo de licencia",
+           required: true);
 
         // Licence kind uses a ComboBox but stores a Number, unlike the other ComboBox attributes,
         // which store Array.
@@ -66,16 +60,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.Numeric,
           controlType: AttributeControlType.SingleSelect,
-          systemCode: SystemAttributeCode.LicenseInventoryLicenseKind,
-          code: "LicenseInventoryLicenseKind",
-          pl: "Rodzaj licencji",
-          en: "License kind",
-          de: "Lizenzart",
-          es: "Tipo de licencia",
-          isRequired: false,
-          isString: true,
-          isDynamic: true,
-          isRecordNumber: false);
+          systemAttributeCode: SystemAttributeCode.LicenseInventoryLicenseKind,
+          name: "LicenseInventoryLicenseKind",
+          labelPL: "Rodzaj licencji",
+          labelEN: "License kind",
+          labelDE: "Lizenzart",
+          labelES: "Tipo de licencia",
+          required: false);
 
         AttributeDefinition attrSoftwareProduct = AttributeDefinition.CreateSystem(
             dralaDexId: context.DralaDexId,
@@ -83,16 +74,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
             businessObjectType: BusinessObjectType.LicenseInventory,
             dataType: AttributeDataType.Array,
             controlType: AttributeControlType.SingleSelect,
-            systemCode: SystemAttributeCode.LicenseInventorySoftwareProduct,
-            code: "LicenseInventorySoftwareProduct",
-            pl: "Oprogramowanie",
-            en: "Software product",
-            de: "Softwareprodukt",
-            es: "Producto de software",
-            isRequired: true,
-            isString: true,
-            isDynamic: true,
-            isRecordNumber: false);
+            systemAttributeCode: SystemAttributeCode.LicenseInventorySoftwareProduct,
+            name: "LicenseInventorySoftwareProduct",
+            labelPL: "Oprogramowanie",
+            labelEN: "Software product",
+            labelDE: "Softwareprodukt",
+            labelES: "Producto de software",
+            required: true);
 
         AttributeDefinition attrOrganization = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
@@ -100,16 +88,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.Array,
           controlType: AttributeControlType.SingleSelect,
-          systemCode: SystemAttributeCode.LicenseInventoryOrganization,
-          code: "LicenseInventoryOrganization",
-          pl: "Organizacja",
-          en: "Organization",
-          de: "Organisation",
-          es: "Organización",
-          isRequired: false,
-          isString: true,
-          isDynamic: true,
-          isRecordNumber: false);
+          systemAttributeCode: SystemAttributeCode.LicenseInventoryOrganization,
+          name: "LicenseInventoryOrganization",
+          labelPL: "Organizacja",
+          labelEN: "Organization",
+          labelDE: "Organisation",
+          labelES: "Organización",
+          required: false);
 
         AttributeDefinition attrOrganizationalStructure = AttributeDefinition.CreateSystem(
             dralaDexId: context.DralaDexId,
@@ -117,16 +102,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
             businessObjectType: BusinessObjectType.LicenseInventory,
             dataType: AttributeDataType.Array,
             controlType: AttributeControlType.SingleSelect,
-            systemCode: SystemAttributeCode.LicenseInventoryOrganizationalStructure,
-            code: "LicenseInventoryOrganizationalStructure",
-            pl: "Struktura organizacyjna",
-            en: "Organizational structure",
-            de: "Organisatorische Struktur",
-            es: "Estructura organizativa",
-            isRequired: false,
-            isString: true,
-            isDynamic: true,
-            isRecordNumber: false);
+            systemAttributeCode: SystemAttributeCode.LicenseInventoryOrganizationalStructure,
+            name: "LicenseInventoryOrganizationalStructure",
+            labelPL: "Struktura organizacyjna",
+            labelEN: "Organizational structure",
+            labelDE: "Organisatorische Struktur",
+            labelES: "Estructura organizativa",
+            required: false);
 
         AttributeDefinition attrLocationStructure = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
@@ -134,16 +116,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.Array,
           controlType: AttributeControlType.SingleSelect,
-          systemCode: SystemAttributeCode.LicenseInventoryLocationStructure,
-          code: "LicenseInventoryLocationStructure",
-          pl: "Struktura lokalizacyjna",
-          en: "Location structure",
-          de: "Standortstruktur",
-          es: "Estructura de ubicación",
-          isRequired: false,
-          isString: true,
-          isDynamic: true,
-          isRecordNumber: false);
+          systemAttributeCode: SystemAttributeCode.LicenseInventoryLocationStructure,
+          name: "LicenseInventoryLocationStructure",
+          labelPL: "Struktura lokalizacyjna",
+          labelEN: "Location structure",
+          labelDE: "Standortstruktur",
+          labelES: "Estructura de ubicación",
+          required: false);
 
         // Location is free text, unlike the location structure above it, which is a ComboBox
         // selection.
@@ -153,16 +132,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
          businessObjectType: BusinessObjectType.LicenseInventory,
          dataType: AttributeDataType.String,
          controlType: AttributeControlType.SingleLineText,
-         systemCode: SystemAttributeCode.LicenseInventoryLocation,
-         code: "LicenseInventoryLocation",
-         pl: "Lokalizacja",
-         en: "Location",
-         de: "Standort",
-         es: "Ubicación",
-         isRequired: false,
-         isString: true,
-         isDynamic: true,
-         isRecordNumber: false);
+         systemAttributeCode: SystemAttributeCode.LicenseInventoryLocation,
+         name: "LicenseInventoryLocation",
+         labelPL: "Lokalizacja",
+         labelEN: "Location",
+         labelDE: "Standort",
+         labelES: "Ubicación",
+         required: false);
 
         AttributeDefinition attrSerialNo = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
@@ -170,16 +146,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.String,
           controlType: AttributeControlType.SingleLineText,
-          systemCode: SystemAttributeCode.LicenseInventorySerialNo,
-          code: "LicenseInventorySerialNo",
-          pl: "Nr seryjny",
-          en: "Serial no",
-          de: "Seriennummer",
-          es: "Número de serie",
-          isRequired: false,
-          isString: true,
-          isDynamic: true,
-          isRecordNumber: false);
+          systemAttributeCode: SystemAttributeCode.LicenseInventorySerialNo,
+          name: "LicenseInventorySerialNo",
+          labelPL: "Nr seryjny",
+          labelEN: "Serial no",
+          labelDE: "Seriennummer",
+          labelES: "Número de serie",
+          required: false);
 
         AttributeDefinition attrInventoryNo = AttributeDefinition.CreateSystem(
            dralaDexId: context.DralaDexId,
@@ -187,16 +160,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
            businessObjectType: BusinessObjectType.LicenseInventory,
            dataType: AttributeDataType.String,
            controlType: AttributeControlType.SingleLineText,
-           systemCode: SystemAttributeCode.LicenseInventoryInventoryNo,
-           code: "LicenseInventoryInventoryNo",
-           pl: "Nr inwentaryzacyjny",
-           en: "Inventory no",
-           de: "Inventarnummer",
-           es: "Número de inventario",
-           isRequired: false,
-           isString: true,
-           isDynamic: true,
-           isRecordNumber: false);
+           systemAttributeCode: SystemAttributeCode.LicenseInventoryInventoryNo,
+           name: "LicenseInventoryInventoryNo",
+           labelPL: "Nr inwentaryzacyjny",
+           labelEN: "Inventory no",
+           labelDE: "Inventarnummer",
+           labelES: "Número de inventario",
+           required: false);
 
         AttributeDefinition attrVendor = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
@@ -204,16 +174,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.String,
           controlType: AttributeControlType.SingleLineText,
-          systemCode: SystemAttributeCode.LicenseInventoryVendor,
-          code: "LicenseInventoryVendor",
-          pl: "Producent",
-          en: "Vendor",
-          de: "Produzent",
-          es: "Proveedor",
-          isRequired: false,
-          isString: true,
-          isDynamic: true,
-          isRecordNumber: false);
+          systemAttributeCode: SystemAttributeCode.LicenseInventoryVendor,
+          name: "LicenseInventoryVendor",
+          labelPL: "Producent",
+          labelEN: "Vendor",
+          labelDE: "Produzent",
+          labelES: "Proveedor",
+          required: false);
 
         AttributeDefinition attrDistributorOrganization = AttributeDefinition.CreateSystem(
             dralaDexId: context.DralaDexId,
@@ -221,16 +188,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
             businessObjectType: BusinessObjectType.LicenseInventory,
             dataType: AttributeDataType.Array,
             controlType: AttributeControlType.SingleSelect,
-            systemCode: SystemAttributeCode.LicenseInventoryDistributorOrganization,
-            code: "LicenseInventoryDistributorOrganization",
-            pl: "Organizacja dostawcy",
-            en: "Distributor organization",
-            de: "Vertriebsorganisation",
-            es: "Organización de distribuidores",
-            isRequired: false,
-            isString: true,
-            isDynamic: true,
-            isRecordNumber: false);
+            systemAttributeCode: SystemAttributeCode.LicenseInventoryDistributorOrganization,
+            name: "LicenseInventoryDistributorOrganization",
+            labelPL: "Organizacja dostawcy",
+            labelEN: "Distributor organization",
+            labelDE: "Vertriebsorganisation",
+            labelES: "Organización de distribuidores",
+            required: false);
 
         // The three date attributes share the Date type and DatePicker control; none of them is
         // required.
@@ -240,16 +204,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
            businessObjectType: BusinessObjectType.LicenseInventory,
            dataType: AttributeDataType.DateTime,
            controlType: AttributeControlType.Date,
-           systemCode: SystemAttributeCode.LicenseInventoryExpiryDate,
-           code: "LicenseInventoryExpiryDate",
-           pl: "Data wygaśnięcia",
-           en: "Expiry date",
-           de: "Verfallsdatum",
-           es: "Fecha de caducidad",
-           isRequired: false,
-           isString: true,
-           isDynamic: true,
-           isRecordNumber: false);
+           systemAttributeCode: SystemAttributeCode.LicenseInventoryExpiryDate,
+           name: "LicenseInventoryExpiryDate",
+           labelPL: "Data wygaśnięcia",
+           labelEN: "Expiry date",
+           labelDE: "Verfallsdatum",
+           labelES: "Fecha de caducidad",
+           required: false);
 
         AttributeDefinition attrSupportDate = AttributeDefinition.CreateSystem(
            dralaDexId: context.DralaDexId,
@@ -257,16 +218,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
            businessObjectType: BusinessObjectType.LicenseInventory,
            dataType: AttributeDataType.DateTime,
            controlType: AttributeControlType.Date,
-           systemCode: SystemAttributeCode.LicenseInventorySupportDate,
-           code: "LicenseInventorySupportDate",
-           pl: "Data wsparcia",
-           en: "Support date",
-           de: "Supportdatum",
-           es: "Fecha de soporte",
-           isRequired: false,
-           isString: true,
-           isDynamic: true,
-           isRecordNumber: false);
+           systemAttributeCode: SystemAttributeCode.LicenseInventorySupportDate,
+           name: "LicenseInventorySupportDate",
+           labelPL: "Data wsparcia",
+           labelEN: "Support date",
+           labelDE: "Supportdatum",
+           labelES: "Fecha de soporte",
+           required: false);
 
         AttributeDefinition attrPurchaseDate = AttributeDefinition.CreateSystem(
            dralaDexId: context.DralaDexId,
@@ -274,16 +232,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
            businessObjectType: BusinessObjectType.LicenseInventory,
            dataType: AttributeDataType.DateTime,
            controlType: AttributeControlType.Date,
-           systemCode: SystemAttributeCode.LicenseInventoryPurchaseDate,
-           code: "LicenseInventoryPurchaseDate",
-           pl: "Data zakupu",
-           en: "Purchase date",
-           de: "Kaufdatum",
-           es: "Fecha de compra",
-           isRequired: false,
-           isString: true,
-           isDynamic: true,
-           isRecordNumber: false);
+           systemAttributeCode: SystemAttributeCode.LicenseInventoryPurchaseDate,
+           name: "LicenseInventoryPurchaseDate",
+           labelPL: "Data zakupu",
+           labelEN: "Purchase date",
+           labelDE: "Kaufdatum",
+           labelES: "Fecha de compra",
+           required: false);
 
         AttributeDefinition attrInvoiceNo = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
@@ -291,16 +246,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.String,
           controlType: AttributeControlType.SingleLineText,
-          systemCode: SystemAttributeCode.LicenseInventoryInvoiceNo,
-          code: "LicenseInventoryInvoiceNo",
-          pl: "Numer faktury",
-          en: "Invoice number",
-          de: "Rechnungsnummer",
-          es: "Número de factura",
-          isRequired: false,
-          isString: true,
-          isDynamic: true,
-          isRecordNumber: false);
+          systemAttributeCode: SystemAttributeCode.LicenseInventoryInvoiceNo,
+          name: "LicenseInventoryInvoiceNo",
+          labelPL: "Numer faktury",
+          labelEN: "Invoice number",
+          labelDE: "Rechnungsnummer",
+          labelES: "Número de factura",
+          required: false);
 
         // Net price, VAT and gross price are separate Number attributes; this seeder stores each
         // of them on its own and does not compute one from the others.
@@ -309,51 +261,42 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
             module: MHModule.CMDB,
             businessObjectType: BusinessObjectType.LicenseInventory,
             dataType: AttributeDataType.Numeric,
-            controlType: AttributeControlType.Number,
-            systemCode: SystemAttributeCode.LicenseInventoryNetUnitPrice,
-            code: "LicenseInventoryNetUnitPrice",
-            pl: "Cena jednostkowa netto",
-            en: "Net unit price",
-            de: "Einzelnettopreis",
-            es: "Precio unitario neto",
-            isRequired: false,
-            isString: true,
-            isDynamic: true,
-            isRecordNumber: false);
+            controlType: AttributeControlType.SingleLineText,
+            systemAttributeCode: SystemAttributeCode.LicenseInventoryNetUnitPrice,
+            name: "LicenseInventoryNetUnitPrice",
+            labelPL: "Cena jednostkowa netto",
+            labelEN: "Net unit price",
+            labelDE: "Einzelnettopreis",
+            labelES: "Precio unitario neto",
+            required: false);
 
         AttributeDefinition attrPurchaseVAT = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
           module: MHModule.CMDB,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.Numeric,
-          controlType: AttributeControlType.Number,
-          systemCode: SystemAttributeCode.LicenseInventoryPurchaseVAT,
-          code: "LicenseInventoryPurchaseVAT",
-          pl: "VAT",
-          en: "VAT",
-          de: "MwSt.",
-          es: "TINA",
-          isRequired: false,
-          isString: true,
-          isDynamic: true,
-          isRecordNumber: false);
+          controlType: AttributeControlType.SingleLineText,
+          systemAttributeCode: SystemAttributeCode.LicenseInventoryPurchaseVAT,
+          name: "LicenseInventoryPurchaseVAT",
+          labelPL: "VAT",
+          labelEN: "VAT",
+          labelDE: "MwSt.",
+          labelES: "TINA",
+          required: false);
 
         AttributeDefinition attryGrossUnitPrice = AttributeDefinition.CreateSystem(
            dralaDexId: context.DralaDexId,
            module: MHModule.CMDB,
            businessObjectType: BusinessObjectType.LicenseInventory,
            dataType: AttributeDataType.Numeric,
-           controlType: AttributeControlType.Number,
-           systemCode: SystemAttributeCode.LicenseInventoryGrossUnitPrice,
-           code: "LicenseInventoryGrossUnitPrice",
-           pl: "Cena jednostkowa brutto",
-           en: "Gross unit price",
-           de: "Bruttostückpreis",
-           es: "Precio unitario bruto",
-           isRequired: false,
-           isString: true,
-           isDynamic: true,
-           isRecordNumber: false);
+           controlType: AttributeControlType.SingleLineText,
+           systemAttributeCode: SystemAttributeCode.LicenseInventoryGrossUnitPrice,
+           name: "LicenseInventoryGrossUnitPrice",
+           labelPL: "Cena jednostkowa brutto",
+           labelEN: "Gross unit price",
+           labelDE: "Bruttostückpreis",
+           labelES: "Precio unitario bruto",
+           required: false);
 
         // The Spanish label of this attribute is the same as the English one.
         AttributeDefinition attrQuantityPerUsers = AttributeDefinition.CreateSystem(
@@ -361,34 +304,28 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
           module: MHModule.CMDB,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.Numeric,
-          controlType: AttributeControlType.Number,
-          systemCode: SystemAttributeCode.LicenseInventoryQuantityPerUsers,
-          code: "LicenseInventoryQuantityPerUsers",
-          pl: "Ilość na użytkownika",
-          en: "Quantity per users",
-          de: "Anzahl pro Benutzer",
-          es: "Quantity per users",
-          isRequired: false,
-          isString: true,
-          isDynamic: true,
-          isRecordNumber: false);
+          controlType: AttributeControlType.SingleLineText,
+          systemAttributeCode: SystemAttributeCode.LicenseInventoryQuantityPerUsers,
+          name: "LicenseInventoryQuantityPerUsers",
+          labelPL: "Ilość na użytkownika",
+          labelEN: "Quantity per users",
+          labelDE: "Anzahl pro Benutzer",
+          labelES: "Quantity per users",
+          required: false);
 
         AttributeDefinition attrQuantityPerComputers = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
           module: MHModule.CMDB,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.Numeric,
-          controlType: AttributeControlType.Number,
-          systemCode: SystemAttributeCode.LicenseInventoryQuantityPerComputers,
-          code: "LicenseInventoryQuantityPerComputers",
-          pl: "Ilość na komputer",
-          en: "Quantity per computers",
-          de: "Anzahl pro Computer",
-          es: "Cantidad por ordenador",
-          isRequired: false,
-          isString: true,
-          isDynamic: true,
-          isRecordNumber: false);
+          controlType: AttributeControlType.SingleLineText,
+          systemAttributeCode: SystemAttributeCode.LicenseInventoryQuantityPerComputers,
+          name: "LicenseInventoryQuantityPerComputers",
+          labelPL: "Ilość na komputer",
+          labelEN: "Quantity per computers",
+          labelDE: "Anzahl pro Computer",
+          labelES: "Cantidad por ordenador",
+          required: false);
 
         AttributeDefinition attrDescription = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
@@ -396,16 +333,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.String,
           controlType: AttributeControlType.MultiLineText,
-          systemCode: SystemAttributeCode.LicenseInventoryDescription,
-          code: "LicenseInventoryDescription",
-          pl: "Opis",
-          en: "Description",
-          de: "Beschreibung",
-          es: "Descripción",
-          isRequired: false,
-          isString: true,
-          isDynamic: true,
-          isRecordNumber: false);
+          systemAttributeCode: SystemAttributeCode.LicenseInventoryDescription,
+          name: "LicenseInventoryDescription",
+          labelPL: "Opis",
+          labelEN: "Description",
+          labelDE: "Beschreibung",
+          labelES: "Descripción",
+          required: false);
 
         // The attributes are added in creation order, which differs from their order on the form;
         // every attribute created above must be added here, or the placement below that refers to
@@ -453,12 +387,8 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
             formName,
             module: MHModule.CMDB,
             businessObjectType: BusinessObjectType.LicenseInventory,
-            formType: FormDefinitionType.Inventory,
-            isActive: true,
-            isNew: false,
-            isEditMode: true,
-            isRequired: true,
-            order: 0);
+            type: FormDefinitionType.LicenseInventory,
+            _default: true, isWorkflowForm: false, agent: true, user: true);
 
         // The form is added before any FormAttribute so that form.Id is already set on the object
         // when the placements below read it; nothing is committed until the end.
@@ -469,208 +399,186 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
         // CreateSystem having assigned Id and Label before the attributes are saved.
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
             context.DralaDexId,
-            formName: attrName.Label.Key,
+            label: attrName.Label.Key,
             formId: form.Id,
             attributeId: attrName.Id,
-            order: 0,
-            columnIndex: 1,
-            isEditMode: true));
+            layoutOrderIndex: 0,
+            layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
             context.DralaDexId,
-            formName: attrType.Label.Key,
+            label: attrType.Label.Key,
             formId: form.Id,
             attributeId: attrType.Id,
-            order: 1,
-            columnIndex: 1,
-            isEditMode: true));
+            layoutOrderIndex: 1,
+            layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
             context.DralaDexId,
-            formName: attrSoftwareProduct.Label.Key,
+            label: attrSoftwareProduct.Label.Key,
             formId: form.Id,
             attributeId: attrSoftwareProduct.Id,
-            order: 2,
-            columnIndex: 1,
-            isEditMode: true));
+            layoutOrderIndex: 2,
+            layoutSectionNumber: 1));
 
         // From this placement on, isEditMode is false; only name, licence type and software
         // product, which are also the required attributes, start in edit mode.
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
             context.DralaDexId,
-            formName: attrOrganization.Label.Key,
+            label: attrOrganization.Label.Key,
             formId: form.Id,
             attributeId: attrOrganization.Id,
-            order: 3,
-            columnIndex: 1,
-            isEditMode: false));
+            layoutOrderIndex: 3,
+            layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
             context.DralaDexId,
-            formName: attrOrganizationalStructure.Label.Key,
+            label: attrOrganizationalStructure.Label.Key,
             formId: form.Id,
             attributeId: attrOrganizationalStructure.Id,
-            order: 4,
-            columnIndex: 1,
-            isEditMode: false));
+            layoutOrderIndex: 4,
+            layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
             context.DralaDexId,
-            formName: attrLocationStructure.Label.Key,
+            label: attrLocationStructure.Label.Key,
             formId: form.Id,
             attributeId: attrLocationStructure.Id,
-            order: 5,
-            columnIndex: 1,
-            isEditMode: false));
+            layoutOrderIndex: 5,
+            layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
             context.DralaDexId,
-            formName: attrLocation.Label.Key,
+            label: attrLocation.Label.Key,
             formId: form.Id,
             attributeId: attrLocation.Id,
-            order: 6,
-            columnIndex: 1,
-            isEditMode: false));
+            layoutOrderIndex: 6,
+            layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
             context.DralaDexId,
-            formName: attrSerialNo.Label.Key,
+            label: attrSerialNo.Label.Key,
             formId: form.Id,
             attributeId: attrSerialNo.Id,
-            order: 7,
-            columnIndex: 1,
-            isEditMode: false));
+            layoutOrderIndex: 7,
+            layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
             context.DralaDexId,
-            formName: attrInventoryNo.Label.Key,
+            label: attrInventoryNo.Label.Key,
             formId: form.Id,
             attributeId: attrInventoryNo.Id,
-            order: 8,
-            columnIndex: 1,
-            isEditMode: false));
+            layoutOrderIndex: 8,
+            layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
             context.DralaDexId,
-            formName: attrVendor.Label.Key,
+            label: attrVendor.Label.Key,
             formId: form.Id,
             attributeId: attrVendor.Id,
-            order: 9,
-            columnIndex: 1,
-            isEditMode: false));
+            layoutOrderIndex: 9,
+            layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
             context.DralaDexId,
-            formName: attrDistributorOrganization.Label.Key,
+            label: attrDistributorOrganization.Label.Key,
             formId: form.Id,
             attributeId: attrDistributorOrganization.Id,
-            order: 10,
-            columnIndex: 1,
-            isEditMode: false));
+            layoutOrderIndex: 10,
+            layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
             context.DralaDexId,
-            formName: attrExpiryDate.Label.Key,
+            label: attrExpiryDate.Label.Key,
             formId: form.Id,
             attributeId: attrExpiryDate.Id,
-            order: 11,
-            columnIndex: 1,
-            isEditMode: false));
+            layoutOrderIndex: 11,
+            layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
            context.DralaDexId,
-           formName: attrSupportDate.Label.Key,
+           label: attrSupportDate.Label.Key,
            formId: form.Id,
            attributeId: attrSupportDate.Id,
-           order: 12,
-           columnIndex: 1,
-           isEditMode: false));
+           layoutOrderIndex: 12,
+           layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
            context.DralaDexId,
-           formName: attrPurchaseDate.Label.Key,
+           label: attrPurchaseDate.Label.Key,
            formId: form.Id,
            attributeId: attrPurchaseDate.Id,
-           order: 13,
-           columnIndex: 1,
-           isEditMode: false));
+           layoutOrderIndex: 13,
+           layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
            context.DralaDexId,
-           formName: attrInvoiceNo.Label.Key,
+           label: attrInvoiceNo.Label.Key,
            formId: form.Id,
            attributeId: attrInvoiceNo.Id,
-           order: 14,
-           columnIndex: 1,
-           isEditMode: false));
+           layoutOrderIndex: 14,
+           layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
            context.DralaDexId,
-           formName: attrNetUnitPrice.Label.Key,
+           label: attrNetUnitPrice.Label.Key,
            formId: form.Id,
            attributeId: attrNetUnitPrice.Id,
-           order: 15,
-           columnIndex: 1,
-           isEditMode: false));
+           layoutOrderIndex: 15,
+           layoutSectionNumber: 1));
 
         // The options JSON gives the VAT field a numeric value of 23 on this form; the value lives
         // on the form placement, so a form built elsewhere for the same attribute does not get it.
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
            context.DralaDexId,
-           formName: attrPurchaseVAT.Label.Key,
+           label: attrPurchaseVAT.Label.Key,
            formId: form.Id,
            attributeId: attrPurchaseVAT.Id,
-           order: 16,
-           columnIndex: 1,
-           isEditMode: false,
-           options: "{\"NumericValue\":23}"));
+           layoutOrderIndex: 16,
+           layoutSectionNumber: 1,
+           defaultValue: "{\"NumericValue\":23}"));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
            context.DralaDexId,
-           formName: attryGrossUnitPrice.Label.Key,
+           label: attryGrossUnitPrice.Label.Key,
            formId: form.Id,
            attributeId: attryGrossUnitPrice.Id,
-           order: 17,
-           columnIndex: 1,
-           isEditMode: false));
+           layoutOrderIndex: 17,
+           layoutSectionNumber: 1));
 
         // The licence kind attribute is created third but placed at order 18, near the end of the
         // form; the order values, not the order of the AddAsync calls, set where a field appears.
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
            context.DralaDexId,
-           formName: attrKind.Label.Key,
+           label: attrKind.Label.Key,
            formId: form.Id,
            attributeId: attrKind.Id,
-           order: 18,
-           columnIndex: 1,
-           isEditMode: false));
+           layoutOrderIndex: 18,
+           layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
            context.DralaDexId,
-           formName: attrQuantityPerUsers.Label.Key,
+           label: attrQuantityPerUsers.Label.Key,
            formId: form.Id,
            attributeId: attrQuantityPerUsers.Id,
-           order: 19,
-           columnIndex: 1,
-           isEditMode: false));
+           layoutOrderIndex: 19,
+           layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
            context.DralaDexId,
-           formName: attrQuantityPerComputers.Label.Key,
+           label: attrQuantityPerComputers.Label.Key,
            formId: form.Id,
            attributeId: attrQuantityPerComputers.Id,
-           order: 20,
-           columnIndex: 1,
-           isEditMode: false));
+           layoutOrderIndex: 20,
+           layoutSectionNumber: 1));
 
         await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
           context.DralaDexId,
-          formName: attrDescription.Label.Key,
+          label: attrDescription.Label.Key,
           formId: form.Id,
           attributeId: attrDescription.Id,
-          order: 21,
-          columnIndex: 1,
-          isEditMode: false));
+          layoutOrderIndex: 21,
+          layoutSectionNumber: 1));
 
         // A single commit at the end writes the attribute definitions, the form and all of its
         // placements together; if any AddAsync throws before this point, nothing is committed.

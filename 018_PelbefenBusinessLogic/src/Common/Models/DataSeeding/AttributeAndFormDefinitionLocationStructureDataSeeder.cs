@@ -23,31 +23,31 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Name is the only attribute here created with true as the first flag; the form below
             // also marks it as the one required field, so the two stay in step.
             AttributeDefinition attrName = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.String, AttributeControlType.Text, SystemAttributeCode.LocationStructureName, "LocationStructureName", "Nazwa", "Name", "Namen", "Nombre",true, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.String, AttributeControlType.SingleLineText, SystemAttributeCode.LocationStructureName, "LocationStructureName", "Nazwa", "Name", "Namen", "Nombre",true, true, true, false);
 
             // Labels are passed as Polish, English, German, Spanish, in that order, after the code
             // string.
             AttributeDefinition attrDescription = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.String, AttributeControlType.Text, SystemAttributeCode.LocationStructureDescription, "LocationStructureDescription", "Opis", "Description", "Beschreibung", "Descripción", false, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.String, AttributeControlType.SingleLineText, SystemAttributeCode.LocationStructureDescription, "LocationStructureDescription", "Opis", "Description", "Beschreibung", "Descripción", false, true, true, false);
 
             AttributeDefinition attrManagedBy = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.ObjectId, AttributeControlType.LookupCMDB, SystemAttributeCode.LocationStructureManagedBy, "LocationStructureManagedBy", "Zarządzana przez", "Managed by", "Verwaltet von", "Gestionado por", false, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.Reference, AttributeControlType.SingleSelect, SystemAttributeCode.LocationStructureManagedBy, "LocationStructureManagedBy", "Zarządzana przez", "Managed by", "Verwaltet von", "Gestionado por", false, true, true, false);
 
             AttributeDefinition attrManagedByUserGroup = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.ObjectId, AttributeControlType.LookupCMDB, SystemAttributeCode.LocationStructureManagedByUserGroup, "LocationStructureManagedByUserGroup", "Zarządzana przez grupę użytkowników", "Managed by user group", "Verwaltet nach Benutzergruppe", "Gestionado por el grupo de usuarios", false, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.Reference, AttributeControlType.SingleSelect, SystemAttributeCode.LocationStructureManagedByUserGroup, "LocationStructureManagedByUserGroup", "Zarządzana przez grupę użytkowników", "Managed by user group", "Verwaltet nach Benutzergruppe", "Gestionado por el grupo de usuarios", false, true, true, false);
 
             AttributeDefinition attrAddressCity = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.String, AttributeControlType.Text, SystemAttributeCode.LocationStructureAddressCity, "LocationStructureAddressCity", "Miasto", "City", "Stadt", "Ciudad", false, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.String, AttributeControlType.SingleLineText, SystemAttributeCode.LocationStructureAddressCity, "LocationStructureAddressCity", "Miasto", "City", "Stadt", "Ciudad", false, true, true, false);
 
             // The German label for Street is passed as "Street".
             AttributeDefinition attrAddressStreet = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.String, AttributeControlType.Text, SystemAttributeCode.LocationStructureAddressStreet, "LocationStructureAddressStreet", "Ulica", "Street", "Street", "Calle", false, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.String, AttributeControlType.SingleLineText, SystemAttributeCode.LocationStructureAddressStreet, "LocationStructureAddressStreet", "Ulica", "Street", "Street", "Calle", false, true, true, false);
 
             AttributeDefinition attrAddressZipCode = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.String, AttributeControlType.Text, SystemAttributeCode.LocationStructureAddressZipCode, "LocationStructureAddressZipCode", "Kod pocztowy", "Zip Code", "PLZ", "Código postal", false, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.String, AttributeControlType.SingleLineText, SystemAttributeCode.LocationStructureAddressZipCode, "LocationStructureAddressZipCode", "Kod pocztowy", "Zip Code", "PLZ", "Código postal", false, true, true, false);
 
             AttributeDefinition attrAddressPhoneNumbers = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.String, AttributeControlType.Text, SystemAttributeCode.LocationStructureAddressPhoneNumbers, "LocationStructureAddressPhoneNumbers", "Numery telefonów", "Phone numbers", "Telefonnummern", "Números de teléfono", false, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.LocationStructure, AttributeDataType.String, AttributeControlType.SingleLineText, SystemAttributeCode.LocationStructureAddressPhoneNumbers, "LocationStructureAddressPhoneNumbers", "Numery telefonów", "Phone numbers", "Telefonnummern", "Números de teléfono", false, true, true, false);
 
             // The form links below only read attrName.Id and the other ids, so each attribute must
             // be built before it is linked.
@@ -64,7 +64,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // 1. DEFINICJA FORMULARZA
             FormDefinition form = FormDefinition.Create(
                 context.DralaDexId,
-                defaultName: context.UserLanguage switch
+                name: context.UserLanguage switch
                 {
                     LanguageCode.EN_US => "Default location structure form",
                     LanguageCode.PL_PL => "Domyślny formularz struktury lokalizacyjnej",
@@ -72,10 +72,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     LanguageCode.ES_ES => "Formato de estructura de localización predeterminada",
                     _ => ""
                 },
-                mhModule: MHModule.CMDB,
-                formBusinessObjectType: BusinessObjectType.LocationStructure,
-                formDefinitionType: FormDefinitionType.CMDB_LocationStructure_Default,
-                isPage: true
+                module: MHModule.CMDB,
+                businessObjectType: BusinessObjectType.LocationStructure,
+                type: FormDefinitionType.LocationStructure,
+                _default: true, isWorkflowForm: false, agent: true, user: true
             );
             // The form goes in before its attributes are linked because each link reads form.Id.
             // When UserLanguage is none of the four handled codes, the form's default name is an
@@ -84,44 +84,44 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // 2. POWIĄZANIE ATRYBUTÓW Z FORMULARZEM
             await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
-                mhId: context.DralaDexId,
-                name: attrName.Label.Key,
-                formDefinitionId: form.Id,
-                attributeDefinitionId: attrName.Id,
-                order: 0,
-                page: 1,
-                required: true));
+                dralaDexId: context.DralaDexId,
+                label: attrName.Label.Key,
+                formId: form.Id,
+                attributeId: attrName.Id,
+                layoutOrderIndex: 0,
+                layoutSectionNumber: 1,
+                reguired: true));
 
             // Orders run 0 to 3 on page 1. City, street, zip code and phone numbers are added as
             // attributes but are left off the form.
             await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
-                mhId: context.DralaDexId,
-                name: attrDescription.Label.Key,
-                formDefinitionId: form.Id,
-                attributeDefinitionId: attrDescription.Id,
-                order: 1,
-                page: 1,
-                required: false));
+                dralaDexId: context.DralaDexId,
+                label: attrDescription.Label.Key,
+                formId: form.Id,
+                attributeId: attrDescription.Id,
+                layoutOrderIndex: 1,
+                layoutSectionNumber: 1,
+                reguired: false));
 
             // Managed by and Managed by user group are ObjectId lookup fields and stay optional on
             // the form.
             await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
-                mhId: context.DralaDexId,
-                name: attrManagedBy.Label.Key,
-                formDefinitionId: form.Id,
-                attributeDefinitionId: attrManagedBy.Id,
-                order: 2,
-                page: 1,
-                required: false));
+                dralaDexId: context.DralaDexId,
+                label: attrManagedBy.Label.Key,
+                formId: form.Id,
+                attributeId: attrManagedBy.Id,
+                layoutOrderIndex: 2,
+                layoutSectionNumber: 1,
+                reguired: false));
 
             await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
-                mhId: context.DralaDexId,
-                name: attrManagedByUserGroup.Label.Key,
-                formDefinitionId: form.Id,
-                attributeDefinitionId: attrManagedByUserGroup.Id,
-                order: 3,
-                page: 1,
-                required: false));
+                dralaDexId: context.DralaDexId,
+                label: attrManagedByUserGroup.Label.Key,
+                formId: form.Id,
+                attributeId: attrManagedByUserGroup.Id,
+                layoutOrderIndex: 3,
+                layoutSectionNumber: 1,
+                reguired: false));
 
             // The attributes, the form and its links are saved only on this single commit. If the
             // method fails before this line, none of them are written.

@@ -22,29 +22,29 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // 1. ZDEFINIOWANIE ATRYBUTÓW
             AttributeDefinition attrJobTitle = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.String, AttributeControlType.Text, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonJobtitle,"OrganizationPersonJobtitle","Stanowisko", "JobTitle", "Berufsbezeichnung", "Título profesional", true, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.String, AttributeControlType.SingleLineText, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonJobtitle,"OrganizationPersonJobtitle","Stanowisko", "JobTitle", "Berufsbezeichnung", "Título profesional", true, true, true, false);
             // All eight attributes here are created with the first flag set to true, yet the form
             // links below mark every one of them as not required.
             AttributeDefinition attrDepartment = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.String, AttributeControlType.Text, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonDepartment, "OrganizationPersonDepartment", "Dział", "Department", "Abteilung", "Departamento", true, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.String, AttributeControlType.SingleLineText, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonDepartment, "OrganizationPersonDepartment", "Dział", "Department", "Abteilung", "Departamento", true, true, true, false);
             AttributeDefinition attrLocation = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.String, AttributeControlType.Text, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonLocation, "OrganizationPersonLocation", "Lokalizacja", "Location", "Lage", "Ubicación", true, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.String, AttributeControlType.SingleLineText, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonLocation, "OrganizationPersonLocation", "Lokalizacja", "Location", "Lage", "Ubicación", true, true, true, false);
             AttributeDefinition attrCompany = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.String, AttributeControlType.Text, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonCompany, "OrganizationPersonCompany", "Firma", "Company", "Unternehmen", "Compañía", true, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.String, AttributeControlType.SingleLineText, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonCompany, "OrganizationPersonCompany", "Firma", "Company", "Unternehmen", "Compañía", true, true, true, false);
             // The Polish label for cost center is "MPK", while the English, German and Spanish
             // labels spell the term out.
             AttributeDefinition attrCostCenter = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.String, AttributeControlType.Text, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonCostCenter, "OrganizationPersonCostCenter", "MPK", "Cost center", "Kostenstelle", "Centro de costos", true, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.String, AttributeControlType.SingleLineText, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonCostCenter, "OrganizationPersonCostCenter", "MPK", "Cost center", "Kostenstelle", "Centro de costos", true, true, true, false);
             // Organizational structure, location structure and manager are ObjectId lookup fields.
             // The other five are plain text strings.
             AttributeDefinition attrOrganizationalStructurer = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.ObjectId, AttributeControlType.LookupCMDB, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonOrganizationalStructure, "OrganizationPersonOrganizationalStructure", "Struktura organizacji", "Organizational structure", "Organisationsstruktur", "Estructura organizativa", true, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.Reference, AttributeControlType.SingleSelect, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonOrganizationalStructure, "OrganizationPersonOrganizationalStructure", "Struktura organizacji", "Organizational structure", "Organisationsstruktur", "Estructura organizativa", true, true, true, false);
             AttributeDefinition attrLocationStructure = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.ObjectId, AttributeControlType.LookupCMDB, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonLocationStructure, "OrganizationPersonLocationStructure", "Struktura lokalizacyjna", "Location structure", "Standortstruktur", "Estructura de ubicación", true, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.Reference, AttributeControlType.SingleSelect, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonLocationStructure, "OrganizationPersonLocationStructure", "Struktura lokalizacyjna", "Location structure", "Standortstruktur", "Estructura de ubicación", true, true, true, false);
             // The Polish, English and German labels are all "Manager"; only the Spanish one
             // differs.
             AttributeDefinition attrManager = AttributeDefinition
-            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.ObjectId, AttributeControlType.LookupCMDB, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonManager, "OrganizationPersonManager", "Manager", "Manager", "Manager", "Gerente", true, true, true, false);
+            .CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.OrganizationPerson, AttributeDataType.Reference, AttributeControlType.SingleSelect, Pelbefen.Shared.SystemAttributeCode.OrganizationPersonManager, "OrganizationPersonManager", "Manager", "Manager", "Manager", "Gerente", true, true, true, false);
 
             // Attributes are added in the order they were declared, but their order on the form is
             // set separately by the order values below.
@@ -60,7 +60,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // 2. DEFINICJA FORMULARZA
             FormDefinition form = FormDefinition.Create(
                 context.DralaDexId,
-                defaultName: context.UserLanguage switch
+                name: context.UserLanguage switch
                 {
                     LanguageCode.EN_US => "Default organization person inventory form",
                     LanguageCode.PL_PL => "Domyślny formularz powiązania organizacji z osobą",
@@ -68,10 +68,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     LanguageCode.ES_ES => "Formulario de inventario de personal de la organización predeterminada",
                     _ => ""
                 },
-                mhModule: MHModule.CMDB,
-                formBusinessObjectType: BusinessObjectType.OrganizationPerson,
-                formDefinitionType: FormDefinitionType.CMDB_OrganizationPerson_Default,
-                isPage: true
+                module: MHModule.CMDB,
+                businessObjectType: BusinessObjectType.OrganizationPerson,
+                type: FormDefinitionType.OrganizationPerson,
+                _default: true, isWorkflowForm: false, agent: true, user: true
             );
             // The form has to be added before the links because each link points to form.Id. For
             // any language other than the four listed, the default name is an empty string.
@@ -79,80 +79,80 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // 3. POWIĄZANIE ATRYBUTÓW Z FORMULARZEM
             await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
-                mhId: context.DralaDexId,
-                name: attrOrganizationalStructurer.Label.Key,
-                formDefinitionId: form.Id,
-                attributeDefinitionId: attrOrganizationalStructurer.Id,
-                order: 0,
-                page: 1,
-                required: false));
+                dralaDexId: context.DralaDexId,
+                label: attrOrganizationalStructurer.Label.Key,
+                formId: form.Id,
+                attributeId: attrOrganizationalStructurer.Id,
+                layoutOrderIndex: 0,
+                layoutSectionNumber: 1,
+                reguired: false));
 
 
             // The form order is organizational structure (0), job title (1), manager (2), location
             // structure (3), department (4), location (5), company (6) and cost center (7), all on
             // page 1. Keep the order values unique and contiguous when inserting a field.
             await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
-                mhId: context.DralaDexId,
-                name: attrJobTitle.Label.Key,
-                formDefinitionId: form.Id,
-                attributeDefinitionId: attrJobTitle.Id,
-                order: 1,
-                page: 1,
-                required: false));
+                dralaDexId: context.DralaDexId,
+                label: attrJobTitle.Label.Key,
+                formId: form.Id,
+                attributeId: attrJobTitle.Id,
+                layoutOrderIndex: 1,
+                layoutSectionNumber: 1,
+                reguired: false));
 
             await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
-                mhId: context.DralaDexId,
-                name: attrManager.Label.Key,
-                formDefinitionId: form.Id,
-                attributeDefinitionId: attrManager.Id,
-                order: 2,
-                page: 1,
-                required: false));
+                dralaDexId: context.DralaDexId,
+                label: attrManager.Label.Key,
+                formId: form.Id,
+                attributeId: attrManager.Id,
+                layoutOrderIndex: 2,
+                layoutSectionNumber: 1,
+                reguired: false));
 
             await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
-                mhId: context.DralaDexId,
-                name: attrLocationStructure.Label.Key,
-                formDefinitionId: form.Id,
-                attributeDefinitionId: attrLocationStructure.Id,
-                order: 3,
-                page: 1,
-                required: false));
+                dralaDexId: context.DralaDexId,
+                label: attrLocationStructure.Label.Key,
+                formId: form.Id,
+                attributeId: attrLocationStructure.Id,
+                layoutOrderIndex: 3,
+                layoutSectionNumber: 1,
+                reguired: false));
 
             await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
-                mhId: context.DralaDexId,
-                name: attrDepartment.Label.Key,
-                formDefinitionId: form.Id,
-                attributeDefinitionId: attrDepartment.Id,
-                order: 4,
-                page: 1,
-                required: false));
+                dralaDexId: context.DralaDexId,
+                label: attrDepartment.Label.Key,
+                formId: form.Id,
+                attributeId: attrDepartment.Id,
+                layoutOrderIndex: 4,
+                layoutSectionNumber: 1,
+                reguired: false));
 
             await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
-                mhId: context.DralaDexId,
-                name: attrLocation.Label.Key,
-                formDefinitionId: form.Id,
-                attributeDefinitionId: attrLocation.Id,
-                order: 5,
-                page: 1,
-                required: false));
+                dralaDexId: context.DralaDexId,
+                label: attrLocation.Label.Key,
+                formId: form.Id,
+                attributeId: attrLocation.Id,
+                layoutOrderIndex: 5,
+                layoutSectionNumber: 1,
+                reguired: false));
 
             await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
-                mhId: context.DralaDexId,
-                name: attrCompany.Label.Key,
-                formDefinitionId: form.Id,
-                attributeDefinitionId: attrCompany.Id,
-                order: 6,
-                page: 1,
-                required: false));
+                dralaDexId: context.DralaDexId,
+                label: attrCompany.Label.Key,
+                formId: form.Id,
+                attributeId: attrCompany.Id,
+                layoutOrderIndex: 6,
+                layoutSectionNumber: 1,
+                reguired: false));
 
             await context.FormAttributeRepository.AddAsync(FormAttribute.Create(
-                mhId: context.DralaDexId,
-                name: attrCostCenter.Label.Key,
-                formDefinitionId: form.Id,
-                attributeDefinitionId: attrCostCenter.Id,
-                order: 7,
-                page: 1,
-                required: false));
+                dralaDexId: context.DralaDexId,
+                label: attrCostCenter.Label.Key,
+                formId: form.Id,
+                attributeId: attrCostCenter.Id,
+                layoutOrderIndex: 7,
+                layoutSectionNumber: 1,
+                reguired: false));
 
             // Everything added above is written in this one commit, so a failure earlier in the
             // method leaves nothing saved.

@@ -27,7 +27,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductType
         var attrType = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.ReferenceList, AttributeControlType.RelatedAssets,
+            AttributeDataType.Reference, AttributeControlType.MultiSelect,
             SystemAttributeCode.ProductType, "ProductType",
             "Typ produktu", "Product type", "Produkttyp", "Tipo de producto",
             true, true, true, false);
@@ -35,7 +35,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductIdentifier
         var attrIdentifier = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Text, AttributeControlType.SingleLineText,
+            AttributeDataType.String, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductIdentifier, "ProductIdentifier",
             "Identyfikator", "Identifier", "Kennung", "Identificador",
             true, true, true, false);
@@ -43,7 +43,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductStatus
         var attrStatus = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Numeric, AttributeControlType.DecimalTextBox,
+            AttributeDataType.Numeric, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductStatus, "ProductStatus",
             "Status", "Status", "Status", "Estado",
             true, true, true, false);
@@ -51,7 +51,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductImage
         var attrImage = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.ReferenceList, AttributeControlType.RelatedAssets,
+            AttributeDataType.Reference, AttributeControlType.MultiSelect,
             SystemAttributeCode.ProductImage, "ProductImage",
             "Obraz", "Image", "Bild", "Imagen",
             true, true, true, false);
@@ -59,7 +59,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductNetPrice
         var attrNetPrice = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Decimal, AttributeControlType.DecimalTextBox,
+            AttributeDataType.Decimal, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductNetPrice, "ProductNetPrice",
             "Cena netto", "Net price", "Nettopreis", "Precio neto",
             true, true, true, false);
@@ -70,7 +70,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductGrossPrice
         var attrGrossPrice = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Decimal, AttributeControlType.DecimalTextBox,
+            AttributeDataType.Decimal, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductGrossPrice, "ProductGrossPrice",
             "Cena brutto", "Gross price", "Bruttopreis", "Precio bruto",
             true, true, true, false);
@@ -81,7 +81,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductVATRate
         var attrVATRate = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Numeric, AttributeControlType.DecimalTextBox,
+            AttributeDataType.Numeric, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductVATRate, "ProductVATRate",
             "Stawka VAT", "VAT rate", "Mehrwertsteuersatz", "tipo de IVA",
             true, true, true, false);
@@ -89,7 +89,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductVendor
         var attrVendor = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Text, AttributeControlType.SingleLineText,
+            AttributeDataType.String, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductVendor, "ProductVendor",
             "Producent", "Manufacturer", "Produzent", "Fabricante",
             true, true, true, false);
@@ -97,7 +97,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductModel
         var attrModel = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Text, AttributeControlType.SingleLineText,
+            AttributeDataType.String, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductModel, "ProductModel",
             "Model", "Model", "Modell", "Modelo",
             true, true, true, false);
@@ -105,7 +105,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductUnit
         var attrUnit = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Text, AttributeControlType.SingleLineText,
+            AttributeDataType.String, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductUnit, "ProductUnit",
             "Jednostka", "Unit", "Maßeinheit", "Unidad",
             true, true, true, false);
@@ -113,7 +113,7 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
         // ProductTaskTemplate
         var attrTaskTemplate = AttributeDefinition.CreateSystem(
             context.DralaDexId, MHModule.CMDB, BusinessObjectType.Product,
-            AttributeDataType.Text, AttributeControlType.SingleLineText,
+            AttributeDataType.String, AttributeControlType.SingleLineText,
             SystemAttributeCode.ProductTaskTemplate, "ProductTaskTemplate",
             "Szablon wdrożenia", "Deployment template", "Installationsvorlage", "Plantilla de despliegue",
             true, true, true, false);
@@ -154,13 +154,8 @@ public class AttributeAndFormDefinitionProductDataSeeder : IDataSeeder
             productFormLabel,
             MHModule.CMDB,
             BusinessObjectType.Product,
-            FormDefinitionType.System,
-            assignedToBaseType: true,
-            assignedToSubType: false,
-            isSystemForm: true,
-            isDefaultForm: true,
-            displayOrder: 0,
-            artifactSourceId: null);
+            FormDefinitionType.Product,
+            _default: true, isWorkflowForm: false, agent: true, user: true);
 
         // The form is added before its FormAttributes, because every mapping refers to
         // productDefaultForm.Id.

@@ -17,7 +17,7 @@ public class AttributeDefinitionAssetCostCenterDataSeeder : IDataSeeder
                 context.DralaDexId,
                 MHModule.CMDB,
                 BusinessObjectType.Asset,
-                AttributeDataType.Text,
+                AttributeDataType.String,
                 AttributeControlType.SingleLineText,
                 SystemAttributeCode.AssetCostCenter,
                 "AssetCostCenter",

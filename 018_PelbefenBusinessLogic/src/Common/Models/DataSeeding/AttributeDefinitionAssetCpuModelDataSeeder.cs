@@ -20,7 +20,7 @@ public class AttributeDefinitionAssetCpuModelDataSeeder : IDataSeeder
                 context.DralaDexId,
                 MHModule.CMDB,
                 BusinessObjectType.Asset,
-                AttributeDataType.Text,
+                AttributeDataType.String,
                 AttributeControlType.SingleLineText,
                 SystemAttributeCode.AssetCpuModel,
                 "AssetCpuModel",

@@ -26,7 +26,7 @@ public class AttributeDefinitionAssetExpiryDateDataSeeder : IDataSeeder
                 context.DralaDexId,
                 MHModule.CMDB,
                 BusinessObjectType.Asset,
-                AttributeDataType.DateTimeRange,
+                AttributeDataType.DateTime,
                 AttributeControlType.Date,
                 SystemAttributeCode.AssetExpiryDate,
                 "AssetExpiryDate",

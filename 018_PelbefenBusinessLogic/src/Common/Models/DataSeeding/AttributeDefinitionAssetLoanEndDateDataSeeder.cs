@@ -20,7 +20,7 @@ public class AttributeDefinitionAssetLoanEndDateDataSeeder : IDataSeeder
                 context.DralaDexId,
                 MHModule.CMDB,
                 BusinessObjectType.Asset,
-                AttributeDataType.DateTimeRange,
+                AttributeDataType.DateTime,
                 AttributeControlType.TimerTextBox,
                 SystemAttributeCode.AssetLoanEndDate,
                 "AssetLoanEndDate",

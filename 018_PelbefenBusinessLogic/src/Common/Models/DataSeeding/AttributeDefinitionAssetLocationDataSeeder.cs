@@ -16,7 +16,7 @@ public class AttributeDefinitionAssetLocationDataSeeder : IDataSeeder
                 context.DralaDexId,
                 MHModule.CMDB,
                 BusinessObjectType.Asset,
-                AttributeDataType.Text,
+                AttributeDataType.String,
                 AttributeControlType.SingleLineText,
                 SystemAttributeCode.AssetLocation,
                 "AssetLocation",

@@ -2,8 +2,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Attributes;
-using Pelbefen.Shared.Extensions;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -15,9 +13,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // There is no existence check, so a second run tries to add both codes again.
-            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.CIRelation, AttributeDataType.Object, AttributeControlType.Object,
+            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.CIRelation, AttributeDataType.Reference, AttributeControlType.SingleSelect,
                 SystemAttributeCode.CIRelationOrganizationalStructure, "CIRelationOrganizationalStructure", "Struktura organizacyjna", "Organizational structure", "Organisatorische Struktur", "Estructura organizativa", false, true, true, false);
-            var locStructureAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.CIRelation, AttributeDataType.Object, AttributeControlType.Object,
+            var locStructureAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.CIRelation, AttributeDataType.Reference, AttributeControlType.SingleSelect,
                 SystemAttributeCode.CIRelationLocationStructure, "CIRelationLocationStructure", "Struktura lokalizacyjna", "Location structure", "Standortstruktur", "Estructura de ubicación", false, true, true, false);
             // Both definitions are added before one commit, so they are saved together.
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);

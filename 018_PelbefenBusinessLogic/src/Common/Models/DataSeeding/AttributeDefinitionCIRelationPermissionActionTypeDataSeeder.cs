@@ -3,7 +3,6 @@ using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Dictionaries;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Attributes;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -89,7 +88,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 OrderIndex = 2
             });
             // Unlike most fields here, the tenth argument is false.
-            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.CIRelation, AttributeDataType.Object, AttributeControlType.Object,
+            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.CIRelation, AttributeDataType.Reference, AttributeControlType.SingleSelect,
                 SystemAttributeCode.CIRelationAccessPermissionsActionType, "CIRelationAccessPermissionsActionType", "Typ akcji uprawnień/dostępów", "Access/permissions action type", "Aktionstyp Zugriff/Berechtigungen", "Tipo de acción de permisos/accesos", false, true, false, false);
 
             // Order 99 places the field after lower-indexed fields.

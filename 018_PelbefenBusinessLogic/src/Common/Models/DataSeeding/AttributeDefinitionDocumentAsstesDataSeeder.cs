@@ -2,8 +2,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Attributes;
-using Pelbefen.Shared.Extensions;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -16,7 +14,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // The data type and control type are both Selector, so the field holds a selection of
             // assets.
-            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.DocumentManagement, BusinessObjectType.Document, AttributeDataType.Selector, AttributeControlType.Selector,
+            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.DocumentManagement, BusinessObjectType.Document, AttributeDataType.Reference, AttributeControlType.SingleSelect,
                 SystemAttributeCode.DocumentAssets, "DocumentAssets", "Zasoby", "Assets", "Vermögenswerte", "Activos", false, true, true, false);
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);
 

@@ -3,7 +3,6 @@ using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Dictionaries;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Attributes;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -32,8 +31,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     "Código de barras",
                     required: false,
                     unique: true,
-                    availableForForm: true,
-                    userDefined: false),
+                    awaiableForForm: true),
 
                 // DocumentReferenceNumber
                 AttributeDefinition.CreateSystem(
@@ -50,8 +48,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     "Número de referencia",
                     required: false,
                     unique: true,
-                    availableForForm: true,
-                    userDefined: false),
+                    awaiableForForm: true),
             };
 
             // Both fields are added and then saved in one commit.

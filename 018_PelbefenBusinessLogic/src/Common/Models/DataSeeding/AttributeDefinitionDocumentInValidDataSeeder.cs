@@ -2,8 +2,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Attributes;
-using Pelbefen.Shared.Extensions;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -15,7 +13,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // The Boolean data type is paired with the Boolean control.
-            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.DocumentManagement, BusinessObjectType.Document, AttributeDataType.Bit, AttributeControlType.Boolean,
+            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.DocumentManagement, BusinessObjectType.Document, AttributeDataType.Bit, AttributeControlType.CheckBoxGroup,
                 SystemAttributeCode.DocumentInValid, "DocumentInValid", "Nieważny", "Invalid", "Ungültig", "Inválido", false, true, true, false);
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);
 

@@ -2,8 +2,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Attributes;
-using Pelbefen.Shared.Extensions;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -16,7 +14,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // The field uses the same labels as the CI relation location structure field, under a
             // different system code.
-            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.DocumentManagement, BusinessObjectType.Document, AttributeDataType.Object, AttributeControlType.Object,
+            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.DocumentManagement, BusinessObjectType.Document, AttributeDataType.Reference, AttributeControlType.SingleSelect,
                 SystemAttributeCode.DocumentLocationStructure, "DocumentLocationStructure", "Struktura lokalizacyjna", "Location structure", "Standortstruktur", "Estructura de ubicación", false, true, true, false);
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);
             await context.CommitAsync();

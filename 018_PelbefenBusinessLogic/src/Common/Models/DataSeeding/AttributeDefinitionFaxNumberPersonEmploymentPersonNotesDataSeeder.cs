@@ -3,7 +3,6 @@ using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Dictionaries;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Attributes;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -32,8 +31,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     "Número de fax",
                     required: false,
                     unique: true,
-                    availableForForm: true,
-                    userDefined: false),
+                    awaiableForForm: true),
 
                 // PersonEmploymentStartDate
                 AttributeDefinition.CreateSystem(
@@ -50,8 +48,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     "Fecha de inicio de empleo",
                     required: false,
                     unique: true,
-                    availableForForm: true,
-                    userDefined: false),
+                    awaiableForForm: true),
 
                 // PersonNotes
                 AttributeDefinition.CreateSystem(
@@ -68,8 +65,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     "Notas de la persona",
                     required: false,
                     unique: true,
-                    availableForForm: true,
-                    userDefined: false),
+                    awaiableForForm: true),
             };
 
             // All three are added and then saved in one commit.

@@ -3,7 +3,6 @@ using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Attributes;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -47,8 +46,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Label = Translation.CreateSystem("AttributeDefinition_" + name + "_Label", labelEn, label, labelDe, labelEs),
                 Required = false,
                 UserDefined = false,
-                Module = MHModule.AssetManagement,
-                BusinessObject = BusinessObjectType.Asset,
+                Module = (int)MHModule.AssetManagement,
+                BusinessObject = (int)BusinessObjectType.Asset,
                 SystemAttributeCode = code,
                 ControlType = controlType,
                 AvailableForForm = availableForForm,

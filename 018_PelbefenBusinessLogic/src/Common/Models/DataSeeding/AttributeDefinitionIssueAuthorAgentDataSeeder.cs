@@ -2,8 +2,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Attributes;
-using Pelbefen.Shared.Extensions;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -15,7 +13,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // Data type Selector is paired with the Object control, not the Selector control.
-            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk, BusinessObjectType.Issue, AttributeDataType.Selector, AttributeControlType.Object,
+            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk, BusinessObjectType.Issue, AttributeDataType.Reference, AttributeControlType.SingleSelect,
                 SystemAttributeCode.IssueAuthorAgent, "IssueAuthorAgent", "Autor - Agent", "Author agent", "Autor - agent", "Agente autor", false, true, true, false);
 
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);

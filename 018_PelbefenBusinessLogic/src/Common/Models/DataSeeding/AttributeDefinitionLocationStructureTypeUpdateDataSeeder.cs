@@ -1,15 +1,10 @@
 using Pelbefen.BusinessLogic.Common.Models;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Common.Services.Events.Factories;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Models;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.UnitOfWork;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.Models.BusinessObjects;
-using Pelbefen.Domain.Implementations.Attributes;
 using Pelbefen.Shared;
 using System;
 using System.Threading.Tasks;
@@ -23,7 +18,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Implementations.Attributes;
 using Pelbefen.Shared;
 
 /// <summary>

@@ -2,16 +2,11 @@ using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.BusinessLogic.Common.Models;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Common.Services.Events.Factories;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Models;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.UnitOfWork;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.Models.BusinessObjects;
-using Pelbefen.Domain.Implementations.Attributes;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using System;
@@ -39,8 +34,8 @@ public class AttributeDefinitionOrganizationAdd_PropertyNumber_ApartmentNumber_P
 			context.DralaDexId,
 			MHModule.Structures,
 			BusinessObjectType.Organization,
-			AttributeDataType.Text,
-			AttributeControlType.Value,
+			AttributeDataType.String,
+			AttributeControlType.SingleLineText,
 			SystemAttributeCode.OrganizationAddressPropertyNumber,
 			"OrganizationAddressPropertyNumber",
 			"Numer nieruchomości",
@@ -60,8 +55,8 @@ public class AttributeDefinitionOrganizationAdd_PropertyNumber_ApartmentNumber_P
 			context.DralaDexId,
 			MHModule.Structures,
 			BusinessObjectType.Organization,
-			AttributeDataType.Text,
-			AttributeControlType.Value,
+			AttributeDataType.String,
+			AttributeControlType.SingleLineText,
 			SystemAttributeCode.OrganizationAddressApartmentNumber,
 			"OrganizationAddressApartmentNumber",
 			"Numer lokalu",
@@ -81,8 +76,8 @@ public class AttributeDefinitionOrganizationAdd_PropertyNumber_ApartmentNumber_P
 			context.DralaDexId,
 			MHModule.Structures,
 			BusinessObjectType.Organization,
-			AttributeDataType.Text,
-			AttributeControlType.Value,
+			AttributeDataType.String,
+			AttributeControlType.SingleLineText,
 			SystemAttributeCode.OrganizationAddressCommune,
 			"OrganizationAddressCommune",
 			"Gmina",
@@ -102,8 +97,8 @@ public class AttributeDefinitionOrganizationAdd_PropertyNumber_ApartmentNumber_P
 			context.DralaDexId,
 			MHModule.Structures,
 			BusinessObjectType.Organization,
-			AttributeDataType.Text,
-			AttributeControlType.Value,
+			AttributeDataType.String,
+			AttributeControlType.SingleLineText,
 			SystemAttributeCode.OrganizationAddressProvince,
 			"OrganizationAddressProvince",
 			"Województwo",
@@ -123,8 +118,8 @@ public class AttributeDefinitionOrganizationAdd_PropertyNumber_ApartmentNumber_P
 			context.DralaDexId,
 			MHModule.Structures,
 			BusinessObjectType.Organization,
-			AttributeDataType.Text,
-			AttributeControlType.Value,
+			AttributeDataType.String,
+			AttributeControlType.SingleLineText,
 			SystemAttributeCode.OrganizationAddressCounty,
 			"OrganizationAddressCounty",
 			"Powiat",

@@ -1,13 +1,9 @@
 using Pelbefen.BusinessLogic.Common.Models;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Models;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.UnitOfWork;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.Models.BusinessObjects;
-using Pelbefen.Domain.Implementations.Attributes;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using System;

@@ -2,16 +2,11 @@ using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.BusinessLogic.Common.Models;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Common.Services.Events.Factories;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Models;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.UnitOfWork;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.Models.BusinessObjects;
-using Pelbefen.Domain.Implementations.Attributes;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using System;
@@ -41,8 +36,8 @@ public class AttributeDefinitionOrganizationRegonKrsDataSeeder : IDataSeeder
 				context.DralaDexId,
 				MHModule.Structures,
 				BusinessObjectType.Organization,
-				AttributeDataType.Text,
-				AttributeControlType.Value,
+				AttributeDataType.String,
+				AttributeControlType.SingleLineText,
 				SystemAttributeCode.OrganizationKRS,
 				"OrganizationKRS",
 				"KRS",
@@ -60,8 +55,8 @@ public class AttributeDefinitionOrganizationRegonKrsDataSeeder : IDataSeeder
 				context.DralaDexId,
 				MHModule.Structures,
 				BusinessObjectType.Organization,
-				AttributeDataType.Text,
-				AttributeControlType.Value,
+				AttributeDataType.String,
+				AttributeControlType.SingleLineText,
 				SystemAttributeCode.OrganizationREGON,
 				"OrganizationREGON",
 				"REGON",

@@ -2,16 +2,11 @@ using Microsoft.Data.SqlClient;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.BusinessLogic.Common.Models;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Common.Services.Events.Factories;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Models;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.UnitOfWork;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.Models.BusinessObjects;
-using Pelbefen.Domain.Implementations.Attributes;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using System;
@@ -48,7 +43,7 @@ public class AttributeDefinitionPersonDeputiesDataSeeder : IDataSeeder
 			context.DralaDexId,
 			MHModule.Structures,
 			BusinessObjectType.Person,
-			AttributeDataType.Lookup,
+			AttributeDataType.Reference,
 			AttributeControlType.CustomView,
 			SystemAttributeCode.PersonDeputies,
 			"PersonDeputies",

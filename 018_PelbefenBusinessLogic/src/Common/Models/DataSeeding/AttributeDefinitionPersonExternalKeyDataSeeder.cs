@@ -19,7 +19,7 @@ public class AttributeDefinitionPersonExternalKeyDataSeeder : IDataSeeder
             return;
         }
 
-        AttributeDefinition attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Person, Shared.AttributeDataType.String, Shared.AttributeControlType.Text, Shared.SystemAttributeCode.PersonExternalKey, "PersonExternalKey", "Klucz zewnętrzny", "External key", "Externer Schlüssel", "Clave externa", false, true, true, false);
+        AttributeDefinition attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Person, Shared.AttributeDataType.String, Shared.AttributeControlType.SingleLineText, Shared.SystemAttributeCode.PersonExternalKey, "PersonExternalKey", "Klucz zewnętrzny", "External key", "Externer Schlüssel", "Clave externa", false, true, true, false);
         await context.AttributeDefinitionDAORepository.AddAsync(attributeDefinition);
         // The commit makes this row visible to the system code check on the next run, which then
         // returns early.

@@ -18,7 +18,7 @@ public class AttributeDefinitionPersonIdentificationNumberDataSeeder : IDataSeed
             return;
         }
 
-        AttributeDefinition attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Person, Shared.AttributeDataType.String, Shared.AttributeControlType.Text, Shared.SystemAttributeCode.PersonIdentificationNumber, "PersonIdentificationNumber", "Numer identyfikacyjny", "Identification number", "Identifikationsnummer", "Número de identificación", true, true, true, false);
+        AttributeDefinition attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Person, Shared.AttributeDataType.String, Shared.AttributeControlType.SingleLineText, Shared.SystemAttributeCode.PersonIdentificationNumber, "PersonIdentificationNumber", "Numer identyfikacyjny", "Identification number", "Identifikationsnummer", "Número de identificación", true, true, true, false);
         // Unique is set after CreateSystem, so it must come before AddAsync to be saved with the
         // first insert.
         attributeDefinition.Unique = true;

@@ -25,7 +25,7 @@ public class AttributeDefinitionPersonImageDataSeeder : IDataSeeder
             context.DralaDexId, 
             MHModule.CMDB, 
             BusinessObjectType.Person, 
-            Shared.AttributeDataType.BuiltInObject, 
+            Shared.AttributeDataType.Reference, 
             Shared.AttributeControlType.Image, 
             Shared.SystemAttributeCode.PersonPhoto,
             "PersonPhoto",

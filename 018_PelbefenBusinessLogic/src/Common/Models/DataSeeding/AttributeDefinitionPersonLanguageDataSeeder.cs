@@ -21,7 +21,7 @@ public class AttributeDefinitionPersonLanguageDataSeeder : IDataSeeder
             MHModule.CMDB,
             BusinessObjectType.Person,
             Shared.AttributeDataType.Bit,
-            Shared.AttributeControlType.Language,
+            Shared.AttributeControlType.SingleSelect,
             Shared.SystemAttributeCode.PersonLanguage,
             "PersonLanguage",
             "Preferowany  język",

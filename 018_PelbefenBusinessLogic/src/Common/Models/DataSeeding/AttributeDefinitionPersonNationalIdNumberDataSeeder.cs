@@ -16,7 +16,7 @@ public class AttributeDefinitionPersonNationalIdNumberDataSeeder : IDataSeeder
         if (await context.AttributeDefinitionDAORepository.ExistsBySystemCode(Shared.SystemAttributeCode.PersonNationalIdNumber))
             return;
 
-        AttributeDefinition attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Person, Shared.AttributeDataType.String, Shared.AttributeControlType.Text, Shared.SystemAttributeCode.PersonNationalIdNumber, "PersonNationalIdNumber", "PESEL", "National id number", "National id number", "Número de identificación nacional", true, true, true, false);
+        AttributeDefinition attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Person, Shared.AttributeDataType.String, Shared.AttributeControlType.SingleLineText, Shared.SystemAttributeCode.PersonNationalIdNumber, "PersonNationalIdNumber", "PESEL", "National id number", "National id number", "Número de identificación nacional", true, true, true, false);
         // Set before AddAsync so the uniqueness rule is part of the first insert.
         attributeDefinition.Unique = true;
 

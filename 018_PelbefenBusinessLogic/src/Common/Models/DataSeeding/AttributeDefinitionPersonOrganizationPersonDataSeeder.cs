@@ -20,7 +20,7 @@ public class AttributeDefinitionPersonOrganizationPersonDataSeeder : IDataSeeder
             return;
         }
 
-        AttributeDefinition attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Person, Shared.AttributeDataType.BuiltInObject, Shared.AttributeControlType.PersonOwnerSelection, Shared.SystemAttributeCode.PersonOrganizationPerson, "PersonOrganizationPerson", "Organizacja", "Organization", "Organisation", "Organización", false, true, true, false);
+        AttributeDefinition attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Person, Shared.AttributeDataType.Reference, Shared.AttributeControlType.SingleSelect, Shared.SystemAttributeCode.PersonOrganizationPerson, "PersonOrganizationPerson", "Organizacja", "Organization", "Organisation", "Organización", false, true, true, false);
 
         await context.AttributeDefinitionDAORepository.AddAsync(attributeDefinition);
         await context.CommitAsync();

@@ -22,16 +22,16 @@ internal class AuthenticationConfigurationDataSeeder : IDataSeeder
             newEntity = new Configuration() { Key = ConfigurationKey.AutomaticAuthentication, DralaDexId = context.DralaDexId };
         }
 
-        var newValue = AutomaticAuthenticationType.Disabled;
+        var newValue = AutomaticAuthenticationType.None;
         // The agent switch takes priority over the plain domain switch. Only the string "1" counts
         // as on, so both on gives agent mode and neither gives Disabled.
         if (entities.Any(x => x.Key == ConfigurationKey.AutomaticDomainAccountAuthenticationWithAgent && x.Value == "1"))
         {
-            newValue = AutomaticAuthenticationType.DomainAccountWithAgentValidatation;
+            newValue = AutomaticAuthenticationType.ActiveDirectoryViaAgent;
         }
         else if (entities.Any(x => x.Key == ConfigurationKey.AutomaticDomainAccountAuthentication && x.Value == "1"))
         {
-            newValue = AutomaticAuthenticationType.DomainAccountOnly;
+            newValue = AutomaticAuthenticationType.ActiveDirectory;
         }
 
         // The value is recomputed on every run from the old switches and overwrites whatever the

@@ -1,20 +1,11 @@
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.DataManagement.ConfigurationItems.Constants;
-using Pelbefen.BusinessLogic.MassProcessing;
-using Pelbefen.BusinessLogic.MassProcessing.Models;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Misc.Models;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Contracts.Authorization;
-using Pelbefen.Domain.Contracts.Bll;
-using Pelbefen.Domain.Contracts.Bll.Synchronization;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
-using Pelbefen.Domain.Entities.Synchronization.ExternalCommunication;
-using Pelbefen.Domain.Entities.Synchronization.ExternalCommunication.VSphere;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Shared.Common;
@@ -69,9 +60,9 @@ public class CIDataSyncVWareConfigNetworkDatastoreClusterDataSeeder : IDataSeede
 
         // Calling .Value throws if a CI type lookup returned null, so the Network, Datastore and
         // Cluster types must be seeded before this runs.
-        var vmWareNetworksSynchronization = createVSphereSynchronization(transl1, networkCITypeId.Value, VirtualizationSourceObjectType.Network, context, ciNameAttributeId);
-        var vmWareDatastoreSynchronization = createVSphereSynchronization(transl2, datastoreCITypeId.Value, VirtualizationSourceObjectType.Datastore, context, ciNameAttributeId);
-        var vmWareClusterSynchronization = createVSphereSynchronization(transl3, clusterCITypeId.Value, VirtualizationSourceObjectType.ClusterComputeResource, context, ciNameAttributeId);
+        var vmWareNetworksSynchronization = createVSphereSynchronization(transl1, networkCITypeId.Value, VirtualizationSourceObjectType.VMWareNetwork, context, ciNameAttributeId);
+        var vmWareDatastoreSynchronization = createVSphereSynchronization(transl2, datastoreCITypeId.Value, VirtualizationSourceObjectType.VMWareDatastore, context, ciNameAttributeId);
+        var vmWareClusterSynchronization = createVSphereSynchronization(transl3, clusterCITypeId.Value, VirtualizationSourceObjectType.VMWareCluster, context, ciNameAttributeId);
 
         // The three configs are only tracked here; they are saved together by the single commit
         // below.
@@ -92,7 +83,7 @@ public class CIDataSyncVWareConfigNetworkDatastoreClusterDataSeeder : IDataSeede
         {
             Id = Guid.NewGuid(),
             DralaDexId = context.DralaDexId,
-            SourceType = (int)DataSourceType.Proprietary,                                  // 5
+            SourceType = (int)DataSourceType.Virtualization,                                  // 5
             SourceObjectType = (int)sourceObjectType,
             DestinationObjectTypeId = ciTypeId,
             DestinationBusinessObject = (int)BusinessObjectType.ConfigurationItem, // 9

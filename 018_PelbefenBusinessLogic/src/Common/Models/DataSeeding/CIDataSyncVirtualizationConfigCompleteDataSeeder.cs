@@ -1,6 +1,6 @@
+using AssetCIType = Pelbefen.Domain.Entities.AssetManagement.AssetCITypes.AssetCIType;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;
-using Pelbefen.Domain.Entities.Assets;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
@@ -75,9 +75,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The host config targets the VM host type, while both VM configs target the virtual
             // machine type.
-            DataSourceSynchronizationConfig hyperVHostSync = CreateDataSourceSynchronizationConfig(hyperVHostSyncName, vmHostCITypeId.Value, VirtualizationSourceObjectType.HostHyperV);
-            DataSourceSynchronizationConfig hyperVVMSynchronization = CreateDataSourceSynchronizationConfig(hyperVVMSyncName, vmCITypeId.Value, VirtualizationSourceObjectType.VMHyperV);
-            DataSourceSynchronizationConfig vmWareVMSynchronization = CreateDataSourceSynchronizationConfig(vmWareVMSyncName, vmCITypeId.Value, VirtualizationSourceObjectType.VMVmWare);
+            DataSourceSynchronizationConfig hyperVHostSync = CreateDataSourceSynchronizationConfig(hyperVHostSyncName, vmHostCITypeId.Value, VirtualizationSourceObjectType.HyperVHost);
+            DataSourceSynchronizationConfig hyperVVMSynchronization = CreateDataSourceSynchronizationConfig(hyperVVMSyncName, vmCITypeId.Value, VirtualizationSourceObjectType.HyperVVirtualMachine);
+            DataSourceSynchronizationConfig vmWareVMSynchronization = CreateDataSourceSynchronizationConfig(vmWareVMSyncName, vmCITypeId.Value, VirtualizationSourceObjectType.VMWareVirtualMachine);
 
             await context.DataSourceSynchronizationConfigRepository.AddAsync(hyperVHostSync);
             await context.DataSourceSynchronizationConfigRepository.AddAsync(hyperVVMSynchronization);
@@ -93,10 +93,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                     Id = Guid.NewGuid(),
                     DralaDexId = context.DralaDexId,
-                    SourceType = (int)VirtualizationSourceType.VirtualizationSoftwareApi,
+                    SourceType = (int)Pelbefen.Shared.DataSourceType.Virtualization,
                     SourceObjectType = (int)sourceObjectType,
                     DestinationObjectTypeId = ciTypeId,
-                    DestinationBusinessObject = BusinessObjectType.AssetCISecurity,
+                    DestinationBusinessObject = (int)BusinessObjectType.AssetCISecurity,
                     ObjectsIdentification = new DataSourceObjectsIdentification
                     {
                         IdentificationAttributes = new List<DataSourceAttributePair>()
@@ -116,7 +116,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     },
                     SynchronizationOptions = new DataSourceSyncOptions(),
                     IsActive = false,
-                    Module = MHModule.AssetManagement,
+                    Module = (int)MHModule.AssetManagement,
                     Name = name,
                     Sources = new DataSources()
                     {
@@ -139,7 +139,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Icon = icon,
                     ParentId = null,
                     UserDefined = false,
-                    AwailableForAssetCI = Pelbefen.Shared.Translation.PelbefenYesNo.Yes,
+                    AwailableForAssetCI = (int)Pelbefen.Shared.AssetCIType.ConfigurationItem,
                 };
             }
         }

@@ -1,19 +1,11 @@
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.MassProcessing;
-using Pelbefen.BusinessLogic.MassProcessing.Models;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Misc.Models;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Contracts.Authorization;
-using Pelbefen.Domain.Contracts.Bll;
-using Pelbefen.Domain.Contracts.Bll.Synchronization;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
-using Pelbefen.Domain.Entities.Synchronization.ExternalCommunication;
-using Pelbefen.Domain.Entities.Synchronization.ExternalCommunication.VSphere;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Shared.Common;
@@ -52,8 +44,8 @@ public class CIDataSyncVirtualizationConfigDataSeeder : IDataSeeder
         {
             Id = Guid.NewGuid(),
             DralaDexId = context.DralaDexId,
-            SourceType = (int)DataSourceType.Proprietary,                                  // 5
-            SourceObjectType = (int)VirtualizationSourceObjectType.HostSystem,        // 0
+            SourceType = (int)DataSourceType.Virtualization,                                  // 5
+            SourceObjectType = (int)VirtualizationSourceObjectType.VMWareHost,        // 0
             DestinationObjectTypeId = vmHostCITypeId,
             DestinationBusinessObject = (int)BusinessObjectType.ConfigurationItem, // 9
             ObjectsIdentification = new DataSourceObjectsIdentification { IdentificationAttributes = [] },

@@ -1,17 +1,11 @@
 using Microsoft.Extensions.Logging;
-using Pelbefen.BusinessLogic.Common.Models.ApiResult;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Misc.Models;
-using Pelbefen.DataAccess.Core.Repositories.DependentOnAttribute;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Contracts.Bll;
-using Pelbefen.Domain.Contracts.Bll.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Misc;
 using Pelbefen.Utilities.DataQueries;
 using System;
 using System.Threading.Tasks;

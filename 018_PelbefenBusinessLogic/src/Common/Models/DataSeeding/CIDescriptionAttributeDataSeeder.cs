@@ -1,14 +1,9 @@
-using Pelbefen.BusinessLogic.Common.Models.ApiResult;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Misc.Models;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Contracts.Bll;
-using Pelbefen.Domain.Contracts.Bll.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Misc;
 using Pelbefen.Utilities.DataQueries;
 using System;
 using System.Threading.Tasks;
@@ -32,7 +27,7 @@ public class CIDescriptionAttributeDataSeeder : IDataSeeder
             context.DralaDexId,
             MHModule.CMDB,
             BusinessObjectType.ConfigurationItem,
-            AttributeDataType.Text,
+            AttributeDataType.String,
             AttributeControlType.MultiLineText,
             SystemAttributeCode.CIDescription,
             "CIType",

@@ -1,14 +1,9 @@
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Misc.Models;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Contracts.Authorization;
-using Pelbefen.Domain.Contracts.Bll;
-using Pelbefen.Domain.Contracts.Bll.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Misc;
 using Pelbefen.Utilities.DataQueries;
 using System;
 using System.Threading.Tasks;
@@ -32,7 +27,7 @@ public class CIDisabledAttributeDefinitionDataSeeder : IDataSeeder
                 MHModule.CMDB,
                 BusinessObjectType.ConfigurationItem,
                 AttributeDataType.Bit,
-                AttributeControlType.Checkbox,
+                AttributeControlType.CheckBoxGroup,
                 SystemAttributeCode.CIDisabled,
                 "CIDisabled",
                 "Nie aktywny",

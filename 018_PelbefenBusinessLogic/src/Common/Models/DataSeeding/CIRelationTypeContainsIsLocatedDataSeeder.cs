@@ -1,5 +1,6 @@
+using AssetCIType = Pelbefen.Domain.Entities.AssetManagement.AssetCITypes.AssetCIType;
+using Pelbefen.Shared;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Contracts.Bll;
 using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.Translations;

@@ -1,9 +1,6 @@
 using Newtonsoft.Json;
-using Pelbefen.DataAccess.Core.Common.Models;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Contracts.Bll;
-using Pelbefen.Domain.Contracts.Bll.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.Forms;
@@ -55,7 +52,7 @@ public class CIRelationTypeFormDefinitionDataSeeder : IDataSeeder
                 Agent = true,
                 User = true,
                 Default = true,
-                Type = (int)FormType.ConfigurationItem
+                Type = (int)Pelbefen.Shared.FormDefinitionType.CIRelation
             };
 
             await context.FormDefinitionRepository.AddAsync(form);
@@ -67,7 +64,7 @@ public class CIRelationTypeFormDefinitionDataSeeder : IDataSeeder
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = ciRelationType.Name?.GetText(context.UserLanguage),
-                ConditionType = (int)FormConditionType.EntityTypeEquals,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIRelationType,
                 Operator = "IN",
                 LeftOperandValue = "CIRelationType.Id",
                 RightOperandValue = JsonConvert.SerializeObject(new

@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Contracts.Bll;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Shared.AssetManagement;
 using System;

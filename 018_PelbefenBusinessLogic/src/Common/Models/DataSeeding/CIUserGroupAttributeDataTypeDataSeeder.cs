@@ -18,20 +18,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // nothing.
             var attribute = AttributeDefinition.CreateSystem(
                 dralaDexId: context.DralaDexId,
-                mhModule: MHModule.CMDB,
-                objectType: BusinessObjectType.ConfigurationItem,
-                dataType: AttributeDataType.CIUserGroup,
-                controlType: AttributeControlType.Reference,
-                systemCode: SystemAttributeCode.CIUserGroup,
-                textKey: "CIUserGroup",
-                polish: "Grupa użytkowników",
-                english: "User group",
-                german: "Benutzergruppe",
-                spanish: "Grupo de usuarios",
-                isMultivalued: false,
-                isMandatory: true,
-                isPredefined: true,
-                useSameValueForAllFactVariants: false);
+                module: MHModule.CMDB,
+                businessObjectType: BusinessObjectType.ConfigurationItem,
+                dataType: AttributeDataType.Reference,
+                controlType: AttributeControlType.SingleSelect,
+                systemAttributeCode: SystemAttributeCode.CIUserGroup,
+                name: "CIUserGroup",
+                labelPL: "Grupa użytkowników",
+                labelEN: "User group",
+                labelDE: "Benutzergruppe",
+                labelES: "Grupo de usuarios",
+                required: true);
 
             var attr = await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.CIUserGroup);
 

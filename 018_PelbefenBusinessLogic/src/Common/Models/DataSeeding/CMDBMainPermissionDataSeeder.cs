@@ -14,72 +14,72 @@ public class CMDBMainPermissionDataSeeder : IDataSeeder
     {
         // Both parents must already exist; a null result makes every .Value below throw before
         // anything is added.
-        Guid? manageCIId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.ManageCIs);
-        Guid? configurationManagementPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.HDConfigurationManagement_AssetOperation_VIEW);
+        Guid? manageCIId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAccessesAndPermissions);
+        Guid? configurationManagementPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AccessToPreviewAssetManagementFormList);
 
         // This one hangs under the asset-view permission, while every other permission here sits
         // under ManageCIs.
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.HDConfigurationManagement_CIOperation_MODIFY, PermissionCode.HDConfigurationManagement_CIOperation_MODIFY.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.PossibilityToEditConfigurationItem, PermissionCode.PossibilityToEditConfigurationItem.ToString(), context.DralaDexId, null)
         {
             ParentId = configurationManagementPermissionId.Value,
         });
 
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.ManageCIs_AddCI, PermissionCode.ManageCIs_AddCI.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.PossibilityToAddNewCI, PermissionCode.PossibilityToAddNewCI.ToString(), context.DralaDexId, null)
         {
             ParentId = manageCIId.Value,
         });
 
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.ManageCIs_FormSchema_VIEW, PermissionCode.ManageCIs_FormSchema_VIEW.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.AccessToPreviewFormList, PermissionCode.AccessToPreviewFormList.ToString(), context.DralaDexId, null)
         {
             ParentId = manageCIId.Value,
         });
 
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.ManageCIs_FormSchema_ADD, PermissionCode.ManageCIs_FormSchema_ADD.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.FullAccessToForms, PermissionCode.FullAccessToForms.ToString(), context.DralaDexId, null)
         {
             ParentId = manageCIId.Value,
         });
 
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.ManageCIs_FormSchema_DELETE, PermissionCode.ManageCIs_FormSchema_DELETE.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.FullAccessToForms, PermissionCode.FullAccessToForms.ToString(), context.DralaDexId, null)
         {
             ParentId = manageCIId.Value,
         });
 
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.ManageCIs_History_VIEW, PermissionCode.ManageCIs_History_VIEW.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.AccessToPreviewIssueHistory, PermissionCode.AccessToPreviewIssueHistory.ToString(), context.DralaDexId, null)
         {
             ParentId = manageCIId.Value,
         });
 
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.ManageCIs_ReloadAll, PermissionCode.ManageCIs_ReloadAll.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.FullAccessToAccessesAndPermissions, PermissionCode.FullAccessToAccessesAndPermissions.ToString(), context.DralaDexId, null)
         {
             ParentId = manageCIId.Value,
         });
 
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.ManageCIs_ResetToDefaultOrReload, PermissionCode.ManageCIs_ResetToDefaultOrReload.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.PossibilityToEditDefaultViewDefinitions, PermissionCode.PossibilityToEditDefaultViewDefinitions.ToString(), context.DralaDexId, null)
         {
             ParentId = manageCIId.Value,
         });
 
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.ManageCIs_ResetToDefault, PermissionCode.ManageCIs_ResetToDefault.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.PossibilityToEditDefaultViewDefinitions, PermissionCode.PossibilityToEditDefaultViewDefinitions.ToString(), context.DralaDexId, null)
         {
             ParentId = manageCIId.Value,
         });
 
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.ManageCIs_TreeView_UPDATE, PermissionCode.ManageCIs_TreeView_UPDATE.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.AccessToPreviewAccessAndPermissionList, PermissionCode.AccessToPreviewAccessAndPermissionList.ToString(), context.DralaDexId, null)
         {
             ParentId = manageCIId.Value,
         });
 
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.ManageCIs_VIEW, PermissionCode.ManageCIs_VIEW.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.AccessToPreviewAccessAndPermissionList, PermissionCode.AccessToPreviewAccessAndPermissionList.ToString(), context.DralaDexId, null)
         {
             ParentId = manageCIId.Value,
         });
 
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.ManageCIs_Visualizations_AddEdit, PermissionCode.ManageCIs_Visualizations_AddEdit.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.FullAccessToAccessesAndPermissions, PermissionCode.FullAccessToAccessesAndPermissions.ToString(), context.DralaDexId, null)
         {
             ParentId = manageCIId.Value,
         });
 
-        await context.Permissions.AddAsync(new Permission((int)PermissionCode.ManageCIs_Visualizations_VIEW, PermissionCode.ManageCIs_Visualizations_VIEW.ToString(), context.DralaDexId, null)
+        await context.Permissions.AddAsync(new Permission((int)PermissionCode.AccessToPreviewAccessAndPermissionList, PermissionCode.AccessToPreviewAccessAndPermissionList.ToString(), context.DralaDexId, null)
         {
             ParentId = manageCIId.Value,
         });
@@ -92,19 +92,19 @@ public class CMDBMainPermissionDataSeeder : IDataSeeder
         await MissingRolePermissionsService.AddForAdminRole(context, 
         [
 
-             (int)PermissionCode.HDConfigurationManagement_CIOperation_MODIFY,
-             (int)PermissionCode.ManageCIs_AddCI,
-             (int)PermissionCode.ManageCIs_FormSchema_VIEW,
-             (int)PermissionCode.ManageCIs_FormSchema_ADD,
-             (int)PermissionCode.ManageCIs_FormSchema_DELETE,
-             (int)PermissionCode.ManageCIs_History_VIEW,
-             (int)PermissionCode.ManageCIs_ReloadAll,
-             (int)PermissionCode.ManageCIs_ResetToDefaultOrReload,
-             (int)PermissionCode.ManageCIs_ResetToDefault,
-             (int)PermissionCode.ManageCIs_TreeView_UPDATE,
-             (int)PermissionCode.ManageCIs_VIEW,
-             (int)PermissionCode.ManageCIs_Visualizations_AddEdit,
-             (int)PermissionCode.ManageCIs_Visualizations_VIEW,
+             (int)PermissionCode.PossibilityToEditConfigurationItem,
+             (int)PermissionCode.PossibilityToAddNewCI,
+             (int)PermissionCode.AccessToPreviewFormList,
+             (int)PermissionCode.FullAccessToForms,
+             (int)PermissionCode.FullAccessToForms,
+             (int)PermissionCode.AccessToPreviewIssueHistory,
+             (int)PermissionCode.FullAccessToAccessesAndPermissions,
+             (int)PermissionCode.PossibilityToEditDefaultViewDefinitions,
+             (int)PermissionCode.PossibilityToEditDefaultViewDefinitions,
+             (int)PermissionCode.AccessToPreviewAccessAndPermissionList,
+             (int)PermissionCode.AccessToPreviewAccessAndPermissionList,
+             (int)PermissionCode.FullAccessToAccessesAndPermissions,
+             (int)PermissionCode.AccessToPreviewAccessAndPermissionList,
         ]);
     }
 }

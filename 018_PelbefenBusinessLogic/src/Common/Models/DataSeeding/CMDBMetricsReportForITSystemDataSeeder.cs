@@ -89,7 +89,7 @@ public class CMDBMetricsReportForITSystemDataSeeder : IDataSeeder
                 DralaDexId = context.DralaDexId,
                 Name = Domain.Entities.Translations.Translation.CreateSystem("ReportDefinition_" + name + "_Name", nameEn, namePl, nameDe, nameEs),
                 Description = "...",
-                ChartType = ChartType.KPI,
+                ChartType = ChartType.Counter,
                 Module = ChartReportModule.CMDB,
                 ReportType = (int)reportType,
                 DataParameters = dataParameters

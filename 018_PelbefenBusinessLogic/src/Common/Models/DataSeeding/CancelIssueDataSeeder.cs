@@ -60,11 +60,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 _ => "Cancel Issue",
             };
 
-            EventDefinition issueCanceled = EventDefinition.CreateSystem(context.DralaDexId, EventType.IssueCanceled, MHModule.CMDB, BusinessObjectType.AssetCI, name, "");
+            EventDefinition issueCanceled = EventDefinition.CreateSystem(context.DralaDexId, EventType.CanceledIssue, MHModule.CMDB, BusinessObjectType.AssetCI, name, "");
 
             // The event is looked up by its numeric code, the same value passed to CreateSystem
             // above.
-            if (!await context.EventDefinitionRepository.ExistsByCode((int)EventType.IssueCanceled))
+            if (!await context.EventDefinitionRepository.ExistsByCode((int)EventType.CanceledIssue))
             {
                 await context.EventDefinitionRepository.AddAsync(issueCanceled);
             }

@@ -15,9 +15,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         /// </summary>
         public async Task SeedDataAsync(DAOContext context)
         {
-            var slasPageCodes = await context.Permissions.GetAll((int)PageCode.Issues);
+            var slasPageCodes = await context.Permissions.GetAll((int)PermissionCode.FullAccessToIssues);
             var slasPagePermission = slasPageCodes.Data!.FirstOrDefault();
-            var cancelIssuePermission = new Permission((int)PermissionCode.CanCancelIssues, PermissionCode.CanCancelIssues.ToString(), context.DralaDexId)
+            var cancelIssuePermission = new Permission((int)PermissionCode.PossibilityToCancelIssueSLA, PermissionCode.PossibilityToCancelIssueSLA.ToString(), context.DralaDexId)
             {
                 ParentId = slasPagePermission.Id
             };
@@ -30,11 +30,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // The commit comes first so the role grants can find the new permission.
             await MissingRolePermissionsService.AddForAdminRole(
                 context,
-                [(int)PermissionCode.CanCancelIssues]);
+                [(int)PermissionCode.PossibilityToCancelIssueSLA]);
 
             await MissingRolePermissionsService.AddForIssueAsigneePerson(
                 context,
-                [(int)PermissionCode.CanCancelIssues]);
+                [(int)PermissionCode.PossibilityToCancelIssueSLA]);
         }
     }
 }

@@ -39,12 +39,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The new permission is parented under the Issues page permission, which must already
             // exist.
-            var issuePageCodes = await context.Permissions.GetPermissionIdByCode((int)PageCode.Issues);
-            var changeCIDescriptionPermission = CreatePermission(PermissionCode.CanChangeIssueType, issuePageCodes!.Value, context);
+            var issuePageCodes = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToIssues);
+            var changeCIDescriptionPermission = CreatePermission(PermissionCode.PossibilityToChangeIssueType, issuePageCodes!.Value, context);
 
             await context.Permissions.AddAsync(changeCIDescriptionPermission);
 
-            var changeMessageType = CreateEventDefinition(EventCode.IssueTypeChanged, transl1, context);
+            var changeMessageType = CreateEventDefinition((int)Pelbefen.Shared.EventType.ChangedIssueType, transl1, context);
 
             await context.EventDefinitionRepository.AddAsync(changeMessageType);
 
@@ -53,11 +53,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             await MissingRolePermissionsService.AddForAdminRole(
                 context,
-                [(int)PermissionCode.CanChangeIssueType]);
+                [(int)PermissionCode.PossibilityToChangeIssueType]);
 
             await MissingRolePermissionsService.AddForIssueAsigneePerson(
                 context,
-                [(int)PermissionCode.CanChangeIssueType]);
+                [(int)PermissionCode.PossibilityToChangeIssueType]);
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
-                Module = MHModule.CMDB,
+                Module = (int)MHModule.CMDB,
                 Code = eventCode,
                 Name = name,
                 Description = ""

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.Translations;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Dashboards.Widgets;

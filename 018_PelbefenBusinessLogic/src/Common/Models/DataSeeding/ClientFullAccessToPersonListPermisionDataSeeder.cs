@@ -15,12 +15,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // If no agent permission is found this is null, and reading its Id below then throws.
-            var agentPermissions = (await context.Permissions.GetAll((int)PermissionCode.IsAgent))
+            var agentPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToAgentActionDefinition))
                 .Data
                 .FirstOrDefault(); 
 
             // The permission name is the enum member name, for example "Open_PersonList".
-            var permission = new Permission((int)PermissionCode.Open_PersonList, PermissionCode.Open_PersonList.ToString(), context.DralaDexId)
+            var permission = new Permission((int)PermissionCode.ClientFullAccessToPersonList, PermissionCode.ClientFullAccessToPersonList.ToString(), context.DralaDexId)
             {
                 ParentId = agentPermissions.Id
             };

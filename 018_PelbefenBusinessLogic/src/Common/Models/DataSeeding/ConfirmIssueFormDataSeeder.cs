@@ -37,7 +37,7 @@ public class ConfirmIssueFormDataSeeder : IDataSeeder
 
         // The form uses the DefinitionManagement module with no business object, as the
         // ConfirmIssueForm type.
-        await context.FormDefinitionRepository.AddAsync(CreateFormDefinition(name: name, module: (int)ItsmFormModuleCode.DefinitionManagement, businessObject: (int)ItsmFormBusinessObjectCode.None, type: (int)ItsmFormTypeCode.ConfirmIssueForm, context));
+        await context.FormDefinitionRepository.AddAsync(CreateFormDefinition(name: name, module: (int)Pelbefen.Shared.Common.MHModule.HelpDesk, businessObject: (int)Pelbefen.Shared.Common.BusinessObjectType.None, type: (int)Pelbefen.Shared.FormDefinitionType.IssueConfirm, context));
 
         await context.CommitAsync();
     }

@@ -91,7 +91,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                             Name = isAgent
                                 ? "All contacts"
                                 : "Contacts from my organization",
-                            AccessLevelType = DataAccessLevelType.ContactAccess,
+                            AccessLevelType = DataAccessLevelType.ContactDataAccessLevel,
                             AccessDenied = "",
                             AccessGranted = JsonConvert.SerializeObject(new ContactDataAccessLevelParams
                             {
@@ -126,7 +126,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         Name = isAgent
                             ? "Wszystkie kontakty"
                             : "Kontakty z mojej organizacji",
-                        AccessLevelType = DataAccessLevelType.ContactAccess,
+                        AccessLevelType = DataAccessLevelType.ContactDataAccessLevel,
                         AccessDenied = "",
                         AccessGranted = JsonConvert.SerializeObject(new ContactDataAccessLevelParams
                         {
@@ -157,7 +157,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         Name = isAgent
                             ? "Alle Kontakte"
                             : "Kontakte meiner Organisation",
-                        AccessLevelType = DataAccessLevelType.ContactAccess,
+                        AccessLevelType = DataAccessLevelType.ContactDataAccessLevel,
                         AccessDenied = "",
                         AccessGranted = JsonConvert.SerializeObject(new ContactDataAccessLevelParams
                         {

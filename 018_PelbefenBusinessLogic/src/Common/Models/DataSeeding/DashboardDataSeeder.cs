@@ -436,7 +436,7 @@ public class DashboardDataSeeder : IDataSeeder
             Name = Translation.CreateSystem("ReportDefinition_CounterReportMyIssue_Name", nameEn, namePl, nameDe, nameEs),
             Description = "...",
             ChartType = ChartType.Counter,
-                Module = ChartReportModule.HelpDesk,
+                Module = ChartReportModule.Issues,
                 ReportType = 0,
             DataParameters = "{\"CategoryField\":\"IssuePriorityId\",\"Field\":\"IssuePriorityId\",\"Aggregate\":\"count\",\"MetricsItem\":\"Issue\",\"Name\":\"Priorytet\",\"Title\":\"#{ReportDefinition_CounterReportMyIssue_Name}\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.MyIssue\\\",\\\"value\\\":\\\"AssigneePerson\\\",\\\"operator\\\":\\\"eq\\\"}]}\",\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"#{ReportDefinition_CounterReportMyIssue_Title}\",\"Color\":\"#2a37d3\"}"
         };
@@ -458,7 +458,7 @@ public class DashboardDataSeeder : IDataSeeder
             Name = Translation.CreateSystem("ReportDefinition_CounterReportNotAssigned_Name", nameEn, namePl, nameDe, nameEs),
             Description = "...",
             ChartType = ChartType.Counter,
-                Module = ChartReportModule.HelpDesk,
+                Module = ChartReportModule.Issues,
                 ReportType = 0,
             DataParameters = "{\"CategoryField\":\"IssuePriorityId\",\"Field\":\"IssuePriorityId\",\"Aggregate\":\"count\",\"MetricsItem\":\"Issue\",\"Name\":\"Osoby przypisane\",\"Title\":\"#{ReportDefinition_CounterReportNotAssigned_Name}\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.AssigneePersons\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"isnull\\\"}]}\",\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"#{ReportDefinition_CounterReportNotAssigned_Title}\",\"Color\":\"#757575\"}"
         };
@@ -479,7 +479,7 @@ public class DashboardDataSeeder : IDataSeeder
             Name = Translation.CreateSystem("ReportDefinition_My_Opened_Issue_Name", nameEn, namePl, nameDe, nameEs),
             Description = "...",
             ChartType = ChartType.Counter,
-                Module = ChartReportModule.HelpDesk,
+                Module = ChartReportModule.Issues,
                 ReportType = 0,
             DataParameters = "{\"CategoryField\":null,\"Field\":null,\"Aggregate\":\"0\",\"MetricsItem\":\"Issue\",\"Name\":null,\"Title\":\"ReportDefinition_My_Opened_Issue_Name\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.MyIssue\\\",\\\"value\\\":\\\"AssigneePerson\\\",\\\"operator\\\":\\\"eq\\\"},{\\\"field\\\":\\\"HorizonFilter.ClosedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"isnull\\\"}]}\",\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"#{ReportDefinition_My_Opened_Issue_Title}\",\"Color\":\"#2a37d3\",\"Icon\":\"fas fa-user-chart\",\"CategoryFieldTitle\":null,\"FieldTitle\":null,\"MetricsItemTitle\":\"Ilość Zgłoszeń\",\"AggregateField\":\"0\",\"SubAggregateField\":null,\"DateAggregate\":\"0\"}"
         };
@@ -498,7 +498,7 @@ public class DashboardDataSeeder : IDataSeeder
             Name = Translation.CreateSystem("ReportDefinition_Opened_Issues_Name", nameEn, namePl, nameDe, nameEs),
             Description = "...",
             ChartType = ChartType.Counter,
-                Module = ChartReportModule.HelpDesk,
+                Module = ChartReportModule.Issues,
                 ReportType = 0,
             DataParameters = "{\"CategoryField\":null,\"Field\":null,\"Aggregate\":\"0\",\"MetricsItem\":\"Issue\",\"Name\":null,\"Title\":\"#{ReportDefinition_Opened_Issues_Name}\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.ClosedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"isnull\\\"}]}\",\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"#{ReportDefinition_Opened_Issues_Title}\",\"Color\":\"#2a37d3\",\"Icon\":\"fas fa-user-chart\",\"CategoryFieldTitle\":null,\"FieldTitle\":null,\"MetricsItemTitle\":\"Ilość Zgłoszeń\",\"AggregateField\":\"0\",\"SubAggregateField\":null,\"DateAggregate\":\"0\"}"
         };
@@ -518,7 +518,7 @@ public class DashboardDataSeeder : IDataSeeder
             Name = Translation.CreateSystem("ReportDefinition_All_Issues_Name", nameEn, namePl, nameDe, nameEs),
             Description = "...",
             ChartType = ChartType.Counter,
-                Module = ChartReportModule.HelpDesk,
+                Module = ChartReportModule.Issues,
                 ReportType = 0,
             DataParameters = "{\"CategoryField\":null,\"Field\":null,\"Aggregate\":\"0\",\"MetricsItem\":\"Issue\",\"Name\":null,\"Title\":\"ReportDefinition_All_Issues_Name\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.IssueCategoryId\\\",\\\"value\\\":0,\\\"operator\\\":\\\"isnotnull\\\"}]}\",\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"#{ReportDefinition_All_Issues_Title}\",\"Color\":\"#424242\",\"Icon\":\"fas fa-user-chart\",\"CategoryFieldTitle\":null,\"FieldTitle\":null,\"MetricsItemTitle\":\"Ilość Zgłoszeń\",\"AggregateField\":\"0\",\"SubAggregateField\":null,\"DateAggregate\":\"0\"}"
         };
@@ -537,7 +537,7 @@ public class DashboardDataSeeder : IDataSeeder
             Name = Translation.CreateSystem("ReportDefinition_Deleyed_In_Realization_Name", nameEn, namePl, nameDe, nameEs),
             Description = "...",
             ChartType = ChartType.Counter,
-                Module = ChartReportModule.HelpDesk,
+                Module = ChartReportModule.Issues,
                 ReportType = 0,
             DataParameters = "{\"CategoryField\":\"IssuePriorityId\",\"Field\":null,\"Aggregate\":\"0\",\"MetricsItem\":\"Issue\",\"Name\":\"Priorytet\",\"Title\":\"ReportDefinition_Deleyed_In_Realization_Name\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.ResolutionTime\\\",\\\"value\\\":0,\\\"operator\\\":\\\"lt\\\"},{\\\"field\\\":\\\"HorizonFilter.ClosedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"isnull\\\"}]}\",\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"#{ReportDefinition_Deleyed_In_Realization_Title}\",\"Color\":\"#CF2037\",\"Icon\":\"fa-user-chart\",\"CategoryFieldTitle\":null,\"FieldTitle\":null,\"MetricsItemTitle\":\"Ilość Zgłoszeń\",\"AggregateField\":\"0\",\"SubAggregateField\":null,\"DateAggregate\":\"0\"}"
         };
@@ -557,7 +557,7 @@ public class DashboardDataSeeder : IDataSeeder
             Name = Translation.CreateSystem("ReportDefinition_Deleyed_In_Reaction_Name", nameEn, namePl, nameDe, nameEs),
             Description = "...",
             ChartType = ChartType.Counter,
-                 Module = ChartReportModule.HelpDesk,
+                 Module = ChartReportModule.Issues,
                  ReportType = 0,
             DataParameters = "{\"CategoryField\":null,\"Field\":null,\"Aggregate\":\"0\",\"MetricsItem\":\"Issue\",\"Name\":null,\"Title\":\"ReportDefinition_Deleyed_In_Reaction_Name\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.ClosedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"isnull\\\"},{\\\"field\\\":\\\"HorizonFilter.ResponseTime\\\",\\\"value\\\":0,\\\"operator\\\":\\\"gt\\\"}]}\",\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"#{ReportDefinition_Deleyed_In_Reaction_Title}\",\"Color\":\"#CF2037\",\"Icon\":\"fas fa-user-chart\",\"CategoryFieldTitle\":null,\"FieldTitle\":null,\"MetricsItemTitle\":\"Ilość Zgłoszeń\",\"AggregateField\":\"0\",\"SubAggregateField\":null,\"DateAggregate\":\"0\"}"
         };
@@ -577,7 +577,7 @@ public class DashboardDataSeeder : IDataSeeder
             Name = Translation.CreateSystem("ReportDefinition_LineReportIssuesInTime14_Title", nameEN, namePL, nameDe, nameEs),
             Description = description,
             ChartType = ChartType.Line,
-                Module = ChartReportModule.HelpDesk,
+                Module = ChartReportModule.Issues,
                 ReportType = 1,
             DataParameters = "{\"CategoryField\":\"IssuePriorityId\",\"Field\":\"IssuePriorityId\",\"Aggregate\":\"0\",\"MetricsItem\":\"Issue\",\"Name\":null,\"Title\":\"#{ReportDefinition_LineReportIssuesInTime14_Title}\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.CreatedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"last14\\\"}]}\",\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":null,\"Color\":\"#000000\",\"CategoryFieldTitle\":null,\"FieldTitle\":null,\"MetricsItemTitle\":\"#{ReportDefinition_LineReportIssuesInTime14_MetricsItemTitle}\"}"
 
@@ -928,7 +928,7 @@ public class DashboardDataSeeder : IDataSeeder
             Name = Translation.CreateSystem("ReportDefinition_CounterAllMobileDevice_Name", "All mobile devices counter", "Licznik wszystkich urządzeń mobilnych", "Zähler für alle Mobilgeräte", "Contador de todos los dispositivos móviles"),
             Description = "...",
             ChartType = ChartType.Counter,
-                Module = ChartReportModule.AgentMobile,
+                Module = ChartReportModule.MobileAgent,
             DataParameters = ("{\"CategoryField\":\"Vendor\",\"Field\":\"Vendor\",\"Aggregate\":\"0\",\"MetricsItem\":\"Agent\",\"Name\":\"Vendor\",\"Title\":\"#{WidgetDefinition_CounterMobileDevices_Title}\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.AgentTypeId\\\",\\\"value\\\":\\\"{0}\\\",\\\"operator\\\":\\\"eq\\\"}]}\", " +
                            $"\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"#{{ReportDefinition_CounterAllMobileDevice_Text}}\",\"Color\":\"#3f6ba1\",\"Icon\":\"fas fa-mobile-alt\",\"CategoryFieldTitle\":null,\"FieldTitle\":null,\"MetricsItemTitle\":\"#{{ReportDefinition_CounterAllMobileDevice_MetricsItemTitle}}\"}}").Replace("{0}", mobileAgentTypeId.Value.ToString() ?? "")
         };
@@ -947,7 +947,7 @@ public class DashboardDataSeeder : IDataSeeder
             Name = Translation.CreateSystem("ReportDefinition_CounterAllActiveMobileDevice_Name", "Counter of devices active in the last 7 days", "Licznik urządzeń aktywnych w ostatnich 7 dniach", "Zähler der in den letzten 7 Tagen aktiven Geräte", "Contador de dispositivos activos en los últimos 7 días"),
             Description = "...",
             ChartType = ChartType.Counter,
-                Module = ChartReportModule.AgentMobile,
+                Module = ChartReportModule.MobileAgent,
             DataParameters = ("{\"CategoryField\":\"Vendor\",\"Field\":\"Vendor\",\"Aggregate\":\"0\",\"MetricsItem\":\"Agent\",\"Name\":\"Producent\",\"Title\":\"#{WidgetDefinition_CounterMobileDevicesActive7_Title}\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.AgentTypeId\\\",\\\"value\\\":\\\"{0}\\\",\\\"operator\\\":\\\"eq\\\"},{\\\"field\\\":\\\"HorizonFilter.LastSeenDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"last7\\\"}]}\", " +
                 $"\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"#{{ReportDefinition_CounterAllActiveMobileDevice_Text}}\",\"Color\":\"#595959\",\"Icon\":\"fas fa-calendar-week\",\"CategoryFieldTitle\":null,\"FieldTitle\":null,\"MetricsItemTitle\":\"#{{ReportDefinition_CounterAllActiveMobileDevice_MetricsItemTitle}}\"}}").Replace("{0}", mobileAgentTypeId.Value.ToString() ?? "")
         };
@@ -964,8 +964,8 @@ public class DashboardDataSeeder : IDataSeeder
             DralaDexId = context.DralaDexId,
             Name = Translation.CreateSystem("ReportDefinition_PieVendor_Name", "Mobile device report by manufacturer", "Raport urządzeń mobilnych w podziale na producenta", "Mobilgerätebericht nach Hersteller", "Informe de dispositivos móviles por fabricante"),
             Description = "...",
-            ChartType = ChartType.Donut,
-                Module = ChartReportModule.AgentMobile,
+            ChartType = ChartType.Pie,
+                Module = ChartReportModule.MobileAgent,
             DataParameters = ("{\"CategoryField\":\"Vendor\",\"Field\":\"Vendor\",\"Aggregate\":\"0\",\"MetricsItem\":\"Agent\",\"Name\":null,\"Title\":\"#{WidgetDefinition_ReportDeviceProduces_Title}\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.AgentTypeId\\\",\\\"value\\\":\\\"{0}\\\",\\\"operator\\\":\\\"eq\\\"}]}\", " +
                            $"\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"#{{ReportDefinition_PieVendor_Text}}\",\"Color\":\"#3f6ba1\",\"Icon\":\"fas fa-user-chart\",\"CategoryFieldTitle\":null,\"FieldTitle\":null,\"MetricsItemTitle\":\"#{{ReportDefinition_PieVendor_MetricsItemTitle}}\"}}").Replace("{0}", mobileAgentTypeId.Value.ToString() ?? "")
         };
@@ -982,8 +982,8 @@ public class DashboardDataSeeder : IDataSeeder
             DralaDexId = context.DralaDexId,
             Name = Translation.CreateSystem("ReportDefinition_PieAgentVersion_Name", "Mobile device report by agent version", "Raport urządzeń mobilnych w podziale na wersję agenta", "Mobilgerätebericht nach Agentversion", "Informe de dispositivos móviles por versión del agente"),
             Description = "...",
-            ChartType = ChartType.Donut,
-                Module = ChartReportModule.AgentMobile,
+            ChartType = ChartType.Pie,
+                Module = ChartReportModule.MobileAgent,
             DataParameters = ("{\"CategoryField\":\"AgentVersion\",\"Field\":\"AgentVersion\",\"Aggregate\":\"0\",\"MetricsItem\":\"Agent\",\"Name\":null,\"Title\":\"#{WidgetDefinition_AgentVersions_Title}\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.AgentTypeId\\\",\\\"value\\\":\\\"{0}\\\",\\\"operator\\\":\\\"eq\\\"}]}\", " +
                 $"\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"#{{ReportDefinition_PieAgentVersionReport_Text}}\",\"Color\":\"#3f6ba1\",\"Icon\":\"fas fa-user-chart\",\"CategoryFieldTitle\":\"Agent Version\",\"FieldTitle\":\"Agent Version\",\"MetricsItemTitle\":\"#{{ReportDefinition_PieAgentVersionReport_MetricsItemTitle}}\"}}").Replace("{0}", mobileAgentTypeId.Value.ToString() ?? "")
         };
@@ -999,8 +999,8 @@ public class DashboardDataSeeder : IDataSeeder
             DralaDexId = context.DralaDexId,
             Name = Translation.CreateSystem("ReportDefinition_PieAndroidVersion_Name", "Mobile device report by OS version", "Raport urządzeń mobilnych w podziale na wersję systemu operacyjnego", "Bericht zu Mobilgeräten nach Betriebssystemversion", "Informe de dispositivos móviles por versión del sistema operativo"),
             Description = "...",
-            ChartType = ChartType.Donut,
-                Module = ChartReportModule.AgentMobile,
+            ChartType = ChartType.Pie,
+                Module = ChartReportModule.MobileAgent,
             DataParameters = ("{\"CategoryField\":\"Vendor\",\"Field\":\"OperatingSystemVersion\",\"Aggregate\":\"0\",\"MetricsItem\":\"Agent\",\"Name\":null,\"Title\":\"#{WidgetDefinition_OSVersions_Title}\",\"Filters\":\"{\\\"logic\\\":\\\"and\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.AgentTypeId\\\",\\\"value\\\":\\\"{0}\\\",\\\"operator\\\":\\\"eq\\\"}]}\", " +
                 $"\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"#{{ReportDefinition_PieAndroidVersion_Text}}\",\"Color\":\"#3f6ba1\",\"Icon\":\"fas fa-user-chart\",\"CategoryFieldTitle\":null,\"FieldTitle\":\"Producent\",\"MetricsItemTitle\":\"#{{ReportDefinition_PieAndroidVersion_MetricsItemTitle}}\"}}").Replace("{0}", mobileAgentTypeId.Value.ToString() ?? "")
         };

@@ -1,6 +1,5 @@
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Dashboards;
-using Pelbefen.Domain.Entities.Localization;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;

@@ -1,6 +1,5 @@
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models.Permissions;
-using Pelbefen.Domain.Entities.Common.Permissions;
 using Pelbefen.Domain.Entities.Permissions;
 using Pelbefen.Domain.Entities.Roles;
 using Pelbefen.Shared;
@@ -16,37 +15,37 @@ public class DataSourceDefinitionsPermissionDataSeeder : IDataSeeder
     public async Task SeedDataAsync(DAOContext context)
     {
         //add the DataSources permission
-        var managementId = await context.Permissions.GetPermissionIdByCode(PermissionCode.Management);
+        var managementId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToManagementRuleDefinitions);
         // Throws if the Management permission is missing.
-        await context.Permissions.AddAsync(NewDAOPermission(PermissionCode.DataSources, managementId!.Value, context));
+        await context.Permissions.AddAsync(NewDAOPermission(PermissionCode.FullAccessToDataSourceDefinitions, managementId!.Value, context));
         // Committed before the lookup below so the new DataSources permission can be found by its
         // code.
         await context.CommitAsync();
 
         //add subcodes to that permission
-        var parentDataSources = await context.Permissions.GetPermissionIdByCode(PermissionCode.DataSources);
+        var parentDataSources = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToDataSourceDefinitions);
         // The definitions permission and its four viewer, creator, editor and remover children are
         // saved in one add.
-        var dataSourcePermission = new Permission((int)PermissionCode.DataSourceDefinitions,
-            PermissionCode.DataSourceDefinitions.ToString(), context.DralaDexId)
+        var dataSourcePermission = new Permission((int)PermissionCode.FullAccessToDataSourceDefinitions,
+            PermissionCode.FullAccessToDataSourceDefinitions.ToString(), context.DralaDexId)
         {
             ParentId = parentDataSources!.Value,
             Children = new List<Permission>()
             {
-                new((int)PermissionCode.DataSourcesViewer, PermissionCode.DataSourcesViewer.ToString(), context.DralaDexId),
-                new((int)PermissionCode.DataSourcesCreator, PermissionCode.DataSourcesCreator.ToString(), context.DralaDexId),
-                new((int)PermissionCode.DataSourcesEditor, PermissionCode.DataSourcesEditor.ToString(), context.DralaDexId),
-                new((int)PermissionCode.DataSourcesRemover, PermissionCode.DataSourcesRemover.ToString(), context.DralaDexId),
+                new((int)PermissionCode.FullAccessToDataSourceDefinitions, PermissionCode.FullAccessToDataSourceDefinitions.ToString(), context.DralaDexId),
+                new((int)PermissionCode.FullAccessToDataSourceDefinitions, PermissionCode.FullAccessToDataSourceDefinitions.ToString(), context.DralaDexId),
+                new((int)PermissionCode.FullAccessToDataSourceDefinitions, PermissionCode.FullAccessToDataSourceDefinitions.ToString(), context.DralaDexId),
+                new((int)PermissionCode.FullAccessToDataSourceDefinitions, PermissionCode.FullAccessToDataSourceDefinitions.ToString(), context.DralaDexId),
             }
         };
         await context.Permissions.AddAsync(dataSourcePermission);
         await context.CommitAsync();
 
         //move some permissions
-        var dataSharingPermission = (await context.Permissions.GetAll((int)PermissionCode.DataSharingManager)).Data.FirstOrDefault()!;
+        var dataSharingPermission = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToDataSourceDefinitions)).Data.FirstOrDefault()!;
         dataSharingPermission.ParentId = parentDataSources!.Value;
         await context.Permissions.EditAsync(dataSharingPermission);
-        var dataImportsPermission = (await context.Permissions.GetAll((int)PermissionCode.ImportsManager)).Data.FirstOrDefault()!;
+        var dataImportsPermission = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToAssetDataFileImports)).Data.FirstOrDefault()!;
         dataImportsPermission.ParentId = parentDataSources!.Value;
         await context.Permissions.EditAsync(dataImportsPermission);
         // Each move only changes ParentId; the permission ids stay the same.
@@ -55,9 +54,9 @@ public class DataSourceDefinitionsPermissionDataSeeder : IDataSeeder
         //all permissions that  will be added
         await MissingRolePermissionsService.AddForAdminRole(
             context,
-            [(int)PermissionCode.DataSources, (int)PermissionCode.DataSourceDefinitions,
-                (int)PermissionCode.DataSourcesViewer, (int)PermissionCode.DataSourcesCreator,
-                (int)PermissionCode.DataSourcesEditor, (int)PermissionCode.DataSourcesRemover]);
+            [(int)PermissionCode.FullAccessToDataSourceDefinitions, (int)PermissionCode.FullAccessToDataSourceDefinitions,
+                (int)PermissionCode.FullAccessToDataSourceDefinitions, (int)PermissionCode.FullAccessToDataSourceDefinitions,
+                (int)PermissionCode.FullAccessToDataSourceDefinitions, (int)PermissionCode.FullAccessToDataSourceDefinitions]);
     }
 
     private static Permission NewDAOPermission(PermissionCode code, Guid parentId, DAOContext context) => new((int)code,

@@ -75,15 +75,15 @@ public class DataSourcesDataAccessLevelDataSeeder : IDataSeeder
                 new()
                 {
                     Name = isAgentConditionName,
-                    LeftOperandValue = "User." + nameof(DataFields.User.IsAgent),
-                    Operator = OperatorCodes.Is,
+                    LeftOperandValue = "User.IsAgent",
+                    Operator = "IS",
                     RightOperandValue = JsonConvert.SerializeObject(new UserIsAgentConditionParams() { UserIsAgent = true })
                 },
                 new()
                 {
                     Name = isAdminConditionName,
-                    LeftOperandValue = "User." + nameof(DataFields.User.AssignedRoles) + ".Any." + nameof(SecurityRole.Id),
-                    Operator = OperatorCodes.In,
+                    LeftOperandValue = "User.AssignedRoles.Any.Id",
+                    Operator = "IN",
                     RightOperandValue = JsonConvert.SerializeObject(new UserHasRoleConditionParams() { RoleIds = new List<Guid>() { adminRoleId.Value } })
                 },
             }
@@ -103,21 +103,21 @@ public class DataSourcesDataAccessLevelDataSeeder : IDataSeeder
                 new()
                 {
                     Name = objectName,
-                    AccessLevelType = DataAccessLevelType.DomainController,
+                    AccessLevelType = DataAccessLevelType.DomainControllerDataAccessLevel,
                     AccessDenied = "",
                     AccessGranted = JsonConvert.SerializeObject(new DomainControllerDataAccessLevelParams(){AnyObject = true})
                 },
                 new()
                 {
                     Name = objectName,
-                    AccessLevelType = DataAccessLevelType.NetworkDefinitions,
+                    AccessLevelType = DataAccessLevelType.NetworkDefinitionDataAccessLevel,
                     AccessDenied = "",
                     AccessGranted = JsonConvert.SerializeObject(new NetworkDefinitionDataAccessLevelParams(){AnyObject = true})
                 },
                 new()
                 {
                     Name = objectName,
-                    AccessLevelType = DataAccessLevelType.DatabaseConnections,
+                    AccessLevelType = DataAccessLevelType.DatabaseConnectionDataAccessLevel,
                     AccessDenied = "",
                     AccessGranted = JsonConvert.SerializeObject(new DatabaseConnectionDataAccessLevelParams(){AnyObject = true})
                 }

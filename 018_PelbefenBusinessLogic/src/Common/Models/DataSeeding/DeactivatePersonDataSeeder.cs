@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared.Common;

@@ -245,7 +245,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                     // AccessDenied is left empty on every rule, meaning nothing is carved out of
                     // the granted set.
                     Name = name1,
-                    AccessLevelType = DataAccessLevelType.IssuesWithCategories,
+                    AccessLevelType = DataAccessLevelType.IssueWithCategoryDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new IssueWithCategoriesDataAccessLevelParams()
                     {
@@ -255,7 +255,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name2,
-                    AccessLevelType = DataAccessLevelType.IssueCategoryReadCreateUpdate,
+                    AccessLevelType = DataAccessLevelType.IssueCategoryDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new IssueCategoryDataAccessLevelParams()
                     {
@@ -265,7 +265,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name3,
-                    AccessLevelType = DataAccessLevelType.Reports,
+                    AccessLevelType = DataAccessLevelType.ReportsDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new ReportDataAccessLevelParams()
                     {
@@ -275,7 +275,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name4,
-                    AccessLevelType = DataAccessLevelType.KnowledgeBasesWithCategories,
+                    AccessLevelType = DataAccessLevelType.KnowledgeBaseDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new KnowledgeBaseWithCategoriesDataAccessLevelParams()
                     {
@@ -285,7 +285,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name9,
-                    AccessLevelType = DataAccessLevelType.UserGroup,
+                    AccessLevelType = DataAccessLevelType.UserGroupDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new UserGroupDataAccessLevelParams()
                     {
@@ -295,7 +295,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name10,
-                    AccessLevelType = DataAccessLevelType.ConfigurationItemWithType,
+                    AccessLevelType = DataAccessLevelType.ConfigurationItemWithTypeDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new ConfigurationItemWithTypeDataAccessLevelParams()
                     {
@@ -305,7 +305,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name11,
-                    AccessLevelType = DataAccessLevelType.ConfigurationItemRelationWithType,
+                    AccessLevelType = DataAccessLevelType.ConfigurationItemRelationWithTypeDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new ConfigurationItemRelationWithTypeDataAccessLevelParams()
                     {
@@ -315,7 +315,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name12,
-                    AccessLevelType = DataAccessLevelType.Resources,
+                    AccessLevelType = DataAccessLevelType.AssetWithTypeDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new AssetWithTypeDataAccessLevelParams()
                     {
@@ -325,7 +325,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name13,
-                    AccessLevelType = DataAccessLevelType.Comments,
+                    AccessLevelType = DataAccessLevelType.IssueCommentTemplateDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new IssueCommentTemplateDataAccessLevelParams()
                     {
@@ -335,7 +335,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name14,
-                    AccessLevelType = DataAccessLevelType.Documents,
+                    AccessLevelType = DataAccessLevelType.DocumentWithTypeDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new DocumentWithTypeDataAccessLevelParams()
                     {
@@ -345,7 +345,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name15,
-                    AccessLevelType = DataAccessLevelType.DocumentTypes,
+                    AccessLevelType = DataAccessLevelType.DocumentTypeDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new DocumentTypeDataAccessLevelParams()
                     {
@@ -355,7 +355,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name16,
-                    AccessLevelType = DataAccessLevelType.OrganizationTypes,
+                    AccessLevelType = DataAccessLevelType.OrganizationTypeDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new OrganizationTypeDataAccessLevelParams()
                     {
@@ -382,7 +382,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                     // assignee, author, reporter or acceptor; observers get only the read-only
                     // group below.
                     Name = rule,
-                    AccessLevelType = DataAccessLevelType.SelectedIssues,
+                    AccessLevelType = DataAccessLevelType.IssueWithUserDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new IssueWithUserDataAccessLevel()
                     {
@@ -411,7 +411,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                     // Only UserAsObserver is set; the other participant flags keep their defaults,
                     // which the read-write group already covers.
                     Name = ruleNPLFRo,
-                    AccessLevelType = DataAccessLevelType.SelectedIssues,
+                    AccessLevelType = DataAccessLevelType.IssueWithUserDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new IssueWithUserDataAccessLevel()
                     {
@@ -421,7 +421,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name17,
-                    AccessLevelType = DataAccessLevelType.IssueCategoryReadCreateUpdate,
+                    AccessLevelType = DataAccessLevelType.IssueCategoryDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new IssueCategoryDataAccessLevelParams()
                     {
@@ -431,7 +431,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name18,
-                    AccessLevelType = DataAccessLevelType.KnowledgeBasesWithCategories,
+                    AccessLevelType = DataAccessLevelType.KnowledgeBaseDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new KnowledgeBaseWithCategoriesDataAccessLevelParams()
                     {
@@ -441,7 +441,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name19,
-                    AccessLevelType = DataAccessLevelType.UserGroup,
+                    AccessLevelType = DataAccessLevelType.UserGroupDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new UserGroupDataAccessLevelParams()
                     {
@@ -451,7 +451,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name20,
-                    AccessLevelType = DataAccessLevelType.ConfigurationItemWithType,
+                    AccessLevelType = DataAccessLevelType.ConfigurationItemWithTypeDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new ConfigurationItemWithTypeDataAccessLevelParams()
                     {
@@ -461,7 +461,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = condDataAccGrName4,
-                    AccessLevelType = DataAccessLevelType.ConfigurationItemRelationWithType,
+                    AccessLevelType = DataAccessLevelType.ConfigurationItemRelationWithTypeDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new ConfigurationItemRelationWithUserDataAccessLevelParams()
                     {
@@ -471,7 +471,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name21,
-                    AccessLevelType = DataAccessLevelType.DocumentsWithUser,
+                    AccessLevelType = DataAccessLevelType.DocumentWithUserDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new DocumentWithUserDataAccessLevelParams()
                     {
@@ -481,7 +481,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name22,
-                    AccessLevelType = DataAccessLevelType.DocumentTypes,
+                    AccessLevelType = DataAccessLevelType.DocumentTypeDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new DocumentTypeDataAccessLevelParams()
                     {
@@ -491,7 +491,7 @@ public class DefaultConditionalGroupDataSeeder2 : IDataSeeder
                 new()
                 {
                     Name = name23,
-                    AccessLevelType = DataAccessLevelType.OrganizationTypes,
+                    AccessLevelType = DataAccessLevelType.OrganizationTypeDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new OrganizationTypeDataAccessLevelParams()
                     {

@@ -1,5 +1,4 @@
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Contracts.DAO.Credentials;
 using Pelbefen.Domain.Entities.Credentials;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
@@ -51,7 +50,7 @@ public class DefaultCredentialSNMPDataSeeder : IDataSeeder
         {
             Name = defaultName,
             PortNumber = 161,
-            ProtocolVersion = SnmpProtocolVersion.V2,
+            ProtocolVersion = (int)Pelbefen.DevicesDiscovery.Network.Discovery.SNMP.Enums.SNMPProtocolVersionEnum.SNMPVersion2C,
             ReadCommunity = "public",
             Default = true,
             AuthenticationProtocol = 0,

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Models;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
-using Pelbefen.BusinessLogic.Services.Translations;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Core;
@@ -28,7 +27,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // FirstOrDefault returns null, and the ".Id" reads when the two event relations are
             // built will throw before CommitAsync. Nothing is committed in that case, because the
             // only commit is the last step.
-            var eventDefinitionResult = await context.EventDefinitionRepository.GetByCode((int)CodeEventDefinition.IssueCommentMentionsPerson);
+            var eventDefinitionResult = await context.EventDefinitionRepository.GetByCode((int)Pelbefen.Shared.EventType.MentioningPersonInIssueComment);
             var mentionedPersonInIssueCommentEvent = eventDefinitionResult.Data.FirstOrDefault();
             // The language only picks the rule names, action names and portal texts. The e-mail
             // subject and body always carry all three languages, whatever this value is.
@@ -93,8 +92,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = sendEmailActionName,
-                ActionCode = (int)CodeActionDefinition.SendEmail,
-                Module = (int)CodeModule.HelpDesk
+                ActionCode = (int)Pelbefen.Shared.RuleActionTypeEnum.SendEmail,
+                Module = (int)Pelbefen.Shared.Common.MHModule.HelpDesk
             };
             // The "@{...};" form in To and the "##{IssueNumber}##" markers in the subject are
             // placeholder syntax that this code only passes through as text. Keep them exactly as
@@ -102,7 +101,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var mailParameters = new SendEmailActionParams()
             {
                 To = @"@{IssueCommentMentionsPerson.LastAdded};",
-                IncludeAttachments = IssueAttachmentType.LastAdded,
+                IncludeAttachments = IssueAttachmentType.LastCommentAttachments,
                 SubjectTranslationsDecoded = new Translation()
                 {
                     Id = Guid.NewGuid(),
@@ -145,8 +144,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 DralaDexId = context.DralaDexId,
                 IsActive = false,
                 Name = sendEmailRuleName,
-                Module = (int)CodeModule.HelpDesk,
-                BusinessObject = (int)BusinessObjectRange.RuleApplicationIssue,
+                Module = (int)Pelbefen.Shared.Common.MHModule.HelpDesk,
+                BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Issue,
                 OrderIndex = 2,
                 IsAgent = false,
                 ActionCount = 1
@@ -181,8 +180,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = sendWWWRuleActionName,
-                ActionCode = (int)CodeActionDefinition.SendMessageToPortal,
-                Module = (int)CodeModule.HelpDesk
+                ActionCode = (int)Pelbefen.Shared.RuleActionTypeEnum.SendPortalMessage,
+                Module = (int)Pelbefen.Shared.Common.MHModule.HelpDesk
             };
             // The portal recipient uses an "id{...};" prefix, while the e-mail action uses
             // "@{...};" for the same mention source. The two forms are not interchangeable.
@@ -203,8 +202,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 DralaDexId = context.DralaDexId,
                 IsActive = false,
                 Name = sendWWWRuleName,
-                Module = (int)CodeModule.HelpDesk,
-                BusinessObject = (int)BusinessObjectRange.RuleApplicationIssue,
+                Module = (int)Pelbefen.Shared.Common.MHModule.HelpDesk,
+                BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Issue,
                 OrderIndex = 2,
                 IsAgent = false,
                 ActionCount = 1

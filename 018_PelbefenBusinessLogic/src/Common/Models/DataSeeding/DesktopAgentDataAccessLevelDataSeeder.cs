@@ -50,13 +50,13 @@ public class DesktopAgentDataAccessLevelDataSeeder : IDataSeeder
             {
                 // The existence check makes the seeder repeatable: a group that already has an
                 // any-data level gets no second one.
-                if (!await context.UserConditionalDataAccessLevelRepository.ExistsByAccessLevelTypeForGroup(group.Id, DataAccessLevelType.DataAccessLevelForAnyData))
+                if (!await context.UserConditionalDataAccessLevelRepository.ExistsByAccessLevelTypeForGroup(group.Id, DataAccessLevelType.DesktopAgentWithOrganizationalUnitDataAccessLevel))
                 {
                     await context.UserConditionalDataAccessLevelRepository.AddAsync(new UserConditionalDataAccessLevel
                     {
                         UserConditionalDataAccessGroupId = group.Id,
                         Name = allName,
-                        AccessLevelType = DataAccessLevelType.DataAccessLevelForAnyData,
+                        AccessLevelType = DataAccessLevelType.DesktopAgentWithOrganizationalUnitDataAccessLevel,
                         AccessDenied = "",
                         AccessGranted = accessGranted,
                     });

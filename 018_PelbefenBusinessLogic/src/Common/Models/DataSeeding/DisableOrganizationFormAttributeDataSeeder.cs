@@ -12,7 +12,7 @@ public class DisableOrganizationFormAttributeDataSeeder : IDataSeeder
     {
         // Only the edit form for organizations receives the new attribute; if that form is
         // missing, nothing is added.
-        var formOrganization = await FindFormDefinitionAsync(context, MHModule.Structures, BusinessObjectType.Organization, (int)FormType.Edit);
+        var formOrganization = await FindFormDefinitionAsync(context, MHModule.Structures, BusinessObjectType.Organization, (int)Pelbefen.Shared.FormDefinitionType.Organization);
 
         if (formOrganization != null)
         {
@@ -23,7 +23,7 @@ public class DisableOrganizationFormAttributeDataSeeder : IDataSeeder
                 MHModule.Structures,
                 BusinessObjectType.Organization, //Organizacja
                 AttributeDataType.Bit, //Typ danych
-                AttributeControlType.Boolean, //Kontrolka edycji
+                AttributeControlType.CheckBoxGroup, //Kontrolka edycji
                 SystemAttributeCode.OrganizationDisabled,
                 "OrganizationDisabled",
                 "Nieaktywna",

@@ -20,7 +20,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
            context.DralaDexId,
            MHModule.CMDB,
            BusinessObjectType.Document,
-           AttributeDataType.Dictionary,
+           AttributeDataType.DictionaryValue,
            AttributeControlType.SingleSelect,
            SystemAttributeCode.DocumentDepartment,
            "DocumentDepartment",

@@ -15,21 +15,17 @@ public class DocumentColorAttributeDataSeeder: IDataSeeder
     {
         AttributeDefinition attribute = AttributeDefinition.CreateSystem(
                 dralaDexId: context.DralaDexId,
-                ModuleCode: MHModule.CMDB,
-                BusinessObjectType: BusinessObjectType.BusinessObject,
-                DataType: AttributeDataType.Numeric,
-                ControlType: AttributeControlType.NumericTextBox,
+                module: MHModule.CMDB,
+                businessObjectType: BusinessObjectType.BusinessObject,
+                dataType: AttributeDataType.Numeric,
+                controlType: AttributeControlType.SingleLineText,
                 systemAttributeCode: SystemAttributeCode.DocumentColor,
-                Name: "DocumentColor",
-                NameEN: "Color",
-                NamePL: "Kolor",
-                NameDE: "Farbe",
-                NameES: "Color",
-                isMultiple: false, 
-                isRequired: true,
-                isVisible: true,
-                isReadOnly: false
-            );
+                name: "DocumentColor",
+                labelEN: "Color",
+                labelPL: "Kolor",
+                labelDE: "Farbe",
+                labelES: "Color", 
+                required: true);
         
             // Nothing here checks whether the colour attribute already exists, so a second run
             // adds it again.

@@ -1,8 +1,5 @@
-using Pelbefen.BusinessLogic.Common.Models.Base;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Exceptions;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Forms;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.DataAccess.Entities.Models.UserSettings;
@@ -331,9 +328,9 @@ public class DocumentContractDataSeeder : IDataSeeder
                 DralaDexId = context.DralaDexId,
                 Name = name,
                 Default = false,
-                Module = ModuleCode.CMDB,
-                BusinessObject = BusinessObjectCode.Document,
-                Type = FormType.Page,
+                Module = (int)Pelbefen.Shared.Common.MHModule.CMDB,
+                BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Document,
+                Type = (int)Pelbefen.Shared.FormDefinitionType.Document,
                 Agent = true,
                 User = true
             };

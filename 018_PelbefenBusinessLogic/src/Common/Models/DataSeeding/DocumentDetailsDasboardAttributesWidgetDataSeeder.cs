@@ -5,7 +5,6 @@ using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Dashboards;
 using Pelbefen.Shared.Dashboards.Widgets;
-using Pelbefen.Shared.Dashboards.Widgets.Data;
 using Pelbefen.DataAccess.Core.Context;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;

@@ -6,7 +6,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Dashboards;
 using Pelbefen.Shared.Dashboards.Widgets;
-using Pelbefen.Shared.Dashboards.Widgets.Data;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 

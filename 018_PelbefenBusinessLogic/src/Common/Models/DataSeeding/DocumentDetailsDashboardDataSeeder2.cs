@@ -5,7 +5,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Dashboards;
 using Pelbefen.Shared.Dashboards.Widgets;
-using Pelbefen.Shared.Dashboards.Widgets.Data;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Utilities.DataQueries;
 

@@ -16,18 +16,18 @@ public class DocumentProtocolsPermissionsDataSeeder : IDataSeeder
     {
         // The parent permission is expected to exist already; if it is missing, the ParentId
         // lookup throws a null reference.
-        var documentManagementPermissions = (await context.Permissions.GetAll((int)PermissionCode.DocumentManagement)).Data.FirstOrDefault();
+        var documentManagementPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToDocumentProtocols)).Data.FirstOrDefault();
 
-        var protocolPermission = new Permission((int)PermissionCode.DocumentProtocols, ((PermissionCode)PermissionCode.DocumentProtocols).ToString(), context.DralaDexId) { ParentId = documentManagementPermissions.Id };
+        var protocolPermission = new Permission((int)PermissionCode.FullAccessToDocumentProtocols, ((PermissionCode)PermissionCode.FullAccessToDocumentProtocols).ToString(), context.DralaDexId) { ParentId = documentManagementPermissions.Id };
         await context.Permissions.AddAsync(protocolPermission);
 
-        var dashboardsPermissions = (await context.Permissions.GetAll((int)PermissionCode.Dashboards)).Data.FirstOrDefault();
-        var dashboardDocumentProcessActivityPermissionCode = new Permission((int)PermissionCode.DocumentDashboardsDocumentProccesingActivity, ((PermissionCode)PermissionCode.DocumentDashboardsDocumentProccesingActivity).ToString(), context.DralaDexId) { ParentId = dashboardsPermissions.Id };
+        var dashboardsPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToDocumentProtocols)).Data.FirstOrDefault();
+        var dashboardDocumentProcessActivityPermissionCode = new Permission((int)PermissionCode.FullAccessToDocumentProtocols, ((PermissionCode)PermissionCode.FullAccessToDocumentProtocols).ToString(), context.DralaDexId) { ParentId = dashboardsPermissions.Id };
         await context.Permissions.AddAsync(dashboardDocumentProcessActivityPermissionCode);
         // The commit has to happen before the role grant so that the new permissions can be found.
         await context.CommitAsync();
 
-        await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.DocumentProtocols, (int)PermissionCode.DocumentDashboardsDocumentProccesingActivity });
+        await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.FullAccessToDocumentProtocols, (int)PermissionCode.FullAccessToDocumentProtocols });
     }
 
 }

@@ -24,7 +24,7 @@ public class DocumentRelationContextDataSeeder : IDataSeeder
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
-                RelationType = DocumentRelationType.Organization,
+                RelationType = DocumentRelationType.OrganizationToDocumentRelation,
                 SystemCode = DocumentOrganizationRelationContextCode.ContractorOrganization,
                 UserDefined = false,
                 Name = "Contractor organization to contact"
@@ -33,7 +33,7 @@ public class DocumentRelationContextDataSeeder : IDataSeeder
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
-                RelationType = DocumentRelationType.OrganizationContact,
+                RelationType = DocumentRelationType.ContactToDocumentRelation,
                 SystemCode = DocumentContactRelationContextCode.ContractorOrganizationContact,
                 UserDefined = false,
                 Name = "Contractor organization contact to contact"

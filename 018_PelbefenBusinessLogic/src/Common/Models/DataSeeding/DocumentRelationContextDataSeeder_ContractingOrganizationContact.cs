@@ -21,7 +21,7 @@ public class DocumentRelationContextDataSeeder_ContractingOrganizationContact : 
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
-                RelationType = DocumentRelationType.Organization,
+                RelationType = DocumentRelationType.OrganizationToDocumentRelation,
                 SystemCode = DocumentContactRelationContextCode.ContractingOrganizationContact,
                 UserDefined = false,
                 Name = "Contracting organization to contact"

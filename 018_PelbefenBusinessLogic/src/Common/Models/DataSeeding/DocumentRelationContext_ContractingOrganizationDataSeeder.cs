@@ -21,7 +21,7 @@ public class DocumentRelationContext_ContractingOrganizationDataSeeder : IDataSe
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
-                RelationType = DocumentRelationType.Organization,
+                RelationType = DocumentRelationType.OrganizationToDocumentRelation,
                 SystemCode = DocumentOrganizationRelationContextCode.ContractingOrganization,
                 UserDefined = false,
                 Name = "Contracting organization to contact"

@@ -26,11 +26,11 @@ public class DocumentRuleDataSeeder : IDataSeeder
 
         // Both new permission trees hang under the Dashboards permission, which must already exist
         // or the Id lookup throws a null reference.
-        var documentManagementPermissions = (await context.Permissions.GetAll((int)PermissionCode.Dashboards)).Data.FirstOrDefault();
+        var documentManagementPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToDocumentProtocols)).Data.FirstOrDefault();
 
         var documentPermission = new Permission(
-                (int)PermissionCode.DocumentManagementDocuments,
-                ((PermissionCode)PermissionCode.DocumentManagementDocuments).ToString(),
+                (int)PermissionCode.FullAccessToManagementRuleDefinitions,
+                ((PermissionCode)PermissionCode.FullAccessToManagementRuleDefinitions).ToString(),
                 context.DralaDexId
             )
         {
@@ -39,31 +39,31 @@ public class DocumentRuleDataSeeder : IDataSeeder
             ParentId = documentManagementPermissions.Id,
             Children = new List<Permission>()
                 {
-                    new Permission((int)PermissionCode.DocumentManagementDocumentDetailsAttachments, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsAttachments).ToString(), context.DralaDexId),
-                    new Permission((int)PermissionCode.DocumentManagementDocumentDetailsDocuments, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsDocuments).ToString(), context.DralaDexId),
-                    new Permission((int)PermissionCode.DocumentManagementDocumentDetailsPeople, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsPeople).ToString(), context.DralaDexId),
-                    new Permission((int)PermissionCode.DocumentManagementDocumentDetailsOrganizations, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsOrganizations).ToString(), context.DralaDexId),
-                    new Permission((int)PermissionCode.DocumentManagementDocumentDetailsCostCenters, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsCostCenters).ToString(), context.DralaDexId),
-                    new Permission((int)PermissionCode.DocumentManagementDocumentDetailsAttributes, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsAttributes).ToString(), context.DralaDexId),
-                    new Permission((int)PermissionCode.DocumentManagementDocumentDetailsNotes, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsNotes).ToString(), context.DralaDexId),
-                    new Permission((int)PermissionCode.DocumentManagementDocumentDetailsHistory, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsHistory).ToString(), context.DralaDexId),
-                    new Permission((int)PermissionCode.DocumentManagementDocumentDetailsProperties, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsProperties).ToString(), context.DralaDexId),
+                    new Permission((int)PermissionCode.AccessToPreviewDocumentRelatedAttachmentList, ((PermissionCode)PermissionCode.AccessToPreviewDocumentRelatedAttachmentList).ToString(), context.DralaDexId),
+                    new Permission((int)PermissionCode.AccessToPreviewDocumentRelatedDocumentList, ((PermissionCode)PermissionCode.AccessToPreviewDocumentRelatedDocumentList).ToString(), context.DralaDexId),
+                    new Permission((int)PermissionCode.AccessToPreviewDocumentRelatedPersonList, ((PermissionCode)PermissionCode.AccessToPreviewDocumentRelatedPersonList).ToString(), context.DralaDexId),
+                    new Permission((int)PermissionCode.AccessToPreviewDocumentRelatedOrganizationList, ((PermissionCode)PermissionCode.AccessToPreviewDocumentRelatedOrganizationList).ToString(), context.DralaDexId),
+                    new Permission((int)PermissionCode.AccessToPreviewDocumentRelatedCostCenterList, ((PermissionCode)PermissionCode.AccessToPreviewDocumentRelatedCostCenterList).ToString(), context.DralaDexId),
+                    new Permission((int)PermissionCode.AccessToPreviewDocumentAttributeList, ((PermissionCode)PermissionCode.AccessToPreviewDocumentAttributeList).ToString(), context.DralaDexId),
+                    new Permission((int)PermissionCode.AccessToDocumentDetails, ((PermissionCode)PermissionCode.AccessToDocumentDetails).ToString(), context.DralaDexId),
+                    new Permission((int)PermissionCode.AccessToDocumentDetails, ((PermissionCode)PermissionCode.AccessToDocumentDetails).ToString(), context.DralaDexId),
+                    new Permission((int)PermissionCode.AccessToDocumentDetails, ((PermissionCode)PermissionCode.AccessToDocumentDetails).ToString(), context.DralaDexId),
                 }
         };
 
         var permissionAction = new Permission(
-                (int)PermissionCode.DocumentManagementDocumentsActions,
-                ((PermissionCode)PermissionCode.DocumentManagementDocumentsActions).ToString(),
+                (int)PermissionCode.FullAccessToDocuments,
+                ((PermissionCode)PermissionCode.FullAccessToDocuments).ToString(),
                 context.DralaDexId
                 )
         {
             ParentId = documentManagementPermissions.Id,
             Children = new List<Permission>()
             {
-                new Permission((int)PermissionCode.DocumentManagementDocumentDetailsActionAssign, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsActionAssign).ToString(), context.DralaDexId),
-                new Permission((int)PermissionCode.DocumentManagementDocumentDetailsActionProtocol, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsActionProtocol).ToString(), context.DralaDexId),
-                new Permission((int)PermissionCode.DocumentManagementDocumentDetailsActionRepeat, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsActionRepeat).ToString(), context.DralaDexId),
-                new Permission((int)PermissionCode.DocumentManagementDocumentDetailsActionSend, ((PermissionCode)PermissionCode.DocumentManagementDocumentDetailsActionSend).ToString(), context.DralaDexId),
+                new Permission((int)PermissionCode.AccessToDocumentDetails, ((PermissionCode)PermissionCode.AccessToDocumentDetails).ToString(), context.DralaDexId),
+                new Permission((int)PermissionCode.PossibilityToGenerateDocumentProtocol, ((PermissionCode)PermissionCode.PossibilityToGenerateDocumentProtocol).ToString(), context.DralaDexId),
+                new Permission((int)PermissionCode.AccessToDocumentDetails, ((PermissionCode)PermissionCode.AccessToDocumentDetails).ToString(), context.DralaDexId),
+                new Permission((int)PermissionCode.AccessToDocumentDetails, ((PermissionCode)PermissionCode.AccessToDocumentDetails).ToString(), context.DralaDexId),
             }
         };
 
@@ -81,7 +81,7 @@ public class DocumentRuleDataSeeder : IDataSeeder
 
         // This list has to repeat every code created above, both parents and all children; any
         // code left out is not granted to the admin role.
-        await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.DocumentManagementDocuments, (int)PermissionCode.DocumentManagementDocumentDetailsAttachments, (int)PermissionCode.DocumentManagementDocumentDetailsDocuments, (int)PermissionCode.DocumentManagementDocumentDetailsPeople, (int)PermissionCode.DocumentManagementDocumentDetailsOrganizations, (int)PermissionCode.DocumentManagementDocumentDetailsCostCenters, (int)PermissionCode.DocumentManagementDocumentDetailsAttributes, (int)PermissionCode.DocumentManagementDocumentDetailsNotes, (int)PermissionCode.DocumentManagementDocumentDetailsHistory, (int)PermissionCode.DocumentManagementDocumentDetailsProperties, (int)PermissionCode.DocumentManagementDocumentsActions, (int)PermissionCode.DocumentManagementDocumentDetailsActionAssign, (int)PermissionCode.DocumentManagementDocumentDetailsActionProtocol, (int)PermissionCode.DocumentManagementDocumentDetailsActionRepeat, (int)PermissionCode.DocumentManagementDocumentDetailsActionSend });
+        await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.FullAccessToManagementRuleDefinitions, (int)PermissionCode.AccessToPreviewDocumentRelatedAttachmentList, (int)PermissionCode.AccessToPreviewDocumentRelatedDocumentList, (int)PermissionCode.AccessToPreviewDocumentRelatedPersonList, (int)PermissionCode.AccessToPreviewDocumentRelatedOrganizationList, (int)PermissionCode.AccessToPreviewDocumentRelatedCostCenterList, (int)PermissionCode.AccessToPreviewDocumentAttributeList, (int)PermissionCode.AccessToDocumentDetails, (int)PermissionCode.AccessToDocumentDetails, (int)PermissionCode.AccessToDocumentDetails, (int)PermissionCode.FullAccessToDocuments, (int)PermissionCode.AccessToDocumentDetails, (int)PermissionCode.PossibilityToGenerateDocumentProtocol, (int)PermissionCode.AccessToDocumentDetails, (int)PermissionCode.AccessToDocumentDetails });
     }
 
     private static EventDefinition CreateEventDefinition(int eventCode, int module, string name, in DAOContext context)

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.Core.HorizonData.Definitions;
 using Pelbefen.Domain.Entities.UserConfiguration;
 using Pelbefen.Shared;
 using Pelbefen.Shared.DataFilters;

@@ -17,19 +17,19 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentCode = await context.Permissions.GetAll((int)PermissionCode.EditTicket);
+            var parentCode = await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditIssue);
             // If EditTicket is absent, parent is null and reading parent.Id throws before anything
             // is added.
             var parent = parentCode.Data.FirstOrDefault();
-            var slaPermission = new Permission((int)PermissionCode.ChangeTicketSLA, PermissionCode.ChangeTicketSLA.ToString(), context.DralaDexId, null)
+            var slaPermission = new Permission((int)PermissionCode.PossibilityToEditIssueSLA, PermissionCode.PossibilityToEditIssueSLA.ToString(), context.DralaDexId, null)
             {
                 ParentId = parent.Id
             };
             await context.Permissions.AddAsync(slaPermission);
             // Commit before granting so the role services see the saved permission.
             await context.CommitAsync();
-            await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.ChangeTicketSLA });
-            await MissingRolePermissionsService.AddForIssueAsigneePerson(context, new List<int> { (int)PermissionCode.ChangeTicketSLA });
+            await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.PossibilityToEditIssueSLA });
+            await MissingRolePermissionsService.AddForIssueAsigneePerson(context, new List<int> { (int)PermissionCode.PossibilityToEditIssueSLA });
         }
     }
 }

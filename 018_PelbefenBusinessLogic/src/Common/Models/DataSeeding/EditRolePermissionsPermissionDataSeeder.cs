@@ -17,7 +17,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentCode = await context.Permissions.GetAll((int)PermissionCode.EditRolePermissions);
+            var parentCode = await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditRolePermissions);
             // A missing parent makes parent.Id throw, so nothing is added.
             var parent = parentCode.Data.FirstOrDefault();
 
@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 ParentId = parentId
             };
 
-            await context.Permissions.AddAsync(New(PermissionCode.UntypedTicketParentBinding, parent.Id));
+            await context.Permissions.AddAsync(New(PermissionCode.FullAccessToIssues, parent.Id));
 
 
             // The permission must be saved before the admin role grant looks it up.
@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             await MissingRolePermissionsService.AddForAdminRole(context, new List<int>
             {
-                (int)PermissionCode.UntypedTicketParentBinding
+                (int)PermissionCode.FullAccessToIssues
             });
         }
     }

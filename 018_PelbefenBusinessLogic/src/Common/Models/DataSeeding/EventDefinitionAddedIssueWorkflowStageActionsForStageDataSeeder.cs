@@ -27,9 +27,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Only this event code is checked, so a matching definition under any name skips the
             // insert.
-            if (!await context.EventDefinitionRepository.ExistsByCode((int)EventType.ADDED_ISSUE_WORKFLOWSTAGEACTIONS_FOR_STAGE))
+            if (!await context.EventDefinitionRepository.ExistsByCode((int)EventType.AddedIssueWorkflowStageActionsForStage))
             {
-                var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.ADDED_ISSUE_WORKFLOWSTAGEACTIONS_FOR_STAGE, MHModule.HelpDesk, BusinessObjectType.Any, name);
+                var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.AddedIssueWorkflowStageActionsForStage, MHModule.HelpDesk, BusinessObjectType.Any, name, "");
                 await context.EventDefinitionRepository.AddAsync(eventDefinition);
                 await context.CommitAsync();
             }

@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 name = "Hinzufügen einer Serviceanfrage zum Ticket";
 
             // The local function is declared below its call, which C# allows.
-            await context.EventDefinitionRepository.AddAsync(New((int)EventType.ADDED_SUB_ISSUE_TO_ISUUE, (int)MHModule.HelpDesk, name));
+            await context.EventDefinitionRepository.AddAsync(New((int)EventType.AddedSubIssueToIssue, (int)MHModule.HelpDesk, name));
             await context.CommitAsync();
 
             // BusinessObject is set to Any here; Id and DralaDexId come from the context, and

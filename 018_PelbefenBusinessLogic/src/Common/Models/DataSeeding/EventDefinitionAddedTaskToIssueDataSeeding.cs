@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             if (context.UserLanguage == LanguageCode.DE_DE)
                 name = "Aufgabe zum Ticket hinzufügen";
 
-            await context.EventDefinitionRepository.AddAsync(New((int)EventType.ADDED_TASK_TO_ISUUE, (int)MHModule.HelpDesk, name));
+            await context.EventDefinitionRepository.AddAsync(New((int)EventType.AddedTaskToIssue, (int)MHModule.HelpDesk, name));
             await context.CommitAsync();
 
             // Unlike the sub-ticket seeder, BusinessObject is not set, so it keeps the entity's

@@ -19,7 +19,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                      : context.UserLanguage == LanguageCode.PL_PL ? "Aktualizacja numeru inwentaryzacyjnego zasobu"
                      : context.UserLanguage == LanguageCode.DE_DE ? "Aktualisierung der Anlageninventarnummer" : "";
          
-            await context.EventDefinitionRepository.AddAsync(New((int)EventType.UPDATED_ASSET_INVENTORY_NUMBER, (int)MHModule.AssetManagement, name));
+            await context.EventDefinitionRepository.AddAsync(New((int)EventType.UpdatedAssetInventoryNo, (int)MHModule.AssetManagement, name));
             await context.CommitAsync();
 
             // BusinessObject keeps the entity default; the event is added on every run without a

@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 name = "Bestätigung des Anlagenerhalts";
 
             // Added without an existence check, so reruns add duplicates.
-            await context.EventDefinitionRepository.AddAsync(New((int)EventType.ASSET_RECIEPT_CONFIRMATION, (int)MHModule.AssetManagement, name));
+            await context.EventDefinitionRepository.AddAsync(New((int)EventType.AssetReceiptConfirmation, (int)MHModule.AssetManagement, name));
             await context.CommitAsync();
 
             EventDefinition New(int eventCode, int module, string name) => new EventDefinition()

@@ -30,7 +30,7 @@ public class EventDefinitionAssetReturnConfirmationDataSeeder  : IDataSeeder
             eventDefinitionNameMessage = "Bestätigung der Vermögensrückgabe";
         }
 
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ASSET_RETURN_CONFIRMATION, MHModule.AssetManagement, eventDefinitionNameMessage, BusinessObjectType.Asset));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssetReturnConfirmation, MHModule.AssetManagement, eventDefinitionNameMessage, BusinessObjectType.Asset));
 
         // Nothing is written to the store until this commit, so a failure before it leaves no
         // definition behind.

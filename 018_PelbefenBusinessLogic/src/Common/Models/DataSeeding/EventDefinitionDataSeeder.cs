@@ -145,38 +145,38 @@ class EventDefinitionDataSeeder : IDataSeeder
         
                 // Pairing rule: transl2 goes with ISSUE_CLOSED, and so on through transl26 with
                 // TASK_NEW_REGISTER. In other words, translN belongs to the Nth call in this list.
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.NEW_ISSUE_INCIDENT, MHModule.None, eventDefinitionNameMessage_NEW_ISSUE_INCIDENT));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_CLOSED, MHModule.None, transl2));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_STATUS_UPDATED, MHModule.None, transl3));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_PRIORITY_UPDATED, MHModule.None, transl4));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_URGENCY_UPDATED, MHModule.None, transl5));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_AGENT_ASSIGNED, MHModule.None, transl6));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_IMPACT_UPDATED, MHModule.None, transl7));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_REQUESTER_UPDATED, MHModule.None, transl8));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_ADD_COMMENT, MHModule.None, transl9));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_RESUMED, MHModule.None, transl10));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_SERVICE_BUSINESS_ASSIGNED, MHModule.None, transl11));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_OBSERVER_ASSIGNED, MHModule.None, transl12));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_SERVICE_GROUP_ASSIGNED, MHModule.None, transl13));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_OBSERVER_GROUP_ASSIGNED, MHModule.None, transl14));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_NEW_TASK_REGISTER, MHModule.None, transl15));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_USER_ACTION, MHModule.None, transl16));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_APPROVED, MHModule.None, transl17));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_SERVICE_GROUP_AGENT_ASSIGNED, MHModule.None, transl18));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ISSUE_ASSIGN_TO_ME, MHModule.None, transl19));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.WORK_ON_ISSUE, MHModule.None, transl20));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewIcident, MHModule.None, eventDefinitionNameMessage_NEW_ISSUE_INCIDENT));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ClosedIssue, MHModule.None, transl2));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueStatus, MHModule.None, transl3));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssuePriority, MHModule.None, transl4));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueUrgency, MHModule.None, transl5));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedPersonToIssue, MHModule.None, transl6));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueImpact, MHModule.None, transl7));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueReporter, MHModule.None, transl8));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AddedCommnetToIssue, MHModule.None, transl9));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ResumedIssue, MHModule.None, transl10));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedServiceCompanyToIssue, MHModule.None, transl11));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignIssueObserver, MHModule.None, transl12));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedAssigneeGroupToIssue, MHModule.None, transl13));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedObserverGroupToIssue, MHModule.None, transl14));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewTask, MHModule.None, transl15));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.IssueActionOnClick, MHModule.None, transl16));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ApproveIssue, MHModule.None, transl17));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedAssigneeGroupAndAssigneePersonToIssue, MHModule.None, transl18));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedMeToIssue, MHModule.None, transl19));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewWorklog, MHModule.None, transl20));
 
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.START_TIME_TRACKING, MHModule.None, transl21));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.END_TIME_TRACKING, MHModule.None, transl22));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.StartNewWorklog, MHModule.None, transl21));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.StopWorkWorklog, MHModule.None, transl22));
                 // Asset registration is tagged with the Assets module and mobile agent
                 // registration with MobileApp; every other event here uses MHModule.None.
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ASSET_NEW_REGISTER, MHModule.AssetManagement, transl23));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.MOBILE_AGENT_NEW_REGISTER, MHModule.MobileDeviceManagement, transl24));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisterNewAsset, MHModule.AssetManagement, transl23));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisterNewAndroidAgent, MHModule.MobileDeviceManagement, transl24));
 
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.SERVICE_NEW_REGISTER, MHModule.None, transl25));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewRequest, MHModule.None, transl25));
                 // transl26 reads as registering a reservation while the code is TASK_NEW_REGISTER;
                 // the stored code, not the label, is what identifies the event.
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.TASK_NEW_REGISTER, MHModule.None, transl26));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewReservation, MHModule.None, transl26));
         
         // All 25 rows are written in this single commit, so a failure leaves none of them in the
         // store.

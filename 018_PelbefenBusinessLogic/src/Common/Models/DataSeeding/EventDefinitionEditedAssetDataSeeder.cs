@@ -30,7 +30,7 @@ public class EventDefinitionEditedAssetDataSeeder  : IDataSeeder
 
         // The business object is passed as the raw int 1 here, whereas other seeders pass a
         // BusinessObjectType cast; changing the factory type means updating this literal.
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ASSET_EDITED, MHModule.AssetManagement, eventDefinitionNameMessage, 1));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.EditedAssetData, MHModule.AssetManagement, eventDefinitionNameMessage, 1));
         
         await context.CommitAsync();        
 

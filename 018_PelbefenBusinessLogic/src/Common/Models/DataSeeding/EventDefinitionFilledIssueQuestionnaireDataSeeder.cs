@@ -35,7 +35,7 @@ public class EventDefinitionFilledIssueQuestionnaireDataSeeder  : IDataSeeder
 
                 // This uses the MHModule.None module and no business object, so the event is not
                 // tied to any module.
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.FILLED_ISSUE_QUESTIONNAIRE, MHModule.None, eventDefinitionNameMessage));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.FilledIssueQuestionnaire, MHModule.None, eventDefinitionNameMessage));
 
         await context.CommitAsync();        
 

@@ -28,7 +28,7 @@ public class EventDefinitionGeneratedAssetsProtocolDataSeeder  : IDataSeeder
             eventDefinitionNameMessage = "Erzeugen eines Ressourcenprotokolls";
         }
 
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ASSETS_PROTOCOL_GENERATED, MHModule.AssetManagement, eventDefinitionNameMessage));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.GeneratedAssetsProtocol, MHModule.AssetManagement, eventDefinitionNameMessage));
 
         // The row is only persisted once this commit completes.
         await context.CommitAsync();        

@@ -1,10 +1,8 @@
-using Pelbefen.BusinessLogic.Common.Models.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Events;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -39,7 +37,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The two rows are only added here, with no CommitAsync in this seeder, so they are
             // stored only when the context is committed elsewhere.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.EnqueuedIssueWorkflowStageAction, (int)MHModule.None, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.AddedNewIssueWorkflowStageAction, (int)MHModule.None, name, context));
             await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.ProcessedIssueWorkflowStageAction, (int)MHModule.None, processedIssueWorkflowStageActionEventName, context));
         }
 

@@ -1,9 +1,7 @@
-using Pelbefen.BusinessLogic.Common.Models.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Events;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -32,13 +30,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The existence check goes by Code alone, so a row with this code from any earlier
             // seeding run makes this seeder do nothing.
-            bool exists = await context.EventDefinitionRepository.ExistsByCode((int)EventType.ManuallyleAddedIssueWorkflowStageAction);
+            bool exists = await context.EventDefinitionRepository.ExistsByCode((int)EventType.IssueWorkflowStageActionsManuallyAdded);
 
             if (!exists)
             {
                 var eventDefinition = EventDefinition.CreateSystem(
-                    dralaDexId: context.DralaDexId,
-                    code: EventType.ManuallyleAddedIssueWorkflowStageAction,
+                    draladexId: context.DralaDexId,
+                    eventCode: EventType.IssueWorkflowStageActionsManuallyAdded,
                     module: MHModule.None,
                     businessObject: BusinessObjectType.None,
                     name: name,

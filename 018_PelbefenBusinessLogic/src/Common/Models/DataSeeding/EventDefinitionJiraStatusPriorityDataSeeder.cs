@@ -1,10 +1,8 @@
-using Pelbefen.BusinessLogic.Common.Models.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Events;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -36,16 +34,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // definitions with the same codes.
             var newObjs = new List<EventDefinition> {
                 EventDefinition.CreateSystem(
-                    dralaDexId: context.DralaDexId,
-                    code: EventType.UpdatedJiraStatus,
+                    draladexId: context.DralaDexId,
+                    eventCode: EventType.UpdatedJiraIssueStatus,
                     module: MHModule.None,
                     businessObject: BusinessObjectType.None,
                     name: issueStatus,
                     description: ""
                 ),
                 EventDefinition.CreateSystem(
-                    dralaDexId: context.DralaDexId,
-                    code: EventType.UpdatedJiraPriority,
+                    draladexId: context.DralaDexId,
+                    eventCode: EventType.UpdatedJiraIssuePriority,
                     module: MHModule.None,
                     businessObject: BusinessObjectType.None,
                     name: priority,

@@ -1,10 +1,8 @@
-using Pelbefen.BusinessLogic.Common.Models.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Events;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -82,10 +80,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Codes come from EventType and are cast to int, because this local factory takes raw
             // integers for code, module and business object.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgebasePostStatusUpdated, (int)MODULE, (int)BusinessObjectType.KnowledgeBasePost, name, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.PostLike, (int)MODULE, (int)BusinessObjectType.KnowledgeBasePost, nameLike, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.PostDislike, (int)MODULE, (int)BusinessObjectType.KnowledgeBasePost, nameDislike, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.PostAdd, (int)MODULE, (int)BusinessObjectType.KnowledgeBasePost, nameAddNewArticle, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgeBasePostStatusUpdate, (int)MODULE, (int)BusinessObjectType.KnowledgeBasePost, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgeBasePostLike, (int)MODULE, (int)BusinessObjectType.KnowledgeBasePost, nameLike, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgeBasePostDislike, (int)MODULE, (int)BusinessObjectType.KnowledgeBasePost, nameDislike, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.AddedNewKnowledgeBasePost, (int)MODULE, (int)BusinessObjectType.KnowledgeBasePost, nameAddNewArticle, context));
             // The four adds are stored by this one commit, and nothing checks for existing codes,
             // so a rerun duplicates them.
             await context.CommitAsync();

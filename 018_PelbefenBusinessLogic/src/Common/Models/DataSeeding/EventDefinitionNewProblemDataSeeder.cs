@@ -1,10 +1,8 @@
-using Pelbefen.BusinessLogic.Common.Models.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Events;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -33,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             }
 
             // No check for an existing code is made here, so a rerun adds a duplicate definition.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.NewProblemReported, (int)MHModule.None, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.RegisteredNewProblem, (int)MHModule.None, name, context));
             // This seeder commits its own row right after adding it.
             await context.CommitAsync();
         }

@@ -1,10 +1,8 @@
-using Pelbefen.BusinessLogic.Common.Models.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Events;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -44,8 +42,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The published and archived rows go in one commit, and no existence check is made, so
             // a rerun duplicates both.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgebasePostPublished, (int)MHModule.None, (int)BusinessObjectType.KnowledgeBasePost, name, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.KnowledgebasePostArchived, (int)MHModule.None, (int)BusinessObjectType.KnowledgeBasePost, archivedKbPost, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.PublishedKnowledgeBasePost, (int)MHModule.None, (int)BusinessObjectType.KnowledgeBasePost, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.ArchivedKnowledgeBasePost, (int)MHModule.None, (int)BusinessObjectType.KnowledgeBasePost, archivedKbPost, context));
             await context.CommitAsync();
         }
 

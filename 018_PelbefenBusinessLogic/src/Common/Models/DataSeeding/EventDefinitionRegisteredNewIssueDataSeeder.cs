@@ -1,10 +1,8 @@
-using Pelbefen.BusinessLogic.Common.Models.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Events;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -33,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             }
 
             // No existence check is made; each run adds one row under a new Guid.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.NewIssueCreated, (int)MHModule.None, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.RegisteredNewIssue, (int)MHModule.None, name, context));
             // Commits straight away, independent of the other seeders.
             await context.CommitAsync();
         }

@@ -1,9 +1,7 @@
-using Pelbefen.BusinessLogic.Common.Models.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Events;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -24,8 +22,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // No existence check is made, so rerunning this seeder adds a duplicate definition.
             var eventDefinition = EventDefinition.CreateSystem(
-                dralaDexId: context.DralaDexId,
-                code: EventType.RemoveIssueApproval,
+                draladexId: context.DralaDexId,
+                eventCode: EventType.RemovedIssueApproval,
                 module: MHModule.None,
                 businessObject: BusinessObjectType.None,
                 name: name,

@@ -1,10 +1,8 @@
-using Pelbefen.BusinessLogic.Common.Models.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Events;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {

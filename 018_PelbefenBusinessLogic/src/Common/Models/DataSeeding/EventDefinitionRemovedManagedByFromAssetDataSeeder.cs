@@ -3,7 +3,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Events;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -39,8 +38,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             if (!exists)
             {
                 var eventDefinition = EventDefinition.CreateSystem(
-                    dralaDexId: context.DralaDexId,
-                    code: EventType.RemovedManagedByFromAsset,
+                    draladexId: context.DralaDexId,
+                    eventCode: EventType.RemovedManagedByFromAsset,
                     module: MHModule.AssetManagement,
                     businessObject: BusinessObjectType.Asset,
                     name: name,

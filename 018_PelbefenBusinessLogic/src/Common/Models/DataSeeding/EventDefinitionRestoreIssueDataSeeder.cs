@@ -1,10 +1,8 @@
-using Pelbefen.BusinessLogic.Common.Models.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Events;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -30,8 +28,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             };
 
             var eventDefinition = EventDefinition.CreateSystem(
-                dralaDexId: context.DralaDexId,
-                code: EventType.RestoreIssue,
+                draladexId: context.DralaDexId,
+                eventCode: EventType.RestoredIssue,
                 module: MHModule.None,
                 businessObject: BusinessObjectType.None,
                 name: eventName,
@@ -46,19 +44,18 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // UserLanguage; its type code is the enum member's name.
             var ruleActionType = RuleActionType.CreateSystem(
                 dralaDexId: context.DralaDexId,
-                typeCode: RuleActionTypeEnum.RestoreIssue.ToString(),
-                code: RuleActionTypeEnum.RestoreIssue,
+                actName: RuleActionTypeEnum.RestoreIssue.ToString(),
+                actCode: RuleActionTypeEnum.RestoreIssue,
                 module: MHModule.None,
                 businessObject: BusinessObjectType.None,
-                name: "Restore Issue",
-                namePL: "Przywróć zgłoszenie",
-                nameDE: "Ticket wiederherstellen",
-                nameES: "Restaurar incidencia",
-                nameFR: "Restaurer le ticket",
-                nameVT: "Khôi phục yêu cầu",
-                nameRU: "Ticket herstellen",
-                ordinalNum: 28100m,
-                testCode: false
+                nameEn: "Restore Issue",
+                namePl: "Przywróć zgłoszenie",
+                nameDe: "Ticket wiederherstellen",
+                nameEs: "Restaurar incidencia",
+                nameFr: "Restaurer le ticket",
+                nameVi: "Khôi phục yêu cầu",
+                nameNl: "Ticket herstellen",
+                orderIndex: 28100m
             );
             // No existence check is made for either row, so a rerun adds a second event definition
             // and a second rule action type.

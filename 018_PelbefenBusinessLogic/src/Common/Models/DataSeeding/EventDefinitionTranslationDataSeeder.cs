@@ -23,12 +23,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             {
                 // Sprawdź które eventy już istnieją i ustaw tłumaczenia
                 // Update existing event definitions with Polish translations
-                var eventAssignIssueToUser = (await context.EventDefinitionRepository.GetByCode((int)EventType.AssignIssueToUser)).Data.FirstOrDefault();
+                var eventAssignIssueToUser = (await context.EventDefinitionRepository.GetByCode((int)EventType.AssignedPersonToIssue)).Data.FirstOrDefault();
                 // If the event is missing, it is skipped rather than created.
                 if (eventAssignIssueToUser != null) 
                     eventAssignIssueToUser.Name = "Przypisanie siebie do zgłoszenia";
 
-                var eventStartTimeRecordingForIssue = (await context.EventDefinitionRepository.GetByCode((int)EventType.StartTimeRecordingForIssue)).Data.FirstOrDefault();
+                var eventStartTimeRecordingForIssue = (await context.EventDefinitionRepository.GetByCode((int)EventType.StartNewWorklog)).Data.FirstOrDefault();
                 if (eventStartTimeRecordingForIssue != null) 
                     eventStartTimeRecordingForIssue.Name = "Rozpoczęcie rejestracji czasu pracy dla zgłoszenia";
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Interfaces.Repositories;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;

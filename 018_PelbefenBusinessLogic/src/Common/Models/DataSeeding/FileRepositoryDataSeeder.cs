@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.Configurations;
 using Pelbefen.Domain.Entities.Configurations;
 using Pelbefen.Domain.Entities.Resources;
 using Pelbefen.Shared;
@@ -27,7 +26,7 @@ internal class FileRepositoryDataSeeder : IDataSeeder
             _ => ""
         };
 
-        var diskRepository = new FileRepository(transl1, "{\"Path\":\"[ProgramDataDirectory]\\/FileResources\\/\"}", FileRepositoryType.File);
+        var diskRepository = new FileRepository(transl1, "{\"Path\":\"[ProgramDataDirectory]\\/FileResources\\/\"}", FileRepositoryType.DIR);
         await context.FileRepositoryDAORepository.AddAsync(diskRepository);
 
         var config = new Configuration();

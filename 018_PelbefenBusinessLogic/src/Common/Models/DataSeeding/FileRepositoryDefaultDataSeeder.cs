@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Common;
 using Pelbefen.Domain.Entities.Resources;
 using Pelbefen.Shared;
 
@@ -31,7 +30,7 @@ public class FileRepositoryDefaultDataSeeder : IDataSeeder
         var langCode = context.UserLanguage;
         // If the default is a database repository, a disk repository is added. For any other type,
         // a database repository is added instead.
-        if (currentType == FileRepositoryType.Database)
+        if (currentType == FileRepositoryType.DataBase)
         {
             var transl1 = langCode switch
             {
@@ -41,11 +40,11 @@ public class FileRepositoryDefaultDataSeeder : IDataSeeder
                 _ => ""
             };
 
-            var isStandardFileRepositoryTypeExist = await context.FileRepositoryDAORepository.Exists(FileRepositoryType.File);
+            var isStandardFileRepositoryTypeExist = await context.FileRepositoryDAORepository.Exists(FileRepositoryType.DIR);
             if (!isStandardFileRepositoryTypeExist)
             {
                 var diskRepository = new FileRepository(transl1, "{\"Path\":\"[ProgramDataDirectory]\\/FileResources\\/\"}",
-                    FileRepositoryType.File);
+                    FileRepositoryType.DIR);
                 await context.FileRepositoryDAORepository.AddAsync(diskRepository);
             }
 
@@ -60,10 +59,10 @@ public class FileRepositoryDefaultDataSeeder : IDataSeeder
                 _ => ""
             };
 
-            var isDatabaseFileRepositoryTypeExist = await context.FileRepositoryDAORepository.Exists(FileRepositoryType.Database);
+            var isDatabaseFileRepositoryTypeExist = await context.FileRepositoryDAORepository.Exists(FileRepositoryType.DataBase);
             if (!isDatabaseFileRepositoryTypeExist)
             {
-                var databaseRepository = new FileRepository(transl1, "", FileRepositoryType.Database);
+                var databaseRepository = new FileRepository(transl1, "", FileRepositoryType.DataBase);
                 await context.FileRepositoryDAORepository.AddAsync(databaseRepository);
             }
         }
@@ -72,7 +71,7 @@ public class FileRepositoryDefaultDataSeeder : IDataSeeder
         // repository.
         await context.CommitAsync();
 
-        var databaseRepo = (await context.FileRepositoryDAORepository.GetByTypeAsync(FileRepositoryType.Database)).Data.FirstOrDefault();
+        var databaseRepo = (await context.FileRepositoryDAORepository.GetByTypeAsync(FileRepositoryType.DataBase)).Data.FirstOrDefault();
         // A database repository always exists by this point, because the else branch adds one
         // whenever the default is not a database repository.
         await context.FileResourceRepository.BulkUpdateFileResource(databaseRepo!.Id);

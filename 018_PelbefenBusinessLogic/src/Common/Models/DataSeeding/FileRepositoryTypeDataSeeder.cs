@@ -1,5 +1,4 @@
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Data;
 using System.Linq;
 using System.Threading.Tasks;
 
@@ -16,7 +15,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding {
 			var storeOnDiskConfig = (await context.Configuration.GetByKey(Shared.ConfigurationKey.SaveFileResourceOnDisk)).Data.FirstOrDefault();
 			if (storeOnDiskConfig != null) {
 				if (storeOnDiskConfig.Value == true.ToString()) {
-					repository.Type = Shared.FileRepositoryType.Local;
+					repository.Type = Shared.FileRepositoryType.DIR;
 				} else {
 					repository.Type = Shared.FileRepositoryType.DataBase;
 				}

@@ -1,5 +1,4 @@
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Data;
 using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding

@@ -1,5 +1,4 @@
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Data;
 using Pelbefen.Shared;
 using System.Linq;
 using System.Threading.Tasks;

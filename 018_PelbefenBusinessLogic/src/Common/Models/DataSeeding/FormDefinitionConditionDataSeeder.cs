@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Data;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Domain.Entities.HelpDdesk;
@@ -34,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 incidentDefaultForm.Default = true;
                 incidentDefaultForm.Agent = true;
                 incidentDefaultForm.User = true;
-                incidentDefaultForm.Type = (int)FormDefinitionType.Ticket;
+                incidentDefaultForm.Type = (int)FormDefinitionType.Issue;
 
                 await context.FormDefinitionRepository.EditAsync(incidentDefaultForm);
 
@@ -48,7 +47,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                     Id = System.Guid.NewGuid(),
                     DralaDexId = context.DralaDexId,
-                    Name = incidentIssueType?.Name?.GetText() ?? "Incident",
+                    Name = incidentIssueType?.Name?.GetText(context.UserLanguage) ?? "Incident",
                     LeftOperandValue = "IssueType.Id",
                     Operator = "IN",
                     RightOperandValue = JsonConvert.SerializeObject(new IssueTypeConditionParams()
@@ -70,7 +69,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 taskDefaultForm.Default = true;
                 taskDefaultForm.Agent = true;
                 taskDefaultForm.User = true;
-                taskDefaultForm.Type = (int)FormDefinitionType.Ticket;
+                taskDefaultForm.Type = (int)FormDefinitionType.Issue;
 
                 await context.FormDefinitionRepository.EditAsync(taskDefaultForm);
 
@@ -81,7 +80,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                     Id = System.Guid.NewGuid(),
                     DralaDexId = context.DralaDexId,
-                    Name = taskIssueType?.Name?.GetText() ?? "Todo task",
+                    Name = taskIssueType?.Name?.GetText(context.UserLanguage) ?? "Todo task",
                     LeftOperandValue = "IssueType.Id",
                     Operator = "IN",
                     RightOperandValue = JsonConvert.SerializeObject(new IssueTypeConditionParams()
@@ -106,7 +105,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 closeIssueDefaultForm.User = true;
                 // The close form is only marked as default and typed; it gets no issue-type
                 // condition.
-                closeIssueDefaultForm.Type = (int)FormDefinitionType.CloseTicket;
+                closeIssueDefaultForm.Type = (int)FormDefinitionType.IssueClose;
                                 
                 await context.FormDefinitionRepository.EditAsync(closeIssueDefaultForm);
             }
@@ -125,7 +124,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 form.Default = form.SystemFormCode != null || form.Default;
                 form.Agent = true;
                 form.User = true;
-                form.Type = (int)FormDefinitionType.WorkPosition;
+                form.Type = (int)FormDefinitionType.Issue;
 
 
                 await context.FormDefinitionRepository.EditAsync(form);
@@ -150,7 +149,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 form.Default = form.SystemFormCode != null || form.Default;
                 form.Agent = true;
                 form.User = true;
-                form.Type = (int)FormDefinitionType.Change;
+                form.Type = (int)FormDefinitionType.Issue;
 
                 await context.FormDefinitionRepository.EditAsync(form);
             }
@@ -160,7 +159,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 form.Default = form.SystemFormCode != null || form.Default;
                 form.Agent = true;
                 form.User = true;
-                form.Type = (int)FormDefinitionType.Release;
+                form.Type = (int)FormDefinitionType.Issue;
 
                 await context.FormDefinitionRepository.EditAsync(form);
             }
@@ -170,7 +169,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 form.Default = form.SystemFormCode != null || form.Default;
                 form.Agent = true;
                 form.User = true;
-                form.Type = (int)FormDefinitionType.AnsIssue;
+                form.Type = (int)FormDefinitionType.AnonymousIssue;
 
                 await context.FormDefinitionRepository.EditAsync(form);
             }

@@ -16,8 +16,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // this twice inserts a duplicate.
             var generateIssueRelatedPersonProtocolActionDefinition = RuleActionType.CreateSystem(
                 dralaDexId: context.DralaDexId,
-                actionName: "GenerateIssueRelatedPersonProtocol",
-                actionCode: RuleActionTypeEnum.GenerateIssueRelatedPersonProtocol,
+                actName: "GenerateIssueRelatedPersonProtocol",
+                actCode: RuleActionTypeEnum.GenerateIssueRelatedPersonProtocol,
                 module: Shared.Common.MHModule.None,
                 businessObject: Shared.Common.BusinessObjectType.None,
                 nameEn: "Generate issue related person protocol",

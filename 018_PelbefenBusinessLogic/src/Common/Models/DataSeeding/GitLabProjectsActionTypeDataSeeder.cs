@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     OrderIndex = orderIndex,
                     Hidden = false,
                     Name = Translation.CreateSystem(
-                        field: "RuleActionType_Name_" + actionCode.ToString(),
+                        key: "RuleActionType_Name_" + actionCode.ToString(),
                         nameEn,
                         namePl,
                         nameDe,

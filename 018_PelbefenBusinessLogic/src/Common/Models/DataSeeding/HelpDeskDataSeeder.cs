@@ -75,7 +75,7 @@ internal class HelpDeskDataSeeder : IDataSeeder
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = Translation.CreateSystem(
-                    field: "IssueStatus_" + nameEn.Replace(" ", "_"),
+                    key: "IssueStatus_" + nameEn.Replace(" ", "_"),
                     nameEn,
                     namePl,
                     nameDe,
@@ -94,7 +94,7 @@ internal class HelpDeskDataSeeder : IDataSeeder
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = Translation.CreateSystem(
-                    field: "IssuePriority_" + nameEn.Replace(" ", "_"),
+                    key: "IssuePriority_" + nameEn.Replace(" ", "_"),
                     nameEn,
                     namePl,
                     nameDe,
@@ -112,7 +112,7 @@ internal class HelpDeskDataSeeder : IDataSeeder
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = Translation.CreateSystem(
-                    field: "IssueImpact_" + nameEn.Replace(" ", "_"),
+                    key: "IssueImpact_" + nameEn.Replace(" ", "_"),
                     nameEn,
                     namePl,
                     nameDe,
@@ -130,7 +130,7 @@ internal class HelpDeskDataSeeder : IDataSeeder
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = Translation.CreateSystem(
-                    field: "IssueUrgency_" + nameEn.Replace(" ", "_"),
+                    key: "IssueUrgency_" + nameEn.Replace(" ", "_"),
                     nameEn,
                     namePl,
                     nameDe,
@@ -149,7 +149,7 @@ internal class HelpDeskDataSeeder : IDataSeeder
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = Translation.CreateSystem(
-                    field: "CommunicationChannel_" + nameEn.Replace(" ", "_"),
+                    key: "CommunicationChannel_" + nameEn.Replace(" ", "_"),
                     nameEn,
                     namePl,
                     nameDe,

@@ -19,7 +19,7 @@ public class HelpdeskDataFileImportPermissionDataSeeder : IDataSeeder
         var groupHelpdesk = await context.Permissions.GetPermissionIdByCode(16);
         // Assumes permission 16 exists; if it is missing, the null-forgiving Value throws
         // InvalidOperationException before anything is added.
-        await context.Permissions.AddAsync(PermissionInstance(PermissionCode.HelpDesk_DataFileImport, groupHelpdesk!.Value));
+        await context.Permissions.AddAsync(PermissionInstance(PermissionCode.FullAccessToHelpdeskDataFileImport, groupHelpdesk!.Value));
         // The permission has to be committed before the admin grant below can find it.
         await context.CommitAsync();
 

@@ -1,3 +1,4 @@
+using Path = System.IO.Path;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities;
@@ -31,7 +32,7 @@ public class HelpdeskProtocolsDataSeeder : IDataSeeder
         var helpDeskPermission = (await context.Permissions.GetAll(16)).Data.FirstOrDefault();
         // Looks up the HelpDesk group by code 16 and throws NullReferenceException if it is not
         // found.
-        await context.Permissions.AddAsync(PermissionInstance(PermissionCode.HelpDesk_IssueProtocol, helpDeskPermission!.Id));
+        await context.Permissions.AddAsync(PermissionInstance(PermissionCode.FullAccessToHelpdeskProtocols, helpDeskPermission!.Id));
 
         // default .frx report templates
         var frxBytes = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "Resources", "IssueProtocol.frx"));
@@ -51,7 +52,7 @@ public class HelpdeskProtocolsDataSeeder : IDataSeeder
         await context.CommitAsync();
 
         // Must run after the commit so the new permission can be found.
-        await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.HelpDesk_IssueProtocol]);
+        await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.FullAccessToHelpdeskProtocols]);
 
         Permission PermissionInstance(PermissionCode code, Guid parentId) => new((int)code, code.ToString(), context.DralaDexId, null) { ParentId = parentId };
 

@@ -1,12 +1,10 @@
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
-using Pelbefen.Constants.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
-using Pelbefen.Shared.HelpDesk;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -156,24 +154,24 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Each event id is read with .Value when its relation is built. If any event code is
             // not found, the method throws partway through the adds and before the first commit.
-            var assignUsedByEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.AssignIUsedByToAsset) ?? null;
-            var removedUsedByEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.RemovedUsedByFromAsset) ?? null;
-            var assignedOrganizationalStructureToAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.AssignedOrganizationalStructureToAsset) ?? null;
-            var updatedAssetLocationStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.UpdatedAssetLocationStructureEvent) ?? null;
-            var assignedOrganizationalStructureToPersonEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.AssignedOrganizationalStructureToPerson) ?? null;
-            var assignedLocationStructureToPersonEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.AssignedLocationStructureToPerson) ?? null;
-            var addedNewOrganizationalStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.AddedNewOrganizationalStructureEvent) ?? null;
-            var updatedOrganizationalStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.UpdatedOrganizationalStructureEvent) ?? null;
-            var removedOrganizationalStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.RemovedOrganizationalStructureEvent) ?? null;
-            var addedNewLocationStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.AddedNewLocationStructureEvent) ?? null;
-            var updatedLocationStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.UpdatedLocationStructureEvent) ?? null;
-            var removedLocationStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.RemovedLocationStructureEvent) ?? null;
-            var addedNewPersonEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.AddedNewPersonEvent) ?? null;
-            var updatedPersonEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.UpdatedPersonEvent) ?? null;
-            var addedNewLoginToPersonEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.AddedNewLoginToPersonEvent) ?? null;
-            var updatedPersonLoginEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.UpdatedPersonLoginEvent) ?? null;
-            var addedNewContactToPersonEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.AddedNewContactToPersonEvent) ?? null;
-            var updatedPersonContactEventId = await context.EventDefinitionRepository.GetEventIdByCode(EventCode.UpdatedPersonContactEvent) ?? null;
+            var assignUsedByEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.AssignUsedByToAsset) ?? null;
+            var removedUsedByEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.RemovedUsedByFromAsset) ?? null;
+            var assignedOrganizationalStructureToAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.AssignedOrganizationalStructureToAsset) ?? null;
+            var updatedAssetLocationStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.UpdatedAssetLocationStructure) ?? null;
+            var assignedOrganizationalStructureToPersonEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.AssignedOrganizationalStructureToPerson) ?? null;
+            var assignedLocationStructureToPersonEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.AssignedLocationStructureToPerson) ?? null;
+            var addedNewOrganizationalStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.AddedNewOrganizationalStructure) ?? null;
+            var updatedOrganizationalStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.UpdatedOrganizationalStructure) ?? null;
+            var removedOrganizationalStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.RemovedOrganizationalStructure) ?? null;
+            var addedNewLocationStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.AddedNewLocationStructure) ?? null;
+            var updatedLocationStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.UpdatedLocationStructure) ?? null;
+            var removedLocationStructureEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.RemovedLocationStructure) ?? null;
+            var addedNewPersonEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.AddedNewPerson) ?? null;
+            var updatedPersonEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.UpdatedPerson) ?? null;
+            var addedNewLoginToPersonEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.AddedNewLoginToPerson) ?? null;
+            var updatedPersonLoginEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.UpdatedPersonLogin) ?? null;
+            var addedNewContactToPersonEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.AddedNewContactToPerson) ?? null;
+            var updatedPersonContactEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.UpdatedPersonContact) ?? null;
 
             // These four rules use Module ITM and business object Workstation. They get their
             // actions only through a condition, never through a direct rule-action relation.
@@ -184,20 +182,20 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // The remaining rules use Module HelpDesk. Rules about people use the
             // PersonWorkstation business object, while rules about organizational and location
             // units use Default.
-            var ruleUpdateOUPerson = DefRuleForPerson(transl5, (int)HelpDeskTicketBusinessObject.PersonWorkstation);
-            var ruleUpdateLocUnitPerson = DefRuleForPerson(transl6, (int)HelpDeskTicketBusinessObject.PersonWorkstation);
-            var ruleAddNewOU = DefRuleForPerson(transl7, (int)HelpDeskTicketBusinessObject.Default);
-            var ruleUpdateOU = DefRuleForPerson(transl8, (int)HelpDeskTicketBusinessObject.Default);
-            var ruleRemoveOU = DefRuleForPerson(transl9, (int)HelpDeskTicketBusinessObject.Default);
-            var ruleAddNewLocUnit = DefRuleForPerson(transl10, (int)HelpDeskTicketBusinessObject.Default);
-            var ruleUpdateLocUnit = DefRuleForPerson(transl11, (int)HelpDeskTicketBusinessObject.Default);
-            var ruleRemoveLocUnit = DefRuleForPerson(transl12, (int)HelpDeskTicketBusinessObject.Default);
-            var ruleAddNewPerson = DefRuleForPerson(transl13, (int)HelpDeskTicketBusinessObject.PersonWorkstation);
-            var ruleUpdatePerson = DefRuleForPerson(transl14, (int)HelpDeskTicketBusinessObject.PersonWorkstation);
-            var ruleAddNewLoginToPerson = DefRuleForPerson(transl15, (int)HelpDeskTicketBusinessObject.PersonWorkstation);
-            var ruleUpdatePersonLogin = DefRuleForPerson(transl16, (int)HelpDeskTicketBusinessObject.PersonWorkstation);
-            var ruleAddNewContactToPerson = DefRuleForPerson(transl17, (int)HelpDeskTicketBusinessObject.PersonWorkstation);
-            var ruleUpdatePersonContact = DefRuleForPerson(transl18, (int)HelpDeskTicketBusinessObject.PersonWorkstation);
+            var ruleUpdateOUPerson = DefRuleForPerson(transl5, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
+            var ruleUpdateLocUnitPerson = DefRuleForPerson(transl6, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
+            var ruleAddNewOU = DefRuleForPerson(transl7, (int)Pelbefen.Shared.Common.BusinessObjectType.None);
+            var ruleUpdateOU = DefRuleForPerson(transl8, (int)Pelbefen.Shared.Common.BusinessObjectType.None);
+            var ruleRemoveOU = DefRuleForPerson(transl9, (int)Pelbefen.Shared.Common.BusinessObjectType.None);
+            var ruleAddNewLocUnit = DefRuleForPerson(transl10, (int)Pelbefen.Shared.Common.BusinessObjectType.None);
+            var ruleUpdateLocUnit = DefRuleForPerson(transl11, (int)Pelbefen.Shared.Common.BusinessObjectType.None);
+            var ruleRemoveLocUnit = DefRuleForPerson(transl12, (int)Pelbefen.Shared.Common.BusinessObjectType.None);
+            var ruleAddNewPerson = DefRuleForPerson(transl13, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
+            var ruleUpdatePerson = DefRuleForPerson(transl14, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
+            var ruleAddNewLoginToPerson = DefRuleForPerson(transl15, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
+            var ruleUpdatePersonLogin = DefRuleForPerson(transl16, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
+            var ruleAddNewContactToPerson = DefRuleForPerson(transl17, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
+            var ruleUpdatePersonContact = DefRuleForPerson(transl18, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
 
             // Each workstation rule gets its own condition row, even though all four test the same
             // single asset type. This is because a condition carries the RuleId of exactly one
@@ -210,46 +208,46 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // The two assignment actions pass no system action code and are linked to one rule
             // each.
             var actionAssingPersonToWorkstation = DefRuleAction(transl20,
-                                                                (int)RuleModules.ITM,
-                                                                (int)HelpDeskActionCode.ITMAssignPersonToAsset,
+                                                                (int)Pelbefen.Shared.Common.MHModule.AssetManagement,
+                                                                (int)Pelbefen.Shared.RuleActionTypeEnum.ITMUpdatePersonToWorkstationAssignment,
                                                                 null);
 
             var actionRemoveAssignmentPersonToWorkstation = DefRuleAction(transl21,
-                                                                          (int)RuleModules.ITM,
-                                                                          (int)HelpDeskActionCode.ITMRemoveAssignmentPersonFromAsset,
+                                                                          (int)Pelbefen.Shared.Common.MHModule.AssetManagement,
+                                                                          (int)Pelbefen.Shared.RuleActionTypeEnum.ITMRemovePersonToWorkstationAssignment,
                                                                           null);
 
             // This is the only action seeded with a system action code. It is shared by the
             // organizational unit rule and the location unit rule for workstations.
             var actionAddOrUpdateWorkstation = DefRuleAction(transl22,
-                                                             (int)RuleModules.ITM,
-                                                             (int)HelpDeskActionCode.ITMAddOrUpdateWorkstation,
+                                                             (int)Pelbefen.Shared.Common.MHModule.AssetManagement,
+                                                             (int)Pelbefen.Shared.RuleActionTypeEnum.ITMAddOrUpdateWorkstation,
                                                              SystemRuleActionCode.ITMAddOrUpdateWorkstation);
             // This action is declared under the HelpDesk module, unlike the workstation actions
             // above. One row is shared by eight person rules: the person's organizational and
             // location unit, add and update person, login and contact.
             var actionAddOrUpdatePerson = DefRuleAction(transl23,
-                                                        (int)RuleModules.HelpDesk,
-                                                        (int)HelpDeskActionCode.ITMAddOrUpdatePerson,
+                                                        (int)Pelbefen.Shared.Common.MHModule.HelpDesk,
+                                                        (int)Pelbefen.Shared.RuleActionTypeEnum.ITMAddOrUpdatePerson,
                                                         null);
 
             // Shared by the add and update rules for organizational units.
             var actionAddOrUpdateOU = DefRuleAction(transl24,
-                                                                  (int)RuleModules.HelpDesk,
-                                                                  (int)HelpDeskActionCode.ITMAddOrUpdateOU,
+                                                                  (int)Pelbefen.Shared.Common.MHModule.HelpDesk,
+                                                                  (int)Pelbefen.Shared.RuleActionTypeEnum.ITMAddOrUpdateOu,
                                                                   null);
 
             // Shared by the add and update rules for location units.
             var actionAddOrUpdateLocUnit = DefRuleAction(transl25,
-                                                         (int)RuleModules.HelpDesk,
-                                                         (int)HelpDeskActionCode.ITMAddOrUpdateLocationUnit,
+                                                         (int)Pelbefen.Shared.Common.MHModule.HelpDesk,
+                                                         (int)Pelbefen.Shared.RuleActionTypeEnum.ITMAddOrUpdateLocUnit,
                                                          null);
 
             // A single remove action serves both unit kinds. It is linked from the organizational
             // unit removal rule and the location unit removal rule.
             var actionRemoveStructure = DefRuleAction(transl26,
-                                                                  (int)RuleModules.HelpDesk,
-                                                                  (int)HelpDeskActionCode.ITMRemoveOrganizationalLocationalUnit,
+                                                                  (int)Pelbefen.Shared.Common.MHModule.HelpDesk,
+                                                                  (int)Pelbefen.Shared.RuleActionTypeEnum.ITMRemoveUnit,
                                                                   null);
 
             // Rules are added before anything that refers to their Id, so each relation, condition
@@ -361,8 +359,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Id = Guid.NewGuid(),
                     DralaDexId = context.DralaDexId,
                     Name = name,
-                    Module = (int)RuleModules.ITM,
-                    BusinessObject = (int)HelpDeskTicketBusinessObject.Workstation
+                    Module = (int)Pelbefen.Shared.Common.MHModule.AssetManagement,
+                    BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Asset
                 };
             }
 
@@ -375,7 +373,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Id = Guid.NewGuid(),
                     DralaDexId = context.DralaDexId,
                     Name = name,
-                    Module = (int)RuleModules.HelpDesk,
+                    Module = (int)Pelbefen.Shared.Common.MHModule.HelpDesk,
                     BusinessObject = businessObject
                 };
             }
@@ -415,7 +413,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     InvokeActionsIfTrue = true,
                     InvokeActionsIfFalse = false,
                     RuleId = ruleId,
-                    ConditionType = (int)ConditionTypes.AssetType
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetType
                 };
             }
 

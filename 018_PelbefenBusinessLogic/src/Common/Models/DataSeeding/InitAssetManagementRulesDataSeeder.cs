@@ -60,10 +60,10 @@ public class InitAssetManagementRulesDataSeeder : IDataSeeder
         // This seeder expects the event definitions and asset states to be seeded already. If any
         // of these lookups returns null, the .Value reads below throw InvalidOperationException
         // before anything is added.
-        Guid? registerNewAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode(SystemEventCode.RegisterNewAsset);
-        Guid? liquidatedAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode(SystemEventCode.LiquidatedAsset);
-        Guid? returnedAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode(SystemEventCode.ReturnedAsset);
-        Guid? assignUsedByToAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode(SystemEventCode.AssignUsedByToAsset);
+        Guid? registerNewAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.RegisterNewAsset);
+        Guid? liquidatedAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.LiquidatedAsset);
+        Guid? returnedAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.ReturnedAsset);
+        Guid? assignUsedByToAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.AssignUsedByToAsset);
 
         Guid? inWarehouseId = await context.AssetStateRepository.GetAssetStateIdByCode(SystemAssetStateCode.InWarehouse);
         Guid? liquidatedId = await context.AssetStateRepository.GetAssetStateIdByCode(SystemAssetStateCode.Liquidated);
@@ -120,8 +120,8 @@ public class InitAssetManagementRulesDataSeeder : IDataSeeder
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = name,
-                ActionCode = RuleActionCode.SetAssetState,
-                Module = RuleModuleType.AssetManagement,
+                ActionCode = (int)Pelbefen.Shared.RuleActionTypeEnum.SetAssetState,
+                Module = (int)Pelbefen.Shared.Common.MHModule.AssetManagement,
                 Parameters = JsonConvert.SerializeObject(new SetAssetStateActionParams { AssetStateId = assetStateId }),
                 SystemActionCode = systemActionCode
             };
@@ -137,8 +137,8 @@ public class InitAssetManagementRulesDataSeeder : IDataSeeder
                 DralaDexId = context.DralaDexId,
                 IsActive = true,
                 Name = name,
-                Module = RuleModuleType.AssetManagement,
-                BusinessObject = (int)RuleBusinessObjectType.Asset,
+                Module = (int)Pelbefen.Shared.Common.MHModule.AssetManagement,
+                BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Asset,
                 OrderIndex = 1,
                 IsAgent = false
             };

@@ -1,7 +1,6 @@
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Enums.CMDB;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 
@@ -35,8 +34,8 @@ public class InitCMDBEventDefinitionDataSeeder : IDataSeeder
             addcirelationName = "Hinzufügen einer neuen CI-Beziehung zu einer Ausgabe";
         }
 
-        await context.EventDefinitionRepository.AddAsync(Init((int)EventCodeEnum.CiAdded, addCiName, (int)RuleBusinessObjectEnum.ConfigurationItem));
-        await context.EventDefinitionRepository.AddAsync(Init((int)EventCodeEnum.CiRelationAdded, addcirelationName, (int)RuleBusinessObjectEnum.ConfigurationItemRelation));
+        await context.EventDefinitionRepository.AddAsync(Init((int)Pelbefen.Shared.EventType.AddedNewConfigurationItem, addCiName, (int)Pelbefen.Shared.Common.BusinessObjectType.ConfigurationItem));
+        await context.EventDefinitionRepository.AddAsync(Init((int)Pelbefen.Shared.EventType.AddedNewCIRelation, addcirelationName, (int)Pelbefen.Shared.Common.BusinessObjectType.CIRelation));
         await context.CommitAsync();
 
         // Each call creates a fresh Guid, so running this again adds duplicate events with the
@@ -45,7 +44,7 @@ public class InitCMDBEventDefinitionDataSeeder : IDataSeeder
         {
             Id = Guid.NewGuid(),
             DralaDexId = context.DralaDexId,
-            Module = (int)LicenseModule.Cmdb,
+            Module = (int)Pelbefen.Shared.Common.MHModule.CMDB,
             BusinessObject = bussinessObject,
             Code = eventCode,
             Name = name,

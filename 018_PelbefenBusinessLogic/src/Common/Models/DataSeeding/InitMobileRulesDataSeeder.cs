@@ -21,7 +21,7 @@ public class InitMobileRulesDataSeeder : IDataSeeder
                     // eventID is nullable and is unwrapped with .Value further down, so if no
                     // event definition exists for RegisterNewMobileAgent the seeding throws before
                     // any commit and nothing is saved.
-                    var eventID = await context.EventDefinitionRepository.GetEventIdByCode((int)Domain.Events.AgentsInventory.Mobile.EventCodes.RegisterNewMobileAgent);
+                    var eventID = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.RegisterNewAndroidAgent);
                     // A zero interval paired with a 100 metre displacement; the JSON keys are
                     // stored as given and must keep the spelling the profile reader expects.
                     var defaultPeriodicProfileParameters = "{\"syncIntervalInMinutes\":0,\"syncBasedOnDisplacementInMeters\":100,\"scheduleDefinitionId\":null}";
@@ -30,7 +30,7 @@ public class InitMobileRulesDataSeeder : IDataSeeder
                     // because the literal braces of the JSON would make Format throw; the action
                     // is thereby bound to the profile created just above.
                     var defaultParameters = "{\"ProfileId\":\"{0}\"}".Replace("{0}", defaultLocationProfile.Id.ToString() ?? "");
-                    var action = CreateAction("Assign default location profile", (int)Pelbefen.Domain.Actions.AgentsInventory.Mobile.ActionCodes.AssignLocationProfile, defaultParameters, context);
+                    var action = CreateAction("Assign default location profile", (int)Pelbefen.Shared.RuleActionTypeEnum.MDAssignProfile, defaultParameters, context);
                     // Order index 1 places this rule among the module's rules; the single action
                     // link gets index 0 as the first action of the rule.
                     var defaultRule = CreateDefaultRule("Default rule for registering a new mobile agent", 1, context);
@@ -46,11 +46,11 @@ public class InitMobileRulesDataSeeder : IDataSeeder
                 }
             case Pelbefen.Shared.LanguageCode.PL_PL:
                 {
-                    var eventID = await context.EventDefinitionRepository.GetEventIdByCode((int)Domain.Events.AgentsInventory.Mobile.EventCodes.RegisterNewMobileAgent);
+                    var eventID = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.RegisterNewAndroidAgent);
                     var defaultPeriodicProfileParameters = "{\"syncIntervalInMinutes\":0,\"syncBasedOnDisplacementInMeters\":100,\"scheduleDefinitionId\":null}";
                     var defaultLocationProfile = CreateDefaultLocationProfile("Domyślny profil lokalizacji", defaultPeriodicProfileParameters, context);
                     var defaultParameters = "{\"ProfileId\":\"{0}\"}".Replace("{0}", defaultLocationProfile.Id.ToString() ?? "");
-                    var action = CreateAction("Przypisz domyślny profil lokalizacji", (int)Pelbefen.Domain.Actions.AgentsInventory.Mobile.ActionCodes.AssignLocationProfile, defaultParameters, context);
+                    var action = CreateAction("Przypisz domyślny profil lokalizacji", (int)Pelbefen.Shared.RuleActionTypeEnum.MDAssignProfile, defaultParameters, context);
                     var defaultRule = CreateDefaultRule("Domyślna reguła rejestracji nowego agenta mobilnego", 1, context);
                     await context.MobileDeviceProfileRepository.AddAsync(defaultLocationProfile);
                     await context.RuleActionDefinitionRepository.AddAsync(action);
@@ -61,11 +61,11 @@ public class InitMobileRulesDataSeeder : IDataSeeder
                 }
             case Pelbefen.Shared.LanguageCode.DE_DE:
                 {
-                    var eventID = await context.EventDefinitionRepository.GetEventIdByCode((int)Domain.Events.AgentsInventory.Mobile.EventCodes.RegisterNewMobileAgent);
+                    var eventID = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.RegisterNewAndroidAgent);
                     var defaultPeriodicProfileParameters = "{\"syncIntervalInMinutes\":0,\"syncBasedOnDisplacementInMeters\":100,\"scheduleDefinitionId\":null}";
                     var defaultLocationProfile = CreateDefaultLocationProfile("Das Standardstandortprofil", defaultPeriodicProfileParameters, context);
                     var defaultParameters = "{\"ProfileId\":\"{0}\"}".Replace("{0}", defaultLocationProfile.Id.ToString() ?? "");
-                    var action = CreateAction("Weisen Sie ein Standardstandortprofil zu", (int)Pelbefen.Domain.Actions.AgentsInventory.Mobile.ActionCodes.AssignLocationProfile, defaultParameters, context);
+                    var action = CreateAction("Weisen Sie ein Standardstandortprofil zu", (int)Pelbefen.Shared.RuleActionTypeEnum.MDAssignProfile, defaultParameters, context);
                     var defaultRule = CreateDefaultRule("Standardregel für die Registrierung eines neuen mobilen Agenten", 1, context);
                     await context.MobileDeviceProfileRepository.AddAsync(defaultLocationProfile);
                     await context.RuleActionDefinitionRepository.AddAsync(action);
@@ -91,7 +91,7 @@ public class InitMobileRulesDataSeeder : IDataSeeder
             Id = Guid.NewGuid(),
             DralaDexId = context.DralaDexId,
             Name = name,
-            ProfileType = (int)DataAccess.Entities.Models.AgentsInventory.Mobile.MobileDeviceProfileType.LocationProfile,
+            ProfileType = (int)Pelbefen.Shared.AgentsInventory.MobileDeviceProfileType.Localization,
             Parameters = parameters,
         };
     }
@@ -109,7 +109,7 @@ public class InitMobileRulesDataSeeder : IDataSeeder
             ActionCode = actionCode,
             Name = name,
             Parameters = parameters,
-            Module = (int)DataAccess.Seeders.Models.FeatureModule.AgentsInventory,
+            Module = (int)Pelbefen.Shared.Common.MHModule.AgentInventory,
             SystemActionCode = new Guid("1bdbcf9a-6508-4470-b781-66b5119bb071")
         };
 }
@@ -127,8 +127,8 @@ public class InitMobileRulesDataSeeder : IDataSeeder
             DralaDexId = context.DralaDexId,
             IsActive = true,
             Name = name,
-            Module = (int)DataAccess.Seeders.Models.FeatureModule.AgentsInventory,
-            BusinessObject = (int)DataAccess.Seeders.Models.BusinessObject.MobileDevice,
+            Module = (int)Pelbefen.Shared.Common.MHModule.AgentInventory,
+            BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Agent,
             OrderIndex = orderIndex
         };
     }

@@ -168,10 +168,10 @@ public class InitSLADefinition : IDataSeeder
         // 2; PAUSE on On Hold and STOP on In Progress sit at index 1.
         async Task SeedIssueSLASampleConditions(Guid slaDefinitionId, string categoryName, List<Guid> categoryIds)
         {
-            await context.SLAConditionRepository.AddAsync(CreateIssueStatusCondition(transl7, new List<Guid>() { statusNewId!.Value }, 1, SLAConditionActionType.START_TIMER, slaDefinitionId));
-            await context.SLAConditionRepository.AddAsync(CreateIssueCategoryCondition(categoryName, categoryIds, 2, SLAConditionActionType.START_TIMER, slaDefinitionId));
-            await context.SLAConditionRepository.AddAsync(CreateIssueStatusCondition(transl8, new List<Guid>() { statusOnHoldId!.Value }, 1, SLAConditionActionType.PAUSE_TIMER, slaDefinitionId));
-            await context.SLAConditionRepository.AddAsync(CreateIssueStatusCondition(transl9, new List<Guid>() { statusInProgressId!.Value }, 1, SLAConditionActionType.STOP_TIMER, slaDefinitionId));
+            await context.SLAConditionRepository.AddAsync(CreateIssueStatusCondition(transl7, new List<Guid>() { statusNewId!.Value }, 1, SLAConditionActionType.Start, slaDefinitionId));
+            await context.SLAConditionRepository.AddAsync(CreateIssueCategoryCondition(categoryName, categoryIds, 2, SLAConditionActionType.Start, slaDefinitionId));
+            await context.SLAConditionRepository.AddAsync(CreateIssueStatusCondition(transl8, new List<Guid>() { statusOnHoldId!.Value }, 1, SLAConditionActionType.Pause, slaDefinitionId));
+            await context.SLAConditionRepository.AddAsync(CreateIssueStatusCondition(transl9, new List<Guid>() { statusInProgressId!.Value }, 1, SLAConditionActionType.Stop, slaDefinitionId));
         }
 
         // Same shape as the issue set, but the timer starts on In Progress or Resumed and stops
@@ -179,10 +179,10 @@ public class InitSLADefinition : IDataSeeder
         // response.
         async Task SeedProjectSLASampleConditions(Guid slaDefinitionId, string categoryName, List<Guid> categoryIds)
         {
-            await context.SLAConditionRepository.AddAsync(CreateIssueStatusCondition(transl10, new List<Guid>() { statusInProgressId!.Value, statusResumedId!.Value }, 1, SLAConditionActionType.START_TIMER, slaDefinitionId));
-            await context.SLAConditionRepository.AddAsync(CreateIssueCategoryCondition(categoryName, categoryIds, 2, SLAConditionActionType.START_TIMER, slaDefinitionId));
-            await context.SLAConditionRepository.AddAsync(CreateIssueStatusCondition(transl11, new List<Guid>() { statusOnHoldId!.Value }, 1, SLAConditionActionType.PAUSE_TIMER, slaDefinitionId));
-            await context.SLAConditionRepository.AddAsync(CreateIssueStatusCondition(transl12, new List<Guid>() { statusClosedId!.Value, statusCanceledId!.Value, statusResolvedId!.Value }, 1, SLAConditionActionType.STOP_TIMER, slaDefinitionId));
+            await context.SLAConditionRepository.AddAsync(CreateIssueStatusCondition(transl10, new List<Guid>() { statusInProgressId!.Value, statusResumedId!.Value }, 1, SLAConditionActionType.Start, slaDefinitionId));
+            await context.SLAConditionRepository.AddAsync(CreateIssueCategoryCondition(categoryName, categoryIds, 2, SLAConditionActionType.Start, slaDefinitionId));
+            await context.SLAConditionRepository.AddAsync(CreateIssueStatusCondition(transl11, new List<Guid>() { statusOnHoldId!.Value }, 1, SLAConditionActionType.Pause, slaDefinitionId));
+            await context.SLAConditionRepository.AddAsync(CreateIssueStatusCondition(transl12, new List<Guid>() { statusClosedId!.Value, statusCanceledId!.Value, statusResolvedId!.Value }, 1, SLAConditionActionType.Stop, slaDefinitionId));
         }
 
         // Each definition gets a fresh Guid, which also keys its translation as
@@ -221,7 +221,7 @@ public class InitSLADefinition : IDataSeeder
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = name,
-                ConditionType = SLAConditionType.ISSUE_STATUS,
+                ConditionType = (int)SLAConditionType.ISSUE_STATUS,
                 Operator = "IN",
                 LeftOperandValue = $"IssueStatus.Id",
                 RightOperandValue = $"{JsonConvert.SerializeObject(new IssueStatusConditionParams() { IssueStatusIds = statusIds })}",
@@ -241,7 +241,7 @@ public class InitSLADefinition : IDataSeeder
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = name,
-                ConditionType = SLAConditionType.ISSUE_CATEGORY,
+                ConditionType = (int)SLAConditionType.ISSUE_CATEGORY,
                 Operator = "IN",
                 LeftOperandValue = $"IssueCategory.Id",
                 RightOperandValue = $"{JsonConvert.SerializeObject(new IssueCategoryConditionParams() { IssueCategoryIds = categoryIds })}",

@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.Common.TranslationHelper;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.HelpDesk;
@@ -6,7 +5,6 @@ using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
 using Newtonsoft.Json;
-using Pelbefen.Shared.HelpDesk;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {

@@ -1,7 +1,5 @@
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.Auth.ConnectionStrings;
 using Pelbefen.Domain.Entities.Dictionaries;
-using Pelbefen.DataAccess.Entities.Models.Auth.ConnectionStrings;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
 using Pelbefen.Domain.Entities.Configurations;
 using Pelbefen.DataAccess.Entities.Models;

@@ -101,8 +101,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 DralaDexId = context.DralaDexId,
                 ActionCode = (int)actionCode,
                 Name = name,
-                Module = (int)RuleModuleEnum.HelpDesk,
-                BusinessObject = (int)RuleBusinessObjectEnum.KnowledgeBasePost,
+                Module = (int)Pelbefen.Shared.Common.MHModule.HelpDesk,
+                BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.KnowledgeBasePost,
                 Parameters = JsonConvert.SerializeObject(@params),
                 WithResult = true,
                 RepeatInErrorCase = true,
@@ -217,8 +217,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Id = id,
                 DralaDexId = context.DralaDexId,
                 Name = name,
-                Module = (int)RuleModuleEnum.HelpDesk,
-                BusinessObject = (int)RuleBusinessObjectEnum.KnowledgeBasePost,
+                Module = (int)Pelbefen.Shared.Common.MHModule.HelpDesk,
+                BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.KnowledgeBasePost,
                 IsActive = true,
                 ActionCount = actionCount,
             };
@@ -252,9 +252,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             Guid publishedConditionId,
             Guid archivedConditionId)
         {
-            var updateKbStatusEvent = await context.EventDefinitionRepository.GetEventIdByCode((int)EventCodeEnum.KbPostUpdated);
-            var publishKbPostEvent = await context.EventDefinitionRepository.GetEventIdByCode((int)EventCodeEnum.KbPostPublished);
-            var archiveKbPostEvent = await context.EventDefinitionRepository.GetEventIdByCode((int)EventCodeEnum.KbPostArchived);
+            var updateKbStatusEvent = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.KnowledgeBasePostStatusUpdate);
+            var publishKbPostEvent = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.PublishedKnowledgeBasePost);
+            var archiveKbPostEvent = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.ArchivedKnowledgeBasePost);
             var publishActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)RuleActionTypeEnum.PublishKbPost);
             // Both lookups use the same action code, so they can resolve to the same action; the
             // two ids are not told apart by their StatusId parameter.

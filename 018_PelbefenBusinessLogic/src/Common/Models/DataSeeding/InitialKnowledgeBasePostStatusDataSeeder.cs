@@ -16,18 +16,18 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // FirstOrDefault can return null, and then reading domainPerm.Id throws
             // NullReferenceException.
-            var domainPerm = (await context.Permissions.GetAll((int)PermissionCode.Dmr)).Data.FirstOrDefault();
+            var domainPerm = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToKnowledgeBases)).Data.FirstOrDefault();
             var newPermissions = new List<Permission>
             {
-                new((int)PermissionCode.KbPostPublish, PermissionCode.KbPostPublish.ToString(), context.DralaDexId, null)
+                new((int)PermissionCode.PossibilityToEditKnowledgebasePostStatus, PermissionCode.PossibilityToEditKnowledgebasePostStatus.ToString(), context.DralaDexId, null)
                 {
                     ParentId = domainPerm.Id
                 },
-                new((int)PermissionCode.KbPostArchive, PermissionCode.KbPostArchive.ToString(), context.DralaDexId, null)
+                new((int)PermissionCode.PossibilityToEditKnowledgebasePostStatus, PermissionCode.PossibilityToEditKnowledgebasePostStatus.ToString(), context.DralaDexId, null)
                 {
                     ParentId = domainPerm.Id
                 },
-                new((int)PermissionCode.KbPostUpdatePublishStatus, PermissionCode.KbPostUpdatePublishStatus.ToString(), context.DralaDexId, null)
+                new((int)PermissionCode.PossibilityToEditKnowledgebasePostStatus, PermissionCode.PossibilityToEditKnowledgebasePostStatus.ToString(), context.DralaDexId, null)
                 {
                     ParentId = domainPerm.Id
                 },
@@ -40,7 +40,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // rows.
             if (await context.CommitAsync() > 0)
             {
-                await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.KbPostPublish, (int)PermissionCode.KbPostArchive, (int)PermissionCode.KbPostUpdatePublishStatus });
+                await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.PossibilityToEditKnowledgebasePostStatus, (int)PermissionCode.PossibilityToEditKnowledgebasePostStatus, (int)PermissionCode.PossibilityToEditKnowledgebasePostStatus });
             }
 
             // Every enum value must have an entry in the languages dictionary, or the indexer

@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // The single root of the tree. All other permissions are attached beneath it further
             // down, so it is the only object handed to AddAsync.
-            var systemPermission = new Permission(1, nameof(PermissionCode.ServerAdministration), context.DralaDexId, null);
+            var systemPermission = new Permission(1, nameof(PermissionCode.AccessToEntireSystem), context.DralaDexId, null);
 
             // Nesting comes from the Children initialisers, not from the numbers. The first
             // constructor argument is not in position order: 215 precedes 205, and 383 to 385 sit
@@ -33,136 +33,136 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Code values against PermissionCode values.
             var userPermission = new List<Permission>
             {
-                new(6, nameof(PermissionCode.ViewUsers), context.DralaDexId, null),
-                new(11, nameof(PermissionCode.AddUser), context.DralaDexId, null),
-                new(21, nameof(PermissionCode.ManageUser), context.DralaDexId, null)
+                new(6, nameof(PermissionCode.FullAccessToAssetManagement), context.DralaDexId, null),
+                new(11, nameof(PermissionCode.FullAccessToCMDB), context.DralaDexId, null),
+                new(21, nameof(PermissionCode.FullAccessToManage), context.DralaDexId, null)
                 {
                     Children =
                     [
-                        new(204, nameof(PermissionCode.ViewUser), context.DralaDexId, null)
+                        new(204, nameof(PermissionCode.FullAccessToOrganizations), context.DralaDexId, null)
                         {
                             // All leaves under ViewUser are one level deep. Moving one under
                             // another child changes only its parent here, not any grant below,
                             // since grants go by code.
                             Children =
                             [
-                                new(215, nameof(PermissionCode.TransferUserOrganizationAdmin), context.DralaDexId, null),
-                                new(205, nameof(PermissionCode.TransferUserOrganization), context.DralaDexId, null),
-                                new(206, nameof(PermissionCode.AddUserToCustomer), context.DralaDexId, null),
-                                new(207, nameof(PermissionCode.AddAdminUserToCustomer), context.DralaDexId, null),
-                                new(208, nameof(PermissionCode.AddRemoveUserCustomerPermission), context.DralaDexId, null),
-                                new(209, nameof(PermissionCode.DeleteCustomerGroupPermission), context.DralaDexId, null),
-                                new(210, nameof(PermissionCode.RemoveUserCustomer), context.DralaDexId, null),
-                                new(211, nameof(PermissionCode.ChangeCustomerRootAssignee), context.DralaDexId, null),
-                                new(212, nameof(PermissionCode.CompleteOnboardingProcess), context.DralaDexId, null),
-                                new(383, nameof(PermissionCode.AddInternalToExternalGroup), context.DralaDexId, null),
-                                new(384, nameof(PermissionCode.RemoveInternalFromExternalGroup), context.DralaDexId, null),
-                                new(385, nameof(PermissionCode.RemoveUserFromInternalGroup), context.DralaDexId, null),
-                                new(213, nameof(PermissionCode.AddUserToCustomerGroup), context.DralaDexId, null),
-                                new(214, nameof(PermissionCode.AddAdminUserToCustomerGroup), context.DralaDexId, null),
+                                new(215, nameof(PermissionCode.AccessToPreviewOrganizationList), context.DralaDexId, null),
+                                new(205, nameof(PermissionCode.AccessToOrganizationDetails), context.DralaDexId, null),
+                                new(206, nameof(PermissionCode.PossibilityToAddOrganization), context.DralaDexId, null),
+                                new(207, nameof(PermissionCode.PossibilityToEditOrganization), context.DralaDexId, null),
+                                new(208, nameof(PermissionCode.PossibilityToRemoveOrganization), context.DralaDexId, null),
+                                new(209, nameof(PermissionCode.AccessToPreviewOrganizationStructures), context.DralaDexId, null),
+                                new(210, nameof(PermissionCode.PossibilityToAddOrganizationalStructureItem), context.DralaDexId, null),
+                                new(211, nameof(PermissionCode.PossibilityToEditOrganizationalStructureItem), context.DralaDexId, null),
+                                new(212, nameof(PermissionCode.PossibilityToRemoveOrganizationalStructureItem), context.DralaDexId, null),
+                                new(383, nameof(PermissionCode.PossibilityToAddLocationStructureItem), context.DralaDexId, null),
+                                new(384, nameof(PermissionCode.PossibilityToEditLocationStructureItem), context.DralaDexId, null),
+                                new(385, nameof(PermissionCode.PossibilityToRemoveLocationStructureItem), context.DralaDexId, null),
+                                new(213, nameof(PermissionCode.PossibilityToAddOrganizationAssignedContact), context.DralaDexId, null),
+                                new(214, nameof(PermissionCode.PossibilityToRemoveOrganizationAssignedContact), context.DralaDexId, null),
                             ]
                         },
-                        new(216, nameof(PermissionCode.ImpersonateUser), context.DralaDexId, null)
+                        new(216, nameof(PermissionCode.FullAccessToOrganizationTypes), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(217, nameof(PermissionCode.ImpersonateOrganizationAdministrator), context.DralaDexId, null),
-                                new(218, nameof(PermissionCode.ImpersonateRootAdministrator), context.DralaDexId, null),
-                                new(219, nameof(PermissionCode.ImpersonateProjectAdministrator), context.DralaDexId, null),
-                                new(220, nameof(PermissionCode.Impersonate3rdPartyUsers), context.DralaDexId, null),
+                                new(217, nameof(PermissionCode.AccessToPreviewOrganizationTypeList), context.DralaDexId, null),
+                                new(218, nameof(PermissionCode.PossibilityToAddOrganizationType), context.DralaDexId, null),
+                                new(219, nameof(PermissionCode.PossibilityToEditOrganizationType), context.DralaDexId, null),
+                                new(220, nameof(PermissionCode.PossibilityToRemoveOrganizationType), context.DralaDexId, null),
                             ]
                         },
-                        new(221, nameof(PermissionCode.Administration), context.DralaDexId, null)
+                        new(221, nameof(PermissionCode.FullAccessToContacts), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(222, nameof(PermissionCode.ProjectAdministration), context.DralaDexId, null),
-                                new(223, nameof(PermissionCode.IssuesAdministration), context.DralaDexId, null),
-                                new(224, nameof(PermissionCode.CalendarAdministration), context.DralaDexId, null),
-                                new(225, nameof(PermissionCode.ServiceConfigurationAdministration), context.DralaDexId, null),
+                                new(222, nameof(PermissionCode.AccessToPreviewContactList), context.DralaDexId, null),
+                                new(223, nameof(PermissionCode.PossibilityToAddContact), context.DralaDexId, null),
+                                new(224, nameof(PermissionCode.PossibilityToEditContact), context.DralaDexId, null),
+                                new(225, nameof(PermissionCode.PossibilityToRemoveContact), context.DralaDexId, null),
                             ]
                         },
-                        new(258, nameof(PermissionCode.System), context.DralaDexId, null)
+                        new(258, nameof(PermissionCode.FullAccessToPersons), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(259, nameof(PermissionCode.Bugs), context.DralaDexId, null),
-                                new(260, nameof(PermissionCode.Exceptions), context.DralaDexId, null),
-                                new(261, nameof(PermissionCode.Diagnostics), context.DralaDexId, null),
-                                new(262, nameof(PermissionCode.Terminologies), context.DralaDexId, null),
-                                new(263, nameof(PermissionCode.Country), context.DralaDexId, null),
-                                new(264, nameof(PermissionCode.Currency), context.DralaDexId, null),
-                                new(265, nameof(PermissionCode.SLA), context.DralaDexId, null),
-                                new(266, nameof(PermissionCode.License), context.DralaDexId, null),
-                                new(267, nameof(PermissionCode.Logging), context.DralaDexId, null),
-                                new(268, nameof(PermissionCode.RabbitMessages), context.DralaDexId, null),
-                                new(269, nameof(PermissionCode.News), context.DralaDexId, null),
-                                new(270, nameof(PermissionCode.Notification), context.DralaDexId, null),
-                                new(271, nameof(PermissionCode.Organizations), context.DralaDexId, null),
-                                new(272, nameof(PermissionCode.Assets), context.DralaDexId, null),
+                                new(259, nameof(PermissionCode.AccessToPreviewPersonList), context.DralaDexId, null),
+                                new(260, nameof(PermissionCode.AccessToPersonDetails), context.DralaDexId, null),
+                                new(261, nameof(PermissionCode.PossibilityToAddPerson), context.DralaDexId, null),
+                                new(262, nameof(PermissionCode.PossibilityToEditPerson), context.DralaDexId, null),
+                                new(263, nameof(PermissionCode.PossibilityToRemovePerson), context.DralaDexId, null),
+                                new(264, nameof(PermissionCode.AccessToPreviewPersonAssignedUserLoginList), context.DralaDexId, null),
+                                new(265, nameof(PermissionCode.PossibilityToAddPersonAssignedUserLogin), context.DralaDexId, null),
+                                new(266, nameof(PermissionCode.AccessToPreviewPersonAssignedOrganizationList), context.DralaDexId, null),
+                                new(267, nameof(PermissionCode.PossibilityToAddPersonAssignedOrganization), context.DralaDexId, null),
+                                new(268, nameof(PermissionCode.PossibilityToEditPersonAssignedOrganization), context.DralaDexId, null),
+                                new(269, nameof(PermissionCode.PossibilityToRemovePersonAssignedOrganization), context.DralaDexId, null),
+                                new(270, nameof(PermissionCode.AccessToPreviewPersonAssignedContactList), context.DralaDexId, null),
+                                new(271, nameof(PermissionCode.PossibilityToAddPersonAssignedContact), context.DralaDexId, null),
+                                new(272, nameof(PermissionCode.PossibilityToRemovePersonAssignedContact), context.DralaDexId, null),
                             ]
                         },
-                        new(273, nameof(PermissionCode.ReferenceData), context.DralaDexId, null)
+                        new(273, nameof(PermissionCode.FullAccessToUserIdentities), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(274, nameof(PermissionCode.Brands), context.DralaDexId, null),
-                                new(275, nameof(PermissionCode.Solutions), context.DralaDexId, null),
-                                new(276, nameof(PermissionCode.SubSolutions), context.DralaDexId, null),
-                                new(277, nameof(PermissionCode.Tools), context.DralaDexId, null)
+                                new(274, nameof(PermissionCode.AccessToPreviewUserIdentityList), context.DralaDexId, null),
+                                new(275, nameof(PermissionCode.PossibilityToEditUserIdentity), context.DralaDexId, null),
+                                new(276, nameof(PermissionCode.PossibilityToRemoveUserIdentity), context.DralaDexId, null),
+                                new(277, nameof(PermissionCode.AccessToUserIdentityDetails), context.DralaDexId, null)
                             ]
                         },
-                        new(278, nameof(PermissionCode.UriManagement), context.DralaDexId, null)
+                        new(278, nameof(PermissionCode.FullAccessToUserLogins), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(279, nameof(PermissionCode.UriManagementDetal), context.DralaDexId, null),
-                                new(280, nameof(PermissionCode.UriAssignment), context.DralaDexId, null),
-                                new(281, nameof(PermissionCode.UriLease), context.DralaDexId, null),
+                                new(279, nameof(PermissionCode.AccessToPreviewUserLoginList), context.DralaDexId, null),
+                                new(280, nameof(PermissionCode.PossibilityToEditUserLogin), context.DralaDexId, null),
+                                new(281, nameof(PermissionCode.PossibilityToRemoveUserLogin), context.DralaDexId, null),
                             ]
                         },
-                        new(282, nameof(PermissionCode.Reporting), context.DralaDexId, null)
+                        new(282, nameof(PermissionCode.FullAccessToRoles), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(283, nameof(PermissionCode.ReportingEditReport), context.DralaDexId, null),
-                                new(284, nameof(PermissionCode.ReportingJsonSchema), context.DralaDexId, null),
-                                new(285, nameof(PermissionCode.ReportingReportManagement), context.DralaDexId, null),
-                                new(286, nameof(PermissionCode.ReportingQueryManagement), context.DralaDexId, null),
-                                new(287, nameof(PermissionCode.ReportingDataConnection), context.DralaDexId, null),
+                                new(283, nameof(PermissionCode.AccessToPreviewRoleList), context.DralaDexId, null),
+                                new(284, nameof(PermissionCode.PossibilityToAddRole), context.DralaDexId, null),
+                                new(285, nameof(PermissionCode.PossibilityToEditRole), context.DralaDexId, null),
+                                new(286, nameof(PermissionCode.PossibilityToRemoveRole), context.DralaDexId, null),
+                                new(287, nameof(PermissionCode.AccessToRoleDetails), context.DralaDexId, null),
                             ]
                         },
-                        new(369, nameof(PermissionCode.EmailDesign), context.DralaDexId, null)
+                        new(369, nameof(PermissionCode.FullAccessToUserGroups), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(370, nameof(PermissionCode.ManageEmailTemplate), context.DralaDexId, null),
-                                new(371, nameof(PermissionCode.ManageEmailSchema), context.DralaDexId, null),
-                                new(372, nameof(PermissionCode.ManageEmailTemplateWithBuilder), context.DralaDexId, null),
-                                new(373, nameof(PermissionCode.ManageEmailTemplateWithCode), context.DralaDexId, null),
-                                new(374, nameof(PermissionCode.ManageBuilderSection), context.DralaDexId, null),
-                                new(375, nameof(PermissionCode.ManageAccessRestrictionRoles), context.DralaDexId, null),
-                                new(376, nameof(PermissionCode.ManageCommunicationProfile), context.DralaDexId, null),
+                                new(370, nameof(PermissionCode.AccessToPreviewUserGroupsList), context.DralaDexId, null),
+                                new(371, nameof(PermissionCode.PossibilityToAddUserGroup), context.DralaDexId, null),
+                                new(372, nameof(PermissionCode.PossibilityToEditUserGroup), context.DralaDexId, null),
+                                new(373, nameof(PermissionCode.PossibilityToRemoveUserGroup), context.DralaDexId, null),
+                                new(374, nameof(PermissionCode.AccessToUserGroupMembers), context.DralaDexId, null),
+                                new(375, nameof(PermissionCode.PossibilityToAddUserGroupMember), context.DralaDexId, null),
+                                new(376, nameof(PermissionCode.PossibilityToRemoveUserGroupMember), context.DralaDexId, null),
                             ]
                         },
-                        new(416, nameof(PermissionCode.BillingDesign), context.DralaDexId, null)
+                        new(416, nameof(PermissionCode.FullAccessToPersonAbsence), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(417, nameof(PermissionCode.ManageBillingSchema), context.DralaDexId, null),
-                                new(418, nameof(PermissionCode.ManageBillingTemplate), context.DralaDexId, null),
-                                new(419, nameof(PermissionCode.ManageBillingReportBinding), context.DralaDexId, null),
-                                new(420, nameof(PermissionCode.ManageBillingReport), context.DralaDexId, null),
+                                new(417, nameof(PermissionCode.AccessToPreviewPersonAbsenceList), context.DralaDexId, null),
+                                new(418, nameof(PermissionCode.PossibilityToAddPersonAbsence), context.DralaDexId, null),
+                                new(419, nameof(PermissionCode.PossibilityToEditPersonAbsence), context.DralaDexId, null),
+                                new(420, nameof(PermissionCode.PossibilityToRemovePersonAbsence), context.DralaDexId, null),
                             ]
                         },
-                        new(421, nameof(PermissionCode.ReportDesign), context.DralaDexId, null)
+                        new(421, nameof(PermissionCode.FullAccessToPersonAbsenceType), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(422, nameof(PermissionCode.ManageReportSchema), context.DralaDexId, null),
-                                new(423, nameof(PermissionCode.ManageReportTemplate), context.DralaDexId, null),
-                                new(424, nameof(PermissionCode.ManageReportReportBinding), context.DralaDexId, null),
-                                new(425, nameof(PermissionCode.ManageReport), context.DralaDexId, null),
+                                new(422, nameof(PermissionCode.AccessToPreviewPersonAbsenceTypeList), context.DralaDexId, null),
+                                new(423, nameof(PermissionCode.PossibilityToAddPersonAbsenceType), context.DralaDexId, null),
+                                new(424, nameof(PermissionCode.PossibilityToEditPersonAbsenceType), context.DralaDexId, null),
+                                new(425, nameof(PermissionCode.PossibilityToRemovePersonAbsenceType), context.DralaDexId, null),
                             ]
                         },
                     ]
@@ -174,76 +174,76 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // ViewCalendar rather than nested under those group names.
             var calendarPermission = new List<Permission>
             {
-                new(26, nameof(PermissionCode.Calendar), context.DralaDexId, null)
+                new(26, nameof(PermissionCode.FullAccessToManageDocument), context.DralaDexId, null)
                 {
                     // Children of Calendar. IssueGroup (427) here is a calendar permission,
                     // separate from anything under Issues.
                     Children =
                     [
-                        new(226, nameof(PermissionCode.ViewCalendar), context.DralaDexId, null)
+                        new(226, nameof(PermissionCode.FullAccessToDocuments), context.DralaDexId, null)
                         {
                             // All 21 entries below are direct children of ViewCalendar, including
                             // the Holiday, WeekendDay and Timezone group names, which have no
                             // children of their own.
                             Children =
                             [
-                                new(227, nameof(PermissionCode.AddCalendarItems), context.DralaDexId, null),
-                                new(228, nameof(PermissionCode.EditCalendarItems), context.DralaDexId, null),
-                                new(229, nameof(PermissionCode.DeleteCalendarItems), context.DralaDexId, null),
-                                new(230, nameof(PermissionCode.ExportCalendarItems), context.DralaDexId, null),
-                                new(231, nameof(PermissionCode.ImportCalendarItems), context.DralaDexId, null),
-                                new(232, nameof(PermissionCode.Holiday), context.DralaDexId, null),
-                                new(233, nameof(PermissionCode.ViewHoliday), context.DralaDexId, null),
-                                new(234, nameof(PermissionCode.AddHoliday), context.DralaDexId, null),
-                                new(235, nameof(PermissionCode.EditHoliday), context.DralaDexId, null),
-                                new(236, nameof(PermissionCode.DeleteHoliday), context.DralaDexId, null),
-                                new(237, nameof(PermissionCode.WeekendDay), context.DralaDexId, null),
-                                new(238, nameof(PermissionCode.ViewWeekendDay), context.DralaDexId, null),
-                                new(239, nameof(PermissionCode.AddWeekendDay), context.DralaDexId, null),
-                                new(240, nameof(PermissionCode.EditWeekendDay), context.DralaDexId, null),
-                                new(241, nameof(PermissionCode.DeleteWeekendDay), context.DralaDexId, null),
-                                new(242, nameof(PermissionCode.Timezone), context.DralaDexId, null),
-                                new(243, nameof(PermissionCode.ViewTimezone), context.DralaDexId, null),
-                                new(244, nameof(PermissionCode.AddTimezone), context.DralaDexId, null),
-                                new(245, nameof(PermissionCode.EditTimezone), context.DralaDexId, null),
-                                new(246, nameof(PermissionCode.DeleteTimezone), context.DralaDexId, null),
-                                new(247, nameof(PermissionCode.ImportTimezone), context.DralaDexId, null),
+                                new(227, nameof(PermissionCode.AccessToPreviewDocumentList), context.DralaDexId, null),
+                                new(228, nameof(PermissionCode.AccessToDocumentDetails), context.DralaDexId, null),
+                                new(229, nameof(PermissionCode.PossibilityToAddDocument), context.DralaDexId, null),
+                                new(230, nameof(PermissionCode.PossibilityToEditDocument), context.DralaDexId, null),
+                                new(231, nameof(PermissionCode.PossibilityToRemoveDocument), context.DralaDexId, null),
+                                new(232, nameof(PermissionCode.AccessToPreviewDocumentRelatedAttachmentList), context.DralaDexId, null),
+                                new(233, nameof(PermissionCode.PossibilityToDownloadDocumentRelatedAttachment), context.DralaDexId, null),
+                                new(234, nameof(PermissionCode.PossibilityToAddDocumentRelatedAttachment), context.DralaDexId, null),
+                                new(235, nameof(PermissionCode.PossibilityToRemoveDocumentRelatedAttachment), context.DralaDexId, null),
+                                new(236, nameof(PermissionCode.AccessToPreviewDocumentRelatedDocumentList), context.DralaDexId, null),
+                                new(237, nameof(PermissionCode.PossibilityToAddDocumentRelatedDocument), context.DralaDexId, null),
+                                new(238, nameof(PermissionCode.PossibilityToRemoveDocumentRelatedDocument), context.DralaDexId, null),
+                                new(239, nameof(PermissionCode.AccessToPreviewDocumentRelatedCostCenterList), context.DralaDexId, null),
+                                new(240, nameof(PermissionCode.PossibilityToAddDocumentRelatedCostCenter), context.DralaDexId, null),
+                                new(241, nameof(PermissionCode.PossibilityToRemoveDocumentRelatedCostCenter), context.DralaDexId, null),
+                                new(242, nameof(PermissionCode.AccessToPreviewDocumentRelatedOrganizationList), context.DralaDexId, null),
+                                new(243, nameof(PermissionCode.PossibilityToAddDocumentRelatedOrganization), context.DralaDexId, null),
+                                new(244, nameof(PermissionCode.PossibilityToRemoveDocumentRelatedOrganization), context.DralaDexId, null),
+                                new(245, nameof(PermissionCode.AccessToPreviewDocumentRelatedPersonList), context.DralaDexId, null),
+                                new(246, nameof(PermissionCode.PossibilityToAddDocumentRelatedPerson), context.DralaDexId, null),
+                                new(247, nameof(PermissionCode.PossibilityToRemoveDocumentRelatedPerson), context.DralaDexId, null),
                             ]
                         },
-                        new(248, nameof(PermissionCode.ResourceShift), context.DralaDexId, null)
+                        new(248, nameof(PermissionCode.FullAccessToDocumentTypes), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(249, nameof(PermissionCode.SelfAssignResourceShift), context.DralaDexId, null),
-                                new(250, nameof(PermissionCode.AssignResourceShift), context.DralaDexId, null),
-                                new(251, nameof(PermissionCode.SelfRemoveResourceShift), context.DralaDexId, null),
-                                new(252, nameof(PermissionCode.RemoveResourceShift), context.DralaDexId, null),
+                                new(249, nameof(PermissionCode.AccessToPreviewDocumentTypeList), context.DralaDexId, null),
+                                new(250, nameof(PermissionCode.PossibilityToAddDocumentType), context.DralaDexId, null),
+                                new(251, nameof(PermissionCode.PossibilityToEditDocumentType), context.DralaDexId, null),
+                                new(252, nameof(PermissionCode.PossibilityToRemoveDocumentType), context.DralaDexId, null),
                             ]
                         },
-                        new(253, nameof(PermissionCode.ProjectCalendar), context.DralaDexId, null)
+                        new(253, nameof(PermissionCode.FullAccessToDocumentFormDefinitions), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(254, nameof(PermissionCode.ViewProjectCalendarItems), context.DralaDexId, null),
-                                new(255, nameof(PermissionCode.EditProjectCalendarItems), context.DralaDexId, null),
+                                new(254, nameof(PermissionCode.AccessToPreviewDocumentFormDefinitionList), context.DralaDexId, null),
+                                new(255, nameof(PermissionCode.AccessToDocumentFormDefinitionDetails), context.DralaDexId, null),
                             ]
                         },
-                        new(256, nameof(PermissionCode.ResourceCalendar), context.DralaDexId, null)
+                        new(256, nameof(PermissionCode.FullAccessToDocumentAttributes), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(257, nameof(PermissionCode.ViewResourceCalendarItems), context.DralaDexId, null),
+                                new(257, nameof(PermissionCode.AccessToPreviewDocumentAttributeList), context.DralaDexId, null),
                             ]
                         },
-                        new(427, nameof(PermissionCode.IssueGroup), context.DralaDexId, null)
+                        new(427, nameof(PermissionCode.FullAccessToDocumentReports), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(428, nameof(PermissionCode.ViewCalendarIssueGroup), context.DralaDexId, null),
-                                new(429, nameof(PermissionCode.AddIssueCalendarIssueGroup), context.DralaDexId, null),
-                                new(430, nameof(PermissionCode.EditIssueCalendarIssueGroup), context.DralaDexId, null),
-                                new(431, nameof(PermissionCode.DeleteIssueCalendarIssueGroup), context.DralaDexId, null),
-                                new(432, nameof(PermissionCode.ViewTimerCalendarIssueGroup), context.DralaDexId, null),
+                                new(428, nameof(PermissionCode.AccessToPreviewDocumentReportsList), context.DralaDexId, null),
+                                new(429, nameof(PermissionCode.PossibilityToAddDocumentReport), context.DralaDexId, null),
+                                new(430, nameof(PermissionCode.PossibilityToEditDocumentReport), context.DralaDexId, null),
+                                new(431, nameof(PermissionCode.PossibilityToRemoveDocumentReport), context.DralaDexId, null),
+                                new(432, nameof(PermissionCode.AccessToReportDocuemntDetails), context.DralaDexId, null),
                             ]
                         },
                     ]
@@ -255,166 +255,166 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // They are different codes and are granted independently.
             var resourceManagemntPermission = new List<Permission>
             {
-                new(28, nameof(PermissionCode.ResourceConditions), context.DralaDexId, null),
-                new(90, nameof(PermissionCode.ResourceManagement), context.DralaDexId, null)
+                new(28, nameof(PermissionCode.FullAccessToMobileDeviceManagement), context.DralaDexId, null),
+                new(90, nameof(PermissionCode.FullAccessToSettings), context.DralaDexId, null)
                 {
                     Children =
                     [
-                        new(305, nameof(PermissionCode.Resources), context.DralaDexId, null)
+                        new(305, nameof(PermissionCode.FullAccessToActiveDirectorySynchronizationConfigurations), context.DralaDexId, null)
                         {
                             // The resource subgroups below each have their own Add, View, Edit and
                             // Delete style leaves. ResourceConditionStatus (348) and
                             // ManageResourceAssignmentStatus (460) are leaves with no children.
                             Children =
                             [
-                                new(306, nameof(PermissionCode.ViewResources), context.DralaDexId, null),
-                                new(307, nameof(PermissionCode.AddResource), context.DralaDexId, null),
-                                new(308, nameof(PermissionCode.EditResource), context.DralaDexId, null),
-                                new(309, nameof(PermissionCode.DeleteResource), context.DralaDexId, null),
+                                new(306, nameof(PermissionCode.AccessToPreviewActiveDirectorySynchronizationConfigurationList), context.DralaDexId, null),
+                                new(307, nameof(PermissionCode.PossibilityToAddActiveDirectorySynchronizationConfiguration), context.DralaDexId, null),
+                                new(308, nameof(PermissionCode.PossibilityToEditActiveDirectorySynchronizationConfiguration), context.DralaDexId, null),
+                                new(309, nameof(PermissionCode.PossibilityToRemoveActiveDirectorySynchronizationConfiguration), context.DralaDexId, null),
                             ]
                         },
-                        new(310, nameof(PermissionCode.ResourceAllocators), context.DralaDexId, null)
+                        new(310, nameof(PermissionCode.FullAccessToDomianController), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(311, nameof(PermissionCode.AddResourceAllocator), context.DralaDexId, null),
-                                new(312, nameof(PermissionCode.ViewResourceAllocator), context.DralaDexId, null),
-                                new(313, nameof(PermissionCode.DeleteResourceAllocator), context.DralaDexId, null),
-                                new(314, nameof(PermissionCode.EditResourceAllocator), context.DralaDexId, null),
-                                new(315, nameof(PermissionCode.ManageAllocationLine), context.DralaDexId, null),
+                                new(311, nameof(PermissionCode.AccessToPreviewDomianControllersList), context.DralaDexId, null),
+                                new(312, nameof(PermissionCode.PossibilityToAddDomainController), context.DralaDexId, null),
+                                new(313, nameof(PermissionCode.PossibilityToEditDomianController), context.DralaDexId, null),
+                                new(314, nameof(PermissionCode.PossibilityToRemoveDomainController), context.DralaDexId, null),
+                                new(315, nameof(PermissionCode.AccessToDomainControllerDetails), context.DralaDexId, null),
                             ]
                         },
-                        new(316, nameof(PermissionCode.ResourceGroups), context.DralaDexId, null)
+                        new(316, nameof(PermissionCode.FullAccessToNetworkDefinitions), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(317, nameof(PermissionCode.AddResourceGroup), context.DralaDexId, null),
-                                new(318, nameof(PermissionCode.ViewResourceGroup), context.DralaDexId, null),
-                                new(319, nameof(PermissionCode.DeleteResourceGroup), context.DralaDexId, null),
-                                new(320, nameof(PermissionCode.EditResourceGroup), context.DralaDexId, null),
+                                new(317, nameof(PermissionCode.AccessToPreviewNetworkDefinitionsList), context.DralaDexId, null),
+                                new(318, nameof(PermissionCode.PossibilityToAddNetworkDefinitions), context.DralaDexId, null),
+                                new(319, nameof(PermissionCode.PossibilityToEditNetworkDefinitions), context.DralaDexId, null),
+                                new(320, nameof(PermissionCode.PossibilityToRemoveNetworkDefinitions), context.DralaDexId, null),
                             ]
                         },
-                        new(321, nameof(PermissionCode.ResourcePools), context.DralaDexId, null)
+                        new(321, nameof(PermissionCode.FullAccessToCredentialsWindows), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(322, nameof(PermissionCode.AddResourcePool), context.DralaDexId, null),
-                                new(323, nameof(PermissionCode.ViewResourcePool), context.DralaDexId, null),
-                                new(324, nameof(PermissionCode.DeleteResourcePool), context.DralaDexId, null),
-                                new(325, nameof(PermissionCode.EditResourcePool), context.DralaDexId, null),
+                                new(322, nameof(PermissionCode.AccessToPreviewCredentialsWindowsList), context.DralaDexId, null),
+                                new(323, nameof(PermissionCode.PossibilityToAddCredentialsWindows), context.DralaDexId, null),
+                                new(324, nameof(PermissionCode.PossibilityToEditCredentialsWindows), context.DralaDexId, null),
+                                new(325, nameof(PermissionCode.PossibilityToRemoveCredentialsWindows), context.DralaDexId, null),
                             ]
                         },
-                        new(326, nameof(PermissionCode.ResourceUnavailabilities), context.DralaDexId, null)
+                        new(326, nameof(PermissionCode.FullAccessToCredentialsSNMP), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(327, nameof(PermissionCode.AddResourceUnavailability), context.DralaDexId, null),
-                                new(328, nameof(PermissionCode.ViewResourceUnavailability), context.DralaDexId, null),
-                                new(329, nameof(PermissionCode.DeleteResourceUnavailability), context.DralaDexId, null),
-                                new(330, nameof(PermissionCode.EditResourceUnavailability), context.DralaDexId, null),
+                                new(327, nameof(PermissionCode.AccessToPreviewCredentialsSNMPList), context.DralaDexId, null),
+                                new(328, nameof(PermissionCode.PossibilityToAddCredentialsSNMP), context.DralaDexId, null),
+                                new(329, nameof(PermissionCode.PossibilityToEditCredentialsSNMP), context.DralaDexId, null),
+                                new(330, nameof(PermissionCode.PossibilityToRemoveCredentialsSNMP), context.DralaDexId, null),
                             ]
                         },
-                        new(331, nameof(PermissionCode.ResourceSkills), context.DralaDexId, null)
+                        new(331, nameof(PermissionCode.FullAccessToDictionaryDefinitions), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(332, nameof(PermissionCode.AddResourceSkill), context.DralaDexId, null),
-                                new(333, nameof(PermissionCode.ViewResourceSkill), context.DralaDexId, null),
-                                new(334, nameof(PermissionCode.DeleteResourceSkill), context.DralaDexId, null),
-                                new(335, nameof(PermissionCode.EditResourceSkill), context.DralaDexId, null),
+                                new(332, nameof(PermissionCode.AccessToPreviewDictionaryDefinitionsList), context.DralaDexId, null),
+                                new(333, nameof(PermissionCode.PossibilityToAddDictionaryDefinitions), context.DralaDexId, null),
+                                new(334, nameof(PermissionCode.PossibilityToEditDictionaryDefinitions), context.DralaDexId, null),
+                                new(335, nameof(PermissionCode.PossibilityToRemoveDictionaryDefinitions), context.DralaDexId, null),
                             ]
                         },
-                        new(336, nameof(PermissionCode.ResourceStates), context.DralaDexId, null)
+                        new(336, nameof(PermissionCode.FullAccessToMailboxConfigurations), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(337, nameof(PermissionCode.AddResourceState), context.DralaDexId, null),
-                                new(338, nameof(PermissionCode.ViewResourceState), context.DralaDexId, null),
-                                new(339, nameof(PermissionCode.DeleteResourceState), context.DralaDexId, null),
-                                new(340, nameof(PermissionCode.EditResourceState), context.DralaDexId, null),
-                                new(341, nameof(PermissionCode.ChangeResourceState), context.DralaDexId, null),
+                                new(337, nameof(PermissionCode.AccessToPreviewMailboxConfigurationsList), context.DralaDexId, null),
+                                new(338, nameof(PermissionCode.PossibilityToAddMailboxConfigurations), context.DralaDexId, null),
+                                new(339, nameof(PermissionCode.PossibilityToEditMailboxConfigurations), context.DralaDexId, null),
+                                new(340, nameof(PermissionCode.PossibilityToRemoveMailboxConfigurations), context.DralaDexId, null),
+                                new(341, nameof(PermissionCode.PossibilityToTestMailboxConfigurations), context.DralaDexId, null),
                             ]
                         },
-                        new(342, nameof(PermissionCode.ResourceCondition), context.DralaDexId, null)
+                        new(342, nameof(PermissionCode.FullAccessToGSMModemConfigurations), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(343, nameof(PermissionCode.ViewResourceCondition), context.DralaDexId, null),
-                                new(344, nameof(PermissionCode.AddResourceCondition), context.DralaDexId, null),
-                                new(345, nameof(PermissionCode.EditResourceCondition), context.DralaDexId, null),
-                                new(346, nameof(PermissionCode.DeleteResourceCount), context.DralaDexId, null),
-                                new(347, nameof(PermissionCode.AddRemoveResourceFromResourceCondition), context.DralaDexId, null),
+                                new(343, nameof(PermissionCode.AccessToPreviewGSMModemConfigurationsList), context.DralaDexId, null),
+                                new(344, nameof(PermissionCode.PossibilityToAddGSMModemConfigurations), context.DralaDexId, null),
+                                new(345, nameof(PermissionCode.PossibilityToEditGSMModemConfigurations), context.DralaDexId, null),
+                                new(346, nameof(PermissionCode.PossibilityToRemoveGSMModemConfigurations), context.DralaDexId, null),
+                                new(347, nameof(PermissionCode.PossibilityToTestGSMModemConfigurations), context.DralaDexId, null),
                             ]
                         },
-                        new(348, nameof(PermissionCode.ResourceConditionStatus), context.DralaDexId, null),
-                        new(460, nameof(PermissionCode.ManageResourceAssignmentStatus), context.DralaDexId, null),
-                        new(359, nameof(PermissionCode.ResourceVacationDays), context.DralaDexId, null)
+                        new(348, nameof(PermissionCode.FullAccessToConfiguration), context.DralaDexId, null),
+                        new(460, nameof(PermissionCode.FullAccessToTranslations), context.DralaDexId, null),
+                        new(359, nameof(PermissionCode.FullAccessToForms), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(360, nameof(PermissionCode.ViewResourceVacationDay), context.DralaDexId, null),
-                                new(361, nameof(PermissionCode.AddResourceVacationDay), context.DralaDexId, null),
+                                new(360, nameof(PermissionCode.AccessToPreviewFormList), context.DralaDexId, null),
+                                new(361, nameof(PermissionCode.AccessToFormsDetails), context.DralaDexId, null),
                             ]
                         },
-                        new(362, nameof(PermissionCode.SelfAssignment), context.DralaDexId, null)
+                        new(362, nameof(PermissionCode.FullAccessToAttributes), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(363, nameof(PermissionCode.AddSelfAssignment), context.DralaDexId, null),
+                                new(363, nameof(PermissionCode.AccessToPreviewAttributeList), context.DralaDexId, null),
                             ]
                         },
-                        new(288, nameof(PermissionCode.ResourceTypes), context.DralaDexId, null)
+                        new(288, nameof(PermissionCode.FullAccessToCostCenters), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(289, nameof(PermissionCode.AddResourceType), context.DralaDexId, null),
-                                new(290, nameof(PermissionCode.ViewResourceType), context.DralaDexId, null),
-                                new(291, nameof(PermissionCode.DeleteResourceType), context.DralaDexId, null),
-                                new(292, nameof(PermissionCode.EditResourceType), context.DralaDexId, null),
+                                new(289, nameof(PermissionCode.AccessToPreviewCostCenterList), context.DralaDexId, null),
+                                new(290, nameof(PermissionCode.PossibilityToAddCostCenter), context.DralaDexId, null),
+                                new(291, nameof(PermissionCode.PossibilityToEditCostCenter), context.DralaDexId, null),
+                                new(292, nameof(PermissionCode.PossibilityToRemoveCostCenter), context.DralaDexId, null),
                             ]
                         },
-                        new(293, nameof(PermissionCode.ResourceSets), context.DralaDexId, null)
+                        new(293, nameof(PermissionCode.FullAccessToTaskSchedulerDefinitions), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(294, nameof(PermissionCode.AddResourceSet), context.DralaDexId, null),
-                                new(295, nameof(PermissionCode.ViewResourceSet), context.DralaDexId, null),
-                                new(296, nameof(PermissionCode.DeleteResourceSet), context.DralaDexId, null),
-                                new(297, nameof(PermissionCode.EditResourceSet), context.DralaDexId, null),
+                                new(294, nameof(PermissionCode.AccessToPreviewTaskSchedulerDefinitionList), context.DralaDexId, null),
+                                new(295, nameof(PermissionCode.PossibilityToAddTaskSchedulerDefinition), context.DralaDexId, null),
+                                new(296, nameof(PermissionCode.PossibilityToEditTaskSchedulerDefinition), context.DralaDexId, null),
+                                new(297, nameof(PermissionCode.PossibilityToRemoveTaskSchedulerDefinition), context.DralaDexId, null),
                             ]
                         },
-                        new(298, nameof(PermissionCode.ResourceSetTypes), context.DralaDexId, null)
+                        new(298, nameof(PermissionCode.FullAccessToScheduleDefinitions), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(299, nameof(PermissionCode.AddResourceSetType), context.DralaDexId, null),
-                                new(300, nameof(PermissionCode.ViewResourceSetType), context.DralaDexId, null),
-                                new(301, nameof(PermissionCode.DeleteResourceSetType), context.DralaDexId, null),
-                                new(302, nameof(PermissionCode.EditResourceSetType), context.DralaDexId, null),
+                                new(299, nameof(PermissionCode.AccessToPreviewScheduleDefinitionList), context.DralaDexId, null),
+                                new(300, nameof(PermissionCode.PossibilityToAddScheduleDefinition), context.DralaDexId, null),
+                                new(301, nameof(PermissionCode.PossibilityToEditScheduleDefinition), context.DralaDexId, null),
+                                new(302, nameof(PermissionCode.PossibilityToRemoveScheduleDefinition), context.DralaDexId, null),
                             ]
                         },
-                        new(303, nameof(PermissionCode.ResourceAssignments), context.DralaDexId, null)
+                        new(303, nameof(PermissionCode.FullAccessToNotificationQueue), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(304, nameof(PermissionCode.AddResourceAssignment), context.DralaDexId, null),
+                                new(304, nameof(PermissionCode.AccessToPreviewNotificationQueueList), context.DralaDexId, null),
                             ]
                         },
-                        new(354, nameof(PermissionCode.ManageResourceAssignmentLine), context.DralaDexId, null)
+                        new(354, nameof(PermissionCode.FullAccessToWidgetDefinitions), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(355, nameof(PermissionCode.AddResourceAssignmentLine), context.DralaDexId, null),
-                                new(356, nameof(PermissionCode.ViewResourceAssignmentLine), context.DralaDexId, null),
-                                new(357, nameof(PermissionCode.DeleteResourceAssignmentLine), context.DralaDexId, null),
-                                new(358, nameof(PermissionCode.EditResourceAssignmentLine), context.DralaDexId, null),
+                                new(355, nameof(PermissionCode.AccessToPreviewWidgetDefinitionList), context.DralaDexId, null),
+                                new(356, nameof(PermissionCode.PossibilityToAddWidgetDefinition), context.DralaDexId, null),
+                                new(357, nameof(PermissionCode.PossibilityToEditWidgetDefinition), context.DralaDexId, null),
+                                new(358, nameof(PermissionCode.PossibilityToRemoveWidgetDefinition), context.DralaDexId, null),
                             ]
                         },
-                        new(439, nameof(PermissionCode.ServiceConfiguration), context.DralaDexId, null)
+                        new(439, nameof(PermissionCode.FullAccessToNetworkScanConfiguration), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(440, nameof(PermissionCode.ManageServices), context.DralaDexId, null),
+                                new(440, nameof(PermissionCode.AccessToPreviewNetworkScanConfigurationsList), context.DralaDexId, null),
                             ]
                         },
                     ]
@@ -426,127 +426,127 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Execution and Shadow) end up one level under Issues.
             var projectPermission = new List<Permission>
             {
-                new(137, nameof(PermissionCode.Projects), context.DralaDexId, null)
+                new(137, nameof(PermissionCode.FullAccessToHelpdeskConfiguration), context.DralaDexId, null)
                 {
                     // Children of Projects. AllocationEditor (163) is a leaf, and the other
                     // entries carry their own subtrees.
                     Children =
                     [
-                        new(153, nameof(PermissionCode.Timesheets), context.DralaDexId, null)
+                        new(153, nameof(PermissionCode.FullAccessToIssueTypes), context.DralaDexId, null)
                         {
                             // Leaves of Timesheets. EditTimeSheetHeader (162) sits under
                             // Onboarding below, not here.
                             Children =
                             [
-                                new(154, nameof(PermissionCode.LogTimeEntries), context.DralaDexId, null),
-                                new(155, nameof(PermissionCode.ApproveTimeEntries), context.DralaDexId, null),
-                                new(156, nameof(PermissionCode.DisapproveTimeEntries), context.DralaDexId, null),
-                                new(157, nameof(PermissionCode.ExportTimeEntries), context.DralaDexId, null),
+                                new(154, nameof(PermissionCode.AccessToPreviewIssueTypeList), context.DralaDexId, null),
+                                new(155, nameof(PermissionCode.PossibilityToAddIssueType), context.DralaDexId, null),
+                                new(156, nameof(PermissionCode.PossibilityToEditIssueType), context.DralaDexId, null),
+                                new(157, nameof(PermissionCode.PossibilityToRemoveIssueType), context.DralaDexId, null),
                             ]
                         },
-                        new(158, nameof(PermissionCode.Onboarding), context.DralaDexId, null)
+                        new(158, nameof(PermissionCode.FullAccessToIssueStatuses), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(159, nameof(PermissionCode.StartOnboarding), context.DralaDexId, null),
-                                new(160, nameof(PermissionCode.SkipOnboarding), context.DralaDexId, null),
-                                new(161, nameof(PermissionCode.CancelOnboarding), context.DralaDexId, null),
-                                new(162, nameof(PermissionCode.EditTimeSheetHeader), context.DralaDexId, null),
+                                new(159, nameof(PermissionCode.AccessToPreviewIssueStatusList), context.DralaDexId, null),
+                                new(160, nameof(PermissionCode.PossibilityToAddIssueStatus), context.DralaDexId, null),
+                                new(161, nameof(PermissionCode.PossibilityToEditIssueStatus), context.DralaDexId, null),
+                                new(162, nameof(PermissionCode.PossibilityToRemoveIssueStatus), context.DralaDexId, null),
                             ]
                         },
-                        new(148, nameof(PermissionCode.Expenses), context.DralaDexId, null)
+                        new(148, nameof(PermissionCode.FullAccessToIssuePriorities), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(149, nameof(PermissionCode.ApproveExpenses), context.DralaDexId, null),
-                                new(150, nameof(PermissionCode.CompleteReceiptOfExpenses), context.DralaDexId, null),
-                                new(151, nameof(PermissionCode.ExportExpenses), context.DralaDexId, null),
-                                new(152, nameof(PermissionCode.CancelExpenses), context.DralaDexId, null),
+                                new(149, nameof(PermissionCode.AccessToPreviewIssuePriorityList), context.DralaDexId, null),
+                                new(150, nameof(PermissionCode.PossibilityToAddIssuePriority), context.DralaDexId, null),
+                                new(151, nameof(PermissionCode.PossibilityToEditIssuePriority), context.DralaDexId, null),
+                                new(152, nameof(PermissionCode.PossibilityToRemoveIssuePriority), context.DralaDexId, null),
                             ]
                         },
-                        new(138, nameof(PermissionCode.ProjectHub), context.DralaDexId, null)
+                        new(138, nameof(PermissionCode.FullAccessToIssueImpacts), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(139, nameof(PermissionCode.SetupProject), context.DralaDexId, null),
-                                new(140, nameof(PermissionCode.EvaluateVersion), context.DralaDexId, null),
-                                new(141, nameof(PermissionCode.EndVersionLifeCycle), context.DralaDexId, null),
-                                new(142, nameof(PermissionCode.SuspendProject), context.DralaDexId, null),
+                                new(139, nameof(PermissionCode.AccessToPreviewIssueImpactList), context.DralaDexId, null),
+                                new(140, nameof(PermissionCode.PossibilityToAddIssueImpact), context.DralaDexId, null),
+                                new(141, nameof(PermissionCode.PossibilityToEditIssueImpact), context.DralaDexId, null),
+                                new(142, nameof(PermissionCode.PossibilityToRemoveIssueImpact), context.DralaDexId, null),
                             ]
                         },
-                        new(143, nameof(PermissionCode.Budget), context.DralaDexId, null)
+                        new(143, nameof(PermissionCode.FullAccessToIssueUrgencies), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(144, nameof(PermissionCode.ViewBudget), context.DralaDexId, null),
-                                new(145, nameof(PermissionCode.AddBudget), context.DralaDexId, null),
-                                new(146, nameof(PermissionCode.EditBudget), context.DralaDexId, null),
-                                new(147, nameof(PermissionCode.DeleteBudget), context.DralaDexId, null),
+                                new(144, nameof(PermissionCode.AccessToPreviewIssueUrgencyList), context.DralaDexId, null),
+                                new(145, nameof(PermissionCode.PossibilityToAddIssueUrgency), context.DralaDexId, null),
+                                new(146, nameof(PermissionCode.PossibilityToEditIssueUrgency), context.DralaDexId, null),
+                                new(147, nameof(PermissionCode.PossibilityToRemoveIssueUrgency), context.DralaDexId, null),
                             ]
                         },
-                        new(163, nameof(PermissionCode.AllocationEditor), context.DralaDexId, null),
-                        new(378, nameof(PermissionCode.ProjectDependency), context.DralaDexId, null)
+                        new(163, nameof(PermissionCode.FullAccessToIssuePrioritiesMatrix), context.DralaDexId, null),
+                        new(378, nameof(PermissionCode.FullAccessToCommunicationChannels), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(379, nameof(PermissionCode.ViewProjectDependency), context.DralaDexId, null),
-                                new(380, nameof(PermissionCode.AddProjectDependency), context.DralaDexId, null),
-                                new(381, nameof(PermissionCode.EditProjectDependency), context.DralaDexId, null),
-                                new(382, nameof(PermissionCode.DeleteProjectDependency), context.DralaDexId, null),
+                                new(379, nameof(PermissionCode.AccessToPreviewCommunicationChannelList), context.DralaDexId, null),
+                                new(380, nameof(PermissionCode.PossibilityToAddCommunicationChannel), context.DralaDexId, null),
+                                new(381, nameof(PermissionCode.PossibilityToEditCommunicationChannel), context.DralaDexId, null),
+                                new(382, nameof(PermissionCode.PossibilityToRemoveCommunicationChannel), context.DralaDexId, null),
                             ]
                         },
                     ]
                 },
-                new(177, nameof(PermissionCode.ProjectManagement), context.DralaDexId, null)
+                new(177, nameof(PermissionCode.FullAccessToNotificationTemplates), context.DralaDexId, null)
                 {
                     Children =
                     [
-                        new(178, nameof(PermissionCode.DefaultProjectSetup), context.DralaDexId, null),
-                        new(179, nameof(PermissionCode.EditProjectSetup), context.DralaDexId, null),
-                        new(180, nameof(PermissionCode.DeleteProjectSetup), context.DralaDexId, null),
-                        new(181, nameof(PermissionCode.AddProjectSetup), context.DralaDexId, null),
+                        new(178, nameof(PermissionCode.AccessToPreviewNotificationTemplateList), context.DralaDexId, null),
+                        new(179, nameof(PermissionCode.PossibilityToAddNotificationTemplate), context.DralaDexId, null),
+                        new(180, nameof(PermissionCode.PossibilityToEditNotificationTemplate), context.DralaDexId, null),
+                        new(181, nameof(PermissionCode.PossibilityToRemoveNotificationTemplate), context.DralaDexId, null),
                     ]
                 },
-                new(182, nameof(PermissionCode.VersionManagement), context.DralaDexId, null)
+                new(182, nameof(PermissionCode.FullAccessToSLADefinitions), context.DralaDexId, null)
                 {
                     Children =
                     [
-                        new(183, nameof(PermissionCode.ViewVersion), context.DralaDexId, null),
-                        new(184, nameof(PermissionCode.AddVersion), context.DralaDexId, null),
-                        new(185, nameof(PermissionCode.EditVersion), context.DralaDexId, null),
-                        new(186, nameof(PermissionCode.SynchronizeVersion), context.DralaDexId, null),
-                        new(187, nameof(PermissionCode.DeleteVersion), context.DralaDexId, null),
+                        new(183, nameof(PermissionCode.AccessToPreviewSLADefinitionList), context.DralaDexId, null),
+                        new(184, nameof(PermissionCode.PossibilityToAddSLADefinition), context.DralaDexId, null),
+                        new(185, nameof(PermissionCode.PossibilityToEditSLADefinition), context.DralaDexId, null),
+                        new(186, nameof(PermissionCode.PossibilityToRemoveSLADefinition), context.DralaDexId, null),
+                        new(187, nameof(PermissionCode.AccessToSLADefinitionDetails), context.DralaDexId, null),
                     ]
                 },
-                new(188, nameof(PermissionCode.Intake), context.DralaDexId, null)
+                new(188, nameof(PermissionCode.FullAccessToIssueAttributes), context.DralaDexId, null)
                 {
                     Children =
                     [
-                        new(189, nameof(PermissionCode.DefaultIntakeLifeCycle), context.DralaDexId, null),
+                        new(189, nameof(PermissionCode.AccessToPreviewIssueAttributeList), context.DralaDexId, null),
                     ]
                 },
-                new(190, nameof(PermissionCode.Execution), context.DralaDexId, null)
+                new(190, nameof(PermissionCode.FullAccessToHelpdeskFormDefinitions), context.DralaDexId, null)
                 {
                     Children =
                     [
-                        new(191, nameof(PermissionCode.DefaultExecutionLifeCycle), context.DralaDexId, null),
-                        new(192, nameof(PermissionCode.Exit), context.DralaDexId, null),
+                        new(191, nameof(PermissionCode.AccessToPreviewHelpdeskFormDefinitionList), context.DralaDexId, null),
+                        new(192, nameof(PermissionCode.AccessToHelpdeskFormDefinitionDetails), context.DralaDexId, null),
                     ]
                 },
-                new(193, nameof(PermissionCode.Shadow), context.DralaDexId, null)
+                new(193, nameof(PermissionCode.FullAccessToKnowledgeBases), context.DralaDexId, null)
                 {
                     Children =
                     [
-                        new(194, nameof(PermissionCode.DefaultShadowLifeCycle), context.DralaDexId, null),
-                        new(195, nameof(PermissionCode.EditShadowTask), context.DralaDexId, null),
-                        new(196, nameof(PermissionCode.ExportShadowTask), context.DralaDexId, null),
-                        new(197, nameof(PermissionCode.ImportShadowTask), context.DralaDexId, null),
-                        new(198, nameof(PermissionCode.RebaseShadowTask), context.DralaDexId, null),
-                        new(199, nameof(PermissionCode.RollbackShadowTask), context.DralaDexId, null),
-                        new(200, nameof(PermissionCode.SwitchShadowTask), context.DralaDexId, null),
-                        new(201, nameof(PermissionCode.AddShadowTaskAttachment), context.DralaDexId, null),
-                        new(202, nameof(PermissionCode.RemoveShadowTaskAttachment), context.DralaDexId, null),
-                        new(203, nameof(PermissionCode.DownloadShadowTaskAttachment), context.DralaDexId, null),
+                        new(194, nameof(PermissionCode.AccessToPreviewKnowledgeBaseList), context.DralaDexId, null),
+                        new(195, nameof(PermissionCode.PossibilityToAddKnowledgeBase), context.DralaDexId, null),
+                        new(196, nameof(PermissionCode.PossibilityToEditKnowledgeBase), context.DralaDexId, null),
+                        new(197, nameof(PermissionCode.PossibilityToRemoveKnowledgeBase), context.DralaDexId, null),
+                        new(198, nameof(PermissionCode.PossibilityToAddKnowledgeBaseCategory), context.DralaDexId, null),
+                        new(199, nameof(PermissionCode.PossibilityToEditKnowledgeBaseCategory), context.DralaDexId, null),
+                        new(200, nameof(PermissionCode.PossibilityToRemoveKnowledgeBaseCategory), context.DralaDexId, null),
+                        new(201, nameof(PermissionCode.AccessToPreviewKnowledgeBasePostList), context.DralaDexId, null),
+                        new(202, nameof(PermissionCode.PossibilityToAddKnowledgeBasePost), context.DralaDexId, null),
+                        new(203, nameof(PermissionCode.PossibilityToEditKnowledgeBasePost), context.DralaDexId, null),
                     ]
                 },
             };
@@ -555,167 +555,167 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // projectPermission, so this subtree is the largest under the root.
             var issuePermission = new List<Permission>
             {
-                new(16, nameof(PermissionCode.Issues), context.DralaDexId, null)
+                new(16, nameof(PermissionCode.FullAccessToHelpDesk), context.DralaDexId, null)
                 {
                     // Every subtree listed here hangs under Issues (16). This includes the project
                     // permissions spread in further down, so Projects and the other project roots
                     // end up as children of Issues and not of the system root.
                     Children =
                     [
-                        new(100, nameof(PermissionCode.IssueTracking), context.DralaDexId, null),
-                        new(377, nameof(PermissionCode.IssueDashboard), context.DralaDexId, null),
-                        new(101, nameof(PermissionCode.IssueTemplates), context.DralaDexId, null)
+                        new(100, nameof(PermissionCode.IssueAssignablePerson), context.DralaDexId, null),
+                        new(377, nameof(PermissionCode.PossibilityToEditDefaultViewDefinitions), context.DralaDexId, null),
+                        new(101, nameof(PermissionCode.FullAccessToIssueCategories), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(102, nameof(PermissionCode.ViewIssueTemplate), context.DralaDexId, null),
-                                new(103, nameof(PermissionCode.AddIssueTemplate), context.DralaDexId, null),
-                                new(104, nameof(PermissionCode.EditIssueTemplate), context.DralaDexId, null),
-                                new(105, nameof(PermissionCode.DeleteIssueTemplate), context.DralaDexId, null),
+                                new(102, nameof(PermissionCode.AccessToPreviewIssueCategoryList), context.DralaDexId, null),
+                                new(103, nameof(PermissionCode.PossibilityToAddIssueCategory), context.DralaDexId, null),
+                                new(104, nameof(PermissionCode.PossibilityToEditIssueCategory), context.DralaDexId, null),
+                                new(105, nameof(PermissionCode.PossibilityToRemoveIssueCategory), context.DralaDexId, null),
                             ]
                         },
-                        new(106, nameof(PermissionCode.EditIssue), context.DralaDexId, null)
+                        new(106, nameof(PermissionCode.FullAccessToIssues), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(107, nameof(PermissionCode.EditIssueTitle), context.DralaDexId, null),
-                                new(108, nameof(PermissionCode.EditIssueDescription), context.DralaDexId, null),
-                                new(109, nameof(PermissionCode.EditIssuePriority), context.DralaDexId, null),
-                                new(110, nameof(PermissionCode.EditIssueStatus), context.DralaDexId, null),
-                                new(415, nameof(PermissionCode.EditIssueDueDate), context.DralaDexId, null),
-                                new(111, nameof(PermissionCode.AddIssueComment), context.DralaDexId, null),
-                                new(112, nameof(PermissionCode.EditIssueComment), context.DralaDexId, null),
-                                new(113, nameof(PermissionCode.RemoveIssueComment), context.DralaDexId, null),
-                                new(114, nameof(PermissionCode.AddIssueAttachment), context.DralaDexId, null),
-                                new(115, nameof(PermissionCode.RemoveIssueAttachment), context.DralaDexId, null),
-                                new(116, nameof(PermissionCode.DownloadIssueAttachment), context.DralaDexId, null),
-                                new(117, nameof(PermissionCode.AddIssueWatcher), context.DralaDexId, null),
-                                new(118, nameof(PermissionCode.RemoveIssueWatcher), context.DralaDexId, null),
-                                new(119, nameof(PermissionCode.AddIssueLabel), context.DralaDexId, null),
-                                new(120, nameof(PermissionCode.RemoveIssueLabel), context.DralaDexId, null),
-                                new(121, nameof(PermissionCode.AddIssueLink), context.DralaDexId, null),
-                                new(122, nameof(PermissionCode.RemoveIssueLink), context.DralaDexId, null),
-                                new(123, nameof(PermissionCode.ChangeIssueAssignee), context.DralaDexId, null),
-                                new(124, nameof(PermissionCode.ChangeIssueReporter), context.DralaDexId, null),
-                                new(125, nameof(PermissionCode.ChangeIssueType), context.DralaDexId, null),
-                                new(126, nameof(PermissionCode.ChangeIssueProject), context.DralaDexId, null),
-                                new(127, nameof(PermissionCode.ChangeIssueVersion), context.DralaDexId, null),
-                                new(128, nameof(PermissionCode.ChangeIssueCategory), context.DralaDexId, null),
-                                new(129, nameof(PermissionCode.ChangeIssueSeverity), context.DralaDexId, null),
-                                new(130, nameof(PermissionCode.ChangeIssueResolution), context.DralaDexId, null),
-                                new(131, nameof(PermissionCode.ChangeIssueEstimation), context.DralaDexId, null),
-                                new(367, nameof(PermissionCode.ChangeIssueServiceComponent), context.DralaDexId, null),
-                                new(132, nameof(PermissionCode.ExportIssues), context.DralaDexId, null),
-                                new(133, nameof(PermissionCode.ImportIssues), context.DralaDexId, null),
-                                new(134, nameof(PermissionCode.CloneIssue), context.DralaDexId, null),
-                                new(135, nameof(PermissionCode.ViewIssueHistory), context.DralaDexId, null),
-                                new(136, nameof(PermissionCode.ViewIssueAttachments), context.DralaDexId, null),
-                                new(364, nameof(PermissionCode.ShadowTask), context.DralaDexId, null),
-                                new(365, nameof(PermissionCode.ShadowTaskWorkflow), context.DralaDexId, null),
-                                new(366, nameof(PermissionCode.ShadowTaskAttachment), context.DralaDexId, null),
-                                new(392, nameof(PermissionCode.ManageShadowTaskWorkflow), context.DralaDexId, null),
-                                new(393, nameof(PermissionCode.UpdateShadowTaskTypeWorkflow), context.DralaDexId, null),
-                                new(394, nameof(PermissionCode.UpdateShadowTaskWorkflow), context.DralaDexId, null),
-                                new(395, nameof(PermissionCode.UpdateShadowTaskTemplate), context.DralaDexId, null),
-                                new(401, nameof(PermissionCode.ViewShadowTaskAttributes), context.DralaDexId, null),
-                                new(402, nameof(PermissionCode.ViewShadowTaskTimeline), context.DralaDexId, null),
-                                new(403, nameof(PermissionCode.ViewShadowTaskMessageList), context.DralaDexId, null),
-                                new(404, nameof(PermissionCode.AddShadowTaskMailMessage), context.DralaDexId, null),
-                                new(407, nameof(PermissionCode.ViewShadowTaskActionButtons), context.DralaDexId, null),
-                                new(426, nameof(PermissionCode.ViewShadowTaskRelatedTasks), context.DralaDexId, null),
-                                new(441, nameof(PermissionCode.ViewShadowTaskTimeReport), context.DralaDexId, null),
-                                new(442, nameof(PermissionCode.EditShadowTaskTimeReport), context.DralaDexId, null),
-                                new(443, nameof(PermissionCode.EditShadowTaskTimeReportTime), context.DralaDexId, null),
-                                new(594, nameof(PermissionCode.ShadowTaskServiceComponent), context.DralaDexId, null),
+                                new(107, nameof(PermissionCode.AccessToPreviewIssueList), context.DralaDexId, null),
+                                new(108, nameof(PermissionCode.PossibilityToAddIssue), context.DralaDexId, null),
+                                new(109, nameof(PermissionCode.PossibilityToEditIssue), context.DralaDexId, null),
+                                new(110, nameof(PermissionCode.PossibilityToRemoveIssue), context.DralaDexId, null),
+                                new(415, nameof(PermissionCode.PossibilityToCloseIssue), context.DralaDexId, null),
+                                new(111, nameof(PermissionCode.AccessToIssueDetails), context.DralaDexId, null),
+                                new(112, nameof(PermissionCode.AccessToPreviewIssueRelatedIssueList), context.DralaDexId, null),
+                                new(113, nameof(PermissionCode.PossibilityToAddIssueRelatedIssue), context.DralaDexId, null),
+                                new(114, nameof(PermissionCode.PossibilityToRemoveIssueRelatedIssue), context.DralaDexId, null),
+                                new(115, nameof(PermissionCode.AccessToPreviewIssueRelatedToDoTaskList), context.DralaDexId, null),
+                                new(116, nameof(PermissionCode.PossibilityToAddIssueRelatedPToDoTask), context.DralaDexId, null),
+                                new(117, nameof(PermissionCode.PossibilityToRemoveIssueRelatedToDoTask), context.DralaDexId, null),
+                                new(118, nameof(PermissionCode.AccessToPreviewIssueRelatedConfigurationItemList), context.DralaDexId, null),
+                                new(119, nameof(PermissionCode.PossibilityToAddIssueRelatedConfigurationItem), context.DralaDexId, null),
+                                new(120, nameof(PermissionCode.PossibilityToRemoveIssueRelatedConfigurationItem), context.DralaDexId, null),
+                                new(121, nameof(PermissionCode.AccessToPreviewIssueRelatedOrganizationList), context.DralaDexId, null),
+                                new(122, nameof(PermissionCode.PossibilityToAddIssueRelatedOrganization), context.DralaDexId, null),
+                                new(123, nameof(PermissionCode.PossibilityToRemoveIssueRelatedOrganization), context.DralaDexId, null),
+                                new(124, nameof(PermissionCode.AccessToPreviewIssueRelatedDocumentList), context.DralaDexId, null),
+                                new(125, nameof(PermissionCode.PossibilityToAddIssueRelatedDocument), context.DralaDexId, null),
+                                new(126, nameof(PermissionCode.PossibilityToRemoveIssueRelatedDocument), context.DralaDexId, null),
+                                new(127, nameof(PermissionCode.AccessToPreviewIssueRelatedCostCenterList), context.DralaDexId, null),
+                                new(128, nameof(PermissionCode.PossibilityToAddIssueRelatedCostCenter), context.DralaDexId, null),
+                                new(129, nameof(PermissionCode.PossibilityToRemoveIssueRelatedCostCenter), context.DralaDexId, null),
+                                new(130, nameof(PermissionCode.AccessToPreviewIssueSLAs), context.DralaDexId, null),
+                                new(131, nameof(PermissionCode.AccessToPreviewIssueSLAsHistory), context.DralaDexId, null),
+                                new(367, nameof(PermissionCode.AccessToPreviewIssueHistory), context.DralaDexId, null),
+                                new(132, nameof(PermissionCode.AccessToPreviewIssueAssigneePersonsList), context.DralaDexId, null),
+                                new(133, nameof(PermissionCode.PossibilityToAddIssueAssigneePersons), context.DralaDexId, null),
+                                new(134, nameof(PermissionCode.PossibilityToRemoveIssueAssigneePersons), context.DralaDexId, null),
+                                new(135, nameof(PermissionCode.AccessToPreviewIssueComments), context.DralaDexId, null),
+                                new(136, nameof(PermissionCode.PossibilityToAddIssueComments), context.DralaDexId, null),
+                                new(364, nameof(PermissionCode.AccessToPreviewIssueRelatedFileAttachmentsList), context.DralaDexId, null),
+                                new(365, nameof(PermissionCode.PossibilityToAddIssueRelatedFileAttachment), context.DralaDexId, null),
+                                new(366, nameof(PermissionCode.PossibilityToRemoveIssueRelatedFileAttachment), context.DralaDexId, null),
+                                new(392, nameof(PermissionCode.PossibilityToSelfAssignToIssue), context.DralaDexId, null),
+                                new(393, nameof(PermissionCode.PossibilityToAssignAssigneePerson), context.DralaDexId, null),
+                                new(394, nameof(PermissionCode.PossibilityToAssignAssigneeGroup), context.DralaDexId, null),
+                                new(395, nameof(PermissionCode.PossibilityToAssignDocument), context.DralaDexId, null),
+                                new(401, nameof(PermissionCode.AccessToPreviewIssueSolutionList), context.DralaDexId, null),
+                                new(402, nameof(PermissionCode.PossibilityToAddIssueSolution), context.DralaDexId, null),
+                                new(403, nameof(PermissionCode.PossibilityToRemoveIssueSolution), context.DralaDexId, null),
+                                new(404, nameof(PermissionCode.PossibilityToAddTask), context.DralaDexId, null),
+                                new(407, nameof(PermissionCode.PossibilityToAddIssueWorkLog), context.DralaDexId, null),
+                                new(426, nameof(PermissionCode.PossibilityToDownloadIssueRelatedAttachment), context.DralaDexId, null),
+                                new(441, nameof(PermissionCode.AccessToPreviewIssueRelatedAssetList), context.DralaDexId, null),
+                                new(442, nameof(PermissionCode.PossibilityToAddIssueRelatedAsset), context.DralaDexId, null),
+                                new(443, nameof(PermissionCode.PossibilityToRemoveIssueRelatedAsset), context.DralaDexId, null),
+                                new(594, nameof(PermissionCode.PossibilityToRemoteConnectionFromIssue), context.DralaDexId, null),
                             ]
                         },
                         .. projectPermission,
-                        new(386, nameof(PermissionCode.ServiceRequest), context.DralaDexId, null)
+                        new(386, nameof(PermissionCode.FullAccessToUserConditionalGroups), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(387, nameof(PermissionCode.Accept), context.DralaDexId, null),
-                                new(388, nameof(PermissionCode.Cancel), context.DralaDexId, null),
-                                new(389, nameof(PermissionCode.Close), context.DralaDexId, null),
-                                new(390, nameof(PermissionCode.Join), context.DralaDexId, null),
-                                new(391, nameof(PermissionCode.Leave), context.DralaDexId, null),
+                                new(387, nameof(PermissionCode.AccessToPreviewUserConditionalGroupsList), context.DralaDexId, null),
+                                new(388, nameof(PermissionCode.PossibilityToAddUserConditionalGroup), context.DralaDexId, null),
+                                new(389, nameof(PermissionCode.PossibilityToEditUserConditionalGroup), context.DralaDexId, null),
+                                new(390, nameof(PermissionCode.PossibilityToRemoveUserConditionalGroup), context.DralaDexId, null),
+                                new(391, nameof(PermissionCode.AccessToUserConditionalDetails), context.DralaDexId, null),
                             ]
                         },
-                        new(396, nameof(PermissionCode.Change), context.DralaDexId, null)
+                        new(396, nameof(PermissionCode.FullAccessToIssueCommentTemplates), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(397, nameof(PermissionCode.Create), context.DralaDexId, null),
-                                new(398, nameof(PermissionCode.CreateFromIssue), context.DralaDexId, null),
-                                new(399, nameof(PermissionCode.AssessImpact), context.DralaDexId, null),
-                                new(400, nameof(PermissionCode.Implement), context.DralaDexId, null),
+                                new(397, nameof(PermissionCode.AccessToPreviewIssueCommentTemplateList), context.DralaDexId, null),
+                                new(398, nameof(PermissionCode.PossibilityToAddIssueCommentTemplate), context.DralaDexId, null),
+                                new(399, nameof(PermissionCode.PossibilityToEditIssueCommentTemplate), context.DralaDexId, null),
+                                new(400, nameof(PermissionCode.PossibilityToRemoveIssueCommentTemplate), context.DralaDexId, null),
                             ]
                         },
-                        new(405, nameof(PermissionCode.OfficeShift), context.DralaDexId, null)
+                        new(405, nameof(PermissionCode.FullAccessToIssueWorkLog), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(406, nameof(PermissionCode.AddOfficeShift), context.DralaDexId, null),
-                                new(408, nameof(PermissionCode.ViewOfficeShift), context.DralaDexId, null),
-                                new(409, nameof(PermissionCode.EditOfficeShift), context.DralaDexId, null),
+                                new(406, nameof(PermissionCode.AccessToPreviewIssueWorkLogList), context.DralaDexId, null),
+                                new(408, nameof(PermissionCode.PossibilityToEditIssueWorkLog), context.DralaDexId, null),
+                                new(409, nameof(PermissionCode.PossibiityToRemoveIssueWorkLog), context.DralaDexId, null),
                             ]
                         },
-                        new(50, nameof(PermissionCode.Documents), context.DralaDexId, null)
+                        new(50, nameof(PermissionCode.FullAccessToReports), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(349, nameof(PermissionCode.ViewDocument), context.DralaDexId, null),
-                                new(350, nameof(PermissionCode.AddDocument), context.DralaDexId, null),
-                                new(351, nameof(PermissionCode.EditDocument), context.DralaDexId, null),
-                                new(352, nameof(PermissionCode.DeleteDocument), context.DralaDexId, null),
-                                new(353, nameof(PermissionCode.DownloadDocument), context.DralaDexId, null),
+                                new(349, nameof(PermissionCode.AccessToPreviewReportsList), context.DralaDexId, null),
+                                new(350, nameof(PermissionCode.PossibilityToAddReport), context.DralaDexId, null),
+                                new(351, nameof(PermissionCode.PossibilityToEditReport), context.DralaDexId, null),
+                                new(352, nameof(PermissionCode.PossibilityToRemoveReport), context.DralaDexId, null),
+                                new(353, nameof(PermissionCode.AccessToReportDetails), context.DralaDexId, null),
                             ]
                         },
-                        new(470, nameof(PermissionCode.ResourceAssignmentStatus), context.DralaDexId, null),
-                        new(55, nameof(PermissionCode.IssueProcess), context.DralaDexId, null)
+                        new(470, nameof(PermissionCode.FullAccessToWorkflows), context.DralaDexId, null),
+                        new(55, nameof(PermissionCode.FullAccessToRuleDefinitions), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(164, nameof(PermissionCode.OwnerResponsible), context.DralaDexId, null),
-                                new(165, nameof(PermissionCode.CreateAssign), context.DralaDexId, null),
-                                new(166, nameof(PermissionCode.Initialize), context.DralaDexId, null),
-                                new(167, nameof(PermissionCode.AddTeam), context.DralaDexId, null),
-                                new(168, nameof(PermissionCode.SendNotification), context.DralaDexId, null),
-                                new(169, nameof(PermissionCode.ToolConfiguration), context.DralaDexId, null),
-                                new(170, nameof(PermissionCode.SLAProcess), context.DralaDexId, null),
-                                new(171, nameof(PermissionCode.ProjectClassification), context.DralaDexId, null),
-                                new(172, nameof(PermissionCode.CreateChildProjectIssue), context.DralaDexId, null),
+                                new(164, nameof(PermissionCode.AccessToPreviewHelpdeskRuleDefinitionList), context.DralaDexId, null),
+                                new(165, nameof(PermissionCode.AccessToHelpdeskRuleDefinitionDetails), context.DralaDexId, null),
+                                new(166, nameof(PermissionCode.PossibilityToAddHelpdeskRuleDefinition), context.DralaDexId, null),
+                                new(167, nameof(PermissionCode.PossibilityToEditHelpdeskRuleDefinition), context.DralaDexId, null),
+                                new(168, nameof(PermissionCode.PossibilityToRemoveHelpdeskRuleDefinition), context.DralaDexId, null),
+                                new(169, nameof(PermissionCode.PossibilityToAssignHelpdeskRuleAction), context.DralaDexId, null),
+                                new(170, nameof(PermissionCode.PossibilityToAddHelpdeskRuleCondition), context.DralaDexId, null),
+                                new(171, nameof(PermissionCode.PossibilityToEditHelpdeskRuleCondition), context.DralaDexId, null),
+                                new(172, nameof(PermissionCode.PossibilityToRemoveHelpdeskRuleCondition), context.DralaDexId, null),
                             ]
                         },
-                        new(56, nameof(PermissionCode.IssueWorkflow), context.DralaDexId, null)
+                        new(56, nameof(PermissionCode.FullAccessToRuleActionDefinitions), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(173, nameof(PermissionCode.Workflow), context.DralaDexId, null),
-                                new(174, nameof(PermissionCode.AcceptOrReject), context.DralaDexId, null),
-                                new(175, nameof(PermissionCode.ClassifyProject), context.DralaDexId, null),
-                                new(176, nameof(PermissionCode.OetITProcess), context.DralaDexId, null),
+                                new(173, nameof(PermissionCode.AccessToPreviewHelpdeskRuleActionDefinitionList), context.DralaDexId, null),
+                                new(174, nameof(PermissionCode.PossibilityToAddHelpdeskRuleActionDefinition), context.DralaDexId, null),
+                                new(175, nameof(PermissionCode.PossibilityToEditHelpdeskRuleActionDefinition), context.DralaDexId, null),
+                                new(176, nameof(PermissionCode.PossibilityToRemoveHelpdeskRuleActionDefinition), context.DralaDexId, null),
                             ]
                         },
-                        new(410, nameof(PermissionCode.ServiceComponent), context.DralaDexId, null)
+                        new(410, nameof(PermissionCode.FullAccessToAnnouncement), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(411, nameof(PermissionCode.ViewServiceComponent), context.DralaDexId, null),
-                                new(412, nameof(PermissionCode.AddServiceComponent), context.DralaDexId, null),
-                                new(413, nameof(PermissionCode.EditServiceComponent), context.DralaDexId, null),
-                                new(414, nameof(PermissionCode.DeleteServiceComponent), context.DralaDexId, null),
+                                new(411, nameof(PermissionCode.AccessToPreviewAnnouncementList), context.DralaDexId, null),
+                                new(412, nameof(PermissionCode.PossibilityToAddAnnouncement), context.DralaDexId, null),
+                                new(413, nameof(PermissionCode.PossibilityToEditAnnouncement), context.DralaDexId, null),
+                                new(414, nameof(PermissionCode.PossibilityToRemoveAnnouncement), context.DralaDexId, null),
                             ]
                         },
-                        new(433, nameof(PermissionCode.IssueSLA), context.DralaDexId, null)
+                        new(433, nameof(PermissionCode.FullAccessToIssueTemplate), context.DralaDexId, null)
                         {
                             Children =
                             [
-                                new(434, nameof(PermissionCode.ViewIssueSLA), context.DralaDexId, null),
-                                new(435, nameof(PermissionCode.AddIssueSLA), context.DralaDexId, null),
-                                new(436, nameof(PermissionCode.EditIssueSLA), context.DralaDexId, null),
-                                new(437, nameof(PermissionCode.DeleteIssueSLA), context.DralaDexId, null),
-                                new(438, nameof(PermissionCode.ViewTimerIssueSLA), context.DralaDexId, null),
+                                new(434, nameof(PermissionCode.AccessToPreviewIssueTemplateList), context.DralaDexId, null),
+                                new(435, nameof(PermissionCode.PossibilityToAddIssueTemplate), context.DralaDexId, null),
+                                new(436, nameof(PermissionCode.PossibilityToEditIssueTemplate), context.DralaDexId, null),
+                                new(437, nameof(PermissionCode.PossibilityToRemoveIssueTemplate), context.DralaDexId, null),
+                                new(438, nameof(PermissionCode.AccessToIssueTemplateDetails), context.DralaDexId, null),
                             ]
                         },
                     ]
@@ -754,16 +754,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // these leaves and none of their parents, for example EditIssue or Shadow.
             List<int> userPermissionCodes =
             [
-                (int)PermissionCode.EditIssueTitle,
-                (int)PermissionCode.EditIssueDescription,
-                (int)PermissionCode.EditIssuePriority,
-                (int)PermissionCode.AddIssueComment,
-                (int)PermissionCode.ViewIssueHistory,
-                (int)PermissionCode.ViewIssueAttachments,
-                (int)PermissionCode.DefaultShadowLifeCycle,
-                (int)PermissionCode.AddShadowTaskAttachment,
-                (int)PermissionCode.ShadowTask,
-                (int)PermissionCode.EditIssueComment
+                (int)PermissionCode.AccessToPreviewIssueList,
+                (int)PermissionCode.PossibilityToAddIssue,
+                (int)PermissionCode.PossibilityToEditIssue,
+                (int)PermissionCode.AccessToIssueDetails,
+                (int)PermissionCode.AccessToPreviewIssueComments,
+                (int)PermissionCode.PossibilityToAddIssueComments,
+                (int)PermissionCode.AccessToPreviewKnowledgeBaseList,
+                (int)PermissionCode.AccessToPreviewKnowledgeBasePostList,
+                (int)PermissionCode.AccessToPreviewIssueRelatedFileAttachmentsList,
+                (int)PermissionCode.AccessToPreviewIssueRelatedIssueList
             ];
 
             // Roles are re-read from the store rather than reused from the admin lookup. The user
@@ -788,7 +788,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // requires the tree committed above to contain EditIssue. Only the direct children of
             // EditIssue are used, not deeper descendants or EditIssue itself. The role below never
             // receives EditIssue (106) unless it is added separately.
-            var issueEditPermissions = allPermissions.First(x => x.Code == (int)PermissionCode.EditIssue).Children;
+            var issueEditPermissions = allPermissions.First(x => x.Code == (int)PermissionCode.FullAccessToIssues).Children;
             // The split between kept and dropped permissions is made on the permission Name, not
             // on a list of codes. A child is dropped when its lower-cased name contains "remove"
             // anywhere. In the current EditIssue subtree that matches five of the 49 children:
@@ -810,7 +810,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // would not be picked up by the filter above and is added by hand. Worked count: 49
             // EditIssue children, minus 5 "remove" children, plus IssueTracking, gives 45 codes
             // for the assignee role.
-            issuePersonCodes.Add((int)PermissionCode.IssueTracking);
+            issuePersonCodes.Add((int)PermissionCode.IssueAssignablePerson);
 
             // The assignee role is looked up by its system code. A missing role leaves this null.
             var roleIssuePerson = (await context.Roles.GetAllAsync()).Data.FirstOrDefault(x => x.SystemCode == SystemTypeCode.IssueAssigneePerson_Role);

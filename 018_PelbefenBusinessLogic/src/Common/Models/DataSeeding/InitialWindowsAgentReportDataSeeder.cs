@@ -15,13 +15,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            ReportDefinitionType rdtypeDAM = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.UserDefined, BusinessObjectType.Mascot, ChartReportModule.WindowsAgent, "UserDefined_DAM", "User defined", "Użytkownika", "Benutzerdefiniert", SystemReportDefinitionTypeCode.UserDefined);
+            ReportDefinitionType rdtypeDAM = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.UserDefined, BusinessObjectType.Mascot, ChartReportModule.DesktopAgents, "UserDefined_DAM", "User defined", "Użytkownika", "Benutzerdefiniert", SystemReportDefinitionTypeCode.UserDefined);
             await context.ReportDefinitionTypeRepository.AddAsync(rdtypeDAM);
 
             // The parent permission is looked up by code and may be null, in which case the new
             // permission is created without a parent.
             Guid? reportParentId = await context.Permissions.GetPermissionIdByCode(808);
-            Permission permissionWindowsAgentReport = Permission.CreateSystem(PermissionCode.Report_Agent_ViewReport, reportParentId, context.DralaDexId);
+            Permission permissionWindowsAgentReport = Permission.CreateSystem(PermissionCode.AccessToPreviewReportsList, reportParentId, context.DralaDexId);
             await context.Permissions.AddAsync(permissionWindowsAgentReport);
 
             // Committed before the admin grant so the new permission row exists when role
@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Runs after the commit above and has no commit of its own here, so whether these
             // filter removals are saved depends on RemoveAgentTypeIdFilter.
-            var reports = await context.ReportDefinitionRepository.GetAllForModuleAsync(ChartReportModule.Agent);
+            var reports = await context.ReportDefinitionRepository.GetAllForModuleAsync(ChartReportModule.DesktopAgents);
             foreach (var report in reports.Data)
             {
                 await context.ReportDefinitionRepository.RemoveAgentTypeIdFilter(report.Id);

@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Dashboards;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Dashboards;
@@ -36,7 +37,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Title = Translation.CreateSystem($"WidgetDefinition_{type.ToString()}", en, pl, de, es),
-                Type = WidgetType.IssueDetailsPanelWidget.ToString(),
+                Type = "IssueDetailsPanelWidget",
                 Parameters = JsonConvert.SerializeObject(new WidgetIssueDetailsPanelParameters(type)),
                 IsUser = false,
             };

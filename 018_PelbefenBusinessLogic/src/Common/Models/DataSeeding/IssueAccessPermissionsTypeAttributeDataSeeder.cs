@@ -14,12 +14,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 		{
             var attribute = AttributeDefinition
                 .CreateSystem(context.DralaDexId, Shared.Common.MHModule.None,
-                    Shared.Common.BusinessObjectType.None, AttributeDataType.Dictionary, AttributeControlType.SingleSelect, SystemAttributeCode.IssueAccessPermissionsType,
+                    Shared.Common.BusinessObjectType.None, AttributeDataType.DictionaryValue, AttributeControlType.SingleSelect, SystemAttributeCode.IssueAccessPermissionsType,
                     "IssueAccessPermissionsActionType",
                     "Typy akcji dla zarządzania uprawnieniami",
                     "Action types for permission management",
                     "Aktionstypen für die Berechtigungsverwaltung",
-                    "Tipos de acciones para la gestión de permisos", userDefined: false, mandatory: true, multiple: false);
+                    "Tipos de acciones para la gestión de permisos", required: true);
 
             // The dictionary id may be null when no dictionary has that system code; the attribute
             // is then saved without one.

@@ -14,8 +14,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Assumes the staff area permission was seeded first; otherwise FirstOrDefault returns
             // null and reading its Id throws.
-            Permission stafPermission = (await context.Permissions.GetAll(PermissionCode.StaffArea)).Data.FirstOrDefault();
-            var viewStaffArea = new Permission((int)PermissionCode.IssueApprovalList, PermissionCode.IssueApprovalList.ToString(), context.DralaDexId)
+            Permission stafPermission = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToHelpDesk)).Data.FirstOrDefault();
+            var viewStaffArea = new Permission((int)PermissionCode.AccessToPreviewIssueApprovalList, PermissionCode.AccessToPreviewIssueApprovalList.ToString(), context.DralaDexId)
             {
                 ParentId = stafPermission.Id
             };
@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Role grants come after the commit so the new permission exists when roles are linked
             // to it.
-            await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.IssueApprovalList });
+            await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.AccessToPreviewIssueApprovalList });
         }
     }
 }

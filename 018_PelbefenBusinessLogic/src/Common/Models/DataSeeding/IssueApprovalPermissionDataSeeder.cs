@@ -14,8 +14,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Assumes the approvals management permission already exists; a null result makes
             // reading its Id throw.
-            Permission umIssueAprovalspermission = (await context.Permissions.GetAll(PermissionCode.UMApprovalsManagement)).Data.FirstOrDefault();
-            var viewStaffArea = new Permission((int)PermissionCode.IssueApproval, PermissionCode.IssueApproval.ToString(), context.DralaDexId)
+            Permission umIssueAprovalspermission = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewIssueApprovalList)).Data.FirstOrDefault();
+            var viewStaffArea = new Permission((int)PermissionCode.AccessToPreviewIssueApprovalList, PermissionCode.AccessToPreviewIssueApprovalList.ToString(), context.DralaDexId)
             {
                 ParentId = umIssueAprovalspermission.Id
             };
@@ -23,8 +23,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             await context.Permissions.AddAsync(viewStaffArea);
             await context.CommitAsync();
 
-            await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.IssueApproval });
-			await MissingRolePermissionsService.AddForIssueAsigneePerson(context, new List<int> { (int)PermissionCode.IssueApproval });
+            await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.AccessToPreviewIssueApprovalList });
+			await MissingRolePermissionsService.AddForIssueAsigneePerson(context, new List<int> { (int)PermissionCode.AccessToPreviewIssueApprovalList });
 		}
     }
 }

@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             try
             {
-                var widgetList = (await context.WidgetDefinitionRepository.GetAllWithWidgetTypesWithTitlesAsync(new List<string>() { nameof(IssueApprovalListWidget) }, new DataQuery().AddWith(nameof(WidgetDefinition.Title)))).Data;
+                var widgetList = (await context.WidgetDefinitionRepository.GetAllWithWidgetTypesWithTitlesAsync(new List<string>() { "IssueApprovalListWidget" }, new DataQuery().AddWith(nameof(WidgetDefinition.Title)))).Data;
                 // One DTO with fixed entry ids is reused for every widget; only key and system
                 // flag change per widget.
                 TranslationDto translations = new TranslationDto()

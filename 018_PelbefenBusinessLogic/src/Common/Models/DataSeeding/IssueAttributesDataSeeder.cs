@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Shared;
 
@@ -15,16 +14,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             //adds attributes for Issues
             var mailboxConfiguration = Domain.Entities.CMDB.Attributes.AttributeDefinition
-                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.None, Shared.Common.BusinessObjectType.None, AttributeDataType.Dictionary, AttributeControlType.SingleSelect, SystemAttributeCode.IssueMailboxConfiguration,
+                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.None, Shared.Common.BusinessObjectType.None, AttributeDataType.DictionaryValue, AttributeControlType.SingleSelect, SystemAttributeCode.IssueMailboxConfiguration,
                 "IssueMailboxConfiguration",
                 "Konfiguracja poczty",
                 "Mailbox configuration",
                 "Mailbox-Konfiguration",
-                "Configuración del buzón",
-                userDefined:false, mandatory:false);
+                "Configuración del buzón", required:false);
 
             var persons = Domain.Entities.CMDB.Attributes.AttributeDefinition
-                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.None, Shared.Common.BusinessObjectType.None, AttributeDataType.Dictionary, AttributeControlType.Person, SystemAttributeCode.IssuePersons,
+                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.None, Shared.Common.BusinessObjectType.None, AttributeDataType.DictionaryValue, AttributeControlType.SingleSelect, SystemAttributeCode.IssuePersons,
                 "IssuePersons",
                 "Powiązane osoby",
                 "Persons",
@@ -47,7 +45,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             var tags = Domain.Entities.CMDB.Attributes.AttributeDefinition
-                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.None, Shared.Common.BusinessObjectType.None, AttributeDataType.Dictionary, AttributeControlType.Person, SystemAttributeCode.IssueTags,
+                .CreateSystem(context.DralaDexId, Shared.Common.MHModule.None, Shared.Common.BusinessObjectType.None, AttributeDataType.DictionaryValue, AttributeControlType.SingleSelect, SystemAttributeCode.IssueTags,
                 "IssueTags",
                 "Tagi",
                 "Tags",

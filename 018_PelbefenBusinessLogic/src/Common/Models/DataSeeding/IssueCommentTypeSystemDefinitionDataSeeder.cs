@@ -1,6 +1,5 @@
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Shared.LanguageExtensions;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Helpdesk;
 

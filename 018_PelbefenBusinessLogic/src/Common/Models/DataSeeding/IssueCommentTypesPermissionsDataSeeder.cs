@@ -18,15 +18,15 @@ public class IssueCommentTypesPermissionsDataSeeder : IDataSeeder
     {
         var parentPermission = (await context.Permissions.GetAll(16)).Data.FirstOrDefault();
 
-        var permission718 = new Permission(718, PermissionCode.ManageIssueCommentType.ToString(), context.DralaDexId)
+        var permission718 = new Permission(718, PermissionCode.FullAccessToIssueCommentType.ToString(), context.DralaDexId)
         {
             ParentId = parentPermission!.Id,
             Children = new()
             {
-                new Permission(686, PermissionCode.ReadIssueCommentTypes.ToString(), context.DralaDexId),
-                new Permission(687, PermissionCode.AddIssueCommentType.ToString(), context.DralaDexId),
-                new Permission(688, PermissionCode.EditIssueCommentType.ToString(), context.DralaDexId),
-                new Permission(689, PermissionCode.DeleteIssueCommentType.ToString(), context.DralaDexId)
+                new Permission(686, PermissionCode.AccessToPreviewIssueCommentTypeList.ToString(), context.DralaDexId),
+                new Permission(687, PermissionCode.PossibilityToAddIssueCommentType.ToString(), context.DralaDexId),
+                new Permission(688, PermissionCode.PossibilityToEditIssueCommentType.ToString(), context.DralaDexId),
+                new Permission(689, PermissionCode.PossibilityToRemoveIssueCommentType.ToString(), context.DralaDexId)
             }
         };
 

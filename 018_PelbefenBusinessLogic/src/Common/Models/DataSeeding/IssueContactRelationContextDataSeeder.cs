@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 				_ => ""
 			};
 			// The fixed system code, not the translated name, is what identifies this context.
-			var issueror_relation_context = CreateIssueRelationContext(name, IssueContactRelationContextCode.ReporterOrganizationContact, IssueRelationType.Object);
+			var issueror_relation_context = CreateIssueRelationContext(name, IssueContactRelationContextCode.ReporterOrganizationContact, IssueRelationType.ContactToIssueRelation);
 			await context.IssueRelationContextRepository.AddAsync(issueror_relation_context);
 			var issueror_attribute_prototype = CreateAttributeDefinition(
 				"IssueReporterOrganizationContact",
@@ -34,9 +34,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 				"Contacts to the reporting organization",
 				"Kontakte zur berichtenden Organisation",
 				"Contactos de la organización denunciante",
-				AttributeDataType.ContactList,
+				AttributeDataType.Reference,
 				SystemAttributeCode.IssueReporterOrganizationContact,
-				AttributeControlType.ContactMultiSelect);
+				AttributeControlType.MultiSelect);
 
 			await context.AttributeDefinitionDAORepository.AddAsync(issueror_attribute_prototype);			
 			// One commit saves the context and the attribute together.
@@ -74,8 +74,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 					Label = Translation.CreateSystem($"AttributeDefinition_Issue_{name}_Label", labelEn, labelPl, labelDe, labelEs),
 					Required = false,
 					UserDefined = false,
-					Module = MHModule.HelpDesk,
-					BusinessObject = BusinessObjectType.Default,
+					Module = (int)MHModule.HelpDesk,
+					BusinessObject = (int)BusinessObjectType.Default,
 					SystemAttributeCode = code,
 					ControlType = controlType,
 					AvailableForForm = availableForForm

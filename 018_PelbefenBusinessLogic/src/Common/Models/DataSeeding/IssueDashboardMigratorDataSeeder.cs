@@ -3,7 +3,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Dashboards;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Utilities.DataQueries.Filters;
 using Kendo.Mvc.UI;
 using Pelbefen.Utilities.DataQueries;
 

@@ -14,20 +14,20 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // Resolve parent from database (must exist from principal seeding)
-            var parentResult = await context.Permissions.GetAll((int)PermissionCode.IssueDashboard);
+            var parentResult = await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditDefaultViewDefinitions);
             // The null-forgiving operator only silences the compiler; if the parent is absent,
             // reading parent.Id below throws NullReferenceException.
             var parent = parentResult.Data.FirstOrDefault()!;
 
             // ManageIssueDashboard
-            var manageDashboard = new Permission((int)PermissionCode.ManageIssueDashboard, PermissionCode.ManageIssueDashboard.ToString(), context.DralaDexId)
+            var manageDashboard = new Permission((int)PermissionCode.FullAccessToIssues, PermissionCode.FullAccessToIssues.ToString(), context.DralaDexId)
             {
                 ParentId = parent.Id,
             };
             await context.Permissions.AddAsync(manageDashboard);
 
             // ManageIssueConnectedItemsAvailability
-            var manageAvailability = new Permission((int)PermissionCode.ManageIssueConnectedItemsAvailability, PermissionCode.ManageIssueConnectedItemsAvailability.ToString(), context.DralaDexId)
+            var manageAvailability = new Permission((int)PermissionCode.FullAccessToIssues, PermissionCode.FullAccessToIssues.ToString(), context.DralaDexId)
             {
                 ParentId = parent.Id,
             };
@@ -40,15 +40,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Assign to Admin role
             await MissingRolePermissionsService.AddForAdminRole(context, new List<int>
             {
-                (int)PermissionCode.ManageIssueDashboard,
-                (int)PermissionCode.ManageIssueConnectedItemsAvailability,
+                (int)PermissionCode.FullAccessToIssues,
+                (int)PermissionCode.FullAccessToIssues,
             });
 
             //Issue Asignee Person
             await MissingRolePermissionsService.AddForIssueAsigneePerson(context, new List<int>
             {
-                (int)PermissionCode.ManageIssueDashboard,
-                (int)PermissionCode.ManageIssueConnectedItemsAvailability,
+                (int)PermissionCode.FullAccessToIssues,
+                (int)PermissionCode.FullAccessToIssues,
             });
         }
     }

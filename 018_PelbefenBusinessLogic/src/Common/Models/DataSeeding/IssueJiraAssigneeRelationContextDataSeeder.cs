@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 name = "JIRA-Bearbeiter";
 
             // The system code, not the localized name, identifies this relation context.
-            var issueRelationContext = IssueRelationContext.CreateSystem(name, IssuePersonRelationContextCode.JiraAssignee, Shared.IssueRelationType.ConnectedWithIssue, context.DralaDexId);
+            var issueRelationContext = IssueRelationContext.CreateSystem(name, IssuePersonRelationContextCode.JiraAssignee, Shared.IssueRelationType.PersonToIssueRelation, context.DralaDexId);
             await context.IssueRelationContextRepository.AddAsync(issueRelationContext);
             await context.CommitAsync();
         }

@@ -12,7 +12,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // of this key have to parse that same format.
             await context.Configuration.AddOrUpdateConfiguration(ConfigurationKey.LastIssueAssigneePersonAggregationTime, DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"));
 
-            Guid? translationNameId = await context.RuleActionTypeRepository.GetTranslationNameIdByActionCode((int)RuleActionCode.SendMessageInMH);
+            Guid? translationNameId = await context.RuleActionTypeRepository.GetTranslationNameIdByActionCode((int)Pelbefen.Shared.RuleActionTypeEnum.SendPortalMessage);
             if (translationNameId != null)
             {
                 // Entries are loaded eagerly with AddWith; without them the loop below would have

@@ -15,8 +15,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 context.DralaDexId,
                 MHModule.HelpDesk,
                 BusinessObjectType.Issue,
-                AttributeDataType.DateTimeTimeStamp,
-                AttributeControlType.ReadOnlyTextBox,
+                AttributeDataType.DateTime,
+                AttributeControlType.SingleLineText,
                 SystemAttributeCode.IssueLastCommentDate,
                 "IssueLastCommentDate",
                 "Data ostatniego komentarza", "Last comment date", "Datum des letzten Kommentars", "Fecha del último comentario", "Date du dernier commentaire", "Ngày bình luận cuối cùng", "Laatste reactiedatum", false, false, true, false));

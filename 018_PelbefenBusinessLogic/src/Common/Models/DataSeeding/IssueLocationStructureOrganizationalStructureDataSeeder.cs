@@ -63,8 +63,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Label = Translation.CreateSystem($"AttributeDefinition_Issue_{name}_Label", labelEn, label, labelDe, labelEs),
                 Required = false,
                 UserDefined = false,
-                Module = MHModule.CMDB,
-                BusinessObject = BusinessObjectType.Default,
+                Module = (int)MHModule.CMDB,
+                BusinessObject = (int)BusinessObjectType.Default,
                 SystemAttributeCode = code,
                 ControlType = controlType,
                 AvailableForForm = availableForForm

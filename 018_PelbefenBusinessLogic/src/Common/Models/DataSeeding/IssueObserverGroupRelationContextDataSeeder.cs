@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var relationContext = IssueRelationContext.CreateSystem(
                 name,
                 IssueUserGroupRelationContextCode.ObserverGroup,
-                IssueRelationType.UserGroup,
+                IssueRelationType.UserGroupToIssueRelation,
                 context.DralaDexId);
 
             await context.IssueRelationContextRepository.AddAsync(relationContext);

@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.Common.Models.Authorization;
 using Pelbefen.Domain.Entities.Permissions;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
@@ -13,19 +12,19 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DataAccess.Core.Context.DAOContext context)
         {
-            var parentPermissionResult = await context.Permissions.GetAll(PermissionGroupCode.Issue);
+            var parentPermissionResult = await context.Permissions.GetAll((int)Pelbefen.Shared.PermissionCode.FullAccessToIssues);
 
             // FirstOrDefault gives null when the Issue group has no permissions, and reading
             // parent.Id then throws.
             Permission parent = parentPermissionResult.Data.FirstOrDefault();
 
-            var permission = new Permission((int)PermissionCode.EditIssueObserversForm, PermissionCode.EditIssueObserversForm.ToString(), context.DralaDexId)
+            var permission = new Permission((int)PermissionCode.PossibilityToAssignObserver, PermissionCode.PossibilityToAssignObserver.ToString(), context.DralaDexId)
             {
                 ParentId = parent.Id
             };
             await context.Permissions.AddAsync(permission);
 
-            var permission2 = new Permission((int)PermissionCode.FormObserverObserverTab, PermissionCode.FormObserverObserverTab.ToString(), context.DralaDexId)
+            var permission2 = new Permission((int)PermissionCode.PossibilityToAssignObserver, PermissionCode.PossibilityToAssignObserver.ToString(), context.DralaDexId)
             {
                 ParentId = parent.Id
             };
@@ -35,10 +34,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // saved rows.
             await context.CommitAsync();
 
-            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.EditIssueObserversForm, (int)PermissionCode.FormObserverObserverTab]);
+            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PossibilityToAssignObserver, (int)PermissionCode.PossibilityToAssignObserver]);
             // Assignees get only the edit-form permission, not the observer tab permission that
             // admins get.
-            await MissingRolePermissionsService.AddForIssueAsigneePerson(context, [(int)PermissionCode.EditIssueObserversForm]);
+            await MissingRolePermissionsService.AddForIssueAsigneePerson(context, [(int)PermissionCode.PossibilityToAssignObserver]);
         }
     }
 }

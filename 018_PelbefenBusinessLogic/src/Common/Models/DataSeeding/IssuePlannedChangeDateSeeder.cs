@@ -17,7 +17,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Pelbefen.Shared.Common.MHModule.CMDB,
                 Pelbefen.Shared.Common.BusinessObjectType.Default,
                 AttributeDataType.DateTime,
-                AttributeControlType.DateAndTime,
+                AttributeControlType.DateTime,
                 SystemAttributeCode.IssuePlannedChangeDate,
                 "IssuePlannedChangeDate",
                 "Planowana data zmiany",
@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 "Fecha prevista de cambio",
                 required: false,
                 userDefined: true,
-                availableForForm: true);
+                awaiableForForm: true);
 
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);
             await context.CommitAsync();

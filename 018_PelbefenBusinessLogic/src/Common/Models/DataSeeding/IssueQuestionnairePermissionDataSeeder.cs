@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.Common.Models.Authorization;
 using Pelbefen.Domain.Entities.Permissions;
 using Pelbefen.Shared;
 
@@ -12,11 +11,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DataAccess.Core.Context.DAOContext context)
         {
-            var parentPermissionResult = await context.Permissions.GetAll(Shared.PermissionGroupCode.Issue);
+            var parentPermissionResult = await context.Permissions.GetAll((int)Pelbefen.Shared.PermissionCode.FullAccessToIssues);
             // If the Issue group has no permissions this is null, and parentPermission.Id throws.
             var parentPermission = parentPermissionResult.Data.FirstOrDefault();
 
-            var permission = new Permission((int)PermissionCode.IsssueQuestionnaireTab, PermissionCode.IsssueQuestionnaireTab.ToString(), context.DralaDexId)
+            var permission = new Permission((int)PermissionCode.PossibilityToFillQuestionnaire, PermissionCode.PossibilityToFillQuestionnaire.ToString(), context.DralaDexId)
             {
                 ParentId = parentPermission.Id
             };
@@ -24,8 +23,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Commits before the grants so the role-permission calls can use the saved permission.
             await context.CommitAsync();
 
-            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.IsssueQuestionnaireTab]);
-            await MissingRolePermissionsService.AddForIssueAsigneePerson(context, [(int)PermissionCode.IsssueQuestionnaireTab]);
+            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PossibilityToFillQuestionnaire]);
+            await MissingRolePermissionsService.AddForIssueAsigneePerson(context, [(int)PermissionCode.PossibilityToFillQuestionnaire]);
         }
     }
 }

@@ -1,4 +1,3 @@
-using Pelbefen.DataAccess.Core.Filters.IssueRelation;
 using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding

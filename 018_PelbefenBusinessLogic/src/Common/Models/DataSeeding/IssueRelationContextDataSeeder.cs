@@ -51,12 +51,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 attachmentContentLabel = "Anhang (Inhalt)";
             }
 
-            var observerContext = CreateContext(context, observerLabel, IssuePersonRelationContextCode.Observer, IssueRelationType.Person);
-            var assigneeContext = CreateContext(context, assigneeLabel, IssuePersonRelationContextCode.Assignee, IssueRelationType.Person);
-            var newPersonContext = CreateContext(context, newPersonLabel, IssuePersonRelationContextCode.NewPerson, IssueRelationType.Person);
-            var serviceCompanyContext = CreateContext(context, subcontractorLabel, OrganizationRelationContextCode.ServiceCompany, IssueRelationType.Organization);
-            var organizationContext = CreateContext(context, organizationLabel, OrganizationRelationContextCode.Organization, IssueRelationType.Organization);
-            var contentAttachmentContext = CreateContext(context, attachmentContentLabel, IssueAttachmentRelationContextCode.ContentAttachment, IssueRelationType.Document);
+            var observerContext = CreateContext(context, observerLabel, IssuePersonRelationContextCode.Observer, IssueRelationType.PersonToIssueRelation);
+            var assigneeContext = CreateContext(context, assigneeLabel, IssuePersonRelationContextCode.Assignee, IssueRelationType.PersonToIssueRelation);
+            var newPersonContext = CreateContext(context, newPersonLabel, IssuePersonRelationContextCode.NewPerson, IssueRelationType.PersonToIssueRelation);
+            var serviceCompanyContext = CreateContext(context, subcontractorLabel, OrganizationRelationContextCode.ServiceCompany, IssueRelationType.OrganizationToIssueRelation);
+            var organizationContext = CreateContext(context, organizationLabel, OrganizationRelationContextCode.Organization, IssueRelationType.OrganizationToIssueRelation);
+            var contentAttachmentContext = CreateContext(context, attachmentContentLabel, IssueAttachmentRelationContextCode.ContentAttachment, IssueRelationType.DocumentToIssueRelation);
 
             // The add order differs from the creation order above; all six are saved together by
             // the one commit, so the order of the adds is not relied on here.

@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 "Estructura de ubicación del reportero",
                 required: false,
                 userDefined: true,
-                availableForForm: true);
+                awaiableForForm: true);
 
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);
             await context.CommitAsync();

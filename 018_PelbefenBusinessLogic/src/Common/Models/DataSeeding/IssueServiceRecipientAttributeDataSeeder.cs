@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 "Destinatario del servicio",
                 required: false,
                 userDefined: true,
-                availableForForm: true);
+                awaiableForForm: true);
 
             await context.AttributeDefinitionDAORepository.AddAsync(attributeDef);
             await context.CommitAsync();

@@ -15,7 +15,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 context.DralaDexId,
                 Pelbefen.Shared.Common.MHModule.CMDB,
                 Pelbefen.Shared.Common.BusinessObjectType.Default,
-                AttributeDataType.Select,
+                AttributeDataType.DictionaryValue,
                 AttributeControlType.LocationStructure,
                 SystemAttributeCode.IssueType,
                 "IssueType",
@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 "Tipo",
                 required: false,
                 userDefined: true,
-                availableForForm: true);
+                awaiableForForm: true);
 
             await context.AttributeDefinitionDAORepository.AddAsync(attributeDef);
             await context.CommitAsync();

@@ -20,7 +20,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Dashboards.Widgets;
-using Pelbefen.Shared.Widgets;
 using Pelbefen.Utilities.DataQueries;
 using HelpDesk_Entities_IssueType = Pelbefen.Domain.Entities.HelpDdesk.IssueType;
 using HelpDesk_Services_RuleConditions = Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
@@ -95,10 +94,10 @@ internal class IssueTypeChangeDataSeeder : IDataSeeder
         await context.IssueTypeRepository.AddAsync(changeType);
 
         // Add permission for creating "change" type requests
-        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.CreateRequestRoot);
+        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PossibilityToAddRequest);
         // The permission is created under CreateRequestRoot so it nests in the permission tree; if
         // the root is missing, ParentId gets whatever the lookup returns for an unknown code.
-        var permission = new Permission((int)PermissionCode.CreateChangeTypeRequest, PermissionCode.CreateChangeTypeRequest.ToString(), context.DralaDexId)
+        var permission = new Permission((int)PermissionCode.PossibilityToAddIssueTypeChange, PermissionCode.PossibilityToAddIssueTypeChange.ToString(), context.DralaDexId)
         {
             ParentId = parentId,
         };
@@ -108,7 +107,7 @@ internal class IssueTypeChangeDataSeeder : IDataSeeder
         await context.CommitAsync();
         // Admin gets the new create permission immediately, so administrators can raise change
         // requests without manual role edits.
-        await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.CreateChangeTypeRequest]);
+        await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PossibilityToAddIssueTypeChange]);
 
         // -------------------------------------------------------
         // Step 2: Create form definition

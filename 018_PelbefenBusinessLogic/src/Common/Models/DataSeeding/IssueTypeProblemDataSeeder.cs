@@ -9,7 +9,6 @@ using Pelbefen.Domain.Entities.Permissions;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Dashboards.Widgets;
-using Pelbefen.Shared.Forms;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Shared.Common;
 
@@ -78,10 +77,10 @@ public class IssueTypeProblemDataSeeder : IDataSeeder
 
         // The new permission sits under IT_Access in the permission tree. If that code is missing
         // the parent is whatever this lookup returns.
-        var createPermissionId = await context.Permissions.GetPermissionIdByCode(PermissionCode.IT_Access);
+        var createPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAssetManagement);
 
         var possibilityToAddProblem =
-            new Permission((int)PermissionCode.Issue_Create_Problem, PermissionCode.Issue_Create_Problem.ToString(),
+            new Permission((int)PermissionCode.PossibilityToAddProblem, PermissionCode.PossibilityToAddProblem.ToString(),
                 context.DralaDexId)
             {
                 ParentId = createPermissionId,
@@ -89,7 +88,7 @@ public class IssueTypeProblemDataSeeder : IDataSeeder
 
         // Only the first three arguments vary, and the form is always the default create form,
         // shown to both agents and users.
-        var formProblem = Create(transl1, (int)FormModule.Issue, (int)FormBusinessObject.Issue, (int)FormType.Create,
+        var formProblem = Create(transl1, (int)Pelbefen.Shared.Common.MHModule.HelpDesk, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue, (int)Pelbefen.Shared.FormDefinitionType.Issue,
             _default: true);
 
         var issueSubjectAttribute =
@@ -168,11 +167,11 @@ public class IssueTypeProblemDataSeeder : IDataSeeder
         // store first.
         await MissingRolePermissionsService.AddForAdminRole(context, new()
         {
-            (int)PermissionCode.Issue_Create_Problem,
+            (int)PermissionCode.PossibilityToAddProblem,
         });
         await MissingRolePermissionsService.AddForIssueAsigneePerson(context, new()
         {
-            (int)PermissionCode.Issue_Create_Problem,
+            (int)PermissionCode.PossibilityToAddProblem,
         });
 
         FormDefinition Create(string name, int module, int businessObject, int type, bool _default = true)
@@ -203,7 +202,7 @@ public class IssueTypeProblemDataSeeder : IDataSeeder
                 {
                     IssueTypeIds = new() { typeId },
                 }),
-                ConditionType = (int)Shared.RuleConditionType.AssignIssueType,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueType,
                 FormDefinitionId = formId
             };
         }

@@ -18,11 +18,11 @@ public class IssueViewsCommentEditPermission : IDataSeeder
         // The '!' only silences the compiler. If the parent permission is missing, the read of .Id
         // below throws.
         var parentInternalViewAll =
-            (await context.Permissions.GetAll((int)PermissionCode.Issue_Views_Internal_ViewAll)).Data.FirstOrDefault()!;
+            (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewIssueComments)).Data.FirstOrDefault()!;
 
         var commentEditInternal =
-            new Permission((int)PermissionCode.Issue_Comments_Internal_EditAll,
-                PermissionCode.Issue_Comments_Internal_EditAll.ToString(), context.DralaDexId)
+            new Permission((int)PermissionCode.PossibilityToEditIssueComment,
+                PermissionCode.PossibilityToEditIssueComment.ToString(), context.DralaDexId)
             {
                 ParentId = parentInternalViewAll.Id,
             };
@@ -30,11 +30,11 @@ public class IssueViewsCommentEditPermission : IDataSeeder
         await context.Permissions.AddAsync(commentEditInternal);
 
         var parentCommentEdit =
-            (await context.Permissions.GetAll((int)PermissionCode.IT_Access)).Data.FirstOrDefault()!;
+            (await context.Permissions.GetAll((int)PermissionCode.FullAccessToAssetManagement)).Data.FirstOrDefault()!;
 
         var commentUpdate =
-            new Permission((int)PermissionCode.Issue_Comments_Edit_Delete,
-                PermissionCode.Issue_Comments_Edit_Delete.ToString(), context.DralaDexId)
+            new Permission((int)PermissionCode.PossibilityToRemoveIssueComments,
+                PermissionCode.PossibilityToRemoveIssueComments.ToString(), context.DralaDexId)
             {
                 ParentId = parentCommentEdit.Id,
             };
@@ -46,12 +46,12 @@ public class IssueViewsCommentEditPermission : IDataSeeder
         // Admins get both permissions, but the issue assignee role gets only edit/delete.
         await MissingRolePermissionsService.AddForAdminRole(context, new()
         {
-            (int)PermissionCode.Issue_Comments_Internal_EditAll, (int)PermissionCode.Issue_Comments_Edit_Delete
+            (int)PermissionCode.PossibilityToEditIssueComment, (int)PermissionCode.PossibilityToRemoveIssueComments
         });
 
         await MissingRolePermissionsService.AddForIssueAsigneePerson(context, new()
         {
-            (int)PermissionCode.Issue_Comments_Edit_Delete
+            (int)PermissionCode.PossibilityToRemoveIssueComments
         });
     }
 }

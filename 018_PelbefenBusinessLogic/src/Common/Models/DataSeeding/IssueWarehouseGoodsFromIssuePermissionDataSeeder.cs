@@ -13,19 +13,19 @@ public class IssueWarehouseGoodsFromIssuePermissionDataSeeder : IDataSeeder
     {
         // The '!' does not guard against null, and .Value throws if IT_Access has no permission
         // row.
-        var createPermissionId = (await context.Permissions.GetPermissionIdByCode(PermissionCode.IT_Access))!;
-        await context.Permissions.AddAsync(CreatePermission(PermissionCode.Issue_Views_Warehouse_GoodsAdd, createPermissionId.Value));
+        var createPermissionId = (await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAssetManagement))!;
+        await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToIssueWarehouseGoodsFromIssue, createPermissionId.Value));
         await context.CommitAsync();
 
         // Runs after the commit, because the permission must be stored before any role can be
         // given it.
         await MissingRolePermissionsService.AddForAdminRole(context, new()
         {
-            (int)PermissionCode.Issue_Views_Warehouse_GoodsAdd,
+            (int)PermissionCode.PossibilityToIssueWarehouseGoodsFromIssue,
         });
         await MissingRolePermissionsService.AddForIssueAsigneePerson(context, new()
         {
-            (int)PermissionCode.Issue_Views_Warehouse_GoodsAdd,
+            (int)PermissionCode.PossibilityToIssueWarehouseGoodsFromIssue,
         });
 
         Permission CreatePermission(PermissionCode code, Guid parentId)

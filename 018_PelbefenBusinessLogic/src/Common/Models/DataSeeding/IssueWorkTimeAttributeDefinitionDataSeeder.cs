@@ -13,7 +13,7 @@ public class IssueWorkTimeAttributeDefinitionDataSeeder : IDataSeeder
     {
         // The attribute is stored as an int edited in a text input; each run adds another
         // definition with the same system code.
-        var atd = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.IssueWorklog, AttributeDataType.Numeric, AttributeControlType.TextInput, SystemAttributeCode.IssueWorkTime, "IssueWorkTime", "Czas pracy", "Issue work time", "Arbeitszeit", "Tiempo de trabajo", false, true, true);
+        var atd = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.IssueWorklog, AttributeDataType.Numeric, AttributeControlType.SingleLineText, SystemAttributeCode.IssueWorkTime, "IssueWorkTime", "Czas pracy", "Issue work time", "Arbeitszeit", "Tiempo de trabajo", false, true, true);
         await context.AttributeDefinitionDAORepository.AddAsync(atd);
         // Without this commit the added definition is never saved.
         await context.CommitAsync();

@@ -22,16 +22,16 @@ public class IssueWorkflowActionWidgetDefinitonDataSeeder : IDataSeeder
 
         // The parent permission must already exist; a null id throws at the Value access below,
         // before any permission is added.
-        var workflowActionPermissionParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.WorkflowActions);
+        var workflowActionPermissionParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToWorkflows);
 
-        await context.Permissions.AddAsync(CreateWorkflowActionPermission(context, PermissionCode.WorkflowActionView, workflowActionPermissionParentId!.Value));
-        await context.Permissions.AddAsync(CreateWorkflowActionPermission(context, PermissionCode.WorkflowActionResolveToClose, workflowActionPermissionParentId.Value));
-        await context.Permissions.AddAsync(CreateWorkflowActionPermission(context, PermissionCode.WorkflowActionAssignResponsibility, workflowActionPermissionParentId.Value));
+        await context.Permissions.AddAsync(CreateWorkflowActionPermission(context, PermissionCode.FullAccessToWorkflows, workflowActionPermissionParentId!.Value));
+        await context.Permissions.AddAsync(CreateWorkflowActionPermission(context, PermissionCode.PossibilityToCloseIssue, workflowActionPermissionParentId.Value));
+        await context.Permissions.AddAsync(CreateWorkflowActionPermission(context, PermissionCode.PossibilityToAssignAssigneePerson, workflowActionPermissionParentId.Value));
 
         // Commit before granting so the three new permissions exist when the admin role grant
         // looks them up by code.
         await context.CommitAsync();
-        await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.WorkflowActionView, (int)PermissionCode.WorkflowActionResolveToClose, (int)PermissionCode.WorkflowActionAssignResponsibility });
+        await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.FullAccessToWorkflows, (int)PermissionCode.PossibilityToCloseIssue, (int)PermissionCode.PossibilityToAssignAssigneePerson });
     }
 
     private static WidgetDefinition CreateWidgetDefinition(DAOContext context, IssuePanelType type, string titleEn, string titlePl, string titleDe, string titleEs)

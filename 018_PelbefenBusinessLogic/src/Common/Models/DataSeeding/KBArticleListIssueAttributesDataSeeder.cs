@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 context.DralaDexId,
                 MHModule.CoreModule,
                 BusinessObjectType.AbstractModel,
-                AttributeDataType.Radio,
+                AttributeDataType.DictionaryValue,
                 AttributeControlType.Common,
                 SystemAttributeCode.IssueKnowledgeBaseArticleList,
                 "IssueKnowledgeBaseArticleList",

@@ -47,9 +47,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
-                SourceType = AutomationSourceType.Kaseya,
+                SourceType = (int)Pelbefen.Shared.DataSourceType.Kaseya,
                 SourceObjectType = 0,
-                DestinationBusinessObject = BusinessObjectType.CMDBOther,
+                DestinationBusinessObject = (int)BusinessObjectType.CMDBOther,
                 ObjectsIdentification = new DataSourceObjectsIdentification() { IdentificationAttributes = new List<DataSourceAttributePair>() },
             };
 
@@ -152,7 +152,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             config.SynchronizationOptions = new DataSourceSyncOptions() { AutomaticCreation = true };
             // The config is seeded inactive, so no synchronization runs until it is enabled.
             config.IsActive = false;
-            config.Module = Module.CMDBModule;
+            config.Module = (int)Pelbefen.Shared.Common.MHModule.CMDB;
             config.Name = transl;
             // The source list starts empty, so no data source is attached by this seeder.
             config.Sources = new DataSources() { SourceList = new List<DataSourceDefinition>() };

@@ -3,7 +3,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Core.Controllers;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using System.Collections.Generic;
@@ -38,7 +37,7 @@ internal class KnowledgeBasePostDataSeeder : IDataSeeder
                     // The name and the colour are the same in every language; only the description
                     // is translated. Every knowledge base and category is given
                     // context.DralaDexId, so the whole tree belongs to the same horizon.
-                    var knowledgeBase = new KnowledgeBase("Pelbefen", "Pelbefen system documentation", "#ba146a", isEnabled: true, dralaDexId: context.DralaDexId);
+                    var knowledgeBase = new KnowledgeBase("Pelbefen", "Pelbefen system documentation", "#ba146a", system: true, dralaDexId: context.DralaDexId);
                     // The knowledge base is added before any category is built. Each category
                     // reads knowledgeBase.Id when it is constructed, so this order has to be kept.
                     await context.KnowledgeBaseRepository.AddAsync(knowledgeBase);
@@ -140,7 +139,7 @@ internal class KnowledgeBasePostDataSeeder : IDataSeeder
                 {
                     // Polish branch. It has the same structure and order as the English one; only
                     // the description and titles differ.
-                    var knowledgeBase = new KnowledgeBase("Pelbefen", "Dokumentacja systemu Pelbefen", "#ba146a", isEnabled: true, dralaDexId: context.DralaDexId);
+                    var knowledgeBase = new KnowledgeBase("Pelbefen", "Dokumentacja systemu Pelbefen", "#ba146a", system: true, dralaDexId: context.DralaDexId);
                     await context.KnowledgeBaseRepository.AddAsync(knowledgeBase);
 
                     // "CMDB" and "Helpdesk" keep the same top-level titles in every language, so
@@ -231,7 +230,7 @@ internal class KnowledgeBasePostDataSeeder : IDataSeeder
                 {
                     // German branch. It has the same structure, colour and order as the other two
                     // branches.
-                    var knowledgeBase = new KnowledgeBase("Pelbefen", "Dokumentation des Pelbefen-Systems", "#ba146a", isEnabled: true, dralaDexId: context.DralaDexId);
+                    var knowledgeBase = new KnowledgeBase("Pelbefen", "Dokumentation des Pelbefen-Systems", "#ba146a", system: true, dralaDexId: context.DralaDexId);
                     await context.KnowledgeBaseRepository.AddAsync(knowledgeBase);
 
                     var cmdbCategory = new KnowledgeBaseCategory("CMDB", "", knowledgeBase.Id, true, context.DralaDexId)

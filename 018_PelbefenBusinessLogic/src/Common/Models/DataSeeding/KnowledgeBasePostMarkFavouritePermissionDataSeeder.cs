@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.Helpdesk.Models.Helpdesk.Services;
 using Pelbefen.Domain.Entities.Permissions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models.Permissions;
@@ -20,7 +19,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // comes back, the dereference of permission below throws before anything is added.
             var permission = (await context.Permissions.GetAll(193)).Data.FirstOrDefault();
 
-            var permissionsArticles = new Permission((int)PermissionCode.MarkKnowledgeBasePostFavourite, nameof(PermissionCode.MarkKnowledgeBasePostFavourite), context.DralaDexId)
+            var permissionsArticles = new Permission((int)PermissionCode.PossibilityToMarkFavoriteKnowledgeBasePost, nameof(PermissionCode.PossibilityToMarkFavoriteKnowledgeBasePost), context.DralaDexId)
             {
                 ParentId = permission!.Id
             };
@@ -32,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             await context.CommitAsync();
 
             await MissingRolePermissionsService.AddForAdminRole(context, [
-                (int)PermissionCode.MarkKnowledgeBasePostFavourite
+                (int)PermissionCode.PossibilityToMarkFavoriteKnowledgeBasePost
             ]);
         }
     }

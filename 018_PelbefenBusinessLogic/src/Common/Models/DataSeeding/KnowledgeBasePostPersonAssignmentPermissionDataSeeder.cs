@@ -4,7 +4,6 @@ using Pelbefen.DataAccess.Entities.Models.Permissions;
 using Pelbefen.Shared;
 using System.Linq;
 using System.Threading.Tasks;
-using Pelbefen.BusinessLogic.Helpdesk.Models.Helpdesk.Services;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -20,12 +19,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // makes the dereference throw before anything is staged.
             var parent = (await context.Permissions.GetAll(193)).Data.FirstOrDefault();
 
-            var add = new Permission((int)PermissionCode.KnowledgeBasePostPersonAssignmentAdd, nameof(PermissionCode.KnowledgeBasePostPersonAssignmentAdd), context.DralaDexId)
+            var add = new Permission((int)PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost, nameof(PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost), context.DralaDexId)
             {
                 ParentId = parent!.Id
             };
 
-            var delete = new Permission((int)PermissionCode.KnowledgeBasePostPersonAssignmentDelete, nameof(PermissionCode.KnowledgeBasePostPersonAssignmentDelete), context.DralaDexId)
+            var delete = new Permission((int)PermissionCode.PossibilityToRemoveAssignmentPersonToKnowledgeBasePost, nameof(PermissionCode.PossibilityToRemoveAssignmentPersonToKnowledgeBasePost), context.DralaDexId)
             {
                 ParentId = parent!.Id
             };
@@ -38,8 +37,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             await context.CommitAsync();
 
             await MissingRolePermissionsService.AddForAdminRole(context, [
-                (int)PermissionCode.KnowledgeBasePostPersonAssignmentAdd,
-                (int)PermissionCode.KnowledgeBasePostPersonAssignmentDelete
+                (int)PermissionCode.PossibilityToAssignPersonToKnowledgeBasePost,
+                (int)PermissionCode.PossibilityToRemoveAssignmentPersonToKnowledgeBasePost
             ]);
         }
     }

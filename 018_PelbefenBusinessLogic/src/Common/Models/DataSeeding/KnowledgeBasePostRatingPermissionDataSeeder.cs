@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.Helpdesk.Models.Helpdesk.Services;
 using Pelbefen.Domain.Entities.Permissions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models.Permissions;
@@ -19,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // returned, the dereference below throws.
             var permission = (await context.Permissions.GetAll(193)).Data.FirstOrDefault();
 
-            var knowledgeBasePostRatingAdd = new Permission((int)PermissionCode.KnowledgeBasePostRatingAdd, nameof(PermissionCode.KnowledgeBasePostRatingAdd), context.DralaDexId)
+            var knowledgeBasePostRatingAdd = new Permission((int)PermissionCode.PossibilityToRateKnowledgeBasePost, nameof(PermissionCode.PossibilityToRateKnowledgeBasePost), context.DralaDexId)
             {
                 ParentId = permission!.Id
             };
@@ -33,7 +32,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             
 
              await MissingRolePermissionsService.AddForAdminRole(context, [
-                (int)PermissionCode.KnowledgeBasePostRatingAdd
+                (int)PermissionCode.PossibilityToRateKnowledgeBasePost
            ]);
         }
     }

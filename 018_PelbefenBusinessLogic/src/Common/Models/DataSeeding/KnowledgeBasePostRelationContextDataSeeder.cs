@@ -17,9 +17,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // All three are PEOPLE relations. Each is identified by its SystemCode Guid, while the
             // English name is only a label.
-            var contributorContext = CreateRelationContext(context, "Contributor", KnowledgeBasePostPersonRelationContextCode.Contributor, KnowledgeBasePostRelationType.PEOPLE);
-            var reviewerContext = CreateRelationContext(context, "Reviewer", KnowledgeBasePostPersonRelationContextCode.Reviewer, KnowledgeBasePostRelationType.PEOPLE);
-            var editorContext = CreateRelationContext(context, "Editor", KnowledgeBasePostPersonRelationContextCode.Editor, KnowledgeBasePostRelationType.PEOPLE);
+            var contributorContext = CreateRelationContext(context, "Contributor", KnowledgeBasePostPersonRelationContextCode.Contributor, KnowledgeBasePostRelationType.PersonToKnowledgeBasePostRelation);
+            var reviewerContext = CreateRelationContext(context, "Reviewer", KnowledgeBasePostPersonRelationContextCode.Reviewer, KnowledgeBasePostRelationType.PersonToKnowledgeBasePostRelation);
+            var editorContext = CreateRelationContext(context, "Editor", KnowledgeBasePostPersonRelationContextCode.Editor, KnowledgeBasePostRelationType.PersonToKnowledgeBasePostRelation);
 
             await context.KnowledgeBasePostRelationContextRepository.AddAsync(contributorContext);
             await context.KnowledgeBasePostRelationContextRepository.AddAsync(reviewerContext);

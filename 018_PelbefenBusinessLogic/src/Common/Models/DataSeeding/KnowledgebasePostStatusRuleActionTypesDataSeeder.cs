@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.Helpdesk.Models.Helpdesk.Services;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.DataAccess.Core.Context;
@@ -23,9 +22,9 @@ public class KnowledgebasePostStatusRuleActionTypesDataSeeder : IDataSeeder
         // 17000 and 18000 place these actions after one another, and all three are visible.
         var types = new List<RuleActionType>
         {
-            CreateType(context, "PublishKnowledgeBasePostArticle",   (int)RuleActionCode.PublishKnowledgeBasePost,     MHModule.HelpDesk,     BusinessObjectType.KnowledgeBasePost,    "Publish article",    "Opublikuj artykuł",          "Artikel veröffentlichen",    "Publicar artículo",    16000, false),
-            CreateType(context, "ArchiveKnowledgeBasePostArticle",   (int)RuleActionCode.ArchiveKnowledgeBasePost,     MHModule.HelpDesk,     BusinessObjectType.KnowledgeBasePost,    "Archive article",    "Archiwizuj artykuł",         "Archivartikel",              "Archivar artículo",    17000, false),
-            CreateType(context, "SetKnowledgeBasePostArticleStatus", (int)RuleActionCode.SetKnowledgeBasePostStatus,  MHModule.HelpDesk,     BusinessObjectType.KnowledgeBasePost,    "Set article status", "Ustaw status artykułu",      "Artikelstatus festlegen",    "Establecer estado del artículo", 18000, false),
+            CreateType(context, "PublishKnowledgeBasePostArticle",   (int)Pelbefen.Shared.RuleActionTypeEnum.PublishKbPost,     MHModule.HelpDesk,     BusinessObjectType.KnowledgeBasePost,    "Publish article",    "Opublikuj artykuł",          "Artikel veröffentlichen",    "Publicar artículo",    16000, false),
+            CreateType(context, "ArchiveKnowledgeBasePostArticle",   (int)Pelbefen.Shared.RuleActionTypeEnum.ArchiveKbPost,     MHModule.HelpDesk,     BusinessObjectType.KnowledgeBasePost,    "Archive article",    "Archiwizuj artykuł",         "Archivartikel",              "Archivar artículo",    17000, false),
+            CreateType(context, "SetKnowledgeBasePostArticleStatus", (int)Pelbefen.Shared.RuleActionTypeEnum.SetKnowledgeBasePostArticleStatus,  MHModule.HelpDesk,     BusinessObjectType.KnowledgeBasePost,    "Set article status", "Ustaw status artykułu",      "Artikelstatus festlegen",    "Establecer estado del artículo", 18000, false),
         };
 
         foreach (var type in types)

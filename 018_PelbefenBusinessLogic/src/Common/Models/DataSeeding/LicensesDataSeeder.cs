@@ -1,3 +1,5 @@
+using AssetCIType = Pelbefen.Domain.Entities.AssetManagement.AssetCITypes.AssetCIType;
+using Path = System.IO.Path;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AssetManagement.AssetCITypes;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
@@ -125,8 +127,8 @@ public class LicensesDataSeeder : IDataSeeder
                 context.DralaDexId,
                 Shared.Common.MHModule.CMDB,
                 Shared.Common.BusinessObjectType.AssetCI,
-                Shared.AttributeDataType.DAOObject,
-                Shared.AttributeControlType.DAOObjectPicker,
+                Shared.AttributeDataType.Reference,
+                Shared.AttributeControlType.SingleSelect,
                 Shared.SystemAttributeCode.AssetLicense,
                 "AssetLicense",
                 "Licencja",

@@ -49,14 +49,14 @@ public class LocationStructureDataAccessLevelDataSeeder : IDataSeeder
     // This existence check lets the seeder run again without adding duplicate levels.
     var accessLevelExists = await context.UserConditionalDataAccessLevelRepository
      .ExistsByAccessLevelTypeForGroup(dataAccessPermission.Id,
-      DataAccessLevelType.LocationStructure);
+      DataAccessLevelType.LocationUnitDataAccessLevel);
 
     if (!accessLevelExists)
      await context.UserConditionalDataAccessLevelRepository.AddAsync(new()
      {
       UserConditionalDataAccessGroupId = dataAccessPermission.Id,
       Name = allName,
-      AccessLevelType = DataAccessLevelType.LocationStructure,
+      AccessLevelType = DataAccessLevelType.LocationUnitDataAccessLevel,
       AccessDenied = "",
       AccessGranted = accessGranted
      });

@@ -19,11 +19,11 @@ internal class MDRebootRuleActionDataSeeder : IDataSeeder
    Id = Guid.NewGuid(),
    DralaDexId = context.DralaDexId,
    ActionName = "MDReboot",
-   ActionCode = (int)MDRuleActionExecutorBaseType.Reboot,
+   ActionCode = (int)Pelbefen.Shared.RuleActionTypeEnum.Reboot,
    Module = MHModule.MobileDeviceManagement,
    OrderIndex = 9500,
    Hidden = false,
-   Name = Translation.CreateSystem($"RuleActionType_Name_{(int)MDRuleActionExecutorBaseType.Reboot}",
+   Name = Translation.CreateSystem($"RuleActionType_Name_{(int)Pelbefen.Shared.RuleActionTypeEnum.Reboot}",
     "Reboot", "Uruchom ponownie", "Neustarten", "Reinicio")
   };
 

@@ -11,20 +11,20 @@ public class MailFilterDataSeeder : IDataSeeder
  public async Task SeedDataAsync(DAOContext context)
  {
   // Throws if the configuration section permission is absent, because parent is then null.
-  var parentPermissions = await context.Permissions.GetAll((int)PermissionCode.ConfigurationSection);
+  var parentPermissions = await context.Permissions.GetAll((int)PermissionCode.FullAccessToSettings);
   var parent = parentPermissions.Data.FirstOrDefault();
 
   // The children are saved with the parent in one add, so they get its id as their parent.
-  var mailFilterPermission = new Permission((int)PermissionCode.ManageMailFilters,
-   PermissionCode.ManageMailFilters.ToString(), context.DralaDexId)
+  var mailFilterPermission = new Permission((int)PermissionCode.FullAccessToMailFilters,
+   PermissionCode.FullAccessToMailFilters.ToString(), context.DralaDexId)
   {
    ParentId = parent.Id,
    Children = new List<Permission>
    {
-    new((int)PermissionCode.ViewMailFilter, PermissionCode.ViewMailFilter.ToString(), context.DralaDexId),
-    new((int)PermissionCode.AddMailFilter, PermissionCode.AddMailFilter.ToString(), context.DralaDexId),
-    new((int)PermissionCode.EditMailFilter, PermissionCode.EditMailFilter.ToString(), context.DralaDexId),
-    new((int)PermissionCode.DeleteMailFilter, PermissionCode.DeleteMailFilter.ToString(), context.DralaDexId)
+    new((int)PermissionCode.AccessToPreviewMailFiltersList, PermissionCode.AccessToPreviewMailFiltersList.ToString(), context.DralaDexId),
+    new((int)PermissionCode.PossibilityToAddMailFilters, PermissionCode.PossibilityToAddMailFilters.ToString(), context.DralaDexId),
+    new((int)PermissionCode.PossibilityToEditMailFilters, PermissionCode.PossibilityToEditMailFilters.ToString(), context.DralaDexId),
+    new((int)PermissionCode.PossibilityToRemoveMailFilters, PermissionCode.PossibilityToRemoveMailFilters.ToString(), context.DralaDexId)
    }
   };
 
@@ -37,11 +37,11 @@ public class MailFilterDataSeeder : IDataSeeder
   // Includes the parent code too, so the admin role gets the whole tree.
   var permissionCodes = new List<int>
   {
-   (int)PermissionCode.ManageMailFilters,
-   (int)PermissionCode.ViewMailFilter,
-   (int)PermissionCode.AddMailFilter,
-   (int)PermissionCode.EditMailFilter,
-   (int)PermissionCode.DeleteMailFilter
+   (int)PermissionCode.FullAccessToMailFilters,
+   (int)PermissionCode.AccessToPreviewMailFiltersList,
+   (int)PermissionCode.PossibilityToAddMailFilters,
+   (int)PermissionCode.PossibilityToEditMailFilters,
+   (int)PermissionCode.PossibilityToRemoveMailFilters
   };
   // Codes with no stored permission are skipped by the grant.
   await MissingRolePermissionsService.AddForAdminRole(context, permissionCodes);

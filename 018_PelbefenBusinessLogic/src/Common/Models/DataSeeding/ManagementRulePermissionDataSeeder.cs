@@ -11,48 +11,48 @@ public class ManagementRulePermissionDataSeeder : IDataSeeder
  public async Task SeedDataAsync(DAOContext context)
  {
   // Throws if the service desk group permission is absent, because parent is then null.
-  var parentPermissions = await context.Permissions.GetAll((int)PermissionCode.ServiceDeskGroup);
+  var parentPermissions = await context.Permissions.GetAll((int)PermissionCode.FullAccessToHelpDesk);
   var parent = parentPermissions.Data.FirstOrDefault();
 
   // Each tree is added with its children in one call, so child ids link to their own root.
-  var managementRulePermission = new Permission((int)PermissionCode.ManagementRules,
-   PermissionCode.ManagementRules.ToString(), context.DralaDexId)
+  var managementRulePermission = new Permission((int)PermissionCode.FullAccessToManagementRuleDefinitions,
+   PermissionCode.FullAccessToManagementRuleDefinitions.ToString(), context.DralaDexId)
   {
    ParentId = parent.Id,
    Children = new List<Permission>
    {
-    new((int)PermissionCode.ViewManagementRule, PermissionCode.ViewManagementRule.ToString(),
+    new((int)PermissionCode.AccessToPreviewManagementRuleDefinitionList, PermissionCode.AccessToPreviewManagementRuleDefinitionList.ToString(),
      context.DralaDexId),
-    new((int)PermissionCode.AddManagementRule, PermissionCode.AddManagementRule.ToString(),
+    new((int)PermissionCode.PossibilityToAddManagementRuleDefinition, PermissionCode.PossibilityToAddManagementRuleDefinition.ToString(),
      context.DralaDexId),
-    new((int)PermissionCode.EditManagementRule, PermissionCode.EditManagementRule.ToString(),
+    new((int)PermissionCode.PossibilityToEditManagementRuleDefinition, PermissionCode.PossibilityToEditManagementRuleDefinition.ToString(),
      context.DralaDexId),
-    new((int)PermissionCode.AdvancedEditingManagementRule,
-     PermissionCode.AdvancedEditingManagementRule.ToString(), context.DralaDexId),
-    new((int)PermissionCode.BlockManagementRule, PermissionCode.BlockManagementRule.ToString(),
+    new((int)PermissionCode.FullAccessToManagementRuleDefinitions,
+     PermissionCode.FullAccessToManagementRuleDefinitions.ToString(), context.DralaDexId),
+    new((int)PermissionCode.FullAccessToManagementRuleDefinitions, PermissionCode.FullAccessToManagementRuleDefinitions.ToString(),
      context.DralaDexId),
-    new((int)PermissionCode.DeleteManagementRule, PermissionCode.DeleteManagementRule.ToString(),
+    new((int)PermissionCode.PossibilityToRemoveManagementRuleDefinition, PermissionCode.PossibilityToRemoveManagementRuleDefinition.ToString(),
      context.DralaDexId),
-    new((int)PermissionCode.ExecuteManagementRule, PermissionCode.ExecuteManagementRule.ToString(),
+    new((int)PermissionCode.FullAccessToManagementRuleDefinitions, PermissionCode.FullAccessToManagementRuleDefinitions.ToString(),
      context.DralaDexId),
-    new((int)PermissionCode.ResetConditionTimeManagementRule,
-     PermissionCode.ResetConditionTimeManagementRule.ToString(), context.DralaDexId),
-    new((int)PermissionCode.AddManagementCondition, PermissionCode.AddManagementCondition.ToString(),
+    new((int)PermissionCode.PossibilityToEditManagementRuleCondition,
+     PermissionCode.PossibilityToEditManagementRuleCondition.ToString(), context.DralaDexId),
+    new((int)PermissionCode.PossibilityToAddManagementRuleCondition, PermissionCode.PossibilityToAddManagementRuleCondition.ToString(),
      context.DralaDexId)
    }
   };
 
   // Rule actions sit beside management rules under the same service desk parent, not beneath them.
-  var permissionAction = new Permission((int)PermissionCode.RuleActions,
-   PermissionCode.RuleActions.ToString(), context.DralaDexId)
+  var permissionAction = new Permission((int)PermissionCode.FullAccessToManagementRuleActionDefinitions,
+   PermissionCode.FullAccessToManagementRuleActionDefinitions.ToString(), context.DralaDexId)
   {
    ParentId = parent.Id,
    Children = new List<Permission>
    {
-    new((int)PermissionCode.ViewRuleAction, PermissionCode.ViewRuleAction.ToString(), context.DralaDexId),
-    new((int)PermissionCode.AddRuleAction, PermissionCode.AddRuleAction.ToString(), context.DralaDexId),
-    new((int)PermissionCode.EditRuleAction, PermissionCode.EditRuleAction.ToString(), context.DralaDexId),
-    new((int)PermissionCode.DeleteRuleAction, PermissionCode.DeleteRuleAction.ToString(),
+    new((int)PermissionCode.AccessToPreviewManagementRuleActionDefinitionList, PermissionCode.AccessToPreviewManagementRuleActionDefinitionList.ToString(), context.DralaDexId),
+    new((int)PermissionCode.PossibilityToAddManagementRuleActionDefinition, PermissionCode.PossibilityToAddManagementRuleActionDefinition.ToString(), context.DralaDexId),
+    new((int)PermissionCode.PossibilityToEditManagementRuleActionDefinition, PermissionCode.PossibilityToEditManagementRuleActionDefinition.ToString(), context.DralaDexId),
+    new((int)PermissionCode.PossibilityToRemoveManagementRuleActionDefinition, PermissionCode.PossibilityToRemoveManagementRuleActionDefinition.ToString(),
      context.DralaDexId)
    }
   };
@@ -65,21 +65,21 @@ public class ManagementRulePermissionDataSeeder : IDataSeeder
   // Must list both roots and every child; a code left out here stays ungranted to admins.
   var permissionCodes = new List<int>
   {
-   (int)PermissionCode.ManagementRules,
-   (int)PermissionCode.ViewManagementRule,
-   (int)PermissionCode.AddManagementRule,
-   (int)PermissionCode.EditManagementRule,
-   (int)PermissionCode.AdvancedEditingManagementRule,
-   (int)PermissionCode.BlockManagementRule,
-   (int)PermissionCode.DeleteManagementRule,
-   (int)PermissionCode.ExecuteManagementRule,
-   (int)PermissionCode.ResetConditionTimeManagementRule,
-   (int)PermissionCode.AddManagementCondition,
-   (int)PermissionCode.RuleActions,
-   (int)PermissionCode.ViewRuleAction,
-   (int)PermissionCode.AddRuleAction,
-   (int)PermissionCode.EditRuleAction,
-   (int)PermissionCode.DeleteRuleAction
+   (int)PermissionCode.FullAccessToManagementRuleDefinitions,
+   (int)PermissionCode.AccessToPreviewManagementRuleDefinitionList,
+   (int)PermissionCode.PossibilityToAddManagementRuleDefinition,
+   (int)PermissionCode.PossibilityToEditManagementRuleDefinition,
+   (int)PermissionCode.FullAccessToManagementRuleDefinitions,
+   (int)PermissionCode.FullAccessToManagementRuleDefinitions,
+   (int)PermissionCode.PossibilityToRemoveManagementRuleDefinition,
+   (int)PermissionCode.FullAccessToManagementRuleDefinitions,
+   (int)PermissionCode.PossibilityToEditManagementRuleCondition,
+   (int)PermissionCode.PossibilityToAddManagementRuleCondition,
+   (int)PermissionCode.FullAccessToManagementRuleActionDefinitions,
+   (int)PermissionCode.AccessToPreviewManagementRuleActionDefinitionList,
+   (int)PermissionCode.PossibilityToAddManagementRuleActionDefinition,
+   (int)PermissionCode.PossibilityToEditManagementRuleActionDefinition,
+   (int)PermissionCode.PossibilityToRemoveManagementRuleActionDefinition
   };
   // Nothing stops a second run from adding the permission trees again; only the role grants are
   // checked.

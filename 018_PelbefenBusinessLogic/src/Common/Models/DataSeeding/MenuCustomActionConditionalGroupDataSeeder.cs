@@ -38,7 +38,7 @@ public class MenuCustomActionConditionalGroupDataSeeder : IDataSeeder
     var accessLevel = new UserConditionalDataAccessLevel
     {
      Name = transl1,
-     AccessLevelType = DataAccessLevelType.MenuCustomAction,
+     AccessLevelType = DataAccessLevelType.DocumentMenuCustomActionDataAccessLevel,
      AccessDenied = "",
      UserConditionalDataAccessGroupId = dataAccessGroup.Id,
      AccessGranted = JsonConvert.SerializeObject(new MenuCustomActionDataAccessLevelParams

@@ -1,15 +1,9 @@
-using Pelbefen.Application.Common.Helpers;
-using Pelbefen.ClientConfiguration.Application.Models.DataSynchronization;
-using Pelbefen.DataAccess.Core.Common.Connections;
+using Pelbefen.Shared.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.Configuration;
 using Pelbefen.Domain.Entities.Synchronization.DataSource;
-using Pelbefen.Domain.Entities.Synchronization.DataSynchronization;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.Configuration.ClientDatabase.Models;
-using Pelbefen.Web.DTO.Synchronization.DataSynchronization.Models;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -50,8 +44,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
-                SourceType = (int)DataSourceType.MicrosoftGraphApi,
-                SourceObjectType = (int)DataSourceObjectType.ApiService,
+                SourceType = (int)DataSourceType.MicrosoftIntune,
+                SourceObjectType = (int)Pelbefen.Shared.AgentTypeEnum.IntuneAgent,
                 DestinationBusinessObject = (int)BusinessObjectType.Computer,
                 ObjectsIdentification = new DataSourceObjectsIdentification
                 {
@@ -66,7 +60,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     AutomaticCreation = true
                 },
                 IsActive = false,
-                Module = (int)GlobalModuleType.DeviceManagement,
+                Module = (int)Pelbefen.Shared.Common.MHModule.MobileDeviceManagement,
                 Name = transl,
                 Sources = new DataSources
                 {

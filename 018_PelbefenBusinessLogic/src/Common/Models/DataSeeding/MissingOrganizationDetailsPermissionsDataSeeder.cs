@@ -12,15 +12,15 @@ public class MissingOrganizationDetailsPermissionsDataSeeder : IDataSeeder
  public async Task SeedDataAsync(DAOContext context)
  {
   // Throws if the config management permission is absent, because parent is then null.
-  var parentPermissions = await context.Permissions.GetAll((int)PermissionCode.ConfigManagement);
+  var parentPermissions = await context.Permissions.GetAll((int)PermissionCode.FullAccessToSettings);
   var parent = parentPermissions.Data.FirstOrDefault();
 
   // Create new parent permissions
   var detailsActions =
-   CreatePermission(PermissionCode.OrganizationDetailsActions, parent.Id, context);
+   CreatePermission(PermissionCode.FullAccessToOrganizationDetailsActions, parent.Id, context);
 
   var structures =
-   CreatePermission(PermissionCode.OrganizationStructures, parent.Id, context);
+   CreatePermission(PermissionCode.FullAccessToOrganizationStructures, parent.Id, context);
 
   // The two new parents are stored before their children; child ids are set here so children can
   // point at them.
@@ -31,58 +31,58 @@ public class MissingOrganizationDetailsPermissionsDataSeeder : IDataSeeder
   // Committed first so the children and moved permissions below refer to stored parents.
   await context.CommitAsync();
 
-  await context.Permissions.AddAsync(CreatePermission(PermissionCode.OrganizationDetailsGetArrayOfLocation,
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToPreviewOrganizationLocationStructureList,
    detailsActions.Id, context));
 
-  await context.Permissions.AddAsync(CreatePermission(PermissionCode.OrganizationDetailsUpdatePolishNames,
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToOrganizationDetailsActions,
    detailsActions.Id, context));
 
-  await context.Permissions.AddAsync(CreatePermission(PermissionCode.OrganizationDetailsGetDictionary,
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToPreviewDictionaryDefinitionsList,
    detailsActions.Id, context));
 
-  await context.Permissions.AddAsync(CreatePermission(PermissionCode.ViewDetails,
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToOrganizationDetails,
    detailsActions.Id, context));
 
-  await context.Permissions.AddAsync(CreatePermission(PermissionCode.EditDetails,
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToEditOrganization,
    detailsActions.Id, context));
 
-  await context.Permissions.AddAsync(CreatePermission(PermissionCode.ViewPositions,
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToPreviewOrganizationStructures,
    detailsActions.Id, context));
 
-  await context.Permissions.AddAsync(CreatePermission(PermissionCode.ExpandPositions,
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToPreviewOrganizationStructures,
    detailsActions.Id, context));
 
-  await context.Permissions.AddAsync(CreatePermission(PermissionCode.AddPositions,
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToAddOrganizationalStructureItem,
    detailsActions.Id, context));
 
-  await context.Permissions.AddAsync(CreatePermission(PermissionCode.EditPositions,
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToEditOrganizationalStructureItem,
    detailsActions.Id, context));
 
-  await context.Permissions.AddAsync(CreatePermission(PermissionCode.DeletePositions,
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToRemoveOrganizationalStructureItem,
    detailsActions.Id, context));
 
-  await context.Permissions.AddAsync(CreatePermission(PermissionCode.MovePositions,
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToEditOrganizationalStructureItem,
    detailsActions.Id, context));
 
-  await context.Permissions.AddAsync(CreatePermission(PermissionCode.ViewScheme,
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToPreviewOrganizationStructures,
    detailsActions.Id, context));
 
   // Moves existing tree-view permissions under the structures node.
-  context.Permissions.EditParent((int)PermissionCode.OrganizationDetailsViewTree, structures.Id);
-  context.Permissions.EditParent((int)PermissionCode.OrganizationDetailsExpandedTree, structures.Id);
-  context.Permissions.EditParent((int)PermissionCode.OrganizationDetailsOrderTree, structures.Id);
-  context.Permissions.EditParent((int)PermissionCode.ViewOrganizationDetailsSummary, structures.Id);
-  context.Permissions.EditParent((int)PermissionCode.ViewOrganizationDetailsTable, structures.Id);
-  context.Permissions.EditParent((int)PermissionCode.ViewOrganizationDictionary, structures.Id);
+  context.Permissions.EditParent((int)PermissionCode.FullAccessToOrganizationDetailsActions, structures.Id);
+  context.Permissions.EditParent((int)PermissionCode.FullAccessToOrganizationDetailsActions, structures.Id);
+  context.Permissions.EditParent((int)PermissionCode.FullAccessToOrganizationDetailsActions, structures.Id);
+  context.Permissions.EditParent((int)PermissionCode.FullAccessToOrganizationDetailsActions, structures.Id);
+  context.Permissions.EditParent((int)PermissionCode.FullAccessToOrganizationDetailsActions, structures.Id);
+  context.Permissions.EditParent((int)PermissionCode.AccessToPreviewDictionaryDefinitionsList, structures.Id);
   // Moves existing detail and movement-request permissions under the actions node.
-  context.Permissions.EditParent((int)PermissionCode.OrganizationDetails, detailsActions.Id);
-  context.Permissions.EditParent((int)PermissionCode.OrganizationImportExport, detailsActions.Id);
-  context.Permissions.EditParent((int)PermissionCode.EmailNotificationsForOrganizationMovementRequests,
+  context.Permissions.EditParent((int)PermissionCode.FullAccessToOrganizationDetailsActions, detailsActions.Id);
+  context.Permissions.EditParent((int)PermissionCode.FullAccessToAssetDataFileImports, detailsActions.Id);
+  context.Permissions.EditParent((int)PermissionCode.PossibilityToAddRequest,
    detailsActions.Id);
-  context.Permissions.EditParent((int)PermissionCode.EditingOrganizationUnitsMovementRequest,
+  context.Permissions.EditParent((int)PermissionCode.PossibilityToAddRequest,
    detailsActions.Id);
-  context.Permissions.EditParent((int)PermissionCode.AddingOrganizationUnitsMovementRequest, detailsActions.Id);
-  context.Permissions.EditParent((int)PermissionCode.DeletingOrganizationUnitsMovementRequest,
+  context.Permissions.EditParent((int)PermissionCode.PossibilityToAddRequest, detailsActions.Id);
+  context.Permissions.EditParent((int)PermissionCode.PossibilityToAddRequest,
    detailsActions.Id);
 
   // Commits new children together with the moved parents.
@@ -90,20 +90,20 @@ public class MissingOrganizationDetailsPermissionsDataSeeder : IDataSeeder
   // Moved permissions are absent here, since the admin role is assumed to hold them already.
   var permissionCodes = new List<int>
   {
-   (int)PermissionCode.OrganizationDetailsGetArrayOfLocation,
-   (int)PermissionCode.OrganizationDetailsUpdatePolishNames,
-   (int)PermissionCode.OrganizationDetailsGetDictionary,
-   (int)PermissionCode.ViewDetails,
-   (int)PermissionCode.EditDetails,
-   (int)PermissionCode.ViewPositions,
-   (int)PermissionCode.ExpandPositions,
-   (int)PermissionCode.AddPositions,
-   (int)PermissionCode.EditPositions,
-   (int)PermissionCode.DeletePositions,
-   (int)PermissionCode.MovePositions,
-   (int)PermissionCode.OrganizationDetailsActions,
-   (int)PermissionCode.OrganizationStructures,
-   (int)PermissionCode.ViewScheme
+   (int)PermissionCode.AccessToPreviewOrganizationLocationStructureList,
+   (int)PermissionCode.FullAccessToOrganizationDetailsActions,
+   (int)PermissionCode.AccessToPreviewDictionaryDefinitionsList,
+   (int)PermissionCode.AccessToOrganizationDetails,
+   (int)PermissionCode.PossibilityToEditOrganization,
+   (int)PermissionCode.AccessToPreviewOrganizationStructures,
+   (int)PermissionCode.AccessToPreviewOrganizationStructures,
+   (int)PermissionCode.PossibilityToAddOrganizationalStructureItem,
+   (int)PermissionCode.PossibilityToEditOrganizationalStructureItem,
+   (int)PermissionCode.PossibilityToRemoveOrganizationalStructureItem,
+   (int)PermissionCode.PossibilityToEditOrganizationalStructureItem,
+   (int)PermissionCode.FullAccessToOrganizationDetailsActions,
+   (int)PermissionCode.FullAccessToOrganizationStructures,
+   (int)PermissionCode.AccessToPreviewOrganizationStructures
   };
 
   await MissingRolePermissionsService.AddForAdminRole(context, permissionCodes);

@@ -3,7 +3,6 @@ using Pelbefen.Shared;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using BusinessLogicResources = Pelbefen.Resources.BusinessLogic.Resources;
 using Pelbefen.BusinessLogic.Services;
 using Pelbefen.DataAccess.Core.Context;
 
@@ -24,16 +23,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             await context.Permissions.EditAsync(existingPermission);
 
             // The Configurations permission must already exist, or the Value access throws.
-            Guid? parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.Configurations);
+            Guid? parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToMobileDeviceConfiguration);
 
-            Permission MobileDeviceConfigurations = Create_MobileDeviceAssociationPermission(context, PermissionCode.MobileDeviceConfigurations, parentId.Value);
-            Permission CRUD_MobileDeviceAssociation = Create_MobileDeviceAssociationPermission(context, PermissionCode.CRUD_MobileDeviceAssociation, parentId.Value);
-            Permission CRUD_MobileDevicePreference = Create_MobileDeviceAssociationPermission(context, PermissionCode.CRUD_MobileDevicePreference, parentId.Value);
-            Permission CRUD_MobileDeviceTag = Create_MobileDeviceAssociationPermission(context, PermissionCode.CRUD_MobileDeviceTag, parentId.Value);
-            Permission CRUD_MobileDeviceTaskType = Create_MobileDeviceAssociationPermission(context, PermissionCode.CRUD_MobileDeviceTaskType, parentId.Value);
-            Permission CRUD_MobileDeviceTaskPool = Create_MobileDeviceAssociationPermission(context, PermissionCode.CRUD_MobileDeviceTaskPool, parentId.Value);
-            Permission CRUD_MobileDeviceTaskState = Create_MobileDeviceAssociationPermission(context, PermissionCode.CRUD_MobileDeviceTaskState, parentId.Value);
-            Permission Mobile_RemarkCategory = Create_MobileDeviceAssociationPermission(context, PermissionCode.Mobile_RemarkCategory, parentId.Value);
+            Permission MobileDeviceConfigurations = Create_MobileDeviceAssociationPermission(context, PermissionCode.FullAccessToMobileDeviceConfiguration, parentId.Value);
+            Permission CRUD_MobileDeviceAssociation = Create_MobileDeviceAssociationPermission(context, PermissionCode.FullAccessToMobileDeviceManagement, parentId.Value);
+            Permission CRUD_MobileDevicePreference = Create_MobileDeviceAssociationPermission(context, PermissionCode.FullAccessToMobileDeviceManagement, parentId.Value);
+            Permission CRUD_MobileDeviceTag = Create_MobileDeviceAssociationPermission(context, PermissionCode.FullAccessToMobileDeviceManagement, parentId.Value);
+            Permission CRUD_MobileDeviceTaskType = Create_MobileDeviceAssociationPermission(context, PermissionCode.FullAccessToMobileDeviceTaks, parentId.Value);
+            Permission CRUD_MobileDeviceTaskPool = Create_MobileDeviceAssociationPermission(context, PermissionCode.FullAccessToMobileDeviceTaks, parentId.Value);
+            Permission CRUD_MobileDeviceTaskState = Create_MobileDeviceAssociationPermission(context, PermissionCode.FullAccessToMobileDeviceTaks, parentId.Value);
+            Permission Mobile_RemarkCategory = Create_MobileDeviceAssociationPermission(context, PermissionCode.FullAccessToMobileDeviceManagement, parentId.Value);
 
 
 
@@ -54,14 +53,14 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
 
             await MissingRolePermissionsService.AddForAdminRole(context,
-                [(int)PermissionCode.MobileDeviceConfigurations,
-                (int)PermissionCode.CRUD_MobileDeviceAssociation,
-                (int)PermissionCode.CRUD_MobileDevicePreference,
-                (int)PermissionCode.CRUD_MobileDeviceTag,
-                (int)PermissionCode.CRUD_MobileDeviceTaskType,
-                (int)PermissionCode.CRUD_MobileDeviceTaskPool,
-                (int)PermissionCode.CRUD_MobileDeviceTaskState,
-                (int)PermissionCode.Mobile_RemarkCategory
+                [(int)PermissionCode.FullAccessToMobileDeviceConfiguration,
+                (int)PermissionCode.FullAccessToMobileDeviceManagement,
+                (int)PermissionCode.FullAccessToMobileDeviceManagement,
+                (int)PermissionCode.FullAccessToMobileDeviceManagement,
+                (int)PermissionCode.FullAccessToMobileDeviceTaks,
+                (int)PermissionCode.FullAccessToMobileDeviceTaks,
+                (int)PermissionCode.FullAccessToMobileDeviceTaks,
+                (int)PermissionCode.FullAccessToMobileDeviceManagement
                 ]);
         }
 

@@ -3,7 +3,6 @@ using Pelbefen.Shared;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using BusinessLogicResources = Pelbefen.Resources.BusinessLogic.Resources;
 using Pelbefen.BusinessLogic.Services;
 using Pelbefen.DataAccess.Core.Context;
 
@@ -18,13 +17,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // MobileDeviceConfigurations must already be seeded, or the Value access throws.
-            Guid? parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.MobileDeviceConfigurations);
-            Permission mobileDeviceActionConfigurations = new Permission((int)PermissionCode.MobileDeviceActionConfigurations, PermissionCode.MobileDeviceActionConfigurations.ToString(), context.DralaDexId, null)
+            Guid? parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToMobileDeviceConfiguration);
+            Permission mobileDeviceActionConfigurations = new Permission((int)PermissionCode.FullAccessToMobileDeviceConfiguration, PermissionCode.FullAccessToMobileDeviceConfiguration.ToString(), context.DralaDexId, null)
             {
                 ParentId = parentId.Value,
                 Children = new List<Permission>()
                 {
-                    new Permission((int)PermissionCode.UpdateMobileDeviceConfigurationActionLocally, PermissionCode.UpdateMobileDeviceConfigurationActionLocally.ToString(), context.DralaDexId, null),
+                    new Permission((int)PermissionCode.FullAccessToMobileDeviceConfiguration, PermissionCode.FullAccessToMobileDeviceConfiguration.ToString(), context.DralaDexId, null),
                 }
             };
 
@@ -33,7 +32,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Only the child is granted to the administrator role, not the
             // MobileDeviceActionConfigurations group itself.
-            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.UpdateMobileDeviceConfigurationActionLocally]);
+            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.FullAccessToMobileDeviceConfiguration]);
         }
     }
 }

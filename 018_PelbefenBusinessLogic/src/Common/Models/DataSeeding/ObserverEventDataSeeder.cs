@@ -39,7 +39,7 @@ public class ObserverEventDataSeeder : IDataSeeder
         // This always adds a new row, so running the seeder again adds a second definition with
         // code 26.
         await context.EventDefinitionRepository.AddAsync(New(26, 0, defIssue));
-        var eventDef10 = (await context.EventDefinitionRepository.GetByCode((int)WorkFlowDefaultRuleEventCode.IssueCommentCreate_InnerIssueProcess))
+        var eventDef10 = (await context.EventDefinitionRepository.GetByCode((int)Pelbefen.Shared.EventType.AddedCommnetToIssue))
             .Data.FirstOrDefault();
         // The rename is skipped when no event with that code exists; the new definition is still
         // added.

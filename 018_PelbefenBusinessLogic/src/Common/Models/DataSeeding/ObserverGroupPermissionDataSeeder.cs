@@ -1,5 +1,4 @@
 using Pelbefen.BusinessLogic.Services;
-using Pelbefen.BusinessLogic.Widgets;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core;
@@ -26,8 +25,8 @@ public class ObserverGroupPermissionDataSeeder : IDataSeeder
             .Data.FirstOrDefault();
 
         var permission504 = new Domain.Entities.Permissions.Permission(
-            (int)PermissionCode.CanManageIssueObserverGroup,
-            Shared.PermissionCode.CanManageIssueObserverGroup.ToString(),
+            (int)PermissionCode.PossibilityToRemoveIssueObserverGroupAssignment,
+            Shared.PermissionCode.PossibilityToRemoveIssueObserverGroupAssignment.ToString(),
             context.DralaDexId,
             null)
         {
@@ -40,7 +39,7 @@ public class ObserverGroupPermissionDataSeeder : IDataSeeder
         // it up.
         await context.CommitAsync();
 
-        await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.CanManageIssueObserverGroup });
-        await MissingRolePermissionsService.AddForIssueAsigneePerson(context, new List<int> { (int)PermissionCode.CanManageIssueObserverGroup });
+        await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.PossibilityToRemoveIssueObserverGroupAssignment });
+        await MissingRolePermissionsService.AddForIssueAsigneePerson(context, new List<int> { (int)PermissionCode.PossibilityToRemoveIssueObserverGroupAssignment });
     }
 }

@@ -7,16 +7,14 @@ using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.Dashboards;
-using Pelbefen.Domain.Entities.Helpers;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.Translations;
-using Pelbefen.Domain.Entities.Types;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Dashboards.Widgets;
 using Pelbefen.Utilities.DataQueries;
 using System;
 using System.Threading.Tasks;
-using static Pelbefen.Shared.Dashboards.Widgets.WidgetParameters;
+using static Pelbefen.Shared.Dashboards.WidgetParameters;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 
@@ -40,26 +38,26 @@ public class OpinionAssessmentOnChangeIssueCategoryDataSeeder : IDataSeeder
             context.DralaDexId,
             "fa-regular fa-pen",
             issueTypeTaskId.Value,
-            generalTranslation: new("Opinion on change", "Opinia zmiany", "Meinung ändern", "Opinión sobre el cambio"),
-            wikiDescription: null,
-            orderIndex: 1,
-            systemCode: SystemCategoryCode.OpinionOnChange);
+            name: new("Opinion on change", "Opinia zmiany", "Meinung ändern", "Opinión sobre el cambio"),
+            description: null,
+            orderIndex: 1, parentId: null,
+            code: SystemCategoryCode.OpinionOnChange);
 
         var assessment = IssueCategory.CreateSystem(
             context.DralaDexId,
             "fa-regular fa-clipboard-check",
             issueTypeTaskId.Value,
-            generalTranslation: new("Assessment on change", "Ocena zmiany", "Änderungsbewertung", "Evaluación del cambio"),
-            wikiDescription: null,
-            orderIndex: 2,
-             systemCode: SystemCategoryCode.AssessmentOnChange);
+            name: new("Assessment on change", "Ocena zmiany", "Änderungsbewertung", "Evaluación del cambio"),
+            description: null,
+            orderIndex: 2, parentId: null,
+             code: SystemCategoryCode.AssessmentOnChange);
 
         await context.IssueCategoryRepository.AddAsync(opinion);
         await context.IssueCategoryRepository.AddAsync(assessment);
 
         // add widgetDef
-        var issueDetailsPanelWidget = WidgetDefinition.CreateSystem(context.DralaDexId, nameof(IssueDetailsPanelWidget),
-               IssuePanelType.OpinionAssessmentOnChangPanel,
+        var issueDetailsPanelWidget = WidgetDefinition.CreateSystem(context.DralaDexId, "IssueDetailsPanelWidget",
+               IssuePanelType.OpinionAssessmentOnChange,
                "Request for change",
                "Wniosek o zmiane",
                "Änderungsantrag",

@@ -1,6 +1,5 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.BusinessLogic.Services;
-using Pelbefen.BusinessLogic.Services.Watchers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Entities.Models.Dashboards;
@@ -8,13 +7,12 @@ using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.Dashboards;
-using Pelbefen.Domain.Entities.Helpers;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using System;
 using System.Threading.Tasks;
-using static Pelbefen.Shared.Dashboards.Widgets.WidgetParameters;
+using static Pelbefen.Shared.Dashboards.WidgetParameters;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 

@@ -1,6 +1,6 @@
+using Pelbefen.Domain.Entities.HelpDesk;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.BusinessLogic.Services;
-using Pelbefen.BusinessLogic.Services.Watchers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Entities.Models.Dashboards;
@@ -8,13 +8,12 @@ using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.Dashboards;
-using Pelbefen.Domain.Entities.Helpers;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using System;
 using System.Threading.Tasks;
-using static Pelbefen.Shared.Dashboards.Widgets.WidgetParameters;
+using static Pelbefen.Shared.Dashboards.WidgetParameters;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 
@@ -30,7 +29,7 @@ public class OpinionAssessmentOnChangeRenameDataSeeder : IDataSeeder
         // "paneltype":26 are found.
         var wgListOld = await context.WidgetDefinitionRepository.Entity
             .Include(x => x.Title.Entries)
-            .Where(x => x.Type == nameof(IssueDetailsPanelWidget) && x.Parameters.Replace(" ", "").ToLower().Contains("\"paneltype\":26"))
+            .Where(x => x.Type == "IssueDetailsPanelWidget" && x.Parameters.Replace(" ", "").ToLower().Contains("\"paneltype\":26"))
             .ToListAsync();
         
         foreach (var wgOld in wgListOld)
@@ -45,7 +44,7 @@ public class OpinionAssessmentOnChangeRenameDataSeeder : IDataSeeder
         // The titles are committed here; the rule action renames run after this commit.
         await context.CommitAsync();
         
-        await context.RuleActionTypeRepository.Rename((int)RuleActionType.IssueLatestCommentTransfer, "[PELBEFEN] Issue latest comment transfer", "[PELBEFEN] Przekaż ostatni komentarz zgłoszenia", "[PELBEFEN] Ausgabe der neuesten Kommentarübertragung");
-        await context.RuleActionTypeRepository.Rename((int)RuleActionType.IssueTransfer, "[KR] [PELBEFEN] Issue transfer", "[KR] [PELBEFEN] Przekaż zgłoszenie", "[KR] [PELBEFEN] Ausgabe übertragen");
+        await context.RuleActionTypeRepository.Rename((int)Pelbefen.Shared.RuleActionTypeEnum.PelbefenTransferIssueComment, "[PELBEFEN] Issue latest comment transfer", "[PELBEFEN] Przekaż ostatni komentarz zgłoszenia", "[PELBEFEN] Ausgabe der neuesten Kommentarübertragung");
+        await context.RuleActionTypeRepository.Rename((int)Pelbefen.Shared.RuleActionTypeEnum.PelbefenTransferIssue, "[KR] [PELBEFEN] Issue transfer", "[KR] [PELBEFEN] Przekaż zgłoszenie", "[KR] [PELBEFEN] Ausgabe übertragen");
     }
 }

@@ -51,7 +51,7 @@ public class OrganizationAndWidgetDefinitionDataAccessLevelDataSeeder : IDataSee
             {
                 Name = allName,
                 UserConditionalDataAccessGroupId = adminCondGroup.Id,
-                AccessLevelType = DataAccessLevelType.OrganizationWithType,
+                AccessLevelType = DataAccessLevelType.OrganizationWithTypeDataAccessLevel,
                 AccessDenied = "",
                 AccessGranted = JsonConvert.SerializeObject(new OrganizationWithTypeDataAccessLevelParams
                 {
@@ -62,7 +62,7 @@ public class OrganizationAndWidgetDefinitionDataAccessLevelDataSeeder : IDataSee
 			{
 				Name = allName,
 				UserConditionalDataAccessGroupId = adminCondGroup.Id,
-				AccessLevelType = DataAccessLevelType.WidgetDefinition,
+				AccessLevelType = DataAccessLevelType.WidgetDefinitionDataAccessLevel,
 				AccessDenied = "",
 				AccessGranted = JsonConvert.SerializeObject(new WidgetDefinitionDataAccessLevelParams
 				{

@@ -13,25 +13,25 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var all = await context.Permissions.GetAll((int)OperationType.OrganizationsForm);
+            var all = await context.Permissions.GetAll((int)Pelbefen.Shared.PermissionCode.FullAccessToOrganizations);
             var parent = all.Data.FirstOrDefault();
 
             // The parent is the first permission returned for the OrganizationsForm operation
             // type. If none is found, parent is null and dereferencing parent.Id throws before
             // anything is added.
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.OrganizationCanEditSlaContracts, parent.Id));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.OrganizationCanAddSlaContracts, parent.Id));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.OrganizationCanDeleteSlaContracts, parent.Id));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.OrganizationCanEditModules, parent.Id));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToPreviewOrganizationSLAContractList, parent.Id));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToPreviewOrganizationSLAContractList, parent.Id));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToPreviewOrganizationSLAContractList, parent.Id));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToEditOrganization, parent.Id));
             await context.CommitAsync();
 
             // Runs after the commit, so the new permissions are saved before they are granted to
             // the admin role.
             await MissingRolePermissionsService.AddForAdminRole(context, [
-                (int)PermissionCode.OrganizationCanEditSlaContracts,
-                (int)PermissionCode.OrganizationCanAddSlaContracts,
-                (int)PermissionCode.OrganizationCanDeleteSlaContracts,
-                (int)PermissionCode.OrganizationCanEditModules,
+                (int)PermissionCode.AccessToPreviewOrganizationSLAContractList,
+                (int)PermissionCode.AccessToPreviewOrganizationSLAContractList,
+                (int)PermissionCode.AccessToPreviewOrganizationSLAContractList,
+                (int)PermissionCode.PossibilityToEditOrganization,
             ]);
 
             Permission CreatePermission(PermissionCode code, Guid? parentId = null)

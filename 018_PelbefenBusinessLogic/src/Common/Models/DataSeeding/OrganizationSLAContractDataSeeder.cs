@@ -54,8 +54,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Label = Translation.CreateSystem($"AttributeDefinition_OrganizationSysytem_Label", labelEn, labelPl, labelDe, labelEs),
                     Required = false,
                     UserDefined = false,
-                    Module = MHModule.Infrastructure,
-                    BusinessObject = BusinessObjectType.OrganizationForm,
+                    Module = (int)MHModule.Infrastructure,
+                    BusinessObject = (int)BusinessObjectType.OrganizationForm,
                     SystemAttributeCode = code,
                     ControlType = controlType,
                     AvailableForForm = availableForForm

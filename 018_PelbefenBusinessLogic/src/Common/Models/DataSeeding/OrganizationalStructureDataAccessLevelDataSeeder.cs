@@ -53,7 +53,7 @@ public class OrganizationalStructureDataAccessLevelDataSeeder : IDataSeeder
             {
                 UserConditionalDataAccessGroupId = adminCondGroup.Id,
                 Name = allName,
-                AccessLevelType = DataAccessLevelType.OrganizationStructure,
+                AccessLevelType = DataAccessLevelType.OrganizationalUnitDataAccessLevel,
                 AccessDenied = "",
                 AccessGranted = JsonConvert.SerializeObject(new OrganizationalStructureDataAccessLevelParams
                 {
@@ -69,7 +69,7 @@ public class OrganizationalStructureDataAccessLevelDataSeeder : IDataSeeder
             {
                 UserConditionalDataAccessGroupId = agentCondGroup.Id,
                 Name = allName,
-                AccessLevelType = DataAccessLevelType.OrganizationStructure,
+                AccessLevelType = DataAccessLevelType.OrganizationalUnitDataAccessLevel,
                 AccessDenied = "",
                 AccessGranted = JsonConvert.SerializeObject(new OrganizationalStructureDataAccessLevelParams
                 {
@@ -85,7 +85,7 @@ public class OrganizationalStructureDataAccessLevelDataSeeder : IDataSeeder
             {
                 UserConditionalDataAccessGroupId = clientCondGroup.Id,
                 Name = allName,
-                AccessLevelType = DataAccessLevelType.OrganizationStructure,
+                AccessLevelType = DataAccessLevelType.OrganizationalUnitDataAccessLevel,
                 AccessDenied = "",
                 AccessGranted = JsonConvert.SerializeObject(new OrganizationalStructureDataAccessLevelParams
                 {

@@ -12,15 +12,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.ConfigurationItemsStructure);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToConfigurationItems);
 
             // parentId.Value throws if the parent code is not found, so the structure permission
             // must be seeded first.
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.ConfigurationItemDetails, parentId.Value));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToConfigurationItemDetails, parentId.Value));
             await context.CommitAsync();
             // The grant comes after the commit, so the new permission row already exists.
             await MissingRolePermissionsService.AddForAdminRole(context, [
-                (int)PermissionCode.ConfigurationItemDetails
+                (int)PermissionCode.AccessToConfigurationItemDetails
             ]);
 
             Domain.Entities.Permissions.Permission CreatePermission(PermissionCode code, Guid parentId)

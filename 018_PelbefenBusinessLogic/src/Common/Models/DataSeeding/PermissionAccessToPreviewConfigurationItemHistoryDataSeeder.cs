@@ -12,9 +12,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.ConfigurationItemsForm);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCIRelationForms);
 
-            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.ConfigurationItemHistoryPreview, parentId.Value, context.DralaDexId));
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.AccessToPreviewConfigurationItemHistory, parentId.Value, context.DralaDexId));
             var doneCnt = await context.CommitAsync();
 
             // The permission is granted to admin only if the commit wrote rows. When nothing is
@@ -22,7 +22,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             if (doneCnt > 0)
             {
                 await MissingRolePermissionsService.AddForAdminRole(context, [
-                    (int)PermissionCode.ConfigurationItemHistoryPreview
+                    (int)PermissionCode.AccessToPreviewConfigurationItemHistory
                 ]);
             }
         }

@@ -13,11 +13,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.ConfigurationItemEditWarehousePLiMidTreatmentsAttributes);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCIAttributes);
 
             // ParentId takes the nullable id as it is. If the parent code is not found, the new
             // permission is saved without a parent.
-            await context.Permissions.AddAsync(new Permission((int)PermissionCode.AddWarehousePLiMidTreatmentSupplier, PermissionCode.AddWarehousePLiMidTreatmentSupplier.ToString(), context.DralaDexId)
+            await context.Permissions.AddAsync(new Permission((int)PermissionCode.PossibilityToAddWarehouseSupplier, PermissionCode.PossibilityToAddWarehouseSupplier.ToString(), context.DralaDexId)
             {
                 ParentId = parentId
             });

@@ -13,12 +13,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // Value throws if ConfigurationItemsForm is missing.
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.ConfigurationItemsForm);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCIRelationForms);
 
-            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.ConfigurationItemNotes, parentId.Value, context.DralaDexId));
-            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.ConfigurationItemUserNotes, parentId.Value, context.DralaDexId));
-            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.ConfigurationItemUserNotes_ViewAll, parentId.Value, context.DralaDexId));
-            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.ConfigurationItemUserNotes_EditAll, parentId.Value, context.DralaDexId));
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.PossibilityToPreviewCINotes, parentId.Value, context.DralaDexId));
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.PossibilityToPreviewCINotes, parentId.Value, context.DralaDexId));
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.PossibilityToPreviewCINotes, parentId.Value, context.DralaDexId));
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.PossibilityToEditCINotes, parentId.Value, context.DralaDexId));
 
             // The four permissions are written in a single commit. They are granted to admin only
             // if that commit saved rows.
@@ -27,10 +27,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             if (doneCnt > 0)
             {
                 await MissingRolePermissionsService.AddForAdminRole(context, [
-                    (int)PermissionCode.ConfigurationItemNotes,
-                    (int)PermissionCode.ConfigurationItemUserNotes,
-                    (int)PermissionCode.ConfigurationItemUserNotes_ViewAll,
-                    (int)PermissionCode.ConfigurationItemUserNotes_EditAll,
+                    (int)PermissionCode.PossibilityToPreviewCINotes,
+                    (int)PermissionCode.PossibilityToPreviewCINotes,
+                    (int)PermissionCode.PossibilityToPreviewCINotes,
+                    (int)PermissionCode.PossibilityToEditCINotes,
                     ]);
             }
         }

@@ -12,17 +12,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.MHIntegrationStructure);
-            var parentPermission = CreatePermission(PermissionCode.MHIntegrations, parentId.Value);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToOrganizationStructures);
+            var parentPermission = CreatePermission(PermissionCode.FullAccessToAccessesAndPermissions, parentId.Value);
 
             // The children get no ParentId of their own. They are linked through the parent's
             // Children collection, so adding the parent also adds them.
             parentPermission.Children = new List<Permission>()
             {
-                CreatePermission(PermissionCode.MHIntegration_DataProviderCredential),
-                CreatePermission(PermissionCode.MHIntegration_BusinessLogicCredential),
-                CreatePermission(PermissionCode.MHIntegration_NotificationProviderCredential),
-                CreatePermission(PermissionCode.MHIntegration_AIProviderCredential)
+                CreatePermission(PermissionCode.FullAccessToCredentials),
+                CreatePermission(PermissionCode.FullAccessToCredentials),
+                CreatePermission(PermissionCode.FullAccessToCredentials),
+                CreatePermission(PermissionCode.FullAccessToCredentials)
             };
 
             await context.Permissions.AddAsync(parentPermission);
@@ -31,11 +31,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // The parent and all four children must be listed for admin, because granting the
             // parent alone does not grant the children.
             await MissingRolePermissionsService.AddForAdminRole(context, [
-                (int)PermissionCode.MHIntegrations,
-                (int)PermissionCode.MHIntegration_DataProviderCredential,
-                (int)PermissionCode.MHIntegration_BusinessLogicCredential,
-                (int)PermissionCode.MHIntegration_NotificationProviderCredential,
-                (int)PermissionCode.MHIntegration_AIProviderCredential
+                (int)PermissionCode.FullAccessToAccessesAndPermissions,
+                (int)PermissionCode.FullAccessToCredentials,
+                (int)PermissionCode.FullAccessToCredentials,
+                (int)PermissionCode.FullAccessToCredentials,
+                (int)PermissionCode.FullAccessToCredentials
             ]);
 
             Permission CreatePermission(PermissionCode code, Guid? parentId = null)

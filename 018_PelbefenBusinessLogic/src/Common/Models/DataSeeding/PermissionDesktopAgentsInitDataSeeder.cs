@@ -12,23 +12,23 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AdministrateStructure);
-            var parentPermission = CreatePermission(PermissionCode.DesktopAgents_Actions, parentId.Value);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToOrganizationStructures);
+            var parentPermission = CreatePermission(PermissionCode.FullAccessToDesktopAgentsManagement, parentId.Value);
 
             // The children are linked through Children and saved together with the parent.
             parentPermission.Children = new List<Permission>()
             {
-                CreatePermission(PermissionCode.DesktopAgents_InitConfigServers),
-                CreatePermission(PermissionCode.DesktopAgents_InitConfigNodes)
+                CreatePermission(PermissionCode.FullAccessToDesktopAgentsManagement),
+                CreatePermission(PermissionCode.FullAccessToDesktopAgentsManagement)
             };
 
             await context.Permissions.AddAsync(parentPermission);
 
             await context.CommitAsync();
             await MissingRolePermissionsService.AddForAdminRole(context, [
-                (int)PermissionCode.DesktopAgents_Actions,
-                (int)PermissionCode.DesktopAgents_InitConfigServers,
-                (int)PermissionCode.DesktopAgents_InitConfigNodes
+                (int)PermissionCode.FullAccessToDesktopAgentsManagement,
+                (int)PermissionCode.FullAccessToDesktopAgentsManagement,
+                (int)PermissionCode.FullAccessToDesktopAgentsManagement
             ]);
 
             Permission CreatePermission(PermissionCode code, Guid? parentId = null)

@@ -11,14 +11,14 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PelbefenComments);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PossibilityToAddIssueCommentsAsInternalEntry);
 
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.PelbefenAdd_Comment_InternalEntry, parentId.Value));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToAddIssueCommentsAsInternalEntry, parentId.Value));
             await context.CommitAsync();
 
             // Granted to the agent roles, not the admin role, unlike the other permission seeders.
             await MissingRolePermissionsService.AddForAgentRoles(context, [
-                (int)PermissionCode.PelbefenAdd_Comment_InternalEntry
+                (int)PermissionCode.PossibilityToAddIssueCommentsAsInternalEntry
             ]);
 
             Domain.Entities.Permissions.Permission CreatePermission(PermissionCode code, Guid parentId)

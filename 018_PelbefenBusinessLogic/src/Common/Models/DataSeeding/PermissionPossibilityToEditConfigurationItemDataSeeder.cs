@@ -15,12 +15,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // FirstOrDefault may return null, and then parentId.Id throws. The parent must be
             // seeded before this runs.
-            var parentId = (await context.Permissions.GetAll((int)OperationType.ConfigurationItemDetails)).Data.FirstOrDefault();
+            var parentId = (await context.Permissions.GetAll((int)Pelbefen.Shared.PermissionCode.AccessToConfigurationItemDetails)).Data.FirstOrDefault();
 
-            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.ConfigurationItemCanBeUpdated, parentId.Id, context.DralaDexId));
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.FullAccessToConfigurationItems, parentId.Id, context.DralaDexId));
             await context.CommitAsync();
             await MissingRolePermissionsService.AddForAdminRole(context, [
-                (int)PermissionCode.ConfigurationItemCanBeUpdated
+                (int)PermissionCode.FullAccessToConfigurationItems
             ]);
         }
     }

@@ -13,12 +13,12 @@ public class PermissionToDiagnosticsDataSeeder : IDataSeeder
 {
     public async Task SeedDataAsync(DAOContext context)
     {
-        const PermissionCode dataCategoryCode = PermissionCode.Diagnostics;
+        const PermissionCode dataCategoryCode = PermissionCode.PossibilityToAddPerson;
 
-        const PermissionCode applicationStateView = PermissionCode.DiagnosticsApplicationStateView;
-        const PermissionCode globalConfigurationParametersView = PermissionCode.DiagnosticsGlobalConfigurationParametersView;
-        const PermissionCode internalizationView = PermissionCode.DiagnosticsInternalizationView;
-        const PermissionCode dralaDexIdView = PermissionCode.DiagnosticsDralaDexIdView;
+        const PermissionCode applicationStateView = PermissionCode.FullAccessToDiagnostics;
+        const PermissionCode globalConfigurationParametersView = PermissionCode.FullAccessToDiagnostics;
+        const PermissionCode internalizationView = PermissionCode.FullAccessToDiagnostics;
+        const PermissionCode dralaDexIdView = PermissionCode.FullAccessToDiagnostics;
 
         var rolesAndPermission = await context.Permissions.GetPermissionIdByCode(90);
         await context.Permissions.AddAsync(Create(dataCategoryCode, rolesAndPermission!.Value, context));

@@ -11,7 +11,7 @@ public class PermissionsAccessToAccessToDocumentsUserPortalDataSeeder : IDataSee
 {
     public async Task SeedDataAsync(DAOContext context)
     {
-        const PermissionCode permissiongCode = PermissionCode.AccessToAccessToDocumentsUserPortal;
+        const PermissionCode permissiongCode = PermissionCode.FullAccessToUserPortal;
 
         // Throws if the parent with code 554 is missing, since Value is read from a null result.
         var parentId = await context.Permissions.GetPermissionIdByCode(554);

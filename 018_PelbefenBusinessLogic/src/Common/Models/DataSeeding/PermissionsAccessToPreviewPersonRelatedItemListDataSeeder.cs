@@ -16,12 +16,12 @@ public class PermissionsAccessToPreviewPersonRelatedItemListDataSeeder : IDataSe
         // access.
         var category = await context.Permissions.GetPermissionIdByCode(258);
 
-        await context.Permissions.AddAsync(Create(PermissionCode.AccessToAccessToPreviewPersonAbsenceTab, category!.Value, context));
-        await context.Permissions.AddAsync(Create(PermissionCode.AccessToAccessToPreviewPersonAssetTab, category!.Value, context));
-        await context.Permissions.AddAsync(Create(PermissionCode.AccessToAccessToPreviewPersonCITab, category!.Value, context));
-        await context.Permissions.AddAsync(Create(PermissionCode.AccessToAccessToPreviewPersonContractTab, category!.Value, context));
-        await context.Permissions.AddAsync(Create(PermissionCode.AccessToAccessToPreviewPersonINTab, category!.Value, context));
-        await context.Permissions.AddAsync(Create(PermissionCode.AccessToAccessToPreviewPersonJiraTab, category!.Value, context));
+        await context.Permissions.AddAsync(Create(PermissionCode.AccessToPreviewPersonAbsenceList, category!.Value, context));
+        await context.Permissions.AddAsync(Create(PermissionCode.AccessToPreviewPersonRelatedAssetInUseList, category!.Value, context));
+        await context.Permissions.AddAsync(Create(PermissionCode.AccessToPreviewCIList, category!.Value, context));
+        await context.Permissions.AddAsync(Create(PermissionCode.AccessToPreviewPersonRelatedAccessPermissionList, category!.Value, context));
+        await context.Permissions.AddAsync(Create(PermissionCode.AccessToPreviewPersonRelatedAccessPermissionList, category!.Value, context));
+        await context.Permissions.AddAsync(Create(PermissionCode.AccessToPreviewPersonRelatedAccessPermissionList, category!.Value, context));
 
         // A single commit saves all six, so they are stored together or not at all before the
         // grant runs.
@@ -33,12 +33,12 @@ public class PermissionsAccessToPreviewPersonRelatedItemListDataSeeder : IDataSe
             context,
             new List<int>()
             {
-                (int)PermissionCode.AccessToAccessToPreviewPersonAbsenceTab,
-                (int)PermissionCode.AccessToAccessToPreviewPersonAssetTab,
-                (int)PermissionCode.AccessToAccessToPreviewPersonCITab,
-                (int)PermissionCode.AccessToAccessToPreviewPersonContractTab,
-                (int)PermissionCode.AccessToAccessToPreviewPersonINTab,
-                (int)PermissionCode.AccessToAccessToPreviewPersonJiraTab
+                (int)PermissionCode.AccessToPreviewPersonAbsenceList,
+                (int)PermissionCode.AccessToPreviewPersonRelatedAssetInUseList,
+                (int)PermissionCode.AccessToPreviewCIList,
+                (int)PermissionCode.AccessToPreviewPersonRelatedAccessPermissionList,
+                (int)PermissionCode.AccessToPreviewPersonRelatedAccessPermissionList,
+                (int)PermissionCode.AccessToPreviewPersonRelatedAccessPermissionList
             });
     }
 

@@ -11,11 +11,11 @@ public class PermissionsAddNewCIRelationDataSeeder : IDataSeeder
 {
     public async Task SeedDataAsync(DAOContext context)
     {
-        const PermissionCode dataCategoryCode = PermissionCode.AddNewCIRelation;
+        const PermissionCode dataCategoryCode = PermissionCode.PossibilityToAddNewCIRelation;
 
         // AddNewCI must already be seeded, otherwise the Value access throws, so this seeder has
         // to run after the AddNewCI one.
-        var category = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AddNewCI);
+        var category = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PossibilityToAddNewCI);
 
         await context.Permissions.AddAsync(Create(dataCategoryCode, category!.Value, context));
         await context.CommitAsync();

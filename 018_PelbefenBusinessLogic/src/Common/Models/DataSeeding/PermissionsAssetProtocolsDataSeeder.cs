@@ -15,13 +15,13 @@ public class PermissionsAssetProtocolsDataSeeder : IDataSeeder
         // Both children share this parent; a missing parent throws on the Value access.
         var category = await context.Permissions.GetPermissionIdByCode(606);
 
-        await context.Permissions.AddAsync(Create(PermissionCode.AssetProtocolsView, category!.Value, context));
-        await context.Permissions.AddAsync(Create(PermissionCode.AssetProtocolsViewDetails, category!.Value, context));
+        await context.Permissions.AddAsync(Create(PermissionCode.AccessToPreviewAssetRelatedProtocolsList, category!.Value, context));
+        await context.Permissions.AddAsync(Create(PermissionCode.AccessToPreviewAssetRelatedProtocolsList, category!.Value, context));
         await context.CommitAsync();
 
         await MissingRolePermissionsService.AddForAdminRole(
             context,
-            new List<int>() { (int)PermissionCode.AssetProtocolsView, (int)PermissionCode.AssetProtocolsViewDetails });
+            new List<int>() { (int)PermissionCode.AccessToPreviewAssetRelatedProtocolsList, (int)PermissionCode.AccessToPreviewAssetRelatedProtocolsList });
     }
 
     private static Permission Create(PermissionCode code, Guid parentId, DAOContext context)

@@ -13,8 +13,8 @@ public class PermissionsEditRemoveCIRelationDataSeeder : IDataSeeder
 {
     public async Task SeedDataAsync(DAOContext context)
     {
-        const PermissionCode edit = PermissionCode.EditCIRelation;
-        const PermissionCode remove = PermissionCode.RemoveCIRelation;
+        const PermissionCode edit = PermissionCode.PossibilityToEditCIRelation;
+        const PermissionCode remove = PermissionCode.PossibilityToRemoveCIRelation;
 
 
         // If code 682 is missing, the Value access throws and nothing is added.

@@ -16,8 +16,8 @@ public class PersonAbsenceClientPermissionDataSeeder : IDataSeeder
         // throws.
         var dataAccessParent = (await context.Permissions.GetAll(554)).Data.FirstOrDefault();
         var permission = new Permission(
-            (int)PermissionCode.PersonAbsences,
-            PermissionCode.PersonAbsences.ToString(),
+            (int)PermissionCode.ClientFullAccessToPersonAbsence,
+            PermissionCode.ClientFullAccessToPersonAbsence.ToString(),
             context.DralaDexId)
         {
             ParentId = dataAccessParent.Id

@@ -21,17 +21,14 @@ public class PersonAttributeDefinitionsDataSeeder : IDataSeeder
                 MHModule.CMDB,
                 BusinessObjectType.Person,
                 AttributeDataType.String,
-                AttributeControlType.Input,
+                AttributeControlType.SingleLineText,
                 SystemAttributeCode.PersonFirstName,
                 nameof(SystemAttributeCode.PersonFirstName),
                 "Imię",
                 "First name",
                 "Vorname",
                 "Nombre",
-                isRequired: true,
-                isVisibleOnClientWebCard: true,
-                isVisibleInTile: true,
-                isDefaultInClientForm: false),
+                required: true),
 
             // Last name
             AttributeDefinition.CreateSystem(
@@ -39,17 +36,14 @@ public class PersonAttributeDefinitionsDataSeeder : IDataSeeder
                 MHModule.CMDB,
                 BusinessObjectType.Person,
                 AttributeDataType.String,
-                AttributeControlType.Input,
+                AttributeControlType.SingleLineText,
                 SystemAttributeCode.PersonLastName,
                 nameof(SystemAttributeCode.PersonLastName),
                 "Nazwisko",
                 "Surname",
                 "Nachname",
                 "Apellido",
-                isRequired: true,
-                isVisibleOnClientWebCard: true,
-                isVisibleInTile: true,
-                isDefaultInClientForm: false)
+                required: true)
         };
 
         // All the definitions are saved in one commit, so a failure stores neither of them.

@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             if (attrPersonEmploymentEndDate == null)
             {
                 var personEmploymentEndDate = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
-                    BusinessObjectType.Person, AttributeDataType.DateTime, AttributeControlType.Calendar, SystemAttributeCode.PersonEmploymentEndDate,
+                    BusinessObjectType.Person, AttributeDataType.DateTime, AttributeControlType.Date, SystemAttributeCode.PersonEmploymentEndDate,
                     "PersonEmploymentEndDate", "Data końca zatrudnienia", "End of employment date", "Datum des Arbeitsendes", "Fecha de finalización del empleo",
                     false, true, true, false); 
                     
@@ -48,7 +48,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             if (attrPersonDeputies == null)
             {
                 var personDeputies = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
-                    BusinessObjectType.Person, AttributeDataType.Person, AttributeControlType.Grid, SystemAttributeCode.PersonDeputies,
+                    BusinessObjectType.Person, AttributeDataType.Reference, AttributeControlType.Grid, SystemAttributeCode.PersonDeputies,
                     "PersonDeputies", "Zastępcy/Vice", "Deputies/Vice", "Stellvertreter/Vize", "Subdirectores/Vicepresidentes",
                     false, true, true, false);
 
@@ -61,7 +61,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             if (attrPersonContacts == null)
             {
                 var personContacts = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
-                    BusinessObjectType.Person, AttributeDataType.Object, AttributeControlType.Grid, SystemAttributeCode.PersonContacts,
+                    BusinessObjectType.Person, AttributeDataType.Reference, AttributeControlType.Grid, SystemAttributeCode.PersonContacts,
                     "PersonContacts", "Kontakty", "Contacts", "Kontakte", "Contactos",
                     false, true, true, false);
 
@@ -74,7 +74,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             if (attrPersonOrganization == null)
             {
                 var personOrganization = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
-                    BusinessObjectType.Person, AttributeDataType.Object, AttributeControlType.Grid, SystemAttributeCode.PersonOrganizationPerson,
+                    BusinessObjectType.Person, AttributeDataType.Reference, AttributeControlType.Grid, SystemAttributeCode.PersonOrganizationPerson,
                     "PersonOrganizationPerson", "Organizacja", "Organization", "Organisation", "Organización",
                     false, true, true, false);
 
@@ -87,7 +87,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             if (attrPersonUserLogin == null)
             {
                 var personUserLogin = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
-                    BusinessObjectType.Person, AttributeDataType.Object, AttributeControlType.Grid, SystemAttributeCode.PersonUserLogin,
+                    BusinessObjectType.Person, AttributeDataType.Reference, AttributeControlType.Grid, SystemAttributeCode.PersonUserLogin,
                     "PersonUserLogin", "Login użytkownika", "User login", "Benutzeranmeldung", "Inicio de sesión de usuario",
                     false, true, true, false);
 
@@ -100,7 +100,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Unlike the attributes, the form is created on every run with no existence check, so
             // each rerun adds another person form.
             var formPerson = FormDefinition.Create(context.DralaDexId, person_form_label,
-                MHModule.HelpDesk, BusinessObjectType.Person, FormDefinitionType.ObjectForm, true, false, true, true);
+                MHModule.HelpDesk, BusinessObjectType.Person, FormDefinitionType.Person, true, false, true, true);
             await context.FormDefinitionRepository.AddAsync(formPerson);
 
             // The fifth argument is the position on the form, 0 to 4 in the order the attributes

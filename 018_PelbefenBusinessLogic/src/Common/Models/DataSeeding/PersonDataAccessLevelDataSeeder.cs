@@ -123,7 +123,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 var accessLevel = new UserConditionalDataAccessLevel()
                 {
                     Name = transl7,
-                    AccessLevelType = DataAccessLevelType.Person,
+                    AccessLevelType = DataAccessLevelType.PersonWithOrganizationDataAccessLevel,
                     AccessDenied = "",
                     AccessGranted = JsonConvert.SerializeObject(new PersonWithOrganizationDataAccessLevelParams
                     {
@@ -196,7 +196,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 var accessLevel = new UserConditionalDataAccessLevel()
                 {
                     Name = transl7,
-                    AccessLevelType = DataAccessLevelType.Person,
+                    AccessLevelType = DataAccessLevelType.PersonWithOrganizationDataAccessLevel,
                     AccessDenied = "",
                     AccessGranted = JsonConvert.SerializeObject(new PersonWithOrganizationDataAccessLevelParams
                     {

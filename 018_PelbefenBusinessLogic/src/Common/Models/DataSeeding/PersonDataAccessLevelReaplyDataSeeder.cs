@@ -14,7 +14,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             #region Arguments
 
-            var accessLevels = await context.UserConditionalDataAccessLevelRepository.GetAllWithAccessLevelType(DataAccessLevelType.Person, null);
+            var accessLevels = await context.UserConditionalDataAccessLevelRepository.GetAllWithAccessLevelType(DataAccessLevelType.PersonWithOrganizationDataAccessLevel, null);
 
             if (!accessLevels.Any())
             {

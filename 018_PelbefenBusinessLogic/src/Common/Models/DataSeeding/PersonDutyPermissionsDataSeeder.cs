@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Permissions;
 using Pelbefen.Shared;
@@ -19,24 +20,24 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var permission = permissionResult.Data.FirstOrDefault();
 
             Permission model = new(
-                (int)PermissionCode.ManageDuties,
-                PermissionCode.ManageDuties.ToString(),
+                (int)PermissionCode.FullAccessToPersonDuty,
+                PermissionCode.FullAccessToPersonDuty.ToString(),
                 context.DralaDexId)
             {
                 ParentId = permission.Id,
                 Children = new List<Permission>()
                 {
-                    new((int)PermissionCode.ViewDuties,
-                        PermissionCode.ViewDuties.ToString(),
+                    new((int)PermissionCode.AccessToPreviewPersonDutyList,
+                        PermissionCode.AccessToPreviewPersonDutyList.ToString(),
                         context.DralaDexId),
-                    new((int)PermissionCode.AddDuty,
-                        PermissionCode.AddDuty.ToString(),
+                    new((int)PermissionCode.PossibilityToAddPersonDuty,
+                        PermissionCode.PossibilityToAddPersonDuty.ToString(),
                         context.DralaDexId),
-                    new((int)PermissionCode.EditDuty,
-                        PermissionCode.EditDuty.ToString(),
+                    new((int)PermissionCode.PossibilityToEditPersonDuty,
+                        PermissionCode.PossibilityToEditPersonDuty.ToString(),
                         context.DralaDexId),
-                    new((int)PermissionCode.DeleteDuty,
-                        PermissionCode.DeleteDuty.ToString(),
+                    new((int)PermissionCode.PossibilityToRemovePersonDuty,
+                        PermissionCode.PossibilityToRemovePersonDuty.ToString(),
                         context.DralaDexId),
                 }
             };

@@ -14,7 +14,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             var personIsVIP = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
-                BusinessObjectType.Person, AttributeDataType.Bit, AttributeControlType.CheckBox, SystemAttributeCode.PersonIsVIP,
+                BusinessObjectType.Person, AttributeDataType.Bit, AttributeControlType.CheckBoxGroup, SystemAttributeCode.PersonIsVIP,
                 "PersonIsVIP", "VIP", "VIP", "VIP", "VIP",
                 false, true, true, false);
 

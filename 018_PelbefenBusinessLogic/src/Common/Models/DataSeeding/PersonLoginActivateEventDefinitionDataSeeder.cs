@@ -17,16 +17,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             switch (context.UserLanguage)
             {
                 case LanguageCode.EN_US:
-                    await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)DatabaseEntityType.PersonLoginUserAccountActivation, 2, "Activating a user account"));
-                    await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)DatabaseEntityType.PersonLoginUserAccountDeactivation, 2, "Deactivating a user account"));
+                    await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)Pelbefen.Shared.EventType.ActivateUserLogin, 2, "Activating a user account"));
+                    await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)Pelbefen.Shared.EventType.DeactivateUserLogin, 2, "Deactivating a user account"));
                     break;
                 case LanguageCode.PL_PL:
-                    await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)DatabaseEntityType.PersonLoginUserAccountActivation, 2, "Aktywacja konta użytkownika"));
-                    await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)DatabaseEntityType.PersonLoginUserAccountDeactivation, 2, "Dezaktywacja konta użytkownika"));
+                    await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)Pelbefen.Shared.EventType.ActivateUserLogin, 2, "Aktywacja konta użytkownika"));
+                    await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)Pelbefen.Shared.EventType.DeactivateUserLogin, 2, "Dezaktywacja konta użytkownika"));
                     break;
                 case LanguageCode.DE_DE:
-                    await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)DatabaseEntityType.PersonLoginUserAccountActivation, 2, "Aktivierung eines Benutzerkontos"));
-                    await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)DatabaseEntityType.PersonLoginUserAccountDeactivation, 2, "Deaktivierung eines Benutzerkontos"));
+                    await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)Pelbefen.Shared.EventType.ActivateUserLogin, 2, "Aktivierung eines Benutzerkontos"));
+                    await context.EventDefinitionRepository.AddAsync(CreateEventDefinition((int)Pelbefen.Shared.EventType.DeactivateUserLogin, 2, "Deaktivierung eines Benutzerkontos"));
                     break;
             }
 

@@ -10,19 +10,19 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Requires an existing PersonNonAdmin permission. If there is none, FirstOrDefault
             // returns null and reading .Id throws.
-            var basePermission = (await context.Permissions.GetAll((int)PermissionCode.PersonNonAdmin)).Data.FirstOrDefault()!;
+            var basePermission = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToPersonDetailsActions)).Data.FirstOrDefault()!;
             // Adds a second PersonNonAdmin node under the existing one, with Logout as its only
             // child. The whole subtree is saved through one AddAsync on the parent.
-            var parent = new Permission((int)PermissionCode.PersonNonAdmin, PermissionCode.PersonNonAdmin.ToString(), context.DralaDexId) { ParentId = basePermission.Id,
+            var parent = new Permission((int)PermissionCode.FullAccessToPersonDetailsActions, PermissionCode.FullAccessToPersonDetailsActions.ToString(), context.DralaDexId) { ParentId = basePermission.Id,
                                                                                                                                                                 Children = [
-                                                                                                                                                                    new Permission((int)PermissionCode.Logout, PermissionCode.Logout.ToString(), context.DralaDexId)
+                                                                                                                                                                    new Permission((int)PermissionCode.PossibilityToLogoutPerson, PermissionCode.PossibilityToLogoutPerson.ToString(), context.DralaDexId)
                                                                                                                                                                 ] };
             await context.Permissions.AddAsync(parent);
             await context.CommitAsync();
 
             // Runs after the commit, so the new Logout permission is in the database when it is
             // granted to the admin role.
-            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.Logout]);
+            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PossibilityToLogoutPerson]);
         }
     }
 }

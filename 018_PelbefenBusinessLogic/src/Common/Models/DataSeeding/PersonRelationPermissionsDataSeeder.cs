@@ -14,42 +14,42 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // PersonNonAdmin must exist. A null id makes .Value throw before anything is added.
-            var parentPerson = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PersonNonAdmin);
+            var parentPerson = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPersonDetailsActions);
             // PersonDetails and PersonLicenseAndDevice are leaf permissions hung straight under
             // PersonNonAdmin, outside the PersonDetailAction subtree.
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.PersonDetails, parentPerson!.Value));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.PersonLicenseAndDevice, parentPerson!.Value));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToPersonDetailsActions, parentPerson!.Value));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToMobileDeviceManagement, parentPerson!.Value));
             // One nested graph: PersonDetailAction holds seven section nodes. PersonAssets,
             // PersonDocuments, PersonAttachments and PersonProtocols each carry their own
             // children. Only the root gets an explicit ParentId; the children are linked through
             // the Children collections.
-            var personDetails = new Permission((int)PermissionCode.PersonDetailAction, PermissionCode.PersonDetailAction.ToString(), context.DralaDexId) { ParentId = parentPerson.Value,
+            var personDetails = new Permission((int)PermissionCode.FullAccessToPersonDetailsActions, PermissionCode.FullAccessToPersonDetailsActions.ToString(), context.DralaDexId) { ParentId = parentPerson.Value,
                                                                                                                                                                Children = [
-                                                                                                                                                                   new Permission((int)PermissionCode.PersonContacts, PermissionCode.PersonContacts.ToString(), context.DralaDexId),
-                                                                                                                                                                   new Permission((int)PermissionCode.PersonLogins, PermissionCode.PersonLogins.ToString(), context.DralaDexId),
-                                                                                                                                                                   new Permission((int)PermissionCode.PersonOrganizations, PermissionCode.PersonOrganizations.ToString(), context.DralaDexId),
-                                                                                                                                                                   new Permission((int)PermissionCode.PersonAssets, PermissionCode.PersonAssets.ToString(), context.DralaDexId)
+                                                                                                                                                                   new Permission((int)PermissionCode.FullAccessToPersonRelatedContacts, PermissionCode.FullAccessToPersonRelatedContacts.ToString(), context.DralaDexId),
+                                                                                                                                                                   new Permission((int)PermissionCode.FullAccessToPersonRelatedLogins, PermissionCode.FullAccessToPersonRelatedLogins.ToString(), context.DralaDexId),
+                                                                                                                                                                   new Permission((int)PermissionCode.AccessToPreviewOrganizationPersonList, PermissionCode.AccessToPreviewOrganizationPersonList.ToString(), context.DralaDexId),
+                                                                                                                                                                   new Permission((int)PermissionCode.FullAccessToPersonRelatedAssets, PermissionCode.FullAccessToPersonRelatedAssets.ToString(), context.DralaDexId)
                                                                                                                                                                        {
                                                                                                                                                                            Children = [
-                                                                                                                                                                               new Permission((int)PermissionCode.PersonLicenses, PermissionCode.PersonLicenses.ToString(), context.DralaDexId)
+                                                                                                                                                                               new Permission((int)PermissionCode.FullAccessToLicenses, PermissionCode.FullAccessToLicenses.ToString(), context.DralaDexId)
                                                                                                                                                                            ]
                                                                                                                                                                        },
-                                                                                                                                                                   new Permission((int)PermissionCode.PersonDocuments, PermissionCode.PersonDocuments.ToString(), context.DralaDexId)
+                                                                                                                                                                   new Permission((int)PermissionCode.FullAccessToPersonRelatedDocuments, PermissionCode.FullAccessToPersonRelatedDocuments.ToString(), context.DralaDexId)
                                                                                                                                                                        {
                                                                                                                                                                            Children = [
-                                                                                                                                                                               new Permission((int)PermissionCode.DocumentsToFilling, PermissionCode.DocumentsToFilling.ToString(), context.DralaDexId)
+                                                                                                                                                                               new Permission((int)PermissionCode.FullAccessToDocuments, PermissionCode.FullAccessToDocuments.ToString(), context.DralaDexId)
                                                                                                                                                                            ],
                                                                                                                                                                        },
-                                                                                                                                                                   new Permission((int)PermissionCode.PersonAttachments, PermissionCode.PersonAttachments.ToString(), context.DralaDexId)
+                                                                                                                                                                   new Permission((int)PermissionCode.FullAccessToPersonRelatedAttachments, PermissionCode.FullAccessToPersonRelatedAttachments.ToString(), context.DralaDexId)
                                                                                                                                                                        {
                                                                                                                                                                            Children = [
-                                                                                                                                                                               new Permission((int)PermissionCode.AttachmentAddOrDelete, PermissionCode.AttachmentAddOrDelete.ToString(), context.DralaDexId),
-                                                                                                                                                                               new Permission((int)PermissionCode.AttachmentDownload, PermissionCode.AttachmentDownload.ToString(), context.DralaDexId)
+                                                                                                                                                                               new Permission((int)PermissionCode.PossibilityToAddPersonRelatedAttachment, PermissionCode.PossibilityToAddPersonRelatedAttachment.ToString(), context.DralaDexId),
+                                                                                                                                                                               new Permission((int)PermissionCode.PossibilityToDownloadIssueRelatedAttachment, PermissionCode.PossibilityToDownloadIssueRelatedAttachment.ToString(), context.DralaDexId)
                                                                                                                                                                            ],
                                                                                                                                                                        },
-                                                                                                                                                                   new Permission((int)PermissionCode.PersonProtocols, PermissionCode.PersonProtocols.ToString(), context.DralaDexId)
+                                                                                                                                                                   new Permission((int)PermissionCode.FullAccessToPersonProtocols, PermissionCode.FullAccessToPersonProtocols.ToString(), context.DralaDexId)
                                                                                                                                                                        {
-                                                                                                                                                                           Children = [ new Permission((int)PermissionCode.ModifyReturnInProtocols, PermissionCode.ModifyReturnInProtocols.ToString(), context.DralaDexId) ],
+                                                                                                                                                                           Children = [ new Permission((int)PermissionCode.FullAccessToPersonProtocols, PermissionCode.FullAccessToPersonProtocols.ToString(), context.DralaDexId) ],
                                                                                                                                                                        },
                                                                                                                                                                ] };
             // Adding the root adds its whole subtree. The commit that follows must come before the
@@ -59,85 +59,85 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // This list must cover every code created above, all 15 of them including the two
             // direct leaves, or the admin role lacks some of them. Add new nodes here too.
-            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PersonDetailAction, (int)PermissionCode.PersonContacts,  (int)PermissionCode.PersonLogins, (int)PermissionCode.PersonOrganizations,
-                                                                          (int)PermissionCode.PersonAssets, (int)PermissionCode.PersonDocuments, (int)PermissionCode.PersonAttachments, (int)PermissionCode.PersonProtocols,
-                                                                          (int)PermissionCode.DocumentsToFilling, (int)PermissionCode.AttachmentAddOrDelete, (int)PermissionCode.AttachmentDownload,
-                                                                          (int)PermissionCode.PersonDetails, (int)PermissionCode.PersonLicenseAndDevice, (int)PermissionCode.ModifyReturnInProtocols, (int)PermissionCode.PersonLicenses]);
+            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.FullAccessToPersonDetailsActions, (int)PermissionCode.FullAccessToPersonRelatedContacts,  (int)PermissionCode.FullAccessToPersonRelatedLogins, (int)PermissionCode.AccessToPreviewOrganizationPersonList,
+                                                                          (int)PermissionCode.FullAccessToPersonRelatedAssets, (int)PermissionCode.FullAccessToPersonRelatedDocuments, (int)PermissionCode.FullAccessToPersonRelatedAttachments, (int)PermissionCode.FullAccessToPersonProtocols,
+                                                                          (int)PermissionCode.FullAccessToDocuments, (int)PermissionCode.PossibilityToAddPersonRelatedAttachment, (int)PermissionCode.PossibilityToDownloadIssueRelatedAttachment,
+                                                                          (int)PermissionCode.FullAccessToPersonDetailsActions, (int)PermissionCode.FullAccessToMobileDeviceManagement, (int)PermissionCode.FullAccessToPersonProtocols, (int)PermissionCode.FullAccessToLicenses]);
 
             // Ids are looked up again by code because the entities were built without explicit
             // Ids. These lookups depend on the commit above.
-            var personDetailsActionParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PersonDetailAction);
-            var assetsParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PersonAssets);
-            var protocolsParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PersonProtocols);
-            var documentParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PersonDocuments);
-            var attachmentParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PersonAttachments);
-            var contactParentId  = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PersonContacts);
-            var loginParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PersonLogins);
-            var organizationsParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PersonOrganizations);
+            var personDetailsActionParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPersonDetailsActions);
+            var assetsParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPersonRelatedAssets);
+            var protocolsParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPersonProtocols);
+            var documentParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPersonRelatedDocuments);
+            var attachmentParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPersonRelatedAttachments);
+            var contactParentId  = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPersonRelatedContacts);
+            var loginParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPersonRelatedLogins);
+            var organizationsParentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AccessToPreviewOrganizationPersonList);
             // Each existing permission is expected to be present. A missing one yields null and
             // the ParentId assignment throws, leaving the edits made so far uncommitted.
-            var permissionPersonDetailChange = (await context.Permissions.GetAll((int)PermissionCode.PersonDetailChange)).Data.FirstOrDefault()!;
+            var permissionPersonDetailChange = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToPersonDetailsActions)).Data.FirstOrDefault()!;
             // GetValueOrDefault turns a missing parent lookup into Guid.Empty instead of throwing,
             // so a failed lookup would silently point the permission at an empty parent id.
             permissionPersonDetailChange.ParentId = personDetailsActionParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionPersonDetailChange);
-            var permissionPersonDetailPortfolioChange = (await context.Permissions.GetAll((int)PermissionCode.PersonDetailPortfolioChange)).Data.FirstOrDefault()!;
+            var permissionPersonDetailPortfolioChange = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToPersonDetailsActions)).Data.FirstOrDefault()!;
             permissionPersonDetailPortfolioChange.ParentId = personDetailsActionParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionPersonDetailPortfolioChange);
-            var permissionChangingActiveLicensesPortfolio = (await context.Permissions.GetAll((int)PermissionCode.ChangingActiveLicensesPortfolio)).Data.FirstOrDefault()!;
+            var permissionChangingActiveLicensesPortfolio = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToLicenses)).Data.FirstOrDefault()!;
             permissionChangingActiveLicensesPortfolio.ParentId = assetsParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionChangingActiveLicensesPortfolio);
-            var permissionChangingEquipmentStatus = (await context.Permissions.GetAll((int)PermissionCode.ChangingEquipmentStatus)).Data.FirstOrDefault()!;
+            var permissionChangingEquipmentStatus = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToIssueStatuses)).Data.FirstOrDefault()!;
             // ChangingEquipmentStatus and ChangeLicenseStatus both move under PersonProtocols.
             permissionChangingEquipmentStatus.ParentId = protocolsParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionChangingEquipmentStatus);
-            var permissionChangeLicenseStatus = (await context.Permissions.GetAll((int)PermissionCode.ChangeLicenseStatus)).Data.FirstOrDefault()!;
+            var permissionChangeLicenseStatus = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditIssueStatus)).Data.FirstOrDefault()!;
             permissionChangeLicenseStatus.ParentId = protocolsParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionChangeLicenseStatus);
-            var permissionDocumentFilling = (await context.Permissions.GetAll((int)PermissionCode.DocumentFilling)).Data.FirstOrDefault()!;
+            var permissionDocumentFilling = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToManageDocument)).Data.FirstOrDefault()!;
             permissionDocumentFilling.ParentId = documentParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionDocumentFilling);
-            var permissionAttachmentFilling = (await context.Permissions.GetAll((int)PermissionCode.AttachmentFilling)).Data.FirstOrDefault()!;
+            var permissionAttachmentFilling = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToPersonRelatedAttachments)).Data.FirstOrDefault()!;
             permissionAttachmentFilling.ParentId = attachmentParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionAttachmentFilling);
 
             // Login and LoginChange both move under PersonLogins.
-            var permissionLogin = (await context.Permissions.GetAll((int)PermissionCode.Login)).Data.FirstOrDefault()!;
+            var permissionLogin = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToPersonRelatedLogins)).Data.FirstOrDefault()!;
             permissionLogin.ParentId = loginParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionLogin);
 
-            var permissionLoginChange = (await context.Permissions.GetAll((int)PermissionCode.LoginChange)).Data.FirstOrDefault()!;
+            var permissionLoginChange = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditUserLogin)).Data.FirstOrDefault()!;
             permissionLoginChange.ParentId = loginParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionLoginChange);
 
             // The organization, location, floor and building detail permissions all move under
             // PersonOrganizations.
-            var permissionAparyment_OrganizationDetails = (await context.Permissions.GetAll((int)PermissionCode.Aparyment_OrganizationDetails)).Data.FirstOrDefault()!;
+            var permissionAparyment_OrganizationDetails = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewOrganizationPersonList)).Data.FirstOrDefault()!;
             permissionAparyment_OrganizationDetails.ParentId = organizationsParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionAparyment_OrganizationDetails);
 
-            var permissionLocation_LocationDetails = (await context.Permissions.GetAll((int)PermissionCode.Location_LocationDetails)).Data.FirstOrDefault()!;
+            var permissionLocation_LocationDetails = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewOrganizationLocationStructureList)).Data.FirstOrDefault()!;
             permissionLocation_LocationDetails.ParentId = organizationsParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionLocation_LocationDetails);
 
-            var permissionFloor_FloorDetails = (await context.Permissions.GetAll((int)PermissionCode.Floor_FloorDetails)).Data.FirstOrDefault()!;
+            var permissionFloor_FloorDetails = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewAccessAndPermissionList)).Data.FirstOrDefault()!;
             permissionFloor_FloorDetails.ParentId = organizationsParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionFloor_FloorDetails);
 
-            var permissionBuilding_BuildingDetails = (await context.Permissions.GetAll((int)PermissionCode.Building_BuildingDetails)).Data.FirstOrDefault()!;
+            var permissionBuilding_BuildingDetails = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewAccessAndPermissionList)).Data.FirstOrDefault()!;
             permissionBuilding_BuildingDetails.ParentId = organizationsParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionBuilding_BuildingDetails);
 
             // ContactDetail, ContactAddOrDelete and ContactChange move under PersonContacts.
-            var permissionContactDetail = (await context.Permissions.GetAll((int)PermissionCode.ContactDetail)).Data.FirstOrDefault()!;
+            var permissionContactDetail = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewContactList)).Data.FirstOrDefault()!;
             permissionContactDetail.ParentId = contactParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionContactDetail);
 
-            var permissionContactAddOrDelete = (await context.Permissions.GetAll((int)PermissionCode.ContactAddOrDelete)).Data.FirstOrDefault()!;
+            var permissionContactAddOrDelete = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToAddContact)).Data.FirstOrDefault()!;
             permissionContactAddOrDelete.ParentId = contactParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionContactAddOrDelete);
 
-            var permissionContactChange = (await context.Permissions.GetAll((int)PermissionCode.ContactChange)).Data.FirstOrDefault()!;
+            var permissionContactChange = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditContact)).Data.FirstOrDefault()!;
             permissionContactChange.ParentId = contactParentId.GetValueOrDefault();
             await context.Permissions.EditAsync(permissionContactChange);
 

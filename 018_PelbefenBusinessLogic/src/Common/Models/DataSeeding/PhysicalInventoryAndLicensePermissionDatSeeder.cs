@@ -9,14 +9,14 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // AdvancedFunctions must exist, or .Value throws before anything is added.
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AdvancedFunctions);
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.PhysicalInventory, parentId!.Value));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.LicenseInventory, parentId!.Value));
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPhysicalInventory);
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToPhysicalInventory, parentId!.Value));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToPhysicalInventory, parentId!.Value));
             await context.CommitAsync();
 
             // The grant runs after the commit so the two new permissions exist when the admin role
             // receives them.
-            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PhysicalInventory, (int)PermissionCode.LicenseInventory]);
+            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.FullAccessToPhysicalInventory, (int)PermissionCode.FullAccessToPhysicalInventory]);
 
             Permission CreatePermission(PermissionCode code, Guid parentId)
             {

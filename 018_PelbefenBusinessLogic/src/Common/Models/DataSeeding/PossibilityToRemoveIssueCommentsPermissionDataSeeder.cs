@@ -10,13 +10,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // IssuesAndRequests must exist. Without it, parentIssue is null and reading .Id
             // throws.
-            var parentIssue = (await context.Permissions.GetAll((int)PermissionCode.IssuesAndRequests)).Data.FirstOrDefault()!;
-            var controlPanel = new Permission((int)PermissionCode.RemoveIssueComments, PermissionCode.RemoveIssueComments.ToString(), context.DralaDexId) { ParentId = parentIssue.Id };
+            var parentIssue = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToAddRequest)).Data.FirstOrDefault()!;
+            var controlPanel = new Permission((int)PermissionCode.PossibilityToRemoveIssueComments, PermissionCode.PossibilityToRemoveIssueComments.ToString(), context.DralaDexId) { ParentId = parentIssue.Id };
             await context.Permissions.AddAsync(controlPanel);
             await context.CommitAsync();
 
             // Grants the new permission to the admin role only after it has been committed.
-            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.RemoveIssueComments]);
+            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PossibilityToRemoveIssueComments]);
         }
     }
 }

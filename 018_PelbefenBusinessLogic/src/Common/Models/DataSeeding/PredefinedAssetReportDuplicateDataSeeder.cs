@@ -1,10 +1,10 @@
+using Pelbefen.Shared.Dashboards;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.ReportDefinitions;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
-using Pelbefen.Shared.Charting;
 using System;
 using System.Threading.Tasks;
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
@@ -120,8 +120,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 DralaDexId = _context.DralaDexId,
                 Name = Translation.CreateSystem("ReportDefinition_" + name + "_Name", nameEn, namePl, nameDe, nameEs),
                 Description = "...",
-                ChartType = ChartType.Card,
-                Module = ChartReportModule.AssetOverview,
+                ChartType = ChartType.Counter,
+                Module = ChartReportModule.AssetManagement,
                 ReportType = (int)ReportTypeCode.Card,
                 DataParameters = dataParameters
             };

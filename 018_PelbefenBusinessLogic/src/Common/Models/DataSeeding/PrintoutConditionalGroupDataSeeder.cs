@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     var accessLevel = new UserConditionalDataAccessLevel()
                     {
                         Name = transl1,
-                        AccessLevelType = DataAccessLevelType.PrintoutGCAL,
+                        AccessLevelType = DataAccessLevelType.PrintoutDataAccessLevel,
                         AccessDenied = "",
                         UserConditionalDataAccessGroupId = accessGroup.Id,
                         AccessGranted = JsonConvert.SerializeObject(new PrintoutDataAccessLevelParams { AnyPrintout = true })

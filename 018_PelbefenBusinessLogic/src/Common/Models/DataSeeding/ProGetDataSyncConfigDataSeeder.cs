@@ -32,9 +32,9 @@ public class ProgetDataSyncConfigDataSeeder : IDataSeeder
         {
             Id = Guid.NewGuid(),
             DralaDexId = context.DralaDexId,
-            SourceType = SynchronizationSourceType.PROGET,
+            SourceType = (int)Pelbefen.Shared.DataSourceType.Proget,
             DestinationObjectTypeId = await context.AssetCITypesRepository.GetAssetCITypeIdBySystemTypeCode(Shared.AssetManagement.SystemAssetCITypeCode.MobileDevice),
-            DestinationBusinessObject = Shared.Common.BusinessObjectType.AssetCI,
+            DestinationBusinessObject = (int)Shared.Common.BusinessObjectType.AssetCI,
             ObjectsIdentification = new DataSourceObjectsIdentification
             {
                 IdentificationAttributes =
@@ -102,7 +102,7 @@ public class ProgetDataSyncConfigDataSeeder : IDataSeeder
             },
             SynchronizationOptions = new DataSourceSyncOptions { AutomaticCreation = true },
             IsActive = false,
-            Module = Module.INVENTORY,
+            Module = (int)Pelbefen.Shared.Common.MHModule.Inventory,
             Name = transl1,
             Sources = new DataSources { SourceList = [] }
         };

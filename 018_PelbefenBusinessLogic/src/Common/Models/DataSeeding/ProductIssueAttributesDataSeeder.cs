@@ -1,16 +1,13 @@
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.Assets;
 using Pelbefen.DataAccess.Entities.Models.Permissions;
-using Pelbefen.Domain.Entities.CMDB.Assets;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Permissions;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Shared.Common;
-using Pelbefen.Utilities.Guards;
 using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
@@ -22,7 +19,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Creates the system "IssueProducts" attribute as a data grid with checkboxes, named
             // in PL/EN/DE/ES. It is added unconditionally, so running the seeder again creates a
             // duplicate.
-            AttributeDefinition attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, 0, 0, AttributeDataType.AssetCIGrid, AttributeControlType.DatagridCheckbox, SystemAttributeCode.IssueProducts, 
+            AttributeDefinition attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, 0, 0, AttributeDataType.Reference, AttributeControlType.DatagridCheckbox, SystemAttributeCode.IssueProducts, 
                 nameof(SystemAttributeCode.IssueProducts), "Produkty", "Products", "Produkte", "Productos", false, true, true, false);
             await context.AttributeDefinitionDAORepository.AddAsync(attributeDefinition);
             await context.CommitAsync();

@@ -14,18 +14,18 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // The new AssetManagement node is attached under the AccessToAsset permission. If that
             // permission is not found, FirstOrDefault returns null and the Id access below throws.
-            var assetsPermissions = (await context.Permissions.GetAll((int)PermissionCode.AccessToAsset)).Data.FirstOrDefault();
+            var assetsPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToAssetManagement)).Data.FirstOrDefault();
             List<Permission> children =
             [
-                new Permission((int)PermissionCode.AccessToProduct, nameof(PermissionCode.AccessToProduct), context.DralaDexId, null),
-                new Permission((int)PermissionCode.AccessToProductCatalog, nameof(PermissionCode.AccessToProductCatalog), context.DralaDexId, null),
-                new Permission((int)PermissionCode.GridViewProductCatalog, nameof(PermissionCode.GridViewProductCatalog), context.DralaDexId, null),
-                new Permission((int)PermissionCode.AccessToProductIssue, nameof(PermissionCode.AccessToProductIssue), context.DralaDexId, null),
+                new Permission((int)PermissionCode.FullAccessToProducts, nameof(PermissionCode.FullAccessToProducts), context.DralaDexId, null),
+                new Permission((int)PermissionCode.FullAccessToProducts, nameof(PermissionCode.FullAccessToProducts), context.DralaDexId, null),
+                new Permission((int)PermissionCode.AccessToPreviewProductList, nameof(PermissionCode.AccessToPreviewProductList), context.DralaDexId, null),
+                new Permission((int)PermissionCode.FullAccessToProducts, nameof(PermissionCode.FullAccessToProducts), context.DralaDexId, null),
             ];
 
             // The four product permissions are added as children of this node and are saved
             // together with it in one AddAsync.
-            var productPermission = new Permission((int)PermissionCode.AssetManagement, PermissionCode.AssetManagement.ToString(), context.DralaDexId, null)
+            var productPermission = new Permission((int)PermissionCode.FullAccessToAssetManagement, PermissionCode.FullAccessToAssetManagement.ToString(), context.DralaDexId, null)
             {
                 ParentId = assetsPermissions.Id,
                 Children = children

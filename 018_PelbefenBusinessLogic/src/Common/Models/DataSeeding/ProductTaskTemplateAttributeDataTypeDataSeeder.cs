@@ -13,7 +13,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             {
                 // Changes the existing system attribute to a single-select data type. If the
                 // attribute is absent, nothing happens.
-                taskAttribute.DataType = AttributeDataType.SelectSingle;
+                taskAttribute.DataType = AttributeDataType.DictionaryValue;
                 await context.AttributeDefinitionDAORepository.EditAsync(taskAttribute);
                 await context.CommitAsync();
             }

@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 _ => "Form for {0}",
             };
             var productTypes = (await context.ProductTypeRepository.GetAllAsync(new DataQuery().AddWith("Name.Entries"))).Data;
-            var g = await context.FormDefinitionRepository.GetAllByType((int)FormTypeCode.ProductTypes, new());
+            var g = await context.FormDefinitionRepository.GetAllByType((int)Pelbefen.Shared.FormDefinitionType.Product, new());
             var oldform = g.Data.FirstOrDefault();
             // With no old form there is nothing to copy, so no per-type forms are created either.
             if (oldform is null)
@@ -67,7 +67,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     IsWorkflowForm = false,
                     Agent = true,
                     User = true,
-                    Type = (int)FormTypeCode.ProductTypes,
+                    Type = (int)Pelbefen.Shared.FormDefinitionType.Product,
                 };
                 await context.FormDefinitionRepository.AddAsync(form);
                 foreach (var oldFormAttribute in attributesOld)

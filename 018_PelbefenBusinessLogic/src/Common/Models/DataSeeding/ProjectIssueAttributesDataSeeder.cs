@@ -16,10 +16,10 @@ public class ProjectIssueAttributesDataSeeder : IDataSeeder
     public async Task SeedDataAsync(DAOContext context)
     {
         var attr = AttributeDefinition.CreateSystem(
-            mhId: context.DralaDexId,
+            dralaDexId: context.DralaDexId,
             module: Shared.Common.MHModule.CMDB,
-            affectedBOType: Shared.Common.BusinessObjectType.Issue,
-            AttributeDataType.MultiObject,
+            businessObjectType: Shared.Common.BusinessObjectType.Issue,
+            AttributeDataType.Reference,
             AttributeControlType.TextLink,
             SystemAttributeCode.IssueProjects,
             "IssueProjects",

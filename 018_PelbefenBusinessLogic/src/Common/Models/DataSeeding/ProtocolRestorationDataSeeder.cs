@@ -1,3 +1,5 @@
+using Path = System.IO.Path;
+using Pelbefen.Shared;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities;

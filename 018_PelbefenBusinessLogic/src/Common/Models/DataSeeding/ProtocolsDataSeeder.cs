@@ -1,3 +1,4 @@
+using Path = System.IO.Path;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.AssetManagement.Protocols;

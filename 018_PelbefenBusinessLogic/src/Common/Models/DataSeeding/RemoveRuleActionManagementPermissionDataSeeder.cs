@@ -11,10 +11,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             //find id of existing parent Management permission
-            var parentManagement = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.RolesAdministration);
+            var parentManagement = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToRoles);
 
             //find child permissions
-            var RuleActionsAdministrationPermission = (await context.Permissions.GetAll((int)PermissionCode.RuleActionsAdministration)).Data.FirstOrDefault();
+            var RuleActionsAdministrationPermission = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToManagementRuleDefinitions)).Data.FirstOrDefault();
 
             // Nothing is changed when the rule action permission was never seeded.
             if (RuleActionsAdministrationPermission == null)

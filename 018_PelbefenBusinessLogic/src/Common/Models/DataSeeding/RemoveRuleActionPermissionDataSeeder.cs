@@ -9,28 +9,28 @@ public class RemoveRuleActionPermissionDataSeeder : IDataSeeder
     public async Task SeedDataAsync(DAOContext context)
     {
         //find id of existing parent Helpdesk permission
-        var parentHelpdesk = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.Helpdesk);
+        var parentHelpdesk = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToHelpDesk);
 
         //find id of existing parent Document permission
-        var parentDocument = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.ManageAuditTrail);
+        var parentDocument = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AccessToAuditLogons);
 
         //find id of existing parent Management permission
-        var parentManagement = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.RolesAdministration);
+        var parentManagement = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToRoles);
 
 
         //create missing child permissions
-        await context.Permissions.AddAsync(CreatePermission(PermissionCode.AddRuleAction, parentHelpdesk.GetValueOrDefault(), context));
+        await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToAddManagementRuleActionDefinition, parentHelpdesk.GetValueOrDefault(), context));
 
         // EditRuleAction goes under ManageAuditTrail, not under Helpdesk like AddRuleAction.
-        await context.Permissions.AddAsync(CreatePermission(PermissionCode.EditRuleAction, parentDocument.GetValueOrDefault(), context));
+        await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToEditManagementRuleActionDefinition, parentDocument.GetValueOrDefault(), context));
 
-        await context.Permissions.AddAsync(CreatePermission(PermissionCode.RuleActionsAdministration, parentManagement.GetValueOrDefault(), context));
+        await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToManagementRuleDefinitions, parentManagement.GetValueOrDefault(), context));
 
         await context.CommitAsync();
 
         // Admin grants are added only after the commit, once all three permissions exist.
         await MissingRolePermissionsService.AddForAdminRole(context,
-            [(int)PermissionCode.AddRuleAction, (int)PermissionCode.EditRuleAction, (int)PermissionCode.RuleActionsAdministration]);
+            [(int)PermissionCode.PossibilityToAddManagementRuleActionDefinition, (int)PermissionCode.PossibilityToEditManagementRuleActionDefinition, (int)PermissionCode.FullAccessToManagementRuleDefinitions]);
     }
 
 

@@ -10,28 +10,28 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             //check it was seeded already
 
-            var existingPermission = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.SetCounter);
+            var existingPermission = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PossibilityToEditAsset);
             // When SetCounter already exists, only its name is reset to the enum name and no admin
             // grant is added.
             if (existingPermission.HasValue)
             {
                 var oldPermission = (await context.Permissions.GetAsync(existingPermission.Value)).Data.FirstOrDefault();
-                oldPermission.Name = PermissionCode.SetCounter.ToString();
+                oldPermission.Name = PermissionCode.PossibilityToEditAsset.ToString();
                 await context.Permissions.EditAsync(oldPermission);
                 await context.CommitAsync();
                 return;
             }
             else
             {
-                var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AttributeDefinitionsAdministration);
+                var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAssetAttributes);
                 // Throws if the AttributeDefinitionsAdministration parent is missing, so
                 // SetCounter is never created without a parent.
-                await context.Permissions.AddAsync(CreatePermission(PermissionCode.SetCounter, parentId!.Value, context));
+                await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToEditAsset, parentId!.Value, context));
 
                
                 await context.CommitAsync();
                 // The grant runs after the commit so the new permission can be found.
-                await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.SetCounter]);
+                await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PossibilityToEditAsset]);
 
 
                 return;

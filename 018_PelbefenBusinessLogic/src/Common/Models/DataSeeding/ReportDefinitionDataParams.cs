@@ -1,5 +1,4 @@
 using Pelbefen.Shared.AssetManagement;
-using Pelbefen.Shared.Charting;
 using System.Collections.Generic;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding

@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.ReportDefinitions;
@@ -19,20 +20,20 @@ public class ReportDefinitionTypeBrivolixCustomIssueSummaryDataSeeder : IDataSee
     {
         List<ReportDefinitionType> reports = new List<ReportDefinitionType>
         {
-            ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.NotDefined, BusinessObjectType.Issue,
-                ChartReportModule.Tickets, nameof(SystemReportDefinitionTypeCode.BrivolixIssueMonthlyReportSummary), "[Brivolix] Monthly report",
+            ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.Custom, BusinessObjectType.Issue,
+                ChartReportModule.Issues, nameof(SystemReportDefinitionTypeCode.BrivolixIssueMonthlyReportSummary), "[Brivolix] Monthly report",
                 "[Brivolix] Raport miesięczny",
                 "[Brivolix] Monatsbericht",
                 SystemReportDefinitionTypeCode.BrivolixIssueMonthlyReportSummary),
 
-            ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.NotDefined, BusinessObjectType.Issue,
-                ChartReportModule.Tickets, nameof(SystemReportDefinitionTypeCode.BrivolixIssueCategorySummary), "[Brivolix] Tickets by category",
+            ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.Custom, BusinessObjectType.Issue,
+                ChartReportModule.Issues, nameof(SystemReportDefinitionTypeCode.BrivolixIssueCategorySummary), "[Brivolix] Tickets by category",
                 "[Brivolix] Zgłoszenia wg kategorii",
                 "[Brivolix] Tickets nach Kategorie",
                 SystemReportDefinitionTypeCode.BrivolixIssueCategorySummary),
 
-            ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.NotDefined, BusinessObjectType.Issue,
-                ChartReportModule.Tickets, "BrivolixIssueCategorySummaryCR", "[Brivolix] Tickets by CR category",
+            ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.Custom, BusinessObjectType.Issue,
+                ChartReportModule.Issues, "BrivolixIssueCategorySummaryCR", "[Brivolix] Tickets by CR category",
                 "[Brivolix] Zgłoszenia wg kategorii CR",
                 "[Brivolix] Tickets nach Kategorie CR",
                 SystemReportDefinitionTypeCode.BrivolixIssueCRCategorySummary)

@@ -19,8 +19,8 @@ public class ReportDefinitionTypeCurrencyAttributeChangeDataSeeder : IDataSeeder
             return;
         }
 
-        ReportDefinitionType r = ReportDefinitionType.CreateSystem(context.DralaDexId, Shared.Reports.ReportTypeEnum.CurrencyAttributeChange,
-        Shared.Common.BusinessObjectType.Asset, Shared.ChartReportModule.Ci, nameof(SystemReportDefinitionTypeCode.CiCurrencyAttributeChange),
+        ReportDefinitionType r = ReportDefinitionType.CreateSystem(context.DralaDexId, Shared.Reports.ReportTypeEnum.CiCurrencyAttributeChange,
+        Shared.Common.BusinessObjectType.Asset, Shared.ChartReportModule.AssetManagement, nameof(SystemReportDefinitionTypeCode.CiCurrencyAttributeChange),
             "Currency attribute change in time",
             "Zmiana wartości pieniężnej w czasie",
             "Veränderungen des Zeitwerts des Geldes",

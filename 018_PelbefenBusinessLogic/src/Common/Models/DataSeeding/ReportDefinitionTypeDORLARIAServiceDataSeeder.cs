@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.ReportDefinitions;
@@ -14,8 +15,8 @@ public class ReportDefinitionTypeDORLARIAServiceDataSeeder : IDataSeeder
     public async Task SeedDataAsync(DAOContext context)
     {
         // The German name passed here is the same English text.
-        ReportDefinitionType report = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.NotDefined, BusinessObjectType.Issue,
-            ChartReportModule.Other, nameof(SystemReportDefinitionTypeCode.DORLARIAService), "[DORLARIA] Service activity report",
+        ReportDefinitionType report = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.Custom, BusinessObjectType.Issue,
+            ChartReportModule.Issues, nameof(SystemReportDefinitionTypeCode.DORLARIAService), "[DORLARIA] Service activity report",
             "[DORLARIA] Raport działań serwisowych",
             "[DORLARIA] Service activity report",
             SystemReportDefinitionTypeCode.DORLARIAService);

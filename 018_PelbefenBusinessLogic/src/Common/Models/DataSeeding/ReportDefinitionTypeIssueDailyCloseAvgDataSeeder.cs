@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.ReportDefinitions;
@@ -15,8 +16,8 @@ public class ReportDefinitionTypeIssueDailyCloseAvgDataSeeder : IDataSeeder
     {
         // The entity is built before the existence check, so it is created even when it is then
         // discarded.
-        ReportDefinitionType report = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.NotDefined, BusinessObjectType.Issue,
-            ChartReportModule.Other, nameof(SystemReportDefinitionTypeCode.IssueDailyCloseAvg), "Average daily number of closed tickets",
+        ReportDefinitionType report = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.Custom, BusinessObjectType.Issue,
+            ChartReportModule.Issues, nameof(SystemReportDefinitionTypeCode.IssueDailyCloseAvg), "Average daily number of closed tickets",
             "Średnia dzienna liczba zamkniętych zgłoszeń",
             "Durchschnittliche tägliche Anzahl geschlossener Tickets",
             SystemReportDefinitionTypeCode.IssueDailyCloseAvg);

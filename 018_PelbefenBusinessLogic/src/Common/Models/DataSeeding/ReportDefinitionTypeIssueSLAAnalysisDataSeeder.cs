@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.ReportDefinitions;
@@ -13,8 +14,8 @@ public class ReportDefinitionTypeIssueSLAAnalysisDataSeeder : IDataSeeder
 {
     public async Task SeedDataAsync(DAOContext context)
     {
-        ReportDefinitionType r = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.NotDefined, BusinessObjectType.Issue,
-        ChartReportModule.Other, nameof(SystemReportDefinitionTypeCode.IssueSLAAnalysis),
+        ReportDefinitionType r = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.Custom, BusinessObjectType.Issue,
+        ChartReportModule.Issues, nameof(SystemReportDefinitionTypeCode.IssueSLAAnalysis),
         "Issue SLA Analysis",
             "Analiza SLA",
             "SLA-Analyse durchführen",

@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.ReportDefinitions;
@@ -7,7 +8,7 @@ using Pelbefen.Shared.Reports;
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 
 /// <summary>
-/// Adds the issue summary SLA type as ReportTypeEnum.IssueSummary, unlike the NotDefined types
+/// Adds the issue summary SLA type as ReportTypeEnum.IssueSummarySLA, unlike the NotDefined types
 /// beside it.
 /// </summary>
 public class ReportDefinitionTypeIssueSummarySLADataSeeder : IDataSeeder
@@ -15,9 +16,9 @@ public class ReportDefinitionTypeIssueSummarySLADataSeeder : IDataSeeder
     public async Task SeedDataAsync(DAOContext context)
     {
         // There is no existence check, so a rerun adds another row.
-        ReportDefinitionType report = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.IssueSummary,
+        ReportDefinitionType report = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.IssueSummarySLA,
             BusinessObjectType.Issue,
-            ChartReportModule.Other, nameof(SystemReportDefinitionTypeCode.IssueSummarySLA), "Issue summary SLA",
+            ChartReportModule.Issues, nameof(SystemReportDefinitionTypeCode.IssueSummarySLA), "Issue summary SLA",
             "Zestawienie realizacji zgłoszeń SLA",
             "Zusammenfassung des Problems SLA",
             SystemReportDefinitionTypeCode.IssueSummarySLA);

@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.ReportDefinitions;
@@ -16,8 +17,8 @@ public class ReportDefinitionTypeTALBEDEXSlaResolution : IDataSeeder
     /// </summary>
     public async Task SeedDataAsync(DAOContext context)
     {
-        ReportDefinitionType report = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.NotDefined, BusinessObjectType.Issue,
-            ChartReportModule.Other, nameof(SystemReportDefinitionTypeCode.TALBEDEXSlaResolution), "[TalbeDex] SLA Resolution",
+        ReportDefinitionType report = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.Custom, BusinessObjectType.Issue,
+            ChartReportModule.Issues, nameof(SystemReportDefinitionTypeCode.TALBEDEXSlaResolution), "[TalbeDex] SLA Resolution",
             "[TalbeDex] Raport realizacji SLA",
             "[TalbeDex] SLA-Implementierungsbericht",
             SystemReportDefinitionTypeCode.TALBEDEXSlaResolution);

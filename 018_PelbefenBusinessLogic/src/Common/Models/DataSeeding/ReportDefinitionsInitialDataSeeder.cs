@@ -269,7 +269,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             string dp_newClosedTicketsOverTimeByAssigneePersonInCurrentYear =
               "{\"CategoryField\":\"IssuePriorityId\",\"Field\":null,\"Aggregate\":\"0\",\"MetricsItem\":\"Issue\",\"Name\":\"Priorytet\",\"Title\":\"{0}\",\"Filters\":\"{\\\"logic\\\":\\\"or\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.CreatedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"currentYear\\\"},{\\\"field\\\":\\\"HorizonFilter.ClosedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"currentYear\\\"}]}\",\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"Licznik\",\"Color\":\"#3f6ba1\",\"ForegroundColor\":null,\"Icon\":\"fa-user-chart\",\"CategoryFieldTitle\":\"Priorytet\",\"FieldTitle\":\"Priorytet\",\"MetricsItemTitle\":\"Ilość Zgłoszeń\",\"AggregateField\":\"2\",\"SubAggregateField\":\"6\",\"DateAggregate\":\"0\"}";
             // Like the month and quarter variants, this uses the metric helper, so it is stored as
-            // ChartType.Metric with ReportType 1.
+            // ChartType.Counter with ReportType 1.
             ReportDefinition newClosedTicketsOverTimeByAssigneePersonInCurrentYearReport =
                 CreateIsueMetric(
                                "NewClosedTicketsOverTimeByAssigneePersonInCurrentYear",
@@ -321,7 +321,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // =====================================================================
             string dp_overdueTicketsByAssigneePersonInCurrentMonth =
              "{\"CategoryField\":\"IssuePriorityId\",\"Field\":null,\"Aggregate\":\"0\",\"MetricsItem\":\"Issue\",\"Name\":\"Priorytet\",\"Title\":\"{0}\",\"Filters\":\"{\\\"logic\\\":\\\"or\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.CreatedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"currentMonth\\\"},{\\\"field\\\":\\\"HorizonFilter.ClosedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"currentMonth\\\"}]}\",\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"Licznik\",\"Color\":\"#3f6ba1\",\"ForegroundColor\":null,\"Icon\":\"fa-user-chart\",\"CategoryFieldTitle\":\"Priorytet\",\"FieldTitle\":\"Priorytet\",\"MetricsItemTitle\":\"Ilość Zgłoszeń\",\"AggregateField\":\"6\",\"SubAggregateField\":null,\"DateAggregate\":\"0\"}";
-            // Stored as ChartType.Metric with ReportType 3.
+            // Stored as ChartType.Counter with ReportType 3.
             ReportDefinition overdueTicketsByAssigneePersonInCurrentMonthReport =
           CreateAccountMetric(
                          "OverdueTicketsByAssigneePersonInCurrentMonth",
@@ -375,7 +375,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // =====================================================================
             string dp_overdueTicketsByCategoryInCurrentQuartal =
               "{\"CategoryField\":\"IssuePriorityId\",\"Field\":null,\"Aggregate\":\"0\",\"MetricsItem\":\"Issue\",\"Name\":\"Priorytet\",\"Title\":\"{0}\",\"Filters\":\"{\\\"logic\\\":\\\"or\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.CreatedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"currentQuarter\\\"},{\\\"field\\\":\\\"HorizonFilter.ClosedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"currentQuarter\\\"}]}\",\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"Licznik\",\"Color\":\"#3f6ba1\",\"ForegroundColor\":null,\"Icon\":\"fa-user-chart\",\"CategoryFieldTitle\":\"Priorytet\",\"FieldTitle\":\"Priorytet\",\"MetricsItemTitle\":\"Ilość Zgłoszeń\",\"AggregateField\":\"5\",\"SubAggregateField\":null,\"DateAggregate\":\"0\"}";
-            // Stored as ChartType.Metric with ReportType 3.
+            // Stored as ChartType.Counter with ReportType 3.
             ReportDefinition overdueTicketsByCategoryInCurrentQuartalReport =
           CreateAccountMetric(
                          "OverdueTicketsByCategoryInCurrentQuartal",
@@ -400,7 +400,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // =====================================================================
             string dp_overdueTicketsByAssigneePersonInCurrentQuartal =
               "{\"CategoryField\":\"IssuePriorityId\",\"Field\":null,\"Aggregate\":\"0\",\"MetricsItem\":\"Issue\",\"Name\":\"Priorytet\",\"Title\":\"{0}\",\"Filters\":\"{\\\"logic\\\":\\\"or\\\",\\\"filters\\\":[{\\\"field\\\":\\\"HorizonFilter.CreatedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"currentQuarter\\\"},{\\\"field\\\":\\\"HorizonFilter.ClosedDate\\\",\\\"value\\\":\\\"\\\",\\\"operator\\\":\\\"currentQuarter\\\"}]}\",\"IsStacked\":false,\"IsGrouped\":false,\"ConditionValue\":0.0,\"Condition\":null,\"Text\":\"Licznik\",\"Color\":\"#3f6ba1\",\"ForegroundColor\":null,\"Icon\":\"fa-user-chart\",\"CategoryFieldTitle\":\"Priorytet\",\"FieldTitle\":\"Priorytet\",\"MetricsItemTitle\":\"Ilość Zgłoszeń\",\"AggregateField\":\"6\",\"SubAggregateField\":null,\"DateAggregate\":\"0\"}";
-            // Stored as ChartType.Metric with ReportType 3; AggregateField "6" with quarter
+            // Stored as ChartType.Counter with ReportType 3; AggregateField "6" with quarter
             // filters.
             ReportDefinition overdueTicketsByAssigneePersonInCurrentQuartalReport =
           CreateAccountMetric(
@@ -469,7 +469,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         #region Helper Methods
 
         /// <summary>
-        /// Builds an Issue report stored as ChartType.Metric with ReportType 1. Each call creates a
+        /// Builds an Issue report stored as ChartType.Counter with ReportType 1. Each call creates a
         /// new Guid, so running the seeder again adds another full set rather than updating
         /// existing rows. The definition is bound to the context's DralaDexId, so seeding must
         /// run with that value already set for the intended horizon.
@@ -494,8 +494,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 DralaDexId = context.DralaDexId,
                 Name = Translation.CreateSystem($"ReportDefinition_{name}_Name", nameEN, namePL, nameDE, nameES),
                 Description = "...",
-                ChartType = ChartType.Metric,
-                Module = ChartReportModule.Issue,
+                ChartType = ChartType.Counter,
+                Module = ChartReportModule.Issues,
                 ReportType = 1,
                 DataParameters = dataParameters
             };
@@ -521,7 +521,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Name = Translation.CreateSystem($"ReportDefinition_{name}_Name", nameEN, namePL, nameDE, nameES),
                 Description = "...",
                 ChartType = ChartType.Line,
-                Module = ChartReportModule.Issue,
+                Module = ChartReportModule.Issues,
                 ReportType = 1,
                 DataParameters = dataParameters
             };
@@ -548,8 +548,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 DralaDexId = context.DralaDexId,
                 Name = Translation.CreateSystem($"ReportDefinition_{name}_Name", nameEN, namePL, nameDE, nameES),
                 Description = "...",
-                ChartType = ChartType.Metric,
-                Module = ChartReportModule.Issue,
+                ChartType = ChartType.Counter,
+                Module = ChartReportModule.Issues,
                 ReportType = 3,
                 DataParameters = dataParameters
             };
@@ -577,7 +577,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Name = Translation.CreateSystem($"ReportDefinition_{name}_Name", nameEN, namePL, nameDE, nameES),
                 Description = "...",
                 ChartType = chartType,
-                Module = ChartReportModule.Issue,
+                Module = ChartReportModule.Issues,
                 ReportType = 3,
                 DataParameters = dataParameters
             };

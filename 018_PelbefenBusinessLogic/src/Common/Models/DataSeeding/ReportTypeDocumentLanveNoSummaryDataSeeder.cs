@@ -1,15 +1,10 @@
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Models.ReportDefinitions.Design;
 using Pelbefen.Domain.Entities.ReportDefinitions;
-using Pelbefen.Domain.Entities.ReportDefinitions.Design;
 using Pelbefen.Shared;
-using Pelbefen.Shared.ClaimAttributes;
 using Pelbefen.Shared.Reports;
 using Pelbefen.Utilities.DataQueries;
 using System.Resources;
-using Pelbefen.BusinessLogic.Common.Common;
-using Pelbefen.Domain.Entities.Issues;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 
@@ -22,8 +17,8 @@ public class ReportTypeDocumentLanveNoSummaryDataSeeder : IDataSeeder
     public async Task SeedDataAsync(DAOContext context)
     {
         // The class name does not match its file name, so search for the type by class name.
-        ReportDefinitionType report = ReportDefinitionType.CreateSystem(context.DralaDexId, Shared.Reports.ReportTypeEnum.NotDefined,
-            Shared.Common.BusinessObjectType.Document, Shared.ChartReportModule.FamilyCard, nameof(SystemReportDefinitionTypeCode.DocumentLanveNoSummary), "Rodzina+ summary",
+        ReportDefinitionType report = ReportDefinitionType.CreateSystem(context.DralaDexId, Shared.Reports.ReportTypeEnum.Custom,
+            Shared.Common.BusinessObjectType.Document, Shared.ChartReportModule.Document, nameof(SystemReportDefinitionTypeCode.DocumentLanveNoSummary), "Rodzina+ summary",
             "Podsumowanie kart rodzina+",
             "Rodzina+ Familie", SystemReportDefinitionTypeCode.DocumentLanveNoSummary);
 

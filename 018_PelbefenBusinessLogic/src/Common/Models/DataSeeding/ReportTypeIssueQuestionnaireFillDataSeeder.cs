@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.ReportDefinitions;
@@ -16,8 +17,8 @@ public class ReportTypeIssueQuestionnaireFillDataSeeder : IDataSeeder
     {
         List<ReportDefinitionType> reports = new List<ReportDefinitionType>
         {
-            ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.QuestionnaireFilledRatio, BusinessObjectType.Issue,
-                ChartReportModule.Other, nameof(SystemReportDefinitionTypeCode.IssueQuestionnaireFilledRelatedToNotFilled), "Number/% of completed questionnaires compared to the number of applications",
+            ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.IssueQuestionnaireFilledRelatedToNotFilled, BusinessObjectType.Issue,
+                ChartReportModule.Issues, nameof(SystemReportDefinitionTypeCode.IssueQuestionnaireFilledRelatedToNotFilled), "Number/% of completed questionnaires compared to the number of applications",
                     "Liczba/% wypełnionych ankiet względem liczby zgłoszeń",
                     "Anzahl/% der ausgefüllten Fragebögen im Vergleich zur Anzahl der Bewerbungen",
                     SystemReportDefinitionTypeCode.IssueQuestionnaireFilledRelatedToNotFilled,

@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.ReportDefinitions;
@@ -20,9 +21,9 @@ public class ReportTypeIssueQuestionnaireValueDataSeeder : IDataSeeder
         }
 
         // The trailing false matches the flag passed by the questionnaire-fill type.
-        ReportDefinitionType report = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.QuestionnaireValueCount,
+        ReportDefinitionType report = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.IssueQuestionnaireValue,
     BusinessObjectType.Issue,
-    ChartReportModule.Other, nameof(SystemReportDefinitionTypeCode.IssueQuestionnaireValue), "Number/% of questionnaire value",
+    ChartReportModule.Issues, nameof(SystemReportDefinitionTypeCode.IssueQuestionnaireValue), "Number/% of questionnaire value",
     "Liczba/% ocen w ankietach",
     "Anzahl/% des Fragebogenwertes",
     SystemReportDefinitionTypeCode.IssueQuestionnaireValue,

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Models.ReportDefinitions;
 using Pelbefen.Domain.Entities.ReportDefinitions;
 using Pelbefen.Shared;
 

@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.ReportDefinitions;
@@ -17,7 +18,7 @@ public class ReportTypeWorkTimeGroupedPerPersonPerWorkTypeDataSeeder : IDataSeed
         // version.
         ReportDefinitionType r = ReportDefinitionType.CreateSystem(context.DralaDexId, ReportTypeEnum.WorkTimeGroupedPerPersonPerWorkType,
             BusinessObjectType.WorkLog,
-            ChartReportModule.Other, nameof(SystemReportDefinitionTypeCode.WorkTimeGroupedPerPersonPerWorkType), "Work time grouped per person per type",
+            ChartReportModule.Issues, nameof(SystemReportDefinitionTypeCode.WorkTimeGroupedPerPersonPerWorkType), "Work time grouped per person per type",
             "Czas pracy w podziale na osobę/typ czasu pracy",
             "Arbeitszeit gruppiert pro Person pro Typ", SystemReportDefinitionTypeCode.WorkTimeGroupedPerPersonPerWorkType,
             false);

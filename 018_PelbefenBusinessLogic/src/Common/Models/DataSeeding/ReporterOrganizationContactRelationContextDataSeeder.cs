@@ -2,14 +2,10 @@ using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.Issues;
-using Pelbefen.Domain.Entities.OrganizationUnits;
 using Pelbefen.Domain.Entities.ReportDefinitions;
 using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Pelbefen.DataAccess.Core.Interfaces;
-using Pelbefen.DataAccess.Entities.Models.Solutions.Issues;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Domain.Entities.Common;
 

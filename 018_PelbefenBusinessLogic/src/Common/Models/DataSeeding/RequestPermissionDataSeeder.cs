@@ -1,24 +1,15 @@
 using Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Interfaces;
 using Pelbefen.Domain.Entities.Permissions;
 using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.DataAccess.Entities.Models.ReportDefinitions;
 using Pelbefen.DataAccess.Entities.Models.Translations;
-using Pelbefen.Domain.Entities.Assets;
 using Pelbefen.Domain.Entities.ReportDefinitions;
 using Pelbefen.Domain.Entities.Translations;
-using Pelbefen.Utilities.DataQueries.DataQueryParams;
 using SkiaSharp;
 using Pelbefen.Shared.Reports;
-using Pelbefen.Shared.Reports.ChildReportDefinitions;
-using Pelbefen.Domain.Entities.Contacts;
-using Pelbefen.Domain.Entities.Documents;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.BusinessLogic.Common.Common;
 using Pelbefen.DataAccess.Core.Extensions;
-using Pelbefen.Domain.Entities.Issues;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 
@@ -32,10 +23,10 @@ public class RequestPermissionDataSeeder : IDataSeeder
     {
         // If the parent permission does not exist, p is null and reading p.Id throws before
         // anything is added.
-        Permission? p = (await context.Permissions.GetAll(PermissionCode.BusinessObjectRequestFillFromTemplate)).Data.FirstOrDefault();
+        Permission? p = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToAddRequest)).Data.FirstOrDefault();
 
-        Permission issueQuestionnaire = new Permission(PermissionCode.IssueQuestionnaireFillAsEmployee,
-            nameof(PermissionCode.IssueQuestionnaireFillAsEmployee), context.DralaDexId)
+        Permission issueQuestionnaire = new Permission((int)PermissionCode.PossibilityToFillQuestionnaire,
+            nameof(PermissionCode.PossibilityToFillQuestionnaire), context.DralaDexId)
         {
             ParentId = p.Id
         };
@@ -45,7 +36,7 @@ public class RequestPermissionDataSeeder : IDataSeeder
         // are linked to it.
         await context.CommitAsync();
         // The permission code is passed as an int array for the role-permission helper.
-        await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.IssueQuestionnaireFillAsEmployee]);
-        await MissingRolePermissionsService.AddForIssueAsigneePerson(context, [(int)PermissionCode.IssueQuestionnaireFillAsEmployee]);
+        await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PossibilityToFillQuestionnaire]);
+        await MissingRolePermissionsService.AddForIssueAsigneePerson(context, [(int)PermissionCode.PossibilityToFillQuestionnaire]);
     }
 }

@@ -79,9 +79,9 @@ public class ReservationDashboardAndFormDataSeeder : IDataSeeder
         // Only issue-details panel definitions are loaded, because GetDefinitionIdByPanelType
         // deserializes every Parameters value as panel parameters.
         var panelDefinitions = await context.WidgetDefinitionRepository.GetAllWithWidgetTypesAsync(
-            filterWidgetTypes: new List<string>
+            widgetTypes: new List<string>
             {
-                nameof(IssueDetailsPanelWidget)
+                "IssueDetailsPanelWidget"
             },
             new DataQuery());
         List<WidgetDefinition> definitions = panelDefinitions.Data;
@@ -374,7 +374,7 @@ public class ReservationDashboardAndFormDataSeeder : IDataSeeder
             {
                 IssueTypeIds = new List<Guid>() { typeId }
             }),
-            ConditionType = (int)RuleConditionTypeEnum.IssueType,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueType,
             FormDefinitionId = formId
         };
     }

@@ -18,8 +18,8 @@ public class ReservationDataSeeder : IDataSeeder
         // following line throws when that lookup returns nothing.
         var routinesModulePermission = (await context.Permissions.GetAll(106)).Data.FirstOrDefault();
 
-        var routinesPermission = new Pelbefen.Domain.Entities.Permissions.Permission(((int)PermissionCode.Reservation),
-            ((PermissionCode)((int)PermissionCode.Reservation)).ToString(), context.DralaDexId)
+        var routinesPermission = new Pelbefen.Domain.Entities.Permissions.Permission(((int)PermissionCode.FullAccessToReservations),
+            ((PermissionCode)((int)PermissionCode.FullAccessToReservations)).ToString(), context.DralaDexId)
         {
             ParentId = routinesModulePermission!.Id
         };
@@ -35,7 +35,7 @@ public class ReservationDataSeeder : IDataSeeder
             labelES: "Todo el día",
             dataType: AttributeDataType.Bit,
             code: SystemAttributeCode.IssueAllDayReservation,
-            controlType: AttributeControlType.CheckBoxTable,
+            controlType: AttributeControlType.CheckBoxGroup,
             availableForForm: true,
             context);
         AttributeDefinition reservationDate = CreateAttributeDefinition(
@@ -90,13 +90,13 @@ public class ReservationDataSeeder : IDataSeeder
         // Update Admins
         await MissingRolePermissionsService.AddForAdminRole(context, new List<int>
         {
-            (int)PermissionCode.Reservation
+            (int)PermissionCode.FullAccessToReservations
         });
 
         // Update issue assignees
         await MissingRolePermissionsService.AddForIssueAsigneePerson(context, new List<int>
         {
-            (int)PermissionCode.Reservation
+            (int)PermissionCode.FullAccessToReservations
         });
         #endregion
     }

@@ -16,15 +16,14 @@ public class RuleActionCancelIssueDataSeeder : IDataSeeder
         // Labels are passed in a fixed language order after the named arguments; agents cannot
         // edit this action.
         RuleActionType ruleActionType = RuleActionType.CreateSystem(context.DralaDexId,
-            actionCode: RuleActionTypeEnum.CancelIssue.ToString(),
-            enumCode: RuleActionTypeEnum.CancelIssue,
+            actName: RuleActionTypeEnum.CancelIssue.ToString(),
+            actCode: RuleActionTypeEnum.CancelIssue,
             module: MHModule.HelpDesk,
             businessObject: BusinessObjectType.Issue,
             "Cancel Issue", "Anuluj zgłoszenie", "Ticket stornieren",
             "Cancelar incidencia", "Annuler le ticket", "Hủy yêu cầu",
             "Ticket annuleren",
-            adminCost: 28000m,
-            agentCanEdit: false);
+            orderIndex: 28000m);
         await context.RuleActionTypeRepository.AddAsync(ruleActionType);
         
         await context.CommitAsync();

@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.Common.Interfaces.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
@@ -17,16 +16,16 @@ public class RuleActionTypSetAssetColorDataSeeder : IDataSeeder
         var codeId = 7000;
         // The key is taken from the enum name, so renaming the enum member changes the stored key.
         var newRuleActionType = RuleActionType.CreateSystem(dralaDexId: context.DralaDexId,
-            key: RuleActionTypeEnum.SetAssetColor.ToString(),
-            ruleActionType: RuleActionTypeEnum.SetAssetColor,
+            actName: RuleActionTypeEnum.SetAssetColor.ToString(),
+            actCode: RuleActionTypeEnum.SetAssetColor,
             module: MHModule.AssetManagement,
-            objectType: BusinessObjectType.Asset,
-            en: "Set asset color",
-            pl: "Ustaw kolor zasobu",
-            de: "Asset-Farbe festlegen",
-            es: "Establecer color del activo",
-            code: codeId,
-            isSupposedToBeBlocked: false);
+            businessObject: BusinessObjectType.Asset,
+            nameEn: "Set asset color",
+            namePl: "Ustaw kolor zasobu",
+            nameDe: "Asset-Farbe festlegen",
+            nameEs: "Establecer color del activo",
+            orderIndex: codeId,
+            hidden: false);
 
         await context.RuleActionTypeRepository.AddAsync(newRuleActionType);
         await context.CommitAsync();

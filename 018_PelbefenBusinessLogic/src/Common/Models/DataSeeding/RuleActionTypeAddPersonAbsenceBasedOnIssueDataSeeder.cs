@@ -1,7 +1,6 @@
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared.Common;
 

@@ -8,7 +8,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.DataAccess.Entities.Models.Translations;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
@@ -32,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Now load translation
 
-            Translation issueHistoryActionTypeNameTranslation = (await context.TranslationRepository.GetAsync(id:nameTranslationRecordIdHolder.Value, q:new DataQuery().AddWith("Entries"))).Data.FirstOrDefault()!;
+            Translation issueHistoryActionTypeNameTranslation = (await context.TranslationRepository.GetAsync(id:nameTranslationRecordIdHolder.Value, dataQuery:new DataQuery().AddWith("Entries")));
 
             // Only entries that already exist are changed; a language with no entry gets none
             // added here.

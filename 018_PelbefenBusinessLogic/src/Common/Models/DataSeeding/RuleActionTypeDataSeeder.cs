@@ -142,7 +142,7 @@ public class RuleActionTypeDataSeeder : IDataSeeder
 		// context matters here.
 		foreach (var ruleActionType in ruleActionTypes)
 		{
-			_ = await context.RuleActionTypeRepository.AddAsync(ruleActionType);
+			await context.RuleActionTypeRepository.AddAsync(ruleActionType);
 		}
 		#endregion
 

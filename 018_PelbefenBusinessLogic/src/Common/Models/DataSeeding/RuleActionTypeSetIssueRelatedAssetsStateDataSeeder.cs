@@ -2,9 +2,7 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.Entities.Assets;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.Platform;
 using Pelbefen.Domain.Entities.Translations;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding

@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.Common.Interfaces.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.Translations;

@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.Common.Interfaces.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
@@ -17,16 +16,16 @@ public class RuleActionTypeUpdateBaseVulnerabilitiesDataSeeder : IDataSeeder
         var codeId = 11000;
         // The key is the enum name, and names are given in four languages including Spanish.
         var newRuleActionType = RuleActionType.CreateSystem(dralaDexId: context.DralaDexId,
-            key: RuleActionTypeEnum.UpdateBaseVulnerabilities.ToString(),
-            ruleActionType: RuleActionTypeEnum.UpdateBaseVulnerabilities,
+            actName: RuleActionTypeEnum.UpdateBaseVulnerabilities.ToString(),
+            actCode: RuleActionTypeEnum.UpdateBaseVulnerabilities,
             module: MHModule.DTM,
-            objectType: BusinessObjectType.SystemSoftware,
-            en: "Update of software vulnerability database (CVE)",
-            de: "Aktualisierung der Software-Schwachstellendatenbank (CVE)",
-            pl: "Aktualizacja bazy podatności oprogramowania (CVE)",
-            es: "Actualización de la base de datos de vulnerabilidades de software (CVE)",
-            code: codeId,
-            isSupposedToBeBlocked: false);
+            businessObject: BusinessObjectType.SystemSoftware,
+            nameEn: "Update of software vulnerability database (CVE)",
+            nameDe: "Aktualisierung der Software-Schwachstellendatenbank (CVE)",
+            namePl: "Aktualizacja bazy podatności oprogramowania (CVE)",
+            nameEs: "Actualización de la base de datos de vulnerabilidades de software (CVE)",
+            orderIndex: codeId,
+            hidden: false);
 
         await context.RuleActionTypeRepository.AddAsync(newRuleActionType);
         await context.CommitAsync();

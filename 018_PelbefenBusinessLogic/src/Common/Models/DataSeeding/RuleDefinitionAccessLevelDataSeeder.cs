@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.Common.Interfaces.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Domain.Entities.AccessLevels.Parameters;
@@ -38,7 +37,7 @@ public class RuleDefinitionAccessLevelDataSeeder : IDataSeeder
         {
             // Skips a group that already has any rule definition access level, so existing
             // narrower settings are kept and reruns do not add duplicates.
-            var anyFormSaveExists = await context.UserConditionalDataAccessLevelRepository.ExistsByAccessLevelTypeForGroup(group.Id, DataAccessLevelType.RuleDefinition);
+            var anyFormSaveExists = await context.UserConditionalDataAccessLevelRepository.ExistsByAccessLevelTypeForGroup(group.Id, DataAccessLevelType.RuleDefinitionDataAccessLevel);
 
             if (anyFormSaveExists == false)
             {
@@ -46,7 +45,7 @@ public class RuleDefinitionAccessLevelDataSeeder : IDataSeeder
                 {
                     UserConditionalDataAccessGroupId = group.Id,
                     Name = allName,
-                    AccessLevelType = DataAccessLevelType.RuleDefinition,
+                    AccessLevelType = DataAccessLevelType.RuleDefinitionDataAccessLevel,
                     AccessDenied = "",
                     AccessGranted = accessGranted,
                 };

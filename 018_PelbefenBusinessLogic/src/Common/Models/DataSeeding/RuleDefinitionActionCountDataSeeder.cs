@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.Common.Interfaces.DataSeeding;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;

@@ -47,15 +47,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             //Create new EventDefinition
             var exists = await context.EventDefinitionRepository
-        .ExistsByCode((int)EventType.AssetDescriptionUpdated);
+        .ExistsByCode((int)EventType.UpdatedAssetDescription);
             // The event definition is created only when missing, so repeated runs do not duplicate
             // it.
             if (!exists)
             {
 
                 var updatedAccount = EventDefinition.CreateSystem(
-                    dralaDexId: context.DralaDexId,
-                    eventCode: EventType.AssetDescriptionUpdated,
+                    draladexId: context.DralaDexId,
+                    eventCode: EventType.UpdatedAssetDescription,
                     module: MHModule.AssetManagement,
                     businessObject: BusinessObjectType.Asset,
                     name: eventTransl,
@@ -85,7 +85,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             Guid? workstationAssetTypeId = await context.AssetCITypesRepository.GetAssetCITypeIdBySystemTypeCode(SystemAssetCITypeCode.Workstation);
 
-            Guid? updatedAssetDescriptionEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)EventType.AssetDescriptionUpdated);
+            Guid? updatedAssetDescriptionEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)EventType.UpdatedAssetDescription);
             Guid? addOrUpdateWorkstationActionId = await context.RuleActionDefinitionRepository.GetActionIdByCode(SystemRuleActionCode.ITMAddOrUpdateWorkstation);
 
             // Falls back to a lookup by the Polish action name for an action stored without a

@@ -48,7 +48,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             
             // Unlike the description seeder, this one does not create a missing event; a null id
             // throws at the Value below.
-            Guid? updatedAssetInventoryNoEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)EventType.AssetInventoryNoUpdated);
+            Guid? updatedAssetInventoryNoEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)EventType.UpdatedAssetInventoryNo);
             Guid? addOrUpdateWorkstationActionId = await context.RuleActionDefinitionRepository.GetActionIdByCode(SystemRuleActionCode.ITMAddOrUpdateWorkstation);
 
             // A lookup by the Polish action name covers an action stored without a system code; if

@@ -75,11 +75,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Get Update asset state event id
 
-            Guid? updateAssetStateEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)SystemEventCode.AssetUpdated);
+            Guid? updateAssetStateEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.UpdatedAssetState);
             // Both event ids are cast with (Guid) further down. If either event code has no
             // definition, the cast throws after the asset states and the action may already have
             // been committed.
-            Guid? restoreAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)SystemEventCode.AssetRestored);
+            Guid? restoreAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.RestoredAsset);
 
             // set default asset states
 
@@ -241,8 +241,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 DralaDexId = context.DralaDexId,
                 IsActive = true,
                 Name = name,
-                Module = (int)ModuleCode.CMDB,
-                BusinessObject = (int)RuleBusinessObject.ASSET,
+                Module = (int)Pelbefen.Shared.Common.MHModule.CMDB,
+                BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Asset,
                 OrderIndex = 0,
                 IsAgent = false
             };
@@ -282,7 +282,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 InvokeActionsIfTrue = true,
                 InvokeActionsIfFalse = false,
                 RuleId = ruleId,
-                ConditionType = (int)RuleConditionDefinitionCode.AssetState
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetState
             };
         }
 
@@ -321,15 +321,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         /// Parameters hold JSON for SetAssetStateActionParams with the target state id.
         /// SystemActionCode is what GetActionIdByCode finds on later runs.
         /// </summary>
-        private static RuleActionDefinition CreateSetAssetStateRuleAction(string name, Guid assetStateId, SystemRuleActionCode? systemActionCode, DAOContext context)
+        private static RuleActionDefinition CreateSetAssetStateRuleAction(string name, Guid assetStateId, Guid? systemActionCode, DAOContext context)
         {
             return new RuleActionDefinition
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = name,
-                ActionCode = (int)RuleActionDefinitionCode.SetAssetState,
-                Module = (int)ModuleCode.CMDB,
+                ActionCode = (int)Pelbefen.Shared.RuleActionTypeEnum.SetAssetState,
+                Module = (int)Pelbefen.Shared.Common.MHModule.CMDB,
                 Parameters = JsonConvert.SerializeObject(new SetAssetStateActionParams
                 {
                     AssetStateId = assetStateId
@@ -339,7 +339,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         }
         #endregion
 
-        private static AssetState CreateSystemAssetState(string nameEn, string namePl, string nameDe, string nameEs, string color,SystemAssetStateCode? code, DAOContext context)
+        private static AssetState CreateSystemAssetState(string nameEn, string namePl, string nameDe, string nameEs, string color,Guid? code, DAOContext context)
         {
             // The id is generated first so it can go into the translation key, which makes each
             // state's key unique.

@@ -1,15 +1,12 @@
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
-using Pelbefen.DataAccess.Core.Arguments.DataContainers.AssetManagement;
-using Pelbefen.DataAccess.Core.Arguments.DataContainers.HelpDesk;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
-using Pelbefen.Shared.ITM;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -56,7 +53,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // This id is not checked. A missing event makes the (Guid) cast below throw before
             // anything is committed.
-            Guid? updatedAssetNameEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)SystemEventCode.AssetNameUpdated);
+            Guid? updatedAssetNameEventId = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.UpdatedAssetName);
 
             // The action is looked up by its action code, not by a system action code as in the
             // other seeder.
@@ -97,8 +94,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = name,
-                Module = (int)ModuleCode.CMDB,
-                BusinessObject = (int)RuleBusinessObject.ASSET,
+                Module = (int)Pelbefen.Shared.Common.MHModule.CMDB,
+                BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Asset,
             };
         }
 
@@ -125,7 +122,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 InvokeActionsIfTrue = true,
                 InvokeActionsIfFalse = false,
                 RuleId = ruleId,
-                ConditionType = (int)RuleConditionDefinitionCode.AssetType
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetType
             };
         }
 

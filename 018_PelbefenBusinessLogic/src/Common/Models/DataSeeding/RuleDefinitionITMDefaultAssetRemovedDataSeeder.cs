@@ -66,7 +66,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = name,
-                Module = (Shared.Common.MHModule)3,
+                Module = (int)Shared.Common.MHModule.AssetManagement,
                 BusinessObject = (int)Shared.Common.BusinessObjectType.Asset
             };
         }
@@ -82,13 +82,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = name,
-                Operator = ConditionOperator.IN,
+                Operator = "IN",
                 LeftOperandValue = "AssetType.Id",
                 RightOperandValue = JsonConvert.SerializeObject(new AssetTypeConditionParams() { AssetTypeIds = [assetTypeId] }),
                 InvokeActionsIfTrue = true,
                 InvokeActionsIfFalse = false,
                 RuleId = ruleId,
-                ConditionType = (int)Shared.Common.RuleBHConditionType.AssetType
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetType
             };
         }
 

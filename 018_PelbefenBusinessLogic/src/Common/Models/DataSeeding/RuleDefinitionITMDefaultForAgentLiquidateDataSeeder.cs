@@ -55,7 +55,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Name = name,
-                Module = MHModule.DTM,
+                Module = (int)MHModule.DTM,
                 BusinessObject = (int)BusinessObjectType.Agent
             };
         }

@@ -15,18 +15,18 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // SLA rights hang under the service desk configuration right; Value throws if that
             // code is missing.
-            var helpdeskConfigurationPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.HelpDeskConfiguration);
+            var helpdeskConfigurationPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToHelpdeskConfiguration);
 
             // Children are added with the parent in one graph, so they need no ParentId.
-            var helpdeskPermission = new Permission((int)PermissionCode.SLAManage, PermissionCode.SLAManage.ToString(), context.DralaDexId)
+            var helpdeskPermission = new Permission((int)PermissionCode.FullAccessToSLAConditions, PermissionCode.FullAccessToSLAConditions.ToString(), context.DralaDexId)
             {
                 ParentId = helpdeskConfigurationPermissionId.Value,
                 Children = new List<Permission>()
                 {
-                    new Permission((int)PermissionCode.ViewSLAs, PermissionCode.ViewSLAs.ToString(),context.DralaDexId),
-                    new Permission((int)PermissionCode.UpdateSLAs, PermissionCode.UpdateSLAs.ToString(),context.DralaDexId),
-                    new Permission((int)PermissionCode.DeleteSLAs, PermissionCode.DeleteSLAs.ToString(),context.DralaDexId),
-                    new Permission((int)PermissionCode.AddSLAs, PermissionCode.AddSLAs.ToString(),context.DralaDexId),
+                    new Permission((int)PermissionCode.AccessToPreviewSLAConditionList, PermissionCode.AccessToPreviewSLAConditionList.ToString(),context.DralaDexId),
+                    new Permission((int)PermissionCode.PossibilityToEditSLACondition, PermissionCode.PossibilityToEditSLACondition.ToString(),context.DralaDexId),
+                    new Permission((int)PermissionCode.PossibilityToRemoveSLACondition, PermissionCode.PossibilityToRemoveSLACondition.ToString(),context.DralaDexId),
+                    new Permission((int)PermissionCode.PossibilityToAddSLACondition, PermissionCode.PossibilityToAddSLACondition.ToString(),context.DralaDexId),
                 }
             };
 
@@ -40,11 +40,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Grants the whole new SLA subtree to the admin role.
             await MissingRolePermissionsService.AddForAdminRole(context, new List<int>()
             {
-                (int)PermissionCode.SLAManage,
-                (int)PermissionCode.ViewSLAs,
-                (int)PermissionCode.UpdateSLAs,
-                (int)PermissionCode.DeleteSLAs,
-                (int)PermissionCode.AddSLAs,
+                (int)PermissionCode.FullAccessToSLAConditions,
+                (int)PermissionCode.AccessToPreviewSLAConditionList,
+                (int)PermissionCode.PossibilityToEditSLACondition,
+                (int)PermissionCode.PossibilityToRemoveSLACondition,
+                (int)PermissionCode.PossibilityToAddSLACondition,
             });
         }
     }

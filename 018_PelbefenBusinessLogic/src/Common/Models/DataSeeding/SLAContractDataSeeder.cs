@@ -32,8 +32,8 @@ public class SLAContractDataSeeder : IDataSeeder
         // back, template is null and the ParentId assignment throws.
         var template = (await context.Permissions.GetAll(16)).Data.FirstOrDefault();
 
-        var slaPermission = new Domain.Entities.Permissions.Permission((int)Shared.PermissionCode.ManageSLADocuments,
-            Shared.PermissionCode.ManageSLADocuments.ToString(), context.DralaDexId, null)
+        var slaPermission = new Domain.Entities.Permissions.Permission((int)Shared.PermissionCode.FullAccessToSLAContracts,
+            Shared.PermissionCode.FullAccessToSLAContracts.ToString(), context.DralaDexId, null)
         {
             ParentId = template.Id
         };
@@ -43,7 +43,7 @@ public class SLAContractDataSeeder : IDataSeeder
         // The SLA attribute is created once, before the language switch, so every branch places
         // the same definition on its form.
         var documentSLADefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.DocumentManagement,
-            BusinessObjectType.Document, AttributeDataType.Text, AttributeControlType.MultiLineText,
+            BusinessObjectType.Document, AttributeDataType.String, AttributeControlType.MultiLineText,
             Shared.SystemAttributeCode.DocumentSLADefinition,
             "DocumentSLADefinition", "SLA", "SLA", "SLA", "SLA", false, true, true);
 
@@ -226,7 +226,7 @@ public class SLAContractDataSeeder : IDataSeeder
         // it.
         await context.CommitAsync();
 
-        await MissingRolePermissionsService.AddForAdminRole(context, [(int)Shared.PermissionCode.ManageSLADocuments]);
+        await MissingRolePermissionsService.AddForAdminRole(context, [(int)Shared.PermissionCode.FullAccessToSLAContracts]);
     }
 
     private static FormDefinition CreateFormDefinition(string name, int module, int businessObject, int type,

@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
-                SourceType = (int)DataSourceType.EMM_Samsung_Knox,
+                SourceType = (int)DataSourceType.SamsungKnox,
                 DestinationObjectTypeId = await context.AssetCITypesRepository.GetAssetCITypeIdBySystemTypeCode(SystemAssetCITypeCode.MobileDevice),
                 DestinationBusinessObject = (int)BusinessObjectType.Asset,
                 ObjectsIdentification = new DataSourceObjectsIdentification
@@ -89,7 +89,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Url = "https://eu08.manage.samsungknox.com/emm",
                 },
                 IsActive = false,
-                Module = Shared.Common.MHModule.CMDB,
+                Module = (int)Shared.Common.MHModule.CMDB,
                 Name = transl1,
                 Sources = new DataSources()
                 {

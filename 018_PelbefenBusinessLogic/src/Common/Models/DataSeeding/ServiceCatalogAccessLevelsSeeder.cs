@@ -39,12 +39,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var nro = dag.Data.Where(d => d.SystemTypeCode == SystemTypeCode.UserConditionalDataAccessGroup_NotAgentReadOnly).FirstOrDefault();
             // Skipping a group that already has a service-category level lets the seeder run again
             // without adding duplicates.
-            if (!nro.DataAccessLevels.Any(dal => dal.AccessLevelType == DataAccessLevelType.ServiceCategory))
+            if (!nro.DataAccessLevels.Any(dal => dal.AccessLevelType == DataAccessLevelType.ServiceCatalogDataAccessLevel))
             {
                 UserConditionalDataAccessLevel serviceCatalogCountry2 = new UserConditionalDataAccessLevel()
                 {
                     Name = transl2,
-                    AccessLevelType = DataAccessLevelType.ServiceCategory,
+                    AccessLevelType = DataAccessLevelType.ServiceCatalogDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new ServiceCategoryDataAccessLevelParams() { AnyServiceCategory = true }),
                     Id = Guid.NewGuid(),
@@ -58,12 +58,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Same rule as above for the admin read-write group; each group commits separately, so
             // a failure here keeps the first group's level.
             var aha = dag.Data.Where(d => d.SystemTypeCode == SystemTypeCode.UserConditionalDataAccessGroup_AgentAdminReadWrite).FirstOrDefault();
-            if (!aha.DataAccessLevels.Any(dal => dal.AccessLevelType == DataAccessLevelType.ServiceCategory))
+            if (!aha.DataAccessLevels.Any(dal => dal.AccessLevelType == DataAccessLevelType.ServiceCatalogDataAccessLevel))
             {
                 UserConditionalDataAccessLevel serviceCatalogCategory1 = new UserConditionalDataAccessLevel()
                 {
                     Name = transl2,
-                    AccessLevelType = DataAccessLevelType.ServiceCategory,
+                    AccessLevelType = DataAccessLevelType.ServiceCatalogDataAccessLevel,
                     AccessDenied = String.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new ServiceCategoryDataAccessLevelParams() { AnyServiceCategory = true }),
                     Id = Guid.NewGuid(),

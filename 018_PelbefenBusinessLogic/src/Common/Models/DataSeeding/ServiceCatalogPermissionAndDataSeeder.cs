@@ -15,20 +15,20 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // Permissions
-            Guid? parentPermission1Id = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.HelpDeskView);
-            Permission serviceCatalogPermission1 = CreatePermission(context, PermissionCode.ServiceCatalogView, parentPermission1Id);
+            Guid? parentPermission1Id = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AccessToPreviewHelpdeskRuleDefinitionList);
+            Permission serviceCatalogPermission1 = CreatePermission(context, PermissionCode.AccessToServiceCatalog, parentPermission1Id);
             await context.Permissions.AddAsync(serviceCatalogPermission1);
             // Each level is committed before the next lookup, because the child needs the parent's
             // stored Id; the order is HelpDeskView, then View, then GridView, then Add, Edit and
             // Remove.
             await context.CommitAsync();
-            Guid? parentPermission2Id = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.ServiceCatalogView);
-            await context.Permissions.AddAsync(CreatePermission(context, PermissionCode.ServiceCatalogGridView, parentPermission2Id));
+            Guid? parentPermission2Id = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AccessToServiceCatalog);
+            await context.Permissions.AddAsync(CreatePermission(context, PermissionCode.AccessToServiceCatalogCategoryTree, parentPermission2Id));
             await context.CommitAsync();
-            Guid? parentPermission3Id = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.ServiceCatalogGridView);
-            Permission serviceCatalogAdd = CreatePermission(context, PermissionCode.ServiceCatalogAdd, parentPermission3Id);
-            Permission serviceCatalogEdit = CreatePermission(context, PermissionCode.ServiceCatalogEdit, parentPermission3Id);
-            Permission serviceCatalogRemove = CreatePermission(context, PermissionCode.ServiceCatalogRemove, parentPermission3Id);
+            Guid? parentPermission3Id = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AccessToServiceCatalogCategoryTree);
+            Permission serviceCatalogAdd = CreatePermission(context, PermissionCode.PossibilityToAddServiceCategory, parentPermission3Id);
+            Permission serviceCatalogEdit = CreatePermission(context, PermissionCode.PossibilityToEditServiceCategory, parentPermission3Id);
+            Permission serviceCatalogRemove = CreatePermission(context, PermissionCode.PossibilityToRemoveServiceCategory, parentPermission3Id);
             await context.Permissions.AddAsync(serviceCatalogAdd);
             await context.Permissions.AddAsync(serviceCatalogEdit);
             await context.Permissions.AddAsync(serviceCatalogRemove);
@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var roleAdmin = roles.Data.FirstOrDefault(x => x.SystemCode == SystemTypeCode.Admin_Role);
             // The filter matches every permission with one of the five codes, so duplicate rows
             // from an earlier run would all be granted as well.
-            roleAdmin!.RolePermissions.AddRange(context.Permissions.GetAllAsync().Result.Data.Where(p => p.Code == (int)PermissionCode.ServiceCatalogView || p.Code == (int)PermissionCode.ServiceCatalogGridView || p.Code == (int)PermissionCode.ServiceCatalogEdit || p.Code == (int)PermissionCode.ServiceCatalogAdd || p.Code == (int)PermissionCode.ServiceCatalogRemove).Select(x => new RolePermission() { PermissionId = x.Id, DralaDexId = context.DralaDexId, RoleId = roleAdmin.Id }));
+            roleAdmin!.RolePermissions.AddRange(context.Permissions.GetAllAsync().Result.Data.Where(p => p.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || p.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || p.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || p.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || p.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree).Select(x => new RolePermission() { PermissionId = x.Id, DralaDexId = context.DralaDexId, RoleId = roleAdmin.Id }));
             await context.Roles.EditAsync(roleAdmin);
             await context.CommitAsync();
 
@@ -49,13 +49,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // read after the last commit.
             roles = await context.Roles.GetAllAsync();
             var roleUser = roles.Data.FirstOrDefault(x => x.SystemCode == SystemTypeCode.User_Role);
-            roleUser!.RolePermissions.AddRange(context.Permissions.GetAllAsync().Result.Data.Where(x => x.Code == (int)PermissionCode.ServiceCatalogView || x.Code == (int)PermissionCode.ServiceCatalogGridView || x.Code == (int)PermissionCode.ServiceCatalogEdit || x.Code == (int)PermissionCode.ServiceCatalogAdd || x.Code == (int)PermissionCode.ServiceCatalogRemove).Select(x => new RolePermission() { PermissionId = x.Id, DralaDexId = context.DralaDexId, RoleId = roleUser.Id }));
+            roleUser!.RolePermissions.AddRange(context.Permissions.GetAllAsync().Result.Data.Where(x => x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree).Select(x => new RolePermission() { PermissionId = x.Id, DralaDexId = context.DralaDexId, RoleId = roleUser.Id }));
             await context.Roles.EditAsync(roleUser);
             await context.CommitAsync();
 
             roles = await context.Roles.GetAllAsync();
             var roleServiceCatalogPerson = roles.Data.FirstOrDefault(x => x.SystemCode == SystemTypeCode.IssueAssigneePerson_Role);
-            roleServiceCatalogPerson!.RolePermissions.AddRange(context.Permissions.GetAllAsync().Result.Data.Where(x => x.Code == (int)PermissionCode.ServiceCatalogView || x.Code == (int)PermissionCode.ServiceCatalogGridView || x.Code == (int)PermissionCode.ServiceCatalogEdit || x.Code == (int)PermissionCode.ServiceCatalogAdd || x.Code == (int)PermissionCode.ServiceCatalogRemove).Select(x => new RolePermission() { PermissionId = x.Id, DralaDexId = context.DralaDexId, RoleId = roleServiceCatalogPerson.Id }));
+            roleServiceCatalogPerson!.RolePermissions.AddRange(context.Permissions.GetAllAsync().Result.Data.Where(x => x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree).Select(x => new RolePermission() { PermissionId = x.Id, DralaDexId = context.DralaDexId, RoleId = roleServiceCatalogPerson.Id }));
             await context.Roles.EditAsync(roleServiceCatalogPerson);
             await context.CommitAsync();
         }

@@ -66,33 +66,33 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The new group hangs under the dictionaries right; Value throws if that code is
             // missing.
-            var helpdeskConfigurationPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.HelpDeskDictionaries);
+            var helpdeskConfigurationPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToServicedeskConfigurationDictionaries);
             // FullAccessToServicedeskConfigurationDictionaries
             var parentHelpdeskConfigurationId = helpdeskConfigurationPermissionId;
 
             await context.Permissions.AddAsync(new Permission((int)PermissionCode.FullAccessToServicedeskConfigurationDictionaries, PermissionCode.FullAccessToServicedeskConfigurationDictionaries.ToString(), context.DralaDexId) { ParentId = parentHelpdeskConfigurationId.Value });
 
             // subpermissions
-            var issueSourcePermisison = new Permission((int)PermissionCode.FullAccessToIssueSource, PermissionCode.FullAccessToIssueSource.ToString(), context.DralaDexId)
+            var issueSourcePermisison = new Permission((int)PermissionCode.FullAccessToDataSourceDefinitions, PermissionCode.FullAccessToDataSourceDefinitions.ToString(), context.DralaDexId)
             {
                 ParentId = parentHelpdeskConfigurationId.Value,
                 Children = new List<Permission>()
                 {
-                    new Permission((int)PermissionCode.PreviewPossibilityToAddNewTicketFromExternalSource, PermissionCode.PreviewPossibilityToAddNewTicketFromExternalSource.ToString(),context.DralaDexId),
+                    new Permission((int)PermissionCode.FullAccessToDataSourceDefinitions, PermissionCode.FullAccessToDataSourceDefinitions.ToString(),context.DralaDexId),
                 }
             };
             // Children added through the Children list get their parent from the object graph, not
             // from an explicit ParentId.
             await context.Permissions.AddAsync(issueSourcePermisison);
 
-            var issueCommentTypePermisison = new Permission((int)PermissionCode.FullAccessToConputerashCreateIssueComentType, PermissionCode.FullAccessToConputerashCreateIssueComentType.ToString(), context.DralaDexId)
+            var issueCommentTypePermisison = new Permission((int)PermissionCode.FullAccessToIssueTypes, PermissionCode.FullAccessToIssueTypes.ToString(), context.DralaDexId)
             {
                 ParentId = parentHelpdeskConfigurationId.Value,
                 Children = new List<Permission>()
                 {
-                    new Permission((int)PermissionCode.ViewConputerashCreateIssueComentType, PermissionCode.ViewConputerashCreateIssueComentType.ToString(),context.DralaDexId),
-                    new Permission((int)PermissionCode.EditConputerashCreateIssueComentType, PermissionCode.EditConputerashCreateIssueComentType.ToString(),context.DralaDexId),
-                    new Permission((int)PermissionCode.DeleteConputerashCreateIssueComentType, PermissionCode.DeleteConputerashCreateIssueComentType.ToString(),context.DralaDexId),
+                    new Permission((int)PermissionCode.AccessToPreviewIssueTypeList, PermissionCode.AccessToPreviewIssueTypeList.ToString(),context.DralaDexId),
+                    new Permission((int)PermissionCode.PossibilityToEditIssueType, PermissionCode.PossibilityToEditIssueType.ToString(),context.DralaDexId),
+                    new Permission((int)PermissionCode.PossibilityToRemoveIssueType, PermissionCode.PossibilityToRemoveIssueType.ToString(),context.DralaDexId),
                 }
             };
             await context.Permissions.AddAsync(issueCommentTypePermisison);
@@ -109,31 +109,31 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             issueCommentType.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
             await context.Permissions.EditAsync(issueCommentType);
 
-            var editIssueSource = (await context.Permissions.GetAll((int)PermissionCode.EditIssueSource)).Data.FirstOrDefault();
+            var editIssueSource = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToDataSourceDefinitions)).Data.FirstOrDefault();
             editIssueSource.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
             await context.Permissions.EditAsync(editIssueSource);
 
-            var viewRelationDefinition = (await context.Permissions.GetAll((int)PermissionCode.ViewRelationDefinition)).Data.FirstOrDefault();
+            var viewRelationDefinition = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditViewDefinitions)).Data.FirstOrDefault();
             viewRelationDefinition.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
             await context.Permissions.EditAsync(viewRelationDefinition);
 
-            var viewIssuePriority = (await context.Permissions.GetAll((int)PermissionCode.ViewIssuePriority)).Data.FirstOrDefault();
+            var viewIssuePriority = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewIssuePriorityList)).Data.FirstOrDefault();
             viewIssuePriority.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
             await context.Permissions.EditAsync(viewIssuePriority);
 
-            var editIssueType = (await context.Permissions.GetAll((int)PermissionCode.EditIssueType)).Data.FirstOrDefault();
+            var editIssueType = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditIssueType)).Data.FirstOrDefault();
             editIssueType.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
             await context.Permissions.EditAsync(editIssueType);
 
-            var viewProblemType = (await context.Permissions.GetAll((int)PermissionCode.ViewProblemType)).Data.FirstOrDefault();
+            var viewProblemType = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToAddProblem)).Data.FirstOrDefault();
             viewProblemType.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
             await context.Permissions.EditAsync(viewProblemType);
 
-            var viewProblemArea = (await context.Permissions.GetAll((int)PermissionCode.ViewProblemArea)).Data.FirstOrDefault();
+            var viewProblemArea = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToAddProblem)).Data.FirstOrDefault();
             viewProblemArea.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
             await context.Permissions.EditAsync(viewProblemArea);
 
-            var viewResolveCategory = (await context.Permissions.GetAll((int)PermissionCode.ViewResolveCategory)).Data.FirstOrDefault();
+            var viewResolveCategory = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewIssueCategoryList)).Data.FirstOrDefault();
             viewResolveCategory.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
             await context.Permissions.EditAsync(viewResolveCategory);
 
@@ -143,12 +143,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             await MissingRolePermissionsService.AddForAdminRole(context, new List<int>()
             {
                 (int)PermissionCode.FullAccessToServicedeskConfigurationDictionaries,
-                (int)PermissionCode.FullAccessToIssueSource,
-                (int)PermissionCode.PreviewPossibilityToAddNewTicketFromExternalSource,
-                (int)PermissionCode.FullAccessToConputerashCreateIssueComentType,
-                (int)PermissionCode.ViewConputerashCreateIssueComentType,
-                (int)PermissionCode.EditConputerashCreateIssueComentType,
-                (int)PermissionCode.DeleteConputerashCreateIssueComentType,
+                (int)PermissionCode.FullAccessToDataSourceDefinitions,
+                (int)PermissionCode.FullAccessToDataSourceDefinitions,
+                (int)PermissionCode.FullAccessToIssueTypes,
+                (int)PermissionCode.AccessToPreviewIssueTypeList,
+                (int)PermissionCode.PossibilityToEditIssueType,
+                (int)PermissionCode.PossibilityToRemoveIssueType,
             });
         }
     }

@@ -1,7 +1,5 @@
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Models.Reports;
-using Pelbefen.Domain.Entities.Reports;
 using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding

@@ -18,16 +18,16 @@ public class TagAndReservationsPermissionDataSeeder : IDataSeeder
 
         // A null template throws on template.Id; the two children are added through the Children
         // collection of this parent.
-        var rulesPermission = new Permission((int)PermissionCode.ManageTagsAndReservations,
-            nameof(PermissionCode.ManageTagsAndReservations), context.DralaDexId, null)
+        var rulesPermission = new Permission((int)PermissionCode.FullAccessToReservations,
+            nameof(PermissionCode.FullAccessToReservations), context.DralaDexId, null)
         {
             ParentId = template.Id,
             Children =
             [
-                new Permission((int)PermissionCode.DeleteTagOrReservation, nameof(PermissionCode.DeleteTagOrReservation),
+                new Permission((int)PermissionCode.PossibilityToRemoveTag, nameof(PermissionCode.PossibilityToRemoveTag),
                     context.DralaDexId, null),
-                new Permission((int)PermissionCode.EditTagsAndReservations,
-                    nameof(PermissionCode.EditTagsAndReservations), context.DralaDexId, null),
+                new Permission((int)PermissionCode.PossibilityToEditReservation,
+                    nameof(PermissionCode.PossibilityToEditReservation), context.DralaDexId, null),
             ]
         };
 
@@ -39,9 +39,9 @@ public class TagAndReservationsPermissionDataSeeder : IDataSeeder
         // administrator.
         await MissingRolePermissionsService.AddForAdminRole(context,
         [
-            (int)PermissionCode.ManageTagsAndReservations,
-            (int)PermissionCode.DeleteTagOrReservation,
-            (int)PermissionCode.EditTagsAndReservations
+            (int)PermissionCode.FullAccessToReservations,
+            (int)PermissionCode.PossibilityToRemoveTag,
+            (int)PermissionCode.PossibilityToEditReservation
         ]);
     }
 }

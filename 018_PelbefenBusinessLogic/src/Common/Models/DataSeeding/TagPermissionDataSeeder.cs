@@ -19,19 +19,19 @@ public class TagPermissionDataSeeder : IDataSeeder
         Permission template = (await context.Permissions.GetAll(90))
             .Data.FirstOrDefault();
 
-        var tagPermission = new Permission((int)PermissionCode.ManageTags,
-            nameof(PermissionCode.ManageTags), context.DralaDexId, null)
+        var tagPermission = new Permission((int)PermissionCode.FullAccessToTags,
+            nameof(PermissionCode.FullAccessToTags), context.DralaDexId, null)
         {
             ParentId = template.Id,
             Children =
             [
-                new Permission((int)PermissionCode.ViewTag, nameof(PermissionCode.ViewTag),
+                new Permission((int)PermissionCode.PossibilityToPreviewTagList, nameof(PermissionCode.PossibilityToPreviewTagList),
                     context.DralaDexId, null),
-                new Permission((int)PermissionCode.CreateTag, nameof(PermissionCode.CreateTag),
+                new Permission((int)PermissionCode.PossibilityToAddTag, nameof(PermissionCode.PossibilityToAddTag),
                     context.DralaDexId, null),
-                new Permission((int)PermissionCode.EditTag, nameof(PermissionCode.EditTag),
+                new Permission((int)PermissionCode.PossibilityToEditTag, nameof(PermissionCode.PossibilityToEditTag),
                     context.DralaDexId, null),
-                new Permission((int)PermissionCode.DeleteTag, nameof(PermissionCode.DeleteTag),
+                new Permission((int)PermissionCode.PossibilityToRemoveTag, nameof(PermissionCode.PossibilityToRemoveTag),
                     context.DralaDexId, null),
             ]
         };
@@ -44,11 +44,11 @@ public class TagPermissionDataSeeder : IDataSeeder
 
         await MissingRolePermissionsService.AddForAdminRole(context,
         [
-            (int)PermissionCode.ManageTags,
-            (int)PermissionCode.ViewTag,
-            (int)PermissionCode.CreateTag,
-            (int)PermissionCode.EditTag,
-            (int)PermissionCode.DeleteTag
+            (int)PermissionCode.FullAccessToTags,
+            (int)PermissionCode.PossibilityToPreviewTagList,
+            (int)PermissionCode.PossibilityToAddTag,
+            (int)PermissionCode.PossibilityToEditTag,
+            (int)PermissionCode.PossibilityToRemoveTag
         ]);
     }
 }

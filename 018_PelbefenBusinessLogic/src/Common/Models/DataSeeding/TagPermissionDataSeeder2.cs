@@ -18,8 +18,8 @@ public class TagPermissionDataSeeder2 : IDataSeeder
         Permission template = (await context.Permissions.GetAll(193))
             .Data.FirstOrDefault();
 
-        var tagPermission = new Permission((int)PermissionCode.ManageDocumentTags,
-            nameof(PermissionCode.ManageDocumentTags), context.DralaDexId, null)
+        var tagPermission = new Permission((int)PermissionCode.FullAccessToTags,
+            nameof(PermissionCode.FullAccessToTags), context.DralaDexId, null)
         {
             ParentId = template.Id,
         };
@@ -30,7 +30,7 @@ public class TagPermissionDataSeeder2 : IDataSeeder
 
         await MissingRolePermissionsService.AddForAdminRole(context,
         [
-            (int)PermissionCode.ManageDocumentTags
+            (int)PermissionCode.FullAccessToTags
         ]);
     }
 }

@@ -18,16 +18,16 @@ public class TaskTemplatePermissionsDataSeeder : IDataSeeder
 
         // The parent is the first permission returned for 16; if none comes back,
         // permissionModule444 is null and reading its Id throws before anything is added.
-        var permission444 = new Permission((int)PermissionCode.TaskTemplatesView, PermissionCode.TaskTemplatesView.ToString(), context.DralaDexId)
+        var permission444 = new Permission((int)PermissionCode.AccessToTaskTemplateDetails, PermissionCode.AccessToTaskTemplateDetails.ToString(), context.DralaDexId)
         {
             ParentId = permissionModule444.Id,
             Children = new List<Permission>()
             {
-                new Permission((int)PermissionCode.TaskTemplateDetailsView, PermissionCode.TaskTemplateDetailsView.ToString(), context.DralaDexId),
-                new Permission((int)PermissionCode.TaskTemplatesCreate, PermissionCode.TaskTemplatesCreate.ToString(), context.DralaDexId),
-                new Permission((int)PermissionCode.TaskTemplatesEdit, PermissionCode.TaskTemplatesEdit.ToString(), context.DralaDexId),
-                new Permission((int)PermissionCode.TaskTemplatesRemove, PermissionCode.TaskTemplatesRemove.ToString(), context.DralaDexId),
-                new Permission((int)PermissionCode.TaskTemplatesGridView, PermissionCode.TaskTemplatesGridView.ToString(), context.DralaDexId)
+                new Permission((int)PermissionCode.AccessToTaskTemplateDetails, PermissionCode.AccessToTaskTemplateDetails.ToString(), context.DralaDexId),
+                new Permission((int)PermissionCode.PossibilityToAddTaskTemplate, PermissionCode.PossibilityToAddTaskTemplate.ToString(), context.DralaDexId),
+                new Permission((int)PermissionCode.PossibilityToEditTaskTemplate, PermissionCode.PossibilityToEditTaskTemplate.ToString(), context.DralaDexId),
+                new Permission((int)PermissionCode.PossibilityToRemoveTaskTemplate, PermissionCode.PossibilityToRemoveTaskTemplate.ToString(), context.DralaDexId),
+                new Permission((int)PermissionCode.AccessToPreviewTaskTemplateList, PermissionCode.AccessToPreviewTaskTemplateList.ToString(), context.DralaDexId)
             }
         };
         await context.Permissions.AddAsync(permission444);
@@ -35,7 +35,7 @@ public class TaskTemplatePermissionsDataSeeder : IDataSeeder
         // Permission 450 - IssueCheckListItemDetailsAction
         var permissionIssueCiCheckListItemDetailModule106 = (await context.Permissions.GetAll(106)).Data.FirstOrDefault();
 
-        var issueCheckListItemDetailsActionPermission450 = new Permission((int)PermissionCode.IssueCheckListItemDetailsAction, PermissionCode.IssueCheckListItemDetailsAction.ToString(), context.DralaDexId)
+        var issueCheckListItemDetailsActionPermission450 = new Permission((int)PermissionCode.AccessToPreviewIssueRelatedConfigurationItemList, PermissionCode.AccessToPreviewIssueRelatedConfigurationItemList.ToString(), context.DralaDexId)
         {
             ParentId = permissionIssueCiCheckListItemDetailModule106.Id
         };

@@ -16,7 +16,7 @@ public class UnconfirmIssuePermissionDataSeeder : IDataSeeder
         var parentPermission106 = (await context.Permissions.GetAll(106)).Data.FirstOrDefault();
 
         // If no permission 106 exists, the parent is null and reading Id throws.
-        var issueUnconfirmActionPermission854 = new Permission((int)PermissionCode.IssueUnconfirmAction, PermissionCode.IssueUnconfirmAction.ToString(), context.DralaDexId)
+        var issueUnconfirmActionPermission854 = new Permission((int)PermissionCode.PossibilityToUnconfirmIssue, PermissionCode.PossibilityToUnconfirmIssue.ToString(), context.DralaDexId)
         {
             ParentId = parentPermission106.Id
         };
@@ -25,7 +25,7 @@ public class UnconfirmIssuePermissionDataSeeder : IDataSeeder
         // Commit first so the role grant can refer to the new permission row.
         await context.CommitAsync();
 
-        // 854 must equal the value of PermissionCode.IssueUnconfirmAction.
+        // 854 must equal the value of PermissionCode.PossibilityToUnconfirmIssue.
         await MissingRolePermissionsService.AddForAdminRole(context, new List<int>()
         {
             854

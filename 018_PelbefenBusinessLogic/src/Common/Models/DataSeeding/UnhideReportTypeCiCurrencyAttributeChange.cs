@@ -14,7 +14,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         /// </summary>
         public Task SeedDataAsync(DAOContext context)
         {
-            return context.ReportDefinitionTypeRepository.ChangeVisibility(SystemReportDefinitionTypeCode.CiCurrencyAttributeChange, isVisible: false);
+            return context.ReportDefinitionTypeRepository.ChangeVisibility(SystemReportDefinitionTypeCode.CiCurrencyAttributeChange, hidden: false);
         }
 
     }

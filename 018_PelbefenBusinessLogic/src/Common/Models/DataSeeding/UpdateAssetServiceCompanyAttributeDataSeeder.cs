@@ -12,8 +12,8 @@ public class UpdateAssetServiceCompanyAttributeDataSeeder : IDataSeeder
         // for it.
         var att = await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.AssetServiceComapnies);
         // The attribute becomes a CI value and uses the relation picker.
-        att.DataType = AttributeDataType.CI;
-        att.ControlType = AttributeControlType.DataResourceRelationPicker;
+        att.DataType = AttributeDataType.Reference;
+        att.ControlType = AttributeControlType.SingleSelect;
         await context.AttributeDefinitionDAORepository.EditAsync(att);
 
         await context.CommitAsync();

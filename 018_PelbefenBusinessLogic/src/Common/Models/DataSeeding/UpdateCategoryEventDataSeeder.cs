@@ -44,7 +44,7 @@ public class UpdateCategoryEventDataSeeder : IDataSeeder
         await context.EventDefinitionRepository.AddAsync(eventDefinition(25, 0, description));
 
         // Labels are passed in the order PL, EN, DE, ES.
-        var observerGroupAttribute = createAttributeDefinition("IssueObserverGroup", "Grupa obserwatorów", "Observers group", "Beobachtergruppe observe", "Observers group", AttributeDataType.Group, SystemAttributeCode.IssueObserverGroup, AttributeControlType.DataResourceRelationPicker, context);
+        var observerGroupAttribute = createAttributeDefinition("IssueObserverGroup", "Grupa obserwatorów", "Observers group", "Beobachtergruppe observe", "Observers group", AttributeDataType.Reference, SystemAttributeCode.IssueObserverGroup, AttributeControlType.SingleSelect, context);
         await context.AttributeDefinitionDAORepository.AddAsync(observerGroupAttribute);
 
         await context.CommitAsync();

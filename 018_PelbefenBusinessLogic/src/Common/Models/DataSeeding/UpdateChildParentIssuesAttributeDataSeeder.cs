@@ -17,7 +17,7 @@ public class UpdateChildParentIssuesAttributeDataSeeder : IDataSeeder
         if (childIssue != null)
         {
             childIssue.Name = "IssueChildIssues";
-            childIssue.ControlType = AttributeControlType.DataResourceRelationPicker;
+            childIssue.ControlType = AttributeControlType.SingleSelect;
             await context.AttributeDefinitionDAORepository.EditAsync(childIssue);
         }
 
@@ -25,7 +25,7 @@ public class UpdateChildParentIssuesAttributeDataSeeder : IDataSeeder
         if(parentIssue != null)
         {
             parentIssue.Name = "IssueParentIssues";
-            parentIssue.ControlType = AttributeControlType.DataResourceRelationPicker;
+            parentIssue.ControlType = AttributeControlType.SingleSelect;
             await context.AttributeDefinitionDAORepository.EditAsync(parentIssue);
         }
 

@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // given code; if none is returned, reading its Id throws.
             var vendorReport = await context.Permissions.GetAll(106);
             var vendorReportPerm = vendorReport.Data.FirstOrDefault();
-            var newVendorReport = new Permission((int)Shared.PermissionCode.AssetProtocol, Shared.PermissionCode.AssetProtocol.ToString(), context.DralaDexId, null)
+            var newVendorReport = new Permission((int)Shared.PermissionCode.FullAccessToAssetProtocols, Shared.PermissionCode.FullAccessToAssetProtocols.ToString(), context.DralaDexId, null)
             {
                 ParentId = vendorReportPerm.Id
             };
@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             var helpdesk = await context.Permissions.GetAll(21);
             var helpdeskPerm = helpdesk.Data.FirstOrDefault();
-            var newHelpdesk = new Permission((int)Shared.PermissionCode.IssueProtocol, Shared.PermissionCode.IssueProtocol.ToString(), context.DralaDexId, null)
+            var newHelpdesk = new Permission((int)Shared.PermissionCode.PossibilityToGenerateIssueProtocol, Shared.PermissionCode.PossibilityToGenerateIssueProtocol.ToString(), context.DralaDexId, null)
             {
                 ParentId = helpdeskPerm.Id
             };
@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             var person = await context.Permissions.GetAll(258);
             var personPerm = person.Data.FirstOrDefault();
-            var newJob = new Permission((int)Shared.PermissionCode.PersonProtocol, Shared.PermissionCode.PersonProtocol.ToString(), context.DralaDexId, null)
+            var newJob = new Permission((int)Shared.PermissionCode.FullAccessToPersonProtocols, Shared.PermissionCode.FullAccessToPersonProtocols.ToString(), context.DralaDexId, null)
             {
                 ParentId = personPerm.Id
             };

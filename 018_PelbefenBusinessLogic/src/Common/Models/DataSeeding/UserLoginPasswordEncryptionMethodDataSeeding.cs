@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     .ToList();
                 foreach (var user in users)
                 {
-                    user.PasswordEncryptionMethod = PasswordEncryptionMethod.Md5;
+                    user.PasswordEncryptionMethod = PasswordEncryptionMethod.MD5;
                     await context.UserLoginRepository.EditAsync(user);
                 }
                 await context.CommitAsync();

@@ -19,13 +19,13 @@ public class UserPortalAccessesAndPermissionsDataSeeder : IDataSeeder
         // parent is null and the next statement throws.
         var parents = await context.Permissions.GetAll(1);
         var parent = parents.Data.FirstOrDefault();
-        var permissionPortalAccessesAndPermissions = new Permission((int)PermissionCode.PortalAccessesAndPermissions,
-            PermissionCode.PortalAccessesAndPermissions.ToString(), context.DralaDexId) { ParentId = parent.Id };
-        var permissionPortalPermissionAssign = new Permission((int)PermissionCode.PortalUserRole,
-            PermissionCode.PortalUserRole.ToString(), context.DralaDexId);
-        permissionPortalPermissionAssign.Children.Add(new Permission((int)PermissionCode.Create, PermissionCode.Create.ToString(), context.DralaDexId));
-        permissionPortalPermissionAssign.Children.Add(new Permission((int)PermissionCode.View, PermissionCode.View.ToString(), context.DralaDexId));
-        permissionPortalPermissionAssign.Children.Add(new Permission((int)PermissionCode.Delete, PermissionCode.Delete.ToString(), context.DralaDexId));
+        var permissionPortalAccessesAndPermissions = new Permission((int)PermissionCode.FullAccessToUserPortal,
+            PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId) { ParentId = parent.Id };
+        var permissionPortalPermissionAssign = new Permission((int)PermissionCode.FullAccessToUserPortal,
+            PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId);
+        permissionPortalPermissionAssign.Children.Add(new Permission((int)PermissionCode.AccessToPreviewIssueCommentTemplateList, PermissionCode.AccessToPreviewIssueCommentTemplateList.ToString(), context.DralaDexId));
+        permissionPortalPermissionAssign.Children.Add(new Permission((int)PermissionCode.AccessToPreviewAccessAndPermissionList, PermissionCode.AccessToPreviewAccessAndPermissionList.ToString(), context.DralaDexId));
+        permissionPortalPermissionAssign.Children.Add(new Permission((int)PermissionCode.PossibiityToRemoveIssueWorkLog, PermissionCode.PossibiityToRemoveIssueWorkLog.ToString(), context.DralaDexId));
         // The whole subtree is attached to the root here, so a single AddAsync call below adds all
         // five nodes.
         permissionPortalAccessesAndPermissions.Children.Add(permissionPortalPermissionAssign);

@@ -16,18 +16,18 @@ public class UserPortalAccessesKnBasesReservationAndroidDataSeeder : IDataSeeder
     {
         // The parent is looked up by permission code rather than by id, so it works no matter
         // which id the parent was given.
-        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PortalAccessesAndPermissions);
+        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToUserPortal);
 
-        var permissionPermissionsViewIPSTargetReservation = new Permission((int)PermissionCode.KnBasesActionsAccess,
-            PermissionCode.KnBasesActionsAccess.ToString(), context.DralaDexId) { ParentId = parentId };
+        var permissionPermissionsViewIPSTargetReservation = new Permission((int)PermissionCode.FullAccessToUserPortal,
+            PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId) { ParentId = parentId };
         await context.Permissions.AddAsync(permissionPermissionsViewIPSTargetReservation);
 
-        var permissionPermissionsViewTargetWithConfig = new Permission((int)PermissionCode.KnBasesReferenceArticles,
-            PermissionCode.KnBasesReferenceArticles.ToString(), context.DralaDexId) { ParentId = parentId };
+        var permissionPermissionsViewTargetWithConfig = new Permission((int)PermissionCode.PossibilityToEditReservation,
+            PermissionCode.PossibilityToEditReservation.ToString(), context.DralaDexId) { ParentId = parentId };
         await context.Permissions.AddAsync(permissionPermissionsViewTargetWithConfig);
 
         var permissionPermissionsViewConfigWithoutTarget =
-            new Permission((int)PermissionCode.KnBasesAnnouncements, PermissionCode.KnBasesAnnouncements.ToString(), context.DralaDexId)
+            new Permission((int)PermissionCode.FullAccessToAnnouncement, PermissionCode.FullAccessToAnnouncement.ToString(), context.DralaDexId)
             { ParentId = parentId };
         await context.Permissions.AddAsync(permissionPermissionsViewConfigWithoutTarget);
 

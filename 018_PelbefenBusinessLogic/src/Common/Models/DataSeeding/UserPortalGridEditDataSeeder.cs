@@ -18,15 +18,15 @@ public class UserPortalGridEditDataSeeder : IDataSeeder
         // GetAll is called with the PortalAccessesAndPermissions code, and the first entry it
         // returns is used as the parent. If nothing is returned, parent is null and parent.Id
         // throws.
-        var parents = await context.Permissions.GetAll((int)PermissionCode.PortalAccessesAndPermissions);
+        var parents = await context.Permissions.GetAll((int)PermissionCode.FullAccessToUserPortal);
         var parent = parents.Data.FirstOrDefault();
 
-        var permissionGridEditUsers = new Permission((int)PermissionCode.PortalGridUsers,
-            PermissionCode.PortalGridUsers.ToString(), context.DralaDexId) { ParentId = parent.Id };
-        permissionGridEditUsers.Children.Add(new Permission((int)PermissionCode.PortalGridUsersChangeVisibleColumns,
-            PermissionCode.PortalGridUsersChangeVisibleColumns.ToString(), context.DralaDexId));
-        permissionGridEditUsers.Children.Add(new Permission((int)PermissionCode.PortalGridUsersSetDefaultVisibleColumns,
-            PermissionCode.PortalGridUsersSetDefaultVisibleColumns.ToString(), context.DralaDexId));
+        var permissionGridEditUsers = new Permission((int)PermissionCode.FullAccessToUserPortal,
+            PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId) { ParentId = parent.Id };
+        permissionGridEditUsers.Children.Add(new Permission((int)PermissionCode.FullAccessToUserPortal,
+            PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId));
+        permissionGridEditUsers.Children.Add(new Permission((int)PermissionCode.FullAccessToUserPortal,
+            PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId));
         // Only the root node is added; its two children are added with it through Children.
         await context.Permissions.AddAsync(permissionGridEditUsers);
         await context.CommitAsync();

@@ -14,17 +14,17 @@ public class UsersManagementFileImportPermissionDataSeeder : IDataSeeder
 {
     public async Task SeedDataAsync(DAOContext context)
     {
-        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.USERS_MANA);
+        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToUsersDataFileImports);
 
         // .Value throws if no USERS_MANA permission exists, so that parent has to be seeded first.
-        var permissionUserFileImport = Create(PermissionCode.USERS_MANA_USERS_FI, parentId.Value);
+        var permissionUserFileImport = Create(PermissionCode.FullAccessToUsersDataFileImports, parentId.Value);
         await context.Permissions.AddAsync(permissionUserFileImport);
         // The commit runs before the admin-role grant, so the permission is saved before the role
         // is given it.
         await context.CommitAsync();
         await MissingRolePermissionsService.AddForAdminRole(context, new List<int>
         {
-            (int)PermissionCode.USERS_MANA_USERS_FI
+            (int)PermissionCode.FullAccessToUsersDataFileImports
         });
 
         Permission Create(PermissionCode code, System.Guid parentGuid) =>

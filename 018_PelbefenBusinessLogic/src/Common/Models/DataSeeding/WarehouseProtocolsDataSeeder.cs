@@ -1,3 +1,4 @@
+using Path = System.IO.Path;
 using Pelbefen.Domain.Entities.AssetManagement.Protocols;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.DataAccess.Core.Context;
@@ -103,35 +104,35 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 // Each call pairs a protocol type with its standard file, vendor file and fixed
                 // system code; keep the four arguments aligned when editing a branch.
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("External acceptance document", "",
-                    ProtocolType.WarehouseGoodsReceived, ProtocolDataType.File, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
+                    ProtocolType.WarehouseGoodsReceivedNoteDocument, ProtocolDataType.File, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Internal acceptance document", "",
-                    ProtocolType.WarehouseInternalGoodsReceived, ProtocolDataType.File, internalGoodsReceivedFile.Id, vendorInternalGoodsReceivedFile.Id, SystemProtocolCode.WarehouseInternalGoodsReceivedNote));
+                    ProtocolType.WarehouseInternalGoodsReceivedNoteDocument, ProtocolDataType.File, internalGoodsReceivedFile.Id, vendorInternalGoodsReceivedFile.Id, SystemProtocolCode.WarehouseInternalGoodsReceivedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Internal issue document", "",
-                    ProtocolType.WarehouseInternalGoodsIssued, ProtocolDataType.File, internalGoodsIssuedFile.Id, vendorInternalGoodsIssuedFile.Id, SystemProtocolCode.WarehouseInternalGoodsIssuedNote));
+                    ProtocolType.WarehouseInternalGoodsIssuedNoteDocument, ProtocolDataType.File, internalGoodsIssuedFile.Id, vendorInternalGoodsIssuedFile.Id, SystemProtocolCode.WarehouseInternalGoodsIssuedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Inventory transfer document", "",
-                    ProtocolType.WarehouseInterbranchTransfer, ProtocolDataType.File, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
+                    ProtocolType.WarehouseInterbranchTransferDocument, ProtocolDataType.File, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
             }
             else if (lang == LanguageCode.PL_PL)
             {
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Dokument przyjęcia zewnętrznego (PZ)", "",
-                    ProtocolType.WarehouseGoodsReceived, ProtocolDataType.File, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
+                    ProtocolType.WarehouseGoodsReceivedNoteDocument, ProtocolDataType.File, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Dokument przyjęcia wewnętrznego (PW)", "",
-                    ProtocolType.WarehouseInternalGoodsReceived, ProtocolDataType.File, internalGoodsReceivedFile.Id, vendorInternalGoodsReceivedFile.Id, SystemProtocolCode.WarehouseInternalGoodsReceivedNote));
+                    ProtocolType.WarehouseInternalGoodsReceivedNoteDocument, ProtocolDataType.File, internalGoodsReceivedFile.Id, vendorInternalGoodsReceivedFile.Id, SystemProtocolCode.WarehouseInternalGoodsReceivedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Dokument rozchodu wewnętrznego (RW)", "",
-                    ProtocolType.WarehouseInternalGoodsIssued, ProtocolDataType.File, internalGoodsIssuedFile.Id, vendorInternalGoodsIssuedFile.Id, SystemProtocolCode.WarehouseInternalGoodsIssuedNote));
+                    ProtocolType.WarehouseInternalGoodsIssuedNoteDocument, ProtocolDataType.File, internalGoodsIssuedFile.Id, vendorInternalGoodsIssuedFile.Id, SystemProtocolCode.WarehouseInternalGoodsIssuedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Dokument przesunięcia międzymagazynowego (MM)", "",
-                    ProtocolType.WarehouseInterbranchTransfer, ProtocolDataType.File, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
+                    ProtocolType.WarehouseInterbranchTransferDocument, ProtocolDataType.File, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
             }
             else if (lang == LanguageCode.DE_DE)
             {
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Externes Abnahmedokument", "",
-                    ProtocolType.WarehouseGoodsReceived, ProtocolDataType.File, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
+                    ProtocolType.WarehouseGoodsReceivedNoteDocument, ProtocolDataType.File, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Internes Abnahmedokument", "",
-                    ProtocolType.WarehouseInternalGoodsReceived, ProtocolDataType.File, internalGoodsReceivedFile.Id, vendorInternalGoodsReceivedFile.Id, SystemProtocolCode.WarehouseInternalGoodsReceivedNote));
+                    ProtocolType.WarehouseInternalGoodsReceivedNoteDocument, ProtocolDataType.File, internalGoodsReceivedFile.Id, vendorInternalGoodsReceivedFile.Id, SystemProtocolCode.WarehouseInternalGoodsReceivedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Internes Ausgabedokument", "",
-                    ProtocolType.WarehouseInternalGoodsIssued, ProtocolDataType.File, internalGoodsIssuedFile.Id, vendorInternalGoodsIssuedFile.Id, SystemProtocolCode.WarehouseInternalGoodsIssuedNote));
+                    ProtocolType.WarehouseInternalGoodsIssuedNoteDocument, ProtocolDataType.File, internalGoodsIssuedFile.Id, vendorInternalGoodsIssuedFile.Id, SystemProtocolCode.WarehouseInternalGoodsIssuedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Lagerumlagerungsbeleg", "",
-                    ProtocolType.WarehouseInterbranchTransfer, ProtocolDataType.File, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
+                    ProtocolType.WarehouseInterbranchTransferDocument, ProtocolDataType.File, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
             }
 
             // One commit saves the files and definitions together, so a failing template read

@@ -40,13 +40,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             foreach (var group in adminAndUserGroups)
             {
                 // Create All Worklogs
-                if (!await context.UserConditionalDataAccessLevelRepository.ExistsByAccessLevelTypeForGroup(group.Id, DataAccessLevelType.User_AnyWorkLog))
+                if (!await context.UserConditionalDataAccessLevelRepository.ExistsByAccessLevelTypeForGroup(group.Id, DataAccessLevelType.WorkLogDataAccessLevel))
                 {
                     var accessLevel = new UserConditionalDataAccessLevel
                     {
                         UserConditionalDataAccessGroupId = group.Id,
                         Name = allName,
-                        AccessLevelType = DataAccessLevelType.User_AnyWorkLog,
+                        AccessLevelType = DataAccessLevelType.WorkLogDataAccessLevel,
                         AccessDenied = "",
                         AccessGranted = accessGranted
                     };

@@ -1,6 +1,5 @@
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Permissions;
-using Pelbefen.Domain.Services.Permissions;
 using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
@@ -13,21 +12,21 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var collection = await context.Permissions.GetAll((int)PermissionCode.Horizon_Manage_Worklog);
+            var collection = await context.Permissions.GetAll((int)PermissionCode.FullAccessToWorkLogTypes);
             // FirstOrDefault returns null when the parent category is missing, which makes the
             // ParentId assignment below throw.
             var horizonPermissionCategory = collection.Data.FirstOrDefault();
 
             //Worklogs
-            var worklogPermission = new Permission((int)PermissionCode.Manage_WorkLog_Type_List, PermissionCode.Manage_WorkLog_Type_List.ToString(), context.DralaDexId, null)
+            var worklogPermission = new Permission((int)PermissionCode.FullAccessToWorkLogTypes, PermissionCode.FullAccessToWorkLogTypes.ToString(), context.DralaDexId, null)
             {
                 ParentId = horizonPermissionCategory.Id,
                 Children = new List<Permission>
                 {
-                    new Permission((int)PermissionCode.Manage_WorkLog_Type_View, PermissionCode.Manage_WorkLog_Type_View.ToString(), context.DralaDexId, null),
-                    new Permission((int)PermissionCode.Manage_WorkLog_Type_Clear, PermissionCode.Manage_WorkLog_Type_Clear.ToString(), context.DralaDexId, null),
-                    new Permission((int)PermissionCode.Manage_WorkLog_Type_Add, PermissionCode.Manage_WorkLog_Type_Add.ToString(), context.DralaDexId, null),
-                    new Permission((int)PermissionCode.Manage_WorkLog_Type_Edit, PermissionCode.Manage_WorkLog_Type_Edit.ToString(), context.DralaDexId, null)
+                    new Permission((int)PermissionCode.AccessToPreviewIssueWorklogTypeList, PermissionCode.AccessToPreviewIssueWorklogTypeList.ToString(), context.DralaDexId, null),
+                    new Permission((int)PermissionCode.PossibilityToRemoveIssueWorklogType, PermissionCode.PossibilityToRemoveIssueWorklogType.ToString(), context.DralaDexId, null),
+                    new Permission((int)PermissionCode.PossibilityToAddIssueWorklogType, PermissionCode.PossibilityToAddIssueWorklogType.ToString(), context.DralaDexId, null),
+                    new Permission((int)PermissionCode.PossibilityToEditIssueWorklogType, PermissionCode.PossibilityToEditIssueWorklogType.ToString(), context.DralaDexId, null)
                 }
             };
 

@@ -2,7 +2,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.Translations;
-using Pelbefen.Web.DTO.Models.DataSeeding;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +17,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var translationService = new Services.Settings.TranslationService(context, null);
+            var translationService = new Pelbefen.BusinessLogic.Services.Settings.TranslationService(context, null);
 
             var result = await context.WorkLogTypeRepository.GetAllAsync(new Utilities.DataQueries.DataQuery()
             {

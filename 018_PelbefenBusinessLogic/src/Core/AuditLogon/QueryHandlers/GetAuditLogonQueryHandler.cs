@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Core.AuditLogon.QueryHandlers
         {
             // The repository comes from isr, not _context; paging and filtering are left to the
             // base list handler.
-            return isr.AuditLogonRepository;
+            return _context.AuditLogonRepository;
         }
     }
 }

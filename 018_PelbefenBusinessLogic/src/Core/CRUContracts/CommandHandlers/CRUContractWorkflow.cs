@@ -17,12 +17,12 @@ public static class CRUContractWorkflow
         // unchanged.
         return (current, action) switch
         {
-            _ when current == CRUContractPelbefenStatus.Draft && action == CRUContractAction.Publish => CRUContractPelbefenStatus.Active,
-            _ when current == CRUContractPelbefenStatus.Draft && action == CRUContractAction.Cancel => CRUContractPelbefenStatus.Cancelled,
+            _ when current == CRUContractPelbefenStatus.Draft && action == CRUContractAction.Publish => CRUContractPelbefenStatus.Published,
+            _ when current == CRUContractPelbefenStatus.Draft && action == CRUContractAction.Withdraw => CRUContractPelbefenStatus.Cancelled,
             _ when current == CRUContractPelbefenStatus.Cancelled && action == CRUContractAction.Reopen => CRUContractPelbefenStatus.Draft,
-            _ when current == CRUContractPelbefenStatus.Active && action == CRUContractAction.Terminate => CRUContractPelbefenStatus.Terminating,
-            _ when current == CRUContractPelbefenStatus.Withdrawn && action == CRUContractAction.Reopen => CRUContractPelbefenStatus.Pending,
-            _ when current == CRUContractPelbefenStatus.Pending && action == CRUContractAction.Cancel => CRUContractPelbefenStatus.Withdrawn,
+            _ when current == CRUContractPelbefenStatus.Published && action == CRUContractAction.Terminate => CRUContractPelbefenStatus.Terminating,
+            _ when current == CRUContractPelbefenStatus.WithdrawnFromPublication && action == CRUContractAction.Reopen => CRUContractPelbefenStatus.SubmittedForPublication,
+            _ when current == CRUContractPelbefenStatus.SubmittedForPublication && action == CRUContractAction.Withdraw => CRUContractPelbefenStatus.WithdrawnFromPublication,
             _ => throw new InvalidOperationException("Invalid transition")
         };
     }

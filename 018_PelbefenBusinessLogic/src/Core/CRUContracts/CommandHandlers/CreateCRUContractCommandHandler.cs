@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Common.Repositories;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;

@@ -3,7 +3,6 @@ using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Common.Repositories;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Web.DTO.Core.CRUContract.Commands;
 

@@ -38,7 +38,7 @@ public class ForcePublishCRUContractCommandHandler : IRequestHandler<ForcePublis
 
         // All three fields change together and are committed in one CommitAsync, so the status and
         // publish details are stored together.
-        entity.OxStatus = CRUContractPelbefenStatus.Active;
+        entity.OxStatus = CRUContractPelbefenStatus.Published;
         entity.CRUSystemNumber = request.CRUSystemNumber;
         entity.PublishedByUserId = context.UserIdentityId;
         await context.CRUContractRepository.EditAsync(entity);

@@ -4,12 +4,9 @@ using Microsoft.Extensions.Logging;
 using Pelbefen.Utilities;
 using Pelbefen.BusinessLogic.Common.Commands;
 
-using Pelbefen.BusinessLogic.Common.CommandValidations;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Repositories.Core;
 using Pelbefen.Domain.Entities.Core;
-using Pelbefen.Domain.Entities.Lookup;
 using Pelbefen.ExternalCommunication.MicrosoftGraph;
 using Pelbefen.ExternalCommunication.CRU.Models.Agreements;
 using Pelbefen.ExternalCommunication.CRU;
@@ -53,11 +50,11 @@ public class PublishCRUContractCommandHandler : IRequestHandler<PublishCRUContra
         // Only contracts in one of these statuses may be published or republished; a missing
         // contract passes this check and is reported as not found further down.
         if (contract != null
-            && contract.OxStatus != CRUContractPelbefenStatus.Registered
-            && contract.OxStatus != CRUContractPelbefenStatus.ToImplemented
-            && contract.OxStatus != CRUContractPelbefenStatus.ToImplementedWithCorrection
-            && contract.OxStatus != CRUContractPelbefenStatus.Wycofana
-            && contract.OxStatus != CRUContractPelbefenStatus.RejectedForCorrectionMF)
+            && contract.OxStatus != CRUContractPelbefenStatus.Draft
+            && contract.OxStatus != CRUContractPelbefenStatus.Published
+            && contract.OxStatus != CRUContractPelbefenStatus.PublishedAndChanged
+            && contract.OxStatus != CRUContractPelbefenStatus.WithdrawnFromPublication
+            && contract.OxStatus != CRUContractPelbefenStatus.TransferredForUpdate)
         {
             var existResult = new PublishCRUContractDto
             {
@@ -113,14 +110,14 @@ public class PublishCRUContractCommandHandler : IRequestHandler<PublishCRUContra
             // the key "1", so the two must stay in step.
             var agreement = new Agreement(
                 1,
-                agreementId: contract.AgreementId,
-                departamentJsfp: contract.JSFPDepartment,
-                czyUmowaJstFinansowana: contract.IsFinancedFromFunds,
-                podstawoweDane: podstawoweDane,
-                okresObowiazywania: okresObowiazywania,
-                szczegolyUmowy: szczegoly,
-                stronyUmowy: BuildStronyUmowy(contract),
-                zmianyUmowy: BuildChanges(contract)
+                AgreementId: contract.AgreementId,
+                KomorkaWewnetrznaJsfp: contract.JSFPDepartment,
+                FinansowanaZeSrodkow: contract.IsFinancedFromFunds,
+                PodstawoweDane: podstawoweDane,
+                OkresObowiazywania: okresObowiazywania,
+                SzczegolyUmowy: szczegoly,
+                StronyUmowy: BuildStronyUmowy(contract),
+                ZmianyUmowy: BuildChanges(contract)
             );
 
             // The contracting organization is always added as the first party, so fewer than two
@@ -174,7 +171,7 @@ public class PublishCRUContractCommandHandler : IRequestHandler<PublishCRUContra
 			logger.LogInformation("Pomyślnie wysyłano umowe do CRU. ContractId={ContractId}", contract.Id);
 
             contract.AgreementId = response.Success["1"].AgreementId;
-            contract.OxStatus = CRUContractPelbefenStatus.ToImplemented;
+            contract.OxStatus = CRUContractPelbefenStatus.Published;
             contract.OxStatusChangeDate = DateTime.Now;
             contract.PublishedByUserId = this.context.UserIdentityId;
             // A second call fetches the agreement to read its system number, so a failure here
@@ -207,11 +204,11 @@ public class PublishCRUContractCommandHandler : IRequestHandler<PublishCRUContra
         // A blank number is sent as null and flagged as temporary instead of as an empty string.
         var hasTemporaryNumber = string.IsNullOrWhiteSpace(contract.Number);
         return new PodstawoweDane(
-            status: MapStatus(contract.Status),
-            numer: hasTemporaryNumber ? null : contract.Number,
-            numerTymaczasowy: hasTemporaryNumber,
-            dataZawarcia: contract.DateOfConclusion.ToString("dd.MM.yyyy"),
-            terminDo: contract.Status == CRUContractStatus.Active ? null : (contract.EndDate?.ToString("dd.MM.yyyy"))
+            StatusUmowy: MapStatus(contract.Status),
+            NumerUmowy: hasTemporaryNumber ? null : contract.Number,
+            BrakNumeruUmowy: hasTemporaryNumber,
+            DataZawarciaUmowy: contract.DateOfConclusion.ToString("dd.MM.yyyy"),
+            DataZakonczeniaUmowy: contract.Status == CRUContractStatus.Active ? null : (contract.EndDate?.ToString("dd.MM.yyyy"))
         );
     }
 
@@ -222,26 +219,26 @@ public class PublishCRUContractCommandHandler : IRequestHandler<PublishCRUContra
     private SzczegolyUmowy BuildSzczegolyUmowy(CRUContract contract)
     {
         var szczegoly = new SzczegolyUmowy(
-            przedmiotUmowy: contract.SubjectConfidentialityExclusionLegalBasis.HasValue
+            PrzedmiotUmowy: contract.SubjectConfidentialityExclusionLegalBasis.HasValue
                 ? null
                 : contract.Subject,
 
-            wartoscPrzedmiotuUmowy: contract.SubjectValueConfidentialityExclusionLegalBasis.HasValue
+            WartoscPrzedmiotu: contract.SubjectValueConfidentialityExclusionLegalBasis.HasValue
                 ? null
                 : contract.SubjectValue.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture),
 
-            wartoscPrzedmiotuUmowyOpis: contract.SubjectValueConfidentialityExclusionLegalBasis.HasValue
+            OpisWartosciPrzedmiotu: contract.SubjectValueConfidentialityExclusionLegalBasis.HasValue
                 ? null
                 : contract.SubjectValueDescription,
 
-            niejawnoscPrzedmiotu: contract.SubjectConfidentialityExclusionLegalBasis.HasValue
+            NiejawnoscPrzedmiotu: contract.SubjectConfidentialityExclusionLegalBasis.HasValue
                 ? new NiejawnoscPrzedmiotu(
                     MapLegalBasis(contract.SubjectConfidentialityExclusionLegalBasis.Value),
                     contract.SubjectConfidentialityExclusionAuthority,
                     contract.SubjectConfidentialityExclusionLegalBasisOther)
                 : null,
 
-            niejawnoscWartosciPrzedmiotu: contract.SubjectValueConfidentialityExclusionLegalBasis.HasValue
+            NiejawnoscWartosciPrzedmiotu: contract.SubjectValueConfidentialityExclusionLegalBasis.HasValue
                 ? new NiejawnoscWartosciPrzedmiotu(
                     MapLegalBasis(contract.SubjectValueConfidentialityExclusionLegalBasis.Value),
                     contract.SubjectValueConfidentialityExclusionAuthority,
@@ -326,11 +323,11 @@ public class PublishCRUContractCommandHandler : IRequestHandler<PublishCRUContra
     {
         return basis switch
         {
-            CRUContractDislocureType.Article51 => "ART_5_UST_1",
-            CRUContractDislocureType.Article52 => "ART_5_UST_2",
-            CRUContractDislocureType.Article52a => "ART_5_UST_2A",
-            CRUContractDislocureType.Article52b => "ART_5_UST_2B",
-            CRUContractDislocureType.Other => "INNA",
+            CRUContractDislocureType.Art5ust1 => "ART_5_UST_1",
+            CRUContractDislocureType.Art5ust2 => "ART_5_UST_2",
+            CRUContractDislocureType.Art5ust2a => "ART_5_UST_2A",
+            CRUContractDislocureType.Art5ust2b => "ART_5_UST_2B",
+            CRUContractDislocureType.INNA => "INNA",
             _ => throw new ArgumentOutOfRangeException()
         };
     }
@@ -379,7 +376,7 @@ public class PublishCRUContractCommandHandler : IRequestHandler<PublishCRUContra
         // blank.
         StronaUmowy result = party.PartyType switch
         {
-            CRUTypeOfContractParty.EnterpreneurPerson =>
+            CRUTypeOfContractParty.Entrepreneur =>
                 new Przedsiebiorca(
                     party.AddressCountry,
                     party.IsConsortium,
@@ -397,7 +394,7 @@ public class PublishCRUContractCommandHandler : IRequestHandler<PublishCRUContra
                     party.PersonLastName,
                     BuildPartyConfidentiality(party)),
 
-            CRUTypeOfContractParty.PublicFinanceSectorEntity =>
+            CRUTypeOfContractParty.JSFP =>
                 new Jsfp(
                     party.AddressCountry,
                     party.IsConsortium,
@@ -424,7 +421,7 @@ public class PublishCRUContractCommandHandler : IRequestHandler<PublishCRUContra
     {
         return reason switch
         {
-            CRUChangeReason.ChangeOfPartiesData => "TSU01",
+            CRUChangeReason.ZmianaDanychStronyUmowy => "TSU01",
             CRUChangeReason.ChangeOfValue => "TSU02",
             CRUChangeReason.ChangeOfDueDate => "TSU03",
             CRUChangeReason.ChangeOfDebtor => "TSU04",
@@ -433,7 +430,7 @@ public class PublishCRUContractCommandHandler : IRequestHandler<PublishCRUContra
             CRUChangeReason.ChangeOfRateLevelOrRateMargin => "TSU07",
             CRUChangeReason.ChangeOfParametricIndexesOrRateComponents => "TSU10",
             CRUChangeReason.ChangeOfConditionsPerformanceCommitment => "TSU11",
-            CRUChangeReason.Other => "inne",
+            CRUChangeReason.Inne => "inne",
             _ => throw new ArgumentOutOfRangeException(nameof(reason))
         };
 	}

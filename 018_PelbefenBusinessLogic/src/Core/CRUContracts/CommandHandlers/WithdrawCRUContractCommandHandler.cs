@@ -47,7 +47,7 @@ namespace Pelbefen.BusinessLogic.Core.CRUContracts.CommandHandlers
             }
 
             var currentStatus = contract.OxStatus;
-            var action = CRUContractAction.WithdrawProject;
+            var action = CRUContractAction.Withdraw;
 
             try
             {
@@ -80,8 +80,8 @@ namespace Pelbefen.BusinessLogic.Core.CRUContracts.CommandHandlers
             var _agreements = client.Agreements;
 
             await _agreements.WithdrawAsync(new[]{new WithdrawAgreementRequest(
-                agreementId: contract.AgreementId.Value,
-                reason: request.Reason
+                AgreementId: contract.AgreementId.Value,
+                Komentarz: request.Reason
             )}, cancellationToken);
 
             contract.WithdrawReason = request.Reason;

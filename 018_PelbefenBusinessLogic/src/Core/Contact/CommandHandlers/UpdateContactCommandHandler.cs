@@ -2,13 +2,10 @@ using AutoMapper;
 using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Queues;
-using Pelbefen.BusinessLogic.Core.Events;
 using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
-using Pelbefen.Domain.Entities.Core.Notifications;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;
@@ -18,13 +15,12 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using NotificationEFModel = Pelbefen.DataAccess.Entities.Models.Core.NotificationEF;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.DataAccess.Entities.Models.Core;
 using System;
 
 namespace Pelbefen.BusinessLogic.Core.Contact.CommandHandlers
 {
+    using Pelbefen.Domain.Entities.Users;
     /// <summary>
     /// Handles updates to contacts and recalculates group memberships of the persons linked to them.
     /// </summary>
@@ -97,7 +93,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.CommandHandlers
                         await _context.PersonDAORepository.EditJiraUserId(personId, null);
                     // A Person with only Id set is passed, so the rules get no other person data
                     // from this handler.
-                    var rulesInvoker = new RulesInvoker(EventType.RecalculateMemberships,new Person() { Id = personId },_context, iss);
+                    var rulesInvoker = new RulesInvoker(EventType.UpdatedPersonContact,new Person() { Id = personId },_context, iss);
                     await rulesInvoker.Invoke();
                 }
             }

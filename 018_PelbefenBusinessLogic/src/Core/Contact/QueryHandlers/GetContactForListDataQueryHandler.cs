@@ -10,7 +10,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using AttributeValueHintsDto = Pelbefen.Web.DTO.Core.AttributeValues.AttributeValueHintsDto;
-using Pelbefen.DataAccess.Core.Repositories.Core;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 
 namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
@@ -46,7 +45,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
         /// <returns>The repository interface.</returns>
         protected override IReadDAORepository<Domain.Entities.Core.Contact> GetReadDAORepository()
         {
-            return isr.ContactRepository;
+            return _context.ContactRepository;
         }
 
         /// <summary>
@@ -62,7 +61,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
             var levels = await conditionalGroupService.GetContactDataAccessLevel();
             // The list is filtered at query time rather than after, so paging counts only include
             // visible contacts.
-            var result = await isr.ContactRepository.GetAllForListAsync(request, levels);
+            var result = await _context.ContactRepository.GetAllForListAsync(request, levels);
             return new CommandResult(result);
         }
     }

@@ -9,7 +9,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using AttributeValueHintsDto = Pelbefen.Web.DTO.Core.AttributeValues.AttributeValueHintsDto;
-using Pelbefen.DataAccess.Core.Repositories.Core;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
 using System;

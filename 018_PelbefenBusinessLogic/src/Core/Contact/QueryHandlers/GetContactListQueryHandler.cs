@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using AutoMapper;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
@@ -93,14 +94,14 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
             {
                 contact.MapDictionaryAttributes();
 
-                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && x.DictionaryValueId != null))
+                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryReference && x.DictionaryValueId != null))
                 {
                     // An unknown definition or value id leaves StringValue null instead of
                     // throwing.
                     attribute.StringValue = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
                 // - handle dictionary multiple
-                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
+                foreach (var attribute in contact.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryReference && (x.Attribute.ControlType == AttributeControlType.CheckBoxGroup || x.Attribute.ControlType == AttributeControlType.MultiSelect)))
                 {
                     var values = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     // Join keeps the order of the selected ids and drops ids with no matching
@@ -117,7 +118,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
 
             return new CommandResult(await result.ConvertAsync<ContactDto>(async x =>
             {
-                var dto = _mapper.Map<ContactDto>(x);
+                var dto = mapper.Map<ContactDto>(x);
 
                 if (withOrganizations)
                 {
@@ -129,7 +130,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
                     if (orgIds.Any())
                     {
                         var organizations = (await _context.OrganizationsRepository.GetAsync(orgIds)).Data;
-                        dto.Organizations = _mapper.Map<List<OrganizationDto>>(organizations);
+                        dto.Organizations = mapper.Map<List<OrganizationDto>>(organizations);
                     }
                 }
 

@@ -13,8 +13,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Device = Pelbefen.Domain.Entities.CMDB.Devices.Device;
-using Pelbefen.Domain.Entities.CMDB.Software;
 
 namespace Pelbefen.BusinessLogic.Core.CostCenter.CommandHandlers
 {

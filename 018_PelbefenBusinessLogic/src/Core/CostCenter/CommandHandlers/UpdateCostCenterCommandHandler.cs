@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Core;
-using Pelbefen.DataAccess.Core.Repositories.Core;
 using Pelbefen.Domain.Entities.Dictionaries;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
@@ -18,15 +17,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.BusinessLogic.Core.Events;
-using Pelbefen.BusinessLogic.Common.Queues;
-using Pelbefen.BusinessLogic.Services.CMDB.Rules;
-using Pelbefen.Domain.Entities.Core.Notifications;
-using NotificationEFModel = Pelbefen.DataAccess.Entities.Models.Core.NotificationEF;
-using Device = Pelbefen.Domain.Entities.CMDB.Devices.Device;
 using Pelbefen.BusinessLogic.Services.Core;
-using Pelbefen.Domain.Entities.CMDB.SoftwareInstances.Base;
-using Pelbefen.Domain.Entities.CMDB.Software;
 
 namespace Pelbefen.BusinessLogic.Core.CostCenter.CommandHandlers
 {

@@ -1,3 +1,4 @@
+using Pelbefen.Utilities.DataQueries;
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
@@ -89,19 +90,19 @@ namespace Pelbefen.BusinessLogic.Core.CostCenter.QueryHandlers
                 cc.MapDictionaryAttributes();
 
                 // Dictionaries
-                foreach (var attribute in cc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Enumeration && x.DictionaryValueId != null))
+                foreach (var attribute in cc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId != null))
                 {
                     attribute.StringValue = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values
                         .FirstOrDefault(y => y.Id == attribute.DictionaryValueId)?.Value;
                 }
-                foreach (var attribute in cc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Enumeration
-                && (x.Attribute.ControlType == AttributeControlType.DictionaryMultiselect || x.Attribute.ControlType == AttributeControlType.DictionaryList)))
+                foreach (var attribute in cc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue
+                && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                 {
                     var definitionValues = definitions.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values;
                     attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(definitionValues, id => id, val => val.Id, (id, val) => val.Value));
                 }
-                foreach (var attribute in cc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.StringList
-                && (x.Attribute.ControlType == AttributeControlType.DictionaryMultiselect || x.Attribute.ControlType == AttributeControlType.DictionaryList)))
+                foreach (var attribute in cc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String
+                && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                 {
                     attribute.StringValue = string.Join(",", attribute.StringValueList ?? new List<string>());
                 }

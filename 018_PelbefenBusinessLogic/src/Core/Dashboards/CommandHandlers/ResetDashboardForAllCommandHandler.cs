@@ -11,7 +11,6 @@ using Pelbefen.Web.DTO.Core.Dashboards.Commands;
 using Pelbefen.Web.DTO.Core.Dashboards;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Common.Repositories;
 using Pelbefen.DataAccess.Entities.Models.Dashboards;
 
 
@@ -114,7 +113,7 @@ public class ResetDashboardForAllCommandHandler : UpdateCommandHandler<ResetDash
 
             // One commit covers every copy, so a failure partway through saves nothing.
             await _context.CommitAsync();
-            return new CommandResult { CommandStatus = Pelbefen.Utilities.ResultStatus.Success };
+            return new CommandResult { CommandStatus = Pelbefen.Utilities.ResultStatus.OK };
 
         }
 }

@@ -4,13 +4,11 @@ using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Common.Repositories;
 using Pelbefen.DataAccess.Entities.Models.Dashboards;
 using Pelbefen.Domain.Entities.Dashboards;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.CMDB.Dashboards.Commands;
-using Pelbefen.BusinessLogic.Common.Resources;
 using DataAccessResult = Pelbefen.DataAccess.Core.Helpers.DataAccessResult<Pelbefen.Domain.Entities.Dashboards.Dashboard>;
 
 namespace Pelbefen.BusinessLogic.Core.Dashboards.CommandHandlers;

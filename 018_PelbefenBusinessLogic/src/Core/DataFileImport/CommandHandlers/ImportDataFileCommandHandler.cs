@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Common;
 using AutoMapper;
 using MediatR;
 using Microsoft.Extensions.DependencyInjection;
@@ -22,7 +23,7 @@ namespace Pelbefen.BusinessLogic.Core.DataFileImport.CommandHandlers;
 /// Runs the import for a stored data file, picking an import service by the file's module and
 /// business object.
 /// </summary>
-public class ImportDataFileCommandHandler : IRequestHandler<ImportDataFileCommand, dynamic>
+public class ImportDataFileCommandHandler : IRequestHandler<ImportDataFileCommand, object>
 {
     private readonly DAOContext context;
     private readonly IStringLocalizer<SharedResource> sharedLocalizer;
@@ -43,12 +44,12 @@ public class ImportDataFileCommandHandler : IRequestHandler<ImportDataFileComman
         this.scopeFactory = scopeFactory;
     }
 
-    public async Task<dynamic> Handle(ImportDataFileCommand request, CancellationToken cancellationToken)
+    public async Task<object> Handle(ImportDataFileCommand request, CancellationToken cancellationToken)
     {
         DataQuery dataQuery = new();
         // Loads the import file and its file repository, which the import services read the
         // uploaded content from.
-        dataQuery = dataQuery.AddWith(nameof(Domain.Entities.DataFileImport.DataFileImport.ImportFile) + "." + nameof(Pelbefen.Domain.Entities.File.FileContent.FileRepository));
+        dataQuery = dataQuery.AddWith(nameof(Domain.Entities.DataFileImport.DataFileImport.ImportFile) + "." + nameof(Pelbefen.Domain.Entities.FileResource.FileRepository));
 
         var item = (await context.DataFileImportRepository.GetAsync(request.DataFileImportId, dataQuery)).Data.FirstOrDefault();
 
@@ -56,46 +57,46 @@ public class ImportDataFileCommandHandler : IRequestHandler<ImportDataFileComman
 
         // Asset is the only branch that is assigned and run after the chain; every other branch
         // returns directly.
-        if (item.Module == ModuleType.CMDB && item.BusinessObject == BusinessObjectType.Asset)
+        if (item.Module == (int)MHModule.CMDB && item.BusinessObject == (int)BusinessObjectType.Asset)
         {
             importService = new AssetDataFileImportService(context, logger, assetHistoryService, scopeFactory);
         }
-        else if (item.Module == ModuleType.Settings && item.BusinessObject == BusinessObjectType.Translation)
+        else if (item.BusinessObject == (int)BusinessObjectType.Translation)
         {
             return await new TranslationImportService(context, logger).Import(request.DataFileImportId);
         }
-        else if (item.Module == ModuleType.Settings && item.BusinessObject == BusinessObjectType.ModelSpares)
+        else if ((item.BusinessObject == (int)BusinessObjectType.ModelSpares || item.BusinessObject == (int)BusinessObjectType.CustomPDFTheme))
         {
             // Model spare parts are the only import that also takes the model id from the request.
             return await new DictionaryImportService(context, logger, mapper).Import(request.DataFileImportId, request.ModelId);
         }
-        else if (item.Module == ModuleType.ITSM && item.BusinessObject == BusinessObjectType.ConfigurationItem)
+        else if (item.Module == (int)MHModule.CM && item.BusinessObject == (int)BusinessObjectType.ConfigurationItem)
         {
             // These branches call TryImport, while translation and spares call Import.
             return await new ConfigurationItemDataFileImportService(context, logger, scopeFactory).TryImport(request.DataFileImportId);
         }
-        else if (item.Module == Domain.Entities.Common.ModuleType.ITIL && item.BusinessObject == Domain.Entities.Common.BusinessObjectType.Issue)
+        else if (item.Module == (int)MHModule.HelpDesk && item.BusinessObject == (int)BusinessObjectType.IssueCategory)
         {
             return await new IssueCategoryDataFileImportService(context, sharedLocalizer, logger, scopeFactory).TryImport(request.DataFileImportId);
         }
 
-        else if (item.Module == ModuleType.Settings && item.BusinessObject == BusinessObjectType.OrganizationalStructure)
+        else if (item.Module == (int)MHModule.Structures && item.BusinessObject == (int)BusinessObjectType.OrganizationalStructure)
         {
             return await new OrganizationalStructureDataFileImportService(context, sharedLocalizer, logger, scopeFactory).TryImport(request.DataFileImportId);
         }
-        else if (item.Module == ModuleType.Settings && item.BusinessObject == BusinessObjectType.Location)
+        else if (item.Module == (int)MHModule.Structures && item.BusinessObject == (int)BusinessObjectType.LocationStructure)
         {
             return await new LocationStructureDataFileImportService(context, sharedLocalizer, logger, scopeFactory).TryImport(request.DataFileImportId);
         }
-        else if (item.Module == ModuleType.CMDB && item.BusinessObject == BusinessObjectType.License)
+        else if (item.Module == (int)MHModule.CMDB && item.BusinessObject == (int)BusinessObjectType.LicenseInventory)
         {
             return await new LicenseInventoryDataFileImportService(context, serviceProvider, logger, scopeFactory).TryImport(request.DataFileImportId);
         }
-        else if (item.Module == ModuleType.Settings && item.BusinessObject == BusinessObjectType.UserGroup)
+        else if (item.Module == (int)MHModule.Structures && item.BusinessObject == (int)BusinessObjectType.UserGroup)
         {
             return await new UserGroupDataFileImportService(context, sharedLocalizer, logger, scopeFactory).TryImport(request.DataFileImportId);
         }
-        else if (item.Module == ModuleType.ITSM && item.BusinessObject == BusinessObjectType.Relation)
+        else if (item.Module == (int)MHModule.CM && item.BusinessObject == (int)BusinessObjectType.CIRelation)
         {
             return await new ConfigurationItemRelationDataFileImportService(context, serviceProvider,sharedLocalizer, logger, scopeFactory).TryImport(request.DataFileImportId);
         }

@@ -20,7 +20,7 @@ public class GetDataFileImportListQueryHandler : GetListQueryHandler<GetDataFile
 
     protected override IReadDAORepository<Pelbefen.Domain.Entities.DataFileImport.DataFileImport> GetReadDAORepository()
     {
-        return isr.DataFileImportRepository;
+        return _context.DataFileImportRepository;
     }
 
     public async override Task<ICommandResult> Handle(GetDataFileImportListQuery request, CancellationToken cancellationToken)
@@ -29,7 +29,7 @@ public class GetDataFileImportListQueryHandler : GetListQueryHandler<GetDataFile
         // base list is used.
         if (request.Module.HasValue && request.BusinessObjects.Count > 0)
         {
-            var resultStatusConnector = await isr.DataFileImportRepository.GetAllAsync(request.Module.Value, request.BusinessObjects, request);
+            var resultStatusConnector = await _context.DataFileImportRepository.GetAllAsync(request.Module.Value, request.BusinessObjects, request);
             return new CommandResult(resultStatusConnector); 
         }
         else

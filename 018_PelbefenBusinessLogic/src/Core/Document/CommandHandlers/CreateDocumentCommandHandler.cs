@@ -13,7 +13,6 @@ using Pelbefen.Domain.Entities.Core.Documents;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -21,6 +20,7 @@ using Pelbefen.Web.DTO.Core.Document.Commands;
 
 namespace Pelbefen.BusinessLogic.Core.Document.CommandHandlers
 {
+    using Pelbefen.Domain.Entities.Core;
     public class CreateDocumentCommandHandler : CreateCommandHandler<CreateDocumentCommand, Domain.Entities.Core.Documents.Document>
     {
         private readonly ICallingUserService callingUserService;
@@ -142,7 +142,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.CommandHandlers
             if (numberOfRowAffected > 0)
             {
                 // The rule engine must run AFTER the transaction commits
-                await new RulesInvoker(EventType.DocumentCreated, dao, _context, this.isp).Invoke();
+                await new RulesInvoker(EventType.RegisterNewDocument, dao, _context, this.serviceProvider).Invoke();
             }
 
             return new CommandResult(dao.Id);

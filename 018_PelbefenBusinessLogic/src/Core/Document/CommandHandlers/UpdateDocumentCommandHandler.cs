@@ -13,7 +13,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Helper.DocumentToEntityMapper;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.Document.Commands;
@@ -25,10 +24,7 @@ using System.Linq;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.Domain.Entities.Core.Mask;
 using System;
-using Pelbefen.Domain.Entities.FileResources;
-using Pelbefen.BusinessLogic.Services.Users;
 
 namespace Pelbefen.BusinessLogic.Core.Document.CommandHandlers;
 
@@ -77,7 +73,7 @@ public class UpdateDocumentCommandHandler : UpdateCommandHandler<UpdateDocumentC
             return new CommandResult(ResultStatus.UnprocessableEntity, validateAttributesResult); 
         }
 
-        var docAttributes = (await _context.AttributeDefinitionDAORepository.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Document, new DataQuery())).Data;
+        var docAttributes = (await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.HelpDesk, (int)BusinessObjectType.Document, new DataQuery())).Data;
 
         if (request.FormId.HasValue)
         {
@@ -85,7 +81,7 @@ public class UpdateDocumentCommandHandler : UpdateCommandHandler<UpdateDocumentC
             // to them.
             var formAttributes = (await _context.FormAttributeRepository.GetAllAsync(request.FormId.Value, null, 
                 new DataQuery().AddWith("Attribute"))).Data
-                .Where(x => x.Attribute.DataType != AttributeDataType.Object);
+                .Where(x => x.Attribute.DataType != AttributeDataType.Reference);
 
             foreach (var attribute in formAttributes)
             {
@@ -227,12 +223,12 @@ public class UpdateDocumentCommandHandler : UpdateCommandHandler<UpdateDocumentC
 
         if (commitResult != 0)
         {
-            await (new RulesInvoker(EventType.DocumentUpdated, document, _context, _serviceProvider)).Invoke();
+            await (new RulesInvoker(EventType.UpdatedDocument, document, _context, iss)).Invoke();
         }
 
         // The definitions are read again after the commit. They are used only to build the history
         // entries.
-        var docAttributeDefinition = (await _context.AttributeDefinitionDAORepository.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Document, new DataQuery())).Data;
+        var docAttributeDefinition = (await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.HelpDesk, (int)BusinessObjectType.Document, new DataQuery())).Data;
         var docHistories = await documentHistoryService.GetIssueHistory(document, attributeChanges, docAttributeDefinition);
 
         // The second commit runs only when there is history to store, so a change with no history

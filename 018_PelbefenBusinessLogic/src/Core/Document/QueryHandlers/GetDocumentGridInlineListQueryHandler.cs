@@ -6,7 +6,6 @@ using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Core.Documents;
-using Pelbefen.Domain.Entities.UIItemTemplates;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -22,7 +21,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
         public GetDocumentGridInlineListQueryHandler(DAOContext context, IMapper mapper, UserConditionalGroupService conditionalService)
                 : base(context, mapper) { this.conditionalService = conditionalService; }
 
-        protected override IReadDAORepository<Domain.Entities.Core.Documents.Document> GetReadDAORepository() => isr.DocumentRepository;
+        protected override IReadDAORepository<Domain.Entities.Core.Documents.Document> GetReadDAORepository() => _context.DocumentRepository;
 
         public override async Task<ICommandResult> Handle(GetDocumentGridInlineListQuery request, CancellationToken cancellationToken)
         {
@@ -33,12 +32,12 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             var documentDataAccessLevel = await conditionalService.GetDocumentDataAccessLevel();
             // Filters by both document type and the current user's data access level, so rows the
             // user may not see never reach the style lookup.
-            var result = await isr.DocumentRepository.GetAllForGridAsync(request, request.DocumentTypeId, documentDataAccessLevel);
+            var result = await _context.DocumentRepository.GetAllForGridAsync(request, request.DocumentTypeId, documentDataAccessLevel);
 
             var data = new CommandResult(result);
 
             // --- Style Loading Logic ---
-            var rulesResult = await isr.UIItemTemplates.GetAllByBusinessObject(BusinessObjectType.DocumentType, null, new DataQuery());
+            var rulesResult = await _context.UIItemTemplates.GetAllByBusinessObject(BusinessObjectType.DocumentType, null, new DataQuery());
             var allRules = rulesResult.Data;
             // Styles are matched by document Id, and only for the rows on the returned page; an
             // empty page gives an empty Id sequence.
@@ -46,7 +45,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
 
             // Every document-type display rule is loaded unfiltered, and the repository decides
             // which rule applies to which row.
-            var stylesDictionary = await isr.DocumentRepository.GetItemStyles(allRules, gridColumns);
+            var stylesDictionary = await _context.DocumentRepository.GetItemStyles(allRules, gridColumns);
 
             // Atribuir ao Result
             data.Styles = stylesDictionary;
@@ -62,7 +61,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
         {
             if (request.ViewDefinitionId is not null)
             {
-                if ((await isr.UIViewDataFilter.GetValueByViewDefinitionId((Guid)request.ViewDefinitionId)) is string documentTypeFilterValue)
+                if ((await _context.UIViewDataFilter.GetValueByViewDefinitionId((Guid)request.ViewDefinitionId)) is string documentTypeFilterValue)
                     if (!string.IsNullOrEmpty(documentTypeFilterValue))
                         request.CustomFilters = ["[DocumentTypeDataFilter, " + documentTypeFilterValue + "]"];
             }

@@ -19,13 +19,13 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
         public GetDocumentListInlineListQueryHandler(DAOContext context, IMapper mapper)
                 : base(context, mapper) { }
 
-        protected override IReadDAORepository<Domain.Entities.Core.Documents.Document> GetReadDAORepository() => isr.DocumentRepository;
+        protected override IReadDAORepository<Domain.Entities.Core.Documents.Document> GetReadDAORepository() => _context.DocumentRepository;
 
         public override async Task<ICommandResult> Handle(GetDocumentListInlineListQuery request, CancellationToken cancellationToken)
         {
             // The request itself is passed along with DocumentTypeId, so the paging and filter
             // settings it carries reach the repository unchanged.
-            var result = await isr.DocumentRepository.GetAllForListAsync(request, request.DocumentTypeId);
+            var result = await _context.DocumentRepository.GetAllForListAsync(request, request.DocumentTypeId);
             var data = new CommandResult(result);
 
             return data;

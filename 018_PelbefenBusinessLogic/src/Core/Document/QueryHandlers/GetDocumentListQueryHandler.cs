@@ -11,11 +11,8 @@ using Pelbefen.Domain.Entities.Core.Documents;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.Document;
 using Pelbefen.Web.DTO.Core.Document.Queries;
-using Pelbefen.DataAccess.Entities.Constants;
 using Pelbefen.Domain.Entities.Dictionaries;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.DataAccess.Entities.Common.TranslationKeySelectors;
-using Pelbefen.Domain.Entities.UIItemTemplates;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.DataAccess.Core.Repositories;
@@ -40,7 +37,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<Domain.Entities.Core.Documents.Document> GetReadDAORepository()
         {
-            return this.isr.DocumentRepository;
+            return this._context.DocumentRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetDocumentListQuery request, CancellationToken cancellationToken)
@@ -53,12 +50,12 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             // these navigations itself; they are loaded one document at a time further down
             // instead.
             bool WithIssue = request.With?.Remove(nameof(Domain.Entities.Core.Documents.Document.Issues)) == true;
-            bool WithOtherDocuments = request.With?.Remove(nameof(Domain.Entities.Core.Documents.Document.Documents)) == true;
+            bool WithOtherDocuments = request.With?.Remove("Documents") == true;
             bool WithCostCenters = request.With?.Remove(nameof(Domain.Entities.Core.Documents.Document.CostCenters)) == true;
             bool WithAssets = request.With?.Remove(nameof(Domain.Entities.Core.Documents.Document.Assets)) == true;
             // Contains is used here; the name is swapped for the nested include path below only
             // when it is present, so the SLA definitions come through DocumentRelationDocument.
-            bool WithSLA = request.With?.Contains(nameof(Domain.Entities.Core.Documents.Document.SLADefinition)) == true;
+            bool WithSLA = request.With?.Contains("SLADefinition") == true;
             bool WithPersons = request.With?.Remove(nameof(Domain.Entities.Core.Documents.Document.Persons)) == true;
             bool WithContractor = request.With?.Remove(nameof(Domain.Entities.Core.Documents.Document.ContractorOrganization)) == true;
             bool WithContracting = request.With?.Remove("ContractingOrganization") == true;
@@ -68,7 +65,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
 
             if (WithSLA)
             {
-                request.With?.Remove(nameof(Domain.Entities.Core.Documents.Document.SLADefinition));
+                request.With?.Remove("SLADefinition");
                 request.With?.Add("DocumentRelationDocument.SLADefinition.Name.Entries");
             }
 
@@ -81,7 +78,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             // below.
             if (request.ParentDocumentId != null)
             {
-                var res = await this.isr.DocumentRepository.GetAllAssociatedWithDocumentAsync(
+                var res = await this._context.DocumentRepository.GetAllAssociatedWithDocumentAsync(
                     (Guid)request.ParentDocumentId,
                     request
                 );
@@ -89,7 +86,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             }
             else if (request.AssignedToIssueId != null)
             {
-                var res = await this.isr.DocumentRepository.GetAllAssociatedWithIssueAsync(
+                var res = await this._context.DocumentRepository.GetAllAssociatedWithIssueAsync(
                     (Guid)request.AssignedToIssueId,
                     request
                 );
@@ -97,7 +94,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             }
             else if (request.AssignedToAssetId != null)
             {
-                var res = await this.isr.DocumentRepository.GetAllAssociatedWithAssetAsync(
+                var res = await this._context.DocumentRepository.GetAllAssociatedWithAssetAsync(
                     (Guid)request.AssignedToAssetId,
                     request
                 );
@@ -105,7 +102,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             }
             else if (request.AssignedToOrganizationId != null)
             {
-                var res = await this.isr.DocumentRepository.GetAllAssociatedWithOrganizationAsync(
+                var res = await this._context.DocumentRepository.GetAllAssociatedWithOrganizationAsync(
                     (Guid)request.AssignedToOrganizationId,
                     request
                 );
@@ -113,14 +110,14 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             }
             else if (request.AssignedToPersonId != null)
             {
-                var res = await this.isr.DocumentRepository.GetAllAssociatedWithPersonAsync(
+                var res = await this._context.DocumentRepository.GetAllAssociatedWithPersonAsync(
                     (Guid)request.AssignedToPersonId,
                     request
                 );
                 return new CommandResult(res);
             }
 
-            var result = await this.isr.DocumentRepository.GetAllAsync(
+            var result = await this._context.DocumentRepository.GetAllAsync(
                 request,
                 request.DocumentTypeId,
                 levels
@@ -138,7 +135,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
                 // and k options that is n times k further queries.
                 foreach (var doc in documents)
                 {
-                    doc.Issues = (await this.isr.IssueRepository.GetAllAssociatedWithDocumentAsync(doc.Id, new DataQuery())).Data;
+                    doc.Issues = (await this._context.IssueRepository.GetAllAssociatedWithDocumentAsync(doc.Id, new DataQuery())).Data;
                 }
             }
 
@@ -146,7 +143,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             {
                 foreach (var doc in documents)
                 {
-                    doc.CostCenters = (await this.isr.CostCenterRepository.GetAllAssociatedWithDocumentAsync(doc.Id, new DataQuery())).Data;
+                    doc.CostCenters = (await this._context.CostCenterRepository.GetAllAssociatedWithDocumentAsync(doc.Id, new DataQuery())).Data;
                 }
             }
 
@@ -154,7 +151,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             {
                 foreach (var doc in documents)
                 {
-                    doc.ChildDocuments = (await this.isr.DocumentRepository.GetAllAssociatedWithDocumentAsync(doc.Id, new DataQuery())).Data;
+                    doc.ChildDocuments = (await this._context.DocumentRepository.GetAllAssociatedWithDocumentAsync(doc.Id, new DataQuery())).Data;
                 }
             }
 
@@ -162,7 +159,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             {
                 foreach (var doc in documents)
                 {
-                    doc.Assets = (await this.isr.AssetRepository.GetAllRelatedWithDocument(doc.Id)).Data;
+                    doc.Assets = (await this._context.AssetRepository.GetAllRelatedWithDocument(doc.Id)).Data;
                 }
             }
 
@@ -170,7 +167,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             {
                 foreach (var document in documents)
                 {
-                    document.Persons = await this.isr.PersonDAORepository.GetAllAssociatedWithDocumentForListAsync(document.Id);
+                    document.Persons = await this._context.PersonDAORepository.GetAllAssociatedWithDocumentForListAsync(document.Id);
                 }
             }
             // Reads DocumentRelationDocument with SLADefinition, which was loaded through the
@@ -190,7 +187,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             {
                 foreach (var document in documents)
                 {
-                    document.ContractorOrganization = (await this.isr.OrganizationsRepository.GetAllAssociatedWithDocument(document.Id, DocumentOrganizationRelationContextCode.ContractorOrganization, new DataQuery())).Data;
+                    document.ContractorOrganization = (await this._context.OrganizationsRepository.GetAllAssociatedWithDocument(document.Id, DocumentOrganizationRelationContextCode.ContractorOrganization, new DataQuery())).Data;
                 }
             }
 
@@ -198,7 +195,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             {
                 foreach (var document in documents)
                 {
-                    document.ContractingOrganizations = (await this.isr.OrganizationsRepository.GetAllAssociatedWithDocument(document.Id, DocumentOrganizationRelationContextCode.ContractingOrganization, new DataQuery())).Data;
+                    document.ContractingOrganizations = (await this._context.OrganizationsRepository.GetAllAssociatedWithDocument(document.Id, DocumentOrganizationRelationContextCode.ContractingOrganization, new DataQuery())).Data;
                 }
             }
 
@@ -206,7 +203,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             {
                 foreach (var document in documents)
                 {
-                    document.ContractorOrganizationContact = (await this.isr.ContactRepository.GetAllAssociatedWithDocument(document.Id, DocumentContactRelationContextCode.ContractorOrganizationContact, new DataQuery())).Data;
+                    document.ContractorOrganizationContact = (await this._context.ContactRepository.GetAllAssociatedWithDocument(document.Id, DocumentContactRelationContextCode.ContractorOrganizationContact, new DataQuery())).Data;
                 }
             }
 
@@ -214,7 +211,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             {
                 foreach (var document in documents)
                 {
-                    document.ContractingOrganizationContact = (await this.isr.ContactRepository.GetAllAssociatedWithDocument(document.Id, DocumentContactRelationContextCode.ContractingOrganizationContact, new DataQuery())).Data;
+                    document.ContractingOrganizationContact = (await this._context.ContactRepository.GetAllAssociatedWithDocument(document.Id, DocumentContactRelationContextCode.ContractingOrganizationContact, new DataQuery())).Data;
                 }
             }
 
@@ -222,7 +219,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             {
                 foreach (var document in documents)
                 {
-                    document.ProcessingActivities = (await this.isr.ProcessingActivitiesRecord.GetAllAssociatedWithDocument(document.Id)).Data;
+                    document.ProcessingActivities = (await this._context.ProcessingActivitiesRecord.GetAllAssociatedWithDocument(document.Id)).Data;
                 }
             }
 
@@ -230,7 +227,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             // asked for.
             DataQuery dataOptions = new DataQuery();
             dataOptions.AddWith("Values");
-            var dictionaryRepository = (this.isr.DictionaryDefinitionRepository as DataAccess.Core.Repositories.Common.ReadDAORepository<Domain.Entities.Dictionaries.DictionaryDefinition, DataAccess.Entities.Models.Dictionaries.DictionaryDefinitionEF>);
+            var dictionaryRepository = (this._context.DictionaryDefinitionRepository as DataAccess.Core.Repositories.Common.ReadDAORepository<Domain.Entities.Dictionaries.DictionaryDefinition, DataAccess.Entities.Models.Dictionaries.DictionaryDefinitionEF>);
             // .Result blocks on the call instead of awaiting it.
             var definitions = dictionaryRepository.GetAllAsync(dataOptions).Result.Data;
             if (WithAttributes)
@@ -240,7 +237,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
                     // This runs first, before the loops below read DictionaryValueId,
                     // DictionaryValueIds and StringValueList.
                     doc.MapDictionaryAttributes();
-                    foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.SingleChoice && x.DictionaryValueId.HasValue))
+                    foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
                     {
                         // Expects the definition and the chosen value to exist; if either is
                         // missing, FirstOrDefault gives null and reading Values or Value throws.
@@ -250,7 +247,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
                     }
                     // These attributes can also match the loop above; when they do, this
                     // assignment replaces the single value written there.
-                    foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.SingleChoice && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelectList)))
+                    foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                     {
                         if (attribute?.Attribute?.DictionaryDefinitionId != null)
                         {
@@ -263,7 +260,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
                             attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(matchingValues, id => id, val => val.Id, (id, val) => val.Value));
                         }
                     }
-                    foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.MultipleChoice && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelectList)))
+                    foreach (var attribute in doc.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.SingleSelect)))
                     {
                         attribute.StringValue = string.Join(",", attribute.StringValueList ?? new List<string>());
                     }
@@ -272,14 +269,14 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
 
             // File names for all listed documents are fetched in one call and then split up by
             // each document's FileAttachmentId.
-            var attachments = this.isr.FileResourceRepository.GetOnlyNamesForAllAssociatedWithDocuments(documents.Select(x => x.Id).ToList()).Data;
+            var attachments = this._context.FileResourceRepository.GetOnlyNamesForAllAssociatedWithDocuments(documents.Select(x => x.Id).ToList()).Data;
 
             foreach (var doc in documents)
             {
                 doc.FileAttachments = attachments.Where(x => doc.DocumentRelationDocument.Any(y => y.FileAttachmentId == x.Id)).ToList();
             }
 
-            var itemDetails = await isr.UIItemTemplates
+            var itemDetails = await _context.UIItemTemplates
                 .GetAllByBusinessObject(
                     BusinessObjectType.Document,
                     null,
@@ -290,7 +287,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
 
             // The cast means DocumentRepository must be a DocumentDAORepository, otherwise this
             // throws InvalidCastException.
-            var styles = await ((DocumentDAORepository)isr.DocumentRepository).GetItemStyles(itemTemplates, documents.Select(x => x.Id));
+            var styles = await ((DocumentDAORepository)_context.DocumentRepository).GetItemStyles(itemTemplates, documents.Select(x => x.Id));
             cmd.Styles = styles;
 
             // The domain list in Data is replaced with DTOs here, after the loading and formatting
@@ -305,7 +302,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
                     {
                         // The SLA name is translated into the current user's language after
                         // mapping; a null Name leaves NameTranslated null.
-                        item.NameTranslated = item.Name?.GetText(this.isr.UserLanguage);
+                        item.NameTranslated = item.Name?.GetText(this._context.UserLanguage);
                     }
                 }
                 return mapped;
@@ -324,7 +321,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             {
                 foreach (var item in res.SLADefinitions)
                 {
-                    item.NameTranslated = item.Name?.GetText(this.isr.UserLanguage);
+                    item.NameTranslated = item.Name?.GetText(this._context.UserLanguage);
                 }
             }
             return res;

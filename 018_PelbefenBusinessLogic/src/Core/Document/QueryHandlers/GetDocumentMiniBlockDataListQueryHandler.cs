@@ -27,7 +27,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
         /// </summary>
         protected override IReadDAORepository<Domain.Entities.Core.Documents.Document> GetReadDAORepository()
         {
-            return isr.DocumentRepository;
+            return _context.DocumentRepository;
         }
 
         /// <summary>
@@ -40,15 +40,15 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             // when more than one is given.
             if (request.AssignedToIssueId is not null)
             {
-                return new CommandResult(new DataAccessResult<Web.DTO.Core.Document.DocumentMiniBlockDto>(await isr.DocumentRepository.GetDocumentMiniBlockDataListAssociatedWithIssue(request.AssignedToIssueId!.Value)));
+                return new CommandResult(new DataAccessResult<Web.DTO.Core.Document.DocumentMiniBlockDto>(await _context.DocumentRepository.GetDocumentMiniBlockDataListAssociatedWithIssue(request.AssignedToIssueId!.Value)));
             }
             else if (request.AssignedToPersonId is not null)
             {
-                return new CommandResult(new DataAccessResult<Web.DTO.Core.Document.DocumentMiniBlockDto>(await isr.DocumentRepository.GetDocumentMiniBlockDataListAssociatedWithPerson(request.AssignedToPersonId!.Value)));
+                return new CommandResult(new DataAccessResult<Web.DTO.Core.Document.DocumentMiniBlockDto>(await _context.DocumentRepository.GetDocumentMiniBlockDataListAssociatedWithPerson(request.AssignedToPersonId!.Value)));
             }
             else if (request.AssignedToAssetId is not null)
             {
-                return new CommandResult(new DataAccessResult<Web.DTO.Core.Document.DocumentMiniBlockDto>(await isr.DocumentRepository.GetDocumentMiniBlockDataListAssociatedWithAsset(request.AssignedToAssetId!.Value)));
+                return new CommandResult(new DataAccessResult<Web.DTO.Core.Document.DocumentMiniBlockDto>(await _context.DocumentRepository.GetDocumentMiniBlockDataListAssociatedWithAsset(request.AssignedToAssetId!.Value)));
             }
             else
             {

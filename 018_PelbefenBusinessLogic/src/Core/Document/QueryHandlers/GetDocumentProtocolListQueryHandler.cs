@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Core.Documents.Document> GetReadDAORepository()
         {
-            return isr.DocumentRepository;
+            return _context.DocumentRepository;
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
         /// </summary>
         public async Task<ICommandResult> Handle(GetDocumentProtocolListQuery request, CancellationToken cancellationToken)
         {
-            var results = await isr.DocumentRepository.GetForProtocolAsync(request.DocumentIds);
+            var results = await _context.DocumentRepository.GetForProtocolAsync(request.DocumentIds);
             // The repository results are wrapped unchanged in a command result.
             return new CommandResult(new DataAccessResult<DocumentProtocolDto>(results));
         }

@@ -2,7 +2,6 @@ using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Reports.ReportData.Queries;
 

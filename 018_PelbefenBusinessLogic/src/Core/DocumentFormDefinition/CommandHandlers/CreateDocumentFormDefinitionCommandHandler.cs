@@ -1,3 +1,5 @@
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
@@ -9,6 +11,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.DocumentFormDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.Core.DocumentFormDefinition.CommandHandlers;
+using Pelbefen.Domain.Entities.Forms;
 
 /// <summary>
 /// Creates one document form definition and links it to each requested document type.
@@ -35,10 +38,10 @@ public class CreateDocumentFormDefinitionCommandHandler : CreateCommandHandler<C
             Id = Guid.NewGuid(),
             DralaDexId = _context.DralaDexId,
             Name = request.FormDefinitionName,
-            Type = Domain.Entities.Forms.FormType.Document,
+            Type = (int)FormDefinitionType.Document,
             Default = false,
-            Module = Domain.Entities.Common.ModuleType.DocumentManagement,
-            BusinessObject = Domain.Entities.Common.BusinessObjectType.Document
+            Module = (int)MHModule.DocumentManagement,
+            BusinessObject = (int)BusinessObjectType.Document
         };
         // The form is added before the links so they can point at its new id.
         await _context.FormDefinitionRepository.AddAsync(formdefinition);

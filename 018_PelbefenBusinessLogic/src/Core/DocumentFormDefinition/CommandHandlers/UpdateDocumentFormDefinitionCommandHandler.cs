@@ -34,7 +34,7 @@ public class UpdateDocumentFormDefinitionCommandHandler : UpdateCommandHandler<U
         DataQuery query = new();
         // The existing links must be loaded with the form, or the diff below would see none and
         // add every requested type again.
-        query.AddWith(nameof(FormDefinition.DocumentFormDefinition));
+        query.AddWith(nameof(Domain.Entities.Forms.FormDefinition.DocumentFormDefinition));
         var result = await _context.FormDefinitionRepository.GetAsync(request.FormDefinitionId, query);
         var form = result.Data.FirstOrDefault();
         // Links whose type is absent from the request are dropped; for example, with existing

@@ -21,13 +21,13 @@ public class GetDocumentFormDefinitionListQueryHandler : GetListQueryHandler<Get
 
     protected override IReadDAORepository<Pelbefen.Domain.Entities.Core.Documents.DocumentFormDefinition> GetReadDAORepository()
     {
-        return isr.DocumentFormDefinitionRepository;
+        return _context.DocumentFormDefinitionRepository;
     }
     public override async Task<ICommandResult> Handle(GetDocumentFormDefinitionListQuery request, CancellationToken cancellationToken)
     {
         // Uses a dedicated repository query instead of the base list handler, and returns its
         // result unmapped.
-        var data = await isr.DocumentFormDefinitionRepository.GetAllDocumentFormDefinition(request);
+        var data = await _context.DocumentFormDefinitionRepository.GetAllDocumentFormDefinition(request);
         return new CommandResult(data);
     }
 }

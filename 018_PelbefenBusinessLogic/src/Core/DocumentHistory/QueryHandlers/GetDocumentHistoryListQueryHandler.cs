@@ -25,19 +25,19 @@ public class GetDocumentHistoryListQueryHandler : GetListQueryHandler<GetDocumen
 
     protected override IReadDAORepository<Pelbefen.Domain.Entities.Core.Documents.DocumentHistory> GetReadDAORepository()
     {
-        return isr.DocumentHistoryRepository;
+        return _context.DocumentHistoryRepository;
     }
     public override async Task<ICommandResult> Handle(GetDocumentHistoryListQuery request, CancellationToken cancellationToken)
     {
         // Reads through the repository directly rather than the base list handler, so each entry
         // can be post-processed below.
-        var result = await isr.DocumentHistoryRepository.GetAllAsync(request);
+        var result = await _context.DocumentHistoryRepository.GetAllAsync(request);
 
         var mappedResult = result.Convert(x =>
         {
             var dto = mapper.Map<DocumentHistoryDto>(x);
             // Label is optional; with no label the translated text stays null instead of throwing.
-            dto.AttributeDefinition.LabelTranslated = x.AttributeDefinition.Label?.GetText(isr.UserLanguage);
+            dto.AttributeDefinition.LabelTranslated = x.AttributeDefinition.Label?.GetText(_context.UserLanguage);
             return dto;
         });
 

@@ -5,11 +5,9 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Common.Services.JsonConverters;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Entities.Contexts;
-using Pelbefen.DataAccess.Entities.Initialization;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Configurations;
 using Pelbefen.Domain.Entities.Licenses;
@@ -21,6 +19,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.DralaDex.Commands;
 
 namespace Pelbefen.BusinessLogic.Core.DralaDex.CommandHandlers;
+using Pelbefen.Domain.Entities.Organizations;
 
 public class CreateDralaDexCommandHandler : IRequestHandler<CreateDralaDexCommand, ICommandResult>
 {
@@ -43,12 +42,12 @@ public class CreateDralaDexCommandHandler : IRequestHandler<CreateDralaDexComman
             var license = JsonConvert.DeserializeObject<PelbefenLicense>(plainLicenseContent);
             if (license.DralaDexId != request.Id)
             {
-                return new CommandResult(Pelbefen.Utilities.ResultStatus.NOK_Forbidden, "Invalid license");
+                return new CommandResult(Pelbefen.Utilities.ResultStatus.Forbidden, "Invalid license");
             }
         }
         catch
         {
-            return new CommandResult(Pelbefen.Utilities.ResultStatus.NOK_Forbidden, "Invalid license");
+            return new CommandResult(Pelbefen.Utilities.ResultStatus.Forbidden, "Invalid license");
         }
 
         using (SystemDAOContext systemContext = contextFactory.CreateContextForSystem())
@@ -71,7 +70,7 @@ public class CreateDralaDexCommandHandler : IRequestHandler<CreateDralaDexComman
             {
                 using (var horizonContext = contextFactory.CreateContextForHorizon(createdHorizon.Id, LanguageCode.EN_US))
                 {
-                    if (EntityContextFactory.TenancyMode == Pelbefen.DataAccess.Entities.Models.DatabaseTenancyMode.Schema)
+                    if (EntityContextFactory.TenancyMode == Pelbefen.DataAccess.Entities.Models.DatabaseTenancyMode.MultiTenant_MultiDatabase)
                     {
                         // Initialize for horizon in its own schema
                         horizonContext.InitializeDatastore();

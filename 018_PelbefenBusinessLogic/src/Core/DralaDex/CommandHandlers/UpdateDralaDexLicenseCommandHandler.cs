@@ -3,7 +3,6 @@ using MediatR;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Services.JsonConverters;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Configurations;
@@ -36,12 +35,12 @@ public class UpdateDralaDexLicenseCommandHandler : IRequestHandler<UpdateDralaDe
             var license = JsonConvert.DeserializeObject<PelbefenLicense>(plainLicenseContent);
             if (license.DralaDexId != request.DralaDexId)
             {
-                return new CommandResult(Pelbefen.Utilities.ResultStatus.NOK_Forbidden, "Invalid license");
+                return new CommandResult(Pelbefen.Utilities.ResultStatus.Forbidden, "Invalid license");
             }
         }
         catch
         {
-            return new CommandResult(Pelbefen.Utilities.ResultStatus.NOK_Forbidden, "Invalid license");
+            return new CommandResult(Pelbefen.Utilities.ResultStatus.Forbidden, "Invalid license");
         }
 
         using (DAOContext horizonContext = contextFactory.CreateContextForHorizon(request.DralaDexId, Pelbefen.Shared.LanguageCode.EN_US))
@@ -61,7 +60,7 @@ public class UpdateDralaDexLicenseCommandHandler : IRequestHandler<UpdateDralaDe
 
             // Announce changes
             await itemChangeHubService.SessionChanged(request.DralaDexId);
-            await itemChangeHubService.NotiffyItemChanged(BusinessObjectType.Configuration, request.DralaDexId, ItemChangeType.Edit);
+            await itemChangeHubService.NotiffyItemChanged(BusinessObjectType.Configuration, request.DralaDexId, ItemChangeType.Update);
 
             return new CommandResult(license.Id);
         }

@@ -17,12 +17,12 @@ namespace Pelbefen.BusinessLogic.Core.EventDefinition.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Core.EventDefinition> GetReadDAORepository()
         {
-            return isr.EventDefinitionRepository;
+            return _context.EventDefinitionRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetEventDefinitionListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.EventDefinitionRepository.GetAll(request.Module, request.BusinessObject));
+            return new CommandResult(await _context.EventDefinitionRepository.GetAll(request.Module, request.BusinessObject));
         }
     }
 }

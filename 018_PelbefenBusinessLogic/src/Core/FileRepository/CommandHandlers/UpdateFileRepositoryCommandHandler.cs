@@ -7,7 +7,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Utilities.Exceptions.DataAccess;
 using Pelbefen.Shared.Cryptography;
 using Pelbefen.Web.DTO.Core.FileRepository.Commands;
 
@@ -42,7 +41,7 @@ namespace Pelbefen.BusinessLogic.Core.FileRepository.CommandHandlers
                     await _context.FileRepositoryDAORepository.SetAllDefaultFalseExcept(fileRepository.Id);
                     fileRepository.Default = true;
                 }
-                if (fileRepository.Type == Shared.FileRepositoryType.AmazonS3Bucket)
+                if (fileRepository.Type == Shared.FileRepositoryType.S3)
                 {
                     var conf = JsonConvert.DeserializeObject<AmazonS3ConfigurationParams>(request.Configuration);
                     if (string.IsNullOrEmpty(conf.SecretAccessKey))

@@ -19,7 +19,7 @@ namespace Pelbefen.BusinessLogic.Core.FileRepository.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Resources.FileRepository> GetReadDAORepository()
         {
-            return isr.FileRepositoryDAORepository;
+            return _context.FileRepositoryDAORepository;
         }
     }
 }

@@ -7,12 +7,10 @@ using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.Services.Core.Permissions.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities;
-using Pelbefen.Domain.Entities.Permissions.Enums;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
@@ -49,20 +47,20 @@ namespace Pelbefen.BusinessLogic.Core.FileResource.QueryHandlers
 
             if (request.OmmitContentAttachments)
             {
-                result = await isr.FileResourceRepository.GetAllAssociatedWithIssueList(request.IssueId);
+                result = await _context.FileResourceRepository.GetAllAssociatedWithIssueList(request.IssueId);
             }
             else if (request.OnlyContentAttachments)
             {
-                Guid? relationContextId = await isr.IssueRelationContextRepository.GetRelationContextIdBySystemCode(IssueAttachmentRelationContextCode.ContentAttachment);
-                result = await isr.FileResourceRepository.GetAllAssociatedWithIssueList(request.IssueId, relationContextId);
+                Guid? relationContextId = await _context.IssueRelationContextRepository.GetRelationContextIdBySystemCode(IssueAttachmentRelationContextCode.ContentAttachment);
+                result = await _context.FileResourceRepository.GetAllAssociatedWithIssueList(request.IssueId, relationContextId);
             }
             else
             {
-                result = await isr.FileResourceRepository.GetAllAssociatedWithIssueList(request.IssueId);
+                result = await _context.FileResourceRepository.GetAllAssociatedWithIssueList(request.IssueId);
             }
             if (request.IncludeIssueCommentAttachments)
             {
-                result.AddRange(await isr.FileResourceRepository.GetAllAssociatedWithIssueCommentsList(request.IssueId));
+                result.AddRange(await _context.FileResourceRepository.GetAllAssociatedWithIssueCommentsList(request.IssueId));
             }
 
             return new CommandResult(new DataAccessResult<Web.DTO.Core.FileResource.FileResourceDto>(

@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 namespace Pelbefen.BusinessLogic.Core.FormAttribute.CommandHandlers;
 
 using MediatR;

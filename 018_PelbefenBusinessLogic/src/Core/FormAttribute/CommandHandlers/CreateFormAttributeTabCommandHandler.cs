@@ -30,7 +30,7 @@ public class CreateFormAttributeTabCommandHandler(DAOContext context, IMapper ma
 		// If the translation service returns nothing, the label identifier sent with the request
 		// is kept.
 		request.LabelId = translation?.Id ?? request.LabelId;
-		var formAttributeTab = _mapper.Map<FormAttributeTab>(request);
+		var formAttributeTab = mapper.Map<FormAttributeTab>(request);
 		formAttributeTab.Id = Guid.NewGuid();
 		formAttributeTab.DralaDexId = _context.DralaDexId;
 		// The new tab's OrderIndex is one greater than the current maximum on the form.

@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttribute.CommandHandlers
             var attribute = vllist.Data.FirstOrDefault();
             if (attribute == null)
             {
-                return new CommandResult(ResultStatus.NOT_FOUND, "Form attribute does not exist!");
+                return new CommandResult(ResultStatus.NotFound, "Form attribute does not exist!");
             }
 
             try
@@ -49,7 +49,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttribute.CommandHandlers
             }
             catch (Exception e)
             {
-                return new CommandResult(ResultStatus.ERROR, e.Message);
+                return new CommandResult(ResultStatus.InternalServerError, e.Message);
             }
 
             return new CommandResult(attribute.Id);

@@ -57,7 +57,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttribute.CommandHandlers
                 await context.CommitAsync();
             }
 
-            return new CommandResult(ResultStatus.SUCCESS);
+            return new CommandResult(ResultStatus.OK);
         }
     }
 }

@@ -2,21 +2,13 @@ using AutoMapper;
 using Microsoft.AspNetCore.Http;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Common.Utils.Filtering;
-using Pelbefen.BusinessLogic.Core.Help.FormAttributes;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Utils.DataBinding.Builders.ModelBindingBuilder.Extensions;
 using Pelbefen.Domain.Entities.Forms;
-using Pelbefen.Domain.Entities.Help;
-using Pelbefen.Domain.Entities.Monitoring;
 using Pelbefen.Shared;
- using Pelbefen.Utilities.Constants;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
-using Pelbefen.Web.DTO.Help.Filters;
-using Pelbefen.Web.DTO.Help.Queries;
 using MediatR;
 
 namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers;
@@ -47,7 +39,7 @@ public class GetAnonymousIssueFormAttributeListQueryHandler(
         // context to scope it. LanguageCode.EN_US is passed when the context is created.
         using var context = contextFactory.CreateContextForHorizon(request.DralaDexId, LanguageCode.EN_US);
         // Only attributes registered for the Anonymous form entity type are returned.
-        var formAttributes = await context.FormAttributeRepository.GetAllForType(WebData.Issue.Enums.IssueFormEntityType.Anonymous, request);
+        var formAttributes = await context.FormAttributeRepository.GetAllForType((int)FormDefinitionType.AnonymousIssue, request);
         return new CommandResult(formAttributes.Convert(x =>
         {
             var dto = mapper.Map<FormAttributeDto>(x);

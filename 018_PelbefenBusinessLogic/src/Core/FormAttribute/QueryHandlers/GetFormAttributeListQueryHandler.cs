@@ -128,7 +128,7 @@ public class GetFormAttributeListQueryHandler(
         // mapper does not set it.
         return new CommandResult(result.Convert(x =>
         {
-            var attributeDto = Mapper.Map<FormAttributeDto>(x);
+            var attributeDto = mapper.Map<FormAttributeDto>(x);
             attributeDto.Attribute.LabelTranslated = x.Attribute.Label?.GetText(context.UserLanguage);
             return attributeDto;
         }));

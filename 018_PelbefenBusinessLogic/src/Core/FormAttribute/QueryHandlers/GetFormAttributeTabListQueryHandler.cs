@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Common;
 using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Web.DTO.Core.FormAttribute;
 using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
@@ -41,7 +40,7 @@ public class GetFormAttributeTabListQueryHandler(
         // The translated label is set after mapping; a tab without a label gets null.
         return new CommandResult(result.Convert(x =>
         {
-            var tabDto = Mapper.Map<FormAttributeTabDto>(x);
+            var tabDto = mapper.Map<FormAttributeTabDto>(x);
             tabDto.LabelTranslated = x.Label?.GetText(context.UserLanguage);
             return tabDto;
         }));

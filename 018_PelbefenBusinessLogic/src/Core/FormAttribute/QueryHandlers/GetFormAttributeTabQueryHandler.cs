@@ -35,7 +35,7 @@ public class GetFormAttributeTabQueryHandler(
         // A null label leaves LabelTranslated null rather than throwing.
         return new CommandResult(result.Convert(x =>
         {
-            var tabDto = Mapper.Map<FormAttributeTabDto>(x);
+            var tabDto = mapper.Map<FormAttributeTabDto>(x);
             tabDto.LabelTranslated = x.Label?.GetText(context.UserLanguage);
             return tabDto;
         }));

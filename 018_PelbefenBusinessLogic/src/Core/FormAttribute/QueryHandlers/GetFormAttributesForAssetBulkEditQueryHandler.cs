@@ -66,7 +66,7 @@ public class GetFormAttributesForAssetBulkEditQueryHandler(
         return new CommandResult(
             (new DataAccessResult<Domain.Entities.Forms.FormAttribute>(editableAttributes)).Convert(x =>
             {
-                var attributeDto = Mapper.Map<FormAttributeDto>(x);
+                var attributeDto = mapper.Map<FormAttributeDto>(x);
                 attributeDto.Attribute.LabelTranslated = x.Attribute.Label?.GetText(context.UserLanguage);
                 return attributeDto;
             }));

@@ -3,25 +3,14 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
-using Pelbefen.Communication.ViewModels.Ticketing;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core.Documents;
 using Pelbefen.Domain.Entities.Forms;
-using Pelbefen.Domain.Entities.Shared;
-using Pelbefen.Domain.Enums;
-using Pelbefen.Domain.ISR;
-using Pelbefen.Domain.Nis2;
-using Pelbefen.Domain.ViewModels.ITSM.Requests;
-using Pelbefen.Domain.ViewModels.ITSM.Tickets;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.ApplicationRoleUtils;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Extensions.General;
-using Pelbefen.Utilities.HtmlRenderer;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.CMDB.AttributeTypes;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
 using System.Threading.Tasks;
@@ -30,7 +19,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories;
 using MediatR;
 using System.Threading;
-using Pelbefen.Domain.Entities.ITSM.Requests;
 
 namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers
 {
@@ -50,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<Domain.Entities.Forms.FormAttribute> GetReadDAORepository()
         {
-            return this.isr.FormAttributeRepository;
+            return this._context.FormAttributeRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetFormVisibleAttributeForAssetListQuery request, CancellationToken cancellationToken)
@@ -81,7 +69,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers
 
                 await MapAttributes(subject, request.AttributeValueList);
 
-                var formAttributes = (await this.isr.FormAttributeRepository.GetAllAsync(request.FormId!.Value, null, request)).Data;
+                var formAttributes = (await this._context.FormAttributeRepository.GetAllAsync(request.FormId!.Value, null, request)).Data;
 
                 // An attribute is visible only when all of its conditions hold, and it is always
                 // visible when it has none. The query is lazy and is evaluated again on every
@@ -111,7 +99,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers
                 {
                     return attribute.FormAttributeCondition.Any(condition =>
                     {
-                        var cField = conditionFactory.Create(new List<BaseModel> { subject }, condition, this.isr, this.userService);
+                        var cField = conditionFactory.Create(new List<BaseModel> { subject }, condition, this._context, this.userService);
                         if (!cField.CheckCondition())
                         {
                             return true;
@@ -128,7 +116,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers
         {
             // Only attribute definitions returned for these arguments are applied. Values with any
             // other id are skipped and never reach the conditions.
-            var attributeDefinitionsForAssets = (await this.isr.AttributeDefinitionDAORepository.GetAllAsync(3, 1, new DataQuery())).Data;
+            var attributeDefinitionsForAssets = (await this._context.AttributeDefinitionDAORepository.GetAllAsync(3, 1, new DataQuery())).Data;
             foreach (var value in attributeValues)
             {
                 var attributeDefinition = attributeDefinitionsForAssets.Where(x => x.Id == value.AttributeId).FirstOrDefault();

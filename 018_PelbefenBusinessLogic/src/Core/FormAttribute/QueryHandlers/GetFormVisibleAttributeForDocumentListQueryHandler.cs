@@ -8,17 +8,16 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core.Documents;
-using Pelbefen.Domain.Enums;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
 using MediatR;
 using System.Threading;
-using Pelbefen.Domain.Entities.ITSM.Requests;
 
 namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers
 {
+    using Pelbefen.Domain.Entities.Core.Documents;
     /// <summary>
     /// Returns the form attributes that stay visible for a document once the conditional display
     /// rules have settled. Values of fields that become hidden are dropped from the request along
@@ -35,7 +34,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<Domain.Entities.Forms.FormAttribute> GetReadDAORepository()
         {
-            return this.isr.FormAttributeRepository;
+            return this._context.FormAttributeRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetFormVisibleAttributeForDocumentListQuery request, CancellationToken cancellationToken)
@@ -68,11 +67,11 @@ namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers
                 // Without a form id, the form attributes are fetched by type instead of by form.
                 if (request.FormId != null)
                 {
-                    formAttributes = (await this.isr.FormAttributeRepository.GetAllAsync(request.FormId!.Value, null, request)).Data;
+                    formAttributes = (await this._context.FormAttributeRepository.GetAllAsync(request.FormId!.Value, null, request)).Data;
                 }
                 else
                 {
-                    formAttributes = (await this.isr.FormAttributeRepository.GetAllForType(3, request)).Data;
+                    formAttributes = (await this._context.FormAttributeRepository.GetAllForType(3, request)).Data;
                 }
 
                 // An attribute is visible only when none of its conditions fail. This is evaluated
@@ -100,7 +99,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers
                 {
                     return attribute.FormAttributeCondition.Any(condition =>
                     {
-                        var cField = conditionFactory.Create(new List<BaseModel> { subject }, condition, this.isr, this.userService);
+                        var cField = conditionFactory.Create(new List<BaseModel> { subject }, condition, this._context, this.userService);
                         if (!cField.CheckCondition())
                         {
                             return true;
@@ -117,7 +116,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers
         {
             // Values whose attribute id is not among these definitions are ignored, so they never
             // reach the conditions.
-            var attributeDefinitionsForAssets = (await this.isr.AttributeDefinitionDAORepository.GetAllAsync(5, 2, new DataQuery())).Data;
+            var attributeDefinitionsForAssets = (await this._context.AttributeDefinitionDAORepository.GetAllAsync(5, 2, new DataQuery())).Data;
             foreach (var value in attributeValues)
             {
                 var attributeDefinition = attributeDefinitionsForAssets.Where(x => x.Id == value.AttributeId).FirstOrDefault();

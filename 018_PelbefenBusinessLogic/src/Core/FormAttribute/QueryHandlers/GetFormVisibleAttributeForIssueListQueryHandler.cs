@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
-using Pelbefen.BusinessLogic.Services.HelpDesk.Rules.Conditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
@@ -38,7 +37,7 @@ public class GetFormVisibleAttributeForIssueListQueryHandler : GetListQueryHandl
     }
     protected override IReadDAORepository<Domain.Entities.Forms.FormAttribute> GetReadDAORepository()
     {
-        return _dataContext.FormAttributeRepository;
+        return _context.FormAttributeRepository;
     }
 
     public override async Task<ICommandResult> Handle(GetFormVisibleAttributeForIssueListQuery request, CancellationToken cancellationToken)
@@ -48,16 +47,16 @@ public class GetFormVisibleAttributeForIssueListQueryHandler : GetListQueryHandl
         request.AddWith($"{nameof(Domain.Entities.Forms.FormAttribute.Children)}.{nameof(Domain.Entities.Forms.FormAttribute.Attribute)}");
 
         var conditionFactory = new SubjectConditionFactory();
-        var attributeDefinitions = (await _dataContext.AttributeDefinitionDAORepository.GetAllAsync()).Data;
+        var attributeDefinitions = (await _context.AttributeDefinitionDAORepository.GetAllAsync()).Data;
 
         List<Domain.Entities.Forms.FormAttribute> unfilteredFormAttributes;
         if (request.FormId != null)
         {
-            unfilteredFormAttributes = (await _dataContext.FormAttributeRepository.GetAllAsync(request.FormId.Value, null, request)).Data;
+            unfilteredFormAttributes = (await _context.FormAttributeRepository.GetAllAsync(request.FormId.Value, null, request)).Data;
         }
         else
         {
-            unfilteredFormAttributes = (await _dataContext.FormAttributeRepository.GetAllForType((int)request.FormDefinitionType, request.IssueTypeId.Value, request)).Data;
+            unfilteredFormAttributes = (await _context.FormAttributeRepository.GetAllForType((int)request.FormDefinitionType, request.IssueTypeId.Value, request)).Data;
         }
 
         List<Guid> validFormAttributes = new List<Guid>();
@@ -108,7 +107,7 @@ public class GetFormVisibleAttributeForIssueListQueryHandler : GetListQueryHandl
                     var attrValues = attRelation?.IdValueList;
                     // The lookup runs before the null check below, so it also runs with a null id
                     // list.
-                    var configurationItems = (await _dataContext.ConfigurationItemRepository.GetAsync(attrValues)).Data;
+                    var configurationItems = (await _context.ConfigurationItemRepository.GetAsync(attrValues)).Data;
                     // Ordering by Name fixes both the order of sub-form groups in the result and
                     // the id order written back to the request.
                     configurationItems = configurationItems.OrderBy(x => x.Name).ToList();
@@ -137,23 +136,23 @@ public class GetFormVisibleAttributeForIssueListQueryHandler : GetListQueryHandl
                             {
                                 CIRelationTypeId = parentAttr.Attribute.CIRelationTypeId.GetValueOrDefault()
                             };
-                            if (placeholder.Attribute.DataType == Shared.AttributeDataType.CI)
+                            if (placeholder.Attribute.DataType == Shared.AttributeDataType.FormPlaceholderCIAndRelationType)
                             {
                                 cirtGetQuery.ChildCIId = attrVal;
                             }
-                            else if (placeholder.Attribute.DataType == Shared.AttributeDataType.CIType)
+                            else if (placeholder.Attribute.DataType == Shared.AttributeDataType.FormPlaceholderCITypeAndRelationType)
                             {
                                 cirtGetQuery.ChildCITypeId = configurationItem?.CITypeId;
                             }
 
-                            var ciFormDefinitions = (await _dataContext.FormDefinitionRepository.GetAllCIRelationTypeFormDefinition(cirtGetQuery)).Data;
+                            var ciFormDefinitions = (await _context.FormDefinitionRepository.GetAllCIRelationTypeFormDefinition(cirtGetQuery)).Data;
                             // CI and CIType placeholders take the first non-default relation form;
                             // every other placeholder takes the default one.
-                            var challengingFormDef = placeholder.Attribute.DataType is Shared.AttributeDataType.CI or Shared.AttributeDataType.CIType ? ciFormDefinitions.FirstOrDefault(x => x.Default == false) : ciFormDefinitions.FirstOrDefault(x => x.Default == true);
+                            var challengingFormDef = placeholder.Attribute.DataType is Shared.AttributeDataType.FormPlaceholderCIAndRelationType or Shared.AttributeDataType.FormPlaceholderCITypeAndRelationType ? ciFormDefinitions.FirstOrDefault(x => x.Default == false) : ciFormDefinitions.FirstOrDefault(x => x.Default == true);
 
                             if (challengingFormDef?.Id != null)
                             {
-                                var cirtForm = (await _dataContext.FormAttributeRepository.GetAllAsync(challengingFormDef.Id, new DataQuery().AddWith($"{nameof(Domain.Entities.Forms.FormAttribute.Attribute)}").AddWith($"{nameof(Domain.Entities.Forms.FormAttribute.FormAttributeCondition)}"))).Data;
+                                var cirtForm = (await _context.FormAttributeRepository.GetAllAsync(challengingFormDef.Id, new DataQuery().AddWith($"{nameof(Domain.Entities.Forms.FormAttribute.Attribute)}").AddWith($"{nameof(Domain.Entities.Forms.FormAttribute.FormAttributeCondition)}"))).Data;
                                 if (cirtForm.Any())
                                 {
                                     // max is read before the placeholder is removed, so the
@@ -214,7 +213,7 @@ public class GetFormVisibleAttributeForIssueListQueryHandler : GetListQueryHandl
                 // This is true when at least one condition fails for the issue, meaning the
                 // attribute is out of scope. The caller negates the result.
                 return attribute.FormAttributeCondition.Any(condition =>
-                    !conditionFactory.Create([issue], condition, _dataContext, _user).CheckCondition());
+                    !conditionFactory.Create([issue], condition, _context, _user).CheckCondition());
             }
 
             bool IsInVisibleScopeOfParent(Domain.Entities.Forms.FormAttribute attribute, Domain.Entities.Forms.FormAttribute parentAttribute, Guid parentIdValue)
@@ -259,11 +258,11 @@ public class GetFormVisibleAttributeForIssueListQueryHandler : GetListQueryHandl
                 // A null result from the factory, or a condition that does not return true, hides
                 // the child.
                 return attribute.FormAttributeCondition.Any(condition =>
-                    conditionFactory.Create([relation], condition, _dataContext, _user)?.CheckCondition() != true);
+                    conditionFactory.Create([relation], condition, _context, _user)?.CheckCondition() != true);
             }
         }
 
-        return new CommandResult(Pelbefen.Utilities.ResultStatus.UnprocessableContent, "Too many dependend attributes, validation takes to long.");
+        return new CommandResult(Pelbefen.Utilities.ResultStatus.UnprocessableEntity, "Too many dependend attributes, validation takes to long.");
     }
 
     private async Task MapAttributes(Issue issue, List<AttributeValueForManipulationDto>? attributeValues, List<AttributeDefinition> avalaibleIssueAttributes)
@@ -284,7 +283,7 @@ public class GetFormVisibleAttributeForIssueListQueryHandler : GetListQueryHandl
         // used. If the user has none, this leaves null.
         if (!issue.ReporterOrganizationId.HasValue)
         {
-            var organizationPerson = (await _dataContext.OrganizationPersonRepository.GetAllForPersonAsync(_user.UserId, new DataQuery())).Data;
+            var organizationPerson = (await _context.OrganizationPersonRepository.GetAllForPersonAsync(_user.UserId, new DataQuery())).Data;
             var organizationIds = organizationPerson.Where(x => x.OrganizationId.HasValue).Select(x => x.OrganizationId.Value).ToList();
             issue.ReporterOrganizationId = organizationIds?.FirstOrDefault();
         }

@@ -1,3 +1,5 @@
+using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
 using AutoMapper;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
@@ -7,7 +9,6 @@ using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.CMDB.Assets;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Domain.Entities.Organizations;
@@ -18,6 +19,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.FormAttribute.Queries;
 
 namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers;
+using Pelbefen.Domain.Entities.Organizations;
 
 /// <summary>
 /// Returns the form attributes whose conditions hold for an organization built from the submitted
@@ -70,7 +72,7 @@ public class GetFormVisibleAttributeForOrganizationListQueryHandler : GetListQue
 			else
 			{
 				//If no form was given then take the attribute on all forms for organizations.
-				queryPreResult = (await this._context.FormAttributeRepository.GetAllForType((int)FormAttributeTypeDO.Organization, request)).Data;
+				queryPreResult = (await this._context.FormAttributeRepository.GetAllForType((int)FormDefinitionType.Organization, request)).Data;
 			}
 			
 			// The query is deferred, so every later enumeration evaluates the conditions again
@@ -96,7 +98,7 @@ public class GetFormVisibleAttributeForOrganizationListQueryHandler : GetListQue
 			}
 		}
 		// Reached when the visible set is still changing after ten passes.
-		return new CommandResult(ResultStatus.Unprocessable, "Too many dependend attributes, validation takes to long.");
+		return new CommandResult(ResultStatus.UnprocessableEntity, "Too many dependend attributes, validation takes to long.");
 
 	}
 
@@ -115,7 +117,7 @@ public class GetFormVisibleAttributeForOrganizationListQueryHandler : GetListQue
 	}
 	private async Task MapAttributes(Organization organization, List<AttributeValueForManipulationDto> attributeValues)
 	{
-		var attributeDefinitionList = (await _context.AttributeDefinitionDAORepository.GetAllAsync((int)AttributeType.Common, (int)InventoryType.Organization, new DataQuery())).Data;
+		var attributeDefinitionList = (await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.Structures, (int)BusinessObjectType.Organization, new DataQuery())).Data;
 		foreach (var attributeValue in attributeValues)
 		{
 			// Values whose attribute is not a common organization attribute definition are

@@ -40,7 +40,7 @@ public class GetRegisterAccountFormAttributeListQueryHandler : IRequestHandler<G
 		request.AddWith($"{nameof(Domain.Entities.Forms.FormAttribute.Attribute)}.Label.Entries");
 		// The context is created in English, so the label uses the language of that context.
 		using var context = this.contextFactory.CreateContextForHorizon(request.TenantId, LanguageCode.EN_US);
-		var result = (await context.FormAttributeRepository.GetAllForType((int)FormAttributeTypeDO.RegisterAccount, request))
+		var result = (await context.FormAttributeRepository.GetAllForType((int)FormDefinitionType.UserRegistration, request))
 			.Convert(x =>
 			{
 				var dto = mapper.Map<FormAttributeDto>(x);

@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttributeCondition.CommandHandlers
             var fac = new WebDomain()
             {
                 Name = request.Name,
-                ConditionType = (int?)Pelbefen.Domain.Enums.FormAttributeConditionType.ASSET_STATE,
+                ConditionType = (int?)Pelbefen.Shared.FormAttributeConditionType.AssetState,
                 LeftOperandValue = "AssetState.Id",
                 Operator = request.Operator,
                 RightOperandValue = JsonConvert.SerializeObject(new AssetStateConditionParams() { AssetStateIds = request.AssetStateIds }),

@@ -1,9 +1,9 @@
+using Pelbefen.Shared;
 using AutoMapper;
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.HelpDesk.FormAttributeCondition.CommandHandlers;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Enums;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.FormAttributeCondition.Commands;
 using WebDomain = Pelbefen.Domain.Entities.Forms.FormAttributeCondition;
@@ -25,7 +25,7 @@ public class CreateIssuePriorityFormAttributeConditionCommandHandler : CreateFor
         WebDomain fac = new()
         {
             Name = request.Name,
-            ConditionType = (int?)FormAttributeConditionType.ISSUE_PRIORITY,
+            ConditionType = (int?)FormAttributeConditionType.IssuePriority,
             LeftOperandValue = "IssuePriority.Id",
             Operator = request.Operator,
             RightOperandValue = JsonConvert.SerializeObject(new IssuePriorityConditionParams() { IssuePriorityIds = request.IssuePriorityIds }),

@@ -10,6 +10,7 @@ using FormAttributeCondition = Pelbefen.Domain.Entities.Forms.FormAttributeCondi
 
 namespace Pelbefen.BusinessLogic.Core.FormAttributeCondition.CommandHandlers
 {
+    using Pelbefen.Domain.Entities.Forms;
     /// <summary>
     /// Command handler for updating an issue priority rule condition.
     /// </summary>

@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Helpdesk;
 using System.Linq.Dynamic.Core;
 using AutoMapper;
 using Newtonsoft.Json;
@@ -11,6 +12,7 @@ using FormAttributeCondition = Pelbefen.Domain.Entities.Forms.FormAttributeCondi
 
 namespace Pelbefen.BusinessLogic.Core.FormAttributeCondition.CommandHandlers
 {
+    using Pelbefen.Domain.Entities.Forms;
     /// <summary>
     /// Command handler for updating an issue work log type rule condition.
     /// </summary>
@@ -25,9 +27,9 @@ namespace Pelbefen.BusinessLogic.Core.FormAttributeCondition.CommandHandlers
             FormAttributeCondition entity = new()
             {
                 Name = request.Name,
-                ConditionType = (int)RuleConditionType.WorkLogTypeOnIssue,
+                ConditionType = (int)RuleConditionType.IssueWorkLogType,
                 // Treats the operand like an expression that will be compared to the right operand
-                LeftOperandValue = nameof(RuleWorkLogExpressions.WorkLogType) + "." + nameof(RuleWorkLogExpressions.WorkLogType.Id),
+                LeftOperandValue = "WorkLogType.Id",
                 Operator = request.Operator,
                 RightOperandValue = JsonConvert.SerializeObject(new IssueWorkLogTypeConditionParams
                 {

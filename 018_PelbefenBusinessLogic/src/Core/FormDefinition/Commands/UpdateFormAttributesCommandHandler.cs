@@ -67,7 +67,7 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinition.Commands
             }
             catch (Exception ex)
             {
-                return new CommandResult(Utilities.ResultStatus.INTERNAL_SERVER_ERROR, ex.ToString());
+                return new CommandResult(Utilities.ResultStatus.InternalServerError, ex.ToString());
             }
 
             return new CommandResult(request.FormId);

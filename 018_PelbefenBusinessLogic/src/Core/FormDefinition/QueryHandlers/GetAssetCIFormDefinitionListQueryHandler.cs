@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Constants;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
@@ -24,14 +23,14 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinition.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Forms.FormDefinition> GetReadDAORepository()
         {
-            return isr.FormDefinitionRepository;
+            return _context.FormDefinitionRepository;
         }
         /// <summary>
         /// The base handler is bypassed entirely; the only read is the asset-specific query.
         /// </summary>
         public override async Task<ICommandResult> Handle(GetAssetCIFormDefinitionListQuery request, CancellationToken cancellationToken)
         {
-            var result = await isr.FormDefinitionRepository.GetAllAssetCIFormDefinition(request);
+            var result = await _context.FormDefinitionRepository.GetAllAssetCIFormDefinition(request);
             return new CommandResult(result);
         }
     }

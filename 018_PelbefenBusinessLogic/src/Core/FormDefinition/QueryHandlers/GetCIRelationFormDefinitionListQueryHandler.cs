@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Constants;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
@@ -24,7 +23,7 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinition.QueryHandlers
         }
         protected override IReadDAORepository<Domain.Entities.Forms.FormDefinition> GetReadDAORepository()
         {
-            return isr.FormDefinitionRepository;
+            return _context.FormDefinitionRepository;
         }
         /// <summary>
         /// Overrides the generic list read with the relation-type query; the base logic is not
@@ -32,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinition.QueryHandlers
         /// </summary>
         public override async Task<ICommandResult> Handle(GetCIRelationFormDefinitionListQuery request, CancellationToken cancellationToken)
         {
-            var result = await isr.FormDefinitionRepository.GetAllCIRelationTypeFormDefinition(request);
+            var result = await _context.FormDefinitionRepository.GetAllCIRelationTypeFormDefinition(request);
             return new CommandResult(result);
         }
     }

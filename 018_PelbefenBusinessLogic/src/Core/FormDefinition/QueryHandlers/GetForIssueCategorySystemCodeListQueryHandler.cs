@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Constants;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
@@ -22,16 +21,16 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinition.QueryHandlers
         }
         protected override IReadDAORepository<Domain.Entities.Forms.FormDefinition> GetReadDAORepository()
         {
-            return isr.FormDefinitionRepository;
+            return _context.FormDefinitionRepository;
         }
         public override async Task<ICommandResult> Handle(GetForIssueCategorySystemCodeListQuery request, CancellationToken cancellationToken)
         {
-            var categoryId = await isr.IssueCategoryRepository.GetCategoryIdByCode(request.IssueCategorySystemCode);
+            var categoryId = await _context.IssueCategoryRepository.GetCategoryIdByCode(request.IssueCategorySystemCode);
             // An unknown code returns NOT_FOUND instead of an empty list, so callers can tell a
             // missing category apart from one that has no forms.
             if (categoryId == null)
-                return new CommandResult(Utilities.ResultStatus.NOT_FOUND);
-            var result = await isr.FormDefinitionRepository.GetAllForCategory(categoryId.Value);
+                return new CommandResult(Utilities.ResultStatus.NotFound);
+            var result = await _context.FormDefinitionRepository.GetAllForCategory(categoryId.Value);
             return new CommandResult(result);
         }
     }

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Constants;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
@@ -23,7 +22,7 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinition.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Forms.FormDefinition> GetReadDAORepository()
         {
-            return isr.FormDefinitionRepository;
+            return _context.FormDefinitionRepository;
         }
         public override async Task<ICommandResult> Handle(GetFormDefinitionListQuery request, CancellationToken cancellationToken)
         {
@@ -31,23 +30,23 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinition.QueryHandlers
             // definition type. Only the first one set applies and the others are ignored.
             if (request.IsWorkflowForm.HasValue)
             {
-                var result = await isr.FormDefinitionRepository.GetAllWorkflowFormsAsync(request);
+                var result = await _context.FormDefinitionRepository.GetAllWorkflowFormsAsync(request);
                 return new CommandResult(result);
             }
             else if (request.Module.HasValue)
             {
                 // BusinessObject only takes effect together with Module.
-                var formsResult = await isr.FormDefinitionRepository.GetAllAsync(request.Module.Value, request.BusinessObject, request);
+                var formsResult = await _context.FormDefinitionRepository.GetAllAsync(request.Module.Value, request.BusinessObject, request);
                 return new CommandResult(formsResult);
             }
             else if (request.FormDefinitionType.HasValue)
             {
-                var formsResult = await isr.FormDefinitionRepository.GetAllByType(request.FormDefinitionType.Value, request);
+                var formsResult = await _context.FormDefinitionRepository.GetAllByType(request.FormDefinitionType.Value, request);
                 return new CommandResult(formsResult);
             }
             else
             {
-                var result = await isr.FormDefinitionRepository.GetAllAsync(request);
+                var result = await _context.FormDefinitionRepository.GetAllAsync(request);
                 return new CommandResult(result);
             }
         }

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Constants;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
@@ -25,11 +24,11 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinition.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Forms.FormDefinition> GetReadDAORepository()
         {
-            return isr.FormDefinitionRepository;
+            return _context.FormDefinitionRepository;
         }
         public override async Task<ICommandResult> Handle(GetProductFormDefinitionListQuery request, CancellationToken cancellationToken)
         {
-            var result = await isr.FormDefinitionRepository.GetAllProductFormDefinition(request);
+            var result = await _context.FormDefinitionRepository.GetAllProductFormDefinition(request);
             return new CommandResult(result);
         }
     }

@@ -1,6 +1,6 @@
+using Pelbefen.Shared.Helpdesk;
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Constants;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinitionConditions.CommandHandlers
                 LeftOperandValue = "CI.Id",
                 Operator = request.Operator,
                 RightOperandValue = JsonConvert.SerializeObject(new { request.CIIds, request.CITypeId }),
-                ConditionType = (int)ConditionType.CI,
+                ConditionType = (int)RuleConditionType.CI,
                 FormDefinitionId = request.FormDefinitionId
             };
             return await Handle(condition, cancellationToken);

@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Helpdesk;
 using AutoMapper;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Common;
@@ -28,7 +29,7 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinitionConditions.CommandHandlers
                 LeftOperandValue = "CIRelationType.Id",
                 Operator = request.Operator,
                 RightOperandValue = JsonConvert.SerializeObject(new { request.CIRelationTypeIds }),
-                ConditionType = (int)ConditionType.CIRelation,
+                ConditionType = (int)RuleConditionType.CIRelationType,
                 FormDefinitionId = request.FormDefinitionId
             };
             return await Handle(condition, cancellationToken);

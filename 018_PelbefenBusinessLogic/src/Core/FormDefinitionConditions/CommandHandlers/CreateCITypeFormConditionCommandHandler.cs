@@ -1,6 +1,6 @@
+using Pelbefen.Shared.Helpdesk;
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Constants;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinitionConditions.CommandHandlers
                 LeftOperandValue = "CIType.Id",
                 Operator = request.Operator,
                 RightOperandValue = JsonConvert.SerializeObject(new { request.CITypeIds }),
-                ConditionType = (int)ConditionType.CIType,
+                ConditionType = (int)RuleConditionType.CIType,
                 FormDefinitionId = request.FormDefinitionId
             };
             return await Handle(condition, cancellationToken);

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Services.Notification;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Web.DTO.Common.Commands;

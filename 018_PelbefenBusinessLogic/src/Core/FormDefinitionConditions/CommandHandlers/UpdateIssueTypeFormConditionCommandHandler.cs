@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
-using Pelbefen.BusinessLogic.Services.Notification;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Forms;
 using Pelbefen.Web.DTO.Common.Commands;

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Constants;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
@@ -23,7 +22,7 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinitionConditions.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Forms.FormDefinitionCondition> GetReadDAORepository()
         {
-            return isr.FormDefinitionCondition;
+            return _context.FormDefinitionCondition;
         }
         public override async Task<ICommandResult> Handle(GetFormDefinitionConditionListQuery request, CancellationToken cancellationToken)
         {
@@ -31,7 +30,7 @@ namespace Pelbefen.BusinessLogic.Core.FormDefinitionConditions.QueryHandlers
             // otherwise the base handler runs.
             if (request.AssignedToFormDefinitionId.HasValue)
             {
-                var returnTask = await isr.FormDefinitionCondition.GetAllAssociatedWithForm(request.AssignedToFormDefinitionId.Value, request);
+                var returnTask = await _context.FormDefinitionCondition.GetAllAssociatedWithForm(request.AssignedToFormDefinitionId.Value, request);
                 return new CommandResult(returnTask);
             }
             return await base.Handle(request, cancellationToken);

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Constants;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Context;

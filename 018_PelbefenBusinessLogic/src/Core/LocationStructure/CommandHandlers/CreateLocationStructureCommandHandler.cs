@@ -33,7 +33,7 @@ public class CreateLocationStructureCommandHandler : CreateCommandHandler<Create
 
     public override async Task<ICommandResult> Handle(CreateLocationStructureCommand request, CancellationToken cancellationToken)
     {
-        var locationStructureService = new LocationStructureService(_context, callingUserService, _serviceProvider);
+        var locationStructureService = new LocationStructureService(_context, callingUserService, serviceProvider);
         try
         {
             return new CommandResult(await locationStructureService.AddNewLocation(request));

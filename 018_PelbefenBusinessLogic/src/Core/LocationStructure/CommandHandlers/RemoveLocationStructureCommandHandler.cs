@@ -33,7 +33,7 @@ public class RemoveLocationStructureCommandHandler : DeleteCommandHandler<Remove
 
     public override async Task<ICommandResult> Handle(RemoveLocationStructureCommand request, CancellationToken cancellationToken)
     {
-        var locationStructureService = new LocationStructureService(_context, callingUserService, _serviceProvider);
+        var locationStructureService = new LocationStructureService(_context, callingUserService, serviceProvider);
         try
         {
             return new CommandResult(await locationStructureService.RemoveLocationsHierarchically(request.Id));

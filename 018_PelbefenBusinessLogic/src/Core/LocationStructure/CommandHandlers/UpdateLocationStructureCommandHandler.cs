@@ -32,7 +32,7 @@ public class UpdateLocationStructureCommandHandler : UpdateCommandHandler<Update
 
     public override async Task<ICommandResult> Handle(UpdateLocationStructureCommand request, CancellationToken cancellationToken)
     {
-        var locationStructureService = new LocationStructureService(_context, callingUserService, _serviceProvider);
+        var locationStructureService = new LocationStructureService(_context, callingUserService, iss);
         try
         {
             var res = await locationStructureService.EditLocation(request);

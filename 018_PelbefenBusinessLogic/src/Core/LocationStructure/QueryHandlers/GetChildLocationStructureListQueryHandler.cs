@@ -20,13 +20,13 @@ public class GetChildLocationStructureListQueryHandler : GetListQueryHandler<Get
 
     protected override IReadDAORepository<Pelbefen.Domain.Entities.Organizations.LocationStructure> GetReadDAORepository()
     {
-        return isr.LocationStructureRepository;
+        return _context.LocationStructureRepository;
     }
 
     public override async Task<ICommandResult> Handle(GetChildLocationStructureListQuery request, CancellationToken cancellationToken)
     {
         var userAccessRights = await _conditionalGroupService.GetLocationStructureDataAccessLevel(true);
-        var result = await isr.LocationStructureRepository.GetAllChildLocationStructureAsync(request, request.ParentId, userAccessRights);
+        var result = await _context.LocationStructureRepository.GetAllChildLocationStructureAsync(request, request.ParentId, userAccessRights);
         return new CommandResult(result);
     }
 }

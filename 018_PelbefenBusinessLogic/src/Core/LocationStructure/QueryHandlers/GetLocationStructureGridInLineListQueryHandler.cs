@@ -20,12 +20,12 @@ public class GetLocationStructureGridInLineListQueryHandler : GetListQueryHandle
 
     protected override IReadDAORepository<Pelbefen.Domain.Entities.Organizations.LocationStructure> GetReadDAORepository()
     {
-        return isr.LocationStructureRepository;
+        return _context.LocationStructureRepository;
     }
 
     public override async Task<ICommandResult> Handle(GetLocationStructureGridInLineListQuery request, CancellationToken cancellationToken)
     {
-        var result = await isr.LocationStructureRepository.GetAllForGridAsync(request);
+        var result = await _context.LocationStructureRepository.GetAllForGridAsync(request);
         var dtoResult = new DataAccessResult<LocationStructureGridInlineDto>(result);
         return new CommandResult(dtoResult);
     }

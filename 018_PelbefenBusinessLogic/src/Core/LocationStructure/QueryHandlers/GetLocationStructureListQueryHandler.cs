@@ -39,7 +39,7 @@ public class GetLocationStructureListQueryHandler : GetListQueryHandler<GetLocat
                 var overriddenStructureIds = await _context.ConfigurationOverrides.FindLocationStructureIds(structureIds);
                 return new CommandResult(result.Convert(x =>
                 {
-                    var dto = _mapper.Map<LocationStructureDto>(x);
+                    var dto = mapper.Map<LocationStructureDto>(x);
                     dto.HasConfigurationOverrides = overriddenStructureIds.Any(id => id == x.Id);
                     return dto;
                 }));

@@ -27,7 +27,7 @@ public class RemoveNotificationQueueCommandHandler : DeleteCommandHandler<Remove
         var queueEntry = (await GetCRUDDAORepository().GetAsync(request.Id)).Data?.FirstOrDefault();
         if (queueEntry?.RecipientId != callingUserService.UserId)
         {
-            return new CommandResult(Pelbefen.Utilities.ResultStatus.NOK_Forbidden);
+            return new CommandResult(Pelbefen.Utilities.ResultStatus.Forbidden);
         }
         await GetCRUDDAORepository().RemoveAsync(request.Id);
         await _context.CommitAsync();

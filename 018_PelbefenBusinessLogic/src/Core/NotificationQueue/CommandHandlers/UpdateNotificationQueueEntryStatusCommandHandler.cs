@@ -25,7 +25,7 @@ public class UpdateNotificationQueueEntryStatusCommandHandler : UpdateCommandHan
     {
         if (!await _context.NotificationQueue.Exists(request.Id))
         {
-            return new CommandResult(ResultStatus.ObjectNotFound);
+            return new CommandResult(ResultStatus.NotFound);
         }
 
         int affected = await _context.NotificationQueue.EditNotificationStatus(request.Id, (Pelbefen.Shared.NotificationStatus)request.NotificationStatus);
@@ -33,6 +33,6 @@ public class UpdateNotificationQueueEntryStatusCommandHandler : UpdateCommandHan
         {
             return new CommandResult(request.Id);
         }
-        return new CommandResult(ResultStatus.ObjectNotFound);
+        return new CommandResult(ResultStatus.NotFound);
     }
 }

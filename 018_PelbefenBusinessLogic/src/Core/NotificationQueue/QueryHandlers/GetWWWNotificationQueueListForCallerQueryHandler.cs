@@ -41,17 +41,17 @@ internal class GetWWWNotificationQueueListForCallerQueryHandler
 	{
 		// The returned list is this first read. Its entities may be the same tracked instances
 		// that are edited below, in which case the response shows the sending status.
-		var dataResult = await _context.NotificationQueue.GetPendingForRecipient(callingUser.UserId, NotificationType.WWW);
-        if (dataResult.Data.Any(c => c.NotificationStatus == NotificationStatus.Pending && c.NotificationType == NotificationType.WWW))
+		var dataResult = await _context.NotificationQueue.GetPendingForRecipient(callingUser.UserId, NotificationType.Www);
+        if (dataResult.Data.Any(c => c.NotificationStatus == NotificationStatus.Pending && c.NotificationType == NotificationType.Www))
         {
             // The query runs again before the status is changed, so only entries still pending are
             // edited.
-            var pendingResult = await _context.NotificationQueue.GetPendingForRecipient(callingUser.UserId, NotificationType.WWW);
+            var pendingResult = await _context.NotificationQueue.GetPendingForRecipient(callingUser.UserId, NotificationType.Www);
             foreach (var item in pendingResult.Data)
             {
                 if (item.NotificationStatus == NotificationStatus.Pending)
                 {
-                    item.NotificationStatus = NotificationStatus.Sending;
+                    item.NotificationStatus = NotificationStatus.InProgress;
                     await _context.NotificationQueue.EditAsync(item);
                 }
             }

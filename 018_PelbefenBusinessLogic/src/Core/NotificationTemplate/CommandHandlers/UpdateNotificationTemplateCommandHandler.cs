@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Http;
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
@@ -59,7 +60,7 @@ internal class UpdateNotificationTemplateCommandHandler : UpdateCommandHandler<U
 
         return new CommandResult
         {
-            CommandStatus = StatusCodes.Status200OK
+            CommandStatus = ResultStatus.OK
         };
     }
 }

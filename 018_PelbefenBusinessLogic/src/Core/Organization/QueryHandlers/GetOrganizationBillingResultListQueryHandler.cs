@@ -21,11 +21,11 @@ namespace Pelbefen.BusinessLogic.Core.Organization.QueryHandlers
     {
         protected override IReadDAORepository<Domain.Entities.Organizations.Organization> GetReadDAORepository()
         {
-            return isr.OrganizationsRepository;
+            return _context.OrganizationsRepository;
         }
         public override async Task<ICommandResult> Handle(GetOrganizationBillingResultListQuery request, CancellationToken cancellationToken)
         {
-            OrganizationBillingService organizationBillingService = new OrganizationBillingService(isr);
+            OrganizationBillingService organizationBillingService = new OrganizationBillingService(_context);
             // The numeric kind and period are cast to enums without range checks, so out-of-range
             // values reach the service unchanged.
             var result = await organizationBillingService.GetBilling((OrganizationContractBillingKind)request.BillingKind, (OrganizationContractBillingPeriod)request.BillingPeriod, request.Month, request.Year, request.Quarter);
@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Core.Organization.QueryHandlers
             return new CommandResult
             {
                 Data = result,
-                CommandStatus = Utilities.ResultStatus.Ok
+                CommandStatus = Utilities.ResultStatus.OK
             };
         }
     }

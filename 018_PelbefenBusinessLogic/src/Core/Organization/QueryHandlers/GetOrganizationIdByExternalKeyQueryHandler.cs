@@ -42,7 +42,7 @@ namespace Pelbefen.BusinessLogic.Core.Organization.QueryHandlers
             return new CommandResult
             {
                 Data = new List<Guid?> { organizationId },
-                CommandStatus = ResultStatus.Ok
+                CommandStatus = ResultStatus.OK
             };
         }
     }

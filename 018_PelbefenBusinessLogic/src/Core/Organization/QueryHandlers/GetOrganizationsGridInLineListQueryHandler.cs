@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.Core.Organization.QueryHandlers
         {
             // Both the base list logic and the override below read from the organizations
             // repository.
-            return isr.OrganizationsRepository;
+            return _context.OrganizationsRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetOrganizationsGridInLineListQuery request, CancellationToken cancellationToken)
@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Core.Organization.QueryHandlers
             // Access levels are looked up per request so the grid reflects the caller's current
             // rights.
             var organizationAccessLevels = await conditionalGroupService.GetOrganizationDataAccessLevel();
-            var list = await isr.OrganizationsRepository.GetAllForGridAsync(request, organizationAccessLevels);
+            var list = await _context.OrganizationsRepository.GetAllForGridAsync(request, organizationAccessLevels);
             return new CommandResult(list);
         }
     }

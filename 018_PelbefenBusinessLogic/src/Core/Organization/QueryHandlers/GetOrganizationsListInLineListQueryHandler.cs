@@ -42,12 +42,12 @@ namespace Pelbefen.BusinessLogic.Core.Organization.QueryHandlers
             if (request.SystemCode != null)
             {
                 var accessLevels = await conditionalGroupService.GetOrganizationDataAccessLevel();
-                queryResult = await isr.OrganizationsRepository.GetAllWithSystemCode((int)request.SystemCode, request.CostCenterId, accessLevels, request);
+                queryResult = await _context.OrganizationsRepository.GetAllWithSystemCode(request.SystemCode.Value, request.CostCenterId, accessLevels, request);
             }
             else if (request.CostCenterId != null)
             {
                 // This branch applies no user access levels, unlike the other two.
-                queryResult = await isr.OrganizationsRepository.GetAllAssociatedWithCostCenter((Guid)request.CostCenterId, request);
+                queryResult = await _context.OrganizationsRepository.GetAllAssociatedWithCostCenter((Guid)request.CostCenterId, request);
             }
 
             // When neither SystemCode nor CostCenterId is set, all organizations visible to the
@@ -55,7 +55,7 @@ namespace Pelbefen.BusinessLogic.Core.Organization.QueryHandlers
             if (queryResult == null)
             {
                 var organizationAccessLevels = await conditionalGroupService.GetOrganizationDataAccessLevel();
-                queryResult = await isr.OrganizationsRepository.GetAllAsync(request, organizationAccessLevels);
+                queryResult = await _context.OrganizationsRepository.GetAllAsync(request, organizationAccessLevels);
             }
             // Only Id and Name reach the client, whichever branch filled the result.
             var transformedData = queryResult.Convert(x => new OrganizationListDto
@@ -68,7 +68,7 @@ namespace Pelbefen.BusinessLogic.Core.Organization.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Organizations.Organization> GetReadDAORepository()
         {
-            return isr.OrganizationsRepository;
+            return _context.OrganizationsRepository;
         }
     }
 }

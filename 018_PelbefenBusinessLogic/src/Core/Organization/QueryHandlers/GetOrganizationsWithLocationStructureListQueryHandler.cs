@@ -28,14 +28,14 @@ namespace Pelbefen.BusinessLogic.Core.Organization.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Organizations.Organization> GetReadDAORepository()
         {
-            return isr.OrganizationsRepository;
+            return _context.OrganizationsRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetOrganizationsWithLocationStructureListQuery request, CancellationToken cancellationToken)
         {
             // Access levels must be fetched first because the repository query filters on them.
             var organizationAccessLevels = await conditionalGroupService.GetOrganizationDataAccessLevel();
-            return new CommandResult(await isr.OrganizationsRepository.GetAllWithLocationStructure(request, organizationAccessLevels));
+            return new CommandResult(await _context.OrganizationsRepository.GetAllWithLocationStructure(request, organizationAccessLevels));
         }
     }
 }

@@ -38,7 +38,7 @@ public class AssignContractBillingRateCommandHandler : CreateCommandHandler<Assi
 		foreach (var orgId in request.OrganizationIds)
 		{
 			if (await dataPermissionService.IsAccessibleAsync(Shared.Common.BusinessObjectType.Organization, orgId, Shared.Common.AccessLevel.PersonalRead) == false)
-				return new CommandResult(Utilities.ResultStatus.FORBIDEN_USER_PERMISSIONS);
+				return new CommandResult(Utilities.ResultStatus.Forbidden);
 		}
 
 		var orgService = new OrganizationRelationService(_context);

@@ -30,14 +30,14 @@ public class GetOrganizationContractBillingRateFirstForIssueQueryHandler : IRequ
 		var reporterOrganizationId = await _context.IssueRepository.GetIssueReporterOrganizationId(request.IssueId);
 		// A missing issue, or a reporter with no organization, both end as NOT_FOUND with no data.
 		if(reporterOrganizationId == null)
-			return new CommandResult() { CommandStatus = ResultStatus.NOT_FOUND };
+			return new CommandResult() { CommandStatus = ResultStatus.NotFound };
 
 		// The full request is forwarded, so any filters it carries narrow which rate comes first.
 		// That order is set by the repository.
 		var data = await _context.OrganizationsRepository.GetFirstContractBillingRateForOrganizationId(reporterOrganizationId.Value, request);
 		if(data == null)
-			return new CommandResult() { CommandStatus = ResultStatus.NOT_FOUND };
+			return new CommandResult() { CommandStatus = ResultStatus.NotFound };
 
-		return new CommandResult(new DataAccessResult<OrganizationContractBillingRateDto>(mapper.Map<OrganizationContractBillingRateDto>(data))) { CommandStatus = ResultStatus.SUCCESS };
+		return new CommandResult(new DataAccessResult<OrganizationContractBillingRateDto>(mapper.Map<OrganizationContractBillingRateDto>(data))) { CommandStatus = ResultStatus.OK };
 	}
 }

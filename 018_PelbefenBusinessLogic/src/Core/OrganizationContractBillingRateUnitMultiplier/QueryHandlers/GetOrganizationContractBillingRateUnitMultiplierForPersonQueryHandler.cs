@@ -35,7 +35,7 @@ public class GetOrganizationContractBillingRateUnitMultiplierForPersonQueryHandl
 		// When no multiplier applies, the result is NOT_FOUND instead of an empty or default
 		// multiplier.
 		if(data == null)
-			return new CommandResult(ResultStatus.NOT_FOUND);
+			return new CommandResult(ResultStatus.NotFound);
 
 		return new CommandResult(new DataAccessResult<OrganizationContractBillingRateUnitMultiplierDto>(new OrganizationContractBillingRateUnitMultiplierDto()
 		{

@@ -24,7 +24,7 @@ public class GetOrganizationContractBillingRateUnitMultiplierListInLineListQuery
 
 	protected override IReadDAORepository<Domain.Entities.Organizations.OrganizationContractBillingRateUnitMultiplier> GetReadDAORepository()
 	{
-		return isr.OrganizationContractBillingRateUnitMultiplierRepository;
+		return _context.OrganizationContractBillingRateUnitMultiplierRepository;
 	}
 
 	public override async Task<ICommandResult> Handle(GetOrganizationContractBillingRateUnitMultiplierListInLineListQuery request,
@@ -32,7 +32,7 @@ public class GetOrganizationContractBillingRateUnitMultiplierListInLineListQuery
 	{
 		// Convert projects each item while keeping the DataAccessResult wrapper and whatever
 		// paging information the repository returned.
-		return new CommandResult((await isr.OrganizationContractBillingRateUnitMultiplierRepository.GetAllAsync(request)).Convert(x => new OrganizationContractBillingRateUnitMultiplierDto()
+		return new CommandResult((await _context.OrganizationContractBillingRateUnitMultiplierRepository.GetAllAsync(request)).Convert(x => new OrganizationContractBillingRateUnitMultiplierDto()
 		{
 			Id = x.Id,
 			Code = x.Code,

@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.OrganizationPerson.Queries;
 
 namespace Pelbefen.BusinessLogic.Core.OrganizationPerson.QueryHandlers;
+using Pelbefen.Domain.Entities.Core;
 
 /// <summary>
 /// Lists the distinct address cities recorded on contacts. The base class supplies the read
@@ -23,14 +24,14 @@ public class GetDistinctCitiesListQueryHandler : GetListQueryHandler<GetDistinct
 
 	protected override IReadDAORepository<Contact> GetReadDAORepository()
 	{
-		return isr.ContactRepository;
+		return _context.ContactRepository;
 	}
 
 	public override async Task<ICommandResult> Handle(GetDistinctCitiesListQuery request, CancellationToken cancellationToken)
 	{
 		// The city strings are wrapped in a DataAccessResult so callers receive the same result
 		// shape that the entity list handlers return.
-		var result = new CommandResult(new DataAccessResult<string>(await isr.ContactRepository.GetDistinctAddressCities()));
+		var result = new CommandResult(new DataAccessResult<string>(await _context.ContactRepository.GetDistinctAddressCities()));
 
 		return result;
 	}

@@ -23,13 +23,13 @@ public class GetDistinctCompaniesListQueryHandler : GetListQueryHandler<GetDisti
 
 	protected override IReadDAORepository<Domain.Entities.Organizations.OrganizationPerson> GetReadDAORepository()
 	{
-		return isr.OrganizationPersonRepository;
+		return _context.OrganizationPersonRepository;
 	}
 
 	public override async Task<ICommandResult> Handle(GetDistinctCompaniesListQuery request, CancellationToken cancellationToken)
 	{
 		// The repository result is passed through without wrapping, unlike the cities handler, so
 		// it has to already be in the form CommandResult accepts.
-		return new CommandResult(await isr.OrganizationPersonRepository.GetDistinctCompanies());
+		return new CommandResult(await _context.OrganizationPersonRepository.GetDistinctCompanies());
 	}
 }

@@ -22,12 +22,12 @@ public class GetDistinctCostCentersListQueryHandler : GetListQueryHandler<GetDis
 
 	protected override IReadDAORepository<Domain.Entities.Organizations.OrganizationPerson> GetReadDAORepository()
 	{
-		return isr.OrganizationPersonRepository;
+		return _context.OrganizationPersonRepository;
 	}
 
 	public override async Task<ICommandResult> Handle(GetDistinctCostCentersListQuery request, CancellationToken cancellationToken)
 	{
 		// The repository result goes straight into the CommandResult without mapping or filtering.
-		return new CommandResult(await isr.OrganizationPersonRepository.GetDistinctCostCenters());
+		return new CommandResult(await _context.OrganizationPersonRepository.GetDistinctCostCenters());
 	}
 }

@@ -23,14 +23,14 @@ public class GetDistinctDepartmentsListQueryHandler : GetListQueryHandler<GetDis
 
 	protected override IReadDAORepository<Domain.Entities.Organizations.OrganizationPerson> GetReadDAORepository()
 	{
-		return isr.OrganizationPersonRepository;
+		return _context.OrganizationPersonRepository;
 	}
 
 	public override async Task<ICommandResult> Handle(GetDistinctDepartmentsListQuery request, CancellationToken cancellationToken)
 	{
 		// PersonId is passed to the repository unchanged. What a missing or empty id does is up to
 		// the repository.
-		var result = new CommandResult(await isr.OrganizationPersonRepository.GetDistinctDepartmentsAsync(request.PersonId));
+		var result = new CommandResult(await _context.OrganizationPersonRepository.GetDistinctDepartmentsAsync(request.PersonId));
 
 		return result;
 	}

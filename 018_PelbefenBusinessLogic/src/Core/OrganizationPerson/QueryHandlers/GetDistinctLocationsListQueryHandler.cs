@@ -23,13 +23,13 @@ public class GetDistinctLocationsListQueryHandler : GetListQueryHandler<GetDisti
 
 	protected override IReadDAORepository<Domain.Entities.Organizations.OrganizationPerson> GetReadDAORepository()
 	{
-		return isr.OrganizationPersonRepository;
+		return _context.OrganizationPersonRepository;
 	}
 
 	public override async Task<ICommandResult> Handle(GetDistinctLocationsListQuery request, CancellationToken cancellationToken)
 	{
 		// The repository result is wrapped in a CommandResult as-is, without mapping.
-		var result = new CommandResult(await isr.OrganizationPersonRepository.GetDistinctLocationsAsync());
+		var result = new CommandResult(await _context.OrganizationPersonRepository.GetDistinctLocationsAsync());
 		return result;
 	}
 }

@@ -24,7 +24,7 @@ public class GetOrganizationPersonsQueryHandler : GetListQueryHandler<GetOrganiz
 
 	protected override IReadDAORepository<Domain.Entities.Organizations.OrganizationPerson> GetReadDAORepository()
 	{
-		return isr.OrganizationPersonRepository;
+		return _context.OrganizationPersonRepository;
 	}
 
 	public override async Task<ICommandResult> Handle(GetOrganizationPersonsChartQuery request, CancellationToken cancellationToken)
@@ -40,7 +40,7 @@ public class GetOrganizationPersonsQueryHandler : GetListQueryHandler<GetOrganiz
 		{
 			// This runs one lookup per link. A null PersonId throws here. A link whose person is
 			// no longer found is dropped from the chart without an error.
-			var person = (await isr.PersonDAORepository.GetAsNoTrackingAsync(orgPerson.PersonId!.Value)).Data!.FirstOrDefault();
+			var person = (await _context.PersonDAORepository.GetAsNoTrackingAsync(orgPerson.PersonId!.Value)).Data!.FirstOrDefault();
 			if(person != null)
 			{
 				orgPerson.Person = person;

@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.Core.OrganizationType.QueryHandlers
             return new CommandResult()
             {
                 Data = new List<Guid?>() { organizationTypeId },
-                CommandStatus = Utilities.ResultStatus.Success
+                CommandStatus = Utilities.ResultStatus.OK
             };
         }
     }

@@ -75,7 +75,7 @@ namespace Pelbefen.BusinessLogic.Core.Person.CommandHandlers
             // Commit changes
             if (await _context.CommitAsync() != 0)
             {
-                await new RulesInvoker(EventType.Person_LocationSet, new Pelbefen.Domain.Entities.Users.Person
+                await new RulesInvoker(EventType.AssignedLocationStructureToPerson, new Pelbefen.Domain.Entities.Users.Person
                 {
                     Id = request.Id
                 },

@@ -60,12 +60,12 @@ namespace Pelbefen.BusinessLogic.Core.Person.CommandHandlers
             if (await this._context.CommitAsync() != 0)
             {
                 // The rules get a stub Person that carries only the Id, not the loaded entity.
-                await new Services.HelpDesk.Rules.RulesInvoker(Shared.EventType.OnPersonUpdate, new Person() { Id = request.Id }, this._context, iss).Invoke();
+                await new Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RulesInvoker(Shared.EventType.UpdatedPerson, new Person() { Id = request.Id }, this._context, iss).Invoke();
                     
                 // The person is loaded again after the rules ran, so the repository service works
                 // on the state they left. A second commit then persists what the service changed.
                 var person = (await this._context.PersonDAORepository.GetAsync(request.Id)).Data.FirstOrDefault();
-                Services.Core.PersonRepositoryService repositoryService = new Services.Core.PersonRepositoryService(this._context, person);
+                Pelbefen.BusinessLogic.Services.Core.PersonRepositoryService repositoryService = new Pelbefen.BusinessLogic.Services.Core.PersonRepositoryService(this._context, person);
                 await repositoryService.EditPersonOrganizationalStructures();
                 await this._context.CommitAsync();
             }

@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Helpdesk;
 namespace Pelbefen.BusinessLogic.Core.Person.CommandHandlers
 {
     using AutoMapper;
@@ -34,7 +35,7 @@ namespace Pelbefen.BusinessLogic.Core.Person.CommandHandlers
                     Value = request.Value
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)EventConditionType.PersonHasAnyAssignAssetCondition
+                ConditionType = (int)RuleConditionType.PersonHasAnyAssignAsset
             };
 
             // The base handler attaches the condition under the given parent condition and parent

@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Helpdesk;
 namespace Pelbefen.BusinessLogic.Core.Person.CommandHandlers
 {
     using AutoMapper;
@@ -33,7 +34,7 @@ namespace Pelbefen.BusinessLogic.Core.Person.CommandHandlers
                     Value = request.Value
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)EventConditionType.PersonHasAnyOpenedIssueCondition
+                ConditionType = (int)RuleConditionType.PersonHasAnyOpenedIssue
             };
 
             // The base handler links the new condition to its parent condition and parent result.

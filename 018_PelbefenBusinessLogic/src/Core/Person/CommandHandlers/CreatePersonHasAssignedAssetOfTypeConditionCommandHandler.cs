@@ -1,3 +1,4 @@
+using Pelbefen.Shared.Helpdesk;
 namespace Pelbefen.BusinessLogic.Core.Person.CommandHandlers
 {
     using AutoMapper;
@@ -34,7 +35,7 @@ namespace Pelbefen.BusinessLogic.Core.Person.CommandHandlers
                     AssetTypeIds = request.AssetTypeIds
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)EventConditionType.PersonHasAssignedAssetOfTypeCondition
+                ConditionType = (int)RuleConditionType.PersonHasAssignedAssetOfType
             };
 
             // The parent condition id and parent result place this condition in the rule's

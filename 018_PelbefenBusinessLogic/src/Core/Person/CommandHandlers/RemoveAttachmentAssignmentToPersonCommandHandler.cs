@@ -30,11 +30,11 @@ namespace Pelbefen.BusinessLogic.Core.Person.CommandHandlers
             var result = await this._context.PersonDAORepository.RemoveAttachmentAssignment(request.PersonId, request.FileAttachmentId);
             if (result > 0)
             {
-                return new CommandResult(Utilities.ResultStatus.Success);
+                return new CommandResult(Utilities.ResultStatus.OK);
             }
             else
             {
-                return new CommandResult(Utilities.ResultStatus.Error);
+                return new CommandResult(Utilities.ResultStatus.InternalServerError);
             }
         }
     }

@@ -45,7 +45,7 @@ namespace Pelbefen.BusinessLogic.Core.Person.CommandHandlers
             {
                 return new CommandResult
                 {
-                    CommandStatus = ResultStatus.Denied
+                    CommandStatus = ResultStatus.Forbidden
                 };
             }
 

@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.Core.Person.CommandHandlers
             // No CommitAsync follows, so persisting the change depends on SetDisabledAsync itself.
             await this._context.PersonDAORepository.SetDisabledAsync(request.Id, request.Disabled);
 
-            return new CommandResult(Utilities.ResultStatus.Success);
+            return new CommandResult(Utilities.ResultStatus.OK);
         }
     }
 }

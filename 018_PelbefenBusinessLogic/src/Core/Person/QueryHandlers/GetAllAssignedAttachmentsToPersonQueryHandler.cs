@@ -6,7 +6,6 @@ using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Contracts;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.FileResource;
@@ -25,13 +24,13 @@ namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Users.Person> GetReadDAORepository()
         {
-            return isr.PersonDAORepository;
+            return _context.PersonDAORepository;
         }
 
         public override async Task<ICommandResult> Handle(GetAllAssignedAttachmentsToPersonQuery request, CancellationToken cancellationToken)
         {
             // The repository already returns DTOs, so no mapping is needed before wrapping.
-            var lastTwoAttachmentsResult = await isr.PersonDAORepository.GetPersonAttachments(request.PersonId);
+            var lastTwoAttachmentsResult = await _context.PersonDAORepository.GetPersonAttachments(request.PersonId);
             return new CommandResult(new DataAccessResult<FileResourceDto>(lastTwoAttachmentsResult));
         }
     }

@@ -2,7 +2,6 @@ using AutoMapper;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Core.CMDB;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
@@ -25,13 +24,13 @@ namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Users.Person> GetReadDAORepository()
         {
-            return isr.PersonDAORepository;
+            return _context.PersonDAORepository;
         }
 
         public override async Task<ICommandResult> Handle(GetBasePersonProtocolListQuery request, CancellationToken cancellationToken)
         {
             // The repository shapes the results as DTOs, and no access levels are applied here.
-            var basePersonProtocols = await isr.PersonDAORepository.GetBasePersonProtocolList(request.PersonIds, request.Top);
+            var basePersonProtocols = await _context.PersonDAORepository.GetBasePersonProtocolList(request.PersonIds, request.Top);
             return new CommandResult(new DataAccessResult<BasePersonProtocolDto>(basePersonProtocols));
         }
     }

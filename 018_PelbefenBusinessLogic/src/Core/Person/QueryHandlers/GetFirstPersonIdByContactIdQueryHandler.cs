@@ -2,7 +2,6 @@ using AutoMapper;
 using MediatR;
 using Microsoft.AspNetCore.Http;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Web.DTO.CMDB.Document;
 using Pelbefen.Web.DTO.Core.Person.Queries;
 
 namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers

@@ -1,3 +1,4 @@
+using Pelbefen.BusinessLogic.Common.Commands;
 using MediatR;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
@@ -39,7 +40,7 @@ namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
             return new CommandResult
             {
                 Data = new List<Guid?> { result },
-                CommandStatus = ResultStatus.Ok
+                CommandStatus = ResultStatus.OK
             };
         }
     }

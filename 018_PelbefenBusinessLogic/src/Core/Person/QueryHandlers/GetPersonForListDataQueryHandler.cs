@@ -27,14 +27,14 @@ namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.Users.Person> GetReadDAORepository()
         {
-            return isr.PersonDAORepository;
+            return _context.PersonDAORepository;
         }
 
         public override async Task<ICommandResult> Handle(GetPersonForListDataQuery request, CancellationToken cancellationToken)
         {
             // Access levels must be fetched first because the repository query filters on them.
             var accessLevels = await conditionalService.GetPersonDataAccessLevel();
-            return new CommandResult(await isr.PersonDAORepository.GetAllForListAsync(request, accessLevels));
+            return new CommandResult(await _context.PersonDAORepository.GetAllForListAsync(request, accessLevels));
         }
     }
 }

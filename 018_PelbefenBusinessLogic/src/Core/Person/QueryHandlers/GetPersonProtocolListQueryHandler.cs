@@ -29,13 +29,13 @@ namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
         /// <inheritdoc />
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<Pelbefen.Domain.Entities.Users.Person> GetReadDAORepository()
         {
-            return isr.PersonDAORepository;
+            return _context.PersonDAORepository;
         }
 
         /// <inheritdoc />
         public override async Task<ICommandResult> Handle(GetPersonProtocolListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(new DataAccessResult<PersonProtocolDto>(await isr.PersonDAORepository.GetPersonProtocolList(request.PersonIds, request.Top)));
+            return new CommandResult(new DataAccessResult<PersonProtocolDto>(await _context.PersonDAORepository.GetPersonProtocolList(request.PersonIds, request.Top)));
         }
     }
 }

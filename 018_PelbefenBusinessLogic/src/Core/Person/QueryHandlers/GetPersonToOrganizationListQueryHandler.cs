@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
         /// <inheritdoc />
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<Pelbefen.Domain.Entities.Users.Person> GetReadDAORepository()
         {
-            return isr.PersonDAORepository;
+            return _context.PersonDAORepository;
         }
 
         /// <inheritdoc />
@@ -42,11 +42,11 @@ namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
             // Revised: 2025-11-06_01 - Pass person data access levels to repository method
             if (request.IsRelated)
             {
-                return new CommandResult(await isr.PersonDAORepository.GetAllRelatedToOrganization(request.OrganizationId, request, personDataAccessLevel));
+                return new CommandResult(await _context.PersonDAORepository.GetAllRelatedToOrganization(request.OrganizationId, request, personDataAccessLevel));
             }
             else
             {
-                return new CommandResult(await isr.PersonDAORepository.GetAllNotRelatedToOrganization(request.OrganizationId, request, personDataAccessLevel));
+                return new CommandResult(await _context.PersonDAORepository.GetAllNotRelatedToOrganization(request.OrganizationId, request, personDataAccessLevel));
             }
         }
     }

@@ -8,10 +8,6 @@ using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Web.DTO.Core.Person.Queries;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Domain.Entities.Assets;
-using Pelbefen.DataAccess.EntityFramework.UnitOfWork;
-using Pelbefen.Domain.Entities.Tasks;
-using Pelbefen.Web.DTO.Configuration;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Utilities;
 

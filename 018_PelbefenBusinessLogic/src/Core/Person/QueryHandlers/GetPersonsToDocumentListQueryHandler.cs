@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
         /// <inheritdoc />
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<Pelbefen.Domain.Entities.Users.Person> GetReadDAORepository()
         {
-            return isr.PersonDAORepository;
+            return _context.PersonDAORepository;
         }
 
         /// <inheritdoc />
@@ -41,11 +41,11 @@ namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
             // Revised: 2025-11-06_01 - Pass person data access levels to repository method
             if (request.IsRelated)
             {
-                return new CommandResult(await isr.PersonDAORepository.GetAllRelatedToDocument(request, request.DocumentId, personDataAccessLevel));
+                return new CommandResult(await _context.PersonDAORepository.GetAllRelatedToDocument(request, request.DocumentId, personDataAccessLevel));
             }
             else
             {
-                return new CommandResult(await isr.PersonDAORepository.GetAllNotRelatedToDocument(request, request.DocumentId, personDataAccessLevel));
+                return new CommandResult(await _context.PersonDAORepository.GetAllNotRelatedToDocument(request, request.DocumentId, personDataAccessLevel));
             }
         }
     }

@@ -6,15 +6,12 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.Assets;
 using Pelbefen.Domain.Entities.Common;
-using Pelbefen.Domain.Entities.Tasks;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.Person.Queries;
-using AbsenceListItem = Pelbefen.Domain.Entities.Tasks.AbsenceListItem;
 
 namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
 {
@@ -49,13 +46,13 @@ namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
                 {
                     return new CommandResult
                     {
-                        CommandStatus = Utilities.ResultStatus.Denied
+                        CommandStatus = Utilities.ResultStatus.Forbidden
                     };
                 }
             }
-            var isSupervisor = await conditionalGroupService.GetPersonDataAccessLevel(isModule: true);
+            var isSupervisor = await conditionalGroupService.GetPersonDataAccessLevel();
 
-            return new CommandResult(await isr.PersonDAORepository.GetAllWithAbsencesForListAsync(request, isSupervisor));
+            return new CommandResult(await _context.PersonDAORepository.GetAllWithAbsencesForListAsync(request, isSupervisor));
         }
     }
 }

@@ -28,19 +28,19 @@ namespace Pelbefen.BusinessLogic.Core.PersonAbsenceType.QueryHandlers
             // The boolean argument is passed through to the service as it stands.
             var accessLevel = await conditionalGroupService.GetAbsenceTypeDataAccessLevel(true);
             
-            var result = await isr.PersonAbsenceTypeRepository.GetAllAsync(request, accessLevel);
+            var result = await _context.PersonAbsenceTypeRepository.GetAllAsync(request, accessLevel);
 
             var absenceTypeDTOs = result.Convert((Domain.Entities.PersonAbsences.PersonAbsenceType x) => new PersonAbsenceTypeListDto()
             {
                 Id = x.Id,
-                Name = x.Name?.GetText(isr.UserLanguage)
+                Name = x.Name?.GetText(_context.UserLanguage)
             });
 
             return new CommandResult(absenceTypeDTOs);
         }
         protected override IReadDAORepository<Domain.Entities.PersonAbsences.PersonAbsenceType> GetReadDAORepository()
         {
-            return isr.PersonAbsenceTypeRepository;
+            return _context.PersonAbsenceTypeRepository;
         }
     }
 }

@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.Core.Role.QueryHandlers
             return new CommandResult
             {
                 Data = new List<Guid?> { result },
-                CommandStatus = ResultStatus.Ok,
+                CommandStatus = ResultStatus.OK,
             };
         }
     }

@@ -27,7 +27,7 @@ namespace Pelbefen.BusinessLogic.Core.Role.QueryHandlers
             return new CommandResult
             {
                 Data = new List<Guid?> { result },
-                CommandStatus = ResultStatus.Ok,
+                CommandStatus = ResultStatus.OK,
             };
         }
     }

@@ -1,8 +1,8 @@
+using Mail.Protocol.Log;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using MimeKit;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Core.Services.Mail.Protocol.Log;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
@@ -15,6 +15,7 @@ using Pelbefen.Domain.Entities.Mailboxes;
 using Pelbefen.Shared;
 using Pelbefen.Shared.WorkSchedules;
 using Pelbefen.Utilities;
+using Pelbefen.Utilities.Extensions;
 using Pelbefen.Utilities.Others;
 using System.Text.Json;
 using System.Text.RegularExpressions;
@@ -80,12 +81,12 @@ public class VELTATIAService
                         await ScanMailbox(horizon);
                     }
 
-                    await host.ReportWorkStatus(WorkScheduleStatus.Completed);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Success);
                 }
             }
             catch (OperationCanceledException)
             {
-                await host.ReportWorkStatus(WorkScheduleStatus.Paused);
+                await host.ReportWorkStatus(WorkScheduleStatus.Stalled);
                 return;
             }
             catch (Exception ex)
@@ -140,7 +141,7 @@ public class VELTATIAService
         // get downloading scope
         DateTime fromDate = (configuration.IssueGenerationTime ?? DateTime.UtcNow.AddHours(-1));
 
-        if (configuration.IncomingMailMarkAsReaded && configuration.IncomingMailServerProtocol == MailProtocol.Imap)
+        if (configuration.IncomingMailMarkAsReaded && configuration.IncomingMailServerProtocol == MailProtocol.IMAP)
         {
             //imap imap search is limited by entire days
             fromDate = fromDate.AddDays(-1);
@@ -221,7 +222,7 @@ public class VELTATIAService
         IItemChangeHubService itemChangeHub = serviceProvider.GetService<IItemChangeHubService>();
 
         Guid? incidentTypeId = await context.IssueTypeRepository.GetIssueTypeIdBySystemCode(IssueTypeCode.Incident);
-        Guid? priorityId = await context.IssuePriorityRepository.GetPriorityIdForNameAsync(priority);
+        Guid? priorityId = await context.IssuePriorityRepository.GetPriorityIdForNameAsync(priority, context.UserLanguage);
         bool hasPriority = priorityId != Guid.Empty;
         if (!hasPriority)
         {
@@ -309,10 +310,10 @@ public class VELTATIAService
         {
             await context.IssueRepository.CompleteIssueAutoNumbers(issue.Id, issue.IssueTypeId.GetValueOrDefault(), issue.IssueCategoryId.GetValueOrDefault());
 
-            await new RulesInvoker(EventType.OnNew, issue, context, serviceProvider).Invoke();
+            await new RulesInvoker(EventType.RegisteredNewIssue, issue, context, serviceProvider).Invoke();
 
             if (issue.IssueTypeId == incidentTypeId)
-                await new RulesInvoker(EventType.OnRegistered, issue, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.RegisteredNewIcident, issue, context, serviceProvider).Invoke();
 
             await itemChangeHub.NotiffyCreatedIssue(DateTime.Now);
         }
@@ -381,11 +382,11 @@ public class VELTATIAService
         // add comment to issue
         if (issueStatusId != null)
         {
-            await issueCommentService.AddCommentWithSetStatus(commentParams, issueStatusId);
+            await issueCommentService.AddCommentWithSetStatus(commentParams, issueStatusId, (await context.IssueRepository.GetAsync(issueId)).Data.FirstOrDefault()?.IssueTypeId);
         }
         else
         {
-            await issueCommentService.AddComment(commentParams);
+            await issueCommentService.AddComment(commentParams, (await context.IssueRepository.GetAsync(issueId)).Data.FirstOrDefault()?.IssueTypeId);
         }
     }
     private async Task HandleAction(DAOContext context, string action, string mailTitle, string issueComment, string issueNumber, string from, string SDPNumber, string DeviceSerialNumberNew, IEnumerable<MimeEntity> attachments = null)
@@ -519,7 +520,7 @@ public class VELTATIAService
             await context.IssueAttributeValue.AddAsync(new()
             {
                 Id = Guid.NewGuid(),
-                DataType = AttributeDataType.DictionaryItemValue,
+                DataType = AttributeDataType.DictionaryValue,
                 StringValue = stringValue,
                 Parent = issue,
                 AttributeId = attributeDefinitionId,

@@ -9,10 +9,8 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AccessLevels;
-using Pelbefen.Domain.Entities.Tickets;
 using Pelbefen.Domain.Entities.UserGroups;
 using Pelbefen.Shared;
-using Pelbefen.Utilities.Exceptions;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition.Commands;
 

@@ -11,7 +11,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Domain.Entities.UserGroups;
 using Pelbefen.Shared;
-using Pelbefen.Utilities.Exceptions;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition.Commands;
 

@@ -4,7 +4,6 @@ using Microsoft.Extensions.Logging;
 
 using Pelbefen.DataAccess.Core.Context;
 
-using Pelbefen.Utilities.Exceptions;
 
 using Pelbefen.Web.DTO.Core.UserConditionDefinition.Commands;
 

@@ -7,6 +7,7 @@ using UserConditionDefinition = Pelbefen.Domain.Entities.AccessLevels.UserCondit
 
 namespace Pelbefen.BusinessLogic.Core.UserConditionDefinition.CommandHandlers
 {
+    using Pelbefen.Domain.Entities.AccessLevels;
   /// <summary>
   /// Deletes a stored user condition; all of the logic lives in the generic delete handler.
   /// </summary>

@@ -11,6 +11,7 @@ using UserConditionDefinition = Pelbefen.Domain.Entities.AccessLevels.UserCondit
 
 namespace Pelbefen.BusinessLogic.Core.UserConditionDefinition.CommandHandlers
 {
+    using Pelbefen.Domain.Entities.AccessLevels;
   /// <summary>
   /// Base handler for every condition update: it loads the stored row, overwrites the editable
   /// fields and commits them.

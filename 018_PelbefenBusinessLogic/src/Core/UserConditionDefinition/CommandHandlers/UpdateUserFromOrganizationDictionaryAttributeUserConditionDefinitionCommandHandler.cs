@@ -9,7 +9,6 @@ using MediatR;
 
 using Newtonsoft.Json;
 
-using Pelbefen.BusinessLogic.Services.CMDB.BusinessProcesses.AttributeConversionRules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Shared;
@@ -41,7 +40,7 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionDefinition.CommandHandlers
 
             // Only dictionary-typed attributes get their values resolved; for other types the
             // request values are stored as sent.
-            if (attribute.DataType == AttributeDataType.Dictionary)
+            if (attribute.DataType == AttributeDataType.DictionaryReference)
             {
                 // Each entry is parsed with new Guid, so any entry that is not a valid GUID string
                 // throws FormatException. The request's list is overwritten in place with the

@@ -8,7 +8,6 @@ using MediatR;
 
 using Newtonsoft.Json;
 
-using Pelbefen.BusinessLogic.Services.CMDB.BusinessProcesses.AttributeConversionRules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.DataAccess.Entities.Models;

@@ -7,7 +7,6 @@ using MediatR;
 
 using Newtonsoft.Json;
 
-using Pelbefen.BusinessLogic.Services.CMDB.BusinessProcesses.AttributeConversionRules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Web.DTO.Common.Commands;

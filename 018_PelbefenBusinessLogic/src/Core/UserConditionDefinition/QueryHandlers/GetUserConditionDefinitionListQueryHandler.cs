@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionDefinition.QueryHandlers
       }
       protected override IReadDAORepository<Domain.Entities.AccessLevels.UserConditionDefinition> GetReadDAORepository()
       {
-         return isr.UserConditionDefinitionRepository;
+         return _context.UserConditionDefinitionRepository;
       }
       public async override Task<ICommandResult> Handle(GetUserConditionDefinitionListQuery request, CancellationToken cancellationToken)
       {
@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionDefinition.QueryHandlers
          // lists all of them.
          if (request.ConditionalGroupId != null)
          {
-            return new CommandResult(await isr.UserConditionDefinitionRepository.GetAllAssociatedWithGroup(request.ConditionalGroupId.Value,request));
+            return new CommandResult(await _context.UserConditionDefinitionRepository.GetAllAssociatedWithGroup(request.ConditionalGroupId.Value,request));
          }
          return await base.Handle(request, cancellationToken);
       }

@@ -6,6 +6,7 @@ using Pelbefen.Web.DTO.Core.UserConditionalDataAccessGroup.Commands;
 using AutoMapper;
 
 namespace Pelbefen.BusinessLogic.Core.UserConditionalDataAccessGroup.CommandHandlers;
+using Pelbefen.Domain.Entities.AccessLevels;
 
 /// <summary>
 /// represents the handler for the <see cref="CreateUserConditionalDataAccessGroupCommand" />

@@ -11,6 +11,7 @@ using Pelbefen.Web.DTO.Core.UserConditionalDataAccessGroup.Commands;
 using AutoMapper;
 
 namespace Pelbefen.BusinessLogic.Core.UserConditionalDataAccessGroup.CommandHandlers;
+using Pelbefen.Domain.Entities.AccessLevels;
 
 /// <summary>
 /// represents the handler for the <see cref="DeleteUserConditionalDataAccessGroupCommand" />
@@ -63,7 +64,7 @@ public class DeleteUserConditionalDataAccessGroupCommandHandler : DeleteCommandH
 		foreach (var item in r2) await _context.UserConcreteDataAccessGroupRepository.RemoveAsync(item.Id);
 
 		var result = await base.Handle(request, cancellationToken);
-		if (result.CommandStatus== ResultStatus.Success)
+		if (result.CommandStatus== ResultStatus.OK)
 		{
 			// Access queues are rebuilt only after a successful delete. Users seen in the last
 			// seven days are queued again, so a user who last logged in eight days ago is not

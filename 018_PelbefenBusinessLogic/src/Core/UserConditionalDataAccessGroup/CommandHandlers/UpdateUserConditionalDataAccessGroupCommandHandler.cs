@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.Core.UserConditionalDataAccessGroup.Commands;
 using AutoMapper;
 
 namespace Pelbefen.BusinessLogic.Core.UserConditionalDataAccessGroup.CommandHandlers;
+using Pelbefen.Domain.Entities.AccessLevels;
 
 /// <summary>
 /// represents the handler for the <see cref="UpdateUserConditionalDataAccessGroupCommand" />
@@ -50,7 +51,7 @@ public class UpdateUserConditionalDataAccessGroupCommandHandler : UpdateCommandH
 		// mapped or saved. A group whose SystemTypeCode is set is never updated through this
 		// handler.
 		var result = await base.Handle(request, cancellationToken);
-		if (result.CommandStatus == ResultStatus.Success)
+		if (result.CommandStatus == ResultStatus.OK)
 		{
 			// As with delete, queues are refreshed only on success, for agents and non-agents who
 			// logged in during the last seven days. A failed update leaves the queues untouched.

@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionalDataAccessGroup.QueryHandle
 		protected override IReadDAORepository<Domain.Entities.AccessLevels.UserConditionalDataAccessGroup> GetReadDAORepository()
 		{
 			// Retrieve and return the read DAO repository for UserConditionalDataAccessGroups from the context
-			return this.isr.UserConditionalDataAccessGroupRepository;
+			return this._context.UserConditionalDataAccessGroupRepository;
 		}
 
 		/// <summary>
@@ -46,7 +46,7 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionalDataAccessGroup.QueryHandle
 			{
 				// The request is passed through so that user-scoped results still honour the
 				// caller's paging and filters.
-				return new CommandResult(await this.isr.UserConditionalDataAccessGroupRepository.GetAllForUserIdentityAsync(request, request.UserIdentityId.Value));
+				return new CommandResult(await this._context.UserConditionalDataAccessGroupRepository.GetAllForUserIdentityAsync(request, request.UserIdentityId.Value));
 			}
 			else
 			{

@@ -6,6 +6,7 @@ using Pelbefen.Web.DTO.Core.UserConditionalDataAccessGroup.Queries;
 using AutoMapper;
 
 namespace Pelbefen.BusinessLogic.Core.UserConditionalDataAccessGroup.QueryHandlers;
+using Pelbefen.Domain.Entities.AccessLevels;
 
 /// <summary>
 /// represents the handler for the <see cref="GetUserConditionalDataAccessGroupQuery" />

@@ -44,14 +44,14 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionalDataAccessLevel.CommandHand
 
 			// Only HelpDesk_Issues and HelpDesk_IssueCategories trigger a refresh, each through
 			// its own service; the type is read from the request.
-			if (request.AccessLevelType == DataAccessLevelType.HelpDesk_Issues)
+			if (Pelbefen.Domain.Entities.AccessLevels.Levels.IssueDataAccessLevel.GetAccessLevelTypes().Contains(request.AccessLevelType))
 			{
 				// Only agents, plus non-agents who logged in within the last 7 days of local time,
 				// are queued, which limits the refresh cost. Example: on the 10th, users last seen
 				// on the 3rd or later are included.
 				await new IssueUserAccessService(_context).AddAllAgentsAndNonAgentsLoggedInSinceToQueue(DateTime.Now.AddDays(-7));
 			}
-			else if (request.AccessLevelType == DataAccessLevelType.HelpDesk_IssueCategories)
+			else if (request.AccessLevelType == DataAccessLevelType.IssueCategoryDataAccessLevel)
 			{
 				await new IssueCategoryUserAccessService(_context).AddAllAgentsAndNonAgentsLoggedInSinceToQueue(DateTime.Now.AddDays(-7));
 			}

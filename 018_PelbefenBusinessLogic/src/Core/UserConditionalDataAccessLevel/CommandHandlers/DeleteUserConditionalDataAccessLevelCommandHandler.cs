@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
@@ -53,11 +54,11 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionalDataAccessLevel.CommandHand
 			}
 
 			// it has been deleted, so we clean up user access
-			if (accessLevelType == DataAccessLevelType.HelpDesk_Issues)
+			if (accessLevelType.HasValue && Pelbefen.Domain.Entities.AccessLevels.Levels.IssueDataAccessLevel.GetAccessLevelTypes().Contains(accessLevelType.Value))
 			{
 				await new IssueUserAccessService(_context).AddAllAgentsAndNonAgentsLoggedInSinceToQueue(DateTime.Now.AddDays(-7));
 			}
-			else if (accessLevelType == DataAccessLevelType.HelpDesk_IssueCategories)
+			else if (accessLevelType == DataAccessLevelType.IssueCategoryDataAccessLevel)
 			{
 				await new IssueCategoryUserAccessService(_context).AddAllAgentsAndNonAgentsLoggedInSinceToQueue(DateTime.Now.AddDays(-7));
 			}

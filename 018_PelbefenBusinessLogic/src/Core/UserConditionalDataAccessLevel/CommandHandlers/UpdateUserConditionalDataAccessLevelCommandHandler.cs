@@ -46,11 +46,11 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionalDataAccessLevel.CommandHand
 
 			// The type comes from the request, so a level moved from a help desk type to another
 			// type triggers no refresh for the type it had before.
-			if (request.AccessLevelType == DataAccessLevelType.HelpDesk_Issues)
+			if (Pelbefen.Domain.Entities.AccessLevels.Levels.IssueDataAccessLevel.GetAccessLevelTypes().Contains(request.AccessLevelType))
 			{
 				await new IssueUserAccessService(_context).AddAllAgentsAndNonAgentsLoggedInSinceToQueue(DateTime.Now.AddDays(-7));
 			}
-			else if (request.AccessLevelType == DataAccessLevelType.HelpDesk_IssueCategories)
+			else if (request.AccessLevelType == DataAccessLevelType.IssueCategoryDataAccessLevel)
 			{
 				await new IssueCategoryUserAccessService(_context).AddAllAgentsAndNonAgentsLoggedInSinceToQueue(DateTime.Now.AddDays(-7));
 			}

@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionalDataAccessLevel.QueryHandle
 		protected override IReadDAORepository<Domain.Entities.AccessLevels.UserConditionalDataAccessLevel> GetReadDAORepository()
 		{
 			// Retrieve and return the read DAO repository for UserConditionalDataAccessLevels from the context
-			return this.isr.UserConditionalDataAccessLevelRepository;
+			return this._context.UserConditionalDataAccessLevelRepository;
 		}
 
 		/// <summary>
@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionalDataAccessLevel.QueryHandle
 		{
 			if (request.ConditionalDataAccessGroupId != null)
 			{
-				return new CommandResult(await this.isr.UserConditionalDataAccessLevelRepository.GetAllAssociatedWithGroup(request.ConditionalDataAccessGroupId.Value, request));
+				return new CommandResult(await this._context.UserConditionalDataAccessLevelRepository.GetAllAssociatedWithGroup(request.ConditionalDataAccessGroupId.Value, request));
 			}
 			else
 			{

@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.Core.UserConditionalGroup.Commands;
 
 namespace Pelbefen.BusinessLogic.Core.UserConditionalGroup.CommandHandlers
 {
+    using Pelbefen.Domain.Entities.AccessLevels;
 	/// <summary>
 	/// Handler for processing CreateUserConditionalGroupCommand commands and create a new UserConditionalGroup.
 	/// </summary>

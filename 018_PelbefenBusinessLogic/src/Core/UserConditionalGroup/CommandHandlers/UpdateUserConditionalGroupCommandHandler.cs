@@ -12,6 +12,7 @@ using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.Core.UserConditionalGroup.CommandHandlers
 {
+    using Pelbefen.Domain.Entities.AccessLevels;
 	/// <summary>
 	/// Handler for processing UpdateUserConditionalGroupCommand commands and update an existing UserConditionalGroup.
 	/// </summary>

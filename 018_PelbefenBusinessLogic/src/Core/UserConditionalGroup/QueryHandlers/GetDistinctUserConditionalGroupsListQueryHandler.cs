@@ -9,8 +9,6 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
-using Pelbefen.DataAccess.Entities.Filters.HelpDesk;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.UserConditionalGroup.Queries;

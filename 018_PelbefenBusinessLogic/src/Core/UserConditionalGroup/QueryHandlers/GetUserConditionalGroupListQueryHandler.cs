@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionalGroup.QueryHandlers
 		protected override IReadDAORepository<Domain.Entities.AccessLevels.UserConditionalGroup> GetReadDAORepository()
 		{
 			// Retrieve and return the read DAO repository for UserConditionalGroups from the context/ISR
-			return this.isr.UserConditionalGroupRepository;
+			return this._context.UserConditionalGroupRepository;
 		}
 
 		/// <summary>
@@ -52,7 +52,7 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionalGroup.QueryHandlers
 			{
 				// The whole request is passed along so the repository can apply the caller's
 				// paging and filtering within the module.
-				return new CommandResult(await this.isr.UserConditionalGroupRepository.GetAllForModuleAsync(request, request.Module.Value));
+				return new CommandResult(await this._context.UserConditionalGroupRepository.GetAllForModuleAsync(request, request.Module.Value));
 			}
 
 			if (request.UserIdentityId != null)
@@ -60,13 +60,13 @@ namespace Pelbefen.BusinessLogic.Core.UserConditionalGroup.QueryHandlers
 
 				// Data[0] is read below without a count check, so an unknown user id fails there
 				// instead of returning an empty list.
-				var user = await this.isr.UserIdentityRepository.GetWithPermissionsAsync(request.UserIdentityId.Value);
+				var user = await this._context.UserIdentityRepository.GetWithPermissionsAsync(request.UserIdentityId.Value);
 
 				// The groups are evaluated as if the requested user were the caller, so the result
 				// lists the groups whose conditions that user meets, not the ones the real caller
 				// meets.
 				ICallingUserService impCallingUserService = new ImpersonationCallingUserService(null, user.Data[0]);
-				UserConditionalGroupService userConditionalGroupService = new UserConditionalGroupService(impCallingUserService, null, this.isr);
+				UserConditionalGroupService userConditionalGroupService = new UserConditionalGroupService(impCallingUserService, null, this._context);
 				// This branch ignores the request's paging and filters and returns every met group
 				// wrapped as a data result.
 				return new CommandResult(new DataAccessResult<Domain.Entities.AccessLevels.UserConditionalGroup>(await userConditionalGroupService.GetMetUserConditionalGroups(impCallingUserService)));

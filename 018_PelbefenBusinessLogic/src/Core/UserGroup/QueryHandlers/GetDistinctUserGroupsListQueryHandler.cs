@@ -4,9 +4,7 @@ namespace Pelbefen.BusinessLogic.Core.UserGroup.QueryHandlers
     using MediatR;
     using Pelbefen.BusinessLogic.Common.Commands;
     using Pelbefen.BusinessLogic.Common.Handlers;
-    using Pelbefen.BusinessLogic.Common.Queries;
     using Pelbefen.BusinessLogic.Core.Services;
-    using Pelbefen.BusinessLogic.Helpers.DataAccessRequest;
     using Pelbefen.DataAccess.Core.Context;
     using Pelbefen.DataAccess.Core.Repositories.Common;
     using Pelbefen.Domain.Entities.UserGroups;

@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Core.UserGroup.QueryHandlers
 
       protected override IReadDAORepository<Domain.Entities.UserGroups.UserGroup> GetReadDAORepository()
       {
-         return isr.UserGroupRepository;
+         return _context.UserGroupRepository;
       }
 
       public async override Task<ICommandResult> Handle(GetUserGroupListQuery request, CancellationToken cancellationToken)
@@ -43,14 +43,14 @@ namespace Pelbefen.BusinessLogic.Core.UserGroup.QueryHandlers
          // AssigneeGroups takes precedence: when it is set, UserId and GroupType are ignored.
          if (request.AssigneeGroups)
          {
-            return new CommandResult(await isr.UserGroupRepository.GetAllForTypeAsync(UserGroupType.AssigneeGroup, userGroupDataAccessLevels, request));
+            return new CommandResult(await _context.UserGroupRepository.GetAllForTypeAsync(UserGroupType.AssigneeGroup, userGroupDataAccessLevels, request));
          }
          else if (request.UserId != null)
          {
             // The per-user branch receives no data access levels, so it is not filtered by them.
-            return new CommandResult(await isr.UserGroupRepository.GetAllUserGroupForUser(request.UserId, null, request, false, false));
+            return new CommandResult(await _context.UserGroupRepository.GetAllUserGroupForUser(request.UserId, null, request, false, false));
          }
-         return new CommandResult(await isr.UserGroupRepository.GetAllWithMembersAsync(request, userGroupDataAccessLevels, false,request.GroupType));
+         return new CommandResult(await _context.UserGroupRepository.GetAllWithMembersAsync(request, userGroupDataAccessLevels, false,request.GroupType));
       }
    }
 }

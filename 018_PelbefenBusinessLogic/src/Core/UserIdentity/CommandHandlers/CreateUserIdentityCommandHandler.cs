@@ -2,21 +2,12 @@ namespace Pelbefen.BusinessLogic.Core.UserIdentity.CommandHandlers
 {
     using Microsoft.Extensions.Configuration;
     using Pelbefen.BusinessLogic.Common.Handlers;
-    using Pelbefen.BusinessLogic.Contracts;
-    using Pelbefen.BusinessLogic.Core.UserRoles.QueryHandlers;
-    using Pelbefen.BusinessLogic.Helpers.ConfigurationManager;
     using Pelbefen.BusinessLogic.Services.Core;
-    using Pelbefen.BusinessLogic.Services.Core.Contracts.Providers;
-    using Pelbefen.Shared.Infrastructure.SmtpServer;
     using Pelbefen.DataAccess.Core.Context;
     using Pelbefen.DataAccess.Core.Repositories.Common;
-    using Pelbefen.Domain.Entities.ChangeHistory;
-    using Pelbefen.Domain.Entities.Devices;
     using Pelbefen.Domain.Entities.Organizations;
-    using Pelbefen.Domain.Entities.PelbefenHelpDesk.ConfigurationItems;
     using Pelbefen.Domain.Entities.Users;
     using Pelbefen.Web.DTO.Core.UserIdentity.Commands;
-    using Pelbefen.Web.RequestProvider.WebApi.Contracts;
     using AutoMapper;
     using Microsoft.Extensions.Localization;
 

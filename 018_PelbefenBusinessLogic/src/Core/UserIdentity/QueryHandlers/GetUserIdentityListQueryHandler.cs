@@ -4,7 +4,6 @@ namespace Pelbefen.BusinessLogic.Core.UserIdentity.QueryHandlers
     using MediatR;
     using Pelbefen.BusinessLogic.Common.Commands;
     using Pelbefen.BusinessLogic.Common.Handlers;
-    using Pelbefen.BusinessLogic.Common.Queries;
     using Pelbefen.DataAccess.Core.Context;
     using Pelbefen.DataAccess.Core.Repositories.Common;
     using Pelbefen.Domain.Entities.Users;

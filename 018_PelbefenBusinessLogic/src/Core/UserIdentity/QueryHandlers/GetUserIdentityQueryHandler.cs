@@ -2,14 +2,10 @@ namespace Pelbefen.BusinessLogic.Core.UserIdentity.QueryHandlers
 {
     using AutoMapper;
     using Pelbefen.BusinessLogic.Common.Handlers;
-    using Pelbefen.BusinessLogic.Languages.QueryHandlers;
-    using Pelbefen.BusinessLogic.Common.Queries;
     using Pelbefen.DataAccess.Core.Context;
     using Pelbefen.DataAccess.Core.Repositories.Common;
     using Pelbefen.Domain.Entities.Organizations;
     using Pelbefen.Web.DTO.Common.Commands;
-    using Pelbefen.Web.DTO.Core.Language;
-    using Pelbefen.Web.DTO.Core.Language.Queries;
     using Pelbefen.Web.DTO.Core.UserIdentity;
     using Pelbefen.Web.DTO.Core.UserIdentity.Queries;
     using System.Threading;
@@ -18,7 +14,6 @@ namespace Pelbefen.BusinessLogic.Core.UserIdentity.QueryHandlers
     using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
     using Pelbefen.Shared;
     using Pelbefen.DataAccess.Core.Helpers;
-    using Pelbefen.BusinessLogic.Core.Handlers;
 
     public class GetUserIdentityQueryHandler : GetQueryHandler<GetUserIdentityQuery, Domain.Entities.Users.UserIdentity, UserIdentityDto>
     {

@@ -58,7 +58,7 @@ public class ChangeUserLoginPasswordCommandHandler : UpdateCommandHandler<Change
         // when the old one is wrong.
         if (!userLogin.ValidatePassword(request.OldPassword))
         {
-            var result = new CommandResult(dao) { CommandStatus = ResultStatus.UnprocessableContent };
+            var result = new CommandResult(dao) { CommandStatus = ResultStatus.UnprocessableEntity };
             result.AddErrorMessage("OldPassword", "Old password does not match.");
             return result;
         }
@@ -135,7 +135,7 @@ public class ChangeUserLoginPasswordFirstTimeCommandHandler : IRequestHandler<Ch
         // This check repeats the one above and cannot fail here.
         if (!userLogin.ValidatePassword(request.OldPassword))
         {
-            var result = new CommandResult(dao) { CommandStatus = ResultStatus.UnprocessableContent };
+            var result = new CommandResult(dao) { CommandStatus = ResultStatus.UnprocessableEntity };
             result.AddErrorMessage("OldPassword", "Old password does not match.");
             return result;
         }
@@ -166,7 +166,7 @@ public class CheckIsValidPasswordQueryHandler : IRequestHandler<CheckIsValidPass
     public async Task<ICommandResult> Handle(CheckIsValidPasswordCommand request, CancellationToken cancellationToken)
     {
         var result = await new UserLoginPasswordPolicyValidator(context, localizer).Validate(request.Password, "Password", request.IsPasswordAutomaticallyGenerated)
-            ?? new CommandResult(ResultStatus.Ok);
+            ?? new CommandResult(ResultStatus.OK);
 
         return result;
 

@@ -7,7 +7,6 @@ using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.DefinitionLists.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
@@ -16,6 +15,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.UserLogin.Commands;
 
 namespace Pelbefen.BusinessLogic.Core.UserLogin.CommandHandlers;
+using Pelbefen.Domain.Entities.Users;
 
 /// <summary>
 /// Creates a login, optionally with a new default identity, then runs user-change rules and
@@ -97,7 +97,7 @@ public class CreateUserLoginCommandHandler : CreateCommandHandler<CreateUserLogi
         if (await _context.CommitAsync() > 0 && personId != null)
         {
             // Invoke Rules
-            var invoker = new RulesInvoker(EventType.UserChanged, new Person { Id = personId.Value }, _context, isp);
+            var invoker = new RulesInvoker(EventType.AddedNewLoginToPerson, new Person { Id = personId.Value }, _context, serviceProvider);
             await invoker.Invoke();
 
             // The person is assumed to exist; a null here fails on the next assignment.

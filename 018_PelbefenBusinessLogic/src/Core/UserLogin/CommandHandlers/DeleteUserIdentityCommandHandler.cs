@@ -4,11 +4,7 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.AccessLevels;
-using Pelbefen.Domain.Cockpit.Dashboard;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.AccessLevels;
-using Pelbefen.Domain.Cockpit.Dashboard;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
@@ -18,6 +14,7 @@ using Pelbefen.Domain.Entities.AccessLevels;
 
 
 namespace Pelbefen.BusinessLogic.Core.UserLogin.CommandHandlers;
+using Pelbefen.Domain.Entities.Users;
 
 /// <summary>
 /// Deletes an identity after first removing its group, data-access group and access-level

@@ -11,6 +11,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.UserLogin.Commands;
 
 namespace Pelbefen.BusinessLogic.Core.UserLogin.CommandHandlers;
+using Pelbefen.Domain.Entities.Users;
 
 /// <summary>
 /// Deletes a login, marks its default identity as removed and refreshes the person's login list and

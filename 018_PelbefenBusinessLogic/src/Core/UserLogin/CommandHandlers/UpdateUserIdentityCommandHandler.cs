@@ -8,6 +8,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.UserIdentity.Commands;
 
 namespace Pelbefen.BusinessLogic.Core.UserLogin.CommandHandlers;
+using Pelbefen.Domain.Entities.Users;
 
 /// <summary>
 /// Updates an identity and tells the person's active sessions that their access may have changed.

@@ -11,7 +11,6 @@ namespace Pelbefen.BusinessLogic.Core.UserLogin.CommandHandlers
     using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
     using Pelbefen.DataAccess.Core.Context;
     using Pelbefen.Domain.Entities.Users;
-    using Pelbefen.Domain.Entities.Users.ExtendedInfo;
     using Pelbefen.Shared;
     using Pelbefen.Web.DTO.Common.Commands;
     using Pelbefen.Web.DTO.Core.UserLogin.Commands;
@@ -19,9 +18,6 @@ namespace Pelbefen.BusinessLogic.Core.UserLogin.CommandHandlers
     using System.Linq;
     using Pelbefen.Utilities.DataQueries;
     using Pelbefen.DataAccess.Core.Helpers;
-    using Pelbefen.BusinessLogic.Utilities.Localization;
-    using Pelbefen.BusinessLogic.Common.Extensions;
-    using Pelbefen.BusinessLogic.Core.Validators;
     using Microsoft.Extensions.DependencyInjection;
 
     /// <summary>
@@ -123,18 +119,18 @@ namespace Pelbefen.BusinessLogic.Core.UserLogin.CommandHandlers
                 await new PersonRepositoryService(this._context, person).EditAsync();
                 if (result != 0)
                 {
-                    await new RulesInvoker(EventType.Login_Password_Change, new Person { Id = person.Id }, this._context, this.serviceProvider, null).Invoke();
+                    await new RulesInvoker(EventType.UpdatedPersonLogin, new Person { Id = person.Id }, this._context, this.iss, null).Invoke();
                 }
 
                 // Both branches need wasDisabled to be true, so which rule fires depends on what
                 // UserLoginChangeDisabled returns, not only on request.Disabled.
                 if (wasDisabled && request.Disabled)
                 {
-                    await new RulesInvoker(EventType.Login_Active_To_Inactive, person, this._context, this.serviceProvider, null).Invoke();
+                    await new RulesInvoker(EventType.DeactivateUserLogin, person, this._context, this.iss, null).Invoke();
                 }
                 else if (wasDisabled && !request.Disabled)
                 {
-                    await new RulesInvoker(EventType.Login_Inactive_To_Active, person, this._context, this.serviceProvider, null).Invoke();
+                    await new RulesInvoker(EventType.ActivateUserLogin, person, this._context, this.iss, null).Invoke();
                 }
             }
 

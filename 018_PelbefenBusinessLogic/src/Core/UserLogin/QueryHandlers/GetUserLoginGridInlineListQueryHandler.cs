@@ -11,7 +11,6 @@ namespace Pelbefen.BusinessLogic.Core.UserLogin.QueryHandlers
     using Pelbefen.BusinessLogic.Common.Commands;
     using Pelbefen.DataAccess.Core.Repositories.Common;
     using Pelbefen.Web.DTO.Core.UserIdentity;
-    using Pelbefen.Domain.Entities.Organization;
     using Microsoft.Extensions.DependencyInjection;
     using Pelbefen.BusinessLogic.Core.Services;
 

@@ -1,3 +1,4 @@
+using Pelbefen.BusinessLogic.Common.Commands;
 namespace Pelbefen.BusinessLogic.Core.UserLogin.QueryHandlers
 {
     using AutoMapper;

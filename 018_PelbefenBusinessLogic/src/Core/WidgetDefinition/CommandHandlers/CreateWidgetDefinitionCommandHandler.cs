@@ -55,7 +55,7 @@ public class CreateWidgetDefinitionCommandHandler : CreateCommandHandler<CreateW
         var validation = widgetHandlers.FirstOrDefault(c => c.WidgetTypeName == request.Type).ValidateParameters(request.Parameters);
         // An invalid parameter set returns the validator's own result, and nothing is written to
         // the WidgetDefinitionRepository.
-        if (validation.CommandStatus != ResultStatus.Success) return validation;
+        if (validation.CommandStatus != ResultStatus.OK) return validation;
 
         var response = await base.Handle(request, cancellationToken);
 

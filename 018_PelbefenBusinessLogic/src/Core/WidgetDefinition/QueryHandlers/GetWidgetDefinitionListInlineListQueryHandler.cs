@@ -5,7 +5,6 @@ using Pelbefen.Shared.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Dashboards;
-using Pelbefen.Web.DTO.Core.Users.Queries;
 using Pelbefen.Web.DTO.Core.WidgetDefinition;
 using Pelbefen.Web.DTO.Core.WidgetDefinition.Queries;
 using AutoMapper;

@@ -8,7 +8,6 @@ using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Dashboards;
 using Pelbefen.Web.DTO.Core.Tags.Queries;
-using Pelbefen.Web.DTO.Core.Users.Queries;
 using Pelbefen.Web.DTO.Core.WidgetDefinition;
 using Pelbefen.Web.DTO.Core.WidgetDefinition.Queries;
 using AutoMapper;

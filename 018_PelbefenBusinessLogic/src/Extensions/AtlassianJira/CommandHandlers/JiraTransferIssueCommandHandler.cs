@@ -47,7 +47,7 @@ public class JiraTransferIssueCommandHandler : IRequestHandler<JiraTransferIssue
         // which carries the request with it.
         request.CallingUserId = callingUserService.UserId;
 
-        var action = new JiraTransferIssueAction(request.IssueId, request, Guid.Empty, context: context,
+        var action = new JiraTransferIssueAction(request.IssueId, request, Guid.Empty, ruleId: null, workflowNodeId: null, context: context,
             serviceProvider: serviceProvider, callingUserService: callingUserService);
 
         await action.AddToQueueAsync();

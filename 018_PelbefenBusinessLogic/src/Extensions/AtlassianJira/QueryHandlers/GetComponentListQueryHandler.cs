@@ -1,8 +1,6 @@
-using Atlassian.Jira.Linq;
 using MediatR;
 using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Entities.HelpDesk.IssueType.Queries;
 using Pelbefen.BusinessLogic.Extensions.Services;
 using Pelbefen.BusinessLogic.Services.Jira;
 using Pelbefen.DataAccess.Core.Context;
@@ -48,6 +46,6 @@ public class GetComponentListQueryHandler : IRequestHandler<GetComponentListQuer
             items = items.Where(x => x.Name.Contains(request.Search, StringComparison.OrdinalIgnoreCase)).ToList();
         }
 
-        return new CommandResult(ResultStatus.Success) { Data = items };
+        return new CommandResult(ResultStatus.OK) { Data = items };
     }
 }

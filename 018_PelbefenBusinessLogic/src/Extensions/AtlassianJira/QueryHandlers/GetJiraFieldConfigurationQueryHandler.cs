@@ -11,7 +11,6 @@ using Pelbefen.BusinessLogic.Extensions.Services;
 using Pelbefen.BusinessLogic.Services.Jira.Models.Meta;
 using Pelbefen.Web.DTO.Extensions.Jira.Queries;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.BusinessLogic.Services.Jira.Issues;
 
 
 namespace Pelbefen.BusinessLogic.Extensions.AtlassianJira.QueryHandlers;

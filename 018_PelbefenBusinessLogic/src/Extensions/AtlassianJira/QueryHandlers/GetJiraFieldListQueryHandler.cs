@@ -42,12 +42,12 @@ public class GetJiraFieldListQueryHandler : IRequestHandler<GetJiraFieldListQuer
             // Only custom fields are listed; each becomes an item whose text is the field name and
             // whose value is the field id.
             var items = (await jiraService.Jira.Fields.GetCustomFieldsAsync(cancellationToken)).ToList().ConvertAll(x => new SelectListItem(x.Name, x.Id.ToString()));
-            return new CommandResult { Data = items, CommandStatus = ResultStatus.Success };
+            return new CommandResult { Data = items, CommandStatus = ResultStatus.OK };
         }
         catch (Exception e)
         {
             // The full exception text is returned in the error result.
-            return new CommandResult(ResultStatus.Error, e.ToString());
+            return new CommandResult(ResultStatus.InternalServerError, e.ToString());
         }
     }
 }

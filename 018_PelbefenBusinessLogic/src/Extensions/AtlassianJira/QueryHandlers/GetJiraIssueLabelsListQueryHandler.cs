@@ -41,7 +41,7 @@ public class GetJiraIssueLabelsListQueryHandler : IRequestHandler<GetJiraIssueLa
         var issue = await jiraService.Issues.GetAsync(request.JiraIssueId);
 
         // The labels are returned exactly as stored on the issue, with no filtering or ordering.
-        return new CommandResult(ResultStatus.Success)
+        return new CommandResult(ResultStatus.OK)
         {
             Data = issue.Labels.Select(x => x)
         };

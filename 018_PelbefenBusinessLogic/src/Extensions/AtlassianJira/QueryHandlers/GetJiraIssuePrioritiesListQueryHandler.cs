@@ -3,8 +3,6 @@ using Microsoft.Extensions.Configuration;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Entities.HelpDesk.JiraIssuePriority.Queries;
-using Pelbefen.BusinessLogic.Entities.HelpDesk.JiraIssueStatus.Queries;
 using Pelbefen.BusinessLogic.Extensions.Services;
 using Pelbefen.BusinessLogic.Services.Jira;
 using Pelbefen.DataAccess.Core.Context;
@@ -16,7 +14,6 @@ using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Extensions.Jira.Queries;
 using Pelbefen.Web.DTO.HelpDesk.JiraIssuePriority;
-using Pelbefen.Web.DTO.HelpDesk.JiraIssueType;
 
 
 namespace Pelbefen.BusinessLogic.Extensions.AtlassianJira.QueryHandlers;
@@ -67,7 +64,7 @@ public class GetJiraIssuePrioritiesListQueryHandler : IRequestHandler<GetJiraIss
         {
             // Cast, database and mapping failures all return as an error result with the exception
             // text.
-            return new CommandResult(ResultStatus.Error, e.ToString());
+            return new CommandResult(ResultStatus.InternalServerError, e.ToString());
         }
     }
 }

@@ -7,7 +7,6 @@ using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Extensions.Jira.Queries;
-using Pelbefen.BusinessLogic.Entities.HelpDesk.JiraIssueStatus.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueStatus;
 using MediatR;
 using Pelbefen.BusinessLogic.Extensions.Services;
@@ -63,7 +62,7 @@ internal class GetJiraIssueStatusesListQueryHandler : IRequestHandler<GetJiraIss
         {
             // Any failure in reading or mapping ends as an error result carrying the exception
             // text.
-            return new CommandResult(ResultStatus.Error, e.ToString());
+            return new CommandResult(ResultStatus.InternalServerError, e.ToString());
         }
     }
 }

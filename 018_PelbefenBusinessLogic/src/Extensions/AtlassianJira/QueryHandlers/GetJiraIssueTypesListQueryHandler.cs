@@ -62,11 +62,11 @@ internal class GetJiraIssueTypesListQueryHandler : IRequestHandler<GetJiraIssueT
 
             // Each issue type becomes an item with its name as text and its id as value.
             var items = issueTypes.ToList().ConvertAll(x => new SelectListItem(x.Name, x.Id));
-            return new CommandResult { Data = items, CommandStatus = ResultStatus.Success };
+            return new CommandResult { Data = items, CommandStatus = ResultStatus.OK };
         }
         catch (Exception e)
         {
-            return new CommandResult(ResultStatus.Error, e.ToString());
+            return new CommandResult(ResultStatus.InternalServerError, e.ToString());
         }
     }
 }

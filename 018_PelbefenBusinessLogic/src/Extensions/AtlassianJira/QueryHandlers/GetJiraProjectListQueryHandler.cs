@@ -47,13 +47,13 @@ internal class GetJiraProjectListQueryHandler : IRequestHandler<GetJiraProjectLi
             // Every project becomes an item with its name as text and its Jira id, not its key, as
             // value.
             var items = (await client.Projects.GetProjectsAsync()).ToList().ConvertAll(x => new SelectListItem(x.Name, x.Id));
-            return new CommandResult { Data = items, CommandStatus = ResultStatus.Success };
+            return new CommandResult { Data = items, CommandStatus = ResultStatus.OK };
         }
         catch (Exception e)
         {
             // Client and network failures are returned as an error result carrying the full
             // exception text.
-            return new CommandResult(ResultStatus.Error, e.ToString());
+            return new CommandResult(ResultStatus.InternalServerError, e.ToString());
         }
     }
 }

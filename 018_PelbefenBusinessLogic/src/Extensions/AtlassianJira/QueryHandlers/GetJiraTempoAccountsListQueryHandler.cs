@@ -55,7 +55,7 @@ public class GetJiraTempoAccountsListQueryHandler : IRequestHandler<GetJiraTempo
         {
             // Any failure, including service initialisation or project lookup, is turned into an
             // AddError result carrying the full exception text rather than thrown.
-            return new CommandResult(ResultStatus.AddError, ex.ToString());
+            return new CommandResult(ResultStatus.InternalServerError, ex.ToString());
         }
     }
 }

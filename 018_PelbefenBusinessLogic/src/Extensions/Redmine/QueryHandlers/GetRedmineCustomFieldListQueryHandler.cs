@@ -46,13 +46,13 @@ public class GetRedmineCustomFieldListQueryHandler : IRequestHandler<GetRedmineC
             // Only fields whose customized type is "time_entry" are kept; custom fields for
             // issues, projects or users are dropped, so an empty list is a normal result.
             items = items.Where(x => x.customized_type == "time_entry").ToList();
-            return new CommandResult { Data = items, CommandStatus = ResultStatus.Success };
+            return new CommandResult { Data = items, CommandStatus = ResultStatus.OK };
         }
         catch (Exception e)
         {
             // Any failure, including client creation, is returned as an error result carrying the
             // full exception text rather than thrown to the caller.
-            return new CommandResult(ResultStatus.Error, e.ToString());
+            return new CommandResult(ResultStatus.InternalServerError, e.ToString());
         }
     }
 }

@@ -44,13 +44,13 @@ public class GetRedmineProjectListQueryHandler : IRequestHandler<GetRedmineProje
             using var apiClient = await RedmineApiClient.CreateDefaultAsync(this.context, this.userService.RedmineUserId);
             // The project list is returned as fetched, with no filtering or projection.
             var items = await apiClient.GetProjectsAsync();
-            return new CommandResult { Data = items, CommandStatus = ResultStatus.Success };
+            return new CommandResult { Data = items, CommandStatus = ResultStatus.OK };
         }
         catch (Exception e)
         {
             // Every exception becomes an error result with the full exception text, so callers
             // must check the status instead of catching.
-            return new CommandResult(ResultStatus.Error, e.ToString());
+            return new CommandResult(ResultStatus.InternalServerError, e.ToString());
         }
     }
 }

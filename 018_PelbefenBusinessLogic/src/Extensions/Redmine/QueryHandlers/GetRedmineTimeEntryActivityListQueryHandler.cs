@@ -45,13 +45,13 @@ public class GetRedmineTimeEntryActivityListQueryHandler : IRequestHandler<GetRe
             // Activities are passed through unfiltered, so inactive entries appear if the client
             // returns them.
             var items = await apiClient.GetTimeEntryActivitiesAsync();
-            return new CommandResult { Data = items, CommandStatus = ResultStatus.Success };
+            return new CommandResult { Data = items, CommandStatus = ResultStatus.OK };
         }
         catch (Exception e)
         {
             // Failures from creating the client or from the call both end here as an error result
             // carrying the exception text.
-            return new CommandResult(ResultStatus.Error, e.ToString());
+            return new CommandResult(ResultStatus.InternalServerError, e.ToString());
         }
     }
 }

@@ -44,13 +44,13 @@ public class GetRedmineTrackerListQueryHandler : IRequestHandler<GetRedmineTrack
             using var apiClient = await RedmineApiClient.CreateDefaultAsync(this.context, this.userService.RedmineUserId);
             // Trackers are returned as fetched, with no filtering or ordering applied.
             var items = await apiClient.GetTrackersAsync();
-            return new CommandResult { Data = items, CommandStatus = ResultStatus.Success };
+            return new CommandResult { Data = items, CommandStatus = ResultStatus.OK };
         }
         catch (Exception e)
         {
             // Every exception is turned into an error result with the full exception text instead
             // of being rethrown.
-            return new CommandResult(ResultStatus.Error, e.ToString());
+            return new CommandResult(ResultStatus.InternalServerError, e.ToString());
         }
     }
 }

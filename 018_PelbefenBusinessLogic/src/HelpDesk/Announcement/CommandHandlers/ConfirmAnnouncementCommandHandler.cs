@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Announcement.CommandHandlers
             if (confirmation != null)
             {
                 // A repeat confirmation returns FORBIDDEN and writes nothing.
-                return new CommandResult(Utilities.ResultStatus.FORBIDDEN, "Announcement already confirmed");
+                return new CommandResult(Utilities.ResultStatus.Forbidden, "Announcement already confirmed");
             }
 
             // The new record takes the context's DralaDexId and a fresh Guid as its id.

@@ -6,9 +6,7 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.Translations;
-using Pelbefen.Utilities.Constants;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Constants;
 using Pelbefen.Web.DTO.HelpDesk.CommunicationChannel.Commands;
 using Translation = Pelbefen.Domain.Entities.Translations.Translation;
 

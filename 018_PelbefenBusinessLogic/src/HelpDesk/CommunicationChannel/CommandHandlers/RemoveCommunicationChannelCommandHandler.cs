@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.CommunicationChannel.CommandHandlers
             if ((await GetCRUDDAORepository().GetAsync(request.Id)).Data.FirstOrDefault()?.SystemCode.HasValue == true)
             {
                 // CONFLICT is returned before the base handler runs, so nothing is deleted.
-                return new CommandResult(Utilities.ResultStatus.CONFLICT, "Cannot remove system сommunication сhannel");
+                return new CommandResult(Utilities.ResultStatus.Conflict, "Cannot remove system сommunication сhannel");
             }
 
             return await base.Handle(request, cancellationToken);

@@ -40,7 +40,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.CommunicationChannel.CommandHandlers
             // name is allowed.
             if (_context.CommunicationChanelRepository.GetAllWithName(nameString).Result.Data.Any(x => x.Id != request.Id))
             {
-                var result = new CommandResult() { CommandStatus = Utilities.ResultStatus.CONFLICT };
+                var result = new CommandResult() { CommandStatus = Utilities.ResultStatus.Conflict };
                 // The error message carries an empty field key, so it belongs to the whole request
                 // rather than one field.
                 result.AddErrorMessage("", $"Communication channel named {nameString} already exists!");

@@ -15,7 +15,7 @@ public class GetCommunicationChanneListInlineListQueryHandler : GetListQueryHand
     }
 
     protected override IReadDAORepository<Domain.Entities.HelpDdesk.CommunicationChannel> GetReadDAORepository() {
-        return isr.CommunicationChanelRepository;
+        return _context.CommunicationChanelRepository;
     }
 
     /// <summary>
@@ -29,7 +29,7 @@ public class GetCommunicationChanneListInlineListQueryHandler : GetListQueryHand
 
         return new CommandResult(result.Convert(x => new DTO.CommunicationChannelListDto {
             Id = x.Id,
-            Name = x.Name?.GetText(isr.UserLanguage)
+            Name = x.Name?.GetText(_context.UserLanguage)
         }));
     }
 }

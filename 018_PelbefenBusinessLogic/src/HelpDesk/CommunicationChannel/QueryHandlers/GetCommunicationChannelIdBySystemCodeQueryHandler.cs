@@ -3,7 +3,6 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Constants;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.CommunicationChannel.Queries;
 

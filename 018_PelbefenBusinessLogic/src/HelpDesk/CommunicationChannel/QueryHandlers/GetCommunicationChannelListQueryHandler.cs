@@ -15,7 +15,7 @@ public class GetCommunicationChannelListQueryHandler : GetListQueryHandler<GetCo
     }
 
     protected override IReadDAORepository<Domain.Entities.HelpDdesk.CommunicationChannel> GetReadDAORepository() {
-        return isr.CommunicationChanelRepository;
+        return _context.CommunicationChanelRepository;
     }
 
     /// <summary>
@@ -32,7 +32,7 @@ public class GetCommunicationChannelListQueryHandler : GetListQueryHandler<GetCo
             var dto = mapper.Map<DTO.CommunicationChannelDto>(x);
 
             // This is set after mapping so the mapped DTO does not overwrite it.
-            dto.NameTranslated = x.Name?.GetText(isr.UserLanguage);
+            dto.NameTranslated = x.Name?.GetText(_context.UserLanguage);
             return dto;
         }));
     }

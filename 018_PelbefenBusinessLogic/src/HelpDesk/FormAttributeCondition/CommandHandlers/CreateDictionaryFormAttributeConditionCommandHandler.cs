@@ -30,7 +30,7 @@ public class CreateDictionaryFormAttributeConditionCommandHandler : CreateFormAt
         var operandAttribute = (await _context.AttributeDefinitionDAORepository.GetAsync(request.LeftOperandAttributeId.Value)).Data[0];
         // Only a dictionary-typed attribute has ids translated; for any other type the request
         // values are stored exactly as sent.
-        if (operandAttribute.DataType == AttributeDataType.Dictionary)
+        if (operandAttribute.DataType == AttributeDataType.DictionaryValue)
         {
             // The dictionary is loaded with its Values included, since the id lookup below reads
             // them; the attribute must have a dictionary definition id.
@@ -51,7 +51,7 @@ public class CreateDictionaryFormAttributeConditionCommandHandler : CreateFormAt
         var condition = new Domain.Entities.Forms.FormAttributeCondition()
         {
             Name = request.Name,
-            ConditionType = (Int32)FormAttributeConditionType.Dictionary,
+            ConditionType = (Int32)FormAttributeConditionType.DictionaryConsistOfValues,
             LeftOperandAttributeId = request.LeftOperandAttributeId,
             LeftOperandValue = operandAttribute.Name + "(Dictionary)",
             Operator = request.Operator,

@@ -27,7 +27,7 @@ public class CreateDocumentTypeFormAttributeConditionCommandHandler : CreateForm
         var condition = new Domain.Entities.Forms.FormAttributeCondition()
         {
             Name = request.Name,
-            ConditionType = (Int32)FormAttributeConditionType.DocumentTypeIds,
+            ConditionType = (Int32)FormAttributeConditionType.DocumentType,
             LeftOperandValue = "DocumentType.Id",
             Operator = request.Operator,
             RightOperandValue = Newtonsoft.Json.JsonConvert.SerializeObject(new DocumentTypeConditionParams() { DocumentTypeIds = request.DocumentTypeIds }),

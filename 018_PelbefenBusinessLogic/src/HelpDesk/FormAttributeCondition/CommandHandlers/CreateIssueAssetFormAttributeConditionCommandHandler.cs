@@ -27,7 +27,7 @@ public class CreateIssueAssetFormAttributeConditionCommandHandler : CreateFormAt
         var condition = new Domain.Entities.Forms.FormAttributeCondition()
         {
             Name = request.Name,
-            ConditionType = (Int32)FormAttributeConditionType.IssueAssetIds,
+            ConditionType = (Int32)FormAttributeConditionType.IssueAsset,
             LeftOperandValue = "Asset.Id",
             Operator = request.Operator,
             RightOperandValue = Newtonsoft.Json.JsonConvert.SerializeObject(new IssueAssetConditionParams() { AssetIds = request.AssetIds }),

@@ -27,7 +27,7 @@ public class CreateIssueCategoryFormAttributeConditionCommandHandler : CreateFor
         var condition = new Domain.Entities.Forms.FormAttributeCondition()
         {
             Name = request.Name,
-            ConditionType = (Int32)FormAttributeConditionType.IssueCategoryIds,
+            ConditionType = (Int32)FormAttributeConditionType.IssueCategory,
             LeftOperandValue = "IssueCategory.Id",
             Operator = request.Operator,
             RightOperandValue = Newtonsoft.Json.JsonConvert.SerializeObject(new IssueCategoryConditionParams() { IssueCategoryIds = request.IssueCategoryIds }),

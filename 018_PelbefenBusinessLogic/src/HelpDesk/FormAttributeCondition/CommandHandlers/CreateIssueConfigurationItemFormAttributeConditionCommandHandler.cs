@@ -27,7 +27,7 @@ public class CreateIssueConfigurationItemFormAttributeConditionCommandHandler : 
         var condition = new Domain.Entities.Forms.FormAttributeCondition()
         {
             Name = request.Name,
-            ConditionType = (Int32)FormAttributeConditionType.IssueConfigurationItemIds,
+            ConditionType = (Int32)FormAttributeConditionType.IssueConfigurationItem,
             LeftOperandValue = "ConfigurationItem.Id",
             Operator = request.Operator,
             RightOperandValue = Newtonsoft.Json.JsonConvert.SerializeObject(new IssueConfigurationItemConditionParams() { ConfigurationItemIds = request.ConfigurationItemIds }),

@@ -27,7 +27,7 @@ public class CreateIssueReporterOrganizationFormAttributeConditionCommandHandler
         var condition = new Domain.Entities.Forms.FormAttributeCondition()
         {
             Name = request.Name,
-            ConditionType = (Int32)FormAttributeConditionType.IssueReporterOrganizationIds,
+            ConditionType = (Int32)FormAttributeConditionType.IssueReporterOrganization,
             LeftOperandValue = "IssueReporterOrganization.Id",
             Operator = request.Operator,
             RightOperandValue = Newtonsoft.Json.JsonConvert.SerializeObject(new IssueReporterOrganizationConditionParams() { OrganizationIds = request.OrganizationIds }),

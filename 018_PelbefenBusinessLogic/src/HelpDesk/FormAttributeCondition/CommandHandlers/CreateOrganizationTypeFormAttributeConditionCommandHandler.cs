@@ -27,7 +27,7 @@ public class CreateOrganizationTypeFormAttributeConditionCommandHandler : Create
         var condition = new Domain.Entities.Forms.FormAttributeCondition()
         {
             Name = request.Name,
-            ConditionType = (Int32)FormAttributeConditionType.OrganizationTypeIds,
+            ConditionType = (Int32)FormAttributeConditionType.OrganizationType,
             LeftOperandValue = "OrganizationType.Id",
             Operator = request.Operator,
             RightOperandValue = Newtonsoft.Json.JsonConvert.SerializeObject(new OrganizationTypeConditionParams() { OrganizationTypeIds = request.OrganizationTypeIds }),

@@ -28,7 +28,7 @@ public class CreateUserFromConditionalGroupFormAttributeConditionCommandHandler 
         var condition = new Domain.Entities.Forms.FormAttributeCondition()
         {
             Name = request.Name,
-            ConditionType = (Int32)FormAttributeConditionType.UserFromConditionalGroupIds,
+            ConditionType = (Int32)FormAttributeConditionType.UserFromConditionalGroup,
             LeftOperandValue = "LoggedUser.ConditionalGroup.Any.Id",
             Operator = request.Operator,
             RightOperandValue = Newtonsoft.Json.JsonConvert.SerializeObject(new UserFromConditionalGroupConditionParams() { ConditionalGroupIds = request.ConditionalGroupIds }),

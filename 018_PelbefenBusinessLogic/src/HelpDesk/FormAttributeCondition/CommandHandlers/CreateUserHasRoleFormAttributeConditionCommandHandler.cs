@@ -27,7 +27,7 @@ public class CreateUserHasRoleFormAttributeConditionCommandHandler : CreateFormA
         var condition = new Domain.Entities.Forms.FormAttributeCondition()
         {
             Name = request.Name,
-            ConditionType = (Int32)FormAttributeConditionType.UserHasRoleIds,
+            ConditionType = (Int32)FormAttributeConditionType.UserHasRole,
             LeftOperandValue = "LoggedUser.Roles.Any.Id",
             Operator = request.Operator,
             RightOperandValue = Newtonsoft.Json.JsonConvert.SerializeObject(new UserHasRoleConditionParams() { RoleIds = request.RoleIds }),

@@ -29,7 +29,7 @@ public class UpdateDictionaryFormAttributeConditionCommandHandler : UpdateFormAt
     {
         var operandAttribute = (await _context.AttributeDefinitionDAORepository.GetAsync(request.LeftOperandAttributeId.Value)).Data[0];
         // Only dictionary-typed attributes are translated; other types keep the values as sent.
-        if (operandAttribute.DataType == AttributeDataType.Dictionary)
+        if (operandAttribute.DataType == AttributeDataType.DictionaryValue)
         {
             var dictionary = (await _context.DictionaryDefinitionRepository.GetAsync(operandAttribute.DictionaryDefinitionId.Value, new Pelbefen.Utilities.DataQueries.DataQuery()
             {

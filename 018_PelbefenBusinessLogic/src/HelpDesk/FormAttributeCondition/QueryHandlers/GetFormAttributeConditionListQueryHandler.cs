@@ -22,7 +22,7 @@ public class GetFormAttributeConditionListQueryHandler : GetListQueryHandler<Get
 
     protected override IReadDAORepository<Domain.Entities.Forms.FormAttributeCondition> GetReadDAORepository()
     {
-        return isr.FormAttributeConditionRepository;
+        return _context.FormAttributeConditionRepository;
     }
 
     public override async Task<ICommandResult> Handle(GetFormAttributeConditionListQuery request, CancellationToken cancellationToken)
@@ -31,7 +31,7 @@ public class GetFormAttributeConditionListQueryHandler : GetListQueryHandler<Get
         // the base paging and filtering path is skipped, so the request is passed on whole for
         // that query to apply.
         if (request.AssignedToFormAttributeId.HasValue)
-            return new CommandResult(await isr.FormAttributeConditionRepository.GetAllAssociatedWithFormAttribute(request.AssignedToFormAttributeId.Value, request));
+            return new CommandResult(await _context.FormAttributeConditionRepository.GetAllAssociatedWithFormAttribute(request.AssignedToFormAttributeId.Value, request));
 
         // Without a form attribute id this falls back to the generic list behaviour of the base
         // handler.

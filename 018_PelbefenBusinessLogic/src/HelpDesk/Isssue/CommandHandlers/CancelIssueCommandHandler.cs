@@ -74,7 +74,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Isssue.CommandHandlers
             catch (Exception ex)
             {
                 // Any other failure becomes Error with the exception message.
-                return new CommandResult(ResultStatus.Error, ex.Message);
+                return new CommandResult(ResultStatus.InternalServerError, ex.Message);
             }
 
             return new CommandResult() { CommandStatus = ResultStatus.OK };

@@ -51,7 +51,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Isssue.CommandHandlers
                 // The exception text is passed as a message argument after the template string,
                 // not as the exception parameter.
                 this.logger.LogError("[CreateIssueTaskCommandHandler]", ex.ToString());
-                return new CommandResult(ResultStatus.Error);
+                return new CommandResult(ResultStatus.InternalServerError);
             }
         }
     }

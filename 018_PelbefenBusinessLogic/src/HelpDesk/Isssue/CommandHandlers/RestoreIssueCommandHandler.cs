@@ -73,7 +73,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Isssue.CommandHandlers
             catch (Exception ex)
             {
                 // Any other exception is reported as Error carrying the exception message.
-                return new CommandResult(ResultStatus.Error, ex.Message);
+                return new CommandResult(ResultStatus.InternalServerError, ex.Message);
             }
 
             return new CommandResult() { CommandStatus = ResultStatus.OK };

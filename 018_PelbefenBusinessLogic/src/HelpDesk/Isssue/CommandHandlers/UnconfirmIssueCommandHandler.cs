@@ -73,7 +73,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Isssue.CommandHandlers
             catch (Exception ex)
             {
                 // Other exceptions map to Error with their message.
-                return new CommandResult(ResultStatus.Error, ex.Message);
+                return new CommandResult(ResultStatus.InternalServerError, ex.Message);
             }
 
             return new CommandResult() { CommandStatus = ResultStatus.OK };

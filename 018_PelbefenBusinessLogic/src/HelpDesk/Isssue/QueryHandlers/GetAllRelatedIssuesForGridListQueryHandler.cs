@@ -13,6 +13,7 @@ using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
+using Microsoft.AspNetCore.Http;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Isssue.QueryHandlers;
 
@@ -49,7 +50,7 @@ public class GetAllRelatedIssuesForGridListQueryHandler(
             var issueAccessLevels = await conditionalService.GetIssueDataAccessLevels();
             // Non-agents are flagged so the repository can narrow results for them; access levels
             // and user id further restrict which related issues appear.
-            var issues = await _context.IssueRepository.GetAllAssociatedWithIssueForGridAsync(request.IssueId, request.IssueTypeSystemCode, request.IssueCategorySystemCode,  request, userService.UserId, IsNotUserAgent: !userService.UserIsAgent(), issueAccessLevels: issueAccessLevels);
+            var issues = await _context.IssueRepository.GetAllAssociatedWithIssueForGridAsync(request.IssueId, request.IssueTypeSystemCode, request.IssueCategorySystemCode,  request, userService.UserId, myIssues: !userService.UserIsAgent(), accessLevels: issueAccessLevels);
             return new CommandResult(issues);
         }
     }

@@ -12,11 +12,11 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Attributes;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
+using Microsoft.AspNetCore.Http;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Isssue.QueryHandlers;
 

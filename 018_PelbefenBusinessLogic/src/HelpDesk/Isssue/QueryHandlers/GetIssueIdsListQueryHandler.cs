@@ -23,7 +23,7 @@ public class GetIssueIdsListQueryHandler(DAOContext context, ICallingUserService
     {
         var issueAccessLevels = await userConditionalGroupService.GetIssueDataAccessLevels();
         // Agents are not narrowed by IsNotUserAgent; everyone is still filtered by access levels.
-        var result = new DataAccessResult<List<Guid>>(await context.IssueRepository.GetAllIdsAsync(request, callingUserService.UserId, IsNotUserAgent: !callingUserService.UserIsAgent(), issueAccessLevels: issueAccessLevels));
+        var result = new DataAccessResult<List<Guid>>(await context.IssueRepository.GetAllIdsAsync(request, callingUserService.UserId, myIssues: !callingUserService.UserIsAgent(), accessLevels: issueAccessLevels));
 
         return new CommandResult(result);
     }

@@ -3,7 +3,6 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Queries;
 using Pelbefen.Domain;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;

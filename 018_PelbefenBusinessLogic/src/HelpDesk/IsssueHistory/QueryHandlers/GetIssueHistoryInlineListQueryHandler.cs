@@ -3,12 +3,10 @@ using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.InventoryManagement.ConfigurationItem.CommandHandlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Constants;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueHistory.Queries;
 
@@ -22,7 +20,7 @@ public class GetIssueHistoryInlineListQueryHandler : GetListQueryHandler<GetIssu
     }
 
     protected override IReadDAORepository<Domain.Entities.HelpDesk.IssueHistory> GetReadDAORepository() {
-        return isr.IssueHistoryRepository;
+        return _context.IssueHistoryRepository;
     }
 
     /// <summary>
@@ -37,7 +35,7 @@ public class GetIssueHistoryInlineListQueryHandler : GetListQueryHandler<GetIssu
             if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId.Value, AccessLevel.Read)) {
                 return new CommandResult(ResultStatus.Forbidden);
             }
-            var data = await isr.IssueHistoryRepository.GetAllForIssueInline(request.IssueId.Value, request);
+            var data = await _context.IssueHistoryRepository.GetAllForIssueInline(request.IssueId.Value, request);
             return new CommandResult(data);
         }
         return new CommandResult(ResultStatus.InternalServerError, "Parameter IssueId is required.");

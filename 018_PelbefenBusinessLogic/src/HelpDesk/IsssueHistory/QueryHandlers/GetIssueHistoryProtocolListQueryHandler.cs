@@ -3,14 +3,11 @@ using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.InventoryManagement.ConfigurationItem.CommandHandlers;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Factories;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Constants;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueHistory.Queries;
@@ -25,7 +22,7 @@ public class GetIssueHistoryProtocolListQueryHandler : GetListQueryHandler<GetIs
     }
 
     protected override IReadDAORepository<Domain.Entities.HelpDesk.IssueHistory> GetReadDAORepository() {
-        return isr.IssueHistoryRepository;
+        return _context.IssueHistoryRepository;
     }
 
     /// <summary>
@@ -38,7 +35,7 @@ public class GetIssueHistoryProtocolListQueryHandler : GetListQueryHandler<GetIs
         if (!await dataPermissionService.AreAccessibleAsync(BusinessObjectType.Issue, request.IssueIds, AccessLevel.Read)) {
             return new CommandResult(ResultStatus.Forbidden);
         }
-        var data = await isr.IssueHistoryRepository.GetHistoryProtocolList(request.IssueIds);
+        var data = await _context.IssueHistoryRepository.GetHistoryProtocolList(request.IssueIds);
         // The rows are wrapped in a DataAccessResult so the result has the same shape as other
         // list queries.
         return new CommandResult(new DataAccessResult<Web.DTO.CMDB.Protocol.IssueHistoryProtocolDto>(data));

@@ -6,7 +6,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities;
-using Pelbefen.Utilities.Constants;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueHistory.Queries;
 

@@ -11,6 +11,7 @@ using Pelbefen.Web.DTO.HelpDesk.IssueImpact.Commands;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using Pelbefen.Utilities;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IsssueImpact.CommandHandlers
 {
@@ -44,7 +45,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IsssueImpact.CommandHandlers
 
                 if (_context.IssueImpactRepository.ExistsImpact(translatedName))
                 {
-                    var errorCommand = new CommandResult { CommandStatus = Utilities.ResultStatus.CONFLICT_409 };
+                    var errorCommand = new CommandResult { CommandStatus = Utilities.ResultStatus.Conflict };
                     errorCommand.AddErrorMessage(string.Empty, $"Ticket impact named {translatedName} already exists!");
 
                     return errorCommand;
@@ -67,7 +68,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IsssueImpact.CommandHandlers
             }
             catch (Exception ex)
             {
-                return OnHandleException(ex);
+                return new CommandResult(ResultStatus.InternalServerError, ex.Message);
             }
         }
     }

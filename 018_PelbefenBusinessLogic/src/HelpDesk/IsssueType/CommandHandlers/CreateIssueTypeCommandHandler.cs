@@ -11,6 +11,7 @@ using Pelbefen.Web.DTO.HelpDesk.IssueType.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IsssueType.CommandHandlers
 {
+    using IssueType = Pelbefen.Domain.Entities.HelpDdesk.IssueType;
     /// <summary>
     /// Creates a ticket type with a translated name and an optional list of allowed statuses, and
     /// refuses a name that already exists in the user's language.

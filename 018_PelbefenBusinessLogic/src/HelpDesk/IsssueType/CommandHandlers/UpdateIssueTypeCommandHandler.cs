@@ -13,6 +13,7 @@ using IssueType = Pelbefen.Domain.Entities.HelpDdesk.IssueType;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IsssueType.CommandHandlers
 {
+    using IssueType = Pelbefen.Domain.Entities.HelpDdesk.IssueType;
     /// <summary>
     /// Updates a ticket type's name, masks, order, external key and allowed statuses, refusing a
     /// name that another type already uses.

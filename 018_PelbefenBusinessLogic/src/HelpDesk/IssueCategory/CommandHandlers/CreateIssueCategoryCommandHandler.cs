@@ -14,7 +14,6 @@ using Pelbefen.Web.DTO.HelpDesk.IssueCategory.Commands;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using static Pelbefen.BusinessLogic.HelpDesk.Services.IssueCategoryService;
 using Pelbefen.Utilities;
 
 
@@ -51,7 +50,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueCategory.CommandHandlers
                 if (request.ParentId != null && await _context.Configuration.GetBoolValue(ConfigurationKey.UpdateCategoriesInEntireConfigurationAfterChanged, false))
                 {
                     // The cast is valid because ParentId was checked for null just above.
-                    await s.UpdateCategoriesInConfiguration(IssueCategoryCRUDAction.CREATE, addedCategoryId, (Guid)request.ParentId);
+                    await s.UpdateCategoriesInConfiguration(IssueCategoryService.IssueCategoryCRUDAction.AddNew, addedCategoryId, (Guid)request.ParentId);
                 }
 
                 return new CommandResult(addedCategoryId);
@@ -66,7 +65,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueCategory.CommandHandlers
             {
                 // Any other failure becomes a generic Error carrying the exception message; no
                 // exception leaves this handler.
-                return new CommandResult(ResultStatus.Error, ex.Message);
+                return new CommandResult(ResultStatus.InternalServerError, ex.Message);
             }
 
         }

@@ -12,6 +12,7 @@ using Pelbefen.Shared.Exceptions;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueCategory.Commands;
+using Microsoft.AspNetCore.Http;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueCategory.CommandHandlers;
 

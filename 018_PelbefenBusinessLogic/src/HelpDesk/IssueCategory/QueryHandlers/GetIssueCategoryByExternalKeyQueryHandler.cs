@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueCategory.QueryHandlers
             return new CommandResult
             {
                 Data = issueCategory.Data,
-                CommandStatus = ResultStatus.Success,
+                CommandStatus = ResultStatus.OK,
 
             };
         }

@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueCategory.QueryHandlers
             return new CommandResult
             {
                 Data = new List<Guid?> { issueCategoryCode },
-                CommandStatus = ResultStatus.Success,
+                CommandStatus = ResultStatus.OK,
 
             };
         }

@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueCategory.QueryHandlers
             // repository.
             if (string.IsNullOrEmpty(request.FullPath))
             {
-                return new CommandResult(ResultStatus.ValidationError, localizer["Full category path not provided!"].Value);
+                return new CommandResult(ResultStatus.UnprocessableEntity, localizer["Full category path not provided!"].Value);
             }
 
 
@@ -48,7 +48,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueCategory.QueryHandlers
             return new CommandResult
             {
                 Data = new List<Guid?> { issueCategoryId },
-                CommandStatus = ResultStatus.Success,
+                CommandStatus = ResultStatus.OK,
 
             };
         }

@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComment.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.HelpDdesk.IssueComment> GetReadDAORepository()
         {
-            return isr.IssueCommentRepository;
+            return _context.IssueCommentRepository;
         }
 
         public async override Task<ICommandResult> Handle(GetIssueCommentWidgetDataListQuery request, CancellationToken cancellationToken)
@@ -45,7 +45,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComment.QueryHandlers
             // Language and agent flag come from the calling user, so the same issue can yield
             // different data for agents and other users.
             return new CommandResult(new DataAccess.Core.Helpers.DataAccessResult<Web.DTO.HelpDesk.IssueComment.IssueCommentWidgetDataDto>(
-                await isr.IssueCommentRepository.GetIssueCommentWidgetDataList(request.IssueId, callingUserService.UserLanguage, callingUserService.UserIsAgent(), request.IncludeCommentsFromSubTickets, request.IncludeCommentsFromSubTicketsForUser)));
+                await _context.IssueCommentRepository.GetIssueCommentWidgetDataList(request.IssueId, callingUserService.UserLanguage, callingUserService.UserIsAgent(), request.IncludeCommentsFromSubTickets, request.IncludeCommentsFromSubTicketsForUser)));
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComment.QueryHandlers
             };
             dataResult.SetTotalCount(result);
 
-            return new CommandResult(dataResult) { CommandStatus = ResultStatus.Ok };
+            return new CommandResult(dataResult) { CommandStatus = ResultStatus.OK };
         }
     }
 }

@@ -29,7 +29,7 @@ public class CreateIssueCategoryCommentTemplateConditionCommandHandler : CreateI
         var condition = new Pelbefen.Domain.Entities.HelpDesk.IssueCommentTemplateCondition
         {
             Name = request.Name,
-            ConditionType = (int)HelpDeskTemplateRuleConditionType.IssueCategory,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory,
             LeftOperandValue = "IssueCategory.Id",
             Operator = request.Operator,
             RightOperandValue = JsonConvert.SerializeObject(new IssueCategoryConditionParams()

@@ -29,7 +29,7 @@ public class CreateIssueStatusCommentTemplateConditionCommandHandler : CreateIss
         var condition = new Pelbefen.Domain.Entities.HelpDesk.IssueCommentTemplateCondition
         {
             Name = request.Name,
-            ConditionType = (int)HelpDeskTemplateRuleConditionType.IssueStatus,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueStatus,
             LeftOperandValue = "IssueStatus.Id",
             Operator = request.Operator,
             RightOperandValue = JsonConvert.SerializeObject(new IssueStatusConditionParams()

@@ -30,7 +30,7 @@ public class CreateUserFromConditionalGroupCommentTemplateConditionCommandHandle
         var condition = new Pelbefen.Domain.Entities.HelpDesk.IssueCommentTemplateCondition
         {
             Name = request.Name,
-            ConditionType = (int)HelpDeskTemplateRuleConditionType.UserFromConditionalGroup,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.UserFromConditionalGroup,
             LeftOperandValue = "LoggedUser.ConditionalGroup.Any.Id",
             Operator = request.Operator,
             RightOperandValue = JsonConvert.SerializeObject(new UserFromConditionalGroupConditionParams()

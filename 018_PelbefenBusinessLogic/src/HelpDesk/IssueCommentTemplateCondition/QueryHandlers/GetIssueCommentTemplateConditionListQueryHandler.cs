@@ -6,7 +6,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.DataWrappers.DataSource;
 using Pelbefen.Web.DTO.HelpDesk.IssueCommentTemplateCondition.Queries;
 using System.Threading;
 using System.Threading.Tasks;
@@ -23,7 +22,7 @@ public class GetIssueCommentTemplateConditionListQueryHandler : GetListQueryHand
 
     protected override IReadDAORepository<Domain.Entities.HelpDesk.IssueCommentTemplateCondition> GetReadDAORepository()
     {
-        return isr.IssueCommentTemplateConditionRepository;
+        return _context.IssueCommentTemplateConditionRepository;
     }
 
     public override async Task<ICommandResult> Handle(GetIssueCommentTemplateConditionListQuery request, CancellationToken cancellationToken)
@@ -34,7 +33,7 @@ public class GetIssueCommentTemplateConditionListQueryHandler : GetListQueryHand
         {
             // The request is passed on so paging and filters still apply within that template's
             // conditions.
-            return new CommandResult(await isr.IssueCommentTemplateConditionRepository.GetAllAssociatedWithIssueCommentTemplate((Guid)request.AssignedToIssueCommentTemplateId, request));
+            return new CommandResult(await _context.IssueCommentTemplateConditionRepository.GetAllAssociatedWithIssueCommentTemplate((Guid)request.AssignedToIssueCommentTemplateId, request));
         }
         return await base.Handle(request, cancellationToken);
     }

@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueCommentTemplates.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.HelpDesk.IssueCommentTemplate> GetReadDAORepository()
         {
-            return isr.IssueCommentTemplateRepository;
+            return _context.IssueCommentTemplateRepository;
         }
 
         public override async Task<Web.DTO.Common.Commands.ICommandResult> Handle(GetIssueCommentTemplateListQuery request, CancellationToken cancellationToken)
@@ -44,12 +44,12 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueCommentTemplates.QueryHandlers
             var accessLevels = await conditionalGroupService.GetIssueCommentTemplateDataAccessLevel();
             if (request.IssueId != null)
             {
-                var issue = (await isr.IssueRepository.GetAsync((int)request.IssueId)).Data.FirstOrDefault();
+                var issue = (await _context.IssueRepository.GetAsync(request.IssueId.Value)).Data.FirstOrDefault();
                 var conditionFactory = new SubjectConditionFactory();
 
                 // Conditions and the linked knowledge base post are loaded eagerly because the
                 // filter below reads every template's conditions.
-                var templates = (await isr.IssueCommentTemplateRepository.GetAllAsync(accessLevels, new DataQuery().AddWith(nameof(Domain.Entities.HelpDesk.IssueCommentTemplateCondition)).AddWith(nameof(Domain.Entities.HelpDesk.KnowledgeBasePost)))).Data;
+                var templates = (await _context.IssueCommentTemplateRepository.GetAllAsync(accessLevels, new DataQuery().AddWith(nameof(Domain.Entities.HelpDesk.IssueCommentTemplateCondition)).AddWith(nameof(Domain.Entities.HelpDesk.KnowledgeBasePost)))).Data;
                 // A template is removed if any one of its conditions fails, so all conditions must
                 // pass; a template with no conditions always stays.
                 templates.RemoveAll(x =>
@@ -59,7 +59,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueCommentTemplates.QueryHandlers
                         // Each condition is checked against a one-element list holding just this
                         // issue; the validator also gets the repositories and the calling user so
                         // it can test group membership.
-                        var ruleValidator = conditionFactory.Create(new List<BaseModel>() { issue }, condition, isr, userService);
+                        var ruleValidator = conditionFactory.Create(new List<BaseModel>() { issue }, condition, _context, userService);
                         
                         return !ruleValidator.CheckCondition();
                     });
@@ -71,7 +71,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueCommentTemplates.QueryHandlers
             }
             // Without an issue, no condition filtering happens and the request's own paging and
             // filters go to the repository.
-            return new CommandResult(await isr.IssueCommentTemplateRepository.GetAllAsync(accessLevels, request));
+            return new CommandResult(await _context.IssueCommentTemplateRepository.GetAllAsync(accessLevels, request));
         }
 
     }

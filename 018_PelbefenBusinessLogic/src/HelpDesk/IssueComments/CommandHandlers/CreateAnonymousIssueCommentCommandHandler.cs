@@ -105,7 +105,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
             await commentService.AddComment(parameters, issueTypeId);
 
             // Change listeners are told the issue was modified only after the comment was added.
-            await itemChangeHub.NotiffyItemChanged(Shared.Common.BusinessObjectType.Issue, request.IssueId, ItemChangeType.Modified);
+            await itemChangeHub.NotiffyItemChanged(Shared.Common.BusinessObjectType.Issue, request.IssueId, ItemChangeType.Update);
 
             return new CommandResult(request.IssueId);
         }

@@ -1,24 +1,17 @@
 using AutoMapper;
 using HtmlAgilityPack;
-using Mapping.BusinessLogicRepositories.IssueComments.Commands;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Exceptions;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Interfaces.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.Core.Services.Interfaces;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
-using Pelbefen.BusinessLogic.Mapping.Core.HelperMethods;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Common;
-using Pelbefen.DataAccess.Entities.Enums;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.HelpDdesk;
@@ -34,6 +27,7 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
+using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
 {
@@ -91,7 +85,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
                 CanCloseIssueResult canCloseIssueResult = await new IssueClosingService(request.IssueId, _context, this.serviceProvider).CanClose();
                 if (!canCloseIssueResult.CanClose)
                 {
-                    return new CommandResult(ResultStatus.ValidationFailed, canCloseIssueResult.CannotCloseMessage);
+                    return new CommandResult(ResultStatus.UnprocessableEntity, canCloseIssueResult.CannotCloseMessage);
                 }
             }
 
@@ -196,7 +190,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
 
             Guid? newIssueStatusId = await _context.IssueRepository.GetIssueStatusId(request.IssueId);
 
-            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.IssueId, ItemChangeType.Updated);
+            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.IssueId, ItemChangeType.Update);
 
             return new CommandResult(addedCommentId);
         }
@@ -251,7 +245,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
 
                             if (savedCount > 0)
                             {
-                                var rulesInvoker = new RulesInvoker(EventType.ExternalPersonAddToIssueMentionAdded, new Issue() { Id = comment.IssueId }, _context, serviceProvider);
+                                var rulesInvoker = new RulesInvoker(EventType.MentioningPersonInIssueComment, new Issue() { Id = comment.IssueId }, _context, serviceProvider);
                                 await rulesInvoker.Invoke();
                             }
                         }

@@ -15,6 +15,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
 {
+    using IssueComment = Pelbefen.Domain.Entities.HelpDdesk.IssueComment;
     public class RemoveIssueCommentCommandHandler : DeleteCommandHandler<RemoveIssueCommentCommand, IssueComment>
     {
         private readonly DataPermissionService dataPermissionService;
@@ -39,7 +40,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
             }
 
             var commandResult = await base.Handle(request, cancellationToken);
-            if (commandResult.CommandStatus == Utilities.ResultStatus.Ok)
+            if (commandResult.CommandStatus == Utilities.ResultStatus.OK)
             {
                 await new IssueUserAccessService(_context).AddIssueToQueue(entry.IssueId);
             }

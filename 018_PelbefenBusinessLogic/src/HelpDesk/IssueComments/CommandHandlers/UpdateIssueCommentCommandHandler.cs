@@ -23,6 +23,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
 {
+    using IssueComment = Pelbefen.Domain.Entities.HelpDdesk.IssueComment;
     public class UpdateIssueCommentCommandHandler : UpdateCommandHandler<UpdateIssueCommentCommand, IssueComment>
     {
         private readonly ICallingUserService userService;
@@ -88,7 +89,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
         private async Task<IssueHistory> CreateIssueCommentHistory(string oldContent, IssueComment newComment)
         {
             var history = new IssueHistoryService(_context, userService);
-            var issueHistory = await history.PrepareIssueHistoryDO(newComment.IssueId, SystemAttributeCode.IssueComment, null, oldContent, null, newComment.ContentPlainText, AttributeChangeType.ChangeValue);
+            var issueHistory = await history.PrepareIssueHistoryDO(newComment.IssueId, SystemAttributeCode.IssueComment, null, oldContent, null, newComment.ContentPlainText, AttributeChangeType.Update);
             return issueHistory;
         }
     }

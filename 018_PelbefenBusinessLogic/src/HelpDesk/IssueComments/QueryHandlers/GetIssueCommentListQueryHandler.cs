@@ -27,7 +27,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.HelpDdesk.IssueComment> GetReadDAORepository()
         {
-            return isr.IssueCommentRepository;
+            return _context.IssueCommentRepository;
         }
 
         public async override Task<ICommandResult> Handle(GetIssueCommentListQuery request, CancellationToken cancellationToken)
@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.QueryHandlers
                 if (!await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, (Guid)request.IssueId, AccessLevel.Read))
                     return new CommandResult(ResultStatus.Forbidden);
 
-                return new CommandResult(await isr.IssueCommentRepository.GetAllForIssueAsync((Guid)request.IssueId, request, true));
+                return new CommandResult(await _context.IssueCommentRepository.GetAllForIssueAsync((Guid)request.IssueId, request, true));
             }
 
             // A missing IssueId gives Forbidden, not an unfiltered list.

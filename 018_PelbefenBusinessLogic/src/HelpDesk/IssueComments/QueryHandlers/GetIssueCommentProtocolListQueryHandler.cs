@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.HelpDdesk.IssueComment> GetReadDAORepository()
         {
-            return isr.IssueCommentRepository;
+            return _context.IssueCommentRepository;
         }
 
         public async override Task<ICommandResult> Handle(GetIssueCommentProtocolListQuery request, CancellationToken cancellationToken)
@@ -40,7 +40,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.QueryHandlers
             if (!await _dataPermissionService.AreAccessibleAsync(BusinessObjectType.Issue, request.IssueIds, AccessLevel.Read))
                 return new CommandResult(ResultStatus.Forbidden);
 
-            return new CommandResult(new DataAccessResult<IssueCommentProtocolDto>(await isr.IssueCommentRepository.GetCommentProtocolList(request.IssueIds)));
+            return new CommandResult(new DataAccessResult<IssueCommentProtocolDto>(await _context.IssueCommentRepository.GetCommentProtocolList(request.IssueIds)));
         }
 
     }

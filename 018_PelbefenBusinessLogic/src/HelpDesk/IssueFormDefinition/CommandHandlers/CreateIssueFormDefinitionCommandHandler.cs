@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueFormDefinition.CommandHandlers
                 Id = Guid.NewGuid(),
                 DralaDexId = _context.DralaDexId,
                 Name = request.Name,
-                Module = (int)Module.HelpDesk,
+                Module = (int)MHModule.HelpDesk,
                 BusinessObject = (int)BusinessObjectType.Issue,
                 IsWorkflowForm = request.IsWorkflowForm,
                 Agent = request.Agent,

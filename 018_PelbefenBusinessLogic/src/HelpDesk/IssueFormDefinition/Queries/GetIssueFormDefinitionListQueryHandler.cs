@@ -5,8 +5,9 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
-using Pelbefen.Web.DTO.Core.FormInstance.Commands;
 using Pelbefen.Domain.Entities.Forms;
+using Pelbefen.Shared;
+using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueFormDefinition.Queries
 {
@@ -18,7 +19,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueFormDefinition.Queries
 
         protected override IReadDAORepository<Domain.Entities.Forms.FormDefinition> GetReadDAORepository()
         {
-            return isr.FormDefinitionRepository;
+            return _context.FormDefinitionRepository;
         }
 
         /// <summary>
@@ -28,12 +29,12 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueFormDefinition.Queries
         public override async Task<ICommandResult> Handle(GetIssueFormDefinitionListQuery request, CancellationToken cancellationToken)
 
         {
-            var formDefinitionDao = await isr.FormDefinitionRepository.GetAllIssueFormDefinition(request);
+            var formDefinitionDao = await _context.FormDefinitionRepository.GetAllIssueFormDefinition(request);
             // First fallback: drop the category filter and search again for forms of any category.
             if (formDefinitionDao.Data.Count == 0)
             {
                 request.IssueCategoryId = null;
-                formDefinitionDao = await isr.FormDefinitionRepository.GetAllIssueFormDefinition(request);
+                formDefinitionDao = await _context.FormDefinitionRepository.GetAllIssueFormDefinition(request);
             }
             // Later fallbacks load every form of the requested type regardless of issue filters.
             // Each runs only when all earlier steps found nothing, and only the branch matching
@@ -42,42 +43,42 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueFormDefinition.Queries
             {
                 // A missing form type reads as 0 and only reaches a fallback if one of these enum
                 // values equals 0.
-                if (request.FormType.GetValueOrDefault() == (int)FormType.View)
+                if (request.FormType.GetValueOrDefault() == (int)FormDefinitionType.Issue)
                 {
                     request.IssueCategoryId = null;
-                    formDefinitionDao = await isr.FormDefinitionRepository.GetAllByType((int)FormType.View);
+                    formDefinitionDao = await _context.FormDefinitionRepository.GetAllByType((int)FormDefinitionType.Issue, new DataQuery());
                 }
             }
             if (formDefinitionDao.Data.Count == 0)
             {
-                if (request.FormType.GetValueOrDefault() == (int)FormType.ViewDocument)
+                if (request.FormType.GetValueOrDefault() == (int)FormDefinitionType.Document)
                 {
                     request.IssueCategoryId = null;
-                    formDefinitionDao = await isr.FormDefinitionRepository.GetAllByType((int)FormType.ViewDocument);
+                    formDefinitionDao = await _context.FormDefinitionRepository.GetAllByType((int)FormDefinitionType.Document, new DataQuery());
                 }
             }
             if (formDefinitionDao.Data.Count == 0)
             {
-                if (request.FormType.GetValueOrDefault() == (int)FormType.New)
+                if (request.FormType.GetValueOrDefault() == (int)FormDefinitionType.AnonymousIssue)
                 {
                     request.IssueCategoryId = null;
-                    formDefinitionDao = await isr.FormDefinitionRepository.GetAllByType((int)FormType.New);
+                    formDefinitionDao = await _context.FormDefinitionRepository.GetAllByType((int)FormDefinitionType.AnonymousIssue, new DataQuery());
                 }
             }
             if (formDefinitionDao.Data.Count == 0)
             {
-                if (request.FormType.GetValueOrDefault() == (int)FormType.Edit)
+                if (request.FormType.GetValueOrDefault() == (int)FormDefinitionType.IssueChange)
                 {
                     request.IssueCategoryId = null;
-                    formDefinitionDao = await isr.FormDefinitionRepository.GetAllByType((int)FormType.Edit);
+                    formDefinitionDao = await _context.FormDefinitionRepository.GetAllByType((int)FormDefinitionType.IssueChange, new DataQuery());
                 }
             }
             if (formDefinitionDao.Data.Count == 0)
             {
-                if (request.FormType.GetValueOrDefault() == (int)FormType.Delete)
+                if (request.FormType.GetValueOrDefault() == (int)FormDefinitionType.IssueClose)
                 {
                     request.IssueCategoryId = null;
-                    formDefinitionDao = await isr.FormDefinitionRepository.GetAllByType((int)FormType.Delete);
+                    formDefinitionDao = await _context.FormDefinitionRepository.GetAllByType((int)FormDefinitionType.IssueClose, new DataQuery());
                 }
             }
 

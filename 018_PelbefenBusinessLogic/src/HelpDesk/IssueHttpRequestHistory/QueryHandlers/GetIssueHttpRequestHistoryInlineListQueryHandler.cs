@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueHttpRequestHistory.QueryHandlers
         }
         protected override IReadDAORepository<Domain.Entities.HelpDesk.IssueHttpRequestHistory> GetReadDAORepository()
         {
-            return isr.IssueHttpRequestHistoryRepository;
+            return _context.IssueHttpRequestHistoryRepository;
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueHttpRequestHistory.QueryHandlers
                 {
                     return new CommandResult(ResultStatus.Forbidden);
                 }
-                return new CommandResult(await isr.IssueHttpRequestHistoryRepository.GetAllForIssueInline(request.IssueId.Value, request));
+                return new CommandResult(await _context.IssueHttpRequestHistoryRepository.GetAllForIssueInline(request.IssueId.Value, request));
             }
             return new CommandResult(ResultStatus.InternalServerError, "Parameter IssueId is required.");
 

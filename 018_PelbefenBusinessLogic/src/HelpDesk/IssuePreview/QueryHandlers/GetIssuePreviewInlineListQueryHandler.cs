@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssuePreview.QueryHandlers
         }
         protected override IReadDAORepository<Domain.Entities.HelpDesk.IssuePreview> GetReadDAORepository()
         {
-            return isr.IssuePreviewRepository;
+            return _context.IssuePreviewRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetIssuePreviewInlineListQuery request, CancellationToken cancellationToken)
@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssuePreview.QueryHandlers
             {
                 return new CommandResult(Utilities.ResultStatus.Forbidden);
             }
-            return new CommandResult(await isr.IssuePreviewRepository.GetAllForIssueInline(request.IssueId, request));
+            return new CommandResult(await _context.IssuePreviewRepository.GetAllForIssueInline(request.IssueId, request));
         }
     }
 }

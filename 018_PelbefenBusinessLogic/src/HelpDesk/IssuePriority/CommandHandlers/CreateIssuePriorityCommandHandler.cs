@@ -37,7 +37,7 @@ public class CreateIssuePriorityCommandHandler(DAOContext context, AutoMapper.IM
         // Uniqueness is checked on the text in the current user's language only.
         if(await _context.IssuePriorityRepository.ExistsPriority(name))
             return new CommandResult {
-                CommandStatus = ResultStatus.UnProcessableEntity
+                CommandStatus = ResultStatus.UnprocessableEntity
             }.AddErrorMessage("", $"Ticket priority named {name} already exists!");
 
         var ticketPriority = mapper.Map<Domain.Entities.HelpDesk.IssuePriority>(request);

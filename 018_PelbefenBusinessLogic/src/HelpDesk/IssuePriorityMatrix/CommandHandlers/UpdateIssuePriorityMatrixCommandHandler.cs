@@ -7,7 +7,6 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssuePriorityMatrix.Commands;
-using Pelbefen.Web.DTO.HelpDesk.IssuePriorityMatrix.SearchProxies;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssuePriorityMatrix.CommandHandlers
 {

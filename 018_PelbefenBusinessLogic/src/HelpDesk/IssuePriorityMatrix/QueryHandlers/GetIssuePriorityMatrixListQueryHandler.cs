@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssuePriorityMatrix.QueryHandlers
         }
         protected override IReadDAORepository<Domain.Entities.HelpDesk.IssuePriorityMatrix> GetReadDAORepository()
         {
-            return isr.IssuePriorityMatrixRepository;
+            return _context.IssuePriorityMatrixRepository;
         }
 
         /// <summary>
@@ -28,9 +28,9 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssuePriorityMatrix.QueryHandlers
         /// </summary>
         public override async Task<ICommandResult> Handle(GetIssuePriorityMatrixListQuery request, CancellationToken cancellationToken)
         {
-            var urgencies = (await isr.IssueUrgencyRepository.GetAllAsync()).Data;
-            var impacts = (await isr.IssueImpactRepository.GetAllAsync()).Data;
-            var elements = (await isr.IssuePriorityMatrixRepository.GetAllAsync()).Data;
+            var urgencies = (await _context.IssueUrgencyRepository.GetAllAsync()).Data;
+            var impacts = (await _context.IssueImpactRepository.GetAllAsync()).Data;
+            var elements = (await _context.IssuePriorityMatrixRepository.GetAllAsync()).Data;
 
             foreach (var impact in impacts)
             {
@@ -43,15 +43,15 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssuePriorityMatrix.QueryHandlers
                         var newEl = new Domain.Entities.HelpDesk.IssuePriorityMatrix(impact.Id, urgency.Id)
                         {
                             Id = Guid.NewGuid(),
-                            DralaDexId = isr.DralaDexId
+                            DralaDexId = _context.DralaDexId
                         };
-                        await isr.IssuePriorityMatrixRepository.AddAsync(newEl);
+                        await _context.IssuePriorityMatrixRepository.AddAsync(newEl);
                     }
                 }
             }
 
             // Commit before the base read so the newly added cells appear in the listed result.
-            await isr.CommitAsync();
+            await _context.CommitAsync();
             return await base.Handle(request, cancellationToken);
         }
     }

@@ -7,7 +7,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Shared.Constants;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelationContext.Commands;
@@ -33,7 +32,7 @@ public class CreateIssueRelationContextCommandHandler(DAOContext context, AutoMa
         //Check if ticket relation already exists
         if(await _context.IssueRelationContextRepository.ExistsRelationContext(request.Name, (int)request.RelationType))
             return new CommandResult {
-                CommandStatus = ResultStatus.UnProcessableEntity
+                CommandStatus = ResultStatus.UnprocessableEntity
             }.AddErrorMessage("", $"Ticket relation named {request.Name} already exists in this context!");
 
         // Passed all validations -> add ticket relation

@@ -35,7 +35,7 @@ public class RemoveIssueRelationContextCommandHandler(DAOContext context, IMappe
         // base handler.
         if(ticketRelation != null && ticketRelation.UserDefined == false)
             return new CommandResult {
-                CommandStatus = ResultStatus.UnProcessableEntity
+                CommandStatus = ResultStatus.UnprocessableEntity
             }.AddErrorMessage("", "System issue relation context can not be removed!");
 
         // Passed all validations -> Remove ticket relation

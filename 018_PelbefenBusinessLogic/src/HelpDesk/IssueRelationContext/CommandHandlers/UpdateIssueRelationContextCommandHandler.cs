@@ -36,7 +36,7 @@ public class UpdateIssueRelationContextCommandHandler(DAOContext context, IMappe
         // targets a different id.
         if(ticketRelation != null && ticketRelation.UserDefined == false)
             return new CommandResult {
-                CommandStatus = ResultStatus.UnProcessableEntity
+                CommandStatus = ResultStatus.UnprocessableEntity
             }.AddErrorMessage("", "System ticket relation context can not be updated!");
 
         // Check if ticket relation exists

@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueStatus.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.HelpDdesk.IssueStatus> GetReadDAORepository()
         {
-            return isr.IssueStatusRepository;
+            return _context.IssueStatusRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetIssueStatusListInlineListQuery request, CancellationToken cancellationToken)
@@ -42,7 +42,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueStatus.QueryHandlers
             // closing query below.
             if (request.IssueCategoryId.HasValue && !request.IsClosing)
             {
-                result = await isr.IssueStatusRepository.GetAllForListByCategory(request.IssueCategoryId.Value, request.IssueTypeId, request.AvailableForComment, request);
+                result = await _context.IssueStatusRepository.GetAllForListByCategory(request.IssueCategoryId.Value, request.IssueTypeId, request.AvailableForComment, request);
             }
 
             // An empty category result falls back to the general list, so a category with no
@@ -51,11 +51,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueStatus.QueryHandlers
             {
                 if (request.IsClosing)
                 {
-                    result = await isr.IssueStatusRepository.GetAllForListClosing(request.IssueTypeId, request);
+                    result = await _context.IssueStatusRepository.GetAllForListClosing(request.IssueTypeId, request);
                 }
                 else
                 {
-                    result = await isr.IssueStatusRepository.GetAllForListAsync(request.IssueTypeId, request.AvailableForComment, request);
+                    result = await _context.IssueStatusRepository.GetAllForListAsync(request.IssueTypeId, request.AvailableForComment, request);
                 }
             }
 
@@ -63,7 +63,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueStatus.QueryHandlers
             // chosen, so they appear for any ticket type.
             if (request.IssueCategoryId.HasValue)
             {
-                var withNoType = await isr.IssueStatusRepository.GetAllForListByCategoryWithNoIssueType(request.IssueCategoryId, request.IsClosing, request.AvailableForComment, request);
+                var withNoType = await _context.IssueStatusRepository.GetAllForListByCategoryWithNoIssueType(request.IssueCategoryId, request.IsClosing, request.AvailableForComment, request);
 
                 result.Data.AddRange(withNoType.Data);
             }

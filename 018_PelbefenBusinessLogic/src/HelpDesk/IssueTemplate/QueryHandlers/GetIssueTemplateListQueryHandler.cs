@@ -16,13 +16,13 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueTemplate.QueryHandlers
     /// </summary>
     public class GetIssueTemplateListQueryHandler(DAOContext context, IMapper mapper) : GetListQueryHandler<GetIssueTemplateListQuery, Domain.Entities.HelpDesk.IssueTemplate>(context, mapper), IRequestHandler<GetIssueTemplateListQuery, ICommandResult>
     {
-        protected override IReadDAORepository<Domain.Entities.HelpDesk.IssueTemplate> GetReadDAORepository() => isr.IssueTemplateRepository;
+        protected override IReadDAORepository<Domain.Entities.HelpDesk.IssueTemplate> GetReadDAORepository() => _context.IssueTemplateRepository;
 
         public async override Task<ICommandResult> Handle(GetIssueTemplateListQuery request, CancellationToken cancellationToken)
         {
             // The repository gets the ticket type id along with the request, so only that type's
             // templates come back.
-            return new CommandResult(await isr.IssueTemplateRepository.GetAllAsync(request.IssueTypeId, request));
+            return new CommandResult(await _context.IssueTemplateRepository.GetAllAsync(request.IssueTypeId, request));
         }
     }
 }

@@ -49,7 +49,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueType.CommandHandlers
             {
                 var result = new CommandResult
                 {
-                    CommandStatus = Utilities.ResultStatus.Conflicted
+                    CommandStatus = Utilities.ResultStatus.Conflict
                 };
 
                 result.AddErrorMessage("", $"Ticket Status named {nameText} already exists!");

@@ -2,12 +2,9 @@ using AutoMapper;
 
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Utilities;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Exceptions;
 using Pelbefen.Utilities;
 
 using MediatR;
@@ -39,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueType.CommandHandlers
             {
                 // Returns Conflicted with a message instead of throwing, so callers check the
                 // result status.
-                return new CommandResult(ResultStatus.Conflicted, "Cannot remove system status");
+                return new CommandResult(ResultStatus.Conflict, "Cannot remove system status");
             }
 
             return await base.Handle(request, cancellationToken);

@@ -6,7 +6,6 @@ using Pelbefen.BusinessLogic.Extensions;
 using Pelbefen.BusinessLogic.Services.Settings;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
 
 using MediatR;
@@ -14,7 +13,6 @@ using MediatR;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueStatus.Commands;
-using Pelbefen.Web.DTO.HelpDesk.Priority;
 using Pelbefen.Web.DTO.Settings.Translation;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueType.CommandHandlers
@@ -53,7 +51,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueType.CommandHandlers
                 // The translation has already been saved when this conflict is returned.
                 var result = new CommandResult
                 {
-                    CommandStatus = Utilities.ResultStatus.Conflicted
+                    CommandStatus = Utilities.ResultStatus.Conflict
                 };
 
                 result.AddErrorMessage("", $"Ticket Status named {nameText} already exists!");

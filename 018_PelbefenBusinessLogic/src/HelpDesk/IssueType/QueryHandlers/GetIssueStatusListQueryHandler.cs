@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueType.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.HelpDdesk.IssueStatus> GetReadDAORepository()
         {
-            return isr.IssueStatusRepository;
+            return _context.IssueStatusRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetIssueStatusListQuery request, CancellationToken cancellationToken)
@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueType.QueryHandlers
             // Unlike the inline list, the category query also runs for closing requests.
             if (request.IssueCategoryId.HasValue)
             {
-                result = await isr.IssueStatusRepository.GetAllByCategory(request.IssueCategoryId.Value, request.IssueTypeId, request.AvailableForComment, request);
+                result = await _context.IssueStatusRepository.GetAllByCategory(request.IssueCategoryId.Value, request.IssueTypeId, request.AvailableForComment, request);
             }
 
             // Falls back only when the category query was not run or returned no rows.
@@ -48,7 +48,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueType.QueryHandlers
                 {
                     // The closing query receives no request options, so paging, filters and name
                     // entries from the request do not apply to it.
-                    result = await isr.IssueStatusRepository.GetAllClosing(request.IssueTypeId);
+                    result = await _context.IssueStatusRepository.GetAllClosing(request.IssueTypeId);
                 }
                 else
                 {
@@ -56,7 +56,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueType.QueryHandlers
                     // translated name null.
                     request.AddWith("Name.Entries");
 
-                    result = await isr.IssueStatusRepository.GetAllAsync(request.IssueTypeId, request.AvailableForComment, request);
+                    result = await _context.IssueStatusRepository.GetAllAsync(request.IssueTypeId, request.AvailableForComment, request);
                 }
             }
 
@@ -65,7 +65,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueType.QueryHandlers
                 var dto = mapper.Map<IssueStatusDto>(x);
 
                 // A null name leaves the translated name null.
-                dto.NameTranslated = x.Name?.GetText(isr.UserLanguage);
+                dto.NameTranslated = x.Name?.GetText(_context.UserLanguage);
 
                 return dto;
             }));

@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueType.QueryHandlers
             return new CommandResult
             {
                 Data = new List<Guid?> { id },
-                CommandStatus = Utilities.ResultStatus.Completed
+                CommandStatus = Utilities.ResultStatus.OK
             };
         }
     }

@@ -9,6 +9,8 @@ using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueUrgency;
 using Pelbefen.Web.DTO.HelpDesk.IssueUrgency.Queries;
+using Microsoft.Extensions.Localization;
+using Pelbefen.Domain.Entities.Translations;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueUrgency.QueryHandlers;
 
@@ -32,7 +34,7 @@ public class GetIssueUrgencyListInlineListQueryHandler
 	{
 		// Translation entries must be loaded with the name, otherwise GetText has nothing to pick
 		// from.
-		request.AddWith(nameof(Domain.Entities.HelpDdesk.IssueUrgency.Name) + "." + nameof(LocalizedString.Entries));
+		request.AddWith(nameof(Domain.Entities.HelpDdesk.IssueUrgency.Name) + "." + nameof(Translation.Entries));
 		return new CommandResult(
 			(await GetReadDAORepository().GetAllAsync(request))
 			.Convert<IssueUrgencyListDto>(x => new IssueUrgencyListDto()

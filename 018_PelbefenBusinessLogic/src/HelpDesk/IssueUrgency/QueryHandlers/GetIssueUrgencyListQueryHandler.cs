@@ -9,6 +9,8 @@ using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueUrgency;
 using Pelbefen.Web.DTO.HelpDesk.IssueUrgency.Queries;
+using Microsoft.Extensions.Localization;
+using Pelbefen.Domain.Entities.Translations;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueUrgency.QueryHandlers;
 
@@ -31,7 +33,7 @@ public class GetIssueUrgencyListQueryHandler
 	public override async Task<ICommandResult> Handle(GetIssueUrgencyListQuery request, CancellationToken cancellationToken)
 	{
 		// Loads the name's translation entries so GetText can resolve the user's language.
-		request.AddWith(nameof(Domain.Entities.HelpDdesk.IssueUrgency.Name) + "." + nameof(LocalizedString.Entries));
+		request.AddWith(nameof(Domain.Entities.HelpDdesk.IssueUrgency.Name) + "." + nameof(Translation.Entries));
 		return new CommandResult(
 			(await GetReadDAORepository().GetAllAsync(request))
 			.Convert<IssueUrgencyDto>(x =>

@@ -7,6 +7,8 @@ using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueUrgency;
 using Pelbefen.Web.DTO.HelpDesk.IssueUrgency.Queries;
+using Microsoft.Extensions.Localization;
+using Pelbefen.Domain.Entities.Translations;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueUrgency.QueryHandlers;
 
@@ -31,7 +33,7 @@ public class GetIssueUrgencyQueryHandler
 	{
 			// The name's translation entries are included so the translation lookup below can
 			// work.
-			request.AddWith(nameof(Domain.Entities.HelpDdesk.IssueUrgency.Name) + "." + nameof(LocalizedString.Entries));
+			request.AddWith(nameof(Domain.Entities.HelpDdesk.IssueUrgency.Name) + "." + nameof(Translation.Entries));
 			return new CommandResult(
 			(await GetReadDAORepository().GetAsync(request.Id, request))
 			.Convert<IssueUrgencyDto>(x =>

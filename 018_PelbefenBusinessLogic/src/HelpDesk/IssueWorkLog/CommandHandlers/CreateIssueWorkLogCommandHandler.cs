@@ -11,11 +11,9 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.HelpDdesk.BusinessLogic.CommandHandlers;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Utilities.Extensions.StringExtensions;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueWorkLog;
 using Pelbefen.Web.DTO.HelpDesk.IssueWorkLog.Commands;
@@ -25,6 +23,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Pelbefen.Utilities;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueWorkLog.CommandHandlers;
 
@@ -111,7 +110,7 @@ public class CreateIssueWorkLogCommandHandler : CreateCommandHandler<CreateIssue
       var workTime = dao.WorkStop - dao.WorkDate;
       var issueTime = DateTime.Now - issue.CreatedDate;
       if (workTime > issueTime!.Value.Add(-TimeSpan.FromMinutes(5))) {
-        return new CommandResult(ResultStatus.ValidationError, "Work time cannot be greater than issue duration!");
+        return new CommandResult(ResultStatus.UnprocessableEntity, "Work time cannot be greater than issue duration!");
       }
     }
 
@@ -120,7 +119,7 @@ public class CreateIssueWorkLogCommandHandler : CreateCommandHandler<CreateIssue
       var maxTime = TimeSpan.FromMinutes(maxContinousTimeMinutes);
       // Convert configured minutes into a TimeSpan
       if (workTime > maxTime) {
-        return new CommandResult(ResultStatus.ValidationError,
+        return new CommandResult(ResultStatus.UnprocessableEntity,
             localizer["Work time cannot be greater than {0} minutes!"].Value.Replace("{0}", maxContinousTimeMinutes.ToString()));
       }
     }
@@ -131,19 +130,19 @@ public class CreateIssueWorkLogCommandHandler : CreateCommandHandler<CreateIssue
     var creationResult = new CommandResult(dao.Id);
 
     //rule invokem
-    if (creationResult.CommandStatus == ResultStatus.Ok) {
+    if (creationResult.CommandStatus == ResultStatus.OK) {
 
       var worklog = (await _context.IssueWorkLogRepository.GetAsync(creationResult.Id!.Value)).Data[0];
 
       using var context2 = contextFactory.CreateContextForHorizon(_context.DralaDexId);
 
       logger.LogDebug($"Work time registered [{worklog.Id}].");
-      await new RulesInvoker(EventType.WorklogActivity,
+      await new RulesInvoker(EventType.RegisteredNewWorklog,
           new System.Collections.Generic.List<BaseModel> { issue, worklog },
-          context2, isp).Invoke();
+          context2, serviceProvider).Invoke();
     }
 
-    await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, issue.Id, ItemChangeType.Updated);
+    await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, issue.Id, ItemChangeType.Update);
 
     return creationResult;
   }

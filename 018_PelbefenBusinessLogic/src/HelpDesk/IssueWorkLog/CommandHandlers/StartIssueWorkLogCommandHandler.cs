@@ -17,6 +17,7 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueWorkLog.Commands;
+using Pelbefen.Domain.Entities.Common;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueWorkLog.CommandHandlers;
 
@@ -89,19 +90,19 @@ public class StartIssueWorkLogCommandHandler
 			{
 				logger!.LogDebug($"Work time stopped [{workLog.Id}].");
 				var issueDb = (await _context.IssueRepository.GetAsNoTrackingAsync(workLog.IssueId)).Data.FirstOrDefault();
-				await new RulesInvoker(EventType.Issue_WorkTimeStopped, new() { issueDb!, workLog }, _context, _serviceProvider).Invoke();
+				await new RulesInvoker(EventType.StopWorkWorklog, new List<BaseModel>() { issueDb!, workLog }, _context, serviceProvider).Invoke();
 			}
 		}
 
 		// command
 		var creationResult = new CommandResult(dao.Id);
 
-		if (creationResult.CommandStatus == Utilities.ResultStatus.Succesful)
+		if (creationResult.CommandStatus == Utilities.ResultStatus.OK)
 		{
 			// rules
 			var createdEntityDb = (await _context.IssueWorkLogRepository.GetAsNoTrackingAsync(creationResult.Id!.Value)).Data.FirstOrDefault();
 			logger!.LogDebug($"Work time started [{createdEntityDb!.Id}].");
-			await new RulesInvoker(EventType.Issue_WorkTimeStarted, new() { issue, createdEntityDb }, _context, _serviceProvider).Invoke();
+			await new RulesInvoker(EventType.StartNewWorklog, new List<BaseModel>() { issue, createdEntityDb }, _context, serviceProvider).Invoke();
 		}
 
 		// The info message is added only when at least one other entry was stopped.
@@ -110,7 +111,7 @@ public class StartIssueWorkLogCommandHandler
 			creationResult.AddInfoMessage("", "Other active worklogs have been stopped.");
 		}
 
-		await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Incident, issue.Id, ItemChangeType.Updated);
+		await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Incident, issue.Id, ItemChangeType.Update);
 
 		return creationResult;
 	}

@@ -17,6 +17,7 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.IssueWorkLog.Commands;
+using Pelbefen.Domain.Entities.Common;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.IssueWorkLog.CommandHandlers;
 
@@ -60,7 +61,7 @@ public class StopIssueWorkLogCommandHandler
 		var dao = worklogResult.Data.FirstOrDefault();
 
 		if (dao == null)
-			return new CommandResult(Utilities.ResultStatus.Error, "Worklog with given id does not exist!");
+			return new CommandResult(Utilities.ResultStatus.InternalServerError, "Worklog with given id does not exist!");
 
 		dao.Assign(request);
 		// The stop time is derived from the start plus the minutes carried by the request.
@@ -85,14 +86,14 @@ public class StopIssueWorkLogCommandHandler
 		// Committed before rules run so the re-read entity reflects the cap.
 		await _context.CommitAsync();
 
-		if (commandResult.CommandStatus == Utilities.ResultStatus.Succesful)
+		if (commandResult.CommandStatus == Utilities.ResultStatus.OK)
 		{
 			var editedEntityDb = (await _context.IssueWorkLogRepository.GetAsNoTrackingAsync(commandResult.Id.Value)).Data.FirstOrDefault();
 			logger!.LogDebug($"Work time stopped [{editedEntityDb!.Id}].");
-			await new RulesInvoker(EventType.Issue_WorkTimeStopped, new() { issue, editedEntityDb }, _context, _serviceProvider).Invoke();
+			await new RulesInvoker(EventType.StopWorkWorklog, new List<BaseModel>() { issue, editedEntityDb }, _context, iss).Invoke();
 		}
 
-		await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Incident, issue.Id, ItemChangeType.Updated);
+		await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Incident, issue.Id, ItemChangeType.Update);
 
 		return commandResult;
 	}

@@ -30,20 +30,20 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueWorkLog.QueryHandlers
 
         protected override IReadDAORepository<Issue> GetReadDAORepository()
         {
-            return this.isr.IssueRepository;
+            return this._context.IssueRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetIssueDailyCloseAvgReportDataListQuery request, CancellationToken cancellationToken)
         {
             // The builder receives the calling user service, so results can depend on who is
             // asking.
-            var rb = new ServiceDeskCustomReportDataBuilder(isr, callingUserService);
+            var rb = new ServiceDeskCustomReportDataBuilder(_context, callingUserService);
             var result = new DataAccessResult<IssueDailyCloseAvgDto>(await rb.IssueDailyCloseAvgData(request, request.Aggregate, request.SubAggregate, request.ScheduleDefinitionId));
             // Page size zero marks the result as one unpaged set, which a report consumer expects.
             result.SetPageSize(0);
             return new CommandResult(result)
             {
-                CommandStatus = Utilities.ResultStatus.Success,
+                CommandStatus = Utilities.ResultStatus.OK,
             };
         }
     }

@@ -1,7 +1,6 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Entities;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Web.DTO.HelpDesk.IssueWorkLog.Queries;

@@ -5,16 +5,13 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Reports;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Entities;
 
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Shared.Reports;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Extensions.ListExtensions;
 
-using Pelbefen.Utilities.Extensions.StringExtensions;
 
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Reports.ReportData;
@@ -40,14 +37,14 @@ public class GetIssueWorkTypeWorkTimeSummaryDataListQueryHandler : IRequestHandl
   public async Task<ICommandResult> Handle(GetIssueWorkTypeWorkTimeSummaryDataListQuery request, CancellationToken cancellationToken) {
     var accessLevels = await conditionalService.GetWorkLogDataAccessLevel();
     var service = new ServiceDeskCustomReportDataBuilder(context, callingUserService);
-    var periods = await service.IssueWorkTypeWorkTimeSummaryData(request, EReportUnitType.month, null, accessLevels);
+    var periods = await service.IssueWorkTypeWorkTimeSummaryData(request, request.UnitType, null, accessLevels);
 
     var result = new DataAccessResult<IssueWorkTypeWorkTimeSummaryDataDto>(periods);
     result.SetPageSize(periods.Count);
 
     return new CommandResult(result)
     {
-      CommandStatus = ResultStatus.Ok
+      CommandStatus = ResultStatus.OK
     };
   }
 

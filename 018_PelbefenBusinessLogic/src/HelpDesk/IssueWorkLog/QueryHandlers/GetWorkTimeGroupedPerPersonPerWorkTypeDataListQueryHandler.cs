@@ -5,16 +5,13 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Reports;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Entities;
 
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Shared.Reports;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.Extensions.ListExtensions;
 
-using Pelbefen.Utilities.Extensions.StringExtensions;
 
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Reports.ReportData;
@@ -40,7 +37,7 @@ public class GetWorkTimeGroupedPerPersonPerWorkTypeDataListQueryHandler : IReque
     var accessLevels = await conditionalService.GetWorkLogDataAccessLevel();
     var service = new ServiceDeskReportDataBuilder(context, callingUserService);
     return new CommandResult(await service.GetReportWorkTimeGroupedPerPersonPerWorkType(request, request.UnitType,
-      request.UnitTypeMask, request.WorkLogColumn, accessLevels)) { CommandStatus = ResultStatus.Ok };
+      request.UnitTypeMask, request.WorkLogColumn, accessLevels)) { CommandStatus = ResultStatus.OK };
   }
 
 }

@@ -84,7 +84,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
                     var returnResult = new IssueApprovalResultDto {ApprovalResult = approval.ApprovalResult, ApprovalOrRejectDate = approval.ApprovedOrRejectedDate};
 
-                    return new CommandResult(ResultStatus.GONE, "Token expired!")
+                    return new CommandResult(ResultStatus.Gone, "Token expired!")
                     {
                         Data = returnResult
                     };
@@ -147,7 +147,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                         ? localizer["Acceptance has already been confirmed"].Value
                         : localizer["Acceptance has already been rejected"].Value;
 
-                    return new CommandResult(ResultStatus.GONE, message)
+                    return new CommandResult(ResultStatus.Gone, message)
                     {
                         Data = returnResult
                     };

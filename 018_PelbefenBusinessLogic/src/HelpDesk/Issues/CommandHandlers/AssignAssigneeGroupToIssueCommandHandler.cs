@@ -112,7 +112,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             }
 
             // Other users are notified only after the assignment finished without an exception.
-            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.Id, ItemChangeType.Updated);
+            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.Id, ItemChangeType.Update);
             return new CommandResult(request.Id);
         }
     }

@@ -81,18 +81,18 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                 {
                     AssignObserverGroupToIssueAction observerGroupAction = new AssignObserverGroupToIssueAction(
                         issueId: request.Id,
-                        ruleActionParams: new AssignObserverGroupToIssueActionParams
+                        _params: new AssignObserverGroupToIssueActionParams
                         {
                             ObserverGroupId = observerGroupId,
                         },
                         context: context,
-                        userService: callingUserService,
+                        callingUserService: callingUserService,
                         serviceProvider: serviceProvider);
                     await observerGroupAction.DoActionAsync();
                 }
             }
 
-            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.Id, ItemChangeType.Updated);
+            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.Id, ItemChangeType.Update);
 
             var issueUserAccessService = new IssueUserAccessService(context);
             // The ticket is queued after notification so user access to it is recomputed with the

@@ -9,7 +9,6 @@ using Pelbefen.BusinessLogic.Common;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.Services.HelpDesk.Issue;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
@@ -95,7 +94,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                 // when something was written.
                 if (await context.CommitAsync() > 0)
                 {
-                    var invoker = new RulesInvoker(EventType.AssignSolution, issue, context, serviceProvider);
+                    var invoker = new RulesInvoker(EventType.AddedSolutionToIssue, issue, context, serviceProvider);
                     await invoker.Invoke();
                 }
             }

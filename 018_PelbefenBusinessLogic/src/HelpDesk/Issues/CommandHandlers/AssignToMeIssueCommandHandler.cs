@@ -28,6 +28,8 @@ using XSystem = System.DateTime;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 {
+    using IssueRelationContext = Pelbefen.Domain.Entities.HelpDesk.IssueRelationContext;
+    using IssueRelation = Pelbefen.Domain.Entities.HelpDesk.IssueRelation;
     /// <summary>
     /// Assigns the calling agent to an open ticket as its assignee, built on the shared create
     /// handler over ticket relations.
@@ -89,16 +91,15 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
                 AssignPersonListToIssueAction assigne = new AssignPersonListToIssueAction(
                     issueId: request.IssueId,
-                    ruleActionParams: new AssignPersonListToIssueActionParams
+                    _params: new AssignPersonListToIssueActionParams
                     {
                         PersonIds = new List<Guid> { callingUserService.UserId },
                         RelationContextId = relationContext.Id,
                         AddAnotherAssigneePerson = false
                     },
                     context: _context,
-                    userService: callingUserService,
-                    serviceProvider: serviceProvider,
-                    issueClaim: true);
+                    callingUserService: callingUserService,
+                    serviceProvider: serviceProvider);
                 await assigne.DoActionAsync();
             }
             catch (HttpException ex)
@@ -120,7 +121,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
             // Notification follows only a successful assignment; failures return before reaching
             // it.
-            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.IssueId, ItemChangeType.Updated);
+            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.IssueId, ItemChangeType.Update);
             return new CommandResult(request.IssueId);
         }
     }

@@ -79,14 +79,13 @@ public class CancelIssueWorkflowStageActionCommandHandler : UpdateCommandHandler
                     IssueWorkflowStageActionEntity.IssueId.Value,
                     SystemAttributeCode.IssueWorkflowStageAction,
                     null,
-                    $"{actionInvoker} ({issueWorkflowStageAction.NameWithStage})",
-                    null
+                    $"{actionInvoker} ({issueWorkflowStageAction.NameWithStage})"
            );
 
             await _context.IssueHistoryRepository.AddAsync(issueHistory);
 
             await _context.CommitAsync();
-            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, IssueWorkflowStageActionEntity.IssueId.GetValueOrDefault(), ItemChangeType.EditAction);
+            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, IssueWorkflowStageActionEntity.IssueId.GetValueOrDefault(), ItemChangeType.Update);
             await new IssueUserAccessService(_context).AddIssueToQueue(IssueWorkflowStageActionEntity.IssueId);
         }
 

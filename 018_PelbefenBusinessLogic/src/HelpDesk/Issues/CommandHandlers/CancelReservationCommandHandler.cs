@@ -62,7 +62,7 @@ public class CancelReservationCommandHandler : IRequestHandler<CancelReservation
         }
 
 
-        await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.Id, ItemChangeType.Edit);
+        await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.Id, ItemChangeType.Update);
         return new CommandResult(request.Id);
     }
 }

@@ -37,7 +37,7 @@ public class CancelSLACommandHandler : IRequestHandler<CancelSLACommand, IComman
             return new CommandResult(ResultStatus.Forbidden);
         }
 
-        if (sla.SLAStatus == IssueSLAStatus.Deadlined)
+        if (sla.SLAStatus == IssueSLAStatus.Completed)
         {
             return new CommandResult() { CommandStatus = ResultStatus.Conflict, };
         }
@@ -55,6 +55,6 @@ public class CancelSLACommandHandler : IRequestHandler<CancelSLACommand, IComman
 
         await context.CommitAsync();
 
-        return new CommandResult() { CommandStatus = ResultStatus.Ok, };
+        return new CommandResult() { CommandStatus = ResultStatus.OK, };
     }
 }

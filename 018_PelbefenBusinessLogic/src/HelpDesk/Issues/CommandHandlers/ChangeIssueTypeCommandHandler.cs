@@ -4,15 +4,12 @@ using Microsoft.Extensions.Localization;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.HelpDesk.Resources.HelpDesk.Bussiness;
-using Pelbefen.BusinessLogic.HelpDesk.Services.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Constants;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -81,8 +78,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                 // Rules run only if the repository reports a change, and only after it is saved.
                 // The "Before" rules therefore run after the edit too, always ahead of the
                 // ChangeIssueType rules.
-                await new RulesInvoker(EventType.BeforeChangeIssueType, new Domain.Entities.HelpDdesk.Issue { Id = request.Id }, context, serviceProvider, null).Invoke();
-                await new RulesInvoker(EventType.ChangeIssueType, new Domain.Entities.HelpDdesk.Issue { Id = request.Id }, context, serviceProvider, null).Invoke();
+                await new RulesInvoker(EventType.ChangedIssueType, new Domain.Entities.HelpDdesk.Issue { Id = request.Id }, context, serviceProvider, null).Invoke();
             }
             // Rule failures are not caught here and propagate to the caller.
             return commandResult;

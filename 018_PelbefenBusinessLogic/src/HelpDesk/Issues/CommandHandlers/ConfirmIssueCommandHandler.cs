@@ -54,7 +54,7 @@ public class ConfirmIssueCommandHandler(DAOContext context, IServiceProvider ser
         }
 
         var issueConfirmationService = new IssueConfirmationService(context, callingUserService, serviceProvider);
-        await issueConfirmationService.ConfirmIssue(request.Id, IssueConfirmationType.Info);
+        await issueConfirmationService.ConfirmIssue(request.Id, IssueConfirmationType.System);
 
         try
         {

@@ -15,11 +15,9 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.DevicesDiscovery.Domain.Entities.Common;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Exceptions;
-using Pelbefen.Shared.Logging;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -27,6 +25,8 @@ using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issues;
 using System.Diagnostics.CodeAnalysis;
+using Pelbefen.DataAccess.Core.Helpers;
+using Pelbefen.Domain.Entities.Users;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers;
 
@@ -64,7 +64,7 @@ public class CreateIssueAnonymousCommandHandler :
         var issueCat = (await context.IssueCategoryRepository.GetBySystemTypeCode(SystemCategoryCode.AnonymousIncident)).Data?.FirstOrDefault();
 
         var query = new DataQuery().AddWith("DomainController")
-                                   .AddWith(nameof(UserLoginExt.DefaultUserIdentity));
+                                   .AddWith(nameof(UserLogin.DefaultUserIdentity));
         // Indexing with [0] throws if no "anonymous.user" login exists in this tenant; the handler
         // assumes it is always seeded.
         var anonymousLogin = (await context.UserLoginRepository.GetAllByUsernameWithDefaultIdentityAndDomainController("anonymous.user", query)).Data[0];
@@ -91,7 +91,7 @@ public class CreateIssueAnonymousCommandHandler :
         // attachment links both refer to this issue.
         issue.Id = Guid.NewGuid();
 
-        var modelStateErrorMessage = await new AttributeService(context).Validate(issue, request.AttributeValueList);
+        var modelStateErrorMessage = await new AttributeService(context, MHModule.HelpDesk, BusinessObjectType.Issue).Validate(issue, request.AttributeValueList);
 
         if (!string.IsNullOrEmpty(modelStateErrorMessage))
         {
@@ -133,11 +133,11 @@ public class CreateIssueAnonymousCommandHandler :
             {
                 // IssueCreated rules always run; IncidentCreated rules run as well when the type
                 // is the system incident type.
-                await new RulesInvoker(EventType.IssueCreated, addedIssue!, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.RegisteredNewIssue, addedIssue!, context, serviceProvider).Invoke();
 
                 if (addedIssue!.IssueTypeId == incidentType!.Id)
                 {
-                    await new RulesInvoker(EventType.IncidentCreated, addedIssue!, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewIcident, addedIssue!, context, serviceProvider).Invoke();
                 }
                 var slaBinder = new SLABinder(addedIssue!.Id, context, callingUserService, serviceProvider);
                 await slaBinder.Bind();

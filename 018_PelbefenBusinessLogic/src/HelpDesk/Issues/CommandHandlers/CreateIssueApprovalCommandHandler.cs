@@ -77,11 +77,7 @@ public class CreateIssueApprovalCommandHandler :
         // the current stage.
         await issueApprovalService.AddApprovals(
             JsonConvert.SerializeObject(request),
-            lastWorkflowNodeApprovalIterationNumber,
-            SentToCurrentStageOnly: true,
-            approvalAssignedUserId: null,
-            delegateApprovalUserId: null,
-            delegatedApprovalUserId: null);
+            lastWorkflowNodeApprovalIterationNumber);
         return new CommandResult()
         {
             CommandStatus = ResultStatus.OK,

@@ -5,28 +5,19 @@ using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.HelpDesk.Expressions.CodeResolver;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
-using Pelbefen.BusinessLogic.HelpDesk.Services.Users;
 using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.BusinessLogic.Services.Core;
-using Pelbefen.BusinessLogic.Services.HelpDesk.Calendar;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Services.HelpDesk.SLAs;
-using Pelbefen.BusinessLogic.Services.HelpDesk.Utilities;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Workflows;
-using Pelbefen.Constants.Constants;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Models.AssetManagement.Products;
-using Pelbefen.DataAccess.Entities.Models.HelpDdesk.Tags;
-using Pelbefen.DataAccess.Entities.Models.Users;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.Core.Documents;
-using Pelbefen.Domain.Entities.FileSystem;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.Tags;
 using Pelbefen.Domain.Entities.Users;
@@ -84,7 +75,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             }
             catch (Exception ex)
             {
-                return new CommandResult(ResultStatus.HttpInternalServerError, ex.Message);
+                return new CommandResult(ResultStatus.InternalServerError, ex.Message);
             }
         }
 
@@ -99,7 +90,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             // yields null and the check is skipped for every request.
             if (reservationTypeId is not null && reservationTypeId == request.IssueTypeId)
                 if (!await HasNoReservationConflictsAsync(request))
-                    return new CommandResult(ResultStatus.HttpConflict, _localizer["There is a conflict with others reservations."].Value);
+                    return new CommandResult(ResultStatus.Conflict, _localizer["There is a conflict with others reservations."].Value);
 
 
             // Passing 0 and 0 with an empty query loads every attribute definition for the
@@ -127,7 +118,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             var errorMessage = await new AttributeService(_context, MHModule.CMDB, Shared.Common.BusinessObjectType.Issue)
                 .Validate(issue, request.AttributeValueList);
             if (!string.IsNullOrEmpty(errorMessage))
-                return new CommandResult(ResultStatus.HttpUnprocessableEntity, errorMessage);
+                return new CommandResult(ResultStatus.UnprocessableEntity, errorMessage);
 
             //Get SubAttributes for AttributesAssets and AttributesConfigurationItems
             var attributeIds = request.AttributeValueList
@@ -160,7 +151,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             // The issue is added before any relation is linked, because every relation update is
             // keyed by issue.Id.
             await _context.IssueRepository.AddAsync(issue);
-            var issueRelationService = new IssueRelationService(_context, _callingUserService, isp);
+            var issueRelationService = new IssueRelationService(_context, _callingUserService, serviceProvider);
             if (issue.Documents != null)
                 await issueRelationService.UpdateDocuments(issue.Id, issue.Documents.Select(x => x.Id).ToList());
 
@@ -228,7 +219,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             // Inline content images go in as file attachments with isInline set, separate from the
             // ordinary attachments linked above.
             if (request.ContentAttachmentIds != null)
-                await issueRelationService.UpdateFileAttachments(issue.Id, request.ContentAttachmentIds, isInline: true);
+                await issueRelationService.UpdateFileAttachments(issue.Id, request.ContentAttachmentIds, contentAttachments: true);
 
             if (issue.Organizations != null)
                 await issueRelationService.UpdateOrganizations(issue.Id, issue.Organizations.Select(x => x.Id).ToList());
@@ -261,37 +252,37 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                 var problemTypeId = await _context.IssueTypeRepository.GetIssueTypeIdBySystemCode(IssueTypeCode.Problem);
 
                 // Executing Rules for creation Hooks
-                await new RulesInvoker(EventType.OnIssueUpdate, addedIssue, _context, isp)
+                await new RulesInvoker(EventType.RegisteredNewIssue, addedIssue, _context, serviceProvider)
                     .Invoke(); //Fire business rules processing
 
                 // Only the first branch tests the reloaded issue's type, while the others test the
                 // in-memory issue. At most one type-specific creation event fires, and types
                 // outside these five fire none.
                 if (addedIssue.IssueTypeId == incidentTypeId)
-                    await new RulesInvoker(EventType.OnCreateIssueIncident, addedIssue, _context, isp)
+                    await new RulesInvoker(EventType.RegisteredNewIcident, addedIssue, _context, serviceProvider)
                         .Invoke(); //Fire business rules processing for incident
                 else if (issue.IssueTypeId == taskTypeId)
-                    await new RulesInvoker(EventType.OnCreateIssueTask, addedIssue, _context, isp)
+                    await new RulesInvoker(EventType.RegisteredNewTask, addedIssue, _context, serviceProvider)
                         .Invoke(); //Fire business rules processing for task
                 else if (issue.IssueTypeId == requestTypeId)
-                    await new RulesInvoker(EventType.OnCreateIssueRequest, addedIssue, _context, isp)
+                    await new RulesInvoker(EventType.RegisteredNewRequest, addedIssue, _context, serviceProvider)
                         .Invoke(); //Fire business rules processing for request
                 else if (issue.IssueTypeId == reservationTypeId)
-                    await new RulesInvoker(EventType.OnCreateIssueReservation, addedIssue, _context, isp).Invoke(); //Fire business rules processing for reservation
+                    await new RulesInvoker(EventType.RegisteredNewReservation, addedIssue, _context, serviceProvider).Invoke(); //Fire business rules processing for reservation
                 else if (issue.IssueTypeId == problemTypeId)
-                    await new RulesInvoker(EventType.OnCreateIssueProblem, addedIssue, _context, isp)
+                    await new RulesInvoker(EventType.RegisteredNewProblem, addedIssue, _context, serviceProvider)
                         .Invoke(); //Fire business rules processing for problem
 
                 // Suppliers are notified only when at least one service company is linked. An
                 // empty list fires nothing.
                 if (issue.ServiceCompanies != null && issue.ServiceCompanies.Count > 0)
-                    await new RulesInvoker(EventType.OnNotifySupplierOnIssueSupplyMapping, addedIssue, _context, isp)
+                    await new RulesInvoker(EventType.AssignedServiceCompanyToIssue, addedIssue, _context, serviceProvider)
                         .Invoke();
 
                 // The SLA is bound before workflow automation, so assignment and automation run on
                 // an issue that already has its SLA.
-                await new SLABinder(addedIssue.Id, _context, _callingUserService, isp).Bind();
-                await new WorkflowAutomator(addedIssue, _context, isp).AssignAndAutomate();
+                await new SLABinder(addedIssue.Id, _context, _callingUserService, serviceProvider).Bind();
+                await new WorkflowAutomator(addedIssue, _context, serviceProvider).AssignAndAutomate();
             }
 
             // This second commit persists whatever the rules, SLA binder and workflow added. For

@@ -16,7 +16,6 @@ using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
-using Pelbefen.Web.DTO.HelpDesk.Request.Queries;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -69,8 +68,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
             // The template-specific event fires first and the generic creation event second, so
             // rules that react to plain creation see any changes made by the template rules.
-            await new RulesInvoker(EventType.IssueCreationFromTemplate, issue, _context, serviceProvider, null).Invoke();
-            await new RulesInvoker(EventType.IssueCreation, issue, _context, serviceProvider, null).Invoke();
+            await new RulesInvoker(EventType.RegisteredNewIssue, issue, _context, serviceProvider, null).Invoke();
 
             // Access updates are queued only after the issue is stored and the rules have run, so
             // the queued work sees the final state.

@@ -13,7 +13,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
-using Pelbefen.Web.DTO.HelpDesk.Request.Queries;
 using System;
 using System.Linq;
 using System.Threading;
@@ -47,7 +46,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             // Permission is checked before anything is read or written. A refused caller gets 403
             // and nothing changes.
             if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId))
-                return new CommandResult(Utilities.ResultStatus.E_403_Forbidden);
+                return new CommandResult(Utilities.ResultStatus.Forbidden);
 
             // Pending actions are loaded once, before the loops. Pairs added during this request
             // are not in the list, so duplicate ids inside the request are not skipped here.
@@ -78,7 +77,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                         // after, so a failure part-way leaves the earlier assignees saved.
                         await context.CommitAsync();
 
-                        await new RulesInvoker(Shared.EventType.IssueWorkflowStageActionAdd,
+                        await new RulesInvoker(Shared.EventType.AddedNewIssueWorkflowStageAction,
                             new Domain.Entities.HelpDdesk.Issue() { Id = request.IssueId }, context, serviceProvider).Invoke();
                     }
                 }
@@ -99,7 +98,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                             await AddHistoryEntry(request.IssueId, userGroupId, userGroup.Data.FirstOrDefault()?.DisplayName ?? string.Empty, action.NameWithStage);
                             await context.CommitAsync();
 
-                            await new RulesInvoker(Shared.EventType.IssueWorkflowStageActionAdd,
+                            await new RulesInvoker(Shared.EventType.AddedNewIssueWorkflowStageAction,
                                 new Domain.Entities.HelpDdesk.Issue() { Id = request.IssueId }, context, serviceProvider).Invoke();
                     } 
                 
@@ -108,14 +107,14 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
 
             // Fire rule event for workflow stage recompute
-            await new RulesInvoker(EventType.IssueWorkflowStageRecompute,
+            await new RulesInvoker(EventType.AddedIssueWorkflowStageActionsForStage,
                 new Domain.Entities.HelpDdesk.Issue() { Id = request.IssueId }, context, serviceProvider).Invoke();
 
             // Clients are notified once per request, after all assignments and the recompute
             // event, not once per assignee.
-            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.IssueId, ItemChangeType.ModifyActivityDescription);
+            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.IssueId, ItemChangeType.Update);
 
-            return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK_200_Success };
+            return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK };
         }
 
         /// <summary>

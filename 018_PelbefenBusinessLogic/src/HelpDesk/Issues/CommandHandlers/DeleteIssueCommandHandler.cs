@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             // Permission is checked before the delete. A refused caller gets 403 and the issue is
             // left in place.
             if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.Id))
-                return new CommandResult(Utilities.ResultStatus.E_403_Forbidden);
+                return new CommandResult(Utilities.ResultStatus.Forbidden);
 
             // The caller's identity is passed to the repository together with the id, so the
             // removal can be attributed to that caller.

@@ -38,15 +38,15 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             // Permission is checked against the issue that owns the SLA record, not against the
             // SLA id itself, so the record must be loaded first.
             if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, sla.IssueId))
-                return new CommandResult(Utilities.ResultStatus.E_403_Forbidden);
+                return new CommandResult(Utilities.ResultStatus.Forbidden);
             
 
             // A closed SLA cannot be re-pointed; the handler returns 409 and saves nothing.
-            if (sla.SLAStatus == IssueSLAStatus.Closed)
+            if (sla.SLAStatus == IssueSLAStatus.Completed)
             {
                 return new CommandResult()
                 {
-                    CommandStatus = Utilities.ResultStatus.E_409_Conflict
+                    CommandStatus = Utilities.ResultStatus.Conflict
                 };
             }
 
@@ -58,7 +58,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
             return new CommandResult()
             {
-                CommandStatus = Utilities.ResultStatus.OK_200_Success
+                CommandStatus = Utilities.ResultStatus.OK
             };
         }
     }

@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
         {
             if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.View))
             {
-                return new CommandResult(ResultStatus.ACCESS_DENIED);
+                return new CommandResult(ResultStatus.Forbidden);
             }
 
             var data = await context.IssueRepository.Compare(request.IssueId);

@@ -90,10 +90,10 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             }
             catch (Exception ex)
             {
-                return new CommandResult(ResultStatus.HTTP500_ServerError, ex.Message);
+                return new CommandResult(ResultStatus.InternalServerError, ex.Message);
             }
 
-            await new RulesInvoker(EventType.OnCompleteQuestionnaire, issue, context, serviceProvider).Invoke();
+            await new RulesInvoker(EventType.FilledIssueQuestionnaire, issue, context, serviceProvider).Invoke();
 
             return new CommandResult { CommandStatus = ResultStatus.OK };
         }

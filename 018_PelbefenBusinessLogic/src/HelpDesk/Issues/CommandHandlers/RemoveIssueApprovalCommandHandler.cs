@@ -7,7 +7,6 @@ using Pelbefen.BusinessLogic.Services.HelpDesk;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Workflows;
-using Pelbefen.BusinessLogic.Services.QMS;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories;
@@ -62,17 +61,17 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                     person.FullName,
                     null,
                     null,
-                    Shared.AttributeChangeType.Deleted);
+                    Shared.AttributeChangeType.Delete);
 
                 await _context.IssueApprovalRepository.RemoveAsync(issueApproval.Id);
                 await _context.IssueHistoryRepository.AddAsync(issueHistory);
                 await _context.CommitAsync();
                 var issueReponse = await _context.IssueRepository.GetAsNoTrackingAsync(issueApproval.IssueId.Value);
                 var issue = issueReponse.Data.FirstOrDefault();
-                var workflowAutomator = new WorkflowAutomator(issue, _context, isq);
+                var workflowAutomator = new WorkflowAutomator(issue, _context, serviceProvider);
                 await workflowAutomator.AutomateApproval(issueApproval.Id);
 
-                var rulesInvoker = new RulesInvoker(EventType.IssueApprovalRemove, issue, _context, isq);
+                var rulesInvoker = new RulesInvoker(EventType.RemovedIssueApproval, issue, _context, serviceProvider);
                 await rulesInvoker.Invoke();
                 var service = new IssueUserAccessService(_context);
                 await service.AddIssueToQueue(issue.Id);

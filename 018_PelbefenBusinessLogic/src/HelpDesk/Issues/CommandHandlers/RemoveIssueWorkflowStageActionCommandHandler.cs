@@ -52,7 +52,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             {
                 await _context.IssueWorkflowStageActionRepository.RemoveAsync(action.Id, _callingUserService.UserId, _callingUserService.IdentityId);
                 await _context.CommitAsync();
-                await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, action.IssueId.GetValueOrDefault(), Shared.ItemChangeType.Updated);
+                await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, action.IssueId.GetValueOrDefault(), Shared.ItemChangeType.Update);
                 var service = new IssueUserAccessService(_context);
                 await service.AddIssueToQueue(action.IssueId);
             }

@@ -11,7 +11,6 @@ using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
-using Pelbefen.Common.Helpers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.HelpDdesk;
@@ -19,11 +18,8 @@ using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.HelpDesk;
-using Pelbefen.Shared.HelpDesk.Enums;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Email;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using System;
 using System.Collections.Generic;
@@ -88,11 +84,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             {
                 // Any other failure is reported as Blocked. Changes already committed by the
                 // resume action are not rolled back.
-                return new CommandResult(ResultStatus.Blocked, ex.Message);
+                return new CommandResult(ResultStatus.Forbidden, ex.Message);
             }
 
 
-            return new CommandResult { CommandStatus = ResultStatus.Success };
+            return new CommandResult { CommandStatus = ResultStatus.OK };
         }
 
         /// <summary>

@@ -88,7 +88,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             }
             catch (Exception ex)
             {
-                return new CommandResult(ResultStatus.Blocked, ex.Message);
+                return new CommandResult(ResultStatus.Forbidden, ex.Message);
             }
 
             return new CommandResult(request.Id);

@@ -53,7 +53,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             {
                 // Every failure from the edit, including a missing ticket, is reported as Blocked
                 // with the exception message.
-                return new CommandResult(ResultStatus.Blocked, ex.Message);
+                return new CommandResult(ResultStatus.Forbidden, ex.Message);
             }
              
             return new CommandResult(request.Id);

@@ -12,24 +12,19 @@ using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
-using Pelbefen.BusinessLogic.Services.Rules.Context;
 using Pelbefen.BusinessLogic.Services.HelpDesk.SLAs;
-using Pelbefen.BusinessLogic.Services.Rules.Evaluations;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Workflows;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Core.Documents;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Enums;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.Common.Errors;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
-using Pelbefen.Web.DTO.HelpDesk.Issue.Validators;
 using Pelbefen.Utilities;
 using System;
 using System.Collections.Generic;
@@ -37,11 +32,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using DataQuery = Pelbefen.Utilities.DataQueries.DataQuery;
-using DataQueryNamingStyle = Pelbefen.Utilities.DataQueries.NamingStyle;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.ExternalCommunication.GoogleApi.SchemaV1.Models;
-using Pelbefen.Domain.Entities.ExternalServices;
-using Pelbefen.BusinessLogic.Services.HelpDesk.Issues.Helpers;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 {
@@ -397,7 +388,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             // and they see the saved issue.
             if (attributeChanges.Any())
             {
-                await new RulesInvoker(EventType.IssueUpdate, issue, _context, this.iss).Invoke();
+                await new RulesInvoker(EventType.UpdateIssue, issue, _context, this.iss).Invoke();
             }        
             // History is built even for templates but stored only for real tickets, and it has its
             // own commit after the rules.
@@ -427,50 +418,50 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
                     if (priorityChanged)
                     {
-                        await new RulesInvoker(EventType.IssuePriority, issue, _context, this.iss).Invoke();
+                        await new RulesInvoker(EventType.UpdatedIssuePriority, issue, _context, this.iss).Invoke();
                     }
 
                     if (urgencyChanged)
                     {
-                        await new RulesInvoker(EventType.IssueUrgency, issue, _context, this.iss).Invoke();
+                        await new RulesInvoker(EventType.UpdatedIssueUrgency, issue, _context, this.iss).Invoke();
                     }
 
                     if (impactChanged)
                     {
-                        await new RulesInvoker(EventType.IssueImpact, issue, _context, this.iss).Invoke();
+                        await new RulesInvoker(EventType.UpdatedIssueImpact, issue, _context, this.iss).Invoke();
                     }
 
                     if (categoryChanged)
                     {
-                        await new RulesInvoker(EventType.IssueCategory, issue, _context, this.iss).Invoke();
+                        await new RulesInvoker(EventType.UpdateIssueCategory, issue, _context, this.iss).Invoke();
                     }
 
                     if (assigneeGroupChange)
                     {
-                        await new RulesInvoker(EventType.IssueAssigneeGroupChanged, issue, _context, this.iss).Invoke();
+                        await new RulesInvoker(EventType.AssignedAssigneeGroupToIssue, issue, _context, this.iss).Invoke();
                     }
 
                     if (observerGroupChange)
                     {
-                        await new RulesInvoker(EventType.IssueObserversChanged, issue, _context, this.iss).Invoke();
+                        await new RulesInvoker(EventType.AssignIssueObserver, issue, _context, this.iss).Invoke();
                     }
                                           
 
                     if (reporterChange)
                     {
-                        await new RulesInvoker(EventType.IssueReporterChanged, issue, _context, this.iss).Invoke();
+                        await new RulesInvoker(EventType.UpdatedIssueReporter, issue, _context, this.iss).Invoke();
                     }
 
                     if (serviceCompaniesChange && issue.ServiceCompanies != null && issue.ServiceCompanies.Count > 0)
                     {
-                        await new RulesInvoker(EventType.IssueServiceCompaniesChanged, issue, _context, this.iss).Invoke();
+                        await new RulesInvoker(EventType.AssignedServiceCompanyToIssue, issue, _context, this.iss).Invoke();
                     }
 
 
 
                      if (dueDateChanged)
                     {
-                        await new RulesInvoker(EventType.IssueDueDateChanged, issue, _context, this.iss).Invoke();
+                        await new RulesInvoker(EventType.UpdatedIssueDueDate, issue, _context, this.iss).Invoke();
                     }
 
                     // Service-level agreements are bound again only when status, priority or
@@ -489,7 +480,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             }
             catch (Exception e)
             {
-                return new CommandResult(Utilities.ResultStatus.Error, e.Message);
+                return new CommandResult(Utilities.ResultStatus.InternalServerError, e.Message);
             }
 
             // The comment created above is linked to the approval only when both exist.

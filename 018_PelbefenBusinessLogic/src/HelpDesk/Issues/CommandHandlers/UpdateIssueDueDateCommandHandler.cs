@@ -54,7 +54,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
                 if (!await dataPermissionService.IsAccessibleAsync(issue!))
                 {
-                    return new CommandResult(Utilities.ResultStatus.NoAccess);
+                    return new CommandResult(Utilities.ResultStatus.Forbidden);
                 }
 
 
@@ -74,7 +74,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                 // which return success when nothing changes.
                 if (issue!.DueDate == request.DueDate)
                 {
-                    return new CommandResult(Utilities.ResultStatus.UnprocessableContent, "Dates cannot be same!");
+                    return new CommandResult(Utilities.ResultStatus.UnprocessableEntity, "Dates cannot be same!");
                 }
 
                 // The change goes through the rule action rather than a direct field write, so

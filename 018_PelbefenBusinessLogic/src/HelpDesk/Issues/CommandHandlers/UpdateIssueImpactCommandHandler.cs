@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             // error result and reaches the caller.
             if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.Id))
             {
-                return new CommandResult(Utilities.ResultStatus.NoAccess);
+                return new CommandResult(Utilities.ResultStatus.Forbidden);
             }
 
             try

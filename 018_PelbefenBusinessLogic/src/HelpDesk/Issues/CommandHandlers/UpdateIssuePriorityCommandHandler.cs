@@ -51,7 +51,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                 // empty result is not given its own status here.
                 if (!await dataPermissionService.IsAccessibleAsync(issue!))
                 {
-                    return new CommandResult(Utilities.ResultStatus.NoAccess);
+                    return new CommandResult(Utilities.ResultStatus.Forbidden);
                 }
 
 

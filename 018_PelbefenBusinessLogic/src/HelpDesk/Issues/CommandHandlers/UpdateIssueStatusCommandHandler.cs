@@ -48,7 +48,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             {
                 if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.Id))
                 {
-                    return new CommandResult(Utilities.ResultStatus.NoAccess);
+                    return new CommandResult(Utilities.ResultStatus.Forbidden);
                 }
 
                 // The target status is checked first, so a refused close is reported even when the
@@ -62,7 +62,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
                     if (!closeCheck.CanClose)
                     {
-                        return new CommandResult(Utilities.ResultStatus.UnprocessableContent, closeCheck.CannotCloseMessage);
+                        return new CommandResult(Utilities.ResultStatus.UnprocessableEntity, closeCheck.CannotCloseMessage);
                     }
                 }
 

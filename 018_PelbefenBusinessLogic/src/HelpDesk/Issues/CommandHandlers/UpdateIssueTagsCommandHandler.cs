@@ -67,7 +67,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
                 if (!await dataPermissionService.IsAccessibleAsync(foundIssue!))
                 {
-                    return new CommandResult(Utilities.ResultStatus.NoAccess);
+                    return new CommandResult(Utilities.ResultStatus.Forbidden);
                 }
 
                 if (foundIssue!.IsConfirmed())

@@ -42,13 +42,13 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             {
                 if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.Id))
                 {
-                    return new CommandResult(ResultStatus.ACCESS_DENIED);
+                    return new CommandResult(ResultStatus.Forbidden);
                 }
 
                 if (await context.IssueRepository.IsIssueClosedOrConfirmed(request.Id))
                 {
                     var ticketNumber = await context.IssueRepository.GetIssueNumber(request.Id, context.UserLanguage);
-                    return new CommandResult(ResultStatus.CONFLICT_409, $"Ticket with number {ticketNumber} is alredy confirmed!");
+                    return new CommandResult(ResultStatus.Conflict, $"Ticket with number {ticketNumber} is alredy confirmed!");
                 }
 
                 var issueIrgencyId = await context.IssueRepository.GetIssueUrgencyId(request.Id);
@@ -58,7 +58,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                     var action = new SetIssueUrgencyAction(request.Id, settings, context, callingUserService, serviceProvider);
                     await action.DoActionAsync();
 
-                    await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.Id, ItemChangeType.ObjectUpdated);
+                    await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, request.Id, ItemChangeType.Update);
                 }
             }
             catch (HttpNotFoundException ex)
@@ -67,7 +67,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             }
             catch (Exception ex)
             {
-                return new CommandResult(ResultStatus.SERVER_ERROR, ex.Message);
+                return new CommandResult(ResultStatus.InternalServerError, ex.Message);
             }
 
             return new CommandResult(request.Id);

@@ -46,7 +46,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                 //check action IssueAccess
                 if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, action.IssueId.GetValueOrDefault()))
                 {
-                    return new CommandResult(ResultStatus.ACCESS_DENIED);
+                    return new CommandResult(ResultStatus.Forbidden);
                 }
 
 
@@ -55,11 +55,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             }
 
             await context.CommitAsync();
-            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, issueId.GetValueOrDefault(), ItemChangeType.ObjectUpdated);
+            await itemChangeHub.NotiffyItemChanged(BusinessObjectType.Issue, issueId.GetValueOrDefault(), ItemChangeType.Update);
            await new IssueUserAccessService(context).AddIssueToQueue(issueId);
 
 
-            return new CommandResult { CommandStatus = ResultStatus.OK200 };
+            return new CommandResult { CommandStatus = ResultStatus.OK };
         }
     }
 }

@@ -33,7 +33,6 @@ using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.Users;
 using System.Security.Claims;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.DataAccess.Entities.Models.CMDB;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers;
 
@@ -260,14 +259,14 @@ public class GetAnonymousIssueQueryHandler : IRequestHandler<GetAnonymousIssueQu
             var dictionaryDefinitionList = _context.DictionaryDefinitionRepository.GetAllAsync(query).Result.Data;
             foreach (var issue in issueResult)
             {
-                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && x.DictionaryValueId.HasValue))
+                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
                 {
                     // Every single-value dictionary attribute must point to a loaded definition
                     // that holds the chosen value. If either lookup finds nothing, this throws.
                     attribute.StringValue = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
                 }
 
-                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
+                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                 {
                     var dictionaryDefinition = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
 
@@ -277,7 +276,7 @@ public class GetAnonymousIssueQueryHandler : IRequestHandler<GetAnonymousIssueQu
                     attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(dictionaryDefinition, id => id, val => val.Id, (id, val) => val.Value));
                 }
 
-                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.ListString && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
+                foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                 {
                     // A null list gives "", and other lists are joined with no spaces, such as
                     // "x,y".
@@ -287,19 +286,19 @@ public class GetAnonymousIssueQueryHandler : IRequestHandler<GetAnonymousIssueQu
                 if (issue.IssueRelationIssue != null)
                     foreach (var rel2 in issue.IssueRelationIssue)
                     {
-                        foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && x.DictionaryValueId.HasValue))
+                        foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
                         {
                             attribute.StringValue = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId).Value;
                         }
 
-                        foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
+                        foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                         {
                             var dictionaryDefinition = dictionaryDefinitionList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId).Values;
 
                             attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? new List<Guid>()).Join(dictionaryDefinition, id => id, val => val.Id, (id, val) => val.Value));
                         }
 
-                        foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.ListString && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
+                        foreach (var attribute in rel2.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                         {
                             attribute.StringValue = string.Join(",", (attribute.StringValueList ?? new List<string>()));
                         }

@@ -10,7 +10,6 @@ using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
-using Pelbefen.Web.DTO.Questionnaire.Queries;
 using MediatR;
 namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers;
 

@@ -9,17 +9,14 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.Reports;
 using Pelbefen.DataAccess.Core;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Shared.HelpDesk.Issue;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using Pelbefen.Web.DTO.Reports.ReportData.Queries;
-using Pelbefen.Web.DTO.Utility.Users;
 using System;
 using System.Linq.Expressions;
 

@@ -7,7 +7,6 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.Reports;
 using Pelbefen.DataAccess.Core;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;

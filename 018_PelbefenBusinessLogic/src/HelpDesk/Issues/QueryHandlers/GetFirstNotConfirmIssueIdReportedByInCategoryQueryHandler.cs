@@ -8,7 +8,6 @@ using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
-using Pelbefen.Web.DTO.Questionnaire.Queries;
 using System;
 using System.Collections.Generic;
 

@@ -5,8 +5,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.CMDB;
-using Pelbefen.DataAccess.Entities.ProjectManagement.ResourcePlanning;
 using Pelbefen.Domain.Entities.CMDB;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Utilities.DataQueries;
@@ -29,12 +27,12 @@ public class GetIssueAttachmentProtocolListQueryHandler
 
     protected override IReadDAORepository<Issue> GetReadDAORepository()
     {
-        return isr.IssueRepository;
+        return _context.IssueRepository;
     }
 
     public override async System.Threading.Tasks.Task<ICommandResult> Handle(GetIssueAttachmentProtocolListQuery request, System.Threading.CancellationToken cancellationToken)
     {
-        var uow = new DataAccessResult<IssueAttachmentProtocolDto>(await isr.IssueRepository.GetIssueAttachmentProtocolList(request.IssueIds));
+        var uow = new DataAccessResult<IssueAttachmentProtocolDto>(await _context.IssueRepository.GetIssueAttachmentProtocolList(request.IssueIds));
 
         return new CommandResult(uow);
     }

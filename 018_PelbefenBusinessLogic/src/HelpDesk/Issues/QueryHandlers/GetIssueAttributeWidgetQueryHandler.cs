@@ -19,6 +19,7 @@ using System;
 using System.Linq;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers;
+using FormAttributeCondition = Pelbefen.Domain.Entities.Forms.FormAttributeCondition;
 
 public class GetIssueAttributeWidgetQueryHandler
 	: GetQueryHandler<GetIssueAttributeWidgetQuery, Issue>

@@ -5,9 +5,6 @@ using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Entities.Common;
-using Pelbefen.DataAccess.Entities.HelpDesk;
-using Pelbefen.DataAccess.Entities.Reports;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
@@ -33,7 +30,7 @@ public class GetIssueCategoriesUsedbyUserListQueryHandler : IRequestHandler<GetI
         var accessLevels = await conditionalGroupService.GetIssueCategoryDataAccessLevel();
 
         var uow = new DataAccessResult<Pelbefen.Web.DTO.HelpDesk.IssueCategory.IssueCategoryDto>(
-            (await context.IssueRepository.GetIssueCategoriesUsedbyUserAsync(accessLevels, request.AuthorId, request.LimitNumberOfCategories)).Data);
+            (await context.IssueRepository.GetNonEmptyCategoriesAsync(accessLevels, request.AuthorId, request.LimitNumberOfCategories)).Data);
 
         uow.SetTotalCount(0);
 

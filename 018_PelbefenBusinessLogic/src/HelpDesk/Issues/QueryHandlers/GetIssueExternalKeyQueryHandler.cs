@@ -27,7 +27,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
             // Only read access is required here, unlike the editing handlers, which call the same
             // check without an access level.
             if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Read))
-                return new CommandResult(Utilities.ResultStatus.E_403_Forbidden);
+                return new CommandResult(Utilities.ResultStatus.Forbidden);
 
             var data = await context.IssueRepository.GetIssueExternalKey(request.IssueId);
 
@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                 {
                     data
                 },
-                CommandStatus = Utilities.ResultStatus.OK_200_Success
+                CommandStatus = Utilities.ResultStatus.OK
             };
         }
     }

@@ -99,19 +99,19 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers {
                 var dictionaryDictionaryDefinitionRespozitojaList = _context.DictionaryDefinitionRepository.GetAllAsync(dictionaryDefinitionRespozitojaDataQuery).Result.Data;
 
                 foreach (var issue in issues) {
-                    foreach ((var attribute, var dictionaryValue) in from attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && x.DictionaryValueId != null)
+                    foreach ((var attribute, var dictionaryValue) in from attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId != null)
                                                                      let dictionaryValue = dictionaryDictionaryDefinitionRespozitojaList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values.FirstOrDefault(y => y.Id == attribute.DictionaryValueId)
                                                                      select (attribute, dictionaryValue)) {
                         attribute.StringValue = dictionaryValue?.Value;
                     }
 
-                    foreach ((var attribute, var dictionaryValues) in from attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.Dictionary && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.MultiDropdown))
+                    foreach ((var attribute, var dictionaryValues) in from attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.DictionaryValue && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect))
                                                                       let dictionaryValues = dictionaryDictionaryDefinitionRespozitojaList.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)?.Values
                                                                       select (attribute, dictionaryValues)) {
                         attribute.StringValue = string.Join(",", (attribute.DictionaryValueIds ?? []).Join(dictionaryValues, id => id, val => val.Id, (id, val) => val.Value));
                     }
 
-                    foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.MultipleLine && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.MultiDropdown))) {
+                    foreach (var attribute in issue.AttributeValues.Where(x => x.Attribute.DataType == AttributeDataType.String && (x.Attribute.ControlType == AttributeControlType.MultiSelect || x.Attribute.ControlType == AttributeControlType.MultiSelect))) {
                         attribute.StringValue = string.Join(",", (attribute.StringValueList ?? new List<string>()));
                     }
                 }
@@ -138,7 +138,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers {
             }
 
             return new CommandResult(
-                data: result.Convert(x => {
+                result: result.Convert(x => {
                     var dto = mapper.Map<IssueDto>(x);
                     if (dto.IssueCategory != null) {
                         dto.IssueCategory.NameTranslated = x.IssueCategory?.Name?.GetText(_context.UserLanguage);

@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers {
 
             var issueDataAccessLevels = await userConditionalGroupService.GetIssueDataAccessLevels();
             return new CommandResult(
-                data: await context.IssueRepository.GetIssueMobileList(userService.UserId, issueDataAccessLevels, request)
+                result: await context.IssueRepository.GetIssueMobileList(userService.UserId, issueDataAccessLevels, request)
             );
         }
         private async Task ApplyCustomFilters(GetIssueMobileListQuery request) {

@@ -20,12 +20,12 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
 
 		protected override IReadDAORepository<Issue> GetReadDAORepository()
 		{
-			return isr.IssueRepository;
+			return _context.IssueRepository;
 		}
 
 		public override async Task<ICommandResult> Handle(GetIssueProtocolListQuery request, CancellationToken cancellationToken)
 		{
-			return new CommandResult(new DataAccessResult<IssueProtocolDto>(await isr.IssueRepository.GetIssueProtocolList(request.IssueIds, request.Top)));
+			return new CommandResult(new DataAccessResult<IssueProtocolDto>(await _context.IssueRepository.GetIssueProtocolList(request.IssueIds, request.Top)));
 		}
 	}
 }

@@ -3,7 +3,6 @@ using Microsoft.Extensions.Logging;
 using Newtonsoft.Json.Linq;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Queries;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
@@ -20,8 +19,6 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Queries;
-using Pelbefen.Web.DTO.HelpDesk.IssueAuthorizationHistory;
-using Pelbefen.Web.DTO.HelpDesk.IssueAuthorizationHistory.Queries;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelation;
 using System.Linq.Dynamic.Core;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
@@ -227,7 +224,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                     // lookups use null-forgiving operators, so a definition or value id with no
                     // match throws here.
                     foreach (var attribute in issue.AttributeValues.Where(x =>
-                                 x.Attribute.DataType == AttributeDataType.Dictionary && x.DictionaryValueId.HasValue))
+                                 x.Attribute.DataType == AttributeDataType.DictionaryValue && x.DictionaryValueId.HasValue))
                     {
                         attribute.StringValue = dictionaries
                             .FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!
@@ -239,8 +236,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                     // order follows DictionaryValueIds. Example: ids [A, B] with A = "Red" and B =
                     // "Blue" give "Red,Blue". Null ids give an empty string.
                     foreach (var attribute in issue.AttributeValues.Where(x =>
-                                 x.Attribute.DataType == AttributeDataType.Dictionary &&
-                                 (x.Attribute.ControlType == AttributeControlType.MultiSelectDropdownDictionary ||
+                                 x.Attribute.DataType == AttributeDataType.DictionaryValue &&
+                                 (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                                   x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                     {
                         var values = dictionaries.FirstOrDefault(x => x.Id == attribute.Attribute.DictionaryDefinitionId)!
@@ -253,7 +250,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                     // and a null list gives an empty string.
                     foreach (var attribute in issue.AttributeValues.Where(x =>
                                  x.Attribute.DataType == AttributeDataType.String &&
-                                 (x.Attribute.ControlType == AttributeControlType.MultiSelectDropdownString ||
+                                 (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                                   x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                     {
                         attribute.StringValue =
@@ -266,7 +263,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                         foreach (var relatedIssue in issue.IssueRelationIssue)
                         {
                             foreach (var attribute in relatedIssue.AttributeValues.Where(x =>
-                                         x.Attribute.DataType == AttributeDataType.Dictionary &&
+                                         x.Attribute.DataType == AttributeDataType.DictionaryValue &&
                                          x.DictionaryValueId.HasValue))
                             {
                                 attribute.StringValue = dictionaries.FirstOrDefault(x =>
@@ -276,8 +273,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                                     .Value;
                             }
                             foreach (var attribute in relatedIssue.AttributeValues.Where(x =>
-                                         x.Attribute.DataType == AttributeDataType.Dictionary &&
-                                         (x.Attribute.ControlType == AttributeControlType.MultiSelectDropdownDictionary ||
+                                         x.Attribute.DataType == AttributeDataType.DictionaryValue &&
+                                         (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                                           x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                             {
                                 var values = dictionaries.FirstOrDefault(x =>
@@ -290,7 +287,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
                             }
                             foreach (var attribute in relatedIssue.AttributeValues.Where(x =>
                                          x.Attribute.DataType == AttributeDataType.String &&
-                                         (x.Attribute.ControlType == AttributeControlType.MultiSelectDropdownString ||
+                                         (x.Attribute.ControlType == AttributeControlType.MultiSelect ||
                                           x.Attribute.ControlType == AttributeControlType.CheckBoxGroup)))
                             {
                                 attribute.StringValue =

@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Results;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -25,11 +24,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
         /// The repository comes from the inherited isr member.
         /// </summary>
         protected override IReadDAORepository<Issue> GetReadDAORepository()
-             => isr.IssueRepository;
+             => _context.IssueRepository;
 
         public override async Task<ICommandResult> Handle(GetObserverIdsListQuery request, CancellationToken cancellationToken)
         {
-            var result = await isr.IssueRepository.GetObserverIds(request.IssueId);
+            var result = await _context.IssueRepository.GetObserverIds(request.IssueId);
             // The ids are turned into strings with ToString before they are wrapped, so callers
             // get a list of strings rather than the repository's own id type.
             return new CommandResult(new DataAccessResult<string>(result.Select(x => x.ToString()).ToList()));

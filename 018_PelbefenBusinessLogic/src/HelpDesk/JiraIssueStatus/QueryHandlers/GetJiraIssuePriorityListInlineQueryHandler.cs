@@ -24,13 +24,13 @@ namespace Pelbefen.BusinessLogic.HelpDesk.JiraIssueStatus.QueryHandlers
         {
             // Kept for the base class contract even though Handle reads the same repository
             // directly.
-            return this.isr.JiraIssuePriorityRepository;
+            return this._context.JiraIssuePriorityRepository;
         }
 
         public async override Task<ICommandResult> Handle(GetJiraIssuePriorityListInlineQuery request, CancellationToken cancellationToken)
         {
             // Uses the list-shaped query instead of the base class's default read.
-            return new CommandResult(await this.isr.JiraIssuePriorityRepository.GetAllForListAsync(request));
+            return new CommandResult(await this._context.JiraIssuePriorityRepository.GetAllForListAsync(request));
         }
     }
 }

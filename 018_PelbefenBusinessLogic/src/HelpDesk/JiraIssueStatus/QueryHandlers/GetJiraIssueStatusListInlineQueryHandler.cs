@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.JiraIssueStatus.Queries;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.JiraIssueStatus.QueryHandlers
 {
+    using JiraIssueStatus = Pelbefen.Domain.Entities.HelpDesk.JiraIssueStatus;
     /// <summary>
     /// Lists issue-tracker statuses for list controls through the status repository.
     /// </summary>
@@ -21,7 +22,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.JiraIssueStatus.QueryHandlers
 
         protected override IReadDAORepository<JiraIssueStatus> GetReadDAORepository()
         {
-            return this.isr.JiraIssueStatusRepository;
+            return this._context.JiraIssueStatusRepository;
         }
         /// <summary>
         /// Not marked override, unlike the priority handler, so this method hides the base Handle
@@ -29,7 +30,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.JiraIssueStatus.QueryHandlers
         /// </summary>
         public async Task<ICommandResult> Handle(GetJiraIssueStatusListInlineQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await this.isr.JiraIssueStatusRepository.GetAllForListAsync(request));
+            return new CommandResult(await this._context.JiraIssueStatusRepository.GetAllForListAsync(request));
         }
     }
 }

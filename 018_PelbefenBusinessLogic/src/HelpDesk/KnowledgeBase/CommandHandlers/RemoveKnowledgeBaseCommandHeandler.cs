@@ -50,7 +50,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBase.CommandHandlers {
                 // Any exception from either step is logged and returned as an Error result instead
                 // of reaching the caller.
                 _logger.LogError(ex, "Failed to remove knowledge base category {CategoryId}", request.Id);
-                return new CommandResult(Utilities.ResultStatus.Error, "Failed to remove the category.");
+                return new CommandResult(Utilities.ResultStatus.InternalServerError, "Failed to remove the category.");
             }
 
             // On success the result carries the Id that was removed.

@@ -71,7 +71,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBase.QueryHandlers {
             // is never returned.
             if (command == null || command.Data.Count == 0) {
                 var result = new CommandResult();
-                result.CommandStatus= Utilities.ResultStatus.EntityNotFound;
+                result.CommandStatus= Utilities.ResultStatus.NotFound;
                 return result;
             }
             return new CommandResult(

@@ -53,7 +53,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBaseCategory.CommandHandlers
             // under different parents are allowed.
             if (_context.KnowledgeBaseCategoryRepository.ExistsCategory(request.KnowledgeBaseId, request.ParentId, text))
             {
-                var commandService = new CommandResult { CommandStatus = Utilities.ResultStatus.Unprocessable_Entity };
+                var commandService = new CommandResult { CommandStatus = Utilities.ResultStatus.UnprocessableEntity };
                 commandService.AddErrorMessage("", $"Knowledge base category named {request.Name} already exists in this path!");
                 return commandService;
             }
@@ -81,7 +81,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBaseCategory.CommandHandlers
                 // update all given configuration states after relevant changes
                 if (request.ParentId.HasValue && await this._context.Configuration.GetBoolValue(ConfigurationKey.UpdateKnowledgeBaseCategoriesInEntireConfigurationAfterChanged, false))
                 {
-                    await kbcs.UpdateCategoriesInConfiguration(KnowledgeBaseCategoryService.KBCategoryCRUDAction.Add, kbCategory.Id, request.ParentId.Value);
+                    await kbcs.UpdateCategoriesInConfiguration(KnowledgeBaseCategoryService.KBCategoryCRUDAction.AddNew, kbCategory.Id, request.ParentId.Value, null);
                 }
 
                 return new CommandResult(kbCategory.Id);
@@ -94,7 +94,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBaseCategory.CommandHandlers
             }
             catch (Exception e)
             {
-                return new CommandResult(Utilities.ResultStatus.Internal_Server_Error, e.Message);
+                return new CommandResult(Utilities.ResultStatus.InternalServerError, e.Message);
             }
         }
     }

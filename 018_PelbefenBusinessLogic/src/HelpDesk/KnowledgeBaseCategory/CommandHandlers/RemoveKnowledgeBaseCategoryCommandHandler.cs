@@ -61,7 +61,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBaseCategory.CommandHandlers
                     {
                         // For a delete the parent argument is null and the removed category's
                         // former parent is passed separately.
-                        await kbcs.UpdateCategoriesInConfiguration(KnowledgeBaseCategoryService.KBCategoryCRUDAction.Delete, request.Id, null, kbCategory.ParentId);
+                        await kbcs.UpdateCategoriesInConfiguration(KnowledgeBaseCategoryService.KBCategoryCRUDAction.Remove, request.Id, null, kbCategory.ParentId);
                     }
                 });
             }
@@ -69,7 +69,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBaseCategory.CommandHandlers
             {
                 _logger.LogError(ex, "Failed to remove knowledge base category {CategoryId}", request.Id);
                 // The exception detail goes only to the log; the caller gets a fixed message.
-                return new CommandResult(Utilities.ResultStatus.Internal_Server_Error, "Failed to remove the category.");
+                return new CommandResult(Utilities.ResultStatus.InternalServerError, "Failed to remove the category.");
             }
 
             return new CommandResult(request.Id);

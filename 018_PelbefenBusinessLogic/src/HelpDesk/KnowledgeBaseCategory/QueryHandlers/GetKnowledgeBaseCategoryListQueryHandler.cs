@@ -22,7 +22,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBaseCategory.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.HelpDesk.KnowledgeBaseCategory> GetReadDAORepository()
         {
-            return isr.KnowledgeBaseCategoryRepository;
+            return _context.KnowledgeBaseCategoryRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetKnowledgeBaseCategoryListQuery request, CancellationToken cancellationToken)
@@ -37,16 +37,16 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBaseCategory.QueryHandlers
             {
                 if (knowledgeBaseDataAccessLevel != null && knowledgeBaseDataAccessLevel.Any())
                 {
-                    data = await isr.KnowledgeBaseCategoryRepository.GetAllForKnowledgeBaseAsync(request.KnowledgeBaseId.Value, knowledgeBaseDataAccessLevel, request);
+                    data = await _context.KnowledgeBaseCategoryRepository.GetAllForKnowledgeBaseAsync(request.KnowledgeBaseId.Value, knowledgeBaseDataAccessLevel, request);
                 }
                 else
                 {
-                    data = await isr.KnowledgeBaseCategoryRepository.GetAllForKnowledgeBaseAsync(request.KnowledgeBaseId.Value);
+                    data = await _context.KnowledgeBaseCategoryRepository.GetAllForKnowledgeBaseAsync(request.KnowledgeBaseId.Value);
                 }
             }
             else if (knowledgeBaseDataAccessLevel != null && knowledgeBaseDataAccessLevel.Any())
             {
-                data = await isr.KnowledgeBaseCategoryRepository.GetAllAsync(knowledgeBaseDataAccessLevel, request);
+                data = await _context.KnowledgeBaseCategoryRepository.GetAllAsync(knowledgeBaseDataAccessLevel, request);
             }
             else
             {
@@ -56,8 +56,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBaseCategory.QueryHandlers
             var commandResult = new CommandResult(data.Convert(x =>
             {
                 var dto = mapper.Map<Web.DTO.HelpDesk.KnowledgeBaseCategory.KnowledgeBaseCategoryDto>(x);
-                dto.NameTranslated = x.Name?.GetText(isr.UserLanguage);
-                dto.DescriptionTranslated = x.Description?.GetText(isr.UserLanguage);
+                dto.NameTranslated = x.Name?.GetText(_context.UserLanguage);
+                dto.DescriptionTranslated = x.Description?.GetText(_context.UserLanguage);
                 return dto;
             }));
             return commandResult;

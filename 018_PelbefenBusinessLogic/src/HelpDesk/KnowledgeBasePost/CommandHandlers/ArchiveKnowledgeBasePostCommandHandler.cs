@@ -7,7 +7,6 @@ using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.DtoQueryConverters.HelpDesk.QueryConverters;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.Commands;
@@ -29,7 +28,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.CommandHandlers {
 
         public override async Task<ICommandResult> Handle(ArchiveKnowledgeBasePostCommand request, CancellationToken cancellationToken) {
             try {
-                await new KnowledgeBasePostStatusService(request.Id, default, _context, callingUserService, iss).ArchiveAsync();
+                await new KnowledgeBasePostStatusService(request.Id, (Guid?)null, _context, callingUserService, iss).ArchiveAsync();
             } catch (Exception ex) {
                 return new CommandResult(Utilities.ResultStatus.InternalServerError, ex.Message);
             }

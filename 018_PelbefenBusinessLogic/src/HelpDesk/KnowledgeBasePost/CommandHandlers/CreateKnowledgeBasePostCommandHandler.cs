@@ -6,7 +6,6 @@ using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.DtoQueryConverters.HelpDesk.QueryConverters;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.Tags;
 using Pelbefen.Shared;
@@ -18,6 +17,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.CommandHandlers
 {
+    using KnowledgeBasePostRelation = Pelbefen.Domain.Entities.HelpDesk.KnowledgeBasePostRelation;
     public class CreateKnowledgeBasePostCommandHandler : CreateCommandHandler<CreateKnowledgeBasePostCommand, Domain.Entities.HelpDesk.KnowledgeBasePost>
     {
 
@@ -96,8 +96,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.CommandHandlers
             }
             if (await _context.CommitAsync() > 0)
             {
-                var rulesInvoker = new RulesInvoker(EventType.KBPostStatusChanged,
-                    new Domain.Entities.HelpDesk.KnowledgeBasePost { Id = dao.Id },_context, isp);
+                var rulesInvoker = new RulesInvoker(EventType.KnowledgeBasePostStatusUpdate,
+                    new Domain.Entities.HelpDesk.KnowledgeBasePost { Id = dao.Id },_context, serviceProvider);
                 await rulesInvoker.Invoke();
             }
 

@@ -58,7 +58,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.CommandHandlers
                     DralaDexId = context.DralaDexId,
                     UserIdentityId = callingIdentityId,
                     KnowledgeBasePostId = request.PostId,
-                    MarkType = Domain.Enums.HelpDesk.MarkType.Favourite,
+                    MarkType = (int)Pelbefen.Shared.Helpdesk.MarkType.Favourite,
                     CreatedDate = DateTime.Now
                 };
                 await context.KnowledgeBasePostMarkingRepository.AddAsync(newFavourite);

@@ -13,6 +13,7 @@ using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.CommandHandlers
 {

@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.CommandHandlers {
 
         public override async Task<ICommandResult> Handle(PublishKnowledgeBasePostCommand request, CancellationToken cancellationToken) {
             try {
-                await new KnowledgeBasePostStatusService(request.Id, default, _context, callingUserService, iss)
+                await new KnowledgeBasePostStatusService(request.Id, (Guid?)null, _context, callingUserService, iss)
                     .PublishAsync(request.PublishDate, request.ExpirationDate);
             } catch (Exception ex) {
                 return new CommandResult(Utilities.ResultStatus.InternalServerError, ex.Message);

@@ -80,7 +80,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.CommandHandlers
         await this.context.CommitAsync();
         var avg = await this.context.KnowledgeBasePostRatingRepository.GetAvgAsync(postId);
         await this.context.KnowledgeBasePostRepository.ExecuteUpdateAverageRatingAndCount(postId, avg.AvgValue, avg.Count);
-        var knowledgeBaseRules = new RulesInvoker(EventType.KnowledgeBaseRated, new Domain.Entities.HelpDesk.KnowledgeBasePost { Id = postId }, this.context, this.serviceProvider);
+        var knowledgeBaseRules = new RulesInvoker(EventType.KnowledgeBasePostRating, new Domain.Entities.HelpDesk.KnowledgeBasePost { Id = postId }, this.context, this.serviceProvider);
         await knowledgeBaseRules.Invoke();
         return new CommandResult(new Pelbefen.DataAccess.Core.Helpers.DataAccessResult<Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.KnowledgeBaseAvgPostRateDto>(avg));
       }
@@ -102,12 +102,12 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.CommandHandlers
         
         if (isLiked.HasValue && isLiked.Value)
         {
-          var rulesInvoker = new RulesInvoker(EventType.KnowledgeBasePostLiked, new Domain.Entities.HelpDesk.KnowledgeBasePost { Id = postId }, context, serviceProvider);
+          var rulesInvoker = new RulesInvoker(EventType.KnowledgeBasePostLike, new Domain.Entities.HelpDesk.KnowledgeBasePost { Id = postId }, context, serviceProvider);
           await rulesInvoker.Invoke();
         }
         else if (isLiked.HasValue && !isLiked.Value)
         {
-          var rulesInvoker = new RulesInvoker(EventType.KnowledgeBasePostDisliked, new Domain.Entities.HelpDesk.KnowledgeBasePost { Id = postId }, context, serviceProvider);
+          var rulesInvoker = new RulesInvoker(EventType.KnowledgeBasePostDislike, new Domain.Entities.HelpDesk.KnowledgeBasePost { Id = postId }, context, serviceProvider);
           await rulesInvoker.Invoke();
         }
         

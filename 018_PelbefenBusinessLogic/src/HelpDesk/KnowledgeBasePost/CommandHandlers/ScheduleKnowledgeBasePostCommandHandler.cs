@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.CommandHandlers
       entity.ExpirationDate = request.ExpirationDate;
       entity.Status = request.PublishDate!.Value < DateTime.Now
         ? EKnowledgeBasePostStatus.Published
-        : EKnowledgeBasePostStatus.Schedule;
+        : EKnowledgeBasePostStatus.Scheduled;
       entity.UpdatedDate = DateTime.Now;
       await this._context.KnowledgeBasePostRepository.EditAsync(entity);
       if (await this._context.CommitAsync() > 0)

@@ -4,7 +4,6 @@ using MediatR;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Common.Filters;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePost.Queries;

@@ -14,6 +14,7 @@ using Pelbefen.Web.DTO.HelpDesk.KnowledgeBasePostRelation.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePostRelation.CommandHandlers
 {
+    using KnowledgeBasePost = Pelbefen.Domain.Entities.HelpDesk.KnowledgeBasePost;
     /// <summary>
     /// Links people to a post under a relation context such as contributor, editor or reviewer, and
     /// starts the workflow rules for that role.
@@ -74,21 +75,21 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePostRelation.CommandHandl
                     {
                         // The rules get a post holding only its id, so they must load anything
                         // else they need themselves.
-                        await new RulesInvoker(EventType.KnowledgeBasePostContributorAssigned,
+                        await new RulesInvoker(EventType.AssignedContributorToKnowledgeBasePost,
                         new KnowledgeBasePost { Id = request.KnowledgeBasePostId },
                         _context,
                         serviceProvider).Invoke();
                     }
                     else if (context.SystemCode == KnowledgeBasePostPersonRelationContextCode.Editor)
                     {
-                        await new RulesInvoker(EventType.KnowledgeBasePostEditorAssigned,
+                        await new RulesInvoker(EventType.AssignedEditorToKnowledgeBasePost,
                         new KnowledgeBasePost { Id = request.KnowledgeBasePostId },
                         _context,
                         serviceProvider).Invoke();
                     }
                     else if (context.SystemCode == KnowledgeBasePostPersonRelationContextCode.Reviewer)
                     {
-                        await new RulesInvoker(EventType.KnowledgeBasePostReviewerAssigned,
+                        await new RulesInvoker(EventType.AssignedReviewerToKnowledgeBasePost,
                         new KnowledgeBasePost { Id = request.KnowledgeBasePostId },
                         _context,
                         serviceProvider).Invoke();

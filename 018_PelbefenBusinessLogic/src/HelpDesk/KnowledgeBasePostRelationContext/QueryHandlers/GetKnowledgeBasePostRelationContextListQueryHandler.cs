@@ -15,7 +15,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePostRelationContext.Query
 
         protected override IReadDAORepository<Domain.Entities.HelpDesk.KnowledgeBasePostRelationContext> GetReadDAORepository()
         {
-            return isr.KnowledgeBasePostRelationContextRepository;
+            return _context.KnowledgeBasePostRelationContextRepository;
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePostStatus.QueryHandlers
 
     protected override IReadDAORepository<Domain.Entities.HelpDesk.KnowledgeBasePostStatus> GetReadDAORepository()
     {
-      return isr.KnowledgeBasePostStatusRepository;
+      return _context.KnowledgeBasePostStatusRepository;
     }
 
     public GetKnowledgeBasePostStatusListQueryHandler(DAOContext context, IMapper mapper) : base(context, mapper)
@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePostStatus.QueryHandlers
       return new CommandResult(dataResult.Convert<KnowledgeBasePostStatusDto>(x =>
       {
         var dto = mapper.Map<KnowledgeBasePostStatusDto>(x);
-        dto.NameTranslated = x.Name?.GetText(isr.UserLanguage);
+        dto.NameTranslated = x.Name?.GetText(_context.UserLanguage);
         return dto;
       }));
 

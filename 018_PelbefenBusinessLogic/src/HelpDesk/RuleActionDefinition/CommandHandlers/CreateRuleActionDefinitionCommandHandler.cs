@@ -4,13 +4,9 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk.Workflows;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.HelpDesk.Schemas;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.HelpDesk.HelpDeskUserSubscription.Commands;
-using Pelbefen.Web.DTO.HelpDesk.Rule.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleActionDefinition.Commands;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.Others;
@@ -45,7 +41,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleActionDefinition.CommandHandlers
             {
                 var result2 = new CommandResult()
                 {
-                    CommandStatus = ResultStatus.EntityAlreadyExist
+                    CommandStatus = ResultStatus.Conflict
                 };
                 result2.AddErrorMessage("", "Rule action definition named " + request.Name + " already exists!");
                 return result2;

@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleActionDefinition.CommandHandlers {
             // even when its name also clashes.
             if (!await _context.RuleActionDefinitionRepository.Exists(request.Id)) {
                 CommandResult result = new CommandResult();
-                result.CommandStatus = Utilities.ResultStatus.EntityNotFound;
+                result.CommandStatus = Utilities.ResultStatus.NotFound;
                 result.AddErrorMessage("", $"Rule action definition with ID {request.Id} does not exist!");
                 return result;
             }
@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleActionDefinition.CommandHandlers {
             // passes.
             if (nameExistingActionDefinition != null && nameExistingActionDefinition.Id != request.Id) {
                 CommandResult result = new CommandResult();
-                result.CommandStatus = Utilities.ResultStatus.AlreadyExists;
+                result.CommandStatus = Utilities.ResultStatus.Conflict;
                 result.AddErrorMessage("", "Rule action definition named " + request.Name + " already exists!");
                 return result;
             }

@@ -63,7 +63,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleActionDefinition.QueryHandlers
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<Domain.Entities.HelpDesk.RuleActionDefinition> GetReadDAORepository()
         {
-            return isr.RuleActionDefinitionRepository;
+            return _context.RuleActionDefinitionRepository;
         }
 
         /// <summary>
@@ -75,14 +75,14 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleActionDefinition.QueryHandlers
             if(request.AssignedToRuleId != null)
             {
                 var id = request.AssignedToRuleId.Value;
-                return new CommandResult(await isr.RuleActionDefinitionRepository.GetAllAssociatedWithRule(id));
+                return new CommandResult(await _context.RuleActionDefinitionRepository.GetAllAssociatedWithRule(id));
             }
 
             // With a module but no rule ID, the list is filtered by module, business object and
             // action code; with neither, the generic listing applies.
             if(request.Module.HasValue)
             {
-                return new CommandResult(await isr.RuleActionDefinitionRepository.GetAll(request.Module.Value, request.BusinessObject, request.ActionCode, request));
+                return new CommandResult(await _context.RuleActionDefinitionRepository.GetAll(request.Module.Value, request.BusinessObject, request.ActionCode, request));
             }
             return await base.Handle(request, cancellationToken);
         }

@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleActionQueue.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.HelpDesk.RuleActionQueue> GetReadDAORepository()
         {
-            return isr.RuleActionQueueRepository;
+            return _context.RuleActionQueueRepository;
         }
         /// <summary>
         /// Without an action code every queued entry is returned; the request's paging or filters
@@ -33,9 +33,9 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleActionQueue.QueryHandlers
         {
             if(!request.ActionCode.HasValue)
             {
-                return new CommandResult(await isr.RuleActionQueueRepository.GetAllAsync());
+                return new CommandResult(await _context.RuleActionQueueRepository.GetAllAsync());
             }
-            return new CommandResult(await isr.RuleActionQueueRepository.GetAllForActionCode(request.ActionCode.Value, request));
+            return new CommandResult(await _context.RuleActionQueueRepository.GetAllForActionCode(request.ActionCode.Value, request));
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleActionRelation.Commands
             await service.MoveAction(request.RuleId, request.ActionId, request.ConditionId, request.DirectionFoward);
             return new CommandResult()
             {
-                CommandStatus = ResultStatus.Ok
+                CommandStatus = ResultStatus.OK
             };
         }
     }

@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleActionType.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.HelpDesk.RuleActionType> GetReadDAORepository()
         {
-            return isr.RuleActionTypeRepository;
+            return _context.RuleActionTypeRepository;
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleActionType.QueryHandlers
             if(request.Module.HasValue)
             {
                 // The module number is cast to MHModule, so it must be a value of that enum.
-                var result = await isr.RuleActionTypeRepository.GetAll((MHModule)request.Module.Value, request.BusinessObject, false);
+                var result = await _context.RuleActionTypeRepository.GetAll((MHModule)request.Module.Value, request.BusinessObject, false);
                 return new CommandResult(result.Convert(x => new RuleActionTypeDto
                 {
                     Id = x.Id,
@@ -47,7 +47,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleActionType.QueryHandlers
                     ActionName = x.ActionName,
                     Hidden = x.Hidden,
                     NameId = x.NameId,
-                    NameTranslated = x.Name?.GetText(isr.UserLanguage)
+                    NameTranslated = x.Name?.GetText(_context.UserLanguage)
                 }));
             }
 

@@ -32,7 +32,7 @@ public class CreateAssetOrganizationalStructureConditionHandler(DAOContext conte
 	            AssetOrganizationalStructureIds = request.AssetOrganizationalStructureIds
             }),
             RuleId = request.RuleId,
-            ConditionType = (int)ConditionType.AssetOrganizationalStructure
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetOrganizationalStructure
         };
 
         // The base handler attaches the condition under its parent and the parent result given in

@@ -31,7 +31,7 @@ public class CreateAssetStateRuleConditionCommandHandler(DAOContext context, IMa
 	            AssetStateIds = request.AssetStateIds
             }),
             RuleId = request.RuleId,
-            ConditionType = (int)ConditionType.AssetState
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetState
         };
 
         // ParentConditionId and ParentConditionResult place this condition in the rule's condition

@@ -31,7 +31,7 @@ public class CreateConfirmationForAssetsRuleConditionCommandHandler(DAOContext c
 	            ConfirmationAssetState = request.ConfirmationAssetState
             }),
             RuleId = request.RuleId,
-            ConditionType = (int)ConditionType.ConfirmationForAssets
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.ConfirmationForAsset
         };
 
         // Saving and linking to the parent condition are done by the base handler.

@@ -30,7 +30,7 @@ public class CreateDocumentDepartmentConditionCommandHandler(DAOContext context,
 	            Department = request.Department
             }),
             RuleId = request.RuleId,
-            ConditionType = (int)ConditionType.DocumentDepartment
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.DocumentDepartment
         };
 
         // Passes the parent placement through so the condition is added to the right branch of the

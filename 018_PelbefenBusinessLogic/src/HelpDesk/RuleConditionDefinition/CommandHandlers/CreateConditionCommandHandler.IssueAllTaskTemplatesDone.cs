@@ -32,7 +32,7 @@ public class CreateIssueAllTaskTemplatesDoneRuleConditionCommandHandler(DAOConte
 	            Value = request.Value
             }),
             RuleId = request.RuleId,
-            ConditionType = (int)ConditionType.IssueAllTaskTemplatesDone
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAllTaskTemplatesDone
         };
 
         // The base handler stores the entity and links it to its parent condition.

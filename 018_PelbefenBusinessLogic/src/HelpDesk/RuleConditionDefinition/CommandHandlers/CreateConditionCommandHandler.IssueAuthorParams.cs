@@ -31,7 +31,7 @@ public class CreateIssueAuthorParamsRuleConditionCommandHandler(DAOContext conte
                 Values = request.Values
             }),
             RuleId = request.RuleId,
-            ConditionType = (int)ConditionType.IssueAuthorValues
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAuthorParams
         };
 
         // Placement under the parent condition is done by the base handler.

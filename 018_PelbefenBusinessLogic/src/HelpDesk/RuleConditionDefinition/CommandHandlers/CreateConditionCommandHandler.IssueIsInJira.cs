@@ -31,7 +31,7 @@ public class CreateIssueIsInJiraRuleConditionCommandHandler(DAOContext context, 
 	            Value = request.Value
             }),
             RuleId = request.RuleId,
-            ConditionType = (int)ConditionType.IssueIsInJira
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueIsInJira
         };
 
         // Passes on the parent Id and the parent result this branch hangs under.

@@ -32,7 +32,7 @@ public class CreateIssueLastCategoryChangeAuthorRuleConditionCommandHandler(DAOC
 	            LastAuthorIsSystem = request.LastAuthorIsSystem
             }),
             RuleId = request.RuleId,
-            ConditionType = (int)ConditionType.IssueLastCategoryChangeAuthor
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCategoryChangeAuthor
         };
 
 	    // Saving and parent linking are done by the base handler.

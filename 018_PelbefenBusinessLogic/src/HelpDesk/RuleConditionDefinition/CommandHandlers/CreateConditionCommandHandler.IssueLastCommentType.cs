@@ -32,7 +32,7 @@ public class CreateIssueLastCommentTypeRuleConditionCommandHandler(DAOContext co
 	            IssueCommentTypeIds = request.IssueCommentTypeIds
             }),
             RuleId = request.RuleId,
-            ConditionType = (int)ConditionType.IssueLastCommentType
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCommentType
         };
 
 	    // The base handler adds the condition under the given parent and the parent result.

@@ -33,7 +33,7 @@ public class CreateIssueLastStatusChangeAuthorRuleConditionCommandHandler(DAOCon
                 LastAuthorIsSystem = request.LastAuthorIsSystem
             }),
             RuleId = request.RuleId,
-            ConditionType = (int)ConditionType.IssueLastStatusChangeAuthor
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastStatusChangeAuthor
         };
 
         // Parent placement and saving are done by the base handler.

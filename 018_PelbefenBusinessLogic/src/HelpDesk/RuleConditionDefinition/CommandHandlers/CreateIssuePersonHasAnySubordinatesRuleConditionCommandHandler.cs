@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinition.CommandHandler
                     Operator = "IS",
                     RightOperandValue = JsonConvert.SerializeObject(new IssuePersonHasAnySubordinatesConditionParams() { PersonAssignToIssueInContext = request.PersonAssignToIssueInContext }),
                     RuleId = request.RuleId,
-                    ConditionType = (int)ConditionTypeEnum.IssuePersonHasAnySubordinates,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssuePersonHasAnySubordinates,
                     LeftOperandAttributeId = request.LeftOperandAttributeId,
                 };
 

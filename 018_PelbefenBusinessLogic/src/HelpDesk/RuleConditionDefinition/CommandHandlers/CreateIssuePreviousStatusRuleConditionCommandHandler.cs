@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinition.CommandHandler
                     Operator = request.Operator,
                     RightOperandValue = JsonConvert.SerializeObject(new IssueStatusConditionParams() { IssueStatusIds = request.IssueStatusIds }),
                     RuleId = request.RuleId,
-                    ConditionType = (int)ConditionTypeEnum.IssuePreviousStatus,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssuePreviousStatus,
                 };
 
             return await Handle(ruleCondition, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinition.CommandHandler
                     Operator = request.Operator,
                     RightOperandValue = JsonConvert.SerializeObject(new IssueRecipientEmailCcConditionParams() { RecipientEmailsCc = request.RecipientEmailsCc }),
                     RuleId = request.RuleId,
-                    ConditionType = (int)ConditionTypeEnum.IssueRecipientEmailCc,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueRecipientEmailCc,
                 };
 
             return await Handle(ruleCondition, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinition.CommandHandler
                     Operator = "IS",
                     RightOperandValue = JsonConvert.SerializeObject(new IssueRelatedPersonIsAbsentConditionParams() { PersonRelatedWithIssueInContext = request.PersonRelatedWithIssueInContext }),
                     RuleId = request.RuleId,
-                    ConditionType = (int)ConditionTypeEnum.IssueRelatedPersonIsAbsent,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueRelatedPersonIsAbsent,
                     LeftOperandAttributeId = request.LeftOperandAttributeId,
                 };
 

@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinition.CommandHandler
                     Operator = request.Operator,
                     RightOperandValue = JsonConvert.SerializeObject(new IssueWorkflowStageConditionParams() { IssueWorkflowStageIds = request.IssueWorkflowStageIds }),
                     RuleId = request.RuleId,
-                    ConditionType = (int)ConditionTypeEnum.IssueWorkflowStage,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueWorkflowStage,
                 };
 
             return await Handle(ruleCondition, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinition.CommandHandler
                     Operator = request.Operator,
                     RightOperandValue = JsonConvert.SerializeObject(new JiraIssueProjectConditionParams() { JiraProjectIds = request.JiraProjectIds}),
                     RuleId = request.RuleId,
-                    ConditionType = (int)ConditionTypeEnum.JiraIssueProject,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.JiraIssueProject,
                 };
 
             return await Handle(ruleCondition, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -49,7 +49,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinition.CommandHandler
                         TimeUnit = request.TimeUnit,
                     }),
                     RuleId = request.RuleId,
-                    ConditionType = (int)ConditionTypeEnum.KnowledgeBasePostDateDifference,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.KnowledgeBasePostDateDifference,
                 };
 
             return await Handle(ruleCondition, request.ParentConditionId, request.ParentConditionResult, cancellationToken);
@@ -74,7 +74,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinition.CommandHandler
                     Operator = request.Operator,
                     RightOperandValue = JsonConvert.SerializeObject(new KnowledgeBasePostLastRateValueConditionParams() { Value = request.Value }),
                     RuleId = request.RuleId,
-                    ConditionType = (int)ConditionTypeEnum.KnowledgeBasePostLastRateValue,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.KnowledgeBasePostLastRateValue,
                 };
 
             return await Handle(ruleCondition, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinition.CommandHandler
                     Operator = request.Operator,
                     RightOperandValue = JsonConvert.SerializeObject(new KnowledgeBasePostStatusConditionParams() { StatusIds = request.StatusIds }),
                     RuleId = request.RuleId,
-                    ConditionType = (int)ConditionTypeEnum.KnowledgeBasePostStatus,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.KnowledgeBasePostStatus,
                 };
 
             return await Handle(ruleCondition, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

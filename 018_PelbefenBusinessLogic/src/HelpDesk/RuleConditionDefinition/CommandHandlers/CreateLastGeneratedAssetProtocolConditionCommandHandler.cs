@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinition.CommandHandler
                         IsTransferProtocolRelatedToOldUsedBy = request.IsTransferProtocolRelatedToOldUsedBy
                     }),
                     RuleId = request.RuleId,
-                    ConditionType = (int)ConditionTypeEnum.LastGeneratedAssetProtocolType
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.LastGeneratedAssetProtocol
                 };
 
             return await Handle(ruleCondition, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinition.CommandHandler
                     Operator = request.Operator,
                     RightOperandValue = JsonConvert.SerializeObject(new LastUpdatedAssetAttributeConditionParams() { SelectedAttributeIds = request.SelectedAttributeIds.ToList() }),
                     RuleId = request.RuleId,
-                    ConditionType = (int)ConditionTypeEnum.LastUpdatedAssetAttribute,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.LastUpdatedAssetAttribute,
                 };
 
             return await Handle(ruleCondition, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -6,7 +6,6 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Shared.Enums.HelpDesk.RuleConditionTypes;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
@@ -40,7 +39,7 @@ public class UpdateDocumentDepartmentConditionCommandHandler
             }),
             RuleId = request.RuleId
             ,
-            ConditionType = (int)RuleConditionTypes.StandardCondition
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.DocumentDepartment
         };
 
         // The base Handle receives the entity and the cancellation token and produces the command

@@ -3,13 +3,10 @@ using MediatR;
 using Microsoft.EntityFrameworkCore;
 
 using Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
-using Pelbefen.BusinessLogic.Helpers.Logging;
 using Pelbefen.BusinessLogic.Resources;
 
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Shared.Enums.HelpDesk.RuleConditionTypes;
-using Pelbefen.Translations;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 

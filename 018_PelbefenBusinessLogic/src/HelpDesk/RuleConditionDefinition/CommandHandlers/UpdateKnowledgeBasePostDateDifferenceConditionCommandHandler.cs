@@ -6,16 +6,12 @@ using Newtonsoft.Json;
 
 using Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
 
-using Pelbefen.BusinessLogic.Helpers.Logging;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Shared.Enums.HelpDesk.RuleConditionTypes;
-using Pelbefen.Translations;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Pelbefen.BusinessLogic.Resources;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
-using Pelbefen.BusinessLogic.Services.HelpDesk.McsSettlements;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinition.CommandHandlers;

@@ -1,7 +1,6 @@
 using AutoMapper;
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
-using Pelbefen.BusinessLogic.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;

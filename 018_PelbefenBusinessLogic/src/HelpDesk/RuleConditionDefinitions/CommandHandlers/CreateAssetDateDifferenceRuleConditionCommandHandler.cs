@@ -1,11 +1,9 @@
 using AutoMapper;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Enums;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
@@ -40,7 +38,7 @@ public class CreateAssetDateDifferenceRuleConditionCommandHandler : CreateCondit
 				TimeUnit = request.TimeUnit,
 			}),
 			RuleId = request.RuleId,
-			ConditionType = (int)RuleConditionsEnum.AssetDateDifference
+			ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetDateDifference
 		};
 
 

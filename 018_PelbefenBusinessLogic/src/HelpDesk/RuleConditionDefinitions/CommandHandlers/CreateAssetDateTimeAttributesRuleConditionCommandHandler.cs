@@ -1,11 +1,9 @@
 using AutoMapper;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Enums;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
@@ -37,7 +35,7 @@ public class CreateAssetDateTimeAttributesRuleConditionCommandHandler : CreateCo
 				SpecifiedValue = request.SpecifiedValue
 			}),
 			RuleId = request.RuleId,
-			ConditionType = (int)RuleConditionsEnum.AssetDateTimeAttributes
+			ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetDateTimeAttributes
 		};
 
 

@@ -1,10 +1,8 @@
 using AutoMapper;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Enums;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
@@ -21,14 +19,14 @@ public class CreateAssetTypeConditionCommandHandler : CreateConditionCommandHand
 		var condition = new Domain.Entities.HelpDesk.RuleConditionDefinition
 		{
 			Name = request.Name,
-			LeftOperandValue = nameof(Domain.Entities.AssetManagement.Main.AssetType) + "." + nameof(Domain.Entities.AssetManagement.Main.AssetType.Id),
+			LeftOperandValue = "AssetType.Id",
 			Operator = request.Operator,
 			RightOperandValue = JsonConvert.SerializeObject(new AssetTypeConditionParams
 			{
 				AssetTypeIds = request.AssetTypeIds
 			}),
 			RuleId = request.RuleId,
-			ConditionType = (int)RuleConditionsEnum.AssetType
+			ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetType
 		};
 
 

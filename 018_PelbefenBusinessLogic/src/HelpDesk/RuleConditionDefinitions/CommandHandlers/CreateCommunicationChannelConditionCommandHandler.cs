@@ -1,10 +1,8 @@
 using AutoMapper;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Enums;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
@@ -24,14 +22,14 @@ public class CreateCommunicationChannelConditionCommandHandler : CreateCondition
 		var condition = new Domain.Entities.HelpDesk.RuleConditionDefinition
 		{
 			Name = request.Name,
-			LeftOperandValue = nameof(Domain.Entities.HelpDesk.IssueCommunicationChannel) + "." + nameof(Domain.Entities.HelpDesk.IssueCommunicationChannel.Id),
+			LeftOperandValue = "IssueCommunicationChannel.Id",
 			Operator = request.Operator,
 			RightOperandValue = JsonConvert.SerializeObject(new CommunicationChannelConditionParams
 			{
 				CommunicationChannelIds = request.CommunicationChannelIds
 			}),
 			RuleId = request.RuleId,
-			ConditionType = (int)RuleConditionsEnum.CommunicationChannel
+			ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCommunicationChannel
 		};
 
 		return await Handle(

@@ -4,9 +4,7 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Shared.AppContext;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 

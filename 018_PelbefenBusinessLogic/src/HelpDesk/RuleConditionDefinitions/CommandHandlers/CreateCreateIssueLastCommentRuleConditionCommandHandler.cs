@@ -1,9 +1,7 @@
 using AutoMapper;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Enums;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
@@ -32,7 +30,7 @@ public class CreateCreateIssueLastCommentRuleConditionCommandHandler : CreateCon
 				ValuesSeparatedSemicolons = request.ValuesSeparatedSemicolons
 			}),
 			RuleId = request.RuleId,
-			ConditionType = (int)RuleConditionsEnum.IssueLastComment
+			ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastComment
 		};
 
 

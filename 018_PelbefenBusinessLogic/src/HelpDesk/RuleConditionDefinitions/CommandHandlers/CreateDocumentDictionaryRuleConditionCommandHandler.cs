@@ -12,6 +12,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition that compares a dictionary-typed attribute against a chosen set of
     /// dictionary entries, stored by their display values rather than their ids.
@@ -33,7 +34,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
 
             // Only dictionary attributes get their ids translated; for any other data type the
             // request values are stored exactly as sent.
-            if (operandAttribute.DataType == AttributeDataType.DICTIONARY)
+            if (operandAttribute.DataType == AttributeDataType.DictionaryValue)
             {
                 // Values are loaded together with the dictionary so each requested id can be
                 // matched to its entry in one query.

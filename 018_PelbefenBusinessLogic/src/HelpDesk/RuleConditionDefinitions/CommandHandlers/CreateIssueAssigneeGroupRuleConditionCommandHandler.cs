@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition on an issue's assignee group, optionally also matching issues with no
     /// group.

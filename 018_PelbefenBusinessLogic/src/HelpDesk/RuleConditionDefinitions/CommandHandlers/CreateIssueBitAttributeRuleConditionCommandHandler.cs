@@ -11,6 +11,7 @@ using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds an AttributeBit condition that compares a boolean attribute of a ticket against a fixed
@@ -48,7 +49,7 @@ public class CreateIssueBitAttributeRuleConditionCommandHandler :
           Value = request.Value
         }),
       RuleId = request.RuleId,
-      ConditionType = (int) ConditionDefinitionType.AttributeBit
+      ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomBitAttribute
     };
     // The base Handle stores the definition and attaches it under ParentConditionId for the given
     // ParentConditionResult branch.

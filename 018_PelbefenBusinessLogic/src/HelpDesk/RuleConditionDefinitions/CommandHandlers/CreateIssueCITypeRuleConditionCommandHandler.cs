@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds an IssueCITypes condition that matches tickets by configuration item type ids.
@@ -37,7 +38,7 @@ public class CreateIssueCITypeRuleConditionCommandHandler :
           ConfigurationItemTypeIds = request.ConfigurationItemTypeIds
         }),
       RuleId = request.RuleId,
-      ConditionType = (int) ConditionDefinitionType.IssueCITypes
+      ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCIType
     };
 
     // The base Handle persists the definition and places it under the parent condition branch.

@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds an IssueCategory condition that tests the ticket's category id against a list of allowed
@@ -37,7 +38,7 @@ public class CreateIssueCategoryConditionCommandHandler :
           IssueCategoryIds = request.IssueCategoryIds
         }),
       RuleId = request.RuleId,
-      ConditionType = (int) ConditionDefinitionType.IssueCategory
+      ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory
     };
     // Saving and linking to the parent condition happen in the base class.
     return await Handle(ruleConditionDefinition, request.ParentConditionId, request.ParentConditionResult,

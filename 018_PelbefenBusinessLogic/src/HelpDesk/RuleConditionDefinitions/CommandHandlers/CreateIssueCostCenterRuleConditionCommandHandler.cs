@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds an IssueCostCenter condition that tests the ticket's cost center id against the requested
@@ -38,7 +39,7 @@ public class CreateIssueCostCenterRuleConditionCommandHandler :
           CostCenterIds = request.CostCenterIds
         }),
       RuleId = request.RuleId,
-      ConditionType = (int) ConditionDefinitionType.IssueCostCenter
+      ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCostCenter
     };
 
     // Persistence and parent linking are left to the base class.

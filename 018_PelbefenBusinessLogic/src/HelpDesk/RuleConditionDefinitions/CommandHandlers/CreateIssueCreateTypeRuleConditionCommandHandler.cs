@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds an IssueCreateType condition that tests how a ticket originated.
@@ -37,7 +38,7 @@ public class CreateIssueCreateTypeRuleConditionCommandHandler :
           Value = request.Value
         }),
       RuleId = request.RuleId,
-      ConditionType = (int) ConditionDefinitionType.IssueCreateType
+      ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCreateType
     };
 
     // The base Handle saves the definition and links it to the parent branch.

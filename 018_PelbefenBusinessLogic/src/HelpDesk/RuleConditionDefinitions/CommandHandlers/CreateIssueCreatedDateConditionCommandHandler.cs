@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds an IssueCreated condition that compares the ticket's creation date with a threshold time
@@ -38,7 +39,7 @@ public class CreateIssueCreatedDateConditionCommandHandler :
           ThresholdTimeValue = request.ThresholdTimeValue
         }),
       RuleId = request.RuleId,
-      ConditionType = (int) ConditionDefinitionType.IssueCreated
+      ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCreatedDate
     };
 
     // The base Handle stores the condition under the given parent branch.

@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds an IssueCreatedWeekDay condition that matches tickets created on the listed weekdays.
@@ -36,7 +37,7 @@ public class CreateIssueCreatedWeekDayRuleConditionCommandHandler :
           WeekDays = request.WeekDays
         }),
       RuleId = request.RuleId,
-      ConditionType = (int) ConditionDefinitionType.IssueCreatedWeekDay
+      ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCreatedWeekDay
     };
 
     // Persistence and attachment to the parent condition happen in the base class.

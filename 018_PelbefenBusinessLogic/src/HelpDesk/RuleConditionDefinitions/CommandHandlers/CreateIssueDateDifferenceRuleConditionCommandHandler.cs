@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds an IssueDateDifference condition that compares the gap between two dates with a threshold
@@ -48,7 +49,7 @@ public class CreateIssueDateDifferenceRuleConditionCommandHandler :
           TimeUnit = request.TimeUnit
         }),
       RuleId = request.RuleId,
-      ConditionType = (int) ConditionDefinitionType.IssueDateDifference
+      ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueDateDifference
     };
 
     // The base Handle stores the condition under ParentConditionId for ParentConditionResult.

@@ -12,6 +12,7 @@ using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds an AttributeDictionary condition that tests a ticket attribute against a set of
@@ -36,7 +37,7 @@ public class CreateIssueDictionaryRuleConditionCommandHandler :
 
     // The translation below runs only for Dictionary-typed attributes; for other types the request
     // values are stored unchanged.
-    if (operandAttribute.DataType == AttributeDataType.Dictionary)
+    if (operandAttribute.DataType == AttributeDataType.DictionaryValue)
     {
       // Incoming values are matched as id strings against the dictionary's value ids. Ids with no
       // matching entry are dropped silently.
@@ -68,7 +69,7 @@ public class CreateIssueDictionaryRuleConditionCommandHandler :
             DictionaryValues = request.DictionaryValues
           }),
         RuleId = request.RuleId,
-        ConditionType = (int) ConditionDefinitionType.AttributeDictionary
+        ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomDictionaryAttribute
       };
     return await Handle(ruleConditionDefinition, request.ParentConditionId, request.ParentConditionResult,
       cancellationToken);

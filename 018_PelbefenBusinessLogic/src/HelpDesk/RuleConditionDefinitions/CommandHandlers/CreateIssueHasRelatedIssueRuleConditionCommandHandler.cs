@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds an IssueHasRelatedIssue condition that tests whether a ticket has related tickets.
@@ -37,7 +38,7 @@ public class CreateIssueHasRelatedIssueRuleConditionCommandHandler :
           Value = request.Value
         }),
       RuleId = request.RuleId,
-      ConditionType = (int) ConditionDefinitionType.IssueHasRelatedIssue
+      ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueHasRelatedIssue
     };
 
     // Persistence and parent linking are left to the base class.

@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds a condition that tests whether the ticket has workflow stage actions still waiting to be
@@ -34,8 +35,8 @@ public class CreateIssueHasStageActionsTobeProcessedRuleConditionCommandHandler 
       Operator = request.Operator,
       RuleId = request.RuleId,
       RightOperandValue = JsonConvert.SerializeObject(
-        new IssueHasWorkflowStageActionsTobeProcessedConditionParams()),
-      ConditionType = (int) ConditionDefinitionType.IssueHasWorkflowStageActionsTobeProcessed
+        new { }),
+      ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueHasStageActionsTobeProcessed
     };
 
     // The base Handle saves the definition and attaches it to the parent branch.

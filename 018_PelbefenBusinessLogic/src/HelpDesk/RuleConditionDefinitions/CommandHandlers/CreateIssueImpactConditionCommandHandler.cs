@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds an IssueImpact condition that tests the ticket's impact id against the requested ids.
@@ -35,7 +36,7 @@ public class CreateIssueImpactConditionCommandHandler :
           IssueImpactIds = request.IssueImpactIds
         }),
       RuleId = request.RuleId,
-      ConditionType = (int) ConditionDefinitionType.IssueImpact
+      ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueImpact
     };
     // Persistence and linking under the parent condition happen in the base class.
     return await Handle(ruleConditionDefinition, request.ParentConditionId, request.ParentConditionResult,

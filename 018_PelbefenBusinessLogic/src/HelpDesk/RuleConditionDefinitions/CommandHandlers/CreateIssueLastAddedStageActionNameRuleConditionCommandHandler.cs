@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Builds a condition on the name of the workflow stage action most recently added to the ticket.
@@ -37,7 +38,7 @@ public class CreateIssueLastAddedStageActionNameRuleConditionCommandHandler :
           ActionName = request.ActionName
         }),
       RuleId = request.RuleId,
-      ConditionType = (int) ConditionDefinitionType.LastAddedIssueWorkflowStageActionName
+      ConditionType = (int) Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastAddedWorkflowStageActionName
     };
 
     // The base Handle stores the condition under the given parent branch.

@@ -3,7 +3,6 @@ using MediatR;
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -34,14 +33,14 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
             var entity = new Domain.Entities.HelpDesk.RuleConditionDefinition()
             {
                 Name = request.Name,
-                LeftOperandValue = WorkflowStageActionsQueryType.StageActions.ToString(),
+                LeftOperandValue = "StageActions",
                 Operator = request.Operator,
                 RightOperandValue = JsonConvert.SerializeObject(new IssueLastCalledWorkflowStageActionConditionParams()
                 {
                     WorkFlowStageActionIds = request.WorkFlowStageActionIds,
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)Pelbefen.Shared.HelpDesk.RuleConditionTypes.ConditionType.IssueLastCalledWorkflowStageActionCondition,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCalledWorkflowStageAction,
             };
 
             // The base Handle saves the entity and links it under the given parent condition and

@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition on whether the issue's last comment is an internal entry.
     /// </summary>
@@ -34,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     Value = request.Value,
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)Pelbefen.Shared.HelpDesk.RuleConditionTypes.ConditionType.IssueLastCommentIsInternalEntryCondition,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCommentIsInternalEntry,
             };
 
             // Saving and linking to the parent condition are left to the base handler.

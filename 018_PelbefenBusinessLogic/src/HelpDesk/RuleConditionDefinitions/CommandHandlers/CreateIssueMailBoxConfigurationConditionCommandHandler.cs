@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition that matches the issue's mailbox configuration against a list of ids.
     /// </summary>
@@ -34,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     MailBoxConfigurationIds = request.MailBoxConfigurationIds
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)Pelbefen.Shared.HelpDesk.RuleConditionTypes.ConditionType.IssueMailBoxConfigurationCondition,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueMailBoxConfiguration,
             };
 
             // Saving and linking to the parent condition are left to the base handler.

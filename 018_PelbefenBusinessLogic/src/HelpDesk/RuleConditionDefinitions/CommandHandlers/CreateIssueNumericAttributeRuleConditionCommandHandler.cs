@@ -16,6 +16,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition that compares a numeric attribute of the issue with a threshold.
     /// </summary>
@@ -44,7 +45,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     ThresholdValue = request.ThresholdValue
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)Pelbefen.Shared.HelpDesk.RuleConditionTypes.ConditionType.IssueNumericAttributeCondition,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomNumericAttribute,
             };
             // Saving and linking to the parent condition are left to the base handler.
             return await Handle(entity, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

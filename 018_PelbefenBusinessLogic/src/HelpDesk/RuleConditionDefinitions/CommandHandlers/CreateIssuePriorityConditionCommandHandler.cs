@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition that matches the issue priority against a list of ids.
     /// </summary>
@@ -35,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     IssuePriorityIds = request.IssuePriorityIds
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)Pelbefen.Shared.HelpDesk.RuleConditionTypes.ConditionType.IssuePriorityCondition,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssuePriority,
             };
 
             // Saving and linking to the parent condition are left to the base handler.

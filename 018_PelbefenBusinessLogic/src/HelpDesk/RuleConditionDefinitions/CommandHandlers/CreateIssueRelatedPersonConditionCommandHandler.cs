@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition on the persons tied to an issue, with the role taken from the field name.
     /// </summary>
@@ -46,26 +47,26 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
         /// Maps a field name to its condition type by substring, checked in order, so the first
         /// match wins.
         /// </summary>
-        private Pelbefen.Shared.HelpDesk.RuleConditionTypes.ConditionType GetConditionType(string fieldName)
+        private Pelbefen.Shared.Helpdesk.RuleConditionType GetConditionType(string fieldName)
         {
             // fieldName must not be null, since Contains would throw on null.
             if (fieldName.Contains("IssueAuthor"))
             {
-                return Pelbefen.Shared.HelpDesk.RuleConditionTypes.ConditionType.IssueAuthorPersonsCondition;
+                return Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAuthor;
             }
             else if (fieldName.Contains("IssueReporter"))
             {
-                return Pelbefen.Shared.HelpDesk.RuleConditionTypes.ConditionType.IssueReporterPersonsCondition;
+                return Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporter;
             }
             else if (fieldName.Contains("IssueObserver"))
             {
-                return Pelbefen.Shared.HelpDesk.RuleConditionTypes.ConditionType.IssueObserverPersonsCondition;
+                return Pelbefen.Shared.Helpdesk.RuleConditionType.IssueObserver;
             }
             else
             {
                 // Any field name that matches none of the checks, including an unknown one, is
                 // treated as an assignee condition.
-                return Pelbefen.Shared.HelpDesk.RuleConditionTypes.ConditionType.IssueAssigneePersonsCondition;
+                return Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAssignee;
             }
         }
     }

@@ -17,6 +17,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition on a dictionary-type attribute, storing the dictionary values instead of
     /// their ids.
@@ -34,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
             var attr = (await _context.AttributeDefinitionDAORepository.GetAsync(request.LeftOperandAttributeId.Value)).Data.FirstOrDefault();
             // Only dictionary attributes are translated; for any other type the request values are
             // stored as sent.
-            if (attr.DataType == AttributeDataType.Dictionary)
+            if (attr.DataType == AttributeDataType.DictionaryValue)
             {
                 // The dictionary is loaded with its Values included, and only entries whose id
                 // string equals one of the requested strings are kept. Unknown ids are dropped
@@ -64,7 +65,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     DictionaryValues = request.DictionaryValues
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)Pelbefen.Shared.HelpDesk.RuleConditionTypes.ConditionType.IssueDictionaryAttributeCondition,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomDictionaryAttribute,
             };
             // Saving and linking to the parent condition are left to the base handler.
             return await Handle(entity, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition on a boolean organization attribute of the issue's reporter.
     /// </summary>
@@ -41,7 +42,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     Value = request.Value
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)Pelbefen.Shared.HelpDesk.RuleConditionTypes.ConditionType.IssueReporterOrganizationBitCondition,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterOrganizationBitAttribute,
             };
             // Saving and linking to the parent condition are left to the base handler.
             return await Handle(entity, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -11,6 +11,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a reporter-organization condition. The right operand is the JSON form of the selected
     /// organization ids, and the left operand is the request's field name taken as is.
@@ -33,7 +34,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     OrganizationIds = request.OrganizationIds
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)EConditionType.IssueReporterOrganizationCondition
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterOrganization
             };
 
             // Every handler here ends the same way: it passes the built definition, the parent

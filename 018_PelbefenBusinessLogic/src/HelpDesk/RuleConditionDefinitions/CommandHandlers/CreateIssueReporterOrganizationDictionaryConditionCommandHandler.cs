@@ -13,6 +13,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition on a dictionary or other attribute of the reporter's organization. For
     /// dictionary attributes, the selected dictionary item ids are replaced by their values before
@@ -32,7 +33,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
 
             // Ako je izabran attribut tipa dictionary, svi se stringovi id-jeva od dictionary pretvaraju u njegovo value. Njih se pamti u bazi.
             // Izmene dictionary-ja ce se na taj nacin sacuvati.
-            if (operandAttribute.DataType == AttributeDataType.Dictionary)
+            if (operandAttribute.DataType == AttributeDataType.DictionaryValue)
             {
                 // Keeps only the dictionary values whose id, as a string, equals one of the
                 // requested strings. Requested ids with no match are dropped without error.
@@ -63,7 +64,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     DictionaryValues = request.DictionaryValues
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)EConditionType.IssueReporterOrganizationDictionaryCondition
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterOrganizationDictionaryAttribute
             };
 
             return await Handle(source, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

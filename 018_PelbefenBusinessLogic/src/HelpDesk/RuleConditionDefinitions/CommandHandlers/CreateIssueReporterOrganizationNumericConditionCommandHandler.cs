@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a numeric threshold condition on an attribute of the reporter's organization.
     /// </summary>
@@ -35,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     ThresholdValue = request.ThresholdValue
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)EConditionType.IssueReporterOrganizationNumericAttribute
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterOrganizationNumericAttribute
             };
 
             return await Handle(source, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition on reporter fields. The chosen field name is the left operand and the
     /// requested values go into the JSON right operand.
@@ -32,7 +33,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     Values = request.Values
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)EConditionType.IssueReporterParamsCondition
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterParams
             };
 
             return await Handle(source, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

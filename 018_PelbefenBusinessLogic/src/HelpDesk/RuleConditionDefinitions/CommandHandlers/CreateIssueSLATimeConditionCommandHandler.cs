@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds an SLA remaining-time condition. The field name alone decides whether the threshold
     /// is read as seconds or hours.
@@ -32,7 +33,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     ThresholdValue = request.ThresholdValue
                 }),
                 RuleId = request.RuleId,
-                ConditionType = request.FieldName.Contains("Seconds") ? (int)EConditionType.IssueSLASecondsCondition : (int)EConditionType.IssueSLAHoursCondition
+                ConditionType = request.FieldName.Contains("Seconds") ? (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueSLARemainingTime : (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueSLARemainingTime
             };
 
             return await Handle(source, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a service-company condition that carries both the selected organization ids and the
     /// IsNotAssigned flag.
@@ -33,7 +34,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     IsNotAssigned = request.IsNotAssigned
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)EConditionType.IssueServiceCompanyCondition
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueServiceCompany
             };
 
             return await Handle(source, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

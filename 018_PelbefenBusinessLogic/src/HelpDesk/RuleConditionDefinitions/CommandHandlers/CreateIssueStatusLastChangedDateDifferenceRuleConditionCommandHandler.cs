@@ -11,6 +11,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition on the time since the issue status last changed. Unlike the other
     /// handlers, both operands here are JSON objects.
@@ -38,7 +39,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     TimeUnit = request.TimeUnit
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)EConditionType.IssueStatusLastChangedDateDifferenceCondition
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueStatusLastChangeDateDifference
             };
 
             return await Handle(source, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

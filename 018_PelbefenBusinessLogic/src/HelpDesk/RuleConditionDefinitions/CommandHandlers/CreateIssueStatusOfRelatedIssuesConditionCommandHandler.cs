@@ -1,13 +1,10 @@
 using AutoMapper;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.HelpDesk.Issues.Queries;
-using Pelbefen.BusinessLogic.Notifications.Queries;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.ExternalCommunication.EmailApi;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
@@ -18,6 +15,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a condition on the statuses of related issues, using a fixed left operand and the
     /// chosen status ids.
@@ -40,7 +38,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     IssueStatusIds = request.IssueStatusIds
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)EConditionType.IssueStatusOfRelatedIssuesCondition
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueStatusOfRelatedIssues
             };
 
             return await Handle(source, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

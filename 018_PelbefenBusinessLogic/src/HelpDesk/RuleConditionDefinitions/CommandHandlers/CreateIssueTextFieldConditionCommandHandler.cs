@@ -1,13 +1,10 @@
 using AutoMapper;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.HelpDesk.Issues.Queries;
-using Pelbefen.BusinessLogic.Notifications.Queries;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.ExternalCommunication.EmailApi;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
@@ -18,6 +15,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds a text search condition on an issue's subject or description. Both cases use the same
     /// parameter shape.
@@ -41,7 +39,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     ValuesSeparatedSemicolons = request.ValuesSeparatedSemicolons
                 }),
                 RuleId = request.RuleId,
-                ConditionType = request.FieldName.Contains("IssueSubject") ? (int)EConditionType.IssueSubjectCondition : (int)EConditionType.IssueDescriptionCondition
+                ConditionType = request.FieldName.Contains("IssueSubject") ? (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueSubject : (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueDescription
             };
 
             return await Handle(source, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Builds an issue type condition on a fixed left operand, with the chosen type ids as the
     /// right operand.
@@ -32,7 +33,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     IssueTypeIds = request.IssueTypeIds
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)EConditionType.IssueTypeCondition
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueType
             };
 
             return await Handle(source, request.ParentConditionId, request.ParentConditionResult, cancellationToken);

@@ -1,7 +1,6 @@
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.HelpDesk.DTO.RuleConditionDefinition.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Newtonsoft.Json;
@@ -9,6 +8,7 @@ using AutoMapper;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Creates a condition on the subscription time left. The parent condition id and result come
     /// from the command.
@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     TimeUnit = request.TimeUnit
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)HelpdeskRuleConditionType.SubscriptionTimeRemaining
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.SubscriptionTimeRemaining
             };
 
             return await Handle(ruleConditionDefinition, request.ParentConditionId,request.ParentConditionResult, cancellationToken);

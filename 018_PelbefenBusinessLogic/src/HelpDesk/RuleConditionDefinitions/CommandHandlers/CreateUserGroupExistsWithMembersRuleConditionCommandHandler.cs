@@ -1,7 +1,6 @@
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.HelpDesk.DTO.RuleConditionDefinition.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Newtonsoft.Json;
@@ -9,6 +8,7 @@ using AutoMapper;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Creates a condition that checks whether a user group with members exists. The group is
     /// matched by the searched phrase from the command.
@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     SearchedPhrase = request.SearchedPhrase
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)HelpdeskRuleConditionType.UserGroupExistsWithMembers
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.UserGroupExistsWithMembers
             };
 
             return await Handle(ruleConditionDefinition, request.ParentConditionId,request.ParentConditionResult, cancellationToken);

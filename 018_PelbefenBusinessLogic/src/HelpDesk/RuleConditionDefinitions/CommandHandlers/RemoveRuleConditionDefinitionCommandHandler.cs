@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
@@ -15,6 +14,7 @@ using AutoMapper;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Deletes a condition and then recounts the actions of its rule.
     /// </summary>
@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
 
             // The condition is read before removal because its RuleId is needed for the recount
             // afterwards. The read blocks on .Result.
-            var condition = ((RuleConditionDefinitionRepository)_context.RuleConditionDefinitionRepository).GetAsync(request.Id).Result.Data.FirstOrDefault();
+            var condition = ((Pelbefen.DataAccess.Core.Repositories.RuleConditionDefinitionDAORepository)_context.RuleConditionDefinitionRepository).GetAsync(request.Id).Result.Data.FirstOrDefault();
 
             // Removal must come before the recount, so the count does not include the deleted
             // condition.

@@ -3,13 +3,9 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
 using Pelbefen.BusinessLogic.Services.Settings;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.Settings;
-using Pelbefen.HelpDesk.DTO.RuleConditionDefinition.Commands;
-using Pelbefen.Shared.Settings;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Newtonsoft.Json;
@@ -18,6 +14,7 @@ using AutoMapper;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Updates a condition that compares one asset date-time attribute with a specified value. Both
     /// operands are serialized to JSON.

@@ -1,11 +1,7 @@
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.HelpDesk.DTO.RuleConditionDefinition.Commands;
-using Pelbefen.Shared.Settings;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Newtonsoft.Json;
@@ -13,6 +9,7 @@ using AutoMapper;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Updates an asset-type condition. Only the right operand, a JSON list of type ids, is
     /// rebuilt.

@@ -15,6 +15,7 @@ using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Base for handlers that change an existing rule condition. Subclasses build a
     /// RuleConditionDefinition from their command and pass it to the shared Handle below, which

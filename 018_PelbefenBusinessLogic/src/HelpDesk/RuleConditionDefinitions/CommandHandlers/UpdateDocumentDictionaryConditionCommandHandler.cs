@@ -1,12 +1,8 @@
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.CMDB.Attributes;
-using Pelbefen.DataAccess.Core.Repositories.Dictionaries;
-using Pelbefen.DataAccess.Entities.Models.CMDB.Attributes;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.HelpDesk.DTO.RuleConditionDefinition.Commands;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -17,6 +13,7 @@ using AutoMapper;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Updates a condition on a dictionary-typed document attribute. Before saving, it turns the
     /// chosen dictionary value ids into the dictionary values themselves.
@@ -43,7 +40,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
             var operandAttribute = attributeAccessResult.Data.FirstOrDefault();
             // The conversion only runs when the attribute's data type is Dictionary. For any other
             // type, DictionaryValues are stored as sent.
-            if (operandAttribute.DataType == AttributeDataType.Dictionary)
+            if (operandAttribute.DataType == AttributeDataType.DictionaryValue)
             {
                 // The dictionary is loaded with its Values included so that the ids can be matched
                 // against them.

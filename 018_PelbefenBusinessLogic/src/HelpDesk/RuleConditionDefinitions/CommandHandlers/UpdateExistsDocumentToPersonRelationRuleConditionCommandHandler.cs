@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                 Operator = "IS",
                 RightOperandValue = JsonConvert.SerializeObject(new { data = request.ResultValue }),
                 RuleId = request.RuleId,
-                ConditionType = (int)Web.DTO.HelpDesk.RuleCondition.RuleConditionType.IssueDocumentToPersonRelation,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueExistsDocumentToPersonRelation,
                 LeftOperandAttributeId = request.LeftOperandAttributeId
             };
             return (await Handle(entity, cancellationToken));

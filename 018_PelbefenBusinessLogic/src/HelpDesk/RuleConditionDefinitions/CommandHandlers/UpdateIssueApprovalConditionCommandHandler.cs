@@ -8,6 +8,7 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Stores an approval condition keyed by a field name; it carries no parameters of its own.
     /// </summary>

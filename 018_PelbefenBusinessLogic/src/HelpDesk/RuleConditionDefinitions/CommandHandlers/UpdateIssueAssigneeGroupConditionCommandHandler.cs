@@ -8,6 +8,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Stores an assignee-group condition with the group ids and a flag for issues that have no
     /// assignee.

@@ -8,6 +8,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Stores a condition on the issue author's manager, given as person ids, along with the owning
     /// rule.

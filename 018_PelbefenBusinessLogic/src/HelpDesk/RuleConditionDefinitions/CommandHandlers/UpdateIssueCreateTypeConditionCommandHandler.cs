@@ -8,6 +8,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Stores a condition on how an issue was created, with a single value and the owning rule.
     /// </summary>

@@ -8,6 +8,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Stores a condition on the weekday an issue was created, with the chosen days as JSON.
     /// </summary>

@@ -12,6 +12,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Stores a dictionary condition, turning the requested value ids into the values they stand for
@@ -28,7 +29,7 @@ public class UpdateIssueDictionaryRuleConditionCommandHandler : UpdateConditionC
         var operandAttribute = (await _context.AttributeDefinitionDAORepository.GetAsync(request.LeftOperandAttributeId!.Value)).Data.FirstOrDefault()!;
         // Only dictionary-typed attributes get the id-to-value translation; for any other type
         // DictionaryValues is saved exactly as sent.
-        if (operandAttribute.DataType == AttributeDataType.Dictionary)
+        if (operandAttribute.DataType == AttributeDataType.DictionaryValue)
         {
             // The dictionary is loaded with its Values so the ids below can be matched; the
             // attribute must carry a DictionaryDefinitionId.

@@ -7,6 +7,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 /// <summary>
 /// Stores a pending-stage-actions condition; the params object has no settings, so the right
@@ -26,10 +27,7 @@ public class UpdateIssueHasStageActionsTobeProcessedConditionCommandHandler : Up
             Name = request.Name,
             Operator = request.Operator,
             LeftOperandValue = request.FieldName,
-            RightOperandValue = JsonConvert.SerializeObject(new IssueHasStageActionsTobeProcessedConditionParams
-            {
-            
-            }),
+            RightOperandValue = JsonConvert.SerializeObject(new { }),
         };
 
         return await Handle(hasStageActionsTobeProcessedCondition, cancellationToken);

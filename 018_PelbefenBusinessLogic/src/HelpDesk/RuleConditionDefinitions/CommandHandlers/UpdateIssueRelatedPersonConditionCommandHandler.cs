@@ -6,9 +6,9 @@ using Pelbefen.Shared.Exceptions;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Pelbefen.Web.DTO.Common.Commands;
 using Newtonsoft.Json;
-using Pelbefen.Domain.Common;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 public class UpdateIssueRelatedPersonConditionCommandHandler(DAOContext context, IMapper mapper) :
     UpdateConditionCommandHandler<UpdateIssueRelatedPersonRuleConditionCommand>(context, mapper)

@@ -10,6 +10,7 @@ using Pelbefen.Shared.Exceptions;
 using Pelbefen.Utilities.DataQueries;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 public class UpdateIssueRelationDictionaryRuleConditionCommandHandler(DAOContext context, IMapper mapper) :
     UpdateConditionCommandHandler<UpdateIssueRelationDictionaryConditionCommand>(context, mapper)
@@ -23,7 +24,7 @@ public class UpdateIssueRelationDictionaryRuleConditionCommandHandler(DAOContext
             request.LeftOperandAttributeId!.Value)).Data!.FirstOrDefault()!;
         // Only dictionary attributes are resolved. For any other type, DictionaryValues is stored
         // exactly as sent.
-        if (attributeDefinition.DataType == AttributeDataType.Dictionary)
+        if (attributeDefinition.DataType == AttributeDataType.DictionaryValue)
         {
             var dictionaryValues = (await _context.DictionaryDefinitionRepository.GetAsync(
                 attributeDefinition.DictionaryDefinitionId!.Value,

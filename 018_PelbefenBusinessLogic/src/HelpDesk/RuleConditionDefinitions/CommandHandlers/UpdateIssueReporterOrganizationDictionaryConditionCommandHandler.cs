@@ -10,6 +10,7 @@ using Newtonsoft.Json;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers;
+using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
 
 public class
     UpdateIssueReporterOrganizationDictionaryConditionCommandHandler(DAOContext context, IMapper mapper) : UpdateConditionCommandHandler<UpdateIssueReporterOrganizationDictionaryConditionCommand>(context, mapper)
@@ -22,7 +23,7 @@ public class
         var getAttrsResult = await _context.AttributeDefinitionDAORepository.GetAsync(
             request.LeftOperandAttributeId!.Value);
         var operandAttribute = getAttrsResult.Data!.FirstOrDefault()!;
-        if (operandAttribute.DataType == AttributeDataType.Dictionary)
+        if (operandAttribute.DataType == AttributeDataType.DictionaryValue)
         {
             var dictionaryValues = (await _context.DictionaryDefinitionRepository.GetAsync(
                 operandAttribute.DictionaryDefinitionId!.Value,

@@ -8,7 +8,6 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Core.Queries.UserConditionalGroup;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using AutoMapper;
 using System;
@@ -17,6 +16,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Rewrites an issue-type rule condition, storing the chosen issue type IDs as JSON in the
     /// condition's right operand.

@@ -9,7 +9,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Core.Queries.UserConditionalGroup;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using AutoMapper;
 using System;
@@ -18,6 +17,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandlers
 {
+    using RuleConditionDefinition = Pelbefen.Domain.Entities.HelpDesk.RuleConditionDefinition;
     /// <summary>
     /// Rewrites a subscription time remaining condition, storing a threshold and its unit together
     /// as JSON in the right operand.

@@ -4,9 +4,7 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Shared.AppContext;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Queries;
 
@@ -20,7 +18,7 @@ public class GetRuleConditionDefinitionListQueryHandler : GetListQueryHandler<Ge
 
 	protected override DataAccess.Core.Repositories.Common.IReadDAORepository<Domain.Entities.HelpDesk.RuleConditionDefinition> GetReadDAORepository()
 	{
-		return isr.RuleConditionDefinitionRepository;
+		return _context.RuleConditionDefinitionRepository;
 	}
 
 	public override async Task<ICommandResult> Handle(GetRuleConditionDefinitionListQuery request, CancellationToken cancellationToken)
@@ -29,7 +27,7 @@ public class GetRuleConditionDefinitionListQueryHandler : GetListQueryHandler<Ge
 		// are ignored.
 		if (request.AssignedToRuleId.HasValue)
 		{
-			var assignedResult = await isr.RuleConditionDefinitionRepository.GetAllAssociatedWithRule(request.AssignedToRuleId.Value, request);
+			var assignedResult = await _context.RuleConditionDefinitionRepository.GetAllAssociatedWithRule(request.AssignedToRuleId.Value, request);
 			RemoveNavigationResult(assignedResult);
 
 			return new CommandResult(assignedResult);
@@ -39,7 +37,7 @@ public class GetRuleConditionDefinitionListQueryHandler : GetListQueryHandler<Ge
 		// as given, including null.
 		if (request.Module.HasValue)
 		{
-			var result = await isr.RuleConditionDefinitionRepository.GetAll(request.Module.Value, request.BusinessObject, request);
+			var result = await _context.RuleConditionDefinitionRepository.GetAll(request.Module.Value, request.BusinessObject, request);
 			RemoveNavigationResult(result);
 
 			return new CommandResult(result);

@@ -2,7 +2,6 @@ using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Queries;
 

@@ -48,7 +48,7 @@ public class InvokeAssetRuleCommandHandler : IRequestHandler<InvokeAssetRuleComm
 
         // The invoker gets only the asset id in a new Asset, so the rule must load what it needs
         // itself; the rule id limits it to that rule.
-        RulesInvoker rulesInvoker = new(EventType.OnDirectlyCalled, new Asset { Id = request.AssetId }, context, serviceProvider, request.RuleId);
+        RulesInvoker rulesInvoker = new(EventType.AssetActionOnClick, new Asset { Id = request.AssetId }, context, serviceProvider, request.RuleId);
 
         await rulesInvoker.Invoke();
 

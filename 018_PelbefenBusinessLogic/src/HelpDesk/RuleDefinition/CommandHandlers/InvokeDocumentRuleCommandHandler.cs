@@ -55,7 +55,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleDefinition.CommandHandlers
             // Only the document's Id is set on this stub, so the invoker gets no other loaded
             // document fields from here. Passing RuleId limits the run to that one rule under the
             // user-defined action event.
-            var rulesInvoker = new RulesInvoker(EventType.Document_UserDefinedActionTriggered, new Document { Id = request.DocumentId }, context, serviceProvider, request.RuleId);
+            var rulesInvoker = new RulesInvoker(EventType.DocumentActionOnClick, new Document { Id = request.DocumentId }, context, serviceProvider, request.RuleId);
 
             await rulesInvoker.Invoke();
 

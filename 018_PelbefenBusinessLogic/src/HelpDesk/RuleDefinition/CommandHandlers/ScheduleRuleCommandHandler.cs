@@ -8,6 +8,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleDefinition.Commands;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using Pelbefen.BusinessLogic.Common.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.RuleDefinition.CommandHandlers
 {

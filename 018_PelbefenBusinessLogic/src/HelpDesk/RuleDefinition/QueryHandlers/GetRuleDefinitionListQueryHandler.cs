@@ -46,7 +46,7 @@ public class GetRuleDefinitionListQueryHandler : GetListQueryHandler<GetRuleDefi
             // Menu custom-action access levels only apply to OnMenuItemClick; for other events
             // null is passed.
             List<Domain.Entities.AccessLevels.Levels.MenuCustomActionDataAccessLevel>? customActionAccesslevels = null;
-            if (request.TriggeringEventCode == (int)EventType.OnMenuItemClick)
+            if (request.TriggeringEventCode == (int)EventType.DocumentActionOnClick)
             {
                 customActionAccesslevels = await conditionalGroupService.GetMenuCustomActionDataAccessLevel(MHModule.HelpDesk);
             }

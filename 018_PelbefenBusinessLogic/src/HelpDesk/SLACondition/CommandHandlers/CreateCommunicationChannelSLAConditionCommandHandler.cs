@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                     CommunicationChannelIds = request.CommunicationChannelIds
                 }),
                 SLADefinitionId = request.SLADefinitionId,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.CommunicationChannel,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.CommunicationChannel,
             };
 
             // Saving is left to the base handler, which receives the fully built condition.

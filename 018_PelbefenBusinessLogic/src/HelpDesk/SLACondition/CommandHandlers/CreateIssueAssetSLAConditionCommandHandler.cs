@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                     AssetIds = request.AssetIds
                 }),
                 SLADefinitionId = request.SLADefinitionId,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.Asset,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.Asset,
             };
 
             // The base Handle stores the condition; this override only shapes it.

@@ -40,7 +40,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                     IsNotAssigned = request.IsNotAssigned,
                 }),
                 SLADefinitionId = request.SLADefinitionId,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.IssueAssigneeGroup
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.IssueAssigneeGroup
             };
 
             return Handle(condition, cancellationToken);

@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                     Value = request.Value
                 }),
                 SLADefinitionId = request.SLADefinitionId,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.IssueBitAttribute
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.IssueBitAttribute
             };
 
             return await Handle(condition, cancellationToken);

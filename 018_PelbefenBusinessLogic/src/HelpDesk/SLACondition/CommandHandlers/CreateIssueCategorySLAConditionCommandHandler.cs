@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                     IssueCategoryIds = request.IssueCategoryIds,
                 }),
                 SLADefinitionId = request.SLADefinitionId,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.IssueCategory
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.IssueCategory
             };
 
             return await Handle(condition, cancellationToken);

@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                     CostCenterIds = request.CostCenterIds
                 }),
                 SLADefinitionId = request.SLADefinitionId,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.CostCenter,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.CostCenter,
             };
 
             return await Handle(condition, cancellationToken);

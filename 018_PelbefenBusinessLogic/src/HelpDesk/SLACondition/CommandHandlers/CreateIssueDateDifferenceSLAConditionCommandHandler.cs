@@ -46,7 +46,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                 }),
                 SLADefinitionId = request.SLADefinitionId,
                 ActionType = request.ActionType,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.DateDifference,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.DateDifference,
             };
 
             // Saving is done by the base handler with the finished condition.

@@ -3,7 +3,6 @@ using MediatR;
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Filters;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.HelpDesk;
@@ -31,7 +30,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
             var operandAttribute = (await _context.AttributeDefinitionDAORepository.GetAsync(request.LeftOperandAttributeId.Value)).Data.FirstOrDefault();
             // Only dictionary-typed attributes get the mapping step; for any other type,
             // DictionaryValues is stored exactly as sent.
-            if (operandAttribute.DataType == Pelbefen.Shared.AttributeDataType.Dictionary)
+            if (operandAttribute.DataType == Pelbefen.Shared.AttributeDataType.DictionaryValue)
             {
                 // "Values" is loaded with the definition because the mapping below reads
                 // dictionaryDefinition.Values.
@@ -55,7 +54,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                     DictionaryValues = request.DictionaryValues
                 }),                
                 SLADefinitionId = request.SLADefinitionId,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.IssueDictionary
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.IssueDictionary
             };
 
             return await Handle(condition, cancellationToken);

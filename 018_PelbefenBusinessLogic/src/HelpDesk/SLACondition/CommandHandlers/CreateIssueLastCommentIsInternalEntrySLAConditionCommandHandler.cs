@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                     Value = request.Value
                 }),
                 SLADefinitionId = request.SLADefinitionId,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.IssueLastCommentIsInternalEntry
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.IssueLastCommentIsInternalEntry
             };
 
             // Persisting is left to the base handler.

@@ -39,7 +39,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                     ValuesSeparatedSemicolons = request.ValuesSeparatedSemicolons,
                 }),
                 SLADefinitionId = request.SLADefinitionId,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.IssueLastComment,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.IssueLastComment,
             };
 
             return await Handle(condition, cancellationToken);

@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                     IssuePriorityIds = request.IssuePriorityIds,
                 }),
                 SLADefinitionId = request.SLADefinitionId,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.IssuePriority
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.IssuePriority
             };
 
             return await Handle(condition, cancellationToken);

@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                     ConfigurationItemIds = request.ConfigurationItemIds
                 }),
                 SLADefinitionId = request.SLADefinitionId,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.IssueRelatedCIs,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.IssueRelatedCIs,
             };
 
             return await Handle(condition, cancellationToken);

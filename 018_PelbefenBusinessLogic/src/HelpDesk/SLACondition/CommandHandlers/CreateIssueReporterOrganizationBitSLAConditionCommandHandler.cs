@@ -42,7 +42,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
                 }),
                 SLADefinitionId = request.SLADefinitionId,
                 ActionType = request.ActionType,
-                ConditionType = Pelbefen.Shared.Helpdesk.SLAConditionType.IssueReporterOrganizationBit
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.SLAConditionType.IssueReporterOrganizationBit
             };
 
             return await Handle(condition, cancellationToken);

@@ -38,7 +38,7 @@ public class CreateIssueReporterOrganizationDictionarySLAConditionCommandHandler
         var operandAttribute = operandAttributeResult.Data.FirstOrDefault();
         
         // If the attribute is a dictionary, convert value IDs to values before storing
-        if (operandAttribute.DataType == AttributeDataType.Dictionary)
+        if (operandAttribute.DataType == AttributeDataType.DictionaryValue)
         {
             // Each entry must parse as a Guid, or the Guid constructor throws. The request list is
             // then replaced by the looked-up values, so the values themselves are stored instead
@@ -60,7 +60,7 @@ public class CreateIssueReporterOrganizationDictionarySLAConditionCommandHandler
             }),
             SLADefinitionId = request.SLADefinitionId,
             ActionType = request.ActionType,
-            ConditionType = Shared.Helpdesk.ConditionType.IssueReporterOrganizationDictionary,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterOrganizationDictionaryAttribute,
         };
         return await Handle(condition, cancellationToken);
 

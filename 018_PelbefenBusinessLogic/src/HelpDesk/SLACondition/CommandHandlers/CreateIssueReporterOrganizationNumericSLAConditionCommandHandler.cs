@@ -46,7 +46,7 @@ public  class CreateIssueReporterOrganizationNumericSLAConditionCommandHandler :
             }),
             SLADefinitionId = request.SLADefinitionId,
             ActionType = request.ActionType,
-            ConditionType = Shared.Helpdesk.ConditionType.IssueReporterOrganizationNumeric,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterOrganizationNumericAttribute,
         };
         return await Handle(condition, cancellationToken);
 

@@ -42,7 +42,7 @@ public  class CreateIssueReporterOrganizationSLAConditionCommandHandler :
                 OrganizationIds = request.OrganizationIds
             }),
             SLADefinitionId = request.SLADefinitionId,
-            ConditionType = Shared.Helpdesk.ConditionType.IssueReporterOrganization,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterOrganization,
         };
         return await Handle(condition, cancellationToken);
 

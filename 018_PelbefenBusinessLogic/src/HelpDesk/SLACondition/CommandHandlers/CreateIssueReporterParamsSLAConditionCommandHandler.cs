@@ -39,7 +39,7 @@ public  class CreateIssueReporterParamsSLAConditionCommandHandler :
                 Values = request.Values
             }),
             SLADefinitionId = request.SLADefinitionId,
-            ConditionType = Shared.Helpdesk.ConditionType.IssueReporterParams,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterParams,
         };
         return await Handle(condition, cancellationToken);
 

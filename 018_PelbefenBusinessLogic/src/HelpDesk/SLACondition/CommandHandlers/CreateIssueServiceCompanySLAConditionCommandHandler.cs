@@ -40,7 +40,7 @@ public class CreateIssueServiceCompanySLAConditionCommandHandler :
                 IsNotAssigned = request.IsNotAssigned
             }),
             SLADefinitionId = request.SLADefinitionId,
-            ConditionType = Shared.Helpdesk.ConditionType.IssueServiceCompany,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueServiceCompany,
         };
         return await Handle(condition, cancellationToken);
 

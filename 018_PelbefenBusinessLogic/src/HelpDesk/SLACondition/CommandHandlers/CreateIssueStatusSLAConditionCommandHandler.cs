@@ -39,7 +39,7 @@ public  class CreateIssueStatusSLAConditionCommandHandler :
                 IssueStatusIds = request.IssueStatusIds 
             }),
             SLADefinitionId = request.SLADefinitionId,
-            ConditionType = Shared.Helpdesk.ConditionType.IssueStatus,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueStatus,
         };
         return await Handle(condition, cancellationToken);
 

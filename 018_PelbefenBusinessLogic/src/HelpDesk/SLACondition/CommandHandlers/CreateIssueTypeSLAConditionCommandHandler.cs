@@ -38,7 +38,7 @@ public  class CreateIssueTypeSLAConditionCommandHandler :
                 IssueTypeIds = request.IssueTypeIds 
             }),
             SLADefinitionId = request.SLADefinitionId,
-            ConditionType = Shared.Helpdesk.ConditionType.IssueType,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueType,
         };
         return await Handle(condition, cancellationToken);
 

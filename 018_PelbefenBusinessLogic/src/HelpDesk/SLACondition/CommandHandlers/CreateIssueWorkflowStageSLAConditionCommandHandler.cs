@@ -39,7 +39,7 @@ public  class CreateIssueWorkflowStageSLAConditionCommandHandler :
                 IssueWorkflowStageIds = request.IssueWorkflowStageIds 
             }),
             SLADefinitionId = request.SLADefinitionId,
-            ConditionType = Shared.Helpdesk.ConditionType.IssueWorkflowStage,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueWorkflowStage,
         };
         return await Handle(condition, cancellationToken);
 

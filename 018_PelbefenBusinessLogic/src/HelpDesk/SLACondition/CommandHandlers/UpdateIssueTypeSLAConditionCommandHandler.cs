@@ -6,7 +6,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.SLACondition.Commands;
-using static Pelbefen.Web.DTO.HelpDesk.SLACondition.Commands.UpdateIssueTypeSLAConditionCommand;
 
 
 namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers

@@ -7,10 +7,8 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.DataQueries.IncludeOptions;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
-using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Results;
 using Pelbefen.Web.DTO.HelpDesk.SLACondition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.SLACondition.Queries;
 using System;
@@ -19,7 +17,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
-using ReferenceIds = Pelbefen.Domain.Entities.Dictionaries.ReferenceIds;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
 {
@@ -77,7 +74,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
             var operandAttribute = (await _context.AttributeDefinitionDAORepository.GetAsync(request.LeftOperandAttributeId.Value)).Data.FirstOrDefault();
             // Values are mapped only when the attribute is a dictionary. For any other data type
             // the request's strings are stored unchanged in DictionaryConditionParams.
-            if (operandAttribute.DataType == AttributeDataType.Dictionary)
+            if (operandAttribute.DataType == AttributeDataType.DictionaryValue)
             {
                 // Only the "Values" relation is requested in the include list, because the ids
                 // chosen in the form are matched against the value entries of this dictionary.
@@ -253,7 +250,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.CommandHandlers
             // Unlike the issue-dictionary handler, this looks up the values through
             // DictionaryValueRepository by id alone, without loading a dictionary definition
             // first.
-            if (operandAttribute.DataType == AttributeDataType.Dictionary)
+            if (operandAttribute.DataType == AttributeDataType.DictionaryValue)
             {
                 // Each id is parsed with new Guid, so an id that is not a GUID string throws
                 // FormatException before anything is saved. The ids are then replaced by the

@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.QueryHandlers
 
         protected override IReadDAORepository<Domain.Entities.HelpDesk.SLACondition> GetReadDAORepository()
         {
-            return isr.SLAConditionRepository;
+            return _context.SLAConditionRepository;
         }
 
         public async override Task<ICommandResult> Handle(GetSLAConditionListQuery request, CancellationToken cancellationToken)
@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLACondition.QueryHandlers
 
             // The cast is sound because the null case returned above; the action type and the
             // request's query settings also narrow the result.
-            return new CommandResult(await isr.SLAConditionRepository.GetAllAssociatedWithSLADefinition((Guid)request.AssignedToSLADefinitionId, request.ActionType, request));
+            return new CommandResult(await _context.SLAConditionRepository.GetAllAssociatedWithSLADefinition((Guid)request.AssignedToSLADefinitionId, request.ActionType, request));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLADefinition.CommandHandlers
             // The selection is copied into a new collection before being passed on, so the
             // repository does not work on the request's own list.
             await _context.SLADefinitionRepository.BulkToggle(request.Flag, [.. request.Selected]);
-            return new CommandResult(ResultStatus.Success);
+            return new CommandResult(ResultStatus.OK);
         }
     }
 }

@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Services.Settings;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Shared.Messages;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.SLADefinition.Commands;
 
@@ -32,8 +31,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.SLADefinition.CommandHandlers
 
         public override async Task<ICommandResult> Handle(UpdateSLADefinitionCommand request, CancellationToken cancellationToken)
         {
-            var name = await translationService.AddOrUpdate(request.Name, nameof(Messages.SLADefinition_Name));
-            var description = await translationService.AddOrUpdate(request.Description, nameof(Messages.SLADefinition_Description));
+            var name = await translationService.AddOrUpdate(request.Name, "SLADefinition_Name");
+            var description = await translationService.AddOrUpdate(request.Description, "SLADefinition_Description");
             // A null translation result keeps the id already on the request.
             request.NameId = name?.Id ?? request.NameId;
             request.DescriptionId = description?.Id ?? request.DescriptionId;

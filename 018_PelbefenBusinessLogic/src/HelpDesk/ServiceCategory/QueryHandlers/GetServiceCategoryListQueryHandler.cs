@@ -1,6 +1,5 @@
 using AutoMapper;
 using MediatR;
-using Pelbefen.BusinessLogic.Auth.Services;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Core.Services;
@@ -12,7 +11,6 @@ using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.ServiceCategory.Queries;
-using static Pelbefen.Domain.Entities.HelpDdesk.ServiceCategory;
 using System;
 using System.Text;
 using System.Threading;
@@ -34,23 +32,23 @@ namespace Pelbefen.BusinessLogic.HelpDesk.ServiceCategory.QueryHandlers
             this.conditionalGroupService = conditionalGroupService;
         }
 
-        protected override IReadDAORepository<Domain.Entities.HelpDdesk.ServiceCategory> GetReadDAORepository() => context.ServiceCategoryRepository;
+        protected override IReadDAORepository<Domain.Entities.HelpDdesk.ServiceCategory> GetReadDAORepository() => _context.ServiceCategoryRepository;
 
         public override async Task<ICommandResult> Handle(GetServiceCategoryListQuery request, CancellationToken cancellationToken)
         {
             // Access levels are resolved first, so the repository filters the rows before any
             // mapping.
             var levels = await conditionalGroupService.GetServiceCategoryDataAccessLevel();
-            var result = await context.ServiceCategoryRepository.GetAllAsync(levels, request);
+            var result = await _context.ServiceCategoryRepository.GetAllAsync(levels, request);
 
             var r = result.Convert<ServiceCategoryDto>(x =>
                 {
                     var c = mapper.Map<ServiceCategoryDto>(x);
                     // Translated texts are filled after mapping and come out null when the
                     // category has no translation loaded.
-                    c.NameTranslated = x.Name?.GetText(context.UserLanguage);
-                    c.DescriptionTranslated = x.Description?.GetText(context.UserLanguage);
-                    c.FullPathName = x.FullPathName?.GetText(context.UserLanguage);
+                    c.NameTranslated = x.Name?.GetText(_context.UserLanguage);
+                    c.DescriptionTranslated = x.Description?.GetText(_context.UserLanguage);
+                    c.FullPathName = x.FullPathName?.GetText(_context.UserLanguage);
                     return c;
                 });
 

@@ -15,6 +15,7 @@ using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Settings.Translation;
+using Pelbefen.Utilities;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkLogType.CommandHandlers;
 /// <summary>

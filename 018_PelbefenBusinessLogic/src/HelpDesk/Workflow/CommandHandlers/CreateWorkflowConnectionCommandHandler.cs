@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.CommandHandlers
 
             // A failed result is returned before CommitAsync, so nothing the service staged is
             // saved.
-            if (result.CommandStatus != Utilities.ResultStatus.Success)
+            if (result.CommandStatus != Utilities.ResultStatus.OK)
             {
                 return result;
             }

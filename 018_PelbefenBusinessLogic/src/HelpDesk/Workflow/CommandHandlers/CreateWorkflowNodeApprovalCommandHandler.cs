@@ -122,7 +122,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.CommandHandlers
 				// Any status other than Created returns early without committing. The node and
 				// approval added above stay in the context uncommitted, and this handler never
 				// saves them.
-				if (createdParentConnectionResult.CommandStatus != Web.DTO.Common.Commands.CommandStatus.Created)
+				if (createdParentConnectionResult.CommandStatus != Pelbefen.Utilities.ResultStatus.OK)
 				{
 					return createdParentConnectionResult;
 				}

@@ -63,7 +63,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.CommandHandlers
 				CommandResult createdParentConnectionResult = await new WorkflowNodeConnectionService().CreateConnection(_context, parentConnectionCommand);
 				// A failed connection returns that result and skips CommitAsync, so the added node
 				// is not saved by this handler.
-				if (createdParentConnectionResult.CommandStatus != Web.DTO.Common.Commands.CommandStatus.Created)
+				if (createdParentConnectionResult.CommandStatus != Pelbefen.Utilities.ResultStatus.OK)
 				{
 					return createdParentConnectionResult;
 				}

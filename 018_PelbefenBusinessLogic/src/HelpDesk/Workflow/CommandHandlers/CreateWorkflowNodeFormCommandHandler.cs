@@ -104,7 +104,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.CommandHandlers
 				};
 				CommandResult createdParentConnectionResult = await new WorkflowNodeConnectionService().CreateConnection(_context, parentConnectionCommand);
 				// Returns early on anything but Created and leaves the node and form uncommitted.
-				if (createdParentConnectionResult.CommandStatus != Web.DTO.Common.Commands.CommandStatus.Created)
+				if (createdParentConnectionResult.CommandStatus != Pelbefen.Utilities.ResultStatus.OK)
 				{
 					return createdParentConnectionResult;
 				}

@@ -63,7 +63,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.CommandHandlers
 				};
 				CommandResult createdParentConnectionResult = await new WorkflowNodeConnectionService().CreateConnection(_context, parentConnectionCommand);
 				// A non-Created connection result is passed back without committing the node.
-				if (createdParentConnectionResult.CommandStatus != Web.DTO.Common.Commands.CommandStatus.Created)
+				if (createdParentConnectionResult.CommandStatus != Pelbefen.Utilities.ResultStatus.OK)
 				{
 					return createdParentConnectionResult;
 				}

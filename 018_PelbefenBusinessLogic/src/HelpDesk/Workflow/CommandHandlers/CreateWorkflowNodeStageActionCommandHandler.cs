@@ -99,7 +99,7 @@ public class CreateWorkflowNodeStageActionCommandHandler : CreateCommandHandler<
                 RunOnFalse = request.RunOnFalse
             };
             CommandResult commandResult = await new WorkflowNodeConnectionService().CreateConnection(this._context, request1);
-            if (commandResult.CommandStatus != ResultStatus.Success)
+            if (commandResult.CommandStatus != ResultStatus.OK)
                 return (ICommandResult) commandResult;
         }
         await this._context.CommitAsync();

@@ -97,7 +97,7 @@ public class CreateWorkflowNodeStageCommandHandler : CreateCommandHandler<Create
                     RunOnFalse = request.RunOnFalse
                 };
                 CommandResult commandResult = await new WorkflowNodeConnectionService().CreateConnection(this._context, request1);
-                if (commandResult.CommandStatus != ResultStatus.Success)
+                if (commandResult.CommandStatus != ResultStatus.OK)
                     return (ICommandResult)commandResult;
             }
 

@@ -7,7 +7,7 @@ using MediatR;
 using Microsoft.Extensions.DependencyInjection;
 using DataAccess.Core.Context;
 using Services;
-using Services.HelpDesk.Workflows;
+using Pelbefen.BusinessLogic.Services.HelpDesk.Workflows;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Workflow.Commands;
 using Pelbefen.BusinessLogic.Common.Commands;
@@ -48,7 +48,7 @@ public class InvokeWorkflowActionCommandHandler : IRequestHandler<InvokeWorkflow
         await workflowAutomator.AutomateInvokeStageAction(request.ActionId);
         return new CommandResult()
         {
-            CommandStatus = ResultStatus.Success
+            CommandStatus = ResultStatus.OK
         };
     }
 }

@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
 
         protected override IReadDAORepository<IssueApproval> GetReadDAORepository()
         {
-            return this.isr.IssueApprovalRepository;
+            return this._context.IssueApprovalRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetIssueApprovalListQuery request, CancellationToken cancellationToken)
@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
                 }
             }
 
-            return new CommandResult(await this.isr.IssueApprovalRepository.GetAllAsync(request));
+            return new CommandResult(await this._context.IssueApprovalRepository.GetAllAsync(request));
         }
     }
 }

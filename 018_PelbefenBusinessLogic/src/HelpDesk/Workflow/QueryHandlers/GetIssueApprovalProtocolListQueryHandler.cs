@@ -19,12 +19,12 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
 
         protected override IReadDAORepository<IssueApproval> GetReadDAORepository()
         {
-            return this.isr.IssueApprovalRepository;
+            return this._context.IssueApprovalRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetIssueApprovalProtocolListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(new DataAccessResult<Web.DTO.CMDB.Protocol.IssueApprovalProtocolDto>(await this.isr.IssueApprovalRepository.GetApprovalProtocolList(request.IssueIds)));
+            return new CommandResult(new DataAccessResult<Web.DTO.CMDB.Protocol.IssueApprovalProtocolDto>(await this._context.IssueApprovalRepository.GetApprovalProtocolList(request.IssueIds)));
         }
     }
 }

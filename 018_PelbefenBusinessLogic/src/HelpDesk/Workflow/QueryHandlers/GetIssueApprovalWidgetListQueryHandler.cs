@@ -18,11 +18,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
 
         protected override IReadDAORepository<IssueApproval> GetReadDAORepository()
         {
-            return this.isr.IssueApprovalRepository;
+            return this._context.IssueApprovalRepository;
         }
         public override async Task<ICommandResult> Handle(GetIssueApprovalWidgetListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await this.isr.IssueApprovalRepository.GetAllAsync(request));
+            return new CommandResult(await this._context.IssueApprovalRepository.GetAllAsync(request));
         }
     }
 }

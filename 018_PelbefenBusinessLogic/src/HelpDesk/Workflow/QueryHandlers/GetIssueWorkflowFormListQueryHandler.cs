@@ -18,11 +18,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
 
         protected override IReadDAORepository<IssueWorkflowForm> GetReadDAORepository()
         {
-            return this.isr.IssueWorkflowFormRepository;
+            return this._context.IssueWorkflowFormRepository;
         }
         public override async Task<ICommandResult> Handle(GetIssueWorkflowFormListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await this.isr.IssueWorkflowFormRepository.GetAllAsync(request));
+            return new CommandResult(await this._context.IssueWorkflowFormRepository.GetAllAsync(request));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<IssueWorkflowStageAction> GetReadDAORepository()
         {
-            return isr.IssueWorkflowStageActionRepository;
+            return _context.IssueWorkflowStageActionRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetIssueWorkflowStageActionToBeProceededMenuItemListQuery request, CancellationToken cancellationToken)
@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
             // The agent flag is read from the calling user for each request, so one handler
             // instance can serve agents and non-agents differently.
             var isAgent = userService.UserIsAgent();
-            return new CommandResult(await isr.IssueWorkflowStageActionRepository.GetAllNotCanceledOrProceededStageActionMenuDataDataList(request, isAgent));
+            return new CommandResult(await _context.IssueWorkflowStageActionRepository.GetAllNotCanceledOrProceededStageActionMenuDataDataList(request, isAgent));
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<IssueWorkflowStageAction> GetReadDAORepository()
         {
-            return isr.IssueWorkflowStageActionRepository;
+            return _context.IssueWorkflowStageActionRepository;
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
         /// </summary>
         public override async Task<ICommandResult> Handle(GetIssueWorkflowStageActionWidgetDataListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.IssueWorkflowStageActionRepository.GetAllStageActionWidgetDataList(request));
+            return new CommandResult(await _context.IssueWorkflowStageActionRepository.GetAllStageActionWidgetDataList(request));
         }
     }
 }

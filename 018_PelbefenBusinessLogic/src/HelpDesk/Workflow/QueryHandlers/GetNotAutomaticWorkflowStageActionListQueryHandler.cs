@@ -23,12 +23,12 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<WorkflowStageAction> GetReadDAORepository()
         {
-            return isr.WorkflowStageActionRepository;
+            return _context.WorkflowStageActionRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetNotAutomaticWorkflowStageActionListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.WorkflowStageActionRepository.GetAllNotAutomaticAsync(request));
+            return new CommandResult(await _context.WorkflowStageActionRepository.GetAllNotAutomaticAsync(request));
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<WorkflowNode> GetReadDAORepository()
         {
-            return isr.WorkflowNodeRepository;
+            return _context.WorkflowNodeRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetWorkflowConnectionListQuery request, CancellationToken cancellationToken)
@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
             request.AddWith("ParentNode.Description.Entries");
             // WorkflowId is read with .Value, so a request without a workflow id throws
             // InvalidOperationException instead of returning an empty list.
-            return new CommandResult((await isr.WorkflowNodeConnectionRepository.GetAllFromWorkflowAsync(request.WorkflowId.Value, request)).Convert(x => ToConnectionDto(x)));
+            return new CommandResult((await _context.WorkflowNodeConnectionRepository.GetAllFromWorkflowAsync(request.WorkflowId.Value, request)).Convert(x => ToConnectionDto(x)));
         }
 
         private WorkflowNodeConnectionDto ToConnectionDto(WorkflowNodeConnection x)
@@ -53,8 +53,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
             var dto = mapper.Map<WorkflowNodeDto>(x);
             // Null-conditional calls leave the translated text null when a node has no Name or
             // Description.
-            dto.NameTranslated = x.Name?.GetText(isr.UserLanguage);
-            dto.DescriptionTranslated = x.Description?.GetText(isr.UserLanguage);
+            dto.NameTranslated = x.Name?.GetText(_context.UserLanguage);
+            dto.DescriptionTranslated = x.Description?.GetText(_context.UserLanguage);
 
             // Child connections are cleared so each connection DTO carries its two nodes without
             // nesting the graph under them.

@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
                 {
                     workflowFormId
                 },
-                CommandStatus = Utilities.ResultStatus.Success
+                CommandStatus = Utilities.ResultStatus.OK
             };
         }
     }

@@ -19,7 +19,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<WorkflowEntity> GetReadDAORepository()
         {
-            return isr.WorkflowRepository;
+            return _context.WorkflowRepository;
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<WorkflowNode> GetReadDAORepository()
         {
-            return isr.WorkflowNodeRepository;
+            return _context.WorkflowNodeRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetWorkflowNodeListQuery request, CancellationToken cancellationToken)
@@ -36,12 +36,12 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
             // A workflow id takes precedence: when it is set, OnlyStages is ignored.
             if (request.WorkflowId.HasValue)
             {
-                return new CommandResult((await isr.WorkflowNodeRepository.GetAllForWorkflowAsync(request.WorkflowId.Value,request)).Convert(x=>ToDto(x)));
+                return new CommandResult((await _context.WorkflowNodeRepository.GetAllForWorkflowAsync(request.WorkflowId.Value,request)).Convert(x=>ToDto(x)));
                 
             }
 
             if (request.OnlyStages) {
-                return new CommandResult((await isr.WorkflowNodeRepository.GetAllStagesNodeAsync(request)).Convert(x => ToDto(x)));
+                return new CommandResult((await _context.WorkflowNodeRepository.GetAllStagesNodeAsync(request)).Convert(x => ToDto(x)));
             }
 
             // Without a workflow id or the OnlyStages flag, all nodes are returned through the
@@ -52,8 +52,8 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
         private WorkflowNodeDto ToDto(WorkflowNode x)
         {
             var dto = mapper.Map<WorkflowNodeDto>(x);
-            dto.NameTranslated = x.Name?.GetText(isr.UserLanguage);
-            dto.DescriptionTranslated = x.Description?.GetText(isr.UserLanguage);
+            dto.NameTranslated = x.Name?.GetText(_context.UserLanguage);
+            dto.DescriptionTranslated = x.Description?.GetText(_context.UserLanguage);
             return dto;
         }
     }

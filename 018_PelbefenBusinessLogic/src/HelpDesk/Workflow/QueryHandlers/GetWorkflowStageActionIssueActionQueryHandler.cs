@@ -52,7 +52,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
                 {
                     result
                 },
-                CommandStatus = Utilities.ResultStatus.Success
+                CommandStatus = Utilities.ResultStatus.OK
             };
         }
     }

@@ -30,12 +30,12 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<WorkflowStageAction> GetReadDAORepository()
         {
-            return isr.WorkflowStageActionRepository;
+            return _context.WorkflowStageActionRepository;
         }
 
         public override async Task<ICommandResult> Handle(GetWorkflowStageActionListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.WorkflowStageActionRepository.GetAllAsync(request, userService.UserIsAgent()));
+            return new CommandResult(await _context.WorkflowStageActionRepository.GetAllAsync(request, userService.UserIsAgent()));
         }
     }
 }

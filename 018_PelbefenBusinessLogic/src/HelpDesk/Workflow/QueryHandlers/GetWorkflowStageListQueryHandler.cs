@@ -19,11 +19,11 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflow.QueryHandlers
 
         protected override DataAccess.Core.Repositories.Common.IReadDAORepository<WorkflowStage> GetReadDAORepository()
         {
-            return isr.WorkflowStageRepository;
+            return _context.WorkflowStageRepository;
         }
         public override async Task<ICommandResult> Handle(GetWorkflowStageListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.WorkflowStageRepository.GetAllAsync(request));
+            return new CommandResult(await _context.WorkflowStageRepository.GetAllAsync(request));
         }
     }
 }

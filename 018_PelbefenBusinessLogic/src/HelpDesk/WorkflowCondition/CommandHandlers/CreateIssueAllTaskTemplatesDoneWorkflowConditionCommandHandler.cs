@@ -36,7 +36,7 @@ public class CreateIssueAllTaskTemplatesDoneWorkflowConditionCommandHandler : Cr
 
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = (int)ConditionTypes.IssueAllTaskTemplatesDone,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAllTaskTemplatesDone,
 
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,

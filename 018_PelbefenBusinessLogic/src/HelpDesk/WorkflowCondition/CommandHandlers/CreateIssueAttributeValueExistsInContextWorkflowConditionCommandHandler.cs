@@ -35,7 +35,7 @@ public class CreateIssueAttributeValueExistsInContextWorkflowConditionCommandHan
 
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = (int)ConditionTypes.IssueAttributeValueExistsInContext,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAttributeValueExistsInContext,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
 

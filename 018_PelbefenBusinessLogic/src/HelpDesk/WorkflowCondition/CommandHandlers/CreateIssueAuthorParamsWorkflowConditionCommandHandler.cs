@@ -34,7 +34,7 @@ public class CreateIssueAuthorParamsWorkflowConditionCommandHandler : CreateWork
 
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = (int)ConditionTypes.IssueAuthorParams,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAuthorParams,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

@@ -41,7 +41,7 @@ internal class
             }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = (int)RuleConditionEvaluationType.IssueCreatedDate,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCreatedDate,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

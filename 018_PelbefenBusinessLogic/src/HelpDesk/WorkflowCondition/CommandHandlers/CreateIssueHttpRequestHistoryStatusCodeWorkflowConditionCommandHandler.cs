@@ -41,7 +41,7 @@ public class
             }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = (int)RuleConditionEvaluationType.IssueHttpRequestHistoryStatusCode,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueHttpRequestHistoryStatusCode,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

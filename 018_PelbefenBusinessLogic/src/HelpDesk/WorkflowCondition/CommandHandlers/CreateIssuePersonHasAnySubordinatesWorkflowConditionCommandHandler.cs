@@ -39,7 +39,7 @@ public class
             }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = (int)RuleConditionEvaluationType.IssuePersonHasAnySubordinates,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssuePersonHasAnySubordinates,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

@@ -36,7 +36,7 @@ public class CreateIssueReporterParamsWorkflowConditionCommandHandler : CreateWo
             }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = (int)RuleConditionEvaluationType.IssueReporterParams,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterParams,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

@@ -39,7 +39,7 @@ public class
             }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = (int)RuleConditionEvaluationType.JiraIssueProject,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.JiraIssueProject,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

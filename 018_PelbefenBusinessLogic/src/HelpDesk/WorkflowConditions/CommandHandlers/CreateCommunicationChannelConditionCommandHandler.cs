@@ -28,7 +28,7 @@ public class CreateCommunicationChannelConditionCommandHandler : CreateWorkflowC
             RightOperandValue = JsonConvert.SerializeObject(new CommunicationChannelConditionParams { CommunicationChannelIds = request.CommunicationChannelIds }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = global::Pelbefen.Domain.Entities.HelpDesk.Workflows.ConditionType.CommunicationChannelCondition,
+            ConditionType = (int)global::Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCommunicationChannel,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

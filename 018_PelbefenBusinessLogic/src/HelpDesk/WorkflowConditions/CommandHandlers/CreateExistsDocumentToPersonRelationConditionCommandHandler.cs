@@ -27,10 +27,10 @@ public class CreateExistsDocumentToPersonRelationConditionCommandHandler : Creat
             Name = request.Name,
             LeftOperandValue = JsonConvert.SerializeObject(new ExistsDocumentToPersonRelationConditionParams { PersonAssignToIssueInContext = request.PersonAssignToIssueInContext, DocumentTypeId = request.DocumentTypeId }),
             Operator = "IS",
-            RightOperandValue = JsonConvert.SerializeObject(new ValueConditionParams<bool>(request.ResultValue)),
+            RightOperandValue = JsonConvert.SerializeObject(new { ResultValue = request.ResultValue }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = Domain.Entities.HelpDesk.Workflows.ConditionType.ExistsDocumentToPersonRelation,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueExistsDocumentToPersonRelation,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

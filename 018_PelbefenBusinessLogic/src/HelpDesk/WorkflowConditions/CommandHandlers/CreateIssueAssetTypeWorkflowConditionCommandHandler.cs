@@ -32,7 +32,7 @@ public class CreateIssueAssetTypeWorkflowConditionCommandHandler : CreateWorkflo
             }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = global::Pelbefen.Domain.Entities.HelpDesk.Workflows.ConditionType.IssueAssetTypeCondition,
+            ConditionType = (int)global::Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAssetType,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

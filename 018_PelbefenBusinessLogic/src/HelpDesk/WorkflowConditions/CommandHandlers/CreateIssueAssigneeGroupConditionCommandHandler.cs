@@ -29,7 +29,7 @@ public class CreateIssueAssigneeGroupConditionCommandHandler : CreateWorkflowCon
             RightOperandValue = JsonConvert.SerializeObject(new IssueAssigneeGroupConditionParams { UserAssigneeGroupIds = request.UserAssigneeGroupIds, IsNotAssigned = request.IsNotAssigned }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = global::Pelbefen.Domain.Entities.HelpDesk.Workflows.ConditionType.IssueAssigneeGroupCondition,
+            ConditionType = (int)global::Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAssigneeGroup,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

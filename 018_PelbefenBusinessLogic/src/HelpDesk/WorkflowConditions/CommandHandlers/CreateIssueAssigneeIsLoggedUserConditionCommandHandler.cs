@@ -29,7 +29,7 @@ public class CreateIssueAssigneeIsLoggedUserConditionCommandHandler : CreateWork
             RightOperandValue = JsonConvert.SerializeObject(new IssueAssigneeIsLoggedUserConditionParams { }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = global::Pelbefen.Domain.Entities.HelpDesk.Workflows.ConditionType.IssueAssigneeIsLoggedUserCondition,
+            ConditionType = (int)global::Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAssigneeIsLoggedUser,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

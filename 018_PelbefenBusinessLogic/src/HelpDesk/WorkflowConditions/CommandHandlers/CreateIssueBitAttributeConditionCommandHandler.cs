@@ -29,13 +29,13 @@ public class CreateIssueBitAttributeConditionCommandHandler : CreateWorkflowCond
         var workflowCondition = new Domain.Entities.HelpDesk.Workflows.WorkflowCondition()
         {
             Name = request.Name,
-            LeftOperandValue = attributeDefinition.Name + "(" + nameof(Pelbefen.Domain.Entities.CMDB.Attributes.AttributeType.Boolean) + ")",
+            LeftOperandValue = attributeDefinition.Name + "(Boolean)",
             LeftOperandAttributeId = request.LeftOperandAttributeId,
             Operator = "IS",
             RightOperandValue = JsonConvert.SerializeObject(new BooleanConditionParams { Value = request.Value }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = global::Pelbefen.Domain.Entities.HelpDesk.Workflows.ConditionType.IssueBitAttributeCondition,
+            ConditionType = (int)global::Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomBitAttribute,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

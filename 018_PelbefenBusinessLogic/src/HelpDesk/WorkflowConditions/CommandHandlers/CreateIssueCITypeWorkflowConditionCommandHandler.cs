@@ -32,7 +32,7 @@ public class CreateIssueCITypeWorkflowConditionCommandHandler : CreateWorkflowCo
             }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = global::Pelbefen.Domain.Entities.HelpDesk.Workflows.ConditionType.IssueCITypeCondition,
+            ConditionType = (int)global::Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCIType,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

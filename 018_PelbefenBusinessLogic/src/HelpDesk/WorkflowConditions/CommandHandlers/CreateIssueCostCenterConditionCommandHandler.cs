@@ -28,7 +28,7 @@ public class CreateIssueCostCenterConditionCommandHandler : CreateWorkflowCondit
             RightOperandValue = JsonConvert.SerializeObject(new IssueCostCenterConditionParams { CostCenterIds = request.CostCenterIds }),
             WorkflowId = request.WorkflowId,
             ConditionKind = (int)request.ConditionKind,
-            ConditionType = global::Pelbefen.Domain.Entities.HelpDesk.Workflows.ConditionType.IssueCostCenterCondition,
+            ConditionType = (int)global::Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCostCenter,
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

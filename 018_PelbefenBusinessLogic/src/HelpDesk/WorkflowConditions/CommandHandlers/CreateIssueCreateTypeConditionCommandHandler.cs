@@ -4,11 +4,11 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
-using Pelbefen.Shared.Enumerations.HelpDesk;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers;
+using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
 
 /// <summary>
 /// Handler for conditions on how an issue was created. The left operand is the fixed text
@@ -36,8 +36,8 @@ public class CreateIssueCreateTypeConditionCommandHandler : CreateWorkflowCondit
                 Value = request.Value
             }),
             WorkflowId = request.WorkflowId,
-            ConditionKind = (ConditionKind)request.ConditionKind,
-            ConditionType = (ConditionType.IssueCreateType),
+            ConditionKind = (int)request.ConditionKind,
+            ConditionType = ((int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCreateType),
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,                   
             PeriodicCheckEnabled = request.PeriodicCheckEnabled        

@@ -5,11 +5,11 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
-using Pelbefen.Shared.Enumerations.HelpDesk;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers;
+using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
 
 /// <summary>
 /// Handler for conditions comparing the difference between two issue dates against a threshold.
@@ -48,8 +48,8 @@ public class CreateIssueDateDifferenceConditionCommandHandler : CreateWorkflowCo
                 TimeUnit = request.TimeUnit                       
             }),  
             WorkflowId = request.WorkflowId,
-            ConditionKind = (ConditionKind)request.ConditionKind,
-            ConditionType = (ConditionType.IssueDateDiffrence),
+            ConditionKind = (int)request.ConditionKind,
+            ConditionType = ((int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueDateDifference),
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

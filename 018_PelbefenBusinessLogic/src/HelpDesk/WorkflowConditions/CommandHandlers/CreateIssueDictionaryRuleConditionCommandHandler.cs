@@ -7,11 +7,11 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Enumerations.HelpDesk;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers;
+using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
 
 /// <summary>
 /// Handler for conditions on a dictionary-typed issue attribute. The stored right operand lists
@@ -31,7 +31,7 @@ public class CreateIssueDictionaryRuleConditionCommandHandler : CreateWorkflowCo
         var operandAttribute = (await _context.AttributeDefinitionDAORepository.GetAsync(request.LeftOperandAttributeId!.Value)).Data.FirstOrDefault();
         // Only dictionary attributes have their ids translated. For any other data type the
         // request's values are stored exactly as sent.
-        if(operandAttribute.DataType == AttributeDataType.Dictionary)
+        if(operandAttribute.DataType == AttributeDataType.DictionaryValue)
         {
             var dictionary = (await _context.DictionaryDefinitionRepository.GetAsync(operandAttribute.DictionaryDefinitionId!.Value, new Utilities.DataQueries.DataQuery { With = [nameof(DictionaryDefinitionEF.Values)] })).Data.FirstOrDefault();
             // Request entries are compared with each value's Id as a string. Unknown ids are
@@ -57,8 +57,8 @@ public class CreateIssueDictionaryRuleConditionCommandHandler : CreateWorkflowCo
                 DictionaryValues = request.DictionaryValues 
             }),
             WorkflowId = request.WorkflowId,
-            ConditionKind = (ConditionKind)request.ConditionKind,
-            ConditionType = (ConditionType.IssueDictionary),                        
+            ConditionKind = (int)request.ConditionKind,
+            ConditionType = ((int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomDictionaryAttribute),                        
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

@@ -4,11 +4,11 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
-using Pelbefen.Shared.Enumerations.HelpDesk;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers;
+using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
 
 /// <summary>
 /// Handler for conditions on an issue's last comment. Unlike most handlers here, the left operand
@@ -37,8 +37,8 @@ public class CreateIssueLastCommentConditionCommandHandler : CreateWorkflowCondi
                 ValuesSeparatedSemicolons = request.ValuesSeparatedSemicolons
             }),
             WorkflowId = request.WorkflowId,
-            ConditionKind = (ConditionKind)request.ConditionKind,
-            ConditionType = (ConditionType.IssueLastComment),
+            ConditionKind = (int)request.ConditionKind,
+            ConditionType = ((int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastComment),
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

@@ -4,11 +4,11 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
-using Pelbefen.Shared.Enumerations.HelpDesk;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers;
+using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
 
 /// <summary>
 /// Handler for conditions on the mailbox configuration an issue came through. The left operand
@@ -37,8 +37,8 @@ public class CreateIssueMailBoxConfigurationConditionCommandHandler : CreateWork
                 MailBoxConfigurationIds = request.MailBoxConfigurationIds
             }),
             WorkflowId = request.WorkflowId,
-            ConditionKind = (ConditionKind)request.ConditionKind,
-            ConditionType = (ConditionType.IssueMailBoxConfiguration),
+            ConditionKind = (int)request.ConditionKind,
+            ConditionType = ((int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueMailBoxConfiguration),
             PendingForExpectedResult = request.PendingForExpectedResult,
             ExpectedResult = request.ExpectedResult,
             PeriodicCheckEnabled = request.PeriodicCheckEnabled

@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     /// <summary>
     /// Saves a condition on a person tied to the issue: the author, the reporter or the assignees.
     /// </summary>
@@ -52,16 +53,16 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
         {
             if (fieldName.Contains("IssueAuthor"))
             {
-                return (int)BaseRuleCondition.ConditionType.IssueAuthor;
+                return (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAuthor;
             }
 
             if (fieldName.Contains("IssueReporter"))
             {
-                return (int)BaseRuleCondition.ConditionType.IssueReporter;
+                return (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporter;
             }
 
             // Any other field name, including an empty one, falls back to assignee persons.
-            return (int)BaseRuleCondition.ConditionType.IssueAssigneePersons;
+            return (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAssignee;
         }
     }
 }

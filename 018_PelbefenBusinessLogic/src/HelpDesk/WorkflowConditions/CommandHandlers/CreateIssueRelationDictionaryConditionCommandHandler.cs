@@ -12,6 +12,7 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     /// <summary>
     /// Saves a condition on a dictionary value of an issue relation attribute.
     /// </summary>
@@ -28,7 +29,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
             var customAttributeEntity = (await _context.AttributeDefinitionDAORepository.GetAsync((Guid)request.LeftOperandAttributeId)).Data.FirstOrDefault();
             // Only list attributes have dictionary ids to resolve. For any other type, the request
             // values are stored exactly as they were sent.
-            if (customAttributeEntity.DataType == AttributeDataType.List)
+            if (customAttributeEntity.DataType == AttributeDataType.DictionaryValue)
             {
                 // Ids are compared as strings with Guid.ToString, so ids in a different text
                 // format match nothing. Selected values keep the dictionary's own order, not the
@@ -52,7 +53,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
                 }),
                 WorkflowId = request.WorkflowId,
                 ConditionKind = (int)request.ConditionKind,
-                ConditionType = (int)BaseRuleCondition.ConditionType.IssueRelationDictionary,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueRelationCustomDictionaryAttribute,
                 PendingForExpectedResult = request.PendingForExpectedResult,
                 ExpectedResult = request.ExpectedResult,
                 PeriodicCheckEnabled = request.PeriodicCheckEnabled,

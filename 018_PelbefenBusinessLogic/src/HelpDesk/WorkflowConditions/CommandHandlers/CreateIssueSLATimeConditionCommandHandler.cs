@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     /// <summary>
     /// Saves an SLA condition. It either counts remaining seconds or measures the achievement
     /// percentage, depending on the field.
@@ -32,7 +33,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
                 }),
                 WorkflowId = request.WorkflowId,
                 ConditionKind = (int)request.ConditionKind,
-                ConditionType = request.FieldName.Contains("Seconds") ? (int)BaseRuleCondition.ConditionType.IssueSLARemainingSeconds : (int)BaseRuleCondition.ConditionType.IssueSLAAchievementPercentage,
+                ConditionType = request.FieldName.Contains("Seconds") ? (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueSLARemainingTime : (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueSLARemainingTimePercentage,
                 PendingForExpectedResult = request.PendingForExpectedResult,
                 ExpectedResult = request.ExpectedResult,
                 PeriodicCheckEnabled = request.PeriodicCheckEnabled,

@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     /// <summary>
     /// Saves a text search condition on either the issue subject or the issue description.
     /// </summary>
@@ -32,7 +33,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
                 }),
                 WorkflowId = request.WorkflowId,
                 ConditionKind = (int)request.ConditionKind,
-                ConditionType = request.FieldName.Contains("IssueSubject") ? (int)BaseRuleCondition.ConditionType.IssueSubject : (int)BaseRuleCondition.ConditionType.IssueDescription,
+                ConditionType = request.FieldName.Contains("IssueSubject") ? (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueSubject : (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueDescription,
                 PendingForExpectedResult = request.PendingForExpectedResult,
                 ExpectedResult = request.ExpectedResult,
                 PeriodicCheckEnabled = request.PeriodicCheckEnabled,

@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     /// <summary>
     /// Builds an issue urgency condition; the selected urgency ids are kept as JSON in the right
     /// operand.
@@ -33,7 +34,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
                 RightOperandValue = JsonConvert.SerializeObject(new IssueUrgencyConditionParams() { IssueUrgencyIds = request.IssueUrgencyIds }),
                 WorkflowId = request.WorkflowId,
                 ConditionKind = (int)request.ConditionKind,
-                ConditionType = (int)WorkflowConditionType.IssueTypeCondition,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueType,
                 PendingForExpectedResult = request.PendingForExpectedResult,
                 ExpectedResult = request.ExpectedResult,
                 PeriodicCheckEnabled = request.PeriodicCheckEnabled,

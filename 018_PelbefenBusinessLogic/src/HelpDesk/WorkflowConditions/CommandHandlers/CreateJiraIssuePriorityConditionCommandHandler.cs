@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     /// <summary>
     /// Builds a condition on the priority of the linked external tracker issue; the priority ids
     /// are stored as JSON.
@@ -33,7 +34,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
                 RightOperandValue = JsonConvert.SerializeObject(new JiraIssuePriorityConditionParams() { JiraIssuePriorityIds = request.JiraIssuePriorityIds }),
                 WorkflowId = request.WorkflowId,
                 ConditionKind = (int)request.ConditionKind,
-                ConditionType = (int)WorkflowConditionType.JiraIssuePriorityCondition,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.JiraIssuePriority,
                 PendingForExpectedResult = request.PendingForExpectedResult,
                 ExpectedResult = request.ExpectedResult,
                 PeriodicCheckEnabled = request.PeriodicCheckEnabled,

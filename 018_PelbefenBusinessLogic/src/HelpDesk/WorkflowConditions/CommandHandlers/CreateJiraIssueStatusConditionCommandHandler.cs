@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     /// <summary>
     /// Builds a condition on the status of the linked external tracker issue; the status ids are
     /// stored as JSON.
@@ -33,7 +34,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
                 RightOperandValue = JsonConvert.SerializeObject(new JiraIssueStatusConditionParams() { JiraIssueStatusIds = request.JiraIssueStatusIds }),
                 WorkflowId = request.WorkflowId,
                 ConditionKind = (int)request.ConditionKind,
-                ConditionType = (int)WorkflowConditionType.JiraIssueStatusCondition,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.JiraIssueStatus,
                 PendingForExpectedResult = request.PendingForExpectedResult,
                 ExpectedResult = request.ExpectedResult,
                 PeriodicCheckEnabled = request.PeriodicCheckEnabled,

@@ -4,15 +4,13 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.AttributesAndTypes.ObjectTypes;
-using Pelbefen.Domain.Entities.HelpDesk.Attributes;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     /// <summary>
     /// Builds a condition that checks for a user group with members, matched by a search phrase
     /// instead of by ids.
@@ -37,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
                 RightOperandValue = JsonConvert.SerializeObject(new UserGroupExistsWithMembersConditionParams() { SearchedPhrase = request.SearchedPhrase }),
                 WorkflowId = request.WorkflowId,
                 ConditionKind = (int)request.ConditionKind,
-                ConditionType = (int)WorkflowConditionType.UserGroupExistsWithMembersConditionCommand,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.UserGroupExistsWithMembers,
                 PendingForExpectedResult = request.PendingForExpectedResult,
                 ExpectedResult = request.ExpectedResult,
                 PeriodicCheckEnabled = request.PeriodicCheckEnabled,

@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     public class UpdateCommunicationChannelConditionCommandHandler : UpdateWorkflowConditionCommandHandler<UpdateCommunicationChannelWorkflowConditionCommand>
     {
         public UpdateCommunicationChannelConditionCommandHandler(DAOContext context, IMapper mapper) : base(context, mapper)

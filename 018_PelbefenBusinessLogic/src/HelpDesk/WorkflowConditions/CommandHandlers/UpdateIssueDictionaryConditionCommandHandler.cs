@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers;
+using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
 
 /// <summary>
 /// Handler for a list attribute condition. For dictionary-typed attributes, the selected value ids
@@ -29,7 +30,7 @@ public class UpdateIssueDictionaryConditionCommandHandler : UpdateWorkflowCondit
 
         // Only dictionary attributes are translated; for any other data type the request values
         // are stored unchanged.
-        if (operandAttribute.DataType == AttributeDataType.Dictionary)
+        if (operandAttribute.DataType == AttributeDataType.DictionaryValue)
         {
             // The dictionary is loaded together with its values so that the ids can be matched.
             // The attribute must reference a dictionary definition.

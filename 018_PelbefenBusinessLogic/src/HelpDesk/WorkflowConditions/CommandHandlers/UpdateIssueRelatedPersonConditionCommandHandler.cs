@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     /// <summary>
     /// Handles updates of assignee conditions, storing person ids together with the not-assigned
     /// flag.

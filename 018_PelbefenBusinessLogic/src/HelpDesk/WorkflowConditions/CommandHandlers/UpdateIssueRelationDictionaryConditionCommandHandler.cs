@@ -3,18 +3,17 @@ using MediatR;
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Dictionaries;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Dictionaries;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Dictionary;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     /// <summary>
     /// Handles updates of dictionary-value conditions; for dictionary-path attributes the incoming
     /// ids are turned into the stored display values.
@@ -34,7 +33,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 
             // Only dictionary-path attributes are translated; for other data types
             // DictionaryValues are stored exactly as sent.
-            if (attribute.DataType == Shared.AttributeDataType.DictionaryValuePath)
+            if (attribute.DataType == Shared.AttributeDataType.DictionaryValue)
             {
                 // The dictionary is loaded with its Values so the requested ids can be matched;
                 // the attribute needs a DictionaryDefinitionId and the dictionary must exist.

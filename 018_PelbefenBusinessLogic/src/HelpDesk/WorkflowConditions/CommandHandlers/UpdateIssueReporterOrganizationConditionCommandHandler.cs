@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     /// <summary>
     /// Handles updates of reporter organization conditions, keeping the field name on the left and
     /// the organization ids on the right.

@@ -3,12 +3,12 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk.Workflows;
-using Pelbefen.Shared.Types.Workflows;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 
 namespace Pelbefen.BusinessLogic.HelpDesk.WorkflowConditions.CommandHandlers
 {
+    using WorkflowCondition = Pelbefen.Domain.Entities.HelpDesk.Workflows.WorkflowCondition;
     /// <summary>
     /// Stores a Jira status condition with the chosen status ids as JSON in the right operand.
     /// </summary>

@@ -54,7 +54,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Workflows.CommandHandlers
             // Single commit for layout and all nodes, so they are saved together.
             await context.CommitAsync();
 
-            return new CommandResult(Utilities.ResultStatus.Success);
+            return new CommandResult(Utilities.ResultStatus.OK);
         }
     }
 }

@@ -12,7 +12,6 @@ using Pelbefen.Web.DTO.Reports.ReportDefinition.Commands;
 using Pelbefen.Domain.Entities.ReportDefinitions;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore;
-using Pelbefen.DataAccess.Core.Repositories.Detached;
 
 namespace Pelbefen.BusinessLogic.Reports.ReportDefinition.CommandHandlers
 {

@@ -10,7 +10,6 @@ using Pelbefen.Web.DTO.Reports.ReportDefinition.Commands;
 using Pelbefen.BusinessLogic.Common;
 using Pelbefen.Web.DTO.Common.Commands;
 using Utilities = Pelbefen.Utilities;
-using Pelbefen.Web.DTO.Reports.ReportData.Commands;
 using Pelbefen.Domain.Entities;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using Microsoft.Extensions.DependencyInjection;
@@ -53,13 +52,13 @@ namespace Pelbefen.BusinessLogic.Reports.ReportDefinition.CommandHandlers
       // A null resource from the generator is reported as a failure with no data.
       if (resource == null)
       {
-        return new CommandResult(Utilities.ResultStatus.Failure);
+        return new CommandResult(Utilities.ResultStatus.InternalServerError);
       }
 
       return new CommandResult()
       {
         Data = new List<FileResource>() { resource },
-        CommandStatus = Utilities.ResultStatus.Success,
+        CommandStatus = Utilities.ResultStatus.OK,
       };
 
     }

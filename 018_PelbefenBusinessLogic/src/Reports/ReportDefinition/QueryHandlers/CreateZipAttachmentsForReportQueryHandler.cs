@@ -9,13 +9,11 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.ReportDefinitions;
-using Pelbefen.Domain.Filters;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Reports.ReportData.Queries;
 using System.Linq;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.DataAccess.Entities.Constants;
 using System.IO.Compression;
 
 namespace Pelbefen.BusinessLogic.Reports.ReportDefinition.QueryHandlers
@@ -104,14 +102,14 @@ namespace Pelbefen.BusinessLogic.Reports.ReportDefinition.QueryHandlers
         return new CommandResult()
         {
           Data = new List<FileResource>() { zipFileResource },
-          CommandStatus = Utilities.ResultStatus.Success,
+          CommandStatus = Utilities.ResultStatus.OK,
         };
       }
       else
       {
         return new CommandResult()
         {
-          CommandStatus = Utilities.ResultStatus.Failure,
+          CommandStatus = Utilities.ResultStatus.InternalServerError,
         };
       }
     }

@@ -4,8 +4,6 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.Services.Common.DataAccess;
-using Pelbefen.DataAccess.Core.ConditionalSecurity;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
@@ -35,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Reports.ReportDefinition.QueryHandlers
 
     protected override IReadDAORepository<Domain.Entities.ReportDefinitions.ReportDefinition> GetReadDAORepository()
     {
-      return isr.ReportDefinitionRepository;
+      return _context.ReportDefinitionRepository;
     }
 
     public override async Task<ICommandResult> Handle(GetReportDefinitionListQuery request, CancellationToken cancellationToken)
@@ -47,12 +45,12 @@ namespace Pelbefen.BusinessLogic.Reports.ReportDefinition.QueryHandlers
       // together with the identity and module on the request.
       List<ReportDataAccessLevel> ReportDataAccessLevel = await conditionalGroupService.GetReportDataAccessLevel();
       // IdentityId.Value throws if the call has no authenticated identity.
-      var result = (await isr.ReportDefinitionRepository.GetAllForUserAsync(ReportDataAccessLevel, callingUserService.IdentityId.Value, request.Module, request));
+      var result = (await _context.ReportDefinitionRepository.GetAllForUserAsync(ReportDataAccessLevel, callingUserService.IdentityId.Value, request.Module, request));
       var mappedResult = result.Convert(x =>
       {
         var dto = mapper.Map<ReportDefinitionDto>(x);
         // A definition without a name gets a null NameTranslated rather than an error.
-        dto.NameTranslated = x.Name?.GetText(isr.UserLanguage);
+        dto.NameTranslated = x.Name?.GetText(_context.UserLanguage);
         return dto;
       });
       return new CommandResult(mappedResult);

@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Reports.ReportDefinitionType.QueryHandlers
         }
 
         protected override Pelbefen.DataAccess.Core.Repositories.Common.IReadDAORepository<Domain.Entities.ReportDefinitions.ReportDefinitionType> GetReadDAORepository()
-            => isr.ReportDefinitionTypeRepository;
+            => _context.ReportDefinitionTypeRepository;
 
         public override async Task<ICommandResult> Handle(GetReportDefinitionTypeListQuery request, CancellationToken cancellationToken)
         {
@@ -43,14 +43,14 @@ namespace Pelbefen.BusinessLogic.Reports.ReportDefinitionType.QueryHandlers
             var levels = await conditionalGroupService.GetReportDataAccessLevel();
 
             return new CommandResult(
-                (await isr.ReportDefinitionTypeRepository.GetAllForReportAsync(levels, callingUserService.IdentityId.Value, request.Module, (Utilities.DataQueries.DataQuery)request)
+                (await _context.ReportDefinitionTypeRepository.GetAllForReportAsync(levels, callingUserService.IdentityId.Value, request.Module, request)
                 ).Convert(x =>
                         {
                             var dto = mapper.Map<ReportDefinitionTypeDto>(x);
                             // The translated name uses the user's language. It is null when the
                             // type has no Name loaded, which is why Name and Name.Entries are
                             // requested above.
-                            dto.NameTranslated = x.Name?.GetText(isr.UserLanguage);
+                            dto.NameTranslated = x.Name?.GetText(_context.UserLanguage);
                             return dto;
                         })
             );

@@ -4,7 +4,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.AssetManagement.Assets;
 using Pelbefen.Web.DTO.Reports.ReportData;
 using System;
 using System.Collections.Generic;
@@ -14,9 +13,7 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
-using Pelbefen.Domain.Entities.AssetManagement.Assets.Enums;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
-using Pelbefen.Utilities.Extensions.Collections;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItemHistory;
 
 namespace Pelbefen.BusinessLogic.Services.AssetManagement.Reports;

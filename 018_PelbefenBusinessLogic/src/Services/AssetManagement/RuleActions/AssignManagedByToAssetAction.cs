@@ -1,5 +1,4 @@
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.AssetManagement.AssetAssignment;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.CMDB.Asset.Commands;
 

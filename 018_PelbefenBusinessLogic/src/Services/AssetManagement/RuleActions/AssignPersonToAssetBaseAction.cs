@@ -3,7 +3,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.AssetManagement.AssetAssignment;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.CMDB.Asset.Commands;
 

@@ -1,5 +1,4 @@
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.AssetManagement.AssetAssignment;
 using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Services.AssetManagement.RuleActions
@@ -31,6 +30,6 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement.RuleActions
         /// </summary>
         protected override Guid? PersonId => _params?.UsedByAndManagedByPersonId;
 
-        protected override AssestAssigneePersonType AssigneeType => AssestAssigneePersonType.UsedByAndManagedBy;
+        protected override AssestAssigneePersonType AssigneeType => AssestAssigneePersonType.ManagedByUsedBy;
     }
 }

@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement.RuleActions
                 ActionCode = ruleActionObj.ActionCode,
                 Name = ruleActionObj.Name,
                 Module = ruleActionObj.Module,
-                Status = Shared.SyncStatus.New,
+                Status = (int)Shared.ActionExecutionStatusEnum.Scheduled,
                 WithResult = withResult == null ? ruleActionObj.WithResult : (bool)withResult,
                 RepeatInErrorCase = ruleActionObj.RepeatInErrorCase,
 

@@ -1,6 +1,5 @@
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.Common.Files;
 using System;
 
 namespace Pelbefen.BusinessLogic.Services.AssetManagement.RuleActions

@@ -4,11 +4,9 @@ using Pelbefen.BusinessLogic.Common;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.AssetManagement;
-using Pelbefen.BusinessLogic.Services.CMDB.Attributes;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.ConfigurationManagement;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AssetManagement;
@@ -118,7 +116,7 @@ public class ConfigurationItemRelationService
         
         if (!string.IsNullOrEmpty(validationError))
         {
-            result.CommandStatus = ResultStatus.UnprocessableContent;
+            result.CommandStatus = ResultStatus.UnprocessableEntity;
             result.AddErrorMessage("", validationError);
             return;
         }
@@ -130,7 +128,7 @@ public class ConfigurationItemRelationService
         if (await _context.CommitAsync() != 0)
         {
             // Side effects
-            await new RulesInvoker(EventType.ConfigItemRelationCreatedEvent,
+            await new RulesInvoker(EventType.AddedNewCIRelation,
                 new CIRelation() { Id = relationDao.Id }, _context, _serviceProvider)
                 .Invoke();
 

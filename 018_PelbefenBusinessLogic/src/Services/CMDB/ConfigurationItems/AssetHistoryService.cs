@@ -159,11 +159,11 @@ public class AssetHistoryService
 			OldValueId = oldId,
 			NewValueText = newText,
 			NewValueId = newId,
-			CreatedDate = changeType == AttributeChangeType.New ? DateTime.UtcNow : default(DateTime),
-			RemovedDate = changeType == AttributeChangeType.Removed ? DateTime.UtcNow : default(DateTime),
+			CreatedDate = changeType == AttributeChangeType.Create ? DateTime.UtcNow : default(DateTime),
+			RemovedDate = changeType == AttributeChangeType.Delete ? DateTime.UtcNow : default(DateTime),
 			ModifiedAt = changeType == AttributeChangeType.Update ? DateTime.UtcNow : default(DateTime),
-			CreatedById = changeType == AttributeChangeType.New ? userId : null,
-			RemovedById = changeType == AttributeChangeType.Removed ? userId : null,
+			CreatedById = changeType == AttributeChangeType.Create ? userId : null,
+			RemovedById = changeType == AttributeChangeType.Delete ? userId : null,
 			ModifiedById = changeType == AttributeChangeType.Update ? userId : null
 		};
 		return assetHistory;

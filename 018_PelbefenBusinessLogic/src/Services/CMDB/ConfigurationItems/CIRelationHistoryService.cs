@@ -7,8 +7,6 @@ using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Shared;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Responses;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemHistory.Response;
 
 namespace Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
 
@@ -89,10 +87,10 @@ public class CIRelationHistoryService
             OldValueId = oldId,
             NewValueText = newText,
             NewValueId = newId,
-            CreatedDate = changeType == Pelbefen.Shared.AttributeChangeType.Add ? DateTime.UtcNow : null,
+            CreatedDate = changeType == Pelbefen.Shared.AttributeChangeType.Create ? DateTime.UtcNow : null,
             RemovedDate = changeType == Pelbefen.Shared.AttributeChangeType.Delete ? DateTime.UtcNow : null,
             ModifiedAt = changeType == Pelbefen.Shared.AttributeChangeType.Update ? DateTime.UtcNow : null,
-            CreatedById = changeType == (AttributeChangeType.Add) ? userId : null,
+            CreatedById = changeType == (AttributeChangeType.Create) ? userId : null,
             RemovedById = changeType == (AttributeChangeType.Delete) ? userId : null,
             ModifiedById = changeType == (AttributeChangeType.Update) ? userId : null
         };

@@ -1,6 +1,5 @@
 using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.CMDB.Views;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 

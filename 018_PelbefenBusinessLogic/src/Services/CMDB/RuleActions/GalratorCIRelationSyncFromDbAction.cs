@@ -2,24 +2,16 @@ using Dapper;
 using Microsoft.Data.SqlClient;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.Reflection;
 using Pelbefen.BusinessLogic.Services.AssetManagement.RuleActions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
-using Pelbefen.BusinessLogic.Services.MassSynchronizations.CIRelation;
-using Pelbefen.BusinessLogic.Tools.CIIdentyfier;
 using Pelbefen.BusinessLogic.Tools.DatabaseConnectionTools;
-using Pelbefen.BusinessLogic.Tools.DbQueryBuilder;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.CMDB.Tags;
 using Pelbefen.Domain.Entities.DataSources;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Commands;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Queries.ConfigurationItemQuery.Queries;
-using Pelbefen.Web.DTO.CMDB.TagLink.Commands;
-using Pelbefen.Web.DTO.CMDB.TagLink.Queries;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -258,7 +250,7 @@ namespace Pelbefen.BusinessLogic.Services.CMDB.RuleActions
                                                             .Select(id => id.Value)
                                                             .Distinct()
                                                             .ToList(),
-                                  DataType = Pelbefen.Domain.Entities.Configurations.Enums.AttributeDataTypeEnum.Dictionary
+                                  DataType = (int)Pelbefen.Shared.AttributeDataType.DictionaryValue
                               }
                           }
             };

@@ -9,7 +9,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
-using Pelbefen.Domain.Entities.CMDB.ConfigurationGroup;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.Networking;
@@ -19,13 +18,10 @@ using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.HardwareScans;
 using Pelbefen.Web.DTO.AgentsInventory.HardwareScans.Queries;
-using Pelbefen.Web.DTO.AgentsInventory.Inventory.Queries;
 using Pelbefen.Web.DTO.AgentsInventory.Queries;
 using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan;
-using Pelbefen.Web.DTO.AgentsInventory.SoftwareScans.Queries;
 using Pelbefen.Web.DTO.CMDB.NetworkDiscovery;
 using Pelbefen.Web.DTO.CMDB.NetworkDiscovery.Queries;
-using Pelbefen.Web.DTO.HelpDesk.RuleActionQueues.Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,7 +69,7 @@ namespace Pelbefen.BusinessLogic.Services.CMDB.RuleActions
                 ActionCode = data.ActionCode,
                 Name = data.Name,
                 Module = data.Module,
-                Status = (int)ExecutionStatus.Waiting,
+                Status = (int)ActionExecutionStatusEnum.Scheduled,
                 RepeatInErrorCase = data.RepeatInErrorCase,
                 CreatedDate = DateTime.UtcNow,
             };
@@ -294,9 +290,9 @@ namespace Pelbefen.BusinessLogic.Services.CMDB.RuleActions
 
                     //Motherboard
                     LogDbg("Synchronizing Motherboards...");
-                    scanHardware.Motherboards = await Load<ScanWindowsMotherboardDto, ScanWindowsMotherboard>(
+                    scanHardware.Motherboard = await Load<ScanWindowsMotherboardDto, ScanWindowsMotherboard>(
                         () => new ScanWindowsMotherboardClient(baseClient).GetByScanId(scanHardware.Id));
-                    await SyncCollection(context.ScanWindowsMotherboardRepository, scanHardware.Motherboards);
+                    await SyncCollection(context.ScanWindowsMotherboardRepository, scanHardware.Motherboard);
 
                     //NetworkAdapter
                     LogDbg("Synchronizing NetworkAdapters...");

@@ -6,17 +6,14 @@ using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.DTO.Notifications;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Mailboxes;
-using Pelbefen.QueuedTasksInterfaces.Interfaces;
 
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
-using static Pelbefen.BusinessLogic.Core.Constants.StarredNotificationSubjectConstants;
 
 namespace Pelbefen.BusinessLogic.Services.CMDB.RuleActions
 {

@@ -6,14 +6,10 @@ using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Domain.DTO.Notifications;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Mailboxes;
-using Pelbefen.QueuedTasksInterfaces.Interfaces;
 
 
-using static Pelbefen.BusinessLogic.Core.Constants.StarredNotificationSubjectConstants;
-using static Pelbefen.BusinessLogic.Core.Exceptions.RuleAction.RuleActionException;
 
 namespace Pelbefen.BusinessLogic.Services.CMDB.RuleActions
 {

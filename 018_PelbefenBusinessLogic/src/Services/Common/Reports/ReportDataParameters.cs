@@ -56,12 +56,12 @@ namespace Pelbefen.BusinessLogic.Services.Common.Reports
             // The cast does not check the number, so an undefined value simply matches none of the
             // four date aggregates.
             Aggregate aggregate = (Aggregate)aggregateValue;
-            return aggregate == Pelbefen.Shared.Reports.Aggregate.SquareDay || aggregate == Pelbefen.Shared.Reports.Aggregate.SquareMonth || aggregate == Pelbefen.Shared.Reports.Aggregate.SquareQuarter || aggregate == Pelbefen.Shared.Reports.Aggregate.SquareYear;
+            return aggregate == Pelbefen.Shared.Reports.Aggregate.Day || aggregate == Pelbefen.Shared.Reports.Aggregate.Month || aggregate == Pelbefen.Shared.Reports.Aggregate.Quarter || aggregate == Pelbefen.Shared.Reports.Aggregate.Year;
         }
 
         public Aggregate GetDateAggregate() {
             // A null or empty value defaults to daily grouping.
-            if (string.IsNullOrEmpty(this.DateAggregate)) return Pelbefen.Shared.Reports.Aggregate.SquareDay;
+            if (string.IsNullOrEmpty(this.DateAggregate)) return Pelbefen.Shared.Reports.Aggregate.Day;
 
             // Unlike IsDateAggregate, non-numeric text throws FormatException here.
             return (Aggregate)int.Parse(this.DateAggregate);

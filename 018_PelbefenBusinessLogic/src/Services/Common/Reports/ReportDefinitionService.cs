@@ -168,7 +168,7 @@ public class ReportDefinitionService
                 DataSourceRequest = dataSource.DataSourceRequest
             };
 
-            if(report.Module == ChartReportModule.Assets)
+            if(report.Module == ChartReportModule.AssetManagement)
             {
                 // Asset reports need these related entities loaded before grouping.
                 ApplyDataQueryForAM(dataSource);
@@ -198,7 +198,7 @@ public class ReportDefinitionService
 
         if (report.ReportDefinitionType.SystemCode == SystemReportDefinitionTypeCode.IssuesRenewals)
         {
-            return (await reportService.GetIssuesReportRenewals(dataSource, aggregate.GetValueOrDefault())).Data.Cast<object>().ToList();
+            return (await reportService.GetIssuesReportRenewals(dataSource, aggregate.GetValueOrDefault(), null)).Data.Cast<object>().ToList();
         }
 
         if (report.ReportDefinitionType.SystemCode == SystemReportDefinitionTypeCode.IssueSLAExpired)

@@ -59,7 +59,7 @@ namespace Pelbefen.BusinessLogic.Services.Common.RuleActions
             // Number and the full path parses; otherwise it stores the path text.
             if (attributeDataType == AttributeDataType.Numeric)
             {
-                if (await context.DictionaryDefinitionRepository.GetDictionaryValueType(dictionaryId.Value) == (int)DictionaryValueType.Number && double.TryParse(dictionaryValue, out double numberResult))
+                if (await context.DictionaryDefinitionRepository.GetDictionaryValueType(dictionaryId.Value) == (int)DictionaryValueType.Numeric && double.TryParse(dictionaryValue, out double numberResult))
                 {
                     await context.AttributeValueRepository.EditDictionaryAttributeValueAsync<TEntity>(parentId, paramsDto.AttributeId, numberResult);
                 }
@@ -68,7 +68,7 @@ namespace Pelbefen.BusinessLogic.Services.Common.RuleActions
                     await context.AttributeValueRepository.EditDictionaryAttributeValueAsync<TEntity>(parentId, paramsDto.AttributeId, dictionaryValue);
                 }
             }
-            else if (attributeDataType == AttributeDataType.Dictionary)
+            else if (attributeDataType == AttributeDataType.DictionaryValue)
             {
                 await context.AttributeValueRepository.EditDictionaryAttributeValueAsync<TEntity>(parentId, paramsDto.AttributeId, dictionaryValueId);
             }

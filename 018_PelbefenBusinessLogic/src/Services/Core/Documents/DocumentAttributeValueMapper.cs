@@ -24,37 +24,37 @@ public class DocumentAttributeValueMapper
         // organization lookup; any other code falls through to the dictionary lookup below.
         var value = attribute.SystemAttributeCode switch
         {
-            SystemAttributeCode.DocumentSender =>
+            var c when c == SystemAttributeCode.DocumentSender =>
                 await context.PersonDAORepository.GetPersonFullName(parsedId),
-            SystemAttributeCode.DocumentRecipient =>
+            var c when c == SystemAttributeCode.DocumentRecipient =>
                 await context.PersonDAORepository.GetPersonFullName(parsedId),
-            SystemAttributeCode.DocumentType =>
+            var c when c == SystemAttributeCode.DocumentType =>
                 await context.DocumentTypeRepository.GetDocumentTypeName(parsedId),
-            SystemAttributeCode.DocumentSenderOrganization =>
+            var c when c == SystemAttributeCode.DocumentSenderOrganization =>
                 await context.OrganizationsRepository.GetOrganizationName(parsedId),
-            SystemAttributeCode.DocumentRecipientOrganization =>
+            var c when c == SystemAttributeCode.DocumentRecipientOrganization =>
                 await context.OrganizationsRepository.GetOrganizationName(parsedId),
-            SystemAttributeCode.DocumentAttachments =>
+            var c when c == SystemAttributeCode.DocumentAttachments =>
                 await context.FileRepositoryDAORepository.GetFileName(parsedId),
-            SystemAttributeCode.DocumentSLADefinition =>
+            var c when c == SystemAttributeCode.DocumentSLADefinition =>
                 await context.SLADefinitionRepository.GetSLAName(parsedId),
-            SystemAttributeCode.DocumentStatus =>
+            var c when c == SystemAttributeCode.DocumentStatus =>
                 await context.DocumentStatusRepository.GetDocumentStatusName(parsedId),
-            SystemAttributeCode.DocumentContractingOrganization =>
+            var c when c == SystemAttributeCode.DocumentContractingOrganization =>
                 await context.OrganizationsRepository.GetOrganizationName(parsedId),
-            SystemAttributeCode.DocumentContractorOrganization =>
+            var c when c == SystemAttributeCode.DocumentContractorOrganization =>
                 await context.OrganizationsRepository.GetOrganizationName(parsedId),
-            SystemAttributeCode.DocumentContractingOrganizationContact =>
+            var c when c == SystemAttributeCode.DocumentContractingOrganizationContact =>
                 await context.ContactRepository.GetContactName(parsedId),
-            SystemAttributeCode.DocumentContractorOrganizationContact =>
+            var c when c == SystemAttributeCode.DocumentContractorOrganizationContact =>
                 await context.ContactRepository.GetContactName(parsedId),
-            SystemAttributeCode.DocumentCostCenters =>
+            var c when c == SystemAttributeCode.DocumentCostCenters =>
                 await context.CostCenterRepository.GetCostCenterName(parsedId),
-            SystemAttributeCode.DocumentOrganizationalStructure =>
+            var c when c == SystemAttributeCode.DocumentOrganizationalStructure =>
                 await context.OrganizationalStructuresRepository.GetOUName(parsedId),
-            SystemAttributeCode.DocumentLocationStructure =>
+            var c when c == SystemAttributeCode.DocumentLocationStructure =>
                 await context.LocationStructureRepository.GetName(parsedId),
-            SystemAttributeCode.DocumentParentDocument =>
+            var c when c == SystemAttributeCode.DocumentParentDocument =>
                 await context.DocumentRepository.GetDocumentNumberOrName(parsedId),
             _ => null
         };

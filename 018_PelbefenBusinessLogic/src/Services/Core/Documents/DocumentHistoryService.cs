@@ -1,11 +1,8 @@
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.CMDB.Assets;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Core.Documents;
-using Pelbefen.Domain.Entities.Core.DralaDex;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Utilities.Extensions;
 
 namespace Pelbefen.BusinessLogic.Services.Core.Documents
 {
@@ -46,7 +43,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.Documents
             var entry = DocumentHistory.FromDocumentHistoryAttributeChange(
                 document: document,
                 change: change,
-                userId: userId,
+                changeAuthorIdentityId: userId,
                 avalaibleAttributes: avalaibleAttributes);
 
             // First throws when the change's attribute is not in avalaibleAttributes, so the list
@@ -124,12 +121,12 @@ namespace Pelbefen.BusinessLogic.Services.Core.Documents
                 OldValueId = oldId,
                 NewValueText = newText,
                 NewValueId = newId,
-                CreatedDate = (changeType == AttributeChangeType.Created) ? DateTime.Now : (DateTime?)null,
-                RemovedDate = (changeType == AttributeChangeType.Removed) ? DateTime.Now : (DateTime?)null,
-                ModifiedAt = (changeType == AttributeChangeType.Updated) ? DateTime.Now : (DateTime?)null,
-                CreatedById = (changeType == AttributeChangeType.Created) ? userId : (Guid?)null,
-                RemovedById = (changeType == AttributeChangeType.Removed) ? userId : (Guid?)null,
-                ModifiedById = (changeType == AttributeChangeType.Updated) ? userId : (Guid?)null
+                CreatedDate = (changeType == AttributeChangeType.Create) ? DateTime.Now : (DateTime?)null,
+                RemovedDate = (changeType == AttributeChangeType.Delete) ? DateTime.Now : (DateTime?)null,
+                ModifiedAt = (changeType == AttributeChangeType.Update) ? DateTime.Now : (DateTime?)null,
+                CreatedById = (changeType == AttributeChangeType.Create) ? userId : (Guid?)null,
+                RemovedById = (changeType == AttributeChangeType.Delete) ? userId : (Guid?)null,
+                ModifiedById = (changeType == AttributeChangeType.Update) ? userId : (Guid?)null
             };
 
             return history;

@@ -2,12 +2,10 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Npgsql;
-using Pelbefen.BusinessLogic.DTO.HelpDesk.RuleActions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.PersonAbsences;
-using Pelbefen.Domain.Models.HelpDesk.Workflow;
 using Pelbefen.Shared;
 using System.Data;
 using System.Text;
@@ -386,7 +384,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
                 ActionCode = def.ActionCode,
                 Name = def.Name,
                 Module = def.Module,
-                Status = RuleActionStatus.New,
+                Status = (int)ActionExecutionStatusEnum.Scheduled,
                 WithResult = withResult ?? def.WithResult,
                 RepeatInErrorCase = def.RepeatInErrorCase,
                 CreatedDate = DateTime.UtcNow,

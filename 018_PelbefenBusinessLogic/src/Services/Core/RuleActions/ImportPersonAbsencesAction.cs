@@ -4,15 +4,11 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Tools;
 using Pelbefen.DataAccess.Core;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.Authentication;
-using Pelbefen.Domain.Entities.Helpers;
 using Pelbefen.Domain.Entities.PersonAbsences;
-using Pelbefen.Domain.Extensions;
-using Pelbefen.Shared.Constants;
 using System.Linq;
 using System.Text.Json;
 using System.Web;
-using OXD = Pelbefen.Domain.Constants.OXDConstants;
+using Microsoft.Extensions.Logging;
 
 namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
 {

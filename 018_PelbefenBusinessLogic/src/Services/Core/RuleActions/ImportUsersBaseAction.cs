@@ -2,28 +2,15 @@ using Microsoft.EntityFrameworkCore.Internal;
 using Microsoft.Extensions.DependencyInjection;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Tools;
-using Pelbefen.Common.StaticData;
 using Pelbefen.DataAccess.Core;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Models;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities;
-using Pelbefen.Domain.Entities.Authentication;
-using Pelbefen.Domain.Entities.BackgroundEvents;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.Person;
-using Pelbefen.Domain.Entities.Security;
-using Pelbefen.Domain.Extensions;
-using Pelbefen.Shared.Constants;
-using Pelbefen.Shared.Enums;
-using Pelbefen.Shared.Extensions;
-using Pelbefen.Shared.HTTPUploadRequest;
-using Pelbefen.Utilities.Abstractions;
-using Pelbefen.Web.DTO.Authentication;
-using Pelbefen.Web.DTO.BackgroundEvents;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Web;
+using Microsoft.Extensions.Logging;
 
 namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
 {

@@ -474,7 +474,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
                 ProviderName = "Database",
                 EmailAddress = a.Email,
                 ExternalKey = a.ID_Client.ToString()! ?? "",
-                PasswordEncryptionMethod = PasswordEncryptionMethod.HashSHA256
+                PasswordEncryptionMethod = PasswordEncryptionMethod.Default
             };
 
             // The login gets a random 32-character hex password. The plain value is not returned

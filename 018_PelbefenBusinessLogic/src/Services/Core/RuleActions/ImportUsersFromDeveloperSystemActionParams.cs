@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Enums;
 
 namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
 {

@@ -123,7 +123,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
                 person.LastName = user.LastName;
                 person.FirstName = user.FirstName;
                 person.UserLogins = user.UserLogins;
-                person.Language = LanguageCode.SloSI;
+                person.Language = LanguageCode.EN_US;
 
                 // The id lookup runs before the existence check, so personId is only meaningful
                 // when the check finds a match. A new person takes the id of the freshly built
@@ -146,7 +146,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
                     personUpdate.LastName = user.LastName;
                     personUpdate.FirstName = user.FirstName;
                     personUpdate.UserLogins = user.UserLogins;
-                    personUpdate.Language = LanguageCode.SloSI;
+                    personUpdate.Language = LanguageCode.EN_US;
                     await new PersonRepositoryService(context, personUpdate).EditAsync();
                     await context.CommitAsync();
                 }

@@ -14,7 +14,6 @@ using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.SystemCodeTypes;
 using Microsoft.Extensions.Logging;
 
 namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
@@ -402,7 +401,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
 		{
 			UserLogin userLogin = new UserLogin()
 			{
-				PasswordEncryptionMethod = PasswordEncryptionMethod.SHA512
+				PasswordEncryptionMethod = PasswordEncryptionMethod.Default
 			};
 			userLogin.Username = u.UserLogin ?? "";
 			userLogin.ProviderName = "Oracle";

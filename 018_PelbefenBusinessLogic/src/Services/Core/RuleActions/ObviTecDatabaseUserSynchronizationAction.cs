@@ -14,9 +14,7 @@ using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Domain.Entities.DataSources;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
-using Pelbefen.Utilities.ObjectServices;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
-using Pelbefen.BusinessLogic.Services.RuleActions.Common;
 
 namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
 {
@@ -503,7 +501,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.RuleActions
                 ProviderName = "MSSQL",
                 DatabaseConnectionId = _params.DatabaseConnectionId,
                 EmailAddress = u.Email,
-                PasswordEncryptionMethod = PasswordEncryptionMethod.Pelbefen,
+                PasswordEncryptionMethod = PasswordEncryptionMethod.Default,
                 ExternalKey = u.Login ?? "",
                 DefaultUserIdentityId = i.Id,
                 UserIdentity = new List<UserIdentity>()

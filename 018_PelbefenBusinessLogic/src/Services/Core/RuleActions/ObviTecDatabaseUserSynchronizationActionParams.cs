@@ -1,9 +1,5 @@
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.DataAccess.Core.Repository;
-using Pelbefen.DataAccess.Entities.Configuration;
-using Pelbefen.Shared.Enums.Core;
-using Pelbefen.Shared.Rules.Actions;
 using Pelbefen.Utilities;
 
 namespace Pelbefen.BusinessLogic.Services.Core.RuleActions;

@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.WidgetDefinitions
         {
             return new CommandResult()
             {
-                CommandStatus = ResultStatus._200_Ok
+                CommandStatus = ResultStatus.OK
             };
         }
     }

@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.WidgetDefinitions
         {
             return new CommandResult()
             {
-                CommandStatus = ResultStatus._200_Ok
+                CommandStatus = ResultStatus.OK
             };
         }
     }

@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.Services.Core.WidgetDefinitions
         {
             return new CommandResult()
             {
-                CommandStatus = ResultStatus._200_Ok
+                CommandStatus = ResultStatus.OK
             };
         }
     }

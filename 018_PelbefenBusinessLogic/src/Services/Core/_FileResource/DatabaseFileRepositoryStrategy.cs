@@ -36,7 +36,7 @@ public sealed class DatabaseFileRepositoryStrategy : IFileRepositoryStrategy
 		logger?.LogDebug("[Create] File location - database");
 
 
-		var databaseFileRepository = (await context.FileRepositoryDAORepository.GetByTypeAsync(FileRepositoryType.Database)).Data
+		var databaseFileRepository = (await context.FileRepositoryDAORepository.GetByTypeAsync(FileRepositoryType.DataBase)).Data
 			.FirstOrDefault();
 		// Without a database repository row, the resource gets no repository id and null is
 		// returned.

@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.Services.Core._FileResource
             // Unrecognised types fall back to database storage instead of throwing.
             return type switch
             {
-                FileRepositoryType.DB => new DatabaseFileRepositoryStrategy(logger, context),
+                FileRepositoryType.DataBase => new DatabaseFileRepositoryStrategy(logger, context),
                 FileRepositoryType.DIR => new DiskFileRepositoryStrategy(logger, context),
                 FileRepositoryType.S3 => new S3FileRepositoryStrategy(logger, context),
                 _ => new DatabaseFileRepositoryStrategy(logger, context)

@@ -8,7 +8,7 @@ using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 
-public class IssueHistoryService
+public partial class IssueHistoryService
 {
     private readonly DAOContext context;
     private readonly ICallingUserService callingUser;
@@ -17,11 +17,11 @@ public class IssueHistoryService
     public IssueHistoryService(
         DAOContext context,
         ICallingUserService callingUser,
-        IssueAttributeValueMapper valueMapper)
+        IssueAttributeValueMapper valueMapper = null)
     {
         this.context = context;
         this.callingUser = callingUser;
-        this.valueMapper = valueMapper;
+        this.valueMapper = valueMapper ?? new IssueAttributeValueMapper(context);
     }
 
     /// <summary>
@@ -125,12 +125,12 @@ public class IssueHistoryService
             OldValueId = oldId,
             NewValueText = newText,
             NewValueId = newId,
-            CreatedDate = changeType == AttributeChangeType.CREATED ? DateTime.Now : default(DateTime),
-            RemovedDate = changeType == AttributeChangeType.REMOVED ? DateTime.Now : default(DateTime),
-            ModifiedAt = changeType == AttributeChangeType.MODIFIED ? DateTime.Now : default(DateTime),
-            CreatedById = changeType == AttributeChangeType.CREATED ? userId : null,
-            RemovedById = changeType == AttributeChangeType.REMOVED ? userId : null,
-            ModifiedById = changeType == AttributeChangeType.MODIFIED ? userId : null
+            CreatedDate = changeType == AttributeChangeType.Create ? DateTime.Now : default(DateTime),
+            RemovedDate = changeType == AttributeChangeType.Delete ? DateTime.Now : default(DateTime),
+            ModifiedAt = changeType == AttributeChangeType.Update ? DateTime.Now : default(DateTime),
+            CreatedById = changeType == AttributeChangeType.Create ? userId : null,
+            RemovedById = changeType == AttributeChangeType.Delete ? userId : null,
+            ModifiedById = changeType == AttributeChangeType.Update ? userId : null
         };
     }
 
@@ -181,9 +181,9 @@ public class IssueHistoryService
         // changeType only. When it is null, the calling user set by the base overload stays.
         if (userIdentityId.HasValue)
         {
-            issueHistory.CreatedById = changeType == AttributeChangeType.CREATED ? userIdentityId : null;
-            issueHistory.RemovedById = changeType == AttributeChangeType.REMOVED ? userIdentityId : null;
-            issueHistory.ModifiedById = changeType == AttributeChangeType.MODIFIED ? userIdentityId : null;
+            issueHistory.CreatedById = changeType == AttributeChangeType.Create ? userIdentityId : null;
+            issueHistory.RemovedById = changeType == AttributeChangeType.Delete ? userIdentityId : null;
+            issueHistory.ModifiedById = changeType == AttributeChangeType.Update ? userIdentityId : null;
         }
 
         return issueHistory;
@@ -230,12 +230,12 @@ public class IssueHistoryService
             OldValueId = oldId,
             NewValueText = newText,
             NewValueId = newId,
-            CreatedDate = changeType == AttributeChangeType.CREATED ? DateTime.Now : default(DateTime),
-            RemovedDate = changeType == AttributeChangeType.REMOVED ? DateTime.Now : default(DateTime),
-            ModifiedAt = changeType == AttributeChangeType.MODIFIED ? DateTime.Now : default(DateTime),
-            CreatedById = changeType == AttributeChangeType.CREATED ? userId : null,
-            RemovedById = changeType == AttributeChangeType.REMOVED ? userId : null,
-            ModifiedById = changeType == AttributeChangeType.MODIFIED ? userId : null
+            CreatedDate = changeType == AttributeChangeType.Create ? DateTime.Now : default(DateTime),
+            RemovedDate = changeType == AttributeChangeType.Delete ? DateTime.Now : default(DateTime),
+            ModifiedAt = changeType == AttributeChangeType.Update ? DateTime.Now : default(DateTime),
+            CreatedById = changeType == AttributeChangeType.Create ? userId : null,
+            RemovedById = changeType == AttributeChangeType.Delete ? userId : null,
+            ModifiedById = changeType == AttributeChangeType.Update ? userId : null
         };
     }
 

@@ -3,13 +3,11 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Extensions;
 using Pelbefen.BusinessLogic.Services.Common.Protocols;
-using Pelbefen.BusinessLogic.Services.HelpDesk.History;
 using Pelbefen.BusinessLogic.Services.Other;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.AssetManagement.Protocols;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.Templates;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using FastReport;
@@ -185,7 +183,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Issues
             await context.IssueRelationRepository.AddAsync(issueRelation);
 
             var historyService = new IssueHistoryService(context, callingUserService);
-            var creteHistory = await historyService.PrepareIssueHistoryDO(issueId, SystemAttributeCode.IssueAttachments, attributeValue2: fileId, text: fileName, changeType: AttributeChangeType.Added);
+            var creteHistory = await historyService.PrepareIssueHistoryDO(issueId, SystemAttributeCode.IssueAttachments, null, null, fileId, fileName, AttributeChangeType.Create);
             await context.IssueHistoryRepository.AddAsync(creteHistory);
         }
         /// <summary>

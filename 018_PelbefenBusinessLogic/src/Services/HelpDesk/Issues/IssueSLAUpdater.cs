@@ -7,9 +7,9 @@ using Microsoft.Extensions.Logging;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.Core.TaskScheduler;
+using Pelbefen.Domain.Entities.Core.Schedule;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Dtos.Horizon;
 using Pelbefen.Shared.Helpdesk;
 using Pelbefen.Shared.WorkSchedules;
 using Pelbefen.Utilities.DataQueries;
@@ -55,7 +55,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Issues
                                                                                            { With = new List<string>() { "IssueSLAHistory" } });
                         foreach (Guid issueId in openIssueIds)
                         {
-                            var slas = issueSlas.Data.Where(c => c.IssueId == issueId && c.SLAStatus != IssueSLAStatus.Resolved)
+                            var slas = issueSlas.Data.Where(c => c.IssueId == issueId && c.SLAStatus != IssueSLAStatus.Completed)
                                                 .ToList();
                             // SLAs with no due date sort first as DateTime.MinValue. Because each
                             // SLADueDate SLA overwrites the ticket's due date in turn, the one
@@ -83,7 +83,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Issues
                         // tenants already committed unchanged.
                         await context.CommitAsync();
                     }
-                    await host.ReportWorkStatus(WorkScheduleStatus.Completed);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Success);
                 }
                 catch (OperationCanceledException)
                 {
@@ -113,7 +113,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Issues
             var issueSlas = (await context.IssueSLARepository.GetAll(issueId,
                                                                                  new DataQuery()
                                                                                      { With = new List<string>() { "IssueSLAHistory" } })).Data;
-            var slas = issueSlas.Where(c =>  c.SLAStatus != IssueSLAStatus.Resolved)
+            var slas = issueSlas.Where(c =>  c.SLAStatus != IssueSLAStatus.Completed)
                                 .ToList();
             slas = slas.OrderBy(s => s.DueDate.GetValueOrDefault()).ToList();
             foreach (var sla in slas)

@@ -1,5 +1,4 @@
 using Pelbefen.BusinessLogic.Core.Services;
-using Pelbefen.BusinessLogic.Services.WorkOrder;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Reports.ReportData;

@@ -3,7 +3,7 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services.Custom;
 using Pelbefen.BusinessLogic.Services.Common.Reports;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Core.Constants;
+using static Pelbefen.DataAccess.Core.Repositories.IssueDAORepository;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.Core.Schedule;
 using Pelbefen.Domain.Entities.HelpDdesk;
@@ -18,7 +18,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using static Pelbefen.DataAccess.Core.Repositories.IssueDAORepository;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports;
 
@@ -404,7 +403,7 @@ public class ServiceDeskCustomReportDataBuilder : ReportDataBuilder<Issue>
         dataQuery.AddWith("AttributeValues");
 
         var all = (await context.IssueRepository.GetAllAsync(dataQuery, userService.UserId,
-            avoidHandlerRestriction: !userService.UserIsAgent(),
+            myIssues: !userService.UserIsAgent(),
             accessLevels)).Data.Where(x => !string.IsNullOrEmpty(x.ExternalKey));
         
         var locationIdAttributeId = await context.AttributeDefinitionDAORepository.GetAttributeIdByName("IssueLocationCode");
@@ -464,7 +463,7 @@ public class ServiceDeskCustomReportDataBuilder : ReportDataBuilder<Issue>
 
     public async Task<List<TALBEDEXSlaResolutionReportDataDto>> TALBEDEXSlaResolutionReport(DataQuery dataQuery,
         List<IssueDataAccessLevel> accessLevels = null, 
-        EReportUnitType unitType = EReportUnitType.Hour, 
+        EReportUnitType unitType = EReportUnitType.Hours, 
         string unitTypeMask = "")
     {
         // These includes make IssueSLA and its SLADefinition available to the SLA selects below.
@@ -472,7 +471,7 @@ public class ServiceDeskCustomReportDataBuilder : ReportDataBuilder<Issue>
         dataQuery.AddWith("IssueSLA.SLADefinition");
 
         var data = (await context.IssueRepository.GetAllAsync(dataQuery, userService.UserId,
-            avoidHandlerRestriction: !userService.UserIsAgent(),
+            myIssues: !userService.UserIsAgent(),
             accessLevels)).Data;
         
         // The approval time is the longest approval among these user groups.
@@ -495,16 +494,16 @@ public class ServiceDeskCustomReportDataBuilder : ReportDataBuilder<Issue>
                 CreatedDate = x.CreatedDate?.ToString("yyyy-MM-dd HH:mm:ss") ?? "",
                 ClosedDate = x.ClosedDate?.ToString("yyyy-MM-dd HH:mm:ss") ?? "",
                 ResponseElapsedTime = (int?)(x.IssueSLA?.Where(y =>
-                        y.SLAStatus != IssueSLAStatus.Finished && y.SLADefinition.SLAAction == SLADefinitionAction.Response)
+                        y.SLAStatus != IssueSLAStatus.Completed && y.SLADefinition.SLAAction == SLADefinitionAction.Response)
                     .Select(y => y.ElapsedTimeInSeconds).FirstOrDefault()),
                 ResolutionElapsedTime = (int?)(x.IssueSLA?.Where(y =>
-                        y.SLAStatus != IssueSLAStatus.Finished && y.SLADefinition.SLAAction == SLADefinitionAction.Resolution)
+                        y.SLAStatus != IssueSLAStatus.Completed && y.SLADefinition.SLAAction == SLADefinitionAction.Resolution)
                     .Select(y => y.ElapsedTimeInSeconds).FirstOrDefault()),
                 ResponseDuration = (int?)(x.IssueSLA?.Where(y =>
-                        y.SLAStatus != IssueSLAStatus.Finished && y.SLADefinition.SLAAction == SLADefinitionAction.Response)
+                        y.SLAStatus != IssueSLAStatus.Completed && y.SLADefinition.SLAAction == SLADefinitionAction.Response)
                     .Select(y => y.DurationInSeconds).FirstOrDefault()),
                 ResolutionDuration = (int?)(x.IssueSLA?.Where(y =>
-                        y.SLAStatus != IssueSLAStatus.Finished && y.SLADefinition.SLAAction == SLADefinitionAction.Resolution)
+                        y.SLAStatus != IssueSLAStatus.Completed && y.SLADefinition.SLAAction == SLADefinitionAction.Resolution)
                     .Select(y => y.DurationInSeconds).FirstOrDefault()),
                 IssueApprovalTime = context.IssueApprovalRepository
                     .GetLongestApprovalTimeForUserGroups(x.Id, SIG).GetAwaiter().GetResult(),
@@ -558,9 +557,9 @@ public class ServiceDeskCustomReportDataBuilder : ReportDataBuilder<Issue>
     public async Task<List<IssueWorkTypeWorkTimeSummaryDataDto>> IssueWorkTypeWorkTimeSummaryData(DataQuery dataQuery, EReportUnitType unitType,
         List<IssueDataAccessLevel> accessLevels = null, List<WorkLogDataAccessLevel> worLogsAccessLevels = null)
     {
-        // Skip and take are fixed at 0 and 14.
+        // The work-log rows come ungrouped; they are grouped by work type and day below.
         var data = await context.IssueWorkLogRepository.GetReportWorkTimeGroupedByPersonInTime(
-            dataQuery, skip: 0, take: 14, unitType, worLogsAccessLevels);
+            dataQuery, aggregateField: null, subAggregateField: null, unitType, worLogsAccessLevels);
 
         if (data.Count < 1)
         {
@@ -589,9 +588,9 @@ public class ServiceDeskCustomReportDataBuilder : ReportDataBuilder<Issue>
                 };
                 // The total is computed from the unconverted sums, before the per-day values are
                 // converted in place on the next line, so each is rounded only once.
-                dto.Total = ReportHelper.RoundConvertWorkTimeBasedOnUnitType(dto.Data.Sum(x => x.Incidents), unitType, precision: 2);
+                dto.Total = ReportHelper.RoundConvertWorkTimeBasedOnUnitType(dto.Data.Sum(x => x.Incidents), unitType, digits: 2);
 
-                dto.Data.ForEach(x => x.Incidents = ReportHelper.RoundConvertWorkTimeBasedOnUnitType(x.Incidents, unitType, precision: 2));
+                dto.Data.ForEach(x => x.Incidents = ReportHelper.RoundConvertWorkTimeBasedOnUnitType(x.Incidents, unitType, digits: 2));
 
                 return dto;
             })

@@ -68,9 +68,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                             var date = (System.DateTime?)GetUserDefinedPropertyValue(x, _params.ChartCategoryField);
                             switch (_params.DateAggregate)
                             {
-                                case Aggregate.DateDay:
+                                case Aggregate.Day:
                                     return !date.HasValue ? "-" : date.Value.Date.ToString("yyyy.MM.dd");
-                                case Aggregate.DateWeek:
+                                case Aggregate.Week:
                                     if (!date.HasValue)
                                         return "-";
                                     // ISO week and ISO year are taken together, because the first
@@ -79,11 +79,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                                     int week = System.Globalization.ISOWeek.GetWeekOfYear(date.Value);
                                     int year = System.Globalization.ISOWeek.GetYear(date.Value);
                                     return $"{year} W{week:00}";
-                                case Aggregate.DateMonth:
+                                case Aggregate.Month:
                                     return !date.HasValue ? "-" : date.Value.Date.ToString("yyyy.MM");
-                                case Aggregate.DateQuarter:
+                                case Aggregate.Quarter:
                                     return !date.HasValue ? "-" : date.Value.Date.Year.ToString() + " Q" + ((date.Value.Date.Month + 2) / 3).ToString();
-                                case Aggregate.DateYear:
+                                case Aggregate.Year:
                                     return !date.HasValue ? "-" : date.Value.Date.Year.ToString();
                                 default:
                                     return !date.HasValue ? "-" : date.Value.Date.ToString("yyyy.MM.dd");
@@ -162,24 +162,24 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                                     var date = (System.DateTime)itPrperty;
                                     switch (_params.DateAggregate)
                                     {
-                                        case Aggregate.DateDay:
+                                        case Aggregate.Day:
                                             categoryFieldKey = ((System.DateTime?)itPrperty)?.ToString("yyyy.MM.dd");
                                             break;
-                                        case Aggregate.DateWeek:
+                                        case Aggregate.Week:
                                             int week = System.Globalization.ISOWeek.GetWeekOfYear((System.DateTime)date);
                                             int year = System.Globalization.ISOWeek.GetYear((System.DateTime)date);
                                             categoryFieldKey = $"{year} W{week:00}";
                                             break;
-                                        case Aggregate.DateMonth:
+                                        case Aggregate.Month:
                                             categoryFieldKey = ((System.DateTime?)itPrperty)?.ToString("yyyy.MM");
                                             break;
-                                        case Aggregate.DateQuarter:
+                                        case Aggregate.Quarter:
                                             // The quarter is computed as (month + 2) / 3 with
                                             // integer division. For example, months 1–3 give Q1
                                             // and November gives (11 + 2) / 3 = 4.
                                             categoryFieldKey = ((System.DateTime?)itPrperty)?.ToString("yyyy") + " Q" + ((((System.DateTime?)itPrperty)?.Date.Month + 2) / 3).ToString();
                                             break;
-                                        case Aggregate.DateYear:
+                                        case Aggregate.Year:
                                             categoryFieldKey = ((System.DateTime?)itPrperty)?.ToString("yyyy");
                                             break;
                                         default:
@@ -466,7 +466,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
 
             // With assignee grouping, items are spread out first, so an issue with several
             // assignees counts toward each of them.
-            var issueAssigneePersonAggregate = aggregate == (int)ReportAggregateFieldEnum.AssigneePerson || (subAggregate.HasValue && subAggregate.Value == (int)ReportAggregateFieldEnum.AssigneePerson);
+            var issueAssigneePersonAggregate = aggregate == (int)Aggregate.AssigneePerson || (subAggregate.HasValue && subAggregate.Value == (int)Aggregate.AssigneePerson);
 
             if (issueAssigneePersonAggregate)
             {
@@ -503,7 +503,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
             List<IssueDAORepository.ServiceDeskReportSLADataItem> items = await context.IssueRepository.GetReportSLAPercentageData(dataQuery, aggregate, subAggregate, userService.UserId, !userService.UserIsAgent(), accessLevels);
             // The same spreading by assignee as in the other SLA reports. It has to happen before
             // grouping.
-            if (aggregate == (int)ReportAggregateFieldEnum.AssigneePerson || (subAggregate.HasValue && subAggregate.Value == (int)ReportAggregateFieldEnum.AssigneePerson))
+            if (aggregate == (int)Aggregate.AssigneePerson || (subAggregate.HasValue && subAggregate.Value == (int)Aggregate.AssigneePerson))
             {
                 items = DistributeReportItemsForAssigneePersons(items);
             }
@@ -519,7 +519,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
         public async Task<List<ReportIssueSummaryDataDto>> GetReportIssueSummarySLADataV2(DataQuery dataQuery, int aggregate, int? subAggregate, List<IssueDataAccessLevel> accessLevels = null)
         {
             var data = await context.IssueRepository.GetReportSLAPercentageData(dataQuery, aggregate, subAggregate, userService.UserId, !userService.UserIsAgent(), accessLevels);
-            var issueAssigneePersonAggregate = aggregate == (int)ReportAggregateFieldEnum.AssigneePerson || (subAggregate.HasValue && subAggregate.Value == (int)ReportAggregateFieldEnum.AssigneePerson);
+            var issueAssigneePersonAggregate = aggregate == (int)Aggregate.AssigneePerson || (subAggregate.HasValue && subAggregate.Value == (int)Aggregate.AssigneePerson);
 
             if (issueAssigneePersonAggregate)
             {
@@ -738,8 +738,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
 
             // The aggregate arguments only control what the repository loads. The rows are grouped
             // by person and work type below.
-            var aggregate = (int)ReportAggregateFieldEnum.WorkLogService;
-            var subAggregateField = (int)ReportAggregateFieldEnum.WorkLogType;
+            var aggregate = (int)Aggregate.WorkLogPerson;
+            var subAggregateField = (int)Aggregate.WorkLogType;
             var items = await context.IssueWorkLogRepository.GetReportWorkTimeGroupedByPersonInTime(dataQuery, aggregate, subAggregateField, unitType, accessLevels);
 
             // Sorting resolves names synchronously, once per group, and the select resolves them
@@ -822,7 +822,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
 
                         // Only assignee and date aggregates produce keys. Other aggregates, or a
                         // reopening with no known assignee or close date, are not counted.
-                        if (aggregate == (int)ReportAggregateFieldEnum.AssigneePerson)
+                        if (aggregate == (int)Aggregate.AssigneePerson)
                         {
                             if (id.HasValue)
                             {
@@ -1128,33 +1128,33 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
             // Vstupy po prvni urovni (po dnech, info od kdy - CREATED DATE...)
             switch (aggregate)
             {
-                case (int)ReportAggregateFieldEnum.DateDay:
-                case (int)ReportAggregateFieldEnum.DateWeek:
-                case (int)ReportAggregateFieldEnum.DateMonth:
-                case (int)ReportAggregateFieldEnum.DateQuarter:
-                case (int)ReportAggregateFieldEnum.DateYear:
+                case (int)Aggregate.Day:
+                case (int)Aggregate.Week:
+                case (int)Aggregate.Month:
+                case (int)Aggregate.Quarter:
+                case (int)Aggregate.Year:
                     return "CreatedDate";
-                case (int)ReportAggregateFieldEnum.Category:
+                case (int)Aggregate.Category:
                     return "IssueCategoryId";
-                case (int)ReportAggregateFieldEnum.AssigneePerson:
+                case (int)Aggregate.AssigneePerson:
                     return "AssigneePersonId";
-                case (int)ReportAggregateFieldEnum.AssigneeGroup:
+                case (int)Aggregate.AssigneeGroup:
                     return "AssigneeGroupId";
-                case (int)ReportAggregateFieldEnum.Priority:
+                case (int)Aggregate.Priority:
                     return "IssuePriorityId";
-                case (int)ReportAggregateFieldEnum.Importance:
+                case (int)Aggregate.Impact:
                     return "IssueImpactId";
-                case (int)ReportAggregateFieldEnum.IssueType:
+                case (int)Aggregate.Type:
                     return "IssueTypeId";
-                case (int)ReportAggregateFieldEnum.ReporterCompany:
+                case (int)Aggregate.ReporterCompany:
                     return "ReporterCompany";
-                case (int)ReportAggregateFieldEnum.Reporter:
+                case (int)Aggregate.ReporterPerson:
                     return "ReporterPersonId";
-                case (int)ReportAggregateFieldEnum.CI:
+                case (int)Aggregate.ConfigurationItem:
                     return "ConfigurationItemId";
-                case (int)ReportAggregateFieldEnum.Asset:
+                case (int)Aggregate.Asset:
                     return "AssetId";
-                case (int)ReportAggregateFieldEnum.CustomerReporter:
+                case (int)Aggregate.ReporterOrganization:
                     return "ReporterOrganizationId";
                 default:
                     return string.Empty;
@@ -1228,43 +1228,43 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
         /// </summary>
         private async Task<string> GetGroupedFieldIdentificationValue(IssueDAORepository.ServiceDeskReportDataItem item, int aggregate, string dateAggregateField = "")
         {
-            if (aggregate == (int)ReportAggregateFieldEnum.IssueType)
+            if (aggregate == (int)Aggregate.Type)
             {
                 if (item.IssueTypeId.HasValue)
                     return item.IssueTypeId.ToString();
             }
 
-            if (aggregate == (int)ReportAggregateFieldEnum.Category)
+            if (aggregate == (int)Aggregate.Category)
             {
                 if (item.IssueCategoryId.HasValue)
                     return item.IssueCategoryId.ToString();
             }
 
-            if (aggregate == (int)ReportAggregateFieldEnum.Priority)
+            if (aggregate == (int)Aggregate.Priority)
             {
                 if (item.IssuePriorityId.HasValue)
                     return item.IssuePriorityId.ToString();
             }
 
-            if (aggregate == (int)ReportAggregateFieldEnum.Importance)
+            if (aggregate == (int)Aggregate.Impact)
             {
                 if (item.IssueImpactId.HasValue)
                     return item.IssueImpactId.ToString();
             }
 
-            if (aggregate == (int)ReportAggregateFieldEnum.AssigneeGroup)
+            if (aggregate == (int)Aggregate.AssigneeGroup)
             {
                 if (item.AssigneeGroupId.HasValue)
                     return item.AssigneeGroupId.ToString();
             }
 
-            if (aggregate == (int)ReportAggregateFieldEnum.AssigneePerson)
+            if (aggregate == (int)Aggregate.AssigneePerson)
             {
                 if (item.AssigneePersonId.HasValue)
                     return item.AssigneePersonId.ToString();
             }
 
-            if (aggregate == (int)ReportAggregateFieldEnum.ReporterCompany)
+            if (aggregate == (int)Aggregate.ReporterCompany)
             {
                 return item.ReporterCompany;
             }
@@ -1276,7 +1276,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                 // closed date.
                 DateTime? date = dateAggregateField == "CreatedDate" ? item.CreatedDate : item.ClosedDate;
 
-                if (aggregate == (int)ReportAggregateFieldEnum.DateWeek)
+                if (aggregate == (int)Aggregate.Week)
                 {
                     if (!date.HasValue)
                         return "-";
@@ -1287,16 +1287,16 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                     return $"{year} W{week:00}";
                 }
 
-                if (aggregate == (int)ReportAggregateFieldEnum.DateMonth)
+                if (aggregate == (int)Aggregate.Month)
                 {
                     return date.HasValue ? date.Value.Date.ToString("yyyy.MM") : "-";
                 }
 
-                if (aggregate == (int)ReportAggregateFieldEnum.DateQuarter)
+                if (aggregate == (int)Aggregate.Quarter)
                 {
                     return date.HasValue ? date.Value.Date.Year.ToString() + " Q" + ((date.Value.Date.Month + 2) / 3).ToString() : "-";
                 }
-                if (aggregate == (int)ReportAggregateFieldEnum.DateYear)
+                if (aggregate == (int)Aggregate.Year)
                 {
                     return date.HasValue ? date.Value.Date.Year.ToString() : "-";
                 }
@@ -1305,25 +1305,25 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                 return date.HasValue ? date.Value.ToString("yyyy.MM.dd") : "-";
             }
 
-            if (aggregate == (int)ReportAggregateFieldEnum.Reporter)
+            if (aggregate == (int)Aggregate.ReporterPerson)
             {
                 if (item.ReporterPersonId.HasValue)
                     return item.ReporterPersonId.ToString();
             }
 
-            if (aggregate == (int)ReportAggregateFieldEnum.CI)
+            if (aggregate == (int)Aggregate.ConfigurationItem)
             {
                 if (item.ConfigurationItemId.HasValue)
                     return item.ConfigurationItemId.ToString();
             }
 
-            if (aggregate == (int)ReportAggregateFieldEnum.Asset)
+            if (aggregate == (int)Aggregate.Asset)
             {
                 if (item.AssetId.HasValue)
                     return item.AssetId.ToString();
             }
 
-            if (aggregate == (int)ReportAggregateFieldEnum.CustomerReporter)
+            if (aggregate == (int)Aggregate.ReporterOrganization)
             {
                 return item.ReporterOrganizationId.ToString();
             }
@@ -1343,20 +1343,20 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                 DateTime? date = (DateTime?)GetObjectPropertyValue(x, field);
                 switch (aggregate)
                 {
-                    case (int)ReportAggregateFieldEnum.DateDay:
+                    case (int)Aggregate.Day:
                         return !date.HasValue ? "-" : date.Value.Date.ToString("yyyy.MM.dd");
-                    case (int)ReportAggregateFieldEnum.DateWeek:
+                    case (int)Aggregate.Week:
                         if (!date.HasValue)
                             return "-";
                         int week = System.Globalization.ISOWeek.GetWeekOfYear(date.Value);
                         int year = System.Globalization.ISOWeek.GetYear(date.Value);
 
                         return $"{year} W{week:00}";
-                    case (int)ReportAggregateFieldEnum.DateMonth:
+                    case (int)Aggregate.Month:
                         return !date.HasValue ? "-" : date.Value.Date.ToString("yyyy.MM");
-                    case (int)ReportAggregateFieldEnum.DateQuarter:
+                    case (int)Aggregate.Quarter:
                         return !date.HasValue ? "-" : date.Value.Date.Year.ToString() + " Q" + ((date.Value.Date.Month + 2) / 3).ToString();
-                    case (int)ReportAggregateFieldEnum.DateYear:
+                    case (int)Aggregate.Year:
                         return !date.HasValue ? "-" : date.Value.Date.Year.ToString();
                     default:
                         return !date.HasValue ? "-" : date.Value.Date.ToString("yyyy.MM.dd");
@@ -1397,7 +1397,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Reports
                     // Average from throwing on a group with no numeric values.
                     result = values.Count > 0 ? values.Sum() : 0.0;
                     break;
-                case AggregateFunctionType.Average:
+                case AggregateFunctionType.Avg:
                     result = values.Count > 0 ? values.Average() : 0.0;
                     break;
                 case AggregateFunctionType.Min:

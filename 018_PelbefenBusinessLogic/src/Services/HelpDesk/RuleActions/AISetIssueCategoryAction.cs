@@ -3,7 +3,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.AI;
-using Pelbefen.BusinessLogic.External.Jira;
 using Pelbefen.BusinessLogic.Services.AI;
 using Pelbefen.BusinessLogic.Services.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
@@ -12,27 +11,18 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.SLAs;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.DataAccess.Entities.Models.AI;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
 using Pelbefen.Domain.Entities.AI;
-using Pelbefen.Domain.Entities.Assets;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
-using Pelbefen.Domain.Entities.CMDB.ConfigurationItems.Enum;
-using Pelbefen.Domain.Entities.CMDB.Criticals;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.HelpDdesk.SLAs;
-using Pelbefen.Domain.Entities.HelpDdesk.SLAs.Enum;
-using Pelbefen.Domain.Entities.Projects;
-using Pelbefen.Domain.Entities.Security.Enum;
-using Pelbefen.Domain.Entities.Surveys;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Web;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.AI;
 using System.DirectoryServices.ActiveDirectory;
 using System.Net.Http.Headers;
 using File = System.IO.File;
+using Pelbefen.BusinessLogic.Common.Services;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 
@@ -141,7 +131,7 @@ public class AISetIssueCategoryAction : IssueAction, IRuleAction<string>
             {
                 // Fires the same event as a manual category change, so rules for that event run
                 // again.
-                await new RulesInvoker(Pelbefen.Shared.EventType.HD_Issue_Change_Category_Manually, new Issue() { Id = issueId }, context, _serviceProvider).Invoke();
+                await new RulesInvoker(Pelbefen.Shared.EventType.UpdateIssueCategory, new Issue() { Id = issueId }, context, _serviceProvider).Invoke();
                 await new SLABinder(this.issueId, context, this._callingUserService, this._serviceProvider).Bind();
             }
 

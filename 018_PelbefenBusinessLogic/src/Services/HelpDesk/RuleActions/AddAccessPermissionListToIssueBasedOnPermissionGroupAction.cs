@@ -1,5 +1,4 @@
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Enums;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared.AssetManagement;
@@ -7,6 +6,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
+using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {

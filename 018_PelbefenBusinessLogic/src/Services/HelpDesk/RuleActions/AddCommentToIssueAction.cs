@@ -4,19 +4,15 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.EmailManagement;
-using Pelbefen.Domain.Entities.EmailManagement.Templates;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Exceptions;
-using Pelbefen.Shared.HelpDeskManagement;
-using Pelbefen.Utilities.CustomComparers;
 using Pelbefen.Utilities.DataQueries;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using static Pelbefen.BusinessLogic.Services.HelpDesk.Issues.IssueWorkFlow;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {

@@ -57,7 +57,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 Module = ruleActionDefinition.Module,
                 IssueId = issueId,
 
-                Status = ExecutionStatus.Waiting,
+                Status = (int)ActionExecutionStatusEnum.Scheduled,
                 CreatedDate = DateTime.UtcNow,
                 RuleDefinitionId = RuleActionId,
             };
@@ -108,28 +108,28 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 var issueType = (await context.IssueTypeRepository.GetAsync(newIssue.IssueTypeId.Value)).Data.FirstOrDefault();
 
                 // Invoke rules
-                await new RulesInvoker(EventType.OnNewIssue, newIssue, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.RegisteredNewIssue, newIssue, context, serviceProvider).Invoke();
                 // At most one type-specific event fires. Types not listed here get only
                 // OnNewIssue.
                 if (issueType.SystemTypeCode == IssueTypeCode.Incident)
                 {
-                    await new RulesInvoker(EventType.OnNewIncident, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewIcident, newIssue, context, serviceProvider).Invoke();
                 }
                 else if (issueType.SystemTypeCode == IssueTypeCode.Task)
                 {
-                    await new RulesInvoker(EventType.OnNewTask, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewTask, newIssue, context, serviceProvider).Invoke();
                 }
                 else if (issueType.SystemTypeCode == IssueTypeCode.Request)
                 {
-                    await new RulesInvoker(EventType.OnNewRequest, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewRequest, newIssue, context, serviceProvider).Invoke();
                 }
                 else if (issueType.SystemTypeCode == IssueTypeCode.Reservation)
                 {
-                    await new RulesInvoker(EventType.OnNewReservation, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewReservation, newIssue, context, serviceProvider).Invoke();
                 }
                 else if (issueType.SystemTypeCode == IssueTypeCode.Problem)
                 {
-                    await new RulesInvoker(EventType.OnNewProblem, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewProblem, newIssue, context, serviceProvider).Invoke();
                 }
 
                 // Check SLA and bind
@@ -300,8 +300,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     {
                         // OnNewChild is raised for the parent issue, and OnNewParent for the newly
                         // created issue.
-                        await new RulesInvoker(EventType.OnNewChild, new Issue { Id = relation2.ParentIssueId.Value }, context, serviceProvider).Invoke();
-                        await new RulesInvoker(EventType.OnNewParent, new Issue { Id = relation2.IssueId.Value }, context, serviceProvider).Invoke();
+                        await new RulesInvoker(EventType.AddedSubIssueToIssue, new Issue { Id = relation2.ParentIssueId.Value }, context, serviceProvider).Invoke();
+                        await new RulesInvoker(EventType.AddedParentIssueToIssue, new Issue { Id = relation2.IssueId.Value }, context, serviceProvider).Invoke();
                     }
                 }
 

@@ -10,10 +10,7 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Configurations;
-using Pelbefen.Domain.Entities.EventLog;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.DralaDexs;
-using Pelbefen.Domain.Entities.Persons;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Exceptions;
 
@@ -55,7 +52,7 @@ public class AddIssueAuthorToMailFilterAction : IssueAction, IRuleAction
 		// Lower-casing first makes the uniqueness check below case-insensitive, provided stored
 		// entries are lower-case too.
 		var entry = issue.AuthorEmail.ToLower();
-		if (@params.FilterType == MailFilterType.Domain)
+		if (@params.FilterType == MailFilterType.DomainFilter)
 		{
 			// get domain only
 			var domainSplit = entry.Split('@');

@@ -15,11 +15,8 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Configurations;
-using Pelbefen.Domain.Entities.EventLog;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.DralaDexs;
-using Pelbefen.Domain.Entities.Persons;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Shared.Helpdesk.FormAttributeValue;
@@ -149,7 +146,7 @@ public class AddIssueWorkTimeAction : IssueAction, IRuleAction
 			issueWorkTimeParams = JsonConvert.DeserializeObject<IssueWorkTimeValueParams>(workTimeAttributeValue);
 			// Only FreeText mode carries a duration string; in other modes the string stays JSON,
 			// fails to parse, and the explicit WorkDate/WorkStop range below is used instead.
-			if (issueWorkTimeParams.Mode == IssueWorkTimeValueMode.FreeText)
+			if (issueWorkTimeParams.Mode == (int)IssueWorkTimeValueMode.FreeText)
 				workTimeAttributeValue = issueWorkTimeParams.WorkTimeStr;
 		}
 
@@ -250,7 +247,7 @@ public class AddIssueWorkTimeAction : IssueAction, IRuleAction
 		if (await context.CommitAsync() > 0)
 		{
 			using var context2 = _contextFactory.CreateContextForHorizon(context.DralaDexId);
-			await new RulesInvoker(EventType.OnWorkLogCreated, [issue, dao], context2, _serviceProvider).Invoke();
+			await new RulesInvoker(EventType.RegisteredNewWorklog, [issue, dao], context2, _serviceProvider).Invoke();
 		}
 	}
 }

@@ -9,7 +9,6 @@ using Atlassian.Jira;
 
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.BusinessLogic.Services.Core;
-using Pelbefen.BusinessLogic.Services.Core.Base;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Services.Jira;
@@ -17,7 +16,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.Configurations;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.Persons;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
@@ -117,7 +115,7 @@ public class AddJiraCommentAction : IssueAction, IRuleAction<string>
 				{
 					// Jira wiki markup [^name] shows the uploaded file inline in the comment.
 					attachmentMarkup.AppendLine($"[^{createdJiraAttachment.Value.attachmentName}]");
-					await context.FileResourceRepository.EditJiraAttachmentId(createdJiraAttachment.Key, createdJiraAttachment.Value.attachmentIdGuid);
+					await context.FileResourceRepository.EditJiraAttachmentId(createdJiraAttachment.Key, createdJiraAttachment.Value.attachmentId);
 				}
 			}
 

@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using static Pelbefen.Utilities.StringExtensions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Utilities.DataQueries;
@@ -68,11 +67,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
             Pelbefen.Domain.Entities.HelpDdesk.Issue pelbefenIssue = (await context.IssueRepository.GetAsync(issueId, new DataQuery())).Data?.FirstOrDefault();
             List<FileResource> pelbefenIssueAttachments = context.FileResourceRepository.GetAllAssociatedWithIssue(pelbefenIssue.Id).Data;
-            PersonDAO issueReporter = await context.PersonDAORepository.GetAsync(issueId);
+            var issueReporter = await context.PersonDAORepository.GetAsync(issueId);
             var hasReporterContact = pelbefenIssue.IssueRelationIssue.Any(r => r.IssueRelationContextId == contentAttachmentRelation.Id);
 
             // Setup Jira REST Client
-            var jira = Jira.CreateRestClient(jiraUrlString, jiraUsername, jiraPasswordString);
+            var jira = Atlassian.Jira.Jira.CreateRestClient(jiraUrlString, jiraUsername, jiraPasswordString);
 
             var projects = await jira.Projects.GetProjectsAsync();
 
@@ -90,7 +89,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             emailTemplate = new FieldsWithPlaceholders { Contents = _params.Description, Subject = _params.Summary, To = "" };
             // Placeholders are resolved with no language, so language-specific values fall back to
             // whatever NotSpecified yields.
-            emailTemplate = await ReplacePlaceholderFields(emailTemplate, LanguageCode.NotSpecified, new FieldsWithPlaceholdersOptions(issueId));
+            emailTemplate = await ReplacePlaceholderFields(emailTemplate, LanguageCode.None, new FieldsWithPlaceholdersOptions(issueId));
 
             var issue = jira.CreateIssue(selectedProject.Key);
             issue.Type = selectedIssueType;

@@ -13,7 +13,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
-using static Pelbefen.Utilities.StringExtensions;
+using Pelbefen.Utilities.Extensions;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {

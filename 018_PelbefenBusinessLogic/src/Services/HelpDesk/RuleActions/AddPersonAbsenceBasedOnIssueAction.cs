@@ -1,6 +1,5 @@
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
-using Pelbefen.DataAccess.Common.Repository;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.PersonAbsences;

@@ -1,5 +1,4 @@
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
-using static Pelbefen.Utilities.StringExtensions;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDesk;

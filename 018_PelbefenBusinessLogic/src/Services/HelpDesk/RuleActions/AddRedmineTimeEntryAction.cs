@@ -1,6 +1,5 @@
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Extensions.Services;
-using Pelbefen.BusinessLogic.Helpers.Interfaces;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
@@ -8,19 +7,13 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.HelpDesk.Rules;
 using Pelbefen.Domain.Entities.Tags;
-using Pelbefen.DataAccess.Core.Repositories.ExternalIntegrations;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Shared;
-using Pelbefen.Utilities.CustomAttributes;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Extensions.Redmine;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Web.DTO.Response.Integrations;
-using Pelbefen.Shared.Enums;
 using Microsoft.Extensions.Logging;
-using Pelbefen.Web.DTO.Request.HelpDesk.EmailConfig;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {

@@ -1,7 +1,6 @@
 using AutoMapper;
 using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Helpers.Interfaces;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
@@ -92,7 +91,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                             issue.Id,
                             SystemAttributeCode.IssueTags, null,
                             "", tagId, tag.Title,
-                            AttributeChangeType.ARRAY_ADD,
+                            AttributeChangeType.Create,
                             ruleActionId,
                             ruleId,
                             workflowNodeId);

@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
         public bool IsQueuable { get; set; }
 
-        public AddUserToDomainAction(Guid issueId, AddUserToDomainActionParams _params, DAOContext context, IServiceProvider serviceProvider, Guid ruleActionId, Guid? ruleId, Guid? workflowNodeId) : base(issueId, ruleActionId, ruleId, workflowNodeId, context)
+        public AddUserToDomainAction(Guid issueId, AddUserToDomainActionParams _params, DAOContext context, IServiceProvider serviceProvider, Guid ruleActionId, Guid? ruleId, Guid? workflowNodeId = null) : base(issueId, ruleActionId, ruleId, workflowNodeId, context)
         {
             this._params = _params;
             logger = (ILogger<RulesInvoker>)serviceProvider.GetService(typeof(ILogger<RulesInvoker>));
@@ -255,7 +255,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             person.FirstName = user.GivenName;
             person.LastName = user.Surname;
             person.DisplayName = user.DisplayName;
-            person.Language = LanguageCode.SR;
+            person.Language = LanguageCode.EN_US;
             person.DirectoryServiceDn = user.DistinguishedName;
             // The directory object's Guid is stored as text so the Person can be matched back to
             // the account.

@@ -2,8 +2,6 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
-using Pelbefen.DataAccess.Entities.Models.Users;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared.Workflow;
 using System;

@@ -1,6 +1,5 @@
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Queries.HelpDesk;
 using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
@@ -67,7 +66,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             if(triggerRuleEvent)
             {
                 var issue = (await context.IssueRepository.GetAsNoTrackingAsync(issueId)).Data.FirstOrDefault();
-                await new RulesInvoker(EventType.Issue_Updated,
+                await new RulesInvoker(EventType.UpdateIssue,
                                        issue,
                                        context,
                                        serviceProvider).Invoke();

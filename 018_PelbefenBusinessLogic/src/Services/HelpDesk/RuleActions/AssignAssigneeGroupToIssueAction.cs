@@ -96,7 +96,7 @@ public class AssignAssigneeGroupToIssueAction : IssueAction, IRuleAction
             string currentAssigneeGroupName = await context.UserGroupRepository.GetUserGroupName(assigneeGroupId.GetValueOrDefault());
 
             IssueHistory ih = await new IssueHistoryService(context, callingUserService)
-                .PrepareIssueHistoryDO(issue.Id, SystemAttributeCode.IssueAssigneeGroup, prevAssigneeGroupId, prevAssigneeGroupName, assigneeGroupId, currentAssigneeGroupName, issue.AssigneeGroupId == null ? AttributeChangeType.Removed : AttributeChangeType.Changed, ruleActionId, ruleId, workflowNodeId);
+                .PrepareIssueHistoryDO(issue.Id, SystemAttributeCode.IssueAssigneeGroup, prevAssigneeGroupId, prevAssigneeGroupName, assigneeGroupId, currentAssigneeGroupName, issue.AssigneeGroupId == null ? AttributeChangeType.Delete : AttributeChangeType.Update, ruleActionId, ruleId, workflowNodeId);
             await context.IssueHistoryRepository.AddAsync(ih);
             // Committed before rules and the SLA binding run, so they read the saved history.
             await context.CommitAsync();
@@ -104,7 +104,7 @@ public class AssignAssigneeGroupToIssueAction : IssueAction, IRuleAction
 			// Rules are re-run only when a group is set; with triggerRuleEvent false they are
 			// skipped, while the SLA binding still runs.
 			if (issue.AssigneeGroupId.HasValue && triggerRuleEvent)
-				await new RulesInvoker(EventType.IssueUpdated, new Issue(issue.Id), context, serviceProvider).Invoke();
+				await new RulesInvoker(EventType.UpdateIssue, new Issue(issue.Id), context, serviceProvider).Invoke();
 
 			await new SLABinder(issue.Id, context, callingUserService, serviceProvider).Bind();
         }

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.HelpDesk.Tasks.Entities;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Tools;
 using Pelbefen.DataAccess.Core.Context;
@@ -7,6 +6,7 @@ using Pelbefen.Shared;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Pelbefen.Shared.AgentsInventory;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {

@@ -97,7 +97,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 // A group that is already attached writes nothing, which keeps the rules from
                 // firing again for it.
                 if (commitResult != 0)
-                    await new RulesInvoker(EventType.UserGroupToIssueAssignChanged, issue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.AssignedObserverGroupToIssue, issue, context, serviceProvider).Invoke();
 
                 result += commitResult;
             }
@@ -134,7 +134,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
             // Records the group as a new value with no old value, linked to the rule, action and
             // workflow node that caused it.
-            var issueHistory = await new IssueHistoryService(context, callingUserService).PrepareIssueHistoryDO(issueId, SystemAttributeCode.IssueObserverGroup, null, string.Empty, observerGroupId, observerGroupName, AttributeChangeType.New, ruleActionId, ruleId, workflowNodeId);
+            var issueHistory = await new IssueHistoryService(context, callingUserService).PrepareIssueHistoryDO(issueId, SystemAttributeCode.IssueObserverGroup, null, string.Empty, observerGroupId, observerGroupName, AttributeChangeType.Create, ruleActionId, ruleId, workflowNodeId);
             await context.IssueHistoryRepository.AddAsync(issueHistory);
         }
         /// <summary>

@@ -111,7 +111,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 {
                     // if this organization is specified as subcontractor, trigger the rules event and bind the SLAs
                     await new RulesInvoker(
-                        EventType.IssueAssignedSubcontractorORSupplierEvent,
+                        EventType.AssignedServiceCompanyToIssue,
                         selectedIssue,
                         context, serviceProvider, null).Invoke();
 
@@ -131,7 +131,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                             : SystemAttributeCode.IssueServiceCompanies,
                     newOrganizationId:_params.OrganizationId,
                     newOrganizationName: selectedOrganization.Name,
-                    changeType: AttributeChangeType.CentralChanged,
+                    changeType: AttributeChangeType.Update,
                     ruleActionInProgressID: this.ruleActionId,
                     ruleInProgressID: this.ruleId,
                     workflowNodeActionInProgressID: this.workflowNodeId);

@@ -70,9 +70,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
             await context.IssueRelationRepository.AddAsync(issueRelation);
 
-            var organizationName = await context.OrganizationRepository.GetOrganizationName(_params.OrganizationId);
+            var organizationName = await context.OrganizationsRepository.GetOrganizationName(_params.OrganizationId);
 
-            var issueHistory = await new IssueHistoryService(context, callingUserService).PrepareIssueHistoryDO(issueId, SystemAttributeCode.IssueOrganization, null, string.Empty, _params.OrganizationId, organizationName, AttributeChangeType.New, ruleActionId, ruleId, workflowNodeId);
+            var issueHistory = await new IssueHistoryService(context, callingUserService).PrepareIssueHistoryDO(issueId, SystemAttributeCode.IssueOrganization, null, string.Empty, _params.OrganizationId, organizationName, AttributeChangeType.Create, ruleActionId, ruleId, workflowNodeId);
             await context.IssueHistoryRepository.AddAsync(issueHistory);
 
             // The relation and history are saved in one commit.
@@ -83,7 +83,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             if (commitResult > 0)
             {
                 await new IssueUserAccessService(context).AddIssueToQueue(issue.Id);
-                await new RulesInvoker(EventType.CustomerIssueSet, issue, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.AssignedServiceCompanyToIssue, issue, context, serviceProvider).Invoke();
             }
         }
     }

@@ -3,13 +3,10 @@ using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.DTO.Controls.Grids;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Extensions;
-using static Pelbefen.BusinessLogic.Services.HelpDesk.Issues.DTO.IssueListGridDTOItem;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {

@@ -65,7 +65,7 @@ public class AssignPersonToAssetsBasedOnIssueAction(
                 LocationStructureId = await context.PersonDAORepository.GetFirstLocationStructureId(relatedpersonId.Value),
                 Location = await context.PersonDAORepository.GetFirstPersonLocation(relatedpersonId.Value),
                 CostCenter = await context.PersonDAORepository.GetFirstPersonCostCenter(relatedpersonId.Value),
-                Type = AssestAssigneePersonType.OriginalOwner,
+                Type = AssestAssigneePersonType.ManagedBy,
             };
 
             // A failed assignment is logged and the loop moves on, so one bad asset does not stop
@@ -96,7 +96,7 @@ public class AssignPersonToAssetsBasedOnIssueAction(
             var languageId = (LanguageCode)await context.Configuration.GetIntValue(ConfigurationKey.LocalizationApplicationDefaultLanguage, 1);
             // The person's id is also passed as organizationalStructureId, so the protocol builder
             // receives a person id in that slot.
-            var builder = new AsssetProtocolBuilder(context, callingUserService, serviceProvider, logger, _params.SelectedProtocolId!.Value, languageCode: languageId, assetIds: relatedAssetIds, uniquePersonIds: [relatedpersonId.Value], organizationalStructureId: relatedpersonId.Value);
+            var builder = new AsssetProtocolBuilder(context, callingUserService, serviceProvider, logger, _params.SelectedProtocolId!.Value, lang: languageId, assetIds: relatedAssetIds, personIds: [relatedpersonId.Value], productIds: []);
             await builder.BuidAsync();
             var attachmentId = await builder.SaveAsync();
             var attributeChange = await new IssueRelationService(context, callingUserService, serviceProvider).AddFileAttachmentToIssue(issueId, attachmentId);

@@ -2,9 +2,7 @@ using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.Asset;
 using Pelbefen.Shared.Exceptions;
-using static Pelbefen.BusinessLogic.Services.HelpDesk.Issues.DTO.IssueListGridDTOItem;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {

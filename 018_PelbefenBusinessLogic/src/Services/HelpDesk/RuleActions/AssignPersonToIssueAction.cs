@@ -60,11 +60,11 @@ public class AssignPersonToIssueAction : IssueAction
         // Person is active
         if (!await context.PersonDAORepository.IsActive(_params.PersonId))
         {
-            string personFullName = await context.PersonDAORepository.GetPersonFullName(_params.PersonId);
+            string inactivePersonFullName = await context.PersonDAORepository.GetPersonFullName(_params.PersonId);
 
             // The localized text keeps a "{0}" placeholder that is filled by string replacement,
             // not by a format call.
-            throw new HttpConflictException(localizer["Person '{0}' is inactive!"].Value.Replace("{0}", personFullName));
+            throw new HttpConflictException(localizer["Person '{0}' is inactive!"].Value.Replace("{0}", inactivePersonFullName));
         }
 
         // Person and relation does not already exist
@@ -86,7 +86,7 @@ public class AssignPersonToIssueAction : IssueAction
         bool requireTicketPermission =
                    relationContextSystemCode != null
                 && relationContextSystemCode == IssuePersonRelationContextCode.Assignee
-                && !await context.UserIdentityRepository.HasPermission((Guid)issuePersonIdentityId, SharedPermissions.PelbefenWebCortexIssuesPermissions.Read);
+                && !await context.UserIdentityRepository.HasPermission((Guid)issuePersonIdentityId, (int)PermissionCode.AccessToPreviewIssueList);
 
         // check if person is ticket assignable
         if (requireTicketPermission)
@@ -152,14 +152,14 @@ public class AssignPersonToIssueAction : IssueAction
 
         IssueHistory historyRecord = await new IssueHistoryService(context, callingUserService, null).PrepareIssueHistoryDO(
                                                               issueId: issue.Id,
-                                                              attribute: _params.RelationContextId == assigneeContextRelation.Id ?
+                                                              attributeSystemCode: _params.RelationContextId == assigneeContextRelation.Id ?
                                                                                            SystemAttributeCode.IssueAssigneePerson : SystemAttributeCode.IssueObserverPerson,
                                                               null,
                                                               null,
                                                               _params.PersonId,
                                                               personFullName,
-                                                              changeType: AttributeChangeType.Add,
-                                                              issueActionId: ruleActionId,
+                                                              changeType: AttributeChangeType.Create,
+                                                              actionId: ruleActionId,
                                                               ruleId: ruleId,
                                                               workflowNodeId: workflowNodeId
                                                                );
@@ -175,25 +175,25 @@ public class AssignPersonToIssueAction : IssueAction
         if (_params.RelationContextId == assigneeContextRelation.Id && !callingUserService.UserIsSystem() && callingUserService.UserId == _params.PersonId)
         {
 
-            await new RulesInvoker(EventType.IS_PERSON_ADDRESSEE_ASSIGN, issue, context, serviceProvider).Invoke();
+            await new RulesInvoker(EventType.AssignedMeToIssue, issue, context, serviceProvider).Invoke();
         }
         else if (_params.RelationContextId == assigneeContextRelation.Id && triggerRuleEvent)
         {
 
             // Callers pass triggerRuleEvent as false to stop the plain assign event, which keeps
             // chained rules from firing again.
-            await new RulesInvoker(EventType.IS_PERSON_ASSIGN, issue, context, serviceProvider).Invoke();
+            await new RulesInvoker(EventType.AssignedPersonToIssue, issue, context, serviceProvider).Invoke();
         }
         else if (_params.RelationContextId == observerContextRelation.Id)
         {
             // For observers the event depends on whether the added person is the calling user.
             if (_params.PersonId == callingUserService.UserId)
             {
-                await new RulesInvoker(EventType.JIRA_IS_ASSIGNEE, issue, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.AssignMeAsIssueObserver, issue, context, serviceProvider).Invoke();
             }
             else
             {
-                await new RulesInvoker(EventType.JIRA_ISNT_ASSIGNEE, issue, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.AssignIssueObserver, issue, context, serviceProvider).Invoke();
             }
         }
 

@@ -1,34 +1,20 @@
 using AutoMapper;
-using Pelbefen.Utilities.Constants.Errors;
 using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Core.CommandsQueries;
-using Pelbefen.BusinessLogic.Core.Definition;
-using Pelbefen.BusinessLogic.Core.TreeDefinition;
-using Pelbefen.BusinessLogic.Helpdesk.Queries;
 using Pelbefen.BusinessLogic.Services.Core;
-using Pelbefen.BusinessLogic.Services.CrossAction;
-using Pelbefen.BusinessLogic.Services.HelpDesk.Common.IssueMapping;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
-using Pelbefen.BusinessLogic.Services.HelpDesk.OutgoingCommunication;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Entities.Models.HelpdesK;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.Tags;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.BackgroundJobsConfigurations;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.CommonTemplates.EmailAndMessaging;
 using Pelbefen.Web.DTO.HelpDesk.Issues;
-using Pelbefen.Web.DTO.InventoryManagement.HardwarePortDefinitions;
-using Pelbefen.Web.DTO.Requests;
-using Pelbefen.Web.DTO.Tags;
 using System;
 using System.Linq;
 using System.Net.Http;
@@ -97,7 +83,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
 
                         var issueHistory = await new IssueHistoryService(context, userService, null).PrepareIssueHistoryDO(
-                            issue.Id, SystemAttributeCode.IssueTags, null, "", tagId, tagData.Title, AttributeChangeType.Added, ruleActionId: ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId);
+                            issue.Id, SystemAttributeCode.IssueTags, null, "", tagId, tagData.Title, AttributeChangeType.Create, actionId: ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId);
                         await context.IssueHistoryRepository.AddAsync(issueHistory);
 
                     }
@@ -111,7 +97,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     {
                         await context.IssueTag.RemoveAsync(existingTag.Id);
                         var issueHistory = await new IssueHistoryService(context, userService, null).PrepareIssueHistoryDO(
-                            issue.Id, SystemAttributeCode.IssueTags, existingTag.TagId, existingTag.Tag.Title, null, "", AttributeChangeType.Removed, ruleActionId: ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId);
+                            issue.Id, SystemAttributeCode.IssueTags, existingTag.TagId, existingTag.Tag.Title, null, "", AttributeChangeType.Delete, actionId: ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId);
                         await context.IssueHistoryRepository.AddAsync(issueHistory);
                     }
                 }

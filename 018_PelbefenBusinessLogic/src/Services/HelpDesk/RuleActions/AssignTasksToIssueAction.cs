@@ -1,24 +1,17 @@
-using Pelbefen.Utilities.Constants.Errors;
-using Pelbefen.BusinessLogic.Core.Definition;
-using Pelbefen.BusinessLogic.Core.TreeDefinition;
-using Pelbefen.BusinessLogic.Helpdesk.Queries;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Entities.Models.HelpdesK;
-using Pelbefen.DataAccess.SqlFunctions.DataBaseFunctions;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.IssueChecklistItems;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Utilities.DataStructures.Trees;
-using Pelbefen.Web.DTO.HelpDesk.IssueRelations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Pelbefen.Domain.Entities.HelpDesk;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {

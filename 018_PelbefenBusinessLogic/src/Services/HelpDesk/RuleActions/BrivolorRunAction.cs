@@ -75,7 +75,7 @@ public class BrivolorRunAction : IssueAction, IRuleAction<string>, IRuleAction
             IssueId = issueId,
             ParentId = null,
             Name = definition.Name + " - Login",
-            Status = ActionQueueStatus.Initial,
+            Status = (int)ActionExecutionStatusEnum.Scheduled,
             CreatedDate = DateTime.UtcNow,
             RequestUrl = _params.BaseAddress + "?Action=Login",
             Content = JsonConvert.SerializeObject(new LoginRequest
@@ -84,8 +84,8 @@ public class BrivolorRunAction : IssueAction, IRuleAction<string>, IRuleAction
                 Password = _params.Password
             }),
             DisableSSL = false,
-            HttpMethodType = HttpMethodType.POST,
-            AuthorizationType = HttpRequestAuthType.None,
+            HttpMethodType = HttpMethodType.Post,
+            AuthorizationType = HttpRequestAuthType.NoAuth,
             Headers = "[]",
             AuthorizationParameters = null,
             RuleDefinitionId = ruleId,
@@ -105,7 +105,7 @@ public class BrivolorRunAction : IssueAction, IRuleAction<string>, IRuleAction
             IssueId = issueId,
             ParentId = parentAction.Id,
             Name = definition.Name + " - Run",
-            Status = ActionQueueStatus.Initial,
+            Status = (int)ActionExecutionStatusEnum.Scheduled,
             CreatedDate = DateTime.UtcNow,
             RequestUrl = _params.BaseAddress + "?Action=Run",
             Content = JsonConvert.SerializeObject(new RunRequest
@@ -115,8 +115,8 @@ public class BrivolorRunAction : IssueAction, IRuleAction<string>, IRuleAction
                 Result = _params.Result
             }),
             DisableSSL = false,
-            HttpMethodType = HttpMethodType.POST,
-            AuthorizationType = HttpRequestAuthType.None,
+            HttpMethodType = HttpMethodType.Post,
+            AuthorizationType = HttpRequestAuthType.NoAuth,
             Headers = "[]",
             AuthorizationParameters = null,
             RuleDefinitionId = ruleId,

@@ -1,9 +1,4 @@
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Core.Definition;
-using Pelbefen.BusinessLogic.Core.TreeDefinition;
-using Pelbefen.BusinessLogic.Services.Common.Mappings;
-using Pelbefen.BusinessLogic.Services.CrossAction;
-using Pelbefen.BusinessLogic.Services.HelpDesk.OutgoingCommunication;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
@@ -14,8 +9,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
-using Pelbefen.Utilities.Constants;
-using Pelbefen.Utilities.Constants.Errors;
 using SixLabors.ImageSharp.Processing;
 using System;
 using System.Linq;
@@ -105,8 +98,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
                 // The notification and the follow-up rules run only when the update reports at
                 // least one changed row.
-                await this.serviceProvider.GetService<IItemChangeHubService>().NotiffyItemChanged(BusinessObjectType.Issue, issueId, ItemChangeType.Updated);
-                    await new RulesInvoker(EventType.IssueCanceled, issue, context, serviceProvider).Invoke();
+                await this.serviceProvider.GetService<IItemChangeHubService>().NotiffyItemChanged(BusinessObjectType.Issue, issueId, ItemChangeType.Update);
+                    await new RulesInvoker(EventType.CanceledIssue, issue, context, serviceProvider).Invoke();
                 }
 
             }            

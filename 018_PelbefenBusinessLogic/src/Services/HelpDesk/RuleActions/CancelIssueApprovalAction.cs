@@ -1,15 +1,8 @@
-using Pelbefen.BusinessLogic.Core.Definition;
-using Pelbefen.BusinessLogic.Core.TreeDefinition;
-using Pelbefen.BusinessLogic.CrossAction;
-using Pelbefen.BusinessLogic.HelpDesk.Queries;
-using Pelbefen.BusinessLogic.HelpDesk.Approvals;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
-using Pelbefen.BusinessLogic.Services.HelpDesk.OutgoingCommunication;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories;
-using Pelbefen.DataAccess.Entities.Models.HelpdesK;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
@@ -69,7 +62,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 // nothing changed.
                 await new IssueUserAccessService(context).AddIssueToQueue(issueId);
                 // The rules receive a stub issue that carries only its Id.
-                await new RulesInvoker(EventType.IssueApprovalCanceled, new Issue() { Id = issueId }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.CanceledIssueApproval, new Issue() { Id = issueId }, context, serviceProvider).Invoke();
             }
         }
     }

@@ -1,7 +1,4 @@
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Core.Definition;
-using Pelbefen.BusinessLogic.Core.TreeDefinition;
-using Pelbefen.BusinessLogic.Services.HelpDesk.OutgoingCommunication;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;

@@ -8,14 +8,12 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Services.HelpDesk.SLAs;
-using Pelbefen.BusinessLogic.Services.Notifications.SelectorNotificationsService;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.CMDB.Items;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
@@ -174,7 +172,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 					}
 
 					await serviceProvider.GetService<IItemChangeHubService>().NotiffyItemChanged(BusinessObjectType.Issue, issueId, ItemChangeType.Update);
-					await new RulesInvoker(Shared.EventType.EventTicketClosed, issue, context, serviceProvider).Invoke();
+					await new RulesInvoker(Shared.EventType.ClosedIssue, issue, context, serviceProvider).Invoke();
 				}
 				await new SLABinder(issue.Id, context, callingUserService, serviceProvider).Bind();
 			}

@@ -49,7 +49,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             // A new confirmation service is built per run so it shares this action's context and
             // calling user.
             var issueConfirmationService = new IssueConfirmationService(context, callingUserService, serviceProvider);
-            await issueConfirmationService.ConfirmIssue(issueId, IssueConfirmationType.Online);
+            await issueConfirmationService.ConfirmIssue(issueId, IssueConfirmationType.System);
         }
     }
 }

@@ -116,18 +116,18 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
                 // The generic added event always fires, followed by at most one event for the
                 // issue type; other types get only the generic one.
-                await new RulesInvoker(EventType.IssueAdded, newIssue, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.RegisteredNewIssue, newIssue, context, serviceProvider).Invoke();
 
                 if (issueTypeCode == IssueTypeCode.Incident)
-                    await new RulesInvoker(EventType.IncidentLogged, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewIcident, newIssue, context, serviceProvider).Invoke();
                 else if (issueTypeCode == IssueTypeCode.Task)
-                    await new RulesInvoker(EventType.TaskLogged, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewTask, newIssue, context, serviceProvider).Invoke();
                 else if (issueTypeCode == IssueTypeCode.Request)
-                    await new RulesInvoker(EventType.ServiceRequestCreated, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewRequest, newIssue, context, serviceProvider).Invoke();
                 else if (issueTypeCode == IssueTypeCode.Reservation)
-                    await new RulesInvoker(EventType.ReservationLogged, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewReservation, newIssue, context, serviceProvider).Invoke();
                 else if (issueTypeCode == IssueTypeCode.Problem)
-                    await new RulesInvoker(EventType.ProblemCreated, newIssue, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.RegisteredNewProblem, newIssue, context, serviceProvider).Invoke();
 
                 // Service-level binding runs after the rules, so any changes the rules make are in
                 // place before binding.

@@ -1,6 +1,5 @@
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Extensions.Services;
-using Pelbefen.BusinessLogic.Helpers.Interfaces;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
@@ -8,30 +7,15 @@ using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.HelpDesk.Rules;
 using Pelbefen.Domain.Entities.Tags;
-using Pelbefen.DataAccess.Core.Repositories.ExternalIntegrations;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Shared;
-using Pelbefen.Utilities.CustomAttributes;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Web.DTO.Response.Integrations;
-using Pelbefen.Shared.Enums;
 using Microsoft.Extensions.Logging;
-using Pelbefen.Web.DTO.Request.HelpDesk.EmailConfig;
 using System.DirectoryServices.AccountManagement;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.Domain.Entities.CI;
 using Newtonsoft.Json;
-using Pelbefen.Web.ApiClient.AppConfig;
-using Pelbefen.Shared.Generating;
-using Pelbefen.BusinessLogic.Extensions.Helpers.Provider;
-using Pelbefen.BusinessLogic.Extensions.Directory.DomainControllers;
-using Pelbefen.Utilities.DataQueries.Extensions;
-using Pelbefen.Utilities.General;
-using Pelbefen.BusinessLogic.Services.UsersAccessManagement.UsersManagement;
-using Pelbefen.DataAccess.Entities.Models.HelpDesk;
 using Pelbefen.DataAccess.Entities.Models.Tags;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions

@@ -5,13 +5,9 @@ using iText.Kernel.Colors;
 using iText.Kernel.Font;
 using iText.Kernel.Geom;
 using iText.Kernel.Pdf;
-using iText.Kernel.Pdf.Canvas.Draw;
-using iText.Kernel.Pdf.Extgstate;
 using iText.Layout;
-using iText.Layout.Borders;
 using iText.Layout.Element;
 using iText.Layout.Properties;
-using iText.Layout.Splitting;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
@@ -179,7 +175,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     GetHeaderCell(new List<string>() { "Zgłoszenia o statusie", "ROZWIĄZANE/ZAMKNIĘTE" }, 25, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "Zgłoszenia o statusie", "OTWARTE" }, 25, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "Zgłoszenia o statusie", "ZAWIESZONE" }, 25, font, 8, headerCellBackgroundColor),
                     GetCell(new List<string>() { globalCount + "" }, 25, font, 8), GetCell(new List<string>() { globalClosedTicketsCount + "" }, 25, font, 8), GetCell(new List<string>() { globalOpenTicketsCount + "" }, 25, font, 8), GetCell(new List<string>() { globalOnHoldTicketsCount + "" }, 25, font, 8),
                 };
-                RenderTable(statusCells, document);
+                RenderTable(statusCells, document, 4);
                 document.Add(GetParagraph("", TextAlignment.LEFT, font, 8));
                 document.Add(GetParagraph("", TextAlignment.LEFT, font, 8));
                 document.Add(GetParagraph("Podsumowanie wg konsultantów realizujących zgłoszenia", TextAlignment.LEFT, font, 9));
@@ -206,7 +202,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     assigneeCells.Add(GetCell(new List<string>() { openCount + "" }, 25, font, 8));
                     assigneeCells.Add(GetCell(new List<string>() { onHoldCount + "" }, 25, font, 8));
                 }
-                RenderTable(assigneeCells, document);
+                RenderTable(assigneeCells, document, 4);
                 document.Add(GetParagraph("", TextAlignment.LEFT, font, 8));
                 document.Add(GetParagraph("", TextAlignment.LEFT, font, 8));
                 document.Add(GetParagraph("Podsumowanie wg lokalizacji zgłoszeń", TextAlignment.LEFT, font, 9));
@@ -238,7 +234,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     locationCells.Add(GetCell(new List<string>() { onHoldCount + "" }, 25, font, 8));
                 }
 
-                RenderTable(locationCells, document);
+                RenderTable(locationCells, document, 4);
                 document.Add(GetParagraph("", TextAlignment.LEFT, font, 8));
                 document.Add(GetParagraph("", TextAlignment.LEFT, font, 8));
                 document.Add(GetParagraph("Podsumowanie wg obszaru którego dotyczy zgłoszenie", TextAlignment.LEFT, font, 9));
@@ -252,13 +248,13 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     GetHeaderCell(new List<string>() { "Zgłoszenia o statusie", "ROZWIĄZANE/ZAMKNIĘTE" }, 25, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "Zgłoszenia o statusie", "OTWARTE" }, 25, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "Zgłoszenia o statusie", "ZAWIESZONE" }, 25, font, 8, headerCellBackgroundColor),
                     GetCell(new List<string>() { "-" }, 25, font, 8), GetCell(new List<string>() { globalClosedTicketsCount + "" }, 25, font, 8), GetCell(new List<string>() { globalOpenTicketsCount + "" }, 25, font, 8), GetCell(new List<string>() { globalOnHoldTicketsCount + "" }, 25, font, 8),
                 };
-                RenderTable(objectCells, document);
+                RenderTable(objectCells, document, 4);
 
                 // The generation date uses the server's local clock, not the reporting period.
                 string footerText = "Raport wygenerowany automatycznie z ServiceDesk PELBEFEN w dniu " + DateTime.Now.ToString("dd.MM.yyyy");
                 // The footer is placed only on page 1. Long consultant or branch tables that
                 // overflow onto a second page get no footer there.
-                TryAddFooter(footerText, pdfD, document, page: 1);
+                TryAddFooter(footerText, pdfD, document, startPage: 1);
                 // Closing the document flushes the PDF into the stream. ms.ToArray must come after
                 // this, otherwise the returned bytes would be an incomplete file.
                 document.Close();
@@ -337,11 +333,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     GetHeaderCell(new List<string>() { "Zgłoszenia o statusie", "ROZWIĄZANE/ZAMKNIĘTE" }, 25, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "Zgłoszenia o statusie", "OTWARTE" }, 25, font, 8, headerCellBackgroundColor), GetHeaderCell(new List<string>() { "Zgłoszenia o statusie", "ZAWIESZONE" }, 25, font, 8, headerCellBackgroundColor),
                     GetCell(new List<string>() { incidentGlobalCount + requestGlobalCount + "" }, 25, font, 8), GetCell(new List<string>() { globalClosedTicketsCount + "" }, 25, font, 8), GetCell(new List<string>() { globalOpenTicketsCount + "" }, 25, font, 8), GetCell(new List<string>() { incidentOnHoldTicketsCount+requestOnHoldTicketsCount + "" }, 25, font, 8),
                 };
-                RenderTable(statusCells, document);
+                RenderTable(statusCells, document, 4);
 
 
                 // The footer has to go onto page 1 before the landscape pages are added.
-                TryAddFooter(footerText, pdfD, document, page: 1);
+                TryAddFooter(footerText, pdfD, document, startPage: 1);
                 // create page for incidents
                 pdfD.AddNewPage(PageSize.A4.Rotate());
                 // Setting the default size makes pages that iText creates later when a table
@@ -446,7 +442,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                
                 // The second footer is placed on page 2, which is the first incident page only
                 // while the summary fits on one page. The remaining pages get no footer.
-                TryAddFooter(footerText, pdfD, document, page: 2);
+                TryAddFooter(footerText, pdfD, document, startPage: 2);
 
                 // The document must be closed before ms.ToArray, so the PDF is complete in the
                 // stream.

@@ -12,6 +12,7 @@ using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories;
+using ELRENOSecurityIncidentItem = Pelbefen.DataAccess.Core.Repositories.IssueDAORepository.ELRENOSecurityIncidentItem;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.Mailboxes;
 using Pelbefen.Shared;

@@ -15,6 +15,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
+using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {
@@ -126,7 +127,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             Guid dictId = _params.DictionaryDefinitionId.Value;
             var resultDict = await _context.DictionaryDefinitionRepository.GetAsync(dictId);
             var dictionary = resultDict.Data.FirstOrDefault();
-            if (dictionary != null && dictionary.DictionaryValueType != DictionaryValueType.Text)
+            if (dictionary != null && dictionary.DictionaryValueType != (int)DictionaryValueType.Text)
             {
                 _logger.LogError($"[GitLab Get Projects Action] Dicionary '{dictId}' value type must be a text!");
                 return;

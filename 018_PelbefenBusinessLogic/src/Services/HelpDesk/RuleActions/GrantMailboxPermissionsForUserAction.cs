@@ -20,8 +20,6 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.Shared.Cryptography;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.BusinessLogic.BusinessLogic.Services.HelpDesk.Issues;
-using Pelbefen.Shared.Configurations;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {

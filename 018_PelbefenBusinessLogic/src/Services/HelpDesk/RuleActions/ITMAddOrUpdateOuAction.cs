@@ -3,11 +3,9 @@ using Pelbefen.BusinessLogic.Extensions.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Shared;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.DataAccess.Core.Helpers;
 using Newtonsoft.Json;
-using static Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.ITMBaseAction;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 

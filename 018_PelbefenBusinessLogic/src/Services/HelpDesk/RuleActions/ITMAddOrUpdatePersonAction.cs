@@ -3,7 +3,6 @@ using Pelbefen.BusinessLogic.Extensions.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Shared;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.Users;
@@ -11,7 +10,7 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.Dtos;
 using Pelbefen.Utilities;
-using static Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.ITMBaseAction;
+using Pelbefen.Domain.Entities.DataSources;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 

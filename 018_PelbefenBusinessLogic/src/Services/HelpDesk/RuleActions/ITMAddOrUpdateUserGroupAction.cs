@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
-using Pelbefen.Domain.Entities.JiraSynchronization;
 using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;

@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Common.Mobile;
 using System;
 using System.Threading.Tasks;
 

@@ -4,8 +4,6 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Utilities;
-using static Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.ITMBaseAction;
-using static Pelbefen.Shared.DatabaseConstants;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 

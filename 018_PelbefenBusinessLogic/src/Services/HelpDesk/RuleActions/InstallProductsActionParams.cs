@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
-using Pelbefen.BusinessLogic.BusinessLogic.Services.HelpDesk;
-using Pelbefen.BusinessLogic.Services.HelpDesk.DiscoveryTasks;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;

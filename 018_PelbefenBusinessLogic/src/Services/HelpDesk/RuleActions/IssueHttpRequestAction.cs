@@ -5,10 +5,7 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.Dtos;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Definitions;
-using Pelbefen.DataAccess.Core.Repositories.HelpDesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Exceptions;
 using Pelbefen.Shared;
 using System.Net.Http.Headers;
 using System.Text;
@@ -100,7 +97,7 @@ public class IssueHttpRequestActionParams : AuthorizationParameters
     }
 }
 
-public class IssueHttpRequestAction : IssueAction, IRuleAction<string>
+public partial class IssueHttpRequestAction : IssueAction, IRuleAction<string>
 {
     private readonly IHttpClientFactory clientFactory;
     private readonly ILogger logger;
@@ -120,10 +117,10 @@ public class IssueHttpRequestAction : IssueAction, IRuleAction<string>
             Id = Guid.NewGuid(),
             IssueId = issueId,
             Name = rule.Name,
-            Status = RuleActionStatus.Waiting,
+            Status = (int)ActionExecutionStatusEnum.Scheduled,
             CreatedDate = DateTime.UtcNow,
-            RequestUrl = (await ReplacePlaceholderFields(new FieldsWithPlaceholders { Contents = _params.RequestUrl, Subject = "", To = "", IncludeAttachments = IssueAttachmentType.NotIncluded },LanguageCode.EN_US, new FieldsWithPlaceholdersOptions(issueId))).Contents ?? string.Empty,
-            Content = (await ReplacePlaceholderFields(new FieldsWithPlaceholders { Contents = _params.Contents ?? String.Empty, Subject = "", To = "", IncludeAttachments = IssueAttachmentType.NotIncluded },LanguageCode.EN_US, new FieldsWithPlaceholdersOptions(issueId))).Contents ?? string.Empty,
+            RequestUrl = (await ReplacePlaceholderFields(new FieldsWithPlaceholders { Contents = _params.RequestUrl, Subject = "", To = "", IncludeAttachments = IssueAttachmentType.None },LanguageCode.EN_US, new FieldsWithPlaceholdersOptions(issueId))).Contents ?? string.Empty,
+            Content = (await ReplacePlaceholderFields(new FieldsWithPlaceholders { Contents = _params.Contents ?? String.Empty, Subject = "", To = "", IncludeAttachments = IssueAttachmentType.None },LanguageCode.EN_US, new FieldsWithPlaceholdersOptions(issueId))).Contents ?? string.Empty,
             DisableSSL = _params.DisableSSL,
             HttpMethodType = (HttpMethodType)_params.HttpRequestMethod,
             AuthorizationType = _params.AuthorizationType,
@@ -185,7 +182,7 @@ public class IssueHttpRequestAction : IssueAction, IRuleAction<string>
         
         // credentials
         StringContent? content = null;
-        if (_params.AuthorizationType == HttpRequestAuthType.BasicAuth)
+        if (_params.AuthorizationType == HttpRequestAuthType.Basic)
         {
             var username = _params.BasicAuthUsername ?? "";
             var password = _params.BasicAuthPassword ?? "";
@@ -193,7 +190,7 @@ public class IssueHttpRequestAction : IssueAction, IRuleAction<string>
             var encodedAuthHeader = Convert.ToBase64String(Encoding.UTF8.GetBytes(authHeader));
             httpClient.DefaultRequestHeaders.Add("Authorization", $"Basic {encodedAuthHeader}");
         }
-        if (_params.AuthorizationType == HttpRequestAuthType.BearerToken)
+        if (_params.AuthorizationType == HttpRequestAuthType.Bearer)
         {
             var token = _params.BearerToken ?? "";
             httpClient.DefaultRequestHeaders.Add("Authorization", $"Bearer {token}");
@@ -205,7 +202,7 @@ public class IssueHttpRequestAction : IssueAction, IRuleAction<string>
                        _params.WebconAuthenticationParams.ClientId, _params.WebconAuthenticationParams.Scope);
             httpClient.DefaultRequestHeaders.Add("Authorization", $"Bearer {tokenResponse.Token}");
         }
-        if (_params.AuthorizationType == HttpRequestAuthType.PelbefenAuth)
+        if (_params.AuthorizationType == HttpRequestAuthType.Pelbefen)
         {
             var pelbefenAuthParams = _params.PelbefenAuthenticationParams;
             var authService = new AuthServiceAction(clientFactory, _params.DisableSSL);

@@ -35,7 +35,7 @@ public class JiraIssueTransferAttachmentsAction : IssueAction, IRuleAction<strin
     public Task AddToQueueAsync()
     {
         // Params travel as JSON with the queued job; isForce is passed as true.
-        return AddToQueueAsync(JsonConvert.SerializeObject(_params), isForce: true);
+        return AddToQueueAsync(JsonConvert.SerializeObject(_params));
     }
 
     public async Task<string> DoActionWithResultAsync()

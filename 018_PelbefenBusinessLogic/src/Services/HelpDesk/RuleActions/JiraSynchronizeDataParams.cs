@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Http.Features;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
-using Pelbefen.Domain.Entities.JiraSynchronization;
 using Pelbefen.Shared;
 using Pelbefen.BusinessLogic.Services.Jira;
 using Pelbefen.Domain.Entities;

@@ -4,17 +4,16 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Services.Common.Firebase;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Services.Jira;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.DevicesDiscovery;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.DTO.Common;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
+using Pelbefen.Shared.Common;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {
@@ -42,7 +41,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 		}
 
 		public Task AddToQueueAsync()
-			=> AddToQueueAsync(JsonConvert.SerializeObject(_request), 153);
+			=> AddToQueueAsync(JsonConvert.SerializeObject(_request), (int)RuleActionTypeEnum.JiraTransferIssue, (int)MHModule.HelpDesk, false);
 
 		/// <summary>
 		/// Failures are returned as text rather than thrown, so the caller receives the exception
@@ -113,7 +112,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
 			#region Invoke rules
 			// Runs with the issue snapshot read before the Jira fields were saved.
-			var rulesInvoker = new RulesInvoker(EventType.EDIT_ISSUE, issue, context, _serviceProvider);
+			var rulesInvoker = new RulesInvoker(EventType.UpdateIssue, issue, context, _serviceProvider);
 			await rulesInvoker.Invoke();
 			#endregion Invoke rules
 

@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
 using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Tasks.Utils;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 

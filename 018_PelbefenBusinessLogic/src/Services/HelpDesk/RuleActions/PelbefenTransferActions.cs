@@ -12,7 +12,6 @@ using Pelbefen.Shared.Cryptography;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
-using Attachment = Pelbefen.Web.ApiClient.Attachment;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 
@@ -93,7 +92,7 @@ public class PelbefenTransferIssueAction : IssueAction, IRuleAction
 			.Select(x => (x.Id, x.Name));
 
 		var attachments = await UploadAndGetContentAttachments(attachmentFileIds, pelbefenApi);
-		var apiClient = new WebApiClient(_clientFactory, _serviceProvider, _mapper, disableSSL: _params.DisableSSL);
+		var apiClient = new WebApiClient(_clientFactory, _serviceProvider, _mapper, disableSsl: _params.DisableSSL);
 		apiClient.SetAuthenticationToken(res.AuthenticationToken);
 		apiClient.SetBaseAddress(_params.PelbefenInstanceUrl);
 
@@ -141,19 +140,19 @@ public class PelbefenTransferIssueAction : IssueAction, IRuleAction
         {
             new()
             {
-                DataType = (int)AttributeDataType.Text,
+                DataType = (int)AttributeDataType.String,
                 StringValue = issue.Subject,
                 AttributeId = issueSubject
             },
             new()
             {
-                DataType = (int)AttributeDataType.Text,
+                DataType = (int)AttributeDataType.String,
                 StringValue = issue.Description,
                 AttributeId = issueDescription,
             },
             new()
             {
-                DataType = (int)AttributeDataType.Option,
+                DataType = (int)AttributeDataType.DictionaryValue,
                 IdValue = issuePriorityExternalKey,
                 AttributeId = issuePriority
             }
@@ -163,7 +162,7 @@ public class PelbefenTransferIssueAction : IssueAction, IRuleAction
 		{
 			attributes.Add(new AttributeValueForManipulationDto()
 			{
-				DataType = (int)AttributeDataType.Text,
+				DataType = (int)AttributeDataType.String,
 				StringValue = issueAssetSerialNoAttribute.StringValue,
 				AttributeId = issueAssetSerialNo,
 			});
@@ -201,8 +200,8 @@ public class PelbefenTransferIssueAction : IssueAction, IRuleAction
 		attributes.Add(new AttributeValueForManipulationDto()
 		{
 			AttributeId = issueAttachmentAttributeId.Value,
-			DataType = (int)AttributeDataType.Option,
-			FileRepositoryType = Shared.FileRepositoryType.IssueAttachment,
+			DataType = (int)AttributeDataType.DictionaryValue,
+			FileRepositoryType = Shared.FileRepositoryType.DataBase,
 			IdValueList = fileIds.Select(x => x.temporaryFileId).ToList(),
 			StringValue = string.Join(',', fileIds.Select(x => x.temporaryFileName))
 		});

@@ -125,7 +125,7 @@ public class PelbefenTransferIssueCommentAction : IssueAction, IRuleAction
         var apiClientService = new WebApiClient(_clientFactory, _serviceProvider, _mapper, null, _params.DisableSSL);
         apiClientService.SetAuthenticationToken(response.AuthenticationToken);
         apiClientService.SetBaseAddress(_params.PelbefenInstanceUrl);
-        await new IssueCommentClient(apiClientService).CreateAsync(issueComment).EnsureStatusCodeAsync();
+        await (await new IssueCommentClient(apiClientService).CreateAsync(issueComment)).EnsureStatusCodeAsync();
         _logger.LogInformation("[Pelbefen issue comment transfer] Transfering completed.");
     }
 

@@ -9,7 +9,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Cryptography;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Attachment = Pelbefen.Web.ApiClient.Attachment;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 

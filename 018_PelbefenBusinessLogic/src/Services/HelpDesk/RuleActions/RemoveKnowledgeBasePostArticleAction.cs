@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.Domain.Entities.HelpDdesk.KnowledgeBaseArticle;
 using System;
 using System.Threading.Tasks;
 

@@ -1,19 +1,12 @@
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
-using Pelbefen.BusinessLogic.Notification.Services.Emails.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.Common.BaseRepositories;
-using Pelbefen.DataAccess.Core.Repositories.ItSmConfiguration;
-using Pelbefen.DataAccess.Core.Repositories.Notification;
-using Pelbefen.DataAccess.Core.Repositories.UserGroups;
-using Pelbefen.DataAccess.Core.Repositories.Users;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.Notification;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Exceptions;
@@ -68,7 +61,7 @@ public class RemoveObserverGroupFromIssueAction : IssueAction, IRuleAction
             {
                 //spremam promjene na issue-u u issueHistory
                 var issueHistoryService = new IssueHistoryService(context, userService, null);
-                var issuehistoryDO = await issueHistoryService.PrepareIssueHistoryDO(issue.Id, SystemAttributeCode.IssueObserverGroup, observerGroup?.Id, observerGroup?.Name, null, null, AttributeChangeType.Remove, ruleActionId, ruleId, workflowNodeId);
+                var issuehistoryDO = await issueHistoryService.PrepareIssueHistoryDO(issue.Id, SystemAttributeCode.IssueObserverGroup, observerGroup?.Id, observerGroup?.Name, null, null, AttributeChangeType.Delete, ruleActionId, ruleId, workflowNodeId);
                 await context.IssueHistoryRepository.AddAsync(issuehistoryDO);
                 await context.CommitAsync();               
             }

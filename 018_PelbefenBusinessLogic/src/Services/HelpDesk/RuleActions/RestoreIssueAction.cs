@@ -79,11 +79,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 // row.
                 if (affected != 0)
                 {
-                    await serviceProvider.GetService<IItemChangeHubService>().NotiffyItemChanged(BusinessObjectType.Issue, issueId, ItemChangeType.Updated);
+                    await serviceProvider.GetService<IItemChangeHubService>().NotiffyItemChanged(BusinessObjectType.Issue, issueId, ItemChangeType.Update);
 
                     // This fires the Restored event, which can run further rule actions, including
                     // other restores. Those are stopped by the cancelled check above.
-                    RulesInvoker rulesInvoker = new RulesInvoker(EventType.HelpDeskIssueRestored, issue, context, serviceProvider);
+                    RulesInvoker rulesInvoker = new RulesInvoker(EventType.RestoredIssue, issue, context, serviceProvider);
                     await rulesInvoker.Invoke();
                 }
             }

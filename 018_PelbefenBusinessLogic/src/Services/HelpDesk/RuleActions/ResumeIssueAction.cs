@@ -90,9 +90,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 // Notification and the Resumed rules run only when the update changed a row.
                 if (affected != 0)
                 {
-                    await serviceProvider.GetService<IItemChangeHubService>().NotiffyItemChanged(BusinessObjectType.Issue, issueId, ItemChangeType.Updated);
+                    await serviceProvider.GetService<IItemChangeHubService>().NotiffyItemChanged(BusinessObjectType.Issue, issueId, ItemChangeType.Update);
 
-                    RulesInvoker rulesInvoker = new RulesInvoker(EventType.HelpDeskIssueResumed, issue, context, serviceProvider);
+                    RulesInvoker rulesInvoker = new RulesInvoker(EventType.ResumedIssue, issue, context, serviceProvider);
                     await rulesInvoker.Invoke();
                 }
             }

@@ -39,7 +39,7 @@ public class SendDocumentSMSAction(Guid documentId, SendDocumentSMSActionParams 
 
         // A GSM modem configuration is looked up only for the Messege method; other methods get
         // null.
-        if (_params.NotificationMethod == (int)NotificationMethod.Messege)
+        if (_params.NotificationMethod == (int)NotificationMethod.GSMModem)
         {
             GSMConfigurationId = await context.GSMModemConfiguration.GetDefaultConfigurationId();
         }

@@ -425,7 +425,7 @@ public class SendEmailAction : Common.IssueAction, Common.IRuleAction
 
         // Personal takes attachments from the last comment only: non-content attachments become
         // regular files, content attachments become inline files.
-        if (_params.IncludeAttachments == IssueAttachmentType.Personal)
+        if (_params.IncludeAttachments == IssueAttachmentType.LastCommentAttachments)
         {
             var issueCommentId = (await context.IssueCommentRepository.GetLastForIssueAsync(issueId, new Pelbefen.Utilities.DataQueries.DataQuery().AddWith(nameof(Domain.Entities.HelpDdesk.IssueComment.Attachments)))).Data?.FirstOrDefault();
             if (issueCommentId?.Attachments?.Any() ?? false)
@@ -435,7 +435,7 @@ public class SendEmailAction : Common.IssueAction, Common.IRuleAction
             }
         }
 
-        if (_params.IncludeAttachments == IssueAttachmentType.Shared)
+        if (_params.IncludeAttachments == IssueAttachmentType.IssueAttachments)
         {
             var issueRelationContext = (await context.IssueRelationContextRepository.GetBySystemCodeAsync(IssueAttachmentRelationContextCode.ContentAttachment)).Data.FirstOrDefault();
             var issueWorkflowAttachment = context.FileResourceRepository.GetAllAssociatedWithIssue(issueId).Data;
@@ -452,7 +452,7 @@ public class SendEmailAction : Common.IssueAction, Common.IRuleAction
         }
 
         // Only this mode applies AttachmentsFileNameMask; Shared ignores it.
-        if (_params.IncludeAttachments == IssueAttachmentType.SharedAndPersonal)
+        if (_params.IncludeAttachments == IssueAttachmentType.IssueAttachmentsWithFileNameMask)
         {
             var issueRelationContextId = (await context.IssueRelationContextRepository.GetRelationContextIdBySystemCode(IssueAttachmentRelationContextCode.ContentAttachment));
             var issueWorkflowAttachments2 = context.FileResourceRepository.GetAllAssociatedWithIssue(issueId).Data;
@@ -473,7 +473,7 @@ public class SendEmailAction : Common.IssueAction, Common.IRuleAction
         }
 
         // Automatically attach Excel report if ReportDefinitionId is specified with IncludeAttachments = 4 (Excel Report)
-        if (_params.IncludeAttachments == IssueAttachmentType.Excel && _params.ReportDefinitionId.HasValue)
+        if (_params.IncludeAttachments == IssueAttachmentType.ReportDefinition && _params.ReportDefinitionId.HasValue)
         {
             var reportService = new ReportDefinitionService(context, callingUserService, localizer, service, mapper, logger);
             var excelFile = await reportService.GenerateExcelReport(_params.ReportDefinitionId.Value);

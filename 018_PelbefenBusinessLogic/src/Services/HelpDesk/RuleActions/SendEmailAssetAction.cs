@@ -147,11 +147,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             var _params = await this.ReplacePlaceholderFields(this._params, selectedAssetIds);
             List<Guid> attachments = null;
             List<Guid> inline = null;
-            if (this._params?.IncludeAttachments == AssetAttachmentType.AllFiles)
+            if (this._params?.IncludeAttachments == AssetAttachmentType.AssetAttachments)
             {
                 attachments = await context.AssetRepository.GetRelatedAttachmentIds(assetId);
             }
-            else if (this._params.IncludeAttachments == AssetAttachmentType.LastProtocolFileResource)
+            else if (this._params.IncludeAttachments == AssetAttachmentType.LastGeneratedProtocol)
             {
                 Guid? protocolId = await context.ProtocolRepository.GetLastAddedAssetProtocolFileResourceId(assetId);
                 if (protocolId.HasValue)
@@ -159,7 +159,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     attachments = new List<Guid>() { protocolId.Value };
                 }
             }
-            else if (this._params.IncludeAttachments == AssetAttachmentType.ExcelReport && this._params.ReportDefinitionId.HasValue)
+            else if (this._params.IncludeAttachments == AssetAttachmentType.ReportDefinition && this._params.ReportDefinitionId.HasValue)
             {
                 ReportDefinitionService templateService = new ReportDefinitionService(context, callingUserService, localizer, service, mapper, logger);
                 var report = await templateService.GenerateExcelReport(this._params.ReportDefinitionId.Value);

@@ -6,13 +6,12 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.HelpDesk.RuleActionsParameters;
-using Pelbefen.Domain.Entities.HelpDesk.RulesParameters;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Utilities.DataQueries;
+using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {
@@ -44,7 +43,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 Parameters = JsonConvert.SerializeObject(_params),
                 Module = ruleActionDefinition.Module,
                 IssueId = issueId,
-                Status = Domain.Entities.Enumerations.RuleActionQueueStatus.Running,
+                Status = (int)Pelbefen.Shared.ActionExecutionStatusEnum.InProgress,
                 CreatedDate = DateTime.UtcNow,
                 RuleDefinitionId = RuleActionId,
             };
@@ -80,7 +79,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
         public async Task DoActionAsync()
         {
             {
-                var s = new Core.Services.NotificationQueueService(context);
+                var s = new Pelbefen.BusinessLogic.Core.Services.NotificationQueueService(context);
 
                 if (_params.To != null)
                 {
@@ -476,7 +475,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
         /// </summary>
         private async Task SendGoogleChatMessage(NotificationQueueService s, List<Guid> selectedIssueIds, List<Guid>? workflowStageActionIds = null)
         {
-            Core.Services.GoogleChatMessageParameters emailParameters = new();
+            Pelbefen.BusinessLogic.Core.Services.GoogleChatMessageParameters emailParameters = new();
 
             SendEmailActionParams sEP = new()
             {
@@ -510,7 +509,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
             // The resolved request id may still contain {RecipientId}, which is substituted per
             // recipient further down.
-            _params.RequestId = processed.ContentsTranslationsDecoded.GetText();
+            _params.RequestId = processed.ContentsTranslationsDecoded.GetText(context.UserLanguage);
 
             // issueIds must hold at least one id, because First throws on an empty list.
             var issue = (await context.IssueRepository.GetAsync(issueIds.First(), new DataQuery())).Data.FirstOrDefault();

@@ -12,8 +12,6 @@ using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Mailboxes;
 using Pelbefen.Domain.Entities.Translations;
-using Pelbefen.Shared.Enums;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.HelpDesk;
 using System;

@@ -10,8 +10,6 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Translations;
-using Pelbefen.Shared.Enums;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.HelpDesk;
 using System;

@@ -7,35 +7,20 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.IRepositories;
-using Pelbefen.Domain.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.Core;
-using Pelbefen.Domain.Entities.Core.FieldBuilder.ValueEntries;
-using Pelbefen.Domain.Entities.Core.Issues;
-using Pelbefen.Domain.Entities.Core.Tasks;
 using Pelbefen.Domain.Entities.Mailboxes;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Shared.Notification;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Shared.Reflection;
-using Pelbefen.BusinessLogic.Services.HelpDesk.GlobalCacheManager;
-using Pelbefen.BusinessLogic.Common.Settings;
 using Pelbefen.Domain.Entities.Common;
-using static Pelbefen.Shared.FieldBuilder.IFilterNode;
 using Pelbefen.Utilities;
 using Pelbefen.Domain.Entities.Core.Documents;
 using Pelbefen.BusinessLogic.Services.Core.Documents;
-using Pelbefen.Shared.Utilities;
-using Pelbefen.Shared.FieldBuilder.ValueEntries;
 
 
-using Pelbefen.Shared.FieldBuilder;
-using Pelbefen.Utilities.Services;
-using Includes = Pelbefen.Shared.FieldBuilder.Includes;
 
 
-using Concat = Pelbefen.Shared.FieldBuilder.Concat;
 using Newtonsoft.Json;
 using System.Net.Http.Json;
 using Pelbefen.Web.DTO;

@@ -1,5 +1,4 @@
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Common.Settings;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Helpers;
 using Pelbefen.BusinessLogic.Services.Core;
@@ -7,58 +6,30 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Tools;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Expressions;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.IRepositories;
-using Pelbefen.Domain.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core;
-using Pelbefen.Domain.Entities.Core.Colors;
-using Pelbefen.Domain.Entities.Core.Groups;
-using Pelbefen.Domain.Entities.Core.Issues;
-using Pelbefen.Domain.Entities.Core.Issues.Forms;
-using Pelbefen.Domain.Entities.Core.People;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Shared;
-using Pelbefen.Shared.AssetManagement.Bindings.Queries;
 using Pelbefen.Shared.Exceptions;
-using Pelbefen.Shared.FieldBuilder;
-using Pelbefen.Shared.FieldBuilder.ValueEntries;
-using Pelbefen.Shared.Helpers;
 using Pelbefen.Shared.Notification;
-using Pelbefen.Shared.Utilities;
 using Pelbefen.Utilities;
 using System.Net.Mail;
-using static Pelbefen.Shared.FieldBuilder.IFilterNode;
-using Concat = Pelbefen.Shared.FieldBuilder.Concat;
-using Includes = Pelbefen.Shared.FieldBuilder.Includes;
 
 
 
-using Pelbefen.Shared.FieldBuilder.CustomFunctions;
 
-using Pelbefen.BusinessLogic.Services.Core.FieldBuilderService;
 using System.Collections.Generic;
 
-using FirebaseAdmin;
 using Google.Apis.Auth.OAuth2;
 
 
-using Pelbefen.BusinessLogic.Helpers.TranslationTool;
 using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
 using System.Web;
-using Pelbefen.BusinessLogic.Helpers.TranslationTool.Helpers;
-using Pelbefen.BusinessLogic.Helpers.TranslationTool.Constants;
-using Pelbefen.BusinessLogic.Helpers.TranslationTool.Models.PlaceholderHelpers;
-using Pelbefen.BusinessLogic.Services.Core.Enums;
-using Pelbefen.BusinessLogic.Helpers.TranslationTool.Parsers.ContentFilters;
-using Pelbefen.BusinessLogic.Helpers.TranslationTool.Models.PlaceholderHelpers.Models;
 
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.AssetManagement;
-using Pelbefen.Shared.SuperFieldBuilder;
 using System.Security.Claims;
-using Pelbefen.Shared.FieldBuilder.ValueEntries.Literals;
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {
     /// <summary>

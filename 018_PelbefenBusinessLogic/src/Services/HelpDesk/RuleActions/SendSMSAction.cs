@@ -7,7 +7,6 @@ using Pelbefen.Shared.Notification;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 
 
-using Pelbefen.BusinessLogic.Common.Settings;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {

@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.Services.Core;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.CMDB.ConfigurationItems;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Utilities.Extensions;
@@ -60,15 +59,15 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             // colour it already has leaves no history entry and triggers no rules.
             if (changes > 0)
             {
-                var historyService = new AssetHistoryService(context, callingUserService);
+                var historyService = new AssetHistoryService(context, callingUserService, null);
                 var history = await historyService.PrepareAssetHistoryDO(
                     asset.Id,
                     SystemAttributeCode.AssetColor,
-                    oldFieldOptionKey: null,
-                    oldValue: oldColor,
-                    newFieldOptionKey: null,
-                    newValue: asset.Color,
-                    changeType: Shared.AttributeChangeType.Edit
+                    oldId: null,
+                    oldText: oldColor,
+                    newId: null,
+                    newText: asset.Color,
+                    changeType: Shared.AttributeChangeType.Update
                 );
 
                 await context.AssetHistoryRepository.AddAsync(history);
@@ -76,7 +75,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 await context.CommitAsync();
 
                 // Follow-up rules get the in-memory asset that already carries the new colour.
-                var invoker = new RulesInvoker(EventType.Any_AssetChanged, asset, context, serviceProvider);
+                var invoker = new RulesInvoker(EventType.EditedAssetData, asset, context, serviceProvider);
                 await invoker.Invoke();
             }
 

@@ -3,7 +3,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Shared;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
-using Pelbefen.Domain.CMDB.ConfigurationItems;
 using Pelbefen.BusinessLogic.Services.AssetManagement;
 using Pelbefen.BusinessLogic.Services.Core;
 

@@ -1,5 +1,4 @@
 using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
-using Pelbefen.BusinessLogic.Services.CMDB.StateMachines;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
 using System.Threading.Tasks;

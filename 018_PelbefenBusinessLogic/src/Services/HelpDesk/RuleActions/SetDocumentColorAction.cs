@@ -56,21 +56,21 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             // When nothing was saved, no history is written and no rules run.
             if (changes > 0)
             {
-                var historyService = new DocumentHistoryService(context, callingUserService);
+                var historyService = new DocumentHistoryService(context, callingUserService, new DocumentAttributeValueMapper(context));
                 var history = await historyService.PrepareIssueHistoryDO(
                     document.Id,
                     SystemAttributeCode.DocumentColor,
-                    oldFieldOptionKey: null,
-                    oldValue: oldColor,
-                    newFieldOptionKey: null,
-                    newValue: document.Color,
-                    changeType: Shared.AttributeChangeType.Edit
+                    oldId: null,
+                    oldText: oldColor,
+                    newId: null,
+                    newText: document.Color,
+                    changeType: Shared.AttributeChangeType.Update
                 );
 
                 await context.DocumentHistoryRepository.AddAsync(history);
                 await context.CommitAsync();
                 // Rules receive the copy that already has the new colour.
-                var invoker = new RulesInvoker(EventType.Any_DocumentChanged, document, context, serviceProvider);
+                var invoker = new RulesInvoker(EventType.UpdatedDocument, document, context, serviceProvider);
                 await invoker.Invoke();
             }
 

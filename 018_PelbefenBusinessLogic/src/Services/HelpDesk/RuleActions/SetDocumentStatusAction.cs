@@ -64,22 +64,22 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 // Status names are looked up for history; an unknown id is recorded as an empty
                 // name.
                 var allProjectStatuses = (await context.DocumentStatusRepository.GetAllAsync()).Data;
-                var historyService = new DocumentHistoryService(context, callingUserService);
+                var historyService = new DocumentHistoryService(context, callingUserService, new DocumentAttributeValueMapper(context));
                 var history = await historyService.PrepareIssueHistoryDO(
                     document.Id,
                     SystemAttributeCode.DocumentStatus,
-                    oldFieldOptionKey: oldStatus,
-                    oldValue: allProjectStatuses.FirstOrDefault(x => x.Id == oldStatus)?.Name ?? "",
-                    newFieldOptionKey: _params.StatusId,
-                    newValue: allProjectStatuses.FirstOrDefault(x => x.Id == _params.StatusId)?.Name ?? "",
+                    oldId: oldStatus,
+                    oldText: allProjectStatuses.FirstOrDefault(x => x.Id == oldStatus)?.Name ?? "",
+                    newId: _params.StatusId,
+                    newText: allProjectStatuses.FirstOrDefault(x => x.Id == _params.StatusId)?.Name ?? "",
 
-                    changeType: Shared.AttributeChangeType.Edit
+                    changeType: Shared.AttributeChangeType.Update
                 );
 
                 await context.DocumentHistoryRepository.AddAsync(history);
                 await context.CommitAsync();
 
-                var invoker = new RulesInvoker(EventType.Any_DocumentChanged, document, context, serviceProvider);
+                var invoker = new RulesInvoker(EventType.UpdatedDocument, document, context, serviceProvider);
                 // Document-changed rules run only after the status and its history have both been
                 // committed.
                 await invoker.Invoke();

@@ -11,7 +11,6 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.HelpDesk.Models;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.Utilities.DataQueries;
@@ -159,7 +158,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                             {
                                 if (existAttribute.DataType == AttributeDataType.String && existAttribute.StringValue != attributeValue)
                                 {
-                                    var ih = await historyService.PrepareIssueHistoryForAttributeAsync(issueId, attr.IssueAttributeId.Value, null, existAttribute.StringValue, null, attributeValue, AttributeChangeType.Updated, ruleId);
+                                    var ih = await historyService.PrepareIssueHistoryForAttributeAsync(issueId, attr.IssueAttributeId.Value, null, existAttribute.StringValue, null, attributeValue, AttributeChangeType.Update, ruleId);
                                     await context.IssueHistoryRepository.AddAsync(ih);
 
                                     existAttribute.StringValue = attributeValue;
@@ -169,7 +168,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                             }
                             else
                             {
-                                await context.IssueHistoryRepository.AddAsync(await historyService.PrepareIssueHistoryForAttributeAsync(issueId, attr.IssueAttributeId.Value, null, null, null, attributeValue, AttributeChangeType.Inserted, ruleId));
+                                await context.IssueHistoryRepository.AddAsync(await historyService.PrepareIssueHistoryForAttributeAsync(issueId, attr.IssueAttributeId.Value, null, null, null, attributeValue, AttributeChangeType.Create, ruleId));
 
                                 // A new value is only added to the ticket's collection and is
                                 // persisted through the ticket edit below, not a separate insert.
@@ -250,7 +249,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
         private async Task AddHistoryEntry(IssueHistoryService historyService, Guid attributeSystemCode, string? oldText, string newText)
         {
             // An empty or null old value is recorded as an insert, otherwise as an update.
-            await context.IssueHistoryRepository.AddAsync(await historyService.PrepareIssueHistoryDO(issueId, attributeSystemCode, null, oldText, null, newText, string.IsNullOrEmpty(oldText) ? AttributeChangeType.Inserted : AttributeChangeType.Updated, ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId));
+            await context.IssueHistoryRepository.AddAsync(await historyService.PrepareIssueHistoryDO(issueId, attributeSystemCode, null, oldText, null, newText, string.IsNullOrEmpty(oldText) ? AttributeChangeType.Create : AttributeChangeType.Update, ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId));
         }
     }
 }

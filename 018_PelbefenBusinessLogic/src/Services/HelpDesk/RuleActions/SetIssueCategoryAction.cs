@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Services.HelpDesk.SLAs;
-using Pelbefen.BusinessLogic.Services.HelpDesk.Statuses;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
@@ -106,12 +105,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     {
                         // Rules run only when the repository reports a change; a type change fires
                         // the type event first, then the category event.
-                        await new RulesInvoker(EventType.ISSUE_CATEGORY_UPDATED, issue, context, serviceProvider).Invoke();
+                        await new RulesInvoker(EventType.UpdateIssueCategory, issue, context, serviceProvider).Invoke();
                     }
                     else if (updatedTypeAndCategory)
                     {
-                        await new RulesInvoker(EventType.ISSUE_TYPE_CATEGORY_UPDATED, issue, context, serviceProvider).Invoke();
-                        await new RulesInvoker(EventType.ISSUE_CATEGORY_UPDATED, issue, context, serviceProvider).Invoke();
+                        await new RulesInvoker(EventType.ChangedIssueType, issue, context, serviceProvider).Invoke();
+                        await new RulesInvoker(EventType.UpdateIssueCategory, issue, context, serviceProvider).Invoke();
                     }
 
                     //SLA binder

@@ -68,7 +68,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 cc.FirstOrDefault(x => x.Id == oldCommunicationChannelId)?.Name?.GetText(context.UserLanguage),
                 communicationChannelId,
                 cc.FirstOrDefault(x => x.Id == communicationChannelId)?.Name?.GetText(context.UserLanguage),
-                AttributeChangeType.Updated,
+                AttributeChangeType.Update,
                 ruleActionId,
                 ruleId: ruleId,
                 workflowNodeId: workflowNodeId);

@@ -79,12 +79,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 var issueHistory = await issueHistoryService.PrepareIssueHistoryDO(
                     issue.Id,
                     SystemAttributeCode.IssueDueDate,
-                    oldAttributeValueId: null,
-                    oldAttributeValue: issue.DueDate?.ToString("g") ?? "-",
-                    newAttributeValueId: null,
-                    newAttributeValue: issueDueDate?.ToString("g") ?? "-",
-                    attributeChangeType: AttributeChangeType.Set,
-                    ruleActionId: this.ruleActionId,
+                    oldId: null,
+                    oldText: issue.DueDate?.ToString("g") ?? "-",
+                    newId: null,
+                    newText: issueDueDate?.ToString("g") ?? "-",
+                    changeType: AttributeChangeType.Update,
+                    actionId: this.ruleActionId,
                     ruleId: this.ruleId,
                     workflowNodeId: this.workflowNodeId);
 
@@ -98,7 +98,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     await context.CommitAsync();
 
                     // Invoke Rules
-                    var rulesInvoker = new RulesInvoker(EventType.IssueDueDateSet, issue, context, _serviceProvider);
+                    var rulesInvoker = new RulesInvoker(EventType.UpdatedIssueDueDate, issue, context, _serviceProvider);
                     await rulesInvoker.Invoke();
                 }
             }

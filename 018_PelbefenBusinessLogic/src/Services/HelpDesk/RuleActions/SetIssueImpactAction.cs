@@ -70,7 +70,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 var issueResult = await context.IssueRepository.GetAsync(issueId);
                 var issue = issueResult.Data.FirstOrDefault();
 
-                var rulesInvoker = new RulesInvoker(EventType.IssueImpactSet, issue, context, _serviceProvider);
+                var rulesInvoker = new RulesInvoker(EventType.UpdatedIssueImpact, issue, context, _serviceProvider);
                 await rulesInvoker.Invoke();
                 // Then Rebind Issue SLAs if any...
                 var slaBinder = new SLABinder(issue!.Id, context, _callingUserService, _serviceProvider);

@@ -71,12 +71,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     var issueHistory = await issueHistoryService.PrepareIssueHistoryDO(
                         issue.Id,
                         SystemAttributeCode.IssueMailboxConfiguration,
-                        oldAttributeValueId: oldMailboxConfigurationId,
-                        oldAttributeValue: mailboxConfigurations.FirstOrDefault(x => x.Id == oldMailboxConfigurationId)?.Name,
-                        newAttributeValueId: mailboxConfigurationId,
-                        newAttributeValue: mailboxConfigurations.FirstOrDefault(x => x.Id == mailboxConfigurationId)?.Name,
-                        attributeChangeType: AttributeChangeType.Set,
-                        ruleActionId: this.ruleActionId,
+                        oldId: oldMailboxConfigurationId,
+                        oldText: mailboxConfigurations.FirstOrDefault(x => x.Id == oldMailboxConfigurationId)?.Name,
+                        newId: mailboxConfigurationId,
+                        newText: mailboxConfigurations.FirstOrDefault(x => x.Id == mailboxConfigurationId)?.Name,
+                        changeType: AttributeChangeType.Update,
+                        actionId: this.ruleActionId,
                         ruleId: this.ruleId,
                         workflowNodeId: this.workflowNodeId);
                     await context.IssueHistoryRepository.AddAsync(issueHistory);

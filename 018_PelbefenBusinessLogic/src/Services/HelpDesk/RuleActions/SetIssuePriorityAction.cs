@@ -73,7 +73,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 var issueResult = await context.IssueRepository.GetAsNoTrackingAsync(issueId);
                 var issue = issueResult.Data.FirstOrDefault();
 
-                var rulesInvoker = new RulesInvoker(EventType.IssuePrioritySet, issue, context, _serviceProvider);
+                var rulesInvoker = new RulesInvoker(EventType.UpdatedIssuePriority, issue, context, _serviceProvider);
                 await rulesInvoker.Invoke();
                 // Then Rebind Issue SLAs if any...
                 var slaBinder = new SLABinder(issue!.Id, context, _callingUserService, _serviceProvider);

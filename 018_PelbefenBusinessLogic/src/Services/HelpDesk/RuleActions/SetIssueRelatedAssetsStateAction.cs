@@ -84,7 +84,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     // Only the identifier is set, so rules receive a bare asset rather than one
                     // loaded from storage.
                     var asset = new Asset { Id = assetId };
-                    var rulesInvoker = new RulesInvoker(EventType.AssetStateSet, asset, context, serviceProvider);
+                    var rulesInvoker = new RulesInvoker(EventType.UpdatedAssetState, asset, context, serviceProvider);
                     await rulesInvoker.Invoke();
                 }
             }

@@ -2,7 +2,6 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.KnowledgeBase;
 using Pelbefen.Shared;
 using System;
 

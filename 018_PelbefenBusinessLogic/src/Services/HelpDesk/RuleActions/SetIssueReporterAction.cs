@@ -8,13 +8,11 @@ using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared.Exceptions;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Microsoft.Extensions.DependencyInjection;
-using Pelbefen.BusinessLogic.Queues.Models;
 using Pelbefen.DataAccess.Core.Context;
 using System.Text.RegularExpressions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.Shared;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
-using Pelbefen.BusinessLogic.HelpDesk.QueuesTask.Http;
 using Newtonsoft.Json;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
@@ -116,7 +114,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             {
                 return null;
             }
-            Domain.Entities.Common.Person person = await context.PersonDAORepository.GetFirstByMail(email);
+            Domain.Entities.Users.Person person = await context.PersonDAORepository.GetFirstByMail(email);
             return person?.Id;
         }
 
@@ -171,15 +169,15 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                         oldReporterName,
                         issueReporterId,
                         newReporterName,
-                        AttributeChangeType.UPDATE,
-                        ruleActionId: ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId);
+                        AttributeChangeType.Update,
+                        actionId: ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId);
 
                 await context.IssueHistoryRepository.AddAsync(historyItem);
                 await context.CommitAsync();
 
                 // The reporter change is raised as a ticket edit, so edit-triggered rules run
                 // again after the history is saved.
-                var rulesInvoker = new RulesInvoker(EventType.ON_ISSUE_EDIT, issue, context, this._serviceProvider);
+                var rulesInvoker = new RulesInvoker(EventType.UpdateIssue, issue, context, this._serviceProvider);
                 await rulesInvoker.Invoke();
             }
         }
@@ -208,8 +206,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                         prev_email,
                         null,
                         email,
-                        AttributeChangeType.UPDATE,
-                        ruleActionId: ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId);
+                        AttributeChangeType.Update,
+                        actionId: ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId);
 
 
                 await context.IssueHistoryRepository.AddAsync(historyItem);
@@ -224,8 +222,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                         prev_reporter,
                         null,
                         "",
-                        AttributeChangeType.DELETE,
-                        ruleActionId: ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId);
+                        AttributeChangeType.Delete,
+                        actionId: ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId);
                     await context.IssueHistoryRepository.AddAsync(historyItem2);
                 }
                 await context.CommitAsync();

@@ -87,11 +87,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                                     newOrganization?.Id,
                                     newOrganization?.Name ?? "",
                                     oldOrganization != null && newOrganization != null
-                                        ? AttributeChangeType.UPDATE
+                                        ? AttributeChangeType.Update
                                         : oldOrganization == null
-                                        ? AttributeChangeType.ADD
-                                        : AttributeChangeType.DELETE,
-                                    ruleActionId: ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId);
+                                        ? AttributeChangeType.Create
+                                        : AttributeChangeType.Delete,
+                                    actionId: ruleActionId, ruleId: ruleId, workflowNodeId: workflowNodeId);
 
 
                 await context.IssueHistoryRepository.AddAsync(historyItem);

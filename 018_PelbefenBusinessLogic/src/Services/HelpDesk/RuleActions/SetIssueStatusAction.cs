@@ -72,7 +72,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                     var statuses = (await context.IssueStatusRepository.GetAllAsync(new DataQuery().AddWith("Name.Entries"))).Data;
 
                     // Save to history
-                    var history = await new IssueHistoryService(context, callingUserService).PrepareIssueHistoryDO(issue.Id, SystemAttributeCode.IssueStatus, oldStatus, statuses.FirstOrDefault(x => oldStatus != null && x.Id == oldStatus.Value)?.Name?.GetText(context.UserLanguage), issueStatusId, statuses.FirstOrDefault(x => x.Id == issueStatusId)?.Name?.GetText(context.UserLanguage), AttributeChangeType.Automatic, ruleActionId, ruleId, workflowNodeId);
+                    var history = await new IssueHistoryService(context, callingUserService).PrepareIssueHistoryDO(issue.Id, SystemAttributeCode.IssueStatus, oldStatus, statuses.FirstOrDefault(x => oldStatus != null && x.Id == oldStatus.Value)?.Name?.GetText(context.UserLanguage), issueStatusId, statuses.FirstOrDefault(x => x.Id == issueStatusId)?.Name?.GetText(context.UserLanguage), AttributeChangeType.Update, ruleActionId, ruleId, workflowNodeId);
                     // History goes in through its own commit after the status commit. If this step
                     // fails, the status stays changed without a history row.
                     await context.IssueHistoryRepository.AddAsync(history);

@@ -77,7 +77,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             {
                 // Updated-event rules and SLA binding run only when the urgency write changed
                 // rows, which avoids re-triggering on a no-op.
-                var ruleInvoker = new RulesInvoker(EventType.Updated, issue, context, serviceProvider);
+                var ruleInvoker = new RulesInvoker(EventType.UpdatedIssueUrgency, issue, context, serviceProvider);
                 await ruleInvoker.Invoke();
                 var slaBinder = new SLABinder(issue.Id, context, callingUserService, serviceProvider);
                 await slaBinder.Bind();

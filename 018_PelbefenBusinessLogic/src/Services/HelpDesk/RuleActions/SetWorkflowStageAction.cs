@@ -98,7 +98,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             {
                 var workflowAutomator = new WorkflowAutomator(issue, context, _serviceProvider);
                 // triggerUpdate lets the stage change fire update handling, like a manual change.
-                await workflowAutomator.AutomateStagePath(workflowStageId.Value, triggerUpdate: true);
+                await workflowAutomator.AutomateStagePath(workflowStageId.Value, issueStageUpdate: true);
                 
                 _logger.LogInformation($"[SetWorkflowStageAction] Changed workflow stage from '{previous}' to '{workflowStageId}' for issue '{issueId}' - workflow: '{workflowId}'");
 

@@ -632,7 +632,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 Name = ruleAction.Name,
                 Parameters = JsonConvert.SerializeObject(_params),
                 Module = ruleAction.Module,
-                Status = RuleActionQueueStatus.New,
+                Status = (int)ActionExecutionStatusEnum.Scheduled,
                 CreatedDate = DateTime.UtcNow,
                 RuleDefinitionId = RuleActionId
             };

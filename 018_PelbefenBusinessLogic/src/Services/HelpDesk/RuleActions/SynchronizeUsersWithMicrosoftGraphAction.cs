@@ -47,7 +47,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 Name = definition.Name,
                 Parameters = JsonConvert.SerializeObject(_params),
                 Module = definition.Module,
-                Status = ActionQueueStatus.Pending,
+                Status = (int)ActionExecutionStatusEnum.Scheduled,
                 CreatedDate = DateTime.UtcNow,
                 RuleDefinitionId = RuleActionId
             };
@@ -85,7 +85,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 }
 
                 var credential = (await context.CredentialRepository.GetAsync(_params.CredentialId)).Data.FirstOrDefault();
-                var defaultLanguageString = await context.Configuration.GetValueByKey(ConfigurationKey.LocalizationApplicationDefaultLanguage, ((int)GlobalConfigurationDefaultScope.Common).ToString(), null);
+                var defaultLanguageString = await context.Configuration.GetValueByKey(ConfigurationKey.LocalizationApplicationDefaultLanguage, ((int)LanguageCode.EN_US).ToString(), null);
                 // The configured default language is stored as a numeric string; a missing or
                 // non-numeric value makes int.Parse throw before any sync work starts.
                 var defaultLanguage = (LanguageCode)int.Parse(defaultLanguageString);

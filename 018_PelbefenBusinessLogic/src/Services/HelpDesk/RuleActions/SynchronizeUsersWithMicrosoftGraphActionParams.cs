@@ -1,6 +1,4 @@
-using Pelbefen.Domain.Contracts.Logic.RuleEngineAction;
-using Pelbefen.Domain.Helpers;
-using Pelbefen.Web.DTO.Settings;
+using ActiveDirectorySynchronizationConfiguration = Pelbefen.Web.DTO.Settings.ActiveDirectorySynchronizationConfiguration;
 using System;
 using System.Collections.Generic;
 

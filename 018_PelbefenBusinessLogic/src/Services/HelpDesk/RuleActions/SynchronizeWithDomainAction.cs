@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
         /// </summary>
         public bool IsQueuable { get; set; } = true;
         public SynchronizeWithDomainAction(Guid issueId, SynchronizeWithDomainActionParams _params, DAOContext context,
-            IServiceProvider serviceProvider, Guid ruleActionId, Guid? ruleId, Guid? workflowNodeId)
+            IServiceProvider serviceProvider, Guid ruleActionId, Guid? ruleId, Guid? workflowNodeId = null)
             : base(issueId, ruleActionId, ruleId, workflowNodeId, context)
         {
             this._params = _params;

@@ -11,15 +11,11 @@ using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.Domain.Filters;
-using Pelbefen.DTO.Entities;
-using Pelbefen.DTO.Sets.Entities;
 using Pelbefen.Shared;
 using System;
 using System.Linq;
 using System.Security;
 using System.Threading.Tasks;
-using Attribute = Pelbefen.Domain.Entities.Dictionaries.Attribute;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {

@@ -10,6 +10,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml;
+using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {
@@ -60,7 +61,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 Name = definition.Name,
                 Module = definition.Module,
                 IssueId = issueId,
-                Status = RulesActionsStatusesEnum.Pending,
+                Status = (int)ActionExecutionStatusEnum.Scheduled,
                 WithResult = definition.WithResult,
                 CreatedDate = DateTime.UtcNow,
                 RuleDefinitionId = RuleActionId,

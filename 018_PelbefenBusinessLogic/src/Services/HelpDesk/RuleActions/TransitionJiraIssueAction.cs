@@ -9,7 +9,6 @@ using Pelbefen.Shared;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using static Pelbefen.Web.ApiClient.Clients.ExternalIntegrations.Aurora.AuroraClientApi;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 {

@@ -1,6 +1,5 @@
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Workflows;
-using Pelbefen.BusinessLogic.Services.HelpDesk.Workflows.Common.WorkflowFlow;
 using Pelbefen.DataAccess.Core.Context;
 using System;
 using System.Linq;

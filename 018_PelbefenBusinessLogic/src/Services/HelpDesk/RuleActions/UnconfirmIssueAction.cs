@@ -49,7 +49,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             // be null when no calling user is present.
             await context.IssueRepository.EditIssueUnconfirmed(issueId, callingUserService?.UserId, callingUserService?.IdentityId, ruleId);
             // Notifies listeners after the edit so open views refresh the ticket.
-            await serviceProvider.GetService<IItemChangeHubService>()!.NotiffyItemChanged(BusinessObjectType.Issue, issueId, ItemChangeType.Edited);
+            await serviceProvider.GetService<IItemChangeHubService>()!.NotiffyItemChanged(BusinessObjectType.Issue, issueId, ItemChangeType.Update);
         }
     }
 }

@@ -55,7 +55,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             {
                 // Placeholders in the params are resolved in the user's language before the text
                 // is built.
-                _params = await ReplacePlaceholderFields<UpdateIssueDescriptionActionParams>(_params, context.UserLanguage);
+                _params = await ReplacePlaceholderFields(_params, context.UserLanguage);
                 prevDescription = issue.Description ?? "";
                 // With no flag set the description stays as it was.
                 var newdescription = _params.InsertBefore ? _params.Content + prevDescription : (_params.InsertAfter ? prevDescription + _params.Content : (_params.ReplaceAll ? _params.Content : prevDescription));

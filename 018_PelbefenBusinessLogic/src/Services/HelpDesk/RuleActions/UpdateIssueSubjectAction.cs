@@ -43,7 +43,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             {
                 throw new HttpNotFoundException($"Ticket with ID {issueId} does not exist!");
             }
-            _params = await ReplacePlaceholderFields<UpdateIssueSubjectActionParams>(_params, context.UserLanguage);
+            _params = await ReplacePlaceholderFields(_params, context.UserLanguage);
             await context.IssueRepository.EditIssueSubject(issueId, _params.Content, userService.IdentityId, ruleId);
         }
     }

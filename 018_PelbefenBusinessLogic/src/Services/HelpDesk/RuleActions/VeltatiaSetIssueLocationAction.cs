@@ -3,14 +3,9 @@ using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Core.Services.Custom;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
-using Pelbefen.BusinessLogic.Models.RequestParamsModels;
-using Pelbefen.BusinessLogic.Models.ResponseModels;
-using Pelbefen.BusinessLogic.Services.Core.Tickets;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.Other;
-using Pelbefen.BusinessLogic.Services.AWS.Common;
-using Pelbefen.BusinessLogic.Services.Utilities.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.HelpDesk;
@@ -113,7 +108,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
                 var ihs = new IssueHistoryService(context, _callingUserService, null);
 
                 var h = ihs.PrepareIssueHistoryForAttribute(
-                   issueId, issueLocationId.Value, null, locationValue, null, location, AttributeChangeType.Modify);
+                   issueId, issueLocationId.Value, null, locationValue, null, location, AttributeChangeType.Update);
                 await context.IssueHistoryRepository.AddAsync(h);
 
                 // commit

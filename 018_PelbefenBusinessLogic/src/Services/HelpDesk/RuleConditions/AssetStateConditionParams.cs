@@ -6,7 +6,6 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Repositories;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions

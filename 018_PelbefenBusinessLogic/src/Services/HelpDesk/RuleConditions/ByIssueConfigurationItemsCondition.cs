@@ -50,7 +50,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 // If null, take the values from AttributesConfigurationItems
                 issueConfigurationItemIds ??= issue.AttributesConfigurationItems?.SelectMany(x => x.Value).Distinct().Select(id => id).ToList();
             }
-            else { issueConfigurationItemIds = await context.IssueRepository.GetConfigurationItemIds(id: issue.Id); }
+            else { issueConfigurationItemIds = await context.IssueRepository.GetConfigurationItemIds(issueId: issue.Id); }
 
             // With no linked items the result is false for both operators.
             if (issueConfigurationItemIds is null || !issueConfigurationItemIds.Any())

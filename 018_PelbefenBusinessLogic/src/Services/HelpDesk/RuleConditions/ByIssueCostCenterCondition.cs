@@ -47,7 +47,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 // Try cost centers
                 issueCostCenterIds = issue.CostCenters?.Select(x => x.Id).ToList();
             }
-            else { issueCostCenterIds = await context.IssueRepository.GetCostCenterIds(id: issue.Id); }
+            else { issueCostCenterIds = await context.IssueRepository.GetCostCenterIds(issueId: issue.Id); }
 
             // No cost centers gives false for both operators.
             if (issueCostCenterIds is null || issueCostCenterIds.Count == 0)

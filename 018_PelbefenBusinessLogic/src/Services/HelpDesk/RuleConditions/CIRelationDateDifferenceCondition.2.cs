@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Shared.Helpers;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 {

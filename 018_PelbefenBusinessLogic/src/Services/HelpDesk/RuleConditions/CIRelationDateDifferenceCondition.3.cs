@@ -1,10 +1,7 @@
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
-using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.HelperExtentions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Trancactions.Decorator.Interfaces;
-using Pelbefen.Web.DTO.Objects.HelpDesk.Models;
 using System;
 using System.Linq;
 using System.Linq.Dynamic.Core;

@@ -34,12 +34,12 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 && x.AttributeValues.FirstOrDefault(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value).DateTimeValue.Value > minDate 
                 && (_params.RightArgument.TimeUnit == "day"
                     ? x.AttributeValues.FirstOrDefault(x => x.DefinitionId == _params.LeftArgument.LeftSubstractionAttributeId.Value).DateTimeValue.Value.Date
-                        < x.AttributeValues.FirstOrDefault(x => x.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value).DateTimeValue.Value.Date.AddDays((double)_params.RightArgument.ThresholdValue)
+                        < x.AttributeValues.FirstOrDefault(x => x.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value).DateTimeValue.Value.Date.AddDays(_params.RightArgument.ThresholdValue)
                     : _params.RightArgument.TimeUnit == "hour"
                     ? x.AttributeValues.FirstOrDefault(x => x.DefinitionId == _params.LeftArgument.LeftSubstractionAttributeId.Value).DateTimeValue.Value
-                        < x.AttributeValues.FirstOrDefault(x => x.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value).DateTimeValue.Value.AddHours((double)_params.RightArgument.ThresholdValue)
+                        < x.AttributeValues.FirstOrDefault(x => x.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value).DateTimeValue.Value.AddHours(_params.RightArgument.ThresholdValue)
                     : x.AttributeValues.FirstOrDefault(x => x.DefinitionId == _params.LeftArgument.LeftSubstractionAttributeId.Value).DateTimeValue.Value
-                        < x.AttributeValues.FirstOrDefault(x => x.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value).DateTimeValue.Value.AddMinutes((double)_params.RightArgument.ThresholdValue)
+                        < x.AttributeValues.FirstOrDefault(x => x.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value).DateTimeValue.Value.AddMinutes(_params.RightArgument.ThresholdValue)
                 ));
             }
             else if (_params.LeftArgument.LeftSubstractionAttributeId != null && _params.LeftArgument.RightSubstractionAttributeDateTimeNow)
@@ -47,7 +47,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 // Day mode compares a date-only left value with this bound, so the helper is
                 // assumed to round "now" to a day boundary for "day" before shifting. The shift is
                 // +Threshold because left − now < T is left < now + T.
-                var nowPlusTimeShift = RoundUpDateTimeAndAddValue(DateTime.UtcNow, _params.RightArgument.TimeUnit, (double)_params.RightArgument.ThresholdValue);
+                var nowPlusTimeShift = RoundUpDateTimeAndAddValue(DateTime.UtcNow, _params.RightArgument.TimeUnit, _params.RightArgument.ThresholdValue);
 
                 query = query.Where(x => x.AttributeValues.FirstOrDefault(y => y.DefinitionId == _params.LeftArgument.LeftSubstractionAttributeId.Value).DateTimeValue.Value > minDate
                 && (_params.RightArgument.TimeUnit == "day"
@@ -63,7 +63,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 {
                     // Sign is negated: now − right < T rearranges to right > now − T, so the
                     // comparison below flips to greater-than.
-                    var nowMinusTimeShift = RoundUpDateTimeAndAddValue(DateTime.UtcNow, _params.RightArgument.TimeUnit, (double)-_params.RightArgument.ThresholdValue);
+                    var nowMinusTimeShift = RoundUpDateTimeAndAddValue(DateTime.UtcNow, _params.RightArgument.TimeUnit, -_params.RightArgument.ThresholdValue);
 
                     query = query.Where(x => x.AttributeValues.FirstOrDefault(y => y.DefinitionId == _params.LeftArgument.RightSubstractionAttributeId.Value).DateTimeValue.Value > minDate && 
                     (_params.RightArgument.TimeUnit == "day"

@@ -2,8 +2,6 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.CMDB.ConfigurationItemRelations;
-using Pelbefen.Domain.Enums;
 using System.Linq.Expressions;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions

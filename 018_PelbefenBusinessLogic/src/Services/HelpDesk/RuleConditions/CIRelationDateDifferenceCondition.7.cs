@@ -10,12 +10,9 @@ using Newtonsoft.Json;
 
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
-using Pelbefen.BusinessLogic.Services.HelpDesk.RuleEffects;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Shared.Validation;
-using Pelbefen.Utilities.Common;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 {

@@ -60,7 +60,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                     // For issues the type comes from the attribute definition in the repository.
                     // The other subject kinds take it from the loaded values instead.
                     var attributeDataType = await this.context.AttributeDefinitionDAORepository.GetAttributeDataType(this.leftOperandAttriuteId.Value);
-                    if (attributeDataType == AttributeDataType.Dictionary)
+                    if (attributeDataType == AttributeDataType.DictionaryValue)
                     {
                         List<Guid?> dictionaryValueIds = null;
                         var attributeValues = issue.AttributeValues?.Where(a => a.AttributeId == this.leftOperandAttriuteId)?.ToList();
@@ -146,7 +146,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                     // from the attribute definition. If the relation holds no value for it,
                     // neither branch runs and the method returns false for both IN and NOT IN.
                     var attribute = issueRelation.AttributeValues.Where(a => a.AttributeId == this.leftOperandAttriuteId);
-                    if (attribute.FirstOrDefault()?.DataType == AttributeDataType.Dictionary)
+                    if (attribute.FirstOrDefault()?.DataType == AttributeDataType.DictionaryValue)
                     {
                         var valuesGuid = this.values.Select(v => new Guid(v));
                         if (this._operator == "IN")
@@ -176,7 +176,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                     // Same rules as for issue relations: the type comes from the first matching
                     // value, and a missing value gives false.
                     var attribute = ciRelation.AttributeValues.Where(a => a.AttributeId == this.leftOperandAttriuteId);
-                    if (attribute.FirstOrDefault()?.DataType == AttributeDataType.Dictionary)
+                    if (attribute.FirstOrDefault()?.DataType == AttributeDataType.DictionaryValue)
                     {
                         var valuesGuid = this.values.Select(v => new Guid(v));
                         if (this._operator == "IN")
@@ -204,7 +204,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 else if (this.subject is Document document)
                 {
                     var attribute = document.AttributeValues.Where(a => a.AttributeId == this.leftOperandAttriuteId);
-                    if (attribute.FirstOrDefault()?.DataType == AttributeDataType.Dictionary)
+                    if (attribute.FirstOrDefault()?.DataType == AttributeDataType.DictionaryValue)
                     {
                         var valuesGuid = this.values.Select(v => new Guid(v));
                         if (this._operator == "IN")
@@ -232,7 +232,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 else if (this.subject is Organization organization)
                 {
                     var attribute = organization.AttributeValues.Where(a => a.AttributeId == this.leftOperandAttriuteId);
-                    if (attribute.FirstOrDefault()?.DataType == AttributeDataType.Dictionary)
+                    if (attribute.FirstOrDefault()?.DataType == AttributeDataType.DictionaryValue)
                     {
                         var valuesGuid = this.values.Select(v => new Guid(v));
                         if (this._operator == "IN")

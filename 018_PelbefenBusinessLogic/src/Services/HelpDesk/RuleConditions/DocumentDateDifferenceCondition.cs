@@ -799,23 +799,23 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
             switch(attribute.SystemAttributeCode.Value)
             {
-                case SystemAttributeCode.DocumentValidFrom:
+                case var code when code == SystemAttributeCode.DocumentValidFrom:
                     return document.ValidFrom;
-                case SystemAttributeCode.DocumentDateOfSignature:
+                case var code when code == SystemAttributeCode.DocumentDateOfSignature:
                     return document.DateOfSignature;
-                case SystemAttributeCode.DocumentDateOfWriting:
+                case var code when code == SystemAttributeCode.DocumentDateOfWriting:
                     return document.DateOfWriting;
-                case SystemAttributeCode.DocumentPostedDate:
+                case var code when code == SystemAttributeCode.DocumentPostedDate:
                     return document.PostedDate;
-                case SystemAttributeCode.DocumentReceivedDate:
+                case var code when code == SystemAttributeCode.DocumentReceivedDate:
                     return document.ReceivedDate;
-                case SystemAttributeCode.DocumentValidTo:
+                case var code when code == SystemAttributeCode.DocumentValidTo:
                     return document.ValidTo;
-                case SystemAttributeCode.DocumentValidTo2:
+                case var code when code == SystemAttributeCode.DocumentValidTo2:
                     return document.ValidTo2;
-                case SystemAttributeCode.DocumentValidTo3:
+                case var code when code == SystemAttributeCode.DocumentValidTo3:
                     return document.ValidTo3;
-                case SystemAttributeCode.DocumentValidTo4:
+                case var code when code == SystemAttributeCode.DocumentValidTo4:
                     return document.ValidTo4;
                 // A system code that names no document date gives null, so the condition evaluates
                 // false.

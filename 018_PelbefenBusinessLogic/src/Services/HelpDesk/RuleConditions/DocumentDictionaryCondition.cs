@@ -55,7 +55,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
             // Select attributes store dictionary value ids, so they are compared as their string
             // form, for example a Guid's "D" format.
-            if (attributeDataType == AttributeDataType.Select)
+            if (attributeDataType == AttributeDataType.DictionaryValue)
             {
                 var values1 = await context.DocumentRepository.GetAttributeDictionaryValueIds(_params.LeftOperandAttriuteId.Value, document.Id);
 
@@ -103,7 +103,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                     q = q.Where(i => !(i.AttributeValues.Any(a => a.DefinitionId == leftOperandAttriuteId && values.Contains(a.StringValue))));
                 }
             }
-            else if (attributeDataType == AttributeDataType.Select)
+            else if (attributeDataType == AttributeDataType.DictionaryValue)
             {
                 List<Guid> valuesConverted = new List<Guid>();
                 foreach (var val in values)
@@ -139,7 +139,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                     q = q.Where(i => (i.AttributeValues.Any(a => a.DefinitionId == leftOperandAttriuteId && values.Contains(a.StringValue))));
                 }
             }
-            else if (attributeDataType == AttributeDataType.Select)
+            else if (attributeDataType == AttributeDataType.DictionaryValue)
             {
                 List<Guid> valuesConverted = new List<Guid>();
                 foreach (var val in values)

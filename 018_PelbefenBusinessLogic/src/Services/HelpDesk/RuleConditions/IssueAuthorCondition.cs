@@ -180,7 +180,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             {
                 return false;
             }
-            List<string> personCostCenters = await context.PersonDAORepository.GetPersonCostCenters(authorId.Value);
+            List<string> personCostCenters = await context.PersonDAORepository.GetPersonCostCenters(authorId.Value, null);
             // An empty list matches only an author with no cost centres, whatever the operator.
             // For example, "" against an author with ["A"] is false even under "NOT IN".
             if (_values.Count == 0 && personCostCenters.Count == 0)

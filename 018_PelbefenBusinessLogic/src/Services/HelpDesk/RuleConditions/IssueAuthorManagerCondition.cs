@@ -53,7 +53,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 return false;
             }
 
-            var authorManagerIds = await context.PersonDAORepository.GetPersonManagerIds(authorId.Value);
+            var authorManagerIds = await context.PersonDAORepository.GetPersonManagerIds(authorId.Value, null);
 
             // A missing list is treated as empty.
             if (PersonIds == null) PersonIds = new List<Guid>();

@@ -5,7 +5,6 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.Utilities.Common;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 

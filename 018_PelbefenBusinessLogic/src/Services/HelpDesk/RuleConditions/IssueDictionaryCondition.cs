@@ -96,7 +96,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 // Values are looked up in order: matching attribute values on the in-memory issue,
                 // then, for an unsaved issue, its in-memory values, then the database for a stored
                 // issue.
-                if (attributeDataType == AttributeDataType.Dictionary)
+                if (attributeDataType == AttributeDataType.DictionaryValue)
                 {
                     List<Guid?> dictionaryValueIds = null;
                     var dictionaryAttributeValueInIssue = this.issue.AttributeValues?.Where(a => a.AttributeId == leftOperandAttriuteId)?.ToList();
@@ -133,7 +133,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                     else if (_operator == "NOT IN")
                         return !valuesConverted.Any(x => dictionaryValueIds.Contains(x));
                 }
-                else if (attributeDataType == AttributeDataType.StringList)
+                else if (attributeDataType == AttributeDataType.String)
                 {
                     List<string> stringValues = null;
                     var strinAttributeValueInIssue = this.issue.AttributeValues?.Where(a => a.AttributeId == leftOperandAttriuteId)?.ToList();
@@ -187,7 +187,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
             // Only dictionary attributes narrow the query; for text-list attributes the query is
             // returned unchanged.
-            if (attributeDataType == AttributeDataType.Dictionary)
+            if (attributeDataType == AttributeDataType.DictionaryValue)
             {
                 var valuesConverted = new List<Guid>();
                 foreach (var val in this.values)
@@ -217,7 +217,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 return q;
             }
 
-            if (attributeDataType == AttributeDataType.Dictionary)
+            if (attributeDataType == AttributeDataType.DictionaryValue)
             {
                 var valuesConverted = new List<Guid>();
                 foreach (var val in this.values)

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
-using Pelbefen.Shared.Enums;
 using Pelbefen.DataAccess.Entities.Models;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.XPath;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Shared.Enums;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 
 

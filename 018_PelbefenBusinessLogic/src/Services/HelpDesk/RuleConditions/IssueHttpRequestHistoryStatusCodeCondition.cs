@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Shared.Enums;
 using System.Linq;
 using System.Threading.Tasks;
 

@@ -1,6 +1,5 @@
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Contracts.Repository;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Shared;
@@ -74,13 +73,13 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 if (_operator.ToUpper() == "TRUE")
                 {
                     if (!lastCommentAuthorIdentityId.HasValue) result = false;
-                    else result = await context.UserIdentityRepository.HasPermission(lastCommentAuthorIdentityId.Value, (int)PermissionCodes.IssueAssigneePermission);
+                    else result = await context.UserIdentityRepository.HasPermission(lastCommentAuthorIdentityId.Value, (int)PermissionCode.IssueAssignablePerson);
 
                 }
                 else if (_operator.ToUpper() == "FALSE")
                 {
                     if (!lastCommentAuthorIdentityId.HasValue) result = true;
-                    else result = !(await context.UserIdentityRepository.HasPermission(lastCommentAuthorIdentityId.Value, (int)PermissionCodes.IssueAssigneePermission));
+                    else result = !(await context.UserIdentityRepository.HasPermission(lastCommentAuthorIdentityId.Value, (int)PermissionCode.IssueAssignablePerson));
                 }
             }
             else if (leftOperandValue == "IssueComments.LastAdded.Author.IsIssueAssigneePerson")

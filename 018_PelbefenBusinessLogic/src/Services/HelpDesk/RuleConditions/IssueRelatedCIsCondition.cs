@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
         public async Task<bool> CheckConditionAsync()
         {
-            List<Guid>? configurationItemIdsIssue = await context.ConfigurationItemRepository.GetConfigurationItemIdsAssociatedWithIssue(issue.Id);
+            List<Guid>? configurationItemIdsIssue = await context.ConfigurationItemRepository.GetConfigurationItemIdsAssociatedWithIssue(issue.Id, null);
             // An issue with no linked configuration items fails every variant here, including NOT
             // IN, so an empty link list never matches.
             if (configurationItemIdsIssue == null || !configurationItemIdsIssue.Any())

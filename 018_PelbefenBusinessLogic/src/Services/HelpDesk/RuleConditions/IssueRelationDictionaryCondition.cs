@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.Exceptions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
@@ -70,7 +69,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
                 // Multi-select dictionaries compare by Guid, so each configured string is parsed
                 // and a malformed one throws FormatException.
-                if (attributeDataType == AttributeDataType.DictionaryMultySelect)
+                if (attributeDataType == AttributeDataType.DictionaryValue)
                 {
                     List<Guid> _values = values.Select(v => { return new Guid(v); }).ToList();
                     if (this._operator == "IN")
@@ -84,7 +83,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                         AnyRelationAttributeValues(this.issue.Id, attributeId, _values);
                     }
                 }
-                else if (attributeDataType == AttributeDataType.CustomAttributeDataType)
+                else if (attributeDataType == AttributeDataType.String)
                 {
                     if (this._operator == "IN")
                     {
@@ -104,7 +103,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
                 // All-IN is the negation of finding a stored value outside the list; NOT IN is
                 // that finding itself.
-                if (attributeDataType == AttributeDataType.DictionaryMultySelect)
+                if (attributeDataType == AttributeDataType.DictionaryValue)
                 {
                     List<Guid> _values = this._params.DictionaryValues.Select(v => { return new Guid(v); }).ToList();
                     if (this._operator == "IN")
@@ -118,7 +117,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                         AnyRelationAttributeValuesWithDifferentValue(this.issue.Id, attributeId, _values);
                     }
                 }
-                else if (attributeDataType == AttributeDataType.CustomAttributeDataType)
+                else if (attributeDataType == AttributeDataType.String)
                 {
                     if (this._operator == "IN")
                     {

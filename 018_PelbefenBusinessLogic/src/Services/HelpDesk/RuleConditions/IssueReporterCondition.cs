@@ -1,4 +1,3 @@
-using Pelbefen.BusinessLogic.Exceptions;
 using Pelbefen.BusinessLogic.Extensions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;

@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 return false;
             
             var type = await context.AttributeDefinitionDAORepository.GetAttributeDataType(leftOperandAttributeId.Value);
-            if (type == AttributeDataType.Dictionary)
+            if (type == AttributeDataType.DictionaryValue)
             {
                 List<Guid?>? dictionaryValueIds = null;
                 // An empty Id marks an unsaved issue, so attributes come from the in-memory
@@ -74,7 +74,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 if (_operator == "NOT IN")
                     return !lookups.Any(x => dictionaryValueIds.Contains(x));
             }
-            else if (type == AttributeDataType.StringList)
+            else if (type == AttributeDataType.String)
             {
                 List<string>? stringValues = null;
                 if (issue.Id == Guid.Empty)

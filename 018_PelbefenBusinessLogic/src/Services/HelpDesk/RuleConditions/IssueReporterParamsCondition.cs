@@ -3,7 +3,6 @@ using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Users;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using System;
 using System.Collections.Generic;

@@ -75,9 +75,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 
             // The person check applies only when the last protocol is Übergabe and Übergabe is
             // selected; otherwise the plain type comparison below decides.
-            if (lastProtocolType == ProtocolType.Übergabe)
+            if (lastProtocolType == ProtocolType.Handover)
             {
-                if (SelectedProtocolTypes.Contains(ProtocolType.Übergabe))
+                if (SelectedProtocolTypes.Contains(ProtocolType.Handover))
                 {
                     // When a person link is required, its result is returned directly and the
                     // operator is not consulted, so "!=" behaves like "=" here.

@@ -58,7 +58,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
             var reporterOrgId = await this._context.IssueRepository.GetIssueReporterOrganizationId(this.issue.Id);
             if (reporterOrgId == null) return false;
             var orgBillingService = new OrganizationBillingService(this._context);
-            var _orgBilling = await orgBillingService.GetFirstOrganizationBillingByKind(reporterOrgId.Value, OrganizationContractBillingKind.OM);
+            var _orgBilling = await orgBillingService.GetFirstOrganizationBillingByKind(reporterOrgId.Value, OrganizationContractBillingKind.Subscription);
 
             // Both values are multiplied by 60 so they can be compared with thresholds converted
             // to seconds. Example: 90 remaining gives 5400.

@@ -5,13 +5,11 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Utilities.Common;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using Pelbefen.DataAccess.Entities.Repositories.EFRepository;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
 {

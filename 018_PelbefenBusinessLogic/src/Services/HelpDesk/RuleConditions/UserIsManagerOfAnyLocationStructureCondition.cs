@@ -3,7 +3,6 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Repositories.EFRepository;
 using System;
 using System.Threading.Tasks;
 

@@ -2,16 +2,11 @@ using Microsoft.Data.SqlClient;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
-using Pelbefen.Bundles.AccessControl.DataAccess.Services.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories;
-using Pelbefen.DataAccess.Core.Repositories.CMDB;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.ServiceDesk;
-using Pelbefen.DataAccess.Core.Repositories.WebPortal;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Exceptions;
-using Pelbefen.Shared.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -63,7 +58,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                 // Only DICTIONARY and STRING_LIST attributes are compared. Any other data type
                 // returns false.
                 var attributeDefinitionType = await context.AttributeDefinitionDAORepository.GetAttributeDataType(_params.AttributeDefinitionId);
-                if (attributeDefinitionType == AttributeDataType.DICTIONARY)
+                if (attributeDefinitionType == AttributeDataType.DictionaryValue)
                 {
                     Dictionary<Guid, List<Guid?>> organizationWithDictionaryValueIds = new Dictionary<Guid, List<Guid?>>();
                     foreach (Guid organizationId in personOrganizationsIds)
@@ -93,7 +88,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions
                         return organizationWithDictionaryValueIds.All(x => !valuesConverted.Any(y => x.Value.Contains(y)));
                     }
                 }
-                else if (attributeDefinitionType == AttributeDataType.STRING_LIST)
+                else if (attributeDefinitionType == AttributeDataType.String)
                 {
                     Dictionary<Guid, List<string>> organizationWithDictionaryStringValues = new Dictionary<Guid, List<string>>();
                     foreach (Guid organizationId in personOrganizationsIds)

@@ -3,11 +3,7 @@ using Pelbefen.BusinessLogic.Services.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories;
-using Pelbefen.DataAccess.Core.Repositories.CMDB;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.ServiceDesk;
-using Pelbefen.DataAccess.Core.Repositories.WebPortal;
-using Pelbefen.Shared.Utils;
 using System;
 using System.Collections.Generic;
 

@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.AssetManagement.RuleActions;
 using Pelbefen.BusinessLogic.Services.CMDB.RuleActions;
-using Pelbefen.BusinessLogic.Services.CMDB.RuleConditions;
 using Pelbefen.BusinessLogic.Services.Core.RuleActions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
@@ -29,17 +28,18 @@ using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Shared;
 using Pelbefen.Shared.WorkSchedules;
-using Pelbefen.Utilities.Common.Exceptions;
-using Pelbefen.Utilities.Common.Helpers;
 using Pelbefen.Utilities.DataQueries;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Pelbefen.Domain.Entities.Common;
+using Pelbefen.Shared.Common;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 {
+    using DralaDex = Pelbefen.Domain.Entities.DralaDex;
 	/// <summary>
 	/// Runs each tenant's due entries from the scheduled-rule queue. For every due rule it
 	/// evaluates the condition tree against the rule's module and starts the actions linked to the
@@ -107,14 +107,14 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 				}
 				catch (OperationCanceledException)
 				{
-					await host.ReportWorkStatus(WorkScheduleStatus.Canceled);
+					await host.ReportWorkStatus(WorkScheduleStatus.Cancelled);
 					return;
 				}
 				catch (Exception ex)
 				{
 					logger.LogError(ex, "ExecuteScheduledRulesInvoker service crashed");
-					host.SetState(HostedServiceState.Error, ex.ToString());
-					await host.TryReportWorkStatus(WorkScheduleStatus.Error, ex.ToString());
+					host.SetState(HostedServiceState.Crashed, ex.ToString());
+					await host.TryReportWorkStatus(WorkScheduleStatus.Failed, ex.ToString());
 				}
 			}
 
@@ -190,11 +190,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 			// A rule without conditions but with subject-bound actions is skipped entirely.
 			// Without conditions there would be no subject set, and those actions would run with
 			// no target. NonBusiness rules are exempt.
-			if (conditions.Count == 0 && automaticActions.Count > 0 && r.Module != ObjectType.NonBusiness)
+			if (conditions.Count == 0 && automaticActions.Count > 0 && r.Module != (int)MHModule.None)
 				return;
 
 			List<BaseModel> subjects = new List<BaseModel>();
-			if (r.Module == ObjectType.HelpDeskDocument)
+			if (r.Module == (int)MHModule.DocumentManagement)
 			{
 				if (conditions != null && conditions.Count > 0)
 				{
@@ -206,7 +206,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 					await InvokeActions(context, r.Id);
 				}
 			}
-			else if (r.Module == ObjectType.NonBusiness)
+			else if (r.Module == (int)MHModule.None)
 			{
 				// For NonBusiness rules the subjects are Android agents filtered by the agent
 				// conditions. In this branch they are only loaded into subjects.
@@ -215,7 +215,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 			}
 			else
 			{
-				if (r.Module == ObjectType.HelpDeskIssue && r.BusinessObject == (int)HelpDdeskBusinessObject.HelpDeskKnowledgeBasePost)
+				if (r.Module == (int)MHModule.HelpDesk && r.BusinessObject == (int)BusinessObjectType.KnowledgeBasePost)
 				{
 					if (conditions != null && conditions.Count > 0)
 					{
@@ -226,7 +226,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 						await InvokeActions(context, r.Id);
 					}
 				}
-				else if (r.Module == ObjectType.HelpDeskIssue)
+				else if (r.Module == (int)MHModule.HelpDesk)
 				{
 					if (conditions != null && conditions.Count > 0)
 					{
@@ -238,11 +238,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 						await InvokeActions(context, r.Id);
 					}
 				}
-				else if (r.Module == ObjectType.AssetManagementAsset)
+				else if (r.Module == (int)MHModule.AssetManagement)
 				{
 					// Assets use the condition tree only for the AssetManagementAsset business
 					// object. Any other asset rule runs its actions without subjects.
-					if (r.BusinessObject == (int)AssetManagementBusinessObject.AssetManagementAsset && conditions != null && conditions.Count > 0)
+					if (r.BusinessObject == (int)BusinessObjectType.Asset && conditions != null && conditions.Count > 0)
 					{
 						await InvokeAssetActions(context, r, conditions, true);
 						await InvokeAssetActions(context, r, conditions, false);
@@ -251,11 +251,11 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 						await InvokeActions(context, r.Id);
 					}
 				}
-				else if (r.Module == ObjectType.CMDB)
+				else if (r.Module == (int)MHModule.CMDB)
 				{
 					// CMDB business objects other than CI relations and configuration items match
 					// no branch, so no action runs for them.
-					if (r.BusinessObject == (int)CMDBObjectType.CMDBCIRelations)
+					if (r.BusinessObject == (int)BusinessObjectType.CIRelation)
 					{
 						if (conditions != null && conditions.Count > 0)
 						{
@@ -267,7 +267,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 							await InvokeActions(context, r.Id);
 						}
 					}
-					else if (r.BusinessObject == (int)CMDBObjectType.CMDBConfigurationItem)
+					else if (r.BusinessObject == (int)BusinessObjectType.ConfigurationItem)
 					{
 						if (conditions != null && conditions.Count > 0)
 						{
@@ -310,7 +310,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 			List<IRuleAction> actions = new List<IRuleAction>();
 			foreach (RuleActionDefinition a in actionDefinitions)
 			{
-				if (a.ActionCode == (int)RuleActionDefinitionCode.SendEmailAsset)
+				if (a.ActionCode == (int)RuleActionTypeEnum.SendAssetEmail)
 				{
 					SendEmailAssetActionParams parameters = JsonConvert.DeserializeObject<SendEmailAssetActionParams>(a.Parameters);
 					if (parameters.IsGrouped)
@@ -332,7 +332,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 					}
 
 				}
-				else if (a.ActionCode == (int)RuleActionDefinitionCode.SendEmailCIRelation)
+				else if (a.ActionCode == (int)RuleActionTypeEnum.SendCIRelationEmail)
 				{
 					var parameters = JsonConvert.DeserializeObject<SendEmailCIRelationActionParams>(a.Parameters);
 					// A single grouped action is built whenever there is more than one subject,
@@ -344,7 +344,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 						continue;
 					}
 				}
-				else if (a.ActionCode == (int)RuleActionDefinitionCode.SendEmailCI)
+				else if (a.ActionCode == (int)RuleActionTypeEnum.SendEmailCI)
 				{
 					var parameters = JsonConvert.DeserializeObject<SendEmailCIActionParams>(a.Parameters);
 					if (parameters.IsGrouped)
@@ -363,7 +363,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 						continue;
 					}
 
-				} else if (a.ActionCode == (int)RuleActionDefinitionCode.SendDocumentEmail)
+				} else if (a.ActionCode == (int)RuleActionTypeEnum.SendDocumentEmail)
 				{
 					SendDocumentEmailActionParams parameters = JsonConvert.DeserializeObject<SendDocumentEmailActionParams>(a.Parameters);
 					// Any non-empty subject set yields one grouped action, so per-document sending
@@ -375,7 +375,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 						continue;
 					}
 				}
-				else if (a.ActionCode == (int)RuleActionDefinitionCode.SendKnowledgebasePostEmailTo)
+				else if (a.ActionCode == (int)RuleActionTypeEnum.SendKnowledgeBasePostEmail)
 				{
 					SendKnowledgebasePostEmailParams parameters = JsonConvert.DeserializeObject<SendKnowledgebasePostEmailParams>(a.Parameters);
 					if (parameters.IsGrouped)
@@ -395,7 +395,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 					}
 				}
 
-                else if (a.ActionCode == (int)RuleActionDefinitionCode.SendEmailByTemplate)
+                else if (a.ActionCode == (int)RuleActionTypeEnum.SendEmail)
                 {
 					SendEmailActionParams parameters = JsonConvert.DeserializeObject<SendEmailActionParams>(a.Parameters);
 					// Scheduled mail is always flagged as auto-submitted, whatever the stored
@@ -435,7 +435,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 				// generated id that matches no stored record.
 				if (!subjectIds.Any())
 				{
-					if (a.Module == 2 ||  a.Module ==  ObjectType.CMDB  )
+					if (a.Module == 2 ||  a.Module ==  (int)MHModule.CMDB  )
 						actions.Add(GetRuleAction(Guid.NewGuid(), a, context, ruleId));
 				}
 			}
@@ -563,7 +563,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 
 				if (actionsOnTrue && condition.InvokeActionsIfTrue)
 				{
-					actions = (await context.RuleActionDefinitionRepository.GetAllAssociatedWithCondition(condition.Id)).Data;
+					actions = (await context.RuleActionDefinitionRepository.GetAllAssociatedWithCondition(condition.Id, true)).Data;
 				}
 				if (!actionsOnTrue && condition.InvokeActionsIfFalse)
 				{
@@ -705,7 +705,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 
 				if (actionsOnTrue && condition.InvokeActionsIfTrue)
 				{
-					actions = (await context.RuleActionDefinitionRepository.GetAllAssociatedWithCondition(condition.Id)).Data;
+					actions = (await context.RuleActionDefinitionRepository.GetAllAssociatedWithCondition(condition.Id, true)).Data;
 				}
 				if (!actionsOnTrue && condition.InvokeActionsIfFalse)
 				{
@@ -733,7 +733,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 
 				if (actionsOnTrue && condition.InvokeActionsIfTrue)
 				{
-					actions = (await context.RuleActionDefinitionRepository.GetAllAssociatedWithCondition(condition.Id)).Data;
+					actions = (await context.RuleActionDefinitionRepository.GetAllAssociatedWithCondition(condition.Id, true)).Data;
 				}
 				if (!actionsOnTrue && condition.InvokeActionsIfFalse)
 				{
@@ -855,7 +855,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 
 				if (actionsOnTrue && condition.InvokeActionsIfTrue)
 				{
-					actions = (await context.RuleActionDefinitionRepository.GetAllAssociatedWithCondition(condition.Id)).Data;
+					actions = (await context.RuleActionDefinitionRepository.GetAllAssociatedWithCondition(condition.Id, true)).Data;
 				}
 				if (!actionsOnTrue && condition.InvokeActionsIfFalse)
 				{
@@ -884,7 +884,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 
 				if (actionsOnTrue && condition.InvokeActionsIfTrue)
 				{
-					actions = (await context.RuleActionDefinitionRepository.GetAllAssociatedWithCondition(condition.Id)).Data;
+					actions = (await context.RuleActionDefinitionRepository.GetAllAssociatedWithCondition(condition.Id, true)).Data;
 				}
 				if (!actionsOnTrue && condition.InvokeActionsIfFalse)
 				{
@@ -908,7 +908,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 		/// </summary>
 		private IQueryable<AgentEF> BuildAgentDataFilter(List<RuleConditionDefinition> conditionList, DAOContext context)
 		{
-			var q = context.AgentRepository.EFContext;
+			IQueryable<AgentEF> q = context.AgentRepository.EFContext;
 			q = q.Where(x=>x.AgentType.SystemCode == SystemTypeCode.AgentTypeAndroid);
 			foreach (RuleConditionDefinition condition in conditionList)
 			{
@@ -931,367 +931,367 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 			IRuleAction action = null;
 			switch (a.ActionCode)
 			{
-				case (int)RuleActionDefinitionCode.SendEmailByTemplate:
+				case (int)RuleActionTypeEnum.SendEmail:
 					SendEmailActionParams parametersX = JsonConvert.DeserializeObject<SendEmailActionParams>(a.Parameters);
 					parametersX.AutoSubmitted = true;
 					action = new SendEmailAction(subjectId, parametersX, context, a.Id, ruleId, logger, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.SendSMS:
+				case (int)RuleActionTypeEnum.SendSMS:
 					action = new SendSMSAction(subjectId, JsonConvert.DeserializeObject<SendSMSActionParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.SendPortalMessage:
+				case (int)RuleActionTypeEnum.SendPortalMessage:
 					action = new SendPortalMessageAction(subjectId, JsonConvert.DeserializeObject<SendPortalMessageActionParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueStatus:
+				case (int)RuleActionTypeEnum.SetTicketStatus:
 					action = new SetIssueStatusAction(subjectId, JsonConvert.DeserializeObject<SetIssueStatusActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssuePriority:
+				case (int)RuleActionTypeEnum.SetTicketPriority:
 					action = new SetIssuePriorityAction(subjectId, JsonConvert.DeserializeObject<SetIssuePriorityActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.AddTagsToIssue:
+				case (int)RuleActionTypeEnum.AddTagsToTicket:
 					action = new AddTagsToIssueAction(subjectId, JsonConvert.DeserializeObject<AddTagsToIssueActionParams>(a.Parameters), context, userService, logger, mapper, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueUrgency:
+				case (int)RuleActionTypeEnum.SetTicketUrgency:
 					action = new SetIssueUrgencyAction(subjectId, JsonConvert.DeserializeObject<SetIssueUrgencyActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueImpact:
+				case (int)RuleActionTypeEnum.SetTicketImpact:
 					action = new SetIssueImpactAction(subjectId, JsonConvert.DeserializeObject<IssueImpactActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.AssignPersonListToIssue:
+				case (int)RuleActionTypeEnum.AssignPersonsToTicket:
 					action = new AssignPersonListToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignPersonListToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, true, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.RemoveAssigneePersonsFromIssue:
+				case (int)RuleActionTypeEnum.RemoveAssigneePersonsFromTicket:
 					action = new RemoveAssigneePersonsFromIssueAction(subjectId, JsonConvert.DeserializeObject<RemoveAssigneePersonsFromIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.AssignAssigneeGroupToIssue:
+				case (int)RuleActionTypeEnum.AssignAssigneeGroupToTicket:
 					action = new AssignAssigneeGroupToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignAssigneeGroupToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, true, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.AssignAssigneeGroupAndPersonToIssue:
+				case (int)RuleActionTypeEnum.AssignAssigneeGroupAndPersonToTicket:
 					action = new AssignAssigneeGroupAndPersonToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignAssigneeGroupAndPersonToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, true, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.AssignOrganizationListToIssue:
+				case (int)RuleActionTypeEnum.AssignOrganizationsToTicket:
 					action = new AssignOrganizationListToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignOrganizationListToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.AddCommentToIssue:
+				case (int)RuleActionTypeEnum.AddCommentToTicket:
 					action = new AddCommentToIssueAction(subjectId, JsonConvert.DeserializeObject<AddCommentToIssueActionParams>(a.Parameters), context, serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.AddIssue:
+				case (int)RuleActionTypeEnum.AddTicket:
 					action = new AddIssueAction(subjectId, JsonConvert.DeserializeObject<AddIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.CloseIssue:
+				case (int)RuleActionTypeEnum.CloseTicket:
 					action = new CloseIssueAction(subjectId, JsonConvert.DeserializeObject<CloseIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.CloseAllIssueSubIssues:
+				case (int)RuleActionTypeEnum.CloseAllTicketSubIssues:
 					action = new CloseAllIssueSubIssuesAction(subjectId, JsonConvert.DeserializeObject<CloseAllIssueSubIssuesActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.ResumeIssue:
+				case (int)RuleActionTypeEnum.ResumeTicket:
 					action = new ResumeIssueAction(subjectId, JsonConvert.DeserializeObject<ResumeIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueCategory:
+				case (int)RuleActionTypeEnum.SetTicketCategory:
 					action = new SetIssueCategoryAction(subjectId, JsonConvert.DeserializeObject<SetIssueCategoryActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.SetAssetState:
+				case (int)RuleActionTypeEnum.SetAssetState:
 					action = new SetAssetStateAction(subjectId, JsonConvert.DeserializeObject<SetAssetStateActionParams>(a.Parameters), context, userService);
 					break;
-				case (int)RuleActionDefinitionCode.ConfirmIssue:
+				case (int)RuleActionTypeEnum.ConfirmTicket:
 					action = new ConfirmIssueAction(subjectId, JsonConvert.DeserializeObject<ConfirmIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.CreateCIRelation:
+				case (int)RuleActionTypeEnum.CreateCIRelation:
 					action = new CreateCIRelationAction(subjectId, JsonConvert.DeserializeObject<CIRelationActionParams>(a.Parameters), context, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.AssignAssetsToIssue:
+				case (int)RuleActionTypeEnum.AssignAssetsToTicket:
 					action = new AssignAssetsToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignAssetsToIssueActionParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.AssignConfigurationItemsToIssue:
+				case (int)RuleActionTypeEnum.AssignCIsToTicket:
 					action = new AssignConfigurationItemsToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignConfigurationItemsToIssueActionParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.HttpRequest:
+				case (int)RuleActionTypeEnum.TicketHttpRequest:
 					var httpClientFactory = serviceProvider.GetService<System.Net.Http.IHttpClientFactory>();
 					IServer server = serviceProvider.GetService<IServer>();
 					action = new IssueHttpRequestAction(subjectId, JsonConvert.DeserializeObject<IssueHttpRequestActionParams>(a.Parameters), context, a.Id, ruleId, httpClientFactory, logger, server, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.AssignTaskToIssue:
+				case (int)RuleActionTypeEnum.AssignTasksToTicket:
 					action = new AssignTasksToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignTasksToIssueActionParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.SendEmailAsset:
+				case (int)RuleActionTypeEnum.SendAssetEmail:
 					// The null id list marks a single-subject action, as opposed to the grouped
 					// and per-subject lists built in Invoke.
 					action = new SendEmailAssetAction(subjectId, JsonConvert.DeserializeObject<SendEmailAssetActionParams>(a.Parameters), context, logger, serviceProvider,null);
 					break;
-				case (int)RuleActionDefinitionCode.SendEmailCIRelation:
+				case (int)RuleActionTypeEnum.SendCIRelationEmail:
 					action = new SendEmailCIRelationAction(subjectId, JsonConvert.DeserializeObject<SendEmailCIRelationActionParams>(a.Parameters), context, null);
 					break;
-				case (int)RuleActionDefinitionCode.SendEmailCI:
+				case (int)RuleActionTypeEnum.SendEmailCI:
 					action = new SendEmailCIAction(subjectId, JsonConvert.DeserializeObject<SendEmailCIActionParams>(a.Parameters), context, null);
 					break;
-				case (int)RuleActionDefinitionCode.SendDocumentEmail:
+				case (int)RuleActionTypeEnum.SendDocumentEmail:
 					action = new SendDocumentEmailAction(subjectId, JsonConvert.DeserializeObject<SendDocumentEmailActionParams>(a.Parameters), context,null);
 					break;
-				case (int)RuleActionDefinitionCode.SendDocumentSMS:
+				case (int)RuleActionTypeEnum.SendDocumentSMS:
 					action = new SendDocumentSMSAction(subjectId, JsonConvert.DeserializeObject<SendDocumentSMSActionParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.SetDocumentColor:
+				case (int)RuleActionTypeEnum.SetDocumentColor:
 					action = new SetDocumentColorAction(subjectId, JsonConvert.DeserializeObject<SetDocumentColorActionParams>(a.Parameters), context, userService,serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.GenerateIssueProtocol:
+				case (int)RuleActionTypeEnum.GenerateTicketProtocol:
 					action = new GenerateIssueProtocolAction(subjectId, JsonConvert.DeserializeObject<GenerateIssueProtocolActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.AssignObserver:
+				case (int)RuleActionTypeEnum.AssignObserversToTicket:
 					action = new AssignPersonListToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignPersonListToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, true, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.RemoveObserversFromIssue:
+				case (int)RuleActionTypeEnum.RemoveObserversFromTicket:
 					action = new RemoveObserversFromIssueAction(subjectId, JsonConvert.DeserializeObject<RemoveObserversFromIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.CopyReporterAttributesToIssue:
+				case (int)RuleActionTypeEnum.CopyReporterAttributesToTicket:
 					action = new CopyReporterAttributesToIssueAction(subjectId, JsonConvert.DeserializeObject<CopyReporterAttributesToIssueActionParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueMailboxConfiguration:
+				case (int)RuleActionTypeEnum.SetTicketMailboxConfiguration:
 					action = new SetIssueMailboxConfigurationAction(subjectId, JsonConvert.DeserializeObject<SetIssueMailboxConfigurationActionParams>(a.Parameters), context, userService, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.AddUserToDomain:
+				case (int)RuleActionTypeEnum.AddUserToDomain:
 					action = new AddUserToDomainAction(subjectId, JsonConvert.DeserializeObject<AddUserToDomainActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.AddUserToDomainGroup:
+				case (int)RuleActionTypeEnum.AddUserToDomainGroup:
 					action = new AddUserToDomainGroupAction(subjectId, JsonConvert.DeserializeObject<AddUserToDomainGroupActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.AddPersonToGroupBasedOnCIRelation:
+				case (int)RuleActionTypeEnum.AddUserToDomainGroupBasedOnCIRelation:
 					action = new AddUserToDomainGroupBasedOnCIRelationAction(subjectId, JsonConvert.DeserializeObject<AddUserToDomainGroupBasedOnCIRelationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.AddPersonAbsenceBasedOnIssue:
+				case (int)RuleActionTypeEnum.AddPersonAbsenceBasedOnIssue:
 					action = new AddPersonAbsenceBasedOnIssueAction(subjectId, JsonConvert.DeserializeObject<AddPersonAbsenceBasedOnIssueActionParams>(a.Parameters), context, new SystemCallingUserService());
 					break;
-				case (int)RuleActionDefinitionCode.RemoveUserFromDomainGroup:
+				case (int)RuleActionTypeEnum.RemoveUserFromDomainGroup:
 					action = new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.RemoveUserFromDomainGroupAction(subjectId, JsonConvert.DeserializeObject<Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.RemoveUserFromDomainGroupActionParams>(a.Parameters), context, logger);
 					break;
-				case (int)RuleActionDefinitionCode.RemovePersonFromGroupBasedOnCIRelation:
+				case (int)RuleActionTypeEnum.RemoveUserFromDomainGroupBasedOnCIRelation:
 					action = new RemoveUserFromDomainGroupBasedOnCIRelationAction(subjectId, JsonConvert.DeserializeObject<RemoveUserFromDomainGroupBasedOnCIRelationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.GrantMailboxPermissionsForUser:
+				case (int)RuleActionTypeEnum.GrantMailboxPermissionsForUser:
 					action = new GrantMailboxPermissionsForUserAction(subjectId, JsonConvert.DeserializeObject<GrantMailboxPermissionsForUserActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.AssignObserverGroupToIssue:
+				case (int)RuleActionTypeEnum.AssignObserverGroupToTicket:
 					action = new AssignObserverGroupToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignObserverGroupToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.RemoveObserverGroupFromIssue:
+				case (int)RuleActionTypeEnum.RemoveObserverGroupFromTicket:
 					action = new RemoveObserverGroupFromIssueAction(subjectId, JsonConvert.DeserializeObject<RemoveObserverGroupFromIssueActionParams>(a.Parameters), context, userService, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueType:
+				case (int)RuleActionTypeEnum.SetTicketType:
 					action = new SetIssueTypeAction(subjectId, JsonConvert.DeserializeObject<SetIssueTypeActionParams>(a.Parameters), context, userService, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.UpdateIssueSubject:
+				case (int)RuleActionTypeEnum.UpdateTicketSubject:
 					action = new UpdateIssueSubjectAction(subjectId, JsonConvert.DeserializeObject<UpdateIssueSubjectActionParams>(a.Parameters), context, userService, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.UpdateIssueDescription:
+				case (int)RuleActionTypeEnum.UpdateTicketDescription:
 					action = new UpdateIssueDescriptionAction(subjectId, JsonConvert.DeserializeObject<UpdateIssueDescriptionActionParams>(a.Parameters), context, userService, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.AddIssueApproval:
+				case (int)RuleActionTypeEnum.AddTicketApproval:
 					action = new AddIssueApprovalAction(subjectId, JsonConvert.DeserializeObject<AddIssueApprovalActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.DeleteCIRelation:
+				case (int)RuleActionTypeEnum.RemoveCIRelation:
 					action = new RemoveCIRelationAction(subjectId, JsonConvert.DeserializeObject<RemoveCIRelationActionParams>(a.Parameters), context, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.UpdateCIRelation:
+				case (int)RuleActionTypeEnum.UpdateCIRelation:
 					action = new UpdateCIRelationAction(subjectId, JsonConvert.DeserializeObject<CIRelationActionParams>(a.Parameters), context, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.ImportPersonAbsences:
+				case (int)RuleActionTypeEnum.ImportPersonAbsences:
 					action = new ImportPersonAbsencesAction(JsonConvert.DeserializeObject<ImportPersonAbsencesActionParams>(a.Parameters), context, logger);
 					break;
-				case (int)RuleActionDefinitionCode.SetAssetOrganizationalStructure:
+				case (int)RuleActionTypeEnum.SetAssetOrganizationalStructure:
 					action = new SetAssetOrganizationalStructureAction(subjectId, JsonConvert.DeserializeObject<SetAssetOrganizationalStructureActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.SetAssetLocationStructure:
+				case (int)RuleActionTypeEnum.SetAssetLocationStructure:
 					action = new SetAssetLocationStructureAction(subjectId, JsonConvert.DeserializeObject<SetAssetLocationStructureActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.RemoveAssetOrganizationalStructure:
+				case (int)RuleActionTypeEnum.RemoveAssetOrganizationalStructure:
 					action = new RemoveAssetOrganizationalStructureAction(subjectId, context, new SystemCallingUserService(), serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.RemoveAssetLocationStructure:
+				case (int)RuleActionTypeEnum.RemoveAssetLocationStructure:
 					action = new RemoveAssetLocationStructureAction(subjectId, context, new SystemCallingUserService(), serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.SetAssetDictionaryAttributeValue:
+				case (int)RuleActionTypeEnum.SetAssetDictionaryAttributeValue:
 					action = new SetAssetDictionaryAttributeValueAction(subjectId, JsonConvert.DeserializeObject<SetAssetDictionaryAttributeValueActionParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.AssignUsedByToAssetAction:
+				case (int)RuleActionTypeEnum.AssignAssetUser:
 					action = new AssignUsedByToAssetAction(subjectId, JsonConvert.DeserializeObject<AssignUsedByToAssetActionParams>(a.Parameters), context, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.AssignManagedByToAssetAction:
+				case (int)RuleActionTypeEnum.AssignAssetManager:
 					action = new AssignManagedByToAssetAction(subjectId, JsonConvert.DeserializeObject<AssignManagedByToAssetActionParams>(a.Parameters), context, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.AssignUsedByAndManagedByToAssetAction:
+				case (int)RuleActionTypeEnum.AssignAssetUserAndManager:
 					action = new AssignUsedByAndManagedByToAssetAction(subjectId, JsonConvert.DeserializeObject<AssignUsedByAndManagedByToAssetActionParams>(a.Parameters), context, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueCommunicationChannel:
+				case (int)RuleActionTypeEnum.SetTicketCommunicationChannel:
 					action = new SetIssueCommunicationChannelAction(subjectId, JsonConvert.DeserializeObject<SetIssueCommunicationChannelActionParams>(a.Parameters), context, userService, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.DellWarrantyEndDateUpdateAction:
+				case (int)RuleActionTypeEnum.DellWarrantyEndDateUpdate:
 					action = new DellWarrantyEndDateUpdateAction(JsonConvert.DeserializeObject<DellWarrantyEndDateUpdateActionParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.EZUsersSynchronizationMsSql:
+				case (int)RuleActionTypeEnum.EZDUsersSynchronizationAction:
 					action = new EZDUsersSynchronizationAction(JsonConvert.DeserializeObject<EZDUsersSynchronizationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.AddIssueAuthorToMailFilter:
+				case (int)RuleActionTypeEnum.AddTicketAuthorToMailFilter:
 					action = new AddIssueAuthorToMailFilterAction(subjectId, JsonConvert.DeserializeObject<AddIssueAuthorToMailFilterActionParams>(a.Parameters), context, logger);
 					break;
-				case (int)RuleActionDefinitionCode.AddPersonAccessPermissionListToIssue:
+				case (int)RuleActionTypeEnum.AddPersonAccessPermissionListToTicket:
 					action = new AddPersonAccessPermissionListToIssueAction(subjectId, JsonConvert.DeserializeObject<AddPersonAccessPermissionListToIssueActionParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.AddAccessPermissionListToIssueBasedOnPermissionGroup:
+				case (int)RuleActionTypeEnum.AddAccessPermissionListToTicketBasedOnPermissionGroup:
 					action = new AddAccessPermissionListToIssueBasedOnPermissionGroupAction(subjectId, JsonConvert.DeserializeObject<AddAccessPermissionListToIssueBasedOnPermissionGroupParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.SynchronizeWithDomainAction:
+				case (int)RuleActionTypeEnum.SynchronizeWithDomain:
 					action = new SynchronizeWithDomainAction(subjectId, JsonConvert.DeserializeObject<SynchronizeWithDomainActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.MakeBackup:
+				case (int)RuleActionTypeEnum.MDMakeBackup:
 					// Backup parameters are serialized back to JSON and handed over as a
 					// Backup-type mobile agent task.
 					MakeBackupParams p = JsonConvert.DeserializeObject<MakeBackupParams>(a.Parameters);
 					action = new MobileAgentTaskAction(subjectId, new MobileDeviceTaskActionParams() { 
 						Parameters = JsonConvert.SerializeObject(p),
-						TaskType = (int)Core.MobileAgentTask.MobileAgentTaskTypes.Backup
+						TaskType = (int)Pelbefen.Shared.AgentsInventory.MobileDeviceTaskType.Backup
 					}, context);
 					break;
-				case (int)RuleActionDefinitionCode.SetAssetBitAttributeValue:
+				case (int)RuleActionTypeEnum.SetAssetBitAttributeValue:
 					action = new SetAssetBitAttributeValueAction(subjectId, JsonConvert.DeserializeObject<SetAssetBitAttributeValueActionParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.ELRENOSendSecurityIncidentRegisterAction:
+				case (int)RuleActionTypeEnum.ELRENOSendSecurityIncidentRegister:
 					action = new ELRENOSendSecurityIncidentRegisterAction(JsonConvert.DeserializeObject<ELRENOSendSecurityIncidentRegisterActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.ELRENOSendEnovaReportAction:
+				case (int)RuleActionTypeEnum.ELRENOSendEnovaReport:
 					action = new ELRENOSendEnovaReportAction(JsonConvert.DeserializeObject<ELRENOSendEnovaReportActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.MiveLinOracleUserSynchronizationAction:
+				case (int)RuleActionTypeEnum.MiveLinImportUsersFromExternalDb:
 					action = new MiveLinOracleUserSynchronizationAction(JsonConvert.DeserializeObject<MiveLinOracleUserSynchronizationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.ImportUsersFromDeveloperSystemAction:
+				case (int)RuleActionTypeEnum.ImportUsersFromDeveloperSystem:
 					action = new ImportUsersFromDeveloperSystemAction(JsonConvert.DeserializeObject<ImportUsersFromDeveloperSystemActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.EdenOracleUserSynchronizationAction:
+				case (int)RuleActionTypeEnum.EdenUsersSynchronization:
 					action = new EdenUsersSynchronizationAction(JsonConvert.DeserializeObject<EdenUsersSynchronizationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.AutomaticallyAssignWorkflowToIssue:
+				case (int)RuleActionTypeEnum.TryAssignWorkflowToTicket:
 					action = new TryAssignWorkflowToIssueAction(subjectId,context, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.DispatchTicketToSubTicketsByConfigurationItemsAction:
+				case (int)RuleActionTypeEnum.DispatchTicketToSubTicketsByConfigurationItems:
 					action = new DispatchTicketToSubTicketsByConfigurationItemsAction(subjectId, context, new SystemCallingUserService(), serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.SetDictionaryAttributeValue:
+				case (int)RuleActionTypeEnum.SetIssueDictionaryAttributeValue:
 					action = new SetIssueDictionaryAttributeValueAction(subjectId, JsonConvert.DeserializeObject<SetIssueDictionaryAttributeValueActionParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueRelatedAssetsState:
+				case (int)RuleActionTypeEnum.SetIssueRelatedAssetsState:
 					action = new SetIssueRelatedAssetsStateAction(subjectId, JsonConvert.DeserializeObject<SetIssueRelatedAssetsStateActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.LiquidateAsset:
+				case (int)RuleActionTypeEnum.LiquidateAsset:
 					action = new LiquidateAssetAction(subjectId, JsonConvert.DeserializeObject<LiquidateAssetActionParams>(a.Parameters), context, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.ArchiveAsset:
+				case (int)RuleActionTypeEnum.ArchiveAsset:
 					action = new ArchiveAssetAction(subjectId, JsonConvert.DeserializeObject<ArchiveAssetActionParams>(a.Parameters), context, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.AssignPersonToRecipientOnIssueSubmitAction:
+				case (int)RuleActionTypeEnum.AssignPersonToAssetsBasedOnIssue:
 					action = new AssignPersonToAssetsBasedOnIssueAction(subjectId, JsonConvert.DeserializeObject<AssignPersonToAssetsBasedOnIssueActionParams>(a.Parameters), context, serviceProvider, userService, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.ReturnAssetsFromPersonBasedOnIssue:
+				case (int)RuleActionTypeEnum.ReturnAssetsFromPersonBasedOnIssue:
 					action = new ReturnAssetsFromPersonBasedOnIssueAction(subjectId, JsonConvert.DeserializeObject<ReturnAssetsFromPersonBasedOnIssueActionParams>(a.Parameters), context, serviceProvider, userService, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.GitLabGetProjects:
+				case (int)RuleActionTypeEnum.GitLabGetProjects:
 					action = new GitLabGetProjectsAction(subjectId, JsonConvert.DeserializeObject<GitLabGetProjectsActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.ALNEBEXOracleAssetDataSynchronizationAction:
+				case (int)RuleActionTypeEnum.ALNEBEXOracleAssetDataSynchronization:
 					action = new ALNEBEXOracleAssetDataSynchronizationAction(JsonConvert.DeserializeObject<ALNEBEXOracleAssetDataSynchronizationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.SynchronizeUsersWithGoogleWorkspaceAction:
+				case (int)RuleActionTypeEnum.SynchronizeUsersWithGoogleWorkspace:
 					action = new SynchronizeUsersWithGoogleWorkspaceAction(JsonConvert.DeserializeObject<SynchronizeUsersWithGoogleWorkspaceActionParams>(a.Parameters), context, a.Id, ruleId, logger);
 					break;
-				case (int)RuleActionDefinitionCode.SynchronizeUsersWithMicrosoftGraphAction:
+				case (int)RuleActionTypeEnum.SynchronizeUsersWithMicrosoftGraph:
 					action = new SynchronizeUsersWithMicrosoftGraphAction(JsonConvert.DeserializeObject<SynchronizeUsersWithMicrosoftGraphActionParams>(a.Parameters), context, a.Id, ruleId, logger);
 					break;
-				case (int)RuleActionDefinitionCode.SendKnowledgebasePostEmailToCustomer:
+				case (int)RuleActionTypeEnum.SendKnowledgeBasePostEmail:
 					action = new SendKnowledgeBasePostEmailAction(subjectId, JsonConvert.DeserializeObject<SendKnowledgebasePostEmailParams>(a.Parameters), context, null);
 					break;
-				case (int)RuleActionDefinitionCode.PublishKnowledgeBasePostArticleAction:
+				case (int)RuleActionTypeEnum.PublishKbPost:
 					action = new PublishKnowledgeBasePostArticleAction(subjectId, userService, serviceProvider, context);
 					break;
-				case (int)RuleActionDefinitionCode.ArchiveKnowledgeBasePostArticleAction:
+				case (int)RuleActionTypeEnum.ArchiveKbPost:
 					action = new ArchiveKnowledgeBasePostArticleAction(subjectId, userService, serviceProvider, context);
 					break;
-				case (int)RuleActionDefinitionCode.RemoveKnowledgeBasePostArticleAction:
+				case (int)RuleActionTypeEnum.RemoveKnowledgeBasePostArticle:
 					action = new RemoveKnowledgeBasePostArticleAction(subjectId, userService, serviceProvider, context);
 					break;
-				case (int)RuleActionDefinitionCode.SetKnowledgeBasePostArticleStatusAction:
+				case (int)RuleActionTypeEnum.SetKnowledgeBasePostArticleStatus:
 					action = new SetKnowledgeBasePostArticleStatusAction(subjectId, userService, serviceProvider, JsonConvert.DeserializeObject<SetKnowledgeBasePostArticleStatusParams>(a.Parameters), context);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueRelatedKnowledgeBasePostStatusAction:
+				case (int)RuleActionTypeEnum.SetIssueRelatedKnowledgeBasePostStatus:
 					action = new SetIssueRelatedKnowledgeBasePostStatusAction(subjectId, JsonConvert.DeserializeObject<SetIssueRelatedKnowledgeBasePostStatusActionParams>(a.Parameters), context, userService, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.JiraSynchronizeDataAction:
+				case (int)RuleActionTypeEnum.JiraSynchronizeData:
 					action = new JiraSynchronizeDataAction(subjectId, JsonConvert.DeserializeObject<JiraSynchronizeDataParams>(a.Parameters), context, userService, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.VeltatiaSetIssueLocationAction:
+				case (int)RuleActionTypeEnum.VeltatiaSetIssueLocation:
 					action = new VeltatiaSetIssueLocationAction(subjectId, context, userService, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.VeltatiaSetIssueInventoryNumberAction:
+				case (int)RuleActionTypeEnum.VeltatiaSetIssueInventoryNumber:
 					action = new VeltatiaSetIssueInventoryNumberAction(subjectId, context, userService, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.SetDocumentStatusAction:
+				case (int)RuleActionTypeEnum.SetDocumentStatus:
 					action = new SetDocumentStatusAction(subjectId, JsonConvert.DeserializeObject<SetDocumentStatusActionParams>(a.Parameters), context, serviceProvider, userService);
 					break;
-				case (int)RuleActionDefinitionCode.SendClosingStageEmail:
+				case (int)RuleActionTypeEnum.AddWorflowStageActionToIssue:
 					action = new AddWorflowStageActionToIssueAction(subjectId, JsonConvert.DeserializeObject<AddWorflowStageActionToIssueActionParams>(a.Parameters), context, serviceProvider);
 					break;
-				case (int)RuleActionDefinitionCode.AISetIssueCategoryAction:
+				case (int)RuleActionTypeEnum.AISetIssueCategory:
 					action = new AISetIssueCategoryAction(subjectId, JsonConvert.DeserializeObject<AISetIssueCategoryActionParams>(a.Parameters), a.Id, ruleId, null, context, serviceProvider, userService);
 					break;
-				case (int)RuleActionDefinitionCode.AISetIssueSubjectAction:
+				case (int)RuleActionTypeEnum.AISetIssueSubject:
 					action = new AISetIssueSubjectAction(subjectId, JsonConvert.DeserializeObject<AISetIssueSubjectActionParams>(a.Parameters), a.Id, ruleId, null, context, serviceProvider, userService);
 					break;
-				case (int)RuleActionDefinitionCode.GenerateIssueRelatedPersonProtocolAction:
+				case (int)RuleActionTypeEnum.GenerateIssueRelatedPersonProtocol:
 					action = new GenerateIssueRelatedPersonProtocolAction(subjectId, JsonConvert.DeserializeObject<GenerateIssueRelatedPersonProtocolActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.JiraIssueTransferAttachmentsAction:
+				case (int)RuleActionTypeEnum.JiraIssueTransferAttachments:
 					action = new JiraIssueTransferAttachmentsAction(subjectId, JsonConvert.DeserializeObject<JiraIssueTransferAttachmentsParams>(a.Parameters), a.Id, ruleId, null, context, serviceProvider, userService);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueChangeNumberAction:
+				case (int)RuleActionTypeEnum.SetIssueChangeNumber:
 					action = new SetIssueChangeNumberAction(subjectId, JsonConvert.DeserializeObject<SetIssueChangeNumberActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueReporterAction:
+				case (int)RuleActionTypeEnum.SetIssueReporter:
 					action = new SetIssueReporterAction(subjectId, JsonConvert.DeserializeObject<SetIssueReporterActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.InheritIssueAttributesAction:
+				case (int)RuleActionTypeEnum.InheritIssueAttributes:
 					action = new InheritIssueAttributesAction(subjectId, JsonConvert.DeserializeObject<InheritIssueAttributesActionParams>(a.Parameters), context, userService, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueReporterOrganizationAction:
+				case (int)RuleActionTypeEnum.SetIssueReporterOrganization:
 					action = new SetIssueReporterOrganizationAction(subjectId, JsonConvert.DeserializeObject<SetIssueReporterOrganizationActionParams>(a.Parameters), context, userService, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.ArchiveIssueAction:
+				case (int)RuleActionTypeEnum.ArchiveIssue:
 					action = new ArchiveIssueAction(subjectId, JsonConvert.DeserializeObject<ArchiveIssueActionParams>(a.Parameters), context, userService, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.SetIssueAttributesFromIssueContent:
+				case (int)RuleActionTypeEnum.SetAttributesFromIssueContent:
 					action = new SetIssueAttributesFromIssueContentAction(subjectId, JsonConvert.DeserializeObject<SetIssueAttributesFromIssueContentActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.UpadateBaseVulnerabilitiesAction:
+				case (int)RuleActionTypeEnum.UpdateBaseVulnerabilities:
 					action = new UpadateBaseVulnerabilitiesAction(JsonConvert.DeserializeObject<UpadateBaseVulnerabilitiesActionParams>(a.Parameters), context, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.EvaluateSoftwareVulnerabilitiesAction:
+				case (int)RuleActionTypeEnum.EvaluateSoftwareVulnerabilities:
 					action = new EvaluateSoftwareVulnerabilitiesAction(JsonConvert.DeserializeObject<EvaluateSoftwareVulnerabilitiesActionParams>(a.Parameters), context, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.PelbefenSynchronizeDataAction:
-					action = new PelbefenSynchronizeDataAction(JsonConvert.DeserializeObject<PelbefenSynchronizeDataActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
+				case (int)RuleActionTypeEnum.PelbefenSynchronizeData:
+					action = new PelbefenSynchronizeDataAction(JsonConvert.DeserializeObject<PelbefenSynchronizeDataActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId, null);
 					break;
-				case (int)RuleActionDefinitionCode.GalratorCIRelationSyncFromDbAction:
+				case (int)RuleActionTypeEnum.GalratorCIRelationSyncFromDb:
 					action = new GalratorCIRelationSyncFromDbAction(JsonConvert.DeserializeObject<GalratorCIRelationSyncFromDbParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.BrivolorRunAction:
+				case (int)RuleActionTypeEnum.BrivolorRun:
 					action = new BrivolorRunAction(subjectId, JsonConvert.DeserializeObject<BrivolorRunActionParams>(a.Parameters), context, userService, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.ObviTecDatabaseUserSynchronizationAction:
+				case (int)RuleActionTypeEnum.ObviTecImportUsersFromMSSQL:
 					action = new ObviTecDatabaseUserSynchronizationAction(JsonConvert.DeserializeObject<ObviTecDatabaseUserSynchronizationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionDefinitionCode.CancelIssueAction:
+				case (int)RuleActionTypeEnum.CancelIssue:
 					action = new CancelIssueAction(subjectId, JsonConvert.DeserializeObject<CancelIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.RestoreIssueAction:
+				case (int)RuleActionTypeEnum.RestoreIssue:
 					action = new RestoreIssueAction(subjectId, JsonConvert.DeserializeObject<RestoreIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionDefinitionCode.AddMantisIssueAction:
+				case (int)RuleActionTypeEnum.MantisAddIssue:
 					action = new AddMantisIssueAction(subjectId, JsonConvert.DeserializeObject<AddMantisIssueActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
 			}
@@ -1310,7 +1310,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 
 				if (actionsOnTrue && condition.InvokeActionsIfTrue)
 				{
-					actions = (await context.RuleActionDefinitionRepository.GetAllAssociatedWithCondition(condition.Id)).Data;
+					actions = (await context.RuleActionDefinitionRepository.GetAllAssociatedWithCondition(condition.Id, true)).Data;
 				}
 				if (!actionsOnTrue && condition.InvokeActionsIfFalse)
 				{

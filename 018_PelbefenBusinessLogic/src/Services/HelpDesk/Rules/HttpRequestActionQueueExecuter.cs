@@ -28,6 +28,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 {
+    using DralaDex = Pelbefen.Domain.Entities.DralaDex;
     public class HttpRequestActionQueueExecuter
     {
         private readonly DAOContextFactory contextFactory;
@@ -95,14 +96,14 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                 }
                 catch (OperationCanceledException)
                 {
-                    await host.ReportWorkStatus(WorkScheduleStatus.Canceled);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Cancelled);
                     return;
                 }
                 catch (Exception ex)
                 {
                     LogError(ex, "HttpRequestActionQueueExecuter error");
-                    host.SetState(HostedServiceState.Error, ex.ToString());
-                    await host.TryReportWorkStatus(WorkScheduleStatus.Fail, ex.ToString());
+                    host.SetState(HostedServiceState.Crashed, ex.ToString());
+                    await host.TryReportWorkStatus(WorkScheduleStatus.Failed, ex.ToString());
                 }
             }
 
@@ -295,7 +296,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
             var parms = Convert(a);
 
             return new IssueHttpRequestAction(
-                a.IssueId,
+                a.IssueId.GetValueOrDefault(),
                 parms,
                 context,
                 Guid.Empty,

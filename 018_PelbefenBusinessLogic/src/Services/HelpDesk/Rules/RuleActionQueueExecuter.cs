@@ -14,7 +14,6 @@ using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.Workflows;
 using Pelbefen.Shared;
 using Pelbefen.Shared.WorkSchedules;
 using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
@@ -23,6 +22,7 @@ using System.Net.Http;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 {
+    using DralaDex = Pelbefen.Domain.Entities.DralaDex;
     /// <summary>
     /// Background worker that drains the per-tenant rule action queue. One instance keeps its
     /// cleaning stopwatch across all tenants and all passes, so purge timing is shared, not tracked
@@ -121,13 +121,13 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 
                     // Reached only after every tenant has been visited, even if some of them
                     // logged errors inside Invoke.
-                    await host.ReportWorkStatus(WorkScheduleStatus.Completed);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Success);
                 }
                 catch (OperationCanceledException ex)
                 {
                     // Shutdown path. Status is reported as interrupted and the method returns, so
                     // the "stopped" log line below is not written on this path.
-                    await host.ReportWorkStatus(WorkScheduleStatus.Interrupted);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Cancelled);
                     return; // Gracefull shutdown, we are out of here, our service is not needed anymore
                 }
                 catch (Exception ex)
@@ -135,7 +135,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                     // Any other failure is logged and flagged on the host. The loop then continues
                     // and waits for the next signal, so a transient error does not end the worker.
                     logger.LogError(ex, "RuleActionQueueExecuter error");
-                    host.SetState(HostedServiceState.Error, ex.ToString());
+                    host.SetState(HostedServiceState.Crashed, ex.ToString());
                     // TryReportWorkStatus is used here, unlike the plain call above, so a failure
                     // while reporting does not throw out of the catch and end the loop.
                     await host.TryReportWorkStatus(WorkScheduleStatus.Failed, ex.ToString());
@@ -182,7 +182,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                         // Marks the action as running and commits before it executes. The
                         // committed row shows an action in progress, so a crash mid-action leaves
                         // it visible as InProgress rather than pending.
-                        action.Status = RuleActionQueueStatus.InProgress;
+                        action.Status = (int)ActionExecutionStatusEnum.InProgress;
                         action.ExecutedDate = DateTime.UtcNow;
 
                         await context.RuleActionQueueRepository.EditAsync(action);
@@ -209,14 +209,14 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                         // An empty string, not null, marks success. This clears any earlier error
                         // text on the record.
                         action.Error = String.Empty;
-                        action.Status = RuleActionQueueStatus.Done;
+                        action.Status = (int)ActionExecutionStatusEnum.Executed;
                     }
                     catch (Exception ex)
                     {
                         // The full exception text, including the stack trace, is stored with the
                         // action for later inspection.
                         action.Error = ex.ToString();
-                        action.Status = RuleActionQueueStatus.Error;
+                        action.Status = (int)ActionExecutionStatusEnum.Error;
 
                         this.logger.LogError(ex, $"[RuleActionQueueExecuter] Failed to do action '{action.Name}'");
 
@@ -249,7 +249,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                         var workflowAutomator = new WorkflowAutomator(issue, context, serviceProvider);
                         // The success flag is true for Done and false for Error, which lets the
                         // workflow take a different branch after a failed action.
-                        await workflowAutomator.AutomateAction((Guid)action.WorkflowNodeId, action.Status != RuleActionQueueStatus.Error);
+                        await workflowAutomator.AutomateAction((Guid)action.WorkflowNodeId, action.Status != (int)ActionExecutionStatusEnum.Error);
                     }
 
                 }
@@ -278,462 +278,462 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
             // parameters for the action to handle.
             switch (actionCode)
             {
-                case (int)RuleActionCode.SendEmail:
+                case (int)RuleActionTypeEnum.SendEmail:
                     var sendEmailActionParams = JsonConvert.DeserializeObject<SendEmailActionParams>(parameters);
                     // Forced on every queued email, whatever the stored parameters say, so
                     // messages sent by automation are always flagged as automatic.
                     sendEmailActionParams.AutoSubmitted = true;
                     ruleAction = new SendEmailAction(subjectId, sendEmailActionParams, context, actionId, ruleId, logger, serviceProvider);
                     break;
-                case (int)RuleActionCode.SendGoogleChatMessage:
+                case (int)RuleActionTypeEnum.SendGoogleChatMessage:
                     var sendGoogleChatMessageActionParams = JsonConvert.DeserializeObject<SendGoogleChatMessageActionParams>(parameters);
                     ruleAction = new SendGoogleChatMessageAction(subjectId, sendGoogleChatMessageActionParams, context, actionId, ruleId, logger);
                     break;
-                case (int)RuleActionCode.SendMicrosoftTeamsMessage:
+                case (int)RuleActionTypeEnum.SendMicrosoftTeamsMessage:
                     var sendMicrosoftTeamsMessageActionParams = JsonConvert.DeserializeObject<SendMicrosoftTeamsMessageActionParams>(parameters);
                     ruleAction = new SendMicrosoftTeamsMessageAction(subjectId, sendMicrosoftTeamsMessageActionParams, context, actionId, ruleId, logger);
                     break;
-                case (int)RuleActionCode.SynchronizeUsersWithGoogleWorkspace:
+                case (int)RuleActionTypeEnum.SynchronizeUsersWithGoogleWorkspace:
                     var synchronizeUsersWithGoogleWorkspaceActionParams = JsonConvert.DeserializeObject<SynchronizeUsersWithGoogleWorkspaceActionParams>(parameters);
                     ruleAction = new SynchronizeUsersWithGoogleWorkspaceAction(synchronizeUsersWithGoogleWorkspaceActionParams, context, actionId, ruleId, logger);
                     break;
-                case (int)RuleActionCode.SynchronizeUsersWithMicrosoftGraph:
+                case (int)RuleActionTypeEnum.SynchronizeUsersWithMicrosoftGraph:
                     var synchronizeUsersWithMicrosoftGraphActionParams = JsonConvert.DeserializeObject<SynchronizeUsersWithMicrosoftGraphActionParams>(parameters);
                     ruleAction = new SynchronizeUsersWithMicrosoftGraphAction(synchronizeUsersWithMicrosoftGraphActionParams, context, actionId, ruleId, logger);
                     break;
-                case (int)RuleActionCode.SendSms:
+                case (int)RuleActionTypeEnum.SendSMS:
                     var sendSmsParams = JsonConvert.DeserializeObject<SendSMSActionParams>(parameters);
                     ruleAction = new SendSMSAction(subjectId, sendSmsParams, context);
                     break;
-                case (int)RuleActionCode.SendPortalMessage:
+                case (int)RuleActionTypeEnum.SendPortalMessage:
                     var sendPortalMessageParams = JsonConvert.DeserializeObject<SendPortalMessageActionParams>(parameters);
                     ruleAction = new SendPortalMessageAction(subjectId, sendPortalMessageParams, context);
                     break;
-                case (int)RuleActionCode.SetIssueStatus:
+                case (int)RuleActionTypeEnum.SetTicketStatus:
                     var setIssueStatusParams = JsonConvert.DeserializeObject<SetIssueStatusActionParams>(parameters);
                     // Issue actions get a new SystemCallingUserService, so changes are attributed
                     // to the system rather than to the injected userService.
                     ruleAction = new SetIssueStatusAction(subjectId, setIssueStatusParams, context, new SystemCallingUserService(), serviceProvider, ruleId, actionId);
                     break;
-                case (int)RuleActionCode.SetIssuePriority:
+                case (int)RuleActionTypeEnum.SetTicketPriority:
                     var setIssuePriorityParams = JsonConvert.DeserializeObject<SetIssuePriorityActionParams>(parameters);
                     ruleAction = new SetIssuePriorityAction(subjectId, setIssuePriorityParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.AddTags:
+                case (int)RuleActionTypeEnum.AddTagsToTicket:
                     var addTagsToIssueParams = JsonConvert.DeserializeObject<AddTagsToIssueActionParams>(parameters);
                     ruleAction = new AddTagsToIssueAction(subjectId, addTagsToIssueParams, context, userService, logger, mapper);
                     break;
-                case (int)RuleActionCode.SetIssueUrgency:
+                case (int)RuleActionTypeEnum.SetTicketUrgency:
                     var setIssueUrgencyParams = JsonConvert.DeserializeObject<SetIssueUrgencyActionParams>(parameters);
                     ruleAction = new SetIssueUrgencyAction(subjectId, setIssueUrgencyParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.SetIssueImpact:
+                case (int)RuleActionTypeEnum.SetTicketImpact:
                     var setIssueImpactParams = JsonConvert.DeserializeObject<IssueImpactActionParams>(parameters);
                     ruleAction = new SetIssueImpactAction(subjectId, setIssueImpactParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.AssignPersonList:
+                case (int)RuleActionTypeEnum.AssignPersonsToTicket:
                     var assignPersonListToIssueParams = JsonConvert.DeserializeObject<AssignPersonListToIssueActionParams>(parameters);
                     // The watcher-list code further below builds the same action type with the
                     // same parameter type. The two codes differ only in the stored parameters.
                     ruleAction = new AssignPersonListToIssueAction(subjectId, assignPersonListToIssueParams, context, new SystemCallingUserService(), serviceProvider, true, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.RemoveAssigneePersons:
+                case (int)RuleActionTypeEnum.RemoveAssigneePersonsFromTicket:
                     var removeAssigneePersonsFromIssueParams = JsonConvert.DeserializeObject<RemoveAssigneePersonsFromIssueActionParams>(parameters);
                     ruleAction = new RemoveAssigneePersonsFromIssueAction(subjectId, removeAssigneePersonsFromIssueParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.AssignAssigneeGroup:
+                case (int)RuleActionTypeEnum.AssignAssigneeGroupToTicket:
                     var assignAssigneeGroupToIssueParams = JsonConvert.DeserializeObject<AssignAssigneeGroupToIssueActionParams>(parameters);
-                    ruleAction = new AssignAssigneeGroupToIssueAction(subjectId, assignAssigneeGroupToIssueParams, context, new SystemCallingUserService(), serviceProvider, notifyUsers: true);
+                    ruleAction = new AssignAssigneeGroupToIssueAction(subjectId, assignAssigneeGroupToIssueParams, context, new SystemCallingUserService(), serviceProvider, triggerRuleEvent: true);
                     break;
-				case (int)RuleActionCode.AssignAssigneeGroupAndPerson:
+				case (int)RuleActionTypeEnum.AssignAssigneeGroupAndPersonToTicket:
 					var assignAssigneeGroupAndPersonToIssueActionParams = JsonConvert.DeserializeObject<AssignAssigneeGroupAndPersonToIssueActionParams>(parameters);
-                    ruleAction = new AssignAssigneeGroupAndPersonToIssueAction(subjectId, assignAssigneeGroupAndPersonToIssueActionParams, context, new SystemCallingUserService(), serviceProvider, notifyUsers: true);
+                    ruleAction = new AssignAssigneeGroupAndPersonToIssueAction(subjectId, assignAssigneeGroupAndPersonToIssueActionParams, context, new SystemCallingUserService(), serviceProvider, invoke: true);
 					break;
-                case (int)RuleActionCode.AssignOrganizationList:
+                case (int)RuleActionTypeEnum.AssignOrganizationsToTicket:
                     var assignOrganizationListToIssueParams = JsonConvert.DeserializeObject<AssignOrganizationListToIssueActionParams>(parameters);
                     ruleAction = new AssignOrganizationListToIssueAction(subjectId, assignOrganizationListToIssueParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.AddComment:
+                case (int)RuleActionTypeEnum.AddCommentToTicket:
                     var addCommentToIssueParams = JsonConvert.DeserializeObject<AddCommentToIssueActionParams>(parameters);
                     ruleAction = new AddCommentToIssueAction(subjectId, addCommentToIssueParams, context, serviceProvider, ruleId, actionId);
                     break;
-                case (int)RuleActionCode.AddIssue:
+                case (int)RuleActionTypeEnum.AddTicket:
                     var addIssueParams = JsonConvert.DeserializeObject<AddIssueActionParams>(parameters);
                     ruleAction = new AddIssueAction(subjectId, addIssueParams, context, new SystemCallingUserService(), serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.CloseIssue:
+                case (int)RuleActionTypeEnum.CloseTicket:
                     var closeIssueParams = JsonConvert.DeserializeObject<CloseIssueActionParams>(parameters);
                     ruleAction = new CloseIssueAction(subjectId, closeIssueParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.CloseAllIssueSubIssuesActionParams:
+                case (int)RuleActionTypeEnum.CloseAllTicketSubIssues:
                     var closeAllIssueSubIssuesParams = JsonConvert.DeserializeObject<CloseAllIssueSubIssuesActionParams>(parameters);
                     ruleAction = new CloseAllIssueSubIssuesAction(subjectId, closeAllIssueSubIssuesParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.ResumeIssue:
+                case (int)RuleActionTypeEnum.ResumeTicket:
                     var resumeIssueParams = JsonConvert.DeserializeObject<ResumeIssueActionParams>(parameters);
                     ruleAction = new ResumeIssueAction(subjectId, resumeIssueParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.SetIssueCategory:
+                case (int)RuleActionTypeEnum.SetTicketCategory:
                     var setIssueCategoryParams = JsonConvert.DeserializeObject<SetIssueCategoryActionParams>(parameters);
                     ruleAction = new SetIssueCategoryAction(subjectId, setIssueCategoryParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.SetAssetState:
+                case (int)RuleActionTypeEnum.SetAssetState:
                     var setAssetStateParams = JsonConvert.DeserializeObject<SetAssetStateActionParams>(parameters);
                     ruleAction = new SetAssetStateAction(subjectId, setAssetStateParams, context, userService);
                     break;
-                case (int)RuleActionCode.ConfirmIssue:
+                case (int)RuleActionTypeEnum.ConfirmTicket:
                     var confirmIssueParams = JsonConvert.DeserializeObject<ConfirmIssueActionParams>(parameters);
                     ruleAction = new ConfirmIssueAction(subjectId, confirmIssueParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.CreateCIRelation:
+                case (int)RuleActionTypeEnum.CreateCIRelation:
                     var createCIRelationParams = JsonConvert.DeserializeObject<CIRelationActionParams>(parameters);
                     ruleAction = new CreateCIRelationAction(subjectId, createCIRelationParams, context, serviceProvider);
                     break;
-                case (int)RuleActionCode.AssignAssetsToIssue:
+                case (int)RuleActionTypeEnum.AssignAssetsToTicket:
                     var assignAssetsParams = JsonConvert.DeserializeObject<AssignAssetsToIssueActionParams>(parameters);
                     ruleAction = new AssignAssetsToIssueAction(subjectId, assignAssetsParams, context);
                     break;
-                case (int)RuleActionCode.AssignConfigurationItemsToIssue:
+                case (int)RuleActionTypeEnum.AssignCIsToTicket:
                     var assignConfigurationItemsParams = JsonConvert.DeserializeObject<AssignConfigurationItemsToIssueActionParams>(parameters);
                     ruleAction = new AssignConfigurationItemsToIssueAction(subjectId, assignConfigurationItemsParams, context);
                     break;
-                case (int)RuleActionCode.IssueHttpRequestAction:
+                case (int)RuleActionTypeEnum.TicketHttpRequest:
                     var issueHttpRequestParams = JsonConvert.DeserializeObject<IssueHttpRequestActionParams>(parameters);
                     // Services are resolved per call with GetService, so an unregistered
                     // IHttpClientFactory or IServer is passed in as null.
                     ruleAction = new IssueHttpRequestAction(subjectId, issueHttpRequestParams, context, actionId, ruleId, serviceProvider.GetService<IHttpClientFactory>(), logger, serviceProvider.GetService<IServer>(), serviceProvider);
                     break;
-                case (int)RuleActionCode.AssignTasksToIssue:
+                case (int)RuleActionTypeEnum.AssignTasksToTicket:
                     var assignTaskParams = JsonConvert.DeserializeObject<AssignTasksToIssueActionParams>(parameters);
                     ruleAction = new AssignTasksToIssueAction(subjectId, assignTaskParams, context);
                     break;
-                case (int)RuleActionCode.SendEmailAssetAction:
+                case (int)RuleActionTypeEnum.SendAssetEmail:
                     var sendEmailAssetParams = JsonConvert.DeserializeObject<SendEmailAssetActionParams>(parameters);
                     ruleAction = new SendEmailAssetAction(subjectId, sendEmailAssetParams, context, logger, serviceProvider);
                     break;
-                case (int)RuleActionCode.SendEmailCIRelationAction:
+                case (int)RuleActionTypeEnum.SendCIRelationEmail:
                     var sendEmailCIRelationParams = JsonConvert.DeserializeObject<SendEmailCIRelationActionParams>(parameters);
                     ruleAction = new SendEmailCIRelationAction(subjectId, sendEmailCIRelationParams, context);
                     break;
-                case (int)RuleActionCode.SendEmailCIAction:
+                case (int)RuleActionTypeEnum.SendEmailCI:
                     var sendEmailCIParams = JsonConvert.DeserializeObject<SendEmailCIActionParams>(parameters);
                     ruleAction = new SendEmailCIAction(subjectId, sendEmailCIParams, context);
                     break;
-                case (int)RuleActionCode.SendDocumentEmailAction:
+                case (int)RuleActionTypeEnum.SendDocumentEmail:
                     var sendDocumentEmailParams = JsonConvert.DeserializeObject<SendDocumentEmailActionParams>(parameters);
                     ruleAction = new SendDocumentEmailAction(subjectId, sendDocumentEmailParams, context);
                     break;
-                case (int)RuleActionCode.SendDocumentSMS:
+                case (int)RuleActionTypeEnum.SendDocumentSMS:
                     var sendDocumentSMSParams = JsonConvert.DeserializeObject<SendDocumentSMSActionParams>(parameters);
                     ruleAction = new SendDocumentSMSAction(subjectId, sendDocumentSMSParams, context);
                     break;
-                case (int)RuleActionCode.SetDocumentColor:
+                case (int)RuleActionTypeEnum.SetDocumentColor:
                     var setColorRelatedDocumentsParams = JsonConvert.DeserializeObject<SetDocumentColorActionParams>(parameters);
                     ruleAction = new SetDocumentColorAction(subjectId, setColorRelatedDocumentsParams, context, userService, serviceProvider);
                     break;
-                case (int)RuleActionCode.GenerateIssueProtocol:
+                case (int)RuleActionTypeEnum.GenerateTicketProtocol:
                     var generateIssueProtocolParams = JsonConvert.DeserializeObject<GenerateIssueProtocolActionParams>(parameters);
                     ruleAction = new GenerateIssueProtocolAction(subjectId, generateIssueProtocolParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.AssignWatcherPersonList:
+                case (int)RuleActionTypeEnum.AssignObserversToTicket:
                     // Same action type and parameter type as AssignPersonList above. Nothing here
                     // marks the persons as watchers except what the parameters carry.
                     var assignObserverPersonListToIssueParams = JsonConvert.DeserializeObject<AssignPersonListToIssueActionParams>(parameters);
                     ruleAction = new AssignPersonListToIssueAction(subjectId, assignObserverPersonListToIssueParams, context, new SystemCallingUserService(), serviceProvider, true, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.RemoveWatcherPersons:
+                case (int)RuleActionTypeEnum.RemoveObserversFromTicket:
                     var removeObserversFromIssueParams = JsonConvert.DeserializeObject<RemoveObserversFromIssueActionParams>(parameters);
                     ruleAction = new RemoveObserversFromIssueAction(subjectId, removeObserversFromIssueParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.CopyReporterAttributes:
+                case (int)RuleActionTypeEnum.CopyReporterAttributesToTicket:
                     var copyReporterAttributesParams = JsonConvert.DeserializeObject<CopyReporterAttributesToIssueActionParams>(parameters);
                     ruleAction = new CopyReporterAttributesToIssueAction(subjectId, copyReporterAttributesParams, context);
                     break;
-                case (int)RuleActionCode.SetIssueMailboxConfiguration:
+                case (int)RuleActionTypeEnum.SetTicketMailboxConfiguration:
                     var setIssueMailboxConfigurationParams = JsonConvert.DeserializeObject<SetIssueMailboxConfigurationActionParams>(parameters);
                     ruleAction = new SetIssueMailboxConfigurationAction(subjectId, setIssueMailboxConfigurationParams, context, userService);
                     break;
-                case (int)RuleActionCode.AddUserToDomain:
+                case (int)RuleActionTypeEnum.AddUserToDomain:
                     var addUserToDomainParams = JsonConvert.DeserializeObject<AddUserToDomainActionParams>(parameters);
                     ruleAction = new AddUserToDomainAction(subjectId, addUserToDomainParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.AddUserToDomainGroup:
+                case (int)RuleActionTypeEnum.AddUserToDomainGroup:
                     var addUserToDomainGroupParams = JsonConvert.DeserializeObject<AddUserToDomainGroupActionParams>(parameters);
                     ruleAction = new AddUserToDomainGroupAction(subjectId, addUserToDomainGroupParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.AddUserToDomainGroupBasedOnCIRelation:
+                case (int)RuleActionTypeEnum.AddUserToDomainGroupBasedOnCIRelation:
                     var addUserToDomainGroupBasedOnCIRelationParams = JsonConvert.DeserializeObject<AddUserToDomainGroupBasedOnCIRelationActionParams>(parameters);
                     ruleAction = new AddUserToDomainGroupBasedOnCIRelationAction(subjectId, addUserToDomainGroupBasedOnCIRelationParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.AddPersonAbsenceBasedOnIssue:
+                case (int)RuleActionTypeEnum.AddPersonAbsenceBasedOnIssue:
                     var addPersonAbsenceBasedOnIssueParams = JsonConvert.DeserializeObject<AddPersonAbsenceBasedOnIssueActionParams>(parameters);
                     ruleAction = new AddPersonAbsenceBasedOnIssueAction(subjectId, addPersonAbsenceBasedOnIssueParams, context, new SystemCallingUserService());
                     break;
-                case (int)RuleActionCode.RemoveUserFromDomainGroup:
+                case (int)RuleActionTypeEnum.RemoveUserFromDomainGroup:
                     var removeUserFromDomainGroupParams = JsonConvert.DeserializeObject<RemoveUserFromDomainGroupActionParams>(parameters);
                     ruleAction = new RemoveUserFromDomainGroupAction(subjectId, removeUserFromDomainGroupParams, context, logger);
                     break;
-                case (int)RuleActionCode.RemoveUserFromDomainGroupBasedOnCIRelation:
+                case (int)RuleActionTypeEnum.RemoveUserFromDomainGroupBasedOnCIRelation:
                     var removeUserFromDomainGroupBasedOnCIRelationParams = JsonConvert.DeserializeObject<RemoveUserFromDomainGroupBasedOnCIRelationActionParams>(parameters);
                     ruleAction = new RemoveUserFromDomainGroupBasedOnCIRelationAction(subjectId, removeUserFromDomainGroupBasedOnCIRelationParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.GrantMailboxPermissionsForUser:
+                case (int)RuleActionTypeEnum.GrantMailboxPermissionsForUser:
                     var grantMailboxPermissionsForUserParams = JsonConvert.DeserializeObject<GrantMailboxPermissionsForUserActionParams>(parameters);
                     ruleAction = new GrantMailboxPermissionsForUserAction(subjectId, grantMailboxPermissionsForUserParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.AssignObserverGroupToIssueAction:
+                case (int)RuleActionTypeEnum.AssignObserverGroupToTicket:
                     var assignObserverGroupToIssueParams = JsonConvert.DeserializeObject<AssignObserverGroupToIssueActionParams>(parameters);
                     ruleAction = new AssignObserverGroupToIssueAction(subjectId, assignObserverGroupToIssueParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.RemoveObserverGroupFromIssueAction:
+                case (int)RuleActionTypeEnum.RemoveObserverGroupFromTicket:
                     var removeObserverGroupFromIssueParams = JsonConvert.DeserializeObject<RemoveObserverGroupFromIssueActionParams>(parameters);
                     ruleAction = new RemoveObserverGroupFromIssueAction(subjectId, removeObserverGroupFromIssueParams, context, userService);
                     break;
-                case (int)RuleActionCode.SetIssueTypeAction:
+                case (int)RuleActionTypeEnum.SetTicketType:
                     var setIssueTypeParams = JsonConvert.DeserializeObject<SetIssueTypeActionParams>(parameters);
                     ruleAction = new SetIssueTypeAction(subjectId, setIssueTypeParams, context, userService);
                     break;
-                case (int)RuleActionCode.UpdateIssueSubject:
+                case (int)RuleActionTypeEnum.UpdateTicketSubject:
                     var updateIssueSubjectParams = JsonConvert.DeserializeObject<UpdateIssueSubjectActionParams>(parameters);
                     ruleAction = new UpdateIssueSubjectAction(subjectId, updateIssueSubjectParams, context, userService);
                     break;
-                case (int)RuleActionCode.UpdateIssueDescriptionAction:
+                case (int)RuleActionTypeEnum.UpdateTicketDescription:
                     var updateIssueDescriptionParams = JsonConvert.DeserializeObject<UpdateIssueDescriptionActionParams>(parameters);
                     ruleAction = new UpdateIssueDescriptionAction(subjectId, updateIssueDescriptionParams, context, userService);
                     break;
-                case (int)RuleActionCode.AddIssueApprovalActionParams:
+                case (int)RuleActionTypeEnum.AddTicketApproval:
                     var addIssueApprovalActionParams = JsonConvert.DeserializeObject<AddIssueApprovalActionParams>(parameters);
                     ruleAction = new AddIssueApprovalAction(subjectId, addIssueApprovalActionParams, context, new SystemCallingUserService(), serviceProvider, ruleId, actionId);
                     break;
-                case (int)RuleActionCode.RemoveCIRelationAction:
+                case (int)RuleActionTypeEnum.RemoveCIRelation:
                     var removeCIRelationParams = JsonConvert.DeserializeObject<RemoveCIRelationActionParams>(parameters);
                     ruleAction = new RemoveCIRelationAction(subjectId, removeCIRelationParams, context, serviceProvider);
                     break;
-                case (int)RuleActionCode.UpdateCIRelationAction:
+                case (int)RuleActionTypeEnum.UpdateCIRelation:
                     // Shares the parameter type with CreateCIRelation, so one stored JSON shape
                     // serves both the create and update codes.
                     var updateCIRelationParams = JsonConvert.DeserializeObject<CIRelationActionParams>(parameters);
                     ruleAction = new UpdateCIRelationAction(subjectId, updateCIRelationParams, context, serviceProvider);
                     break;
-                case (int)RuleActionCode.ImportPersonAbsencesAction:
+                case (int)RuleActionTypeEnum.ImportPersonAbsences:
                     var importPersonAbsences = JsonConvert.DeserializeObject<ImportPersonAbsencesActionParams>(parameters);
                     ruleAction = new ImportPersonAbsencesAction(importPersonAbsences, context, logger);
                     break;
-                case (int)RuleActionCode.SetAssetOrganizationalStructureAction:
+                case (int)RuleActionTypeEnum.SetAssetOrganizationalStructure:
                     var setAssetOrganizationalStructure = JsonConvert.DeserializeObject<SetAssetOrganizationalStructureActionParams>(parameters);
                     ruleAction = new SetAssetOrganizationalStructureAction(subjectId, setAssetOrganizationalStructure, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.SetAssetLocationStructureAction:
+                case (int)RuleActionTypeEnum.SetAssetLocationStructure:
                     var setAssetLocationStructure = JsonConvert.DeserializeObject<SetAssetLocationStructureActionParams>(parameters);
                     ruleAction = new SetAssetLocationStructureAction(subjectId, setAssetLocationStructure, context, new SystemCallingUserService(), serviceProvider);
                     break;
                 // No parameters are read for this code, and the parameters string is ignored.
-                case (int)RuleActionCode.RemoveAssetOrganizationalStructureAction:
+                case (int)RuleActionTypeEnum.RemoveAssetOrganizationalStructure:
                     ruleAction = new RemoveAssetOrganizationalStructureAction(subjectId, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.RemoveAssetLocationStructureAction:
+                case (int)RuleActionTypeEnum.RemoveAssetLocationStructure:
                     ruleAction = new RemoveAssetLocationStructureAction(subjectId, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.SetAssetDictionaryAttributeValueAction:
+                case (int)RuleActionTypeEnum.SetAssetDictionaryAttributeValue:
                     var setAssetDictParams = JsonConvert.DeserializeObject<SetAssetDictionaryAttributeValueActionParams>(parameters);
                     ruleAction = new SetAssetDictionaryAttributeValueAction(subjectId, setAssetDictParams, context);
                     break;
-                case (int)RuleActionCode.AssignUsedByToAssetAction:
+                case (int)RuleActionTypeEnum.AssignAssetUser:
                     var assignUsedByParams = JsonConvert.DeserializeObject<AssignUsedByToAssetActionParams>(parameters);
                     ruleAction = new AssignUsedByToAssetAction(subjectId, assignUsedByParams, context, serviceProvider);
                     break;
-                case (int)RuleActionCode.AssignManagedByToAssetAction:
+                case (int)RuleActionTypeEnum.AssignAssetManager:
                     var assignManagedByParams = JsonConvert.DeserializeObject<AssignManagedByToAssetActionParams>(parameters);
                     ruleAction = new AssignManagedByToAssetAction(subjectId, assignManagedByParams, context, serviceProvider);
                     break;
-                case (int)RuleActionCode.AssignUsedByAndManagedByToAssetAction:
+                case (int)RuleActionTypeEnum.AssignAssetUserAndManager:
                     var assignUsedByAndManagedByParams = JsonConvert.DeserializeObject<AssignUsedByAndManagedByToAssetActionParams>(parameters);
                     ruleAction = new AssignUsedByAndManagedByToAssetAction(subjectId, assignUsedByAndManagedByParams, context, serviceProvider);
                     break;
-                case (int)RuleActionCode.SetIssueCommunicationChannelAction:
+                case (int)RuleActionTypeEnum.SetTicketCommunicationChannel:
                     var issueCommunicationChannelParams = JsonConvert.DeserializeObject<SetIssueCommunicationChannelActionParams>(parameters);
                     ruleAction = new SetIssueCommunicationChannelAction(subjectId, issueCommunicationChannelParams, context, userService);
                     break;
-                case (int)RuleActionCode.DellWarrantyEndDateUpdateAction:
+                case (int)RuleActionTypeEnum.DellWarrantyEndDateUpdate:
                     var dellWarrantyEndDateParams = JsonConvert.DeserializeObject<DellWarrantyEndDateUpdateActionParams>(parameters);
                     ruleAction = new DellWarrantyEndDateUpdateAction(dellWarrantyEndDateParams, context);
                     break;
-                case (int)RuleActionCode.EZDUsersSynchronizationAction:
+                case (int)RuleActionTypeEnum.EZDUsersSynchronizationAction:
                     var eZDUsersSynchronizationActionParams = JsonConvert.DeserializeObject<EZDUsersSynchronizationActionParams>(parameters);
                     ruleAction = new EZDUsersSynchronizationAction(eZDUsersSynchronizationActionParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.AddIssueAuthorToMailFilterAction:
+                case (int)RuleActionTypeEnum.AddTicketAuthorToMailFilter:
                     var addIssueAuthorToMailFilterParams = JsonConvert.DeserializeObject<AddIssueAuthorToMailFilterActionParams>(parameters);
                     ruleAction = new AddIssueAuthorToMailFilterAction(subjectId, addIssueAuthorToMailFilterParams, context, logger);
                     break;
-                case (int)RuleActionCode.AddPersonAccessPermissionListToIssueAction:
+                case (int)RuleActionTypeEnum.AddPersonAccessPermissionListToTicket:
                     var addPersonAccessPermissionListToIssueParams = JsonConvert.DeserializeObject<AddPersonAccessPermissionListToIssueActionParams>(parameters);
                     ruleAction = new AddPersonAccessPermissionListToIssueAction(subjectId, addPersonAccessPermissionListToIssueParams, context);
                     break;
-                case (int)RuleActionCode.AddAccessPermissionListToIssueBasedOnPermissionGroup:
+                case (int)RuleActionTypeEnum.AddAccessPermissionListToTicketBasedOnPermissionGroup:
                     var addAccessPermissionListToIssueBasedOnPermissionGroupParams = JsonConvert.DeserializeObject<AddAccessPermissionListToIssueBasedOnPermissionGroupParams>(parameters);
                     ruleAction = new AddAccessPermissionListToIssueBasedOnPermissionGroupAction(subjectId, addAccessPermissionListToIssueBasedOnPermissionGroupParams, context);
                     break;
-                case (int)RuleActionCode.SynchronizeWithDomainAction:
+                case (int)RuleActionTypeEnum.SynchronizeWithDomain:
                     var synchronizeWithDomainParams = JsonConvert.DeserializeObject<SynchronizeWithDomainActionParams>(parameters);
                     ruleAction = new SynchronizeWithDomainAction(subjectId, synchronizeWithDomainParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.SetAssetBitAttributeValueAction:
+                case (int)RuleActionTypeEnum.SetAssetBitAttributeValue:
                     var setAssetBitAtributeValue = JsonConvert.DeserializeObject<SetAssetBitAttributeValueActionParams>(parameters);
                     ruleAction = new SetAssetBitAttributeValueAction(subjectId, setAssetBitAtributeValue, context);
                     break;
-                case (int)RuleActionCode.ELRENOSendSecurityIncidentRegisterAction:
+                case (int)RuleActionTypeEnum.ELRENOSendSecurityIncidentRegister:
                     var elrenoSendSecurityIncidentRegisterParams = JsonConvert.DeserializeObject<ELRENOSendSecurityIncidentRegisterActionParams>(parameters);
                     ruleAction = new ELRENOSendSecurityIncidentRegisterAction(elrenoSendSecurityIncidentRegisterParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ELRENOSendEnovaReportAction:
+                case (int)RuleActionTypeEnum.ELRENOSendEnovaReport:
                     var elrenoSendEnovaReportParams = JsonConvert.DeserializeObject<ELRENOSendEnovaReportActionParams>(parameters);
                     ruleAction = new ELRENOSendEnovaReportAction(elrenoSendEnovaReportParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.MiveLinOracleUserSynchronizationAction:
+                case (int)RuleActionTypeEnum.MiveLinImportUsersFromExternalDb:
                     var miveLinOracleUserSynchronizationActionParams = JsonConvert.DeserializeObject<MiveLinOracleUserSynchronizationActionParams>(parameters);
                     ruleAction = new MiveLinOracleUserSynchronizationAction(miveLinOracleUserSynchronizationActionParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ImportUsersFromDeveloperSystemAction:
+                case (int)RuleActionTypeEnum.ImportUsersFromDeveloperSystem:
                     var importUsersFromDeveloperSystemActionParams = JsonConvert.DeserializeObject<ImportUsersFromDeveloperSystemActionParams>(parameters);
                     ruleAction = new ImportUsersFromDeveloperSystemAction(importUsersFromDeveloperSystemActionParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.EdenUsersSynchronizationAction:
+                case (int)RuleActionTypeEnum.EdenUsersSynchronization:
                     var edenUsersSynchronizationActionParams = JsonConvert.DeserializeObject<EdenUsersSynchronizationActionParams>(parameters);
                     ruleAction = new EdenUsersSynchronizationAction(edenUsersSynchronizationActionParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.TryAssignWorkflowToIssue:
+                case (int)RuleActionTypeEnum.TryAssignWorkflowToTicket:
                     ruleAction = new TryAssignWorkflowToIssueAction(subjectId, context, serviceProvider);
                     break;
-                case (int)RuleActionCode.DispatchTicketToSubTicketsByConfigurationItemsAction:
+                case (int)RuleActionTypeEnum.DispatchTicketToSubTicketsByConfigurationItems:
                     ruleAction = new DispatchTicketToSubTicketsByConfigurationItemsAction(subjectId, context, new SystemCallingUserService(), serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.SetIssueDictionaryAttributeValueAction:
+                case (int)RuleActionTypeEnum.SetIssueDictionaryAttributeValue:
                     var setIssueDictParams = JsonConvert.DeserializeObject<SetIssueDictionaryAttributeValueActionParams>(parameters);
                     ruleAction = new SetIssueDictionaryAttributeValueAction(subjectId, setIssueDictParams, context);
                     break;
-                case (int)RuleActionCode.SetIssueRelatedAssetsStateAction:
+                case (int)RuleActionTypeEnum.SetIssueRelatedAssetsState:
                     var setIssueRelatedAssetsStateParams = JsonConvert.DeserializeObject<SetIssueRelatedAssetsStateActionParams>(parameters);
                     ruleAction = new SetIssueRelatedAssetsStateAction(subjectId, setIssueRelatedAssetsStateParams, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionCode.LiquidateAssetAction:
+                case (int)RuleActionTypeEnum.LiquidateAsset:
                     var liquidateAssetParams = JsonConvert.DeserializeObject<LiquidateAssetActionParams>(parameters);
                     ruleAction = new LiquidateAssetAction(subjectId, liquidateAssetParams, context, serviceProvider);
                     break;
-                case (int)RuleActionCode.ArchiveAssetAction:
+                case (int)RuleActionTypeEnum.ArchiveAsset:
                     var archiveAssetAction = JsonConvert.DeserializeObject<ArchiveAssetActionParams>(parameters);
                     ruleAction = new ArchiveAssetAction(subjectId, archiveAssetAction, context, serviceProvider);
                     break;
-                case (int)RuleActionCode.AssignPersonToAssetsBasedOnIssueAction:
+                case (int)RuleActionTypeEnum.AssignPersonToAssetsBasedOnIssue:
                     var assignPersonToAssetsParams = JsonConvert.DeserializeObject<AssignPersonToAssetsBasedOnIssueActionParams>(parameters);
                     ruleAction = new AssignPersonToAssetsBasedOnIssueAction(subjectId, assignPersonToAssetsParams, context, serviceProvider, userService, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ReturnAssetsFromPersonBasedOnIssueAction:
+                case (int)RuleActionTypeEnum.ReturnAssetsFromPersonBasedOnIssue:
                     var returnAssetsFromPersonParams = JsonConvert.DeserializeObject<ReturnAssetsFromPersonBasedOnIssueActionParams>(parameters);
                     ruleAction = new ReturnAssetsFromPersonBasedOnIssueAction(subjectId, returnAssetsFromPersonParams, context, serviceProvider, userService, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.PelbefenTransferIssueCommentAction:
+                case (int)RuleActionTypeEnum.PelbefenTransferIssueComment:
                     var pelbefenTransferIssueCommentParams = JsonConvert.DeserializeObject<PelbefenTransferIssueCommentActionParams>(parameters);
                     ruleAction = new PelbefenTransferIssueCommentAction(subjectId, pelbefenTransferIssueCommentParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.PelbefenTransferIssueAction:
+                case (int)RuleActionTypeEnum.PelbefenTransferIssue:
                     var pelbefenTransferIssueParams = JsonConvert.DeserializeObject<PelbefenTransferIssueActionParams>(parameters);
                     ruleAction = new PelbefenTransferIssueAction(subjectId, pelbefenTransferIssueParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.GitLabGetProjectsAction:
+                case (int)RuleActionTypeEnum.GitLabGetProjects:
                     var gitLabGetProjectParams = JsonConvert.DeserializeObject<GitLabGetProjectsActionParams>(parameters);
                     ruleAction = new GitLabGetProjectsAction(subjectId, gitLabGetProjectParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ALNEBEXOracleAssetDataSynchronizationAction:
+                case (int)RuleActionTypeEnum.ALNEBEXOracleAssetDataSynchronization:
                     var alneBexOracleAssetDataSynchronizationActionParams = JsonConvert.DeserializeObject<ALNEBEXOracleAssetDataSynchronizationActionParams>(parameters);
                     ruleAction = new ALNEBEXOracleAssetDataSynchronizationAction(alneBexOracleAssetDataSynchronizationActionParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.SetIssueRelatedKBPostStatusAction:
+                case (int)RuleActionTypeEnum.SetIssueRelatedKnowledgeBasePostStatus:
                     var setIssueRelKBPostStatusActionParams = JsonConvert.DeserializeObject<SetIssueRelatedKnowledgeBasePostStatusActionParams>(parameters);
                     ruleAction = new SetIssueRelatedKnowledgeBasePostStatusAction(subjectId, setIssueRelKBPostStatusActionParams, context, userService, serviceProvider);
                     break;
-                case (int)RuleActionCode.SetOrganizationToRelatedAssetsAction:
+                case (int)RuleActionTypeEnum.SetOrganizationToRelatedAssets:
                     var setOrganizationToRelatedAssetsParams = JsonConvert.DeserializeObject<SetOrganizationToRelatedAssetsParams>(parameters);
                     ruleAction = new SetOrganizationToRelatedAssetsAction(subjectId, setOrganizationToRelatedAssetsParams, context, userService, serviceProvider);
                     break;
-                case (int)RuleActionCode.AddIssueWorkTimeAction:
+                case (int)RuleActionTypeEnum.AddIssueWorkTime:
                     var addIssueWorkTimeActionParams = JsonConvert.DeserializeObject<AddIssueWorkTimeActionParams>(parameters);
                     ruleAction = new AddIssueWorkTimeAction(subjectId, addIssueWorkTimeActionParams, context, userService, serviceProvider);
                     break;
-                case (int)RuleActionCode.JiraSynchronizeDataAction:
+                case (int)RuleActionTypeEnum.JiraSynchronizeData:
                     var jiraSynchronizeDataActionParams = JsonConvert.DeserializeObject<JiraSynchronizeDataParams>(parameters);
                     ruleAction = new JiraSynchronizeDataAction(subjectId, jiraSynchronizeDataActionParams, context, userService, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.VeltatiaSetIssueLocationAction:
+                case (int)RuleActionTypeEnum.VeltatiaSetIssueLocation:
                     ruleAction = new VeltatiaSetIssueLocationAction(subjectId, context, userService, serviceProvider);
                     break;
-                case (int)RuleActionCode.VeltatiaSetIssueInventoryNumberAction:
+                case (int)RuleActionTypeEnum.VeltatiaSetIssueInventoryNumber:
                     ruleAction = new VeltatiaSetIssueInventoryNumberAction(subjectId, context, userService, serviceProvider);
                     break;
-                case (int)RuleActionCode.SetDocumentStatusAction:
+                case (int)RuleActionTypeEnum.SetDocumentStatus:
                     var setDocumentStatusParams = JsonConvert.DeserializeObject<SetDocumentStatusActionParams>(parameters);
                     ruleAction = new SetDocumentStatusAction(subjectId, setDocumentStatusParams, context, serviceProvider, userService);
                     break;
-                case (int)RuleActionCode.AddWorflowStageActionToIssueAction:
+                case (int)RuleActionTypeEnum.AddWorflowStageActionToIssue:
                     var addWorkflowStageParams = JsonConvert.DeserializeObject<AddWorflowStageActionToIssueActionParams>(parameters);
                     ruleAction = new AddWorflowStageActionToIssueAction(subjectId, addWorkflowStageParams, context, serviceProvider);
                     break;
-                case (int)RuleActionCode.GenerateIssueRelatedPersonProtocolAction:
+                case (int)RuleActionTypeEnum.GenerateIssueRelatedPersonProtocol:
                     var generateIssueRelPersonProtocolParams = JsonConvert.DeserializeObject<GenerateIssueRelatedPersonProtocolActionParams>(parameters);
                     ruleAction = new GenerateIssueRelatedPersonProtocolAction(subjectId, generateIssueRelPersonProtocolParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.SetIssueChangeNumberAction:
+                case (int)RuleActionTypeEnum.SetIssueChangeNumber:
                     var setIssueChangeNumberParams = JsonConvert.DeserializeObject<SetIssueChangeNumberActionParams>(parameters);
                     ruleAction = new SetIssueChangeNumberAction(subjectId, setIssueChangeNumberParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.SetIssueReporterAction:
+                case (int)RuleActionTypeEnum.SetIssueReporter:
                     var setIssueReporterParams = JsonConvert.DeserializeObject<SetIssueReporterActionParams>(parameters);
                     ruleAction = new SetIssueReporterAction(subjectId, setIssueReporterParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.SetIssueReporterOrganizationAction:
+                case (int)RuleActionTypeEnum.SetIssueReporterOrganization:
                     var setIssueReporterOrgParams = JsonConvert.DeserializeObject<SetIssueReporterOrganizationActionParams>(parameters);
                     ruleAction = new SetIssueReporterOrganizationAction(subjectId, setIssueReporterOrgParams, context, userService, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ArchiveIssueAction:
+                case (int)RuleActionTypeEnum.ArchiveIssue:
                     var archiveIssueActionParams = JsonConvert.DeserializeObject<ArchiveIssueActionParams>(parameters);
                     ruleAction = new ArchiveIssueAction(subjectId, archiveIssueActionParams, context, userService, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.SetIssueAttributesFromIssueContentAction:
+                case (int)RuleActionTypeEnum.SetAttributesFromIssueContent:
                     var setIssueAttributesActionParams = JsonConvert.DeserializeObject<SetIssueAttributesFromIssueContentActionParams>(parameters);
                     ruleAction = new SetIssueAttributesFromIssueContentAction(subjectId, setIssueAttributesActionParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.UpadateBaseVulnerabilitiesAction:
+                case (int)RuleActionTypeEnum.UpdateBaseVulnerabilities:
                     var upadateBaseVulnerabilitiesActionParams = JsonConvert.DeserializeObject<UpadateBaseVulnerabilitiesActionParams>(parameters);
                     // The cast requires a rule id. Queued entries for this code with a null
                     // RuleDefinitionId throw, and the action is recorded with Error status.
                     ruleAction = new UpadateBaseVulnerabilitiesAction(upadateBaseVulnerabilitiesActionParams, context, actionId, (Guid)ruleId);
                     break;
-                case (int)RuleActionCode.EvaluateSoftwareVulnerabilitiesAction:
+                case (int)RuleActionTypeEnum.EvaluateSoftwareVulnerabilities:
                     var evaluateSoftwareVulnerabilitiesActionParams = JsonConvert.DeserializeObject<EvaluateSoftwareVulnerabilitiesActionParams>(parameters);
                     // As above, a null rule id throws during construction, not during execution.
                     ruleAction = new EvaluateSoftwareVulnerabilitiesAction(evaluateSoftwareVulnerabilitiesActionParams, context, actionId, (Guid)ruleId);
                     break;
-                case (int)RuleActionCode.PelbefenSynchronizeDataAction:
+                case (int)RuleActionTypeEnum.PelbefenSynchronizeData:
                     var pelbefenSynchronizeDataActionParams = JsonConvert.DeserializeObject<PelbefenSynchronizeDataActionParams>(parameters);
-                    ruleAction = new PelbefenSynchronizeDataAction(pelbefenSynchronizeDataActionParams, context, serviceProvider, actionId, ruleId);
+                    ruleAction = new PelbefenSynchronizeDataAction(pelbefenSynchronizeDataActionParams, context, serviceProvider, actionId, ruleId, null);
                     break;
-                case (int)RuleActionCode.GalratorCIRelationSyncFromDbAction:
+                case (int)RuleActionTypeEnum.GalratorCIRelationSyncFromDb:
                     var sandanderCIRelationSyncFromDbParams = JsonConvert.DeserializeObject<GalratorCIRelationSyncFromDbParams>(parameters);
                     ruleAction = new GalratorCIRelationSyncFromDbAction(sandanderCIRelationSyncFromDbParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ObviTecDatabaseUserSynchronizationAction:
+                case (int)RuleActionTypeEnum.ObviTecImportUsersFromMSSQL:
                     var obviTecDatabaseUserSynchronizationActionParams = JsonConvert.DeserializeObject<ObviTecDatabaseUserSynchronizationActionParams>(parameters);
                     ruleAction = new ObviTecDatabaseUserSynchronizationAction(obviTecDatabaseUserSynchronizationActionParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.CancelIssueAction:
+                case (int)RuleActionTypeEnum.CancelIssue:
                     var cancelIssueActionParams = JsonConvert.DeserializeObject<CancelIssueActionParams>(parameters);
                     ruleAction = new CancelIssueAction(subjectId, cancelIssueActionParams, context, new SystemCallingUserService(), serviceProvider, ruleId, actionId);
                     break;
-                case (int)RuleActionCode.RestoreIssueAction:
+                case (int)RuleActionTypeEnum.RestoreIssue:
                     var restoreIssueActionParams = JsonConvert.DeserializeObject<RestoreIssueActionParams>(parameters);
                     ruleAction = new RestoreIssueAction(subjectId, restoreIssueActionParams, context, new SystemCallingUserService(), serviceProvider, ruleId, actionId);
                     break;
-                case (int)RuleActionCode.AddMantisIssueAction:
+                case (int)RuleActionTypeEnum.MantisAddIssue:
                     var addMantisIssueParams = JsonConvert.DeserializeObject<AddMantisIssueActionParams>(parameters);
                     ruleAction = new AddMantisIssueAction(subjectId, addMantisIssueParams, context, serviceProvider, actionId, ruleId);
                     break;
@@ -752,165 +752,165 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
             {
                 // The three ticket codes below all share one parameter type. The action class
                 // alone decides what is done with it.
-                case (int)RuleActionCode.SyvafenCreateNewTicketAction:
+                case (int)RuleActionTypeEnum.SyvafenCreateNewTicket:
                     var syvafenCreateNewTicketParams = JsonConvert.DeserializeObject<SyvafenActionParams>(parameters);
                     ruleAction = new SyvafenCreateNewTicketAction(subjectId, syvafenCreateNewTicketParams, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.SyvafenUpdateTicketAction:
+                case (int)RuleActionTypeEnum.SyvafenUpdateTicket:
                     var syvafenUpdateTicketParams = JsonConvert.DeserializeObject<SyvafenActionParams>(parameters);
                     ruleAction = new SyvafenUpdateTicketAction(subjectId, syvafenUpdateTicketParams, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.SyvafenAddCommentToTicketAction:
+                case (int)RuleActionTypeEnum.SyvafenAddCommentToTicket:
                     var syvafenAddCommentToTicketParams = JsonConvert.DeserializeObject<SyvafenActionParams>(parameters);
                     ruleAction = new SyvafenAddCommentToTicketAction(subjectId, syvafenAddCommentToTicketParams, context, actionId, ruleId);
                     break;
                 // All the workstation and resource codes that follow deserialize the same
                 // ITMActionParams.
-                case (int)RuleActionCode.ITMUpdatePersonToWorkstationAssignmentActionCode:
+                case (int)RuleActionTypeEnum.ITMUpdatePersonToWorkstationAssignment:
                     var itmUpdatePersonToWorkstationAssignment = JsonConvert.DeserializeObject<ITMActionParams>(parameters);
                     ruleAction = new ITMUpdatePersonToWorkstationAssignmentAction(subjectId, itmUpdatePersonToWorkstationAssignment, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ITMRemovePersonToWorkstationAssignmentActionCode:
+                case (int)RuleActionTypeEnum.ITMRemovePersonToWorkstationAssignment:
                     var itmRemovePersonToWorkstationAssignment = JsonConvert.DeserializeObject<ITMActionParams>(parameters);
                     ruleAction = new ITMRemovePersonToWorkstationAssignmentAction(subjectId, itmRemovePersonToWorkstationAssignment, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ITMAddOrUpdateWorkstationActionCode:
+                case (int)RuleActionTypeEnum.ITMAddOrUpdateWorkstation:
                     var itmAddOrUpdateWorkstation = JsonConvert.DeserializeObject<ITMActionParams>(parameters);
                     ruleAction = new ITMAddOrUpdateWorkstationAction(subjectId, itmAddOrUpdateWorkstation, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ITMAddOrUpdatePersonActionCode:
+                case (int)RuleActionTypeEnum.ITMAddOrUpdatePerson:
                     var itmAddOrUpdatePerson = JsonConvert.DeserializeObject<ITMActionParams>(parameters);
                     ruleAction = new ITMAddOrUpdatePersonAction(subjectId, itmAddOrUpdatePerson, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ITMAddOrUpdateOuActionCode:
+                case (int)RuleActionTypeEnum.ITMAddOrUpdateOu:
                     var itmAddOrUpdateOu = JsonConvert.DeserializeObject<ITMActionParams>(parameters);
                     ruleAction = new ITMAddOrUpdateOuAction(subjectId, itmAddOrUpdateOu, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ITMAddOrUpdateLocUnitActionCode:
+                case (int)RuleActionTypeEnum.ITMAddOrUpdateLocUnit:
                     var itmAddOrUpdateLocUnit = JsonConvert.DeserializeObject<ITMActionParams>(parameters);
                     ruleAction = new ITMAddOrUpdateLocUnitAction(subjectId, itmAddOrUpdateLocUnit, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ITMArchiveResourceActionCode:
+                case (int)RuleActionTypeEnum.ITMArchiveResource:
                     var itmArchiveResource = JsonConvert.DeserializeObject<ITMActionParams>(parameters);
                     ruleAction = new ITMArchiveResourceAction(subjectId, itmArchiveResource, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ITMLiquidateResourceActionCode:
+                case (int)RuleActionTypeEnum.ITMLiquidateResource:
                     var itmLiquidateResource = JsonConvert.DeserializeObject<ITMActionParams>(parameters);
                     ruleAction = new ITMLiquidateResourceAction(subjectId, itmLiquidateResource, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ITMLiquidateAgentActionCode:
+                case (int)RuleActionTypeEnum.ITMLiquidateAgent:
                     var itmLiquidateAgent = JsonConvert.DeserializeObject<ITMActionParams>(parameters);
                     ruleAction = new ITMLiquidateAgentAction(subjectId, itmLiquidateAgent, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ITMAddOrUpdateDomainPCActionCode:
+                case (int)RuleActionTypeEnum.ITMAddOrUpdateDomainPC:
                     var itmAddOrUpdateDomainPC = JsonConvert.DeserializeObject<ITMActionParams>(parameters);
                     ruleAction = new ITMAddOrUpdateDomainPCAction(subjectId, itmAddOrUpdateDomainPC, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ITMAddOrUpdateUserGroupActionCode:
+                case (int)RuleActionTypeEnum.ITMAddOrUpdateUserGroup:
                     var itmAddOrUpdateUserGroupAction = JsonConvert.DeserializeObject<ITMActionParams>(parameters);
                     ruleAction = new ITMAddOrUpdateUserGroupAction(subjectId, itmAddOrUpdateUserGroupAction, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ITMRemoveUnitActionCode:
+                case (int)RuleActionTypeEnum.ITMRemoveUnit:
                     var itmRemoveOU = JsonConvert.DeserializeObject<ITMActionParams>(parameters);
                     ruleAction = new ITMRemoveUnitAction(subjectId, itmRemoveOU, context, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.InstallProductsActionCode:
+                case (int)RuleActionTypeEnum.InstallProducts:
                     var installProductaParam = JsonConvert.DeserializeObject<InstallProductsActionParams>(parameters);
                     ruleAction = new InstallProductsAction(subjectId, installProductaParam, context, actionId, ruleId);
                     break;
                 // Several codes appear in both factories, such as user sync, domain and HTTP
                 // request. The queued WithResult flag decides which construction is used, so the
                 // two copies must be kept in step.
-                case (int)RuleActionCode.EZDUsersSynchronizationAction:
+                case (int)RuleActionTypeEnum.EZDUsersSynchronizationAction:
                     var edzSyncParams = JsonConvert.DeserializeObject<EZDUsersSynchronizationActionParams>(parameters);
                     ruleAction = new EZDUsersSynchronizationAction(edzSyncParams, context, serviceProvider, actionId, ruleId);
                     break;
                 // This uses AddUserToDomainAction as the code, while the other factory uses
                 // AddUserToDomain. A queued entry's code and WithResult flag must match the
                 // factory that lists it.
-                case (int)RuleActionCode.AddUserToDomainAction:
+                case (int)RuleActionTypeEnum.AddUserToDomain:
                     var addUserToDomainParams = JsonConvert.DeserializeObject<AddUserToDomainActionParams>(parameters);
                     ruleAction = new AddUserToDomainAction(subjectId, addUserToDomainParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.SynchronizeWithDomainAction:
+                case (int)RuleActionTypeEnum.SynchronizeWithDomain:
                     var synchronizeWithDomainParams = JsonConvert.DeserializeObject<SynchronizeWithDomainActionParams>(parameters);
                     ruleAction = new SynchronizeWithDomainAction(subjectId, synchronizeWithDomainParams, context, serviceProvider, actionId, ruleId);
                     break;
                 // With WithResult set, this code builds a Jira issue action from Jira parameters.
                 // Without it, the same code is handled by the other factory's AddIssue case only
                 // if the numeric values coincide.
-                case (int)RuleActionCode.AddIssueAction:
+                case (int)RuleActionTypeEnum.AddTicket:
                     var addIssueParams = JsonConvert.DeserializeObject<AddJiraIssueActionParams>(parameters);
                     // The fifth argument is passed as null for the Jira and AI actions here.
                     ruleAction = new AddJiraIssueAction(subjectId, addIssueParams, actionId, ruleId, null, context);
                     break;
-                case (int)RuleActionCode.AddJiraCommentAction:
+                case (int)RuleActionTypeEnum.AddJiraComment:
                     var addCommentParams = JsonConvert.DeserializeObject<AddJiraCommentActionParams>(parameters);
                     ruleAction = new AddJiraCommentAction(subjectId, addCommentParams, actionId, ruleId, null, context, serviceProvider);
                     break;
-                case (int)RuleActionCode.TransitionJiraIssueAction:
+                case (int)RuleActionTypeEnum.TransitionJiraTicket:
                     var transitionIssueParams = JsonConvert.DeserializeObject<TransitionJiraIssueActionParams>(parameters);
                     ruleAction = new TransitionJiraIssueAction(subjectId, transitionIssueParams, actionId, ruleId, null, context);
                     break;
-                case (int)RuleActionCode.ELRENOSendSecurityIncidentRegisterAction:
+                case (int)RuleActionTypeEnum.ELRENOSendSecurityIncidentRegister:
                     var elrenoSendSecurityIncidentRegisterParams = JsonConvert.DeserializeObject<ELRENOSendSecurityIncidentRegisterActionParams>(parameters);
                     ruleAction = new ELRENOSendSecurityIncidentRegisterAction(elrenoSendSecurityIncidentRegisterParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ELRENOSendEnovaReportAction:
+                case (int)RuleActionTypeEnum.ELRENOSendEnovaReport:
                     var elrenoSendEnovaReportParams = JsonConvert.DeserializeObject<ELRENOSendEnovaReportActionParams>(parameters);
                     ruleAction = new ELRENOSendEnovaReportAction(elrenoSendEnovaReportParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.MiveLinOracleUserSynchronizationAction:
+                case (int)RuleActionTypeEnum.MiveLinImportUsersFromExternalDb:
                     var parameterObject = JsonConvert.DeserializeObject<MiveLinOracleUserSynchronizationActionParams>(parameters);
                     ruleAction = new MiveLinOracleUserSynchronizationAction(parameterObject, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ImportUsersFromDeveloperSystemAction:
+                case (int)RuleActionTypeEnum.ImportUsersFromDeveloperSystem:
                     var importUsersFromDeveloperSystemParamsObject = JsonConvert.DeserializeObject<ImportUsersFromDeveloperSystemActionParams>(parameters);
                     ruleAction = new ImportUsersFromDeveloperSystemAction(importUsersFromDeveloperSystemParamsObject, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.EdenUsersSynchronizationAction:
+                case (int)RuleActionTypeEnum.EdenUsersSynchronization:
                     var edenUsersSynchronizationActionParams = JsonConvert.DeserializeObject<EdenUsersSynchronizationActionParams>(parameters);
                     ruleAction = new EdenUsersSynchronizationAction(edenUsersSynchronizationActionParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.IssueHttpRequestAction:
+                case (int)RuleActionTypeEnum.TicketHttpRequest:
                     var issueHttpRequestParams = JsonConvert.DeserializeObject<IssueHttpRequestActionParams>(parameters);
                     ruleAction = new IssueHttpRequestAction(subjectId, issueHttpRequestParams, context, actionId, ruleId, serviceProvider.GetService<IHttpClientFactory>(), logger, serviceProvider.GetService<IServer>(), serviceProvider);
                     break;
-                case (int)RuleActionCode.ALNEBEXOracleAssetDataSynchronizationAction:
+                case (int)RuleActionTypeEnum.ALNEBEXOracleAssetDataSynchronization:
                     var alneBexOracleAssetDataSynchronizationActionParams = JsonConvert.DeserializeObject<ALNEBEXOracleAssetDataSynchronizationActionParams>(parameters);
                     ruleAction = new ALNEBEXOracleAssetDataSynchronizationAction(alneBexOracleAssetDataSynchronizationActionParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.JiraTransferIssueRequestAction:
+                case (int)RuleActionTypeEnum.JiraTransferIssue:
                     var jiraTransferIssueRequestParams = JsonConvert.DeserializeObject<JiraTransferIssueCommand>(parameters);
                     // The rule id is not passed for this action; null is given in its place,
                     // unlike the other Jira actions.
                     ruleAction = new JiraTransferIssueAction(subjectId, jiraTransferIssueRequestParams, actionId, null, null, context, serviceProvider, userService);
                     break;
-                case (int)RuleActionCode.AISetIssueCategory:
+                case (int)RuleActionTypeEnum.AISetIssueCategory:
                     var aiSetIssueCategoryParam = JsonConvert.DeserializeObject<AISetIssueCategoryActionParams>(parameters);
                     ruleAction = new AISetIssueCategoryAction(subjectId, aiSetIssueCategoryParam, actionId, ruleId, null, context, serviceProvider, userService);
                     break;
-                case (int)RuleActionCode.AISetIssueSubject:
+                case (int)RuleActionTypeEnum.AISetIssueSubject:
                     var aiSetIssueSubjectParam = JsonConvert.DeserializeObject<AISetIssueSubjectActionParams>(parameters);
                     ruleAction = new AISetIssueSubjectAction(subjectId, aiSetIssueSubjectParam, actionId, ruleId, null, context, serviceProvider, userService);
                     break;
-                case (int)RuleActionCode.JiraIssueTransferAttachmentsAction:
+                case (int)RuleActionTypeEnum.JiraIssueTransferAttachments:
                     var issueTransferAttachmentParams = JsonConvert.DeserializeObject<JiraIssueTransferAttachmentsParams>(parameters);
                     ruleAction = new JiraIssueTransferAttachmentsAction(subjectId, issueTransferAttachmentParams, actionId, ruleId, null, context, serviceProvider, userService);
                     break;
-                case (int)RuleActionCode.GalratorCIRelationSyncFromDbAction:
+                case (int)RuleActionTypeEnum.GalratorCIRelationSyncFromDb:
                     var sandanderCIRelationSyncFromDbParams = JsonConvert.DeserializeObject<GalratorCIRelationSyncFromDbParams>(parameters);
                     ruleAction = new GalratorCIRelationSyncFromDbAction(sandanderCIRelationSyncFromDbParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.BrivolorRunAction:
+                case (int)RuleActionTypeEnum.BrivolorRun:
                     var brivolorRunParams = JsonConvert.DeserializeObject<BrivolorRunActionParams>(parameters);
                     ruleAction = new BrivolorRunAction(subjectId, brivolorRunParams, context, userService, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.ObviTecDatabaseUserSynchronizationAction:
+                case (int)RuleActionTypeEnum.ObviTecImportUsersFromMSSQL:
                     var obviTecDatabaseUserSynchronizationActionParams = JsonConvert.DeserializeObject<ObviTecDatabaseUserSynchronizationActionParams>(parameters);
                     ruleAction = new ObviTecDatabaseUserSynchronizationAction(obviTecDatabaseUserSynchronizationActionParams, context, serviceProvider, actionId, ruleId);
                     break;
-                case (int)RuleActionCode.AddMantisIssueAction:
+                case (int)RuleActionTypeEnum.MantisAddIssue:
                     var addMantisIssueParams = JsonConvert.DeserializeObject<AddMantisIssueActionParams>(parameters);
                     ruleAction = new AddMantisIssueAction(subjectId, addMantisIssueParams, context, serviceProvider, actionId, ruleId);
                     break;

@@ -23,6 +23,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Pelbefen.Shared.AgentsInventory;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 {
@@ -287,7 +288,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 
 			switch (a.ActionCode)
             {
-                case (int)RuleActionsList.SendEmail:
+                case (int)RuleActionTypeEnum.SendEmail:
                     var sendEmailActionParams = JsonConvert.DeserializeObject<SendEmailActionParams>(a.Parameters);
                     // advoid infinite looping
                     sendEmailActionParams.AutoSubmitted = true;
@@ -302,7 +303,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                     // can refer back to the rule and action that produced it.
                     ruleAction = new SendEmailAction(subjectId, sendEmailActionParams, context, a.Id, ruleId, logger, serviceProvider);
                     break;
-                case (int)RuleActionsList.SendGoogleChatMessage:
+                case (int)RuleActionTypeEnum.SendGoogleChatMessage:
                     var sendGoogleChatMessageActionParams = JsonConvert.DeserializeObject<SendGoogleChatMessageActionParams>(a.Parameters);
                     // Same default as for email: the triggering issue is added only when the
                     // stored parameters have no issue list.
@@ -313,7 +314,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                     }
                     ruleAction = new SendGoogleChatMessageAction(subjectId, sendGoogleChatMessageActionParams, context, a.Id, ruleId, logger);
                     break;
-                case (int)RuleActionsList.SendMicrosoftTeamsMessage:
+                case (int)RuleActionTypeEnum.SendMicrosoftTeamsMessage:
 	                var sendMicrosoftTeamsMessageActionParams = JsonConvert.DeserializeObject<SendMicrosoftTeamsMessageActionParams>(a.Parameters);
 	                // Same default as for the other message actions: the triggering issue is added
 	                // only when the stored parameters have no issue list.
@@ -324,144 +325,144 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
 	                }
 	                ruleAction = new SendMicrosoftTeamsMessageAction(subjectId, sendMicrosoftTeamsMessageActionParams, context, a.Id, ruleId, logger);
 	                break;
-                case (int)RuleActionsList.SynchronizeUsersWithGoogleWorkspace:
+                case (int)RuleActionTypeEnum.SynchronizeUsersWithGoogleWorkspace:
                     ruleAction = new SynchronizeUsersWithGoogleWorkspaceAction(JsonConvert.DeserializeObject<SynchronizeUsersWithGoogleWorkspaceActionParams>(a.Parameters), context, a.Id, ruleId, logger);
                     break;
-                case (int)RuleActionsList.SynchronizeUsersWithMicrosoftGraph:
+                case (int)RuleActionTypeEnum.SynchronizeUsersWithMicrosoftGraph:
                     ruleAction = new SynchronizeUsersWithMicrosoftGraphAction(JsonConvert.DeserializeObject<SynchronizeUsersWithMicrosoftGraphActionParams>(a.Parameters), context, a.Id, ruleId, logger);
                     break;
-                case (int)RuleActionsList.SendSMS:
+                case (int)RuleActionTypeEnum.SendSMS:
                     ruleAction = new SendSMSAction(subjectId, JsonConvert.DeserializeObject<SendSMSActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.SendPortalMessage:
+                case (int)RuleActionTypeEnum.SendPortalMessage:
                     ruleAction = new SendPortalMessageAction(subjectId, JsonConvert.DeserializeObject<SendPortalMessageActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.SetIssueStatus:
+                case (int)RuleActionTypeEnum.SetTicketStatus:
                     // Actions created with a new SystemCallingUserService run under that service,
                     // while actions given userService act as the user who triggered the event.
                     // Which one an action receives decides whose identity its changes are made
                     // under.
                     ruleAction = new SetIssueStatusAction(subjectId, JsonConvert.DeserializeObject<SetIssueStatusActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id, null);
                     break;
-                case (int)RuleActionsList.SetIssuePriority:
+                case (int)RuleActionTypeEnum.SetTicketPriority:
                     ruleAction = new SetIssuePriorityAction(subjectId, JsonConvert.DeserializeObject<SetIssuePriorityActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.AddTagsToIssue:
+                case (int)RuleActionTypeEnum.AddTagsToTicket:
                     ruleAction = new AddTagsToIssueAction(subjectId, JsonConvert.DeserializeObject<AddTagsToIssueActionParams>(a.Parameters), context, userService, logger, mapper, ruleId, a.Id);
                     break;
 
-                case (int)RuleActionsList.SetIssueUrgency:
+                case (int)RuleActionTypeEnum.SetTicketUrgency:
                     ruleAction = new SetIssueUrgencyAction(subjectId, JsonConvert.DeserializeObject<SetIssueUrgencyActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.SetIssueImpact:
+                case (int)RuleActionTypeEnum.SetTicketImpact:
                     ruleAction = new SetIssueImpactAction(subjectId, JsonConvert.DeserializeObject<IssueImpactActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.AssignPersonListToIssue:
+                case (int)RuleActionTypeEnum.AssignPersonsToTicket:
                     ruleAction = new AssignPersonListToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignPersonListToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, true, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.RemoveAssigneePersonsFromIssue:
+                case (int)RuleActionTypeEnum.RemoveAssigneePersonsFromTicket:
                     ruleAction = new RemoveAssigneePersonsFromIssueAction(subjectId, JsonConvert.DeserializeObject<RemoveAssigneePersonsFromIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionsList.AssignAssigneeGroupToIssue:
+                case (int)RuleActionTypeEnum.AssignAssigneeGroupToTicket:
                     ruleAction = new AssignAssigneeGroupToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignAssigneeGroupToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, true, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.AssignAssigneeGroupAndPersonToIssue:
+                case (int)RuleActionTypeEnum.AssignAssigneeGroupAndPersonToTicket:
                     ruleAction = new AssignAssigneeGroupAndPersonToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignAssigneeGroupAndPersonToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, true, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.AssignOrganizationListToIssue:
+                case (int)RuleActionTypeEnum.AssignOrganizationsToTicket:
                     ruleAction = new AssignOrganizationListToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignOrganizationListToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.AddCommentToIssue:
+                case (int)RuleActionTypeEnum.AddCommentToTicket:
                     ruleAction = new AddCommentToIssueAction(subjectId, JsonConvert.DeserializeObject<AddCommentToIssueActionParams>(a.Parameters), context, serviceProvider, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.AddIssue:
+                case (int)RuleActionTypeEnum.AddTicket:
                     ruleAction = new AddIssueAction(subjectId, JsonConvert.DeserializeObject<AddIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.CloseIssue:
+                case (int)RuleActionTypeEnum.CloseTicket:
                     ruleAction = new CloseIssueAction(subjectId, JsonConvert.DeserializeObject<CloseIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
                     break;
-				case (int)RuleActionsList.CloseAllIssueSubIssues:
+				case (int)RuleActionTypeEnum.CloseAllTicketSubIssues:
 					ruleAction = new CloseAllIssueSubIssuesAction(subjectId, JsonConvert.DeserializeObject<CloseAllIssueSubIssuesActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
 					break;
-				case (int)RuleActionsList.ResumeIssue:
+				case (int)RuleActionTypeEnum.ResumeTicket:
                     ruleAction = new ResumeIssueAction(subjectId, JsonConvert.DeserializeObject<ResumeIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.SetIssueCategory:
+                case (int)RuleActionTypeEnum.SetTicketCategory:
                     // This action receives the issue entity rather than its id, so it gets null
                     // when no issue is among the subjects.
                     var subjectIssue = subjects.OfType<Issue>().FirstOrDefault();
                     ruleAction = new SetIssueCategoryAction(subjectIssue, JsonConvert.DeserializeObject<SetIssueCategoryActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.SetAssetState:
+                case (int)RuleActionTypeEnum.SetAssetState:
                     // Asset actions use the first asset subject's id, or Guid.Empty when no asset
                     // is present.
                     ruleAction = new SetAssetStateAction(assetId, JsonConvert.DeserializeObject<SetAssetStateActionParams>(a.Parameters), context, userService);
                     break;
-                case (int)RuleActionsList.ConfirmIssue:
+                case (int)RuleActionTypeEnum.ConfirmTicket:
                     ruleAction = new ConfirmIssueAction(subjectId, JsonConvert.DeserializeObject<ConfirmIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionsList.AddRedmineIssue:
+                case (int)RuleActionTypeEnum.AddRedmineTicket:
                     // The issue work log id is passed here, not the issue id, so this needs a work
                     // log among the subjects.
                     ruleAction = new AddRedmineIssueAction(issueWorkLogId, JsonConvert.DeserializeObject<AddRedmineIssueActionParams>(a.Parameters), context, userService, logger);
                     break;
-                case (int)RuleActionsList.AddRedmineTimeEntry:
+                case (int)RuleActionTypeEnum.AddRedmineTimeEntry:
                     ruleAction = new AddRedmineTimeEntryAction(issueWorkLogId, JsonConvert.DeserializeObject<AddRedmineTimeEntryActionParams>(a.Parameters), context, userService, logger);
                     break;
-                case (int)RuleActionsList.SendNotificationToAgent:
+                case (int)RuleActionTypeEnum.SendNotificationToAgent:
                     // The device task actions send only a task type, and the stored Parameters are
                     // not read, except for the in-browser notification and backup restore below.
-                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { TaskType = MobileAgentTaskType.SendNotification }, context);
+                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { TaskType = (int)MobileDeviceTaskType.SendNotification }, context);
                     break;
-                case (int)RuleActionsList.ZoomInAgent:
-                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { TaskType = MobileAgentTaskType.ZoomIn }, context);
+                case (int)RuleActionTypeEnum.ZoomInAgent:
+                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { TaskType = (int)MobileDeviceTaskType.ZoomIn }, context);
                     break;
 
-                case (int)RuleActionsList.ZoomOutAgent:
-                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { TaskType = MobileAgentTaskType.ZoomOut }, context);
+                case (int)RuleActionTypeEnum.ZoomOutAgent:
+                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { TaskType = (int)MobileDeviceTaskType.ZoomOut }, context);
                     break;
-                case (int)RuleActionsList.NotifyInBrowserAgent:
+                case (int)RuleActionTypeEnum.NotifyInBrowserAgent:
                     // The stored parameter string is passed to the device task as is, without
                     // being deserialized here.
-                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { Parameters = a.Parameters, TaskType = MobileAgentTaskType.NotifyInBrowser }, context);
+                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { Parameters = a.Parameters, TaskType = (int)MobileDeviceTaskType.NotifyInBrowser }, context);
                     break;
-                case (int)RuleActionsList.LockDeviceAgent:
-                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { TaskType = MobileAgentTaskType.LockDevice }, context);
+                case (int)RuleActionTypeEnum.LockDeviceAgent:
+                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { TaskType = (int)MobileDeviceTaskType.BlockDevice }, context);
                     break;
-                case (int)RuleActionsList.WindowsAutoFixAgent:
-                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { TaskType = MobileAgentTaskType.WindowsAutofix }, context);
+                case (int)RuleActionTypeEnum.WindowsAutoFixAgent:
+                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { TaskType = (int)MobileDeviceTaskType.WindowsAutofix }, context);
                     break;
-                case (int)RuleActionsList.RestoreBackupAgent:
+                case (int)RuleActionTypeEnum.RestoreBackupAgent:
                     var backupParams = JsonConvert.DeserializeObject<RestoreBackupParams>(a.Parameters);
                     // The stored JSON goes through RestoreBackupParams and is serialized again, so
                     // the device task receives only the properties that type knows, in its own
                     // serialized form.
-                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { Parameters = JsonConvert.SerializeObject(backupParams), TaskType = MobileAgentTaskType.WindowsDevicerRestoreBackup }, context);
+                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { Parameters = JsonConvert.SerializeObject(backupParams), TaskType = (int)MobileDeviceTaskType.RestoreBackup }, context);
                     break;
 
-                case (int)RuleActionsList.AssignMobileDevicePolicy:
+                case (int)RuleActionTypeEnum.MDAssignPolicy:
                     ruleAction = new AssignMobileDevicePolicyAction(agentId, JsonConvert.DeserializeObject<AssignMobileDevicePolicyActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.AssignMobileDeviceProfile:
+                case (int)RuleActionTypeEnum.MDAssignProfile:
                     ruleAction = new AssignMobileDeviceProfileAction(agentId, JsonConvert.DeserializeObject<AssignMobileDeviceProfileActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.InstallMobileDeviceApp:
+                case (int)RuleActionTypeEnum.MDInstallAppAction:
                     ruleAction = new InstallMobileDeviceAppAction(agentId, JsonConvert.DeserializeObject<InstallMobileDeviceAppActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.BrivolorRestartAgent:
-                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { TaskType = MobileAgentTaskType.BrivolorRestart }, context);
+                case (int)RuleActionTypeEnum.BrivolorRestartAgent:
+                    ruleAction = new MobileAgentTaskAction(agentId, new MobileDeviceTaskActionParams() { TaskType = (int)MobileDeviceTaskType.Reboot }, context);
                     break;
 
-                case (int)RuleActionsList.CreateCIRelation:
+                case (int)RuleActionTypeEnum.CreateCIRelation:
                     ruleAction = new CreateCIRelationAction(subjectId, JsonConvert.DeserializeObject<CIRelationActionParams>(a.Parameters), context, serviceProvider);
                     break;
-                case (int)RuleActionsList.AssignAssetsToIssue:
+                case (int)RuleActionTypeEnum.AssignAssetsToTicket:
                     ruleAction = new AssignAssetsToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignAssetsToIssueActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.AssignConfigurationItemsToIssue:
+                case (int)RuleActionTypeEnum.AssignCIsToTicket:
                     ruleAction = new AssignConfigurationItemsToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignConfigurationItemsToIssueActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.IssueHttpRequest:
+                case (int)RuleActionTypeEnum.TicketHttpRequest:
                     // Both services are resolved from the provider for each action built.
                     // GetService returns null for a service that is not registered, and that null
                     // is passed on.
@@ -469,384 +470,384 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                     var httpHost = serviceProvider.GetService<Microsoft.AspNetCore.Hosting.Server.IServer>();
                     ruleAction = new IssueHttpRequestAction(subjectId, JsonConvert.DeserializeObject<IssueHttpRequestActionParams>(a.Parameters), context, a.Id, ruleId, httpRequestQueuer, logger, httpHost, serviceProvider);
                     break;
-                case (int)RuleActionsList.AssignTasksToIssue:
+                case (int)RuleActionTypeEnum.AssignTasksToTicket:
                     ruleAction = new AssignTasksToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignTasksToIssueActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.SendEmailActionAsset:
+                case (int)RuleActionTypeEnum.SendAssetEmail:
                     // Unlike the single assetId, every asset among the subjects is collected, so
                     // the email can cover all of them.
                     var ids = subjects.OfType<Asset>()?.Select(x => x.Id).ToList();
                     ruleAction = new SendEmailAssetAction(assetId, JsonConvert.DeserializeObject<SendEmailAssetActionParams>(a.Parameters), context, logger, serviceProvider, ids);
                     break;
-                case (int)RuleActionsList.SendRelationEmailAction:
+                case (int)RuleActionTypeEnum.SendCIRelationEmail:
                     // A null is passed for the last constructor argument, as in the other email
                     // actions below.
                     ruleAction = new SendEmailCIRelationAction(relationId, JsonConvert.DeserializeObject<SendEmailCIRelationActionParams>(a.Parameters), context, null);
                     break;
-                case (int)RuleActionsList.SendEmailCIAction:
+                case (int)RuleActionTypeEnum.SendEmailCI:
                     ruleAction = new SendEmailCIAction(relationId, JsonConvert.DeserializeObject<SendEmailCIActionParams>(a.Parameters), context, null);
                     break;
-                case (int)RuleActionsList.SendDocumentEmail:
+                case (int)RuleActionTypeEnum.SendDocumentEmail:
                     ruleAction = new SendDocumentEmailAction(documentId, JsonConvert.DeserializeObject<SendDocumentEmailActionParams>(a.Parameters), context, null);
                     break;
-                case (int)RuleActionsList.SendDocumentSMS:
+                case (int)RuleActionTypeEnum.SendDocumentSMS:
                     ruleAction = new SendDocumentSMSAction(documentId, JsonConvert.DeserializeObject<SendDocumentSMSActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.SetDocumentColor:
+                case (int)RuleActionTypeEnum.SetDocumentColor:
                     ruleAction = new SetDocumentColorAction(documentId, JsonConvert.DeserializeObject<SetDocumentColorActionParams>(a.Parameters), context, userService, serviceProvider);
                     break;
                 
-                case (int)RuleActionsList.GenerateIssueProtocol:
+                case (int)RuleActionTypeEnum.GenerateTicketProtocol:
                     ruleAction = new GenerateIssueProtocolAction(subjectId, JsonConvert.DeserializeObject<GenerateIssueProtocolActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.GenerateIssuePersonObservers:
+                case (int)RuleActionTypeEnum.AssignObserversToTicket:
                     ruleAction = new AssignPersonListToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignPersonListToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, true, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.RemoveObserversFromIssue:
+                case (int)RuleActionTypeEnum.RemoveObserversFromTicket:
                     ruleAction = new RemoveObserversFromIssueAction(subjectId, JsonConvert.DeserializeObject<RemoveObserversFromIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionsList.CopyReporterAttributesToIssue:
+                case (int)RuleActionTypeEnum.CopyReporterAttributesToTicket:
                     ruleAction = new CopyReporterAttributesToIssueAction(subjectId, JsonConvert.DeserializeObject<CopyReporterAttributesToIssueActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.SendKnowledgeBasePostEmail:
+                case (int)RuleActionTypeEnum.SetTicketMailboxConfiguration:
                     ruleAction = new SetIssueMailboxConfigurationAction(subjectId, JsonConvert.DeserializeObject<SetIssueMailboxConfigurationActionParams>(a.Parameters), context, userService, ruleId, a.Id);
                     break;
 
-                case (int)RuleActionsList.AddUserToDomain:
+                case (int)RuleActionTypeEnum.AddUserToDomain:
                     ruleAction = new AddUserToDomainAction(subjectId, JsonConvert.DeserializeObject<AddUserToDomainActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.AssignUserToDomainGroup:
+                case (int)RuleActionTypeEnum.AddUserToDomainGroup:
                     ruleAction = new AddUserToDomainGroupAction(subjectId, JsonConvert.DeserializeObject<AddUserToDomainGroupActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.AssignUserToDomainGroupBasedOnCIRelation:
+                case (int)RuleActionTypeEnum.AddUserToDomainGroupBasedOnCIRelation:
                     ruleAction = new AddUserToDomainGroupBasedOnCIRelationAction(subjectId, JsonConvert.DeserializeObject<AddUserToDomainGroupBasedOnCIRelationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.AddPersonAbsenceBasedOnIssue:
+                case (int)RuleActionTypeEnum.AddPersonAbsenceBasedOnIssue:
                     ruleAction = new AddPersonAbsenceBasedOnIssueAction(subjectId, JsonConvert.DeserializeObject<AddPersonAbsenceBasedOnIssueActionParams>(a.Parameters), context, new SystemCallingUserService());
                     break;
-                case (int)RuleActionsList.RemoveUserFromDomainGroup:
+                case (int)RuleActionTypeEnum.RemoveUserFromDomainGroup:
                     ruleAction = new RemoveUserFromDomainGroupAction(subjectId, JsonConvert.DeserializeObject<RemoveUserFromDomainGroupActionParams>(a.Parameters), context, logger);
                     break;
-                case (int)RuleActionsList.RemoveUserFromDomainGroupBasedOnCIRelation:
+                case (int)RuleActionTypeEnum.RemoveUserFromDomainGroupBasedOnCIRelation:
                     ruleAction = new RemoveUserFromDomainGroupBasedOnCIRelationAction(subjectId, JsonConvert.DeserializeObject<RemoveUserFromDomainGroupBasedOnCIRelationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.GrantMailboxPermissionsForUser:
+                case (int)RuleActionTypeEnum.GrantMailboxPermissionsForUser:
                     ruleAction = new GrantMailboxPermissionsForUserAction(subjectId, JsonConvert.DeserializeObject<GrantMailboxPermissionsForUserActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
 
-                case (int)RuleActionsList.AssignObserverGroupToIssue:
+                case (int)RuleActionTypeEnum.AssignObserverGroupToTicket:
                     ruleAction = new AssignObserverGroupToIssueAction(subjectId, JsonConvert.DeserializeObject<AssignObserverGroupToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.RemoveObserverGroupFromIssue:
+                case (int)RuleActionTypeEnum.RemoveObserverGroupFromTicket:
                     ruleAction = new RemoveObserverGroupFromIssueAction(subjectId, JsonConvert.DeserializeObject<RemoveObserverGroupFromIssueActionParams>(a.Parameters), context, userService, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.SetIssueType:
+                case (int)RuleActionTypeEnum.SetTicketType:
                     // Like the category action, this receives the first issue entity or null
                     // rather than an id.
                     ruleAction = new SetIssueTypeAction(subjects.OfType<Issue>().FirstOrDefault(), JsonConvert.DeserializeObject<SetIssueTypeActionParams>(a.Parameters), context, userService, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.UpdateIssueSubject:
+                case (int)RuleActionTypeEnum.UpdateTicketSubject:
                     ruleAction = new UpdateIssueSubjectAction(subjectId, JsonConvert.DeserializeObject<UpdateIssueSubjectActionParams>(a.Parameters), context, userService, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.UpdateIssueDescriptionAction:
+                case (int)RuleActionTypeEnum.UpdateTicketDescription:
                     ruleAction = new UpdateIssueDescriptionAction(subjectId, JsonConvert.DeserializeObject<UpdateIssueDescriptionActionParams>(a.Parameters), context, userService, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.AddIssueApproval:
+                case (int)RuleActionTypeEnum.AddTicketApproval:
                     ruleAction = new AddIssueApprovalAction(subjectId, JsonConvert.DeserializeObject<AddIssueApprovalActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, null);
                     break;
-                case (int)RuleActionsList.RemoveCIRelation:
+                case (int)RuleActionTypeEnum.RemoveCIRelation:
                     ruleAction = new RemoveCIRelationAction(subjectId, JsonConvert.DeserializeObject<RemoveCIRelationActionParams>(a.Parameters), context, serviceProvider);
                     break;
-                case (int)RuleActionsList.UpdateCIRelation:
+                case (int)RuleActionTypeEnum.UpdateCIRelation:
                     ruleAction = new UpdateCIRelationAction(subjectId, JsonConvert.DeserializeObject<CIRelationActionParams>(a.Parameters), context, serviceProvider);
                     break;
-                case (int)RuleActionsList.ImportPersonAbsences:
+                case (int)RuleActionTypeEnum.ImportPersonAbsences:
                     ruleAction = new ImportPersonAbsencesAction(JsonConvert.DeserializeObject<ImportPersonAbsencesActionParams>(a.Parameters), context, logger);
                     break;
-                case (int)RuleActionsList.SetAssetOrganizationalStructure:
+                case (int)RuleActionTypeEnum.SetAssetOrganizationalStructure:
                     ruleAction = new SetAssetOrganizationalStructureAction(assetId, JsonConvert.DeserializeObject<SetAssetOrganizationalStructureActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionsList.SetAssetLocationStructure:
+                case (int)RuleActionTypeEnum.SetAssetLocationStructure:
                     ruleAction = new SetAssetLocationStructureAction(assetId, JsonConvert.DeserializeObject<SetAssetLocationStructureActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionsList.RemoveAssetOrganizationalStructure:
+                case (int)RuleActionTypeEnum.RemoveAssetOrganizationalStructure:
                     ruleAction = new RemoveAssetOrganizationalStructureAction(assetId, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionsList.RemoveAssetLocationStructure:
+                case (int)RuleActionTypeEnum.RemoveAssetLocationStructure:
                     ruleAction = new RemoveAssetLocationStructureAction(assetId, context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionsList.SetAssetDictionaryAttributeValue:
+                case (int)RuleActionTypeEnum.SetAssetDictionaryAttributeValue:
                     ruleAction = new SetAssetDictionaryAttributeValueAction(assetId, JsonConvert.DeserializeObject<SetAssetDictionaryAttributeValueActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.AssetGetUsedBy:
+                case (int)RuleActionTypeEnum.AssignAssetUser:
                     ruleAction = new AssignUsedByToAssetAction(assetId, JsonConvert.DeserializeObject<AssignUsedByToAssetActionParams>(a.Parameters), context, serviceProvider);
                     break;
-                case (int)RuleActionsList.AssetGetManagedBy:
+                case (int)RuleActionTypeEnum.AssignAssetManager:
                     ruleAction = new AssignManagedByToAssetAction(assetId, JsonConvert.DeserializeObject<AssignManagedByToAssetActionParams>(a.Parameters), context, serviceProvider);
                     break;
-                case (int)RuleActionsList.AssetGetUsedByAndManagedBy:
+                case (int)RuleActionTypeEnum.AssignAssetUserAndManager:
                     ruleAction = new AssignUsedByAndManagedByToAssetAction(assetId, JsonConvert.DeserializeObject<AssignUsedByAndManagedByToAssetActionParams>(a.Parameters), context, serviceProvider);
                     break;
-                case (int)RuleActionsList.SetAssetColor:
+                case (int)RuleActionTypeEnum.SetAssetColor:
                     ruleAction = new SetAssetColorAction(assetId, JsonConvert.DeserializeObject<SetAssetColorActionParams>(a.Parameters), context, userService, serviceProvider);
                     break;
-                case (int)RuleActionsList.UpadateBaseVulnerabilities:
+                case (int)RuleActionTypeEnum.UpdateBaseVulnerabilities:
                     ruleAction = new UpadateBaseVulnerabilitiesAction(JsonConvert.DeserializeObject<UpadateBaseVulnerabilitiesActionParams>(a.Parameters), context, userService, serviceProvider);
                     break;
-                case (int)RuleActionsList.EvaluateSoftwareVulnerabilities:
+                case (int)RuleActionTypeEnum.EvaluateSoftwareVulnerabilities:
                     ruleAction = new EvaluateSoftwareVulnerabilitiesAction(JsonConvert.DeserializeObject<EvaluateSoftwareVulnerabilitiesActionParams>(a.Parameters), context, userService, serviceProvider);
                     break;
 
-                case (int)RuleActionsList.SendPersonEmail:
+                case (int)RuleActionTypeEnum.SendPersonEmail:
                     // Person-based actions use the first person subject's id, or Guid.Empty when
                     // no person is present.
                     ruleAction = new SendPersonEmailAction(personId, JsonConvert.DeserializeObject<SendPersonEmailActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.SetIssueCommunicationChannel:
+                case (int)RuleActionTypeEnum.SetTicketCommunicationChannel:
                     ruleAction = new SetIssueCommunicationChannelAction(subjectId, JsonConvert.DeserializeObject<SetIssueCommunicationChannelActionParams>(a.Parameters), context, userService, ruleId, a.Id);
                     break;
-                case (int)RuleActionsList.SyvafenCreateNewTicket:
+                case (int)RuleActionTypeEnum.SyvafenCreateNewTicket:
                     ruleAction = new SyvafenCreateNewTicketAction(subjectId, JsonConvert.DeserializeObject<SyvafenActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.SyvafenUpdateTicket:
+                case (int)RuleActionTypeEnum.SyvafenUpdateTicket:
                     ruleAction = new SyvafenUpdateTicketAction(subjectId, JsonConvert.DeserializeObject<SyvafenActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ITMUpdatePersonToWorkstationAssignment:
+                case (int)RuleActionTypeEnum.ITMUpdatePersonToWorkstationAssignment:
                     ruleAction = new ITMUpdatePersonToWorkstationAssignmentAction(assetId, JsonConvert.DeserializeObject<ITMActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ITMRemovePersonToWorkstationAssignment:
+                case (int)RuleActionTypeEnum.ITMRemovePersonToWorkstationAssignment:
                     ruleAction = new ITMRemovePersonToWorkstationAssignmentAction(assetId, JsonConvert.DeserializeObject<ITMActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ITMAddOrUpdateWorkstation:
+                case (int)RuleActionTypeEnum.ITMAddOrUpdateWorkstation:
                     ruleAction = new ITMAddOrUpdateWorkstationAction(assetId, JsonConvert.DeserializeObject<ITMActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ITMAddOrUpdatePerson:
+                case (int)RuleActionTypeEnum.ITMAddOrUpdatePerson:
                     ruleAction = new ITMAddOrUpdatePersonAction(personId, JsonConvert.DeserializeObject<ITMActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ITMAddOrUpdateOu:
+                case (int)RuleActionTypeEnum.ITMAddOrUpdateOu:
                     // Organizational and location unit actions take their own structure ids, not
                     // the combined unitId, so each gets Guid.Empty when only the other kind of
                     // structure is a subject.
                     ruleAction = new ITMAddOrUpdateOuAction(orgStructureId, JsonConvert.DeserializeObject<ITMActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ITMAddOrUpdateLocUnit:
+                case (int)RuleActionTypeEnum.ITMAddOrUpdateLocUnit:
                     ruleAction = new ITMAddOrUpdateLocUnitAction(locationStructureId, JsonConvert.DeserializeObject<ITMActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ITMAddOrUpdateDomainPC:
+                case (int)RuleActionTypeEnum.ITMAddOrUpdateDomainPC:
                     // The directory workstation id comes only from a DirectoryServiceWorkstation
                     // subject.
                     ruleAction = new ITMAddOrUpdateDomainPCAction(dsWorkstationId, JsonConvert.DeserializeObject<ITMActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ITMAddOrUpdateUserGroup:
+                case (int)RuleActionTypeEnum.ITMAddOrUpdateUserGroup:
 					ruleAction = new ITMAddOrUpdateUserGroupAction(groupId, JsonConvert.DeserializeObject<ITMActionParams>(a.Parameters), context, a.Id, ruleId);
 					break;
-				case (int)RuleActionsList.ITMRemoveUnit:
+				case (int)RuleActionTypeEnum.ITMRemoveUnit:
                     // Removal uses the combined unit id, so it covers whichever structure kind
                     // triggered the event.
                     ruleAction = new ITMRemoveUnitAction(unitId, JsonConvert.DeserializeObject<ITMActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ITMArchiveResource:
+                case (int)RuleActionTypeEnum.ITMArchiveResource:
                     ruleAction = new ITMArchiveResourceAction(assetId, JsonConvert.DeserializeObject<ITMActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ITMLiquidateResource:
+                case (int)RuleActionTypeEnum.ITMLiquidateResource:
                     ruleAction = new ITMLiquidateResourceAction(assetId, JsonConvert.DeserializeObject<ITMActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ITMLiquidateAgent:
+                case (int)RuleActionTypeEnum.ITMLiquidateAgent:
                     ruleAction = new ITMLiquidateAgentAction(agentId, JsonConvert.DeserializeObject<ITMActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.InstallProducts:
+                case (int)RuleActionTypeEnum.InstallProducts:
                     ruleAction = new InstallProductsAction(subjectId, JsonConvert.DeserializeObject<InstallProductsActionParams>(a.Parameters), context, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.DellWarrantyEndDateUpdate:
+                case (int)RuleActionTypeEnum.DellWarrantyEndDateUpdate:
                     // Synchronization and import actions receive no subject id and work only from
                     // their stored parameters.
                     ruleAction = new DellWarrantyEndDateUpdateAction(JsonConvert.DeserializeObject<DellWarrantyEndDateUpdateActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.LoadUsersFromMSSQLToEZD:
+                case (int)RuleActionTypeEnum.EZDUsersSynchronizationAction:
                     ruleAction = new EZDUsersSynchronizationAction(JsonConvert.DeserializeObject<EZDUsersSynchronizationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.AddIssueAuthorToMailFilter:
+                case (int)RuleActionTypeEnum.AddTicketAuthorToMailFilter:
                     ruleAction = new AddIssueAuthorToMailFilterAction(subjectId, JsonConvert.DeserializeObject<AddIssueAuthorToMailFilterActionParams>(a.Parameters), context, logger);
                     break;
-                case (int)RuleActionsList.AddPersonAccessPermissionListToIssue:
+                case (int)RuleActionTypeEnum.AddPersonAccessPermissionListToTicket:
                     ruleAction = new AddPersonAccessPermissionListToIssueAction(subjectId, JsonConvert.DeserializeObject<AddPersonAccessPermissionListToIssueActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.AddAccessPermissionListToIssueBasedOnPermissionGroup:
+                case (int)RuleActionTypeEnum.AddAccessPermissionListToTicketBasedOnPermissionGroup:
                     ruleAction = new AddAccessPermissionListToIssueBasedOnPermissionGroupAction(subjectId, JsonConvert.DeserializeObject<AddAccessPermissionListToIssueBasedOnPermissionGroupParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.SynchronizeWithDomainAction:
+                case (int)RuleActionTypeEnum.SynchronizeWithDomain:
                     ruleAction = new SynchronizeWithDomainAction(subjectId, JsonConvert.DeserializeObject<SynchronizeWithDomainActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
                 
-                case (int)RuleActionsList.AddJiraIssue:
+                case (int)RuleActionTypeEnum.AddJiraTicket:
                     ruleAction = new AddJiraIssueAction(subjectId, JsonConvert.DeserializeObject<AddJiraIssueActionParams>(a.Parameters), a.Id, ruleId, null, context);
                     break;
-                case (int)RuleActionsList.AddJiraComment:
+                case (int)RuleActionTypeEnum.AddJiraComment:
                     ruleAction = new AddJiraCommentAction(subjectId, JsonConvert.DeserializeObject<AddJiraCommentActionParams>(a.Parameters), a.Id, ruleId, null, context, serviceProvider);
                     break;
-                case (int)RuleActionsList.TransitionJiraIssue:
+                case (int)RuleActionTypeEnum.TransitionJiraTicket:
                     ruleAction = new TransitionJiraIssueAction(subjectId, JsonConvert.DeserializeObject<TransitionJiraIssueActionParams>(a.Parameters), a.Id, ruleId, null, context);
                     break;
-                case (int)RuleActionsList.SetAssetBitAttributeValue:
+                case (int)RuleActionTypeEnum.SetAssetBitAttributeValue:
                     ruleAction = new SetAssetBitAttributeValueAction(assetId, JsonConvert.DeserializeObject<SetAssetBitAttributeValueActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.AddPersonIssue:
+                case (int)RuleActionTypeEnum.AddPersonTicket:
                     ruleAction = new AddPersonIssueAction(personId, JsonConvert.DeserializeObject<AddPersonIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ELRENOSendSecurityIncidentRegisterAction:
+                case (int)RuleActionTypeEnum.ELRENOSendSecurityIncidentRegister:
                     ruleAction = new ELRENOSendSecurityIncidentRegisterAction(JsonConvert.DeserializeObject<ELRENOSendSecurityIncidentRegisterActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ELRENOSendEnovaReportAction:
+                case (int)RuleActionTypeEnum.ELRENOSendEnovaReport:
                     ruleAction = new ELRENOSendEnovaReportAction(JsonConvert.DeserializeObject<ELRENOSendEnovaReportActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.TryAssignWorkflowToIssue:
+                case (int)RuleActionTypeEnum.TryAssignWorkflowToTicket:
                     // This action takes no parameters, so Parameters is not read for this code.
                     ruleAction = new TryAssignWorkflowToIssueAction(subjectId, context, serviceProvider);
                     break;
-                case (int)RuleActionsList.DispatchTicketToSubTicketsByConfigurationItems:
+                case (int)RuleActionTypeEnum.DispatchTicketToSubTicketsByConfigurationItems:
                     ruleAction = new DispatchTicketToSubTicketsByConfigurationItemsAction(subjectId, context, new SystemCallingUserService(), serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.SetIssueDictionaryAttributeValue:
+                case (int)RuleActionTypeEnum.SetIssueDictionaryAttributeValue:
                     ruleAction = new SetIssueDictionaryAttributeValueAction(subjectId, JsonConvert.DeserializeObject<SetIssueDictionaryAttributeValueActionParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.SetIssueRelatedAssetsState:
+                case (int)RuleActionTypeEnum.SetIssueRelatedAssetsState:
                     ruleAction = new SetIssueRelatedAssetsStateAction(subjectId, JsonConvert.DeserializeObject<SetIssueRelatedAssetsStateActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider);
                     break;
-                case (int)RuleActionsList.MiveLinOracleUserSynchronizationAction:
+                case (int)RuleActionTypeEnum.MiveLinImportUsersFromExternalDb:
                     ruleAction = new MiveLinOracleUserSynchronizationAction(JsonConvert.DeserializeObject<MiveLinOracleUserSynchronizationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ImportUsersFromDeveloperSystemAction:
+                case (int)RuleActionTypeEnum.ImportUsersFromDeveloperSystem:
                     ruleAction = new ImportUsersFromDeveloperSystemAction(JsonConvert.DeserializeObject<ImportUsersFromDeveloperSystemActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.EdenUsersSynchronizationAction:
+                case (int)RuleActionTypeEnum.EdenUsersSynchronization:
                     ruleAction = new EdenUsersSynchronizationAction(JsonConvert.DeserializeObject<EdenUsersSynchronizationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.LiquidateAssetAction:
+                case (int)RuleActionTypeEnum.LiquidateAsset:
                     ruleAction = new LiquidateAssetAction(assetId, JsonConvert.DeserializeObject<LiquidateAssetActionParams>(a.Parameters), context, serviceProvider);
                     break;
-                case (int)RuleActionsList.ArchiveAssetAction:
+                case (int)RuleActionTypeEnum.ArchiveAsset:
                     ruleAction = new ArchiveAssetAction(assetId, JsonConvert.DeserializeObject<ArchiveAssetActionParams>(a.Parameters), context, serviceProvider);
                     break;
-                case (int)RuleActionsList.AssignPersonToAssetsBasedOnIssueAction:
+                case (int)RuleActionTypeEnum.AssignPersonToAssetsBasedOnIssue:
                     ruleAction = new AssignPersonToAssetsBasedOnIssueAction(subjectId, JsonConvert.DeserializeObject<AssignPersonToAssetsBasedOnIssueActionParams>(a.Parameters), context, serviceProvider, userService, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ReturnAssetsFromPersonBasedOnIssueAction:
+                case (int)RuleActionTypeEnum.ReturnAssetsFromPersonBasedOnIssue:
                     ruleAction = new ReturnAssetsFromPersonBasedOnIssueAction(subjectId, JsonConvert.DeserializeObject<ReturnAssetsFromPersonBasedOnIssueActionParams>(a.Parameters), context, serviceProvider, userService, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.PelbefenTransferIssueCommentAction:
+                case (int)RuleActionTypeEnum.PelbefenTransferIssueComment:
                     ruleAction = new PelbefenTransferIssueCommentAction(subjectId, JsonConvert.DeserializeObject<PelbefenTransferIssueCommentActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.PelbefenTransferIssueAction:
+                case (int)RuleActionTypeEnum.PelbefenTransferIssue:
                     ruleAction = new PelbefenTransferIssueAction(subjectId, JsonConvert.DeserializeObject<PelbefenTransferIssueActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.GitLabGetProjectsAction:
+                case (int)RuleActionTypeEnum.GitLabGetProjects:
                     ruleAction = new GitLabGetProjectsAction(subjectId, JsonConvert.DeserializeObject<GitLabGetProjectsActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.ALNEBEXOracleAssetDataSynchronizationAction:
+                case (int)RuleActionTypeEnum.ALNEBEXOracleAssetDataSynchronization:
                     ruleAction = new ALNEBEXOracleAssetDataSynchronizationAction(JsonConvert.DeserializeObject<ALNEBEXOracleAssetDataSynchronizationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.SendKnowledgeBasePostEmailAction:
+                case (int)RuleActionTypeEnum.SendKnowledgeBasePostEmail:
                     // Knowledge base actions use the first post among the subjects, or Guid.Empty
                     // when none is present.
                     ruleAction = new SendKnowledgeBasePostEmailAction(knollBasePostId, JsonConvert.DeserializeObject<SendKnowledgebasePostEmailParams>(a.Parameters), context, null);
                     break;
-                case (int)RuleActionsList.PublichKnowledgeBasePostArticleAction:
+                case (int)RuleActionTypeEnum.PublishKbPost:
                     ruleAction = new PublishKnowledgeBasePostArticleAction(knollBasePostId, userService, serviceProvider, context);
                     break;
-                case (int)RuleActionsList.ArchiveKnowledgeBasePostArticleAction:
+                case (int)RuleActionTypeEnum.ArchiveKbPost:
                     ruleAction = new ArchiveKnowledgeBasePostArticleAction(knollBasePostId, userService, serviceProvider, context);
                     break;
-                case (int)RuleActionsList.RemoveKnowledgeBasePostArticleAction:
+                case (int)RuleActionTypeEnum.RemoveKnowledgeBasePostArticle:
                     ruleAction = new RemoveKnowledgeBasePostArticleAction(knollBasePostId, userService, serviceProvider, context);
                     break;
-                case (int)RuleActionsList.SetKnowledgeBasePostArticleStatusAction:
+                case (int)RuleActionTypeEnum.SetKnowledgeBasePostArticleStatus:
                     ruleAction = new SetKnowledgeBasePostArticleStatusAction(knollBasePostId, userService, serviceProvider, JsonConvert.DeserializeObject<SetKnowledgeBasePostArticleStatusParams>(a.Parameters), context);
                     break;
-                case (int)RuleActionsList.SetIssueRelatedKnowledgeBasePostStatus:
+                case (int)RuleActionTypeEnum.SetIssueRelatedKnowledgeBasePostStatus:
                     ruleAction = new SetIssueRelatedKnowledgeBasePostStatusAction(subjectId, JsonConvert.DeserializeObject<SetIssueRelatedKnowledgeBasePostStatusActionParams>(a.Parameters), context, userService, serviceProvider);
                     break;
-                case (int)RuleActionsList.SetOrganizationToRelatedAssetsAction:
+                case (int)RuleActionTypeEnum.SetOrganizationToRelatedAssets:
                     ruleAction = new SetOrganizationToRelatedAssetsAction(subjectId, JsonConvert.DeserializeObject<SetOrganizationToRelatedAssetsParams>(a.Parameters), context, userService, serviceProvider);
                     break;
-                case (int)RuleActionsList.AddIssueWorkTimeAction:
+                case (int)RuleActionTypeEnum.AddIssueWorkTime:
                     ruleAction = new AddIssueWorkTimeAction(subjectId, JsonConvert.DeserializeObject<AddIssueWorkTimeActionParams>(a.Parameters), context, userService, serviceProvider);
                     break;
-                case (int)RuleActionsList.SetJiraIssueLabelsAction:
+                case (int)RuleActionTypeEnum.SetJiraIssueLabels:
                     ruleAction = new SetJiraIssueLabelsAction(subjectId, JsonConvert.DeserializeObject<SetJiraIssueLabelsParams>(a.Parameters), context, userService, serviceProvider);
                     break;
-                case (int)RuleActionsList.JiraIssueAssignPersonAction:
+                case (int)RuleActionTypeEnum.JiraIssueAssignPerson:
                     ruleAction = new JiraIssueAssignPersonAction(subjectId, context, userService, serviceProvider);
                     break;
-                case (int)RuleActionsList.JiraSynchronizeDataAction:
+                case (int)RuleActionTypeEnum.JiraSynchronizeData:
                     ruleAction = new JiraSynchronizeDataAction(subjectId, JsonConvert.DeserializeObject<JiraSynchronizeDataParams>(a.Parameters), context, userService, serviceProvider, a.Id, ruleId);
                     break;
-                case (int)RuleActionsList.SetWorkflowStageAction:
+                case (int)RuleActionTypeEnum.SetWorkflowStage:
 	                ruleAction = new SetWorkflowStageAction(subjectId, JsonConvert.DeserializeObject<SetWorkflowStageActionParams>(a.Parameters), context, userService, serviceProvider);
 	                break;
-                case (int)RuleActionsList.VeltatiaSetIssueLocationAction:
+                case (int)RuleActionTypeEnum.VeltatiaSetIssueLocation:
 	                ruleAction = new VeltatiaSetIssueLocationAction(subjectId, context, userService, serviceProvider);
 	                break;
-                case (int)RuleActionsList.VeltatiaSetIssueInventoryNumberAction:
+                case (int)RuleActionTypeEnum.VeltatiaSetIssueInventoryNumber:
 	                ruleAction = new VeltatiaSetIssueInventoryNumberAction(subjectId, context, userService, serviceProvider);
 	                break;
-                case (int)RuleActionsList.JiraTransferIssueAction:
+                case (int)RuleActionTypeEnum.JiraTransferIssue:
 	                ruleAction = new JiraTransferIssueAction(subjectId, JsonConvert.DeserializeObject<Web.DTO.HelpDesk.Issue.Commands.JiraTransferIssueCommand>(a.Parameters), a.Id, null, null, context, serviceProvider, userService);
 	                break;
-				case (int)RuleActionsList.SetDocumentStatus:
+				case (int)RuleActionTypeEnum.SetDocumentStatus:
 					ruleAction = new SetDocumentStatusAction(documentId, JsonConvert.DeserializeObject<SetDocumentStatusActionParams>(a.Parameters), context, serviceProvider, userService);
 					break;
-				case (int)RuleActionsList.AddWorflowStageActionToIssueAction:
+				case (int)RuleActionTypeEnum.AddWorflowStageActionToIssue:
 					ruleAction = new AddWorflowStageActionToIssueAction(subjectId, JsonConvert.DeserializeObject<AddWorflowStageActionToIssueActionParams>(a.Parameters), context, serviceProvider);
 					break;
-				case (int)RuleActionsList.AISetIssueCategoryAction:
+				case (int)RuleActionTypeEnum.AISetIssueCategory:
 					ruleAction = new AISetIssueCategoryAction(subjectId, JsonConvert.DeserializeObject<AISetIssueCategoryActionParams>(a.Parameters), a.Id, ruleId, null, context, serviceProvider, userService);
 					break;
-				case (int)RuleActionsList.AISetIssueSubjectAction:
+				case (int)RuleActionTypeEnum.AISetIssueSubject:
 					ruleAction = new AISetIssueSubjectAction(subjectId, JsonConvert.DeserializeObject<AISetIssueSubjectActionParams>(a.Parameters), a.Id, ruleId, null, context, serviceProvider, userService);
 					break;
-				case (int)RuleActionsList.GenerateIssueRelatedPersonProtocolAction:
+				case (int)RuleActionTypeEnum.GenerateIssueRelatedPersonProtocol:
 					ruleAction = new GenerateIssueRelatedPersonProtocolAction(subjectId, JsonConvert.DeserializeObject<GenerateIssueRelatedPersonProtocolActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionsList.JiraIssueTransferAttachmentsAction:
+				case (int)RuleActionTypeEnum.JiraIssueTransferAttachments:
 					ruleAction = new JiraIssueTransferAttachmentsAction(subjectId, JsonConvert.DeserializeObject<JiraIssueTransferAttachmentsParams>(a.Parameters), a.Id, ruleId, null, context, serviceProvider, userService);
 					break;
-				case (int)RuleActionsList.SetIssueChangeNumberAction:
+				case (int)RuleActionTypeEnum.SetIssueChangeNumber:
 					ruleAction = new SetIssueChangeNumberAction(subjectId, JsonConvert.DeserializeObject<SetIssueChangeNumberActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionsList.SetIssueReporterAction:
+				case (int)RuleActionTypeEnum.SetIssueReporter:
 					ruleAction = new SetIssueReporterAction(subjectId, JsonConvert.DeserializeObject<SetIssueReporterActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionsList.InheritIssueAttributesAction:
+				case (int)RuleActionTypeEnum.InheritIssueAttributes:
 					ruleAction = new InheritIssueAttributesAction(subjectId, JsonConvert.DeserializeObject<InheritIssueAttributesActionParams>(a.Parameters), context, userService, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionsList.SetIssueReporterOrganizationAction:
+				case (int)RuleActionTypeEnum.SetIssueReporterOrganization:
 					ruleAction = new SetIssueReporterOrganizationAction(subjectId, JsonConvert.DeserializeObject<SetIssueReporterOrganizationActionParams>(a.Parameters), context, userService, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionsList.ArchiveIssueAction:
+				case (int)RuleActionTypeEnum.ArchiveIssue:
 					ruleAction = new ArchiveIssueAction(subjectId, JsonConvert.DeserializeObject<ArchiveIssueActionParams>(a.Parameters), context, userService, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionsList.SetIssueAttributesFromIssueContentAction:
+				case (int)RuleActionTypeEnum.SetAttributesFromIssueContent:
 					ruleAction = new SetIssueAttributesFromIssueContentAction(subjectId, JsonConvert.DeserializeObject<SetIssueAttributesFromIssueContentActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionsList.PelbefenSynchronizeDataAction:
-                    ruleAction = new PelbefenSynchronizeDataAction(JsonConvert.DeserializeObject<PelbefenSynchronizeDataActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
+				case (int)RuleActionTypeEnum.PelbefenSynchronizeData:
+                    ruleAction = new PelbefenSynchronizeDataAction(JsonConvert.DeserializeObject<PelbefenSynchronizeDataActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId, null);
                     break;
-				case (int)RuleActionsList.GalratorCIRelationSyncFromDbAction:
+				case (int)RuleActionTypeEnum.GalratorCIRelationSyncFromDb:
 					ruleAction = new GalratorCIRelationSyncFromDbAction(JsonConvert.DeserializeObject<GalratorCIRelationSyncFromDbParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionsList.BrivolorRunAction:
+				case (int)RuleActionTypeEnum.BrivolorRun:
 					ruleAction = new BrivolorRunAction(subjectId, JsonConvert.DeserializeObject<BrivolorRunActionParams>(a.Parameters), context, userService, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionsList.ObviTecDatabaseUserSynchronizationAction:
+				case (int)RuleActionTypeEnum.ObviTecImportUsersFromMSSQL:
 					ruleAction = new ObviTecDatabaseUserSynchronizationAction(JsonConvert.DeserializeObject<ObviTecDatabaseUserSynchronizationActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
-				case (int)RuleActionsList.CancelIssueAction:
+				case (int)RuleActionTypeEnum.CancelIssue:
 					ruleAction = new CancelIssueAction(subjectId, JsonConvert.DeserializeObject<CancelIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionsList.RestoreIssueAction:
+				case (int)RuleActionTypeEnum.RestoreIssue:
 					ruleAction = new RestoreIssueAction(subjectId, JsonConvert.DeserializeObject<RestoreIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, ruleId, a.Id);
 					break;
-				case (int)RuleActionsList.AddMantisIssueAction:
+				case (int)RuleActionTypeEnum.MantisAddIssue:
 					ruleAction = new AddMantisIssueAction(subjectId, JsonConvert.DeserializeObject<AddMantisIssueActionParams>(a.Parameters), context, serviceProvider, a.Id, ruleId);
 					break;
 				// An action code not listed here produces no action, and null is returned.

@@ -17,13 +17,13 @@ public static class RulesInvokerHelper
         var childIssueIds = await context.IssueRepository.GetAllChildIssueIds(issueId);
         // Children see the change as a parent status update.
         foreach (var issueu in childIssueIds){
-            await new RulesInvoker(EventType.UpdatedParentTicketStatus, new Issue(issueu), context, serviceProvider).Invoke();
+            await new RulesInvoker(EventType.UpdatedParentIssueStatus, new Issue(issueu), context, serviceProvider).Invoke();
         }
 
         List<Guid> parentIssues = await context.IssueRepository.GetAllParentIssueIds(issueId);
         // Parents see the change as a child status update.
         foreach (var issueu in parentIssues){
-            await new RulesInvoker(EventType.UpdatedChildTicketStatus, new Issue(issueu), context, serviceProvider).Invoke();
+            await new RulesInvoker(EventType.UpdatedChildIssueStatus, new Issue(issueu), context, serviceProvider).Invoke();
         }
 
     }

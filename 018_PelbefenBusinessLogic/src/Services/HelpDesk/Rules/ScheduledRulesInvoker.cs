@@ -7,6 +7,7 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.WorkSchedules;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
+using DralaDex = Pelbefen.Domain.Entities.DralaDex;
 public class ScheduledRulesInvoker
 {
     private readonly DAOContextFactory contextFactory;
@@ -46,7 +47,7 @@ public class ScheduledRulesInvoker
                     await Invoke(context);
 
                 }
-                await host.ReportWorkStatus(WorkScheduleStatus.Idle);
+                await host.ReportWorkStatus(WorkScheduleStatus.Planned);
             }
             catch (OperationCanceledException)
             {
@@ -99,7 +100,7 @@ public class ScheduledRulesInvoker
                 RuleId = rule.Id,
                 CreateDate = DateTime.Now,
                 ScheduledExecutionDate = schedule.Date,
-                Status = default(Shared.WorkSchedules.WorkScheduleStatus)
+                Status = (int)default(Shared.WorkSchedules.WorkScheduleStatus)
 
             };
 

@@ -5,11 +5,7 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params;
-using Pelbefen.BusinessLogic.Services.Management.InventoryServices.AgentDevice;
-using Pelbefen.BusinessLogic.Services.Management.InventoryServices.AssetManagement;
-using Pelbefen.BusinessLogic.Services.Management.InventoryServices.CMDB;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.Core;
 using Pelbefen.Domain.Entities.AccessLevels;
 using Pelbefen.Domain.Entities.AccessLevels.Levels;
 using Pelbefen.Domain.Entities.AgentsInventory;
@@ -149,190 +145,190 @@ public class SubjectConditionFactory
             // Each branch compares against the integer value of ConditionTypeOptions, because
             // ConditionParams stores the type as an int. A type with no branch leaves subCondtion
             // unchanged.
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.Category)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory)
             {
                 subCondtion = new IssueCategoryCondition(issue,
                     new IssueCategoryConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeOfTypeBit)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomBitAttribute)
             {
                 subCondtion = new BooleanCondition(issue, new BooleanConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeOfTypeDictionary)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomDictionaryAttribute)
             {
                 subCondtion = new IssueDictionaryCondition(issue, new IssueDictionaryConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.PossibleRelationSourceIssues)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueRelationCustomDictionaryAttribute)
             {
                 subCondtion = new IssueRelationDictionaryCondition(issue,
                     new IssueRelationDictionaryConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.Status)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueStatus)
             {
                 subCondtion = new IssueStatusCondition(issue, new IssueStatusConditionParams(conditionParams),
                     context);
             }
-            else if(conditionParams.ConditionType == (int)ConditionTypeOptions.StatusOfRelatedIssues)
+            else if(conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueStatusOfRelatedIssues)
             {
                 subCondtion = new IssueStatusOfRelatedIssuesCondition(issue,
                     new IssueStatusOfRelatedIssuesConditionParams(conditionParams), context);
             }
-            else if(conditionParams.ConditionType == (int)ConditionTypeOptions.StatusLastChangedDateDifference)
+            else if(conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueStatusLastChangeDateDifference)
             {
                 subCondtion = new IssueStatusLastChangedDateDifferenceCondition(issue,
                     new DateDifferenceConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.Impact)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueImpact)
             {
                 subCondtion = new IssueImpactCondition(issue, new IssueImpactConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.Priority)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssuePriority)
             {
                 subCondtion = new IssuePriorityCondition(issue, new IssuePriorityConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.Urgency)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueUrgency)
             {
                 subCondtion = new IssueUrgencyCondition(issue, new IssueUrgencyConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.Subject)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueSubject)
             {
                 subCondtion = new IssueSubjectCondition(issue, new IssueSubjectConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.Description)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueDescription)
             {
                 subCondtion = new IssueDescriptionCondition(issue,
                     new IssueDescriptionConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.Author)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAuthor)
             {
                 subCondtion = new IssueAuthorCondition(issue, new IssueAuthorConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AuthorManager)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAuthorManager)
             {
                 subCondtion = new IssueAuthorManagerCondition((Issue)issue,
                     new IssueAuthorManagerConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AuthorCostCenter)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAuthorCostCenter)
             {
                 subCondtion = new IssueAuthorCostCenterCondition((Issue)issue,
                     new IssueAuthorCostCenterConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.Reporter)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporter)
             {
                 subCondtion = new IssueReporterCondition(issue, new IssueReporterConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AssigneePersons)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAssignee)
             {
                 subCondtion = new IssueAssigneePersonsCondition(issue,
                     new IssueAssigneePersonsConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.Observer)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueObserver)
             {
                 subCondtion = new IssueObserverCondition(issue, new IssueObserverConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.SLARemainingTime)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueSLARemainingTime)
             {
                 subCondtion = new SLARemainingTimeCondition(issue,
                     new SLARemainingTimeConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.SLARemainingTimePercentage)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueSLARemainingTimePercentage)
             {
                 subCondtion = new SLARemainingTimePercentageCondition(issue,
                     new SLARemainingTimePercentageConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.CompanyOfService)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueServiceCompany)
             {
                 subCondtion = new IssueServiceCompanyCondition(issue,
                     new IssueServiceCompanyConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.ReporterOrganization)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterOrganization)
             {
                 subCondtion = new IssueReporterOrganizationCondition(issue,
                     new IssueReporterOrganizationConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.ReporterOrganization_AttributeOfTypeBit)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterOrganizationBitAttribute)
             {
                 subCondtion = new IssueReporterOrganizationBitCondition(issue,
                     new BooleanConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.ReporterOrganization_AttributeOfTypeNumeric)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterOrganizationNumericAttribute)
             {
                 subCondtion = new IssueReporterOrganizationNumericCondition(issue,
                     new NumericConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.ReporterOrganization_AttributeOfTypeDictionary)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterOrganizationDictionaryAttribute)
             {
                 subCondtion = new IssueReporterOrganizationDictionaryCondition(issue,
                     new DictionaryConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.IssueType)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueType)
             {
                 subCondtion = new IssueTypeCondition(issue, new IssueTypeConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.CommunicationChannel)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCommunicationChannel)
             {
                 subCondtion = new CommunicationChannelCondition(issue,
                     new CommunicationChannelConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.MailBoxConfiguration)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueMailBoxConfiguration)
             {
                 subCondtion = new IssueMailBoxConfigurationCondition(issue,
                     new IssueMailBoxConfigurationConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastComment)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastComment)
             {
                 subCondtion = new IssueLastCommentCondition((Issue)issue,
                     new IssueLastCommentConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastCommentContent)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCommentContent)
             {
                 subCondtion = new IssueLastCommentContentCondition((Issue)issue,
                     new IssueLastCommentContentConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeOfTypeDateDifference)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueDateDifference)
             {
                 // Only enabled issue attributes are loaded. .Result blocks the calling thread
                 // until the repository call completes.
                 var attributes = context.AttributeDefinitionDAORepository
-                    .GetAllIssueAttributes(isEnabled: (int)AttributeBooleanStatusEnum.Yes).Result.Data;
+                    .GetAllIssueAttributes(null, new DataQuery()).Result.Data;
                 subCondtion = new IssueDateDifferenceCondition(issue, attributes,
                     new DateDifferenceConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.CreatedDate)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCreatedDate)
             {
                 subCondtion = new IssueCreatedDateCondition(issue, new IssueCreatedDateConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.CreatedWeekDay)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCreatedWeekDay)
             {
                 subCondtion = new IssueCreatedWeekDayCondition(issue, new IssueCreatedWeekDayConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AssigneeGroup)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAssigneeGroup)
             {
                 // An empty Guid list is passed, so this factory never seeds the group condition
                 // with extra group ids.
                 subCondtion = new IssueAssigneeGroupCondition(issue,
                     new IssueAssigneeGroupConditionParams(conditionParams), new List<Guid>(), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.CreateType)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCreateType)
             {
                 subCondtion = new IssueCreateTypeCondition(issue,
                     new IssueCreateTypeConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.CostCenter)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCostCenter)
             {
                 subCondtion = new IssueCostCenterCondition(issue, new IssueCostCenterConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AssigneeIsLoggedUser)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAssigneeIsLoggedUser)
             {
                 // This is the only issue branch that takes the calling-user service, because it
                 // compares the assignee with the logged user.
@@ -340,171 +336,171 @@ public class SubjectConditionFactory
                     new IssueAssigneeIsLoggedUserConditionParams(conditionParams), userService,
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastCommentIsInternalEntry)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCommentIsInternalEntry)
             {
                 subCondtion = new IssueLastCommentIsInternalEntryCondition((Issue)issue,
                     new IssueLastCommentIsInternalEntryConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastCommentType)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCommentType)
             {
                 subCondtion = new IssueLastCommentTypeCondition((Issue)issue,
                     new IssueLastCommentTypeConditionParams(conditionParams), context);
             }           
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AssetType)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAssetType)
             {
                 subCondtion = new IssueAssetTypeCondition(issue, new IssueAssetTypeConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.CITypeIsCompliance)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCIType)
             {
                 subCondtion = new IssueCITypeCondition(issue, new IssueCITypeConditionParams(conditionParams),
                    context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.Asset)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAsset)
             {
                 subCondtion = new IssueAssetCondition(issue, new IssueAssetConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.ConfigurationItem)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueConfigurationItem)
             {
                 subCondtion = new IssueConfigurationItemCondition(issue,
                     new IssueConfigurationItemConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.RelatedConfigurationItems)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueRelatedConfigurationItems)
             {
                 subCondtion = new IssueRelatedCIsCondition(issue,
                     new IssueRelatedCIsConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeOfTypeNumeric)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomNumericAttribute)
             {
                 subCondtion = new NumericCondition(issue, new NumericConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.ReporterParams)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueReporterParams)
             {
                 subCondtion = new IssueReporterParamsCondition(issue,
                     new IssueReporterParamsConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AuthorParams)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAuthorParams)
             {
                 subCondtion = new IssueAuthorParamsCondition(issue,
                     new IssueAuthorParamsConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.ReporterEmail)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAuthorEmail)
             {
                 subCondtion = new IssueAuthorEmailCondition(issue,
                     new IssueAuthorEmailConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastReceiverEmail)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueRecipientEmail)
             {
                 subCondtion = new IssueRecipientEmailCondition(issue,
                     new IssueRecipientEmailConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastReceiverEmailCc)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueRecipientEmailCc)
             {
                 subCondtion = new IssueRecipientEmailCcCondition(issue,
                     new IssueRecipientEmailCcConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.Approval)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueApproval)
             {
                 // Approval passes the operator and left operand directly instead of a params
                 // object. The right operand is not used for this type.
                 subCondtion = new IssueApprovalCondition((Issue)issue, conditionParams.Operator, conditionParams.LeftOperandValue, context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.ExistsDocumentToPersonRelation)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueExistsDocumentToPersonRelation)
             {
                 subCondtion = new IssueExistsDocumentToPersonRelationCondition((Issue)issue, new ExistsDocumentToPersonRelationConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.WorkflowStage)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueWorkflowStage)
             {
                 subCondtion = new IssueWorkflowStageCondition((Issue)issue, new IssueWorkflowStageConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.HasSelectedRelatedIssue)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueHasRelatedIssue)
             {
                 subCondtion = new IssueHasRelatedIssueCondition((Issue)issue, new IssueHasRelatedIssueConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.HasStageActionTobeProcessed)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueHasStageActionsTobeProcessed)
             {
                 // The raw ConditionParams is passed through without a typed params wrapper.
                 subCondtion = new IssueHasStageActionsTobeProcessedCondition((Issue)issue, conditionParams, context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastAddedWorkflowStageActionName)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastAddedWorkflowStageActionName)
             {
                 subCondtion = new IssueLastAddedWorkflowStageActionNameCondition((Issue)issue, new IssueLastAddedWorkflowStageActionNameConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastCalledWorkflowStageActionName)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCalledWorkflowStageAction)
             {
                 subCondtion = new IssueLastCalledWorkflowStageActionCondition((Issue)issue, new IssueLastCalledWorkflowStageActionConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastCategoryChangeAuthor)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCategoryChangeAuthor)
             {
                 subCondtion = new IssueLastCategoryChangeAuthorCondition((Issue)issue, new IssueLastCategoryChangeAuthorConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastCommentAuthorEmail)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCommentAuthorEmail)
             {
                 subCondtion = new IssueLastCommentAuthorEmailCondition(issue,
                     new IssueLastCommentAuthorEmailConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastWorkLogType)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueWorkLogType)
             {
                 subCondtion = new IssueWorkLogTypeCondition((Issue)issue, new IssueWorkLogTypeConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastStatusChangeAuthor)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastStatusChangeAuthor)
             {
                 subCondtion = new IssueLastStatusChangeAuthorCondition((Issue)issue, new IssueLastStatusChangeAuthorConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AllTaskTemplatesDone)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAllTaskTemplatesDone)
             {
                 subCondtion = new IssueAllTaskTemplatesDoneCondition((Issue)issue, new IssueAllTaskTemplatesDoneConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.IsInJira)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueIsInJira)
             {
                 subCondtion = new IssueIsInJiraCondition(issue, new IssueIsInJiraConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.JiraIssuePriority)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.JiraIssuePriority)
             {
                 subCondtion = new JiraIssuePriorityCondition(issue, new JiraIssuePriorityConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.JiraIssueStatus)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.JiraIssueStatus)
             {
                 subCondtion = new JiraIssueStatusCondition(issue, new JiraIssueStatusConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.JiraIssueProject)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.JiraIssueProject)
             {
                 subCondtion = new JiraIssueProjectCondition(issue, new JiraIssueProjectConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.PersonHasAnySubordinates)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssuePersonHasAnySubordinates)
             {
                 subCondtion = new IssuePersonHasAnySubordinatesCondition(issue, new IssuePersonHasAnySubordinatesConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.RelatedPersonIsAbsent)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueRelatedPersonIsAbsent)
             {
                 subCondtion = new IssueRelatedPersonIsAbsentCondition(issue,
                     new IssueRelatedPersonIsAbsentConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.UserGroupExistsWithMembers)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.UserGroupExistsWithMembers)
             {
                 // This condition also receives the calling-user service alongside the issue.
                 subCondtion = new UserGroupExistsWithMembersCondition(issue, new UserGroupExistsWithMembersConditionParams(conditionParams),
                     context, userService);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.SubscriptionTimeRemaining)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.SubscriptionTimeRemaining)
             {
                 subCondtion = new SubscriptionTimeRemainingCondition(issue, new SubscriptionTimeRemainingConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeValueExistsInContext)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAttributeValueExistsInContext)
             {
                 subCondtion = new IssueAttributeValueExistsInContextCondition(issue, new IssueAttributeValueExistsInContextConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.HttpRequestHistoryStatusCode)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueHttpRequestHistoryStatusCode)
             {
                 subCondtion = new IssueHttpRequestHistoryStatusCodeCondition(issue, new IssueHttpRequestHistoryStatusCodeConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.PreviousStatus)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssuePreviousStatus)
             {
                 subCondtion = new IssuePreviousStatusCondition(issue, new IssuePreviousStatusConditionParams(conditionParams), context);
             }
@@ -516,7 +512,7 @@ public class SubjectConditionFactory
         var issueRelation = subjects.OfType<IssueRelation>().FirstOrDefault();
         if (issueRelation != null)
         {
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.Asset)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAsset)
             {
                 // A new Issue is built only to carry the relation's asset, so that
                 // IssueAssetCondition can be reused for relations. A relation with no asset
@@ -533,7 +529,7 @@ public class SubjectConditionFactory
                     }
                 }, new IssueAssetConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.ConfigurationItem)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueConfigurationItem)
             {
                 // This uses the same wrapping as the asset case, but carries the relation's
                 // configuration item id. A null id becomes the default Guid.
@@ -549,12 +545,12 @@ public class SubjectConditionFactory
                     }
                 }, new IssueConfigurationItemConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeOfTypeBit)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomBitAttribute)
             {
                 subCondtion = new BooleanCondition(issueRelation, new BooleanConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeOfTypeDictionary)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomDictionaryAttribute)
             {
                 subCondtion = new DictionaryCondition(issueRelation, new DictionaryConditionParams(conditionParams),
                     context);
@@ -567,12 +563,12 @@ public class SubjectConditionFactory
         var ciRelation = subjects.OfType<CIRelation>().FirstOrDefault();
         if (ciRelation != null)
         {
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeOfTypeBit)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomBitAttribute)
             {
                 subCondtion = new BooleanCondition(ciRelation, new BooleanConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeOfTypeDictionary)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomDictionaryAttribute)
             {
                 subCondtion = new DictionaryCondition(ciRelation, new DictionaryConditionParams(conditionParams),
                     context);
@@ -584,28 +580,28 @@ public class SubjectConditionFactory
         var documentment = subjects.OfType<Document>().FirstOrDefault();
         if (documentment != null)
         {
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.DocumentType)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.DocumentType)
             {
                 subCondtion = new DocumentTypeCondition(documentment, new DocumentTypeConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.WorkflowStatus)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.DocumentStatus)
             {
                 subCondtion = new DocumentStatusCondition(documentment, new DocumentStatusConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.DocumentAttributeOfTypeDateDifference)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.DocumentDateDifference)
             {
                 // Definitions of enabled document attributes and the document's current attribute
                 // values are both fetched. The values are loaded every time, replacing whatever
                 // the document already held.
                 var attributes = context.AttributeDefinitionDAORepository
-                    .GetAllDocumentAttributes(isEnabled: (int)AttributeBooleanStatusEnum.Yes)
+                    .GetAllDocumentAttributes(null, new DataQuery())
                     .Result
                     .Data;
 
                 documentment.AttributeValues = context.DocumentAttributeValueRepository
-                    .GetAllForDocument(documentment.Id)
+                    .GetAllForDocument(documentment.Id, new DataQuery())
                     .Result
                     .Data;
 
@@ -614,36 +610,36 @@ public class SubjectConditionFactory
                 subCondtion = new DocumentDateDifferenceCondition(documentment, attributes,
                     new DateDifferenceConditionParams(conditionParams));
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.DocumentAttributeOfTypeDictionary)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.DocumentCustomDictionaryAttribute)
             {
                 subCondtion = new DocumentDictionaryCondition(documentment,
                     new DictionaryConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeOfTypeBit)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomBitAttribute)
             {
                 // The reload happens only when AttributeValues is a non-null empty collection. A
                 // null collection makes the expression null, which does not equal false, so
                 // nothing is loaded in that case.
                 if (documentment.AttributeValues?.Any() == false)
                 {
-                    documentment.AttributeValues = context.DocumentAttributeValueRepository.GetAllForDocument(documentment.Id).Result.Data;
+                    documentment.AttributeValues = context.DocumentAttributeValueRepository.GetAllForDocument(documentment.Id, new DataQuery()).Result.Data;
                 }
 
                 subCondtion = new BooleanCondition(documentment, new BooleanConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeOfTypeDictionary)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomDictionaryAttribute)
             {
                 // The same reload rule applies as for the bit case: a null collection is left as
                 // it is.
                 if (documentment.AttributeValues?.Any() == false)
                 {
-                    documentment.AttributeValues = context.DocumentAttributeValueRepository.GetAllForDocument(documentment.Id).Result.Data;
+                    documentment.AttributeValues = context.DocumentAttributeValueRepository.GetAllForDocument(documentment.Id, new DataQuery()).Result.Data;
                 }
 
                 subCondtion = new DictionaryCondition(documentment,
                     new DictionaryConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.DocumentDepartment)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.DocumentDepartment)
             {
                 subCondtion = new DocumentDepartmentCondition(documentment, new DocumentDepartmentConditionParams(conditionParams), context);
             }
@@ -654,75 +650,75 @@ public class SubjectConditionFactory
         var asset = subjects.OfType<Asset>().FirstOrDefault();
         if (asset != null)
         {
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.Type)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetType)
             {
                 subCondtion = new AssetTypeCondition(asset, new AssetTypeConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AssetAttributeOfTypeDateDifference)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetDateDifference)
             {
                 // Enabled asset attribute definitions and the asset's values are both needed,
                 // because this condition is built without a context.
                 var attributes = context.AttributeDefinitionDAORepository
-                    .GetAllAssetAttributes(isEnabled: (int)AttributeBooleanStatusEnum.Yes).Result.Data;
+                    .GetAllAssetAttributes(null, new DataQuery()).Result.Data;
 
                 asset.AttributeValues = context.AssetAttributeValueRepository
-                    .GetAllForAssetAsync(asset.Id).Result.Data;
+                    .GetAllForAssetAsync(asset.Id, new DataQuery()).Result.Data;
 
                 subCondtion = new AssetDateDifferenceCondition(asset, attributes,
                     new DateDifferenceConditionParams(conditionParams));
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.VendorTextIsEmpty)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetVendor)
             {
                 subCondtion = new AssetVendorTextFieldCondition(asset,
                     new AssetTextFieldConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.ModelTextIsEmpty)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetModel)
             {
                 subCondtion = new AssetModelCondition(asset, new AssetTextFieldConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.NameTextIsEmpty)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetName)
             {
                 subCondtion = new AssetNameTextFieldCondition(asset,
                     new AssetTextFieldConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.ProcessingState)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetState)
             {
                 subCondtion = new AssetStateCondition(asset, new AssetStateConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.GetConfirmationRequestCount)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.ConfirmationForAsset)
             {
                 subCondtion = new ConfirmationForAssetsCondition(asset,
                     new ConfirmationForAssetsConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AssetAttributeOfTypeBit)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetBitAttribute)
             {
                 subCondtion = new AssetBitAttributeCondition(asset, new AssetBitAttributeConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastGeneratedAssetProtocol)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.LastGeneratedAssetProtocol)
             {
                 subCondtion = new LastGeneratedAssetProtocolCondition(asset, new LastGeneratedAssetProtocolConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LastUpdatedAssetAttribute)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.LastUpdatedAssetAttribute)
             {
                 subCondtion = new LastUpdatedAssetAttributeCondition(asset, new LastUpdatedAssetAttributeConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeOfTypeDateTime)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetDateTimeAttributes)
             {
                 // This uses the same loading as the date-difference case; the date-time condition
                 // also gets no context.
                 var attributes = context.AttributeDefinitionDAORepository
-                    .GetAllAssetAttributes(isEnabled: (int)AttributeBooleanStatusEnum.Yes).Result.Data;
+                    .GetAllAssetAttributes(null, new DataQuery()).Result.Data;
 
                 asset.AttributeValues = context.AssetAttributeValueRepository
-                    .GetAllForAssetAsync(asset.Id).Result.Data;
+                    .GetAllForAssetAsync(asset.Id, new DataQuery()).Result.Data;
 
                 subCondtion = new AssetDateTimeAttributesCondition(asset, attributes,
                     new DateTimeAttributesConditionParams(conditionParams));
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AssetOrganizationalStructure)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetOrganizationalStructure)
             {
                 subCondtion = new AssetOrganizationalStructureCondition(asset, new AssetOrganizationalStructureConditionParams(conditionParams), context);
             }
@@ -733,7 +729,7 @@ public class SubjectConditionFactory
         var person = subjects.OfType<Person>().FirstOrDefault();
         if (person != null)
         {
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.HasAssignedAsset)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.PersonHasAnyAssignAsset)
             {
                 subCondtion = new PersonHasAnyAssignAssetCondition(person,
                     new PersonHasAnyAssignAssetConditionParams(conditionParams), context);
@@ -741,13 +737,13 @@ public class SubjectConditionFactory
 
             // This check is independent of the one above; only one of them can match a single
             // ConditionType value.
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.PersonHasAssignedAssetOfType)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.PersonHasAssignedAssetOfType)
             {
                 subCondtion = new PersonHasAssignedAssetOfTypeCondition(person,
                     new PersonHasAssignedAssetOfTypeConditionParams(conditionParams), context);
             }
 
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.HasCreatedIssue)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.PersonHasAnyOpenedIssue)
             {
                 subCondtion = new PersonHasAnyOpenedIssueCondition(person,
                     new PersonHasAnyOpenedIssueConditionParams(conditionParams), context);
@@ -758,21 +754,21 @@ public class SubjectConditionFactory
         var organization = subjects.OfType<Organization>().FirstOrDefault();
         if (organization != null)
         {
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.OrganizationType)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.OrganizationType)
             {
                 // The type condition is built without context, so it evaluates from the
                 // organization object alone.
                 subCondtion = new OrganizationTypeCondition((Organization)organization,
                     new OrganizationTypeConditionParams(conditionParams));
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.AttributeOfTypeDictionary)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomDictionaryAttribute)
             {
                 // Attribute values are loaded only when the collection is an empty, non-null list.
                 // A null collection is passed on unchanged.
                 if (organization.AttributeValues?.Any() == false)
                 {
                     organization.AttributeValues = context.OrganizationAttributeValueRepository
-                        .GetAllForOrganization(organization.Id).Result.Data;
+                        .GetAllForOrganization(organization.Id, new DataQuery()).Result.Data;
                 }
 
                 subCondtion = new DictionaryCondition((Organization)organization,
@@ -785,17 +781,17 @@ public class SubjectConditionFactory
         var mobileDevice = subjects.OfType<Agent>().FirstOrDefault();
         if (mobileDevice != null)
         {
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.IsConnectedToApplication)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.MobileDeviceName)
             {
                 subCondtion = new MobileDeviceNameCondition(mobileDevice,
                     new MobileDeviceTextFieldConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.MobileDeviceModel)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.MobileDeviceModel)
             {
                 subCondtion = new MobileDeviceModelCondition(mobileDevice, new MobileDeviceTextFieldConditionParams(conditionParams),
                     context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.MobileDeviceIMEINo)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.MobileDeviceImeiNo)
             {
                 subCondtion = new MobileDeviceIMEINoCondition(mobileDevice, new MobileDeviceTextFieldConditionParams(conditionParams),
                     context);
@@ -806,10 +802,10 @@ public class SubjectConditionFactory
         if (configurationItem != null)
         {
             // Only enabled configuration item attributes are loaded.
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.DaysFromLastStatusChangeDifference)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIDateDifference)
             {
                 var attributes = context.AttributeDefinitionDAORepository
-                    .GetAllCIAttributes(isEnabled: (int)AttributeBooleanStatusEnum.Yes).Result.Data;
+                    .GetAllCIAttributes(null, new DataQuery()).Result.Data;
 
                 subCondtion = new CIDateDifferenceCondition(configurationItem, attributes,
                     new DateDifferenceConditionParams(conditionParams), context);
@@ -821,19 +817,19 @@ public class SubjectConditionFactory
         var ciRel = subjects.OfType<CIRelation>().FirstOrDefault();
         if (ciRel != null)
         {
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.IsCIRelationType)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIRelationType)
             {
                 subCondtion = new CIRelationTypeCondition(ciRel,
                     new CIRelationTypeConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.CIRelationDateDifference)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIRelationDateDifference)
             {
-                var attributes = context.AttributeDefinitionDAORepository.GetAllCIRelationAttributes(isEnabled: (int)AttributeBooleanStatusEnum.Yes).Result.Data;
+                var attributes = context.AttributeDefinitionDAORepository.GetAllCIRelationAttributes(null, new DataQuery()).Result.Data;
 
                 subCondtion = new CIRelationDateDifferenceCondition(ciRel, attributes,
                     new DateDifferenceConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.IsActive)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIRelationIsActive)
             {
                 subCondtion = new CIRelationIsActiveCondition(ciRel,
                     new CIRelationIsActiveConditionParams(conditionParams), context);
@@ -844,18 +840,18 @@ public class SubjectConditionFactory
         var knowledgeBasePost = subjects.OfType<KnowledgeBasePost>().FirstOrDefault();
         if (knowledgeBasePost != null)
         {
-            if (conditionParams.ConditionType == (int)ConditionTypeOptions.KnowledgeBasePostStatus)
+            if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.KnowledgeBasePostStatus)
             {
                 subCondtion = new KnowledgeBasePostStatusCondition(knowledgeBasePost, new KnowledgeBasePostStatusConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.KnowledgeBasePostLastRateValue)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.KnowledgeBasePostLastRateValue)
             {
                 subCondtion = new KnowledgeBasePostLastRateValueCondition(knowledgeBasePost, new KnowledgeBasePostLastRateValueConditionParams(conditionParams), context);
             }
-            else if (conditionParams.ConditionType == (int)ConditionTypeOptions.KnowledgeBasePostDateDifference)
+            else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.KnowledgeBasePostDateDifference)
             {
                 var attributes = context.AttributeDefinitionDAORepository
-                    .GetAllKnowledgeBasePostAttributes(isEnabled: (int)AttributeBooleanStatusEnum.Yes).Result.Data;
+                    .GetAllKnowledgeBasePostAttributes(null, new DataQuery()).Result.Data;
                 subCondtion = new KnowledgeBasePostDateDifferenceCondition(knowledgeBasePost, attributes,
                     new DateDifferenceConditionParams(conditionParams), context);
             }
@@ -866,14 +862,14 @@ public class SubjectConditionFactory
         // Contains is called on it. After the two ConditionType checks, matching is by substring
         // and the first hit wins. A longer key must therefore stay ahead of any shorter key it
         // contains.
-        if (conditionParams.ConditionType == (int)ConditionTypeOptions.LoggedUserRoles
+        if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.UserHasRole
             || conditionParams.LeftOperandValue.Contains("LoggedUser.Roles.Any.Id"))
         {
             var param = new UserHasRoleConditionParams(conditionParams);
             // The role ids come from the parsed params and are passed separately to the condition.
             subCondtion = new UserHasRoleConditionCondition(param, userService, param.RoleIds);
         }
-        else if (conditionParams.ConditionType == (int)ConditionTypeOptions.LoggedUserGroup)
+        else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.UserFromConditionalGroup)
         {
             subCondtion = new UserFromConditionalGroupCondition(new UserFromConditionalGroupConditionParams(conditionParams), userService, context);
         }
@@ -916,7 +912,7 @@ public class SubjectConditionFactory
         {
             // The calling user's groups are fetched once and handed to the condition, so the
             // condition does not query the groups itself.
-            var groups = context.UserGroupRepository.GetAllUserGroupForUser(userService.UserId as Guid?).Result.Data;
+            var groups = context.UserGroupRepository.GetAllUserGroupForUser(userService.UserId as Guid?, null).Result.Data;
             subCondtion = new UserHasGroupCondition(new UserHasGroupConditionParams(conditionParams), userService, groups);
         }
         else if (conditionParams.LeftOperandValue.Contains("User.Organizations.Any.Id"))

@@ -68,9 +68,9 @@ public abstract class IssueSLAAction : IssueAction
                 var SLAAction = await context.SLADefinitionRepository.GetSLAAction(sla.SLADefinitionId);
 
                 if (SLAAction == SLADefinitionAction.Response)
-                    await new RulesInvoker(EventType.HelpdeskResposneSLAStarted, new Issue() { Id = issueId }, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.AssignedIssueSLAOnResponse, new Issue() { Id = issueId }, context, serviceProvider).Invoke();
                 else if (SLAAction == SLADefinitionAction.Resolution)
-                    await new RulesInvoker(EventType.HelpdeskResolutionSLAStarted, new Issue() { Id = issueId }, context, serviceProvider).Invoke();
+                    await new RulesInvoker(EventType.AssignedIssueSLAOnResolution, new Issue() { Id = issueId }, context, serviceProvider).Invoke();
             }
             return result;
         }
@@ -96,9 +96,9 @@ public abstract class IssueSLAAction : IssueAction
             var SLAAction = await context.SLADefinitionRepository.GetSLAAction(sla.SLADefinitionId);
 
             if (SLAAction == SLADefinitionAction.Response)
-                await new RulesInvoker(EventType.HelpdeskResposneSLAUpdated, new Issue() { Id = issueId }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.UpdatedIssueSLAOnResponse, new Issue() { Id = issueId }, context, serviceProvider).Invoke();
             else if (SLAAction == SLADefinitionAction.Resolution)
-                await new RulesInvoker(EventType.HelpdeskResolutionSLAUpdated, new Issue() { Id = issueId }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.UpdatedIssueSLAOnResolution, new Issue() { Id = issueId }, context, serviceProvider).Invoke();
         }
 
         return result;

@@ -5,6 +5,7 @@ using Pelbefen.Shared.Helpdesk;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.SLAActions;
 
@@ -22,7 +23,7 @@ public class PauseSLAAction : IssueSLAAction
         var listsla = (await context.IssueSLARepository.GetAll(issueId, _params.SLAActionId)).Data;
         // Latest by start date is treated as the current timer; older rows are left untouched.
         var sla = listsla.OrderBy(x => x.StartDate).LastOrDefault();
-        if (sla == null || sla.SLAStatus != IssueSLAStatus.Started)
+        if (sla == null || sla.SLAStatus != IssueSLAStatus.InProgress)
             return false;
         // StopDate records when the pause began.
         sla.StopDate = DateTime.Now;

@@ -22,11 +22,11 @@ public class ResetSLAAction : IssueSLAAction
         var listsla = (await context.IssueSLARepository.GetAll(issueId, _params.SLAActionId)).Data;
         var sla = listsla.OrderBy(x => x.StartDate).LastOrDefault();
         // An already reset timer is not reset twice, which also blocks the restart.
-        if (sla == null || sla.SLAStatus == IssueSLAStatus.Reseted)
+        if (sla == null || sla.SLAStatus == IssueSLAStatus.Completed)
             return false;
 
         sla.StopDate = DateTime.Now;
-        sla.SLAStatus = IssueSLAStatus.Reseted;
+        sla.SLAStatus = IssueSLAStatus.Completed;
         await context.IssueSLARepository.EditAsync(sla);
         // Start reloads the rows, finds this one no longer Started, and reopens it with a cleared
         // StopDate.
@@ -34,7 +34,7 @@ public class ResetSLAAction : IssueSLAAction
 
         var result = await context.CommitAsync() != 0;
         if (result)
-            result = await AddSLAHistory(sla.Id, DateTime.Now, IssueSLAStatus.Reseted);
+            result = await AddSLAHistory(sla.Id, DateTime.Now, IssueSLAStatus.Completed);
         if (result)
             result = await start.InvokeAction();
 

@@ -4,6 +4,7 @@ using Pelbefen.Shared.Helpdesk;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using Pelbefen.BusinessLogic.Services.HelpDesk.Issues;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.SLAActions;
 
@@ -24,7 +25,7 @@ public class StartSLAAction : IssueSLAAction
 
         if (sla == null)
         {
-            return await AddSLA(DateTime.Now, IssueSLAStatus.Started);
+            return await AddSLA(DateTime.Now, IssueSLAStatus.InProgress);
         }
         else
         {
@@ -33,17 +34,17 @@ public class StartSLAAction : IssueSLAAction
 
             // An already running timer is not restarted, so repeated Bind calls add no extra
             // history.
-            if (sla.SLAStatus == IssueSLAStatus.Started)
+            if (sla.SLAStatus == IssueSLAStatus.InProgress)
                 return false;
             // Clearing StopDate reopens a paused or reset timer; StartDate stays the same, so the
             // original start time is kept.
             sla.StopDate = null;
-            sla.SLAStatus = IssueSLAStatus.Started;
+            sla.SLAStatus = IssueSLAStatus.InProgress;
 
             await context.IssueSLARepository.EditAsync(sla);
             var result = await context.CommitAsync() != 0;
             if (result)
-                result = await AddSLAHistory(sla.Id, DateTime.Now, IssueSLAStatus.Started);
+                result = await AddSLAHistory(sla.Id, DateTime.Now, IssueSLAStatus.InProgress);
             if (result)
                 result = await IssueSLAUpdater.UpdateSingleIssue(context, issueId);
 

@@ -19,12 +19,12 @@ public class StopSLAAction : IssueSLAAction
         var relevantAction = issueSlaActions.OrderBy(x => x.StartDate).LastOrDefault();
         // Returning false when nothing runs keeps a paused or already stopped timer from getting a
         // new stop date.
-        if (relevantAction == null || relevantAction.SLAStatus == IssueSLAStatus.Paused || relevantAction.SLAStatus == IssueSLAStatus.Stopped)
+        if (relevantAction == null || relevantAction.SLAStatus == IssueSLAStatus.Paused || relevantAction.SLAStatus == IssueSLAStatus.Paused)
         {
             return false;
         }
         relevantAction.StopDate = DateTime.Now;
-        relevantAction.SLAStatus = IssueSLAStatus.Stopped;
+        relevantAction.SLAStatus = IssueSLAStatus.Paused;
 
         await context.IssueSLARepository.EditAsync(relevantAction);
 
@@ -32,7 +32,7 @@ public class StopSLAAction : IssueSLAAction
         // row; each later step runs only if the previous one reported success.
         var hasChanges = await context.CommitAsync() != 0;
         if (hasChanges)
-            hasChanges = await AddSLAHistory(relevantAction.Id, DateTime.Now, IssueSLAStatus.Stopped);
+            hasChanges = await AddSLAHistory(relevantAction.Id, DateTime.Now, IssueSLAStatus.Paused);
         if (hasChanges)
             hasChanges = await IssueSLAUpdater.UpdateSingleIssue(context, this.issueId);
 

@@ -8,7 +8,6 @@ using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.BusinessLogic.HelpDesk.Services;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
-using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.CMDB;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
@@ -19,11 +18,12 @@ using Pelbefen.Domain.Entities.HelpDesk.Workflows;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Workflow;
 using Pelbefen.Utilities;
-using Pelbefen.Web.DTO.Shared;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.BusinessLogic.Services.HelpDesk.Workflows;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
 {
@@ -132,7 +132,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
         /// (null). In both cases the graph moves on only once no approval of the current round is
         /// pending.
         /// </summary>
-        public async Task AutomateApproval(Guid issueApprovalId, bool? approvalResult)
+        public async Task AutomateApproval(Guid issueApprovalId, bool? approvalResult = null)
         {
             wfLogger.Debug("[WorkflowAutomator.AutomateApproval] Starting for IssueApprovalId={IssueApprovalId} ApprovalResult={ApprovalResult}",
                            issueApprovalId, approvalResult);
@@ -242,7 +242,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
             // completion therefore does not raise it again.
             if (await context.IssueWorkflowStageActionRepository.FillProcessing(issueWorkflowStageActionId, userService.UserId) > 0) //change change it to processing
             {
-                await new RulesInvoker (EventType.IssueWorkflowStageActionFillProcessing, initIssue, context, serviceProvider).Invoke();
+                await new RulesInvoker (EventType.ProcessedIssueWorkflowStageAction, initIssue, context, serviceProvider).Invoke();
             }
 
             //If canceled by other action, add custom field to issue that will remember the date and assigned person
@@ -398,7 +398,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
             // only of automatic actions does not raise it.
             if (notAutomaticActionsAdded > 0)
             {
-                await new RulesInvoker (EventType.IssueWorkflowRefreshed, initIssue, context, serviceProvider).Invoke();
+                await new RulesInvoker (EventType.AddedIssueWorkflowStageActionsForStage, initIssue, context, serviceProvider).Invoke();
             }
         }
 
@@ -503,7 +503,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
                 //add one more interation
                 await AutomateConditionPath(n.Condition, n.Id);
             }
-            else if (n.NodeType == WorkflowNodeType.Action)
+            else if (n.NodeType == WorkflowNodeType.StageAction)
             {
                 await AutomateActionPath(n.RuleAction, n.Id, n.InvokeMode);
             }
@@ -541,7 +541,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
 
             wfLogger.Debug("[WorkflowAutomator.AddApprovals] Starting for ApprovalId={ApprovalId} IterationNumber={IterationNumber}", approvalId, iterationNumber);
 
-            var service = new IssueApprovalService(initIssue, context, new Common.Services.SystemCallingUserService(), serviceProvider, approvalId, workflowStageId, wfLogger);
+            var service = new IssueApprovalService(initIssue, context, new Pelbefen.BusinessLogic.Common.Services.SystemCallingUserService(), serviceProvider, approvalId, workflowStageId, wfLogger);
             return await service.AddApprovals(_params, iterationNumber, false);
         }
         #endregion
@@ -549,7 +549,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
         #region forms
         private async Task AddIssueWorkflowForm(string _params, Guid workflowFormId)
         {
-            var service = new IssueWorkflowFormService(initIssue, context, new Common.Services.SystemCallingUserService(), serviceProvider);
+            var service = new IssueWorkflowFormService(initIssue, context, new Pelbefen.BusinessLogic.Common.Services.SystemCallingUserService(), serviceProvider);
             await service.AddFormsToFill(_params, workflowFormId, workflowStageId.Value);
         }
         #endregion
@@ -557,7 +557,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
         #region actions
         private async Task AddIssueWorkflowStageAction(string _params, Guid stageActionId)
         {
-            var service = new IssueWorkflowStageActionService(initIssue, context, new Common.Services.SystemCallingUserService(), serviceProvider);
+            var service = new IssueWorkflowStageActionService(initIssue, context, new Pelbefen.BusinessLogic.Common.Services.SystemCallingUserService(), serviceProvider);
             await service.AddActionsToBeProcessed(_params, stageActionId, workflowStageId.Value);
         }
         #endregion
@@ -616,7 +616,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
                 wfLogger.Debug("[WorkflowAutomator.UpdateApproval] Updated {IssueApprovalId} issue approval with result {ApprovalResult}", issueApprovalId, approvalResult);
 
                 //invoke rule
-                await new RulesInvoker(approvalResult ? EventType.IssueApproved : EventType.IssueApprovalRejected, initIssue, context, serviceProvider).Invoke();
+                await new RulesInvoker(approvalResult ? EventType.ApproveIssue : EventType.RejectIssue, initIssue, context, serviceProvider).Invoke();
             }
         }
 
@@ -723,153 +723,153 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
             var issueId = this.initIssue.Id;
             switch (a.ActionCode)
             {
-                case RuleActionCode.SendInformationEmail:
+                case (int)RuleActionTypeEnum.SendEmail:
                     var iparams = JsonConvert.DeserializeObject<SendEmailActionParams>(a.Parameters);
                     // Emails sent by the workflow are marked as automatically submitted.
                     iparams.AutoSubmitted = true;
                     ruleAction = new SendEmailAction(issueId, iparams, context, a.Id, null, logger, serviceProvider); break;
-                case RuleActionCode.SendInformationSMS:
+                case (int)RuleActionTypeEnum.SendSMS:
                     ruleAction = new SendSMSAction(issueId, JsonConvert.DeserializeObject<SendSMSActionParams>(a.Parameters), context); break;
-                case RuleActionCode.SendInformationPortalMessage:
+                case (int)RuleActionTypeEnum.SendPortalMessage:
                     ruleAction = new SendPortalMessageAction(issueId, JsonConvert.DeserializeObject<SendPortalMessageActionParams>(a.Parameters), context); break;
-                case RuleActionCode.SetIssueStatus:
+                case (int)RuleActionTypeEnum.SetTicketStatus:
                     ruleAction = new SetIssueStatusAction(issueId, JsonConvert.DeserializeObject<SetIssueStatusActionParams>(a.Parameters), context,
                         new SystemCallingUserService(), serviceProvider, null, null, null); break;
-                case RuleActionCode.SetIssuePriority:
+                case (int)RuleActionTypeEnum.SetTicketPriority:
                     ruleAction = new SetIssuePriorityAction(issueId, JsonConvert.DeserializeObject<SetIssuePriorityActionParams>(a.Parameters), context,
                         new SystemCallingUserService(), serviceProvider, null, null, null); break;
-                case RuleActionCode.SetIssueTag:
+                case (int)RuleActionTypeEnum.AddTagsToTicket:
                     ruleAction = new AddTagsToIssueAction(issueId, JsonConvert.DeserializeObject<AddTagsToIssueActionParams>(a.Parameters), context, userService, logger, mapper, null, null, null); break;
-                case RuleActionCode.SetIssueUrgency:
+                case (int)RuleActionTypeEnum.SetTicketUrgency:
                     ruleAction = new SetIssueUrgencyAction(issueId, JsonConvert.DeserializeObject<SetIssueUrgencyActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, null, null, null); break;
-                case RuleActionCode.SetIssueImpact:
+                case (int)RuleActionTypeEnum.SetTicketImpact:
                     ruleAction = new SetIssueImpactAction(issueId, JsonConvert.DeserializeObject<IssueImpactActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, null, null, null); break;
-                case RuleActionCode.AddAssigneePersonsToIssue:
+                case (int)RuleActionTypeEnum.AssignPersonsToTicket:
                     ruleAction = new AssignPersonListToIssueAction(issueId, JsonConvert.DeserializeObject<AssignPersonListToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, true, null, null, null); break;
-                case RuleActionCode.RemoveAssigneePersonsFromIssue:
+                case (int)RuleActionTypeEnum.RemoveAssigneePersonsFromTicket:
                     ruleAction = new RemoveAssigneePersonsFromIssueAction(issueId, JsonConvert.DeserializeObject<RemoveAssigneePersonsFromIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider); break;
-                case RuleActionCode.AssignAssigneeGroupToIssue:
+                case (int)RuleActionTypeEnum.AssignAssigneeGroupToTicket:
                     ruleAction = new AssignAssigneeGroupToIssueAction(issueId, JsonConvert.DeserializeObject<AssignAssigneeGroupToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, true, null, null, null); break;
-                case RuleActionCode.AssignAssigneeGroupAndPersonToIssue:
+                case (int)RuleActionTypeEnum.AssignAssigneeGroupAndPersonToTicket:
                     ruleAction = new AssignAssigneeGroupAndPersonToIssueAction(issueId, JsonConvert.DeserializeObject<AssignAssigneeGroupAndPersonToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, true, null, null, null); break;
-                case RuleActionCode.AddReporterOrganizationsToIssue:
+                case (int)RuleActionTypeEnum.AssignOrganizationsToTicket:
                     ruleAction = new AssignOrganizationListToIssueAction(issueId, JsonConvert.DeserializeObject<AssignOrganizationListToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, null, null, null); break;
-                case RuleActionCode.AddCommentToIssue:
+                case (int)RuleActionTypeEnum.AddCommentToTicket:
                     ruleAction = new AddCommentToIssueAction(issueId, JsonConvert.DeserializeObject<AddCommentToIssueActionParams>(a.Parameters), context, serviceProvider, null, a.Id, workflowNodeId); break;
-                case RuleActionCode.AddIssue:
+                case (int)RuleActionTypeEnum.AddTicket:
                     ruleAction = new AddIssueAction(issueId, JsonConvert.DeserializeObject<AddIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, a.Id, null, null); break;
-                case RuleActionCode.CloseIssue:
+                case (int)RuleActionTypeEnum.CloseTicket:
                     ruleAction = new CloseIssueAction(issueId, JsonConvert.DeserializeObject<CloseIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, null, null, null); break;
-                case RuleActionCode.CloseAllIssueSubIssues:
+                case (int)RuleActionTypeEnum.CloseAllTicketSubIssues:
                     ruleAction = new CloseAllIssueSubIssuesAction(issueId, JsonConvert.DeserializeObject<CloseAllIssueSubIssuesActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider); break;
-                case RuleActionCode.ResumeIssue:
+                case (int)RuleActionTypeEnum.ResumeTicket:
                     ruleAction = new ResumeIssueAction(issueId, JsonConvert.DeserializeObject<ResumeIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, null, null, null); break;
-                case RuleActionCode.SetIssueCategory:
+                case (int)RuleActionTypeEnum.SetTicketCategory:
                     ruleAction = new SetIssueCategoryAction(issueId, JsonConvert.DeserializeObject<SetIssueCategoryActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, null, null, null); break;
-                case RuleActionCode.ConfirmIssueForAccordance:
+                case (int)RuleActionTypeEnum.ConfirmTicket:
                     ruleAction = new ConfirmIssueAction(issueId, JsonConvert.DeserializeObject<ConfirmIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider); break;
-                case RuleActionCode.AddIssueAssetsToIssue:
+                case (int)RuleActionTypeEnum.AssignAssetsToTicket:
                     ruleAction = new AssignAssetsToIssueAction(issueId, JsonConvert.DeserializeObject<AssignAssetsToIssueActionParams>(a.Parameters), context); break;
-                case RuleActionCode.AddIssueCIRelationToIssue:
+                case (int)RuleActionTypeEnum.AssignCIsToTicket:
                     ruleAction = new AssignConfigurationItemsToIssueAction(issueId, JsonConvert.DeserializeObject<AssignConfigurationItemsToIssueActionParams>(a.Parameters), context); break;
-                case RuleActionCode.CreateIssueCIRelation:
+                case (int)RuleActionTypeEnum.CreateCIRelation:
                     ruleAction = new CreateCIRelationAction(issueId, JsonConvert.DeserializeObject<CIRelationActionParams>(a.Parameters), context, serviceProvider); break;
-                case RuleActionCode.SendIssueHttpRequest:
+                case (int)RuleActionTypeEnum.TicketHttpRequest:
                     var _httpClientFactory = serviceProvider.GetService<System.Net.Http.IHttpClientFactory>();
                     var _server = serviceProvider.GetService<Microsoft.AspNetCore.Hosting.Server.IServer>();
                     Guid? payloadRecordId = new Guid?(issueId);
-                    ruleAction = new IssueHttpRequestAction(payloadRecordId, JsonConvert.DeserializeObject<IssueHttpRequestActionParams>(a.Parameters), context, a.Id, null, _httpClientFactory, logger, _server, serviceProvider, workflowNodeId);
+                    ruleAction = new IssueHttpRequestAction(payloadRecordId.GetValueOrDefault(), JsonConvert.DeserializeObject<IssueHttpRequestActionParams>(a.Parameters), context, a.Id, null, _httpClientFactory, logger, _server, serviceProvider, workflowNodeId);
                     break;
-                case RuleActionCode.AssignTasksToIssue:
+                case (int)RuleActionTypeEnum.AssignTasksToTicket:
                     ruleAction = new AssignTasksToIssueAction(issueId, JsonConvert.DeserializeObject<AssignTasksToIssueActionParams>(a.Parameters), context); break;
-                case RuleActionCode.GenerateIssueProtocol:
+                case (int)RuleActionTypeEnum.GenerateTicketProtocol:
                     ruleAction = new GenerateIssueProtocolAction(issueId, JsonConvert.DeserializeObject<GenerateIssueProtocolActionParams>(a.Parameters), context, serviceProvider, a.Id, null); break;
-                case RuleActionCode.AddIssueApprovalPersons:
+                case (int)RuleActionTypeEnum.AddIssueApprovalPersons:
                     ruleAction = new AssignPersonListToIssueAction(issueId, JsonConvert.DeserializeObject<AssignPersonListToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, true, null, null, null); break;
-                case RuleActionCode.RemoveObserversFromIssue:
+                case (int)RuleActionTypeEnum.RemoveObserversFromTicket:
                     ruleAction = new RemoveObserversFromIssueAction(issueId, JsonConvert.DeserializeObject<RemoveObserversFromIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider); break;
-                case RuleActionCode.CopyReporterAttributesToIssue:
+                case (int)RuleActionTypeEnum.CopyReporterAttributesToTicket:
                     ruleAction = new CopyReporterAttributesToIssueAction(issueId, JsonConvert.DeserializeObject<CopyReporterAttributesToIssueActionParams>(a.Parameters), context); break;
-                case RuleActionCode.AddIssueObserverGroup:
+                case (int)RuleActionTypeEnum.AssignObserverGroupToTicket:
                     ruleAction = new AssignObserverGroupToIssueAction(issueId, JsonConvert.DeserializeObject<AssignObserverGroupToIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, null, null, null); break;
-                case RuleActionCode.RemoveIssueObserverGroup:
+                case (int)RuleActionTypeEnum.RemoveObserverGroupFromTicket:
                     ruleAction = new RemoveObserverGroupFromIssueAction(issueId, JsonConvert.DeserializeObject<RemoveObserverGroupFromIssueActionParams>(a.Parameters), context, userService, null, null, null); break;
-                case RuleActionCode.AddUserToDomain:
+                case (int)RuleActionTypeEnum.AddUserToDomain:
                     ruleAction = new AddUserToDomainAction(issueId, JsonConvert.DeserializeObject<AddUserToDomainActionParams>(a.Parameters), context, serviceProvider, a.Id, null, workflowNodeId); break;
-                case RuleActionCode.AddUserToDomainGroup:
+                case (int)RuleActionTypeEnum.AddUserToDomainGroup:
                     ruleAction = new AddUserToDomainGroupAction(issueId, JsonConvert.DeserializeObject<AddUserToDomainGroupActionParams>(a.Parameters), context, serviceProvider, a.Id, null); break;
-                case RuleActionCode.AddUserToDomainGroupBasedOnCIRelation:
+                case (int)RuleActionTypeEnum.AddUserToDomainGroupBasedOnCIRelation:
                     ruleAction = new AddUserToDomainGroupBasedOnCIRelationAction(issueId, JsonConvert.DeserializeObject<AddUserToDomainGroupBasedOnCIRelationActionParams>(a.Parameters), context, serviceProvider, a.Id, null); break;
-                case RuleActionCode.AddPersonAbsenceBasedOnIssue:
+                case (int)RuleActionTypeEnum.AddPersonAbsenceBasedOnIssue:
                     ruleAction = new AddPersonAbsenceBasedOnIssueAction(issueId, JsonConvert.DeserializeObject<AddPersonAbsenceBasedOnIssueActionParams>(a.Parameters), context, new SystemCallingUserService()); break;
-                case RuleActionCode.RemoveUserFromDomainGroup:
+                case (int)RuleActionTypeEnum.RemoveUserFromDomainGroup:
                     ruleAction = new RemoveUserFromDomainGroupAction(issueId, JsonConvert.DeserializeObject<RemoveUserFromDomainGroupActionParams>(a.Parameters), context, logger); break;
-                case RuleActionCode.RemoveUserFromDomainGroupBasedOnCIRelation:
+                case (int)RuleActionTypeEnum.RemoveUserFromDomainGroupBasedOnCIRelation:
                     ruleAction = new RemoveUserFromDomainGroupBasedOnCIRelationAction(issueId, JsonConvert.DeserializeObject<RemoveUserFromDomainGroupBasedOnCIRelationActionParams>(a.Parameters), context, serviceProvider, a.Id, null); break;
-                case RuleActionCode.GrantMailboxPermissionsForUser:
+                case (int)RuleActionTypeEnum.GrantMailboxPermissionsForUser:
                     ruleAction = new GrantMailboxPermissionsForUserAction(issueId, JsonConvert.DeserializeObject<GrantMailboxPermissionsForUserActionParams>(a.Parameters), context, serviceProvider, a.Id, null); break;
-                case RuleActionCode.SetIssueType:
+                case (int)RuleActionTypeEnum.SetTicketType:
                     ruleAction = new SetIssueTypeAction(issueId, JsonConvert.DeserializeObject<SetIssueTypeActionParams>(a.Parameters), context, userService, null, null, null); break;
-                case RuleActionCode.UpdateIssueSubject:
+                case (int)RuleActionTypeEnum.UpdateTicketSubject:
                     ruleAction = new UpdateIssueSubjectAction(issueId, JsonConvert.DeserializeObject<UpdateIssueSubjectActionParams>(a.Parameters), context, userService, null, null, null); break;
-                case RuleActionCode.UpdateIssueDescription:
+                case (int)RuleActionTypeEnum.UpdateTicketDescription:
                     ruleAction = new UpdateIssueDescriptionAction(issueId, JsonConvert.DeserializeObject<UpdateIssueDescriptionActionParams>(a.Parameters), context, userService, null, null, null); break;
-                case RuleActionCode.AddIssueApproval:
+                case (int)RuleActionTypeEnum.AddTicketApproval:
                     ruleAction = new AddIssueApprovalAction(issueId, JsonConvert.DeserializeObject<AddIssueApprovalActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, null, a.Id, workflowNodeId); break;
-                case RuleActionCode.RemoveCIRelation:
+                case (int)RuleActionTypeEnum.RemoveCIRelation:
                     ruleAction = new RemoveCIRelationAction(issueId, JsonConvert.DeserializeObject<RemoveCIRelationActionParams>(a.Parameters), context, serviceProvider); break;
-                case RuleActionCode.UpdateCIRelation:
+                case (int)RuleActionTypeEnum.UpdateCIRelation:
                     ruleAction = new UpdateCIRelationAction(issueId, JsonConvert.DeserializeObject<CIRelationActionParams>(a.Parameters), context, serviceProvider); break;
-                case RuleActionCode.ImportPersonAbsences:
+                case (int)RuleActionTypeEnum.ImportPersonAbsences:
                     ruleAction = new Core.RuleActions.ImportPersonAbsencesAction(JsonConvert.DeserializeObject<Core.RuleActions.ImportPersonAbsencesActionParams>(a.Parameters), context, logger); break;
-                case RuleActionCode.SetIssueCommunicationChannel:
+                case (int)RuleActionTypeEnum.SetTicketCommunicationChannel:
                     ruleAction = new SetIssueCommunicationChannelAction(issueId, JsonConvert.DeserializeObject<SetIssueCommunicationChannelActionParams>(a.Parameters), context, userService, null, null, null); break;
-                case RuleActionCode.InstallProductsAction:
+                case (int)RuleActionTypeEnum.InstallProducts:
                     ruleAction = new InstallProductsAction(issueId, JsonConvert.DeserializeObject<InstallProductsActionParams>(a.Parameters), context, a.Id, null); break;
-                case RuleActionCode.DellWarrantyEndDateUpdateAction:
+                case (int)RuleActionTypeEnum.DellWarrantyEndDateUpdate:
                     ruleAction = new Services.CMDB.RuleActions.DellWarrantyEndDateUpdateAction(JsonConvert.DeserializeObject<Services.CMDB.RuleActions.DellWarrantyEndDateUpdateActionParams>(a.Parameters), context); break;
-                case RuleActionCode.SynchronizeEzdUsersToDomain:
+                case (int)RuleActionTypeEnum.EZDUsersSynchronizationAction:
                     ruleAction = new Core.RuleActions.EZDUsersSynchronizationAction(JsonConvert.DeserializeObject<Core.RuleActions.EZDUsersSynchronizationActionParams>(a.Parameters), context, serviceProvider, a.Id, null); break;
-                case RuleActionCode.AddIssueAuthorToMailFilter:
+                case (int)RuleActionTypeEnum.AddTicketAuthorToMailFilter:
                     ruleAction = new AddIssueAuthorToMailFilterAction(issueId, JsonConvert.DeserializeObject<AddIssueAuthorToMailFilterActionParams>(a.Parameters), context, logger); break;
-                case RuleActionCode.AddPersonAccessPermissionListToIssue:
+                case (int)RuleActionTypeEnum.AddPersonAccessPermissionListToTicket:
                     ruleAction = new AddPersonAccessPermissionListToIssueAction(issueId, JsonConvert.DeserializeObject<AddPersonAccessPermissionListToIssueActionParams>(a.Parameters), context); break;
-                case RuleActionCode.AddAccessPermissionListToIssueBasedOnPermissionGroup:
+                case (int)RuleActionTypeEnum.AddAccessPermissionListToTicketBasedOnPermissionGroup:
                     ruleAction = new AddAccessPermissionListToIssueBasedOnPermissionGroupAction(issueId, JsonConvert.DeserializeObject<AddAccessPermissionListToIssueBasedOnPermissionGroupParams>(a.Parameters), context); break;
-                case RuleActionCode.SynchronizeWithDomain:
+                case (int)RuleActionTypeEnum.SynchronizeWithDomain:
                     ruleAction = new SynchronizeWithDomainAction(issueId, JsonConvert.DeserializeObject<SynchronizeWithDomainActionParams>(a.Parameters), context, serviceProvider, a.Id, null, workflowNodeId); break;
-                case RuleActionCode.ELRENOSendSecurityIncidentRegister:
+                case (int)RuleActionTypeEnum.ELRENOSendSecurityIncidentRegister:
                     ruleAction = new ELRENOSendSecurityIncidentRegisterAction(JsonConvert.DeserializeObject<ELRENOSendSecurityIncidentRegisterActionParams>(a.Parameters), context, serviceProvider, a.Id, null); break;
-                case RuleActionCode.ELRENOSendEnovaReport:
+                case (int)RuleActionTypeEnum.ELRENOSendEnovaReport:
                     ruleAction = new ELRENOSendEnovaReportAction(JsonConvert.DeserializeObject<ELRENOSendEnovaReportActionParams>(a.Parameters), context, serviceProvider, a.Id, null); break;
-                case RuleActionCode.TryAssignWorkflowToIssue:
+                case (int)RuleActionTypeEnum.TryAssignWorkflowToTicket:
                     // Carries no parameters, so a.Parameters is not read.
                     ruleAction = new TryAssignWorkflowToIssueAction(issueId, context, serviceProvider); break;
-                case RuleActionCode.DispatchTicketToSubTicketsByConfigurationItems:
+                case (int)RuleActionTypeEnum.DispatchTicketToSubTicketsByConfigurationItems:
                     ruleAction = new DispatchTicketToSubTicketsByConfigurationItemsAction(issueId, context, new SystemCallingUserService(), serviceProvider, a.Id, null); break;
-                case RuleActionCode.SetIssueDictionaryAttributeValue:
+                case (int)RuleActionTypeEnum.SetIssueDictionaryAttributeValue:
                     ruleAction = new SetIssueDictionaryAttributeValueAction(issueId, JsonConvert.DeserializeObject<SetIssueDictionaryAttributeValueActionParams>(a.Parameters), context); break;
-                case RuleActionCode.SetIssueRelatedAssetsState:
+                case (int)RuleActionTypeEnum.SetIssueRelatedAssetsState:
                     ruleAction = new SetIssueRelatedAssetsStateAction(issueId, JsonConvert.DeserializeObject<SetIssueRelatedAssetsStateActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider); break;
-                case RuleActionCode.AssignPersonToAssetsBasedOnIssue:
+                case (int)RuleActionTypeEnum.AssignPersonToAssetsBasedOnIssue:
                     ruleAction = new AssignPersonToAssetsBasedOnIssueAction(issueId, JsonConvert.DeserializeObject<AssignPersonToAssetsBasedOnIssueActionParams>(a.Parameters), context, serviceProvider, userService, null, null, null); break;
-                case RuleActionCode.ReturnAssetsFromPersonBasedOnIssue:
+                case (int)RuleActionTypeEnum.ReturnAssetsFromPersonBasedOnIssue:
                     ruleAction = new ReturnAssetsFromPersonBasedOnIssueAction(issueId, JsonConvert.DeserializeObject<ReturnAssetsFromPersonBasedOnIssueActionParams>(a.Parameters), context, serviceProvider, userService, null, null, null); break;
-                case RuleActionCode.SetIssueRelatedKnowledgeBasePostStatus:
+                case (int)RuleActionTypeEnum.SetIssueRelatedKnowledgeBasePostStatus:
                     ruleAction = new SetIssueRelatedKnowledgeBasePostStatusAction(issueId, JsonConvert.DeserializeObject<SetIssueRelatedKnowledgeBasePostStatusActionParams>(a.Parameters), context, userService, serviceProvider); break;
-                case RuleActionCode.SetOrganizationToRelatedAssets:
+                case (int)RuleActionTypeEnum.SetOrganizationToRelatedAssets:
                     ruleAction = new SetOrganizationToRelatedAssetsAction(issueId, JsonConvert.DeserializeObject<SetOrganizationToRelatedAssetsParams>(a.Parameters), context, userService, serviceProvider); break;
-                case RuleActionCode.AddIssueWorkTime:
+                case (int)RuleActionTypeEnum.AddIssueWorkTime:
                     ruleAction = new AddIssueWorkTimeAction(issueId, JsonConvert.DeserializeObject<AddIssueWorkTimeActionParams>(a.Parameters), context, userService, serviceProvider); break;
-                case RuleActionCode.AddWorflowStageActionToIssue:
+                case (int)RuleActionTypeEnum.AddWorflowStageActionToIssue:
                     ruleAction = new AddWorflowStageActionToIssueAction(issueId, JsonConvert.DeserializeObject<AddWorflowStageActionToIssueActionParams>(a.Parameters), context, serviceProvider); break;                   
-                case RuleActionCode.GenerateIssueRelatedPersonProtocol:
+                case (int)RuleActionTypeEnum.GenerateIssueRelatedPersonProtocol:
                     ruleAction = new GenerateIssueRelatedPersonProtocolAction(issueId, JsonConvert.DeserializeObject<GenerateIssueRelatedPersonProtocolActionParams>(a.Parameters), context, serviceProvider, a.Id, null); break;
-                case RuleActionCode.SetIssueReporterAction:
+                case (int)RuleActionTypeEnum.SetIssueReporter:
                     ruleAction = new SetIssueReporterAction(issueId, JsonConvert.DeserializeObject<SetIssueReporterActionParams>(a.Parameters), context, serviceProvider, a.Id, null); break;
-                case RuleActionCode.SetIssueChangeNumberAction:
+                case (int)RuleActionTypeEnum.SetIssueChangeNumber:
                     ruleAction = new SetIssueChangeNumberAction(issueId, JsonConvert.DeserializeObject<SetIssueChangeNumberActionParams>(a.Parameters), context, serviceProvider, a.Id, null); break;
-                case RuleActionCode.SetJiraIssueTransferAttachments:
+                case (int)RuleActionTypeEnum.JiraIssueTransferAttachments:
                     ruleAction = new JiraIssueTransferAttachmentsAction(
                         issueId,
                         JsonConvert.DeserializeObject<Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.JiraIssueTransferAttachmentsParams>(a.Parameters),
@@ -881,35 +881,35 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
                         userService
                         );
                     break;
-                case RuleActionCode.SetJiraIssueLabels:
+                case (int)RuleActionTypeEnum.SetJiraIssueLabels:
                     ruleAction = new SetJiraIssueLabelsAction(issueId, JsonConvert.DeserializeObject<SetJiraIssueLabelsParams>(a.Parameters), context, userService, serviceProvider); break;
-                case RuleActionCode.UxJiraIssueAssignPersonFromIssue:
+                case (int)RuleActionTypeEnum.JiraIssueAssignPerson:
                     ruleAction = new JiraIssueAssignPersonAction(issueId, context, userService, serviceProvider); break;
-                case RuleActionCode.UxJiraIssueSynchronizeData:
+                case (int)RuleActionTypeEnum.JiraSynchronizeData:
                     ruleAction = new JiraSynchronizeDataAction(issueId, JsonConvert.DeserializeObject<JiraSynchronizeDataParams>(a.Parameters), context, userService, serviceProvider, a.Id, null); break;
-                case RuleActionCode.UxJiraIssueAddComment:
+                case (int)RuleActionTypeEnum.AddJiraComment:
                     ruleAction = new AddJiraCommentAction(issueId, JsonConvert.DeserializeObject<AddJiraCommentActionParams>(a.Parameters), a.Id, null, null, context, serviceProvider); break;
-                case RuleActionCode.UxJiraIssueTransationTransition:
+                case (int)RuleActionTypeEnum.TransitionJiraTicket:
                     ruleAction = new TransitionJiraIssueAction(issueId, JsonConvert.DeserializeObject<TransitionJiraIssueActionParams>(a.Parameters), a.Id, null, null, context); break;
-                case RuleActionCode.UxJiraIssueAddIssue:
+                case (int)RuleActionTypeEnum.AddJiraTicket:
                     ruleAction = new AddJiraIssueAction(issueId, JsonConvert.DeserializeObject<AddJiraIssueActionParams>(a.Parameters), a.Id, null, null, context); break;
-                     case RuleActionCode.InheritIssueAttributes:
+                     case (int)RuleActionTypeEnum.InheritIssueAttributes:
                     ruleAction = new InheritIssueAttributesAction(issueId, JsonConvert.DeserializeObject<InheritIssueAttributesActionParams>(a.Parameters), context, userService, serviceProvider, a.Id, null, null); break;
-                   case RuleActionCode.SetReporterOrganization:
+                   case (int)RuleActionTypeEnum.SetIssueReporterOrganization:
                     ruleAction = new SetIssueReporterOrganizationAction(issueId, JsonConvert.DeserializeObject<SetIssueReporterOrganizationActionParams>(a.Parameters), context, userService, serviceProvider, new Guid?(a.Id), null, new Guid?(workflowNodeId)); break;
-                case RuleActionCode.ArchivingIssue:
+                case (int)RuleActionTypeEnum.ArchiveIssue:
                     ruleAction = new ArchiveIssueAction(issueId, JsonConvert.DeserializeObject<ArchiveIssueActionParams>(a.Parameters), context, userService, serviceProvider, new Guid?(a.Id), null, new Guid?(workflowNodeId)); break;
-                case RuleActionCode.SetIssueAttributesFromIssueContent:
+                case (int)RuleActionTypeEnum.SetAttributesFromIssueContent:
                     ruleAction = new SetIssueAttributesFromIssueContentAction(issueId, JsonConvert.DeserializeObject<SetIssueAttributesFromIssueContentActionParams>(a.Parameters), context, serviceProvider, a.Id, null); break;
-                case RuleActionCode.PelbefenSyncData:
+                case (int)RuleActionTypeEnum.PelbefenSynchronizeData:
                     ruleAction = new Services.CMDB.RuleActions.PelbefenSynchronizeDataAction(JsonConvert.DeserializeObject<Services.CMDB.RuleActions.PelbefenSynchronizeDataActionParams>(a.Parameters), context, serviceProvider, a.Id, null, workflowNodeId); break;
-                case RuleActionCode.BrivolorRunAction:
+                case (int)RuleActionTypeEnum.BrivolorRun:
                     ruleAction = new BrivolorRunAction(issueId, JsonConvert.DeserializeObject<BrivolorRunActionParams>(a.Parameters), context, userService, serviceProvider, new Guid?(a.Id), null, new Guid?(workflowNodeId)); break;
-                case RuleActionCode.CancelIssue:
+                case (int)RuleActionTypeEnum.CancelIssue:
                     ruleAction = new CancelIssueAction(issueId, JsonConvert.DeserializeObject<CancelIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, null, new Guid?(a.Id), new Guid?(workflowNodeId)); break;
-                case RuleActionCode.RestoreIssue:
+                case (int)RuleActionTypeEnum.RestoreIssue:
                     ruleAction = new RestoreIssueAction(issueId, JsonConvert.DeserializeObject<RestoreIssueActionParams>(a.Parameters), context, new SystemCallingUserService(), serviceProvider, null, new Guid?(a.Id), new Guid?(workflowNodeId)); break;
-                case RuleActionCode.AddMantisIssue:
+                case (int)RuleActionTypeEnum.MantisAddIssue:
                     ruleAction = new AddMantisIssueAction(issueId, JsonConvert.DeserializeObject<AddMantisIssueActionParams>(a.Parameters), context, serviceProvider, new Guid?(a.Id), null, new Guid?(workflowNodeId)); break;
                 default:
                     break;

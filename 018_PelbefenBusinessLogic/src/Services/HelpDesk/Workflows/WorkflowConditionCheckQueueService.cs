@@ -10,6 +10,7 @@ using Pelbefen.Shared.WorkSchedules;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
 {
+    using DralaDex = Pelbefen.Domain.Entities.DralaDex;
     /// <summary>
     /// Background worker that evaluates queued workflow conditions for every tenant and advances
     /// ticket workflows whose condition has reached the awaited result.
@@ -88,7 +89,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
                     }
                     while (!anyConditions && retries > 0 && !token.IsCancellationRequested);
 
-                    await host.ReportWorkStatus(WorkScheduleStatus.Completed);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Success);
                 }
                 catch (OperationCanceledException)
                 {
@@ -99,7 +100,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
                 {
                     logger?.LogError(ex, "WorkflowConditionCheckQueueService error");
 
-                    host.SetState(HostedServiceState.Error, ex.ToString());
+                    host.SetState(HostedServiceState.Crashed, ex.ToString());
                     // A failure while reporting the failure is swallowed so the worker keeps
                     // looping.
                     try

@@ -76,7 +76,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
                 return new CommandResult(ResultStatus.Forbidden, "Approval result must be set to true, false or always.");
             }
 
-            return new CommandResult(ResultStatus.Ok, "OK!");
+            return new CommandResult(ResultStatus.OK, "OK!");
         }
 
         public async Task<CommandResult> CreateConnection(DAOContext context, CreateWorkflowConnectionCommand request)
@@ -106,7 +106,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
                         fromNode.ChildConnections.Any(x => x.OnFalse);
                     connection.OnFalse = fromNode.ChildConnections.Any(x => x.OnTrue);
                 }
-                else if (fromNode.NodeType == WorkflowNodeType.Action)
+                else if (fromNode.NodeType == WorkflowNodeType.StageAction)
                 {
                     // Action links default to running on both results.
                     connection.OnTrue = true;
@@ -117,7 +117,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Workflows
             // Validation runs on the derived results, so defaults are held to the same rules as
             // explicit ones.
             var commandResult = ValidateConnection(fromNode, toNode, connection.OnTrue, connection.OnFalse);
-            if (commandResult.CommandStatus != ResultStatus.Ok)
+            if (commandResult.CommandStatus != ResultStatus.OK)
             {
                 return commandResult;
             }

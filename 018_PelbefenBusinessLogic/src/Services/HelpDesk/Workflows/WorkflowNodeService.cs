@@ -44,18 +44,18 @@ public class WorkflowNodeService
 
         switch (node.NodeType)
         {
-            case WorkflowNodeType.Action:
+            case WorkflowNodeType.StageAction:
                 // A manual action cannot conflict with its siblings, so nothing needs changing.
                 if (!node.StageAction.IsAutomatic)
                     break;
 
-                var parentDict = connectedNodes.FirstOrDefault(x => x.NodeType == WorkflowNodeType.Dictionary);
+                var parentDict = connectedNodes.FirstOrDefault(x => x.NodeType == WorkflowNodeType.Condition);
                 if (parentDict == null)
                     break;
 
                 var connections = (await context.WorkflowNodeConnectionRepository.GetAllWithParentAsync(parentDict.Id, new DataQuery().AddWith("ChildNode.StageAction"))).Data;
                 // Excludes this node itself, otherwise it would switch off its own automatic flag.
-                var actionChildNodes = connections?.Where(x => x.ChildNode.NodeType == WorkflowNodeType.Action && x.ChildNodeId != node.Id)?.Select(x => x.ChildNode)?.ToList();
+                var actionChildNodes = connections?.Where(x => x.ChildNode.NodeType == WorkflowNodeType.StageAction && x.ChildNodeId != node.Id)?.Select(x => x.ChildNode)?.ToList();
                 if (actionChildNodes == null)
                     break;
 

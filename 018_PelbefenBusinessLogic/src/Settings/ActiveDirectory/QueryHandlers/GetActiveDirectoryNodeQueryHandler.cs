@@ -2,7 +2,6 @@ using AutoMapper;
 using MediatR;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.Settings;
 using Pelbefen.Domain.Entities.DataSources;
 using Pelbefen.Shared.Domain.Discovery;
 using Pelbefen.Web.DTO.Settings.ActiveDirectory.DirectoryNode;
@@ -10,6 +9,7 @@ using Pelbefen.Web.DTO.Settings.ActiveDirectory.Queries;
 
 namespace Pelbefen.BusinessLogic.Settings.ActiveDirectory.QueryHandlers
 {
+    using Pelbefen.Domain.Entities.DataSources;
 	/// <summary>
 	/// Maps one directory node, read live from the domain controller, to a DTO.
 	/// </summary>

@@ -3,7 +3,6 @@ using MediatR;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.BusinessLogic.Settings.ActiveDirectory.QueryHandlers;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.Repositories.Settings;
 using Pelbefen.Domain.Entities.DataSources;
 using Pelbefen.Shared.Domain.Discovery;
 using Pelbefen.DevicesDiscovery.Domain.Infrastructure;
@@ -13,6 +12,7 @@ using Pelbefen.Web.DTO.Settings.ActiveDirectory.Queries;
 
 namespace Pelbefen.BusinessLogic.Settings.ActiveDirectory.QueryHandlers
 {
+    using Pelbefen.Domain.Entities.DataSources;
 	/// <summary>
 	/// Builds an organisational-unit tree under a base DN from a flat list of directory objects.
 	/// </summary>

@@ -2,7 +2,6 @@ using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Synchronization;
 using Pelbefen.Domain.Entities.Synchronization;
 using Pelbefen.Web.DTO.Settings.ActiveDirectorySynchronizationConfiguration.Commands;
 

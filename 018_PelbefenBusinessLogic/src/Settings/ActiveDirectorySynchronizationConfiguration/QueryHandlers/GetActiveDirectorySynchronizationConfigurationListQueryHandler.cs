@@ -3,7 +3,6 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.Repositories.Synchronization;
 using Pelbefen.Domain.Entities.Synchronization;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.ActiveDirectorySynchronizationConfiguration.Queries;
@@ -22,14 +21,14 @@ namespace Pelbefen.BusinessLogic.Settings.ActiveDirectorySynchronizationConfigur
 
 		protected override IReadDAORepository<DirectoryServiceSynchronizationConfiguration> GetReadDAORepository()
 		{
-			return isr.DirectoryServiceSynchronizationConfiguration;
+			return _context.DirectoryServiceSynchronizationConfiguration;
 		}
 
 		public override async Task<ICommandResult> Handle(GetActiveDirectorySynchronizationConfigurationsListQuery request, CancellationToken cancellationToken)
 		{
 			// Calls the repository itself rather than going through GetReadDAORepository, so a
 			// change there does not reach this path.
-			return new CommandResult(await isr.DirectoryServiceSynchronizationConfiguration.GetAllAsync(request));
+			return new CommandResult(await _context.DirectoryServiceSynchronizationConfiguration.GetAllAsync(request));
 		}
 	}
 }

@@ -15,10 +15,8 @@ using Pelbefen.Web.DTO.AgentsInventory.DesktopRemote;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.DTO.Settings.Configuration.Commands;
-using Pelbefen.Web.DTO.Users.Queries;
 using Pelbefen.Shared;
 using System.Net.Http.Json;
-using Constants = Pelbefen.Shared.Constants;
 using Pelbefen.Domain.Entities.Settings;
 using Pelbefen.Domain.Entities.ConfigurationTemplates;
 

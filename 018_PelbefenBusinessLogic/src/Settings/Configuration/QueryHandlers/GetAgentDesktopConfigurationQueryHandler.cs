@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
@@ -5,7 +6,6 @@ using Pelbefen.BusinessLogic.Services.Settings;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.ConfigurationTemplates;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Settings.Common;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.DTO.Settings.Configuration.Queries;
 using Pelbefen.Web.DTO.Settings.ConfigurationOverrides.Queries;
@@ -45,8 +45,8 @@ public class GetAgentDesktopConfigurationQueryHandler(
        
         return new CommandResult
         {
-            Data = [AgentDesktopConfigurationDto.FromValues(configValues)],
-            CommandStatus = ResultStatus.Ok
+            Data = new[] {AgentDesktopConfigurationDto.FromValues(configValues)},
+            CommandStatus = ResultStatus.OK
         };
     }
 }

@@ -1,9 +1,9 @@
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Settings.Agent;
 using Pelbefen.Web.DTO.Settings.Configuration.Queries;
 
 namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers;
@@ -31,8 +31,8 @@ public class GetAgentIdentificationFieldsQueryHandler : IRequestHandler<GetAgent
 
         return new CommandResult
         {
-            Data = [identificationFields],
-            CommandStatus = ResultStatus.Ok
+            Data = new[] {identificationFields},
+            CommandStatus = ResultStatus.OK
         };
     }
 }

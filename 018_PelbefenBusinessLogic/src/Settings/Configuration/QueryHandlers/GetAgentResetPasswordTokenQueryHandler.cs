@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
@@ -25,8 +26,8 @@ public class GetAgentResetPasswordTokenQueryHandler : IRequestHandler<GetAgentRe
         var configurations = (await context.Configuration.GetByKey(ConfigurationKey.MobileAgentResetPasswordToken)).Data;
 
         if(configurations.Count == 0)
-        return new CommandResult { Data = [], CommandStatus = ResultStatus.Ok };
+        return new CommandResult { Data = Array.Empty<object>(), CommandStatus = ResultStatus.OK };
         // The Guid constructor throws if the stored value is not in a valid Guid format.
-        return new CommandResult { Data = [new Guid(configurations[0].Value)], CommandStatus = ResultStatus.Ok };
+        return new CommandResult { Data = new[] {new Guid(configurations[0].Value)}, CommandStatus = ResultStatus.OK };
     }
 }

@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
@@ -5,7 +6,6 @@ using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.Configuration;
 using Pelbefen.Web.DTO.Settings.Configuration.Queries;
-using Pelbefen.Web.DTO.Settings.LoginSettings;
 
 namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers;
 
@@ -38,7 +38,7 @@ public class GetAnonymousPortalConfigurationQueryHandler : IRequestHandler<GetAn
                 // answers AmbiguousMatch and reads no settings.
                 if (dralaDexList.Count > 1)
                 {
-                    return new CommandResult(ResultStatus.AmbiguousMatch);
+                    return new CommandResult(ResultStatus.Conflict);
                 }
                 // This writes the resolved id back into the request, and the tenant context below
                 // depends on it. With zero enabled tenants, FirstOrDefault returns null and this
@@ -57,8 +57,8 @@ public class GetAnonymousPortalConfigurationQueryHandler : IRequestHandler<GetAn
 
         return new CommandResult
         {
-            Data = [result],
-            CommandStatus = ResultStatus.Ok
+            Data = new[] {result},
+            CommandStatus = ResultStatus.OK
         };
     }
 }

@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
@@ -24,8 +25,8 @@ public class GetAssetMaskQueryHandler : IRequestHandler<GetAssetMaskQuery, IComm
         var configurations = (await context.Configuration.GetByKey(ConfigurationKey.AssetMask)).Data;
 
         if (configurations.Count == 0)
-            return new CommandResult { Data = [""], CommandStatus = ResultStatus.Ok };
+            return new CommandResult { Data = new[] {""}, CommandStatus = ResultStatus.OK };
 
-        return new CommandResult { Data = [configurations[0].Value], CommandStatus = ResultStatus.Ok };
+        return new CommandResult { Data = new[] {configurations[0].Value}, CommandStatus = ResultStatus.OK };
     }
 }

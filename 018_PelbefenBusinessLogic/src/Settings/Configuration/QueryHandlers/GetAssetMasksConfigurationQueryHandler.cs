@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
@@ -35,6 +36,6 @@ public class GetAssetMasksConfigurationQueryHandler : IRequestHandler<GetAssetMa
             AllowedUserAccountsWithAdministrativePrivilegesMaskList = allowedUserAccountsWithAdministrativePrivilegesMaskList.Any() ? allowedUserAccountsWithAdministrativePrivilegesMaskList[0].Value : @".\Administrator:*"
         }};
 
-        return new CommandResult { Data = result, CommandStatus = ResultStatus.Ok };
+        return new CommandResult { Data = result, CommandStatus = ResultStatus.OK };
     }
 }

@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
@@ -50,8 +51,8 @@ public class GetAttachmentConfigurationQueryHandler : IRequestHandler<GetAttachm
 
             return new CommandResult
             {
-                Data = [result],
-                CommandStatus = ResultStatus.Ok
+                Data = new[] {result},
+                CommandStatus = ResultStatus.OK
             };
         }
     }

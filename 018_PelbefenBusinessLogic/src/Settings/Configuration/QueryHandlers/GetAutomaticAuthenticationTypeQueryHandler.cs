@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
@@ -37,10 +38,10 @@ public class GetAutomaticAuthenticationTypeQueryHandler : IRequestHandler<GetAut
            (await factory.CreateContextForHorizon(request.DralaDexId.Value).Configuration.GetByKey(ConfigurationKey.AutomaticAuthentication)).Data;
 
         if (configurations.Count == 0)
-            return new CommandResult { Data = [AutomaticAuthenticationType.Deactivated], CommandStatus = ResultStatus.Ok };
+            return new CommandResult { Data = new[] {AutomaticAuthenticationType.None}, CommandStatus = ResultStatus.OK };
 
         // Enum.Parse throws if the stored text matches no AutomaticAuthenticationType name or
         // number.
-        return new CommandResult { Data = [Enum.Parse<AutomaticAuthenticationType>(configurations[0].Value)], CommandStatus = ResultStatus.Ok };
+        return new CommandResult { Data = new[] {Enum.Parse<AutomaticAuthenticationType>(configurations[0].Value)}, CommandStatus = ResultStatus.OK };
     }
 }

@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
@@ -35,9 +36,9 @@ public class GetAutomaticDomainAccountAuthenticationWithAgentQueryHandler : IReq
         var configurations = (await factory.CreateContextForHorizon(request.DralaDexId.Value).Configuration.GetByKey(ConfigurationKey.AutomaticDomainAccountAuthenticationWithAgent)).Data;
 
         if (configurations.Count == 0)
-            return new CommandResult { Data = [false], CommandStatus = ResultStatus.Ok };
+            return new CommandResult { Data = new[] {false}, CommandStatus = ResultStatus.OK };
 
         // Only the exact string "1" counts as true. Any other stored value reads as false.
-        return new CommandResult { Data = [configurations[0].Value == "1"], CommandStatus = ResultStatus.Ok };
+        return new CommandResult { Data = new[] {configurations[0].Value == "1"}, CommandStatus = ResultStatus.OK };
     }
 }

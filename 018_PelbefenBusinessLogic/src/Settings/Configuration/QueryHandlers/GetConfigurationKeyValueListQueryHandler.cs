@@ -43,7 +43,7 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
 					data.Data.Add(cfg);
 				}
 			}
-			return new CommandResult(data) { CommandStatus = Utilities.ResultStatus.Ok };
+			return new CommandResult(data) { CommandStatus = Utilities.ResultStatus.OK };
 		}
 	}
 }

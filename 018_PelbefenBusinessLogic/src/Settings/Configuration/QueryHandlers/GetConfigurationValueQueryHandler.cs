@@ -25,8 +25,8 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
 			var result = await context.Configuration.GetValueByKey(request.Key);
 			return new CommandResult
 			{
-				Data = new() { result },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { result },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 	}

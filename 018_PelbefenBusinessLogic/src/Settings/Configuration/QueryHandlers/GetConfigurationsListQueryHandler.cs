@@ -98,8 +98,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var general = GeneralConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { general },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { general },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 
@@ -108,8 +108,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var remoteconnection = RemoteConnectionConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { remoteconnection },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { remoteconnection },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 
@@ -118,8 +118,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var organization = OrganizationConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { organization },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { organization },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		if (request.Section.ToLower() == "anonymousportal")
@@ -127,8 +127,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var anonymousPortal = AnonymousPortalConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { anonymousPortal },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { anonymousPortal },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		if (request.Section.ToLower() == "license")
@@ -136,8 +136,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var license = LicenseConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { license },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { license },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		if (request.Section.ToLower() == "redmine")
@@ -145,8 +145,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var redmine = RedmineConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { redmine },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { redmine },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		if (request.Section.ToLower() == "jira")
@@ -154,8 +154,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var jira = JiraConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { jira },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { jira },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		if (request.Section.ToLower() == "mesh_commander")
@@ -163,8 +163,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var mesh = MeshCommanderConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { mesh },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { mesh },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 
@@ -173,8 +173,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var chatGPT = ChatGPTConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { chatGPT },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { chatGPT },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		// When no stored key starts with the localization prefix, the app default is English (US).
@@ -200,8 +200,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			}
 			return new CommandResult
 			{
-				Data = new() { localization },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { localization },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		if (request.Section.ToLower() == "attachment")
@@ -227,8 +227,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			}
 			return new CommandResult
 			{
-				Data = new() { attachment },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { attachment },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		if (request.Section.ToLower() == "assets_general")
@@ -236,8 +236,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var attachment = AssetsGeneralConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { attachment },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { attachment },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		if (request.Section.ToLower() == "styles")
@@ -245,8 +245,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var styles = StylesConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { styles },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { styles },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		if (request.Section.ToLower() == "security")
@@ -254,8 +254,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var security = SecurityConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { security },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { security },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		if (request.Section.ToLower() == "user_login_password_policy")
@@ -263,8 +263,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var policy = UserLoginPasswordPolicyConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { policy },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { policy },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		if (request.Section.ToLower() == "agent_desktop_general")
@@ -272,8 +272,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var general = AgentDesktopGeneralConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { general },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { general },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 		if (request.Section.ToLower() == "authentication")
@@ -281,8 +281,8 @@ public class GetConfigurationsListQueryHandler : IRequestHandler<GetConfiguratio
 			var authentication = AuthenticationConfigurationDto.FromValues(data);
 			return new CommandResult
 			{
-				Data = new() { authentication },
-				CommandStatus = Utilities.ResultStatus.Ok
+				Data = new[] { authentication },
+				CommandStatus = Utilities.ResultStatus.OK
 			};
 		}
 

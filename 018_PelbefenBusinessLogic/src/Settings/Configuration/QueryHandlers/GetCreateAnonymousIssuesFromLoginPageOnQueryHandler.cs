@@ -1,6 +1,5 @@
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Shared.Helpers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -39,8 +38,8 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
 			{
 				return new CommandResult
 				{
-					Data = new() { false },
-					CommandStatus = Utilities.ResultStatus.Ok
+					Data = new[] { false },
+					CommandStatus = Utilities.ResultStatus.OK
 				};
 			}
 			else
@@ -48,8 +47,8 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
 				// Only the exact stored text "1" means on. Any other value is off.
 				return new CommandResult
 				{
-					Data = new() { result.Data[0].Value == "1" },
-					CommandStatus = Utilities.ResultStatus.Ok
+					Data = new[] { result.Data[0].Value == "1" },
+					CommandStatus = Utilities.ResultStatus.OK
 				};
 			}
 

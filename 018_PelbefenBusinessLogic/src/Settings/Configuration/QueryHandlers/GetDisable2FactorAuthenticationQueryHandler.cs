@@ -25,8 +25,8 @@ public class GetDisable2FactorAuthenticationQueryHandler : IRequestHandler<GetDi
 		var disable2Factor = disable2FactorSection?.GetValue<bool>("Disable2FactorAuthenticationUsers", true) ?? true;
 		return new CommandResult
 		{
-			Data = new() { disable2Factor },
-			CommandStatus = Utilities.ResultStatus.Ok
+			Data = new[] { disable2Factor },
+			CommandStatus = Utilities.ResultStatus.OK
 		};
 	}
 }

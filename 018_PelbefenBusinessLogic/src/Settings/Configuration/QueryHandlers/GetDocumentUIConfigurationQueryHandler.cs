@@ -42,7 +42,7 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
 						CustomMenuListName = documentCustomMenuListName.Any() ? documentCustomMenuListName[0].Value : null
 					}
 				},
-				CommandStatus = Utilities.ResultStatus.Ok
+				CommandStatus = Utilities.ResultStatus.OK
 
 			};
 		}

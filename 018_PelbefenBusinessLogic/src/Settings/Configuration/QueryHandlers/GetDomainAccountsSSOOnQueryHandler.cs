@@ -1,6 +1,5 @@
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Shared.Helpers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -43,8 +42,8 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
 			{
 				return new CommandResult
 				{
-					Data = new() { false },
-					CommandStatus = Utilities.ResultStatus.Ok
+					Data = new[] { false },
+					CommandStatus = Utilities.ResultStatus.OK
 				};
 			}
 			else
@@ -52,8 +51,8 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
 				// Only the exact stored text "1" turns it on. Values such as "true" read as off.
 				return new CommandResult
 				{
-					Data = new() { data[0].Value == "1" },
-					CommandStatus = Utilities.ResultStatus.Ok
+					Data = new[] { data[0].Value == "1" },
+					CommandStatus = Utilities.ResultStatus.OK
 				};
 			}
 		}

@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
             string? noticeForClientsPL = (await context.Configuration.GetByKey(ConfigurationKey.PageTitle))?.Data?.FirstOrDefault()?.Value;
 
             // Item order is the contract: index 0 is the favicon, index 1 the page title.
-            return new CommandResult() { CommandStatus = Utilities.ResultStatus.Ok200, Data = new List<string>() { noticeForClientsEN, noticeForClientsPL } };
+            return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK, Data = new List<string>() { noticeForClientsEN, noticeForClientsPL } };
         }
     }
 }

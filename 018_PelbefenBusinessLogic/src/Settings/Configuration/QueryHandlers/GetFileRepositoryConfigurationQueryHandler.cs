@@ -28,11 +28,11 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
             // A missing setting means files are not stored on disk.
             if (config.Count == 0)
             {
-                return new CommandResult() { CommandStatus = Utilities.ResultStatus.Ok200, Data = new List<FileRepositoryConfigurationDto>() { new FileRepositoryConfigurationDto() { SaveFileResourceOnDisk = false } } };
+                return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK, Data = new List<FileRepositoryConfigurationDto>() { new FileRepositoryConfigurationDto() { SaveFileResourceOnDisk = false } } };
             }
             // Only the exact text "True" (bool.TrueString) turns the flag on; "true" or "1" read
             // as false.
-            return new CommandResult() { CommandStatus = Utilities.ResultStatus.Ok200, Data = new List<FileRepositoryConfigurationDto>() { new FileRepositoryConfigurationDto() { SaveFileResourceOnDisk = config[0].Value == bool.TrueString } } };
+            return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK, Data = new List<FileRepositoryConfigurationDto>() { new FileRepositoryConfigurationDto() { SaveFileResourceOnDisk = config[0].Value == bool.TrueString } } };
         }
     }
 }

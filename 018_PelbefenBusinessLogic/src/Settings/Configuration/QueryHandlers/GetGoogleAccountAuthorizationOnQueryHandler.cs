@@ -34,9 +34,9 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
             if (config.Count == 0)
             {
                 // A missing setting means Google sign-in is off.
-                return new CommandResult() { CommandStatus = Utilities.ResultStatus.Ok200, Data = new List<bool>() { false } };
+                return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK, Data = new List<bool>() { false } };
             }
-            return new CommandResult() { CommandStatus = Utilities.ResultStatus.Ok200, Data = new List<bool>() { config[0].Value == "1" } };
+            return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK, Data = new List<bool>() { config[0].Value == "1" } };
         }
     }
 }

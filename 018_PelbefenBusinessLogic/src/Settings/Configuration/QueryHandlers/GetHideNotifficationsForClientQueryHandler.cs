@@ -27,10 +27,10 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
             // Missing setting defaults to false, so notifications stay visible.
             if (config.Count == 0)
             {
-                return new CommandResult() { CommandStatus = Utilities.ResultStatus.Ok200, Data = new List<bool>() { false } };
+                return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK, Data = new List<bool>() { false } };
             }
             // Only the value "1" counts as true; any other text, including "True", reads as false.
-            return new CommandResult() { CommandStatus = Utilities.ResultStatus.Ok200, Data = new List<bool>() { config[0].Value == "1" } };
+            return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK, Data = new List<bool>() { config[0].Value == "1" } };
         }
     }
 }

@@ -25,11 +25,11 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
             // Missing setting defaults to off.
             if (config.Count == 0)
             {
-                return new CommandResult() { CommandStatus = Utilities.ResultStatus.Ok200, Data = new List<bool>() { false } };
+                return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK, Data = new List<bool>() { false } };
             }
             // Compared with bool.TrueString, so only "True" enables it; "1" would read as false
             // here, unlike the "1"-based flags.
-            return new CommandResult() { CommandStatus = Utilities.ResultStatus.Ok200, Data = new List<bool>() { config[0].Value == bool.TrueString } };
+            return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK, Data = new List<bool>() { config[0].Value == bool.TrueString } };
         }
     }
 }

@@ -35,9 +35,9 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
             if (config.Count == 0)
             {
                 // Missing setting defaults to reset being off.
-                return new CommandResult() { CommandStatus = Utilities.ResultStatus.Ok200, Data = new List<bool>() { false } };
+                return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK, Data = new List<bool>() { false } };
             }
-            return new CommandResult() { CommandStatus = Utilities.ResultStatus.Ok200, Data = new List<bool>() { config[0].Value == "1" } };
+            return new CommandResult() { CommandStatus = Utilities.ResultStatus.OK, Data = new List<bool>() { config[0].Value == "1" } };
         }
     }
 }

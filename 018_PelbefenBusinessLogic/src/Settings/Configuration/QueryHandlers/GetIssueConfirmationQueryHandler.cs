@@ -28,7 +28,7 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
             var days = (await this.context.Configuration.GetByKey(ConfigurationKey.IssueConfirmationDays)).Data;
             return new CommandResult()
             {
-                CommandStatus = Utilities.ResultStatus.Ok200,
+                CommandStatus = Utilities.ResultStatus.OK,
                 Data = new List<IssueConfirmationConfigurationDto> {
                     new IssueConfirmationConfigurationDto {
                         // A missing on/off setting counts as on; a present one is on only for the

@@ -135,7 +135,7 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
                         ShowInfoPanelOnRejectIssueApprovalNotificationTemplateId = Guid.TryParse(showInfoPanelOnRejectIssueApprovalNotificationTemplateId, out var shifiriatid) ? shifiriatid : (Guid?)null
                     }
                 },
-                CommandStatus = ResultStatus.Success
+                CommandStatus = ResultStatus.OK
             };
 
             return result;

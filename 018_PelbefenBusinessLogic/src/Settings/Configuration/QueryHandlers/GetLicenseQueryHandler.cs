@@ -30,7 +30,7 @@ public class GetLicenseQueryHandler : IRequestHandler<GetLicenseQuery, ICommandR
 		// empty data or null value all end as NOT_FOUND.
 		var encryptedLicenseValue = (await context.Configuration.GetByKey(ConfigurationKey.License))?.Data?.FirstOrDefault()?.Value;
 		if (encryptedLicenseValue == null)
-			return new CommandResult(ResultStatus.NOT_FOUND, "No license file found.");
+			return new CommandResult(ResultStatus.NotFound, "No license file found.");
 
 		// Any decryption or JSON failure is reported as a format error rather than thrown to the
 		// caller.
@@ -44,7 +44,7 @@ public class GetLicenseQueryHandler : IRequestHandler<GetLicenseQuery, ICommandR
 				CommandStatus = ResultStatus.OK
 			};
 		} catch {
-			return new CommandResult(ResultStatus.SERVER_ERROR, "Wrong license format.");
+			return new CommandResult(ResultStatus.InternalServerError, "Wrong license format.");
 		}
     }
 }

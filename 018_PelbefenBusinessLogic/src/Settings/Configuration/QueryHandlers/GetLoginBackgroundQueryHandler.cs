@@ -31,7 +31,7 @@ public class GetLoginBackgroundQueryHandler : IRequestHandler<GetLoginBackground
 		}
 
 		// BAD_REQUEST only when no tenant was given and no default tenant exists.
-		if (request.TenantId == null) return new CommandResult(ResultStatus.BAD_REQUEST);
+		if (request.TenantId == null) return new CommandResult(ResultStatus.BadRequest);
 
 		using DAOContext context = this.contextFactory.CreateContextForHorizon((Guid)request.TenantId, LanguageCode.EN_US);
 

@@ -49,7 +49,7 @@ public class GetLoginLogoAltQueryHandler : IRequestHandler<GetLoginLogoAltQuery,
             {
                 loginLogoAlternative!
             },
-            CommandStatus = Utilities.ResultStatus.Success200
+            CommandStatus = Utilities.ResultStatus.OK
         };
 
         return result;

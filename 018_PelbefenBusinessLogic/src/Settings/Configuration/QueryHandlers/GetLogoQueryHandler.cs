@@ -57,7 +57,7 @@ public class GetLogoQueryHandler : IRequestHandler<GetLogoQuery, ICommandResult>
             {
                 applicationVersion!
             },
-            CommandStatus = Utilities.ResultStatus.Success200
+            CommandStatus = Utilities.ResultStatus.OK
         };
 
         return result;

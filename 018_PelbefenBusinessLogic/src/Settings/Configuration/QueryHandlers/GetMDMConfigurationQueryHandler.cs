@@ -1,3 +1,4 @@
+using Pelbefen.Web.DTO.AgentsInventory;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
@@ -56,7 +57,7 @@ public class GetMDMConfigurationQueryHandler(
         {
             ApkUrl = await codeGenerator.GenerateApkUrlCode(),
             Standard = await codeGenerator.GenerateStandardCode(
-                MobileDeviceActivationType.Pelbefen),
+                AgentActivationType.Standard),
             WorkProfile = await codeGenerator.GenerateWorkProfileCode(),
             DeviceOwner = await codeGenerator.GenerateDeviceOwnerCode(false),
             DeviceOwnerSimplified = await codeGenerator.GenerateDeviceOwnerCode(true),
@@ -66,7 +67,7 @@ public class GetMDMConfigurationQueryHandler(
         return new CommandResult
         {
             Data = new List<MDMConfigurationDto> { result },
-            CommandStatus = ResultStatus.Success200
+            CommandStatus = ResultStatus.OK
         };
     }
 }

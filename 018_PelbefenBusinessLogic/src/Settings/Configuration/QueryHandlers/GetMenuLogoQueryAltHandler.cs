@@ -57,7 +57,7 @@ public class GetMenuLogoQueryAltHandler : IRequestHandler<GetMenuLogoAltQuery, I
             {
                 logoUrl!
             },
-            CommandStatus = Utilities.ResultStatus.Success200
+            CommandStatus = Utilities.ResultStatus.OK
         };
 
         return result;

@@ -56,7 +56,7 @@ public class GetMenuLogoQueryHandler : IRequestHandler<GetMenuLogoQuery, IComman
             {
                 logoUrl!
             },
-            CommandStatus = Utilities.ResultStatus.Success200
+            CommandStatus = Utilities.ResultStatus.OK
         };
 
         return result;

@@ -1,11 +1,8 @@
 using MediatR;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Exceptions;
-using Pelbefen.BusinessLogic.Relations.Models.Queries;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Configurations;
-using Pelbefen.Domain.Entities.Relations;
 using Pelbefen.Utilities;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities;
@@ -36,7 +33,7 @@ public class GetMenuTitleQueryHandler : IRequestHandler<GetMenuTitleQuery, IComm
         // rather than an error; callers must handle a null title.
         return new CommandResult
         {
-            Data = [dataAccessResult?.Data?.FirstOrDefault()?.Value],
+            Data = new[] {dataAccessResult?.Data?.FirstOrDefault()?.Value},
             CommandStatus = ResultStatus.OK
         };
     }

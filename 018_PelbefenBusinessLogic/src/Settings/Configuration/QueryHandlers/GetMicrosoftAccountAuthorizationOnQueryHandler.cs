@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
@@ -36,7 +37,7 @@ public class GetMicrosoftAccountAuthorizationOnQueryHandler : IRequestHandler<Ge
 		{
 			return new CommandResult
 			{
-				Data = [false],
+				Data = new[] {false},
 				CommandStatus = ResultStatus.OK
 			};
 		}
@@ -44,7 +45,7 @@ public class GetMicrosoftAccountAuthorizationOnQueryHandler : IRequestHandler<Ge
 		// Only the exact string "1" counts as on; any other stored value reads as false.
 		return new CommandResult
 		{
-			Data = [dataAccessResult.Data[0].Value == "1"],
+			Data = new[] {dataAccessResult.Data[0].Value == "1"},
 			CommandStatus = ResultStatus.OK
 		};
 	}

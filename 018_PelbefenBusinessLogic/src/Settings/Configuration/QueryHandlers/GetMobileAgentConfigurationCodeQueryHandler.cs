@@ -1,3 +1,5 @@
+using Pelbefen.Web.DTO.AgentsInventory;
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
@@ -33,7 +35,7 @@ public class GetMobileAgentConfigurationCodeQueryHandler : IRequestHandler<GetMo
 		// Any other ActivationType falls through and returns an empty string with status OK, not
 		// an error.
 		if (request.ActivationType == 0)
-			generatedCode = await mobileConfigurationCodeGenerator.GenerateStandardCode(MobileDeviceActivationType.Standard);
+			generatedCode = await mobileConfigurationCodeGenerator.GenerateStandardCode(AgentActivationType.Standard);
 		else if (request.ActivationType == 1)
 			generatedCode = await mobileConfigurationCodeGenerator.GenerateDeviceOwnerCode(request.Simplified);
 		else if (request.ActivationType == 2)
@@ -41,7 +43,7 @@ public class GetMobileAgentConfigurationCodeQueryHandler : IRequestHandler<GetMo
 
 		return new CommandResult
 		{
-			Data = [ generatedCode ],
+			Data = new[] { generatedCode },
 			CommandStatus = ResultStatus.OK
 		};
 	}

@@ -1,3 +1,5 @@
+using Pelbefen.Web.DTO.AgentsInventory;
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
@@ -32,7 +34,7 @@ public class GetMobileAgentConfigurationCodesQueryHandler : IRequestHandler<GetM
         var codesDto = new MobileAgentConfigurationCodeValuesDto()
         {
             ApkUrl = await mobileConfigurationCodeGenerator.GenerateApkUrlCode(),
-            Standard = await mobileConfigurationCodeGenerator.GenerateStandardCode(MobileDeviceActivationType.Standard),
+            Standard = await mobileConfigurationCodeGenerator.GenerateStandardCode(AgentActivationType.Standard),
             WorkProfile = await mobileConfigurationCodeGenerator.GenerateWorkProfileCode(),
             DeviceOwner = await mobileConfigurationCodeGenerator.GenerateDeviceOwnerCode(false),
             DeviceOwnerSimplified = await mobileConfigurationCodeGenerator.GenerateDeviceOwnerCode(true),
@@ -42,7 +44,7 @@ public class GetMobileAgentConfigurationCodesQueryHandler : IRequestHandler<GetM
         // All six codes travel together as a single DTO in the result array.
         return new CommandResult
         {
-            Data = [codesDto],
+            Data = new[] {codesDto},
             CommandStatus = ResultStatus.OK
         };
     }

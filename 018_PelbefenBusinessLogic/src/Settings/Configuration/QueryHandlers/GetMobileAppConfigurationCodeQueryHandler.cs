@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Services;
@@ -29,7 +30,7 @@ public class GetMobileAppConfigurationCodeQueryHandler : IRequestHandler<GetMobi
 
 		return new CommandResult
 		{
-			Data = [generatedCode],
+			Data = new[] {generatedCode},
 			CommandStatus = ResultStatus.OK
 		};
 	}

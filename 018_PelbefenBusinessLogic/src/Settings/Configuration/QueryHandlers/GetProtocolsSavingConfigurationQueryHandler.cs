@@ -1,3 +1,4 @@
+using Pelbefen.Utilities;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
@@ -25,13 +26,13 @@ public class GetProtocolsSavingConfigurationQueryHandler : IRequestHandler<GetPr
 
         return new CommandResult
         {
-            Data = [new ProtocolsSavingConfigurationDto {
+            Data = new[] {new ProtocolsSavingConfigurationDto {
                 // The flag is compared with true.ToString(), which is "True", so "true" or "1"
                 // read as false; a missing row gives false and a missing path gives an empty
                 // string.
                 SaveProtocolOnDisk = saveProtocolOnDisk.Any() ? saveProtocolOnDisk[0].Value == true.ToString() : false,
                 ProtocolPhisicalPath = ProtocolPhisicalPath.Any() ? ProtocolPhisicalPath[0].Value : ""
-            }],
+            }},
             CommandStatus = ResultStatus.OK
         };
     }

@@ -1,10 +1,7 @@
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Exceptions;
-using Pelbefen.BusinessLogic.Relations.Models.Queries;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Configurations;
-using Pelbefen.Domain.Entities.Relations;
 using Pelbefen.Utilities;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities;
@@ -35,7 +32,7 @@ public class GetRedmineApiBaseURLQueryHandler : IRequestHandler<GetRedmineApiBas
         // treat null as "no base address set".
         return new CommandResult
         {
-            Data = [dataAccessResult?.Data?.FirstOrDefault()?.Value],
+            Data = new[] {dataAccessResult?.Data?.FirstOrDefault()?.Value},
             CommandStatus = ResultStatus.OK
         };
     }

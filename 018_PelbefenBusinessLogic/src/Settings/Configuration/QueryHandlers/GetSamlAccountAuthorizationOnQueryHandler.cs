@@ -40,11 +40,11 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
             // "true" or " 1" read as false.
             if (data.Count == 0)
             {
-                return new CommandResult { Data = new List<bool> { false }, CommandStatus = ResultStatus.Success };
+                return new CommandResult { Data = new List<bool> { false }, CommandStatus = ResultStatus.OK };
             }
             else
             {
-                return new CommandResult { Data = new List<bool> { data[0].Value == "1" }, CommandStatus = ResultStatus.Success };
+                return new CommandResult { Data = new List<bool> { data[0].Value == "1" }, CommandStatus = ResultStatus.OK };
             }
         }
     }

@@ -63,7 +63,7 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
                             MainMenuColor.Dark
                     }
                 },
-                CommandStatus = ResultStatus.Success
+                CommandStatus = ResultStatus.OK
             };
         }
     }

@@ -72,7 +72,7 @@ namespace Pelbefen.BusinessLogic.Settings.Configuration.QueryHandlers
             return new CommandResult
             {
                 Data = new List<UserInterfaceGeneralConfigurationDto> { data },
-                CommandStatus = ResultStatus.Success
+                CommandStatus = ResultStatus.OK
             };
         }
     }

@@ -78,7 +78,7 @@ public class GetWarehouseDocumentConfigurationQueryHandler : IRequestHandler<Get
                     WarehouseDocumentSTMask = WarehouseDocumentSTMask.Any() ? WarehouseDocumentSTMask[0].Value : "REM/%AutoST%/%WarehouseCode%",
                 }
             },
-            CommandStatus = ResultStatus.Success
+            CommandStatus = ResultStatus.OK
         };
     }
 }

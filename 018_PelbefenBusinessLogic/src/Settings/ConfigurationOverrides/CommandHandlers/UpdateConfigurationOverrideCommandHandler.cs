@@ -54,7 +54,7 @@ namespace Pelbefen.BusinessLogic.Settings.ConfigurationOverrides.CommandHandlers
                 ConfigurationValidationContext result = configurationTemplate.Validate(request.Values.ToDictionary(x => x.Key, x => x.Value));
                 if (result.ErrorsOfConfiguration.Any())
                 {
-                    CommandResult errors = new CommandResult(ResultStatus.InvalidRequest);
+                    CommandResult errors = new CommandResult(ResultStatus.BadRequest);
                     errors.AddErrorMessages(result.ErrorsOfConfiguration);
                     return errors;
                 }

@@ -9,7 +9,6 @@ using Pelbefen.Web.DTO.Settings.ConfigurationTemplates;
 using Pelbefen.Web.DTO.Settings.ConfigurationTemplates.Queries;
 using System;
 using System.Threading.Tasks;
-using Constants = Pelbefen.Shared.Constants;
 
 namespace Pelbefen.BusinessLogic.Settings.ConfigurationTemplates.QueryHandlers
 {

@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Settings.CredentialSNMP.Notifications;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.Credentials;

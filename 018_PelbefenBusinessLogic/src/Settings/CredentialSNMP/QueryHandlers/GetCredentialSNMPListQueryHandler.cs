@@ -15,6 +15,6 @@ public class GetCredentialSNMPListQueryHandler(DAOContext context, IMapper mappe
 {
     protected override IReadDAORepository<CredentialSnmp> GetReadDAORepository()
     {
-        return isr.CredentialSnmpRepository;
+        return _context.CredentialSnmpRepository;
     }
 }

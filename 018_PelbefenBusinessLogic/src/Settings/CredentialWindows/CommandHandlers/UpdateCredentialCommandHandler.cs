@@ -38,10 +38,9 @@ internal class UpdateCredentialCommandHandler(DAOContext context, IMapper mapper
 
         // The secret is only carried over when both the old and new serialized data are non-blank;
         // Windows Active Directory credentials are never merged.
-        if (request.CredentialType != CredentialType.WindowsActiveDirectory &&
-            !String.IsNullOrWhiteSpace(dao.Data[0].Data) && !String.IsNullOrWhiteSpace(originalCredentialData))
+        if (!String.IsNullOrWhiteSpace(dao.Data[0].Data) && !String.IsNullOrWhiteSpace(originalCredentialData))
         {
-            if (request.CredentialType == CredentialType.GoogleOAuth)
+            if (request.CredentialType == CredentialType.Google)
             {
                 var newData = dao.Data[0].GetCredentialData<GoogleOAuthCredentialData>();
                 var oldData = Newtonsoft.Json.JsonConvert.DeserializeObject<GoogleOAuthCredentialData>(originalCredentialData);
@@ -54,7 +53,7 @@ internal class UpdateCredentialCommandHandler(DAOContext context, IMapper mapper
                     dao.Data[0].Data = Newtonsoft.Json.JsonConvert.SerializeObject(newData);
                 }
             }
-            else if (request.CredentialType == CredentialType.MicrosoftOAuth)
+            else if (request.CredentialType == CredentialType.Microsoft)
             {
                 var newData = dao.Data[0].GetCredentialData<MicrosoftOAuthCredentialData>();
                 var oldData = Newtonsoft.Json.JsonConvert.DeserializeObject<MicrosoftOAuthCredentialData>(originalCredentialData);

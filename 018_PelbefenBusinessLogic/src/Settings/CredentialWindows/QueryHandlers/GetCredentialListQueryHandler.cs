@@ -1,3 +1,4 @@
+using Pelbefen.BusinessLogic.Common.Commands;
 using AutoMapper;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
@@ -15,12 +16,12 @@ public class GetCredentialListQueryHandler(DAOContext context, IMapper mapper) :
 {
     protected override IReadDAORepository<Credential> GetReadDAORepository()
     {
-        return isr.CredentialRepository;
+        return _context.CredentialRepository;
     }
 
     public override async Task<ICommandResult> Handle(GetCredentialListQuery request, CancellationToken cancellationToken)
     {
         // The request is passed on as well as the type, so its list options reach the repository.
-        return new CommandResult(await isr.CredentialRepository.GetAllByCredentialType(request.CredentialType, request));
+        return new CommandResult(await _context.CredentialRepository.GetAllByCredentialType(request.CredentialType, request));
     }
 }

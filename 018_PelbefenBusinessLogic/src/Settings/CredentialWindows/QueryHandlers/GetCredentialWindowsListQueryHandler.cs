@@ -7,6 +7,7 @@ using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.CredentialWindows.Queries;
 
 namespace Pelbefen.BusinessLogic.Settings.CredentialWindows.QueryHandlers;
+using Pelbefen.Domain.Entities.Credentials;
 
 /// <summary>
 /// Lists Windows credentials through the base list handler.
@@ -15,6 +16,6 @@ public class GetCredentialWindowsListQueryHandler(DAOContext context, IMapper ma
 {
     protected override IReadDAORepository<CredentialWindows> GetReadDAORepository()
     {
-        return isr.CredentialWindowsRepository;
+        return _context.CredentialWindowsRepository;
     }
 }

@@ -30,7 +30,7 @@ public class UpdateDatabaseConnectionCommandHandler(DAOContext context, IMapper 
 
         // Without Edit access the handler returns 403 before anything is written.
         if (!edit)
-            return new CommandResult(ResultStatus.Failed403Forbidden);
+            return new CommandResult(ResultStatus.Forbidden);
 
         // The repository edits the record under the request Id; the result carries that Id, not
         // the saved entity.

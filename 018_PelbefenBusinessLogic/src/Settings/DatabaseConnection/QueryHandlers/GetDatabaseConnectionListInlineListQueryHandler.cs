@@ -1,6 +1,5 @@
+using Pelbefen.BusinessLogic.Common.Commands;
 using AutoMapper;
-using Pelbefen.BusinessLogic.Common.Authorization;
-using Pelbefen.BusinessLogic.Common.CurrentUser;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
@@ -22,7 +21,7 @@ public class GetDatabaseConnectionListInlineListQueryHandler(DAOContext context,
 
     protected override IReadDAORepository<Domain.Entities.DataSources.DatabaseConnection> GetReadDAORepository()
     {
-        return isr.DatabaseConnectionRepository;
+        return _context.DatabaseConnectionRepository;
     }
     
 
@@ -31,7 +30,7 @@ public class GetDatabaseConnectionListInlineListQueryHandler(DAOContext context,
         // The access levels come from the conditional group service for the current user and are
         // passed to the repository, which does the filtering.
         var levels = await conditionalGroupService.GetDatabaseConnectionDataAccessLevel();
-        var result = await isr.DatabaseConnectionRepository.GetAllForListAsync(request, levels);
+        var result = await _context.DatabaseConnectionRepository.GetAllForListAsync(request, levels);
 
         return new CommandResult(result);
     }

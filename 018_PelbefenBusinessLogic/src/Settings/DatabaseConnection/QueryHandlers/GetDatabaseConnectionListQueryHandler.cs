@@ -1,6 +1,5 @@
+using Pelbefen.BusinessLogic.Common.Commands;
 using AutoMapper;
-using Pelbefen.BusinessLogic.Common.Authorization;
-using Pelbefen.BusinessLogic.Common.CurrentUser;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.BusinessLogic.Core.Services;
@@ -21,7 +20,7 @@ public class GetDatabaseConnectionListQueryHandler(DAOContext context, IMapper m
 
     protected override IReadDAORepository<Domain.Entities.DataSources.DatabaseConnection> GetReadDAORepository()
     {
-        return isr.DatabaseConnectionRepository;
+        return _context.DatabaseConnectionRepository;
     }
     
 
@@ -30,7 +29,7 @@ public class GetDatabaseConnectionListQueryHandler(DAOContext context, IMapper m
         // Same access level lookup as the inline list, but the repository's GetAllAsync is used
         // instead of GetAllForListAsync.
         var levels = await conditionalGroupService.GetDatabaseConnectionDataAccessLevel();
-        var result = await isr.DatabaseConnectionRepository.GetAllAsync(levels);
+        var result = await _context.DatabaseConnectionRepository.GetAllAsync(levels);
 
         return new CommandResult(result);
     }

@@ -25,7 +25,7 @@ public class DeleteDictionaryDefinitionCommandHandler(DAOContext context, IMappe
         // System definitions are refused with 400 before the base delete runs, so nothing is
         // removed or committed for them.
         if (await _context.DictionaryDefinitionRepository.IsSystem(request.Id))
-            return new CommandResult(ResultStatus.Failed400BadRequest);
+            return new CommandResult(ResultStatus.BadRequest);
 
         return await base.Handle(request, cancellationToken);
     }

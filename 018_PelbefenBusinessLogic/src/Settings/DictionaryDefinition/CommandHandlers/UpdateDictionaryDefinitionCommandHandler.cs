@@ -70,12 +70,12 @@ internal class UpdateDictionaryDefinitionCommandHandler(DAOContext context, IMap
                     }
                 }
 
-                return new CommandResult(ResultStatus.Failed400BadRequest, string.Format(stringLocalizer["Cannot remove item with connections: {0}"].Value, string.Join(", ", entities.Values)));
+                return new CommandResult(ResultStatus.BadRequest, string.Format(stringLocalizer["Cannot remove item with connections: {0}"].Value, string.Join(", ", entities.Values)));
             }
 
             // With no entries on the exception, the message still uses the same template, with
             // "???" in place of the names.
-            return new CommandResult(ResultStatus.Failed400BadRequest, string.Format(stringLocalizer["Cannot remove item with connections: {0}"].Value, "???"));
+            return new CommandResult(ResultStatus.BadRequest, string.Format(stringLocalizer["Cannot remove item with connections: {0}"].Value, "???"));
         }
 
     }

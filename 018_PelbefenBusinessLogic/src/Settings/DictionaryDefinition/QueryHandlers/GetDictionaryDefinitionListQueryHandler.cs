@@ -18,12 +18,12 @@ public class GetDictionaryDefinitionListQueryHandler : GetListQueryHandler<GetDi
 
     protected override DataAccess.Core.Repositories.Common.IReadDAORepository<Domain.Entities.Dictionaries.DictionaryDefinition> GetReadDAORepository()
     {
-        return context.DictionaryDefinitionRepository;
+        return _context.DictionaryDefinitionRepository;
     }
 
     public override async Task<ICommandResult> Handle(GetDictionaryDefinitionsListQuery request, CancellationToken cancellationToken)
     {
-        var data = await context.DictionaryDefinitionRepository.GetAllAsync(request);
+        var data = await _context.DictionaryDefinitionRepository.GetAllAsync(request);
 
         if (data.Data?.Any() == true)
         {

@@ -35,7 +35,7 @@ public class GetDictionaryDefinitionQueryHandler : IRequestHandler<GetDictionary
             request.TenantId = callingUserService.DralaDexId.Value;
         }
 
-        using (var context = this.contextFactory.CreateContextForHorizon(request.TenantId, Pelbefen.Shared.LanguageCode.Slovak))
+        using (var context = this.contextFactory.CreateContextForHorizon(request.TenantId, Pelbefen.Shared.LanguageCode.EN_US))
         {
             DataAccessResult<global::Pelbefen.Domain.Entities.Dictionaries.DictionaryDefinition> data = new DataAccessResult<Domain.Entities.Dictionaries.DictionaryDefinition>();
             if (request.ForSelection)

@@ -6,8 +6,6 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.Web.DTO.Settings.DictionaryValue.Queries;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
-using Pelbefen.Uilities.Enums.Patterns;
-using Pelbefen.Domain.Constants;
 using Pelbefen.Web.DTO.Common;
 
 namespace Pelbefen.BusinessLogic.Settings.DictionaryValue.QyeriesHandlers;
@@ -35,7 +33,7 @@ public class GetDictionaryValueBySystemCodeQueryHandler : IRequestHandler<GetDic
             request.TenantId = callingUserService.DralaDexId.Value;
         }
 
-        using (var context = this.contextFactory.CreateContextForHorizon(request.TenantId, Pelbefen.Shared.LanguageCode.Slovak))
+        using (var context = this.contextFactory.CreateContextForHorizon(request.TenantId, Pelbefen.Shared.LanguageCode.EN_US))
         {
             Guid? dictValueIdResult = await context.DictionaryValueRepository.GetValueIdBySystemCode(request.SystemValueCode);
             if (dictValueIdResult != null)

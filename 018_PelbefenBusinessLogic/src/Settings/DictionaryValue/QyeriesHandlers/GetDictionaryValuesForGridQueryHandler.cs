@@ -3,8 +3,6 @@ using AutoMapper;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Entities.Models.Dictionaries;
-using Pelbefen.Uilities.Enums.Patterns;
-using Pelbefen.Domain.Constants;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.DataAccess.Core.Helpers;
@@ -13,9 +11,7 @@ using Pelbefen.Web.DTO.Settings.DictionaryValue.Queries;
 using Pelbefen.Web.DTO.Settings.Dictionary;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.Uilities.Dictionaries;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Security;
 
 namespace Pelbefen.BusinessLogic.Settings.DictionaryValue.QyeriesHandlers;
 
@@ -42,7 +38,7 @@ public class GetDictionaryValuesForGridQueryHandler : IRequestHandler<GetDiction
             request.TenantId = callingUserService.DralaDexId.Value;
         }
 
-        using (var context = this.contextFactory.CreateContextForHorizon(request.TenantId, Pelbefen.Shared.LanguageCode.Slovak))
+        using (var context = this.contextFactory.CreateContextForHorizon(request.TenantId, Pelbefen.Shared.LanguageCode.EN_US))
         {
             List<Domain.Entities.Dictionaries.DictionaryValue> values = new();
 

@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Settings.DomainController.CommandHandlers
             }
             catch (Exception ex)
             {
-                commandResult.CommandStatus = Utilities.ResultStatus.DataNotAccessible;
+                commandResult.CommandStatus = Utilities.ResultStatus.Forbidden;
                 commandResult.AddErrorMessage("", ex.Message);
             }
 

@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.Settings.DomainController.CommandHandlers
             var check = await dataPermissionService.IsAccessibleAsync(BusinessObjectType.DomainController, request.Id, AccessLevel.Read);
             if (!check)
             {
-                return new CommandResult(Utilities.ResultStatus.DataNotAccessible);
+                return new CommandResult(Utilities.ResultStatus.Forbidden);
             }
 
             if (request.Username == null)

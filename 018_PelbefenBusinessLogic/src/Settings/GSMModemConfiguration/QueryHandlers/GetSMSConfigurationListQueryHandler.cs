@@ -1,3 +1,9 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Settings.GSMModemConfiguration.Queries;
 using Pelbefen.Domain.Entities.GSMModems;
 
 namespace Pelbefen.BusinessLogic.Settings.GSMModemConfiguration.QueryHandlers;
@@ -13,7 +19,7 @@ public class GetSMSConfigurationListQueryHandler : GetListQueryHandler<GetGSMMod
 
   protected override IReadDAORepository<GSMModemConfigurationDO> GetReadDAORepository()
   {
-    return this.isr.GSMModemConfiguration;
+    return this._context.GSMModemConfiguration;
   }
 
   public override Task<ICommandResult> Handle(GetGSMModemConfigurationsListQuery request, CancellationToken cancellationToken)

@@ -1,3 +1,14 @@
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.Shared;
+using Pelbefen.Utilities;
+using AutoMapper;
+using Microsoft.Extensions.Localization;
+using Pelbefen.BusinessLogic.Common;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Settings.MailFilter.Commands;
 namespace Pelbefen.BusinessLogic.Settings.MailFilter.CommandHandlers;
 
 public class CreateMailFilterCommandHandler : CreateCommandHandler<CreateMailFilterCommand, Domain.Entities.Mailboxes.MailFilter>
@@ -20,7 +31,7 @@ public class CreateMailFilterCommandHandler : CreateCommandHandler<CreateMailFil
   public override async Task<ICommandResult> Handle(CreateMailFilterCommand request, CancellationToken cancellationToken)
   {
     request.Entry = request.Entry.ToLower();
-    if (request.FilterType == MailFilterType.Domain)
+    if (request.FilterType == MailFilterType.DomainFilter)
     {
       var domainSplit = request.Entry.Split('@');
       if (domainSplit.Length == 2)

@@ -1,3 +1,14 @@
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.Shared;
+using Pelbefen.Utilities;
+using AutoMapper;
+using Microsoft.Extensions.Localization;
+using Pelbefen.BusinessLogic.Common;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Settings.MailFilter.Commands;
 namespace Pelbefen.BusinessLogic.Settings.MailFilter.CommandHandlers;
 
 internal class UpdateMailFilterCommandHandler : UpdateCommandHandler<UpdateMailFilterCommand, Domain.Entities.Mailboxes.MailFilter>
@@ -16,7 +27,7 @@ internal class UpdateMailFilterCommandHandler : UpdateCommandHandler<UpdateMailF
   public override async Task<ICommandResult> Handle(UpdateMailFilterCommand request, CancellationToken cancellationToken)
   {
     request.Entry = request.Entry.ToLower();
-    if (request.FilterType == MailFilterType.Domain)
+    if (request.FilterType == MailFilterType.DomainFilter)
     {
       var domainSplit = request.Entry.Split('@');
       if (domainSplit.Length == 2)

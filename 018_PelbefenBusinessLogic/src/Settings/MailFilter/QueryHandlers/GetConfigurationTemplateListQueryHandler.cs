@@ -1,3 +1,9 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Settings.MailFilter.Queries;
 namespace Pelbefen.BusinessLogic.Settings.MailFilter.QueryHandlers;
 
 /// <summary>
@@ -10,7 +16,7 @@ public class GetConfigurationTemplateListQueryHandler : GetListQueryHandler<GetM
 
   protected override IReadDAORepository<Domain.Entities.Mailboxes.MailFilter> GetReadDAORepository()
   {
-    return this.isr.MailFilter;
+    return this._context.MailFilter;
   }
 
   public override Task<ICommandResult> Handle(GetMailFilterListQuery request, CancellationToken cancellationToken)

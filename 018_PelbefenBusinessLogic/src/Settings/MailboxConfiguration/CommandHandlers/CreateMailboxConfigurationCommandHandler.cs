@@ -1,3 +1,9 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Settings.MailboxConfiguration.Commands;
 namespace Pelbefen.BusinessLogic.Settings.MailboxConfiguration.CommandHandlers;
 
 public class CreateMailboxConfigurationCommandHandler : CreateCommandHandler<CreateMailboxConfigurationCommand, Domain.Entities.Mailboxes.MailboxConfiguration>

@@ -1,3 +1,11 @@
+using Pelbefen.BusinessLogic.Common.Commands;
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.BusinessLogic.Common.Services;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Settings.MailboxConfiguration.Commands;
 namespace Pelbefen.BusinessLogic.Settings.MailboxConfiguration.CommandHandlers;
 
 /// <summary>

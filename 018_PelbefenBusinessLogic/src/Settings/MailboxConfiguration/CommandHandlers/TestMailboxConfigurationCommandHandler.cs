@@ -1,3 +1,12 @@
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.Utilities;
+using Pelbefen.Utilities.DataQueries;
+using AutoMapper;
+using MediatR;
+using Microsoft.Extensions.Localization;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Settings.MailboxConfiguration.Commands;
 using MimeKit;
 
 namespace Pelbefen.BusinessLogic.Settings.MailboxConfiguration.CommandHandlers;
@@ -39,7 +48,7 @@ public class TestMailboxConfigurationCommandHandler : IRequestHandler<TestMailbo
       }
     }
 
-    var result = new CommandResult(ResultStatus.Ok);
+    var result = new CommandResult(ResultStatus.OK);
     // The outgoing test runs first. A test mail is sent only after the connection succeeds and
     // only if a recipient is given.
     if (dao.IsOutgoingMailServerEnabled)
@@ -64,7 +73,7 @@ public class TestMailboxConfigurationCommandHandler : IRequestHandler<TestMailbo
         // Failures are collected rather than thrown, so the incoming server is still tested after
         // an outgoing error.
         result.AddErrorMessage("", this.localizer["Outgoing server validation error"].Value + ": " + ex.Message);
-        result.CommandStatus = ResultStatus.UnprocessableContent;
+        result.CommandStatus = ResultStatus.UnprocessableEntity;
       }
     }
     if (dao.IsIncomingMailServerEnabled)
@@ -76,7 +85,7 @@ public class TestMailboxConfigurationCommandHandler : IRequestHandler<TestMailbo
       catch (Exception ex)
       {
         result.AddErrorMessage("", this.localizer["Incomming server validation error"].Value + ": " + ex.Message);
-        result.CommandStatus = ResultStatus.UnprocessableContent;
+        result.CommandStatus = ResultStatus.UnprocessableEntity;
       }
     }
     // Data is set to "Ok" even when errors are present, so callers must look at CommandStatus.

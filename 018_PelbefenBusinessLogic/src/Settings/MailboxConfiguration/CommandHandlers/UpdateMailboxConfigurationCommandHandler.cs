@@ -1,3 +1,10 @@
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.Utilities.DataQueries;
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Settings.MailboxConfiguration.Commands;
 using Pelbefen.Domain.Entities.Mailboxes;
 using Pelbefen.Web.DTO.Common.Commands;
 

@@ -1,3 +1,9 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Settings.MailboxConfiguration.Queries;
 namespace Pelbefen.BusinessLogic.Settings.MailboxConfiguration.QueryHandlers;
 
 /// <summary>
@@ -10,7 +16,7 @@ public class GetMailboxConfigurationListQueryHandler : GetListQueryHandler<GetMa
 
   protected override IReadDAORepository<Domain.Entities.Mailboxes.MailboxConfiguration> GetReadDAORepository()
   {
-    return this.isr.MailboxConfiguration;
+    return this._context.MailboxConfiguration;
   }
 
   public override Task<ICommandResult> Handle(GetMailboxConfigurationsListQuery request, CancellationToken cancellationToken)

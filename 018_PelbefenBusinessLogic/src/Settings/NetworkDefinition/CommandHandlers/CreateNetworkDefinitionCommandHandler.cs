@@ -1,3 +1,8 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Settings.NetworkDefinition.Commands;
 namespace Pelbefen.BusinessLogic.Settings.NetworkDefinition.CommandHandlers;
 
 /// <summary>

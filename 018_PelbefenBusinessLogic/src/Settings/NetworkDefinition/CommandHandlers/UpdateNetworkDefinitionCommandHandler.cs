@@ -1,3 +1,13 @@
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.Shared.Common;
+using Pelbefen.Utilities;
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Settings.NetworkDefinition.Commands;
 namespace Pelbefen.BusinessLogic.Settings.NetworkDefinition.CommandHandlers;
 
 internal class UpdateNetworkDefinitionCommandHandler : UpdateCommandHandler<UpdateNetworkDefinitionCommand, Domain.Entities.DataSources.NetworkDefinition>

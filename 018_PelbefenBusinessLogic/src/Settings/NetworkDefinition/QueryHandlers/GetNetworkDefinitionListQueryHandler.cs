@@ -1,3 +1,12 @@
+using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Common.Commands;
+using Pelbefen.Web.DTO.Settings.NetworkDefinition.Queries;
 namespace Pelbefen.BusinessLogic.Settings.NetworkDefinition.QueryHandlers;
 
 /// <summary>
@@ -14,7 +23,7 @@ public class GetNetworkDefinitionListQueryHandler : GetListQueryHandler<GetNetwo
 
   protected override IReadDAORepository<Domain.Entities.DataSources.NetworkDefinition> GetReadDAORepository()
   {
-    return this.isr.NetworkDefinitionRepository;
+    return this._context.NetworkDefinitionRepository;
   }
 
   public override async Task<ICommandResult> Handle(GetNetworkDefinitionsListQuery request, CancellationToken cancellationToken)
@@ -22,6 +31,6 @@ public class GetNetworkDefinitionListQueryHandler : GetListQueryHandler<GetNetwo
     // The access levels are loaded first because the repository query needs them to narrow down
     // the result.
     List<NetworkDefinitionDataAccessLevel> groupConditionals = await this.conditionalGroupService.GetNetworkDefinitionDataAccessLevel();
-    return new CommandResult(await this.isr.NetworkDefinitionRepository.GetAllAsync(request, groupConditionals));
+    return new CommandResult(await this._context.NetworkDefinitionRepository.GetAllAsync(request, groupConditionals));
   }
 }

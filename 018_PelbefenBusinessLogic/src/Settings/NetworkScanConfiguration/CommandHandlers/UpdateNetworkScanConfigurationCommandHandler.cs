@@ -1,3 +1,8 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Web.DTO.Settings.NetworkScanConfiguration.Commands;
 namespace Pelbefen.BusinessLogic.Settings.NetworkScanConfiguration.CommandHandlers;
 
 /// <summary>

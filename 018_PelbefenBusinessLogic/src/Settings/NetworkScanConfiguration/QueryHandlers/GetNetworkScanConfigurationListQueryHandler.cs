@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.Settings.NetworkScanConfiguration.QueryHandlers
 
         protected override IReadDAORepository<Domain.NetworkScanConfiguration> GetReadDAORepository()
         {
-            return isr.NetworkScanConfigurations;
+            return _context.NetworkScanConfigurations;
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.Settings.ProcessingActivitiesRecord.QueryHandle
 
         protected override IReadDAORepository<Domain.ProcessingActivitiesRecord> GetReadDAORepository()
         {
-            return isr.ProcessingActivitiesRecord;
+            return _context.ProcessingActivitiesRecord;
         }
     }
 }

@@ -24,11 +24,11 @@ namespace Pelbefen.BusinessLogic.Settings.Synchronization.QueryHandlers
         protected override IReadDAORepository<Domain.DirectoryServiceSynchronization> GetReadDAORepository()
         {
             // Reads through isr, whereas the single-item handler reads through _context.
-            return isr.DirectoryServiceSynchronization;
+            return _context.DirectoryServiceSynchronization;
         }
         public override async Task<ICommandResult> Handle(GetDirectoryServiceSynchronizationListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.DirectoryServiceSynchronization.GetAllAsync());
+            return new CommandResult(await _context.DirectoryServiceSynchronization.GetAllAsync());
         }
     }
 }

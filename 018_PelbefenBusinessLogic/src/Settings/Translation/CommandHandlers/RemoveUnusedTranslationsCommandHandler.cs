@@ -119,7 +119,7 @@ namespace Pelbefen.BusinessLogic.Settings.Translation.CommandHandlers
 
             logger.LogInformation($"Finished fixing translation naming.");
 
-            return new CommandResult() { CommandStatus = ResultStatus.Success };
+            return new CommandResult() { CommandStatus = ResultStatus.OK };
         }
     }
 }

@@ -8,15 +8,12 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.Communication;
 using Pelbefen.Domain.Entities.Synchronization;
 using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Settings.Communication.Commands;
-using Pelbefen.Web.DTO.Settings.Synchronization.Commands;
 using Pelbefen.Web.DTO.Settings.Translation.Commands;
 
 namespace Pelbefen.BusinessLogic.Settings.Translation.CommandHandlers
@@ -73,7 +70,7 @@ namespace Pelbefen.BusinessLogic.Settings.Translation.CommandHandlers
             await GetCRUDDAORepository().EditAsync(entity);
             await _context.CommitAsync();
 
-            return new CommandResult { CommandStatus = ResultStatus.Success };
+            return new CommandResult { CommandStatus = ResultStatus.OK };
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.Settings.UIConfiguration.QueryHandlers
 
         protected override IReadDAORepository<Pelbefen.Domain.Entities.UserConfiguration.UIConfiguration> GetReadDAORepository()
         {
-            return this.isr.UserUIConfiguration;
+            return this._context.UserUIConfiguration;
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.Settings.UIConfiguration.QueryHandlers
         /// </summary>
         public override async Task<ICommandResult> Handle(GetUIConfigurationsListQuery request, CancellationToken cancellationToken)
         {
-            var configs = await this.isr.UserUIConfiguration.GetByKeyAndViewDefinitionIdAsync(request.Key, request.ViewDefinitionId);
+            var configs = await this._context.UserUIConfiguration.GetByKeyAndViewDefinitionIdAsync(request.Key, request.ViewDefinitionId.GetValueOrDefault());
 
             return new CommandResult(configs);
         }

@@ -1,10 +1,10 @@
+using Pelbefen.Domain.Entities.UIItemTemplates;
 using AutoMapper;
 using Microsoft.Extensions.DependencyInjection;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.UIItemTemplates;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.UIItemTemplates.Commands;
 

@@ -1,8 +1,8 @@
+using Pelbefen.Domain.Entities.UIItemTemplates;
 using AutoMapper;
 using Microsoft.Extensions.DependencyInjection;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.UIItemTemplates;
 using Pelbefen.Web.DTO.Settings.UIItemTemplates.Commands;
 
 namespace Pelbefen.BusinessLogic.Settings.UIItemTemplates.CommandHandlers

@@ -1,10 +1,10 @@
+using Pelbefen.Domain.Entities.UIItemTemplates;
 using AutoMapper;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.UIItemTemplates;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.UIItemTemplates.Queries;
 
@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.Settings.UIItemTemplates.QueryHandlers
 
         protected override IReadDAORepository<UIItemTemplate> GetReadDAORepository()
         {
-            return this.isr.UIItemTemplates;
+            return this._context.UIItemTemplates;
         }
 
         public override async Task<ICommandResult> Handle(GetUIItemTemplateListQuery request, CancellationToken cancellationToken)
@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.Settings.UIItemTemplates.QueryHandlers
             {
                 // The request itself is passed along as the query options for paging and
                 // filtering.
-                var dao = await this.isr.UIItemTemplates.GetAllByViewDefinition(request.ViewDefinitionId.Value, request);
+                var dao = await this._context.UIItemTemplates.GetAllByViewDefinition(request.ViewDefinitionId.Value, request);
                 return new CommandResult(dao);
             }
 

@@ -1,9 +1,9 @@
+using Pelbefen.Domain.Entities.UIItemTemplates;
 using AutoMapper;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.UIItemTemplates;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.UIItemTemplates.Queries;
 

@@ -4,7 +4,6 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.UserConfiguration;
-using Pelbefen.Shared.Domain.UserConfiguration.DTO;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition.Commands;

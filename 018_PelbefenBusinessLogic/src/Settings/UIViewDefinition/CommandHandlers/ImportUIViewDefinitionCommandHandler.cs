@@ -5,11 +5,9 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.UserConfiguration;
-using Pelbefen.Shared.Domain.UserConfiguration.DTO;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.Common.MessageKeys;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition.Queries;
 using System;
 using System.Threading;
@@ -17,6 +15,7 @@ using System.Threading.Tasks;
 
 namespace Pelbefen.BusinessLogic.Settings.UIViewDefinition.CommandHandlers
 {
+    using Pelbefen.Domain.Entities.UserConfiguration;
     public class ImportUIViewDefinitionCommandHandler : IRequestHandler<Web.DTO.Settings.UIViewDefinition.Commands.ImportUIViewDefinitionCommand, ICommandResult>
     {
         private readonly DAOContext context;

@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.UserConfiguration;
-using Pelbefen.Domain.Entities.UserSettings;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
@@ -39,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Settings.UIViewDefinition.CommandHandlers
             {
                 return new CommandResult()
                 {
-                    CommandStatus = ResultStatus.INVALID_DATA
+                    CommandStatus = ResultStatus.BadRequest
                 };
             }
 
@@ -72,7 +71,7 @@ namespace Pelbefen.BusinessLogic.Settings.UIViewDefinition.CommandHandlers
 
             return new CommandResult()
             {
-                CommandStatus = ResultStatus.SUCCESS
+                CommandStatus = ResultStatus.OK
             };
         }
     }

@@ -6,8 +6,6 @@ using Pelbefen.BusinessLogic.Common.Services;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.UserConfiguration;
-using Pelbefen.Shared.Access;
-using Pelbefen.Shared.Domain.UserConfiguration.DTO;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Web.DTO.Common.Commands;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition.Queries;
@@ -32,7 +30,7 @@ namespace Pelbefen.BusinessLogic.Settings.UIViewDefinition.QueryHandlers
 
         protected override Pelbefen.DataAccess.Core.Repositories.Common.IReadDAORepository<Domain.Entities.UserConfiguration.UIViewDefinition> GetReadDAORepository()
         {
-            return isr.UIViewDefinition;
+            return _context.UIViewDefinition;
         }
 
         public override async Task<ICommandResult> Handle(GetUIViewDefinitionListQuery request, CancellationToken cancellationToken)
@@ -42,17 +40,17 @@ namespace Pelbefen.BusinessLogic.Settings.UIViewDefinition.QueryHandlers
             {
                 if (callingUserService.UserIsAgent())
                 {
-                    return new CommandResult(await isr.UIViewDefinition.GetAllDefaultTemplate());
+                    return new CommandResult(await _context.UIViewDefinition.GetAllDefaultTemplate());
                 }
                 else
                 {
-                    return new CommandResult(await isr.UIViewDefinition.GetAllDefaultTemplateForUser(callingUserService.IdentityId.Value));
+                    return new CommandResult(await _context.UIViewDefinition.GetAllDefaultTemplateForUser(callingUserService.IdentityId.Value));
                 }
             }
 
             if (request.DefaultCode != null)
             {
-                return new CommandResult(await isr.UIViewDefinition.GetByDefaultCode(request.ViewCode, request.DefaultCode.Value, request.DeafultTemplate, callingUserService.IdentityId.Value, request));
+                return new CommandResult(await _context.UIViewDefinition.GetByDefaultCode(request.ViewCode, request.DefaultCode.Value, request.DeafultTemplate, callingUserService.IdentityId.Value, request));
             }
 
             //get my sets
@@ -61,7 +59,7 @@ namespace Pelbefen.BusinessLogic.Settings.UIViewDefinition.QueryHandlers
                 if (!callingUserService.UserIsAgent())
                 {
 
-                    var uiPageDefinitions = await isr.UIViewDefinition.GetDefaultTemplateByViewCodeForUser(request.ViewCode,
+                    var uiPageDefinitions = await _context.UIViewDefinition.GetDefaultTemplateByViewCodeForUser(request.ViewCode,
                         request);
                     
                     uiPageDefinitions = await RemoveNotPermittedViews(uiPageDefinitions, request);
@@ -69,16 +67,16 @@ namespace Pelbefen.BusinessLogic.Settings.UIViewDefinition.QueryHandlers
                     return new CommandResult(uiPageDefinitions);
                 }
 
-                var uiPageDefinitionsforAgent = await isr.UIViewDefinition.GetDefaultTemplateByViewCodeForAgent(request.ViewCode, request.WithouthAssetCITypeView,
+                var uiPageDefinitionsforAgent = await _context.UIViewDefinition.GetDefaultTemplateByViewCodeForAgent(request.ViewCode, request.WithouthAssetCITypeView,
                     request.WithouthDocumentTypeView, request.WithouthCITypeView, request);
                 uiPageDefinitionsforAgent = await RemoveNotPermittedViews(uiPageDefinitionsforAgent, request);
                 return new CommandResult(uiPageDefinitionsforAgent);
             }
 
             //Get all with templates
-            if (await callingUserService.UserHasPermissionAsync(ViewAllPermissionCode, isr))
+            if (await callingUserService.UserHasPermissionAsync(ViewAllPermissionCode, _context))
             {
-                var viewsWithDefault = await isr.UIViewDefinition.GetByViewCodeWithDefault(
+                var viewsWithDefault = await _context.UIViewDefinition.GetByViewCodeWithDefault(
                     request.ViewCode, 
                     callingUserService.IdentityId.Value, 
                     request.WithouthAssetCITypeView, 
@@ -89,7 +87,7 @@ namespace Pelbefen.BusinessLogic.Settings.UIViewDefinition.QueryHandlers
             }
 
             //return only my assigned sets
-            var viewsbyCode = await isr.UIViewDefinition.GetByViewCode(
+            var viewsbyCode = await _context.UIViewDefinition.GetByViewCode(
                 request.ViewCode, 
                 callingUserService.IdentityId.Value, 
                 request.WithouthAssetCITypeView, 
@@ -103,11 +101,11 @@ namespace Pelbefen.BusinessLogic.Settings.UIViewDefinition.QueryHandlers
             DataAccessResult<Domain.Entities.UserConfiguration.UIViewDefinition> uiViewDefinitions,
             GetUIViewDefinitionListQuery request)
         {
-            if (!await callingUserService.UserHasPermissionAsync(ViewAllPermissionCode, isr))
+            if (!await callingUserService.UserHasPermissionAsync(ViewAllPermissionCode, _context))
             {
-                var userGroups = await isr.UserConcreteGroupRepository.GetAllIdsByUserIdentityAsync(callingUserService.IdentityId.GetValueOrDefault(), null);
+                var userGroups = await _context.UserConcreteGroupRepository.GetAllIdsByUserIdentityAsync(callingUserService.IdentityId.GetValueOrDefault(), null);
 
-                var modelTemplates = (await isr.UIViewDefinition.GetByViewCode(request.ViewCode, null, false, false, new DataQuery().AddWith(nameof(Domain.Entities.UserConfiguration.UIViewDefinition.ViewDefinitionUserConditionalGroups)))).Data;
+                var modelTemplates = (await _context.UIViewDefinition.GetByViewCode(request.ViewCode, null, false, false, new DataQuery().AddWith(nameof(Domain.Entities.UserConfiguration.UIViewDefinition.ViewDefinitionUserConditionalGroups)))).Data;
 
                 var filteredTemplates = modelTemplates.Where(x => !x.UserIdentityId.HasValue)
                      .Where(x => x.ViewDefinitionUserConditionalGroups.Any() && !x.ViewDefinitionUserConditionalGroups

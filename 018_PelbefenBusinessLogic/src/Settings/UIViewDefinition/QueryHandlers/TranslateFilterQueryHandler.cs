@@ -9,7 +9,6 @@ using Pelbefen.BusinessLogic.Helpers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.Domain.Entities.UserConfiguration;
-using Pelbefen.Shared.Domain.UserConfiguration.DTO;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Kendos;
 using Pelbefen.Web.DTO.Common.Commands;

@@ -9,7 +9,7 @@ namespace Pelbefen.Web.Console.Models.AI.AIPromptDefinition
         /// Rows load by AJAX from AIPromptDefinitions/All, so that action must return rows shaped
         /// like AIPromptDefinitionVM.
         /// </summary>
-        public override GridDataSource DataSource { get; set; } = new AjaxGridDataSource(controller: "AIPromptDefinitions", action: "All");
+        public override GridDataSource DataSource { get; set; } = new AjaxGridDataSource(readController: "AIPromptDefinitions", readAction: "All");
 
         public AIPromptDefinitionGridVM() : base("AIPromptDefinitionsGrid")
         {

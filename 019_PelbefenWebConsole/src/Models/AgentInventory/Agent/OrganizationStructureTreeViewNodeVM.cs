@@ -1,12 +1,9 @@
 using System.ComponentModel.DataAnnotations;
-using KendoHorizon;
 using Pelbefen.Shared;
 using Pelbefen.Shared.AgentsInventory;
 using Pelbefen.Shared.Common;
-using Pelbefen.Web.Console.Localization;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Telerik.SvgIcons;
 
 namespace Pelbefen.Web.Console.Models.AgentInventory.Agent
 {

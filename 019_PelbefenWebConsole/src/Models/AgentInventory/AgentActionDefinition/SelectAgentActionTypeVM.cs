@@ -24,18 +24,18 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition
             // The order here is the order shown in the picker and in grid filters; each label goes
             // through the localizer, so new entries need matching resource keys.
             _items = [
-                new AgentActionTypeVM(localizer["Distributing and installing MSI installation package"].Value, AgentActionType.Msi),
-                new AgentActionTypeVM(localizer["Distributing and Installing Windows MSP Patch"].Value, AgentActionType.Msp),
-                new AgentActionTypeVM(localizer["Distributing and running EXE executable file"].Value, AgentActionType.Exe),
-                new AgentActionTypeVM(localizer["Distributing and running BAT batch file"].Value, AgentActionType.Bat),
-                new AgentActionTypeVM(localizer["Distributing and running PowerShell script"].Value, AgentActionType.Ps),
-                new AgentActionTypeVM(localizer["Distributing and importing REG registry file"].Value, AgentActionType.Reg),
-                new AgentActionTypeVM(localizer["Distributing files"].Value, AgentActionType.Files),
-                new AgentActionTypeVM(localizer["Invoking command line command (CMD)"].Value, AgentActionType.Cmds),
-                new AgentActionTypeVM(localizer["Updating system Windows service state"].Value, AgentActionType.Sscs),
-                new AgentActionTypeVM(localizer["Closing system Windows process"].Value, AgentActionType.Scps),
-                new AgentActionTypeVM(localizer["Sending notification"].Value, AgentActionType.Notification),
-                new AgentActionTypeVM(localizer["Invoking hardware/software scan"].Value, AgentActionType.Discovery)
+                new AgentActionTypeVM(localizer["Distributing and installing MSI installation package"].Value, AgentActionType.DistributeAndInstallMsiPackage),
+                new AgentActionTypeVM(localizer["Distributing and Installing Windows MSP Patch"].Value, AgentActionType.DistributeAndInstallMspHotfix),
+                new AgentActionTypeVM(localizer["Distributing and running EXE executable file"].Value, AgentActionType.DistributeAndExecuteExecutableFile),
+                new AgentActionTypeVM(localizer["Distributing and running BAT batch file"].Value, AgentActionType.DistributeAndExecuteBatchFile),
+                new AgentActionTypeVM(localizer["Distributing and running PowerShell script"].Value, AgentActionType.DistributeAndExecutePowerShellScript),
+                new AgentActionTypeVM(localizer["Distributing and importing REG registry file"].Value, AgentActionType.DistributeAndImportRegFile),
+                new AgentActionTypeVM(localizer["Distributing files"].Value, AgentActionType.DistributeFiles),
+                new AgentActionTypeVM(localizer["Invoking command line command (CMD)"].Value, AgentActionType.InvokeCMD),
+                new AgentActionTypeVM(localizer["Updating system Windows service state"].Value, AgentActionType.UpdateWindowsServiceState),
+                new AgentActionTypeVM(localizer["Closing system Windows process"].Value, AgentActionType.CloseWindowsProcess),
+                new AgentActionTypeVM(localizer["Sending notification"].Value, AgentActionType.SendNotification),
+                new AgentActionTypeVM(localizer["Invoking hardware/software scan"].Value, AgentActionType.InvokePelbefenScan)
             ];
         }
         /// <summary>

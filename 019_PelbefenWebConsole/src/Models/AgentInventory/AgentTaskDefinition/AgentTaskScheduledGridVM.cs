@@ -29,8 +29,8 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentTaskDefinition
                 {
                     // The option value is the enum's integer as a string, which is the form the
                     // grid compares against the row's Status.
-                    Value = ((int)AgentTaskScheduledStatus.Pending).ToString(),
-                    Text = localizer[AgentTaskScheduledStatus.Pending.ToString()].Value
+                    Value = ((int)AgentTaskScheduledStatus.Queued).ToString(),
+                    Text = localizer[AgentTaskScheduledStatus.Queued.ToString()].Value
                 },
                 new SelectListItem
                 {

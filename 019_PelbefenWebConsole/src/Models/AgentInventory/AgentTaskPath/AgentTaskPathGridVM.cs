@@ -1,8 +1,6 @@
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Common.Extensions;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Transform;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskPath;
 using System.Collections;

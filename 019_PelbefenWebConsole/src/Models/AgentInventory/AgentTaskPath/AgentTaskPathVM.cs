@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Core.Tenant;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskPath;
 using System.ComponentModel.DataAnnotations;
 

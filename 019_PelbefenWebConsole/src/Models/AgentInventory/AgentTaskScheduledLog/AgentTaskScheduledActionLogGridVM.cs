@@ -16,14 +16,14 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentTaskScheduledLog
     /// </summary>
     public class AgentTaskScheduledActionLogGridVM : GridReportVM<AgentTaskScheduledLogActionVM>
     {
-        private readonly IStringLocalizer<Pelbefen.Web.Console.SharedResource> sharedLocalizer;
+        private readonly IStringLocalizer<Pelbefen.Web.Console.Models.SharedResource> sharedLocalizer;
         private readonly bool showAgent;
 
         /// <summary>
         /// Both ids are optional. Each one given becomes a route value on the data request; with
         /// neither given, the request carries no filter.
         /// </summary>
-        public AgentTaskScheduledActionLogGridVM(IStringLocalizer<Pelbefen.Web.Console.SharedResource> sharedLocalizer, Guid? logId = null, Guid? agentTaskScheduledId = null, bool showAgent = false) : base("AgentTaskScheduledActionLogGrid") {
+        public AgentTaskScheduledActionLogGridVM(IStringLocalizer<Pelbefen.Web.Console.Models.SharedResource> sharedLocalizer, Guid? logId = null, Guid? agentTaskScheduledId = null, bool showAgent = false) : base("AgentTaskScheduledActionLogGrid") {
 
             this.sharedLocalizer = sharedLocalizer;
             this.showAgent = showAgent;

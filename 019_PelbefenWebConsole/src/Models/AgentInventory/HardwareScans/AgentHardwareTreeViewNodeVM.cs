@@ -1,4 +1,3 @@
-using Pelbefen.Web.Console.Views.Shared.Components.Tree;
 using Microsoft.AspNetCore.Html;
 using Newtonsoft.Json.Linq;
 

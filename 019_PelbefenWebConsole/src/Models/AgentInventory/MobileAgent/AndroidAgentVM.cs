@@ -1,4 +1,3 @@
-using Pelbefen.SL.SDK.Client.Models.AgentsInventory.Agent;
 using Pelbefen.Web.Console.Models.Core.Person;
 using Pelbefen.Web.DTO.AgentsInventory;
 using System.ComponentModel.DataAnnotations;

@@ -1,17 +1,12 @@
 using Microsoft.AspNetCore.Mvc.Rendering;
-using Pelbefen.Utilities.Json;
 using Pelbefen.Web.Console.Extensions;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Reports.Agent;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonWindow;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.SL.SDK.Client.Models.AgentsInventory.Agent;
-using Pelbefen.Web.DTO.AgentsInventory.Agents.Queries;
 using Newtonsoft.Json;
-using Pelbefen.Web.Console.Models.HorizonWindow;
 
 namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgent;
 

@@ -1,29 +1,23 @@
 using Dates.Recurring;
-using FastReport.Export.Html;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.AspNetCore.Mvc.TagHelpers;
 using Microsoft.Extensions.Localization;
 using NCalc;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks;
-using Pelbefen.Web.Console.Models.AgentInventory.TranformProfiles;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Core.Role;
-using Pelbefen.Web.Console.Models.DeviceInventory.Device;
-using Pelbefen.Web.Console.Models.MonitoringEventsInventory;
-using Pelbefen.Web.Console.Models.MonitoringEventsInventory.TransformProfile;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonSelect;
 using Pelbefen.Web.DTO.AgentsInventory;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDeviceDataTransfer;
 using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceConnectivity;
-using Pelbefen.Web.DTO.MonitoringEventsInventory;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Dynamic;
 using System.Linq;
+using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceNotification;
 
 namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgent
 {

@@ -1,5 +1,4 @@
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Grid;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 
 namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies

@@ -14,7 +14,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks
     /// Parameters for resetting the password on the selected devices. AgentIds starts empty, never
     /// null.
     /// </summary>
-    public class AndroidResetPasswordActionParamsVM : Common.ModalContentVM
+    public class AndroidResetPasswordActionParamsVM : ModalContentVM
     {
         public List<Guid> AgentIds { get; set; }
 
@@ -33,7 +33,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks
         }
     }
 
-    public class AndroidDeviceBlockActionParamsVM : Common.ModalContentVM
+    public class AndroidDeviceBlockActionParamsVM : ModalContentVM
     {
         /// <summary>
         /// Excluded from System.Text.Json output, so the target devices are not part of the
@@ -73,7 +73,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks
         }
     }
 
-    public class AndroidInstallAppActionParamsVM : Common.ModalContentVM
+    public class AndroidInstallAppActionParamsVM : ModalContentVM
     {
         public List<Guid> AgentIds { get; set; }
 
@@ -96,7 +96,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks
         }
     }
 
-    public class AndroidAssignPolicyActionParamsVM : Common.ModalContentVM
+    public class AndroidAssignPolicyActionParamsVM : ModalContentVM
     {
         public List<Guid> AgentIds { get; set; }
 
@@ -110,7 +110,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks
         }
     }
 
-    public class AndroidRemovePolicyActionParamsVM : Common.ModalContentVM
+    public class AndroidRemovePolicyActionParamsVM : ModalContentVM
     {
         public List<Guid> AgentIds { get; set; }
 
@@ -128,7 +128,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks
         }
     }
 
-    public class AndroidAssignProfileActionParamsVM : Common.ModalContentVM
+    public class AndroidAssignProfileActionParamsVM : ModalContentVM
     {
         public List<Guid> AgentIds { get; set; }
 
@@ -185,7 +185,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks
 
     }
 
-    public class AndroidBackupActionParamsVM : Common.ModalContentVM
+    public class AndroidBackupActionParamsVM : ModalContentVM
     {
         [JsonIgnore]
         public List<Guid> AgentIds { get; set; }
@@ -229,7 +229,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks
         }
     }
 
-    public class AndroidRestoreBackupActionParamsVM : Common.ModalContentVM
+    public class AndroidRestoreBackupActionParamsVM : ModalContentVM
     {
         [JsonIgnore]
         public List<Guid>? AgentIds { get; set; }

@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Web.DTO.AgentsInventory.SoftwareScan;
 using Microsoft.AspNetCore.Mvc.Localization;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.Console;

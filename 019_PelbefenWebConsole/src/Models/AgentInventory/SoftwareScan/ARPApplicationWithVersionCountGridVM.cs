@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Mvc.Localization;
 using Pelbefen.Web.Console.Extensions;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Pelbefen.Web.DTO.AgentsInventory.ARPApplications.Queries;
 using Pelbefen.Web.DTO.Common;
 
 namespace Pelbefen.Web.Console.Models.AgentInventory.SoftwareScan;

@@ -28,9 +28,9 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.WindowsAgent
             yield return new GridDataColumn("Description");
             yield return new GridDataColumn("AgentCount");
             GridCrudAction actions = GridCrudAction.None;
-            if (_user.HasPermission(PermissionCode.MonitorAgentsConditionalGroupTask_Update))
+            if (_user.HasPermission(PermissionCode.PossibilityToEditAgentConditionalGroup))
                 actions = GridCrudAction.Update;
-            if (_user.HasPermission(PermissionCode.MonitorAgentsConditionalGroupTask_Delete))
+            if (_user.HasPermission(PermissionCode.PossibilityToRemoveAgentConditionalGroup))
                 actions |= GridCrudAction.Delete;
             // The column is always added, even when actions stay None.
             yield return new GridCrudColumn(actions);

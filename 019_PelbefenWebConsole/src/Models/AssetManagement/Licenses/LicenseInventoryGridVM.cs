@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Web.Console.Controllers;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Resources.Features;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using System;
 using System.Collections.Generic;

@@ -31,14 +31,14 @@ namespace Pelbefen.Web.Console.Models.AssetManagement.Protocol
                         return this.localizer != null ? this.localizer["Liquidation"].Value : "";
                     case ProtocolType.Label:
                         return this.localizer != null ? this.localizer["Label"].Value : "";
-                    case ProtocolType.Restoration:
+                    case ProtocolType.AssetRestoration:
                         return this.localizer != null ? this.localizer["Restoration"].Value : "";
                     case ProtocolType.Other:
                         return this.localizer != null ? this.localizer["Other"].Value : "";
                     // Several types map to resource keys that differ from the enum name, for
                     // example Issue to "Handover", so renaming a resource key means updating this
                     // switch.
-                    case ProtocolType.IssueProcotol:
+                    case ProtocolType.IssueProtocol:
                         return this.localizer != null ? this.localizer["Issues"].Value : "";
                     case ProtocolType.PersonProtocol:
                         return this.localizer != null ? this.localizer["Persons"].Value : "";

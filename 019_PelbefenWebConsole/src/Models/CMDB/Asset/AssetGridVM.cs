@@ -10,30 +10,20 @@ using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Database;
-using Pelbefen.Shared.Minio;
-using Pelbefen.Web.Console.Baseline.Routing;
 using Pelbefen.Web.Console.Controllers;
-using Pelbefen.Web.Console.Core;
-using Pelbefen.Web.Console.Database;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Reports.CMDB;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Utilities.Extensions;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Infrastructure;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Infrastructure.Actions;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Infrastructure.GridColumns;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.CMDB;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.CMDB.AssetLiquidationReason;
 using Pelbefen.Web.DTO.CMDB.AssetState;
 using Pelbefen.Web.DTO.Reports.ReportDefinition;
-using Telerik.Licensing;
-using static Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Infrastructure.GridColumns.GridLinkColumn;
 
 namespace Pelbefen.Web.Console.Models.CMDB.Asset;
 
@@ -117,7 +107,7 @@ public class AssetGridVM : GridReportVM<AssetGridInlineVM>, IPelbefenBulkEdit
             // Lookup attributes with a dictionary are replaced by a foreign column whose options
             // are the dictionary values, translated one by one; the option value is the dictionary
             // entry id and the text is the translated value.
-            if (attr.DictionaryDefinitionId != null &&  attr.DataType == AttributeDataType.Lookup)
+            if (attr.DictionaryDefinitionId != null &&  attr.DataType == AttributeDataType.Reference)
             {
                 var dict = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
                 List<SelectListItem> translatedValues = new List<SelectListItem>();
@@ -169,7 +159,7 @@ public class AssetGridVM : GridReportVM<AssetGridInlineVM>, IPelbefenBulkEdit
         foreach (var attr in uniqueAgentAttributes.Where(c => c.Name.All(char.IsLetterOrDigit) && !c.SystemAttributeCode.HasValue))
         {
             GridDataColumn column = new GridAttributeValueColumn(attr, "Agent.", "[A] ");
-            if (attr.DictionaryDefinitionId != null && attr.DataType == AttributeDataType.Lookup)
+            if (attr.DictionaryDefinitionId != null && attr.DataType == AttributeDataType.Reference)
             {
                 var dict = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
                 SelectList selectList = new SelectList(dict.Values, "Id", "Value");

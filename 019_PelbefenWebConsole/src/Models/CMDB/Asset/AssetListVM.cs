@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Routing;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Core.Organization;
-using Pelbefen.Web.DTO.Core.Agent;
 using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.DTO.CMDB.Asset.TreeGrid;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;

@@ -1,5 +1,4 @@
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Settings.GridConfiguration;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
 
 namespace Pelbefen.Web.Console.Models.CMDB.Asset

@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Models.Core.Agent;
 using Pelbefen.Web.Console.Models.Core.CostCenter;
 using Pelbefen.Web.Console.Models.Core.LocationStructure;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;

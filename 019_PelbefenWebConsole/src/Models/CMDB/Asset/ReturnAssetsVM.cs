@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using Pelbefen.Web.Console.Models.CMDB.AssetServiceBinding;
 using Pelbefen.Web.Console.Models.Common;
 
 namespace Pelbefen.Web.Console.Models.CMDB.Asset

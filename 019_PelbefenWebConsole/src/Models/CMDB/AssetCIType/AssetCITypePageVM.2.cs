@@ -21,8 +21,8 @@ namespace Pelbefen.Web.Console.Models.CMDB.AssetCIType
             CIType = mapper.Map<AssetCITypeVM>(ciType);
             // The stored single value is split into two checkboxes; AssetAndCI sets both, so Asset
             // or CI alone sets just one of them.
-            CIType.AwailableForAsset = ciType.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.Asset || ciType.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.AssetAndCI;
-            CIType.AwailableForCI = ciType.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.CI || ciType.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.AssetAndCI;
+            CIType.AwailableForAsset = ciType.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.Asset || ciType.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.AssetAndConfigurationItem;
+            CIType.AwailableForCI = ciType.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.ConfigurationItem || ciType.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.AssetAndConfigurationItem;
         }
     }
 }

@@ -2,7 +2,6 @@ using AutoMapper;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
 using Pelbefen.Web.Console.Models.HelpDesk.RuleCondition;
-using Pelbefen.Web.Console.Models.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
-using Pelbefen.Web.Console.Models.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using System.ComponentModel.DataAnnotations;

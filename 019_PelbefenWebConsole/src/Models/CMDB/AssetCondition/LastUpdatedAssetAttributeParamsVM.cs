@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Models.CMDB.CodebookValue;
-using Pelbefen.Web.Console.Models.HelpDesk.CodebookValue;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using System;

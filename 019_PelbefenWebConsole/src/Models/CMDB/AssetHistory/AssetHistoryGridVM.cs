@@ -1,13 +1,8 @@
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.CMDB.Enums;
-using Pelbefen.Web.Console.Models.CMDB.ManagementDivision;
 using Pelbefen.Web.Console.Models.Core.Person;
-using Pelbefen.Web.Console.Models.HelpDesk.WorkCategory;
-using Pelbefen.Web.Console.Models.HelpDesk.WorkType;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonPopupForm;
 
 namespace Pelbefen.Web.Console.Models.CMDB.AssetHistory;
 

@@ -1,7 +1,5 @@
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.CMDB.Enums;
-using Pelbefen.Web.Console.Models.CMDB.ManagementDivision;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.DTO.CMDB.AssetHistory;
 

@@ -3,7 +3,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.AttributeDefinition;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.Console.Helpers.Validation;
-using Pelbefen.Web.Console.Models.CMDB.CI;
 using Pelbefen.Web.Console.Models.CMDB.DataFormats;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.Console.Models.Settings.Translation;

@@ -138,7 +138,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
             Icon = output.Icon ?? "fa fa-text";
             ItemsSideBySide = output.ItemsSideBySide ?? false;
             // Currency defaults to "n2", two decimal places, and every other type to "n0".
-            DecimalPoint = output.DecimalPoint ?? (DataTypeId == AttributeDataType.Currency ? "n2" : "n0");
+            DecimalPoint = output.DecimalPoint ?? (DataTypeId == AttributeDataType.Decimal ? "n2" : "n0");
             IsUppercase = output.IsUppercase;
             IsLowercase = output.IsLowercase;
             Internal = output.Internal;

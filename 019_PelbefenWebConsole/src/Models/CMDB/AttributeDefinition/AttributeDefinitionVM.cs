@@ -5,7 +5,6 @@ using Pelbefen.Shared.AttributeDefinition;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-using Pelbefen.Web.Console.Models.Settings.Language;
 using Pelbefen.Web.Console.Models.Settings.Translation;
 using Pelbefen.Web.Console.Services;
 using System.ComponentModel.DataAnnotations;
@@ -41,7 +40,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
         public Guid? LabelId { get; set; }
 
         [Display(Name = "Label")]
-        [Helpers.Validation.TranslationRequired]
+        [global::Pelbefen.Web.Console.Helpers.Validation.TranslationRequired]
         public TranslationInlineVM? Label { get; set; }
 
         [Display(Name = "Data type")]

@@ -18,16 +18,16 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                 // result is an empty string.
                 switch (this.Id)
                 {
-                    case AttributeControlType.TEXT: if (_localizer == null) return ""; return _localizer["Single line text"].Value;
-                    case AttributeControlType.TEXTAREA: if (_localizer == null) return ""; return _localizer["Multi line text"].Value;
-                    case AttributeControlType.DATE: if (_localizer == null) return ""; return _localizer["Date"].Value;
-                    case AttributeControlType.TIME: if (_localizer == null) return ""; return _localizer["Time"].Value;
-                    case AttributeControlType.DATETIME: if (_localizer == null) return ""; return _localizer["Date and time"].Value;
-                    case AttributeControlType.DROPDOWN: if (_localizer == null) return ""; return _localizer["Single select"].Value;
-                    case AttributeControlType.MULTI_SELECT: if (_localizer == null) return ""; return _localizer["Multi select"].Value;
-                    case AttributeControlType.RADIOBUTTON_GROUP: if (_localizer == null) return ""; return _localizer["Radiobutton group"].Value;
-                    case AttributeControlType.CHECKBOX_GROUP: if (_localizer == null) return ""; return _localizer["Checkbox group"].Value;
-                    case AttributeControlType.LABEL: if (_localizer == null) return ""; return _localizer["Label"].Value;
+                    case AttributeControlType.SingleLineText: if (_localizer == null) return ""; return _localizer["Single line text"].Value;
+                    case AttributeControlType.MultiLineText: if (_localizer == null) return ""; return _localizer["Multi line text"].Value;
+                    case AttributeControlType.Date: if (_localizer == null) return ""; return _localizer["Date"].Value;
+                    case AttributeControlType.Time: if (_localizer == null) return ""; return _localizer["Time"].Value;
+                    case AttributeControlType.DateTime: if (_localizer == null) return ""; return _localizer["Date and time"].Value;
+                    case AttributeControlType.SingleSelect: if (_localizer == null) return ""; return _localizer["Single select"].Value;
+                    case AttributeControlType.MultiSelect: if (_localizer == null) return ""; return _localizer["Multi select"].Value;
+                    case AttributeControlType.RadioButtonGroup: if (_localizer == null) return ""; return _localizer["Radiobutton group"].Value;
+                    case AttributeControlType.CheckBoxGroup: if (_localizer == null) return ""; return _localizer["Checkbox group"].Value;
+                    case AttributeControlType.Label: if (_localizer == null) return ""; return _localizer["Label"].Value;
                     default:
                         return "";
                 }

@@ -29,36 +29,36 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                         // time part.
                         if (_localizer == null) return "";
                         return _localizer["Date and time"].Value; 
-                    case AttributeDataType.INTEGER:
+                    case AttributeDataType.Numeric:
                         if (_localizer == null) return "";
                         return _localizer["Numeric value"].Value;
-                    case AttributeDataType.DECIMAL:
+                    case AttributeDataType.Decimal:
                         if (_localizer == null) return "";
                         return _localizer["Decimal value"].Value;
                     case AttributeDataType.String:
                         if (_localizer == null) return "";
                         return _localizer["Text"].Value;
-                    case AttributeDataType.DICTIONARY:
+                    case AttributeDataType.DictionaryReference:
                         if (_localizer == null) return "";
                         return _localizer["Dictionary reference"].Value;
-                    case AttributeDataType.STATIC_DICTIONARY:
+                    case AttributeDataType.DictionaryValue:
                         if (_localizer == null) return "";
                         return _localizer["Dictionary value"].Value;
-                    case AttributeDataType.DESCRIPTIVE:
+                    case AttributeDataType.Descriptive:
                         if (_localizer == null) return "";
                         return _localizer["Descriptive"].Value;
                     // The three FORM_* types are placeholders within a form rather than ordinary
                     // value types.
-                    case AttributeDataType.FORM_CI_RELATIONSHIP_TYPE:
+                    case AttributeDataType.FormPlaceholderCIRelationType:
                         if (_localizer == null) return "";
                         return _localizer["Form placeholder for CI relation type"].Value;
-                    case AttributeDataType.FORM_CI_TYPE_RELATIONSHIP_TYPE:
+                    case AttributeDataType.FormPlaceholderCITypeAndRelationType:
                         if (_localizer == null) return "";
                         return _localizer["Form placeholder for CI type and relation type"].Value;
-                    case AttributeDataType.FORM_CI_RELATION_TYPE:
+                    case AttributeDataType.FormPlaceholderCIAndRelationType:
                         if (_localizer == null) return "";
                         return _localizer["Form placeholder for CI and relation type"].Value;
-                    case AttributeDataType.CI_RELATIONSHIP_MAPPING:
+                    case AttributeDataType.CIRelationMapper:
                         if (_localizer == null) return "";
                         return _localizer["CI relationship mapping"].Value;
                     default:

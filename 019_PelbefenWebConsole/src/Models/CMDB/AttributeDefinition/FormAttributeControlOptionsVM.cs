@@ -1,8 +1,9 @@
+using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using Pelbefen.Web.Console.Controllers.Tenant;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
-using static Pelbefen.Web.Console.Controllers.Tenant.TicketViewController;
+using Pelbefen.Shared;
+using Pelbefen.Shared.AttributeDefinition;
 
 namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
 {

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
 {
     /// <summary>

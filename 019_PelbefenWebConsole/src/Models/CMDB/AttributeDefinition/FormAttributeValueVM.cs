@@ -1,3 +1,8 @@
+using Newtonsoft.Json;
+using Pelbefen.Shared;
+using Pelbefen.Web.Console.Services;
+using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
+using Pelbefen.Web.DTO.HelpDesk.IssueRelationAttributeValue;
 namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
 {
     /// <summary>
@@ -116,7 +121,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                     return String.IsNullOrEmpty(this.StringValue);
                 case AttributeDataType.FormattedTextValue:
                     return String.IsNullOrEmpty(this.FormattedTextValue);
-                case AttributeDataType.Dictionary:
+                case AttributeDataType.DictionaryValue:
                     // Attachment-style dictionaries hold their files in IdValueList, so only that
                     // list decides emptiness for them.
                     return isItUploadOrImage ? (this.IdValueList?.Count ?? 0) <= 0 : 
@@ -151,7 +156,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                     return "StringValue";
                 case AttributeDataType.FormattedTextValue:
                     return "FormattedTextValue";
-                case AttributeDataType.Dictionary:
+                case AttributeDataType.DictionaryValue:
                     return "DictionaryValueId";
                 case AttributeDataType.MultiSelect:
                     return "StringValue";
@@ -177,7 +182,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                 AttributeDataType.MultiSelect => StringValueList != null && StringValueList.Count > 0
                     ? String.Join(", ", StringValueList)
                     : StringValue,
-                AttributeDataType.Dictionary => GetDictValString(),
+                AttributeDataType.DictionaryValue => GetDictValString(),
                 AttributeDataType.Id => !string.IsNullOrEmpty(StringValue) ? StringValue : (IdValueList != null ? String.Join(", ", IdValueList) : null),
                 _ => null
             };
@@ -363,7 +368,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                     {
                         return JsonConvert.SerializeObject(new { });
                     }
-                case AttributeDataType.Dictionary:
+                case AttributeDataType.DictionaryValue:
                     // Same order as GetDictVal, so only the first non-empty source is written and
                     // the others are dropped.
                     if (DictionaryValueIds?.Count > 0)

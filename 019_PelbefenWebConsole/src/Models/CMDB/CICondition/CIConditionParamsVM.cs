@@ -1,15 +1,11 @@
 using NCalc;
 using Newtonsoft.Json;
 using Pelbefen.Shared.Common;
-using Pelbefen.Web.Console.Models.CMDB.CI;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
 using Pelbefen.Web.Console.Views;
-using Pelbefen.Web.Console.Views.IssueCondition.ConditionCommand;
-using Pelbefen.Web.Console.Views.IssueCondition.ConditionParams;
 using Pelbefen.Web.DTO.Core.FormDefinitionCondition;
 using Pelbefen.Web.DTO.Core.FormDefinitionCondition.Commands;
 using Pelbefen.Web.DTO.Core.FormDefinitionCondition.Queries;
-using Pelbefen.Web.DTO.HelpDesk.Rule.Queries;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using System;
 using System.Collections.Generic;

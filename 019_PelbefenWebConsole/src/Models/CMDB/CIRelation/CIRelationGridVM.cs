@@ -81,7 +81,7 @@ public class CIRelationGridVM : GridReportVM<CIRelationGridInlineVM>
 
             // List-of-values attributes get a foreign-key column, so the stored dictionary id is
             // shown as its translated text.
-            if (attr.DictionaryDefinitionId != null && attr.DataType == AttributeDataType.Lov)
+            if (attr.DictionaryDefinitionId != null && attr.DataType == AttributeDataType.DictionaryValue)
             {
                 var dictionaryDefinition = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
                 List<SelectListItem> translatedValues = new List<SelectListItem>();

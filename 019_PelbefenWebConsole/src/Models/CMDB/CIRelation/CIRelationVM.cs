@@ -1,14 +1,10 @@
 using AutoMapper;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Locales;
 using Pelbefen.Web.Console.Models.CMDB.ConfigurationItem;
-using Pelbefen.Web.Console.Models.CMDB.LicenseCMDB;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Settings.Dictionary;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.CIRelation;
-using Pelbefen.Web.DTO.CMDB.HardwareInventory;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.CMDB.CIRelation;

@@ -1,4 +1,3 @@
-using Pelbefen.Web.Console.Models.Attributes;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;

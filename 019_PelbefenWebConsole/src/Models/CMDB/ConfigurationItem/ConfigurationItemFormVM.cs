@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Models.Attributes;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.Common;

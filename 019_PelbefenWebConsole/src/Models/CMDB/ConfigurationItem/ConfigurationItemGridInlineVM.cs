@@ -1,7 +1,6 @@
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.Others;
-using Pelbefen.Utilities.Translator;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Virtualization;

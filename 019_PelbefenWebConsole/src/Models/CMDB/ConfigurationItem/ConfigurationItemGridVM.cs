@@ -74,7 +74,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem {
                 // translated text, while the dictionary value id, as a string, is used as the
                 // option value. Both conditions must hold; a dictionary id on any other data type
                 // keeps a plain column.
-                if (attr.DictionaryDefinitionId != null && attr.DataType == AttributeDataType.Dictionary) {
+                if (attr.DictionaryDefinitionId != null && attr.DataType == AttributeDataType.DictionaryValue) {
                     var dict = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
                     var dictionary = dict;
                     var translatedValues = new List<SelectListItem>();
@@ -140,7 +140,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem {
                 // The "Asset." prefix points the field at the nested asset of each row, and "[A] "
                 // marks the title as an asset field.
                 var col = new GridAttributeValueColumn(attr, "Asset.", "[A] ");
-                if (attr.DictionaryDefinitionId != null && attr.DataType == AttributeDataType.Dictionary) {
+                if (attr.DictionaryDefinitionId != null && attr.DataType == AttributeDataType.DictionaryValue) {
                     var dictionary = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
                     // Unlike the configuration item columns, these dictionary values are not
                     // translated.
@@ -226,7 +226,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem {
                 .FirstOrDefault(x => x.SystemAttributeCode == SystemAttributeCode.CIDeploymentDate)?
                 .ControlType;
             if (controlType != AttributeControlType.Date &&
-                controlType != AttributeControlType.DateOnly &&
+                controlType != AttributeControlType.Date &&
                 controlType != AttributeControlType.DateTime) {
                 controlType = AttributeControlType.DateTime;
             }
@@ -262,13 +262,13 @@ namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem {
             // on top of that. A user with none of these permissions gets a CRUD column with no
             // actions.
             var gridActions = GridCrudAction.None;
-            if (_user.HasPermission(PermissionCode.PBACMDBConfigurationItemManage)) {
+            if (_user.HasPermission(PermissionCode.FullAccessToConfigurationItems)) {
                 gridActions = GridCrudAction.Update;
             }
-            if (_user.HasPermission(PermissionCode.PBACMDBConfigurationItemDelete)) {
+            if (_user.HasPermission(PermissionCode.PossibilityToRemoveConfigurationItem)) {
                 gridActions |= GridCrudAction.Delete;
             }
-            if (_user.HasPermission(PermissionCode.PBACMDBConfigurationItemRead)) {
+            if (_user.HasPermission(PermissionCode.AccessToPreviewCIList)) {
                 gridActions |= GridCrudAction.Read;
             }
             yield return new GridCrudColumn(gridActions);

@@ -4,6 +4,7 @@ using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;
 using System.Collections.Generic;
+using Pelbefen.Web.Console.Controllers;
 
 namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem
 {

@@ -1,5 +1,6 @@
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
+using Pelbefen.Web.Console.Controllers;
 
 namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem
 {

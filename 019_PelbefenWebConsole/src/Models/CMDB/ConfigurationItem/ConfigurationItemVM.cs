@@ -2,7 +2,6 @@ using Pelbefen.Web.DTO.CMDB.Asset;
 using Pelbefen.Web.Console.Models.CMDB.AssetCIType;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using System.ComponentModel.DataAnnotations;
-using Pelbefen.Web.Console.Models.CMDB.UserIdentity;
 using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.Core.Person;
 using Pelbefen.Web.Console.Models.Core.UserGroup;

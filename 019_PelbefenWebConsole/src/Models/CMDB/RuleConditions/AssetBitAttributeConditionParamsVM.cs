@@ -12,7 +12,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.RuleConditions
     {
         public string FieldName { get; set; }
         public bool Value { get; set; }
-        public override int ConditionType => (int)RuleConditionDefinitionType.AssetBitAttribute;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetBitAttribute;
 
         public AssetBitAttributeConditionParamsVM()
         {

@@ -15,7 +15,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.RuleConditions
     {
         public DateDifferenceLeftArgumentConditionParams LeftArgument { get; set; }
         public DateDifferenceRightArgumentConditionParams RightArgument { get; set; }
-        public override int ConditionType => (int)RuleConditionDefinitionType.CIDateDifference;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIDateDifference;
 
         public CIDateDifferenceParamsVM()
         {

@@ -14,7 +14,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.RuleConditions
     {
         public DateDifferenceLeftArgumentConditionParams LeftArgument { get; set; }
         public DateDifferenceRightArgumentConditionParams RightArgument { get; set; }
-        public override int ConditionType => (int)RuleConditionDefinitionType.CIRelationDateDifference;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIRelationDateDifference;
 
         public CIRelationDateDifferenceParamsVM()
         {

@@ -11,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.RuleConditions
     public class CIRelationIsActiveConditionParamsVM : BaseConditionParamsVM
     {
         public bool IsActive { get; set; }
-        public override int ConditionType => (int)RuleConditionDefinitionType.CmdbCIRelationIsActive;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CIRelationIsActive;
 
         public CIRelationIsActiveConditionParamsVM()
         {

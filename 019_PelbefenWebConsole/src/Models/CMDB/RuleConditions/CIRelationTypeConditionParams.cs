@@ -21,7 +21,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.RuleConditions
         [Required(ErrorMessage = "CI relation type is required!")]
         public List<Guid> CIRelationTypeIds { get; set; }
 
-        public override int ConditionType => (int)RuleConditionDefinitionType.CmdbCIRelationType;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.CMDBCIRelationType;
 
         public CIRelationTypeConditionParams()
         {

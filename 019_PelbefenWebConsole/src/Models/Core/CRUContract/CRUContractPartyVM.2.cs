@@ -136,7 +136,7 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
             // without UniqueId reports bare member names.
             var prefix = UniqueId.HasValue ? $"Organizations[{UniqueId}]" : null;
 
-            if (this.PartyType == Shared.CRUTypeOfContractParty.PrivatePerson)
+            if (this.PartyType == Shared.CRUTypeOfContractParty.NaturalPerson)
             {
                 if (string.IsNullOrWhiteSpace(PersonFirstName))
                     yield return CreateResult(localizer["FirstName Required"], nameof(PersonFirstName), prefix);
@@ -198,7 +198,7 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
         public string GetName()
         {
             return this.PartyType switch {
-                Shared.CRUTypeOfContractParty.PrivatePerson => $"{PersonFirstName} {PersonLastName}",
+                Shared.CRUTypeOfContractParty.NaturalPerson => $"{PersonFirstName} {PersonLastName}",
                 _ => Name
             };
         }

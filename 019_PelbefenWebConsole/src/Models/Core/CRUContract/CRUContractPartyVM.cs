@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using Pelbefen.Rainbow.Domain.Documents.CRUpdates;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.Console.Models.Core.Document;

@@ -12,44 +12,44 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
         {
             return status switch {
                 CRUContractPelbefenStatus.Draft => new List<CRUContractAction> {
-                    CRUContractAction.ViewHistory,
+                    CRUContractAction.History,
                     CRUContractAction.Edit,
                     CRUContractAction.DeleteDraft,
                 },
 
-                CRUContractPelbefenStatus.PendingApproval => new List<CRUContractAction> {
-                    CRUContractAction.ViewHistory,
+                CRUContractPelbefenStatus.SubmittedForPublication => new List<CRUContractAction> {
+                    CRUContractAction.History,
                     CRUContractAction.Edit,
-                    CRUContractAction.Approve,
-                    CRUContractAction.Reject,
+                    CRUContractAction.Publish,
+                    CRUContractAction.Return,
                     CRUContractAction.ShowPdf,
                 },
 
-                CRUContractPelbefenStatus.Active => new List<CRUContractAction> {
-                    CRUContractAction.ViewHistory,
+                CRUContractPelbefenStatus.Published => new List<CRUContractAction> {
+                    CRUContractAction.History,
                     CRUContractAction.Edit,
                     CRUContractAction.DeleteDraft,
                 },
 
                 CRUContractPelbefenStatus.Rejected => new List<CRUContractAction> {
-                    CRUContractAction.ViewHistory,
+                    CRUContractAction.History,
                     CRUContractAction.Edit,
-                    CRUContractAction.Approve,
-                    CRUContractAction.Cancel,
+                    CRUContractAction.Publish,
+                    CRUContractAction.Withdraw,
                 },
 
                 CRUContractPelbefenStatus.Expired => new List<CRUContractAction> {
-                    CRUContractAction.ViewHistory,
+                    CRUContractAction.History,
                     CRUContractAction.Edit,
                     CRUContractAction.CreateAnnex,
                 },
 
                 CRUContractPelbefenStatus.Void => new List<CRUContractAction> {
-                    CRUContractAction.ViewHistory,
+                    CRUContractAction.History,
                 },
 
                 _ => new List<CRUContractAction> {
-                    CRUContractAction.ViewHistory,
+                    CRUContractAction.History,
                     CRUContractAction.Edit,
                 }
             };

@@ -19,8 +19,8 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
         public CRUContractHistoryGridVM(Guid contractId) : base("CRUContractHistoryGrid")
         {
             this.DataSource = new AjaxGridDataSource(
-                action: "AllHistory",
-                controller: "CRUContracts",
+                readAction: "AllHistory",
+                readController: "CRUContracts",
                 routeData: new { id = contractId },
                 extra: ""
             );
@@ -118,7 +118,7 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
 
             NodaTime.Period period;
 
-            if (PeriodType == CRUContractPeriodType.StartEndDate)
+            if (PeriodType == CRUContractPeriodType.Range)
             {
                 // Reads .Value on both dates, so a StartEndDate row with a missing start or end
                 // throws here unless it was flagged indefinite.
@@ -137,9 +137,9 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
                 // part of the period is then negative and left out.
                 var periodNum = PeriodNumber ?? -1;
                 NodaTime.LocalDate targetDate = PeriodUnitTime switch {
-                    CRUContractPeriodUnitType.Days => baseDate.PlusDays(periodNum),
-                    CRUContractPeriodUnitType.Months => baseDate.PlusMonths(periodNum),
-                    CRUContractPeriodUnitType.Years => baseDate.PlusYears(periodNum),
+                    CRUContractPeriodUnitType.Day => baseDate.PlusDays(periodNum),
+                    CRUContractPeriodUnitType.Month => baseDate.PlusMonths(periodNum),
+                    CRUContractPeriodUnitType.Year => baseDate.PlusYears(periodNum),
                     _ => baseDate
                 };
                 period = NodaTime.Period.Between(baseDate, targetDate, NodaTime.PeriodUnits.Days | NodaTime.PeriodUnits.Months | NodaTime.PeriodUnits.Years);

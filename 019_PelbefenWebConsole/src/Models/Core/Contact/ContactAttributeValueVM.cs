@@ -2,9 +2,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 
 using Pelbefen.Web.Console.Models.CMDB;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.CMDB.Item;
-using Pelbefen.Web.Console.Models.Document.Repository;
-using Pelbefen.Web.Console.ViewComponents.FileUpload;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 
 namespace Pelbefen.Web.Console.Models.Core.Contact

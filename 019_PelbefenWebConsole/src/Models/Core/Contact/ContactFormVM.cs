@@ -13,17 +13,12 @@ using Pelbefen.Web.DTO.Core.FormAttribute;
 
 
 
-using Pelbefen.Web.DTO.System;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 
 
-using Attribute = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeDto;
-using AttributeGrant = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeGrantDto;
-using AttributeType = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeType;
 using AttributeValue = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeValueDto;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.Console.Models.Core;
-using Pelbefen.Web.Console.Models.CMDB.Item;
 
 namespace Pelbefen.Web.Console.Models.Core.Contact
 {

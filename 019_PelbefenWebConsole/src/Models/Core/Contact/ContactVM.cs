@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.Core.Organization;
-using Pelbefen.Web.Console.Models.Security.Account;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.Contact;
@@ -143,55 +142,55 @@ namespace Pelbefen.Web.Console.Models.Core.Contact
             {
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
-                    DataTypeId = AttributeDataType.Text,
+                    DataTypeId = AttributeDataType.String,
                     Name = nameof(Name),
                 };
 
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
-                    DataTypeId = AttributeDataType.Text,
+                    DataTypeId = AttributeDataType.String,
                     Name = nameof(EmailAddress),
                 };
 
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
-                    DataTypeId = AttributeDataType.Text,
+                    DataTypeId = AttributeDataType.String,
                     Name = nameof(MobilePhone),
                 };
 
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
-                    DataTypeId = AttributeDataType.Text,
+                    DataTypeId = AttributeDataType.String,
                     Name = nameof(StationaryPhone),
                 };
 
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
-                    DataTypeId = AttributeDataType.Text,
+                    DataTypeId = AttributeDataType.String,
                     Name = nameof(AddressCity),
                 };
 
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
-                    DataTypeId = AttributeDataType.Text,
+                    DataTypeId = AttributeDataType.String,
                     Name = nameof(AddressStreet),
                 };
 
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
-                    DataTypeId = AttributeDataType.Text,
+                    DataTypeId = AttributeDataType.String,
                     Name = nameof(AddressZipCode),
                 };
 
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
-                    DataTypeId = AttributeDataType.Text,
+                    DataTypeId = AttributeDataType.String,
                     Name = nameof(AddressProvince),
                 };
 
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
-                    DataTypeId = AttributeDataType.Text,
+                    DataTypeId = AttributeDataType.String,
                     Name = nameof(AddressCountry),
                 };
 
@@ -199,19 +198,19 @@ namespace Pelbefen.Web.Console.Models.Core.Contact
                 // no property with that name.
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
-                    DataTypeId = AttributeDataType.Text,
+                    DataTypeId = AttributeDataType.String,
                     Name = nameof(ContactDto.AddressDescription)
                 };
 
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
-                    DataTypeId = AttributeDataType.Text,
+                    DataTypeId = AttributeDataType.String,
                     Name = nameof(FaxNumber),
                 };
 
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
-                    DataTypeId = AttributeDataType.Text,
+                    DataTypeId = AttributeDataType.String,
                     Name = nameof(WWWAddress),
                 };
             }

@@ -1,5 +1,4 @@
 using Pelbefen.Web.Console.Models.CMDB.DataSource.SynchronizationConfig;
-using Pelbefen.Web.Console.Models.Common.Validation;
 using System;
 using System.ComponentModel.DataAnnotations;
 

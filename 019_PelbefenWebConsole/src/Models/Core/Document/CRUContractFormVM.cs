@@ -105,7 +105,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             }
             // A date range replaces the numeric length, so the PeriodNumber [Required] error is
             // dropped and both dates become required instead.
-            if (PeriodType == CRUContractPeriodType.DateRange)
+            if (PeriodType == CRUContractPeriodType.Range)
             {
                 modelState.Remove("PeriodNumber");
                 if (!ConclusionDateStart.HasValue)
@@ -124,7 +124,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
                 }
             }
 
-            if (!PeriodUnitTime.HasValue && PeriodType == CRUContractPeriodType.Numeric)
+            if (!PeriodUnitTime.HasValue && PeriodType == CRUContractPeriodType.Count)
             {
                 modelState.AddModelError(nameof(PeriodUnitTime), localizer["Unit time is required"]);
             }
@@ -137,7 +137,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
                 // The period is reset to Numeric with no number, so the request builders send a
                 // numeric type with a null number and null dates for an indefinite contract.
                 PeriodNumber = null!;
-                PeriodType = CRUContractPeriodType.Numeric;
+                PeriodType = CRUContractPeriodType.Count;
                 modelState.Remove("PeriodType");
                 modelState.Remove("PeriodNumber");
                 modelState.Remove("PeriodUnitTime");
@@ -185,12 +185,12 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             // Clearing the values of the inactive period mode comes after all the checks, so it
             // cannot hide a validation error. It keeps data from the other mode out of the
             // request, for example dates typed before switching to a numeric period.
-            if (PeriodType == CRUContractPeriodType.Numeric)
+            if (PeriodType == CRUContractPeriodType.Count)
             {
                 ConclusionDateStart = null;
                 ConclusionDateEnd = null!;
             }
-            if (PeriodType == CRUContractPeriodType.DateRange)
+            if (PeriodType == CRUContractPeriodType.Range)
             {
                 PeriodNumber = null!;
             }
@@ -514,7 +514,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             }
 
             Period period;
-            if (PeriodType == CRUContractPeriodType.DateRange)
+            if (PeriodType == CRUContractPeriodType.Range)
             {
                 // The range mode requires both dates to be set. They are converted through a
                 // midnight DateTime so NodaTime can compute a calendar period.
@@ -538,9 +538,9 @@ namespace Pelbefen.Web.Console.Models.Core.Document
                 var end =
                     PeriodUnitTime switch
                     {
-                        CRUContractPeriodUnitType.Days => start.PlusDays(count),
-                        CRUContractPeriodUnitType.Months => start.PlusMonths(count),
-                        CRUContractPeriodUnitType.Years => start.PlusYears(count),
+                        CRUContractPeriodUnitType.Day => start.PlusDays(count),
+                        CRUContractPeriodUnitType.Month => start.PlusMonths(count),
+                        CRUContractPeriodUnitType.Year => start.PlusYears(count),
                         _ => start,
                     };
                 period = Period.Between(start, end, PeriodUnits.YearMonthDay);

@@ -34,7 +34,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             _cruStatuses = new SelectList(new List<SelectListItem>
             {
                 new SelectListItem(localizer[CRUContractStatus.Active.ToString()].Value, ((int)CRUContractStatus.Active).ToString()),
-                new SelectListItem(localizer[CRUContractStatus.Concluded.ToString()].Value, ((int)CRUContractStatus.Concluded).ToString())
+                new SelectListItem(localizer[CRUContractStatus.Inactive.ToString()].Value, ((int)CRUContractStatus.Inactive).ToString())
             }, "Value", "Text");
 
             // Lists every process status, including None, so rows that have not entered the
@@ -60,7 +60,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
         /// </summary>
         public List<GridActionButton> Buttons => new()
         {
-            new GridActionButton("SetCruPublishStatusBtn", Kendo.Mvc.UI.ThemeColor.Secondary, localizer["Set publish status"].Value, "setPublishStatus", "fa-upload", PermissionCode.CrudCRUContractUpdate)
+            new GridActionButton("SetCruPublishStatusBtn", Kendo.Mvc.UI.ThemeColor.Secondary, localizer["Set publish status"].Value, "setPublishStatus", "fa-upload", PermissionCode.FullAccessToCRUContracts)
         };
 
         public override IEnumerable<GridColumn> GetColumns()
@@ -69,15 +69,15 @@ namespace Pelbefen.Web.Console.Models.Core.Document
 
             // Each action is added only when its permission is present; with no permissions the
             // action column is still returned, but it is empty.
-            if (user.HasPermission(PermissionCode.CrudCRUContractRead))
+            if (user.HasPermission(PermissionCode.PossibilityToPreviewCRUContract))
                 actionCol.AddAction(new GridReadAction());
 
             // Edit is offered when the user can change any part of the contract (files, parties,
             // relations, units, funding), not only the main record.
-            if (user.HasPermission(PermissionCode.CrudCRUContractUpdate) || user.HasPermission(PermissionCode.CrudCRUContractFile) || user.HasPermission(PermissionCode.CrudCRUContractParty) || user.HasPermission(PermissionCode.CrudCRUContractRelation) || user.HasPermission(PermissionCode.CrudCRUContractUnit) || user.HasPermission(PermissionCode.CrudCRUContractFunding))
+            if (user.HasPermission(PermissionCode.FullAccessToCRUContracts) || user.HasPermission(PermissionCode.FullAccessToCRUContracts) || user.HasPermission(PermissionCode.FullAccessToCRUContracts) || user.HasPermission(PermissionCode.FullAccessToCRUContracts) || user.HasPermission(PermissionCode.FullAccessToCRUContracts) || user.HasPermission(PermissionCode.FullAccessToCRUContracts))
                 actionCol.AddAction(new GridUpdateAction());
 
-            if (user.HasPermission(PermissionCode.CrudCRUContractDelete))
+            if (user.HasPermission(PermissionCode.PossibilityToRemoveCRUContract))
                 actionCol.AddAction(new GridDeleteAction());
 
             // Column names must match the property names of CRUContractInlineVM because the grid

@@ -6,9 +6,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
 	using System.Linq;
 	using Pelbefen.Shared;
 	using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-	using Pelbefen.Web.Console.Models.Common.Editable.Modal;
 	using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
-	using Pelbefen.Web.Console.Utils;
 	using Pelbefen.Web.DTO.Core.Document;
 	using Pelbefen.Web.DTO.Core.FormAttribute;
 	using Kendo.Mvc.Extensions;

@@ -10,17 +10,11 @@ using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Reports.Document;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Views.Shared.Components.FileAttachments;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Configuration;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Extensions;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Infrastructure.GridColumns;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.RHSide;
-using Pelbefen.Web.Console.Views.UserView;
-using Pelbefen.Web.DTO.AttachmentMetadata;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Core.AttachmentType;
+using Pelbefen.Web.DTO.Core.Document;
 using Pelbefen.Web.DTO.Core.DocumentStatus;
 using Pelbefen.Web.DTO.Core.DocumentType;
 using Pelbefen.Web.DTO.Settings.Dictionary;
@@ -87,7 +81,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
                 // text and filters from a choice list. Both the dictionary id and the Dictionary
                 // data type are required; an id on any other data type keeps the plain value
                 // column.
-                if (attr.DictionaryDefinitionId.HasValue && attr.DataType == AttributeDataType.Dictionary)
+                if (attr.DictionaryDefinitionId.HasValue && attr.DataType == AttributeDataType.DictionaryValue)
                 {
                     var dict = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
                     List<SelectListItem> translatedValues = [];
@@ -369,11 +363,11 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             // The action column is always yielded, even when the user has none of the three
             // permissions, and each action is added only for its own permission.
             var actionColumn = new GridActionColumn();
-            if (user.HasPermission(PermissionCode.DocumentRead))
+            if (user.HasPermission(PermissionCode.AccessToPreviewDocumentList))
                 actionColumn.AddAction(new GridReadAction());
-            if (user.HasPermission(PermissionCode.DocumentUpdate))
+            if (user.HasPermission(PermissionCode.PossibilityToEditDocument))
                 actionColumn.AddAction(new GridUpdateAction());
-            if (user.HasPermission(PermissionCode.DocumentDelete))
+            if (user.HasPermission(PermissionCode.PossibilityToRemoveDocument))
                 actionColumn.AddAction(new GridDeleteAction());
             yield return actionColumn;
         }

@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Models.Permission;
 
 namespace Pelbefen.Web.Console.Models.Core.Document
 {

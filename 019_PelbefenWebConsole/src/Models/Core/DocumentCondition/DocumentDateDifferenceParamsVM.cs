@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
 using Pelbefen.Web.Console.Models.HelpDesk.RuleCondition;
 using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
-using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Queries;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 

@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Mvc.ModelBinding.Validation;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
@@ -48,7 +49,7 @@ namespace Pelbefen.Web.Console.Models.Core.FileRepository
             modelState.Remove("PathConfiguration");
             modelState.Remove("S3Configuration");
 
-            if (Type == FileRepositoryType.PhysicalPath)
+            if (Type == FileRepositoryType.DIR)
             {
                 ParameterValidationExtension.ValidateParameter("Path", PathConfiguration?.Path, modelState, RequiredMessage);
             }
@@ -66,7 +67,7 @@ namespace Pelbefen.Web.Console.Models.Core.FileRepository
         /// </summary>
         public void DeserializeConfiguration()
         {
-            if (Type == FileRepositoryType.PhysicalPath)
+            if (Type == FileRepositoryType.DIR)
             {
                 // Unlike the S3 branch there is no null check here, so Configuration must be set
                 // for a local path store.
@@ -90,7 +91,7 @@ namespace Pelbefen.Web.Console.Models.Core.FileRepository
         /// </summary>
         public void SerializeConfiguration()
         {
-            if (Type == FileRepositoryType.PhysicalPath)
+            if (Type == FileRepositoryType.DIR)
             {
                 Configuration = JsonConvert.SerializeObject(PathConfiguration);  
             }

@@ -39,16 +39,16 @@ public class SelectFormAttributeConditionTypeVM : ModalContentVM
             {
                 case (int)SystemFormTypeCode.Issue:
                     yield return new FormAttributeConditionType(RuleConditionType.IssueCategory, localizer);
-                    yield return new FormAttributeConditionType(RuleConditionType.UserInRole, localizer);
-                    yield return new FormAttributeConditionType(RuleConditionType.Boolean, localizer);
-                    yield return new FormAttributeConditionType(RuleConditionType.AttributeDictionary, localizer);
-                    yield return new FormAttributeConditionType(RuleConditionType.IssueAssets, localizer);
-                    yield return new FormAttributeConditionType(RuleConditionType.IssueConfigurationItems, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.UserHasRole, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueCustomBitAttribute, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueCustomDictionaryAttribute, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueAsset, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueConfigurationItem, localizer);
                     yield return new FormAttributeConditionType(RuleConditionType.IssueReporterOrganization, localizer);
                     yield return new FormAttributeConditionType(RuleConditionType.IssuePriority, localizer);
                     yield return new FormAttributeConditionType(RuleConditionType.IssueImpact, localizer);
-                    yield return new FormAttributeConditionType(RuleConditionType.Channel, localizer);
-                    yield return new FormAttributeConditionType(RuleConditionType.WorkTimeType, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueCommunicationChannel, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueWorkLogType, localizer);
                     break;
 
                 case (int)SystemFormTypeCode.WorkTimesheet:
@@ -59,18 +59,18 @@ public class SelectFormAttributeConditionTypeVM : ModalContentVM
 
                 case (int)SystemFormTypeCode.IssueStatus:
                     yield return new FormAttributeConditionType(RuleConditionType.IssueStatus, localizer);
-                    yield return new FormAttributeConditionType(RuleConditionType.Boolean, localizer);
-                    yield return new FormAttributeConditionType(RuleConditionType.AttributeDictionary, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueCustomBitAttribute, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueCustomDictionaryAttribute, localizer);
                     break;
 
                 case (int)SystemFormTypeCode.Document:
                     yield return new FormAttributeConditionType(RuleConditionType.OrganizationType, localizer);
-                    yield return new FormAttributeConditionType(RuleConditionType.AttributeDictionary, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueCustomDictionaryAttribute, localizer);
                     break;
 
                 case (int)SystemFormTypeCode.Asset:
-                    yield return new FormAttributeConditionType(RuleConditionType.Boolean, localizer);
-                    yield return new FormAttributeConditionType(RuleConditionType.AttributeDictionary, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueCustomBitAttribute, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.IssueCustomDictionaryAttribute, localizer);
                     break;
 
                 case (int)SystemFormTypeCode.AssetMovement:
@@ -85,7 +85,7 @@ public class SelectFormAttributeConditionTypeVM : ModalContentVM
             }
 
             // Added after every branch, so each list ends with the dynamic group condition.
-            yield return new FormAttributeConditionType(RuleConditionType.UserInDynamicGroup, localizer);
+            yield return new FormAttributeConditionType(RuleConditionType.UserFromConditionalGroup, localizer);
         }
     }
 
@@ -102,13 +102,13 @@ public class SelectFormAttributeConditionTypeVM : ModalContentVM
         IEnumerable<FormAttributeConditionType> CurrentConditionTypes(Guid systemAttributeCode)
         {
             if(systemAttributeCode == SystemAttributeCode.IssueConfigurationItems)
-                yield return new FormAttributeConditionType(RuleConditionType.IssueConfigurationItems, localizer);
+                yield return new FormAttributeConditionType(RuleConditionType.IssueConfigurationItem, localizer);
 
             if (systemAttributeCode == SystemAttributeCode.IssueAssets)
-                yield return new FormAttributeConditionType(RuleConditionType.IssueAssets, localizer);
+                yield return new FormAttributeConditionType(RuleConditionType.IssueAsset, localizer);
 
-            yield return new FormAttributeConditionType(RuleConditionType.Boolean, localizer);
-            yield return new FormAttributeConditionType(RuleConditionType.AttributeDictionary, localizer);
+            yield return new FormAttributeConditionType(RuleConditionType.IssueCustomBitAttribute, localizer);
+            yield return new FormAttributeConditionType(RuleConditionType.IssueCustomDictionaryAttribute, localizer);
         }
     }
 }

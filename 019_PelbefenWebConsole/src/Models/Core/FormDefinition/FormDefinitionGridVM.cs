@@ -1,7 +1,6 @@
 using Microsoft.Extensions.Localization;
 using Pelbefen.Utilities.Others;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Stat;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -1,6 +1,5 @@
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.Core.FormDefinitionCondition;
-using Pelbefen.Web.Console.Models.Stat;
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.Core.Workflow;
 using System.Collections.Generic;
 
 namespace Pelbefen.Web.Console.Models.Core.FormDefinition

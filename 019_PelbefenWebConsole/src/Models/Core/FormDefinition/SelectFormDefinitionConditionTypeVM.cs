@@ -55,7 +55,7 @@ namespace Pelbefen.Web.Console.Models.Core.FormDefinition
                 }
                 else if (Type is FormDefinitionType.IncidentForm)
                 {
-                    yield return new FormDefinitionConditionTypeVM(RuleConditionType.IncidentType, localizer);
+                    yield return new FormDefinitionConditionTypeVM(RuleConditionType.IssueType, localizer);
                 }
                 else
                 {

@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Mvc.ModelBinding;
-using Pelbefen.Web.Console.Models.Core.Workflow;
 using Pelbefen.Web.DTO.Core.IssueChecklistItemTemplate;
 using System.ComponentModel.DataAnnotations;
 using System;

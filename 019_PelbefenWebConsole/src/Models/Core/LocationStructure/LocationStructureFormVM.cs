@@ -1,6 +1,5 @@
 using AutoMapper;
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Infrastructure.Mapping;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.DTO.Common;

@@ -4,7 +4,6 @@ using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Core.AgentConfiguration;
 using Pelbefen.Web.Console.Models.Core.Organization;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
@@ -78,15 +77,15 @@ namespace Pelbefen.Web.Console.Models.Core.LocationStructure
 			// is still yielded but empty.
 			var crudCol = new GridCrudColumn();
 
-			if (user.HasPermission(PermissionCode.LocationStructureUpdate))
+			if (user.HasPermission(PermissionCode.PossibilityToEditLocationStructureItem))
 			{
 				crudCol.AddAction(new GridUpdateAction());
 			}
-			if (user.HasPermission(PermissionCode.LocationStructureDelete))
+			if (user.HasPermission(PermissionCode.PossibilityToRemoveLocationStructureItem))
 			{
 				crudCol.AddAction(new GridDeleteAction());
 			}
-			if (user.HasPermission(PermissionCode.LocationStructureCreate))
+			if (user.HasPermission(PermissionCode.PossibilityToAddLocationStructureItem))
 			{
 				crudCol.AddAction(new GridAction("addStructure", "addStructure", "far fa-plus"));
 			}
@@ -104,7 +103,7 @@ namespace Pelbefen.Web.Console.Models.Core.LocationStructure
 		/// </summary>
 		public async Task Initialize(ApiContext apiContext)
 		{
-			List<FormAttributeDto> values = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.LocationStructureForm);
+			List<FormAttributeDto> values = await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.LocationStructure);
 			AttributeDefinitionDto[] atts = values.Select(x => x.Attribute).ToArray();
 			// Keeps only the first attribute of each name, because Values is keyed by name and two
 			// columns with one name would clash.
@@ -125,7 +124,7 @@ namespace Pelbefen.Web.Console.Models.Core.LocationStructure
 
 				// Dictionary attributes are replaced with a foreign column that shows the
 				// dictionary entry's Value for the stored Id.
-				if (attr.DictionaryDefinitionId != null && attr.DataType == AttributeDataType.Dictionary)
+				if (attr.DictionaryDefinitionId != null && attr.DataType == AttributeDataType.DictionaryValue)
 				{
 					DictionaryDefinitionDto dict = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
 					DictionaryDefinitionDto dictValues = dict;

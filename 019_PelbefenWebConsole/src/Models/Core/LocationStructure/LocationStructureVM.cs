@@ -1,6 +1,5 @@
 using Kendo.Mvc.UI;
 using Pelbefen.Web.DTO.Core.LocationStructure;
-using Pelbefen.Web.DTO.Settings.Manager;
 using Pelbefen.Web.Console.Models.CMDB.ConfigurationItem;
 using Pelbefen.Web.Console.Models.Core.Person;
 using Pelbefen.Web.Console.Models.Core.UserGroup;

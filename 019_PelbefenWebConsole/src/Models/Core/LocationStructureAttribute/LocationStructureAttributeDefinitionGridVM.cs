@@ -1,7 +1,5 @@
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.CMDB.Identity;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Views.Shared.Components.DataCheckboxFilter;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using System.Diagnostics.CodeAnalysis;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Settings.Translation;
 using System.ComponentModel.DataAnnotations;
 using static System.Net.Mime.MediaTypeNames;
-using Pelbefen.Web.Console.Utils;
 using Pelbefen.Shared.Common;
 
 namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
@@ -54,7 +53,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
         [TranslationRequired]
         public TranslationInlineVM Content { get; set; }
 
-        public override NotificationTemplateType NotificationType => NotificationTemplateType.EmailTemplate;
+        public override NotificationTemplateType NotificationType => NotificationTemplateType.Email;
         
         public EmailRecipientsVM RecipientsList { get; set; }
         public PlaceholderFieldsVM PlaceHolderFields { get; set; }
@@ -86,7 +85,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
             // EmailRecipientsVM constructor.
             RecipientsList = new EmailRecipientsVM(localizer, apiContext, MHModule.HelpDesk);
             PlaceHolderFields = new PlaceholderFieldsVM();
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, notificationType: NotificationTemplateType.EmailTemplate);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, notificationType: NotificationTemplateType.Email);
         }
 
     }

@@ -6,7 +6,6 @@ using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Helpers.Validation;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Settings.Translation;
-using Pelbefen.Web.Console.Utils;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Shared.Common;
 
@@ -43,7 +42,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
         /// This type is what separates the panel from an e-mail template, because the placeholder
         /// fields below are loaded as for e-mail.
         /// </summary>
-        public override NotificationTemplateType NotificationType => NotificationTemplateType.HomePageInfoPanel;
+        public override NotificationTemplateType NotificationType => NotificationTemplateType.InfoPanel;
         
         /// <summary>
         /// Translate never assigns this property, so it stays null unless it is set elsewhere.
@@ -68,7 +67,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
         public override void Translate(IStringLocalizer localizer, ApiContext apiContext)
         {
             PlaceHolderFields = new PlaceholderFieldsVM();
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, notificationType: NotificationTemplateType.EmailTemplate);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, notificationType: NotificationTemplateType.Email);
         }
     }
 }

@@ -1,7 +1,6 @@
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Core.OrganizationalStructure;
-using Pelbefen.Web.Console.Models.Core.OrganizationalStructure.Digital;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.ApiClient;
 using System.Security.Claims;

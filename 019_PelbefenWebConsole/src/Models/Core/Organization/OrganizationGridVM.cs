@@ -138,22 +138,22 @@ namespace Pelbefen.Web.Console.Models.Core.Organization
             // Starts with no actions; each one is added only when the user holds its permission,
             // so a user with none gets an empty action column.
             var crudActions = new GridCrudColumn(GridCrudAction.None);
-            if (this.user.HasPermission(PermissionCode.Core_Organization_Update))
+            if (this.user.HasPermission(PermissionCode.PossibilityToEditOrganization))
             {
                 crudActions.AddAction(new GridUpdateAction());
             }
 
-            if (this.user.HasPermission(PermissionCode.Core_Organization_Delete))
+            if (this.user.HasPermission(PermissionCode.PossibilityToRemoveOrganization))
             {
                 crudActions.AddAction(new GridDeleteAction());
             }
 
-            if (this.user.HasPermission(PermissionCode.Core_Organization_Read))
+            if (this.user.HasPermission(PermissionCode.AccessToPreviewOrganizationList))
             {
                 crudActions.AddAction(new GridReadAction());
             }
 
-            if (this.user.HasPermission(PermissionCode.Core_Structure_ReadStructure))
+            if (this.user.HasPermission(PermissionCode.AccessToPreviewOrganizationStructures))
             {
                 crudActions.AddAction(new GridAction(nameof(Pages.Controllers.OrganizationsController.Structures), "Structures", $"far {PelbefenIcon.UserManagement.OrganizationalStructure}"));
             }

@@ -3,23 +3,17 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using AutoMapper;
 
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.Invoicing.Vendor;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Core.Organization;
 using Pelbefen.Web.DTO.Core.OrganizationType;
 
 
 
-using Pelbefen.Web.DTO.System;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 
 
-using PersonRole = Pelbefen.Web.DTO.Core.OrganizationPerson.PersonRole;
 using Pelbefen.Web.Console.Models.Core.OrganizationPerson;
 using Pelbefen.Web.Console.Models.Core;
-using Attribute = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeDto;
-using AttributeGrant = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeGrantDto;
-using AttributeType = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeType;
 using AttributeValue = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeValueDto;
 
 namespace Pelbefen.Web.Console.Models.Core.Organization

@@ -1,5 +1,4 @@
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.Document.Repository;
 using Pelbefen.Web.Console.Models.Core.LocationStructure;
 
 namespace Pelbefen.Web.Console.Models.Core.Organization

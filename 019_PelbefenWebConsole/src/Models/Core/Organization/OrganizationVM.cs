@@ -8,24 +8,17 @@ using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Core.Organization;
 
 
-using Pelbefen.Web.DTO.System;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 
 
-using PersonRole = Pelbefen.Web.DTO.Core.OrganizationPerson.PersonRole;
 using Pelbefen.Web.Console.Models.Core.OrganizationPerson;
 using Pelbefen.Web.Console.Models.Core.Document;
 using Pelbefen.Web.Console.Models.Core.CostCenter;
 using Pelbefen.Web.Console.Models.Core.Contact;
-using Attribute = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeDto;
-using AttributeGrant = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeGrantDto;
-using AttributeType = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeType;
 using AttributeValue = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeValueDto;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.Console.Models.Core;
-using Pelbefen.Web.Console.Models.CMDB.Definition.Attribute;
 using Pelbefen.Web.Console.Models.Core.LocationStructure;
-using Pelbefen.Web.Console.Models.CMDB.Item;
 
 namespace Pelbefen.Web.Console.Models.Core.Organization
 {

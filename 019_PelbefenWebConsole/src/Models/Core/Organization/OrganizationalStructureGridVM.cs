@@ -1,11 +1,13 @@
 using Kendo.Mvc;
 using Pelbefen.Shared;
-using Pelbefen.Web.ApiClient.Core;
+using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Core.OrganizationalStructure;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using System.Security.Claims;
+using Pelbefen.Web.Console.Models.Core.Person;
+using Pelbefen.Web.Console.Models.Core.UserGroup;
 
 namespace Pelbefen.Web.Console.Models.Core.Organization {
 	/// <summary>
@@ -54,13 +56,13 @@ namespace Pelbefen.Web.Console.Models.Core.Organization {
 			// Hidden by default and titled "Active" even though it binds Disabled; the template
 			// renders the icon.
 			yield return new GridDataColumn(nameof(OrganizationalStructureDetailsVM.Disabled)).Hide().Titled("Active").Template("OrganizationalStructureDisabledIconTemplate");
-			if(user.HasPermission(PermissionCode.EditOrganizationalStructure)) {
+			if(user.HasPermission(PermissionCode.PossibilityToEditOrganizationalStructureItem)) {
 				gridCrudColumn.AddAction(new GridUpdateAction());
 			}
-			if(user.HasPermission(PermissionCode.DeleteOrganizationalStructure)) {
+			if(user.HasPermission(PermissionCode.PossibilityToRemoveOrganizationalStructureItem)) {
 				gridCrudColumn.AddAction(new GridDeleteAction());
 			}
-			if(user.HasPermission(PermissionCode.AddOrganizationalStructure)) {
+			if(user.HasPermission(PermissionCode.PossibilityToAddOrganizationalStructureItem)) {
 				gridCrudColumn.AddAction(new GridAction("addStructure", "addStructure", "far fa-plus"));
 			}
 			yield return gridCrudColumn;

@@ -20,8 +20,8 @@ namespace Pelbefen.Web.Console.Models.Core.OrganizationAttribute
         /// and the empty area targets the root area.
         /// </summary>
         public override GridDataSource DataSource => new AjaxGridDataSource(
-            actionName: "All",
-            controllerName: "DocumentAttributes",
+            readAction: "All",
+            readController: "DocumentAttributes",
             null,
             area: "");
 

@@ -21,8 +21,8 @@ namespace Pelbefen.Web.Console.Models.Core.OrganizationAttribute
         /// extra route values.
         /// </summary>
         public override GridDataSource DataSource => new AjaxGridDataSource(
-            actionName: "All",
-            controllerName: "OrganizationAttributes",
+            readAction: "All",
+            readController: "OrganizationAttributes",
             null,
             area : "");
 

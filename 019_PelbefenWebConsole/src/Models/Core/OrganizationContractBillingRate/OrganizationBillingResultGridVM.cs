@@ -1,6 +1,5 @@
 using Kendo.Mvc.UI;
 using Pelbefen.Shared;
-using Pelbefen.Shared.ConstValues;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.DTO.Core.OrganizationContractBillingRate;
 using Pelbefen.Web.DTO.HelpDesk.Issue;

@@ -1,4 +1,3 @@
-using Pelbefen.Web.DTO.Core.OrganizationalUnit;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.Core.OrganizationContractBillingRateUnitMultiplier

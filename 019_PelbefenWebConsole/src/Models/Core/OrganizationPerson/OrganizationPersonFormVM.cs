@@ -1,17 +1,9 @@
 using AutoMapper;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.Core.FormAttribute;
-using Pelbefen.Web.Console.Models.Core.OrganizationCountry;
-using Pelbefen.Web.Console.Models.Core.OrganizationLookups;
-using Pelbefen.Web.Console.Models.Core.OrganizationManagerGroup;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.Common.Queries.Lookup;
 using Pelbefen.Web.DTO.Core.FormAttribute;
-using Pelbefen.Web.DTO.Core.OrganizationLocationStructure;
-using Pelbefen.Web.DTO.Core.OrganizationManagerGroup.Queries;
-using Pelbefen.Web.DTO.Core.OrganizationOrganizationalStructure;
 using Pelbefen.Web.DTO.Core.OrganizationPerson;
 using Pelbefen.Web.DTO.Core.OrganizationPerson.Commands;
 using Pelbefen.Web.DTO.Core.OrganizationPerson.Queries;

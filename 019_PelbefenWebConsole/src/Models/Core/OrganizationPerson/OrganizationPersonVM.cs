@@ -1,5 +1,3 @@
-using Pelbefen.Web.Console.Models.Core.OrganizationManagerGroup;
-using Pelbefen.Web.DTO.Core.OrganizationManagerGroup;
 using Pelbefen.Web.DTO.Core.OrganizationPerson;
 using Pelbefen.Web.DTO.Core.OrganizationPerson.Queries;
 using System;

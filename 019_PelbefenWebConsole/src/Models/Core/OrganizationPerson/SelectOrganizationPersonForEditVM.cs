@@ -1,10 +1,7 @@
-using Pelbefen.Shared.SharedArguments.IssueNotificationTemplate;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.Console.Models.Core.Person;
-using Pelbefen.Web.DTO.Core.IssueNotificationTemplate;
 using Pelbefen.Web.DTO.Core.OrganizationPerson;
 using Pelbefen.Web.DTO.Core.Person;
-using Pelbefen.Web.DTO.HelpDesk.IssueNotificationTemplate;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

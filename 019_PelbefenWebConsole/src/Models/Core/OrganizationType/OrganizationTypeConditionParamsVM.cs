@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Pelbefen.Shared.SharedArguments;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
 using Pelbefen.Web.DTO.Core.FormAttributeCondition;
 using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition;

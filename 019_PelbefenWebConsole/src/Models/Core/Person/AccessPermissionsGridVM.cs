@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Shared.Infrastructure.Core.Session;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.CMDB.CIRelation;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;

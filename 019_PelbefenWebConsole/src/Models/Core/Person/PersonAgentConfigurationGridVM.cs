@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Infrastructure.Core.Session;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 

@@ -5,17 +5,12 @@ using Pelbefen.Web.Console.Models.Core.UserLogin;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using Pelbefen.Web.DTO;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem.Commands;
-using Pelbefen.Web.DTO.CMDB.Dashboards.PersonOverview;
 using Pelbefen.Web.DTO.CMDB.Person;
 using Pelbefen.Web.DTO.CMDB.Person.Commands;
-using Pelbefen.Web.DTO.CMDB.Repository;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.DTO.Common.Commands;
-using Pelbefen.Web.DTO.CommunicationDocument;
 using Pelbefen.Web.DTO.Core.Contact;
 using Pelbefen.Web.DTO.Core.FormAttribute;
-using Pelbefen.Web.DTO.Core.TimeRecord;
-using Pelbefen.Web.DTO.Toolbox.Finance.OutgoingInvoice;
 
 
 namespace Pelbefen.Web.Console.Models.Core.Person

@@ -68,7 +68,7 @@ namespace Pelbefen.Web.Console.Models.Core.Person
                 col.SetValueAccessor<IssueGridInlineVM>(x => x.Values.GetValueOrDefault(attr.Name));
 
                 // enum values should be loaded via foreign column
-                if (attr.DictionaryDefinitionId.HasValue && (attr.DataType == AttributeDataType.Enum))
+                if (attr.DictionaryDefinitionId.HasValue && (attr.DataType == AttributeDataType.DictionaryValue))
                 {
                     // The dictionary definition's Values become the foreign-key options, with Id
                     // as value and Value as text.
@@ -156,9 +156,9 @@ namespace Pelbefen.Web.Console.Models.Core.Person
                 yield return col;
 
             // One of the three permissions is enough to show the CRUD column.
-            if (user.HasPermission(PermissionCode.PersonCreate)
-            || user.HasPermission(PermissionCode.PersonEdit)
-            || user.HasPermission(PermissionCode.PersonDelete))
+            if (user.HasPermission(PermissionCode.PossibilityToAddPerson)
+            || user.HasPermission(PermissionCode.PossibilityToEditPerson)
+            || user.HasPermission(PermissionCode.PossibilityToRemovePerson))
                 yield return new GridCrudColumn(GridCrudAction.All);
         }
 

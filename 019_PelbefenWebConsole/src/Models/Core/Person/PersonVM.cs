@@ -223,13 +223,13 @@ namespace Pelbefen.Web.Console.Models.Core.Person
 
                     new AttributeDefinitionVM(avalaibleLanguages)
                     {
-                        DataTypeId = AttributeDataType.Text,
+                        DataTypeId = AttributeDataType.String,
                         Name = "FirstName"
                     },
 
                     new AttributeDefinitionVM(avalaibleLanguages)
                     {
-                        DataTypeId = AttributeDataType.Text,
+                        DataTypeId = AttributeDataType.String,
                         Name = "LastName"
                     }
                 ];
@@ -245,7 +245,7 @@ namespace Pelbefen.Web.Console.Models.Core.Person
                             .WithName("ListViewAttachments")
             .WithHtmlAttributes(new { @class = "next-flex transparent next-bg" })
                 .WithClientTemplateId("fileAttachmentMiniBlockTemplate")
-                .WithRemovePermission(PermissionCode.CRUD)
+                .WithRemovePermission(PermissionCode.FullAccessToPersons)
                 .SetServerOperation(true);
         }
         public bool IsJira()

@@ -41,7 +41,7 @@ namespace Pelbefen.Web.Console.Models.Core.Person
             this.Types = [
                     new SelectListItem{  Text = localizer["Managed by"].Value, Value = ((int)AssestAssigneePersonType.ManagedBy).ToString() },
                     new SelectListItem{ Text = localizer["Used by"].Value, Value = ((int)AssestAssigneePersonType.UsedBy).ToString()  },
-                    new SelectListItem{ Text = localizer["Managed by and used by"].Value, Value = ((int)AssestAssigneePersonType.ManagedAndUsedBy).ToString() }
+                    new SelectListItem{ Text = localizer["Managed by and used by"].Value, Value = ((int)AssestAssigneePersonType.ManagedByUsedBy).ToString() }
                 ];
         }
     }

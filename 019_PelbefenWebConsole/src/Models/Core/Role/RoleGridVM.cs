@@ -47,17 +47,17 @@ namespace Pelbefen.Web.Console.Models.Core.Role
             // actions.
             var gridCrudColumn = new GridCrudColumn(GridCrudAction.None);
 
-            if (user.HasPermission(PermissionCode.ApplicationRoleRead))
+            if (user.HasPermission(PermissionCode.AccessToPreviewRoleList))
             {
                 gridCrudColumn.AddAction(new GridReadAction());
             }
 
-            if (user.HasPermission(PermissionCode.ApplicationRoleWrite))
+            if (user.HasPermission(PermissionCode.PossibilityToEditRole))
             {
                 gridCrudColumn.AddAction(new GridUpdateAction());
             }
 
-            if (user.HasPermission(PermissionCode.ApplicationRoleDelete))
+            if (user.HasPermission(PermissionCode.PossibilityToRemoveRole))
             {
                 gridCrudColumn.AddAction(new GridDeleteAction());
             }

@@ -1,9 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using AutoMapper;
 using Pelbefen.Shared.Exceptions;
-using Pelbefen.Shared.Security;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.DTO.Security;
 using Pelbefen.Web.Console.Resources;
 
 namespace Pelbefen.Web.Console.Models.Core.Role

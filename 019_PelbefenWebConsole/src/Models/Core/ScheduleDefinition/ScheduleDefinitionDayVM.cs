@@ -2,8 +2,6 @@ using Dates.Recurring;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Attributes;
-using Pelbefen.Web.Console.Models.Validators;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.Core.ScheduleDefinition

@@ -1,4 +1,3 @@
-using Pelbefen.Web.DTO.Settings.Schedule;
 using System;
 
 namespace Pelbefen.Web.Console.Models.Core.ScheduleDefinition

@@ -27,8 +27,8 @@ public class DomainGroupTypeVM
             // An unknown type or a missing localizer gives "" instead of throwing.
             return Id switch
             {
-                DomainGroupType.Security => _localizer?["Security group"].Value ?? "",
-                DomainGroupType.Distribution => _localizer?["Distribution group"].Value ?? "",
+                DomainGroupType.SecurityGroup => _localizer?["Security group"].Value ?? "",
+                DomainGroupType.DistributionGroup => _localizer?["Distribution group"].Value ?? "",
                 _ => "",
             };
         }

@@ -9,7 +9,6 @@ using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.DTO.Core.OrganizationContractBillingRateUnitMultiplier;
 using Pelbefen.Web.DTO.Core.Role;
 using Pelbefen.Web.DTO.Core.UserGroup;
-using Pelbefen.Web.Shared.Identity;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,7 +55,7 @@ public class UserGroupGridVM : GridReportVM<UserGroupVM>, IPelbefenCommand
 
     // Only Person and System are offered, so groups of any other type show no filter text.
     var availableGroupTypes = new List<UserGroupTypeVM> { new(UserGroupType.Person,Localizer), new(UserGroupType.System, Localizer) };
-        var availableDomainGroupType = new List<DomainGroupTypeVM> { new(DomainGroupType.Security,Localizer), new(DomainGroupType.Distribution, Localizer) };
+        var availableDomainGroupType = new List<DomainGroupTypeVM> { new(DomainGroupType.SecurityGroup,Localizer), new(DomainGroupType.DistributionGroup, Localizer) };
         // Enum values are passed as ints, so filter values match the numeric type in the row data.
         AvailableGroupTypes = new SelectList(availableGroupTypes.Select(x => new { Value = (int)x.Id, Text = x.DisplayName }), "Value", "Text");
         AvailableDomainGroupTypes = new SelectList(availableDomainGroupType.Select(x => new { Value = (int)x.Id, Text = x.DisplayName }), "Value", "Text");

@@ -1,9 +1,7 @@
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Attributes;
 using Pelbefen.Web.Console.Models.Core.Role;
 using Pelbefen.Web.Console.Models.Settings.DataSourceDefinitions;
-using Pelbefen.Web.Console.Models.Validators;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.Core.UserGroup

@@ -5,7 +5,6 @@ using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.DTO.Core.Role;
 using Pelbefen.Web.DTO.CMDB.Role.Queries;
-using Pelbefen.Web.Shared.Identity;
 using System;
 using System.Threading.Tasks;
 using System.Collections.Generic;

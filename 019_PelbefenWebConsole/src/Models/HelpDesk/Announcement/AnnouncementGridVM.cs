@@ -17,7 +17,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Announcement
         /// A new data source object is built on every read of this property.
         /// </summary>
         [SuppressMessage("", "S3399")]
-        public override GridDataSource DataSource => new AjaxGridDataSource(action: "All", controller: "Announcements");
+        public override GridDataSource DataSource => new AjaxGridDataSource(readAction: "All", readController: "Announcements");
 
         /// <summary>
         /// Column order here is the on-screen order. ConfirmationRequired renders through

@@ -5,7 +5,6 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Controllers;
 using Pelbefen.Web.Console.Extensions;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.Console.Models.CMDB.Attributes;
 using System;
 using System.Linq;
 

@@ -709,7 +709,7 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
         // A dictionary default may hold an attribute id. The reporter's value for that attribute
         // is used if the reporter has one. A value id that exists in a known dictionary is kept;
         // anything else is cleared to null.
-        if (attribute.Attribute.DataType == AttributeDataType.Dictionary)
+        if (attribute.Attribute.DataType == AttributeDataType.DictionaryValue)
         {
             if (value.DictionaryValueId.HasValue)
             {
@@ -726,7 +726,7 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
         // An object default whose text is a Guid names a reporter attribute, and its text value is
         // copied, or "" if the reporter has none. With no reporter, the Guid text stays as the
         // value.
-        if (attribute.Attribute.DataType == AttributeDataType.Object && Guid.TryParse(value.StringValue, out Guid attributeId))
+        if (attribute.Attribute.DataType == AttributeDataType.Reference && Guid.TryParse(value.StringValue, out Guid attributeId))
         {
             if (reporter != null)
                 value.StringValue = reporter.AttributeValues.FirstOrDefault(x => x.AttributeId == attributeId)?.StringValue ?? "";

@@ -4,18 +4,14 @@ using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Enums;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Core.WidgetDefinition;
-using Pelbefen.Web.Console.Models.HelpDesk.IssueAssetTransport;
 using Pelbefen.Web.Console.Models.Reports.Issue;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Services.Extensions;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Infrastructure.GridColumns;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.Core.Filters;
 using Pelbefen.Web.DTO.HelpDesk.CommunicationChannel;
 using Pelbefen.Web.DTO.HelpDesk.IssueCategory;
 using Pelbefen.Web.DTO.HelpDesk.IssueImpact;
@@ -150,7 +146,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
                 // the generic attribute column built above.
                 if (attr.DictionaryDefinitionId != null)
                 {
-                    if (attr.DataType == AttributeDataType.Dictionary)
+                    if (attr.DataType == AttributeDataType.DictionaryValue)
                     {
                         var dict = await dictionaryClient.GetAsync(attr.DictionaryDefinitionId.Value);
                         var translatedValues = new List<SelectListItem>();
@@ -184,7 +180,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
 
             // dynamic asset attribute columns
             var assetsAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB_HelpDesk, BusinessObjectType.IssueAssetTransport);
-            var textAssetsAttributes = assetsAttributes.Where(a => a.DataType == AttributeDataType.Text || a.DataType == AttributeDataType.MultiLineText).ToList();
+            var textAssetsAttributes = assetsAttributes.Where(a => a.DataType == AttributeDataType.String || a.DataType == AttributeDataType.String).ToList();
             // This is the group label for the asset columns. It falls back to "Assets" when no
             // non-user-defined IssueAssets attribute exists.
             var assetConnectionGroupTitle = attributes.FirstOrDefault(x => x.SystemAttributeCode == SystemAttributeCode.IssueAssets && !x.UserDefined)?.LabelTranslated ?? "Assets";

@@ -101,7 +101,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
                 else if (DataType != AttributeDataType.DateTime && IsTreeStructure())
                 {
                     List<string> values;
-                    if (DataType == AttributeDataType.StringArray)
+                    if (DataType == AttributeDataType.String)
                     {
                        if(string.IsNullOrWhiteSpace(Value))
                             return new HtmlString(string.Empty);

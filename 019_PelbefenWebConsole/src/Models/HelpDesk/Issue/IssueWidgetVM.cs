@@ -1,7 +1,6 @@
 using Pelbefen.Releases;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.Core.WidgetDefinition;
-using Pelbefen.Web.Console.Models.Settings.WidgetDefinition;
 
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.Issue;

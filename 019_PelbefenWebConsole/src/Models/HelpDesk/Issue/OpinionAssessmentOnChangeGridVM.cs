@@ -90,10 +90,10 @@ public class OpinionAssessmentOnChangeGridVM : GridReportVM<IssueGridInlineVM>
                 case AttributeDataType.DateTime:
                     custom.OfType(typeof(DateTime));
                     break;
-                case AttributeDataType.Double:
+                case AttributeDataType.Numeric:
                     custom.OfType(typeof(double));
                     break;
-                case AttributeDataType.Money:
+                case AttributeDataType.Decimal:
                     custom.OfType(typeof(decimal));
                     // Money sets its template here, but the branch below overrides it with either
                     // a control template or "DecimalTemplate".
@@ -114,11 +114,11 @@ public class OpinionAssessmentOnChangeGridVM : GridReportVM<IssueGridInlineVM>
 
             // Control type wins over data type. For example, a Double attribute with a Date
             // control gets "DateTemplate" and no numeric format.
-            if (attr.ControlType == AttributeControlType.Memo)
+            if (attr.ControlType == AttributeControlType.MultiLineText)
             {
                 custom.Template("MultiLineTextTemplate");
             }
-            else if (attr.ControlType == AttributeControlType.MultiValues)
+            else if (attr.ControlType == AttributeControlType.MultiSelect)
             {
                 custom.Template("MultiValuesTemplate");
             }
@@ -134,12 +134,12 @@ public class OpinionAssessmentOnChangeGridVM : GridReportVM<IssueGridInlineVM>
             {
                 custom.Template("DateTimeTemplate");
             }
-            else if (attr.DataType == AttributeDataType.Double)
+            else if (attr.DataType == AttributeDataType.Numeric)
             {
                 custom.Template("NumericTemplate");
                 custom.Format(attr.DataFormat);
             }
-            else if (attr.DataType == AttributeDataType.Money)
+            else if (attr.DataType == AttributeDataType.Decimal)
             {
                 custom.Template("DecimalTemplate");
                 custom.Format(attr.DataFormat);

@@ -20,7 +20,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
             DisableDetailsEdit = true;
             // The anonymous object's property name reporterId becomes the query parameter name, so
             // a rename here changes the request.
-            DataSource = new AjaxGridDataSource(action: "AllForGrid", controller: "Issues", parameters: new { reporterId });
+            DataSource = new AjaxGridDataSource(readAction: "AllForGrid", readController: "Issues", routeData: new { reporterId });
         }
     }
 }

@@ -1,5 +1,3 @@
-using Pelbefen.Web.Console.Attributes;
-using Pelbefen.Web.Console.Models.HelpDesk.ConfigurationItem;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.Issue

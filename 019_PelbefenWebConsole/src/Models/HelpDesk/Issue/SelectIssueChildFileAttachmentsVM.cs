@@ -1,4 +1,3 @@
-using Pelbefen.Web.Console.Attributes;
 using Pelbefen.Web.Console.Models.Others;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.Issue

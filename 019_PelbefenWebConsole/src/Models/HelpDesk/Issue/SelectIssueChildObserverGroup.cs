@@ -1,4 +1,3 @@
-using Pelbefen.Web.Console.Attributes;
 using Pelbefen.Web.Console.Models.Core.UserGroup;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.Issue

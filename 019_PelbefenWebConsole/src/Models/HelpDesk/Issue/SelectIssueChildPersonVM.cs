@@ -1,4 +1,3 @@
-using Pelbefen.Web.Console.Attributes;
 using Pelbefen.Web.Console.Models.Core.Person;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,4 +1,3 @@
-using Pelbefen.Web.Console.Attributes;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.Issue

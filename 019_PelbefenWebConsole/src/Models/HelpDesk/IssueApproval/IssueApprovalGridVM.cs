@@ -2,6 +2,7 @@ using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Infrastructure.GridColumns;
 using Microsoft.Extensions.Localization;
+using Pelbefen.Web.Console.Controllers;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueApproval;
 
@@ -13,9 +14,9 @@ public class IssueApprovalGridVM : GridReportVM<IssueApprovalGridInlineVM>
     private readonly IStringLocalizer localizer;
 
     public override GridDataSource DataSource { get; set; } = new AjaxGridDataSource(
-                actionName: nameof(IssueApprovalsController.All),
-                controllerName: ControllerTraits<IssueApprovalsController>.ControllerName,
-                routeValues: null,
+                readAction: nameof(IssueApprovalsController.All),
+                readController: ControllerTraits<IssueApprovalsController>.ControllerName,
+                routeData: null,
                 antiforgeryToken: "");
 
     public IssueApprovalGridVM(IStringLocalizer localizer)

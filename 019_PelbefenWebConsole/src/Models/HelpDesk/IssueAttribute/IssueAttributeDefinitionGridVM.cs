@@ -19,9 +19,9 @@ public class IssueAttributeDefinitionGridVM : GridReportVM<AttributeDefinitionVM
     /// Recreated on every read; points at the "All" action of IssueAttributes with no route values.
     /// </summary>
     public override GridDataSource DataSource
-        => new AjaxGridDataSource(actionName: "All",
-                                  controllerName: "IssueAttributes",
-                                  routeValues: null,
+        => new AjaxGridDataSource(readAction: "All",
+                                  readController: "IssueAttributes",
+                                  routeData: null,
                                   antiforgeryToken: "");
 
     /// <summary>

@@ -1,6 +1,7 @@
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Infrastructure.GridColumns;
+using Pelbefen.Web.Console.Controllers;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCategory;
 
@@ -13,9 +14,9 @@ public class IssueCategoryGridVM : GridReportVM<IssueCategoryInlineVM>
     public IssueCategoryGridVM()
         : base("GridIssueCategories")
     {
-        DataSource = new AjaxGridDataSource(actionName: nameof(IssueCategoriesController.AllForGrid),
-                                            controllerName: ControllerTraits<IssueCategoriesController>.ControllerName,
-                                            routeValues: null,
+        DataSource = new AjaxGridDataSource(readAction: nameof(IssueCategoriesController.AllForGrid),
+                                            readController: ControllerTraits<IssueCategoriesController>.ControllerName,
+                                            routeData: null,
                                             antiforgeryToken: "");
     }
 

@@ -16,9 +16,9 @@ public class IssueCommentTemplateGridVM : GridReportVM<IssueCommentTemplateVM>
         AutoFill = true;
         // The data source is assigned once in the constructor, so every instance points at the
         // same action with no route values.
-        DataSource = new AjaxGridDataSource(actionName: "All",
-                                            controllerName: "IssueCommentTemplates",
-                                            routeValues: null,
+        DataSource = new AjaxGridDataSource(readAction: "All",
+                                            readController: "IssueCommentTemplates",
+                                            routeData: null,
                                             antiforgeryToken: "");
     }
 

@@ -1,5 +1,6 @@
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
+using Pelbefen.Web.Console.Controllers;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCommentTemplateCondition;
 
@@ -10,9 +11,9 @@ public class IssueCommentTemplateConditionGridVM : GridReportVM<IssueCommentTemp
     /// Built fresh on every read, so it always reflects the current IssueCommentTemplateId.
     /// </summary>
     public override GridDataSource DataSource
-        => new AjaxGridDataSource(actionName: nameof(IssueCommentTemplateConditionsController.All),
-                                  controllerName: ControllerTraits<IssueCommentTemplateConditionsController>.ControllerName,
-                                  routeValues: new
+        => new AjaxGridDataSource(readAction: nameof(IssueCommentTemplateConditionsController.All),
+                                  readController: ControllerTraits<IssueCommentTemplateConditionsController>.ControllerName,
+                                  routeData: new
                                   {
                                       id = this.IssueCommentTemplateId
                                   },

@@ -22,7 +22,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         public List<Guid> PersonIds { get; set; }
 
         public Boolean IsNotAssigned { get; set; } = false;
-        public override ConditionType ConditionType { get; }    = ConditionType.IssueAssigneeRelatedPerson;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAssignee;
 
 
         public IssueAssigneeConditionParamsVM()

@@ -24,7 +24,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
 
         public Boolean IsNotAssigned { get; set; } = false;
 
-        public override ConditionType ConditionType { get; }    = ConditionType.IssueAssigneeGroupRelatedPerson;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAssigneeGroup;
 
 
         public IssueAssigneeGroupConditionParamsVM()

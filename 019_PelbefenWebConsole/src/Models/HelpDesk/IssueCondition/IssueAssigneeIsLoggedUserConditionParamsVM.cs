@@ -15,7 +15,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     {
         public String FieldName { get; set; }
 
-        public override ConditionType ConditionType { get; }    = ConditionType.IssueAssigneeIsLoggedUser;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAssigneeIsLoggedUser;
 
 
         public IssueAssigneeIsLoggedUserConditionParamsVM()

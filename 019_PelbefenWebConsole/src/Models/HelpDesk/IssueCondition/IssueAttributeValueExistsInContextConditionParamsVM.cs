@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         [Required(ErrorMessage = "ContextType is required!")]
         public String ContextType   { get; set; }
 
-        public override ConditionType ConditionType { get; } = ConditionType.IssueAttributeValueExistsInContext;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAttributeValueExistsInContext;
 
 
         public IssueAttributeValueExistsInContextConditionParamsVM()

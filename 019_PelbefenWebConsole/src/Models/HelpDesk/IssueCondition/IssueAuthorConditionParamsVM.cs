@@ -24,7 +24,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         [Display(Name = "Persons")]
         [Required(ErrorMessage = "No person has been selected!")]
         public List<Guid> PersonIds { get; set; }
-        public override ConditionType ConditionType { get; }    = ConditionType.IssueAuthorRelatedPerson;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAuthor;
 
 
         public IssueAuthorConditionParamsVM()

@@ -12,7 +12,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     /// </summary>
     public class IssueAuthorCostCenterParamsVM : BaseConditionParamsVM
     {
-        public override ConditionType ConditionType { get; }        = ConditionType.IssueAuthorRelatedCC;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAuthorCostCenter;
         public String Values    { get; set; }
 
         public IssueAuthorCostCenterParamsVM()

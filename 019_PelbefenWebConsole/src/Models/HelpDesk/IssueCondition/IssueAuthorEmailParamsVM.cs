@@ -13,7 +13,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     /// </summary>
     public class IssueAuthorEmailParamsVM : BaseConditionParamsVM
     {
-        public override ConditionType ConditionType { get; }        = ConditionType.IssueAuthorRelatedEmail;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueAuthorEmail;
 
         [Display(Name = "Author e-mail")]
         [Required(ErrorMessage = "Author e-mail is required!")]

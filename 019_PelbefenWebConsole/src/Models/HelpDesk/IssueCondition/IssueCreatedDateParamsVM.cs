@@ -7,7 +7,6 @@ using Pelbefen.Web.DTO.HelpDesk.SLACondition;
 using Pelbefen.Web.DTO.HelpDesk.SLACondition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
-using Pelbefen.Web.DTO.Notifications.Schedule;
 using System;
 using System.ComponentModel.DataAnnotations;
 

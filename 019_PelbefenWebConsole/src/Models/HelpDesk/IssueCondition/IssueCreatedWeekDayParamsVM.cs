@@ -10,7 +10,6 @@ using Pelbefen.Web.DTO.HelpDesk.SLACondition;
 using Pelbefen.Web.DTO.HelpDesk.SLACondition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
-using Pelbefen.Web.DTO.Notifications.Schedule;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
 {

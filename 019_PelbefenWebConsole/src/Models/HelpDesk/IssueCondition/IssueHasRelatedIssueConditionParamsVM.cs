@@ -2,8 +2,6 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowConditionGroup.Command;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowConditionGroup;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 
@@ -15,7 +13,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     /// </summary>
     public class IssueHasRelatedIssueConditionParamsVM : BaseConditionParamsVM
     {
-        public override int ConditionType => (int)Pelbefen.Core.Enums.HelpDesk.ConditionDefinitionType.IssueHasRelatedIssue;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueHasRelatedIssue;
 
         /// <summary>
         /// Defaults to true, so a newly created condition matches issues that do have related

@@ -11,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     public class IssueHasStageActionsTobeProcessedParamsVM : BaseConditionParamsVM
     {
         public string FieldName { get; set; }
-        public override int ConditionType => (int)Pelbefen.Core.Enums.HelpDesk.ConditionDefinitionType.IssueHasStageActionsTobeProcessed;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueHasStageActionsTobeProcessed;
 
         public IssueHasStageActionsTobeProcessedParamsVM()
         {

@@ -8,7 +8,6 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
-using static Pelbefen.Core.Enums.ConditionEnums;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
 {
@@ -18,7 +17,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     /// </summary>
     public class IssueHttpRequestHistoryStatusCodeConditionParamsVM : BaseConditionParamsVM
     {
-        public override int ConditionType => (int)Pelbefen.Core.Enums.HelpDesk.ConditionDefinitionType.IssueHttpRequestHistoryStatusCodeInSpecifiedInterval;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueHttpRequestHistoryStatusCode;
 
         /// <summary>
         /// Both values default to 200, so an unedited condition compares against that status code

@@ -5,7 +5,6 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
-using static Pelbefen.Core.Enums.ConditionEnums;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
 {
@@ -20,7 +19,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         [Display(Name = "Impacts")]
         [Required(ErrorMessage = "No impact has been selected!")]
         public List<Guid> IssueImpactIds { get; set; }
-        public override int ConditionType => (int)Pelbefen.Core.Enums.HelpDesk.ConditionDefinitionType.IssueWithImpact;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueImpact;
 
         public IssueImpactConditionParamsVM()
         {

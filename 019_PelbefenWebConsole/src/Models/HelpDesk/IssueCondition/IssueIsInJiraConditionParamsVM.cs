@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     /// </summary>
     public class IssueIsInJiraConditionParamsVM : BaseConditionParamsVM
     {
-        public override int ConditionType => (int)Pelbefen.Core.Enums.HelpDesk.ConditionDefinitionType.IssueIsInJira;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueIsInJira;
 
         /// <summary>
         /// Defaults to true, so a new condition matches linked issues unless the user clears it.

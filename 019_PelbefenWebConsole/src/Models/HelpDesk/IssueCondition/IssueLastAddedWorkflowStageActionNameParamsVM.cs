@@ -11,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     /// </summary>
     public class IssueLastAddedWorkflowStageActionNameParamsVM : BaseConditionParamsVM
     {
-        public override int ConditionType => (int)Pelbefen.Core.Enums.HelpDesk.ConditionDefinitionType.IssueLastAddedStageActionName;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastAddedWorkflowStageActionName;
 
         /// <summary>
         /// Required rejects null, empty and whitespace-only names during model validation.

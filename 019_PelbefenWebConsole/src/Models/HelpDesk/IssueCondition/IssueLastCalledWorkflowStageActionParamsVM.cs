@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     /// </summary>
     public class IssueLastCalledWorkflowStageActionParamsVM : BaseConditionParamsVM
     {
-        public override int ConditionType => (int)Pelbefen.Core.Enums.HelpDesk.ConditionDefinitionType.IssueLastCalledStageAction;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCalledWorkflowStageAction;
 
         /// <summary>
         /// Has no Required attribute, so a null or empty list passes model validation and is sent

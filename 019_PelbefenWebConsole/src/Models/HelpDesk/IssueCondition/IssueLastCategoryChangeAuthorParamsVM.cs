@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     /// </summary>
     public class IssueLastCategoryChangeAuthorParamsVM : BaseConditionParamsVM
     {
-        public override int ConditionType => (int)Pelbefen.Core.Enums.HelpDesk.ConditionDefinitionType.IssueLastCategoryChangeAuthor;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCategoryChangeAuthor;
 
         public List<Guid> PersonIds { get; set; }
 

@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     /// </summary>
     public class IssueLastCommentAuthorEmailConditionParamsVM : BaseConditionParamsVM
     {
-        public override int ConditionType => (int)Pelbefen.Core.Enums.HelpDesk.ConditionDefinitionType.IssueLastCommentAuthorEmail;
+        public override int ConditionType => (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueLastCommentAuthorEmail;
         /// <summary>
         /// Required runs during model validation; there is no format check here, so any non-blank
         /// text passes.

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Pelbefen.Web.DTO.Core.PersonAbsenceCondition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using System.ComponentModel.DataAnnotations;

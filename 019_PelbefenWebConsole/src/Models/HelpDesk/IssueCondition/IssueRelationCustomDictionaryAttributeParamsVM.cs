@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
-using Pelbefen.Web.DTO.HelpDesk.Condition;
 using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;

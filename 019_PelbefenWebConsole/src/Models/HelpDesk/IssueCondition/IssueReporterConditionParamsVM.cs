@@ -2,8 +2,6 @@ using Pelbefen.Web.Console.Helpers;
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Infrastructure.AttributeValidation;
-using Pelbefen.Web.DTO.HelpDesk.Condition;
 using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;

@@ -1,5 +1,4 @@
 using Pelbefen.Web.DTO.Core.FormAttributeCondition;
-using Pelbefen.Web.DTO.HelpDesk.Condition;
 using BooleanConditionParamsVM = Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions.BooleanConditionParamsVM;
 using Pelbefen.Shared;
 using System.ComponentModel.DataAnnotations;
@@ -11,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.SLACondition;
 using Pelbefen.Web.DTO.HelpDesk.SLACondition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
 {

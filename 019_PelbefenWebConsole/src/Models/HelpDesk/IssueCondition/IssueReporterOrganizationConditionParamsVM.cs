@@ -1,10 +1,8 @@
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.DTO.Core.FormAttributeCondition;
-using Pelbefen.Web.DTO.HelpDesk.Condition;
 using Pelbefen.Shared;
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
-using Pelbefen.Web.Console.Infrastructure.AttributeValidation;
 using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
@@ -12,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.SLACondition;
 using Pelbefen.Web.DTO.HelpDesk.SLACondition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
 {

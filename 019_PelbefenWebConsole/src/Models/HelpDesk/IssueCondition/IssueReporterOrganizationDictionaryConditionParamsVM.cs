@@ -1,9 +1,5 @@
 using Pelbefen.Web.DTO.Core.FormAttributeCondition;
 using DictionaryConditionParamsVM = Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions.DictionaryConditionParamsVM;
-using Pelbefen.Web.DTO.Core.FormAttributeDefinition.FormAttributeType;
-using Pelbefen.Web.DTO.HelpDesk.Condition;
-using Pelbefen.Web.DTO.HelpDesk.ConditionDefinition.Query;
-using Pelbefen.Web.DTO.HelpDesk.FormAttributeDefinition;
 using Pelbefen.Shared;
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;

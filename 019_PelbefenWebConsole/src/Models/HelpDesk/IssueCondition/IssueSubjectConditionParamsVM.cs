@@ -1,8 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
-using Pelbefen.Web.Console.Attributes;
-using Pelbefen.Web.Console.Enums;
-using Pelbefen.Web.Console.Models.FieldValidation;
 using Pelbefen.Web.DTO.Core.FormAttributeCondition;
 using Pelbefen.Web.DTO.Core.FormAttributeCondition.Commands;
 using Pelbefen.Web.DTO.Core.FormDefinitionCondition;

@@ -19,9 +19,9 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueHistory
             AutoFill = true;
 
             DataSource = new AjaxGridDataSource(
-                action: "GetDocumentHistoryForGrid",
-                controller: "Documents",
-                parameters: new { Id = documentId });
+                readAction: "GetDocumentHistoryForGrid",
+                readController: "Documents",
+                routeData: new { Id = documentId });
 
             // Values 0, 1 and 2 must match the numeric history Type values the server sends, or
             // the Type column will show no label.

@@ -2,9 +2,9 @@ using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.Reports.Issue;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using Pelbefen.Web.DTO.HelpDesk.IssueTemplates;
 using System;
 using System.Collections.Generic;
+using Pelbefen.Web.DTO.HelpDesk.IssueTemplate;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueTemplate;
 

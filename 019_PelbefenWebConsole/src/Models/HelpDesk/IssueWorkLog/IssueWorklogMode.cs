@@ -1,14 +1,10 @@
 using AutoMapper;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Helpers;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Controllers;
 using Pelbefen.Web.Console.Extensions;
-using Pelbefen.Web.Console.Models.HelpDesk.IGrid;
-using Pelbefen.Web.Console.PageResources;
 using Pelbefen.Web.DTO;
-using Pelbefen.Web.DTOAnnotations;
 using System;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,7 +1,6 @@
 using Pelbefen.Web.Console.Helpers.Validation;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Settings.Translation;
-using Pelbefen.Web.DTO.Core.Common;
 using Pelbefen.Web.DTO.Settings.Translation;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Newtonsoft.Json;
 using Pelbefen.Web.ApiClient;
@@ -12,7 +13,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition;
 /// </summary>
 public class AddRedmineTimeEntryParamsVM : BaseRuleActionParamsVM
 {
-    public override int ActionType => (int)ActionsEnumVM.AddRedmineTimeEntry;
+    public override int ActionType => (int)RuleActionTypeEnum.AddRedmineTimeEntry;
 
     [Display(Name = "Issue")]
     [Required]

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
@@ -16,7 +17,7 @@ public class AddTagsToIssueParamsVM : BaseRuleActionParamsVM
 
     public override int ActionType
     {
-        get { return (int)ActionsEnumVM.AddTagsToIssue; }
+        get { return (int)RuleActionTypeEnum.AddTagsToTicket; }
     }
 
     public override BaseRuleActionParamsVM FromJson(string value)

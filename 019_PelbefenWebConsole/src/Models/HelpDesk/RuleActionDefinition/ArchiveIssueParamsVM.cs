@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 
@@ -12,7 +13,7 @@ public class ArchiveIssueParamsVM : BaseRuleActionParamsVM
 
     public override int ActionType
     {
-        get { return (int)ActionsEnumVM.ArchiveIssue; }
+        get { return (int)RuleActionTypeEnum.ArchiveIssue; }
     }
 
     public override BaseRuleActionParamsVM FromJson(string value)

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
@@ -19,7 +20,7 @@ public class AssignAssetsToIssueParamsVM : BaseRuleActionParamsVM
 
     public override int ActionType
     {
-        get { return (int)ActionsEnumVM.AssignAssetsToIssue; }
+        get { return (int)RuleActionTypeEnum.AssignAssetsToTicket; }
     }
 
     public override BaseRuleActionParamsVM FromJson(string value)

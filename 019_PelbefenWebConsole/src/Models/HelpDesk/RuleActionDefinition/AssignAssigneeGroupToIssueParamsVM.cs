@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
@@ -36,7 +37,7 @@ public class AssignAssigneeGroupToIssueParamsVM : BaseRuleActionParamsVM
 
     public override int ActionType
     {
-        get { return (int)ActionsEnumVM.AssignAssigneeGroupToIssue; }
+        get { return (int)RuleActionTypeEnum.AssignAssigneeGroupToTicket; }
     }
 
     /// <summary>

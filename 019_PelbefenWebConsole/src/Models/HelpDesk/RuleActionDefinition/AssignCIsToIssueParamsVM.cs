@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
@@ -28,7 +29,7 @@ public class AssignCIsToIssueParamsVM : BaseRuleActionParamsVM, IValidatableObje
     {
         get
         {
-            return (int)ActionsEnumVM.AssignCITsToIssue;
+            return (int)RuleActionTypeEnum.AssignCIsToTicket;
         }
     }
 

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.IssueChecklistItemTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -21,7 +22,7 @@ public class AssignIssueChecklistItemToIssueParamsVM : BaseRuleActionParamsVM
 
     public override int ActionType
     {
-        get { return (int)ActionsEnumVM.AssignIssueChecklistItemToIssue; }
+        get { return (int)RuleActionTypeEnum.AssignTasksToTicket; }
     }
 
     public override BaseRuleActionParamsVM FromJson(string value)

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
@@ -16,7 +17,7 @@ public class AssignOrganizationsToIssueParamsVM : BaseRuleActionParamsVM
 
     public override int ActionType
     {
-        get { return (int)ActionsEnumVM.AssignOrganizationsToIssue; }
+        get { return (int)RuleActionTypeEnum.AssignOrganizationsToTicket; }
     }
 
     public override BaseRuleActionParamsVM FromJson(string value)

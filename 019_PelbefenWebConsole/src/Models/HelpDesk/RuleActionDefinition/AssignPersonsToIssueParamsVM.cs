@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
@@ -43,7 +44,7 @@ public class AssignPersonsToIssueParamsVM : BaseRuleActionParamsVM
 
     public override int ActionType
     {
-        get { return (int)ActionsEnumVM.AssignPersonsToIssue; }
+        get { return (int)RuleActionTypeEnum.AssignPersonsToTicket; }
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
@@ -12,7 +13,7 @@ public class CloseAllIssueSubIssuesParams : BaseRuleActionParamsVM
     [Display(Name = "Status")]
     public Guid? IssueStatusId { get; set; }
 
-    public override int ActionType => (int)ActionsEnumVM.CloseAllIssueSubIssues;
+    public override int ActionType => (int)RuleActionTypeEnum.CloseAllTicketSubIssues;
 
     public CloseAllIssueSubIssuesParams() { }
 

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
@@ -14,7 +15,7 @@ public class CloseIssueParamsVM : BaseRuleActionParamsVM
 
     public override int ActionType
     {
-        get { return (int)ActionsEnumVM.CloseIssue; }
+        get { return (int)RuleActionTypeEnum.CloseTicket; }
     }
 
     public override BaseRuleActionParamsVM FromJson(string value)

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 
@@ -10,7 +11,7 @@ public class ConfirmIssueParamsVM : BaseRuleActionParamsVM
 {
     public override int ActionType
     {
-        get { return (int)ActionsEnumVM.ConfirmIssue; }
+        get { return (int)RuleActionTypeEnum.ConfirmTicket; }
     }
 
     public override BaseRuleActionParamsVM FromJson(string value)

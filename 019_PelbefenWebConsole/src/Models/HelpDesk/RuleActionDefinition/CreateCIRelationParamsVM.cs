@@ -6,7 +6,6 @@ using Pelbefen.Web.Console.Models.CMDB.AssetCIType;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemTypeAttribute;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
@@ -17,7 +16,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
     /// </summary>
     public class CreateCIRelationParamsVM : BaseRuleActionParamsVM, ICIRelationParamsVM
     {
-        public override int ActionType => (int)RuleActionType.CREATE_CI_RELATION;
+        public override int ActionType => (int)RuleActionTypeEnum.CreateCIRelation;
 
         [Display(Name = "Relation type")]
         public Guid? RelationTypeId { get; set; }

@@ -11,7 +11,6 @@ using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
-using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.WorkflowIssue;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
@@ -68,7 +67,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
     /// </summary>
     public class IssueHttpRequestParamsVM : BaseRuleActionParamsVM, IErrorModelApplicable
     {
-        public override int ActionType => (int)RuleActionType.ISSUE_HTTP_REQUEST;
+        public override int ActionType => (int)RuleActionTypeEnum.TicketHttpRequest;
 
         [MaxLength(1024, ErrorMessage = "Request url shouldn't have more than 1024 characters!")]
         [Required(ErrorMessage = "Request url is required!")]

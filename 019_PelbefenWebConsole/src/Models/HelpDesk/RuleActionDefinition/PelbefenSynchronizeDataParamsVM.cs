@@ -11,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
     /// </summary>
     public class PelbefenSynchronizeDataParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType => (int)RuleActionType.PELBEFEN_SYNCHRONIZE_DATA;
+        public override int ActionType => (int)RuleActionTypeEnum.PelbefenSynchronizeData;
 
         public override BaseRuleActionParamsVM FromJson(string value)
         {

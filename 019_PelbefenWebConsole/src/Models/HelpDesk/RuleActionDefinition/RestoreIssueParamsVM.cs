@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
     /// </summary>
     public class RestoreIssueParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType => (int)RuleActionType.RESTORE_ISSUE;
+        public override int ActionType => (int)RuleActionTypeEnum.RestoreIssue;
 
         public override BaseRuleActionParamsVM FromJson(string value)
         {

@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
-using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.WorkflowIssue;
-using Pelbefen.Web.DTO.Core.User;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
@@ -13,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
     /// </summary>
     public class ResumeIssueParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType => (int)RuleActionType.RESUME_ISSUE;
+        public override int ActionType => (int)RuleActionTypeEnum.ResumeTicket;
         [Display(Name = "Author of resume")]
         public int? ResumeAuthor { get; set; }
 

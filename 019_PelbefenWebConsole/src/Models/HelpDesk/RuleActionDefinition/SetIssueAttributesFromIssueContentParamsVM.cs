@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
-using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.WorkflowIssue;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
@@ -41,7 +40,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
         [Display(Name = "Last comment")]
         public bool LastComment { get; set; }
 
-        public override int ActionType => (int)RuleActionType.SET_ISSUE_ATTRIBUTES_FROM_ISSUE_CONTENT;
+        public override int ActionType => (int)RuleActionTypeEnum.SetAttributesFromIssueContent;
 
         public override SetIssueAttributesFromIssueContentParamsVM FromJson(string value)
         {

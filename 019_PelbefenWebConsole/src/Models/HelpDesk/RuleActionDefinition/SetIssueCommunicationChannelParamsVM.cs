@@ -1,4 +1,3 @@
-using Pelbefen.Web.DTO.Core.RuleActionDefinition.ActionParams;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -17,7 +16,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
         {
             get
             {
-                return (int)Shared.RuleActionTypeEnum.SetIssueCommunicationChannel;
+                return (int)Shared.RuleActionTypeEnum.SetTicketCommunicationChannel;
             }
         }
 

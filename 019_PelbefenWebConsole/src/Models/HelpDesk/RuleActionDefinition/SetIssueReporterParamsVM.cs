@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
-using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.WorkflowIssue;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
@@ -29,7 +28,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
         [Display(Name = "Description")]
         public bool Description { get; set; }
 
-        public override int ActionType => (int)RuleActionType.SET_ISSUE_REPORTER;
+        public override int ActionType => (int)RuleActionTypeEnum.SetIssueReporter;
 
         public override SetIssueReporterParamsVM FromJson(string value)
         {

@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition
     /// </summary>
     public class TransitionJiraIssueActionParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType => (int)RuleActionTypeEnum.TransitionIssue;
+        public override int ActionType => (int)RuleActionTypeEnum.TransitionJiraTicket;
         [Required]
         [Display(Name = "Status")]
         public Guid StatusId { get; set; }

@@ -5,8 +5,6 @@ using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared.Common;
 using Pelbefen.Shared.Helpdesk;
-using Pelbefen.Shared.Res;
-using Pelbefen.Web.DTO.HelpDesk.RuleCondition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 
 #endregion

@@ -4,8 +4,6 @@ using Pelbefen.Shared.Common;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Settings.Translation;
-using Pelbefen.Web.Console.Views.RuleDefinitions;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonDropDowns;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.DTO.Core.EventDefinition;
 using System.ComponentModel.DataAnnotations;

@@ -1,7 +1,5 @@
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.HelpDesk.ServiceCatalog;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonDropDowns;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleDefinition
 {

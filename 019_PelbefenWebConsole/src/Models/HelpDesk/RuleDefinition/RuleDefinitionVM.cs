@@ -4,16 +4,10 @@ using NCalc.Handlers;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Helpers.Validation;
-using Pelbefen.Web.Console.Models.AssetManagement.EquipmentObject;
 using Pelbefen.Web.Console.Models.Core;
-using Pelbefen.Web.Console.Models.HelpDesk.QueueRank;
 using Pelbefen.Web.Console.Models.HelpDesk.ServiceCategory;
-using Pelbefen.Web.Console.Models.Person;
 using Pelbefen.Web.Console.Models.Settings.Translation;
-using Pelbefen.Web.Console.Models.Ticket;
-using Pelbefen.Web.DTO.AssetManagement.EquipmentObject;
 using Pelbefen.Web.DTO.HelpDesk.RuleDefinition;
-using Pelbefen.Web.DTO.Person;
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleDefinition

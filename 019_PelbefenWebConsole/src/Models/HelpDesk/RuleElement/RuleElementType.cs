@@ -1,5 +1,4 @@
 using Pelbefen.Web.Console.Models.Reports;
-using Pelbefen.Web.Console.Models.Reports.ReportConfiguration;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleElement
 {

@@ -1,5 +1,4 @@
 using Pelbefen.Web.Console.Extensions;
-using Pelbefen.Web.Console.Models.HelpDesk.ConfigurationItem;
 using Pelbefen.Web.Console.Models.HelpDesk.SLACondition;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 

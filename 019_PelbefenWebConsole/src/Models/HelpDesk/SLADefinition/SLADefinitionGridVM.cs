@@ -1,7 +1,6 @@
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
-using static Pelbefen.Web.Console.Models.Common.GridReportVM<Pelbefen.Web.Console.Models.HelpDesk.LicenseContractPackage.LicenseContractPackageVM>;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.SLADefinition;
 

@@ -1,8 +1,5 @@
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.HelpDesk.Ticket;
-using Pelbefen.Web.Console.Models.Settings.ImageModal;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonDropDowns;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using System.ComponentModel.DataAnnotations;
 

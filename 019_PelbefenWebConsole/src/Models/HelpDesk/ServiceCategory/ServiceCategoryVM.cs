@@ -1,6 +1,5 @@
 using Kendo.Mvc.UI;
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Helpers.Settings;
 using Pelbefen.Web.Console.Helpers.Validation;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Settings.Translation;

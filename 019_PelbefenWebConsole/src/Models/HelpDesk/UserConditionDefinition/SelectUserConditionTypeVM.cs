@@ -39,8 +39,8 @@ public class SelectUserConditionTypeVM : ModalContentVM
     {
         yield return new(UserConditionType.UserHasRole, localizer);
         yield return new(UserConditionType.UserHasGroup, localizer);
-        yield return new(UserConditionType.UserFromOrganizationUnit, localizer);
-        yield return new(UserConditionType.UserFromOrganizationUnitBitAttribute, localizer);
+        yield return new(UserConditionType.UserFromOrganization, localizer);
+        yield return new(UserConditionType.UserFromOrganizationBitAttribute, localizer);
         yield return new(UserConditionType.UserFromOrganizationNumericAttribute, localizer);
         yield return new(UserConditionType.UserFromOrganizationDictionaryAttribute, localizer);
         yield return new(UserConditionType.IsUser, localizer);

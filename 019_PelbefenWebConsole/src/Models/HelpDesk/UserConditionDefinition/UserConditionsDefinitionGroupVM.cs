@@ -1,17 +1,11 @@
 using System.ComponentModel.DataAnnotations;
-using Pelbefen.Web.ApiClient.Http.Responses.UserConditionDefinition;
+using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Core.FormAttributeCondition;
 using Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions;
-using Pelbefen.Web.Console.Models.HelpDesk.Common;
-using Pelbefen.Web.Console.Models.HelpDesk.Core.Forms;
 using Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions;
-using Pelbefen.Web.DTO.Core.Attributes;
 using System;
 using System.Collections.Generic;
-using Pelbefen.Web.Console.Models.Core.Roles;
-using Pelbefen.Web.Console.Models.Core.UserGroups;
-using Pelbefen.Web.Console.Models.Core.Users;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition;
 

@@ -7,7 +7,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
 {
     public class AbsenceDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.Absence;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AbsenceDataAccessLevel;
 
         public AccessParams Params { get; set; } = new AccessParams();
 

@@ -7,6 +7,6 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
         /// <summary>
         /// Takes all its behavior from the basic params class; only the type discriminator differs.
         /// </summary>
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AbsenceType;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AbsenceTypeDataAccessLevel;
     }
 }

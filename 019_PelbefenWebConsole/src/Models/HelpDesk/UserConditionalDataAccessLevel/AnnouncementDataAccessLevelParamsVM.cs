@@ -7,7 +7,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
 {
     public class AnnouncementDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.Announcement;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AnnouncementDataAccessLevel;
 
         public AccessParams Params { get; set; } = new AccessParams();
 

@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
 
     public class AnnouncementWithAuthorOrganizationalUnitDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AnnouncementWithAuthorOrganizationalUnit;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AnnouncementWithAuthorOrganizationalUnitDataAccessLevel;
 
         public AccessParams Params { get; set; } = new AccessParams();
 

@@ -6,7 +6,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
 {
     public class AnnouncementWithUserDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AnnouncementWithUserAsAuthor;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AnnouncementWithUserDataAccessLevel;
 
         public AccessParams Params { get; set; } = new AccessParams();
 

@@ -8,7 +8,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
 {
     public class AssetTypeDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AssetType;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AssetTypeDataAccessLevel;
 
         public AccessParams Params { get; set; } = new AccessParams();
 

@@ -12,7 +12,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
         /// This class reports the IssueOrgLocStructure type, so it shares that discriminator and
         /// label ("Location structure").
         /// </summary>
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.IssueOrgLocStructure;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AssetWithLocationStructure;
 
         public AccessParams Params { get; set; } = new AccessParams();
 

@@ -12,7 +12,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class AssetWithOrganizationDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AssetWithOrganization;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AssetWithOrganizationDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

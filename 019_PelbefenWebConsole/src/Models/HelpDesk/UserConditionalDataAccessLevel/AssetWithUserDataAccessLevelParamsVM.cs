@@ -11,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class AssetWithUserDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AssetWithUser;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.AssetWithUserDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

@@ -12,7 +12,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class CIRelationWithCIConnectedToMeDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.CIRelationWithCIConnectedToMe;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.ConfigurationItemRelationWithConfigurationItemConnectedToMeDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class CRUContractWithOrganizationalUnitDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.CRUContractOrganizationalUnitAccessLevel;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.CRUContractWithOrganizationalUnitDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         public class AccessParams

@@ -11,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class ConfigurationItemRelationWithTypeDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.ConfigurationItemRelationWithType;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.ConfigurationItemRelationWithTypeDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

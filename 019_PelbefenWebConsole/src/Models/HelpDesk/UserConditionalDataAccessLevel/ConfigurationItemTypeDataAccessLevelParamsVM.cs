@@ -11,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class ConfigurationItemTypeDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.ConfigurationItemType;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.ConfigurationItemTypeDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class ConfigurationItemWithOrganizationDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.HDCICoveredByOrganization;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.ConfigurationItemWithOrganizationDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class ConfigurationItemWithOrganizationalStructureDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.HDCICoveredByYourOrganizationalStructureAccessLevel;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.ConfigurationItemWithOrganizationalStructureDataAccessLevel;
         /// <summary>
         /// Starts as an empty settings object, so a new rule can be rendered and saved before any
         /// JSON has been loaded.

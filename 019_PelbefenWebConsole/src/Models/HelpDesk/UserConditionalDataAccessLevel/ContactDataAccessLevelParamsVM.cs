@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class ContactDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.HDContactSelfAccessLevel;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.ContactDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         /// <summary>

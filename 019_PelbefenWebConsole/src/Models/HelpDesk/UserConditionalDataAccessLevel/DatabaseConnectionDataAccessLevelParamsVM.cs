@@ -10,6 +10,6 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class DatabaseConnectionDataAccessLevelParamsVM : BasicDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.DNSWindowsServerDatabaseAccessLevel;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.DatabaseConnectionDataAccessLevel;
     }
 }

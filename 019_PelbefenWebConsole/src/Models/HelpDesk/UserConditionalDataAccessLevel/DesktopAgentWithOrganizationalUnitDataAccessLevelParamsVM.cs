@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class DesktopAgentWithOrganizationalUnitDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.DNSDesktopAgentWithOrganizationalUnitAccessLevel;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.DesktopAgentWithOrganizationalUnitDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         public class AccessParams

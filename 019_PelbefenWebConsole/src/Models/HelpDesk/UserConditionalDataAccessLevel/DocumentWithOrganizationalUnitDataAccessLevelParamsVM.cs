@@ -9,7 +9,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class DocumentWithOrganizationalUnitDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.DocumentOrganizationalUnitAccessLevel;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.DocumentWithOrganizationalUnitDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         public class AccessParams

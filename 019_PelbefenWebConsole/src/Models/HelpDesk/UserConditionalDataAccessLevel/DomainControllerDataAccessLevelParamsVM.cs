@@ -10,6 +10,6 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class DomainControllerDataAccessLevelParamsVM : BasicDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.DNSWindowsDomainControllerDataAccessLevel;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.DomainControllerDataAccessLevel;
     }
 }

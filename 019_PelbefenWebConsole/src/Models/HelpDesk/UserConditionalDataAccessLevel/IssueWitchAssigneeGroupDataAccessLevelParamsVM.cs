@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class IssueWitchAssigneeGroupDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.HDIssueWithUserAssigneeGroupAccessLevel;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.IssueWithAssigneeGroupDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         public class AccessParams

@@ -9,7 +9,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class IssueWitchOrganizationDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.HDIssueWitchOrganizationAccessLevel;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.IssueWithOrganizationDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         public class AccessParams

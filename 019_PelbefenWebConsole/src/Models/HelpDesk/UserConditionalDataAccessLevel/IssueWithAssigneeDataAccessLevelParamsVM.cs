@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class IssueWithAssigneeDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.HDIssueWithUserAssigneeAccessLevel;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.IssueWithAssigneeDataAccessLevel;
         public AccessParams Params { get; set; } = new AccessParams();
 
         public class AccessParams

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.ApiClient.HelpDesk;
 using Newtonsoft.Json;
-using Pelbefen.Shared.HelpDesk;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
 {
@@ -30,7 +28,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
         }
         public AccessParams Params { get; set; } = new AccessParams();
 
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.IssueAttachedToIssuePriority;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.IssueWithPriorityDataAccessLevel;
 
         /// <summary>
         /// Replaces Params as a whole. Properties absent from the JSON keep the defaults of a new

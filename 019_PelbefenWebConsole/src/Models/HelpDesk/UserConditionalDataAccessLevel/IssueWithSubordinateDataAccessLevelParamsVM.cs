@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.ApiClient.HelpDesk;
 using Newtonsoft.Json;
-using Pelbefen.Shared.HelpDesk;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
 {
@@ -29,7 +27,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
         }
         public AccessParams Params { get; set; } = new AccessParams();
 
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.IssueAttachedToSubordinate;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.IssueWithSubordinateDataAccessLevel;
 
         /// <summary>
         /// Replaces Params wholesale. Flags absent from the JSON read back as false.

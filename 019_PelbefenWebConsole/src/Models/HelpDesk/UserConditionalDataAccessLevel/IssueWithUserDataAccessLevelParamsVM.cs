@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.ApiClient.HelpDesk;
 using Newtonsoft.Json;
-using Pelbefen.Shared.HelpDesk;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
 {
@@ -54,7 +52,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
         }
         public AccessParams Params { get; set; } = new AccessParams();
 
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.IssueAttachedToUser;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.IssueWithUserDataAccessLevel;
 
         /// <summary>
         /// Replaces Params wholesale. Any flag absent from the JSON, including ones added later,

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.ApiClient.HelpDesk;
 using Newtonsoft.Json;
-using Pelbefen.Shared.HelpDesk;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
 {
@@ -33,7 +31,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
         }
         public AccessParams Params { get; set; } = new AccessParams();
 
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.IssueAttachedToUserGroupMember;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.IssueWithUserGroupMemberDataAccessLevel;
 
         /// <summary>
         /// Replaces Params wholesale; properties missing from the JSON keep their defaults.

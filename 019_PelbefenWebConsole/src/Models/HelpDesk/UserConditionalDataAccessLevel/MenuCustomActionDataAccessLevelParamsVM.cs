@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.ApiClient.HelpDesk;
 using Newtonsoft.Json;
 using Pelbefen.Shared.Common;
 
@@ -45,7 +44,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
         {
 
         }
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.RuleDefinitionAttachedToModule;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.DocumentMenuCustomActionDataAccessLevel;
 
         /// <summary>
         /// Replaces Params wholesale, including Module.

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.ApiClient.HelpDesk;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
 {
@@ -13,6 +12,6 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     public class NetworkDefinitionDataAccessLevelParamsVM : BasicDataAccessLevelParamsVM
     {
 
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.NetworkDefinition;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.NetworkDefinitionDataAccessLevel;
     }
 }

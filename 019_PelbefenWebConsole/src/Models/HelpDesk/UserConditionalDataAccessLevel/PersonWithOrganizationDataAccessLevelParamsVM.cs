@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class PersonWithOrganizationDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.UserWithOrganization;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.PersonWithOrganizationDataAccessLevel;
         public AccessParams Params { get; set; } = new();
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

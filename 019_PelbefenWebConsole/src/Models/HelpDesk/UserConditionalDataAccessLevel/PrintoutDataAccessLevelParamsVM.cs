@@ -9,7 +9,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class PrintoutDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.Printout;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.PrintoutDataAccessLevel;
         public AccessParams Params { get; set; } = new(); //DEFAULT
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

@@ -9,7 +9,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class ProtocolDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.SlaProtocol;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.ProtocolDataAccessLevel;
         public AccessParams Params { get; set; } = new();
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

@@ -9,7 +9,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class ReportWithUserDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.ReportWithUser;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.ReportWithUserDataAccessLevel;
         public AccessParams Params { get; set; } = new(); //DEFAULT
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class ReportsDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.Report;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.ReportsDataAccessLevel;
         public AccessParams Params { get; set; } = new(); //DEFAULT
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

@@ -9,7 +9,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class RuleDefinitionDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.RuleDefinitionArea;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.RuleDefinitionDataAccessLevel;
         public AccessParams Params { get; set; } = new(); //DEFAULT
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class UserGroupFromOrganizationalUnitDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.UserGroupWithOrganizationalUnit;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.UserGroupFromOrganizationalUnitDataAccessLevel;
         public AccessParams Params { get; set; } = new(); //DEFAULT
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

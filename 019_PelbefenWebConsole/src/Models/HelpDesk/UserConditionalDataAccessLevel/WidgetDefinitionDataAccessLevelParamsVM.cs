@@ -8,6 +8,6 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class WidgetDefinitionDataAccessLevelParamsVM : BasicDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.WidgetDefinition;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.WidgetDefinitionDataAccessLevel;
     }
 }

@@ -9,7 +9,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
     /// </summary>
     public class WorkLogDataAccessLevelParamsVM : BaseDataAccessLevelParamsVM
     {
-        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.WorkLog;
+        public override DataAccessLevelType AccessLevelType => DataAccessLevelType.WorkLogDataAccessLevel;
         public AccessParams Params { get; set; } = new();
 
         public override BaseDataAccessLevelParamsVM AssignSubjectFromJson(string value)

@@ -1,6 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Garvifen.HelpDesk.Issue;
-using Pelbefen.Web.Console.Garvifen.Procurement.Assets;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
 using System;
 using System.Collections.Generic;

@@ -1,10 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Garvifen.Admin.Person;
-using Pelbefen.Web.Console.Garvifen.HelpDesk;
-using Pelbefen.Web.Console.Garvifen.HelpDesk.Issue;
-using Pelbefen.Web.Console.Garvifen.HelpDesk.Workflow;
-using Pelbefen.Web.Console.Garvifen.Procurement.Assets;
-using Pelbefen.Web.Console.Translation.Models;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
 using System;
 using System.Collections.Generic;

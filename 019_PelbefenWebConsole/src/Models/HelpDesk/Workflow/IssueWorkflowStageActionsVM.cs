@@ -1,10 +1,5 @@
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Pelbefen.Shared;
-using Pelbefen.Shared.HelpDesk;
-using Pelbefen.Shared.HelpDesk.Issue;
-using Pelbefen.Web.Console.Garvifen.Admin.Person;
-using Pelbefen.Web.Console.Garvifen.HelpDesk.Issue;
-using Pelbefen.Web.Console.Garvifen.Procurement.Assets;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -1,7 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Core.WidgetFramework.WidgetDefinition.IssueDetailsWidgets;
-using Pelbefen.Web.Console.Garvifen.HelpDesk.Workflow;
-using Pelbefen.Web.Console.Garvifen.Procurement.Assets;
 using Pelbefen.Web.Console.Models.Core.WidgetDefinition.IssueDetailsWidgets;
 using System;
 using System.Collections.Generic;

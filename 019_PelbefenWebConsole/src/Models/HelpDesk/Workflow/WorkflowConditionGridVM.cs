@@ -1,5 +1,4 @@
 using Pelbefen.Web.Console.Controllers;
-using Pelbefen.Web.Console.Core.SecurityFramework;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using System;

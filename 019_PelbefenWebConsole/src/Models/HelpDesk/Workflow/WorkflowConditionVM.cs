@@ -1,7 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Shared.HelpDesk.Issue;
-using Pelbefen.Shared.HelpDesk.Workflow;
-using Pelbefen.Web.Console.Translation.Models;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
 using System;
 

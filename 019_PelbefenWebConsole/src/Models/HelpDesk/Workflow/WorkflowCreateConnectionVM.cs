@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Shared.HelpDesk.Issue;
 using Pelbefen.Web.Console.Controllers;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Garvifen.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.Common;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Garvifen.HelpDesk.Issue;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
 using System;
@@ -108,7 +107,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Workflow
             if (dto != null)
             {
                 return dto.StageId != null ? Pelbefen.Shared.Workflow.WorkflowNodeType.Stage
-                    : dto.RuleActionId != null ? Pelbefen.Shared.Workflow.WorkflowNodeType.Announcement
+                    : dto.RuleActionId != null ? Pelbefen.Shared.Workflow.WorkflowNodeType.RuleAction
                     : dto.StageActionId != null ? Pelbefen.Shared.Workflow.WorkflowNodeType.StageAction
                     : dto.ApprovalId != null ? Pelbefen.Shared.Workflow.WorkflowNodeType.Approval
                     : dto.ConditionId != null ? Pelbefen.Shared.Workflow.WorkflowNodeType.Condition

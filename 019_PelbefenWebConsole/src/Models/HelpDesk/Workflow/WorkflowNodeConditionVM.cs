@@ -1,6 +1,4 @@
 using Microsoft.Extensions.Localization;
-using Pelbefen.Shared.Extensions;
-using Pelbefen.Web.Console.Services.Localization;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
 using Pelbefen.Web.DTO.HelpDesk.Workflow.Commands;
 using System.ComponentModel.DataAnnotations;

@@ -1,8 +1,6 @@
 using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.Shared.Workflow;
-using Pelbefen.Web.Console.Services.Localization;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Workflow;
@@ -77,10 +78,10 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Workflow
             return nodeType switch
             {
                 WorkflowNodeType.Stage => new WorkflowNodeStageVM(),
-                WorkflowNodeType.StageActionPerformByAgent => new WorkflowNodeStageActionVM { OnlyForAgent = true },
-                WorkflowNodeType.StageActionPerformByAll => new WorkflowNodeRuleActionVM(),
+                WorkflowNodeType.StageAction => new WorkflowNodeStageActionVM { OnlyForAgent = true },
+                WorkflowNodeType.RuleAction => new WorkflowNodeRuleActionVM(),
                 WorkflowNodeType.Approval => new WorkflowNodeApprovalVM(),
-                WorkflowNodeType.DecisionCondition => new WorkflowNodeConditionVM(),
+                WorkflowNodeType.Condition => new WorkflowNodeConditionVM(),
                 WorkflowNodeType.Form => new WorkflowNodeFormVM(),
                 _ => throw new NotImplementedException()
             };

@@ -3,9 +3,6 @@ using Kendo.Mvc.UI.Fluent;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Reports.Converters;
-using Pelbefen.Web.DTO.Common.Request;
-using Pelbefen.Web.DTO.Common.Response;
 using System;
 using System.Collections.Generic;
 

@@ -1,21 +1,15 @@
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Extensions;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.Agent;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Reports.Agent.Converters;
 using Pelbefen.Web.Console.Models.Reports.CMDB;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
-using Pelbefen.Web.DTO.Common.Response;
-using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Extensions;
 using Pelbefen.Web.DTO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Pelbefen.Web.Console.Models.Common.DateTimePicker;
-using Pelbefen.Web.Console.Models.Agent.DateTime;
 using System.ComponentModel.Design;
 using Pelbefen.Web.ApiClient;
 using Microsoft.Extensions.Localization;
@@ -42,7 +36,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Agent
 		/// </summary>
 		public AgentFilterVM() : base("FilterAgent")
 		{
-			DataSource = new AjaxDataSource(action: "AllReportData", controller: "Agents", data: null, pageSize: 20);
+			DataSource = new AjaxDataSource(readAction: "AllReportData", readController: "Agents", routeData: null, pageSize: 20);
 			GenerateOperators(null);
 		}
 		/// <summary>
@@ -51,7 +45,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Agent
 		/// </summary>
 		public AgentFilterVM(IStringLocalizer localizer, IStringLocalizer sharedlocalizer, ChartReportModule module) : base("FilterAgent")
 		{
-			DataSource = new AjaxDataSource(action: "AllReportData", controller: "Agents", data: new { module = module }, pageSize: 20);
+			DataSource = new AjaxDataSource(readAction: "AllReportData", readController: "Agents", routeData: new { module = module }, pageSize: 20);
 			this._localizer = localizer;
 			GenerateOperators(sharedlocalizer);
 		}
@@ -159,7 +153,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Agent
 		/// Sets only the sort order. Labels starting with "[A]" get a "ZZZ_" prefix, so "[A] Model"
 		/// sorts as "ZZZ_[A] Model", after every agent label that sorts before "ZZZ".
 		/// </summary>
-		public async Task Initialize(ApiContext apiContext, IMapper mapper)
+		public override async Task Initialize(ApiContext apiContext, IMapper mapper)
 		{
 			OrderBy = x => x.Label.StartsWith("[A]") ? $"ZZZ_{x.Label}" : x.Label;
 		}

@@ -29,8 +29,8 @@ namespace Pelbefen.Web.Console.Models.Reports.AuditLogon
         {
 
             DataSource = new AjaxDataSource(
-              action: "GetAll",
-              controller: "AuditLogon",
+              readAction: "GetAll",
+              readController: "AuditLogon",
               pageSize: 20);
             GenerateOperators();
 
@@ -43,8 +43,8 @@ namespace Pelbefen.Web.Console.Models.Reports.AuditLogon
         {
            
             DataSource = new AjaxDataSource(
-              action: "GetAll",
-              controller: "AuditLogon",
+              readAction: "GetAll",
+              readController: "AuditLogon",
               pageSize: 20);
             _localizer = localizer;
             _sharedLocalizer = sharedlocalizer;

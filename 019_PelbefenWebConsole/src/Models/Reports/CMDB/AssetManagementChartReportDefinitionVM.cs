@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Models.ReportingHorizon.Dashboard;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter;
 using System.Dynamic;
@@ -33,7 +32,7 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
             // configuration; TryAdd leaves an existing value in place.
             Filter.DataSource.RouteData.TryAdd("CategoryField", "AssetTypeId");
             this.Module = ChartReportModule.AssetManagement;
-            this.ChartType = ChartType.Donut;
+            this.ChartType = ChartType.Pie;
             // Field and CategoryField must be values from GetCategoryFileds, and MetricsItem
             // "ASSET" is the count metric added in the configuration's constructor.
             this.Configuration = new AssetManagementChartConfigurationVM(localizer, sharedlocalizer)

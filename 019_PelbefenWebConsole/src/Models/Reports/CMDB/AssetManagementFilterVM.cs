@@ -3,9 +3,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.HorizonModels.Common;
-using Pelbefen.Web.Console.Services.API;
-using Pelbefen.Web.Console.Shared;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
 using System.Linq;
@@ -64,7 +61,7 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
         /// Call and await this before GetItems is enumerated. Each call replaces the list, so
         /// calling it again rebuilds the items instead of appending duplicates.
         /// </summary>
-        public async Task Initialize(ApiContext apiContext, AutoMapper.IMapper mapper)
+        public override async Task Initialize(ApiContext apiContext, AutoMapper.IMapper mapper)
         {
             attributeValueItems = new List<FilterItem>();
             var attributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset, false);
@@ -105,13 +102,13 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
                         item.Type = "number";
                         item.Operators = NumberOperators;
                         break;
-                    case AttributeDataType.Text:
+                    case AttributeDataType.String:
                         item.Type = "string";
                         item.Operators = StringOperators;
                         break;
                     // A drop-down value is filtered by its dictionary entry, so it is typed as a
                     // number and uses the editor template backed by DictionaryId.
-                    case AttributeDataType.DropDown:
+                    case AttributeDataType.DictionaryValue:
                         item.Type = "number";
                         item.Operators = DropDownOperators;
                         item.DictionaryId = attribute.DictionaryDefinitionId;
@@ -119,7 +116,7 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
                         break;
                     // A multi-select value is matched as text, so it uses the string and null
                     // operators while still drawing its choices from the dictionary.
-                    case AttributeDataType.MultiSelectDropDown:
+                    case AttributeDataType.DictionaryReference:
                         item.Type = "string";
                         item.Operators = StringOperators;
                         item.DictionaryId = attribute.DictionaryDefinitionId;

@@ -8,23 +8,11 @@ using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Models.CMDB.AttributeValue;
-using Pelbefen.Web.Console.Models.Reports.CMDB.Converters;
-using Pelbefen.Web.Console.Views.CMDB.ComponentField;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.Models;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonReportTableRow.Models;
 using Pelbefen.Web.DTO;
-using Pelbefen.Web.DTO.Common.Request;
-using Pelbefen.Web.DTO.Common.Response;
-using Pelbefen.Web.DTO.Common.Response.Extensions;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.CMDB.AttributeValue;
-using Pelbefen.Web.DTO.CMDB.ComponentType;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemType;
-using Pelbefen.Web.DTO.CMDB.Location;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -74,12 +62,12 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
 			// Only Number and Select attributes of configuration items are kept. Note that they go
 			// into the metric list, not the category list.
 			var categoryFilds = from attribute in allAttributes
-								where attribute.DataType == AttributeDataType.Numeric || attribute.DataType == AttributeDataType.Select
+								where attribute.DataType == AttributeDataType.Numeric || attribute.DataType == AttributeDataType.DictionaryValue
 								select attribute;
 
 			// Only asset Select attributes without a system code are kept. These fill the category
 			// field list.
-			var metricFilds = assetAttributes.Where(x => x.DataType == AttributeDataType.Select && x.SystemAttributeCode == null);
+			var metricFilds = assetAttributes.Where(x => x.DataType == AttributeDataType.DictionaryValue && x.SystemAttributeCode == null);
 
 			foreach (var attribute in categoryFilds)
 			{

@@ -3,33 +3,20 @@ using Kendo.Mvc.UI.Fluent;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Common.Extensions;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Artifacts;
-using Pelbefen.Web.Console.Artifacts.TagHelpers.ChartReport;
-using Pelbefen.Web.Console.Models.CMDB.AttributeValue;
 using Pelbefen.Web.Console.Models.CMDB.ConfigurationItem;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Reports.CMDB.Converters;
-using Pelbefen.Web.Console.Views.CMDB.ComponentField;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.Models;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonReportTableRow.Models;
 using Pelbefen.Web.DTO;
-using Pelbefen.Web.DTO.Common.Response;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.CMDB.ComponentType;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemType;
-using Pelbefen.Web.DTO.CMDB.Location;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using AutoMapper;
 using System.ComponentModel.Design;
-using Pelbefen.Web.DTO.Common.Request;
 
 namespace Pelbefen.Web.Console.Models.Reports.CMDB
 {
@@ -48,7 +35,7 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
 		{
 			_localizer = localizer;
 			_sharedLocalizer = sharedLocalizer;
-			DataSource = new AjaxDataSource(action: "AllReportData", controller: "CMDB", data: null, pageSize: 20);
+			DataSource = new AjaxDataSource(readAction: "AllReportData", readController: "CMDB", routeData: null, pageSize: 20);
 			// The CI type operators take the module localizer and the CI operators take the shared
 			// one. Swapping them changes which resource file supplies the labels.
 			GenerateOperators(_localizer, sharedLocalizer);
@@ -74,7 +61,7 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
 		/// Only resets attributeValueItems to empty. Nothing is fetched, so no attribute items are
 		/// added here.
 		/// </summary>
-		public async Task Initialize(ApiContext apiContext, IMapper mapper)
+		public override async Task Initialize(ApiContext apiContext, IMapper mapper)
 		{
 			attributeValueItems = new List<FilterItem>();
 		}

@@ -35,8 +35,8 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
         public ConfigurationItemFilterVM() : base("FilterConfigurationItem")
         {
             DataSource = new AjaxDataSource(
-              action: "AllForGrid",
-              controller: "ConfigurationItems",
+              readAction: "AllForGrid",
+              readController: "ConfigurationItems",
               pageSize: 20);
             GenerateOperators();
         }
@@ -49,8 +49,8 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
         {
             this.localizer = localizer;
             DataSource = new AjaxDataSource(
-             action: "AllForGrid",
-             controller: "ConfigurationItems",
+             readAction: "AllForGrid",
+             readController: "ConfigurationItems",
              pageSize: 20);
             GenerateOperators(sharedlocalizer);
         }
@@ -80,7 +80,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
         /// Must be awaited before GetItems, because it fills the attribute items and the CITypes
         /// tree.
         /// </summary>
-        public async Task Initialize(ApiContext apiContext, IMapper mapper)
+        public override async Task Initialize(ApiContext apiContext, IMapper mapper)
         {
             attributeValueItems = new List<FilterItem>();
             var attributeDefinitions = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem);
@@ -115,7 +115,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
                         attributeVm.Type = "number";
                         attributeVm.Operators = numberOperators;
                         break;
-                    case AttributeDataType.Text:
+                    case AttributeDataType.String:
                         attributeVm.Type = "string";
                         attributeVm.Operators = stringOperators;
                         break;
@@ -146,7 +146,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
             MapSystemAttribute(attributeDefinitionsSys);
 
             var dropDownTreeItemModelConverter = new DropDownTreeItemModelConverter();
-            var assetCiTypes = await apiContext.AssetCITypes.GetAllAwaiableFor(AssetCIType.Hardware);
+            var assetCiTypes = await apiContext.AssetCITypes.GetAllAwaiableFor(AssetCIType.Asset);
             var ciTypesVM = mapper.Map<List<AssetCITypeVM>>(assetCiTypes);
             var ciTypes = dropDownTreeItemModelConverter.Convert(ciTypesVM.Cast<IDropDownTreeItemModel>().ToList()).OrderBy(x => x.Text).ToList();
 

@@ -32,8 +32,8 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
         public DictionaryValueFilterVM(Guid dictionaryDefinitionId) : base(_filterName)
         {
             DataSource = new AjaxDataSource(
-              action: "ValuesForGrid",
-              controller: "DictionaryDefinitions",
+              readAction: "ValuesForGrid",
+              readController: "DictionaryDefinitions",
               routeData: new { dictionaryDefinitionId },
               pageSize: 20);
             GenerateOperators();
@@ -47,8 +47,8 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
             _localizer = localizer;
             _sharedlocalizer = sharedlocalizer;
             DataSource = new AjaxDataSource(
-              action: "ValuesForGrid",
-              controller: "DictionaryDefinitions",
+              readAction: "ValuesForGrid",
+              readController: "DictionaryDefinitions",
               routeData: new { dictionaryDefinitionId },
               pageSize: 20);
             GenerateOperators(sharedlocalizer);
@@ -65,7 +65,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
         /// <summary>
         /// Exists to match the other filter models; it does nothing.
         /// </summary>
-        public async Task Initialize(ApiContext apiContext, IMapper mapper)
+        public override async Task Initialize(ApiContext apiContext, IMapper mapper)
         {
 
         }

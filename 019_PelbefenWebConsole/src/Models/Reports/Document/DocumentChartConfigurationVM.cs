@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Areas.Reports;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Reports.Document;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;

@@ -4,11 +4,8 @@ using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Areas.DMS.ViewModels;
-using Pelbefen.Web.Console.Areas.Reports;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB;
-using Pelbefen.Web.DTO.DMS.Document;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

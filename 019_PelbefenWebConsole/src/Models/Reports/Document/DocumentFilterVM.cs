@@ -1,28 +1,12 @@
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Configuration;
-using Pelbefen.Shared.MetaHorizon;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Enums.FilterOperators;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Productivity;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Services.SyntaxService;
-using Pelbefen.Web.Console.Utils;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.CMDB.AttributeValue;
-using Pelbefen.Web.DTO.CMDB.BusinessObject;
-using Pelbefen.Web.DTO.CMDB.CostCenter;
-using Pelbefen.Web.DTO.CMDB.Dictionaries;
-using Pelbefen.Web.DTO.CMDB.Document;
-using Pelbefen.Web.DTO.CMDB.Item;
-using Pelbefen.Web.DTO.CMDB.MalfunctionReport;
-using Pelbefen.Web.DTO.CMDB.ServiceCrew;
-using Pelbefen.Web.DTO.CMDB.ServiceUnit;
-using Pelbefen.Web.DTO.CMDB.WorkReport;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.Console.Models.Core.Document;
 
@@ -116,22 +100,22 @@ namespace Pelbefen.Web.Console.Models.Reports.Document
                         filter.Operators = DateOperators;
                         break;
                     //INT
-                    case AttributeDataType.INT:
+                    case AttributeDataType.Numeric:
                         filter.Type = "number";
                         filter.Operators = NumberOperators;
                         break;
                     //DOUBLE
-                    case AttributeDataType.DOUBLE:
+                    case AttributeDataType.Decimal:
                         filter.Type = "number";
                         filter.Operators = NumberOperators;
                         break;
                     //TEXT
-                    case AttributeDataType.TEXT:
+                    case AttributeDataType.String:
                         filter.Type = "string";
                         filter.Operators = StringOperators;
                         break;
                     //DICT_PICK_ONE
-                    case AttributeDataType.DICT_PICK_ONE:
+                    case AttributeDataType.DictionaryValue:
                         // Dictionary picks filter by the numeric entry id. The editor template
                         // loads the entries from DictionaryId.
                         filter.Type = "number";
@@ -140,7 +124,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Document
                         filter.Template("Editor");
                         break;
                     //DICT_PICK_ONE_STRING
-                    case AttributeDataType.DICT_PICK_ONE_STRING:
+                    case AttributeDataType.DictionaryReference:
                         // Same as above, but the dictionary entries are keyed by string.
                         filter.Type = "string";
                         filter.Operators = DropDownOperators;

@@ -9,8 +9,6 @@ using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Kendo.Mvc.UI;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using static Pelbefen.Shared.Reports.ReportDefinitionCategory;
-using static Pelbefen.Shared.Reports.ReportDefinitionField;
 using Kendo.Mvc.UI.Fluent;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.AspNetCore.Diagnostics;
@@ -91,7 +89,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
 
             // Only date or date-time attributes shown through a dictionary, business object or
             // read-only JSON control are added here.
-            var dropdownAttribues = mergeList.Where(x => (x.DataType == AttributeDataType.DateTime || x.DataType == AttributeDataType.DateTime) && (x.ControlType == AttributeControlType.DictionarySelect || x.ControlType == AttributeControlType.BusinessObjectSelect || x.ControlType == AttributeControlType.JsonObjectReadOnly) && !x.SystemAttributeCode.HasValue).ToList();
+            var dropdownAttribues = mergeList.Where(x => (x.DataType == AttributeDataType.DateTime || x.DataType == AttributeDataType.DateTime) && (x.ControlType == AttributeControlType.SingleSelect || x.ControlType == AttributeControlType.SingleSelect || x.ControlType == AttributeControlType.JsonObjectReadOnly) && !x.SystemAttributeCode.HasValue).ToList();
             foreach (var item in dropdownAttribues)
             {
                 categoryFiledList.Add(new SelectListItem() { Text = item.LabelTranslated, Value = "Attribute" + item.Id.ToString() + "Id" });
@@ -209,24 +207,24 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         {
             List<SelectListItem> aggregateItemList = new()
             {
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["None"].Value : "None", Value = ((int)issueAggregate.None).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Day"].Value : "Day", Value = ((int)issueAggregate.Day).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Week"].Value : "Week", Value = ((int)issueAggregate.Week).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Month"].Value : "Month", Value = ((int)issueAggregate.Month).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Quarter"].Value : "Quarter", Value = ((int)issueAggregate.Quater).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Year"].Value : "Year", Value = ((int)issueAggregate.Year).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Category"].Value : "Category", Value = ((int)issueAggregate.Category).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["AssigneePerson"].Value : "AssigneePerson", Value = ((int)issueAggregate.AssigneePerson).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["AccepteePerson"].Value : "AccepteePerson", Value = ((int)issueAggregate.AccepteePerson).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["AssigneeGroup"].Value : "AssigneeGroup", Value = ((int)issueAggregate.AssigneeGroup).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Priority"].Value : "Priority", Value = ((int)issueAggregate.Priority).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Impact"].Value : "Impact", Value = ((int)issueAggregate.Impact).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Type"].Value : "Type", Value = ((int)issueAggregate.Type).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Reporter - company"].Value : "Reporter - company", Value = ((int)issueAggregate.ReporterCompany).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Reporter - person"].Value : "Reporter - person", Value = ((int)issueAggregate.ReporterPerson).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Configuration item"].Value : "Configuration item", Value = ((int)issueAggregate.ConfigurationItem).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Asset"].Value : "Asset", Value = ((int)issueAggregate.Asset).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Reporter organization"].Value : "Reporter organization", Value = ((int)issueAggregate.ReporterOrganization).ToString() }
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["None"].Value : "None", Value = ((int)Pelbefen.Shared.Reports.Aggregate.None).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Day"].Value : "Day", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Day).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Week"].Value : "Week", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Week).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Month"].Value : "Month", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Month).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Quarter"].Value : "Quarter", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Quarter).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Year"].Value : "Year", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Year).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Category"].Value : "Category", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Category).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["AssigneePerson"].Value : "AssigneePerson", Value = ((int)Pelbefen.Shared.Reports.Aggregate.AssigneePerson).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["AccepteePerson"].Value : "AccepteePerson", Value = ((int)Pelbefen.Shared.Reports.Aggregate.AccepteePerson).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["AssigneeGroup"].Value : "AssigneeGroup", Value = ((int)Pelbefen.Shared.Reports.Aggregate.AssigneeGroup).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Priority"].Value : "Priority", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Priority).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Impact"].Value : "Impact", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Impact).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Type"].Value : "Type", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Type).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Reporter - company"].Value : "Reporter - company", Value = ((int)Pelbefen.Shared.Reports.Aggregate.ReporterCompany).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Reporter - person"].Value : "Reporter - person", Value = ((int)Pelbefen.Shared.Reports.Aggregate.ReporterPerson).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Configuration item"].Value : "Configuration item", Value = ((int)Pelbefen.Shared.Reports.Aggregate.ConfigurationItem).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Asset"].Value : "Asset", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Asset).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Reporter organization"].Value : "Reporter organization", Value = ((int)Pelbefen.Shared.Reports.Aggregate.ReporterOrganization).ToString() }
             };
             return aggregateItemList;
         }

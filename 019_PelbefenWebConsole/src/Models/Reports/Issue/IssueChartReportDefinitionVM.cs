@@ -26,8 +26,8 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         {
             Filter = new IssueFilterVM(localizer, sharedlocalizer, false, false, "FilterIssue");
             Filter.DataSource.RouteData.TryAdd("CategoryField", "IssuePriorityId");
-            Module = ChartReportModule.CaseManagement;
-            ChartType = ChartType.BarVertical;
+            Module = ChartReportModule.Issues;
+            ChartType = ChartType.Column;
             Configuration = new IssueChartConfigurationVM(localizer, sharedlocalizer) { Field = "IssuePriorityId", CategoryField = "IssuePriorityId", Aggregate = "count", MetricsItem = "Issue", Name = localizer["Priority"].Value, Icon = "fa-user-chart", Text = "Licznik", Color = "#3f6ba1" };
         }
 

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.ApiClient.Extension;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
@@ -62,7 +61,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         /// Rebuilds the attribute items from scratch on every call, so calling it twice does not
         /// duplicate them.
         /// </summary>
-        public async Task Initialize(ApiContext apiContext, IMapper mapper)
+        public override async Task Initialize(ApiContext apiContext, IMapper mapper)
         {
             attributeValueItems = new List<FilterItem>();
 
@@ -101,11 +100,11 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
                             filterItem.Operators = DateOperators;
                             break;
                         }
-                    case Shared.AttributeDataType.FLOAT:
+                    case Shared.AttributeDataType.Decimal:
                         filterItem.Type = "number";
                         filterItem.Operators = NumberOperators;
                         break;
-                    case Shared.AttributeDataType.DURATION:
+                    case Shared.AttributeDataType.Numeric:
                         filterItem.Type = "number";
                         filterItem.Operators = NumberOperators;
                         break;
@@ -113,7 +112,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
                         filterItem.Type = "string";
                         filterItem.Operators = StringOperators;
                         break;
-                    case Shared.AttributeDataType.DROPDOWN:
+                    case Shared.AttributeDataType.DictionaryValue:
                         // Dropdown values are filtered by numeric id, hence "number" with the
                         // dictionary-backed editor.
                         filterItem.Type = "number";
@@ -121,7 +120,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
                         filterItem.DictionaryId = attribute.DictionaryDefinitionId;
                         filterItem.Template("Editor");
                         break;
-                    case Shared.AttributeDataType.MULTIDROPDOWNEXTERNAL:
+                    case Shared.AttributeDataType.DictionaryReference:
                         // Multi-select external values are matched as text, so they use string
                         // operators even though they share the dictionary editor.
                         filterItem.Type = "string";
@@ -172,11 +171,11 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
                             filterItem.Operators = DateOperators;
                             break;
                         }
-                    case Shared.AttributeDataType.FLOAT:
+                    case Shared.AttributeDataType.Decimal:
                         filterItem.Type = "number";
                         filterItem.Operators = NumberOperators;
                         break;
-                    case Shared.AttributeDataType.DURATION:
+                    case Shared.AttributeDataType.Numeric:
                         filterItem.Type = "number";
                         filterItem.Operators = NumberOperators;
                         break;
@@ -184,13 +183,13 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
                         filterItem.Type = "string";
                         filterItem.Operators = StringOperators;
                         break;
-                    case Shared.AttributeDataType.DROPDOWN:
+                    case Shared.AttributeDataType.DictionaryValue:
                         filterItem.Type = "number";
                         filterItem.Operators = DropDownOperators;
                         filterItem.DictionaryId = asa.DictionaryDefinitionId;
                         filterItem.Template("Editor");
                         break;
-                    case Shared.AttributeDataType.MULTIDROPDOWNEXTERNAL:
+                    case Shared.AttributeDataType.DictionaryReference:
                         filterItem.Type = "string";
                         filterItem.Operators = StringOperators;
                         filterItem.DictionaryId = asa.DictionaryDefinitionId;

@@ -88,14 +88,14 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         {
             return
             [
-                new SelectListItem() { Text = _sharedlocalizer?["Day"].Value ?? "Day", Value = ((int)ReportChartPanelAggregateEnum.Day).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer?["Week"].Value ?? "Week", Value = ((int)ReportChartPanelAggregateEnum.WeekMonday).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer?["Month"].Value ?? "Month", Value = ((int)ReportChartPanelAggregateEnum.Month).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer?["Quarter"].Value ?? "Quarter", Value = ((int)ReportChartPanelAggregateEnum.Quarter).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer?["Year"].Value ?? "Year", Value = ((int)ReportChartPanelAggregateEnum.Year).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer?["Worklog type"].Value ?? "Worklog type", Value = ((int)ReportChartPanelAggregateEnum.IssueWorkLogType).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer?["Person"].Value ?? "Person", Value = ((int)ReportChartPanelAggregateEnum.PersonName).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer?["Reporter organization"].Value ?? "Reporter organization", Value = ((int)ReportChartPanelAggregateEnum.ReporterOrganizationName).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer?["Day"].Value ?? "Day", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Day).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer?["Week"].Value ?? "Week", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Week).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer?["Month"].Value ?? "Month", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Month).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer?["Quarter"].Value ?? "Quarter", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Quarter).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer?["Year"].Value ?? "Year", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Year).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer?["Worklog type"].Value ?? "Worklog type", Value = ((int)Pelbefen.Shared.Reports.Aggregate.WorkLogType).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer?["Person"].Value ?? "Person", Value = ((int)Pelbefen.Shared.Reports.Aggregate.WorkLogPerson).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer?["Reporter organization"].Value ?? "Reporter organization", Value = ((int)Pelbefen.Shared.Reports.Aggregate.ReporterOrganization).ToString() },
             ];
         }
 

@@ -7,12 +7,10 @@ using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Reports.IssueWorkLogType;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
-using Pelbefen.Web.Console.Areas.Service.ViewModels;
 using Pelbefen.Web.DTO.HelpDesk.WorklogTypes;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueWorkLog;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueWorkLogType;
-using Pelbefen.Web.Console.Support;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 
@@ -37,7 +35,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
             // The key passed here matches the filter's own default key, so both constructors of
             // the filter end up with the same key.
             Filter = new IssueWorkLogFilterVM(localizer,sharedlocalizer, "FilterIssueWorkLogs") { };
-            Module = ChartReportModule.IssueWorkLog; 
+            Module = ChartReportModule.Issues; 
 			BusinessObject = 0;
 			ChartType = ChartType.Bar;
             Configuration = new IssueWorkLogChartConfigurationVM(localizer, sharedlocalizer);

@@ -8,19 +8,14 @@ using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Models.Reports.IssueWorkLogType;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
-using Pelbefen.Web.Console.Areas.Service.ViewModels;
-using Pelbefen.Web.DTO.HelpDesk.IssueWorkLogs;
 using Pelbefen.Web.DTO.HelpDesk.WorklogTypes;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
 using FastReport.Utils;
-using NCalc.Domain;
 using NCalc.Handlers;
 using Newtonsoft.Json;
-using Pelbefen.Web.Console.Areas.Identity.ViewModels;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueWorkLog;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueWorkLogType;
-using Pelbefen.Web.Console.Support;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -68,7 +63,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         /// its tree from DropDoownTreeModels under this key. The key is added, not replaced, on
         /// every call.
         /// </summary>
-        public async Task Initialize(ApiContext apiContext, IMapper mapper)
+        public override async Task Initialize(ApiContext apiContext, IMapper mapper)
         {
             // Reset on each call. GetItems appends this list after the fixed items, so an empty
             // list yields only the fixed ones.

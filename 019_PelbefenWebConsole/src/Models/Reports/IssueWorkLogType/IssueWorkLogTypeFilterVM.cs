@@ -5,16 +5,13 @@ using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.General.AttributeGroups;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
-using Pelbefen.Web.Console.Areas.Service.ViewModels;
 using Pelbefen.Web.DTO.HelpDesk.WorklogTypes;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
 using Newtonsoft.Json;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueWorkLogType;
-using Pelbefen.Web.Console.Support;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -79,7 +76,7 @@ namespace Pelbefen.Web.Console.Models.Reports.IssueWorkLogType
         /// Stores the tree under "IssueWorkLogTypes", the key that GetItems refers to. Call it once
         /// per instance, since the key is added, not replaced.
         /// </summary>
-        public async Task Initialize(ApiContext apiContext, IMapper mapper)
+        public override async Task Initialize(ApiContext apiContext, IMapper mapper)
         {
             DropDownTreeItemModelConverter converterType = new DropDownTreeItemModelConverter();
 

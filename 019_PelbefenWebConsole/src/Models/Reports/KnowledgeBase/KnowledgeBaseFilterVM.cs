@@ -103,7 +103,7 @@ public class KnowledgeBaseFilterVM : FilterVM<KnowledgeBasePostVM>
     /// Loads every category and registers it as a tree under KnowledgeBaseCategories; Add throws if
     /// that key is already present, so calling this twice on one instance fails.
     /// </summary>
-    public async Task Initialize(ApiContext apiContext, IMapper mapper)
+    public override async Task Initialize(ApiContext apiContext, IMapper mapper)
     {
         var c = new DropDownTreeItemModelConverter();
         var knowledgeBaseCategoryDtos = await apiContext.KnowledgeBaseCategoryClient.GetAllAsync();

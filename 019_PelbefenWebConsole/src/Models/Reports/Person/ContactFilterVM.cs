@@ -1,24 +1,11 @@
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.Configuration;
-using Pelbefen.Shared.MetaHorizon;
-using Pelbefen.Web.Console.Enums.FilterOperators;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Services.SyntaxService;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.CMDB.AttributeValue;
-using Pelbefen.Web.DTO.CMDB.BusinessObject;
-using Pelbefen.Web.DTO.CMDB.CostCenter;
-using Pelbefen.Web.DTO.CMDB.Dictionaries;
-using Pelbefen.Web.DTO.CMDB.Item;
-using Pelbefen.Web.DTO.CMDB.MalfunctionReport;
-using Pelbefen.Web.DTO.CMDB.ServiceCrew;
-using Pelbefen.Web.DTO.CMDB.ServiceUnit;
-using Pelbefen.Web.DTO.CMDB.WorkReport;
 using Pelbefen.Web.DTO.Common;
 using Pelbefen.Web.Console.Models.Core.Contact;
 

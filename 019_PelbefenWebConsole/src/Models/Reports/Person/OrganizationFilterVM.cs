@@ -71,7 +71,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Person
             likeOperators = new Dictionary<string, string>() { { "eq", localizer?["Like"].Value ?? "Like" } };
         }
 
-        public async Task Initialize(ApiContext apiContext, AutoMapper.IMapper mapper)
+        public override async Task Initialize(ApiContext apiContext, AutoMapper.IMapper mapper)
         {
             // attribute definitions
             attributeValueItems = new List<FilterItem>();
@@ -123,13 +123,13 @@ namespace Pelbefen.Web.Console.Models.Reports.Person
                         item.Type = "string";
                         item.Operators = stringOperators;
                         break;
-                    case AttributeDataType.DictionaryInt:
+                    case AttributeDataType.DictionaryValue:
                         item.Type = "number";
                         item.Operators = dropDownOperators;
                         item.DictionaryId = attrDef.DictionaryDefinitionId;
                         item.Template("Editor");
                         break;
-                    case AttributeDataType.DictionaryString:
+                    case AttributeDataType.DictionaryReference:
                         item.Type = "string";
                         item.Operators = stringOperators;
                         item.DictionaryId = attrDef.DictionaryDefinitionId;

@@ -4,10 +4,7 @@ using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.DTO.CMDB.Locations;
 using AutoMapper;
-using Pelbefen.Web.DTO.CMDB.LocationStructure;
-using Pelbefen.Web.DTO.CMDB.AccessStructure;
 
 namespace Pelbefen.Web.Console.Models.Reports.Person
 {
@@ -79,7 +76,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Person
         /// Does nothing. It exists so this model matches the Initialize signature of the other
         /// filter models.
         /// </summary>
-        public async Task Initialize(ApiContext apiContext, IMapper mapper)
+        public override async Task Initialize(ApiContext apiContext, IMapper mapper)
         {
         }
     }

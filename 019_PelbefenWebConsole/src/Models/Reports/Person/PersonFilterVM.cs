@@ -3,13 +3,11 @@ using Microsoft.Extensions.Localization;
 using NCalc;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Core.Location;
 using Pelbefen.Web.Console.Models.Core.OrganizationalStructure;
 using Pelbefen.Web.Console.Models.Core.Person;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
-using Pelbefen.Web.DTO.Core.Location;
 using Pelbefen.Web.DTO.Core.OrganizationalStructure;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Shared;
@@ -88,7 +86,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Person
             // English text.
             managedByOperators = new Dictionary<string, string>() { { "eq", localizer?["Managed by me"].Value ?? "Managed by me" } };
         }
-        public async Task Initialize(ApiContext apiContext, AutoMapper.IMapper mapper)
+        public override async Task Initialize(ApiContext apiContext, AutoMapper.IMapper mapper)
         {
             // attribute definitions
             attributeValueItems = new List<FilterItem>();
@@ -134,13 +132,13 @@ namespace Pelbefen.Web.Console.Models.Reports.Person
                         item.Type = "string";
                         item.Operators = stringOperators;
                         break;
-                    case AttributeDataType.DictionaryInt:
+                    case AttributeDataType.DictionaryValue:
                         item.Type = "number";
                         item.Operators = dropDownOperators;
                         item.DictionaryId = attrDef.DictionaryDefinitionId;
                         item.Template("Editor");
                         break;
-                    case AttributeDataType.DictionaryString:
+                    case AttributeDataType.DictionaryReference:
                         item.Type = "string";
                         item.Operators = stringOperators;
                         item.DictionaryId = attrDef.DictionaryDefinitionId;

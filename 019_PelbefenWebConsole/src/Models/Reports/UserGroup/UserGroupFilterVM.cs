@@ -67,7 +67,7 @@ public class UserGroupFilterVM : FilterVM<UserGroupVM>
         this.numberOperators   = FilterOperators.GetNumberOperators(localizer);
         this.likeOperators     = new Dictionary<string, string> { { "eq", localizer?["Like"].Value ?? "Like" } };
     }
-    public async Task Initialize(ApiContext apiContext, IMapper mapper)
+    public override async Task Initialize(ApiContext apiContext, IMapper mapper)
     {
         attributeValueItems = new List<FilterItem>();
     }

@@ -22,8 +22,8 @@ namespace Pelbefen.Web.Console.Models.Settings.Credentials
         /// </summary>
         public static CredentialDataVM FromType(CredentialType credentialType) => credentialType switch
         {
-            CredentialType.GoogleChat => new GoogleChatCredentialDataVM(),
-            CredentialType.MicrosoftTeams => new MicrosoftTeamsCredentialDataVM(),
+            CredentialType.Google => new GoogleChatCredentialDataVM(),
+            CredentialType.Microsoft => new MicrosoftTeamsCredentialDataVM(),
             CredentialType.Saml => new SamlCredentialDataVM(),
             CredentialType.OpenIdConnect => new OpenIdConnectCredentialDataVM(),
             _ => throw new NotImplementedException()

@@ -1,13 +1,5 @@
 using Pelbefen.Web.Console.Controllers;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Settings.AccessRightDefinitions;
-using Pelbefen.Web.Console.Models.Settings.OrgCIDefinitions;
-using Pelbefen.Web.Console.Models.Settings.RuleDefinitions;
-using Pelbefen.Web.Console.Models.Settings.Support;
-using Pelbefen.Web.Console.Models.Settings.UserRoleDefinitions;
-using Pelbefen.Web.Console.Models.Settings.WorkflowDefinitions;
-using Pelbefen.Web.Console.Models.Settings.WorkflowEngine;
-using Pelbefen.Web.Console.Utilities.Migration;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using System.Collections.Generic;
 

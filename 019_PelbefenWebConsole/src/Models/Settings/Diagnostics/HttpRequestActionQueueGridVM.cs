@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Settings.UserRoleDefinitions;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using System.Collections.Generic;
 
@@ -47,7 +46,7 @@ namespace Pelbefen.Web.Console.Models.Settings.Diagnostics
             // entry here to get a label.
             yield return new GridForeignColumn(nameof(HttpRequestActionQueueVM.AuthorizationType), new SelectList(new List<SelectListItem>()
             {
-                new SelectListItem() {Text = HttpRequestAuthType.None.ToString(), Value = ((int)HttpRequestAuthType.None).ToString()},
+                new SelectListItem() {Text = HttpRequestAuthType.NoAuth.ToString(), Value = ((int)HttpRequestAuthType.NoAuth).ToString()},
                 new SelectListItem() {Text = HttpRequestAuthType.Basic.ToString(), Value = ((int)HttpRequestAuthType.Basic).ToString()},
                 new SelectListItem() {Text = HttpRequestAuthType.OAuth.ToString(), Value = ((int)HttpRequestAuthType.OAuth).ToString()},
                 new SelectListItem() {Text = HttpRequestAuthType.OAuth2.ToString(), Value = ((int)HttpRequestAuthType.OAuth2).ToString()},

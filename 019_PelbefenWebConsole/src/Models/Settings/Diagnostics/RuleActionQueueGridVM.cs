@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Settings.UserRoleDefinitions;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Resources.Labels.Settings;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 
 namespace Pelbefen.Web.Console.Models.Settings.DirectoryDefinition

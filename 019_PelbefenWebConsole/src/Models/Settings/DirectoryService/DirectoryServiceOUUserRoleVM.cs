@@ -1,9 +1,5 @@
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Pelbefen.Web.Console.Models.Settings.DataSourceDefinitions;
-using Pelbefen.Web.Console.Models.Settings.RuleDefinitions;
-using Pelbefen.Web.Console.Models.Settings.UserRoleDefinitions;
-using Pelbefen.Web.Console.Models.Settings.WorkflowDefinitions;
-using Pelbefen.Web.Console.Models.Settings.WorkflowEngine;
 using System;
 using System.ComponentModel.DataAnnotations;
 

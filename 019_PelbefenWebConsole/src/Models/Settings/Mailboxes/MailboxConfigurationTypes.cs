@@ -30,7 +30,7 @@ namespace Pelbefen.Web.Console.Models.Settings.Mailboxes
 			// the enum.
 			var protocols = new List<SelectListItem>
 			{
-				new SelectListItem(MailProtocol.IMAP4.ToString(), ((int)MailProtocol.IMAP4).ToString()),
+				new SelectListItem(MailProtocol.IMAP.ToString(), ((int)MailProtocol.IMAP).ToString()),
 				new SelectListItem(MailProtocol.POP3.ToString(), ((int)MailProtocol.POP3).ToString())
 			};
 			this.AvalaibleMailProtocols = new SelectList(protocols, "Value", "Text");
@@ -127,17 +127,17 @@ namespace Pelbefen.Web.Console.Models.Settings.Mailboxes
 			var threadingStrategies = new[]
 			{
 				new SelectListItem(localizer["Hybrid"].Value, ((int)MailThreadingStrategy.Hybrid).ToString()),
-				new SelectListItem(localizer["Only by issue number in topic"].Value, ((int)MailThreadingStrategy.OnlyByHistoryTopic).ToString()),
-				new SelectListItem(localizer["By expression in the subject"].Value, ((int)MailThreadingStrategy.UsinggRegularExpressionInSubject).ToString()),
-				new SelectListItem(localizer["By expression in the body"].Value, ((int)MailThreadingStrategy.UsinggRegularExpressionInMailBody).ToString()),
+				new SelectListItem(localizer["Only by issue number in topic"].Value, ((int)MailThreadingStrategy.OnlyByIssueNumberInTopic).ToString()),
+				new SelectListItem(localizer["By expression in the subject"].Value, ((int)MailThreadingStrategy.ByExpressionInSubject).ToString()),
+				new SelectListItem(localizer["By expression in the body"].Value, ((int)MailThreadingStrategy.ByExpressionInBody).ToString()),
 			};
 
 			this.AvalaibleMailThreadingStrategies = new SelectList(threadingStrategies, "Value", "Text"); ;
 
 			var authorizationType = new[]
 			{
-				new SelectListItem(localizer["Standard mail server - username, password"].Value, ((int)MailboxAccountType.ClassicImap).ToString()),
-				new SelectListItem(localizer["Standard mail server - Microsoft account"].Value, ((int)MailboxAccountType.ClassicMicrosoftOAuth2).ToString()),
+				new SelectListItem(localizer["Standard mail server - username, password"].Value, ((int)MailboxAccountType.UsernamePassword).ToString()),
+				new SelectListItem(localizer["Standard mail server - Microsoft account"].Value, ((int)MailboxAccountType.MicrosoftOAuth).ToString()),
 				new SelectListItem(localizer["Microsoft Graph"].Value, ((int)MailboxAccountType.MicrosoftGraph).ToString())
 			};
 			this.AvalaibleMailboxAuthorizationTypes = new SelectList(authorizationType, "Value", "Text");
@@ -151,8 +151,8 @@ namespace Pelbefen.Web.Console.Models.Settings.Mailboxes
 			// instead of falling back to a default subtype.
 			model.MailboxConfiguration = dto.AuthorizationType switch
 			{
-				MailboxAccountType.ClassicImap => mapper.Map<UsernamePasswordClassicMailboxConfigurationVM>(dto),
-				MailboxAccountType.ClassicMicrosoftOAuth2 => mapper.Map<MicrosoftOAuthClassicMailboxConfigurationVM>(dto),
+				MailboxAccountType.UsernamePassword => mapper.Map<UsernamePasswordClassicMailboxConfigurationVM>(dto),
+				MailboxAccountType.MicrosoftOAuth => mapper.Map<MicrosoftOAuthClassicMailboxConfigurationVM>(dto),
 				MailboxAccountType.MicrosoftGraph => mapper.Map<MicrosoftGraphMailboxConfigurationVM>(dto),
 				_ => throw new SwitchExpressionException(dto.AuthorizationType),
 			};
@@ -273,7 +273,7 @@ namespace Pelbefen.Web.Console.Models.Settings.Mailboxes
 		{
 			// An expression is only demanded when incoming mail is enabled and one of the two
 			// expression based strategies is chosen.
-			if (string.IsNullOrEmpty(IncomingMailThreadingStrategyExpression) && IsIncomingMailServerEnabled && (IncomingMailThreadingStrategy == MailThreadingStrategy.UsinggRegularExpressionInSubject || IncomingMailThreadingStrategy == MailThreadingStrategy.UsinggRegularExpressionInMailBody))
+			if (string.IsNullOrEmpty(IncomingMailThreadingStrategyExpression) && IsIncomingMailServerEnabled && (IncomingMailThreadingStrategy == MailThreadingStrategy.ByExpressionInSubject || IncomingMailThreadingStrategy == MailThreadingStrategy.ByExpressionInBody))
 			{
 				IStringLocalizer<MailboxConfigurationsController> localizer = validationContext.GetRequiredService<IStringLocalizer<MailboxConfigurationsController>>();
 				yield return new ValidationResult(localizer["Regular expression is required!"].Value, new[] { nameof(IncomingMailThreadingStrategyExpression) });
@@ -298,8 +298,8 @@ namespace Pelbefen.Web.Console.Models.Settings.Mailboxes
 		{
 			return accountType switch
 			{
-				MailboxAccountType.ClassicImap => new UsernamePasswordClassicMailboxConfigurationVM(),
-				MailboxAccountType.ClassicMicrosoftOAuth2 => new MicrosoftOAuthClassicMailboxConfigurationVM(),
+				MailboxAccountType.UsernamePassword => new UsernamePasswordClassicMailboxConfigurationVM(),
+				MailboxAccountType.MicrosoftOAuth => new MicrosoftOAuthClassicMailboxConfigurationVM(),
 				MailboxAccountType.MicrosoftGraph => new MicrosoftGraphMailboxConfigurationVM(),
 				var _ => throw new SwitchExpressionException(accountType)
 			};

@@ -1,10 +1,6 @@
 using AutoMapper;
 
-using Pelbefen.Web.Console.Models.Core.Enums.TaskSchedulerDescriptions;
-using Pelbefen.Web.Console.Models.Core.TaskScheduler;
 using Pelbefen.Web.Console.Models.Core.TaskSchedulerDefinition;
-using Pelbefen.Web.DTO.Core.Enums.TaskSchedulerDescription;
-using Pelbefen.Web.DTO.Core.TaskScheduler;
 using Pelbefen.Web.DTO.Settings.NetworkDefinition;
 using Pelbefen.Web.DTO.Settings.NetworkScanConfiguration;
 

@@ -19,6 +19,7 @@ using Pelbefen.Shared;
 using Workflows = Pelbefen.DataAccess.Core.Repositories.Workflows;
 using PhysicalInventory = Pelbefen.DataAccess.Core.Repositories.PhysicalInventory;
 using Licenses = Pelbefen.DataAccess.Core.Repositories.Licenses;
+using Path = System.IO.Path;
 
 namespace Pelbefen.DataAccess.Core.Context;
 

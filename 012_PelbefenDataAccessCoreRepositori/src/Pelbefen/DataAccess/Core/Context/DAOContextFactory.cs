@@ -20,7 +20,7 @@ namespace Pelbefen.DataAccess.Core.Context
             this.mapper = mapper;
         }
 
-        public DAOContext CreateContextForHorizon(Guid dralaDexId, LanguageCode language = LanguageCode.Default)
+        public DAOContext CreateContextForHorizon(Guid dralaDexId, LanguageCode language = LanguageCode.EN_US)
         {
             return CreateContext(dralaDexId, language);
         }
@@ -32,7 +32,7 @@ namespace Pelbefen.DataAccess.Core.Context
             return new SystemDAOContext(contextFactory.CreateContextForSystem(), mapper);
         }
 
-        private DAOContext CreateContext(Guid dralaDexId, LanguageCode language = LanguageCode.Default)
+        private DAOContext CreateContext(Guid dralaDexId, LanguageCode language = LanguageCode.EN_US)
         {
             // The horizon context gets the factory and runtime id rather than a ready entity
             // context.

@@ -9,6 +9,7 @@ using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
 using Pelbefen.Domain.Entities.AgentsInventory;
 using Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 using Pelbefen.Domain.Entities.AgentsInventory.SoftwareScan;
+using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
 
 namespace Pelbefen.DataAccess.Core.Helpers
 {

@@ -5,6 +5,7 @@ using Pelbefen.DataAccess.Entities.Models.Scheduler;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.Synchronization;
 using Pelbefen.Domain.Entities.Users;
+using Pelbefen.Domain.Entities.Core.Schedule;
 
 namespace Pelbefen.DataAccess.Core.Helpers;
 

@@ -24,9 +24,9 @@ namespace Pelbefen.DataAccess.Core.Helpers
         /// </summary>
         public static Expression<Func<IssueEF, bool>> SLAExpiredInResolution()
         {
-            return x => x.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLA_ACTIONS.ISSUE_RESOLUTION &&
+            return x => x.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLADefinitionAction.Resolution &&
                                  x.ElapsedTimeInSeconds > x.DurationInSeconds &&
-                                 x.SLAStatus != (int)SLA_STATUS.STOPPED);
+                                 x.SLAStatus != (int)Pelbefen.Shared.Helpdesk.IssueSLAStatus.Completed);
         }
         /// <summary>
         /// This negation also matches issues with no resolution SLA at all, not only those still
@@ -38,32 +38,32 @@ namespace Pelbefen.DataAccess.Core.Helpers
         }
         public static Expression<Func<IssueEF, bool>> HasSLAInResolution()
         {
-            return x => x.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLA_ACTIONS.ISSUE_RESOLUTION &&
-                                            x.SLAStatus != (int)SLA_STATUS.STOPPED);
+            return x => x.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLADefinitionAction.Resolution &&
+                                            x.SLAStatus != (int)Pelbefen.Shared.Helpdesk.IssueSLAStatus.Completed);
         }
         public static Expression<Func<IssueEF, bool>> NotHasSLAInResolution()
         {
-            return x => !x.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLA_ACTIONS.ISSUE_RESOLUTION &&
-                                             x.SLAStatus != (int)SLA_STATUS.STOPPED);
+            return x => !x.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLADefinitionAction.Resolution &&
+                                             x.SLAStatus != (int)Pelbefen.Shared.Helpdesk.IssueSLAStatus.Completed);
         }
         #endregion
         #region IssueSLAIssueResponse
 
         public static Expression<Func<IssueEF, bool>> HasSLAInResponse()
         {
-            return x => x.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLA_ACTIONS.ISSUE_RESPONSE &&
-                                            x.SLAStatus != (int)SLA_STATUS.STOPPED);
+            return x => x.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLADefinitionAction.Response &&
+                                            x.SLAStatus != (int)Pelbefen.Shared.Helpdesk.IssueSLAStatus.Completed);
         }
         public static Expression<Func<IssueEF, bool>> NotHasSLAInResponse()
         {
-            return x => !x.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLA_ACTIONS.ISSUE_RESPONSE &&
-                                             x.SLAStatus != (int)SLA_STATUS.STOPPED);
+            return x => !x.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLADefinitionAction.Response &&
+                                             x.SLAStatus != (int)Pelbefen.Shared.Helpdesk.IssueSLAStatus.Completed);
         }
         public static Expression<Func<IssueEF, bool>> SLAExpiredInResponse()
         {
-            return x => x.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLA_ACTIONS.ISSUE_RESPONSE &&
+            return x => x.IssueSLA.Any(x => x.SLADefinition.SLAAction == SLADefinitionAction.Response &&
                                  x.ElapsedTimeInSeconds > x.DurationInSeconds &&
-                                 x.SLAStatus != (int)SLA_STATUS.STOPPED);
+                                 x.SLAStatus != (int)Pelbefen.Shared.Helpdesk.IssueSLAStatus.Completed);
         }
         public static Expression<Func<IssueEF, bool>> NotSLAExpiredInResponse()
         {
@@ -88,6 +88,17 @@ namespace Pelbefen.DataAccess.Core.Helpers
         public static Expression<Func<IssueEF, bool>> IssueClosedAndSLAInResolution()
         {
             return IssueClosed().And(HasSLAInResolution());
+        }
+
+        /// <summary>
+        /// Closed within the work week that starts on the given Monday (Monday 00:00 up to the next
+        /// Monday 00:00).
+        /// </summary>
+        public static Expression<Func<IssueEF, bool>> IssueClosedInWeek(DateOnly monday)
+        {
+            var from = monday.ToDateTime(TimeOnly.MinValue);
+            var to = from.AddDays(7);
+            return (x) => x.ClosedDate != null && x.ClosedDate >= from && x.ClosedDate < to;
         }
 
         /// <summary>

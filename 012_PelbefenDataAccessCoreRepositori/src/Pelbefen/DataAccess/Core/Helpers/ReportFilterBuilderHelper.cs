@@ -18,26 +18,26 @@ public static class ReportFilterBuilderHelper
         // company and date branches read the raw string instead.
         var guidValue = groupId.Parse();
 
-        if (aggregate == Aggregate.issueType)
+        if (aggregate == Aggregate.Type)
         {
             query = query.Where(x => x.IssueTypeId == guidValue);
-        }else if (aggregate == Aggregate.issueCategory)
+        }else if (aggregate == Aggregate.Category)
         {
             return query.Where(x => x.IssueCategoryId == guidValue);
         }
-        else if (aggregate == Aggregate.priority)
+        else if (aggregate == Aggregate.Priority)
         {
             query = query.Where(x => x.IssuePriorityId == guidValue);
         }
-        else if (aggregate == Aggregate.impact)
+        else if (aggregate == Aggregate.Impact)
         {
             query = query.Where(x => x.IssueImpactId == guidValue);
         }
-        else if (aggregate == Aggregate.assigneeGroup)
+        else if (aggregate == Aggregate.AssigneeGroup)
         {
             query = query.Where(x => x.AssigneeGroupId == guidValue);
         }
-        else if (aggregate == Aggregate.assigneePerson)
+        else if (aggregate == Aggregate.AssigneePerson)
         {
             // A null group id is the bucket for tickets with no assigned person, so it picks the
             // no-assignee filter instead of comparing ids.
@@ -45,7 +45,7 @@ public static class ReportFilterBuilderHelper
                 ? query.Where(IssueExpressionHelper.AssigneePerson(guidValue))
                 : query.Where(IssueExpressionHelper.NoAssigneePerson());
         }
-        else if(aggregate == Aggregate.reporterCompany)
+        else if(aggregate == Aggregate.ReporterCompany)
         {
             // Company groups are keyed by the stored text, so the raw groupId is compared without
             // conversion.
@@ -66,7 +66,7 @@ public static class ReportFilterBuilderHelper
                 return createdIssues.Union(closedIssues);
             }
         }
-        else if (aggregate == Aggregate.issueReporter) //Issues query, Reporter is in this enttiy
+        else if (aggregate == Aggregate.ReporterPerson) //Issues query, Reporter is in this enttiy
         {
             // A null groupId is the bucket for tickets without a reporter. Otherwise Guid.Parse
             // throws on text that is not a GUID.
@@ -88,11 +88,11 @@ public static class ReportFilterBuilderHelper
     }
     private static bool IsDateAggregate(Aggregate aggregate)
     {
-        return aggregate == Aggregate.registrationDate ||
-        aggregate == Aggregate.registrationDateWeek ||
-        aggregate == Aggregate.registrationDateMonth ||
-        aggregate == Aggregate.registrationDateQuarter ||
-        aggregate == Aggregate.registrationDateYear;
+        return aggregate == Aggregate.Day ||
+        aggregate == Aggregate.Week ||
+        aggregate == Aggregate.Month ||
+        aggregate == Aggregate.Quarter ||
+        aggregate == Aggregate.Year;
     }
 
     /// <summary>
@@ -108,12 +108,12 @@ public static class ReportFilterBuilderHelper
 
         switch (aggregate)
         {
-            case Aggregate.registrationDate:
+            case Aggregate.Day:
                 // Only the calendar date is compared, so any time on that day matches.
                 return query.Where(x =>
                     x.CreatedDate.HasValue && DateOnly.FromDateTime(x.CreatedDate.Value) == DateOnly.FromDateTime(date));
 
-            case Aggregate.registrationDateWeek:
+            case Aggregate.Week:
                 // "2024 W10" splits into "2024" and "10". Text without " W" leaves a single part,
                 // so parts[1] throws.
                 var parts = dateValue.Split(" W");
@@ -129,13 +129,13 @@ public static class ReportFilterBuilderHelper
                     DateOnly.FromDateTime(x.CreatedDate.Value) >= DateOnly.FromDateTime(firstDayOfWeek))
                     .Where(x => x.CreatedDate.HasValue && DateOnly.FromDateTime(x.CreatedDate.Value) <= DateOnly.FromDateTime(lastDayOfWeek));
 
-            case Aggregate.registrationDateMonth:
+            case Aggregate.Month:
                 return query.Where(x =>
                     x.CreatedDate.HasValue &&
                     x.CreatedDate.Value.Year == date.Year &&
                     x.CreatedDate.Value.Month == date.Month);
 
-            case Aggregate.registrationDateQuarter:
+            case Aggregate.Quarter:
                 var yearQ = int.Parse(dateValue.Split(" Q")[0]);
                 var quarter = int.Parse(dateValue.Split(" Q")[1]);
 
@@ -146,7 +146,7 @@ public static class ReportFilterBuilderHelper
                     x.CreatedDate.Value.Year == yearQ &&
                     (x.CreatedDate.Value.Month + 2) / 3 == quarter);
 
-            case Aggregate.registrationDateYear:
+            case Aggregate.Year:
                 var year = int.Parse(dateValue);
 
                 return query.Where(x =>
@@ -167,11 +167,11 @@ public static class ReportFilterBuilderHelper
 
         switch (aggregate)
         {
-            case Aggregate.registrationDate:
+            case Aggregate.Day:
                 return query.Where(x =>
                     x.ClosedDate.HasValue && DateOnly.FromDateTime(x.ClosedDate.Value) == DateOnly.FromDateTime(date));
 
-            case Aggregate.registrationDateWeek:
+            case Aggregate.Week:
                 var parts = dateValue.Split(" W");
                 var weekYear = int.Parse(parts[0]);
                 var weekOfYear = int.Parse(parts[1]);
@@ -184,13 +184,13 @@ public static class ReportFilterBuilderHelper
                     DateOnly.FromDateTime(x.ClosedDate.Value) >= DateOnly.FromDateTime(firstDayOfWeek))
                     .Where(x => x.ClosedDate.HasValue && DateOnly.FromDateTime(x.ClosedDate.Value) <= DateOnly.FromDateTime(lastDayOfWeek));
 
-            case Aggregate.registrationDateMonth:
+            case Aggregate.Month:
                 return query.Where(x =>
                     x.ClosedDate.HasValue &&
                     x.ClosedDate.Value.Year == date.Year &&
                     x.ClosedDate.Value.Month == date.Month);
 
-            case Aggregate.registrationDateQuarter:
+            case Aggregate.Quarter:
                 var yearQ = int.Parse(dateValue.Split(" Q")[0]);
                 var quarter = int.Parse(dateValue.Split(" Q")[1]);
 
@@ -199,7 +199,7 @@ public static class ReportFilterBuilderHelper
                     x.ClosedDate.Value.Year == yearQ &&
                     (x.ClosedDate.Value.Month + 2) / 3 == quarter);
 
-            case Aggregate.registrationDateYear:
+            case Aggregate.Year:
                 var year = int.Parse(dateValue);
 
                 return query.Where(x =>
@@ -220,11 +220,11 @@ public static class ReportFilterBuilderHelper
 
         switch (aggregate)
         {
-            case Aggregate.registrationDate:
+            case Aggregate.Day:
                 return query.Where(x =>
                     x.DueDate.HasValue && DateOnly.FromDateTime(x.DueDate.Value) == DateOnly.FromDateTime(date));
 
-            case Aggregate.registrationDateWeek:
+            case Aggregate.Week:
                 var parts = dateValue.Split(" W");
                 var weekYear = int.Parse(parts[0]);
                 var weekOfYear = int.Parse(parts[1]);
@@ -237,13 +237,13 @@ public static class ReportFilterBuilderHelper
                     DateOnly.FromDateTime(x.DueDate.Value) >= DateOnly.FromDateTime(firstDayOfWeek))
                     .Where(x => x.DueDate.HasValue && DateOnly.FromDateTime(x.DueDate.Value) <= DateOnly.FromDateTime(lastDayOfWeek));
 
-            case Aggregate.registrationDateMonth:
+            case Aggregate.Month:
                 return query.Where(x =>
                     x.DueDate.HasValue &&
                     x.DueDate.Value.Year == date.Year &&
                     x.DueDate.Value.Month == date.Month);
 
-            case Aggregate.registrationDateQuarter:
+            case Aggregate.Quarter:
                 var yearQ = int.Parse(dateValue.Split(" Q")[0]);
                 var quarter = int.Parse(dateValue.Split(" Q")[1]);
 
@@ -252,7 +252,7 @@ public static class ReportFilterBuilderHelper
                     x.DueDate.Value.Year == yearQ &&
                     (x.DueDate.Value.Month + 2) / 3 == quarter);
 
-            case Aggregate.registrationDateYear:
+            case Aggregate.Year:
                 var year = int.Parse(dateValue);
 
                 return query.Where(x =>
@@ -272,11 +272,11 @@ public static class ReportFilterBuilderHelper
 
         switch (aggregate)
         {
-            case Aggregate.registrationDate:
+            case Aggregate.Day:
                 return query.Where(x =>
                     x.DueDateSLA.HasValue && DateOnly.FromDateTime(x.DueDateSLA.Value) == DateOnly.FromDateTime(date));
 
-            case Aggregate.registrationDateWeek:
+            case Aggregate.Week:
                 var parts = dateValue.Split(" W");
                 var weekYear = int.Parse(parts[0]);
                 var weekOfYear = int.Parse(parts[1]);
@@ -289,13 +289,13 @@ public static class ReportFilterBuilderHelper
                     DateOnly.FromDateTime(x.DueDateSLA.Value) >= DateOnly.FromDateTime(firstDayOfWeek))
                     .Where(x => x.DueDateSLA.HasValue && DateOnly.FromDateTime(x.DueDateSLA.Value) <= DateOnly.FromDateTime(lastDayOfWeek));
 
-            case Aggregate.registrationDateMonth:
+            case Aggregate.Month:
                 return query.Where(x =>
                     x.DueDateSLA.HasValue &&
                     x.DueDateSLA.Value.Year == date.Year &&
                     x.DueDateSLA.Value.Month == date.Month);
 
-            case Aggregate.registrationDateQuarter:
+            case Aggregate.Quarter:
                 var yearQ = int.Parse(dateValue.Split(" Q")[0]);
                 var quarter = int.Parse(dateValue.Split(" Q")[1]);
 
@@ -304,7 +304,7 @@ public static class ReportFilterBuilderHelper
                     x.DueDateSLA.Value.Year == yearQ &&
                     (x.DueDateSLA.Value.Month + 2) / 3 == quarter);
 
-            case Aggregate.registrationDateYear:
+            case Aggregate.Year:
                 var year = int.Parse(dateValue);
 
                 return query.Where(x =>

@@ -5,7 +5,6 @@ using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
-using Pelbefen.Domain.Entities.BaseConfig.Extensibility.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDevicePolicy.Commands;
 using System.Security.Claims;
 

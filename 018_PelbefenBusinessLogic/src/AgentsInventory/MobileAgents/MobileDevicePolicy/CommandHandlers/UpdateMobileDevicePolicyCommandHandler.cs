@@ -3,10 +3,8 @@ using MediatR;
 using Microsoft.Extensions.Caching.Memory;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Tools;
-using Pelbefen.Configuration;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Domain.Entities.BaseConfig.Extensibility.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDevicePasswordPolicy.Commands;
 using System.Security.Claims;
 

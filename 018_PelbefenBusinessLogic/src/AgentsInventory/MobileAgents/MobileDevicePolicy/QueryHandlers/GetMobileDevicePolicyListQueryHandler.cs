@@ -32,8 +32,8 @@ public class GetMobileDevicePolicyListQueryHandler : GetListQueryHandler<GetMobi
     /// <returns></returns>
     protected override IReadDAORepository<Domain.Entities.AgentsInventory.Mobile.MobileDevicePolicy> GetReadDAORepository()
     {
-        // The repository comes from isr here, while the single-item handler uses _context.
-        return isr.MobileDevicePolicyRepository;
+        // The repository comes from _context here, while the single-item handler uses _context.
+        return _context.MobileDevicePolicyRepository;
     }
 
     /// <summary>
@@ -41,6 +41,6 @@ public class GetMobileDevicePolicyListQueryHandler : GetListQueryHandler<GetMobi
     /// </summary>
     public override async Task<ICommandResult> Handle(GetMobileDevicePolicyListQuery request, CancellationToken cancellationToken)
     {
-        return new CommandResult(await isr.MobileDevicePolicyRepository.GetAllAsync(request, request.AgentId));
+        return new CommandResult(await _context.MobileDevicePolicyRepository.GetAllAsync(request, request.AgentId));
     }
 }

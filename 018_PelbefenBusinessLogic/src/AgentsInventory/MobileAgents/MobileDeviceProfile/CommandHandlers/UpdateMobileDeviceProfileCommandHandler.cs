@@ -3,11 +3,9 @@ using MediatR;
 using Microsoft.Extensions.Caching.Memory;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.BusinessLogic.Tools;
-using Pelbefen.Configuration;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.Domain.Entities.AgentsInventory.Mobile;
-using Pelbefen.Domain.Entities.BaseConfig.Extensibility.Commands;
 using Pelbefen.Web.DTO.AgentsInventory.MobileAgents.MobileDeviceProfile.Commands;
 using System.Security.Claims;
 

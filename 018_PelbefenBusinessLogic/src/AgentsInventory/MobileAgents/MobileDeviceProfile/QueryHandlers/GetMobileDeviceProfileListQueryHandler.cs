@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.MobileAgents.MobileDeviceProfil
 
         protected override IReadDAORepository<Domain.Entities.AgentsInventory.Mobile.MobileDeviceProfile> GetReadDAORepository()
         {
-            return isr.MobileDeviceProfileRepository;
+            return _context.MobileDeviceProfileRepository;
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.AgentsInventory.MobileAgents.MobileDeviceProfil
         /// </summary>
         public override async Task<ICommandResult> Handle(GetMobileDeviceProfileListQuery request, CancellationToken cancellationToken)
         {
-            return new CommandResult(await isr.MobileDeviceProfileRepository.GetAllAsync(request, request.AgentId));
+            return new CommandResult(await _context.MobileDeviceProfileRepository.GetAllAsync(request, request.AgentId));
         }
     }
 }

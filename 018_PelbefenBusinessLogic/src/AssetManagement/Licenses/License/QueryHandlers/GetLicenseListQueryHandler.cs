@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Licenses.License.QueryHandlers
         /// </summary>
         protected override IReadDAORepository<Domain.Entities.Licenses.License> GetReadDAORepository()
         {
-            return context.LicenseRepository;
+            return _context.LicenseRepository;
         }
     }
 }

@@ -69,7 +69,7 @@ public class AssignLicenseToAssetCommandHandler : UpdateCommandHandler<AssignLic
 
 		try
         {
-            var inventoryService = new InventoryLicensesService(_context, _serviceProvider);
+            var inventoryService = new InventoryLicensesService(_context, iss);
             await inventoryService.AssignLicenses(request);
 		}
 		catch (InventoryLicensesService.LicenseAssignmentLimitReachedException ex)
@@ -79,12 +79,12 @@ public class AssignLicenseToAssetCommandHandler : UpdateCommandHandler<AssignLic
 		}
         catch (Exception ex)
         {
-            return new CommandResult(Utilities.ResultStatus.InternalError, ex.Message);
+            return new CommandResult(Utilities.ResultStatus.InternalServerError, ex.Message);
         }
 
 		// On success the result carries the licence inventory id, not the asset id.
 		var assignedLicenseResult = new CommandResult(request.LicenseInventoryId);
-		assignedLicenseResult.AddInfoMessage(message: string.Format(localizer["License {0} has been assigned to {1}."], licenseName, assetName));
+		assignedLicenseResult.AddInfoMessage(field: "", message: string.Format(localizer["License {0} has been assigned to {1}."], licenseName, assetName));
         return assignedLicenseResult;
 	}
 }

@@ -57,7 +57,7 @@ public class AssignLicenseToPersonCommandHandler : UpdateCommandHandler<AssignLi
 
         try
         {
-            var inventoryService = new InventoryLicensesService(_context, _serviceProvider);
+            var inventoryService = new InventoryLicensesService(_context, iss);
             await inventoryService.AssignLicenses(request);
         }
         catch (LicenseAssignmentLimitReachedException ex)
@@ -67,12 +67,12 @@ public class AssignLicenseToPersonCommandHandler : UpdateCommandHandler<AssignLi
         }
         catch (Exception ex)
         {
-            return new CommandResult(Utilities.ResultStatus.InternalError, ex.Message);
+            return new CommandResult(Utilities.ResultStatus.InternalServerError, ex.Message);
         }
 
         // On success the result carries the licence inventory id, not the person id.
         var assignedLicenseResult = new CommandResult(request.LicenseInventoryId);
-        assignedLicenseResult.AddInfoMessage(message: string.Format(localizer["License {0} has been assigned to {1}."], licenseName, personName));
+        assignedLicenseResult.AddInfoMessage(field: "", message: string.Format(localizer["License {0} has been assigned to {1}."], licenseName, personName));
         return assignedLicenseResult;
 	}
 }

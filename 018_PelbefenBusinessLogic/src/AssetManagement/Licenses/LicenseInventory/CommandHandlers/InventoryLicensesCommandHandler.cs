@@ -26,7 +26,7 @@ public class InventoryLicensesCommandHandler : CreateCommandHandler<InventoryLic
 
     public override async Task<ICommandResult> Handle(InventoryLicensesCommand request, CancellationToken cancellationToken)
     {
-        var inventoryService = new InventoryLicensesService(_context, _serviceProvider);
+        var inventoryService = new InventoryLicensesService(_context, serviceProvider);
         var result = await inventoryService.Inventory(request);
         // The service's return value is wrapped as is, so its shape sets what the caller receives.
         return new CommandResult(result);

@@ -25,7 +25,7 @@ public class RemoveLicenseInventoryCommandHandler : DeleteCommandHandler<RemoveL
 
     public override async Task<ICommandResult> Handle(RemoveLicenseInventoryCommand request, CancellationToken cancellationToken)
     {
-        var inventoryService = new InventoryLicensesService(_context, _serviceProvider);
+        var inventoryService = new InventoryLicensesService(_context, serviceProvider);
         // Exceptions from the service are not caught here, so they propagate to the caller.
         await inventoryService.Remove(request.Id);
 

@@ -3,7 +3,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Pelbefen.BusinessLogic.Common;
 using Pelbefen.BusinessLogic.Common.Commands;
 using Pelbefen.BusinessLogic.Common.Handlers;
-using Pelbefen.BusinessLogic.Common.Resources;
 using Pelbefen.BusinessLogic.Services.AssetManagement;
 using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.BusinessLogic.Services.CMDB.ConfigurationItems;
@@ -41,7 +40,7 @@ public class UpdateLicenseInventoryCommandHandler : UpdateCommandHandler<UpdateL
     {
         try
         {
-            var inventoryService = new InventoryLicensesService(_context, _serviceProvider);
+            var inventoryService = new InventoryLicensesService(_context, iss);
             await inventoryService.Edit(request, assetHistoryService);
         }
         catch (LicenseQuantityUpdatingException ex)
@@ -51,7 +50,7 @@ public class UpdateLicenseInventoryCommandHandler : UpdateCommandHandler<UpdateL
 		}
         catch (Exception ex)
         {
-			return new CommandResult(Utilities.ResultStatus.InternalError, ex.Message);
+			return new CommandResult(Utilities.ResultStatus.InternalServerError, ex.Message);
 		}
 
         return new CommandResult(request.Id);

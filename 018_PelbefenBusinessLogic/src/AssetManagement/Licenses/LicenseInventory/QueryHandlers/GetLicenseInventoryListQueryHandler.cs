@@ -3,10 +3,8 @@ using MediatR;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.Shared.Resources;
 using Pelbefen.Utilities;
 using Pelbefen.Web.DTO.CMDB.Licenses.LicenseInventory.Queries;
-using static Pelbefen.Shared.Utilities.CompareUtilities;
 using Pelbefen.Domain.Entities.Licenses;
 using Pelbefen.Shared;
 

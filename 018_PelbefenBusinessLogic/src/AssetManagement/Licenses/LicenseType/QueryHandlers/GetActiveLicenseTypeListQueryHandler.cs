@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Licenses.LicenseType.QueryHandl
 
         protected override IReadDAORepository<Domain.Entities.Licenses.LicenseType> GetReadDAORepository()
         {
-            return context.LicenseTypeRepository;
+            return _context.LicenseTypeRepository;
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Licenses.LicenseType.QueryHandl
         /// </summary>
         public override async Task<ICommandResult> Handle(GetActiveLicenseTypeListQuery request, CancellationToken cancellationToken)
         {
-            DataAccess.Core.Helpers.DataAccessResult<Domain.Entities.Licenses.LicenseType> licenseTypeList = await context.LicenseTypeRepository.GetActiveWithSelected(request.SelectedLicenseTypeId);
+            DataAccess.Core.Helpers.DataAccessResult<Domain.Entities.Licenses.LicenseType> licenseTypeList = await _context.LicenseTypeRepository.GetActiveWithSelected(request.SelectedLicenseTypeId);
             // Entities are mapped to LicenseTypeDto inside the result before it is returned.
             licenseTypeList.Convert<LicenseTypeDto>(x => mapper.Map<LicenseTypeDto>(x));
 

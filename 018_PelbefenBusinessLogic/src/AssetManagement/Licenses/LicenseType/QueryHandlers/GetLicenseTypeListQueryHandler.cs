@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Licenses.LicenseType.QueryHandl
         /// </summary>
         protected override IReadDAORepository<Domain.Entities.Licenses.LicenseType> GetReadDAORepository()
         {
-            return context.LicenseTypeRepository;
+            return _context.LicenseTypeRepository;
         }
     }
 }

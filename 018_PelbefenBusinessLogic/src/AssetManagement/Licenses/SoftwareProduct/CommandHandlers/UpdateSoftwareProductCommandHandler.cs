@@ -7,7 +7,6 @@ using Microsoft.Extensions.Localization;
 
 using Pelbefen.BusinessLogic.Common;
 using Pelbefen.BusinessLogic.Common.Commands;
-using Pelbefen.BusinessLogic.Common.Constants;
 using Pelbefen.BusinessLogic.Common.Handlers;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.DataAccess.Core.Repositories.Common;

@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.AssetManagement.Licenses.SoftwareProduct.QueryH
         /// </summary>
         protected override IReadDAORepository<Domain.Entities.Licenses.SoftwareProduct> GetReadDAORepository()
         {
-            return context.SoftwareProductRepository;
+            return _context.SoftwareProductRepository;
         }
     }
 }

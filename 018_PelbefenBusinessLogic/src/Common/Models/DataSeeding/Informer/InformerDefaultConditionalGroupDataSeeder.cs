@@ -209,7 +209,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                     // IssueCategoryDataAccessLevelParams, while the IssueCategory rule uses
                     // IssueWithCategoriesDataAccessLevelParams.
                     Name = AlCategory,
-                    AccessLevelType = DataAccessLevelType.IssueCategory,
+                    AccessLevelType = DataAccessLevelType.IssueCategoryDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new IssueWithCategoriesDataAccessLevelParams()
                     {
@@ -219,7 +219,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = AlCategoryDesc,
-                    AccessLevelType = DataAccessLevelType.Category,
+                    AccessLevelType = DataAccessLevelType.IssueCategoryDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new IssueCategoryDataAccessLevelParams()
                     {
@@ -229,7 +229,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = ReportAll,
-                    AccessLevelType = DataAccessLevelType.Issue,
+                    AccessLevelType = DataAccessLevelType.ReportsDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new ReportDataAccessLevelParams()
                     {
@@ -239,7 +239,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = KBAll,
-                    AccessLevelType = DataAccessLevelType.KnowledgeBase,
+                    AccessLevelType = DataAccessLevelType.KnowledgeBaseDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new KnowledgeBaseWithCategoriesDataAccessLevelParams()
                     {
@@ -249,7 +249,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = UGAll,
-                    AccessLevelType = DataAccessLevelType.UserGroup,
+                    AccessLevelType = DataAccessLevelType.UserGroupDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new UserGroupDataAccessLevelParams()
                     {
@@ -259,7 +259,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = CIAll,
-                    AccessLevelType = DataAccessLevelType.TypeOfConfItem,
+                    AccessLevelType = DataAccessLevelType.ConfigurationItemTypeDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new ConfigurationItemWithTypeDataAccessLevelParams()
                     {
@@ -269,7 +269,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = CIRelAll,
-                    AccessLevelType = DataAccessLevelType.TypeOfConfItemRel,
+                    AccessLevelType = DataAccessLevelType.ConfigurationItemRelationWithTypeDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new ConfigurationItemRelationWithTypeDataAccessLevelParams()
                     {
@@ -279,7 +279,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = AssetAll,
-                    AccessLevelType = DataAccessLevelType.TypeOfAsset,
+                    AccessLevelType = DataAccessLevelType.AssetTypeDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new AssetWithTypeDataAccessLevelParams()
                     {
@@ -289,7 +289,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = ICTemlpAll,
-                    AccessLevelType = DataAccessLevelType.IssueCommentTemplate,
+                    AccessLevelType = DataAccessLevelType.IssueCommentTemplateDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new IssueCommentTemplateDataAccessLevelParams()
                     {
@@ -299,7 +299,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = DocAll,
-                    AccessLevelType = DataAccessLevelType.TypeOfDocument,
+                    AccessLevelType = DataAccessLevelType.DocumentTypeDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new DocumentWithTypeDataAccessLevelParams()
                     {
@@ -309,7 +309,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = DocTypeAll,
-                    AccessLevelType = DataAccessLevelType.DocumentType,
+                    AccessLevelType = DataAccessLevelType.DocumentTypeDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new DocumentTypeDataAccessLevelParams()
                     {
@@ -319,7 +319,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = OrgTypeAll,
-                    AccessLevelType = DataAccessLevelType.OrganizationType,
+                    AccessLevelType = DataAccessLevelType.OrganizationTypeDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new OrganizationTypeDataAccessLevelParams()
                     {
@@ -345,7 +345,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                     // All four role flags go into one rule, so a ticket matching any one of the
                     // roles the params type combines falls under this group's full access.
                     Name = userAsAuthorAndReporterDesc,
-                    AccessLevelType = DataAccessLevelType.Ticket,
+                    AccessLevelType = DataAccessLevelType.IssueWithUserDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new IssueWithUserDataAccessLevel()
                     {
@@ -377,7 +377,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                     // ticket rule. A user who is both observer and author of a ticket is covered
                     // by both groups.
                     Name = byObserver,
-                    AccessLevelType = DataAccessLevelType.Ticket,
+                    AccessLevelType = DataAccessLevelType.IssueWithUserDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new IssueWithUserDataAccessLevel()
                     {
@@ -388,7 +388,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = AlCategoryDesc2,
-                    AccessLevelType = DataAccessLevelType.Category,
+                    AccessLevelType = DataAccessLevelType.IssueCategoryDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new IssueCategoryDataAccessLevelParams()
                     {
@@ -398,7 +398,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = KBAll2,
-                    AccessLevelType = DataAccessLevelType.KnowledgeBase,
+                    AccessLevelType = DataAccessLevelType.KnowledgeBaseDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new KnowledgeBaseWithCategoriesDataAccessLevelParams()
                     {
@@ -408,7 +408,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = UGAll2,
-                    AccessLevelType = DataAccessLevelType.UserGroup,
+                    AccessLevelType = DataAccessLevelType.UserGroupDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new UserGroupDataAccessLevelParams()
                     {
@@ -418,7 +418,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = CIRelDesc,
-                    AccessLevelType = DataAccessLevelType.TypeOfConfItemRel,
+                    AccessLevelType = DataAccessLevelType.ConfigurationItemRelationWithTypeDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new ConfigurationItemRelationWithUserDataAccessLevelParams()
                     {
@@ -428,7 +428,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = DocDesc,
-                    AccessLevelType = DataAccessLevelType.DocumentWithUser,
+                    AccessLevelType = DataAccessLevelType.DocumentWithUserDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new DocumentWithUserDataAccessLevelParams()
                     {
@@ -438,7 +438,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = DocTypeAllDesc,
-                    AccessLevelType = DataAccessLevelType.DocumentType,
+                    AccessLevelType = DataAccessLevelType.DocumentTypeDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new DocumentTypeDataAccessLevelParams()
                     {
@@ -448,7 +448,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
                 new UserConditionalDataAccessLevel()
                 {
                     Name = OrgTypeAllDesc,
-                    AccessLevelType = DataAccessLevelType.OrganizationType,
+                    AccessLevelType = DataAccessLevelType.OrganizationTypeDataAccessLevel,
                     AccessDenied = string.Empty,
                     AccessGranted = JsonConvert.SerializeObject(new OrganizationTypeDataAccessLevelParams()
                     {

@@ -1,6 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.Fragments;
 using Pelbefen.Domain.Entities.Permissions;
 using Pelbefen.Domain.Entities.Roles;
 using Pelbefen.Domain.Entities.Users;

@@ -1,3 +1,4 @@
+using Pelbefen.Web.DTO.AgentsInventory.HardwareScans;
 using Microsoft.Extensions.Logging;
 
 using Newtonsoft.Json;
@@ -87,11 +88,11 @@ public class ScanHardwareDatabasePusherService
                         logger.LogError(exception.ToString());
                     }
                 }
-                await host.ReportWorkStatus(WorkScheduleStatus.Done, null);
+                await host.ReportWorkStatus(WorkScheduleStatus.Success, null);
             }
             catch (OperationCanceledException)
             {
-                await host.ReportWorkStatus(WorkScheduleStatus.Canceled, null);
+                await host.ReportWorkStatus(WorkScheduleStatus.Cancelled, null);
                 return;
             }
             catch (Exception exception)
@@ -99,7 +100,7 @@ public class ScanHardwareDatabasePusherService
                 logger.LogError(exception, "ScanHardwareDatabasePusherService service crashed!");
                 host.SetState(HostedServiceState.Crashed, exception.ToString());
 
-                await host.TryReportWorkStatus(WorkScheduleStatus.Error, exception.ToString());
+                await host.TryReportWorkStatus(WorkScheduleStatus.Failed, exception.ToString());
                 throw;
             }
         }

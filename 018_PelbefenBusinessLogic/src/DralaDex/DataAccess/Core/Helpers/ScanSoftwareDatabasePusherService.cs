@@ -1,3 +1,4 @@
+using Path = System.IO.Path;
 using Newtonsoft.Json;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Web.DTO.AgentsInventory.Commands;
@@ -97,7 +98,7 @@ namespace DralaDex.DataAccess.Core.Helpers
 						}
 					}
 
-					await host.ReportWorkStatus(WorkScheduleStatus.SuccessfullyFinished);
+					await host.ReportWorkStatus(WorkScheduleStatus.Success);
 				}
 				catch (OperationCanceledException ex)
 				{
@@ -107,8 +108,8 @@ namespace DralaDex.DataAccess.Core.Helpers
 				catch (Exception ex)
 				{
 					logger.LogError(ex, $"ScanSoftwareDatabasePusherService service crashed!");
-					host.SetState(HostedServiceState.CRITICAL, ex.ToString());
-					await host.TryReportWorkStatus(WorkScheduleStatus.Crashed, ex.ToString());
+					host.SetState(HostedServiceState.Crashed, ex.ToString());
+					await host.TryReportWorkStatus(WorkScheduleStatus.Failed, ex.ToString());
 					throw;
 				}
 			}

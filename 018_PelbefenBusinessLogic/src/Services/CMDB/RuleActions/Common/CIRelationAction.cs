@@ -1,6 +1,5 @@
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.Domain.Entities.CMDB.Enums;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.Translations;
 using System.Text.RegularExpressions;

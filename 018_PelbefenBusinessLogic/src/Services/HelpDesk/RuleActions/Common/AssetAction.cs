@@ -1,14 +1,9 @@
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.PlaceholderReplacers;
-using Pelbefen.BusinessLogic.ViewModels.CMDB.Assets;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Entities.Models.AssetManagement.Assets;
-using Pelbefen.DataAccess.Entities.Models.AssetManagement.Assets.AssetTypes;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.CMDB.Attributes.AttributeValues;
 using Pelbefen.Domain.Entities.Core;
 using Pelbefen.Utilities.DataQueries;
-using Telerik.DataSource;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 
@@ -69,7 +64,7 @@ public abstract class AssetAction
         var assets = (await context.AssetRepository.GetAllAsync(selectedAssetIds, query)).Data;
         // System attributes (those with a SystemAttributeCode) are left out, so only custom asset
         // attributes are offered to the replacer.
-        var attrDefDatas = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)AttribureType.Asset, (int)Status.Active, new DataQuery())).Data;
+        var attrDefDatas = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)Pelbefen.Shared.Common.MHModule.CMDB, (int)Pelbefen.Shared.Common.BusinessObjectType.Asset, new DataQuery())).Data;
         List<AttributeDefinition> attrDefs = attrDefDatas.Where(x => x.SystemAttributeCode == null).ToList();
         
         List<Contact> managedByEmails = new List<Contact>();

@@ -8,6 +8,8 @@ using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
 using System.Text.RegularExpressions;
+using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
+using Pelbefen.Utilities.Extensions;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 
@@ -97,7 +99,7 @@ public abstract class DocumentAction {
         var documents = (await context.DocumentRepository.GetAllAsync(selectedDocumentIds, getDataQuery)).Data;
         // Only customer-defined document attributes without a SystemAttributeCode become text
         // placeholders.
-        var attributes = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)AttributeObjectType.Document, (int)AttributeType.CustomerDefined, new DataQuery())).Data.Where(x => !x.SystemAttributeCode.HasValue).ToList();
+        var attributes = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)Pelbefen.Shared.Common.MHModule.DocumentManagement, (int)Pelbefen.Shared.Common.BusinessObjectType.Document, new DataQuery())).Data.Where(x => !x.SystemAttributeCode.HasValue).ToList();
 
         // Related assets are loaded only when an asset placeholder is present in To. This costs
         // one query per document.
@@ -265,7 +267,7 @@ public abstract class DocumentAction {
                 else if (value.Attribute.ControlType == AttributeControlType.Time) {
                     result = result.Replace("{" + value.Attribute.Name + "}", value.DateTimeValue?.ToString("HH:mm") ?? "");
                 }
-                else if (value.Attribute.DataType == AttributeDataType.Options) {
+                else if (value.Attribute.DataType == AttributeDataType.DictionaryValue) {
                     result = result.Replace("{" + value.Attribute.Name + "}", await GetDictionaryValue(value.Attribute.DictionaryDefinitionId, value.DictionaryValueId));
                 }
                 else {
@@ -340,7 +342,7 @@ public abstract class DocumentAction {
 
         // Definitions are reloaded here without the SystemAttributeCode filter used for text
         // placeholders.
-        var docAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)AttributeObjectType.Document, (int)AttributeType.CustomerDefined, new DataQuery())).Data;
+        var docAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)Pelbefen.Shared.Common.MHModule.DocumentManagement, (int)Pelbefen.Shared.Common.BusinessObjectType.Document, new DataQuery())).Data;
 
         foreach (var value in await context.DocumentRepository.GetDocumentAttributeValues(documentId) ?? new List<Domain.Entities.Core.Documents.DocumentAttributeValue>()) {
             var docAtt = docAttributes.Where(x => x.Id == value.AttributeId).FirstOrDefault();

@@ -3,7 +3,6 @@ using iText.Kernel.Font;
 using iText.Kernel.Pdf;
 using iText.Layout;
 using iText.Layout.Element;
-using iText.Layout.Font;
 using iText.Layout.Properties;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
@@ -12,6 +11,7 @@ using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.HelpDesk;
 using Pelbefen.Utilities.Extensions;
+using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 
@@ -92,7 +92,7 @@ public abstract class ELRENOSendReportBaseAction : IRuleAction<string>
             ActionCode = ruleAction.ActionCode,
             Name = ruleAction.Name,
             Module = ruleAction.Module,
-            Status = RuleActionStatus.Waiting,
+            Status = (int)ActionExecutionStatusEnum.Scheduled,
             WithResult = withResult.HasValue ? withResult.Value : ruleAction.WithResult,
             RepeatInErrorCase = ruleAction.RepeatInErrorCase,
             CreatedDate = DateTime.UtcNow

@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using System.Threading.Tasks;
 using System.Linq;
 using Pelbefen.BusinessLogic.Extensions.Services;
+using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
 {
@@ -38,7 +39,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
         /// Builds the JSON request sent to the service; called when the action is queued, so it
         /// must work without DoActionWithResultAsync having run.
         /// </summary>
-        public abstract Task<string> GetRequestBody();
+        public virtual Task<string> GetRequestBody() => Task.FromResult(_params.RequestBody);
 
         /// <summary>
         /// Persists the action so it is delivered later instead of sent now. Throws a
@@ -55,7 +56,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                 ActionCode = actionDefinition.ActionCode,
                 Name = actionDefinition.Name,
                 Module = actionDefinition.Module,
-                Status = RuleActionQueueStatus.NotProcessed,
+                Status = (int)ActionExecutionStatusEnum.Scheduled,
                 WithResult = actionDefinition.WithResult,
                 RepeatInErrorCase = actionDefinition.RepeatInErrorCase,
                 CreatedDate = DateTime.UtcNow,

@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Collections.Concurrent;
 using System.Net.Http.Json;
 using System.Text.Json.Serialization;
-using static Pelbefen.Utilities.Extensions.Nullable;
 using Newtonsoft.Json;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
@@ -314,19 +313,19 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                     // list block is expanded once per configuration item id.
                     return await ListTemplateRenderer.RenderListTemplateAsync(
                         text: res,
-                        lable: prefix + typeName + ".All",
-                        actions: configurationItemIds,
+                        sectionName: prefix + typeName + ".All",
+                        items: configurationItemIds,
 
-                        replaceInnerPatternHandler: async (pattern, persId, i) =>
+                        renderItemAsync: async (pattern, persId, i) =>
                         {
                             // Inside the list pattern, the ".All.Id" and ".All.Name" tokens refer
                             // to the current item, not the whole list.
                             return
                                 pattern
-                                .Replace(prefix + "{" + typeName + ".All.Id}", persId?.ToString() ?? string.Empty)
+                                .Replace(prefix + "{" + typeName + ".All.Id}", persId.ToString())
                                 .ReplacePlaceholderIfContains(prefix + "{" + typeName + ".All.Name}", () => this.context.IssueRepository.GetConfigurationItemName(persId));
                         },
-                        finalizeAsyncHandler: (t) => Task.FromResult(t)
+                        renderWithoutSectionAsync: (t) => Task.FromResult(t)
                     );
                 }
 
@@ -373,14 +372,14 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                 if (res.Contains(prefix + dynamicPerson.Value + ".All"))
                     res = await ListTemplateRenderer.RenderListTemplateAsync(
                             text: res,
-                            lable: prefix + dynamicPerson.Value + ".All",
-                            actions: persons,
+                            sectionName: prefix + dynamicPerson.Value + ".All",
+                            items: persons,
 
-                            replaceInnerPatternHandler: async (pattern, persId, i) =>
+                            renderItemAsync: async (pattern, persId, i) =>
                             {
                                 return await personReplacer.Replace(prefix + "{" + dynamicPerson.Value + ".", pattern, persId);
                             },
-                            finalizeAsyncHandler: (t) => Task.FromResult(t)
+                            renderWithoutSectionAsync: (t) => Task.FromResult(t)
                         );
             }
 

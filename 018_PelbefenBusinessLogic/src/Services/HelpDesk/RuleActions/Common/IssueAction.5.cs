@@ -7,8 +7,6 @@ using Microsoft.Extensions.Configuration;
 using Pelbefen.BusinessLogic.Services.CMDB;
 using Pelbefen.DataAccess.Core;
 using Pelbefen.DataAccess.Core.Repositories;
-using Pelbefen.Domain.Entities.HelpDdesk.Workflow;
-using Pelbefen.UnitOfWork.Core;
 
 using AutoMapper;
 
@@ -16,15 +14,11 @@ using Newtonsoft.Json;
 
 using Pelbefen.BusinessLogic.Services.Settings;
 using Pelbefen.DataAccess.Core.Helpers;
-using Pelbefen.DataAccess.Entities.Repositories;
 using Pelbefen.Domain.Entities;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.ExternalCommunication.MicrosoftGraph.Providers;
-using Pelbefen.ExternalCommunication.MicrosoftGraph.Services;
-using Pelbefen.ExternalCommunication.Services;
 using Pelbefen.Shared;
 using Pelbefen.Utilities.Extensions;
 using Pelbefen.Web.DTO;
@@ -32,17 +26,9 @@ using Pelbefen.Web.DTO;
 using System.Text.RegularExpressions;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemTypeAssociation;
-using Pelbefen.Web.DTO.CMDB.ConfigurationItemType;
 using Pelbefen.Web.DTO.HelpDesk;
-using Pelbefen.Web.DTO.HelpDesk.WorkflowStageAction;
 
-using Pelbefen.Web.DTO.HelpDesk.Approval;
-using Pelbefen.Web.DTO.HelpDesk.IssueStage;
-using Pelbefen.Web.DTO.HelpDesk.Task;
 using AttributeDisplayValueDto = Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeDisplayValueDto;
-using ConfigurationItemRelationIssueDto = Pelbefen.Web.DTO.CMDB.ConfigurationItem.ConfigurationItemRelationIssueDto;
-using ConfigurationItemTypeDto = Pelbefen.Web.DTO.CMDB.ConfigurationItemType.ConfigurationItemTypeDto;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
 {
@@ -303,7 +289,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                     {
                         result = result.Replace("{" + valueDto.Attribute.Name + "}", valueDto.DateTimeValue.ToDisplayTime());
                     }
-                    else if (valueDto.Attribute.DataType == AttributeDataType.Dictionary)
+                    else if (valueDto.Attribute.DataType == AttributeDataType.DictionaryValue)
                     {
                         List<string> values = new List<string>();
                         List<string> valuesExternalKeys = new List<string>();

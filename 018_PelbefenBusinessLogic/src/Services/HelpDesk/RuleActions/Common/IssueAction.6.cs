@@ -1,15 +1,8 @@
 using Microsoft.ApplicationInsights;
 using Newtonsoft.Json;
-using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.ActionPaceholders;
-using Pelbefen.DataAccess.Core.DAOContext;
 using Pelbefen.DataAccess.Core.Repositories;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.Logging;
-using Pelbefen.Domain.Enums;
-using Pelbefen.Shared.Attributes;
-using Pelbefen.Shared.Services.MessageServices.GMail;
-using Pelbefen.Shared.Services.MessageServices.Products.MSGraphMail;
 using System.Web;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common

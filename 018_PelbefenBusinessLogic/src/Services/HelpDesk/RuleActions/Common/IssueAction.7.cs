@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Pelbefen.Utilities.Extensions;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
 {

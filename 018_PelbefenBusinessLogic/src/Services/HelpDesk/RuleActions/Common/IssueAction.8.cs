@@ -79,7 +79,7 @@ public partial class IssueAction
     {
         // If a Person/user is set as the reporter of the issue then use its mobile phone number.
         Guid? reporterId = await context.IssueRepository.GetIssueReporterId(issueId);
-        if (reporterId is not null) return (await GetMobilePhoneNumbers(new() { reporterId.Value })).FirstOrDefault();
+        if (reporterId is not null) return (await GetMobilePhoneNumbers(new List<Guid>() { reporterId.Value })).FirstOrDefault();
 
         return string.Empty;
     }

@@ -4,23 +4,16 @@ using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Http;
 using MimeKit;
 using Newtonsoft.Json;
-using Pelbefen.Database.DTO;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Enums;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.PlaceholderReplacers;
-using Pelbefen.DevicesDiscovery.Domain.Models;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Helpdesk;
 using Pelbefen.Shared.Helpdesk.IssueActionParams;
-using Pelbefen.Shared.Models.Common;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.Extensions;
-using Pelbefen.Utilities.MsGraph.Models;
-using Pelbefen.Web.DTO.Common.Models.Helpdesk;
-using Pelbefen.Web.DTO.Data.Models;
-using static Pelbefen.DataAccess.Core.Repositories.IssueCommentDAORepository;
+using Path = System.IO.Path;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common;
 
@@ -67,12 +60,12 @@ public partial class IssueAction {
         // does not break them.
         modifiedText = modifiedText.Replace("{IssueQuestionnaireUrl}", issueUrl + "&openQuestionnaire=true");
         modifiedText = modifiedText.Replace("{IssueWorkflowFormUrl}", issueUrl + $"&openWorkflowForm=true");
-        modifiedText = modifiedText.Replace("{IssueResumeActionUrl}", issueUrl + $"&issueAction={(int)IssueActionType.Resume}");
+        modifiedText = modifiedText.Replace("{IssueResumeActionUrl}", issueUrl + $"&issueAction={(int)EventType.ResumedIssue}");
 
         // Issue action links with number placeholders
         modifiedText = ReplaceIssueActionLinkWithNumber(modifiedText, "IssueQuestionnaireLink", issueUrl + "&openQuestionnaire=true");
         modifiedText = ReplaceIssueActionLinkWithNumber(modifiedText, "IssueWorkflowFormLink", issueUrl + "&openWorkflowForm=true");
-        modifiedText = ReplaceIssueActionLinkWithNumber(modifiedText, "IssueResumeActionLink", issueUrl + $"&issueAction={(int)IssueActionType.Resume}");
+        modifiedText = ReplaceIssueActionLinkWithNumber(modifiedText, "IssueResumeActionLink", issueUrl + $"&issueAction={(int)EventType.ResumedIssue}");
 
         // --- Approval token data ---
         if (modifiedText.Contains("{IssueApprovals.LastAdded.AnonymousApprovalUrl}") ||
@@ -112,8 +105,8 @@ public partial class IssueAction {
             // form for that approval.
             var issueActionParams = $"&issueActionParams={JsonConvert.SerializeObject(new IssueApprovalIdToOpenParam(approvalId))}";
 
-            var approvalFormUrl = $"{issueUrl}&issueAction={(int)IssueActionType.Approve}{issueActionParams}";
-            var rejectFormUrl = $"{issueUrl}&issueAction={(int)IssueActionType.Reject}{issueActionParams}";
+            var approvalFormUrl = $"{issueUrl}&issueAction={(int)EventType.ApproveIssue}{issueActionParams}";
+            var rejectFormUrl = $"{issueUrl}&issueAction={(int)EventType.RejectIssue}{issueActionParams}";
 
             modifiedText = modifiedText.Replace("{IssueApprovals.LastAdded.ApprovalFormUrl}", approvalFormUrl);
             modifiedText = modifiedText.Replace("{IssueApprovals.LastAdded.RejectFormUrl}", rejectFormUrl);

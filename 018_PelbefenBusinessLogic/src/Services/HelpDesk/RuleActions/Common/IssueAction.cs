@@ -1,91 +1,32 @@
 using Microsoft.Extensions.Localization;
 using MediatR;
 using Pelbefen.BusinessLogic.Common.Services;
-using Pelbefen.BusinessLogic.Managers;
-using Pelbefen.BusinessLogic.Models;
-using Pelbefen.BusinessLogic.Notifications;
-using Pelbefen.BusinessLogic.Services.BackgroundJobs.Common;
 using Pelbefen.BusinessLogic.Services.CMDB;
-using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.ContactResolvers;
 using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.PlaceholderReplacers;
-using Pelbefen.BusinessLogic.Services.Notifications;
 using Pelbefen.DataAccess.Core.Context;
-using Pelbefen.DataAccess.Core.DTOs.Common;
-using Pelbefen.DataAccess.Core.DTOs.Filesystem;
-using Pelbefen.DataAccess.Core.DTOs.HelpDesk.IssueAssets;
-using Pelbefen.DataAccess.Core.DTOs.HelpDesk.Reports;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
-using Pelbefen.DataAccess.Core.ResponseExceptions;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.CMDB;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.Domain.Entities.CMDB.Attributes.ValueAttributes;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Configurations;
-using Pelbefen.Domain.Entities.CustomizedFields.Common;
-using Pelbefen.Domain.Entities.DevicesDiscovery;
-using Pelbefen.Domain.Entities.Employees;
-using Pelbefen.Domain.Entities.ExternalAPI.Azure;
-using Pelbefen.Domain.Entities.ExternalAPI.Email;
-using Pelbefen.Domain.Entities.ExternalAPI.Jira;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.HelpDesk.Definitions;
-using Pelbefen.Domain.Entities.HelpDesk.Reports;
-using Pelbefen.Domain.Entities.KnowledgeBase;
-using Pelbefen.Domain.Entities.Organization.Organizations;
-using Pelbefen.Domain.Entities.Persons;
-using Pelbefen.Domain.Entities.ScriptEditor;
 using Pelbefen.Domain.Entities.Translations;
-using Pelbefen.ExternalCommunication.Email;
-using Pelbefen.ExternalCommunication.Email.Models;
-using Pelbefen.ExternalCommunication.Jira;
-using Pelbefen.ExternalCommunication.Jira.Models;
-using Pelbefen.ExternalCommunication.Jira.Models.Payloads.Issue.Request;
-using Pelbefen.ExternalCommunication.Jira.Models.Payloads.Issue.Response;
-using Pelbefen.ExternalCommunication.Jira.Models.Payloads.Transistion.Response;
-using Pelbefen.ExternalCommunication.Jira.Models.Payloads.User.Request;
-using Pelbefen.ExternalCommunication.Jira.Models.Payloads.User.Response;
-using Pelbefen.ExternalCommunication.Microsoft;
-using Pelbefen.Rules.Notifications;
 using Pelbefen.Shared;
-using Pelbefen.Shared.CMDB;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.CustomizedFields;
-using Pelbefen.Shared.ExternalAPI.Jira;
-using Pelbefen.Shared.HelpDesk;
-using Pelbefen.Shared.HelpDesk.EvaluationSources;
-using Pelbefen.Shared.HelpDesk.Extensions;
 using Pelbefen.Shared.Organization;
-using Pelbefen.Shared.Persons;
-using Pelbefen.Shared.TranslationPlaceholders;
-using Pelbefen.Shared.Translations;
 using Pelbefen.Web.DTO.CMDB;
 using Pelbefen.Web.DTO.Common;
-using Pelbefen.Web.DTO.CustomizedFields;
-using Pelbefen.Web.DTO.Employees;
-using Pelbefen.Web.DTO.HelpDdesk;
 using Pelbefen.Web.DTO.HelpDesk;
-using Pelbefen.Web.DTO.HelpDesk.DVI;
 using Pelbefen.Web.DTO.HelpDesk.KnowledgeBase;
-using Pelbefen.Web.DTO.ProgressTracking;
-using Pelbefen.Web.DTO.Shared.CMDB;
-using Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.ContactResolvers.Models;
-using Pelbefen.Shared.HelpDesk.RuleActions;
-using Pelbefen.Shared.PortalMessages;
 using Pelbefen.Utilities.DataQueries;
-using Pelbefen.Web.DTO.HelpDesk.CustomizedFields;
-using Pelbefen.Web.DTO.MarketPlace;
-using Pelbefen.Web.DTO.SLA;
-using Pelbefen.Web.DTO.Technical;
-using Pelbefen.Web.DTO.Versions;
 using System.Linq.Dynamic.Core;
 using System.Security.Principal;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
-using Pelbefen.Shared.TranslationPlaceholders.PelbefenRules;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
 {
@@ -141,7 +82,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                 ActionCode = ruleActionDefinition.ActionCode,
                 Name = ruleActionDefinition.Name,
                 Module = ruleActionDefinition.Module,
-                Status = RuleActionQueueState.Pending,
+                Status = (int)ActionExecutionStatusEnum.Scheduled,
                 WithResult = withResult ?? ruleActionDefinition.WithResult,
                 RepeatInErrorCase = ruleActionDefinition.RepeatInErrorCase,
                 CreatedDate = DateTime.UtcNow,
@@ -169,7 +110,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common
                 ActionCode = actionCode,
                 Name = "-",
                 Module = module,
-                Status = RuleActionQueueState.Pending,
+                Status = (int)ActionExecutionStatusEnum.Scheduled,
                 WithResult = withResult,
                 RepeatInErrorCase = repeatInErrorCase,
                 CreatedDate = DateTime.UtcNow,

@@ -9,6 +9,7 @@ using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Shared.Common;
 using Pelbefen.BusinessLogic.Services.CMDB;
+using Pelbefen.Domain.Entities.CMDB.Attributes;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common {
     /// <summary>
@@ -126,7 +127,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common {
             // Rules run only when the commit actually wrote rows; a stub carrying just the Id is
             // passed as the event subject.
             if(await context.CommitAsync() != 0) {
-                await new RulesInvoker(EventType.CIRelationCreationAction, new CIRelation() { Id = ciRelation.Id }, context, serviceProvider).Invoke();
+                await new RulesInvoker(EventType.AddedNewCIRelation, new CIRelation() { Id = ciRelation.Id }, context, serviceProvider).Invoke();
             }
 
             // Permission inheritance runs after the commit so the new relation is already stored

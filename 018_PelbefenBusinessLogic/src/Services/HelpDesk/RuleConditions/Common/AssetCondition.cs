@@ -1,18 +1,10 @@
-using Pelbefen.BusinessLogic.Services.HelpDesk.Models;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Domain.Entities.AssetManagement.Attributes;
-using Pelbefen.Domain.Entities.AssetManagement.Relations;
-using Pelbefen.Domain.Entities.AssetManagement.Types;
-using Pelbefen.Domain.Entities.AssetManagement.Types.Common;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core.Documents;
-using Pelbefen.Domain.Entities.CustomModel.Attributes;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.Notifications;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.Domain.EventSourcing;
 using System.Linq;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common
@@ -22,13 +14,13 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common
     /// </summary>
     public abstract class AssetCondition : SubjectCondition
     {
-        public abstract IQueryable<AssetEF> GetDataQueryOnTrue(IQueryable<AssetEF> q);
+        public virtual IQueryable<AssetEF> GetDataQueryOnTrue(IQueryable<AssetEF> q) { var ids = SubjectIdsWithResult(q.Select(x => x.Id).ToList(), id => new Asset { Id = id }, true); return q.Where(x => ids.Contains(x.Id)); }
 
 		/// <summary>
 		/// The complement of GetDataQueryOnTrue, applied when the condition is expected to be
 		/// false.
 		/// </summary>
-		public abstract IQueryable<AssetEF> GetDataQueryOnFalse(IQueryable<AssetEF> q);
+		public virtual IQueryable<AssetEF> GetDataQueryOnFalse(IQueryable<AssetEF> q) { var ids = SubjectIdsWithResult(q.Select(x => x.Id).ToList(), id => new Asset { Id = id }, false); return q.Where(x => ids.Contains(x.Id)); }
 
 		/// <summary>
 		/// Null if the subject is not an Asset.

@@ -1,20 +1,12 @@
-using Pelbefen.BusinessLogic.Services.HelpDesk.Models;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Domain.Entities.AssetManagement.Attributes;
-using Pelbefen.Domain.Entities.AssetManagement.Relations;
-using Pelbefen.Domain.Entities.AssetManagement.Types;
-using Pelbefen.Domain.Entities.AssetManagement.Types.Common;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core.Documents;
-using Pelbefen.Domain.Entities.CustomModel.Attributes;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.Notifications;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.Domain.EventSourcing;
 using System.Linq;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common

@@ -1,18 +1,10 @@
-using Pelbefen.BusinessLogic.Services.HelpDesk.Models;
 using Pelbefen.DataAccess.Entities.Models;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Domain.Entities.AssetManagement.Attributes;
-using Pelbefen.Domain.Entities.AssetManagement.Relations;
-using Pelbefen.Domain.Entities.AssetManagement.Types;
-using Pelbefen.Domain.Entities.AssetManagement.Types.Common;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core.Documents;
-using Pelbefen.Domain.Entities.CustomModel.Attributes;
 using Pelbefen.Domain.Entities.HelpDdesk;
-using Pelbefen.Domain.Entities.Notifications;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.Domain.EventSourcing;
 using System.Linq;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common
@@ -22,9 +14,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common
     /// </summary>
     public abstract class IssueCondition : SubjectCondition
     {
-        public abstract IQueryable<IssueEF> GetDataQueryOnTrue(IQueryable<IssueEF> q);
+        public virtual IQueryable<IssueEF> GetDataQueryOnTrue(IQueryable<IssueEF> q) { var ids = SubjectIdsWithResult(q.Select(x => x.Id).ToList(), id => new Issue { Id = id }, true); return q.Where(x => ids.Contains(x.Id)); }
 
-		public abstract IQueryable<IssueEF> GetDataQueryOnFalse(IQueryable<IssueEF> q);
+		public virtual IQueryable<IssueEF> GetDataQueryOnFalse(IQueryable<IssueEF> q) { var ids = SubjectIdsWithResult(q.Select(x => x.Id).ToList(), id => new Issue { Id = id }, false); return q.Where(x => ids.Contains(x.Id)); }
 
 		/// <summary>
 		/// Null only when no issue was passed, since the constructor accepts only Issue.

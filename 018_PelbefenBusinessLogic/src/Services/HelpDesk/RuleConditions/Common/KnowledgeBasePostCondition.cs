@@ -1,22 +1,13 @@
-using Pelbefen.BusinessLogic.Services.HelpDesk.Models;
 using Pelbefen.DataAccess.Entities.Models;
-using Pelbefen.DataAccess.Entities.Models.ServiceDesk;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
-using Pelbefen.Domain.Entities.AssetManagement.Attributes;
-using Pelbefen.Domain.Entities.AssetManagement.Relations;
-using Pelbefen.Domain.Entities.AssetManagement.Types;
-using Pelbefen.Domain.Entities.AssetManagement.Types.Common;
 using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Domain.Entities.Core.Documents;
-using Pelbefen.Domain.Entities.CustomModel.Attributes;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
-using Pelbefen.Domain.Entities.Notifications;
 using Pelbefen.Domain.Entities.Organizations;
 using Pelbefen.Domain.Entities.Users;
-using Pelbefen.Domain.EventSourcing;
 using System.Linq;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common
@@ -27,9 +18,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Common
     /// </summary>
     public abstract class KnowledgeBasePostCondition : SubjectCondition
     {
-        public abstract IQueryable<KnowledgeBasePostEF> GetDataQueryOnTrue(IQueryable<KnowledgeBasePostEF> q);
+        public virtual IQueryable<KnowledgeBasePostEF> GetDataQueryOnTrue(IQueryable<KnowledgeBasePostEF> q) { var ids = SubjectIdsWithResult(q.Select(x => x.Id).ToList(), id => new Pelbefen.Domain.Entities.HelpDesk.KnowledgeBasePost { Id = id }, true); return q.Where(x => ids.Contains(x.Id)); }
 
-		public abstract IQueryable<KnowledgeBasePostEF> GetDataQueryOnFalse(IQueryable<KnowledgeBasePostEF> q);
+		public virtual IQueryable<KnowledgeBasePostEF> GetDataQueryOnFalse(IQueryable<KnowledgeBasePostEF> q) { var ids = SubjectIdsWithResult(q.Select(x => x.Id).ToList(), id => new Pelbefen.Domain.Entities.HelpDesk.KnowledgeBasePost { Id = id }, false); return q.Where(x => ids.Contains(x.Id)); }
 
 		/// <summary>
 		/// Null if no post was supplied. The constructor type stops other subjects.

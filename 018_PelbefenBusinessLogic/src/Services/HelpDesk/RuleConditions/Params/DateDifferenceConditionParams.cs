@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
-using Pelbefen.DataAccess.Core.Repositories.CMDB;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleConditions.Params
 {

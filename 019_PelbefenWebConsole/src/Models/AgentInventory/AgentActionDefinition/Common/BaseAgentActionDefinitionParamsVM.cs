@@ -3,8 +3,6 @@ using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
-using Pelbefen.Web.Console.Models.Application;
-using Pelbefen.Web.Console.Models.CustomListItemApplicationDefinition;
 using Pelbefen.Web.Console.Models.Settings.DirectoryDefinition;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -9,7 +9,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Param
     /// </summary>
     public class AgentActionTypeCloseWindowsProcessParamsVM : BaseAgentActionDefinitionParamsVM
     {
-        public override AgentActionType ActionType => AgentActionType.Scps;
+        public override AgentActionType ActionType => AgentActionType.CloseWindowsProcess;
         [Required(ErrorMessage = "Process name is required!")]
         [Display(Name = "Process name")]
         public string ProcessName { get; set; }

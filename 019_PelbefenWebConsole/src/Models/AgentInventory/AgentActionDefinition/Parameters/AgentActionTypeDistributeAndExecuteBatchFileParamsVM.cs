@@ -17,7 +17,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Param
     /// </summary>
     public class AgentActionTypeDistributeAndExecuteBatchFileParamsVM : BaseAgentActionDefinitionParamsVM, IHorizonEditorVM, IFileUploadVM
     {
-        public override AgentActionType ActionType => AgentActionType.Bat;
+        public override AgentActionType ActionType => AgentActionType.DistributeAndExecuteBatchFile;
         /// <summary>
         /// Upload and editor state is for the page only and stays out of the stored JSON.
         /// </summary>

@@ -14,7 +14,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Param
     /// </summary>
     public class AgentActionTypeDistributeAndExecuteExecutableFileParamsVM : BaseAgentActionDefinitionParamsVM
     {
-        public override AgentActionType ActionType => AgentActionType.Exe;
+        public override AgentActionType ActionType => AgentActionType.DistributeAndExecuteExecutableFile;
         [JsonIgnore]
         public SelectAttachmentsVM FileUpload { get; set; }
         [Display(Name = "File *.EXE")]

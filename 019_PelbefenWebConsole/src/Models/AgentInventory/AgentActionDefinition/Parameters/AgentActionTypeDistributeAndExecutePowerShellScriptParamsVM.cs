@@ -16,7 +16,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Param
     /// </summary>
     public class AgentActionTypeDistributeAndExecutePowerShellScriptParamsVM : BaseAgentActionDefinitionParamsVM, IHorizonEditorVM, IFileUploadVM
     {
-        public override AgentActionType ActionType => AgentActionType.Ps;
+        public override AgentActionType ActionType => AgentActionType.DistributeAndExecutePowerShellScript;
         [JsonIgnore]
         public SelectAttachmentsVM FileUpload { get; set; }
         [Display(Name = "File *.PS")]

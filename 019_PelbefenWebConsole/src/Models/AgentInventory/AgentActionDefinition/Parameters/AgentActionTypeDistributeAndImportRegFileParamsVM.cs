@@ -16,7 +16,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Param
     /// </summary>
     public class AgentActionTypeDistributeAndImportRegFileParamsVM : BaseAgentActionDefinitionParamsVM, IHorizonEditorVM, IFileUploadVM
     {
-        public override AgentActionType ActionType => AgentActionType.Reg;
+        public override AgentActionType ActionType => AgentActionType.DistributeAndImportRegFile;
         [JsonIgnore]
         public SelectAttachmentsVM FileUpload { get; set; }
         [Display(Name = "File *.REG")]

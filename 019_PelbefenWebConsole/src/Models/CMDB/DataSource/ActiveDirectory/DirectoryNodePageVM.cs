@@ -1,5 +1,5 @@
 using AutoMapper;
-using Pelbefen.Web.ApiClient.Settings;
+using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Settings.DataSourceDefinitions;
 using Pelbefen.Web.DTO.Settings.ActiveDirectory.DirectoryObject;

@@ -1,8 +1,7 @@
 using AutoMapper;
-using Pelbefen.Web.ApiClient.Settings;
+using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Settings.DataSourceDefinitions;
-using Pelbefen.Web.DTO.Settings.DataSource;
 using Pelbefen.Web.DTO.Settings.DomainController;
 using System;
 

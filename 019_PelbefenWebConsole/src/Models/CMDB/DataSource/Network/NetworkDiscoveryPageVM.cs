@@ -1,13 +1,10 @@
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;
-using Pelbefen.Releases.Client.Models.DataSources;
-using Pelbefen.Shared.Contracts.QueryPaging;
-using Pelbefen.Web.ApiClient.METADATA;
+using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 
 using System;
 using System.Collections.Generic;
-using Pelbefen.Web.ApiClient.Settings;
 using Pelbefen.Web.Console.Models.Settings.DataSourceDefinitions;
 using Pelbefen.Shared;
 

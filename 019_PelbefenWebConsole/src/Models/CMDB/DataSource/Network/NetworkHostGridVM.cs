@@ -1,9 +1,8 @@
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;
-using Pelbefen.Web.ApiClient.METADATA;
+using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Models.Common;
-using Pelbefen.Web.Console.Models.Metadata;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.Infrastructure.GridCommands;
 using System.Collections.Generic;

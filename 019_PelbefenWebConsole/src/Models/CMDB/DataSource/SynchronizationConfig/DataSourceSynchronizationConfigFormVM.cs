@@ -1,7 +1,5 @@
 using Pelbefen.Domain.Entities.CMDB.VM;
 using Pelbefen.Shared;
-using Pelbefen.Shared.CMDB;
-using Pelbefen.Web.Console.Localization;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.DTO.CMDB.AssetCIType;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;

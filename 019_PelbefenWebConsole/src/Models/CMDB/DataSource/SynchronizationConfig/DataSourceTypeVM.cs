@@ -1,5 +1,4 @@
 using Microsoft.Extensions.Localization;
-using Pelbefen.Shared.CMDB;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 

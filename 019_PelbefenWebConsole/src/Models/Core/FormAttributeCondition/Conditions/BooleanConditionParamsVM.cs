@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Shared.Base;
 using Pelbefen.Shared.Helpdesk;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
 using Pelbefen.Web.DTO.Core.FormAttributeCondition;

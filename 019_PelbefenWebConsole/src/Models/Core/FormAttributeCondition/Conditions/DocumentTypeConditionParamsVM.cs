@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using Pelbefen.Web.DTO.Core.FormAttributeCondition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
-using Pelbefen.Web.Console.Models.CMDB.ConfigurationClass;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
 
 namespace Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions;

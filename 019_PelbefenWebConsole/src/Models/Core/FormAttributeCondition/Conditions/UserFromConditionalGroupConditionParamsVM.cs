@@ -1,4 +1,3 @@
-using Pelbefen.Shared.Base;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
 using Pelbefen.Web.DTO.Core.FormAttributeCondition;
 using Pelbefen.Web.DTO.HelpDesk.IssueCommentTemplateCondition;

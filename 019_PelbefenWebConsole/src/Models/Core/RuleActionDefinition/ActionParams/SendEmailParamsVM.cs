@@ -170,9 +170,9 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
             AvalaibleAttachmentTypes = new SelectList(new[]
             {
                 new SelectListItem("---", ((int)IssueAttachmentType.None).ToString()),
-                new SelectListItem(localizer?["Last comment attachments"].Value ?? "Last comment attachments", ((int)IssueAttachmentType.LastCommentFileAttachments).ToString()),
-                new SelectListItem(localizer?["Issue attachments"].Value ?? "Issue attachments", ((int)IssueAttachmentType.AllFileAttachments).ToString()),
-                new SelectListItem(localizer?["Issue attachments with file name mask"].Value ?? "Issue attachments with file name mask", ((int)IssueAttachmentType.AllFileAttachmentsWithMask).ToString()),
+                new SelectListItem(localizer?["Last comment attachments"].Value ?? "Last comment attachments", ((int)IssueAttachmentType.LastCommentAttachments).ToString()),
+                new SelectListItem(localizer?["Issue attachments"].Value ?? "Issue attachments", ((int)IssueAttachmentType.IssueAttachments).ToString()),
+                new SelectListItem(localizer?["Issue attachments with file name mask"].Value ?? "Issue attachments with file name mask", ((int)IssueAttachmentType.IssueAttachmentsWithFileNameMask).ToString()),
                 new SelectListItem(localizer?["Report definition"].Value ?? "Report definition", ((int)IssueAttachmentType.ReportDefinition).ToString())
             }, nameof(SelectListItem.Value), nameof(SelectListItem.Text));
 

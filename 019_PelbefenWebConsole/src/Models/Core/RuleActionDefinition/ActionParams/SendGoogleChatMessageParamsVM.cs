@@ -142,8 +142,8 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
 
             AvalaibleSpaceTypes = new SelectList(new List<SelectListItem>
             {
-                new(localizer["Collaboration"].Value, ((int)GoogleChatSpaceType.ROOM).ToString()),
-                new(localizer["Announcements"].Value, ((int)GoogleChatSpaceType.GROUP_CHAT).ToString())
+                new(localizer["Collaboration"].Value, ((int)GoogleChatSpaceType.Collaboration).ToString()),
+                new(localizer["Announcements"].Value, ((int)GoogleChatSpaceType.Announcements).ToString())
             }, nameof(SelectListItem.Value), nameof(SelectListItem.Text));
         }
 

@@ -40,7 +40,7 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
         [JsonIgnore]
         public PlaceholderFieldsVM PlaceHolderFields { get; set; }
 
-        public override int ActionType => (int)SupportedActionType.PortalMessage;
+        public override int ActionType => (int)RuleActionTypeEnum.SendPortalMessage;
 
         public override BaseRuleActionParamsVM FromJson(string value)
         {

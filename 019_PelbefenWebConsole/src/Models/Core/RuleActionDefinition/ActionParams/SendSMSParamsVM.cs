@@ -55,7 +55,7 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
         [JsonIgnore]
         public PlaceholderFieldsVM PlaceHolderFields { get; set; }
 
-        public override int ActionType => (int)SupportedActionType.SendSMSNotification;
+        public override int ActionType => (int)RuleActionTypeEnum.SendSMS;
 
         public override BaseRuleActionParamsVM FromJson(string value)
         {

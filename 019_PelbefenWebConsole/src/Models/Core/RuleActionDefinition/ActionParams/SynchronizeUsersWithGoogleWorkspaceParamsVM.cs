@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
 using Pelbefen.Shared.Common;
@@ -22,7 +23,7 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
         [Display(Name = "Identify users by")]
         public GoogleWorkspaceIdentificationProperty IdentificationProperty { get; set; }
 
-        public override int ActionType => (int)SupportedActionType.SynchronizeUserWithGoogleWorkspace;
+        public override int ActionType => (int)RuleActionTypeEnum.SynchronizeUsersWithGoogleWorkspace;
 
         public override BaseRuleActionParamsVM FromJson(string value)
         {

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
 using Pelbefen.Shared.Common;
@@ -33,7 +34,7 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
         [JsonIgnore]
         public SelectList AvalaibleObjectTypes { get; set; }
 
-        public override int ActionType => (int)SupportedActionType.SynchronizeUserWithMicrosoftGraph;
+        public override int ActionType => (int)RuleActionTypeEnum.SynchronizeUsersWithMicrosoftGraph;
 
         public override BaseRuleActionParamsVM FromJson(string value)
         {

@@ -14,7 +14,7 @@ namespace Pelbefen.Web.Console.Models.Core.WidgetDefinition.IssueDetailsWidgets
     {
         public WidgetIssueAccessPermisssionListParametersVM() : base()
         {
-            this.PanelType = IssuePanelType.IssueAccesspermissionList;
+            this.PanelType = IssuePanelType.IssueAccessPermissionList;
         }
 
         /// <summary>

@@ -6,11 +6,7 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Newtonsoft.Json;
 
 using Pelbefen.Shared;
-using Pelbefen.Shared.Constants;
-using Pelbefen.Shared.Model;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Localizations.Models.HelpDesk.DocumentManagementOverview;
-using Pelbefen.Web.Console.Localizations.Models.HelpDesk.ScheduledJob;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 
@@ -96,9 +92,9 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.AssetManagem
             AvalaibleAttachmentTypes = new SelectList(new SelectListItem[]
                 {
                     new SelectListItem("---", ((int)AssetAttachmentType.None).ToString()),
-                    new SelectListItem(localizer != null ? localizer["Asset attachments"].Value : "Asset attachments", ((int)AssetAttachmentType.AssetAttchmentType).ToString()),
-                    new SelectListItem(localizer != null ? localizer["Last generated assets protocol"].Value : "Last generated assets protocol", ((int)AssetAttachmentType.AssetAssignmentProtocol).ToString()),
-                    new SelectListItem(localizer != null ? localizer["Report definition"].Value : "Report definition", ((int)AssetAttachmentType.ReportDefinitionOutput).ToString()),
+                    new SelectListItem(localizer != null ? localizer["Asset attachments"].Value : "Asset attachments", ((int)AssetAttachmentType.AssetAttachments).ToString()),
+                    new SelectListItem(localizer != null ? localizer["Last generated assets protocol"].Value : "Last generated assets protocol", ((int)AssetAttachmentType.LastGeneratedProtocol).ToString()),
+                    new SelectListItem(localizer != null ? localizer["Report definition"].Value : "Report definition", ((int)AssetAttachmentType.ReportDefinition).ToString()),
                 }, "Value", "Text");
 
             RecipientsList = new EmailRecipientsVM(localizer, apiContext, SharedKernel.MHModule.AssetManagement);

@@ -5,12 +5,7 @@ using Microsoft.AspNetCore.Components.Forms;
 using Newtonsoft.Json;
 
 using Pelbefen.Shared;
-using Pelbefen.Shared.Attributes.DataTypeAttributes;
-using Pelbefen.Shared.ConfigurationItemPackages;
-using Pelbefen.Shared.Helpers;
-using Pelbefen.Shared.Model;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Localizations.Models.HelpDesk.Rules;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.CIRelationPermit;

@@ -1,9 +1,6 @@
 using Microsoft.AspNetCore.Components.Forms;
 using Newtonsoft.Json;
-using Pelbefen.Shared.Helpers;
-using Pelbefen.Shared.Model;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Localizations.Models.HelpDesk.Rules;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System;
 using System.ComponentModel;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Localizations.Models.HelpDesk.Rules;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
 

@@ -6,8 +6,6 @@ using Newtonsoft.Json;
 
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Localizations.Models.HelpDesk.DocumentManagementOverview;
-using Pelbefen.Web.Console.Localizations.Models.HelpDesk.ScheduledJob;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 

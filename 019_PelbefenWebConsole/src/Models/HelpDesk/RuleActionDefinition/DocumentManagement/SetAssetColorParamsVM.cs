@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Forms;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Localizations.Models.HelpDesk.ScheduledJob;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -10,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
     /// </summary>
     public class AISetIssueCategoryParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType => (int)RuleActionType.AISetIssueCategory;
+        public override int ActionType => (int)RuleActionTypeEnum.AISetIssueCategory;
 
         [Display(Name = "Request url")]
         public string? RequestUrl { get; set; }

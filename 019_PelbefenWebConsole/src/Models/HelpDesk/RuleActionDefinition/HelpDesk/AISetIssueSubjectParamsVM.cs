@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -10,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
     /// </summary>
     public class AISetIssueSubjectParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType => (int)RuleActionType.AISetIssueSubject;
+        public override int ActionType => (int)RuleActionTypeEnum.AISetIssueSubject;
         public override AISetIssueSubjectParamsVM FromJson(string value)
         {
             return JsonConvert.DeserializeObject<AISetIssueSubjectParamsVM>(value);

@@ -1,7 +1,5 @@
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Web.Console.Models.CMDB.CIComponent;
-using Pelbefen.Web.Console.Models.CMDB.ConfigurationItemType;
 using Pelbefen.Web.Console.Models.CMDB.DataSource.SynchronizationConfig;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -15,7 +13,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
     /// </summary>
     public class AddAccessPermissionListToIssueBasedOnPermissionGroupVM : BaseRuleActionParamsVM
     {
-        public override int ActionType => (int)RuleActionType.AddAccessPermissionListToIssueBasedOnPermissionGroup;
+        public override int ActionType => (int)RuleActionTypeEnum.AddAccessPermissionListToTicketBasedOnPermissionGroup;
         /// <summary>
         /// Deserializes into this concrete type so the stored JSON becomes a model of this action
         /// and not of the base class.

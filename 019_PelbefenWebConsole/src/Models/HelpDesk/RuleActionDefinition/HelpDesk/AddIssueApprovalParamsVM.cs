@@ -1,11 +1,10 @@
 using Newtonsoft.Json;
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Models.CMDB.CICategory;
-using Pelbefen.Web.Console.Models.CMDB.ConfigurationItemType;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using System.ComponentModel.DataAnnotations;
+using Pelbefen.Web.Console.Models.HelpDesk.Workflow;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
 {
@@ -27,7 +26,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         [JsonIgnore]
         public IssueApprovalVM IssueApproval { get; set; }
 
-        public override int ActionType => (int)RuleActionType.AddIssueApproval;
+        public override int ActionType => (int)RuleActionTypeEnum.AddTicketApproval;
 
         public AddIssueApprovalParamsVM()
         {

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.Console.Models.CMDB.DataSource.SynchronizationConfig;
@@ -13,7 +14,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
     /// </summary>
     public class AddIssueWorkTimeParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType => (int)RuleActionType.AddIssueWorkTime;
+        public override int ActionType => (int)RuleActionTypeEnum.AddIssueWorkTime;
 
         [Display(Name = "Work log type")]
         public Guid WorklogTypeId { get; set; }

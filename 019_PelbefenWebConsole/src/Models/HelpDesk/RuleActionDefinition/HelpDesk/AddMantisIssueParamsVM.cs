@@ -4,7 +4,6 @@ using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Models.CMDB.DataSource.SynchronizationConfig;
-using Pelbefen.Web.Console.Models.Console;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
@@ -17,7 +16,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
     /// </summary>
     public class AddMantisIssueParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType => (int)RuleActionType.AddMantisIssue;
+        public override int ActionType => (int)RuleActionTypeEnum.MantisAddIssue;
 
         /// <summary>
         /// The return type is narrowed to this class, which callers can use without a cast.

@@ -29,7 +29,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         [Required(ErrorMessage = "Substitute person attribute is required!")]
         public Guid? SubstitutePersonAttributeId { get; set; }  
 
-        public override int ActionType => (int)RuleActionType.AddPersonAbsenceBasedOnIssue;
+        public override int ActionType => (int)RuleActionTypeEnum.AddPersonAbsenceBasedOnIssue;
         
 
         public override BaseRuleActionParamsVM FromJson(string value)

@@ -1,6 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Web.Console.Models.CMDB.CIComponent;
-using Pelbefen.Web.Console.Models.CMDB.ConfigurationItemType;
 using Pelbefen.Web.Console.Models.CMDB.DataSource.SynchronizationConfig;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -18,7 +16,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         [Display(Name = "Person assign to issue in context")]
         [Required(ErrorMessage = "Person is required!")]
         public  int? PersonAssignToIssueInContext { get; set; }
-        public override int ActionType => (int)RuleActionType.AddPersonAccessPermissionListToIssue;
+        public override int ActionType => (int)RuleActionTypeEnum.AddPersonAccessPermissionListToTicket;
         public override BaseRuleActionParamsVM FromJson(string value)
         {
             return Newtonsoft.Json.JsonConvert.DeserializeObject<AddPersonAccessPermissionListToIssueParamsVM>(value);

@@ -40,7 +40,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         [Required(ErrorMessage = "Credentials are required!")]
         public Guid? CredentialWindowsId { get; set; }
 
-        public override int ActionType => (int)RuleActionType.AddUserToDomainGroupBasedOnCIRelation;
+        public override int ActionType => (int)RuleActionTypeEnum.AddUserToDomainGroupBasedOnCIRelation;
         public override BaseRuleActionParamsVM FromJson(string value)
         {
             return Newtonsoft.Json.JsonConvert.DeserializeObject<AddUserToDomainGroupBasedOnCIRelationParamsVM>(value);

@@ -24,7 +24,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         [Required(ErrorMessage = "Configuration item type is required!")]
         public Guid? ConfigurationItemTypeId { get; set; }
 
-        public override int ActionType => (int)RuleActionType.AddUserToDomainGroup;
+        public override int ActionType => (int)RuleActionTypeEnum.AddUserToDomainGroup;
         public override BaseRuleActionParamsVM FromJson(string value)
         {
             return Newtonsoft.Json.JsonConvert.DeserializeObject<AddUserToDomainGroupParamsVM>(value);

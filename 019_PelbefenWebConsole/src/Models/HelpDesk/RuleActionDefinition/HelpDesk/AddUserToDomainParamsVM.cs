@@ -58,7 +58,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         [Display(Name = "Location")]
         public Guid? LocationAttributeId { get; set; }
 
-        public override int ActionType => (int)RuleActionType.AddUserToDomain;
+        public override int ActionType => (int)RuleActionTypeEnum.AddUserToDomain;
 
         [Display(Name = "Field mapping")]
         public List<AddUserToDomainFieldMappingVM>? Mappings { get; set; }
@@ -92,8 +92,8 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
             {
                 // Keeps attributes of type Person or Persons and the listed issue person system
                 // attributes. All other attributes are skipped.
-                if (attr.DataType != AttributeDataType.Person 
-                    && attr.DataType != AttributeDataType.Persons
+                if (attr.DataType != AttributeDataType.Reference 
+                    && attr.DataType != AttributeDataType.Reference
                     && attr.SystemAttributeCode != SystemAttributeCode.IssuePersons
                     && attr.SystemAttributeCode != SystemAttributeCode.IssueObserverPerson
                     && attr.SystemAttributeCode != SystemAttributeCode.IssueAssigneePerson

@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -11,7 +12,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
     /// </summary>
     public class AddWorflowStageActionToIssueParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType => (int)RuleActionType.AddWorkflowStageActionToIssue;
+        public override int ActionType => (int)RuleActionTypeEnum.AddWorflowStageActionToIssue;
 
         [Display(Name = "Workflow stage actions")]
         public List<Guid>? WorkFlowStageActionIds { get; set; }

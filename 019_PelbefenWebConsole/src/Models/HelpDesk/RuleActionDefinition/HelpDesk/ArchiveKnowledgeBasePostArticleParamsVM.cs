@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
     /// </summary>
     public class ArchiveKnowledgeBasePostArticleParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType => (int)RuleActionType.ArchiveKnowledgeBasePostArticle;
+        public override int ActionType => (int)RuleActionTypeEnum.ArchiveKbPost;
         public override BaseRuleActionParamsVM FromJson(string value)
         {
             return Newtonsoft.Json.JsonConvert.DeserializeObject<ArchiveKnowledgeBasePostArticleParamsVM>(value);

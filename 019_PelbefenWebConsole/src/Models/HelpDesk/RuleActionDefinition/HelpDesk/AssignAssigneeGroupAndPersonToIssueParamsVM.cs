@@ -26,7 +26,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         public bool AssignPersonWithFewestOpenIssues { get; set; }
         public bool AssignPersonsSequentially { get; set; }
 
-        public override int ActionType => (int)RuleActionType.AssignAssigneeGroupAndPersonToIssue;
+        public override int ActionType => (int)RuleActionTypeEnum.AssignAssigneeGroupAndPersonToTicket;
         public override BaseRuleActionParamsVM FromJson(string value)
         {
             return Newtonsoft.Json.JsonConvert.DeserializeObject<AssignAssigneeGroupAndPersonToIssueParamsVM>(value);

@@ -21,7 +21,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
 
         [Display(Name = "User group related to CI given relation")]
         public Guid? UserGroupRelatedToCIRelationTypeId { get; set; }
-        public override int ActionType => (int)RuleActionType.AssignObserverGroupToIssue;
+        public override int ActionType => (int)RuleActionTypeEnum.AssignObserverGroupToTicket;
         public override BaseRuleActionParamsVM FromJson(string value)
         {
             var model = JsonConvert.DeserializeObject<AssignObserverGroupToIssueParamsVM>(value);

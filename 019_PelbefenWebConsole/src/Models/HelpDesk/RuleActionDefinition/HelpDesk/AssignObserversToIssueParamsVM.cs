@@ -25,7 +25,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         public bool AssignMe { get; set; }
 
 
-        public override int ActionType => (int)RuleActionType.AssignObserversToIssue;
+        public override int ActionType => (int)RuleActionTypeEnum.AssignObserversToTicket;
         public override BaseRuleActionParamsVM FromJson(string value)
         {
             return Newtonsoft.Json.JsonConvert.DeserializeObject<AssignObserversToIssueParamsVM>(value);

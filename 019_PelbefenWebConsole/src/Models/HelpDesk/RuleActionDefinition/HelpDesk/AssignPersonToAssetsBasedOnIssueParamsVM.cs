@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Mvc.Rendering;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Common;
-using Pelbefen.Web.Console.Models.CMDB.CIComponent;
 using Pelbefen.Web.Console.Models.CMDB.DataSource.SynchronizationConfig;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -17,7 +16,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
     /// </summary>
     public class AssignPersonToAssetsBasedOnIssueParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType => (int)RuleActionType.AssignPersonToAssetsBasedOnIssue;
+        public override int ActionType => (int)RuleActionTypeEnum.AssignPersonToAssetsBasedOnIssue;
 
         [Display(Name = "Person assign to issue in context")]
         public int? PersonAssignToIssueInContext { get; set; }
@@ -45,7 +44,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         public void UpdateSourceAttributes(List<AttributeDefinitionDto> attributes)
         {
             var ret = new List<SelectListItem>();
-            foreach (var attr in attributes.Where(x => x.DataType == AttributeDataType.Person))
+            foreach (var attr in attributes.Where(x => x.DataType == AttributeDataType.Reference))
             {
                 ret.Add(new SelectListItem(attr.LabelTranslated, attr.Id.ToString()));
             }
@@ -60,7 +59,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         public void UpdateDestinationAttributes(List<AttributeDefinitionDto> attributes)
         {
             var ret = new List<SelectListItem>();
-            foreach (var attr in attributes.Where(x => x.DataType == AttributeDataType.Person))
+            foreach (var attr in attributes.Where(x => x.DataType == AttributeDataType.Reference))
             {
                 ret.Add(new SelectListItem(attr.LabelTranslated, attr.Id.ToString()));
             }

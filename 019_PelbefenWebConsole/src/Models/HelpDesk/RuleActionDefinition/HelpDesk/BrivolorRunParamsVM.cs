@@ -1,11 +1,6 @@
 using Newtonsoft.Json;
 
-using Pelbefen.Shared.Attributes.DataTypeAttributes;
-using Pelbefen.Shared.ConfigurationItemPackages;
-using Pelbefen.Shared.Helpers;
-using Pelbefen.Shared.Model;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Localizations.Models.HelpDesk.Rules;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System;
 using System.Collections.Generic;

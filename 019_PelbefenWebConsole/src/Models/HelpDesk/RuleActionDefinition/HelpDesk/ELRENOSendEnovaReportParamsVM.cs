@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
-using Pelbefen.Web.DTO.Calendars;
 using System.ComponentModel.DataAnnotations;
 using System.Web;
 

@@ -93,12 +93,12 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
             modelState.Remove(nameof(PersonalAccessToken));
             modelState.Remove(nameof(BearerToken));
 
-            if (HostType == EGitLabHostType.OnPremise)
+            if (HostType == EGitLabHostType.PrivateInstance)
             {
                 this.ValidateParameter(nameof(PersonalAccessTokenEncrypted), PersonalAccessTokenEncrypted, modelState, requiredError);
             }
 
-            if (HostType == EGitLabHostType.Cloud)
+            if (HostType == EGitLabHostType.GitLabCom)
             {
                 this.ValidateParameter(nameof(BearerTokenEncrypted), BearerTokenEncrypted, modelState, requiredError);
             }

@@ -1,13 +1,10 @@
 using AutoMapper;
 using Pelbefen.Shared;
-using Pelbefen.Shared.Extensions;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Models.Agent;
 using Pelbefen.Web.Console.Models.CMDB.AssetCIType;
-using Pelbefen.Web.Console.Models.HelpDesk.CIRelationDefinition;
 using Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition;
 using Pelbefen.Web.Console.Models.HelpDesk.RuleElement;
-using Pelbefen.Web.Console.Models.HelpDesk.Service;
 using Pelbefen.Web.Console.Models.Settings;
 using Pelbefen.Web.Console.Services;
 using System;

@@ -43,7 +43,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         {
             this.SelectedTypes = new List<string>()
             {
-                EJiraSynchronizeDataType.IssuesStatus.ToString(),
+                EJiraSynchronizeDataType.Statuses.ToString(),
                 EJiraSynchronizeDataType.WorklogData.ToString(),
             };
             return this;

@@ -1,13 +1,10 @@
 using AutoMapper;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Models.Assets.AssetCIType.Attributes;
 using Pelbefen.Web.Console.Models.CMDB.AssetCIType;
 using Pelbefen.Web.Console.Models.Core;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
-using Pelbefen.Web.Console.Models.Core.Validation;
 using Pelbefen.Web.Console.Services;
 using System.ComponentModel.DataAnnotations;
 
@@ -38,7 +35,7 @@ public class RemoveCIRelationParamsVM : BaseRuleActionParamsVM, ICIRelationParam
     [JsonIgnore]
     public List<AssetCITypeVM> ChildCITypes { get; set; }
 
-    public override int ActionType => (int)RuleActionDefinitionType.RemoveCIRelation;
+    public override int ActionType => (int)RuleActionTypeEnum.RemoveCIRelation;
 
     public List<CIRelationAttributeParamsVM> Attributes { get; set; }
 

@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk;
@@ -9,7 +9,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk;
 /// </summary>
 public class RemoveKnowledgeBasePostArticleParamsVM : BaseRuleActionParamsVM
 {
-    public override int ActionType => (int)RuleActionDefinitionType.RemoveKnowledgeBasePostArticle;
+    public override int ActionType => (int)RuleActionTypeEnum.RemoveKnowledgeBasePostArticle;
 
     public override BaseRuleActionParamsVM FromJson(string value) => JsonConvert.DeserializeObject<RemoveKnowledgeBasePostArticleParamsVM>(value);
 }

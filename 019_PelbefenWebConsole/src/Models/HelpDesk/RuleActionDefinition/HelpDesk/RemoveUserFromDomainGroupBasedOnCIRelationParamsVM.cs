@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
 
@@ -37,7 +37,7 @@ public class RemoveUserFromDomainGroupBasedOnCIRelationParamsVM : BaseRuleAction
 
     public Guid? CredentialWindowsId { get; set; }
 
-    public override int ActionType => (int)RuleActionDefinitionType.RemoveUserFromDomainGroupBasedOnCIRelation;
+    public override int ActionType => (int)RuleActionTypeEnum.RemoveUserFromDomainGroupBasedOnCIRelation;
 
     public override BaseRuleActionParamsVM FromJson(string value) => JsonConvert.DeserializeObject<RemoveUserFromDomainGroupBasedOnCIRelationParamsVM>(value);
 }

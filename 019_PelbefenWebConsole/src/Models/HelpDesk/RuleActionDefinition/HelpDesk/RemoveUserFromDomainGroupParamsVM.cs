@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
 
@@ -17,7 +17,7 @@ public class RemoveUserFromDomainGroupParamsVM : BaseRuleActionParamsVM
     [Required(ErrorMessage = "Person is required!")]
     public string? IssueRelatedPerson { get; set; }
 
-    public override int ActionType => (int)RuleActionDefinitionType.RemoveUserFromDomainGroup;
+    public override int ActionType => (int)RuleActionTypeEnum.RemoveUserFromDomainGroup;
 
     public override BaseRuleActionParamsVM FromJson(string value) => JsonConvert.DeserializeObject<RemoveUserFromDomainGroupParamsVM>(value);
 }

@@ -1,7 +1,7 @@
+using Pelbefen.Shared;
 using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
 using Pelbefen.Shared.Common;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -33,7 +33,7 @@ public class SendKnowledgebasePostEmailParamsVM : BaseRuleActionParamsVM
     [JsonIgnore]
     public PlaceholderFieldsVM? PlaceHolderFields { get; set; }
 
-    public override int ActionType => (int)RuleActionDefinitionType.SendKnowledgebasePostEmail;
+    public override int ActionType => (int)RuleActionTypeEnum.SendKnowledgeBasePostEmail;
 
     public override BaseRuleActionParamsVM FromJson(string value)
     {

@@ -1,6 +1,6 @@
+using Pelbefen.Shared;
 using Microsoft.AspNetCore.Authentication;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
@@ -15,7 +15,7 @@ public class SetIssueChangeNumberParamsVM : BaseRuleActionParamsVM
 {
     public SetIssueChangeNumberParamsVM() { }
 
-    public override int ActionType => (int)RuleActionDefinitionType.SetIssueChangeNumber;
+    public override int ActionType => (int)RuleActionTypeEnum.SetIssueChangeNumber;
 
     [Display(Name = "Mask")]
     public string? Mask { get; set; }

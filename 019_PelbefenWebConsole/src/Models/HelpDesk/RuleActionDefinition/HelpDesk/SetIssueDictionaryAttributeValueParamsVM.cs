@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
 
@@ -16,7 +16,7 @@ public class SetIssueDictionaryAttributeValueParamsVM : BaseRuleActionParamsVM
 
     [Required(ErrorMessage = "Dictionary value is required!")]
     public string? DictionaryValue { get; set; }
-    public override int ActionType => (int)RuleActionDefinitionType.SetIssueDictionaryAttributeValue;
+    public override int ActionType => (int)RuleActionTypeEnum.SetIssueDictionaryAttributeValue;
 
     public override BaseRuleActionParamsVM FromJson(string value) => JsonConvert.DeserializeObject<SetIssueDictionaryAttributeValueParamsVM>(value);
 }

@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
 
@@ -14,7 +14,7 @@ public class SetIssueMailboxConfigurationParamsVM : BaseRuleActionParamsVM
     [Required(ErrorMessage = "Mailbox configuration is required!")]
     public Guid? MailboxConfigurationId { get; set; }
 
-    public override int ActionType => (int)RuleActionDefinitionType.SetIssueMailboxConfiguration;
+    public override int ActionType => (int)RuleActionTypeEnum.SetTicketMailboxConfiguration;
 
     public override BaseRuleActionParamsVM FromJson(string value) => JsonConvert.DeserializeObject<SetIssueMailboxConfigurationParamsVM>(value);
 }

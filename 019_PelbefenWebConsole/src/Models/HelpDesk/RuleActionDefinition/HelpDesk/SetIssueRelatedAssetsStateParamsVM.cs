@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
 
@@ -18,7 +18,7 @@ public class SetIssueRelatedAssetsStateParamsVM : BaseRuleActionParamsVM
     [Required(ErrorMessage = "Assets scope is required!")]
     public int? AssetsScope { get; set; }
 
-    public override int ActionType => (int)RuleActionDefinitionType.SetIssueRelatedAssetsState;
+    public override int ActionType => (int)RuleActionTypeEnum.SetIssueRelatedAssetsState;
 
     public override BaseRuleActionParamsVM FromJson(string value) => JsonConvert.DeserializeObject<SetIssueRelatedAssetsStateParamsVM>(value);
 }

@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
 
@@ -11,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk;
 /// </summary>
 public class SetIssueRelatedKnowledgeBasePostStatusParamsVM : BaseRuleActionParamsVM
 {
-    public override int ActionType => (int)RuleActionDefinitionType.SetIssueRelatedKnowledgeBasePostStatus;
+    public override int ActionType => (int)RuleActionTypeEnum.SetIssueRelatedKnowledgeBasePostStatus;
 
     [Display(Name = "Knowledge base post status")]
     [Required(ErrorMessage = "Knowledge base post status is required!")]

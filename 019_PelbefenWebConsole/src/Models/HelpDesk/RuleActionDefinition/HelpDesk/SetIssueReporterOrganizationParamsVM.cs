@@ -1,6 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.Core.Issue.CI;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
@@ -16,7 +15,7 @@ public class SetIssueReporterOrganizationParamsVM : BaseRuleActionParamsVM
     [Display(Name = "Organization")]
     public Guid? OrganizationId { get; set; }
 
-    public override int ActionType => (int)RuleActionDefinitionType.SetIssueReporterOrganization;
+    public override int ActionType => (int)RuleActionTypeEnum.SetIssueReporterOrganization;
 
     public override BaseRuleActionParamsVM FromJson(string value) 
     { 

@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
 
@@ -13,7 +13,7 @@ public class SetIssueTypeParamsVM : BaseRuleActionParamsVM
     [Display(Name = "Type")]
     [Required(ErrorMessage = "Type is required!")]
     public Guid? IssueTypeId { get; set; }
-    public override int ActionType => (int)RuleActionDefinitionType.SetIssueType;
+    public override int ActionType => (int)RuleActionTypeEnum.SetTicketType;
 
     public override BaseRuleActionParamsVM FromJson(string value) => JsonConvert.DeserializeObject<SetIssueTypeParamsVM>(value);
 }

@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using Pelbefen.Web.Console.Models.Core.Tag;
 using System.ComponentModel.DataAnnotations;
@@ -11,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk;
 /// </summary>
 public class SetJiraIssueLabelsParamsVM : BaseRuleActionParamsVM
 {
-    public override int ActionType => (int)RuleActionDefinitionType.SetJiraIssueLabelsParam;
+    public override int ActionType => (int)RuleActionTypeEnum.SetJiraIssueLabels;
 
     [Display(Name = "Tags")]
     public List<Guid>? TagIds { get; set; }

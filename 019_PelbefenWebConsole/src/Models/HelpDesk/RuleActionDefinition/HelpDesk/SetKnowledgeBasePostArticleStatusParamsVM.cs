@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
 
@@ -11,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk;
 /// </summary>
 public class SetKnowledgeBasePostArticleStatusParamsVM : BaseRuleActionParamsVM
 {
-    public override int ActionType => (int)RuleActionDefinitionType.SetKnowledgeBasePostArticleStatus;
+    public override int ActionType => (int)RuleActionTypeEnum.SetKnowledgeBasePostArticleStatus;
 
     [Required(ErrorMessage = "Status is required!")]
     [Display(Name = "Status")]

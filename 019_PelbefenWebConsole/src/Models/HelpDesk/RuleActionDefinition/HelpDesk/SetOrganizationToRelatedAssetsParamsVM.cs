@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
@@ -12,7 +12,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk;
 /// </summary>
 public class SetOrganizationToRelatedAssetsParamsVM : BaseRuleActionParamsVM
 {
-    public override int ActionType => (int)RuleActionDefinitionType.SetOrganizationToRelatedAssets;
+    public override int ActionType => (int)RuleActionTypeEnum.SetOrganizationToRelatedAssets;
 
     [Display(Name = "Organizations")]
     public List<Guid>? OrganizationIds { get; set; }

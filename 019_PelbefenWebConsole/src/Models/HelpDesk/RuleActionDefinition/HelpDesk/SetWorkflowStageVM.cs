@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
@@ -11,7 +11,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk;
 /// </summary>
 public class SetWorkflowStageVM : BaseRuleActionParamsVM
 {
-    public override int ActionType => (int)RuleActionDefinitionType.SetWorkflowStage;
+    public override int ActionType => (int)RuleActionTypeEnum.SetWorkflowStage;
 
     [Display(Name = "Workflow stage")]
     public Guid IssueWorkflowStageId { get; set; }

@@ -1,5 +1,5 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using System.ComponentModel.DataAnnotations;
 
@@ -18,7 +18,7 @@ public class SynchronizeWithDomainParamsVM : BaseRuleActionParamsVM
     [Required(ErrorMessage = "Synchronization configuration is required!")]
     public Guid? SynchronizationConfigurationId { get; set; }
 
-    public override int ActionType => (int)RuleActionDefinitionType.SynchronizeWithDomain;
+    public override int ActionType => (int)RuleActionTypeEnum.SynchronizeWithDomain;
 
     public override BaseRuleActionParamsVM FromJson(string value) => JsonConvert.DeserializeObject<SynchronizeWithDomainParamsVM>(value);
 }

@@ -1,7 +1,6 @@
+using Pelbefen.Shared;
 using Newtonsoft.Json;
-using Pelbefen.Shared.MHData;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
-using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.Var.Operations.StringOperation;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk;
 
@@ -10,7 +9,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk;
 /// </summary>
 public class TryAssignWorkflowToIssueParamsVM : BaseRuleActionParamsVM
 {
-    public override int ActionType => (int)RuleActionDefinitionType.TryAssignWorkflowToIssue;
+    public override int ActionType => (int)RuleActionTypeEnum.TryAssignWorkflowToTicket;
 
     public override BaseRuleActionParamsVM FromJson(string value) => JsonConvert.DeserializeObject<TryAssignWorkflowToIssueParamsVM>(value);
 }

@@ -5,9 +5,7 @@ using Microsoft.AspNetCore.Components.Forms;
 using Newtonsoft.Json;
 
 using Pelbefen.Shared;
-using Pelbefen.Shared.Model;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Localizations.Models.Core.ObjectAttribute;
 using Pelbefen.Web.Console.Models.CMDB.AssetCIType;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 using Pelbefen.Web.Console.Services;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 
-using Pelbefen.Shared.ConfigurationItemPackages;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;

@@ -2,9 +2,6 @@ using System.ComponentModel.DataAnnotations;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Newtonsoft.Json;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.Console.Areas.MVC.AdminConsole.Models.NotificationTemplate.NotificationTemplate.PlaceholderFieldObj;
-using Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.BaseAction;
-using Pelbefen.Web.Console.Models.Shared;
 using Resources;
 using Resources.Localization.Helpdesk;
 

@@ -1,4 +1,3 @@
-using Pelbefen.Web.DTO.Core.RuleActionDefinition.ActionParams;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -18,7 +17,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.MobileDevice
         {
             get
             {
-                return (int)Shared.RuleActionTypeEnum.InstallApp;
+                return (int)Shared.RuleActionTypeEnum.MDInstallAppAction;
             }
         }
         public override BaseRuleActionParamsVM FromJson(string value)

@@ -1,5 +1,4 @@
 using Pelbefen.Shared;
-using Pelbefen.Web.DTO.Core.RuleActionDefinition.ActionParams;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -18,7 +17,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.MobileDevice
         {
             get
             {
-                return (int)Shared.RuleActionTypeEnum.MakeBackup;
+                return (int)Shared.RuleActionTypeEnum.MDMakeBackup;
             }
         }
         public override BaseRuleActionParamsVM FromJson(string value)

@@ -1,5 +1,4 @@
 using Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks;
-using Pelbefen.Web.DTO.Core.RuleActionDefinition.ActionParams;
 using Newtonsoft.Json;
 using Microsoft.Extensions.Localization;
 using System.ComponentModel.DataAnnotations;
@@ -23,7 +22,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.MobileDevice
         {
             get
             {
-                return (int)Shared.RuleActionTypeEnum.RestoreBackup;
+                return (int)Shared.RuleActionTypeEnum.MDRestoreBackup;
             }
         }
         public override BaseRuleActionParamsVM FromJson(string value)

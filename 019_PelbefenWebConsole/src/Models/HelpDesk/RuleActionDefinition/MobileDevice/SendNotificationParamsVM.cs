@@ -1,4 +1,3 @@
-using Pelbefen.Web.DTO.Core.RuleActionDefinition.ActionParams;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -21,7 +20,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.MobileDevice
         {
             get
             {
-                return (int)Shared.RuleActionTypeEnum.SendNotification;
+                return (int)Shared.RuleActionTypeEnum.MDSendNotification;
             }
         }
         public override BaseRuleActionParamsVM FromJson(string value)

@@ -1,4 +1,3 @@
-using Pelbefen.Web.DTO.Core.RuleActionDefinition.ActionParams;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
 
@@ -13,7 +12,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.MobileDevice
         {
             get
             {
-                return (int)Shared.RuleActionTypeEnum.TakeScreenshot;
+                return (int)Shared.RuleActionTypeEnum.MDTakeScreenshot;
             }
         }
         public override BaseRuleActionParamsVM FromJson(string value)

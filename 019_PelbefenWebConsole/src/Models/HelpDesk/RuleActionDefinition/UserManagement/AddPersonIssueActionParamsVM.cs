@@ -1,6 +1,3 @@
-using Pelbefen.Shared.Calendar.Eden;
-using Pelbefen.Web.DTO.Core.RuleActionDefinition.ActionParams;
-using Pelbefen.Web.DTO.HelpDesk.Issue.Person;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams;
@@ -17,7 +14,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.UserManageme
         {
             get
             { 
-                return (int)Shared.RuleActionTypeEnum.AddPersonIssue;
+                return (int)Shared.RuleActionTypeEnum.AddPersonTicket;
             }
            
         }

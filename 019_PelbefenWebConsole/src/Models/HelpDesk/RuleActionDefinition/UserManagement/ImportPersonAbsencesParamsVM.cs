@@ -1,5 +1,4 @@
 using Pelbefen.Web.Console.Models.CMDB.DataSource.SynchronizationConfig;
-using Pelbefen.Web.DTO.Core.RuleActionDefinition.ActionParams;
 using Newtonsoft.Json;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System.ComponentModel.DataAnnotations;
@@ -29,7 +28,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.UserManageme
         {
             get
             {
-                return (int)Shared.RuleActionTypeEnum.ImportAbsences;
+                return (int)Shared.RuleActionTypeEnum.ImportPersonAbsences;
             }
         }
 

@@ -1,4 +1,3 @@
-using Pelbefen.Web.DTO.Core.RuleActionDefinition.ActionParams;
 using Newtonsoft.Json;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;

@@ -3,7 +3,6 @@ using Pelbefen.Web.Console.Models.Core;
 using Pelbefen.Web.Console.Models.Core.NotificationTemplate;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.DTO;
-using Pelbefen.Web.DTO.Core.RuleActionDefinition.ActionParams;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 using Newtonsoft.Json;
 using Microsoft.Extensions.Localization;

@@ -1,5 +1,5 @@
 using Microsoft.AspNetCore.Mvc;
-using Pelbefen.Web.ApiClient.Http.Responses.UserConditionDefinition.Conditions;
+using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.Console.Helpers;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition;

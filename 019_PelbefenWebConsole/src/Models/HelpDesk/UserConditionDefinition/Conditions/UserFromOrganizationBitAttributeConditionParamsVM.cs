@@ -2,10 +2,7 @@ using Newtonsoft.Json;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions;
 using System.ComponentModel.DataAnnotations;
-using Pelbefen.Web.Console.ModelBinders;
-using Pelbefen.Web.Console.Validations;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition;
-using GenericValidationAttribute = Pelbefen.Web.Console.Validations.GenericValidationAttribute;
 using System;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions
@@ -23,7 +20,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Condition
         public Guid AttributeDefinitionId { get; set; }
         public bool Value { get; set; }
 
-        public override int ConditionType => (int)Shared.Helpdesk.UserConditionType.UserFromOrganizationUnitBitAttribute;
+        public override int ConditionType => (int)Shared.Helpdesk.UserConditionType.UserFromOrganizationBitAttribute;
 
         public UserFromOrganizationBitAttributeConditionParamsVM()
         {

@@ -1,9 +1,6 @@
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
-using Pelbefen.Web.Console.ModelBinders;
-using Pelbefen.Web.Console.Validations;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition;
-using GenericValidationAttribute = Pelbefen.Web.Console.Validations.GenericValidationAttribute;
 using System;
 using System.Collections.Generic;
 
@@ -18,7 +15,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Condition
         [Required]
         public List<Guid> OrganizationIds { get; set; }
 
-        public override int ConditionType => (int)Shared.Helpdesk.UserConditionType.UserFromOrganizationUnit;
+        public override int ConditionType => (int)Shared.Helpdesk.UserConditionType.UserFromOrganization;
         public UserFromOrganizationConditionParamsVM()
         {
         }

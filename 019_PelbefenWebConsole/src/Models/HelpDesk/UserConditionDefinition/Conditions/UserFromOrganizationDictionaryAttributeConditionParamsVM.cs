@@ -2,10 +2,7 @@ using Newtonsoft.Json;
 using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions;
 using System.ComponentModel.DataAnnotations;
-using Pelbefen.Web.Console.ModelBinders;
-using Pelbefen.Web.Console.Validations;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition;
-using GenericValidationAttribute = Pelbefen.Web.Console.Validations.GenericValidationAttribute;
 using System;
 using System.Collections.Generic;
 

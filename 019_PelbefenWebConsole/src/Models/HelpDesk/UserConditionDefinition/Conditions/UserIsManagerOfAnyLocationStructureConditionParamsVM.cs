@@ -1,9 +1,6 @@
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
-using Pelbefen.Web.Console.ModelBinders;
-using Pelbefen.Web.Console.Validations;
 using Pelbefen.Web.DTO.Core.UserConditionDefinition;
-using GenericValidationAttribute = Pelbefen.Web.Console.Validations.GenericValidationAttribute;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions
 {

@@ -1,6 +1,5 @@
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Mvc.Rendering;
-using Pelbefen.Web.Console.Models.Auth;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
@@ -26,5 +25,10 @@ namespace Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter
         /// Drop-down tree options for filter items, by key.
         /// </summary>
         IDictionary<string, List<DropDownTreeItemModel>> DropDoownTreeModels { get; set; }
+        /// <summary>
+        /// Loads what the filter's items offer (dictionaries, lists) before it is shown; filters
+        /// that need nothing keep this no-op.
+        /// </summary>
+        System.Threading.Tasks.Task Initialize(Pelbefen.Web.ApiClient.ApiContext apiContext, AutoMapper.IMapper mapper) => System.Threading.Tasks.Task.CompletedTask;
     }
 }

@@ -13,16 +13,13 @@ using System.Linq;
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System.Dynamic;
-using Pelbefen.Web.ApiClient.Controllers.CMDB;
 using System.Security.Claims;
 using Pelbefen.Web.Console.Models.Settings;
 using System.ComponentModel;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.ApiClient.Controllers.Releases;
 using Newtonsoft.Json.Linq;
 using Microsoft.Extensions.Localization;
-using Kendo.Mvc.UI.Grid;
 using Pelbefen.Web.ApiClient;
 
 namespace Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
@@ -291,7 +288,7 @@ public class GridDataColumn : GridColumn
         {
             case AttributeControlType.MultiLineText:
                 return Template("MultiLineTextTemplate");
-            case AttributeControlType.MultiVal:
+            case AttributeControlType.MultiSelect:
                 return Template("MultiValuesTemplate");
             case AttributeControlType.Date:
                 return Template("DateTemplate");

@@ -2,15 +2,12 @@ using System;
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System.Dynamic;
-using Pelbefen.Web.ApiClient.Controllers.CMDB;
 using System.Security.Claims;
 using Pelbefen.Web.Console.Models.Settings;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
-using Pelbefen.Web.ApiClient.Controllers.Releases;
 using Newtonsoft.Json.Linq;
 using Microsoft.Extensions.Localization;
-using Kendo.Mvc.UI.Grid;
 using Pelbefen.Web.ApiClient;
 
 namespace Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;

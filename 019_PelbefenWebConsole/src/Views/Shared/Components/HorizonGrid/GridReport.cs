@@ -20,7 +20,7 @@ namespace Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 /// Contract that the grid view component reads to render columns, the data source, paging, exports
 /// and saved views.
 /// </summary>
-public interface IGridReport : IReport
+public partial interface IGridReport : IReport
 {
     IFilter Filter { get; set; }
     IEnumerable<GridColumn> Columns { get; }

@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Mvc;
-using Pelbefen.Web.DTO.Requests;
-using Pelbefen.Web.DTO.Responses;
-using Pelbefen.Web.DTO.Settings.UIFilterDefinition;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
-using Pelbefen.Web.Helpers.Generic;
 
 namespace Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid
 {

@@ -1,14 +1,7 @@
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.ApiClient.Requests.EntityServices;
-using Pelbefen.Web.Console.Models.User;
-using Pelbefen.Web.DTO.BusinessObject;
-using Pelbefen.Web.DTO.Requests;
-using Pelbefen.Web.DTO.Responses;
-using Pelbefen.Web.DTO.Settings.UIFilterDefinition;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
-using Pelbefen.Web.Helpers.Generic;
 
 namespace Pelbefen.Web.Console.Views.Shared.Components.HorizonKanban
 {

@@ -1,6 +1,5 @@
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Mvc.Rendering;
-using Pelbefen.Web.Console.Models.Auth;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource;
 using System;

@@ -1,9 +1,5 @@
 using Microsoft.AspNetCore.Mvc;
-using Pelbefen.Web.DTO.Requests;
-using Pelbefen.Web.DTO.Responses;
-using Pelbefen.Web.DTO.Settings.UIFilterDefinition;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
-using Pelbefen.Web.Helpers.Generic;
 
 namespace Pelbefen.Web.Console.Views.Shared.Components.HorizonTreeGrid
 {

@@ -155,7 +155,7 @@ public partial class ReportFilterBuilder
                     x.DataType
                 })
                 .FirstOrDefault(x => x.Id == attributeId)
-                .DataType == AttributeDataType.Dictionary)
+                .DataType == AttributeDataType.DictionaryValue)
             issueIds = issueIds.Where(y => y.DictionaryValueId == Guid.Parse(reportGroupingObjectId));
         else
             issueIds = issueIds.Where(y => y.StringValue == reportGroupingObjectId);

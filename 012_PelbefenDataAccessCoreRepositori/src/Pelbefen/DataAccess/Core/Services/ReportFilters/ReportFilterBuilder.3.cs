@@ -13,49 +13,6 @@ namespace Pelbefen.DataAccess.Core.Services.ReportFilters
 {
     public partial class ReportFilterBuilder
     {
-        public IQueryable<IssueEF> BuildIssueSLAAverageTimeFilter(IQueryable<IssueEF> query, Guid reportId, string reportGroupingObjectId, string reportSubGroupingObjectId, string columnName)
-        {
-            // Only Id and DataParameters are selected so the lookup reads two columns, and
-            // AsNoTracking keeps the definition out of the change tracker.
-            var test = _context.ReportDefinition.AsNoTracking()
-            .Select(x => new { x.Id, x.DataParameters })
-            .FirstOrDefault(x => x.Id == reportId)
-            .DataParameters;
-
-            var dataParameters = JsonConvert.DeserializeObject<ReportDataParameters>(test);
-            // AggregateField holds the enum's numeric value as text; a missing report makes
-            // FirstOrDefault return null and the chained DataParameters access throws
-            // NullReferenceException.
-            var aggregate = (Aggregate)int.Parse(dataParameters.AggregateField);
-
-            query = ReportFilterBuilderHelper.GetGroupedQuery(query, aggregate, reportGroupingObjectId);
-
-            Aggregate? subAggregate = null;
-            // A report saved without a sub-grouping may store the literal text "null" instead of
-            // an empty value, so both forms must be skipped before int.Parse, which would throw on
-            // either.
-            if (!string.IsNullOrEmpty(dataParameters.SubAggregateField) && dataParameters.SubAggregateField != "null")
-            {
-                subAggregate = (Aggregate)int.Parse(dataParameters.SubAggregateField);
-                query = ReportFilterBuilderHelper.GetGroupedQuery(query, subAggregate.Value, reportSubGroupingObjectId);
-            }
-
-            // An unknown column name leaves the query filtered by grouping only, so the cell shows
-            // every issue in that group.
-            switch (columnName)
-            {
-                case "AvgTimeInResponse":
-                    // Only expired SLA records with the response action count, matching the issues
-                    // that contribute an elapsed response time to the average.
-                    query = query.Where(x => x.IssueSLA.Any(x => x.SLAStatus == SLAStatus.Expired && x.SLADefinition.SLAAction == SLAAction.RecordSLAInResponse));
-                    break;
-                case "AvgTimeInResolution":
-                    query = query.Where(x => x.IssueSLA.Any(x => x.SLAStatus == SLAStatus.Expired && x.SLADefinition.SLAAction == SLAAction.RecordSLAInResolution));
-                    break;
-            }
-
-            return query;
-        }
 
         public IQueryable<IssueEF> BuildGetIssueSLAAnalysisFilter(IQueryable<IssueEF> query, Guid reportId, string reportGroupingObjectId, string columnName)
         {
@@ -157,12 +114,12 @@ namespace Pelbefen.DataAccess.Core.Services.ReportFilters
                 case AttributeDataType.String:
                     query = query.Where(x => x.AttributeValues.Any(y => y.StringValue == grouping));
                     break;
-                case AttributeDataType.DICTIONARY:
+                case AttributeDataType.DictionaryReference:
                     // new Guid throws on a grouping that is not a GUID; because it is evaluated
                     // before translation, the failure surfaces here rather than in SQL.
                     query = query.Where(x => x.AttributeValues.Any(y => y.DictionaryValueId == new Guid(grouping)));
                     break;
-                case AttributeDataType.REFTEXT:
+                case AttributeDataType.Reference:
                     query = query.Where(x => x.AttributeValues.Any(y => y.StringValue == grouping));
                     break;
             }
@@ -189,10 +146,10 @@ namespace Pelbefen.DataAccess.Core.Services.ReportFilters
                 case AttributeDataType.String:
                     query = query.Where(x => x.ReporterOrganization.AttributeValues.Any(y => y.StringValue == grouping));
                     break;
-                case AttributeDataType.DICTIONARY:
+                case AttributeDataType.DictionaryReference:
                     query = query.Where(x => x.ReporterOrganization.AttributeValues.Any(y => y.DictionaryValueId == new Guid(grouping)));
                     break;
-                case AttributeDataType.REFTEXT:
+                case AttributeDataType.Reference:
                     query = query.Where(x => x.ReporterOrganization.AttributeValues.Any(y => y.StringValue == grouping));
                     break;
             }

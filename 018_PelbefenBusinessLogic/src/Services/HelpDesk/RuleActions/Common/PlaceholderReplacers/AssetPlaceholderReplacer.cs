@@ -1,8 +1,6 @@
-using Pelbefen.BusinessLogic.Services.Common.ListTemplates;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.AssetManagement.Assets;
 using Pelbefen.Domain.Entities.CMDB.Attributes;
-using Pelbefen.DTO.Common.DeviceDiscovery.ReverseLookup.Common;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.Utilities.DataQueries;
@@ -289,13 +287,13 @@ public class AssetPlaceholderReplacer(DAOContext context) : BasePlaceholderRepla
         {
             dataQuery.AddWith(nameof(Asset.LocationStructure));
         }
-        if (contents.Contains(nameof(Asset.State)) || subject.Contains(nameof(Asset.State)) || to.Contains(nameof(Asset.State)))
+        if (contents.Contains("State") || subject.Contains("State") || to.Contains("State"))
         {
             // Loads the state's name entries, which the localised "State}" replacement reads
             // through GetName.
             dataQuery.AddWith(nameof(Asset.AssetState) + "." + nameof(Asset.AssetState.Name) + "." + nameof(Asset.AssetState.Name.Entries));
         }
-        if (contents.Contains(nameof(Asset.Type)) || subject.Contains(nameof(Asset.Type)) || to.Contains(nameof(Asset.Type)))
+        if (contents.Contains("Type") || subject.Contains("Type") || to.Contains("Type"))
         {
             dataQuery.AddWith(nameof(Asset.AssetType));
         }

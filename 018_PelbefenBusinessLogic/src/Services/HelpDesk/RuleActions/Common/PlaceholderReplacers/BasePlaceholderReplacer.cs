@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.Placeholde
 						stringVal = val.DateTimeValue?.ToString("yyyy-MM-dd") ?? "";
 					else if (att.ControlType == AttributeControlType.Time)
 						stringVal = val.DateTimeValue?.ToString("HH:mm") ?? "";
-					else if (att.DataType == AttributeDataType.Dictionary)
+					else if (att.DataType == AttributeDataType.DictionaryValue)
 						stringVal = await GetDictionaryValue(att.DictionaryDefinitionId, val.DictionaryValueId);
 					else
 					{

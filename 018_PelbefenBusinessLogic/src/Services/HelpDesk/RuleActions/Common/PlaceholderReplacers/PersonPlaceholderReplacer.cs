@@ -7,7 +7,6 @@ using Pelbefen.Domain.Entities.Users;
 using Pelbefen.Utilities.DataQueries;
 using Pelbefen.Utilities.Extensions;
 using System.Linq;
-using Pelbefen.Domain.Entities.CMDB.Values;
 using Pelbefen.Shared;
 using Pelbefen.Utilities;
 using Pelbefen.DataAccess.Core.Context;
@@ -85,7 +84,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.Common.Placeholde
             {
                 var personManagers = item == null
                     ? new List<System.Guid>()
-                    : await _context.PersonDAORepository.GetPersonManagerIds(item.Id);
+                    : await _context.PersonDAORepository.GetPersonManagerIds(item.Id, null);
                 // With no managers, FirstOrDefault yields Guid.Empty rather than null, so a lookup
                 // still runs with that id.
                 result = await Replace(prefix + "Manager.", result, 

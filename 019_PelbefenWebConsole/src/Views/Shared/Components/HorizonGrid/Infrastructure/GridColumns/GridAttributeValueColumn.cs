@@ -38,7 +38,7 @@ public class GridAttributeValueColumn : GridDataColumn
 
         // Control-type templates take precedence over data-type templates.
         if (attributeDefinnition.ControlType == AttributeControlType.MultiLineText
-            || attributeDefinnition.ControlType is AttributeControlType.MultiVal
+            || attributeDefinnition.ControlType is AttributeControlType.MultiSelect
             || attributeDefinnition.ControlType == AttributeControlType.Date
             || attributeDefinnition.ControlType == AttributeControlType.Time
             || attributeDefinnition.ControlType == AttributeControlType.DateTime)

@@ -30,7 +30,7 @@ public class GridAttributeValueForeignColumn : GridForeignColumn
 
         // MultiVal uses its control template; every other control type falls back to the data-type
         // template, which may leave the template unset.
-        if (attributeDefinnition.ControlType == AttributeControlType.MultiVal)
+        if (attributeDefinnition.ControlType == AttributeControlType.MultiSelect)
         {
             Template(attributeDefinnition.ControlType);
         }

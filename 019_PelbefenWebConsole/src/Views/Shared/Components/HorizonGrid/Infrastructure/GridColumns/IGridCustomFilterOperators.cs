@@ -1,11 +1,7 @@
 using Kendo.Mvc.UI.Fluent;
 using Microsoft.AspNetCore.Mvc.Localization;
-using Pelbefen.Web.Console.PageResources;
 using Pelbefen.Web.Console.Services;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonDataSource.ExpressionProcessor;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonFilter.FilterItems;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonSelect;
-using Pelbefen.Web.Console.Views.Shared.Components.HorizonSelect.HorizonSelectTemplates;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq.Expressions;
 

@@ -35,22 +35,22 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers.DralaDex.Busine
         {
             var checkApprovalStillAvailable = await context.IssueApprovalRepository.IsApprovalApprovedOrRejectedOrCanceled(request.Id);
             if (checkApprovalStillAvailable)
-                return new CommandResult(ResultStatus.NOT_FOUND_404, localizer["Acceptance is no longer available!"].Value);
+                return new CommandResult(ResultStatus.NotFound, localizer["Acceptance is no longer available!"].Value);
 
             var issueId = await context.IssueApprovalRepository.GetIssueIdByApprovalId(request.Id);
             if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, issueId.Value, AccessLevel.View))
             {
-                return new CommandResult(ResultStatus.ACCESS_DENIED);
+                return new CommandResult(ResultStatus.Forbidden);
             }
 
             if (await context.IssueRepository.IsIssueClosedOrConfirmed(issueId.Value))
-                return new CommandResult(ResultStatus.CONFLICT_409, localizer["Ticket is already closed and/or confirmed!"].Value);
+                return new CommandResult(ResultStatus.Conflict, localizer["Ticket is already closed and/or confirmed!"].Value);
 
             var resultIssue = await context.IssueRepository.GetAsNoTrackingAsync(issueId.Value);
             var automator = new WorkflowAutomator(resultIssue.Data.FirstOrDefault(), context, serviceProvider);
             await automator.AutomateApproval(request.Id, true);
 
-            return new CommandResult { CommandStatus = ResultStatus.OK200 };
+            return new CommandResult { CommandStatus = ResultStatus.OK };
         }
     }
 }
