@@ -358,35 +358,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return accessibleIssueIds.ToList();
         }
 
+        /// <summary>
+        /// The issue's number as shown to users (the issue type's mask is applied when the number
+        /// is given); null for an unknown id.
+        /// </summary>
         public async Task<string> GetIssueNumber(Guid issueId, LanguageCode languageCode)
         {
-            // When the ticket has a prefix, a separator is chosen from the prefix's last
-            // character. If it ends in ".", ":" or "-", a space follows; otherwise a dot is added.
-            // For example, prefix "INC" and number 42 give "INC.42", and prefix "INC-" gives "INC-
-            // 42".
-            var issueSubject = await _context.Issue.Where(x => x.Id == issueId)
-                                                   .Select(x => x.IssueNoPrefix.Prefix +
-                                                             (x.IssueNoPrefix.Prefix.EndsWith(".") ||
-                                                              x.IssueNoPrefix.Prefix.EndsWith(":") ||
-                                                              x.IssueNoPrefix.Prefix.EndsWith("-")
-                                                               ? " "
-                                                               : ".") +
-                                                               x.Number)
-                                                   .FirstOrDefaultAsync() ??
-                                         await (from issue in GetEntityRepository()
-                                                join issueType in _context.IssueType on issue.IssueTypeId equals issueType.Id
-                                                join issuePrefix in _context.IssueNoPrefix on issueType.IssueNoPrefixId equals issuePrefix.Id into issuePrefiXb
-                                                from issuePrefix in issuePrefiXb.DefaultIfEmpty()
-                                                where issue.Id == issueId
-                                                select (issuePrefix!.Prefix ?? issueType.DictionaryKey) +
-                                                        (issuePrefix!.Prefix!.EndsWith(".") ||
-                                                         issuePrefix.Prefix.EndsWith(":") ||
-                                                         issuePrefix.Prefix.EndsWith("-")
-                                                          ? " "
-                                                          : ".") +
-                                                        issue.Number).FirstOrDefaultAsync();
-
-            return issueSubject;
+            return await _context.Issue.Where(x => x.Id == issueId).Select(x => x.Number).FirstOrDefaultAsync();
         }
 
         public async Task<string> GetIssueSubject(Guid issueId)

@@ -35,6 +35,7 @@ using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Diagnostics.HealthChecks;
 using Microsoft.AspNetCore.Diagnostics;
 using Microsoft.AspNetCore.ResponseCompression;
+using Pelbefen.Web.Console.Helpers.Websockify;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Shared;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
@@ -42,6 +43,7 @@ using Microsoft.AspNetCore.Mvc.ModelBinding.Binders;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.Console.Extensions.ResourceDownloader;
 using Microsoft.AspNetCore.Http.Features;
+using Pelbefen.Web.Console.Middlewares;
 using System.Net.Http;
 using Microsoft.Extensions.Caching.StackExchangeRedis;
 using Microsoft.AspNetCore.Http;
@@ -53,6 +55,7 @@ using Microsoft.Extensions.Configuration.UserSecrets;
 using Pelbefen.Web.Console.Models;
 using System.IO;
 using System.Globalization;
+using Pelbefen.Shared.Entities;
 
 namespace Pelbefen.Web.Console
 {
@@ -139,7 +142,7 @@ namespace Pelbefen.Web.Console
                 .PostConfigure<ITicketStore>(
                        (o, ticketStore) => o.SessionStore = ticketStore);
 
-            // services.AddRemoteAuthentication() left out: no such extension stands in this tree.
+            services.AddRemoteAuthentication();
 
             services.AddLocalization(options => options.ResourcesPath = "Resources");
 
@@ -186,12 +189,12 @@ namespace Pelbefen.Web.Console
             IMvcBuilder? mvcBuilder = services.AddControllersWithViews(
                 options =>
                 {
-                    // UIViewDataFiltersModelBinderProvider stands only in Web.API (013); custom filter lists bind with the default binders here.
-                    options.ModelBinderProviders.Insert(0, new AbstractModelBinderProvider(services.BuildServiceProvider().GetService<ILoggerFactory>()));
+                    options.ModelBinderProviders.Insert(0, new UIViewDataFiltersModelBinderProvider());
+                    options.ModelBinderProviders.Insert(1, new AbstractModelBinderProvider(services.BuildServiceProvider().GetService<ILoggerFactory>()));
                     options.ModelBinderProviders.RemoveType<DateTimeModelBinderProvider>();
                     options.MaxModelValidationErrors = 2048;
                     options.MaxModelBindingCollectionSize = 4096;
-                    // CustomValidationMetadataProvider left out: it stands nowhere in this tree.
+                    options.ModelMetadataDetailsProviders.Add(new CustomValidationMetadataProvider());
                     var AuthorizationPolicy = new AuthorizationPolicyBuilder()
                         .RequireAuthenticatedUser().Build();
                     options.Filters.Add(new AuthorizeFilter(AuthorizationPolicy));
@@ -293,10 +296,27 @@ namespace Pelbefen.Web.Console
                 };
             });
 
-            services.AddSingleton<LoginSessionValidator>();
-            // Registrations of services that stand nowhere in this tree and that nothing injects are left out: AbstractControlsFactory, AbstractModelBinderFactory, ApiService, LanguageProviderService, ExcelExportService, IReportGeneratorService, ICacheService, ErrorService, LayoutService, ILoginSessionRevocationStore, ExcelService, MessageSenderService, AzureStorageAccountService, AzureVaultService, CoreStorageService, LogoDownloaderService, ISidebarService, IUsersOnlineService.
-            services.AddSingleton<WebApiImageProvider>();
+            services.AddSingleton<AbstractControlsFactory>();
+            services.AddSingleton<AbstractModelBinderFactory>();
+            services.AddSingleton<ApiService>();
+            services.AddSingleton<LanguageProviderService>();
+            services.AddSingleton<ExcelExportService>();
+            services.AddSingleton<IReportGeneratorService, ReportGeneratorService>();
+            services.AddSingleton<ICacheService, CacheService>();
+            services.AddSingleton<ErrorService>();
+            services.AddSingleton<LayoutService>();
+            services.AddSingleton<ILoginSessionValidator, LoginSessionValidator>();
+            services.AddSingleton<ILoginSessionRevocationStore, InMemoryLoginSessionRevocationStore>();
+            services.AddSingleton<ExcelService>();
+            services.AddSingleton<MessageSenderService>();
             services.AddScoped<ToolBarBuilder>(); // the toolbar configuration a view collects (@inject ToolBarBuilder), one per request
+            services.AddSingleton<WebApiImageProvider>();
+            services.AddSingleton<AzureStorageAccountService>();
+            services.AddSingleton<AzureVaultService>();
+            services.AddSingleton<CoreStorageService>();
+            services.AddScoped<LogoDownloaderService>();
+            services.AddScoped<ISidebarService, SidebarService>();
+            services.AddScoped<IUsersOnlineService, UsersOnlineService>();
 
             services.AddHealthChecks().AddCheck("s3_health_check",
                 () => HealthCheckResult.Healthy());
@@ -416,7 +436,7 @@ namespace Pelbefen.Web.Console
                     app.ApplicationServices.GetService<WebApiImageProvider>();
             }, logger);
 
-            // ImageSharp.Web middleware dropped: SixLabors.ImageSharp.Web is not to be used (paid licence for larger companies; nuget.tsv), images are served as static files.
+            // ImageSharp.Web middleware dropped: SixLabors.ImageSharp.Web is not to be used (nuget.tsv); images are served as static files.
             app.UseStaticFiles(new StaticFileOptions
             {
                 ServeUnknownFileTypes = true // serve unknown file types

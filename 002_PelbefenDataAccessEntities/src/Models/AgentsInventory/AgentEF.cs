@@ -2,6 +2,7 @@ using Pelbefen.DataAccess.Entities.Models.AgentsInventory.HardwareScans;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory.Mobile;
 using Pelbefen.DataAccess.Entities.Models.AgentsInventory.SoftwareScan;
 using Pelbefen.DataAccess.Entities.Models.AgetnsInventory.Mobile;
+using Pelbefen.DataAccess.Entities.ModelPartials;
 using Pelbefen.Shared.AgentsInventory;
 
 namespace Pelbefen.DataAccess.Entities.Models.AgentsInventory;
@@ -9,7 +10,7 @@ namespace Pelbefen.DataAccess.Entities.Models.AgentsInventory;
 /// <summary>
 /// Row of the Agent table; its properties follow the domain entity it is mapped to and the columns its migrations add.
 /// </summary>
-public class AgentEF : HorizonEntityBase
+public class AgentEF : HorizonEntityBase, IAttributeHolder<AgentEF>
 {
     public bool IsActive { get; set; }
     public AgentRegistrationStatus RegistrationStatus { get; set; }

@@ -56,7 +56,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new FileRepositoryDataSeeder(),
             new DashboardDataSeeder(),
             new InitSLADefinition(),
-            // no such seeder in the tree: new InitRuleNewDataSeeder(),
+            new InitRuleNewDataSeeder(),
             new InitMobileRulesDataSeeder(),
             new InitAssetManagementRulesDataSeeder(),
             new InitWorkflowSeeder(),
@@ -116,7 +116,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new IssueApprovalListPermissionDataSeeder(),
             new IssueViewsCommentEditPermission(),
             new UserTranslationsDataSeeder_IssueType(),
-            // no such seeder in the tree: new UserTranslationsDataSeeder_PersonAbsenceType(),
+            new UserTranslationsDataSeeder_PersonAbsenceType(),
             new PersonAttributeDefinitionsDataSeeder(),
             new UserRegistrationFormDataSeeder(),
             new CILocationStructureAttributeDataSeeder(),
@@ -169,7 +169,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new IssueCategoryFullPathNameConverterDataSeeder(),
             new KBArticleListIssueAttributesDataSeeder(), // IGR-5764
             new ProductPermissionsDataSeeder(), // IGR-6825
-            // no such seeder in the tree: new WarehousePermissionsDataSeeder(),
+            new WarehousePermissionsDataSeeder(),
             new DralaDexIsEnabledDataSeeder(),
             new DocumentRelationContext_ContractingOrganizationDataSeeder(),
             new DocumentAttributeDefinition_ContractingOrganizationMultiselectDataSeeder(),
@@ -184,7 +184,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new DocumentDashboardDataSeeder(),
             new MailFilterDataSeeder(),
             new AssetArchivingLiquidation(),
-            // no such seeder in the tree: new WarehouseIssueProtocolDataSeeder(),
+            new WarehouseIssueProtocolDataSeeder(),
             new WarehouseProtocolsDataSeeder(),
             new IssueReporterLocationStructureAttributeDataSeeder(),
             new AssetManagementMainPermissionsDataSeeder(),
@@ -249,7 +249,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new AttributeDefinitionAssetSupportDateDataSeeder(),
             new DashboardIncreseColumnAndRowCountDataSeeder(),
             new PersonUserLoginLastLoginDateUpdateDataSeeder(),
-            // no such seeder in the tree: new RuleActionTypeRemoveAssigneeGroupAndObserversDataSeeder(),
+            new RuleActionTypeRemoveAssigneeGroupAndObserversDataSeeder(),
             new NotificationTemplateIssueAssetCIRelationListDataSeeder(),
             new PermissionAccessToConfigurationItemDetailsDataSeeder(),
             new UIViewDefinitionLicenseInventoriesGridTemplateDataSeeder(), // IGR-6228: InitRuleNewDataSeeder, LicensesDataSeeder
@@ -276,7 +276,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new AssetStateTranslationDateSeeder(),
             new UIViewDefinitionPersonAssetsHistoryDataSeeder(),
             new AttributeDefinitionDocumentLocationStructureDataSeeder(),
-            // no such seeder in the tree: new RuleActionTypeLiquidateArchiveAssetDataSeeder(),
+            new RuleActionTypeLiquidateArchiveAssetDataSeeder(),
             new RuleActionDefinitionLiquidateArchiveAssetDataSeeder(),
             new EventDefinitionUpdateAssetStateRestoreDataSeeding(),
             new RuleDefinitionDefaultLiquidateArchiveRestoreAssetDataSeeder(),
@@ -298,7 +298,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new AttributeDefinitionAssetLiquidatedBySetAvailableForFormDataSeeder(), // IGR-4949
             new AttributeDefinitionAssetArchivingBySetAvailableForFormDataSeeder(), // IGR-4949
             new CIDataSyncVirtualizationConfigCompleteDataSeeder(),
-            // no such seeder in the tree: new RuleActionTypeRemoveUserFromDomainGroupBasedOnCIRelationDataSeeder(), // IGR-9599
+            new RuleActionTypeRemoveUserFromDomainGroupBasedOnCIRelationDataSeeder(), // IGR-9599
             new IssueCategoryTranslationsDataSeederReapply(), // IGR-10196 powtórzenie seedera
             new AttributeDefinitionAssetCostCenterDataSeeder(), // IGR 9624
             new AttributeDefinitionPersonEmploymentEndDateDataSeeder(),
@@ -322,7 +322,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new EventDefinitionGeneratedAssetsProtocolDataSeeder(),
             new EventDefinitionBeforeRegisteredNewIssueDataSeeder(),
             new RuleDefinitionActionCountDataSeeder(),
-            // no such seeder in the tree: new RuleActionTypeImportUsersFromDeveloperSystemDataSeeder(),
+            new RuleActionTypeImportUsersFromDeveloperSystemDataSeeder(),
             new AssetReceiptConfirmationAttributeDataSeeder(),
             new PermissionPossibilityToEditViewDefinitionColumnsDataSeeder(),
             new AttributeDefinitionOrganizationRegonKrsDataSeeder(),
@@ -369,7 +369,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new ChangeWidgetRelatedIssuesNameDataSeeder(),
             new EventDefinitionRemovedAssetDataSeeder(),
             new RuleDefinitionITMDefaultAssetRemovedDataSeeder(),
-            // no such seeder in the tree: new NewServicedeskNotificationTemplateDataSeeder(),
+            new NewServicedeskNotificationTemplateDataSeeder(),
             new AttributeIssueForReservationDataSeeder(), // IGR-16141
             new RuleActionTypeSetRemoveAssetLocationStructureDataSeeder(),
             new RenameAssetReceiptConfirmationAttributeDataSeeder(), // IGR-16470
@@ -397,12 +397,12 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new DefaultAttributeAssetReceiptConfirmationDateDataSeeder(),
             new EventDefinitionAssetReceiptConfirmationDataSeeder(),
             new RuleActionTypeSetIssueRelatedAssetsStateDataSeeder(),
-            // no such seeder in the tree: new ALNEBEXOracleAssetSynchronizationRuleActionDataSeeder(), // IGR-20086
+            new ALNEBEXOracleAssetSynchronizationRuleActionDataSeeder(), // IGR-20086
             new PhysicalInventoryAndLicensePermissionDatSeeder(),
             new AgentAttributesDataSeeder(), // IGR-20673
             new KaseyaDataSyncConfigDataSeeder(), // IGR-20278
             new IssueReporterUserGroupAttributeDefinitionDataSeeder(),
-            // no such seeder in the tree: new RuleActionTypeSendGoogleChatMessageDataSeeder(),
+            new RuleActionTypeSendGoogleChatMessageDataSeeder(),
             new PermissionCredentialsDataSeeder(),
             new WorkLogTypeListPermissionsDataSeeder(),
             new KnowledgeBasePostRatingPermissionDataSeeder(), // IGR-21030
@@ -465,7 +465,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
              new AbsenceTypeDataAccessLevelDataSeeder(), // IGR-27170
              new HelpdeskDataFileImportPermissionDataSeeder(),
              new AttributeDefinitionAssetLoanEndDateDataSeeder(),
-             // no such seeder in the tree: new ForwardEmailOnErrorNotificationTemplateDataSeeder(),
+             new ForwardEmailOnErrorNotificationTemplateDataSeeder(),
              new IssueCommentTypeSystemDefinitionDataSeeder(),
              new TaskTemplatePlainTextDataSeeder(), // IGR-27113
              new AttributeAndFormDefinitionProductDataSeeder(),
@@ -515,7 +515,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
              new IssueJiraAssigneeRelationContextDataSeeder(),
              new DomainControllerSetDefaultDataSeeder(), // IGR-42143
              new AttributeDefinitionAssetCpuModelDataSeeder(), // IGR-37291
-             // no such seeder in the tree: new RuleActionTypeJiraIssueTransferAttachmentsDataSeeder(),
+             new RuleActionTypeJiraIssueTransferAttachmentsDataSeeder(),
              new EventDefinitionJiraStatusPriorityDataSeeder(), // IGR-42477
              new NotificationTemplateTranslationsDataSeeder(), // IGR-42790
              new KnowledgeBasePostUpdatedDateAttributeDefinitionDataSeeder(), // IGR-43498
@@ -570,7 +570,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
              new AttributeDefinitionAgentUsedByDomainControllerDataSeeder(), // IGR-53344
              new RuleDefinitionAccessLevelDataSeeder(),
              new EventDefinitionAddedAttachmentToIssueDataSeeder(),
-             // no such seeder in the tree: new RuleActionTypeInheritIssueAttributesDataSeeder(),
+             new RuleActionTypeInheritIssueAttributesDataSeeder(),
              new AttributeDefinitionIssueAuthorAgentDataSeeder(), // IGR-51869
              new EventDefinitionAddedIssueWorkflowStageActionsForStageDataSeeder(), // IGR-54428
              new RuleActionTypeSetIssueReporterOrganizationDataSeeder(),
@@ -597,20 +597,20 @@ namespace Pelbefen.BusinessLogic.Common.Services
              new AddMissingReportTranslationDataSeeder(), //IGR-58941 ma być zgodny z IGR-55888. Ma wykonywane się zaraz po AddMissingTranslationsByKeyDataSeeder
              new AttributeDefinitionChangeLabelIssueAssetIssueCIDataSeeder(), // IGR-58986 - po AddMissingReportTranslationDataSeeder
              new EventDefinitionUpdatedChildParentIssueStatusDataSeeder(), // IGR-59097 po seederze EventDefinitionAddedSolutionToIssueDataSeeder
-             // no such seeder in the tree: new RuleActionTypeEvaluateSoftwareAgainstBaseVulnerabilityDataSeeder(), // IGR-58601 po AddMissingReportTranslationDataSeeder
+             new RuleActionTypeEvaluateSoftwareAgainstBaseVulnerabilityDataSeeder(), // IGR-58601 po AddMissingReportTranslationDataSeeder
              new AuthenticationConfigurationDataSeeder(), // IGR-56492
-             // no such seeder in the tree: new VulnerabilityRulesTranslationDataSeeder(), // IGR-60008 po AddMissingTranslationsByKeyDataSeeder, AddMissingReportTranslationDataSeeder, RuleActionTypeEvaluateSoftwareAgainstBaseVulnerabilityDataSeeder, RuleActionTypeUpdateBaseVulnerabilitiesDataSeeder
+             new VulnerabilityRulesTranslationDataSeeder(), // IGR-60008 po AddMissingTranslationsByKeyDataSeeder, AddMissingReportTranslationDataSeeder, RuleActionTypeEvaluateSoftwareAgainstBaseVulnerabilityDataSeeder, RuleActionTypeUpdateBaseVulnerabilitiesDataSeeder
              new AddPermissionPossibilityToAddOwnPersonAbsenceDataSeeder(), //IGR-60020 po EventDefinitionDataSeeder, PermissionPossibilityToAddIssueCommentsAsInternalEntryDataSeeder
              new AddMissingReportTranslationDataSeeder2(), // po IGR-60069
              new AssignWorkStationIsRemoteConnectionPossibleDataSeeder(), // IGR-59736
-             // no such seeder in the tree: new RuleActionTypePelbefenSynchronizeDataDataSeeder(),  // IGR-59473
+             new RuleActionTypePelbefenSynchronizeDataDataSeeder(),  // IGR-59473
              new AttributeDefinitionIssueExternalKeyDataSeeder(), // IGR-59995
              new ReportDefinitionTypeCurrencyAttributeChangeDataSeeder(), // IGR-48339
              new AddPermissionAccessToAssetConfigurationOthersMobileAplicationDataSeeder(), // IGR-59509
-             // no such seeder in the tree: new RuleActionTypeGalratorCIRelationSyncFromDbDataSeeder(), // IGR-58660
+             new RuleActionTypeGalratorCIRelationSyncFromDbDataSeeder(), // IGR-58660
              new SLADefinitionWorkflowNodeTranslationsDataSeeder(), // IGR-60615
              new LastIssueStatusAggregationTimeDataSeeder(), // IGR-60415
-             // no such seeder in the tree: new RuleActionTypeReturnAssetsFromPersonBasedOnIssueDataSeeder(), // IGR-60382
+             new RuleActionTypeReturnAssetsFromPersonBasedOnIssueDataSeeder(), // IGR-60382
              new SLADefinitionWorkflowNodeTranslationsDataSeeder2(), // IGR-61318
              new ShowIssueStatusAggregationTimeColumnsOnGridDataSeeder(), // IGR-61072
              new SLADefinitionWorkflowNodeTranslationsDataSeeder3(), // IGR-61383
@@ -629,7 +629,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
              new ProgetDataSyncConfigDataSeeder(), // IGR-61250
              new AttributeDefinitionLSIdentificationNumberDataSeeder(), // IGR-65487
              new AddBrivolorRunRuleActionTypeDataSeeder(), // IGR-64054
-             // no such seeder in the tree: new RuleActionTypeRemoveKnowledgebasePostDataSeeder(), // IGR-65188
+             new RuleActionTypeRemoveKnowledgebasePostDataSeeder(), // IGR-65188
              new AddCRUContractAccessLevelForAdminDataSeeder(), // IGR-62641
              new DefaultCredentialSNMPDataSeeder(), // IGR-65413
              new CredentialWindowsEncryptPasswordDataSeeder(), // IGR-65415
@@ -661,7 +661,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
          new CancelIssueDataSeeder(), // IGR-70001
          new RuleActionCancelIssueDataSeeder(), // IGR-70001
          new EventDefinitionRestoreIssueDataSeeder(),
-         // no such seeder in the tree: new RuleActionTypeEdenUsersSynchronizationDataSeeder(), // IGR-68597
+         new RuleActionTypeEdenUsersSynchronizationDataSeeder(), // IGR-68597
          new DesktopAgentDataAccessLevelDataSeeder(), // IGR-69833
          new SetMissingIconForCounterReportsDataSeeder(),
          new AddMissingDefaultApplicationLanguageDataSeeder(), // Wykonanie po UserLoginPasswordEncryptionMethodDataSeeding
@@ -680,7 +680,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
         /// </summary>
         private static IDataSeeder[] informerDataSeeders = new IDataSeeder[] {
             // Informer seeders
-            // no such seeder in the tree: new InformerInitialDataSeeder(), // IGR-35501
+            new InformerInitialDataSeeder(), // IGR-35501
             new InformerUsersDataSeeder(), // IGR-35501
             new InitialPermissionsDataSeeder(), // IGR-35501
             new InformerDefaultConditionalGroupDataSeeder(), // IGR-35501
@@ -688,13 +688,13 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new IssueTypeDataSeeder(), // IGR-35501 po InitialDataSeeder
             new IssueTypeStatusDataSeeder(), // IGR-35501 po IssueTypeDataSeeder - DefaultIssueNativeStatus
             new IssueRelationContextDataSeeder(), // IGR-35501 po InitialDataSeeder
-            // no such seeder in the tree: new InformerIssueCategoryDataSeeder(), // IGR-35501
+            new InformerIssueCategoryDataSeeder(), // IGR-35501
             new InformerFormAttributesDataSeeder(), // IGR-35501
             new InformerFormDefinitionDataSeeder(), // IGR-35501
-            // no such seeder in the tree: new InformerIssueGridViewDefinitionDataSeeder(), // IGR-35501
-            // no such seeder in the tree: new InformerHelpdeskDashboardDataSeeder(), // Musi być wykonane po InformerFormAttributesDataSeeder
-            // no such seeder in the tree: new InformerIssueDetailsDashboardDataSeeder(),
-            // no such seeder in the tree: new InformerHelpdeskDashboardDataSeeder(), // Musi być wykonane po InformerIssueCategoryDataSeeder
+            new InformerIssueGridViewDefinitionDataSeeder(), // IGR-35501
+            new InformerHelpdeskDashboardDataSeeder(), // Musi być wykonane po InformerFormAttributesDataSeeder
+            new InformerIssueDetailsDashboardDataSeeder(),
+            new InformerHelpdeskDashboardDataSeeder(), // Musi być wykonane po InformerIssueCategoryDataSeeder
             new OrganizationTypeDataSeeder(),
             new DefaultAttributeDefinitionsDataSeeder(),
             new HelpDeskDataSeeder(),
