@@ -38,10 +38,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             var query = _context.AgentAttributeValue
                 .Where(x => x.ParentId == agentId)
-                .Where(x => x.AttributeDefinitionId == attributeDefinitionId)
+                .Where(x => x.DefinitionId == attributeDefinitionId)
                 .AsNoTracking();
 
-            var result = await GetAllAsync(query);
+            var result = await GetAllAsync(query, new Pelbefen.Utilities.DataQueries.DataQuery());
 
             return result.Data;
         }

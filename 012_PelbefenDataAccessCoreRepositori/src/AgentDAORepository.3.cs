@@ -58,7 +58,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .CountAsync();
 
             result.AnyLocalizationProfileAssigned = await _context.MobileDeviceProfileRelation
-                .Where(x => x.AgentId == agentId && x.MobileDeviceProfile.ProfileType == MobileDeviceProfileType.Localization)
+                .Where(x => x.AgentId == agentId && x.MobileDeviceProfile.ProfileType == (int)Pelbefen.Shared.AgentsInventory.MobileDeviceProfileType.Localization)
                 .AnyAsync();
 
 

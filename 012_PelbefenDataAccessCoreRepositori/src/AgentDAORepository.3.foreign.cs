@@ -167,6 +167,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             result.SetResult(reportDataDto);
 
             return result;
+        }
 
        
 
@@ -235,6 +236,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .SetProperty(b => b.LiquidatedOn, (DateTime?)null)
                 .SetProperty(b => b.ArchivedOn, (DateTime?)null)
                 );
+        }
         /// <summary>
         /// A filter field must be the Guid of a known attribute and not an inline system attribute.
         /// Otherwise NoMatchException is thrown, which leaves the field to another provider or
@@ -286,5 +288,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         }
         }
-    }
-}

@@ -96,28 +96,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // A missing agent yields a result wrapping null rather than an exception.
             return new DataAccessResult<Agent>(result == null ? null : mapper.Map<Agent>(result));
         }
-        #endregion
-
-        #region GetAllAgentsWithAttribute
-
-        /// <summary>
-        /// Maps each agent holding the attribute to its value. ToDictionaryAsync throws if the same
-        /// agent has this attribute twice.
-        /// </summary>
-        public async Task<Dictionary<Guid, string>> GetAllAgentsWithAttribute(Guid attributeId)
-        {
-            return await _context.AgentAttribute
-                                  .Where(x => x.AttributeId == attributeId)
-                                  .Select(x => new
-                                  {
-                                      AgentId = x.AgentId,
-                                      InwSerialNo = x.Value
-                                  })
-                                  .ToDictionaryAsync(
-                                      x => x.AgentId,
-                                      x => x.InwSerialNo
-                                  );
-        }
 
         #endregion
 

@@ -162,6 +162,7 @@ public partial class AgentDAORepository : CRUDDAORepository<Agent, AgentEF>
 		// True only when a row with the given id existed. The audit entry above is written either
 		// way, even when no agent matched.
 		return result > 0;
+ }
 
 	/// <summary>
 	/// Gets the agents queried with the specified <paramref name="filter"/> as <see cref="AgentGridInlineDto" />.
@@ -226,6 +227,18 @@ public partial class AgentDAORepository : CRUDDAORepository<Agent, AgentEF>
 	/// <inheritdoc />
 	protected override void OnCreated(AgentEF entityBeingInserted)
 	{
+ }
+
+	/// <summary>
+	/// Modifies Mac Host of agent device. To delete Mac address must be set to empty string.
+	/// </summary>
+	public async Task<int> ModifyMacHostAsync(Guid agentId, string? macHostJson)
+	{
+		// The value is stored exactly as given with no JSON validation. An empty string clears the
+		// MAC data, null writes a null column, and no audit entry is recorded for this change.
+		var result = await this.GetEntityRepository()
+			.Where(x => x.Id == agentId)
+			.ExecuteUpdateAsync(x => x.SetProperty(p => p.MacAddresses, macHostJson));
+		return result;
 	}
 	}
-}

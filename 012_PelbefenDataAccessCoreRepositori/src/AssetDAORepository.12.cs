@@ -46,15 +46,53 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // expand it without counting its assets first.
             return orgRows.Select(org => new AssetTreeGridNodeDto
             {
-                Id = OrganizationNodeId(org.Id),
-                NodeType = "organization",
-                Name = org.Name ?? string.Empty,
+                NodeId = OrganizationNodeId(org.Id),
+                Kind = AssetTreeNodeKind.Organization,
+                Label = org.Name ?? string.Empty,
                 OrganizationId = org.Id,
                 AssetTypeId = null,
                 AssetId = null,
-                DisplayValue = org.Name,
                 HasChildren = true
             }).ToList();
+        }
+
+        /// <summary>
+        /// The asset types directly under the given parent type (top-level types when none is
+        /// given) that hold matching assets of the organization, themselves or in a subtype.
+        /// </summary>
+        private async Task<List<AssetTreeGridNodeDto>> LoadTreeAssetTypesAsync(IQueryable<AssetEF> matchingAssets, Guid? organizationId, Guid? parentAssetTypeId)
+        {
+            var language = _context.UserLanguage;
+            var assetTypeIds = await matchingAssets
+                .Where(a => a.OrganizationId == organizationId)
+                .Select(a => a.AssetTypeId)
+                .Distinct()
+                .ToListAsync();
+            var types = await _context.AssetCIType.AsNoTracking()
+                .Select(t => new { t.Id, t.ParentId, Name = t.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() ?? t.NameOld })
+                .ToListAsync();
+            var typesById = types.ToDictionary(t => t.Id);
+
+            // A type with assets makes each of its ancestors show too.
+            var shown = new HashSet<Guid>();
+            foreach (var assetTypeId in assetTypeIds)
+                for (Guid? current = assetTypeId; current != null && typesById.ContainsKey(current.Value) && shown.Add(current.Value); current = typesById[current.Value].ParentId) { }
+
+            var parentNodeId = parentAssetTypeId != null ? TypeNodeId(organizationId, parentAssetTypeId.Value) : OrganizationNodeId(organizationId);
+            return types
+                .Where(t => t.ParentId == parentAssetTypeId && shown.Contains(t.Id))
+                .OrderBy(t => t.Name)
+                .Select(t => new AssetTreeGridNodeDto
+                {
+                    NodeId = TypeNodeId(organizationId, t.Id),
+                    ParentNodeId = parentNodeId,
+                    Kind = AssetTreeNodeKind.AssetType,
+                    Label = t.Name ?? string.Empty,
+                    OrganizationId = organizationId,
+                    AssetTypeId = t.Id,
+                    IsLeafType = !types.Any(c => c.ParentId == t.Id && shown.Contains(c.Id)),
+                    HasChildren = true
+                }).ToList();
         }
 
         /// <summary>

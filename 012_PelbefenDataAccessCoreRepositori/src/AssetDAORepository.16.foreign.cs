@@ -84,5 +84,62 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 IssueDate = p.Issue.Date.ToString("dd.MM.yyyy"),
             }).ToList();
         }
+        public async Task<List<Guid>> GetSupervisedAssetIds(List<Guid> typeIds, List<Guid> organizationIds)
+        {
+            var allTypes = new List<Guid>();
+
+            // Only ancestors are collected; the supplied type IDs themselves are not added to
+            // allTypes.
+            foreach (var typeId in typeIds)
+                await GetParentHierarchy(typeId); // walk up
+
+            // The recursion stops at a type with no parent, so it relies on the type hierarchy
+            // having no cycles. It runs one query per level.
+            async Task GetParentHierarchy(Guid assetTypeId)
+            {
+                var parentId = await _context.AssetCIType
+                    .Where(x => x.Id == assetTypeId && x.ParentId != null)
+                    .Select(x => x.ParentId)
+                    .FirstOrDefaultAsync();
+                if (parentId.HasValue)
+                {
+                    allTypes.Add(parentId.Value);
+                    await GetParentHierarchy(parentId.Value);
+                }
+            }
+
+            // Returns live assets of the given organisations whose type is one of the collected
+            // ancestors. If no type has a parent, the result is empty.
+            var result = _context.Asset
+                .Where(x =>
+                    x.OrganizationId != null &&
+                    x.ArchivingById == null &&
+                    x.LiquidatedById == null &&
+                    organizationIds.Contains(x.OrganizationId.Value) &&
+                    x.AssetCITypeId != null && allTypes.Contains(x.AssetCITypeId.Value)
+                )
+                .Select(x => x.Id);
+
+            return await result.ToListAsync();
+        }
+
+        /// <summary>
+        /// Loads a single person by ID.
+        /// </summary>
+        public async Task<PersonProtocolDto> GetProtocolPerson(Guid personId)
+        {
+            // Returns null when no person has this ID.
+            return await _context.Person
+                .AsNoTracking()
+                .Where(p => p.Id == personId)
+                .Select(p => new PersonProtocolDto
+                {
+                    Id = p.Id,
+                    DisplayValue = p.DisplayValue,
+                    FirstName = p.FirstName,
+                    LastName = p.LastName,
+                })
+                .SingleOrDefaultAsync();
+        }
+        }
     }
-}

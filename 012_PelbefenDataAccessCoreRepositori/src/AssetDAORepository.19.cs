@@ -64,20 +64,5 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // serial.
             return await _context.Asset.AnyAsync(x => x.Id != id && serialNos.Contains((x.SerialNo + "").ToUpper()) && !x.LiquidatedDate.HasValue);
         }
-        public async Task<Dictionary<Guid, List<Guid>>> GetAssetsEquipmentTransfersForUser(List<Guid> assetIds)
-        {
-
-            var userAdUserName = _context.AdUsername ?? string.Empty;
-            var et =
-                                         from t1 in _context.AssetTransfer.AsQueryable()
-                                         join t2 in _context.Equipment.Where(x => assetIds.Contains(x.Id)) on t1.AssetId equals t2.Id
-                                         join at in _context.AssetTransfer.Where(x => Microsoft.EntityFrameworkCore.EF.Functions.Like(x.RecipiantAdUserName, userAdUserName)) on t1.EquipmentMasterId equals at.EquipmentMasterId
-                                         where !t1.TransferDate.HasValue || t1.TransferDate < DateTime.UtcNow
-                                         select new { masterId = t1.EquipmentMasterId, assetId = t1.AssetId };
-
-            return await et.GroupBy(x => x.masterId.Value)
-                    .Select(x => new KeyValuePair<Guid, List<Guid>>(x.Key, x.Select(x => x.assetId).ToList()))
-                    .ToDictionaryAsync(x => x.Key, x => x.Value);
-        }
     }
 }

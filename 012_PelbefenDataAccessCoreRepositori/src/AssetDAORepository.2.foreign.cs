@@ -291,6 +291,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 Data = allResults,
                 Count = count
             };
+        }
 
 
 
@@ -386,4 +387,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         }
     }
-}

@@ -33,21 +33,5 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return dbResult;
 
         }
-        /// <summary>
-        /// assetTypeFullPath is not read; rows are chosen by assetId alone.
-        /// </summary>
-        public async Task<List<AttributeDisplayValueDto>> GetAttributesForAsset(string assetTypeFullPath, Guid assetId)
-        {
-            var dbResult = await _context.AssetAttributeValue
-                .Where(x => x.AssetId == assetId)
-                .Include(x => x.AttributeDefinition.Entries)
-                .Select(x => new AttributeDisplayValueDto()
-                {
-                    AttributeId = x.AttributeId,
-                    Value = x.Value,
-                    DisplayName = x.AttributeDefinition.Entries.Where(x => x.LanguageCode == _context.UserLanguage).FirstOrDefault().Text
-                }).ToListAsync();
-            return dbResult ?? new List<AttributeDisplayValueDto>();
-        }
     }
 }

@@ -15,32 +15,6 @@ namespace Pelbefen.DataAccess.Core.Repositories;
 public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
 {
 
-
-    /// <summary>
-    /// This holds one visibility flag per protocol column; every flag is false by default.
-    /// </summary>
-    public struct AssetTreeColumnVisibility
-    {
-        public bool AssetTypeName { get; set; }
-        public bool ProjectNo { get; set; }
-        public bool ManufacturerName { get; set; }
-        public bool ModelNo { get; set; }
-        public bool SerialNo { get; set; }
-        public bool MacAddress { get; set; }
-        public bool InventoryNo { get; set; }
-        public bool BarCode { get; set; }
-        public bool PurchasedDate { get; set; }
-        public bool WarrantyExpirationDate { get; set; }
-        public bool UsedByPersonName { get; set; }
-        public bool UsedByPersonEmail { get; set; }
-        public bool ManagedByPersonName { get; set; }
-        public bool OldUsedByPersonName { get; set; }
-        public bool SiteName { get; set; }
-        public bool RoomName { get; set; }
-        public bool SpaceName { get; set; }
-        public bool SectionName { get; set; }
-    }
-
  
  
 
@@ -72,4 +46,24 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
             .ToListAsync();
     }
 
+    /// <summary>
+    /// Ids of the product's assets whose serial number is one of the semicolon-separated
+    /// numbers given (trimmed, compared ignoring case); none when no number is given.
+    /// </summary>
+    public async Task<List<Guid>> GetAssetIdsByProductIdAndSerialNoAsync(Guid productId, string? serialNumbers)
+    {
+        var serialNos = (serialNumbers ?? string.Empty)
+            .Split(';')
+            .Select(x => x.Trim().ToUpper())
+            .Where(x => x.Length > 0)
+            .Distinct()
+            .ToList();
+        if (serialNos.Count == 0)
+            return [];
+
+        return await _context.Asset
+            .Where(x => x.ProductId == productId && x.SerialNo != null && serialNos.Contains(x.SerialNo.ToUpper()))
+            .Select(x => x.Id)
+            .ToListAsync();
+    }
 }

@@ -171,4 +171,30 @@ public partial class AssetDAORepository : CRUDDAORepository<Asset, AssetEF>
         }
         return protocols;
     }
-}
+
+
+    /// <summary>
+    /// This holds one visibility flag per protocol column; every flag is false by default.
+    /// </summary>
+    public struct AssetTreeColumnVisibility
+    {
+        public bool AssetTypeName { get; set; }
+        public bool ProjectNo { get; set; }
+        public bool ManufacturerName { get; set; }
+        public bool ModelNo { get; set; }
+        public bool SerialNo { get; set; }
+        public bool MacAddress { get; set; }
+        public bool InventoryNo { get; set; }
+        public bool BarCode { get; set; }
+        public bool PurchasedDate { get; set; }
+        public bool WarrantyExpirationDate { get; set; }
+        public bool UsedByPersonName { get; set; }
+        public bool UsedByPersonEmail { get; set; }
+        public bool ManagedByPersonName { get; set; }
+        public bool OldUsedByPersonName { get; set; }
+        public bool SiteName { get; set; }
+        public bool RoomName { get; set; }
+        public bool SpaceName { get; set; }
+        public bool SectionName { get; set; }
+    }
+    }

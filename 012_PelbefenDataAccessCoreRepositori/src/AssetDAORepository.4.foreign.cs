@@ -38,6 +38,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .Select(x => x.Id).ToListAsync();
 
             return ids;
+        }
         /// <summary>
         /// Lists ticket protocols per asset, with summed times, date counts, an incident rate and
         /// repair-time flags. The result is empty when no top-level issue is linked to the assets.
@@ -266,6 +267,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             }
 
             return result;
+        }
 
         /// <summary>
         /// Returns the CIType id of the asset with its name
@@ -310,5 +312,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         }
         }
-    }
-}

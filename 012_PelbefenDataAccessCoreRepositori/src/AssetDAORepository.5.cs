@@ -113,28 +113,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             return grouped;
         }
-        public async Task<List<AttributeDisplayValueDto>> GetAssetAttributeDisplayValues(Guid assetId)
-        {
-            var rows = await (from av in _context.AssetAttributeValue
-                              where av.AssetId == assetId
-                              orderby av.AttributeDefinition.DisplayOrder
-                              select new
-                              {
-                                  AttributeDefinitionId = av.AttributeDefinitionId,
-                                  DisplayValue = av.DisplayValue,
-                                  DisplayOrder = av.AttributeDefinition.DisplayOrder,
-                                  AttributeName = av.AttributeDefinition.Name
-                              })
-                              .AsNoTracking()
-                              .ToListAsync();
-
-            // Only DisplayValue is copied into the DTO. The order set by DisplayOrder in the query
-            // is kept, because Select preserves sequence order.
-            return rows.Select(x => new AttributeDisplayValueDto
-            {
-                Value = Convert.ToString(x.DisplayValue)
-            }).ToList();
-        }
 
         #region Single Read
         public async Task<string?> GetAssetName(Guid id)

@@ -42,6 +42,7 @@ public partial class CIRelationDAORepository : CRUDDAORepository<CIRelation, Con
                 };
             }
         });
+    }
     public async Task<DataAccessResult<CIRelationGridInlineDto>> GetAllForGridAsync(GetCIRelationGridInlineListQuery dataQuery, List<ConfigurationItemRelationDataAccessLevel> accessLevels)
     {
 
@@ -258,4 +259,3 @@ public partial class CIRelationDAORepository : CRUDDAORepository<CIRelation, Con
         });
     }
     }
-}

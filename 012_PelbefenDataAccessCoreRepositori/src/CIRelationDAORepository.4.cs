@@ -259,13 +259,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // unsupported operator, such as StartsWith on an inventory number.
             return null;
         }
-
-        public override async Task<List<AccessPermissionProtocolDto>> GetProtocolAsync(List<Guid> issueIds)
-        {
-            // Protocol lookup is delegated to the underlying model object. The cast throws if that
-            // object does not implement IModelWithProtocol.
-            return await ((IModelWithProtocol)this._modelDao).GetProtocolAsync(issueIds);
-        }
         #endregion
     }
 }

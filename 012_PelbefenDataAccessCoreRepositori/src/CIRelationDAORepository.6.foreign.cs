@@ -265,6 +265,8 @@ public partial class CIRelationDAORepository : CRUDDAORepository<Domain.Entities
                 or "RelationTypeIcon" or "ParentCIId" or "ParentCIName" or "Disabled"
                 or "AccessPermissionType" or "UniqueConstraint" or "SearchFilter"
                 or "AttributeValues" or "RelationCIGroupId" or "CreatedOn" or "CreatedBy");
+    }
+    }
 
     /// <summary>
     /// GetCIRelationGridInlineListAsync 4 TRAD. Skickar in en vattentät LinqKit.Expression&lt;Func&lt;CIRelation, bool>> och sorterar NDJUPT 
@@ -493,8 +495,63 @@ public partial class CIRelationDAORepository : CRUDDAORepository<Domain.Entities
                 or "RelationTypeIcon" or "ParentCIId" or "ParentCIName" or "Disabled"
                 or "AccessPermissionType" or "UniqueConstraint" or "SearchFilter"
                 or "AttributeValues" or "RelationCIGroupId" or "CreatedOn" or "CreatedBy");
-        }
+    }
+    }
+
+
+    /// <summary>
+    /// Relations of one type leaving every item of type `ciType` that belongs to `personId`.
+    /// </summary>
+    public async Task<List<CIRelation>> GetCIRelationListByObjectIdAsync(Guid personId, Guid ciType, Guid relationTypeId)
+    {
+
+        // Group join with `DefaultIfEmpty`, so each matching item produces at least one row even
+        // when it has no relation of that type. Items with several relations produce one row per
+        // relation.
+        return (await (from ci in _context.ConfigurationItem.AsNoTracking()
+
+                       join t in _context.ConfigurationItemRelation.AsNoTracking()
+                                     .Where(x => !x.Disabled && x.ConfigurationItemRelationType.AccessPermissionType
+                         && x.ConfigurationItemRelationTypeId == relationTypeId)
+                           on ci.Id equals t.ParentConfigurationItemId into relations
+                       where ci.PersonId == personId && ci.ConfigurationItemTypeId == ciType
+                       from t in relations.DefaultIfEmpty()
+                       
+                       select new
+                       {
+                           // Only ids and attribute values are loaded. Names and type flags stay
+                           // at their defaults on the returned `CIRelation`.
+                           Id = (Guid)t.Id,
+                           ParentCIId = t.ParentConfigurationItemId,
+                           ChildCIId = t.ChildConfigurationItemId,
+                           RelationTypeId = t.ConfigurationItemRelationTypeId,
+                           AttributeValues = t.AttributeValues
+                               .OrderBy(x => x.OrderIndex)
+                               .Select(a => new CIRelationAttributeValue
+                               {
+                                   Id = (Guid)a.Id,
+                                   DralaDexId = (Guid)a.DralaDexId,
+                                   DataType = (AttributeDataType)a.DataType,
+                                   BitValue = a.BitValue,
+                                   DateTimeValue = a.DateTimeValue,
+                                   NumericValue = a.NumericValue,
+                                   DecimalValue = a.DecimalValue,
+                                   StringValue = a.StringValue,
+                                   DictionaryValueId = a.DictionaryValueId,
+                                   AttributeId = a.DefinitionId,
+                                   OrderIndex = a.OrderIndex,
+                               }).ToList()
+                       })
+                           .ToListAsync())
+                           .Select(t => new CIRelation
+                           {
+                               Id = (Guid)t.Id,
+                               ParentCIId = t.ParentCIId,
+                               ChildCIId = t.ChildCIId,
+                               RelationTypeId = t.RelationTypeId,
+                               AttributeValues = t.AttributeValues
+                           })
+                           .ToList();
+
     }
         }
-    }
-}

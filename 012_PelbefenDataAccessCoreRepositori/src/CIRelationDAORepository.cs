@@ -169,7 +169,7 @@ public partial class CIRelationDAORepository(EntityContext context, IMapper mapp
     {
         // The filter compares InheritedFromUserGroup with a bool?. The default false matches only
         // non-inherited relations, and true matches only inherited ones. Disabled relations are
-        // not filtered out, although their disabled attribute values are.
+        // not filtered out; each relation comes with all its attribute values.
         var result = await _context.ConfigurationItemRelation
                         .Where(x => x.ParentConfigurationItemId == configurationItemId
                                && x.InheritedFromUserGroup == inheritedFromUserGroup)
@@ -182,26 +182,18 @@ public partial class CIRelationDAORepository(EntityContext context, IMapper mapp
                             ChildCI = mapper.Map<ConfigurationItem>(x.ChildConfigurationItem),
                             RelationTypeId = x.ConfigurationItemRelationTypeId,
                             RelationType = mapper.Map<CIRelationType>(x.ConfigurationItemRelationType),
-                            AttributeValues = x.ConfigurationItemRelationAttributeValues.Where(x => !x.Disabled).Select(x => new AttributeValue
+                            AttributeValues = x.AttributeValues.Select(v => new CIRelationAttributeValue
                             {
-                                Id = x.Id,
-                                AttributeDefinition = new AttributeDefinition
-                                {
-                                    Id = x.DefinitionId,
-                                    Name = new Translation
-                                    {
-                                        Entries =
-                                        [
-                                            ..x.Definition.Name.Entries.Where(y => y.LanguageCode == "en-US").Select(y => new TranslationEntryDO
-                                            {
-                                                LanguageCode = y.LanguageCode,
-                                                Text = y.Text
-                                            })
-                                        ]
-                                    }
-                                },
-                                AttributeValueType = x.Definition.ValueType,
-                                StringValue = x.StringValue,
+                                Id = v.Id,
+                                AttributeId = v.DefinitionId,
+                                DataType = v.DataType,
+                                BitValue = v.BitValue,
+                                DateTimeValue = v.DateTimeValue,
+                                NumericValue = v.NumericValue,
+                                DecimalValue = v.DecimalValue,
+                                StringValue = v.StringValue,
+                                DictionaryValueId = v.DictionaryValueId,
+                                OrderIndex = v.OrderIndex,
                             })
                             .ToList()
                         })
@@ -277,7 +269,7 @@ public partial class CIRelationDAORepository(EntityContext context, IMapper mapp
     public async Task<List<CIRelation>> GetByChildCITypeAndRelationType(Guid ciType, Guid relationTypeId)
     {
         var query = _context.ConfigurationItemRelation
-        .Where(cir => cir.ChildConfigurationItem.ConfigurationItemTypeId == ciType &&
+        .Where(cir => cir.ChildConfigurationItem.CITypeId == ciType &&
                       cir.ConfigurationItemRelationTypeId == relationTypeId &&
                       !cir.Disabled);
 
@@ -290,8 +282,6 @@ public partial class CIRelationDAORepository(EntityContext context, IMapper mapp
             Id = x.Id,
             CreatedBy = x.CreatedBy,
             CreatedDate = x.CreatedDate,
-            ModifiedBy = x.ModifiedBy,
-            ModifiedDate = x.ModifiedDate,
             ParentCIId = x.ParentConfigurationItemId,
             ChildCIId = x.ChildConfigurationItemId,
             RelationTypeId = x.ConfigurationItemRelationTypeId

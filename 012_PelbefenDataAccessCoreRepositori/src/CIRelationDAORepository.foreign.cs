@@ -55,6 +55,7 @@ public partial class CIRelationDAORepository(EntityContext context, IMapper mapp
                                .ToListAsync();
 
         return relations;
+    }
 
     public async Task<List<CIRelation>> GetAccessPermissionRelationsWithAttributesForPerson(Guid personId)
     {
@@ -138,6 +139,7 @@ public partial class CIRelationDAORepository(EntityContext context, IMapper mapp
                        .Take(1000);
 
         return await q.ToListAsync();
+    }
 
     public async Task<List<AccessPermissionProtocolDto>> GetAccessPermissionProtocolListForPerson(Guid id, List<ConfigurationItemRelationDataAccessLevel> accessLevels)
     {
@@ -208,5 +210,3 @@ public partial class CIRelationDAORepository(EntityContext context, IMapper mapp
         return accessPermissionProtocolList;
     }
     }
-    }
-}

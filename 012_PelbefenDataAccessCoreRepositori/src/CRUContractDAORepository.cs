@@ -624,7 +624,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         }
                         break;
                     }
-                case nameof(CRUContractInlineDto.PublishDate):
+                case "PublishDate":
                     {
                         if (f.Operator == FilterOperator.IsNull)
                         {
@@ -680,7 +680,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         }
                         break;
                     }
-                case nameof(CRUContractInlineDto.EndDate):
+                case "EndDate":
                     {
                         if (f.Operator == FilterOperator.IsNull)
                         {

@@ -13,21 +13,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
 {
     public partial class ConfigurationItemDAORepository : CRUDDAORepository<ConfigurationItem, ConfigurationItemEF>
     {
-        /// <summary>
-        /// Loads one item with its directly related records; a missing id passes null to Map.
-        /// </summary>
-        public async Task<DataAccessResult<ConfigurationItem>> GetById(Guid id)
-        {
-            var result = await this.GetEntityRepository().Where(x => x.Id == id)
-                .Include(x => x.OperatingSystem)
-                .Include(x => x.Provider)
-                .Include(x => x.Authorized)
-                .Include(x => x.Bundle)
-                .Include(x => x.Person)
-                .FirstOrDefaultAsync();
-
-            return mapper.Map<ConfigurationItem>(result);
-        }
 
         /// <summary>
         /// Retrieves dictionary mapping login → ConfigurationItemId.
@@ -122,23 +107,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .Where(x => x.Id == configurationItemId)
                 .ExecuteUpdateAsync(setters => setters
                     .SetProperty(x => x.PersonId, personId));
-        }
-
-        /// <summary>
-        /// Unlike GetById, this also loads the assets of the operating system and provider, but not
-        /// Authorized or Person.
-        /// </summary>
-        public async Task<DataAccessResult<ConfigurationItemToEdit>> GetConfigurationItemToEditById(Guid id)
-        {
-            var result = await this.GetEntityRepository().Where(x => x.Id == id)
-                .Include(x => x.OperatingSystem)
-                    .ThenInclude(os => os.Assets)
-                .Include(x => x.Provider)
-                    .ThenInclude(p => p.Assets)
-                .Include(x => x.Bundle)
-                .FirstOrDefaultAsync();
-
-            return mapper.Map<ConfigurationItemToEdit>(result);
         }
     }
 }

@@ -93,24 +93,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return await base.GetAsync(query, id, dataQuery);
         }
 
-        public async Task<DataAccessResult<ConfigurationItem>> GetWithAttributeValuesAttributeAsync(Guid id)
-        {
-            // Loads the full entity graph of attribute values, their attribute and its data type
-            // so MapEntity can fill them; ordering by DisplayValue only matters if several rows
-            // share the id.
-            var entity = await GetEntityRepository()
-                .Where(x => x.Id == id)
-                .Include(attr => attr.AttributeValues)
-                    .ThenInclude(vl => vl.Attribute)
-                        .ThenInclude(vl => vl.DataType)
-                .OrderByDescending(x => x.DisplayValue).
-                 FirstOrDefaultAsync();
-
-            // entity is null when the id does not exist; the result then depends on how MapEntity
-            // handles null.
-            return new DataAccessResult<ConfigurationItem>(MapEntity(entity));
-        }
-
         public Task<DataAccessResult<ConfigurationItem>> GetByDomainObjectIdAsync(string domainObjectId)
         {
             // Removed items are excluded, so an object id that only matches removed items yields

@@ -73,5 +73,23 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     }).ToList(),
                 }).FirstOrDefaultAsync());
         }
+
+        public async Task<DataAccessResult<ConfigurationItem>> GetWithAttributeValuesAttributeAsync(Guid id)
+        {
+            // Loads the full entity graph of attribute values, their attribute and its data type
+            // so MapEntity can fill them; ordering by DisplayValue only matters if several rows
+            // share the id.
+            var entity = await GetEntityRepository()
+                .Where(x => x.Id == id)
+                .Include(attr => attr.AttributeValues)
+                    .ThenInclude(vl => vl.Attribute)
+                        .ThenInclude(vl => vl.DataType)
+                .OrderByDescending(x => x.DisplayValue).
+                 FirstOrDefaultAsync();
+
+            // entity is null when the id does not exist; the result then depends on how MapEntity
+            // handles null.
+            return new DataAccessResult<ConfigurationItem>(MapEntity(entity));
+        }
+        }
     }
-}

@@ -142,6 +142,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             query = query.AsNoTracking();
 
             return await GetAllAsync(query);
+        }
 
         public async Task<DataAccessResult<ConfigurationItemListDto>> GetAllForListAsync(Pelbefen.Utilities.DataQueries.DataQuery dataQuery, Guid? userId, List<Domain.Entities.AccessLevels.Levels.ConfigurationItemDataAccessLevel> accessLevels, bool onlyOwnedCiWhlieUpdatingPermission, bool onlyNotOwnedCiWhlieGrantingPermission)
         {
@@ -275,4 +276,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         }
     }
-}

@@ -116,12 +116,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
 		public async Task<bool> EditConfigurationItemPositionAsync(UpdateConfigurationItemPositionCommand dao)
 		{
 			var configurationItemEF = await EFContext.SingleAsync(cui =>
-				cui.Id == dao.ConfigurationItemId);
+				cui.Id == dao.Id);
 
-			configurationItemEF.ColumnNo = dao.ColumnNo;
-			configurationItemEF.RowNo = dao.RowNo;
-			configurationItemEF.ModifiedById = dao.ModifiedById;
-			configurationItemEF.ModificationDate = DateTime.UtcNow;
+			configurationItemEF.PositionX = dao.PositionX;
+			configurationItemEF.PositionY = dao.PositionY;
 
 			EFContext.Update(configurationItemEF);
 			await _context.SaveChangesAsync();
@@ -244,7 +242,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
 		public async Task<Dictionary<string, Guid>> GetPersonIdsByListAsync(IEnumerable<string> logins)
 		{
 			var people = await _context.Person
-				.Where(x => logins.Contains(x.Login))
+				.Where(x => x.UserIdentity.Any(i => i.UserLogin.Any(l => logins.Contains(l.Username))))
+				.Select(x => new { x.Id, Login = x.UserIdentity.SelectMany(i => i.UserLogin).Select(l => l.Username).FirstOrDefault(l => logins.Contains(l)) })
 				.ToListAsync();
 
 			if (people?.Count == 0)

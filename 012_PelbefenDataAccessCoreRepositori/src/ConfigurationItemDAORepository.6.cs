@@ -33,24 +33,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return count >= 1;
         }
 
-        /// <summary>
-        /// Looks up a numeric attribute of one CI by code. Only active definitions that belong to
-        /// that CI are considered.
-        /// </summary>
-        private int GetElementValues(Guid ciId, String Code, IEnumerable<AttributeValueEF> realmAttributeValues, IEnumerable<AttributeDefinitionEF> attributeDefinitions)
-        {
-            var attributeDefinition = attributeDefinitions.Where(x => x.CIId == ciId && x.Code == Code && x.IsActive);
-            var attributeValue = realmAttributeValues
-                .Where(x => attributeDefinition.Select(x => x.Id).Contains(x.AttributeDefinitionId.GetValueOrDefault()))
-                .Where(x => x.CIId == ciId);
-
-            // Only the first matching value is parsed. A null, empty or non-numeric value yields 0
-            // instead of throwing.
-            int width = int.TryParse(attributeValue.FirstOrDefault()?.Value, out var m) ? m : 0;
-
-            return width;
-        }
-
         public async Task<Dictionary<string, Guid>> GetConfigurationItemIdsByName(Guid ciTypeId)
         {
             var items = await this._context.ConfigurationItem
@@ -78,19 +60,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             return count >= 1;
         }
-
-        public async Task<bool> ReleaseLicenseInventoryLink(Guid licenseInventoryId, Guid? personId)
-        {
-            // Only links that are not yet removed get stamped, so a second release leaves existing
-            // stamps alone and returns false.
-            var count = await this.GetEntityRepository()
-                .Where(x => x.SoftwareLicensesId == licenseInventoryId && x.RemovedById == null)
-                .ExecuteUpdateAsync(x => x
-                .SetProperty(x => x.RemovedById, personId)
-                .SetProperty(x => x.RemovedDate, DateTime.UtcNow));
-
-            return count >= 1;
-        }
         public async Task<bool> LiquidateBase(Guid configurationItemId, Guid personId)
         {
             // The null guard keeps the first liquidation date and person. Repeating the call
@@ -115,27 +84,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     .SetProperty(x => x.ArchivingById, personId));
 
             return count >= 1;
-        }
-        public async Task<bool> CheckLoginDuplicate(HashSet<string> usernames, Guid? selfId = null)
-        {
-            // A null or empty set returns false without touching the database.
-            if (usernames == null || !usernames.Any())
-                return false;
-
-            var query = this._context.AttributeValue
-                .Where(x => x.AttributeDefinition.Name == "PERSON_LOGIN"
-                    && x.CI.Name == "Person"
-                    && usernames.Contains(x.Value));
-
-            if (selfId != null)
-            {
-                // When editing a person, their own login is excluded so that it does not count as
-                // a duplicate of itself.
-                query = query.Where(x => x.CIId != selfId);
-            }
-
-            var exists = query.Any();
-            return exists;
         }
     }
 }

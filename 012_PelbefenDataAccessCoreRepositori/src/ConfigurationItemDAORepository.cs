@@ -289,25 +289,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var module = (int)Pelbefen.Shared.Common.MHModule.CMDB;
             var bo = (int)Pelbefen.Shared.Common.BusinessObjectType.ConfigurationItem;
             var attributes = await _context.AttributeDefinition.Where(x => x.Module == module && x.BusinessObject == bo).ToListAsync();
-            var q = CreateBaseQueryForGetAll(dataQuery, attributes, userId, accessLevel).ApplyDataQuery(dataQuery);
-            // The id list is loaded first so the history lookup can be restricted to exactly the
-            // items this query returns. The same query is executed again below for the projection,
-            // so the database is hit twice with identical filters.
-            var ids = await q.Select(x => x.Id).ToListAsync();
-            // Groups state history per item and keeps only the latest change date. For example,
-            // rows dated 1, 5 and 3 for one item give that item a single entry holding 5.
-            var dict = await _context.ConfigurationItemStateHistory.Where(x => ids.Contains(x.ConfigurationItemId)).GroupBy(x => x.ConfigurationItemId).ToDictionaryAsync(x => x.Key, x => x.Max(y => y.Date));
-            // StateChangeDate is looked up in a dictionary built only from items that have state
-            // history, so an item with no history rows has no key. The indexer is evaluated client
-            // side after the query projects, and a missing key throws KeyNotFoundException rather
-            // than yielding null.
-            return new DataAccessResult<ConfigurationItemForReportMetrics>(await q.Select(x => new ConfigurationItemForReportMetrics
-            {
-                Id = x.Id,
-                State = x.State,
-                RemovedDate = x.RemovedDate,
-                StateChangeDate =  dict[x.Id]
-            }).ToListAsync());
+            // Items with a deployment date, with the caller's filters, paging and access level applied.
+            var q = CreateBaseQueryForGetAll(dataQuery, attributes, userId, accessLevel).Where(x => x.DeploymentDate != null).ApplyDataQuery(dataQuery);
+            return new DataAccessResult<ConfigurationItemForReportMetrics>(await q
+                .Select(x => new ConfigurationItemForReportMetrics(x.Id, x.Name, x.DeploymentDate!.Value))
+                .ToListAsync());
         }
 
         public async Task<List<AttributeValueChangeItem>> GetAllForAttributeValueChange(Guid attributeId, DataQuery dataQuery, Guid? userId, List<ConfigurationItemDataAccessLevel> accessLevel)

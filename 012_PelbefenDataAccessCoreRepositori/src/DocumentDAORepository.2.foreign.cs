@@ -37,6 +37,7 @@ public partial class DocumentDAORepository : CRUDDAORepository<Domain.Entities.C
         q = ApplyCustomFilters(q, new List<DataFilter> { dataFilter }, aList);
 
         return await base.GetAllAsync(q, dataQuery);
+    }
 
     public async Task<List<DocumentMiniBlockDto>> GetDocumentMiniBlockDataListAssociatedWithIssue(Guid id)
     {
@@ -330,6 +331,7 @@ public partial class DocumentDAORepository : CRUDDAORepository<Domain.Entities.C
         }).ToList();
 
         return documentAssociated;
+    }
 
 
     public async Task<DataAccessResult<DocumentGridInlineDto>> GetAllForGridAsync(GetDocumentGridInlineListQuery dataQuery,
@@ -626,6 +628,7 @@ public partial class DocumentDAORepository : CRUDDAORepository<Domain.Entities.C
         _result.SetTotalCount(await q.ApplyFilter(dataQuery.DataSourceRequest?.Filters).ApplySorts(dataQuery.DataSourceRequest?.Sorts).ApplyIncludes(dataQuery.With).CountAsync());
 
         return _result;
+    }
 
     public async Task<List<DocumentProtocolDto>> GetForProtocolAsync(List<Guid> documentIds)
     {
@@ -707,6 +710,3 @@ public partial class DocumentDAORepository : CRUDDAORepository<Domain.Entities.C
         return documentList;
     }
     }
-    }
-    }
-}

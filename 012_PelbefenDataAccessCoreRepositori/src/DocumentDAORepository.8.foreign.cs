@@ -547,6 +547,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     return new DocumentPK() { Id = id };
             }
             return null;
+        }
 
         /// <summary>
         /// Returns the column definitions of the view in the order the database yields them. The
@@ -656,4 +657,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         }
     }
-}

@@ -156,20 +156,15 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<DataAccessResult<Document>> GetOrganizationSLAConctracts(Guid organizationId, SLADefinitionAction slaAction)
         {
             DataQuery dataQuery = new DataQuery();
-            // The SLA action is matched by its enum name, so the stored Action text must match the
-            // enum member names exactly.
-            dataQuery.AppendFilter(x => x.SLADefinition.Action == slaAction.ToString() && x.RecipientOrganizationId == organizationId);
-
+            // A document matches through a relation row to an SLA definition with the given action.
             // The base query also drops soft-deleted documents and applies the user-defined
             // attribute filter and sort handlers before this filter runs.
-            IQueryable<DocumentEF> query = await CreateBaseQueryForAllGet(dataQuery);
+            IQueryable<DocumentEF> query = (await CreateBaseQueryForAllGet(dataQuery)).Where(x => x.DocumentRelationDocument.Any(r => r.SLADefinitionId != null && r.SLADefinition.SLAAction == slaAction) && x.RecipientOrganizationId == organizationId);
             List<DocumentEF> entities = await query.ToListAsync();
 
-            return new DataAccessResult<Document>()
-            {
-                Items = mapper.Map<List<Document>>(entities),
-                Count = entities.Count
-            };
+            var result = new DataAccessResult<Document>(mapper.Map<List<Document>>(entities));
+            result.SetTotalCount(entities.Count);
+            return result;
         }
 
         public async Task<DataAccessResult<Document>> GetAllAsync(List<Guid> ids, DataQuery dataQuery)
@@ -195,8 +190,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
             query = query.Where(x => !x.RemovedDate.HasValue
                 && x.RecipientOrganizationId == usedById
                 && docTypeIds.Contains(x.DocumentTypeId)
-                && x.AssetDocument.Any(
-                        y => ids.Contains(y.AssetId)
+                && x.AssetRelation.Any(
+                        y => y.AssetId != null && ids.Contains(y.AssetId.Value)
                     )
                 );
             query = ApplyWith(query, dataQuery);
@@ -215,8 +210,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
             query = query.Where(x => !x.RemovedDate.HasValue
                 && x.SenderId == managedById
                 && docTypeIds.Contains(x.DocumentTypeId)
-                && x.AssetDocument.Any(
-                        y => ids.Contains(y.AssetId)
+                && x.AssetRelation.Any(
+                        y => y.AssetId != null && ids.Contains(y.AssetId.Value)
                     )
                 );
             query = ApplyWith(query, dataQuery);

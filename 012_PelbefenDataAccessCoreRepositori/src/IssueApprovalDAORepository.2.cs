@@ -125,6 +125,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
 
         /// <summary>
+        /// An approval's configuration items are covered when every one of them is in the source set.
+        /// </summary>
+        private static bool IsCoveredByExpansion(List<Guid> ciSet, List<Guid> sourceIds) => ciSet.All(sourceIds.Contains);
+
+        /// <summary>
         /// Returns false both when the flag is false and when the approval does not exist.
         /// </summary>
         public async Task<bool> GetApprovalCancelOthersPendingAfterApproveOrReject(Guid id)
@@ -199,9 +204,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async override Task RemoveAsync(Guid approvalId)
         {
-            // Soft delete: only IsDeleted is set, in a single UPDATE that runs immediately and
+            // Soft delete: only RemovedDate is set, in a single UPDATE that runs immediately and
             // bypasses tracked entities. A missing id changes nothing and raises no error.
-            await this.GetEntityRepository().Where(x => x.Id == approvalId).ExecuteUpdateAsync(x => x.SetProperty(cu => cu.IsDeleted, true));
+            await this.GetEntityRepository().Where(x => x.Id == approvalId).ExecuteUpdateAsync(x => x.SetProperty(cu => cu.RemovedDate, DateTime.UtcNow));
         }
     }
 }

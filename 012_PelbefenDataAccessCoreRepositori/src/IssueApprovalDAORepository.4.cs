@@ -43,26 +43,5 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return await _context.IssueApproval.AnyAsync(x =>
                 x.IssueId == issueId && x.ApprovalResult == false && x.IssueApprovalRelation.Any(x => x.IssueRelation.ConfigurationItemId.HasValue && x.IssueRelation.ConfigurationItemId == configurationItemId));
         }
-        /// <summary>
-        /// Runs a single UPDATE without loading or tracking the entity, and returns the affected
-        /// row count. A count of 0 means no approval has that id. ProcessedAt is set from local
-        /// server time.
-        /// </summary>
-        public async Task<int> UpdateApprovalAsync(Guid approvalId, bool approvalResult)
-        {
-            return await _context.IssueApproval
-                .Where(x => x.Id == approvalId)
-                .ExecuteUpdateAsync(x => x.SetProperty(p => p.ApprovalResult, approvalResult).SetProperty(p => p.ProcessedAt, DateTime.Now));
-        }
-        /// <summary>
-        /// Attaching a comment also moves ProcessedAt, so it overwrites the time recorded by
-        /// UpdateApprovalAsync.
-        /// </summary>
-        public async Task<int> UpdateApprovalCommentAsync(Guid approvalId, Guid commentId)
-        {
-            return await _context.IssueApproval
-                .Where(x => x.Id == approvalId)
-                .ExecuteUpdateAsync(x => x.SetProperty(p => p.ApprovalCommentId, commentId).SetProperty(p => p.ProcessedAt, DateTime.Now));
-        }
     }
 }

@@ -111,28 +111,31 @@ namespace Pelbefen.DataAccess.Core.Repositories
         return await GetAllAsync(rows, dataQuery);
       }
 
+      /// <summary>
+      /// All approvals as flat grid rows (filtered, sorted and paged by the grid request).
+      /// </summary>
       public async Task<DataAccessResult<IssueApprovalGridInlineDto>> GetAllForGridAsync(GetIssueApprovalForGridListQuery dataQuery)
       {
-        // ToArray loads every approval with its issue, approver and assignee into memory before
-        // any filter runs, so the IssueId and TenantId filters below and the grid paging work on
-        // objects in memory, not in SQL.
-        var entityRepository = _context.IssueApproval.Include(x => x.Issue).Include(x => x.ApprovalBy).Include(x => x.AssignedTo).ToArray().AsQueryable();
-        if (dataQuery.IssueId != null)
-          entityRepository = entityRepository.Where(x => x.IssueId == dataQuery.IssueId);
-        if (dataQuery.TenantId != null)
-          entityRepository = entityRepository.Where(x => x.TenantId == dataQuery.TenantId);
-        var filterBuilder = new DataFilterBuilder<IssueApprovalEF>()
-        .AddFilterProvider(new DataFilterBuilder<IssueApprovalEF>.FilterExpressionProvider(ExpressionBuilder.GetExpression))
-        .AddSortProvider(new DataFilterBuilder<IssueApprovalEF>.SortExpressionProvider(ExpressionBuilder.GetSorts));
-        ApplyFilterAndSorts(filterBuilder, dataQuery);
-        return await base.GetAllAsInlineGridAsync<IssueApprovalGridInlineDto>(entityRepository, dataQuery);
-      }
+        var rows = _context.IssueApproval.AsNoTracking().Select(x => new IssueApprovalGridInlineDto
+        {
+          Id = x.Id,
+          ApprovalResult = x.ApprovalResult,
+          ApprovedOrRejectedDate = x.ApprovedOrRejectedDate,
+          CreatedDate = x.CreatedDate,
+          ApprovalById = x.ApprovalById,
+          ApprovalByFullName = x.ApprovalBy.FirstName + " " + x.ApprovalBy.LastName,
+          IssueId = x.IssueId,
+          IssueNumber = x.Issue.Number,
+          IssueSubject = x.Issue.Subject,
+          IssueCreatedDate = x.Issue.CreatedDate,
+          IssueClosedDate = x.Issue.ClosedDate,
+          IssueReporterId = x.Issue.ReporterId,
+          IssueReporterFullName = x.Issue.ReporterId != null ? x.Issue.Reporter.FirstName + " " + x.Issue.Reporter.LastName : null,
+          IssueAuthorId = x.Issue.AuthorId,
+          IssueAuthorFullName = x.Issue.AuthorId != null ? x.Issue.Author.FirstName + " " + x.Issue.Author.LastName : null,
+        });
 
-
-      private void ApplyFilterAndSorts(DataFilterBuilder<IssueApprovalEF> filterbuilder, DataQuery dataQuery)
-      {
-        filterbuilder.AddFilterProvider(new DataFilterBuilder<IssueApprovalEF>.FilterExpressionProvider(ExpressionBuilder.GetExpression))
-        .AddSortProvider(new DataFilterBuilder<IssueApprovalEF>.SortExpressionProvider(ExpressionBuilder.GetSorts));
+        return await GetAllAsync(rows, dataQuery);
       }
 
       public async Task<List<IssueApproval>> GetAllAsNoTrackingAsync(Guid issueId)
@@ -280,7 +283,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
       public async Task<int> EditIssueApprovalCommentId(Guid approvalId, Guid commentId)
       {
         var approvalEF = await GetEntityRepository().FindAsync(approvalId);
-        approvalEF.CommentId = commentId;
+        approvalEF.IssueCommentId = commentId;
         return await _context.SaveChangesAsync();
       }
       /// <summary>

@@ -35,5 +35,29 @@ namespace Pelbefen.DataAccess.Core.Repositories
         return await base.GetAllAsync(entityRepository, dataQuery);
       }
 
+      public async Task<DataAccessResult<IssueApprovalGridInlineDto>> GetAllForGridAsync(GetIssueApprovalForGridListQuery dataQuery)
+      {
+        // ToArray loads every approval with its issue, approver and assignee into memory before
+        // any filter runs, so the IssueId and TenantId filters below and the grid paging work on
+        // objects in memory, not in SQL.
+        var entityRepository = _context.IssueApproval.Include(x => x.Issue).Include(x => x.ApprovalBy).Include(x => x.AssignedTo).ToArray().AsQueryable();
+        if (dataQuery.IssueId != null)
+          entityRepository = entityRepository.Where(x => x.IssueId == dataQuery.IssueId);
+        if (dataQuery.TenantId != null)
+          entityRepository = entityRepository.Where(x => x.TenantId == dataQuery.TenantId);
+        var filterBuilder = new DataFilterBuilder<IssueApprovalEF>()
+        .AddFilterProvider(new DataFilterBuilder<IssueApprovalEF>.FilterExpressionProvider(ExpressionBuilder.GetExpression))
+        .AddSortProvider(new DataFilterBuilder<IssueApprovalEF>.SortExpressionProvider(ExpressionBuilder.GetSorts));
+        ApplyFilterAndSorts(filterBuilder, dataQuery);
+        return await base.GetAllAsInlineGridAsync<IssueApprovalGridInlineDto>(entityRepository, dataQuery);
+      }
+
+
+      private void ApplyFilterAndSorts(DataFilterBuilder<IssueApprovalEF> filterbuilder, DataQuery dataQuery)
+      {
+        filterbuilder.AddFilterProvider(new DataFilterBuilder<IssueApprovalEF>.FilterExpressionProvider(ExpressionBuilder.GetExpression))
+        .AddSortProvider(new DataFilterBuilder<IssueApprovalEF>.SortExpressionProvider(ExpressionBuilder.GetSorts));
+      }
+      }
+
     }
-}

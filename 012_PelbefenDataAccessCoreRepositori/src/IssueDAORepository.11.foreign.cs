@@ -58,6 +58,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                        .AnyAsync();
 
             return join;
+        }
 
         /// <summary>
         /// A link may store the issue on either side, so both directions are checked. The second
@@ -78,4 +79,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         }
     }
-}

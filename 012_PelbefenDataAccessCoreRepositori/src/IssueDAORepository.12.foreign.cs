@@ -51,6 +51,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                          && x.SLAStatus != (int)SLAStatus.Unresolved
                          && DateOnly.FromDateTime(x.Issue.ClosedDate.Value) == date)
                 .Sum(x => x.ElapsedTimeInSeconds);
+        }
 
         public async Task<bool> IsPersonIsMemberOfIssueAssigneeGroup(Guid issueId, Guid personId)
             => await ApplyAnyIssueRelationInterception(await _context.Issue.Where(x => x.Id == issueId &&
@@ -69,6 +70,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     .Select(x => x.UserGroupId!.Value).SingleOrDefault())
                 .Select(g => new { g.Key, Ids = g.Select(x => x.Id).ToList() })
                 .ToDictionaryAsync(k => k.Key, v => v.Ids);
+        }
 
 
         private void ApplyDataSourceRequestFilter(DataFilterBuilder<Entities.Models.IssueEF> filterBuilder, DataQuery dataQuery, bool userIsAgent = false)
@@ -424,6 +426,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 return GetEntityRepository()
                     .OrderBy(sort);
             });
+        }
         public async Task<bool> AnyRelationAttributes(Guid issueId) => await ApplyAnyIssueRelationInterception(
             await _context.Issue.AnyAsync(x => x.Id == issueId
             && x.IssueRelationIssue != null 
@@ -490,6 +493,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
             typeof(Entities.Models.RelIssueAttributeEF));
         }
         }
-        }
-    }
-}

@@ -67,6 +67,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 userId!.Value == x.ReporterId ||
                 userId!.Value == x.CreatedByUserId ||
                 userId!.Value == x.AssigneePerson.Id);
+        }
 
         public async Task<DataAccessResult<UserDefinedServiceDeskReportDataItem>> GetAllForUserDefinedReport(
             DataQuery dataQuery,
@@ -398,4 +399,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         }
     }
-}

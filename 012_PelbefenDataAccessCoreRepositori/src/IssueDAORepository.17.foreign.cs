@@ -67,6 +67,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var daoResult = new DataAccessResult<IssueSLAAverageTimeDataDto>(personMap);
             daoResult.SetTotalCount(0);
             return daoResult;
+        }
 
         public async Task<List<ServiceDeskReportDataItem>> GetReportData(DataQuery dataQuery, int aggregate, int? subAggregate, Guid? userId = null, bool myIssues = false, List<IssueDataAccessLevel>? accessLevels = null)
         {
@@ -560,4 +561,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         }
     }
-}

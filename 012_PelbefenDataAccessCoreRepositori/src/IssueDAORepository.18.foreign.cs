@@ -104,6 +104,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             // Dispatch and gather the results for the retrievl tasks responsible for organization structure objects
             return issuePersonAttributes;
+        }
 
         public async Task<DataAccessResult<IssueWidgetPersonBlockDto>> GetIssuePersonsWidget(GetIssuePersonsWidgetQuery dataQuery)
         {
@@ -138,6 +139,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 Data = result,
                 SuccessMessage = "Operation GetIssuePersonsWidget completed successfully."
             };
+        }
 
         public async Task<IssueWidgetBlockDto> GetIssueBlockWidget(GetIssueBlockWidgetQuery dataQuery)
         {
@@ -181,6 +183,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             }
 
             return blocks;
+        }
 
         public async Task<IssueStatusStatisticViewWidgetDto> GetIssueStatusStatisticViewWidgetData(GetIssueStatusStatisticViewWidgetDataQuery dataQuery)
         {
@@ -234,6 +237,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             };
 
             return result;
+        }
 
         public async Task<List<AttributeDisplayValueDto>> GetIssueAttributeDisplayValues(Guid issueId)
         {
@@ -285,12 +289,14 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             // Dispatch and gather the results for the retrievl tasks responsible for organization structure objects
             return attributeValues;
+        }
 
         public async Task<List<IssueProtocolDto>> GetIssueProtocolList(List<Guid> issueIds, int? top = null)
         {
             var result = TranslateToQuery(new IssueProtocolListQuery { IssueIds = issueIds, top = top });
 
             return await result.ToListAsync();
+        }
 
         public async Task<IssueAccessPermisssionListWidgetDataDto> GetIssueAccessPermisssionListWidgetData(Guid issueId, bool withIssueCustomAttributes)
         {
@@ -302,6 +308,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             };
 
             return data;
+        }
 
         public async Task<DataAccessResult<IssueWidgetAttributeDto>> GetIssueAttributeWidget(Guid issueId, bool? isAgent)
         {
@@ -459,6 +466,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             // Return the result
             return new DataAccessResult<IssueWidgetAttributeDto>(result);
+        }
 
         private async Task<IssueWidgetAttributeValueDto> GetRelatedKnowledgeBasePostAttribute(Guid issueId, List<FormAttributeOrderIndex> formAttributeOrderIndexes)
         {
@@ -554,6 +562,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                         break;
                 }
                 return response;
+        }
+        }
 
         public async Task<AccessPermissionCompareDto> Compare(Guid issueId)
         {
@@ -766,6 +776,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             }
 
             return result;
+        }
 
         private async Task<List<FormAttributeOrderIndex>> GetIssueFormAttributesOrderAndUserConditions(Guid issueId, bool isAgent)
         {
@@ -811,15 +822,4 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         }
             }
-        }
 
-        }
-        }
-        } 
-        }
-        }
-        }
-        }
-        }
-    }
-}

@@ -182,36 +182,20 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
 
         /// <summary>
-        /// Returns the stage name only if Workflow and its Stage collection are loaded on the
-        /// entity; otherwise it returns an empty string. A missing issue makes state null and
-        /// throws.
-        /// </summary>
-        public async Task<string> GetWorkflowStageName(Guid issueId)
-        {
-            var state = await _context.Issue.Where(x => x.Id == issueId).FirstOrDefaultAsync();
-            return state.Workflow == null ||
-                   state.Workflow.Stage == null ||
-                   state.Workflow.Stage.FirstOrDefault(x => x.Id == state.WorkflowStageId) == null ? string.Empty :
-                   state.Workflow.Stage.FirstOrDefault(x => x.Id == state.WorkflowStageId).Name;
-        }
-
-        /// <summary>
-        /// Reads the old stage name before changing the FK, because the name is looked up by the
-        /// current WorkflowStageId. Both names end up in the history row; either is null when no
-        /// matching stage exists. No rule id is recorded for stage changes.
+        /// Keeps the old stage id before changing the FK; both stage ids end up in the history row
+        /// (a workflow stage has no name). No rule id is recorded for stage changes.
         /// </summary>
         public async Task<int> EditWorkflowStage(Guid issueId, Guid workflowStageId, Guid? workflowId, Guid? callingIdentityId)
         {
             int result = 0;
             var issue = await GetEntityRepository().FindAsync(issueId);
-            var oldWorkflowStage = await _context.WorkflowStage.Where(x => x.Id == issue.WorkflowStageId).Select(x => x.Name).FirstOrDefaultAsync();
+            var oldWorkflowStageId = issue.WorkflowStageId;
             issue.WorkflowStageId = workflowStageId;
             issue.WorkflowId = workflowId;
             if (await _context.SaveChangesAsync() != 0)
             {
-                var stateName = await _context.WorkflowStage.Where(x => x.Id == workflowStageId).Select(x => x.Name).FirstOrDefaultAsync();
                 Guid? attributeId = await QueryAttributeDefinitionId(SystemAttributeCode.IssueWorkflowStage);
-                var history = PrepareIssueHistory(issueId, attributeId, null, oldWorkflowStage, null, stateName, AttributeChangeType.Update, callingIdentityId, null);
+                var history = PrepareIssueHistory(issueId, attributeId, oldWorkflowStageId, null, workflowStageId, null, AttributeChangeType.Update, callingIdentityId, null);
                 await _context.IssueHistory.AddAsync(history);
                 result = await _context.SaveChangesAsync();
             }
@@ -374,38 +358,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     && x.StringValue == value
                     && !x.Parent.IsTemplate
                     && !x.Parent.RemovedById.HasValue);
-        }
-
-        public async Task<DataAccessResult<IssueToEditDto>> GetToEditAsync(Guid id, DataQuery dataQuery)
-        {
-            string? workflowStageName = null;
-            var issue = await base.GetByIdAsync(id);
-            if (issue is object and not null)
-            {
-                if (issue.WorkflowStage is object and not null)
-                {
-                    // The domain model holds the stage id as a string, so it is parsed back to a
-                    // Guid; a value that is not a valid Guid throws here.
-                    var workflowStageEf = await _context.WorkflowStage.Where(x => x.Id == Guid.Parse(issue.WorkflowStage.Id)).FirstOrDefaultAsync();
-                    if (workflowStageEf != null)
-                    {
-                        workflowStageName = workflowStageEf.Name;
-                    }
-                }
-
-                DataAccessResult<IssueToEditDto> dataResult = new DataAccessResult<IssueToEditDto>();
-                dataResult.Success = new List<IssueToEditDto>()
-                {
-                    new IssueToEditDto(issue, null, workflowStageName)
-                };
-                return dataResult;
-            }
-            else
-            {
-                // Returns an empty result (no Success items) when the issue is not found, instead
-                // of null.
-                return new DataAccessResult<IssueToEditDto>();
-            }
         }
 
         public async Task<List<(Guid, Guid)>> GetAllIdsWithAssignedObserverGroupAsync()

@@ -148,14 +148,17 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
                 // The category filter is only applied together with a type filter.
                 if (issueCategorySystemCode.HasValue)
-                    query = query.Where(x => x.IssueCategorySystemCode == issueCategorySystemCode);
+                    query = query.Where(x => x.IssueCategory.SystemCategoryCode == issueCategorySystemCode);
 
             }
 
             // Ordering is applied last, so it replaces any earlier order on the base query.
             query = query.OrderBy(x => x.CreatedDate);
 
-            var _result = await GetAllAsync<IssueGridInlineDto>(query, dataQuery);
+            var count = await query.ApplyFilter(dataQuery.DataSourceRequest?.Filters).CountAsync();
+            var rows = await query.ApplyDataQuery(dataQuery).Select(IssueGridInlineProjection(_context.UserLanguage)).ToListAsync();
+            var _result = new DataAccessResult<IssueGridInlineDto>(rows);
+            _result.SetTotalCount(count);
 
             return _result;
 

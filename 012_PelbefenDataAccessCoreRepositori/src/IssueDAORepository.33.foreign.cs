@@ -137,4 +137,78 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 
         return true;
     }
-}
+
+    /// <summary>
+    /// Updates the asset classification for the specified issue, including its child issues.
+    /// </summary>
+    /// <remarks>This method updates both the parent issue and all child issues referencing it. The
+    /// operation is performed asynchronously and commits changes to the underlying data store.</remarks>
+    /// <param name="issueId">The unique identifier of the issue to update. Child issues referencing this issue as their parent will also be
+    /// updated.</param>
+    /// <param name="assetTypeId">The identifier of the asset type to assign to the issue and its child issues.</param>
+    /// <returns>A task that represents the asynchronous operation. The task result contains the total number of issues updated.</returns>
+    public async Task<int> UpdateIssueAssetClassAsync(Guid issueId, Guid assetTypeId)
+    {
+        // 1) Update the issue's asset type
+        var updatedCount = await GetEntityRepository()
+            .Where(x => x.Id == issueId)
+            .ExecuteUpdateAsync(x => x.SetProperty(y => y.AssetTypeId, assetTypeId));
+
+        // 2) If the issue has any children, update those as well
+        updatedCount += await GetEntityRepository()
+            .Where(x => x.IssueRelationIssue.Any(r => r.ParentIssueId == issueId))
+            .ExecuteUpdateAsync(x => x.SetProperty(y => y.AssetTypeId, assetTypeId));
+
+        return updatedCount;
+    }
+    /// <summary>
+    /// Asynchronously updates the operational status for the specified issue, including all associated child issues.
+    /// </summary>
+    /// <remarks>This method updates both the parent issue and all issues that have a relationship with it as
+    /// their parent. The operation is performed asynchronously and commits changes to the data store. Ensure that the
+    /// provided issue ID corresponds to an existing issue; otherwise, the update will not affect any records.</remarks>
+    /// <param name="issueId">The unique identifier of the issue to update. All child issues referencing this issue as their parent will also be
+    /// updated.</param>
+    /// <param name="operationalStatusId">The identifier of the operational status to assign to the specified issue and its child issues.</param>
+    /// <returns>A task that represents the asynchronous operation. The task result contains the total number of issues updated.</returns>
+    public async Task<int> UpdateIssueOperationalStatusAsync(Guid issueId, Guid operationalStatusId)
+    {
+        // 1) Update the issue's operational status
+        var updatedCount = await GetEntityRepository()
+            .Where(x => x.Id == issueId)
+            .ExecuteUpdateAsync(x => x.SetProperty(y => y.OperationalStatusId, operationalStatusId));
+
+        // 2) If the issue has any children, update those as well
+        updatedCount += await GetEntityRepository()
+            .Where(x => x.IssueRelationIssue.Any(r => r.ParentIssueId == issueId))
+            .ExecuteUpdateAsync(x => x.SetProperty(y => y.OperationalStatusId, operationalStatusId));
+
+        return updatedCount;
+    }
+
+    /// <summary>
+    /// Asynchronously updates the SIA status value for the specified issue and its child issues.
+    /// </summary>
+    /// <remarks>This method updates both the parent issue and all issues that have a relationship where
+    /// the parent is the specified issue. The update is performed asynchronously and commits changes to the underlying
+    /// data store. If no issue exists with the given identifier, or if there are no child issues, the method returns
+    /// the number of affected records, which may be zero.</remarks>
+    /// <param name="issueId">The unique identifier of the issue to update. All child issues referencing this issue as their parent will also be
+    /// updated.</param>
+    /// <param name="siaStatusValueId">The identifier of the SIA status value to assign to the specified issue and its child issues.</param>
+    /// <returns>A task that represents the asynchronous operation. The task result contains the total number of issues updated.</returns>
+    public async Task<int> UpdateIssueSiaStatusValueAsync(Guid issueId, Guid siaStatusValueId)
+    {
+        // 1) Update the issue's SIA status value
+        var updatedCount = await GetEntityRepository()
+            .Where(x => x.Id == issueId)
+            .ExecuteUpdateAsync(x => x.SetProperty(y => y.SiaStatusValueId, siaStatusValueId));
+
+        // 2) If the issue has any children, update those as well
+        updatedCount += await GetEntityRepository()
+            .Where(x => x.IssueRelationIssue.Any(r => r.ParentIssueId == issueId))
+            .ExecuteUpdateAsync(x => x.SetProperty(y => y.SiaStatusValueId, siaStatusValueId));
+
+        return updatedCount;
+    }
+    }

@@ -15,31 +15,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
 {
     public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
-        /// <summary>
-        /// Lists issues for one user as a page, with access-level filtering applied after the base
-        /// query and before paging and mapping.
-        /// </summary>
-        public async Task<DataAccessResult<Issue>> GetAll(DataQuery dataQuery, Guid? userId, bool myIssues, List<IssueDataAccessLevel> accessLevels)
-        {
-            var attributeDefinitionIds = await _context.FormAttribute.Select(c => c.Attribute).ToListAsync();
-
-            var relationContextAssignee = await _context.IssueRelationContext.FirstOrDefaultAsync(x => x.SystemCode == IssuePersonRelationContextCode.Assignee);
-            var relationContextObserver = await _context.IssueRelationContext.FirstOrDefaultAsync(x => x.SystemCode == IssuePersonRelationContextCode.Observer);
-
-            var me = _context.Person.Include(x => x.UserGroupMember).FirstOrDefault(x => x.Id == userId);
-
-            // Null when userId is null or matches no person; the base query then gets no group
-            // ids.
-            var myGroupIds = me?.UserGroupMember?.Select(x => x.UserGroupId).ToList();
-
-            var query = await CreateBaseQueryForGetAll(dataQuery, attributeDefinitionIds, relationContextObserver, relationContextAssignee, userId, myIssues, accessLevels, myGroupIds);
-
-            // Access levels are applied to the already built base query, so both steps restrict
-            // the result.
-            var query1 = await FilterByAccessLevel(query, userId, accessLevels);
-
-            return await ToResult.QueryableListAsyncWithNavigational(query1, dataQuery, _mapper);
-        }
 
         public async Task<List<IssueMetricsReport>> GetIssueMetricsReport(Guid configurationItemId)
         {

@@ -19,5 +19,4 @@ namespace Pelbefen.DataAccess.Core.Repositories;
 public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
 {
 
-    #endregion
 }

@@ -125,5 +125,6 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
         paginatedResult.SetTotalCount(result.Count);
 
         return paginatedResult;
+    #endregion
     }
 }

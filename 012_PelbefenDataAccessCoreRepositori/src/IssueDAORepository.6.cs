@@ -448,15 +448,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<string> GetIssueTypeName(Guid issueId, LanguageCode userLanguage)
         {
-            var systemCode = await GetIssueTypeSystemCode(issueId);
-            var issueTypeGroup = await GetIssueTypesByLanguageCode(userLanguage);
-            // When no issue type group entry matches the system code, including a null code,
-            // FirstOrDefault returns the default pair, and the name is that pair's default Value.
-            var foundIssueType = issueTypeGroup.FirstOrDefault(issueType => issueType.Key.Equals(systemCode));
-
-            var issueTypeName = foundIssueType.Value;
-
-            return issueTypeName;
+            // The name of the issue's type in the user's language; null when the issue has no type
+            // or the type has no name in that language.
+            return await GetEntityRepository().Where(x => x.Id == issueId && x.IssueTypeId != null)
+                .Select(x => x.IssueType.Name.Entries.Where(e => e.LanguageCode == userLanguage).Select(e => e.Text).FirstOrDefault())
+                .FirstOrDefaultAsync();
         }
 
         /// <summary>

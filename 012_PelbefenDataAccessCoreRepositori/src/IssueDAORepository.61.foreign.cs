@@ -75,6 +75,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             result.Total = await resultIssuesQuery.CountAsync(cancellationToken);
 
             return result;
+        }
 
         /// <summary>
         /// Builds the base query of issues filtered by assignment, assets and access levels
@@ -253,6 +254,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                      Name = x.Activity == null ? string.Empty : x.Activity.Name
                 }).ToHashSet()
             };
+        }
         /// <summary>
         /// Returns related issues for the supplied issue.
         /// </summary>
@@ -348,5 +350,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         }
         }
-    }
-}

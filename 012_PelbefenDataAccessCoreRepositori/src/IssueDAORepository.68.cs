@@ -49,7 +49,7 @@ public partial class IssueDAORepository
 			{
 				x.Id,
 				x.Count,
-				NameTranslated = x.FirstIssue.IssueCategory.Name.Get(),
+				NameTranslated = x.FirstIssue.IssueCategory.Name?.Entries?.FirstOrDefault(e => e.LanguageCode == _context.UserLanguage)?.Text ?? x.FirstIssue.IssueCategory.NameOld,
 				SystemCategoryCode = x.FirstIssue.IssueCategory.SystemCategoryCode,
 				Icon = x.FirstIssue.IssueCategory.Icon
 			}).ToList();

@@ -267,16 +267,9 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
         //Will return if we have the result
         if (result is not null) return result;
 
-        // The author id is read in a subquery inside the same statement, so a missing issue or
-        // author yields no identity and the method returns null.
-        var user = await _context.UserIdentity.Where(x => x.PersonId == GetEntityRepository().Where(x => x.Id == issueId).Select(x => x.AuthorId).FirstOrDefault()).FirstOrDefaultAsync();
-        if (user == null) return default!;
-        // Matches the first asset whose ExternalId occurs anywhere in the DevicesId text. This is
-        // a substring test, so an id that is contained in a longer one also matches.
-        var computer = string.IsNullOrEmpty(user.DevicesId) ? null : (await _context.Asset.FirstOrDefaultAsync(x => x.ExternalId != null && user.DevicesId.Contains(x.ExternalId)));
-        if (computer == null) return default!;
-
-        return computer.Id;
+        // Otherwise the asset of the agent that reported the issue; null when the issue has no
+        // reporting agent or that agent has no asset.
+        return await GetEntityRepository().Where(x => x.Id == issueId && x.AuthorAgentId != null).Select(x => x.AuthorAgent.AssetId).FirstOrDefaultAsync();
     }
 
     /// <summary>
@@ -327,10 +320,9 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
     {
         var categoryId = await GetEntityRepository().AsNoTracking().Where(x => x.Id == issueId).Select(x => x.IssueCategoryId).FirstOrDefaultAsync();
         if (categoryId is null) return default;
-        var fullPath = await _context.IssueCategory.AsNoTracking().Where(x => x.Id == categoryId).Select(x => x.FullPath).FirstOrDefaultAsync();
-
-        var ids = (fullPath ?? string.Empty).Split('.', StringSplitOptions.RemoveEmptyEntries)
-            .Select(p => Guid.TryParse(p, out var g) ? g : (Guid?)null).Where(g => g.HasValue).Select(g => g!.Value).ToList();
+        var ids = new List<Guid>();
+        for (Guid? current = categoryId; current != null && !ids.Contains(current.Value); current = await _context.IssueCategory.AsNoTracking().Where(x => x.Id == current).Select(x => x.ParentId).FirstOrDefaultAsync())
+            ids.Insert(0, current.Value);
         var names = new List<string?>();
         foreach (var id in ids.Where(id => id != categoryId.Value).Append(categoryId.Value))
         {

@@ -35,31 +35,5 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             return issueStatusName;
         }
-
-        /// <summary>
-        /// A null target yields an empty list, so the widget pads only with the unknown-value
-        /// option.
-        /// </summary>
-        public async Task<List<AttributeDisplayValueDto>> GetFieldAttributeDefinitionDisplayValuesForIssues(Guid? targetId, Guid organizationId)
-        {
-            if(!targetId.HasValue)
-            {
-                return new List<AttributeDisplayValueDto>();
-            }
-
-            // Values are limited to the given organization and attribute definition, and each
-            // becomes a candidate zero-count entry.
-            var fieldAttributeValuesQuery = this.CreateContext()
-                .FieldAttributeValuesView
-                .Where(x => x.OrganizationId == organizationId)
-                .Where(x => x.FieldAttributeDefinitionId == targetId)
-                .Select(fft => new AttributeDisplayValueDto
-                {
-                    Value = fft.Value,
-                    DisplayValue = fft.DisplayValue
-                });
-
-            return await fieldAttributeValuesQuery.ToListAsync();
-        }
     }
 }

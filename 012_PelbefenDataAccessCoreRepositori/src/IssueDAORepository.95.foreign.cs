@@ -183,8 +183,44 @@ public partial class IssueDAORepository : CRUDDAORepository<Issue, IssueEF>
                         OText = oText,
                         OId = oId
                     });
-                }
-            }
-        }
     }
-}
+    }
+    }
+    }
+
+    private async Task FillDTOsWithCommunicationChannelMapsAsync(List<IssueGridInlineDto> entities, LanguageCode lang, List<string> visibleColumns)
+    {
+        List<Guid> commChannelsIds = new();
+        // Channel ids are collected only when the channel column is shown. Otherwise the list
+        // stays empty, the method returns early and the DTOs are left untouched.
+        if (visibleColumns.Contains("CommunicationChannelId"))
+            commChannelsIds.AddRange(entities.Where(x => x.CommunicationChannelId.HasValue).Select(x => x.CommunicationChannelId!.Value));
+
+
+        // Skips the database round trip when no visible row has a channel.
+        if(commChannelsIds.Any()==false) return ;
+
+        var distinctccIds = commChannelsIds.Distinct();
+
+// Loads one row per channel, with its name in the requested language and its system code, so each
+// DTO can resolve its channel from memory.
+var ccList    = await _context.CommunicationChannel
+    .Where(x => distinctccIds.Contains ( x.Id))
+    .Select(x => new
+    {
+        x.Id,
+        Name = x.Name.Entries
+            .FirstOrDefault(x => x.LanguageCode == lang)
+            .Text,
+        x.SystemCode
+    })
+    .ToListAsync();
+
+    // convert to dictionary for lookup
+    var ccDict = ccList.ToDictionary(x => x.Id, x => new { x.Name, x.SystemCode });
+    // Each DTO resolves its own channel through this dictionary, which is keyed by channel id.
+    entities.ForEach(x => x.ToDisplayValuesVisibility(ccDict));
+    
+
+    }
+                }

@@ -90,61 +90,7 @@ public partial class IssueDAORepository : CRUDDAORepository<Domain.Entities.Help
         var count = await query.ApplyFilter(dataQuery.DataSourceRequest?.Filters).CountAsync();
         var language = _context.UserLanguage;
 
-        var rows = await query.ApplyDataQuery(dataQuery).Select(x => new IssueGridInlineDto
-        {
-            Id = x.Id,
-            Number = x.Number,
-            ChangeNumber = x.ChangeNumber,
-            AutoNumber = x.AutoNumber,
-            Subject = x.Subject,
-            DescriptionPlainText = x.DescriptionPlainText,
-            CreatedDate = x.CreatedDate,
-            UpdatedDate = x.UpdatedDate,
-            DueDate = x.DueDate,
-            DueDateSLA = x.DueDateSLA,
-            SuspendedToDate = x.SuspendedToDate,
-            ClosedDate = x.ClosedDate,
-            ResumedDate = x.ResumedDate,
-            ConfirmationDate = x.ConfirmationDate,
-            CommunicationChannelId = x.CommunicationChannelId,
-            CommunicationChannelName = x.CommunicationChannel != null ? x.CommunicationChannel.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
-            IssueCategoryId = x.IssueCategoryId,
-            IssueCategoryName = x.IssueCategory != null ? x.IssueCategory.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
-            CategoryFullPathName = x.IssueCategory != null ? x.IssueCategory.FullPathName.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
-            IssueImpactId = x.IssueImpactId,
-            IssueImpactName = x.IssueImpact != null ? x.IssueImpact.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
-            IssueUrgencyId = x.IssueUrgencyId,
-            IssueUrgencyName = x.IssueUrgency != null ? x.IssueUrgency.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
-            IssueStatusId = x.IssueStatusId,
-            IssueStatusName = x.IssueStatus != null ? x.IssueStatus.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
-            IssueStatusColor = x.IssueStatus != null ? x.IssueStatus.Color : null,
-            LastStatusChangeDate = x.LastStatusChangeDate,
-            IssuePriorityId = x.IssuePriorityId,
-            IssuePriorityName = x.IssuePriority != null ? x.IssuePriority.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
-            IssueTypeId = x.IssueTypeId,
-            IssueTypeName = x.IssueType != null ? x.IssueType.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
-            ReporterId = x.ReporterId,
-            ReporterName = x.Reporter != null ? (x.Reporter.DisplayName ?? x.Reporter.FirstName + " " + x.Reporter.LastName) : null,
-            ReporterPhotoId = x.Reporter != null ? x.Reporter.PhotoFileResourceId : null,
-            ReporterEmail = x.ReporterEmail,
-            ReporterPhoneNumber = x.ReporterPhoneNumber,
-            AuthorId = x.AuthorId,
-            AuthorName = x.Author != null ? (x.Author.DisplayName ?? x.Author.FirstName + " " + x.Author.LastName) : null,
-            AuthorPhotoId = x.Author != null ? x.Author.PhotoFileResourceId : null,
-            AuthorEmail = x.AuthorEmail,
-            IssueReservationTo = x.IssueReservationTo,
-            IssueReservationFrom = x.IssueReservationFrom,
-            IssueReservationDate = x.IssueReservationDate,
-            IssueAllDayReservation = x.IssueAllDayReservation,
-            ReporterOrganizationId = x.ReporterOrganizationId,
-            ReporterOrganizationName = x.ReporterOrganization != null ? x.ReporterOrganization.Name : null,
-            AuthorOrganizationName = x.AuthorOrganization != null ? x.AuthorOrganization.Name : null,
-            AssigneeGroupId = x.AssigneeGroupId,
-            AssigneeGroupName = x.AssigneeGroup != null ? x.AssigneeGroup.Name : null,
-            LastCommentDate = x.LastCommentDate,
-            LastCommentUserIdentityId = x.LastCommentUserIdentityId,
-            ReporterDepartment = x.ReporterDepartment
-        }).ToListAsync();
+        var rows = await query.ApplyDataQuery(dataQuery).Select(IssueGridInlineProjection(language)).ToListAsync();
 
         var result = new DataAccessResult<IssueGridInlineDto>(rows);
         result.SetPage(dataQuery.DataSourceRequest?.Page ?? 1);
@@ -152,6 +98,65 @@ public partial class IssueDAORepository : CRUDDAORepository<Domain.Entities.Help
         result.SetTotalCount(count);
         return result;
     }
+
+    /// <summary>
+    /// An issue as a grid row, with names in the given language.
+    /// </summary>
+    private static System.Linq.Expressions.Expression<Func<IssueEF, IssueGridInlineDto>> IssueGridInlineProjection(LanguageCode language) => x => new IssueGridInlineDto
+    {
+        Id = x.Id,
+        Number = x.Number,
+        ChangeNumber = x.ChangeNumber,
+        AutoNumber = x.AutoNumber,
+        Subject = x.Subject,
+        DescriptionPlainText = x.DescriptionPlainText,
+        CreatedDate = x.CreatedDate,
+        UpdatedDate = x.UpdatedDate,
+        DueDate = x.DueDate,
+        DueDateSLA = x.DueDateSLA,
+        SuspendedToDate = x.SuspendedToDate,
+        ClosedDate = x.ClosedDate,
+        ResumedDate = x.ResumedDate,
+        ConfirmationDate = x.ConfirmationDate,
+        CommunicationChannelId = x.CommunicationChannelId,
+        CommunicationChannelName = x.CommunicationChannel != null ? x.CommunicationChannel.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+        IssueCategoryId = x.IssueCategoryId,
+        IssueCategoryName = x.IssueCategory != null ? x.IssueCategory.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+        CategoryFullPathName = x.IssueCategory != null ? x.IssueCategory.FullPathName.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+        IssueImpactId = x.IssueImpactId,
+        IssueImpactName = x.IssueImpact != null ? x.IssueImpact.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+        IssueUrgencyId = x.IssueUrgencyId,
+        IssueUrgencyName = x.IssueUrgency != null ? x.IssueUrgency.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+        IssueStatusId = x.IssueStatusId,
+        IssueStatusName = x.IssueStatus != null ? x.IssueStatus.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+        IssueStatusColor = x.IssueStatus != null ? x.IssueStatus.Color : null,
+        LastStatusChangeDate = x.LastStatusChangeDate,
+        IssuePriorityId = x.IssuePriorityId,
+        IssuePriorityName = x.IssuePriority != null ? x.IssuePriority.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+        IssueTypeId = x.IssueTypeId,
+        IssueTypeName = x.IssueType != null ? x.IssueType.Name.Entries.Where(e => e.LanguageCode == language).Select(e => e.Text).FirstOrDefault() : null,
+        ReporterId = x.ReporterId,
+        ReporterName = x.Reporter != null ? (x.Reporter.DisplayName ?? x.Reporter.FirstName + " " + x.Reporter.LastName) : null,
+        ReporterPhotoId = x.Reporter != null ? x.Reporter.PhotoFileResourceId : null,
+        ReporterEmail = x.ReporterEmail,
+        ReporterPhoneNumber = x.ReporterPhoneNumber,
+        AuthorId = x.AuthorId,
+        AuthorName = x.Author != null ? (x.Author.DisplayName ?? x.Author.FirstName + " " + x.Author.LastName) : null,
+        AuthorPhotoId = x.Author != null ? x.Author.PhotoFileResourceId : null,
+        AuthorEmail = x.AuthorEmail,
+        IssueReservationTo = x.IssueReservationTo,
+        IssueReservationFrom = x.IssueReservationFrom,
+        IssueReservationDate = x.IssueReservationDate,
+        IssueAllDayReservation = x.IssueAllDayReservation,
+        ReporterOrganizationId = x.ReporterOrganizationId,
+        ReporterOrganizationName = x.ReporterOrganization != null ? x.ReporterOrganization.Name : null,
+        AuthorOrganizationName = x.AuthorOrganization != null ? x.AuthorOrganization.Name : null,
+        AssigneeGroupId = x.AssigneeGroupId,
+        AssigneeGroupName = x.AssigneeGroup != null ? x.AssigneeGroup.Name : null,
+        LastCommentDate = x.LastCommentDate,
+        LastCommentUserIdentityId = x.LastCommentUserIdentityId,
+        ReporterDepartment = x.ReporterDepartment
+    };
 
     /// <summary>
     /// The short issue list (one page of inline entries and the count of all matching issues).

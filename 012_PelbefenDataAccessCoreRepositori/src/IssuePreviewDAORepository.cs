@@ -45,7 +45,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 // regardless of case.
                 var v = x.Value?.ToString().ToString().ToUpper() ?? "";
 
-                if (x.Member == nameof(IssuePreview.Date))
+                if (x.Member == nameof(IssuePreview.LastPreview))
                 {
                     // A value that does not parse as a date, or an unlisted operator, adds no
                     // filter.
@@ -64,14 +64,14 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     return null;
                 }
                 
-                if (x.Member == $"{nameof(IssuePreview.Person)}.{nameof(IssuePreview.Person.FullName)}")
+                if (x.Member == $"{nameof(Pelbefen.Web.DTO.HelpDesk.IssuePreview.IssuePreviewDto.Person)}.{nameof(Pelbefen.Web.DTO.HelpDesk.IssuePreview.IssuePreviewDto.Person.FullName)}")
                     return y => (y.UserIdentity.Person.FirstName + " " + y.UserIdentity.Person.LastName).ToUpper().Contains(v);
 
                 return null;
             })
             .AddSortProvider(x =>
             {
-                if (x.Member == $"{nameof(IssuePreview.Person)}.{nameof(IssuePreview.Person.FullName)}")
+                if (x.Member == $"{nameof(Pelbefen.Web.DTO.HelpDesk.IssuePreview.IssuePreviewDto.Person)}.{nameof(Pelbefen.Web.DTO.HelpDesk.IssuePreview.IssuePreviewDto.Person.FullName)}")
                     return y => y.UserIdentity.Person.FirstName + " " + y.UserIdentity.Person.LastName;
 
                 if (x.Member == nameof(IssuePreview.LastPreview))

@@ -56,13 +56,15 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var result = new List<IssueSLA>();
             // Ids are sent in blocks of 100 to keep each Contains list bounded; 250 ids make three
             // queries. Paging in dataQuery applies per block, not to the combined list.
-            foreach (var issueIdsByBlock in issueIds.BreakListIntoChucks(100))
+            foreach (var issueIdsByBlock in issueIds.Chunk(100))
             {
-                result.AddRange((await GetAllAsync(GetEntityRepository().Where(x => issueIdsByBlock.Contains(x.IssueId)), dataQuery)).Results);
+                result.AddRange((await GetAllAsync(GetEntityRepository().Where(x => issueIdsByBlock.Contains(x.IssueId)), dataQuery)).Data);
             }
 
             // Count is the number gathered across all blocks, not a server-side total.
-            return new DataAccessResult<IssueSLA>() { Count = result.Count, DataQuery = dataQuery, Results = result };
+            var all = new DataAccessResult<IssueSLA>(result);
+            all.SetTotalCount(result.Count);
+            return all;
         }
 
         public async Task<DateTime?> GetIssueSLADueTime(Guid issueId, SLADefinitionAction slaAction)

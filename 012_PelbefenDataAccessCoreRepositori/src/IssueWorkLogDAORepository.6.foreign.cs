@@ -155,6 +155,7 @@ public partial class IssueWorkLogDAORepository : CRUDDAORepository<IssueWorkLog,
         }
 
         return result;
+    }
 
     /// <summary>
     /// Creates a new work log entry.
@@ -174,4 +175,3 @@ public partial class IssueWorkLogDAORepository : CRUDDAORepository<IssueWorkLog,
         return await this.CreateAsync(workLog, identity);
     }
     }
-}

@@ -112,6 +112,7 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
                 Type = x.WorklogType.Name
             })
         };
+    }
 
     /// <summary>
     /// Gets the sum of closed work logs for the given day
@@ -660,4 +661,3 @@ public partial class IssueWorkLogDAORepository(EntityContext context, IMapper ma
         }
     }
     }
-}

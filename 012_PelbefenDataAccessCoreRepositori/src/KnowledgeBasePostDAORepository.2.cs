@@ -81,8 +81,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // stored ones rather than being added to them.
             await query.ExecuteUpdateAsync(y =>
             {
-                y.SetProperty(x => x.EvaluationCount, count);
-                y.SetProperty(x => x.EvaluationAverageValue, avgValue);
+                y.SetProperty(x => x.RatingCount, count);
+                y.SetProperty(x => x.RatingAverage, avgValue);
             });
         }
         public async Task<int> IncrementViewsCount(Guid id)
@@ -114,7 +114,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return query.ExecuteUpdateAsync(y =>
             {
                 y.SetProperty(x => x.LikeCount, likeCount);
-                y.SetProperty(x => x.DisLikeCount, disLikeCount);
+                y.SetProperty(x => x.DislikeCount, disLikeCount);
             });
         }
         public async Task<Guid?> GetKnowledgeBasePostAuthorId(Guid postId)
@@ -173,10 +173,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         public async Task<string?> GetKnowledgeBasePostSummary(Guid postId, LanguageCode userLanguage)
         {
-            // The userLanguage argument is not used, so the first summary row for the post is
-            // returned whatever its language.
-            return (await _context.KnowledgeBasePostSummary.Where(x => x.PostId == postId).Select(x => x.Text)
-                .FirstOrDefaultAsync());
+            // The summary in the user's language, else the untranslated summary text.
+            return await GetEntityRepository().Where(x => x.Id == postId)
+                .Select(x => x.Summary.Entries.Where(e => e.LanguageCode == userLanguage).Select(e => e.Text).FirstOrDefault() ?? x.SummaryOld)
+                .FirstOrDefaultAsync();
         }
         public async Task<List<Guid>?> GetKnowledgeBasePostContributorIds(Guid postId)
         {

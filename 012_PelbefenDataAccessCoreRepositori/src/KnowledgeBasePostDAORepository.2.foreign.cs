@@ -102,6 +102,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             response.Data.AddRange(mapped);
 
             return new DataAccessResult<KnowledgeBasePostListDto> { ModelResponse = response };
+        }
         public async Task<DataAccessResult<KnowledgeBasePostSummaryDto>> GetAllRelatedToIssueCategory(Guid issueCategoryId, string searchText, List<KnowledgeBaseDataAccessLevel> accesslevels, DataQuery dataQuery)
         {
             //NOTE: This query method is not using the default base DAOs query method because it takes a fundemental different approach to query the data
@@ -190,4 +191,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         }
     }
-}

@@ -31,24 +31,23 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // A missing post gives null here and the next line throws.
             var kb = await _context.KnowledgeBasePost.FirstOrDefaultAsync(kb => kb.Id == postId);
             // A post counts as published only when it has a publish date and is not a draft.
-            return kb.PublishDate != null && kb.IsDraft == false;
+            return kb.PublishDate != null && kb.Status != Pelbefen.Shared.EKnowledgeBasePostStatus.Draft;
 
         }
 
         public async Task<bool> IsArchived(Guid postId)
         {
             var kb = await _context.KnowledgeBasePost.FirstOrDefaultAsync(kb => kb.Id == postId);
-            return kb.IsArchived == true;
+            return kb.ArchiveDate != null;
         }
 
         public async Task<Dictionary<Guid, List<Guid>>> GetAllGroupedByAuthorId(List<Guid> postIds)
         {
-            // Author rows are keyed by AuthorId, unlike the other roles, which use PersonId
-            // together with a context system code.
-            var authors = await _context.KnowledgeBasePostRelation.Where(x => postIds.Contains((Guid)x.KnowledgeBasePostId) && x.AuthorId != null).ToListAsync();
-            // Posts with no matching rows are absent from the dictionary, not present with an
+            // The post itself holds its author.
+            var authors = await _context.KnowledgeBasePost.Where(x => postIds.Contains(x.Id) && x.AuthorId != null).Select(x => new { x.Id, AuthorId = x.AuthorId.Value }).ToListAsync();
+            // Posts without an author are absent from the dictionary, not present with an
             // empty list.
-            return authors.GroupBy(x => x.KnowledgeBasePostId.Value).Select(x => new { Key = x.Key, postIds = x.Select(r => r.AuthorId.Value).ToList() }).ToDictionary(x => x.Key, x => x.postIds);
+            return authors.GroupBy(x => x.Id).ToDictionary(x => x.Key, x => x.Select(r => r.AuthorId).ToList());
         }
 
         public async Task<Dictionary<Guid, List<Guid>>> GetAllGroupedByContributorId(List<Guid> postIds)

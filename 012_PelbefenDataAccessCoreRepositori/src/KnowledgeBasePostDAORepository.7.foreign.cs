@@ -200,6 +200,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             // Properties not named in the dictionary keep their default values.
             return dto;
+        }
 
         /// <summary>
         /// Lists posts whose category names issueCategoryId as its responsible issue category,
@@ -291,4 +292,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         }
     }
-}

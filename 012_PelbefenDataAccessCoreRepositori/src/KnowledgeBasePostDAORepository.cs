@@ -206,27 +206,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return await base.GetAllAsync(q, dataQuery);
         }
 
-
-        public DataAccessResult<KnowledgeBaseCategory> GetCategoryChildsRecuresive(Guid KnowledgeBaseCategoryId)
-        {
-            var entity = _context.KnowledgeBaseCategory.Find(KnowledgeBaseCategoryId);
-
-            var categories = GetExpiredCatChilds(entity).ToList();
-
-            var result = new DataAccessResult<KnowledgeBaseCategory>(mapper.Map<List<KnowledgeBaseCategory>>(categories));
-
-            return result;
-
-            static IEnumerable<KnowledgeBaseCategoryEF> GetExpiredCatChilds(KnowledgeBaseCategoryEF item)
-            {
-                yield return item;
-                if (item.KnowledgeBaseCategoryEF1 != null)
-                    foreach (var child in item.KnowledgeBaseCategoryEF1)
-                        foreach (var grandChild in GetExpiredCatChilds(child))
-                            yield return grandChild;
-            }
-        }
-
         public Task<DataAccessResult<KnowledgeBasePost>> GetAllForKnowledgeBaseCategory(Guid knowledgeBaseBategoryId)
         {
             return base.GetAllAsync(

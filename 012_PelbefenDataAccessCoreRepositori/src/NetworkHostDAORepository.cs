@@ -59,9 +59,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<NetworkHost?> IdentifyHostByIPv4Address(string ipAddress)
         {
+            var ip = System.Net.IPAddress.TryParse(ipAddress, out var parsedIp) ? parsedIp : null;
             var query = _context.NetworkHost.Where(x =>
             (!string.IsNullOrEmpty(x.IPv4Address) && x.IPv4Address.ToUpper() == ipAddress.ToUpper()) ||
-            (x.NetworkInterfaces.Any(x => !string.IsNullOrEmpty(x.IPv4Address) && x.IPv4Address.ToUpper() == ipAddress.ToUpper())));
+            (x.NetworkInterfaces.Any(x => x.IPv4Address != null && x.IPv4Address == ip)));
 
             var result = await GetAllAsync(query, new DataQuery());
             return result.Data.FirstOrDefault();
@@ -71,9 +72,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             // Matches only hosts that have no DNS name and no MAC on the host or on any interface,
             // and whose host or interface IPv4 address equals the given one.
+            var ip = System.Net.IPAddress.TryParse(ipAddress, out var parsedIp) ? parsedIp : null;
             var query = _context.NetworkHost.Where(x =>
             string.IsNullOrEmpty(x.DNSName) && string.IsNullOrEmpty(x.MacAddress) && !x.NetworkInterfaces.Any(xx => !string.IsNullOrEmpty(xx.MacAddress)) &&
-            (x.IPv4Address.ToUpper() == ipAddress.ToUpper() || x.NetworkInterfaces.Any(xy=> xy.IPv4Address.ToUpper() == ipAddress.ToUpper())));
+            (x.IPv4Address.ToUpper() == ipAddress.ToUpper() || x.NetworkInterfaces.Any(xy=> xy.IPv4Address == ip)));
 
             var result = await GetAllAsync(query, new DataQuery());
             return result.Data.FirstOrDefault();

@@ -62,7 +62,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             // Interfaces without a name are skipped; names compare case-insensitively within the
             // host.
-            var query = _context.NetworkHostInterface.Where(x => x.NetworkHostId == hostId && !string.IsNullOrEmpty(x.Name) && x.Name.ToUpper() == name.ToUpper());
+            var query = _context.NetworkHostInterface.Where(x => x.NetworkHostId == hostId && !string.IsNullOrEmpty(x.InterfaceName) && x.InterfaceName.ToUpper() == name.ToUpper());
             var result = (await GetAllAsync(query, new DataQuery())).Data.ToList();
 
             return result.FirstOrDefault();

@@ -65,8 +65,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             // Null means no bit value row exists; a row whose BitValue is null or false gives
             // false.
-            return await _context.OrganizationDDValue
-                .Where(x => x.OrganizationId == organizationId && x.DictionaryLookup.AttributeId == attributeId && x.DictionaryLookup.IsBit == true)
+            return await _context.OrganizationAttributeValue
+                .Where(x => x.ParentId == organizationId && x.DefinitionId == attributeId)
                 .Select(x => (bool?)(x.BitValue == true))
                 .FirstOrDefaultAsync();
         }
@@ -74,8 +74,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<double?> GetOrganizationCustomNumericAttributeValue(Guid organizationId, Guid attributeId)
         {
             // Null here can mean either no row or a row with no numeric value.
-            return await _context.OrganizationDDValue
-                .Where(x => x.OrganizationId == organizationId && x.DictionaryLookup.AttributeId == attributeId && x.DictionaryLookup.IsBit == false)
+            return await _context.OrganizationAttributeValue
+                .Where(x => x.ParentId == organizationId && x.DefinitionId == attributeId)
                 .Select(x => x.NumericValue)
                 .FirstOrDefaultAsync();
         }
@@ -83,22 +83,22 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<List<Guid?>> GetOrganizationCustomDictionaryIdsAttributeValue(Guid organizationId, Guid attributeId)
         {
             // Ordering by CreatedTime keeps the values in the order they were added.
-            return await _context.OrganizationDDValue
-                .Where(x => x.OrganizationId == organizationId
-                            && x.DictionaryLookup.AttributeId == attributeId
-                            && x.DictionaryLookupId != null)
-                .OrderBy(x => x.CreatedTime)
-                .Select(x => x.DictionaryLookupId)
+            return await _context.OrganizationAttributeValue
+                .Where(x => x.ParentId == organizationId
+                            && x.DefinitionId == attributeId
+                            && x.DictionaryValueId != null)
+                .OrderBy(x => x.OrderIndex)
+                .Select(x => x.DictionaryValueId)
                 .ToListAsync();
         }
 
         public async Task<List<string>> GetOrganizationCustomStringListAttributeValue(Guid organizationId, Guid attributeId)
         {
-            return await _context.OrganizationDDValue
-                .Where(x => x.OrganizationId == organizationId
-                                && x.DictionaryLookup.AttributeId == attributeId
+            return await _context.OrganizationAttributeValue
+                .Where(x => x.ParentId == organizationId
+                                && x.DefinitionId == attributeId
                                 && x.StringValue != null)
-                .OrderBy(x => x.CreatedTime)
+                .OrderBy(x => x.OrderIndex)
                 .Select(x => x.StringValue)
                 .ToListAsync();
         }

@@ -142,6 +142,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             query = query.ApplyFilters(filter);
             query = query.ApplyPaging(skip, take);
             return query.ToList();
+        }
         /// <summary>
         /// Always returns a single row describing the entity with the given id. The organization id
         /// list is filled but never used in the result.
@@ -262,6 +263,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             }
 
             return persons;
+        }
         /// <summary>
         /// Returns one page of organizations with a Values dictionary of attribute name to
         /// comma-joined values. Total counts the filtered set before the active-state filter and
@@ -464,5 +466,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         }
         }
-    }
-}

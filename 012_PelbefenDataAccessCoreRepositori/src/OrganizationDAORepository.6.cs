@@ -50,43 +50,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
       return property.Name + " " + order;
     }
 
-      public async Task<List<Guid>> GetOrganizationIdsByAttributeValueText(Guid attributeId, string text)
-      {
-        // This is an inner join over attribute values, so an organization appears once for each
-        // matching value row and can be listed more than once. Results are ordered by organization
-        // id.
-        return await (from o in this.context.Organizations
-                             from av in o.OrganizationAttributeValues
-                             where av.DefinitionId == attributeId
-                             && av.Text == text
-                             orderby o.Id
-                             select o.Id).AsNoTracking().ToListAsync();
-      }
-
-      /// <summary>
-      /// Same join as the text lookup, so duplicates are possible when several value rows carry the
-      /// same dictionary id.
-      /// </summary>
-      public async Task<List<Guid>> GetOrganizationIdsByAttributeValueDictionary(Guid attributeId, int dictionaryId)
-      {
-        return await (from o in this.context.Organizations
-                             from av in o.OrganizationAttributeValues
-                             where av.DefinitionId == attributeId
-                             && av.DictionaryValueId == dictionaryId
-                             orderby o.Id
-                             select o.Id).AsNoTracking().ToListAsync();
-      }
-
-      /// <summary>
-      /// AffectedRows is always 1, even when no organization matches and Data is null. A null id
-      /// matches no row.
-      /// </summary>
-      public async Task<DataAccessResult<String>> GetPasswordEmailText(Guid? organization)
-      {
-        var query = (from x in this.entityRepository where x.Id == organization select x.PasswordEmailText).AsNoTracking().FirstOrDefaultAsync();
-        return (DataAccessResult<String>.Success() with { Data = await query, AffectedRows = 1 });       
-      }
-
     /// <summary>
     /// Returns the first related rate that is set, mapped to the domain type, and null when the
     /// organization or any rate is missing. The base query from CreateBaseQueryForGetAll is what
@@ -117,16 +80,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
     public async Task<List<Guid?>> CheckEquipmenttracking(Guid organizationId, Guid attributeId)
     {
       return await this.GetEntityRepository().Where(x => x.Id == organizationId).Select(x => x.AttributeValues.Where(a => a.DefinitionId == attributeId && a.DictionaryValueId.HasValue).Select(a => a.DictionaryValueId).ToList()).FirstOrDefaultAsync();
-    }
-
-    /// <summary>
-    /// Returns null when the organization is missing, when it has no value for the attribute, or
-    /// when DecValue is null. Otherwise it returns the first matching value.
-    /// </summary>
-    public async Task<double?> CheckIfOrganizationOverridesTax(Guid organizationId, Guid attributeId)
-    {
-      return await this.GetEntityRepository().Where(x => x.Id == organizationId).Select(x => x.OrganizationAttributeValues.Where(a => a.DefinitionId == attributeId).Select(a => a.DecValue).FirstOrDefault()).FirstOrDefaultAsync();
-    
     }
 
 

@@ -126,6 +126,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
     public async Task<bool> CheckIfOrganizationPaymentTermIsFilledOut(Guid organizationId)
     {
       return await entityRepository.Where(o => o.Id == organizationId).Select(o => o.DefaultSupplierPaymentTermId != null).FirstOrDefaultAsync();
+    }
     public async Task<DataAccessResult<FilterEntity>> GetEntityById(OrganizationGridInlineFilterDto filter)
     {
       // The entity is loaded together with the projected DTO so that display names can be filled
@@ -212,6 +213,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
       // AffectedRows is 1 only when an organization matched filter.Id; with no match Data is null
       // and AffectedRows is 0.
       return DataAccessResult<FilterEntity>.Success() with { Data = entity, AffectedRows = entity != null ? 1 : 0 };
+    }
 
     public async Task<DataAccessResult<OrganizationGridInlineDto>> GetGridResult(GetOrganizationsRequest? filter)
     {
@@ -284,6 +286,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
       };
 
       return await this.GetGridResult(inlineFilter);
+    }
 
     public async Task<DataAccessResult<FilterEntity>> GetGridResult(OrganizationGridInlineFilterDto filter)
     {     
@@ -577,9 +580,53 @@ namespace Pelbefen.DataAccess.Core.Repositories
       return (DataAccessResult<FilterEntity>.Success() with { Data = finalResult, AffectedRows = finalResult.Count })
              .FillSortingInformation(filter)
              .FillPagingInformation(filter);
+
+      public async Task<List<Guid>> GetOrganizationIdsByAttributeValueText(Guid attributeId, string text)
+      {
+        // This is an inner join over attribute values, so an organization appears once for each
+        // matching value row and can be listed more than once. Results are ordered by organization
+        // id.
+        return await (from o in this.context.Organizations
+                             from av in o.OrganizationAttributeValues
+                             where av.DefinitionId == attributeId
+                             && av.Text == text
+                             orderby o.Id
+                             select o.Id).AsNoTracking().ToListAsync();
+      }
+
+      /// <summary>
+      /// Same join as the text lookup, so duplicates are possible when several value rows carry the
+      /// same dictionary id.
+      /// </summary>
+      public async Task<List<Guid>> GetOrganizationIdsByAttributeValueDictionary(Guid attributeId, int dictionaryId)
+      {
+        return await (from o in this.context.Organizations
+                             from av in o.OrganizationAttributeValues
+                             where av.DefinitionId == attributeId
+                             && av.DictionaryValueId == dictionaryId
+                             orderby o.Id
+                             select o.Id).AsNoTracking().ToListAsync();
+      }
+
+      /// <summary>
+      /// AffectedRows is always 1, even when no organization matches and Data is null. A null id
+      /// matches no row.
+      /// </summary>
+      public async Task<DataAccessResult<String>> GetPasswordEmailText(Guid? organization)
+      {
+        var query = (from x in this.entityRepository where x.Id == organization select x.PasswordEmailText).AsNoTracking().FirstOrDefaultAsync();
+        return (DataAccessResult<String>.Success() with { Data = await query, AffectedRows = 1 });       
+      }
+    }
+
+    /// <summary>
+    /// Returns null when the organization is missing, when it has no value for the attribute, or
+    /// when DecValue is null. Otherwise it returns the first matching value.
+    /// </summary>
+    public async Task<double?> CheckIfOrganizationOverridesTax(Guid organizationId, Guid attributeId)
+    {
+      return await this.GetEntityRepository().Where(x => x.Id == organizationId).Select(x => x.OrganizationAttributeValues.Where(a => a.DefinitionId == attributeId).Select(a => a.DecValue).FirstOrDefault()).FirstOrDefaultAsync();
+    
     }
     }
     }
-    }
-    }
-}

@@ -334,11 +334,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 {
                     return (OrganizationalStructureEF y) => y.ManagedByUserGroup.Name.ToUpper().Contains(value);
                 }
-                else if (x.Member == nameof(OrganizationalStructureEF.UserGroupsFormatted))
+                else if (x.Member == nameof(Pelbefen.Web.DTO.Core.OrganizationalStructure.OrganizationalStructureDto.UserGroupsFormatted))
                 {
                     return (OrganizationalStructureEF y) => y.OrganizationalStructureRelations.Any(r => r.UserGroup.DisplayName.ToUpper().Contains(value));
                 }
-                else if (x.Member == "HorizonFilter" + "." + nameof(HorizonFilterSet.OrganizationIds))
+                else if (x.Member == "HorizonFilter" + "." + "OrganizationIds")
                 {
                     // The value is a comma-separated list of organization ids. Empty entries are
                     // dropped and the rest are trimmed.

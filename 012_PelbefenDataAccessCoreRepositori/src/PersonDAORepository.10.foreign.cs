@@ -800,6 +800,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
 				return results;
 			});
+  }
 
 		/// <summary>
 		/// Builds the set of people who hold at least one super-admin role. The role IDs are read
@@ -894,6 +895,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 			}
 
 			return predicate;
+  }
 
 		/// <summary>
 		/// A null id compares against no existing key, so the result data is null.
@@ -919,5 +921,3 @@ namespace Pelbefen.DataAccess.Core.Repositories
 		}
 		}
 		}
-    }
-}

@@ -62,25 +62,5 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             return $"{displayName!.FirstName} {displayName.LastName}";
         }
-
-        /// <summary>
-        /// Returns the OrganizationPerson Id of that organisation's boss, not a person Id.
-        /// </summary>
-        public async Task<Guid?> GetOrganizationPersonIdByManagerAsync(Guid? id)
-        {
-            var organizationId = await _context.Person
-                .Where(x => x.UserIdentity.Any(x => x.Id == id))
-                .Select(x => x.OrganizationPerson.Select(o => (Guid?)o.OrganizationId).FirstOrDefault())
-                .FirstOrDefaultAsync();
-
-            // The organisation is the first OrganizationPerson of the user's person. When no
-            // person matches, organizationId is null, the filter matches nothing and the result is
-            // null.
-            var manager = await _context.OrganizationPerson
-                .Where(x => x.OrganizationId == organizationId && x.IsBoss == true && x.ManagerId.HasValue)
-                .FirstOrDefaultAsync();
-
-            return manager?.Id;
-        }
     }
 }

@@ -17,13 +17,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
 {
     public partial class PersonDAORepository : CRUDDAORepository<Person, PersonEF>
     {
-        /// <summary>
-        /// The projection runs in the database and only Id, names and the first contact's e-mail
-        /// are loaded; Deleted and LoginEnabled are fixed to false rather than read, so the DTO
-        /// never reflects the stored flags. DTO construction happens after ToListAsync, in memory.
-        /// </summary>
-        public async Task<List<PersonProtocolDto>> AllExistingPersonsPretty() =>
-            (await _context.Person.Select(x => new PersonEF() { Id = x.Id, FirstName = x.FirstName, LastName = x.LastName, EmailAddress = x.ContactRelation.Select(c => c.Contact.EmailAddress).FirstOrDefault(), Deleted = false, LoginEnabled = false }).ToListAsync()).Select(x => new PersonProtocolDto(x)).ToList();
 
         /// <summary>
         /// Each field takes the first matching contact or organization row with no ordering, so a
@@ -32,15 +25,5 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// </summary>
         public async Task<PersonShortDataDto> GetPersonShortData(Guid personId) =>
             await _context.Person.Where(x => x.Id == personId).Select(person => new PersonShortDataDto() { FirstName = person.FirstName, LastName = person.LastName, EmailAddress = person.ContactRelation.Select(x => x.Contact.EmailAddress).FirstOrDefault(), MobilePhone = person.ContactRelation.Select(x => x.Contact.MobilePhone).FirstOrDefault(), StationaryPhone = person.ContactRelation.Select(x => x.Contact.StationaryPhone).FirstOrDefault(), JobTitle = person.OrganizationPerson.Select(x => x.JobTitle).FirstOrDefault(), Department = person.OrganizationPerson.Select(x => x.Department).FirstOrDefault(), OrganizationalStructure = person.OrganizationPerson.Select(x => x.OrganizationalStructure.FullPathName).FirstOrDefault(), LocationStructure = person.OrganizationPerson.Select(x => x.LocationStructure.FullPathName).FirstOrDefault() }).FirstOrDefaultAsync();
-
-        /// <summary>
-        /// True if any user group linked to the person carries the role; false for an unknown
-        /// person or one with no groups.
-        /// </summary>
-        public async Task<bool> CheckRolesAllocationForPerson(Guid personId, Guid roleId)
-        {
-            IQueryable<UserGroupEF> userGroups = _context.UserGroup.Where(userGroup => userGroup.AssetPeopleUserGroup.Any(x => x.PersonId == personId));
-            return await userGroups.AnyAsync(userGroup => userGroup.RoleId == roleId);
-        }
     }
 }

@@ -83,7 +83,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// </summary>
         public async Task<Guid?> GetPersonIdByIdentity(Guid? id)
         {
-            var personId = await _context.UserLogin.Where(x => x.Id == id).Select(x => x.UserIdentity.PersonId).FirstOrDefaultAsync();
+            var personId = await _context.UserLogin.Where(x => x.Id == id).Select(x => x.DefaultUserIdentity.PersonId).FirstOrDefaultAsync();
             return personId;
         }
         /// <summary>
@@ -141,7 +141,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<String> GetPersonFullNameByIdentity(Guid? id)
         {
             // Resolves the login to its person first, then builds the full name from that person.
-            var personId = await _context.UserLogin.Where(x => x.Id == id).Select(x => x.UserIdentity.PersonId).FirstOrDefaultAsync();
+            var personId = await _context.UserLogin.Where(x => x.Id == id).Select(x => x.DefaultUserIdentity.PersonId).FirstOrDefaultAsync();
             return (await _context.Person.Where(x => x.Id == personId).Select(x => x.FirstName + " " + x.LastName).FirstOrDefaultAsync());
         }
         public async Task<String> GetPersonDirectoryServiceDn(Guid personId)
@@ -155,7 +155,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<String> GetPersonFirstManagerFullName(Guid personId)
         {
             // Uses only the first manager relation when a person has several.
-            return await _context.Person.Where(x => x.Id == personId).Select(x => x.PersonManager.FirstOrDefault().Manager.FirstName + " " + x.PersonManager.FirstOrDefault().Manager.LastName).FirstOrDefaultAsync();
+            return await _context.Person.Where(x => x.Id == personId).Select(x => x.OrganizationPerson.Where(o => o.ManagerId != null).FirstOrDefault().Manager.FirstName + " " + x.OrganizationPerson.Where(o => o.ManagerId != null).FirstOrDefault().Manager.LastName).FirstOrDefaultAsync();
         }
         public async Task<String> GetFirstPersonEmail(Guid personId)
         {

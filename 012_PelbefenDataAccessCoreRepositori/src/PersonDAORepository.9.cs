@@ -56,21 +56,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
             }
 
             // ExecuteUpdateAsync runs straight against the database, so tracked entities in this
-            // context keep their old values and SaveChangesAsync is not needed. The two updates
-            // are separate statements, so a failure between them leaves people disabled while
-            // their equipment is not yet flagged.
+            // context keep their old values and SaveChangesAsync is not needed.
             await _context.Person
                 .Where(x => personIds.Contains(x.Id))
                 .ExecuteUpdateAsync(x =>
                     x.SetProperty(p => p.Disabled, true)
                      .SetProperty(p => p.DisabledDate, DateTime.UtcNow));
-
-            // Equipment with no assigned person is skipped; this flag mirrors the owner's Disabled
-            // state.
-            await _context.ConfigurationItem
-                .Where(x => x.PersonId.HasValue && personIds.Contains(x.PersonId.Value))
-                .ExecuteUpdateAsync(x =>
-                    x.SetProperty(c => c.PersonDisabled, true));
         }
         public async Task UnMarkDisabledByDirectoryServiceObjectId(string objectId)
         {
@@ -91,11 +82,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 .ExecuteUpdateAsync(x =>
                     x.SetProperty(p => p.Disabled, false)
                      .SetProperty(p => p.DisabledDate, (DateTime?)null));
-
-            await _context.ConfigurationItem
-                .Where(x => x.PersonId.HasValue && personIds.Contains(x.PersonId.Value))
-                .ExecuteUpdateAsync(x =>
-                    x.SetProperty(c => c.PersonDisabled, false));
         }
 
         /// <summary>

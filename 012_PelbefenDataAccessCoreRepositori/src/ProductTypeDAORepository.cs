@@ -90,7 +90,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // filter then matches all rows.
             var value = x.Value?.ToString() ?? "";
             var upperValue = value.ToString().ToUpper();
-            if (x.Member == nameof(ProductType.NameTranslated))
+            if (x.Member == nameof(Pelbefen.Web.DTO.Product.ProductTypeDto.NameTranslated))
             {
                 // Only the entry in the user's language is compared, ignoring case. Rows with no
                 // entry in that language do not match.

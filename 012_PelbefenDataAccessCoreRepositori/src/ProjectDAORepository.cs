@@ -76,7 +76,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var filterBuilder = new DataFilterBuilder<ProjectEF>()
                 .AddFilterProvider(descriptor =>
                 {
-                    if (descriptor.Member == nameof(Person.Name))
+                    if (descriptor.Member == nameof(Pelbefen.Domain.Entities.Users.Person.Name))
                     {
                         // This uses ConvertedValue, while the other providers use Value. It
                         // matches on the shared member name "Name".

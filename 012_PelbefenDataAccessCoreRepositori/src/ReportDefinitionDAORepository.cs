@@ -648,7 +648,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// </summary>
         public async Task SetMissingIconForCounterReports()
         {
-            var reports = await _context.ReportDefinition.Where(x => x.ChartType == ReportType.Counter).ToListAsync();
+            var reports = await _context.ReportDefinition.Where(x => x.ChartType == Pelbefen.Shared.ChartType.Counter).ToListAsync();
             foreach (var report in reports)
             {
                 var parameters = JsonConvert.DeserializeObject<ReportDataParameters>(report.DataParameters);

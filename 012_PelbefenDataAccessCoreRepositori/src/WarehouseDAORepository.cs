@@ -57,7 +57,7 @@ public class WarehouseDAORepository : CRUDDAORepository<Warehouse, WarehouseEF>
                 // Both sides are upper-cased so matching ignores case. A null filter value becomes
                 // "", which every text contains.
                 string val = (x.Value?.ToString() ?? "").ToUpper();
-                if (x.Member == nameof(Warehouse.NameTranslated))
+                if (x.Member == nameof(Pelbefen.Web.DTO.Warehouse.WarehouseDto.NameTranslated))
                 {
                     // Every operator other than Contains is handled as "does not contain".
                     if (x.Operator == FilterOperator.Contains)
@@ -65,7 +65,7 @@ public class WarehouseDAORepository : CRUDDAORepository<Warehouse, WarehouseEF>
                     else
                         return y => !y.Name.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text.ToUpper().Contains(val);
                 }
-                if (x.Member == nameof(Warehouse.DescriptionTranslated))
+                if (x.Member == nameof(Pelbefen.Web.DTO.Warehouse.WarehouseDto.DescriptionTranslated))
                 {
                     if (x.Operator == FilterOperator.Contains)
                         return y => y.Description.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text.ToUpper().Contains(val);
@@ -81,9 +81,9 @@ public class WarehouseDAORepository : CRUDDAORepository<Warehouse, WarehouseEF>
             new DataFilterBuilder<WarehouseEF>.SortExpressionProvider(x =>
             {
                 // Sorting uses only the entry in the user's language, matching the filters above.
-                if (x.Member == nameof(Warehouse.NameTranslated))
+                if (x.Member == nameof(Pelbefen.Web.DTO.Warehouse.WarehouseDto.NameTranslated))
                     return y => y.Name.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text;
-                if (x.Member == nameof(Warehouse.DescriptionTranslated))
+                if (x.Member == nameof(Pelbefen.Web.DTO.Warehouse.WarehouseDto.DescriptionTranslated))
                     return y => y.Description.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text;
                 return null;
             })

@@ -420,7 +420,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     return (y) => !y.Issue.Number.ToUpper().Contains(val);
                 }
 
-                if (x.Member == nameof(Domain.Entities.Warehouses.WarehouseDocument.WarehouseName))
+                if (x.Member == nameof(Pelbefen.Web.DTO.Warehouse.WarehouseDocumentDto.WarehouseName))
                 {
                     if (x.Operator == FilterOperator.Contains)
                     {
@@ -453,7 +453,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 {
                     return (y) => y.Issue.Number;
                 }
-                else if (x.Member == nameof(Domain.Entities.Warehouses.WarehouseDocument.WarehouseName))
+                else if (x.Member == nameof(Pelbefen.Web.DTO.Warehouse.WarehouseDocumentDto.WarehouseName))
                 {
                     return (y) => y.Warehouse.Name.Entries.First(x => x.LanguageCode == _context.UserLanguage).Text;
                 }

@@ -161,7 +161,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // Both sides are upper-cased so matching ignores case; a null filter value becomes an
             // empty string.
             var filterValue = (x.Value?.ToString() ?? "").ToUpper();
-            if (x.Member == nameof(WarehouseInventoryRelation.WarehouseInventoryLocationName))
+            if (x.Member == nameof(Pelbefen.Web.DTO.Warehouse.WarehouseInventoryRelationDto.WarehouseInventoryLocationName))
             {
                 // Any operator other than Contains is handled as its negation, not only
                 // DoesNotContain.
@@ -173,7 +173,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 return y => !y.WarehouseInventoryLocation.Name.ToUpper().Contains(filterValue);
             }
 
-            if (x.Member == nameof(WarehouseInventoryRelation.ProductName))
+            if (x.Member == nameof(Pelbefen.Web.DTO.Warehouse.WarehouseInventoryRelationDto.ProductName))
             {
                 if (x.Operator == FilterOperator.Contains)
                 {
@@ -192,12 +192,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         private Expression<Func<WarehouseInventoryRelationEF, object>> SortExpressionProvider(SortDescriptor x)
         {
-            if (x.Member == nameof(WarehouseInventoryRelation.WarehouseInventoryLocationName))
+            if (x.Member == nameof(Pelbefen.Web.DTO.Warehouse.WarehouseInventoryRelationDto.WarehouseInventoryLocationName))
             {
                 return y => y.WarehouseInventoryLocation.Name;
             }
 
-            if (x.Member == nameof(WarehouseInventoryRelation.ProductName))
+            if (x.Member == nameof(Pelbefen.Web.DTO.Warehouse.WarehouseInventoryRelationDto.ProductName))
             {
                 // Sorting uses the name text in the user's language, the same entry the filter
                 // matches.

@@ -84,14 +84,14 @@ public class WidgetDefinitionDAORepository : CRUDDAORepository<WidgetDefinition,
         new DataFilterBuilder<WidgetDefinitionEF>()
             .AddSortProvider((sort) =>
             {
-                if (sort.Member == (nameof(WidgetDefinitionEF.TitleTranslated)))
+                if (sort.Member == (nameof(Pelbefen.Web.DTO.Core.WidgetDefinition.WidgetDefinitionDto.TitleTranslated)))
                 {
                     // Sorts by the title entry in the user's language; a definition with no such
                     // entry sorts by a null title.
                     return c => c.Title.Entries.FirstOrDefault(x => x.LanguageCode == _context.UserLanguage)!.Text;
                 }
 
-                if (sort.Member == (nameof(WidgetDefinitionEF.TypeTranslated)))
+                if (sort.Member == "TypeTranslated")
                 {
                     // Sorting by translated type uses the raw type code, so the order can differ
                     // from the displayed text.
@@ -101,7 +101,7 @@ public class WidgetDefinitionDAORepository : CRUDDAORepository<WidgetDefinition,
             })
             .AddFilterProvider((filter) =>
             {
-                if (filter.Member == (nameof(WidgetDefinitionEF.TitleTranslated)))
+                if (filter.Member == (nameof(Pelbefen.Web.DTO.Core.WidgetDefinition.WidgetDefinitionDto.TitleTranslated)))
                 {
                     // Case-insensitive contains on the localized title, done by lowering both
                     // sides.

@@ -159,8 +159,6 @@ public class LicenseInventoryRepository(EntityContext context, IMapper mapper) :
             return await GetEntityRepository()
                 .Where(x => x.Id == licenseInventoryId)
                 .ExecuteUpdateAsync(x => x
-                    .SetProperty(x => x.RemovedBy, personFullName)
-                    .SetProperty(x => x.RemovedByUserId, identityId)
                     .SetProperty(x => x.RemovedDate, DateTime.UtcNow)
                 );
         }

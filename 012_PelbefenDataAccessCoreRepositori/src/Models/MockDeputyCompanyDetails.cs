@@ -25,8 +25,6 @@ public class MockDeputyCompanyDetails
     public string RequestedByEmployee { get; set; }
     public int EmployeeCardNumber { get; set; }
     public string CardNoteOnMissingInformation { get; set; }
-
-    public IReadOnlyCollection<CountryDTO> Countries { get; set; } = Array.Empty<CountryDTO>();
     public IReadOnlyCollection<Guid> WorkAtLevels { get; set; } = Array.Empty<Guid>();
     public IReadOnlyCollection<Guid> AccessLevels { get; set; } = Array.Empty<Guid>();
 

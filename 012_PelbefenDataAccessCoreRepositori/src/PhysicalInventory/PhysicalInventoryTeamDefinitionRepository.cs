@@ -110,7 +110,7 @@ namespace Pelbefen.DataAccess.Core.Repositories.PhysicalInventory
                 // DisplayName, so the member-name search ignores case; a null value becomes an
                 // empty string, which Contains matches for every team with at least one worker.
                 var param = (x.Value?.ToString() ?? "").ToUpper();
-                if (x.Member == nameof(PhysicalInventoryTeamDefinitionDto.WorkersFormatted))
+                if (x.Member == "WorkersFormatted")
                 {
                     // Only Contains gets the positive match; every other operator on
                     // WorkersFormatted is treated as "does not contain", so the negative branch

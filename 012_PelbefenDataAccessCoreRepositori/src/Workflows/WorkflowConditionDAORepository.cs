@@ -28,7 +28,7 @@ namespace Pelbefen.DataAccess.Core.Repositories.Workflows
         public async Task<DataAccessResult<WorkflowCondition>> GetAllStartConditions()
         {
             // Only conditions of workflows that are both active and not removed are returned.
-            var query = _context.WorkflowCondition.Where(x => !x.Workflow.Removed && x.Workflow.IsActive).Where(x => x.ConditionKind == (int)ConditionKinds.StartCondition);
+            var query = _context.WorkflowCondition.Where(x => !x.Workflow.Removed && x.Workflow.IsActive).Where(x => x.ConditionKind == (int)Pelbefen.Shared.ConditionKind.StartingCondition);
             return await base.GetAllAsync(query, new DataQuery());
         }
 

@@ -128,18 +128,18 @@ Write(Html.Kendo().TreeView()
                 else if (element.ElementType == WorkflowStageElementType.StageAction)
                 {
                     var saDesc = Html.Raw(Localizer["Workflow stage action"].Value);
-                    text += $"<span class=\"far {PelbefenIcon.Issue.WorkflowAction} icon-16 mr-2\" title=\"{saDesc}\" aria-label=\"{saDesc}\"></span>{global::System.Net.WebUtility.HtmlEncode(element.StageActionName)}";
+                    text += $"<span class=\"far {PelbefenIcon.Issue.WorkflowAction} icon-16 mr-2\" title=\"{saDesc}\" aria-label=\"{saDesc}\"></span>{(global::System.Net.WebUtility.HtmlEncode(element.StageActionName))}";
                 }
                 text += "</div>";
                 // A stage action with no processing date is still pending, so it names the person
                 // due to process it. Every other element names the recorded person.
                 if (element.ElementType == WorkflowStageElementType.StageAction && element.ProcessingDate == null)
                 {
-                    text += $"<div class=\"mr-1 text-wrap font-weight-bolder\"><a href = '/Persons/Details?id={element.ToBeProcessById}' target=\"_blank\">{global::System.Net.WebUtility.HtmlEncode(element.ToBeProcessByName)}</a></div>";
+                    text += $"<div class=\"mr-1 text-wrap font-weight-bolder\"><a href = '/Persons/Details?id={element.ToBeProcessById}' target=\"_blank\">{(global::System.Net.WebUtility.HtmlEncode(element.ToBeProcessByName))}</a></div>";
                 }
                 else
                 {
-                    text += $"<div class=\"mr-1 text-wrap font-weight-bolder\"><a href = '/Persons/Details?id={element.PersonId}' target=\"_blank\">{global::System.Net.WebUtility.HtmlEncode(element.PersonName)}</a></div>";
+                    text += $"<div class=\"mr-1 text-wrap font-weight-bolder\"><a href = '/Persons/Details?id={element.PersonId}' target=\"_blank\">{(global::System.Net.WebUtility.HtmlEncode(element.PersonName))}</a></div>";
                 }
                 text += "<div><span class=\"font-weight-normal\">";
                 // Only one date is shown, and the first one present wins: approved/rejected, then

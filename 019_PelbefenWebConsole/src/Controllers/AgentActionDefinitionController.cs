@@ -58,7 +58,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
             // Permission is checked here, in the action, rather than by attribute.
-            if (!User.HasPermission(VD.SYSTEM_AGENTACTIONS_GRID_VIEW))
+            if (!User.HasPermission(PermissionCode.AccessToPreviewAgentActionDefinitionList))
                 return Forbid();
 
             var model = new AgentActionDefinitionGridVM(_localizer);
@@ -70,7 +70,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> SelectAsync()
         {
-            if (!User.HasPermission(VD.SYSTEM_AGENTACTIONS_CREATE))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddAgentActionDefinition))
                 return Forbid();
 
             return PartialView(new SelectAgentActionTypeVM(_localizer));
@@ -80,7 +80,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Select(SelectAgentActionTypeVM model)
         {
-            if (!User.HasPermission(VD.SYSTEM_AGENTACTIONS_CREATE))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddAgentActionDefinition))
                 return Forbid();
 
             if (!ModelState.IsValid)
@@ -97,7 +97,7 @@ namespace Pelbefen.Web.Console.Controllers
         
         public async Task<IActionResult> Create(AgentActionType actionTypeId)
         {
-            if (!User.HasPermission(VD.SYSTEM_AGENTACTIONS_CREATE))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddAgentActionDefinition))
                 return Forbid();
 
             BaseAgentActionDefinitionParamsVM? model = null;
@@ -158,7 +158,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Create(BaseAgentActionDefinitionParamsVM model)
         {
-            if (!User.HasPermission(VD.SYSTEM_AGENTACTIONS_CREATE))
+            if (!User.HasPermission(PermissionCode.PossibilityToAddAgentActionDefinition))
                 return Forbid();
 
             // The model adds its own type-specific validation errors before ModelState is checked.
@@ -280,7 +280,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Edit(Guid id)
         {
-            if (!User.HasPermission(VD.SYSTEM_AGENTACTIONS_EDIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditAgentActionDefinition))
                 return Forbid();
 
             var item = await apiContext.AgentActionDefinition.GetAsync(id);
@@ -345,7 +345,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> Edit(BaseAgentActionDefinitionParamsVM model)
         {
-            if (!User.HasPermission(VD.SYSTEM_AGENTACTIONS_EDIT))
+            if (!User.HasPermission(PermissionCode.PossibilityToEditAgentActionDefinition))
                 return Forbid();
 
             model.ApplyModelError(ModelState);
@@ -440,7 +440,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Remove(Guid id)
         {
-            if (!User.HasPermission(VD.SYSTEM_AGENTACTIONS_DELETE))
+            if (!User.HasPermission(PermissionCode.PossibilityToRemoveAgentActionDefinition))
                 return Forbid();
 
             var response = await apiContext.AgentActionDefinition.RemoveAsync(id);

@@ -115,7 +115,7 @@ public partial class AssetsController : FileUploadController
     public async Task<IActionResult> EditOnAssign(Guid id)
     {
 
-        bool validateRequiredAssetAttributesOnAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.ValidateRequiredAssetAttributesOnAssigningAssetEnabled);
+        bool validateRequiredAssetAttributesOnAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.ValidateRequiredAssetAttributesOnAssigningAssetEnabled, false);
         if (!validateRequiredAssetAttributesOnAssigningAssetEnabled)
         {
             return await Edit(id, null);
@@ -123,22 +123,22 @@ public partial class AssetsController : FileUploadController
 
         List<Guid> attrSystemCodeToDelete = new List<Guid>() { SystemAttributeCode.AssetUsedBy, SystemAttributeCode.AssetManagedBy };
 
-        bool inheritingPersonOrgStructureWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonOrgStructureWhenAssigningAssetEnabled);
+        bool inheritingPersonOrgStructureWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonOrgStructureWhenAssigningAssetEnabled, false);
         if (inheritingPersonOrgStructureWhenAssigningAssetEnabled)
         {
             attrSystemCodeToDelete.Add(SystemAttributeCode.AssetOrganizationalStructure);
         }
-        bool inheritingPersonLocStructureWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonLocStructureWhenAssigningAssetEnabled);
+        bool inheritingPersonLocStructureWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonLocStructureWhenAssigningAssetEnabled, false);
         if (inheritingPersonLocStructureWhenAssigningAssetEnabled)
         {
             attrSystemCodeToDelete.Add(SystemAttributeCode.AssetLocationStructure);
         }
-        bool inheritingPersonLocationWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonLocationWhenAssigningAssetEnabled);
+        bool inheritingPersonLocationWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonLocationWhenAssigningAssetEnabled, false);
         if (inheritingPersonLocationWhenAssigningAssetEnabled)
         {
             attrSystemCodeToDelete.Add(SystemAttributeCode.AssetLocation);
         }
-        bool inheritingPersonCostCenterWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonCostCenterWhenAssigningAssetEnabled);
+        bool inheritingPersonCostCenterWhenAssigningAssetEnabled = await apiContext.Configuration.GetConfigurationBitValue(ConfigurationKey.InheritingPersonCostCenterWhenAssigningAssetEnabled, false);
         if (inheritingPersonCostCenterWhenAssigningAssetEnabled)
         {
             attrSystemCodeToDelete.Add(SystemAttributeCode.AssetCostCenter);

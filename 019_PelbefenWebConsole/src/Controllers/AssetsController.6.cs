@@ -25,6 +25,7 @@ using Pelbefen.Web.DTO.CMDB.Asset.Commands;
 using Pelbefen.Web.DTO.CMDB.AssetRelation.Commands;
 using Pelbefen.Web.DTO.CMDB.CIRelationType.Queries;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
+using Pelbefen.Web.ApiClient;
 
 namespace Pelbefen.Web.Console.Controllers
 {
@@ -118,7 +119,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 foreach (var assetId in model.AssetIds)
                 {
-                    var reslult = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId);
+                    var reslult = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.Write);
                     if (!reslult)
                     {
                         await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ApiClient.Client.ResultMessageLevel.Error);
@@ -319,7 +320,7 @@ namespace Pelbefen.Web.Console.Controllers
             }
             foreach (var assetId in assets)
             {
-                var reslult = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId);
+                var reslult = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.Write);
                 if (!reslult)
                 {
                     await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ApiClient.Client.ResultMessageLevel.Error);

@@ -21,6 +21,7 @@ using Pelbefen.Web.DTO.Core.FormDefinition.Queries;
 using Pelbefen.Web.DTO.Settings.Dictionary;
 using Pelbefen.Web.DTO.Settings.Dictionary.Queries;
 using System.Net;
+using Kendo.Mvc.Extensions;
 
 namespace Pelbefen.Web.Console.Controllers
 {

@@ -8,6 +8,7 @@ using Pelbefen.Web.Console.Models.Core.DocumentStatus;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.Core.DocumentStatus;
 using SixLabors.ImageSharp;
+using Kendo.Mvc.Extensions;
 
 namespace Pelbefen.Web.Console.Controllers
 {

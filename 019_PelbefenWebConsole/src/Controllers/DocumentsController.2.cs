@@ -38,6 +38,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
+using Pelbefen.Web.ApiClient;
 
 namespace Pelbefen.Web.Console.Controllers;
 

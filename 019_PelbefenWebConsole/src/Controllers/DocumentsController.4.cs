@@ -25,6 +25,7 @@ using Pelbefen.Web.DTO.Core.FormDefinition;
 using Pelbefen.Web.DTO.Core.OrganizationPerson;
 using Pelbefen.Web.DTO.Core.Person;
 using Pelbefen.Web.DTO.Settings.UIViewDefinition;
+using Pelbefen.Web.ApiClient;
 
 namespace Pelbefen.Web.Console.Controllers;
 

@@ -8,6 +8,7 @@ using Pelbefen.Web.Console.Helpers;
 using Pelbefen.Web.Console.Models;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueApproval;
 using Pelbefen.Web.Console.Services;
+using Pelbefen.Web.ApiClient;
 
 namespace Pelbefen.Web.Console.Controllers
 {

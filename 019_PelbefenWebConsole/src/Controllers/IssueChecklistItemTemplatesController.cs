@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.Core.IssueChecklistItemTemplate;
 using Pelbefen.Web.DTO.Core.IssueChecklistItemTemplate.Commands;
 using Pelbefen.Web.DTO.Core.IssueChecklistItemTemplate.Queries;
 using System.Net;
+using Pelbefen.Web.ApiClient;
 
 namespace Pelbefen.Web.Console.Controllers
 {

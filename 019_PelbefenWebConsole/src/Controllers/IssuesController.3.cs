@@ -108,20 +108,20 @@ namespace Pelbefen.Web.Console.Controllers
             if (report.ReportType == (Int32)ReportTypeEnum.Custom &&  report.SystemCode == SystemReportDefinitionTypeCode.BrivolixIssueMonthlyReportSummary)
             {
                 var query = new GetBrivolixIssueMonthlySummaryReportDataListQuery();
-                ApiResponse<List<BrivolixIssueMonthlySummaryReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetBrivolixReportIssueMonthlySummaryData");
+                ApiResponse<List<BrivolixIssueMonthlySummaryReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery<BrivolixIssueMonthlySummaryReportDataDto, GetBrivolixIssueMonthlySummaryReportDataListQuery>(query, this.Request, "GetBrivolixReportIssueMonthlySummaryData");
                 return Json(result.ToDataSourceResult());
             }
 
             if (report.ReportType == (Int32)ReportTypeEnum.Custom && report.SystemCode == SystemReportDefinitionTypeCode.BrivolixIssueCategorySummary)
             {
                 var query = new GetBrivolixIssueCategorySummaryReportDataListQuery();
-                ApiResponse<List<BrivolixIssueCategorySummaryReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetBrivolixIssueCategorySummaryData");
+                ApiResponse<List<BrivolixIssueCategorySummaryReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery<BrivolixIssueCategorySummaryReportDataDto, GetBrivolixIssueCategorySummaryReportDataListQuery>(query, this.Request, "GetBrivolixIssueCategorySummaryData");
                 return Json(result.ToDataSourceResult());
             }
             if (report.ReportType == (Int32)ReportTypeEnum.Custom && report.SystemCode == SystemReportDefinitionTypeCode.BrivolixIssueCRCategorySummary)
             {
                 var query = new GetBrivolixIssueCRCategorySummaryReportDataListQuery();
-                ApiResponse<List<BrivolixIssueCRCategorySummaryReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetBrivolixIssueCRCategorySummaryData");
+                ApiResponse<List<BrivolixIssueCRCategorySummaryReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery<BrivolixIssueCRCategorySummaryReportDataDto, GetBrivolixIssueCRCategorySummaryReportDataListQuery>(query, this.Request, "GetBrivolixIssueCRCategorySummaryData");
                 return Json(result.ToDataSourceResult());
             }
 
@@ -131,21 +131,21 @@ namespace Pelbefen.Web.Console.Controllers
             if (report.SystemCode == SystemReportDefinitionTypeCode.AssigneePersonIncidentRequestSummary)
             {
                 var query = new GetAssigneePersonIncidentRequestSummaryReportDataListQuery();
-                ApiResponse<List<AssigneePersonIncidentRequestSummaryReportDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetAssigneePersonIncidentRequestSummaryReportData");
+                ApiResponse<List<AssigneePersonIncidentRequestSummaryReportDto>> result = await apiContext.Issues.GetReportDataForQuery<AssigneePersonIncidentRequestSummaryReportDto, GetAssigneePersonIncidentRequestSummaryReportDataListQuery>(query, this.Request, "GetAssigneePersonIncidentRequestSummaryReportData");
                 return Json(result.ToDataSourceResult());
             }
 
             if (report.ReportType == (Int32)ReportTypeEnum.Custom && report.SystemCode == SystemReportDefinitionTypeCode.SoltevoAssigneePersonIssueOpenClose)
             {
                 var query = new GetSoltevoAssigneePersonIssueOpenCloseReportDataListQuery();
-                ApiResponse<List<SoltevoAssigneePersonIssueOpenCloseReportDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetSoltevoAssigneePersonIssueOpenCloseReportData");
+                ApiResponse<List<SoltevoAssigneePersonIssueOpenCloseReportDto>> result = await apiContext.Issues.GetReportDataForQuery<SoltevoAssigneePersonIssueOpenCloseReportDto, GetSoltevoAssigneePersonIssueOpenCloseReportDataListQuery>(query, this.Request, "GetSoltevoAssigneePersonIssueOpenCloseReportData");
                 return Json(result.ToDataSourceResult());
             }
 
             if (report.SystemCode == SystemReportDefinitionTypeCode.IssueQuestionnaireFilledRelatedToNotFilled)
             {
                 var query = new GetIssueQuestionnaireFilledRelatedToNotFilledReportDataListQuery { Aggregate = aggregateField };
-                ApiResponse<List<IssueQuestionnaireFilledRelatedToNotFilledReportDto>> response = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetIssueQuestionnaireFilledRelatedToNotFilledReportData");
+                ApiResponse<List<IssueQuestionnaireFilledRelatedToNotFilledReportDto>> response = await apiContext.Issues.GetReportDataForQuery<IssueQuestionnaireFilledRelatedToNotFilledReportDto, GetIssueQuestionnaireFilledRelatedToNotFilledReportDataListQuery>(query, this.Request, "GetIssueQuestionnaireFilledRelatedToNotFilledReportData");
                 // Aggregate labels arrive as translation keys and are translated one at a time,
                 // each awaited before the next; the list is changed in place before it is wrapped
                 // for the grid.
@@ -166,7 +166,7 @@ namespace Pelbefen.Web.Console.Controllers
                     ChartField = chartField
                 };
 
-                ApiResponse<List<IssueQuestionnaireValueReportDto>> response = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetIssueQuestionnaireValueReportData");
+                ApiResponse<List<IssueQuestionnaireValueReportDto>> response = await apiContext.Issues.GetReportDataForQuery<IssueQuestionnaireValueReportDto, var>(query, this.Request, "GetIssueQuestionnaireValueReportData");
                 foreach (IssueQuestionnaireValueReportDto vm in response.Content)
                 {
                     vm.AggregateField = await translationService.Translate(vm.AggregateField);
@@ -177,14 +177,14 @@ namespace Pelbefen.Web.Console.Controllers
             if (report.SystemCode == SystemReportDefinitionTypeCode.DORLARIAService)
             {
                 var query = new GetDORLARIAServiceReportDataListQuery();
-                ApiResponse<List<DORLARIAServiceReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetDORLARIAServiceReportData");
+                ApiResponse<List<DORLARIAServiceReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery<DORLARIAServiceReportDataDto, GetDORLARIAServiceReportDataListQuery>(query, this.Request, "GetDORLARIAServiceReportData");
                 return Json(result.ToDataSourceResult());
             }
             
             if (report.SystemCode == SystemReportDefinitionTypeCode.TALBEDEXSlaResolution)
             {
                 var query = new GetTALBEDEXSlaResolutionReportDataListQuery{UnitType = unitType, UnitTypeMask = unitTypeMask};
-                ApiResponse<List<TALBEDEXSlaResolutionReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetTALBEDEXSlaResolutionReportData");
+                ApiResponse<List<TALBEDEXSlaResolutionReportDataDto>> result = await apiContext.Issues.GetReportDataForQuery<TALBEDEXSlaResolutionReportDataDto, GetTALBEDEXSlaResolutionReportDataListQuery>(query, this.Request, "GetTALBEDEXSlaResolutionReportData");
                 return Json(result.ToDataSourceResult());
             }
 
@@ -194,7 +194,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (reportType == SystemReportDefinitionTypeCode.WorkTimeGroupedPerPersonPerWorkType)
             {
                 var query = new GetWorkTimeGroupedPerPersonPerWorkTypeDataListQuery { UnitType = unitType, WorkLogColumn = worklogColumn, UnitTypeMask = unitTypeMask };
-                ApiResponse<List<WorkTimeGroupedPerPersonPerWorkTypeDto>> result = await apiContext.IssueWorkLogs.GetReportData(this.Request, query, "GetWorkTimeGroupedPerPersonPerWorkTypeData");
+                ApiResponse<List<WorkTimeGroupedPerPersonPerWorkTypeDto>> result = await apiContext.IssueWorkLogs.GetReportData<WorkTimeGroupedPerPersonPerWorkTypeDto, GetWorkTimeGroupedPerPersonPerWorkTypeDataListQuery>(this.Request, query, "GetWorkTimeGroupedPerPersonPerWorkTypeData");
                 return Json(result.ToDataSourceResult());
             }
 
@@ -203,7 +203,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var query = new GetIssueWorkTypeWorkTimeSummaryDataListQuery { UnitType = unitType };
                 // This query goes to the GetAssigneePersonWorkTimeData endpoint, whose name
                 // differs from the query class name.
-                ApiResponse<List<IssueWorkTypeWorkTimeSummaryDataDto>> result = await apiContext.IssueWorkLogs.GetReportData(this.Request, query, "GetAssigneePersonWorkTimeData");
+                ApiResponse<List<IssueWorkTypeWorkTimeSummaryDataDto>> result = await apiContext.IssueWorkLogs.GetReportData<IssueWorkTypeWorkTimeSummaryDataDto, GetIssueWorkTypeWorkTimeSummaryDataListQuery>(this.Request, query, "GetAssigneePersonWorkTimeData");
                 return Json(result.ToDataSourceResult());
             }
 
@@ -212,7 +212,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // A missing aggregate becomes 0 here; the daily-close branch below does the same
                 // through GetValueOrDefault but keeps SubAggregate nullable.
                 var query = new GetIssueSLAAnalysisReportDataListQuery() { Aggregate = aggregateField ?? 0 };
-                ApiResponse<List<IssueSLAAnalysisDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetIssueSLAAnalysisData");
+                ApiResponse<List<IssueSLAAnalysisDto>> result = await apiContext.Issues.GetReportDataForQuery<IssueSLAAnalysisDto, GetIssueSLAAnalysisReportDataListQuery>(query, this.Request, "GetIssueSLAAnalysisData");
                 return Json(result.ToDataSourceResult());
             }
 
@@ -224,7 +224,7 @@ namespace Pelbefen.Web.Console.Controllers
                     SubAggregate = subAggregateField,
                     ScheduleDefinitionId = scheduleDefinitionId
                 };
-                ApiResponse<List<IssueDailyCloseAvgDto>> result = await apiContext.Issues.GetReportDataForQuery(query, this.Request, "GetIssueDailyCloseAvgData");
+                ApiResponse<List<IssueDailyCloseAvgDto>> result = await apiContext.Issues.GetReportDataForQuery<IssueDailyCloseAvgDto, GetIssueDailyCloseAvgReportDataListQuery>(query, this.Request, "GetIssueDailyCloseAvgData");
                 return Json(result.ToDataSourceResult());
             }
 

@@ -61,7 +61,7 @@ public partial class IssuesController : FileUploadController
                     await accessPermissionDecorator.IssueAttributeAccessPermissionsRevokingAccessPermissions())
                 && await apiContext
                     .Configuration
-                    .GetConfigurationBitValue(SharedModel.ConfigurationKey.AutoCompletePermissionsForReporterInIssueRevokingPermissionsFormEnabled))
+                    .GetConfigurationBitValue(SharedModel.ConfigurationKey.AutoCompletePermissionsForReporterInIssueRevokingPermissionsFormEnabled, false))
             {
                 await accessPermissionDecorator.ClearCIPermissionsForReporter();
                 await accessPermissionDecorator.FillVMWithCIPermissionsForReporter();

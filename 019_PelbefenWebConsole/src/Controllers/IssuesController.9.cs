@@ -318,7 +318,7 @@ namespace Pelbefen.Web.Console.Controllers
             // Access is checked before the issue is loaded. For a user without access, the issue
             // is fetched only to tell "does not exist" apart from "not allowed". A missing issue
             // fails silently, and an existing one gets the access-level notification.
-            if (!await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, id))
+            if (!await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, id, AccessLevel.Read))
             {
                 ApiResponse<IssueDto> response = await apiContext.Issues.GetWithResponseAsync(id);
                 if (response.StatusCode == System.Net.HttpStatusCode.NotFound)

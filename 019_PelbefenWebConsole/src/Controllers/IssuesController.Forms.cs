@@ -34,10 +34,10 @@ namespace Pelbefen.Web.Console.Controllers
                 return JsonNotSucced();
             }
 
-            var resumeIssueFormAttributes = await apiContext.FormAttributeClient.GetAllForForm(formDef.Id.Value);
+            var resumeIssueFormAttributes = await apiContext.FormAttributeClient.GetAllForForm(formDef.Id);
             var allDictionaries = mapper.Map<List<Models.Settings.DirectoryDefinition.DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
 
-            var formTabs = await apiContext.FormAttributeTabClient.GetAllForForm(formDef.Id.Value);
+            var formTabs = await apiContext.FormAttributeTabClient.GetAllForForm(formDef.Id);
 
             var model = new IssueFormVM(resumeIssueFormAttributes, allDictionaries, null, mapper, User.GetId()) { IssueId = issueId, IssueTypeId = issue.IssueTypeId, IssueCategoryId = issue.IssueCategoryId, FormType = (int)FormDefinitionType.IssueResume, Tabs = mapper.Map<List<FormAttributeTabVM>>(formTabs) };
 
@@ -46,7 +46,7 @@ namespace Pelbefen.Web.Console.Controllers
             // Visibility is computed from the issue's current category and status plus the default
             // values just mapped, so it must run after the model is built from the form's
             // attributes.
-            var attributesVisibility = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(formDef.Id.Value, FormDefinitionType.IssueResume, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributes);
+            var attributesVisibility = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(formDef.Id, FormDefinitionType.IssueResume, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributes);
 
             // Visibility is applied through the model rather than by filtering here; the resume
             // and confirm forms take different paths to the visible field set.
@@ -138,16 +138,16 @@ namespace Pelbefen.Web.Console.Controllers
                 return JsonNotSucced();
             }
 
-            var confirmIssueFormAttributes = await apiContext.FormAttributeClient.GetAllForForm(formDef.Id.Value);
+            var confirmIssueFormAttributes = await apiContext.FormAttributeClient.GetAllForForm(formDef.Id);
             var allDictionaries = mapper.Map<List<Models.Settings.DirectoryDefinition.DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
 
-            var formTabs = await apiContext.FormAttributeTabClient.GetAllForForm(formDef.Id.Value);
+            var formTabs = await apiContext.FormAttributeTabClient.GetAllForForm(formDef.Id);
 
             var model = new IssueFormVM(confirmIssueFormAttributes, allDictionaries, null, mapper, User.GetId()) { IssueId = issueId, IssueTypeId = issue.IssueTypeId, IssueCategoryId = issue.IssueCategoryId, FormType = (int)FormDefinitionType.IssueConfirm, Tabs = mapper.Map<List<FormAttributeTabVM>>(formTabs) };
 
             var attributes = model.Attributes.Select(a => mapper.Map<AttributeValueForManipulationDto>(a)).ToList();
 
-            var attributesVisibility = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(formDef.Id.Value, FormDefinitionType.IssueConfirm, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributes);
+            var attributesVisibility = await apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(formDef.Id, FormDefinitionType.IssueConfirm, issue.IssueCategoryId, issue.IssueStatusId, issueId, attributes);
 
             // Unlike the resume form, fields are filtered in place here: any attribute whose id is
             // not in VisibleFormAttributes is dropped, so an empty visibility list renders a form

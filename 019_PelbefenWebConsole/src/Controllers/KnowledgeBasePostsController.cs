@@ -61,7 +61,7 @@ public class KnowledgeBasePostsController : FileUploadController
 
         ViewBag.CanAddKnowledgeBasePost =
             await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBasePost,
-                                                                       knowledgeBaseId);
+                                                                       knowledgeBaseId, AccessLevel.Write);
 
         return View(model);
     }
@@ -146,10 +146,10 @@ public class KnowledgeBasePostsController : FileUploadController
     {
         if ((!knowledgeBaseId.HasValue ||
              !await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBasePost,
-                                                                         knowledgeBaseId.Value))
+                                                                         knowledgeBaseId.Value, AccessLevel.Write))
          || (knowledgeBaseCategoryId.HasValue &&
              !await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBaseCategory,
-                                                                         knowledgeBaseCategoryId.Value)))
+                                                                         knowledgeBaseCategoryId.Value, AccessLevel.Write)))
         {
             await Notify(_sharedLocalizer["Insufficient data access level to perform the action"],
                          ResultMessageLevel.Error);
@@ -325,7 +325,7 @@ public class KnowledgeBasePostsController : FileUploadController
     {
         var localizationSettings = await _translationService.GetLocalizationSettings();
         bool hasKbPostAccess = await _apiContext.UserConditionalGroupClient
-                                            .UserHasAccess(BusinessObjectType.KnowledgeBasePost, id);
+                                            .UserHasAccess(BusinessObjectType.KnowledgeBasePost, id, AccessLevel.Read);
         if (!hasKbPostAccess)
         {
             await Notify(_sharedLocalizer["Insufficient data access level to perform the action"],

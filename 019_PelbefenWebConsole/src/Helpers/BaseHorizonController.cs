@@ -478,6 +478,18 @@ namespace Pelbefen.Web.Console.Helpers
         {
             return Json(new { Succeed = false, Error = error });
         }
+        /// <summary>The { Succeed } reply of JsonSucced/JsonNotSucced, typed by the caller.</summary>
+        protected JsonResult Json<TSucceed>(TSucceed succeed)
+        {
+            return Json(new { Succeed = succeed });
+        }
+
+        /// <summary>The { Succeed, Html } reply of the partial-view answers, typed by the caller.</summary>
+        protected JsonResult Json<TSucceed, THtml>(TSucceed succeed, THtml html)
+        {
+            return Json(new { Succeed = succeed, Html = html });
+        }
+
         protected JsonResult JsonForbid()
         {
             return Json(new { statusCode = 403 });

@@ -131,8 +131,21 @@ public class DataSourceSortDescriptorFactory<T> : OptionsBuilder<DataSourceSortD
     public DataSourceSortDescriptorFactory(IDictionary<string, object?> options) : base(options) { }
     public DataSourceSortDescriptorFactory<T> Add<TValue>(System.Linq.Expressions.Expression<Func<T, TValue>> expression) => this.AddTo("items", ExpressionName.Of(expression));
     public DataSourceSortDescriptorFactory<T> Add(string member) => this.AddTo("items", member);
-    public DataSourceSortDescriptorFactory<T> Ascending() => this;
-    public DataSourceSortDescriptorFactory<T> Descending() => this;
+    public DataSourceSortDescriptorFactory<T> Ascending() => this.Direction("asc");
+    public DataSourceSortDescriptorFactory<T> Descending() => this.Direction("desc");
+    public DataSourceSortDescriptorFactory<T> Order(System.ComponentModel.ListSortDirection direction) => direction == System.ComponentModel.ListSortDirection.Descending ? this.Descending() : this.Ascending();
+
+    /// <summary>Gives the last added sort member its direction ({ field, dir }, as the data source reads it).</summary>
+    private DataSourceSortDescriptorFactory<T> Direction(string dir)
+    {
+        var items = ListOf(this.Options, "items");
+        if (items.Count > 0)
+        {
+            var field = items[^1] is IDictionary<string, object?> last ? last["field"] : items[^1];
+            items[^1] = new Dictionary<string, object?> { ["field"] = field, ["dir"] = dir };
+        }
+        return this;
+    }
 }
 
 public class FilterableOperatorsBuilder : OptionsBuilder<FilterableOperatorsBuilder>
@@ -207,6 +220,9 @@ public class ToolBarItemBuilder : OptionsBuilder<ToolBarItemBuilder>
     public ToolBarItemBuilder ShowIcon(string value) => this.Set("showIcon", value);
     public ToolBarItemBuilder Url(string value) => this.Set("url", value);
     public ToolBarItemBuilder Overflow(string value) => this.Set("overflow", value);
+    public ToolBarItemBuilder Overflow(ShowInOverflowPopup value) => this.Set("overflow", value.ToString().ToLowerInvariant());
+    public ToolBarItemBuilder ShowText(ShowIn value) => this.Set("showText", value.ToString().ToLowerInvariant());
+    public ToolBarItemBuilder ShowIcon(ShowIn value) => this.Set("showIcon", value.ToString().ToLowerInvariant());
     public ToolBarItemBuilder ThemeColor(ThemeColor value) => this.Set("themeColor", value);
     public ToolBarItemBuilder FillMode(FillMode value) => this.Set("fillMode", value);
     public ToolBarItemBuilder HtmlAttributes(object value) => this.Set("htmlAttributes", value);

@@ -29,3 +29,5 @@ public enum ChipListSelectableMode { None, Single, Multiple }
 public enum ChipFillMode { Solid, Outline, Flat }
 public enum ListBoxSelectable { Single, Multiple }
 public enum GridInsertRowPosition { Top, Bottom }
+public enum ShowInOverflowPopup { Auto, Always, Never }
+public enum ShowIn { Both, Toolbar, Overflow }

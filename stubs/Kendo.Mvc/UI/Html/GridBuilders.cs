@@ -274,6 +274,7 @@ public class ListViewBuilder<T> : WidgetBuilderBase<Widget, ListViewBuilder<T>>
     public ListViewBuilder<T> Pageable(Action<PagerBuilderSettings> configurator) => this.Configure("pageable", o => new PagerBuilderSettings(o), configurator);
     public ListViewBuilder<T> Selectable(bool value = true) => this.Set("selectable", value);
     public ListViewBuilder<T> Selectable(ListViewSelectionMode mode) => this.Set("selectable", mode);
+    public ListViewBuilder<T> Selectable(ListBoxSelectable mode) => this.Set("selectable", mode);
     public ListViewBuilder<T> Selectable(Action<OptionsBag> configurator) => this.Configure("selectable", o => new OptionsBag(o), configurator);
     public ListViewBuilder<T> TagName(string tagName) { this.Component.TagName = tagName; return this; }
     public ListViewBuilder<T> Navigatable(bool value = true) => this.Set("navigatable", value);
@@ -309,6 +310,7 @@ public class TreeViewBuilder : WidgetBuilderBase<Widget, TreeViewBuilder>
     public TreeViewBuilder(Widget component) : base(component) { }
     public TreeViewBuilder BindTo(object value) => this.Set("bindTo", value);
     public TreeViewBuilder BindTo(IEnumerable<TreeViewItemModel> items) => this.Set("items", items);
+    public TreeViewBuilder BindTo(System.Collections.IEnumerable data, Action<NavigationBindingFactory<TreeViewItemModel>> mappings) { var factory = new NavigationBindingFactory<TreeViewItemModel>(); mappings(factory); return this.Set("items", factory.Build(data, i => i.Items)); }
     public TreeViewBuilder DataSpriteCssClassField(string value) => this.Set("dataSpriteCssClassField", value);
     public TreeViewBuilder DataTextField(string value) => this.Set("dataTextField", value);
     public TreeViewBuilder DataUrlField(string value) => this.Set("dataUrlField", value);

@@ -47,7 +47,7 @@ namespace Kendo.Mvc.UI.Fluent
         public virtual PanelBarBuilder PanelBar() => new(this.New("panelbar", "ul"));
         public virtual ProgressBarBuilder ProgressBar() => new(this.New("progressbar"));
         public virtual RadioButtonBuilder RadioButton() => new(this.New("radiobutton", "input"));
-        public virtual SchedulerBuilder Scheduler<T>() where T : class => new(this.New("scheduler"));
+        public virtual SchedulerBuilder<T> Scheduler<T>() where T : class => new(this.New("scheduler"));
         public virtual StepperBuilder Stepper() => new(this.New("stepper", "nav"));
         public virtual SwitchBuilder Switch() => new(this.New("switch", "input"));
         public virtual TabStripBuilder TabStrip() => new(this.New("tabstrip"));

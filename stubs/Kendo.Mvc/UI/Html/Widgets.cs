@@ -139,6 +139,8 @@ public class ChipListBuilder : WidgetBuilderBase<Widget, ChipListBuilder>
     public ChipListBuilder(Widget component) : base(component) { }
     public ChipListBuilder Events(Action<ChipListEventBuilder> configurator) => this.Configure("events", o => new ChipListEventBuilder(o), configurator);
     public ChipListBuilder FillMode(FillMode value) => this.Set("fillMode", value);
+    public ChipListBuilder FillMode(ChipFillMode value) => this.Set("fillMode", value);
+    public ChipListBuilder Selectable(ChipListSelectableMode value) => this.Set("selectable", value);
     public ChipListBuilder ItemSize(ComponentSize value) => this.Set("itemSize", value);
     public ChipListBuilder Size(ComponentSize value) => this.Set("size", value);
     public ChipListBuilder Items(Action<ChipListItemFactory> configurator) => this.Configure("items", o => new ChipListItemFactory(o), configurator);
@@ -171,6 +173,7 @@ public class ComboBoxBuilder : WidgetBuilderBase<Widget, ComboBoxBuilder>
 {
     public ComboBoxBuilder(Widget component) : base(component) { }
     public ComboBoxBuilder BindTo(object value) => this.Set("bindTo", value);
+    public ComboBoxBuilder AutoBind(bool value = true) => this.Set("autoBind", value);
     public ComboBoxBuilder Events(Action<ComboBoxEventBuilder> configurator) => this.Configure("events", o => new ComboBoxEventBuilder(o), configurator);
     public ComboBoxBuilder Filter(FilterType value) => this.Set("filter", value);
     public ComboBoxBuilder Filter(string value) => this.Set("filter", value);
@@ -340,6 +343,7 @@ public class DropDownTreeBuilder : WidgetBuilderBase<Widget, DropDownTreeBuilder
     public DropDownTreeBuilder(Widget component) : base(component) { }
     public DropDownTreeBuilder AutoClose(bool value = true) => this.Set("autoClose", value);
     public DropDownTreeBuilder BindTo(object value) => this.Set("bindTo", value);
+    public DropDownTreeBuilder BindTo(System.Collections.IEnumerable data, Action<NavigationBindingFactory<DropDownTreeItemModel>> mappings) { var factory = new NavigationBindingFactory<DropDownTreeItemModel>(); mappings(factory); return this.Set("items", factory.Build(data, i => i.Items)); }
     public DropDownTreeBuilder Checkboxes(bool value = true) => this.Set("checkboxes", value);
     public DropDownTreeBuilder Checkboxes(Action<DropDownTreeCheckboxesBuilder> configurator) => this.Configure("checkboxes", o => new DropDownTreeCheckboxesBuilder(o), configurator);
     public DropDownTreeBuilder DataTextField(string value) => this.Set("dataTextField", value);
@@ -464,6 +468,7 @@ public class ListBoxBuilder : WidgetBuilderBase<Widget, ListBoxBuilder>
     public ListBoxBuilder DataValueField(string value) => this.Set("dataValueField", value);
     public ListBoxBuilder Events(Action<ListBoxEventBuilder> configurator) => this.Configure("events", o => new ListBoxEventBuilder(o), configurator);
     public ListBoxBuilder Selectable(ListViewSelectionMode value) => this.Set("selectable", value);
+    public ListBoxBuilder Selectable(ListBoxSelectable value) => this.Set("selectable", value);
     public ListBoxBuilder Selectable(string value) => this.Set("selectable", value);
     public ListBoxBuilder Toolbar(Action<ListBoxToolbarBuilder> configurator) => this.Configure("toolbar", o => new ListBoxToolbarBuilder(o), configurator);
     public ListBoxBuilder Template(string value) => this.Set("template", value);
@@ -728,7 +733,10 @@ public class TabStripItemBuilder : OptionsBuilder<TabStripItemBuilder>
 public class TaskBoardBuilder : WidgetBuilderBase<Widget, TaskBoardBuilder>
 {
     public TaskBoardBuilder(Widget component) : base(component) { }
-    public TaskBoardBuilder ColumnSettings(Action<OptionsBag> configurator) => this.Configure("columnSettings", o => new OptionsBag(o), configurator);
+    public TaskBoardBuilder AutoBind(bool value = true) => this.Set("autoBind", value);
+    public TaskBoardBuilder Template<TModel>(TemplateBuilder<TModel> template) { using var writer = new StringWriter(); template.WriteTo(writer, System.Text.Encodings.Web.HtmlEncoder.Default); return this.Set("template", writer.ToString()); }
+    public TaskBoardBuilder ColumnSettings(Action<TaskBoardColumnSettingsBuilder> configurator) => this.Configure("columnSettings", o => new TaskBoardColumnSettingsBuilder(o), configurator);
+    public TaskBoardBuilder Toolbar(bool value) => this.Set("toolbar", value);
     public TaskBoardBuilder Height(string value) => this.Set("height", value);
     public TaskBoardBuilder Height(int value) => this.Set("height", value);
     public TaskBoardBuilder Toolbar(Action<OptionsBag> configurator) => this.Configure("toolbar", o => new OptionsBag(o), configurator);
@@ -739,8 +747,12 @@ public class TaskBoardBuilder : WidgetBuilderBase<Widget, TaskBoardBuilder>
     public TaskBoardBuilder DataStatusField(string value) => this.Set("dataStatusField", value);
     public TaskBoardBuilder TemplateId(string value) => this.Set("templateId", value);
     public TaskBoardBuilder Editable(bool value = true) => this.Set("editable", value);
+    public TaskBoardBuilder PreviewPane(bool value = true) => this.Set("previewPane", value);
+    public TaskBoardBuilder Selectable(bool value = true) => this.Set("selectable", value);
+    public TaskBoardBuilder DataSource(string dataSourceId) => this.Set("dataSource", dataSourceId);
     public TaskBoardBuilder DataSource(Action<DataSourceBuilder<object>> configurator) => this.Configure("dataSource", o => new DataSourceBuilder<object>(o), configurator);
-    public TaskBoardBuilder Columns(Action<OptionsBag> configurator) => this.Configure("columns", o => new OptionsBag(o), configurator);
+    public TaskBoardBuilder Columns(System.Collections.IEnumerable data) => this.Set("columns", data);
+    public TaskBoardBuilder Columns(Action<DataSourceBuilder<object>> configurator) => this.Configure("columns", o => new DataSourceBuilder<object>(o), configurator);
 }
 
 public class TextAreaBuilder : WidgetBuilderBase<Widget, TextAreaBuilder>
@@ -946,4 +958,15 @@ public class DiagramDefaultsBuilder : OptionsBuilder<DiagramDefaultsBuilder>
 {
     public DiagramDefaultsBuilder(IDictionary<string, object?> options) : base(options) { }
     public DiagramDefaultsBuilder Option(string key, object? value) => this.Set(key, value);
+}
+
+public class TaskBoardColumnSettingsBuilder : OptionsBuilder<TaskBoardColumnSettingsBuilder>
+{
+    public TaskBoardColumnSettingsBuilder(IDictionary<string, object?> options) : base(options) { }
+    public TaskBoardColumnSettingsBuilder DataTextField(string value) => this.Set("dataTextField", value);
+    public TaskBoardColumnSettingsBuilder DataStatusField(string value) => this.Set("dataStatusField", value);
+    public TaskBoardColumnSettingsBuilder DataOrderField(string value) => this.Set("dataOrderField", value);
+    public TaskBoardColumnSettingsBuilder Width(string value) => this.Set("width", value);
+    public TaskBoardColumnSettingsBuilder Template(string value) => this.Set("template", value);
+    public TaskBoardColumnSettingsBuilder Template<TModel>(TemplateBuilder<TModel> template) { using var writer = new StringWriter(); template.WriteTo(writer, System.Text.Encodings.Web.HtmlEncoder.Default); return this.Set("template", writer.ToString()); }
 }

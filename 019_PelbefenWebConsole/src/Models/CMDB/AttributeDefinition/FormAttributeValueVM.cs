@@ -3,6 +3,7 @@ using Pelbefen.Shared;
 using Pelbefen.Web.Console.Services;
 using Pelbefen.Web.DTO.CMDB.AttributeDefinition;
 using Pelbefen.Web.DTO.HelpDesk.IssueRelationAttributeValue;
+using Kendo.Mvc.Extensions;
 namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
 {
     /// <summary>

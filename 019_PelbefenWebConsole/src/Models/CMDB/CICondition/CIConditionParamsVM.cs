@@ -10,6 +10,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.Web.Console.Models.CMDB.CICondition
 {
@@ -25,7 +26,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.CICondition
 
         [Display(Name = "Configuration item types")]
         public Guid? CITypeId { get; set; }
-        public override int ConditionType => (int)ConditionTypeEnum.CI;
+        public override int ConditionType => (int)RuleConditionType.CI;
         public CIConditionParamsVM() { }
         /// <summary>
         /// The stored JSON is read back into this same type and only the CI fields are copied. A

@@ -11,6 +11,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using Pelbefen.Shared.Helpdesk;
 namespace Pelbefen.Web.Console.Models.CMDB.CICondition
 {
     /// <summary>
@@ -22,7 +23,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.CICondition
         [Display(Name = "CI relation types")]
         [Required(ErrorMessage = "No CI relation type has been selected!")]
         public List<Guid> CIRelationTypeIds { get; set; }
-        public override int ConditionType => (int)ConditionTypeEnum.CIRelationType;
+        public override int ConditionType => (int)RuleConditionType.CIRelationType;
         public CIRelationTypeConditionParamsVM() { }
         /// <summary>
         /// Only CIRelationTypeIds is copied from the deserialized JSON, and the base constructor

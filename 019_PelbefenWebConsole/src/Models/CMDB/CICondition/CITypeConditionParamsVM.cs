@@ -11,6 +11,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.Web.Console.Models.CMDB.CICondition
 {
@@ -23,7 +24,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.CICondition
         [Display(Name = "CI types")]
         [Required(ErrorMessage = "No CI type has been selected!")]
         public List<Guid> CITypeIds { get; set; }
-        public override int ConditionType => (int)ConditionTypeEnum.CIType;
+        public override int ConditionType => (int)RuleConditionType.CIType;
         public CITypeConditionParamsVM() { }
         /// <summary>
         /// Only CITypeIds is copied from the deserialized JSON, and the base constructor handles

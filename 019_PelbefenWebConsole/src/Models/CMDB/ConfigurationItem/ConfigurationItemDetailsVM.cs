@@ -3,6 +3,7 @@ using Pelbefen.Web.Console.Models.CMDB.Asset;
 using Pelbefen.Web.Console.Models.CMDB.CIRelation;
 using Pelbefen.Web.Console.Models.Virtualization;
 using Pelbefen.Web.DTO.CMDB.ConfigurationItem;
+using Pelbefen.Shared.Virtualization;
 
 namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem;
 
@@ -49,9 +50,9 @@ public class ConfigurationItemDetailsVM
     /// </summary>
     public bool IsVMWareElement()
     {
-        return (VInfrastructureElementDetailsData is { VirtualizationSource: VirtualizationSource.VMWare }
-           || VNetworkDetailsData is { VirtualizationSource: VirtualizationSource.VMWare }
-           || VDataStoreDetailsData is { VirtualizationSource: VirtualizationSource.VMWare });
+        return (VInfrastructureElementDetailsData is { VirtualizationSource: (int)VirtualizationType.VMWare }
+           || VNetworkDetailsData is { VirtualizationSource: (int)VirtualizationType.VMWare }
+           || VDataStoreDetailsData is { VirtualizationSource: (int)VirtualizationType.VMWare });
     }
     /// <summary>
     /// Works the same way as IsVMWareElement. The two methods can both return false, for example
@@ -59,8 +60,8 @@ public class ConfigurationItemDetailsVM
     /// </summary>
     public bool IsHyperVElement()
     {
-        return (VInfrastructureElementDetailsData is { VirtualizationSource: VirtualizationSource.HyperV }
-           || VNetworkDetailsData is { VirtualizationSource: VirtualizationSource.HyperV }
-           || VDataStoreDetailsData is { VirtualizationSource: VirtualizationSource.HyperV });
+        return (VInfrastructureElementDetailsData is { VirtualizationSource: (int)VirtualizationType.HyperV }
+           || VNetworkDetailsData is { VirtualizationSource: (int)VirtualizationType.HyperV }
+           || VDataStoreDetailsData is { VirtualizationSource: (int)VirtualizationType.HyperV });
     }
 }

@@ -148,11 +148,11 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
             var parts = new List<string>();
 
             if (period.Years > 0)
-                parts.Add($"{period.Years} {Helpers.DateTimeHelper.PluralizeYear(period.Years, null)}");
+                parts.Add($"{period.Years} {Pelbefen.Web.Console.Helpers.DateTimeHelper.PluralizeYear(period.Years, null)}");
             if (period.Months > 0)
-                parts.Add($"{period.Months} {Helpers.DateTimeHelper.PluralizeMonth(period.Months, null)}");
+                parts.Add($"{period.Months} {Pelbefen.Web.Console.Helpers.DateTimeHelper.PluralizeMonth(period.Months, null)}");
             if (period.Days > 0)
-                parts.Add($"{period.Days} {Helpers.DateTimeHelper.PluralizeDay(period.Days, null)}");
+                parts.Add($"{period.Days} {Pelbefen.Web.Console.Helpers.DateTimeHelper.PluralizeDay(period.Days, null)}");
 
             return parts.Count > 0 ? string.Join(" ", parts) : "0 dni";
         }

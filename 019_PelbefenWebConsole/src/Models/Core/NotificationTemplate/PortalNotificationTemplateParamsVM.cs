@@ -53,7 +53,7 @@ public class PortalNotificationTemplateParamsVM : BaseNotificationTemplateParams
     {
         RecipientsList = new PortalRecipientsVM(localizer);
         PlaceHolderFields = new PlaceholderFieldsVM();
-        PlaceHolderFields.InitializeAsync(localizer, apiContext);
+        PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, templateType: NotificationTemplateType.Portal);
     }
 
     public PortalNotificationTemplateParamsVM()

@@ -48,7 +48,7 @@ public class SMSTemplateParamsVM : BaseNotificationTemplateParamsVM
     {
         RecipientsList = new SMSRecipientsVM(localizer);
         PlaceHolderFields = new PlaceholderFieldsVM();
-        PlaceHolderFields.InitializeAsync(localizer, apiContext);
+        PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, templateType: NotificationTemplateType.SMS);
     }
 
     public SMSTemplateParamsVM()

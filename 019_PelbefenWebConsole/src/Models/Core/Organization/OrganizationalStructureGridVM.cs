@@ -46,16 +46,16 @@ namespace Pelbefen.Web.Console.Models.Core.Organization {
 		/// </summary>
 		public override IEnumerable<GridColumn> GetColumns() {
 			GridCrudColumn gridCrudColumn = new(GridCrudAction.None);
-			yield return new GridDataColumn(nameof(OrganizationalStructureDetailsVM.Name)).TemplateId("organizational-treelist-template").MinWidth(50);
-			yield return new GridDataColumn(nameof(OrganizationalStructureDetailsVM.FullPathName));
-			yield return new GridDataColumn(nameof(OrganizationalStructureDetailsVM.Description));
-			yield return new GridDataColumn($"{nameof(OrganizationalStructureDetailsVM.ManagedBy)}.{nameof(PersonDetailsVM.FullName)}").Titled("Managed by").Template("managedByPersonFullNameLinkTemplate");
-			yield return new GridDataColumn($"{nameof(OrganizationalStructureDetailsVM.ManagedByUserGroup)}.{nameof(UserGroupVM.Name)}").Titled("Managed by user group").Template("nullableRefTemplate");
-			yield return new GridDataColumn($"{nameof(OrganizationalStructureDetailsVM.UserGroupsFormatted)}");
-			yield return new GridDataColumn(nameof(OrganizationalStructureDetailsVM.IdentificationNumber));
+			yield return new GridDataColumn(nameof(OrganizationalStructureVM.Name)).TemplateId("organizational-treelist-template").MinWidth(50);
+			yield return new GridDataColumn(nameof(OrganizationalStructureVM.FullPathName));
+			yield return new GridDataColumn(nameof(OrganizationalStructureVM.Description));
+			yield return new GridDataColumn($"{nameof(OrganizationalStructureVM.ManagedBy)}.{nameof(PersonDetailsVM.FullName)}").Titled("Managed by").Template("managedByPersonFullNameLinkTemplate");
+			yield return new GridDataColumn($"{nameof(OrganizationalStructureVM.ManagedByUserGroup)}.{nameof(UserGroupVM.Name)}").Titled("Managed by user group").Template("nullableRefTemplate");
+			yield return new GridDataColumn($"{nameof(OrganizationalStructureVM.UserGroupsFormatted)}");
+			yield return new GridDataColumn(nameof(OrganizationalStructureVM.IdentificationNumber));
 			// Hidden by default and titled "Active" even though it binds Disabled; the template
 			// renders the icon.
-			yield return new GridDataColumn(nameof(OrganizationalStructureDetailsVM.Disabled)).Hide().Titled("Active").Template("OrganizationalStructureDisabledIconTemplate");
+			yield return new GridDataColumn(nameof(OrganizationalStructureVM.Disabled)).Hide().Titled("Active").Template("OrganizationalStructureDisabledIconTemplate");
 			if(user.HasPermission(PermissionCode.PossibilityToEditOrganizationalStructureItem)) {
 				gridCrudColumn.AddAction(new GridUpdateAction());
 			}

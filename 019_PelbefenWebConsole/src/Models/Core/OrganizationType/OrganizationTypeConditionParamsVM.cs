@@ -6,6 +6,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.Web.Console.Models.Core.OrganizationType;
 
@@ -17,7 +18,7 @@ public class OrganizationTypeConditionParamsVM : BaseConditionParamsVM {
     [Display(Name = "Organization types")]
     public List<Guid> OrganizationTypeIds { get; set; }
 
-    public override int ConditionType => (int)ConditionTypes.OrganizationType;
+    public override int ConditionType => (int)RuleConditionType.OrganizationType;
 
     public OrganizationTypeConditionParamsVM() { }
 

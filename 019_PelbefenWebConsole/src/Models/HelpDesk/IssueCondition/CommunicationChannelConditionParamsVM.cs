@@ -22,7 +22,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         [Required(ErrorMessage = "No communication channel has been selected!")]
         public List<Guid> CommunicationChannelIds { get; set; }
 
-        public override int ConditionType => (int)IssueConditionType.RightIssueCommunicationChannelId;
+        public override int ConditionType => (int)RuleConditionType.IssueCommunicationChannel;
 
         public CommunicationChannelConditionParamsVM(RuleConditionDefinitionDto condition) : base(condition)
         {

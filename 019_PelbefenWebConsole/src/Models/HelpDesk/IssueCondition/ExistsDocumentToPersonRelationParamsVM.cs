@@ -20,7 +20,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         [Display(Name = "Document type")]
         public Guid? DocumentTypeId { get; set; }
         public bool ResultValue { get; set; }
-        public override int ConditionType => (int)IssueConditionType.ExistsDocument;
+        public override int ConditionType => (int)RuleConditionType.IssueExistsDocumentToPersonRelation;
 
         public ExistsDocumentToPersonRelationParamsVM()
         {

@@ -12,7 +12,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     /// </summary>
     public class IssueAllTaskTemplatesDoneConditionParamsVM : BaseConditionParamsVM
     {
-        public override int ConditionType => (int)IssueConditionType.IssueAllTaskTemplatesDone;
+        public override int ConditionType => (int)RuleConditionType.IssueAllTaskTemplatesDone;
 
         /// <summary>
         /// Defaults to true so a new condition, or stored JSON that omits Value, means all tasks

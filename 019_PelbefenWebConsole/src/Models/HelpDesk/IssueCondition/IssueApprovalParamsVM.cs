@@ -13,7 +13,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     {
         public string FieldName { get; set; }
 
-        public override int ConditionType => (int)IssueConditionType.IsApproved;
+        public override int ConditionType => (int)RuleConditionType.IssueApproval;
 
         public IssueApprovalParamsVM()
         {

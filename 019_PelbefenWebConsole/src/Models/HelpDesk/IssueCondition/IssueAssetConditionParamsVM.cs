@@ -21,7 +21,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     {
         public string FieldName { get; set; }
 
-        public override int ConditionType => (int)IssueConditionType.Asset;
+        public override int ConditionType => (int)RuleConditionType.IssueAsset;
 
         [Display(Name = "Asset")]
         [Required(ErrorMessage = "Assetis required!")]

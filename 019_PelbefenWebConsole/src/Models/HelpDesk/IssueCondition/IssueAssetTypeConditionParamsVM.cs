@@ -17,7 +17,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     {
         public string FieldName { get; set; }
 
-        public override int ConditionType => (int)IssueConditionType.AssetType;
+        public override int ConditionType => (int)RuleConditionType.IssueAssetType;
 
         [Display(Name = "Asset type")]
         [Required(ErrorMessage = "Asset type is required!")]

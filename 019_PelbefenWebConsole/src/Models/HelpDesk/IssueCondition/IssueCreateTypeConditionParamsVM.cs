@@ -16,7 +16,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
     {
         public bool Value { get; set; }
 
-        public override int ConditionType => (int)ConditionTypeEnum.IssueCreationType;
+        public override int ConditionType => (int)RuleConditionType.IssueCreateType;
         public IssueCreateTypeConditionParamsVM() : base()
         {
         }

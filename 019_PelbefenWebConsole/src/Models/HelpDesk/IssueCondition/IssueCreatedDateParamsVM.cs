@@ -22,7 +22,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
 
         public TimeSpan ThresholdTimeValue { get; set; }
 
-        public override int ConditionType => (int)ConditionTypeEnum.IssueCreatedDateTime;
+        public override int ConditionType => (int)RuleConditionType.IssueCreatedDate;
 
         public IssueCreatedDateParamsVM() : base()
         {

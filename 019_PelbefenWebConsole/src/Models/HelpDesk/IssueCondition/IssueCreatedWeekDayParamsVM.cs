@@ -26,7 +26,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         [Required(ErrorMessage = "Week days are required!")]
         public List<int> WeekDays { get; set; }
 
-        public override int ConditionType => (int)ConditionTypeEnum.IssueCreatedWeekDay;
+        public override int ConditionType => (int)RuleConditionType.IssueCreatedWeekDay;
         public IssueCreatedWeekDayParamsVM() : base()
         {
             // Default field name used for new conditions; stored conditions take theirs from the

@@ -32,7 +32,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         /// Right part of the equation
         /// </summary>
         public DateDifferenceRightArgumentConditionParams RightArgument { get; set; }
-        public override int ConditionType => (int)ConditionTypeEnum.IssueDateDifference;
+        public override int ConditionType => (int)RuleConditionType.IssueDateDifference;
 
         public IssueDateDifferenceParamsVM() : base()
         {

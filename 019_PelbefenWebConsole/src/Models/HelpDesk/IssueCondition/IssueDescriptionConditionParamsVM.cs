@@ -6,6 +6,7 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 using System;
 using System.ComponentModel.DataAnnotations;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
 {
@@ -26,7 +27,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         /// </summary>
         public bool ValuesSeparatedSemicolons { get; set; } = false;
 
-        public override int ConditionType => (int)ConditionTypeEnum.IssueDescription;
+        public override int ConditionType => (int)RuleConditionType.IssueDescription;
 
         public IssueDescriptionConditionParamsVM() : base()
         {

@@ -5,6 +5,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
 {
@@ -17,7 +18,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         public string FieldName { get; set; }
         [Required(ErrorMessage = "No value selected!")]
         public List<string> DictionaryValues { get; set; }
-        public override int ConditionType => (int)ConditionTypes.Issue_Related_Field_Dictionary;
+        public override int ConditionType => (int)RuleConditionType.IssueRelationCustomDictionaryAttribute;
         [Required(ErrorMessage = "Dictionary is required!")]        
         public Guid? LeftOperandAttributeId { get; set; }
 

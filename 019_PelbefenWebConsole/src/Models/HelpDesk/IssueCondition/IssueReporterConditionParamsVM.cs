@@ -7,6 +7,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition;
 using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
 {
@@ -21,7 +22,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         [Display(Name = "Persons")]
         [Required(ErrorMessage = "No person has been selected!")]
         public List<Guid> PersonIds { get; set; }
-        public override int ConditionType => (int)ConditionTypes.Issue_Related_Field_Value;
+        public override int ConditionType => (int)RuleConditionType.IssueReporter;
         public IssueReporterConditionParamsVM()
         {
             // A new condition always compares on the reporter's id; loaded conditions take

@@ -25,7 +25,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         /// no Required check.
         /// </summary>
         public bool Value { get; set; }
-        public override int ConditionType => (int)ConditionTypes.Issue_Related_Organization_Bit;
+        public override int ConditionType => (int)RuleConditionType.IssueReporterOrganizationBitAttribute;
 
         [Required(ErrorMessage = "Attribute is required!")]
         public Guid? LeftOperandAttributeId { get; set; }

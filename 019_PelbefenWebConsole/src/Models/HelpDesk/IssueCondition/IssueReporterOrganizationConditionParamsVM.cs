@@ -24,7 +24,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         [Display(Name = "Organizations")]
         [Required(ErrorMessage = "No organization has been selected!")]
         public List<Guid> OrganizationIds { get; set; }
-        public override int ConditionType => (int)ConditionTypes.Issue_Related_Organization;
+        public override int ConditionType => (int)RuleConditionType.IssueReporterOrganization;
 
         public IssueReporterOrganizationConditionParamsVM()
         {

@@ -9,6 +9,7 @@ using Pelbefen.Web.DTO.HelpDesk.RuleConditionDefinition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.SLACondition;
 using Pelbefen.Web.DTO.HelpDesk.SLACondition.Commands;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
 {
@@ -23,7 +24,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         /// </summary>
         [Required(ErrorMessage = "No value selected!")]
         public List<string> DictionaryValues { get; set; }
-        public override int ConditionType => (int)ConditionTypes.Issue_Related_Organization_Dictionary;
+        public override int ConditionType => (int)RuleConditionType.IssueReporterOrganizationDictionaryAttribute;
         [Required(ErrorMessage = "Dictionary is required!")]        
         public Guid? LeftOperandAttributeId { get; set; }
 

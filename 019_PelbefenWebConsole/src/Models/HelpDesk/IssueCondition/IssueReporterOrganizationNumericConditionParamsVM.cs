@@ -76,7 +76,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         /// <value>
         /// The type of the condition.
         /// </value>
-        public override Int32 ConditionType { get => (Int32)IssueConditionType.IssueReporterOrganizationNumeric; }
+        public override Int32 ConditionType { get => (Int32)RuleConditionType.IssueReporterOrganizationNumericAttribute; }
 
         /// <summary>
         /// Nullable only so that model binding can report an empty selection through this message.

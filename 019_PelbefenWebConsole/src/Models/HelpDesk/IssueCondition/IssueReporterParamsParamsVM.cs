@@ -82,7 +82,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         /// <value>
         /// The type of the condition.
         /// </value>
-        public override Int32 ConditionType { get => (Int32)IssueConditionType.ReporterParams; }
+        public override Int32 ConditionType { get => (Int32)RuleConditionType.IssueReporterParams; }
 
         /// <summary>
         /// Single-value editors bind here, while multi-select editors bind to Values.

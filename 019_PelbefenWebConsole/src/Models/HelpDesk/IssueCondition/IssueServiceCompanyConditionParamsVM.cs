@@ -86,7 +86,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         /// <value>
         /// The type of the condition.
         /// </value>
-        public override Int32 ConditionType { get => (Int32)IssueConditionType.ServiceCompanyParams; }
+        public override Int32 ConditionType { get => (Int32)RuleConditionType.IssueServiceCompany; }
 
         /// <summary>
         /// Gets the Issue service company rule condition command.

@@ -30,8 +30,8 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
                 DataAccessLevelType.IssueWithAssigneeDataAccessLevel => localizer["IssueAssignee"].Value,
 
                 DataAccessLevelType.IssueWithReporterOrganizationalUnitDataAccessLevel => localizer["Organizations"].Value,
-                DataAccessLevelType.IssueReporterOrgUnitSub => localizer["Subordinate"].Value,
-                DataAccessLevelType.IssueReporter => localizer["User"].Value,
+                DataAccessLevelType.IssueWithSubordinateDataAccessLevel => localizer["Subordinate"].Value,
+                DataAccessLevelType.IssueWithUserDataAccessLevel => localizer["User"].Value,
 
                 DataAccessLevelType.IssueWithUserGroupMemberDataAccessLevel => localizer["User group members"].Value,
 
@@ -40,7 +40,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
                 DataAccessLevelType.IssueWithReporterCompanyDataAccessLevel => localizer["Reporter company"].Value,
 
                 DataAccessLevelType.IssueWithTypeDataAccessLevel => localizer["Type"].Value,
-                DataAccessLevelType.IssueOrgStructure => localizer["Organizational structure"].Value,
+                DataAccessLevelType.IssueWithOrganizationDataAccessLevel => localizer["Organizational structure"].Value,
 
                 DataAccessLevelType.IssueWorkLogType => localizer["Type"].Value,
                 DataAccessLevelType.IssueWorkLogOrgStructure => localizer["Organizational structure"].Value,
@@ -61,22 +61,22 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
                 DataAccessLevelType.IssueCommentTemplateType => localizer["Type"].Value,
 
                 DataAccessLevelType.ConfigurationItemTypeDataAccessLevel => localizer["Type"].Value,
-                DataAccessLevelType.ConfigurationItemContact => localizer["Contact"].Value,
+                DataAccessLevelType.ContactDataAccessLevel => localizer["Contact"].Value,
 
                 DataAccessLevelType.AbsenceDataAccessLevel => localizer["Absence"].Value,
 
                 DataAccessLevelType.AssetTypeDataAccessLevel => localizer["Asset type"].Value,
-                DataAccessLevelType.OrganizationalUnitType => localizer["Organizational unit"].Value,
+                DataAccessLevelType.OrganizationalUnitDataAccessLevel => localizer["Organizational unit"].Value,
 
                 DataAccessLevelType.AssetWithLocationStructure => localizer["Location structure"].Value,
 
                 DataAccessLevelType.PersonSubordinate => localizer["User"].Value,
-                DataAccessLevelType.PersonDepartment => localizer["Department"].Value,
-                DataAccessLevelType.PersonOrgStructure => localizer["Organizational structure"].Value,
+                DataAccessLevelType.PersonWithOrganizationDataAccessLevel => localizer["Department"].Value,
+                DataAccessLevelType.PersonWithOrganizationalUnitDataAccessLevel => localizer["Organizational structure"].Value,
 
                 DataAccessLevelType.IssueCommentTemplateDataAccessLevel => localizer["Issue comment template"].Value,
-                DataAccessLevelType.AssetAssetType => localizer["Type"].Value,
-                DataAccessLevelType.AssetCITypeOnly => localizer["Configuration item type"].Value,
+                DataAccessLevelType.AssetWithTypeDataAccessLevel => localizer["Type"].Value,
+                DataAccessLevelType.ConfigurationItemWithTypeDataAccessLevel => localizer["Configuration item type"].Value,
                 DataAccessLevelType.PrintoutDataAccessLevel => localizer["Printout"].Value,
                 DataAccessLevelType.DocumentMenuCustomActionDataAccessLevel => localizer["Document menu custom action"].Value,
                 DataAccessLevelType.DesktopAgentsReporterOrgStructure => localizer["Reporter organizational structure"].Value,
@@ -89,7 +89,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
                 DataAccessLevelType.WidgetDefinitionDataAccessLevel => localizer["Widget definition"].Value,
                 DataAccessLevelType.OrganizationTypeDataAccessLevel => localizer["Type"].Value,
                 DataAccessLevelType.OrganizationOrganizationalUnit => localizer["Organizational structure"].Value,
-                DataAccessLevelType.ConfigurationItemSubordinateRelation => localizer["Configuration item connected to me"].Value,
+                DataAccessLevelType.ConfigurationItemRelationWithConfigurationItemConnectedToMeDataAccessLevel => localizer["Configuration item connected to me"].Value,
                 DataAccessLevelType.ProtocolDataAccessLevel => localizer["Protocol"].Value,
                 DataAccessLevelType.ProtocolStatus => localizer["Status"].Value,
                 DataAccessLevelType.ProtocolType => localizer["Type"].Value,

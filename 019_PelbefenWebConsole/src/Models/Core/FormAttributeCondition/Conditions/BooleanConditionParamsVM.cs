@@ -22,7 +22,7 @@ namespace Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions
     public class BooleanConditionParamsVM : BaseConditionParamsVM
     {
         public bool Value { get; set; }
-        public override int ConditionType => (int)IssueConditionTypeEnum.IssueBitAttribute;
+        public override int ConditionType => (int)RuleConditionType.IssueCustomBitAttribute;
 
         [Required(ErrorMessage = "Attribute is required!")]
         public Guid? LeftOperandAttributeId { get; set; }

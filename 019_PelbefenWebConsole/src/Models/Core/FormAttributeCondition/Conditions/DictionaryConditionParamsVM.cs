@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions
         [Required(ErrorMessage = "No value selected!")]
         public List<string> DictionaryValues { get; set; }
 
-        public override int ConditionType => (int)IssueConditionTypeEnum.IssueDictionary;
+        public override int ConditionType => (int)RuleConditionType.IssueCustomDictionaryAttribute;
 
         [Required(ErrorMessage = "Dictionary is required!")]
         public Guid? LeftOperandAttributeId { get; set; }

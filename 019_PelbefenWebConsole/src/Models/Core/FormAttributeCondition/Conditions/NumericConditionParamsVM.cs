@@ -11,6 +11,7 @@ using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition;
 using Pelbefen.Web.DTO.HelpDesk.WorkflowCondition.Commands;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions
 {
@@ -26,7 +27,7 @@ namespace Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions
         /// </summary>
         public double ThresholdValue { get; set; }
 
-        public override int ConditionType => (int)IssueConditionTypeEnum.IssueNumericAttribute;
+        public override int ConditionType => (int)RuleConditionType.IssueCustomNumericAttribute;
 
         [Required(ErrorMessage = "Attribute is required!")]
         public Guid? LeftOperandAttributeId { get; set; }

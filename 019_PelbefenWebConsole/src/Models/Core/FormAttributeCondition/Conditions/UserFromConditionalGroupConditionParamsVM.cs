@@ -4,6 +4,7 @@ using Pelbefen.Web.DTO.HelpDesk.IssueCommentTemplateCondition;
 using Pelbefen.Web.DTO.HelpDesk.IssueCommentTemplateCondition.Commands;
 using Newtonsoft.Json;
 using System.ComponentModel.DataAnnotations;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions
 {
@@ -16,7 +17,7 @@ namespace Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions
         [Display(Name = "Conditional groups")]
         [Required]
         public List<Guid> ConditionalGroupIds { get; set; }
-        public override int ConditionType => (int)IssueConditionTypeEnum.UserFromConditionalGroup;
+        public override int ConditionType => (int)RuleConditionType.UserFromConditionalGroup;
         public UserFromConditionalGroupConditionParamsVM() : base() { }
         public UserFromConditionalGroupConditionParamsVM(IssueCommentTemplateConditionDto condition) : base(condition)
         {

@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.HelpDesk.IssueCondition;
 using Pelbefen.Web.DTO.Core.FormAttributeCondition;
 using System.ComponentModel.DataAnnotations;
+using Pelbefen.Shared.Helpdesk;
 
 namespace Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions
 {
@@ -14,7 +15,7 @@ namespace Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions
         [Display(Name = "Roles")]
         [Required]
         public List<Guid> RoleIds { get; set; }
-        public override int ConditionType => (int)IssueConditionTypeEnum.UserRole;
+        public override int ConditionType => (int)RuleConditionType.UserHasRole;
 
         public UserHasRoleConditionParamsVM() : base() { }
         public UserHasRoleConditionParamsVM(FormAttributeConditionDto condition) : base(condition)

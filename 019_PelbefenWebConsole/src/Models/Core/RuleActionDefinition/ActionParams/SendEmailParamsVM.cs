@@ -176,7 +176,7 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
                 new SelectListItem(localizer?["Report definition"].Value ?? "Report definition", ((int)IssueAttachmentType.ReportDefinition).ToString())
             }, nameof(SelectListItem.Value), nameof(SelectListItem.Text));
 
-            RecipientsList = new EmailRecipientsVM(localizer, apiContext);
+            RecipientsList = new EmailRecipientsVM(localizer, apiContext, MHModule.HelpDesk);
 
             PlaceHolderFields = new PlaceholderFieldsVM();
             // Not awaited, so the placeholder list may still be loading when Translate returns.

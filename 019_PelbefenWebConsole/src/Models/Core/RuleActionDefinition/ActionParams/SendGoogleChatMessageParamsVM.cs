@@ -136,7 +136,7 @@ namespace Pelbefen.Web.Console.Models.Core.RuleActionDefinition.ActionParams
 
         public override void Translate(IStringLocalizer localizer, ApiContext apiContext)
         {
-            RecipientsList = new EmailRecipientsVM(localizer, apiContext);
+            RecipientsList = new EmailRecipientsVM(localizer, apiContext, MHModule.HelpDesk);
             PlaceHolderFields = new PlaceholderFieldsVM();
             PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk);
 

@@ -72,9 +72,9 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         /// </summary>
         public override void Translate(IStringLocalizer localizer, ApiContext apiContext)
         {
-            RecipientsList = new EmailRecipientsVM(localizer, apiContext);
+            RecipientsList = new EmailRecipientsVM(localizer, apiContext, Pelbefen.Shared.Common.MHModule.HelpDesk);
             PlaceHolderFields = new PlaceholderFieldsVM();
-            PlaceHolderFields.InitializeAsync(localizer, apiContext);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, Pelbefen.Shared.Common.MHModule.HelpDesk);
         }
     }
 }

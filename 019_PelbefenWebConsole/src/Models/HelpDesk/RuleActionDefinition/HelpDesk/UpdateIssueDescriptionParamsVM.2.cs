@@ -64,7 +64,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
             PlaceHolderFields = new PlaceholderFieldsVM();
             // The returned task is not awaited, so the placeholders may still be loading when the
             // view renders.
-            PlaceHolderFields.InitializeAsync(localizer, apiContext);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, Pelbefen.Shared.Common.MHModule.HelpDesk);
         }
     }
 }

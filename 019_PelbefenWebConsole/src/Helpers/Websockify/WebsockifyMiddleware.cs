@@ -1,7 +1,7 @@
 using System.Net.Sockets;
 using System.Net.WebSockets;
 
-namespace Pelbefen.Web.Console.Services;
+namespace Pelbefen.Web.Console.Helpers.Websockify;
 
 /// <summary>
 /// Bridges a browser WebSocket (the noVNC client) to a TCP endpoint (the VNC server given to the
