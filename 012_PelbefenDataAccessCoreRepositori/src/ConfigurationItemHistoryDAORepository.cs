@@ -31,8 +31,29 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var q = GetEntityRepository().Where(x => x.ConfigurationItemId == configurationItemId);
             GetDataFilterBuilder().BuildAndApply(dataQuery.DataSourceRequest);
 
+            var entities = await ToInlineDto(q.ApplyDataQuery(dataQuery)).ToListAsync();
+
+            var result = new DataAccessResult<ConfigurationItemHistoryInlineDto>(entities);
+            var count = await q.ApplyFilter(dataQuery.DataSourceRequest?.Filters).CountAsync();
+            result.SetPage(dataQuery.DataSourceRequest?.Page ?? 1);
+            result.SetPageSize(dataQuery.DataSourceRequest?.PageSize ?? count);
+            result.SetTotalCount(count);
+            return result;
+        }
+
+        /// <summary>
+        /// History of one attribute of one configuration item.
+        /// </summary>
+        public Task<List<ConfigurationItemHistoryInlineDto>> GetAllForAttributeAndConfigurationItemInline(Guid configurationItemId, Guid attributeId, DataQuery dataQuery)
+        {
+            var q = GetEntityRepository().Where(x => x.ConfigurationItemId == configurationItemId && x.AttributeDefinitionId == attributeId);
+            return ToInlineDto(q.ApplyDataQuery(dataQuery)).ToListAsync();
+        }
+
+        private IQueryable<ConfigurationItemHistoryInlineDto> ToInlineDto(IQueryable<ConfigurationItemHistoryEF> q)
+        {
             var language = _context.UserLanguage;
-            var entities = await q.ApplyDataQuery(dataQuery).Select(x => new ConfigurationItemHistoryInlineDto
+            return q.Select(x => new ConfigurationItemHistoryInlineDto
             {
                 Id = x.Id,
                 Type = x.CreatedById != null ? (int)AttributeChangeType.Create
@@ -51,14 +72,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     : x.ModifiedBy != null ? x.ModifiedBy.Person.FirstName + " " + x.ModifiedBy.Person.LastName
                     : null,
                 SystemAttributeCode = x.AttributeDefinition.SystemAttributeCode,
-            }).ToListAsync();
-
-            var result = new DataAccessResult<ConfigurationItemHistoryInlineDto>(entities);
-            var count = await q.ApplyFilter(dataQuery.DataSourceRequest?.Filters).CountAsync();
-            result.SetPage(dataQuery.DataSourceRequest?.Page ?? 1);
-            result.SetPageSize(dataQuery.DataSourceRequest?.PageSize ?? count);
-            result.SetTotalCount(count);
-            return result;
+            });
         }
 
         private DataFilterBuilder<ConfigurationItemHistoryEF> GetDataFilterBuilder()
