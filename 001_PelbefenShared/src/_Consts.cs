@@ -94,7 +94,23 @@ namespace Pelbefen.Shared
         RadioButtonGroup = 8,
         CheckBoxGroup = 9,
 
-        Label = 10
+        Label = 10,
+
+        // Control types the seeders store (018 Common/Models/DataSeeding).
+        Upload = 11,
+        Custom = 12,
+        CustomView = 13,
+        LocationStructure = 14,
+        Grid = 15,
+        Image = 16,
+        COLOR = 17,
+        TimerTextBox = 18,
+        SubForm = 19,
+        CompanyList = 20,
+        Common = 21,
+        DatagridCheckbox = 22,
+        TextLink = 23,
+        OrganizationContractsSLA = 24,
     }
 
     /// <summary>
@@ -130,6 +146,17 @@ namespace Pelbefen.Shared
         FormattedTextValue = 12,
 
         CIRelationMapper = 13,
+
+        Json = 14,
+
+        // Data types the seeders store (018 Common/Models/DataSeeding).
+        List = 15,
+
+        Array = 16,
+
+        LOB = 17,
+
+        Image = 18,
     }
 
     public enum AutomaticAuthenticationType
@@ -158,7 +185,15 @@ namespace Pelbefen.Shared
         WygasniecieUmowy,
         WypowiedzenieUmowy,
         ZmianaDanychStronyUmowy,
-        ZmianaWZakresieWlaczeniaJawnosciDanych
+        ZmianaWZakresieWlaczeniaJawnosciDanych,
+        ChangeOfValue, // TSU02
+        ChangeOfDueDate, // TSU03
+        ChangeOfDebtor, // TSU04
+        ChangeOfLocation, // TSU05
+        ChangeOfInstrumentCurrency, // TSU06
+        ChangeOfRateLevelOrRateMargin, // TSU07
+        ChangeOfParametricIndexesOrRateComponents, // TSU10
+        ChangeOfConditionsPerformanceCommitment // TSU11
     }
 
     /// <summary>
@@ -174,7 +209,9 @@ namespace Pelbefen.Shared
         Edit, // Edytuj
         UpdateContract, // Aktualizuj umowę
         History, // Historia
-        ForcePublish // Wymuś publikację
+        ForcePublish, // Wymuś publikację
+        Reopen,
+        Terminate
     }
 
     /// <summary>
@@ -203,6 +240,10 @@ namespace Pelbefen.Shared
         PublishedAndChanged, //Na liście Zmienionych
 
         TransferredForUpdate, //Na liście Przekazanych do aktualizacji
+        Removed,
+        System,
+        Cancelled,
+        Terminating,
     }
 
     /// <summary>
@@ -255,6 +296,8 @@ namespace Pelbefen.Shared
 
     public enum ChartReportModule
     {
+        Undefined = -1,
+
         Issues = 0,
 
         AssetManagement = 1,
@@ -424,7 +467,31 @@ namespace Pelbefen.Shared
         /// This is the highest assigned value, so a new level should take a number above 77 to
         /// avoid reusing an existing one.
         /// </summary>
-        IssueWithUserGroupMemberDataAccessLevel = 77
+        IssueWithUserGroupMemberDataAccessLevel = 77,
+        DesktopAgentsReporterOrgStructure = 78,
+        WorkLogEntryAuthorGroupOrgStructure = 79,
+        WorkLogEntryOrgStructureGroupOrgStructure = 80,
+
+        // Levels DataAccessLevelMigratorDataSeeder (018) gives to module/business-object pairs.
+        Empire_Asset_ByNetwork = 81,
+        Empire_Asset_ByAssetStatus = 82,
+        Empire_Asset_ByAssetModel = 83,
+        Empire_Asset_ByAssetPlace = 84,
+        Empire_Asset_ByInfrastructureModel = 85,
+        Empire_Asset_ByAssetType = 86,
+        Empire_Asset_ByParentAssetPlace = 87,
+        Empire_Asset_ByInfrastructureCategory = 88,
+        Empire_Asset_ByVendor = 89,
+        Empire_Company = 90,
+        Empire_Order = 91,
+        Empire_Network = 92,
+        Empire_Person = 93,
+        Empire_Responsibility = 94,
+        HelpDesk_Request_ByRequestCategory = 95,
+        HelpDesk_Request_ByPriority = 96,
+        CMDB_Entity_Host_ByHost = 97,
+        CMDB_Entity_Application_ByApplication = 98,
+        CMDB_Entity_Service_ByService = 99,
     }
 
     public enum DatabaseConnectionEngine

@@ -32,20 +32,12 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<Guid?> GetAgentIdByUserLoginId(Guid userLoginId)
         {
-                // Unlike the other lookups, this loads the whole agent with its included
-                // navigations and resolves its status, even though only the Id is returned.
-                var agent = await _context.Agent
-                    .Include(IncludeProperties)
-                    .AsNoTrackingWithIdentityResolution()
-                    .Where(x => x.UserLogin.Id == userLoginId)
+                // The model keeps no login on the agent: the agent is matched by the user name it last saw logged on.
+                var username = await _context.UserLogin.Where(x => x.Id == userLoginId).Select(x => x.Username).FirstOrDefaultAsync();
+                var agent = username == null ? null : await _context.Agent
+                    .AsNoTracking()
+                    .Where(x => x.LastLoggedUserLogin == username)
                     .FirstOrDefaultAsync();
-
-                if (agent != null)
-                {
-                    // The status lookup only runs when a row was found; the entity is read
-                    // untracked, so anything it sets on the agent is not saved by this method.
-                    await _acquireEntityStatus(agent);
-                }
 
             return agent == null ? null : agent.Id;
 

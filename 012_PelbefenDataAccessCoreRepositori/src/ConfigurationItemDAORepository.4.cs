@@ -51,13 +51,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
 		}
 
 		/// <summary>
-		/// Has no filter, so it rewrites every row, including soft-deleted ones.
+		/// Has no filter, so it rewrites every row, including soft-deleted ones. The model keeps no separate default: the name is the default display value.
 		/// </summary>
 		public async Task<int> ResetCIDisplayValueToDefault()
 		{
 			return await _context.ConfigurationItem
 				.ExecuteUpdateAsync(x =>
-					x.SetProperty(p => p.DisplayValue, p => p.DefaultDisplayValue));
+					x.SetProperty(p => p.DisplayValue, p => p.Name));
 		}
 
 		/// <summary>
@@ -69,7 +69,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 			return await _context.ConfigurationItem
 				.Where(x => x.AssetId.HasValue && string.IsNullOrEmpty(x.DisplayValue))
 				.ExecuteUpdateAsync(x =>
-					x.SetProperty(p => p.DisplayValue, p => p.DefaultDisplayValue));
+					x.SetProperty(p => p.DisplayValue, p => p.Name));
 		}
 
 		public async Task<int> ResetCIPersonsDisplayValueToDefaultIfEmpty()
@@ -77,7 +77,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 			return await _context.ConfigurationItem
 				.Where(x => x.PersonId.HasValue && string.IsNullOrEmpty(x.DisplayValue))
 				.ExecuteUpdateAsync(x =>
-					x.SetProperty(p => p.DisplayValue, p => p.DefaultDisplayValue));
+					x.SetProperty(p => p.DisplayValue, p => p.Name));
 		}
 		#endregion Set
 

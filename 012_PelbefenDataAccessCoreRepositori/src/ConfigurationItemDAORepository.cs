@@ -271,7 +271,16 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var q = CreateBaseQueryForGetAll(dataQuery, attributes, null, accessLevel);
             q = q.Where(x => x.Disabled == false);
             q = ApplyListFilter(q, personId, dataQuery.DataSourceRequest);
-            return await GetAllAsync<RelatedConfigurationItemDto>(q, dataQuery);
+            return await GetAllAsync(q.Select(x => new RelatedConfigurationItemDto { Id = x.Id, Name = x.Name, Description = x.Description,
+                CITypeName = x.CIType.Name.Entries.Where(e => e.LanguageCode == _context.UserLanguage).Select(e => e.Text).FirstOrDefault() }), dataQuery);
+        }
+
+        // Items related, in either direction, to the person's own configuration item.
+        private IQueryable<ConfigurationItemEF> ApplyListFilter(IQueryable<ConfigurationItemEF> q, Guid personId, Kendo.Mvc.UI.DataSourceRequest request)
+        {
+            var personItemIds = _context.ConfigurationItem.Where(x => x.PersonId == personId).Select(x => x.Id);
+            return q.Where(x => _context.ConfigurationItemRelation.Any(r => (r.ParentConfigurationItemId == x.Id && personItemIds.Contains(r.ChildConfigurationItemId))
+                || (r.ChildConfigurationItemId == x.Id && personItemIds.Contains(r.ParentConfigurationItemId))));
         }
 
         public async Task<DataAccessResult<ConfigurationItemListDto>> GetAllForIssueAsync(DataQuery dataQuery, Guid issueId)

@@ -269,11 +269,8 @@ public partial class DocumentDAORepository : CRUDDAORepository<Domain.Entities.C
     {
         filterBuilder.AddFilterProvider(new DataFilterBuilder<DocumentEF>.FilterExpressionProvider(filter =>
         {
-            // This assumes the top-level filter is a CompositeFilterDescriptor; any other
-            // descriptor type throws here. Only its direct simple descriptors are combined, with
-            // AND.
-            var filters = (filter as CompositeFilterDescriptor)!.FilterDescriptors
-                .OfType<FilterDescriptor>();
+            // The builder hands each simple descriptor over on its own.
+            var filters = new[] { filter };
 
             return filters.GetFilterExpression<DocumentEF>(PredicateOperator.And);
         }));

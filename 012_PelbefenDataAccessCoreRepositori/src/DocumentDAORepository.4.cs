@@ -342,21 +342,21 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     // A document without the attribute adds 0, so it lowers averages and can set
                     // the minimum. A value that is not a double makes the casts in Sum and Avg
                     // throw. Min and Max treat such a value as 0 instead.
-                    value = items.Sum(x => x.Attributes.Where(y => y.Name == metricItem).Select(y => (double)y.Value).FirstOrDefault());
+                    value = items.Sum(x => x.AttributeValues.Where(y => y.Attribute.Name == metricItem).Select(y => (double)y.GetValue()).FirstOrDefault());
                     break;
                 case AggregateFunctionType.Avg:
-                    value = items.Average(x => x.Attributes.Where(y => y.Name == metricItem).Select(y => (double)y.Value).FirstOrDefault());
+                    value = items.Average(x => x.AttributeValues.Where(y => y.Attribute.Name == metricItem).Select(y => (double)y.GetValue()).FirstOrDefault());
                     break;
                 case AggregateFunctionType.Min:
-                    value = items.Min(x => x.Attributes.Where(y => y.Name == metricItem).Select(y =>
+                    value = items.Min(x => x.AttributeValues.Where(y => y.Attribute.Name == metricItem).Select(y =>
                     {
-                        return y.Value is not double ? 0 : (double)y.Value;
+                        return y.GetValue() is not double ? 0 : (double)y.GetValue();
                     }).FirstOrDefault());
                     break;
                 case AggregateFunctionType.Max:
-                    value = items.Max(x => x.Attributes.Where(y => y.Name == metricItem).Select(y =>
+                    value = items.Max(x => x.AttributeValues.Where(y => y.Attribute.Name == metricItem).Select(y =>
                     {
-                        return y.Value is not double ? 0 : (double)y.Value;
+                        return y.GetValue() is not double ? 0 : (double)y.GetValue();
 
                     }).FirstOrDefault());
                     break;

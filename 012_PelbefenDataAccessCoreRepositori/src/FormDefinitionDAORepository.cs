@@ -14,7 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Dynamic.Core;
 using System.Threading.Tasks;
-using ConditionTypes = Pelbefen.Shared.Helpdesk.ConditionTypesClass;
+using ConditionTypes = Pelbefen.Shared.Helpdesk.RuleConditionType;
 
 namespace Pelbefen.DataAccess.Core.Repositories
 {
@@ -161,7 +161,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public Task<DataAccessResult<Domain.Entities.Forms.FormDefinition>> GetAllAssetCIFormDefinition(GetAssetCIFormDefinitionListQuery q)
         {
             IQueryable<FormDefinitionEF> query = _context.FormDefinition.Where(x => x.BusinessObject == (int)Pelbefen.Shared.Common.BusinessObjectType.AssetCI && x.Module == (int)Pelbefen.Shared.Common.MHModule.CMDB && x.Type == 16)
-            .Where(x => x.FormDefinitionCondition.Any(c => c.ConditionType == (int)ConditionTypes.ParentCITypeId && c.RightOperandValue.Contains(q.AssetCITypeId.ToString())));
+            .Where(x => x.FormDefinitionCondition.Any(c => c.ConditionType == (int)ConditionTypes.CIType && c.RightOperandValue.Contains(q.AssetCITypeId.ToString())));
             return base.GetAllAsync(query, q);
         }
 
@@ -175,7 +175,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // This returns null mapped through MapEntity when nothing matches, and the first match
             // in store order otherwise.
             FormDefinitionEF form = await _context.FormDefinition.Where(x => x.BusinessObject == (int)Pelbefen.Shared.Common.BusinessObjectType.AssetCI && x.Module == (int)Pelbefen.Shared.Common.MHModule.CMDB && x.Type == 16)
-            .Where(x => x.FormDefinitionCondition.Any(c => c.ConditionType == (int)ConditionTypes.ParentCITypeId && c.RightOperandValue.Contains(assetCITypeIdId.ToString())))
+            .Where(x => x.FormDefinitionCondition.Any(c => c.ConditionType == (int)ConditionTypes.CIType && c.RightOperandValue.Contains(assetCITypeIdId.ToString())))
             .FirstOrDefaultAsync();
             return base.MapEntity(form);
         }
@@ -215,9 +215,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
             }
 
             #region Master Conditions
-            int typeCondition = (int)ConditionTypes.IssueTypeId;
-            int categoryCondition = (int)ConditionTypes.IssueCategoryId;
-            int statusCondition = (int)ConditionTypes.IssueStatusId;
+            int typeCondition = (int)ConditionTypes.IssueType;
+            int categoryCondition = (int)ConditionTypes.IssueCategory;
+            int statusCondition = (int)ConditionTypes.IssueStatus;
             #endregion
 
             #region Master Query
@@ -318,7 +318,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // whatever its other conditions.
             DbSet<FormDefinitionEF> cis = this._context.FormDefinition;
 
-            int categoryCondition = (int)ConditionTypes.IssueCategoryId;
+            int categoryCondition = (int)ConditionTypes.IssueCategory;
 
             List<FormDefinitionEF> result = await cis.Where(
                     x => x.FormDefinitionCondition.Any(c =>
@@ -342,9 +342,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
             DbSet<FormDefinitionEF> cis = this._context.FormDefinition;
 
             #region Translate ConditionTypes(Shared) enum to int
-            int CIRelationTypeCondition = (int)ConditionTypes.CIRelationTypeId;
-            int CITypeCondition = (int)ConditionTypes.CITypeId;
-            int CICondition = (int)ConditionTypes.CIId;
+            int CIRelationTypeCondition = (int)ConditionTypes.CIRelationType;
+            int CITypeCondition = (int)ConditionTypes.CIType;
+            int CICondition = (int)ConditionTypes.CI;
             #endregion
             #region CITypeIds
             // A missing id becomes the literal text "null". Such an id then matches only operand

@@ -199,7 +199,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// </summary>
         public async Task<double> GetLongestApprovalTimeForUserGroups(Guid issueId, params Guid[] userGroupIds)
         {
-            return (await this.GetEntityRepository().Where(x => x.IssueId == issueId && userGroupIds.Contains(x.ApprovalByUserGroupId.Value) && x.CanceledDate == null && x.ApprovedOrRejectedDate != null).ToListAsync()).Max(x => x.ApprovedOrRejectedDate.Value.Subtract(x.CreatedDate).TotalMinutes);
+            return (await this.GetEntityRepository().Where(x => x.IssueId == issueId && _context.UserGroupMember.Any(m => m.PersonId == x.ApprovalById && userGroupIds.Contains(m.UserGroupId)) && x.CanceledDate == null && x.ApprovedOrRejectedDate != null).ToListAsync()).Max(x => x.ApprovedOrRejectedDate.Value.Subtract(x.CreatedDate).TotalMinutes);
         }
 
         public async override Task RemoveAsync(Guid approvalId)

@@ -218,14 +218,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
       /// <summary>
       /// Maps each approver to the distinct issues where an approval by that person is still open:
-      /// ordered (order above zero), with no result, no decision date and no cancellation. Issues
+      /// with no result, no decision date and no cancellation. Issues
       /// with two open approvals for the same person appear once.
       /// </summary>
       public async Task<Dictionary<Guid, List<Guid>>> GetAllPendingForIssuesGroupedByApprovalById(List<Guid> issueIds)
       {
         return await _context.IssueApproval
           .Where(x => x.IssueId.HasValue && issueIds.Contains(x.IssueId.Value) &&
-          x.ApprovalOrder > 0 &&
           x.ApprovalResult == null &&
           x.ApprovedOrRejectedDate == null &&
           x.CanceledDate == null)
@@ -240,7 +239,6 @@ namespace Pelbefen.DataAccess.Core.Repositories
       {
         return await _context.IssueApproval
           .Where(x => x.IssueId.HasValue && issueIds.Contains(x.IssueId.Value) &&
-          x.ApprovalOrder > 0 &&
           x.ApprovalResult == null && // = kein zurpückweisung
           x.ApprovedOrRejectedDate == null && // = noch nicht abgeschlossen
           x.CanceledDate == null // = noch nicht abgebrochen worden

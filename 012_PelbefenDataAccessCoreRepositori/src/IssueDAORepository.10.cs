@@ -55,7 +55,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<string> GetLastAddedWorkflowStageActionName(Guid issueId)
         {
             var lastAddedActionStage = await _context.IssueWorkflowStageAction.Where(x => x.IssueId == issueId).OrderBy(x => x.CreatedDate).LastOrDefaultAsync();
-            var result = lastAddedActionStage?.InstanceName;
+            var result = await GetWorkflowStageActionName(lastAddedActionStage?.WorkflowStageActionId);
             return result;
         }
 
@@ -64,9 +64,15 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // Ordered by ProcessingDate rather than CreatedDate, so this can be a different action
             // from the latest added one.
             var lastAddedActionStage = await _context.IssueWorkflowStageAction.Where(x => x.IssueId == issueId).OrderBy(x => x.ProcessingDate).LastOrDefaultAsync();
-            var result = lastAddedActionStage?.InstanceName;
+            var result = await GetWorkflowStageActionName(lastAddedActionStage?.WorkflowStageActionId);
             return result;
         }
+
+        // An action is named by the workflow node that holds it, in the user's language.
+        private async Task<string> GetWorkflowStageActionName(Guid? stageActionId) => stageActionId == null ? null
+            : await _context.WorkflowNode.Where(x => x.StageActionId == stageActionId)
+                .Select(x => x.Name.Entries.Where(e => e.LanguageCode == _context.UserLanguage).Select(e => e.Text).FirstOrDefault() ?? x.NameOld)
+                .FirstOrDefaultAsync();
 
         public async Task<Guid?> GetLastProcessedWorkflowStageActionId(Guid issueId)
         {

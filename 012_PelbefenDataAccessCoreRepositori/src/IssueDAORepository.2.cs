@@ -1,3 +1,4 @@
+using Pelbefen.DataAccess.Core.Services;
 using Microsoft.EntityFrameworkCore;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
@@ -239,15 +240,15 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// </summary>
         public async Task CompleteIssueAutoNumbers(Guid issueId, Guid issueTypeId, Guid issueCategoryId)
         {
-            var issueType = _context.SystemType.Where(x => x.Id == issueTypeId).FirstOrDefault();
-            var issueCategory = _context.SystemType.Where(x => x.Id == issueCategoryId).FirstOrDefault();
+            var issueType = _context.IssueType.Where(x => x.Id == issueTypeId).FirstOrDefault();
+            var issueCategory = _context.IssueCategory.Where(x => x.Id == issueCategoryId).FirstOrDefault();
             if (issueType != null && issueCategory != null)
             {
                 // WorkflowStage is included because the sequence generator receives it.
                 var entity = _context.Issue.Where(x => x.Id == issueId).Include(x => x.WorkflowStage).FirstOrDefault();
                 if (entity != null)
                 {
-                    string number = IntelliSequenceService.GenerateSequenceForIssue(issueType, issueCategory, entity.WorkflowStage, entity.Subject, _context);
+                    string number = IntelliSequenceService.GenerateSequenceForIssue(issueType, issueCategory, entity.WorkflowStage, entity.Number, _context);
                     if (!string.IsNullOrWhiteSpace(number))
                     {
                         entity.Number = number;
@@ -264,22 +265,22 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// </summary>
         public async Task CompleteIssueChangeNumber(Guid issueId, Guid? issueTypeId, Guid? issueCategoryId)
         {
-            SystemTypeEF? issueType = null;
-            SystemTypeEF? issueCategory = null;
+            IssueTypeEF? issueType = null;
+            IssueCategoryEF? issueCategory = null;
             if (issueTypeId != null)
             {
-                issueType = _context.SystemType.Where(x => x.Id == issueTypeId).FirstOrDefault();
+                issueType = _context.IssueType.Where(x => x.Id == issueTypeId).FirstOrDefault();
             }
             if (issueCategoryId != null)
             {
-                issueCategory = _context.SystemType.Where(x => x.Id == issueCategoryId).FirstOrDefault();
+                issueCategory = _context.IssueCategory.Where(x => x.Id == issueCategoryId).FirstOrDefault();
             }
             if (issueTypeId != null || issueCategoryId != null)
             {
                 var entity = _context.Issue.Where(x => x.Id == issueId).Include(x => x.WorkflowStage).FirstOrDefault();
                 if (entity != null)
                 {
-                    string? number = IntelliSequenceService.GenerateSequenceForIssueChange(issueId, issueType, issueCategory, entity.WorkflowStage, entity.Subject, _context);
+                    string? number = IntelliSequenceService.GenerateSequenceForIssueChange(issueId, issueType, issueCategory, entity.WorkflowStage, entity.ChangeNumber, _context);
                     if (number != null)
                     {
                         entity.Number = number;

@@ -134,30 +134,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<string> GetIssueObserverGroupName(Guid issueId)
         {
-            // Loads the issue with its type and priority because the contract filter reads
-            // issue.CreatorContractorId, IssueType.Code and PriorityType.Code. If no issue has
-            // this id, issue is null and building the contract query fails.
-            var issue = await _context.Issue.Include(x => x.CreatorContractor).Include(x => x.PriorityType).Include(x => x.IssueType).Where(x => x.Id == issueId).FirstOrDefaultAsync();
-            // Picks the first contract that has status 100, is valid now (a null ValidFrom or
-            // ValidTo means no bound), has an active client and an active contractor either
-            // directly or through its branch, involves the issue's creator contractor directly or
-            // as a parent, and carries a dictionary value whose code matches the issue type or
-            // priority. Because there is no ordering, which contract wins is up to the database
-            // when several match.
-            var contract = await _context.Contracts
-                            .Where(c => c.Status == 100)
-                            .Where(c => c.ValidFrom == null || c.ValidFrom <= DateTime.UtcNow)
-                            .Where(c => c.ValidTo == null || c.ValidTo >= DateTime.UtcNow)
-                            .Where(c => c.ContractorClient.Any(x => x.IsActive) || c.ClientBranch.Branch.ContractorClient.Any(x => x.IsActive))
-                            .Where(c => c.ContractorContractor.Any(x => x.IsActive) || c.ContractorBranch.Branch.ContractorContractor.Any(x => x.IsActive))
-                            .Where(c => c.ContractorContractor.Any(x => x.ContractorId == issue.CreatorContractorId || x.Contractor.ContractorId == issue.CreatorContractorId) || c.ContractorBranch.Branch.ContractorContractor.Any(x => x.ContractorId == issue.CreatorContractorId || x.Contractor.ContractorId == issue.CreatorContractorId))
-                            .Where(c => c.ContractDictionaryValue.Any(x => x.DictionaryValue.Code == issue.IssueType.Code)
-                            || c.ContractDictionaryValue.Any(x => x.DictionaryValue.Code == issue.PriorityType.Code)
-                            ).FirstOrDefaultAsync();
-            // Joins the Code of each observer group on the matched contract with ", "; a missing
-            // group adds an empty entry, so "A, , B" is possible. Returns null when no contract
-            // matches and an empty string when the contract has no groups.
-            return contract != null ? string.Join(", ", contract.ContractObserverGroup.Select(x => x.GlobalObserverGroup?.Code)) : null;
+            // The observer groups are the user groups related to the issue in the ObserverGroup
+            // context; their names are joined with ", ". Null when the issue has none.
+            var names = await _context.IssueRelation
+                .Where(x => x.IssueId == issueId && x.UserGroupId.HasValue && x.IssueRelationContextId.HasValue
+                    && x.IssueRelationContext.SystemCode == IssueUserGroupRelationContextCode.ObserverGroup)
+                .Select(x => x.UserGroup.Name).ToListAsync();
+            return names.Count > 0 ? string.Join(", ", names) : null;
         }
 
         /// <summary>

@@ -152,17 +152,13 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
                 if (withSubCategoryPosts)
                 {
-
-                    Expression<Func<KnowledgeBaseCategoryEF, bool>> withReadAccessCheck = (item) =>
-                        item.KnowledgeBaseCategoryResponsibleReaderGroup.Any(u => userGroupIds.Contains(u.UserGroupId))
-                        || item.KnowledgeBaseCategoryResponsibleReaderUser.Any(u => u.UserId == userId);
+                    // Read access is already narrowed by the access levels of the base query.
 
                     Expression<Func<KnowledgeBasePostEF, bool>> postForSubCategories = (item) =>
                         item.KnowledgeBasePostRelation
-                            .Where(r => r.KnowledgeBaseCategory.KnowledgeBaseCategoryId.HasValue)
+                            .Where(r => r.KnowledgeBaseCategory.ParentId.HasValue)
                             .Any(r =>
-                                r.KnowledgeBaseCategory.KnowledgeBaseCategoryId.Value == knowledgeBaseCategoryId.Value
-                                && withReadAccessCheck.Invoke(r.KnowledgeBaseCategory)
+                                r.KnowledgeBaseCategory.ParentId.Value == knowledgeBaseCategoryId.Value
                         );
 
                     q = q.Where(postForSubCategories);
@@ -178,32 +174,25 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             if (!String.IsNullOrEmpty(searchText))
             {
-                q = q.SearchInPostContent(_context, searchText);
+                q = q.Where(x => x.Title.Entries.Any(e => e.Text.Contains(searchText)) || x.Summary.Entries.Any(e => e.Text.Contains(searchText))
+                    || x.Body.Entries.Any(e => e.Text.Contains(searchText)));
             }
 
-            return await base.GetAllAsync(q, dataQuery);
+            return await GetAllAsync(q, dataQuery);
         }
 
 
         public async Task<DataAccessResult<KnowledgeBasePostSummaryDto>> GetLastPostsBasesAsync(
             List<KnowledgeBaseDataAccessLevel> accesslevels,DataQuery dataQuery)
         {
-            var userId = dataQuery.Where[0].ClientDTO["scopeUserId"].GetGuid();
+            // The base query narrows by the access levels alone.
+            var userId = Guid.Empty;
             var userGroupIds = new List<Guid>();
-
-            var group = (dataQuery.Where[0].ClientDTO["scopeUserGroupIds"] as JsonElement?);
-            if (group.HasValue)
-            {
-                foreach (var gId in (dataQuery.Where[0].ClientDTO["scopeUserGroupIds"] as JsonElement?).Value.EnumerateArray())
-                {
-                    userGroupIds.Add(gId.GetGuid());
-                }
-            }
 
             IQueryable<KnowledgeBasePostEF> q = CreateBaseQueryForAll(userId, userGroupIds, accesslevels);
 
-            q = q.OrderByDescending(x => x.ModifiedDateUtc);
-            return await base.GetAllAsync(q, dataQuery);
+            q = q.OrderByDescending(x => x.UpdatedDate);
+            return await GetAllAsync(q, dataQuery);
         }
 
         public Task<DataAccessResult<KnowledgeBasePost>> GetAllForKnowledgeBaseCategory(Guid knowledgeBaseBategoryId)
@@ -227,22 +216,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public async Task<DataAccessResult<KnowledgeBasePostSummaryDto>> GetAllAsync(IQueryable<KnowledgeBasePostEF> query, DataQuery dataQuery)
         {
-            var indexOfTimestampProperty = dataQuery?.Filters?.Props?.FindIndex(item => item.Id == "timestamp") ?? -1;
-
-            if (indexOfTimestampProperty != -1)
-            {
-                var timestampProperty = dataQuery.Filters.Props[indexOfTimestampProperty];
-                dataQuery.Filters.Props.RemoveAt(indexOfTimestampProperty);
-
-                var where = timestampProperty.Filter.Where;
-
-                timestampProperty.Filter.Where = PredicateBuilder.New<KnowledgeBasePostEF>(false)
-                    .Or((item, key) => where.Invoke(GetTimestamp(item), key));
-
-                dataQuery.Filters.Props.Add(timestampProperty);
-            }
-
-            return await base.GetAllAsync(query, dataQuery);
+            return await GetAllAsync(ToSummaries(query), dataQuery);
         }
     }
 }

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using AutoMapper;
 using LinqKit;
 using Microsoft.EntityFrameworkCore;
+using Pelbefen.DataAccess.Core.Extensions;
 using Pelbefen.DataAccess.Core.Helpers;
 using Pelbefen.DataAccess.Core.Repositories.Common;
 using Pelbefen.DataAccess.Entities.Models;
@@ -56,12 +57,16 @@ namespace Pelbefen.DataAccess.Core.Repositories
             var query = await CreateBaseQueryForGetAll(dataQuery, accessLevels);
             // Grid filters apply to entities before projecting to the inline DTO; sorting and
             // paging apply to the projected DTO query.
-            var query2 = query 
-                .GridInlineFiltering(dataQuery)
-                .Select(dataQuery.SelectFields<PersonEF,PersonGridInlineDto>());
+            var request = dataQuery.DataSourceRequest;
+            var query2 = query.ApplyFilter(request?.Filters)
+                .Select(x => new PersonGridInlineDto { Id = x.Id, FirstName = x.FirstName, LastName = x.LastName, FullName = x.FirstName + " " + x.LastName,
+                    IdentificationNumber = x.IdentificationNumber, NationalIdNumber = x.NationalIdNumber, DomainControllerId = x.DomainControllerId,
+                    Language = x.Language, PhotoFileResourceId = x.PhotoFileResourceId, Disabled = x.Disabled, EmploymentEnd = x.EmploymentEnd,
+                    EmploymentStart = x.EmploymentStart, Notes = x.Notes, IsVIP = x.IsVIP, ExternalKey = x.ExternalKey });
                 
 
-            return new DataAccessResult<PersonGridInlineDto>(await query2.GridInlineSorting(dataQuery).GridInlinePaging(dataQuery));
+            return await GetAllAsync(query2, new DataQuery { DataSourceRequest = request == null ? null
+                : new Kendo.Mvc.UI.DataSourceRequest { Sorts = request.Sorts, Page = request.Page, PageSize = request.PageSize } });
             
         }
 

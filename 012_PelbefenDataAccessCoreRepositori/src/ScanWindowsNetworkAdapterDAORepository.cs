@@ -75,9 +75,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         public override Task<DataAccessResult<ScanWindowsNetworkAdapter>> GetAllAsync(DataQuery dataQuery)
         {
-            // An empty AgentIds list means no agent filter, so the newest scan of every agent is
+            // The list query carries no agent filter here, so the newest scan of every agent is
             // used.
-            var groupedHardware = _context.ScanHardware.Where(s=> dataQuery.AgentIds.Count > 0 ? dataQuery.AgentIds.Contains(s.AgentId) : true)
+            var groupedHardware = _context.ScanHardware
                 .GroupBy(s => s.AgentId).Select(g => new
                 {
                     AgentId = g.Key,

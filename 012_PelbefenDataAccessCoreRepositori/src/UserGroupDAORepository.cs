@@ -623,5 +623,14 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
             return filterBuilder;
         }
+
+        // The console's user group filter sends HorizonFilter.Name and HorizonFilter.Description.
+        private Expression<Func<UserGroupEF, bool>>? GetUserGroupHorizonFilter(Kendo.Mvc.FilterDescriptor d)
+        {
+            var member = d.Member.StartsWith(HORIZON_FILTER + ".") ? d.Member.Substring(HORIZON_FILTER.Length + 1) : null;
+            if (member != nameof(UserGroupEF.Name) && member != nameof(UserGroupEF.Description))
+                return null;
+            return new Kendo.Mvc.FilterDescriptor(member, d.Operator, d.Value).GetFilterExpression<UserGroupEF>();
+        }
     }
 }

@@ -42,5 +42,6 @@ public enum MHModule
     MedicalHall = 32,
     Jobplanner = 33,
     CostControl = 34,
-    CMDB_HelpDesk = 35
+    CMDB_HelpDesk = 35,
+    UserWorkPosition = 36
 }

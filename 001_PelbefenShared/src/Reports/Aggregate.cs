@@ -26,6 +26,7 @@ namespace Pelbefen.Shared.Reports
         WorkLogPerson = 15,
         ConfigurationItem = 16,
         Asset = 17,
-        ReporterOrganization = 18
+        ReporterOrganization = 18,
+        ExpirationDate = 19
     }
 }

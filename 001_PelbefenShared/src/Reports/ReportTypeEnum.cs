@@ -31,7 +31,10 @@ namespace Pelbefen.Shared.Reports
         [EnumMember(Value = "IssueQuestionnaireFilledRelatedToNotFilled")] IssueQuestionnaireFilledRelatedToNotFilled = 16,
         [EnumMember(Value = "IssueQuestionnaireValue")] IssueQuestionnaireValue = 17,
         [EnumMember(Value = "WorkTimeGroupedPerPersonPerWorkType")] WorkTimeGroupedPerPersonPerWorkType = 18,
-        [EnumMember(Value = "CiCurrencyAttributeChange")] CiCurrencyAttributeChange = 19
+        [EnumMember(Value = "CiCurrencyAttributeChange")] CiCurrencyAttributeChange = 19,
+        [EnumMember(Value = "PivotCounterOfAttributeValue")] PivotCounterOfAttributeValue = 20,
+        [EnumMember(Value = "PivotCounterOfAttributeValueChanged")] PivotCounterOfAttributeValueChanged = 21,
+        [EnumMember(Value = "PivotValueChangesPerDayGrid")] PivotValueChangesPerDayGrid = 22
 
     }
 }

@@ -6,6 +6,7 @@ namespace Pelbefen.Shared.UIConfiguration
     public enum PaginationMode
     {
         Full = 0,
-        Simple = 1
+        Simple = 1,
+        HorizonCustom = 2
     }
 }

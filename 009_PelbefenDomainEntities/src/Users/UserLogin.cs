@@ -70,9 +70,20 @@ public class UserLogin : BaseModel
     /// </summary>
     public void SetAutomaticallyGeneratedPassword()
     {
-        SetPassword(Convert.ToBase64String(RandomNumberGenerator.GetBytes(24)));
+        SetPassword(automaticallyGeneratedPassword = Convert.ToBase64String(RandomNumberGenerator.GetBytes(24)));
         IsPasswordAutomaticallyGenerated = true;
     }
+
+    // The plain generated password is kept in memory only (never stored), so that the code that
+    // generated it can hand it on once, e.g. in the new person's e-mail.
+    private string automaticallyGeneratedPassword;
+
+    /// <summary>
+    /// The plain password that <see cref="SetAutomaticallyGeneratedPassword"/> generated on this
+    /// instance; empty for a login loaded from storage, whose generated password only its hash
+    /// keeps.
+    /// </summary>
+    public string GetAutomaticallyGeneratedPassword() => automaticallyGeneratedPassword ?? string.Empty;
 
     /// <summary>
     /// Checks a plain password against the stored hash, by the method the hash was made with.

@@ -1,5 +1,6 @@
 using Pelbefen.Domain.Entities.Common;
 using Pelbefen.Web.DTO.AgentsInventory;
+using Pelbefen.Web.DTO.AgentsInventory.MobileDeviceHardwareSIM;
 
 namespace Pelbefen.Domain.Entities.AgentsInventory.HardwareScans;
 
@@ -13,6 +14,19 @@ public class ScanMobileDeviceSIM : BaseModel
     }
 
     public ScanMobileDeviceSIM(MobileDeviceSIMDto sim)
+    {
+        Id = Guid.NewGuid();
+        SlotIndex = sim.SlotIndex;
+        IMEI = sim.IMEI;
+        OperatorName = sim.OperatorName;
+        Number = sim.Number;
+        CountryISO = sim.CountryISO;
+        MCC = sim.MCC;
+        MNC = sim.MNC;
+        IccId = sim.IccId;
+    }
+
+    public ScanMobileDeviceSIM(MobileDeviceSIMInventoryDto sim)
     {
         Id = Guid.NewGuid();
         SlotIndex = sim.SlotIndex;

@@ -14,6 +14,8 @@ public class ScanWindowsOperatingSystem : ScanWindowsElement
 
 	// WMI list values joined with commas (AutoMapProfile MapWindowsScans)
 	public string MUILanguages { get; set; }
+	public string Version { get; set; }
+	public string BuildNumber { get; set; }
 
 	public static ScanWindowsOperatingSystem FromDto(ScanWindowsOperatingSystemWmiDto dto)
 	{
