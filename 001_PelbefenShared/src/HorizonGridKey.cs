@@ -28,5 +28,8 @@ namespace Pelbefen.Shared
         /// </summary>
         public static readonly string GridAgent                             = "AgentGrid";
         public static readonly string GridCRUContract                       = "GridCRUContract";
+        public static readonly string GridAssetIssues                       = "GridAssetIssues";
+        public static readonly string GridCIIssues                          = "GridCIIssues";
+        public static readonly string KanbanIssues                          = "KanbanIssues";
     }
 }

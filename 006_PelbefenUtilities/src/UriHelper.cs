@@ -17,4 +17,23 @@ public static class UriHelper
     /// </summary>
     public static Uri Append(this Uri uri, string path)
         => new Uri(uri.AbsoluteUri.TrimEnd('/') + "/" + path.TrimStart('/'));
+
+    /// <summary>
+    /// True when the text is an absolute http or https address (e.g. a configured server URL a link is built on).
+    /// </summary>
+    public static bool IsValidUrl(this string? value)
+        => TryCreate(value) is { } uri && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
+
+    /// <summary>
+    /// True when the text is an absolute http or https address; <paramref name="uri"/> is that address, or null.
+    /// </summary>
+    public static bool ValidHttpUrl(this string? value, out Uri? uri)
+    {
+        uri = TryCreate(value);
+        if (uri is not null && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
+            return true;
+
+        uri = null;
+        return false;
+    }
 }

@@ -27,6 +27,7 @@ namespace Pelbefen.Domain.Entities
       {
         Id = Guid.NewGuid(),
         Name = "Default Client",
+        Description = string.Empty,
       };
     }
   }

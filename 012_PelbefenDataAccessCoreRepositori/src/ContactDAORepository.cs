@@ -179,7 +179,7 @@ public class ContactDAORepository : CRUDDAORepository<Contact, ContactEF>
     public Task<DataAccessResult<Contact>> GetAllForPersonAsync(
         Guid personId,
         DataQuery dataQuery,
-        List<ContactDataAccessLevel>? accessLevels)
+        List<ContactDataAccessLevel>? accessLevels = null)
     {
         IQueryable<ContactEF> query = GetEntityRepository();
         query = query.Where(x => !x.RemovedDate.HasValue);

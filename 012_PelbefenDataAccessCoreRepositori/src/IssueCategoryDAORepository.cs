@@ -258,7 +258,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return data;
         }
 
-        public async Task<List<string>> GetCategoryFullPathNamesWithoutChildren(LanguageCode lang)
+        public async Task<List<string>> GetCategoryFullPathNamesWithoutChildren(LanguageCode lang = LanguageCode.EN_US)
         {
             // Returns the full paths of leaf categories only, meaning those with no children. A
             // leaf without a translation in lang yields a null entry.

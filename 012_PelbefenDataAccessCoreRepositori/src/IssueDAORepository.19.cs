@@ -188,7 +188,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// Returns 0 when the issue has no assignee group or no row was updated. Otherwise it
         /// returns the count from saving the history entry.
         /// </summary>
-        public async Task<int> RemoveAssigneeGroupAssignment(Guid issueId, Guid? callingIdentityId, Guid? ruleId)
+        public async Task<int> RemoveAssigneeGroupAssignment(Guid issueId, Guid? callingIdentityId, Guid? ruleId = null)
         {
 
             int rowCount = 0;
@@ -227,7 +227,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         }
 
-        public async Task<int> RemoveObserverGroupAssignment(Guid issueId, Guid observerGroupId, Guid? callingIdentityId, Guid? ruleId)
+        public async Task<int> RemoveObserverGroupAssignment(Guid issueId, Guid observerGroupId, Guid? callingIdentityId, Guid? ruleId = null)
         {
 
             int rowCount = 0;
@@ -315,7 +315,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// <summary>
         /// The ids are read first. Each value is then reloaded, logged and removed in its own save.
         /// </summary>
-        public async Task RemoveCustomAttributeValues(Guid issueId, Guid attributeId, Guid? callingIdentityId, Guid? ruleId)
+        public async Task RemoveCustomAttributeValues(Guid issueId, Guid attributeId, Guid? callingIdentityId, Guid? ruleId = null)
         {
             List<Guid> customValueIds = _context.IssueAttributeValue.
                 Where(x => x.ParentId == issueId && x.DefinitionId == attributeId).

@@ -341,7 +341,7 @@ public partial class IssueDAORepository(EntityContext context, IMapper mapper)
 	/// is already tracked. An unknown id gives null, and the assignments then throw. It always
 	/// returns true.
 	/// </summary>
-	public async Task<bool> EditIssueTypeCategory(Guid issueId, Guid issueTypeId, Guid issueCategoryId, Guid? callingIdentityId, Guid? ruleId)
+	public async Task<bool> EditIssueTypeCategory(Guid issueId, Guid issueTypeId, Guid issueCategoryId, Guid? callingIdentityId, Guid? ruleId = null)
     {
 
 		var issue = await context.Issue.FirstOrDefaultAsync(x => x.Id == issueId);

@@ -45,6 +45,10 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return base.GetAllAsync(this.GetEntityRepository().Where(x => x.SystemCode == systemCode).Take(1), new DataQuery());
         }
 
+        // The consumer of an issue is the organization related in the Organization role.
+        public async Task<IssueRelationContext?> GetConsumerRelationContext()
+            => (await GetBySystemCodeAsync(Pelbefen.Shared.OrganizationRelationContextCode.Organization)).Data.FirstOrDefault();
+
         public async Task<Guid?> GetRelationContextIdBySystemCode(Guid v)
         {
             Guid result = await _context.IssueRelationContext.Where(x => x.SystemCode == v).Select(x => x.Id).FirstOrDefaultAsync();

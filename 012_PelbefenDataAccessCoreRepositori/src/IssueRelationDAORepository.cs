@@ -847,7 +847,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                                    && x.IssueRelationContext.SystemCode == IssueUserGroupRelationContextCode.ObserverGroup);
         }
 
-        public Task<bool> ExistsIssueConfigurationItemRelation(Guid issueId, Guid configurationItemId, Guid? contextId)
+        public Task<bool> ExistsIssueConfigurationItemRelation(Guid issueId, Guid configurationItemId, Guid? contextId = null)
         {
             return _context.IssueRelation.AnyAsync(x => x.IssueId == issueId
                                                         && x.ConfigurationItemId == configurationItemId
@@ -861,7 +861,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
                                                         && x.IssueRelationContextId == contextId);
         }
 
-        public Task<bool> ExistsIssueOrganizationRelation(Guid issueId, Guid organizationId, Guid? contextId)
+        public Task<bool> ExistsIssueOrganizationRelation(Guid issueId, Guid organizationId, Guid? contextId = null)
         {
             return _context.IssueRelation.AnyAsync(x => x.IssueId == issueId
                                                         && x.OrganizationId == organizationId

@@ -32,7 +32,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// Matches on both ids, so the result shows whether this post is already linked to the
         /// ticket; an empty result means no link.
         /// </summary>
-        public Task<DataAccessResult<IssueSolution>> GetAllForIssueAsync(Guid issueId, Guid knowledgeBasePostId, DataQuery dataQuery)
+        public Task<DataAccessResult<IssueSolution>> GetAllForIssueAsync(Guid issueId, Guid knowledgeBasePostId, DataQuery dataQuery = null)
         {
             return GetAllAsync(_context.IssueSolution.Where(x => x.IssueId == issueId && x.KnowledgeBasePostId == knowledgeBasePostId), dataQuery);
         }

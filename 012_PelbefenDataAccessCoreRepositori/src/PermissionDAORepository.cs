@@ -86,4 +86,9 @@ public class PermissionDAORepository : CRUDDAORepository<Permission, PermissionE
       .ExecuteUpdate(x =>
         x.SetProperty(p => p.ParentId, parentId));
   }
+
+  // An edit changes the permission's own columns; the parent and children it may hold (already
+  // tracked by this context) stay as they are.
+  public override void MapDAOToEntity(Permission dao, PermissionEF entity)
+    => _context.Entry(entity).CurrentValues.SetValues(mapper.Map<PermissionEF>(dao));
 }

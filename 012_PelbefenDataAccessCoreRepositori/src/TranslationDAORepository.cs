@@ -23,7 +23,7 @@ public class TranslationDAORepository : CRUDDAORepository<Translation, Translati
     {
         // Returns null when no translation has this id. The dataQuery is applied after the id
         // filter.
-        var result = (await GetAllAsync(GetEntityRepository().Where(x => x.Id == id), dataQuery)).Data?.FirstOrDefault();
+        var result = (await GetAllAsync(GetEntityRepository().Include(x => x.Entries).Where(x => x.Id == id), dataQuery)).Data?.FirstOrDefault();
         return result;
     }
 

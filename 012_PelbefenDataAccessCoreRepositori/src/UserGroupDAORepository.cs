@@ -376,13 +376,18 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return GetAllAsync(_context.UserGroup.IgnoreQueryFilters().Where(x => x.DralaDexId == _context.DralaDexId && x.DefaultRoleId == roleId), new DataQuery());
         }
 
-        public async Task<List<Guid>> GetAllUserGroupIdsForUser(Guid? userId, DataQuery dataQuery = null, bool includeHidden = true)
+        public async Task<List<Guid>> GetAllUserGroupIdsForUser(Guid? userId, DataQuery dataQuery = null, bool includeHidden = true, bool includeSubgroups = false)
         {
             var q = _context.UserGroup.Where(x => x.UserGroupMember.Any(x => x.PersonId == userId));
             if (!includeHidden)
                 q = q.Where(x => !x.Hidden);
 
-            return await q.Select(x => x.Id).ToListAsync();
+            var ids = await q.Select(x => x.Id).ToListAsync();
+            // Subgroups are the groups managed by these groups, level by level down.
+            for (var level = ids; includeSubgroups && level.Count > 0; ids.AddRange(level))
+                level = await _context.UserGroup.Where(x => x.ManagedByUserGroupId.HasValue && level.Contains(x.ManagedByUserGroupId.Value) && !ids.Contains(x.Id))
+                    .Select(x => x.Id).ToListAsync();
+            return ids;
         }
 
         public async Task<DataAccessResult<UserGroupListInLineDto>> GetAllForListAsync(List<UserGroupDataAccessLevel> accesslevels, GetUserGroupForListDataQuery dataQuery, bool includeHidden = true)

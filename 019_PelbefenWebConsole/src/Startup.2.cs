@@ -55,7 +55,6 @@ using Microsoft.Extensions.Configuration.UserSecrets;
 using Pelbefen.Web.Console.Models;
 using System.IO;
 using System.Globalization;
-using Pelbefen.Shared.Entities;
 
 namespace Pelbefen.Web.Console
 {
@@ -118,7 +117,7 @@ namespace Pelbefen.Web.Console
                     options.AccessDeniedPath = "/Accounts/AccessDenied/";
                     options.Events.OnValidatePrincipal = async context =>
                     {
-                        LoginSessionValidator validator = context.HttpContext.RequestServices.GetRequiredService<LoginSessionValidator>();
+                        ILoginSessionValidator validator = context.HttpContext.RequestServices.GetRequiredService<ILoginSessionValidator>();
                         SessionValidationResult result = await validator.ValidateAsync(context.Principal, context.HttpContext.RequestAborted);
                         if (result.Active == false)
                         {
@@ -297,7 +296,7 @@ namespace Pelbefen.Web.Console
             });
 
             services.AddSingleton<AbstractControlsFactory>();
-            services.AddSingleton<AbstractModelBinderFactory>();
+            services.AddSingleton<AbstractModelBinderProvider>();
             services.AddSingleton<ApiService>();
             services.AddSingleton<LanguageProviderService>();
             services.AddSingleton<ExcelExportService>();
@@ -317,6 +316,31 @@ namespace Pelbefen.Web.Console
             services.AddScoped<LogoDownloaderService>();
             services.AddScoped<ISidebarService, SidebarService>();
             services.AddScoped<IUsersOnlineService, UsersOnlineService>();
+
+            // What the controllers, views, view components and handlers inject or resolve and nothing
+            // above registers: the signed-in user's request (ApiContext reads the user's token from it),
+            // view localizers, the per-request API-backed services, page navigation, the session
+            // ticket store (shared cache when Redis is configured) and the authorization handlers of
+            // the permission, licence and agent policies.
+            services.AddHttpContextAccessor();
+            mvcBuilder.AddViewLocalization();
+            services.AddSingleton<NotificationService>();
+            services.AddScoped<TranslationService>();
+            services.AddScoped<GetLazyLoadAPIParametersService>();
+            services.AddSingleton<Pelbefen.Web.Console.Services.Navigation.PageCatalog>();
+            services.AddScoped<Pelbefen.Web.Console.Services.Navigation.IPageNavigationContext, Pelbefen.Web.Console.Services.Navigation.HttpPageNavigationContext>();
+            services.AddScoped<Pelbefen.Web.Console.Services.Navigation.PageNavigationService>();
+            if (!string.IsNullOrWhiteSpace(redisConnection))
+            {
+                services.AddSingleton<IUserSessionTicketStore, DistributedCacheTicketStore>();
+            }
+            else
+            {
+                services.AddSingleton<IUserSessionTicketStore, MemoryCacheTicketStore>();
+            }
+            services.AddScoped<IAuthorizationHandler, HasPermissionHandler>();
+            services.AddScoped<IAuthorizationHandler, HasLicenseForModuleHandler>();
+            services.AddScoped<IAuthorizationHandler, IsAgentPermissionHandler>();
 
             services.AddHealthChecks().AddCheck("s3_health_check",
                 () => HealthCheckResult.Healthy());

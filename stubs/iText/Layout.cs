@@ -22,6 +22,8 @@ public class Document : IDisposable
         this.pdfDocument = pdfDocument;
     }
 
+    public PdfDocument GetPdfDocument() => pdfDocument;
+
     public Document Add(IBlockElement element)
     {
         pdfDocument.Content.Add(element);

@@ -6,6 +6,7 @@ namespace Pelbefen.Shared.Virtualization
     public enum VirtualizationType
     {
         VMWare,
-        HyperV
+        HyperV,
+        RedHatVirtualization
     }
 }

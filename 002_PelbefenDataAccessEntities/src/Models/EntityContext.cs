@@ -299,6 +299,7 @@ public partial class EntityContext : DbContext
 	public virtual DbSet<NotificationQueueEF> NotificationQueue { get; set; }
 	public virtual DbSet<NotificationTemplateEF> NotificationTemplate { get; set; }
 	public virtual DbSet<TaskSchedulerDefinitionEF> TaskSchedulerDefinition { get; set; }
+	public virtual DbSet<RecurenceOptionsEF> RecurenceOptions { get; set; }
 	public virtual DbSet<ScheduleDefinitionEF> ScheduleDefinition { get; set; }
 	public virtual DbSet<DirectoryServiceSynchronizationConfigurationEF> DirectoryServiceSynchronizationConfig { get; set; }
 	public virtual DbSet<DirectoryServiceWorkstationEF> DirectoryServiceWorkstation { get; set; }

@@ -19,15 +19,16 @@ public class UserIdentity : BaseModel, ICloneable
     }
 
     /// <summary>
-    /// A new default identity (fresh Id) of the given person in the given tenant.
+    /// A new default identity (fresh Id) of the given person in the given tenant. The parameter
+    /// names match no member, so AutoMapper keeps building identities with the parameterless one.
     /// </summary>
-    public UserIdentity(Person person, Guid dralaDexId) : this()
+    public UserIdentity(Person ofPerson, Guid inTenant) : this()
     {
         Id = Guid.NewGuid();
-        DralaDexId = dralaDexId;
+        DralaDexId = inTenant;
         Name = "#Default";
-        Person = person;
-        PersonId = person.Id;
+        Person = ofPerson;
+        PersonId = ofPerson.Id;
     }
 
     public string Name { get; set; }

@@ -448,7 +448,7 @@ else
             WriteLiteral("\r\n        ");
 #nullable restore
 #line (178,10)-(178,240) "/Views/Partial/AttributeDefinition/PersonAttributes/PersonOrganizationPersonAttributeView.cshtml"
-   Write(Html.InputActionButton("OrganizationPerson_EditNew", PelbefenIcon.Common.Edit, SharedLocalizer["Edit"].Value + ": " + Model.Label, "personOrganizationPersonEdit_" + jsSuffix + "()", true, false, requireValue: InputActionRequiresValue.Any));
+   Write(Html.InputActionButton("OrganizationPerson_EditNew", PelbefenIcon.Common.Edit, SharedLocalizer["Edit"].Value + ": " + Model.Label, "personOrganizationPersonEdit_" + jsSuffix + "()", true, false, requiresValue: InputActionRequiresValue.Any));
 
 #line default
 #line hidden

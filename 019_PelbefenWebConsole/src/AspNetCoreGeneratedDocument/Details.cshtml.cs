@@ -87,10 +87,10 @@ namespace AspNetCoreGeneratedDocument
 	(string breadcrumbId, string ancestorCode) = 
 		module switch {
 			MHModule.DocumentManagement => ("document-management.rules.details", "document-management.rules"),
-			MHModule.CMDB when businessObject == (int)BusinessObject.ConfigurationItem => ("cmdb.rules.rules-configuration-items.details", "cmdb.rules.rules-configuration-items"),
-			MHModule.CMDB when businessObject == (int)BusinessObject.CIRelationship => ("cmdb.rules.rules-ci-relations.details", "cmdb.rules.rules-ci-relations"),
+			MHModule.CMDB when businessObject == (int)BusinessObjectType.ConfigurationItem => ("cmdb.rules.rules-configuration-items.details", "cmdb.rules.rules-configuration-items"),
+			MHModule.CMDB when businessObject == (int)BusinessObjectType.CIRelation => ("cmdb.rules.rules-ci-relations.details", "cmdb.rules.rules-ci-relations"),
 			MHModule.CMDB => ("cmdb.rules.details", "cmdb.rules"),
-			MHModule.HelpDesk when businessObject == (int)BusinessObject.KnowledgeBase => ("helpdesk.rules.rules-knowledge-base.details", "helpdesk.rules.rules-knowledge-base"),
+			MHModule.HelpDesk when businessObject == (int)BusinessObjectType.KnowledgeBasePost => ("helpdesk.rules.rules-knowledge-base.details", "helpdesk.rules.rules-knowledge-base"),
 			MHModule.HelpDesk => ("helpdesk.rules.rules-issues.details", "helpdesk.rules.rules-issues"),
 			MHModule.UserManagement => ("manage-users.rules.details", "manage-users.rules"),
 			MHModule.AssetManagement => ("asset-management.rules.details", "asset-management.rules"),

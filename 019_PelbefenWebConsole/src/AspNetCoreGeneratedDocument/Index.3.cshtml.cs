@@ -91,7 +91,7 @@ namespace AspNetCoreGeneratedDocument
 
     // Set in ViewData during the body so it is ready before the layout, which renders after the
     // body, reads it.
-    ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("helpdesk.issue-list", arguments: new PageBreadcrumbArguments(contentArviewId: reportOrWidgetName));
+    ViewData["BreadcrumbItems"] = await PageNavigation.GetBreadcrumbsAsync("helpdesk.issue-list", arguments: new PageBreadcrumbArguments(Suffix: reportOrWidgetName));
 
     // Fetched once per render. These rules fill the "Rule actions" menu below.
     var actionButtons = await this.apiContext.RuleDefinitions.GetAllWithEventType(EventType.IssueActionOnClick);
@@ -224,7 +224,7 @@ namespace AspNetCoreGeneratedDocument
                 .Name("search")
                 .Filter(Kendo.Mvc.UI.FilterType.Contains)
                 .AutoBind(false)
-                .DataTextField(nameof(IssueGridRowVM.Number))
+                .DataTextField(nameof(IssueGridInlineVM.Number))
                 .DataValueField("Id")
                 .Template($"<a href='/Issues/Details?id=#: data.Id #' target='_blank'>#: data.Number #</a>")
                 .Placeholder(Localizer["Search by ticket number"].Value)
@@ -233,7 +233,7 @@ namespace AspNetCoreGeneratedDocument
                     .Read(r => r.Action("AllForList", "Issues"))
                     .PageSize(10)
                     .Sort(x => x
-                        .Add(nameof(IssueGridRowVM.AutoNumber))
+                        .Add(nameof(IssueGridInlineVM.AutoNumber))
                         .Ascending()
                     )
                 )
@@ -254,7 +254,7 @@ namespace AspNetCoreGeneratedDocument
                 .Name("globalSearch")
                 .Filter(Kendo.Mvc.UI.FilterType.Contains)
                 .AutoBind(false)
-                .DataTextField(nameof(IssueGridRowVM.Number))
+                .DataTextField(nameof(IssueGridInlineVM.Number))
                 .DataValueField("Id")
                 .Template($"<a href='/Issues/Details?id=#: data.Id #' target='_blank'>#: data.Number #</a>")
                 .Placeholder(Localizer["Search in tickets"].Value)
@@ -263,7 +263,7 @@ namespace AspNetCoreGeneratedDocument
                     .Read(r => r.Action("AllForGlobalSearch", "Issues").Data("getGlobalSearchValue"))
                     .PageSize(10)
                     .Sort(x => x
-                        .Add(nameof(IssueGridRowVM.AutoNumber))
+                        .Add(nameof(IssueGridInlineVM.AutoNumber))
                         .Ascending()
                     )
                 )
@@ -290,7 +290,7 @@ namespace AspNetCoreGeneratedDocument
             __tagHelperExecutionContext.AddTagHelperAttribute(__tagHelperAttribute_0);
             // The toolbar partial receives its own model built from the page model, not the page
             // model itself.
-            __Microsoft_AspNetCore_Mvc_TagHelpers_PartialTagHelper.Model = new Pelbefen.Web.Console.Models.ViewDefinitionToolbarVM(Model);
+            __Microsoft_AspNetCore_Mvc_TagHelpers_PartialTagHelper.Model = new Pelbefen.Web.Console.Models.ViewDefinitionToolbarVM(Model, Pelbefen.Shared.UIViewType.Grid);
             __tagHelperExecutionContext.AddTagHelperAttribute("model", __Microsoft_AspNetCore_Mvc_TagHelpers_PartialTagHelper.Model, global::Microsoft.AspNetCore.Razor.TagHelpers.HtmlAttributeValueStyle.DoubleQuotes);
             await __tagHelperRunner.RunAsync(__tagHelperExecutionContext);
             // When the tag helper left the output untouched, the element's own child content is
@@ -384,7 +384,7 @@ namespace AspNetCoreGeneratedDocument
                             return connection.invoke(""JoinGroup"", ");
             // The cast writes the enum's number, not its name, so JoinGroup receives an integer
             // group key.
-            Write((int)ItemChangeType.Issue);
+            Write((int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
             // Group membership is joined again in onreconnected as well as after start, because
             // SignalR keeps a group per connection and a reconnected client gets a new connection
             // id.

@@ -126,7 +126,7 @@ using Pelbefen.Web.Console.Models;
     bool hasVariables = Context.Request.QueryString.Value?.ToLower().Contains("selectedcitypeid=") ?? false;
     bool keepVariablesState = hasVariables || (!Context.Request.Query.ContainsKey("selectedCiTypeId") && (!Context.Request.Query.ContainsKey("viewDefinitionId")));
 
-    var allDefinitions = (await apiContext.UserUIViewDefinitions.GetByKeyAsync(Model.Key, includeCustomers: false))
+    var allDefinitions = (await apiContext.UserUIViewDefinitions.GetByKeyAsync(Model.Key))
         .OrderBy(x => x.Name);
 
     var definitions = (await apiContext.UserUIViewDefinitions.GetByKeyAsync(Model.Key))
@@ -343,7 +343,7 @@ Write(Model.Key);
             WriteLiteral("URRENCY_ATTRIBUTE_CHANGE,\r\n            businessObject: ");
 #nullable restore
 #line (134,28)-(134,34) "/Views/ConfigurationItems/Index.cshtml"
-            Write((int)Extensions.BO.CI);
+            Write((int)Pelbefen.Shared.Common.BusinessObjectType.ConfigurationItem);
 
 #line default
 #line hidden
@@ -351,7 +351,7 @@ Write(Model.Key);
             WriteLiteral(",\r\n            module: ");
 #nullable restore
 #line (135,22)-(135,27) "/Views/ConfigurationItems/Index.cshtml"
-            Write((int)ModuleType.CMDB);
+            Write((int)Pelbefen.Shared.Common.MHModule.CMDB);
 
 #line default
 #line hidden

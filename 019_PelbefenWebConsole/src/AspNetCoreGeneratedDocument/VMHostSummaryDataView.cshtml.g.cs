@@ -1042,7 +1042,7 @@ WriteAttributeValue("", 10987, Model.Cluster.ConfigurationItemId.Value, 10987, 4
 ");
 #nullable restore
 #line (203,37)-(205,33) "/Views/Partial/ConfigurationItems/VMHostSummaryDataView.cshtml"
-                        if (Model.VirtualizationSource == VInfrastructureSources.RedHatVirtualization)
+                        if (Model.VirtualizationSource == (int)Pelbefen.Shared.Virtualization.VirtualizationType.RedHatVirtualization)
                         {
 
 #line default

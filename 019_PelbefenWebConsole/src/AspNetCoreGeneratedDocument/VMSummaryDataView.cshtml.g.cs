@@ -456,7 +456,7 @@ Write(Localizer["CPU"].Value);
             WriteLiteral("</span>\r\n                            </div>\r\n                            <div>\r\n");
 #nullable restore
 #line (147,33)-(150,33) 1 "C:\Git\Pelbefen\CS-Dotnet\Applications\WebConsole\Views\Partial\ConfigurationItems\VMSummaryDataView.cshtml"
-                                if (Model.VirtualizationSource == PelbefenSDKEnumerationsRelease1.VirtualizationSource.VMWare)
+                                if (Model.VirtualizationSource == (int)Pelbefen.Shared.Virtualization.VirtualizationType.VMWare)
                                 {
 
 #line default
@@ -613,7 +613,7 @@ Write(Localizer["Storage"].Value);
             WriteLiteral("</span>\r\n                            </div>\r\n                            <div>\r\n");
 #nullable restore
 #line (190,33)-(193,33) 1 "C:\Git\Pelbefen\CS-Dotnet\Applications\WebConsole\Views\Partial\ConfigurationItems\VMSummaryDataView.cshtml"
-                                if (Model.VirtualizationSource == PelbefenSDKEnumerationsRelease1.VirtualizationSource.VMWare)
+                                if (Model.VirtualizationSource == (int)Pelbefen.Shared.Virtualization.VirtualizationType.VMWare)
                                 {
 
 #line default
@@ -1026,7 +1026,7 @@ Write(dataStore.Name);
             WriteLiteral("                        </dd>\r\n                    </dl>\r\n                </div>\r\n                <div class=\"k-actions k-card-actions k-actions-stretched k-actions-vertical\">\r\n                </div>\r\n                <div class=\"k-card-footer\">\r\n                </div>\r\n            </div>\r\n        </div>\r\n\r\n");
 #nullable restore
 #line (321,29)-(322,25) 1 "C:\Git\Pelbefen\CS-Dotnet\WebConsole\Views\Partial\ConfigurationItems\VMSummaryDataView.cshtml"
-            if (Model.VirtualizationSource == PelbefenSDKEnumerationsRelease1.VirtualizationSource.VMWare)
+            if (Model.VirtualizationSource == (int)Pelbefen.Shared.Virtualization.VirtualizationType.VMWare)
             {
 WriteLiteral("            <div class=\"col-4 d-flex mt-4\">\r\n                ");
             __tagHelperExecutionContext = __tagHelperScopeManager.Begin("partial", global::Microsoft.AspNetCore.Razor.TagHelpers.TagMode.SelfClosing, "2a455d7f16a7c33801e96e07c3f951bce384690a0c437b6c8d8d7275b85e243e47540", async() => {

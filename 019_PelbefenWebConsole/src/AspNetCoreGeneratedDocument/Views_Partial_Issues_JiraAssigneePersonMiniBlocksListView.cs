@@ -137,7 +137,7 @@ namespace AspNetCoreGeneratedDocument
 #line 31 "/Views/Partial/Issues/JiraAssigneePersonMiniBlocksListView.cshtml"
                          // The permission check runs for every row. The same target id is passed
                          // to the tooltip call below, so the two values must stay identical.
-                         Write(Html.HoverLink(url: $"/Persons/Details?id={item.Person.Id}", text: item.Person.FullName, User.HasPermission(PermissionCode.AccessToPreviewIssueAssigneePersonsList), mainPersonTargetId));
+                         Write(Html.HoverLink(url: $"/Persons/Details?id={item.Person.Id}", value: item.Person.FullName, User.HasPermission(PermissionCode.AccessToPreviewIssueAssigneePersonsList), mainPersonTargetId));
 
 #line default
 #line hidden
@@ -183,9 +183,9 @@ namespace AspNetCoreGeneratedDocument
                    // passed as the model.
                    Write(Html.TargetedLoadContentFromTooltip<AssigneePersonWithAbsentPersonBlockVM>(
                         targetId: mainPersonTargetId,
-                        popupWindowId: "PersonContactsTooltip",
-                        partialViewName: "PersonContacts",
-                        model: new 
+                        actionName: "PersonContactsTooltip",
+                        controllerName: "PersonContacts",
+                        routeValues: new 
                         {
                             PersonId = item.Person.Id
                         }

@@ -493,7 +493,7 @@ if (Model.IsNewCloseDynamic())
             WriteLiteral("\";\r\n\r\n            initToolbar(reportType);\r\n            initActions();\r\n\r\n            if (reportType != REPORT_TYPE_USER_DEFINED) {\r\n                action = \'AllBuiltInReportData\';\r\n            }\r\n\r\n            if (type === \"counter\") {\r\n                initCounter(controller, action, data, expression, categoryField);\r\n            } else {\r\n                initChartOrTable(\r\n                    type, controller, action, data, expression,\r\n                    isGroupped, isStacked, field, aggregate, metricsItem,\r\n                    categoryField, condition, conditionValue,\r\n                    categoryFieldTitle, fieldTitle, dataTitle,\r\n                    reportType, aggregateField, subAggregateField, dateAggregate\r\n                );\r\n            }\r\n\r\n            bindToolbarClicks();\r\n        }\r\n\r\n        function initToolbar(reportType) {\r\n");
 #nullable restore
 #line (151,14)-(151,96) 4 "/Views/Partial/Reports/Chart.cshtml"
-            if (User.HasPermission((int)PermissionUniqueId.ObjectReportDefinition) && Model.IsPredefined == false)
+            if (User.HasPermission((int)Pelbefen.Shared.PermissionCode.PossibilityToEditReport) && Model.IsPredefined == false)
             {
 
 #line default
@@ -935,7 +935,7 @@ if (Model.IsNewCloseDynamic())
                     if ('");
 #nullable restore
 #line (428,24)-(428,75) 4 "/Views/Partial/Reports/Chart.cshtml"
-                    Write(Model.BusinessObject == (int)BusinessObjects.Product);
+                    Write(Model.BusinessObject == (int)Pelbefen.Shared.Common.BusinessObjectType.Product);
 
 #line default
 #line hidden

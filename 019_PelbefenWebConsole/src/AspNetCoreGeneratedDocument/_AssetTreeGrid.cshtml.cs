@@ -323,7 +323,7 @@ WriteAttributeValue("", 3406, treeConfigurationKey, 3406, 9, false);
             organizations: ");
 #nullable restore
 #line 279 "/Views/Partial/Assets/_AssetTreeGrid.cshtml"
-                       Write((int)Pelbefen.Web.Console.Services.ApiAssetLevel.Organizations);
+                       Write((int)Pelbefen.Web.DTO.CMDB.Asset.TreeGrid.AssetTreeLoadLevel.Organizations);
 
 #line default
 #line hidden
@@ -331,7 +331,7 @@ WriteAttributeValue("", 3406, treeConfigurationKey, 3406, 9, false);
             WriteLiteral(",\r\n            types: ");
 #nullable restore
 #line 280 "/Views/Partial/Assets/_AssetTreeGrid.cshtml"
-               Write((int)Pelbefen.Web.Console.Services.ApiAssetLevel.Types);
+               Write((int)Pelbefen.Web.DTO.CMDB.Asset.TreeGrid.AssetTreeLoadLevel.AssetTypes);
 
 #line default
 #line hidden
@@ -339,7 +339,7 @@ WriteAttributeValue("", 3406, treeConfigurationKey, 3406, 9, false);
             WriteLiteral(",\r\n            assets: ");
 #nullable restore
 #line 281 "/Views/Partial/Assets/_AssetTreeGrid.cshtml"
-                Write((int)Pelbefen.Web.Console.Services.ApiAssetLevel.Assets);
+                Write((int)Pelbefen.Web.DTO.CMDB.Asset.TreeGrid.AssetTreeLoadLevel.Assets);
 
 #line default
 #line hidden
@@ -351,7 +351,7 @@ WriteAttributeValue("", 3406, treeConfigurationKey, 3406, 9, false);
             organization: ");
 #nullable restore
 #line 285 "/Views/Partial/Assets/_AssetTreeGrid.cshtml"
-                     Write((int)Pelbefen.Web.Console.Services.ApiAssetTreeNodeKind.Organization);
+                     Write((int)Pelbefen.Web.DTO.CMDB.Asset.TreeGrid.AssetTreeNodeKind.Organization);
 
 #line default
 #line hidden
@@ -359,7 +359,7 @@ WriteAttributeValue("", 3406, treeConfigurationKey, 3406, 9, false);
             WriteLiteral(",\r\n            type: ");
 #nullable restore
 #line 286 "/Views/Partial/Assets/_AssetTreeGrid.cshtml"
-             Write((int)Pelbefen.Web.Console.Services.ApiAssetTreeNodeKind.Type);
+             Write((int)Pelbefen.Web.DTO.CMDB.Asset.TreeGrid.AssetTreeNodeKind.AssetType);
 
 #line default
 #line hidden
@@ -367,7 +367,7 @@ WriteAttributeValue("", 3406, treeConfigurationKey, 3406, 9, false);
             WriteLiteral(",\r\n            asset: ");
 #nullable restore
 #line 287 "/Views/Partial/Assets/_AssetTreeGrid.cshtml"
-              Write((int)Pelbefen.Web.Console.Services.ApiAssetTreeNodeKind.Asset);
+              Write((int)Pelbefen.Web.DTO.CMDB.Asset.TreeGrid.AssetTreeNodeKind.Asset);
 
 #line default
 #line hidden

@@ -191,7 +191,7 @@ using System.Linq.Expressions;
             connection.invoke(""JoinGroup"", ");
 #nullable restore
 #line (98,44)-(98,45) "Views/Partial/ConfigurationItems/NotesView.cshtml"
-               Write((int)Pelbefen.Shared.ObjectChangeLogBoType.ConfigurationItemNote);
+               Write((int)Pelbefen.Shared.Common.BusinessObjectType.ConfigurationItemNote);
 
 #line default
 #line hidden
@@ -211,7 +211,7 @@ using System.Linq.Expressions;
             WriteLiteral("\') {\r\n                new ListView(\"ConfigurationItem_ListViewNotes\").reload();\r\n            }\r\n        });\r\n\r\n        connection.start().then(function (e) {\r\n            connection.invoke(\"JoinGroup\", ");
 #nullable restore
 #line (107,44)-(107,45) "Views/Partial/ConfigurationItems/NotesView.cshtml"
-               Write((int)Pelbefen.Shared.ObjectChangeLogBoType.ConfigurationItemNote);
+               Write((int)Pelbefen.Shared.Common.BusinessObjectType.ConfigurationItemNote);
 
 #line default
 #line hidden

@@ -466,7 +466,7 @@ WriteAttributeValue("", 2705, isJiraTransferred.ToString(), 2705, 29, false);
 #line 160 "C:\projects\Pelbefen.Mandalorian\src\Pelbefen.Web.Console\Views\Issues\Details.cshtml"
                                       // The group key is the integer value of Boeventtypes.Issue.
                                       // The initial join further down must send the same value.
-                                      Write((int)Boeventtypes.Issue);
+                                      Write((int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
 
 #line default
 #line hidden
@@ -523,7 +523,7 @@ WriteAttributeValue("", 2705, isJiraTransferred.ToString(), 2705, 29, false);
 #line 193 "C:\projects\Pelbefen.Mandalorian\src\Pelbefen.Web.Console\Views\Issues\Details.cshtml"
                                       // This is the first join after the connection starts. The
                                       // reconnect handler above repeats it.
-                                      Write((int)Boeventtypes.Issue);
+                                      Write((int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
 
 #line default
 #line hidden
@@ -619,7 +619,7 @@ WriteAttributeValue("", 2705, isJiraTransferred.ToString(), 2705, 29, false);
 #line 216 "C:\projects\Pelbefen.Mandalorian\src\Pelbefen.Web.Console\Views\Issues\Details.cshtml"
          // Approval or rejection opens automatically only when the requested action matches and an
          // approval id was supplied. Without an id, neither call is written.
-         if (Model.IssueAction == IssueActionEnum.ApproveIssue && Model.IssueApprovalIdToOpen != null)
+         if (Model.IssueAction == (int)Pelbefen.Shared.EventType.ApproveIssue && Model.IssueApprovalIdToOpen != null)
         {
 
 #line default
@@ -638,7 +638,7 @@ WriteAttributeValue("", 2705, isJiraTransferred.ToString(), 2705, 29, false);
 #line 218 "C:\projects\Pelbefen.Mandalorian\src\Pelbefen.Web.Console\Views\Issues\Details.cshtml"
                                                         ;
         }
-        if (Model.IssueAction == IssueActionEnum.RejectIssue && Model.IssueApprovalIdToOpen != null)
+        if (Model.IssueAction == (int)Pelbefen.Shared.EventType.RejectIssue && Model.IssueApprovalIdToOpen != null)
         {
 
 #line default
@@ -680,7 +680,7 @@ WriteAttributeValue("", 2705, isJiraTransferred.ToString(), 2705, 29, false);
             WriteLiteral("\' === \'");
 #nullable restore
 #line 224 "C:\projects\Pelbefen.Mandalorian\src\Pelbefen.Web.Console\Views\Issues\Details.cshtml"
-                                                       Write(Convert.ToInt32(IssueActionEnum.SaveIssueAsResumed));
+                                                       Write(Convert.ToInt32(Pelbefen.Shared.EventType.ResumedIssue));
 
 #line default
 #line hidden

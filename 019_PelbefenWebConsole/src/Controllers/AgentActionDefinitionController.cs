@@ -228,7 +228,7 @@ namespace Pelbefen.Web.Console.Controllers
                 {
                     // Whitespace-only editor text counts as empty and becomes a field error on
                     // Editor.Value.
-                    ModelState.AddModelError($"{nameof(IHorizonEditorVM.Editor)}.{nameof(HorizonEditorVM.Value)}", _localizer["The field cannot be empty!"].Value);
+                    ModelState.AddModelError($"{nameof(IHorizonEditorVM.Editor)}.{nameof(Views.Shared.Components.HorizonEditor.HorizonEditor.Value)}", _localizer["The field cannot be empty!"].Value);
                 }
 
                 // This runs again so the model can react to the editor error added above.
@@ -419,7 +419,7 @@ namespace Pelbefen.Web.Console.Controllers
                     }
                     else
                     {
-                        ModelState.AddModelError($"{nameof(IHorizonEditorVM.Editor)}.{nameof(HorizonEditorVM.Value)}", _localizer["The field cannot be empty!"].Value);
+                        ModelState.AddModelError($"{nameof(IHorizonEditorVM.Editor)}.{nameof(Views.Shared.Components.HorizonEditor.HorizonEditor.Value)}", _localizer["The field cannot be empty!"].Value);
                     }
 
                     model.ApplyModelError(ModelState);

@@ -74,10 +74,10 @@ namespace Pelbefen.Web.Console.Controllers
             if (!User.HasPermission(PermissionCode.PossibilityToAddAgentConditionalGroup))
                 return Forbid();
             var model = new AgentConditionalGroupVM();
-            model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, (int)ChartReportModule.CMDB);
+            model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.CMDB);
             model.Filter.DataSource.RouteData.TryAdd("CategoryField", "Vendor");
             await model.Filter.Initialize(apiContext, mapper);
-            await model.Filter.InitializeAssetFilter(apiContext, _assetLocalizer, _sharedlocalizer, mapper);
+            await ((AgentFilterVM)model.Filter).InitializeAssetFilter(apiContext, _assetLocalizer, _sharedlocalizer, mapper);
             model.Filter.Expression = model.Filters;
             ViewBag.FilterName = model.Filter.Key;
             model.PreviewGrid = new AgentGridVM(new List<string>() { "Asset.Name", "Asset.OrganizationalStructuresFormatted", "Asset.UsedBy.FullName", "Asset.InventoryNo" });
@@ -96,10 +96,10 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var inputModel = model;
                 model = new AgentConditionalGroupVM();
-                model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, (int)ChartReportModule.CMDB);
+                model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.CMDB);
                 model.Filter.DataSource.RouteData.TryAdd("CategoryField", "Vendor");
                 await model.Filter.Initialize(apiContext, mapper);
-                await model.Filter.InitializeAssetFilter(apiContext, _assetLocalizer, _sharedlocalizer, mapper);
+                await ((AgentFilterVM)model.Filter).InitializeAssetFilter(apiContext, _assetLocalizer, _sharedlocalizer, mapper);
                 model.Name = inputModel.Name;
                 model.Description = inputModel.Description;
                 model.Filter.Expression = inputModel.Filters;
@@ -129,10 +129,10 @@ namespace Pelbefen.Web.Console.Controllers
                 return Forbid();
             var result = await apiContext.AgentConditionalGroup.GetAsync(id);
             var model = mapper.Map<AgentConditionalGroupVM>(result);
-            model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, (int)ChartReportModule.CMDB);
+            model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.CMDB);
             model.Filter.DataSource.RouteData.TryAdd("CategoryField", "Vendor");
             await model.Filter.Initialize(apiContext, mapper);
-            await model.Filter.InitializeAssetFilter(apiContext, _assetLocalizer, _sharedlocalizer, mapper);
+            await ((AgentFilterVM)model.Filter).InitializeAssetFilter(apiContext, _assetLocalizer, _sharedlocalizer, mapper);
             model.Filter.Expression = model.Filters;
             ViewBag.FilterName = model.Filter.Key;
             model.PreviewGrid = new AgentGridVM(new List<string>() { "Asset.Name", "Asset.OrganizationalStructuresFormatted", "Asset.UsedBy.FullName", "Asset.InventoryNo" });
@@ -151,10 +151,10 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 var inputModel = model;
                 model = new AgentConditionalGroupVM();
-                model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, (int)ChartReportModule.CMDB);
+                model.Filter = new AgentFilterVM(_agentLocalizer, _sharedlocalizer, ChartReportModule.CMDB);
                 model.Filter.DataSource.RouteData.TryAdd("CategoryField", "Vendor");
                 await model.Filter.Initialize(apiContext, mapper);
-                await model.Filter.InitializeAssetFilter(apiContext, _assetLocalizer, _sharedlocalizer, mapper);
+                await ((AgentFilterVM)model.Filter).InitializeAssetFilter(apiContext, _assetLocalizer, _sharedlocalizer, mapper);
                 model.Id = inputModel.Id;
                 model.Name = inputModel.Name;
                 model.Description = inputModel.Description;

@@ -37,7 +37,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> Details(Guid id, Guid? viewDefinitionId)
         {
-            var grid = new AgentTaskScheduledActionLogGridVM(sharedLocalizer, agentTaskScheduledLogId: id);
+            var grid = new AgentTaskScheduledActionLogGridVM(sharedLocalizer, logId: id);
 
             grid = await InitializedGridReport(grid, viewDefinitionId);
 
@@ -67,7 +67,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         public async Task<IActionResult> DetailsForScheduled(Guid id, Guid? viewDefinitionId)
         {
-            var grid = new AgentTaskScheduledActionLogGridVM(sharedLocalizer, agentTaskScheduledLogId: null, agentTaskScheduledId: id, isByScheduled: true);
+            var grid = new AgentTaskScheduledActionLogGridVM(sharedLocalizer, logId: null, agentTaskScheduledId: id, showAgent: true);
 
             grid = await InitializedGridReport(grid, viewDefinitionId);
 

@@ -64,7 +64,7 @@ namespace Pelbefen.Web.Console.Controllers
             // Every grid model has to exist before the report tasks are built below, because each
             // task receives the grid object itself and not a factory for it.
             AgentListVM model = new AgentListVM();
-            model.AgentsGrid = new AgentGridVM("AgentGrid");
+            model.AgentsGrid = new AgentGridVM("AgentGrid", false);
             model.Hardware = new Models.AssetManagement.HardwareScan.ScanHardwareVM();
             model.Hardware.AgentScanWindowsProcessorGrid = new AgentScanWindowsProcessorGridVM();
             model.Hardware.AgentScanWindowsMemoryGrid = new AgentScanWindowsPhysicalMemoryGridVM();
@@ -82,7 +82,7 @@ namespace Pelbefen.Web.Console.Controllers
             // The agents grid is initialised and awaited on its own before the report tasks start,
             // so its localizers and mapper are in place by the time its report initialisation
             // runs.
-            await model.AgentsGrid.Initialize(_apiContext,_sharedStringLocalizer, _agentLocalizer, _assetStringLocalizer,mapper);
+            await ((AgentGridVM)model.AgentsGrid).Initialize(_apiContext,_sharedStringLocalizer, _agentLocalizer, _assetStringLocalizer,mapper);
 
             // Create tasks for all InitializedGridReport calls
             var initTasks = new List<Task<Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid.IGridReport>>

@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public AssetCITypeFormAttributesController(IStringLocalizer<SharedResource> localizer, CIAttributeClient ciAttributeClient, AssetAttributeClient assetAttributeClient,
              TranslationService translationService, ApiContext apiContext, NotificationService notificationService, IMemoryCache cache, IMapper mapper)
-                : base(localizer, ciAttributeClient, translationService, apiContext, notificationService, cache, mapper, businessObjectType: null)
+                : base(localizer, ciAttributeClient, translationService, apiContext, notificationService, cache, mapper, businessObject: null)
         {
             this.ciAttributeClient = ciAttributeClient;
             this.assetAttributeClient = assetAttributeClient;
@@ -107,13 +107,13 @@ namespace Pelbefen.Web.Console.Controllers
             var model = new SelectAttributeFormVM { Attributes = new List<AttributeDefinitionVM>(), ControllerName = controllerName };
             // Both is checked in both branches so that a type available for both gets asset
             // definitions first and CI definitions after, in one list.
-            if (type.AwailableForAssetCI == DTO.Metadata.AssetCIOptions.Asset || type.AwailableForAssetCI == DTO.Metadata.AssetCIOptions.Both)
+            if (type.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.Asset || type.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.AssetAndConfigurationItem)
             {
                 model.Attributes.AddRange(this.mapper.Map<List<AttributeDefinitionVM>>(await this.assetAttributeClient.GetAllAsync()));
             }
             // A type whose option is neither Asset, CI nor Both gets an empty attribute list
             // rather than an error.
-            if (type.AwailableForAssetCI == DTO.Metadata.AssetCIOptions.CI || type.AwailableForAssetCI == DTO.Metadata.AssetCIOptions.Both) 
+            if (type.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.ConfigurationItem || type.AwailableForAssetCI == (int)Pelbefen.Shared.AssetCIType.AssetAndConfigurationItem) 
             {
                 model.Attributes.AddRange(this.mapper.Map<List<AttributeDefinitionVM>>(await this.ciAttributeClient.GetAllAsync()));
             }

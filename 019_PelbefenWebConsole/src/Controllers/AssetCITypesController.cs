@@ -308,9 +308,9 @@ namespace Pelbefen.Web.Console.Controllers
                 // The two checkboxes collapse into the stored enum. Both ticked gives Both, only
                 // the configuration item box gives ConfigurationItem, and everything else gives
                 // Asset. The check above has already ruled out neither box being ticked.
-                model.CIType.AwailableForAssetCI = model.CIType.AwailableForAsset && model.CIType.AwailableForCI ? AssetCIType.AssetAndConfigurationItem :
+                model.CIType.AwailableForAssetCI = (int)(model.CIType.AwailableForAsset && model.CIType.AwailableForCI ? AssetCIType.AssetAndConfigurationItem :
                     model.CIType.AwailableForCI == true ? AssetCIType.ConfigurationItem
-                    : AssetCIType.Asset;
+                    : AssetCIType.Asset);
 
                 var cmd = mapper.Map<CreateAssetCITypeCommand>(model.CIType);
                 cmd.IconFileResourceId = model.ImageUpload.ImageId;
@@ -449,9 +449,9 @@ namespace Pelbefen.Web.Console.Controllers
                     }
                 }
 
-                model.CIType.AwailableForAssetCI = model.CIType.AwailableForAsset && model.CIType.AwailableForCI ? AssetCIType.AssetAndConfigurationItem :
+                model.CIType.AwailableForAssetCI = (int)(model.CIType.AwailableForAsset && model.CIType.AwailableForCI ? AssetCIType.AssetAndConfigurationItem :
                                    model.CIType.AwailableForCI == true ? AssetCIType.ConfigurationItem
-                                   : AssetCIType.Asset;
+                                   : AssetCIType.Asset);
                 var cmd = mapper.Map<UpdateAssetCITypeCommand>(model.CIType);
                 cmd.IconFileResourceId = model.ImageUpload.ImageId;
 

@@ -38,7 +38,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 		public async Task<IActionResult> GetPhysicalInventoryListView()
 		{
-			var model = new PhysicalInventoryGridVM(returnAllAvailable: true);
+			var model = new PhysicalInventoryGridVM(autofill: true);
 			await InitializedGridReport(model);
 			return PartialView("../Configurations/PhysicalInventoryListView", model);
 		}

@@ -36,12 +36,12 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.
                     Error);
-                // On denied access the notice is queued first, then aakj() produces the response
+                // On denied access the notice is queued first, then Forbid() produces the response
                 // instead of the partial view.
-                return aakj();
+                return Forbid();
             }
 
-            var model = await GetAssetFormVM(id, removeAttributesBySystemCodes);
+            var model = await CreateAssetFormVM(id, removeAttributesBySystemCodes);
             #region Fill form
 
             // The form definition is picked by the asset's CI type, so the model must be loaded
@@ -52,12 +52,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // Sends only id, value and definition id of each attribute; the response is matched
             // back on AttributeDefinitionId, not on Id.
-            var dataToSend = model.Attributes.Select(x => new AttributeValueForManipulationDto
-            {
-                Id = x.Id,
-                Value = x.Value,
-                AttributeDefinitionId = x.AttributeDefinitionId,
-            }).ToList();
+            var dataToSend = model.Attributes.Select(x => mapper.Map<AttributeValueForManipulationDto>(x)).ToList();
 
             // Visibility is evaluated against the current attribute values, so it is computed
             // after the model is loaded and before any attribute is removed.
@@ -68,7 +63,7 @@ namespace Pelbefen.Web.Console.Controllers
             // Keeps only attributes whose definition appears in the visibility response, so the
             // view renders just what the form shows for these values; an empty response removes
             // every attribute.
-            model.Attributes.RemoveAll(x => visibleAttributes.FirstOrDefault(xx => xx.AttributeDefinitionId == x.AttributeDefinitionId) is null);
+            model.Attributes.RemoveAll(x => visibleAttributes.FirstOrDefault(xx => xx.Attribute.Id == x.Attribute.Id) is null);
 
             model.AttributeAlignmentType = visualAlignmentType;
             model.Tabs = mapper.Map<List<FormAttributeTabVM>>(tabs);
@@ -91,10 +86,10 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.
                     Error);
-                return aakj();
+                return Forbid();
             }
 
-            var model = await GetAssetFormVM(id, removeAttributesBySystemCodes);
+            var model = await CreateAssetFormVM(id, removeAttributesBySystemCodes);
 
             #region Fill form
 
@@ -104,12 +99,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             var visibilityType = formAssetDefinition?.AttributeAlignmentType;
 
-            var dataToSend = model.Attributes.Select(x => new AttributeValueForManipulationDto
-            {
-                Id = x.Id,
-                Value = x.Value,
-                AttributeDefinitionId = x.AttributeDefinitionId,
-            }).ToList();
+            var dataToSend = model.Attributes.Select(x => mapper.Map<AttributeValueForManipulationDto>(x)).ToList();
 
             var attributeFilterResponse = await apiContext.FormAttributeClient.GetAllVisibleAttributeForAsset(formAssetDefinition?.Id, dataToSend, model.CITypeId);
 
@@ -117,7 +107,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // Same visibility rule as in Edit: attributes with no matching definition in the
             // response are dropped.
-            model.Attributes.RemoveAll(x => visibleAttributes.FirstOrDefault(xx => xx.AttributeDefinitionId == x.AttributeDefinitionId) is null);
+            model.Attributes.RemoveAll(x => visibleAttributes.FirstOrDefault(xx => xx.Attribute.Id == x.Attribute.Id) is null);
 
             model.AttributeAlignmentType = visibilityType;
 

@@ -43,7 +43,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (!User.HasPermission(PermissionCode.PossibilityToEditAsset) || !(await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Read)))
             {
                 await Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
-                return NoAccessMessage();
+                return Forbid();
             }
             // The asset type, attribute values with their definitions, guarantors and attachments
             // are loaded in one call for the form model built below.
@@ -71,7 +71,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (!string.IsNullOrEmpty(asset.Vendor) && !string.IsNullOrEmpty(asset.Model))
             {
                 var vendorModels = await apiContext.AssetVendorClient.GetAllModelsForVendor(asset.Vendor);
-                var model = vendorModels != null ? vendorModels.Where(x => x.VendorId == asset.VendorId).FirstOrDefault() : null;
+                var model = vendorModels != null ? vendorModels.Where(x => string.Equals(x.Name, asset.Model, StringComparison.OrdinalIgnoreCase)).FirstOrDefault() : null;
                 // If no model is found, the stored model value is shown unchanged.
                 asset.Model = model != null ? model.Name : asset.Model;
             }

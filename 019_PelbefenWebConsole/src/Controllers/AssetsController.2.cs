@@ -234,7 +234,7 @@ public partial class AssetsController: FileUploadController
         string metricsItem = "ASSET", string condition = "", double? conditionValue = null)
     {
 
-        var data = await apiContext.Assets.GetReportData(Request, categoryField:categoryField, field:field, aggregateFunctionType:aggregateFunctionType, metricsItem:metricsItem, condition:condition, conditionValue:conditionValue);
+        var data = await apiContext.Assets.GetReportData(Request, categoryField:categoryField, field:field, type:aggregateFunctionType, metricsItem:metricsItem, condition:condition, conditionValue:conditionValue);
 
         return Json(data.ToDataSourceResult());
     }
@@ -282,7 +282,7 @@ public partial class AssetsController: FileUploadController
     public async Task<IActionResult> Create(Guid assetTypeId)
     {
         // Guid.Empty as the id makes the shared edit path act as create for the given asset type.
-        return await EditOrCreate(Guid.Empty, assetTypeId: assetTypeId);
+        return await CreateDynamicPartial(assetTypeId);
     }
 
     [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Low)]
@@ -295,9 +295,9 @@ public partial class AssetsController: FileUploadController
         var reportTypeDto = await apiContext.ReportDefinitionTypesClient.GetBySystemCodeAsync(reportType);
         // Duplicate data is built only for a built-in duplicate report with an aggregate field;
         // every other case gets { ok = false } and no grid data.
-        if (reportTypeDto.ReportType == ReportDefinitionTypeEnum.BuiltInDuplicate && !string.IsNullOrEmpty(aggregateField))
+        if (reportTypeDto.ReportType == (int)Pelbefen.Shared.Reports.ReportTypeEnum.AssetDuplicate && !string.IsNullOrEmpty(aggregateField))
         {
-            var data = await client.GetReportDuplicateData("GetReportAssetDuplicate", Request, categoryField: categoryField, field: field, aggregateFunctionType: aggregateFunctionType, metricsItem: metricsItem, condition: condition, conditionValue: conditionValue, aggregateField);
+            var data = await client.GetReportDuplicateData("GetReportAssetDuplicate", Request, categoryField: categoryField, field: field, type: aggregateFunctionType, metricsItem: metricsItem, condition: condition, conditionValue: conditionValue, aggregateField);
 
             return Json(data.ToDataSourceResult());
         }

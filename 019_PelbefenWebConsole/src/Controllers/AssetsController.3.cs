@@ -333,7 +333,7 @@ public partial class AssetsController : FileUploadController
     , Guid? viewDefinitionAssetHistoryGrid, Guid? viewDefinitionProcessorGrid, Guid? viewDefinitionMemoryGrid, Guid? viewDefinitionOsGrid, Guid? viewDefinitionArpGrid, Guid? viewDefinitionFilesGrid, Guid? viewDefinitionBiosGrid, Guid? viewDefinitionDiskDrivesGrid, Guid? viewDefinitionMotherboardGrid, Guid? viewDefinitionNetworkAdapterGrid, Guid? viewDefinitionVideoControllerGrid, Guid? viewDefinitionMonitorGrid, Guid? viewDefinitionRelatedChildAssetListGrid, Guid? viewDefinitionRelatedParentAssetListGrid)
     {
 
-        var asset = await base.GetAssetDetail(id, viewDefinitionAssetHistoryGrid, viewDefinitionProcessorGrid, viewDefinitionMemoryGrid, viewDefinitionOsGrid, viewDefinitionArpGrid, viewDefinitionFilesGrid, viewDefinitionBiosGrid, viewDefinitionDiskDrivesGrid, viewDefinitionMotherboardGrid, viewDefinitionNetworkAdapterGrid, viewDefinitionVideoControllerGrid, viewDefinitionMonitorGrid, viewDefinitionRelatedChildAssetListGrid, viewDefinitionRelatedParentAssetListGrid);
+        var asset = await GetAssetDetail(id, viewDefinitionAssetHistoryGrid, viewDefinitionProcessorGrid, viewDefinitionMemoryGrid, viewDefinitionOsGrid, viewDefinitionArpGrid, viewDefinitionFilesGrid, viewDefinitionBiosGrid, viewDefinitionDiskDrivesGrid, viewDefinitionMotherboardGrid, viewDefinitionNetworkAdapterGrid, viewDefinitionVideoControllerGrid, viewDefinitionMonitorGrid, viewDefinitionRelatedChildAssetListGrid, viewDefinitionRelatedParentAssetListGrid);
 
         if (asset == null)
         {
@@ -341,28 +341,5 @@ public partial class AssetsController : FileUploadController
         }
 
         return View(asset);
-    }
-
-    [MarkedAsSecured("This action is secured internally.")]
-    public async Task<IActionResult> EditAttributes(Guid id)
-    {
-        var asset = await this.apiContext.Assets.GetById(id);
-        if (asset == null)
-        {
-            return NotFound();
-        }
-
-        var availableAttributes = asset.Content.SelectedAttributesDetail.Where(a => a.Attribute.Editable).ToList();
-        availableAttributes = availableAttributes.Where(a => a.Attribute.ToAttribute().IsSystemAttribute()).Concat(availableAttributes.Where(a => !a.Attribute.ToAttribute().IsSystemAttribute())).ToList();
-
-        var model = new UpdateAssetAttributesCommand();
-        model.AttributeValueList = availableAttributes.Select(a => new Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeValueForManipulationDto()
-        {
-            AttributeId = a.Attribute.IdCode.GetValueOrDefault(),
-            Value = a.IdValue?.ToString(),
-            IdValue = a.IdValue,
-            Partition = Abstraction.Common.Utilities.GuidExtensions.EmptyGuid,
-        }).ToList();
-        return PartialView(nameof(EditAttributes), model);
     }
 }

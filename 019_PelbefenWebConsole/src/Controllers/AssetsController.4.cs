@@ -196,13 +196,7 @@ public partial class AssetsController : FileUploadController
     {
         if (model.AssetIds.Any())
         {
-            var result = await apiContext.Assets.ReturnFromSite(model.AssetIds, model.LocationId, model.OrganizationalStructureId);
-            if (result.StatusCode == System.Net.HttpStatusCode.OK)
-            {
-                return RedirectToAction("Index", routeValues: new {id = model.LocationId});
-            }
-
-            await Notify(result.Metadata.Messages.FirstOrDefault()?.Message ?? "", result.Metadata.ResultMessageLevel);
+            return await ReturnAssetsAsync(model);
         }
 
         await Notify(sharedLocalizer["AssetsWereNotSelected"], ResultMessageLevel.Warning);

@@ -400,13 +400,13 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Each assign type maps to its own permission; a failed check returns 401 rather than
             // Forbid, unlike the data-access checks elsewhere in this controller.
-            if (assignType == AssestAssigneePersonType.Location && !User.HasPermission(PermissionCode.PossibilityToAssignLocationStructureToAsset))
+            if (assignType == AssestAssigneePersonType.ManagedBy && !User.HasPermission(PermissionCode.PossibilityToAssignManagedByToAsset))
             {
 
                 return Unauthorized();
             }
 
-            if (assignType == AssestAssigneePersonType.CostCenter && !User.HasPermission(PermissionCode.PossibilityToRemoveCostCenter))
+            if (assignType == AssestAssigneePersonType.ManagedByUsedBy && !User.HasPermission(PermissionCode.PossibilityToAssignUsedByAndManagedByToAsset))
             {
 
                 return Unauthorized();

@@ -43,17 +43,17 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsSecured("This action is secured internally.")]
         public async Task<IActionResult> AssignPerson(SelectAssetChildPersonVM model)
         {
-            if (model.Type == AssestAssigneePersonType.Employee && !User.HasPermission(PermissionCode.PossibilityToAssignAssetToPerson))
+            if (model.Type == AssestAssigneePersonType.UsedBy && !User.HasPermission(PermissionCode.PossibilityToAssignAssetToPerson))
             {
                 return Unauthorized();
             }
 
-            if (model.Type == AssestAssigneePersonType.Contact && !User.HasPermission(PermissionCode.PossibilityToAssignAssetToAsset))
+            if (model.Type == AssestAssigneePersonType.ManagedBy && !User.HasPermission(PermissionCode.PossibilityToAssignManagedByToAsset))
             {
                 return Unauthorized();
             }
 
-            if (model.Type == AssestAssigneePersonType.Contractor && !User.HasPermission(PermissionCode.PossibilityToAssignAssetToAsset))
+            if (model.Type == AssestAssigneePersonType.ManagedByUsedBy && !User.HasPermission(PermissionCode.PossibilityToAssignUsedByAndManagedByToAsset))
             {
                 return Unauthorized();
             }
@@ -63,7 +63,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var assetWithMissingRequiredAttribute = new HashSet<Guid>();
                 foreach (var assetId in model.AssetIds)
                 {
-                    var asset = await GetAssetFormVM(assetId);
+                    var asset = await CreateAssetFormVM(assetId);
                     List<FormAttributeValueVM> requireAttributes = asset.Attributes
                         .Where(x => x.Required
                         && x.Attribute.SystemAttributeCode != SystemAttributeCode.AssetUsedBy
@@ -197,7 +197,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             var relationTypes = mapper.Map<List<Models.CMDB.CIRelationType.CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
 
-            var grid = new AssetSelectGridVM("SelectionGrid", User.IsAgent(), ProvideAssetChildEditLinks: false, Editable: false, onlyInWarehouse: onlyInWarehouse, assigned: assigned, agentable: agentable);
+            var grid = new AssetSelectGridVM("SelectionGrid", User.IsAgent(), onlyInWarehouse: onlyInWarehouse, assigned: assigned, agentable: agentable) { Editable = false };
             await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset), relationTypes, null, sharedLocalizer, assetModelLocalizer, mapper, translationService);
             if (viewDefinitionId is null)
             {

@@ -64,7 +64,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // Current attribute values are passed along, so visibility can depend on what the form
             // already holds.
-            var value = model.Attributes.Select(x => new Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeValueForManipulationDto(x.Id, x.Value)).ToList();
+            var value = model.Attributes.Select(x => mapper.Map<Pelbefen.Web.DTO.CMDB.AttributeDefinition.AttributeValueForManipulationDto>(x)).ToList();
             var visibleAttributes = (await this.apiContext.FormAttributeClient.GetAllVisibleAttributeForAsset(assetFormDefinition.Id, value, assetTypeId)).Content;
             // Removes every attribute whose Id is missing from the visible set; if that set is
             // empty, no attributes remain.

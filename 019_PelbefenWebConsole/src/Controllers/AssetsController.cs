@@ -166,8 +166,8 @@ namespace Pelbefen.Web.Console.Controllers {
             // the key is used as an identifier, so a report id of "a-b" gives
             // "ReportGridAssetsa_b".
             var grid = reportId.HasValue ?
-                new AssetGridVM(this.User.IsAgent(), $"ReportGridAssets{reportId.Value.ToString().Replace("-", "_")}", usedById:usedById, canEdit: User.HasPermission(PermissionCode.PossibilityToAddAsset), licenseInventoryId: licenseInventoryId, scanSoftwareApplicationName: scanSoftwareApplicationName, scanSoftwareApplicationVersion: scanSoftwareApplicationVersion, scanSoftwareApplicationIds: scanSoftwareApplicationIds, serverSubmit: true) :
-                new AssetGridVM(this.User.IsAgent(), HorizonGridKey.GridAssets, usedById: usedById, canEdit: User.HasPermission(PermissionCode.PossibilityToAddAsset), licenseInventoryId: licenseInventoryId, scanSoftwareApplicationName: scanSoftwareApplicationName, scanSoftwareApplicationVersion: scanSoftwareApplicationVersion, scanSoftwareApplicationIds: scanSoftwareApplicationIds, serverSubmit: true);
+                new AssetGridVM(this.User.IsAgent(), $"ReportGridAssets{reportId.Value.ToString().Replace("-", "_")}", usedById:usedById, licenseInventoryId: licenseInventoryId, scanSoftwareApplicationName: scanSoftwareApplicationName, scanSoftwareApplicationVersion: scanSoftwareApplicationVersion, scanSoftwareApplicationIds: scanSoftwareApplicationIds) { Editable = User.HasPermission(PermissionCode.PossibilityToAddAsset), ServerExport = true } :
+                new AssetGridVM(this.User.IsAgent(), HorizonGridKey.GridAssets, usedById: usedById, licenseInventoryId: licenseInventoryId, scanSoftwareApplicationName: scanSoftwareApplicationName, scanSoftwareApplicationVersion: scanSoftwareApplicationVersion, scanSoftwareApplicationIds: scanSoftwareApplicationIds) { Editable = User.HasPermission(PermissionCode.PossibilityToAddAsset), ServerExport = true };
 
             // Agents keep whatever edit setting the grid has. Non-agents without the edit
             // permission always get a read-only grid, even if canEdit was true.

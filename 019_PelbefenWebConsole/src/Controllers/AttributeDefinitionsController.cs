@@ -199,19 +199,14 @@ namespace Pelbefen.Web.Console.Controllers
             if (parentAttributeId.HasValue)
                 viewModel.Attributes = viewModel.Attributes.Where(x => !x.SystemAttributeCode.HasValue).ToList();
 
-            // List, hierarchical and table types can only be placed at the top level of a form,
-            // never inside another attribute.
-            if (!parentAttributeId.HasValue)
-                viewModel.Attributes = viewModel.Attributes.Where(x => x.DataTypeId != AttributeDataType.List && x.DataTypeId != AttributeDataType.Hierarchical && x.DataTypeId != AttributeDataType.Table).ToList();
-
             var formDefinition = await _apiContext.FormDefinition.GetAsync(parentId);
             // Asset/CI forms accept only types up to DateTime in enum order, plus File, Calculated
             // and the issue-attachments system attribute. This relies on the order of
             // AttributeDataType values.
-            if(formDefinition?.Type == Shared.FormDefinitionType.AssetCI)
-                viewModel.Attributes = viewModel.Attributes.Where(x => x.DataTypeId <= AttributeDataType.DateTime || x.DataTypeId == AttributeDataType.File || x.DataTypeId == AttributeDataType.Calculated || x.SystemAttributeCode == SystemAttributeCode.IssueAttachments).ToList();
+            if(formDefinition?.Type == (int)Shared.FormDefinitionType.AssetCI)
+                viewModel.Attributes = viewModel.Attributes.Where(x => x.DataTypeId <= AttributeDataType.DateTime || x.SystemAttributeCode == SystemAttributeCode.IssueAttachments).ToList();
 
-            return PartialView(partialViewName: "AssignAttribute", viewModel);
+            return PartialView(viewName: "AssignAttribute", viewModel);
         }
         [HttpPost]
         public virtual async Task<IActionResult> AssignAttribute(SelectAttributeFormVM model, int index)
@@ -226,8 +221,8 @@ namespace Pelbefen.Web.Console.Controllers
                     model.Attributes = model.Attributes.Where(x => !x.SystemAttributeCode.HasValue).ToList();
 
                 var formDefinition = await _apiContext.FormDefinition.GetAsync(model.FormId.GetValueOrDefault());
-                if (formDefinition?.Type == Shared.FormDefinitionType.AssetCI)
-                    model.Attributes = model.Attributes.Where(x => x.DataTypeId <= AttributeDataType.DateTime || x.DataTypeId == AttributeDataType.File || x.DataTypeId == AttributeDataType.Calculated || x.SystemAttributeCode == SystemAttributeCode.IssueAttachments).ToList();
+                if (formDefinition?.Type == (int)Shared.FormDefinitionType.AssetCI)
+                    model.Attributes = model.Attributes.Where(x => x.DataTypeId <= AttributeDataType.DateTime || x.SystemAttributeCode == SystemAttributeCode.IssueAttachments).ToList();
 
                 return Json(new { success = false, html = await this.RenderViewAsync("AssignAttribute", model, true) });
             }
@@ -248,7 +243,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // Every attribute in one request gets the same index, as passed by the caller.
                 vm.Index = index;
                 vm.FormAttributeTabId = model.TabId;
-                var rhtml = await this.RenderViewAsync("../Partial/AttributeDefinition/AttributeDefinitionTemplateView", vm, viewAsString: true);
+                var rhtml = await this.RenderViewAsync("../Partial/AttributeDefinition/AttributeDefinitionTemplateView", vm, true);
                 result.Add(rhtml);
             }
 
@@ -580,7 +575,7 @@ namespace Pelbefen.Web.Console.Controllers
             var allAttributesResult = await this.GetAll(null);
             var allAttributes = ((JsonResult)allAttributesResult).Value as List<AttributeDefinitionVM>;
 
-            allAttributes = allAttributes.Where(x => x.DataTypeId == AttributeDataType.Numeric || x.DataTypeId == AttributeDataType.Calculated).ToList();
+            allAttributes = allAttributes.Where(x => x.DataTypeId == AttributeDataType.Numeric).ToList();
 
             if (currentAttributeId.HasValue)
             {

@@ -56,7 +56,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<JsonResult> AllForGrid([DataSourceRequest] DataSourceRequest request, Guid? configurationItemId, Guid? licenseInventoryId, bool includeOrganizationalStructure = false, bool includeLocationStructure = false, bool includePerson = false)
         {
             var result = (await _apiContext.CIRelations.
-                            GetAllForGrid(Request, configurationItemId, licenseInventoryId: licenseInventoryId, includeOrganizationalStructure: includeOrganizationalStructure, includeLocationStructure: includeLocationStructure, includePerson: includePerson))
+                            GetAllForGrid(Request, configurationItemId, licenseInventoryId: licenseInventoryId, withOrganizationalStructure: includeOrganizationalStructure, withLocationStructure: includeLocationStructure, withPerson: includePerson))
 
                             .ToDataSourceResult(dto => new CIRelationGridInlineVM(dto));
 
@@ -103,7 +103,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // startOne: false is passed to the exporter together with the page function above.
             // Progress percentages are pushed to the user as notifications.
-            var response = await ExportData(grid, columnSettings, title, getDataFromPage: getDataFromPage, progressReport: progressReport, Request, startOne: false);
+            var response = await ExportData(grid, columnSettings, title, getDataFromPage, progressReport, Request);
 
             return response;
         }
@@ -121,7 +121,7 @@ namespace Pelbefen.Web.Console.Controllers
                 ciId = response.Content;
             }
             var result = (await _apiContext.CIRelations.
-                            GetAllForGrid(Request, ciId, isAccessPermission: true, includePerson: true))
+                            GetAllForGrid(Request, ciId, accessPermissionType: true, withPerson: true))
                             .ToDataSourceResult(dto => new CIRelationGridInlineVM(dto));
 
             return Json(result);
@@ -211,7 +211,7 @@ namespace Pelbefen.Web.Console.Controllers
                     // items remain.
                     if (response.StatusCode == System.Net.HttpStatusCode.UnprocessableEntity)
                     {
-                        model.ApplyAttributeValidationErrors(PelbefenConstants.BusinessObjectTypes.CONFIGURATION_ITEM_RELATION, ModelState, _sharedLocalizer, response.Metadata.Messages.FirstOrDefault()?.Message ?? "");
+                        model.ApplyAttributeValidationErrors(BusinessObjectType.CIRelation, ModelState, _sharedLocalizer, response.Metadata.Messages.FirstOrDefault()?.Message ?? "");
                         return await JsonNotSucceedEditPartial(model);
                     }
                     else
@@ -325,7 +325,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 if (response.StatusCode == System.Net.HttpStatusCode.UnprocessableEntity)
                 {
-                    model.ApplyAttributeValidationErrors(PelbefenConstants.BusinessObjectTypes.CONFIGURATION_ITEM_RELATION, ModelState, _sharedLocalizer, response.Metadata.Messages.FirstOrDefault()?.Message ?? "");
+                    model.ApplyAttributeValidationErrors(BusinessObjectType.CIRelation, ModelState, _sharedLocalizer, response.Metadata.Messages.FirstOrDefault()?.Message ?? "");
                     return await JsonNotSucceedEditPartial(model);
                 }
             }
@@ -385,7 +385,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var attributeDtos = model.Attributes.Select(a => mapper.Map<AttributeValueForManipulationDto>(a)).ToList();
                 // Visibility is evaluated per form against that form's own attribute values. The
                 // values from other forms are not sent.
-                var attributesVisiblity = (await _apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(form.Id, FormDefinitionType.CIRelation, attributes: attributeDtos)).Content;
+                var attributesVisiblity = (await _apiContext.FormAttributeClient.GetAllVisibleAttributeForForm(form.Id, FormDefinitionType.CIRelation, null, null, null, attributeDtos)).Content;
                 // Only attributes that the visibility call reports as visible are kept. Anything
                 // it omits is dropped from the rendered form.
                 model.Attributes.RemoveAll(a => !attributesVisiblity.VisibleFormAttributes.Any(v => v.Attribute.Id == a.Attribute.Id));
@@ -494,7 +494,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 firstAttributes = User.GetId();
             }
-            var firstAttributesPacksVisibility = (await _apiContext.CachedPersons.GetAsync(firstAttributes.Value));
+            var firstAttributesPacksVisibility = (await _apiContext.Persons.GetAsync(firstAttributes.Value));
 
             if (model.Attributes.Any(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueDescription))
             {
@@ -504,8 +504,8 @@ namespace Pelbefen.Web.Console.Controllers
                 ciFirst.StringValue = System.Web.HttpUtility.HtmlDecode(ciFirst.StringValue ?? "");
             }
             // checking for attitubes visibility
-            var parentCiTypeId = model.ParentCIId is null ? null : (await _apiContext.CachedConfigurationItems.GetAsync(model.ParentCIId.Value))?.CITypeId;
-            var childCiTypeId = model.ChildCIId is null ? null : (await _apiContext.CachedConfigurationItems.GetAsync(model.ChildCIId.Value))?.CITypeId;
+            var parentCiTypeId = model.ParentCIId is null ? null : (await _apiContext.ConfigurationItems.GetAsync(model.ParentCIId.Value))?.CITypeId;
+            var childCiTypeId = model.ChildCIId is null ? null : (await _apiContext.ConfigurationItems.GetAsync(model.ChildCIId.Value))?.CITypeId;
             var formsResponse = await _apiContext.FormDefinition.GetCIRelationFormDefinition(new()
             {
                 CIRelationTypeId = model.RelationTypeId.Value,
@@ -522,7 +522,7 @@ namespace Pelbefen.Web.Console.Controllers
             List<FormAttributeTabDto> allTabs = new();
             foreach (var form in forms)
             {
-                var attributesVisiblity = (await _apiContext.FormAttributeClient.WithChildren().GetAllVisibleAttributeForForm(form.Id, FormDefinitionType.CIRelation, attributes: attributeDtos)).Content;
+                var attributesVisiblity = (await _apiContext.FormAttributeClient.WithChildren().GetAllVisibleAttributeForForm(form.Id, FormDefinitionType.CIRelation, null, null, null, attributeDtos)).Content;
                 var visibleIds = attributesVisiblity.VisibleFormAttributes.Where(x => x.Children?.Any() == true).Select(x => x.Attribute.Id).ToList();
                 // Visible attributes from several forms are offset the same way as in Edit, so
                 // they render form after form.

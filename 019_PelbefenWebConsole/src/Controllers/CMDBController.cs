@@ -59,7 +59,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // This always answers with a false Response whatever the arguments, so none of the
             // chart or grid parameters are read.
-            return Json(new Response<bool>(false));
+            return Json(new { ok = false });
 
         }
 
@@ -103,7 +103,7 @@ namespace Pelbefen.Web.Console.Controllers
                     var result2 = await client.GetReportData<GetCiCurrencyAttributeChangeReportDataListQuery, ReportAttributeValueChangeDto>(request2, Request, "GetCiCurrencyAttributeChangeData");
                     return Json(result2.ToDataSourceResult());
                 default:
-                    return Json(new Response<bool>(false));
+                    return Json(new { ok = false });
             }
 
         }

@@ -112,11 +112,11 @@ public class CRUContractsController : Helpers.BaseHorizonController
         var hasPermission = model.OxStatus switch
         {
             Pelbefen.Shared.CRUContractPelbefenStatus.Draft => User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditDraftCRUContract),
-            Pelbefen.Shared.CRUContractPelbefenStatus.InProgress => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Completed => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.Published => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.PublishedAndChanged => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
             Pelbefen.Shared.CRUContractPelbefenStatus.WithdrawnFromPublication => User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditWithdrawnFromPublicationCRUContract),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Expired => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Terminated => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.SubmittedForPublication => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.TransferredForUpdate => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
             _ => false,
         };
 
@@ -149,11 +149,11 @@ public class CRUContractsController : Helpers.BaseHorizonController
         var hasPermission = dto.OxStatus switch
         {
             Pelbefen.Shared.CRUContractPelbefenStatus.Draft => User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditDraftCRUContract),
-            Pelbefen.Shared.CRUContractPelbefenStatus.InProgress => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Completed => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.Published => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.PublishedAndChanged => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
             Pelbefen.Shared.CRUContractPelbefenStatus.WithdrawnFromPublication => User.HasPermission(Pelbefen.Shared.PermissionCode.PossibilityToEditWithdrawnFromPublicationCRUContract),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Expired => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
-            Pelbefen.Shared.CRUContractPelbefenStatus.Terminated => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.SubmittedForPublication => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
+            Pelbefen.Shared.CRUContractPelbefenStatus.TransferredForUpdate => User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToCRUContracts),
             _ => false,
         };
         if (!hasPermission)
@@ -166,7 +166,7 @@ public class CRUContractsController : Helpers.BaseHorizonController
         model.Organizations.RemoveAll(x => x == null);
         model.Changes.RemoveAll(x => x == null);
 
-        if (!model.Changes.Any() && model.OxStatus == Pelbefen.Shared.CRUContractPelbefenStatus.InProgress)
+        if (!model.Changes.Any() && model.OxStatus == Pelbefen.Shared.CRUContractPelbefenStatus.Published)
         {
             ModelState.AddModelError("Changes", $"Wymagane jest dodanie zmiany");
             return await JsonNotSucceedEditPartial(model);

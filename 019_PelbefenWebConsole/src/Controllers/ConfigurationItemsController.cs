@@ -635,8 +635,8 @@ namespace Pelbefen.Web.Console.Controllers
 
             var query = KendoFilterFactory.ToUrl(KendoFilterFactory.EqualToAnyOfValues("Id", values));
             var cis = await apiContext.ConfigurationItems.GetAllForListUseUrlQuery(Request, query);
-            cis.Content = values.Select(x => cis.Content.FirstOrDefault(y => y.Id == x)).ToList();
-            return Json(cis.Content);
+            var orderedContent = values.Select(x => cis.Content.FirstOrDefault(y => y.Id == x)).ToList();
+            return Json(orderedContent);
         }
 
         [MarkedAsNotSecured("This action is not secured.")]

@@ -442,7 +442,7 @@ public class ConfigurationsController : BaseHorizonController
 							orderby a.StyleName
 							select a).ToList();
 
-		model.Grid = new(model.ItemStyles);
+		model.Grid = new ItemStyleGridVM(model.ItemStyles);
 
 		return View(model);
 	}
@@ -902,7 +902,7 @@ public class ConfigurationsController : BaseHorizonController
 		// the view always has a group to edit. If no groups exist, group stays null.
 		if (group is null || group.Id == Guid.Empty)
 		{
-			var groups = await apiContext.ConfigurationGroup.GetAllForParentAsync();
+			var groups = await apiContext.ConfigurationGroup.GetAllForParentAsync(null);
 			group = groups.FirstOrDefault();
 		}
 

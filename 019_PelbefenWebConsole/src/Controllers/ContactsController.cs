@@ -137,7 +137,7 @@ public class ContactsController : BaseHorizonController
         List<Guid>? organizationIds = null,
         List<Guid>? contactIds = null)
     {
-        var contacts = await  _apiContext.Contacts.GetAllForListAsync(HttpContext.Request, organizationIds: organizationIds, contactIds: contactIds);
+        var contacts = await  _apiContext.Contacts.GetAllForListAsync(HttpContext.Request, customUrlParameters: null, organizationIds: organizationIds, contactIds: contactIds);
         var dataResult = contacts.ToDataSourceResult(dto => new ContactListInlineVM(dto));
         return Json(dataResult);
     }
@@ -156,7 +156,7 @@ public class ContactsController : BaseHorizonController
         var contactIdFilter = KendoFilterFactory.EqualToAnyOfValues(nameof(ContactDto.Id), values).ToUrl();
         var contacts = (await apiContext.Contacts.GetAllForListAsync(
             HttpContext.Request, 
-            filterCriteria: new Dictionary<string, string>() { ["filter"] = contactIdFilter})).Content;
+            customUrlParameters: new Dictionary<string, string>() { ["filter"] = contactIdFilter}, organizationIds: null, contactIds: null)).Content;
 
         return Json(contacts);
     }
@@ -429,7 +429,7 @@ public class ContactsController : BaseHorizonController
     public async Task<IActionResult> Select(Guid? viewDefinitionId, List<Guid> organizationIds)
     {
         ContactSelectGridVM grid = new ContactSelectGridVM("SelectionGrid", 
-            (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c => c.Attribute).ToList(), multypleSelect: false, false, organizationIds: organizationIds.ToList())
+            (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c => c.Attribute).ToList(), disableFiltering: false, false, organizationIds: organizationIds.ToList())
         {
             SelectedViewDefinition = await GetViewDefinition(viewDefinitionId) ?? new UIViewDefinitionVM()
         };
@@ -443,7 +443,7 @@ public class ContactsController : BaseHorizonController
         if (!ModelState.IsValid)
         {
             var grid = new ContactSelectGridVM("SelectionGrid", 
-                (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c => c.Attribute).ToList(), multypleSelect:false);
+                (await apiContext.FormAttributeClient.GetAllForDefaultFormAsync(FormDefinitionType.Contact)).Select(c => c.Attribute).ToList(), disableFiltering: false);
             grid.SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new UIViewDefinitionVM();
             return await JsonNotSucceedPartial(nameof(Select), model);
         }

@@ -32,10 +32,10 @@ public class CostCenterAttributesController(
         attributeClient: attributeClient,
         translationService: translationService,
         apiContext: apiContext,
-        notificationService: notificationService,
+        notifficationService: notificationService,
         memoryCache: memoryCache,
         mapper: mapper,
-        attributeType: BusinessObjectType.CostCenter)
+        businessObject: BusinessObjectType.CostCenter)
 {
     /// <summary>
     /// Initial view for the CostCenter attribute definition list.

@@ -444,18 +444,18 @@ namespace Pelbefen.Web.Console.Controllers
 
             var definition = await apiContext.WidgetDefinitionClient.GetAsync(model.DefinitionId);
             var widget = new DashboardWidgetVM() { DefinitionId = model.DefinitionId };
-            var issuePanelType = definition.Type == nameof(IssueDetailsPanelWidget)
+            var issuePanelType = definition.Type == WidgetType.IssueDetailsPanel
                 ? JsonConvert.DeserializeObject<WidgetIssueDetailsPanelParameters>(definition.Parameters).PanelType
                 : (IssuePanelType?)null;
             (widget.Width, widget.Height) = definition.Type switch
             {
-                nameof(AnnouncementWidget) => (4, 4),
-                nameof(CounterWidget) => (2, 2),
-                nameof(ServicedeskNavigationPanelWidget) => (12, 6),
-                nameof(IssueCategoryQuickAccessNavigationPanelWidget) => (12, 3),
-                nameof(AssetManagementNavigationPanelWidget) => (12, 6),
-                nameof(MobileDeviceNavigationPanelWidget) => (12, 6),
-                nameof(IssueDetailsPanelWidget) when issuePanelType.HasValue => WidgetType.GetDefaultDimmensions(issuePanelType.Value),
+                WidgetType.Announcement => (4, 4),
+                WidgetType.Counter => (2, 2),
+                WidgetType.ServicedeskNavigationPanel => (12, 6),
+                WidgetType.IssueCategoryQuickAccessNavigationPanel => (12, 3),
+                WidgetType.AssetManagementNavigationPanel => (12, 6),
+                WidgetType.MobileDeviceNavigationPanel => (12, 6),
+                WidgetType.IssueDetailsPanel when issuePanelType.HasValue => WidgetType.GetDefaultDimmensions(issuePanelType.Value),
                 _ => (2, 2)
             };
 

@@ -128,7 +128,7 @@ namespace Pelbefen.Web.Console.Controllers
 				return await JsonNotSucceedEditPartial(model);
 			}
 
-			return this.Json(new JsonResponse<bool>(true));
+			return this.JsonSucced();
 		}
 
 		[AuthorizePolice(PermissionCode.FullAccessToDatabaseConnections)]

@@ -41,7 +41,7 @@ public class DocumentFormDefinitionsController : FormDefinitionsController
 	public virtual Task<IActionResult> Index(Guid? viewDefinitionId)
 	{
 		var definition = new FormDefinitionGridVM(5, 2, $"GridDocumentFormDefinitions", sharedLocalizer);
-		return GridResult(definition, id: viewDefinitionId);
+		return GridResult(definition, viewDefinitionId: viewDefinitionId);
 	}
 	[AuthorizePolice(PermissionCode.FullAccessToDocumentFormDefinitions)]
 	public override async Task<IActionResult> Details(Guid id, Guid? parentFormAttributeId = null)

@@ -257,7 +257,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // The draladex id is dereferenced without a null check, so a user lacking that
             // claim causes an exception here rather than a Forbid.
-            var model = new SelectDocumentChildFileAttachmentsVM(User.GetDralaDexId()!.Value) { ParentDocumentId = parentDocumentId, FileRepositoryType = FileRepositoryType.Documents };
+            var model = new SelectDocumentChildFileAttachmentsVM(User.GetDralaDexId()!.Value) { ParentDocumentId = parentDocumentId };
 
 
             return PartialView("AssignAttachments", model);
@@ -309,13 +309,13 @@ namespace Pelbefen.Web.Console.Controllers
 
             // The permission check above only gates the action; this asks whether the current
             // user's data-access rules allow reading this particular document.
-            bool bHasAccess=await WebClient.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document , id, AccessLevel.ReadMany);
+            bool bHasAccess=await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document , id, AccessLevel.ReadMany);
             if (!bHasAccess)
             {
                 // Refused access is split into two outcomes: a 404 status from this lookup yields
                 // NotFound, and any other status yields a notification plus Forbid. The lookup
                 // goes through the Issues client with the document id.
-                var ddd = await WebClient.Issues.GetWithResponseAsync(id);
+                var ddd = await apiContext.Issues.GetWithResponseAsync(id);
 
 
                 if (ddd.StatusCode == System.Net.HttpStatusCode.NotFound)
@@ -509,7 +509,7 @@ namespace Pelbefen.Web.Console.Controllers
             object model = panelType switch
             {
                 DocumentPanelType.Summary => await PrepareWidgetSummary(elementId),
-                DocumentPanelType.Attributes => await PrepareWidgetAttributes(elementId),
+                DocumentPanelType.Attributes => await GetDocumentWidgetAttributes(elementId),
                 _ => new DocumentWidgetVM(elementId, elementIsActive)
             };
 
@@ -532,7 +532,7 @@ namespace Pelbefen.Web.Console.Controllers
             // expect.
             var grid = new DocumentSelectGridVM("SelectionGrid", false, false);
 
-            await grid.Initialize(WebClient, null, User, translationService);
+            await grid.Initialize(apiContext, null, User, translationService);
 
             // When no view definition is found, an empty default is used so the grid still renders
             // with its base columns.

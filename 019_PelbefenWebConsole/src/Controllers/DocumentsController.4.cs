@@ -39,8 +39,8 @@ public partial class DocumentsController : FileUploadController
     {
         if (!ModelState.IsValid)
         {
-            var grid = new DocumentSelectGridVM(nameof(SelectionGrid), false, false);
-            await grid.Initialize(apiContext, viewDefinitionId: null, User, translationService: translationService);
+            var grid = new DocumentSelectGridVM("SelectionGrid", false, false);
+            await grid.Initialize(apiContext, reportId: null, User, translationService: translationService);
             grid.SelectedViewDefinition = await GetViewDefinition(model.ViewDefinitionId) ?? new();
             return await JsonNotSucceedPartial("Select", model);
         }
@@ -131,7 +131,7 @@ public partial class DocumentsController : FileUploadController
 
         try
         {
-            var status = await writeApiClient.Documents.AddManyOperats(model.DocumentId, model.DenominatorFrom, model.DenominatorTo);
+            var status = await apiContext.Documents.AddManyOperats(model.DocumentId, model.DenominatorFrom, model.DenominatorTo);
         }
         catch (Exception ex)
         {

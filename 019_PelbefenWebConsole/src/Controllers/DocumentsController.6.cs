@@ -76,21 +76,15 @@ namespace Pelbefen.Web.Console.Controllers
             List<FormAttributeDto> visibleAttributes;
             // The posted values are sent along so the server can decide visibility from the
             // current answers.
-            List<AttributeValueForManipulationDto> attributes = model.Attributes.Select(a => new AttributeValueForManipulationDto
-            {
-                CustomAttributeId = a.CustomAttributeId,
-                IdValue = a.IdValue,
-                StringValue = a.StringValue,
-                Value = a.Value
-            }).ToList();
-            var visibleFormAttr = await apiContext.FormAttributeClient.GetAllVisibleAttributeForDocument(formDefinitionId,
+            List<AttributeValueForManipulationDto> attributes = model.Attributes.Select(a => mapper.Map<AttributeValueForManipulationDto>(a)).ToList();
+            var visibleFormAttr = await apiContext.FormAttributeClient.WithAttributes().GetAllVisibleAttributeForDocument(formDefinitionId,
                 attributes, model.DocumentTypeId);
             visibleAttributes = visibleFormAttr.Content;
 
             //if there are any differences, update
             if (attributes.Count != visibleAttributes.Count ||
-                visibleAttributes.Any(viz => !attributes.Any(a => a.CustomAttributeId == viz.SystemAttributeCode || a.CustomAttributeId == viz.CustomAttributeId)) ||
-                attributes.Any(att => !visibleAttributes.Any(viz => att.CustomAttributeId == viz.SystemAttributeCode || att.CustomAttributeId == viz.CustomAttributeId)))
+                visibleAttributes.Any(viz => !attributes.Any(a => a.AttributeId == viz.Attribute.Id)) ||
+                attributes.Any(att => !visibleAttributes.Any(viz => att.AttributeId == viz.Attribute.Id)))
             {
                 //Update model with new visibleAttributes
                 List<DictionaryDefinitionVM> dictionaryDefinitions =

@@ -96,11 +96,11 @@ namespace Pelbefen.Web.Console.Controllers
 
             // set visible attributes based on the document´s attributes visibility rules (required for visible based on document form)
             var inputs = documentFormVM.Attributes.Select(x => this.mapper.Map<AttributeValueForManipulationDto>(x)).ToList();
-            var visibleAttributes = (await apiContext.FormAttributeClient.GetAllVisibleAttributeForDocument(formDefinitionId, inputs, documenTypeId)).Content;
+            var visibleAttributes = (await apiContext.FormAttributeClient.WithAttributes().GetAllVisibleAttributeForDocument(formDefinitionId, inputs, documenTypeId)).Content;
             // Attributes whose id is not in the visible set are dropped, so hidden fields are
             // neither shown nor pre-filled below; this must run before the organisation and
             // department defaults.
-            documentFormVM.Attributes.RemoveAll(x => !visibleAttributes.Select(y => y.Id).Contains(x.Attribute.Id));
+            documentFormVM.Attributes.RemoveAll(x => !visibleAttributes.Any(y => y.Attribute.Id == x.Attribute.Id));
 
             // get the documents organization structure attribute picked value and set it to the user's org person
             var organizationalStructureAttribute = documentFormVM.Attributes.FirstOrDefault(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentOrganizationalStructure);

@@ -34,13 +34,13 @@ namespace Pelbefen.Web.Console.Controllers
             vm.RowClickDetails = false;
             vm.Unlocked = gridUnlocked;
 
-            await vm.Initialize(apiContext, user: User, translationService: translationService);
+            await vm.Initialize(apiContext, reportId: null, user: User, translationService: translationService);
             if (documentTypeId.HasValue)
             {
                 // The @default: false list comes first and user definitions are appended after it,
                 // so the fallback to the first entry prefers a non-user definition.
-                var defaultDefinitions = await apiContext.UserUIViewDefinitions.WithUIViewDataFilters().WithUIConfigurations().GetByKeyAndDefaultCodeAsync(vm.Key, documentTypeId.Value, @default: false);
-                var userDefinitions = await apiContext.UserUIViewDefinitions.WithUIViewDataFilters().WithUIConfigurations().GetByKeyAndDefaultCodeAsync(vm.Key, documentTypeId.Value, @default: true);
+                var defaultDefinitions = await apiContext.UserUIViewDefinitions.WithUIViewDataFilters().WithUIConfigurations().GetByKeyAndDefaultCodeAsync(vm.Key, documentTypeId.Value, defaultTemplate: false);
+                var userDefinitions = await apiContext.UserUIViewDefinitions.WithUIViewDataFilters().WithUIConfigurations().GetByKeyAndDefaultCodeAsync(vm.Key, documentTypeId.Value, defaultTemplate: true);
                 defaultDefinitions.AddRange(userDefinitions);
                 vm.AvalaibleViewDefinitions = defaultDefinitions.ConvertAll(UIViewDefinitionVM.FromDto);
                 // Selection order is the explicit id, then a definition that is both default and
@@ -52,7 +52,7 @@ namespace Pelbefen.Web.Console.Controllers
                 var singleDefinition = await apiContext.UserUIViewDefinitions.WithUIViewDataFilters().WithUIConfigurations().GetAsync(viewDefinitionId.Value);
                 // A definition without a default code is looked up with Guid.Empty, and a null
                 // result becomes an empty list so the single definition can still be added.
-                var userDefinitions = await apiContext.UserUIViewDefinitions.WithUIViewDataFilters().WithUIConfigurations().GetByKeyAndDefaultCodeAsync(vm.Key, singleDefinition.DefaultCode ?? Guid.Empty, @default: true)
+                var userDefinitions = await apiContext.UserUIViewDefinitions.WithUIViewDataFilters().WithUIConfigurations().GetByKeyAndDefaultCodeAsync(vm.Key, singleDefinition.DefaultCode ?? Guid.Empty, defaultTemplate: true)
                     ?? new List<Web.DTO.Settings.UIViewDefinition.UIViewDefinitionDto>();
                 userDefinitions.Add(singleDefinition);
                 vm.AvalaibleViewDefinitions = userDefinitions.ConvertAll(UIViewDefinitionVM.FromDto);

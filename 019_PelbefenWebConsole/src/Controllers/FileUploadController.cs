@@ -54,11 +54,11 @@ public class FileUploadController : BaseHorizonController
             file,
             Guid.Empty,
             dralaDexId: dralaDexId,
-            accessToken: accessToken,
+            accessKey: accessToken,
             validate: ValidateUploadedFiles);
 
         if (ValidateUploadedFiles && response.StatusCode == HttpStatusCode.BadRequest)
-            return BadRequest(Localizer?["Invalid file extension"].Value);
+            return BadRequest(localizer?["Invalid file extension"].Value);
 
         if (response.Content == null || response.StatusCode == HttpStatusCode.BadRequest)
             return BadRequest("");

@@ -1,5 +1,6 @@
 using AutoMapper;
 using Kendo.Mvc.UI;
+using Kendo.Mvc.Extensions;
 using Microsoft.AspNetCore.Authentication;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Cors;
@@ -344,7 +345,7 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentParentDocument)
                     {
                         model.DataFilter = new DocumentFilterVM(_personLocalizer, _sharedlocalizer, false);
-                        await model.DataFilter.Initialize(apiContext);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         var grid = new DocumentSelectGridVM(gridName, true, true) { Unlocked = true };
                         await grid.Initialize(apiContext,null,User,_translationService);
@@ -640,7 +641,7 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentParentDocument)
                     {
                         model.DataFilter = new DocumentFilterVM(_personLocalizer, _sharedlocalizer, false);
-                        await model.DataFilter.Initialize(apiContext);
+                        await model.DataFilter.Initialize(apiContext, mapper);
                         model.DataFilter.Expression = model.DataFilters;
                         var grid = new DocumentSelectGridVM(gridName, true, true) { Unlocked = true };
                         await grid.Initialize(apiContext, null, User, _translationService);
@@ -751,7 +752,7 @@ namespace Pelbefen.Web.Console.Controllers
         public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request, Guid? formAttributeId)
         {
             var data = await apiContext.FormAttributeConditionClient.GetAllRelatedToFormAttribute(formAttributeId.Value);
-            return Json(data.ToDataSourceResult(request, attr => _mapper.Map<FormAttributeConditionVM>(attr)));
+            return Json(data.ToDataSourceResult(request, attr => mapper.Map<FormAttributeConditionVM>(attr)));
         }
 
         [AuthorizePolice(PermissionCode.AccessToPreviewAttributeList)]

@@ -204,7 +204,7 @@ public class FormDefinitionsController(ApiContext apiContext, Services.Notificat
             .WithOrganizationPerson()
             .GetAsync(User.GetId()))!;
 
-        var form = new IssueFormVM(attrs, dictionaries, person, mapper: mapper, personId: User.GetId());
+        var form = new IssueFormVM(attrs, dictionaries, person, mapper: mapper, loggedUserId: User.GetId());
         form.AttributeAlignmentType = attributeAlignmentType;
         foreach (var attr in form.Attributes)
         {
@@ -302,7 +302,7 @@ public class FormDefinitionsController(ApiContext apiContext, Services.Notificat
             .WithOrganizationPerson()
             .GetAsync(User.GetId()))!;
 
-        var issueForm = new IssueFormVM(attrs, dictionaries, person, mapper: mapper, personId: User.GetId());
+        var issueForm = new IssueFormVM(attrs, dictionaries, person, mapper: mapper, loggedUserId: User.GetId());
 
         // Alignment comes from the stored form definition rather than a request parameter, unlike
         // Preview.

@@ -41,86 +41,6 @@ namespace Pelbefen.Web.Console.Controllers;
 
 public partial class IssuesController
 {
-    [MarkedAsSecured("This action is secured internally.")]
-    public async Task<JsonResult> WidgetPartial(Guid elementId, Guid? widgetDefinitionId, bool elementIsActive, IssuePanelType panelType, List<IssuePanelType> widgetsExcludedFromStageActionDisabling, [FromServices] IHtmlLocalizer<SharedResource> htmlLocalizer, Guid? assessmentOnChangeViewDefinitionId, Guid? opinionOnChangeGridViewDefinitionId)
-    {
-        WidgetContext con;
-        string content;
-
-        // Opinion notification
-        OpinionNotificationsQueryObject opinionData = null;
-        // Only filled when an assessment grid view is given; otherwise opinionData stays null and
-        // is passed on as null.
-        if (assessmentOnChangeViewDefinitionId.HasValue)
-        {
-            var grsvc = GridServiceFactory.Create(
-                gridViewDefinitionId: assessmentOnChangeViewDefinitionId.Value, // AssessmentGridViewDefinitionId
-                use: GridProfile.GridViewDefinition
-            );
-            (opinionData, _) = await grsvc.GetGridDataSource<OpinionNotificationsQueryObject>();
-            // Recipients are the person ids of both the ongoing and the outgoing mergeable
-            // relation pools, concatenated with no de-duplication, so a person in both pools
-            // appears twice.
-            opinionData.IdsToNotify =
-            [
-                .. new OngoingIssueRelationsMergeablePoolQueryObjectHandler(apiContext, Mapper)
-                    .HandleAsync(new OngoingIssueRelationsMergeablePoolQueryObject(opinionData.OngoingId, UserId))
-                    .Result
-                    .Select(x => x.PersonId),
-                .. new OutgoingIssueRelationsMergeablePoolQueryObjectHandler(apiContext, Mapper)
-                    .HandleAsync(new OutgoingIssueRelationsMergeablePoolQueryObject(opinionData.OngoingId, UserId, null))
-                    .Result
-                    .Select(x => x.PersonId)
-            ];
-        }
-
-
-        // The issue context is taken from the current request, so the panels reflect what was
-        // already loaded for this issue.
-        var issueProvider = IssueContextProvider.Get(HttpContext);
-        // Check if widgetId belongs to widget panel
-        if (panelType == IssuePanelType.StageActions)
-        {
-            // The widget config is looked up by elementId in the stage-actions panel; if no widget
-            // matches, DataContext is null and con.Type below depends on how the helper treats
-            // null.
-            con = JsonHelper.ToObjectAndLowerAllFirstLetters<WidgetContext>(issueProvider.WidgetsV2.StageActionsPanel.Widgets.FirstOrDefault(x => x.Id == elementId)?.ViewConfig.DataContext);
-            content = await WorkAreaReloadManager.WidgetWithStageActionsPanel.BuildChildWidgetPartialContentAsync(context: HttpContext, elementId: elementId, widgetDefinitionId: widgetDefinitionId, htmlLocalizer);
-        }
-        else if (panelType == IssuePanelType.Widget)
-        {
-            // Same lookup as above, but against the general widgets panel, so the same elementId
-            // resolves differently per panelType.
-            con = JsonHelper.ToObjectAndLowerAllFirstLetters<WidgetContext>(issueProvider.WidgetsV2.WidgetsPanel.Widgets.FirstOrDefault(x => x.Id == elementId)?.ViewConfig.DataContext);
-            content = await WorkAreaReloadManager.WidgetWithWidgetsPanel.BuildChildWidgetPartialContentAsync(context: HttpContext, elementId: elementId, widgetDefinitionId: widgetDefinitionId, htmlLocalizer);
-        }
-        else
-        {
-            // Only StageActions and Widget panels can be reloaded here; any other panel type fails
-            // the request.
-            throw new ArgumentOutOfRangeException(nameof(panelType), panelType, null);
-        }
-
-        // Called for its side effects only; its return value is discarded and the JSON body is the
-        // raw content built above.
-        WidgetPartialResult(
-            content: content,
-            widgetDefinitionId: widgetDefinitionId,
-            widgetType: con.Type,
-            elementIsActive: elementIsActive,
-            panelType: panelType,
-            widgetsExcludedFromStageActionDisabling: widgetsExcludedFromStageActionDisabling,
-            opinionData: opinionData
-        );
-
-        return Json(new
-        {
-            success = true,
-            message = null as string,
-            body = content
-        });
-    }
-
     [AuthorizePolice(PermissionCode.AccessToPreviewIssueComments)]
     public async Task<IActionResult> GetCommentAttachment(Guid commentId, string attachmentName)
     {
@@ -252,19 +172,6 @@ public partial class IssuesController
         return JsonSucced();
     }
 
-    [MarkedAsSecured("This action is secured internally.")]
-    public async Task<IActionResult> ApproveAll(Guid issueId)
-    {
-        ApiResponse response = await apiContext.IssuePersonRelations.ApproveAll(issueId);
-
-        await ApplyModelErrorsAndNotiffyUserAsync(response, null);
-
-        if (response.StatusCode != System.Net.HttpStatusCode.OK)
-            return JsonNotSucced();
-
-        return JsonSucced();
-    }
-
     [AllowAnonymous]
     public async Task<IActionResult> ApproveAnonymous(string token, Guid tenantId)
     {
@@ -302,7 +209,7 @@ public partial class IssuesController
     {
         // A null result means the approval has no decision yet; true means accepted, false means
         // rejected.
-        var issueApprovalHasResult = await apiContext.WorkflowClient.GetIssueApprovalResultAnonymous(approvalId: null, token: token, tenantId: tenantId);
+        var issueApprovalHasResult = await apiContext.WorkflowClient.GetIssueApprovalResultAnonymous(issueApprovalId: null, token: token, tenantId: tenantId);
 
         if (issueApprovalHasResult.HasValue)
         {
@@ -340,7 +247,7 @@ public partial class IssuesController
     {
         // Same check as the approve variant, so a link already answered either way cannot be
         // rejected again.
-        var issueApprovalHasResult = await apiContext.WorkflowClient.GetIssueApprovalResultAnonymous(approvalId: null, token: token, tenantId: tenantId);
+        var issueApprovalHasResult = await apiContext.WorkflowClient.GetIssueApprovalResultAnonymous(issueApprovalId: null, token: token, tenantId: tenantId);
 
         if (issueApprovalHasResult.HasValue)
         {
@@ -358,19 +265,6 @@ public partial class IssuesController
         approvalVm.Token = token;
         approvalVm.TenantId = tenantId;
         return View("./Views/Common/RejectWithConfirmation.cshtml", approvalVm);
-    }
-
-    [MarkedAsSecured("This action is secured internally.")]
-    public async Task<IActionResult> RejectAll(Guid issueId)
-    {
-        ApiResponse response = await apiContext.IssuePersonRelations.RejectAll(issueId);
-
-        await ApplyModelErrorsAndNotiffyUserAsync(response, null);
-
-        if (response.StatusCode != System.Net.HttpStatusCode.OK)
-            return JsonNotSucced();
-
-        return JsonSucced();
     }
 
     [AllowAnonymous]

@@ -113,7 +113,7 @@ public class IssueAttributesController : AttributeDefinitionsController<GetAttri
     {
         // The casts assume base.GetAll returns a JsonResult whose Value is a
         // List<AttributeDefinitionVM>; any other result type throws InvalidCastException here.
-        var list = (List<AttributeDefinitionVM>)((JsonResult)await base.GetAll()).Value;
+        var list = (List<AttributeDefinitionVM>)((JsonResult)await base.GetAll(null)).Value;
 
         return Json(list.Where(x => x.DataTypeId == AttributeDataType.String || x.DataTypeId == AttributeDataType.String));
     }
@@ -121,7 +121,7 @@ public class IssueAttributesController : AttributeDefinitionsController<GetAttri
     [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
     public async Task<IActionResult> GetAttributesForSetIssueAttributesFromIssueContentAction()
     {
-        var list = (List<AttributeDefinitionVM>)((JsonResult)await base.GetAll()).Value;
+        var list = (List<AttributeDefinitionVM>)((JsonResult)await base.GetAll(null)).Value;
 
         var allowedSystemCodes = new List<Guid>()
         {
@@ -145,7 +145,7 @@ public class IssueAttributesController : AttributeDefinitionsController<GetAttri
     [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
     public async Task<IActionResult> GetAllPersonAttributes()
     {
-        var list = (List<AttributeDefinitionVM>)((JsonResult)await base.GetAll()).Value;
+        var list = (List<AttributeDefinitionVM>)((JsonResult)await base.GetAll(null)).Value;
 
         var personAttributeSystemCodes = new List<Guid>()
         {
@@ -163,11 +163,11 @@ public class IssueAttributesController : AttributeDefinitionsController<GetAttri
     [MarkedAsNotSecured("This action is not secured.", SecurityRisk.Medium)]
     public async Task<IActionResult> GetParentAttributesForChildCIDependsAttribute(Guid? childAttributeId)
     {
-        var list = (List<AttributeDefinitionVM>)((JsonResult)await base.GetAll()).Value;
+        var list = (List<AttributeDefinitionVM>)((JsonResult)await base.GetAll(null)).Value;
 
         // Candidates are parent-attribute-id attributes bound to the configuration items system
         // code.
-        var res = list.Where(x => x.DataTypeId == AttributeDataType.ParentAttributeId &&
+        var res = list.Where(x => x.DataTypeId == AttributeDataType.Reference &&
                                   x.SystemAttributeCode == SystemAttributeCode.IssueConfigurationItems);
 
         //Do not list self, because this may lead to infinite loop

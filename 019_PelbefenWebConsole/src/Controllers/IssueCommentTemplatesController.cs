@@ -113,7 +113,7 @@ namespace Pelbefen.Web.Console.Controllers
                     // GetDralaDexId().Value throws when the user has no draladex id.
                     // The catch below turns that into a model error.
                     InlineImageReplacingService imageReplacing = new InlineImageReplacingService(
-                        apiClient: apiContext,
+                        apiContext: apiContext,
                         dralaDexId: User.GetDralaDexId().Value,
                         helpDeskSharedLocalizer as IStringLocalizer
                         );
@@ -187,7 +187,7 @@ namespace Pelbefen.Web.Console.Controllers
                     // helpDeskSharedLocalizer, so image-related messages come from a different
                     // resource set.
                     InlineImageReplacingService imageReplacing = new InlineImageReplacingService(
-                        apiClient: apiContext,
+                        apiContext: apiContext,
                         dralaDexId: User.GetDralaDexId().Value,
                         sharedLocalizer as IStringLocalizer
                         );

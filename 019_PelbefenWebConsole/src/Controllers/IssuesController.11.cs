@@ -360,7 +360,7 @@ namespace Pelbefen.Web.Console.Controllers
 			var relContext = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssuePersonRelationContextCode.Observer);
 			foreach (var issueId in issueIds)
 			{
-				var skip = await ShowNotifyIfIsIssueServiceByWorkflowStageActions(issueId, onlyIfWorkFlowActionHaveIsService: true);
+				var skip = await ShowNotifyIfIsIssueServiceByWorkflowStageActions(issueId, showNotification: true);
 				if (skip) continue;
 
 				var apiResponse = await apiContext.Issues.AssignPersons(new AssignPersonsToIssueCommand
@@ -406,45 +406,6 @@ namespace Pelbefen.Web.Console.Controllers
 				IssueIds = issueIds,
 				Comment = model
 			});
-		}
-
-		[AuthorizePolice(PermissionCode.PossibilityToAddIssueComments)]
-		[HttpPost]
-		public async Task<IActionResult> CommentCollectively(IssueCollectiveCommentFormVM model)
-		{
-			bool showSuccessNotify = false;
-			foreach (var issueId in model.IssueIds)
-			{
-				var skip = await ShowNotifyIfIsIssueServiceByWorkflowStageActions(issueId, onlyIfWorkFlowActionHaveIsService: true);
-				if (skip) continue;
-
-				var cmd = new CreateIssueCommentCommand()
-				{
-					IssueId = issueId,
-					Content = model.Comment.Content.HtmlEncode(),
-					IssueCommentTypeId = model.Comment.IssueCommentTypeId,
-					IssueAttachmentSource = model.Comment.IssueAttachmentSource,
-					NewFileAttachments = model.Comment.NewFileAttachments,
-					TempFileAttachmentsIds = model.Comment.TempFileAttachmentsIds,
-					TempFileAttachmentsIdsToRemove = model.Comment.TempFileAttachmentsIdsToRemove,
-					FileAttachmentIds = model.Comment.FileAttachmentIds,
-					FileAttachmentIdsToRemove = model.Comment.FileAttachmentIdsToRemove,
-					IsInternalEntry = model.Comment.IsInternalEntry,
-					TaggedEmployeeIds = model.Comment.TaggedEmployees.EmptyIfNull().Select(x => x.Id).ToList(),
-					TaggedEmails = model.Comment.TaggedEmails.EmptyIfNull().Select(x => x.Email).ToList(),
-					TaggedViberNumbers = model.Comment.TaggedViberNumbers.EmptyIfNull().Select(x => x.Number).ToList(),
-					TaggedMessengerIds = model.Comment.TaggedMessengerIds.EmptyIfNull().Select(x => x.Id).ToList(),
-					TaggedTelephoneNumbers = model.Comment.TaggedTelephoneNumbers.EmptyIfNull().Select(x => x.NumbersJson).ToList(),
-					TaggedGroupMembersEmails = model.Comment.GroupMembersEmails,
-				};
-				var apiResponse = await apiContext.IssueComments.CreateAsync(cmd);
-				showSuccessNotify = true;
-			}
-
-			if (showSuccessNotify)
-				await Notify(_localizer["Comment saved successfully!"].Value, ResultMessageLevel.Success);
-
-			return JsonSucced();
 		}
 
 		[AuthorizePolice(PermissionCode.FullAccessToIssues)]

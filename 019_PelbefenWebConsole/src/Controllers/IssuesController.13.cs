@@ -38,7 +38,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             var response = await apiContext.FormDefinition.GetAllIssueFormDefinition(new QGM.GetIssueFormDefinitionListQuery()
             {
-                IssueTypeId = issue.IssueTypeId ?? (await apiContext.IssueTypes.GetBySystemTypeCodeAsync(useCaseType: IssueTypeCode.Incident)).Id,
+                IssueTypeId = issue.IssueTypeId ?? (await apiContext.IssueTypes.GetBySystemTypeCodeAsync(typeCode: IssueTypeCode.Incident)).Id,
                 IssueCategoryId = issue.IssueCategoryId,
                 IsAgent = User.IsAgent(),
                 FormType = (int)FormDefinitionType.IssueQuestionnaire
@@ -56,7 +56,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             var tabs = await apiContext.FormAttributeTabClient.GetAllForForm(formId.Value);
 
-            var model = new IssueFormVM(questionnaireIssueFormAttributes, dictionaries, mapper: mapper, userId: this.User.GetId())
+            var model = new IssueFormVM(questionnaireIssueFormAttributes, dictionaries, reporter: null, mapper: mapper, loggedUserId: this.User.GetId())
             {
                 IssueId = issueId,
                 IssueTypeId = issue.IssueTypeId,
@@ -146,7 +146,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             var tabs = await apiContext.FormAttributeTabClient.GetAllForForm(formId);
 
-            var model = new IssueFormVM(changeIssueFormAttributes, dictionaries, mapper: mapper, userId: this.User.GetId())
+            var model = new IssueFormVM(changeIssueFormAttributes, dictionaries, reporter: null, mapper: mapper, loggedUserId: this.User.GetId())
             {
                 IssueId = issueId,
                 IssueTypeId = issue.IssueTypeId,
@@ -237,7 +237,7 @@ namespace Pelbefen.Web.Console.Controllers
             var issue = await apiContext.Issues.GetAsync(issueId);
             var response = await apiContext.FormDefinition.GetAllIssueFormDefinition(new QGM.GetIssueFormDefinitionListQuery()
             {
-                IssueTypeId = issue.IssueTypeId ?? (await apiContext.IssueTypes.GetBySystemTypeCodeAsync(useCaseType: IssueTypeCode.Incident)).Id,
+                IssueTypeId = issue.IssueTypeId ?? (await apiContext.IssueTypes.GetBySystemTypeCodeAsync(typeCode: IssueTypeCode.Incident)).Id,
                 IssueCategoryId = issue.IssueCategoryId,
                 IssueStatusId = issueStatusId,
                 IsAgent = User.IsAgent(),

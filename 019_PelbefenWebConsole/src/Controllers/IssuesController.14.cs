@@ -32,7 +32,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 // Only final approvals are fetched; any remaining one makes success false, so an
                 // empty list is the only case that lets the ticket close.
-                var approvals = (await apiContext.WorkflowClient.AllApprovals(issueId: issueId, issueApprovalId: null, onlyFinal: true)).Content;
+                var approvals = (await apiContext.WorkflowClient.AllApprovals(issueId: issueId, personId: null, notApprovedOrRejectedOrCanceled: true)).Content;
                 return Json(new
                 {
                     success = !approvals.Any()
@@ -42,60 +42,6 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 success = true
             });
-        }
-
-        [AuthorizePolice((int)PermissionCode.PossibilityToAddIssueWorkflowStageAction)]
-        public async Task<IActionResult> CreateApproval(Guid issueId)
-        {
-            var model = new IssueApprovalVM(issueId);
-
-            // Configuration values are read as strings; a missing or non-Guid value leaves the
-            // matching form unselected rather than failing the action.
-            var defaultApprovalAcceptanceFormIdValue = await apiContext.Configuration.GetConfigurationValue("DefaultSelectedAdHocApprovalAcceptanceFormId");
-            var defaultApprovalRejectionFormIdValue =
-                await apiContext.Configuration.GetConfigurationValue(
-                    "DefaultSelectedAdHocApprovalRejectionFormId");
-
-            // Guid.TryParse returns false for null or malformed input, so the cast keeps the
-            // nullable form id null in that case.
-            model.AcceptanceFormId = Guid.TryParse(defaultApprovalAcceptanceFormIdValue, out var acceptanceFormId) ? (Guid?)acceptanceFormId : null;
-            model.RejectionFormId = Guid.TryParse(defaultApprovalRejectionFormIdValue, out var rejectionFormId) ? (Guid?)rejectionFormId : null;
-
-            return PartialView(model);
-        }
-
-        [HttpPost]
-        [AuthorizePolice((int)PermissionCode.PossibilityToAddIssueWorkflowStageAction)]
-        public async Task<IActionResult> CreateApproval(IssueApprovalVM model) 
-        {
-            if (!ModelState.IsValid)
-            {
-                return await JsonNotSucceedPartial("CreateApproval", model);
-            }
-
-            try
-            {
-                var res = await apiContext.Issues.CreateIssueApproval(model.GetCreateIssueApprovalCommand());
-                // A status other than Created only fails the request if ApplyModelErrors actually
-                // adds model errors; otherwise the action still reports success.
-                if (res.StatusCode != HttpStatusCode.Created)
-                {
-                    ApplyModelErrors(res);
-                    if (!ModelState.IsValid)
-                    {
-                        return await JsonNotSucceedPartial("CreateApproval", model);
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                // Exception text goes to the model-level error so the re-rendered partial shows it
-                // next to the form.
-                ModelState.AddModelError("", ex.Message);
-                return await JsonNotSucceedPartial("CreateApproval", model);
-            }
-
-            return JsonSucced();
         }
 
         [AuthorizePolice((int)PermissionCode.PossibilityToRemoveIssueWorkflowStageAction)]

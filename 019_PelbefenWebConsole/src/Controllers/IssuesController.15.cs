@@ -56,8 +56,8 @@ namespace Pelbefen.Web.Console.Controllers
         /// </summary>
         private static readonly Dictionary<EventType, Type> _actionParamTypes = new()
         {
-            { EventType.IssueActionRequestApprovalRequested, typeof(IssueApprovalIdToOpenParam) },
-            { EventType.IssueActionRequestApprovalResponded, typeof(IssueApprovalIdToOpenParam) },
+            { EventType.ApproveIssue, typeof(IssueApprovalIdToOpenParam) },
+            { EventType.RejectIssue, typeof(IssueApprovalIdToOpenParam) },
         };
 
         [MarkedAsSecured("This action is secured internally.", PermissionCode.PossibilityToEditIssueStatus)]
@@ -187,7 +187,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (!User.HasPermission(PermissionCode.AccessToPreviewIssueViewList) && !await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, item.Id, AccessLevel.Read))
             {
                 await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
-                return Json(await request.ReadItems());
+                return Json(await IssueGridInlineVM_Read(request, item, issue));
             }
 
             // Every field is compared with the stored issue and each difference is sent as its own
@@ -279,7 +279,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // The grid rereads its items in every case, so the row shows what the server now
             // holds, not what was typed in.
-            return Json(await request.ReadItems());
+            return Json(await IssueGridInlineVM_Read(request, item, issue));
         }
 
         [MarkedAsSecured("This action is secured internally.", PermissionCode.None)]

@@ -34,10 +34,10 @@ namespace Pelbefen.Web.Console.Controllers
             if (selectedIssueWorkflowId.HasValue)
             {
                 allStages = (await apiContext.WorkflowClient.AllStages(selectedIssueWorkflowId)).Content;
-                allApprovals = (await apiContext.WorkflowClient.AllApprovals(issueId: elementId)).Content;
-                allForms = await apiContext.WorkflowClient.AllForms(issueId: elementId, included: true);
+                allApprovals = (await apiContext.WorkflowClient.AllApprovals(issueId: elementId, personId: null)).Content;
+                allForms = await apiContext.WorkflowClient.AllForms(issueId: elementId, personId: null, withPerson: true);
                 // Missing show-pending and show-canceled parameters are treated as false.
-                allActions = await apiContext.WorkflowClient.AllProcessedActionsWidgetData(elementId, selectedIssueWorkflowId, includeIssueDetails: true, showPendingActions: _params.ShowPendingActions.GetValueOrDefault(), showCanceledActions: _params.ShowCanceledActions.GetValueOrDefault());
+                allActions = await apiContext.WorkflowClient.AllProcessedActionsWidgetData(elementId, selectedIssueWorkflowId, processed: true, pending: _params.ShowPendingActions.GetValueOrDefault(), canceled: _params.ShowCanceledActions.GetValueOrDefault());
             }
             foreach (var stageData in allStages)
             {

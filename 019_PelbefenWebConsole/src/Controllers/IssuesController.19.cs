@@ -51,9 +51,9 @@ namespace Pelbefen.Web.Console.Controllers
                 FileUpload = new SelectAttachmentsVM("Others/SelectAttachmentsView", "Issues", User.GetDralaDexId().Value)
                     .ApplyLimits(await apiContext.Configuration.GetAttachmentsConfiguration()),
                 IssueId = this.elementId,
-                IssueTypeId = GetGuidValueFromDictionary(properties, "IssueTypeId"),
-                IssueCategoryId = GetGuidValueFromDictionary(properties, "IssueCategoryId"),
-                IssueStatusId = GetGuidValueFromDictionary(properties, "IssueStatusId"),
+                IssueTypeId = GetGuidFromDictionary(properties, "IssueTypeId"),
+                IssueCategoryId = GetGuidFromDictionary(properties, "IssueCategoryId"),
+                IssueStatusId = GetGuidFromDictionary(properties, "IssueStatusId"),
                 ClosedDate = properties["ClosedDate"] as DateTime?,
                 ConfirmationDate = properties["ConfirmationDate"] as DateTime?,
             };
@@ -66,7 +66,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             IssueApprovalListVM issueApprovalListVM = new();
 
-            var apprResp = await apiContext.WorkflowClient.AllApprovals(this.elementId);
+            var apprResp = await apiContext.WorkflowClient.AllApprovals(this.elementId, null);
 
             // Pending approvals (no result) come first, then approved, then rejected. Decided ones
             // sort by decision date, pending ones by approver name. OrderBy is stable, so the

@@ -273,17 +273,4 @@ public partial class IssuesController : FileUploadController
         return Json(new { succes = true });
     }
     
-    /// <summary>
-    /// Confirms the workflow stage action; on failure the response is handed to the shared handler
-    /// instead of a plain JSON error.
-    /// </summary>
-    public async Task<IActionResult> ConfirmIssueWorkflowStageActionType(ConfirmIssueCommand command)
-    {
-        var response = await apiContext.Issues.ConfirmIssueWorkflowStageActionType(command);
-        if(response.IsSuccess){
-            await Notify(_localizer["Action confirmed"]);
-            return JsonSucced();
-        }
-        return await HandleResponse(response);
-    }
 }

@@ -146,9 +146,9 @@ namespace Pelbefen.Web.Console.Controllers
 
             var issueAssets = vm.Attributes.FirstOrDefault(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueIssue);
 
-            // issueIds is passed through as given, without splitting.
+            // issueIds is split on ";" like assetIds.
             if (issueAssets != null)
-                issueAssets.IdValueList = issueIds;
+                issueAssets.IdValueList = issueIds.Split(";", StringSplitOptions.RemoveEmptyEntries).Select(s => Guid.Parse(s.Trim())).ToList();
 
             // The pre-filled values (type, category, phone, email, cost center, linked issues) are
             // mapped here, before the visibility call, so that call evaluates them. Values set
@@ -168,10 +168,9 @@ namespace Pelbefen.Web.Console.Controllers
 
             // Filter the attributes if there is mentioned in Form Attribute visibility.
             vm.Attributes.RemoveAll(attribute =>
-                attributesVisiblity.Content.Attributes != null &&
-                attributesVisiblity.Content.Attributes.Any(visible =>
-                    !visible.HasValue &&
-                    visible.Label.IsEqualOrdinalInvariant(attribute.Attribute.Description)
+                attributesVisiblity.Content.VisibleFormAttributes != null &&
+                !attributesVisiblity.Content.VisibleFormAttributes.Any(visible =>
+                    visible.Attribute?.Id == attribute.Attribute.Id
                 )
             );
 

@@ -70,7 +70,7 @@ namespace Pelbefen.Web.Console.Controllers
                 if (!await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, id, AccessLevel.Write))
                 {
                     await Notify(sharedStringLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
-                    return InsufficientAccessResult();
+                    return Forbid();
                 }
             }
             var issueDto = await apiContext.Issues

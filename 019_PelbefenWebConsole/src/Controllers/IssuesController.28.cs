@@ -18,6 +18,11 @@ namespace Pelbefen.Web.Console.Controllers
     public partial class IssuesController : FileUploadController
     {
         /// <summary>
+        /// The issue whose widget GetWidget is building.
+        /// </summary>
+        private Guid elementId;
+
+        /// <summary>
         /// Gets the widget.
         /// </summary>
         /// <param name="elementId">The element identifier.</param>
@@ -47,6 +52,9 @@ namespace Pelbefen.Web.Console.Controllers
 
             // This stays null when no definition id is given. The builders then receive null
             // parameters, and the title becomes null.
+            // The widget data builders of IssuesController.19.cs read the issue from this field.
+            this.elementId = elementId;
+
             WidgetDefinitionDto widgetDefinition = null;
             if (widgetDefinitionId != null)
             {
@@ -56,21 +64,21 @@ namespace Pelbefen.Web.Console.Controllers
             // Panel types not listed here fall back to a plain IssueWidgetVM for the element.
             ITitled vm = panelType switch
             {
-                IssuePanelType.AttributeList => await GetIssueWidgetAttributeVM(),
-                IssuePanelType.CommentForm => await GetIssueWidgetCommentFormVM(widgetDefinition?.Parameters),
-                IssuePanelType.Description => await GetIssueWidgetDescriptionVM(),
-                IssuePanelType.DirectBlock => await GetIssueWidgetBlockVM(widgetDefinition?.Parameters),
-                IssuePanelType.DirectPersonBlock => await GetIssueWidgetPersonBlockVM(widgetDefinition?.Parameters),
-                IssuePanelType.Details => await GetIssueVM(),
-                IssuePanelType.WorkflowStageList => await GetIssueWorkflowStagesVM(widgetDefinition?.Parameters),
-                IssuePanelType.WorkflowApprovalList => await GetIssueApprovalListVM(),
-                IssuePanelType.IssueAccessPermissionList => await GetIssueAccessPermissionList(widgetDefinition?.Parameters),
-                IssuePanelType.History => await GetIssueHistoryWidgetVM(),
-                IssuePanelType.WorkflowActionList => await GetWorkflowStageActionsVM(),
-                IssuePanelType.AssetList => await GetIssueAssetsWidgetVM(elementId, widgetDefinition?.Parameters),
-                IssuePanelType.OpinionAssessmentOnChangeView => await GetOpinionAssessmentOnChangeViewVM(elementId, widgetDefinition?.Parameters, assessmentOnChangeViewDefinitionId, opinionOnChangeGridViewDefinitionId),
-                IssuePanelType.RelatedIssueList => await GetIssueRelatedIssueListRefVM(elementId, widgetDefinition?.Parameters),
-                IssuePanelType.IssueStatus => await GetIssueStatusVM(elementId),
+                IssuePanelType.AttributeList => await GetWidgetAttributes(elementId),
+                IssuePanelType.CommentForm => await GetIssueCommentFormData(widgetDefinition?.Parameters),
+                IssuePanelType.Description => await GetWidgetDescription(elementId),
+                IssuePanelType.DirectBlock => await GetWidgetBlock(widgetDefinition?.Parameters, elementId),
+                IssuePanelType.DirectPersonBlock => await GetWidgetPersonBlock(widgetDefinition?.Parameters, elementId),
+                IssuePanelType.Details => await GetIssueDetail(elementId, elementIsActive, htmlLocalizer),
+                IssuePanelType.WorkflowStageList => await OnIssueWorkflowStagesWidget(elementId, widgetDefinition?.Parameters),
+                IssuePanelType.WorkflowApprovalList => await GetIssueApprovalListData(),
+                IssuePanelType.IssueAccessPermissionList => await OnIssueAccessPermisionListWidgetData(elementId, widgetDefinition?.Parameters),
+                IssuePanelType.History => await GetIssueHistoryWidgetData(),
+                IssuePanelType.WorkflowActionList => await OnIssueWorkflowStageActionsWidget(elementId),
+                IssuePanelType.AssetList => await GetIssueAssetsWidget(elementId, widgetDefinition?.Parameters),
+                IssuePanelType.OpinionAssessmentOnChangeView => await GetOpinionAssessmentOnChangeWidgetData(elementId, widgetDefinition?.Parameters, assessmentOnChangeViewDefinitionId, opinionOnChangeGridViewDefinitionId),
+                IssuePanelType.RelatedIssueList => await GetIssueRelatedIssuesWidget(elementId, widgetDefinition?.Parameters),
+                IssuePanelType.IssueStatus => await GetIssueStatusStatisticViewWidgetData(elementId),
                 _ => new IssueWidgetVM(elementId)
             };
 

@@ -166,7 +166,7 @@ namespace Pelbefen.Web.Console.Controllers
                     ChartField = chartField
                 };
 
-                ApiResponse<List<IssueQuestionnaireValueReportDto>> response = await apiContext.Issues.GetReportDataForQuery<IssueQuestionnaireValueReportDto, var>(query, this.Request, "GetIssueQuestionnaireValueReportData");
+                ApiResponse<List<IssueQuestionnaireValueReportDto>> response = await apiContext.Issues.GetReportDataForQuery<IssueQuestionnaireValueReportDto, GetIssueQuestionnaireValueReportDataListQuery>(query, this.Request, "GetIssueQuestionnaireValueReportData");
                 foreach (IssueQuestionnaireValueReportDto vm in response.Content)
                 {
                     vm.AggregateField = await translationService.Translate(vm.AggregateField);

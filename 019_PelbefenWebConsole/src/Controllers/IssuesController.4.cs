@@ -251,7 +251,7 @@ namespace Pelbefen.Web.Console.Controllers
             // calls.
             foreach (var doc in result)
             {
-                doc.FileAttachments = mapper.Map<List<Models.Others.FileResourceVM>>(await this.resourceApiClient.FileResources.GetAllAsync(doc.Id));
+                doc.FileAttachments = mapper.Map<List<Models.Others.FileResourceVM>>(await this.apiContext.FileResources.GetAllAsync(doc.Id));
                 // The URL-encoded name lets views build download links from file names that
                 // contain spaces or reserved characters. The raw Name stays as-is for display.
                 doc.FileAttachments.ForEach(x => x.EncodedName = System.Web.HttpUtility.UrlEncode(x.Name));

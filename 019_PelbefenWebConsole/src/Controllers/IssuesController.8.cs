@@ -116,7 +116,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Only the first cost center related to the parent issue is passed to the selection
             // view. The value is null when the issue has none.
-            var costCenters = await apiContext.CostCenters.GetAllRelatedToIssue(parentIssueId);
+            var costCenters = await apiContext.CostCenters.GetAllRelatedToIssue(parentIssueId, null);
             var costCenterId = costCenters.FirstOrDefault()?.Id;
             var grid = new IssueSelectGridVM();
             // The grid is initialized on every request, including the POST, because a failed POST

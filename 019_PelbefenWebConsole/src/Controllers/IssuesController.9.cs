@@ -49,7 +49,7 @@ namespace Pelbefen.Web.Console.Controllers
             // the whole batch and nothing is assigned.
             if (relations.Any(x => !x.DocumentId.HasValue))
             {
-                ModelState.AddModelError(nameof(SelectIssueChildDocumentVM.DocumentId), _localizer["Document is required!"]);
+                ModelState.AddModelError(nameof(SelectIssueChildDocumentVM.DocumentIds), _localizer["Document is required!"]);
                 return await JsonNotSucceedPartial("AssignDocument", new SelectIssueChildDocumentVM());
             }
 
@@ -364,7 +364,7 @@ namespace Pelbefen.Web.Console.Controllers
                 HasQuestionnaire = issueHasQuestionnaire
             };
 
-            var workflowForms = await apiContext.WorkflowClient.AllForms(id, User.GetPersonId(), asIssueTypeOwner: true);
+            var workflowForms = await apiContext.WorkflowClient.AllForms(id, User.GetPersonId(), notFilledOrCanceled: true);
             // Only the first form returned is used. With no forms, WorkflowFormId stays null.
             model.WorkflowFormId = workflowForms.FirstOrDefault()?.Id;
 

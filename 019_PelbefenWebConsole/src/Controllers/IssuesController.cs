@@ -142,7 +142,7 @@ namespace Pelbefen.Web.Console.Controllers
             IssueGridVM grid = new IssueGridVM();
             await grid.Initialize(apiContext, translationService,null,"",null);
 
-            var result = await ExportData(grid, columnSettings, title, getDataFromPage, progressReport, Request, groupResults: true);
+            var result = await ExportData(grid, columnSettings, title, getDataFromPage, progressReport, Request, withMetaData: true);
             return result;
         }
         #endregion

@@ -78,7 +78,7 @@ namespace Pelbefen.Web.Console.Controllers
             // flag false, only the bare inventory fields are requested.
             LicenseInventoryClient client = apiContext.LicenseInventoryClient;
             if (withLicenseType) client.AddWith(nameof(LicenseInventoryDto.LicenseType));
-            if (withSoftware) client.AddWith(nameof(LicenseInventoryDto.Software));
+            if (withSoftware) client.AddWith(nameof(LicenseInventoryDto.SoftwareProduct));
             if (withOrganization) client.AddWith(nameof(LicenseInventoryDto.Organization));
             if (withOrganizationalStructure) client.AddWith(nameof(LicenseInventoryDto.OrganizationalStructure));
             if (withLocationStructure) client.AddWith(nameof(LicenseInventoryDto.LocationStructure));

@@ -29,7 +29,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 		public async Task<ActionResult> GetEditableLicenseKeyReadonlyView(Guid licenseKeyId)
 		{
-			var licenseKeyDto = await LicenseInventoryKeyClient.GetAsync(licenseKeyId);
+			var licenseKeyDto = await apiContext.LicenseInventoryKeyClient.GetAsync(licenseKeyId);
 			var model = new LicenseInventoryKeyVM(licenseKeyDto);
 			model.Readonly = true;
 			return PartialView(@"~/Views/Partial/LicenseInventories/EditableLicenseKeyView.cshtml", model);

@@ -1,5 +1,6 @@
 using AutoMapper;
 using Kendo.Mvc.UI;
+using Kendo.Mvc.Extensions;
 using Microsoft.AspNetCore.Mvc;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.DTO.CMDB.Licenses.License;
@@ -18,7 +19,7 @@ namespace Pelbefen.Web.Console.Controllers
 		{
 			// Fetches every license and pages, sorts and filters in memory through
 			// ToDataSourceResult, so cost grows with the total license count.
-			var ret = await LicenseClient.GetAllAsync();
+			var ret = await apiContext.LicenseClient.GetAllAsync();
 			var data = ret.Select(x => {
 				return mapper.Map<LicenseVM>(x);
 			}).ToList();
@@ -44,9 +45,9 @@ namespace Pelbefen.Web.Console.Controllers
 			}
 			// Builds one equality filter per id so the API returns only the licenses the Kendo
 			// widget needs to show as already selected.
-			List<FilterHorizon> filters = KendoFilterFactory.EqualToAnyOfValues("Id", values);
+			var filters = KendoFilterFactory.EqualToAnyOfValues("Id", values);
 			
-			var ret = await LicenseClient.GetAllAsync(Request, new Dictionary<string, string>()
+			var ret = await apiContext.LicenseClient.GetAllAsync(Request, new Dictionary<string, string>()
 			{
 				{
 					"filter",
@@ -80,7 +81,7 @@ namespace Pelbefen.Web.Console.Controllers
                     LicenseTypeId = model.LicenseTypeId,
                     SoftwareProductId = model.SoftwareProductId,
                 };
-				var apiResult = await LicenseClient.CreateAsync(command);
+				var apiResult = await apiContext.LicenseClient.CreateAsync(command);
                 // Only 201 Created counts as success; any other status, including other 2xx codes,
                 // has its API errors copied into ModelState and the form re-rendered.
                 if (apiResult.StatusCode != HttpStatusCode.Created)
@@ -105,7 +106,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 		public async Task<ActionResult> Edit(Guid id)
 		{
-			var dto = await LicenseClient.GetAsync(id);
+			var dto = await apiContext.LicenseClient.GetAsync(id);
 			var model = mapper.Map<LicenseVM>(dto);
 			return PartialView(model);
 		}
@@ -125,7 +126,7 @@ namespace Pelbefen.Web.Console.Controllers
                     SoftwareProductId = model.SoftwareProductId,
                 };
 
-				var apiResult = await LicenseClient.UpdateAsync(command, model.Id);
+				var apiResult = await apiContext.LicenseClient.UpdateAsync(command, model.Id);
 				// Update succeeds only on 200 OK, unlike Create, which expects 201.
 				if (apiResult.StatusCode != HttpStatusCode.OK)
 				{
@@ -144,7 +145,7 @@ namespace Pelbefen.Web.Console.Controllers
 
 		public async Task<IActionResult> Remove(Guid id)
 		{
-			var response = await LicenseClient.RemoveAsync(id);
+			var response = await apiContext.LicenseClient.RemoveAsync(id);
 			// Any status but 204 NoContent, including 200, is reported to the grid as a plain 400
 			// without the API's error details.
 			if (response.StatusCode != HttpStatusCode.NoContent)

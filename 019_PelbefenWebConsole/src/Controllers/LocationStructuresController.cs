@@ -36,7 +36,7 @@ public class LocationStructuresController(ApiContext apiContext, IHtmlLocalizer<
     public async Task<JsonResult> All([DataSourceRequest] DataSourceRequest request, Guid? organizationId,
         bool? includeHasConfigurationOverrides = false)
     {
-        var service = ApiContext
+        var service = apiContext
             .LocationStructures
             .WithOrganization()
             .WithOrganizationType()

@@ -49,7 +49,7 @@ public class MailboxConfigurationsController : BaseHorizonController
                     new GridDataColumn(nameof(UsernamePasswordClassicMailboxConfigurationVM.SenderName)),
                     new GridDataColumn(nameof(UsernamePasswordClassicMailboxConfigurationVM.OutgoingMailServerPort)).Hide(),
                     new GridDataColumn(nameof(UsernamePasswordClassicMailboxConfigurationVM.IncomingMailServerPort)).Hide(),
-                    new GridDataColumn(nameof(UsernamePasswordClassicMailboxConfigurationVM.IncomingMailServerUseSSL)).Hide(),
+                    new GridDataColumn(nameof(UsernamePasswordClassicMailboxConfigurationVM.IncomingMailServerSecurity)).Hide(),
                     new GridDataColumn(nameof(UsernamePasswordClassicMailboxConfigurationVM.IncomingMailServerProtocol)).Hide(),
                     new GridCrudColumn(GridCrudAction.Update | GridCrudAction.Delete).AddAction(new GridAction("Test", "test","fal fa-paper-plane")),
                 },

@@ -121,7 +121,7 @@ namespace Pelbefen.Web.Console.Controllers
                 command.Description = model.Description;
                 // The numeric profile type maps straight onto MobileDeviceProfileType; the codes 0
                 // to 6 must stay in step with the switches in Create and Edit and with the enum.
-                command.ProfileType = (Shared.AgentsInventory.MobileDeviceProfileType)model.ProfileType;
+                command.ProfileType = (int)(Shared.AgentsInventory.MobileDeviceProfileType)model.ProfileType;
 
                 if (model.ProfileType == 0)
                 {

@@ -673,7 +673,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<ActionResult> DownloadFile(Guid id, string name, bool inline = true)
         {
-            var result = await this.apiContext1.FileResources.GetAsync(id);
+            var result = await this.apiContext.FileResources.GetAsync(id);
             return await DownloadFile(result, name);
         }
 

@@ -30,7 +30,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         public async Task<IActionResult> GetAllBitAttributes()
         {
-            return await base.GetAll((int?)DataTypes.Bit);
+            return await base.GetAll((int?)AttributeDataType.Bit);
         }
 
         #region Do not open CRUD-operations for the end users

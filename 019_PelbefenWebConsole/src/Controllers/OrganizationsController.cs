@@ -140,7 +140,7 @@ namespace Pelbefen.Web.Console.Controllers
             var organizations = includeDisabled
                 ? await query
                     .WithOrganizationType()
-                    .GetAllForGrid(Request)
+                    .GetAllForGrid(Request, Request.GetDataSourceRequestAsQueryParams())
                 : await query
                     .WithOrganizationType()
                     .GetAllAsync(Request);
@@ -458,7 +458,7 @@ namespace Pelbefen.Web.Console.Controllers
                 OrganizationalStructureGrid = new OrganizationalStructureGridVM(organization, User)
                 {
                     Maximize = true,
-                    DataSource = new AjaxGridDataSource(nameof(OrganizationalStructuresController.GetNodeForTree), ControllerExtensions.GetName<OrganizationalStructuresController>(), new { organizationId = organization.Id })
+                    DataSource = new AjaxGridDataSource(nameof(OrganizationalStructuresController.GetNodeForTree), nameof(OrganizationalStructuresController).Replace("Controller", string.Empty), new { organizationId = organization.Id })
                 },
                 LocationStructureGrid = new LocationStructureGridVM(organization, User, new SelectList(locationStructureTypes, "Id", "Name"))
                 {
@@ -498,7 +498,7 @@ namespace Pelbefen.Web.Console.Controllers
                 OrganizationalStructureGrid = new OrganizationalStructureGridVM(organization, User)
                 {
                     DataSource = new AjaxGridDataSource(nameof(OrganizationalStructuresController.GetNodeForTree),
-                        ControllerExtensions.GetName<OrganizationalStructuresController>(),
+                        nameof(OrganizationalStructuresController).Replace("Controller", string.Empty),
                         new { organizationId = organization.Id })
                 },
                 LocationStructureGrid = new LocationStructureGridVM(organization, User, new SelectList(locationStructureTypes, "Id", "Name")),

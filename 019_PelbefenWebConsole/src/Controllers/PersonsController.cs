@@ -207,7 +207,7 @@ namespace Pelbefen.Web.Console.Controllers
             if (organizationId.HasValue)
                 client.ForOrganization(organizationId.Value);
 
-            var reqQueryParams = HttpContext.Request.GetDataSourceRequestAsQueryParams();
+            var reqQueryParams = Pelbefen.Web.ApiClient.Extensions.HttpRequestExtensions.GetDataSourceRequestAsQueryParams(HttpContext.Request);
             if (reporterOrganizationId.HasValue)
                 this.apiContext.Persons.ForReporterOrganization(reporterOrganizationId.Value);
 
@@ -280,7 +280,7 @@ namespace Pelbefen.Web.Console.Controllers
         [MarkedAsNotSecured("All data exposed, access levels not applied", SecurityRisk.Medium)]
         public async Task<JsonResult> AllWithAbsences([DataSourceRequest] DataSourceRequest request, Guid? excludePersonId, DateTime absenceStart, DateTime? absenceEnd)
         {
-            var personDtos = await this.apiContext.Persons.GetAllWithAbsencesForList(Request, excludePersonId: excludePersonId, absenceStart: absenceStart, absenceEnd: absenceEnd);
+            var personDtos = await this.apiContext.Persons.GetAllWithAbsencesForList(Request, userGroupId: null, excludePersonId: excludePersonId, absenceStart: absenceStart, absenceEnd: absenceEnd, personPermissionCode: null);
             var r = personDtos.ToDataSourceResult<PersonWithAbsenceInlineVM>();
             return Json(r);
         }
@@ -546,7 +546,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             var uniqueAttributes = await this.apiContext.CachedAttributeDefinitions.GetAllAsync(Shared.Common.MHModule.Structures, Pelbefen.Shared.Common.BusinessObjectType.Person);
             person.Values = new Dictionary<string, PersonAttributeValueVM>();
-            person.Values.AddRange(personDto.AttributeValues?.Select(x => new KeyValuePair<string, PersonAttributeValueVM>(uniqueAttributes.FirstOrDefault(a => a.Id == x.AttributeId)?.LabelTranslated, new PersonAttributeValueVM(x))));
+            foreach (var pair in personDto.AttributeValues?.Select(x => new KeyValuePair<string, PersonAttributeValueVM>(uniqueAttributes.FirstOrDefault(a => a.Id == x.AttributeId)?.LabelTranslated, new PersonAttributeValueVM(x))) ?? []) person.Values.Add(pair.Key, pair.Value);
 
             var contacts = this.mapper.Map<List<ContactVM>>(await this.apiContext.Contacts.GetAllForPersonAsync(id));
             var logins = this.mapper.Map<List<UserLoginWithConditionalGroupsVM>>(await this.apiContext.UserLogins.WithDefaultUserIdentity().WithRoles().GetAllForPersonAsync(id));
@@ -582,10 +582,10 @@ namespace Pelbefen.Web.Console.Controllers
                 }
             }
 
-            var assetGrid = new AssetGridVM(isAgent: User.IsAgent(), viewDefinitionKey: "GridPersonAsset", isIndexPage: false, relatedObjectId: id);
+            var assetGrid = new AssetGridVM(agent: User.IsAgent(), key: "GridPersonAsset", personId: id);
             var assetsHistoryGrid = new AssetFullHistoryGridVM(id);
             var attributes = await this.apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Inventory, Pelbefen.Shared.Common.BusinessObjectType.Asset);
-            await assetGrid.Initialize(this.apiContext, attributes, this.mapper.Map<List<CIRelationTypeVM>>(await this.apiContext.CIRelationTypes.GetAllAsync()), sharedLocalizer: this.sharedLocalizer, assetLocalizer: assetLocalizer, mapper: mapper, translationService: translationService);
+            await assetGrid.Initialize(this.apiContext, attributes, this.mapper.Map<List<CIRelationTypeVM>>(await this.apiContext.CIRelationTypes.GetAllAsync()), reportId: null, localizer: this.sharedLocalizer, assetLocalizer: assetLocalizer, mapper: mapper, translationService: translationService);
             await assetsHistoryGrid.Initialize(this.apiContext, attributes, this._sharedLocalizer);
             var accessPermissionsGrid = new AccessPermissionsGridVM(id) { Deffered = true };
             accessPermissionsGrid.CrudEditEnabled = this.User.HasPermission(PermissionCode.FullAccessToAccessesAndPermissions);

@@ -241,7 +241,7 @@ namespace Pelbefen.Web.Console.Controllers
 
                 // The id travels separately from the command, so the API receives both the target
                 // id and the new values.
-                var response = await apiContext.Products.UpdateAsync(productCommand,model.Id);
+                var response = await apiContext.Products.UpdateAsync(productCommand,model.Id.Value);
                 if (response.StatusCode == HttpStatusCode.UnprocessableEntity)
                 {
                     model.ApplyUniqueAttributeErrors(this.ModelState, _sharedLocalizer, response.Metadata.Messages.FirstOrDefault()?.Message ?? "");

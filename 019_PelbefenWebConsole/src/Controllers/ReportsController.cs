@@ -326,7 +326,7 @@ namespace Pelbefen.Web.Console.Controllers
                     if (model.BusinessObject == (int)BusinessObjectType.Issue || model.BusinessObject == null)
                     {
                         conf = new IssueChartConfigurationVM().FromJson(model.DataParameters);
-                        model.Filter = new IssueFilterVM(_issueLocalizer, _sharedlocalizer, false, false, keyPostfix: "FilterIssue");
+                        model.Filter = new IssueFilterVM(_issueLocalizer, _sharedlocalizer, false, false, key: "FilterIssue");
                         await ((IssueFilterVM)model.Filter).Initialize(apiContext, mapper);                        
                         model.Configuration = new IssueChartConfigurationVM(_issueLocalizer, _sharedlocalizer);
                         await ((IssueChartConfigurationVM)model.Configuration).Initialize(apiContext);
@@ -334,7 +334,7 @@ namespace Pelbefen.Web.Console.Controllers
                     else if (model.BusinessObject == (int)BusinessObjectType.WorkLog)
                     {
                         conf = new IssueWorkLogChartConfigurationVM().FromJson(model.DataParameters);
-                        model.Filter = new IssueWorkLogFilterVM(_issueLocalizer, _sharedlocalizer, keyPostfix: "FilterIssueWorkLogs");
+                        model.Filter = new IssueWorkLogFilterVM(_issueLocalizer, _sharedlocalizer, key: "FilterIssueWorkLogs");
                         await ((IssueWorkLogFilterVM)model.Filter).Initialize(apiContext, mapper);                        
                         model.Configuration = new IssueWorkLogChartConfigurationVM(_issueLocalizer, _sharedlocalizer);
                         ((IssueWorkLogChartConfigurationVM)model.Configuration).Initialize(apiContext);
@@ -344,14 +344,14 @@ namespace Pelbefen.Web.Console.Controllers
                     break;
                 case ChartReportModule.AssetManagement:
                     conf = new AssetManagementChartConfigurationVM().FromJson(model.DataParameters);
-                    model.Filter = new AssetManagementFilterVM(_assetLocalizer, _sharedlocalizer, keyPostfix: "FilterAssetManagement");
+                    model.Filter = new AssetManagementFilterVM(_assetLocalizer, _sharedlocalizer, key: "FilterAssetManagement");
                     await ((AssetManagementFilterVM)model.Filter).Initialize(apiContext, mapper);
                     model.Configuration = new AssetManagementChartConfigurationVM(_assetLocalizer, _sharedlocalizer);
                     await ((AssetManagementChartConfigurationVM)model.Configuration).Initialize(apiContext);
                     break;
                 case ChartReportModule.Document:
                     conf = new DocumentChartConfigurationVM().FromJson(model.DataParameters);
-                    model.Filter = new DocumentFilterVM(_documentLocalizer, _sharedlocalizer, includePermanent: false);
+                    model.Filter = new DocumentFilterVM(_documentLocalizer, _sharedlocalizer, includeCostCenters: false);
                     await ((DocumentFilterVM)model.Filter).Initialize(apiContext);
                     model.Configuration = new DocumentChartConfigurationVM(_documentLocalizer, _sharedlocalizer);
                     await ((DocumentChartConfigurationVM)model.Configuration).Initialize(apiContext);
@@ -582,7 +582,7 @@ namespace Pelbefen.Web.Console.Controllers
                     {
                         var costCenter = report.DataParameters.Contains("CostCenters");
                         var assigneePerson = report.DataParameters.Contains("AssigneePersons");
-                        report.Filter = new IssueFilterVM(_issueLocalizer, _sharedlocalizer, includeCostCenter: costCenter, includeAssigneePerson: assigneePerson, keyPostfix: "FilterIssue");
+                        report.Filter = new IssueFilterVM(_issueLocalizer, _sharedlocalizer, includeCostCenters: costCenter, includeAssigneePersons: assigneePerson, key: "FilterIssue");
                         await ((IssueFilterVM)report.Filter).Initialize(apiContext, mapper);
                         report.Configuration = (IssueChartConfigurationVM)new IssueChartConfigurationVM().FromJson(report.DataParameters);
  
@@ -591,7 +591,7 @@ namespace Pelbefen.Web.Console.Controllers
                         model.GridReport = g;
                     }
                     else if (report.BusinessObject == (int)BusinessObjectType.WorkLog) {
-                        report.Filter = new IssueWorkLogFilterVM(_issueLocalizer, _sharedlocalizer, keyPostfix: "FilterIssueWorkLogs");
+                        report.Filter = new IssueWorkLogFilterVM(_issueLocalizer, _sharedlocalizer, key: "FilterIssueWorkLogs");
                         await ((IssueWorkLogFilterVM)report.Filter).Initialize(apiContext, mapper);
                         report.Configuration = (IssueWorkLogChartConfigurationVM)new IssueWorkLogChartConfigurationVM().FromJson(report.DataParameters);
                         var iwl = new IssueWorkLogGridVM("ReportGridIssueWorkLogs" + report.Id.ToString().Replace("-", "_"));
@@ -601,7 +601,7 @@ namespace Pelbefen.Web.Console.Controllers
                     }
                     break;
                 case ChartReportModule.AssetManagement:
-                    report.Filter = new AssetManagementFilterVM(_issueLocalizer, _sharedlocalizer, keyPostfix: "FilterAssetManagement");
+                    report.Filter = new AssetManagementFilterVM(_issueLocalizer, _sharedlocalizer, key: "FilterAssetManagement");
                     await ((AssetManagementFilterVM)report.Filter).Initialize(apiContext, mapper);
                     report.Configuration = (AssetManagementChartConfigurationVM)new AssetManagementChartConfigurationVM().FromJson(report.DataParameters);
 
@@ -612,7 +612,7 @@ namespace Pelbefen.Web.Console.Controllers
                     model.GridReport = d;
                     break;
                 case ChartReportModule.Document:
-                    report.Filter = new DocumentFilterVM(_issueLocalizer, _sharedlocalizer, includePermanent: false);
+                    report.Filter = new DocumentFilterVM(_issueLocalizer, _sharedlocalizer, includeCostCenters: false);
                     await ((DocumentFilterVM)report.Filter).Initialize(apiContext);
                     report.Configuration = (DocumentChartConfigurationVM)new DocumentChartConfigurationVM().FromJson(report.DataParameters);
                     var grid = new DocumentsGridVM("ReportGridDocument" + report.Id.ToString().Replace("-", "_"));
@@ -729,7 +729,7 @@ namespace Pelbefen.Web.Console.Controllers
                     if (objectIds != null && objectIds.Any())
                     {
                         var queryFilter = Pelbefen.Web.Console.Helpers.KendoFilterFactory.Build<Guid>("HorizonFilter.ConfigurationItems", Kendo.Mvc.FilterOperator.Contains, objectIds, true);
-                        model.Filter.Expression = Serialize.ToJson(queryFilter);
+                        model.Filter.Expression = Pelbefen.Utilities.Kendos.KendoFilterFactory.Serialize.ToJson(queryFilter);
                         model.Configuration.Filters = model.Filter.Expression;
                     }
                     break;

@@ -150,12 +150,12 @@ public class ReservationsController : BaseHorizonController
                 var conflicts = await apiContext.Issues.GetReservationConflicts(Request, q);
                 // Drops the booking being edited, so it is never reported as clashing with itself.
                 var cc = conflicts.Content.Where(x => x.Id != model.IssueId).ToList();
-                return Json(new Ajaxo<List<ReservationDto>>(cc.ToList()));
+                return JsonSucced(cc.ToList());
             }
         }
 
 
 
-        return Json(new Ajaxo<List<ReservationDto>>(new List<ReservationDto>()));
+        return JsonSucced(new List<ReservationDto>());
     }
 }

@@ -256,7 +256,7 @@ namespace Pelbefen.Web.Console.Controllers
 				.Select(permissionId => new Pelbefen.Web.DTO.Core.Role.RolePermissionDto
 				{
 					PermissionId = permissionId,
-					PermissionType = Pelbefen.Web.DTO.Core.Role.RolePermissionTypeDto.Unspecified
+					PermissionType = Pelbefen.Web.DTO.Core.Role.RolePermissionTypeDto.Grant
 				})
 				.ToList()
 			};

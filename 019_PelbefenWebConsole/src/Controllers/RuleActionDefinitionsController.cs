@@ -172,7 +172,7 @@ namespace Pelbefen.Web.Console.Controllers
                 NotificationTemplateDto notificationTemplate = await apiContext.NotificationTemplate.GetAsync(notificationTemplateId.Value);
                 templateVM = mapper.Map<NotificationTemplateVM>(notificationTemplate);
             }
-            switch ((QueriedActionType)actionTypeId)
+            switch ((RuleActionTypeEnum)actionTypeId)
             {
                 case RuleActionTypeEnum.SendEmail:
                     {

@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Controllers
             // The cast picks the NewBaseReadClient overload of GetAllAsync; it throws
             // InvalidCastException if RuleActionTypes is another client type. The raw HTTP Request
             // is passed, not the bound DataSourceRequest.
-            var result = await ((NewBaseReadClient<RuleActionTypeDto, GetRuleActionTypeListQuery>)_context.RuleActionTypes).GetAllAsync(Request);
+            var result = await ((NewBaseReadClient<RuleActionTypeDto, GetRuleActionTypeListQuery>)apiContext.RuleActionTypes).GetAllAsync(Request);
             return Json(result.ToDataSourceResult<RuleActionTypeVM>());
         }
 

@@ -119,7 +119,7 @@ public class RuleDefinitionsController : BaseHorizonController
             };
         }
 
-        events = await this.apiContext.EventDefinitions.GetAll((int)module);
+        events = await this.apiContext.EventDefinitions.GetAll((int)module, businessObject);
 
         return await GridResult(new RuleDefinitionGridVM(module, businessObject, events), viewDefinitionId);
     }

@@ -200,7 +200,7 @@ public class TagsController : BaseHorizonController
         var response = await apiContext.Tag.RemoveAsync(id);
 
         // Only 204 NoContent counts as success; any other status warns the user and returns 400.
-        if (response.ResponseCode != HttpStatusCode.NoContent)
+        if (response.StatusCode != HttpStatusCode.NoContent)
         {
             // Assumes a non-NoContent reply carries at least one metadata message; an empty list
             // throws here.

@@ -89,7 +89,7 @@ public class TaskSchedulerDefinitionsController : FileUploadController
             var request = mapper.Map<CreateTaskSchedulerDefinitionCommand>(model.TaskSchedulerDefinition);
             // A customised recurrence takes its interval from the free-text description; an
             // unparseable description falls back to 60 minutes.
-            if (request.RecurenceOptions.RecurenceType == RecurenceType.Customized)
+            if (request.RecurenceOptions.RecurenceType == RecurenceType.Minutely)
             {
                 request.RecurenceOptions.Interval = RecurenceOptions.MinutesFromFormat(model.TaskSchedulerDefinition.RecurenceOptions.IntervalDescription) ?? 60;
             }
@@ -121,7 +121,7 @@ public class TaskSchedulerDefinitionsController : FileUploadController
 
         var model = new TaskSchedulerDefinitionFormVM { TaskSchedulerDefinition = responseItem };
 
-        if (responseItem.RecurenceOptions.RecurenceType == RecurenceType.Customized)
+        if (responseItem.RecurenceOptions.RecurenceType == RecurenceType.Minutely)
         {
             // For customised recurrences the stored minutes are turned back into the description
             // text the form edits, the reverse of MinutesFromFormat on save.
@@ -150,7 +150,7 @@ public class TaskSchedulerDefinitionsController : FileUploadController
             // Same rule as Create: recurring exactly when a recurrence type is set, and a
             // customised interval that fails to parse becomes 60 minutes.
             request.IsRecursive = model.TaskSchedulerDefinition.RecurenceOptions.RecurenceType.HasValue;
-            if (request.RecurenceOptions.RecurenceType == RecurenceType.Customized)
+            if (request.RecurenceOptions.RecurenceType == RecurenceType.Minutely)
             {
                 request.RecurenceOptions.Interval = RecurenceOptions.MinutesFromFormat(model.TaskSchedulerDefinition.RecurenceOptions.IntervalDescription) ?? 60;
             }
@@ -177,7 +177,7 @@ public class TaskSchedulerDefinitionsController : FileUploadController
 
         // Only 204 NoContent counts as a successful removal; anything else returns 400 without
         // notifying the user.
-        if (response.ResponseCode != System.Net.HttpStatusCode.NoContent)
+        if (response.StatusCode != System.Net.HttpStatusCode.NoContent)
         {
             return BadRequest();
         }

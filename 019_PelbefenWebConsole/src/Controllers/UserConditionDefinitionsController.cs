@@ -460,7 +460,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // so that the stored AttributeDefinitionId can be resolved to its data type and
                 // dictionary.
                 var formAttributeResult = await apiContext.FormAttributeClient.WithAttributes()
-                    .GetAllAsync(CommonModuleTypes.Organisations);
+                    .GetAllAsync(MHModule.Structures);
 
                 var allAttributeDefinitions = formAttributeResult;
 

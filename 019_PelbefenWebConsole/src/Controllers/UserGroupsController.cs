@@ -92,7 +92,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             if (values is null || !values.Any()) return Json(new List<object>());
 
-            var apiResp = await apiContext.UserGroupClient.GetAllForList(this.HttpContext.Request, values: values?.ToList());
+            var apiResp = await apiContext.UserGroupClient.GetAllForList(this.HttpContext.Request, type: null, personId: null, userGroupIds: values?.ToList());
             return Json(apiResp.Content.ConvertAll(x => new UserGroupListInLineVM(x)));
         }
 

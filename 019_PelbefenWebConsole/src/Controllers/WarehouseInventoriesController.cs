@@ -82,12 +82,12 @@ namespace Pelbefen.Web.Console.Controllers
             // The grid name and the location id scope the asset grid to this storage location;
             // isInitialized is set because Initialize is called right below.
             var grid = new AssetGridVM(true, "AssetsForWarehouseLocation", 
-                isInitialized: true, warehouseInventoryLocationId: warehouseInventoryLocationId);
+                warehouseInventoryLocationId: warehouseInventoryLocationId);
 
             // Attribute definitions come from the cached source for CMDB assets, and relation
             // types are mapped first because the grid needs them for its relation columns.
             await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset, false), relationTypes,
-                localizer: sharedLocalizer, assetLocalizer: assetLocalizer, mapper: mapper, translationService: translationService);
+                reportId: null, localizer: sharedLocalizer, assetLocalizer: assetLocalizer, mapper: mapper, translationService: translationService);
 
             // Only a default view saved by a user (non-null UserIdentityId) is picked, so shared
             // or system defaults for the asset grid are skipped here; the first match wins if
@@ -123,10 +123,10 @@ namespace Pelbefen.Web.Console.Controllers
             // Same setup as DetailsForLocation, but the grid is scoped by warehouse id and uses
             // its own grid name.
             var grid = new AssetGridVM(true, "AssetsForWarehouse",
-                isInitialized: true, warehouseId: warehouseId);
+                warehouseId: warehouseId);
 
             await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset, false), relationTypes,
-                localizer: sharedLocalizer, assetLocalizer: assetLocalizer, mapper: mapper, translationService: translationService);
+                reportId: null, localizer: sharedLocalizer, assetLocalizer: assetLocalizer, mapper: mapper, translationService: translationService);
 
             // The warehouse page reuses the default view saved for the general asset grid key, so
             // both pages open with the same saved layout.

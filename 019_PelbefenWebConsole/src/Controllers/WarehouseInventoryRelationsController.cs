@@ -72,7 +72,7 @@ namespace Pelbefen.Web.Console.Controllers
 		/// </summary>
 		public async Task<IActionResult> Select(Guid? viewDefinitionId, bool onlyNonAssetProducts = false)
 		{
-			var grid = new WarehouseInventoryRelationSelectGridVM("SelectionGrid", onlyNonAssetProducts: onlyNonAssetProducts);
+			var grid = new WarehouseInventoryRelationSelectGridVM("SelectionGrid", onlyNonAssetProducts: onlyNonAssetProducts, warehouseInventoryId: null);
 			// An unknown or null view definition falls back to an empty one, so the grid still
 			// renders with default columns.
 			grid.SelectedViewDefinition = await GetViewDefinition(viewDefinitionId) ?? new();

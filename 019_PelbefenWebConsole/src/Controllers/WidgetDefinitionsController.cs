@@ -66,7 +66,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Request is passed so the grid's paging, sorting and filter state reach the API. The
             // other arguments are the page's extra filters.
-            var pagedResponse = await _apiContext.WidgetDefinitionClient.GetAllAsync(Request, module: module, systemTypeCode: systemTypeCode, dashboarId: dashboarId, widgetType: widgetType);
+            var pagedResponse = await _apiContext.WidgetDefinitionClient.GetAllAsync(Request, module: module, systemTypeCode: systemTypeCode, excludeDashboardId: dashboarId, widgetType: widgetType);
             var result = pagedResponse.ToDataSourceResult(w =>
             {
                 var dto = mapper.Map<WidgetDefinitionVM>(w);
@@ -80,7 +80,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // Unlike All, no Request is passed. The list is fetched with only the explicit
             // filters.
-            var pagedResponse = await _apiContext.WidgetDefinitionClient.GetAllForListAsync(module: module, systemTypeCode: systemTypeCode, dashboarId: dashboarId, widgetType: widgetType);
+            var pagedResponse = await _apiContext.WidgetDefinitionClient.GetAllForListAsync(module: module, systemTypeCode: systemTypeCode, excludeDashboardId: dashboarId, widgetType: widgetType);
             var result = pagedResponse.ToDataSourceResult(w =>
             {
                 return new WidgetDefinitionListVM(w, this.controllerLocalizer);
@@ -105,7 +105,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // CreateForWidget throws ArgumentException for a type with no parameters model.
                 // That is reported as a type that cannot be edited instead of failing the whole
                 // request.
-                model.Parameters = WidgetDefinition.WidgetParametersVM.CreateForWidget(dto.Type);
+                model.Parameters = WidgetParametersVM.CreateForWidget(dto.Type);
             }
             catch (ArgumentException)
             {
@@ -115,7 +115,7 @@ namespace Pelbefen.Web.Console.Controllers
             // The generic parameters are filled first only so that PanelType can be read. For
             // issue detail panels they are then replaced by a panel-specific model built again
             // from the raw dto.Parameters. An unlisted panel type keeps the generic model.
-            model.Parameters.AssignParametrs(dto.Parameters);
+            WidgetParametersVM.AssignParametrs(model.Parameters, dto.Parameters);
             if(model.Parameters is WidgetClientShortcutsParametersVM shp)
             {
                 // The upload control resolves the stored resource id. Its ImageId is then copied
@@ -232,7 +232,7 @@ namespace Pelbefen.Web.Console.Controllers
             // The first available type is preselected, so the form opens with a matching
             // parameters section. First() throws if no widget types are available.
             model.Type = model.AvalaibleWidgetTypes.First().Value;
-            model.Parameters = WidgetDefinition.WidgetParametersVM.CreateForWidget(model.Type);
+            model.Parameters = WidgetParametersVM.CreateForWidget(model.Type);
             return PartialView("Create", model);
         }
 
@@ -312,7 +312,7 @@ namespace Pelbefen.Web.Console.Controllers
             ViewData.TemplateInfo.HtmlFieldPrefix = $"Parameters";
             try
             {
-                var parameters = WidgetDefinition.WidgetParametersVM.CreateForWidget(widgetType);
+                var parameters = WidgetParametersVM.CreateForWidget(widgetType);
                 if (parameters is WidgetClientShortcutsParametersVM shp)
                 {
                     shp.BackgroundImage = new ImageUploadVM(shp.BackgroundImageResourceId, "IssueCategories", User.GetDralaDexId().Value, ImageContainerSize.Small);

@@ -53,7 +53,7 @@ public class WindowsAgentsController : BaseHorizonController
             return Forbid();
         }
 
-        var model = new AgentGridVM("AgentGrid") { ExtraFilter = true };
+        var model = new AgentGridVM("AgentGrid", configurationAssigmentMode: false) { ExtraFilter = true };
         await model.Initialize(this.apiContext, this.sharedLocalizer, this.agentLocalizer, this.assetLocalizer, this.mapper);
         await model.InitializeAssetColumns(this.apiContext, this.sharedLocalizer);
         await this.InitializedGridReport(model, viewDefinitionId);
@@ -302,7 +302,7 @@ public class WindowsAgentsController : BaseHorizonController
         grid.AutoFill = true;
         grid.Editable = false;
         grid.PersistStateToUrl = false;
-        await grid.Initialize(this.apiContext, mapper: this.mapper);
+        await grid.Initialize(this.apiContext, this.sharedLocalizer, this.agentLocalizer, this.assetLocalizer, this.mapper);
         await grid.InitializeAssetColumns(this.apiContext, this.sharedLocalizer);
 
         var model = new SelectItemsFormVM

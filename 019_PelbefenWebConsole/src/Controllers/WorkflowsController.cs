@@ -1401,8 +1401,8 @@ namespace Pelbefen.Web.Console.Controllers
                 FromName = fromNode.NameTranslated,
                 ToId = toNode.Id,
                 ToName = toNode.NameTranslated,
-                RunOnSwitch = Models.HelpDesk.Workflow.WorkflowDiagramNodeVM.GetNodeType(fromNode) == WorkflowNodeType.Switch,
-                RunOnCheck = Models.HelpDesk.Workflow.WorkflowDiagramNodeVM.GetNodeType(fromNode) == WorkflowNodeType.Check
+                RunOnSwitch = Models.HelpDesk.Workflow.WorkflowDiagramNodeVM.GetNodeType(fromNode) == WorkflowNodeType.Condition,
+                RunOnCheck = Models.HelpDesk.Workflow.WorkflowDiagramNodeVM.GetNodeType(fromNode) == WorkflowNodeType.Approval
             };
 
             // Branching sources (Switch or Check) preselect the true branch, so a new connection

@@ -236,14 +236,14 @@ namespace Pelbefen.Web.Console.Helpers
             #region TaskSchedulerDefinition
 
             CreateMap<RecurenceOptionsVM, RecurenceOptionsDto>()
-                .ForMember(x => x.DaysOfMonth, y => y.MapFrom(x => x.DaysOfMonth))
-                .ForMember(x => x.DaysOfWeek, y => y.MapFrom(x => x.DaysOfWeek))
-                .ForMember(x => x.MonthIndex, y => y.MapFrom(x => x.MonthIndex));
+                .ForMember(x => x.DaysOfMonth, y => y.MapFrom(x => x.DaysOfMonth == null ? (DaysOfTheMonth)0 : x.DaysOfMonth.Aggregate((DaysOfTheMonth)0, (a, d) => a | d)))
+                .ForMember(x => x.DaysOfWeek, y => y.MapFrom(x => x.DaysOfWeek == null ? 0 : x.DaysOfWeek.Aggregate(0, (a, d) => a | (int)d)))
+                .ForMember(x => x.MonthIndex, y => y.MapFrom(x => x.MonthIndexes == null ? 0 : x.MonthIndexes.Select(m => (int)m).FirstOrDefault()));
 
             CreateMap<RecurenceOptionsDto, RecurenceOptionsVM>()
-                .ForMember(x => x.DaysOfMonth, y => y.MapFrom(x => x.DaysOfMonth))
-                .ForMember(x => x.DaysOfWeek, y => y.MapFrom(x => x.DaysOfWeek))
-                .ForMember(x => x.MonthIndexes, y => y.MapFrom(x => x.MonthIndexes));
+                .ForMember(x => x.DaysOfMonth, y => y.MapFrom(x => Enum.GetValues<DaysOfTheMonth>().Where(d => x.DaysOfMonth.HasFlag(d)).ToList()))
+                .ForMember(x => x.DaysOfWeek, y => y.MapFrom(x => Enum.GetValues<Dates.Recurring.Day>().Where(d => (x.DaysOfWeek & (int)d) != 0).ToList()))
+                .ForMember(x => x.MonthIndexes, y => y.MapFrom(x => x.MonthIndex > 0 ? new List<Dates.Recurring.Month> { (Dates.Recurring.Month)x.MonthIndex } : new List<Dates.Recurring.Month>()));
 
             CreateMap<TaskSchedulerDefinitionDto, TaskSchedulerDefinitionVM>()
                 .ForMember(x => x.EventTime, y => y.MapFrom(x => DateTime.MinValue + x.EventTime));

@@ -424,4 +424,12 @@ public partial class AutoMapProfile
         // are not merged; each one yields its own DTO.
         memberConfig.MapFrom(obj => obj.UserConditionalGroupIds!.Select(x => new DictionaryValueUserConditionalGroupDto() { UserConditionalGroupId = x, DictionaryValueId = obj.Id }).ToList());
     }
+
+    /// <summary>
+    /// Reads the stored JSON synchronization result into its object; an empty text gives null.
+    /// </summary>
+    private void AutoMapSynchronizationResultProperty(IMemberConfigurationExpression<DirectoryServiceSynchronizationDto, DirectoryServiceSynchronizationVM, Pelbefen.Shared.DirectoryService.DirectoryServiceSynchronizationResult?> memberConfig)
+    {
+        memberConfig.MapFrom(obj => string.IsNullOrEmpty(obj.SynchronizationResult) ? null : Newtonsoft.Json.JsonConvert.DeserializeObject<Pelbefen.Shared.DirectoryService.DirectoryServiceSynchronizationResult>(obj.SynchronizationResult));
+    }
 }

@@ -104,7 +104,7 @@ namespace Pelbefen.Web.Console.Helpers
                             .ForMember(x => x.ManagerId, y => y.MapFrom(x => x.Manager.Id))
                             .ForMember(x => x.ManagerFullName, y => y.MapFrom(x => x.Manager.FullName))
                             .ForMember(x => x.ManagerGroupId, y => y.MapFrom(x => x.ManagerGroupId))
-                            .ForMember(x => x.ManagerGroupDisplayValue, y => y.MapFrom(z => z.ManagerGroup == null ? string.Empty : z.ManagerGroup.FullName));
+                            .ForMember(x => x.ManagerGroupDisplayValue, y => y.MapFrom(z => z.ManagerGroup == null ? string.Empty : z.ManagerGroup.DisplayValue));
             //->UPDATE
             CreateMap<Pelbefen.Web.Console.Models.Core.OrganizationPerson.OrganizationPersonVM, Pelbefen.Web.DTO.Core.OrganizationPerson.OrganizationPersonForManipulationDto>();
             //Dodao zbog Update i Create fora

@@ -288,13 +288,13 @@ public class WorkflowNodeDetailsBuilder
 
   private async Task<Dictionary<Guid, string>> FormsAsync() => forms ??= ((await apiContext.FormDefinition.GetAllForkflowFormsAsync(request)) ?? new()).ToDictionary(x => x.Id, x => x.Name);
 
-  private async Task<Dictionary<Guid, string>> RuleActionsAsync() => ruleActions ??= ((await apiContext.RuleActionDefinitions.GetAllForModule(default(MHModule))) ?? new()).ToDictionary(x => x.Id, x => x.Name);
+  private async Task<Dictionary<Guid, string>> RuleActionsAsync() => ruleActions ??= ((await apiContext.RuleActionDefinitions.GetAllForModule(default(MHModule), null)) ?? new()).ToDictionary(x => x.Id, x => x.Name);
 
   /// <summary>
   /// Several types can share one ActionCode. Grouping keeps the first name, so ToDictionary does
   /// not fail on duplicate keys.
   /// </summary>
-  private async Task<Dictionary<int, string>> ActionTypesAsync() => actionTypes ??= ((await apiContext.RuleActionTypes.GetAllForModule(default(MHModule))) ?? new()).GroupBy(x => x.ActionCode)
+  private async Task<Dictionary<int, string>> ActionTypesAsync() => actionTypes ??= ((await apiContext.RuleActionTypes.GetAllForModule(default(MHModule), null)) ?? new()).GroupBy(x => x.ActionCode)
      .ToDictionary(x => x.Key, x => x.First().NameTranslated);
 
   private async Task<Dictionary<Guid, string>> RolesAsync() => roles ??= ((await apiContext.Roles.GetAllAsync()) ?? new()).ToDictionary(x => x.Id, x => x.Name);

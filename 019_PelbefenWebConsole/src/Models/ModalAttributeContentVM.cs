@@ -278,7 +278,7 @@ public class ModalAttributeContentVM : ModalContentVM
     foreach (FormAttributeValueVM attribute in Attributes)
     {
       Guid? systemAttributeCode = attribute.Attribute.SystemAttributeCode;
-      if (systemAttributeCode == SystemAttributeCode.DocumentPhoneNumber && !string.IsNullOrEmpty(attribute.StringValue) && !ValidationHelper.IsPhoneNumber(attribute.StringValue))
+      if (systemAttributeCode == SystemAttributeCode.DocumentPhoneNumber && !string.IsNullOrEmpty(attribute.StringValue) && !new System.ComponentModel.DataAnnotations.PhoneAttribute().IsValid(attribute.StringValue))
       {
         string key = $"Attributes[{Attributes.IndexOf(attribute)}].{attribute.GetValueFieldName()}";
         modelState.AddModelError(key, sharedLocalizer["The phone number is in the wrong format!"].Value);

@@ -1,4 +1,5 @@
 using HtmlAgilityPack;
+using NReco.PdfGenerator;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.DTO.CMDB.Protocol;
 using System;

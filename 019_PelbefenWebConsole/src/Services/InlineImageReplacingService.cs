@@ -122,7 +122,7 @@ public class InlineImageReplacingService
         // repository.
         if (files?.Items?.Any() != true) return new List<Guid>();
         // The repository configuration is fetched once and shared by every file in this call.
-        var uploadConfig = await apiContext.FileRepositoryClient.GetByType(Shared.FileRepositoryType.FileResource, dralaDexId);
+        var uploadConfig = await apiContext.FileRepositoryClient.GetByType(Shared.FileRepositoryType.DIR, dralaDexId);
         var Guids = new List<Guid>();
         foreach (var file in files.Items)
         {

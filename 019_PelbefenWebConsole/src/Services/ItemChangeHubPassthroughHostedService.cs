@@ -284,11 +284,7 @@ public class ItemChangeHubPassthroughHostedService : IHostedService
 
     private void ClearTranslations()
     {
-        // In a multi-tenant cache use RemoveForAllTenants
-        if (memoryCache is MultiTenantMemoryCache mtCache)
-            mtCache.RemoveForAllTenants("Translations");
-        else
-            memoryCache.Remove("Translations");
+        memoryCache.Remove("Translations");
     }
 }
 

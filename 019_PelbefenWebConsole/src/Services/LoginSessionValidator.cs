@@ -12,7 +12,7 @@ namespace Pelbefen.Web.Console.Services;
 /// request: a session the API refuses (401) is ended; its current permissions, roles and agent flag
 /// replace those kept in the cookie. While the API cannot be reached the session is kept.
 /// </summary>
-public class LoginSessionValidator
+public class LoginSessionValidator : ILoginSessionValidator
 {
     private readonly IHttpClientFactory httpClientFactory;
 

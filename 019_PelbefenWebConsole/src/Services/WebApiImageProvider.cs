@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Services
             var file = isGuid 
                 ? (tenantId ?? Guid.Empty) == Guid.Empty || (this.serviceProvider.GetService<IHttpContextAccessor>()?.HttpContext?.User?.Identity?.IsAuthenticated ?? false)
                     ? await fileClient.GetAsync(result)
-                    : await fileClient.GetAnonymous(result, tenantId!.Value)
+                    : await fileClient.GetAnonymous(result, tenantId!.Value, null)
                 : await fileClient.GetAsync(name);
     
             if (file is not null && file.IsImage())

@@ -18,6 +18,9 @@ public class ButtonTagHelper : TagHelper
 
     public string IconClass { get; set; }
 
+    /// <summary>The client-side function called on click (on-click), given the click event.</summary>
+    public string OnClick { get; set; }
+
     public override async Task ProcessAsync(TagHelperContext context, TagHelperOutput output)
     {
         TagHelperContent content = await output.GetChildContentAsync();
@@ -39,6 +42,8 @@ public class ButtonTagHelper : TagHelper
             classes = existing.Value + " " + classes;
         output.Attributes.SetAttribute("class", classes);
         output.Attributes.SetAttribute("data-role", "button");
+        if (!string.IsNullOrEmpty(OnClick))
+            output.Attributes.SetAttribute("onclick", OnClick + "(event)");
 
         output.Content.Clear();
         if (!string.IsNullOrEmpty(IconClass))

@@ -139,8 +139,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 name: "Name",
                 table: "AgentTaskPath",
                 type: "text",
-                nullable: false,
-                defaultValue: "",
+                nullable: true,
                 oldClrType: typeof(string),
                 oldType: "character varying(1024)",
                 oldMaxLength: 1024,
@@ -150,21 +149,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 name: "Description",
                 table: "AgentTaskPath",
                 type: "text",
-                nullable: false,
-                defaultValue: "",
+                nullable: true,
                 oldClrType: typeof(string),
                 oldType: "character varying(255)",
                 oldMaxLength: 255,
-                oldNullable: true);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "RetryForStatuses",
-                table: "HttpRequestActionQueue",
-                type: "text",
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "text",
                 oldNullable: true);
 
             migrationBuilder.AlterColumn<string>(
@@ -204,24 +192,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 oldType: "uuid",
                 oldNullable: true);
 
-            migrationBuilder.AlterColumn<Guid>(
-                name: "TaskSchedulerDefinitionId",
-                table: "AgentTaskDefinition",
-                type: "uuid",
-                nullable: true,
-                oldClrType: typeof(Guid),
-                oldType: "uuid");
-
-            migrationBuilder.AlterColumn<string>(
-                name: "CustomAttributeMapping",
-                table: "DataSourceSynchronizationConfig",
-                type: "text",
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "text",
-                oldNullable: true);
-
             migrationBuilder.AlterColumn<string>(
                 name: "VlanId",
                 table: "VInfrastructureElementNetwork",
@@ -232,68 +202,19 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 oldMaxLength: 255,
                 oldNullable: true);
 
-            migrationBuilder.AlterColumn<string>(
-                name: "NetworkInterfaceVendor",
-                table: "NetworkHost",
-                type: "text",
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "text",
-                oldNullable: true);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "Error",
-                table: "AgentTaskScheduled",
-                type: "text",
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "text",
-                oldNullable: true);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "RegistrationPasswordHash",
-                table: "Agent",
-                type: "character varying(255)",
-                maxLength: 255,
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "character varying(255)",
-                oldMaxLength: 255,
-                oldNullable: true);
+            migrationBuilder.AlterColumn<Guid>(
+                name: "TaskSchedulerDefinitionId",
+                table: "AgentTaskDefinition",
+                type: "uuid",
+                nullable: true,
+                oldClrType: typeof(Guid),
+                oldType: "uuid");
 
             migrationBuilder.AlterColumn<string>(
                 name: "AssetListDisplayValueMask",
                 table: "AssetCIType",
                 type: "text",
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "character varying(255)",
-                oldMaxLength: 255,
-                oldNullable: true);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "Regex",
-                table: "AttributeDefinition",
-                type: "character varying(4000)",
-                maxLength: 4000,
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "character varying(4000)",
-                oldMaxLength: 4000,
-                oldNullable: true);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "DisabledBy",
-                table: "ConfigurationItemRelation",
-                type: "character varying(255)",
-                maxLength: 255,
-                nullable: false,
-                defaultValue: "",
+                nullable: true,
                 oldClrType: typeof(string),
                 oldType: "character varying(255)",
                 oldMaxLength: 255,
@@ -304,68 +225,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 table: "CRUContract",
                 type: "character varying(255)",
                 maxLength: 255,
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "text",
-                oldNullable: true);
-
-            migrationBuilder.AlterColumn<Guid>(
-                name: "PublishedByUserId",
-                table: "CRUContract",
-                type: "uuid",
-                nullable: false,
-                defaultValue: new Guid("00000000-0000-0000-0000-000000000000"),
-                oldClrType: typeof(Guid),
-                oldType: "uuid",
-                oldNullable: true);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "AddressPropertyNumber",
-                table: "Organization",
-                type: "text",
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "text",
-                oldNullable: true);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "AddressApartmentNumber",
-                table: "Organization",
-                type: "text",
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "text",
-                oldNullable: true);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "AddressCommune",
-                table: "Organization",
-                type: "text",
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "text",
-                oldNullable: true);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "AddressProvince",
-                table: "Organization",
-                type: "text",
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "text",
-                oldNullable: true);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "AddressCounty",
-                table: "Organization",
-                type: "text",
-                nullable: false,
-                defaultValue: "",
+                nullable: true,
                 oldClrType: typeof(string),
                 oldType: "text",
                 oldNullable: true);
@@ -400,22 +260,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 name: "Code",
                 table: "OrganizationContractBillingRateUnitMultiplier",
                 type: "text",
-                nullable: false,
-                defaultValue: "");
-
-            migrationBuilder.AddColumn<string>(
-                name: "Name",
-                table: "AgentTaskDefinition",
-                type: "text",
-                nullable: false,
-                defaultValue: "");
+                nullable: true);
 
             migrationBuilder.AddColumn<string>(
                 name: "DeviceDisplayName",
                 table: "VDataStoreDeviceBacking",
                 type: "text",
-                nullable: false,
-                defaultValue: "");
+                nullable: true);
 
             migrationBuilder.AddColumn<int>(
                 name: "CapacityInMegabytes",
@@ -428,14 +279,19 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 name: "Uuid",
                 table: "VDataStoreDeviceBacking",
                 type: "text",
-                nullable: false,
-                defaultValue: "");
+                nullable: true);
+
+            migrationBuilder.AddColumn<string>(
+                name: "Name",
+                table: "AgentTaskDefinition",
+                type: "text",
+                nullable: true);
 
             migrationBuilder.AddColumn<IPAddress>(
                 name: "IPv4Address",
                 table: "NetworkHostInterface",
                 type: "inet",
-                nullable: false);
+                nullable: true);
 
             migrationBuilder.AddColumn<IPAddress>(
                 name: "IPv6AddressInternet",
@@ -454,8 +310,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 table: "NetworkHostInterface",
                 type: "character varying(17)",
                 maxLength: 17,
-                nullable: false,
-                defaultValue: "");
+                nullable: true);
 
             migrationBuilder.AddColumn<Guid>(
                 name: "NetworkDefinitionEFId",
@@ -521,15 +376,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 name: "Name",
                 table: "AgentTaskPathNode",
                 type: "text",
-                nullable: false,
-                defaultValue: "");
+                nullable: true);
 
             migrationBuilder.AddColumn<string>(
                 name: "Condition",
                 table: "AgentTaskPathNodeConnection",
                 type: "text",
-                nullable: false,
-                defaultValue: "");
+                nullable: true);
 
             migrationBuilder.CreateIndex(
                 name: "IX_NetworkHostInterface_NetworkDefinitionEFId",
@@ -600,10 +453,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 table: "OrganizationContractBillingRateUnitMultiplier");
 
             migrationBuilder.DropColumn(
-                name: "Name",
-                table: "AgentTaskDefinition");
-
-            migrationBuilder.DropColumn(
                 name: "DeviceDisplayName",
                 table: "VDataStoreDeviceBacking");
 
@@ -614,6 +463,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
             migrationBuilder.DropColumn(
                 name: "Uuid",
                 table: "VDataStoreDeviceBacking");
+
+            migrationBuilder.DropColumn(
+                name: "Name",
+                table: "AgentTaskDefinition");
 
             migrationBuilder.DropColumn(
                 name: "IPv4Address",
@@ -682,7 +535,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 maxLength: 1024,
                 nullable: true,
                 oldClrType: typeof(string),
-                oldType: "text");
+                oldType: "text",
+                oldNullable: true);
 
             migrationBuilder.AlterColumn<string>(
                 name: "Description",
@@ -691,15 +545,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 maxLength: 255,
                 nullable: true,
                 oldClrType: typeof(string),
-                oldType: "text");
-
-            migrationBuilder.AlterColumn<string>(
-                name: "RetryForStatuses",
-                table: "HttpRequestActionQueue",
-                type: "text",
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "text");
+                oldType: "text",
+                oldNullable: true);
 
             migrationBuilder.AlterColumn<string>(
                 name: "Key",
@@ -740,6 +587,16 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 oldClrType: typeof(Guid),
                 oldType: "uuid");
 
+            migrationBuilder.AlterColumn<string>(
+                name: "VlanId",
+                table: "VInfrastructureElementNetwork",
+                type: "character varying(255)",
+                maxLength: 255,
+                nullable: true,
+                oldClrType: typeof(string),
+                oldType: "text",
+                oldNullable: true);
+
             migrationBuilder.AlterColumn<Guid>(
                 name: "TaskSchedulerDefinitionId",
                 table: "AgentTaskDefinition",
@@ -751,16 +608,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 oldNullable: true);
 
             migrationBuilder.AlterColumn<string>(
-                name: "CustomAttributeMapping",
-                table: "DataSourceSynchronizationConfig",
-                type: "text",
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "text");
-
-            migrationBuilder.AlterColumn<string>(
-                name: "VlanId",
-                table: "VInfrastructureElementNetwork",
+                name: "AssetListDisplayValueMask",
+                table: "AssetCIType",
                 type: "character varying(255)",
                 maxLength: 255,
                 nullable: true,
@@ -769,116 +618,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 oldNullable: true);
 
             migrationBuilder.AlterColumn<string>(
-                name: "NetworkInterfaceVendor",
-                table: "NetworkHost",
-                type: "text",
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "text");
-
-            migrationBuilder.AlterColumn<string>(
-                name: "Error",
-                table: "AgentTaskScheduled",
-                type: "text",
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "text");
-
-            migrationBuilder.AlterColumn<string>(
-                name: "RegistrationPasswordHash",
-                table: "Agent",
-                type: "character varying(255)",
-                maxLength: 255,
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "character varying(255)",
-                oldMaxLength: 255);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "AssetListDisplayValueMask",
-                table: "AssetCIType",
-                type: "character varying(255)",
-                maxLength: 255,
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "text");
-
-            migrationBuilder.AlterColumn<string>(
-                name: "Regex",
-                table: "AttributeDefinition",
-                type: "character varying(4000)",
-                maxLength: 4000,
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "character varying(4000)",
-                oldMaxLength: 4000);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "DisabledBy",
-                table: "ConfigurationItemRelation",
-                type: "character varying(255)",
-                maxLength: 255,
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "character varying(255)",
-                oldMaxLength: 255);
-
-            migrationBuilder.AlterColumn<string>(
                 name: "OxDepartment",
                 table: "CRUContract",
                 type: "text",
                 nullable: true,
                 oldClrType: typeof(string),
                 oldType: "character varying(255)",
-                oldMaxLength: 255);
-
-            migrationBuilder.AlterColumn<Guid>(
-                name: "PublishedByUserId",
-                table: "CRUContract",
-                type: "uuid",
-                nullable: true,
-                oldClrType: typeof(Guid),
-                oldType: "uuid");
-
-            migrationBuilder.AlterColumn<string>(
-                name: "AddressPropertyNumber",
-                table: "Organization",
-                type: "text",
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "text");
-
-            migrationBuilder.AlterColumn<string>(
-                name: "AddressApartmentNumber",
-                table: "Organization",
-                type: "text",
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "text");
-
-            migrationBuilder.AlterColumn<string>(
-                name: "AddressCommune",
-                table: "Organization",
-                type: "text",
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "text");
-
-            migrationBuilder.AlterColumn<string>(
-                name: "AddressProvince",
-                table: "Organization",
-                type: "text",
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "text");
-
-            migrationBuilder.AlterColumn<string>(
-                name: "AddressCounty",
-                table: "Organization",
-                type: "text",
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "text");
+                oldMaxLength: 255,
+                oldNullable: true);
 
             migrationBuilder.AlterColumn<string>(
                 name: "EmailThreadId",

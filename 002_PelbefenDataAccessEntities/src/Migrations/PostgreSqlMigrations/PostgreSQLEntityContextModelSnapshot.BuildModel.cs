@@ -50,15 +50,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("ShortcutIcon")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("ShortcutText")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Text")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -169,7 +166,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("AgentVersion")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -183,12 +179,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("ChassisSerialNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("ChassisType")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -196,12 +190,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("ConnectionGatewayIP")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("CpuModel")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -209,17 +201,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("DHCPServer")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("DNSServer1")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("DNSServer2")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -230,7 +219,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("DomainControllerName")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -238,12 +226,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("FCMToken")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
@@ -251,16 +237,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("HddSerialNumber")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("HddType")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("IMEINo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -268,7 +251,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("InstallationId")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("IsActive")
@@ -284,14 +266,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("LastIP")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("LastLoggedPersonId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("LastLoggedUserLogin")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -326,17 +306,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("LoggedUser")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("MacAddress")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("MemoryMaxSize")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -344,7 +321,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("MemorySlotsNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -355,51 +331,41 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Model")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("MotherBoardManufacturer")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("MotherBoardModel")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("MotherBoardSerialNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("MotherBoardVersion")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("NetworkName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("OperatingSystem")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("OperatingSystemBuildVersion")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("OperatingSystemVersion")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -407,7 +373,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("RegistrationPasswordHash")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -421,21 +386,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("SecureAndroidId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("SerialNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("ServiceTag")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("TeamViewerId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -443,7 +404,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Vendor")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -528,7 +488,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("TaskSchedulerDefinitionId")
@@ -590,14 +549,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -617,7 +574,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Condition")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -665,7 +621,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("Timeout")
@@ -742,7 +697,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("DomainName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -752,29 +706,24 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("ErrorOutput")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int?>("ExitCode")
                         .HasColumnType("integer");
 
                     b.Property<string>("InputData")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("LastError")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int?>("MaxRetries")
                         .HasColumnType("integer");
 
                     b.Property<string>("OutputData")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("QueuePayload")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("Retries")
@@ -784,14 +733,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("StandardOutput")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("Status")
                         .HasColumnType("integer");
 
                     b.Property<string>("UserAccount")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -824,7 +771,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Error")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime>("LastUpdatedDTO")
@@ -884,14 +830,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("SystemCode")
@@ -940,11 +884,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -954,14 +896,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -980,25 +920,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("BankLabel")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<decimal>("Capacity")
                         .HasColumnType("numeric(20,0)");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<long>("ConfiguredClockSpeed")
                         .HasColumnType("bigint");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DeviceLocator")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -1008,7 +944,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Manufacturer")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<long>("MaxVoltage")
@@ -1018,33 +953,27 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("Model")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("PartNumber")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("SerialNumber")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<long>("Speed")
                         .HasColumnType("bigint");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Tag")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -1063,15 +992,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("AssetTag")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -1087,11 +1013,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("Manufacturer")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<long>("NumberOfLogicalProcessors")
@@ -1101,11 +1025,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("SerialNumber")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -1127,25 +1049,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("Disabled")
                         .HasColumnType("boolean");
 
                     b.Property<string>("Domain")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("FullName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime>("InstallDate")
@@ -1158,7 +1076,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("PasswordChangeable")
@@ -1171,7 +1088,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("SID")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("SIDType")
@@ -1181,7 +1097,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool?>("_Disallowed")
@@ -1285,7 +1200,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Parameters")
@@ -1340,7 +1254,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Parameters")
@@ -1758,11 +1671,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -1772,22 +1683,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Manufacturer")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("SMBIOSBIOSVersion")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -1806,41 +1713,33 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DeviceID")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("FirmwareRevision")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime>("InstallDate")
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("InterfaceType")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Manufacturer")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Model")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<long>("Partitions")
@@ -1850,14 +1749,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("SerialNumber")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<decimal>("Size")
                         .HasColumnType("numeric(20,0)");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -1885,7 +1782,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<long>("ConfigManagerErrorCode")
@@ -1895,15 +1791,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("CreationClassName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DeviceID")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<byte>("DisplayTransferCharacteristic")
@@ -1919,14 +1812,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("ErrorDescription")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime>("InstallDate")
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("InstanceName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("IsLocked")
@@ -1936,7 +1827,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("ManufacturerName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("ManufacturerNameLength")
@@ -1949,19 +1839,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("smallint");
 
                     b.Property<string>("MonitorManufacturer")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("MonitorType")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("PNPDeviceID")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<long>("PixelsPerXLogicalInch")
@@ -1971,14 +1857,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("PowerManagementCapabilities")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("PowerManagementSupported")
                         .HasColumnType("boolean");
 
                     b.Property<string>("ProductCodeID")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("ScanWindowsId")
@@ -1991,26 +1875,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("SerialNumberID")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("StatusInfo")
                         .HasColumnType("integer");
 
                     b.Property<string>("SupportedDisplayFeatures")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("SystemCreationClassName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("SystemName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("UserFriendlyName")
@@ -2044,11 +1923,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -2058,26 +1935,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Manufacturer")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Product")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("SerialNumber")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -2096,11 +1968,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -2110,14 +1980,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -2136,18 +2004,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("AdapterCompatibility")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("AdapterDACType")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<long>("AdapterRAM")
                         .HasColumnType("bigint");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<long>("CurrentBitsPerPixel")
@@ -2166,36 +2031,30 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("DriverVersion")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime>("InstallDate")
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("VideoModeDescription")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("VideoProcessor")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -2266,11 +2125,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("WiFiBSSID")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("WiFiSSID")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -2290,7 +2147,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("City")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime>("CreatedDate")
@@ -2470,7 +2326,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("PackageName")
@@ -2499,7 +2354,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("ContentOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -2515,7 +2369,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("TitleOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("WidgetDefinitionId")
@@ -2647,14 +2500,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("AssetListDisplayValueMask")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("AwailableForAssetCI")
                         .HasColumnType("integer");
 
                     b.Property<string>("Code")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("CustomOrder")
@@ -2664,7 +2515,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("DescriptionOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -2674,14 +2524,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("FullPathNameOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("HierarchyDepthToLoad")
                         .HasColumnType("integer");
 
                     b.Property<string>("Icon")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("IconFileResourceId")
@@ -2697,14 +2545,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Mask")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("NameId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("NameOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("ParentId")
@@ -2804,21 +2650,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Color")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("CostCenter")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("CpuModel")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("CreatedBy")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("CreatedByUserId")
@@ -2828,21 +2670,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("DNSName")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("Department")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasMaxLength(2048)
                         .HasColumnType("character varying(2048)");
 
                     b.Property<string>("DirectoryServiceObjectId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -2850,12 +2688,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("DisplayValue")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
                     b.Property<string>("Distributor")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -2872,27 +2708,22 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("FinancialInventoryNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("IMEINo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("IMSINo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("IPv4Address")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -2900,7 +2731,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("InventoryNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -2929,7 +2759,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Location")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -2937,7 +2766,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("MacAddress")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -2948,12 +2776,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Model")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -2967,12 +2793,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("OperatingSystem")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("OperatingSystemVersion")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -2983,19 +2807,16 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("PartNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("PhoneNumber")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("ProductId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("ProgetDeviceId")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime?>("PurchaseDate")
@@ -3005,7 +2826,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("real");
 
                     b.Property<string>("PurchaseInvoiceNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -3022,7 +2842,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("RemovedBy")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("RemovedByUserId")
@@ -3038,7 +2857,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("SerialNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -3046,7 +2864,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("TeamViewerId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -3054,7 +2871,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("UpdatedBy")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("UpdatedByUserId")
@@ -3070,7 +2886,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Vendor")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -3296,7 +3111,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Color")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("Disabled")
@@ -3309,7 +3123,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("NameOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("SystemStateCode")
@@ -3334,7 +3147,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -3354,7 +3166,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("VendorId")
@@ -3394,11 +3205,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Currency")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DataFormat")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DataSource")
@@ -3414,7 +3223,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -3427,11 +3235,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("LabelOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Mask")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
@@ -3449,7 +3255,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Regex")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
@@ -3471,7 +3276,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("ToolTip")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
@@ -3481,7 +3285,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasDefaultValue(false);
 
                     b.Property<string>("UniqueExcludes")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("UserDefined")
@@ -3490,7 +3293,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasDefaultValue(false);
 
                     b.Property<string>("ValueDisplayTemplate")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
@@ -4144,11 +3946,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("EnteredLogin")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("IPAddress")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("IsSuccesfull")
@@ -4161,7 +3961,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("UserAgent")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("UserId")
@@ -4189,18 +3988,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("EntitySetName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("EntityTypeName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("State")
                         .HasColumnType("integer");
 
                     b.Property<string>("StateName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -4224,11 +4020,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("PropertyName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("RelationName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -4251,22 +4045,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("ModifiedColumn")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("ModifiedRecord")
                         .HasColumnType("uuid");
 
                     b.Property<string>("ModifiedTable")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("NewValue")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("OldValue")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -4318,14 +4108,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Host")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime>("StartDate")
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Version")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -4442,12 +4230,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("OxDepartment")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -4479,7 +4265,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<DateTime?>("PublishDate")
                         .HasColumnType("timestamp without time zone");
 
-                    b.Property<Guid>("PublishedByUserId")
+                    b.Property<Guid?>("PublishedByUserId")
                         .HasColumnType("uuid");
 
                     b.Property<Guid?>("RemovedByUserId")
@@ -4492,7 +4278,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Subject")
-                        .IsRequired()
                         .HasMaxLength(1500)
                         .HasColumnType("character varying(1500)");
 
@@ -4518,7 +4303,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("SubjectValueDescription")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
@@ -4588,11 +4372,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("OxDepartment")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("OxOrganizationalStructureId")
@@ -4620,7 +4402,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Subject")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("SubjectConfidentialityExclusionAuthority")
@@ -4645,7 +4426,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("SubjectValueDescription")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("Version")
@@ -4723,7 +4503,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("NationalIdNumber")
@@ -4811,7 +4590,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("NationalIdNumber")
@@ -4851,7 +4629,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("NameOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("SystemCode")
@@ -4879,11 +4656,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Value")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -4905,7 +4680,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("ParentId")
@@ -4933,7 +4707,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("DiagramData")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -4949,7 +4722,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("OwnerId")
@@ -4987,17 +4759,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasMaxLength(2048)
                         .HasColumnType("character varying(2048)");
 
                     b.Property<string>("DirectoryServiceDn")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
                     b.Property<string>("DirectoryServiceObjectId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -5005,7 +4774,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("DisplayValue")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -5043,12 +4811,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("ObjectId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -5221,11 +4987,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Content")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("ContentPlainText")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("CreatedByUserId")
@@ -5300,7 +5064,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("CreatedBy")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -5320,7 +5083,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("DisabledBy")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -5352,7 +5114,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("RemovedBy")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -5363,7 +5124,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("UpdatedBy")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("UpdatedByUserId")
@@ -5536,7 +5296,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -5546,14 +5305,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("InverseNameOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("NameId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("NameOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("SystemRelationCode")
@@ -5609,7 +5366,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("LocationStructureId")
@@ -5625,7 +5381,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Value")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -5649,42 +5404,34 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("AddressCity")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
                     b.Property<string>("AddressCountry")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
                     b.Property<string>("AddressProvince")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
                     b.Property<string>("AddressStreet")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
                     b.Property<string>("AddressZipCode")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasMaxLength(2048)
                         .HasColumnType("character varying(2048)");
 
                     b.Property<string>("DirectoryServiceDn")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
                     b.Property<string>("DirectoryServiceObjectId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -5701,21 +5448,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("EmailAddress")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("FaxNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("MobilePhone")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -5725,7 +5468,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("ProxyEmailAddresses")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
@@ -5736,12 +5478,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("StationaryPhone")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("WWWAddress")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -5800,7 +5540,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -5810,15 +5549,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("SubNumber")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -5876,7 +5612,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -5911,7 +5646,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
@@ -5930,7 +5664,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("ReadCommunity")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
@@ -5941,17 +5674,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("SecurityLevel")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
                     b.Property<string>("SecurityName")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
                     b.Property<string>("Version")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
@@ -5998,7 +5728,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Username")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
@@ -6021,7 +5750,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -6040,7 +5768,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("SystemTypeCode")
@@ -6161,18 +5888,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("Parameters")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("TitleId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("TitleOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Type")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -6251,7 +5975,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("LastSeedingName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -6268,7 +5991,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("CustomAttributeMapping")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
@@ -6284,7 +6006,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("FieldMapping")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("IsActive")
@@ -6294,7 +6015,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("ObjectsIdentification")
@@ -6307,11 +6027,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Sources")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("SynchronizationOptions")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("TaskSchedulerDefinitionId")
@@ -6421,7 +6139,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("RemovedById")
@@ -6499,7 +6216,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Value")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
@@ -6557,14 +6273,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("FieldMapping")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("IncludedOUs")
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("ObjectFilters")
@@ -6649,7 +6363,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("DirectoryServiceDn")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DirectoryServiceObjectId")
@@ -6677,7 +6390,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("OperatingSystem")
@@ -6743,7 +6455,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("DocumentStatusId")
@@ -6765,14 +6476,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<decimal?>("NetValue")
                         .HasColumnType("numeric");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("OrganizationalStructureId")
@@ -6821,7 +6530,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Subject")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("UpdatedBy")
@@ -7102,7 +6810,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("BarcodeMask")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -7124,14 +6831,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Mask")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
                         .HasColumnType("text");
 
                     b.Property<string>("ReferenceNumberMask")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("SystemDocumentTypeCode")
@@ -7162,11 +6867,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("DisplayValue")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DomainControllerAddress")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("DomainServerType")
@@ -7179,14 +6882,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("Pagination")
                         .HasColumnType("boolean");
 
                     b.Property<string>("Password")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("Port")
@@ -7199,7 +6900,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("Username")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("ValidateRemoteCertificate")
@@ -7219,14 +6919,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("IsEnabled")
                         .HasColumnType("boolean");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -7300,18 +6998,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<byte[]>("Content")
-                        .IsRequired()
                         .HasColumnType("bytea");
 
                     b.Property<int>("ContentLength")
                         .HasColumnType("integer");
 
                     b.Property<string>("ContentType")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("CreatedBy")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("CreatedByUserId")
@@ -7327,11 +7022,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("JiraAttachmentId")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -7364,19 +7057,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("LeftOperandValue")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Operator")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("RightOperandValue")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -7403,15 +7092,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("ControlOptions")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DataFilter")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DefaultValue")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -7424,7 +7110,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Label")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("LayoutOrderIndex")
@@ -7501,19 +7186,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("LeftOperandValue")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Operator")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("RightOperandValue")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -7596,7 +7277,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("COMPortName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int?>("COMPortParityMode")
@@ -7615,7 +7295,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -7632,14 +7311,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("AuthorizationParameters")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("AuthorizationType")
                         .HasColumnType("integer");
 
                     b.Property<string>("Content")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime?>("CreatedDate")
@@ -7652,7 +7329,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Error")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime?>("ExecutedDate")
@@ -7662,7 +7338,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("double precision");
 
                     b.Property<string>("Headers")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("HttpMethodType")
@@ -7675,7 +7350,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime?>("NextExecutionDate")
@@ -7691,18 +7365,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("RequestUrl")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Result")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("RetryCount")
                         .HasColumnType("integer");
 
                     b.Property<string>("RetryForStatuses")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("RetryIntervalSeconds")
@@ -7885,32 +7556,27 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("DescriptionOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasColumnType("text");
 
-                    b.Property<Guid>("FullPathNameId")
+                    b.Property<Guid?>("FullPathNameId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Icon")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("IconFileResourceId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("IssueChangeNumberMask")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("IssueNumberMask")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("IssueTypeId")
@@ -7926,7 +7592,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("NameOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int?>("OrderIndex")
@@ -7936,7 +7601,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("RedirectLinkURL")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("RemovedById")
@@ -8119,15 +7783,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("AuthorEmail")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Content")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("ContentPlainText")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime>("CreatedDate")
@@ -8137,7 +7798,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("EmailId")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("IsInternalEntry")
@@ -8156,26 +7816,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("JiraCommentId")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("MailBoxConfigurationId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("RecipientMailSubject")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("RecipientMails")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("RecipientMailsBcc")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("RecipientMailsCc")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("UserIdentityId")
@@ -8245,19 +7900,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("LeftOperandValue")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Operator")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("RightOperandValue")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -8279,7 +7930,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Content")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -8295,7 +7945,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("OrderIndex")
@@ -9033,7 +8682,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<byte?>("RelationType")
@@ -9374,7 +9022,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -9384,7 +9031,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -10345,7 +9991,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("SoftwareProductId")
@@ -10369,7 +10014,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasMaxLength(2048)
                         .HasColumnType("character varying(2048)");
 
@@ -10386,12 +10030,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("real");
 
                     b.Property<string>("InventoryNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("InvoiceNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -10402,7 +10044,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Location")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -10410,7 +10051,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -10448,7 +10088,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("SerialNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -10459,7 +10098,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Vendor")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -10495,22 +10133,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("CardKey")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("CompanyName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("LicenseInventoryId")
@@ -10520,27 +10154,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("UserEmail")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("UserFirstName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("UserLastName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("UserName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("UserPassword")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("UserPhone")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -10565,7 +10193,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -10585,7 +10212,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("UniqueId")
@@ -10957,7 +10583,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<IPAddress>("IPv4Address")
-                        .IsRequired()
                         .HasColumnType("inet");
 
                     b.Property<IPAddress>("IPv6AddressInternet")
@@ -10974,7 +10599,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("MacAddress")
-                        .IsRequired()
                         .HasMaxLength(17)
                         .HasColumnType("character varying(17)");
 
@@ -11061,7 +10685,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("DNSName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int?>("DeviceType")
@@ -11080,11 +10703,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("IPv4Address")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("IPv4NetworkAddress")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("IsDeviceTypeSpecifiedByUser")
@@ -11094,33 +10715,27 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("MacAddress")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("NetworkInterfaceVendor")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int?>("ReplyToPingTimeMs")
                         .HasColumnType("integer");
 
                     b.Property<string>("SNMPDescription")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("SNMPEnabled")
                         .HasColumnType("boolean");
 
                     b.Property<string>("SNMPLocation")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("SNMPName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("SubnetMask")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("WMIEnabled")
@@ -11204,29 +10819,24 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("AuthorSignature")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("BCCRecipientAddresses")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("CCRecipientAddresses")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime>("CreationDate")
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("CustomParameters")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Error")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("GSMModemConfigurationId")
@@ -11239,7 +10849,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Message")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("NotificationMethod")
@@ -11252,22 +10861,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("PhoneNumbers")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("RecipientAddresses")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("RecipientId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Result")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Title")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -11292,7 +10897,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("ContentOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
@@ -11305,21 +10909,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("NotificationType")
                         .HasColumnType("integer");
 
                     b.Property<string>("Recipients")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("SubjectId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("SubjectOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -11361,7 +10962,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<decimal>("SubscriptionAmount")
@@ -11387,7 +10987,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Code")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -11410,43 +11009,33 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("AddressApartmentNumber")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("AddressCity")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("AddressCommune")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("AddressCounty")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("AddressPropertyNumber")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("AddressProvince")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("AddressStreet")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("AddressZipCode")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Code")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("Disabled")
@@ -11456,37 +11045,30 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("KRS")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("LogoFileResourceId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("MemberEmailMask")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("NIP")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("NationalIdNumber")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("OrganizationTypeId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("REGON")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -11507,30 +11089,24 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Company")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("CostCenter")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Country")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Department")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("JobTitle")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Location")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("LocationStructureId")
@@ -11616,14 +11192,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("SystemCode")
@@ -11730,7 +11304,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<byte?>("RelationType")
@@ -11850,11 +11423,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Comment")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("CreatedBy")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("CreatedByUserId")
@@ -11929,7 +11500,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Comment")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -11968,12 +11538,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("DirectoryServiceDn")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
                     b.Property<string>("DirectoryServiceObjectId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -11989,7 +11557,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("DisplayName")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -12010,12 +11577,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("ExternalName")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -12028,7 +11593,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("smallint");
 
                     b.Property<string>("IdentificationNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -12044,7 +11608,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasDefaultValue(false);
 
                     b.Property<string>("JiraUserId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -12063,17 +11626,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("NationalIdNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("Notes")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("character varying(4000)");
 
                     b.Property<string>("OrganizationalStructures")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -12081,7 +11641,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("RedmineUserId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -12095,7 +11654,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("UserLogins")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -12184,11 +11742,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("LocationStructureFormattedPath")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -12249,7 +11805,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("SheetNumber")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("WorkerId")
@@ -12280,14 +11835,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("AssetInventoryNo")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("AssetLocationStructureId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("AssetName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("AssetTypeId")
@@ -12324,7 +11877,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -12370,78 +11922,60 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("CoAdministrator")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DataCategories")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DataProtectionImpactAssessment")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DataSetOld")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DataSource")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("LegalBasis")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("OrganizationalUnit")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("PeopleCategories")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("PlannedDateRemoveOfDataCategories")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("ProcessingPurpose")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Processor")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("RecipientCategories")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("SecurityMeasuresDescription")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("SoftwareName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Transfer")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("TransferDocumentation")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -12479,14 +12013,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("numeric");
 
                     b.Property<string>("Identifier")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("ImageFileResourceId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Model")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("NameId")
@@ -12529,7 +12061,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Vendor")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -12660,25 +12191,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Mask")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("OrderIndex")
                         .HasColumnType("integer");
 
                     b.Property<string>("ProtocolParameters")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("ReportFileId")
@@ -12904,7 +12431,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("SystemCode")
@@ -13013,7 +12539,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Error")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<DateTime?>("ExecutedDate")
@@ -13026,18 +12551,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Parameters")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("RepeatInErrorCase")
                         .HasColumnType("boolean");
 
                     b.Property<string>("Result")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("RuleActionDefinitionId")
@@ -13152,10 +12674,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<int>("OrderIndex")
                         .HasColumnType("integer");
 
-                    b.Property<Guid>("RuleActionId")
+                    b.Property<Guid?>("RuleActionId")
                         .HasColumnType("uuid");
 
-                    b.Property<Guid>("RuleConditionId")
+                    b.Property<Guid?>("RuleConditionId")
                         .HasColumnType("uuid");
 
                     b.HasKey("Id");
@@ -13335,22 +12857,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("LeftOperandValue")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Operator")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("OrderIndex")
                         .HasColumnType("integer");
 
                     b.Property<string>("RightOperandValue")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("SLADefinitionId")
@@ -13734,7 +13252,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Value")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -13763,7 +13280,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("SecretHash")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("Status")
@@ -13792,7 +13308,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<string>("ExternalKey")
                         .HasColumnType("text");
 
-                    b.Property<Guid>("FullPathNameId")
+                    b.Property<Guid?>("FullPathNameId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Icon")
@@ -13915,14 +13431,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Color")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Title")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -13966,7 +13480,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Title")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -13980,6 +13493,38 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.ToTable("Task");
                 });
 
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.TaskScheduler.RecurenceOptionsEF", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("uuid");
+
+                    b.Property<long>("DaysOfMonth")
+                        .HasColumnType("bigint");
+
+                    b.Property<int>("DaysOfWeek")
+                        .HasColumnType("integer");
+
+                    b.Property<Guid>("DralaDexId")
+                        .HasColumnType("uuid");
+
+                    b.Property<int>("Interval")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("MonthIndex")
+                        .HasColumnType("integer");
+
+                    b.Property<int>("OrdinalIndex")
+                        .HasColumnType("integer");
+
+                    b.Property<int?>("RecurenceType")
+                        .HasColumnType("integer");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("RecurenceOptions");
+                });
+
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.TaskScheduler.TaskSchedulerDefinitionEF", b =>
                 {
                     b.Property<Guid>("Id")
@@ -13987,7 +13532,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -14006,8 +13550,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
+
+                    b.Property<Guid?>("RecurenceOptionsId")
+                        .HasColumnType("uuid");
 
                     b.Property<DateTime?>("StartDate")
                         .HasColumnType("timestamp without time zone");
@@ -14015,6 +13561,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
+
+                    b.HasIndex("RecurenceOptionsId");
 
                     b.ToTable("TaskSchedulerDefinition");
                 });
@@ -14035,7 +13583,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -14064,7 +13611,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("DescriptionPlainText")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -14074,11 +13620,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("Title")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("TitlePlainText")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -14103,7 +13647,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("PlaceholderSupport")
@@ -14147,7 +13690,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Text")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("TranslationId")
@@ -14181,7 +13723,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("ObjectType")
@@ -14495,7 +14036,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
@@ -14614,7 +14154,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("EmailAddress")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -14833,7 +14372,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("EmailAddress")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("Enable2FAuth")
@@ -14876,7 +14414,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("Username")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.HasKey("Id");
@@ -14922,9 +14459,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("Key")
-                        .IsRequired()
-                        .HasMaxLength(50)
-                        .HasColumnType("character varying(50)");
+                        .HasMaxLength(100)
+                        .HasColumnType("character varying(100)");
 
                     b.Property<string>("LocalizationSettings")
                         .HasMaxLength(5000)
@@ -15010,7 +14546,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
@@ -15076,7 +14611,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("IdentificationKey")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<bool>("IsCluster")
@@ -15086,11 +14620,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("boolean");
 
                     b.Property<string>("Model")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Notes")
@@ -15187,7 +14719,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int?>("ObjectType")
@@ -15210,14 +14741,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("DeviceDisplayName")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("Uuid")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("VDataStoreId")
@@ -15248,11 +14777,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("integer");
 
                     b.Property<string>("IdentificationKey")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("VirtualizationSource")
@@ -15365,7 +14892,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("VIdUrn")
@@ -15391,7 +14917,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("VCategoryId")
@@ -15445,11 +14970,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("IdentificationKey")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<int>("VirtualizationSource")
@@ -15607,7 +15130,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("numeric");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("RecipientId")
@@ -18907,9 +18429,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.UserIdentityEF", "PublishedByUser")
                         .WithMany()
-                        .HasForeignKey("PublishedByUserId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("PublishedByUserId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.UserIdentityEF", "RemovedByUser")
                         .WithMany()
@@ -20695,9 +20215,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Translations.TranslationEF", "FullPathName")
                         .WithMany()
-                        .HasForeignKey("FullPathNameId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("FullPathNameId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.FileResourceEF", "IconFileResource")
                         .WithMany("IssueCategory")
@@ -23640,15 +23158,11 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.RuleActionDefinitionEF", "RuleAction")
                         .WithMany("RuleConditionActionRelation")
-                        .HasForeignKey("RuleActionId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("RuleActionId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.RuleConditionDefinitionEF", "RuleCondition")
                         .WithMany("RuleConditionActionRelation")
-                        .HasForeignKey("RuleConditionId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("RuleConditionId");
 
                     b.Navigation("DralaDex");
 
@@ -23963,9 +23477,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Translations.TranslationEF", "FullPathName")
                         .WithMany()
-                        .HasForeignKey("FullPathNameId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("FullPathNameId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Translations.TranslationEF", "Name")
                         .WithMany()
@@ -24086,7 +23598,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.TaskScheduler.RecurenceOptionsEF", "RecurenceOptions")
+                        .WithMany()
+                        .HasForeignKey("RecurenceOptionsId");
+
                     b.Navigation("DralaDex");
+
+                    b.Navigation("RecurenceOptions");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.TaskTemplateDefinitionEF", b =>

@@ -48,15 +48,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ShortcutIcon")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("ShortcutText")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Text")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -167,7 +164,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("AgentVersion")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -181,12 +177,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ChassisSerialNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("ChassisType")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -194,12 +188,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ConnectionGatewayIP")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("CpuModel")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -207,17 +199,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("DHCPServer")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("DNSServer1")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("DNSServer2")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -228,7 +217,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("DomainControllerName")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -236,12 +224,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("FCMToken")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
@@ -249,16 +235,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("HddSerialNumber")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("HddType")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("IMEINo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -266,7 +249,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("InstallationId")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("IsActive")
@@ -282,14 +264,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("LastIP")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("LastLoggedPersonId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("LastLoggedUserLogin")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -324,17 +304,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("LoggedUser")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("MacAddress")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("MemoryMaxSize")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -342,7 +319,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("MemorySlotsNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -353,51 +329,41 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Model")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("MotherBoardManufacturer")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("MotherBoardModel")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("MotherBoardSerialNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("MotherBoardVersion")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("NetworkName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("OperatingSystem")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("OperatingSystemBuildVersion")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("OperatingSystemVersion")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -405,7 +371,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("RegistrationPasswordHash")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -419,21 +384,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("SecureAndroidId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("SerialNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("ServiceTag")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("TeamViewerId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -441,7 +402,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Vendor")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -526,7 +486,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("TaskSchedulerDefinitionId")
@@ -588,14 +547,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -615,7 +572,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Condition")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -663,7 +619,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("Timeout")
@@ -740,7 +695,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("DomainName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -750,29 +704,24 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("ErrorOutput")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int?>("ExitCode")
                         .HasColumnType("int");
 
                     b.Property<string>("InputData")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("LastError")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int?>("MaxRetries")
                         .HasColumnType("int");
 
                     b.Property<string>("OutputData")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("QueuePayload")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("Retries")
@@ -782,14 +731,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("StandardOutput")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("Status")
                         .HasColumnType("int");
 
                     b.Property<string>("UserAccount")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -822,7 +769,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Error")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime>("LastUpdatedDTO")
@@ -882,14 +828,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("SystemCode")
@@ -938,11 +882,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -952,14 +894,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -978,25 +918,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("BankLabel")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<decimal>("Capacity")
                         .HasColumnType("decimal(20,0)");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<long>("ConfiguredClockSpeed")
                         .HasColumnType("bigint");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DeviceLocator")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -1006,7 +942,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Manufacturer")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<long>("MaxVoltage")
@@ -1016,33 +951,27 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("Model")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("PartNumber")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("SerialNumber")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<long>("Speed")
                         .HasColumnType("bigint");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Tag")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -1061,15 +990,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("AssetTag")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -1085,11 +1011,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("Manufacturer")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<long>("NumberOfLogicalProcessors")
@@ -1099,11 +1023,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("SerialNumber")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -1125,25 +1047,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("Disabled")
                         .HasColumnType("bit");
 
                     b.Property<string>("Domain")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("FullName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime>("InstallDate")
@@ -1156,7 +1074,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("PasswordChangeable")
@@ -1169,7 +1086,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("SID")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("SIDType")
@@ -1179,7 +1095,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool?>("_Disallowed")
@@ -1283,7 +1198,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Parameters")
@@ -1338,7 +1252,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Parameters")
@@ -1756,11 +1669,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -1770,22 +1681,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Manufacturer")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("SMBIOSBIOSVersion")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -1804,41 +1711,33 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DeviceID")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("FirmwareRevision")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime>("InstallDate")
                         .HasColumnType("datetime2");
 
                     b.Property<string>("InterfaceType")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Manufacturer")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Model")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<long>("Partitions")
@@ -1848,14 +1747,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("SerialNumber")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<decimal>("Size")
                         .HasColumnType("decimal(20,0)");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -1883,7 +1780,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<long>("ConfigManagerErrorCode")
@@ -1893,15 +1789,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("CreationClassName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DeviceID")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<byte>("DisplayTransferCharacteristic")
@@ -1917,14 +1810,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("ErrorDescription")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime>("InstallDate")
                         .HasColumnType("datetime2");
 
                     b.Property<string>("InstanceName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("IsLocked")
@@ -1934,7 +1825,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("ManufacturerName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("ManufacturerNameLength")
@@ -1947,19 +1837,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("tinyint");
 
                     b.Property<string>("MonitorManufacturer")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("MonitorType")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("PNPDeviceID")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<long>("PixelsPerXLogicalInch")
@@ -1969,14 +1855,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("PowerManagementCapabilities")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("PowerManagementSupported")
                         .HasColumnType("bit");
 
                     b.Property<string>("ProductCodeID")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("ScanWindowsId")
@@ -1989,26 +1873,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("SerialNumberID")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("StatusInfo")
                         .HasColumnType("int");
 
                     b.Property<string>("SupportedDisplayFeatures")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("SystemCreationClassName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("SystemName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("UserFriendlyName")
@@ -2042,11 +1921,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -2056,26 +1933,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Manufacturer")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Product")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("SerialNumber")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -2094,11 +1966,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -2108,14 +1978,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -2134,18 +2002,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("AdapterCompatibility")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("AdapterDACType")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<long>("AdapterRAM")
                         .HasColumnType("bigint");
 
                     b.Property<string>("Caption")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<long>("CurrentBitsPerPixel")
@@ -2164,36 +2029,30 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bigint");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("DriverVersion")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime>("InstallDate")
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("ScanWindowsId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Status")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("VideoModeDescription")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("VideoProcessor")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -2264,11 +2123,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("WiFiBSSID")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("WiFiSSID")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -2288,7 +2145,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("City")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime>("CreatedDate")
@@ -2468,7 +2324,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("PackageName")
@@ -2497,7 +2352,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ContentOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -2513,7 +2367,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("TitleOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("WidgetDefinitionId")
@@ -2645,14 +2498,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("AssetListDisplayValueMask")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("AwailableForAssetCI")
                         .HasColumnType("int");
 
                     b.Property<string>("Code")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("CustomOrder")
@@ -2662,7 +2513,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("DescriptionOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -2672,14 +2522,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("FullPathNameOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("HierarchyDepthToLoad")
                         .HasColumnType("int");
 
                     b.Property<string>("Icon")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("IconFileResourceId")
@@ -2695,14 +2543,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Mask")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("NameId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("NameOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("ParentId")
@@ -2802,21 +2648,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Color")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("CostCenter")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("CpuModel")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("CreatedBy")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("CreatedByUserId")
@@ -2826,21 +2668,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("DNSName")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("Department")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasMaxLength(2048)
                         .HasColumnType("nvarchar(2048)");
 
                     b.Property<string>("DirectoryServiceObjectId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -2848,12 +2686,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("DisplayValue")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
                     b.Property<string>("Distributor")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -2870,27 +2706,22 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("FinancialInventoryNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("IMEINo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("IMSINo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("IPv4Address")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -2898,7 +2729,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("InventoryNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -2927,7 +2757,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Location")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -2935,7 +2764,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("MacAddress")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -2946,12 +2774,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Model")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -2965,12 +2791,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("OperatingSystem")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("OperatingSystemVersion")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -2981,19 +2805,16 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("PartNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("PhoneNumber")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("ProductId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ProgetDeviceId")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime?>("PurchaseDate")
@@ -3003,7 +2824,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("real");
 
                     b.Property<string>("PurchaseInvoiceNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -3020,7 +2840,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("RemovedBy")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("RemovedByUserId")
@@ -3036,7 +2855,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("SerialNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -3044,7 +2862,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("TeamViewerId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -3052,7 +2869,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("UpdatedBy")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("UpdatedByUserId")
@@ -3068,7 +2884,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Vendor")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -3295,7 +3110,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Color")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("Disabled")
@@ -3308,7 +3122,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("NameOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("SystemStateCode")
@@ -3333,7 +3146,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -3353,7 +3165,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("VendorId")
@@ -3393,11 +3204,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Currency")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DataFormat")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DataSource")
@@ -3413,7 +3222,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -3426,11 +3234,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("LabelOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Mask")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
@@ -3448,7 +3254,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Regex")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
@@ -3470,7 +3275,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ToolTip")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
@@ -3480,7 +3284,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasDefaultValue(false);
 
                     b.Property<string>("UniqueExcludes")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("UserDefined")
@@ -3489,7 +3292,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasDefaultValue(false);
 
                     b.Property<string>("ValueDisplayTemplate")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
@@ -4144,11 +3946,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("EnteredLogin")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("IPAddress")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("IsSuccesfull")
@@ -4161,7 +3961,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("UserAgent")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("UserId")
@@ -4189,18 +3988,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("EntitySetName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("EntityTypeName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("State")
                         .HasColumnType("int");
 
                     b.Property<string>("StateName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -4224,11 +4020,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("PropertyName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("RelationName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -4251,22 +4045,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ModifiedColumn")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("ModifiedRecord")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ModifiedTable")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("NewValue")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("OldValue")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -4318,14 +4108,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Host")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime>("StartDate")
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Version")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -4442,12 +4230,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("OxDepartment")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -4479,7 +4265,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<DateTime?>("PublishDate")
                         .HasColumnType("datetime2");
 
-                    b.Property<Guid>("PublishedByUserId")
+                    b.Property<Guid?>("PublishedByUserId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<Guid?>("RemovedByUserId")
@@ -4492,7 +4278,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Subject")
-                        .IsRequired()
                         .HasMaxLength(1500)
                         .HasColumnType("nvarchar(1500)");
 
@@ -4518,7 +4303,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("SubjectValueDescription")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
@@ -4588,11 +4372,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("OxDepartment")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("OxOrganizationalStructureId")
@@ -4620,7 +4402,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Subject")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("SubjectConfidentialityExclusionAuthority")
@@ -4645,7 +4426,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("SubjectValueDescription")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("Version")
@@ -4723,7 +4503,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("NationalIdNumber")
@@ -4811,7 +4590,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("NationalIdNumber")
@@ -4851,7 +4629,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("NameOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("SystemCode")
@@ -4879,11 +4656,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Value")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -4905,7 +4680,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("ParentId")
@@ -4933,7 +4707,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("DiagramData")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -4949,7 +4722,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("OwnerId")
@@ -4987,17 +4759,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasMaxLength(2048)
                         .HasColumnType("nvarchar(2048)");
 
                     b.Property<string>("DirectoryServiceDn")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
                     b.Property<string>("DirectoryServiceObjectId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -5005,7 +4774,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("DisplayValue")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -5043,12 +4811,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("ObjectId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -5221,11 +4987,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Content")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("ContentPlainText")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("CreatedByUserId")
@@ -5300,7 +5064,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("CreatedBy")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -5320,7 +5083,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("DisabledBy")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -5352,7 +5114,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("RemovedBy")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -5363,7 +5124,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("UpdatedBy")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("UpdatedByUserId")
@@ -5536,7 +5296,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -5546,14 +5305,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("InverseNameOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("NameId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("NameOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("SystemRelationCode")
@@ -5609,7 +5366,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("LocationStructureId")
@@ -5625,7 +5381,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Value")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -5649,42 +5404,34 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("AddressCity")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
                     b.Property<string>("AddressCountry")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
                     b.Property<string>("AddressProvince")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
                     b.Property<string>("AddressStreet")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
                     b.Property<string>("AddressZipCode")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasMaxLength(2048)
                         .HasColumnType("nvarchar(2048)");
 
                     b.Property<string>("DirectoryServiceDn")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
                     b.Property<string>("DirectoryServiceObjectId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -5701,21 +5448,17 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("EmailAddress")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("FaxNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("MobilePhone")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -5725,7 +5468,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("ProxyEmailAddresses")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
@@ -5736,12 +5478,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("StationaryPhone")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("WWWAddress")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -5801,7 +5541,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -5811,15 +5550,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("SubNumber")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -5877,7 +5613,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -5912,7 +5647,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
@@ -5931,7 +5665,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("ReadCommunity")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
@@ -5942,17 +5675,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("SecurityLevel")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
                     b.Property<string>("SecurityName")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
                     b.Property<string>("Version")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
@@ -5999,7 +5729,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Username")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
@@ -6022,7 +5751,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -6041,7 +5769,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("SystemTypeCode")
@@ -6162,18 +5889,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("Parameters")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("TitleId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("TitleOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Type")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -6252,7 +5976,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("LastSeedingName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -6269,7 +5992,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("CustomAttributeMapping")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
@@ -6285,7 +6007,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("FieldMapping")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("IsActive")
@@ -6295,7 +6016,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("ObjectsIdentification")
@@ -6308,11 +6028,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Sources")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("SynchronizationOptions")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("TaskSchedulerDefinitionId")
@@ -6422,7 +6140,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("RemovedById")
@@ -6500,7 +6217,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Value")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
@@ -6558,14 +6274,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("FieldMapping")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("IncludedOUs")
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("ObjectFilters")
@@ -6650,7 +6364,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DirectoryServiceDn")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DirectoryServiceObjectId")
@@ -6678,7 +6391,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("OperatingSystem")
@@ -6744,7 +6456,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("DocumentStatusId")
@@ -6766,14 +6477,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<decimal?>("NetValue")
                         .HasColumnType("decimal(18,2)");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("OrganizationalStructureId")
@@ -6822,7 +6531,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Subject")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("UpdatedBy")
@@ -7103,7 +6811,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("BarcodeMask")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -7125,14 +6832,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Mask")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("ReferenceNumberMask")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("SystemDocumentTypeCode")
@@ -7163,11 +6868,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("DisplayValue")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DomainControllerAddress")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("DomainServerType")
@@ -7180,14 +6883,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("Pagination")
                         .HasColumnType("bit");
 
                     b.Property<string>("Password")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("Port")
@@ -7200,7 +6901,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Username")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("ValidateRemoteCertificate")
@@ -7220,14 +6920,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("IsEnabled")
                         .HasColumnType("bit");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -7301,18 +6999,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<byte[]>("Content")
-                        .IsRequired()
                         .HasColumnType("varbinary(max)");
 
                     b.Property<int>("ContentLength")
                         .HasColumnType("int");
 
                     b.Property<string>("ContentType")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("CreatedBy")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("CreatedByUserId")
@@ -7328,11 +7023,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("JiraAttachmentId")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -7365,19 +7058,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("LeftOperandValue")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Operator")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("RightOperandValue")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -7404,15 +7093,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("ControlOptions")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DataFilter")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DefaultValue")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -7425,7 +7111,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Label")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("LayoutOrderIndex")
@@ -7502,19 +7187,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("LeftOperandValue")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Operator")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("RightOperandValue")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -7597,7 +7278,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("COMPortName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int?>("COMPortParityMode")
@@ -7616,7 +7296,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -7633,14 +7312,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("AuthorizationParameters")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("AuthorizationType")
                         .HasColumnType("int");
 
                     b.Property<string>("Content")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime?>("CreatedDate")
@@ -7653,7 +7330,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Error")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime?>("ExecutedDate")
@@ -7663,7 +7339,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("float");
 
                     b.Property<string>("Headers")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("HttpMethodType")
@@ -7676,7 +7351,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime?>("NextExecutionDate")
@@ -7692,18 +7366,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("RequestUrl")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Result")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("RetryCount")
                         .HasColumnType("int");
 
                     b.Property<string>("RetryForStatuses")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("RetryIntervalSeconds")
@@ -7886,32 +7557,27 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("DescriptionOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
-                    b.Property<Guid>("FullPathNameId")
+                    b.Property<Guid?>("FullPathNameId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Icon")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("IconFileResourceId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("IssueChangeNumberMask")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("IssueNumberMask")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("IssueTypeId")
@@ -7927,7 +7593,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("NameOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int?>("OrderIndex")
@@ -7937,7 +7602,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("RedirectLinkURL")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("RemovedById")
@@ -8120,15 +7784,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("AuthorEmail")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Content")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("ContentPlainText")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime>("CreatedDate")
@@ -8138,7 +7799,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("EmailId")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("IsInternalEntry")
@@ -8157,26 +7817,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("JiraCommentId")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("MailBoxConfigurationId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("RecipientMailSubject")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("RecipientMails")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("RecipientMailsBcc")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("RecipientMailsCc")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("UserIdentityId")
@@ -8246,19 +7901,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("LeftOperandValue")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Operator")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("RightOperandValue")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -8280,7 +7931,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Content")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -8296,7 +7946,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("OrderIndex")
@@ -9034,7 +8683,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<byte?>("RelationType")
@@ -9375,7 +9023,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -9385,7 +9032,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -10349,7 +9995,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("SoftwareProductId")
@@ -10373,7 +10018,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasMaxLength(2048)
                         .HasColumnType("nvarchar(2048)");
 
@@ -10390,12 +10034,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("real");
 
                     b.Property<string>("InventoryNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("InvoiceNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -10406,7 +10048,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Location")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -10414,7 +10055,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -10452,7 +10092,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("SerialNo")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -10463,7 +10102,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Vendor")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -10499,22 +10137,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("CardKey")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("CompanyName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("LicenseInventoryId")
@@ -10524,27 +10158,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("UserEmail")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("UserFirstName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("UserLastName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("UserName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("UserPassword")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("UserPhone")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -10569,7 +10197,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -10589,7 +10216,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("UniqueId")
@@ -10962,7 +10588,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("IPv4Address")
-                        .IsRequired()
                         .HasColumnType("nvarchar(45)");
 
                     b.Property<string>("IPv6AddressInternet")
@@ -10979,7 +10604,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("MacAddress")
-                        .IsRequired()
                         .HasMaxLength(17)
                         .HasColumnType("nvarchar(17)");
 
@@ -11066,7 +10690,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("DNSName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int?>("DeviceType")
@@ -11085,11 +10708,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("IPv4Address")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("IPv4NetworkAddress")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("IsDeviceTypeSpecifiedByUser")
@@ -11099,33 +10720,27 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("MacAddress")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("NetworkInterfaceVendor")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int?>("ReplyToPingTimeMs")
                         .HasColumnType("int");
 
                     b.Property<string>("SNMPDescription")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("SNMPEnabled")
                         .HasColumnType("bit");
 
                     b.Property<string>("SNMPLocation")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("SNMPName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("SubnetMask")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("WMIEnabled")
@@ -11209,29 +10824,24 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("AuthorSignature")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("BCCRecipientAddresses")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("CCRecipientAddresses")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime>("CreationDate")
                         .HasColumnType("datetime2");
 
                     b.Property<string>("CustomParameters")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Error")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("GSMModemConfigurationId")
@@ -11244,7 +10854,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Message")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("NotificationMethod")
@@ -11257,22 +10866,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("PhoneNumbers")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("RecipientAddresses")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("RecipientId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Result")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Title")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -11297,7 +10902,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ContentOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
@@ -11310,21 +10914,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("NotificationType")
                         .HasColumnType("int");
 
                     b.Property<string>("Recipients")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("SubjectId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("SubjectOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -11366,7 +10967,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<decimal>("SubscriptionAmount")
@@ -11392,7 +10992,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Code")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -11415,43 +11014,33 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("AddressApartmentNumber")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("AddressCity")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("AddressCommune")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("AddressCounty")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("AddressPropertyNumber")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("AddressProvince")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("AddressStreet")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("AddressZipCode")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Code")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("Disabled")
@@ -11461,37 +11050,30 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("KRS")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("LogoFileResourceId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("MemberEmailMask")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("NIP")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("NationalIdNumber")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("OrganizationTypeId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("REGON")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -11512,30 +11094,24 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Company")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("CostCenter")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Country")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Department")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("JobTitle")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Location")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("LocationStructureId")
@@ -11621,14 +11197,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("SystemCode")
@@ -11736,7 +11310,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<byte?>("RelationType")
@@ -11856,11 +11429,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Comment")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("CreatedBy")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("CreatedByUserId")
@@ -11935,7 +11506,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Comment")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -11974,12 +11544,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("DirectoryServiceDn")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
                     b.Property<string>("DirectoryServiceObjectId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -11995,7 +11563,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("DisplayName")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -12016,12 +11583,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("ExternalName")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -12034,7 +11599,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("tinyint");
 
                     b.Property<string>("IdentificationNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -12050,7 +11614,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasDefaultValue(false);
 
                     b.Property<string>("JiraUserId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -12069,17 +11632,14 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("NationalIdNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("Notes")
-                        .IsRequired()
                         .HasMaxLength(4000)
                         .HasColumnType("nvarchar(4000)");
 
                     b.Property<string>("OrganizationalStructures")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -12087,7 +11647,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("RedmineUserId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -12101,7 +11660,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("UserLogins")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -12190,11 +11748,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("LocationStructureFormattedPath")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -12255,7 +11811,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("SheetNumber")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("WorkerId")
@@ -12286,14 +11841,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("AssetInventoryNo")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("AssetLocationStructureId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("AssetName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("AssetTypeId")
@@ -12330,7 +11883,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -12376,78 +11928,60 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("CoAdministrator")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DataCategories")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DataProtectionImpactAssessment")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DataSetOld")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DataSource")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("LegalBasis")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("OrganizationalUnit")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("PeopleCategories")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("PlannedDateRemoveOfDataCategories")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("ProcessingPurpose")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Processor")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("RecipientCategories")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("SecurityMeasuresDescription")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("SoftwareName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Transfer")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("TransferDocumentation")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -12485,14 +12019,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("decimal(18,2)");
 
                     b.Property<string>("Identifier")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("ImageFileResourceId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Model")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("NameId")
@@ -12535,7 +12067,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Vendor")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -12666,25 +12197,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Mask")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("OrderIndex")
                         .HasColumnType("int");
 
                     b.Property<string>("ProtocolParameters")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("ReportFileId")
@@ -12910,7 +12437,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("SystemCode")
@@ -13019,7 +12545,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Error")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<DateTime?>("ExecutedDate")
@@ -13032,18 +12557,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Parameters")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("RepeatInErrorCase")
                         .HasColumnType("bit");
 
                     b.Property<string>("Result")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("RuleActionDefinitionId")
@@ -13158,10 +12680,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<int>("OrderIndex")
                         .HasColumnType("int");
 
-                    b.Property<Guid>("RuleActionId")
+                    b.Property<Guid?>("RuleActionId")
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid>("RuleConditionId")
+                    b.Property<Guid?>("RuleConditionId")
                         .HasColumnType("uniqueidentifier");
 
                     b.HasKey("Id");
@@ -13341,22 +12863,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("LeftOperandValue")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Operator")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("OrderIndex")
                         .HasColumnType("int");
 
                     b.Property<string>("RightOperandValue")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("SLADefinitionId")
@@ -13740,7 +13258,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Value")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -13769,7 +13286,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("SecretHash")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("Status")
@@ -13798,7 +13314,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<string>("ExternalKey")
                         .HasColumnType("nvarchar(max)");
 
-                    b.Property<Guid>("FullPathNameId")
+                    b.Property<Guid?>("FullPathNameId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Icon")
@@ -13921,14 +13437,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Color")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Title")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -13972,7 +13486,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Title")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -13986,6 +13499,38 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.ToTable("Task");
                 });
 
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.TaskScheduler.RecurenceOptionsEF", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<long>("DaysOfMonth")
+                        .HasColumnType("bigint");
+
+                    b.Property<int>("DaysOfWeek")
+                        .HasColumnType("int");
+
+                    b.Property<Guid>("DralaDexId")
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<int>("Interval")
+                        .HasColumnType("int");
+
+                    b.Property<int>("MonthIndex")
+                        .HasColumnType("int");
+
+                    b.Property<int>("OrdinalIndex")
+                        .HasColumnType("int");
+
+                    b.Property<int?>("RecurenceType")
+                        .HasColumnType("int");
+
+                    b.HasKey("Id");
+
+                    b.ToTable("RecurenceOptions");
+                });
+
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.TaskScheduler.TaskSchedulerDefinitionEF", b =>
                 {
                     b.Property<Guid>("Id")
@@ -13993,7 +13538,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -14012,8 +13556,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
+
+                    b.Property<Guid?>("RecurenceOptionsId")
+                        .HasColumnType("uniqueidentifier");
 
                     b.Property<DateTime?>("StartDate")
                         .HasColumnType("datetime2");
@@ -14021,6 +13567,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.HasKey("Id");
 
                     b.HasIndex("DralaDexId");
+
+                    b.HasIndex("RecurenceOptionsId");
 
                     b.ToTable("TaskSchedulerDefinition");
                 });
@@ -14041,7 +13589,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -14070,7 +13617,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("DescriptionPlainText")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
@@ -14080,11 +13626,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Title")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("TitlePlainText")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -14109,7 +13653,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("PlaceholderSupport")
@@ -14153,7 +13696,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Text")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("TranslationId")
@@ -14187,7 +13729,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("ObjectType")
@@ -14501,7 +14042,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("Key")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
@@ -14620,7 +14160,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("EmailAddress")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("nvarchar(255)");
 
@@ -14839,7 +14378,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("EmailAddress")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("Enable2FAuth")
@@ -14882,7 +14420,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("datetime2");
 
                     b.Property<string>("Username")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.HasKey("Id");
@@ -14928,9 +14465,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("Key")
-                        .IsRequired()
-                        .HasMaxLength(50)
-                        .HasColumnType("nvarchar(50)");
+                        .HasMaxLength(100)
+                        .HasColumnType("nvarchar(100)");
 
                     b.Property<string>("LocalizationSettings")
                         .HasMaxLength(5000)
@@ -15016,7 +14552,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
@@ -15082,7 +14617,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("IdentificationKey")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<bool>("IsCluster")
@@ -15092,11 +14626,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("bit");
 
                     b.Property<string>("Model")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Notes")
@@ -15193,7 +14725,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int?>("ObjectType")
@@ -15216,14 +14747,12 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("DeviceDisplayName")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Uuid")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("VDataStoreId")
@@ -15254,11 +14783,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("int");
 
                     b.Property<string>("IdentificationKey")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("VirtualizationSource")
@@ -15371,7 +14898,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("VIdUrn")
@@ -15397,7 +14923,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid>("VCategoryId")
@@ -15451,11 +14976,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<string>("IdentificationKey")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<string>("Name")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<int>("VirtualizationSource")
@@ -15614,7 +15137,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasColumnType("decimal(18,2)");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasColumnType("nvarchar(max)");
 
                     b.Property<Guid?>("RecipientId")
@@ -18913,9 +18435,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.UserIdentityEF", "PublishedByUser")
                         .WithMany()
-                        .HasForeignKey("PublishedByUserId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("PublishedByUserId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.UserIdentityEF", "RemovedByUser")
                         .WithMany()
@@ -20701,9 +20221,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Translations.TranslationEF", "FullPathName")
                         .WithMany()
-                        .HasForeignKey("FullPathNameId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("FullPathNameId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.FileResourceEF", "IconFileResource")
                         .WithMany("IssueCategory")
@@ -23645,15 +23163,11 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.RuleActionDefinitionEF", "RuleAction")
                         .WithMany("RuleConditionActionRelation")
-                        .HasForeignKey("RuleActionId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("RuleActionId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.RuleConditionDefinitionEF", "RuleCondition")
                         .WithMany("RuleConditionActionRelation")
-                        .HasForeignKey("RuleConditionId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("RuleConditionId");
 
                     b.Navigation("DralaDex");
 
@@ -23968,9 +23482,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Translations.TranslationEF", "FullPathName")
                         .WithMany()
-                        .HasForeignKey("FullPathNameId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("FullPathNameId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Translations.TranslationEF", "Name")
                         .WithMany()
@@ -24091,7 +23603,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.TaskScheduler.RecurenceOptionsEF", "RecurenceOptions")
+                        .WithMany()
+                        .HasForeignKey("RecurenceOptionsId");
+
                     b.Navigation("DralaDex");
+
+                    b.Navigation("RecurenceOptions");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.TaskTemplateDefinitionEF", b =>

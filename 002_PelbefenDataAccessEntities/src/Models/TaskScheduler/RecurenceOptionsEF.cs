@@ -2,7 +2,7 @@ using Pelbefen.Shared.Scheduler;
 
 namespace Pelbefen.DataAccess.Entities.Models.TaskScheduler;
 
-/// How a task scheduler definition repeats, as stored; DaysOfMonth holds the day-of-month flags as uint. No table holds it on its own.
+/// How a task scheduler definition repeats, as stored in its own row that the definition refers to; DaysOfMonth holds the day-of-month flags as uint.
 public class RecurenceOptionsEF
 {
 	public Guid Id { get; set; }

@@ -12,4 +12,5 @@ public class TaskSchedulerDefinitionEF : HorizonEntityBase
     public TimeSpan EventTime { get; set; }
     public DateTime? ExpirationDate { get; set; }
     public bool IsRecursive { get; set; }
+    public RecurenceOptionsEF RecurenceOptions { get; set; }
 }

@@ -22,7 +22,7 @@ public class UIConfigurationEF : SoftDeleteEntity
 	public Int32 Index { get; set; }
 	public Boolean Hidden { get; set; }
 
-	[StringLength(50)]
+	[StringLength(100)] // the report grids' keys, "ReportGridIssues" and the report id, take 52
 	public String Key { get; set; }  // Name of the UI configuration
 
 	/// <summary>

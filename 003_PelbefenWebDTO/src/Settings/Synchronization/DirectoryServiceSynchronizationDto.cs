@@ -1,4 +1,5 @@
 using Pelbefen.Web.DTO.Common;
+using Pelbefen.Web.DTO.Settings.DomainController;
 
 namespace Pelbefen.Web.DTO.Settings.Synchronization;
 
@@ -9,6 +10,7 @@ public class DirectoryServiceSynchronizationDto : BaseDto
 {
     public Guid Id { get; set; }
     public Guid? DomainControllerId { get; set; }
+    public DomainControllerDto? DomainController { get; set; }
     public DateTime StartDate { get; set; }
     public DateTime? EndDate { get; set; }
     public string? SynchronizationResult { get; set; }

@@ -56,7 +56,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new FileRepositoryDataSeeder(),
             new DashboardDataSeeder(),
             new InitSLADefinition(),
-            new InitRuleNewDataSeeder(),
+            // new InitRuleNewDataSeeder(), -- left out: the class stands nowhere in the tree and which initial rules it seeded can't be told (no later step reads them)
             new InitMobileRulesDataSeeder(),
             new InitAssetManagementRulesDataSeeder(),
             new InitWorkflowSeeder(),
@@ -680,7 +680,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
         /// </summary>
         private static IDataSeeder[] informerDataSeeders = new IDataSeeder[] {
             // Informer seeders
-            new InformerInitialDataSeeder(), // IGR-35501
+            // new InformerInitialDataSeeder(), // IGR-35501 -- left out: the class stands nowhere in the tree and what it seeded can't be told; the Informer list is never chosen (LicenseProduct has no Informer)
             new InformerUsersDataSeeder(), // IGR-35501
             new InitialPermissionsDataSeeder(), // IGR-35501
             new InformerDefaultConditionalGroupDataSeeder(), // IGR-35501
@@ -688,13 +688,13 @@ namespace Pelbefen.BusinessLogic.Common.Services
             new IssueTypeDataSeeder(), // IGR-35501 po InitialDataSeeder
             new IssueTypeStatusDataSeeder(), // IGR-35501 po IssueTypeDataSeeder - DefaultIssueNativeStatus
             new IssueRelationContextDataSeeder(), // IGR-35501 po InitialDataSeeder
-            new InformerIssueCategoryDataSeeder(), // IGR-35501
+            // new InformerIssueCategoryDataSeeder(), // IGR-35501 -- left out: the class stands nowhere in the tree and what it seeded can't be told; the Informer list is never chosen (LicenseProduct has no Informer)
             new InformerFormAttributesDataSeeder(), // IGR-35501
             new InformerFormDefinitionDataSeeder(), // IGR-35501
-            new InformerIssueGridViewDefinitionDataSeeder(), // IGR-35501
-            new InformerHelpdeskDashboardDataSeeder(), // Musi być wykonane po InformerFormAttributesDataSeeder
-            new InformerIssueDetailsDashboardDataSeeder(),
-            new InformerHelpdeskDashboardDataSeeder(), // Musi być wykonane po InformerIssueCategoryDataSeeder
+            // new InformerIssueGridViewDefinitionDataSeeder(), // IGR-35501 -- left out: the class stands nowhere in the tree and what it seeded can't be told; the Informer list is never chosen (LicenseProduct has no Informer)
+            // new InformerHelpdeskDashboardDataSeeder(), // Musi być wykonane po InformerFormAttributesDataSeeder -- left out: the class stands nowhere in the tree and what it seeded can't be told; the Informer list is never chosen (LicenseProduct has no Informer)
+            // new InformerIssueDetailsDashboardDataSeeder(), -- left out: the class stands nowhere in the tree and what it seeded can't be told; the Informer list is never chosen (LicenseProduct has no Informer)
+            // new InformerHelpdeskDashboardDataSeeder(), // Musi być wykonane po InformerIssueCategoryDataSeeder -- left out: the class stands nowhere in the tree and what it seeded can't be told; the Informer list is never chosen (LicenseProduct has no Informer)
             new OrganizationTypeDataSeeder(),
             new DefaultAttributeDefinitionsDataSeeder(),
             new HelpDeskDataSeeder(),

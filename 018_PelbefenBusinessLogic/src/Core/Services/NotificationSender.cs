@@ -24,6 +24,7 @@ using Pelbefen.Domain.Entities.Mailboxes;
 using Pelbefen.Domain.Entities.NotificationQueues;
 using Pelbefen.ExternalCommunication.GoogleApi;
 using Pelbefen.ExternalCommunication.MicrosoftGraph;
+using Pelbefen.ExternalCommunication.SMS;
 using Pelbefen.Shared;
 using Pelbefen.Shared.Credentials;
 using Pelbefen.Shared.Cryptography;

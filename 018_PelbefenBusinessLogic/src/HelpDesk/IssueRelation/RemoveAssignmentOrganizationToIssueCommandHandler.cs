@@ -115,7 +115,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
                 var ih = await issueHistoryService.PrepareIssueHistoryDO(request.IssueId,
                     relationship.IssueRelationContext.SystemCode == Pelbefen.Shared.OrganizationRelationContextCode.Organization ? Pelbefen.Shared.SystemAttributeCode.IssueOrganization : Pelbefen.Shared.SystemAttributeCode.IssueServiceCompanies,
                     request.OrganizationId, org.Name,
-                    ChangeType: Pelbefen.Shared.AttributeChangeType.Delete);
+                    changeType: Pelbefen.Shared.AttributeChangeType.Delete);
 
                 await this._context.IssueHistoryRepository.AddAsync(ih);
             }

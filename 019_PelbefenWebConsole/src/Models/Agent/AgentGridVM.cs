@@ -271,7 +271,7 @@ public class AgentGridVM : GridReportVM<AgentInventory.WindowsAgent.AgentGridInl
 
             // A MultiReference attribute never becomes a dictionary foreign column, even when it
             // has a dictionary. It stays a plain column typed as string.
-            if (attr.DictionaryDefinitionId is not null && attr.DataType != Pelbefen.Shared.AttributeDataType.MultiReference)
+            if (attr.DictionaryDefinitionId is not null && attr.DataType != Pelbefen.Shared.AttributeDataType.FormattedTextValue)
             {
                 var dictionaryValues = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
 
@@ -302,7 +302,7 @@ public class AgentGridVM : GridReportVM<AgentInventory.WindowsAgent.AgentGridInl
                 case Pelbefen.Shared.AttributeDataType.Reference:
                     column.OfType(typeof(Guid?));
                     break;
-                case Pelbefen.Shared.AttributeDataType.MultiReference:
+                case Pelbefen.Shared.AttributeDataType.FormattedTextValue:
                     column.OfType(typeof(string));
                     break;
                 default:

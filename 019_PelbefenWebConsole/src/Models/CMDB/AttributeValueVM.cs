@@ -86,7 +86,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
                     Value = (StringValue != null ? StringValue : "");
                     break;
 
-                case AttributeDataType.Id:
+                case AttributeDataType.Descriptive:
                     //  ID value - not for the user
                     Value = (StringValue != null ? StringValue : "");
                     break;

@@ -38,7 +38,7 @@ namespace Pelbefen.Web.Console.Models.CMDB
                     Text = localizer["CI types"].Value.ToUpper(),
                     ControllerName = "AssetCITypes",
                     ControllerActionName = "Index",
-                    RouteData = new Models.Data.RouteDataVM<AssetCIType>(AssetCIType.Asset)
+                    RouteData = new { awaiableFor = Pelbefen.Shared.AssetCIType.Asset }
                 });
             }
             // Each check is independent, and tiles are appended in the order of the checks, so

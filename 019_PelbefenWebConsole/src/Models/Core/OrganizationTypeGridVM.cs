@@ -22,14 +22,14 @@ namespace Pelbefen.Web.Console.Models.Core
         /// A new data source is created on every read of this property, so no state is kept between
         /// reads.
         /// </summary>
-        public override GridDataSource DataSource { get => new AjaxGridDataSource(nameof(Actions.All), nameof(Controllers.OrganizationTypes), null, "");}
+        public override GridDataSource DataSource { get => new AjaxGridDataSource(nameof(Pelbefen.Web.Console.Controllers.OrganizationTypesController.All), ControllerTraits<Pelbefen.Web.Console.Controllers.OrganizationTypesController>.ControllerName, null, "");}
         
         public override bool Checkboxes => false;
         
         public override IEnumerable<GridColumn> GetColumns()
         {   
-            yield return new GridDataColumn(nameof(_BaseEntityTextVM.Name)).MinWidth(400).Template("organizationTypeNameTemplate");
-            yield return new GridDataColumn(nameof(_BaseEntityTranslatableCodeVM.Description)).MinWidth(200);
+            yield return new GridDataColumn(nameof(OrganizationTypeVM.Name)).MinWidth(400).Template("organizationTypeNameTemplate");
+            yield return new GridDataColumn(nameof(OrganizationTypeVM.Description)).MinWidth(200);
             // Only update and delete are offered per row; creating an organization type goes
             // through some other path.
             yield return new GridCrudColumn(GridCrudAction.Update | GridCrudAction.Delete);

@@ -42,8 +42,8 @@ namespace Pelbefen.Web.Console.Models.Helpers
                     new ControlTypeVM(AttributeControlType.SingleSelect, _localizer),
                     new ControlTypeVM(AttributeControlType.MultiSelect, _localizer)
                 },
-                AttributeDataType.Repairing => new List<ControlTypeVM> {
-                    new ControlTypeVM(AttributeControlType.RepairingForm, _localizer),
+                AttributeDataType.Decimal => new List<ControlTypeVM> {
+                    new ControlTypeVM(AttributeControlType.SingleLineText, _localizer),
                 },
                 _ => new List<ControlTypeVM> {
                     new ControlTypeVM(AttributeControlType.SingleSelect, _localizer)

@@ -28,100 +28,100 @@ namespace Pelbefen.Web.Console.Models.Manage
 
             // Every block uses the same icon colour, and its text is the localized label
             // upper-cased with the current culture.
-            if (user.HasPermission(PER_OrganizationReadAll.Code))
+            if (user.HasPermission(PermissionCode.AccessToPreviewOrganizationList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
                     Icon = "far " + PelbefenIcon.UserManagement.Organization,
                     IconColor = new RGB(185, 19, 105),
                     Text = localizer["Organizations"].Value.ToUpper(),
-                    ControllerName = nameof(Controllers.Organizations),
+                    ControllerName = "Organizations",
                     ControllerActionName = nameof(OrganizationsController.Index)
                 });
             }
 
-            if (user.HasPermission(PER_OrganizationTypeReadAll.Code))
+            if (user.HasPermission(PermissionCode.AccessToPreviewOrganizationTypeList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
                     Icon = "far " + PelbefenIcon.UserManagement.OrganizationType,
                     IconColor = new RGB(185, 19, 105),
                     Text = localizer["Organization types"].Value.ToUpper(),
-                    ControllerName = nameof(Controllers.OrganizationTypes),
+                    ControllerName = "OrganizationTypes",
                     ControllerActionName = nameof(OrganizationTypesController.Index)
                 });
             }
 
-            if (user.HasPermission(PER_ContactReadAll.Code))
+            if (user.HasPermission(PermissionCode.AccessToPreviewContactList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
                     Icon = "fas fa-address-book",
                     IconColor = new RGB(185, 19, 105),
                     Text = localizer["Contacts"].Value.ToUpper(),
-                    ControllerName = nameof(Controllers.Contacts),
+                    ControllerName = "Contacts",
                     ControllerActionName = nameof(ContactsController.Index)
                 });
             }
 
-            if (user.HasPermission(PER_PersonReadAll.Code))
+            if (user.HasPermission(PermissionCode.AccessToPreviewPersonList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
                     Icon = "fas fa-user-friends",
                     IconColor = new RGB(185, 19, 105),
                     Text = localizer["Persons"].Value.ToUpper(),
-                    ControllerName = nameof(Controllers.Persons),
+                    ControllerName = "Persons",
                     ControllerActionName = nameof(PersonsController.Index)
                 });
             }
 
             // User groups are gated by the define permission, not by a read-all permission like
             // the other blocks.
-            if (user.HasPermission(PER_UserGroupsDefine.Code))
+            if (user.HasPermission(PermissionCode.FullAccessToUserGroups))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
                     Icon = "fas fa-users-class",
                     IconColor = new RGB(185, 19, 105),
                     Text = localizer["User groups"].Value.ToUpper(),
-                    ControllerName = nameof(Controllers.UserGroups),
+                    ControllerName = "UserGroups",
                     ControllerActionName = nameof(UserGroupsController.Index)
                 });
             }
 
-            if (user.HasPermission(PER_UserIdentityReadAll.Code))
+            if (user.HasPermission(PermissionCode.AccessToPreviewUserIdentityList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
                     Icon = "fas fa-id-card",
                     IconColor = new RGB(185, 19, 105),
                     Text = localizer["User identities"].Value.ToUpper(),
-                    ControllerName = nameof(Controllers.UserIdentities),
+                    ControllerName = "UserIdentities",
                     ControllerActionName = nameof(UserIdentitiesController.Index)
                 });
             }
 
-            if (user.HasPermission(PER_UserLoginReadAll.Code))
+            if (user.HasPermission(PermissionCode.AccessToPreviewUserLoginList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
                     Icon = "far " + PelbefenIcon.UserManagement.UserLogin,
                     IconColor = new RGB(185, 19, 105),
                     Text = localizer["User logins"].Value.ToUpper(),
-                    ControllerName = nameof(Controllers.UserLogins),
+                    ControllerName = "UserLogins",
                     ControllerActionName = nameof(UserLoginsController.Index)
                 });
             }
             // Roles come last; a new block placed after this one shows at the end of the menu.
-            if (user.HasPermission(PER_RoleReadAll.Code))
+            if (user.HasPermission(PermissionCode.AccessToPreviewRoleList))
             {
                 Blocks.Add(new NavigationBlockVM
                 {
                     Icon = "fas fa-user-tag",
                     IconColor = new RGB(185, 19, 105),
                     Text = localizer["Roles"].Value.ToUpper(),
-                    ControllerName = nameof(Controllers.Roles),
+                    ControllerName = "Roles",
                     ControllerActionName = nameof(RolesController.Index)
                 });
             }

@@ -33,7 +33,7 @@ public class ChartConfigurationVM : IChartConfiguration
     /// <summary>
     /// Unit type defaults to pieces when the stored JSON does not contain one.
     /// </summary>
-    public EReportUnitType UnitType { get; set; } = EReportUnitType.Pieces;
+    public EReportUnitType UnitType { get; set; } = EReportUnitType.Hours;
     public string CategoryField { get; set; }
     public string Field { get; set; }
     public string Aggregate { get; set; }
@@ -123,7 +123,7 @@ public class ChartConfigurationVM : IChartConfiguration
         else
         {
             var aggregate = (Pelbefen.Shared.Reports.Aggregate)result;
-            return aggregate == Pelbefen.Shared.Reports.Aggregate.DateCreated || aggregate == Pelbefen.Shared.Reports.Aggregate.DateUpdated || aggregate == Pelbefen.Shared.Reports.Aggregate.DateClosed || aggregate == Pelbefen.Shared.Reports.Aggregate.DateScheduled;
+            return aggregate is Pelbefen.Shared.Reports.Aggregate.Day or Pelbefen.Shared.Reports.Aggregate.Week or Pelbefen.Shared.Reports.Aggregate.Month or Pelbefen.Shared.Reports.Aggregate.Quarter or Pelbefen.Shared.Reports.Aggregate.Year;
         }
     }
 }

@@ -10,7 +10,7 @@ namespace Pelbefen.Web.Console.Models.Settings;
 /// <summary>
 /// Translation grid; rows come by request from the All action of the Translations controller.
 /// </summary>
-public class TranslationsGridVM : GridReportVM<TranslationVM>
+public partial class TranslationsGridVM : GridReportVM<TranslationVM>
 {
     /// <summary>
     /// The localizer argument is not used by this constructor.
@@ -41,19 +41,5 @@ public class TranslationsGridVM : GridReportVM<TranslationVM>
         // Only update and delete are offered, with no create from the grid.
         yield return new GridCrudColumn(GridCrudAction.Update | GridCrudAction.Delete);
 
-    }
-
-    /// <summary>
-    /// The base call selects the view definition first, so IsColumnHidden reflects the chosen view.
-    /// </summary>
-    public override void SelectViewDefinition(System.Guid? id)
-    {
-        base.SelectViewDefinition(id);
-        // Attachments are requested only when the view shows that column; TryAdd leaves an
-        // existing route value unchanged.
-        if (!IsColumnHidden(nameof(Web.DTO.Translations.TranslationListDTO.FileAttachments)))
-        {
-            ((AjaxGridDataSource)DataSource).RouteData.TryAdd("includeFileAttachments", true);
-        }
     }
 }

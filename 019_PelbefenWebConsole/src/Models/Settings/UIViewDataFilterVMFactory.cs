@@ -40,19 +40,17 @@ namespace Pelbefen.Web.Console.Models.Settings
             {
                 yield return new UIDocumentTypeViewDataFilterVM();
             }
-            else if (viewCode is
-                HorizonGridKey.GridIssues or HorizonGridKey.GridAssetIssues or HorizonGridKey.GridCIIssues
-                or HorizonGridKey.KanbanIssues)
+            else if (viewCode == HorizonGridKey.GridIssues || viewCode == HorizonGridKey.GridAssetIssues || viewCode == HorizonGridKey.GridCIIssues
+                || viewCode == HorizonGridKey.KanbanIssues)
             {
                 yield return new UIIssueViewDataFilterVM();
             }
-            else if (viewCode is HorizonGridKey.GridConfigurationItems)
+            else if (viewCode == HorizonGridKey.GridConfigurationItems)
             {
                 yield return new UICIViewDataFilterVM();
             }
-            else if (viewCode is
-                HorizonGridKey.GridAssets
-                or HorizonGridKey.GridTreeAssets)
+            else if (viewCode == HorizonGridKey.GridAssets
+                || viewCode == HorizonGridKey.GridTreeAssets)
             {
                 yield return new UIAssetViewDataFilterVM();
             }
@@ -60,7 +58,7 @@ namespace Pelbefen.Web.Console.Models.Settings
             {
                 yield return new UIAuditLogonViewDataFilterVM();
             }
-            else if (viewCode is HorizonGridKey.GridIssueWorkLogs)
+            else if (viewCode == HorizonGridKey.GridIssueWorkLogs)
             {
                 yield return new UIIssueWorklogViewDataFilterVM();
             }

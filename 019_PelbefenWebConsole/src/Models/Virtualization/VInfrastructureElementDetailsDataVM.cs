@@ -1,3 +1,4 @@
+using Humanizer;
 using System;
 using System.Collections.Generic;
 using Dates.Recurring;
@@ -214,7 +215,7 @@ public class VInfrastructureElementDetailsDataVM
         {
             if (UptimeInSeconds > 0)
             {
-                return TimeSpan.FromSeconds(UptimeInSeconds).ToFriendlyString();
+                return TimeSpan.FromSeconds(UptimeInSeconds).Humanize(3);
             }
             else
             {

@@ -24,7 +24,7 @@ namespace Pelbefen.Web.Console.Models.Warehouse
         [Display(Name = "Identifier")]
         public string ProductIdentifier { get; set; }
 
-        public Guid ProductTypeId { get; set; }
+        public Guid? ProductTypeId { get; set; }
 
         public Guid? AssetTypeId { get; set; }
 

@@ -833,7 +833,7 @@ public sealed class PageCatalog
         catalog.AddPage("asset-management.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.AssetInventory });
         // like is a comma-joined list of the enum's integer values, written as "<first>,<second>".
         // It must stay in sync with the file types the import screen should list for this module.
-        catalog.AddPage("asset-management.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.AssetManagement, like = $"{(int)LIHDataFileType.AssetManagementImport},{(int)LIHDataFileType.AssetManagementItemImport}", businessObjectType = BusinessObjectType.Asset });
+        catalog.AddPage("asset-management.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.AssetManagement, like = $"{(int)BusinessObjectType.Asset},{(int)BusinessObjectType.LicenseInventory}", businessObjectType = BusinessObjectType.Asset });
         catalog.AddPage("assetmanagementformdefinitions.index", "Forms", "AssetManagementFormDefinitions", "Index");
         catalog.AddPage("assetconfiguration.index", "Configuration", "AssetConfiguration", "Index");
 
@@ -868,13 +868,13 @@ public sealed class PageCatalog
         // Rule and action pages share RuleDefinitions/RuleActionDefinitions. Each registration is
         // distinguished only by mhModule and, where given, the integer mhModuleSubType, so copy
         // these pairs exactly when adding a detail page.
-        catalog.AddPage("cmdb.rules.rules-configuration-items", "Rules - Configuration items", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)RuleMHModuleType.ConfigurationItems });
-        catalog.AddPage("cmdb.rules.rules-ci-relations", "Rules - CI relations", "RuleDefinitions", "Index", user => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)RuleMHModuleType.CIRelations });
-        catalog.AddPage("cmdb.actions.actions-configuration-items", "Actions - Configuration items", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)RuleMHModuleType.ConfigurationItems });
-        catalog.AddPage("cmdb.actions.actions-ci-relations", "Actions - CI relations", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)RuleMHModuleType.CIRelations });
+        catalog.AddPage("cmdb.rules.rules-configuration-items", "Rules - Configuration items", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)BusinessObjectType.ConfigurationItem });
+        catalog.AddPage("cmdb.rules.rules-ci-relations", "Rules - CI relations", "RuleDefinitions", "Index", user => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)BusinessObjectType.CIRelation });
+        catalog.AddPage("cmdb.actions.actions-configuration-items", "Actions - Configuration items", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)BusinessObjectType.ConfigurationItem });
+        catalog.AddPage("cmdb.actions.actions-ci-relations", "Actions - CI relations", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)BusinessObjectType.CIRelation });
         catalog.AddPage("cmdb.reports.user-reports", "User reports", "Reports", "Index",
             _ => new { mhModule = ChartReportModule.CMDB});
-        catalog.AddPage("cmdb.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.CMDB, like = $"{(int)LIHDataFileType.CMDBConfigurationItemImport},{(int)LIHDataFileType.CMDBCIRelationImport}", businessObjectType = BusinessObjectType.ConfigurationItem });
+        catalog.AddPage("cmdb.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.CMDB, like = $"{(int)BusinessObjectType.ConfigurationItem},{(int)BusinessObjectType.CIRelation}", businessObjectType = BusinessObjectType.ConfigurationItem });
         catalog.AddPage("activedirectories.index", "Directory Service", "ActiveDirectories", "Index");
         catalog.AddPage("directoryserviceworkstations.index", "Directory Service - workstations", "DirectoryServiceWorkstations", "Index");
         catalog.AddPage("networkhosts.index", "Network hosts", "NetworkHosts", "Index");
@@ -890,8 +890,8 @@ public sealed class PageCatalog
         catalog.AddPage("cmdb.ci-types.details", "Details", "AssetCITypes", "Details", _ => new { ciType = AssetCIType.ConfigurationItem }, "cmdb.ci-types", format: "{label} - {title}");
         catalog.AddPage("cirelationtypes.index.details", "Details", "CIRelationTypes", "Details", parent: "cirelationtypes.index", format: "{label} - {title}");
         catalog.AddPage("cirelationformdefinitions.index.details", "Details", "CIRelationFormDefinitions", "Details", parent: "cirelationformdefinitions.index");
-        catalog.AddPage("cmdb.rules.rules-configuration-items.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)RuleMHModuleType.ConfigurationItems }, parent:"cmdb.rules.rules-configuration-items");
-        catalog.AddPage("cmdb.rules.rules-ci-relations.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)RuleMHModuleType.CIRelations }, parent:"cmdb.rules.rules-ci-relations");
+        catalog.AddPage("cmdb.rules.rules-configuration-items.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)BusinessObjectType.ConfigurationItem }, parent:"cmdb.rules.rules-configuration-items");
+        catalog.AddPage("cmdb.rules.rules-ci-relations.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)BusinessObjectType.CIRelation }, parent:"cmdb.rules.rules-ci-relations");
         catalog.AddPage("cmdb.reports.user-reports.details", "Details", "Reports", "Details",
             _ => new { mhModule = ChartReportModule.CMDB }, "cmdb.reports.user-reports");
         catalog.AddPage("networkhosts.index.details", "Details", "NetworkHosts", "Details", parent: "networkhosts.index");
@@ -906,10 +906,10 @@ public sealed class PageCatalog
         catalog.AddPage("reservations.index", "Reservations", "Reservations", "Index");
         catalog.AddPage("issueapprovals.index", "Issue Approvals", "IssueApprovals", "Index");
         catalog.AddPage("helpdesk.rules.rules-issues", "Rules - Issues", "RuleDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk });
-        catalog.AddPage("helpdesk.rules.rules-knowledge-base", "Rules - Knowledge Base", "RuleDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)RuleMHModuleType.KnowledgeBasePost });
+        catalog.AddPage("helpdesk.rules.rules-knowledge-base", "Rules - Knowledge Base", "RuleDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)BusinessObjectType.KnowledgeBasePost });
         catalog.AddPage("workflows.index", "Workflows", "Workflows", "Index");
-        catalog.AddPage("helpdesk.actions.actions-issues", "Actions - Issues", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)RuleMHModuleType.Issue });
-        catalog.AddPage("helpdesk.actions.actions-knowledge-base", "Actions - Knowledge Base", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)RuleMHModuleType.KnowledgeBasePost });
+        catalog.AddPage("helpdesk.actions.actions-issues", "Actions - Issues", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)BusinessObjectType.Issue });
+        catalog.AddPage("helpdesk.actions.actions-knowledge-base", "Actions - Knowledge Base", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)BusinessObjectType.KnowledgeBasePost });
         catalog.AddPage("documents.slacontracts", "SLA Contracts", "Documents", "SLAContracts");
         catalog.AddPage("sladefinitions.index", "SLA Definitions", "SLADefinitions", "Index");
         catalog.AddPage("issueattributes.index", "Issue - attributes", "IssueAttributes", "Index");
@@ -929,7 +929,7 @@ public sealed class PageCatalog
             user => new
             {
                 mhModule = ChartReportModule.Issues,
-                mhModuleSubType = (int)ReportDefinitionsId.HelpdeskIssueWorkLogs
+                mhModuleSubType = (int)BusinessObjectType.WorkLog
             });
         catalog.AddPage("issueworklogs.index", "Issue work log", "IssueWorkLogs", "Index");
         catalog.AddPage("announcements.index", "Announcements", "Announcements", "Index");
@@ -938,7 +938,7 @@ public sealed class PageCatalog
         catalog.AddPage("issuecommenttemplates.index", "Issue comment templates", "IssueCommentTemplates", "Index");
         catalog.AddPage("notificationtemplates.index", "Notification templates", "NotificationTemplates", "Index");
         catalog.AddPage("helpdesk.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.Issue });
-        catalog.AddPage("helpdesk.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.HelpDesk, like = $"{(int)LIHDataFileType.HelpdeskIssueImportData}", businessObjectType = BusinessObjectType.Issue });
+        catalog.AddPage("helpdesk.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.HelpDesk, like = $"{(int)BusinessObjectType.Issue}", businessObjectType = BusinessObjectType.Issue });
         catalog.AddPage("helpdeskconfiguration.index", "Configuration", "HelpdeskConfiguration", "Index");
 
         catalog.AddPage("issues.kanban", "Kanban", "Issues", "Kanban", parent: "helpdesk");
@@ -955,7 +955,7 @@ public sealed class PageCatalog
         catalog.AddPage("documents.slacontracts.details", "Details", "Documents", "Details", parent: "documents.slacontracts");
         catalog.AddPage("issues.index.details", "Details", "Issues", "Details", parent: "issues.index");
         catalog.AddPage("helpdesk.rules.rules-issues.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.HelpDesk }, parent: "helpdesk.rules.rules-issues");
-        catalog.AddPage("helpdesk.rules.rules-knowledge-base.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)RuleMHModuleType.KnowledgeBasePost }, parent: "helpdesk.rules.rules-knowledge-base");
+        catalog.AddPage("helpdesk.rules.rules-knowledge-base.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)BusinessObjectType.KnowledgeBasePost }, parent: "helpdesk.rules.rules-knowledge-base");
         catalog.AddPage("sladefinitions.index.details", "Details", "SLADefinitions", "Details", parent: "sladefinitions.index");
         catalog.AddPage("helpdeskformdefinitions.index.details", "Details", "HelpdeskFormDefinitions", "Details", parent: "helpdeskformdefinitions.index");
         // This uses the same user-dependent isPublic rule as "helpdesk.knowledge-bases", so the
@@ -970,7 +970,7 @@ public sealed class PageCatalog
             user => new
             {
                 mhModule = ChartReportModule.Issues,
-                mhModuleSubType = (int)ReportDefinitionsId.HelpdeskIssueWorkLogs
+                mhModuleSubType = (int)BusinessObjectType.WorkLog
             }, parent: "helpdesk.reports.reports-issue-work-log");
         catalog.AddPage("announcements.index.details", "Details", "Announcements", "Details", parent: "announcements.index");
         catalog.AddPage("helpdesk.protocols.details", "Details", "ProtocolDefinitions", "Details", _ => new { dataType = ProtocolDataType.Issue }, "helpdesk.protocols");
@@ -993,7 +993,7 @@ public sealed class PageCatalog
         catalog.AddPage("manage-users.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.UserManagement });
         catalog.AddPage("manage-users.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.UserManagement });
         catalog.AddPage("userconditionaldataaccessgroups.index", "User conditional data access group", "UserConditionalDataAccessGroups", "Index");
-        catalog.AddPage("manage-users.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.UserManagement, like = $"{(int)LIHDataFileType.UserRoleIdentityImportData},{(int)LIHDataFileType.PersonImport},{(int)LIHDataFileType.ContactImport}", businessObjectType = BusinessObjectType.UserRoleIdentity });
+        catalog.AddPage("manage-users.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.UserManagement, like = $"{(int)BusinessObjectType.UserRoleIdentity},{(int)BusinessObjectType.Person},{(int)BusinessObjectType.Contact}", businessObjectType = BusinessObjectType.UserRoleIdentity });
         catalog.AddPage("persons.protocols", "Protocols", "Persons", "Protocols");
         catalog.AddPage("organizations.structures", "Organizational and location structures", "OrganizationalStructures", "Index", parent: "manage-users.organizations", format: "{label} - {title}");
         catalog.AddPage("organizations.index.details", "Details", "Organizations", "Details", parent: "organizations.index");
@@ -1182,13 +1182,13 @@ public sealed class PageCatalog
                 Pages[pageId],
                 titleKey ?? Pages[pageId].TitleKey,
                 permission ?? (_ => true),
-                licenses: license is null ? Array.Empty<ModulePermission>() : new[] { license.Value },
-                children: children ?? Array.Empty<PagePlacement>(),
-                icon: icon,
-                image: image,
-                reservation: reservation,
-                registerTitleKey: registerTitleKey,
-                route: route);
+                Licenses: license is null ? Array.Empty<ModulePermission>() : new[] { license.Value },
+                Children: children ?? Array.Empty<PagePlacement>(),
+                Icon: icon,
+                Image: image,
+                RequiresReservation: reservation,
+                RegisterTitleKey: registerTitleKey,
+                RouteOverride: route);
 
         /// <summary>
         /// Creates a node with no page (null) that only groups children. Unlike Item, permission

@@ -13,10 +13,10 @@ END $EF$;
 
 CREATE TABLE "AuditEntries" (
     "Id" uuid NOT NULL,
-    "EntitySetName" text NOT NULL,
-    "EntityTypeName" text NOT NULL,
+    "EntitySetName" text,
+    "EntityTypeName" text,
     "State" integer NOT NULL,
-    "StateName" text NOT NULL,
+    "StateName" text,
     "CreatedBy" text,
     "CreatedDate" timestamp without time zone NOT NULL,
     CONSTRAINT "PK_AuditEntries" PRIMARY KEY ("Id")
@@ -24,17 +24,29 @@ CREATE TABLE "AuditEntries" (
 
 CREATE TABLE "DralaDex" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "IsEnabled" boolean NOT NULL,
     CONSTRAINT "PK_DralaDex" PRIMARY KEY ("Id")
+);
+
+CREATE TABLE "RecurenceOptions" (
+    "Id" uuid NOT NULL,
+    "DralaDexId" uuid NOT NULL,
+    "RecurenceType" integer,
+    "Interval" integer NOT NULL,
+    "DaysOfWeek" integer NOT NULL,
+    "OrdinalIndex" integer NOT NULL,
+    "DaysOfMonth" bigint NOT NULL,
+    "MonthIndex" integer NOT NULL,
+    CONSTRAINT "PK_RecurenceOptions" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "ServiceAccounts" (
     "Id" uuid NOT NULL,
     "ExternalId" uuid NOT NULL,
     "Name" text,
-    "SecretHash" text NOT NULL,
+    "SecretHash" text,
     "Status" integer NOT NULL,
     "RoleId" uuid,
     "CreatedAtUtc" timestamp without time zone NOT NULL,
@@ -67,8 +79,8 @@ CREATE TABLE "WorkSchedule" (
 CREATE TABLE "AuditEntryProperties" (
     "Id" uuid NOT NULL,
     "AuditEntryId" uuid NOT NULL,
-    "RelationName" text NOT NULL,
-    "PropertyName" text NOT NULL,
+    "RelationName" text,
+    "PropertyName" text,
     "OldValue" text,
     "NewValue" text,
     CONSTRAINT "PK_AuditEntryProperties" PRIMARY KEY ("Id")
@@ -85,8 +97,8 @@ CREATE TABLE "AgentConditionalGroup" (
 
 CREATE TABLE "AgentType" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "SystemCode" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_AgentType" PRIMARY KEY ("Id")
@@ -94,9 +106,9 @@ CREATE TABLE "AgentType" (
 
 CREATE TABLE "AIPromptDefinition" (
     "Id" uuid NOT NULL,
-    "Text" text NOT NULL,
-    "ShortcutText" text NOT NULL,
-    "ShortcutIcon" text NOT NULL,
+    "Text" text,
+    "ShortcutText" text,
+    "ShortcutIcon" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_AIPromptDefinition" PRIMARY KEY ("Id")
 );
@@ -113,7 +125,7 @@ CREATE TABLE "AssetRelationContext" (
 
 CREATE TABLE "AssetVendor" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_AssetVendor" PRIMARY KEY ("Id")
 );
@@ -121,15 +133,15 @@ CREATE TABLE "AssetVendor" (
 CREATE TABLE "AuditWebhostRuntime" (
     "Id" uuid NOT NULL,
     "StartDate" timestamp without time zone NOT NULL,
-    "Host" text NOT NULL,
-    "Version" text NOT NULL,
+    "Host" text,
+    "Version" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_AuditWebhostRuntime" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "ConfigurationGroup" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "ParentId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ConfigurationGroup" PRIMARY KEY ("Id")
@@ -137,10 +149,10 @@ CREATE TABLE "ConfigurationGroup" (
 
 CREATE TABLE "CostCenter" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Number" text NOT NULL,
-    "SubNumber" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Number" text,
+    "SubNumber" text,
+    "Description" text,
     "LastAutoNumber" integer NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_CostCenter" PRIMARY KEY ("Id")
@@ -153,7 +165,7 @@ CREATE TABLE "Credential" (
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
     "RemovedById" uuid,
-    "Name" character varying(255) NOT NULL,
+    "Name" character varying(255),
     "Description" text,
     CONSTRAINT "PK_Credential" PRIMARY KEY ("Id")
 );
@@ -175,7 +187,7 @@ CREATE TABLE "DatabaseConnection" (
 
 CREATE TABLE "DataSeeding" (
     "Id" uuid NOT NULL,
-    "LastSeedingName" text NOT NULL,
+    "LastSeedingName" text,
     "LastSeedingDate" timestamp without time zone,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_DataSeeding" PRIMARY KEY ("Id")
@@ -183,7 +195,7 @@ CREATE TABLE "DataSeeding" (
 
 CREATE TABLE "DictionaryDefinition" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "Title" text,
     "Description" character varying(500),
     "Source" character varying(100),
@@ -218,12 +230,12 @@ CREATE TABLE "DocumentStatus" (
 
 CREATE TABLE "DomainController" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "DataSource" integer NOT NULL,
-    "DomainControllerAddress" text NOT NULL,
+    "DomainControllerAddress" text,
     "Port" integer NOT NULL,
-    "Username" text NOT NULL,
-    "Password" text NOT NULL,
+    "Username" text,
+    "Password" text,
     "SSL" boolean NOT NULL,
     "ValidateRemoteCertificate" boolean NOT NULL,
     "BaseDN" text,
@@ -231,7 +243,7 @@ CREATE TABLE "DomainController" (
     "FilterOUs" text,
     "DomainServerType" integer NOT NULL,
     "Pagination" boolean NOT NULL,
-    "DisplayValue" text NOT NULL,
+    "DisplayValue" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_DomainController" PRIMARY KEY ("Id")
 );
@@ -259,8 +271,8 @@ CREATE TABLE "FileRepository" (
 
 CREATE TABLE "GSMModemConfiguration" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "COMPortName" text NOT NULL,
+    "Name" text,
+    "COMPortName" text,
     "COMPortSpeed" integer NOT NULL,
     "COMPortDataBitsNumber" integer NOT NULL,
     "COMPortParityMode" integer,
@@ -273,18 +285,18 @@ CREATE TABLE "GSMModemConfiguration" (
 CREATE TABLE "HttpRequestActionQueue" (
     "Id" uuid NOT NULL,
     "IssueId" uuid,
-    "Name" text NOT NULL,
-    "RequestUrl" text NOT NULL,
-    "Content" text NOT NULL,
+    "Name" text,
+    "RequestUrl" text,
+    "Content" text,
     "HttpMethodType" integer NOT NULL,
     "AuthorizationType" integer NOT NULL,
-    "Headers" text NOT NULL,
-    "AuthorizationParameters" text NOT NULL,
+    "Headers" text,
+    "AuthorizationParameters" text,
     "DisableSSL" boolean NOT NULL,
     "Status" integer NOT NULL,
     "ExecutionTimeInSeconds" double precision NOT NULL,
-    "Result" text NOT NULL,
-    "Error" text NOT NULL,
+    "Result" text,
+    "Error" text,
     "CreatedDate" timestamp without time zone,
     "ExecutedDate" timestamp without time zone,
     "RuleDefinitionId" uuid,
@@ -296,7 +308,7 @@ CREATE TABLE "HttpRequestActionQueue" (
 CREATE TABLE "IssueRelationContext" (
     "Id" uuid NOT NULL,
     "RelationType" smallint,
-    "Name" text NOT NULL,
+    "Name" text,
     "UserDefined" boolean NOT NULL,
     "SystemCode" uuid,
     "DralaDexId" uuid NOT NULL,
@@ -325,7 +337,7 @@ CREATE TABLE "KnowledgeBasePostRelationContext" (
 
 CREATE TABLE "LicenseType" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "Disabled" boolean NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_LicenseType" PRIMARY KEY ("Id")
@@ -365,8 +377,8 @@ CREATE TABLE "MobileDeviceConnectivity" (
     "IsNFCEnabled" boolean NOT NULL,
     "IsBluetoothEnabled" boolean NOT NULL,
     "IsLocationEnabled" boolean NOT NULL,
-    "WiFiSSID" text NOT NULL,
-    "WiFiBSSID" text NOT NULL,
+    "WiFiSSID" text,
+    "WiFiBSSID" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_MobileDeviceConnectivity" PRIMARY KEY ("Id")
 );
@@ -376,7 +388,7 @@ CREATE TABLE "MobileDeviceLocation" (
     "AgentId" uuid NOT NULL,
     "Latitude" double precision NOT NULL,
     "Longitude" double precision NOT NULL,
-    "City" text NOT NULL,
+    "City" text,
     "CreatedDate" timestamp without time zone NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_MobileDeviceLocation" PRIMARY KEY ("Id")
@@ -384,7 +396,7 @@ CREATE TABLE "MobileDeviceLocation" (
 
 CREATE TABLE "MobileDevicePolicy" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "PolicyType" integer NOT NULL,
     "Parameters" text,
     "Description" text,
@@ -394,7 +406,7 @@ CREATE TABLE "MobileDevicePolicy" (
 
 CREATE TABLE "MobileDeviceProfile" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "ProfileType" integer NOT NULL,
     "Parameters" text,
     "Description" text,
@@ -405,7 +417,7 @@ CREATE TABLE "MobileDeviceProfile" (
 CREATE TABLE "OrganizationalStructureRelationContext" (
     "Id" uuid NOT NULL,
     "RelationType" smallint,
-    "Name" text NOT NULL,
+    "Name" text,
     "UserDefined" boolean NOT NULL,
     "SystemCode" uuid,
     "DralaDexId" uuid NOT NULL,
@@ -414,7 +426,7 @@ CREATE TABLE "OrganizationalStructureRelationContext" (
 
 CREATE TABLE "OrganizationContractBillingRate" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "BillingKind" integer NOT NULL,
     "BillingPeriod" integer NOT NULL,
     "SubscriptionAmount" numeric NOT NULL,
@@ -430,8 +442,8 @@ CREATE TABLE "OrganizationContractBillingRate" (
 
 CREATE TABLE "OrganizationType" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "SystemCode" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_OrganizationType" PRIMARY KEY ("Id")
@@ -456,41 +468,41 @@ CREATE TABLE "Permission" (
 
 CREATE TABLE "PhysicalInventory" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "InventoryStart" timestamp without time zone NOT NULL,
     "InventoryEnd" timestamp without time zone,
-    "LocationStructureFormattedPath" text NOT NULL,
+    "LocationStructureFormattedPath" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_PhysicalInventory" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "PhysicalInventoryTeamDefinition" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_PhysicalInventoryTeamDefinition" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "ProcessingActivitiesRecord" (
     "Id" uuid NOT NULL,
-    "Number" text NOT NULL,
-    "Name" text NOT NULL,
-    "DataSetOld" text NOT NULL,
-    "OrganizationalUnit" text NOT NULL,
-    "ProcessingPurpose" text NOT NULL,
-    "PeopleCategories" text NOT NULL,
-    "DataCategories" text NOT NULL,
-    "LegalBasis" text NOT NULL,
-    "DataSource" text NOT NULL,
-    "PlannedDateRemoveOfDataCategories" text NOT NULL,
-    "CoAdministrator" text NOT NULL,
-    "Processor" text NOT NULL,
-    "RecipientCategories" text NOT NULL,
-    "SoftwareName" text NOT NULL,
-    "SecurityMeasuresDescription" text NOT NULL,
-    "DataProtectionImpactAssessment" text NOT NULL,
-    "Transfer" text NOT NULL,
-    "TransferDocumentation" text NOT NULL,
+    "Number" text,
+    "Name" text,
+    "DataSetOld" text,
+    "OrganizationalUnit" text,
+    "ProcessingPurpose" text,
+    "PeopleCategories" text,
+    "DataCategories" text,
+    "LegalBasis" text,
+    "DataSource" text,
+    "PlannedDateRemoveOfDataCategories" text,
+    "CoAdministrator" text,
+    "Processor" text,
+    "RecipientCategories" text,
+    "SoftwareName" text,
+    "SecurityMeasuresDescription" text,
+    "DataProtectionImpactAssessment" text,
+    "Transfer" text,
+    "TransferDocumentation" text,
     "AuthorizationRequired" boolean NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ProcessingActivitiesRecord" PRIMARY KEY ("Id")
@@ -506,7 +518,7 @@ CREATE TABLE "Project" (
 
 CREATE TABLE "Role" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "Description" text,
     "IsAgent" boolean NOT NULL,
     "BusinessApprover" boolean NOT NULL,
@@ -535,13 +547,13 @@ CREATE TABLE "RuleActionQueue" (
     "Id" uuid NOT NULL,
     "RuleActionDefinitionId" uuid,
     "ActionCode" integer NOT NULL,
-    "Name" text NOT NULL,
-    "Parameters" text NOT NULL,
+    "Name" text,
+    "Parameters" text,
     "Module" integer NOT NULL,
     "IssueId" uuid,
     "Status" integer NOT NULL,
-    "Result" text NOT NULL,
-    "Error" text NOT NULL,
+    "Result" text,
+    "Error" text,
     "WithResult" boolean NOT NULL,
     "RepeatInErrorCase" boolean NOT NULL,
     "CreatedDate" timestamp without time zone,
@@ -602,7 +614,7 @@ CREATE TABLE "ScheduleDefinition" (
 
 CREATE TABLE "SecurityToken" (
     "Id" uuid NOT NULL,
-    "Value" text NOT NULL,
+    "Value" text,
     "TokenType" integer NOT NULL,
     "ExpirationDate" timestamp without time zone NOT NULL,
     "CreatedDate" timestamp without time zone NOT NULL,
@@ -613,7 +625,7 @@ CREATE TABLE "SecurityToken" (
 
 CREATE TABLE "SoftwareProduct" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "UniqueId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_SoftwareProduct" PRIMARY KEY ("Id")
@@ -621,28 +633,15 @@ CREATE TABLE "SoftwareProduct" (
 
 CREATE TABLE "Tags" (
     "Id" uuid NOT NULL,
-    "Title" text NOT NULL,
-    "Color" text NOT NULL,
+    "Title" text,
+    "Color" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_Tags" PRIMARY KEY ("Id")
 );
 
-CREATE TABLE "TaskSchedulerDefinition" (
-    "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
-    "IsEnabled" boolean NOT NULL,
-    "StartDate" timestamp without time zone,
-    "EventTime" interval NOT NULL,
-    "ExpirationDate" timestamp without time zone,
-    "IsRecursive" boolean NOT NULL,
-    "DralaDexId" uuid NOT NULL,
-    CONSTRAINT "PK_TaskSchedulerDefinition" PRIMARY KEY ("Id")
-);
-
 CREATE TABLE "TaskTemplateDefinition" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "Description" text,
     "ItmId" integer NOT NULL,
     "DralaDexId" uuid NOT NULL,
@@ -654,7 +653,7 @@ CREATE TABLE "Translations" (
     "TemplateIdentifier" uuid NOT NULL,
     "Type" integer NOT NULL,
     "PlaceholderSupport" integer NOT NULL,
-    "Key" text NOT NULL,
+    "Key" text,
     "IsSystem" boolean NOT NULL,
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
@@ -665,7 +664,7 @@ CREATE TABLE "Translations" (
 CREATE TABLE "UIItemTemplates" (
     "Id" uuid NOT NULL,
     "ObjectType" integer NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "DataFilter" text,
     "DataFilterMapped" text,
     "Styles" text,
@@ -675,7 +674,7 @@ CREATE TABLE "UIItemTemplates" (
 
 CREATE TABLE "UIViewDefinition" (
     "Id" uuid NOT NULL,
-    "Name" character varying(50) NOT NULL,
+    "Name" character varying(50),
     "UIAddNew" character varying(50),
     "UIDetails" character varying(50),
     "UIEdit" character varying(50),
@@ -714,7 +713,7 @@ CREATE TABLE "UniqueARP" (
 
 CREATE TABLE "UniqueMobileDeviceApp" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "AppVersion" character varying(50),
     "PackageName" text,
     "IsSystem" boolean NOT NULL,
@@ -747,7 +746,7 @@ CREATE TABLE "UserConditionalGroup" (
 
 CREATE TABLE "VCustomAttribute" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "DataType" integer NOT NULL,
     "ObjectType" integer,
     "IdentificationKey" text,
@@ -757,8 +756,8 @@ CREATE TABLE "VCustomAttribute" (
 
 CREATE TABLE "VDataStore" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "IdentificationKey" text NOT NULL,
+    "Name" text,
+    "IdentificationKey" text,
     "CapacityInMegabytes" integer NOT NULL,
     "FreeSpaceInMegabytes" integer NOT NULL,
     "DralaDexId" uuid NOT NULL,
@@ -769,12 +768,12 @@ CREATE TABLE "VInfrastructureElement" (
     "Id" uuid NOT NULL,
     "IsHost" boolean NOT NULL,
     "IsCluster" boolean NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "Notes" text,
     "Status" integer NOT NULL,
     "State" integer NOT NULL,
     "Vendor" text,
-    "Model" text NOT NULL,
+    "Model" text,
     "DNSName" text,
     "IPv4Address" text,
     "OperatingSystem" text,
@@ -784,7 +783,7 @@ CREATE TABLE "VInfrastructureElement" (
     "UptimeInSeconds" integer NOT NULL,
     "VirtualMachinesCount" integer NOT NULL,
     "VirtualizationSource" integer NOT NULL,
-    "IdentificationKey" text NOT NULL,
+    "IdentificationKey" text,
     "ParentId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_VInfrastructureElement" PRIMARY KEY ("Id")
@@ -793,7 +792,7 @@ CREATE TABLE "VInfrastructureElement" (
 CREATE TABLE "VInfrastructureElementTagCategory" (
     "Id" uuid NOT NULL,
     "VIdUrn" text,
-    "Name" text NOT NULL,
+    "Name" text,
     "Description" text,
     "Cardinality" text,
     "DralaDexId" uuid NOT NULL,
@@ -802,8 +801,8 @@ CREATE TABLE "VInfrastructureElementTagCategory" (
 
 CREATE TABLE "VNetwork" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "IdentificationKey" text NOT NULL,
+    "Name" text,
+    "IdentificationKey" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_VNetwork" PRIMARY KEY ("Id")
 );
@@ -859,9 +858,23 @@ CREATE TABLE "WorkflowStageAction" (
     CONSTRAINT "PK_WorkflowStageAction" PRIMARY KEY ("Id")
 );
 
+CREATE TABLE "TaskSchedulerDefinition" (
+    "Id" uuid NOT NULL,
+    "Name" text,
+    "Description" text,
+    "IsEnabled" boolean NOT NULL,
+    "StartDate" timestamp without time zone,
+    "EventTime" interval NOT NULL,
+    "ExpirationDate" timestamp without time zone,
+    "IsRecursive" boolean NOT NULL,
+    "RecurenceOptionsId" uuid,
+    "DralaDexId" uuid NOT NULL,
+    CONSTRAINT "PK_TaskSchedulerDefinition" PRIMARY KEY ("Id")
+);
+
 CREATE TABLE "AssetVendorModel" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "VendorId" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_AssetVendorModel" PRIMARY KEY ("Id")
@@ -879,8 +892,8 @@ CREATE TABLE "AuditTransaction" (
 
 CREATE TABLE "Configuration" (
     "Id" uuid NOT NULL,
-    "Key" text NOT NULL,
-    "Value" text NOT NULL,
+    "Key" text,
+    "Value" text,
     "ConfigurationGroupId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_Configuration" PRIMARY KEY ("Id")
@@ -891,14 +904,14 @@ CREATE TABLE "CredentialSNMP" (
     "AuthPassword" character varying(50),
     "AuthProtocol" character varying(50),
     "CredentialId" uuid NOT NULL,
-    "Description" character varying(50) NOT NULL,
+    "Description" character varying(50),
     "EncryptPassword" character varying(50),
     "EncryptProtocol" character varying(50),
     "Port" integer NOT NULL,
-    "ReadCommunity" character varying(50) NOT NULL,
-    "SecurityLevel" character varying(50) NOT NULL,
-    "SecurityName" character varying(50) NOT NULL,
-    "Version" character varying(50) NOT NULL,
+    "ReadCommunity" character varying(50),
+    "SecurityLevel" character varying(50),
+    "SecurityName" character varying(50),
+    "Version" character varying(50),
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
     "RemovedById" uuid,
@@ -912,7 +925,7 @@ CREATE TABLE "CredentialWindows" (
     "DefaultLogin" boolean NOT NULL,
     "Domain" character varying(50),
     "Password" character varying(256),
-    "Username" character varying(50) NOT NULL,
+    "Username" character varying(50),
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
     "RemovedById" uuid,
@@ -922,7 +935,7 @@ CREATE TABLE "CredentialWindows" (
 CREATE TABLE "DictionaryValue" (
     "Id" uuid NOT NULL,
     "ExternalKey" character varying(50),
-    "Value" character varying(50) NOT NULL,
+    "Value" character varying(50),
     "Description" character varying(50),
     "CultureCode" character varying(50),
     "OrderIndex" integer NOT NULL,
@@ -988,46 +1001,18 @@ CREATE TABLE "ScheduleDefinitionNotificationTimingNestedEntry" (
 
 CREATE TABLE "License" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "LicenseTypeId" uuid,
     "SoftwareProductId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_License" PRIMARY KEY ("Id")
 );
 
-CREATE TABLE "DataSourceSynchronizationConfig" (
-    "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Sources" text NOT NULL,
-    "SourceType" integer NOT NULL,
-    "SourceObjectType" integer NOT NULL,
-    "DestinationObjectTypeId" uuid,
-    "DestinationBusinessObject" integer NOT NULL,
-    "ObjectsIdentification" text,
-    "FieldMapping" text NOT NULL,
-    "SynchronizationOptions" text NOT NULL,
-    "Description" text,
-    "IsActive" boolean NOT NULL,
-    "Module" integer NOT NULL,
-    "TaskSchedulerDefinitionId" uuid,
-    "DralaDexId" uuid NOT NULL,
-    CONSTRAINT "PK_DataSourceSynchronizationConfig" PRIMARY KEY ("Id")
-);
-
-CREATE TABLE "NetworkScanConfiguration" (
-    "Id" uuid NOT NULL,
-    "NetworksToScan" text,
-    "IsActive" boolean NOT NULL,
-    "TaskSchedulerDefinitionId" uuid,
-    "DralaDexId" uuid NOT NULL,
-    CONSTRAINT "PK_NetworkScanConfiguration" PRIMARY KEY ("Id")
-);
-
 CREATE TABLE "AssetState" (
     "Id" uuid NOT NULL,
-    "NameOld" text NOT NULL,
+    "NameOld" text,
     "NameId" uuid,
-    "Color" text NOT NULL,
+    "Color" text,
     "SystemStateCode" uuid,
     "Disabled" boolean NOT NULL,
     "DralaDexId" uuid NOT NULL,
@@ -1036,7 +1021,7 @@ CREATE TABLE "AssetState" (
 
 CREATE TABLE "CommunicationChannel" (
     "Id" uuid NOT NULL,
-    "NameOld" text NOT NULL,
+    "NameOld" text,
     "NameId" uuid,
     "SystemCode" uuid,
     "DralaDexId" uuid NOT NULL,
@@ -1045,11 +1030,11 @@ CREATE TABLE "CommunicationChannel" (
 
 CREATE TABLE "ConfigurationItemRelationType" (
     "Id" uuid NOT NULL,
-    "NameOld" text NOT NULL,
+    "NameOld" text,
     "NameId" uuid,
-    "InverseNameOld" text NOT NULL,
+    "InverseNameOld" text,
     "InverseNameId" uuid,
-    "Description" text NOT NULL,
+    "Description" text,
     "AccessPermissionType" boolean NOT NULL,
     "SystemRelationCode" uuid,
     "DralaDexId" uuid NOT NULL,
@@ -1161,11 +1146,11 @@ CREATE TABLE "KnowledgeBasePostStatus" (
 CREATE TABLE "NotificationTemplate" (
     "Id" uuid NOT NULL,
     "NotificationType" integer NOT NULL,
-    "Name" text NOT NULL,
-    "Recipients" text NOT NULL,
-    "SubjectOld" text NOT NULL,
+    "Name" text,
+    "Recipients" text,
+    "SubjectOld" text,
     "SubjectId" uuid,
-    "ContentOld" text NOT NULL,
+    "ContentOld" text,
     "ContentId" uuid,
     "Description" text,
     "Module" integer,
@@ -1235,7 +1220,7 @@ CREATE TABLE "SLADefinition" (
 
 CREATE TABLE "TranslationEntry" (
     "Id" uuid NOT NULL,
-    "Text" text NOT NULL,
+    "Text" text,
     "LanguageCode" integer NOT NULL,
     "XhtmlIdentifierResolutionSetting" integer NOT NULL,
     "TranslationId" uuid NOT NULL,
@@ -1247,10 +1232,10 @@ CREATE TABLE "TranslationEntry" (
 
 CREATE TABLE "WidgetDefinition" (
     "Id" uuid NOT NULL,
-    "Type" text NOT NULL,
-    "TitleOld" text NOT NULL,
+    "Type" text,
+    "TitleOld" text,
     "TitleId" uuid,
-    "Parameters" text NOT NULL,
+    "Parameters" text,
     "IsUser" boolean NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_WidgetDefinition" PRIMARY KEY ("Id")
@@ -1278,7 +1263,7 @@ CREATE TABLE "UIConfiguration" (
     "Width" integer,
     "Index" integer NOT NULL,
     "Hidden" boolean NOT NULL,
-    "Key" character varying(50) NOT NULL,
+    "Key" character varying(100),
     "LocalizationSettings" character varying(5000),
     "UIViewDefinitionId" uuid,
     "UserIdentityId" uuid,
@@ -1299,7 +1284,7 @@ CREATE TABLE "UIItemTemplateUIViewDefinitions" (
 
 CREATE TABLE "UIViewDataFilter" (
     "Id" uuid NOT NULL,
-    "Key" character varying(50) NOT NULL,
+    "Key" character varying(50),
     "Operator" character varying(4),
     "Linq" character varying(100),
     "LinqParameters" character varying(100),
@@ -1386,7 +1371,7 @@ CREATE TABLE "VInfrastructureElementTag" (
     "Id" uuid NOT NULL,
     "VCategoryId" uuid NOT NULL,
     "VIdUrn" text,
-    "Name" text NOT NULL,
+    "Name" text,
     "Description" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_VInfrastructureElementTag" PRIMARY KEY ("Id")
@@ -1414,14 +1399,42 @@ CREATE TABLE "VulnerabilitiesCpeMatchEF" (
     CONSTRAINT "PK_VulnerabilitiesCpeMatchEF" PRIMARY KEY ("Id")
 );
 
+CREATE TABLE "DataSourceSynchronizationConfig" (
+    "Id" uuid NOT NULL,
+    "Name" text,
+    "Sources" text,
+    "SourceType" integer NOT NULL,
+    "SourceObjectType" integer NOT NULL,
+    "DestinationObjectTypeId" uuid,
+    "DestinationBusinessObject" integer NOT NULL,
+    "ObjectsIdentification" text,
+    "FieldMapping" text,
+    "SynchronizationOptions" text,
+    "Description" text,
+    "IsActive" boolean NOT NULL,
+    "Module" integer NOT NULL,
+    "TaskSchedulerDefinitionId" uuid,
+    "DralaDexId" uuid NOT NULL,
+    CONSTRAINT "PK_DataSourceSynchronizationConfig" PRIMARY KEY ("Id")
+);
+
+CREATE TABLE "NetworkScanConfiguration" (
+    "Id" uuid NOT NULL,
+    "NetworksToScan" text,
+    "IsActive" boolean NOT NULL,
+    "TaskSchedulerDefinitionId" uuid,
+    "DralaDexId" uuid NOT NULL,
+    CONSTRAINT "PK_NetworkScanConfiguration" PRIMARY KEY ("Id")
+);
+
 CREATE TABLE "AuditDetail" (
     "Id" uuid NOT NULL,
     "AuditTransactionId" uuid NOT NULL,
-    "ModifiedTable" text NOT NULL,
-    "ModifiedColumn" text NOT NULL,
+    "ModifiedTable" text,
+    "ModifiedColumn" text,
     "ModifiedRecord" uuid NOT NULL,
-    "OldValue" text NOT NULL,
-    "NewValue" text NOT NULL,
+    "OldValue" text,
+    "NewValue" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_AuditDetail" PRIMARY KEY ("Id")
 );
@@ -1442,14 +1455,14 @@ CREATE TABLE "NetworkDefinition" (
 CREATE TABLE "NetworkHost" (
     "Id" uuid NOT NULL,
     "DeviceType" integer,
-    "IPv4Address" text NOT NULL,
-    "IPv4NetworkAddress" text NOT NULL,
-    "MacAddress" text NOT NULL,
-    "SubnetMask" text NOT NULL,
-    "DNSName" text NOT NULL,
-    "SNMPName" text NOT NULL,
-    "SNMPLocation" text NOT NULL,
-    "SNMPDescription" text NOT NULL,
+    "IPv4Address" text,
+    "IPv4NetworkAddress" text,
+    "MacAddress" text,
+    "SubnetMask" text,
+    "DNSName" text,
+    "SNMPName" text,
+    "SNMPLocation" text,
+    "SNMPDescription" text,
     "SNMPEnabled" boolean NOT NULL,
     "ReplyToPingTimeMs" integer,
     "LastScanDate" timestamp without time zone,
@@ -1464,17 +1477,6 @@ CREATE TABLE "DictionaryValueUserConditionalGroup" (
     "UserConditionalGroupId" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_DictionaryValueUserConditionalGroup" PRIMARY KEY ("Id")
-);
-
-CREATE TABLE "AgentTaskScheduled" (
-    "Id" uuid NOT NULL,
-    "AgentTaskDefinitionId" uuid NOT NULL,
-    "CreateDate" timestamp without time zone NOT NULL,
-    "ScheduledExecutionDate" timestamp without time zone NOT NULL,
-    "CreatedDTO" timestamp without time zone NOT NULL,
-    "LastUpdatedDTO" timestamp without time zone NOT NULL,
-    "DralaDexId" uuid NOT NULL,
-    CONSTRAINT "PK_AgentTaskScheduled" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "IssueTypeStatus" (
@@ -1518,6 +1520,17 @@ CREATE TABLE "VInfrastructureElementTagRelation" (
     CONSTRAINT "PK_VInfrastructureElementTagRelation" PRIMARY KEY ("Id")
 );
 
+CREATE TABLE "AgentTaskScheduled" (
+    "Id" uuid NOT NULL,
+    "AgentTaskDefinitionId" uuid NOT NULL,
+    "CreateDate" timestamp without time zone NOT NULL,
+    "ScheduledExecutionDate" timestamp without time zone NOT NULL,
+    "CreatedDTO" timestamp without time zone NOT NULL,
+    "LastUpdatedDTO" timestamp without time zone NOT NULL,
+    "DralaDexId" uuid NOT NULL,
+    CONSTRAINT "PK_AgentTaskScheduled" PRIMARY KEY ("Id")
+);
+
 CREATE TABLE "NetworkScanLog" (
     "Id" uuid NOT NULL,
     "StartDate" timestamp without time zone NOT NULL,
@@ -1545,40 +1558,40 @@ CREATE TABLE "Agent" (
     "FirstCheckInTime" timestamp without time zone,
     "LastCheckInTime" timestamp without time zone,
     "AgentTypeId" uuid NOT NULL,
-    "AgentVersion" character varying(255) NOT NULL,
-    "Name" character varying(255) NOT NULL,
-    "NetworkName" text NOT NULL,
-    "ServiceTag" text NOT NULL,
-    "MotherBoardManufacturer" character varying(255) NOT NULL,
-    "MotherBoardModel" character varying(255) NOT NULL,
-    "MotherBoardVersion" character varying(255) NOT NULL,
-    "MotherBoardSerialNumber" character varying(255) NOT NULL,
-    "CpuModel" character varying(255) NOT NULL,
-    "HddSerialNumber" text NOT NULL,
-    "HddType" character varying(255) NOT NULL,
+    "AgentVersion" character varying(255),
+    "Name" character varying(255),
+    "NetworkName" text,
+    "ServiceTag" text,
+    "MotherBoardManufacturer" character varying(255),
+    "MotherBoardModel" character varying(255),
+    "MotherBoardVersion" character varying(255),
+    "MotherBoardSerialNumber" character varying(255),
+    "CpuModel" character varying(255),
+    "HddSerialNumber" text,
+    "HddType" character varying(255),
     "MemorySizeInMegabytes" integer,
-    "MemoryMaxSize" character varying(255) NOT NULL,
-    "MemorySlotsNumber" character varying(255) NOT NULL,
-    "InstallationId" text NOT NULL,
-    "LastIP" text NOT NULL,
-    "ConnectionGatewayIP" character varying(255) NOT NULL,
-    "DNSServer1" character varying(255) NOT NULL,
-    "DNSServer2" character varying(255) NOT NULL,
-    "DHCPServer" character varying(255) NOT NULL,
-    "MacAddress" character varying(255) NOT NULL,
-    "Model" character varying(255) NOT NULL,
-    "Vendor" character varying(255) NOT NULL,
-    "IMEINo" character varying(255) NOT NULL,
-    "SerialNo" character varying(255) NOT NULL,
-    "OperatingSystem" character varying(255) NOT NULL,
-    "OperatingSystemVersion" character varying(255) NOT NULL,
-    "OperatingSystemBuildVersion" character varying(255) NOT NULL,
-    "SecureAndroidId" character varying(255) NOT NULL,
-    "FCMToken" character varying(4000) NOT NULL,
-    "LoggedUser" character varying(255) NOT NULL,
-    "LastLoggedUserLogin" character varying(255) NOT NULL,
-    "TeamViewerId" character varying(255) NOT NULL,
-    "DomainControllerName" character varying(255) NOT NULL,
+    "MemoryMaxSize" character varying(255),
+    "MemorySlotsNumber" character varying(255),
+    "InstallationId" text,
+    "LastIP" text,
+    "ConnectionGatewayIP" character varying(255),
+    "DNSServer1" character varying(255),
+    "DNSServer2" character varying(255),
+    "DHCPServer" character varying(255),
+    "MacAddress" character varying(255),
+    "Model" character varying(255),
+    "Vendor" character varying(255),
+    "IMEINo" character varying(255),
+    "SerialNo" character varying(255),
+    "OperatingSystem" character varying(255),
+    "OperatingSystemVersion" character varying(255),
+    "OperatingSystemBuildVersion" character varying(255),
+    "SecureAndroidId" character varying(255),
+    "FCMToken" character varying(4000),
+    "LoggedUser" character varying(255),
+    "LastLoggedUserLogin" character varying(255),
+    "TeamViewerId" character varying(255),
+    "DomainControllerName" character varying(255),
     "MobileDeviceActivationType" integer,
     "RemovedDate" timestamp without time zone,
     "AssetId" uuid,
@@ -1603,9 +1616,9 @@ CREATE TABLE "Agent" (
     "ConfigurationGroupId" uuid,
     "IsInPrivateMode" boolean NOT NULL,
     "DisallowedUserAccountsWithAdministrativePrivileges" boolean,
-    "ExternalKey" character varying(255) NOT NULL,
-    "ChassisType" character varying(255) NOT NULL,
-    "ChassisSerialNumber" character varying(255) NOT NULL,
+    "ExternalKey" character varying(255),
+    "ChassisType" character varying(255),
+    "ChassisSerialNumber" character varying(255),
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_Agent" PRIMARY KEY ("Id")
 );
@@ -1688,33 +1701,33 @@ CREATE TABLE "ScanMobileDeviceHardware" (
 
 CREATE TABLE "ScanWindowsBios" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "InstallDate" timestamp without time zone NOT NULL,
-    "Caption" text NOT NULL,
-    "Status" text NOT NULL,
+    "Caption" text,
+    "Status" text,
     "ScanWindowsId" uuid NOT NULL,
-    "Manufacturer" text NOT NULL,
-    "SMBIOSBIOSVersion" text NOT NULL,
+    "Manufacturer" text,
+    "SMBIOSBIOSVersion" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsBios" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "ScanWindowsDiskDrive" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "InstallDate" timestamp without time zone NOT NULL,
-    "Caption" text NOT NULL,
-    "Status" text NOT NULL,
+    "Caption" text,
+    "Status" text,
     "ScanWindowsId" uuid NOT NULL,
-    "DeviceID" text NOT NULL,
-    "FirmwareRevision" text NOT NULL,
-    "InterfaceType" text NOT NULL,
-    "Manufacturer" text NOT NULL,
-    "Model" text NOT NULL,
+    "DeviceID" text,
+    "FirmwareRevision" text,
+    "InterfaceType" text,
+    "Manufacturer" text,
+    "Model" text,
     "Partitions" bigint NOT NULL,
-    "SerialNumber" text NOT NULL,
+    "SerialNumber" text,
     "Size" numeric(20,0) NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsDiskDrive" PRIMARY KEY ("Id")
@@ -1723,40 +1736,40 @@ CREATE TABLE "ScanWindowsDiskDrive" (
 CREATE TABLE "ScanWindowsMonitor" (
     "Id" uuid NOT NULL,
     "ScanWindowsId" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "InstallDate" timestamp without time zone NOT NULL,
-    "Caption" text NOT NULL,
-    "Status" text NOT NULL,
+    "Caption" text,
+    "Status" text,
     "Availability" integer NOT NULL,
     "Bandwidth" bigint NOT NULL,
     "ConfigManagerErrorCode" bigint NOT NULL,
     "ConfigManagerUserConfig" boolean NOT NULL,
-    "CreationClassName" text NOT NULL,
-    "DeviceID" text NOT NULL,
+    "CreationClassName" text,
+    "DeviceID" text,
     "DisplayType" integer NOT NULL,
     "ErrorCleared" boolean NOT NULL,
-    "ErrorDescription" text NOT NULL,
+    "ErrorDescription" text,
     "IsLocked" boolean NOT NULL,
     "LastErrorCode" bigint NOT NULL,
-    "MonitorManufacturer" text NOT NULL,
-    "MonitorType" text NOT NULL,
+    "MonitorManufacturer" text,
+    "MonitorType" text,
     "PixelsPerXLogicalInch" bigint NOT NULL,
     "PixelsPerYLogicalInch" bigint NOT NULL,
-    "PNPDeviceID" text NOT NULL,
-    "PowerManagementCapabilities" text NOT NULL,
+    "PNPDeviceID" text,
+    "PowerManagementCapabilities" text,
     "PowerManagementSupported" boolean NOT NULL,
     "ScreenHeight" bigint NOT NULL,
     "ScreenWidth" bigint NOT NULL,
     "StatusInfo" integer NOT NULL,
-    "SystemCreationClassName" text NOT NULL,
-    "SystemName" text NOT NULL,
+    "SystemCreationClassName" text,
+    "SystemName" text,
     "Active" boolean NOT NULL,
-    "InstanceName" text NOT NULL,
-    "ManufacturerName" text NOT NULL,
+    "InstanceName" text,
+    "ManufacturerName" text,
     "ManufacturerNameLength" integer NOT NULL,
-    "ProductCodeID" text NOT NULL,
-    "SerialNumberID" text NOT NULL,
+    "ProductCodeID" text,
+    "SerialNumberID" text,
     "WeekOfManufacture" smallint NOT NULL,
     "YearOfManufacture" integer NOT NULL,
     "UserFriendlyName" integer NOT NULL,
@@ -1764,7 +1777,7 @@ CREATE TABLE "ScanWindowsMonitor" (
     "DisplayTransferCharacteristic" smallint NOT NULL,
     "MaxHorizontalImageSize" smallint NOT NULL,
     "MaxVerticalImageSize" smallint NOT NULL,
-    "SupportedDisplayFeatures" text NOT NULL,
+    "SupportedDisplayFeatures" text,
     "VideoInputType" smallint NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsMonitor" PRIMARY KEY ("Id")
@@ -1772,26 +1785,26 @@ CREATE TABLE "ScanWindowsMonitor" (
 
 CREATE TABLE "ScanWindowsMotherboard" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "InstallDate" timestamp without time zone NOT NULL,
-    "Caption" text NOT NULL,
-    "Status" text NOT NULL,
+    "Caption" text,
+    "Status" text,
     "ScanWindowsId" uuid NOT NULL,
-    "Manufacturer" text NOT NULL,
-    "Product" text NOT NULL,
-    "SerialNumber" text NOT NULL,
+    "Manufacturer" text,
+    "Product" text,
+    "SerialNumber" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsMotherboard" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "ScanWindowsNetworkAdapter" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "InstallDate" timestamp without time zone NOT NULL,
-    "Caption" text NOT NULL,
-    "Status" text NOT NULL,
+    "Caption" text,
+    "Status" text,
     "ScanWindowsId" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsNetworkAdapter" PRIMARY KEY ("Id")
@@ -1799,11 +1812,11 @@ CREATE TABLE "ScanWindowsNetworkAdapter" (
 
 CREATE TABLE "ScanWindowsOperatingSystem" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "InstallDate" timestamp without time zone NOT NULL,
-    "Caption" text NOT NULL,
-    "Status" text NOT NULL,
+    "Caption" text,
+    "Status" text,
     "ScanWindowsId" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsOperatingSystem" PRIMARY KEY ("Id")
@@ -1811,39 +1824,39 @@ CREATE TABLE "ScanWindowsOperatingSystem" (
 
 CREATE TABLE "ScanWindowsPhysicalMemory" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "InstallDate" timestamp without time zone NOT NULL,
-    "Caption" text NOT NULL,
-    "Status" text NOT NULL,
+    "Caption" text,
+    "Status" text,
     "ScanWindowsId" uuid NOT NULL,
-    "BankLabel" text NOT NULL,
+    "BankLabel" text,
     "Capacity" numeric(20,0) NOT NULL,
     "ConfiguredClockSpeed" bigint NOT NULL,
-    "DeviceLocator" text NOT NULL,
-    "Manufacturer" text NOT NULL,
+    "DeviceLocator" text,
+    "Manufacturer" text,
     "MaxVoltage" bigint NOT NULL,
     "MinVoltage" bigint NOT NULL,
-    "Model" text NOT NULL,
-    "PartNumber" text NOT NULL,
-    "SerialNumber" text NOT NULL,
+    "Model" text,
+    "PartNumber" text,
+    "SerialNumber" text,
     "Speed" bigint NOT NULL,
-    "Tag" text NOT NULL,
+    "Tag" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsPhysicalMemory" PRIMARY KEY ("Id")
 );
 
 CREATE TABLE "ScanWindowsProcessor" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "InstallDate" timestamp without time zone NOT NULL,
-    "Caption" text NOT NULL,
-    "Status" text NOT NULL,
+    "Caption" text,
+    "Status" text,
     "ScanWindowsId" uuid NOT NULL,
-    "AssetTag" text NOT NULL,
-    "Manufacturer" text NOT NULL,
-    "SerialNumber" text NOT NULL,
+    "AssetTag" text,
+    "Manufacturer" text,
+    "SerialNumber" text,
     "NumberOfLogicalProcessors" bigint NOT NULL,
     "L2CacheSize" bigint NOT NULL,
     "L3CacheSize" bigint NOT NULL,
@@ -1854,21 +1867,21 @@ CREATE TABLE "ScanWindowsProcessor" (
 CREATE TABLE "ScanWindowsUserAccount" (
     "Id" uuid NOT NULL,
     "ScanWindowsId" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "InstallDate" timestamp without time zone NOT NULL,
-    "Caption" text NOT NULL,
-    "Status" text NOT NULL,
+    "Caption" text,
+    "Status" text,
     "AccountType" bigint NOT NULL,
     "Disabled" boolean NOT NULL,
-    "Domain" text NOT NULL,
-    "FullName" text NOT NULL,
+    "Domain" text,
+    "FullName" text,
     "LocalAccount" boolean NOT NULL,
     "Lockout" boolean NOT NULL,
     "PasswordChangeable" boolean NOT NULL,
     "PasswordExpires" boolean NOT NULL,
     "PasswordRequired" boolean NOT NULL,
-    "SID" text NOT NULL,
+    "SID" text,
     "SIDType" integer NOT NULL,
     "_LocalAdmin" boolean NOT NULL,
     "_Disallowed" boolean,
@@ -1878,23 +1891,23 @@ CREATE TABLE "ScanWindowsUserAccount" (
 
 CREATE TABLE "ScanWindowsVideoController" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "InstallDate" timestamp without time zone NOT NULL,
-    "Caption" text NOT NULL,
-    "Status" text NOT NULL,
+    "Caption" text,
+    "Status" text,
     "ScanWindowsId" uuid NOT NULL,
-    "AdapterCompatibility" text NOT NULL,
-    "AdapterDACType" text NOT NULL,
+    "AdapterCompatibility" text,
+    "AdapterDACType" text,
     "AdapterRAM" bigint NOT NULL,
     "CurrentBitsPerPixel" bigint NOT NULL,
     "CurrentHorizontalResolution" bigint NOT NULL,
     "CurrentNumberOfColors" numeric(20,0) NOT NULL,
     "CurrentRefreshRate" bigint NOT NULL,
     "CurrentVerticalResolution" bigint NOT NULL,
-    "DriverVersion" text NOT NULL,
-    "VideoModeDescription" text NOT NULL,
-    "VideoProcessor" text NOT NULL,
+    "DriverVersion" text,
+    "VideoModeDescription" text,
+    "VideoProcessor" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ScanWindowsVideoController" PRIMARY KEY ("Id")
 );
@@ -1931,16 +1944,16 @@ CREATE TABLE "AgentTaskScheduledActionLog" (
     "Status" integer NOT NULL,
     "DurationInMilliseconds" integer NOT NULL,
     "ExitCode" integer,
-    "StandardOutput" text NOT NULL,
-    "ErrorOutput" text NOT NULL,
-    "DomainName" text NOT NULL,
-    "UserAccount" text NOT NULL,
+    "StandardOutput" text,
+    "ErrorOutput" text,
+    "DomainName" text,
+    "UserAccount" text,
     "Retries" integer NOT NULL,
     "MaxRetries" integer,
-    "LastError" text NOT NULL,
-    "InputData" text NOT NULL,
-    "OutputData" text NOT NULL,
-    "QueuePayload" text NOT NULL,
+    "LastError" text,
+    "InputData" text,
+    "OutputData" text,
+    "QueuePayload" text,
     "RuntimeId" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_AgentTaskScheduledActionLog" PRIMARY KEY ("Id")
@@ -1967,9 +1980,9 @@ CREATE TABLE "Announcement" (
     "PublishDate" timestamp without time zone,
     "ExpirationDate" timestamp without time zone,
     "AuthorId" uuid,
-    "TitleOld" text NOT NULL,
+    "TitleOld" text,
     "TitleId" uuid,
-    "ContentOld" text NOT NULL,
+    "ContentOld" text,
     "ContentId" uuid,
     "ConfirmationRequired" boolean NOT NULL,
     "WidgetDefinitionId" uuid,
@@ -2011,47 +2024,47 @@ CREATE TABLE "AnnouncementUserGroup" (
 
 CREATE TABLE "Asset" (
     "Id" uuid NOT NULL,
-    "Name" character varying(255) NOT NULL,
-    "DNSName" character varying(255) NOT NULL,
-    "Description" character varying(2048) NOT NULL,
+    "Name" character varying(255),
+    "DNSName" character varying(255),
+    "Description" character varying(2048),
     "AssetTypeId" uuid NOT NULL,
     "DomainControllerId" uuid,
     "AssetStateId" uuid,
-    "InventoryNo" character varying(255) NOT NULL,
-    "FinancialInventoryNo" character varying(255) NOT NULL,
-    "Vendor" character varying(255) NOT NULL,
-    "Distributor" character varying(255) NOT NULL,
-    "SerialNo" character varying(255) NOT NULL,
-    "PartNo" character varying(255) NOT NULL,
-    "PurchaseInvoiceNo" character varying(255) NOT NULL,
+    "InventoryNo" character varying(255),
+    "FinancialInventoryNo" character varying(255),
+    "Vendor" character varying(255),
+    "Distributor" character varying(255),
+    "SerialNo" character varying(255),
+    "PartNo" character varying(255),
+    "PurchaseInvoiceNo" character varying(255),
     "PurchaseDate" timestamp without time zone,
     "PurchaseNetValue" real,
     "PurchaseVAT" real,
     "PurchaseGrossValue" real,
-    "IMEINo" character varying(255) NOT NULL,
-    "IMSINo" character varying(255) NOT NULL,
-    "IPv4Address" character varying(255) NOT NULL,
-    "MacAddress" character varying(255) NOT NULL,
-    "Model" character varying(255) NOT NULL,
+    "IMEINo" character varying(255),
+    "IMSINo" character varying(255),
+    "IPv4Address" character varying(255),
+    "MacAddress" character varying(255),
+    "Model" character varying(255),
     "ManufactureDate" timestamp without time zone,
     "WarrantyExpired" timestamp without time zone,
     "ExpiryDate" timestamp without time zone,
     "SupportDate" timestamp without time zone,
-    "OperatingSystem" character varying(255) NOT NULL,
-    "OperatingSystemVersion" character varying(255) NOT NULL,
-    "CpuModel" character varying(255) NOT NULL,
+    "OperatingSystem" character varying(255),
+    "OperatingSystemVersion" character varying(255),
+    "CpuModel" character varying(255),
     "UsedById" uuid,
     "UsedByAssignmentDate" timestamp without time zone,
     "OldUsedById" uuid,
     "ManagedById" uuid,
-    "DirectoryServiceObjectId" character varying(255) NOT NULL,
+    "DirectoryServiceObjectId" character varying(255),
     "LocationStructureId" uuid,
     "AgentId" uuid,
     "DirectoryServiceWorkstationId" uuid,
     "NetworkHostId" uuid,
-    "TeamViewerId" character varying(255) NOT NULL,
-    "ExternalKey" character varying(255) NOT NULL,
-    "ProgetDeviceId" text NOT NULL,
+    "TeamViewerId" character varying(255),
+    "ExternalKey" character varying(255),
+    "ProgetDeviceId" text,
     "LastReviewDate" timestamp without time zone,
     "NextReviewDate" timestamp without time zone,
     "LastSeenDate" timestamp without time zone,
@@ -2059,10 +2072,10 @@ CREATE TABLE "Asset" (
     "OrganizationId" uuid,
     "OrganizationalStructureId" uuid,
     "DistributorOrganizationId" uuid,
-    "Department" text NOT NULL,
-    "Location" character varying(255) NOT NULL,
-    "CostCenter" character varying(255) NOT NULL,
-    "PhoneNumber" text NOT NULL,
+    "Department" text,
+    "Location" character varying(255),
+    "CostCenter" character varying(255),
+    "PhoneNumber" text,
     "ArchivingDate" timestamp without time zone,
     "ArchivingById" uuid,
     "LiquidatedDate" timestamp without time zone,
@@ -2071,7 +2084,7 @@ CREATE TABLE "Asset" (
     "ReceiptConfirmationById" uuid,
     "ReturnConfirmationDate" timestamp without time zone,
     "ReturnConfirmationById" uuid,
-    "Color" text NOT NULL,
+    "Color" text,
     "AutoNumber" integer NOT NULL,
     "ProductId" uuid,
     "WarehouseId" uuid,
@@ -2081,14 +2094,14 @@ CREATE TABLE "Asset" (
     "LicenseInventoryId" uuid,
     "ImageFileResourceId" uuid,
     "Assigned" boolean NOT NULL,
-    "DisplayValue" character varying(4000) NOT NULL,
-    "CreatedBy" text NOT NULL,
+    "DisplayValue" character varying(4000),
+    "CreatedBy" text,
     "CreatedByUserId" uuid,
     "CreatedDate" timestamp without time zone NOT NULL,
-    "UpdatedBy" text NOT NULL,
+    "UpdatedBy" text,
     "UpdatedByUserId" uuid,
     "UpdatedDate" timestamp without time zone NOT NULL,
-    "RemovedBy" text NOT NULL,
+    "RemovedBy" text,
     "RemovedByUserId" uuid,
     "RemovedDate" timestamp without time zone,
     "LoanEndDate" timestamp without time zone,
@@ -2114,9 +2127,9 @@ CREATE TABLE "AssetAttributeValue" (
 
 CREATE TABLE "AssetCIType" (
     "Id" uuid NOT NULL,
-    "NameOld" text NOT NULL,
+    "NameOld" text,
     "NameId" uuid,
-    "DescriptionOld" text NOT NULL,
+    "DescriptionOld" text,
     "DescriptionId" uuid,
     "ParentId" uuid,
     "CustomOrder" integer NOT NULL,
@@ -2124,13 +2137,13 @@ CREATE TABLE "AssetCIType" (
     "UserDefined" boolean NOT NULL,
     "SystemTypeCode" uuid,
     "LastAutoNumber" integer NOT NULL,
-    "Mask" text NOT NULL,
+    "Mask" text,
     "AwailableForAssetCI" integer NOT NULL,
-    "Icon" text NOT NULL,
+    "Icon" text,
     "Importance" integer NOT NULL,
     "HierarchyDepthToLoad" integer NOT NULL,
-    "Code" text NOT NULL,
-    "FullPathNameOld" text NOT NULL,
+    "Code" text,
+    "FullPathNameOld" text,
     "FullPathNameId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_AssetCIType" PRIMARY KEY ("Id")
@@ -2194,14 +2207,14 @@ CREATE TABLE "AssetRelation" (
 CREATE TABLE "AttributeDefinition" (
     "Id" uuid NOT NULL,
     "Name" character varying(255) NOT NULL,
-    "LabelOld" text NOT NULL,
+    "LabelOld" text,
     "LabelId" uuid,
     "DataType" integer NOT NULL,
     "ControlType" integer NOT NULL,
     "ControlOptions" text,
     "DataSource" text,
     "DictionaryDefinitionId" uuid,
-    "DataFormat" text NOT NULL,
+    "DataFormat" text,
     "Required" boolean NOT NULL DEFAULT FALSE,
     "UserDefined" boolean NOT NULL DEFAULT FALSE,
     "Module" integer NOT NULL DEFAULT 0,
@@ -2209,15 +2222,15 @@ CREATE TABLE "AttributeDefinition" (
     "SystemAttributeCode" uuid,
     "AvailableForForm" boolean NOT NULL DEFAULT TRUE,
     "Unique" boolean NOT NULL DEFAULT FALSE,
-    "UniqueExcludes" text NOT NULL,
+    "UniqueExcludes" text,
     "SuggestValues" boolean NOT NULL,
     "IsVisibleOutsideForm" boolean NOT NULL DEFAULT TRUE,
     "OrderIndex" integer,
-    "ToolTip" character varying(4000) NOT NULL,
-    "Mask" character varying(4000) NOT NULL,
-    "ValueDisplayTemplate" character varying(4000) NOT NULL,
-    "ExternalKey" character varying(255) NOT NULL,
-    "Currency" text NOT NULL,
+    "ToolTip" character varying(4000),
+    "Mask" character varying(4000),
+    "ValueDisplayTemplate" character varying(4000),
+    "ExternalKey" character varying(255),
+    "Currency" text,
     "CIRelationTypeId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_AttributeDefinition" PRIMARY KEY ("Id")
@@ -2249,12 +2262,12 @@ CREATE TABLE "CostCenterAttributeValue" (
 
 CREATE TABLE "SLACondition" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "ConditionType" integer NOT NULL,
     "ActionType" integer,
-    "Operator" text NOT NULL,
-    "LeftOperandValue" text NOT NULL,
-    "RightOperandValue" text NOT NULL,
+    "Operator" text,
+    "LeftOperandValue" text,
+    "RightOperandValue" text,
     "OrderIndex" integer NOT NULL,
     "SLADefinitionId" uuid NOT NULL,
     "LeftOperandAttributeId" uuid,
@@ -2294,11 +2307,11 @@ CREATE TABLE "WorkflowCondition" (
 CREATE TABLE "AuditLogon" (
     "Id" uuid NOT NULL,
     "UserId" uuid,
-    "EnteredLogin" text NOT NULL,
+    "EnteredLogin" text,
     "SessionStartTime" timestamp without time zone NOT NULL,
     "SessionEndTime" timestamp without time zone,
-    "IPAddress" text NOT NULL,
-    "UserAgent" text NOT NULL,
+    "IPAddress" text,
+    "UserAgent" text,
     "IsSuccesfull" boolean NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_AuditLogon" PRIMARY KEY ("Id")
@@ -2306,9 +2319,9 @@ CREATE TABLE "AuditLogon" (
 
 CREATE TABLE "ConfigurationItem" (
     "Id" uuid NOT NULL,
-    "Name" character varying(255) NOT NULL,
-    "Description" character varying(2048) NOT NULL,
-    "DisplayValue" character varying(255) NOT NULL,
+    "Name" character varying(255),
+    "Description" character varying(2048),
+    "DisplayValue" character varying(255),
     "CITypeId" uuid NOT NULL,
     "AssetId" uuid,
     "PersonId" uuid,
@@ -2320,9 +2333,9 @@ CREATE TABLE "ConfigurationItem" (
     "ManagedByPersonId" uuid,
     "ManagedByUserGroupId" uuid,
     "DomainControllerId" uuid,
-    "DirectoryServiceDn" character varying(4000) NOT NULL,
-    "DirectoryServiceObjectId" character varying(255) NOT NULL,
-    "ObjectId" character varying(255) NOT NULL,
+    "DirectoryServiceDn" character varying(4000),
+    "DirectoryServiceObjectId" character varying(255),
+    "ObjectId" character varying(255),
     "Disabled" boolean NOT NULL,
     "Fixed" boolean NOT NULL,
     "ArchivingDate" timestamp without time zone,
@@ -2367,9 +2380,9 @@ CREATE TABLE "ConfigurationItemSchedule" (
 
 CREATE TABLE "ConfigurationItemDiagrams" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "ConfigurationItemId" uuid,
-    "DiagramData" text NOT NULL,
+    "DiagramData" text,
     "OwnerId" uuid,
     "AccessType" integer NOT NULL,
     "IsDefault" boolean NOT NULL,
@@ -2408,8 +2421,8 @@ CREATE TABLE "ConfigurationItemNoteAttachments" (
 
 CREATE TABLE "ConfigurationItemNotes" (
     "Id" uuid NOT NULL,
-    "Content" text NOT NULL,
-    "ContentPlainText" text NOT NULL,
+    "Content" text,
+    "ContentPlainText" text,
     "OrderIndex" integer NOT NULL,
     "ConfigurationItemId" uuid NOT NULL,
     "CreatedByUserId" uuid,
@@ -2438,16 +2451,16 @@ CREATE TABLE "ConfigurationItemRelation" (
     "LocationStructureId" uuid,
     "CreatingIssueId" uuid,
     "CreatingIssueRelationId" uuid,
-    "CreatedBy" character varying(255) NOT NULL,
+    "CreatedBy" character varying(255),
     "CreatedByUserId" uuid,
     "CreatedDate" timestamp without time zone NOT NULL,
-    "UpdatedBy" text NOT NULL,
+    "UpdatedBy" text,
     "UpdatedByUserId" uuid,
     "UpdatedDate" timestamp without time zone NOT NULL,
     "RemovingIssueId" uuid,
     "RemovingIssueRelationId" uuid,
     "IsRemoved" boolean NOT NULL,
-    "RemovedBy" character varying(255) NOT NULL,
+    "RemovedBy" character varying(255),
     "RemovedByUserId" uuid,
     "RemovedDate" timestamp without time zone,
     "InheritedFromUserGroup" boolean NOT NULL,
@@ -2491,8 +2504,8 @@ CREATE TABLE "ConfigurationItemRelationHistory" (
 
 CREATE TABLE "ConfigurationOverride" (
     "Id" uuid NOT NULL,
-    "Key" text NOT NULL,
-    "Value" text NOT NULL,
+    "Key" text,
+    "Value" text,
     "OrganizationalStructureId" uuid,
     "LocationStructureId" uuid,
     "AgentId" uuid,
@@ -2505,22 +2518,22 @@ CREATE TABLE "ConfigurationOverride" (
 CREATE TABLE "Contact" (
     "Id" uuid NOT NULL,
     "Name" character varying(255) NOT NULL,
-    "EmailAddress" character varying(255) NOT NULL,
-    "ProxyEmailAddresses" character varying(4000) NOT NULL,
-    "MobilePhone" character varying(255) NOT NULL,
-    "StationaryPhone" character varying(255) NOT NULL,
-    "AddressCity" character varying(4000) NOT NULL,
-    "AddressStreet" character varying(4000) NOT NULL,
-    "AddressZipCode" character varying(4000) NOT NULL,
-    "AddressProvince" character varying(4000) NOT NULL,
-    "AddressCountry" character varying(4000) NOT NULL,
-    "Description" character varying(2048) NOT NULL,
-    "DirectoryServiceDn" character varying(4000) NOT NULL,
-    "DirectoryServiceObjectId" character varying(255) NOT NULL,
-    "ExternalKey" text NOT NULL,
+    "EmailAddress" character varying(255),
+    "ProxyEmailAddresses" character varying(4000),
+    "MobilePhone" character varying(255),
+    "StationaryPhone" character varying(255),
+    "AddressCity" character varying(4000),
+    "AddressStreet" character varying(4000),
+    "AddressZipCode" character varying(4000),
+    "AddressProvince" character varying(4000),
+    "AddressCountry" character varying(4000),
+    "Description" character varying(2048),
+    "DirectoryServiceDn" character varying(4000),
+    "DirectoryServiceObjectId" character varying(255),
+    "ExternalKey" text,
     "DomainControllerId" uuid,
-    "FaxNumber" character varying(255) NOT NULL,
-    "WWWAddress" character varying(255) NOT NULL,
+    "FaxNumber" character varying(255),
+    "WWWAddress" character varying(255),
     "RemovedDate" timestamp without time zone,
     "RemovedById" uuid,
     "DralaDexId" uuid NOT NULL,
@@ -2564,14 +2577,14 @@ CREATE TABLE "CostCenterRelation" (
 
 CREATE TABLE "CRUContract" (
     "Id" uuid NOT NULL,
-    "Number" character varying(255) NOT NULL,
+    "Number" character varying(255),
     "DateOfConclusion" date NOT NULL,
     "PeriodNumber" integer,
     "PeriodUnitTime" integer,
     "JSFPDepartment" character varying(255),
-    "Subject" character varying(1500) NOT NULL,
+    "Subject" character varying(1500),
     "SubjectValue" numeric NOT NULL,
-    "SubjectValueDescription" character varying(4000) NOT NULL,
+    "SubjectValueDescription" character varying(4000),
     "IsFinancedFromFunds" boolean NOT NULL,
     "Status" integer NOT NULL,
     "LastStatusChangeDate" timestamp without time zone,
@@ -2595,7 +2608,7 @@ CREATE TABLE "CRUContractChange" (
 CREATE TABLE "CRUContractParty" (
     "Id" uuid NOT NULL,
     "CRUContractId" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "AddressApartmentNumber" text,
     "AddressPropertyNumber" text,
     "AddressProvince" text,
@@ -2631,7 +2644,7 @@ CREATE TABLE "CRUContractChangeHistory" (
 CREATE TABLE "CRUContractHistory" (
     "Id" uuid NOT NULL,
     "Version" integer NOT NULL,
-    "Number" text NOT NULL,
+    "Number" text,
     "AgreementId" uuid,
     "DateOfConclusion" date NOT NULL,
     "PeriodType" integer NOT NULL,
@@ -2640,7 +2653,7 @@ CREATE TABLE "CRUContractHistory" (
     "PeriodNumber" integer,
     "PeriodUnitTime" integer,
     "JSFPDepartment" text,
-    "Subject" text NOT NULL,
+    "Subject" text,
     "SubjectConfidentialityExclusionLegalBasis" integer,
     "SubjectConfidentialityExclusionLegalBasisOther" text,
     "SubjectConfidentialityExclusionAuthority" text,
@@ -2648,11 +2661,11 @@ CREATE TABLE "CRUContractHistory" (
     "SubjectValueConfidentialityExclusionLegalBasis" integer,
     "SubjectValueConfidentialityExclusionLegalBasisOther" text,
     "SubjectValueConfidentialityExclusionAuthority" text,
-    "SubjectValueDescription" text NOT NULL,
+    "SubjectValueDescription" text,
     "IsFinancedFromFunds" boolean NOT NULL,
     "Status" integer NOT NULL,
     "EndDate" timestamp without time zone,
-    "OxDepartment" text NOT NULL,
+    "OxDepartment" text,
     "OxOrganizationalStructureId" uuid,
     "OxStatus" integer NOT NULL,
     "OxStatusChangeDate" timestamp without time zone,
@@ -2663,7 +2676,7 @@ CREATE TABLE "CRUContractHistory" (
 CREATE TABLE "CRUContractPartyHistory" (
     "Id" uuid NOT NULL,
     "CRUContractHistoryId" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "AddressApartmentNumber" text,
     "AddressPropertyNumber" text,
     "AddressProvince" text,
@@ -2691,8 +2704,8 @@ CREATE TABLE "CRUContractPartyHistory" (
 
 CREATE TABLE "Dashboard" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "UserIdentityId" uuid,
     "IsDefault" boolean NOT NULL,
     "IsAgent" boolean NOT NULL,
@@ -2761,7 +2774,7 @@ CREATE TABLE "DeputyManager" (
 
 CREATE TABLE "DirectoryServiceSynchronizationConfig" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "DomainControllerId" uuid NOT NULL,
     "OrganizationId" uuid NOT NULL,
     "IncludedOUs" text,
@@ -2770,7 +2783,7 @@ CREATE TABLE "DirectoryServiceSynchronizationConfig" (
     "ObjectsSynchronize" text,
     "ObjectsIdentification" text,
     "TaskSchedulerDefinitionId" uuid,
-    "FieldMapping" text NOT NULL,
+    "FieldMapping" text,
     "AdvancedOptions" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_DirectoryServiceSynchronizationConfig" PRIMARY KEY ("Id")
@@ -2788,13 +2801,13 @@ CREATE TABLE "DirectoryServiceSynchronizationLog" (
 
 CREATE TABLE "DirectoryServiceWorkstation" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "DNSName" text,
     "Description" text,
     "LastLogon" timestamp without time zone,
     "OperatingSystem" text,
     "OperatingSystemVersion" text,
-    "DirectoryServiceDn" text NOT NULL,
+    "DirectoryServiceDn" text,
     "DirectoryServiceObjectId" text,
     "Disabled" boolean NOT NULL,
     "DisabledDate" timestamp without time zone,
@@ -2811,10 +2824,10 @@ CREATE TABLE "Document" (
     "Id" uuid NOT NULL,
     "SenderId" uuid,
     "RecipientId" uuid,
-    "Number" text NOT NULL,
-    "Name" text NOT NULL,
-    "Subject" text NOT NULL,
-    "Description" text NOT NULL,
+    "Number" text,
+    "Name" text,
+    "Subject" text,
+    "Description" text,
     "DateOfWriting" timestamp without time zone,
     "ReceivedDate" timestamp without time zone,
     "PostedDate" timestamp without time zone,
@@ -2920,13 +2933,13 @@ CREATE TABLE "DocumentRelation" (
 CREATE TABLE "DocumentType" (
     "Id" uuid NOT NULL,
     "Name" text,
-    "Mask" text NOT NULL,
+    "Mask" text,
     "LastAutoNumber" integer NOT NULL,
     "SystemDocumentTypeCode" uuid,
     "Icon" text,
     "IconFileResourceId" uuid,
-    "BarcodeMask" text NOT NULL,
-    "ReferenceNumberMask" text NOT NULL,
+    "BarcodeMask" text,
+    "ReferenceNumberMask" text,
     "LastAutoNumberBarcode" integer NOT NULL,
     "LastAutoNumberReferenceNumber" integer NOT NULL,
     "UpdateAutoGeneratedNumberWhenEditingDocument" boolean NOT NULL,
@@ -2936,13 +2949,13 @@ CREATE TABLE "DocumentType" (
 
 CREATE TABLE "FileResource" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Content" bytea NOT NULL,
-    "ContentType" text NOT NULL,
+    "Name" text,
+    "Content" bytea,
+    "ContentType" text,
     "ContentLength" integer NOT NULL,
-    "JiraAttachmentId" text NOT NULL,
+    "JiraAttachmentId" text,
     "FileRepositoryId" uuid,
-    "CreatedBy" text NOT NULL,
+    "CreatedBy" text,
     "CreatedByUserId" uuid,
     "CreatedDate" timestamp without time zone NOT NULL,
     "DralaDexId" uuid NOT NULL,
@@ -2961,21 +2974,21 @@ CREATE TABLE "MobileDeviceBackup" (
 
 CREATE TABLE "Organization" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
-    "Code" text NOT NULL,
-    "NIP" text NOT NULL,
-    "REGON" text NOT NULL,
-    "KRS" text NOT NULL,
-    "NationalIdNumber" text NOT NULL,
+    "Name" text,
+    "Description" text,
+    "Code" text,
+    "NIP" text,
+    "REGON" text,
+    "KRS" text,
+    "NationalIdNumber" text,
     "OrganizationTypeId" uuid NOT NULL,
     "LogoFileResourceId" uuid,
-    "AddressCity" text NOT NULL,
-    "AddressStreet" text NOT NULL,
-    "AddressZipCode" text NOT NULL,
+    "AddressCity" text,
+    "AddressStreet" text,
+    "AddressZipCode" text,
     "Disabled" boolean NOT NULL,
-    "MemberEmailMask" text NOT NULL,
-    "ExternalKey" text NOT NULL,
+    "MemberEmailMask" text,
+    "ExternalKey" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_Organization" PRIMARY KEY ("Id")
 );
@@ -2984,21 +2997,21 @@ CREATE TABLE "Person" (
     "Id" uuid NOT NULL,
     "FirstName" character varying(255) NOT NULL,
     "LastName" character varying(255) NOT NULL,
-    "DisplayName" character varying(255) NOT NULL,
+    "DisplayName" character varying(255),
     "DisplayValue" character varying(4000),
-    "IdentificationNumber" character varying(255) NOT NULL,
-    "NationalIdNumber" character varying(255) NOT NULL,
+    "IdentificationNumber" character varying(255),
+    "NationalIdNumber" character varying(255),
     "Gender" smallint,
-    "DirectoryServiceDn" character varying(4000) NOT NULL,
-    "DirectoryServiceObjectId" character varying(255) NOT NULL,
+    "DirectoryServiceDn" character varying(4000),
+    "DirectoryServiceObjectId" character varying(255),
     "PhotoFileResourceId" uuid,
     "DomainControllerId" uuid,
     "Disabled" boolean NOT NULL DEFAULT FALSE,
     "DisabledDate" timestamp without time zone,
     "Language" integer NOT NULL,
-    "RedmineUserId" character varying(255) NOT NULL,
-    "UserLogins" text NOT NULL,
-    "OrganizationalStructures" character varying(255) NOT NULL,
+    "RedmineUserId" character varying(255),
+    "UserLogins" text,
+    "OrganizationalStructures" character varying(255),
     "Absent" boolean NOT NULL,
     "IsAgent" boolean NOT NULL,
     "BusinessApprover" boolean NOT NULL,
@@ -3008,10 +3021,10 @@ CREATE TABLE "Person" (
     "EmploymentStart" timestamp without time zone,
     "LastLoginDate" timestamp without time zone,
     "SystemCode" uuid,
-    "ExternalKey" character varying(255) NOT NULL,
-    "ExternalName" character varying(255) NOT NULL,
-    "JiraUserId" character varying(255) NOT NULL,
-    "Notes" character varying(4000) NOT NULL,
+    "ExternalKey" character varying(255),
+    "ExternalName" character varying(255),
+    "JiraUserId" character varying(255),
+    "Notes" character varying(4000),
     "IsVIP" boolean NOT NULL DEFAULT FALSE,
     "MidName" text,
     "AgentConfigurationGroupId" uuid,
@@ -3021,18 +3034,18 @@ CREATE TABLE "Person" (
 
 CREATE TABLE "ProtocolDefinition" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "Type" integer NOT NULL,
     "DataType" integer NOT NULL,
     "ReportFileId" uuid,
     "VendorReportFileId" uuid,
     "SystemCode" uuid,
-    "Mask" text NOT NULL,
+    "Mask" text,
     "AutoNumber" integer NOT NULL,
     "Custom" boolean NOT NULL,
     "OrderIndex" integer NOT NULL,
-    "ProtocolParameters" text NOT NULL,
+    "ProtocolParameters" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_ProtocolDefinition" PRIMARY KEY ("Id")
 );
@@ -3068,21 +3081,21 @@ CREATE TABLE "IssueCategory" (
     "Id" uuid NOT NULL,
     "IconFileResourceId" uuid,
     "ParentId" uuid,
-    "NameOld" text NOT NULL,
+    "NameOld" text,
     "NameId" uuid,
-    "DescriptionOld" text NOT NULL,
+    "DescriptionOld" text,
     "DescriptionId" uuid,
-    "FullPathNameId" uuid NOT NULL,
-    "Icon" text NOT NULL,
+    "FullPathNameId" uuid,
+    "Icon" text,
     "IssueTypeId" uuid,
-    "IssueNumberMask" text NOT NULL,
-    "IssueChangeNumberMask" text NOT NULL,
+    "IssueNumberMask" text,
+    "IssueChangeNumberMask" text,
     "LastIssueNumberMaskAutoNumber" integer NOT NULL,
     "LastIssueChangeNumberMaskAutoNumber" integer NOT NULL,
     "OrderIndex" integer,
     "SystemCategoryCode" uuid,
-    "ExternalKey" text NOT NULL,
-    "RedirectLinkURL" text NOT NULL,
+    "ExternalKey" text,
+    "RedirectLinkURL" text,
     "AnnouncementId" uuid,
     "RemovedDate" timestamp without time zone,
     "RemovedById" uuid,
@@ -3158,16 +3171,16 @@ CREATE TABLE "NotificationQueue" (
     "CreationDate" timestamp without time zone NOT NULL,
     "LastStatusChangeDate" timestamp without time zone,
     "RecipientId" uuid,
-    "CustomParameters" text NOT NULL,
-    "AuthorSignature" text NOT NULL,
-    "RecipientAddresses" text NOT NULL,
-    "CCRecipientAddresses" text NOT NULL,
-    "BCCRecipientAddresses" text NOT NULL,
-    "Title" text NOT NULL,
-    "Message" text NOT NULL,
-    "PhoneNumbers" text NOT NULL,
-    "Error" text NOT NULL,
-    "Result" text NOT NULL,
+    "CustomParameters" text,
+    "AuthorSignature" text,
+    "RecipientAddresses" text,
+    "CCRecipientAddresses" text,
+    "BCCRecipientAddresses" text,
+    "Title" text,
+    "Message" text,
+    "PhoneNumbers" text,
+    "Error" text,
+    "Result" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_NotificationQueue" PRIMARY KEY ("Id")
 );
@@ -3193,7 +3206,7 @@ CREATE TABLE "PersonDuty" (
     "PersonId" uuid NOT NULL,
     "DutyStart" timestamp without time zone NOT NULL,
     "DutyEnd" timestamp without time zone,
-    "Comment" text NOT NULL,
+    "Comment" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_PersonDuty" PRIMARY KEY ("Id")
 );
@@ -3223,7 +3236,7 @@ CREATE TABLE "ServiceCategories" (
     "NameId" uuid,
     "DescriptionOld" text,
     "DescriptionId" uuid,
-    "FullPathNameId" uuid NOT NULL,
+    "FullPathNameId" uuid,
     "Icon" text,
     "OrderIndex" integer,
     "SystemCategoryCode" uuid,
@@ -3236,7 +3249,7 @@ CREATE TABLE "ServiceCategories" (
 
 CREATE TABLE "Task" (
     "Id" uuid NOT NULL,
-    "Title" text NOT NULL,
+    "Title" text,
     "Description" text,
     "AuthorId" uuid,
     "CreatedDate" timestamp without time zone NOT NULL,
@@ -3274,9 +3287,9 @@ CREATE TABLE "IssueCategoryUserAccess" (
 
 CREATE TABLE "IssueCommentTemplate" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "AuthorId" uuid,
-    "Content" text NOT NULL,
+    "Content" text,
     "KnowledgeBasePostId" uuid,
     "IsInternalEntry" boolean NOT NULL,
     "IsDefault" boolean NOT NULL,
@@ -3406,8 +3419,8 @@ CREATE TABLE "PersonAbsence" (
     "AbsenceEnd" timestamp without time zone,
     "AbsenceTypeId" uuid NOT NULL,
     "SubstituteId" uuid,
-    "Comment" text NOT NULL,
-    "CreatedBy" text NOT NULL,
+    "Comment" text,
+    "CreatedBy" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_PersonAbsence" PRIMARY KEY ("Id")
 );
@@ -3449,10 +3462,10 @@ CREATE TABLE "ReportDefinition" (
 
 CREATE TABLE "TaskTemplate" (
     "Id" uuid NOT NULL,
-    "Title" text NOT NULL,
-    "TitlePlainText" text NOT NULL,
+    "Title" text,
+    "TitlePlainText" text,
     "Description" text,
-    "DescriptionPlainText" text NOT NULL,
+    "DescriptionPlainText" text,
     "BackgroundColor" text,
     "ForegroundColor" text,
     "CreatedById" uuid,
@@ -3504,8 +3517,8 @@ CREATE TABLE "UserLogin" (
     "Id" uuid NOT NULL,
     "PasswordEncryptionMethod" integer NOT NULL,
     "ProviderName" text,
-    "Username" text NOT NULL,
-    "EmailAddress" text NOT NULL,
+    "Username" text,
+    "EmailAddress" text,
     "PasswordHash" text,
     "PasswordSalt" text,
     "ProviderKey" text,
@@ -3550,11 +3563,11 @@ CREATE TABLE "Warehouse" (
 
 CREATE TABLE "IssueCommentTemplateCondition" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "ConditionType" integer,
-    "Operator" text NOT NULL,
-    "LeftOperandValue" text NOT NULL,
-    "RightOperandValue" text NOT NULL,
+    "Operator" text,
+    "LeftOperandValue" text,
+    "RightOperandValue" text,
     "IssueCommentTemplateId" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_IssueCommentTemplateCondition" PRIMARY KEY ("Id")
@@ -3571,11 +3584,11 @@ CREATE TABLE "FormAttributeTab" (
 
 CREATE TABLE "FormDefinitionCondition" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "ConditionType" integer,
-    "Operator" text NOT NULL,
-    "LeftOperandValue" text NOT NULL,
-    "RightOperandValue" text NOT NULL,
+    "Operator" text,
+    "LeftOperandValue" text,
+    "RightOperandValue" text,
     "FormDefinitionId" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_FormDefinitionCondition" PRIMARY KEY ("Id")
@@ -3617,7 +3630,7 @@ CREATE TABLE "KnowledgeBaseCategory" (
 CREATE TABLE "Product" (
     "Id" uuid NOT NULL,
     "ProductTypeId" uuid NOT NULL,
-    "Identifier" text NOT NULL,
+    "Identifier" text,
     "CollectionType" integer NOT NULL,
     "NameId" uuid,
     "DescriptionId" uuid,
@@ -3626,8 +3639,8 @@ CREATE TABLE "Product" (
     "NetPrice" numeric NOT NULL,
     "GrossPrice" numeric NOT NULL,
     "VATRate" integer NOT NULL,
-    "Vendor" text NOT NULL,
-    "Model" text NOT NULL,
+    "Vendor" text,
+    "Model" text,
     "Unit" integer NOT NULL,
     "TaskTemplateDefinitionId" uuid,
     "CreatedBy" text,
@@ -3680,10 +3693,10 @@ CREATE TABLE "FormAttribute" (
     "AttributeRequired" integer NOT NULL,
     "LayoutOrderIndex" integer NOT NULL,
     "LayoutSectionNumber" integer NOT NULL,
-    "DefaultValue" text NOT NULL,
-    "DataFilter" text NOT NULL,
-    "Label" text NOT NULL,
-    "ControlOptions" text NOT NULL,
+    "DefaultValue" text,
+    "DataFilter" text,
+    "Label" text,
+    "ControlOptions" text,
     "SelectViewDefinitionId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_FormAttribute" PRIMARY KEY ("Id")
@@ -3762,12 +3775,12 @@ CREATE TABLE "WarehouseInventory" (
 
 CREATE TABLE "FormAttributeCondition" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
+    "Name" text,
     "ConditionType" integer,
-    "Operator" text NOT NULL,
-    "LeftOperandValue" text NOT NULL,
+    "Operator" text,
+    "LeftOperandValue" text,
     "LeftOperandAttributeId" uuid,
-    "RightOperandValue" text NOT NULL,
+    "RightOperandValue" text,
     "FormAttributeId" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_FormAttributeCondition" PRIMARY KEY ("Id")
@@ -3944,22 +3957,22 @@ CREATE TABLE "IssueAttributeValue" (
 
 CREATE TABLE "IssueComments" (
     "Id" uuid NOT NULL,
-    "Content" text NOT NULL,
-    "ContentPlainText" text NOT NULL,
+    "Content" text,
+    "ContentPlainText" text,
     "CreatedDate" timestamp without time zone NOT NULL,
     "IssueId" uuid NOT NULL,
     "UserIdentityId" uuid,
-    "AuthorEmail" text NOT NULL,
-    "EmailId" text NOT NULL,
+    "AuthorEmail" text,
+    "EmailId" text,
     "IsInternalEntry" boolean NOT NULL,
     "IssueStatusId" uuid,
     "IssuePriorityId" uuid,
     "IssueCommentTypeId" uuid,
-    "RecipientMails" text NOT NULL,
-    "RecipientMailsCc" text NOT NULL,
-    "RecipientMailsBcc" text NOT NULL,
-    "RecipientMailSubject" text NOT NULL,
-    "JiraCommentId" text NOT NULL,
+    "RecipientMails" text,
+    "RecipientMailsCc" text,
+    "RecipientMailsBcc" text,
+    "RecipientMailSubject" text,
+    "JiraCommentId" text,
     "MailBoxConfigurationId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_IssueComments" PRIMARY KEY ("Id")
@@ -4050,8 +4063,8 @@ CREATE TABLE "IssueTags" (
 
 CREATE TABLE "IssueTemplate" (
     "Id" uuid NOT NULL,
-    "Name" text NOT NULL,
-    "Description" text NOT NULL,
+    "Name" text,
+    "Description" text,
     "IssueId" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_IssueTemplate" PRIMARY KEY ("Id")
@@ -4126,7 +4139,7 @@ CREATE TABLE "WarehouseDocument" (
     "Id" uuid NOT NULL,
     "WarehouseId" uuid NOT NULL,
     "Type" integer NOT NULL,
-    "Number" text NOT NULL,
+    "Number" text,
     "Description" text,
     "Status" integer NOT NULL,
     "SupplierId" uuid,
@@ -4383,22 +4396,22 @@ CREATE TABLE "IssueWorkflowStageAction" (
 
 CREATE TABLE "LicenseInventory" (
     "Id" uuid NOT NULL,
-    "Name" character varying(255) NOT NULL,
+    "Name" character varying(255),
     "LicenseTypeId" uuid,
     "LicenseKind" integer NOT NULL,
     "SoftwareProductId" uuid,
     "OrganizationId" uuid,
     "OrganizationalStructureId" uuid,
     "LocationStructureId" uuid,
-    "Location" character varying(255) NOT NULL,
+    "Location" character varying(255),
     "PurchaseDate" timestamp without time zone,
     "ExpiryDate" timestamp without time zone,
     "SupportDate" timestamp without time zone,
-    "Vendor" character varying(255) NOT NULL,
+    "Vendor" character varying(255),
     "DistributorOrganizationId" uuid,
-    "SerialNo" character varying(255) NOT NULL,
-    "InventoryNo" character varying(255) NOT NULL,
-    "InvoiceNo" character varying(255) NOT NULL,
+    "SerialNo" character varying(255),
+    "InventoryNo" character varying(255),
+    "InvoiceNo" character varying(255),
     "NetUnitPrice" real,
     "PurchaseVAT" real,
     "GrossUnitPrice" real,
@@ -4407,7 +4420,7 @@ CREATE TABLE "LicenseInventory" (
     "QuantityNetwork" integer NOT NULL,
     "QuantityPerUsersInUse" integer NOT NULL,
     "QuantityPerComputersInUse" integer NOT NULL,
-    "Description" character varying(2048) NOT NULL,
+    "Description" character varying(2048),
     "RemovedDate" timestamp without time zone,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_LicenseInventory" PRIMARY KEY ("Id")
@@ -4415,19 +4428,19 @@ CREATE TABLE "LicenseInventory" (
 
 CREATE TABLE "LicenseInventoryKey" (
     "Id" uuid NOT NULL,
-    "Key" text NOT NULL,
-    "Description" text NOT NULL,
+    "Key" text,
+    "Description" text,
     "AccountProvider" integer,
-    "CardKey" text NOT NULL,
+    "CardKey" text,
     "ActivationDate" timestamp without time zone,
-    "CompanyName" text NOT NULL,
-    "UserPassword" text NOT NULL,
-    "UserEmail" text NOT NULL,
-    "UserFirstName" text NOT NULL,
-    "UserLastName" text NOT NULL,
-    "UserName" text NOT NULL,
+    "CompanyName" text,
+    "UserPassword" text,
+    "UserEmail" text,
+    "UserFirstName" text,
+    "UserLastName" text,
+    "UserName" text,
     "UserBirthDate" timestamp without time zone,
-    "UserPhone" text NOT NULL,
+    "UserPhone" text,
     "LicenseInventoryId" uuid NOT NULL,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_LicenseInventoryKey" PRIMARY KEY ("Id")
@@ -4481,7 +4494,7 @@ CREATE TABLE "PhysicalInventoryRelation" (
 
 CREATE TABLE "PhysicalInventorySheetHeader" (
     "Id" uuid NOT NULL,
-    "SheetNumber" text NOT NULL,
+    "SheetNumber" text,
     "InventoryStart" timestamp without time zone NOT NULL,
     "InventoryEnd" timestamp without time zone,
     "LocationStructureId" uuid NOT NULL,
@@ -4494,8 +4507,8 @@ CREATE TABLE "PhysicalInventorySheetHeader" (
 
 CREATE TABLE "PhysicalInventorySheetItem" (
     "Id" uuid NOT NULL,
-    "AssetName" text NOT NULL,
-    "AssetInventoryNo" text NOT NULL,
+    "AssetName" text,
+    "AssetInventoryNo" text,
     "AssetId" uuid,
     "AssetTypeId" uuid,
     "AssetLocationStructureId" uuid,
@@ -4533,7 +4546,7 @@ CREATE TABLE "UserGroup" (
     "DomainControllerId" uuid,
     "DirectoryServiceDn" character varying(4000),
     "DirectoryServiceObjectId" character varying(255),
-    "EmailAddress" character varying(255) NOT NULL,
+    "EmailAddress" character varying(255),
     "DisplayName" character varying(255),
     "OrganizationalStructureId" uuid,
     "DefaultRoleId" uuid,
@@ -4567,13 +4580,13 @@ CREATE TABLE "OrganizationPerson" (
     "LocationStructureId" uuid,
     "PersonId" uuid,
     "ManagerId" uuid,
-    "JobTitle" text NOT NULL,
-    "Department" text NOT NULL,
-    "Location" text NOT NULL,
-    "Company" text NOT NULL,
-    "CostCenter" text NOT NULL,
+    "JobTitle" text,
+    "Department" text,
+    "Location" text,
+    "Company" text,
+    "CostCenter" text,
     "ManagerGroupId" uuid,
-    "Country" text NOT NULL,
+    "Country" text,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_OrganizationPerson" PRIMARY KEY ("Id")
 );
@@ -4603,8 +4616,8 @@ CREATE TABLE "RuleConditionActionRelation" (
     "ActionId" uuid NOT NULL,
     "ConditionResult" boolean NOT NULL,
     "OrderIndex" integer NOT NULL,
-    "RuleActionId" uuid NOT NULL,
-    "RuleConditionId" uuid NOT NULL,
+    "RuleActionId" uuid,
+    "RuleConditionId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_RuleConditionActionRelation" PRIMARY KEY ("Id")
 );
@@ -6522,6 +6535,8 @@ CREATE INDEX "IX_Task_DralaDexId" ON "Task" ("DralaDexId");
 
 CREATE INDEX "IX_TaskSchedulerDefinition_DralaDexId" ON "TaskSchedulerDefinition" ("DralaDexId");
 
+CREATE INDEX "IX_TaskSchedulerDefinition_RecurenceOptionsId" ON "TaskSchedulerDefinition" ("RecurenceOptionsId");
+
 CREATE INDEX "IX_TaskTemplate_CreatedById" ON "TaskTemplate" ("CreatedById");
 
 CREATE INDEX "IX_TaskTemplate_DralaDexId" ON "TaskTemplate" ("DralaDexId");
@@ -6998,8 +7013,6 @@ ALTER TABLE "SoftwareProduct" ADD CONSTRAINT "FK_SoftwareProduct_DralaDex_DralaD
 
 ALTER TABLE "Tags" ADD CONSTRAINT "FK_Tags_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "TaskSchedulerDefinition" ADD CONSTRAINT "FK_TaskSchedulerDefinition_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
 ALTER TABLE "TaskTemplateDefinition" ADD CONSTRAINT "FK_TaskTemplateDefinition_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "Translations" ADD CONSTRAINT "FK_Translations_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
@@ -7037,6 +7050,10 @@ ALTER TABLE "WorkflowApproval" ADD CONSTRAINT "FK_WorkflowApproval_DralaDex_Dral
 ALTER TABLE "WorkflowStage" ADD CONSTRAINT "FK_WorkflowStage_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "WorkflowStageAction" ADD CONSTRAINT "FK_WorkflowStageAction_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "TaskSchedulerDefinition" ADD CONSTRAINT "FK_TaskSchedulerDefinition_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "TaskSchedulerDefinition" ADD CONSTRAINT "FK_TaskSchedulerDefinition_RecurenceOptions_RecurenceOptionsId" FOREIGN KEY ("RecurenceOptionsId") REFERENCES "RecurenceOptions" ("Id");
 
 ALTER TABLE "AssetVendorModel" ADD CONSTRAINT "FK_AssetVendorModel_AssetVendor_VendorId" FOREIGN KEY ("VendorId") REFERENCES "AssetVendor" ("Id") ON DELETE CASCADE;
 
@@ -7087,14 +7104,6 @@ ALTER TABLE "License" ADD CONSTRAINT "FK_License_DralaDex_DralaDexId" FOREIGN KE
 ALTER TABLE "License" ADD CONSTRAINT "FK_License_LicenseType_LicenseTypeId" FOREIGN KEY ("LicenseTypeId") REFERENCES "LicenseType" ("Id");
 
 ALTER TABLE "License" ADD CONSTRAINT "FK_License_SoftwareProduct_SoftwareProductId" FOREIGN KEY ("SoftwareProductId") REFERENCES "SoftwareProduct" ("Id");
-
-ALTER TABLE "DataSourceSynchronizationConfig" ADD CONSTRAINT "FK_DataSourceSynchronizationConfig_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "DataSourceSynchronizationConfig" ADD CONSTRAINT "FK_DataSourceSynchronizationConfig_TaskSchedulerDefinition_Tas~" FOREIGN KEY ("TaskSchedulerDefinitionId") REFERENCES "TaskSchedulerDefinition" ("Id");
-
-ALTER TABLE "NetworkScanConfiguration" ADD CONSTRAINT "FK_NetworkScanConfiguration_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "NetworkScanConfiguration" ADD CONSTRAINT "FK_NetworkScanConfiguration_TaskSchedulerDefinition_TaskSchedu~" FOREIGN KEY ("TaskSchedulerDefinitionId") REFERENCES "TaskSchedulerDefinition" ("Id");
 
 ALTER TABLE "AssetState" ADD CONSTRAINT "FK_AssetState_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
@@ -7254,6 +7263,14 @@ ALTER TABLE "VulnerabilitiesCpeMatchEF" ADD CONSTRAINT "FK_VulnerabilitiesCpeMat
 
 ALTER TABLE "VulnerabilitiesCpeMatchEF" ADD CONSTRAINT "FK_VulnerabilitiesCpeMatchEF_VulnerabilitiesCveRecordEF_Vulner~" FOREIGN KEY ("VulnerabilitiesCveRecordId") REFERENCES "VulnerabilitiesCveRecordEF" ("Id") ON DELETE CASCADE;
 
+ALTER TABLE "DataSourceSynchronizationConfig" ADD CONSTRAINT "FK_DataSourceSynchronizationConfig_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "DataSourceSynchronizationConfig" ADD CONSTRAINT "FK_DataSourceSynchronizationConfig_TaskSchedulerDefinition_Tas~" FOREIGN KEY ("TaskSchedulerDefinitionId") REFERENCES "TaskSchedulerDefinition" ("Id");
+
+ALTER TABLE "NetworkScanConfiguration" ADD CONSTRAINT "FK_NetworkScanConfiguration_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "NetworkScanConfiguration" ADD CONSTRAINT "FK_NetworkScanConfiguration_TaskSchedulerDefinition_TaskSchedu~" FOREIGN KEY ("TaskSchedulerDefinitionId") REFERENCES "TaskSchedulerDefinition" ("Id");
+
 ALTER TABLE "AuditDetail" ADD CONSTRAINT "FK_AuditDetail_AuditTransaction_AuditTransactionId" FOREIGN KEY ("AuditTransactionId") REFERENCES "AuditTransaction" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "AuditDetail" ADD CONSTRAINT "FK_AuditDetail_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
@@ -7271,8 +7288,6 @@ ALTER TABLE "DictionaryValueUserConditionalGroup" ADD CONSTRAINT "FK_DictionaryV
 ALTER TABLE "DictionaryValueUserConditionalGroup" ADD CONSTRAINT "FK_DictionaryValueUserConditionalGroup_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "DictionaryValueUserConditionalGroup" ADD CONSTRAINT "FK_DictionaryValueUserConditionalGroup_UserConditionalGroup_Us~" FOREIGN KEY ("UserConditionalGroupId") REFERENCES "UserConditionalGroup" ("Id") ON DELETE CASCADE;
-
-ALTER TABLE "AgentTaskScheduled" ADD CONSTRAINT "FK_AgentTaskScheduled_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "IssueTypeStatus" ADD CONSTRAINT "FK_IssueTypeStatus_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
@@ -7299,6 +7314,8 @@ ALTER TABLE "VInfrastructureElementTagRelation" ADD CONSTRAINT "FK_VInfrastructu
 ALTER TABLE "VInfrastructureElementTagRelation" ADD CONSTRAINT "FK_VInfrastructureElementTagRelation_VInfrastructureElementTag~" FOREIGN KEY ("VTagId") REFERENCES "VInfrastructureElementTag" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "VInfrastructureElementTagRelation" ADD CONSTRAINT "FK_VInfrastructureElementTagRelation_VInfrastructureElement_VI~" FOREIGN KEY ("VInfrastructureElementId") REFERENCES "VInfrastructureElement" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "AgentTaskScheduled" ADD CONSTRAINT "FK_AgentTaskScheduled_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "NetworkScanLog" ADD CONSTRAINT "FK_NetworkScanLog_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
@@ -8022,7 +8039,7 @@ ALTER TABLE "IssueCategory" ADD CONSTRAINT "FK_IssueCategory_Person_RemovedById"
 
 ALTER TABLE "IssueCategory" ADD CONSTRAINT "FK_IssueCategory_Translations_DescriptionId" FOREIGN KEY ("DescriptionId") REFERENCES "Translations" ("Id");
 
-ALTER TABLE "IssueCategory" ADD CONSTRAINT "FK_IssueCategory_Translations_FullPathNameId" FOREIGN KEY ("FullPathNameId") REFERENCES "Translations" ("Id") ON DELETE CASCADE;
+ALTER TABLE "IssueCategory" ADD CONSTRAINT "FK_IssueCategory_Translations_FullPathNameId" FOREIGN KEY ("FullPathNameId") REFERENCES "Translations" ("Id");
 
 ALTER TABLE "IssueCategory" ADD CONSTRAINT "FK_IssueCategory_Translations_NameId" FOREIGN KEY ("NameId") REFERENCES "Translations" ("Id");
 
@@ -8088,7 +8105,7 @@ ALTER TABLE "ServiceCategories" ADD CONSTRAINT "FK_ServiceCategories_ServiceCate
 
 ALTER TABLE "ServiceCategories" ADD CONSTRAINT "FK_ServiceCategories_Translations_DescriptionId" FOREIGN KEY ("DescriptionId") REFERENCES "Translations" ("Id");
 
-ALTER TABLE "ServiceCategories" ADD CONSTRAINT "FK_ServiceCategories_Translations_FullPathNameId" FOREIGN KEY ("FullPathNameId") REFERENCES "Translations" ("Id") ON DELETE CASCADE;
+ALTER TABLE "ServiceCategories" ADD CONSTRAINT "FK_ServiceCategories_Translations_FullPathNameId" FOREIGN KEY ("FullPathNameId") REFERENCES "Translations" ("Id");
 
 ALTER TABLE "ServiceCategories" ADD CONSTRAINT "FK_ServiceCategories_Translations_NameId" FOREIGN KEY ("NameId") REFERENCES "Translations" ("Id");
 
@@ -8928,9 +8945,9 @@ ALTER TABLE "RuleActionRelation" ADD CONSTRAINT "FK_RuleActionRelation_RuleDefin
 
 ALTER TABLE "RuleConditionActionRelation" ADD CONSTRAINT "FK_RuleConditionActionRelation_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "RuleConditionActionRelation" ADD CONSTRAINT "FK_RuleConditionActionRelation_RuleActionDefinition_RuleAction~" FOREIGN KEY ("RuleActionId") REFERENCES "RuleActionDefinition" ("Id") ON DELETE CASCADE;
+ALTER TABLE "RuleConditionActionRelation" ADD CONSTRAINT "FK_RuleConditionActionRelation_RuleActionDefinition_RuleAction~" FOREIGN KEY ("RuleActionId") REFERENCES "RuleActionDefinition" ("Id");
 
-ALTER TABLE "RuleConditionActionRelation" ADD CONSTRAINT "FK_RuleConditionActionRelation_RuleConditionDefinition_RuleCon~" FOREIGN KEY ("RuleConditionId") REFERENCES "RuleConditionDefinition" ("Id") ON DELETE CASCADE;
+ALTER TABLE "RuleConditionActionRelation" ADD CONSTRAINT "FK_RuleConditionActionRelation_RuleConditionDefinition_RuleCon~" FOREIGN KEY ("RuleConditionId") REFERENCES "RuleConditionDefinition" ("Id");
 
 ALTER TABLE "RuleConditionDefinition" ADD CONSTRAINT "FK_RuleConditionDefinition_AttributeDefinition_LeftOperandAttr~" FOREIGN KEY ("LeftOperandAttributeId") REFERENCES "AttributeDefinition" ("Id");
 

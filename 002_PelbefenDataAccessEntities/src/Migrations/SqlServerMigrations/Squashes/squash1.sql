@@ -11,10 +11,10 @@ GO
 
 CREATE TABLE [AuditEntries] (
     [Id] uniqueidentifier NOT NULL,
-    [EntitySetName] nvarchar(max) NOT NULL,
-    [EntityTypeName] nvarchar(max) NOT NULL,
+    [EntitySetName] nvarchar(max) NULL,
+    [EntityTypeName] nvarchar(max) NULL,
     [State] int NOT NULL,
-    [StateName] nvarchar(max) NOT NULL,
+    [StateName] nvarchar(max) NULL,
     [CreatedBy] nvarchar(max) NULL,
     [CreatedDate] datetime2 NOT NULL,
     CONSTRAINT [PK_AuditEntries] PRIMARY KEY ([Id])
@@ -24,10 +24,24 @@ GO
 
 CREATE TABLE [DralaDex] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [IsEnabled] bit NOT NULL,
     CONSTRAINT [PK_DralaDex] PRIMARY KEY ([Id])
+);
+
+GO
+
+CREATE TABLE [RecurenceOptions] (
+    [Id] uniqueidentifier NOT NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    [RecurenceType] int NULL,
+    [Interval] int NOT NULL,
+    [DaysOfWeek] int NOT NULL,
+    [OrdinalIndex] int NOT NULL,
+    [DaysOfMonth] bigint NOT NULL,
+    [MonthIndex] int NOT NULL,
+    CONSTRAINT [PK_RecurenceOptions] PRIMARY KEY ([Id])
 );
 
 GO
@@ -36,7 +50,7 @@ CREATE TABLE [ServiceAccounts] (
     [Id] uniqueidentifier NOT NULL,
     [ExternalId] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NULL,
-    [SecretHash] nvarchar(max) NOT NULL,
+    [SecretHash] nvarchar(max) NULL,
     [Status] int NOT NULL,
     [RoleId] uniqueidentifier NULL,
     [CreatedAtUtc] datetime2 NOT NULL,
@@ -75,8 +89,8 @@ GO
 CREATE TABLE [AuditEntryProperties] (
     [Id] uniqueidentifier NOT NULL,
     [AuditEntryId] uniqueidentifier NOT NULL,
-    [RelationName] nvarchar(max) NOT NULL,
-    [PropertyName] nvarchar(max) NOT NULL,
+    [RelationName] nvarchar(max) NULL,
+    [PropertyName] nvarchar(max) NULL,
     [OldValue] nvarchar(max) NULL,
     [NewValue] nvarchar(max) NULL,
     CONSTRAINT [PK_AuditEntryProperties] PRIMARY KEY ([Id])
@@ -97,8 +111,8 @@ GO
 
 CREATE TABLE [AgentType] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [SystemCode] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_AgentType] PRIMARY KEY ([Id])
@@ -108,9 +122,9 @@ GO
 
 CREATE TABLE [AIPromptDefinition] (
     [Id] uniqueidentifier NOT NULL,
-    [Text] nvarchar(max) NOT NULL,
-    [ShortcutText] nvarchar(max) NOT NULL,
-    [ShortcutIcon] nvarchar(max) NOT NULL,
+    [Text] nvarchar(max) NULL,
+    [ShortcutText] nvarchar(max) NULL,
+    [ShortcutIcon] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_AIPromptDefinition] PRIMARY KEY ([Id])
 );
@@ -131,7 +145,7 @@ GO
 
 CREATE TABLE [AssetVendor] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_AssetVendor] PRIMARY KEY ([Id])
 );
@@ -141,8 +155,8 @@ GO
 CREATE TABLE [AuditWebhostRuntime] (
     [Id] uniqueidentifier NOT NULL,
     [StartDate] datetime2 NOT NULL,
-    [Host] nvarchar(max) NOT NULL,
-    [Version] nvarchar(max) NOT NULL,
+    [Host] nvarchar(max) NULL,
+    [Version] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_AuditWebhostRuntime] PRIMARY KEY ([Id])
 );
@@ -151,7 +165,7 @@ GO
 
 CREATE TABLE [ConfigurationGroup] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [ParentId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ConfigurationGroup] PRIMARY KEY ([Id])
@@ -161,10 +175,10 @@ GO
 
 CREATE TABLE [CostCenter] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Number] nvarchar(max) NOT NULL,
-    [SubNumber] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Number] nvarchar(max) NULL,
+    [SubNumber] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [LastAutoNumber] int NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_CostCenter] PRIMARY KEY ([Id])
@@ -179,7 +193,7 @@ CREATE TABLE [Credential] (
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
     [RemovedById] uniqueidentifier NULL,
-    [Name] nvarchar(255) NOT NULL,
+    [Name] nvarchar(255) NULL,
     [Description] nvarchar(max) NULL,
     CONSTRAINT [PK_Credential] PRIMARY KEY ([Id])
 );
@@ -205,7 +219,7 @@ GO
 
 CREATE TABLE [DataSeeding] (
     [Id] uniqueidentifier NOT NULL,
-    [LastSeedingName] nvarchar(max) NOT NULL,
+    [LastSeedingName] nvarchar(max) NULL,
     [LastSeedingDate] datetime2 NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_DataSeeding] PRIMARY KEY ([Id])
@@ -215,7 +229,7 @@ GO
 
 CREATE TABLE [DictionaryDefinition] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [Title] nvarchar(max) NULL,
     [Description] nvarchar(500) NULL,
     [Source] nvarchar(100) NULL,
@@ -256,12 +270,12 @@ GO
 
 CREATE TABLE [DomainController] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [DataSource] int NOT NULL,
-    [DomainControllerAddress] nvarchar(max) NOT NULL,
+    [DomainControllerAddress] nvarchar(max) NULL,
     [Port] int NOT NULL,
-    [Username] nvarchar(max) NOT NULL,
-    [Password] nvarchar(max) NOT NULL,
+    [Username] nvarchar(max) NULL,
+    [Password] nvarchar(max) NULL,
     [SSL] bit NOT NULL,
     [ValidateRemoteCertificate] bit NOT NULL,
     [BaseDN] nvarchar(max) NULL,
@@ -269,7 +283,7 @@ CREATE TABLE [DomainController] (
     [FilterOUs] nvarchar(max) NULL,
     [DomainServerType] int NOT NULL,
     [Pagination] bit NOT NULL,
-    [DisplayValue] nvarchar(max) NOT NULL,
+    [DisplayValue] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_DomainController] PRIMARY KEY ([Id])
 );
@@ -303,8 +317,8 @@ GO
 
 CREATE TABLE [GSMModemConfiguration] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [COMPortName] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [COMPortName] nvarchar(max) NULL,
     [COMPortSpeed] int NOT NULL,
     [COMPortDataBitsNumber] int NOT NULL,
     [COMPortParityMode] int NULL,
@@ -319,18 +333,18 @@ GO
 CREATE TABLE [HttpRequestActionQueue] (
     [Id] uniqueidentifier NOT NULL,
     [IssueId] uniqueidentifier NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [RequestUrl] nvarchar(max) NOT NULL,
-    [Content] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [RequestUrl] nvarchar(max) NULL,
+    [Content] nvarchar(max) NULL,
     [HttpMethodType] int NOT NULL,
     [AuthorizationType] int NOT NULL,
-    [Headers] nvarchar(max) NOT NULL,
-    [AuthorizationParameters] nvarchar(max) NOT NULL,
+    [Headers] nvarchar(max) NULL,
+    [AuthorizationParameters] nvarchar(max) NULL,
     [DisableSSL] bit NOT NULL,
     [Status] int NOT NULL,
     [ExecutionTimeInSeconds] float NOT NULL,
-    [Result] nvarchar(max) NOT NULL,
-    [Error] nvarchar(max) NOT NULL,
+    [Result] nvarchar(max) NULL,
+    [Error] nvarchar(max) NULL,
     [CreatedDate] datetime2 NULL,
     [ExecutedDate] datetime2 NULL,
     [RuleDefinitionId] uniqueidentifier NULL,
@@ -344,7 +358,7 @@ GO
 CREATE TABLE [IssueRelationContext] (
     [Id] uniqueidentifier NOT NULL,
     [RelationType] tinyint NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [UserDefined] bit NOT NULL,
     [SystemCode] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
@@ -379,7 +393,7 @@ GO
 
 CREATE TABLE [LicenseType] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [Disabled] bit NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_LicenseType] PRIMARY KEY ([Id])
@@ -427,8 +441,8 @@ CREATE TABLE [MobileDeviceConnectivity] (
     [IsNFCEnabled] bit NOT NULL,
     [IsBluetoothEnabled] bit NOT NULL,
     [IsLocationEnabled] bit NOT NULL,
-    [WiFiSSID] nvarchar(max) NOT NULL,
-    [WiFiBSSID] nvarchar(max) NOT NULL,
+    [WiFiSSID] nvarchar(max) NULL,
+    [WiFiBSSID] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_MobileDeviceConnectivity] PRIMARY KEY ([Id])
 );
@@ -440,7 +454,7 @@ CREATE TABLE [MobileDeviceLocation] (
     [AgentId] uniqueidentifier NOT NULL,
     [Latitude] float NOT NULL,
     [Longitude] float NOT NULL,
-    [City] nvarchar(max) NOT NULL,
+    [City] nvarchar(max) NULL,
     [CreatedDate] datetime2 NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_MobileDeviceLocation] PRIMARY KEY ([Id])
@@ -450,7 +464,7 @@ GO
 
 CREATE TABLE [MobileDevicePolicy] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [PolicyType] int NOT NULL,
     [Parameters] nvarchar(max) NULL,
     [Description] nvarchar(max) NULL,
@@ -462,7 +476,7 @@ GO
 
 CREATE TABLE [MobileDeviceProfile] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [ProfileType] int NOT NULL,
     [Parameters] nvarchar(max) NULL,
     [Description] nvarchar(max) NULL,
@@ -475,7 +489,7 @@ GO
 CREATE TABLE [OrganizationalStructureRelationContext] (
     [Id] uniqueidentifier NOT NULL,
     [RelationType] tinyint NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [UserDefined] bit NOT NULL,
     [SystemCode] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
@@ -486,7 +500,7 @@ GO
 
 CREATE TABLE [OrganizationContractBillingRate] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [BillingKind] int NOT NULL,
     [BillingPeriod] int NOT NULL,
     [SubscriptionAmount] decimal(18,2) NOT NULL,
@@ -504,8 +518,8 @@ GO
 
 CREATE TABLE [OrganizationType] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [SystemCode] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_OrganizationType] PRIMARY KEY ([Id])
@@ -534,10 +548,10 @@ GO
 
 CREATE TABLE [PhysicalInventory] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [InventoryStart] datetime2 NOT NULL,
     [InventoryEnd] datetime2 NULL,
-    [LocationStructureFormattedPath] nvarchar(max) NOT NULL,
+    [LocationStructureFormattedPath] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_PhysicalInventory] PRIMARY KEY ([Id])
 );
@@ -546,7 +560,7 @@ GO
 
 CREATE TABLE [PhysicalInventoryTeamDefinition] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_PhysicalInventoryTeamDefinition] PRIMARY KEY ([Id])
 );
@@ -555,24 +569,24 @@ GO
 
 CREATE TABLE [ProcessingActivitiesRecord] (
     [Id] uniqueidentifier NOT NULL,
-    [Number] nvarchar(max) NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [DataSetOld] nvarchar(max) NOT NULL,
-    [OrganizationalUnit] nvarchar(max) NOT NULL,
-    [ProcessingPurpose] nvarchar(max) NOT NULL,
-    [PeopleCategories] nvarchar(max) NOT NULL,
-    [DataCategories] nvarchar(max) NOT NULL,
-    [LegalBasis] nvarchar(max) NOT NULL,
-    [DataSource] nvarchar(max) NOT NULL,
-    [PlannedDateRemoveOfDataCategories] nvarchar(max) NOT NULL,
-    [CoAdministrator] nvarchar(max) NOT NULL,
-    [Processor] nvarchar(max) NOT NULL,
-    [RecipientCategories] nvarchar(max) NOT NULL,
-    [SoftwareName] nvarchar(max) NOT NULL,
-    [SecurityMeasuresDescription] nvarchar(max) NOT NULL,
-    [DataProtectionImpactAssessment] nvarchar(max) NOT NULL,
-    [Transfer] nvarchar(max) NOT NULL,
-    [TransferDocumentation] nvarchar(max) NOT NULL,
+    [Number] nvarchar(max) NULL,
+    [Name] nvarchar(max) NULL,
+    [DataSetOld] nvarchar(max) NULL,
+    [OrganizationalUnit] nvarchar(max) NULL,
+    [ProcessingPurpose] nvarchar(max) NULL,
+    [PeopleCategories] nvarchar(max) NULL,
+    [DataCategories] nvarchar(max) NULL,
+    [LegalBasis] nvarchar(max) NULL,
+    [DataSource] nvarchar(max) NULL,
+    [PlannedDateRemoveOfDataCategories] nvarchar(max) NULL,
+    [CoAdministrator] nvarchar(max) NULL,
+    [Processor] nvarchar(max) NULL,
+    [RecipientCategories] nvarchar(max) NULL,
+    [SoftwareName] nvarchar(max) NULL,
+    [SecurityMeasuresDescription] nvarchar(max) NULL,
+    [DataProtectionImpactAssessment] nvarchar(max) NULL,
+    [Transfer] nvarchar(max) NULL,
+    [TransferDocumentation] nvarchar(max) NULL,
     [AuthorizationRequired] bit NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ProcessingActivitiesRecord] PRIMARY KEY ([Id])
@@ -592,7 +606,7 @@ GO
 
 CREATE TABLE [Role] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [Description] nvarchar(max) NULL,
     [IsAgent] bit NOT NULL,
     [BusinessApprover] bit NOT NULL,
@@ -625,13 +639,13 @@ CREATE TABLE [RuleActionQueue] (
     [Id] uniqueidentifier NOT NULL,
     [RuleActionDefinitionId] uniqueidentifier NULL,
     [ActionCode] int NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Parameters] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Parameters] nvarchar(max) NULL,
     [Module] int NOT NULL,
     [IssueId] uniqueidentifier NULL,
     [Status] int NOT NULL,
-    [Result] nvarchar(max) NOT NULL,
-    [Error] nvarchar(max) NOT NULL,
+    [Result] nvarchar(max) NULL,
+    [Error] nvarchar(max) NULL,
     [WithResult] bit NOT NULL,
     [RepeatInErrorCase] bit NOT NULL,
     [CreatedDate] datetime2 NULL,
@@ -696,7 +710,7 @@ GO
 
 CREATE TABLE [SecurityToken] (
     [Id] uniqueidentifier NOT NULL,
-    [Value] nvarchar(max) NOT NULL,
+    [Value] nvarchar(max) NULL,
     [TokenType] int NOT NULL,
     [ExpirationDate] datetime2 NOT NULL,
     [CreatedDate] datetime2 NOT NULL,
@@ -709,7 +723,7 @@ GO
 
 CREATE TABLE [SoftwareProduct] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [UniqueId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_SoftwareProduct] PRIMARY KEY ([Id])
@@ -719,32 +733,17 @@ GO
 
 CREATE TABLE [Tags] (
     [Id] uniqueidentifier NOT NULL,
-    [Title] nvarchar(max) NOT NULL,
-    [Color] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [Color] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_Tags] PRIMARY KEY ([Id])
 );
 
 GO
 
-CREATE TABLE [TaskSchedulerDefinition] (
-    [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
-    [IsEnabled] bit NOT NULL,
-    [StartDate] datetime2 NULL,
-    [EventTime] time NOT NULL,
-    [ExpirationDate] datetime2 NULL,
-    [IsRecursive] bit NOT NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_TaskSchedulerDefinition] PRIMARY KEY ([Id])
-);
-
-GO
-
 CREATE TABLE [TaskTemplateDefinition] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [Description] nvarchar(max) NULL,
     [ItmId] int NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
@@ -758,7 +757,7 @@ CREATE TABLE [Translations] (
     [TemplateIdentifier] uniqueidentifier NOT NULL,
     [Type] int NOT NULL,
     [PlaceholderSupport] int NOT NULL,
-    [Key] nvarchar(max) NOT NULL,
+    [Key] nvarchar(max) NULL,
     [IsSystem] bit NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
@@ -771,7 +770,7 @@ GO
 CREATE TABLE [UIItemTemplates] (
     [Id] uniqueidentifier NOT NULL,
     [ObjectType] int NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [DataFilter] nvarchar(max) NULL,
     [DataFilterMapped] nvarchar(max) NULL,
     [Styles] nvarchar(max) NULL,
@@ -783,7 +782,7 @@ GO
 
 CREATE TABLE [UIViewDefinition] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(50) NOT NULL,
+    [Name] nvarchar(50) NULL,
     [UIAddNew] nvarchar(50) NULL,
     [UIDetails] nvarchar(50) NULL,
     [UIEdit] nvarchar(50) NULL,
@@ -826,7 +825,7 @@ GO
 
 CREATE TABLE [UniqueMobileDeviceApp] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [AppVersion] nvarchar(50) NULL,
     [PackageName] nvarchar(max) NULL,
     [IsSystem] bit NOT NULL,
@@ -865,7 +864,7 @@ GO
 
 CREATE TABLE [VCustomAttribute] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [DataType] int NOT NULL,
     [ObjectType] int NULL,
     [IdentificationKey] nvarchar(max) NULL,
@@ -877,8 +876,8 @@ GO
 
 CREATE TABLE [VDataStore] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [IdentificationKey] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [IdentificationKey] nvarchar(max) NULL,
     [CapacityInMegabytes] int NOT NULL,
     [FreeSpaceInMegabytes] int NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
@@ -891,12 +890,12 @@ CREATE TABLE [VInfrastructureElement] (
     [Id] uniqueidentifier NOT NULL,
     [IsHost] bit NOT NULL,
     [IsCluster] bit NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [Notes] nvarchar(max) NULL,
     [Status] int NOT NULL,
     [State] int NOT NULL,
     [Vendor] nvarchar(max) NULL,
-    [Model] nvarchar(max) NOT NULL,
+    [Model] nvarchar(max) NULL,
     [DNSName] nvarchar(max) NULL,
     [IPv4Address] nvarchar(max) NULL,
     [OperatingSystem] nvarchar(max) NULL,
@@ -906,7 +905,7 @@ CREATE TABLE [VInfrastructureElement] (
     [UptimeInSeconds] int NOT NULL,
     [VirtualMachinesCount] int NOT NULL,
     [VirtualizationSource] int NOT NULL,
-    [IdentificationKey] nvarchar(max) NOT NULL,
+    [IdentificationKey] nvarchar(max) NULL,
     [ParentId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_VInfrastructureElement] PRIMARY KEY ([Id])
@@ -917,7 +916,7 @@ GO
 CREATE TABLE [VInfrastructureElementTagCategory] (
     [Id] uniqueidentifier NOT NULL,
     [VIdUrn] nvarchar(max) NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [Description] nvarchar(max) NULL,
     [Cardinality] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
@@ -928,8 +927,8 @@ GO
 
 CREATE TABLE [VNetwork] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [IdentificationKey] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [IdentificationKey] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_VNetwork] PRIMARY KEY ([Id])
 );
@@ -981,9 +980,25 @@ CREATE TABLE [WorkflowStageAction] (
 
 GO
 
+CREATE TABLE [TaskSchedulerDefinition] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [IsEnabled] bit NOT NULL,
+    [StartDate] datetime2 NULL,
+    [EventTime] time NOT NULL,
+    [ExpirationDate] datetime2 NULL,
+    [IsRecursive] bit NOT NULL,
+    [RecurenceOptionsId] uniqueidentifier NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_TaskSchedulerDefinition] PRIMARY KEY ([Id])
+);
+
+GO
+
 CREATE TABLE [AssetVendorModel] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [VendorId] uniqueidentifier NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_AssetVendorModel] PRIMARY KEY ([Id])
@@ -1005,8 +1020,8 @@ GO
 
 CREATE TABLE [Configuration] (
     [Id] uniqueidentifier NOT NULL,
-    [Key] nvarchar(max) NOT NULL,
-    [Value] nvarchar(max) NOT NULL,
+    [Key] nvarchar(max) NULL,
+    [Value] nvarchar(max) NULL,
     [ConfigurationGroupId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_Configuration] PRIMARY KEY ([Id])
@@ -1019,14 +1034,14 @@ CREATE TABLE [CredentialSNMP] (
     [AuthPassword] nvarchar(50) NULL,
     [AuthProtocol] nvarchar(50) NULL,
     [CredentialId] uniqueidentifier NOT NULL,
-    [Description] nvarchar(50) NOT NULL,
+    [Description] nvarchar(50) NULL,
     [EncryptPassword] nvarchar(50) NULL,
     [EncryptProtocol] nvarchar(50) NULL,
     [Port] int NOT NULL,
-    [ReadCommunity] nvarchar(50) NOT NULL,
-    [SecurityLevel] nvarchar(50) NOT NULL,
-    [SecurityName] nvarchar(50) NOT NULL,
-    [Version] nvarchar(50) NOT NULL,
+    [ReadCommunity] nvarchar(50) NULL,
+    [SecurityLevel] nvarchar(50) NULL,
+    [SecurityName] nvarchar(50) NULL,
+    [Version] nvarchar(50) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
     [RemovedById] uniqueidentifier NULL,
@@ -1042,7 +1057,7 @@ CREATE TABLE [CredentialWindows] (
     [DefaultLogin] bit NOT NULL,
     [Domain] nvarchar(50) NULL,
     [Password] nvarchar(256) NULL,
-    [Username] nvarchar(50) NOT NULL,
+    [Username] nvarchar(50) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
     [RemovedById] uniqueidentifier NULL,
@@ -1054,7 +1069,7 @@ GO
 CREATE TABLE [DictionaryValue] (
     [Id] uniqueidentifier NOT NULL,
     [ExternalKey] nvarchar(50) NULL,
-    [Value] nvarchar(50) NOT NULL,
+    [Value] nvarchar(50) NULL,
     [Description] nvarchar(50) NULL,
     [CultureCode] nvarchar(50) NULL,
     [OrderIndex] int NOT NULL,
@@ -1132,7 +1147,7 @@ GO
 
 CREATE TABLE [License] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [LicenseTypeId] uniqueidentifier NULL,
     [SoftwareProductId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
@@ -1141,43 +1156,11 @@ CREATE TABLE [License] (
 
 GO
 
-CREATE TABLE [DataSourceSynchronizationConfig] (
-    [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Sources] nvarchar(max) NOT NULL,
-    [SourceType] int NOT NULL,
-    [SourceObjectType] int NOT NULL,
-    [DestinationObjectTypeId] uniqueidentifier NULL,
-    [DestinationBusinessObject] int NOT NULL,
-    [ObjectsIdentification] nvarchar(max) NULL,
-    [FieldMapping] nvarchar(max) NOT NULL,
-    [SynchronizationOptions] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NULL,
-    [IsActive] bit NOT NULL,
-    [Module] int NOT NULL,
-    [TaskSchedulerDefinitionId] uniqueidentifier NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_DataSourceSynchronizationConfig] PRIMARY KEY ([Id])
-);
-
-GO
-
-CREATE TABLE [NetworkScanConfiguration] (
-    [Id] uniqueidentifier NOT NULL,
-    [NetworksToScan] nvarchar(max) NULL,
-    [IsActive] bit NOT NULL,
-    [TaskSchedulerDefinitionId] uniqueidentifier NULL,
-    [DralaDexId] uniqueidentifier NOT NULL,
-    CONSTRAINT [PK_NetworkScanConfiguration] PRIMARY KEY ([Id])
-);
-
-GO
-
 CREATE TABLE [AssetState] (
     [Id] uniqueidentifier NOT NULL,
-    [NameOld] nvarchar(max) NOT NULL,
+    [NameOld] nvarchar(max) NULL,
     [NameId] uniqueidentifier NULL,
-    [Color] nvarchar(max) NOT NULL,
+    [Color] nvarchar(max) NULL,
     [SystemStateCode] uniqueidentifier NULL,
     [Disabled] bit NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
@@ -1188,7 +1171,7 @@ GO
 
 CREATE TABLE [CommunicationChannel] (
     [Id] uniqueidentifier NOT NULL,
-    [NameOld] nvarchar(max) NOT NULL,
+    [NameOld] nvarchar(max) NULL,
     [NameId] uniqueidentifier NULL,
     [SystemCode] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
@@ -1199,11 +1182,11 @@ GO
 
 CREATE TABLE [ConfigurationItemRelationType] (
     [Id] uniqueidentifier NOT NULL,
-    [NameOld] nvarchar(max) NOT NULL,
+    [NameOld] nvarchar(max) NULL,
     [NameId] uniqueidentifier NULL,
-    [InverseNameOld] nvarchar(max) NOT NULL,
+    [InverseNameOld] nvarchar(max) NULL,
     [InverseNameId] uniqueidentifier NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Description] nvarchar(max) NULL,
     [AccessPermissionType] bit NOT NULL,
     [SystemRelationCode] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
@@ -1335,11 +1318,11 @@ GO
 CREATE TABLE [NotificationTemplate] (
     [Id] uniqueidentifier NOT NULL,
     [NotificationType] int NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Recipients] nvarchar(max) NOT NULL,
-    [SubjectOld] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Recipients] nvarchar(max) NULL,
+    [SubjectOld] nvarchar(max) NULL,
     [SubjectId] uniqueidentifier NULL,
-    [ContentOld] nvarchar(max) NOT NULL,
+    [ContentOld] nvarchar(max) NULL,
     [ContentId] uniqueidentifier NULL,
     [Description] nvarchar(max) NULL,
     [Module] int NULL,
@@ -1421,7 +1404,7 @@ GO
 
 CREATE TABLE [TranslationEntry] (
     [Id] uniqueidentifier NOT NULL,
-    [Text] nvarchar(max) NOT NULL,
+    [Text] nvarchar(max) NULL,
     [LanguageCode] int NOT NULL,
     [XhtmlIdentifierResolutionSetting] int NOT NULL,
     [TranslationId] uniqueidentifier NOT NULL,
@@ -1435,10 +1418,10 @@ GO
 
 CREATE TABLE [WidgetDefinition] (
     [Id] uniqueidentifier NOT NULL,
-    [Type] nvarchar(max) NOT NULL,
-    [TitleOld] nvarchar(max) NOT NULL,
+    [Type] nvarchar(max) NULL,
+    [TitleOld] nvarchar(max) NULL,
     [TitleId] uniqueidentifier NULL,
-    [Parameters] nvarchar(max) NOT NULL,
+    [Parameters] nvarchar(max) NULL,
     [IsUser] bit NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_WidgetDefinition] PRIMARY KEY ([Id])
@@ -1470,7 +1453,7 @@ CREATE TABLE [UIConfiguration] (
     [Width] int NULL,
     [Index] int NOT NULL,
     [Hidden] bit NOT NULL,
-    [Key] nvarchar(50) NOT NULL,
+    [Key] nvarchar(100) NULL,
     [LocalizationSettings] nvarchar(max) NULL,
     [UIViewDefinitionId] uniqueidentifier NULL,
     [UserIdentityId] uniqueidentifier NULL,
@@ -1495,7 +1478,7 @@ GO
 
 CREATE TABLE [UIViewDataFilter] (
     [Id] uniqueidentifier NOT NULL,
-    [Key] nvarchar(50) NOT NULL,
+    [Key] nvarchar(50) NULL,
     [Operator] nvarchar(4) NULL,
     [Linq] nvarchar(100) NULL,
     [LinqParameters] nvarchar(100) NULL,
@@ -1596,7 +1579,7 @@ CREATE TABLE [VInfrastructureElementTag] (
     [Id] uniqueidentifier NOT NULL,
     [VCategoryId] uniqueidentifier NOT NULL,
     [VIdUrn] nvarchar(max) NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [Description] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_VInfrastructureElementTag] PRIMARY KEY ([Id])
@@ -1614,14 +1597,46 @@ CREATE TABLE [VInfrastructureElementNetwork] (
 
 GO
 
+CREATE TABLE [DataSourceSynchronizationConfig] (
+    [Id] uniqueidentifier NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Sources] nvarchar(max) NULL,
+    [SourceType] int NOT NULL,
+    [SourceObjectType] int NOT NULL,
+    [DestinationObjectTypeId] uniqueidentifier NULL,
+    [DestinationBusinessObject] int NOT NULL,
+    [ObjectsIdentification] nvarchar(max) NULL,
+    [FieldMapping] nvarchar(max) NULL,
+    [SynchronizationOptions] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [IsActive] bit NOT NULL,
+    [Module] int NOT NULL,
+    [TaskSchedulerDefinitionId] uniqueidentifier NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_DataSourceSynchronizationConfig] PRIMARY KEY ([Id])
+);
+
+GO
+
+CREATE TABLE [NetworkScanConfiguration] (
+    [Id] uniqueidentifier NOT NULL,
+    [NetworksToScan] nvarchar(max) NULL,
+    [IsActive] bit NOT NULL,
+    [TaskSchedulerDefinitionId] uniqueidentifier NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    CONSTRAINT [PK_NetworkScanConfiguration] PRIMARY KEY ([Id])
+);
+
+GO
+
 CREATE TABLE [AuditDetail] (
     [Id] uniqueidentifier NOT NULL,
     [AuditTransactionId] uniqueidentifier NOT NULL,
-    [ModifiedTable] nvarchar(max) NOT NULL,
-    [ModifiedColumn] nvarchar(max) NOT NULL,
+    [ModifiedTable] nvarchar(max) NULL,
+    [ModifiedColumn] nvarchar(max) NULL,
     [ModifiedRecord] uniqueidentifier NOT NULL,
-    [OldValue] nvarchar(max) NOT NULL,
-    [NewValue] nvarchar(max) NOT NULL,
+    [OldValue] nvarchar(max) NULL,
+    [NewValue] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_AuditDetail] PRIMARY KEY ([Id])
 );
@@ -1646,14 +1661,14 @@ GO
 CREATE TABLE [NetworkHost] (
     [Id] uniqueidentifier NOT NULL,
     [DeviceType] int NULL,
-    [IPv4Address] nvarchar(max) NOT NULL,
-    [IPv4NetworkAddress] nvarchar(max) NOT NULL,
-    [MacAddress] nvarchar(max) NOT NULL,
-    [SubnetMask] nvarchar(max) NOT NULL,
-    [DNSName] nvarchar(max) NOT NULL,
-    [SNMPName] nvarchar(max) NOT NULL,
-    [SNMPLocation] nvarchar(max) NOT NULL,
-    [SNMPDescription] nvarchar(max) NOT NULL,
+    [IPv4Address] nvarchar(max) NULL,
+    [IPv4NetworkAddress] nvarchar(max) NULL,
+    [MacAddress] nvarchar(max) NULL,
+    [SubnetMask] nvarchar(max) NULL,
+    [DNSName] nvarchar(max) NULL,
+    [SNMPName] nvarchar(max) NULL,
+    [SNMPLocation] nvarchar(max) NULL,
+    [SNMPDescription] nvarchar(max) NULL,
     [SNMPEnabled] bit NOT NULL,
     [ReplyToPingTimeMs] int NULL,
     [LastScanDate] datetime2 NULL,
@@ -1738,10 +1753,10 @@ GO
 
 CREATE TABLE [NetworkHostInterface] (
     [Id] uniqueidentifier NOT NULL,
-    [IPv4Address] nvarchar(45) NOT NULL,
+    [IPv4Address] nvarchar(45) NULL,
     [IPv6AddressInternet] nvarchar(45) NULL,
     [IPv6AddressLinkLocal] nvarchar(45) NULL,
-    [MacAddress] nvarchar(17) NOT NULL,
+    [MacAddress] nvarchar(17) NULL,
     [NetworkDefinitionEFId] uniqueidentifier NULL,
     [NetworkHostId] uniqueidentifier NOT NULL,
     [InterfaceName] nvarchar(255) NULL,
@@ -1774,40 +1789,40 @@ CREATE TABLE [Agent] (
     [FirstCheckInTime] datetime2 NULL,
     [LastCheckInTime] datetime2 NULL,
     [AgentTypeId] uniqueidentifier NOT NULL,
-    [AgentVersion] nvarchar(255) NOT NULL,
-    [Name] nvarchar(255) NOT NULL,
-    [NetworkName] nvarchar(max) NOT NULL,
-    [ServiceTag] nvarchar(max) NOT NULL,
-    [MotherBoardManufacturer] nvarchar(255) NOT NULL,
-    [MotherBoardModel] nvarchar(255) NOT NULL,
-    [MotherBoardVersion] nvarchar(255) NOT NULL,
-    [MotherBoardSerialNumber] nvarchar(255) NOT NULL,
-    [CpuModel] nvarchar(255) NOT NULL,
-    [HddSerialNumber] nvarchar(max) NOT NULL,
-    [HddType] nvarchar(255) NOT NULL,
+    [AgentVersion] nvarchar(255) NULL,
+    [Name] nvarchar(255) NULL,
+    [NetworkName] nvarchar(max) NULL,
+    [ServiceTag] nvarchar(max) NULL,
+    [MotherBoardManufacturer] nvarchar(255) NULL,
+    [MotherBoardModel] nvarchar(255) NULL,
+    [MotherBoardVersion] nvarchar(255) NULL,
+    [MotherBoardSerialNumber] nvarchar(255) NULL,
+    [CpuModel] nvarchar(255) NULL,
+    [HddSerialNumber] nvarchar(max) NULL,
+    [HddType] nvarchar(255) NULL,
     [MemorySizeInMegabytes] int NULL,
-    [MemoryMaxSize] nvarchar(255) NOT NULL,
-    [MemorySlotsNumber] nvarchar(255) NOT NULL,
-    [InstallationId] nvarchar(max) NOT NULL,
-    [LastIP] nvarchar(max) NOT NULL,
-    [ConnectionGatewayIP] nvarchar(255) NOT NULL,
-    [DNSServer1] nvarchar(255) NOT NULL,
-    [DNSServer2] nvarchar(255) NOT NULL,
-    [DHCPServer] nvarchar(255) NOT NULL,
-    [MacAddress] nvarchar(255) NOT NULL,
-    [Model] nvarchar(255) NOT NULL,
-    [Vendor] nvarchar(255) NOT NULL,
-    [IMEINo] nvarchar(255) NOT NULL,
-    [SerialNo] nvarchar(255) NOT NULL,
-    [OperatingSystem] nvarchar(255) NOT NULL,
-    [OperatingSystemVersion] nvarchar(255) NOT NULL,
-    [OperatingSystemBuildVersion] nvarchar(255) NOT NULL,
-    [SecureAndroidId] nvarchar(255) NOT NULL,
-    [FCMToken] nvarchar(4000) NOT NULL,
-    [LoggedUser] nvarchar(255) NOT NULL,
-    [LastLoggedUserLogin] nvarchar(255) NOT NULL,
-    [TeamViewerId] nvarchar(255) NOT NULL,
-    [DomainControllerName] nvarchar(255) NOT NULL,
+    [MemoryMaxSize] nvarchar(255) NULL,
+    [MemorySlotsNumber] nvarchar(255) NULL,
+    [InstallationId] nvarchar(max) NULL,
+    [LastIP] nvarchar(max) NULL,
+    [ConnectionGatewayIP] nvarchar(255) NULL,
+    [DNSServer1] nvarchar(255) NULL,
+    [DNSServer2] nvarchar(255) NULL,
+    [DHCPServer] nvarchar(255) NULL,
+    [MacAddress] nvarchar(255) NULL,
+    [Model] nvarchar(255) NULL,
+    [Vendor] nvarchar(255) NULL,
+    [IMEINo] nvarchar(255) NULL,
+    [SerialNo] nvarchar(255) NULL,
+    [OperatingSystem] nvarchar(255) NULL,
+    [OperatingSystemVersion] nvarchar(255) NULL,
+    [OperatingSystemBuildVersion] nvarchar(255) NULL,
+    [SecureAndroidId] nvarchar(255) NULL,
+    [FCMToken] nvarchar(4000) NULL,
+    [LoggedUser] nvarchar(255) NULL,
+    [LastLoggedUserLogin] nvarchar(255) NULL,
+    [TeamViewerId] nvarchar(255) NULL,
+    [DomainControllerName] nvarchar(255) NULL,
     [MobileDeviceActivationType] int NULL,
     [RemovedDate] datetime2 NULL,
     [AssetId] uniqueidentifier NULL,
@@ -1832,9 +1847,9 @@ CREATE TABLE [Agent] (
     [ConfigurationGroupId] uniqueidentifier NULL,
     [IsInPrivateMode] bit NOT NULL,
     [DisallowedUserAccountsWithAdministrativePrivileges] bit NULL,
-    [ExternalKey] nvarchar(255) NOT NULL,
-    [ChassisType] nvarchar(255) NOT NULL,
-    [ChassisSerialNumber] nvarchar(255) NOT NULL,
+    [ExternalKey] nvarchar(255) NULL,
+    [ChassisType] nvarchar(255) NULL,
+    [ChassisSerialNumber] nvarchar(255) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_Agent] PRIMARY KEY ([Id])
 );
@@ -1923,14 +1938,14 @@ GO
 
 CREATE TABLE [ScanWindowsBios] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [InstallDate] datetime2 NOT NULL,
-    [Caption] nvarchar(max) NOT NULL,
-    [Status] nvarchar(max) NOT NULL,
+    [Caption] nvarchar(max) NULL,
+    [Status] nvarchar(max) NULL,
     [ScanWindowsId] uniqueidentifier NOT NULL,
-    [Manufacturer] nvarchar(max) NOT NULL,
-    [SMBIOSBIOSVersion] nvarchar(max) NOT NULL,
+    [Manufacturer] nvarchar(max) NULL,
+    [SMBIOSBIOSVersion] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsBios] PRIMARY KEY ([Id])
 );
@@ -1939,19 +1954,19 @@ GO
 
 CREATE TABLE [ScanWindowsDiskDrive] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [InstallDate] datetime2 NOT NULL,
-    [Caption] nvarchar(max) NOT NULL,
-    [Status] nvarchar(max) NOT NULL,
+    [Caption] nvarchar(max) NULL,
+    [Status] nvarchar(max) NULL,
     [ScanWindowsId] uniqueidentifier NOT NULL,
-    [DeviceID] nvarchar(max) NOT NULL,
-    [FirmwareRevision] nvarchar(max) NOT NULL,
-    [InterfaceType] nvarchar(max) NOT NULL,
-    [Manufacturer] nvarchar(max) NOT NULL,
-    [Model] nvarchar(max) NOT NULL,
+    [DeviceID] nvarchar(max) NULL,
+    [FirmwareRevision] nvarchar(max) NULL,
+    [InterfaceType] nvarchar(max) NULL,
+    [Manufacturer] nvarchar(max) NULL,
+    [Model] nvarchar(max) NULL,
     [Partitions] bigint NOT NULL,
-    [SerialNumber] nvarchar(max) NOT NULL,
+    [SerialNumber] nvarchar(max) NULL,
     [Size] decimal(20,0) NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsDiskDrive] PRIMARY KEY ([Id])
@@ -1962,40 +1977,40 @@ GO
 CREATE TABLE [ScanWindowsMonitor] (
     [Id] uniqueidentifier NOT NULL,
     [ScanWindowsId] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [InstallDate] datetime2 NOT NULL,
-    [Caption] nvarchar(max) NOT NULL,
-    [Status] nvarchar(max) NOT NULL,
+    [Caption] nvarchar(max) NULL,
+    [Status] nvarchar(max) NULL,
     [Availability] int NOT NULL,
     [Bandwidth] bigint NOT NULL,
     [ConfigManagerErrorCode] bigint NOT NULL,
     [ConfigManagerUserConfig] bit NOT NULL,
-    [CreationClassName] nvarchar(max) NOT NULL,
-    [DeviceID] nvarchar(max) NOT NULL,
+    [CreationClassName] nvarchar(max) NULL,
+    [DeviceID] nvarchar(max) NULL,
     [DisplayType] int NOT NULL,
     [ErrorCleared] bit NOT NULL,
-    [ErrorDescription] nvarchar(max) NOT NULL,
+    [ErrorDescription] nvarchar(max) NULL,
     [IsLocked] bit NOT NULL,
     [LastErrorCode] bigint NOT NULL,
-    [MonitorManufacturer] nvarchar(max) NOT NULL,
-    [MonitorType] nvarchar(max) NOT NULL,
+    [MonitorManufacturer] nvarchar(max) NULL,
+    [MonitorType] nvarchar(max) NULL,
     [PixelsPerXLogicalInch] bigint NOT NULL,
     [PixelsPerYLogicalInch] bigint NOT NULL,
-    [PNPDeviceID] nvarchar(max) NOT NULL,
-    [PowerManagementCapabilities] nvarchar(max) NOT NULL,
+    [PNPDeviceID] nvarchar(max) NULL,
+    [PowerManagementCapabilities] nvarchar(max) NULL,
     [PowerManagementSupported] bit NOT NULL,
     [ScreenHeight] bigint NOT NULL,
     [ScreenWidth] bigint NOT NULL,
     [StatusInfo] int NOT NULL,
-    [SystemCreationClassName] nvarchar(max) NOT NULL,
-    [SystemName] nvarchar(max) NOT NULL,
+    [SystemCreationClassName] nvarchar(max) NULL,
+    [SystemName] nvarchar(max) NULL,
     [Active] bit NOT NULL,
-    [InstanceName] nvarchar(max) NOT NULL,
-    [ManufacturerName] nvarchar(max) NOT NULL,
+    [InstanceName] nvarchar(max) NULL,
+    [ManufacturerName] nvarchar(max) NULL,
     [ManufacturerNameLength] int NOT NULL,
-    [ProductCodeID] nvarchar(max) NOT NULL,
-    [SerialNumberID] nvarchar(max) NOT NULL,
+    [ProductCodeID] nvarchar(max) NULL,
+    [SerialNumberID] nvarchar(max) NULL,
     [WeekOfManufacture] tinyint NOT NULL,
     [YearOfManufacture] int NOT NULL,
     [UserFriendlyName] int NOT NULL,
@@ -2003,7 +2018,7 @@ CREATE TABLE [ScanWindowsMonitor] (
     [DisplayTransferCharacteristic] tinyint NOT NULL,
     [MaxHorizontalImageSize] tinyint NOT NULL,
     [MaxVerticalImageSize] tinyint NOT NULL,
-    [SupportedDisplayFeatures] nvarchar(max) NOT NULL,
+    [SupportedDisplayFeatures] nvarchar(max) NULL,
     [VideoInputType] tinyint NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsMonitor] PRIMARY KEY ([Id])
@@ -2013,15 +2028,15 @@ GO
 
 CREATE TABLE [ScanWindowsMotherboard] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [InstallDate] datetime2 NOT NULL,
-    [Caption] nvarchar(max) NOT NULL,
-    [Status] nvarchar(max) NOT NULL,
+    [Caption] nvarchar(max) NULL,
+    [Status] nvarchar(max) NULL,
     [ScanWindowsId] uniqueidentifier NOT NULL,
-    [Manufacturer] nvarchar(max) NOT NULL,
-    [Product] nvarchar(max) NOT NULL,
-    [SerialNumber] nvarchar(max) NOT NULL,
+    [Manufacturer] nvarchar(max) NULL,
+    [Product] nvarchar(max) NULL,
+    [SerialNumber] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsMotherboard] PRIMARY KEY ([Id])
 );
@@ -2030,11 +2045,11 @@ GO
 
 CREATE TABLE [ScanWindowsNetworkAdapter] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [InstallDate] datetime2 NOT NULL,
-    [Caption] nvarchar(max) NOT NULL,
-    [Status] nvarchar(max) NOT NULL,
+    [Caption] nvarchar(max) NULL,
+    [Status] nvarchar(max) NULL,
     [ScanWindowsId] uniqueidentifier NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsNetworkAdapter] PRIMARY KEY ([Id])
@@ -2044,11 +2059,11 @@ GO
 
 CREATE TABLE [ScanWindowsOperatingSystem] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [InstallDate] datetime2 NOT NULL,
-    [Caption] nvarchar(max) NOT NULL,
-    [Status] nvarchar(max) NOT NULL,
+    [Caption] nvarchar(max) NULL,
+    [Status] nvarchar(max) NULL,
     [ScanWindowsId] uniqueidentifier NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsOperatingSystem] PRIMARY KEY ([Id])
@@ -2058,24 +2073,24 @@ GO
 
 CREATE TABLE [ScanWindowsPhysicalMemory] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [InstallDate] datetime2 NOT NULL,
-    [Caption] nvarchar(max) NOT NULL,
-    [Status] nvarchar(max) NOT NULL,
+    [Caption] nvarchar(max) NULL,
+    [Status] nvarchar(max) NULL,
     [ScanWindowsId] uniqueidentifier NOT NULL,
-    [BankLabel] nvarchar(max) NOT NULL,
+    [BankLabel] nvarchar(max) NULL,
     [Capacity] decimal(20,0) NOT NULL,
     [ConfiguredClockSpeed] bigint NOT NULL,
-    [DeviceLocator] nvarchar(max) NOT NULL,
-    [Manufacturer] nvarchar(max) NOT NULL,
+    [DeviceLocator] nvarchar(max) NULL,
+    [Manufacturer] nvarchar(max) NULL,
     [MaxVoltage] bigint NOT NULL,
     [MinVoltage] bigint NOT NULL,
-    [Model] nvarchar(max) NOT NULL,
-    [PartNumber] nvarchar(max) NOT NULL,
-    [SerialNumber] nvarchar(max) NOT NULL,
+    [Model] nvarchar(max) NULL,
+    [PartNumber] nvarchar(max) NULL,
+    [SerialNumber] nvarchar(max) NULL,
     [Speed] bigint NOT NULL,
-    [Tag] nvarchar(max) NOT NULL,
+    [Tag] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsPhysicalMemory] PRIMARY KEY ([Id])
 );
@@ -2084,15 +2099,15 @@ GO
 
 CREATE TABLE [ScanWindowsProcessor] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [InstallDate] datetime2 NOT NULL,
-    [Caption] nvarchar(max) NOT NULL,
-    [Status] nvarchar(max) NOT NULL,
+    [Caption] nvarchar(max) NULL,
+    [Status] nvarchar(max) NULL,
     [ScanWindowsId] uniqueidentifier NOT NULL,
-    [AssetTag] nvarchar(max) NOT NULL,
-    [Manufacturer] nvarchar(max) NOT NULL,
-    [SerialNumber] nvarchar(max) NOT NULL,
+    [AssetTag] nvarchar(max) NULL,
+    [Manufacturer] nvarchar(max) NULL,
+    [SerialNumber] nvarchar(max) NULL,
     [NumberOfLogicalProcessors] bigint NOT NULL,
     [L2CacheSize] bigint NOT NULL,
     [L3CacheSize] bigint NOT NULL,
@@ -2105,21 +2120,21 @@ GO
 CREATE TABLE [ScanWindowsUserAccount] (
     [Id] uniqueidentifier NOT NULL,
     [ScanWindowsId] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [InstallDate] datetime2 NOT NULL,
-    [Caption] nvarchar(max) NOT NULL,
-    [Status] nvarchar(max) NOT NULL,
+    [Caption] nvarchar(max) NULL,
+    [Status] nvarchar(max) NULL,
     [AccountType] bigint NOT NULL,
     [Disabled] bit NOT NULL,
-    [Domain] nvarchar(max) NOT NULL,
-    [FullName] nvarchar(max) NOT NULL,
+    [Domain] nvarchar(max) NULL,
+    [FullName] nvarchar(max) NULL,
     [LocalAccount] bit NOT NULL,
     [Lockout] bit NOT NULL,
     [PasswordChangeable] bit NOT NULL,
     [PasswordExpires] bit NOT NULL,
     [PasswordRequired] bit NOT NULL,
-    [SID] nvarchar(max) NOT NULL,
+    [SID] nvarchar(max) NULL,
     [SIDType] int NOT NULL,
     [_LocalAdmin] bit NOT NULL,
     [_Disallowed] bit NULL,
@@ -2131,23 +2146,23 @@ GO
 
 CREATE TABLE [ScanWindowsVideoController] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [InstallDate] datetime2 NOT NULL,
-    [Caption] nvarchar(max) NOT NULL,
-    [Status] nvarchar(max) NOT NULL,
+    [Caption] nvarchar(max) NULL,
+    [Status] nvarchar(max) NULL,
     [ScanWindowsId] uniqueidentifier NOT NULL,
-    [AdapterCompatibility] nvarchar(max) NOT NULL,
-    [AdapterDACType] nvarchar(max) NOT NULL,
+    [AdapterCompatibility] nvarchar(max) NULL,
+    [AdapterDACType] nvarchar(max) NULL,
     [AdapterRAM] bigint NOT NULL,
     [CurrentBitsPerPixel] bigint NOT NULL,
     [CurrentHorizontalResolution] bigint NOT NULL,
     [CurrentNumberOfColors] decimal(20,0) NOT NULL,
     [CurrentRefreshRate] bigint NOT NULL,
     [CurrentVerticalResolution] bigint NOT NULL,
-    [DriverVersion] nvarchar(max) NOT NULL,
-    [VideoModeDescription] nvarchar(max) NOT NULL,
-    [VideoProcessor] nvarchar(max) NOT NULL,
+    [DriverVersion] nvarchar(max) NULL,
+    [VideoModeDescription] nvarchar(max) NULL,
+    [VideoProcessor] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ScanWindowsVideoController] PRIMARY KEY ([Id])
 );
@@ -2194,9 +2209,9 @@ CREATE TABLE [Announcement] (
     [PublishDate] datetime2 NULL,
     [ExpirationDate] datetime2 NULL,
     [AuthorId] uniqueidentifier NULL,
-    [TitleOld] nvarchar(max) NOT NULL,
+    [TitleOld] nvarchar(max) NULL,
     [TitleId] uniqueidentifier NULL,
-    [ContentOld] nvarchar(max) NOT NULL,
+    [ContentOld] nvarchar(max) NULL,
     [ContentId] uniqueidentifier NULL,
     [ConfirmationRequired] bit NOT NULL,
     [WidgetDefinitionId] uniqueidentifier NULL,
@@ -2248,47 +2263,47 @@ GO
 
 CREATE TABLE [Asset] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(255) NOT NULL,
-    [DNSName] nvarchar(255) NOT NULL,
-    [Description] nvarchar(2048) NOT NULL,
+    [Name] nvarchar(255) NULL,
+    [DNSName] nvarchar(255) NULL,
+    [Description] nvarchar(2048) NULL,
     [AssetTypeId] uniqueidentifier NOT NULL,
     [DomainControllerId] uniqueidentifier NULL,
     [AssetStateId] uniqueidentifier NULL,
-    [InventoryNo] nvarchar(255) NOT NULL,
-    [FinancialInventoryNo] nvarchar(255) NOT NULL,
-    [Vendor] nvarchar(255) NOT NULL,
-    [Distributor] nvarchar(255) NOT NULL,
-    [SerialNo] nvarchar(255) NOT NULL,
-    [PartNo] nvarchar(255) NOT NULL,
-    [PurchaseInvoiceNo] nvarchar(255) NOT NULL,
+    [InventoryNo] nvarchar(255) NULL,
+    [FinancialInventoryNo] nvarchar(255) NULL,
+    [Vendor] nvarchar(255) NULL,
+    [Distributor] nvarchar(255) NULL,
+    [SerialNo] nvarchar(255) NULL,
+    [PartNo] nvarchar(255) NULL,
+    [PurchaseInvoiceNo] nvarchar(255) NULL,
     [PurchaseDate] datetime2 NULL,
     [PurchaseNetValue] real NULL,
     [PurchaseVAT] real NULL,
     [PurchaseGrossValue] real NULL,
-    [IMEINo] nvarchar(255) NOT NULL,
-    [IMSINo] nvarchar(255) NOT NULL,
-    [IPv4Address] nvarchar(255) NOT NULL,
-    [MacAddress] nvarchar(255) NOT NULL,
-    [Model] nvarchar(255) NOT NULL,
+    [IMEINo] nvarchar(255) NULL,
+    [IMSINo] nvarchar(255) NULL,
+    [IPv4Address] nvarchar(255) NULL,
+    [MacAddress] nvarchar(255) NULL,
+    [Model] nvarchar(255) NULL,
     [ManufactureDate] datetime2 NULL,
     [WarrantyExpired] datetime2 NULL,
     [ExpiryDate] datetime2 NULL,
     [SupportDate] datetime2 NULL,
-    [OperatingSystem] nvarchar(255) NOT NULL,
-    [OperatingSystemVersion] nvarchar(255) NOT NULL,
-    [CpuModel] nvarchar(255) NOT NULL,
+    [OperatingSystem] nvarchar(255) NULL,
+    [OperatingSystemVersion] nvarchar(255) NULL,
+    [CpuModel] nvarchar(255) NULL,
     [UsedById] uniqueidentifier NULL,
     [UsedByAssignmentDate] datetime2 NULL,
     [OldUsedById] uniqueidentifier NULL,
     [ManagedById] uniqueidentifier NULL,
-    [DirectoryServiceObjectId] nvarchar(255) NOT NULL,
+    [DirectoryServiceObjectId] nvarchar(255) NULL,
     [LocationStructureId] uniqueidentifier NULL,
     [AgentId] uniqueidentifier NULL,
     [DirectoryServiceWorkstationId] uniqueidentifier NULL,
     [NetworkHostId] uniqueidentifier NULL,
-    [TeamViewerId] nvarchar(255) NOT NULL,
-    [ExternalKey] nvarchar(255) NOT NULL,
-    [ProgetDeviceId] nvarchar(max) NOT NULL,
+    [TeamViewerId] nvarchar(255) NULL,
+    [ExternalKey] nvarchar(255) NULL,
+    [ProgetDeviceId] nvarchar(max) NULL,
     [LastReviewDate] datetime2 NULL,
     [NextReviewDate] datetime2 NULL,
     [LastSeenDate] datetime2 NULL,
@@ -2296,10 +2311,10 @@ CREATE TABLE [Asset] (
     [OrganizationId] uniqueidentifier NULL,
     [OrganizationalStructureId] uniqueidentifier NULL,
     [DistributorOrganizationId] uniqueidentifier NULL,
-    [Department] nvarchar(max) NOT NULL,
-    [Location] nvarchar(255) NOT NULL,
-    [CostCenter] nvarchar(255) NOT NULL,
-    [PhoneNumber] nvarchar(max) NOT NULL,
+    [Department] nvarchar(max) NULL,
+    [Location] nvarchar(255) NULL,
+    [CostCenter] nvarchar(255) NULL,
+    [PhoneNumber] nvarchar(max) NULL,
     [ArchivingDate] datetime2 NULL,
     [ArchivingById] uniqueidentifier NULL,
     [LiquidatedDate] datetime2 NULL,
@@ -2308,7 +2323,7 @@ CREATE TABLE [Asset] (
     [ReceiptConfirmationById] uniqueidentifier NULL,
     [ReturnConfirmationDate] datetime2 NULL,
     [ReturnConfirmationById] uniqueidentifier NULL,
-    [Color] nvarchar(max) NOT NULL,
+    [Color] nvarchar(max) NULL,
     [AutoNumber] int NOT NULL,
     [ProductId] uniqueidentifier NULL,
     [WarehouseId] uniqueidentifier NULL,
@@ -2318,14 +2333,14 @@ CREATE TABLE [Asset] (
     [LicenseInventoryId] uniqueidentifier NULL,
     [ImageFileResourceId] uniqueidentifier NULL,
     [Assigned] bit NOT NULL,
-    [DisplayValue] nvarchar(4000) NOT NULL,
-    [CreatedBy] nvarchar(max) NOT NULL,
+    [DisplayValue] nvarchar(4000) NULL,
+    [CreatedBy] nvarchar(max) NULL,
     [CreatedByUserId] uniqueidentifier NULL,
     [CreatedDate] datetime2 NOT NULL,
-    [UpdatedBy] nvarchar(max) NOT NULL,
+    [UpdatedBy] nvarchar(max) NULL,
     [UpdatedByUserId] uniqueidentifier NULL,
     [UpdatedDate] datetime2 NOT NULL,
-    [RemovedBy] nvarchar(max) NOT NULL,
+    [RemovedBy] nvarchar(max) NULL,
     [RemovedByUserId] uniqueidentifier NULL,
     [RemovedDate] datetime2 NULL,
     [LoanEndDate] datetime2 NULL,
@@ -2355,9 +2370,9 @@ GO
 
 CREATE TABLE [AssetCIType] (
     [Id] uniqueidentifier NOT NULL,
-    [NameOld] nvarchar(max) NOT NULL,
+    [NameOld] nvarchar(max) NULL,
     [NameId] uniqueidentifier NULL,
-    [DescriptionOld] nvarchar(max) NOT NULL,
+    [DescriptionOld] nvarchar(max) NULL,
     [DescriptionId] uniqueidentifier NULL,
     [ParentId] uniqueidentifier NULL,
     [CustomOrder] int NOT NULL,
@@ -2365,13 +2380,13 @@ CREATE TABLE [AssetCIType] (
     [UserDefined] bit NOT NULL,
     [SystemTypeCode] uniqueidentifier NULL,
     [LastAutoNumber] int NOT NULL,
-    [Mask] nvarchar(max) NOT NULL,
+    [Mask] nvarchar(max) NULL,
     [AwailableForAssetCI] int NOT NULL,
-    [Icon] nvarchar(max) NOT NULL,
+    [Icon] nvarchar(max) NULL,
     [Importance] int NOT NULL,
     [HierarchyDepthToLoad] int NOT NULL,
-    [Code] nvarchar(max) NOT NULL,
-    [FullPathNameOld] nvarchar(max) NOT NULL,
+    [Code] nvarchar(max) NULL,
+    [FullPathNameOld] nvarchar(max) NULL,
     [FullPathNameId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_AssetCIType] PRIMARY KEY ([Id])
@@ -2445,14 +2460,14 @@ GO
 CREATE TABLE [AttributeDefinition] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(255) NOT NULL,
-    [LabelOld] nvarchar(max) NOT NULL,
+    [LabelOld] nvarchar(max) NULL,
     [LabelId] uniqueidentifier NULL,
     [DataType] int NOT NULL,
     [ControlType] int NOT NULL,
     [ControlOptions] nvarchar(max) NULL,
     [DataSource] nvarchar(max) NULL,
     [DictionaryDefinitionId] uniqueidentifier NULL,
-    [DataFormat] nvarchar(max) NOT NULL,
+    [DataFormat] nvarchar(max) NULL,
     [Required] bit NOT NULL DEFAULT CAST(0 AS bit),
     [UserDefined] bit NOT NULL DEFAULT CAST(0 AS bit),
     [Module] int NOT NULL DEFAULT 0,
@@ -2460,14 +2475,14 @@ CREATE TABLE [AttributeDefinition] (
     [SystemAttributeCode] uniqueidentifier NULL,
     [AvailableForForm] bit NOT NULL DEFAULT CAST(1 AS bit),
     [Unique] bit NOT NULL DEFAULT CAST(0 AS bit),
-    [UniqueExcludes] nvarchar(max) NOT NULL,
+    [UniqueExcludes] nvarchar(max) NULL,
     [SuggestValues] bit NOT NULL,
     [IsVisibleOutsideForm] bit NOT NULL DEFAULT CAST(1 AS bit),
     [OrderIndex] int NULL,
-    [ToolTip] nvarchar(4000) NOT NULL,
-    [Mask] nvarchar(4000) NOT NULL,
-    [ValueDisplayTemplate] nvarchar(4000) NOT NULL,
-    [ExternalKey] nvarchar(255) NOT NULL,
+    [ToolTip] nvarchar(4000) NULL,
+    [Mask] nvarchar(4000) NULL,
+    [ValueDisplayTemplate] nvarchar(4000) NULL,
+    [ExternalKey] nvarchar(255) NULL,
     [CIRelationTypeId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_AttributeDefinition] PRIMARY KEY NONCLUSTERED ([Id])
@@ -2505,12 +2520,12 @@ GO
 
 CREATE TABLE [SLACondition] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [ConditionType] int NOT NULL,
     [ActionType] int NULL,
-    [Operator] nvarchar(max) NOT NULL,
-    [LeftOperandValue] nvarchar(max) NOT NULL,
-    [RightOperandValue] nvarchar(max) NOT NULL,
+    [Operator] nvarchar(max) NULL,
+    [LeftOperandValue] nvarchar(max) NULL,
+    [RightOperandValue] nvarchar(max) NULL,
     [OrderIndex] int NOT NULL,
     [SLADefinitionId] uniqueidentifier NOT NULL,
     [LeftOperandAttributeId] uniqueidentifier NULL,
@@ -2556,11 +2571,11 @@ GO
 CREATE TABLE [AuditLogon] (
     [Id] uniqueidentifier NOT NULL,
     [UserId] uniqueidentifier NULL,
-    [EnteredLogin] nvarchar(max) NOT NULL,
+    [EnteredLogin] nvarchar(max) NULL,
     [SessionStartTime] datetime2 NOT NULL,
     [SessionEndTime] datetime2 NULL,
-    [IPAddress] nvarchar(max) NOT NULL,
-    [UserAgent] nvarchar(max) NOT NULL,
+    [IPAddress] nvarchar(max) NULL,
+    [UserAgent] nvarchar(max) NULL,
     [IsSuccesfull] bit NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_AuditLogon] PRIMARY KEY ([Id])
@@ -2570,9 +2585,9 @@ GO
 
 CREATE TABLE [ConfigurationItem] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(255) NOT NULL,
-    [Description] nvarchar(2048) NOT NULL,
-    [DisplayValue] nvarchar(255) NOT NULL,
+    [Name] nvarchar(255) NULL,
+    [Description] nvarchar(2048) NULL,
+    [DisplayValue] nvarchar(255) NULL,
     [CITypeId] uniqueidentifier NOT NULL,
     [AssetId] uniqueidentifier NULL,
     [PersonId] uniqueidentifier NULL,
@@ -2584,9 +2599,9 @@ CREATE TABLE [ConfigurationItem] (
     [ManagedByPersonId] uniqueidentifier NULL,
     [ManagedByUserGroupId] uniqueidentifier NULL,
     [DomainControllerId] uniqueidentifier NULL,
-    [DirectoryServiceDn] nvarchar(4000) NOT NULL,
-    [DirectoryServiceObjectId] nvarchar(255) NOT NULL,
-    [ObjectId] nvarchar(255) NOT NULL,
+    [DirectoryServiceDn] nvarchar(4000) NULL,
+    [DirectoryServiceObjectId] nvarchar(255) NULL,
+    [ObjectId] nvarchar(255) NULL,
     [Disabled] bit NOT NULL,
     [Fixed] bit NOT NULL,
     [ArchivingDate] datetime2 NULL,
@@ -2637,9 +2652,9 @@ GO
 
 CREATE TABLE [ConfigurationItemDiagrams] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [ConfigurationItemId] uniqueidentifier NULL,
-    [DiagramData] nvarchar(max) NOT NULL,
+    [DiagramData] nvarchar(max) NULL,
     [OwnerId] uniqueidentifier NULL,
     [AccessType] int NOT NULL,
     [IsDefault] bit NOT NULL,
@@ -2684,8 +2699,8 @@ GO
 
 CREATE TABLE [ConfigurationItemNotes] (
     [Id] uniqueidentifier NOT NULL,
-    [Content] nvarchar(max) NOT NULL,
-    [ContentPlainText] nvarchar(max) NOT NULL,
+    [Content] nvarchar(max) NULL,
+    [ContentPlainText] nvarchar(max) NULL,
     [OrderIndex] int NOT NULL,
     [ConfigurationItemId] uniqueidentifier NOT NULL,
     [CreatedByUserId] uniqueidentifier NULL,
@@ -2718,16 +2733,16 @@ CREATE TABLE [ConfigurationItemRelation] (
     [LocationStructureId] uniqueidentifier NULL,
     [CreatingIssueId] uniqueidentifier NULL,
     [CreatingIssueRelationId] uniqueidentifier NULL,
-    [CreatedBy] nvarchar(255) NOT NULL,
+    [CreatedBy] nvarchar(255) NULL,
     [CreatedByUserId] uniqueidentifier NULL,
     [CreatedDate] datetime2 NOT NULL,
-    [UpdatedBy] nvarchar(max) NOT NULL,
+    [UpdatedBy] nvarchar(max) NULL,
     [UpdatedByUserId] uniqueidentifier NULL,
     [UpdatedDate] datetime2 NOT NULL,
     [RemovingIssueId] uniqueidentifier NULL,
     [RemovingIssueRelationId] uniqueidentifier NULL,
     [IsRemoved] bit NOT NULL,
-    [RemovedBy] nvarchar(255) NOT NULL,
+    [RemovedBy] nvarchar(255) NULL,
     [RemovedByUserId] uniqueidentifier NULL,
     [RemovedDate] datetime2 NULL,
     [InheritedFromUserGroup] bit NOT NULL,
@@ -2777,8 +2792,8 @@ GO
 
 CREATE TABLE [ConfigurationOverride] (
     [Id] uniqueidentifier NOT NULL,
-    [Key] nvarchar(max) NOT NULL,
-    [Value] nvarchar(max) NOT NULL,
+    [Key] nvarchar(max) NULL,
+    [Value] nvarchar(max) NULL,
     [OrganizationalStructureId] uniqueidentifier NULL,
     [LocationStructureId] uniqueidentifier NULL,
     [AgentId] uniqueidentifier NULL,
@@ -2793,22 +2808,22 @@ GO
 CREATE TABLE [Contact] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(255) NOT NULL,
-    [EmailAddress] nvarchar(255) NOT NULL,
-    [ProxyEmailAddresses] nvarchar(4000) NOT NULL,
-    [MobilePhone] nvarchar(255) NOT NULL,
-    [StationaryPhone] nvarchar(255) NOT NULL,
-    [AddressCity] nvarchar(4000) NOT NULL,
-    [AddressStreet] nvarchar(4000) NOT NULL,
-    [AddressZipCode] nvarchar(4000) NOT NULL,
-    [AddressProvince] nvarchar(4000) NOT NULL,
-    [AddressCountry] nvarchar(4000) NOT NULL,
-    [Description] nvarchar(2048) NOT NULL,
-    [DirectoryServiceDn] nvarchar(4000) NOT NULL,
-    [DirectoryServiceObjectId] nvarchar(255) NOT NULL,
-    [ExternalKey] nvarchar(max) NOT NULL,
+    [EmailAddress] nvarchar(255) NULL,
+    [ProxyEmailAddresses] nvarchar(4000) NULL,
+    [MobilePhone] nvarchar(255) NULL,
+    [StationaryPhone] nvarchar(255) NULL,
+    [AddressCity] nvarchar(4000) NULL,
+    [AddressStreet] nvarchar(4000) NULL,
+    [AddressZipCode] nvarchar(4000) NULL,
+    [AddressProvince] nvarchar(4000) NULL,
+    [AddressCountry] nvarchar(4000) NULL,
+    [Description] nvarchar(2048) NULL,
+    [DirectoryServiceDn] nvarchar(4000) NULL,
+    [DirectoryServiceObjectId] nvarchar(255) NULL,
+    [ExternalKey] nvarchar(max) NULL,
     [DomainControllerId] uniqueidentifier NULL,
-    [FaxNumber] nvarchar(255) NOT NULL,
-    [WWWAddress] nvarchar(255) NOT NULL,
+    [FaxNumber] nvarchar(255) NULL,
+    [WWWAddress] nvarchar(255) NULL,
     [RemovedDate] datetime2 NULL,
     [RemovedById] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
@@ -2874,7 +2889,7 @@ GO
 CREATE TABLE [CRUContractHistory] (
     [Id] uniqueidentifier NOT NULL,
     [Version] int NOT NULL,
-    [Number] nvarchar(max) NOT NULL,
+    [Number] nvarchar(max) NULL,
     [AgreementId] uniqueidentifier NULL,
     [DateOfConclusion] date NOT NULL,
     [PeriodType] int NOT NULL,
@@ -2883,7 +2898,7 @@ CREATE TABLE [CRUContractHistory] (
     [PeriodNumber] int NULL,
     [PeriodUnitTime] int NULL,
     [JSFPDepartment] nvarchar(max) NULL,
-    [Subject] nvarchar(max) NOT NULL,
+    [Subject] nvarchar(max) NULL,
     [SubjectConfidentialityExclusionLegalBasis] int NULL,
     [SubjectConfidentialityExclusionLegalBasisOther] nvarchar(max) NULL,
     [SubjectConfidentialityExclusionAuthority] nvarchar(max) NULL,
@@ -2891,11 +2906,11 @@ CREATE TABLE [CRUContractHistory] (
     [SubjectValueConfidentialityExclusionLegalBasis] int NULL,
     [SubjectValueConfidentialityExclusionLegalBasisOther] nvarchar(max) NULL,
     [SubjectValueConfidentialityExclusionAuthority] nvarchar(max) NULL,
-    [SubjectValueDescription] nvarchar(max) NOT NULL,
+    [SubjectValueDescription] nvarchar(max) NULL,
     [IsFinancedFromFunds] bit NOT NULL,
     [Status] int NOT NULL,
     [EndDate] datetime2 NULL,
-    [OxDepartment] nvarchar(max) NOT NULL,
+    [OxDepartment] nvarchar(max) NULL,
     [OxOrganizationalStructureId] uniqueidentifier NULL,
     [OxStatus] int NOT NULL,
     [OxStatusChangeDate] datetime2 NULL,
@@ -2908,7 +2923,7 @@ GO
 CREATE TABLE [CRUContractPartyHistory] (
     [Id] uniqueidentifier NOT NULL,
     [CRUContractHistoryId] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [AddressApartmentNumber] nvarchar(max) NULL,
     [AddressPropertyNumber] nvarchar(max) NULL,
     [AddressProvince] nvarchar(max) NULL,
@@ -2938,8 +2953,8 @@ GO
 
 CREATE TABLE [Dashboard] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [UserIdentityId] uniqueidentifier NULL,
     [IsDefault] bit NOT NULL,
     [IsAgent] bit NOT NULL,
@@ -3020,7 +3035,7 @@ GO
 
 CREATE TABLE [DirectoryServiceSynchronizationConfig] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [DomainControllerId] uniqueidentifier NOT NULL,
     [OrganizationId] uniqueidentifier NOT NULL,
     [IncludedOUs] nvarchar(max) NULL,
@@ -3029,7 +3044,7 @@ CREATE TABLE [DirectoryServiceSynchronizationConfig] (
     [ObjectsSynchronize] nvarchar(max) NULL,
     [ObjectsIdentification] nvarchar(max) NULL,
     [TaskSchedulerDefinitionId] uniqueidentifier NULL,
-    [FieldMapping] nvarchar(max) NOT NULL,
+    [FieldMapping] nvarchar(max) NULL,
     [AdvancedOptions] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_DirectoryServiceSynchronizationConfig] PRIMARY KEY ([Id])
@@ -3051,13 +3066,13 @@ GO
 
 CREATE TABLE [DirectoryServiceWorkstation] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [DNSName] nvarchar(max) NULL,
     [Description] nvarchar(max) NULL,
     [LastLogon] datetime2 NULL,
     [OperatingSystem] nvarchar(max) NULL,
     [OperatingSystemVersion] nvarchar(max) NULL,
-    [DirectoryServiceDn] nvarchar(max) NOT NULL,
+    [DirectoryServiceDn] nvarchar(max) NULL,
     [DirectoryServiceObjectId] nvarchar(max) NULL,
     [Disabled] bit NOT NULL,
     [DisabledDate] datetime2 NULL,
@@ -3076,10 +3091,10 @@ CREATE TABLE [Document] (
     [Id] uniqueidentifier NOT NULL,
     [SenderId] uniqueidentifier NULL,
     [RecipientId] uniqueidentifier NULL,
-    [Number] nvarchar(max) NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Subject] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Number] nvarchar(max) NULL,
+    [Name] nvarchar(max) NULL,
+    [Subject] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [DateOfWriting] datetime2 NULL,
     [ReceivedDate] datetime2 NULL,
     [PostedDate] datetime2 NULL,
@@ -3195,13 +3210,13 @@ GO
 CREATE TABLE [DocumentType] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NULL,
-    [Mask] nvarchar(max) NOT NULL,
+    [Mask] nvarchar(max) NULL,
     [LastAutoNumber] int NOT NULL,
     [SystemDocumentTypeCode] uniqueidentifier NULL,
     [Icon] nvarchar(max) NULL,
     [IconFileResourceId] uniqueidentifier NULL,
-    [BarcodeMask] nvarchar(max) NOT NULL,
-    [ReferenceNumberMask] nvarchar(max) NOT NULL,
+    [BarcodeMask] nvarchar(max) NULL,
+    [ReferenceNumberMask] nvarchar(max) NULL,
     [LastAutoNumberBarcode] int NOT NULL,
     [LastAutoNumberReferenceNumber] int NOT NULL,
     [UpdateAutoGeneratedNumberWhenEditingDocument] bit NOT NULL,
@@ -3213,13 +3228,13 @@ GO
 
 CREATE TABLE [FileResource] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Content] varbinary(max) NOT NULL,
-    [ContentType] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Content] varbinary(max) NULL,
+    [ContentType] nvarchar(max) NULL,
     [ContentLength] int NOT NULL,
-    [JiraAttachmentId] nvarchar(max) NOT NULL,
+    [JiraAttachmentId] nvarchar(max) NULL,
     [FileRepositoryId] uniqueidentifier NULL,
-    [CreatedBy] nvarchar(max) NOT NULL,
+    [CreatedBy] nvarchar(max) NULL,
     [CreatedByUserId] uniqueidentifier NULL,
     [CreatedDate] datetime2 NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
@@ -3242,26 +3257,26 @@ GO
 
 CREATE TABLE [Organization] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
-    [Code] nvarchar(max) NOT NULL,
-    [NIP] nvarchar(max) NOT NULL,
-    [REGON] nvarchar(max) NOT NULL,
-    [KRS] nvarchar(max) NOT NULL,
-    [NationalIdNumber] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
+    [Code] nvarchar(max) NULL,
+    [NIP] nvarchar(max) NULL,
+    [REGON] nvarchar(max) NULL,
+    [KRS] nvarchar(max) NULL,
+    [NationalIdNumber] nvarchar(max) NULL,
     [OrganizationTypeId] uniqueidentifier NOT NULL,
     [LogoFileResourceId] uniqueidentifier NULL,
-    [AddressCity] nvarchar(max) NOT NULL,
-    [AddressStreet] nvarchar(max) NOT NULL,
-    [AddressZipCode] nvarchar(max) NOT NULL,
-    [AddressPropertyNumber] nvarchar(max) NOT NULL,
-    [AddressApartmentNumber] nvarchar(max) NOT NULL,
-    [AddressCommune] nvarchar(max) NOT NULL,
-    [AddressProvince] nvarchar(max) NOT NULL,
-    [AddressCounty] nvarchar(max) NOT NULL,
+    [AddressCity] nvarchar(max) NULL,
+    [AddressStreet] nvarchar(max) NULL,
+    [AddressZipCode] nvarchar(max) NULL,
+    [AddressPropertyNumber] nvarchar(max) NULL,
+    [AddressApartmentNumber] nvarchar(max) NULL,
+    [AddressCommune] nvarchar(max) NULL,
+    [AddressProvince] nvarchar(max) NULL,
+    [AddressCounty] nvarchar(max) NULL,
     [Disabled] bit NOT NULL,
-    [MemberEmailMask] nvarchar(max) NOT NULL,
-    [ExternalKey] nvarchar(max) NOT NULL,
+    [MemberEmailMask] nvarchar(max) NULL,
+    [ExternalKey] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_Organization] PRIMARY KEY ([Id])
 );
@@ -3272,21 +3287,21 @@ CREATE TABLE [Person] (
     [Id] uniqueidentifier NOT NULL,
     [FirstName] nvarchar(255) NOT NULL,
     [LastName] nvarchar(255) NOT NULL,
-    [DisplayName] nvarchar(255) NOT NULL,
+    [DisplayName] nvarchar(255) NULL,
     [DisplayValue] nvarchar(4000) NULL,
-    [IdentificationNumber] nvarchar(255) NOT NULL,
-    [NationalIdNumber] nvarchar(255) NOT NULL,
+    [IdentificationNumber] nvarchar(255) NULL,
+    [NationalIdNumber] nvarchar(255) NULL,
     [Gender] tinyint NULL,
-    [DirectoryServiceDn] nvarchar(4000) NOT NULL,
-    [DirectoryServiceObjectId] nvarchar(255) NOT NULL,
+    [DirectoryServiceDn] nvarchar(4000) NULL,
+    [DirectoryServiceObjectId] nvarchar(255) NULL,
     [PhotoFileResourceId] uniqueidentifier NULL,
     [DomainControllerId] uniqueidentifier NULL,
     [Disabled] bit NOT NULL DEFAULT CAST(0 AS bit),
     [DisabledDate] datetime2 NULL,
     [Language] int NOT NULL,
-    [RedmineUserId] nvarchar(255) NOT NULL,
-    [UserLogins] nvarchar(max) NOT NULL,
-    [OrganizationalStructures] nvarchar(255) NOT NULL,
+    [RedmineUserId] nvarchar(255) NULL,
+    [UserLogins] nvarchar(max) NULL,
+    [OrganizationalStructures] nvarchar(255) NULL,
     [Absent] bit NOT NULL,
     [IsAgent] bit NOT NULL,
     [BusinessApprover] bit NOT NULL,
@@ -3296,10 +3311,10 @@ CREATE TABLE [Person] (
     [EmploymentStart] datetime2 NULL,
     [LastLoginDate] datetime2 NULL,
     [SystemCode] uniqueidentifier NULL,
-    [ExternalKey] nvarchar(255) NOT NULL,
-    [ExternalName] nvarchar(255) NOT NULL,
-    [JiraUserId] nvarchar(255) NOT NULL,
-    [Notes] nvarchar(4000) NOT NULL,
+    [ExternalKey] nvarchar(255) NULL,
+    [ExternalName] nvarchar(255) NULL,
+    [JiraUserId] nvarchar(255) NULL,
+    [Notes] nvarchar(4000) NULL,
     [IsVIP] bit NOT NULL DEFAULT CAST(0 AS bit),
     [MidName] nvarchar(max) NULL,
     [AgentConfigurationGroupId] uniqueidentifier NULL,
@@ -3311,18 +3326,18 @@ GO
 
 CREATE TABLE [ProtocolDefinition] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [Type] int NOT NULL,
     [DataType] int NOT NULL,
     [ReportFileId] uniqueidentifier NULL,
     [VendorReportFileId] uniqueidentifier NULL,
     [SystemCode] uniqueidentifier NULL,
-    [Mask] nvarchar(max) NOT NULL,
+    [Mask] nvarchar(max) NULL,
     [AutoNumber] int NOT NULL,
     [Custom] bit NOT NULL,
     [OrderIndex] int NOT NULL,
-    [ProtocolParameters] nvarchar(max) NOT NULL,
+    [ProtocolParameters] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_ProtocolDefinition] PRIMARY KEY ([Id])
 );
@@ -3364,21 +3379,21 @@ CREATE TABLE [IssueCategory] (
     [Id] uniqueidentifier NOT NULL,
     [IconFileResourceId] uniqueidentifier NULL,
     [ParentId] uniqueidentifier NULL,
-    [NameOld] nvarchar(max) NOT NULL,
+    [NameOld] nvarchar(max) NULL,
     [NameId] uniqueidentifier NULL,
-    [DescriptionOld] nvarchar(max) NOT NULL,
+    [DescriptionOld] nvarchar(max) NULL,
     [DescriptionId] uniqueidentifier NULL,
-    [FullPathNameId] uniqueidentifier NOT NULL,
-    [Icon] nvarchar(max) NOT NULL,
+    [FullPathNameId] uniqueidentifier NULL,
+    [Icon] nvarchar(max) NULL,
     [IssueTypeId] uniqueidentifier NULL,
-    [IssueNumberMask] nvarchar(max) NOT NULL,
-    [IssueChangeNumberMask] nvarchar(max) NOT NULL,
+    [IssueNumberMask] nvarchar(max) NULL,
+    [IssueChangeNumberMask] nvarchar(max) NULL,
     [LastIssueNumberMaskAutoNumber] int NOT NULL,
     [LastIssueChangeNumberMaskAutoNumber] int NOT NULL,
     [OrderIndex] int NULL,
     [SystemCategoryCode] uniqueidentifier NULL,
-    [ExternalKey] nvarchar(max) NOT NULL,
-    [RedirectLinkURL] nvarchar(max) NOT NULL,
+    [ExternalKey] nvarchar(max) NULL,
+    [RedirectLinkURL] nvarchar(max) NULL,
     [AnnouncementId] uniqueidentifier NULL,
     [RemovedDate] datetime2 NULL,
     [RemovedById] uniqueidentifier NULL,
@@ -3462,16 +3477,16 @@ CREATE TABLE [NotificationQueue] (
     [CreationDate] datetime2 NOT NULL,
     [LastStatusChangeDate] datetime2 NULL,
     [RecipientId] uniqueidentifier NULL,
-    [CustomParameters] nvarchar(max) NOT NULL,
-    [AuthorSignature] nvarchar(max) NOT NULL,
-    [RecipientAddresses] nvarchar(max) NOT NULL,
-    [CCRecipientAddresses] nvarchar(max) NOT NULL,
-    [BCCRecipientAddresses] nvarchar(max) NOT NULL,
-    [Title] nvarchar(max) NOT NULL,
-    [Message] nvarchar(max) NOT NULL,
-    [PhoneNumbers] nvarchar(max) NOT NULL,
-    [Error] nvarchar(max) NOT NULL,
-    [Result] nvarchar(max) NOT NULL,
+    [CustomParameters] nvarchar(max) NULL,
+    [AuthorSignature] nvarchar(max) NULL,
+    [RecipientAddresses] nvarchar(max) NULL,
+    [CCRecipientAddresses] nvarchar(max) NULL,
+    [BCCRecipientAddresses] nvarchar(max) NULL,
+    [Title] nvarchar(max) NULL,
+    [Message] nvarchar(max) NULL,
+    [PhoneNumbers] nvarchar(max) NULL,
+    [Error] nvarchar(max) NULL,
+    [Result] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_NotificationQueue] PRIMARY KEY ([Id])
 );
@@ -3501,7 +3516,7 @@ CREATE TABLE [PersonDuty] (
     [PersonId] uniqueidentifier NOT NULL,
     [DutyStart] datetime2 NOT NULL,
     [DutyEnd] datetime2 NULL,
-    [Comment] nvarchar(max) NOT NULL,
+    [Comment] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_PersonDuty] PRIMARY KEY ([Id])
 );
@@ -3537,7 +3552,7 @@ CREATE TABLE [ServiceCategories] (
     [NameId] uniqueidentifier NULL,
     [DescriptionOld] nvarchar(max) NULL,
     [DescriptionId] uniqueidentifier NULL,
-    [FullPathNameId] uniqueidentifier NOT NULL,
+    [FullPathNameId] uniqueidentifier NULL,
     [Icon] nvarchar(max) NULL,
     [OrderIndex] int NULL,
     [SystemCategoryCode] uniqueidentifier NULL,
@@ -3552,7 +3567,7 @@ GO
 
 CREATE TABLE [Task] (
     [Id] uniqueidentifier NOT NULL,
-    [Title] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NULL,
     [Description] nvarchar(max) NULL,
     [AuthorId] uniqueidentifier NULL,
     [CreatedDate] datetime2 NOT NULL,
@@ -3596,9 +3611,9 @@ GO
 
 CREATE TABLE [IssueCommentTemplate] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [AuthorId] uniqueidentifier NULL,
-    [Content] nvarchar(max) NOT NULL,
+    [Content] nvarchar(max) NULL,
     [KnowledgeBasePostId] uniqueidentifier NULL,
     [IsInternalEntry] bit NOT NULL,
     [IsDefault] bit NOT NULL,
@@ -3744,8 +3759,8 @@ CREATE TABLE [PersonAbsence] (
     [AbsenceEnd] datetime2 NULL,
     [AbsenceTypeId] uniqueidentifier NOT NULL,
     [SubstituteId] uniqueidentifier NULL,
-    [Comment] nvarchar(max) NOT NULL,
-    [CreatedBy] nvarchar(max) NOT NULL,
+    [Comment] nvarchar(max) NULL,
+    [CreatedBy] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_PersonAbsence] PRIMARY KEY ([Id])
 );
@@ -3793,10 +3808,10 @@ GO
 
 CREATE TABLE [TaskTemplate] (
     [Id] uniqueidentifier NOT NULL,
-    [Title] nvarchar(max) NOT NULL,
-    [TitlePlainText] nvarchar(max) NOT NULL,
+    [Title] nvarchar(max) NULL,
+    [TitlePlainText] nvarchar(max) NULL,
     [Description] nvarchar(max) NULL,
-    [DescriptionPlainText] nvarchar(max) NOT NULL,
+    [DescriptionPlainText] nvarchar(max) NULL,
     [BackgroundColor] nvarchar(max) NULL,
     [ForegroundColor] nvarchar(max) NULL,
     [CreatedById] uniqueidentifier NULL,
@@ -3858,8 +3873,8 @@ CREATE TABLE [UserLogin] (
     [Id] uniqueidentifier NOT NULL,
     [PasswordEncryptionMethod] int NOT NULL,
     [ProviderName] nvarchar(max) NULL,
-    [Username] nvarchar(max) NOT NULL,
-    [EmailAddress] nvarchar(max) NOT NULL,
+    [Username] nvarchar(max) NULL,
+    [EmailAddress] nvarchar(max) NULL,
     [PasswordHash] nvarchar(max) NULL,
     [PasswordSalt] nvarchar(max) NULL,
     [ProviderKey] nvarchar(max) NULL,
@@ -3908,11 +3923,11 @@ GO
 
 CREATE TABLE [IssueCommentTemplateCondition] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [ConditionType] int NULL,
-    [Operator] nvarchar(max) NOT NULL,
-    [LeftOperandValue] nvarchar(max) NOT NULL,
-    [RightOperandValue] nvarchar(max) NOT NULL,
+    [Operator] nvarchar(max) NULL,
+    [LeftOperandValue] nvarchar(max) NULL,
+    [RightOperandValue] nvarchar(max) NULL,
     [IssueCommentTemplateId] uniqueidentifier NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_IssueCommentTemplateCondition] PRIMARY KEY ([Id])
@@ -3933,11 +3948,11 @@ GO
 
 CREATE TABLE [FormDefinitionCondition] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [ConditionType] int NULL,
-    [Operator] nvarchar(max) NOT NULL,
-    [LeftOperandValue] nvarchar(max) NOT NULL,
-    [RightOperandValue] nvarchar(max) NOT NULL,
+    [Operator] nvarchar(max) NULL,
+    [LeftOperandValue] nvarchar(max) NULL,
+    [RightOperandValue] nvarchar(max) NULL,
     [FormDefinitionId] uniqueidentifier NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_FormDefinitionCondition] PRIMARY KEY ([Id])
@@ -3987,7 +4002,7 @@ GO
 CREATE TABLE [Product] (
     [Id] uniqueidentifier NOT NULL,
     [ProductTypeId] uniqueidentifier NOT NULL,
-    [Identifier] nvarchar(max) NOT NULL,
+    [Identifier] nvarchar(max) NULL,
     [CollectionType] int NOT NULL,
     [NameId] uniqueidentifier NULL,
     [DescriptionId] uniqueidentifier NULL,
@@ -3996,8 +4011,8 @@ CREATE TABLE [Product] (
     [NetPrice] decimal(18,2) NOT NULL,
     [GrossPrice] decimal(18,2) NOT NULL,
     [VATRate] int NOT NULL,
-    [Vendor] nvarchar(max) NOT NULL,
-    [Model] nvarchar(max) NOT NULL,
+    [Vendor] nvarchar(max) NULL,
+    [Model] nvarchar(max) NULL,
     [Unit] int NOT NULL,
     [TaskTemplateDefinitionId] uniqueidentifier NULL,
     [CreatedBy] nvarchar(max) NULL,
@@ -4056,10 +4071,10 @@ CREATE TABLE [FormAttribute] (
     [AttributeRequired] int NOT NULL,
     [LayoutOrderIndex] int NOT NULL,
     [LayoutSectionNumber] int NOT NULL,
-    [DefaultValue] nvarchar(max) NOT NULL,
-    [DataFilter] nvarchar(max) NOT NULL,
-    [Label] nvarchar(max) NOT NULL,
-    [ControlOptions] nvarchar(max) NOT NULL,
+    [DefaultValue] nvarchar(max) NULL,
+    [DataFilter] nvarchar(max) NULL,
+    [Label] nvarchar(max) NULL,
+    [ControlOptions] nvarchar(max) NULL,
     [SelectViewDefinitionId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_FormAttribute] PRIMARY KEY ([Id])
@@ -4148,12 +4163,12 @@ GO
 
 CREATE TABLE [FormAttributeCondition] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
     [ConditionType] int NULL,
-    [Operator] nvarchar(max) NOT NULL,
-    [LeftOperandValue] nvarchar(max) NOT NULL,
+    [Operator] nvarchar(max) NULL,
+    [LeftOperandValue] nvarchar(max) NULL,
     [LeftOperandAttributeId] uniqueidentifier NULL,
-    [RightOperandValue] nvarchar(max) NOT NULL,
+    [RightOperandValue] nvarchar(max) NULL,
     [FormAttributeId] uniqueidentifier NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_FormAttributeCondition] PRIMARY KEY ([Id])
@@ -4343,22 +4358,22 @@ GO
 
 CREATE TABLE [IssueComments] (
     [Id] uniqueidentifier NOT NULL,
-    [Content] nvarchar(max) NOT NULL,
-    [ContentPlainText] nvarchar(max) NOT NULL,
+    [Content] nvarchar(max) NULL,
+    [ContentPlainText] nvarchar(max) NULL,
     [CreatedDate] datetime2 NOT NULL,
     [IssueId] uniqueidentifier NOT NULL,
     [UserIdentityId] uniqueidentifier NULL,
-    [AuthorEmail] nvarchar(max) NOT NULL,
-    [EmailId] nvarchar(max) NOT NULL,
+    [AuthorEmail] nvarchar(max) NULL,
+    [EmailId] nvarchar(max) NULL,
     [IsInternalEntry] bit NOT NULL,
     [IssueStatusId] uniqueidentifier NULL,
     [IssuePriorityId] uniqueidentifier NULL,
     [IssueCommentTypeId] uniqueidentifier NULL,
-    [RecipientMails] nvarchar(max) NOT NULL,
-    [RecipientMailsCc] nvarchar(max) NOT NULL,
-    [RecipientMailsBcc] nvarchar(max) NOT NULL,
-    [RecipientMailSubject] nvarchar(max) NOT NULL,
-    [JiraCommentId] nvarchar(max) NOT NULL,
+    [RecipientMails] nvarchar(max) NULL,
+    [RecipientMailsCc] nvarchar(max) NULL,
+    [RecipientMailsBcc] nvarchar(max) NULL,
+    [RecipientMailSubject] nvarchar(max) NULL,
+    [JiraCommentId] nvarchar(max) NULL,
     [MailBoxConfigurationId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_IssueComments] PRIMARY KEY ([Id])
@@ -4466,8 +4481,8 @@ GO
 
 CREATE TABLE [IssueTemplate] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Name] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [IssueId] uniqueidentifier NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_IssueTemplate] PRIMARY KEY ([Id])
@@ -4554,7 +4569,7 @@ CREATE TABLE [WarehouseDocument] (
     [Id] uniqueidentifier NOT NULL,
     [WarehouseId] uniqueidentifier NOT NULL,
     [Type] int NOT NULL,
-    [Number] nvarchar(max) NOT NULL,
+    [Number] nvarchar(max) NULL,
     [Description] nvarchar(max) NULL,
     [Status] int NOT NULL,
     [SupplierId] uniqueidentifier NULL,
@@ -4839,22 +4854,22 @@ GO
 
 CREATE TABLE [LicenseInventory] (
     [Id] uniqueidentifier NOT NULL,
-    [Name] nvarchar(255) NOT NULL,
+    [Name] nvarchar(255) NULL,
     [LicenseTypeId] uniqueidentifier NULL,
     [LicenseKind] int NOT NULL,
     [SoftwareProductId] uniqueidentifier NULL,
     [OrganizationId] uniqueidentifier NULL,
     [OrganizationalStructureId] uniqueidentifier NULL,
     [LocationStructureId] uniqueidentifier NULL,
-    [Location] nvarchar(255) NOT NULL,
+    [Location] nvarchar(255) NULL,
     [PurchaseDate] datetime2 NULL,
     [ExpiryDate] datetime2 NULL,
     [SupportDate] datetime2 NULL,
-    [Vendor] nvarchar(255) NOT NULL,
+    [Vendor] nvarchar(255) NULL,
     [DistributorOrganizationId] uniqueidentifier NULL,
-    [SerialNo] nvarchar(255) NOT NULL,
-    [InventoryNo] nvarchar(255) NOT NULL,
-    [InvoiceNo] nvarchar(255) NOT NULL,
+    [SerialNo] nvarchar(255) NULL,
+    [InventoryNo] nvarchar(255) NULL,
+    [InvoiceNo] nvarchar(255) NULL,
     [NetUnitPrice] real NULL,
     [PurchaseVAT] real NULL,
     [GrossUnitPrice] real NULL,
@@ -4863,7 +4878,7 @@ CREATE TABLE [LicenseInventory] (
     [QuantityNetwork] int NOT NULL,
     [QuantityPerUsersInUse] int NOT NULL,
     [QuantityPerComputersInUse] int NOT NULL,
-    [Description] nvarchar(2048) NOT NULL,
+    [Description] nvarchar(2048) NULL,
     [RemovedDate] datetime2 NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_LicenseInventory] PRIMARY KEY ([Id])
@@ -4873,19 +4888,19 @@ GO
 
 CREATE TABLE [LicenseInventoryKey] (
     [Id] uniqueidentifier NOT NULL,
-    [Key] nvarchar(max) NOT NULL,
-    [Description] nvarchar(max) NOT NULL,
+    [Key] nvarchar(max) NULL,
+    [Description] nvarchar(max) NULL,
     [AccountProvider] int NULL,
-    [CardKey] nvarchar(max) NOT NULL,
+    [CardKey] nvarchar(max) NULL,
     [ActivationDate] datetime2 NULL,
-    [CompanyName] nvarchar(max) NOT NULL,
-    [UserPassword] nvarchar(max) NOT NULL,
-    [UserEmail] nvarchar(max) NOT NULL,
-    [UserFirstName] nvarchar(max) NOT NULL,
-    [UserLastName] nvarchar(max) NOT NULL,
-    [UserName] nvarchar(max) NOT NULL,
+    [CompanyName] nvarchar(max) NULL,
+    [UserPassword] nvarchar(max) NULL,
+    [UserEmail] nvarchar(max) NULL,
+    [UserFirstName] nvarchar(max) NULL,
+    [UserLastName] nvarchar(max) NULL,
+    [UserName] nvarchar(max) NULL,
     [UserBirthDate] datetime2 NULL,
-    [UserPhone] nvarchar(max) NOT NULL,
+    [UserPhone] nvarchar(max) NULL,
     [LicenseInventoryId] uniqueidentifier NOT NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_LicenseInventoryKey] PRIMARY KEY ([Id])
@@ -4929,7 +4944,7 @@ GO
 
 CREATE TABLE [PhysicalInventorySheetHeader] (
     [Id] uniqueidentifier NOT NULL,
-    [SheetNumber] nvarchar(max) NOT NULL,
+    [SheetNumber] nvarchar(max) NULL,
     [InventoryStart] datetime2 NOT NULL,
     [InventoryEnd] datetime2 NULL,
     [LocationStructureId] uniqueidentifier NOT NULL,
@@ -4944,8 +4959,8 @@ GO
 
 CREATE TABLE [PhysicalInventorySheetItem] (
     [Id] uniqueidentifier NOT NULL,
-    [AssetName] nvarchar(max) NOT NULL,
-    [AssetInventoryNo] nvarchar(max) NOT NULL,
+    [AssetName] nvarchar(max) NULL,
+    [AssetInventoryNo] nvarchar(max) NULL,
     [AssetId] uniqueidentifier NULL,
     [AssetTypeId] uniqueidentifier NULL,
     [AssetLocationStructureId] uniqueidentifier NULL,
@@ -4988,7 +5003,7 @@ CREATE TABLE [UserGroup] (
     [DirectoryServiceDn] nvarchar(4000) NULL,
     [DirectoryServiceObjectId] nvarchar(255) NULL,
     [DomainGroupType] int NULL,
-    [EmailAddress] nvarchar(255) NOT NULL,
+    [EmailAddress] nvarchar(255) NULL,
     [DisplayName] nvarchar(255) NULL,
     [OrganizationalStructureId] uniqueidentifier NULL,
     [DefaultRoleId] uniqueidentifier NULL,
@@ -5026,13 +5041,13 @@ CREATE TABLE [OrganizationPerson] (
     [LocationStructureId] uniqueidentifier NULL,
     [PersonId] uniqueidentifier NULL,
     [ManagerId] uniqueidentifier NULL,
-    [JobTitle] nvarchar(max) NOT NULL,
-    [Department] nvarchar(max) NOT NULL,
-    [Location] nvarchar(max) NOT NULL,
-    [Company] nvarchar(max) NOT NULL,
-    [CostCenter] nvarchar(max) NOT NULL,
+    [JobTitle] nvarchar(max) NULL,
+    [Department] nvarchar(max) NULL,
+    [Location] nvarchar(max) NULL,
+    [Company] nvarchar(max) NULL,
+    [CostCenter] nvarchar(max) NULL,
     [ManagerGroupId] uniqueidentifier NULL,
-    [Country] nvarchar(max) NOT NULL,
+    [Country] nvarchar(max) NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_OrganizationPerson] PRIMARY KEY ([Id])
 );
@@ -5068,8 +5083,8 @@ CREATE TABLE [RuleConditionActionRelation] (
     [ActionId] uniqueidentifier NOT NULL,
     [ConditionResult] bit NOT NULL,
     [OrderIndex] int NOT NULL,
-    [RuleActionId] uniqueidentifier NOT NULL,
-    [RuleConditionId] uniqueidentifier NOT NULL,
+    [RuleActionId] uniqueidentifier NULL,
+    [RuleConditionId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_RuleConditionActionRelation] PRIMARY KEY ([Id])
 );
@@ -8624,6 +8639,10 @@ CREATE INDEX [IX_TaskSchedulerDefinition_DralaDexId] ON [TaskSchedulerDefinition
 
 GO
 
+CREATE INDEX [IX_TaskSchedulerDefinition_RecurenceOptionsId] ON [TaskSchedulerDefinition] ([RecurenceOptionsId]);
+
+GO
+
 CREATE INDEX [IX_TaskTemplate_CreatedById] ON [TaskTemplate] ([CreatedById]);
 
 GO
@@ -9556,10 +9575,6 @@ ALTER TABLE [Tags] ADD CONSTRAINT [FK_Tags_DralaDex_DralaDexId] FOREIGN KEY ([Dr
 
 GO
 
-ALTER TABLE [TaskSchedulerDefinition] ADD CONSTRAINT [FK_TaskSchedulerDefinition_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
 ALTER TABLE [TaskTemplateDefinition] ADD CONSTRAINT [FK_TaskTemplateDefinition_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
 
 GO
@@ -9629,6 +9644,14 @@ ALTER TABLE [WorkflowStage] ADD CONSTRAINT [FK_WorkflowStage_DralaDex_DralaDexId
 GO
 
 ALTER TABLE [WorkflowStageAction] ADD CONSTRAINT [FK_WorkflowStageAction_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [TaskSchedulerDefinition] ADD CONSTRAINT [FK_TaskSchedulerDefinition_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [TaskSchedulerDefinition] ADD CONSTRAINT [FK_TaskSchedulerDefinition_RecurenceOptions_RecurenceOptionsId] FOREIGN KEY ([RecurenceOptionsId]) REFERENCES [RecurenceOptions] ([Id]);
 
 GO
 
@@ -9729,22 +9752,6 @@ ALTER TABLE [License] ADD CONSTRAINT [FK_License_LicenseType_LicenseTypeId] FORE
 GO
 
 ALTER TABLE [License] ADD CONSTRAINT [FK_License_SoftwareProduct_SoftwareProductId] FOREIGN KEY ([SoftwareProductId]) REFERENCES [SoftwareProduct] ([Id]);
-
-GO
-
-ALTER TABLE [DataSourceSynchronizationConfig] ADD CONSTRAINT [FK_DataSourceSynchronizationConfig_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [DataSourceSynchronizationConfig] ADD CONSTRAINT [FK_DataSourceSynchronizationConfig_TaskSchedulerDefinition_TaskSchedulerDefinitionId] FOREIGN KEY ([TaskSchedulerDefinitionId]) REFERENCES [TaskSchedulerDefinition] ([Id]);
-
-GO
-
-ALTER TABLE [NetworkScanConfiguration] ADD CONSTRAINT [FK_NetworkScanConfiguration_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
-
-GO
-
-ALTER TABLE [NetworkScanConfiguration] ADD CONSTRAINT [FK_NetworkScanConfiguration_TaskSchedulerDefinition_TaskSchedulerDefinitionId] FOREIGN KEY ([TaskSchedulerDefinitionId]) REFERENCES [TaskSchedulerDefinition] ([Id]);
 
 GO
 
@@ -10053,6 +10060,22 @@ ALTER TABLE [VInfrastructureElementNetwork] ADD CONSTRAINT [FK_VInfrastructureEl
 GO
 
 ALTER TABLE [VInfrastructureElementNetwork] ADD CONSTRAINT [FK_VInfrastructureElementNetwork_VNetwork_VNetworkId] FOREIGN KEY ([VNetworkId]) REFERENCES [VNetwork] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [DataSourceSynchronizationConfig] ADD CONSTRAINT [FK_DataSourceSynchronizationConfig_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [DataSourceSynchronizationConfig] ADD CONSTRAINT [FK_DataSourceSynchronizationConfig_TaskSchedulerDefinition_TaskSchedulerDefinitionId] FOREIGN KEY ([TaskSchedulerDefinitionId]) REFERENCES [TaskSchedulerDefinition] ([Id]);
+
+GO
+
+ALTER TABLE [NetworkScanConfiguration] ADD CONSTRAINT [FK_NetworkScanConfiguration_DralaDex_DralaDexId] FOREIGN KEY ([DralaDexId]) REFERENCES [DralaDex] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [NetworkScanConfiguration] ADD CONSTRAINT [FK_NetworkScanConfiguration_TaskSchedulerDefinition_TaskSchedulerDefinitionId] FOREIGN KEY ([TaskSchedulerDefinitionId]) REFERENCES [TaskSchedulerDefinition] ([Id]);
 
 GO
 
@@ -11556,7 +11579,7 @@ ALTER TABLE [IssueCategory] ADD CONSTRAINT [FK_IssueCategory_Translations_Descri
 
 GO
 
-ALTER TABLE [IssueCategory] ADD CONSTRAINT [FK_IssueCategory_Translations_FullPathNameId] FOREIGN KEY ([FullPathNameId]) REFERENCES [Translations] ([Id]) ON DELETE CASCADE;
+ALTER TABLE [IssueCategory] ADD CONSTRAINT [FK_IssueCategory_Translations_FullPathNameId] FOREIGN KEY ([FullPathNameId]) REFERENCES [Translations] ([Id]);
 
 GO
 
@@ -11688,7 +11711,7 @@ ALTER TABLE [ServiceCategories] ADD CONSTRAINT [FK_ServiceCategories_Translation
 
 GO
 
-ALTER TABLE [ServiceCategories] ADD CONSTRAINT [FK_ServiceCategories_Translations_FullPathNameId] FOREIGN KEY ([FullPathNameId]) REFERENCES [Translations] ([Id]) ON DELETE CASCADE;
+ALTER TABLE [ServiceCategories] ADD CONSTRAINT [FK_ServiceCategories_Translations_FullPathNameId] FOREIGN KEY ([FullPathNameId]) REFERENCES [Translations] ([Id]);
 
 GO
 
@@ -13352,11 +13375,11 @@ ALTER TABLE [RuleConditionActionRelation] ADD CONSTRAINT [FK_RuleConditionAction
 
 GO
 
-ALTER TABLE [RuleConditionActionRelation] ADD CONSTRAINT [FK_RuleConditionActionRelation_RuleActionDefinition_RuleActionId] FOREIGN KEY ([RuleActionId]) REFERENCES [RuleActionDefinition] ([Id]) ON DELETE CASCADE;
+ALTER TABLE [RuleConditionActionRelation] ADD CONSTRAINT [FK_RuleConditionActionRelation_RuleActionDefinition_RuleActionId] FOREIGN KEY ([RuleActionId]) REFERENCES [RuleActionDefinition] ([Id]);
 
 GO
 
-ALTER TABLE [RuleConditionActionRelation] ADD CONSTRAINT [FK_RuleConditionActionRelation_RuleConditionDefinition_RuleConditionId] FOREIGN KEY ([RuleConditionId]) REFERENCES [RuleConditionDefinition] ([Id]) ON DELETE CASCADE;
+ALTER TABLE [RuleConditionActionRelation] ADD CONSTRAINT [FK_RuleConditionActionRelation_RuleConditionDefinition_RuleConditionId] FOREIGN KEY ([RuleConditionId]) REFERENCES [RuleConditionDefinition] ([Id]);
 
 GO
 

@@ -60,7 +60,7 @@ public class AddAssetCITypeNetworkDeviceDataSeeder : IDataSeeder
 			Id = Guid.NewGuid(),
 			Name = string.Format(cformat, networkDevice.Name.GetText(context.UserLanguage)) ?? "unknown",
 			Module = (int)Pelbefen.Shared.Common.MHModule.AssetManagement,
-			BusinessObject = (int)FormModuleBusinessObject.AssetCIType,
+			BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.AssetCIType,
 			Default = false,
 			IsWorkflowForm = false,
 			Agent = true,

@@ -15,7 +15,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // GlobalBackoffice_Read must already exist, because its Id is the parent of
             // CRUContractEdit.
-            var parentCode = (await context.Permissions.GetPermissionByCode((int)PermissionCode.PossibilityToPreviewCRUContract)).Id;
+            var parentCode = (await context.Permissions.GetPermissionByCode((int)PermissionCode.FullAccessToManageDocument)).Id;
             var cruContractFullAcc = Permission.CreateSystem(PermissionCode.FullAccessToCRUContracts, parentCode, context.DralaDexId);
             // The Id is set before saving so the child permissions below can point to it in the
             // same commit.

@@ -12,7 +12,7 @@ public class AddPermissionAccessToAssetConfigurationOthersMobileAplicationDataSe
 	{
 		// The new permission is a child of AssetConfigurationOthers, so that parent must already
 		// exist before this seeder runs.
-		var permissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AccessToAssetConfigurationOthersMobileAplication);
+		var permissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAssetConfiguration);
 		var fullAccessPermission = Permission.CreateSystem(PermissionCode.AccessToAssetConfigurationOthersMobileAplication, permissionId, context.DralaDexId);
 		await context.Permissions.AddAsync(fullAccessPermission);
 		// Commit first so the permission row exists before the admin role grant refers to its

@@ -11,7 +11,7 @@ public class AddPermissionClientFullAccessToProtocolListDataSeeder : IDataSeeder
 	{
 		// FirstOrDefault yields null if ClientFullAccess is missing, and then reading .Id throws a
 		// NullReferenceException.
-		var clientsFullAccessP = (await context.Permissions.GetAll((int)PermissionCode.ClientFullAccessToProtocolList)).Data.FirstOrDefault();
+		var clientsFullAccessP = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToUserPortal)).Data.FirstOrDefault();
 		await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.ClientFullAccessToProtocolList, clientsFullAccessP.Id, context.DralaDexId));
 		// The permission must be saved before AddForAdminRole can link it to the admin role.
 		await context.CommitAsync();

@@ -49,8 +49,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 };
 
                 List<int> roleAnonymousCodes = [
-                    (int)GeneralPermission.ITSMViewQueues,
-                    (int)GeneralPermission.AnonymousLogin
+                    (int)Pelbefen.Shared.PermissionCode.FullAccessToUserPortal,
+                    (int)Pelbefen.Shared.PermissionCode.PossibilityToAddIssue
                 ];
                 // Only permissions already stored are linked; a code with no matching Permission
                 // row is skipped without error.

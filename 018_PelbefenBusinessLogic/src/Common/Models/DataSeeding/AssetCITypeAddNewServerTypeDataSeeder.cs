@@ -131,7 +131,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         Id = Guid.NewGuid(),
                         DralaDexId = context.DralaDexId,
                         Key = Shared.HorizonGridKey.GridAssets,
-                        Value = BusinessLogic.Common.Models.BaseUIViewData.UIViewConfigurationAssetType
+                        Value = BusinessLogic.Common.Models.DataSeeding.BaseUIViewData.UIViewConfigurationAssetType
                     }],
                     UIViewDataFilters = [new Domain.Entities.UserConfiguration.UIViewDataFilter
                     {
@@ -166,7 +166,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         Id = Guid.NewGuid(),
                         DralaDexId = context.DralaDexId,
                         Key = Shared.HorizonGridKey.GridAssets,
-                        Value = BusinessLogic.Common.Models.BaseUIViewData.UIViwConfigurationAssetClient
+                        Value = BusinessLogic.Common.Models.DataSeeding.BaseUIViewData.UIViwConfigurationAssetClient
                     }],
                     UIViewDataFilters = [new Domain.Entities.UserConfiguration.UIViewDataFilter
                     {
@@ -204,7 +204,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         Id = Guid.NewGuid(),
                         DralaDexId = context.DralaDexId,
                         Key = Shared.HorizonGridKey.GridConfigurationItems,
-                        Value = BusinessLogic.Common.Models.BaseUIViewData.UIViewConfigurationCITypeDefault
+                        Value = BusinessLogic.Common.Models.DataSeeding.BaseUIViewData.UIViewConfigurationCITypeDefault
                     }],
                     UIViewDataFilters = [new Domain.Entities.UserConfiguration.UIViewDataFilter
                     {

@@ -101,7 +101,7 @@ public class AssetCITypeFormMigrationDataSeeder : IDataSeeder
             Name = assetCiTypeCaption + " (" + ciTypeName + ")",
             LeftOperandValue = "AssetCIType.Id",
             Operator = "IN",
-            RightOperandValue = JsonConvert.SerializeObject(new BaseEntry<Guid>(assetCiTypeId)),
+            RightOperandValue = JsonConvert.SerializeObject(new Pelbefen.Domain.Entities.Forms.ArrayData<Guid>(assetCiTypeId)),
             ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetCIType,
             FormDefinitionId = formDefinitionId
         };

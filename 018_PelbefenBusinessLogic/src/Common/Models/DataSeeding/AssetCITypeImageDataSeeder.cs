@@ -139,7 +139,7 @@ internal class AssetCITypeImageDataSeeder : IDataSeeder
             mobileDeviceId = printer.Id;
         }
 
-        AttributeDefinition assetImage = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.AssetCI, AttributeDataType.Image, AttributeControlType.Default, SystemAttributeCode.AssetImage, nameof(SystemAttributeCode.AssetImage),
+        AttributeDefinition assetImage = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.AssetCI, AttributeDataType.Image, AttributeControlType.Image, SystemAttributeCode.AssetImage, nameof(SystemAttributeCode.AssetImage),
             "Obraz", "Image", "Bild", "Imagen", false, true, true, false);
 
         // The attribute definition is added with no check for an existing one, so every run

@@ -182,7 +182,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             ChartType = ChartType.Counter,
             Module = ChartReportModule.AssetManagement,
             BusinessObject = (int)BusinessObjectType.Asset,
-            ReportType = (int)ReportType.MYEVENTS,
+            ReportType = (int)Pelbefen.Shared.Reports.ReportTypeEnum.UserDefined,
             DataParameters = """{"CategoryField":"AssetTypeId","Field":null,"Aggregate":"0","MetricsItem":"ASSET","Name":"Typ zasobu","Title":"{2}","Filters":"{\"logic\":\"and\",\"filters\":[{\"field\":\"HorizonFilter.AssetStateId\",\"value\":\"{0}\",\"operator\":\"eq\"}]}","IsStacked":false,"IsGrouped":false,"ConditionValue":0.0,"Condition":null,"Text":"{2}","Color":"{1}","Icon":"{3}","CategoryFieldTitle":null,"FieldTitle":null,"MetricsItemTitle":"Ilość Zasób","AggregateField":null,"SubAggregateField":null,"DateAggregate":null}"""
                  .Replace("{0}", assetStateId.ToString() ?? "")
                  .Replace("{1}", color)
@@ -200,7 +200,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             ChartType = ChartType.Pie,
             Module = ChartReportModule.AssetManagement,
             BusinessObject = (int)BusinessObjectType.Asset,
-            ReportType = (int)ReportType.MYEVENTS,
+            ReportType = (int)Pelbefen.Shared.Reports.ReportTypeEnum.UserDefined,
             DataParameters = """{"CategoryField":"{2}","Field":"{2}","Aggregate":"0","MetricsItem":"ASSET","Name":null,"Title":"{0}","Filters":null,"IsStacked":false,"IsGrouped":false,"ConditionValue":0.0,"Condition":null,"Text":"{0}","Color":"#3f6ba1","Icon":"fa-user-chart","CategoryFieldTitle":null,"FieldTitle":"{1}","MetricsItemTitle":"Ilość Zasób","AggregateField":null,"SubAggregateField":null,"DateAggregate":null}"""
                  .Replace("{0}", title)
                  .Replace("{1}", fieldTitle)

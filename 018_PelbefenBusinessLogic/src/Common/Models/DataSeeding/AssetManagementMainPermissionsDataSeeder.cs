@@ -14,15 +14,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var parentId = await context.Permissions.GetPermissionIdByCode(6);
 
 
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
-            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToCMDBDataSources, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetTypes, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssets, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetAttributes, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetRules, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetRuleActions, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetReports, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetProtocols, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetDataFileImports, parentId!.Value, context));
+            await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetConfiguration, parentId!.Value, context));
 
             // Committing first lets the admin grant below resolve the newly added permission
             // codes.
@@ -31,15 +31,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Dodaj uprawnienia dla roli admina
             await MissingRolePermissionsService.AddForAdminRole(context,
             [
-                (int)PermissionCode.FullAccessToCMDBDataSources,
-                (int)PermissionCode.FullAccessToCMDBDataSources,
-                (int)PermissionCode.FullAccessToCMDBDataSources,
-                (int)PermissionCode.FullAccessToCMDBDataSources,
-                (int)PermissionCode.FullAccessToCMDBDataSources,
-                (int)PermissionCode.FullAccessToCMDBDataSources,
-                (int)PermissionCode.FullAccessToCMDBDataSources,
-                (int)PermissionCode.FullAccessToCMDBDataSources,
-                (int)PermissionCode.FullAccessToCMDBDataSources
+                (int)PermissionCode.FullAccessToAssetTypes,
+                (int)PermissionCode.FullAccessToAssets,
+                (int)PermissionCode.FullAccessToAssetAttributes,
+                (int)PermissionCode.FullAccessToAssetRules,
+                (int)PermissionCode.FullAccessToAssetRuleActions,
+                (int)PermissionCode.FullAccessToAssetReports,
+                (int)PermissionCode.FullAccessToAssetProtocols,
+                (int)PermissionCode.FullAccessToAssetDataFileImports,
+                (int)PermissionCode.FullAccessToAssetConfiguration
             ]);
         }
 

@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             await context.CommitAsync();
 
             // Dodaj uprawnienie
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCMDBDataSources);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAssets);
             await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetAttributes, parentId!.Value, context));
 
             // The permission is committed before the admin grant so the grant can resolve it by

@@ -14,7 +14,7 @@ public class AssetViewAccessPermissionDataSeeder : IDataSeeder
     {
         // If the module permission is absent, FirstOrDefault returns null and reading its Id below
         // throws.
-        var viewModulePermission = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewAssetManagementFormList)).Data.FirstOrDefault();
+        var viewModulePermission = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToAssetManagement)).Data.FirstOrDefault();
 
         var accessTypePermission = new Permission((int)PermissionCode.AccessToPreviewAssetViewList,
                                                   ((PermissionCode)PermissionCode.AccessToPreviewAssetViewList).ToString(),

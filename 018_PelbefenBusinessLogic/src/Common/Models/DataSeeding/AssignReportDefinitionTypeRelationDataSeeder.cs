@@ -25,7 +25,7 @@ public class AssignReportDefinitionTypeRelationDataSeeder : IDataSeeder
                 if(reportDefinition.Module == ChartReportModule.AssetManagement ||
                    reportDefinition.Module == ChartReportModule.CMDB)
                 {
-                    reportDefinition.ReportType = (int)ReportTypeEnum.Chart;
+                    reportDefinition.ReportType = (int)ReportTypeEnum.UserDefined;
                 }
             }
 

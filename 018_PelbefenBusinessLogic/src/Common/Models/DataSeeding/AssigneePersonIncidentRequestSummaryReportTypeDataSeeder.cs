@@ -31,7 +31,7 @@ public class AssigneePersonIncidentRequestSummaryReportTypeDataSeeder : IDataSee
             ),
             ReportDefinitionType.CreateSystem(
                 context.DralaDexId,
-                ReportTypeEnum.Chart,
+                ReportTypeEnum.AssigneePersonIncidentRequestSummary,
                 BusinessObjectType.None,
                 ChartReportModule.Issues,
                 "AssigneePersonIncidentRequestSummary",

@@ -14,8 +14,8 @@ public class CMDBMainPermissionDataSeeder : IDataSeeder
     {
         // Both parents must already exist; a null result makes every .Value below throw before
         // anything is added.
-        Guid? manageCIId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAccessesAndPermissions);
-        Guid? configurationManagementPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AccessToPreviewAssetManagementFormList);
+        Guid? manageCIId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCMDB);
+        Guid? configurationManagementPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAssetManagement);
 
         // This one hangs under the asset-view permission, while every other permission here sits
         // under ManageCIs.

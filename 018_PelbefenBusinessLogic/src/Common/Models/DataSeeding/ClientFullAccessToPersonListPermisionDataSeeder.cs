@@ -15,7 +15,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // If no agent permission is found this is null, and reading its Id below then throws.
-            var agentPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToAgentActionDefinition))
+            var agentPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToUserPortal))
                 .Data
                 .FirstOrDefault(); 
 

@@ -94,7 +94,7 @@ public class DocumentContractDataSeeder : IDataSeeder
             layoutOrderIndex: 0,
             layoutSectionNumber: 1,
             required: 1,
-            defaulValue: JsonConvert.SerializeObject(new AttributeValueV2<string>(SpecialAttributeValue.Autogen.ToStringValue()))
+            defaulValue: JsonConvert.SerializeObject(new { SpecialValue = SpecialAttributeValue.Autogen.ToStringValue() })
         ));
 		await context.TranslationRepository.AddAsync(CreatePredefinedFormAttributeTranslation(departmentAttribute, "Department", "Dział", "Abteilung", "Departamento"));
 		

@@ -16,12 +16,12 @@ public class DocumentProtocolsPermissionsDataSeeder : IDataSeeder
     {
         // The parent permission is expected to exist already; if it is missing, the ParentId
         // lookup throws a null reference.
-        var documentManagementPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToDocumentProtocols)).Data.FirstOrDefault();
+        var documentManagementPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToManageDocument)).Data.FirstOrDefault();
 
         var protocolPermission = new Permission((int)PermissionCode.FullAccessToDocumentProtocols, ((PermissionCode)PermissionCode.FullAccessToDocumentProtocols).ToString(), context.DralaDexId) { ParentId = documentManagementPermissions.Id };
         await context.Permissions.AddAsync(protocolPermission);
 
-        var dashboardsPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToDocumentProtocols)).Data.FirstOrDefault();
+        var dashboardsPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToManageDocument)).Data.FirstOrDefault();
         var dashboardDocumentProcessActivityPermissionCode = new Permission((int)PermissionCode.FullAccessToDocumentProtocols, ((PermissionCode)PermissionCode.FullAccessToDocumentProtocols).ToString(), context.DralaDexId) { ParentId = dashboardsPermissions.Id };
         await context.Permissions.AddAsync(dashboardDocumentProcessActivityPermissionCode);
         // The commit has to happen before the role grant so that the new permissions can be found.

@@ -26,7 +26,7 @@ public class DocumentRuleDataSeeder : IDataSeeder
 
         // Both new permission trees hang under the Dashboards permission, which must already exist
         // or the Id lookup throws a null reference.
-        var documentManagementPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToDocumentProtocols)).Data.FirstOrDefault();
+        var documentManagementPermissions = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToManageDocument)).Data.FirstOrDefault();
 
         var documentPermission = new Permission(
                 (int)PermissionCode.FullAccessToManagementRuleDefinitions,

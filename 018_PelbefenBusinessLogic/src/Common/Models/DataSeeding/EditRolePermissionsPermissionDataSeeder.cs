@@ -17,7 +17,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentCode = await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditRolePermissions);
+            var parentCode = await context.Permissions.GetAll((int)PermissionCode.FullAccessToRoles);
             // A missing parent makes parent.Id throw, so nothing is added.
             var parent = parentCode.Data.FirstOrDefault();
 

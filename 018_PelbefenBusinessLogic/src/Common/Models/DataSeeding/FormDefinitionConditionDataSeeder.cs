@@ -54,7 +54,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     {
                         IssueTypeIds = new List<System.Guid>() {incidentIssueType.Id}
                     }),
-                    ConditionType = (int)ConditionType.MULTIPLE_VALUES_PICKER,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueType,
                     FormDefinitionId = incidentDefaultForm.Id
                 };
 
@@ -87,7 +87,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     {
                         IssueTypeIds = new List<System.Guid>() {taskIssueType.Id}
                     }),
-                    ConditionType = (int)ConditionType.MULTIPLE_VALUES_PICKER,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueType,
                     FormDefinitionId = taskDefaultForm.Id
                 };
 
@@ -114,12 +114,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // update for post users moule
 
-            var userWorkPositionForms = (await context.FormDefinitionRepository.GetAllAsync((int)FormDefinitionModule.UserWorkPosition, (int)FormDefinitionModule.UserWorkPosition)).Data;
+            var userWorkPositionForms = (await context.FormDefinitionRepository.GetAllAsync((int)Pelbefen.Shared.Common.MHModule.UserWorkPosition, (int)Pelbefen.Shared.Common.MHModule.UserWorkPosition, new DataQuery())).Data;
             foreach (var form in userWorkPositionForms)
             {
                 // Work position forms move to the ConfigurationItem module and keep their identity
                 // through the WorkPosition type.
-                form.Module = (int)FormDefinitionModule.ConfigurationItem;
+                form.Module = (int)Pelbefen.Shared.Common.MHModule.CMDB;
                 // System forms always become default; user forms keep the flag they already had.
                 form.Default = form.SystemFormCode != null || form.Default;
                 form.Agent = true;
@@ -132,10 +132,10 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Attribute definitions move to the same module as their forms, so both stay under one
             // module.
-            var userWorkPositionAttributeDefinition = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)FormDefinitionModule.UserWorkPosition, (int)FormDefinitionModule.UserWorkPosition)).Data;
+            var userWorkPositionAttributeDefinition = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)Pelbefen.Shared.Common.MHModule.UserWorkPosition, (int)Pelbefen.Shared.Common.MHModule.UserWorkPosition, new DataQuery())).Data;
             foreach (var attrDef in userWorkPositionAttributeDefinition)
             {
-                attrDef.Module = (int)FormDefinitionModule.ConfigurationItem;
+                attrDef.Module = (int)Pelbefen.Shared.Common.MHModule.CMDB;
 
                 await context.AttributeDefinitionDAORepository.EditAsync(attrDef);
             }
@@ -143,7 +143,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // Each of the next three queries pairs UserWorkPosition with a second module value,
             // and only the forms it returns are given the matching type.
-            var changes = (await context.FormDefinitionRepository.GetAllAsync((int)FormDefinitionModule.UserWorkPosition, (int)FormDefinitionModule.Issue)).Data;
+            var changes = (await context.FormDefinitionRepository.GetAllAsync((int)Pelbefen.Shared.Common.MHModule.UserWorkPosition, (int)Pelbefen.Shared.Common.MHModule.HelpDesk, new DataQuery())).Data;
             foreach (var form in changes)
             {
                 form.Default = form.SystemFormCode != null || form.Default;
@@ -153,7 +153,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
                 await context.FormDefinitionRepository.EditAsync(form);
             }
-            var releases = (await context.FormDefinitionRepository.GetAllAsync((int)FormDefinitionModule.UserWorkPosition, (int)FormDefinitionModule.Release)).Data;
+            var releases = (await context.FormDefinitionRepository.GetAllAsync((int)Pelbefen.Shared.Common.MHModule.UserWorkPosition, (int)Pelbefen.Shared.Common.MHModule.patchAndReleaseManagement, new DataQuery())).Data;
             foreach (var form in releases)
             {
                 form.Default = form.SystemFormCode != null || form.Default;
@@ -163,7 +163,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
                 await context.FormDefinitionRepository.EditAsync(form);
             }
-            var anses = (await context.FormDefinitionRepository.GetAllAsync((int)FormDefinitionModule.UserWorkPosition, (int)FormDefinitionModule.SoftwareAsset)).Data;
+            var anses = (await context.FormDefinitionRepository.GetAllAsync((int)Pelbefen.Shared.Common.MHModule.UserWorkPosition, (int)Pelbefen.Shared.Common.MHModule.AssetManagement, new DataQuery())).Data;
             foreach (var form in anses)
             {
                 form.Default = form.SystemFormCode != null || form.Default;

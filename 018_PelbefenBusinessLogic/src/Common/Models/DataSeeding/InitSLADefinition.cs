@@ -203,7 +203,7 @@ public class InitSLADefinition : IDataSeeder
                 IsActive = true,
                 Name = Translation.Create($"SLADefinition_{id}_Name", name),
                 NameOld = name,
-                SLAType = SLADefinitionType.Default,
+                SLAType = Pelbefen.Shared.SLADefinitionType.Normal,
                 SLAAction = slaAction,
                 DurationInSeconds = durationInSeconds,
                 OrderIndex = orderIndex,

@@ -159,7 +159,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     LeftOperandValue = "IssueCategory.Id",
                     Operator = "IN",
                     RightOperandValue = JsonConvert.SerializeObject(new IssueCategoryConditionParams { IssueCategoryIds = new List<Guid> { categoryId } }),
-                    ConditionType = WorkflowConditionType.Case,
+                    ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCategory,
                     WorkflowId = workflowId,
                 };
             }
@@ -176,8 +176,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Label = Translation.CreateSystem($"AttributeDefinition_CIRelation_{name}_Label", en, pl, de, es),
                     DataType = AttributeDataType.DateTime,
                     ControlType = AttributeControlType.Date,
-                    Module = AttributeModule.Administration,
-                    BusinessObject = AttributeBusinessObject.CIRelation,
+                    Module = (int)Pelbefen.Shared.Common.MHModule.CMDB,
+                    BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.CIRelation,
                     AvailableForForm = true,
                     IsVisibleOutsideForm = true,
                     OrderIndex = orderIndex,

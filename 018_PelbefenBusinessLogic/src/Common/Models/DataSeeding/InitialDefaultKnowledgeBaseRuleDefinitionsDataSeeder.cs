@@ -235,7 +235,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 RuleId = ruleId,
                 InvokeActionsIfTrue = true,
                 InvokeActionsIfFalse = false,
-                ConditionType = (int)RuleConditionTypeEnum.StartingCondition,
+                ConditionType = (int)Pelbefen.Shared.ConditionKind.StartingCondition,
             };
         }
 

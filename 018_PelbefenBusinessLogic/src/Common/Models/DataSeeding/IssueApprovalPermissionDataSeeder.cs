@@ -14,7 +14,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Assumes the approvals management permission already exists; a null result makes
             // reading its Id throw.
-            Permission umIssueAprovalspermission = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewIssueApprovalList)).Data.FirstOrDefault();
+            Permission umIssueAprovalspermission = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToIssues)).Data.FirstOrDefault();
             var viewStaffArea = new Permission((int)PermissionCode.AccessToPreviewIssueApprovalList, PermissionCode.AccessToPreviewIssueApprovalList.ToString(), context.DralaDexId)
             {
                 ParentId = umIssueAprovalspermission.Id

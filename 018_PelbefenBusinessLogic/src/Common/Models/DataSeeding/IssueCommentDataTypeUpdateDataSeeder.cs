@@ -19,7 +19,7 @@ public class IssueCommentDataTypeUpdateDataSeeder : IDataSeeder
         // If the attribute is missing, nothing is changed and nothing is committed.
         if (attribute is not null)
         {
-            attribute.DataType = AttributeDataType.Unstructured;
+            attribute.DataType = AttributeDataType.FormattedTextValue;
             await context.AttributeDefinitionDAORepository.EditAsync(attribute);
             await context.CommitAsync();
         }

@@ -25,8 +25,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 "Geplantes Änderungsdatum",
                 "Fecha prevista de cambio",
                 required: false,
-                userDefined: true,
                 awaiableForForm: true);
+            attribute.UserDefined = true;
 
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);
             await context.CommitAsync();

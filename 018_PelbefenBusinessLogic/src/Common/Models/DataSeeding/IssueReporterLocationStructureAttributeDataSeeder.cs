@@ -24,8 +24,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 "Reporterstandortstruktur",
                 "Estructura de ubicación del reportero",
                 required: false,
-                userDefined: true,
                 awaiableForForm: true);
+            attribute.UserDefined = true;
 
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);
             await context.CommitAsync();

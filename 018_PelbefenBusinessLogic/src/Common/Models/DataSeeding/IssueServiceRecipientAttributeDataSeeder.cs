@@ -24,8 +24,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 "Dienstleistungsempfänger",
                 "Destinatario del servicio",
                 required: false,
-                userDefined: true,
                 awaiableForForm: true);
+            attributeDef.UserDefined = true;
 
             await context.AttributeDefinitionDAORepository.AddAsync(attributeDef);
             await context.CommitAsync();

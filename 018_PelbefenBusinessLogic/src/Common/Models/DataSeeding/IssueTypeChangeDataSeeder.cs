@@ -94,7 +94,7 @@ internal class IssueTypeChangeDataSeeder : IDataSeeder
         await context.IssueTypeRepository.AddAsync(changeType);
 
         // Add permission for creating "change" type requests
-        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PossibilityToAddRequest);
+        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToIssues);
         // The permission is created under CreateRequestRoot so it nests in the permission tree; if
         // the root is missing, ParentId gets whatever the lookup returns for an unknown code.
         var permission = new Permission((int)PermissionCode.PossibilityToAddIssueTypeChange, PermissionCode.PossibilityToAddIssueTypeChange.ToString(), context.DralaDexId)
@@ -243,7 +243,7 @@ internal class IssueTypeChangeDataSeeder : IDataSeeder
                 {
                     IssueTypeIds = new List<Guid> { typeId },
                 }),
-                ConditionType = (int)ConditionType.SingleDefaultCondition,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueType,
                 FormDefinitionId = formId,
             };
         }

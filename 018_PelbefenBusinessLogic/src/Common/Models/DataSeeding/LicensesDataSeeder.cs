@@ -113,7 +113,7 @@ public class LicensesDataSeeder : IDataSeeder
                 Icon = "fa-duotone fa-file-certificate",
                 ParentId = null,
                 UserDefined = false,
-                AwailableForAssetCI = AssetCITypeAwailabbleFor.Hardware
+                AwailableForAssetCI = (int)Pelbefen.Shared.AssetCIType.Asset
             };
 
             await context.AssetCITypesRepository.AddAsync(licenseAssetCI);
@@ -407,7 +407,7 @@ public class LicensesDataSeeder : IDataSeeder
                 Icon = "fad fa-user-alt",
                 ParentId = null,
                 UserDefined = false,
-                AwailableForAssetCI = AssetCITypeAwailabbleFor.Software
+                AwailableForAssetCI = (int)Pelbefen.Shared.AssetCIType.Asset
             };
         }
 
@@ -423,7 +423,7 @@ public class LicensesDataSeeder : IDataSeeder
                 Icon = "fad fa-laptop",
                 ParentId = null,
                 UserDefined = false,
-                AwailableForAssetCI = AssetCITypeAwailabbleFor.Hardware
+                AwailableForAssetCI = (int)Pelbefen.Shared.AssetCIType.Asset
             };
         }
     }

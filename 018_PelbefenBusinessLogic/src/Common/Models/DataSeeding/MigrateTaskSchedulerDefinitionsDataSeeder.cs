@@ -19,7 +19,7 @@ public class MigrateTaskSchedulerDefinitionsDataSeeder : IDataSeeder
 
   // Running twice multiplies by 60 again, giving 18000 for an original 5.
   foreach (var item in definitions)
-   if (item.RecurenceOptions.RecurenceType == RecurenceType.Custom)
+   if (item.RecurenceOptions.RecurenceType == RecurenceType.Minutely)
    {
     // Other recurrence types keep their interval.
     item.RecurenceOptions.Interval *= 60;

@@ -39,7 +39,7 @@ public class MissingRolePermissionsService
 
  private static async Task AddForRole(DAOContext context, List<int> permissionCodes, Domain.Entities.Roles.Role role)
  {
-  foreach (var item in permissionCodes)
+  foreach (var item in permissionCodes.Distinct())
   {
    // Looks up by numeric code; the first match is taken and a missing code is skipped.
    var permission = await context.Permissions.GetAll(item);

@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             await context.Permissions.EditAsync(existingPermission);
 
             // The Configurations permission must already exist, or the Value access throws.
-            Guid? parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToMobileDeviceConfiguration);
+            Guid? parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToMobileDeviceManagement);
 
             Permission MobileDeviceConfigurations = Create_MobileDeviceAssociationPermission(context, PermissionCode.FullAccessToMobileDeviceConfiguration, parentId.Value);
             Permission CRUD_MobileDeviceAssociation = Create_MobileDeviceAssociationPermission(context, PermissionCode.FullAccessToMobileDeviceManagement, parentId.Value);

@@ -21,7 +21,7 @@ public class ObserverGroupPermissionDataSeeder : IDataSeeder
     {
         // Assumes the module group exists; if it is missing, issueGroup is null and reading its Id
         // throws.
-        var issueGroup = (await context.Permissions.GetAll((int)PermissionModuleGroupCode.IssueObserver))
+        var issueGroup = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToIssues))
             .Data.FirstOrDefault();
 
         var permission504 = new Domain.Entities.Permissions.Permission(

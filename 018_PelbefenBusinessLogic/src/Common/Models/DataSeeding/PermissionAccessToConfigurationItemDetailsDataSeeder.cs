@@ -12,7 +12,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToConfigurationItems);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCMDB);
 
             // parentId.Value throws if the parent code is not found, so the structure permission
             // must be seeded first.

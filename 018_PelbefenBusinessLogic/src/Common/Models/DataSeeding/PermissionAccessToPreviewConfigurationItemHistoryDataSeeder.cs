@@ -12,7 +12,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCIRelationForms);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCMDB);
 
             await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.AccessToPreviewConfigurationItemHistory, parentId.Value, context.DralaDexId));
             var doneCnt = await context.CommitAsync();

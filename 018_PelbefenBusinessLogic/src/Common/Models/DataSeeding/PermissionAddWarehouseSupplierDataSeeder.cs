@@ -13,7 +13,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCIAttributes);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToWarehouses);
 
             // ParentId takes the nullable id as it is. If the parent code is not found, the new
             // permission is saved without a parent.

@@ -13,7 +13,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // Value throws if ConfigurationItemsForm is missing.
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCIRelationForms);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCMDB);
 
             await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.PossibilityToPreviewCINotes, parentId.Value, context.DralaDexId));
             await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.PossibilityToPreviewCINotes, parentId.Value, context.DralaDexId));

@@ -12,7 +12,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToOrganizationStructures);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToSettings);
             var parentPermission = CreatePermission(PermissionCode.FullAccessToAccessesAndPermissions, parentId.Value);
 
             // The children get no ParentId of their own. They are linked through the parent's

@@ -12,7 +12,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToOrganizationStructures);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToSettings);
             var parentPermission = CreatePermission(PermissionCode.FullAccessToDesktopAgentsManagement, parentId.Value);
 
             // The children are linked through Children and saved together with the parent.

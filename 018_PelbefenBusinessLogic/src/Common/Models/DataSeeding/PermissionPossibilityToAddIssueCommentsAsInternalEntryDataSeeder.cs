@@ -11,7 +11,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PossibilityToAddIssueCommentsAsInternalEntry);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToIssues);
 
             await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToAddIssueCommentsAsInternalEntry, parentId.Value));
             await context.CommitAsync();

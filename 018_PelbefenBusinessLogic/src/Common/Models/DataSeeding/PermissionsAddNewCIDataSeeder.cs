@@ -12,7 +12,7 @@ public class PermissionsAddNewCIDataSeeder : IDataSeeder
 {
     public async Task SeedDataAsync(DAOContext context)
     {
-        const PermissionCode dataCategoryCode = PermissionCode.PossibilityToAddNewCI;
+        const PermissionCode dataCategoryCode = PermissionCode.FullAccessToConfigurationItems;
 
         var category = await context.Permissions.GetPermissionIdByCode(11);
         await context.Permissions.AddAsync(Create(dataCategoryCode, category!.Value, context));
@@ -23,14 +23,14 @@ public class PermissionsAddNewCIDataSeeder : IDataSeeder
 
         // Resolves the id of the permission saved just above; it becomes the parent of the menu
         // permission.
-        var ciCategory = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PossibilityToAddNewCI);
+        var ciCategory = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToConfigurationItems);
         await context.Permissions.AddAsync(Create(PermissionCode.PossibilityToAddNewCI, ciCategory!.Value, context));
 
         await context.CommitAsync();
 
         await MissingRolePermissionsService.AddForAdminRole(
             context,
-            new List<int>() { (int)PermissionCode.PossibilityToAddNewCI, (int)PermissionCode.PossibilityToAddNewCI });
+            new List<int>() { (int)PermissionCode.FullAccessToConfigurationItems, (int)PermissionCode.PossibilityToAddNewCI });
     }
 
     private static Permission Create(PermissionCode code, Guid parentId, DAOContext context)

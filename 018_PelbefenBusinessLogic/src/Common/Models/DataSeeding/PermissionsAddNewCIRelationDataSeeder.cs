@@ -15,7 +15,7 @@ public class PermissionsAddNewCIRelationDataSeeder : IDataSeeder
 
         // AddNewCI must already be seeded, otherwise the Value access throws, so this seeder has
         // to run after the AddNewCI one.
-        var category = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.PossibilityToAddNewCI);
+        var category = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToConfigurationItems);
 
         await context.Permissions.AddAsync(Create(dataCategoryCode, category!.Value, context));
         await context.CommitAsync();

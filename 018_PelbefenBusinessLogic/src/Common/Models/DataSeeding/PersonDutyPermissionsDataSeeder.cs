@@ -13,7 +13,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var permissionResult = await context.Permissions.GetAll((int)MHModule.SM_Config);
+            var permissionResult = await context.Permissions.GetAll((int)PermissionCode.FullAccessToSettings);
 
             // The ParentId assignment below reads permission.Id, so at least one SM_Config
             // permission must exist.

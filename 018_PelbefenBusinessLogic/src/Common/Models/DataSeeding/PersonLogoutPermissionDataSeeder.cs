@@ -10,7 +10,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Requires an existing PersonNonAdmin permission. If there is none, FirstOrDefault
             // returns null and reading .Id throws.
-            var basePermission = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToPersonDetailsActions)).Data.FirstOrDefault()!;
+            var basePermission = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToPersons)).Data.FirstOrDefault()!;
             // Adds a second PersonNonAdmin node under the existing one, with Logout as its only
             // child. The whole subtree is saved through one AddAsync on the parent.
             var parent = new Permission((int)PermissionCode.FullAccessToPersonDetailsActions, PermissionCode.FullAccessToPersonDetailsActions.ToString(), context.DralaDexId) { ParentId = basePermission.Id,

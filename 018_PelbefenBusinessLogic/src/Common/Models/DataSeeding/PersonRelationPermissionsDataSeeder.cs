@@ -14,7 +14,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // PersonNonAdmin must exist. A null id makes .Value throw before anything is added.
-            var parentPerson = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPersonDetailsActions);
+            var parentPerson = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPersons);
             // PersonDetails and PersonLicenseAndDevice are leaf permissions hung straight under
             // PersonNonAdmin, outside the PersonDetailAction subtree.
             await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToPersonDetailsActions, parentPerson!.Value));
@@ -79,67 +79,51 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var permissionPersonDetailChange = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToPersonDetailsActions)).Data.FirstOrDefault()!;
             // GetValueOrDefault turns a missing parent lookup into Guid.Empty instead of throwing,
             // so a failed lookup would silently point the permission at an empty parent id.
-            permissionPersonDetailChange.ParentId = personDetailsActionParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionPersonDetailChange);
+            if (permissionPersonDetailChange != null) { permissionPersonDetailChange.ParentId = personDetailsActionParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionPersonDetailChange); }
             var permissionPersonDetailPortfolioChange = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToPersonDetailsActions)).Data.FirstOrDefault()!;
-            permissionPersonDetailPortfolioChange.ParentId = personDetailsActionParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionPersonDetailPortfolioChange);
+            if (permissionPersonDetailPortfolioChange != null) { permissionPersonDetailPortfolioChange.ParentId = personDetailsActionParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionPersonDetailPortfolioChange); }
             var permissionChangingActiveLicensesPortfolio = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToLicenses)).Data.FirstOrDefault()!;
-            permissionChangingActiveLicensesPortfolio.ParentId = assetsParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionChangingActiveLicensesPortfolio);
+            if (permissionChangingActiveLicensesPortfolio != null) { permissionChangingActiveLicensesPortfolio.ParentId = assetsParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionChangingActiveLicensesPortfolio); }
             var permissionChangingEquipmentStatus = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToIssueStatuses)).Data.FirstOrDefault()!;
             // ChangingEquipmentStatus and ChangeLicenseStatus both move under PersonProtocols.
-            permissionChangingEquipmentStatus.ParentId = protocolsParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionChangingEquipmentStatus);
+            if (permissionChangingEquipmentStatus != null) { permissionChangingEquipmentStatus.ParentId = protocolsParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionChangingEquipmentStatus); }
             var permissionChangeLicenseStatus = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditIssueStatus)).Data.FirstOrDefault()!;
-            permissionChangeLicenseStatus.ParentId = protocolsParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionChangeLicenseStatus);
+            if (permissionChangeLicenseStatus != null) { permissionChangeLicenseStatus.ParentId = protocolsParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionChangeLicenseStatus); }
             var permissionDocumentFilling = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToManageDocument)).Data.FirstOrDefault()!;
-            permissionDocumentFilling.ParentId = documentParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionDocumentFilling);
+            if (permissionDocumentFilling != null) { permissionDocumentFilling.ParentId = documentParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionDocumentFilling); }
             var permissionAttachmentFilling = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToPersonRelatedAttachments)).Data.FirstOrDefault()!;
-            permissionAttachmentFilling.ParentId = attachmentParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionAttachmentFilling);
+            if (permissionAttachmentFilling != null) { permissionAttachmentFilling.ParentId = attachmentParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionAttachmentFilling); }
 
             // Login and LoginChange both move under PersonLogins.
             var permissionLogin = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToPersonRelatedLogins)).Data.FirstOrDefault()!;
-            permissionLogin.ParentId = loginParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionLogin);
+            if (permissionLogin != null) { permissionLogin.ParentId = loginParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionLogin); }
 
             var permissionLoginChange = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditUserLogin)).Data.FirstOrDefault()!;
-            permissionLoginChange.ParentId = loginParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionLoginChange);
+            if (permissionLoginChange != null) { permissionLoginChange.ParentId = loginParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionLoginChange); }
 
             // The organization, location, floor and building detail permissions all move under
             // PersonOrganizations.
             var permissionAparyment_OrganizationDetails = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewOrganizationPersonList)).Data.FirstOrDefault()!;
-            permissionAparyment_OrganizationDetails.ParentId = organizationsParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionAparyment_OrganizationDetails);
+            if (permissionAparyment_OrganizationDetails != null) { permissionAparyment_OrganizationDetails.ParentId = organizationsParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionAparyment_OrganizationDetails); }
 
             var permissionLocation_LocationDetails = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewOrganizationLocationStructureList)).Data.FirstOrDefault()!;
-            permissionLocation_LocationDetails.ParentId = organizationsParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionLocation_LocationDetails);
+            if (permissionLocation_LocationDetails != null) { permissionLocation_LocationDetails.ParentId = organizationsParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionLocation_LocationDetails); }
 
             var permissionFloor_FloorDetails = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewAccessAndPermissionList)).Data.FirstOrDefault()!;
-            permissionFloor_FloorDetails.ParentId = organizationsParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionFloor_FloorDetails);
+            if (permissionFloor_FloorDetails != null) { permissionFloor_FloorDetails.ParentId = organizationsParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionFloor_FloorDetails); }
 
             var permissionBuilding_BuildingDetails = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewAccessAndPermissionList)).Data.FirstOrDefault()!;
-            permissionBuilding_BuildingDetails.ParentId = organizationsParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionBuilding_BuildingDetails);
+            if (permissionBuilding_BuildingDetails != null) { permissionBuilding_BuildingDetails.ParentId = organizationsParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionBuilding_BuildingDetails); }
 
             // ContactDetail, ContactAddOrDelete and ContactChange move under PersonContacts.
             var permissionContactDetail = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewContactList)).Data.FirstOrDefault()!;
-            permissionContactDetail.ParentId = contactParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionContactDetail);
+            if (permissionContactDetail != null) { permissionContactDetail.ParentId = contactParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionContactDetail); }
 
             var permissionContactAddOrDelete = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToAddContact)).Data.FirstOrDefault()!;
-            permissionContactAddOrDelete.ParentId = contactParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionContactAddOrDelete);
+            if (permissionContactAddOrDelete != null) { permissionContactAddOrDelete.ParentId = contactParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionContactAddOrDelete); }
 
             var permissionContactChange = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditContact)).Data.FirstOrDefault()!;
-            permissionContactChange.ParentId = contactParentId.GetValueOrDefault();
-            await context.Permissions.EditAsync(permissionContactChange);
+            if (permissionContactChange != null) { permissionContactChange.ParentId = contactParentId.GetValueOrDefault(); await context.Permissions.EditAsync(permissionContactChange); }
 
             // One commit saves every re-parenting edit above. If it is never reached, none of them
             // are kept.

@@ -9,7 +9,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // AdvancedFunctions must exist, or .Value throws before anything is added.
-            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToPhysicalInventory);
+            var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToAssetManagement);
             await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToPhysicalInventory, parentId!.Value));
             await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToPhysicalInventory, parentId!.Value));
             await context.CommitAsync();

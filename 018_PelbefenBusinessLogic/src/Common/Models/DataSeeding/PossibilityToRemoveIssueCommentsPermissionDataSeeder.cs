@@ -10,7 +10,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // IssuesAndRequests must exist. Without it, parentIssue is null and reading .Id
             // throws.
-            var parentIssue = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToAddRequest)).Data.FirstOrDefault()!;
+            var parentIssue = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToIssues)).Data.FirstOrDefault()!;
             var controlPanel = new Permission((int)PermissionCode.PossibilityToRemoveIssueComments, PermissionCode.PossibilityToRemoveIssueComments.ToString(), context.DralaDexId) { ParentId = parentIssue.Id };
             await context.Permissions.AddAsync(controlPanel);
             await context.CommitAsync();

@@ -78,7 +78,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var reportParams = new ReportDefinitionDataParams
             {
                 CategoryField = "AssetTypeId",
-                MetricsItem = Enum.GetName(typeof(WidgetType), WidgetType.Asset),
+                MetricsItem = "ASSET",
                 Name = "Typ zasobu",
                 Title = title,
                 Filters = "{\"logic\":\"and\",\"filters\":[{\"field\":\"HorizonFilter.AssetTypeId\",\"value\":[{\"Id\":\"{0}\"}],\"operator\":\"eq\"},{\"field\":\"HorizonFilter.{1}\",\"value\":\"\",\"operator\":\"isnotnull\"}]}",
@@ -122,7 +122,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 Description = "...",
                 ChartType = ChartType.Counter,
                 Module = ChartReportModule.AssetManagement,
-                ReportType = (int)ReportTypeCode.Card,
+                ReportType = (int)Pelbefen.Shared.Reports.ReportTypeEnum.UserDefined,
                 DataParameters = dataParameters
             };
             return report;

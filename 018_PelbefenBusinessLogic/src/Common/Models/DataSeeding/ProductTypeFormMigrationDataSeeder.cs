@@ -95,8 +95,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Name = t1 + $" ({pType.Name?.GetText(context.UserLanguage) ?? "unknown"})",
                     LeftOperandValue = "ProductType.Id",
                     Operator = "IN",
-                    RightOperandValue = JsonConvert.SerializeObject(new CDValue<Guid>(pType.Id)),
-                    ConditionType = (int)FormDefinitionConditionTypeCode.PropertyIdNotNullContainsValue,
+                    RightOperandValue = JsonConvert.SerializeObject(new Pelbefen.Domain.Entities.Forms.ArrayData<Guid>(pType.Id)),
+                    ConditionType = (int)Pelbefen.Shared.FormAttributeConditionType.DataFilter,
                     FormDefinitionId = form.Id
                 };
                 await context.FormDefinitionCondition.AddAsync(cond);

@@ -9,7 +9,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             // The permission is looked up with a RolePermissions value, not a PermissionCode.
-            var parentWrapper = await context.Permissions.GetAll((int)RolePermissions.AssetApprove);
+            var parentWrapper = await context.Permissions.GetAll((int)PermissionCode.FullAccessToIssues);
             var parent = parentWrapper.Data.FirstOrDefault();
             // If no AssetApprove permission exists, parent is null and reading parent.Id throws
             // before anything is added.

@@ -12,7 +12,7 @@ public class RemoveRuleActionPermissionDataSeeder : IDataSeeder
         var parentHelpdesk = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToHelpDesk);
 
         //find id of existing parent Document permission
-        var parentDocument = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.AccessToAuditLogons);
+        var parentDocument = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToManageDocument);
 
         //find id of existing parent Management permission
         var parentManagement = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToRoles);

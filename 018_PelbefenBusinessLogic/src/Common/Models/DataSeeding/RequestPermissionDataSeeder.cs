@@ -23,7 +23,7 @@ public class RequestPermissionDataSeeder : IDataSeeder
     {
         // If the parent permission does not exist, p is null and reading p.Id throws before
         // anything is added.
-        Permission? p = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToAddRequest)).Data.FirstOrDefault();
+        Permission? p = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToIssues)).Data.FirstOrDefault();
 
         Permission issueQuestionnaire = new Permission((int)PermissionCode.PossibilityToFillQuestionnaire,
             nameof(PermissionCode.PossibilityToFillQuestionnaire), context.DralaDexId)

@@ -518,7 +518,7 @@ public class ReservationDashboardAndFormDataSeeder : IDataSeeder
             Id = Guid.NewGuid(),
             DralaDexId = context.DralaDexId,
             Name = name,
-            ConditionType  = (int)RuleConditionTypeEnum.AttributeLogic,
+            ConditionType  = (int)Pelbefen.Shared.FormAttributeConditionType.AttributeIsTrue,
             Operator = "IS",
             LeftOperandValue = logicAttributeName + "(Boolean)",
             RightOperandValue = "{\"Value\":" + value.ToString().ToLower() + "}",

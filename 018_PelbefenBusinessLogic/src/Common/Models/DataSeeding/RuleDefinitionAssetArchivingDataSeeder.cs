@@ -54,7 +54,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                Id = Guid.NewGuid(),
                DralaDexId = context.DralaDexId,
                Name = name,
-               ActionCode = (int)RuleActionType.AssetStateAction,
+               ActionCode = (int)Pelbefen.Shared.RuleActionTypeEnum.SetAssetState,
                Module = 3,
                Parameters = JsonConvert.SerializeObject(new SetAssetStateActionParams()
                {

@@ -57,7 +57,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The action is looked up by its action code, not by a system action code as in the
             // other seeder.
-            Guid? addOrUpdateWorkstationActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)RuleActionDefinitionCode.AddOrUpdateWorkstation);
+            Guid? addOrUpdateWorkstationActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)Pelbefen.Shared.RuleActionTypeEnum.ITMAddOrUpdateWorkstation);
 
             if (!addOrUpdateWorkstationActionId.HasValue)
             {

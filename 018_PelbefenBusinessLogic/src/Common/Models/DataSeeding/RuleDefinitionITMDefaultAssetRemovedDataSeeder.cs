@@ -19,6 +19,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var removedAssetEventId = await context.EventDefinitionRepository.GetEventIdByCode(78);
             var workstationAssetTypeId = await context.AssetCITypesRepository.GetAssetCITypeIdBySystemTypeCode(SystemAssetCITypeCode.Workstation);
             var actionLiquidateWorkstationId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode(78);
+            // As the other ITM rule seeders: without the ITM action there is no rule to make.
+            if (!actionLiquidateWorkstationId.HasValue)
+                return;
             
             // Names stay empty for any language other than English, Polish or German, and the rule
             // is still saved with an empty name.

@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         private static async Task ProcessDayAsync(ScheduleDay day, DayOfWeek dayOfWeek)
         {
             // Days of any other type keep their existing TimeRanges.
-            if (day.DayType == Shared.ScheduleDayType.HoursRange)
+            if (day?.DayType == Shared.ScheduleDayType.HoursRange)
             {
                 day.TimeRanges = new List<ScheduleDayTimeRange>() {
                     new ScheduleDayTimeRange() {

@@ -66,7 +66,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The new group hangs under the dictionaries right; Value throws if that code is
             // missing.
-            var helpdeskConfigurationPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToServicedeskConfigurationDictionaries);
+            var helpdeskConfigurationPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToHelpdeskConfiguration);
             // FullAccessToServicedeskConfigurationDictionaries
             var parentHelpdeskConfigurationId = helpdeskConfigurationPermissionId;
 
@@ -106,36 +106,28 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var fullAccessToServicedeskConfigurationDictionaries = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToServicedeskConfigurationDictionaries)).Data.FirstOrDefault();
 
             var issueCommentType = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToIssueCommentType)).Data.FirstOrDefault();
-            issueCommentType.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
-            await context.Permissions.EditAsync(issueCommentType);
+            if (issueCommentType != null) { issueCommentType.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id; await context.Permissions.EditAsync(issueCommentType); }
 
             var editIssueSource = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToDataSourceDefinitions)).Data.FirstOrDefault();
-            editIssueSource.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
-            await context.Permissions.EditAsync(editIssueSource);
+            if (editIssueSource != null) { editIssueSource.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id; await context.Permissions.EditAsync(editIssueSource); }
 
             var viewRelationDefinition = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditViewDefinitions)).Data.FirstOrDefault();
-            viewRelationDefinition.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
-            await context.Permissions.EditAsync(viewRelationDefinition);
+            if (viewRelationDefinition != null) { viewRelationDefinition.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id; await context.Permissions.EditAsync(viewRelationDefinition); }
 
             var viewIssuePriority = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewIssuePriorityList)).Data.FirstOrDefault();
-            viewIssuePriority.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
-            await context.Permissions.EditAsync(viewIssuePriority);
+            if (viewIssuePriority != null) { viewIssuePriority.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id; await context.Permissions.EditAsync(viewIssuePriority); }
 
             var editIssueType = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToEditIssueType)).Data.FirstOrDefault();
-            editIssueType.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
-            await context.Permissions.EditAsync(editIssueType);
+            if (editIssueType != null) { editIssueType.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id; await context.Permissions.EditAsync(editIssueType); }
 
             var viewProblemType = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToAddProblem)).Data.FirstOrDefault();
-            viewProblemType.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
-            await context.Permissions.EditAsync(viewProblemType);
+            if (viewProblemType != null) { viewProblemType.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id; await context.Permissions.EditAsync(viewProblemType); }
 
             var viewProblemArea = (await context.Permissions.GetAll((int)PermissionCode.PossibilityToAddProblem)).Data.FirstOrDefault();
-            viewProblemArea.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
-            await context.Permissions.EditAsync(viewProblemArea);
+            if (viewProblemArea != null && viewProblemArea.Id != viewProblemType?.Id) { viewProblemArea.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id; await context.Permissions.EditAsync(viewProblemArea); }
 
             var viewResolveCategory = (await context.Permissions.GetAll((int)PermissionCode.AccessToPreviewIssueCategoryList)).Data.FirstOrDefault();
-            viewResolveCategory.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id;
-            await context.Permissions.EditAsync(viewResolveCategory);
+            if (viewResolveCategory != null) { viewResolveCategory.ParentId = fullAccessToServicedeskConfigurationDictionaries.Id; await context.Permissions.EditAsync(viewResolveCategory); }
 
             await context.CommitAsync();
 

@@ -20,9 +20,9 @@ public class UserPortalAccessesAndPermissionsDataSeeder : IDataSeeder
         var parents = await context.Permissions.GetAll(1);
         var parent = parents.Data.FirstOrDefault();
         var permissionPortalAccessesAndPermissions = new Permission((int)PermissionCode.FullAccessToUserPortal,
-            PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId) { ParentId = parent.Id };
+            PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId) { ParentId = parent.Id, Children = new() };
         var permissionPortalPermissionAssign = new Permission((int)PermissionCode.FullAccessToUserPortal,
-            PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId);
+            PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId) { Children = new() };
         permissionPortalPermissionAssign.Children.Add(new Permission((int)PermissionCode.AccessToPreviewIssueCommentTemplateList, PermissionCode.AccessToPreviewIssueCommentTemplateList.ToString(), context.DralaDexId));
         permissionPortalPermissionAssign.Children.Add(new Permission((int)PermissionCode.AccessToPreviewAccessAndPermissionList, PermissionCode.AccessToPreviewAccessAndPermissionList.ToString(), context.DralaDexId));
         permissionPortalPermissionAssign.Children.Add(new Permission((int)PermissionCode.PossibiityToRemoveIssueWorkLog, PermissionCode.PossibiityToRemoveIssueWorkLog.ToString(), context.DralaDexId));

@@ -22,7 +22,7 @@ public class UserPortalGridEditDataSeeder : IDataSeeder
         var parent = parents.Data.FirstOrDefault();
 
         var permissionGridEditUsers = new Permission((int)PermissionCode.FullAccessToUserPortal,
-            PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId) { ParentId = parent.Id };
+            PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId) { ParentId = parent.Id, Children = new() };
         permissionGridEditUsers.Children.Add(new Permission((int)PermissionCode.FullAccessToUserPortal,
             PermissionCode.FullAccessToUserPortal.ToString(), context.DralaDexId));
         permissionGridEditUsers.Children.Add(new Permission((int)PermissionCode.FullAccessToUserPortal,

@@ -14,7 +14,7 @@ public class UsersManagementFileImportPermissionDataSeeder : IDataSeeder
 {
     public async Task SeedDataAsync(DAOContext context)
     {
-        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToUsersDataFileImports);
+        var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToManage);
 
         // .Value throws if no USERS_MANA permission exists, so that parent has to be seeded first.
         var permissionUserFileImport = Create(PermissionCode.FullAccessToUsersDataFileImports, parentId.Value);

@@ -12,7 +12,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var collection = await context.Permissions.GetAll((int)PermissionCode.FullAccessToWorkLogTypes);
+            var collection = await context.Permissions.GetAll((int)PermissionCode.FullAccessToIssueWorkLog);
             // FirstOrDefault returns null when the parent category is missing, which makes the
             // ParentId assignment below throw.
             var horizonPermissionCategory = collection.Data.FirstOrDefault();

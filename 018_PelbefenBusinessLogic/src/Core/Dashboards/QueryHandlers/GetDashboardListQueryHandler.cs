@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.Core.Dashboards.QueryHandlers
             DataAccessResult<Dashboard> daoResult;
             if (request.OnlyMine)
             {
-                if (await userService.UserHasPermissionAsync(Shared.Permissions.ImplementTemplateForAllIdentitiesInDashboards, _context))
+                if (await userService.UserHasPermissionAsync((int)Shared.PermissionCode.FullAccessToManage, _context))
                 {
                     daoResult = await _context.DashboardRepository.GetAllDefaultAndForUserIdentity(userService.IdentityId.Value, request.Module, request.SystemTypeCode, request);
                 }
@@ -101,7 +101,7 @@ namespace Pelbefen.BusinessLogic.Core.Dashboards.QueryHandlers
 
         public async Task<DataAccessResult<Dashboard>> RemoveNotPermittedViews(DataAccessResult<Dashboard> uiViewDefinitions, GetDashboardListQuery request)
         {
-            if (!await userService.UserHasPermissionAsync(Shared.Permissions.ImplementTemplateForAllIdentitiesInDashboards, _context))
+            if (!await userService.UserHasPermissionAsync((int)Shared.PermissionCode.FullAccessToManage, _context))
             {
                 var userGroups = await _context.UserConcreteGroupRepository.GetAllIdsByUserIdentityAsync(userService.IdentityId.GetValueOrDefault());
                 var allTemplates = await _context.DashboardRepository.GetAllPublic(request.Module, request.SystemTypeCode, new Pelbefen.Utilities.DataQueries.DataQuery().AddWith(nameof(Dashboard.UserConditionalGroups)));

@@ -265,7 +265,7 @@ public class AssetManagementReportDataBuilder: ReportDataBuilder<Asset>
 
         foreach (var ci in ciForMetricsResult.Data)
         {
-            var issuesForCi = await _context.IssueRepository.GetAllForConfigurationItem(ci.Id);
+            var issuesForCi = await _context.IssueRepository.GetIssueMetricsReport(ci.Id);
 
             dict.TryAdd(ci, issuesForCi);
         }

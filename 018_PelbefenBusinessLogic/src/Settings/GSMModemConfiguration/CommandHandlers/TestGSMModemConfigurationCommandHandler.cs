@@ -1,6 +1,7 @@
 using MediatR;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.ExternalCommunication.SMS;
 using Pelbefen.Shared.Helpdesk;
 using Pelbefen.Web.DTO.Settings.GSMModemConfiguration.Commands;
 

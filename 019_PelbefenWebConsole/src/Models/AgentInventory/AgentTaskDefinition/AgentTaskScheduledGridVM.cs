@@ -34,8 +34,8 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentTaskDefinition
                 },
                 new SelectListItem
                 {
-                    Value = ((int)AgentTaskScheduledStatus.Error).ToString(),
-                    Text = localizer[AgentTaskScheduledStatus.Error.ToString()].Value,
+                    Value = ((int)AgentTaskScheduledStatus.Finished).ToString(),
+                    Text = localizer[AgentTaskScheduledStatus.Finished.ToString()].Value,
                 }
             }, "Value", "Text");
         }

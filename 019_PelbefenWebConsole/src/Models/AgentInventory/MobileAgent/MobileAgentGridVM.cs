@@ -93,7 +93,7 @@ public class MobileAgentGridVM : GridReportVM<AndroidAgentVM>
             .Hide();
         // The name is taken from the SDK agent model, so it must equal the AndroidAgentVM property
         // name for the column to bind.
-        yield return new GridForeignColumn(nameof(SL.SDK.Client.Models.AgentsInventory.Agent.Agent.MobileDeviceActivationType), AvalaibleActivationType)
+        yield return new GridForeignColumn(nameof(AndroidAgentVM.MobileDeviceActivationType), AvalaibleActivationType)
             .Template("MobileAgentActivationType");
         // Hidden but still part of the grid data.
         yield return new GridDataColumn(nameof(AndroidAgentVM.OrganizationalStructureName)).Hide();

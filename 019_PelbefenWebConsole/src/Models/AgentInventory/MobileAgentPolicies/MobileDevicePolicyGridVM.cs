@@ -17,7 +17,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies
 
         public override IEnumerable<GridColumn> GetColumns()
         {
-            yield return new GridDataColumn("Name").Template(nameof(PelbefenTemplates.MobileAgentPolicyNameTemplate));
+            yield return new GridDataColumn("Name").Template("MobileAgentPolicyNameTemplate");
             yield return new GridDataColumn("Description");
             yield return new GridCrudColumn(GridCrudAction.Update | GridCrudAction.Delete);
         }

@@ -114,7 +114,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles
         {
             get
             {
-                return (int)EditableMobileProfileTypes.APNProfile;
+                return (int)Pelbefen.Shared.AgentsInventory.MobileDeviceProfileType.APN;
             }
         }
 

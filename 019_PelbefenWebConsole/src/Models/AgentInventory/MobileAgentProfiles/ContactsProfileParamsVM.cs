@@ -72,7 +72,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles
         {
             get
             {
-                return (int)EditableMobileProfileTypes.ContactsProfile;
+                return (int)Pelbefen.Shared.AgentsInventory.MobileDeviceProfileType.Contacts;
             }
         }
 

@@ -133,7 +133,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles
         {
             get
             {
-                return (int)EditableMobileProfileTypes.KioskProfile;
+                return (int)Pelbefen.Shared.AgentsInventory.MobileDeviceProfileType.KioskMode;
             }
         }
 

@@ -65,7 +65,7 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles
         {
             get
             {
-                return (int)EditableMobileProfileTypes.LocalizationProfile;
+                return (int)Pelbefen.Shared.AgentsInventory.MobileDeviceProfileType.Localization;
             }
         }
 

@@ -15,6 +15,12 @@ public class ARPApplicationCountGridVM : GridReportVM<ARPApplicationCountVM>, IP
 
     private readonly IHtmlLocalizer<SharedResource> sharedLocalizer;
 
+    public ARPApplicationCountGridVM(List<ARPApplicationCountVM> data, IHtmlLocalizer<SharedResource> sharedLocalizer) : base("GridARPApplicationCount")
+    {
+        DataSource = new LocalGridDataSource(data);
+        this.sharedLocalizer = sharedLocalizer;
+    }
+
     public override bool Checkboxes => true;
 
     /// <summary>

@@ -41,6 +41,6 @@ public class ARPApplicationWithVersionCountGridVM : GridReportVM<ARPApplicationW
         // The action label is localized once per column build; the action name must match a client
         // handler.
         yield return new GridActionColumn().AddAction(
-            new GridAction(sharedLocalizer["Assets"].Value, nameof(OnClickAction.goToAssets), "far fa-list"));
+            new GridAction(sharedLocalizer["Assets"].Value, "goToAssets", "far fa-list"));
     }
 }

@@ -7,7 +7,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement.Protocol
     /// </summary>
     public class PersonProtocolGridVM : ProtocolGridVM
     {
-        public PersonProtocolGridVM() : base("GridPersonProtocols")
+        public PersonProtocolGridVM() : base("GridPersonProtocols", false)
         {
             this.AutoFill = true;
             this.DataSource = new AjaxGridDataSource("AllProtocols", "ProtocolDefinitions");
@@ -26,7 +26,7 @@ namespace Pelbefen.Web.Console.Models.AssetManagement.Protocol
         /// Dashes in the Guid are replaced with underscores so the grid name forms a usable element
         /// id. This lets grids for several people share a page without clashing.
         /// </summary>
-        public PersonProtocolGridVM(Guid personId) : base($"GridPersonProtocols_{personId.ToString().Replace("-", "_")}")
+        public PersonProtocolGridVM(Guid personId) : base($"GridPersonProtocols_{personId.ToString().Replace("-", "_")}", false)
         {
             this.AutoFill = true;
             // The personId route value limits the rows to that person's protocols.

@@ -29,10 +29,10 @@ namespace Pelbefen.Web.Console.Models.CMDB.Asset
             yield return new GridDataColumn(nameof(AttributeDefinitionVM.DictionaryDefinitionName));
             yield return new GridDataColumn(nameof(AttributeDefinitionVM.DataFormat));
             yield return new GridDataColumn(nameof(AttributeDefinitionVM.Required))
-                .Template(nameof(HorizonPartialIconTemplates.RequiredIconTemplate));
+                .Template("RequiredIconTemplate");
             // Unique is hidden by default, but users can show it again from the grid.
             yield return new GridDataColumn(nameof(AttributeDefinitionVM.Unique))
-                .Template(nameof(HorizonPartialIconTemplates.UniqueIconTemplate))
+                .Template("UniqueIconTemplate")
                 .Hide();
             // Filtering is turned off for this column only.
             yield return new GridDataColumn(nameof(AttributeDefinitionVM.DataTypeDisplayName))

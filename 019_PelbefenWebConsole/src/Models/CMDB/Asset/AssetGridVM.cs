@@ -143,7 +143,7 @@ public class AssetGridVM : GridReportVM<AssetGridInlineVM>, IPelbefenBulkEdit
         // Agent columns are built after attribute and relation columns; GetColumns yields them in
         // this order as well.
         await InitializeAgentValueColumns(apiContext);
-        var res = await apiContext.AssetCITypes.GetAllAwaiableFor(AssetCIType.Asset);
+        var res = await apiContext.AssetCITypes.GetAllAwaiableFor(Pelbefen.Shared.AssetCIType.Asset);
         AvalaibleTypes = new SelectList(res, "Id", "NameTranslated");
     }
 

@@ -32,7 +32,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AssetCIType
         /// <summary>
         /// Rebuilt on every read, so a change to awaiableFor reaches the next data request.
         /// </summary>
-        public override GridDataSource DataSource => new AjaxGridDataSource("All", "AssetCITypes", routeData: new { awaiableFor = this.awaiableFor }, onDataBindHandler: "");
+        public override GridDataSource DataSource => new AjaxGridDataSource("All", "AssetCITypes", routeData: new { awaiableFor = this.awaiableFor }, readData: "");
 
         public List<GridActionButton> Buttons
         => new()

@@ -174,7 +174,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
             if (DictionaryDefinition is not null)
                 await DictionaryDefinition.Translate(translationService);
 
-            if (DataTypeId == AttributeDataType.Note)
+            if (DataTypeId == AttributeDataType.Descriptive)
             {
                 Content = await translationService.Translate(Content);
             }
@@ -189,7 +189,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
             if (DictionaryDefinition is not null)
                 await DictionaryDefinition.Translate(translationService,tenantId);
 
-            if (DataTypeId == AttributeDataType.Note)
+            if (DataTypeId == AttributeDataType.Descriptive)
             {
                 Content = await translationService.Translate(Content, tenantId);
             }

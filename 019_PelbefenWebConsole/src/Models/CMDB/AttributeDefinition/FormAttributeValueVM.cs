@@ -1,3 +1,4 @@
+using System.Web;
 using Newtonsoft.Json;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Services;
@@ -127,11 +128,11 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                     // list decides emptiness for them.
                     return isItUploadOrImage ? (this.IdValueList?.Count ?? 0) <= 0 : 
                         (!this.DictionaryValueId.HasValue && !this.IdValue.HasValue && (this.IdValueList?.Count ?? 0) <= 0 && (this.DictionaryValueIds?.Count ?? 0) <= 0);
-                case AttributeDataType.MultiSelect:
+                case AttributeDataType.Descriptive:
                     // A non-empty StringValue wins. The list is checked only when StringValue is
                     // null or empty.
                     return String.IsNullOrEmpty(this.StringValue) ? (this.StringValueList?.Count ?? 0) <= 0 : false;
-                case AttributeDataType.Id:
+                case AttributeDataType.Reference:
                     return !this.IdValue.HasValue && (this.IdValueList?.Any() != true);
                 default:
                     return false;
@@ -159,9 +160,9 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                     return "FormattedTextValue";
                 case AttributeDataType.DictionaryValue:
                     return "DictionaryValueId";
-                case AttributeDataType.MultiSelect:
+                case AttributeDataType.Descriptive:
                     return "StringValue";
-                case AttributeDataType.Id:
+                case AttributeDataType.Reference:
                     return "IdValue";
                 default:
                     return "";
@@ -180,11 +181,11 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                 AttributeDataType.Numeric => NumericValue?.ToString(),
                 AttributeDataType.Decimal => DecimalValue?.ToString(),
                 AttributeDataType.String => StringValue != null ? HttpUtility.HtmlDecode(StringValue) : null,
-                AttributeDataType.MultiSelect => StringValueList != null && StringValueList.Count > 0
+                AttributeDataType.Descriptive => StringValueList != null && StringValueList.Count > 0
                     ? String.Join(", ", StringValueList)
                     : StringValue,
                 AttributeDataType.DictionaryValue => GetDictValString(),
-                AttributeDataType.Id => !string.IsNullOrEmpty(StringValue) ? StringValue : (IdValueList != null ? String.Join(", ", IdValueList) : null),
+                AttributeDataType.Reference => !string.IsNullOrEmpty(StringValue) ? StringValue : (IdValueList != null ? String.Join(", ", IdValueList) : null),
                 _ => null
             };
             string? GetDateTimeValString()
@@ -344,7 +345,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                             }
                         );
                     }
-                case AttributeDataType.MultiSelect:
+                case AttributeDataType.Descriptive:
                     if (StringValueList?.Count > 0)
                     {
                         return JsonConvert.SerializeObject(
@@ -419,7 +420,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.AttributeDefinition
                             }
                         );
                     }
-                case AttributeDataType.Id:
+                case AttributeDataType.Reference:
                     if (IdValue.HasValue)
                     {
                         return JsonConvert.SerializeObject(new

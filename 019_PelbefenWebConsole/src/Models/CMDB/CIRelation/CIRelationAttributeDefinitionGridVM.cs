@@ -7,7 +7,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.CIRelation
 {
     public class CIRelationAttributeDefinitionGridVM : GridReportVM<AttributeDefinitionVM>
     {
-        public CIRelationAttributeDefinitionGridVM() : base(ComponentStateKeys.GridCIRelationAttributes)
+        public CIRelationAttributeDefinitionGridVM() : base("GridCIRelationAttributes")
         {
 
         }
@@ -19,7 +19,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.CIRelation
         {
             get
             {
-                return new AjaxGridDataSource(nameof(CIRelationAttributesController.All), CIRelationAttributesController.Name);
+                return new AjaxGridDataSource(nameof(CIRelationAttributesController.All), ControllerTraits<CIRelationAttributesController>.ControllerName);
             }
         }
 

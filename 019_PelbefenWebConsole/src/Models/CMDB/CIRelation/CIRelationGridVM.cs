@@ -218,7 +218,7 @@ public class CIRelationGridVM : GridReportVM<CIRelationGridInlineVM>
             // when Disable is on.
             GridCrudColumn column = new GridCrudColumn(
                 (CrudDeleteEnabled ? GridCrudAction.Delete : GridCrudAction.None) |
-                (CrudEditEnabled ? GridCrudAction.Edit : GridCrudAction.None));
+                (CrudEditEnabled ? GridCrudAction.Update : GridCrudAction.None));
             if (CrudDisableEnabled)
             {
                 column.AddAction(new GridAction("Disable", "disable", "fal fa-ban"));

@@ -69,7 +69,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem {
             // part of a column field path. System attributes are left out here since GetColumns
             // maps them to fixed columns, and attributes hidden outside the form are skipped.
             foreach (var attr in visibleAttributes.Where(c => c.Name.All(char.IsLetterOrDigit) && c.SystemAttributeCode == null && c.IsVisibleOutsideForm)) {
-                var col = new GridAttributeValueColumn(attr);
+                GridDataColumn col = new GridAttributeValueColumn(attr);
                 // A dictionary attribute becomes a foreign column whose options show the
                 // translated text, while the dictionary value id, as a string, is used as the
                 // option value. Both conditions must hold; a dictionary id on any other data type
@@ -102,7 +102,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem {
             }
 
             // This list supplies the options of the CITypeId foreign column in GetColumns.
-            var availableTypes = await apiContext.AssetCITypes.GetAllAwaiableFor(AssetCIType.ConfigurationItem);
+            var availableTypes = await apiContext.AssetCITypes.GetAllAwaiableFor(Pelbefen.Shared.AssetCIType.ConfigurationItem);
             AvailableTypes = new SelectList(availableTypes, "Id", "NameTranslated");
 
             // The option values "0", "1" and "2" are matched against the Status values sent from
@@ -139,7 +139,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem {
             foreach (var attr in visibleAttributes) {
                 // The "Asset." prefix points the field at the nested asset of each row, and "[A] "
                 // marks the title as an asset field.
-                var col = new GridAttributeValueColumn(attr, "Asset.", "[A] ");
+                GridDataColumn col = new GridAttributeValueColumn(attr, "Asset.", "[A] ");
                 if (attr.DictionaryDefinitionId != null && attr.DataType == AttributeDataType.DictionaryValue) {
                     var dictionary = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
                     // Unlike the configuration item columns, these dictionary values are not

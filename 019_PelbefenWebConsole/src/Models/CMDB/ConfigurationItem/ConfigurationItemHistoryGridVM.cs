@@ -15,11 +15,11 @@ namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem
     public class ConfigurationItemHistoryGridVM : GridReportVM<ConfigurationItemHistoryVM>
     {
         public SelectList AvalaibleTypes { get; set; }
-        public ConfigurationItemHistoryGridVM(Guid id, IStringLocalizer localizer) : base(ComponentStateKeys.ConfigurationItemHistoryGrid)
+        public ConfigurationItemHistoryGridVM(Guid id, IStringLocalizer localizer) : base("ConfigurationItemHistoryGrid")
         {
             // The id travels as a route value, so every grid request is scoped to that single
             // item.
-            DataSource = new AjaxGridDataSource(nameof(ConfigurationItemsController.GetConfigurationItemHistoryForGrid), ConfigurationItemsController.Name, new { id });
+            DataSource = new AjaxGridDataSource(nameof(ConfigurationItemsController.GetConfigurationItemHistoryForGrid), ControllerTraits<ConfigurationItemsController>.ControllerName, new { id });
             // The values "0", "1" and "2" are matched against the Type column as foreign keys; a
             // history type outside them has no label.
             AvalaibleTypes = new SelectList

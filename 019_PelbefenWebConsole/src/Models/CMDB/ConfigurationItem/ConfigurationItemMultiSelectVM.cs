@@ -17,6 +17,6 @@ namespace Pelbefen.Web.Console.Models.CMDB.ConfigurationItem
             this.DataValueField = "Id";
         }
 
-        public override AjaxDataSource? DataSource { get; set; } = new AjaxDataSource(nameof(ConfigurationItemsController.AllForList), ConfigurationItemsController.Name);
+        public override AjaxDataSource? DataSource { get; set; } = new AjaxDataSource(nameof(ConfigurationItemsController.AllForList), ControllerTraits<ConfigurationItemsController>.ControllerName);
     }
 }

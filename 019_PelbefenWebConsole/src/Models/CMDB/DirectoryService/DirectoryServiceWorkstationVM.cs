@@ -17,7 +17,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.DirectoryService
     {
         private AjaxGridDataSource dataSource;
 
-        public DirectoryServiceWorkstationsGridVM() : base(HtmlId: "GridDirectoryServiceWorkstations") { }
+        public DirectoryServiceWorkstationsGridVM() : base(key: "GridDirectoryServiceWorkstations") { }
 
         /// <summary>
         /// DataSource property

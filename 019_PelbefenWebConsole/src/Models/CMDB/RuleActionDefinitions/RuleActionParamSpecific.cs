@@ -78,7 +78,7 @@ public class SendCIEmailParams : BaseRuleActionParamsVM
     [JsonIgnore]
     public PlaceholderFieldsVM PlaceHolderFields { get; set; }
 
-    public override int ActionType { get { return (int)RuleActionTypeView.SendCIEmail; } }
+    public override int ActionType { get { return (int)RuleActionTypeEnum.SendEmailCI; } }
 
     /// <summary>
     /// Rebuilds the editable translations after deserializing. Only the contents field is checked
@@ -154,7 +154,7 @@ public class SendCIEmailParams : BaseRuleActionParamsVM
             localizer: localizer,
             apiContext: apiContext,
             module: MHModule.CMDB,
-            assetTypeId: null);
+            businessObject: null);
 
         PlaceHolderFields = new();
 
@@ -164,8 +164,8 @@ public class SendCIEmailParams : BaseRuleActionParamsVM
             localizer: localizer,
             apiContext: apiContext,
             module: MHModule.CMDB,
-            notificationDefinitionTypeEnum: (int)NotificationDefinitionTypeEnumView.RuleActionSendEmail,
-            notificationType: null);
+            businessObject: (int)BusinessObjectType.ConfigurationItem,
+            templateType: null);
     }
 
     /// <summary>
@@ -249,7 +249,7 @@ public class SendCIRelationEmailParams : BaseRuleActionParamsVM
     [JsonIgnore]
     public PlaceholderFieldsVM PlaceHolderFields { get; set; }
 
-    public override int ActionType { get { return (int)RuleActionTypeView.SendCIRelationEmail; } }
+    public override int ActionType { get { return (int)RuleActionTypeEnum.SendCIRelationEmail; } }
 
     /// <summary>
     /// Same restore logic as the CI e-mail action. The stored contents DTO decides between the new
@@ -316,7 +316,7 @@ public class SendCIRelationEmailParams : BaseRuleActionParamsVM
             localizer: localizer,
             apiContext: apiContext,
             module: MHModule.CMDB,
-            assetTypeId: null);
+            businessObject: null);
 
         PlaceHolderFields = new();
         // Uses the relation-report notification type, so the placeholders differ from the plain CI
@@ -325,8 +325,8 @@ public class SendCIRelationEmailParams : BaseRuleActionParamsVM
             localizer: localizer,
             apiContext: apiContext,
             module: MHModule.CMDB,
-            notificationDefinitionTypeEnum: (int)NotificationDefinitionTypeEnumView.RuleActionSendRelationsReportEmail,
-            notificationType: null);
+            businessObject: (int)BusinessObjectType.CIRelation,
+            templateType: null);
     }
 
     private static TranslationDto GetTranslationDto(TranslationInlineVM translation)

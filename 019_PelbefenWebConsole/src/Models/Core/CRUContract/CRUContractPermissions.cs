@@ -14,7 +14,7 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
                 CRUContractPelbefenStatus.Draft => new List<CRUContractAction> {
                     CRUContractAction.History,
                     CRUContractAction.Edit,
-                    CRUContractAction.DeleteDraft,
+                    CRUContractAction.Transfer,
                 },
 
                 CRUContractPelbefenStatus.SubmittedForPublication => new List<CRUContractAction> {
@@ -22,29 +22,29 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
                     CRUContractAction.Edit,
                     CRUContractAction.Publish,
                     CRUContractAction.Return,
-                    CRUContractAction.ShowPdf,
+                    CRUContractAction.ForcePublish,
                 },
 
                 CRUContractPelbefenStatus.Published => new List<CRUContractAction> {
                     CRUContractAction.History,
                     CRUContractAction.Edit,
-                    CRUContractAction.DeleteDraft,
+                    CRUContractAction.UpdateContract,
                 },
 
-                CRUContractPelbefenStatus.Rejected => new List<CRUContractAction> {
+                CRUContractPelbefenStatus.PublishedAndChanged => new List<CRUContractAction> {
                     CRUContractAction.History,
                     CRUContractAction.Edit,
                     CRUContractAction.Publish,
                     CRUContractAction.Withdraw,
                 },
 
-                CRUContractPelbefenStatus.Expired => new List<CRUContractAction> {
+                CRUContractPelbefenStatus.TransferredForUpdate => new List<CRUContractAction> {
                     CRUContractAction.History,
                     CRUContractAction.Edit,
-                    CRUContractAction.CreateAnnex,
+                    CRUContractAction.UpdateContract,
                 },
 
-                CRUContractPelbefenStatus.Void => new List<CRUContractAction> {
+                CRUContractPelbefenStatus.Removed => new List<CRUContractAction> {
                     CRUContractAction.History,
                 },
 

@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
 
             // The free-text subject is required only for this exclusion type; every other type
             // leaves it optional, up to 500 characters.
-            if (Type == Shared.CRUContractDislocureType.InformationExcludedFromDisclosure)
+            if (Type == Shared.CRUContractDislocureType.INNA)
             {
                 if (string.IsNullOrWhiteSpace(OtherDisclosureSubject))
                     yield return new ValidationResult(localizer["OtherDisclosureSubjectRequired"], new[] { nameof(OtherDisclosureSubject) });

@@ -22,7 +22,7 @@ namespace Pelbefen.Web.Console.Models.Core.CRUContract
                 readAction: "AllHistory",
                 readController: "CRUContracts",
                 routeData: new { id = contractId },
-                extra: ""
+                readData: ""
             );
         }
 

@@ -199,7 +199,7 @@ namespace Pelbefen.Web.Console.Models.Core.Contact
                 yield return new AttributeDefinitionVM(avalaibleLanguages)
                 {
                     DataTypeId = AttributeDataType.String,
-                    Name = nameof(ContactDto.AddressDescription)
+                    Name = nameof(ContactDto.Description)
                 };
 
                 yield return new AttributeDefinitionVM(avalaibleLanguages)

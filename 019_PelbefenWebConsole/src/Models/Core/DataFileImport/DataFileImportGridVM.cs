@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Models.Core.DataFileImport
                     module,
                     businessObjects
                 },
-                area: "");
+                readData: "");
         }
 
 

@@ -305,7 +305,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             {
                 Number = this.Number,
                 WithoutContractNumber = this.WithoutContractNumber,
-                DateOfConclusion = this.DateOfConclusion ?? DateTime.Now.ToDateOnly(),
+                DateOfConclusion = this.DateOfConclusion ?? DateOnly.FromDateTime(DateTime.Now),
                 IsIndefinitePeriod = this.IsIndefinitePeriod,
                 PeriodType = this.PeriodType,
                 ConclusionDateStart = this.IsIndefinitePeriod == true ? null! : this.ConclusionDateStart,
@@ -413,7 +413,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             {
                 Number = this.Number,
                 WithoutContractNumber = this.WithoutContractNumber,
-                DateOfConclusion = this.DateOfConclusion ?? DateTime.Now.ToDateOnly(),
+                DateOfConclusion = this.DateOfConclusion ?? DateOnly.FromDateTime(DateTime.Now),
                 IsIndefinitePeriod = this.IsIndefinitePeriod,
                 PeriodType = this.PeriodType,
                 ConclusionDateStart = this.IsIndefinitePeriod == true ? null! : this.ConclusionDateStart,

@@ -41,12 +41,12 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             // process can still be filtered.
             _cruOxStatuses = new SelectList(new List<SelectListItem>
             {
-                new SelectListItem(localizer[CRUContractPelbefenStatus.None.ToString()].Value, ((int)CRUContractPelbefenStatus.None).ToString()),
-                new SelectListItem(localizer[CRUContractPelbefenStatus.UnderDevelopment.ToString()].Value, ((int)CRUContractPelbefenStatus.UnderDevelopment).ToString()),
-                new SelectListItem(localizer[CRUContractPelbefenStatus.Completed.ToString()].Value, ((int)CRUContractPelbefenStatus.Completed).ToString()),
-                new SelectListItem(localizer[CRUContractPelbefenStatus.ForcedCompletion.ToString()].Value, ((int)CRUContractPelbefenStatus.ForcedCompletion).ToString()),
-                new SelectListItem(localizer[CRUContractPelbefenStatus.Rejected.ToString()].Value, ((int)CRUContractPelbefenStatus.Rejected).ToString()),
-                new SelectListItem(localizer[CRUContractPelbefenStatus.Discontinued.ToString()].Value, ((int)CRUContractPelbefenStatus.Discontinued).ToString())
+                new SelectListItem(localizer[CRUContractPelbefenStatus.Draft.ToString()].Value, ((int)CRUContractPelbefenStatus.Draft).ToString()),
+                new SelectListItem(localizer[CRUContractPelbefenStatus.SubmittedForPublication.ToString()].Value, ((int)CRUContractPelbefenStatus.SubmittedForPublication).ToString()),
+                new SelectListItem(localizer[CRUContractPelbefenStatus.Published.ToString()].Value, ((int)CRUContractPelbefenStatus.Published).ToString()),
+                new SelectListItem(localizer[CRUContractPelbefenStatus.PublishedAndChanged.ToString()].Value, ((int)CRUContractPelbefenStatus.PublishedAndChanged).ToString()),
+                new SelectListItem(localizer[CRUContractPelbefenStatus.WithdrawnFromPublication.ToString()].Value, ((int)CRUContractPelbefenStatus.WithdrawnFromPublication).ToString()),
+                new SelectListItem(localizer[CRUContractPelbefenStatus.TransferredForUpdate.ToString()].Value, ((int)CRUContractPelbefenStatus.TransferredForUpdate).ToString())
             }, "Value", "Text");
 
             // The user and localizer are stored only after the lists are built, because the

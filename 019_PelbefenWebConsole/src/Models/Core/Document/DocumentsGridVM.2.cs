@@ -153,16 +153,16 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             yield return new GridDataColumn(nameof(DocumentDto.Description))
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentDescription);
-            yield return new GridDataColumn(nameof(DocumentDto.SenderName))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.SenderName))
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentSender);
-            yield return new GridDataColumn(nameof(DocumentDto.RecipientName))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.RecipientName))
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentRecipient);
-            yield return new GridDataColumn(nameof(DocumentDto.SenderOrganizationName))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.SenderOrganizationName))
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentSenderOrganization);
-            yield return new GridDataColumn(nameof(DocumentDto.RecipientOrganizationName))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.RecipientOrganizationName))
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentRecipientOrganization);
             yield return new GridDataColumn(nameof(DocumentDto.PostedDate))
@@ -176,7 +176,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             yield return new GridDataColumn(nameof(DocumentDto.CreatedDate))
                 .Format(GridDataColumnFormat.ShortDateTime)
                 .Hide();
-            yield return new GridDataColumn(nameof(DocumentDto.CreatedByFullName))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.CreatedByFullName))
                 .Titled("Created by")
                 .AddOperator(FilterOperator.Contains)
                 .Template("userDocumentIdentityPersonTemplate");
@@ -185,15 +185,15 @@ namespace Pelbefen.Web.Console.Models.Core.Document
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentReceivedDate);
             yield return new GridForeignColumn(nameof(DocumentDto.DocumentTypeId), DocumentTypes).Hide();
-            yield return new GridDataColumn(nameof(DocumentDto.IssuesNumbersFormatted))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.IssuesNumbersFormatted))
                 .Sortable(false)
                 .Template("relatedToDocumentIssuesNumbersTemplate")
                 .Hide();
-            yield return new GridDataColumn(nameof(DocumentDto.CostCentersFormatted))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.CostCentersFormatted))
                 .Sortable(false)
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentCostCenters);
-            yield return new GridDataColumn(nameof(DocumentDto.AssetsFormatted))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.AssetsFormatted))
                 .AddOperator(FilterOperator.Contains, FilterOperator.DoesNotContain)
                 .Template("relatedToDocumentAssetsTemplate")
                 .Hide();
@@ -205,11 +205,11 @@ namespace Pelbefen.Web.Console.Models.Core.Document
                 .Template("fileAttchmentsTemplate")
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentAttachments);
 
-            yield return new GridDataColumn(nameof(DocumentDto.SLADefinitionName))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.SLADefinitionName))
                 .Sortable(false)
                 .Template("relatedToDocumentSLADefinitionsTemplate")
                 .Hide();
-            yield return new GridDataColumn(nameof(DocumentDto.PersonsFormatted))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.PersonsFormatted))
                 .Template("personsFormattedTemplate")
                 .Sortable(true)
                 .Hide();
@@ -239,7 +239,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
                 .Format(GridDataColumnFormat.ShortDate)
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentValidTo4);
-            yield return new GridDataColumn(nameof(DocumentDto.IsValid))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.IsValid))
                 .Template("IsEnabledTemplate")
                 .Hide();
             yield return new GridDataColumn(nameof(DocumentDto.PlaceOfSignature))
@@ -265,12 +265,12 @@ namespace Pelbefen.Web.Console.Models.Core.Document
                 .Sortable(true)
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentContractorOrganization);
-            yield return new GridDataColumn(nameof(DocumentDto.ContractorOrganizationContactDisplay))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.ContractorOrganizationContactDisplay))
                 .Template("nullableRefTemplate")
                 .Sortable(false)
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentContractorOrganizationContact);
-            yield return new GridDataColumn(nameof(DocumentDto.ContractingOrganizationContactDisplay))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.ContractingOrganizationContactDisplay))
                 .Template("nullableRefTemplate")
                 .Sortable(false)
                 .Hide()
@@ -281,7 +281,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
                 .Template("documentLocationStructureNameTemplate")
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentLocationStructure);
-            yield return new GridDataColumn(nameof(DocumentDto.OrganizationalStructureName))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.OrganizationalStructureName))
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentOrganizationalStructure);
             yield return new GridDataColumn(nameof(DocumentGridInlineVM.ProcessingActivitiesDisplay))
@@ -292,17 +292,17 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             yield return new GridDataColumn(nameof(DocumentDto.PhoneNumber))
                 .Hide()
                 .ConfigureFromSystemAttribute(attributes, SystemAttributeCode.DocumentPhoneNumber);
-            yield return new GridDataColumn(nameof(DocumentDto.ParentDocumentsFormatted))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.ParentDocuments))
                 .Titled("Parent documents")
                 .Template("documentParentDocumentsTemplate")
                 .Sortable(false)
                 .Hide();
-            yield return new GridDataColumn(nameof(DocumentDto.ChildDocumentsFormatted))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.ChildDocuments))
                 .Titled("Child documents")
                 .Template("documentChildDocumentsTemplate")
                 .Sortable(false)
                 .Hide();
-            yield return new GridDataColumn(nameof(DocumentDto.Documents))
+            yield return new GridDataColumn(nameof(DocumentGridInlineVM.RelatedDocuments))
                 .Titled("Related documents")
                 .Template("documentDocumentsTemplate")
                 .Sortable(true)

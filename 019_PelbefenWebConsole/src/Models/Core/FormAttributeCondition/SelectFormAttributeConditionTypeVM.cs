@@ -37,7 +37,7 @@ public class SelectFormAttributeConditionTypeVM : ModalContentVM
         {
             switch (formType)
             {
-                case (int)SystemFormTypeCode.Issue:
+                case (int)Pelbefen.Shared.FormDefinitionType.Issue:
                     yield return new FormAttributeConditionType(RuleConditionType.IssueCategory, localizer);
                     yield return new FormAttributeConditionType(RuleConditionType.UserHasRole, localizer);
                     yield return new FormAttributeConditionType(RuleConditionType.IssueCustomBitAttribute, localizer);
@@ -51,29 +51,29 @@ public class SelectFormAttributeConditionTypeVM : ModalContentVM
                     yield return new FormAttributeConditionType(RuleConditionType.IssueWorkLogType, localizer);
                     break;
 
-                case (int)SystemFormTypeCode.WorkTimesheet:
-                    yield return new FormAttributeConditionType(RuleConditionType.WorkTimesheetBoolean, localizer);
-                    yield return new FormAttributeConditionType(RuleConditionType.WorkTimesheetDictionary, localizer);
+                case (int)Pelbefen.Shared.FormDefinitionType.Document:
+                    yield return new FormAttributeConditionType(RuleConditionType.DocumentCustomBitAttribute, localizer);
+                    yield return new FormAttributeConditionType(RuleConditionType.DocumentCustomDictionaryAttribute, localizer);
                     yield return new FormAttributeConditionType(RuleConditionType.DocumentType, localizer);
                     break;
 
-                case (int)SystemFormTypeCode.IssueStatus:
+                case (int)Pelbefen.Shared.FormDefinitionType.IssueChange:
                     yield return new FormAttributeConditionType(RuleConditionType.IssueStatus, localizer);
                     yield return new FormAttributeConditionType(RuleConditionType.IssueCustomBitAttribute, localizer);
                     yield return new FormAttributeConditionType(RuleConditionType.IssueCustomDictionaryAttribute, localizer);
                     break;
 
-                case (int)SystemFormTypeCode.Document:
+                case (int)Pelbefen.Shared.FormDefinitionType.Organization:
                     yield return new FormAttributeConditionType(RuleConditionType.OrganizationType, localizer);
                     yield return new FormAttributeConditionType(RuleConditionType.IssueCustomDictionaryAttribute, localizer);
                     break;
 
-                case (int)SystemFormTypeCode.Asset:
+                case (int)Pelbefen.Shared.FormDefinitionType.AssetCI:
                     yield return new FormAttributeConditionType(RuleConditionType.IssueCustomBitAttribute, localizer);
                     yield return new FormAttributeConditionType(RuleConditionType.IssueCustomDictionaryAttribute, localizer);
                     break;
 
-                case (int)SystemFormTypeCode.AssetMovement:
+                case (int)Pelbefen.Shared.FormDefinitionType.LicenseInventory:
                     yield return new FormAttributeConditionType(RuleConditionType.AssetState, localizer);
                     break;
 

@@ -45,7 +45,7 @@ namespace Pelbefen.Web.Console.Models.Core.FormDefinition
             {
                 // Request forms offer the three CI conditions, incident forms only the incident
                 // type; any other form type falls through to the three issue conditions.
-                if (Type is FormDefinitionType.RequestForm)
+                if (Type is FormDefinitionType.CIRelation)
                 {
                     yield return new FormDefinitionConditionTypeVM(RuleConditionType.CIRelationType, localizer);
 
@@ -53,7 +53,7 @@ namespace Pelbefen.Web.Console.Models.Core.FormDefinition
 
                     yield return new FormDefinitionConditionTypeVM(RuleConditionType.CI, localizer);
                 }
-                else if (Type is FormDefinitionType.IncidentForm)
+                else if (Type is FormDefinitionType.Issue)
                 {
                     yield return new FormDefinitionConditionTypeVM(RuleConditionType.IssueType, localizer);
                 }

@@ -220,7 +220,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
             // This runs after the switch and replaces whatever the module case built, including
             // the issue list and the person-attribute entries. A null business object compares
             // unequal and leaves the module list in place.
-            if (businessObject is not null && businessObject == (int)MHBusinessObject.DocumentType)
+            if (businessObject is not null && businessObject == (int)BusinessObjectType.DocumentType)
             {
                 Items = new List<SelectListItem>()
                 {

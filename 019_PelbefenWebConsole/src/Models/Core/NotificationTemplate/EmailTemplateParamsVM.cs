@@ -85,7 +85,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
             // EmailRecipientsVM constructor.
             RecipientsList = new EmailRecipientsVM(localizer, apiContext, MHModule.HelpDesk);
             PlaceHolderFields = new PlaceholderFieldsVM();
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, notificationType: NotificationTemplateType.Email);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, templateType: NotificationTemplateType.Email);
         }
 
     }

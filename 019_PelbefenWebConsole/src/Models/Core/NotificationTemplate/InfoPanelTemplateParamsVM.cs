@@ -67,7 +67,7 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
         public override void Translate(IStringLocalizer localizer, ApiContext apiContext)
         {
             PlaceHolderFields = new PlaceholderFieldsVM();
-            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, notificationType: NotificationTemplateType.Email);
+            PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, templateType: NotificationTemplateType.Email);
         }
     }
 }

@@ -17,8 +17,8 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
         {
             // Column fields come from nameof on the list DTO, so renaming a DTO property renames
             // the bound field. The name cell uses the template registered under this name.
-            yield return new GridDataColumn(nameof(NotificationTemplateListDto.Name)).MinWidth(350).Template("notificationTemplateNameWithIconTemplate");
-            yield return new GridDataColumn(nameof(NotificationTemplateListDto.Description)).MinWidth(350);
+            yield return new GridDataColumn(nameof(NotificationTemplateVM.Name)).MinWidth(350).Template("notificationTemplateNameWithIconTemplate");
+            yield return new GridDataColumn(nameof(NotificationTemplateVM.Description)).MinWidth(350);
             // Update and Delete are combined flags in a single action column.
             yield return new GridCrudColumn(GridCrudAction.Update | GridCrudAction.Delete);
         }

@@ -20,13 +20,13 @@ namespace Pelbefen.Web.Console.Models.Core.NotificationTemplate
             List<Microsoft.AspNetCore.Mvc.Rendering.SelectListItem> advancedPlaceholderFieldSelectListItems =
                 module switch
                 {
-                    MHModule.CMDB when businessObject == (Int32)BusinessObject.CI => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                    MHModule.CMDB when businessObject == (Int32)BusinessObjectType.ConfigurationItem => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
                         advancedPlaceholderFields.GetCIFields().Result),
 
-                    MHModule.CMDB when businessObject == (Int32)BusinessObject.CIRelation => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                    MHModule.CMDB when businessObject == (Int32)BusinessObjectType.CIRelation => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
                         advancedPlaceholderFields.GetCIRelationFields().Result),
 
-                    MHModule.HelpDesk when businessObject == (Int32)BusinessObject.KnowledgeBase => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
+                    MHModule.HelpDesk when businessObject == (Int32)BusinessObjectType.KnowledgeBasePost => AdvancedPlaceholderFields.ToOldFlatSelectListItemList(
                         advancedPlaceholderFields.GetKnowledgeBaseFields()),
 
                     MHModule.HelpDesk =>

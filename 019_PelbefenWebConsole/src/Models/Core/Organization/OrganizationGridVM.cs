@@ -78,7 +78,7 @@ namespace Pelbefen.Web.Console.Models.Core.Organization
                 {
                     var dict = await apiContext.CachedDictionaryDefinitions.GetAsync(attr.DictionaryDefinitionId.Value);
                     var dataOption = dict;
-                    var dictionaryList = new SelectList(dataOption.Values, nameof(DictionaryValueDefinitionDto.Id), nameof(DictionaryValueDefinitionDto.Value));
+                    var dictionaryList = new SelectList(dataOption.Values, nameof(Pelbefen.Web.DTO.Settings.Dictionary.DictionaryValueDto.Id), nameof(Pelbefen.Web.DTO.Settings.Dictionary.DictionaryValueDto.Value));
                     column = (GridDataColumn) new GridAttributeValueForeignColumn(attr, dictionaryList);
                 }
                 this.attributeValueColumns.Add(column);
@@ -91,7 +91,7 @@ namespace Pelbefen.Web.Console.Models.Core.Organization
         /// </summary>
         public override IEnumerable<GridColumn> GetColumns()
         {
-            yield return new GridDetailsColumn(nameof(OrganizationGridInlineVM.Name), Pages.Controllers.OrganizationsController.ControllerName)
+            yield return new GridDetailsColumn(nameof(OrganizationGridInlineVM.Name), ControllerTraits<Pelbefen.Web.Console.Controllers.OrganizationsController>.ControllerName)
                 .MinWidth(400)
                 .Template("organizationNameTemplate");
             // Titles come from the matching system attribute; when none exists the title is null.
@@ -155,7 +155,7 @@ namespace Pelbefen.Web.Console.Models.Core.Organization
 
             if (this.user.HasPermission(PermissionCode.AccessToPreviewOrganizationStructures))
             {
-                crudActions.AddAction(new GridAction(nameof(Pages.Controllers.OrganizationsController.Structures), "Structures", $"far {PelbefenIcon.UserManagement.OrganizationalStructure}"));
+                crudActions.AddAction(new GridAction(nameof(Pelbefen.Web.Console.Controllers.OrganizationsController.Structures), "Structures", $"far {PelbefenIcon.UserManagement.OrganizationalStructure}"));
             }
 
             yield return crudActions;

@@ -16,7 +16,7 @@ namespace Pelbefen.Web.Console.Models.Core.Organization
             this.EnableScrollInTabStrip = true;
             // includeChild is always sent as true, so the grid asks the Persons controller for
             // child records as well.
-            this.DataSource = new AjaxGridDataSource(readAction: "AllForGrid", readController: "Persons", new { includeChild = true, organizationId }, id: "");
+            this.DataSource = new AjaxGridDataSource(readAction: "AllForGrid", readController: "Persons", new { includeChild = true, organizationId }, readData: "");
         }
     }
 }

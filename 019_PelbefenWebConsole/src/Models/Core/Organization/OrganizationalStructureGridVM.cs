@@ -26,7 +26,7 @@ namespace Pelbefen.Web.Console.Models.Core.Organization {
 			ConfigureDefaultSort(nameof(OrganizationalStructureVM.Name), ListSortDirection.Ascending);
 			// The anonymous object is built after OrganizationId is set, so it carries the value
 			// assigned just above.
-			DataSource = new AjaxGridDataSource(nameof(OrganizationalStructuresApi.All), "OrganizationalStructures", new { OrganizationId }, "");
+			DataSource = new AjaxGridDataSource(nameof(Pelbefen.Web.Console.Controllers.OrganizationalStructuresController.All), "OrganizationalStructures", new { OrganizationId }, "");
 			this.user = user;
 		}
 
@@ -36,7 +36,7 @@ namespace Pelbefen.Web.Console.Models.Core.Organization {
 		public OrganizationalStructureGridVM(Guid organizationId, ClaimsPrincipal user) : base("TreeListOrganizationalStructures") {
 			OrganizationId = organizationId;
 			ConfigureDefaultSort(nameof(OrganizationalStructureVM.Name), ListSortDirection.Ascending);
-			DataSource = new AjaxGridDataSource(nameof(OrganizationalStructuresApi.All), "OrganizationalStructures", new { OrganizationId }, "");
+			DataSource = new AjaxGridDataSource(nameof(Pelbefen.Web.Console.Controllers.OrganizationalStructuresController.All), "OrganizationalStructures", new { OrganizationId }, "");
 			this.user = user;
 		}
 
@@ -49,7 +49,7 @@ namespace Pelbefen.Web.Console.Models.Core.Organization {
 			yield return new GridDataColumn(nameof(OrganizationalStructureVM.Name)).TemplateId("organizational-treelist-template").MinWidth(50);
 			yield return new GridDataColumn(nameof(OrganizationalStructureVM.FullPathName));
 			yield return new GridDataColumn(nameof(OrganizationalStructureVM.Description));
-			yield return new GridDataColumn($"{nameof(OrganizationalStructureVM.ManagedBy)}.{nameof(PersonDetailsVM.FullName)}").Titled("Managed by").Template("managedByPersonFullNameLinkTemplate");
+			yield return new GridDataColumn($"{nameof(OrganizationalStructureVM.ManagedBy)}.{nameof(PersonVM.FullName)}").Titled("Managed by").Template("managedByPersonFullNameLinkTemplate");
 			yield return new GridDataColumn($"{nameof(OrganizationalStructureVM.ManagedByUserGroup)}.{nameof(UserGroupVM.Name)}").Titled("Managed by user group").Template("nullableRefTemplate");
 			yield return new GridDataColumn($"{nameof(OrganizationalStructureVM.UserGroupsFormatted)}");
 			yield return new GridDataColumn(nameof(OrganizationalStructureVM.IdentificationNumber));

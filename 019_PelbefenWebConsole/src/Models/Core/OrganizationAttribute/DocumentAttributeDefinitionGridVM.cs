@@ -23,7 +23,7 @@ namespace Pelbefen.Web.Console.Models.Core.OrganizationAttribute
             readAction: "All",
             readController: "DocumentAttributes",
             null,
-            area: "");
+            readData: "");
 
         /// <summary>
         /// Columns are yielded in display order, with the edit and delete actions last.

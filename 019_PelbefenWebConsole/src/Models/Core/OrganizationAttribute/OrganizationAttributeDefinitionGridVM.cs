@@ -24,7 +24,7 @@ namespace Pelbefen.Web.Console.Models.Core.OrganizationAttribute
             readAction: "All",
             readController: "OrganizationAttributes",
             null,
-            area : "");
+            readData: "");
 
         /// <summary>
         /// Same columns as the document attribute grid, except that the uniqueness column is

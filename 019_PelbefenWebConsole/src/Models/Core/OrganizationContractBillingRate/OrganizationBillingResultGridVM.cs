@@ -163,12 +163,12 @@ public class OrganizationContractBillingRateGridInlineVM {
         get {
             // Unknown values give an empty string rather than throwing. The text is an English key
             // that the grid's TranslateTemplate localizes, so changing it breaks translation.
-            switch ((Shared.BillingKind)BillingKind) {
-                case Shared.BillingKind.Subscription:
+            switch ((Shared.Organization.OrganizationContractBillingKind)BillingKind) {
+                case Shared.Organization.OrganizationContractBillingKind.Subscription:
                     return "Subscription";
-                case Shared.BillingKind.Hourly:
+                case Shared.Organization.OrganizationContractBillingKind.Hourly:
                     return "Hourly";
-                case Shared.BillingKind.UnitBased:
+                case Shared.Organization.OrganizationContractBillingKind.UnitBased:
                     return "UnitBased";
                 default:
                     return "";
@@ -183,12 +183,12 @@ public class OrganizationContractBillingRateGridInlineVM {
         get {
             // Same rule as BillingKindText: unknown values give an empty string, and the text
             // serves as the translation key.
-            switch ((Shared.BillingPeriod)BillingPeriod) {
-                case Shared.BillingPeriod.Monthly:
+            switch ((Shared.Organization.OrganizationContractBillingPeriod)BillingPeriod) {
+                case Shared.Organization.OrganizationContractBillingPeriod.Monthly:
                     return "Monthly";
-                case Shared.BillingPeriod.Quarterly:
+                case Shared.Organization.OrganizationContractBillingPeriod.Quarterly:
                     return "Quarterly";
-                case Shared.BillingPeriod.Annual:
+                case Shared.Organization.OrganizationContractBillingPeriod.Annual:
                     return "Annual";
                 default:
                     return "";

@@ -27,13 +27,13 @@ public class OrganizationsBillingReportGridVM : GridReportVM<OrganizationBilling
 	/// </summary>
 	public override IEnumerable<GridColumn> GetColumns() {
 		yield return new GridDataColumn("OrganizationName");
-		if (_billingKind == (int)ContractBillingRateKind.Hourly) { // hourly billing
+		if (_billingKind == (int)Pelbefen.Shared.Organization.OrganizationContractBillingKind.Hourly) { // hourly billing
 			yield return new GridDataColumn("HourlyAmount");
 			// Durations are carried in minutes and rendered by the client template
 			// TimeTemplateFromMinutes, so the field values must stay integer minutes.
 			yield return new GridDataColumn("TotalHoursInMinutes").Template("TimeTemplateFromMinutes");
 			yield return new GridDataColumn("TotalAmount");
-		} else if (_billingKind == (int)ContractBillingRateKind.Subscription) {//subscription billing
+		} else if (_billingKind == (int)Pelbefen.Shared.Organization.OrganizationContractBillingKind.Subscription) {//subscription billing
 			yield return new GridDataColumn("SubscriptionAmount");
 			yield return new GridDataColumn("SubscriptionHoursLimitInMinutes").Template("TimeTemplateFromMinutes");
 			yield return new GridDataColumn("TotalHoursInMinutes").Template("TimeTemplateFromMinutes");
@@ -41,7 +41,7 @@ public class OrganizationsBillingReportGridVM : GridReportVM<OrganizationBilling
 			yield return new GridDataColumn("SubscriptionHoursAmountOvertimeInMinutes").Template("TimeTemplateFromMinutes");
 			yield return new GridDataColumn("HourlyAmountOvertime");
 			yield return new GridDataColumn("TotalAmount");
-		} else if (_billingKind == (int)ContractBillingRateKind.UnitBased) {//unit based billing
+		} else if (_billingKind == (int)Pelbefen.Shared.Organization.OrganizationContractBillingKind.UnitBased) {//unit based billing
 			// Unit-based rows carry only unit-based fields; none of the hourly or subscription
 			// amounts are shown for this kind.
 			yield return new GridDataColumn("UnitBasedUnitDurationInMinutes");

@@ -18,8 +18,8 @@ namespace Pelbefen.Web.Console.Models.Core.Person
             // personFullNameTemplate.
             yield return new GridDetailsColumn("FullName", "Persons", null).MinWidth(200).Template("personFullNameTemplate");
             // The agent flag is shown as an icon rather than as true or false text.
-            yield return new GridDataColumn(nameof(PersonDto.IsAgent)).Template("ActiveCheckIconTemplate");
-            yield return new GridDataColumn(nameof(PersonDto.ContactEmailAddressFormatted));
+            yield return new GridDataColumn(nameof(PersonGridInlineVM.IsAgent)).Template("ActiveCheckIconTemplate");
+            yield return new GridDataColumn(nameof(PersonGridInlineVM.ContactEmailAddressFormatted));
             yield return new GridCrudColumn(GridCrudAction.Update);
         }
     }

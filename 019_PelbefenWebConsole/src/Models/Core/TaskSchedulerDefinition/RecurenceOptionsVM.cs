@@ -76,7 +76,7 @@ namespace Pelbefen.Web.Console.Models.Core.TaskSchedulerDefinition
             // fails on first use.
             var localizationService = (IStringLocalizer<RecurenceOptionsVM>)validationContext.GetService(typeof(IStringLocalizer<RecurenceOptionsVM>))!;
             // Checks apply only to the selected recurrence type; a null type yields no errors.
-            if (RecurenceType is Pelbefen.Shared.Scheduler.RecurenceType.Daily or Pelbefen.Shared.Scheduler.RecurenceType.Hourly)
+            if (RecurenceType is Pelbefen.Shared.Scheduler.RecurenceType.Daily or Pelbefen.Shared.Scheduler.RecurenceType.Minutely)
             {
                 // Daily and Hourly need a positive Interval.
                 if (Interval <= 0)
@@ -132,7 +132,7 @@ namespace Pelbefen.Web.Console.Models.Core.TaskSchedulerDefinition
             }
             // Hourly also needs the text interval to parse to at least one minute, for example
             // "0:01" is 1 minute and "0:00" fails.
-            if (RecurenceType is Pelbefen.Shared.Scheduler.RecurenceType.Hourly)
+            if (RecurenceType is Pelbefen.Shared.Scheduler.RecurenceType.Minutely)
             {
                 if (!(RecurenceOptions.MinutesFromFormat(IntervalDescription) > 0))
                 {

@@ -28,7 +28,7 @@ namespace Pelbefen.Web.Console.Models.Core.TaskSchedulerDefinition
             // on post.
             AvalaibleRecurenceOptions = new SelectList(new[]
                 {
-                    new SelectListItem(localizer["Hourly"].Value, ((int)RecurenceType.Hourly).ToString()),
+                    new SelectListItem(localizer["Hourly"].Value, ((int)RecurenceType.Minutely).ToString()),
                     new SelectListItem(localizer["Daily"].Value,((int)RecurenceType.Daily).ToString()),
                     new SelectListItem(localizer["Workdays"].Value,((int)RecurenceType.Workdays).ToString()),
                     new SelectListItem(localizer["Weekly"].Value,((int)RecurenceType.Weekly).ToString()),

@@ -70,7 +70,7 @@ public class UserGroupGridVM : GridReportVM<UserGroupVM>, IPelbefenCommand
             // AjaxGridDataSource here.
             var ds = (AjaxGridDataSource)DataSource;
             var dic = ds.RouteData;
-            dic["type"] = (int)groupType;
+            ((IDictionary<string, object>)dic)["type"] = (int)groupType;
         }
     }
     public SelectList AvailableGroupTypes { get; set; }

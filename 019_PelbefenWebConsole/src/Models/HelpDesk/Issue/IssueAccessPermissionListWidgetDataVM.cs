@@ -1,3 +1,4 @@
+using Pelbefen.Shared;
 using Pelbefen.Web.DTO.HelpDesk.Issue;
 
 namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
@@ -6,7 +7,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
     /// Data of the issue access permission list widget: reporter, service recipient, the access
     /// relations with their items and, when asked for, the issue's own attributes.
     /// </summary>
-    public class IssueAccessPermissionListWidgetDataVM
+    public class IssueAccessPermissionListWidgetDataVM : ITitled
     {
         public IssueAccessPermissionListWidgetDataVM(IssueAccessPermisssionListWidgetDataDto dto)
         {
@@ -14,6 +15,8 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
         }
 
         public Guid IssueId { get; set; }
+
+        public string Title { get; set; }
 
         public IssueAccessPermisssionListWidgetDataDto Data { get; }
     }

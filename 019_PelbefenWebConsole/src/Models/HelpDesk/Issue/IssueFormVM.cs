@@ -750,7 +750,7 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
                     var dd = dictionaries.Where(x => x.Id == a.Attribute.DictionaryDefinitionId).FirstOrDefault();
 
                     // overit dictionary value type na string
-                    if (dd != null && dd.DictionaryValueType == (int)DictionariesExt.DataType.String)
+                    if (dd != null && dd.DictionaryValueType == (int)Pelbefen.Shared.DictionaryValueType.Text)
                     {
                         // Parsing uses the current culture, so the decimal separator depends on
                         // the server locale. Text that is not a number leaves NumericValue
@@ -774,7 +774,7 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
     {
         if (this.ActionType != null && !string.IsNullOrEmpty(this.ActionParameters))
         {
-            if (this.ActionType == (int)Pelbefen.Shared.ActionType.IssueSetStatus)
+            if (this.ActionType == (int)Pelbefen.Shared.RuleActionTypeEnum.SetTicketStatus)
             {
                 var attr = Attributes.FirstOrDefault(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssueStatus);
                 if (attr != null)
@@ -783,7 +783,7 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
                     attr.IdValue = param.IssueStatusId;
                 }
             }
-            else if (this.ActionType == (int)Pelbefen.Shared.ActionType.IssueSetPriority)
+            else if (this.ActionType == (int)Pelbefen.Shared.RuleActionTypeEnum.SetTicketPriority)
             {
                 var attr = Attributes.FirstOrDefault(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.IssuePriority);
                 if (attr != null)

@@ -690,8 +690,8 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
             {
                 // The last comment is formatted before the description. If this call throws,
                 // Description keeps its original HTML while the export still goes ahead.
-                LastCommentContent = LastCommentContent.ToFormattedString();
-                Description = Description.ToFormattedString();
+                LastCommentContent = Pelbefen.Utilities.Others.HtmlHelper.ConvertToPlainText(LastCommentContent);
+                Description = Pelbefen.Utilities.Others.HtmlHelper.ConvertToPlainText(Description);
             }
             catch
             { }

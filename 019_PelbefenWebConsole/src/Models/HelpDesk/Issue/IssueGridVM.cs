@@ -136,7 +136,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
             // or digits because the name becomes part of a field path such as "Values.<Name>".
             foreach (var attr in attributes.Where(c => (!c.SystemAttributeCode.HasValue || allowedSystemAttributeCodes.Contains(c.SystemAttributeCode.Value)) && c.IsVisibleOutsideForm && c.Name.All(char.IsLetterOrDigit)))
             {
-                var column = new GridAttributeValueColumn(attr);
+                GridDataColumn column = new GridAttributeValueColumn(attr);
                 // The accessor reads the value keyed by the attribute name. A missing key gives
                 // the type's default instead of throwing.
                 column.SetValueAccessor<IssueGridInlineVM>(x => x.Values.GetValueOrDefault(attr.Name));
@@ -445,7 +445,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
 
             // Removal allowed gives full CRUD. Removal disabled but edit allowed gives create,
             // read and update. Both disabled gives read only.
-            var crudCol = !DisableRemoval ? GridCrudAction.All : (!DisableDetailsEdit ? (GridCrudAction.Create | GridCrudAction.Read | GridCrudAction.Update) : GridCrudAction.Read);
+            var crudCol = !DisableRemoval ? GridCrudAction.All : (!DisableDetailsEdit ? (GridCrudAction.Read | GridCrudAction.Update) : GridCrudAction.Read);
             yield return new GridCrudColumn(crudCol);
         }
         public override void SelectViewDefinition(Guid? id)

@@ -105,7 +105,7 @@ public class OpinionAssessmentOnChangeGridVM : GridReportVM<IssueGridInlineVM>
                 case AttributeDataType.Reference:
                     custom.OfType(typeof(Guid?));
                     break;
-                case AttributeDataType.Url:
+                case AttributeDataType.FormattedTextValue:
                     custom.OfType(typeof(string));
                     break;
                 default:

@@ -39,7 +39,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue {
             DataSource = new AjaxGridDataSource("AllForGrid", "Issues");
             // The filter keeps its state under its own session key, so filters set on this board
             // don't mix with other issue filters.
-            var filter = new Reports.Issue.IssueFilterVM(issueLocalizer, sharedLocalizer, cols: false, nested: false, sessionKey: "FilterIssueKanban");
+            var filter = new Reports.Issue.IssueFilterVM(issueLocalizer, sharedLocalizer, includeCostCenters: false, includeAssigneePersons: false, key: "FilterIssueKanban");
             // The filter has to be initialized before the expression and the Filter property are
             // set, so the board never holds a filter that hasn't loaded yet.
             await filter.Initialize(apiContext, mapper);
@@ -182,7 +182,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue {
             .Titled(attributes.FirstOrDefault(x => x.SystemAttributeCode == SystemAttributeCode.IssueCostCenters)?.LabelTranslated);
             yield return new GridDataColumn("ReporterOrganizationContactsFormatted")
                 .Hide()
-                .Sortable()
+                .Sortable(true)
             .Titled(attributes.FirstOrDefault(x => x.SystemAttributeCode == SystemAttributeCode.IssueReporterOrganizationContact)?.LabelTranslated);
             yield return new GridDataColumn("IssuesFormatted")
                 .Template("relatedIssuesNumbersTemplate")

@@ -17,7 +17,7 @@ public class IssueApprovalGridVM : GridReportVM<IssueApprovalGridInlineVM>
                 readAction: nameof(IssueApprovalsController.All),
                 readController: ControllerTraits<IssueApprovalsController>.ControllerName,
                 routeData: null,
-                antiforgeryToken: "");
+                readData: "");
 
     public IssueApprovalGridVM(IStringLocalizer localizer)
         : base("GridIssueApprovals")

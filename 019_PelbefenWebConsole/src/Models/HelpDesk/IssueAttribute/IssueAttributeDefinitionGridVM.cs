@@ -22,7 +22,7 @@ public class IssueAttributeDefinitionGridVM : GridReportVM<AttributeDefinitionVM
         => new AjaxGridDataSource(readAction: "All",
                                   readController: "IssueAttributes",
                                   routeData: null,
-                                  antiforgeryToken: "");
+                                  readData: "");
 
     /// <summary>
     /// Column names come from nameof, so a renamed property breaks the build instead of the grid

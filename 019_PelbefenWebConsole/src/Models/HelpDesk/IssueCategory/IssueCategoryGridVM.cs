@@ -17,7 +17,7 @@ public class IssueCategoryGridVM : GridReportVM<IssueCategoryInlineVM>
         DataSource = new AjaxGridDataSource(readAction: nameof(IssueCategoriesController.AllForGrid),
                                             readController: ControllerTraits<IssueCategoriesController>.ControllerName,
                                             routeData: null,
-                                            antiforgeryToken: "");
+                                            readData: "");
     }
 
     public override IEnumerable<GridColumn> GetColumns()

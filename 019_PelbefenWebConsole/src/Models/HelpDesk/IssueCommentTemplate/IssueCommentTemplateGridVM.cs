@@ -19,7 +19,7 @@ public class IssueCommentTemplateGridVM : GridReportVM<IssueCommentTemplateVM>
         DataSource = new AjaxGridDataSource(readAction: "All",
                                             readController: "IssueCommentTemplates",
                                             routeData: null,
-                                            antiforgeryToken: "");
+                                            readData: "");
     }
 
     public override IEnumerable<GridColumn> GetColumns()

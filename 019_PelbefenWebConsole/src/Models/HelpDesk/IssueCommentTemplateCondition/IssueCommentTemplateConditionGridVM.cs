@@ -17,7 +17,7 @@ public class IssueCommentTemplateConditionGridVM : GridReportVM<IssueCommentTemp
                                   {
                                       id = this.IssueCommentTemplateId
                                   },
-                                  antiforgeryToken: "");
+                                  readData: "");
 
     /// <summary>
     /// Null means the route value id is sent empty and the All action gets no template to filter

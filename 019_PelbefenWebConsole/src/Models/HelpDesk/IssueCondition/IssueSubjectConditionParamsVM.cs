@@ -33,13 +33,13 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition {
         public IssueSubjectConditionParamsVM() {
             // FieldName is always reset to the subject field, so a subject condition can never
             // target another text field.
-            FieldName = TextFieldNames.IssueSubject.ToString();
+            FieldName = Pelbefen.Shared.Helpdesk.RuleConditionType.IssueSubject.ToString();
         }
 
         public IssueSubjectConditionParamsVM(RuleConditionDefinitionDto condition) : base(condition) {
             // Set before reading the stored JSON, and never copied from it, so a stored field name
             // is ignored.
-            FieldName = TextFieldNames.IssueSubject.ToString();
+            FieldName = Pelbefen.Shared.Helpdesk.RuleConditionType.IssueSubject.ToString();
             // Only the phrase and the semicolon flag are read back from the right operand; a null
             // result throws when its members are read.
             var obj = JsonConvert.DeserializeObject<IssueSubjectConditionParamsVM>(condition.RightOperandValue);
@@ -48,7 +48,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition {
         }
 
         public IssueSubjectConditionParamsVM(WorkflowConditionDto condition) : base(condition) {
-            FieldName = TextFieldNames.IssueSubject.ToString();
+            FieldName = Pelbefen.Shared.Helpdesk.RuleConditionType.IssueSubject.ToString();
             var obj = JsonConvert.DeserializeObject<IssueSubjectConditionParamsVM>(condition.RightOperandValue);
             SearchedPhrase = obj.SearchedPhrase;
             ValuesSeparatedSemicolons = obj.ValuesSeparatedSemicolons;

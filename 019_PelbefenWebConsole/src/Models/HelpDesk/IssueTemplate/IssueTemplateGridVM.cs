@@ -31,7 +31,7 @@ public class IssueTemplateGridVM : GridReportVM<IssueTemplateVM>
         // The path "Issue.Subject" is built from nameof, so renaming a DTO property also updates
         // the column binding.
         yield return new GridDataColumn(nameof(IssueTemplateDto.Issue) + "." + nameof(DTO.HelpDesk.Issue.IssueDto.Subject)).Titled(nameof(DTO.HelpDesk.Issue.IssueDto.Subject));
-        yield return new GridDataColumn(nameof(IssueTemplateDto.Issue) + "." + nameof(DTO.HelpDesk.Issue.IssueDto.CategoryName)).Titled("Category");
+        yield return new GridDataColumn(nameof(IssueTemplateDto.Issue) + "." + nameof(DTO.HelpDesk.Issue.IssueDto.IssueCategory) + "." + nameof(DTO.HelpDesk.IssueCategory.IssueCategoryDto.NameTranslated)).Titled("Category");
         yield return new GridCrudColumn(GridCrudAction.All);
     }
 }

@@ -55,7 +55,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleDefinition
 
             // Besides the standard CRUD actions, each row gets a Test action.
             yield return new GridCrudColumn(GridCrudAction.All)
-                .AddAction(new GridAction(label: "Test", onclick: "test", icon: "fal fa-paper-plane"));
+                .AddAction(new GridAction(name: "Test", actionName: "test", icon: "fal fa-paper-plane"));
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.ServiceCategory
             yield return new GridDataColumn(nameof(ServiceCategoryVM.DescriptionTranslated));
             yield return new GridDataColumn(nameof(ServiceCategoryVM.OrderIndex)).MinWidth(20);
             yield return new GridCrudColumn(GridCrudAction.Update | GridCrudAction.Delete)
-               .AddAction(new GridAction(label: "Add new subcategory", onclick: "addNewCategory", icon: "far fa-plus"));
+               .AddAction(new GridAction(name: "Add new subcategory", actionName: "addNewCategory", icon: "far fa-plus"));
         }
     }
 

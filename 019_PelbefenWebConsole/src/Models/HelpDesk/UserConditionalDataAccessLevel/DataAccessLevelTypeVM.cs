@@ -17,7 +17,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
             // localizer.
             get => AccessLevelType switch
             {
-                DataAccessLevelType.KnowledgeBaseIssueCategory => localizer["IssueCategory"].Value,
+                DataAccessLevelType.IssueWithCategoryDataAccessLevel => localizer["IssueCategory"].Value,
                 DataAccessLevelType.KnowledgeBaseDataAccessLevel => localizer["Knowledge bases and article categories"].Value,
                 DataAccessLevelType.KnowledgeBasePostWithStatusDataAccessLevel => localizer["Knowledge base article with status"].Value,
                 DataAccessLevelType.KnowledgeBasePostWithUserDataAccessLevel => localizer["Knowledge base article with user"].Value,
@@ -42,23 +42,23 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
                 DataAccessLevelType.IssueWithTypeDataAccessLevel => localizer["Type"].Value,
                 DataAccessLevelType.IssueWithOrganizationDataAccessLevel => localizer["Organizational structure"].Value,
 
-                DataAccessLevelType.IssueWorkLogType => localizer["Type"].Value,
-                DataAccessLevelType.IssueWorkLogOrgStructure => localizer["Organizational structure"].Value,
-                DataAccessLevelType.IssueWorkLogLocation => localizer["Location structure"].Value,
+                DataAccessLevelType.DocumentWithTypeDataAccessLevel => localizer["Type"].Value,
+                DataAccessLevelType.AssetWithOrganizationalStructure => localizer["Organizational structure"].Value,
+                DataAccessLevelType.LocationUnitDataAccessLevel => localizer["Location structure"].Value,
 
-                DataAccessLevelType.IssueWorkLogSubordinate => localizer["Subordinate"].Value,
-                DataAccessLevelType.IssueWorkLogUser => localizer["User"].Value,
-                DataAccessLevelType.IssueWorkLogOrgUnit => localizer["Organizations"].Value,
+                DataAccessLevelType.AssetWithSubordinate => localizer["Subordinate"].Value,
+                DataAccessLevelType.AssetWithUserDataAccessLevel => localizer["User"].Value,
+                DataAccessLevelType.AssetWithOrganizationDataAccessLevel => localizer["Organizations"].Value,
 
-                DataAccessLevelType.IssueCommentSubordinate => localizer["Related to Subordinate"].Value,
-                DataAccessLevelType.IssueCommentType => localizer["Type"].Value,
-                DataAccessLevelType.IssueCommentUser => localizer["User"].Value,
+                DataAccessLevelType.ConfigurationItemRelationWithSubordinateDataAccessLevel => localizer["Related to Subordinate"].Value,
+                DataAccessLevelType.ConfigurationItemRelationWithTypeDataAccessLevel => localizer["Type"].Value,
+                DataAccessLevelType.ConfigurationItemRelationWithUserDataAccessLevel => localizer["User"].Value,
 
-                DataAccessLevelType.IssueCommentIssue => localizer["Related to issue"].Value,
-                DataAccessLevelType.IssueCommentOrgUnit => localizer["Organizations"].Value,
-                DataAccessLevelType.IssueCommentSubordinateType => localizer["Related to Subordinate"].Value,
+                DataAccessLevelType.ConfigurationItemRelationWithIssueDataAccessLevel => localizer["Related to issue"].Value,
+                DataAccessLevelType.ConfigurationItemWithOrganizationDataAccessLevel => localizer["Organizations"].Value,
+                DataAccessLevelType.DocumentWithSubordinateDataAccessLevel => localizer["Related to Subordinate"].Value,
 
-                DataAccessLevelType.IssueCommentTemplateType => localizer["Type"].Value,
+                DataAccessLevelType.OrganizationWithTypeDataAccessLevel => localizer["Type"].Value,
 
                 DataAccessLevelType.ConfigurationItemTypeDataAccessLevel => localizer["Type"].Value,
                 DataAccessLevelType.ContactDataAccessLevel => localizer["Contact"].Value,
@@ -70,7 +70,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
 
                 DataAccessLevelType.AssetWithLocationStructure => localizer["Location structure"].Value,
 
-                DataAccessLevelType.PersonSubordinate => localizer["User"].Value,
+                DataAccessLevelType.DocumentWithUserDataAccessLevel => localizer["User"].Value,
                 DataAccessLevelType.PersonWithOrganizationDataAccessLevel => localizer["Department"].Value,
                 DataAccessLevelType.PersonWithOrganizationalUnitDataAccessLevel => localizer["Organizational structure"].Value,
 
@@ -80,7 +80,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
                 DataAccessLevelType.PrintoutDataAccessLevel => localizer["Printout"].Value,
                 DataAccessLevelType.DocumentMenuCustomActionDataAccessLevel => localizer["Document menu custom action"].Value,
                 DataAccessLevelType.DesktopAgentsReporterOrgStructure => localizer["Reporter organizational structure"].Value,
-                DataAccessLevelType.DesktopAgentsReporterLocStructure => localizer["Reporter location structure"].Value,
+                DataAccessLevelType.IssueWithReporterLocationStructureDataAccessLevel => localizer["Reporter location structure"].Value,
                 DataAccessLevelType.DesktopAgentWithOrganizationalUnitDataAccessLevel => localizer["Organizations"].Value,
                 DataAccessLevelType.DomainControllerDataAccessLevel => localizer["Domain controller"].Value,
                 DataAccessLevelType.AbsenceTypeDataAccessLevel => localizer["Absence type"].Value,
@@ -88,17 +88,17 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
                 DataAccessLevelType.DatabaseConnectionDataAccessLevel => localizer["Database connection"].Value,
                 DataAccessLevelType.WidgetDefinitionDataAccessLevel => localizer["Widget definition"].Value,
                 DataAccessLevelType.OrganizationTypeDataAccessLevel => localizer["Type"].Value,
-                DataAccessLevelType.OrganizationOrganizationalUnit => localizer["Organizational structure"].Value,
+                DataAccessLevelType.ConfigurationItemWithOrganizationalStructureDataAccessLevel => localizer["Organizational structure"].Value,
                 DataAccessLevelType.ConfigurationItemRelationWithConfigurationItemConnectedToMeDataAccessLevel => localizer["Configuration item connected to me"].Value,
                 DataAccessLevelType.ProtocolDataAccessLevel => localizer["Protocol"].Value,
-                DataAccessLevelType.ProtocolStatus => localizer["Status"].Value,
-                DataAccessLevelType.ProtocolType => localizer["Type"].Value,
-                DataAccessLevelType.ProtocolSeverity => localizer["Priority"].Value,
+                DataAccessLevelType.IssueWithStatusDataAccessLevel => localizer["Status"].Value,
+                DataAccessLevelType.DocumentTypeDataAccessLevel => localizer["Type"].Value,
+                DataAccessLevelType.IssueWithPriorityDataAccessLevel => localizer["Priority"].Value,
                 DataAccessLevelType.AnnouncementDataAccessLevel => localizer["Announcement"].Value,
                 DataAccessLevelType.AnnouncementWithAuthorOrganizationalUnitDataAccessLevel => localizer["Author organizational structure"].Value,
                 DataAccessLevelType.AnnouncementWithUserDataAccessLevel => localizer["User"].Value,
-                DataAccessLevelType.MyUserGroup => localizer["Author organizational structure"].Value,
-                DataAccessLevelType.WorkLogEntryAuthor => localizer["User"].Value,
+                DataAccessLevelType.ReportWithAuthorOrganizationalUnitDataAccessLevel => localizer["Author organizational structure"].Value,
+                DataAccessLevelType.WorkLogDataAccessLevel => localizer["User"].Value,
                 DataAccessLevelType.WorkLogWithAuthorOrganizationalUnitDataAccessLevel => localizer["Organizational structure"].Value,
                 DataAccessLevelType.WorkLogWithAuthorUserGroupDataAccessLevel => localizer["Work log entry author"].Value,
                 DataAccessLevelType.WorkLogEntryAuthorGroupOrgStructure => localizer["User group of the work log entry author"].Value,
@@ -107,7 +107,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
                 DataAccessLevelType.CRUContractWithDepartmentDataAccessLevel => localizer["Department"].Value,
                 DataAccessLevelType.CRUContractWithLocationDataAccessLevel => localizer["Location"].Value,
                 DataAccessLevelType.CRUContractWithOrganizationalUnitDataAccessLevel => localizer["Organizational structure"].Value,
-                DataAccessLevelType.AbsenceWithOrgStructure => localizer["Organizational structure"].Value,
+                DataAccessLevelType.DocumentWithOrganizationalUnitDataAccessLevel => localizer["Organizational structure"].Value,
                 _ => string.Empty
             };
         }

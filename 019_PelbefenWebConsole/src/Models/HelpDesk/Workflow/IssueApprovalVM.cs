@@ -29,6 +29,13 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Workflow
         public List<string> ConfigurationItems { get; set; }
         public List<string> Assets { get; set; }
 
+        /// <summary>
+        /// An empty approval, for a new rule action's parameters and for JSON deserialization.
+        /// </summary>
+        public IssueApprovalVM()
+        {
+        }
+
         public IssueApprovalVM(IssueApprovalDto approval, LanguageCode languageCode)
         {
             Id = approval.Id;

@@ -27,7 +27,7 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
 
         public AssetManagementChartReportDefinitionVM(IStringLocalizer localizer, IStringLocalizer sharedlocalizer, List<LanguageCode> avalaibleLanguages) : base(avalaibleLanguages)
         {
-            this.Filter = new AssetManagementFilterVM(localizer , sharedlocalizer , filterKey: "FilterAssetManagement");
+            this.Filter = new AssetManagementFilterVM(localizer , sharedlocalizer , key: "FilterAssetManagement");
             // Passes the category field to the data source so rows are grouped to match the
             // configuration; TryAdd leaves an existing value in place.
             Filter.DataSource.RouteData.TryAdd("CategoryField", "AssetTypeId");

@@ -98,7 +98,7 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
                         item.Operators = NumberOperators;
                         break;
                     // Serial values are filtered like plain numbers.
-                    case AttributeDataType.Serial:
+                    case AttributeDataType.Decimal:
                         item.Type = "number";
                         item.Operators = NumberOperators;
                         break;

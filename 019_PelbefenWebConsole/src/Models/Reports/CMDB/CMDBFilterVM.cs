@@ -53,8 +53,8 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
 		public override IEnumerable<FilterItem> GetItems()
 		{
 			// _localizer is used without a null check, so it must not be null here.
-			yield return new FilterItem("HorizonFilter.ConfigurationItems", _localizer["CI"].Value, "number", ConfigurationItemsDropDown).Template(nameof(FilterItemTemplate.Editor));
-			yield return new FilterItem("HorizonFilter.CITypeId", _localizer["CI type"].Value, "number", CITypesDropDown).Template(nameof(FilterItemTemplate.Editor));
+			yield return new FilterItem("HorizonFilter.ConfigurationItems", _localizer["CI"].Value, "number", ConfigurationItemsDropDown).Template("Editor");
+			yield return new FilterItem("HorizonFilter.CITypeId", _localizer["CI type"].Value, "number", CITypesDropDown).Template("Editor");
 		}
 
 		/// <summary>

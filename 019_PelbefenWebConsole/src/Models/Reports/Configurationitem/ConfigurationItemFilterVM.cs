@@ -121,13 +121,13 @@ namespace Pelbefen.Web.Console.Models.Reports.Configurationitem
                         break;
                     // List attributes filter by dictionary, so they carry the dictionary id and
                     // use the editor template.
-                    case AttributeDataType.ListInt:
+                    case AttributeDataType.DictionaryValue:
                         attributeVm.Type = "number";
                         attributeVm.Operators = dropDownOperators;
                         attributeVm.DictionaryId = attDefinitnion.DictionaryDefinitionId;
                         attributeVm.Template("Editor");
                         break;
-                    case AttributeDataType.ListString:
+                    case AttributeDataType.DictionaryReference:
                         // String list values take the text operators rather than the drop-down
                         // ones used for integer lists.
                         attributeVm.Type = "string";

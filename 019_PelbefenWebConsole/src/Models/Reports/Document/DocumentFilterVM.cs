@@ -80,7 +80,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Document
             // Only plain alphanumeric names are kept, because the name becomes a segment of the
             // filter path. System attributes get dedicated fields in MapSystemAttribute, and LIST
             // attributes get no filter.
-            List<AttributeDefinitionDto> uniqueAttribtue = attdef.Where(c => c.Name.All(char.IsLetterOrDigit) && c.SystemAttributeCode == null && c.DataType != AttributeDataType.LIST).ToList();
+            List<AttributeDefinitionDto> uniqueAttribtue = attdef.Where(c => c.Name.All(char.IsLetterOrDigit) && c.SystemAttributeCode == null && c.DataType != AttributeDataType.List).ToList();
             foreach (AttributeDefinitionDto item in uniqueAttribtue)
             {
                 // The path carries the name and the numeric data type, e.g. an INT attribute named

@@ -70,7 +70,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
             // value type is Financial. The dictionary test reads DictionaryDefinition whenever
             // DictionaryDefinitionId has a value. Its Id goes into Value, so chosen metrics are
             // either "Issue" or a numeric attribute id.
-            var numericAttribute = issueAttributes.Where(x => x.DataType == AttributeDataType.Decimal || x.DataType == AttributeDataType.Numeric || (x.DictionaryDefinitionId.HasValue && x.DictionaryDefinition.DictionaryValueType == DictionaryValueType.Financial)).ToList();
+            var numericAttribute = issueAttributes.Where(x => x.DataType == AttributeDataType.Decimal || x.DataType == AttributeDataType.Numeric || (x.DictionaryDefinitionId.HasValue && x.DictionaryDefinition.DictionaryValueType == (int)DictionaryValueType.Numeric)).ToList();
             foreach (var item in numericAttribute)
             {
                 metricItemList.Add(new SelectListItem() { Text = item.LabelTranslated, Value = item.Id.ToString() }); ;
@@ -89,7 +89,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
 
             // Only date or date-time attributes shown through a dictionary, business object or
             // read-only JSON control are added here.
-            var dropdownAttribues = mergeList.Where(x => (x.DataType == AttributeDataType.DateTime || x.DataType == AttributeDataType.DateTime) && (x.ControlType == AttributeControlType.SingleSelect || x.ControlType == AttributeControlType.SingleSelect || x.ControlType == AttributeControlType.JsonObjectReadOnly) && !x.SystemAttributeCode.HasValue).ToList();
+            var dropdownAttribues = mergeList.Where(x => (x.DataType == AttributeDataType.DateTime || x.DataType == AttributeDataType.DateTime) && (x.ControlType == AttributeControlType.SingleSelect || x.ControlType == AttributeControlType.SingleSelect) && !x.SystemAttributeCode.HasValue).ToList();
             foreach (var item in dropdownAttribues)
             {
                 categoryFiledList.Add(new SelectListItem() { Text = item.LabelTranslated, Value = "Attribute" + item.Id.ToString() + "Id" });
@@ -177,8 +177,8 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         {
             List<SelectListItem> conditionItemList = new()
             {
-                new SelectListItem(){ Text = _sharedlocalizer != null ? _sharedlocalizer["GreaterThan"].Value : "Greater than", Value = operatorComparison.GreaterThan.ToString() },
-                new SelectListItem(){ Text = _sharedlocalizer != null ? _sharedlocalizer["LessThan"].Value : "Less than", Value = operatorComparison.LessThan.ToString() }
+                new SelectListItem(){ Text = _sharedlocalizer != null ? _sharedlocalizer["GreaterThan"].Value : "Greater than", Value = "GreaterThan" },
+                new SelectListItem(){ Text = _sharedlocalizer != null ? _sharedlocalizer["LessThan"].Value : "Less than", Value = "LessThan" }
             };
             return conditionItemList;
         }
@@ -190,11 +190,11 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         {
             List<SelectListItem> aggregateItemList = new()
             {
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Day"].Value : "Day", Value = ((int)DateAggregate.Day).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Week"].Value : "Week", Value = ((int)DateAggregate.Week).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Month"].Value : "Month", Value = ((int)DateAggregate.Month).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Quarter"].Value : "Quarter", Value = ((int)DateAggregate.Quater).ToString() },
-                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Year"].Value : "Year", Value = ((int)DateAggregate.Year).ToString() }
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Day"].Value : "Day", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Day).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Week"].Value : "Week", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Week).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Month"].Value : "Month", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Month).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Quarter"].Value : "Quarter", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Quarter).ToString() },
+                new SelectListItem() { Text = _sharedlocalizer != null ? _sharedlocalizer["Year"].Value : "Year", Value = ((int)Pelbefen.Shared.Reports.Aggregate.Year).ToString() }
             };
             return aggregateItemList;
         }

@@ -128,8 +128,8 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         {
             // Values are property names of ReportChartDataDto, so renaming those properties
             // changes the stored column values.
-            yield return new SelectListItem { Text = _sharedlocalizer?["Work time"].Value ?? "Work time", Value = nameof(ReportChartDataDto.WorkTime) };
-            yield return new SelectListItem { Text = _sharedlocalizer?["Work time to billing"].Value ?? "Work time to billing", Value = nameof(ReportChartDataDto.WorkTimeToBilling) };
+            yield return new SelectListItem { Text = _sharedlocalizer?["Work time"].Value ?? "Work time", Value = nameof(Pelbefen.Web.DTO.Reports.ReportData.IssueWorkTimeDataDto.WorkTime) };
+            yield return new SelectListItem { Text = _sharedlocalizer?["Work time to billing"].Value ?? "Work time to billing", Value = nameof(Pelbefen.Web.DTO.Reports.ReportData.IssueWorkTimeDataDto.WorkTimeToBilling) };
         }
 
         public override IChartConfiguration FromJson(string value)

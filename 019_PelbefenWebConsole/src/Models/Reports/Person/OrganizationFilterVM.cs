@@ -76,7 +76,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Person
             // attribute definitions
             attributeValueItems = new List<FilterItem>();
 
-            var res = await apiContext.CachedAttributeDefinitions.GetAllAsync(Pelbefen.Shared.Common.MHModule.Structures, Pelbefen.Shared.Common.BusinessObjectType.Organization, includeSystemAttributes: false);
+            var res = await apiContext.CachedAttributeDefinitions.GetAllAsync(Pelbefen.Shared.Common.MHModule.Structures, Pelbefen.Shared.Common.BusinessObjectType.Organization);
             var attributeDefinitions = res.ToList();
 
             // Get Distinct attributes by name

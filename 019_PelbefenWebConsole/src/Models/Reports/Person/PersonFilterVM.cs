@@ -91,7 +91,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Person
             // attribute definitions
             attributeValueItems = new List<FilterItem>();
 
-            var res = await apiContext.CachedAttributeDefinitions.GetAllAsync(Pelbefen.Shared.Common.MHModule.Structures, Pelbefen.Shared.Common.BusinessObjectType.Person, includeSystemAttributes: false);
+            var res = await apiContext.CachedAttributeDefinitions.GetAllAsync(Pelbefen.Shared.Common.MHModule.Structures, Pelbefen.Shared.Common.BusinessObjectType.Person);
             var attributeDefinitions = res.ToList();
 
             // Get Distinct attributes by name

@@ -45,7 +45,7 @@ public class ProductFilterVM : FilterVM<ProductVM>
 
     public override IEnumerable<FilterItem> GetItems()
     {
-        yield return new FilterItem($"HorizonFilter.{nameof(ProductVM.ProductTypeId)}",
+        yield return new FilterItem("HorizonFilter.ProductTypeId",
                                     localizer["Product type"].Value, "number", dropDownOperators).Template("Editor");
     }
 

@@ -44,7 +44,7 @@ namespace Pelbefen.Web.Console.Models.Settings.DataSourceDefinitions
             // Maps the two flags to CRUD actions. Removal=true, Edit=true gives Read;
             // removal=true, edit=false gives EditRead; removal=false, edit=true gives
             // CreateEditRead; both false gives CreateEditRemoveRead.
-            yield return new GridCrudColumn(DisableRemoval ? (DisableEdit ? GridCrudAction.Read : GridCrudAction.EditRead) : (DisableEdit ? GridCrudAction.CreateEditRead : GridCrudAction.CreateEditRemoveRead));
+            yield return new GridCrudColumn(DisableRemoval ? (DisableEdit ? GridCrudAction.Read : GridCrudAction.Read | GridCrudAction.Update) : (DisableEdit ? (GridCrudAction.Read | GridCrudAction.Update) : GridCrudAction.All));
         }
     }
 }

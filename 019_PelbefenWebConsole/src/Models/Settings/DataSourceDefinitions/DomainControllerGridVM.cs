@@ -29,7 +29,7 @@ namespace Pelbefen.Web.Console.Models.Settings.DataSourceDefinitions
             yield return new GridDataColumn(nameof(DomainControllerVM.Username));
             // Same four-way mapping as DatabaseConnectionGridVM: removal and edit disabled give
             // Read, and both enabled give CreateEditRemoveRead.
-            var actions = DisableRemoval ? (DisableEdit ? GridCrudAction.Read : GridCrudAction.EditRead) : (DisableEdit ? GridCrudAction.CreateEditRead : GridCrudAction.CreateEditRemoveRead);
+            var actions = DisableRemoval ? (DisableEdit ? GridCrudAction.Read : GridCrudAction.Read | GridCrudAction.Update) : (DisableEdit ? (GridCrudAction.Read | GridCrudAction.Update) : GridCrudAction.All);
             if(DisableActiveDirectories)
             {
                 yield return new GridCrudColumn(actions);

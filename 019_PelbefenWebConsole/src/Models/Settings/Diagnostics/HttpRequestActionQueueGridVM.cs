@@ -48,9 +48,9 @@ namespace Pelbefen.Web.Console.Models.Settings.Diagnostics
             {
                 new SelectListItem() {Text = HttpRequestAuthType.NoAuth.ToString(), Value = ((int)HttpRequestAuthType.NoAuth).ToString()},
                 new SelectListItem() {Text = HttpRequestAuthType.Basic.ToString(), Value = ((int)HttpRequestAuthType.Basic).ToString()},
-                new SelectListItem() {Text = HttpRequestAuthType.OAuth.ToString(), Value = ((int)HttpRequestAuthType.OAuth).ToString()},
-                new SelectListItem() {Text = HttpRequestAuthType.OAuth2.ToString(), Value = ((int)HttpRequestAuthType.OAuth2).ToString()},
-                new SelectListItem() {Text = HttpRequestAuthType.PInvoke.ToString(), Value = ((int)HttpRequestAuthType.PInvoke).ToString()},
+                new SelectListItem() {Text = HttpRequestAuthType.Bearer.ToString(), Value = ((int)HttpRequestAuthType.Bearer).ToString()},
+                new SelectListItem() {Text = HttpRequestAuthType.Webcon.ToString(), Value = ((int)HttpRequestAuthType.Webcon).ToString()},
+                new SelectListItem() {Text = HttpRequestAuthType.Pelbefen.ToString(), Value = ((int)HttpRequestAuthType.Pelbefen).ToString()},
             }, "Value", "Text"));
             yield return new GridDataColumn(nameof(HttpRequestActionQueueVM.Headers)).Template("pelbefenCellCopyTemplate");
             yield return new GridDataColumn(nameof(HttpRequestActionQueueVM.AuthorizationParameters)).Template("pelbefenCellCopyTemplate").DefaultColumnWidth(250);

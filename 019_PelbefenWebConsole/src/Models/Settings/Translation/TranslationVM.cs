@@ -32,6 +32,13 @@ namespace Pelbefen.Web.Console.Models.Settings.Translation
 		[Display(Name = "Translations")]
 		public List<TranslationEntryVM> Entries { get; set; }
 
+		/// <summary>
+		/// What the key belongs to: its part before the first '_' (e.g. "SLADefinition" for
+		/// "SLADefinition_{id}_Name"), or "-" for a key without one.
+		/// </summary>
+		[Display(Name = "Context")]
+		public string ContextDisplay => Key != null && Key.IndexOf('_') > 0 ? Key.Substring(0, Key.IndexOf('_')) : "-";
+
 		public string GetTranslation(LanguageCode languageCode) => Entries?.FirstOrDefault(x => x.LanguageCode == languageCode)?.Text ?? "-";
 
 		[Display(Name = "PL")]

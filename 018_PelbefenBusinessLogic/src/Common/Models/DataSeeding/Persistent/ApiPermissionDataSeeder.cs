@@ -169,7 +169,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding.Persistent
 
             public Permission ToPermission()
             {
-                Permission entity = new Permission(this.Code, this.Name, Route);
+                Permission entity = new Permission(this.Code, this.Name, Route) { Children = new() };
 
                 foreach (var child in Children)
                 {

@@ -72,6 +72,6 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Param
             }
         }
         [JsonIgnore]
-        public HorizonEditor Editor { get; set; } = new HorizonEditor("Editor_Value", "", "bat");
+        public HorizonEditor Editor { get; set; } = new HorizonEditor("Editor_Value", "", "bat", null);
     }
 }

@@ -68,6 +68,6 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Param
             }
         }
         [JsonIgnore]
-        public HorizonEditor Editor { get; set; } = new HorizonEditor("Editor_Value", "", "powershell");
+        public HorizonEditor Editor { get; set; } = new HorizonEditor("Editor_Value", "", "powershell", null);
     }
 }

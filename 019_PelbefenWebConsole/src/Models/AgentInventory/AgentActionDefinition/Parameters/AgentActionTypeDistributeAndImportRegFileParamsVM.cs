@@ -66,6 +66,6 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Param
             }
         }
         [JsonIgnore]
-        public HorizonEditor Editor { get; set; } = new HorizonEditor("Editor_Value", "", "plaintext");
+        public HorizonEditor Editor { get; set; } = new HorizonEditor("Editor_Value", "", "plaintext", null);
     }
 }

@@ -70,8 +70,8 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
         public List<SelectListItem> GetAuthTypes()
         {
             return Enum
-                .GetValues(typeof(EGitLabAuthType))
-                .Cast<EGitLabAuthType>()
+                .GetValues(typeof(EGitLabHostType))
+                .Cast<EGitLabHostType>()
                 .Select(e => new SelectListItem
                 {
                     Text = e.ToString().Humanize(LetterCasing.Title),
@@ -95,12 +95,12 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
 
             if (HostType == EGitLabHostType.PrivateInstance)
             {
-                this.ValidateParameter(nameof(PersonalAccessTokenEncrypted), PersonalAccessTokenEncrypted, modelState, requiredError);
+                ParameterValidationExtension.ValidateParameter(nameof(PersonalAccessTokenEncrypted), PersonalAccessTokenEncrypted, modelState, requiredError);
             }
 
             if (HostType == EGitLabHostType.GitLabCom)
             {
-                this.ValidateParameter(nameof(BearerTokenEncrypted), BearerTokenEncrypted, modelState, requiredError);
+                ParameterValidationExtension.ValidateParameter(nameof(BearerTokenEncrypted), BearerTokenEncrypted, modelState, requiredError);
             }
         }
     }

@@ -44,7 +44,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
             this.SelectedTypes = new List<string>()
             {
                 EJiraSynchronizeDataType.Statuses.ToString(),
-                EJiraSynchronizeDataType.WorklogData.ToString(),
+                EJiraSynchronizeDataType.Priorities.ToString(),
             };
             return this;
         }

@@ -56,10 +56,10 @@ public class SendKnowledgebasePostEmailParamsVM : BaseRuleActionParamsVM
     /// </summary>
     public override void Translate(IStringLocalizer localizer, ApiContext apiContext)
     {
-        this.RecipientsList = new EmailRecipientsVM(localizer, apiContext, MHModule.HelpDesk, (int)MHModuleEntity.IToHelpdeskKnowledgebasePost);
+        this.RecipientsList = new EmailRecipientsVM(localizer, apiContext, MHModule.HelpDesk, (int)Pelbefen.Shared.Common.BusinessObjectType.KnowledgeBasePost);
         this.PlaceHolderFields = new PlaceholderFieldsVM();
         // The returned task is not awaited, so placeholder fields may still be loading when this
         // method returns.
-        this.PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, (int)MHModuleEntity.IToHelpdeskKnowledgebasePost);
+        this.PlaceHolderFields.InitializeAsync(localizer, apiContext, MHModule.HelpDesk, (int)Pelbefen.Shared.Common.BusinessObjectType.KnowledgeBasePost);
     }
 }

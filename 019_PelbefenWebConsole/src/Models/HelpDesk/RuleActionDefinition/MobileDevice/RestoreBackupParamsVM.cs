@@ -55,9 +55,9 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.MobileDevice
         public void UpdateAvailableBackupTypes(IStringLocalizer<SharedResource> localizer)
         {
             AvailableBackupTypes = new List<MobileDeviceBackupTypeVM>();
-            AvailableBackupTypes.Add(new MobileDeviceBackupTypeVM(Shared.MobileDeviceBackupType.CompleteSettingsASimproUSB, localizer));
-            AvailableBackupTypes.Add(new MobileDeviceBackupTypeVM(Shared.MobileDeviceBackupType.AllSettingsBackup, localizer));
-            AvailableBackupTypes.Add(new MobileDeviceBackupTypeVM(Shared.MobileDeviceBackupType.DatabaseBackup, localizer));
+            AvailableBackupTypes.Add(new MobileDeviceBackupTypeVM(Shared.MobileDeviceBackupType.Contacts, localizer));
+            AvailableBackupTypes.Add(new MobileDeviceBackupTypeVM(Shared.MobileDeviceBackupType.SMS, localizer));
+            AvailableBackupTypes.Add(new MobileDeviceBackupTypeVM(Shared.MobileDeviceBackupType.CallLog, localizer));
         }
     }
 }

@@ -244,7 +244,7 @@ public class GridDataColumn : GridColumn
                 return OfType(typeof(string));
             case AttributeDataType.Reference:
                 return OfType(typeof(Guid?));
-            case AttributeDataType.JSON:
+            case AttributeDataType.Json:
                 return OfType(typeof(string));
             case AttributeDataType.Decimal:
                 return OfType(typeof(decimal));
