@@ -1,0 +1,63 @@
+using AutoMapper;
+using Kendo.Mvc;
+using Kendo.Mvc.UI;
+using Npgsql;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Entities.Contexts;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.Users;
+using Pelbefen.Shared;
+using Pelbefen.Web.DTO.Core.Person.Queries;
+using Xunit;
+
+namespace Pelbefen.Tests;
+
+public class DataAccessTests
+{
+    [Fact]
+    public async Task PersonsWrittenThroughDAOContext_ComeBackFilteredSortedAndPaged()
+    {
+        var database = "pelbefen_dao_" + Guid.NewGuid().ToString("N");
+        var connectionString = $"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={database}";
+        var mapper = new MapperConfiguration(cfg => cfg.AddProfile<DataAccess.Core.Helpers.AutoMapProfile>()).CreateMapper();
+        var factory = new DAOContextFactory(new EntityContextFactory(Guid.NewGuid(), connectionString, "PostgreSQL", DatabaseTenancyMode.MultiTenant_SingleDatabase, null), mapper);
+        var tenant = Pelbefen.Domain.Entities.DralaDex.CreateDefault();
+        try
+        {
+            using (var context = factory.CreateContextForHorizon(tenant.Id))
+            {
+                await context.InitializeDatastore();
+                await context.DralaDexRepository.AddAsync(tenant);
+                foreach (var (first, last) in new[] { ("Anna", "Zielinska"), ("Marek", "Zawada"), ("Ewa", "Nowak"), ("Olga", "Zych") })
+                    await context.PersonDAORepository.AddAsync(new Person(first, last, tenant.Id));
+                await context.CommitAsync();
+            }
+
+            using (var context = factory.CreateContextForHorizon(tenant.Id))
+            {
+                var query = new GetPersonGridInlineListQuery
+                {
+                    DataSourceRequest = new DataSourceRequest
+                    {
+                        Filters = [new FilterDescriptor("LastName", FilterOperator.StartsWith, "Z")],
+                        Sorts = [new SortDescriptor("FirstName", Kendo.Mvc.ListSortDirection.Descending)],
+                        Page = 1,
+                        PageSize = 2,
+                    }
+                };
+                var page = await context.PersonDAORepository.GetAllForGrid(query, null);
+
+                Assert.Equal(3, page.GetTotalCount());
+                Assert.Equal(new[] { "Olga", "Marek" }, page.Data.Select(x => x.FirstName));
+            }
+        }
+        finally
+        {
+            NpgsqlConnection.ClearAllPools();
+            await using var connection = new NpgsqlConnection("Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database=postgres");
+            await connection.OpenAsync();
+            await using var drop = new NpgsqlCommand($"DROP DATABASE IF EXISTS \"{database}\" WITH (FORCE)", connection);
+            await drop.ExecuteNonQueryAsync();
+        }
+    }
+}
