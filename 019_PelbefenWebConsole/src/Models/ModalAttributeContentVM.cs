@@ -1,5 +1,6 @@
 #nullable disable
 using AutoMapper;
+using CountryValidation;
 using Kendo.Mvc;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Localization;
