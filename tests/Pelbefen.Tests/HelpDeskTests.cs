@@ -1,0 +1,48 @@
+using Newtonsoft.Json;
+using Pelbefen.BusinessLogic.Services.HelpDesk.Rules;
+using Pelbefen.Domain.Entities.Common;
+using Pelbefen.Domain.Entities.HelpDdesk;
+using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.Shared.Helpdesk;
+using Xunit;
+
+namespace Pelbefen.Tests;
+
+public class HelpDeskTests
+{
+    // A rule condition as the rule editor stores it: the factory picks the condition kind by its
+    // stored number and the condition then decides on the issue it is given.
+    private static RuleConditionDefinition SubjectCondition(string op, string phrase, bool separatedBySemicolons) => new()
+    {
+        Id = Guid.NewGuid(),
+        Name = "Subject",
+        LeftOperandValue = "IssueSubject",
+        Operator = op,
+        ConditionType = (int)RuleConditionType.IssueSubject,
+        RightOperandValue = JsonConvert.SerializeObject(new { SearchedPhrase = phrase, ValuesSeparatedSemicolons = separatedBySemicolons }),
+    };
+
+    private static Task<bool> Decide(RuleConditionDefinition definition, Issue issue) =>
+        new SubjectConditionFactory()
+            .Create(new List<BaseModel> { issue }, definition, null, null)
+            .CheckConditionAsync();
+
+    [Fact]
+    public async Task SubjectCondition_Contains_MatchesAnyOfTheSemicolonSeparatedPhrases_IgnoringCase()
+    {
+        var definition = SubjectCondition("CONTAINS", "printer;scanner", true);
+
+        Assert.True(await Decide(definition, new Issue { Subject = "The office PRINTER jams" }));
+        Assert.True(await Decide(definition, new Issue { Subject = "scanner offline" }));
+        Assert.False(await Decide(definition, new Issue { Subject = "Password reset" }));
+    }
+
+    [Fact]
+    public async Task SubjectCondition_Regex_DecidesOnTheIssueSubject()
+    {
+        var definition = SubjectCondition("REGEX", @"^INC-\d{4}$", false);
+
+        Assert.True(await Decide(definition, new Issue { Subject = "INC-2041" }));
+        Assert.False(await Decide(definition, new Issue { Subject = "INC-20411" }));
+    }
+}
