@@ -100,13 +100,14 @@ public sealed class WebApiFixture : WebApplicationFactory<Program>, IAsyncLifeti
         => Client.PostAsJsonAsync("/api/core/sessions", new { dralaDexId = tenantId, username, password });
 }
 
-public class WebApiTests : IClassFixture<WebApiFixture>
+[Collection("Web programs")]
+public class WebApiTests
 {
     private readonly WebApiFixture api;
 
-    public WebApiTests(WebApiFixture api)
+    public WebApiTests(WebConsoleFixture programs)
     {
-        this.api = api;
+        api = programs.Api;
     }
 
     [Fact]
