@@ -25,12 +25,14 @@ public class BusinessLogicCoreTests
     }
 
     [Fact]
-    public void Licence_IsAlwaysRefused()
+    public async Task LicenceUpdate_IsRefused_AndNothingIsStored()
     {
-        var crypto = new BravinexCryptoService(null, null);
+        // No licence can be decrypted here, so the handler answers before it opens a context.
+        var handler = new BusinessLogic.Core.DralaDex.CommandHandlers.UpdateDralaDexLicenseCommandHandler(null, null, null);
 
-        Assert.Throws<CryptographicException>(() => crypto.DecryptLines("any licence text"));
-        Assert.Throws<CryptographicException>(() => new BravinexCryptoService().DecryptLines(string.Empty));
+        var result = await handler.Handle(new Web.DTO.Core.DralaDex.Commands.UpdateDralaDexLicenseCommand { DralaDexId = Guid.NewGuid(), License = "any licence text" }, CancellationToken.None);
+
+        Assert.Equal(ResultStatus.Forbidden, result.CommandStatus);
     }
 
     [Fact]
