@@ -301,6 +301,7 @@ public partial class EntityContext : DbContext
 	public virtual DbSet<TaskSchedulerDefinitionEF> TaskSchedulerDefinition { get; set; }
 	public virtual DbSet<RecurenceOptionsEF> RecurenceOptions { get; set; }
 	public virtual DbSet<ScheduleDefinitionEF> ScheduleDefinition { get; set; }
+	public virtual DbSet<ScheduleExcludedDayEF> ScheduleExcludedDay { get; set; }
 	public virtual DbSet<DirectoryServiceSynchronizationConfigurationEF> DirectoryServiceSynchronizationConfig { get; set; }
 	public virtual DbSet<DirectoryServiceWorkstationEF> DirectoryServiceWorkstation { get; set; }
 

@@ -13230,6 +13230,28 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.ToTable("ScheduleDefinitionNotificationTimingEF");
                 });
 
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleExcludedDayEF", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("uuid");
+
+                    b.Property<DateTime>("Date")
+                        .HasColumnType("timestamp without time zone");
+
+                    b.Property<Guid>("DralaDexId")
+                        .HasColumnType("uuid");
+
+                    b.Property<Guid>("ScheduleDefinitionId")
+                        .HasColumnType("uuid");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ScheduleDefinitionId");
+
+                    b.ToTable("ScheduleExcludedDay");
+                });
+
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.SecurityTokenEF", b =>
                 {
                     b.Property<Guid>("Id")
@@ -23452,6 +23474,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Navigation("ScheduleDefinitionEF");
                 });
 
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleExcludedDayEF", b =>
+                {
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDefinitionEF", null)
+                        .WithMany("ExcludedDates")
+                        .HasForeignKey("ScheduleDefinitionId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+                });
+
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.SecurityTokenEF", b =>
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
@@ -25783,6 +25814,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDefinitionEF", b =>
                 {
                     b.Navigation("AssignedTo");
+
+                    b.Navigation("ExcludedDates");
 
                     b.Navigation("NotificationTemplates");
 

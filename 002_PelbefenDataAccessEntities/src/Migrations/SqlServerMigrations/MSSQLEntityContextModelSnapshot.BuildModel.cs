@@ -13236,6 +13236,28 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.ToTable("ScheduleDefinitionNotificationTimingEF");
                 });
 
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleExcludedDayEF", b =>
+                {
+                    b.Property<Guid>("Id")
+                        .ValueGeneratedOnAdd()
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<DateTime>("Date")
+                        .HasColumnType("datetime2");
+
+                    b.Property<Guid>("DralaDexId")
+                        .HasColumnType("uniqueidentifier");
+
+                    b.Property<Guid>("ScheduleDefinitionId")
+                        .HasColumnType("uniqueidentifier");
+
+                    b.HasKey("Id");
+
+                    b.HasIndex("ScheduleDefinitionId");
+
+                    b.ToTable("ScheduleExcludedDay");
+                });
+
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.SecurityTokenEF", b =>
                 {
                     b.Property<Guid>("Id")
@@ -23457,6 +23479,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Navigation("ScheduleDefinitionEF");
                 });
 
+            modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleExcludedDayEF", b =>
+                {
+                    b.HasOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDefinitionEF", null)
+                        .WithMany("ExcludedDates")
+                        .HasForeignKey("ScheduleDefinitionId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
+                });
+
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.SecurityTokenEF", b =>
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
@@ -25788,6 +25819,8 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDefinitionEF", b =>
                 {
                     b.Navigation("AssignedTo");
+
+                    b.Navigation("ExcludedDates");
 
                     b.Navigation("NotificationTemplates");
 

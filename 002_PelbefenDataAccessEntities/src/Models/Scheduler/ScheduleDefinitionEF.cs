@@ -140,4 +140,8 @@ public class ScheduleDefinitionEF : SoftDeleteEntity
 	/// JSON representation of notification timings.
 	[ExportToMqtt]
 	public ICollection<ScheduleDefinitionNotificationTimingNestedEntry> ScheduleNotificationTimingJson { get; set; }
+
+	/// Dates on which the schedule has no working time.
+	[System.ComponentModel.DataAnnotations.Schema.ForeignKey(nameof(ScheduleExcludedDayEF.ScheduleDefinitionId))]
+	public List<ScheduleExcludedDayEF> ExcludedDates { get; set; }
 }

@@ -1,6 +1,6 @@
 namespace Pelbefen.DataAccess.Entities.Models.Scheduler;
 
-/// A date on which a schedule has no working time (a holiday). No table holds it on its own.
+/// A date on which a schedule has no working time (a holiday), a row of its schedule definition.
 public class ScheduleExcludedDayEF
 {
 	public Guid Id { get; set; }

@@ -999,6 +999,14 @@ CREATE TABLE "ScheduleDefinitionNotificationTimingNestedEntry" (
     CONSTRAINT "PK_ScheduleDefinitionNotificationTimingNestedEntry" PRIMARY KEY ("ScheduleDefinitionEFId", "Id")
 );
 
+CREATE TABLE "ScheduleExcludedDay" (
+    "Id" uuid NOT NULL,
+    "DralaDexId" uuid NOT NULL,
+    "ScheduleDefinitionId" uuid NOT NULL,
+    "Date" timestamp without time zone NOT NULL,
+    CONSTRAINT "PK_ScheduleExcludedDay" PRIMARY KEY ("Id")
+);
+
 CREATE TABLE "License" (
     "Id" uuid NOT NULL,
     "Name" text,
@@ -6499,6 +6507,8 @@ CREATE INDEX "IX_ScheduledRuleQueue_DralaDexId" ON "ScheduledRuleQueue" ("DralaD
 
 CREATE INDEX "IX_ScheduledRuleQueue_RuleId" ON "ScheduledRuleQueue" ("RuleId");
 
+CREATE INDEX "IX_ScheduleExcludedDay_ScheduleDefinitionId" ON "ScheduleExcludedDay" ("ScheduleDefinitionId");
+
 CREATE INDEX "IX_SecurityToken_DralaDexId" ON "SecurityToken" ("DralaDexId");
 
 CREATE INDEX "IX_ServiceCategories_DescriptionId" ON "ServiceCategories" ("DescriptionId");
@@ -7098,6 +7108,8 @@ ALTER TABLE "ScheduleDefinitionNotificationTimingEF" ADD CONSTRAINT "FK_Schedule
 ALTER TABLE "ScheduleDefinitionNotificationTimingEF" ADD CONSTRAINT "FK_ScheduleDefinitionNotificationTimingEF_ScheduleDefinition_S~" FOREIGN KEY ("ScheduleDefinitionEFId") REFERENCES "ScheduleDefinition" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "ScheduleDefinitionNotificationTimingNestedEntry" ADD CONSTRAINT "FK_ScheduleDefinitionNotificationTimingNestedEntry_ScheduleDef~" FOREIGN KEY ("ScheduleDefinitionEFId") REFERENCES "ScheduleDefinition" ("Id") ON DELETE CASCADE;
+
+ALTER TABLE "ScheduleExcludedDay" ADD CONSTRAINT "FK_ScheduleExcludedDay_ScheduleDefinition_ScheduleDefinitionId" FOREIGN KEY ("ScheduleDefinitionId") REFERENCES "ScheduleDefinition" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "License" ADD CONSTRAINT "FK_License_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 

@@ -1145,6 +1145,16 @@ CREATE TABLE [ScheduleDefinitionNotificationTimingNestedEntry] (
 
 GO
 
+CREATE TABLE [ScheduleExcludedDay] (
+    [Id] uniqueidentifier NOT NULL,
+    [DralaDexId] uniqueidentifier NOT NULL,
+    [ScheduleDefinitionId] uniqueidentifier NOT NULL,
+    [Date] datetime2 NOT NULL,
+    CONSTRAINT [PK_ScheduleExcludedDay] PRIMARY KEY ([Id])
+);
+
+GO
+
 CREATE TABLE [License] (
     [Id] uniqueidentifier NOT NULL,
     [Name] nvarchar(max) NULL,
@@ -8567,6 +8577,10 @@ CREATE INDEX [IX_ScheduledRuleQueue_RuleId] ON [ScheduledRuleQueue] ([RuleId]);
 
 GO
 
+CREATE INDEX [IX_ScheduleExcludedDay_ScheduleDefinitionId] ON [ScheduleExcludedDay] ([ScheduleDefinitionId]);
+
+GO
+
 CREATE INDEX [IX_SecurityToken_DralaDexId] ON [SecurityToken] ([DralaDexId]);
 
 GO
@@ -9740,6 +9754,10 @@ ALTER TABLE [ScheduleDefinitionNotificationTimingEF] ADD CONSTRAINT [FK_Schedule
 GO
 
 ALTER TABLE [ScheduleDefinitionNotificationTimingNestedEntry] ADD CONSTRAINT [FK_ScheduleDefinitionNotificationTimingNestedEntry_ScheduleDefinition_ScheduleDefinitionEFId] FOREIGN KEY ([ScheduleDefinitionEFId]) REFERENCES [ScheduleDefinition] ([Id]) ON DELETE CASCADE;
+
+GO
+
+ALTER TABLE [ScheduleExcludedDay] ADD CONSTRAINT [FK_ScheduleExcludedDay_ScheduleDefinition_ScheduleDefinitionId] FOREIGN KEY ([ScheduleDefinitionId]) REFERENCES [ScheduleDefinition] ([Id]) ON DELETE CASCADE;
 
 GO
 
