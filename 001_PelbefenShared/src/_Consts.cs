@@ -1081,7 +1081,6 @@ namespace Pelbefen.Shared
     }
     public enum LanguageCode
     {
-        None = -1,
         EN_US = 0,
         PL_PL = 1,
         DE_DE = 2,

@@ -225,8 +225,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
                 languageCode = _context.Person
                                 .Where(pp => pp.ContactRelation
                                                 .Any(y => y.Contact.EmailAddress.ToLower() == x))
-                                .Select(z => z.Language == LanguageCode.None ? defaultLanguage : z.Language)
-                                .FirstOrDefault()
+                                .Select(z => (LanguageCode?)z.Language)
+                                .FirstOrDefault() ?? defaultLanguage
             }).GroupBy(x => x.languageCode).ToDictionary(x => x.Key, x => x.Select(a => a.mail).ToList());
         }
 

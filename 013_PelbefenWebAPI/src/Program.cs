@@ -165,7 +165,7 @@ namespace Pelbefen.Web.API
         /// <summary>
         /// Ensures the data directory exists and copies the shipped configuration files into it when missing.
         /// </summary>
-        private static void CopyConfigurationToDataDirectory()
+        public static void CopyConfigurationToDataDirectory()
         {
             var settingsPath = System.IO.Path.Combine(ProjectDataDirectory, "appsettings.json");
             var developmentSettingsPath = System.IO.Path.Combine(ProjectDataDirectory, "appsettings.Development.json");

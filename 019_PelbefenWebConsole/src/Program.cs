@@ -26,9 +26,9 @@ builder.Services.AddControllersWithViews(options =>
 }).AddRazorRuntimeCompilation();
 
 var app = builder.Build();
-startup.Configure(app, app.Environment, app.Services.GetRequiredService<ILogger<Startup>>());
 
 // Configure the HTTP request pipeline.
+// Ahead of Startup's pipeline, so that a re-executed request goes through its routing and authorization.
 if (!app.Environment.IsDevelopment())
 {
     app.UseExceptionHandler("/Home/Error");
@@ -36,6 +36,7 @@ if (!app.Environment.IsDevelopment())
     // The default HSTS value is 30 days. You may want to change this for production scenarios, see https://aka.ms/aspnetcore-hsts.
     app.UseHsts();
 }
+startup.Configure(app, app.Environment, app.Services.GetRequiredService<ILogger<Startup>>());
 app.UseMiddleware<ErrorProcessorMiddleware>();
 RouteBuilder routeBuilder = new RouteBuilder(app);
 routeBuilder.Build();

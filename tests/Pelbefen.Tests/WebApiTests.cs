@@ -34,7 +34,9 @@ public sealed class WebApiFixture : WebApplicationFactory<Program>, IAsyncLifeti
 
     public WebApiFixture()
     {
-        // Main is not run here; it is what sets the webhost ids and makes the TLS certificate.
+        // Main is not run here; it is what makes the data directory with its settings, sets the
+        // webhost ids and makes the TLS certificate.
+        Program.CopyConfigurationToDataDirectory();
         Program.Options ??= new WebHostOptions();
         certificatePassword = TlsCertificateGenerator.Create(certificatePath);
         // Kestrel, as the program runs (its Negotiate sign-in needs it), on free loopback ports.

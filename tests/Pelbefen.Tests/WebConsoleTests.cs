@@ -1,9 +1,15 @@
 extern alias WebConsole;
 
 using System.Net;
+using System.Security.Claims;
 using System.Security.Cryptography.X509Certificates;
 using System.Text.RegularExpressions;
+using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Controllers;
+using Microsoft.AspNetCore.Routing;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.AspNetCore.Mvc.Testing;
@@ -11,6 +17,7 @@ using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Http;
+using Microsoft.Extensions.Options;
 using Xunit;
 using ConsoleProgram = WebConsole::Pelbefen.Web.Console.Program;
 
@@ -82,10 +89,58 @@ public sealed class WebConsoleFixture : WebApplicationFactory<ConsoleProgram>, I
     }
 
     /// <summary>A client with its own cookies, like one browser, on the console's loopback address.</summary>
-    public HttpClient CreateBrowser() => new(new HttpClientHandler { AllowAutoRedirect = false, UseCookies = true, CookieContainer = new CookieContainer() })
+    public HttpClient CreateBrowser(CookieContainer? cookies = null) => new(new HttpClientHandler { AllowAutoRedirect = false, UseCookies = true, CookieContainer = cookies ?? new CookieContainer() })
     {
         BaseAddress = new Uri(Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>()!.Addresses.First()),
     };
+
+    /// <summary>A browser in which the seeded admin has signed in through the sign-in page.</summary>
+    public async Task<HttpClient> CreateSignedInBrowserAsync()
+    {
+        var browser = CreateBrowser();
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Accounts/Login"));
+        var (status, _) = await WebConsoleTests.FollowAsync(browser, await WebConsoleTests.SignInAsync(browser, page, "admin", "admin"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        return browser;
+    }
+
+    private ClaimsPrincipal? admin;
+
+    /// <summary>
+    /// Runs a console controller's action with the services the console's own container builds, as
+    /// the signed-in admin (the principal its sign-in cookie holds). Screens of licensed modules are
+    /// refused to every user while no licence is installed, so their jobs are tried behind that check.
+    /// </summary>
+    public async Task<TResult> CallAsync<TController, TResult>(Func<TController, Task<TResult>> action) where TController : Controller
+    {
+        if (admin is null)
+        {
+            var cookies = new CookieContainer();
+            using var browser = CreateBrowser(cookies);
+            var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Accounts/Login"));
+            await WebConsoleTests.FollowAsync(browser, await WebConsoleTests.SignInAsync(browser, page, "admin", "admin"));
+            var options = Services.GetRequiredService<IOptionsMonitor<CookieAuthenticationOptions>>().Get(CookieAuthenticationDefaults.AuthenticationScheme);
+            var request = new DefaultHttpContext();
+            request.Request.Headers.Cookie = cookies.GetCookieHeader(browser.BaseAddress!);
+            admin = options.TicketDataFormat.Unprotect(options.CookieManager.GetRequestCookie(request, options.Cookie.Name!))!.Principal;
+        }
+        using var scope = Services.CreateScope();
+        var context = new DefaultHttpContext { RequestServices = scope.ServiceProvider, User = admin };
+        var accessor = scope.ServiceProvider.GetRequiredService<IHttpContextAccessor>();
+        accessor.HttpContext = context;
+        try
+        {
+            var controller = ActivatorUtilities.CreateInstance<TController>(scope.ServiceProvider);
+            var name = typeof(TController).Name[..^"Controller".Length];
+            var descriptor = new ControllerActionDescriptor { ControllerName = name, ActionName = "Index" };
+            controller.ControllerContext = new ControllerContext(new ActionContext(context, new RouteData { Values = { ["controller"] = name } }, descriptor));
+            return await action(controller);
+        }
+        finally
+        {
+            accessor.HttpContext = null;
+        }
+    }
 
     public new async Task DisposeAsync()
     {
@@ -151,7 +206,7 @@ public class WebConsoleTests
         Assert.Contains("/Accounts/Login", home.Headers.Location!.OriginalString);
     }
 
-    private static Task<HttpResponseMessage> SignInAsync(HttpClient browser, string loginPage, string userName, string password)
+    internal static Task<HttpResponseMessage> SignInAsync(HttpClient browser, string loginPage, string userName, string password)
     {
         var tenant = Regex.Match(loginPage, "name=\"DralaDexId\"[^>]*value=\"([^\"]*)\"|value=\"([^\"]*)\"[^>]*name=\"DralaDexId\"");
         return browser.PostAsync("/Accounts/Login", new FormUrlEncodedContent(new Dictionary<string, string>
@@ -163,7 +218,7 @@ public class WebConsoleTests
     }
 
     /// <summary>Follows the redirects of a response as a browser does, with the client's cookies.</summary>
-    private static async Task<(HttpStatusCode Status, string Body)> FollowAsync(HttpClient browser, HttpResponseMessage response)
+    internal static async Task<(HttpStatusCode Status, string Body)> FollowAsync(HttpClient browser, HttpResponseMessage response)
     {
         for (var hops = 0; hops < 10 && response.Headers.Location != null && (int)response.StatusCode is >= 300 and < 400; hops++)
         {

@@ -47,7 +47,7 @@ public class AgentWebRtcHub : Hub
             return;
         }
 
-        using var contextForAgent = this.contextFactory.CreateContextForHorizon(dralaDexId, LanguageCode.None);
+        using var contextForAgent = this.contextFactory.CreateContextForHorizon(dralaDexId);
 
         var agentDataResult = await contextForAgent.AgentRepository.GetAsync((Guid)agentId, new DataQuery());
         var agent = agentDataResult.Data.FirstOrDefault();

@@ -478,6 +478,13 @@ namespace Pelbefen.Web.Console.Helpers
         {
             return Json(new { Succeed = false, Error = error });
         }
+        /// <summary>Controller.Json, chosen before the typed replies below for every call that names no type arguments.</summary>
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
+        protected new JsonResult Json(object? data) => base.Json(data);
+
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
+        protected new JsonResult Json(object? data, object? serializerSettings) => base.Json(data, serializerSettings);
+
         /// <summary>The { Succeed } reply of JsonSucced/JsonNotSucced, typed by the caller.</summary>
         protected JsonResult Json<TSucceed>(TSucceed succeed)
         {

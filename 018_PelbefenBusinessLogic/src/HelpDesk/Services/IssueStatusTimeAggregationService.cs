@@ -46,7 +46,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Services
                     // ends the pass for all tenants still left.
                     foreach (var horizon in horizons)
                     {
-                        using (var context = contextFactory.CreateContextForHorizon(horizon.Id, Shared.LanguageCode.None))
+                        using (var context = contextFactory.CreateContextForHorizon(horizon.Id))
                         {
                             await AggregateIssueStatusTime(context);
                         }

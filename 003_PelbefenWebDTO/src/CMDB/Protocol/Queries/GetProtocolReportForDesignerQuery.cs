@@ -12,6 +12,6 @@ namespace Pelbefen.Web.DTO.CMDB.Protocol.Queries
         /// <summary>
         /// None means no specific language was requested.
         /// </summary>
-        public LanguageCode LanguageCode { get; set; } = LanguageCode.None;
+        public LanguageCode LanguageCode { get; set; } = LanguageCode.EN_US;
     }
 }

@@ -89,7 +89,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
             emailTemplate = new FieldsWithPlaceholders { Contents = _params.Description, Subject = _params.Summary, To = "" };
             // Placeholders are resolved with no language, so language-specific values fall back to
             // whatever NotSpecified yields.
-            emailTemplate = await ReplacePlaceholderFields(emailTemplate, LanguageCode.None, new FieldsWithPlaceholdersOptions(issueId));
+            emailTemplate = await ReplacePlaceholderFields(emailTemplate, LanguageCode.EN_US, new FieldsWithPlaceholdersOptions(issueId));
 
             var issue = jira.CreateIssue(selectedProject.Key);
             issue.Type = selectedIssueType;
