@@ -189,6 +189,44 @@ public class WebConsoleTests
     }
 
     [Fact]
+    public async Task Menu_ListsTheCatalogEntriesOfTheSignedInAdmin_WithoutLicensedModules()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+
+        var (_, home) = await FollowAsync(browser, await browser.GetAsync("/"));
+
+        var menu = Regex.Match(home, "<nav id=\"mainMenu\">(.*?)</nav>", RegexOptions.Singleline).Groups[1].Value;
+        Assert.Contains("href=\"/Settings\"", menu);
+        Assert.Contains("href=\"/Persons\"", menu);
+        Assert.DoesNotContain("href=\"/HelpDesk\"", menu);
+    }
+
+    [Fact]
+    public async Task FailingRequest_ShowsTheConsolesErrorView()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        using var request = new HttpRequestMessage(HttpMethod.Get, "/No/Such/Page");
+        request.Headers.Add("X-Requested-With", "XMLHttpRequest");
+
+        var response = await browser.SendAsync(request);
+
+        Assert.Equal(HttpStatusCode.NotFound, response.StatusCode);
+        Assert.Contains("An error occurred while processing your request.", await response.Content.ReadAsStringAsync());
+    }
+
+    [Fact]
+    public async Task PersonsGridDataAction_AnswersJson_WithTheSeededAdminsPerson()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+
+        var response = await browser.PostAsync("/Persons/All", new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "50" }));
+
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        var grid = Newtonsoft.Json.Linq.JObject.Parse(await response.Content.ReadAsStringAsync());
+        Assert.Contains(grid["Data"]!, row => (string?)row["FirstName"] == "Admin" && (string?)row["LastName"] == "Admin");
+    }
+
+    [Fact]
     public async Task WrongPassword_IsRefused_OnTheSignInPage()
     {
         using var browser = console.CreateBrowser();
