@@ -672,6 +672,12 @@ namespace Pelbefen.BusinessLogic.Common.Services
          new AddPermissionPossibilityToForcePublishCRUContractDataSeeder(), // IGR-72816
          new AgentTypeIntuneDataSeeder(), // IGR-67457
          new AddMissingTranslationsByKeyDataSeeder2(), // IGR-58624
+         new ServiceCatalogPermissionAndDataSeeder(),
+         new ServiceCatalogAccessLevelsSeeder(),
+         new AddServiceDeskMissingPermissionsDataSeeder(),
+         new AddReservationsMissingPermissionsDataSeeder(),
+         new AddHelpdeskConfigurationMissingPermissionsDataSeeder(),
+         new AddAssetAssignmentPermissionsDataSeeder(),
     };
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             };
             await context.Permissions.AddAsync(permission);
 
-            var permission2 = new Permission((int)PermissionCode.PossibilityToAssignObserver, PermissionCode.PossibilityToAssignObserver.ToString(), context.DralaDexId)
+            var permission2 = new Permission((int)PermissionCode.PossibilityToRemoveObserver, PermissionCode.PossibilityToRemoveObserver.ToString(), context.DralaDexId)
             {
                 ParentId = parent.Id
             };
@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // saved rows.
             await context.CommitAsync();
 
-            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PossibilityToAssignObserver, (int)PermissionCode.PossibilityToAssignObserver]);
+            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PossibilityToAssignObserver, (int)PermissionCode.PossibilityToRemoveObserver]);
             // Assignees get only the edit-form permission, not the observer tab permission that
             // admins get.
             await MissingRolePermissionsService.AddForIssueAsigneePerson(context, [(int)PermissionCode.PossibilityToAssignObserver]);

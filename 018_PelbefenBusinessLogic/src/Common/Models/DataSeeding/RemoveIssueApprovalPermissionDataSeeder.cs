@@ -13,8 +13,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var parent = parentWrapper.Data.FirstOrDefault();
             // If no AssetApprove permission exists, parent is null and reading parent.Id throws
             // before anything is added.
-            var issueApprovalPermission = new Permission((int)PermissionCode.AccessToPreviewIssueApprovalList,
-                PermissionCode.AccessToPreviewIssueApprovalList.ToString(),
+            var issueApprovalPermission = new Permission((int)PermissionCode.PossibilityToRemoveIssueApproval,
+                PermissionCode.PossibilityToRemoveIssueApproval.ToString(),
                 context.DralaDexId,
                 null)
             {
@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             await context.CommitAsync();
             // Runs after the commit so the new permission already exists when it is granted to the
             // admin role.
-            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.AccessToPreviewIssueApprovalList]);
+            await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PossibilityToRemoveIssueApproval]);
         }
     }
 }

@@ -14,8 +14,7 @@ using Pelbefen.DataAccess.Core.Extensions;
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 
 /// <summary>
-/// Adds the permission to fill issue questionnaires as an employee, under the fill-from-template
-/// permission, and grants it to admins and issue assignees.
+/// Adds the permission to add a request, under the issues permission, and grants it to admins and issue assignees.
 /// </summary>
 public class RequestPermissionDataSeeder : IDataSeeder
 {
@@ -25,8 +24,8 @@ public class RequestPermissionDataSeeder : IDataSeeder
         // anything is added.
         Permission? p = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToIssues)).Data.FirstOrDefault();
 
-        Permission issueQuestionnaire = new Permission((int)PermissionCode.PossibilityToFillQuestionnaire,
-            nameof(PermissionCode.PossibilityToFillQuestionnaire), context.DralaDexId)
+        Permission issueQuestionnaire = new Permission((int)PermissionCode.PossibilityToAddRequest,
+            nameof(PermissionCode.PossibilityToAddRequest), context.DralaDexId)
         {
             ParentId = p.Id
         };
@@ -36,7 +35,7 @@ public class RequestPermissionDataSeeder : IDataSeeder
         // are linked to it.
         await context.CommitAsync();
         // The permission code is passed as an int array for the role-permission helper.
-        await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PossibilityToFillQuestionnaire]);
-        await MissingRolePermissionsService.AddForIssueAsigneePerson(context, [(int)PermissionCode.PossibilityToFillQuestionnaire]);
+        await MissingRolePermissionsService.AddForAdminRole(context, [(int)PermissionCode.PossibilityToAddRequest]);
+        await MissingRolePermissionsService.AddForIssueAsigneePerson(context, [(int)PermissionCode.PossibilityToAddRequest]);
     }
 }

@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var roleAdmin = roles.Data.FirstOrDefault(x => x.SystemCode == SystemTypeCode.Admin_Role);
             // The filter matches every permission with one of the five codes, so duplicate rows
             // from an earlier run would all be granted as well.
-            roleAdmin!.RolePermissions.AddRange(context.Permissions.GetAllAsync().Result.Data.Where(p => p.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || p.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || p.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || p.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || p.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree).Select(x => new RolePermission() { PermissionId = x.Id, DralaDexId = context.DralaDexId, RoleId = roleAdmin.Id }));
+            roleAdmin!.RolePermissions.AddRange(context.Permissions.GetAllAsync().Result.Data.Where(p => p.Code == (int)PermissionCode.AccessToServiceCatalog || p.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || p.Code == (int)PermissionCode.PossibilityToAddServiceCategory || p.Code == (int)PermissionCode.PossibilityToEditServiceCategory || p.Code == (int)PermissionCode.PossibilityToRemoveServiceCategory).Select(x => new RolePermission() { PermissionId = x.Id, DralaDexId = context.DralaDexId, RoleId = roleAdmin.Id }));
             await context.Roles.EditAsync(roleAdmin);
             await context.CommitAsync();
 
@@ -49,13 +49,13 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // read after the last commit.
             roles = await context.Roles.GetAllAsync();
             var roleUser = roles.Data.FirstOrDefault(x => x.SystemCode == SystemTypeCode.User_Role);
-            roleUser!.RolePermissions.AddRange(context.Permissions.GetAllAsync().Result.Data.Where(x => x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree).Select(x => new RolePermission() { PermissionId = x.Id, DralaDexId = context.DralaDexId, RoleId = roleUser.Id }));
+            roleUser!.RolePermissions.AddRange(context.Permissions.GetAllAsync().Result.Data.Where(x => x.Code == (int)PermissionCode.AccessToServiceCatalog || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.PossibilityToAddServiceCategory || x.Code == (int)PermissionCode.PossibilityToEditServiceCategory || x.Code == (int)PermissionCode.PossibilityToRemoveServiceCategory).Select(x => new RolePermission() { PermissionId = x.Id, DralaDexId = context.DralaDexId, RoleId = roleUser.Id }));
             await context.Roles.EditAsync(roleUser);
             await context.CommitAsync();
 
             roles = await context.Roles.GetAllAsync();
             var roleServiceCatalogPerson = roles.Data.FirstOrDefault(x => x.SystemCode == SystemTypeCode.IssueAssigneePerson_Role);
-            roleServiceCatalogPerson!.RolePermissions.AddRange(context.Permissions.GetAllAsync().Result.Data.Where(x => x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree).Select(x => new RolePermission() { PermissionId = x.Id, DralaDexId = context.DralaDexId, RoleId = roleServiceCatalogPerson.Id }));
+            roleServiceCatalogPerson!.RolePermissions.AddRange(context.Permissions.GetAllAsync().Result.Data.Where(x => x.Code == (int)PermissionCode.AccessToServiceCatalog || x.Code == (int)PermissionCode.AccessToServiceCatalogCategoryTree || x.Code == (int)PermissionCode.PossibilityToAddServiceCategory || x.Code == (int)PermissionCode.PossibilityToEditServiceCategory || x.Code == (int)PermissionCode.PossibilityToRemoveServiceCategory).Select(x => new RolePermission() { PermissionId = x.Id, DralaDexId = context.DralaDexId, RoleId = roleServiceCatalogPerson.Id }));
             await context.Roles.EditAsync(roleServiceCatalogPerson);
             await context.CommitAsync();
         }
