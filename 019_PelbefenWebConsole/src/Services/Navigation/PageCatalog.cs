@@ -820,8 +820,8 @@ public sealed class PageCatalog
         catalog.AddPage("uiviewdefinitions.assetviews", "Asset views", "UIViewDefinitions", "AssetViews");
         catalog.AddPage("assetattributes.index", "Assets - attributes", "AssetAttributes", "Index");
         catalog.AddPage("warehouses.index", "Warehouses", "Warehouses", "Index");
-        catalog.AddPage("asset-management.rules", "Rules", "RuleDefinitions", "Index", user => new { mhModule = MHModule.AssetManagement });
-        catalog.AddPage("asset-management.actions", "Actions", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.AssetManagement });
+        catalog.AddPage("asset-management.rules", "Rules", "RuleDefinitions", "Index", user => new { module = MHModule.AssetManagement });
+        catalog.AddPage("asset-management.actions", "Actions", "RuleActionDefinitions", "Index", user => new { module = MHModule.AssetManagement });
         catalog.AddPage("asset-management.reports.user-reports", "User reports", "Reports", "Index",
             _ => new { mhModule = ChartReportModule.AssetManagement });
         catalog.AddPage("hardwareissuancesreport.index", "Hardware issuances", "HardwareIssuancesReport", "Index");
@@ -850,7 +850,7 @@ public sealed class PageCatalog
         // Details".
         catalog.AddPage("assets.index.details", "Details", "Assets", "Details", parent: "assets.index", format: "{label} - {title}");
         catalog.AddPage("asset-management.asset-types.details", "Details", "AssetCITypes", "Details", _ => new { ciType = AssetCIType.Asset }, "asset-management.asset-types", format: "{label} - {title}");
-        catalog.AddPage("asset-management.rules.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.AssetManagement }, parent: "asset-management.rules");
+        catalog.AddPage("asset-management.rules.details", "Details", "RuleDefinitions", "Details", user => new { module = MHModule.AssetManagement }, parent: "asset-management.rules");
         catalog.AddPage("asset-management.reports.user-reports.details", "Details", "Reports", "Details", _ => new { mhModule = ChartReportModule.AssetManagement }, "asset-management.reports.user-reports");
         catalog.AddPage("asset-management.protocols.details", "Details", "ProtocolDefinitions", "Details", _ => new { dataType = ProtocolDataType.AssetInventory  }, "asset-management.protocols");
         catalog.AddPage("assetmanagementformdefinitions.index.details", "Details", "AssetManagementFormDefinitions", "Details", parent: "assetmanagementformdefinitions.index");
@@ -866,12 +866,12 @@ public sealed class PageCatalog
         catalog.AddPage("cirelationattributes.index", "CI Relations - attributes", "CIRelationAttributes", "Index");
         catalog.AddPage("cirelationformdefinitions.index", "CI Relations - forms", "CIRelationFormDefinitions", "Index");
         // Rule and action pages share RuleDefinitions/RuleActionDefinitions. Each registration is
-        // distinguished only by mhModule and, where given, the integer mhModuleSubType, so copy
+        // distinguished only by module and, where given, the integer businessObject, so copy
         // these pairs exactly when adding a detail page.
-        catalog.AddPage("cmdb.rules.rules-configuration-items", "Rules - Configuration items", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)BusinessObjectType.ConfigurationItem });
-        catalog.AddPage("cmdb.rules.rules-ci-relations", "Rules - CI relations", "RuleDefinitions", "Index", user => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)BusinessObjectType.CIRelation });
-        catalog.AddPage("cmdb.actions.actions-configuration-items", "Actions - Configuration items", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)BusinessObjectType.ConfigurationItem });
-        catalog.AddPage("cmdb.actions.actions-ci-relations", "Actions - CI relations", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)BusinessObjectType.CIRelation });
+        catalog.AddPage("cmdb.rules.rules-configuration-items", "Rules - Configuration items", "RuleDefinitions", "Index", _ => new { module = MHModule.CMDB, businessObject = (int)BusinessObjectType.ConfigurationItem });
+        catalog.AddPage("cmdb.rules.rules-ci-relations", "Rules - CI relations", "RuleDefinitions", "Index", user => new { module = MHModule.CMDB, businessObject = (int)BusinessObjectType.CIRelation });
+        catalog.AddPage("cmdb.actions.actions-configuration-items", "Actions - Configuration items", "RuleActionDefinitions", "Index", _ => new { module = MHModule.CMDB, businessObject = (int)BusinessObjectType.ConfigurationItem });
+        catalog.AddPage("cmdb.actions.actions-ci-relations", "Actions - CI relations", "RuleActionDefinitions", "Index", user => new { module = MHModule.CMDB, businessObject = (int)BusinessObjectType.CIRelation });
         catalog.AddPage("cmdb.reports.user-reports", "User reports", "Reports", "Index",
             _ => new { mhModule = ChartReportModule.CMDB});
         catalog.AddPage("cmdb.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.CMDB, like = $"{(int)BusinessObjectType.ConfigurationItem},{(int)BusinessObjectType.CIRelation}", businessObjectType = BusinessObjectType.ConfigurationItem });
@@ -883,19 +883,19 @@ public sealed class PageCatalog
 
         catalog.AddPage("configurationitems.relatedtome", "Permissions / Access", "ConfigurationItems", "RelatedToMe");
         catalog.AddPage("networkdiscovery.index", "Network discovery", "NetworkDiscovery", "Index", parent: "cmdb");
-        catalog.AddPage("cmdb.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.CMDB }, "cmdb");
-        catalog.AddPage("cmdb.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.CMDB }, "cmdb");
+        catalog.AddPage("cmdb.rules", "Rules", "RuleDefinitions", "Index", _ => new { module = MHModule.CMDB }, "cmdb");
+        catalog.AddPage("cmdb.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { module = MHModule.CMDB }, "cmdb");
 
         catalog.AddPage("configurationitems.index.details", "Details", "ConfigurationItems", "Details", parent: "configurationitems.index", format: "{label} - {title}");
         catalog.AddPage("cmdb.ci-types.details", "Details", "AssetCITypes", "Details", _ => new { ciType = AssetCIType.ConfigurationItem }, "cmdb.ci-types", format: "{label} - {title}");
         catalog.AddPage("cirelationtypes.index.details", "Details", "CIRelationTypes", "Details", parent: "cirelationtypes.index", format: "{label} - {title}");
         catalog.AddPage("cirelationformdefinitions.index.details", "Details", "CIRelationFormDefinitions", "Details", parent: "cirelationformdefinitions.index");
-        catalog.AddPage("cmdb.rules.rules-configuration-items.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)BusinessObjectType.ConfigurationItem }, parent:"cmdb.rules.rules-configuration-items");
-        catalog.AddPage("cmdb.rules.rules-ci-relations.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.CMDB, mhModuleSubType = (int)BusinessObjectType.CIRelation }, parent:"cmdb.rules.rules-ci-relations");
+        catalog.AddPage("cmdb.rules.rules-configuration-items.details", "Details", "RuleDefinitions", "Details", _ => new { module = MHModule.CMDB, businessObject = (int)BusinessObjectType.ConfigurationItem }, parent:"cmdb.rules.rules-configuration-items");
+        catalog.AddPage("cmdb.rules.rules-ci-relations.details", "Details", "RuleDefinitions", "Details", user => new { module = MHModule.CMDB, businessObject = (int)BusinessObjectType.CIRelation }, parent:"cmdb.rules.rules-ci-relations");
         catalog.AddPage("cmdb.reports.user-reports.details", "Details", "Reports", "Details",
             _ => new { mhModule = ChartReportModule.CMDB }, "cmdb.reports.user-reports");
         catalog.AddPage("networkhosts.index.details", "Details", "NetworkHosts", "Details", parent: "networkhosts.index");
-        catalog.AddPage("cmdb.rules.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.CMDB }, parent:"cmdb.rules");
+        catalog.AddPage("cmdb.rules.details", "Details", "RuleDefinitions", "Details", _ => new { module = MHModule.CMDB }, parent:"cmdb.rules");
         catalog.AddPage("activedirectories.index.details", "Details", "ActiveDirectories", "DirectoryDetails", parent: "activedirectories.index");
         catalog.AddPage("cmdb.form-attributes.conditions", "Visibility conditions", "FormAttributeConditions", "Details", parent: "cirelationformdefinitions.index.details");
 
@@ -905,11 +905,11 @@ public sealed class PageCatalog
         catalog.AddPage("uiviewdefinitions.issueviews", "Issue views", "UIViewDefinitions", "IssueViews");
         catalog.AddPage("reservations.index", "Reservations", "Reservations", "Index");
         catalog.AddPage("issueapprovals.index", "Issue Approvals", "IssueApprovals", "Index");
-        catalog.AddPage("helpdesk.rules.rules-issues", "Rules - Issues", "RuleDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk });
-        catalog.AddPage("helpdesk.rules.rules-knowledge-base", "Rules - Knowledge Base", "RuleDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)BusinessObjectType.KnowledgeBasePost });
+        catalog.AddPage("helpdesk.rules.rules-issues", "Rules - Issues", "RuleDefinitions", "Index", user => new { module = MHModule.HelpDesk });
+        catalog.AddPage("helpdesk.rules.rules-knowledge-base", "Rules - Knowledge Base", "RuleDefinitions", "Index", user => new { module = MHModule.HelpDesk, businessObject = (int)BusinessObjectType.KnowledgeBasePost });
         catalog.AddPage("workflows.index", "Workflows", "Workflows", "Index");
-        catalog.AddPage("helpdesk.actions.actions-issues", "Actions - Issues", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)BusinessObjectType.Issue });
-        catalog.AddPage("helpdesk.actions.actions-knowledge-base", "Actions - Knowledge Base", "RuleActionDefinitions", "Index", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)BusinessObjectType.KnowledgeBasePost });
+        catalog.AddPage("helpdesk.actions.actions-issues", "Actions - Issues", "RuleActionDefinitions", "Index", user => new { module = MHModule.HelpDesk, businessObject = (int)BusinessObjectType.Issue });
+        catalog.AddPage("helpdesk.actions.actions-knowledge-base", "Actions - Knowledge Base", "RuleActionDefinitions", "Index", user => new { module = MHModule.HelpDesk, businessObject = (int)BusinessObjectType.KnowledgeBasePost });
         catalog.AddPage("documents.slacontracts", "SLA Contracts", "Documents", "SLAContracts");
         catalog.AddPage("sladefinitions.index", "SLA Definitions", "SLADefinitions", "Index");
         catalog.AddPage("issueattributes.index", "Issue - attributes", "IssueAttributes", "Index");
@@ -950,12 +950,12 @@ public sealed class PageCatalog
         catalog.AddPage("form-attributes.conditions", "Visibility conditions", "FormAttributeConditions", "Details", parent: "helpdeskformdefinitions.index.details");
         catalog.AddPage("issuecommenttemplates.conditions", "Visibility conditions", "IssueCommentTemplateConditions", "Details", parent: "helpdesk.templates.issue-comment-templates", format: "{label} - {title}");
         catalog.AddPage("workflows.path", "Details", "Workflows", "Path", parent: "helpdesk.workflows");
-        catalog.AddPage("helpdesk.rules.index", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.HelpDesk }, "helpdesk");
-        catalog.AddPage("helpdesk.actions.index", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.HelpDesk }, "helpdesk");
+        catalog.AddPage("helpdesk.rules.index", "Rules", "RuleDefinitions", "Index", _ => new { module = MHModule.HelpDesk }, "helpdesk");
+        catalog.AddPage("helpdesk.actions.index", "Actions", "RuleActionDefinitions", "Index", _ => new { module = MHModule.HelpDesk }, "helpdesk");
         catalog.AddPage("documents.slacontracts.details", "Details", "Documents", "Details", parent: "documents.slacontracts");
         catalog.AddPage("issues.index.details", "Details", "Issues", "Details", parent: "issues.index");
-        catalog.AddPage("helpdesk.rules.rules-issues.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.HelpDesk }, parent: "helpdesk.rules.rules-issues");
-        catalog.AddPage("helpdesk.rules.rules-knowledge-base.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.HelpDesk, mhModuleSubType = (int)BusinessObjectType.KnowledgeBasePost }, parent: "helpdesk.rules.rules-knowledge-base");
+        catalog.AddPage("helpdesk.rules.rules-issues.details", "Details", "RuleDefinitions", "Details", user => new { module = MHModule.HelpDesk }, parent: "helpdesk.rules.rules-issues");
+        catalog.AddPage("helpdesk.rules.rules-knowledge-base.details", "Details", "RuleDefinitions", "Details", user => new { module = MHModule.HelpDesk, businessObject = (int)BusinessObjectType.KnowledgeBasePost }, parent: "helpdesk.rules.rules-knowledge-base");
         catalog.AddPage("sladefinitions.index.details", "Details", "SLADefinitions", "Details", parent: "sladefinitions.index");
         catalog.AddPage("helpdeskformdefinitions.index.details", "Details", "HelpdeskFormDefinitions", "Details", parent: "helpdeskformdefinitions.index");
         // This uses the same user-dependent isPublic rule as "helpdesk.knowledge-bases", so the
@@ -974,7 +974,7 @@ public sealed class PageCatalog
             }, parent: "helpdesk.reports.reports-issue-work-log");
         catalog.AddPage("announcements.index.details", "Details", "Announcements", "Details", parent: "announcements.index");
         catalog.AddPage("helpdesk.protocols.details", "Details", "ProtocolDefinitions", "Details", _ => new { dataType = ProtocolDataType.Issue }, "helpdesk.protocols");
-        catalog.AddPage("helpdesk.rules.index.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.HelpDesk }, parent: "helpdesk.rules.index");
+        catalog.AddPage("helpdesk.rules.index.details", "Details", "RuleDefinitions", "Details", _ => new { module = MHModule.HelpDesk }, parent: "helpdesk.rules.index");
 
         catalog.AddPage("manage.index", "Manage users", "Manage", "Index");
         catalog.AddPage("organizations.index", "Organizations", "Organizations", "Index");
@@ -990,8 +990,8 @@ public sealed class PageCatalog
         catalog.AddPage("userlogins.index", "Users logins", "UserLogins", "Index");
         catalog.AddPage("roles.index", "Roles", "Roles", "Index");
         catalog.AddPage("manage-users.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.UserRoleIdentity });
-        catalog.AddPage("manage-users.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.UserManagement });
-        catalog.AddPage("manage-users.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.UserManagement });
+        catalog.AddPage("manage-users.rules", "Rules", "RuleDefinitions", "Index", _ => new { module = MHModule.UserManagement });
+        catalog.AddPage("manage-users.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { module = MHModule.UserManagement });
         catalog.AddPage("userconditionaldataaccessgroups.index", "User conditional data access group", "UserConditionalDataAccessGroups", "Index");
         catalog.AddPage("manage-users.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.UserManagement, like = $"{(int)BusinessObjectType.UserRoleIdentity},{(int)BusinessObjectType.Person},{(int)BusinessObjectType.Contact}", businessObjectType = BusinessObjectType.UserRoleIdentity });
         catalog.AddPage("persons.protocols", "Protocols", "Persons", "Protocols");
@@ -1003,7 +1003,7 @@ public sealed class PageCatalog
         catalog.AddPage("useridentities.index.details", "Details", "UserIdentities", "Details", parent: "useridentities.index");
         catalog.AddPage("roles.index.details", "Details", "Roles", "Details", parent: "roles.index");
         catalog.AddPage("manage-users.protocols.details", "Details", "ProtocolDefinitions", "Details", _ => new { dataType = ProtocolDataType.UserRoleIdentity }, "manage-users.protocols");
-        catalog.AddPage("manage-users.rules.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.UserManagement }, parent: "manage-users.rules");
+        catalog.AddPage("manage-users.rules.details", "Details", "RuleDefinitions", "Details", user => new { module = MHModule.UserManagement }, parent: "manage-users.rules");
         catalog.AddPage("userconditionaldataaccessgroups.index.details", "Details", "UserConditionalDataAccessGroups", "Details", parent: "userconditionaldataaccessgroups.index");
         // This uses a colon format instead of " - ", so the result reads "<label>: <title>".
         catalog.AddPage("userconditionaldataaccessgroups.index.user-identity", "User login", "UserConditionalDataAccessGroups", "Index", parent: "userconditionaldataaccessgroups.index", format: "{label}: {title}");
@@ -1016,8 +1016,8 @@ public sealed class PageCatalog
         catalog.AddPage("documentattributes.index", "Attributes", "DocumentAttributes", "Index");
         catalog.AddPage("document-management.reports", "Reports", "Reports", "Index",
             _ => new { mhModule = ChartReportModule.Document});
-        catalog.AddPage("document-management.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.DocumentManagement });
-        catalog.AddPage("document-management.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.DocumentManagement });
+        catalog.AddPage("document-management.rules", "Rules", "RuleDefinitions", "Index", _ => new { module = MHModule.DocumentManagement });
+        catalog.AddPage("document-management.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { module = MHModule.DocumentManagement });
         catalog.AddPage("document-management.printouts", "Printouts", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.Document });
         // Two pages share CRUContracts/History. They differ only in parent, so breadcrumbs differ
         // depending on whether history was opened from a contract's details or from the list.
@@ -1027,7 +1027,7 @@ public sealed class PageCatalog
         catalog.AddPage("crucontracts.index.details", "Details", "CRUContracts", "Details", parent: "crucontracts.index");
         catalog.AddPage("documentformdefinitions.index.details", "Details", "DocumentFormDefinitions", "Details", parent: "documentformdefinitions.index");
         catalog.AddPage("document-management.reports.details", "Details", "Reports", "Details", _ => new { mhModule = ChartReportModule.Document }, "document-management.reports");
-        catalog.AddPage("document-management.rules.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.DocumentManagement }, parent: "document-management.rules");
+        catalog.AddPage("document-management.rules.details", "Details", "RuleDefinitions", "Details", _ => new { module = MHModule.DocumentManagement }, parent: "document-management.rules");
         catalog.AddPage("document-management.printouts.details", "Details", "ProtocolDefinitions", "Details", _ => new { dataType = ProtocolDataType.Document }, "document-management.printouts");
         catalog.AddPage("document-management.form-attributes.conditions", "Visibility conditions", "FormAttributeConditions", "Details", parent: "documentformdefinitions.index.details");
 
@@ -1037,18 +1037,18 @@ public sealed class PageCatalog
             _ => new { mhModule = ChartReportModule.MobileAgent });
         catalog.AddPage("mobiledevicepolicies.index", "Policies", "MobileDevicePolicies", "Index");
         catalog.AddPage("mobiledeviceprofiles.index", "Profiles", "MobileDeviceProfiles", "Index");
-        catalog.AddPage("mobile-management.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.MobileDeviceManagement });
-        catalog.AddPage("mobile-management.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.MobileDeviceManagement });
+        catalog.AddPage("mobile-management.rules", "Rules", "RuleDefinitions", "Index", _ => new { module = MHModule.MobileDeviceManagement });
+        catalog.AddPage("mobile-management.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { module = MHModule.MobileDeviceManagement });
         catalog.AddPage("mobiledevicebackups.index", "Backups", "MobileDeviceBackups", "Index");
         catalog.AddPage("mobiledeviceconfiguration.index", "Configuration", "MobileDeviceConfiguration", "Index");
         catalog.AddPage("mobileagents.configurationcodesview", "Android", "MobileAgents", "ConfigurationCodesView");
         catalog.AddPage("mobileagents.index.details", "Details", "MobileAgents", "Details", parent: "mobileagents.index");
         catalog.AddPage("mobile-management.reports.details", "Details", "Reports", "Details",
             _ => new { mhModule = ChartReportModule.MobileAgent }, "mobile-management.reports");
-        catalog.AddPage("mobile-management.rules.details", "Details", "RuleDefinitions", "Details", _ => new { mhModule = MHModule.MobileDeviceManagement }, parent: "mobile-management.rules");
+        catalog.AddPage("mobile-management.rules.details", "Details", "RuleDefinitions", "Details", _ => new { module = MHModule.MobileDeviceManagement }, parent: "mobile-management.rules");
 
         catalog.AddPage("windowsagents.index", "Windows Agents", "WindowsAgents", "Index");
-        catalog.AddPage("desktop-agents.rules", "Rules", "RuleDefinitions", "Index", _ => new { mhModule = MHModule.DTM });
+        catalog.AddPage("desktop-agents.rules", "Rules", "RuleDefinitions", "Index", _ => new { module = MHModule.DTM });
         catalog.AddPage("desktop-agents.reports", "Reports", "Reports", "Index",
             _ => new { mhModule = ChartReportModule.DesktopAgents });
         catalog.AddPage("desktop-agents.agent-list", "Agents list", "WindowsAgents", "Index", parent: "desktop-agents");
@@ -1061,8 +1061,8 @@ public sealed class PageCatalog
         catalog.AddPage("agenttaskdefinition.index", "Task list", "AgentTaskDefinition", "Index", parent: "agentautomation.index");
         catalog.AddPage("agenttaskscheduledlog.index", "Task logs", "AgentTaskScheduledLog", "Index", parent: "agentautomation.index");
         catalog.AddPage("agenttaskpath.path", "Details", "AgentTaskPath", "Path", parent: "agenttaskpath.index", format: "{label} - {title}");
-        catalog.AddPage("desktop-agents.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { mhModule = MHModule.DTM }, "desktop-agents");
-        catalog.AddPage("desktop-agents.rules.details", "Details", "RuleDefinitions", "Details", user => new { mhModule = MHModule.DTM }, parent: "desktop-agents.rules");
+        catalog.AddPage("desktop-agents.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { module = MHModule.DTM }, "desktop-agents");
+        catalog.AddPage("desktop-agents.rules.details", "Details", "RuleDefinitions", "Details", user => new { module = MHModule.DTM }, parent: "desktop-agents.rules");
         catalog.AddPage("desktop-agents.reports.details", "Details", "Reports", "Details",
             _ => new { mhModule = ChartReportModule.DesktopAgents }, "desktop-agents.reports");
         catalog.AddPage("agenttaskscheduledlog.index.details", "Details", "AgentTaskScheduledLog", "Details", parent: "agenttaskscheduledlog.index");
