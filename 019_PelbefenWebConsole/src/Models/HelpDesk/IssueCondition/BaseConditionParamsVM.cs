@@ -42,7 +42,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
         //SLA props
         public Guid? SLADefinitionId { get; set; }
         /// <summary>
-        /// Stores the SLA condition type as an int, taken from the DTO enum.
+        /// Stores the SLA condition action type (start, pause, reset, stop) as an int, taken from the DTO's ActionType.
         /// </summary>
         public int? SLAConditionActionTypeId { get; set; }
 
@@ -82,7 +82,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.IssueCondition
             Name = condition.Name;
             Operator = condition.Operator;
             SLADefinitionId = condition.SLADefinitionId;
-            SLAConditionActionTypeId = (int)condition.ConditionType;
+            SLAConditionActionTypeId = (int?)condition.ActionType;
         }
 
         public BaseConditionParamsVM(FormAttributeConditionDto condition)
