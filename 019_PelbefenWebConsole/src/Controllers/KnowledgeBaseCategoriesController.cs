@@ -79,7 +79,7 @@ namespace Pelbefen.Web.Console.Controllers
                 // categories.
                 bool canWrite =
                         category.Id.HasValue &&
-                        await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Topic_KnowledgeBaseCategory, category.Id.Value, AccessLevel.Read);
+                        await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBaseCategory, category.Id.Value, AccessLevel.Read);
 
                 if (canWrite)
                     result.Add(new
@@ -196,7 +196,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // Only Read access on the category is checked, even though the variable name suggests
             // two checks.
-            var hasReadAccessToBoth = await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Topic_KnowledgeBaseCategory, id,
+            var hasReadAccessToBoth = await _apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBaseCategory, id,
                                                       AccessLevel.Read);
 
             if (!hasReadAccessToBoth)

@@ -426,6 +426,7 @@ namespace Pelbefen.BusinessLogic.Common.Services
              new EventDefinitionPublishedArchivedDeletedKnowledgeBasePostDataSeeder(), // IGR-21759
              new InitialDefaultKnowledgeBaseRuleDefinitionsDataSeeder(), // IGR-21759
              new RuleActionTypeSetIssueRelatedKnowledgeBasePostStatusDataSeeder(), // IGR-21759
+             new AddRulesWorkflowsKnowledgeBaseMissingPermissionsDataSeeder(),
              new KnowledgeBaseTranslationsDataSeeder1(), // IGR-21755
              new KnowledgeBaseTranslationsDataSeeder2(), // IGR-21755
              new AttributeDefinitionIssueKnowledgeBasePostDataSeeder(), // IGR-21850

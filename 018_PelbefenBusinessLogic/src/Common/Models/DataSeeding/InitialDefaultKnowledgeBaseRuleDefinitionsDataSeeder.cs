@@ -188,8 +188,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // action unconditionally through a plain action relation.
             var conditions = new List<RuleConditionDefinition>
             {
-                InitRuleCondition(publishedConditionId, publishedConditionName, new { Value = new List<Guid> { publishStatusId.Value } }, publishedStatusUpdateRuleId),
-                InitRuleCondition(archivedConditionId, archivedConditionName, new { Value = new List<Guid> { archivedStatusId.Value } }, archivedStatusUpdateRuleId)
+                InitRuleCondition(publishedConditionId, publishedConditionName, new { StatusIds = new List<Guid> { publishStatusId.Value } }, publishedStatusUpdateRuleId),
+                InitRuleCondition(archivedConditionId, archivedConditionName, new { StatusIds = new List<Guid> { archivedStatusId.Value } }, archivedStatusUpdateRuleId)
             };
             foreach (var condition in conditions)
             {
@@ -223,7 +223,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 ActionCount = actionCount,
             };
             // The condition checks whether the post's PostStatus.Id is IN the serialized list, for
-            // example {"Value":["<published id>"]}, and only a true result invokes actions.
+            // example {"StatusIds":["<published id>"]}, and only a true result invokes actions.
             RuleConditionDefinition InitRuleCondition(Guid id, string name, object opValue, Guid ruleId) => new()
             {
                 Id = id,
@@ -235,7 +235,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 RuleId = ruleId,
                 InvokeActionsIfTrue = true,
                 InvokeActionsIfFalse = false,
-                ConditionType = (int)Pelbefen.Shared.ConditionKind.StartingCondition,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.KnowledgeBasePostStatus,
             };
         }
 

@@ -19,7 +19,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var domainPerm = (await context.Permissions.GetAll((int)PermissionCode.FullAccessToKnowledgeBases)).Data.FirstOrDefault();
             var newPermissions = new List<Permission>
             {
-                new((int)PermissionCode.PossibilityToEditKnowledgebasePostStatus, PermissionCode.PossibilityToEditKnowledgebasePostStatus.ToString(), context.DralaDexId, null)
+                new((int)PermissionCode.PossibilityToAddKnowledgebasePostStatus, PermissionCode.PossibilityToAddKnowledgebasePostStatus.ToString(), context.DralaDexId, null)
                 {
                     ParentId = domainPerm.Id
                 },
@@ -27,7 +27,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 {
                     ParentId = domainPerm.Id
                 },
-                new((int)PermissionCode.PossibilityToEditKnowledgebasePostStatus, PermissionCode.PossibilityToEditKnowledgebasePostStatus.ToString(), context.DralaDexId, null)
+                new((int)PermissionCode.PossibilityToRemoveKnowledgebasePostStatus, PermissionCode.PossibilityToRemoveKnowledgebasePostStatus.ToString(), context.DralaDexId, null)
                 {
                     ParentId = domainPerm.Id
                 },
@@ -40,7 +40,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // rows.
             if (await context.CommitAsync() > 0)
             {
-                await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.PossibilityToEditKnowledgebasePostStatus, (int)PermissionCode.PossibilityToEditKnowledgebasePostStatus, (int)PermissionCode.PossibilityToEditKnowledgebasePostStatus });
+                await MissingRolePermissionsService.AddForAdminRole(context, new List<int> { (int)PermissionCode.PossibilityToAddKnowledgebasePostStatus, (int)PermissionCode.PossibilityToEditKnowledgebasePostStatus, (int)PermissionCode.PossibilityToRemoveKnowledgebasePostStatus });
             }
 
             // Every enum value must have an entry in the languages dictionary, or the indexer

@@ -1,0 +1,107 @@
+extern alias WebConsole;
+
+using System.Net;
+using System.Net.Http.Headers;
+using System.Text;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using Pelbefen.Web.ApiClient.Client;
+using Xunit;
+using ConfigurationsController = WebConsole::Pelbefen.Web.Console.Controllers.ConfigurationsController;
+using JiraConfigurationVM = WebConsole::Pelbefen.Web.Console.Models.Settings.JiraConfigurationVM;
+using JiraController = WebConsole::Pelbefen.Web.Console.Controllers.JiraController;
+
+namespace Pelbefen.Tests;
+
+/// <summary>
+/// AI prompt definitions, Jira through its configured server (a listener on loopback answers for it)
+/// and tenants, done as the console and its service account do them.
+/// </summary>
+[Collection("Web programs")]
+public class IntegrationsConsoleTests
+{
+    private readonly WebConsoleFixture console;
+
+    public IntegrationsConsoleTests(WebConsoleFixture console)
+    {
+        this.console = console;
+    }
+
+    [Fact]
+    public async Task AIPromptDefinition_IsCreatedEditedAndRemoved_InTheConsole()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+
+        var created = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/AIPromptDefinitions/Create", "/AIPromptDefinitions/Create",
+            new() { ["ShortcutText"] = "Summarize BL", ["Text"] = "Summarize '%IssueDescription%'", ["ShortcutIcon"] = "fa-robot" });
+        Assert.Equal(true, created["Success"]?.Value<bool>());
+        var id = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/AIPromptDefinitions/All")).Single(x => (string?)x["ShortcutText"] == "Summarize BL")["Id"]!.ToString();
+
+        await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/AIPromptDefinitions/Edit?id={id}", "/AIPromptDefinitions/Edit", new() { ["Text"] = "Summarize briefly" });
+        Assert.Equal("Summarize briefly", (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/AIPromptDefinitions/All")).Single(x => x["Id"]!.ToString() == id)["Text"]!.ToString());
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/AIPromptDefinitions/Remove?id={id}")).StatusCode);
+        Assert.DoesNotContain(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/AIPromptDefinitions/All"), x => x["Id"]!.ToString() == id);
+    }
+
+    [Fact]
+    public async Task JiraProjects_AreReadFromTheConfiguredJiraServer_WithItsCredentials()
+    {
+        using var jira = new HttpListener();
+        var port = FreePort();
+        jira.Prefixes.Add($"http://127.0.0.1:{port}/");
+        jira.Start();
+        string? authorization = null;
+        var serving = Task.Run(async () =>
+        {
+            var context = await jira.GetContextAsync();
+            authorization = context.Request.Headers["Authorization"];
+            var body = context.Request.Url!.AbsolutePath == "/rest/api/2/project" ? "[{\"id\":\"10001\",\"key\":\"BL\",\"name\":\"Blue line\"}]" : "[]";
+            var bytes = Encoding.UTF8.GetBytes(body);
+            context.Response.ContentType = "application/json";
+            await context.Response.OutputStream.WriteAsync(bytes);
+            context.Response.Close();
+        });
+
+        await console.CallAsync<ConfigurationsController, object>(async c => await c.Jira(new JiraConfigurationVM
+        {
+            JiraApiBaseUrl = $"http://127.0.0.1:{port}", JiraApiUsername = "jira-user", JiraApiPassword = "jira-secret", IsJiraCloud = false,
+        }));
+        var projects = await console.CallAsync<JiraController, List<Microsoft.AspNetCore.Mvc.Rendering.SelectListItem>>(c => c.GetAllProjects());
+        await serving;
+
+        var project = Assert.Single(projects);
+        Assert.Equal(("Blue line", "10001"), (project.Text, project.Value));
+        Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("jira-user:jira-secret")), authorization);
+    }
+
+    [Fact]
+    public async Task Tenant_WithoutALicenceThatDecrypts_IsRefused_AndItsLicenceUpdateToo()
+    {
+        var token = console.Services.GetRequiredService<IServiceAccountTokenProvider>().CurrentToken;
+        Assert.False(string.IsNullOrEmpty(token));
+        using var api = new HttpClient(new HttpClientHandler { ServerCertificateCustomValidationCallback = (_, _, _, _) => true }) { BaseAddress = console.Api.Client.BaseAddress };
+        api.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", token);
+        var tenantId = Guid.NewGuid();
+
+        var created = await api.PostAsync("/api/Core/DralaDexs", Json(new { Id = tenantId, Name = "Tenant BL", License = "not a licence", DefaultUserPassword = "Secret123!", Product = 0 }));
+        Assert.Equal(HttpStatusCode.Forbidden, created.StatusCode);
+        Assert.Contains("Invalid license", await created.Content.ReadAsStringAsync());
+        Assert.NotEqual(HttpStatusCode.OK, (await api.GetAsync($"/api/Core/DralaDexs/{tenantId}")).StatusCode);
+
+        var tenant = JObject.Parse(await api.GetStringAsync("/api/Core/DralaDexs/Default"));
+        var update = await api.PutAsync("/api/Core/DralaDexs/UpdateLicense", Json(new { DralaDexId = tenant["id"]!.ToString(), License = "not a licence", DefaultUserPassword = "Secret123!" }));
+        Assert.False(update.IsSuccessStatusCode);
+    }
+
+    private static StringContent Json(object value) => new(Newtonsoft.Json.JsonConvert.SerializeObject(value), Encoding.UTF8, "application/json");
+
+    private static int FreePort()
+    {
+        var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        return port;
+    }
+}
