@@ -28,6 +28,7 @@ namespace Kendo.Mvc.UI.Fluent
         public virtual DataSourceWidgetBuilder DataSource<T>() => new(this.New("datasource", "script"));
         public virtual DatePickerBuilder DatePicker() => new(this.New("datepicker", "input"));
         public virtual DateTimePickerBuilder DateTimePicker() => new(this.New("datetimepicker", "input"));
+        public virtual IHtmlContent DeferredScripts(bool loadJQuery = true, bool loadKendo = true) => HtmlString.Empty; // widget scripts are not rendered
         public virtual DiagramBuilder Diagram() => new(this.New("diagram"));
         public virtual DiagramBuilder Diagram<TShape, TConnection>() => new(this.New("diagram"));
         public virtual DropDownListBuilder DropDownList() => new(this.New("dropdownlist", "input"));

@@ -23,6 +23,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetProtocols, parentId!.Value, context));
             await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetDataFileImports, parentId!.Value, context));
             await context.Permissions.AddAsync(CreatePermission(PermissionCode.FullAccessToAssetConfiguration, parentId!.Value, context));
+            // The asset screens' own permissions (details, history, add, assignments, state changes).
+            foreach (var code in AssetPermissions)
+            {
+                await context.Permissions.AddAsync(CreatePermission(code, parentId!.Value, context));
+            }
 
             // Committing first lets the admin grant below resolve the newly added permission
             // codes.
@@ -39,9 +44,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 (int)PermissionCode.FullAccessToAssetReports,
                 (int)PermissionCode.FullAccessToAssetProtocols,
                 (int)PermissionCode.FullAccessToAssetDataFileImports,
-                (int)PermissionCode.FullAccessToAssetConfiguration
+                (int)PermissionCode.FullAccessToAssetConfiguration,
+                .. AssetPermissions.Select(x => (int)x)
             ]);
         }
+
+        private static readonly PermissionCode[] AssetPermissions = [PermissionCode.AccessToAssetDetails, PermissionCode.AccessToPreviewAssetHistory, PermissionCode.AccessToPreviewAssetManagementFormList, PermissionCode.AccessToPreviewAssetRelatedFileAttachmentsList, PermissionCode.AccessToPreviewAssetRelatedServiceCompanyList, PermissionCode.PossibilityToAddAsset, PermissionCode.PossibilityToArchiveAsset, PermissionCode.PossibilityToAssignAssetToAsset, PermissionCode.PossibilityToAssignAssetToPerson, PermissionCode.PossibilityToAssignDocumentToAsset, PermissionCode.PossibilityToAssignFileAttachmentToAsset, PermissionCode.PossibilityToAssignLocationStructureToAsset, PermissionCode.PossibilityToAssignManagedByToAsset, PermissionCode.PossibilityToAssignOrganizationalStructureToAsset, PermissionCode.PossibilityToAssignServiceCompanyToAsset, PermissionCode.PossibilityToAssignUsedByAndManagedByToAsset, PermissionCode.PossibilityToChangeAssetType, PermissionCode.PossibilityToConfirmReceiptOfTransferredAsset, PermissionCode.PossibilityToConfirmReturnOfTransferredAsset, PermissionCode.PossibilityToIssueWarehouseGoodsFromAsset, PermissionCode.PossibilityToLiquidateAsset, PermissionCode.PossibilityToRemoveAssetToAssetAssignment, PermissionCode.PossibilityToRemoveDocumentToAssetAssignment, PermissionCode.PossibilityToRemoveFileAttachmentToAssetAssignment];
 
         /// <summary>
         /// The permission's name is the enum member name, so renaming a PermissionCode member

@@ -84,6 +84,12 @@ public class CMDBMainPermissionDataSeeder : IDataSeeder
             ParentId = manageCIId.Value,
         });
 
+        // The CMDB screens' own permissions (CI types, relations, attributes, relation types, configuration, notes, removal).
+        foreach (var code in new[] { PermissionCode.FullAccessToCITypes, PermissionCode.FullAccessToCIRelations, PermissionCode.FullAccessToCIAttributes, PermissionCode.FullAccessToCIRelationTypes, PermissionCode.FullAccessToCIRelationAttributes, PermissionCode.FullAccessToCMDBConfiguration, PermissionCode.PossibilityToCreateCINotes, PermissionCode.PossibilityToRemoveCINotes, PermissionCode.PossibilityToRemoveConfigurationItem })
+        {
+            await context.Permissions.AddAsync(new Permission((int)code, code.ToString(), context.DralaDexId, null) { ParentId = manageCIId.Value });
+        }
+
         // Commits before granting so the admin role step can find the new permissions by code.
         await context.CommitAsync();
 
@@ -105,6 +111,15 @@ public class CMDBMainPermissionDataSeeder : IDataSeeder
              (int)PermissionCode.AccessToPreviewAccessAndPermissionList,
              (int)PermissionCode.FullAccessToAccessesAndPermissions,
              (int)PermissionCode.AccessToPreviewAccessAndPermissionList,
+             (int)PermissionCode.FullAccessToCITypes,
+             (int)PermissionCode.FullAccessToCIRelations,
+             (int)PermissionCode.FullAccessToCIAttributes,
+             (int)PermissionCode.FullAccessToCIRelationTypes,
+             (int)PermissionCode.FullAccessToCIRelationAttributes,
+             (int)PermissionCode.FullAccessToCMDBConfiguration,
+             (int)PermissionCode.PossibilityToCreateCINotes,
+             (int)PermissionCode.PossibilityToRemoveCINotes,
+             (int)PermissionCode.PossibilityToRemoveConfigurationItem,
         ]);
     }
 }
