@@ -68,6 +68,27 @@ public class MissingOrganizationDetailsPermissionsDataSeeder : IDataSeeder
    detailsActions.Id, context));
 
   // Moves existing tree-view permissions under the structures node.
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToPreviewOrganizationCostCenterList,
+   detailsActions.Id, context));
+
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToPreviewOrganizationContractBillingRateList,
+   detailsActions.Id, context));
+
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.AccessToPreviewOrganizationContactsList,
+   detailsActions.Id, context));
+
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToAssignPersonToOrganization,
+   detailsActions.Id, context));
+
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToRemoveOrganizationRelatedCostCenter,
+   detailsActions.Id, context));
+
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToRemoveOrganizationRelatedDocument,
+   detailsActions.Id, context));
+
+  await context.Permissions.AddAsync(CreatePermission(PermissionCode.PossibilityToOrganizationCreatePerson,
+   detailsActions.Id, context));
+
   context.Permissions.EditParent((int)PermissionCode.FullAccessToOrganizationDetailsActions, structures.Id);
   context.Permissions.EditParent((int)PermissionCode.FullAccessToOrganizationDetailsActions, structures.Id);
   context.Permissions.EditParent((int)PermissionCode.FullAccessToOrganizationDetailsActions, structures.Id);
@@ -103,7 +124,14 @@ public class MissingOrganizationDetailsPermissionsDataSeeder : IDataSeeder
    (int)PermissionCode.PossibilityToEditOrganizationalStructureItem,
    (int)PermissionCode.FullAccessToOrganizationDetailsActions,
    (int)PermissionCode.FullAccessToOrganizationStructures,
-   (int)PermissionCode.AccessToPreviewOrganizationStructures
+   (int)PermissionCode.AccessToPreviewOrganizationStructures,
+   (int)PermissionCode.AccessToPreviewOrganizationCostCenterList,
+   (int)PermissionCode.AccessToPreviewOrganizationContractBillingRateList,
+   (int)PermissionCode.AccessToPreviewOrganizationContactsList,
+   (int)PermissionCode.PossibilityToAssignPersonToOrganization,
+   (int)PermissionCode.PossibilityToRemoveOrganizationRelatedCostCenter,
+   (int)PermissionCode.PossibilityToRemoveOrganizationRelatedDocument,
+   (int)PermissionCode.PossibilityToOrganizationCreatePerson
   };
 
   await MissingRolePermissionsService.AddForAdminRole(context, permissionCodes);
