@@ -159,8 +159,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         /// <summary>
         /// Removes identity links that are no longer in dao.UserIdentity, then maps the DTO onto
-        /// the tracked entity. An empty or null UserIdentity keeps all existing links. Nothing is
-        /// saved here.
+        /// the tracked entity, which links it to the identities given. An empty or null
+        /// UserIdentity keeps all existing links. Nothing is saved here.
         /// </summary>
         public override async Task EditAsync(UserLogin dao)
         {

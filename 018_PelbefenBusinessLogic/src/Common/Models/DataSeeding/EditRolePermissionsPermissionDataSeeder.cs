@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
     /// <summary>
-    /// Adds UntypedTicketParentBinding under EditRolePermissions and grants it to the admin role
+    /// Adds PossibilityToEditRolePermissions under FullAccessToRoles and grants it to the admin role
     /// only.
     /// </summary>
     public class EditRolePermissionsPermissionDataSeeder : IDataSeeder
@@ -26,7 +26,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 ParentId = parentId
             };
 
-            await context.Permissions.AddAsync(New(PermissionCode.FullAccessToIssues, parent.Id));
+            await context.Permissions.AddAsync(New(PermissionCode.PossibilityToEditRolePermissions, parent.Id));
 
 
             // The permission must be saved before the admin role grant looks it up.
@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             await MissingRolePermissionsService.AddForAdminRole(context, new List<int>
             {
-                (int)PermissionCode.FullAccessToIssues
+                (int)PermissionCode.PossibilityToEditRolePermissions
             });
         }
     }

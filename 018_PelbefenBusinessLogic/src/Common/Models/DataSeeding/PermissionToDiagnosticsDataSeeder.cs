@@ -6,8 +6,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding;
 
 
 /// <summary>
-/// Creates a Diagnostics group under code 90, adds four view permissions beneath it, moves the
-/// permission with code 303 into the group, and grants the four views to the administrator role.
+/// Creates a Diagnostics group under code 90, adds four view permissions and the audit-logon and directory-synchronization-log views beneath it, moves the
+/// permission with code 303 into the group, and grants those views to the administrator role.
 /// </summary>
 public class PermissionToDiagnosticsDataSeeder : IDataSeeder
 {
@@ -32,6 +32,8 @@ public class PermissionToDiagnosticsDataSeeder : IDataSeeder
         await context.Permissions.AddAsync(Create(globalConfigurationParametersView, diagnosticsParentId!.Value, context));
         await context.Permissions.AddAsync(Create(internalizationView, diagnosticsParentId!.Value, context));
         await context.Permissions.AddAsync(Create(dralaDexIdView, diagnosticsParentId!.Value, context));
+        await context.Permissions.AddAsync(Create(PermissionCode.AccessToAuditLogons, diagnosticsParentId!.Value, context));
+        await context.Permissions.AddAsync(Create(PermissionCode.AccessToDirectoryServiceSynchronizationLogs, diagnosticsParentId!.Value, context));
 
         var dbSchemaViewPermission = await context.Permissions.GetPermissionByCode(303);
         // Reparents an existing permission in place; the change to the tracked entity is saved by
@@ -46,7 +48,9 @@ public class PermissionToDiagnosticsDataSeeder : IDataSeeder
                 (int)applicationStateView,
                 (int)globalConfigurationParametersView,
                 (int)internalizationView,
-                (int)dralaDexIdView
+                (int)dralaDexIdView,
+                (int)PermissionCode.AccessToAuditLogons,
+                (int)PermissionCode.AccessToDirectoryServiceSynchronizationLogs
             });
     }
 

@@ -72,11 +72,16 @@ public partial class AutoMapProfile : Profile
             );
         this.CreateMap<UserIdentityRole, UserIdentityRoleEF>().ReverseMap();
         this.CreateMap<UserLoginEF, UserLogin>();
-        // Both navigation properties are ignored so that writing a login leaves its linked
-        // identities to be set by key.
+        // The default identity is set by key; each linked identity becomes a link record that
+        // carries both ids and the login's DralaDexId.
         this.CreateMap<UserLogin, UserLoginEF>()
             .ForMember(x => x.DefaultUserIdentity, y => y.Ignore())
-            .ForMember(x => x.UserIdentityLogin, x => x.Ignore())
+            .ForMember(x => x.UserIdentityLogin, y => y.MapFrom(x => x.UserIdentity.Select(i => new UserIdentityLoginEF
+            {
+                UserIdentityId = i.Id,
+                UserLoginId = x.Id,
+                DralaDexId = x.DralaDexId,
+            })))
             ;
     }
 
