@@ -1,0 +1,243 @@
+using System.Net;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Pelbefen.Tests;
+
+/// <summary>Users and access (job 12) through the console: sign-in paths, logins, identities, groups, roles, conditional groups, audit.</summary>
+[Collection("Web programs")]
+public class UsersAccessConsoleTests
+{
+    private const string Password = "Secret123!Secret123!";
+    private readonly WebConsoleFixture console;
+
+    public UsersAccessConsoleTests(WebConsoleFixture console)
+    {
+        this.console = console;
+    }
+
+    [Fact]
+    public async Task Role_WithFewerPermissions_IsSavedWithItsGrant_AndALoginHoldingIt_IsRefusedTheRolesScreen()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var role = await CreateRoleAsync(admin, "FK limited role");
+
+        var details = await admin.GetStringAsync($"/Roles/Details/{role}");
+        var firstPermission = Regex.Match(details, "name=\"grantedPermissions\" value=\"([^\"]+)\"").Groups[1].Value;
+        var grant = await admin.PostAsync("/Roles/AssignPermissions", Form(("roleId", role), ("grantedPermissions", firstPermission), ("skipApiPermissions", "true")));
+        Assert.Equal(HttpStatusCode.NoContent, grant.StatusCode);
+        var granted = Regex.Matches(await admin.GetStringAsync($"/Roles/Details/{role}"), "name=\"grantedPermissions\" value=\"([^\"]+)\" checked=\"checked\"");
+        Assert.Equal(firstPermission, Assert.Single(granted).Groups[1].Value);
+
+        var login = await CreateLoginAsync(admin, "fk.limited", role);
+        using var user = await SignInAsync("fk.limited", Password);
+        var roles = await user.GetAsync("/Roles");
+        Assert.Equal(HttpStatusCode.Redirect, roles.StatusCode);
+        Assert.Contains("/Accounts/AccessDenied", roles.Headers.Location!.OriginalString);
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/Roles")).StatusCode);
+        Assert.NotEqual(Guid.Empty, login);
+    }
+
+    [Fact]
+    public async Task Person_IsGivenALogin_ThatSignsIn_AndOnceBlocked_IsRefused()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var role = await CreateRoleAsync(admin, "FK login role");
+        var login = await CreateLoginAsync(admin, "fk.blocked", role);
+        using (await SignInAsync("fk.blocked", Password)) { }
+
+        var form = await admin.GetStringAsync($"/UserLogins/Edit/{login}");
+        var identity = Regex.Match(form, "name=\"DefaultUserIdentity.Id\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+        var person = Regex.Match(form, "name=\"PersonId\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+        var saved = await PostJsonAsync(admin, "/UserLogins/Edit", ("Login.Id", login.ToString()), ("PersonId", person), ("Login.Username", "fk.blocked"),
+            ("Login.ProviderName", "Database"), ("Login.Roles", role), ("Login.UserIdentitiesIds", identity), ("Login.DefaultUserIdentityId", identity),
+            ("DefaultUserIdentity.Id", identity), ("DefaultUserIdentity.Name", "#Default"), ("DefaultUserIdentity.PersonId", person), ("Login.Disabled", "true"));
+        Assert.True(saved.GetProperty("Succeed").GetBoolean());
+
+        var row = (await RowsAsync(admin, "/UserLogins/All")).Single(x => x.GetProperty("Username").GetString() == "fk.blocked");
+        Assert.True(row.GetProperty("Disabled").GetBoolean());
+        using var browser = console.CreateBrowser();
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Accounts/Login"));
+        var refused = await WebConsoleTests.SignInAsync(browser, page, "fk.blocked", Password);
+        Assert.Contains("Wrong user or password!", await refused.Content.ReadAsStringAsync());
+    }
+
+    [Fact]
+    public async Task Login_ChangesItsPassword_ItsSessionEnds_AndItSignsInWithTheNewOne_ThenSignsOut()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        await CreateLoginAsync(admin, "fk.changer", await CreateRoleAsync(admin, "FK changer role"));
+        using var user = await SignInAsync("fk.changer", Password);
+
+        Assert.Equal(HttpStatusCode.OK, (await user.GetAsync("/Accounts/ChangePassword")).StatusCode);
+        var changed = await user.PostAsync("/Accounts/ChangePassword", Form(("OldPassword", Password), ("NewPassword", "Changed456!Changed456!"), ("RepeatedPassword", "Changed456!Changed456!")));
+        Assert.Contains("/Accounts/Login", changed.Headers.Location!.OriginalString);
+        var ended = await user.GetAsync("/Home");
+        Assert.Contains("/Accounts/Login", ended.Headers.Location!.OriginalString);
+
+        using var again = await SignInAsync("fk.changer", "Changed456!Changed456!");
+        var signedOut = await again.GetAsync("/Accounts/Logout");
+        Assert.Contains("justLoggedOut=True", signedOut.Headers.Location!.OriginalString);
+        Assert.Contains("/Accounts/Login", (await again.GetAsync("/Home")).Headers.Location!.OriginalString);
+    }
+
+    [Fact]
+    public async Task FirstSignIn_UnderAPolicyThatForcesIt_AsksForANewPassword_ThenSignsInWithIt()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        await CreateLoginAsync(admin, "fk.first", await CreateRoleAsync(admin, "FK first role"));
+        await SetForcePasswordChangeAsync(admin, true);
+        try
+        {
+            using var browser = console.CreateBrowser();
+            var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Accounts/Login"));
+            var ask = await (await WebConsoleTests.SignInAsync(browser, page, "fk.first", Password)).Content.ReadAsStringAsync();
+            Assert.Contains("action=\"/Accounts/ChangePasswordFirstTime\"", ask);
+
+            string Hidden(string name) => Regex.Match(ask, $"name=\"{name}\" type=\"hidden\" value=\"([^\"]*)\"").Groups[1].Value;
+            var changed = await browser.PostAsync("/Accounts/ChangePasswordFirstTime", Form(("DralaDexId", Hidden("DralaDexId")), ("UserLoginId", Hidden("UserLoginId")),
+                ("UserLogin", "fk.first"), ("OldPassword", Password), ("NewPassword", "First789!First789!"), ("RepeatedPassword", "First789!First789!")));
+            Assert.Contains("passwordChanged=True", changed.Headers.Location!.OriginalString);
+        }
+        finally
+        {
+            await SetForcePasswordChangeAsync(admin, false);
+        }
+        using (await SignInAsync("fk.first", "First789!First789!")) { }
+    }
+
+    [Fact]
+    public async Task SignInPage_ReachedFromAnExpiredSessionLink_SaysSo()
+    {
+        using var browser = console.CreateBrowser();
+        var (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Accounts/Login?inactivityTimeout=true&returnUrl=%2FUserLogins"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        Assert.Contains("You have been logged out due to inactivity", page);
+        Assert.Contains("name=\"Password\"", page);
+    }
+
+    [Fact]
+    public async Task Identity_IsRenamedAndGivenARole_AndShownSoInTheIdentitiesGrid()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var role = await CreateRoleAsync(admin, "FK identity role");
+        await CreateLoginAsync(admin, "fk.identity", role);
+        var identity = (await RowsAsync(admin, "/UserIdentities/All")).Single(x => x.GetProperty("UserLoginName").GetString() == "fk.identity");
+        var id = identity.GetProperty("Id").GetString()!;
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/UserIdentities/Details/{id}")).StatusCode);
+
+        var form = await admin.GetStringAsync($"/UserIdentities/Edit/{id}");
+        var tenant = Regex.Match(form, "name=\"ImageUpload.DralaDexId\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+        var saved = await PostJsonAsync(admin, "/UserIdentities/Edit", ("Identity.Id", id), ("Identity.PersonId", identity.GetProperty("PersonId").GetString()!),
+            ("Identity.Name", "FK renamed identity"), ("SelectedRoles", role), ("ImageUpload.DralaDexId", tenant));
+        Assert.True(saved.GetProperty("isValid").GetBoolean());
+
+        var row = (await RowsAsync(admin, "/UserIdentities/All")).Single(x => x.GetProperty("Id").GetString() == id);
+        Assert.Equal("FK renamed identity", row.GetProperty("Name").GetString());
+        Assert.Equal("FK identity role", row.GetProperty("UserRoleName").GetString());
+    }
+
+    [Fact]
+    public async Task UserGroup_IsCreated_AndGetsAMember_ShownInItsMembersGrid()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var created = await PostJsonAsync(admin, "/UserGroups/Create", ("Name", "FK group"), ("GroupType", "0"), ("Description", "FK"));
+        Assert.True(created.GetProperty("Succeed").GetBoolean());
+        var group = (await RowsAsync(admin, "/UserGroups/All")).Single(x => x.GetProperty("Name").GetString() == "FK group").GetProperty("Id").GetString()!;
+        var person = (await RowsAsync(admin, "/UserIdentities/All")).First(x => x.GetProperty("UserLoginName").GetString() == "user").GetProperty("PersonId").GetString()!;
+
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/UserGroups/AssignMember?userGroupId={group}")).StatusCode);
+        var assigned = await PostJsonAsync(admin, "/UserGroups/AssignMember", ("UserGroupId", group), ("PersonIds", person));
+        Assert.True(assigned.GetProperty("succeed").GetBoolean());
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/UserGroups/Details/{group}")).StatusCode);
+        Assert.Contains(await RowsAsync(admin, $"/UserGroups/AllMemebers?userGroupId={group}"), x => x.GetProperty("Id").GetString() == person);
+    }
+
+    [Fact]
+    public async Task ConditionalGroup_WithARoleCondition_AndADataAccessGroupWithALevel_AreSavedAndListed()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var role = await CreateRoleAsync(admin, "FK condition role");
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/UserConditionDefinitions/SelectType")).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/UserConditionDefinitions/Create?conditionTypeId=0")).StatusCode);
+        var condition = await PostJsonAsync(admin, "/UserConditionDefinitions/CreateWithNoSave",
+            ("Type", "Pelbefen.Web.Console.Models.HelpDesk.UserConditionDefinition.Conditions.UserHasRoleConditionParamsVM"), ("Name", "FK has role"), ("Operator", "IN"), ("RoleIds", role));
+        var saved = await PostJsonAsync(admin, "/UserConditionalGroups/Create", ("Name", "FK conditional group"), ("CheckMode", "0"), ("Module", "0"),
+            ("ConditionDefinitionForManipulationList[0].Name", "FK has role"), ("ConditionDefinitionForManipulationList[0].SerializedObject", condition.GetProperty("model").GetRawText()));
+        Assert.True(saved.GetProperty("success").GetBoolean());
+        var group = (await RowsAsync(admin, "/UserConditionalGroups/All")).Single(x => x.GetProperty("Name").GetString() == "FK conditional group").GetProperty("Id").GetString()!;
+        Assert.Equal("FK has role", Assert.Single(await RowsAsync(admin, $"/UserConditionDefinitions/All?conditionalGroupId={group}")).GetProperty("Name").GetString());
+
+        await PostJsonAsync(admin, "/UserConditionalDataAccessGroups/Create", ("Name", "FK data access"), ("AccessLevel", "4"), ("UserConditionalGroupId", group));
+        var dataAccess = (await RowsAsync(admin, "/UserConditionalDataAccessGroups/All")).Single(x => x.GetProperty("Name").GetString() == "FK data access").GetProperty("Id").GetString()!;
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/UserConditionalDataAccessGroups/Details/{dataAccess}")).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/UserConditionalDataAccessLevels/Select?conditionalDataAccessGroupId={dataAccess}")).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/UserConditionalDataAccessLevels/Create?conditionalDataAccessGroupId={dataAccess}&accessLevelType=UserGroupDataAccessLevel")).StatusCode);
+        var level = await PostJsonAsync(admin, "/UserConditionalDataAccessLevels/Create", ("Type", "Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel.UserGroupDataAccessLevelParamsVM"),
+            ("UserConditionalDataAccessGroupId", dataAccess), ("Name", "FK all user groups"), ("AccessLevel", "4"), ("Params.AnyUserGroup", "true"));
+        Assert.True(level.GetProperty("success").GetBoolean());
+
+        var row = Assert.Single(await RowsAsync(admin, $"/UserConditionalDataAccessLevels/All?conditionalDataAccessGroupId={dataAccess}"));
+        Assert.Contains("\"AnyUserGroup\":true", row.GetProperty("AccessGranted").GetString());
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/UserConditionalDataAccessLevels/Edit/{row.GetProperty("Id").GetString()}")).StatusCode);
+    }
+
+    [Fact]
+    public async Task AuditOfLogons_ListsTheAdminsSignIn()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/AuditLogons")).StatusCode);
+        var rows = await RowsAsync(admin, "/AuditLogons/All");
+        Assert.Contains(rows, x => x.GetProperty("User").ValueKind == JsonValueKind.Object && x.GetProperty("User").GetProperty("UserLogins").GetString() == "admin");
+    }
+
+    private async Task<string> CreateRoleAsync(HttpClient admin, string name)
+    {
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/Roles/Create")).StatusCode);
+        Assert.True((await PostJsonAsync(admin, "/Roles/Create", ("Role.Name", name), ("Role.Description", name))).GetProperty("success").GetBoolean());
+        return (await RowsAsync(admin, "/Roles/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+    }
+
+    /// <summary>Gives the seeded "User" person a new login (with a new default identity) through the login form.</summary>
+    private static async Task<Guid> CreateLoginAsync(HttpClient admin, string userName, string role)
+    {
+        var person = (await RowsAsync(admin, "/UserIdentities/All")).First(x => x.GetProperty("UserLoginName").GetString() == "user").GetProperty("PersonId").GetString()!;
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/UserLogins/Create?personId={person}")).StatusCode);
+        var created = await PostJsonAsync(admin, "/UserLogins/Create", ("PersonId", person), ("Login.Username", userName), ("Login.Password", Password),
+            ("Login.ProviderName", "Database"), ("Login.Roles", role), ("DefaultUserIdentity.Name", "#Default"), ("DefaultUserIdentity.PersonId", person));
+        Assert.True(created.GetProperty("Succeed").GetBoolean(), created.GetRawText());
+        return created.GetProperty("Data").GetGuid();
+    }
+
+    private async Task<HttpClient> SignInAsync(string userName, string password)
+    {
+        var browser = console.CreateBrowser();
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Accounts/Login"));
+        var response = await WebConsoleTests.SignInAsync(browser, page, userName, password);
+        Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+        return browser;
+    }
+
+    /// <summary>Sets the password policy through its settings form (the answer's page is not read).</summary>
+    private static Task SetForcePasswordChangeAsync(HttpClient admin, bool force) => admin.PostAsync("/Configurations/UserLoginPasswordPolicy",
+        Form(("MinPasswordLength", "8"), ("MaxPasswordLength", "64"), ("ForcePasswordChangeOnFirstLogin", force ? "true" : "false")));
+
+    internal static FormUrlEncodedContent Form(params (string Name, string Value)[] fields)
+        => new(fields.Select(x => new KeyValuePair<string, string>(x.Name, x.Value)));
+
+    internal static async Task<JsonElement> PostJsonAsync(HttpClient browser, string url, params (string Name, string Value)[] fields)
+    {
+        var response = await browser.PostAsync(url, Form(fields));
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+    }
+
+    /// <summary>The rows a grid's data action answers.</summary>
+    internal static async Task<List<JsonElement>> RowsAsync(HttpClient browser, string url)
+    {
+        var response = await browser.PostAsync(url, Form(("page", "1"), ("pageSize", "500")));
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("Data").EnumerateArray().ToList();
+    }
+}
