@@ -38,7 +38,7 @@ namespace Pelbefen.Web.API.Services
         /// only touches values that contain it, so running either one twice changes nothing.
         /// </summary>
         private const string EncryptionPrefix = "[Encrypted]";
-        private const string EncryptionKey = "REPLACE_WITH_ENCRYPTION_KEY";
+        private const string EncryptionKey = "<certificate-password-key>";
 
         private readonly DAOContextFactory contextFactory;
         private readonly IHostApplicationLifetime applicationLifetime;

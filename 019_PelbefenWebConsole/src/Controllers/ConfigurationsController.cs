@@ -607,7 +607,7 @@ public class ConfigurationsController : BaseHorizonController
 		return View(new CRUConfigurationVM()
 		{
 			ApiKey = string.Empty,
-			ApiKeyPlaceholder = new string('*', configuration.FirstOrDefault()?.Value.Length ?? 0),
+			ApiKeyPlaceholder = new string('*', configuration.FirstOrDefault()?.Value?.Length ?? 0),
 			Environment = configuration.LastOrDefault()?.Value,
 		});
 	}

@@ -597,5 +597,9 @@ public class UserInterfaceGeneralConfigurationDto : ConfigurationModelDto
             Key = ConfigurationKey.AllowAssigningOnlyOneAssignee,
             Value = AllowAssigningOnlyOneAssignee.ToString()
         };
+
+        yield return new() { Key = ConfigurationKey.IssueSaveButtonColor, Value = IssueSaveButtonColor };
+        yield return new() { Key = ConfigurationKey.IssueCancelButtonColor, Value = IssueCancelButtonColor };
+        yield return new() { Key = ConfigurationKey.IssueCategoryTextColor, Value = IssueCategoryTextColor };
     }
 }

@@ -13,7 +13,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // The literal code 6 picks the parent permission. The id may be null, and it is passed
             // on as it is.
             var custodianPermissionId = await context.Permissions.GetPermissionIdByCode(6);
-            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.AccessToPreviewIssueCommentTypeList, custodianPermissionId, context.DralaDexId));
+            await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.AccessToPreviewAssetManagementFormList, custodianPermissionId, context.DralaDexId));
 
             var workSectionPermissionId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToCMDB);
             await context.Permissions.AddAsync(Permission.CreateSystem(PermissionCode.FullAccessToCMDB, workSectionPermissionId, context.DralaDexId));
@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Dodaj uprawnienia dla roli admina
             await MissingRolePermissionsService.AddForAdminRole(context,
             [
-                (int)PermissionCode.AccessToPreviewIssueCommentTypeList,
+                (int)PermissionCode.AccessToPreviewAssetManagementFormList,
                 (int)PermissionCode.FullAccessToCMDB
             ]);
         }

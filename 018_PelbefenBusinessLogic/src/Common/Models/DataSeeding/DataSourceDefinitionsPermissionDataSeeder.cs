@@ -24,18 +24,18 @@ public class DataSourceDefinitionsPermissionDataSeeder : IDataSeeder
 
         //add subcodes to that permission
         var parentDataSources = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToDataSourceDefinitions);
-        // The definitions permission and its four viewer, creator, editor and remover children are
+        // The database connections permission and its four viewer, creator, editor and remover children are
         // saved in one add.
-        var dataSourcePermission = new Permission((int)PermissionCode.FullAccessToDataSourceDefinitions,
-            PermissionCode.FullAccessToDataSourceDefinitions.ToString(), context.DralaDexId)
+        var dataSourcePermission = new Permission((int)PermissionCode.FullAccessToDatabaseConnections,
+            PermissionCode.FullAccessToDatabaseConnections.ToString(), context.DralaDexId)
         {
             ParentId = parentDataSources!.Value,
             Children = new List<Permission>()
             {
-                new((int)PermissionCode.FullAccessToDataSourceDefinitions, PermissionCode.FullAccessToDataSourceDefinitions.ToString(), context.DralaDexId),
-                new((int)PermissionCode.FullAccessToDataSourceDefinitions, PermissionCode.FullAccessToDataSourceDefinitions.ToString(), context.DralaDexId),
-                new((int)PermissionCode.FullAccessToDataSourceDefinitions, PermissionCode.FullAccessToDataSourceDefinitions.ToString(), context.DralaDexId),
-                new((int)PermissionCode.FullAccessToDataSourceDefinitions, PermissionCode.FullAccessToDataSourceDefinitions.ToString(), context.DralaDexId),
+                new((int)PermissionCode.AccessToPreviewDatabaseConnectionsList, PermissionCode.AccessToPreviewDatabaseConnectionsList.ToString(), context.DralaDexId),
+                new((int)PermissionCode.PossibilityToAddDatabaseConnection, PermissionCode.PossibilityToAddDatabaseConnection.ToString(), context.DralaDexId),
+                new((int)PermissionCode.PossibilityToEditDatabaseConnection, PermissionCode.PossibilityToEditDatabaseConnection.ToString(), context.DralaDexId),
+                new((int)PermissionCode.PossibilityToRemoveDatabaseConnection, PermissionCode.PossibilityToRemoveDatabaseConnection.ToString(), context.DralaDexId),
             }
         };
         await context.Permissions.AddAsync(dataSourcePermission);
@@ -54,9 +54,9 @@ public class DataSourceDefinitionsPermissionDataSeeder : IDataSeeder
         //all permissions that  will be added
         await MissingRolePermissionsService.AddForAdminRole(
             context,
-            [(int)PermissionCode.FullAccessToDataSourceDefinitions, (int)PermissionCode.FullAccessToDataSourceDefinitions,
-                (int)PermissionCode.FullAccessToDataSourceDefinitions, (int)PermissionCode.FullAccessToDataSourceDefinitions,
-                (int)PermissionCode.FullAccessToDataSourceDefinitions, (int)PermissionCode.FullAccessToDataSourceDefinitions]);
+            [(int)PermissionCode.FullAccessToDataSourceDefinitions, (int)PermissionCode.FullAccessToDatabaseConnections,
+                (int)PermissionCode.AccessToPreviewDatabaseConnectionsList, (int)PermissionCode.PossibilityToAddDatabaseConnection,
+                (int)PermissionCode.PossibilityToEditDatabaseConnection, (int)PermissionCode.PossibilityToRemoveDatabaseConnection]);
     }
 
     private static Permission NewDAOPermission(PermissionCode code, Guid parentId, DAOContext context) => new((int)code,

@@ -5,7 +5,7 @@ using Pelbefen.Shared;
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
     /// <summary>
-    /// Adds MHIntegrations under the integration structure, with four credential permissions as its
+    /// Adds the credentials permission under settings, with the four credential permissions as its
     /// children.
     /// </summary>
     public class PermissionCredentialsDataSeeder : IDataSeeder
@@ -13,16 +13,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             var parentId = await context.Permissions.GetPermissionIdByCode((int)PermissionCode.FullAccessToSettings);
-            var parentPermission = CreatePermission(PermissionCode.FullAccessToAccessesAndPermissions, parentId.Value);
+            var parentPermission = CreatePermission(PermissionCode.FullAccessToCredentials, parentId.Value);
 
             // The children get no ParentId of their own. They are linked through the parent's
             // Children collection, so adding the parent also adds them.
             parentPermission.Children = new List<Permission>()
             {
-                CreatePermission(PermissionCode.FullAccessToCredentials),
-                CreatePermission(PermissionCode.FullAccessToCredentials),
-                CreatePermission(PermissionCode.FullAccessToCredentials),
-                CreatePermission(PermissionCode.FullAccessToCredentials)
+                CreatePermission(PermissionCode.AccessToPreviewCredentialsList),
+                CreatePermission(PermissionCode.PossibilityToAddCredentials),
+                CreatePermission(PermissionCode.PossibilityToEditCredentials),
+                CreatePermission(PermissionCode.PossibilityToRemoveCredentials)
             };
 
             await context.Permissions.AddAsync(parentPermission);
@@ -31,11 +31,11 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // The parent and all four children must be listed for admin, because granting the
             // parent alone does not grant the children.
             await MissingRolePermissionsService.AddForAdminRole(context, [
-                (int)PermissionCode.FullAccessToAccessesAndPermissions,
                 (int)PermissionCode.FullAccessToCredentials,
-                (int)PermissionCode.FullAccessToCredentials,
-                (int)PermissionCode.FullAccessToCredentials,
-                (int)PermissionCode.FullAccessToCredentials
+                (int)PermissionCode.AccessToPreviewCredentialsList,
+                (int)PermissionCode.PossibilityToAddCredentials,
+                (int)PermissionCode.PossibilityToEditCredentials,
+                (int)PermissionCode.PossibilityToRemoveCredentials
             ]);
 
             Permission CreatePermission(PermissionCode code, Guid? parentId = null)

@@ -13,12 +13,12 @@ public class PermissionToDiagnosticsDataSeeder : IDataSeeder
 {
     public async Task SeedDataAsync(DAOContext context)
     {
-        const PermissionCode dataCategoryCode = PermissionCode.PossibilityToAddPerson;
+        const PermissionCode dataCategoryCode = PermissionCode.FullAccessToDiagnostics;
 
-        const PermissionCode applicationStateView = PermissionCode.FullAccessToDiagnostics;
-        const PermissionCode globalConfigurationParametersView = PermissionCode.FullAccessToDiagnostics;
-        const PermissionCode internalizationView = PermissionCode.FullAccessToDiagnostics;
-        const PermissionCode dralaDexIdView = PermissionCode.FullAccessToDiagnostics;
+        const PermissionCode applicationStateView = PermissionCode.AccessToListHttpRequests;
+        const PermissionCode globalConfigurationParametersView = PermissionCode.AccessToAuditLogons;
+        const PermissionCode internalizationView = PermissionCode.AccessToHostedServices;
+        const PermissionCode dralaDexIdView = PermissionCode.AccessToDirectoryServiceSynchronizationLogs;
 
         var rolesAndPermission = await context.Permissions.GetPermissionIdByCode(90);
         await context.Permissions.AddAsync(Create(dataCategoryCode, rolesAndPermission!.Value, context));
