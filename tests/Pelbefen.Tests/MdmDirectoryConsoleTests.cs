@@ -1,0 +1,215 @@
+extern alias WebConsole;
+
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Localization;
+using Microsoft.Extensions.Logging;
+using Pelbefen.BusinessLogic.Core.Services;
+using Pelbefen.DataAccess.Core.Context;
+using Xunit;
+using PoliciesController = WebConsole::Pelbefen.Web.Console.Controllers.MobileDevicePoliciesController;
+using PolicyVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies.MobileDevicePolicyParamsVM;
+using SharedResource = WebConsole::Pelbefen.Web.Console.Models.SharedResource;
+using static Pelbefen.Tests.UsersAccessConsoleTests;
+
+namespace Pelbefen.Tests;
+
+/// <summary>Mobile device management (job 17, behind the licence check) and directory services (job 19) through the console.</summary>
+[Collection("Web programs")]
+public class MdmDirectoryConsoleTests
+{
+    private readonly WebConsoleFixture console;
+
+    public MdmDirectoryConsoleTests(WebConsoleFixture console)
+    {
+        this.console = console;
+    }
+
+    [Fact]
+    public async Task MdmScreens_WithoutALicence_AreRefusedToTheAdmin()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        foreach (var screen in new[] { "/MobileAgents", "/MobileDeviceConfiguration", "/MobileDeviceManagement", "/MobileDevicePolicies" })
+        {
+            var response = await admin.GetAsync(screen);
+            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+            Assert.Contains("/Accounts/AccessDenied", response.Headers.Location!.OriginalString);
+        }
+    }
+
+    [Fact]
+    public async Task MobileDevicePolicyDialogs_BehindTheLicenceCheck_OpenWithTheirModels()
+    {
+        var form = Assert.IsType<PartialViewResult>(await console.CallAsync<PoliciesController, IActionResult>(c => Task.FromResult(c.Create())));
+        Assert.NotNull(Assert.IsType<PolicyVM>(form.Model).PasswordPolicyParams);
+        Assert.IsType<PartialViewResult>(await console.CallAsync<PoliciesController, IActionResult>(c => Task.FromResult(c.SelectPolicyType())));
+    }
+
+    [Fact]
+    public async Task DirectorySynchronization_FromAnLdapServer_RunsAndIsLogged_WithTheUnitAddedAndItsPersonsRead()
+    {
+        using var ldap = LdapServer.Start();
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var tenant = Regex.Match(await console.CreateBrowser().GetStringAsync("/Accounts/Login"), "name=\"DralaDexId\"[^>]*value=\"([^\"]*)\"").Groups[1].Value;
+        using var scope = console.Api.Services.CreateScope();
+        using var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(Guid.Parse(tenant));
+
+        var savedController = await PostJsonAsync(admin, "/DomainControllers/Create", ("DomainController.Name", "FK LDAP"), ("DomainController.DataSource", "0"),
+            ("DomainController.DomainControllerAddress", "127.0.0.1"), ("DomainController.Port", ldap.Port.ToString()), ("DomainController.Username", LdapServer.Admin),
+            ("DomainController.Password", LdapServer.Password), ("DomainController.BaseDN", LdapServer.Suffix));
+        Assert.True(savedController.GetProperty("isValid").GetBoolean());
+        var domainController = (await context.DomainControllerRepository.GetAllAsync()).Data.Single(x => x.Name == "FK LDAP").Id.ToString();
+        var tree = JsonDocument.Parse(await admin.GetStringAsync($"/ActiveDirectories/Directories?domainControllerId={domainController}&id={LdapServer.Suffix}")).RootElement;
+        Assert.Contains(tree.EnumerateArray(), x => x.GetProperty("id").GetString() == $"ou=People,{LdapServer.Suffix}");
+
+        var organizationType = (await context.OrganizationTypesRepository.GetAllAsync()).Data.First().Id.ToString();
+        var organization = await PostJsonAsync(admin, "/Organizations/Create", ("Name", "FK directory organization"), ("OrganizationTypeId", organizationType), ("ImageUpload.DralaDexId", tenant));
+        Assert.True(organization.TryGetProperty("localId", out _), organization.GetRawText());
+        var organizationId = organization.GetProperty("localId").GetString()!;
+
+        // The form's own defaults (filters, identification, field mapping) are posted back with the chosen server, unit and organization.
+        var form = await admin.GetStringAsync("/ActiveDirectorySynchronizationConfigurations/Create");
+        // One mapping row is added as the grid's "Add new value" does: units take their names from "ou".
+        var row = Regex.Matches(form, "name=\"Config\\.FieldMapping\\[(\\d+)\\]\\.DomainField\"").Count;
+        (string Name, string Value)[] chosen = [("Config.Name", "FK LDAP sync"), ("Config.IncludedOUs", $"ou=People,{LdapServer.Suffix}"), ("Config.DomainControllerId", domainController),
+            ("Config.OrganizationId", organizationId), ($"Config.FieldMapping[{row}].DirectoryServiceField", "ou"), ($"Config.FieldMapping[{row}].DomainField", "OrganizationalUnit.Name"),
+            ($"Config.FieldMapping[{row}].DataType", "0"), ($"Config.FieldMapping[{row}].ObjectType", "0")];
+        var fields = Regex.Matches(form, "<input ([^>]*)>").Select(x => x.Groups[1].Value)
+            .Where(x => !x.Contains("type=\"checkbox\"") || x.Contains("checked"))
+            .Select(x => (Name: Regex.Match(x, "name=\"([^\"]*)\"").Groups[1].Value, Value: WebUtility.HtmlDecode(Regex.Match(x, "value=\"([^\"]*)\"").Groups[1].Value)))
+            .Concat(Regex.Matches(form, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline)
+                .Select(x => (Name: x.Groups[1].Value, Value: Regex.Match(Regex.Match(x.Groups[2].Value, "<option[^>]*selected[^>]*>").Value, "value=\"([^\"]*)\"").Groups[1].Value)))
+            .Where(x => x.Name.StartsWith("Config.") && !chosen.Any(c => c.Name == x.Name))
+            .Concat(chosen);
+        var savedConfiguration = await PostJsonAsync(admin, "/ActiveDirectorySynchronizationConfigurations/Create", fields.ToArray());
+        Assert.True(savedConfiguration.GetProperty("success").GetBoolean(), savedConfiguration.GetRawText());
+        var configuration = (await RowsAsync(admin, "/ActiveDirectorySynchronizationConfigurations/All")).Single(x => x.GetProperty("Name").GetString() == "FK LDAP sync").GetProperty("Id").GetString()!;
+
+        // A synchronization run as the task scheduler starts one for the configuration's schedule.
+        var service = new DirectoryServiceSynchronizationService(context, scope.ServiceProvider.GetRequiredService<ILogger<DirectoryServiceSynchronizationService>>(),
+            scope.ServiceProvider, scope.ServiceProvider.GetRequiredService<LdapDiscoveryContextFactory>());
+        Assert.True(await service.SynchronizeOrganization(Guid.Parse(organizationId), Guid.Parse(configuration)));
+
+        // The run is logged: the unit is added and both persons of the directory are read.
+        var run = (await RowsAsync(admin, "/DirectoryServiceSynchronizationLogs/All")).Single(x => x.GetProperty("DirectoryServiceSynchronizationConfigurationName").GetString() == "FK LDAP sync");
+        var result = run.GetProperty("SynchronizationResult");
+        Assert.Equal(1, result.GetProperty("OUChanges").GetProperty("Added").GetInt32());
+        Assert.Contains(result.GetProperty("Log").EnumerateArray(), x => x.GetString() == "Retrieving 2 users.");
+        Assert.Contains(result.GetProperty("Log").EnumerateArray(), x => x.GetString() == "Users updating/adding completed.");
+    }
+
+    /// <summary>
+    /// An OpenLDAP server (Debian's slapd) on a free loopback port, filled with one unit and two persons. Its schema adds the
+    /// directory attributes the synchronization reads (objectCategory, objectGUID, sAMAccountName, name).
+    /// </summary>
+    private sealed class LdapServer : IDisposable
+    {
+        public const string Suffix = "dc=fk,dc=test";
+        public const string Admin = "cn=admin,dc=fk,dc=test";
+        public const string Password = "secret";
+        private readonly string directory;
+        private readonly Process process;
+        public int Port { get; }
+
+        private LdapServer(string directory, Process process, int port)
+        {
+            this.directory = directory;
+            this.process = process;
+            Port = port;
+        }
+
+        public static LdapServer Start()
+        {
+            Assert.True(File.Exists("/usr/sbin/slapd"), "slapd (Debian packages slapd and ldap-utils) is needed for the directory synchronization test");
+            var directory = Directory.CreateTempSubdirectory("fk-ldap-").FullName;
+            Directory.CreateDirectory(Path.Combine(directory, "db"));
+            File.WriteAllText(Path.Combine(directory, "directory.schema"), """
+                attributetype ( 1.3.6.1.4.1.55555.1.1 NAME 'objectCategory' EQUALITY caseIgnoreMatch SYNTAX 1.3.6.1.4.1.1466.115.121.1.15 SINGLE-VALUE )
+                attributetype ( 1.3.6.1.4.1.55555.1.2 NAME 'objectGUID' EQUALITY octetStringMatch SYNTAX 1.3.6.1.4.1.1466.115.121.1.40 SINGLE-VALUE )
+                attributetype ( 1.3.6.1.4.1.55555.1.3 NAME 'sAMAccountName' EQUALITY caseIgnoreMatch SYNTAX 1.3.6.1.4.1.1466.115.121.1.15 SINGLE-VALUE )
+                objectclass ( 1.3.6.1.4.1.55555.2.1 NAME 'user' SUP inetOrgPerson STRUCTURAL MAY ( objectCategory $ objectGUID $ sAMAccountName $ name ) )
+                objectclass ( 1.3.6.1.4.1.55555.2.2 NAME 'directoryObject' AUXILIARY MAY ( objectCategory $ objectGUID $ name ) )
+                """);
+            var config = Path.Combine(directory, "slapd.conf");
+            File.WriteAllText(config, $"""
+                include /etc/ldap/schema/core.schema
+                include /etc/ldap/schema/cosine.schema
+                include /etc/ldap/schema/inetorgperson.schema
+                include {directory}/directory.schema
+                pidfile {directory}/slapd.pid
+                modulepath /usr/lib/ldap
+                moduleload back_mdb
+                database mdb
+                suffix "{Suffix}"
+                rootdn "{Admin}"
+                rootpw {Password}
+                directory {directory}/db
+                """);
+            static string Guid(string value) => Convert.ToBase64String(System.Guid.Parse(value).ToByteArray());
+            static string Person(string cn, string uid, string given, string sn, string guid) => $"""
+                dn: cn={cn},ou=People,{Suffix}
+                objectClass: user
+                objectCategory: person
+                objectGUID:: {Guid(guid)}
+                cn: {cn}
+                name: {cn}
+                uid: {uid}
+                sAMAccountName: {uid}
+                givenName: {given}
+                sn: {sn}
+                mail: {uid}@fk.test
+
+                """;
+            var data = Path.Combine(directory, "data.ldif");
+            File.WriteAllText(data, $"""
+                dn: {Suffix}
+                objectClass: dcObject
+                objectClass: organization
+                o: FK
+                dc: fk
+
+                dn: ou=People,{Suffix}
+                objectClass: organizationalUnit
+                objectClass: directoryObject
+                objectCategory: organizationalUnit
+                objectGUID:: {Guid("11111111-1111-1111-1111-111111111111")}
+                ou: People
+                name: People
+
+                """ + "\n\n" + Person("John Doe", "jdoe", "John", "Doe", "22222222-2222-2222-2222-222222222222")
+                + "\n\n" + Person("Anna Smith", "asmith", "Anna", "Smith", "33333333-3333-3333-3333-333333333333") + "\n");
+            Run("/usr/sbin/slapadd", $"-f {config} -l {data}");
+
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var process = Process.Start(new ProcessStartInfo("/usr/sbin/slapd", $"-d 0 -f {config} -h ldap://127.0.0.1:{port}/") { RedirectStandardError = true })!;
+            for (var i = 0; i < 50; i++)
+            {
+                try { using var probe = new TcpClient("127.0.0.1", port); break; }
+                catch (SocketException) { Thread.Sleep(100); }
+            }
+            return new LdapServer(directory, process, port);
+        }
+
+        private static void Run(string file, string arguments)
+        {
+            using var run = Process.Start(new ProcessStartInfo(file, arguments) { RedirectStandardError = true, RedirectStandardOutput = true })!;
+            run.WaitForExit();
+            Assert.True(run.ExitCode == 0, run.StandardError.ReadToEnd());
+        }
+
+        public void Dispose()
+        {
+            process.Kill();
+            process.WaitForExit();
+            Directory.Delete(directory, true);
+        }
+    }
+}
