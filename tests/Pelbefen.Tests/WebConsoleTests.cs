@@ -122,7 +122,10 @@ public sealed class WebConsoleFixture : WebApplicationFactory<ConsoleProgram>, I
             var options = Services.GetRequiredService<IOptionsMonitor<CookieAuthenticationOptions>>().Get(CookieAuthenticationDefaults.AuthenticationScheme);
             var request = new DefaultHttpContext();
             request.Request.Headers.Cookie = cookies.GetCookieHeader(browser.BaseAddress!);
-            admin = options.TicketDataFormat.Unprotect(options.CookieManager.GetRequestCookie(request, options.Cookie.Name!))!.Principal;
+            var ticket = options.TicketDataFormat.Unprotect(options.CookieManager.GetRequestCookie(request, options.Cookie.Name!))!;
+            // The cookie holds only the key of the session that the console's ticket store keeps.
+            var sessionKey = ticket.Principal.FindFirst("Microsoft.AspNetCore.Authentication.Cookies-SessionId")?.Value;
+            admin = sessionKey is null ? ticket.Principal : (await options.SessionStore!.RetrieveAsync(sessionKey))!.Principal;
         }
         using var scope = Services.CreateScope();
         var context = new DefaultHttpContext { RequestServices = scope.ServiceProvider, User = admin };
