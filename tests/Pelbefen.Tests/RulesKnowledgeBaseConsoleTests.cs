@@ -1,7 +1,13 @@
+extern alias WebConsole;
+
 using System.Net;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
+using Microsoft.Extensions.DependencyInjection;
+using Pelbefen.Web.ApiClient;
+using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Xunit;
+using RuleDefinitionsController = WebConsole::Pelbefen.Web.Console.Controllers.RuleDefinitionsController;
 
 namespace Pelbefen.Tests;
 
@@ -71,33 +77,66 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
-    public async Task KnowledgeBaseRule_OnAStatusUpdate_SetsTheNewPostsStatus_ThroughTheRuleActionQueue()
+    public async Task KnowledgeBaseRule_OnARating_SetsTheRatedPostsStatus()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
         var (kb, category) = await CreateBaseAndCategoryAsync(browser, "KB rules BL");
-        var statusUpdateEvent = "87";
         var approved = await StatusIdAsync(browser, 2);
 
-        var events = await (await browser.PostAsync("/EventDefinitions/GetAll?module=0&businessObject=7", Empty())).Content.ReadAsStringAsync();
-        var eventId = JArray.Parse(events).Single(x => x["Code"]!.ToString() == statusUpdateEvent)["Id"]!.ToString();
+        // The rule is defined on the knowledge base rules screen: the post-rating event, then its action.
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0&businessObject=7", Empty())).Content.ReadAsStringAsync());
+        var rating = events.Single(x => x["Code"]!.Value<int>() == 83)["Id"]!.ToString();
         var rule = await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=7", "/RuleDefinitions/Create", new()
         {
-            ["Name"] = "Approve new posts BL", ["TriggeringEventId"] = eventId, ["IsActive"] = "true",
+            ["Name"] = "Approve rated posts BL", ["TriggeringEventId"] = rating, ["IsActive"] = "true",
         });
-        var ruleId = rule["Id"]!.ToString();
-        var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=226&module=0&businessObject=7&runOnTrue=true&ruleId={ruleId}",
-            "/RuleActionDefinitions/Create", new() { ["Name"] = "Approve BL", ["StatusId"] = approved, ["IsQueuable"] = "true" });
+        var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=226&module=0&businessObject=7&runOnTrue=true&ruleId={rule["Id"]}",
+            "/RuleActionDefinitions/Create", new() { ["Name"] = "Approve BL", ["StatusId"] = approved });
+        Assert.Equal(true, action["Succeed"]?.Value<bool>());
+        Assert.Contains(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedActions?ruleId={rule["Id"]}"), x => x["Id"]!.ToString() == action["AddedActionId"]!.ToString());
+
+        var post = (await CreatePostAsync(browser, kb, category, await StatusIdAsync(browser, 0), "Rated article"))["Id"]!.ToString();
+        Assert.Equal(0, await PostStatusAsync(browser, post));
+
+        var rated = await browser.PostAsync($"/KnowledgeBasePosts/Rate?id={post}&value=5", Empty());
+        Assert.Equal(HttpStatusCode.OK, rated.StatusCode);
+        Assert.Equal(2, await PostStatusAsync(browser, post));
+    }
+
+    [Fact]
+    public async Task IssueRule_OnANewIssue_SetsItsPriority_OnceTheRuleActionQueueHasRunIt()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var critical = (await RowsAsync(browser, "/IssuePriorities/All")).Single(x => x["Weight"]?.Value<int>() == 10)["Id"]!.ToString();
+
+        // The new-issue event is stored under no module (MHModule.None), so the issue rules form lists it from there.
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=None", Empty())).Content.ReadAsStringAsync());
+        var newIssue = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString();
+        var rule = await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create", new()
+        {
+            ["Name"] = "Critical new issues BL", ["TriggeringEventId"] = newIssue, ["IsActive"] = "true",
+        });
+        var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=4&module=0&businessObject=0&runOnTrue=true&ruleId={rule["Id"]}",
+            "/RuleActionDefinitions/Create", new() { ["Name"] = "Critical BL", ["IssuePriorityId"] = critical, ["IsQueuable"] = "true" });
         Assert.Equal(true, action["Succeed"]?.Value<bool>());
 
-        var post = await CreatePostAsync(browser, kb, category, await StatusIdAsync(browser, 0), "Queued approval");
+        var type = (await RowsAsync(browser, "/IssueTypes/All")).First()["Id"]!.ToString();
+        var category = (await RowsAsync(browser, $"/IssueCategories/All?issueTypeId={type}")).First()["Id"]!.ToString();
+        var issue = await console.CallAsync<RuleDefinitionsController, Guid>(async c =>
+        {
+            var api = c.HttpContext.RequestServices.GetRequiredService<ApiContext>();
+            var created = await api.Issues.CreateAsync(new CreateIssueCommand { IssueTypeId = Guid.Parse(type), IssueCategoryId = Guid.Parse(category), AttributeValueList = new() });
+            Assert.Equal(HttpStatusCode.Created, created.StatusCode);
+            return created.Content.Id;
+        });
 
-        JToken? read = null;
-        for (var i = 0; i < 60 && (read?["Status"]?.ToString() ?? "") != "Approved"; i++)
+        Guid? priority = null;
+        for (var i = 0; i < 60 && priority?.ToString() != critical; i++)
         {
             await Task.Delay(1000);
-            read = (await RowsAsync(browser, $"/KnowledgeBasePosts/All?knowledgeBaseId={kb}")).Single(x => x["Id"]!.ToString() == post["Id"]!.ToString());
+            priority = await console.CallAsync<RuleDefinitionsController, Guid?>(async c => (await c.HttpContext.RequestServices.GetRequiredService<ApiContext>().Issues.GetAsync(issue)).IssuePriorityId);
         }
-        Assert.Equal("Approved", read?["Status"]?.ToString());
+        Assert.Equal(critical, priority?.ToString());
     }
 
     [Fact]
@@ -128,7 +167,7 @@ public class RulesKnowledgeBaseConsoleTests
         await SubmitAsync(browser, $"/KnowledgeBaseCategories/Create?knowledgeBaseId={kb}", "/KnowledgeBaseCategories/Create",
             new() { ["Name.Entries[0].Text"] = name + " category", ["Name.Entries[1].Text"] = name + " category" });
         var categories = JArray.Parse(await (await browser.GetAsync($"/KnowledgeBaseCategories/GetWritableForPost?baseId={kb}")).Content.ReadAsStringAsync());
-        return (kb, Assert.Single(categories)["Id"]!.ToString());
+        return (kb, Assert.Single(categories)["id"]!.ToString());
     }
 
     private static async Task<JToken> CreatePostAsync(HttpClient browser, string kb, string category, string status, string title)
@@ -146,14 +185,18 @@ public class RulesKnowledgeBaseConsoleTests
     private static async Task<string> StatusIdAsync(HttpClient browser, int systemCode) =>
         (await RowsAsync(browser, "/KnowledgeBasePostStatuses/All")).Single(x => x["SystemStatusCode"]?.Value<int?>() == systemCode)["Id"]!.ToString();
 
+    private static async Task<int> PostStatusAsync(HttpClient browser, string post) =>
+        JObject.Parse(await browser.GetStringAsync($"/KnowledgeBasePosts/GetArticleObject?id={post}"))["PostStatus"]!["SystemStatusCode"]!.Value<int>();
+
     private static FormUrlEncodedContent Empty() => new(new Dictionary<string, string>());
 
-    /// <summary>The rows a grid's data action answers.</summary>
+    /// <summary>The rows a grid's data action answers (a page of them, or the whole list where the action answers one).</summary>
     internal static async Task<List<JToken>> RowsAsync(HttpClient browser, string dataAction)
     {
         var response = await browser.PostAsync(dataAction, new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "500" }));
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-        return ((JArray)JObject.Parse(await response.Content.ReadAsStringAsync())["Data"]!).ToList();
+        var reply = JToken.Parse(await response.Content.ReadAsStringAsync());
+        return (reply is JArray list ? list : (JArray)reply["Data"]!).ToList();
     }
 
     /// <summary>Opens a dialog's form, fills the given fields over those it holds and posts it; answers the JSON reply.</summary>
