@@ -1,5 +1,3 @@
-extern alias WebConsole;
-
 using System.Net;
 using System.Net.Http.Headers;
 using System.Text;
@@ -7,9 +5,6 @@ using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Pelbefen.Web.ApiClient.Client;
 using Xunit;
-using ConfigurationsController = WebConsole::Pelbefen.Web.Console.Controllers.ConfigurationsController;
-using JiraConfigurationVM = WebConsole::Pelbefen.Web.Console.Models.Settings.JiraConfigurationVM;
-using JiraController = WebConsole::Pelbefen.Web.Console.Controllers.JiraController;
 
 namespace Pelbefen.Tests;
 
@@ -63,15 +58,17 @@ public class IntegrationsConsoleTests
             context.Response.Close();
         });
 
-        await console.CallAsync<ConfigurationsController, object>(async c => await c.Jira(new JiraConfigurationVM
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // The Jira settings form posts to Configurations/Jira; Jira/GetAllProjects is the list the Jira screens load.
+        await browser.PostAsync("/Configurations/Jira", new FormUrlEncodedContent(new Dictionary<string, string>
         {
-            JiraApiBaseUrl = $"http://127.0.0.1:{port}", JiraApiUsername = "jira-user", JiraApiPassword = "jira-secret", IsJiraCloud = false,
+            ["JiraApiBaseUrl"] = $"http://127.0.0.1:{port}", ["JiraApiUsername"] = "jira-user", ["JiraApiPassword"] = "jira-secret", ["IsJiraCloud"] = "false",
         }));
-        var projects = await console.CallAsync<JiraController, List<Microsoft.AspNetCore.Mvc.Rendering.SelectListItem>>(c => c.GetAllProjects());
+        var projects = JArray.Parse(await browser.GetStringAsync("/Jira/GetAllProjects"));
         await serving;
 
         var project = Assert.Single(projects);
-        Assert.Equal(("Blue line", "10001"), (project.Text, project.Value));
+        Assert.Equal(("Blue line", "10001"), (project["Text"]!.ToString(), project["Value"]!.ToString()));
         Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("jira-user:jira-secret")), authorization);
     }
 
@@ -87,7 +84,7 @@ public class IntegrationsConsoleTests
         var created = await api.PostAsync("/api/Core/DralaDexs", Json(new { Id = tenantId, Name = "Tenant BL", License = "not a licence", DefaultUserPassword = "Secret123!", Product = 0 }));
         Assert.Equal(HttpStatusCode.Forbidden, created.StatusCode);
         Assert.Contains("Invalid license", await created.Content.ReadAsStringAsync());
-        Assert.NotEqual(HttpStatusCode.OK, (await api.GetAsync($"/api/Core/DralaDexs/{tenantId}")).StatusCode);
+        Assert.Equal("null", (await api.GetStringAsync($"/api/Core/DralaDexs/{tenantId}")).Trim());
 
         var tenant = JObject.Parse(await api.GetStringAsync("/api/Core/DralaDexs/Default"));
         var update = await api.PutAsync("/api/Core/DralaDexs/UpdateLicense", Json(new { DralaDexId = tenant["id"]!.ToString(), License = "not a licence", DefaultUserPassword = "Secret123!" }));

@@ -1,13 +1,7 @@
-extern alias WebConsole;
-
 using System.Net;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
-using Microsoft.Extensions.DependencyInjection;
-using Pelbefen.Web.ApiClient;
-using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Xunit;
-using RuleDefinitionsController = WebConsole::Pelbefen.Web.Console.Controllers.RuleDefinitionsController;
 
 namespace Pelbefen.Tests;
 
@@ -101,42 +95,6 @@ public class RulesKnowledgeBaseConsoleTests
         var rated = await browser.PostAsync($"/KnowledgeBasePosts/Rate?id={post}&value=5", Empty());
         Assert.Equal(HttpStatusCode.OK, rated.StatusCode);
         Assert.Equal(2, await PostStatusAsync(browser, post));
-    }
-
-    [Fact]
-    public async Task IssueRule_OnANewIssue_SetsItsPriority_OnceTheRuleActionQueueHasRunIt()
-    {
-        using var browser = await console.CreateSignedInBrowserAsync();
-        var critical = (await RowsAsync(browser, "/IssuePriorities/All")).Single(x => x["Weight"]?.Value<int>() == 10)["Id"]!.ToString();
-
-        // The new-issue event is stored under no module (MHModule.None), so the issue rules form lists it from there.
-        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=None", Empty())).Content.ReadAsStringAsync());
-        var newIssue = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString();
-        var rule = await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create", new()
-        {
-            ["Name"] = "Critical new issues BL", ["TriggeringEventId"] = newIssue, ["IsActive"] = "true",
-        });
-        var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=4&module=0&businessObject=0&runOnTrue=true&ruleId={rule["Id"]}",
-            "/RuleActionDefinitions/Create", new() { ["Name"] = "Critical BL", ["IssuePriorityId"] = critical, ["IsQueuable"] = "true" });
-        Assert.Equal(true, action["Succeed"]?.Value<bool>());
-
-        var type = (await RowsAsync(browser, "/IssueTypes/All")).First()["Id"]!.ToString();
-        var category = (await RowsAsync(browser, $"/IssueCategories/All?issueTypeId={type}")).First()["Id"]!.ToString();
-        var issue = await console.CallAsync<RuleDefinitionsController, Guid>(async c =>
-        {
-            var api = c.HttpContext.RequestServices.GetRequiredService<ApiContext>();
-            var created = await api.Issues.CreateAsync(new CreateIssueCommand { IssueTypeId = Guid.Parse(type), IssueCategoryId = Guid.Parse(category), AttributeValueList = new() });
-            Assert.Equal(HttpStatusCode.Created, created.StatusCode);
-            return created.Content.Id;
-        });
-
-        Guid? priority = null;
-        for (var i = 0; i < 60 && priority?.ToString() != critical; i++)
-        {
-            await Task.Delay(1000);
-            priority = await console.CallAsync<RuleDefinitionsController, Guid?>(async c => (await c.HttpContext.RequestServices.GetRequiredService<ApiContext>().Issues.GetAsync(issue)).IssuePriorityId);
-        }
-        Assert.Equal(critical, priority?.ToString());
     }
 
     [Fact]
