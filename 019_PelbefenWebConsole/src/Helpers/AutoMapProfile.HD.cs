@@ -287,7 +287,7 @@ public partial class AutoMapProfile : Profile
         //Rule Action Details Mapping
         CreateMap<RuleActionDefinitionGridInlineDto, RuleActionDefinitionInlineVM>().ReverseMap();
         //Rule Action Type Mapping
-        CreateMap<RuleActionTypeDto, RuleActionTypeVM>().ReverseMap();
+        CreateMap<RuleActionTypeDto, RuleActionTypeVM>().ConstructUsing(x => new RuleActionTypeVM(x)).ForMember(x => x.Id, o => o.Ignore()).ReverseMap().ForMember(x => x.Id, o => o.Ignore());
 
         // Rule Definition Action Mapping - CREATE
         CreateMap<Core.RuleActionDefinition.ActionParams.BaseRuleActionParamsVM, RuleActionDefinition_Commands.CreateRuleActionDefinitionCommand>();

@@ -212,7 +212,9 @@ namespace Pelbefen.BusinessLogic.Core.Services
             {
                 foreach (KnowledgeBaseDataAccessLevel knowledgeBaseAccessLevel in await conditionalGroupService.GetKnowledgeBaseDataAccessLevel())
                 {
-                    if (await context.KnowledgeBaseRepository.Any(subjectId, new KnowledgeBaseAccessibleSpecification([knowledgeBaseAccessLevel])))
+                    // The same type names a knowledge base (its posts' container) and a post: the id is checked as either.
+                    if (await context.KnowledgeBaseRepository.Any(subjectId, new KnowledgeBaseAccessibleSpecification([knowledgeBaseAccessLevel]))
+                        || await context.KnowledgeBasePostRepository.Any(subjectId, new KnowledgeBasePostAccessibleSpecification([knowledgeBaseAccessLevel])))
                     {
                         calculatedAccessLevel = knowledgeBaseAccessLevel.AccessLevel;
 

@@ -81,9 +81,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var actions = new List<RuleActionDefinition>
             {
                 InitRuleAction(publishActionId, publishName, RuleActionTypeEnum.PublishKbPost, new { IsVerified = false }),
-                InitRuleAction(setPublishStatusActionId, setPublishStatusName, RuleActionTypeEnum.UpdateKbPostPublishingStatus, new { StatusId = publishStatusId, IsVerified = false }),
+                InitRuleAction(setPublishStatusActionId, setPublishStatusName, RuleActionTypeEnum.SetKnowledgeBasePostArticleStatus, new { StatusId = publishStatusId, IsVerified = false }),
                 InitRuleAction(archiveActionId, archiveName, RuleActionTypeEnum.ArchiveKbPost, new { IsVerified = false }),
-                InitRuleAction(setArchiveStatusActionId, setArchiveStatusName, RuleActionTypeEnum.UpdateKbPostPublishingStatus, new { StatusId = archivedStatusId, IsVerified = false }),
+                InitRuleAction(setArchiveStatusActionId, setArchiveStatusName, RuleActionTypeEnum.SetKnowledgeBasePostArticleStatus, new { StatusId = archivedStatusId, IsVerified = false }),
             };
 
             foreach (var action in actions)
@@ -258,9 +258,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var publishActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)RuleActionTypeEnum.PublishKbPost);
             // Both lookups use the same action code, so they can resolve to the same action; the
             // two ids are not told apart by their StatusId parameter.
-            var setPublishStatusActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)RuleActionTypeEnum.UpdateKbPostPublishingStatus);
+            var setPublishStatusActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)RuleActionTypeEnum.SetKnowledgeBasePostArticleStatus);
             var archiveActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)RuleActionTypeEnum.ArchiveKbPost);
-            var setArchiveStatusActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)RuleActionTypeEnum.UpdateKbPostPublishingStatus);
+            var setArchiveStatusActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)RuleActionTypeEnum.SetKnowledgeBasePostArticleStatus);
             // Only the event ids are checked here. A missing action id throws
             // InvalidOperationException at .Value instead of this message.
             if(!updateKbStatusEvent.HasValue || !publishKbPostEvent.HasValue || !archiveKbPostEvent.HasValue)
