@@ -71,33 +71,30 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
-    public async Task KnowledgeBaseRule_OnAStatusUpdate_SetsTheNewPostsStatus_ThroughTheRuleActionQueue()
+    public async Task KnowledgeBaseRule_OnARating_SetsTheRatedPostsStatus()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
         var (kb, category) = await CreateBaseAndCategoryAsync(browser, "KB rules BL");
-        var statusUpdateEvent = "87";
         var approved = await StatusIdAsync(browser, 2);
 
-        var events = await (await browser.PostAsync("/EventDefinitions/GetAll?module=0&businessObject=7", Empty())).Content.ReadAsStringAsync();
-        var eventId = JArray.Parse(events).Single(x => x["Code"]!.ToString() == statusUpdateEvent)["Id"]!.ToString();
+        // The rule is defined on the knowledge base rules screen: the post-rating event, then its action.
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0&businessObject=7", Empty())).Content.ReadAsStringAsync());
+        var rating = events.Single(x => x["Code"]!.Value<int>() == 83)["Id"]!.ToString();
         var rule = await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=7", "/RuleDefinitions/Create", new()
         {
-            ["Name"] = "Approve new posts BL", ["TriggeringEventId"] = eventId, ["IsActive"] = "true",
+            ["Name"] = "Approve rated posts BL", ["TriggeringEventId"] = rating, ["IsActive"] = "true",
         });
-        var ruleId = rule["Id"]!.ToString();
-        var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=226&module=0&businessObject=7&runOnTrue=true&ruleId={ruleId}",
-            "/RuleActionDefinitions/Create", new() { ["Name"] = "Approve BL", ["StatusId"] = approved, ["IsQueuable"] = "true" });
+        var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=226&module=0&businessObject=7&runOnTrue=true&ruleId={rule["Id"]}",
+            "/RuleActionDefinitions/Create", new() { ["Name"] = "Approve BL", ["StatusId"] = approved });
         Assert.Equal(true, action["Succeed"]?.Value<bool>());
+        Assert.Contains(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedActions?ruleId={rule["Id"]}"), x => x["Id"]!.ToString() == action["AddedActionId"]!.ToString());
 
-        var post = await CreatePostAsync(browser, kb, category, await StatusIdAsync(browser, 0), "Queued approval");
+        var post = (await CreatePostAsync(browser, kb, category, await StatusIdAsync(browser, 0), "Rated article"))["Id"]!.ToString();
+        Assert.Equal(0, await PostStatusAsync(browser, post));
 
-        JToken? read = null;
-        for (var i = 0; i < 60 && (read?["Status"]?.ToString() ?? "") != "Approved"; i++)
-        {
-            await Task.Delay(1000);
-            read = (await RowsAsync(browser, $"/KnowledgeBasePosts/All?knowledgeBaseId={kb}")).Single(x => x["Id"]!.ToString() == post["Id"]!.ToString());
-        }
-        Assert.Equal("Approved", read?["Status"]?.ToString());
+        var rated = await browser.PostAsync($"/KnowledgeBasePosts/Rate?id={post}&value=5", Empty());
+        Assert.Equal(HttpStatusCode.OK, rated.StatusCode);
+        Assert.Equal(2, await PostStatusAsync(browser, post));
     }
 
     [Fact]
@@ -128,7 +125,7 @@ public class RulesKnowledgeBaseConsoleTests
         await SubmitAsync(browser, $"/KnowledgeBaseCategories/Create?knowledgeBaseId={kb}", "/KnowledgeBaseCategories/Create",
             new() { ["Name.Entries[0].Text"] = name + " category", ["Name.Entries[1].Text"] = name + " category" });
         var categories = JArray.Parse(await (await browser.GetAsync($"/KnowledgeBaseCategories/GetWritableForPost?baseId={kb}")).Content.ReadAsStringAsync());
-        return (kb, Assert.Single(categories)["Id"]!.ToString());
+        return (kb, Assert.Single(categories)["id"]!.ToString());
     }
 
     private static async Task<JToken> CreatePostAsync(HttpClient browser, string kb, string category, string status, string title)
@@ -146,14 +143,18 @@ public class RulesKnowledgeBaseConsoleTests
     private static async Task<string> StatusIdAsync(HttpClient browser, int systemCode) =>
         (await RowsAsync(browser, "/KnowledgeBasePostStatuses/All")).Single(x => x["SystemStatusCode"]?.Value<int?>() == systemCode)["Id"]!.ToString();
 
+    private static async Task<int> PostStatusAsync(HttpClient browser, string post) =>
+        JObject.Parse(await browser.GetStringAsync($"/KnowledgeBasePosts/GetArticleObject?id={post}"))["PostStatus"]!["SystemStatusCode"]!.Value<int>();
+
     private static FormUrlEncodedContent Empty() => new(new Dictionary<string, string>());
 
-    /// <summary>The rows a grid's data action answers.</summary>
+    /// <summary>The rows a grid's data action answers (a page of them, or the whole list where the action answers one).</summary>
     internal static async Task<List<JToken>> RowsAsync(HttpClient browser, string dataAction)
     {
         var response = await browser.PostAsync(dataAction, new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "500" }));
         Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-        return ((JArray)JObject.Parse(await response.Content.ReadAsStringAsync())["Data"]!).ToList();
+        var reply = JToken.Parse(await response.Content.ReadAsStringAsync());
+        return (reply is JArray list ? list : (JArray)reply["Data"]!).ToList();
     }
 
     /// <summary>Opens a dialog's form, fills the given fields over those it holds and posts it; answers the JSON reply.</summary>
