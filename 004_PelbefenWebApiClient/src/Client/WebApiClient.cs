@@ -185,7 +185,7 @@ namespace Pelbefen.Web.ApiClient.Client
                         Headers =
                         {
                             ContentLength = file.Length,
-                            ContentType =  new MediaTypeHeaderValue(file.ContentType)
+                            ContentType =  MediaTypeHeaderValue.Parse(file.ContentType)
                         }
                     }, "File", fileName);
 

@@ -1,3 +1,4 @@
+#nullable disable // bound from posted forms: only what says [Required] is required
 using Pelbefen.Web.Console.Models.Core.Organization;
 
 namespace Pelbefen.Web.Console.Models.Core.Document;

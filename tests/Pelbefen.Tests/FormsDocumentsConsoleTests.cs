@@ -1,0 +1,314 @@
+extern alias WebConsole;
+
+using System.Net;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Authentication.Cookies;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Options;
+using Xunit;
+using DocumentsController = WebConsole::Pelbefen.Web.Console.Controllers.DocumentsController;
+using ManageDocumentsController = WebConsole::Pelbefen.Web.Console.Controllers.ManageDocumentsController;
+
+namespace Pelbefen.Tests;
+
+/// <summary>
+/// Forms, attributes, dictionaries, translations, UI views, files and documents (jobs 13 and 14),
+/// done through Web.Console as the signed-in admin; the document screens behind the licence check
+/// are run through the console's own controller and services.
+/// </summary>
+[Collection("Web programs")]
+public class FormsDocumentsConsoleTests
+{
+    private readonly WebConsoleFixture console;
+
+    public FormsDocumentsConsoleTests(WebConsoleFixture console)
+    {
+        this.console = console;
+    }
+
+    [Fact]
+    public async Task Dictionary_CreatedThroughItsForm_IsListed_AndAnEditAddsAValue()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Colours" + Guid.NewGuid().ToString("N")[..6];
+
+        Assert.Equal(HttpStatusCode.OK, (await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/DictionaryDefinitions"))).Status);
+        var form = Fields(await Page(browser, "/DictionaryDefinitions/Create"));
+        form["Name"] = name;
+        form["Values[0].Value"] = "Red";
+        await AssertPostSucceedsAsync(browser, "/DictionaryDefinitions/Create", form);
+
+        var created = (await GridAsync(browser, "/DictionaryDefinitions/All")).Single(x => x.GetProperty("Name").GetString() == name);
+        var id = created.GetProperty("Id").GetString();
+
+        form = Fields(await Page(browser, $"/DictionaryDefinitions/Edit?id={id}"));
+        form["Values[1].Value"] = "Green";
+        await AssertPostSucceedsAsync(browser, "/DictionaryDefinitions/Edit", form);
+
+        var values = await JsonAsync(browser, $"/DictionaryDefinitions/Values?dictionaryDefinitionId={id}");
+        Assert.Equal(new[] { "Green", "Red" }, values.EnumerateArray().Select(x => x.GetProperty("Value").GetString()).Order());
+
+        // A value left blank is refused by the dictionary's own rule.
+        form["Values[1].Value"] = "";
+        Assert.False(await PostSucceedsAsync(browser, "/DictionaryDefinitions/Edit", form));
+    }
+
+    [Fact]
+    public async Task Translation_CreatedAndEdited_IsReadBackFromTheGrid()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var key = "GTest_" + Guid.NewGuid().ToString("N")[..8];
+
+        var form = Fields(await Page(browser, "/Translations/Create"));
+        form["Key"] = key;
+        foreach (var text in form.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            form[text] = "Hello";
+        var created = await PostJsonAsync(browser, "/Translations/Create", form);
+        Assert.True(created.GetProperty("success").GetBoolean());
+        var id = created.GetProperty("Value").GetString();
+
+        form = Fields(await Page(browser, $"/Translations/Edit?id={id}"));
+        var first = form.Keys.First(k => k.EndsWith(".Text"));
+        form[first] = "Changed";
+        await AssertPostSucceedsAsync(browser, "/Translations/Edit", form);
+
+        var row = (await GridAsync(browser, "/Translations/All", $"filter=Key~eq~'{key}'")).Single();
+        Assert.Contains(row.GetProperty("Entries").EnumerateArray(), e => e.GetProperty("Text").GetString() == "Changed");
+    }
+
+    [Fact]
+    public async Task AttributeDefinition_CreatedThroughItsForm_IsListed_AndADictionaryTypeNeedsADictionary()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "GSerial" + Guid.NewGuid().ToString("N")[..6];
+
+        var form = Fields(await Page(browser, "/DocumentAttributes/Create"));
+        form["Attribute.Name"] = name;
+        form["Attribute.DataTypeId"] = "3";
+        foreach (var text in form.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            form[text] = "Serial";
+        await AssertPostSucceedsAsync(browser, "/DocumentAttributes/Create", form);
+        Assert.Contains(await GridAsync(browser, "/DocumentAttributes/All"), x => x.GetProperty("Name").GetString() == name);
+
+        // A dictionary-value attribute without a dictionary definition is refused.
+        form = Fields(await Page(browser, "/DocumentAttributes/Create"));
+        form["Attribute.Name"] = name + "D";
+        form["Attribute.DataTypeId"] = "5";
+        foreach (var text in form.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            form[text] = "Kind";
+        Assert.False(await PostSucceedsAsync(browser, "/DocumentAttributes/Create", form));
+    }
+
+    [Fact]
+    public async Task FormTab_CreatedOnAForm_ShowsOnTheFormDesigner_AndAConditionTypeIsChosen()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var label = "Tab" + Guid.NewGuid().ToString("N")[..6];
+        // The seeded document form (form type 3).
+        var DocumentFormId = (await GridAsync(browser, "/FormDefinitions/All")).First(x => x.GetProperty("Type").GetInt32() == 3).GetProperty("Id").GetString();
+
+        var form = Fields(await Page(browser, $"/FormAttributeTabs/Create?formId={DocumentFormId}"));
+        foreach (var text in form.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            form[text] = label;
+        await AssertPostSucceedsAsync(browser, "/FormAttributeTabs/Create", form);
+
+        var designer = await Page(browser, $"/FormDefinitions/Details?id={DocumentFormId}");
+        Assert.Contains(label, designer);
+        Assert.Contains("SaveAttributes", designer);
+
+        var chosen = await PostJsonAsync(browser, "/FormDefinitionConditions/SelectType", new() { ["Type"] = "Issue", ["SelectedConditionTypeId"] = "13" });
+        Assert.Equal(13, chosen.GetProperty("conditionTypeId").GetInt32());
+        Assert.False(await PostSucceedsAsync(browser, "/FormDefinitionConditions/SelectType", new() { ["Type"] = "Issue" }));
+    }
+
+    [Fact]
+    public async Task UIViewDefinition_CreatedForAGrid_IsListedForItsViewCode()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "GView" + Guid.NewGuid().ToString("N")[..6];
+
+        var form = Fields(await Page(browser, "/UIViewDefinitions/Create?viewCode=GridDocuments&viewType=0"));
+        form["UIViewDefinition.Name"] = name;
+        await AssertPostSucceedsAsync(browser, "/UIViewDefinitions/Create", form);
+
+        var views = await JsonAsync(browser, "/UIViewDefinitions/AllForViewCode?viewCode=GridDocuments&forList=true");
+        var id = views.EnumerateArray().Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
+        Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/UIViewDefinitions/Edit?id={id}")).StatusCode);
+    }
+
+    [Fact]
+    public async Task File_Uploaded_IsPreviewed_AttachedToADocument_AndDownloaded()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var documentId = await CreateDocumentAsync(browser, "DOC-" + Guid.NewGuid().ToString("N")[..6]);
+
+        using var upload = new MultipartFormDataContent { { new StringContent("hello file"), "fileList", "note.txt" } };
+        var uploadResponse = await browser.PostAsync("/FileUpload/UploadImage?type=0", upload);
+        var uploadReply = await uploadResponse.Content.ReadAsStringAsync();
+        Assert.True(uploadResponse.IsSuccessStatusCode, $"{(int)uploadResponse.StatusCode} {uploadReply[..Math.Min(uploadReply.Length, 800)]}");
+        var uploaded = JsonDocument.Parse(uploadReply).RootElement;
+        var fileId = uploaded.GetProperty("fileId").GetString();
+        Assert.Contains("hello file", await Page(browser, $"/FileResources/FilePreview?id={fileId}&name=note.txt"));
+
+        await AssertPostSucceedsAsync(browser, "/Documents/AssignAttachments", new() { ["ParentDocumentId"] = documentId, ["FileResourceIds"] = fileId! });
+        Assert.Contains(await GridAsync(browser, $"/Documents/AllRelatedFileAttachments?documentId={documentId}"), x => x.GetProperty("Id").GetString() == fileId);
+        Assert.Equal("hello file", await (await browser.GetAsync($"/Documents/DownloadFile?id={fileId}&name=note.txt")).Content.ReadAsStringAsync());
+
+        var repositories = await GridAsync(browser, "/FileRepository/GetAll");
+        var repository = repositories.First().GetProperty("Id").GetString();
+        Assert.Contains("name=\"Name\"", await Page(browser, $"/FileRepository/Edit?id={repository}"));
+    }
+
+    [Fact]
+    public async Task DocumentStatusAndType_CreatedThroughTheirForms_AreStored()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var status = "Draft" + Guid.NewGuid().ToString("N")[..6];
+
+        await AssertPostSucceedsAsync(browser, "/DocumentStatuses/Create", new() { ["Name"] = status, ["Color"] = "#00ff00" });
+        Assert.Contains(await GridAsync(browser, "/DocumentStatuses/All"), x => x.GetProperty("Name").GetString() == status);
+
+        var form = Fields(await Page(browser, "/DocumentTypes/Create"));
+        form["DocumentType.Name"] = "Contract" + Guid.NewGuid().ToString("N")[..6];
+        await AssertPostSucceedsAsync(browser, "/DocumentTypes/Create", form);
+    }
+
+    [Fact]
+    public async Task Documents_StayLockedWithoutALicence_AndTheirScreensWorkBehindTheCheck()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        foreach (var locked in new[] { "/Documents", "/ManageDocuments" })
+        {
+            var response = await browser.GetAsync(locked);
+            Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+            Assert.Contains("/Accounts/AccessDenied", response.Headers.Location!.OriginalString);
+        }
+
+        var documentId = await CreateDocumentAsync(browser, "DOC-" + Guid.NewGuid().ToString("N")[..6]);
+
+        var index = await console.CallAsync<DocumentsController, string>(c => WithSessionAsync(c, "Index", () => RenderAsync(c, c.Index(null, null))));
+        Assert.Contains("GridDocuments", index);
+        Assert.NotEmpty(await console.CallAsync<ManageDocumentsController, string>(c => WithSessionAsync(c, "Index", () => RenderAsync(c, Task.FromResult(c.Index(null))))));
+
+        // The document's own screens open on it: its attachment and assignment dialogs.
+        Assert.Contains("fileList", await Page(browser, $"/Documents/AssignAttachments?parentDocumentId={documentId}"));
+        Assert.Contains("PersonId", await Page(browser, $"/Documents/AssignPerson?parentDocumentId={documentId}"));
+        Assert.Contains("GridDocumentHistory", await Page(browser, $"/Documents/GetDocumentHistoryGridView?id={documentId}"));
+    }
+
+    private async Task<string> CreateDocumentAsync(HttpClient browser, string name)
+    {
+        var form = Fields(await Page(browser, "/Documents/Create"));
+        var nameField = Regex.Match(await Page(browser, "/Documents/Create"), "name=\"(Attributes\\[\\d+\\])\\.Attribute\\.Name\" value=\"DocumentName\"").Groups[1].Value;
+        form[nameField + ".StringValue"] = name;
+        var types = await JsonAsync(browser, "/DocumentTypes/GetAll");
+        form["DocumentTypeId"] = types.EnumerateArray().FirstOrDefault().ValueKind == JsonValueKind.Object
+            ? types[0].GetProperty("Id").GetString()!
+            : "2a368ab8-73d2-4401-b5b4-765053849b0f";
+        var created = await PostJsonAsync(browser, "/Documents/Create", form);
+        Assert.True(created.GetProperty("Success").GetBoolean());
+        return created.GetProperty("Id").GetString()!;
+    }
+
+    /// <summary>Runs an action's result as MVC does and gives the HTML it writes.</summary>
+    private static async Task<string> RenderAsync(Controller controller, Task<IActionResult> action)
+        => await RenderAsync(controller, await action);
+
+    /// <summary>
+    /// Gives the controller the signed-in admin as the console's cookie authentication does: the
+    /// cookie names a session in the console's session store, whose ticket holds the user.
+    /// </summary>
+    private static async Task<T> WithSessionAsync<T>(Controller controller, string actionName, Func<Task<T>> action)
+    {
+        controller.RouteData.Values["action"] = actionName;
+        var services = controller.HttpContext.RequestServices;
+        var options = services.GetRequiredService<IOptionsMonitor<CookieAuthenticationOptions>>().Get(CookieAuthenticationDefaults.AuthenticationScheme);
+        var sessionId = controller.HttpContext.User.FindFirst("Microsoft.AspNetCore.Authentication.Cookies-SessionId")?.Value;
+        if (sessionId != null && options.SessionStore != null)
+        {
+            var ticket = await options.SessionStore.RetrieveAsync(sessionId, controller.HttpContext, CancellationToken.None);
+            controller.HttpContext.User = ticket!.Principal;
+        }
+        return await action();
+    }
+
+    private static async Task<string> RenderAsync(Controller controller, IActionResult result)
+    {
+        Assert.True(result is ViewResult or PartialViewResult, result.GetType().Name);
+        using var body = new MemoryStream();
+        controller.HttpContext.Response.Body = body;
+        // Links in the page are made by endpoint routing, as in a request the console routes.
+        controller.HttpContext.SetEndpoint(new Endpoint(null, new EndpointMetadataCollection(), "test"));
+        await result.ExecuteResultAsync(controller.ControllerContext);
+        return System.Text.Encoding.UTF8.GetString(body.ToArray());
+    }
+
+    private static async Task<string> Page(HttpClient browser, string url)
+    {
+        var (status, body) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(url));
+        Assert.Equal(HttpStatusCode.OK, status);
+        return body;
+    }
+
+    /// <summary>The named fields of a rendered form, as a browser would post them (first value of a name wins).</summary>
+    private static Dictionary<string, string> Fields(string html)
+    {
+        var fields = new Dictionary<string, string>();
+        foreach (Match input in Regex.Matches(html, "<input[^>]*>"))
+        {
+            var name = Regex.Match(input.Value, "name=\"([^\"]*)\"").Groups[1].Value;
+            if (name.Length == 0 || name == "__Invariant" || fields.ContainsKey(name) || input.Value.Contains("type=\"file\""))
+                continue;
+            if (input.Value.Contains("type=\"checkbox\"") && !input.Value.Contains("checked"))
+                continue;
+            fields[name] = WebUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value);
+        }
+        foreach (Match select in Regex.Matches(html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+        {
+            var selected = Regex.Match(select.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"[^>]*selected");
+            var first = Regex.Match(select.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
+            fields.TryAdd(select.Groups[1].Value, selected.Success ? selected.Groups[1].Value : first.Groups[1].Value);
+        }
+        return fields;
+    }
+
+    private static async Task<JsonElement> PostJsonAsync(HttpClient browser, string url, Dictionary<string, string> form)
+    {
+        var response = await browser.PostAsync(url, new FormUrlEncodedContent(form));
+        return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+    }
+
+    /// <summary>Whether the action answered success (its JSON reply names it success, Succeed or isValid), with the reply.</summary>
+    private static async Task<(bool Succeeded, string Reply)> PostAsync(HttpClient browser, string url, Dictionary<string, string> form)
+    {
+        var response = await browser.PostAsync(url, new FormUrlEncodedContent(form));
+        var reply = await response.Content.ReadAsStringAsync();
+        if (response.IsSuccessStatusCode && reply.StartsWith('{'))
+            foreach (var property in JsonDocument.Parse(reply).RootElement.EnumerateObject())
+                if (property.Name is "success" or "Succeed" or "isValid" or "Success")
+                    return (property.Value.GetBoolean(), reply);
+        return (false, $"{(int)response.StatusCode} {reply}");
+    }
+
+    private static async Task<bool> PostSucceedsAsync(HttpClient browser, string url, Dictionary<string, string> form)
+        => (await PostAsync(browser, url, form)).Succeeded;
+
+    private static async Task AssertPostSucceedsAsync(HttpClient browser, string url, Dictionary<string, string> form)
+    {
+        var (succeeded, reply) = await PostAsync(browser, url, form);
+        Assert.True(succeeded, $"{url}: {reply[..Math.Min(reply.Length, 800)]}");
+    }
+
+    private static async Task<JsonElement> JsonAsync(HttpClient browser, string url)
+        => JsonDocument.Parse(await Page(browser, url)).RootElement;
+
+    private static async Task<List<JsonElement>> GridAsync(HttpClient browser, string url, string query = "")
+    {
+        var response = await browser.PostAsync(url, new StringContent("page=1&pageSize=500" + (query.Length > 0 ? "&" + query : ""), System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"));
+        var reply = JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement;
+        return reply.GetProperty("Data").EnumerateArray().ToList();
+    }
+}
