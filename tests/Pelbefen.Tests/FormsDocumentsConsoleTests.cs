@@ -270,7 +270,8 @@ public class FormsDocumentsConsoleTests
         {
             var selected = Regex.Match(select.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"[^>]*selected");
             var first = Regex.Match(select.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
-            fields.TryAdd(select.Groups[1].Value, selected.Success ? selected.Groups[1].Value : first.Groups[1].Value);
+            if (selected.Success || first.Success)
+                fields.TryAdd(select.Groups[1].Value, selected.Success ? selected.Groups[1].Value : first.Groups[1].Value);
         }
         return fields;
     }
