@@ -54,6 +54,9 @@ public class FormsDocumentsConsoleTests
         // A value left blank is refused by the dictionary's own rule.
         form["Values[1].Value"] = "";
         Assert.False(await PostSucceedsAsync(browser, "/DictionaryDefinitions/Edit", form));
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/DictionaryDefinitions/Remove?id={id}")).StatusCode);
+        Assert.DoesNotContain(await GridAsync(browser, "/DictionaryDefinitions/All"), x => x.GetProperty("Name").GetString() == name);
     }
 
     [Fact]
@@ -77,6 +80,9 @@ public class FormsDocumentsConsoleTests
 
         var row = (await GridAsync(browser, "/Translations/All", $"filter=Key~eq~'{key}'")).Single();
         Assert.Contains(row.GetProperty("Entries").EnumerateArray(), e => e.GetProperty("Text").GetString() == "Changed");
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/Translations/Remove?id={id}")).StatusCode);
+        Assert.Empty(await GridAsync(browser, "/Translations/All", $"filter=Key~eq~'{key}'"));
     }
 
     [Fact]
@@ -125,7 +131,7 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
-    public async Task UIViewDefinition_CreatedForAGrid_IsListedForItsViewCode()
+    public async Task UIViewDefinition_CreatedForAGrid_IsListedForItsViewCode_AndKeepsAUserConfiguration()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
         var name = "GView" + Guid.NewGuid().ToString("N")[..6];
@@ -137,6 +143,10 @@ public class FormsDocumentsConsoleTests
         var views = await JsonAsync(browser, "/UIViewDefinitions/AllForViewCode?viewCode=GridDocuments&forList=true");
         var id = views.EnumerateArray().Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
         Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/UIViewDefinitions/Edit?id={id}")).StatusCode);
+
+        var saved = await browser.PostAsync($"/UserUIConfigurations/AddOrUpdate?key=GridSettings&viewDefinitionId={id}", new FormUrlEncodedContent(new Dictionary<string, string> { ["data"] = "{\"pageSize\":25}" }));
+        Assert.Equal(HttpStatusCode.OK, saved.StatusCode);
+        Assert.Contains("pageSize", (await JsonAsync(browser, $"/UserUIConfigurations/GetByViewDefinition?key={id}")).GetString());
     }
 
     [Fact]
