@@ -123,7 +123,24 @@ public class FormsDocumentsConsoleTests
 
         var designer = await Page(browser, $"/FormDefinitions/Details?id={DocumentFormId}");
         Assert.Contains(label, designer);
-        Assert.Contains("SaveAttributes", designer);
+
+        // An attribute added in the designer is saved on the form.
+        var name = "GField" + Guid.NewGuid().ToString("N")[..6];
+        var attribute = Fields(await Page(browser, "/DocumentAttributes/Create"));
+        attribute["Attribute.Name"] = name;
+        attribute["Attribute.DataTypeId"] = "3";
+        foreach (var text in attribute.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            attribute[text] = name;
+        await AssertPostSucceedsAsync(browser, "/DocumentAttributes/Create", attribute);
+        var attributeId = (await GridAsync(browser, "/DocumentAttributes/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
+        var fields = Fields(designer);
+        var next = Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
+        fields[$"Attributes[{next}].Attribute.Id"] = attributeId!;
+        fields[$"Attributes[{next}].Label"] = name;
+        fields[$"Attributes[{next}].LayoutSectionNumber"] = "1";
+        var saved = await browser.PostAsync("/DocumentAttributes/SaveAttributes", new FormUrlEncodedContent(fields));
+        Assert.Equal(HttpStatusCode.Redirect, saved.StatusCode);
+        Assert.Contains($"( {name} )", await Page(browser, $"/FormDefinitions/Details?id={DocumentFormId}"));
 
         var chosen = await PostJsonAsync(browser, "/FormDefinitionConditions/SelectType", new() { ["Type"] = "Issue", ["SelectedConditionTypeId"] = "13" });
         Assert.Equal(13, chosen.GetProperty("conditionTypeId").GetInt32());
