@@ -142,6 +142,16 @@ public class FormsDocumentsConsoleTests
         Assert.Equal(HttpStatusCode.Redirect, saved.StatusCode);
         Assert.Contains($"( {name} )", await Page(browser, $"/FormDefinitions/Details?id={DocumentFormId}"));
 
+        // A document-type visibility condition on a form attribute, of the kind the type choice offers.
+        var formAttributeId = Regex.Match(designer, "name=\"Attributes\\[0\\]\\.Id\" value=\"([^\"]+)\"").Groups[1].Value;
+        var kinds = await Page(browser, $"/FormAttributeConditions/SelectType?formId={DocumentFormId}");
+        Assert.Contains("value=\"29\"", kinds);
+        var condition = Fields(await Page(browser, $"/FormAttributeConditions/Create?conditionTypeId=29&formAttributeId={formAttributeId}"));
+        condition["Name"] = "Contracts only";
+        condition["DocumentTypeIds"] = (await JsonAsync(browser, "/DocumentTypes/GetAll"))[0].GetProperty("Id").GetString()!;
+        await AssertPostSucceedsAsync(browser, "/FormAttributeConditions/Create", condition);
+        Assert.Contains(await GridAsync(browser, $"/FormAttributeConditions/All?formAttributeId={formAttributeId}"), x => x.GetProperty("Name").GetString() == "Contracts only");
+
         var chosen = await PostJsonAsync(browser, "/FormDefinitionConditions/SelectType", new() { ["Type"] = "Issue", ["SelectedConditionTypeId"] = "13" });
         Assert.Equal(13, chosen.GetProperty("conditionTypeId").GetInt32());
         Assert.False(await PostSucceedsAsync(browser, "/FormDefinitionConditions/SelectType", new() { ["Type"] = "Issue" }));
