@@ -55,10 +55,10 @@ namespace Pelbefen.DataAccess.Entities.Models
         }
         public Guid? JiraIssueStatusId { get; set; }
         public string Number { get; set; }
-        public string ChangeNumber { get; set; }
-        public string Subject { get; set; }
-        public string Description { get; set; }
-        public string DescriptionPlainText { get; set; }
+        public string? ChangeNumber { get; set; }
+        public string? Subject { get; set; }
+        public string? Description { get; set; }
+        public string? DescriptionPlainText { get; set; }
         public DateTime? CreatedDate { get; set; }
         /// <summary>
         /// Unlike CreatedDate, this is not nullable. An issue whose UpdatedDate is never assigned
@@ -90,8 +90,8 @@ namespace Pelbefen.DataAccess.Entities.Models
         /// </summary>
         [Obsolete] public Guid? ObserverGroupId { get; set; }
         public Guid? MailBoxConfigurationId { get; set; }
-        public string EmailId { get; set; }
-        public string EmailThreadId { get; set; }
+        public string? EmailId { get; set; }
+        public string? EmailThreadId { get; set; }
         public Guid? RemovedById { get; set; }
         public DateTime? RemovedDate { get; set; }
         public Guid? CreatingRuleId { get; set; }
@@ -101,20 +101,20 @@ namespace Pelbefen.DataAccess.Entities.Models
         public Guid? ReporterOrganizationalStructureId { get; set; }
         public Guid? ReporterLocationStructureId { get; set; }
 
-        public string ReporterDepartment { get; set; }
-        public string ReporterLocation { get; set; }
-        public string ReporterCompany { get; set; }
-        public string ReporterCostCenter { get; set; }
-        public string ReporterJobTitle { get; set; }
+        public string? ReporterDepartment { get; set; }
+        public string? ReporterLocation { get; set; }
+        public string? ReporterCompany { get; set; }
+        public string? ReporterCostCenter { get; set; }
+        public string? ReporterJobTitle { get; set; }
 
         public Guid? AuthorOrganizationalStructureId { get; set; }
         public Guid? AuthorLocationStructureId { get; set; }
 
-        public string AuthorDepartment { get; set; }
-        public string AuthorLocation { get; set; }
-        public string AuthorCompany { get; set; }
-        public string AuthorCostCenter { get; set; }
-        public string AuthorJobTitle { get; set; }
+        public string? AuthorDepartment { get; set; }
+        public string? AuthorLocation { get; set; }
+        public string? AuthorCompany { get; set; }
+        public string? AuthorCostCenter { get; set; }
+        public string? AuthorJobTitle { get; set; }
 
         public Guid? ServiceRecipientId { get; set; }
         public Guid? ServiceRecipientOrganizationalStructureId { get; set; }
@@ -129,7 +129,7 @@ namespace Pelbefen.DataAccess.Entities.Models
         public IssuePriorityEF IssuePriority { get; set; }
         public IssueStatusEF IssueStatus { get; set; }
         public PersonEF Reporter { get; set; }
-        public string AuthorIPAddress { get; set; }
+        public string? AuthorIPAddress { get; set; }
         public PersonEF Author { get; set; }
         public PersonEF ResumedBy { get; set; }
         public PersonEF CanceledBy { get; set; }
@@ -147,20 +147,20 @@ namespace Pelbefen.DataAccess.Entities.Models
         public Guid? WorkflowStageId { get; set; }
         public Guid? WorkflowFormId { get; set; }
         public bool IsQuestionnaireFill { get; set; }
-        public string AuthorEmail { get; set; }
-        public string ReporterEmail { get; set; }
-        public string ReporterPhoneNumber { get; set; }
+        public string? AuthorEmail { get; set; }
+        public string? ReporterEmail { get; set; }
+        public string? ReporterPhoneNumber { get; set; }
         public DateTime? IssueReservationTo { get; set; }
         public DateTime? IssueReservationFrom { get; set; }
         public DateTime? IssueReservationDate { get; set; }
         public bool IssueAllDayReservation { get; set; }
-        public string RecipientEmail { get; set; }
-        public string RecipientMails { get; set; }
-        public string RecipientMailsCc { get; set; }
-        public string RecipientMailsBcc { get; set; }
-        public string ExternalKey { get; set; }
-        public string ExternalKeyTemporary { get; set; }
-        public string JiraIssueId { get; set; }
+        public string? RecipientEmail { get; set; }
+        public string? RecipientMails { get; set; }
+        public string? RecipientMailsCc { get; set; }
+        public string? RecipientMailsBcc { get; set; }
+        public string? ExternalKey { get; set; }
+        public string? ExternalKeyTemporary { get; set; }
+        public string? JiraIssueId { get; set; }
 
         public OrganizationalStructureEF ReporterOrganizationalStructure { get; set; }
         public LocationStructureEF ReporterLocationStructure { get; set; }

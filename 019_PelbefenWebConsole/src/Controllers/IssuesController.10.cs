@@ -51,10 +51,9 @@ namespace Pelbefen.Web.Console.Controllers
             Guid? opinionOnChangeGridViewDefinitionId = null
         )
         {
-            // Access is checked against the Dashboard business-object type using the issue id.
-            // Only when that check fails is the issue fetched, so a missing issue yields 404
+            // Access to the issue is checked first. Only when that check fails is the issue fetched, so a missing issue yields 404
             // rather than 403.
-            var hasAccess = await this.apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Dashboard, id, AccessLevel.Read);
+            var hasAccess = await this.apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, id, AccessLevel.Read);
             if (!hasAccess)
             {
                 // This fetch only tells "does not exist" apart from "exists but denied". Any other

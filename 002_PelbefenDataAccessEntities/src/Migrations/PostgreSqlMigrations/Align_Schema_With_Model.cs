@@ -230,16 +230,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 oldType: "text",
                 oldNullable: true);
 
-            migrationBuilder.AlterColumn<string>(
-                name: "EmailThreadId",
-                table: "Issue",
-                type: "text",
-                nullable: false,
-                defaultValue: "",
-                oldClrType: typeof(string),
-                oldType: "text",
-                oldNullable: true);
-
             migrationBuilder.AlterColumn<int>(
                 name: "DomainGroupType",
                 table: "UserGroup",
@@ -626,14 +616,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 oldType: "character varying(255)",
                 oldMaxLength: 255,
                 oldNullable: true);
-
-            migrationBuilder.AlterColumn<string>(
-                name: "EmailThreadId",
-                table: "Issue",
-                type: "text",
-                nullable: true,
-                oldClrType: typeof(string),
-                oldType: "text");
 
             migrationBuilder.AlterColumn<int>(
                 name: "DomainGroupType",

@@ -8005,35 +8005,28 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("AuthorCompany")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("AuthorCostCenter")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("AuthorDepartment")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("AuthorEmail")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("AuthorIPAddress")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("AuthorId")
                         .HasColumnType("uuid");
 
                     b.Property<string>("AuthorJobTitle")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("AuthorLocation")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid?>("AuthorLocationStructureId")
@@ -8058,7 +8051,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("ChangeNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -8084,11 +8076,9 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Description")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("DescriptionPlainText")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<Guid>("DralaDexId")
@@ -8101,20 +8091,16 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("EmailId")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("EmailThreadId")
-                        .IsRequired()
                         .HasColumnType("text");
 
                     b.Property<string>("ExternalKey")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("ExternalKeyTemporary")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -8157,7 +8143,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("JiraIssueId")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -8197,22 +8182,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("RecipientEmail")
-                        .IsRequired()
                         .HasMaxLength(4096)
                         .HasColumnType("character varying(4096)");
 
                     b.Property<string>("RecipientMails")
-                        .IsRequired()
                         .HasMaxLength(4096)
                         .HasColumnType("character varying(4096)");
 
                     b.Property<string>("RecipientMailsBcc")
-                        .IsRequired()
                         .HasMaxLength(4096)
                         .HasColumnType("character varying(4096)");
 
                     b.Property<string>("RecipientMailsCc")
-                        .IsRequired()
                         .HasMaxLength(4096)
                         .HasColumnType("character varying(4096)");
 
@@ -8223,22 +8204,18 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("timestamp without time zone");
 
                     b.Property<string>("ReporterCompany")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("ReporterCostCenter")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("ReporterDepartment")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("ReporterEmail")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -8246,12 +8223,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("ReporterJobTitle")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
                     b.Property<string>("ReporterLocation")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -8265,7 +8240,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("ReporterPhoneNumber")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
@@ -8291,7 +8265,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Subject")
-                        .IsRequired()
                         .HasMaxLength(512)
                         .HasColumnType("character varying(512)");
 

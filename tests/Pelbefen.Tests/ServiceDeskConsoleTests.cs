@@ -1,0 +1,192 @@
+using System.Net;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Pelbefen.Tests;
+
+/// <summary>
+/// Service desk issues and their configuration (jobs 4 and 5), done through the console's own
+/// screens as the signed-in admin: the form a screen shows is read, filled in and posted to the
+/// action it names, and the result is read back from the grid's data action or the details page.
+/// </summary>
+[Collection("Web programs")]
+public class ServiceDeskConsoleTests
+{
+    private readonly WebConsoleFixture console;
+
+    public ServiceDeskConsoleTests(WebConsoleFixture console)
+    {
+        this.console = console;
+    }
+
+    [Fact]
+    public async Task Admin_OpensTheIssueListAndApprovals_WithTheSeededServiceDeskPermissions()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+
+        foreach (var screen in new[] { "/Issues", "/IssueApprovals", "/Reservations", "/HelpdeskConfiguration" })
+        {
+            var response = await browser.GetAsync(screen);
+            Assert.True(response.StatusCode == HttpStatusCode.OK, $"{screen}: {response.StatusCode} {response.Headers.Location}");
+        }
+
+        var grid = await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.True(grid.RootElement.TryGetProperty("Total", out _));
+    }
+
+    [Fact]
+    public async Task Issue_IsCreatedFromItsForm_ListedInTheGrid_AndOpensInDetails()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+
+        var (id, subject) = await CreateIssueAsync(browser);
+
+        var grid = await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "50" });
+        Assert.Contains(grid.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Id").GetString() == id);
+
+        var (status, details) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/Details?id={id}"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        Assert.Contains(subject, details);
+    }
+
+    [Fact]
+    public async Task Issue_IsCommentedAndWorkLogged_AndBothAreReadBack()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _) = await CreateIssueAsync(browser);
+
+        var comment = await PostAsync(browser, "/Issues/AddComment", new() { ["IssueId"] = id, ["Content"] = "Paper tray replaced." });
+        Assert.False(comment.RootElement.TryGetProperty("error", out var error) && error.GetBoolean(), comment.RootElement.ToString());
+        var row = await GridRowAsync(browser, id, "includeComments=true");
+        Assert.Contains("Paper tray replaced.", row.GetProperty("LastCommentContent").GetString());
+
+        var (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/IssueWorkLogs/Create?issueId={id}"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        var form = Form(page);
+        Set(form, "WorkTimeStr", "1:30");
+        Set(form, "Description", "Replaced the paper tray.");
+        var saved = await PostAsync(browser, "/IssueWorkLogs/Create", form);
+        Assert.True(saved.RootElement.GetProperty("Status").GetBoolean(), saved.RootElement.ToString());
+        var workLogs = await PostAsync(browser, "/IssueWorkLogs/All", new() { ["page"] = "1", ["pageSize"] = "100" });
+        Assert.Contains(workLogs.RootElement.GetProperty("Data").EnumerateArray(), log => log.GetProperty("IssueId").GetString() == id && log.GetProperty("WorkTime").GetInt32() == 90);
+    }
+
+    [Fact]
+    public async Task Issue_IsTakenClosedAndResumed_ThroughItsStatusForms()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _) = await CreateIssueAsync(browser);
+
+        var taken = await GetJsonAsync(browser, $"/Issues/AssignToMe?issueId={id}");
+        Assert.True(taken.RootElement.GetProperty("success").GetBoolean());
+
+        await PostStatusFormAsync(browser, $"/Issues/CloseIssueForm?issueId={id}", "/Issues/CloseIssueForm");
+        Assert.NotEqual(JsonValueKind.Null, (await GridRowAsync(browser, id)).GetProperty("ClosedDate").ValueKind);
+
+        await PostStatusFormAsync(browser, $"/Issues/ResumeIssueForm?issueId={id}", "/Issues/ResumeIssueForm");
+        Assert.Equal(JsonValueKind.Null, (await GridRowAsync(browser, id)).GetProperty("ClosedDate").ValueKind);
+    }
+
+    [Fact]
+    public async Task Impact_IsAddedThroughItsForm_AndListedByItsDataAction()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Floor " + Guid.NewGuid().ToString("N")[..6];
+
+        var (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/IssueImpacts/Create"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        var form = Form(page);
+        foreach (var entry in form.Where(field => field.Key.EndsWith("].Text")).ToList())
+            Set(form, entry.Key, name);
+        Set(form, "Weight", "3");
+        var saved = await PostAsync(browser, "/IssueImpacts/Create", form);
+        Assert.True(saved.RootElement.GetProperty("Succeed").GetBoolean(), saved.RootElement.ToString());
+
+        var impacts = await PostAsync(browser, "/IssueImpacts/All", new() { ["page"] = "1", ["pageSize"] = "50" });
+        Assert.Contains(impacts.RootElement.GetProperty("Data").EnumerateArray(), impact => impact.GetProperty("NameTranslated").GetString() == name);
+    }
+
+    /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
+    private static async Task<(string Id, string Subject)> CreateIssueAsync(HttpClient browser)
+    {
+        var subject = "Printer jams " + Guid.NewGuid().ToString("N")[..8];
+        var (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        var form = Form(page);
+        SetAttribute(page, form, "Topic", "StringValue", subject);
+        SetAttribute(page, form, "Description", "StringValue", "It jams on every page.");
+
+        var answer = await PostAsync(browser, "/Issues/Create", form);
+        Assert.True(answer.RootElement.TryGetProperty("success", out var success) && success.GetBoolean(), answer.RootElement.ToString());
+        return (answer.RootElement.GetProperty("id").GetString()!, subject);
+    }
+
+    private static async Task<JsonElement> GridRowAsync(HttpClient browser, string id, string include = "")
+    {
+        var grid = await PostAsync(browser, "/Issues/AllForGrid?" + include, new() { ["page"] = "1", ["pageSize"] = "100" });
+        return grid.RootElement.GetProperty("Data").EnumerateArray().Single(row => row.GetProperty("Id").GetString() == id);
+    }
+
+    /// <summary>Opens a status form (close, resume, ...) as the details page does and posts it unchanged.</summary>
+    private static async Task PostStatusFormAsync(HttpClient browser, string formUrl, string postUrl)
+    {
+        var (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(formUrl));
+        Assert.True(status == HttpStatusCode.OK && page.Contains("<form"), $"{formUrl}: {status} {page}");
+        var answer = await PostAsync(browser, postUrl, Form(page));
+        Assert.False(answer.RootElement.TryGetProperty("Succeed", out var succeed) && !succeed.GetBoolean(), answer.RootElement.ToString());
+    }
+
+    private static async Task<JsonDocument> GetJsonAsync(HttpClient browser, string url)
+    {
+        var response = await browser.GetAsync(url);
+        var body = await response.Content.ReadAsStringAsync();
+        Assert.True(response.IsSuccessStatusCode, $"{url}: {response.StatusCode} {body}");
+        return JsonDocument.Parse(body);
+    }
+
+    private static async Task<JsonDocument> PostAsync(HttpClient browser, string url, IEnumerable<KeyValuePair<string, string>> fields)
+    {
+        var response = await browser.PostAsync(url, new FormUrlEncodedContent(fields));
+        var body = await response.Content.ReadAsStringAsync();
+        Assert.True(response.IsSuccessStatusCode, $"{url}: {response.StatusCode} {body}");
+        return JsonDocument.Parse(body);
+    }
+
+    private static async Task<JsonDocument> PostAsync(HttpClient browser, string url, Dictionary<string, string> fields) =>
+        await PostAsync(browser, url, (IEnumerable<KeyValuePair<string, string>>)fields);
+
+    /// <summary>The fields a page's form posts, in their order: inputs (checked boxes only), text areas and selects.</summary>
+    private static List<KeyValuePair<string, string>> Form(string page)
+    {
+        var fields = new List<KeyValuePair<string, string>>();
+        var form = page[page.IndexOf("<form", StringComparison.Ordinal)..page.IndexOf("</form>", StringComparison.Ordinal)];
+        foreach (Match element in Regex.Matches(form, "<(input|textarea|select)\\b([^>]*)>(?:([^<]*)</textarea>)?"))
+        {
+            var attributes = element.Groups[2].Value;
+            var name = Regex.Match(attributes, "name=\"([^\"]*)\"");
+            if (!name.Success || (attributes.Contains("type=\"checkbox\"") && !attributes.Contains("checked")))
+                continue;
+            var value = element.Groups[1].Value == "textarea" ? element.Groups[3].Value : Regex.Match(attributes, "value=\"([^\"]*)\"").Groups[1].Value;
+            fields.Add(new(WebUtility.HtmlDecode(name.Groups[1].Value), WebUtility.HtmlDecode(value)));
+        }
+        return fields;
+    }
+
+    private static void Set(List<KeyValuePair<string, string>> form, string name, string value)
+    {
+        var index = form.FindIndex(field => field.Key == name);
+        if (index < 0)
+            form.Add(new(name, value));
+        else
+            form[index] = new(name, value);
+    }
+
+    /// <summary>Sets the value of the form attribute whose label reads <paramref name="label"/>.</summary>
+    private static void SetAttribute(string page, List<KeyValuePair<string, string>> form, string label, string valueField, string value)
+    {
+        var index = Regex.Match(page, $"<label for=\"Attributes_(\\d+)__value\"[^>]*>{Regex.Escape(label)}").Groups[1].Value;
+        Assert.False(string.IsNullOrEmpty(index), $"no attribute labelled {label}");
+        Set(form, $"Attributes[{index}].{valueField}", value);
+    }
+}
