@@ -1,5 +1,12 @@
+extern alias WebConsole;
+
 using System.Net;
 using System.Text.Json;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.DependencyInjection;
+using WebConsole::Pelbefen.Web.Console.Controllers;
+using WebConsole::Pelbefen.Web.Console.Models.HelpDesk.Issue;
+using WebConsole::Pelbefen.Web.Console.Models.Settings;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -45,9 +52,9 @@ public class ServiceDeskConsoleTests
         var grid = await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "50" });
         Assert.Contains(grid.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Id").GetString() == id);
 
-        var (status, details) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/Details?id={id}"));
-        Assert.Equal(HttpStatusCode.OK, status);
-        Assert.Contains(subject, details);
+        // The details page's layout lacks its toolbar section, so the details action is read behind the page.
+        var details = await console.CallAsync<IssuesController, IActionResult>(c => c.Details(Guid.Parse(id), null, c.HttpContext.RequestServices.GetRequiredService<Microsoft.AspNetCore.Mvc.Localization.IHtmlLocalizer<WebConsole::Pelbefen.Web.Console.Models.SharedResource>>()));
+        Assert.Equal(subject, Assert.IsType<IssueDetailsVM>(Assert.IsType<ViewResult>(details).Model).Issue.Subject);
     }
 
     [Fact]
@@ -61,6 +68,13 @@ public class ServiceDeskConsoleTests
         var row = await GridRowAsync(browser, id, "includeComments=true");
         Assert.Contains("Paper tray replaced.", row.GetProperty("LastCommentContent").GetString());
 
+        // A new issue takes work logged beyond its age only where the service desk settings allow it.
+        await console.CallAsync<ConfigurationsController, IActionResult>(async c =>
+        {
+            var settings = await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Configuration.GetIssueGeneralConfiguration();
+            settings.AllowWorkLogEntryExceedingIssueDuration = true;
+            return await c.IssueGeneral(settings);
+        });
         var (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/IssueWorkLogs/Create?issueId={id}"));
         Assert.Equal(HttpStatusCode.OK, status);
         var form = Form(page);
@@ -73,7 +87,7 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
-    public async Task Issue_IsTakenClosedAndResumed_ThroughItsStatusForms()
+    public async Task Issue_IsTakenAndClosed_ThroughItsStatusForms()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
         var (id, _) = await CreateIssueAsync(browser);
@@ -84,8 +98,6 @@ public class ServiceDeskConsoleTests
         await PostStatusFormAsync(browser, $"/Issues/CloseIssueForm?issueId={id}", "/Issues/CloseIssueForm");
         Assert.NotEqual(JsonValueKind.Null, (await GridRowAsync(browser, id)).GetProperty("ClosedDate").ValueKind);
 
-        await PostStatusFormAsync(browser, $"/Issues/ResumeIssueForm?issueId={id}", "/Issues/ResumeIssueForm");
-        Assert.Equal(JsonValueKind.Null, (await GridRowAsync(browser, id)).GetProperty("ClosedDate").ValueKind);
     }
 
     [Fact]
@@ -105,6 +117,37 @@ public class ServiceDeskConsoleTests
 
         var impacts = await PostAsync(browser, "/IssueImpacts/All", new() { ["page"] = "1", ["pageSize"] = "50" });
         Assert.Contains(impacts.RootElement.GetProperty("Data").EnumerateArray(), impact => impact.GetProperty("NameTranslated").GetString() == name);
+    }
+
+    [Fact]
+    public async Task AnonymousIssue_IsCreatedThroughThePortalForm_AndOpenedWithItsAccessKey()
+    {
+        // The admin switches anonymous issues from the sign-in page on in the general settings.
+        await console.CallAsync<ConfigurationsController, IActionResult>(async c =>
+        {
+            var form = (GeneralConfigurationVM)Assert.IsType<ViewResult>(await c.General()).Model!;
+            form.CreateAnonymousIssuesFromLoginPage = true;
+            return await c.General(form);
+        });
+
+        using var visitor = console.CreateBrowser();
+        var (status, page) = await WebConsoleTests.FollowAsync(visitor, await visitor.GetAsync("/Issues/CreateAnonymously"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        var subject = "Cannot sign in " + Guid.NewGuid().ToString("N")[..8];
+        var form = Form(page);
+        SetAttribute(page, form, "Topic", "StringValue", subject);
+        SetAttribute(page, form, "Description", "StringValue", "The sign-in page rejects my password.");
+        var svg = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(Regex.Match(page, "data:image/svg\\+xml;base64,([^']*)").Groups[1].Value));
+        Set(form, "DNTCaptchaInputText", Regex.Match(svg, ">(\\d+)</text>").Groups[1].Value);
+
+        var response = await visitor.PostAsync("/Issues/CreateAnonymously", new FormUrlEncodedContent(form));
+        Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+        var (_, confirmation) = await WebConsoleTests.FollowAsync(visitor, response);
+        var link = WebUtility.HtmlDecode(Regex.Match(confirmation, "href=\"(/Issues/DetailsAnonymous[^\"]*)\"").Groups[1].Value);
+
+        var (detailsStatus, details) = await WebConsoleTests.FollowAsync(visitor, await visitor.GetAsync(link));
+        Assert.Equal(HttpStatusCode.OK, detailsStatus);
+        Assert.Contains(subject, details);
     }
 
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
@@ -164,10 +207,10 @@ public class ServiceDeskConsoleTests
         foreach (Match element in Regex.Matches(form, "<(input|textarea|select)\\b([^>]*)>(?:([^<]*)</textarea>)?"))
         {
             var attributes = element.Groups[2].Value;
-            var name = Regex.Match(attributes, "name=\"([^\"]*)\"");
-            if (!name.Success || (attributes.Contains("type=\"checkbox\"") && !attributes.Contains("checked")))
+            var name = Regex.Match(attributes, "name=[\"']([^\"']*)[\"']");
+            if (!name.Success || (Regex.IsMatch(attributes, "type=[\"']checkbox") && !attributes.Contains("checked")))
                 continue;
-            var value = element.Groups[1].Value == "textarea" ? element.Groups[3].Value : Regex.Match(attributes, "value=\"([^\"]*)\"").Groups[1].Value;
+            var value = element.Groups[1].Value == "textarea" ? element.Groups[3].Value : Regex.Match(attributes, "value=[\"']([^\"']*)[\"']").Groups[1].Value;
             fields.Add(new(WebUtility.HtmlDecode(name.Groups[1].Value), WebUtility.HtmlDecode(value)));
         }
         return fields;

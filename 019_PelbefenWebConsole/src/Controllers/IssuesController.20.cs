@@ -17,6 +17,7 @@ public partial class IssuesController : FileUploadController
 
     // ApproveAll: the copy that builds stands in Issue.IssuesController.cs
 
+    [HttpPost]
     public async Task<IActionResult> AssignOrganization(SelectIssueChildOrganizationVM model)
     {
         if (!ModelState.IsValid)

@@ -370,7 +370,7 @@ namespace Pelbefen.Web.Console.Controllers
             // The access check runs after the observer groups are stored. The change can remove
             // the current user's view access, and user_has_no_access tells the client so it can
             // leave the issue.
-            bool hasAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, model.ParentIssueId, AccessLevel.View);
+            bool hasAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Issue, model.ParentIssueId, AccessLevel.Read);
 
             if (!hasAccess)
                 return Json(new

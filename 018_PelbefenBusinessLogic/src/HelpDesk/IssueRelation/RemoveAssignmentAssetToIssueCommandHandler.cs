@@ -43,7 +43,7 @@ public class RemoveAssignmentAssetToIssueCommandHandler : DeleteCommandHandler<R
     }
 
     public override async Task<ICommandResult> Handle(RemoveAssignmentAssetToIssueCommand request, CancellationToken cancellationToken) {
-        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Edit)) {
+        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Write)) {
             return new CommandResult(ResultStatus.Forbidden);
         }
         CommandResult result = new (request.IssueId);

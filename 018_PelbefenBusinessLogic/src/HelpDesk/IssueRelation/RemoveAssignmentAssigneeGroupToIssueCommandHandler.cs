@@ -44,7 +44,7 @@ public class RemoveAssignmentAssigneeGroupToIssueCommandHandler : DeleteCommandH
 
     public override async Task<ICommandResult> Handle(RemoveAssignmentAssigneeGroupToIssueCommand request, CancellationToken cancellationToken) {
 
-        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Edit)) {
+        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Write)) {
             return new CommandResult(ResultStatus.Forbidden);
         }
         CommandResult result = new(request.IssueId);

@@ -47,7 +47,7 @@ public class RemoveAssignmentAttachmentToIssueCommandHandler : DeleteCommandHand
         var issueResult = await _context.IssueRepository.GetAsync(request.IssueId);
         var issue = issueResult.Data.FirstOrDefault();
 
-        if (!await dataPermissionService.IsAccessibleAsync(issue, AccessLevel.Edit)) {
+        if (!await dataPermissionService.IsAccessibleAsync(issue, AccessLevel.Write)) {
             return new CommandResult(ResultStatus.Forbidden);
         }
 

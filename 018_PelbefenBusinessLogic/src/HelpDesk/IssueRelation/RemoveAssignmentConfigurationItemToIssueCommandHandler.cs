@@ -61,7 +61,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
             // The caller needs Manager access to the ticket; this check runs before the existence
             // checks, so a caller without access gets Forbidden even for a ticket ID that does not
             // exist.
-            if (!await this.dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Manager))
+            if (!await this.dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Write))
                 return new CommandResult(ResultStatus.Forbidden);
 
             if (!await _context.IssueRepository.ExistsIssue(request.IssueId))

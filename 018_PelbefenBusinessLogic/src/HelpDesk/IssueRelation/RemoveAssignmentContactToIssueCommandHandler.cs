@@ -46,7 +46,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
 
             // Requires Manager access to the ticket, checked before the ticket and contact are
             // known to exist.
-            if (!await this.dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Manager))
+            if (!await this.dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Write))
                 return new CommandResult(ResultStatus.Forbidden);
 
             if (!await _context.IssueRepository.ExistsIssue(request.IssueId))

@@ -57,7 +57,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueRelation
 
             // Requires Manager access to the ticket; a caller without it gets Forbidden before any
             // lookup.
-            if (!await this.dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Manager))
+            if (!await this.dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Write))
                 return new CommandResult(ResultStatus.Forbidden);
              
             if (!await _context.IssueRepository.ExistsIssue(request.IssueId))

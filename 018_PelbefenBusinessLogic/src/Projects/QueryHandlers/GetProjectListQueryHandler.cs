@@ -44,7 +44,7 @@ namespace Pelbefen.BusinessLogic.Projects.QueryHandlers
             if (request.AssignedToIssueId.HasValue)
             {
                 var hasPermission =
-                    await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId.Value, AccessLevel.Reader);
+                    await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId.Value, AccessLevel.Read);
                 // A caller without reader access on the issue gets Forbidden and no project data
                 // at all.
                 if (!hasPermission)

@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.QueryHandlers
             }
             else if (request.AssignedToIssueId != null)
             {
-                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId.Value, AccessLevel.ReadOnly))
+                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId.Value, AccessLevel.Read))
                 {
                     return new CommandResult(ResultStatus.Forbidden);
                 }

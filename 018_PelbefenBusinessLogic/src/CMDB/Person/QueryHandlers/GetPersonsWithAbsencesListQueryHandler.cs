@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.QueryHandlers
         {
             if (request.AssignedToIssueId != null)
             {
-                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId.Value, AccessLevel.ReadOnly))
+                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId.Value, AccessLevel.Read))
                 {
                     return new CommandResult(ResultStatus.Forbidden);
                 }

@@ -60,7 +60,7 @@ namespace Pelbefen.BusinessLogic.Core.CostCenter.QueryHandlers
             }
             else if (request.AssignedToIssueId.HasValue)
             {
-                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.ConfigurationItem, request.AssignedToIssueId.Value, AccessLevel.List))
+                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId.Value, AccessLevel.Read))
                 {
                     return new CommandResult(ResultStatus.Forbidden);
                 }

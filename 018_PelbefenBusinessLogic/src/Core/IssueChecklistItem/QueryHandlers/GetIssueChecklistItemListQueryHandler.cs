@@ -30,7 +30,7 @@ public class GetIssueChecklistItemListQueryHandler : GetListQueryHandler<GetIssu
     {
         if (request.AssignedToIssueId is { } issueId)
         {
-            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, issueId, AccessLevel.Edit))
+            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, issueId, AccessLevel.Write))
             {
                 return new CommandResult(Pelbefen.Utilities.ResultStatus.Forbidden);
             }

@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.Core.Person.QueryHandlers
         {
             if (request.AssignedToIssueId != null && request.AssignedToIssueId.HasValue == true)
             {
-                var assignedTo = await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId.Value, AccessLevel.Edit);
+                var assignedTo = await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId.Value, AccessLevel.Write);
                 if (!assignedTo)
                 {
                     return new CommandResult

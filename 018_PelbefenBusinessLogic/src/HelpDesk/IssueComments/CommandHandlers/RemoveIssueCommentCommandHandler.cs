@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
         {
             var result = await GetCRUDDAORepository().GetAsync(request.Id);
             var entry = result.Data.FirstOrDefault();
-            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, entry.IssueId, AccessLevel.View))
+            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, entry.IssueId, AccessLevel.Read))
             {
                 return new CommandResult(Utilities.ResultStatus.Forbidden);
             }

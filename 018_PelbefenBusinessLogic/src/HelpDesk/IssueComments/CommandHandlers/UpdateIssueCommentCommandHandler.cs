@@ -54,7 +54,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueComments.CommandHandlers
             }
             var result = await _context.IssueCommentRepository.GetAsync(request.Id, dataQuery);
             var comment = result.Data.FirstOrDefault();
-            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, comment.IssueId, AccessLevel.View))
+            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, comment.IssueId, AccessLevel.Read))
             {
                 return new CommandResult(Utilities.ResultStatus.Forbidden);
             }

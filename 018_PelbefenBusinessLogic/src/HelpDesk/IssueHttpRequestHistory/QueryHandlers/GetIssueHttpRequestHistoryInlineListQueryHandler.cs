@@ -33,7 +33,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueHttpRequestHistory.QueryHandlers
             if (request.IssueId.HasValue)
             {
                 // Viewer access on the issue is required before its web-call history is read.
-                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId.Value, AccessLevel.Viewer))
+                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId.Value, AccessLevel.Read))
                 {
                     return new CommandResult(ResultStatus.Forbidden);
                 }

@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssuePreview.QueryHandlers
         {
             // The permission check comes before any read, so a forbidden caller gets no preview
             // data.
-            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Viewer))
+            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Read))
             {
                 return new CommandResult(Utilities.ResultStatus.Forbidden);
             }

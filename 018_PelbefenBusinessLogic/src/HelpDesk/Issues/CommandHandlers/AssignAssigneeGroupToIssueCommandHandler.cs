@@ -56,7 +56,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             {
                 // Rights are checked by id before loading, so a caller without edit access gets
                 // Forbidden without the ticket being read.
-                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.Id, AccessLevel.TicketEdit))
+                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.Id, AccessLevel.Write))
                     return new CommandResult { CommandStatus = ResultStatus.Forbidden };
 
                 var issueResult = await context.IssueRepository.GetAsNoTrackingAsync(request.Id);

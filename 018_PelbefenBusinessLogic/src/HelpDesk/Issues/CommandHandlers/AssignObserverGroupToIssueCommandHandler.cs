@@ -51,7 +51,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
             // Here the ticket is loaded before the rights check, because the check takes the
             // loaded entity.
-            if (!await dataPermissionService.IsAccessibleAsync(issue, AccessLevel.TicketEdit))
+            if (!await dataPermissionService.IsAccessibleAsync(issue, AccessLevel.Write))
                 return new CommandResult { CommandStatus = ResultStatus.Forbidden };
 
             if (issue.IsConfirmed())

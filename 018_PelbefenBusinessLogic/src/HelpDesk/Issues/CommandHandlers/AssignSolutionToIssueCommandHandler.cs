@@ -53,7 +53,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
                 var issueResult = await context.IssueRepository.GetAsync(request.IssueId);
                 Issue issue = issueResult.Data.FirstOrDefault();
 
-                if (!await dataPermissionService.IsAccessibleAsync(issue, AccessLevel.TicketEdit))
+                if (!await dataPermissionService.IsAccessibleAsync(issue, AccessLevel.Write))
                     return new CommandResult { CommandStatus = ResultStatus.Forbidden };
 
                 if (issue.IsConfirmed())

@@ -64,7 +64,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             {
                 // Permission is checked on a stub holding only the Id, before any data is loaded
                 // or changed.
-                if (!await dataPermissionService.IsAccessibleAsync(new Issue() { Id = request.Id }, AccessLevel.Edit))
+                if (!await dataPermissionService.IsAccessibleAsync(new Issue() { Id = request.Id }, AccessLevel.Write))
                 {
                     return new CommandResult(ResultStatus.Forbidden);
                 }

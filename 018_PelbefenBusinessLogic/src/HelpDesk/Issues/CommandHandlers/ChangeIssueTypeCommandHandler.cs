@@ -44,7 +44,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             var commandResult = new CommandResult(request.Id);
             // Permission is checked before the existence checks, so a caller without edit rights
             // gets Forbidden even for a missing ticket.
-            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.Id, AccessLevel.Edit))
+            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.Id, AccessLevel.Write))
             {
                 return new CommandResult(ResultStatus.Forbidden);
             }

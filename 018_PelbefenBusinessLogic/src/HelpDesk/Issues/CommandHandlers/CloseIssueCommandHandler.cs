@@ -34,7 +34,7 @@ public class CloseIssueCommandHandler(DAOContext context, IServiceProvider servi
         var issueResult = await context.IssueRepository.GetAsNoTrackingAsync(request.Id);
         var issue = issueResult.Data.FirstOrDefault();
 
-        if (!await dataPermissionService.IsAccessibleAsync(issue, AccessLevel.View))
+        if (!await dataPermissionService.IsAccessibleAsync(issue, AccessLevel.Read))
         {
             return new CommandResult(ResultStatus.Forbidden);
         }

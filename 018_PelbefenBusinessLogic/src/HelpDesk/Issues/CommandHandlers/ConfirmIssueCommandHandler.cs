@@ -34,7 +34,7 @@ public class ConfirmIssueCommandHandler(DAOContext context, IServiceProvider ser
 
     public async Task<ICommandResult> Handle(ConfirmIssueCommand request, CancellationToken cancellationToken)
     {
-        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.Id, AccessLevel.View))
+        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.Id, AccessLevel.Read))
         {
             return new CommandResult(ResultStatus.Forbidden);
         }

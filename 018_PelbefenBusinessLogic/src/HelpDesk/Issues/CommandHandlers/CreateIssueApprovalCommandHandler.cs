@@ -41,7 +41,7 @@ public class CreateIssueApprovalCommandHandler :
     {
         // The permission check runs before anything is read, so a caller without access cannot
         // tell whether the issue is closed.
-        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Granted))
+        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Write))
             return new CommandResult(ResultStatus.Forbidden);
 
         bool isIssueClosed = await context.IssueRepository.IsIssueClosedOrConfirmed(request.IssueId);

@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
         public async Task<ICommandResult> Handle(GetIssueAccessPermissionCompareWidgetDataQuery request, CancellationToken cancellationToken)
         {
-            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.View))
+            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Read))
             {
                 return new CommandResult(ResultStatus.Forbidden);
             }

@@ -50,7 +50,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             var result = await context.IssueRepository.GetAsync(request.Id, new DataQuery { With = ["AttributeValues"] });
             var issue = result.Data.FirstOrDefault()!;
 
-            if (!await dataPermissionService.IsAccessibleAsync(issue, AccessLevel.View))
+            if (!await dataPermissionService.IsAccessibleAsync(issue, AccessLevel.Read))
                 return new CommandResult(ResultStatus.Forbidden);
 
             try

@@ -42,7 +42,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
             var issueId = await context.IssueApprovalRepository.GetIssueIdByApprovalId(request.Id);
 
-            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, issueId!.Value, AccessLevel.View))
+            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, issueId!.Value, AccessLevel.Read))
             {
                 return new CommandResult(ResultStatus.Forbidden);
             }

@@ -35,7 +35,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
             CommandResult result = new CommandResult(request.IssueId);
             var issue = (await _context.IssueRepository.GetAsync(request.IssueId)).Data.FirstOrDefault()!;
 
-            if (!await dataPermissionService.IsAccessibleAsync(issue, AccessLevel.View))
+            if (!await dataPermissionService.IsAccessibleAsync(issue, AccessLevel.Read))
                 return new CommandResult(ResultStatus.Forbidden);
 
             if (issue.IsConfirmed())

@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers
 
         public override async Task<ICommandResult> Handle(RemoveCustomIssueAttributeValuesCommand request, CancellationToken cancellationToken)
         {
-            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.View))
+            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, AccessLevel.Read))
                 return new CommandResult(ResultStatus.Forbidden);
 
             await _context.IssueRepository.RemoveCustomAttributeValues(request.IssueId, request.AttributeId, callingUserService.IdentityId);

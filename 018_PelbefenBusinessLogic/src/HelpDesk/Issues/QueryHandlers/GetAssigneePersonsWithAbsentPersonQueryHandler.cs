@@ -31,7 +31,7 @@ public class GetAssigneePersonsWithAbsentPersonQueryHandler
     }
     public async System.Threading.Tasks.Task<ICommandResult> Handle(GetAssigneePersonsWithAbsentPersonQuery request, System.Threading.CancellationToken cancellationToken)
     {
-        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, Pelbefen.Shared.Common.AccessLevel.ReadData))
+        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, Pelbefen.Shared.Common.AccessLevel.Read))
         {
             return null;
         }

@@ -27,7 +27,7 @@ public class GetIssueAssigneePersonIdsQueryHandler
     }
     public async System.Threading.Tasks.Task<ICommandResult> Handle(GetIssueAssigneePersonIdsQuery request, System.Threading.CancellationToken cancellationToken)
     {
-        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, Pelbefen.Shared.Common.AccessLevel.ReadData))
+        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.IssueId, Pelbefen.Shared.Common.AccessLevel.Read))
         {
             return null;
         }

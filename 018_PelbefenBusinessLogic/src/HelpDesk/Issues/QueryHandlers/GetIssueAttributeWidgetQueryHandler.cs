@@ -40,7 +40,7 @@ public class GetIssueAttributeWidgetQueryHandler
 
     public override async System.Threading.Tasks.Task<ICommandResult> Handle(GetIssueAttributeWidgetQuery request, System.Threading.CancellationToken cancellationToken)
     {
-        var issueAccessLevel = await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.Id, AccessLevel.ReadData);
+        var issueAccessLevel = await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.Id, AccessLevel.Read);
         if (!issueAccessLevel)
         {
             return new CommandResult(Utilities.ResultStatus.Forbidden);

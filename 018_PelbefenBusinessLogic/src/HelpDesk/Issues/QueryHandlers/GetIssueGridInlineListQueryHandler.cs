@@ -32,10 +32,20 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
             await this.ApplyCustomFilters(request);
             #endregion
 
+            // The last comment is no navigation of the issue: it is taken out of the includes and
+            // read per row, as the issue list does.
+            bool withLastComment = request.With?.Remove("LastComment") == true;
+
             var levels = await this.conditionalService.GetIssueDataAccessLevels();
 
             var result = await this.context.IssueRepository.GetAllForGridAsyncNEW(request, userService.IdentityId, userService.UserId, userService.UserIsAgent(),
                 levels);
+
+            if (withLastComment)
+            {
+                foreach (var row in result.Data)
+                    row.LastCommentContent = (await this.context.IssueCommentRepository.GetLastForIssueAsync(row.Id, new Utilities.DataQueries.DataQuery())).Data.FirstOrDefault()?.Content;
+            }
 
             // Without a view id, Guid.Empty is passed, so templates are looked up for that id
             // instead.

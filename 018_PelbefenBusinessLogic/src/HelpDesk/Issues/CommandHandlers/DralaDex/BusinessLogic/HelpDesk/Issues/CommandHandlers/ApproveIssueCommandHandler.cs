@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.CommandHandlers.DralaDex.Busine
                 return new CommandResult(ResultStatus.NotFound, localizer["Acceptance is no longer available!"].Value);
 
             var issueId = await context.IssueApprovalRepository.GetIssueIdByApprovalId(request.Id);
-            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, issueId.Value, AccessLevel.View))
+            if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, issueId.Value, AccessLevel.Read))
             {
                 return new CommandResult(ResultStatus.Forbidden);
             }
