@@ -82,6 +82,22 @@ namespace Pelbefen.BusinessLogic.HelpDesk.IssueFormDefinition.Queries
                 }
             }
 
+            if (formDefinitionDao.Data.Count == 0)
+            {
+                if (request.FormType.GetValueOrDefault() == (int)FormDefinitionType.IssueResume)
+                {
+                    request.IssueCategoryId = null;
+                    formDefinitionDao = await _context.FormDefinitionRepository.GetAllByType((int)FormDefinitionType.IssueResume, new DataQuery());
+                }
+            }
+            if (formDefinitionDao.Data.Count == 0)
+            {
+                if (request.FormType.GetValueOrDefault() == (int)FormDefinitionType.IssueConfirm)
+                {
+                    request.IssueCategoryId = null;
+                    formDefinitionDao = await _context.FormDefinitionRepository.GetAllByType((int)FormDefinitionType.IssueConfirm, new DataQuery());
+                }
+            }
             return new CommandResult(formDefinitionDao);
         }
     }
