@@ -891,6 +891,9 @@ namespace Pelbefen.Web.Console.Controllers
             }
 
             currentClaims.UpdateClaim(nameof(UserClaim.IdentityId), identityId.ToString());
+            // The user id the console hands on (User.GetId) is the identity's person.
+            currentClaims.UpdateClaim(System.Security.Claims.ClaimTypes.NameIdentifier, identity.Person.Id.ToString());
+            currentClaims.UpdateClaim(nameof(UserClaim.PersonId), identity.Person.Id.ToString());
             currentClaims.UpdateClaim(nameof(UserClaim.LogoFileResourceId), logoFileResourceId?.ToString() ?? "");
             currentClaims.UpdateClaim(nameof(UserClaim.Permissions), String.Join(',', permissions));
             currentClaims.UpdateClaim(nameof(UserClaim.Roles), String.Join(',', allRoles.Select(r => r.Name)));

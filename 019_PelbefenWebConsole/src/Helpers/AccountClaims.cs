@@ -36,7 +36,7 @@ public static class AccountClaims
 
         var claims = new List<Claim>
         {
-            new(ClaimTypes.NameIdentifier, (defaultIdentity?.Person?.Id ?? login.Id).ToString()),
+            new(ClaimTypes.NameIdentifier, login.Id.ToString()),
             new(ClaimTypes.Name, login.Username ?? string.Empty),
             new(nameof(UserClaim.Bearer), authResult.AuthenticationToken ?? string.Empty),
             new(nameof(UserClaim.LoginId), authResult.LoginId.ToString()),

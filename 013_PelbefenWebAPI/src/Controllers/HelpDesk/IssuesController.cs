@@ -44,7 +44,7 @@ NewCRUDController<GetIssueListQuery, GetIssueQuery, CreateIssueCommand, UpdateIs
         /// </summary>
         [HttpGet("GetAnonymous")]
         [AllowAnonymous]
-        public async Task<IActionResult> GetWithCommentsAnonymous(string key, [FromQuery] GetAnonymousIssueQuery command)
+        public async Task<IActionResult> GetWithCommentsAnonymous(string? key, [FromQuery] GetAnonymousIssueQuery command)
         {
             var result = await _mediator.Send(command);
             return GetResult(result);
