@@ -47,7 +47,7 @@ public class ServiceDeskConsoleTests
     {
         using var browser = await console.CreateSignedInBrowserAsync();
 
-        var (id, subject) = await CreateIssueAsync(browser);
+        var (id, subject, _) = await CreateIssueAsync(browser);
 
         var grid = await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "50" });
         Assert.Contains(grid.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Id").GetString() == id);
@@ -61,7 +61,7 @@ public class ServiceDeskConsoleTests
     public async Task Issue_IsCommentedAndWorkLogged_AndBothAreReadBack()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
-        var (id, _) = await CreateIssueAsync(browser);
+        var (id, _, _) = await CreateIssueAsync(browser);
 
         var comment = await PostAsync(browser, "/Issues/AddComment", new() { ["IssueId"] = id, ["Content"] = "Paper tray replaced." });
         Assert.False(comment.RootElement.TryGetProperty("error", out var error) && error.GetBoolean(), comment.RootElement.ToString());
@@ -87,10 +87,10 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
-    public async Task Issue_IsTakenAndClosed_ThroughItsStatusForms()
+    public async Task Issue_IsTakenClosedAndResumed_ThroughItsStatusForms()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
-        var (id, _) = await CreateIssueAsync(browser);
+        var (id, _, _) = await CreateIssueAsync(browser);
 
         var taken = await GetJsonAsync(browser, $"/Issues/AssignToMe?issueId={id}");
         Assert.True(taken.RootElement.GetProperty("success").GetBoolean());
@@ -98,6 +98,35 @@ public class ServiceDeskConsoleTests
         await PostStatusFormAsync(browser, $"/Issues/CloseIssueForm?issueId={id}", "/Issues/CloseIssueForm");
         Assert.NotEqual(JsonValueKind.Null, (await GridRowAsync(browser, id)).GetProperty("ClosedDate").ValueKind);
 
+        await PostStatusFormAsync(browser, $"/Issues/ResumeIssueForm?issueId={id}", "/Issues/ResumeIssueForm");
+        Assert.Equal(JsonValueKind.Null, (await GridRowAsync(browser, id)).GetProperty("ClosedDate").ValueKind);
+
+    }
+
+    [Fact]
+    public async Task Issue_IsRelatedToAPerson_AndItsChecklistItemIsAddedAndTicked()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _, personId) = await CreateIssueAsync(browser);
+
+        var (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssignPersons?issueId={id}"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        var form = Form(page);
+        Set(form, "PersonIds", personId);
+        Assert.True((await PostAsync(browser, "/Issues/AssignPersons", form)).RootElement.GetProperty("isSuccess").GetBoolean());
+        var (_, assignees) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssigneePersonMiniBlocks?issueId={id}&isActive=true&showIssueAssigneePersonsJobTitle=false"));
+        Assert.Contains($"/Persons/Details?id={personId}", assignees);
+
+        (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/IssueChecklistItemTemplates/AddIssueChecklistItem?issueId={id}"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        form = Form(page);
+        Set(form, "Title", "Check the toner");
+        Assert.True((await PostAsync(browser, "/IssueChecklistItemTemplates/AddIssueChecklistItem", form)).RootElement.GetProperty("success").GetBoolean());
+        var (_, checklist) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/IssueChecklist?issueId={id}&isActive=true"));
+        var tick = WebUtility.HtmlDecode(Regex.Match(checklist, "href=\"(/Issues/CloseIssueChecklistItem\\?id=[^\"]*)\"").Groups[1].Value);
+        Assert.True((await GetJsonAsync(browser, tick)).RootElement.GetProperty("Succeed").GetBoolean());
+        (_, checklist) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/IssueChecklist?issueId={id}&isActive=true"));
+        Assert.Contains("ResumeIssueChecklistItem", checklist);
     }
 
     [Fact]
@@ -151,7 +180,7 @@ public class ServiceDeskConsoleTests
     }
 
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
-    private static async Task<(string Id, string Subject)> CreateIssueAsync(HttpClient browser)
+    private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {
         var subject = "Printer jams " + Guid.NewGuid().ToString("N")[..8];
         var (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"));
@@ -162,7 +191,7 @@ public class ServiceDeskConsoleTests
 
         var answer = await PostAsync(browser, "/Issues/Create", form);
         Assert.True(answer.RootElement.TryGetProperty("success", out var success) && success.GetBoolean(), answer.RootElement.ToString());
-        return (answer.RootElement.GetProperty("id").GetString()!, subject);
+        return (answer.RootElement.GetProperty("id").GetString()!, subject, form.Single(field => field.Key == "IssueLoggedReporterId").Value);
     }
 
     private System.Security.Claims.ClaimsPrincipal? admin;
