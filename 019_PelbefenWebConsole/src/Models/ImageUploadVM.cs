@@ -1,3 +1,4 @@
+#nullable disable
 namespace Pelbefen.Web.Console.Models;
 
 /// <summary>

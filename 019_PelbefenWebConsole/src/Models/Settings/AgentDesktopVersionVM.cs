@@ -1,3 +1,4 @@
+#nullable disable
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.IO;

@@ -1,3 +1,4 @@
+#nullable disable
 using Pelbefen.Web.DTO.Settings.ConfigurationTemplates;
 
 namespace Pelbefen.Web.Console.Models.Settings;

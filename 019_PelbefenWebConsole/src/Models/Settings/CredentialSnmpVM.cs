@@ -1,3 +1,4 @@
+#nullable disable
 using Pelbefen.DevicesDiscovery.Network.Discovery.SNMP.Enums;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,3 +1,4 @@
+#nullable disable
 using Pelbefen.Shared.Helpdesk;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,3 +1,4 @@
+#nullable disable
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Pelbefen.Shared;
 using System.ComponentModel.DataAnnotations;

@@ -1,3 +1,4 @@
+#nullable disable
 using Pelbefen.Web.Console.Controllers;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.AspNetCore.Mvc.Rendering;

@@ -1,3 +1,4 @@
+#nullable disable
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using Microsoft.AspNetCore.Mvc.ModelBinding;

@@ -1,3 +1,4 @@
+#nullable disable
 using Dates.Recurring;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;

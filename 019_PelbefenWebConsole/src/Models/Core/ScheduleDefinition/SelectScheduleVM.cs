@@ -1,3 +1,4 @@
+#nullable disable
 using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
 using Pelbefen.Shared;

@@ -1,3 +1,4 @@
+#nullable disable
 using System;
 namespace Pelbefen.Web.Console.Models.Core.ScheduleDefinition;
 

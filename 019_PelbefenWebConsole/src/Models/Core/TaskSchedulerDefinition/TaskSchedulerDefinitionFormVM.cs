@@ -1,3 +1,4 @@
+#nullable disable
 using Dates.Recurring;
 using Microsoft.Extensions.Localization;
 using Microsoft.AspNetCore.Mvc.Rendering;

@@ -1,3 +1,4 @@
+#nullable disable
 using Pelbefen.Shared.Scheduler;
 using Pelbefen.Web.DTO.Core.TaskSchedulerDefinition;
 using System.ComponentModel.DataAnnotations;

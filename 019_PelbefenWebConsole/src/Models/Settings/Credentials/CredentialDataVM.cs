@@ -1,3 +1,4 @@
+#nullable disable
 using System;
 using Microsoft.AspNetCore.Mvc;
 using Newtonsoft.Json;

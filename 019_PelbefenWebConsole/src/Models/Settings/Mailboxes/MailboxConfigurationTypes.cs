@@ -1,3 +1,4 @@
+#nullable disable
 using AutoMapper;
 
 using Microsoft.AspNetCore.Mvc;

@@ -1,3 +1,4 @@
+#nullable disable
 using Pelbefen.Shared;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,3 +1,4 @@
+#nullable disable
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Settings.Translation;
 using System.ComponentModel.DataAnnotations;
