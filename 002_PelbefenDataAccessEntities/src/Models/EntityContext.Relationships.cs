@@ -93,6 +93,7 @@ public partial class EntityContext : DbContext
         modelBuilder.Entity<ConfigurationItemNoteEF>().HasMany(e => e.Attachments).WithOne().HasForeignKey(e => e.ConfigurationItemNoteId);
         modelBuilder.Entity<Credentials.CredentialSnmpEF>().HasOne(e => e.CredentialEF).WithMany(e => e.CredentialSnmpEFs).HasForeignKey(e => e.CredentialId);
         modelBuilder.Entity<Credentials.CredentialWindowsEF>().HasOne(e => e.CredentialEF).WithMany().HasForeignKey(e => e.CredentialId);
+        modelBuilder.Entity<TaskScheduler.TaskSchedulerDefinitionEF>().Navigation(e => e.RecurenceOptions).AutoInclude();
 
         // Role links are keyed by the pair they join; RolePermission rows are found by
         // (RoleId, PermissionId).
