@@ -2,13 +2,15 @@ using System.Net;
 using Pelbefen.Web.ApiClient;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.Core.Session;
+using Pelbefen.Shared.Cryptography;
 
 namespace Pelbefen.Web.Console.Services;
 
 /// <summary>
 /// Keeps the console's service account signed in to Web.API: signs in with its secret, registers
 /// the account first when the API does not know it (an administrator approves it there), and signs
-/// in again shortly before the session expires. Its token serves the background hub connections.
+/// in again shortly before the session expires. Its token serves the background hub connections and
+/// fetches the server encryption key that SecretCryptography protects secrets with.
 /// </summary>
 public class ServiceAccountSessionService : BackgroundService, IServiceAccountTokenProvider
 {
@@ -49,6 +51,10 @@ public class ServiceAccountSessionService : BackgroundService, IServiceAccountTo
                 if (session.IsSuccess && session.Content != null && !string.IsNullOrEmpty(session.Content.AuthenticationToken))
                 {
                     this.currentToken = session.Content.AuthenticationToken;
+                    if (!SecretCryptography.IsInitialized)
+                    {
+                        SecretCryptography.Initialize(await client.GetCryptographyKeyAsync(this.currentToken, stoppingToken));
+                    }
                     var untilRenewal = session.Content.ExpiresAtUtc - DateTime.UtcNow - RenewBefore;
                     wait = untilRenewal > RetryDelay ? untilRenewal : RetryDelay;
                 }

@@ -154,11 +154,11 @@ public class ServiceAccountsController : ControllerBase
 
 		using SystemDAOContext context = this.contextFactory.CreateContextForSystem();
 
-		// Approval is checked again from the store, so an account revoked after login cannot fetch
+		// The status that signs in (Active) is checked again from the store, so an account revoked after login cannot fetch
 		// the key even with a valid token.
 		DataAccessResult<ServiceAccount> serviceAccountResult = await context.ServiceAccountRepository.GetAsync(serviceAccountId);
 		ServiceAccount? serviceAccount = serviceAccountResult.Data.SingleOrDefault();
-		if (serviceAccount == null || serviceAccount.Status != ServiceAccountStatus.Approved)
+		if (serviceAccount == null || serviceAccount.Status != ServiceAccountStatus.Active)
 		{
 			return Forbid();
 		}

@@ -132,7 +132,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                         }
                     }
 
-                    await host.ReportWorkStatus(WorkScheduleStatus.Planned);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Success);
                 }
                 catch (OperationCanceledException)
                 {

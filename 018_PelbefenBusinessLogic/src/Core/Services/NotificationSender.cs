@@ -165,7 +165,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                         }
                     }
                     run++;
-                    await host.ReportWorkStatus(WorkScheduleStatus.Planned);
+                    await host.ReportWorkStatus(WorkScheduleStatus.Success);
                     dralaDexIds = null; //drop cache 
                 }
                 catch (OperationCanceledException)
