@@ -107,6 +107,29 @@ public class SettingsConsoleTests
     }
 
     [Fact]
+    public async Task Mailbox_IsCreated_WithItsPasswordsProtected_AndListed()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var fields = await ReadFormAsync(browser, "/MailboxConfigurations/Create");
+        var name = "Mailbox " + Guid.NewGuid().ToString("N")[..8];
+        var values = new Dictionary<string, string>
+        {
+            ["MailboxConfiguration.Name"] = name, ["MailboxConfiguration.SenderEmail"] = "helpdesk@localhost", ["MailboxConfiguration.SenderName"] = "Helpdesk",
+            ["MailboxConfiguration.OutgoingMailServer"] = "127.0.0.1", ["MailboxConfiguration.OutgoingMailServerPort"] = "2525",
+            ["MailboxConfiguration.OutgoingMailServerUsername"] = "helpdesk", ["MailboxConfiguration.OutgoingMailServerPassword"] = "secret",
+            ["MailboxConfiguration.IncomingMailServer"] = "127.0.0.1", ["MailboxConfiguration.IncomingMailServerPort"] = "1143",
+            ["MailboxConfiguration.IncomingMailServerUsername"] = "helpdesk", ["MailboxConfiguration.IncomingMailServerPassword"] = "secret",
+        };
+        var posted = fields.Where(x => !values.ContainsKey(x.Key)).Concat(values).ToList();
+
+        var created = JsonDocument.Parse(await (await browser.PostAsync("/MailboxConfigurations/Create", new FormUrlEncodedContent(posted))).Content.ReadAsStringAsync()).RootElement;
+
+        Assert.True(created.GetProperty("Succeed").GetBoolean());
+        var mailbox = (await GetGridAsync(browser, "/MailboxConfigurations/All")).Single(x => x.GetProperty("Name").GetString() == name);
+        Assert.StartsWith("pelbefen:v1:", mailbox.GetProperty("OutgoingMailServerPassword").GetString());
+    }
+
+    [Fact]
     public async Task NotificationTemplate_IsCreated_AndListed()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
