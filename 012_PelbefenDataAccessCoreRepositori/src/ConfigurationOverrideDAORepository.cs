@@ -65,23 +65,26 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// </summary>
         public async Task<DataAccessResult<ConfigurationOverride>> GetAllByOrganizationalStructureAsNoTrackingAsync(List<string> keys, Guid organizationalStructureId, DataQuery dataQuery = null)
         {
-            // Keys are matched against the lower-cased stored key, so callers must pass keys
-            // already in lower case; a key with any upper-case letter never matches.
+            keys = keys.ConvertAll(k => k.ToLower());
+            // Keys are matched against the lower-cased stored key, in lower case.
             return await GetAllAsync(GetEntityRepository().AsNoTracking().Where(x => keys.Contains(x.Key.ToLower()) && x.OrganizationalStructureId == organizationalStructureId), dataQuery ?? new DataQuery());
         }
 
         public async Task<DataAccessResult<ConfigurationOverride>> GetAllByLocationStructureAsNoTrackingAsync(List<string> keys, Guid locationStructureId, DataQuery dataQuery = null)
         {
+            keys = keys.ConvertAll(k => k.ToLower());
             return await GetAllAsync(GetEntityRepository().AsNoTracking().Where(x => keys.Contains(x.Key.ToLower()) && x.LocationStructureId == locationStructureId), dataQuery ?? new DataQuery());
         }
 
         public async Task<DataAccessResult<ConfigurationOverride>> GetAllByAgentAsNoTrackingAsync(List<string> keys, Guid agentId, DataQuery dataQuery = null)
         {
+            keys = keys.ConvertAll(k => k.ToLower());
             return await GetAllAsync(GetEntityRepository().AsNoTracking().Where(x => keys.Contains(x.Key.ToLower()) && x.AgentId == agentId), dataQuery ?? new DataQuery());
         }
 
         public async Task<DataAccessResult<ConfigurationOverride>> GetAllByPersonAsNoTrackingAsync(List<string> keys, Guid personId, DataQuery dataQuery = null)
         {
+            keys = keys.ConvertAll(k => k.ToLower());
             // Person overrides are stored under UserId, so the person id is compared with that
             // column.
             return await GetAllAsync(GetEntityRepository().AsNoTracking().Where(x => keys.Contains(x.Key.ToLower()) && x.UserId == personId), dataQuery ?? new DataQuery());
