@@ -323,7 +323,17 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     Disabled = x.Disabled,
                     ObjectId = x.ObjectId,
                     DeploymentDate = x.DeploymentDate
-                }).FirstOrDefaultAsync());
+                }).FirstOrDefaultAsync() is { } item ? await WithAttributeValues(item) : null);
+        }
+
+        /// <summary>The item's attribute values with their definitions, as the edit form and its handler read them.</summary>
+        private async Task<ConfigurationItemToEdit> WithAttributeValues(ConfigurationItemToEdit item)
+        {
+            var entity = await GetEntityRepository().AsNoTracking()
+                .Include(x => x.AttributeValues).ThenInclude(x => x.Definition)
+                .FirstAsync(x => x.Id == item.Id);
+            item.AttributeValues = MapEntity(entity).AttributeValues;
+            return item;
         }
     }
 }

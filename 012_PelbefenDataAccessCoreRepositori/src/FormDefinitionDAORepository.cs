@@ -161,7 +161,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public Task<DataAccessResult<Domain.Entities.Forms.FormDefinition>> GetAllAssetCIFormDefinition(GetAssetCIFormDefinitionListQuery q)
         {
             IQueryable<FormDefinitionEF> query = _context.FormDefinition.Where(x => x.BusinessObject == (int)Pelbefen.Shared.Common.BusinessObjectType.AssetCIType && x.Type == (int)Pelbefen.Shared.FormDefinitionType.AssetCI)
-            .Where(x => x.FormDefinitionCondition.Any(c => c.ConditionType == (int)Pelbefen.Shared.FormAttributeConditionType.DataFilter && c.RightOperandValue.Contains(q.AssetCITypeId.ToString())));
+            .Where(x => x.FormDefinitionCondition.Any(c => c.ConditionType == (int)ConditionTypes.AssetCIType && c.RightOperandValue.Contains(q.AssetCITypeId.ToString())));
             return base.GetAllAsync(query, q);
         }
 
@@ -175,7 +175,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // This returns null mapped through MapEntity when nothing matches, and the first match
             // in store order otherwise.
             FormDefinitionEF form = await _context.FormDefinition.Where(x => x.BusinessObject == (int)Pelbefen.Shared.Common.BusinessObjectType.AssetCIType && x.Type == (int)Pelbefen.Shared.FormDefinitionType.AssetCI)
-            .Where(x => x.FormDefinitionCondition.Any(c => c.ConditionType == (int)Pelbefen.Shared.FormAttributeConditionType.DataFilter && c.RightOperandValue.Contains(assetCITypeIdId.ToString())))
+            .Where(x => x.FormDefinitionCondition.Any(c => c.ConditionType == (int)ConditionTypes.AssetCIType && c.RightOperandValue.Contains(assetCITypeIdId.ToString())))
             .FirstOrDefaultAsync();
             return base.MapEntity(form);
         }

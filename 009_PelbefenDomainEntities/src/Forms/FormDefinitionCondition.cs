@@ -16,7 +16,7 @@ public class FormDefinitionCondition : BaseModel
 
 
     /// <summary>
-    /// Builds a data-filter condition that matches the given asset/CI type. The name is localized,
+    /// Builds the asset/CI type condition that matches the given asset/CI type. The name is localized,
     /// and unlisted languages fall back to English.
     /// </summary>
     public static FormDefinitionCondition CreateAssetCiType(LanguageCode lang, Guid assetCiTypeId, Guid formDefinitionId)
@@ -39,7 +39,7 @@ public class FormDefinitionCondition : BaseModel
             LeftOperandValue = "AssetCIType.Id",
             Operator = "IN",
             RightOperandValue = JsonConvert.SerializeObject(new ArrayData<Guid>(assetCiTypeId)),
-            ConditionType = (int)FormAttributeConditionType.DataFilter,
+            ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.AssetCIType,
             FormDefinitionId = formDefinitionId
         };
     }

@@ -1,0 +1,182 @@
+extern alias WebConsole;
+
+using System.Reflection;
+using System.Security.Claims;
+using Kendo.Mvc.UI;
+using Microsoft.AspNetCore.Authentication.Cookies;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Localization;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Options;
+using Newtonsoft.Json.Linq;
+using Pelbefen.Shared;
+using Xunit;
+using WebConsole::Pelbefen.Web.Console.Controllers;
+using WebConsole::Pelbefen.Web.Console.Models.AssetManagement.Licenses;
+using WebConsole::Pelbefen.Web.Console.Models.CMDB.Asset;
+using WebConsole::Pelbefen.Web.Console.Models.CMDB.AssetState;
+using WebConsole::Pelbefen.Web.Console.Models.CMDB.CIRelation;
+using WebConsole::Pelbefen.Web.Console.Models.CMDB.CIRelationPermit;
+using WebConsole::Pelbefen.Web.Console.Models.CMDB.CIRelationType;
+using WebConsole::Pelbefen.Web.Console.Models.CMDB.ConfigurationItem;
+
+namespace Pelbefen.Tests;
+
+/// <summary>
+/// CMDB and asset management (jobs 8 and 9) through the console's own controllers: the screens sit
+/// behind the CMDB and asset-management licence checks, so each job is done from behind them.
+/// </summary>
+[Collection("Web programs")]
+public class CmdbAssetsConsoleTests
+{
+    private readonly WebConsoleFixture console;
+    private static ClaimsPrincipal? admin;
+
+    public CmdbAssetsConsoleTests(WebConsoleFixture console)
+    {
+        this.console = console;
+    }
+
+    [Fact]
+    public async Task CmdbScreens_StayClosed_WithoutALicence()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        foreach (var screen in new[] { "/ConfigurationItems", "/Assets" })
+        {
+            var response = await browser.GetAsync(screen);
+            Assert.Contains("/Accounts/AccessDenied", response.Headers.Location!.OriginalString);
+        }
+    }
+
+    [Fact]
+    public async Task ConfigurationItem_CreatedFromItsTypeForm_ShowsItsNameInDetails()
+    {
+        var ciTypeId = await FirstTypeAsync(AssetCIType.ConfigurationItem);
+        var name = "CI " + Guid.NewGuid().ToString("N")[..8];
+
+        var id = await CreateConfigurationItemAsync(ciTypeId, name);
+
+        var details = await CallAsync<ConfigurationItemsController, IActionResult>(c => c.Details(id));
+        var model = Assert.IsType<ConfigurationItemDetailsVM>(Assert.IsType<ViewResult>(details).Model);
+        Assert.Equal(name, model.ConfigurationItem.Name);
+    }
+
+    [Fact]
+    public async Task CIRelation_BetweenTwoItems_IsListedWithTheParent()
+    {
+        var ciTypeId = await FirstTypeAsync(AssetCIType.ConfigurationItem);
+        var parent = await CreateConfigurationItemAsync(ciTypeId, "Parent " + Guid.NewGuid().ToString("N")[..8]);
+        var child = await CreateConfigurationItemAsync(ciTypeId, "Child " + Guid.NewGuid().ToString("N")[..8]);
+        var relationTypeId = await CreateRelationTypeAsync("Hosts " + Guid.NewGuid().ToString("N")[..6], "Runs on");
+
+        var permit = (CIRelationPermitFormVM)Assert.IsType<PartialViewResult>(await CallAsync<CIRelationPermitsController, IActionResult>(c => c.Create(ciTypeId))).Model!;
+        permit.CIRelationPermit.CIRelationTypeId = relationTypeId;
+        permit.CIRelationPermit.ChildCITypeIds = [ciTypeId];
+        Assert.True(Json(await CallAsync<CIRelationPermitsController, IActionResult>(c => c.Create(permit)))["success"]!.Value<bool>());
+
+        var form = (CIRelationFormVM)Assert.IsType<PartialViewResult>(await CallAsync<CIRelationsController, IActionResult>(c => c.Create(parent, null))).Model!;
+        var permits = Json(await CallAsync<AssetCITypesController, IActionResult>(c => c.AllRelationPermits(new DataSourceRequest { Page = 1, PageSize = 50 }, ciTypeId)));
+        Assert.True(form.CIRelationPermits.Any(x => x.CIRelationTypeId == relationTypeId), permits.ToString());
+        form.RelationTypeId = relationTypeId;
+        form.ChildCIId = child;
+        Assert.True(Json(await CallAsync<CIRelationsController, IActionResult>(c => c.Create(form)))["succeed"]!.Value<bool>());
+
+        var relations = Json(await CallAsync<ConfigurationItemsController, IActionResult>(c => c.AllRelations(new DataSourceRequest { Page = 1, PageSize = 50 }, parent)));
+        Assert.Contains(relations["Data"]!, x => x.ToString().Contains(child.ToString()));
+    }
+
+    [Fact]
+    public async Task Asset_CreatedFromItsTypeForm_ShowsItsNameInDetails()
+    {
+        var name = "Asset " + Guid.NewGuid().ToString("N")[..8];
+        AssetFormVM? form = null;
+        foreach (var type in Json(await CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, AssetCIType.Asset))))
+        {
+            form = (AssetFormVM)Assert.IsType<PartialViewResult>(await CallAsync<AssetsController, IActionResult>(c => c.Create(type["Id"]!.Value<Guid>()))).Model!;
+            if (form.Attributes.Any(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetName)) break;
+        }
+        form!.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetName).StringValue = name;
+        var unit = Json(await CallAsync<OrganizationalStructuresController, JsonResult>(c => c.GetAllForFilter())).SelectTokens("$..Id").First().Value<Guid>();
+        foreach (var structure in form.Attributes.Where(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetOrganizationalStructure))
+        {
+            structure.IdValue = unit;
+        }
+        var created = Json(await CallAsync<AssetsController, IActionResult>(c => c.Create(form)));
+        Assert.True(created["Succeed"]!.Value<bool>(), created.ToString());
+
+        var details = await CallAsync<AssetsController, IActionResult>(c => c.Details(created["AssetId"]!.Value<Guid>(), null, null, null, null, null, null, null, null, null, null, null, null, null, null));
+        Assert.Equal(name, Assert.IsType<AssetDetailsVM>(Assert.IsType<ViewResult>(details).Model).Asset!.Name);
+    }
+
+    [Fact]
+    public async Task AssetStatesVendorsLicenceTypesAndSoftwareProducts_Created_AreListed()
+    {
+        var suffix = Guid.NewGuid().ToString("N")[..8];
+
+        var state = (AssetStateVM)Assert.IsType<PartialViewResult>(await CallAsync<AssetStatesController, IActionResult>(c => c.Create())).Model!;
+        state.Name!.SetAllTranslations("State " + suffix);
+        state.NameId = state.Name.Id;
+        await CallAsync<AssetStatesController, IActionResult>(c => c.Create(state));
+        Assert.Contains("State " + suffix, Json(await CallAsync<AssetStatesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+
+        await CallAsync<AssetVendorsController, ActionResult>(c => c.Create(new AssetVendorVM { Name = "Vendor " + suffix }));
+        Assert.Contains("Vendor " + suffix, Json(await CallAsync<AssetVendorsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+
+        await CallAsync<LicenseTypesController, IActionResult>(c => c.Create(new LicenseTypeFormVM { Name = "Type " + suffix }));
+        Assert.Contains("Type " + suffix, Json(await CallAsync<LicenseTypesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+
+        await CallAsync<SoftwareProductsController, ActionResult>(c => c.Create(new SoftwareProductVM { SoftName = "Product " + suffix }));
+        Assert.Contains("Product " + suffix, Json(await CallAsync<SoftwareProductsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+    }
+
+    private async Task<Guid> CreateConfigurationItemAsync(Guid ciTypeId, string name)
+    {
+        var form = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(ciTypeId, null))).Model!;
+        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.CIName).StringValue = name;
+        var created = Json(await CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(form)));
+        Assert.True(created["success"]!.Value<bool>(), created.ToString());
+        return created["newConfigurationItemId"]!.Value<Guid>();
+    }
+
+    private async Task<Guid> CreateRelationTypeAsync(string name, string inverseName)
+    {
+        var form = (CIRelationTypeVM)Assert.IsType<PartialViewResult>(await CallAsync<CIRelationTypesController, IActionResult>(c => c.Create())).Model!;
+        form.Name.SetAllTranslations(name);
+        form.InverseName.SetAllTranslations(inverseName);
+        form.NameId = form.Name.Id;
+        form.InverseNameId = form.InverseName.Id;
+        Assert.True(Json(await CallAsync<CIRelationTypesController, IActionResult>(c => c.Create(form)))["success"]!.Value<bool>());
+        var all = Json(await CallAsync<CIRelationTypesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }, null)));
+        return all["Data"]!.First(x => x["NameTranslated"]!.Value<string>() == name)["Id"]!.Value<Guid>();
+    }
+
+    private async Task<Guid> FirstTypeAsync(AssetCIType kind) =>
+        Json(await CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, kind))).First!["Id"]!.Value<Guid>();
+
+    private static JToken Json(IActionResult result) => JToken.FromObject(Assert.IsType<JsonResult>(result).Value!);
+
+    /// <summary>
+    /// console.CallAsync as the admin whose whole sign-in (its token and permissions) stands in the
+    /// console's session store, with the request culture and endpoint a routed request carries.
+    /// </summary>
+    private async Task<TResult> CallAsync<TController, TResult>(Func<TController, Task<TResult>> action) where TController : Controller
+    {
+        if (admin is null)
+        {
+            var options = console.Services.GetRequiredService<IOptionsMonitor<CookieAuthenticationOptions>>().Get(CookieAuthenticationDefaults.AuthenticationScheme);
+            admin = await console.CallAsync<CMDBController, ClaimsPrincipal>(async c =>
+            {
+                var key = c.User.FindFirst("Microsoft.AspNetCore.Authentication.Cookies-SessionId")?.Value;
+                return key is null || options.SessionStore is null ? c.User : (await options.SessionStore.RetrieveAsync(key))!.Principal;
+            });
+            typeof(WebConsoleFixture).GetField("admin", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(console, admin);
+        }
+        return await console.CallAsync<TController, TResult>(c =>
+        {
+            c.HttpContext.SetEndpoint(new Endpoint(null, null, c.GetType().Name));
+            c.HttpContext.Features.Set<IRequestCultureFeature>(new RequestCultureFeature(new RequestCulture("en-US"), null));
+            return action(c);
+        });
+    }
+}
