@@ -11,6 +11,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
 using Newtonsoft.Json.Linq;
 using Pelbefen.Shared;
+using Pelbefen.Shared.AssetManagement;
 using Xunit;
 using WebConsole::Pelbefen.Web.Console.Controllers;
 using WebConsole::Pelbefen.Web.Console.Models.AssetManagement.Licenses;
@@ -87,26 +88,34 @@ public class CmdbAssetsConsoleTests
     }
 
     [Fact]
-    public async Task Asset_CreatedFromItsTypeForm_ShowsItsNameInDetails()
+    public async Task Asset_CreatedFromItsTypeForm_ShowsItsNameInDetails_AndGetsAHandoverProtocol()
     {
         var name = "Asset " + Guid.NewGuid().ToString("N")[..8];
-        AssetFormVM? form = null;
-        foreach (var type in Json(await CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, AssetCIType.Asset))))
-        {
-            form = (AssetFormVM)Assert.IsType<PartialViewResult>(await CallAsync<AssetsController, IActionResult>(c => c.Create(type["Id"]!.Value<Guid>()))).Model!;
-            if (form.Attributes.Any(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetName)) break;
-        }
-        form!.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetName).StringValue = name;
-        var unit = Json(await CallAsync<OrganizationalStructuresController, JsonResult>(c => c.GetAllForFilter())).SelectTokens("$..Id").First().Value<Guid>();
-        foreach (var structure in form.Attributes.Where(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetOrganizationalStructure))
-        {
-            structure.IdValue = unit;
-        }
-        var created = Json(await CallAsync<AssetsController, IActionResult>(c => c.Create(form)));
-        Assert.True(created["Succeed"]!.Value<bool>(), created.ToString());
+        var id = await CreateAssetAsync(name);
 
-        var details = await CallAsync<AssetsController, IActionResult>(c => c.Details(created["AssetId"]!.Value<Guid>(), null, null, null, null, null, null, null, null, null, null, null, null, null, null));
+        var details = await CallAsync<AssetsController, IActionResult>(c => c.Details(id, null, null, null, null, null, null, null, null, null, null, null, null, null, null));
         Assert.Equal(name, Assert.IsType<AssetDetailsVM>(Assert.IsType<ViewResult>(details).Model).Asset!.Name);
+
+        var protocols = Json(await CallAsync<ProtocolDefinitionsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 50 }, ProtocolDataType.Asset)))["Data"]!;
+        var protocolId = protocols.First(x => x["Type"]!.Value<int>() == (int)ProtocolType.Handover)["Id"]!.Value<Guid>();
+        var generated = Json(await CallAsync<ProtocolDefinitionsController, IActionResult>(c => c.Generate(protocolId, LanguageCode.EN_US, id.ToString(), null)));
+        var fileId = generated["guidPdf"]!.First!.Value<Guid>();
+        var pdf = Assert.IsAssignableFrom<FileResult>(await CallAsync<ProtocolDefinitionsController, ActionResult>(c => c.DownloadProtocol(fileId, "protocol.pdf")));
+        var bytes = pdf is FileContentResult content ? content.FileContents : ReadAll(((FileStreamResult)pdf).FileStream);
+        Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(bytes, 0, 4));
+    }
+
+    [Fact]
+    public async Task Asset_WithoutARequiredAttribute_IsRefused_AndItsFormComesBack()
+    {
+        var assetTypeId = await FirstTypeAsync(AssetCIType.Asset);
+        var form = (AssetFormVM)Assert.IsType<PartialViewResult>(await CallAsync<AssetsController, IActionResult>(c => c.Create(assetTypeId))).Model!;
+        Assert.Contains(form.Attributes, x => x.Required);
+
+        var refused = Json(await CallAsync<AssetsController, IActionResult>(c => c.Create(form)));
+
+        Assert.False(refused["Succeed"]!.Value<bool>());
+        Assert.Contains("<form", refused["Html"]!.Value<string>());
     }
 
     [Fact]
@@ -128,6 +137,30 @@ public class CmdbAssetsConsoleTests
 
         await CallAsync<SoftwareProductsController, ActionResult>(c => c.Create(new SoftwareProductVM { SoftName = "Product " + suffix }));
         Assert.Contains("Product " + suffix, Json(await CallAsync<SoftwareProductsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+    }
+
+    private async Task<Guid> CreateAssetAsync(string name)
+    {
+        // The first asset type whose form asks for nothing but the name (the seeded forms of the
+        // other types require an organizational structure, which the seed data holds none of).
+        foreach (var type in Json(await CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, AssetCIType.Asset))))
+        {
+            var form = (AssetFormVM)Assert.IsType<PartialViewResult>(await CallAsync<AssetsController, IActionResult>(c => c.Create(type["Id"]!.Value<Guid>()))).Model!;
+            var nameAttribute = form.Attributes.FirstOrDefault(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetName);
+            if (nameAttribute == null || form.Attributes.Any(x => x.Required && x != nameAttribute)) continue;
+            nameAttribute.StringValue = name;
+            var created = Json(await CallAsync<AssetsController, IActionResult>(c => c.Create(form)));
+            Assert.True(created["Succeed"]!.Value<bool>(), created.ToString());
+            return created["AssetId"]!.Value<Guid>();
+        }
+        throw new InvalidOperationException("No asset type form asks for the name alone.");
+    }
+
+    private static byte[] ReadAll(Stream stream)
+    {
+        using var copy = new MemoryStream();
+        stream.CopyTo(copy);
+        return copy.ToArray();
     }
 
     private async Task<Guid> CreateConfigurationItemAsync(Guid ciTypeId, string name)

@@ -46,7 +46,7 @@ public partial class AssetsController
         var dictionaries = mapper.Map<List<DictionaryDefinitionVM>>(await apiContext.CachedDictionaryDefinitions.GetAllAsync());
         var assetFormVM = new AssetFormVM(formAttributes, item, dictionaries, mapper, User.GetDralaDexId()!.Value);
 
-        var attributeDefinitions = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset);
+        var attributeDefinitions = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.CmdbAsset);
         var assetConf = await apiContext.Configuration.GetSection<AssetsGeneralConfigurationDto>("assets_general");
         if (assetConf.ShowAssetUsedByInAssetDetails && !assetFormVM.Attributes.Any(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetUsedBy))
         {

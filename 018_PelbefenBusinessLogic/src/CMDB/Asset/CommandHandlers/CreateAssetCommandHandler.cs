@@ -131,7 +131,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
             }
 
             // Asset name mask configured
-            if (await _context.Configuration.ExistsByKey(ConfigurationKey.AssetNameValueMask))
+            if (!string.IsNullOrEmpty(await _context.Configuration.GetValueByKey(ConfigurationKey.AssetNameValueMask)))
             {
                 // When a name mask is configured the builder's asset name is kept and copied to
                 // the CI, and any name typed on the form is ignored.
