@@ -15,6 +15,7 @@ using Pelbefen.Shared.AssetManagement;
 using Xunit;
 using WebConsole::Pelbefen.Web.Console.Controllers;
 using WebConsole::Pelbefen.Web.Console.Models.AssetManagement.Licenses;
+using WebConsole::Pelbefen.Web.Console.Models.AssetManagement.PhysicalInventory;
 using WebConsole::Pelbefen.Web.Console.Models.CMDB.Asset;
 using WebConsole::Pelbefen.Web.Console.Models.CMDB.AssetState;
 using WebConsole::Pelbefen.Web.Console.Models.CMDB.CIRelation;
@@ -137,6 +138,17 @@ public class CmdbAssetsConsoleTests
 
         await CallAsync<SoftwareProductsController, ActionResult>(c => c.Create(new SoftwareProductVM { SoftName = "Product " + suffix }));
         Assert.Contains("Product " + suffix, Json(await CallAsync<SoftwareProductsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+    }
+
+    [Fact]
+    public async Task PhysicalInventory_Opened_IsListed()
+    {
+        var name = "Inventory " + Guid.NewGuid().ToString("N")[..8];
+
+        var opened = Json(await CallAsync<PhysicalInventoriesController, IActionResult>(c => c.CreateInventory(new PhysicalInventoryVM { Name = name, InventoryStart = DateTime.Now, LocationStructures = [] })));
+
+        Assert.True(opened["Succeed"]!.Value<bool>(), opened.ToString());
+        Assert.Contains(name, Json(await CallAsync<PhysicalInventoriesController, JsonResult>(c => c.AllForGrid(new DataSourceRequest { Page = 1, PageSize = 50 }))).ToString());
     }
 
     private async Task<Guid> CreateAssetAsync(string name)

@@ -78,7 +78,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             AssetFormVM formVM = new AssetFormVM(attributes, asset, codeDefinitions, mapper, User.GetDralaDexId()!.Value);
 
-            List<AttributeDefinitionDto> attributeDefinitions = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset);
+            List<AttributeDefinitionDto> attributeDefinitions = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.CmdbAsset);
             var assetConf = await apiContext.Configuration.GetSection<AssetsGeneralConfigurationDto>("assets_general");
             // Each standard field is added only when the configuration enables it and the form
             // layout does not already place it, so it never appears twice.
