@@ -47,11 +47,11 @@ namespace Pelbefen.BusinessLogic.Core.Services
 		};
 
 		/// <summary>
-		/// Starts with the levels the granted data access levels carry (ReadRelated, Read, Write).
-		/// The forSelection overloads add Selection to this instance field, and it then stays in
-		/// the list for every later call made on the same service instance.
+		/// Starts with Read and Write, the levels the data-access groups grant. The forSelection overloads add Selection to this
+		/// instance field, and it then stays in the list for every later call made on the same
+		/// service instance.
 		/// </summary>
-		List<AccessLevel> validAccesslevels = new List<AccessLevel> { AccessLevel.ReadRelated, AccessLevel.Read, AccessLevel.Write };
+		List<AccessLevel> validAccesslevels = new List<AccessLevel> { AccessLevel.Read, AccessLevel.Write };
 
 		public UserConditionalGroupService(ICallingUserService callingUser, IMemoryCache cache, DAOContext context)
 		{
