@@ -53,7 +53,7 @@ public class ReportDefinitionsClient : NewBaseClient<ReportDefinitionDto, Create
     {
         var q = new CreateZipAttachmentsForReportQuery { Id = id };
         var url = _routeUri + "/CreateZipAttachmentsForReport";
-        return await _client.PostAsync<FileResourceDto>(url.SetQueryParams(q, Flurl.NullValueHandling.Remove).ToString(), null);
+        return await _client.PostAsync<FileResourceDto>(url.SetQueryParams(q, Flurl.NullValueHandling.Remove).ToString());
     }
     public async Task<FileResourceDto> ExportExcelServer(Guid id)
     {
@@ -64,6 +64,6 @@ public class ReportDefinitionsClient : NewBaseClient<ReportDefinitionDto, Create
         var url = _routeUri + "/ExportExcelServer";
         // The command is flattened into query parameters rather than sent as a body; the body is
         // null.
-        return await _client.PostAsync<FileResourceDto>(url.SetQueryParams(c, Flurl.NullValueHandling.Remove).ToString(), null);
+        return await _client.PostAsync<FileResourceDto>(url.SetQueryParams(c, Flurl.NullValueHandling.Remove).ToString());
     }
 }

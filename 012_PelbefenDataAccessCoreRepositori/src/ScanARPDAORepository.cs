@@ -192,6 +192,39 @@ namespace Pelbefen.DataAccess.Core.Repositories
             return result;
         }
 
+        /// <summary>
+        /// Versions of the programs named applicationName (any case; all programs when empty) in
+        /// each agent's latest software scan, with the number of scans that list each version.
+        /// </summary>
+        public async Task<DataAccessResult<ARPApplicationWithVersionCount>> GetAplicationsGroupedByApplicationNameAndVersion(string? applicationName)
+        {
+            var lastScans = _context.ScanSoftware
+                .GroupBy(s => s.AgentId)
+                .Select(g => new { AgentId = g.Key, ScanDate = g.Max(x => x.ScanDate) });
+
+            var lastScanIds = _context.ScanSoftware
+                            .Join(lastScans, s => new { s.AgentId, s.ScanDate }, scan => new { scan.AgentId, scan.ScanDate }, (s, scan) => new { s.Id });
+
+            var name = applicationName?.ToLower();
+            var query = from s in _context.ScanARP
+                        join scan in lastScanIds on s.ScanSoftwareId equals scan.Id
+                        where string.IsNullOrEmpty(name) || s.UniqueARP.ARPName.ToLower() == name
+                        select s;
+
+            var data = await query.GroupBy(x => new { x.UniqueARP.ARPName, x.Version })
+                    .Select(g => new ARPApplicationWithVersionCount
+                    {
+                        ApplicationName = g.Key.ARPName,
+                        ApplicationVersion = g.Key.Version,
+                        Count = g.Count()
+                    }).ToListAsync();
+
+            var result = new DataAccessResult<ARPApplicationWithVersionCount>(data);
+            result.SetTotalCount(0);
+
+            return result;
+        }
+
         public async Task<DataAccessResult<ARPApplicationCount>> GetAplicationsGroupedByApplicationName(GetARPApplicationGroupedListQuery dataQuery, List<Guid>? filterOrganizationalStructures)
         {
             var lastScans = _context.ScanSoftware.Where(s => filterOrganizationalStructures.Contains(s.Agent.OrganizationalStructureId.Value))
