@@ -186,7 +186,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /* Product form definition **/
         public Task<DataAccessResult<Domain.Entities.Forms.FormDefinition>> GetAllProductFormDefinition(GetProductFormDefinitionListQuery q)
         {
-            IQueryable<FormDefinitionEF> query = _context.FormDefinition.Where(x => x.BusinessObject == (int)Pelbefen.Shared.Common.BusinessObjectType.Product && x.Module == (int)Pelbefen.Shared.Common.MHModule.HelpDesk && x.Type == 15)
+            IQueryable<FormDefinitionEF> query = _context.FormDefinition.Where(x => x.BusinessObject == (int)Pelbefen.Shared.Common.BusinessObjectType.Product && x.Module == (int)Pelbefen.Shared.Common.MHModule.CMDB && x.Type == 15)
             .Where(x => x.FormDefinitionCondition.Any(c => c.ConditionType == 105 && c.RightOperandValue.Contains(q.ProductTypeId.ToString())));
             return base.GetAllAsync(query, q);
         }

@@ -1,3 +1,4 @@
+#nullable disable // bound from posted forms: only what says [Required] is required
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Models.Common;
 using Pelbefen.Web.DTO.AgentsInventory.AgentTaskPath;

@@ -1,3 +1,4 @@
+#nullable disable // bound from posted forms: only what says [Required] is required
 using Pelbefen.Web.Console.Models.CMDB.DataSource.SynchronizationConfig;
 using System;
 using System.ComponentModel.DataAnnotations;
