@@ -1,0 +1,197 @@
+using System.Net;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Pelbefen.Tests;
+
+/// <summary>
+/// Job 15 through Web.Console as the signed-in admin: announcements, dashboards and their widgets,
+/// widget definitions, reports (run and exported).
+/// </summary>
+[Collection("Web programs")]
+public class DashboardsReportsConsoleTests
+{
+    private readonly WebConsoleFixture console;
+
+    public DashboardsReportsConsoleTests(WebConsoleFixture console)
+    {
+        this.console = console;
+    }
+
+    [Fact]
+    public async Task Announcement_CreatedThroughItsForm_IsListedAndShownInItsWidget()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var widgetId = (await GetJsonAsync(browser, "/WidgetDefinitions/AllForList?widgetType=AnnouncementWidget"))["Data"]![0]!.Value<string>("Id")!;
+
+        var created = await PostFormAsync(browser, "/Announcements/Create", await AnnouncementFormAsync(browser, "Maintenance tonight", widgetId));
+        Assert.True(created.Value<bool>("Succeed"), created.ToString());
+
+        Assert.Contains("Maintenance tonight", (await PostFormAsync(browser, "/Announcements/All", new() { ["page"] = "1", ["pageSize"] = "50" })).ToString());
+        var shown = await PostFormAsync(browser, $"/Announcements/GetForWidget?widgetDefinitionId={widgetId}", new() { ["page"] = "1", ["pageSize"] = "50" });
+        Assert.Contains("Maintenance tonight", shown.ToString());
+        Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/Dashboards/WidgetPartial?widgetDefinitionId={widgetId}")).StatusCode);
+    }
+
+    [Fact]
+    public async Task Announcement_WithoutContent_IsRefusedWithItsFormAgain()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = await AnnouncementFormAsync(browser, "No content", null);
+        foreach (var key in form.Keys.Where(x => x.StartsWith("Content.Entries") && x.EndsWith(".Text")).ToList())
+        {
+            form[key] = "";
+        }
+
+        var refused = await PostFormAsync(browser, "/Announcements/Create", form);
+
+        Assert.False(refused.Value<bool>("Succeed"));
+        Assert.Contains("Content.Entries[0].Text", refused.Value<string>("Html"));
+    }
+
+    [Fact]
+    public async Task Dashboard_CreatedAndGivenAWidget_IsServedWithIt()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var widgetId = (await GetJsonAsync(browser, "/WidgetDefinitions/AllForList?widgetType=AnnouncementWidget"))["Data"]![0]!.Value<string>("Id")!;
+
+        var created = await PostFormAsync(browser, "/Dashboards/Create", new() { ["Module"] = "HelpDesk", ["Name"] = "Board of the DHJ test", ["Description"] = "mine" });
+        Assert.True(created.Value<bool>("success"), created.ToString());
+        var dashboard = ((JArray)await GetJsonAsync(browser, "/Dashboards/All?module=HelpDesk")).First(x => x.Value<string>("Name") == "Board of the DHJ test");
+        var dashboardId = dashboard.Value<string>("Id");
+
+        var widget = await PostFormAsync(browser, "/Dashboards/CreateWidget", new() { ["DefinitionId"] = widgetId, ["Module"] = "HelpDesk", ["DashboardId"] = dashboardId! });
+        Assert.True(widget.Value<bool>("success"));
+        dashboard["Widgets"] = new JArray(widget["widget"]!);
+        var saved = await PostFormAsync(browser, "/Dashboards/SaveConfig", new() { ["config"] = dashboard.ToString() });
+        Assert.True(saved.Value<bool>("Succeed"));
+
+        var served = await GetJsonAsync(browser, $"/Dashboards/GetOrCreate?id={dashboardId}&module=HelpDesk");
+        Assert.Equal(dashboardId, served.Value<string>("Id"));
+        Assert.Equal(widgetId, served["Widgets"]!.Single().Value<string>("DefinitionId"));
+    }
+
+    [Fact]
+    public async Task WidgetDefinition_CreatedThroughItsForm_IsOfferedForDashboards()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var page = await browser.GetStringAsync("/WidgetDefinitions/Create");
+        var form = TranslationFields(page, "Title", "Counter of the DHJ test");
+        form["Type"] = "CounterWidget";
+        form["Parameters.Type"] = "Pelbefen.Web.Console.Models.Core.WidgetDefinition.WidgetCounterParametersVM";
+        form["Parameters.CounterType"] = "NewIssues";
+
+        var created = await PostFormAsync(browser, "/WidgetDefinitions/Create", form);
+
+        Assert.True(created.Value<bool>("success"), created.ToString());
+        var listed = await GetJsonAsync(browser, "/WidgetDefinitions/AllForList?widgetType=CounterWidget");
+        Assert.Contains(listed["Data"]!, x => x.Value<string>("Id") == created.Value<string>("id") && x.Value<string>("Title") == "Counter of the DHJ test");
+        Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/WidgetDefinitions/Edit?widgetId={created.Value<string>("id")}")).StatusCode);
+    }
+
+    [Fact]
+    public async Task Report_CreatedThroughItsForm_IsListedAndRuns()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var page = await browser.GetStringAsync("/Reports/Create?module=DesktopAgents");
+        var form = TranslationFields(page, "Name", "Agents by vendor");
+        form["Module"] = "DesktopAgents";
+        form["ReportDefinitionTypeSystemCode"] = Regex.Match(page, "name=\"ReportDefinitionTypeSystemCode\"><option value=\"([^\"]+)\"").Groups[1].Value;
+        form["ChartType"] = "Pie";
+        form["Configuration.MetricsItem"] = "Agent";
+        form["Configuration.CategoryField"] = "Vendor";
+
+        var created = await PostFormAsync(browser, "/Reports/Create", form);
+        Assert.True(created.Value<bool>("succeed"), created.ToString());
+        var reportId = created.Value<string>("id");
+
+        var listed = await PostFormAsync(browser, "/Reports/All?module=DesktopAgents", new() { ["page"] = "1", ["pageSize"] = "50" });
+        Assert.Contains(listed["Data"]!, x => x.Value<string>("Id") == reportId && x.Value<string>("NameTranslated") == "Agents by vendor");
+        Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/Reports/Details?id={reportId}")).StatusCode);
+
+        // The chart's data action: no agent is registered (no licence), so the run counts none.
+        var run = await PostFormAsync(browser, "/Agents/AllReportData?categoryField=Vendor&metricsItem=Agent&module=DesktopAgents", new() { ["page"] = "1", ["pageSize"] = "50" });
+        Assert.Equal(0, run.Value<int>("Total"));
+    }
+
+    [Fact]
+    public async Task TranslationSpreadsheet_ImportedThroughTheImportScreens_StoresItsRows()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        using var workbook = new ClosedXML.Excel.XLWorkbook();
+        var sheet = workbook.AddWorksheet("Translations");
+        sheet.Cell(1, 1).Value = "Key";
+        sheet.Cell(1, 2).Value = "EN";
+        sheet.Cell(1, 3).Value = "PL";
+        sheet.Cell(2, 1).Value = "DHJ.Import.Greeting";
+        sheet.Cell(2, 2).Value = "Hello";
+        sheet.Cell(2, 3).Value = "Cześć";
+        using var stream = new MemoryStream();
+        workbook.SaveAs(stream);
+        var file = new ByteArrayContent(stream.ToArray());
+        file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
+
+        var upload = await browser.PostAsync("/DataFileImport/UploadDataFile?type=DataBase", new MultipartFormDataContent { { file, "dataFileList", "translations.xlsx" } });
+        var fileId = JObject.Parse(await upload.Content.ReadAsStringAsync()).Value<string>("fileId");
+        Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/DataFileImport/Create?dataFileId={fileId}&module=10&businessObject=117")).StatusCode);
+        var import = await PostFormAsync(browser, "/DataFileImport/Create", new() { ["Import.Module"] = "10", ["Import.BusinessObject"] = "117", ["Import.ImportFileId"] = fileId! });
+        Assert.True(import.Value<bool>("Succeed"), import.ToString());
+        var importId = import.Value<string>("DataFileImportId");
+        Assert.Equal("true", await browser.GetStringAsync($"/DataFileImport/DoImport?importId={importId}&modelId={Guid.Empty}"));
+
+        var imports = await PostFormAsync(browser, "/DataFileImport/All?module=10&businessObjects=117", new() { ["page"] = "1", ["pageSize"] = "50" });
+        var done = imports["Data"]!.Single(x => x.Value<string>("Id") == importId);
+        Assert.Equal(2, done.Value<int>("Status"));
+        Assert.Equal(1, done["ImportResult"]!.Value<int>("NumberOfRecordsCreated"));
+    }
+
+    private static async Task<Dictionary<string, string>> AnnouncementFormAsync(HttpClient browser, string title, string? widgetId)
+    {
+        var page = await browser.GetStringAsync("/Announcements/Create");
+        var form = TranslationFields(page, "Title", title);
+        foreach (var (key, value) in TranslationFields(page, "Content", "Servers are down at ten."))
+        {
+            form[key] = value;
+        }
+        form["SelectedVisibility"] = "Default";
+        form["ConfirmationRequired"] = "true";
+        if (widgetId != null)
+        {
+            form["WidgetDefinitionId"] = widgetId;
+        }
+        return form;
+    }
+
+    /// <summary>The hidden fields of an inline translation editor, with every language's text set.</summary>
+    internal static Dictionary<string, string> TranslationFields(string page, string prefix, string text)
+    {
+        var form = new Dictionary<string, string>();
+        foreach (Match field in Regex.Matches(page, $"<input type=\"hidden\"[^>]*name=\"({Regex.Escape(prefix)}(?:Id|\\.[^\"]+))\"[^>]*>"))
+        {
+            var value = Regex.Match(field.Value, "value=\"([^\"]*)\"");
+            form[field.Groups[1].Value] = value.Success ? value.Groups[1].Value : "";
+        }
+        form[prefix + "Id"] = form[prefix + ".Id"];
+        foreach (Match entry in Regex.Matches(page, $"name=\"({Regex.Escape(prefix)}\\.Entries\\[\\d+\\]\\.Text)\""))
+        {
+            form[entry.Groups[1].Value] = text;
+        }
+        return form;
+    }
+
+    internal static async Task<JToken> GetJsonAsync(HttpClient browser, string url)
+    {
+        var response = await browser.GetAsync(url);
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        return JToken.Parse(await response.Content.ReadAsStringAsync());
+    }
+
+    internal static async Task<JObject> PostFormAsync(HttpClient browser, string url, Dictionary<string, string> form)
+    {
+        var response = await browser.PostAsync(url, new FormUrlEncodedContent(form));
+        var body = await response.Content.ReadAsStringAsync();
+        Assert.True(response.StatusCode == HttpStatusCode.OK, $"{url}: {(int)response.StatusCode} {body}");
+        return JObject.Parse(body);
+    }
+}

@@ -1,0 +1,142 @@
+extern alias WebConsole;
+
+using System.Net;
+using System.Security.Claims;
+using Kendo.Mvc.UI;
+using Microsoft.AspNetCore.Authentication.Cookies;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Options;
+using Newtonsoft.Json.Linq;
+using Pelbefen.Shared;
+using WebConsole::Pelbefen.Web.Console.Controllers;
+using WebConsole::Pelbefen.Web.Console.Models.Product;
+using WebConsole::Pelbefen.Web.Console.Models.Project;
+using WebConsole::Pelbefen.Web.Console.Models.Warehouse;
+using Xunit;
+
+namespace Pelbefen.Tests;
+
+/// <summary>
+/// Jobs 10 and 25 (warehouses, products, projects). Their screens stand behind the asset
+/// management licence, so the console's actions are called with its own services as the admin.
+/// </summary>
+[Collection("Web programs")]
+public class WarehousesConsoleTests
+{
+    private static readonly List<LanguageCode> Languages = [LanguageCode.EN_US, LanguageCode.PL_PL];
+    private readonly WebConsoleFixture console;
+
+    public WarehousesConsoleTests(WebConsoleFixture console)
+    {
+        this.console = console;
+    }
+
+    [Fact]
+    public async Task GoodsReceived_IntoANewWarehouse_AreShownInItsStock()
+    {
+        var code = "W" + Guid.NewGuid().ToString("N")[..6];
+        var warehouse = new WarehouseFormVM(Languages) { Code = code };
+        warehouse.Name.SetAllTranslations("Main store " + code);
+        warehouse.Description.SetAllTranslations("Test store");
+        warehouse.NameId = warehouse.Name.Id;
+        warehouse.DescriptionId = warehouse.Description.Id;
+        var warehouseCreated = Json(await CallAsync<WarehousesController>(c => c.Create(warehouse)));
+        Assert.True(warehouseCreated.Succeeded(), warehouseCreated.ToString());
+        var warehouseId = Rows(await CallAsync<WarehousesController>(c => c.All(new DataSourceRequest())))
+            .Single(x => x.Value<string>("Code") == code).Value<Guid>("Id");
+
+        var productType = new ProductTypeFormVM(Languages);
+        productType.Name.SetAllTranslations("Cables " + code);
+        var productTypeCreated = Json(await CallAsync<ProductTypesController>(c => c.Create(productType)));
+        Assert.True(productTypeCreated.Succeeded(), productTypeCreated.ToString());
+        var productTypeId = productTypeCreated.Value<Guid>("newProductTypeId");
+
+        var form = (ProductFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProductsController>(c => c.Create(productTypeId))).Model!;
+        form.Name.SetAllTranslations("HDMI cable " + code);
+        var product = Json(await CallAsync<ProductsController>(c => c.Create(form)));
+        Assert.True(product.Succeeded(), product.ToString());
+        var productId = product.Value<Guid>("Id");
+
+        var receipt = new WarehouseDocumentFormVM(WarehouseDocumentType.GRN)
+        {
+            WarehouseId = warehouseId,
+            Number = "PZ/" + code,
+            DocumentDate = DateTime.Now,
+            WarehouseDocumentItems =
+            [
+                new() { ProductId = productId, ProductName = "HDMI cable " + code, ProductTypeId = productTypeId, Quantity = 3, Unit = WarehouseProductUnit.A, NetPrice = 10, GrossPrice = 12.3m, NetValue = 30, GrossValue = 36.9m },
+            ],
+        };
+        var created = Json(await CallAsync<WarehouseDocumentsController>(c => c.Create(receipt)));
+        Assert.True(created.Succeeded(), created.ToString());
+        var documentId = Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), productId)))
+            .Single().Value<Guid>("Id");
+        var confirmed = Json(await CallAsync<WarehouseDocumentsController>(c => c.ConfirmDocuments([documentId])));
+        Assert.True(confirmed.Succeeded(), confirmed.ToString());
+
+        var stock = Rows(await CallAsync<WarehouseInventoriesController>(c => c.All(new DataSourceRequest(), warehouseId, false)));
+        Assert.Equal(3m, stock.Single(x => x.Value<Guid>("ProductId") == productId).Value<decimal>("QuantityOnHand"));
+    }
+
+    [Fact]
+    public async Task Project_CreatedAndEdited_IsListedUnderItsNewName()
+    {
+        var name = "Rollout " + Guid.NewGuid().ToString("N")[..6];
+        var created = Json(await CallAsync<ProjectsController>(c => c.Create(new ProjectFormVM { Name = name, Description = "first" })));
+        Assert.True(created.Succeeded(), created.ToString());
+        var projectId = Rows(await CallAsync<ProjectsController>(c => c.All(new DataSourceRequest())))
+            .Single(x => x.Value<string>("Name") == name).Value<Guid>("Id");
+
+        var edit = (ProjectFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProjectsController>(c => c.Edit(projectId))).Model!;
+        Assert.Equal("first", edit.Description);
+        edit.Name = name + " (renamed)";
+        Assert.True(Json(await CallAsync<ProjectsController>(c => c.Edit(edit))).Succeeded());
+
+        var rows = Rows(await CallAsync<ProjectsController>(c => c.All(new DataSourceRequest())));
+        Assert.Contains(rows, x => x.Value<Guid>("Id") == projectId && x.Value<string>("Name") == name + " (renamed)");
+    }
+
+    /// <summary>
+    /// console.CallAsync, run as an admin whose principal is read from the console's session
+    /// ticket store: the sign-in cookie holds only the session key, not the API token the actions
+    /// call Web.API with.
+    /// </summary>
+    private async Task<IActionResult> CallAsync<TController>(Func<TController, Task<IActionResult>> action) where TController : Controller
+    {
+        admin ??= await SignedInAdminAsync(console);
+        return await console.CallAsync<TController, IActionResult>(c =>
+        {
+            c.HttpContext.User = admin;
+            return action(c);
+        });
+    }
+
+    private ClaimsPrincipal? admin;
+
+    internal static async Task<ClaimsPrincipal> SignedInAdminAsync(WebConsoleFixture console)
+    {
+        var cookies = new CookieContainer();
+        using var browser = console.CreateBrowser(cookies);
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Accounts/Login"));
+        await WebConsoleTests.FollowAsync(browser, await WebConsoleTests.SignInAsync(browser, page, "admin", "admin"));
+        var options = console.Services.GetRequiredService<IOptionsMonitor<CookieAuthenticationOptions>>().Get(CookieAuthenticationDefaults.AuthenticationScheme);
+        var request = new DefaultHttpContext();
+        request.Request.Headers.Cookie = cookies.GetCookieHeader(browser.BaseAddress!);
+        var ticket = options.TicketDataFormat.Unprotect(options.CookieManager.GetRequestCookie(request, options.Cookie.Name!))!;
+        var sessionKey = ticket.Principal.FindFirst("Microsoft.AspNetCore.Authentication.Cookies-SessionId")?.Value;
+        return sessionKey == null || options.SessionStore == null ? ticket.Principal : (await options.SessionStore.RetrieveAsync(sessionKey))!.Principal;
+    }
+
+    internal static JObject Json(IActionResult result) => JObject.FromObject(Assert.IsType<JsonResult>(result).Value!);
+
+    internal static List<JToken> Rows(IActionResult result) => Json(result)["Data"]!.ToList();
+}
+
+internal static class ConsoleReplies
+{
+    /// <summary>The Succeed/succeed/success flag of a console's JSON reply, whatever its letter case.</summary>
+    public static bool Succeeded(this JObject reply)
+        => (reply.GetValue("succeed", StringComparison.OrdinalIgnoreCase) ?? reply.GetValue("success", StringComparison.OrdinalIgnoreCase))?.Value<bool>() == true;
+}
