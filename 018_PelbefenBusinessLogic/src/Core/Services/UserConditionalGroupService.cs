@@ -47,11 +47,11 @@ namespace Pelbefen.BusinessLogic.Core.Services
 		};
 
 		/// <summary>
-		/// Starts with User and Subordinates. The forSelection overloads add Selection to this
+		/// Starts with Read, Write and Allow, the levels the data-access groups grant (Allow: the administrators' data-source group). The forSelection overloads add Selection to this
 		/// instance field, and it then stays in the list for every later call made on the same
 		/// service instance.
 		/// </summary>
-		List<AccessLevel> validAccesslevels = new List<AccessLevel> { AccessLevel.User, AccessLevel.Subordinates };
+		List<AccessLevel> validAccesslevels = new List<AccessLevel> { AccessLevel.Read, AccessLevel.Write, AccessLevel.Allow };
 
 		public UserConditionalGroupService(ICallingUserService callingUser, IMemoryCache cache, DAOContext context)
 		{
