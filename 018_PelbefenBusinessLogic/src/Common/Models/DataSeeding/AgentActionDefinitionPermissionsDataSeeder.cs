@@ -23,7 +23,7 @@ public class AgentActionDefinitionPermissionsDataSeeder : IDataSeeder
 			Permission.CreateSystem(PermissionCode.AccessToPreviewAgentActionDefinitionList, fullAcc.Id, context.DralaDexId),
 			Permission.CreateSystem(PermissionCode.PossibilityToEditAgentActionDefinition, fullAcc.Id, context.DralaDexId),
 			Permission.CreateSystem(PermissionCode.PossibilityToRemoveAgentActionDefinition, fullAcc.Id, context.DralaDexId),
-			Permission.CreateSystem(PermissionCode.FullAccessToAgentActionDefinition, fullAcc.Id, context.DralaDexId),
+			Permission.CreateSystem(PermissionCode.PossibilityToAddAgentActionDefinition, fullAcc.Id, context.DralaDexId),
 		};
 
 		foreach (var p in permissions)

@@ -27,8 +27,8 @@ public class AgentConditionalGroupPermissionDataSeeder : IDataSeeder
                 Permission.CreateSystem(PermissionCode.AccessToPreviewAgentConditionalGroupsList, conditionalGroupID, context.DralaDexId),
                 Permission.CreateSystem(PermissionCode.PossibilityToEditAgentConditionalGroup, conditionalGroupID, context.DralaDexId),
 
-                Permission.CreateSystem(PermissionCode.AccessToPreviewAgentConditionalGroupsList, conditionalGroupID, context.DralaDexId),
-                Permission.CreateSystem(PermissionCode.PossibilityToEditAgentConditionalGroup, conditionalGroupID, context.DralaDexId),
+                Permission.CreateSystem(PermissionCode.PossibilityToAddAgentConditionalGroup, conditionalGroupID, context.DralaDexId),
+                Permission.CreateSystem(PermissionCode.PossibilityToRemoveAgentConditionalGroup, conditionalGroupID, context.DralaDexId),
             };
 
         foreach (var permission in permissions)
