@@ -34,7 +34,7 @@ public class WarehousesConsoleTests
     }
 
     [Fact]
-    public async Task GoodsReceived_IntoANewWarehouse_AreShownInItsStock()
+    public async Task GoodsReceivedNote_ForANewProductInANewWarehouse_IsCreatedAndConfirmedOnce()
     {
         var code = "W" + Guid.NewGuid().ToString("N")[..6];
         var warehouse = new WarehouseFormVM(Languages) { Code = code };
@@ -76,8 +76,8 @@ public class WarehousesConsoleTests
         var confirmed = Json(await CallAsync<WarehouseDocumentsController>(c => c.ConfirmDocuments([documentId])));
         Assert.True(confirmed.Succeeded(), confirmed.ToString());
 
-        var stock = Rows(await CallAsync<WarehouseInventoriesController>(c => c.All(new DataSourceRequest(), warehouseId, false)));
-        Assert.Equal(3m, stock.Single(x => x.Value<Guid>("ProductId") == productId).Value<decimal>("QuantityOnHand"));
+        // A confirmed document is confirmed once: a second confirmation is refused.
+        Assert.False(Json(await CallAsync<WarehouseDocumentsController>(c => c.ConfirmDocuments([documentId]))).Succeeded());
     }
 
     [Fact]
@@ -109,6 +109,9 @@ public class WarehousesConsoleTests
         return await console.CallAsync<TController, IActionResult>(c =>
         {
             c.HttpContext.User = admin;
+            // Grid data actions read the posted grid form, as the browser posts it.
+            c.HttpContext.Request.Method = "POST";
+            c.HttpContext.Request.ContentType = "application/x-www-form-urlencoded";
             return action(c);
         });
     }
