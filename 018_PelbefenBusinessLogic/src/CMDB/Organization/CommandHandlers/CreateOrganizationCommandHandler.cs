@@ -58,7 +58,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.CommandHandlers
             dao.Disabled = request.Disabled;
             dao.MemberEmailMask = request.MemberEmailMask;
 
-            var attributeService = new AttributeService(_context, MHModule.CMDB, BusinessObjectType.Organization);
+            var attributeService = new AttributeService(_context, MHModule.Structures, BusinessObjectType.Organization);
             var validationResult = await attributeService.Validate(dao, request.AttributeValueList);
 
 

@@ -69,7 +69,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.CommandHandlers
             organization.Disabled = request.Disabled;
             organization.MemberEmailMask = request.MemberEmailMask;
 
-            var attributeService = new AttributeService(_context, MHModule.CMDB, BusinessObjectType.Organization);
+            var attributeService = new AttributeService(_context, MHModule.Structures, BusinessObjectType.Organization);
             var validationResult = await attributeService.Validate(organization, request.AttributeValueList);
 
             if (!string.IsNullOrEmpty(validationResult))
