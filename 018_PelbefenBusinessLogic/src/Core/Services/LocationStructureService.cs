@@ -212,9 +212,9 @@ public class LocationStructureService
     
     private async Task MapAttributes(LocationStructure locationStructure, System.Collections.Generic.List<Web.DTO.CMDB.AttributeDefinition.AttributeValueForManipulationDto> attributeValues)
     {
-        // Only the page fetched with these fixed arguments is searched; ids not found there are
-        // silently skipped.
-        var atts = (await context.AttributeDefinitionDAORepository.GetAllAsync(2, 15, new DataQuery())).Data; // Retrieve all existing attribute definitions
+        // Ids are matched among all definitions (the location's are seeded under two modules);
+        // ids not found are silently skipped.
+        var atts = (await context.AttributeDefinitionDAORepository.GetAllAsync(new DataQuery())).Data; // Retrieve all existing attribute definitions
         foreach (var attributeValue in attributeValues) // Iterate through attribute values and assign them to the location
         {
             var attribute = atts.Where(x => x.Id == attributeValue.AttributeId).FirstOrDefault(); // Fetch corresponding attribute definition

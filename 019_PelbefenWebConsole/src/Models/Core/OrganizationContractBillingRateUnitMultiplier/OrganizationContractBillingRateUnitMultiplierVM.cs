@@ -1,3 +1,4 @@
+#nullable disable // bound from posted forms: only what says [Required] is required
 using System.ComponentModel.DataAnnotations;
 
 namespace Pelbefen.Web.Console.Models.Core.OrganizationContractBillingRateUnitMultiplier

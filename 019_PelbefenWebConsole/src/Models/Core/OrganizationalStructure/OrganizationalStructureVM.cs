@@ -1,3 +1,4 @@
+#nullable disable // bound from posted forms: only what says [Required] is required
 using Kendo.Mvc;
 using Kendo.Mvc.UI;
 using Pelbefen.Web.Console.Models.Core.Person;

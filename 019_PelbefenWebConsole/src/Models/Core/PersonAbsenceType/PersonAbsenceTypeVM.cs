@@ -1,3 +1,4 @@
+#nullable disable // bound from posted forms: only what says [Required] is required
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Helpers.Validation;
