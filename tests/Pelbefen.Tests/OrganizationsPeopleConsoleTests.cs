@@ -1,0 +1,218 @@
+using System.Net;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Pelbefen.DataAccess.Entities.Models;
+using Pelbefen.Domain.Entities.AccessLevels.Levels;
+using Pelbefen.Domain.Entities.AccessLevels.Parameters;
+using Pelbefen.Domain.Specifications.Persons;
+using Xunit;
+
+namespace Pelbefen.Tests;
+
+// Organizations and people (job 11), done through the console as the signed-in admin does them:
+// open the form, post it with its own fields, read the item back from the grid's data action.
+[Collection("Web programs")]
+public class OrganizationsPeopleConsoleTests
+{
+    private readonly WebConsoleFixture console;
+
+    public OrganizationsPeopleConsoleTests(WebConsoleFixture console)
+    {
+        this.console = console;
+    }
+
+    [Fact]
+    public async Task Persons_AreListedCreatedEditedAndShownInDetails()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync("/Persons")).StatusCode);
+
+        // The seeded admin is in the grid: its data-access level (any organization) is granted.
+        Assert.Contains(await RowsAsync(browser, "/Persons/All"), p => p.GetProperty("FirstName").GetString() == "Admin");
+
+        var created = await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Anna", ["LastName"] = "Nowak" });
+        var id = created.GetProperty("id").GetString()!;
+        Assert.Contains(await RowsAsync(browser, "/Persons/All"), p => p.GetProperty("Id").GetString() == id && p.GetProperty("FullName").GetString() == "Anna Nowak");
+
+        await PostFormAsync(browser, $"/Persons/Edit?id={id}", "/Persons/Edit", new() { ["LastName"] = "Nowakowska" });
+        var (status, details) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Persons/Details?id={id}"));
+        Assert.Equal(HttpStatusCode.OK, status);
+        Assert.Contains("Anna Nowakowska", details);
+        Assert.Contains("person-avatar", details);
+    }
+
+    [Fact]
+    public async Task Organizations_AreCreatedWithStructuresLocationsAndPersons()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        var type = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value;
+
+        var organization = await PostFormAsync(browser, "/Organizations/Create", "/Organizations/Create", new()
+        {
+            ["OrganizationTypeId"] = type,
+            [Attribute(form, "OrganizationName")] = "Firma Testowa",
+            [Attribute(form, "OrganizationNIP")] = "PL5260250274",
+        });
+        var organizationId = organization.GetProperty("localId").GetString()!;
+        Assert.Contains(await RowsAsync(browser, "/Organizations/All"), o => o.GetProperty("Id").GetString() == organizationId && o.GetProperty("Name").GetString() == "Firma Testowa");
+
+        await PostFormAsync(browser, $"/OrganizationalStructures/Create?organizationId={organizationId}", "/OrganizationalStructures/Create", new() { ["Name"] = "Dział IT" });
+        Assert.Contains("Dział IT", await browser.GetStringAsync($"/OrganizationalStructures/GetTree?organizationId={organizationId}"));
+
+        var locationForm = await browser.GetStringAsync($"/LocationStructures/Create?organizationId={organizationId}");
+        await PostFormAsync(browser, $"/LocationStructures/Create?organizationId={organizationId}", "/LocationStructures/Create", new() { [Attribute(locationForm, "LocationStructureName")] = "Budynek A" });
+        Assert.Contains("Budynek A", await browser.GetStringAsync($"/LocationStructures/GetTree?organizationId={organizationId}"));
+
+        var person = await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new() { ["FirstName"] = "Piotr", ["LastName"] = "Zięba" });
+        var personId = person.GetProperty("id").GetString()!;
+        var opForm = await browser.GetStringAsync($"/OrganizationPersons/Create?personId={personId}");
+        await PostFormAsync(browser, $"/OrganizationPersons/Create?personId={personId}", "/OrganizationPersons/Create", new()
+        {
+            ["OrganizationId"] = organizationId,
+            [Attribute(opForm, "OrganizationPersonJobtitle")] = "Inżynier",
+        });
+        Assert.Contains(await RowsAsync(browser, $"/OrganizationPersons/All?id={personId}"), op => op.GetProperty("OrganizationName").GetString() == "Firma Testowa" && op.GetProperty("JobTitle").GetString() == "Inżynier");
+    }
+
+    [Fact]
+    public async Task OrganizationTypesCostCentersAndContacts_AreCreated()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+
+        await PostFormAsync(browser, "/OrganizationTypes/Create", "/OrganizationTypes/Create", new() { ["Name"] = "Partner" });
+        Assert.Contains(await RowsAsync(browser, "/OrganizationTypes/All"), t => t.GetProperty("Name").GetString() == "Partner");
+
+        var costCenterForm = await browser.GetStringAsync("/CostCenters/Create");
+        await PostFormAsync(browser, "/CostCenters/Create", "/CostCenters/Create", new()
+        {
+            [Attribute(costCenterForm, "CostCenterNumber")] = "CC-7",
+            [Attribute(costCenterForm, "CostCenterName")] = "Centrum kosztów 7",
+        });
+        Assert.Contains(await RowsAsync(browser, "/CostCenters/All"), c => c.GetProperty("Name").GetString() == "Centrum kosztów 7");
+
+        var contactForm = await browser.GetStringAsync("/Contacts/Create");
+        await PostFormAsync(browser, "/Contacts/Create", "/Contacts/Create", new()
+        {
+            [Attribute(contactForm, "ContactName")] = "Recepcja",
+            [Attribute(contactForm, "ContactEmailAddress")] = "recepcja@example.com",
+        });
+        Assert.Contains(await RowsAsync(browser, "/Contacts/All"), c => c.GetProperty("Name").GetString() == "Recepcja");
+    }
+
+    [Fact]
+    public async Task AbsencesDutiesAndTheirTypes_AreRecordedForAPerson()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var admin = (await RowsAsync(browser, "/Persons/All")).First(p => p.GetProperty("FirstName").GetString() == "Admin").GetProperty("Id").GetString()!;
+
+        await PostFormAsync(browser, "/PersonAbsenceTypes/Create", "/PersonAbsenceTypes/Create", new() { ["Name.Entries[0].Text"] = "Szkolenie", ["Name.Entries[1].Text"] = "Training" });
+        var type = (await RowsAsync(browser, "/PersonAbsenceTypes/All")).Single(t => t.GetProperty("Name").ToString().Contains("Training")).GetProperty("Id").GetString()!;
+
+        await PostFormAsync(browser, "/PersonAbsences/Create", "/PersonAbsences/Create", new() { ["PersonId"] = admin, ["AbsenceTypeId"] = type, ["Comment"] = "kurs" });
+        Assert.Contains(await RowsAsync(browser, "/PersonAbsences/All"), a => a.GetProperty("Comment").GetString() == "kurs");
+
+        await PostFormAsync(browser, "/PersonDuties/Create", "/PersonDuties/Create", new() { ["PersonId"] = admin, ["Comment"] = "dyżur nocny" });
+        Assert.Contains(await RowsAsync(browser, "/PersonDuties/All"), d => d.GetProperty("Comment").GetString() == "dyżur nocny");
+    }
+
+    [Fact]
+    public async Task BillingRatesAndUnitMultipliers_AreCreatedForAnOrganization()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        await PostFormAsync(browser, "/OrganizationContractBillingRateUnitMultiplier/Create", "/OrganizationContractBillingRateUnitMultiplier/Create", new() { ["Code"] = "NOC", ["Multiplier"] = "1.5" });
+        Assert.Contains(await RowsAsync(browser, "/OrganizationContractBillingRateUnitMultiplier/GetAllForList"), m => m.GetProperty("Code").GetString() == "NOC");
+
+        var organizationId = (await RowsAsync(browser, "/Organizations/All")).First().GetProperty("Id").GetString()!;
+        await PostFormAsync(browser, $"/OrganizationContractsBillingRate/Create?organizationIds={organizationId}", "/OrganizationContractsBillingRate/Create", new()
+        {
+            ["ContractBillingRate.Name"] = "Abonament",
+            ["ContractBillingRate.SubscriptionAmount"] = "1000",
+        });
+        Assert.Contains(await RowsAsync(browser, $"/OrganizationContractsBillingRate/AllForGrid?organizationId={organizationId}"), r => r.GetProperty("Name").GetString() == "Abonament");
+    }
+
+    [Fact]
+    public async Task AnOrganizationWithAnInvalidTaxId_IsRefused()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        var body = await PostFormRawAsync(browser, form, "/Organizations/Create", new()
+        {
+            ["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value,
+            [Attribute(form, "OrganizationName")] = "Zły NIP",
+            [Attribute(form, "OrganizationNIP")] = "PL5260250275",
+        });
+        Assert.Contains("not valid VAT number", body);
+        Assert.DoesNotContain(await RowsAsync(browser, "/Organizations/All"), o => o.GetProperty("Name").GetString() == "Zły NIP");
+    }
+
+    // Persons are listed through the data-access levels a user is granted: none grants no one,
+    // an "any organization" level grants everyone, an organization level only its members.
+    [Fact]
+    public void PersonAccess_FollowsTheGrantedOrganizationLevels()
+    {
+        var member = new PersonEF { OrganizationPerson = [new OrganizationPersonEF { OrganizationId = Guid.NewGuid() }] };
+        var outsider = new PersonEF { OrganizationPerson = [] };
+        bool Sees(params PersonDataAccessLevel[] levels) => new PersonAccessibleSpecification([.. levels]).ToExpression().Compile()(member);
+        bool SeesOutsider(params PersonDataAccessLevel[] levels) => new PersonAccessibleSpecification([.. levels]).ToExpression().Compile()(outsider);
+
+        Assert.False(Sees());
+        var any = new PersonDataAccessLevel(Guid.NewGuid()) { OrganizationAccessLevel = new PersonWithOrganizationDataAccessLevelParams { AnyOrganization = true } };
+        Assert.True(Sees(any) && SeesOutsider(any));
+        var own = new PersonDataAccessLevel(Guid.NewGuid()) { OrganizationAccessLevel = new PersonWithOrganizationDataAccessLevelParams { AllowedOrganizations = [member.OrganizationPerson.First().OrganizationId!.Value] } };
+        Assert.True(Sees(own));
+        Assert.False(SeesOutsider(own));
+    }
+
+    private static string Attribute(string form, string attributeName)
+    {
+        var index = Regex.Match(form, $"name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" type=\"hidden\" value=\"{attributeName}\"").Groups[1].Value;
+        var valueField = Regex.Match(form, $"name=\"(Attributes\\[{index}\\]\\.(StringValue|IdValue|DateTimeValue|NumericValue))\"").Groups[1].Value;
+        Assert.NotEmpty(valueField);
+        return valueField;
+    }
+
+    private static async Task<List<JsonElement>> RowsAsync(HttpClient browser, string dataAction)
+    {
+        var response = await browser.PostAsync(dataAction, new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "100" }));
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("Data").EnumerateArray().ToList();
+    }
+
+    // Opens the form, posts its own fields with the given values and expects the action's success.
+    private static async Task<JsonElement> PostFormAsync(HttpClient browser, string formUrl, string action, Dictionary<string, string> values)
+    {
+        var (status, form) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(formUrl));
+        Assert.Equal(HttpStatusCode.OK, status);
+        var answer = JsonDocument.Parse(await PostFormRawAsync(browser, form, action, values)).RootElement;
+        var succeeded = answer.EnumerateObject().First(p => p.Name is "succeeded" or "Succeed" or "succeed" or "success" or "result" or "Succeeded").Value;
+        Assert.True(succeeded.GetBoolean(), answer.ToString());
+        return answer;
+    }
+
+    private static async Task<string> PostFormRawAsync(HttpClient browser, string form, string action, Dictionary<string, string> values)
+    {
+        var fields = new List<KeyValuePair<string, string>>();
+        foreach (Match input in Regex.Matches(form, "<input\\b([^>]*)>"))
+        {
+            var name = Regex.Match(input.Groups[1].Value, "name=\"([^\"]*)\"").Groups[1].Value;
+            var type = Regex.Match(input.Groups[1].Value, "type=\"([^\"]*)\"").Groups[1].Value;
+            if (name.Length == 0 || values.ContainsKey(name) || (type == "checkbox" && !input.Value.Contains("checked")))
+                continue;
+            fields.Add(new(name, WebUtility.HtmlDecode(Regex.Match(input.Groups[1].Value, "value=\"([^\"]*)\"").Groups[1].Value)));
+        }
+        foreach (Match select in Regex.Matches(form, "<select\\b([^>]*)>(.*?)</select>", RegexOptions.Singleline))
+        {
+            var name = Regex.Match(select.Groups[1].Value, "name=\"([^\"]*)\"").Groups[1].Value;
+            var selected = Regex.Matches(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+            if (name.Length == 0 || values.ContainsKey(name))
+                continue;
+            fields.AddRange(selected.Select(s => new KeyValuePair<string, string>(name, s.Groups[1].Value)));
+        }
+        fields.AddRange(values);
+        var response = await browser.PostAsync(action, new FormUrlEncodedContent(fields));
+        Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        return await response.Content.ReadAsStringAsync();
+    }
+}
