@@ -18,6 +18,10 @@ public static class EnumExtensions
     public static IEnumerable<SelectListItem> GetEnumSelectList<TEnum>(this IStringLocalizer localizer) where TEnum : struct, Enum
         => BuildEnumSelectList<TEnum>(localizer);
 
+    /// <summary>The name the member's Display attribute gives, or null when it has none.</summary>
+    public static string GetDisplayName(this Enum value)
+        => value.GetType().GetField(value.ToString())?.GetCustomAttribute<DisplayAttribute>()?.GetName();
+
     private static IEnumerable<SelectListItem> BuildEnumSelectList<TEnum>(IStringLocalizer? localizer) where TEnum : struct, Enum
     {
         foreach (var field in typeof(TEnum).GetFields(BindingFlags.Public | BindingFlags.Static))

@@ -538,8 +538,8 @@ public class NumericTextBoxBuilder<T> : WidgetBuilderBase<Widget, NumericTextBox
     public NumericTextBoxBuilder<T> Decimals(int value) => this.Set("decimals", value);
     public NumericTextBoxBuilder<T> Events(Action<NumericTextBoxEventBuilder> configurator) => this.Configure("events", o => new NumericTextBoxEventBuilder(o), configurator);
     public NumericTextBoxBuilder<T> Format(string value) => this.Set("format", value);
-    public NumericTextBoxBuilder<T> Min(double? value) => this.Set("min", value);
-    public NumericTextBoxBuilder<T> Max(double? value) => this.Set("max", value);
+    public NumericTextBoxBuilder<T> Min(T? value) => this.Set("min", value);
+    public NumericTextBoxBuilder<T> Max(T? value) => this.Set("max", value);
     public NumericTextBoxBuilder<T> Step(double value) => this.Set("step", value);
     public NumericTextBoxBuilder<T> Spinners(bool value = true) => this.Set("spinners", value);
     public NumericTextBoxBuilder<T> RestrictDecimals(bool value = true) => this.Set("restrictDecimals", value);
@@ -683,6 +683,7 @@ public class StepperStepBuilder : OptionsBuilder<StepperStepBuilder>
     public StepperStepBuilder Label(string value) => this.Set("label", value);
     public StepperStepBuilder Icon(string value) => this.Set("icon", value);
     public StepperStepBuilder SuccessIcon(string value) => this.Set("successIcon", value);
+    public StepperStepBuilder IconTemplateId(string value) => this.Set("iconTemplateId", value);
     public StepperStepBuilder Selected(bool value = true) => this.Set("selected", value);
     public StepperStepBuilder Enabled(bool value = true) => this.Set("enabled", value);
     public StepperStepBuilder Error(bool value = true) => this.Set("error", value);
