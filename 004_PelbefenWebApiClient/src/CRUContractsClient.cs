@@ -99,7 +99,7 @@ namespace Pelbefen.Web.ApiClient
         public async Task<PublishCRUContractDto> PublishAsync(Guid id)
         {
             var cmd = new PublishCRUContractCommand { Id = id };
-            return await _client.PostAsync<PublishCRUContractDto>((_routeUri + "/Publish").SetQueryParams(cmd), null);
+            return await _client.PostAsync<PublishCRUContractDto>((_routeUri + "/Publish").SetQueryParams(cmd), (object)null);
         }
 
         public async Task<PublishCRUContractDto> ForcePublishAsync(Guid id, string cruSystemNumber)
@@ -114,7 +114,7 @@ namespace Pelbefen.Web.ApiClient
             var cmd = new WithdrawCRUContractCommand { Id = id, Reason = reason };
             // The reason reaches the server only as a query parameter, because the body is null.
             // An empty reason is still sent.
-            return await _client.PostAsync<PublishCRUContractDto>((_routeUri + "/Withdraw").SetQueryParams(cmd), null);
+            return await _client.PostAsync<PublishCRUContractDto>((_routeUri + "/Withdraw").SetQueryParams(cmd), (object)null);
         }
 
         public async Task<PublishCRUContractDto> ChangeStatusAsync(Guid id, Pelbefen.Shared.CRUContractAction action)

@@ -36,10 +36,12 @@ public enum AccessLevel
     Delete = 121,
     Commands = 122,
     Change = 123,
-    Allow = 124,
     Admin = 125,
     AccessGranted = 126,
 
     // Same member spelled with other letter case by some callers.
     READ = Read,
+
+    // The administrators' data-access group grants with this name: full (write) access.
+    Allow = Write,
 }

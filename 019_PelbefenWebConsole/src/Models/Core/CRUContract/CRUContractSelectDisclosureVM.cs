@@ -1,3 +1,4 @@
+#nullable disable // bound from posted forms: only what says [Required] is required
 using Microsoft.Extensions.Localization;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,3 +1,4 @@
+#nullable disable // bound from posted forms: only what says [Required] is required
 using Pelbefen.Web.Console.Models.Common;
 using System.ComponentModel.DataAnnotations;
 

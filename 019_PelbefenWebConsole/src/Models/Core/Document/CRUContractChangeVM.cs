@@ -1,3 +1,4 @@
+#nullable disable // bound from posted forms: only what says [Required] is required
 using Pelbefen.Shared;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,3 +1,4 @@
+#nullable disable // bound from posted forms: only what says [Required] is required
 using AutoMapper;
 using Kendo.Mvc.Extensions;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
