@@ -133,6 +133,38 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task CruContracts_AreCreatedEditedWithAChangeAndKeepTheirHistory()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var party = new Dictionary<string, string>();
+        foreach (var prefix in new[] { "OurOrganization.", "Organizations[0]." })
+        {
+            foreach (var (field, value) in new[] { ("Name", "Strona"), ("NIP", "5260250274"), ("AddressCity", "Warszawa"), ("AddressZipCode", "00-001"), ("AddressStreet", "Prosta"), ("AddressPropertyNumber", "1"), ("AddressProvince", "mazowieckie"), ("AddressCommune", "Warszawa"), ("AddressCounty", "Warszawa"), ("AddressCountry", "PL") })
+                party[prefix + field] = value;
+        }
+        party["Organizations[0].PartyType"] = "0";
+
+        var created = await PostFormAsync(browser, "/CRUContracts/Create", "/CRUContracts/Create", new(party) { ["Number"] = "U/7/2026", ["Subject"] = "Serwis", ["DateOfConclusion"] = "2026-12-01", ["SubjectValue"] = "1000", ["PeriodNumber"] = "12", ["PeriodUnitTime"] = "Month" });
+        var id = created.GetProperty("Data").GetString()!;
+        Assert.Contains(await RowsAsync(browser, "/CRUContracts/AllForGrid"), c => c.GetProperty("Id").GetString() == id && c.GetProperty("Subject").GetString() == "Serwis");
+        Assert.Contains("U/7/2026", await browser.GetStringAsync($"/CRUContracts/Details?id={id}"));
+
+        // An edit records a change of the contract and a new version of it.
+        await PostFormAsync(browser, $"/CRUContracts/Edit?id={id}", "/CRUContracts/Edit", new()
+        {
+            ["Subject"] = "Serwis i naprawy",
+            ["Changes[0].Index"] = "0", ["Changes[0].ChangeReason"] = "0", ["Changes[0].ChangeDate"] = "2026-12-10", ["Changes[0].Description"] = "Aneks", ["Changes[0].IsEdit"] = "true",
+        });
+        Assert.Contains(await RowsAsync(browser, "/CRUContracts/AllForGrid"), c => c.GetProperty("Id").GetString() == id && c.GetProperty("Subject").GetString() == "Serwis i naprawy");
+        Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/CRUContracts/History?id={id}")).StatusCode);
+        Assert.Equal(2, (await RowsAsync(browser, $"/CRUContracts/AllHistory?contractId={id}")).Count);
+
+        // Withdrawing a contract that was never transferred to the registry is refused.
+        var withdraw = await PostFormRawAsync(browser, await browser.GetStringAsync($"/CRUContracts/Withdraw?id={id}"), "/CRUContracts/Withdraw", new() { ["Reason"] = "Błąd" });
+        Assert.False(JsonDocument.Parse(withdraw).RootElement.GetProperty("Succeed").GetBoolean());
+    }
+
+    [Fact]
     public async Task AnOrganizationWithAnInvalidTaxId_IsRefused()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -205,7 +237,7 @@ public class OrganizationsPeopleConsoleTests
         foreach (Match select in Regex.Matches(form, "<select\\b([^>]*)>(.*?)</select>", RegexOptions.Singleline))
         {
             var name = Regex.Match(select.Groups[1].Value, "name=\"([^\"]*)\"").Groups[1].Value;
-            var selected = Regex.Matches(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+            var selected = Regex.Matches(select.Groups[2].Value, "<option\\b[^>]*\\bselected\\b[^>]*>").Select(o => Regex.Match(o.Value, "value=\"([^\"]*)\""));
             if (name.Length == 0 || values.ContainsKey(name))
                 continue;
             fields.AddRange(selected.Select(s => new KeyValuePair<string, string>(name, s.Groups[1].Value)));
