@@ -42,7 +42,7 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
-    public async Task Organizations_AreCreatedWithStructuresLocationsAndPersons()
+    public async Task Organizations_AreCreatedEditedWithStructuresLocationsAndPersons()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
         var form = await browser.GetStringAsync("/Organizations/Create");
@@ -56,6 +56,9 @@ public class OrganizationsPeopleConsoleTests
         });
         var organizationId = organization.GetProperty("localId").GetString()!;
         Assert.Contains(await RowsAsync(browser, "/Organizations/All"), o => o.GetProperty("Id").GetString() == organizationId && o.GetProperty("Name").GetString() == "Firma Testowa");
+        var editForm = await browser.GetStringAsync($"/Organizations/Edit?id={organizationId}");
+        await PostFormAsync(browser, $"/Organizations/Edit?id={organizationId}", "/Organizations/Edit", new() { [Attribute(editForm, "OrganizationName")] = "Firma Testowa SA" });
+        Assert.Contains("Firma Testowa SA", await browser.GetStringAsync($"/Organizations/Details?id={organizationId}"));
 
         await PostFormAsync(browser, $"/OrganizationalStructures/Create?organizationId={organizationId}", "/OrganizationalStructures/Create", new() { ["Name"] = "Dział IT" });
         Assert.Contains("Dział IT", await browser.GetStringAsync($"/OrganizationalStructures/GetTree?organizationId={organizationId}"));
@@ -101,7 +104,7 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
-    public async Task AbsencesDutiesAndTheirTypes_AreRecordedForAPerson()
+    public async Task AbsencesDutiesAndTheirTypes_AreRecordedAndEditedForAPerson()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
         var admin = (await RowsAsync(browser, "/Persons/All")).First(p => p.GetProperty("FirstName").GetString() == "Admin").GetProperty("Id").GetString()!;
@@ -110,7 +113,9 @@ public class OrganizationsPeopleConsoleTests
         var type = (await RowsAsync(browser, "/PersonAbsenceTypes/All")).Single(t => t.GetProperty("Name").ToString().Contains("Training")).GetProperty("Id").GetString()!;
 
         await PostFormAsync(browser, "/PersonAbsences/Create", "/PersonAbsences/Create", new() { ["PersonId"] = admin, ["AbsenceTypeId"] = type, ["Comment"] = "kurs" });
-        Assert.Contains(await RowsAsync(browser, "/PersonAbsences/All"), a => a.GetProperty("Comment").GetString() == "kurs");
+        var absence = (await RowsAsync(browser, "/PersonAbsences/All")).Single(a => a.GetProperty("Comment").GetString() == "kurs").GetProperty("Id").GetString();
+        await PostFormAsync(browser, $"/PersonAbsences/Edit?id={absence}", "/PersonAbsences/Edit", new() { ["Comment"] = "kurs zaawansowany" });
+        Assert.Contains(await RowsAsync(browser, "/PersonAbsences/All"), a => a.GetProperty("Comment").GetString() == "kurs zaawansowany");
 
         await PostFormAsync(browser, "/PersonDuties/Create", "/PersonDuties/Create", new() { ["PersonId"] = admin, ["Comment"] = "dyżur nocny" });
         Assert.Contains(await RowsAsync(browser, "/PersonDuties/All"), d => d.GetProperty("Comment").GetString() == "dyżur nocny");

@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Organization.QueryHandlers {
         public override async Task<ICommandResult> Handle(GetOrganizationQuery request, CancellationToken cancellationToken) {
             // The access check runs before any data is read, so a caller without view rights gets
             // Forbidden and nothing is loaded.
-            if (!await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.Organization, request.Id, AccessLevel.View)) {
+            if (!await _dataPermissionService.IsAccessibleAsync(BusinessObjectType.Organization, request.Id, AccessLevel.Read)) {
                 return new CommandResult(Utilities.ResultStatus.Forbidden);
             }
 

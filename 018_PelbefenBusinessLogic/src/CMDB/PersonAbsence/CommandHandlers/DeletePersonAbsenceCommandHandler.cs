@@ -31,7 +31,7 @@ internal class DeletePersonAbsenceCommandHandler(DAOContext context, IMapper map
     {
         // The permission check runs before the base delete, so a caller without access gets
         // Forbidden and nothing is removed.
-        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.PersonAbsence, request.Id, AccessLevel.None))
+        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Absence, request.Id, AccessLevel.Write))
         {
             return new CommandResult(ResultStatus.Forbidden);
         }

@@ -29,7 +29,7 @@ internal class UpdatePersonAbsenceCommandHandler(DAOContext context, IMapper map
     }
     public override async Task<ICommandResult> Handle(UpdatePersonAbsenceCommand request, CancellationToken cancellationToken)
     {
-        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.PersonAbsence, request.Id, AccessLevel.None))
+        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Absence, request.Id, AccessLevel.Write))
         {
             return new CommandResult(ResultStatus.Forbidden);
         }

@@ -27,7 +27,7 @@ internal class DeletePersonAbsenceTypeCommandHandler(DAOContext context, IMapper
     }
     public override async Task<ICommandResult> Handle(DeletePersonAbsenceTypeCommand request, CancellationToken cancellationToken)
     {
-        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.PersonAbsenceType, request.Id, AccessLevel.None))
+        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.AbsenceType, request.Id, AccessLevel.Write))
         {
             return new CommandResult(ResultStatus.Forbidden);
         }

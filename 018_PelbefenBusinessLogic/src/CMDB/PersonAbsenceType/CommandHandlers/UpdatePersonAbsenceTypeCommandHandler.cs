@@ -32,7 +32,7 @@ internal class UpdatePersonAbsenceTypeCommandHandler(DAOContext context, IMapper
     }
     public override async Task<ICommandResult> Handle(UpdatePersonAbsenceTypeCommand request, CancellationToken cancellationToken)
     {
-        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.PersonAbsenceType, request.Id, AccessLevel.None))
+        if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.AbsenceType, request.Id, AccessLevel.Write))
         {
             return new CommandResult(ResultStatus.Forbidden);
         }

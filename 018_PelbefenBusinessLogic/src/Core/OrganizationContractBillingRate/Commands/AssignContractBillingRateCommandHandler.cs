@@ -37,7 +37,7 @@ public class AssignContractBillingRateCommandHandler : CreateCommandHandler<Assi
 		// organization rejects the whole request, and no relations are added.
 		foreach (var orgId in request.OrganizationIds)
 		{
-			if (await dataPermissionService.IsAccessibleAsync(Shared.Common.BusinessObjectType.Organization, orgId, Shared.Common.AccessLevel.PersonalRead) == false)
+			if (await dataPermissionService.IsAccessibleAsync(Shared.Common.BusinessObjectType.Organization, orgId, Shared.Common.AccessLevel.Read) == false)
 				return new CommandResult(Utilities.ResultStatus.Forbidden);
 		}
 
