@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Localization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Controllers;
 using Microsoft.AspNetCore.Routing;
@@ -136,7 +137,10 @@ public sealed class WebConsoleFixture : WebApplicationFactory<ConsoleProgram>, I
             var controller = ActivatorUtilities.CreateInstance<TController>(scope.ServiceProvider);
             var name = typeof(TController).Name[..^"Controller".Length];
             var descriptor = new ControllerActionDescriptor { ControllerName = name, ActionName = "Index" };
-            controller.ControllerContext = new ControllerContext(new ActionContext(context, new RouteData { Values = { ["controller"] = name } }, descriptor));
+            controller.ControllerContext = new ControllerContext(new ActionContext(context, new RouteData { Values = { ["controller"] = name, ["action"] = "Index" } }, descriptor));
+            // What a routed request carries: its endpoint and its culture.
+            context.SetEndpoint(new Endpoint(null, null, name));
+            context.Features.Set<IRequestCultureFeature>(new RequestCultureFeature(new RequestCulture("en-US"), null));
             return await action(controller);
         }
         finally
