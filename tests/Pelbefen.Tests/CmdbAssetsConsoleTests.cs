@@ -33,7 +33,6 @@ namespace Pelbefen.Tests;
 public class CmdbAssetsConsoleTests
 {
     private readonly WebConsoleFixture console;
-    private static ClaimsPrincipal? admin;
 
     public CmdbAssetsConsoleTests(WebConsoleFixture console)
     {
@@ -59,7 +58,7 @@ public class CmdbAssetsConsoleTests
 
         var id = await CreateConfigurationItemAsync(ciTypeId, name);
 
-        var details = await CallAsync<ConfigurationItemsController, IActionResult>(c => c.Details(id));
+        var details = await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Details(id));
         var model = Assert.IsType<ConfigurationItemDetailsVM>(Assert.IsType<ViewResult>(details).Model);
         Assert.Equal(name, model.ConfigurationItem.Name);
     }
@@ -72,19 +71,19 @@ public class CmdbAssetsConsoleTests
         var child = await CreateConfigurationItemAsync(ciTypeId, "Child " + Guid.NewGuid().ToString("N")[..8]);
         var relationTypeId = await CreateRelationTypeAsync("Hosts " + Guid.NewGuid().ToString("N")[..6], "Runs on");
 
-        var permit = (CIRelationPermitFormVM)Assert.IsType<PartialViewResult>(await CallAsync<CIRelationPermitsController, IActionResult>(c => c.Create(ciTypeId))).Model!;
+        var permit = (CIRelationPermitFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<CIRelationPermitsController, IActionResult>(c => c.Create(ciTypeId))).Model!;
         permit.CIRelationPermit.CIRelationTypeId = relationTypeId;
         permit.CIRelationPermit.ChildCITypeIds = [ciTypeId];
-        Assert.True(Json(await CallAsync<CIRelationPermitsController, IActionResult>(c => c.Create(permit)))["success"]!.Value<bool>());
+        Assert.True(Json(await console.CallAsync<CIRelationPermitsController, IActionResult>(c => c.Create(permit)))["success"]!.Value<bool>());
 
-        var form = (CIRelationFormVM)Assert.IsType<PartialViewResult>(await CallAsync<CIRelationsController, IActionResult>(c => c.Create(parent, null))).Model!;
-        var permits = Json(await CallAsync<AssetCITypesController, IActionResult>(c => c.AllRelationPermits(new DataSourceRequest { Page = 1, PageSize = 50 }, ciTypeId)));
+        var form = (CIRelationFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<CIRelationsController, IActionResult>(c => c.Create(parent, null))).Model!;
+        var permits = Json(await console.CallAsync<AssetCITypesController, IActionResult>(c => c.AllRelationPermits(new DataSourceRequest { Page = 1, PageSize = 50 }, ciTypeId)));
         Assert.True(form.CIRelationPermits.Any(x => x.CIRelationTypeId == relationTypeId), permits.ToString());
         form.RelationTypeId = relationTypeId;
         form.ChildCIId = child;
-        Assert.True(Json(await CallAsync<CIRelationsController, IActionResult>(c => c.Create(form)))["succeed"]!.Value<bool>());
+        Assert.True(Json(await console.CallAsync<CIRelationsController, IActionResult>(c => c.Create(form)))["succeed"]!.Value<bool>());
 
-        var relations = Json(await CallAsync<ConfigurationItemsController, IActionResult>(c => c.AllRelations(new DataSourceRequest { Page = 1, PageSize = 50 }, parent)));
+        var relations = Json(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.AllRelations(new DataSourceRequest { Page = 1, PageSize = 50 }, parent)));
         Assert.Contains(relations["Data"]!, x => x.ToString().Contains(child.ToString()));
     }
 
@@ -94,14 +93,14 @@ public class CmdbAssetsConsoleTests
         var name = "Asset " + Guid.NewGuid().ToString("N")[..8];
         var id = await CreateAssetAsync(name);
 
-        var details = await CallAsync<AssetsController, IActionResult>(c => c.Details(id, null, null, null, null, null, null, null, null, null, null, null, null, null, null));
+        var details = await console.CallAsync<AssetsController, IActionResult>(c => c.Details(id, null, null, null, null, null, null, null, null, null, null, null, null, null, null));
         Assert.Equal(name, Assert.IsType<AssetDetailsVM>(Assert.IsType<ViewResult>(details).Model).Asset!.Name);
 
-        var protocols = Json(await CallAsync<ProtocolDefinitionsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 50 }, ProtocolDataType.Asset)))["Data"]!;
+        var protocols = Json(await console.CallAsync<ProtocolDefinitionsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 50 }, ProtocolDataType.Asset)))["Data"]!;
         var protocolId = protocols.First(x => x["Type"]!.Value<int>() == (int)ProtocolType.Handover)["Id"]!.Value<Guid>();
-        var generated = Json(await CallAsync<ProtocolDefinitionsController, IActionResult>(c => c.Generate(protocolId, LanguageCode.EN_US, id.ToString(), null)));
+        var generated = Json(await console.CallAsync<ProtocolDefinitionsController, IActionResult>(c => c.Generate(protocolId, LanguageCode.EN_US, id.ToString(), null)));
         var fileId = generated["guidPdf"]!.First!.Value<Guid>();
-        var pdf = Assert.IsAssignableFrom<FileResult>(await CallAsync<ProtocolDefinitionsController, ActionResult>(c => c.DownloadProtocol(fileId, "protocol.pdf")));
+        var pdf = Assert.IsAssignableFrom<FileResult>(await console.CallAsync<ProtocolDefinitionsController, ActionResult>(c => c.DownloadProtocol(fileId, "protocol.pdf")));
         var bytes = pdf is FileContentResult content ? content.FileContents : ReadAll(((FileStreamResult)pdf).FileStream);
         Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(bytes, 0, 4));
     }
@@ -110,10 +109,10 @@ public class CmdbAssetsConsoleTests
     public async Task Asset_WithoutARequiredAttribute_IsRefused_AndItsFormComesBack()
     {
         var assetTypeId = await FirstTypeAsync(AssetCIType.Asset);
-        var form = (AssetFormVM)Assert.IsType<PartialViewResult>(await CallAsync<AssetsController, IActionResult>(c => c.Create(assetTypeId))).Model!;
+        var form = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(assetTypeId))).Model!;
         Assert.Contains(form.Attributes, x => x.Required);
 
-        var refused = Json(await CallAsync<AssetsController, IActionResult>(c => c.Create(form)));
+        var refused = Json(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(form)));
 
         Assert.False(refused["Succeed"]!.Value<bool>());
         Assert.Contains("<form", refused["Html"]!.Value<string>());
@@ -124,20 +123,20 @@ public class CmdbAssetsConsoleTests
     {
         var suffix = Guid.NewGuid().ToString("N")[..8];
 
-        var state = (AssetStateVM)Assert.IsType<PartialViewResult>(await CallAsync<AssetStatesController, IActionResult>(c => c.Create())).Model!;
+        var state = (AssetStateVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetStatesController, IActionResult>(c => c.Create())).Model!;
         state.Name!.SetAllTranslations("State " + suffix);
         state.NameId = state.Name.Id;
-        await CallAsync<AssetStatesController, IActionResult>(c => c.Create(state));
-        Assert.Contains("State " + suffix, Json(await CallAsync<AssetStatesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+        await console.CallAsync<AssetStatesController, IActionResult>(c => c.Create(state));
+        Assert.Contains("State " + suffix, Json(await console.CallAsync<AssetStatesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
 
-        await CallAsync<AssetVendorsController, ActionResult>(c => c.Create(new AssetVendorVM { Name = "Vendor " + suffix }));
-        Assert.Contains("Vendor " + suffix, Json(await CallAsync<AssetVendorsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+        await console.CallAsync<AssetVendorsController, ActionResult>(c => c.Create(new AssetVendorVM { Name = "Vendor " + suffix }));
+        Assert.Contains("Vendor " + suffix, Json(await console.CallAsync<AssetVendorsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
 
-        await CallAsync<LicenseTypesController, IActionResult>(c => c.Create(new LicenseTypeFormVM { Name = "Type " + suffix }));
-        Assert.Contains("Type " + suffix, Json(await CallAsync<LicenseTypesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+        await console.CallAsync<LicenseTypesController, IActionResult>(c => c.Create(new LicenseTypeFormVM { Name = "Type " + suffix }));
+        Assert.Contains("Type " + suffix, Json(await console.CallAsync<LicenseTypesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
 
-        await CallAsync<SoftwareProductsController, ActionResult>(c => c.Create(new SoftwareProductVM { SoftName = "Product " + suffix }));
-        Assert.Contains("Product " + suffix, Json(await CallAsync<SoftwareProductsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+        await console.CallAsync<SoftwareProductsController, ActionResult>(c => c.Create(new SoftwareProductVM { SoftName = "Product " + suffix }));
+        Assert.Contains("Product " + suffix, Json(await console.CallAsync<SoftwareProductsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
     }
 
     [Fact]
@@ -145,23 +144,23 @@ public class CmdbAssetsConsoleTests
     {
         var name = "Inventory " + Guid.NewGuid().ToString("N")[..8];
 
-        var opened = Json(await CallAsync<PhysicalInventoriesController, IActionResult>(c => c.CreateInventory(new PhysicalInventoryVM { Name = name, InventoryStart = DateTime.Now, LocationStructures = [] })));
+        var opened = Json(await console.CallAsync<PhysicalInventoriesController, IActionResult>(c => c.CreateInventory(new PhysicalInventoryVM { Name = name, InventoryStart = DateTime.Now, LocationStructures = [] })));
 
         Assert.True(opened["Succeed"]!.Value<bool>(), opened.ToString());
-        Assert.Contains(name, Json(await CallAsync<PhysicalInventoriesController, JsonResult>(c => c.AllForGrid(new DataSourceRequest { Page = 1, PageSize = 50 }))).ToString());
+        Assert.Contains(name, Json(await console.CallAsync<PhysicalInventoriesController, JsonResult>(c => c.AllForGrid(new DataSourceRequest { Page = 1, PageSize = 50 }))).ToString());
     }
 
     private async Task<Guid> CreateAssetAsync(string name)
     {
         // The first asset type whose form asks for nothing but the name (the seeded forms of the
         // other types require an organizational structure, which the seed data holds none of).
-        foreach (var type in Json(await CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, AssetCIType.Asset))))
+        foreach (var type in Json(await console.CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, AssetCIType.Asset))))
         {
-            var form = (AssetFormVM)Assert.IsType<PartialViewResult>(await CallAsync<AssetsController, IActionResult>(c => c.Create(type["Id"]!.Value<Guid>()))).Model!;
+            var form = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(type["Id"]!.Value<Guid>()))).Model!;
             var nameAttribute = form.Attributes.FirstOrDefault(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetName);
             if (nameAttribute == null || form.Attributes.Any(x => x.Required && x != nameAttribute)) continue;
             nameAttribute.StringValue = name;
-            var created = Json(await CallAsync<AssetsController, IActionResult>(c => c.Create(form)));
+            var created = Json(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(form)));
             Assert.True(created["Succeed"]!.Value<bool>(), created.ToString());
             return created["AssetId"]!.Value<Guid>();
         }
@@ -177,51 +176,28 @@ public class CmdbAssetsConsoleTests
 
     private async Task<Guid> CreateConfigurationItemAsync(Guid ciTypeId, string name)
     {
-        var form = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(ciTypeId, null))).Model!;
+        var form = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(ciTypeId, null))).Model!;
         form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.CIName).StringValue = name;
-        var created = Json(await CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(form)));
+        var created = Json(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(form)));
         Assert.True(created["success"]!.Value<bool>(), created.ToString());
         return created["newConfigurationItemId"]!.Value<Guid>();
     }
 
     private async Task<Guid> CreateRelationTypeAsync(string name, string inverseName)
     {
-        var form = (CIRelationTypeVM)Assert.IsType<PartialViewResult>(await CallAsync<CIRelationTypesController, IActionResult>(c => c.Create())).Model!;
+        var form = (CIRelationTypeVM)Assert.IsType<PartialViewResult>(await console.CallAsync<CIRelationTypesController, IActionResult>(c => c.Create())).Model!;
         form.Name.SetAllTranslations(name);
         form.InverseName.SetAllTranslations(inverseName);
         form.NameId = form.Name.Id;
         form.InverseNameId = form.InverseName.Id;
-        Assert.True(Json(await CallAsync<CIRelationTypesController, IActionResult>(c => c.Create(form)))["success"]!.Value<bool>());
-        var all = Json(await CallAsync<CIRelationTypesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }, null)));
+        Assert.True(Json(await console.CallAsync<CIRelationTypesController, IActionResult>(c => c.Create(form)))["success"]!.Value<bool>());
+        var all = Json(await console.CallAsync<CIRelationTypesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }, null)));
         return all["Data"]!.First(x => x["NameTranslated"]!.Value<string>() == name)["Id"]!.Value<Guid>();
     }
 
     private async Task<Guid> FirstTypeAsync(AssetCIType kind) =>
-        Json(await CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, kind))).First!["Id"]!.Value<Guid>();
+        Json(await console.CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, kind))).First!["Id"]!.Value<Guid>();
 
     private static JToken Json(IActionResult result) => JToken.FromObject(Assert.IsType<JsonResult>(result).Value!);
 
-    /// <summary>
-    /// console.CallAsync as the admin whose whole sign-in (its token and permissions) stands in the
-    /// console's session store, with the request culture and endpoint a routed request carries.
-    /// </summary>
-    private async Task<TResult> CallAsync<TController, TResult>(Func<TController, Task<TResult>> action) where TController : Controller
-    {
-        if (admin is null)
-        {
-            var options = console.Services.GetRequiredService<IOptionsMonitor<CookieAuthenticationOptions>>().Get(CookieAuthenticationDefaults.AuthenticationScheme);
-            admin = await console.CallAsync<CMDBController, ClaimsPrincipal>(async c =>
-            {
-                var key = c.User.FindFirst("Microsoft.AspNetCore.Authentication.Cookies-SessionId")?.Value;
-                return key is null || options.SessionStore is null ? c.User : (await options.SessionStore.RetrieveAsync(key))!.Principal;
-            });
-            typeof(WebConsoleFixture).GetField("admin", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(console, admin);
-        }
-        return await console.CallAsync<TController, TResult>(c =>
-        {
-            c.HttpContext.SetEndpoint(new Endpoint(null, null, c.GetType().Name));
-            c.HttpContext.Features.Set<IRequestCultureFeature>(new RequestCultureFeature(new RequestCulture("en-US"), null));
-            return action(c);
-        });
-    }
 }

@@ -53,7 +53,7 @@ public class ServiceDeskConsoleTests
         Assert.Contains(grid.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Id").GetString() == id);
 
         // The details page's layout lacks its toolbar section, so the details action is read behind the page.
-        var details = await CallAsync<IssuesController, IActionResult>(c => c.Details(Guid.Parse(id), null, c.HttpContext.RequestServices.GetRequiredService<Microsoft.AspNetCore.Mvc.Localization.IHtmlLocalizer<WebConsole::Pelbefen.Web.Console.Models.SharedResource>>()));
+        var details = await console.CallAsync<IssuesController, IActionResult>(c => c.Details(Guid.Parse(id), null, c.HttpContext.RequestServices.GetRequiredService<Microsoft.AspNetCore.Mvc.Localization.IHtmlLocalizer<WebConsole::Pelbefen.Web.Console.Models.SharedResource>>()));
         Assert.Equal(subject, Assert.IsType<IssueDetailsVM>(Assert.IsType<ViewResult>(details).Model).Issue.Subject);
     }
 
@@ -69,7 +69,7 @@ public class ServiceDeskConsoleTests
         Assert.Contains("Paper tray replaced.", row.GetProperty("LastCommentContent").GetString());
 
         // A new issue takes work logged beyond its age only where the service desk settings allow it.
-        await CallAsync<ConfigurationsController, IActionResult>(async c =>
+        await console.CallAsync<ConfigurationsController, IActionResult>(async c =>
         {
             var settings = await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Configuration.GetIssueGeneralConfiguration();
             settings.AllowWorkLogEntryExceedingIssueDuration = true;
@@ -152,7 +152,7 @@ public class ServiceDeskConsoleTests
     public async Task AnonymousIssue_IsCreatedThroughThePortalForm_AndOpenedWithItsAccessKey()
     {
         // The admin switches anonymous issues from the sign-in page on in the general settings.
-        await CallAsync<ConfigurationsController, IActionResult>(async c =>
+        await console.CallAsync<ConfigurationsController, IActionResult>(async c =>
         {
             var form = (GeneralConfigurationVM)Assert.IsType<ViewResult>(await c.General()).Model!;
             form.CreateAnonymousIssuesFromLoginPage = true;
@@ -194,45 +194,6 @@ public class ServiceDeskConsoleTests
         return (answer.RootElement.GetProperty("id").GetString()!, subject, form.Single(field => field.Key == "IssueLoggedReporterId").Value);
     }
 
-    private System.Security.Claims.ClaimsPrincipal? admin;
-
-    /// <summary>
-    /// As WebConsoleFixture.CallAsync, with the admin read from the console's session store: the
-    /// sign-in cookie holds only the session key, the principal (and its API token) stands in the store.
-    /// </summary>
-    private async Task<TResult> CallAsync<TController, TResult>(Func<TController, Task<TResult>> action) where TController : Controller
-    {
-        if (admin is null)
-        {
-            var cookies = new CookieContainer();
-            using var browser = console.CreateBrowser(cookies);
-            var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Accounts/Login"));
-            await WebConsoleTests.FollowAsync(browser, await WebConsoleTests.SignInAsync(browser, page, "admin", "admin"));
-            var options = console.Services.GetRequiredService<Microsoft.Extensions.Options.IOptionsMonitor<Microsoft.AspNetCore.Authentication.Cookies.CookieAuthenticationOptions>>()
-                .Get(Microsoft.AspNetCore.Authentication.Cookies.CookieAuthenticationDefaults.AuthenticationScheme);
-            var request = new Microsoft.AspNetCore.Http.DefaultHttpContext();
-            request.Request.Headers.Cookie = cookies.GetCookieHeader(browser.BaseAddress!);
-            var ticket = options.TicketDataFormat.Unprotect(options.CookieManager.GetRequestCookie(request, options.Cookie.Name!))!;
-            var key = ticket.Principal.FindFirst("Microsoft.AspNetCore.Authentication.Cookies-SessionId")?.Value;
-            admin = key != null && options.SessionStore != null ? (await options.SessionStore.RetrieveAsync(key))!.Principal : ticket.Principal;
-        }
-        using var scope = console.Services.CreateScope();
-        var context = new Microsoft.AspNetCore.Http.DefaultHttpContext { RequestServices = scope.ServiceProvider, User = admin };
-        var accessor = scope.ServiceProvider.GetRequiredService<Microsoft.AspNetCore.Http.IHttpContextAccessor>();
-        accessor.HttpContext = context;
-        try
-        {
-            var controller = ActivatorUtilities.CreateInstance<TController>(scope.ServiceProvider);
-            var name = typeof(TController).Name[..^"Controller".Length];
-            controller.ControllerContext = new ControllerContext(new ActionContext(context, new Microsoft.AspNetCore.Routing.RouteData { Values = { ["controller"] = name } },
-                new Microsoft.AspNetCore.Mvc.Controllers.ControllerActionDescriptor { ControllerName = name, ActionName = "Index" }));
-            return await action(controller);
-        }
-        finally
-        {
-            accessor.HttpContext = null;
-        }
-    }
 
     private static async Task<JsonElement> GridRowAsync(HttpClient browser, string id, string include = "")
     {
