@@ -75,7 +75,7 @@ public class OrganizationsPeopleConsoleTests
             ["OrganizationId"] = organizationId,
             [Attribute(opForm, "OrganizationPersonJobtitle")] = "Inżynier",
         });
-        Assert.Contains(await RowsAsync(browser, $"/OrganizationPersons/All?id={personId}"), op => op.GetProperty("OrganizationName").GetString() == "Firma Testowa" && op.GetProperty("JobTitle").GetString() == "Inżynier");
+        Assert.Contains(await RowsAsync(browser, $"/OrganizationPersons/All?id={personId}"), op => op.GetProperty("OrganizationName").GetString() == "Firma Testowa SA" && op.GetProperty("JobTitle").GetString() == "Inżynier");
     }
 
     [Fact]
@@ -128,7 +128,13 @@ public class OrganizationsPeopleConsoleTests
         await PostFormAsync(browser, "/OrganizationContractBillingRateUnitMultiplier/Create", "/OrganizationContractBillingRateUnitMultiplier/Create", new() { ["Code"] = "NOC", ["Multiplier"] = "1.5" });
         Assert.Contains(await RowsAsync(browser, "/OrganizationContractBillingRateUnitMultiplier/GetAllForList"), m => m.GetProperty("Code").GetString() == "NOC");
 
-        var organizationId = (await RowsAsync(browser, "/Organizations/All")).First().GetProperty("Id").GetString()!;
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        var organizationId = (await PostFormAsync(browser, "/Organizations/Create", "/Organizations/Create", new()
+        {
+            ["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value,
+            [Attribute(form, "OrganizationName")] = "Klient abonamentowy",
+            [Attribute(form, "OrganizationNIP")] = "PL7251801126",
+        })).GetProperty("localId").GetString()!;
         await PostFormAsync(browser, $"/OrganizationContractsBillingRate/Create?organizationIds={organizationId}", "/OrganizationContractsBillingRate/Create", new()
         {
             ["ContractBillingRate.Name"] = "Abonament",
