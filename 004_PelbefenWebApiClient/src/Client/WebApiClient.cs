@@ -170,6 +170,8 @@ namespace Pelbefen.Web.ApiClient.Client
 
         public async Task<ApiResponse<TReturn>> PostAsync<TReturn>(string requestUri, IFormFile file)
         {
+            // A bare null argument binds to this overload: it is a post without a body.
+            if (file == null) return await PostAsync<TReturn>(requestUri, (object)null);
             HttpResponseMessage response = null;
 
             // Strips surrounding quotes and any path so only the bare file name is sent.
