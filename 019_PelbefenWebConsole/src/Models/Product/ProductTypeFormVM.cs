@@ -1,4 +1,3 @@
-#nullable disable // bound from posted forms: only what says [Required] is required
 namespace Pelbefen.Web.Console.Models.Product;
 
 using Pelbefen.Shared;

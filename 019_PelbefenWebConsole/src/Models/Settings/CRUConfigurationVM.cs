@@ -1,4 +1,3 @@
-#nullable disable
 namespace Pelbefen.Web.Console.Models.Settings;
 
 /// <summary>

@@ -1,4 +1,3 @@
-#nullable disable
 using Pelbefen.Web.DTO.Settings.ConfigurationTemplates;
 
 namespace Pelbefen.Web.Console.Models.Settings;

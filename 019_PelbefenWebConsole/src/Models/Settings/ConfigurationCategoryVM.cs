@@ -1,4 +1,3 @@
-#nullable disable
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Settings.ConfigurationTemplates;
 

@@ -1,4 +1,3 @@
-#nullable disable
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.Settings.ConfigurationGroups;

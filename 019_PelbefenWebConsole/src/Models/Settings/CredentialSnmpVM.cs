@@ -1,4 +1,3 @@
-#nullable disable
 using Pelbefen.DevicesDiscovery.Network.Discovery.SNMP.Enums;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,4 +1,3 @@
-#nullable disable
 using Pelbefen.Shared.Helpdesk;
 using System.ComponentModel.DataAnnotations;
 

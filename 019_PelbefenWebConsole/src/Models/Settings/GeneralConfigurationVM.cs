@@ -1,4 +1,3 @@
-#nullable disable
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Pelbefen.Shared;
 using System.ComponentModel.DataAnnotations;

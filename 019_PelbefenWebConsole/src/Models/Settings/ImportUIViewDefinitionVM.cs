@@ -1,4 +1,3 @@
-#nullable disable // bound from posted forms: only what says [Required] is required
 using Pelbefen.Web.Console.Views.Shared.Components.HorizonGrid;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,4 +1,3 @@
-#nullable disable
 using Pelbefen.Web.Console.Controllers;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.AspNetCore.Mvc.Rendering;

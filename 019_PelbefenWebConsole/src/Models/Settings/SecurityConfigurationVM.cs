@@ -1,4 +1,3 @@
-#nullable disable
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using System;
 using System.ComponentModel.DataAnnotations;

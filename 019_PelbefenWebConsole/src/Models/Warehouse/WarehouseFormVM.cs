@@ -1,4 +1,3 @@
-#nullable disable // bound from posted forms: only what says [Required] is required
 using Pelbefen.Shared;
 using Pelbefen.Web.Console.Helpers.Validation;
 using Pelbefen.Web.Console.Models.Common;

@@ -1,4 +1,3 @@
-#nullable disable // bound from posted forms: only what says [Required] is required
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Shared.DataFilters;
 

@@ -1,4 +1,3 @@
-#nullable disable // bound from posted forms: only what says [Required] is required
 using Pelbefen.Web.Console.Models.Common;
 using System.ComponentModel.DataAnnotations;
 

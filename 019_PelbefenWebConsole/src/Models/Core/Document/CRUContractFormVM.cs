@@ -1,4 +1,3 @@
-#nullable disable // bound from posted forms: only what says [Required] is required
 using AutoMapper;
 using Kendo.Mvc.Extensions;
 using Microsoft.AspNetCore.Mvc.ModelBinding;

@@ -1,4 +1,3 @@
-#nullable disable // bound from posted forms: only what says [Required] is required
 using Pelbefen.Web.Console.Models.Core.CostCenter;
 
 namespace Pelbefen.Web.Console.Models.Core.Document;

@@ -1,4 +1,3 @@
-#nullable disable
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;

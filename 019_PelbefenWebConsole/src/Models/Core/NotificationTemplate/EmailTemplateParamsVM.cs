@@ -1,4 +1,3 @@
-#nullable disable
 using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Localization;
 using Pelbefen.Shared;

@@ -1,4 +1,3 @@
-#nullable disable // bound from posted forms: only what says [Required] is required
 using Kendo.Mvc;
 using Kendo.Mvc.UI;
 using Pelbefen.Web.Console.Models.Core.Person;

@@ -1,4 +1,3 @@
-#nullable disable
 using Dates.Recurring;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.Extensions.Localization;

@@ -1,4 +1,3 @@
-#nullable disable
 using Microsoft.Extensions.Localization;
 using Newtonsoft.Json;
 using Pelbefen.Web.Console.Helpers;

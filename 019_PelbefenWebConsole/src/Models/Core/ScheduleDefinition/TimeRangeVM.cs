@@ -1,4 +1,3 @@
-#nullable disable
 using System;
 namespace Pelbefen.Web.Console.Models.Core.ScheduleDefinition;
 

@@ -1,4 +1,3 @@
-#nullable disable
 using Dates.Recurring;
 using Microsoft.Extensions.Localization;
 using Microsoft.AspNetCore.Mvc.Rendering;

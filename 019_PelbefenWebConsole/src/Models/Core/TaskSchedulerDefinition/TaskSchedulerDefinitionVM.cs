@@ -1,4 +1,3 @@
-#nullable disable
 using Pelbefen.Shared.Scheduler;
 using Pelbefen.Web.DTO.Core.TaskSchedulerDefinition;
 using System.ComponentModel.DataAnnotations;

@@ -1,4 +1,3 @@
-#nullable disable // bound from posted forms: only what says [Required] is required
 using Pelbefen.Shared.Dashboards.Widgets;
 
 using System.ComponentModel.DataAnnotations;

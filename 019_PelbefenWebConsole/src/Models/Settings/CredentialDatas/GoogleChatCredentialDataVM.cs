@@ -1,4 +1,3 @@
-#nullable disable
 using System;
 using System.ComponentModel.DataAnnotations;
 using Pelbefen.Web.Console.Models.Settings.Credentials;

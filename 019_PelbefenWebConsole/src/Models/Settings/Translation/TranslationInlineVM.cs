@@ -1,4 +1,3 @@
-#nullable disable // bound from posted forms: only what says [Required] is required
 using Pelbefen.Shared;
 using Pelbefen.Web.DTO.Settings.Translation;
 using System.ComponentModel.DataAnnotations;
