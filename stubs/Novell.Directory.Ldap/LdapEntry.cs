@@ -11,10 +11,10 @@ public class LdapEntry
     internal LdapEntry(Sdsp.SearchResultEntry entry)
     {
         Dn = entry.DistinguishedName;
-        foreach (string name in entry.Attributes.AttributeNames)
+        foreach (Sdsp.DirectoryAttribute attribute in entry.Attributes.Values)
         {
-            var values = entry.Attributes[name].GetValues(typeof(byte[])).Cast<byte[]>();
-            attributes[name] = new LdapAttribute(name, values);
+            var values = attribute.GetValues(typeof(byte[])).Cast<byte[]>();
+            attributes[attribute.Name] = new LdapAttribute(attribute.Name, values);
         }
     }
 

@@ -51,7 +51,7 @@ public class MdmDirectoryConsoleTests
     }
 
     [Fact]
-    public async Task DirectorySynchronization_FromAnLdapServer_RunsAndIsLogged_WithTheUnitAddedAndItsPersonsRead()
+    public async Task DirectorySynchronization_FromAnLdapServer_RunsAndIsLogged_WithTheUnitAndItsPersonsAdded()
     {
         using var ldap = LdapServer.Start();
         using var admin = await console.CreateSignedInBrowserAsync();
@@ -101,6 +101,13 @@ public class MdmDirectoryConsoleTests
         Assert.Equal(1, result.GetProperty("OUChanges").GetProperty("Added").GetInt32());
         Assert.Contains(result.GetProperty("Log").EnumerateArray(), x => x.GetString() == "Retrieving 2 users.");
         Assert.Contains(result.GetProperty("Log").EnumerateArray(), x => x.GetString() == "Users updating/adding completed.");
+
+        // Both persons of the directory are stored, each with its login, and listed in the persons grid.
+        Assert.Equal(2, result.GetProperty("PersonChanges").GetProperty("Added").GetInt32());
+        Assert.Equal(2, result.GetProperty("UserLoginChanges").GetProperty("Added").GetInt32());
+        var persons = await RowsAsync(admin, "/Persons/All");
+        Assert.Contains(persons, p => p.GetProperty("FirstName").GetString() == "John" && p.GetProperty("LastName").GetString() == "Doe");
+        Assert.Contains(persons, p => p.GetProperty("FirstName").GetString() == "Anna" && p.GetProperty("LastName").GetString() == "Smith");
     }
 
     /// <summary>
