@@ -1,28 +1,29 @@
 namespace Pelbefen.Shared;
 
 /// <summary>
-/// Kind of warehouse document.
+/// Kind of warehouse document. The numbers are the stored ones the document list filters on
+/// (GRN 0, IGRN 1, IGIN 2, IT 3).
 /// </summary>
 public enum WarehouseDocumentType
 {
-    Receipt = 0,
-    Issue = 1,
-    Move = 2,
-    Write = 3,
-    In = 4,
-    Out = 5,
-    InReturn = 6,
-    Delivery = 7,
-    GoodsReceivedNote = 8,
-    InternalGoodsReceivedNote = 9,
-    InternalGoodsIssuedNote = 10,
-    InterbranchTransfer = 11,
-    ST = 12,
+    GoodsReceivedNote = 0,
+    InternalGoodsReceivedNote = 1,
+    InternalGoodsIssuedNote = 2,
+    InterbranchTransfer = 3,
+    InReturn = 4,
+    Delivery = 5,
+    ST = 6,
 
     // Other names callers use for the same values.
     GRN = GoodsReceivedNote,
+    Receipt = GoodsReceivedNote,
+    In = GoodsReceivedNote,
     IGRN = InternalGoodsReceivedNote,
+    Write = InternalGoodsReceivedNote,
     IGIN = InternalGoodsIssuedNote,
+    Issue = InternalGoodsIssuedNote,
+    Out = InternalGoodsIssuedNote,
     IT = InterbranchTransfer,
-    Mv = Move,
+    Move = InterbranchTransfer,
+    Mv = InterbranchTransfer,
 }

@@ -36,6 +36,24 @@ public class WarehousesConsoleTests
     [Fact]
     public async Task GoodsReceivedNote_ForANewProductInANewWarehouse_IsCreatedAndConfirmedOnce()
     {
+        var (_, _, documentId) = await ConfirmedReceiptAsync(3);
+
+        // A confirmed document is confirmed once: a second confirmation is refused.
+        Assert.False(Json(await CallAsync<WarehouseDocumentsController>(c => c.ConfirmDocuments([documentId]))).Succeeded());
+    }
+
+    [Fact]
+    public async Task GoodsReceivedNote_Confirmed_RaisesTheStockByItsQuantity()
+    {
+        var (warehouseId, productId, _) = await ConfirmedReceiptAsync(4);
+
+        var stock = Rows(await CallAsync<WarehouseInventoriesController>(c => c.All(new DataSourceRequest(), warehouseId)));
+        Assert.Equal(4m, stock.Single(x => x.Value<Guid>("ProductId") == productId).Value<decimal>("QuantityOnHand"));
+    }
+
+    /// <summary>A new warehouse and product, and a goods received note of them, confirmed.</summary>
+    private async Task<(Guid WarehouseId, Guid ProductId, Guid DocumentId)> ConfirmedReceiptAsync(int quantity)
+    {
         var code = "W" + Guid.NewGuid().ToString("N")[..6];
         var warehouse = new WarehouseFormVM(Languages) { Code = code };
         warehouse.Name.SetAllTranslations("Main store " + code);
@@ -66,7 +84,7 @@ public class WarehousesConsoleTests
             DocumentDate = DateTime.Now,
             WarehouseDocumentItems =
             [
-                new() { ProductId = productId, ProductName = "HDMI cable " + code, ProductTypeId = productTypeId, Quantity = 3, Unit = WarehouseProductUnit.A, NetPrice = 10, GrossPrice = 12.3m, NetValue = 30, GrossValue = 36.9m },
+                new() { ProductId = productId, ProductName = "HDMI cable " + code, ProductTypeId = productTypeId, Quantity = quantity, Unit = WarehouseProductUnit.A, NetPrice = 10, GrossPrice = 12.3m, NetValue = 10 * quantity, GrossValue = 12.3m * quantity },
             ],
         };
         var created = Json(await CallAsync<WarehouseDocumentsController>(c => c.Create(receipt)));
@@ -75,9 +93,7 @@ public class WarehousesConsoleTests
             .Single().Value<Guid>("Id");
         var confirmed = Json(await CallAsync<WarehouseDocumentsController>(c => c.ConfirmDocuments([documentId])));
         Assert.True(confirmed.Succeeded(), confirmed.ToString());
-
-        // A confirmed document is confirmed once: a second confirmation is refused.
-        Assert.False(Json(await CallAsync<WarehouseDocumentsController>(c => c.ConfirmDocuments([documentId]))).Succeeded());
+        return (warehouseId, productId, documentId);
     }
 
     [Fact]
