@@ -2,8 +2,8 @@ namespace Pelbefen.Shared.Common;
 
 /// <summary>
 /// Level of access a data-access group grants to business objects; stored as an integer. None,
-/// Selection, ReadRelated, Read and Write are the levels the access services compute; the other
-/// names some callers use have no stored value known yet.
+/// Selection, ReadRelated, Read and Write are the levels the access services compute; a higher
+/// level satisfies a lower one. The other names have no stored value known yet.
 /// </summary>
 public enum AccessLevel
 {
@@ -12,32 +12,19 @@ public enum AccessLevel
     ReadRelated = 2,
     Read = 3,
     Write = 4,
-    View = 100,
-    Edit = 101,
-    ReadOnly = 102,
     TicketEdit = 103,
-    Full = 104,
-    ReadWrite = 105,
     ReadData = 106,
     Manager = 107,
     Viewer = 108,
     Queries = 109,
-    AccessDenied = 110,
     User = 111,
     Undefined = 112,
     Subordinates = 113,
     Reader = 114,
-    ReadMany = 115,
-    R = 116,
     PersonalRead = 117,
     List = 118,
     Granted = 119,
-    Deny = 120,
-    Delete = 121,
     Commands = 122,
-    Change = 123,
-    Admin = 125,
-    AccessGranted = 126,
 
     // Same member spelled with other letter case by some callers.
     READ = Read,

@@ -184,7 +184,7 @@ public partial class AssetsController : FileUploadController
             {
                 AttributeValueList = model.MappAttributes(this.mapper)
             };
-            bool canEdit = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId.Value, AccessLevel.Edit);
+            bool canEdit = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId.Value, AccessLevel.Write);
             if (!canEdit)
             {
                 ModelState.AddModelError("", sharedLocalizer["Insufficient data access level to perform the action"]);
@@ -228,7 +228,7 @@ public partial class AssetsController : FileUploadController
 
         foreach (Guid id in ids)
         {
-            bool canEdit = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Edit);
+            bool canEdit = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, id, AccessLevel.Write);
             if (!canEdit)
             {
                 await this.Notify(sharedLocalizer["Insufficient data access level to perform the action"], ResultMessageLevel.Error);
@@ -285,7 +285,7 @@ public partial class AssetsController : FileUploadController
         {
             try
             {
-                bool canEdit = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.Edit);
+                bool canEdit = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, assetId, AccessLevel.Write);
                 if (!canEdit)
                 {
                     failedAssetIds.Add(assetId);

@@ -36,7 +36,7 @@ public partial class AssetsController : FileUploadController
     {
         if (!User.HasPermission(PermissionCode.FullAccessToAssetAttributes)
             || !await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Asset, model.AssetId.Value,
-                AccessLevel.Edit))
+                AccessLevel.Write))
         {
             await Notify(sharedLocalizer["Insufficient data access level to perform the action"],
                 ResultMessageLevel.Warning);

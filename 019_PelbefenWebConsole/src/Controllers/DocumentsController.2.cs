@@ -137,7 +137,7 @@ public partial class DocumentsController : FileUploadController
 					await apiContext.Assets.AssignDocuments(new AssignDocumentsToAssetCommand { AssetId = (Guid)model.AssetId, DocumentIds = new List<Guid> { (Guid)createdId } });
 				}
 
-				var result = await this.apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document, (Guid)createdId, AccessLevel.View);
+				var result = await this.apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document, (Guid)createdId, AccessLevel.Read);
 				if (!result)
 				{
 					await this.Notify(sharedStringLocalizer["Insufficient data access level to access the element"], ResultMessageLevel.Warning);
@@ -193,7 +193,7 @@ public partial class DocumentsController : FileUploadController
 			return Forbid();
 		}
 
-		var result = await this.apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document, id, AccessLevel.View);
+		var result = await this.apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document, id, AccessLevel.Read);
 		if (!result)
 		{
 			await this.Notify(sharedStringLocalizer["Insufficient data access level to perform the action"]
@@ -292,7 +292,7 @@ public partial class DocumentsController : FileUploadController
 				return json;
 			}
 
-			var result = await this.apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document, (Guid)model.DocumentId, AccessLevel.View);
+			var result = await this.apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document, (Guid)model.DocumentId, AccessLevel.Read);
 			if (!result)
 			{
 				await this.Notify(sharedStringLocalizer["Insufficient data access level to access the element"], ResultMessageLevel.Warning);

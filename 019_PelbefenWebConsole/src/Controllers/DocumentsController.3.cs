@@ -309,7 +309,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // The permission check above only gates the action; this asks whether the current
             // user's data-access rules allow reading this particular document.
-            bool bHasAccess=await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document , id, AccessLevel.ReadMany);
+            bool bHasAccess=await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.Document , id, AccessLevel.Read);
             if (!bHasAccess)
             {
                 // Refused access is split into two outcomes: a 404 status from this lookup yields

@@ -205,7 +205,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             // Besides the edit permission, the user must hold admin-level access to this
             // particular base; otherwise a notification is raised and the request is forbidden.
-            var hasAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBasePost, id, AccessLevel.Admin);
+            var hasAccess = await apiContext.UserConditionalGroupClient.UserHasAccess(BusinessObjectType.KnowledgeBasePost, id, AccessLevel.Write);
             if (!hasAccess)
             {
                 await Notify(sharedLocalizer[$"Insufficient data access level to perform the action"], ResultMessageLevel.Error);

@@ -564,10 +564,10 @@ namespace Pelbefen.BusinessLogic.Core.Services
             }
 
             // A value is granted only when some matching access level was found; Read is satisfied
-            // by any level, while any other required level must equal the last matching level.
-            // With matches Read then Write, the loop stops on Write and both Read and Write pass;
+            // by any level, while any other required level must be at most the last matching level.
+            // With matches Read then Write, the loop stops on Write and every level passes;
             // with only Read found, a Write request fails.
-            bool result = calculatedAccessLevel.HasValue && (requiredAccessLevel == AccessLevel.Read || requiredAccessLevel == calculatedAccessLevel);
+            bool result = calculatedAccessLevel.HasValue && (requiredAccessLevel == AccessLevel.Read || requiredAccessLevel <= calculatedAccessLevel);
 
             // Store and return result
             memoryCache.Set(cacheKey, result, TimeSpan.FromSeconds(10));

@@ -72,7 +72,7 @@ public class AssetTypeDataAccessLevelDataSeeder : IDataSeeder
                     DralaDexId = context.DralaDexId,
                     Name = condDataAccessGroupName,
                     UserConditionalGroupId = ucConditionalGroup.Id,
-                    AccessLevel = global::Pelbefen.Shared.Common.AccessLevel.Deny
+                    AccessLevel = global::Pelbefen.Shared.Common.AccessLevel.None
                 };
                 // The new group is not committed here; it is saved by the commit after the levels,
                 // so group and levels are saved together.

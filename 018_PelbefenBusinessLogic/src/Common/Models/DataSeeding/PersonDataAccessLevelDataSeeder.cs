@@ -112,7 +112,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         DralaDexId = context.DralaDexId,
                         Name = transl2,
                         UserConditionalGroupId = agentGroup.Id,
-                        AccessLevel = AccessLevel.AccessGranted
+                        AccessLevel = AccessLevel.Write
                     };
 
                     await context.UserConditionalDataAccessGroupRepository.AddAsync(group);
@@ -178,8 +178,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
                 if (group == null)
                 {
-                    // The non-agent group gets AccessLevel.AccessDenied while the agent group gets
-                    // AccessGranted. Both access levels below still list AnyOrganization in
+                    // The non-agent group gets AccessLevel.None while the agent group gets
+                    // Write. Both access levels below still list AnyOrganization in
                     // AccessGranted.
                     group = new UserConditionalDataAccessGroup()
                     {
@@ -187,7 +187,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                         DralaDexId = context.DralaDexId,
                         Name = transl4,
                         UserConditionalGroupId = nonAgentGroup.Id,
-                        AccessLevel = AccessLevel.AccessDenied
+                        AccessLevel = AccessLevel.None
                     };
 
                     await context.UserConditionalDataAccessGroupRepository.AddAsync(group);

@@ -251,7 +251,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Name = adminReadWriteLevelName,
                     UserConditionalGroupId = existingAgentAdminGroup.Id, // Assigned to the Agent & Admin group
                     SystemTypeCode = SystemTypeCode.UserConditionalDataAccessGroup_AgentAdminReadWrite,
-                    AccessLevel = AccessLevel.ReadWrite
+                    AccessLevel = AccessLevel.Write
                 };
                 await context.UserConditionalDataAccessGroupRepository.AddAsync(adminLevel);
             }
@@ -271,7 +271,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Name = agentReadWriteLevelName,
                     UserConditionalGroupId = existingAgentGroup.Id,
                     SystemTypeCode = SystemTypeCode.UserConditionalDataAccessGroup_AgentReadWrite,
-                    AccessLevel = AccessLevel.ReadWrite
+                    AccessLevel = AccessLevel.Write
                 };
                 await context.UserConditionalDataAccessGroupRepository.AddAsync(agentLevel);
             }
@@ -293,7 +293,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Name = clientReadWriteLevelName,
                     UserConditionalGroupId = existingNonAgentGroup.Id,
                     SystemTypeCode = SystemTypeCode.UserConditionalDataAccessGroup_NotAgentReadWrite,
-                    AccessLevel = AccessLevel.ReadWrite
+                    AccessLevel = AccessLevel.Write
                 };
                 await context.UserConditionalDataAccessGroupRepository.AddAsync(nonAgentLevel);
             }
@@ -313,7 +313,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Name = clientReadOnlyLevelName,
                     UserConditionalGroupId = existingNonAgentGroup.Id,
                     SystemTypeCode = SystemTypeCode.UserConditionalDataAccessGroup_NotAgentReadOnly,
-                    AccessLevel = AccessLevel.ReadOnly
+                    AccessLevel = AccessLevel.Read
                 };
                 await context.UserConditionalDataAccessGroupRepository.AddAsync(nonAgentReadOnlyLevel);
             }

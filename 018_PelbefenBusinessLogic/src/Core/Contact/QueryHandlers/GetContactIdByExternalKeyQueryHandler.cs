@@ -42,7 +42,7 @@ namespace Pelbefen.BusinessLogic.Core.Contact.QueryHandlers
             { 
                 // A found contact the caller cannot read gives Forbidden, so its id is not
                 // returned.
-                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Contact, (Guid)contactId,AccessLevel.R))
+                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Contact, (Guid)contactId,AccessLevel.Read))
                     return new CommandResult(ResultStatus.Forbidden);
             }
             // The id goes into a one-item list so the result has the same list shape whether or

@@ -43,7 +43,7 @@ internal class DeleteWidgetDefinitionCommandHandler : DeleteCommandHandler<Delet
 	{
 		// Delete access to this one definition is required before the base delete runs. A denied
 		// caller gets Forbidden, and nothing is changed.
-		if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.WidgetDefinition, request.Id, AccessLevel.Delete))
+		if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.WidgetDefinition, request.Id, AccessLevel.Write))
 			return new CommandResult(ResultStatus.Forbidden);
 
 		return await base.Handle(request, cancellationToken);

@@ -34,7 +34,7 @@ namespace Pelbefen.BusinessLogic.Core.WidgetDefinition.CommandHandlers
 		{
 			// Permission is checked before anything is written, so a forbidden request never
 			// creates or changes a translation entry.
-			if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.WidgetDefinition, request.Id, AccessLevel.Change))
+			if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.WidgetDefinition, request.Id, AccessLevel.Write))
 				return new CommandResult(ResultStatus.Forbidden);
 
 			var title = await translationService.AddOrUpdate(request.Title, "WidgetDefinition_Title");

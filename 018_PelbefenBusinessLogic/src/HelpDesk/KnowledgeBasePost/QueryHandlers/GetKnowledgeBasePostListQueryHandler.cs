@@ -56,7 +56,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.KnowledgeBasePost.QueryHandlers {
             {
                 // Issue posts are returned only when the caller may view that issue; otherwise the
                 // result is Forbidden.
-                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId!.Value, AccessLevel.View))
+                if (!await dataPermissionService.IsAccessibleAsync(BusinessObjectType.Issue, request.AssignedToIssueId!.Value, AccessLevel.Read))
                     return new CommandResult(Utilities.ResultStatus.Forbidden);
 
                 // A new DataQuery is passed, so the request's own query options are not applied to

@@ -26,7 +26,7 @@ public class UpdateDatabaseConnectionCommandHandler(DAOContext context, IMapper 
     public override async Task<ICommandResult> Handle(UpdateDatabaseConnectionCommand request, CancellationToken cancellationToken)
     {
         var edit = await dataPermissionService
-            .IsAccessibleAsync(BusinessObjectType.DatabaseConnection, request.Id, AccessLevel.Edit);
+            .IsAccessibleAsync(BusinessObjectType.DatabaseConnection, request.Id, AccessLevel.Write);
 
         // Without Edit access the handler returns 403 before anything is written.
         if (!edit)

@@ -190,7 +190,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
         };
 
         // This group is tied to the agent condition group through its Id and uses
-        // AccessLevel.Full. Every rule in it sets its Any* flag, so agents are not narrowed by
+        // AccessLevel.Write. Every rule in it sets its Any* flag, so agents are not narrowed by
         // category, base, group, type or template.
         UserConditionalDataAccessGroup defaultConditionalDataAccessGroupForAgent = new UserConditionalDataAccessGroup()
         {
@@ -198,7 +198,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
             DralaDexId = context.DralaDexId,
             Name = nameDatalevelAgent,
             UserConditionalGroupId = defaultConditionalGroupForAgent.Id,
-            AccessLevel = AccessLevel.Full,
+            AccessLevel = AccessLevel.Write,
             DataAccessLevels = new List<UserConditionalDataAccessLevel>()
             {
                 new UserConditionalDataAccessLevel()
@@ -329,7 +329,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
             }
         };
 
-        // This group is tied to the non-agent group and uses AccessLevel.Full. Its single Ticket
+        // This group is tied to the non-agent group and uses AccessLevel.Write. Its single Ticket
         // rule limits it to tickets where the user is assignee, author, reporter or acceptor.
         UserConditionalDataAccessGroup defaultConditionalDataAccessGroupForClientReadWrite = new UserConditionalDataAccessGroup()
         {
@@ -337,7 +337,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
             DralaDexId = context.DralaDexId,
             Name = nameDatalevelClientReadWrite,
             UserConditionalGroupId = defaultConditionalGroupNoAgent.Id,
-            AccessLevel = AccessLevel.Full,
+            AccessLevel = AccessLevel.Write,
             DataAccessLevels = new List<UserConditionalDataAccessLevel>()
             {
                 new UserConditionalDataAccessLevel()
@@ -358,7 +358,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
             }
         };
 
-        // This group is also tied to the non-agent group, but it uses AccessLevel.ReadOnly.
+        // This group is also tied to the non-agent group, but it uses AccessLevel.Read.
         // Tickets are granted only where the user is an observer. Categories, knowledge bases,
         // user groups, document types and organization types are open. Configuration item
         // relations and documents are limited to those connected to the user.
@@ -366,7 +366,7 @@ public class InformerDefaultConditionalGroupDataSeeder : IDataSeeder
         {
             Id = Guid.NewGuid(),
             DralaDexId = context.DralaDexId,
-            AccessLevel = AccessLevel.ReadOnly,
+            AccessLevel = AccessLevel.Read,
             Name = nameDatalevelClientReadOnly,
             UserConditionalGroupId = defaultConditionalGroupNoAgent.Id,
             DataAccessLevels = new List<UserConditionalDataAccessLevel>()
