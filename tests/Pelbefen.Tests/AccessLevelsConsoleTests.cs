@@ -29,7 +29,7 @@ public class AccessLevelsConsoleTests
         var edited = await SubmitAsync(browser, $"/KnowledgeBases/Edit?id={kb}", "/KnowledgeBases/Edit",
             new() { ["Name.Entries[0].Text"] = name + " edited", ["Name.Entries[1].Text"] = name + " edited" });
 
-        Assert.Equal(true, edited["success"]?.Value<bool>());
+        Assert.Equal(true, edited["Succeed"]?.Value<bool>());
         Assert.Equal(name + " edited", (string?)(await RowsAsync(browser, "/KnowledgeBases/All")).Single(x => (string?)x["Id"] == kb)["NameTranslated"]);
     }
 }
