@@ -1,5 +1,13 @@
+using System.Diagnostics;
 using System.Net;
+using System.Net.Sockets;
 using System.Text.Json;
+using MailKit.Net.Imap;
+using Microsoft.Extensions.DependencyInjection;
+using MimeKit;
+using ScheduleDayType = Pelbefen.Shared.ScheduleDayType;
+using Pelbefen.Shared.WorkSchedules;
+using Pelbefen.Web.API.Services;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -31,6 +39,9 @@ public class SettingsConsoleTests
             "/HostedServices", "/MailboxConfigurations", "/MailboxConfigurations/Create", "/MailFilters",
             "/NotificationTemplates", "/NotificationTemplates/Create?notificationType=0", "/NotificationQueue",
             "/ScheduleDefinitions/Create", "/TaskSchedulerDefinitions/Create", "/GSMModemConfigurations",
+            "/CredentialsSNMP/Create", "/CredentialsWindows/Create",
+            // The vendor's update server can't be reached: the screen says so.
+            "/Configurations/Updater",
         })
         {
             var (status, _) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(screen));
@@ -179,6 +190,174 @@ public class SettingsConsoleTests
 
         Assert.True(created.GetProperty("success").GetBoolean());
         Assert.Contains(await GetGridAsync(browser, "/Credentials/All?credentialType=3"), x => x.GetProperty("Name").GetString() == name);
+    }
+
+    [Fact]
+    public async Task SnmpAndWindowsCredentials_AreSaved_Edited_AndListed()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var snmp = "SNMP " + Guid.NewGuid().ToString("N")[..8];
+        Assert.True((await PostAsync(browser, "/CredentialsSNMP/Create", ("Name", snmp), ("ProtocolVersion", "2"), ("PortNumber", "1161"), ("ReadCommunity", "public"),
+            ("UserName", "monitor"), ("AuthenticationProtocol", "2"), ("AuthenticationPassword", "auth"), ("EncryptionType", "2"), ("EncryptionPassword", "priv"), ("Default", "false"))).GetProperty("success").GetBoolean());
+        var row = (await GetGridAsync(browser, "/CredentialsSNMP/All")).Single(x => x.GetProperty("Name").GetString() == snmp);
+        Assert.Equal((1161, 2, "monitor", 2, 2), (row.GetProperty("PortNumber").GetInt32(), row.GetProperty("ProtocolVersion").GetInt32(), row.GetProperty("UserName").GetString(),
+            row.GetProperty("AuthenticationProtocol").GetInt32(), row.GetProperty("EncryptionType").GetInt32()));
+        var snmpId = row.GetProperty("Id").GetString()!;
+        Assert.True((await PostAsync(browser, "/CredentialsSNMP/Edit", ("Id", snmpId), ("Name", snmp + " v1"), ("ProtocolVersion", "0"), ("PortNumber", "161"),
+            ("ReadCommunity", "public"), ("AuthenticationProtocol", "0"), ("EncryptionType", "0"), ("Default", "false"))).GetProperty("success").GetBoolean());
+        Assert.Contains(await GetGridAsync(browser, "/CredentialsSNMP/All"), x => x.GetProperty("Name").GetString() == snmp + " v1" && x.GetProperty("ProtocolVersion").GetInt32() == 0);
+
+        var windows = "Windows " + Guid.NewGuid().ToString("N")[..8];
+        var created = await PostAsync(browser, "/CredentialsWindows/Create", ("Name", windows), ("Description", "Workstations"), ("Username", "scanner"), ("Password", "secret"));
+        Assert.True(created.GetProperty("success").GetBoolean());
+        Assert.True((await PostAsync(browser, "/CredentialsWindows/Edit", ("Id", created.GetProperty("id").GetString()!), ("Name", windows + " 2"), ("Description", "Servers"),
+            ("Username", "scanner"), ("Password", "secret2"))).GetProperty("success").GetBoolean());
+        Assert.Contains(await GetGridAsync(browser, "/CredentialsWindows/All"), x => x.GetProperty("Name").GetString() == windows + " 2" && x.GetProperty("Description").GetString() == "Servers");
+    }
+
+    [Fact]
+    public async Task ScheduleDefinition_KeepsItsWeekdays_AndIsEdited()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Schedule " + Guid.NewGuid().ToString("N")[..8];
+        var days = new[] { "Tuesday", "Wenesday", "Thursday", "Friday", "Saturday", "Sunday" }.Select(d => ($"ScheduleDefinition.{d}.DayType", "Inactive"));
+        Assert.True((await PostAsync(browser, "/ScheduleDefinitions/Create", days.Concat(new[] { ("ScheduleDefinition.Name", name), ("ScheduleDefinition.Monday.DayType", "Custom"),
+            ("ScheduleDefinition.Monday.TimeRanges[0].Start", "08:00"), ("ScheduleDefinition.Monday.TimeRanges[0].End", "16:00") }).ToArray())).GetProperty("success").GetBoolean());
+        var id = (await GetGridAsync(browser, "/ScheduleDefinitions/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
+
+        // The edit form shows the stored weekdays; saved as it stands with Tuesday made a whole day.
+        var fields = await ReadFormAsync(browser, $"/ScheduleDefinitions/Edit/{id}");
+        ScheduleDayType Day(List<KeyValuePair<string, string>> form, string day) => Enum.Parse<ScheduleDayType>(form.Single(x => x.Key == $"ScheduleDefinition.{day}.DayType").Value);
+        Assert.Equal(ScheduleDayType.Custom, Day(fields, "Monday"));
+        var posted = fields.Where(x => x.Key != "ScheduleDefinition.Tuesday.DayType").Select(x => (x.Key, x.Value))
+            .Append(("ScheduleDefinition.Tuesday.DayType", "WholeDay")).Append(("ScheduleDefinition.Monday.TimeRanges[0].Start", "08:00")).Append(("ScheduleDefinition.Monday.TimeRanges[0].End", "16:00"));
+        Assert.True((await PostAsync(browser, "/ScheduleDefinitions/Edit", posted.ToArray())).GetProperty("success").GetBoolean());
+        var edited = await ReadFormAsync(browser, $"/ScheduleDefinitions/Edit/{id}");
+        Assert.Equal((ScheduleDayType.Custom, ScheduleDayType.WholeDay), (Day(edited, "Monday"), Day(edited, "Tuesday")));
+    }
+
+    [Fact]
+    public async Task MailReader_MakesAnIssue_FromAMailInTheMailbox()
+    {
+        using var imap = ImapServer.Start();
+        var subject = "Printer out of paper " + Guid.NewGuid().ToString("N")[..8];
+        await imap.DeliverAsync(subject, "The printer on the second floor is out of paper.");
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var fields = await ReadFormAsync(browser, "/MailboxConfigurations/Create");
+        var values = new Dictionary<string, string>
+        {
+            ["MailboxConfiguration.Name"] = "IMAP " + Guid.NewGuid().ToString("N")[..8], ["MailboxConfiguration.SenderEmail"] = "helpdesk@localhost", ["MailboxConfiguration.SenderName"] = "Helpdesk",
+            ["MailboxConfiguration.IsIncomingMailServerEnabled"] = "true", ["MailboxConfiguration.CreateIssuesForIncomingMails"] = "true",
+            ["MailboxConfiguration.IncomingMailServerProtocol"] = "IMAP", ["MailboxConfiguration.IncomingMailServerSecurity"] = "None",
+            ["MailboxConfiguration.IncomingMailServer"] = "127.0.0.1", ["MailboxConfiguration.IncomingMailServerPort"] = imap.Port.ToString(),
+            ["MailboxConfiguration.IncomingMailServerUsername"] = ImapServer.User, ["MailboxConfiguration.IncomingMailServerPassword"] = ImapServer.Password,
+            ["MailboxConfiguration.OutgoingMailServer"] = "127.0.0.1", ["MailboxConfiguration.OutgoingMailServerPort"] = "2525",
+            ["MailboxConfiguration.OutgoingMailServerUsername"] = ImapServer.User, ["MailboxConfiguration.OutgoingMailServerPassword"] = ImapServer.Password,
+        };
+        var created = await (await browser.PostAsync("/MailboxConfigurations/Create", new FormUrlEncodedContent(fields.Where(x => !values.ContainsKey(x.Key)).Concat(values)))).Content.ReadAsStringAsync();
+        Assert.True(JsonDocument.Parse(created).RootElement.GetProperty("Succeed").GetBoolean(), created);
+
+        // The mail reader runs as Web.API starts it (Services:Autostart) and is woken as its work scheduler does.
+        var service = ActivatorUtilities.CreateInstance<IssueFromMailboxBackgroundService>(console.Api.Services);
+        await service.StartAsync(CancellationToken.None);
+        try
+        {
+            console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(WorkerType.IssueFromMailbox);
+            for (var i = 0; i < 60 && !await IssueExistsAsync(browser, subject); i++) await Task.Delay(1000);
+            Assert.True(await IssueExistsAsync(browser, subject), "no issue was made from the mail");
+        }
+        finally
+        {
+            await service.StopAsync(CancellationToken.None);
+        }
+    }
+
+    private static async Task<bool> IssueExistsAsync(HttpClient browser, string subject)
+        => (await GetGridAsync(browser, "/Issues/AllForGrid")).Any(x => x.GetProperty("Subject").GetString() == subject);
+
+    /// <summary>
+    /// An IMAP server (Debian's dovecot-imapd) on a free loopback port, with one mailbox in a directory of its own.
+    /// </summary>
+    private sealed class ImapServer : IDisposable
+    {
+        public const string User = "helpdesk";
+        public const string Password = "secret";
+        private readonly string directory;
+        private readonly Process process;
+        public int Port { get; }
+
+        private ImapServer(string directory, Process process, int port) => (this.directory, this.process, Port) = (directory, process, port);
+
+        public static ImapServer Start()
+        {
+            Assert.True(File.Exists("/usr/sbin/dovecot"), "dovecot (Debian package dovecot-imapd) is needed for the mail reader test");
+            // The server's own users read the configuration directory and write the mail directory.
+            var directory = Directory.CreateTempSubdirectory("fk-imap-").FullName;
+            File.SetUnixFileMode(directory, (UnixFileMode)0x1ED);
+            Directory.CreateDirectory(Path.Combine(directory, "mail"));
+            File.SetUnixFileMode(Path.Combine(directory, "mail"), (UnixFileMode)0x1FF);
+            File.WriteAllText(Path.Combine(directory, "passwd"), $"{User}:{{PLAIN}}{Password}\n");
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var config = Path.Combine(directory, "dovecot.conf");
+            File.WriteAllText(config, $$"""
+                protocols = imap
+                listen = 127.0.0.1
+                base_dir = {{directory}}/run
+                state_dir = {{directory}}/state
+                log_path = {{directory}}/dovecot.log
+                ssl = no
+                disable_plaintext_auth = no
+                first_valid_uid = 1
+                mail_location = maildir:{{directory}}/mail/%u
+                passdb {
+                  driver = passwd-file
+                  args = {{directory}}/passwd
+                }
+                userdb {
+                  driver = static
+                  args = uid=dovecot gid=dovecot home={{directory}}/mail/%u
+                }
+                service imap-login {
+                  inet_listener imap {
+                    address = 127.0.0.1
+                    port = {{port}}
+                  }
+                  inet_listener imaps {
+                    port = 0
+                  }
+                }
+                """);
+            var process = Process.Start(new ProcessStartInfo("/usr/sbin/dovecot", $"-F -c {config}") { RedirectStandardError = true, RedirectStandardOutput = true })!;
+            for (var i = 0; i < 50; i++)
+            {
+                try { using var probe = new TcpClient("127.0.0.1", port); break; }
+                catch (SocketException) { Thread.Sleep(100); }
+            }
+            return new ImapServer(directory, process, port);
+        }
+
+        /// <summary>Puts a mail from a reporter into the mailbox's inbox.</summary>
+        public async Task DeliverAsync(string subject, string text)
+        {
+            using var client = new ImapClient();
+            await client.ConnectAsync("127.0.0.1", Port, MailKit.Security.SecureSocketOptions.None);
+            await client.AuthenticateAsync(User, Password);
+            var message = new MimeMessage { Subject = subject, Body = new TextPart("plain") { Text = text } };
+            message.From.Add(new MailboxAddress("Reporter", "reporter@example.com"));
+            message.To.Add(new MailboxAddress("Helpdesk", "helpdesk@localhost"));
+            await client.Inbox.AppendAsync(new MailKit.AppendRequest(message));
+            await client.DisconnectAsync(true);
+        }
+
+        public void Dispose()
+        {
+            process.Kill();
+            process.WaitForExit();
+            Directory.Delete(directory, true);
+        }
     }
 
     /// <summary>Posts the agent settings form as it stands with one setting changed; answers the setting's field prefix.</summary>

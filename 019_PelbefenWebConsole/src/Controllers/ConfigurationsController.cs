@@ -1120,9 +1120,20 @@ public class ConfigurationsController : BaseHorizonController
 	{
 		// All three reads use the same channel argument. A null channel is passed through as is,
 		// and the status, version and changelog stay consistent with each other.
-		PelbefenVersion currentVersion = await apiContext.DralaDexs.GetCurrentVersion(channel);
-		bool isCurrentVersion = await apiContext.DralaDexs.IsCurrentVersion(channel);
-		List<PelbefenVersion> changelog = await apiContext.DralaDexs.Changelog(channel);
+		// The versions are read from the vendor's update server: where it can't be reached, the screen says so.
+		PelbefenVersion currentVersion = null;
+		bool isCurrentVersion = true;
+		List<PelbefenVersion> changelog = null;
+		try
+		{
+			currentVersion = await apiContext.DralaDexs.GetCurrentVersion(channel);
+			isCurrentVersion = await apiContext.DralaDexs.IsCurrentVersion(channel);
+			changelog = await apiContext.DralaDexs.Changelog(channel);
+		}
+		catch (Exception ex)
+		{
+			ModelState.AddModelError(string.Empty, ex.Message);
+		}
 		var model = new UpdaterConfigurationVM()
 		{
 			CurrentVersion = currentVersion,

@@ -5642,8 +5642,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
-                    b.Property<Guid>("CredentialId")
+                    b.Property<string>("ContextName")
+                        .HasMaxLength(50)
+                        .HasColumnType("character varying(50)");
+
+                    b.Property<Guid?>("CredentialId")
                         .HasColumnType("uuid");
+
+                    b.Property<bool?>("Default")
+                        .HasColumnType("boolean");
 
                     b.Property<string>("Description")
                         .HasMaxLength(50)
@@ -5659,6 +5666,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<string>("EncryptProtocol")
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
+
+                    b.Property<string>("Name")
+                        .HasMaxLength(255)
+                        .HasColumnType("character varying(255)");
 
                     b.Property<int>("Port")
                         .HasColumnType("integer");
@@ -5685,6 +5696,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasMaxLength(50)
                         .HasColumnType("character varying(50)");
 
+                    b.Property<string>("WriteCommunity")
+                        .HasMaxLength(50)
+                        .HasColumnType("character varying(50)");
+
                     b.HasKey("Id");
 
                     b.HasIndex("CredentialId");
@@ -5700,7 +5715,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uuid");
 
-                    b.Property<Guid>("CredentialId")
+                    b.Property<Guid?>("CredentialId")
                         .HasColumnType("uuid");
 
                     b.Property<bool>("DefaultLogin")
@@ -5716,6 +5731,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uuid");
+
+                    b.Property<string>("Name")
+                        .HasMaxLength(255)
+                        .HasColumnType("character varying(255)");
 
                     b.Property<string>("Password")
                         .HasMaxLength(256)
@@ -19211,9 +19230,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Credentials.CredentialEF", "CredentialEF")
                         .WithMany("CredentialSnmpEFs")
-                        .HasForeignKey("CredentialId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("CredentialId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()
@@ -19230,9 +19247,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Credentials.CredentialEF", "CredentialEF")
                         .WithMany()
-                        .HasForeignKey("CredentialId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("CredentialId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()
@@ -23382,6 +23397,181 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Friday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uuid");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("integer");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("interval");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("interval");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("text");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Monday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uuid");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("integer");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("interval");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("interval");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("text");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Saturday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uuid");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("integer");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("interval");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("interval");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("text");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Sunday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uuid");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("integer");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("interval");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("interval");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("text");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Thursday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uuid");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("integer");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("interval");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("interval");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("text");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Tuesday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uuid");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("integer");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("interval");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("interval");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("text");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Wenesday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uuid");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("integer");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("interval");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("interval");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("text");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
                     b.OwnsMany("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDefinitionNotificationTimingNestedEntry", "ScheduleNotificationTimingJson", b1 =>
                         {
                             b1.Property<Guid>("ScheduleDefinitionEFId")
@@ -23406,7 +23596,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.Navigation("DralaDex");
 
+                    b.Navigation("Friday");
+
+                    b.Navigation("Monday");
+
+                    b.Navigation("Saturday");
+
                     b.Navigation("ScheduleNotificationTimingJson");
+
+                    b.Navigation("Sunday");
+
+                    b.Navigation("Thursday");
+
+                    b.Navigation("Tuesday");
+
+                    b.Navigation("Wenesday");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDefinitionNotificationTemplateEF", b =>

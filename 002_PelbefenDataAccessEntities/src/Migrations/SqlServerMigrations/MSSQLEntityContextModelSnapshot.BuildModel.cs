@@ -5643,8 +5643,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
-                    b.Property<Guid>("CredentialId")
+                    b.Property<string>("ContextName")
+                        .HasMaxLength(50)
+                        .HasColumnType("nvarchar(50)");
+
+                    b.Property<Guid?>("CredentialId")
                         .HasColumnType("uniqueidentifier");
+
+                    b.Property<bool?>("Default")
+                        .HasColumnType("bit");
 
                     b.Property<string>("Description")
                         .HasMaxLength(50)
@@ -5660,6 +5667,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<string>("EncryptProtocol")
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
+
+                    b.Property<string>("Name")
+                        .HasMaxLength(255)
+                        .HasColumnType("nvarchar(255)");
 
                     b.Property<int>("Port")
                         .HasColumnType("int");
@@ -5686,6 +5697,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .HasMaxLength(50)
                         .HasColumnType("nvarchar(50)");
 
+                    b.Property<string>("WriteCommunity")
+                        .HasMaxLength(50)
+                        .HasColumnType("nvarchar(50)");
+
                     b.HasKey("Id");
 
                     b.HasIndex("CredentialId");
@@ -5701,7 +5716,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .ValueGeneratedOnAdd()
                         .HasColumnType("uniqueidentifier");
 
-                    b.Property<Guid>("CredentialId")
+                    b.Property<Guid?>("CredentialId")
                         .HasColumnType("uniqueidentifier");
 
                     b.Property<bool>("DefaultLogin")
@@ -5717,6 +5732,10 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.Property<Guid>("DralaDexId")
                         .HasColumnType("uniqueidentifier");
+
+                    b.Property<string>("Name")
+                        .HasMaxLength(255)
+                        .HasColumnType("nvarchar(255)");
 
                     b.Property<string>("Password")
                         .HasMaxLength(256)
@@ -19217,9 +19236,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Credentials.CredentialEF", "CredentialEF")
                         .WithMany("CredentialSnmpEFs")
-                        .HasForeignKey("CredentialId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("CredentialId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()
@@ -19236,9 +19253,7 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                 {
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.Credentials.CredentialEF", "CredentialEF")
                         .WithMany()
-                        .HasForeignKey("CredentialId")
-                        .OnDelete(DeleteBehavior.Cascade)
-                        .IsRequired();
+                        .HasForeignKey("CredentialId");
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.DralaDexEF", "DralaDex")
                         .WithMany()
@@ -23387,6 +23402,181 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                         .OnDelete(DeleteBehavior.Cascade)
                         .IsRequired();
 
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Friday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uniqueidentifier");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("int");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("time");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("time");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("nvarchar(max)");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Monday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uniqueidentifier");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("int");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("time");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("time");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("nvarchar(max)");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Saturday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uniqueidentifier");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("int");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("time");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("time");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("nvarchar(max)");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Sunday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uniqueidentifier");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("int");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("time");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("time");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("nvarchar(max)");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Thursday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uniqueidentifier");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("int");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("time");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("time");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("nvarchar(max)");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Tuesday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uniqueidentifier");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("int");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("time");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("time");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("nvarchar(max)");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
+                    b.OwnsOne("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDayEF", "Wenesday", b1 =>
+                        {
+                            b1.Property<Guid>("ScheduleDefinitionEFId")
+                                .HasColumnType("uniqueidentifier");
+
+                            b1.Property<int>("DayType")
+                                .HasColumnType("int");
+
+                            b1.Property<TimeSpan?>("End")
+                                .HasColumnType("time");
+
+                            b1.Property<TimeSpan?>("Start")
+                                .HasColumnType("time");
+
+                            b1.Property<string>("TimeRanges")
+                                .HasColumnType("nvarchar(max)");
+
+                            b1.HasKey("ScheduleDefinitionEFId");
+
+                            b1.ToTable("ScheduleDefinition");
+
+                            b1.WithOwner()
+                                .HasForeignKey("ScheduleDefinitionEFId");
+                        });
+
                     b.OwnsMany("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDefinitionNotificationTimingNestedEntry", "ScheduleNotificationTimingJson", b1 =>
                         {
                             b1.Property<Guid>("ScheduleDefinitionEFId")
@@ -23411,7 +23601,21 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.Navigation("DralaDex");
 
+                    b.Navigation("Friday");
+
+                    b.Navigation("Monday");
+
+                    b.Navigation("Saturday");
+
                     b.Navigation("ScheduleNotificationTimingJson");
+
+                    b.Navigation("Sunday");
+
+                    b.Navigation("Thursday");
+
+                    b.Navigation("Tuesday");
+
+                    b.Navigation("Wenesday");
                 });
 
             modelBuilder.Entity("Pelbefen.DataAccess.Entities.Models.Scheduler.ScheduleDefinitionNotificationTemplateEF", b =>

@@ -12,11 +12,22 @@ public class CredentialSnmpEF : SoftDeleteEntity
 	[StringLength(50)]
 	public String? AuthProtocol { get; set; }
 
-	/// Identifier of the associated credential entity.
-	public Guid CredentialId { get; set; }
+	/// Identifier of the associated credential entity, if any (an SNMP credential is saved on its own).
+	public Guid? CredentialId { get; set; }
 
 	/// Navigation property to the related `CredentialEF`.
 	public CredentialEF CredentialEF { get; set; }
+
+	/// Name of the SNMP credential.
+	[StringLength(255)]
+	public String Name { get; set; }
+
+	/// SNMP write community, SNMPv3 context and whether this is the default SNMP credential.
+	[StringLength(50)]
+	public String? WriteCommunity { get; set; }
+	[StringLength(50)]
+	public String? ContextName { get; set; }
+	public Boolean? Default { get; set; }
 
 	/// Description or label for the SNMP profile.
 	[StringLength(50)]

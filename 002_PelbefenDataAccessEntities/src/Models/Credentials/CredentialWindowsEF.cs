@@ -5,8 +5,12 @@ namespace Pelbefen.DataAccess.Entities.Models.Credentials;
 /// Database entity for Windows credentials.
 public class CredentialWindowsEF : SoftDeleteEntity
 {
-	/// Identifier of the associated credential entity.
-	public Guid CredentialId { get; set; }
+	/// Identifier of the associated credential entity, if any (a Windows credential is saved on its own).
+	public Guid? CredentialId { get; set; }
+
+	/// Name of the Windows credential.
+	[StringLength(255)]
+	public String Name { get; set; }
 
 	/// Navigation property to the related `CredentialEF`.
 	public CredentialEF? CredentialEF { get; set; }

@@ -18,6 +18,15 @@ public class ScheduleDefinitionEF : SoftDeleteEntity
 	/// Optional description of the event.
 	public String? Description { get; set; }
 
+	/// The working time of each weekday (ScheduleDefinition's own spelling of Wednesday).
+	public ScheduleDayEF Monday { get; set; }
+	public ScheduleDayEF Tuesday { get; set; }
+	public ScheduleDayEF Wenesday { get; set; }
+	public ScheduleDayEF Thursday { get; set; }
+	public ScheduleDayEF Friday { get; set; }
+	public ScheduleDayEF Saturday { get; set; }
+	public ScheduleDayEF Sunday { get; set; }
+
 	/// Human-readable reference URL rendered in notifications.
 	[StringLength(50)]
 	public String? UiLink { get; set; }

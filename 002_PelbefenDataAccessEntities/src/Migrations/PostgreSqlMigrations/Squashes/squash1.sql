@@ -609,6 +609,34 @@ CREATE TABLE "ScheduleDefinition" (
     "DralaDexId" uuid NOT NULL,
     "RemovedDate" timestamp without time zone,
     "RemovedById" uuid,
+    "Monday_DayType" integer,
+    "Monday_Start" interval,
+    "Monday_End" interval,
+    "Monday_TimeRanges" text,
+    "Tuesday_DayType" integer,
+    "Tuesday_Start" interval,
+    "Tuesday_End" interval,
+    "Tuesday_TimeRanges" text,
+    "Wenesday_DayType" integer,
+    "Wenesday_Start" interval,
+    "Wenesday_End" interval,
+    "Wenesday_TimeRanges" text,
+    "Thursday_DayType" integer,
+    "Thursday_Start" interval,
+    "Thursday_End" interval,
+    "Thursday_TimeRanges" text,
+    "Friday_DayType" integer,
+    "Friday_Start" interval,
+    "Friday_End" interval,
+    "Friday_TimeRanges" text,
+    "Saturday_DayType" integer,
+    "Saturday_Start" interval,
+    "Saturday_End" interval,
+    "Saturday_TimeRanges" text,
+    "Sunday_DayType" integer,
+    "Sunday_Start" interval,
+    "Sunday_End" interval,
+    "Sunday_TimeRanges" text,
     CONSTRAINT "PK_ScheduleDefinition" PRIMARY KEY ("Id")
 );
 
@@ -903,7 +931,11 @@ CREATE TABLE "CredentialSNMP" (
     "Id" uuid NOT NULL,
     "AuthPassword" character varying(50),
     "AuthProtocol" character varying(50),
-    "CredentialId" uuid NOT NULL,
+    "CredentialId" uuid,
+    "Name" character varying(255),
+    "WriteCommunity" character varying(50),
+    "ContextName" character varying(50),
+    "Default" boolean,
     "Description" character varying(50),
     "EncryptPassword" character varying(50),
     "EncryptProtocol" character varying(50),
@@ -920,7 +952,8 @@ CREATE TABLE "CredentialSNMP" (
 
 CREATE TABLE "CredentialWindows" (
     "Id" uuid NOT NULL,
-    "CredentialId" uuid NOT NULL,
+    "CredentialId" uuid,
+    "Name" character varying(255),
     "Description" character varying(50),
     "DefaultLogin" boolean NOT NULL,
     "Domain" character varying(50),
@@ -7077,11 +7110,11 @@ ALTER TABLE "Configuration" ADD CONSTRAINT "FK_Configuration_ConfigurationGroup_
 
 ALTER TABLE "Configuration" ADD CONSTRAINT "FK_Configuration_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "CredentialSNMP" ADD CONSTRAINT "FK_CredentialSNMP_Credential_CredentialId" FOREIGN KEY ("CredentialId") REFERENCES "Credential" ("Id") ON DELETE CASCADE;
+ALTER TABLE "CredentialSNMP" ADD CONSTRAINT "FK_CredentialSNMP_Credential_CredentialId" FOREIGN KEY ("CredentialId") REFERENCES "Credential" ("Id");
 
 ALTER TABLE "CredentialSNMP" ADD CONSTRAINT "FK_CredentialSNMP_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "CredentialWindows" ADD CONSTRAINT "FK_CredentialWindows_Credential_CredentialId" FOREIGN KEY ("CredentialId") REFERENCES "Credential" ("Id") ON DELETE CASCADE;
+ALTER TABLE "CredentialWindows" ADD CONSTRAINT "FK_CredentialWindows_Credential_CredentialId" FOREIGN KEY ("CredentialId") REFERENCES "Credential" ("Id");
 
 ALTER TABLE "CredentialWindows" ADD CONSTRAINT "FK_CredentialWindows_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 

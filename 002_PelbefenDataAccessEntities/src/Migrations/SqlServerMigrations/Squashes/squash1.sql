@@ -703,6 +703,34 @@ CREATE TABLE [ScheduleDefinition] (
     [DralaDexId] uniqueidentifier NOT NULL,
     [RemovedDate] datetime2 NULL,
     [RemovedById] uniqueidentifier NULL,
+    [Monday_DayType] int NULL,
+    [Monday_Start] time NULL,
+    [Monday_End] time NULL,
+    [Monday_TimeRanges] nvarchar(max) NULL,
+    [Tuesday_DayType] int NULL,
+    [Tuesday_Start] time NULL,
+    [Tuesday_End] time NULL,
+    [Tuesday_TimeRanges] nvarchar(max) NULL,
+    [Wenesday_DayType] int NULL,
+    [Wenesday_Start] time NULL,
+    [Wenesday_End] time NULL,
+    [Wenesday_TimeRanges] nvarchar(max) NULL,
+    [Thursday_DayType] int NULL,
+    [Thursday_Start] time NULL,
+    [Thursday_End] time NULL,
+    [Thursday_TimeRanges] nvarchar(max) NULL,
+    [Friday_DayType] int NULL,
+    [Friday_Start] time NULL,
+    [Friday_End] time NULL,
+    [Friday_TimeRanges] nvarchar(max) NULL,
+    [Saturday_DayType] int NULL,
+    [Saturday_Start] time NULL,
+    [Saturday_End] time NULL,
+    [Saturday_TimeRanges] nvarchar(max) NULL,
+    [Sunday_DayType] int NULL,
+    [Sunday_Start] time NULL,
+    [Sunday_End] time NULL,
+    [Sunday_TimeRanges] nvarchar(max) NULL,
     CONSTRAINT [PK_ScheduleDefinition] PRIMARY KEY ([Id])
 );
 
@@ -1033,7 +1061,11 @@ CREATE TABLE [CredentialSNMP] (
     [Id] uniqueidentifier NOT NULL,
     [AuthPassword] nvarchar(50) NULL,
     [AuthProtocol] nvarchar(50) NULL,
-    [CredentialId] uniqueidentifier NOT NULL,
+    [CredentialId] uniqueidentifier NULL,
+    [Name] nvarchar(255) NULL,
+    [WriteCommunity] nvarchar(50) NULL,
+    [ContextName] nvarchar(50) NULL,
+    [Default] bit NULL,
     [Description] nvarchar(50) NULL,
     [EncryptPassword] nvarchar(50) NULL,
     [EncryptProtocol] nvarchar(50) NULL,
@@ -1052,7 +1084,8 @@ GO
 
 CREATE TABLE [CredentialWindows] (
     [Id] uniqueidentifier NOT NULL,
-    [CredentialId] uniqueidentifier NOT NULL,
+    [CredentialId] uniqueidentifier NULL,
+    [Name] nvarchar(255) NULL,
     [Description] nvarchar(50) NULL,
     [DefaultLogin] bit NOT NULL,
     [Domain] nvarchar(50) NULL,
@@ -9693,7 +9726,7 @@ ALTER TABLE [Configuration] ADD CONSTRAINT [FK_Configuration_DralaDex_DralaDexId
 
 GO
 
-ALTER TABLE [CredentialSNMP] ADD CONSTRAINT [FK_CredentialSNMP_Credential_CredentialId] FOREIGN KEY ([CredentialId]) REFERENCES [Credential] ([Id]) ON DELETE CASCADE;
+ALTER TABLE [CredentialSNMP] ADD CONSTRAINT [FK_CredentialSNMP_Credential_CredentialId] FOREIGN KEY ([CredentialId]) REFERENCES [Credential] ([Id]);
 
 GO
 
@@ -9701,7 +9734,7 @@ ALTER TABLE [CredentialSNMP] ADD CONSTRAINT [FK_CredentialSNMP_DralaDex_DralaDex
 
 GO
 
-ALTER TABLE [CredentialWindows] ADD CONSTRAINT [FK_CredentialWindows_Credential_CredentialId] FOREIGN KEY ([CredentialId]) REFERENCES [Credential] ([Id]) ON DELETE CASCADE;
+ALTER TABLE [CredentialWindows] ADD CONSTRAINT [FK_CredentialWindows_Credential_CredentialId] FOREIGN KEY ([CredentialId]) REFERENCES [Credential] ([Id]);
 
 GO
 

@@ -30,6 +30,7 @@ namespace Pelbefen.DataAccess.Core.Helpers
 
             CreateMap<Entities.Models.Scheduler.ScheduleDayEF, Pelbefen.Domain.Entities.Core.Schedule.ScheduleDay>()
                 .ForMember(x => x.TimeRanges, opt => opt.MapFrom(src => src.TimeRangesDeserialized));
+            CreateMap<Entities.Models.Scheduler.ScheduleDayTimeRangeEF, Pelbefen.Domain.Entities.Core.Schedule.ScheduleDayTimeRange>();
 
             CreateMap<Pelbefen.Domain.Entities.DataSeeding, DataSeedingEF>().ReverseMap();
 

@@ -11,7 +11,10 @@ namespace Pelbefen.DataAccess.Core.Helpers
         {
             // Each credential kind is mapped both ways with default member matching.
             this.CreateMap<CredentialEF, Credential>().ReverseMap();
-            this.CreateMap<CredentialSnmpEF, CredentialSnmp>().ReverseMap();
+            // The SNMP columns name the credential's members otherwise (the numbers are kept as text).
+            this.CreateMap<CredentialSnmpEF, CredentialSnmp>().ForMember(x => x.PortNumber, o => o.MapFrom(x => x.Port)).ForMember(x => x.ProtocolVersion, o => o.MapFrom(x => x.Version))
+                .ForMember(x => x.UserName, o => o.MapFrom(x => x.SecurityName)).ForMember(x => x.AuthenticationProtocol, o => o.MapFrom(x => x.AuthProtocol)).ForMember(x => x.AuthenticationPassword, o => o.MapFrom(x => x.AuthPassword))
+                .ForMember(x => x.EncryptionType, o => o.MapFrom(x => x.EncryptProtocol)).ForMember(x => x.EncryptionPassword, o => o.MapFrom(x => x.EncryptPassword)).ReverseMap();
             this.CreateMap<CredentialWindowsEF, CredentialWindows>().ReverseMap();
 
         }
