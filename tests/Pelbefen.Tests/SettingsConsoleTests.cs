@@ -223,7 +223,11 @@ public class SettingsConsoleTests
         var days = new[] { "Tuesday", "Wenesday", "Thursday", "Friday", "Saturday", "Sunday" }.Select(d => ($"ScheduleDefinition.{d}.DayType", "Inactive"));
         Assert.True((await PostAsync(browser, "/ScheduleDefinitions/Create", days.Concat(new[] { ("ScheduleDefinition.Name", name), ("ScheduleDefinition.Monday.DayType", "Custom"),
             ("ScheduleDefinition.Monday.TimeRanges[0].Start", "08:00"), ("ScheduleDefinition.Monday.TimeRanges[0].End", "16:00") }).ToArray())).GetProperty("success").GetBoolean());
-        var id = (await GetGridAsync(browser, "/ScheduleDefinitions/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
+        var schedules = await GetGridAsync(browser, "/ScheduleDefinitions/All");
+        var id = schedules.Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
+        // The seeded working-week schedule (no weekend hours) opens for editing too.
+        foreach (var schedule in schedules)
+            Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/ScheduleDefinitions/Edit/{schedule.GetProperty("Id").GetString()}")).StatusCode);
 
         // The edit form shows the stored weekdays; saved as it stands with Tuesday made a whole day.
         var fields = await ReadFormAsync(browser, $"/ScheduleDefinitions/Edit/{id}");

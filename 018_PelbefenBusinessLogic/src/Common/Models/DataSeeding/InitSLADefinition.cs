@@ -254,7 +254,7 @@ public class InitSLADefinition : IDataSeeder
 
 
         // Only Monday to Friday are set, each a regular day from 8:00 to 16:00, giving 8 working
-        // hours a day; Saturday and Sunday are left unset. With this schedule the 8 h hardware
+        // hours a day; Saturday and Sunday are inactive. With this schedule the 8 h hardware
         // resolution limit equals one full working day.
         ScheduleDefinition CreateSchedule()
         {
@@ -294,6 +294,8 @@ public class InitSLADefinition : IDataSeeder
                     End = TimeSpan.FromHours(16 * 60 / 60), // 16:00
                 },
             };
+            // Stored as the schedule handlers store one: every weekday set.
+            schedule.Normalize();
 
             return schedule;
         }
