@@ -241,10 +241,11 @@ public class SettingsConsoleTests
     }
 
     [Fact]
-    public async Task MailReader_MakesAnIssue_FromAMailInTheMailbox()
+    public async Task MailReader_MakesAnIssue_FromAMailInTheMailbox_AndAForwardedCommentIsSentOverSmtp()
     {
         using var imap = ImapServer.Start();
-        var subject = "Printer out of paper " + Guid.NewGuid().ToString("N")[..8];
+        using var smtp = new SmtpSink();
+        var subject = "Printer " + Guid.NewGuid().ToString("N")[..8];
         await imap.DeliverAsync(subject, "The printer on the second floor is out of paper.");
         using var browser = await console.CreateSignedInBrowserAsync();
         var fields = await ReadFormAsync(browser, "/MailboxConfigurations/Create");
@@ -255,7 +256,8 @@ public class SettingsConsoleTests
             ["MailboxConfiguration.IncomingMailServerProtocol"] = "IMAP", ["MailboxConfiguration.IncomingMailServerSecurity"] = "None",
             ["MailboxConfiguration.IncomingMailServer"] = "127.0.0.1", ["MailboxConfiguration.IncomingMailServerPort"] = imap.Port.ToString(),
             ["MailboxConfiguration.IncomingMailServerUsername"] = ImapServer.User, ["MailboxConfiguration.IncomingMailServerPassword"] = ImapServer.Password,
-            ["MailboxConfiguration.OutgoingMailServer"] = "127.0.0.1", ["MailboxConfiguration.OutgoingMailServerPort"] = "2525",
+            ["MailboxConfiguration.IsOutgoingMailServerEnabled"] = "true", ["MailboxConfiguration.OutgoingMailServerSecurity"] = "None", ["MailboxConfiguration.OutgoingMailServerNoAuthorization"] = "true",
+            ["MailboxConfiguration.OutgoingMailServer"] = "127.0.0.1", ["MailboxConfiguration.OutgoingMailServerPort"] = smtp.Port.ToString(),
             ["MailboxConfiguration.OutgoingMailServerUsername"] = ImapServer.User, ["MailboxConfiguration.OutgoingMailServerPassword"] = ImapServer.Password,
         };
         var created = await (await browser.PostAsync("/MailboxConfigurations/Create", new FormUrlEncodedContent(fields.Where(x => !values.ContainsKey(x.Key)).Concat(values)))).Content.ReadAsStringAsync();
@@ -267,17 +269,77 @@ public class SettingsConsoleTests
         try
         {
             console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(WorkerType.IssueFromMailbox);
-            for (var i = 0; i < 60 && !await IssueExistsAsync(browser, subject); i++) await Task.Delay(1000);
-            Assert.True(await IssueExistsAsync(browser, subject), "no issue was made from the mail");
+            for (var i = 0; i < 60 && await IssueAsync(browser, subject) == null; i++) await Task.Delay(1000);
+            Assert.True(await IssueAsync(browser, subject) != null, "no issue was made from the mail");
         }
         finally
         {
             await service.StopAsync(CancellationToken.None);
         }
+
+        // A comment forwarded to the reporter is queued and the notification sender sends it through the mailbox's SMTP server.
+        var issueId = (await IssueAsync(browser, subject))!.Value.GetProperty("Id").GetString()!;
+        var comment = await PostAsync(browser, "/Issues/AddComment", ("IssueId", issueId), ("Content", "A new paper tray is on its way."), ("ForwardTheComment", "true"),
+            ("RecipientMails[0]", "reporter@example.com"), ("RecipientMailSubject", "Re: " + subject));
+        Assert.False(comment.TryGetProperty("error", out var error) && error.GetBoolean(), comment.ToString());
+        var sender = ActivatorUtilities.CreateInstance<NotificationSenderBackgroundService>(console.Api.Services);
+        await sender.StartAsync(CancellationToken.None);
+        try
+        {
+            console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(WorkerType.NotificationSender);
+            for (var i = 0; i < 60 && !smtp.Received.Any(x => x.Contains("Re: " + subject)); i++) await Task.Delay(1000);
+        }
+        finally
+        {
+            await sender.StopAsync(CancellationToken.None);
+        }
+        var mail = Assert.Single(smtp.Received, x => x.Contains("Re: " + subject));
+        Assert.Contains("reporter@example.com", mail);
+        Assert.Contains("A new paper tray is on its way.", mail);
     }
 
-    private static async Task<bool> IssueExistsAsync(HttpClient browser, string subject)
-        => (await GetGridAsync(browser, "/Issues/AllForGrid")).Any(x => x.GetProperty("Subject").GetString() == subject);
+    private static async Task<JsonElement?> IssueAsync(HttpClient browser, string subject)
+        => (await GetGridAsync(browser, "/Issues/AllForGrid")).Cast<JsonElement?>().FirstOrDefault(x => x!.Value.GetProperty("Subject").GetString() == subject);
+
+    /// <summary>A loopback SMTP listener that accepts every mail and keeps what it was sent (envelope and data).</summary>
+    private sealed class SmtpSink : IDisposable
+    {
+        private readonly TcpListener listener = new(IPAddress.Loopback, 0);
+        public System.Collections.Concurrent.ConcurrentBag<string> Received { get; } = new();
+        public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
+
+        public SmtpSink()
+        {
+            listener.Start();
+            _ = Task.Run(async () =>
+            {
+                while (true)
+                {
+                    using var client = await listener.AcceptTcpClientAsync();
+                    using var stream = client.GetStream();
+                    using var reader = new StreamReader(stream);
+                    using var writer = new StreamWriter(stream) { AutoFlush = true, NewLine = "\r\n" };
+                    await writer.WriteLineAsync("220 localhost");
+                    var mail = new System.Text.StringBuilder();
+                    for (var line = await reader.ReadLineAsync(); line != null && !line.StartsWith("QUIT", StringComparison.OrdinalIgnoreCase); line = await reader.ReadLineAsync())
+                    {
+                        mail.AppendLine(line);
+                        if (line.StartsWith("DATA", StringComparison.OrdinalIgnoreCase))
+                        {
+                            await writer.WriteLineAsync("354 go on");
+                            for (line = await reader.ReadLineAsync(); line != null && line != "."; line = await reader.ReadLineAsync()) mail.AppendLine(line);
+                            Received.Add(mail.ToString());
+                            mail.Clear();
+                        }
+                        await writer.WriteLineAsync("250 OK");
+                    }
+                    await writer.WriteLineAsync("221 bye");
+                }
+            });
+        }
+
+        public void Dispose() => listener.Stop();
+    }
 
     /// <summary>
     /// An IMAP server (Debian's dovecot-imapd) on a free loopback port, with one mailbox in a directory of its own.
