@@ -345,7 +345,7 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentParentDocument)
                     {
                         model.DataFilter = new DocumentFilterVM(_personLocalizer, _sharedlocalizer, false);
-                        await model.DataFilter.Initialize(apiContext, mapper);
+                        await ((DocumentFilterVM)model.DataFilter).Initialize(apiContext);
                         model.DataFilter.Expression = formAttribute.DataFilter;
                         var grid = new DocumentSelectGridVM(gridName, true, true) { Unlocked = true };
                         await grid.Initialize(apiContext,null,User,_translationService);
@@ -641,7 +641,7 @@ namespace Pelbefen.Web.Console.Controllers
                     if (formAttribute.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentParentDocument)
                     {
                         model.DataFilter = new DocumentFilterVM(_personLocalizer, _sharedlocalizer, false);
-                        await model.DataFilter.Initialize(apiContext, mapper);
+                        await ((DocumentFilterVM)model.DataFilter).Initialize(apiContext);
                         model.DataFilter.Expression = model.DataFilters;
                         var grid = new DocumentSelectGridVM(gridName, true, true) { Unlocked = true };
                         await grid.Initialize(apiContext, null, User, _translationService);

@@ -64,7 +64,7 @@ public class UpdateDocumentCommandHandler : UpdateCommandHandler<UpdateDocumentC
         document.UpdatedByUserId = callingUserService.IdentityId;
         document.UpdatedDate = DateTime.UtcNow;
 
-        validateAttributesResult = await new AttributeService(_context, MHModule.HelpDesk, BusinessObjectType.Document).Validate(document, request.AttributeValueList);
+        validateAttributesResult = await new AttributeService(_context, MHModule.DocumentManagement, BusinessObjectType.Document).Validate(document, request.AttributeValueList);
 
         // A non-empty validation message returns UnprocessableEntity before any save, so a
         // rejected request writes nothing.
@@ -73,7 +73,7 @@ public class UpdateDocumentCommandHandler : UpdateCommandHandler<UpdateDocumentC
             return new CommandResult(ResultStatus.UnprocessableEntity, validateAttributesResult); 
         }
 
-        var docAttributes = (await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.HelpDesk, (int)BusinessObjectType.Document, new DataQuery())).Data;
+        var docAttributes = (await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.DocumentManagement, (int)BusinessObjectType.Document, new DataQuery())).Data;
 
         if (request.FormId.HasValue)
         {
@@ -228,7 +228,7 @@ public class UpdateDocumentCommandHandler : UpdateCommandHandler<UpdateDocumentC
 
         // The definitions are read again after the commit. They are used only to build the history
         // entries.
-        var docAttributeDefinition = (await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.HelpDesk, (int)BusinessObjectType.Document, new DataQuery())).Data;
+        var docAttributeDefinition = (await _context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.DocumentManagement, (int)BusinessObjectType.Document, new DataQuery())).Data;
         var docHistories = await documentHistoryService.GetIssueHistory(document, attributeChanges, docAttributeDefinition);
 
         // The second commit runs only when there is history to store, so a change with no history
