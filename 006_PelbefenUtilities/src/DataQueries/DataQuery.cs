@@ -38,8 +38,8 @@ public class DataQuery
     }
 
     /// <summary>
-    /// The custom filters read from CustomFilters. The key ends at the first comma, so the value
-    /// may hold commas; entries without a comma are skipped.
+    /// The custom filters read from CustomFilters, each shaped "(key, value)" or "[key, value]". The key
+    /// ends at the first comma, so the value may hold commas; entries without a comma are skipped.
     /// </summary>
     public List<DataFilter> GetDataFilters()
     {
@@ -48,7 +48,7 @@ public class DataQuery
         foreach (var entry in CustomFilters ?? Enumerable.Empty<string>())
         {
             var text = entry?.Trim() ?? string.Empty;
-            if (text.StartsWith("(") && text.EndsWith(")"))
+            if ((text.StartsWith("(") && text.EndsWith(")")) || (text.StartsWith("[") && text.EndsWith("]")))
             {
                 text = text.Substring(1, text.Length - 2);
             }

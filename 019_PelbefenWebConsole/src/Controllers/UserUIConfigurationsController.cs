@@ -69,6 +69,7 @@ namespace Pelbefen.Web.Console.Controllers
                     Id = existedFirst.Id,
                     Key = key,
                     Value = data,
+                    UIViewDefinitionId = viewDefinitionId,
                 };
                 await apiContext.UserUIConfigurations.UpdateAsync(updateUiConfigurationCommand, updateUiConfigurationCommand.Id);
             }

@@ -28,8 +28,9 @@ namespace Pelbefen.Web.Console.Helpers
 			using var writer = new StringWriter();
 			var viewEngine = controller.HttpContext.RequestServices.GetService(typeof(ICompositeViewEngine)) as ICompositeViewEngine;
 			// Layouts are used only for full views; passing partial as true renders without a
-			// layout.
-			var viewResult = viewEngine.FindView(controller.ControllerContext, viewName, !partial);
+			// layout. A name given as a path ("~/Views/...") is looked up as a path, as MVC's view
+			// results do.
+			var viewResult = viewEngine.GetView(null, viewName, !partial) is { Success: true } byPath ? byPath : viewEngine.FindView(controller.ControllerContext, viewName, !partial);
 
 			if (!viewResult.Success)
 			{
