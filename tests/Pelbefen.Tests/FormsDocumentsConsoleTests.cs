@@ -150,7 +150,9 @@ public class FormsDocumentsConsoleTests
         condition["Name"] = "Contracts only";
         condition["DocumentTypeIds"] = (await JsonAsync(browser, "/DocumentTypes/GetAll"))[0].GetProperty("Id").GetString()!;
         await AssertPostSucceedsAsync(browser, "/FormAttributeConditions/Create", condition);
-        Assert.Contains(await GridAsync(browser, $"/FormAttributeConditions/All?formAttributeId={formAttributeId}"), x => x.GetProperty("Name").GetString() == "Contracts only");
+        var conditionId = (await GridAsync(browser, $"/FormAttributeConditions/All?formAttributeId={formAttributeId}")).Single(x => x.GetProperty("Name").GetString() == "Contracts only").GetProperty("Id").GetString();
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/FormAttributeConditions/Remove?id={conditionId}")).StatusCode);
+        Assert.Empty(await GridAsync(browser, $"/FormAttributeConditions/All?formAttributeId={formAttributeId}"));
 
         var chosen = await PostJsonAsync(browser, "/FormDefinitionConditions/SelectType", new() { ["Type"] = "Issue", ["SelectedConditionTypeId"] = "13" });
         Assert.Equal(13, chosen.GetProperty("conditionTypeId").GetInt32());
@@ -174,6 +176,9 @@ public class FormsDocumentsConsoleTests
         var saved = await browser.PostAsync($"/UserUIConfigurations/AddOrUpdate?key=GridSettings&viewDefinitionId={id}", new FormUrlEncodedContent(new Dictionary<string, string> { ["data"] = "{\"pageSize\":25}" }));
         Assert.Equal(HttpStatusCode.OK, saved.StatusCode);
         Assert.Contains("pageSize", (await JsonAsync(browser, $"/UserUIConfigurations/GetByViewDefinition?key={id}")).GetString());
+        // A second save updates the configuration, which stays on its view.
+        await browser.PostAsync($"/UserUIConfigurations/AddOrUpdate?key=GridSettings&viewDefinitionId={id}", new FormUrlEncodedContent(new Dictionary<string, string> { ["data"] = "{\"pageSize\":50}" }));
+        Assert.Contains("50", (await JsonAsync(browser, $"/UserUIConfigurations/GetByViewDefinition?key={id}")).GetString());
     }
 
     [Fact]
@@ -224,11 +229,15 @@ public class FormsDocumentsConsoleTests
             Assert.Contains("/Accounts/AccessDenied", response.Headers.Location!.OriginalString);
         }
 
-        var documentId = await CreateDocumentAsync(browser, "DOC-" + Guid.NewGuid().ToString("N")[..6]);
+        var name = "DOC-" + Guid.NewGuid().ToString("N")[..6];
+        var documentId = await CreateDocumentAsync(browser, name);
 
         var index = await console.CallAsync<DocumentsController, string>(c => WithSessionAsync(c, "Index", () => RenderAsync(c, c.Index(null, null))));
         Assert.Contains("GridDocuments", index);
         Assert.NotEmpty(await console.CallAsync<ManageDocumentsController, string>(c => WithSessionAsync(c, "Index", () => RenderAsync(c, Task.FromResult(c.Index(null))))));
+
+        var details = await console.CallAsync<DocumentsController, string>(c => WithSessionAsync(c, "Details", () => RenderAsync(c, c.Details(Guid.Parse(documentId), null))));
+        Assert.Contains(name, details);
 
         // The document's own screens open on it: its attachment and assignment dialogs.
         Assert.Contains("fileList", await Page(browser, $"/Documents/AssignAttachments?parentDocumentId={documentId}"));
@@ -236,19 +245,209 @@ public class FormsDocumentsConsoleTests
         Assert.Contains("GridDocumentHistory", await Page(browser, $"/Documents/GetDocumentHistoryGridView?id={documentId}"));
     }
 
-    private async Task<string> CreateDocumentAsync(HttpClient browser, string name)
+    [Fact]
+    public async Task DataFilter_OfAParentDocumentAttribute_IsSavedAndShownBack()
     {
-        var form = Fields(await Page(browser, "/Documents/Create"));
-        var nameField = Regex.Match(await Page(browser, "/Documents/Create"), "name=\"(Attributes\\[\\d+\\])\\.Attribute\\.Name\" value=\"DocumentName\"").Groups[1].Value;
-        form[nameField + ".StringValue"] = name;
-        var types = await JsonAsync(browser, "/DocumentTypes/GetAll");
-        form["DocumentTypeId"] = types.EnumerateArray().FirstOrDefault().ValueKind == JsonValueKind.Object
-            ? types[0].GetProperty("Id").GetString()!
-            : "2a368ab8-73d2-4401-b5b4-765053849b0f";
+        using var browser = await console.CreateSignedInBrowserAsync();
+        string? attributeId = null;
+        foreach (var documentForm in (await GridAsync(browser, "/FormDefinitions/All")).Where(x => x.GetProperty("Type").GetInt32() == 3))
+        {
+            var designer = await Page(browser, $"/FormDefinitions/Details?id={documentForm.GetProperty("Id").GetString()}");
+            var index = Regex.Match(designer, "name=\"Attributes\\[(\\d+)\\]\\.Label\" value=\"[^\"]*DocumentParentDocument");
+            if (index.Success)
+                attributeId = Regex.Match(designer, $"name=\"Attributes\\[{index.Groups[1].Value}\\]\\.Id\" value=\"([^\"]+)\"").Groups[1].Value;
+        }
+        Assert.NotNull(attributeId);
+
+        var url = $"/FormAttributeConditions/Details?attributeId={attributeId}";
+        var form = Fields(await Page(browser, url));
+        form["DataFilters"] = "{\"logic\":\"and\",\"filters\":[{\"field\":\"HorizonFilter.Name\",\"operator\":\"contains\",\"value\":\"GParent\"}]}";
+        Assert.Equal(HttpStatusCode.OK, (await browser.PostAsync(url, new FormUrlEncodedContent(form))).StatusCode);
+        Assert.Contains("GParent", WebUtility.HtmlDecode(Regex.Match(await Page(browser, url), "name=\"DataFilters\" value=\"([^\"]*)\"").Groups[1].Value));
+    }
+
+    [Fact]
+    public async Task Document_EditedThroughItsForm_StoresTheValue_AndItsHistoryListsTheChange()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "DOC-" + Guid.NewGuid().ToString("N")[..6];
+        var documentId = await CreateDocumentAsync(browser, name);
+
+        var page = await Page(browser, $"/Documents/Edit?id={documentId}");
+        var form = Fields(page);
+        form[AttributeField(page, "DocumentName") + ".StringValue"] = name + "-renamed";
+        var edited = await PostJsonAsync(browser, "/Documents/Edit", form);
+        Assert.True(edited.GetProperty("Success").GetBoolean());
+
+        Assert.Contains($"value=\"{name}-renamed\"", await Page(browser, $"/Documents/Edit?id={documentId}"));
+        var history = await GridAsync(browser, $"/Documents/GetDocumentHistoryForGrid?documentId={documentId}");
+        Assert.Contains(history, x => x.GetProperty("OldValueText").GetString() == name && x.GetProperty("NewValueText").GetString() == name + "-renamed");
+    }
+
+    [Fact]
+    public async Task DocumentFormDefinition_CreatedForAType_IsUsedForItsDocuments_EditedClonedAndRemoved()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var suffix = Guid.NewGuid().ToString("N")[..6];
+        var typeId = await CreateDocumentTypeAsync(browser, "GType" + suffix);
+        const string DocumentForms = "/FormDefinitions/All?module=5&businessObject=2";
+
+        var form = Fields(await Page(browser, "/DocumentFormDefinitions/Create"));
+        form["FormDefinition.Name"] = "GForm" + suffix;
+        form["DocumentTypeIds"] = typeId;
+        await AssertPostSucceedsAsync(browser, "/DocumentFormDefinitions/Create", form);
+        var formId = (await GridAsync(browser, DocumentForms)).Single(x => x.GetProperty("Name").GetString() == "GForm" + suffix).GetProperty("Id").GetString();
+        Assert.Contains($"name=\"FormId\" value=\"{formId}\"", await Page(browser, $"/Documents/Create?documenTypeId={typeId}"));
+
+        form = Fields(await Page(browser, $"/DocumentFormDefinitions/Edit?id={formId}"));
+        form["FormDefinition.Name"] = "GFormEdited" + suffix;
+        // A form without document types is refused.
+        Assert.False(await PostSucceedsAsync(browser, "/DocumentFormDefinitions/Edit", form));
+        form["DocumentTypeIds"] = typeId;
+        await AssertPostSucceedsAsync(browser, "/DocumentFormDefinitions/Edit", form);
+        Assert.Contains(await GridAsync(browser, DocumentForms), x => x.GetProperty("Name").GetString() == "GFormEdited" + suffix);
+
+        await AssertPostSucceedsAsync(browser, $"/DocumentFormDefinitions/Clone?objectType=Formdefinition&id={formId}", new());
+        Assert.Contains(await GridAsync(browser, DocumentForms), x => x.GetProperty("Name").GetString()!.StartsWith("GFormEdited" + suffix + " ("));
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/DocumentFormDefinitions/Remove?id={formId}")).StatusCode);
+        Assert.DoesNotContain(await GridAsync(browser, DocumentForms), x => x.GetProperty("Id").GetString() == formId);
+    }
+
+    [Fact]
+    public async Task UIViewDefinition_DocumentTypeDataFilter_NarrowsTheDocumentGrid()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var suffix = Guid.NewGuid().ToString("N")[..6];
+        var typeId = await CreateDocumentTypeAsync(browser, "GFiltered" + suffix);
+        var kept = await CreateDocumentAsync(browser, "DOC-" + suffix, typeId);
+        var other = await CreateDocumentAsync(browser, "DOC-other-" + suffix);
+
+        var form = Fields(await Page(browser, "/UIViewDefinitions/Create?viewCode=GridDocuments&viewType=0"));
+        form["UIViewDefinition.Name"] = "GFilter" + suffix;
+        form["UIViewDefinition.DataFilters[0].DocumentTypeIds"] = typeId;
+        await AssertPostSucceedsAsync(browser, "/UIViewDefinitions/Create", form);
+        var viewId = (await JsonAsync(browser, "/UIViewDefinitions/AllForViewCode?viewCode=GridDocuments&forList=true")).EnumerateArray().Single(x => x.GetProperty("Name").GetString() == "GFilter" + suffix).GetProperty("Id").GetString();
+
+        var filtered = await GridAsync(browser, $"/Documents/AllForGrid?viewDefinitionId={viewId}");
+        Assert.Equal(new[] { kept }, filtered.Select(x => x.GetProperty("Id").GetString()));
+        Assert.Contains(await GridAsync(browser, "/Documents/AllForGrid"), x => x.GetProperty("Id").GetString() == other);
+    }
+
+    [Fact]
+    public async Task FileRepository_PathEdited_AndTheDatabaseMadeDefault_KeepsUploadedFiles()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var repositories = await GridAsync(browser, "/FileRepository/GetAll");
+        var path = repositories.Single(x => x.GetProperty("Type").GetInt32() == 1).GetProperty("Id").GetString();
+        var database = repositories.Single(x => x.GetProperty("Type").GetInt32() == 0).GetProperty("Id").GetString();
+        var byDefault = repositories.Single(x => x.GetProperty("Default").GetBoolean()).GetProperty("Id").GetString();
+        var directory = Directory.CreateTempSubdirectory("pelbefen-files").FullName + "/";
+        var form = Fields(await Page(browser, $"/FileRepository/Edit?id={path}"));
+        var oldPath = form["PathConfiguration.Path"];
+        try
+        {
+            form["PathConfiguration.Path"] = directory;
+            await AssertPostSucceedsAsync(browser, "/FileRepository/Edit", form);
+            Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/FileRepository/SetDefault?id={path}")).StatusCode);
+            var onDisk = await UploadAsync(browser, "on disk");
+            Assert.Single(Directory.GetFiles(directory, onDisk + "*"));
+
+            Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/FileRepository/SetDefault?id={database}")).StatusCode);
+            Assert.True((await GridAsync(browser, "/FileRepository/GetAll")).Single(x => x.GetProperty("Id").GetString() == database).GetProperty("Default").GetBoolean());
+            var inDatabase = await UploadAsync(browser, "in the database");
+            Assert.Empty(Directory.GetFiles(directory, inDatabase + "*"));
+            Assert.Equal("in the database", await (await browser.GetAsync($"/Documents/DownloadFile?id={inDatabase}&name=note.txt")).Content.ReadAsStringAsync());
+            Assert.Equal("on disk", await (await browser.GetAsync($"/Documents/DownloadFile?id={onDisk}&name=note.txt")).Content.ReadAsStringAsync());
+        }
+        finally
+        {
+            form["PathConfiguration.Path"] = oldPath;
+            await browser.PostAsync("/FileRepository/Edit", new FormUrlEncodedContent(form));
+            await browser.GetAsync($"/FileRepository/SetDefault?id={byDefault}");
+        }
+    }
+
+    [Fact]
+    public async Task NumericAttribute_WithADataFormat_ListsItsFormatString()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "GWeight" + Guid.NewGuid().ToString("N")[..6];
+        Assert.Contains("NumericFormatPartial", await Page(browser, "/DataFormats/GetFormats?dataType=Numeric"));
+        Assert.Contains("DataFormat.DigitsAfterDot", await Page(browser, "/DataFormats/DataFormatPartial?formatName=NumericFormatPartial"));
+
+        var form = Fields(await Page(browser, "/DocumentAttributes/Create"));
+        form["Attribute.Name"] = name;
+        form["Attribute.DataTypeId"] = "2";
+        foreach (var text in form.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            form[text] = "Weight";
+        form["DataFormat.Type"] = "Pelbefen.Web.Console.Models.CMDB.DataFormats.NumericFormatPrecisionVM";
+        form["DataFormat.DigitsBeforeDot"] = "3";
+        form["DataFormat.DigitsAfterDot"] = "2";
+        await AssertPostSucceedsAsync(browser, "/DocumentAttributes/Create", form);
+        Assert.Equal("###.##", (await GridAsync(browser, "/DocumentAttributes/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("DataFormat").GetString());
+    }
+
+    [Fact]
+    public async Task AttributeValue_StoredOnADocument_IsOfferedAsAHint()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "GSerial" + Guid.NewGuid().ToString("N")[..6];
+        var form = Fields(await Page(browser, "/DocumentAttributes/Create"));
+        form["Attribute.Name"] = name;
+        form["Attribute.DataTypeId"] = "3";
+        foreach (var text in form.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            form[text] = name;
+        await AssertPostSucceedsAsync(browser, "/DocumentAttributes/Create", form);
+        var attributeId = (await GridAsync(browser, "/DocumentAttributes/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
+
+        // Added to the default document form in its designer, then filled on a new document.
+        var formId = (await GridAsync(browser, "/FormDefinitions/All")).First(x => x.GetProperty("Type").GetInt32() == 3).GetProperty("Id").GetString();
+        var designer = await Page(browser, $"/FormDefinitions/Details?id={formId}");
+        var fields = Fields(designer);
+        var next = Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
+        fields[$"Attributes[{next}].Attribute.Id"] = attributeId!;
+        fields[$"Attributes[{next}].Label"] = name;
+        fields[$"Attributes[{next}].LayoutSectionNumber"] = "1";
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/DocumentAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+        await CreateDocumentAsync(browser, "DOC-" + name, attribute: name, value: "SN-" + name);
+
+        var hints = await JsonAsync(browser, $"/AttributeValues/AttributeHints?attributeId={attributeId}&strFilter=SN-{name[..9]}");
+        Assert.Equal(new[] { "SN-" + name }, hints.EnumerateArray().Select(x => x.GetString()));
+    }
+
+    private async Task<string> CreateDocumentTypeAsync(HttpClient browser, string name)
+    {
+        var form = Fields(await Page(browser, "/DocumentTypes/Create"));
+        form["DocumentType.Name"] = name;
+        await AssertPostSucceedsAsync(browser, "/DocumentTypes/Create", form);
+        return (await JsonAsync(browser, "/DocumentTypes/GetAll")).EnumerateArray().Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+    }
+
+    private static async Task<string> UploadAsync(HttpClient browser, string text)
+    {
+        using var upload = new MultipartFormDataContent { { new StringContent(text), "fileList", "note.txt" } };
+        var response = await browser.PostAsync("/FileUpload/UploadImage?type=0", upload);
+        return JsonDocument.Parse(await response.Content.ReadAsStringAsync()).RootElement.GetProperty("fileId").GetString()!;
+    }
+
+    /// <summary>Creates a document through its form (of the given type, or the first), naming it and filling one more attribute if given.</summary>
+    private async Task<string> CreateDocumentAsync(HttpClient browser, string name, string? typeId = null, string? attribute = null, string? value = null)
+    {
+        var page = await Page(browser, "/Documents/Create" + (typeId == null ? "" : $"?documenTypeId={typeId}"));
+        var form = Fields(page);
+        form[AttributeField(page, "DocumentName") + ".StringValue"] = name;
+        if (attribute != null)
+            form[AttributeField(page, attribute) + ".StringValue"] = value!;
+        form["DocumentTypeId"] = typeId ?? (await JsonAsync(browser, "/DocumentTypes/GetAll"))[0].GetProperty("Id").GetString()!;
         var created = await PostJsonAsync(browser, "/Documents/Create", form);
         Assert.True(created.GetProperty("Success").GetBoolean());
         return created.GetProperty("Id").GetString()!;
     }
+
+    /// <summary>The field prefix ("Attributes[n]") of the named attribute on a rendered document form.</summary>
+    private static string AttributeField(string page, string attributeName)
+        => Regex.Match(page, $"name=\"(Attributes\\[\\d+\\])\\.Attribute\\.Name\" value=\"{attributeName}\"").Groups[1].Value;
 
     /// <summary>Runs an action's result as MVC does and gives the HTML it writes.</summary>
     private static async Task<string> RenderAsync(Controller controller, Task<IActionResult> action)
