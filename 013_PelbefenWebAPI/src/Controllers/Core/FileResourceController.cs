@@ -361,6 +361,7 @@ namespace Pelbefen.Web.API.Controllers.Core
         public async Task<IActionResult> RemoveFileResource(Guid fileResourceId)
         {
             await _fileResourceRepository.RemoveWithoutCommitAsync(fileResourceId);
+            await _context.CommitAsync();
             return Ok();
         }
 
