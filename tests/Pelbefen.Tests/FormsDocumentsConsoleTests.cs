@@ -157,6 +157,41 @@ public class FormsDocumentsConsoleTests
         var chosen = await PostJsonAsync(browser, "/FormDefinitionConditions/SelectType", new() { ["Type"] = "Issue", ["SelectedConditionTypeId"] = "13" });
         Assert.Equal(13, chosen.GetProperty("conditionTypeId").GetInt32());
         Assert.False(await PostSucceedsAsync(browser, "/FormDefinitionConditions/SelectType", new() { ["Type"] = "Issue" }));
+
+        // The tab is renamed and removed from the designer's tab list.
+        var tabId = Regex.Match(designer, $"data-id=\"([^\"]+)\">\\s*<td>{label}</td>").Groups[1].Value;
+        var tab = Fields(await Page(browser, $"/FormAttributeTabs/Edit/{tabId}"));
+        foreach (var text in tab.Keys.Where(k => k.EndsWith(".Text")).ToList())
+            tab[text] = label + "Renamed";
+        await AssertPostSucceedsAsync(browser, "/FormAttributeTabs/Edit", tab);
+        Assert.Contains(label + "Renamed", await Page(browser, $"/FormDefinitions/Details?id={DocumentFormId}"));
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/FormAttributeTabs/Remove?tabId={tabId}")).StatusCode);
+        Assert.DoesNotContain(label, await Page(browser, $"/FormDefinitions/Details?id={DocumentFormId}"));
+    }
+
+    [Fact]
+    public async Task FormDefinitionCondition_OnAnIssueForm_IsCreatedEditedAndRemoved()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "GCond" + Guid.NewGuid().ToString("N")[..6];
+        var formId = (await GridAsync(browser, "/FormDefinitions/All")).First(x => x.GetProperty("Type").GetInt32() == 0).GetProperty("Id").GetString();
+        var issueTypeId = (await GridAsync(browser, "/IssueTypes/All"))[0].GetProperty("Id").GetString()!;
+        var conditions = $"/FormDefinitionConditions/All?formId={formId}";
+
+        var form = Fields(await Page(browser, $"/FormDefinitionConditions/Create?conditionTypeId=13&formId={formId}"));
+        form["Name"] = name;
+        form["IssueTypeIds"] = issueTypeId;
+        await AssertPostSucceedsAsync(browser, "/FormDefinitionConditions/Create", form);
+        var id = (await GridAsync(browser, conditions)).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
+
+        form = Fields(await Page(browser, $"/FormDefinitionConditions/Edit?id={id}"));
+        form["Name"] = name + "Edited";
+        form["IssueTypeIds"] = issueTypeId;
+        await AssertPostSucceedsAsync(browser, "/FormDefinitionConditions/Edit", form);
+        Assert.Contains(await GridAsync(browser, conditions), x => x.GetProperty("Name").GetString() == name + "Edited" && x.GetProperty("RightOperandValue").GetString()!.Contains(issueTypeId));
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/FormDefinitionConditions/Remove?id={id}")).StatusCode);
+        Assert.DoesNotContain(await GridAsync(browser, conditions), x => x.GetProperty("Id").GetString() == id);
     }
 
     [Fact]
@@ -198,6 +233,11 @@ public class FormsDocumentsConsoleTests
         await AssertPostSucceedsAsync(browser, "/Documents/AssignAttachments", new() { ["ParentDocumentId"] = documentId, ["FileResourceIds"] = fileId! });
         Assert.Contains(await GridAsync(browser, $"/Documents/AllRelatedFileAttachments?documentId={documentId}"), x => x.GetProperty("Id").GetString() == fileId);
         Assert.Equal("hello file", await (await browser.GetAsync($"/Documents/DownloadFile?id={fileId}&name=note.txt")).Content.ReadAsStringAsync());
+
+        // A file removed from the upload is gone.
+        var removed = await UploadAsync(browser, "removed file");
+        Assert.Equal(HttpStatusCode.OK, (await browser.PostAsync("/FileUpload/RemoveImage?type=0", new FormUrlEncodedContent(new Dictionary<string, string> { ["fileList"] = removed }))).StatusCode);
+        Assert.DoesNotContain("removed file", await (await browser.GetAsync($"/Documents/DownloadFile?id={removed}&name=note.txt")).Content.ReadAsStringAsync());
 
         var repositories = await GridAsync(browser, "/FileRepository/GetAll");
         var repository = repositories.First().GetProperty("Id").GetString();
