@@ -325,6 +325,31 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
+    public async Task Document_RelatedDocumentAndPerson_AreAssignedListedAndRemoved_AndOperatsAreAdded()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var parent = await CreateDocumentAsync(browser, "DOC-" + Guid.NewGuid().ToString("N")[..6]);
+        var child = await CreateDocumentAsync(browser, "DOC-" + Guid.NewGuid().ToString("N")[..6]);
+        // A person of the directory (system persons such as the administrator are not related to documents).
+        var personId = (await GridAsync(browser, "/Persons/All")).First(x => x.GetProperty("FullName").GetString() == "User User").GetProperty("Id").GetString()!;
+
+        await AssertPostSucceedsAsync(browser, "/Documents/AssignDocument", new() { ["ParentDocumentId"] = parent, ["DocumentIds"] = child });
+        await AssertPostSucceedsAsync(browser, "/Documents/AssignPerson", new() { ["ParentDocumentId"] = parent, ["PersonId"] = personId });
+        Assert.Contains(await GridAsync(browser, $"/Documents/AllRelatedDocuments?documentId={parent}"), x => x.GetProperty("Id").GetString() == child);
+        Assert.Contains(await GridAsync(browser, $"/Documents/AllRelatedPersons?documentId={parent}"), x => x.GetProperty("Id").GetString() == personId);
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/Documents/RemoveDocumentAssignment?parentDocumentId={parent}&documentId={child}")).StatusCode);
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/Documents/RemovePersonAssignment?parentDocumentId={parent}&personId={personId}")).StatusCode);
+        Assert.Empty(await GridAsync(browser, $"/Documents/AllRelatedDocuments?documentId={parent}"));
+        Assert.Empty(await GridAsync(browser, $"/Documents/AllRelatedPersons?documentId={parent}"));
+
+        // Operats 1 to 2 are added as copies of the document.
+        var before = (await GridAsync(browser, "/Documents/AllForGrid")).Count;
+        await AssertPostSucceedsAsync(browser, "/Documents/AddManyOperats", new() { ["DocumentId"] = parent, ["DenominatorFrom"] = "1", ["DenominatorTo"] = "2" });
+        Assert.Equal(before + 2, (await GridAsync(browser, "/Documents/AllForGrid")).Count);
+    }
+
+    [Fact]
     public async Task DocumentFormDefinition_CreatedForAType_IsUsedForItsDocuments_EditedClonedAndRemoved()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
