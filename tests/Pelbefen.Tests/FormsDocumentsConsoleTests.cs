@@ -350,6 +350,33 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
+    public async Task UIItemTemplate_ForDocuments_StylesTheMatchingRowsOfTheDocumentGrid()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "DOC-" + Guid.NewGuid().ToString("N")[..6];
+        var styled = await CreateDocumentAsync(browser, name);
+        var plain = await CreateDocumentAsync(browser, name + "-plain");
+
+        var form = Fields(await Page(browser, "/UIItemTemplates/Create"));
+        form["Name"] = "GTemplate" + name;
+        form["ObjectType"] = "2";
+        form["Styles"] = "g-style";
+        form["FiltersMapped"] = $"Name~eq~'{name}'";
+        await AssertPostSucceedsAsync(browser, "/UIItemTemplates/Create", form);
+        var templateId = (await GridAsync(browser, "/UIItemTemplates/All")).Single(x => x.GetProperty("Name").GetString() == "GTemplate" + name).GetProperty("Id").GetString();
+        try
+        {
+            var rows = await GridAsync(browser, "/Documents/AllForGrid");
+            Assert.Equal("g-style", rows.Single(x => x.GetProperty("Id").GetString() == styled).GetProperty("Styles")[0].GetString());
+            Assert.Equal(JsonValueKind.Null, rows.Single(x => x.GetProperty("Id").GetString() == plain).GetProperty("Styles").ValueKind);
+        }
+        finally
+        {
+            await browser.GetAsync($"/UIItemTemplates/Remove?id={templateId}");
+        }
+    }
+
+    [Fact]
     public async Task DocumentFormDefinition_CreatedForAType_IsUsedForItsDocuments_EditedClonedAndRemoved()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

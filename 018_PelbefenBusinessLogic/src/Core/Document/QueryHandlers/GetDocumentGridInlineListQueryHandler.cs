@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.Core.Document.QueryHandlers
             var data = new CommandResult(result);
 
             // --- Style Loading Logic ---
-            var rulesResult = await _context.UIItemTemplates.GetAllByBusinessObject(BusinessObjectType.DocumentType, null, new DataQuery());
+            var rulesResult = await _context.UIItemTemplates.GetAllByBusinessObject(BusinessObjectType.Document, null, new DataQuery());
             var allRules = rulesResult.Data;
             // Styles are matched by document Id, and only for the rows on the returned page; an
             // empty page gives an empty Id sequence.
