@@ -28,7 +28,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
             // returns no rows.
             var lastScanSoftwareId = _context.ScanSoftware.Where(x => x.AgentId == agentId).OrderByDescending(x => x.ScanDate).Select(x => x.Id)
                 .FirstOrDefault();
-            var query = _context.ScanARP.Include(x => x.ScanARPRelations)
+            // The program's name stands in UniqueARP, which the agent's grid shows.
+            var query = _context.ScanARP.Include(x => x.UniqueARP).Include(x => x.ScanARPRelations)
                                            .ThenInclude(r => r.VulnerabilitiesCveRecord)
                                     .Where(x => x.ScanSoftwareId == lastScanSoftwareId);
             if (dataQuery.DataSourceRequest?.Sorts != null)
@@ -121,7 +122,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// </summary>
         public Task<DataAccessResult<ScanArp>> GetByScanId(DataQuery dataQuery, Guid scanId)
         {
-            return base.GetAllAsync(_context.ScanARP.Where(x => x.ScanSoftwareId == scanId), dataQuery);
+            return base.GetAllAsync(_context.ScanARP.Include(x => x.UniqueARP).Where(x => x.ScanSoftwareId == scanId), dataQuery);
         }
         /// <summary>
         /// Loads a single program entry together with its CVE relations, so vulnerability details

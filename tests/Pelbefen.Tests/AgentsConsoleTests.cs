@@ -1,5 +1,10 @@
 using System.Net;
 using System.Net.Http.Json;
+using System.Net.WebSockets;
+using DralaDex.Web.API.Services;
+using Microsoft.Extensions.DependencyInjection;
+using Pelbefen.Shared.WorkSchedules;
+using Pelbefen.Web.API.Services;
 using Newtonsoft.Json.Linq;
 using Npgsql;
 using Pelbefen.Utilities;
@@ -63,7 +68,7 @@ public class AgentsConsoleTests
         var name = "Loopback " + Guid.NewGuid().ToString("N")[..6];
         var created = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkDefinitions/Create", new()
         {
-            ["Name"] = name, ["Ipv4Address1"] = "127.0.0.2", ["Ipv4Address2"] = "127.0.0.3", ["SubnetMask"] = "255.0.0.0",
+            ["Name"] = name, ["Ipv4Address1"] = "127.0.0.2", ["Ipv4Address2"] = "127.0.0.3", ["SubnetMask"] = "255.0.0.0", ["IsEntireSubnet"] = "false",
         });
         Assert.True(created.Succeeded(), created.ToString());
         var networks = await DashboardsReportsConsoleTests.GetJsonAsync(browser, "/NetworkDefinitions/AllForList");
@@ -88,6 +93,175 @@ public class AgentsConsoleTests
         var refused = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkScanConfigurations/Create", new() { ["IsActive"] = "true" });
 
         Assert.False(refused.Succeeded());
+    }
+
+    [Fact]
+    public async Task KnownAgent_Registering_SignsIn_AndTheScansItPushesAreShownInTheConsole()
+    {
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        var (agentId, token) = await RegisterAndSignInAgentAsync(tag);
+
+        await AgentCallAsync(HttpMethod.Put, "/api/AgentsInventory/WindowsAgents/SendWindowsHardwareScan", token, new
+        {
+            agentId = -1, pelbefenAgentId = agentId, processors = new[] { new { name = "Loopback CPU " + tag, numberOfLogicalProcessors = 4 } },
+        });
+        await AgentCallAsync(HttpMethod.Put, "/api/AgentsInventory/WindowsAgents/SendWindowsSoftwareScan", token, new
+        {
+            agent_id = -1, pelbefenAgentId = agentId, arp = new[] { new { name = "Editor " + tag, version = "2.0" } },
+        });
+
+        // The fixture starts no background service: the API's scan pushers are started here, as
+        // Services:Autostart starts them, and signalled as their work schedule does.
+        HostedService[] pushers =
+        [
+            ActivatorUtilities.CreateInstance<ScanHardwareDatabasePusherBackgroundService>(console.Api.Services),
+            ActivatorUtilities.CreateInstance<ScanSoftwareDatabasePusherBackgroundService>(console.Api.Services),
+        ];
+        foreach (var pusher in pushers)
+        {
+            await pusher.StartAsync(CancellationToken.None);
+            console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(pusher.WorkerType);
+        }
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var shown = "";
+        for (var i = 0; i < 30 && !(shown.Contains("Loopback CPU " + tag) && shown.Contains("Editor " + tag)); i++)
+        {
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            shown = (await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/Agents/ScanProcessors?agentId={agentId}", new() { ["page"] = "1", ["pageSize"] = "10" })).ToString()
+                + (await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/Agents/ScanARP?agentId={agentId}", new() { ["page"] = "1", ["pageSize"] = "10" })).ToString();
+        }
+        foreach (var pusher in pushers)
+            await pusher.StopAsync(CancellationToken.None);
+        Assert.Contains("Loopback CPU " + tag, shown);
+        Assert.Contains("Editor " + tag, shown);
+        var agents = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/WindowsAgents/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "100" });
+        Assert.Contains(tag, agents.ToString());
+    }
+
+    [Fact]
+    public async Task ConnectedAgent_RunsTheConsolesCommandLine_AndReportsItsResult()
+    {
+        var (agentId, token) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var hub = new ClientWebSocket();
+        hub.Options.SetRequestHeader("Authorization", "Bearer " + token);
+        hub.Options.RemoteCertificateValidationCallback = (_, _, _, _) => true;
+        await hub.ConnectAsync(new Uri($"wss://{console.Api.Client.BaseAddress!.Authority}/agentHub"), CancellationToken.None);
+        await HubSendAsync(hub, """{"protocol":"json","version":1}""");
+        Assert.Equal("{}", await HubReceiveAsync(hub));
+        using var browser = await console.CreateSignedInBrowserAsync();
+
+        var execute = browser.PostAsync($"/AgentCommandLine/Execute?agentId={agentId}", new FormUrlEncodedContent(new Dictionary<string, string> { ["command"] = "hostname", ["timeoutSeconds"] = "10" }));
+        var invocation = JObject.Parse(await HubReceiveAsync(hub));
+        Assert.Equal("ExecuteCommandLine", invocation.Value<string>("target"));
+        Assert.Equal("hostname", invocation["arguments"]![0]!.Value<string>("command"));
+        await HubSendAsync(hub, new JObject
+        {
+            ["type"] = 3, ["invocationId"] = invocation["invocationId"],
+            ["result"] = new JObject { ["commandStatus"] = 200, ["data"] = new JObject { ["standardOutput"] = "loopback-host", ["exitCode"] = 0 } },
+        }.ToString(Newtonsoft.Json.Formatting.None));
+
+        var response = await execute;
+        var body = await response.Content.ReadAsStringAsync();
+        Assert.True(response.IsSuccessStatusCode, body);
+        Assert.Contains("loopback-host", body);
+    }
+
+    private static Task HubSendAsync(ClientWebSocket hub, string message)
+        => hub.SendAsync(System.Text.Encoding.UTF8.GetBytes(message + "\u001e"), WebSocketMessageType.Text, true, CancellationToken.None);
+
+    /// <summary>The next hub message other than a ping, without its record separator.</summary>
+    private static async Task<string> HubReceiveAsync(ClientWebSocket hub)
+    {
+        using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(60));
+        while (true)
+        {
+            var text = new System.Text.StringBuilder();
+            var buffer = new byte[8192];
+            WebSocketReceiveResult received;
+            do
+            {
+                received = await hub.ReceiveAsync(buffer, timeout.Token);
+                text.Append(System.Text.Encoding.UTF8.GetString(buffer, 0, received.Count));
+            }
+            while (!received.EndOfMessage);
+            foreach (var message in text.ToString().Split('\u001e', StringSplitOptions.RemoveEmptyEntries))
+            {
+                if (message != """{"type":6}""")
+                    return message;
+            }
+        }
+    }
+
+    [Fact]
+    public async Task LoopbackRange_Scanned_FindsThisHostInNetworkHosts()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Scan " + Guid.NewGuid().ToString("N")[..6];
+        var created = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkDefinitions/Create", new()
+        {
+            ["Name"] = name, ["Ipv4Address1"] = "127.0.0.1", ["Ipv4Address2"] = "127.0.0.2", ["IsEntireSubnet"] = "false",
+        });
+        Assert.True(created.Succeeded(), created.ToString());
+        var networkId = (await DashboardsReportsConsoleTests.GetJsonAsync(browser, "/NetworkDefinitions/AllForList"))["Data"]!.Single(x => x.Value<string>("Name") == name).Value<string>("Id");
+
+        var scan = await browser.GetAsync($"/NetworkHosts/Discover?networkId={networkId}");
+
+        Assert.Equal(HttpStatusCode.OK, scan.StatusCode);
+        var hosts = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkHosts/NetworkHost_Read", new() { ["page"] = "1", ["pageSize"] = "100" });
+        Assert.Contains("127.0.0.1", hosts.ToString());
+    }
+
+    /// <summary>
+    /// An agent known to the server (the row a registration adds past the licence's endpoint limit,
+    /// AddNewWindowsAgent: pending, no credential yet) registers with its challenge and password,
+    /// gets the signed answer and signs in, which approves it.
+    /// </summary>
+    private async Task<(Guid AgentId, string Token)> RegisterAndSignInAgentAsync(string tag)
+    {
+        var tenantId = await console.Api.GetDefaultTenantIdAsync();
+        var agentId = await AddPendingAgentAsync(tenantId, tag);
+
+        var registration = await AgentCallAsync(HttpMethod.Put, "/api/AgentsInventory/WindowsAgents/RegisterAgent", null, new
+        {
+            dralaDexId = tenantId, challenge = "challenge-" + tag, individualPassword = "agent-secret",
+            agentIdentificationData = new { id = -1, agentVersion = "1.1", serviceTag = tag, networkName = "PC-" + tag, ipAddress = "127.0.0.1" },
+        });
+        Assert.Equal(agentId, Guid.Parse(registration.Value<string>("id")!));
+        var publicKey = await LooseValueAsync("AgentRegistration.Cryptography.PublicKey");
+        Assert.True(BravinexCryptoService.VerifyRegistrationChallenge($"{agentId:D}|0|challenge-{tag}", registration.Value<string>("signature")!, publicKey));
+
+        var wrongPassword = await console.Api.Client.PostAsJsonAsync("/api/core/sessions/CreateAgentSession", new { dralaDexId = tenantId, agentId, password = "other" });
+        Assert.Equal(HttpStatusCode.Unauthorized, wrongPassword.StatusCode);
+        var session = await AgentCallAsync(HttpMethod.Post, "/api/core/sessions/CreateAgentSession", null, new { dralaDexId = tenantId, agentId, password = "agent-secret" });
+        return (agentId, session.Value<string>("authenticationToken")!);
+    }
+
+    /// <summary>The agent row a registration adds past the licence's endpoint limit (AddNewWindowsAgent): pending, no credential yet.</summary>
+    private async Task<Guid> AddPendingAgentAsync(Guid tenantId, string serviceTag)
+    {
+        var id = Guid.NewGuid();
+        await using var connection = new NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={console.Api.DatabaseName}");
+        await connection.OpenAsync();
+        await using var command = new NpgsqlCommand(
+            "INSERT INTO \"Agent\" (\"Id\", \"ITMAgentId\", \"IsActive\", \"RegistrationStatus\", \"AgentTypeId\", \"ServiceTag\", \"AgentVersion\", \"CreatedDate\", \"LastSeenDate\", \"DralaDexId\", \"IsInPrivateMode\") " +
+            "SELECT @id, -1, true, 0, \"Id\", @tag, '1.0', now(), now(), @tenant, false FROM \"AgentType\" WHERE \"SystemCode\" = @type", connection);
+        command.Parameters.AddWithValue("id", id);
+        command.Parameters.AddWithValue("tag", serviceTag);
+        command.Parameters.AddWithValue("tenant", tenantId);
+        command.Parameters.AddWithValue("type", Pelbefen.Shared.SystemTypeCode.AgentTypeWindows);
+        Assert.Equal(1, await command.ExecuteNonQueryAsync());
+        return id;
+    }
+
+    private async Task<JObject> AgentCallAsync(HttpMethod method, string url, string? token, object body)
+    {
+        using var request = new HttpRequestMessage(method, url) { Content = JsonContent.Create(body) };
+        if (token != null)
+            request.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+        var response = await console.Api.Client.SendAsync(request);
+        var text = await response.Content.ReadAsStringAsync();
+        Assert.True(response.IsSuccessStatusCode, $"{url}: {(int)response.StatusCode} {text}");
+        return text.Length > 0 && text[0] == '{' ? JObject.Parse(text) : new JObject();
     }
 
     private async Task<string> LooseValueAsync(string key)

@@ -1,3 +1,6 @@
+using System.Net;
+using System.Net.Sockets;
+using Microsoft.Extensions.Logging.Abstractions;
 using Pelbefen.ExternalCommunication.VMWare;
 using Xunit;
 
@@ -22,5 +25,26 @@ public class DiscoveryTests
         Assert.Equal("Live systems", tag.Description);
         Assert.Same(categories[1], tag.Category);
         Assert.Equal("MULTIPLE", tag.Category.Cardinality);
+    }
+
+    [Fact]
+    public void VCenterOnALoopbackListener_GivesNoInventory_AndHyperVFailsPlainlyOffWindows()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        try
+        {
+            var vCenter = new VMWareInventoryService("user", "secret", $"https://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/sdk", NullLogger.Instance);
+
+            Assert.Empty(vCenter.TryGetHosts());
+            Assert.Empty(vCenter.TryGetClusters());
+        }
+        finally
+        {
+            listener.Stop();
+        }
+
+        Assert.Empty(new HyperVInventoryService("user", "secret", "127.0.0.1").TryGetClusters());
+        Assert.Throws<PlatformNotSupportedException>(() => new HyperVInventoryService("user", "secret", "127.0.0.1").TryGetHosts());
     }
 }

@@ -13,11 +13,12 @@ public enum AgentRegistrationStatus
     Suspended = 4,
     Revoked = 5,
     NotStarted = 6,
-    Unauthenticated = 7,
-    Authenticated = 8,
     Completed = 9,
 
-    // Names some callers use for the same states.
+    // Names some callers use for the same states (an agent may sign in while pending approval,
+    // which approves it, or once approved: CreateAgentSession, AgentHub).
     Pending = PendingApproval,
+    Unauthenticated = PendingApproval,
     Registered = Approved,
+    Authenticated = Approved,
 }

@@ -81,6 +81,7 @@ namespace Pelbefen.Web.Console.Controllers
             model.Filter.Expression = model.Filters;
             ViewBag.FilterName = model.Filter.Key;
             model.PreviewGrid = new AgentGridVM(new List<string>() { "Asset.Name", "Asset.OrganizationalStructuresFormatted", "Asset.UsedBy.FullName", "Asset.InventoryNo" });
+            await model.PreviewGrid.Initialize(apiContext, _sharedlocalizer, null, null, mapper); // the grid names its columns once Initialize has run
             await model.PreviewGrid.InitializeAssetColumns(apiContext, _sharedlocalizer);
             return PartialView(model);
         }
@@ -105,6 +106,7 @@ namespace Pelbefen.Web.Console.Controllers
                 model.Filter.Expression = inputModel.Filters;
                 ViewBag.FilterName = model.Filter.Key;
                 model.PreviewGrid = new AgentGridVM(new List<string>() { "Asset.Name", "Asset.OrganizationalStructuresFormatted", "Asset.UsedBy.FullName", "Asset.InventoryNo" });
+                await model.PreviewGrid.Initialize(apiContext, _sharedlocalizer, null, null, mapper); // the grid names its columns once Initialize has run
                 await model.PreviewGrid.InitializeAssetColumns(apiContext, _sharedlocalizer);
                 return await JsonNotSucceedCreatePartial(model);
             }
@@ -136,6 +138,7 @@ namespace Pelbefen.Web.Console.Controllers
             model.Filter.Expression = model.Filters;
             ViewBag.FilterName = model.Filter.Key;
             model.PreviewGrid = new AgentGridVM(new List<string>() { "Asset.Name", "Asset.OrganizationalStructuresFormatted", "Asset.UsedBy.FullName", "Asset.InventoryNo" });
+            await model.PreviewGrid.Initialize(apiContext, _sharedlocalizer, null, null, mapper); // the grid names its columns once Initialize has run
             await model.PreviewGrid.InitializeAssetColumns(apiContext, _sharedlocalizer);
             return PartialView(model);
         }
@@ -161,6 +164,7 @@ namespace Pelbefen.Web.Console.Controllers
                 model.Filter.Expression = inputModel.Filters;
                 ViewBag.FilterName = model.Filter.Key;
                 model.PreviewGrid = new AgentGridVM(new List<string>() { "Asset.Name", "Asset.OrganizationalStructuresFormatted", "Asset.UsedBy.FullName", "Asset.InventoryNo" });
+                await model.PreviewGrid.Initialize(apiContext, _sharedlocalizer, null, null, mapper); // the grid names its columns once Initialize has run
                 await model.PreviewGrid.InitializeAssetColumns(apiContext, _sharedlocalizer);
                 return await JsonNotSucceedCreatePartial(model);
             }

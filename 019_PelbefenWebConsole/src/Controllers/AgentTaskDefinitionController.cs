@@ -74,6 +74,7 @@ public class AgentTaskDefinitionController : BaseHorizonController
         // Preview data comes from WindowsAgents.AllForGrid, and the client-side
         // getPreviewGridParams supplies the filter parameters.
         model.PreviewGrid.DataSource = new AjaxGridDataSource("AllForGrid", "WindowsAgents", new { }, "getPreviewGridParams");
+        await model.PreviewGrid.Initialize(apiContext, _sharedlocalizer, null, null, mapper); // the grid names its columns once Initialize has run
         await model.PreviewGrid.InitializeAssetColumns(apiContext, _sharedlocalizer);
         return PartialView(model);
     }
@@ -110,6 +111,7 @@ public class AgentTaskDefinitionController : BaseHorizonController
             {
                 // Columns are rebuilt on every failure path because they are not posted back with
                 // the model.
+                await model.PreviewGrid.Initialize(apiContext, _sharedlocalizer, null, null, mapper); // the grid names its columns once Initialize has run
                 await model.PreviewGrid.InitializeAssetColumns(apiContext, _sharedlocalizer);
                 // Any exception is turned into a plain failure flag, and no error detail reaches
                 // the client.
@@ -118,6 +120,7 @@ public class AgentTaskDefinitionController : BaseHorizonController
         }
         else
         {
+            await model.PreviewGrid.Initialize(apiContext, _sharedlocalizer, null, null, mapper); // the grid names its columns once Initialize has run
             await model.PreviewGrid.InitializeAssetColumns(apiContext, _sharedlocalizer);
             var partial = await JsonNotSucceedCreatePartial(model);
             result = partial;

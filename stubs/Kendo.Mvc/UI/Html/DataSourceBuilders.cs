@@ -10,14 +10,14 @@ public class DataSourceBuilder<T> : OptionsBuilder<DataSourceBuilder<T>>
     public DataSourceBuilder(IDictionary<string, object?> options) : base(options) { }
     public DataSourceBuilder<T> Ajax() => this.Set("type", "aspnetmvc-ajax");
     public DataSourceBuilder<T> Custom() => this.Set("type", "custom");
-    public DataSourceBuilder<T> Read(string actionName, string controllerName, object? routeValues = null) => this.Set("read", $"/{controllerName}/{actionName}");
+    public DataSourceBuilder<T> Read(string actionName, string controllerName, object? routeValues = null) => this.Set("read", CrudOperationBuilder.UrlOf(actionName, controllerName, routeValues));
     public DataSourceBuilder<T> Read(Action<CrudOperationBuilder> configurator) => this.Configure("read", o => new CrudOperationBuilder(o), configurator);
     public DataSourceBuilder<T> Create(Action<CrudOperationBuilder> configurator) => this.Configure("create", o => new CrudOperationBuilder(o), configurator);
     public DataSourceBuilder<T> Update(Action<CrudOperationBuilder> configurator) => this.Configure("update", o => new CrudOperationBuilder(o), configurator);
     public DataSourceBuilder<T> Destroy(Action<CrudOperationBuilder> configurator) => this.Configure("destroy", o => new CrudOperationBuilder(o), configurator);
-    public DataSourceBuilder<T> Create(string actionName, string controllerName, object? routeValues = null) => this.Set("create", $"/{controllerName}/{actionName}");
-    public DataSourceBuilder<T> Update(string actionName, string controllerName, object? routeValues = null) => this.Set("update", $"/{controllerName}/{actionName}");
-    public DataSourceBuilder<T> Destroy(string actionName, string controllerName, object? routeValues = null) => this.Set("destroy", $"/{controllerName}/{actionName}");
+    public DataSourceBuilder<T> Create(string actionName, string controllerName, object? routeValues = null) => this.Set("create", CrudOperationBuilder.UrlOf(actionName, controllerName, routeValues));
+    public DataSourceBuilder<T> Update(string actionName, string controllerName, object? routeValues = null) => this.Set("update", CrudOperationBuilder.UrlOf(actionName, controllerName, routeValues));
+    public DataSourceBuilder<T> Destroy(string actionName, string controllerName, object? routeValues = null) => this.Set("destroy", CrudOperationBuilder.UrlOf(actionName, controllerName, routeValues));
     public DataSourceBuilder<T> PageSize(int value) => this.Set("pageSize", value);
     public DataSourceBuilder<T> ServerOperation(bool value = true) => this.Set("serverOperation", value);
     public DataSourceBuilder<T> ServerFiltering(bool value = true) => this.Set("serverFiltering", value);
@@ -41,7 +41,7 @@ public class DataSourceBuilder<T> : OptionsBuilder<DataSourceBuilder<T>>
 public class HierarchicalDataSourceBuilder : OptionsBuilder<HierarchicalDataSourceBuilder>
 {
     public HierarchicalDataSourceBuilder(IDictionary<string, object?> options) : base(options) { }
-    public HierarchicalDataSourceBuilder Read(string actionName, string controllerName, object? routeValues = null) => this.Set("read", $"/{controllerName}/{actionName}");
+    public HierarchicalDataSourceBuilder Read(string actionName, string controllerName, object? routeValues = null) => this.Set("read", CrudOperationBuilder.UrlOf(actionName, controllerName, routeValues));
     public HierarchicalDataSourceBuilder Read(Action<CrudOperationBuilder> configurator) => this.Configure("read", o => new CrudOperationBuilder(o), configurator);
     public HierarchicalDataSourceBuilder ServerFiltering(bool value = true) => this.Set("serverFiltering", value);
     public HierarchicalDataSourceBuilder Model(Action<OptionsBag> configurator) => this.Configure("model", o => new OptionsBag(o), configurator);
@@ -51,14 +51,25 @@ public class HierarchicalDataSourceBuilder : OptionsBuilder<HierarchicalDataSour
 public class CrudOperationBuilder : OptionsBuilder<CrudOperationBuilder>
 {
     public CrudOperationBuilder(IDictionary<string, object?> options) : base(options) { }
-    public CrudOperationBuilder Action(string actionName, string controllerName, object? routeValues = null) => this.Set("url", $"/{controllerName}/{actionName}");
-    public CrudOperationBuilder Action(string actionName, string controllerName, Microsoft.AspNetCore.Routing.RouteValueDictionary routeValues) => this.Set("url", $"/{controllerName}/{actionName}");
+    public CrudOperationBuilder Action(string actionName, string controllerName, object? routeValues = null) => this.Set("url", UrlOf(actionName, controllerName, routeValues));
+    public CrudOperationBuilder Action(string actionName, string controllerName, Microsoft.AspNetCore.Routing.RouteValueDictionary routeValues) => this.Set("url", UrlOf(actionName, controllerName, routeValues));
     public CrudOperationBuilder Data(string value) => this.Set("data", value);
     public CrudOperationBuilder Url(string value) => this.Set("url", value);
     public CrudOperationBuilder Type(string value) => this.Set("type", value);
     public CrudOperationBuilder DataType(string value) => this.Set("dataType", value);
     public CrudOperationBuilder Cache(bool value = true) => this.Set("cache", value);
     public CrudOperationBuilder Route(string routeName, object? routeValues = null) => this.Set("route", routeName);
+
+    /// <summary>The action's URL with its route values as query-string parameters (model binding reads them there).</summary>
+    public static string UrlOf(string actionName, string controllerName, object? routeValues)
+    {
+        var query = new Microsoft.AspNetCore.Routing.RouteValueDictionary(routeValues)
+            .Where(x => x.Value != null)
+            .SelectMany(x => x.Value is System.Collections.IEnumerable values and not string ? values.Cast<object?>().Select(v => (x.Key, Value: v)) : new[] { (x.Key, x.Value) })
+            .Select(x => Uri.EscapeDataString(x.Key) + "=" + Uri.EscapeDataString(Convert.ToString(x.Value, System.Globalization.CultureInfo.InvariantCulture) ?? string.Empty));
+        var queryString = string.Join("&", query);
+        return $"/{controllerName}/{actionName}" + (queryString.Length > 0 ? "?" + queryString : string.Empty);
+    }
 }
 
 public class DataSourceModelDescriptorFactory<T> : OptionsBuilder<DataSourceModelDescriptorFactory<T>>

@@ -63,8 +63,14 @@ public abstract class WidgetBase : IHtmlContent
 
         if (this.TagName == "input")
         {
+            bool checkBox = this.Role.Equals("checkbox", StringComparison.OrdinalIgnoreCase) && !string.IsNullOrEmpty(this.Name);
+            if (checkBox && this.Options.TryGetValue("checked", out var isChecked) && isChecked is true)
+                tag.MergeAttribute("checked", "checked", true);
             tag.TagRenderMode = TagRenderMode.SelfClosing;
             tag.WriteTo(writer, encoder);
+            // As the suite's CheckBox does: an unticked box still posts false under its name.
+            if (checkBox)
+                writer.Write($"<input name=\"{encoder.Encode(this.Name!)}\" type=\"hidden\" value=\"false\" />");
             return;
         }
         if (this.TagName == "textarea" && this.Value != null)

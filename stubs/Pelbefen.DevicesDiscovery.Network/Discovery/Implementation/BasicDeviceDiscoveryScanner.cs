@@ -123,7 +123,9 @@ public class BasicDeviceDiscoveryScanner : IDeviceDiscoveryScanner
     {
         try
         {
-            var lookup = Dns.GetHostEntryAsync(address);
+            // The resolver blocks its thread until it answers (seconds where no DNS server is
+            // reachable); a thread of its own keeps abandoned lookups off the thread pool.
+            var lookup = Task.Factory.StartNew(() => Dns.GetHostEntry(address), CancellationToken.None, TaskCreationOptions.LongRunning, TaskScheduler.Default);
             if (await Task.WhenAny(lookup, Task.Delay(2000)) == lookup)
             {
                 string name = lookup.Result.HostName;
