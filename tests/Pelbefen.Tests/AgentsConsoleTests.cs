@@ -139,19 +139,50 @@ public class AgentsConsoleTests
     }
 
     [Fact]
+    public async Task SuspendedAgent_IsRefusedSignIn_UntilTheConsoleApprovesItAgain()
+    {
+        var (agentId, _) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        var tenantId = await console.Api.GetDefaultTenantIdAsync();
+        using var browser = await console.CreateSignedInBrowserAsync();
+
+        foreach (var (status, signIn) in new[] { (4, HttpStatusCode.Unauthorized), (1, HttpStatusCode.OK) })
+        {
+            var changed = await browser.PostAsJsonAsync("/WindowsAgents/ChangeRegistrationStatus", new { agentIds = new[] { agentId }, registrationStatus = status });
+            Assert.Equal(HttpStatusCode.NoContent, changed.StatusCode);
+            var session = await console.Api.Client.PostAsJsonAsync("/api/core/sessions/CreateAgentSession", new { dralaDexId = tenantId, agentId, password = "agent-secret" });
+            Assert.Equal(signIn, session.StatusCode);
+        }
+    }
+
+    [Fact]
     public async Task ConnectedAgent_RunsTheConsolesCommandLine_AndReportsItsResult()
     {
         var (agentId, token) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var command = new Dictionary<string, string> { ["command"] = "hostname", ["timeoutSeconds"] = "10" };
+        var offline = await browser.PostAsync($"/AgentCommandLine/Execute?agentId={agentId}", new FormUrlEncodedContent(command));
+        Assert.Equal(HttpStatusCode.BadRequest, offline.StatusCode);
+
         using var hub = new ClientWebSocket();
         hub.Options.SetRequestHeader("Authorization", "Bearer " + token);
         hub.Options.RemoteCertificateValidationCallback = (_, _, _, _) => true;
         await hub.ConnectAsync(new Uri($"wss://{console.Api.Client.BaseAddress!.Authority}/agentHub"), CancellationToken.None);
         await HubSendAsync(hub, """{"protocol":"json","version":1}""");
         Assert.Equal("{}", await HubReceiveAsync(hub));
-        using var browser = await console.CreateSignedInBrowserAsync();
 
-        var execute = browser.PostAsync($"/AgentCommandLine/Execute?agentId={agentId}", new FormUrlEncodedContent(new Dictionary<string, string> { ["command"] = "hostname", ["timeoutSeconds"] = "10" }));
-        var invocation = JObject.Parse(await HubReceiveAsync(hub));
+        // The hub counts the agent in once its connection is handled: until then the command is
+        // refused as for an offline agent, and the console tries again.
+        var received = HubReceiveAsync(hub);
+        Task<HttpResponseMessage> execute;
+        while (true)
+        {
+            execute = browser.PostAsync($"/AgentCommandLine/Execute?agentId={agentId}", new FormUrlEncodedContent(command));
+            if (await Task.WhenAny(execute, received) == received)
+                break;
+            Assert.Equal(HttpStatusCode.BadRequest, (await execute).StatusCode);
+            await Task.Delay(500);
+        }
+        var invocation = JObject.Parse(await received);
         Assert.Equal("ExecuteCommandLine", invocation.Value<string>("target"));
         Assert.Equal("hostname", invocation["arguments"]![0]!.Value<string>("command"));
         await HubSendAsync(hub, new JObject

@@ -12,7 +12,8 @@ namespace Pelbefen.Web.API.Controllers.AgentsInventory
 {
     /// <summary>
     /// Runs a command line on a connected agent through its hub and answers the agent's result
-    /// (the route the console's AgentCommandLineClient calls).
+    /// (the route the console's AgentCommandLineClient calls); an agent that is not connected
+    /// answers a server error.
     /// </summary>
     [Route("api/AgentsInventory/[controller]")]
     [Authorize]
@@ -29,6 +30,9 @@ namespace Pelbefen.Web.API.Controllers.AgentsInventory
         [HttpPost("Execute")]
         public async Task<IActionResult> Execute([FromQuery] Guid agentId, [FromBody] RemoteCommandLineExecuteRequestDto request)
         {
+            // As for a chat message, an agent that is not connected answers a server error status.
+            if (this.agentHubService.GetConnectedAgentIds(new List<Guid> { agentId }).Count == 0)
+                return GetResult(new CommandResult(Pelbefen.Utilities.ResultStatus.InternalServerError));
             var person = (await this._context.PersonDAORepository.GetAsync(this.User.GetId())).Data.FirstOrDefault();
             request.RequestAuthor = person?.FullName ?? this.User.Identity?.Name;
             var response = await this.agentHubService.ExecuteCommandLine(agentId, request);
