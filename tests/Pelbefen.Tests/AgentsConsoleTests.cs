@@ -155,6 +155,43 @@ public class AgentsConsoleTests
     }
 
     [Fact]
+    public async Task TaskDefinition_ForAnAgent_IsQueuedFetchedByTheAgent_AndItsResultReported()
+    {
+        var (agentId, token) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var path = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskPath/Create", new() { ["Name"] = "Path " + agentId, ["Description"] = "d" });
+        var pathId = path.Value<string>("Id")!;
+        var definition = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/Create", new()
+        {
+            ["Type"] = "0", ["AgentTaskPathId"] = pathId, ["AgentIds"] = agentId.ToString(), ["ScheduledExecutionDate"] = DateTime.Now.AddMinutes(-1).ToString("s"),
+        });
+        Assert.True(definition.Value<bool>("success"), definition.ToString());
+
+        // The fixture starts no background service: the scheduled task invoker is started and
+        // signalled here, as Services:Autostart and its work schedule do.
+        var invoker = ActivatorUtilities.CreateInstance<AgentTaskScheduledInvokerBackgroundService>(console.Api.Services);
+        await invoker.StartAsync(CancellationToken.None);
+        console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(invoker.WorkerType);
+        JToken? task = null;
+        for (var i = 0; i < 30 && task == null; i++)
+        {
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            using var fetch = new HttpRequestMessage(HttpMethod.Get, "/api/AgentsInventory/AgentTaskQueue/GetAllForAgent");
+            fetch.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+            var queue = JObject.Parse(await (await console.Api.Client.SendAsync(fetch)).Content.ReadAsStringAsync());
+            task = queue["_data"]?.FirstOrDefault(x => x.Value<string>("agentTaskPathId") == pathId);
+        }
+        await invoker.StopAsync(CancellationToken.None);
+        Assert.NotNull(task);
+        Assert.Equal(0, task!.Value<int>("status"));
+
+        var reported = await AgentCallAsync(HttpMethod.Put, "/api/AgentsInventory/AgentTaskQueue/UpdateStatus", token, new { id = task.Value<string>("id"), status = 1 });
+        Assert.Equal(1, reported["_data"]![0]!.Value<int>("status"));
+        var scheduled = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "100" });
+        Assert.Contains(pathId, scheduled.ToString());
+    }
+
+    [Fact]
     public async Task ConnectedAgent_RunsTheConsolesCommandLine_AndReportsItsResult()
     {
         var (agentId, token) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
