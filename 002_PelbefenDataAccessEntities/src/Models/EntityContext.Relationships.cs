@@ -40,6 +40,14 @@ public partial class EntityContext : DbContext
                 .HasForeignKey(e => e.StartingConditionId);
         });
 
+        // A condition's action relation names its action and its condition through ActionId and
+        // ConditionId.
+        modelBuilder.Entity<RuleConditionActionRelationEF>(entity =>
+        {
+            entity.HasOne(e => e.RuleAction).WithMany(e => e.RuleConditionActionRelation).HasForeignKey(e => e.ActionId);
+            entity.HasOne(e => e.RuleCondition).WithMany(e => e.RuleConditionActionRelation).HasForeignKey(e => e.ConditionId);
+        });
+
         // A node's ChildConnections lead to the nodes after it, its ParentConnections come from
         // the nodes before it.
         modelBuilder.Entity<Workflow.WorkflowNodeConnectionEF>(entity =>

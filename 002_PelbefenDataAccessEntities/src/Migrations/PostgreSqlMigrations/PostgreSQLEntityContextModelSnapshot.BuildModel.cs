@@ -12647,19 +12647,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                     b.Property<int>("OrderIndex")
                         .HasColumnType("integer");
 
-                    b.Property<Guid?>("RuleActionId")
-                        .HasColumnType("uuid");
-
-                    b.Property<Guid?>("RuleConditionId")
-                        .HasColumnType("uuid");
-
                     b.HasKey("Id");
 
+                    b.HasIndex("ActionId");
+
+                    b.HasIndex("ConditionId");
+
                     b.HasIndex("DralaDexId");
-
-                    b.HasIndex("RuleActionId");
-
-                    b.HasIndex("RuleConditionId");
 
                     b.ToTable("RuleConditionActionRelation");
                 });
@@ -23153,11 +23147,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.RuleActionDefinitionEF", "RuleAction")
                         .WithMany("RuleConditionActionRelation")
-                        .HasForeignKey("RuleActionId");
+                        .HasForeignKey("ActionId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.RuleConditionDefinitionEF", "RuleCondition")
                         .WithMany("RuleConditionActionRelation")
-                        .HasForeignKey("RuleConditionId");
+                        .HasForeignKey("ConditionId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
 

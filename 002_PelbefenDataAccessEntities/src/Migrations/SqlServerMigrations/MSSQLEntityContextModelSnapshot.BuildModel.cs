@@ -12653,19 +12653,13 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
                     b.Property<int>("OrderIndex")
                         .HasColumnType("int");
 
-                    b.Property<Guid?>("RuleActionId")
-                        .HasColumnType("uniqueidentifier");
-
-                    b.Property<Guid?>("RuleConditionId")
-                        .HasColumnType("uniqueidentifier");
-
                     b.HasKey("Id");
 
+                    b.HasIndex("ActionId");
+
+                    b.HasIndex("ConditionId");
+
                     b.HasIndex("DralaDexId");
-
-                    b.HasIndex("RuleActionId");
-
-                    b.HasIndex("RuleConditionId");
 
                     b.ToTable("RuleConditionActionRelation");
                 });
@@ -23158,11 +23152,15 @@ namespace Pelbefen.DataAccess.Entities.Migrations.SqlServerMigrations
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.RuleActionDefinitionEF", "RuleAction")
                         .WithMany("RuleConditionActionRelation")
-                        .HasForeignKey("RuleActionId");
+                        .HasForeignKey("ActionId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.HasOne("Pelbefen.DataAccess.Entities.Models.RuleConditionDefinitionEF", "RuleCondition")
                         .WithMany("RuleConditionActionRelation")
-                        .HasForeignKey("RuleConditionId");
+                        .HasForeignKey("ConditionId")
+                        .OnDelete(DeleteBehavior.Cascade)
+                        .IsRequired();
 
                     b.Navigation("DralaDex");
 

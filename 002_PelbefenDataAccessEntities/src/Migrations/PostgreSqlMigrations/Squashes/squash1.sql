@@ -4624,8 +4624,6 @@ CREATE TABLE "RuleConditionActionRelation" (
     "ActionId" uuid NOT NULL,
     "ConditionResult" boolean NOT NULL,
     "OrderIndex" integer NOT NULL,
-    "RuleActionId" uuid,
-    "RuleConditionId" uuid,
     "DralaDexId" uuid NOT NULL,
     CONSTRAINT "PK_RuleConditionActionRelation" PRIMARY KEY ("Id")
 );
@@ -6363,11 +6361,11 @@ CREATE INDEX "IX_RuleActionType_DralaDexId" ON "RuleActionType" ("DralaDexId");
 
 CREATE INDEX "IX_RuleActionType_NameId" ON "RuleActionType" ("NameId");
 
+CREATE INDEX "IX_RuleConditionActionRelation_ActionId" ON "RuleConditionActionRelation" ("ActionId");
+
+CREATE INDEX "IX_RuleConditionActionRelation_ConditionId" ON "RuleConditionActionRelation" ("ConditionId");
+
 CREATE INDEX "IX_RuleConditionActionRelation_DralaDexId" ON "RuleConditionActionRelation" ("DralaDexId");
-
-CREATE INDEX "IX_RuleConditionActionRelation_RuleActionId" ON "RuleConditionActionRelation" ("RuleActionId");
-
-CREATE INDEX "IX_RuleConditionActionRelation_RuleConditionId" ON "RuleConditionActionRelation" ("RuleConditionId");
 
 CREATE INDEX "IX_RuleConditionDefinition_ContinueWithCheckIfFalse" ON "RuleConditionDefinition" ("ContinueWithCheckIfFalse");
 
@@ -8957,9 +8955,9 @@ ALTER TABLE "RuleActionRelation" ADD CONSTRAINT "FK_RuleActionRelation_RuleDefin
 
 ALTER TABLE "RuleConditionActionRelation" ADD CONSTRAINT "FK_RuleConditionActionRelation_DralaDex_DralaDexId" FOREIGN KEY ("DralaDexId") REFERENCES "DralaDex" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "RuleConditionActionRelation" ADD CONSTRAINT "FK_RuleConditionActionRelation_RuleActionDefinition_RuleAction~" FOREIGN KEY ("RuleActionId") REFERENCES "RuleActionDefinition" ("Id");
+ALTER TABLE "RuleConditionActionRelation" ADD CONSTRAINT "FK_RuleConditionActionRelation_RuleActionDefinition_ActionId" FOREIGN KEY ("ActionId") REFERENCES "RuleActionDefinition" ("Id") ON DELETE CASCADE;
 
-ALTER TABLE "RuleConditionActionRelation" ADD CONSTRAINT "FK_RuleConditionActionRelation_RuleConditionDefinition_RuleCon~" FOREIGN KEY ("RuleConditionId") REFERENCES "RuleConditionDefinition" ("Id");
+ALTER TABLE "RuleConditionActionRelation" ADD CONSTRAINT "FK_RuleConditionActionRelation_RuleConditionDefinition_Conditi~" FOREIGN KEY ("ConditionId") REFERENCES "RuleConditionDefinition" ("Id") ON DELETE CASCADE;
 
 ALTER TABLE "RuleConditionDefinition" ADD CONSTRAINT "FK_RuleConditionDefinition_AttributeDefinition_LeftOperandAttr~" FOREIGN KEY ("LeftOperandAttributeId") REFERENCES "AttributeDefinition" ("Id");
 

@@ -5093,8 +5093,6 @@ CREATE TABLE [RuleConditionActionRelation] (
     [ActionId] uniqueidentifier NOT NULL,
     [ConditionResult] bit NOT NULL,
     [OrderIndex] int NOT NULL,
-    [RuleActionId] uniqueidentifier NULL,
-    [RuleConditionId] uniqueidentifier NULL,
     [DralaDexId] uniqueidentifier NOT NULL,
     CONSTRAINT [PK_RuleConditionActionRelation] PRIMARY KEY ([Id])
 );
@@ -8289,15 +8287,15 @@ CREATE INDEX [IX_RuleActionType_NameId] ON [RuleActionType] ([NameId]);
 
 GO
 
+CREATE INDEX [IX_RuleConditionActionRelation_ActionId] ON [RuleConditionActionRelation] ([ActionId]);
+
+GO
+
+CREATE INDEX [IX_RuleConditionActionRelation_ConditionId] ON [RuleConditionActionRelation] ([ConditionId]);
+
+GO
+
 CREATE INDEX [IX_RuleConditionActionRelation_DralaDexId] ON [RuleConditionActionRelation] ([DralaDexId]);
-
-GO
-
-CREATE INDEX [IX_RuleConditionActionRelation_RuleActionId] ON [RuleConditionActionRelation] ([RuleActionId]);
-
-GO
-
-CREATE INDEX [IX_RuleConditionActionRelation_RuleConditionId] ON [RuleConditionActionRelation] ([RuleConditionId]);
 
 GO
 
@@ -13393,11 +13391,11 @@ ALTER TABLE [RuleConditionActionRelation] ADD CONSTRAINT [FK_RuleConditionAction
 
 GO
 
-ALTER TABLE [RuleConditionActionRelation] ADD CONSTRAINT [FK_RuleConditionActionRelation_RuleActionDefinition_RuleActionId] FOREIGN KEY ([RuleActionId]) REFERENCES [RuleActionDefinition] ([Id]);
+ALTER TABLE [RuleConditionActionRelation] ADD CONSTRAINT [FK_RuleConditionActionRelation_RuleActionDefinition_ActionId] FOREIGN KEY ([ActionId]) REFERENCES [RuleActionDefinition] ([Id]) ON DELETE CASCADE;
 
 GO
 
-ALTER TABLE [RuleConditionActionRelation] ADD CONSTRAINT [FK_RuleConditionActionRelation_RuleConditionDefinition_RuleConditionId] FOREIGN KEY ([RuleConditionId]) REFERENCES [RuleConditionDefinition] ([Id]);
+ALTER TABLE [RuleConditionActionRelation] ADD CONSTRAINT [FK_RuleConditionActionRelation_RuleConditionDefinition_ConditionId] FOREIGN KEY ([ConditionId]) REFERENCES [RuleConditionDefinition] ([Id]) ON DELETE CASCADE;
 
 GO
 

@@ -22,7 +22,7 @@ public class AddBrivolorRunRuleActionTypeDataSeeder : IDataSeeder
 		// between, e.g. 5455 becomes 6455.
 		var orderIndex = maxOrderIndex + 1000;
 
-		var newRuleActionType = RuleActionType.CreateSystem(context.DralaDexId, "BrivolorRun", RuleActionTypeEnum.BrivolorRun, MHModule.System, BusinessObjectType.None, "[Brivolor] Action run", "[Brivolor] Uruchom", "[Brivolor] Laufen", "[Brivolor] Correr", "[Brivolor] Courir", "[Brivolor] Chạy", "[Brivolor] Actie uitvoeren", orderIndex, true);
+		var newRuleActionType = RuleActionType.CreateSystem(context.DralaDexId, "BrivolorRun", RuleActionTypeEnum.BrivolorRun, MHModule.HelpDesk, BusinessObjectType.None, "[Brivolor] Action run", "[Brivolor] Uruchom", "[Brivolor] Laufen", "[Brivolor] Correr", "[Brivolor] Courir", "[Brivolor] Chạy", "[Brivolor] Actie uitvoeren", orderIndex, true);
 
 		await context.RuleActionTypeRepository.AddAsync(newRuleActionType);
 		await context.CommitAsync();

@@ -44,10 +44,10 @@ public class EventDefinitionAssignedOrUpdatedIssueSLADataSeeder  : IDataSeeder
 
         // Each row pairs an EventType code with its own name variable, so reordering the calls is
         // harmless but swapping the name arguments would mislabel events.
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedIssueSLAOnResponse, MHModule.None, BusinessObjectType.None, assignedSLAOnResponseNameMessage));
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedIssueSLAOnResolution, MHModule.None, BusinessObjectType.None, assignedSLAOnResolution_Name));
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueSLAOnResponse, MHModule.None, BusinessObjectType.None, updatedSLAOnResponse_Name));
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueSLAOnResolution, MHModule.None, BusinessObjectType.None, updatedSLAOnResolution_Name));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedIssueSLAOnResponse, MHModule.HelpDesk, BusinessObjectType.None, assignedSLAOnResponseNameMessage));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedIssueSLAOnResolution, MHModule.HelpDesk, BusinessObjectType.None, assignedSLAOnResolution_Name));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueSLAOnResponse, MHModule.HelpDesk, BusinessObjectType.None, updatedSLAOnResponse_Name));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueSLAOnResolution, MHModule.HelpDesk, BusinessObjectType.None, updatedSLAOnResolution_Name));
         // A single commit writes all four rows together after they have been added.
         await context.CommitAsync();        
 

@@ -30,7 +30,7 @@ public class EventDefinitionBeforeRegisteredNewIssueDataSeeder  : IDataSeeder
             eventDefinitionNameMessage = "Bevor Sie eine neue Aufgabe registrieren";
         }
 
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.BeforeRegisteredNewIssue, MHModule.None, eventDefinitionNameMessage));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.BeforeRegisteredNewIssue, MHModule.HelpDesk, eventDefinitionNameMessage));
 
         await context.CommitAsync();        
 

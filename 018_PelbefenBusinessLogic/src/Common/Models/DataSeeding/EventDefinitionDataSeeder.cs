@@ -145,38 +145,38 @@ class EventDefinitionDataSeeder : IDataSeeder
         
                 // Pairing rule: transl2 goes with ISSUE_CLOSED, and so on through transl26 with
                 // TASK_NEW_REGISTER. In other words, translN belongs to the Nth call in this list.
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewIcident, MHModule.None, eventDefinitionNameMessage_NEW_ISSUE_INCIDENT));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ClosedIssue, MHModule.None, transl2));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueStatus, MHModule.None, transl3));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssuePriority, MHModule.None, transl4));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueUrgency, MHModule.None, transl5));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedPersonToIssue, MHModule.None, transl6));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueImpact, MHModule.None, transl7));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueReporter, MHModule.None, transl8));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AddedCommnetToIssue, MHModule.None, transl9));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ResumedIssue, MHModule.None, transl10));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedServiceCompanyToIssue, MHModule.None, transl11));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignIssueObserver, MHModule.None, transl12));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedAssigneeGroupToIssue, MHModule.None, transl13));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedObserverGroupToIssue, MHModule.None, transl14));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewTask, MHModule.None, transl15));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.IssueActionOnClick, MHModule.None, transl16));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ApproveIssue, MHModule.None, transl17));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedAssigneeGroupAndAssigneePersonToIssue, MHModule.None, transl18));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedMeToIssue, MHModule.None, transl19));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewWorklog, MHModule.None, transl20));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewIcident, MHModule.HelpDesk, eventDefinitionNameMessage_NEW_ISSUE_INCIDENT));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ClosedIssue, MHModule.HelpDesk, transl2));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueStatus, MHModule.HelpDesk, transl3));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssuePriority, MHModule.HelpDesk, transl4));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueUrgency, MHModule.HelpDesk, transl5));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedPersonToIssue, MHModule.HelpDesk, transl6));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueImpact, MHModule.HelpDesk, transl7));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueReporter, MHModule.HelpDesk, transl8));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AddedCommnetToIssue, MHModule.HelpDesk, transl9));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ResumedIssue, MHModule.HelpDesk, transl10));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedServiceCompanyToIssue, MHModule.HelpDesk, transl11));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignIssueObserver, MHModule.HelpDesk, transl12));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedAssigneeGroupToIssue, MHModule.HelpDesk, transl13));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedObserverGroupToIssue, MHModule.HelpDesk, transl14));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewTask, MHModule.HelpDesk, transl15));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.IssueActionOnClick, MHModule.HelpDesk, transl16));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.ApproveIssue, MHModule.HelpDesk, transl17));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedAssigneeGroupAndAssigneePersonToIssue, MHModule.HelpDesk, transl18));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedMeToIssue, MHModule.HelpDesk, transl19));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewWorklog, MHModule.HelpDesk, transl20));
 
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.StartNewWorklog, MHModule.None, transl21));
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.StopWorkWorklog, MHModule.None, transl22));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.StartNewWorklog, MHModule.HelpDesk, transl21));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.StopWorkWorklog, MHModule.HelpDesk, transl22));
                 // Asset registration is tagged with the Assets module and mobile agent
-                // registration with MobileApp; every other event here uses MHModule.None.
+                // registration with MobileApp; every other event here uses MHModule.HelpDesk.
                 await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisterNewAsset, MHModule.AssetManagement, transl23));
                 await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisterNewAndroidAgent, MHModule.MobileDeviceManagement, transl24));
 
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewRequest, MHModule.None, transl25));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewRequest, MHModule.HelpDesk, transl25));
                 // transl26 reads as registering a reservation while the code is TASK_NEW_REGISTER;
                 // the stored code, not the label, is what identifies the event.
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewReservation, MHModule.None, transl26));
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.RegisteredNewReservation, MHModule.HelpDesk, transl26));
         
         // All 25 rows are written in this single commit, so a failure leaves none of them in the
         // store.

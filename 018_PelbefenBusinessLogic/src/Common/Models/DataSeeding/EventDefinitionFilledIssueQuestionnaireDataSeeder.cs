@@ -33,9 +33,8 @@ public class EventDefinitionFilledIssueQuestionnaireDataSeeder  : IDataSeeder
             eventDefinitionNameMessage = "Ausfüllen einer Ausgabenumfrage";
         }
 
-                // This uses the MHModule.None module and no business object, so the event is not
-                // tied to any module.
-                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.FilledIssueQuestionnaire, MHModule.None, eventDefinitionNameMessage));
+                // This uses the MHModule.HelpDesk module and no business object.
+                await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.FilledIssueQuestionnaire, MHModule.HelpDesk, eventDefinitionNameMessage));
 
         await context.CommitAsync();        
 

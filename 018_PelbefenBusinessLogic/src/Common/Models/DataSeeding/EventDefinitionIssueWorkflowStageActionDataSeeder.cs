@@ -8,7 +8,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
     /// <summary>
     /// Seeds two event definitions, one for an enqueued workflow stage action and one for a
-    /// processed one, both in MHModule.None.
+    /// processed one, both in MHModule.HelpDesk.
     /// </summary>
     public class EventDefinitionIssueWorkflowStageActionDataSeeder : IDataSeeder
     {
@@ -37,8 +37,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The two rows are only added here, with no CommitAsync in this seeder, so they are
             // stored only when the context is committed elsewhere.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.AddedNewIssueWorkflowStageAction, (int)MHModule.None, name, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.ProcessedIssueWorkflowStageAction, (int)MHModule.None, processedIssueWorkflowStageActionEventName, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.AddedNewIssueWorkflowStageAction, (int)MHModule.HelpDesk, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.ProcessedIssueWorkflowStageAction, (int)MHModule.HelpDesk, processedIssueWorkflowStageActionEventName, context));
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 var eventDefinition = EventDefinition.CreateSystem(
                     draladexId: context.DralaDexId,
                     eventCode: EventType.IssueWorkflowStageActionsManuallyAdded,
-                    module: MHModule.None,
+                    module: MHModule.HelpDesk,
                     businessObject: BusinessObjectType.None,
                     name: name,
                     description: string.Empty

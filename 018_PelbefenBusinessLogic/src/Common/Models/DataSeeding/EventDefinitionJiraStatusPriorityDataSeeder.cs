@@ -36,7 +36,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 EventDefinition.CreateSystem(
                     draladexId: context.DralaDexId,
                     eventCode: EventType.UpdatedJiraIssueStatus,
-                    module: MHModule.None,
+                    module: MHModule.HelpDesk,
                     businessObject: BusinessObjectType.None,
                     name: issueStatus,
                     description: ""
@@ -44,7 +44,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 EventDefinition.CreateSystem(
                     draladexId: context.DralaDexId,
                     eventCode: EventType.UpdatedJiraIssuePriority,
-                    module: MHModule.None,
+                    module: MHModule.HelpDesk,
                     businessObject: BusinessObjectType.None,
                     name: priority,
                     description: ""

@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         {
             // Every definition in this seeder uses the same module, so this constant sets all
             // four.
-            const MHModule MODULE = MHModule.None;
+            const MHModule MODULE = MHModule.HelpDesk;
 
             // All four names stay empty for any language other than EN, PL or DE.
             string name = string.Empty;

@@ -7,7 +7,7 @@ using Pelbefen.Shared.Common;
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
     /// <summary>
-    /// Seeds the event definition for registering a new problem, in MHModule.None.
+    /// Seeds the event definition for registering a new problem, in MHModule.HelpDesk.
     /// </summary>
     public class EventDefinitionNewProblemDataSeeder : IDataSeeder
     {
@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             }
 
             // No check for an existing code is made here, so a rerun adds a duplicate definition.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.RegisteredNewProblem, (int)MHModule.None, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.RegisteredNewProblem, (int)MHModule.HelpDesk, name, context));
             // This seeder commits its own row right after adding it.
             await context.CommitAsync();
         }

@@ -42,8 +42,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             // The published and archived rows go in one commit, and no existence check is made, so
             // a rerun duplicates both.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.PublishedKnowledgeBasePost, (int)MHModule.None, (int)BusinessObjectType.KnowledgeBasePost, name, context));
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.ArchivedKnowledgeBasePost, (int)MHModule.None, (int)BusinessObjectType.KnowledgeBasePost, archivedKbPost, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.PublishedKnowledgeBasePost, (int)MHModule.HelpDesk, (int)BusinessObjectType.KnowledgeBasePost, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.ArchivedKnowledgeBasePost, (int)MHModule.HelpDesk, (int)BusinessObjectType.KnowledgeBasePost, archivedKbPost, context));
             await context.CommitAsync();
         }
 

@@ -7,7 +7,7 @@ using Pelbefen.Shared.Common;
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
     /// <summary>
-    /// Seeds the event definition for registering a new ticket, in MHModule.None.
+    /// Seeds the event definition for registering a new ticket, in MHModule.HelpDesk.
     /// </summary>
     public class EventDefinitionRegisteredNewIssueDataSeeder : IDataSeeder
     {
@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             }
 
             // No existence check is made; each run adds one row under a new Guid.
-            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.RegisteredNewIssue, (int)MHModule.None, name, context));
+            await context.EventDefinitionRepository.AddAsync(CreateEventObject((int)EventType.RegisteredNewIssue, (int)MHModule.HelpDesk, name, context));
             // Commits straight away, independent of the other seeders.
             await context.CommitAsync();
         }

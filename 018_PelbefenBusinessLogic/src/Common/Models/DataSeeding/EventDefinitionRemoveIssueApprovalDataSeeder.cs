@@ -24,7 +24,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var eventDefinition = EventDefinition.CreateSystem(
                 draladexId: context.DralaDexId,
                 eventCode: EventType.RemovedIssueApproval,
-                module: MHModule.None,
+                module: MHModule.HelpDesk,
                 businessObject: BusinessObjectType.None,
                 name: name,
                 description: ""

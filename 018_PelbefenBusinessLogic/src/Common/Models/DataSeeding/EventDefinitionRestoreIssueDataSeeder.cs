@@ -30,7 +30,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var eventDefinition = EventDefinition.CreateSystem(
                 draladexId: context.DralaDexId,
                 eventCode: EventType.RestoredIssue,
-                module: MHModule.None,
+                module: MHModule.HelpDesk,
                 businessObject: BusinessObjectType.None,
                 name: eventName,
                 description: ""
@@ -46,7 +46,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 dralaDexId: context.DralaDexId,
                 actName: RuleActionTypeEnum.RestoreIssue.ToString(),
                 actCode: RuleActionTypeEnum.RestoreIssue,
-                module: MHModule.None,
+                module: MHModule.HelpDesk,
                 businessObject: BusinessObjectType.None,
                 nameEn: "Restore Issue",
                 namePl: "Przywróć zgłoszenie",

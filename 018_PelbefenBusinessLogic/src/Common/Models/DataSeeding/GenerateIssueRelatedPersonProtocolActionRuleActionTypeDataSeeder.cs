@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 dralaDexId: context.DralaDexId,
                 actName: "GenerateIssueRelatedPersonProtocol",
                 actCode: RuleActionTypeEnum.GenerateIssueRelatedPersonProtocol,
-                module: Shared.Common.MHModule.None,
+                module: Shared.Common.MHModule.HelpDesk,
                 businessObject: Shared.Common.BusinessObjectType.None,
                 nameEn: "Generate issue related person protocol",
                 namePl: "Wygeneruj protokół osoby powiązanej ze zgłoszeniem",

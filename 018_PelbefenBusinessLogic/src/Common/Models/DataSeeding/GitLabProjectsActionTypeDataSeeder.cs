@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             string nameDe = "[GitLab] Synchronisieren von Projektdaten";
             string nameEs = "[GitLab] Sincronizar proyectos";
             // The action code also forms the translation field, giving "RuleActionType_Name_129".
-            var entry = RuleActionType("GitLabSynchronizeProjectsData", 129, MHModule.None, nameActionEn, namePl, nameDe, nameEs, 14000);
+            var entry = RuleActionType("GitLabSynchronizeProjectsData", 129, MHModule.HelpDesk, nameActionEn, namePl, nameDe, nameEs, 14000);
             await context.RuleActionTypeRepository.AddAsync(entry);
             await context.CommitAsync();
 

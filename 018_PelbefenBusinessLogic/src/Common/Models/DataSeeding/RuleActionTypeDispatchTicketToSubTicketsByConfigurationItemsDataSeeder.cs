@@ -23,7 +23,7 @@ public class RuleActionTypeDispatchTicketToSubTicketsByConfigurationItemsDataSee
 			CreateRuleActionType(
 				"DispatchTicketToSubTicketsByConfigurationItems",
 				126,
-				MHModule.System,
+				MHModule.HelpDesk,
 				"Dispatch ticket to sub tickets by configuration items",
 				"Rozdziel zgłoszenie na podzgłoszenia względem elementów konfiguracji",  
 				"Das Ziel besteht darin, die Konfigurationselemente auszuwählen", 

@@ -47,7 +47,7 @@ public class ScheduledRulesInvoker
                     await Invoke(context);
 
                 }
-                await host.ReportWorkStatus(WorkScheduleStatus.Planned);
+                await host.ReportWorkStatus(WorkScheduleStatus.Success);
             }
             catch (OperationCanceledException)
             {
