@@ -40,6 +40,16 @@ namespace Pelbefen.DataAccess.Core.Repositories
                     .ThenInclude(c => c.SLADefinition);
             }
 
+            // The issue query handler asks for the definition with its name entries under this path.
+            if (dataQuery.With?.Remove("IssueSLA.SLADefinition.Name.Entries") == true)
+            {
+                query = query
+                    .Include(c => c.IssueSLA)
+                    .ThenInclude(c => c.SLADefinition)
+                    .ThenInclude(c => c.Name)
+                    .ThenInclude(c => c.Entries);
+            }
+
             if (dataQuery.With?.Remove("IssueSLA.IssueSLAHistory") == true)
             {
                 query = query

@@ -59,7 +59,7 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 
                 Status = (int)ActionExecutionStatusEnum.Scheduled,
                 CreatedDate = DateTime.UtcNow,
-                RuleDefinitionId = RuleActionId,
+                RuleDefinitionId = ruleId,
             };
 
             // Adding the item and committing happen together, so the item is queued as soon as
