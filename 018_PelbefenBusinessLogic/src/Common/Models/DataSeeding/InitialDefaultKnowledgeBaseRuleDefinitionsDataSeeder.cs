@@ -19,7 +19,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         /// </summary>
         public async Task SeedDataAsync(DAOContext context)
         {
-            await AddActions(context);
+            var (setPublishStatusActionId, setArchiveStatusActionId) = await AddActions(context);
             var (archivedStatusUpdateRuleId,
                 publishedStatusUpdateRuleId,
                 archivedStatusSetRuleId,
@@ -32,10 +32,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 archivedStatusSetRuleId,
                 publishedStatusSetRuleId,
                 publishedConditionId,
-                archivedConditionId);
+                archivedConditionId,
+                setPublishStatusActionId,
+                setArchiveStatusActionId);
         }
 
-        private async Task AddActions(DAOContext context)
+        /// <summary>
+        /// Returns the ids of the two status-setting actions, which share one action code.
+        /// </summary>
+        private async Task<(Guid, Guid)> AddActions(DAOContext context)
         {
             var publishActionId = Guid.NewGuid();
             var setPublishStatusActionId = Guid.NewGuid();
@@ -91,6 +96,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 await context.RuleActionDefinitionRepository.AddAsync(action);
             }
             await context.CommitAsync();
+            return (setPublishStatusActionId, setArchiveStatusActionId);
 
 
             // Parameters holds the anonymous object as JSON, for example
@@ -240,8 +246,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         }
 
         /// <summary>
-        /// Links rules to actions, conditions to actions, and rules to triggering events. Ids are
-        /// looked up by code, so this relies on the earlier commits.
+        /// Links rules to actions, conditions to actions, and rules to triggering events. The two
+        /// status-setting actions come by id (they share one code); the other ids are looked up by
+        /// code, so this relies on the earlier commits.
         /// </summary>
         private async Task AssignActionRelations(
             DAOContext context,
@@ -250,17 +257,15 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             Guid archivedStatusSetRuleId,
             Guid publishedStatusSetRuleId,
             Guid publishedConditionId,
-            Guid archivedConditionId)
+            Guid archivedConditionId,
+            Guid setPublishStatusActionId,
+            Guid setArchiveStatusActionId)
         {
             var updateKbStatusEvent = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.KnowledgeBasePostStatusUpdate);
             var publishKbPostEvent = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.PublishedKnowledgeBasePost);
             var archiveKbPostEvent = await context.EventDefinitionRepository.GetEventIdByCode((int)Pelbefen.Shared.EventType.ArchivedKnowledgeBasePost);
             var publishActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)RuleActionTypeEnum.PublishKbPost);
-            // Both lookups use the same action code, so they can resolve to the same action; the
-            // two ids are not told apart by their StatusId parameter.
-            var setPublishStatusActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)RuleActionTypeEnum.SetKnowledgeBasePostArticleStatus);
             var archiveActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)RuleActionTypeEnum.ArchiveKbPost);
-            var setArchiveStatusActionId = await context.RuleActionDefinitionRepository.GetActionIdByActionCode((int)RuleActionTypeEnum.SetKnowledgeBasePostArticleStatus);
             // Only the event ids are checked here. A missing action id throws
             // InvalidOperationException at .Value instead of this message.
             if(!updateKbStatusEvent.HasValue || !publishKbPostEvent.HasValue || !archiveKbPostEvent.HasValue)
@@ -269,8 +274,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             }
 
             //Action relations
-            await context.RuleActionRelationRepository.AddAsync(new RuleActionRelation() { Id = Guid.NewGuid(), DralaDexId = context.DralaDexId, RuleId = archivedStatusSetRuleId, ActionId = setArchiveStatusActionId.Value });
-            await context.RuleActionRelationRepository.AddAsync(new RuleActionRelation() { Id = Guid.NewGuid(), DralaDexId = context.DralaDexId, RuleId = publishedStatusSetRuleId, ActionId = setPublishStatusActionId.Value });
+            await context.RuleActionRelationRepository.AddAsync(new RuleActionRelation() { Id = Guid.NewGuid(), DralaDexId = context.DralaDexId, RuleId = archivedStatusSetRuleId, ActionId = setArchiveStatusActionId });
+            await context.RuleActionRelationRepository.AddAsync(new RuleActionRelation() { Id = Guid.NewGuid(), DralaDexId = context.DralaDexId, RuleId = publishedStatusSetRuleId, ActionId = setPublishStatusActionId });
 
             //Conditional action relations
             await context.RuleConditionActionRelationRepository.AddAsync(new RuleConditionActionRelation() { Id = Guid.NewGuid(), DralaDexId = context.DralaDexId, ConditionResult = true, ConditionId = publishedConditionId, ActionId = publishActionId.Value });
