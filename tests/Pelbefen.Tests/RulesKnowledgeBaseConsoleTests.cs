@@ -1,6 +1,12 @@
+extern alias WebConsole;
+
 using System.Net;
 using System.Text.RegularExpressions;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
+using WebConsole::Pelbefen.Web.Console.Controllers;
+using WebConsole::Pelbefen.Web.Console.Models.HelpDesk.Issue;
 using Xunit;
 
 namespace Pelbefen.Tests;
@@ -118,6 +124,104 @@ public class RulesKnowledgeBaseConsoleTests
         Assert.Contains("Stage can only be connected to stage action", connection["Html"]!.ToString());
     }
 
+    [Fact]
+    public async Task IssueRule_OnANewIssueOfItsCategory_QueuesItsConditionsAddIssueAction_WhichTheQueueRuns()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var category = await CreateIssueCategoryAsync(browser, "Rules BL");
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", Empty())).Content.ReadAsStringAsync());
+        var newIssue = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString();
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Follow-up rule BL", ["TriggeringEventId"] = newIssue, ["IsActive"] = "true" }))["Id"]!.ToString();
+
+        await SubmitAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=0&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create",
+            new() { ["Name"] = "Of the category", ["Operator"] = "IN", ["IssueCategoryIds"] = category });
+        var condition = Assert.Single(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"))["Id"]!.ToString();
+        var subject = "Follow-up " + Guid.NewGuid().ToString("N")[..8];
+        var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=11&module=0&businessObject=0&runOnTrue=true&ruleId={rule}&conditionId={condition}",
+            "/RuleActionDefinitions/Create", new() { ["Name"] = "Follow-up BL", ["IsQueuable"] = "true", ["IssueTypeCode"] = Pelbefen.Shared.IssueTypeCode.Incident.ToString(), ["Subject"] = subject });
+        Assert.Equal(true, action["Succeed"]?.Value<bool>());
+        // The action hung on the condition's true branch is loaded with it (the rule diagram's elements).
+        Assert.Contains(await RowsAsync(browser, $"/RuleDefinitions/AllElements?ruleId={rule}"),
+            x => x["ActionId"]?.ToString() == action["AddedActionId"]!.ToString() && x["ParentConditionId"]?.ToString() == condition);
+
+        try
+        {
+            await CreateIssueAsync(browser, category, "Needs a follow-up BL");
+            Assert.DoesNotContain(await RowsAsync(browser, "/Issues/AllForGrid"), x => (string?)x["Subject"] == subject);
+
+            // The fixture starts no background service: one pass of the rule-action queue's executer, as its service runs it.
+            await console.Api.Services.GetRequiredService<Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RuleActionQueueExecuter>()
+                .DoWorkAsync(CancellationToken.None, new OnePassHost());
+            Assert.Single(await RowsAsync(browser, "/Issues/AllForGrid"), x => (string?)x["Subject"] == subject);
+        }
+        finally
+        {
+            await SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
+    }
+
+    [Fact]
+    public async Task SlaDefinition_StartsOnAnIssueOfItsCategory_AndTheIssueShowsItsSla()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var category = await CreateIssueCategoryAsync(browser, "SLA BL");
+        var schedule = (await RowsAsync(browser, "/ScheduleDefinitions/All")).First()["Id"]!.ToString();
+        var name = "SLA of category " + Guid.NewGuid().ToString("N")[..6];
+        await SubmitAsync(browser, "/SLADefinitions/Create", "/SLADefinitions/Create", new()
+        {
+            ["Name.Entries[0].Text"] = name, ["Name.Entries[1].Text"] = name,
+            ["DurationHours"] = "2", ["ScheduleDefinitionId"] = schedule, ["SLAAction"] = "Resolution", ["IsActive"] = "true",
+        });
+        var sla = (await RowsAsync(browser, "/SLADefinitions/All")).Single(x => (string?)x["NameTranslated"] == name)["Id"]!.ToString();
+        await SubmitAsync(browser, $"/SLAConditions/Create?actionTypeId=0&conditionTypeId=0&slaDefinitionId={sla}", "/SLAConditions/Create",
+            new() { ["Name"] = "Of the category", ["Operator"] = "IN", ["IssueCategoryIds"] = category });
+
+        var issue = await CreateIssueAsync(browser, category, "Needs an SLA BL");
+
+        var history = await RowsAsync(browser, $"/Issues/GetIssueSLAHistory?issueId={issue}");
+        Assert.Contains(history, x => (string?)x["SLAName"] == name && (string?)x["SLAActionName"] == "Resolution");
+    }
+
+    [Fact]
+    public async Task Workflow_WithAStartConditionOnACategory_IsFollowedByAnIssueOfThatCategory()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var category = await CreateIssueCategoryAsync(browser, "Workflow BL");
+        var name = "Workflow of category " + Guid.NewGuid().ToString("N")[..6];
+        await SubmitAsync(browser, "/Workflows/Create", "/Workflows/Create", new() { ["Name"] = name, ["IsActive"] = "true" });
+        var workflow = (await RowsAsync(browser, "/Workflows/All")).Single(x => (string?)x["Name"] == name)["Id"]!.ToString();
+        await SubmitAsync(browser, $"/Workflows/CreateNode?workflowId={workflow}&nodeType=Stage&x=10&y=10", "/Workflows/CreateNode",
+            new() { ["Name.Entries[0].Text"] = "Triage", ["Name.Entries[1].Text"] = "Triage" });
+        var started = await SubmitAsync(browser, $"/Workflows/CreateCondition?conditionTypeId=0&workflowId={workflow}", "/Workflows/CreateCondition",
+            new() { ["Name"] = "Of the category", ["Operator"] = "IN", ["IssueCategoryIds"] = category });
+        Assert.Equal(true, started["success"]?.Value<bool>());
+
+        var issue = await CreateIssueAsync(browser, category, "Follows a workflow BL");
+
+        var details = await console.CallAsync<IssuesController, IActionResult>(c => c.Details(Guid.Parse(issue), null,
+            c.HttpContext.RequestServices.GetRequiredService<Microsoft.AspNetCore.Mvc.Localization.IHtmlLocalizer<WebConsole::Pelbefen.Web.Console.Models.SharedResource>>()));
+        var shown = Assert.IsType<IssueDetailsVM>(Assert.IsType<ViewResult>(details).Model).Issue;
+        Assert.Equal(workflow, shown.WorkflowId.ToString());
+        Assert.NotNull(shown.WorkflowStageId);
+    }
+
+    [Fact]
+    public async Task KnowledgeBasePost_IsPublished_ThenArchived_ByTheDefaultRules()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (kb, category) = await CreateBaseAndCategoryAsync(browser, "KB publish BL");
+        var post = (await CreatePostAsync(browser, kb, category, await StatusIdAsync(browser, 0), "Published article"))["Id"]!.ToString();
+
+        var published = JObject.Parse(await (await browser.PostAsync($"/KnowledgeBasePosts/Publish?id={post}", Empty())).Content.ReadAsStringAsync());
+        Assert.Equal(true, published["Succeed"]?.Value<bool>());
+        Assert.Equal(4, await PostStatusAsync(browser, post));
+
+        var archived = await browser.PostAsync($"/KnowledgeBasePosts/Archive?id={post}", Empty());
+        Assert.True(archived.IsSuccessStatusCode);
+        Assert.Equal(6, await PostStatusAsync(browser, post));
+    }
+
     private static async Task<(string Kb, string Category)> CreateBaseAndCategoryAsync(HttpClient browser, string name)
     {
         await SubmitAsync(browser, "/KnowledgeBases/Create", "/KnowledgeBases/Create", new() { ["Name.Entries[0].Text"] = name, ["Name.Entries[1].Text"] = name });
@@ -126,6 +230,28 @@ public class RulesKnowledgeBaseConsoleTests
             new() { ["Name.Entries[0].Text"] = name + " category", ["Name.Entries[1].Text"] = name + " category" });
         var categories = JArray.Parse(await (await browser.GetAsync($"/KnowledgeBaseCategories/GetWritableForPost?baseId={kb}")).Content.ReadAsStringAsync());
         return (kb, Assert.Single(categories)["id"]!.ToString());
+    }
+
+    private static async Task<string> CreateIssueCategoryAsync(HttpClient browser, string name)
+    {
+        name += " " + Guid.NewGuid().ToString("N")[..6];
+        var incident = (await RowsAsync(browser, "/IssueTypes/All")).Single(x => Guid.Parse(x["SystemTypeCode"]!.ToString()) == Pelbefen.Shared.IssueTypeCode.Incident)["Id"]!.ToString();
+        await SubmitAsync(browser, "/IssueCategories/Create", "/IssueCategories/Create", new()
+        {
+            ["IssueCategory.Name.Entries[0].Text"] = name, ["IssueCategory.Name.Entries[1].Text"] = name, ["IssueCategory.IssueTypeId"] = incident,
+        });
+        return (await RowsAsync(browser, "/IssueCategories/All")).Single(x => (string?)x["NameTranslated"] == name)["Id"]!.ToString();
+    }
+
+    /// <summary>Creates an issue of the category through the issue form, as the category's "new issue" link opens it.</summary>
+    private static async Task<string> CreateIssueAsync(HttpClient browser, string category, string subject)
+    {
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/CreateForm?issueCategoryId={category}"));
+        var topic = Regex.Match(page, "<label for=\"Attributes_(\\d+)__value\"[^>]*>Topic").Groups[1].Value;
+        var created = await SubmitAsync(browser, $"/Issues/CreateForm?issueCategoryId={category}", "/Issues/Create",
+            new() { [$"Attributes[{topic}].StringValue"] = subject });
+        Assert.Equal(true, created["success"]?.Value<bool>());
+        return created["id"]!.ToString();
     }
 
     private static async Task<JToken> CreatePostAsync(HttpClient browser, string kb, string category, string status, string title)
@@ -145,6 +271,17 @@ public class RulesKnowledgeBaseConsoleTests
 
     private static async Task<int> PostStatusAsync(HttpClient browser, string post) =>
         JObject.Parse(await browser.GetStringAsync($"/KnowledgeBasePosts/GetArticleObject?id={post}"))["PostStatus"]!["SystemStatusCode"]!.Value<int>();
+
+    /// <summary>A background service's host that hands out one pass of work, then stops the service.</summary>
+    private sealed class OnePassHost : Pelbefen.Shared.IHorizonHostedService
+    {
+        private int passes;
+        public string LastError { get; set; } = "";
+        public void SetState(Pelbefen.Shared.HostedServiceState state, string? info = null) => LastError = info ?? "";
+        public Task WaitForWork() => passes++ == 0 ? Task.CompletedTask : throw new OperationCanceledException();
+        public Task TryReportWorkStatus(Pelbefen.Shared.WorkSchedules.WorkScheduleStatus status, string info = null!) => Task.CompletedTask;
+        public Task ReportWorkStatus(Pelbefen.Shared.WorkSchedules.WorkScheduleStatus status, string info = null!) => Task.CompletedTask;
+    }
 
     private static FormUrlEncodedContent Empty() => new(new Dictionary<string, string>());
 
