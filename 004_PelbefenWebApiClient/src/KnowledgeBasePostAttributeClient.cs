@@ -25,13 +25,13 @@ namespace Pelbefen.Web.ApiClient
         /// </summary>
         /// <returns></returns>
         public override Task<List<AttributeDefinitionDto>?> GetAllAsync() =>
-            GetAllAsync((int)MHModule.KnowledgeBase, (int)BusinessObjectType.KnowledgeBasePost);
+            GetAllAsync((int)MHModule.HelpDesk, (int)BusinessObjectType.KnowledgeBasePost);
 
         /// <summary>
         /// Gets all attribute definitions of knowledge base posts asynchronous.
         /// </summary>
         /// <returns></returns>
         public override Task<ApiResponse<List<AttributeDefinitionDto>>> GetAllAsync(HttpRequest? request) =>
-            GetAllAsync(request, (int)MHModule.KnowledgeBase, (int)BusinessObjectType.KnowledgeBasePost);
+            GetAllAsync(request, (int)MHModule.HelpDesk, (int)BusinessObjectType.KnowledgeBasePost);
     }
 }

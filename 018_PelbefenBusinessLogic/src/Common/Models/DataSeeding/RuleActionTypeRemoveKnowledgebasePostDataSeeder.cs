@@ -16,7 +16,7 @@ public class RuleActionTypeRemoveKnowledgebasePostDataSeeder : IDataSeeder
             context.DralaDexId,
             "RemoveKnowledgeBasePostArticle",
             RuleActionTypeEnum.RemoveKnowledgeBasePostArticle,
-            MHModule.KnowledgeBase,
+            MHModule.HelpDesk,
             BusinessObjectType.KnowledgeBasePost,
             "Remove knowledge base post",
             "Usuń artykuł bazy wiedzy",
