@@ -232,6 +232,28 @@ public class RulesKnowledgeBaseConsoleTests
         return (kb, Assert.Single(categories)["id"]!.ToString());
     }
 
+    [Fact]
+    public async Task KnowledgeBasePostAttribute_IsCreated_Listed_AndRelabelled()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Version" + Guid.NewGuid().ToString("N")[..6];
+        var created = await SubmitAsync(browser, "/KnowledgeBasePostAttributes/Create", "/KnowledgeBasePostAttributes/Create", new()
+        {
+            ["Attribute.Name"] = name, ["Attribute.Label.Entries[0].Text"] = "Version", ["Attribute.Label.Entries[1].Text"] = "Version",
+            ["Attribute.DataTypeId"] = "String", ["Attribute.ControlTypeId"] = "0", ["Attribute.IsVisibleOutsideForm"] = "true",
+        });
+        Assert.Equal(true, created["success"]?.Value<bool>());
+        var id = (await RowsAsync(browser, "/KnowledgeBasePostAttributes/All")).Single(x => (string?)x["Name"] == name)["Id"]!.ToString();
+
+        var edited = await SubmitAsync(browser, $"/KnowledgeBasePostAttributes/Edit?id={id}", "/KnowledgeBasePostAttributes/Edit", new()
+        {
+            ["Attribute.DataTypeId"] = "String", ["Attribute.ControlTypeId"] = "0",
+            ["Attribute.Label.Entries[0].Text"] = "Product version", ["Attribute.Label.Entries[1].Text"] = "Product version",
+        });
+        Assert.Equal(true, edited["success"]?.Value<bool>());
+        Assert.Equal("Product version", (await RowsAsync(browser, "/KnowledgeBasePostAttributes/All")).Single(x => (string?)x["Name"] == name)["LabelTranslated"]!.ToString());
+    }
+
     private static async Task<string> CreateIssueCategoryAsync(HttpClient browser, string name)
     {
         name += " " + Guid.NewGuid().ToString("N")[..6];
