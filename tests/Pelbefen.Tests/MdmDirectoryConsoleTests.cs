@@ -11,8 +11,24 @@ using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
+using Kendo.Mvc.UI;
+using FirebaseAdmin.Messaging;
+using Pelbefen.BusinessLogic.Tools.Firebase;
 using Xunit;
 using PoliciesController = WebConsole::Pelbefen.Web.Console.Controllers.MobileDevicePoliciesController;
+using ProfilesController = WebConsole::Pelbefen.Web.Console.Controllers.MobileDeviceProfilesController;
+using TasksController = WebConsole::Pelbefen.Web.Console.Controllers.MobileDeviceTasksController;
+using ConfigurationController = WebConsole::Pelbefen.Web.Console.Controllers.MobileDeviceConfigurationController;
+using AgentsController = WebConsole::Pelbefen.Web.Console.Controllers.MobileAgentsController;
+using BackupsController = WebConsole::Pelbefen.Web.Console.Controllers.MobileDeviceBackupsController;
+using KioskVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles.KioskProfileParamsVM;
+using WorkFilesVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles.WorkFileProfileParamsVM;
+using ProfileVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles.MobileDeviceProfileVM;
+using SelectProfileVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles.SelectMobileDeviceProfileVM;
+using PolicyRowVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies.MobileDevicePolicyVM;
+using SelectPolicyVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies.SelectMobileDevicePolicyVM;
+using TaskVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks.MobileAgentTaskVM;
+using AgentConfigurationVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgent.MobileAgentConfigurationVM;
 using PolicyVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies.MobileDevicePolicyParamsVM;
 using SharedResource = WebConsole::Pelbefen.Web.Console.Models.SharedResource;
 using static Pelbefen.Tests.UsersAccessConsoleTests;
@@ -48,6 +64,83 @@ public class MdmDirectoryConsoleTests
         var form = Assert.IsType<PartialViewResult>(await console.CallAsync<PoliciesController, IActionResult>(c => Task.FromResult(c.Create())));
         Assert.NotNull(Assert.IsType<PolicyVM>(form.Model).PasswordPolicyParams);
         Assert.IsType<PartialViewResult>(await console.CallAsync<PoliciesController, IActionResult>(c => Task.FromResult(c.SelectPolicyType())));
+    }
+
+    [Fact]
+    public async Task MobileDeviceProfiles_KioskAndWorkFiles_AreCreatedEditedAssignedAndRemoved_BehindTheLicenceCheck()
+    {
+        var kiosk = (KioskVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ProfilesController, IActionResult>(c => Task.FromResult(c.Create(2)))).Model!;
+        kiosk.Name = "KL kiosk";
+        kiosk.ExitPassword = "4321";
+        Assert.True(Success(await console.CallAsync<ProfilesController, IActionResult>(c => c.Create(kiosk))));
+        var files = (WorkFilesVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ProfilesController, IActionResult>(c => Task.FromResult(c.Create(4)))).Model!;
+        files.Name = "KL work files";
+        files.FileUpload.FileResourceIds = [Guid.NewGuid()];
+        files.FileUpload.FileResourceNames = ["handbook.pdf"];
+        Assert.True(Success(await console.CallAsync<ProfilesController, IActionResult>(c => c.Create(files))));
+
+        var profiles = await Rows<ProfileVM>(await console.CallAsync<ProfilesController, JsonResult>(c => c.All(new DataSourceRequest())));
+        var kioskId = profiles.Single(x => x.Name == "KL kiosk").Id!.Value;
+        var filesId = profiles.Single(x => x.Name == "KL work files").Id!.Value;
+
+        var edit = (KioskVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ProfilesController, IActionResult>(c => c.Edit(kioskId))).Model!;
+        Assert.Equal("4321", edit.ExitPassword);
+        edit.OrganizationBarText = "Front desk";
+        Assert.True(Success(await console.CallAsync<ProfilesController, IActionResult>(c => c.Edit(edit))));
+        Assert.Equal("Front desk", ((KioskVM)((PartialViewResult)await console.CallAsync<ProfilesController, IActionResult>(c => c.Edit(kioskId))).Model!).OrganizationBarText);
+        var storedFiles = (WorkFilesVM)((PartialViewResult)await console.CallAsync<ProfilesController, IActionResult>(c => c.Edit(filesId))).Model!;
+        Assert.Equal("handbook.pdf", Assert.Single(storedFiles.WorkFileList).Name);
+
+        var agent = await AddAndroidAgentAsync("KL profile phone");
+        Assert.True(Success(await console.CallAsync<ProfilesController, IActionResult>(c => c.AssignToAgent(new SelectProfileVM { AgentIds = [agent], MobileDeviceProfileId = filesId }))));
+        var assigned = await Rows<ProfileVM>(await console.CallAsync<ProfilesController, JsonResult>(c => c.AllForAgent(new DataSourceRequest(), agent)));
+        Assert.Equal(filesId, Assert.Single(assigned).Id);
+
+        Assert.IsType<NoContentResult>(await console.CallAsync<ProfilesController, IActionResult>(c => c.Remove(kioskId)));
+        Assert.DoesNotContain(await Rows<ProfileVM>(await console.CallAsync<ProfilesController, JsonResult>(c => c.All(new DataSourceRequest()))), x => x.Id == kioskId);
+    }
+
+    [Fact]
+    public async Task MobileDeviceTasks_ANotificationAndAPolicy_ReachTheDeviceThroughFirebase_BehindTheLicenceCheck()
+    {
+        var agent = await AddAndroidAgentAsync("KL task phone", "fcm-token-kl");
+        var policy = (PolicyVM)Assert.IsType<PartialViewResult>(await console.CallAsync<PoliciesController, IActionResult>(c => Task.FromResult(c.Create()))).Model!;
+        policy.Name = "KL policy";
+        Assert.True(Success(await console.CallAsync<PoliciesController, IActionResult>(c => c.Create(policy))));
+        var policyId = (await Rows<PolicyRowVM>(await console.CallAsync<PoliciesController, JsonResult>(c => c.All(new DataSourceRequest())))).Single(x => x.Name == "KL policy").Id!.Value;
+        Assert.True(Success(await console.CallAsync<PoliciesController, IActionResult>(c => c.AssignToAgent(new SelectPolicyVM { AgentIds = [agent], MobileDevicePolicyId = policyId }))));
+        Assert.Equal(policyId, Assert.Single(await Rows<PolicyRowVM>(await console.CallAsync<PoliciesController, JsonResult>(c => c.AllForAgent(new DataSourceRequest(), agent)))).Id);
+
+        var notification = new WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks.AndroidSendNotificationActionParamsVM { AgentIds = [agent], Title = "Hello", Message = "Please update" };
+        await console.CallAsync<TasksController, IActionResult>(c => c.AndroidAndroidSendNotificationAction(notification));
+        var tasks = await Rows<TaskVM>(await console.CallAsync<TasksController, JsonResult>(c => c.All(new DataSourceRequest(), agent)));
+        Assert.Contains(tasks, x => x.TaskType == 5 && x.Parameters.Contains("Please update"));
+        Assert.Contains(FirebaseMessaging.GetMessaging(FirebaseInitializer.ProjectServiceDeskApp).Outbox, x => x.Token == "fcm-token-kl");
+    }
+
+    [Fact]
+    public async Task MobileAgents_RegistrationWithoutALicence_IsRefused_ButTheConfigurationIsSavedAndItsCodesShown()
+    {
+        // A device reporting its inventory as the AndroidInventory route hands it on: a new one needs a free licence slot, a known one is updated.
+        var known = await AddAndroidAgentAsync("KL known phone");
+        using (var scope = console.Api.Services.CreateScope())
+        using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
+        {
+            var devices = new Pelbefen.BusinessLogic.Services.AgentsInventory.AndroidAgentCommunicationService(context, scope.ServiceProvider, scope.ServiceProvider.GetRequiredService<AutoMapper.IMapper>());
+            Assert.Null(await devices.Inventory(new() { DeviceName = "KL new phone", DeviceSerialNo = "KL-SN-1", ActivationType = 0 }));
+            Assert.Equal(known, await devices.Inventory(new() { AgentId = known, DeviceName = "KL known phone", DeviceModel = "Pixel", ActivationType = 0 }));
+        }
+
+        var token = Assert.IsType<JsonResult>(await console.CallAsync<AgentsController, IActionResult>(c => c.GenerateConfigurationToken()));
+        Assert.Matches("^[0-9]{6}$", (string)token.Value!);
+        var configuration = (AgentConfigurationVM)Assert.IsType<ViewResult>(await console.CallAsync<ConfigurationController, IActionResult>(c => c.Index())).Model!;
+        configuration.General.MobileAgentAutomaticUpdate = true;
+        configuration.General.MobileAgentCurrentVersionCode = "42";
+        Assert.IsType<RedirectToActionResult>(await console.CallAsync<ConfigurationController, IActionResult>(c => c.Index(configuration)));
+        var saved = (AgentConfigurationVM)((ViewResult)await console.CallAsync<ConfigurationController, IActionResult>(c => c.Index())).Model!;
+        Assert.Equal("42", saved.General.MobileAgentCurrentVersionCode);
+        Assert.False(string.IsNullOrEmpty(saved.ConfigurationCodes.StandardValue));
+        Assert.IsType<PartialViewResult>(await console.CallAsync<AgentsController, IActionResult>(c => c.GetConfigurationCodePartial(0, false)));
     }
 
     [Fact]
@@ -108,6 +201,25 @@ public class MdmDirectoryConsoleTests
         var persons = await RowsAsync(admin, "/Persons/All");
         Assert.Contains(persons, p => p.GetProperty("FirstName").GetString() == "John" && p.GetProperty("LastName").GetString() == "Doe");
         Assert.Contains(persons, p => p.GetProperty("FirstName").GetString() == "Anna" && p.GetProperty("LastName").GetString() == "Smith");
+    }
+
+    private static bool Success(IActionResult result) => JsonSerializer.SerializeToElement(Assert.IsType<JsonResult>(result).Value).GetProperty("success").GetBoolean();
+
+    private static Task<List<T>> Rows<T>(JsonResult result) => Task.FromResult(((IEnumerable<object>)((DataSourceResult)result.Value!).Data).Select(x => x is T t ? t : JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(x))!).ToList());
+
+    /// <summary>A device stored as a registered Android agent (registering one needs free licence slots, which no licence gives here).</summary>
+    private async Task<Guid> AddAndroidAgentAsync(string name, string? fcmToken = null)
+    {
+        using var scope = console.Api.Services.CreateScope();
+        using var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+        var agent = new Pelbefen.Domain.Entities.AgentsInventory.Agent
+        {
+            IsActive = true, Name = name, FCMToken = fcmToken, CreatedDate = DateTime.UtcNow, LastSeenDate = DateTime.UtcNow, AssetId = Guid.NewGuid(),
+            AgentTypeId = (await context.AgentTypeRepository.GetAgentTypeIdBySystemCode(Pelbefen.Shared.SystemTypeCode.AgentTypeAndroid)).Value,
+        };
+        await context.AgentRepository.AddAsync(agent);
+        await context.CommitAsync();
+        return agent.Id;
     }
 
     /// <summary>

@@ -27,7 +27,7 @@ namespace Pelbefen.Web.Console.Controllers
         ApiContext _apiContext,
         IStringLocalizer<MobileDevicePoliciesController> localizer, 
         IStringLocalizer<SharedResource> sharedLocalizer,
-        NotificationService notificationService, IMapper mapper) : BaseHorizonController(_apiContext, notificationService, mapper)
+        NotificationService notificationService, IMapper mapper) : BaseHorizonController(_apiContext, notificationService, mapper, localizer)
     {
         public async Task<IActionResult> Index(Guid? viewDefinitionId)
         {
