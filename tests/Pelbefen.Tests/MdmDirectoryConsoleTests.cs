@@ -119,6 +119,32 @@ public class MdmDirectoryConsoleTests
     }
 
     [Fact]
+    public async Task MobileDeviceBackups_SentByADevice_AreListedForIt_AndItsDetailsOpen_BehindTheLicenceCheck()
+    {
+        var agent = await AddAndroidAgentAsync("KL backup phone");
+        using (var scope = console.Api.Services.CreateScope())
+        using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
+        {
+            // The device has uploaded its backup file first.
+            var file = new Pelbefen.Domain.Entities.FileResource(System.Text.Encoding.UTF8.GetBytes("contacts"), "text/plain", "contacts.vcf") { Id = Guid.NewGuid(), CreatedDate = DateTime.UtcNow };
+            await context.FileResourceRepository.AddAsync(file);
+            await context.CommitAsync();
+            await new Pelbefen.BusinessLogic.Services.AgentsInventory.AndroidAgentCommunicationService(context, scope.ServiceProvider, scope.ServiceProvider.GetRequiredService<AutoMapper.IMapper>())
+                .AddBackup(new() { AgentId = agent, BackupType = 0, BackupDate = DateTime.UtcNow, FileData = new() { FileId = file.Id } });
+        }
+
+        // The backups grid posts its paging as a form.
+        var backups = await Rows<JsonElement>(await console.CallAsync<BackupsController, JsonResult>(c =>
+        {
+            c.Request.Form = new Microsoft.AspNetCore.Http.FormCollection(new() { ["page"] = "1", ["pageSize"] = "10" });
+            return c.AllForBackupTypeAndAgent(new DataSourceRequest(), agent, null, null!);
+        }));
+        Assert.Single(backups);
+        var details = Assert.IsType<ViewResult>(await console.CallAsync<AgentsController, IActionResult>(c => c.Details(agent)));
+        Assert.Equal("KL backup phone", ((WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgent.MobileDeviceDetailsVM)details.Model!).Device.Name);
+    }
+
+    [Fact]
     public async Task MobileAgents_RegistrationWithoutALicence_IsRefused_ButTheConfigurationIsSavedAndItsCodesShown()
     {
         // A device reporting its inventory as the AndroidInventory route hands it on: a new one needs a free licence slot, a known one is updated.

@@ -1,0 +1,18 @@
+using AutoMapper;
+using Pelbefen.BusinessLogic.Common.Handlers;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.DataAccess.Core.Repositories.Common;
+using Pelbefen.Domain.Entities.AgentsInventory;
+using Pelbefen.Web.DTO.AgentsInventory.Queries;
+
+namespace Pelbefen.BusinessLogic.AgentsInventory.QueryHandlers
+{
+    public class GetAgentQueryHandler : GetQueryHandler<GetAgentQuery, Agent>
+    {
+        public GetAgentQueryHandler(DAOContext context, IMapper mapper) : base(context, mapper) { }
+        protected override IReadDAORepository<Agent> GetReadDAORepository()
+        {
+            return _context.AgentRepository;
+        }
+    }
+}
