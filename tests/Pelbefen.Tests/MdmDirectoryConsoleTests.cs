@@ -198,14 +198,7 @@ public class MdmDirectoryConsoleTests
         (string Name, string Value)[] chosen = [("Config.Name", "FK LDAP sync"), ("Config.IncludedOUs", $"ou=People,{LdapServer.Suffix}"), ("Config.DomainControllerId", domainController),
             ("Config.OrganizationId", organizationId), ($"Config.FieldMapping[{row}].DirectoryServiceField", "ou"), ($"Config.FieldMapping[{row}].DomainField", "OrganizationalUnit.Name"),
             ($"Config.FieldMapping[{row}].DataType", "0"), ($"Config.FieldMapping[{row}].ObjectType", "0")];
-        var fields = Regex.Matches(form, "<input ([^>]*)>").Select(x => x.Groups[1].Value)
-            .Where(x => !x.Contains("type=\"checkbox\"") || x.Contains("checked"))
-            .Select(x => (Name: Regex.Match(x, "name=\"([^\"]*)\"").Groups[1].Value, Value: WebUtility.HtmlDecode(Regex.Match(x, "value=\"([^\"]*)\"").Groups[1].Value)))
-            .Concat(Regex.Matches(form, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline)
-                .Select(x => (Name: x.Groups[1].Value, Value: Regex.Match(Regex.Match(x.Groups[2].Value, "<option[^>]*selected[^>]*>").Value, "value=\"([^\"]*)\"").Groups[1].Value)))
-            .Where(x => x.Name.StartsWith("Config.") && !chosen.Any(c => c.Name == x.Name))
-            .Concat(chosen);
-        var savedConfiguration = await PostJsonAsync(admin, "/ActiveDirectorySynchronizationConfigurations/Create", fields.ToArray());
+        var savedConfiguration = await PostJsonAsync(admin, "/ActiveDirectorySynchronizationConfigurations/Create", FormFields(form, "Config.", chosen));
         Assert.True(savedConfiguration.GetProperty("success").GetBoolean(), savedConfiguration.GetRawText());
         var configuration = (await RowsAsync(admin, "/ActiveDirectorySynchronizationConfigurations/All")).Single(x => x.GetProperty("Name").GetString() == "FK LDAP sync").GetProperty("Id").GetString()!;
 
@@ -227,7 +220,59 @@ public class MdmDirectoryConsoleTests
         var persons = await RowsAsync(admin, "/Persons/All");
         Assert.Contains(persons, p => p.GetProperty("FirstName").GetString() == "John" && p.GetProperty("LastName").GetString() == "Doe");
         Assert.Contains(persons, p => p.GetProperty("FirstName").GetString() == "Anna" && p.GetProperty("LastName").GetString() == "Smith");
+
+        // The run's log downloads as text; the configuration is renamed through its form, and kept while runs are logged for it.
+        var log = await admin.GetStringAsync($"/DirectoryServiceSynchronizationLogs/DownloadLog?id={run.GetProperty("Id").GetString()}");
+        Assert.Contains("Controller: FK LDAP", log);
+        var edit = await admin.GetStringAsync($"/ActiveDirectorySynchronizationConfigurations/Edit?id={configuration}");
+        var edited = await PostJsonAsync(admin, "/ActiveDirectorySynchronizationConfigurations/Edit", FormFields(edit, "Config.", ("Config.Name", "FK LDAP sync renamed")));
+        Assert.True(edited.GetProperty("success").GetBoolean(), edited.GetRawText());
+        Assert.Contains(await RowsAsync(admin, "/ActiveDirectorySynchronizationConfigurations/All"), x => x.GetProperty("Name").GetString() == "FK LDAP sync renamed");
+        Assert.Equal(HttpStatusCode.BadRequest, (await admin.GetAsync($"/ActiveDirectorySynchronizationConfigurations/Remove?id={configuration}")).StatusCode);
+        Assert.Contains(await RowsAsync(admin, "/ActiveDirectorySynchronizationConfigurations/All"), x => x.GetProperty("Id").GetString() == configuration);
     }
+
+    [Fact]
+    public async Task DomainController_IsTestedAgainstTheDirectory_EditedAndRemoved()
+    {
+        using var ldap = LdapServer.Start();
+        using var admin = await console.CreateSignedInBrowserAsync();
+        (string, string)[] server = [("DomainController.Name", "KL LDAP"), ("DomainController.DataSource", "0"), ("DomainController.DomainControllerAddress", "127.0.0.1"),
+            ("DomainController.Port", ldap.Port.ToString()), ("DomainController.Username", LdapServer.Admin), ("DomainController.BaseDN", LdapServer.Suffix)];
+        var test = (string Password) => PostJsonAsync(admin, "/DomainControllers/Test", [.. server.Select(x => (x.Item1["DomainController.".Length..], x.Item2)), ("Password", Password)]);
+        var tested = await test(LdapServer.Password);
+        Assert.True(tested.GetProperty("Succeed").GetBoolean(), tested.GetRawText());
+        Assert.False((await test("wrong")).GetProperty("Succeed").GetBoolean());
+
+        Assert.True((await PostJsonAsync(admin, "/DomainControllers/Create", [.. server, ("DomainController.Password", LdapServer.Password)])).GetProperty("isValid").GetBoolean());
+        var id = (await RowsAsync(admin, "/DomainControllers/All")).Single(x => x.GetProperty("Name").GetString() == "KL LDAP").GetProperty("Id").GetString();
+        var form = await admin.GetStringAsync($"/DomainControllers/Edit?id={id}");
+        Assert.True((await PostJsonAsync(admin, "/DomainControllers/Edit", FormFields(form, "DomainController.", ("DomainController.Name", "KL LDAP renamed"), ("DomainController.Password", LdapServer.Password)))).GetProperty("isValid").GetBoolean());
+        Assert.Contains(await RowsAsync(admin, "/DomainControllers/All"), x => x.GetProperty("Name").GetString() == "KL LDAP renamed");
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.GetAsync($"/DomainControllers/Remove?id={id}")).StatusCode);
+        Assert.DoesNotContain(await RowsAsync(admin, "/DomainControllers/All"), x => x.GetProperty("Id").GetString() == id);
+    }
+
+    [Fact]
+    public async Task DirectoryScreens_DataSourceDefinitionsWorkstationsAndFieldMapping_Answer()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/DataSourceDefinitions")).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/DirectoryServiceWorkstations")).StatusCode);
+        Assert.Empty(await RowsAsync(admin, "/DirectoryServiceWorkstations/All"));
+        var mapping = JsonDocument.Parse(await admin.GetStringAsync("/ActiveDirectorySynchronizationConfigurations/GetServerFieldMapping?objectType=0")).RootElement;
+        Assert.Contains(mapping.EnumerateArray(), x => x.ToString().Contains("Person.FirstName"));
+    }
+
+    /// <summary>The fields a form posts back as it stands (checked boxes, selected options), with the chosen ones put in.</summary>
+    private static (string Name, string Value)[] FormFields(string form, string prefix, params (string Name, string Value)[] chosen) =>
+        Regex.Matches(form, "<input ([^>]*)>").Select(x => x.Groups[1].Value)
+            .Where(x => !x.Contains("type=\"checkbox\"") || x.Contains("checked"))
+            .Select(x => (Name: Regex.Match(x, "name=\"([^\"]*)\"").Groups[1].Value, Value: WebUtility.HtmlDecode(Regex.Match(x, "value=\"([^\"]*)\"").Groups[1].Value)))
+            .Concat(Regex.Matches(form, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline)
+                .Select(x => (Name: x.Groups[1].Value, Value: Regex.Match(Regex.Match(x.Groups[2].Value, "<option[^>]*selected[^>]*>").Value, "value=\"([^\"]*)\"").Groups[1].Value)))
+            .Where(x => x.Name.StartsWith(prefix) && !chosen.Any(c => c.Name == x.Name))
+            .Concat(chosen).ToArray();
 
     private static bool Success(IActionResult result) => JsonSerializer.SerializeToElement(Assert.IsType<JsonResult>(result).Value).GetProperty("success").GetBoolean();
 

@@ -23,7 +23,7 @@ namespace Pelbefen.BusinessLogic.Settings.DomainController.CommandHandlers
 
         public async Task<ICommandResult> Handle(TestDomainControllerCommand request, CancellationToken cancellationToken)
         {
-            CommandResult commandResult = new CommandResult();
+            CommandResult commandResult = new CommandResult(Utilities.ResultStatus.OK);
             if (request.Username == null)
                 request.Username = string.Empty;
 
