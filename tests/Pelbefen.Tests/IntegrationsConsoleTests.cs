@@ -73,6 +73,44 @@ public class IntegrationsConsoleTests
     }
 
     [Fact]
+    public async Task ChatGPTAndTheChatbot_AskTheConfiguredLocalModel_AndShowItsAnswer()
+    {
+        using var model = new HttpListener();
+        var port = FreePort();
+        model.Prefixes.Add($"http://127.0.0.1:{port}/");
+        model.Start();
+        var prompts = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        _ = Task.Run(async () =>
+        {
+            while (model.IsListening)
+            {
+                var context = await model.GetContextAsync();
+                prompts.Enqueue(context.Request.Url!.AbsolutePath + " " + await new StreamReader(context.Request.InputStream).ReadToEndAsync());
+                var bytes = Encoding.UTF8.GetBytes("{\"id\":\"c1\",\"object\":\"chat.completion\",\"created\":1700000000,\"model\":\"kl-model\",\"choices\":[{\"index\":0,\"message\":{\"role\":\"assistant\",\"content\":\"Restart the print spooler.\"},\"finish_reason\":\"stop\"}],\"usage\":{\"prompt_tokens\":1,\"completion_tokens\":1,\"total_tokens\":2}}");
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // The AI settings form: a local (OpenAI-compatible) model at the listener's address.
+        await browser.PostAsync("/Configurations/ChatGPT_General", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["APIEnabled"] = "true", ["ChatbotEnabled"] = "true", ["ProviderRaw"] = "Local", ["ModelName"] = "kl-model", ["Endpoint"] = $"http://127.0.0.1:{port}/v1",
+        }));
+
+        var answer = JObject.Parse(await (await browser.PostAsync("/ChatGPT/SendMessage", Json(new { Message = "The printer is jammed", CommandType = 0 }))).Content.ReadAsStringAsync());
+        Assert.Equal("Restart the print spooler.", answer["responseMessage"]!.ToString());
+        Assert.Contains(prompts, x => x.StartsWith("/v1/chat/completions") && x.Contains("The printer is jammed") && x.Contains("kl-model"));
+
+        var chat = JObject.Parse(await (await browser.PostAsync("/Chatbot/PostMessage?sessionId=kl-1", new FormUrlEncodedContent(new Dictionary<string, string> { ["Text"] = "How do I reset my password?" }))).Content.ReadAsStringAsync());
+        Assert.Equal(true, chat["success"]?.Value<bool>());
+        Assert.Equal("Restart the print spooler.", chat["data"]!["Text"]!.ToString());
+        Assert.Contains(prompts, x => x.Contains("How do I reset my password?") && x.Contains("ITSM"));
+    }
+
+    [Fact]
     public async Task Tenant_WithoutALicenceThatDecrypts_IsRefused_AndItsLicenceUpdateToo()
     {
         var token = console.Services.GetRequiredService<IServiceAccountTokenProvider>().CurrentToken;
