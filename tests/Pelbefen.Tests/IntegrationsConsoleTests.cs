@@ -47,15 +47,22 @@ public class IntegrationsConsoleTests
         jira.Prefixes.Add($"http://127.0.0.1:{port}/");
         jira.Start();
         string? authorization = null;
-        var serving = Task.Run(async () =>
+        _ = Task.Run(async () =>
         {
-            var context = await jira.GetContextAsync();
-            authorization = context.Request.Headers["Authorization"];
-            var body = context.Request.Url!.AbsolutePath == "/rest/api/2/project" ? "[{\"id\":\"10001\",\"key\":\"BL\",\"name\":\"Blue line\"}]" : "[]";
-            var bytes = Encoding.UTF8.GetBytes(body);
-            context.Response.ContentType = "application/json";
-            await context.Response.OutputStream.WriteAsync(bytes);
-            context.Response.Close();
+            while (jira.IsListening)
+            {
+                var context = await jira.GetContextAsync();
+                authorization = context.Request.Headers["Authorization"];
+                var body = context.Request.Url!.AbsolutePath switch
+                {
+                    "/rest/api/2/project" => "[{\"id\":\"10001\",\"key\":\"BL\",\"name\":\"Blue line\"}]",
+                    _ => "[]",
+                };
+                var bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
         });
 
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -65,10 +72,13 @@ public class IntegrationsConsoleTests
             ["JiraApiBaseUrl"] = $"http://127.0.0.1:{port}", ["JiraApiUsername"] = "jira-user", ["JiraApiPassword"] = "jira-secret", ["IsJiraCloud"] = "false",
         }));
         var projects = JArray.Parse(await browser.GetStringAsync("/Jira/GetAllProjects"));
-        await serving;
 
         var project = Assert.Single(projects);
         Assert.Equal(("Blue line", "10001"), (project["Text"]!.ToString(), project["Value"]!.ToString()));
+        // Priorities and statuses are the ones stored from synchronized Jira issues (none yet), as the mapping lists read them.
+        Assert.Empty(JArray.Parse(await browser.GetStringAsync("/Jira/GetAllIssuePriorities")));
+        Assert.Empty(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraIssuePriorities/AllForList"));
+        Assert.Empty(JArray.Parse(await browser.GetStringAsync("/Jira/GetAllIssueStatuses")));
         Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("jira-user:jira-secret")), authorization);
     }
 
@@ -108,6 +118,21 @@ public class IntegrationsConsoleTests
         Assert.Equal(true, chat["success"]?.Value<bool>());
         Assert.Equal("Restart the print spooler.", chat["data"]!["Text"]!.ToString());
         Assert.Contains(prompts, x => x.Contains("How do I reset my password?") && x.Contains("ITSM"));
+    }
+
+    [Fact]
+    public async Task CompanyLookup_ByTaxNumber_NeedsTheGusKey_AndFailsPlainlyWhereTheRegisterCannotBeReached()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var lookup = () => browser.PostAsync("/CRUContracts/Autocomplete", new FormUrlEncodedContent(new Dictionary<string, string> { ["SearchMode"] = "NIP", ["Nip"] = "526-025-02-74", ["CountryCode"] = "PL" }));
+        // Without the register key the lookup finds nothing: every field of the answer is empty.
+        var withoutKey = JObject.Parse(await (await lookup()).Content.ReadAsStringAsync());
+        Assert.All(withoutKey.Properties(), x => Assert.Equal(JTokenType.Null, x.Value.Type));
+
+        await browser.PostAsync("/Configurations/Organizations", new FormUrlEncodedContent(new Dictionary<string, string> { ["GUSApiUserKey"] = "kl-gus-key" }));
+        Assert.True(JObject.Parse(await browser.GetStringAsync("/Configurations/CheckIfGusAPIKeyExists"))["result"]!.Value<bool>());
+        // With it the register (a fixed address in the code) is asked, which cannot be reached here: the console answers its error page.
+        Assert.Equal(HttpStatusCode.InternalServerError, (await lookup()).StatusCode);
     }
 
     [Fact]
