@@ -136,6 +136,63 @@ public class IntegrationsConsoleTests
     }
 
     [Fact]
+    public async Task JiraTransfer_OfAnIssue_IsQueuedFromItsForm_AndCreatesTheJiraIssueWithItsPriority_ButNoStoredJiraProjectTakesIt()
+    {
+        using var jira = new HttpListener();
+        var port = FreePort();
+        jira.Prefixes.Add($"http://127.0.0.1:{port}/");
+        jira.Start();
+        var created = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        _ = Task.Run(async () =>
+        {
+            while (jira.IsListening)
+            {
+                var context = await jira.GetContextAsync();
+                var request = context.Request.HttpMethod + " " + context.Request.Url!.AbsolutePath;
+                if (request == "POST /rest/api/2/issue")
+                    created.Enqueue(await new StreamReader(context.Request.InputStream).ReadToEndAsync());
+                var body = request switch
+                {
+                    "GET /rest/api/2/project" => "[{\"id\":\"10001\",\"key\":\"BL\",\"name\":\"Blue line\"}]",
+                    "GET /rest/api/2/project/BL" => "{\"issueTypes\":[{\"id\":\"10000\",\"name\":\"Task\"}]}",
+                    "GET /rest/api/2/priority" => "[{\"id\":\"3\",\"name\":\"Medium\"}]",
+                    "POST /rest/api/2/issue" => "{\"id\":\"10100\",\"key\":\"BL-7\"}",
+                    "GET /rest/api/2/issue/10100" => "{\"id\":\"10100\",\"key\":\"BL-7\",\"fields\":{\"project\":{\"key\":\"BL\"},\"status\":{\"id\":\"1\",\"name\":\"Open\"}}}",
+                    _ => context.Request.HttpMethod == "GET" ? "[]" : "{}",
+                };
+                var bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+        using var browser = await console.CreateSignedInBrowserAsync();
+        await browser.PostAsync("/Configurations/Jira", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["JiraApiBaseUrl"] = $"http://127.0.0.1:{port}", ["JiraApiUsername"] = "jira-user", ["JiraApiPassword"] = "jira-secret", ["IsJiraCloud"] = "false",
+        }));
+        var issue = await (Task<(string Id, string Subject, string PersonId)>)typeof(ServiceDeskConsoleTests)
+            .GetMethod("CreateIssueAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.Invoke(null, [browser])!;
+
+        // The transfer form queues the transfer.
+        var transfer = new Dictionary<string, string> { ["IssueId"] = issue.Id, ["ProjectId"] = "BL", ["IssueTypeId"] = "10000", ["JiraIssuePriorityId"] = "3" };
+        var queued = await (await browser.PostAsync("/Issues/JiraTransferIssue", new FormUrlEncodedContent(transfer))).Content.ReadAsStringAsync();
+        Assert.True(JObject.Parse(queued)["Succeed"]!.Value<bool>(), queued);
+
+        // The rule-action queue runs it as its executer does.
+        using var scope = console.Api.Services.CreateScope();
+        using var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+        var command = new Pelbefen.Web.DTO.HelpDesk.Issue.Commands.JiraTransferIssueCommand { IssueId = Guid.Parse(issue.Id), ProjectId = "BL", IssueTypeId = "10000", JiraIssuePriorityId = "3" };
+        // The issue is linked to the stored Jira project of that key; nothing in this build stores Jira projects, so that step fails.
+        await Assert.ThrowsAsync<Npgsql.PostgresException>(() => new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.JiraTransferIssueAction(command.IssueId, command, Guid.Empty, null, null, data,
+            scope.ServiceProvider, new Pelbefen.BusinessLogic.Common.Services.SystemCallingUserService()).TransferAsync());
+        var fields = JObject.Parse(Assert.Single(created))["fields"]!;
+        Assert.Equal(("BL", "10000", "3"), (fields["project"]!["key"]!.ToString(), fields["issuetype"]!["id"]!.ToString(), fields["priority"]!["id"]!.ToString()));
+        Assert.Contains(issue.Subject, fields["summary"]!.ToString());
+        Assert.Equal("10100", (await data.IssueRepository.GetAsNoTrackingAsync(command.IssueId)).Data.Single().JiraIssueId);
+    }
+
+    [Fact]
     public async Task Tenant_WithoutALicenceThatDecrypts_IsRefused_AndItsLicenceUpdateToo()
     {
         var token = console.Services.GetRequiredService<IServiceAccountTokenProvider>().CurrentToken;
