@@ -264,6 +264,28 @@ public class MdmDirectoryConsoleTests
         Assert.Contains(mapping.EnumerateArray(), x => x.ToString().Contains("Person.FirstName"));
     }
 
+    [Fact]
+    public async Task MicrosoftGraphDirectory_CannotBeReachedHere_ItsSynchronizationFailsPlainly()
+    {
+        using var scope = console.Api.Services.CreateScope();
+        using var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+        var credential = new Pelbefen.Domain.Entities.Credentials.Credential
+        {
+            Id = Guid.NewGuid(), Name = "KL Graph", Enabled = true, CredentialType = Pelbefen.Shared.CredentialType.Microsoft,
+            Data = Newtonsoft.Json.JsonConvert.SerializeObject(new Pelbefen.Shared.Credentials.MicrosoftOAuthCredentialData { ClientId = "kl-client", TenantId = "kl-tenant", ClientSecret = "kl-secret", AuthToken = "{\"access_token\":\"kl-token\",\"token_type\":\"Bearer\",\"expires_in\":3600}" }),
+        };
+        await context.CredentialRepository.AddAsync(credential);
+        await context.CommitAsync();
+        // The organization is read only after the directory answers.
+        var organization = Guid.NewGuid();
+
+        var synchronization = new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.SynchronizeUsersWithMicrosoftGraphAction(new() { CredentialId = credential.Id, OrganizationId = organization },
+            context, Guid.Empty, null, scope.ServiceProvider.GetRequiredService<ILogger<MdmDirectoryConsoleTests>>());
+        // The stored credential's token is read back and Graph itself is asked, which cannot be reached here.
+        var failure = await Assert.ThrowsAsync<HttpRequestException>(synchronization.DoActionAsync);
+        Assert.Contains("graph.microsoft.com", failure.Message);
+    }
+
     /// <summary>The fields a form posts back as it stands (checked boxes, selected options), with the chosen ones put in.</summary>
     private static (string Name, string Value)[] FormFields(string form, string prefix, params (string Name, string Value)[] chosen) =>
         Regex.Matches(form, "<input ([^>]*)>").Select(x => x.Groups[1].Value)

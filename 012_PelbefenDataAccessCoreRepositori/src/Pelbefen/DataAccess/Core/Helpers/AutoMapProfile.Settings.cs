@@ -9,8 +9,8 @@ namespace Pelbefen.DataAccess.Core.Helpers
 
         private void MapSettingsCredential()
         {
-            // Each credential kind is mapped both ways with default member matching.
-            this.CreateMap<CredentialEF, Credential>().ReverseMap();
+            // Each credential kind is mapped both ways with default member matching; a credential's data is stored as CredentialData.
+            this.CreateMap<CredentialEF, Credential>().ForMember(x => x.Data, o => o.MapFrom(y => y.CredentialData)).ReverseMap();
             this.CreateMap<CredentialSnmpEF, CredentialSnmp>().ReverseMap();
             this.CreateMap<CredentialWindowsEF, CredentialWindows>().ReverseMap();
 
