@@ -47,15 +47,22 @@ public class IntegrationsConsoleTests
         jira.Prefixes.Add($"http://127.0.0.1:{port}/");
         jira.Start();
         string? authorization = null;
-        var serving = Task.Run(async () =>
+        _ = Task.Run(async () =>
         {
-            var context = await jira.GetContextAsync();
-            authorization = context.Request.Headers["Authorization"];
-            var body = context.Request.Url!.AbsolutePath == "/rest/api/2/project" ? "[{\"id\":\"10001\",\"key\":\"BL\",\"name\":\"Blue line\"}]" : "[]";
-            var bytes = Encoding.UTF8.GetBytes(body);
-            context.Response.ContentType = "application/json";
-            await context.Response.OutputStream.WriteAsync(bytes);
-            context.Response.Close();
+            while (jira.IsListening)
+            {
+                var context = await jira.GetContextAsync();
+                authorization = context.Request.Headers["Authorization"];
+                var body = context.Request.Url!.AbsolutePath switch
+                {
+                    "/rest/api/2/project" => "[{\"id\":\"10001\",\"key\":\"BL\",\"name\":\"Blue line\"}]",
+                    _ => "[]",
+                };
+                var bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
         });
 
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -65,11 +72,124 @@ public class IntegrationsConsoleTests
             ["JiraApiBaseUrl"] = $"http://127.0.0.1:{port}", ["JiraApiUsername"] = "jira-user", ["JiraApiPassword"] = "jira-secret", ["IsJiraCloud"] = "false",
         }));
         var projects = JArray.Parse(await browser.GetStringAsync("/Jira/GetAllProjects"));
-        await serving;
 
         var project = Assert.Single(projects);
         Assert.Equal(("Blue line", "10001"), (project["Text"]!.ToString(), project["Value"]!.ToString()));
+        // Priorities and statuses are the ones stored from synchronized Jira issues (none yet), as the mapping lists read them.
+        Assert.Empty(JArray.Parse(await browser.GetStringAsync("/Jira/GetAllIssuePriorities")));
+        Assert.Empty(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraIssuePriorities/AllForList"));
+        Assert.Empty(JArray.Parse(await browser.GetStringAsync("/Jira/GetAllIssueStatuses")));
         Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("jira-user:jira-secret")), authorization);
+    }
+
+    [Fact]
+    public async Task ChatGPTAndTheChatbot_AskTheConfiguredLocalModel_AndShowItsAnswer()
+    {
+        using var model = new HttpListener();
+        var port = FreePort();
+        model.Prefixes.Add($"http://127.0.0.1:{port}/");
+        model.Start();
+        var prompts = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        _ = Task.Run(async () =>
+        {
+            while (model.IsListening)
+            {
+                var context = await model.GetContextAsync();
+                prompts.Enqueue(context.Request.Url!.AbsolutePath + " " + await new StreamReader(context.Request.InputStream).ReadToEndAsync());
+                var bytes = Encoding.UTF8.GetBytes("{\"id\":\"c1\",\"object\":\"chat.completion\",\"created\":1700000000,\"model\":\"kl-model\",\"choices\":[{\"index\":0,\"message\":{\"role\":\"assistant\",\"content\":\"Restart the print spooler.\"},\"finish_reason\":\"stop\"}],\"usage\":{\"prompt_tokens\":1,\"completion_tokens\":1,\"total_tokens\":2}}");
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // The AI settings form: a local (OpenAI-compatible) model at the listener's address.
+        await browser.PostAsync("/Configurations/ChatGPT_General", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["APIEnabled"] = "true", ["ChatbotEnabled"] = "true", ["ProviderRaw"] = "Local", ["ModelName"] = "kl-model", ["Endpoint"] = $"http://127.0.0.1:{port}/v1",
+        }));
+
+        var answer = JObject.Parse(await (await browser.PostAsync("/ChatGPT/SendMessage", Json(new { Message = "The printer is jammed", CommandType = 0 }))).Content.ReadAsStringAsync());
+        Assert.Equal("Restart the print spooler.", answer["responseMessage"]!.ToString());
+        Assert.Contains(prompts, x => x.StartsWith("/v1/chat/completions") && x.Contains("The printer is jammed") && x.Contains("kl-model"));
+
+        var chat = JObject.Parse(await (await browser.PostAsync("/Chatbot/PostMessage?sessionId=kl-1", new FormUrlEncodedContent(new Dictionary<string, string> { ["Text"] = "How do I reset my password?" }))).Content.ReadAsStringAsync());
+        Assert.Equal(true, chat["success"]?.Value<bool>());
+        Assert.Equal("Restart the print spooler.", chat["data"]!["Text"]!.ToString());
+        Assert.Contains(prompts, x => x.Contains("How do I reset my password?") && x.Contains("ITSM"));
+    }
+
+    [Fact]
+    public async Task CompanyLookup_ByTaxNumber_NeedsTheGusKey_AndFailsPlainlyWhereTheRegisterCannotBeReached()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var lookup = () => browser.PostAsync("/CRUContracts/Autocomplete", new FormUrlEncodedContent(new Dictionary<string, string> { ["SearchMode"] = "NIP", ["Nip"] = "526-025-02-74", ["CountryCode"] = "PL" }));
+        // Without the register key the lookup finds nothing: every field of the answer is empty.
+        var withoutKey = JObject.Parse(await (await lookup()).Content.ReadAsStringAsync());
+        Assert.All(withoutKey.Properties(), x => Assert.Equal(JTokenType.Null, x.Value.Type));
+
+        await browser.PostAsync("/Configurations/Organizations", new FormUrlEncodedContent(new Dictionary<string, string> { ["GUSApiUserKey"] = "kl-gus-key" }));
+        Assert.True(JObject.Parse(await browser.GetStringAsync("/Configurations/CheckIfGusAPIKeyExists"))["result"]!.Value<bool>());
+        // With it the register (a fixed address in the code) is asked, which cannot be reached here: the console answers its error page.
+        Assert.Equal(HttpStatusCode.InternalServerError, (await lookup()).StatusCode);
+    }
+
+    [Fact]
+    public async Task JiraTransfer_OfAnIssue_IsQueuedFromItsForm_AndCreatesTheJiraIssueWithItsPriority_ButNoStoredJiraProjectTakesIt()
+    {
+        using var jira = new HttpListener();
+        var port = FreePort();
+        jira.Prefixes.Add($"http://127.0.0.1:{port}/");
+        jira.Start();
+        var created = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        _ = Task.Run(async () =>
+        {
+            while (jira.IsListening)
+            {
+                var context = await jira.GetContextAsync();
+                var request = context.Request.HttpMethod + " " + context.Request.Url!.AbsolutePath;
+                if (request == "POST /rest/api/2/issue")
+                    created.Enqueue(await new StreamReader(context.Request.InputStream).ReadToEndAsync());
+                var body = request switch
+                {
+                    "GET /rest/api/2/project" => "[{\"id\":\"10001\",\"key\":\"BL\",\"name\":\"Blue line\"}]",
+                    "GET /rest/api/2/project/BL" => "{\"issueTypes\":[{\"id\":\"10000\",\"name\":\"Task\"}]}",
+                    "GET /rest/api/2/priority" => "[{\"id\":\"3\",\"name\":\"Medium\"}]",
+                    "POST /rest/api/2/issue" => "{\"id\":\"10100\",\"key\":\"BL-7\"}",
+                    "GET /rest/api/2/issue/10100" => "{\"id\":\"10100\",\"key\":\"BL-7\",\"fields\":{\"project\":{\"key\":\"BL\"},\"status\":{\"id\":\"1\",\"name\":\"Open\"}}}",
+                    _ => context.Request.HttpMethod == "GET" ? "[]" : "{}",
+                };
+                var bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+        using var browser = await console.CreateSignedInBrowserAsync();
+        await browser.PostAsync("/Configurations/Jira", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["JiraApiBaseUrl"] = $"http://127.0.0.1:{port}", ["JiraApiUsername"] = "jira-user", ["JiraApiPassword"] = "jira-secret", ["IsJiraCloud"] = "false",
+        }));
+        var issue = await (Task<(string Id, string Subject, string PersonId)>)typeof(ServiceDeskConsoleTests)
+            .GetMethod("CreateIssueAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.Invoke(null, [browser])!;
+
+        // The transfer form queues the transfer.
+        var transfer = new Dictionary<string, string> { ["IssueId"] = issue.Id, ["ProjectId"] = "BL", ["IssueTypeId"] = "10000", ["JiraIssuePriorityId"] = "3" };
+        var queued = await (await browser.PostAsync("/Issues/JiraTransferIssue", new FormUrlEncodedContent(transfer))).Content.ReadAsStringAsync();
+        Assert.True(JObject.Parse(queued)["Succeed"]!.Value<bool>(), queued);
+
+        // The rule-action queue runs it as its executer does.
+        using var scope = console.Api.Services.CreateScope();
+        using var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+        var command = new Pelbefen.Web.DTO.HelpDesk.Issue.Commands.JiraTransferIssueCommand { IssueId = Guid.Parse(issue.Id), ProjectId = "BL", IssueTypeId = "10000", JiraIssuePriorityId = "3" };
+        // The issue is linked to the stored Jira project of that key; nothing in this build stores Jira projects, so that step fails.
+        await Assert.ThrowsAsync<Npgsql.PostgresException>(() => new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.JiraTransferIssueAction(command.IssueId, command, Guid.Empty, null, null, data,
+            scope.ServiceProvider, new Pelbefen.BusinessLogic.Common.Services.SystemCallingUserService()).TransferAsync());
+        var fields = JObject.Parse(Assert.Single(created))["fields"]!;
+        Assert.Equal(("BL", "10000", "3"), (fields["project"]!["key"]!.ToString(), fields["issuetype"]!["id"]!.ToString(), fields["priority"]!["id"]!.ToString()));
+        Assert.Contains(issue.Subject, fields["summary"]!.ToString());
+        Assert.Equal("10100", (await data.IssueRepository.GetAsNoTrackingAsync(command.IssueId)).Data.Single().JiraIssueId);
     }
 
     [Fact]

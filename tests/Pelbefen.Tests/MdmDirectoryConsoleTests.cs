@@ -11,8 +11,24 @@ using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging;
 using Pelbefen.BusinessLogic.Core.Services;
 using Pelbefen.DataAccess.Core.Context;
+using Kendo.Mvc.UI;
+using FirebaseAdmin.Messaging;
+using Pelbefen.BusinessLogic.Tools.Firebase;
 using Xunit;
 using PoliciesController = WebConsole::Pelbefen.Web.Console.Controllers.MobileDevicePoliciesController;
+using ProfilesController = WebConsole::Pelbefen.Web.Console.Controllers.MobileDeviceProfilesController;
+using TasksController = WebConsole::Pelbefen.Web.Console.Controllers.MobileDeviceTasksController;
+using ConfigurationController = WebConsole::Pelbefen.Web.Console.Controllers.MobileDeviceConfigurationController;
+using AgentsController = WebConsole::Pelbefen.Web.Console.Controllers.MobileAgentsController;
+using BackupsController = WebConsole::Pelbefen.Web.Console.Controllers.MobileDeviceBackupsController;
+using KioskVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles.KioskProfileParamsVM;
+using WorkFilesVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles.WorkFileProfileParamsVM;
+using ProfileVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles.MobileDeviceProfileVM;
+using SelectProfileVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentProfiles.SelectMobileDeviceProfileVM;
+using PolicyRowVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies.MobileDevicePolicyVM;
+using SelectPolicyVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies.SelectMobileDevicePolicyVM;
+using TaskVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks.MobileAgentTaskVM;
+using AgentConfigurationVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgent.MobileAgentConfigurationVM;
 using PolicyVM = WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies.MobileDevicePolicyParamsVM;
 using SharedResource = WebConsole::Pelbefen.Web.Console.Models.SharedResource;
 using static Pelbefen.Tests.UsersAccessConsoleTests;
@@ -51,6 +67,109 @@ public class MdmDirectoryConsoleTests
     }
 
     [Fact]
+    public async Task MobileDeviceProfiles_KioskAndWorkFiles_AreCreatedEditedAssignedAndRemoved_BehindTheLicenceCheck()
+    {
+        var kiosk = (KioskVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ProfilesController, IActionResult>(c => Task.FromResult(c.Create(2)))).Model!;
+        kiosk.Name = "KL kiosk";
+        kiosk.ExitPassword = "4321";
+        Assert.True(Success(await console.CallAsync<ProfilesController, IActionResult>(c => c.Create(kiosk))));
+        var files = (WorkFilesVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ProfilesController, IActionResult>(c => Task.FromResult(c.Create(4)))).Model!;
+        files.Name = "KL work files";
+        files.FileUpload.FileResourceIds = [Guid.NewGuid()];
+        files.FileUpload.FileResourceNames = ["handbook.pdf"];
+        Assert.True(Success(await console.CallAsync<ProfilesController, IActionResult>(c => c.Create(files))));
+
+        var profiles = await Rows<ProfileVM>(await console.CallAsync<ProfilesController, JsonResult>(c => c.All(new DataSourceRequest())));
+        var kioskId = profiles.Single(x => x.Name == "KL kiosk").Id!.Value;
+        var filesId = profiles.Single(x => x.Name == "KL work files").Id!.Value;
+
+        var edit = (KioskVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ProfilesController, IActionResult>(c => c.Edit(kioskId))).Model!;
+        Assert.Equal("4321", edit.ExitPassword);
+        edit.OrganizationBarText = "Front desk";
+        Assert.True(Success(await console.CallAsync<ProfilesController, IActionResult>(c => c.Edit(edit))));
+        Assert.Equal("Front desk", ((KioskVM)((PartialViewResult)await console.CallAsync<ProfilesController, IActionResult>(c => c.Edit(kioskId))).Model!).OrganizationBarText);
+        var storedFiles = (WorkFilesVM)((PartialViewResult)await console.CallAsync<ProfilesController, IActionResult>(c => c.Edit(filesId))).Model!;
+        Assert.Equal("handbook.pdf", Assert.Single(storedFiles.WorkFileList).Name);
+
+        var agent = await AddAndroidAgentAsync("KL profile phone");
+        Assert.True(Success(await console.CallAsync<ProfilesController, IActionResult>(c => c.AssignToAgent(new SelectProfileVM { AgentIds = [agent], MobileDeviceProfileId = filesId }))));
+        var assigned = await Rows<ProfileVM>(await console.CallAsync<ProfilesController, JsonResult>(c => c.AllForAgent(new DataSourceRequest(), agent)));
+        Assert.Equal(filesId, Assert.Single(assigned).Id);
+
+        Assert.IsType<NoContentResult>(await console.CallAsync<ProfilesController, IActionResult>(c => c.Remove(kioskId)));
+        Assert.DoesNotContain(await Rows<ProfileVM>(await console.CallAsync<ProfilesController, JsonResult>(c => c.All(new DataSourceRequest()))), x => x.Id == kioskId);
+    }
+
+    [Fact]
+    public async Task MobileDeviceTasks_ANotificationAndAPolicy_ReachTheDeviceThroughFirebase_BehindTheLicenceCheck()
+    {
+        var agent = await AddAndroidAgentAsync("KL task phone", "fcm-token-kl");
+        var policy = (PolicyVM)Assert.IsType<PartialViewResult>(await console.CallAsync<PoliciesController, IActionResult>(c => Task.FromResult(c.Create()))).Model!;
+        policy.Name = "KL policy";
+        Assert.True(Success(await console.CallAsync<PoliciesController, IActionResult>(c => c.Create(policy))));
+        var policyId = (await Rows<PolicyRowVM>(await console.CallAsync<PoliciesController, JsonResult>(c => c.All(new DataSourceRequest())))).Single(x => x.Name == "KL policy").Id!.Value;
+        Assert.True(Success(await console.CallAsync<PoliciesController, IActionResult>(c => c.AssignToAgent(new SelectPolicyVM { AgentIds = [agent], MobileDevicePolicyId = policyId }))));
+        Assert.Equal(policyId, Assert.Single(await Rows<PolicyRowVM>(await console.CallAsync<PoliciesController, JsonResult>(c => c.AllForAgent(new DataSourceRequest(), agent)))).Id);
+
+        var notification = new WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks.AndroidSendNotificationActionParamsVM { AgentIds = [agent], Title = "Hello", Message = "Please update" };
+        await console.CallAsync<TasksController, IActionResult>(c => c.AndroidAndroidSendNotificationAction(notification));
+        var tasks = await Rows<TaskVM>(await console.CallAsync<TasksController, JsonResult>(c => c.All(new DataSourceRequest(), agent)));
+        Assert.Contains(tasks, x => x.TaskType == 5 && x.Parameters.Contains("Please update"));
+        Assert.Contains(FirebaseMessaging.GetMessaging(FirebaseInitializer.ProjectServiceDeskApp).Outbox, x => x.Token == "fcm-token-kl");
+    }
+
+    [Fact]
+    public async Task MobileDeviceBackups_SentByADevice_AreListedForIt_AndItsDetailsOpen_BehindTheLicenceCheck()
+    {
+        var agent = await AddAndroidAgentAsync("KL backup phone");
+        using (var scope = console.Api.Services.CreateScope())
+        using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
+        {
+            // The device has uploaded its backup file first.
+            var file = new Pelbefen.Domain.Entities.FileResource(System.Text.Encoding.UTF8.GetBytes("contacts"), "text/plain", "contacts.vcf") { Id = Guid.NewGuid(), CreatedDate = DateTime.UtcNow };
+            await context.FileResourceRepository.AddAsync(file);
+            await context.CommitAsync();
+            await new Pelbefen.BusinessLogic.Services.AgentsInventory.AndroidAgentCommunicationService(context, scope.ServiceProvider, scope.ServiceProvider.GetRequiredService<AutoMapper.IMapper>())
+                .AddBackup(new() { AgentId = agent, BackupType = 0, BackupDate = DateTime.UtcNow, FileData = new() { FileId = file.Id } });
+        }
+
+        // The backups grid posts its paging as a form.
+        var backups = await Rows<JsonElement>(await console.CallAsync<BackupsController, JsonResult>(c =>
+        {
+            c.Request.Form = new Microsoft.AspNetCore.Http.FormCollection(new() { ["page"] = "1", ["pageSize"] = "10" });
+            return c.AllForBackupTypeAndAgent(new DataSourceRequest(), agent, null, null!);
+        }));
+        Assert.Single(backups);
+        var details = Assert.IsType<ViewResult>(await console.CallAsync<AgentsController, IActionResult>(c => c.Details(agent)));
+        Assert.Equal("KL backup phone", ((WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgent.MobileDeviceDetailsVM)details.Model!).Device.Name);
+    }
+
+    [Fact]
+    public async Task MobileAgents_RegistrationWithoutALicence_IsRefused_ButTheConfigurationIsSavedAndItsCodesShown()
+    {
+        // A device reporting its inventory as the AndroidInventory route hands it on: a new one needs a free licence slot, a known one is updated.
+        var known = await AddAndroidAgentAsync("KL known phone");
+        using (var scope = console.Api.Services.CreateScope())
+        using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
+        {
+            var devices = new Pelbefen.BusinessLogic.Services.AgentsInventory.AndroidAgentCommunicationService(context, scope.ServiceProvider, scope.ServiceProvider.GetRequiredService<AutoMapper.IMapper>());
+            Assert.Null(await devices.Inventory(new() { DeviceName = "KL new phone", DeviceSerialNo = "KL-SN-1", ActivationType = 0 }));
+            Assert.Equal(known, await devices.Inventory(new() { AgentId = known, DeviceName = "KL known phone", DeviceModel = "Pixel", ActivationType = 0 }));
+        }
+
+        var token = Assert.IsType<JsonResult>(await console.CallAsync<AgentsController, IActionResult>(c => c.GenerateConfigurationToken()));
+        Assert.Matches("^[0-9]{6}$", (string)token.Value!);
+        var configuration = (AgentConfigurationVM)Assert.IsType<ViewResult>(await console.CallAsync<ConfigurationController, IActionResult>(c => c.Index())).Model!;
+        configuration.General.MobileAgentAutomaticUpdate = true;
+        configuration.General.MobileAgentCurrentVersionCode = "42";
+        Assert.IsType<RedirectToActionResult>(await console.CallAsync<ConfigurationController, IActionResult>(c => c.Index(configuration)));
+        var saved = (AgentConfigurationVM)((ViewResult)await console.CallAsync<ConfigurationController, IActionResult>(c => c.Index())).Model!;
+        Assert.Equal("42", saved.General.MobileAgentCurrentVersionCode);
+        Assert.False(string.IsNullOrEmpty(saved.ConfigurationCodes.StandardValue));
+        Assert.IsType<PartialViewResult>(await console.CallAsync<AgentsController, IActionResult>(c => c.GetConfigurationCodePartial(0, false)));
+    }
+
+    [Fact]
     public async Task DirectorySynchronization_FromAnLdapServer_RunsAndIsLogged_WithTheUnitAndItsPersonsAdded()
     {
         using var ldap = LdapServer.Start();
@@ -79,14 +198,7 @@ public class MdmDirectoryConsoleTests
         (string Name, string Value)[] chosen = [("Config.Name", "FK LDAP sync"), ("Config.IncludedOUs", $"ou=People,{LdapServer.Suffix}"), ("Config.DomainControllerId", domainController),
             ("Config.OrganizationId", organizationId), ($"Config.FieldMapping[{row}].DirectoryServiceField", "ou"), ($"Config.FieldMapping[{row}].DomainField", "OrganizationalUnit.Name"),
             ($"Config.FieldMapping[{row}].DataType", "0"), ($"Config.FieldMapping[{row}].ObjectType", "0")];
-        var fields = Regex.Matches(form, "<input ([^>]*)>").Select(x => x.Groups[1].Value)
-            .Where(x => !x.Contains("type=\"checkbox\"") || x.Contains("checked"))
-            .Select(x => (Name: Regex.Match(x, "name=\"([^\"]*)\"").Groups[1].Value, Value: WebUtility.HtmlDecode(Regex.Match(x, "value=\"([^\"]*)\"").Groups[1].Value)))
-            .Concat(Regex.Matches(form, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline)
-                .Select(x => (Name: x.Groups[1].Value, Value: Regex.Match(Regex.Match(x.Groups[2].Value, "<option[^>]*selected[^>]*>").Value, "value=\"([^\"]*)\"").Groups[1].Value)))
-            .Where(x => x.Name.StartsWith("Config.") && !chosen.Any(c => c.Name == x.Name))
-            .Concat(chosen);
-        var savedConfiguration = await PostJsonAsync(admin, "/ActiveDirectorySynchronizationConfigurations/Create", fields.ToArray());
+        var savedConfiguration = await PostJsonAsync(admin, "/ActiveDirectorySynchronizationConfigurations/Create", FormFields(form, "Config.", chosen));
         Assert.True(savedConfiguration.GetProperty("success").GetBoolean(), savedConfiguration.GetRawText());
         var configuration = (await RowsAsync(admin, "/ActiveDirectorySynchronizationConfigurations/All")).Single(x => x.GetProperty("Name").GetString() == "FK LDAP sync").GetProperty("Id").GetString()!;
 
@@ -108,6 +220,99 @@ public class MdmDirectoryConsoleTests
         var persons = await RowsAsync(admin, "/Persons/All");
         Assert.Contains(persons, p => p.GetProperty("FirstName").GetString() == "John" && p.GetProperty("LastName").GetString() == "Doe");
         Assert.Contains(persons, p => p.GetProperty("FirstName").GetString() == "Anna" && p.GetProperty("LastName").GetString() == "Smith");
+
+        // The run's log downloads as text; the configuration is renamed through its form, and kept while runs are logged for it.
+        var log = await admin.GetStringAsync($"/DirectoryServiceSynchronizationLogs/DownloadLog?id={run.GetProperty("Id").GetString()}");
+        Assert.Contains("Controller: FK LDAP", log);
+        var edit = await admin.GetStringAsync($"/ActiveDirectorySynchronizationConfigurations/Edit?id={configuration}");
+        var edited = await PostJsonAsync(admin, "/ActiveDirectorySynchronizationConfigurations/Edit", FormFields(edit, "Config.", ("Config.Name", "FK LDAP sync renamed")));
+        Assert.True(edited.GetProperty("success").GetBoolean(), edited.GetRawText());
+        Assert.Contains(await RowsAsync(admin, "/ActiveDirectorySynchronizationConfigurations/All"), x => x.GetProperty("Name").GetString() == "FK LDAP sync renamed");
+        Assert.Equal(HttpStatusCode.BadRequest, (await admin.GetAsync($"/ActiveDirectorySynchronizationConfigurations/Remove?id={configuration}")).StatusCode);
+        Assert.Contains(await RowsAsync(admin, "/ActiveDirectorySynchronizationConfigurations/All"), x => x.GetProperty("Id").GetString() == configuration);
+    }
+
+    [Fact]
+    public async Task DomainController_IsTestedAgainstTheDirectory_EditedAndRemoved()
+    {
+        using var ldap = LdapServer.Start();
+        using var admin = await console.CreateSignedInBrowserAsync();
+        (string, string)[] server = [("DomainController.Name", "KL LDAP"), ("DomainController.DataSource", "0"), ("DomainController.DomainControllerAddress", "127.0.0.1"),
+            ("DomainController.Port", ldap.Port.ToString()), ("DomainController.Username", LdapServer.Admin), ("DomainController.BaseDN", LdapServer.Suffix)];
+        var test = (string Password) => PostJsonAsync(admin, "/DomainControllers/Test", [.. server.Select(x => (x.Item1["DomainController.".Length..], x.Item2)), ("Password", Password)]);
+        var tested = await test(LdapServer.Password);
+        Assert.True(tested.GetProperty("Succeed").GetBoolean(), tested.GetRawText());
+        Assert.False((await test("wrong")).GetProperty("Succeed").GetBoolean());
+
+        Assert.True((await PostJsonAsync(admin, "/DomainControllers/Create", [.. server, ("DomainController.Password", LdapServer.Password)])).GetProperty("isValid").GetBoolean());
+        var id = (await RowsAsync(admin, "/DomainControllers/All")).Single(x => x.GetProperty("Name").GetString() == "KL LDAP").GetProperty("Id").GetString();
+        var form = await admin.GetStringAsync($"/DomainControllers/Edit?id={id}");
+        Assert.True((await PostJsonAsync(admin, "/DomainControllers/Edit", FormFields(form, "DomainController.", ("DomainController.Name", "KL LDAP renamed"), ("DomainController.Password", LdapServer.Password)))).GetProperty("isValid").GetBoolean());
+        Assert.Contains(await RowsAsync(admin, "/DomainControllers/All"), x => x.GetProperty("Name").GetString() == "KL LDAP renamed");
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.GetAsync($"/DomainControllers/Remove?id={id}")).StatusCode);
+        Assert.DoesNotContain(await RowsAsync(admin, "/DomainControllers/All"), x => x.GetProperty("Id").GetString() == id);
+    }
+
+    [Fact]
+    public async Task DirectoryScreens_DataSourceDefinitionsWorkstationsAndFieldMapping_Answer()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/DataSourceDefinitions")).StatusCode);
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/DirectoryServiceWorkstations")).StatusCode);
+        Assert.Empty(await RowsAsync(admin, "/DirectoryServiceWorkstations/All"));
+        var mapping = JsonDocument.Parse(await admin.GetStringAsync("/ActiveDirectorySynchronizationConfigurations/GetServerFieldMapping?objectType=0")).RootElement;
+        Assert.Contains(mapping.EnumerateArray(), x => x.ToString().Contains("Person.FirstName"));
+    }
+
+    [Fact]
+    public async Task MicrosoftGraphDirectory_CannotBeReachedHere_ItsSynchronizationFailsPlainly()
+    {
+        using var scope = console.Api.Services.CreateScope();
+        using var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+        var credential = new Pelbefen.Domain.Entities.Credentials.Credential
+        {
+            Id = Guid.NewGuid(), Name = "KL Graph", Enabled = true, CredentialType = Pelbefen.Shared.CredentialType.Microsoft,
+            Data = Newtonsoft.Json.JsonConvert.SerializeObject(new Pelbefen.Shared.Credentials.MicrosoftOAuthCredentialData { ClientId = "kl-client", TenantId = "kl-tenant", ClientSecret = "kl-secret", AuthToken = "{\"access_token\":\"kl-token\",\"token_type\":\"Bearer\",\"expires_in\":3600}" }),
+        };
+        await context.CredentialRepository.AddAsync(credential);
+        await context.CommitAsync();
+        // The organization is read only after the directory answers.
+        var organization = Guid.NewGuid();
+
+        var synchronization = new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.SynchronizeUsersWithMicrosoftGraphAction(new() { CredentialId = credential.Id, OrganizationId = organization },
+            context, Guid.Empty, null, scope.ServiceProvider.GetRequiredService<ILogger<MdmDirectoryConsoleTests>>());
+        // The stored credential's token is read back and Graph itself is asked, which cannot be reached here.
+        var failure = await Assert.ThrowsAsync<HttpRequestException>(synchronization.DoActionAsync);
+        Assert.Contains("graph.microsoft.com", failure.Message);
+    }
+
+    /// <summary>The fields a form posts back as it stands (checked boxes, selected options), with the chosen ones put in.</summary>
+    private static (string Name, string Value)[] FormFields(string form, string prefix, params (string Name, string Value)[] chosen) =>
+        Regex.Matches(form, "<input ([^>]*)>").Select(x => x.Groups[1].Value)
+            .Where(x => !x.Contains("type=\"checkbox\"") || x.Contains("checked"))
+            .Select(x => (Name: Regex.Match(x, "name=\"([^\"]*)\"").Groups[1].Value, Value: WebUtility.HtmlDecode(Regex.Match(x, "value=\"([^\"]*)\"").Groups[1].Value)))
+            .Concat(Regex.Matches(form, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline)
+                .Select(x => (Name: x.Groups[1].Value, Value: Regex.Match(Regex.Match(x.Groups[2].Value, "<option[^>]*selected[^>]*>").Value, "value=\"([^\"]*)\"").Groups[1].Value)))
+            .Where(x => x.Name.StartsWith(prefix) && !chosen.Any(c => c.Name == x.Name))
+            .Concat(chosen).ToArray();
+
+    private static bool Success(IActionResult result) => JsonSerializer.SerializeToElement(Assert.IsType<JsonResult>(result).Value).GetProperty("success").GetBoolean();
+
+    private static Task<List<T>> Rows<T>(JsonResult result) => Task.FromResult(((IEnumerable<object>)((DataSourceResult)result.Value!).Data).Select(x => x is T t ? t : JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(x))!).ToList());
+
+    /// <summary>A device stored as a registered Android agent (registering one needs free licence slots, which no licence gives here).</summary>
+    private async Task<Guid> AddAndroidAgentAsync(string name, string? fcmToken = null)
+    {
+        using var scope = console.Api.Services.CreateScope();
+        using var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+        var agent = new Pelbefen.Domain.Entities.AgentsInventory.Agent
+        {
+            IsActive = true, Name = name, FCMToken = fcmToken, CreatedDate = DateTime.UtcNow, LastSeenDate = DateTime.UtcNow, AssetId = Guid.NewGuid(),
+            AgentTypeId = (await context.AgentTypeRepository.GetAgentTypeIdBySystemCode(Pelbefen.Shared.SystemTypeCode.AgentTypeAndroid)).Value,
+        };
+        await context.AgentRepository.AddAsync(agent);
+        await context.CommitAsync();
+        return agent.Id;
     }
 
     /// <summary>
