@@ -49,10 +49,75 @@ public class WarehousesConsoleTests
 
         var stock = Rows(await CallAsync<WarehouseInventoriesController>(c => c.All(new DataSourceRequest(), warehouseId)));
         Assert.Equal(4m, stock.Single(x => x.Value<Guid>("ProductId") == productId).Value<decimal>("QuantityOnHand"));
+        // The warehouse product screen shows the product at the price of its stock.
+        Assert.Equal(10m, Rows(await CallAsync<WarehouseProductsController>(c => c.All(new DataSourceRequest()))).Single(x => x.Value<Guid>("Id") == productId).Value<decimal>("NetPrice"));
     }
+
+    [Fact]
+    public async Task SerialNumbers_ReceivedAtALocation_AreIssuedFromItWithTheDocument()
+    {
+        var (warehouseId, productId, productTypeId, code) = await NewWarehouseAndProductAsync();
+        Assert.True(Json(await CallAsync<WarehouseInventoryLocationsController>(c => c.Create(new WarehouseInventoryLocationFormVM { WarehouseId = warehouseId, Code = "A1", Name = "Shelf " + code }))).Succeeded());
+        var locationId = Rows(await CallAsync<WarehouseInventoryLocationsController>(c => c.All(new DataSourceRequest(), warehouseId))).Single().Value<Guid>("Id");
+
+        await ConfirmedDocumentAsync(WarehouseDocumentType.GRN, warehouseId, code, new() { ProductId = productId, ProductName = "HDMI cable " + code, ProductTypeId = productTypeId, Quantity = 2, NetPrice = 10, NetValue = 20, SerialNumbers = "SN-1" + code + "\nSN-2" + code, WarehouseInventoryLocationId = locationId });
+        var relationId = Rows(await CallAsync<WarehouseInventoryRelationsController>(c => c.AllForLocation(locationId, new DataSourceRequest()))).Single().Value<Guid>("Id");
+        Assert.Equal(["SN-1" + code, "SN-2" + code], SerialNumbers(await CallAsync<WarehouseInventoryRelationsController>(c => c.GetById(relationId))));
+
+        await ConfirmedDocumentAsync(WarehouseDocumentType.IGIN, warehouseId, code, new() { ProductId = productId, ProductName = "HDMI cable " + code, ProductTypeId = productTypeId, Quantity = 1, SerialNumbers = "SN-1" + code, WarehouseInventoryLocationId = locationId });
+        var relation = Json(await CallAsync<WarehouseInventoryRelationsController>(c => c.GetById(relationId)));
+        Assert.Equal(1m, relation.Value<decimal>("QuantityOnHand"));
+        Assert.Equal(["SN-2" + code], SerialNumbers(await CallAsync<WarehouseInventoryRelationsController>(c => c.GetById(relationId))));
+        var inventoryId = relation.Value<Guid>("WarehouseInventoryId");
+        Assert.Equal(relationId, Rows(await CallAsync<WarehouseInventoryRelationsController>(c => c.AllForInventory(inventoryId, new DataSourceRequest()))).Single().Value<Guid>("Id"));
+    }
+
+    [Fact]
+    public async Task InventoryLocation_EditedAndRemoved_IsListedThenGone()
+    {
+        var (warehouseId, _, _, code) = await NewWarehouseAndProductAsync();
+        Assert.True(Json(await CallAsync<WarehouseInventoryLocationsController>(c => c.Create(new WarehouseInventoryLocationFormVM { WarehouseId = warehouseId, Code = "B1", Name = "Bin " + code }))).Succeeded());
+        var locationId = Rows(await CallAsync<WarehouseInventoryLocationsController>(c => c.All(new DataSourceRequest(), warehouseId))).Single().Value<Guid>("Id");
+
+        var form = (WarehouseInventoryLocationFormVM)Assert.IsType<PartialViewResult>(await CallAsync<WarehouseInventoryLocationsController>(c => c.Edit(locationId))).Model!;
+        form.Name = "Bin 2 " + code;
+        Assert.True(Json(await CallAsync<WarehouseInventoryLocationsController>(c => c.Edit(form))).Succeeded());
+        Assert.Equal("Bin 2 " + code, Rows(await CallAsync<WarehouseInventoryLocationsController>(c => c.All(new DataSourceRequest(), warehouseId))).Single().Value<string>("Name"));
+
+        Assert.IsType<NoContentResult>(await CallAsync<WarehouseInventoryLocationsController>(c => c.Remove(locationId)));
+        Assert.Empty(Rows(await CallAsync<WarehouseInventoryLocationsController>(c => c.All(new DataSourceRequest(), warehouseId))));
+    }
+
+    [Fact]
+    public async Task DraftDocument_IsEditedAndRemoved_WhileAConfirmedOneIsNotEditable()
+    {
+        var (warehouseId, productId, confirmedId) = await ConfirmedReceiptAsync(1);
+        Assert.Equal(403, Assert.IsType<ObjectResult>(await CallAsync<WarehouseDocumentsController>(c => c.Edit(confirmedId))).StatusCode);
+
+        var draft = new WarehouseDocumentFormVM(WarehouseDocumentType.GRN) { WarehouseId = warehouseId, DocumentDate = DateTime.Now, WarehouseDocumentItems = [new() { ProductId = productId, ProductName = "cable", Quantity = 1 }] };
+        Assert.True(Json(await CallAsync<WarehouseDocumentsController>(c => c.Create(draft))).Succeeded());
+        var draftId = Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), productId))).Select(x => x.Value<Guid>("Id")).Single(x => x != confirmedId);
+        var form = (WarehouseDocumentFormVM)Assert.IsType<PartialViewResult>(await CallAsync<WarehouseDocumentsController>(c => c.Edit(draftId))).Model!;
+        form.Description = "edited";
+        Assert.True(Json(await CallAsync<WarehouseDocumentsController>(c => c.Edit(form))).Succeeded());
+        Assert.Equal("edited", Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), productId))).Single(x => x.Value<Guid>("Id") == draftId).Value<string>("Description"));
+
+        Assert.IsType<NoContentResult>(await CallAsync<WarehouseDocumentsController>(c => c.Remove(draftId)));
+        Assert.Equal(confirmedId, Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), productId))).Single().Value<Guid>("Id"));
+    }
+
+    private static string[] SerialNumbers(IActionResult relation) => Json(relation).Value<string>("SerialNumbers")!.Split('\n', StringSplitOptions.RemoveEmptyEntries);
 
     /// <summary>A new warehouse and product, and a goods received note of them, confirmed.</summary>
     private async Task<(Guid WarehouseId, Guid ProductId, Guid DocumentId)> ConfirmedReceiptAsync(int quantity)
+    {
+        var (warehouseId, productId, productTypeId, code) = await NewWarehouseAndProductAsync();
+        var documentId = await ConfirmedDocumentAsync(WarehouseDocumentType.GRN, warehouseId, code,
+            new() { ProductId = productId, ProductName = "HDMI cable " + code, ProductTypeId = productTypeId, Quantity = quantity, Unit = WarehouseProductUnit.A, NetPrice = 10, GrossPrice = 12.3m, NetValue = 10 * quantity, GrossValue = 12.3m * quantity });
+        return (warehouseId, productId, documentId);
+    }
+
+    private async Task<(Guid WarehouseId, Guid ProductId, Guid ProductTypeId, string Code)> NewWarehouseAndProductAsync()
     {
         var code = "W" + Guid.NewGuid().ToString("N")[..6];
         var warehouse = new WarehouseFormVM(Languages) { Code = code };
@@ -75,25 +140,21 @@ public class WarehousesConsoleTests
         form.Name.SetAllTranslations("HDMI cable " + code);
         var product = Json(await CallAsync<ProductsController>(c => c.Create(form)));
         Assert.True(product.Succeeded(), product.ToString());
-        var productId = product.Value<Guid>("Id");
+        return (warehouseId, product.Value<Guid>("Id"), productTypeId, code);
+    }
 
-        var receipt = new WarehouseDocumentFormVM(WarehouseDocumentType.GRN)
-        {
-            WarehouseId = warehouseId,
-            Number = "PZ/" + code,
-            DocumentDate = DateTime.Now,
-            WarehouseDocumentItems =
-            [
-                new() { ProductId = productId, ProductName = "HDMI cable " + code, ProductTypeId = productTypeId, Quantity = quantity, Unit = WarehouseProductUnit.A, NetPrice = 10, GrossPrice = 12.3m, NetValue = 10 * quantity, GrossValue = 12.3m * quantity },
-            ],
-        };
-        var created = Json(await CallAsync<WarehouseDocumentsController>(c => c.Create(receipt)));
+    /// <summary>A warehouse document of one item, created through its form and confirmed.</summary>
+    private async Task<Guid> ConfirmedDocumentAsync(WarehouseDocumentType type, Guid warehouseId, string code, WarehouseDocumentItemFormVM item)
+    {
+        var before = Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), item.ProductId))).Select(x => x.Value<Guid>("Id")).ToList();
+        var document = new WarehouseDocumentFormVM(type) { WarehouseId = warehouseId, Number = type + "/" + code, DocumentDate = DateTime.Now, WarehouseDocumentItems = [item] };
+        var created = Json(await CallAsync<WarehouseDocumentsController>(c => c.Create(document)));
         Assert.True(created.Succeeded(), created.ToString());
-        var documentId = Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), productId)))
-            .Single().Value<Guid>("Id");
+        var documentId = Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), item.ProductId)))
+            .Select(x => x.Value<Guid>("Id")).Single(x => !before.Contains(x));
         var confirmed = Json(await CallAsync<WarehouseDocumentsController>(c => c.ConfirmDocuments([documentId])));
         Assert.True(confirmed.Succeeded(), confirmed.ToString());
-        return (warehouseId, productId, documentId);
+        return documentId;
     }
 
     [Fact]

@@ -56,7 +56,7 @@ namespace Pelbefen.Web.Console.Models.Warehouse
             DataSource = new AjaxGridDataSource(
                 "All",
                 "WarehouseDocuments",
-                () => productId
+                new { productId }
             );
             this.ConfigureDefaultSort("CreatedDate", ListSortDirection.Descending);
         }
@@ -95,7 +95,7 @@ namespace Pelbefen.Web.Console.Models.Warehouse
             DataSource = new AjaxGridDataSource(
                 "All",
                 "WarehouseDocuments",
-                () => productId
+                new { productId }
             );
             this.ConfigureDefaultSort("CreatedDate", ListSortDirection.Descending);
         }
@@ -111,12 +111,10 @@ namespace Pelbefen.Web.Console.Models.Warehouse
 
             this.productId = productId;
 
-            // This lambda captures the constructor parameter, not the property, so the filter
-            // stays fixed to this product.
             DataSource = new AjaxGridDataSource(
                 "All",
                 "WarehouseDocuments",
-                () => productId
+                new { productId }
             );
         }
 
