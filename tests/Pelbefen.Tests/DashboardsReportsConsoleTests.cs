@@ -116,24 +116,44 @@ public class DashboardsReportsConsoleTests
     }
 
     [Fact]
+    public async Task IssueReport_RunsOverAStoredIssue_AndExportsItsResultAsASpreadsheet()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var issuePage = (await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"))).Item2;
+        var issue = FormFields(issuePage);
+        foreach (var label in new[] { "Topic", "Description" })
+        {
+            issue[$"Attributes[{Regex.Match(issuePage, $"<label for=\"Attributes_(\\d+)__value\"[^>]*>{label}").Groups[1].Value}].StringValue"] = "Report source";
+        }
+        Assert.True((await PostFormAsync(browser, "/Issues/Create", issue)).Value<bool>("success"));
+
+        var page = await browser.GetStringAsync("/Reports/Create?module=Issues");
+        var form = TranslationFields(page, "Name", "Issues by day");
+        form["Module"] = "Issues";
+        form["ReportDefinitionTypeSystemCode"] = "32542464-0e48-4bce-9242-8ab48ba0d65b"; // user defined
+        form["ChartType"] = "Pie";
+        form["Configuration.MetricsItem"] = "Issue";
+        form["Configuration.CategoryField"] = "CreatedDate";
+        var created = await PostFormAsync(browser, "/Reports/Create", form);
+        Assert.True(created.Value<bool>("succeed"), created.ToString());
+
+        // The chart's data action counts the issue; the export holds the report's title and counts.
+        var run = await PostFormAsync(browser, "/Issues/AllReportData?categoryField=CreatedDate&metricsItem=Issue", new() { ["page"] = "1", ["pageSize"] = "50" });
+        Assert.True(run["Data"]!.Sum(x => x.Value<double>("Data")) >= 1, run.ToString());
+        var export = await browser.GetAsync($"/Reports/ExportExcel?id={created.Value<string>("id")}");
+        Assert.Equal("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", export.Content.Headers.ContentType?.MediaType);
+        using var workbook = new ClosedXML.Excel.XLWorkbook(await export.Content.ReadAsStreamAsync());
+        var sheet = workbook.Worksheet(1);
+        Assert.Equal("Issues by day", sheet.Cell(1, 1).GetString());
+        var dataColumn = sheet.Row(3).CellsUsed().Single(x => x.GetString() == "Data").Address.ColumnNumber;
+        Assert.True(sheet.Column(dataColumn).CellsUsed().Skip(1).Sum(x => double.Parse(x.GetString())) >= 1);
+    }
+
+    [Fact]
     public async Task TranslationSpreadsheet_ImportedThroughTheImportScreens_StoresItsRows()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
-        using var workbook = new ClosedXML.Excel.XLWorkbook();
-        var sheet = workbook.AddWorksheet("Translations");
-        sheet.Cell(1, 1).Value = "Key";
-        sheet.Cell(1, 2).Value = "EN";
-        sheet.Cell(1, 3).Value = "PL";
-        sheet.Cell(2, 1).Value = "DHJ.Import.Greeting";
-        sheet.Cell(2, 2).Value = "Hello";
-        sheet.Cell(2, 3).Value = "Cześć";
-        using var stream = new MemoryStream();
-        workbook.SaveAs(stream);
-        var file = new ByteArrayContent(stream.ToArray());
-        file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
-
-        var upload = await browser.PostAsync("/DataFileImport/UploadDataFile?type=DataBase", new MultipartFormDataContent { { file, "dataFileList", "translations.xlsx" } });
-        var fileId = JObject.Parse(await upload.Content.ReadAsStringAsync()).Value<string>("fileId");
+        var fileId = await UploadSpreadsheetAsync(browser, ["Key", "EN", "PL"], ["DHJ.Import.Greeting", "Hello", "Cześć"]);
         Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/DataFileImport/Create?dataFileId={fileId}&module=10&businessObject=117")).StatusCode);
         var import = await PostFormAsync(browser, "/DataFileImport/Create", new() { ["Import.Module"] = "10", ["Import.BusinessObject"] = "117", ["Import.ImportFileId"] = fileId! });
         Assert.True(import.Value<bool>("Succeed"), import.ToString());
@@ -144,6 +164,60 @@ public class DashboardsReportsConsoleTests
         var done = imports["Data"]!.Single(x => x.Value<string>("Id") == importId);
         Assert.Equal(2, done.Value<int>("Status"));
         Assert.Equal(1, done["ImportResult"]!.Value<int>("NumberOfRecordsCreated"));
+    }
+
+    [Fact]
+    public async Task UserGroupSpreadsheet_ImportedWithItsFieldMappings_StoresTheGroup()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Imported group " + Guid.NewGuid().ToString("N")[..6];
+        var fileId = await UploadSpreadsheetAsync(browser, ["Name", "Description", "Members"], [name, "From a spreadsheet", "admin"]);
+
+        // Structures (2), user groups (133): the form maps the file's columns to the group's fields by their names.
+        var form = FormFields(await browser.GetStringAsync($"/DataFileImport/Create?dataFileId={fileId}&module=2&businessObject=133"));
+        Assert.Equal(3, form.Keys.Count(x => x.EndsWith("].DestinationAttributeId") && x.Contains("FieldsMapping") && form[x].Length > 0));
+        var import = await PostFormAsync(browser, "/DataFileImport/Create", form);
+        Assert.True(import.Value<bool>("Succeed"), import.ToString());
+        Assert.Equal("true", await browser.GetStringAsync($"/DataFileImport/DoImport?importId={import.Value<string>("DataFileImportId")}&modelId={Guid.Empty}"));
+
+        var groups = await PostFormAsync(browser, "/UserGroups/All", new() { ["page"] = "1", ["pageSize"] = "200" });
+        Assert.Equal("From a spreadsheet", groups["Data"]!.Single(x => x.Value<string>("Name") == name).Value<string>("Description"));
+    }
+
+    private static async Task<string> UploadSpreadsheetAsync(HttpClient browser, string[] header, string[] row)
+    {
+        using var workbook = new ClosedXML.Excel.XLWorkbook();
+        var sheet = workbook.AddWorksheet("Sheet1");
+        for (var i = 0; i < header.Length; i++)
+        {
+            sheet.Cell(1, i + 1).Value = header[i];
+            sheet.Cell(2, i + 1).Value = row[i];
+        }
+        using var stream = new MemoryStream();
+        workbook.SaveAs(stream);
+        var file = new ByteArrayContent(stream.ToArray());
+        file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
+        var upload = await browser.PostAsync("/DataFileImport/UploadDataFile?type=DataBase", new MultipartFormDataContent { { file, "dataFileList", "data.xlsx" } });
+        return JObject.Parse(await upload.Content.ReadAsStringAsync()).Value<string>("fileId")!;
+    }
+
+    /// <summary>The fields a rendered form posts: inputs (checked boxes only) and the selected option of each select.</summary>
+    internal static Dictionary<string, string> FormFields(string page)
+    {
+        var form = new Dictionary<string, string>();
+        foreach (Match input in Regex.Matches(page, "<input[^>]*>"))
+        {
+            var name = Regex.Match(input.Value, "name=\"([^\"]*)\"").Groups[1].Value;
+            if (name.Length > 0 && !form.ContainsKey(name) && !(input.Value.Contains("type=\"checkbox\"") && !input.Value.Contains("checked")))
+            {
+                form[name] = WebUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value);
+            }
+        }
+        foreach (Match select in Regex.Matches(page, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+        {
+            form[select.Groups[1].Value] = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"").Groups[1].Value;
+        }
+        return form;
     }
 
     private static async Task<Dictionary<string, string>> AnnouncementFormAsync(HttpClient browser, string title, string? widgetId)
