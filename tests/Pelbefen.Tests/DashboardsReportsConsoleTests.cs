@@ -73,6 +73,58 @@ public class DashboardsReportsConsoleTests
     }
 
     [Fact]
+    public async Task Announcement_RequiringConfirmation_IsShownToTheUserUntilConfirmed()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var title = "Confirm me " + Guid.NewGuid().ToString("N")[..6];
+        Assert.True((await PostFormAsync(browser, "/Announcements/Create", await AnnouncementFormAsync(browser, title, null))).Value<bool>("Succeed"));
+        var id = (await PostFormAsync(browser, "/Announcements/All", new() { ["page"] = "1", ["pageSize"] = "100" }))["Data"]!
+            .Single(x => x.ToString().Contains(title)).Value<string>("Id");
+
+        Assert.True((await GetJsonAsync(browser, $"/Announcements/HasPendingConfirmation?announcementId={id}")).Value<bool>("Result"));
+        Assert.Contains(title, await browser.GetStringAsync("/Announcements/Confirmations"));
+        Assert.True((await GetJsonAsync(browser, $"/Announcements/Confirm?announcementId={id}")).Value<bool>("Succeed"));
+        Assert.False((await GetJsonAsync(browser, $"/Announcements/HasPendingConfirmation?announcementId={id}")).Value<bool>("Result"));
+    }
+
+    [Theory]
+    [InlineData("IssuesListWidget", "WidgetIssuesListParametersVM", "ViewTemplate", "")]
+    [InlineData("KnowledgeBasePostsWidget", "WidgetKnowledgeBasePostsParametersVM", "KnowledgeBaseId", "")]
+    [InlineData("ClientQuickAccessWidget", "WidgetClientQuickAccessParametersVM", "MainText", "How can we help?")]
+    [InlineData("ReportWidget", "WidgetReportParametersVM", "ReportId", "")]
+    [InlineData("CounterWidget", "WidgetCounterParametersVM", "CounterType", "NewIssues")]
+    public async Task WidgetOfEachKind_IsDefinedAndPlacedOnADashboard(string type, string parameters, string parameter, string value)
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = TranslationFields(await browser.GetStringAsync("/WidgetDefinitions/Create"), "Title", type + " of the DH test");
+        foreach (var (key, field) in FormFields(await browser.GetStringAsync($"/WidgetDefinitions/ParametersPartial?widgetType={type}")))
+        {
+            form[key] = field;
+        }
+        form["Type"] = type;
+        form["Parameters.Type"] = "Pelbefen.Web.Console.Models.Core.WidgetDefinition." + parameters;
+        form["Parameters." + parameter] = value.Length > 0 ? value : parameter switch
+        {
+            "KnowledgeBaseId" => (await PostFormAsync(browser, "/KnowledgeBases/All", new() { ["page"] = "1", ["pageSize"] = "1" }))["Data"]![0]!.Value<string>("Id")!,
+            "ReportId" => Guid.NewGuid().ToString(),
+            _ => "",
+        };
+        var created = await PostFormAsync(browser, "/WidgetDefinitions/Create", form);
+        Assert.True(created.Value<bool>("success"), created.ToString());
+        var widgetId = created.Value<string>("id")!;
+
+        Assert.True((await PostFormAsync(browser, "/Dashboards/Create", new() { ["Module"] = "HelpDesk", ["Name"] = type + " board", ["Description"] = "" })).Value<bool>("success"));
+        var dashboard = ((JArray)await GetJsonAsync(browser, "/Dashboards/All?module=HelpDesk")).Last(x => x.Value<string>("Name") == type + " board");
+        var widget = await PostFormAsync(browser, "/Dashboards/CreateWidget", new() { ["DefinitionId"] = widgetId, ["Module"] = "HelpDesk", ["DashboardId"] = dashboard.Value<string>("Id")! });
+        dashboard["Widgets"] = new JArray(widget["widget"]!);
+        Assert.True((await PostFormAsync(browser, "/Dashboards/SaveConfig", new() { ["config"] = dashboard.ToString() })).Value<bool>("Succeed"));
+
+        var served = await GetJsonAsync(browser, $"/Dashboards/GetOrCreate?id={dashboard.Value<string>("Id")}&module=HelpDesk");
+        Assert.Equal(widgetId, served["Widgets"]!.Single().Value<string>("DefinitionId"));
+        Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/Dashboards/WidgetPartial?widgetDefinitionId={widgetId}&editable=true")).StatusCode);
+    }
+
+    [Fact]
     public async Task WidgetDefinition_CreatedThroughItsForm_IsOfferedForDashboards()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -119,13 +171,7 @@ public class DashboardsReportsConsoleTests
     public async Task IssueReport_RunsOverAStoredIssue_AndExportsItsResultAsASpreadsheet()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
-        var issuePage = (await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"))).Item2;
-        var issue = FormFields(issuePage);
-        foreach (var label in new[] { "Topic", "Description" })
-        {
-            issue[$"Attributes[{Regex.Match(issuePage, $"<label for=\"Attributes_(\\d+)__value\"[^>]*>{label}").Groups[1].Value}].StringValue"] = "Report source";
-        }
-        Assert.True((await PostFormAsync(browser, "/Issues/Create", issue)).Value<bool>("success"));
+        await CreateIssueAsync(browser, "Report source");
 
         var page = await browser.GetStringAsync("/Reports/Create?module=Issues");
         var form = TranslationFields(page, "Name", "Issues by day");
@@ -182,6 +228,55 @@ public class DashboardsReportsConsoleTests
 
         var groups = await PostFormAsync(browser, "/UserGroups/All", new() { ["page"] = "1", ["pageSize"] = "200" });
         Assert.Equal("From a spreadsheet", groups["Data"]!.Single(x => x.Value<string>("Name") == name).Value<string>("Description"));
+    }
+
+    [Fact]
+    public async Task InfoPanel_ChosenInTheIssueSettings_IsShownAfterAnIssueIsCreated()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var template = (await PostFormAsync(browser, "/NotificationTemplates/All", new() { ["page"] = "1", ["pageSize"] = "1" }))["Data"]![0]!.Value<string>("Id")!;
+        var settings = FormFields(await browser.GetStringAsync("/Configurations/IssueGeneral"));
+        const string agentPanel = "ShowInfoPanelOnIssueCreateInsteadOfRedirectForAgentNotificationTemplateId", clientPanel = "ShowInfoPanelOnIssueCreateInsteadOfRedirectForNonAgentNotificationTemplateId";
+        var chosen = new Dictionary<string, string>(settings) { [agentPanel] = template, [clientPanel] = template };
+        try
+        {
+            Assert.Equal(HttpStatusCode.OK, (await browser.PostAsync("/Configurations/IssueGeneral", new FormUrlEncodedContent(chosen))).StatusCode);
+            var issueId = await CreateIssueAsync(browser, "Panel source");
+
+            Assert.True((await GetJsonAsync(browser, "/InfoPanels/ShowInfoPanelAfterIssueCreate")).Value<bool>("value"));
+            Assert.Contains("Panel source", await browser.GetStringAsync($"/InfoPanels/GetInfoPanelAfterIssueCreate?issueId={issueId}"));
+        }
+        finally
+        {
+            await browser.PostAsync("/Configurations/IssueGeneral", new FormUrlEncodedContent(settings));
+        }
+        // Without a chosen template the panel is not offered.
+        Assert.False((await GetJsonAsync(browser, "/InfoPanels/ShowInfoPanelAfterIssueCreate")).Value<bool>("value"));
+    }
+
+    [Fact]
+    public async Task IssuesListWidget_DataAction_ListsAnIssueWithItsNewCommentFlag()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var issueId = await CreateIssueAsync(browser, "Widget row");
+
+        // The issue list widget reads its rows with the new-comment flag, which no stored column holds.
+        var rows = await PostFormAsync(browser, "/Issues/AllForGrid?includeServiceCompanies=true&includeSLA=true&includeHasNewComment=true", new() { ["page"] = "1", ["pageSize"] = "100" });
+        Assert.False(rows["Data"]!.Single(x => x.Value<string>("Id") == issueId).Value<bool>("HasNewComment"));
+    }
+
+    /// <summary>An issue created through the issue form, with its topic and description set; its id.</summary>
+    private static async Task<string> CreateIssueAsync(HttpClient browser, string topic)
+    {
+        var page = (await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"))).Item2;
+        var issue = FormFields(page);
+        foreach (var label in new[] { "Topic", "Description" })
+        {
+            issue[$"Attributes[{Regex.Match(page, $"<label for=\"Attributes_(\\d+)__value\"[^>]*>{label}").Groups[1].Value}].StringValue"] = topic;
+        }
+        var created = await PostFormAsync(browser, "/Issues/Create", issue);
+        Assert.True(created.Value<bool>("success"), created.ToString());
+        return created.Value<string>("id")!;
     }
 
     private static async Task<string> UploadSpreadsheetAsync(HttpClient browser, string[] header, string[] row)

@@ -32,9 +32,10 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
             await this.ApplyCustomFilters(request);
             #endregion
 
-            // The last comment is no navigation of the issue: it is taken out of the includes and
-            // read per row, as the issue list does.
+            // The last comment and its new-comment flag are no navigations of the issue: they are
+            // taken out of the includes and read per row, as the issue list does.
             bool withLastComment = request.With?.Remove("LastComment") == true;
+            bool withHasNewComment = request.With?.Remove("HasNewComment") == true;
 
             var levels = await this.conditionalService.GetIssueDataAccessLevels();
 
@@ -45,6 +46,15 @@ namespace Pelbefen.BusinessLogic.HelpDesk.Issues.QueryHandlers
             {
                 foreach (var row in result.Data)
                     row.LastCommentContent = (await this.context.IssueCommentRepository.GetLastForIssueAsync(row.Id, new Utilities.DataQueries.DataQuery())).Data.FirstOrDefault()?.Content;
+            }
+
+            if (withHasNewComment)
+            {
+                foreach (var row in result.Data.Where(x => x.LastCommentUserIdentityId != null && x.LastCommentUserIdentityId != userService.IdentityId))
+                {
+                    var preview = (await this.context.IssuePreviewRepository.GetLasPreviewForUser(row.Id, userService.IdentityId)).Data.FirstOrDefault();
+                    row.HasNewComment = preview == null || preview.LastPreview < row.LastCommentDate;
+                }
             }
 
             // Without a view id, Guid.Empty is passed, so templates are looked up for that id
