@@ -106,6 +106,45 @@ public class WarehousesConsoleTests
         Assert.Equal(confirmedId, Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), productId))).Single().Value<Guid>("Id"));
     }
 
+    [Fact]
+    public async Task ProductAttribute_AddedToItsTypesForm_IsOfferedOnItsProducts()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Colour" + Guid.NewGuid().ToString("N")[..6];
+        var attribute = DashboardsReportsConsoleTests.FormFields(await browser.GetStringAsync("/ProductAttributes/Create"));
+        attribute["Attribute.Name"] = name;
+        attribute["Attribute.DataTypeId"] = "3";
+        foreach (var text in attribute.Keys.Where(k => k.EndsWith(".Text")).ToList())
+        {
+            attribute[text] = name;
+        }
+        Assert.True((await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ProductAttributes/Create", attribute)).Value<bool>("success"));
+        var attributeId = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ProductAttributes/All", new() { ["page"] = "1", ["pageSize"] = "200" }))["Data"]!
+            .Single(x => x.Value<string>("Name") == name).Value<string>("Id")!;
+
+        // The product type's form, in the form designer: the attribute is placed on it.
+        var productType = new ProductTypeFormVM(Languages);
+        productType.Name.SetAllTranslations("Paints " + name);
+        var productTypeId = Json(await CallAsync<ProductTypesController>(c => c.Create(productType))).Value<Guid>("newProductTypeId");
+        var formId = Json(await CallAsync<ProductTypesController>(c => c.GetFormId(productTypeId))).Value<Guid>("id");
+        var designer = await browser.GetStringAsync($"/FormDefinitions/Details?id={formId}");
+        var fields = DashboardsReportsConsoleTests.FormFields(designer);
+        var next = System.Text.RegularExpressions.Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
+        fields[$"Attributes[{next}].Attribute.Id"] = attributeId;
+        fields[$"Attributes[{next}].Label"] = name;
+        fields[$"Attributes[{next}].LayoutSectionNumber"] = "1";
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/ProductAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+
+        // The product form of that type offers the attribute, and so does the edit form of a product made with it.
+        var form = (ProductFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProductsController>(c => c.Create(productTypeId))).Model!;
+        form.Name.SetAllTranslations("Paint " + name);
+        form.Attributes.Single(x => x.Attribute.Name == name).StringValue = "blue";
+        var product = Json(await CallAsync<ProductsController>(c => c.Create(form)));
+        Assert.True(product.Succeeded(), product.ToString());
+        var edit = (ProductFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProductsController>(c => c.Edit(product.Value<Guid>("Id")))).Model!;
+        Assert.Single(edit.Attributes, x => x.Attribute.Name == name);
+    }
+
     private static string[] SerialNumbers(IActionResult relation) => Json(relation).Value<string>("SerialNumbers")!.Split('\n', StringSplitOptions.RemoveEmptyEntries);
 
     /// <summary>A new warehouse and product, and a goods received note of them, confirmed.</summary>
