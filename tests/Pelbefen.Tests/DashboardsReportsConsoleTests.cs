@@ -87,6 +87,26 @@ public class DashboardsReportsConsoleTests
         Assert.False((await GetJsonAsync(browser, $"/Announcements/HasPendingConfirmation?announcementId={id}")).Value<bool>("Result"));
     }
 
+    [Fact]
+    public async Task Announcement_EditedThroughItsForm_AndRemoved()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var title = "Edit me " + Guid.NewGuid().ToString("N")[..6];
+        Assert.True((await PostFormAsync(browser, "/Announcements/Create", await AnnouncementFormAsync(browser, title, null))).Value<bool>("Succeed"));
+        var id = (await PostFormAsync(browser, "/Announcements/All", new() { ["page"] = "1", ["pageSize"] = "100" }))["Data"]!.Single(x => x.ToString().Contains(title)).Value<string>("Id");
+
+        var form = FormFields(await browser.GetStringAsync($"/Announcements/Edit?id={id}"));
+        foreach (var key in form.Keys.Where(x => x.StartsWith("Title.Entries") && x.EndsWith(".Text")).ToList())
+        {
+            form[key] = title + " (moved)";
+        }
+        Assert.True((await PostFormAsync(browser, "/Announcements/Edit", form)).Value<bool>("result"));
+        Assert.Contains(title + " (moved)", (await PostFormAsync(browser, "/Announcements/All", new() { ["page"] = "1", ["pageSize"] = "100" })).ToString());
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/Announcements/Remove?id={id}")).StatusCode);
+        Assert.DoesNotContain(title, (await PostFormAsync(browser, "/Announcements/All", new() { ["page"] = "1", ["pageSize"] = "100" })).ToString());
+    }
+
     [Theory]
     [InlineData("IssuesListWidget", "WidgetIssuesListParametersVM", "ViewTemplate", "")]
     [InlineData("KnowledgeBasePostsWidget", "WidgetKnowledgeBasePostsParametersVM", "KnowledgeBaseId", "")]
@@ -296,7 +316,7 @@ public class DashboardsReportsConsoleTests
         return JObject.Parse(await upload.Content.ReadAsStringAsync()).Value<string>("fileId")!;
     }
 
-    /// <summary>The fields a rendered form posts: inputs (checked boxes only) and the selected option of each select.</summary>
+    /// <summary>The fields a rendered form posts: inputs (checked boxes only), text areas and each select's option.</summary>
     internal static Dictionary<string, string> FormFields(string page)
     {
         var form = new Dictionary<string, string>();
@@ -308,9 +328,19 @@ public class DashboardsReportsConsoleTests
                 form[name] = WebUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value);
             }
         }
+        foreach (Match area in Regex.Matches(page, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>\n?(.*?)</textarea>", RegexOptions.Singleline))
+        {
+            form[area.Groups[1].Value] = WebUtility.HtmlDecode(area.Groups[2].Value);
+        }
         foreach (Match select in Regex.Matches(page, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
         {
-            form[select.Groups[1].Value] = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"").Groups[1].Value;
+            // As a browser posts it: the selected option, else the first; a select without options posts nothing.
+            var option = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+            option = option.Success ? option : Regex.Match(select.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
+            if (option.Success)
+            {
+                form[select.Groups[1].Value] = option.Groups[1].Value;
+            }
         }
         return form;
     }

@@ -145,6 +145,33 @@ public class WarehousesConsoleTests
         Assert.Single(edit.Attributes, x => x.Attribute.Name == name);
     }
 
+    [Fact]
+    public async Task WarehouseProductAndItsType_AreEditedThroughTheirFormsAndRemoved()
+    {
+        var (warehouseId, productId, productTypeId, code) = await NewWarehouseAndProductAsync();
+
+        var warehouse = (WarehouseFormVM)Assert.IsType<PartialViewResult>(await CallAsync<WarehousesController>(c => c.Edit(warehouseId))).Model!;
+        warehouse.Code = code + "E";
+        Assert.True(Json(await CallAsync<WarehousesController>(c => c.Edit(warehouse))).Succeeded());
+        Assert.Contains(Rows(await CallAsync<WarehousesController>(c => c.All(new DataSourceRequest()))), x => x.Value<string>("Code") == code + "E");
+
+        var productType = (ProductTypeFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProductTypesController>(c => c.Edit(productTypeId))).Model!;
+        productType.Name.SetAllTranslations("Leads " + code);
+        Assert.True(Json(await CallAsync<ProductTypesController>(c => c.Edit(productType))).Succeeded());
+        Assert.Contains("Leads " + code, Rows(await CallAsync<ProductTypesController>(c => c.All(new DataSourceRequest()))).Single(x => x.Value<Guid>("Id") == productTypeId).ToString());
+
+        var product = (ProductFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProductsController>(c => c.Edit(productId))).Model!;
+        product.Name.SetAllTranslations("USB lead " + code);
+        Assert.True(Json(await CallAsync<ProductsController>(c => c.Edit(product))).Succeeded());
+        Assert.Contains("USB lead " + code, Rows(await CallAsync<ProductsController>(c => c.All(new DataSourceRequest()))).Single(x => x.Value<Guid>("Id") == productId).ToString());
+
+        Assert.IsType<NoContentResult>(await CallAsync<ProductsController>(c => c.Remove(productId)));
+        Assert.IsType<NoContentResult>(await CallAsync<ProductTypesController>(c => c.Remove(productTypeId)));
+        Assert.IsType<NoContentResult>(await CallAsync<WarehousesController>(c => c.Remove(warehouseId)));
+        Assert.DoesNotContain(Rows(await CallAsync<ProductsController>(c => c.All(new DataSourceRequest()))), x => x.Value<Guid>("Id") == productId);
+        Assert.DoesNotContain(Rows(await CallAsync<WarehousesController>(c => c.All(new DataSourceRequest()))), x => x.Value<Guid>("Id") == warehouseId);
+    }
+
     private static string[] SerialNumbers(IActionResult relation) => Json(relation).Value<string>("SerialNumbers")!.Split('\n', StringSplitOptions.RemoveEmptyEntries);
 
     /// <summary>A new warehouse and product, and a goods received note of them, confirmed.</summary>
