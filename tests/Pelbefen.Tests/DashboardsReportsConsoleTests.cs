@@ -113,6 +113,7 @@ public class DashboardsReportsConsoleTests
     [InlineData("ClientQuickAccessWidget", "WidgetClientQuickAccessParametersVM", "MainText", "How can we help?")]
     [InlineData("ReportWidget", "WidgetReportParametersVM", "ReportId", "")]
     [InlineData("CounterWidget", "WidgetCounterParametersVM", "CounterType", "NewIssues")]
+    [InlineData("NavigationButtonWidget", "WidgetNavigationButtonParametersVM", "Text", "Knowledge")]
     public async Task WidgetOfEachKind_IsDefinedAndPlacedOnADashboard(string type, string parameters, string parameter, string value)
     {
         using var browser = await console.CreateSignedInBrowserAsync();
