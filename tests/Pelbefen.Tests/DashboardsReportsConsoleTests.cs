@@ -109,6 +109,7 @@ public class DashboardsReportsConsoleTests
 
     [Theory]
     [InlineData("IssuesListWidget", "WidgetIssuesListParametersVM", "ViewTemplate", "")]
+    [InlineData("ClientIssuesListWidget", "WidgetIssuesListParametersVM", "ViewTemplate", "")]
     [InlineData("KnowledgeBasePostsWidget", "WidgetKnowledgeBasePostsParametersVM", "KnowledgeBaseId", "")]
     [InlineData("ClientQuickAccessWidget", "WidgetClientQuickAccessParametersVM", "MainText", "How can we help?")]
     [InlineData("ReportWidget", "WidgetReportParametersVM", "ReportId", "")]
