@@ -73,6 +73,80 @@ public class DashboardsReportsConsoleTests
     }
 
     [Fact]
+    public async Task Announcement_RequiringConfirmation_IsShownToTheUserUntilConfirmed()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var title = "Confirm me " + Guid.NewGuid().ToString("N")[..6];
+        Assert.True((await PostFormAsync(browser, "/Announcements/Create", await AnnouncementFormAsync(browser, title, null))).Value<bool>("Succeed"));
+        var id = (await PostFormAsync(browser, "/Announcements/All", new() { ["page"] = "1", ["pageSize"] = "100" }))["Data"]!
+            .Single(x => x.ToString().Contains(title)).Value<string>("Id");
+
+        Assert.True((await GetJsonAsync(browser, $"/Announcements/HasPendingConfirmation?announcementId={id}")).Value<bool>("Result"));
+        Assert.Contains(title, await browser.GetStringAsync("/Announcements/Confirmations"));
+        Assert.True((await GetJsonAsync(browser, $"/Announcements/Confirm?announcementId={id}")).Value<bool>("Succeed"));
+        Assert.False((await GetJsonAsync(browser, $"/Announcements/HasPendingConfirmation?announcementId={id}")).Value<bool>("Result"));
+    }
+
+    [Fact]
+    public async Task Announcement_EditedThroughItsForm_AndRemoved()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var title = "Edit me " + Guid.NewGuid().ToString("N")[..6];
+        Assert.True((await PostFormAsync(browser, "/Announcements/Create", await AnnouncementFormAsync(browser, title, null))).Value<bool>("Succeed"));
+        var id = (await PostFormAsync(browser, "/Announcements/All", new() { ["page"] = "1", ["pageSize"] = "100" }))["Data"]!.Single(x => x.ToString().Contains(title)).Value<string>("Id");
+
+        var form = FormFields(await browser.GetStringAsync($"/Announcements/Edit?id={id}"));
+        foreach (var key in form.Keys.Where(x => x.StartsWith("Title.Entries") && x.EndsWith(".Text")).ToList())
+        {
+            form[key] = title + " (moved)";
+        }
+        Assert.True((await PostFormAsync(browser, "/Announcements/Edit", form)).Value<bool>("result"));
+        Assert.Contains(title + " (moved)", (await PostFormAsync(browser, "/Announcements/All", new() { ["page"] = "1", ["pageSize"] = "100" })).ToString());
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/Announcements/Remove?id={id}")).StatusCode);
+        Assert.DoesNotContain(title, (await PostFormAsync(browser, "/Announcements/All", new() { ["page"] = "1", ["pageSize"] = "100" })).ToString());
+    }
+
+    [Theory]
+    [InlineData("IssuesListWidget", "WidgetIssuesListParametersVM", "ViewTemplate", "")]
+    [InlineData("ClientIssuesListWidget", "WidgetIssuesListParametersVM", "ViewTemplate", "")]
+    [InlineData("KnowledgeBasePostsWidget", "WidgetKnowledgeBasePostsParametersVM", "KnowledgeBaseId", "")]
+    [InlineData("ClientQuickAccessWidget", "WidgetClientQuickAccessParametersVM", "MainText", "How can we help?")]
+    [InlineData("ReportWidget", "WidgetReportParametersVM", "ReportId", "")]
+    [InlineData("CounterWidget", "WidgetCounterParametersVM", "CounterType", "NewIssues")]
+    [InlineData("NavigationButtonWidget", "WidgetNavigationButtonParametersVM", "Text", "Knowledge")]
+    public async Task WidgetOfEachKind_IsDefinedAndPlacedOnADashboard(string type, string parameters, string parameter, string value)
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = TranslationFields(await browser.GetStringAsync("/WidgetDefinitions/Create"), "Title", type + " of the DH test");
+        foreach (var (key, field) in FormFields(await browser.GetStringAsync($"/WidgetDefinitions/ParametersPartial?widgetType={type}")))
+        {
+            form[key] = field;
+        }
+        form["Type"] = type;
+        form["Parameters.Type"] = "Pelbefen.Web.Console.Models.Core.WidgetDefinition." + parameters;
+        form["Parameters." + parameter] = value.Length > 0 ? value : parameter switch
+        {
+            "KnowledgeBaseId" => (await PostFormAsync(browser, "/KnowledgeBases/All", new() { ["page"] = "1", ["pageSize"] = "1" }))["Data"]![0]!.Value<string>("Id")!,
+            "ReportId" => Guid.NewGuid().ToString(),
+            _ => "",
+        };
+        var created = await PostFormAsync(browser, "/WidgetDefinitions/Create", form);
+        Assert.True(created.Value<bool>("success"), created.ToString());
+        var widgetId = created.Value<string>("id")!;
+
+        Assert.True((await PostFormAsync(browser, "/Dashboards/Create", new() { ["Module"] = "HelpDesk", ["Name"] = type + " board", ["Description"] = "" })).Value<bool>("success"));
+        var dashboard = ((JArray)await GetJsonAsync(browser, "/Dashboards/All?module=HelpDesk")).Last(x => x.Value<string>("Name") == type + " board");
+        var widget = await PostFormAsync(browser, "/Dashboards/CreateWidget", new() { ["DefinitionId"] = widgetId, ["Module"] = "HelpDesk", ["DashboardId"] = dashboard.Value<string>("Id")! });
+        dashboard["Widgets"] = new JArray(widget["widget"]!);
+        Assert.True((await PostFormAsync(browser, "/Dashboards/SaveConfig", new() { ["config"] = dashboard.ToString() })).Value<bool>("Succeed"));
+
+        var served = await GetJsonAsync(browser, $"/Dashboards/GetOrCreate?id={dashboard.Value<string>("Id")}&module=HelpDesk");
+        Assert.Equal(widgetId, served["Widgets"]!.Single().Value<string>("DefinitionId"));
+        Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/Dashboards/WidgetPartial?widgetDefinitionId={widgetId}&editable=true")).StatusCode);
+    }
+
+    [Fact]
     public async Task WidgetDefinition_CreatedThroughItsForm_IsOfferedForDashboards()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -116,24 +190,38 @@ public class DashboardsReportsConsoleTests
     }
 
     [Fact]
+    public async Task IssueReport_RunsOverAStoredIssue_AndExportsItsResultAsASpreadsheet()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        await CreateIssueAsync(browser, "Report source");
+
+        var page = await browser.GetStringAsync("/Reports/Create?module=Issues");
+        var form = TranslationFields(page, "Name", "Issues by day");
+        form["Module"] = "Issues";
+        form["ReportDefinitionTypeSystemCode"] = "32542464-0e48-4bce-9242-8ab48ba0d65b"; // user defined
+        form["ChartType"] = "Pie";
+        form["Configuration.MetricsItem"] = "Issue";
+        form["Configuration.CategoryField"] = "CreatedDate";
+        var created = await PostFormAsync(browser, "/Reports/Create", form);
+        Assert.True(created.Value<bool>("succeed"), created.ToString());
+
+        // The chart's data action counts the issue; the export holds the report's title and counts.
+        var run = await PostFormAsync(browser, "/Issues/AllReportData?categoryField=CreatedDate&metricsItem=Issue", new() { ["page"] = "1", ["pageSize"] = "50" });
+        Assert.True(run["Data"]!.Sum(x => x.Value<double>("Data")) >= 1, run.ToString());
+        var export = await browser.GetAsync($"/Reports/ExportExcel?id={created.Value<string>("id")}");
+        Assert.Equal("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet", export.Content.Headers.ContentType?.MediaType);
+        using var workbook = new ClosedXML.Excel.XLWorkbook(await export.Content.ReadAsStreamAsync());
+        var sheet = workbook.Worksheet(1);
+        Assert.Equal("Issues by day", sheet.Cell(1, 1).GetString());
+        var dataColumn = sheet.Row(3).CellsUsed().Single(x => x.GetString() == "Data").Address.ColumnNumber;
+        Assert.True(sheet.Column(dataColumn).CellsUsed().Skip(1).Sum(x => double.Parse(x.GetString())) >= 1);
+    }
+
+    [Fact]
     public async Task TranslationSpreadsheet_ImportedThroughTheImportScreens_StoresItsRows()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
-        using var workbook = new ClosedXML.Excel.XLWorkbook();
-        var sheet = workbook.AddWorksheet("Translations");
-        sheet.Cell(1, 1).Value = "Key";
-        sheet.Cell(1, 2).Value = "EN";
-        sheet.Cell(1, 3).Value = "PL";
-        sheet.Cell(2, 1).Value = "DHJ.Import.Greeting";
-        sheet.Cell(2, 2).Value = "Hello";
-        sheet.Cell(2, 3).Value = "Cześć";
-        using var stream = new MemoryStream();
-        workbook.SaveAs(stream);
-        var file = new ByteArrayContent(stream.ToArray());
-        file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
-
-        var upload = await browser.PostAsync("/DataFileImport/UploadDataFile?type=DataBase", new MultipartFormDataContent { { file, "dataFileList", "translations.xlsx" } });
-        var fileId = JObject.Parse(await upload.Content.ReadAsStringAsync()).Value<string>("fileId");
+        var fileId = await UploadSpreadsheetAsync(browser, ["Key", "EN", "PL"], ["DHJ.Import.Greeting", "Hello", "Cześć"]);
         Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/DataFileImport/Create?dataFileId={fileId}&module=10&businessObject=117")).StatusCode);
         var import = await PostFormAsync(browser, "/DataFileImport/Create", new() { ["Import.Module"] = "10", ["Import.BusinessObject"] = "117", ["Import.ImportFileId"] = fileId! });
         Assert.True(import.Value<bool>("Succeed"), import.ToString());
@@ -144,6 +232,119 @@ public class DashboardsReportsConsoleTests
         var done = imports["Data"]!.Single(x => x.Value<string>("Id") == importId);
         Assert.Equal(2, done.Value<int>("Status"));
         Assert.Equal(1, done["ImportResult"]!.Value<int>("NumberOfRecordsCreated"));
+    }
+
+    [Fact]
+    public async Task UserGroupSpreadsheet_ImportedWithItsFieldMappings_StoresTheGroup()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Imported group " + Guid.NewGuid().ToString("N")[..6];
+        var fileId = await UploadSpreadsheetAsync(browser, ["Name", "Description", "Members"], [name, "From a spreadsheet", "admin"]);
+
+        // Structures (2), user groups (133): the form maps the file's columns to the group's fields by their names.
+        var form = FormFields(await browser.GetStringAsync($"/DataFileImport/Create?dataFileId={fileId}&module=2&businessObject=133"));
+        Assert.Equal(3, form.Keys.Count(x => x.EndsWith("].DestinationAttributeId") && x.Contains("FieldsMapping") && form[x].Length > 0));
+        var import = await PostFormAsync(browser, "/DataFileImport/Create", form);
+        Assert.True(import.Value<bool>("Succeed"), import.ToString());
+        Assert.Equal("true", await browser.GetStringAsync($"/DataFileImport/DoImport?importId={import.Value<string>("DataFileImportId")}&modelId={Guid.Empty}"));
+
+        var groups = await PostFormAsync(browser, "/UserGroups/All", new() { ["page"] = "1", ["pageSize"] = "200" });
+        Assert.Equal("From a spreadsheet", groups["Data"]!.Single(x => x.Value<string>("Name") == name).Value<string>("Description"));
+    }
+
+    [Fact]
+    public async Task InfoPanel_ChosenInTheIssueSettings_IsShownAfterAnIssueIsCreated()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var template = (await PostFormAsync(browser, "/NotificationTemplates/All", new() { ["page"] = "1", ["pageSize"] = "1" }))["Data"]![0]!.Value<string>("Id")!;
+        var settings = FormFields(await browser.GetStringAsync("/Configurations/IssueGeneral"));
+        const string agentPanel = "ShowInfoPanelOnIssueCreateInsteadOfRedirectForAgentNotificationTemplateId", clientPanel = "ShowInfoPanelOnIssueCreateInsteadOfRedirectForNonAgentNotificationTemplateId";
+        var chosen = new Dictionary<string, string>(settings) { [agentPanel] = template, [clientPanel] = template };
+        try
+        {
+            Assert.Equal(HttpStatusCode.OK, (await browser.PostAsync("/Configurations/IssueGeneral", new FormUrlEncodedContent(chosen))).StatusCode);
+            var issueId = await CreateIssueAsync(browser, "Panel source");
+
+            Assert.True((await GetJsonAsync(browser, "/InfoPanels/ShowInfoPanelAfterIssueCreate")).Value<bool>("value"));
+            Assert.Contains("Panel source", await browser.GetStringAsync($"/InfoPanels/GetInfoPanelAfterIssueCreate?issueId={issueId}"));
+        }
+        finally
+        {
+            await browser.PostAsync("/Configurations/IssueGeneral", new FormUrlEncodedContent(settings));
+        }
+        // Without a chosen template the panel is not offered.
+        Assert.False((await GetJsonAsync(browser, "/InfoPanels/ShowInfoPanelAfterIssueCreate")).Value<bool>("value"));
+    }
+
+    [Fact]
+    public async Task IssuesListWidget_DataAction_ListsAnIssueWithItsNewCommentFlag()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var issueId = await CreateIssueAsync(browser, "Widget row");
+
+        // The issue list widget reads its rows with the new-comment flag, which no stored column holds.
+        var rows = await PostFormAsync(browser, "/Issues/AllForGrid?includeServiceCompanies=true&includeSLA=true&includeHasNewComment=true", new() { ["page"] = "1", ["pageSize"] = "100" });
+        Assert.False(rows["Data"]!.Single(x => x.Value<string>("Id") == issueId).Value<bool>("HasNewComment"));
+    }
+
+    /// <summary>An issue created through the issue form, with its topic and description set; its id.</summary>
+    private static async Task<string> CreateIssueAsync(HttpClient browser, string topic)
+    {
+        var page = (await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"))).Item2;
+        var issue = FormFields(page);
+        foreach (var label in new[] { "Topic", "Description" })
+        {
+            issue[$"Attributes[{Regex.Match(page, $"<label for=\"Attributes_(\\d+)__value\"[^>]*>{label}").Groups[1].Value}].StringValue"] = topic;
+        }
+        var created = await PostFormAsync(browser, "/Issues/Create", issue);
+        Assert.True(created.Value<bool>("success"), created.ToString());
+        return created.Value<string>("id")!;
+    }
+
+    private static async Task<string> UploadSpreadsheetAsync(HttpClient browser, string[] header, string[] row)
+    {
+        using var workbook = new ClosedXML.Excel.XLWorkbook();
+        var sheet = workbook.AddWorksheet("Sheet1");
+        for (var i = 0; i < header.Length; i++)
+        {
+            sheet.Cell(1, i + 1).Value = header[i];
+            sheet.Cell(2, i + 1).Value = row[i];
+        }
+        using var stream = new MemoryStream();
+        workbook.SaveAs(stream);
+        var file = new ByteArrayContent(stream.ToArray());
+        file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
+        var upload = await browser.PostAsync("/DataFileImport/UploadDataFile?type=DataBase", new MultipartFormDataContent { { file, "dataFileList", "data.xlsx" } });
+        return JObject.Parse(await upload.Content.ReadAsStringAsync()).Value<string>("fileId")!;
+    }
+
+    /// <summary>The fields a rendered form posts: inputs (checked boxes only), text areas and each select's option.</summary>
+    internal static Dictionary<string, string> FormFields(string page)
+    {
+        var form = new Dictionary<string, string>();
+        foreach (Match input in Regex.Matches(page, "<input[^>]*>"))
+        {
+            var name = Regex.Match(input.Value, "name=\"([^\"]*)\"").Groups[1].Value;
+            if (name.Length > 0 && !form.ContainsKey(name) && !(input.Value.Contains("type=\"checkbox\"") && !input.Value.Contains("checked")))
+            {
+                form[name] = WebUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value);
+            }
+        }
+        foreach (Match area in Regex.Matches(page, "<textarea[^>]*name=\"([^\"]*)\"[^>]*>\n?(.*?)</textarea>", RegexOptions.Singleline))
+        {
+            form[area.Groups[1].Value] = WebUtility.HtmlDecode(area.Groups[2].Value);
+        }
+        foreach (Match select in Regex.Matches(page, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+        {
+            // As a browser posts it: the selected option, else the first; a select without options posts nothing.
+            var option = Regex.Match(select.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+            option = option.Success ? option : Regex.Match(select.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"");
+            if (option.Success)
+            {
+                form[select.Groups[1].Value] = option.Groups[1].Value;
+            }
+        }
+        return form;
     }
 
     private static async Task<Dictionary<string, string>> AnnouncementFormAsync(HttpClient browser, string title, string? widgetId)
