@@ -32,7 +32,7 @@ namespace Pelbefen.Web.Console.Controllers
         /// <param name="opinionOnChangeGridViewDefinitionId">The opinion on change grid view definition identifier.</param>
         /// <param name="elementIsActive">If true, we override the rendering choice</param>
         /// <param name="widgetsExcludedFromStageActionDisabling">Specific for selecting widgets that shouldn't be <b>disabled</b> when actions are disabled</param>
-        public async Task<JsonResult> GetWidget(Guid elementId, IssuePanelType panelType, Guid? widgetDefinitionId, Guid? assessmentOnChangeViewDefinitionId, Guid? opinionOnChangeGridViewDefinitionId, bool elementIsActive, List<IssuePanelType> widgetsExcludedFromStageActionDisabling, IHtmlLocalizer<SharedResource> htmlLocalizer)
+        public async Task<JsonResult> GetWidget(Guid elementId, IssuePanelType panelType, Guid? widgetDefinitionId, Guid? assessmentOnChangeViewDefinitionId, Guid? opinionOnChangeGridViewDefinitionId, bool elementIsActive, List<IssuePanelType> widgetsExcludedFromStageActionDisabling, [FromServices] IHtmlLocalizer<SharedResource> htmlLocalizer)
         {
             // Elementet som kan aktiveras/inaktiveras är vyns aktuella widget
             if (!elementIsActive && (widgetsExcludedFromStageActionDisabling != null && widgetsExcludedFromStageActionDisabling.Contains(panelType)))

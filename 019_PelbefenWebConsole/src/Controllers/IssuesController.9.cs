@@ -245,7 +245,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             // History is translated in place after mapping. The full list is then sorted newest
             // first by Date, so translation does not depend on order.
-            var issueHistory = await apiContext.IssueHistoryClient.WithRuleDefinition().GetAllForIssueInline(issueId);
+            var issueHistory = await apiContext.IssueHistoryClient.GetAllForIssueInline(issueId);
             IEnumerable<IssueHistoryInlineVM> historyVM = issueHistory.Select(x => new IssueHistoryInlineVM(x));
             foreach (var h in historyVM)
             {
@@ -256,7 +256,7 @@ namespace Pelbefen.Web.Console.Controllers
         [AuthorizePolice(PermissionCode.AccessToPreviewIssueHistory)]
         public async Task<JsonResult> GetIssueHistoryForGrid([DataSourceRequest] DataSourceRequest request, Guid issueId)
         {
-            var issueHistoryResponse = await apiContext.IssueHistoryClient.WithRuleDefinition().GetAllForIssueInline(Request, issueId);
+            var issueHistoryResponse = await apiContext.IssueHistoryClient.GetAllForIssueInline(Request, issueId);
             var result = issueHistoryResponse.ToDataSourceResult(dto => new IssueHistoryInlineVM(dto));
             // Translation runs after paging, so only the rows on the returned page are translated.
             foreach (var item in result.Data)
