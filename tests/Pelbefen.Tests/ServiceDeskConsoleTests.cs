@@ -179,6 +179,98 @@ public class ServiceDeskConsoleTests
         Assert.Contains(subject, details);
     }
 
+    [Fact]
+    public async Task IssueHistory_ListsTheCommentAndTheAssigneeAfterTheyChange()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _, _) = await CreateIssueAsync(browser);
+        await PostAsync(browser, "/Issues/AddComment", new() { ["IssueId"] = id, ["Content"] = "Toner ordered." });
+        await GetJsonAsync(browser, $"/Issues/AssignToMe?issueId={id}");
+
+        var history = (await PostAsync(browser, $"/Issues/GetIssueHistoryForGrid?issueId={id}", new() { ["page"] = "1", ["pageSize"] = "50" })).RootElement.GetProperty("Data").EnumerateArray().ToList();
+        Assert.Contains(history, row => row.GetProperty("Subtitle").GetString() == "IssueComment" && row.GetProperty("NewValueText").GetString() == "Toner ordered.");
+        Assert.Contains(history, row => row.GetProperty("Subtitle").GetString() == "IssueAssigneePerson");
+    }
+
+    [Fact]
+    public async Task IssueDetails_RendersEachPanelOfTheSeededDashboards()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, subject, _) = await CreateIssueAsync(browser);
+
+        foreach (var panel in new[] { "GeneralParameters", "Description", "SlaProgress", "Comments", "SlaHistory", "Attachments", "Documents", "ConnectedPeople",
+            "ConnectedTickets", "ConfigurationItems", "Attributes", "History", "Subcontractors", "Tasks", "RelatedOrganizations", "CostCenters", "Worklog",
+            "Solutions", "WorkflowStages", "Assets", "Acceptance", "Checklist" })
+        {
+            var widget = (await GetJsonAsync(browser, $"/Issues/GetWidget?elementId={id}&panelType={panel}&elementIsActive=true")).RootElement;
+            Assert.True(widget.TryGetProperty("Succeed", out var succeed) && succeed.GetBoolean(), $"{panel}: {widget}");
+            Assert.DoesNotContain("could not be found", widget.GetProperty("Html").GetString());
+            if (panel == "GeneralParameters")
+                Assert.Contains(subject, widget.GetProperty("Html").GetString());
+        }
+    }
+
+    [Fact]
+    public async Task Issue_IsRelatedToAConfigurationItemAndAnOrganization_ThroughTheirForms()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _, _) = await CreateIssueAsync(browser);
+
+        var ci = await console.CallAsync<IssuesController, string>(async c =>
+            (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().ConfigurationItems.GetAllForListUseUrlQuery(null, null)).Content.First().Id.ToString());
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssignConfigurationItem?issueId={id}"));
+        var form = Form(page);
+        Set(form, "ConfigurationItemId", ci);
+        Assert.True((await PostAsync(browser, "/Issues/AssignConfigurationItem", form)).RootElement.GetProperty("success").GetBoolean());
+        var cis = await PostAsync(browser, $"/Issues/AllRelatedConfigurationItems?issueId={id}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.Contains(cis.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Id").GetString() == ci);
+
+        (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Organizations/Create"));
+        form = Form(page);
+        var name = "Repairs " + Guid.NewGuid().ToString("N")[..6];
+        Set(form, form.Single(f => f.Value == "OrganizationName").Key.Replace("Attribute.Name", "StringValue"), name);
+        Set(form, form.Single(f => f.Value == "OrganizationNIP").Key.Replace("Attribute.Name", "StringValue"), "DE123456788");
+        Set(form, "OrganizationTypeId", Regex.Match(page, "name=\"OrganizationTypeId\"[^>]*>\\s*<option value=\"\"></option>\\s*<option value=\"([^\"]+)\"").Groups[1].Value);
+        await PostAsync(browser, "/Organizations/Create", form);
+        var organizations = await PostAsync(browser, "/Organizations/All", new() { ["page"] = "1", ["pageSize"] = "100" });
+        var organization = organizations.RootElement.GetProperty("Data").EnumerateArray().Single(row => row.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+
+        (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssignOrganization?issueId={id}"));
+        form = Form(page);
+        Set(form, "OrganizationIds", organization);
+        Assert.True((await PostAsync(browser, "/Issues/AssignOrganization", form)).RootElement.GetProperty("result").GetBoolean());
+        var related = await PostAsync(browser, $"/Issues/AllRelatedOrganizations?issueId={id}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.Contains(related.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Id").GetString() == organization);
+    }
+
+    [Fact]
+    public async Task Approval_IsAskedOfAPerson_AndApprovedOrRejectedByThem()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (approved, _, personId) = await CreateIssueAsync(browser);
+        var (rejected, _, _) = await CreateIssueAsync(browser);
+
+        // The console's form for asking an approval is out of the build (IssuesController.14.foreign.cs),
+        // so the approval is asked through the Web.API route that form posts to.
+        async Task<Guid> AskAsync(string issueId) => await console.CallAsync<IssuesController, Guid>(async c =>
+        {
+            var api = c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>();
+            var created = await api.Issues.CreateIssueApproval(new() { IssueId = Guid.Parse(issueId), PersonIds = new() { Guid.Parse(personId) } });
+            Assert.True(created.IsSuccess, created.StatusCode.ToString());
+            return (await api.WorkflowClient.AllApprovals(Guid.Parse(issueId), null)).Content.Single().Id;
+        });
+        var approval = await AskAsync(approved);
+        Assert.True((await GetJsonAsync(browser, $"/Issues/Approve?approvalId={approval}")).RootElement.GetProperty("Succeed").GetBoolean());
+        var rejection = await AskAsync(rejected);
+        Assert.True((await GetJsonAsync(browser, $"/Issues/Reject?approvalId={rejection}")).RootElement.GetProperty("Succeed").GetBoolean());
+
+        foreach (var (issueId, result) in new[] { (approved, "Approved"), (rejected, "Rejected") })
+        {
+            var panel = (await GetJsonAsync(browser, $"/Issues/GetWidget?elementId={issueId}&panelType=Acceptance&elementIsActive=true")).RootElement.GetProperty("Html").GetString();
+            Assert.Contains(result, panel);
+        }
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {
