@@ -54,7 +54,7 @@ namespace Pelbefen.DataAccess.Entities.Models
             }
         }
         public Guid? JiraIssueStatusId { get; set; }
-        public string Number { get; set; }
+        public string? Number { get; set; }
         public string? ChangeNumber { get; set; }
         public string? Subject { get; set; }
         public string? Description { get; set; }

@@ -50,12 +50,13 @@ public class InlineImageReplacingService
     {
         List<Guid> fileAttachmentIds = await UploadFiles(files);
 
-        var issue = await apiContext.Issues.WithRelatedIssues().GetAsync(issueId);
+        var issue = await apiContext.Issues.WithRelationAttributeValues().GetAsync(issueId);
         var context = await apiContext.IssueRelationContexts.GetBySystemCodeAsync(IssueAttachmentRelationContextCode.ContentAttachment);
 
         // Only relations that carry a file and belong to the content-attachment context are
-        // removed; other relations on the issue are kept.
-        var existing = issue.IssueRelationIssue.Where(x => x.FileAttachmentId != null && x.IssueRelationContextId == context.Id);
+        // removed; other relations on the issue are kept. An issue without relations comes back
+        // with none listed.
+        var existing = (issue.IssueRelationIssue ?? new()).Where(x => x.FileAttachmentId != null && x.IssueRelationContextId == context.Id);
         foreach (var item in existing)
         {
             await apiContext.Issues.RemoveFileAttachmentAssignmentAsync(issueId, item.FileAttachmentId.Value);

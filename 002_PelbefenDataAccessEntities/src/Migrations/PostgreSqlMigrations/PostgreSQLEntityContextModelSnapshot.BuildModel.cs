@@ -8171,7 +8171,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 

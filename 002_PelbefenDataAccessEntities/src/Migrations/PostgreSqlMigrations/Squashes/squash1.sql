@@ -3868,7 +3868,7 @@ CREATE TABLE "Issue" (
     "JiraIssuePriorityId" uuid,
     "IssueStatusId" uuid,
     "JiraIssueStatusId" uuid,
-    "Number" character varying(255) NOT NULL,
+    "Number" character varying(255),
     "ChangeNumber" character varying(255),
     "Subject" character varying(512),
     "Description" text,

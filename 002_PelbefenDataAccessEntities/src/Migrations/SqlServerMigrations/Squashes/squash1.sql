@@ -4266,7 +4266,7 @@ CREATE TABLE [Issue] (
     [JiraIssuePriorityId] uniqueidentifier NULL,
     [IssueStatusId] uniqueidentifier NULL,
     [JiraIssueStatusId] uniqueidentifier NULL,
-    [Number] nvarchar(255) NOT NULL,
+    [Number] nvarchar(255),
     [ChangeNumber] nvarchar(255),
     [Subject] nvarchar(512),
     [Description] nvarchar(max),
