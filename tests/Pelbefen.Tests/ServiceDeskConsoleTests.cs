@@ -1,6 +1,7 @@
 extern alias WebConsole;
 
 using System.Net;
+using System.Net.Http.Json;
 using System.Text.Json;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.DependencyInjection;
@@ -269,6 +270,180 @@ public class ServiceDeskConsoleTests
             var panel = (await GetJsonAsync(browser, $"/Issues/GetWidget?elementId={issueId}&panelType=Acceptance&elementIsActive=true")).RootElement.GetProperty("Html").GetString();
             Assert.Contains(result, panel);
         }
+    }
+
+    [Fact]
+    public async Task Issue_IsConfirmedAfterItIsClosed()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _, _) = await CreateIssueAsync(browser);
+        await GetJsonAsync(browser, $"/Issues/AssignToMe?issueId={id}");
+        await PostStatusFormAsync(browser, $"/Issues/CloseIssueForm?issueId={id}", "/Issues/CloseIssueForm");
+
+        await PostStatusFormAsync(browser, $"/Issues/ConfirmIssueForm?issueId={id}", "/Issues/ConfirmIssueForm");
+        Assert.NotEqual(JsonValueKind.Null, (await GridRowAsync(browser, id)).GetProperty("ConfirmationDate").ValueKind);
+    }
+
+    [Fact]
+    public async Task IssueForm_FollowsTheChosenCategory_AndTheListFiltersAndPages()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var categories = (await PostAsync(browser, "/IssueCategories/All", new() { ["page"] = "1", ["pageSize"] = "100" })).RootElement.GetProperty("Data").EnumerateArray().ToList();
+        var incident = Form((await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"))).Body);
+        JsonElement category = default;
+        var page = "";
+        foreach (var candidate in categories.Where(c => c.GetProperty("IssueTypeId").GetString() != incident.Single(f => f.Key == "IssueTypeId").Value))
+        {
+            (category, page) = (candidate, (await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/CreateForm?issueCategoryId={candidate.GetProperty("Id").GetString()}"))).Body);
+            if (page.Contains(">Topic"))
+                break;
+        }
+        var form = Form(page);
+        Assert.Equal(category.GetProperty("IssueTypeId").GetString(), form.Single(f => f.Key == "IssueTypeId").Value);
+        Assert.NotEqual(incident.Single(f => f.Key == "FormId").Value, form.Single(f => f.Key == "FormId").Value);
+        var subject = "Access card " + Guid.NewGuid().ToString("N")[..8];
+        SetAttribute(page, form, "Topic", "StringValue", subject);
+        Assert.True((await PostAsync(browser, "/Issues/Create", form)).RootElement.GetProperty("success").GetBoolean());
+
+        var filtered = (await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "10", ["filter"] = $"Subject~eq~'{subject}'" })).RootElement;
+        Assert.Equal(1, filtered.GetProperty("Total").GetInt32());
+        Assert.Equal(category.GetProperty("Id").GetString(), filtered.GetProperty("Data")[0].GetProperty("IssueCategoryNumericId").GetString());
+        await CreateIssueAsync(browser);
+        var paged = (await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "2", ["pageSize"] = "1" })).RootElement;
+        Assert.True(paged.GetProperty("Total").GetInt32() >= 2);
+        Assert.Equal(1, paged.GetProperty("Data").GetArrayLength());
+    }
+
+    [Fact]
+    public async Task IssueTemplate_IsSavedFromTheIssueForm_AndAChildIssueIsMadeFromIt()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (parent, _, _) = await CreateIssueAsync(browser);
+        var name = "Toner " + Guid.NewGuid().ToString("N")[..6];
+
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/IssueTemplates/SelectBaseParams"));
+        var form = Form(page);
+        Set(form, "Name", name);
+        var issueType = Form((await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"))).Body).Single(f => f.Key == "IssueTypeId").Value;
+        Set(form, "IssueTypeId", issueType);
+        Assert.True((await PostAsync(browser, "/IssueTemplates/SelectBaseParams", form)).RootElement.GetProperty("Success").GetBoolean());
+        (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"));
+        form = Form(page);
+        SetAttribute(page, form, "Topic", "StringValue", name + " topic");
+        SetAttribute(page, form, "Description", "StringValue", "Replace the toner.");
+        Set(form, "Name", name);
+        var saved = await PostAsync(browser, "/IssueTemplates/Create", form);
+        Assert.True(saved.RootElement.TryGetProperty("Succeed", out var succeed) && succeed.GetBoolean(), saved.RootElement.ToString());
+        var templates = await PostAsync(browser, "/IssueTemplates/All", new() { ["page"] = "1", ["pageSize"] = "100" });
+        var template = templates.RootElement.GetProperty("Data").EnumerateArray().Single(t => t.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+
+        (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssignIssueFromTemplate?parentIssueId={parent}&addAsParent=false"));
+        form = Form(page);
+        Set(form, "IssueTemplateId", template);
+        Assert.True((await PostAsync(browser, "/Issues/AssignIssueFromTemplate", form)).RootElement.GetProperty("isSuccess").GetBoolean());
+        var related = await PostAsync(browser, $"/Issues/AllRelatedIssues?issueId={parent}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.Contains(related.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Subject").GetString() == name + " topic" && row.GetProperty("Number").GetString() is { Length: > 0 });
+    }
+
+    [Fact]
+    public async Task CommentTemplate_IsOfferedOnlyOnIssuesItsConditionMatches()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Thanks " + Guid.NewGuid().ToString("N")[..6];
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/IssueCommentTemplates/Create"));
+        var form = Form(page);
+        Set(form, "Name", name);
+        Set(form, "Content", "Thank you for reporting.");
+        Assert.True((await PostAsync(browser, "/IssueCommentTemplates/Create", form)).RootElement.GetProperty("Succeed").GetBoolean());
+        var template = (await PostAsync(browser, "/IssueCommentTemplates/All", new() { ["page"] = "1", ["pageSize"] = "100" })).RootElement
+            .GetProperty("Data").EnumerateArray().Single(t => t.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
+
+        // Condition: the issue's category is in the list; an issue of another category is not offered the template.
+        var incidentType = Form((await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"))).Body).Single(f => f.Key == "IssueTypeId").Value;
+        var categories = (await PostAsync(browser, "/IssueCategories/All", new() { ["page"] = "1", ["pageSize"] = "100" })).RootElement.GetProperty("Data").EnumerateArray()
+            .Where(c => c.GetProperty("IssueTypeId").GetString() == incidentType).Select(c => c.GetProperty("Id").GetString()!).ToList();
+        (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/IssueCommentTemplateConditions/Create?conditionTypeId=0&issueCommentTemplateId={template}"));
+        form = Form(page);
+        Set(form, "Name", "Only " + categories[0]);
+        Set(form, "Operator", "IN");
+        Set(form, "IssueCategoryIds", categories[0]);
+        Assert.True((await PostAsync(browser, "/IssueCommentTemplateConditions/Create", form)).RootElement.GetProperty("success").GetBoolean());
+
+        async Task<bool> OfferedAsync(string categoryId)
+        {
+            var (_, issuePage) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/CreateForm?issueCategoryId={categoryId}"));
+            var issueForm = Form(issuePage);
+            SetAttribute(issuePage, issueForm, "Topic", "StringValue", "Templates " + categoryId);
+            SetAttribute(issuePage, issueForm, "Description", "StringValue", "Offered templates.");
+            var issue = (await PostAsync(browser, "/Issues/Create", issueForm)).RootElement.GetProperty("id").GetString();
+            var offered = await PostAsync(browser, $"/IssueCommentTemplates/AllForIssue?issueId={issue}", new() { ["page"] = "1", ["pageSize"] = "100" });
+            return offered.RootElement.GetProperty("Data").EnumerateArray().Any(t => t.GetProperty("Name").GetString() == name);
+        }
+        Assert.True(await OfferedAsync(categories[0]));
+        Assert.False(await OfferedAsync(categories[1]));
+    }
+
+    [Fact]
+    public async Task PriorityMatrix_GivesANewIssueThePriorityOfItsImpactAndUrgency()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/IssuePrioritiesMatrix/Create"));
+        var form = Form(page);
+        var priority = Regex.Match(page, "name=\"Elements\\[0\\]\\.IssuePriorityId\"[^>]*>\\s*<option value=\"\"></option>\\s*<option value=\"([^\"]+)\"").Groups[1].Value;
+        Set(form, "Elements[0].IssuePriorityId", priority);
+        Assert.True((await PostAsync(browser, "/IssuePrioritiesMatrix/Create", form)).RootElement.GetProperty("Succeed").GetBoolean());
+        await browser.GetAsync("/IssuePrioritiesMatrix/UpdateIsPriorityMatrixOn?value=True");
+        try
+        {
+            (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"));
+            var issueForm = Form(page);
+            SetAttribute(page, issueForm, "Topic", "StringValue", "Matrix " + Guid.NewGuid().ToString("N")[..6]);
+            SetAttribute(page, issueForm, "Description", "StringValue", "Whole floor without printing.");
+            SetAttribute(page, issueForm, "Impact", "IdValue", form.Single(f => f.Key == "Elements[0].IssueImpactId").Value);
+            SetAttribute(page, issueForm, "Urgency", "IdValue", form.Single(f => f.Key == "Elements[0].IssueUrgencyId").Value);
+            var id = (await PostAsync(browser, "/Issues/Create", issueForm)).RootElement.GetProperty("id").GetString()!;
+
+            Assert.Equal(priority, (await GridRowAsync(browser, id)).GetProperty("IssuePriorityNumericId").GetString());
+        }
+        finally
+        {
+            await browser.GetAsync("/IssuePrioritiesMatrix/UpdateIsPriorityMatrixOn?value=False");
+        }
+    }
+
+    [Fact]
+    public async Task TagProcessingRecordAndReservation_AreAddedThroughTheirForms()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _, _) = await CreateIssueAsync(browser);
+        var title = "hw-" + Guid.NewGuid().ToString("N")[..6];
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Tags/Create"));
+        var form = Form(page);
+        Set(form, "Title", title);
+        var tag = (await PostAsync(browser, "/Tags/Create", form)).RootElement.GetProperty("id").GetString();
+        var tagged = await browser.PostAsync($"/Issues/UpdateTags?issueId={id}", JsonContent.Create(new[] { tag }));
+        Assert.True(tagged.IsSuccessStatusCode);
+        var issues = await PostAsync(browser, "/Issues/All?includeTags=true", new() { ["page"] = "1", ["pageSize"] = "200" });
+        var row = issues.RootElement.GetProperty("Data").EnumerateArray().Single(r => r.GetProperty("Id").GetString() == id);
+        Assert.Contains(row.GetProperty("Tags").EnumerateArray(), t => t.GetProperty("Tag").GetProperty("Title").GetString() == title);
+
+        (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/ProcessingActivitiesRecords/Create"));
+        form = Form(page);
+        Set(form, "Number", "PA-" + title);
+        Set(form, "Name", "Payroll");
+        Assert.True((await PostAsync(browser, "/ProcessingActivitiesRecords/Create", form)).RootElement.GetProperty("ok").GetBoolean());
+        var records = await PostAsync(browser, "/ProcessingActivitiesRecords/All", new() { ["page"] = "1", ["pageSize"] = "100" });
+        Assert.Contains(records.RootElement.GetProperty("Data").EnumerateArray(), r => r.GetProperty("Number").GetString() == "PA-" + title);
+
+        // A reservation is an issue of the reservation type, opened without scheduler data.
+        (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm?issueTypeCode=C5F23935-86E9-40CC-AF6B-19806BE4FA68"));
+        form = Form(page);
+        SetAttribute(page, form, "Description", "StringValue", "Projector for the board meeting");
+        SetAttribute(page, form, "Reservation from", "DateTimeValue", "2027-03-02T09:00");
+        SetAttribute(page, form, "Reservation to", "DateTimeValue", "2027-03-02T11:00");
+        var reservation = (await PostAsync(browser, "/Issues/Create", form)).RootElement.GetProperty("id").GetString();
+        var reservations = await PostAsync(browser, "/Reservations/All?startDate=2027-03-01&endDate=2027-03-03", new() { ["page"] = "1", ["pageSize"] = "100" });
+        Assert.Contains(reservations.RootElement.GetProperty("Data").EnumerateArray(), r => r.GetProperty("Id").GetString() == reservation);
     }
 
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
