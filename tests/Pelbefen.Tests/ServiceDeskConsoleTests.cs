@@ -245,6 +245,45 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task Issue_IsRelatedToAnAssetAndADocument_ThroughTheirForms()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _, _) = await CreateIssueAsync(browser);
+
+        // The asset is made behind the licence check, through the asset form of the first type that asks for its name alone.
+        var (asset, assetType) = (Guid.Empty, Guid.Empty);
+        foreach (var type in Newtonsoft.Json.Linq.JToken.FromObject(Assert.IsType<JsonResult>(await console.CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, Pelbefen.Shared.AssetCIType.Asset))).Value!))
+        {
+            var assetForm = (WebConsole::Pelbefen.Web.Console.Models.CMDB.Asset.AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(type["Id"]!.ToObject<Guid>()))).Model!;
+            var nameAttribute = assetForm.Attributes.FirstOrDefault(x => x.Attribute.SystemAttributeCode == Pelbefen.Shared.SystemAttributeCode.AssetName);
+            if (nameAttribute == null || assetForm.Attributes.Any(x => x.Required && x != nameAttribute)) continue;
+            nameAttribute.StringValue = "Projector " + Guid.NewGuid().ToString("N")[..6];
+            asset = Newtonsoft.Json.Linq.JToken.FromObject(Assert.IsType<JsonResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(assetForm))).Value!)["AssetId"]!.ToObject<Guid>();
+            assetType = type["Id"]!.ToObject<Guid>();
+            break;
+        }
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssignAsset?issueId={id}"));
+        var form = Form(page);
+        Set(form, "AssetTypeId", assetType.ToString());
+        Set(form, "AssetId", asset.ToString());
+        Assert.True((await PostAsync(browser, "/Issues/AssignAsset", form)).RootElement.GetProperty("success").GetBoolean());
+        var assets = await PostAsync(browser, $"/Issues/AllRelatedAssets?issueId={id}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.Contains(assets.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Id").GetString() == asset.ToString());
+
+        (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Documents/Create"));
+        form = Form(page);
+        Set(form, Regex.Match(page, "name=\"(Attributes\\[\\d+\\])\\.Attribute\\.Name\" value=\"DocumentName\"").Groups[1].Value + ".StringValue", "Delivery note");
+        Set(form, "DocumentTypeId", (await GetJsonAsync(browser, "/DocumentTypes/GetAll")).RootElement[0].GetProperty("Id").GetString()!);
+        var document = (await PostAsync(browser, "/Documents/Create", form)).RootElement.GetProperty("Id").GetString()!;
+        (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssignDocument?issueId={id}"));
+        form = Form(page);
+        Set(form, "DocumentIds", document);
+        Assert.True((await PostAsync(browser, "/Issues/AssignDocument", form)).RootElement.GetProperty("success").GetBoolean());
+        var documents = await PostAsync(browser, $"/Issues/AllRelatedDocuments?issueId={id}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.Contains(documents.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Id").GetString() == document);
+    }
+
+    [Fact]
     public async Task Approval_IsAskedOfAPerson_AndApprovedOrRejectedByThem()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
