@@ -485,6 +485,32 @@ public class ServiceDeskConsoleTests
         Assert.Contains(reservations.RootElement.GetProperty("Data").EnumerateArray(), r => r.GetProperty("Id").GetString() == reservation);
     }
 
+    [Fact]
+    public async Task IssueCategory_IsAddedEditedAndRemoved_AndARemovedOneLeavesTheList()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Scanner " + Guid.NewGuid().ToString("N")[..6];
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/IssueCategories/Create"));
+        var form = Form(page);
+        foreach (var entry in form.Where(f => f.Key.EndsWith("].Text")).ToList())
+            Set(form, entry.Key, name);
+        Assert.True((await PostAsync(browser, "/IssueCategories/Create", form)).RootElement.GetProperty("success").GetBoolean());
+        async Task<string?> FindAsync(string text) => (await PostAsync(browser, "/IssueCategories/All", new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement
+            .GetProperty("Data").EnumerateArray().Where(c => c.GetProperty("NameTranslated").GetString() == text).Select(c => c.GetProperty("Id").GetString()).FirstOrDefault();
+        var id = await FindAsync(name);
+        Assert.NotNull(id);
+
+        (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/IssueCategories/Edit/{id}"));
+        form = Form(page);
+        foreach (var entry in form.Where(f => f.Key.EndsWith("Name.Entries[0].Text") || f.Key.EndsWith("Name.Entries[1].Text")).ToList())
+            Set(form, entry.Key, name + " 2");
+        Assert.True((await PostAsync(browser, "/IssueCategories/Edit", form)).RootElement.GetProperty("success").GetBoolean());
+        Assert.Equal(id, await FindAsync(name + " 2"));
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/IssueCategories/Remove/{id}")).StatusCode);
+        Assert.Null(await FindAsync(name + " 2"));
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {
