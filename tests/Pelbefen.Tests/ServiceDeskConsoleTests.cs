@@ -511,6 +511,30 @@ public class ServiceDeskConsoleTests
         Assert.Null(await FindAsync(name + " 2"));
     }
 
+    [Fact]
+    public async Task RelationContext_AddedByTheUser_IsEditedAndRemoved()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Caused by " + Guid.NewGuid().ToString("N")[..6];
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/IssueRelationContexts/Create"));
+        var form = Form(page);
+        Set(form, "Name", name);
+        Assert.True((await PostAsync(browser, "/IssueRelationContexts/Create", form)).RootElement.GetProperty("Succeed").GetBoolean());
+        async Task<string?> FindAsync(string text) => (await PostAsync(browser, "/IssueRelationContexts/All", new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement
+            .GetProperty("Data").EnumerateArray().Where(c => c.GetProperty("Name").GetString() == text).Select(c => c.GetProperty("Id").GetString()).FirstOrDefault();
+        var id = await FindAsync(name);
+
+        (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/IssueRelationContexts/Edit/{id}"));
+        form = Form(page);
+        Set(form, "Name", name + " 2");
+        var edited = await PostAsync(browser, "/IssueRelationContexts/Edit", form);
+        Assert.True(edited.RootElement.GetProperty("Succeed").GetBoolean(), edited.RootElement.ToString());
+        Assert.Equal(id, await FindAsync(name + " 2"));
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/IssueRelationContexts/Remove/{id}")).StatusCode);
+        Assert.Null(await FindAsync(name + " 2"));
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {

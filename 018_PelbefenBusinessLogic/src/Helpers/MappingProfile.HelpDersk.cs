@@ -214,7 +214,9 @@ public partial class AutoMapProfile : Profile
 
         CreateMap<IssueRelation, IssueRelationDto>();
 
-        CreateMap<CreateIssueRelationContextCommand, IssueRelationContext>();
+        // Contexts created through the command are the user's; system contexts come from
+        // IssueRelationContext.CreateSystem.
+        CreateMap<CreateIssueRelationContextCommand, IssueRelationContext>().ForMember(d => d.UserDefined, o => o.MapFrom(_ => true));
 
         CreateMap<UpdateIssueRelationContextCommand, IssueRelationContext>();
 
