@@ -8190,7 +8190,6 @@ namespace Pelbefen.DataAccess.Entities.Migrations.PostgreSqlMigrations
                         .HasColumnType("uuid");
 
                     b.Property<string>("Number")
-                        .IsRequired()
                         .HasMaxLength(255)
                         .HasColumnType("character varying(255)");
 
