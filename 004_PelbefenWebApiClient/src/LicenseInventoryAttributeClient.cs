@@ -8,7 +8,7 @@ using Pelbefen.Web.DTO.CMDB.AttributeDefinition.Queries;
 namespace Pelbefen.Web.ApiClient;
 
 /// <summary>
-/// Attribute definitions share one endpoint for every module; this client pins the Inventory module
+/// Attribute definitions share one endpoint for every module; this client pins the asset-management module
 /// and the LicenseInventory business object.
 /// </summary>
 public class LicenseInventoryAttributeClient(WebApiClient client) : AttributeDefinitionClient<
@@ -16,12 +16,12 @@ public class LicenseInventoryAttributeClient(WebApiClient client) : AttributeDef
 {
     public override Task<List<AttributeDefinitionDto>> GetAllAsync()
     {
-        return GetAllAsync((int)MHModule.Inventory, (int)BusinessObjectType.LicenseInventory);
+        return GetAllAsync((int)MHModule.AssetManagement, (int)BusinessObjectType.LicenseInventory);
     }
 
     public override Task<ApiResponse<List<AttributeDefinitionDto>>> GetAllAsync(HttpRequest request)
     {
-        return GetAllAsync(request, (int)MHModule.Inventory, (int)BusinessObjectType.LicenseInventory);
+        return GetAllAsync(request, (int)MHModule.AssetManagement, (int)BusinessObjectType.LicenseInventory);
     }
     /// <summary>
     /// Overwrites any module or business object the caller set, so definitions made here always
@@ -29,7 +29,7 @@ public class LicenseInventoryAttributeClient(WebApiClient client) : AttributeDef
     /// </summary>
     public override async Task<ApiResponse<AttributeDefinitionDto>> CreateAsync(CreateAttributeDefinitionCommand o)
     {
-        o.Module = (int)MHModule.Inventory;
+        o.Module = (int)MHModule.AssetManagement;
         o.BusinessObject = (int)BusinessObjectType.LicenseInventory;
         return await base.CreateAsync(o);
     }

@@ -19,10 +19,12 @@ public enum BusinessObjectType
     Person = 19,
     CRUContract = 49,
     Product = 54,
-    CmdbAsset = 100,
+    // The asset's attributes, under the name the CMDB seeders and screens give them.
+    CmdbAsset = Asset,
     Organization = 101,
     System = 102,
-    LicenseInventory = 103,
+    // Licence-inventory attributes are read as (3, 55) in InventoryLicensesService.
+    LicenseInventory = 55,
     LocationStructure = 105,
     OrganizationPerson = 106,
     None = 107,

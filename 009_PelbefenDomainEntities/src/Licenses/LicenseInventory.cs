@@ -131,9 +131,9 @@ namespace Pelbefen.Domain.Entities.Licenses
 					break;
 
                 case var value when value == SystemAttributeCode.LicenseInventoryLicenseKind:
-					// Throws when NumericValue is null, unlike the quantity cases further down,
-					// and any fractional part is truncated.
-					LicenseKind = (int)a.NumericValue.Value;
+					// An empty kind counts as 0, like the quantity cases further down; any
+					// fractional part is truncated.
+					LicenseKind = (int)a.NumericValue.GetValueOrDefault();
 					break;
 
                 case var value when value == SystemAttributeCode.LicenseInventorySoftwareProduct:

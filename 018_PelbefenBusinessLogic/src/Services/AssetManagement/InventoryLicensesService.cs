@@ -103,7 +103,7 @@ public class InventoryLicensesService
 
                 CompanyName = item.CompanyName,
                 AccountProvider = item.AccountProvider,
-                UserPassword = SecretCryptography.Encrypt(item.UserPassword),
+                UserPassword = string.IsNullOrEmpty(item.UserPassword) ? item.UserPassword : SecretCryptography.Encrypt(item.UserPassword),
                 UserEmail = item.UserEmail,
                 UserFirstName = item.UserFirstName,
                 UserLastName = item.UserLastName,
@@ -186,13 +186,13 @@ public class InventoryLicensesService
         }
 
         // The key list is rebuilt from the command on every edit, so any stored key absent from
-        // the command is not carried over; each incoming key must carry an Id.
+        // the command is not carried over; a key added in the form comes without an Id and gets one.
         inventory.Keys = new List<LicenseInventoryKey>();
         foreach (var item in c.Keys)
         {
             inventory.Keys.Add(new LicenseInventoryKey
             {
-                Id = item.Id.Value,
+                Id = item.Id ?? Guid.NewGuid(),
                 Key = item.Key,
                 Description = item.Description,
                 CardKey = item.CardKey,
@@ -200,7 +200,7 @@ public class InventoryLicensesService
 
                 CompanyName = item.CompanyName,
                 AccountProvider = item.AccountProvider,
-                UserPassword = SecretCryptography.Encrypt(item.UserPassword),
+                UserPassword = string.IsNullOrEmpty(item.UserPassword) ? item.UserPassword : SecretCryptography.Encrypt(item.UserPassword),
                 UserEmail = item.UserEmail,
                 UserFirstName = item.UserFirstName,
                 UserLastName = item.UserLastName,

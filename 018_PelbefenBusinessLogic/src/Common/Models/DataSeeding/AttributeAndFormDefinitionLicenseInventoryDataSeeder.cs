@@ -18,13 +18,13 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
     /// </summary>
     public async Task SeedDataAsync(DAOContext context)
     {
-        // Every attribute in this seeder is a system attribute of the CMDB module for
+        // Every attribute in this seeder is a system attribute of the asset-management module for
         // LicenseInventory, tied to the current DralaDexId. The code string repeats the
         // SystemAttributeCode name and must stay in step with it. The labels are given in Polish,
         // English, German and Spanish.
         AttributeDefinition attrName = AttributeDefinition.CreateSystem(
             dralaDexId: context.DralaDexId,
-            module: MHModule.CMDB,
+            module: MHModule.AssetManagement,
             businessObjectType: BusinessObjectType.LicenseInventory,
             dataType: AttributeDataType.String,
             controlType: AttributeControlType.SingleLineText,
@@ -40,7 +40,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
         // software product; the other attributes are optional.
         AttributeDefinition attrType = AttributeDefinition.CreateSystem(
            dralaDexId: context.DralaDexId,
-           module: MHModule.CMDB,
+           module: MHModule.AssetManagement,
            businessObjectType: BusinessObjectType.LicenseInventory,
            dataType: AttributeDataType.Array,
            controlType: AttributeControlType.SingleSelect,
@@ -56,7 +56,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
         // which store Array.
         AttributeDefinition attrKind = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
-          module: MHModule.CMDB,
+          module: MHModule.AssetManagement,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.Numeric,
           controlType: AttributeControlType.SingleSelect,
@@ -70,7 +70,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrSoftwareProduct = AttributeDefinition.CreateSystem(
             dralaDexId: context.DralaDexId,
-            module: MHModule.CMDB,
+            module: MHModule.AssetManagement,
             businessObjectType: BusinessObjectType.LicenseInventory,
             dataType: AttributeDataType.Array,
             controlType: AttributeControlType.SingleSelect,
@@ -84,7 +84,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrOrganization = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
-          module: MHModule.CMDB,
+          module: MHModule.AssetManagement,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.Array,
           controlType: AttributeControlType.SingleSelect,
@@ -98,7 +98,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrOrganizationalStructure = AttributeDefinition.CreateSystem(
             dralaDexId: context.DralaDexId,
-            module: MHModule.CMDB,
+            module: MHModule.AssetManagement,
             businessObjectType: BusinessObjectType.LicenseInventory,
             dataType: AttributeDataType.Array,
             controlType: AttributeControlType.SingleSelect,
@@ -112,7 +112,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrLocationStructure = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
-          module: MHModule.CMDB,
+          module: MHModule.AssetManagement,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.Array,
           controlType: AttributeControlType.SingleSelect,
@@ -128,7 +128,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
         // selection.
         AttributeDefinition attrLocation = AttributeDefinition.CreateSystem(
          dralaDexId: context.DralaDexId,
-         module: MHModule.CMDB,
+         module: MHModule.AssetManagement,
          businessObjectType: BusinessObjectType.LicenseInventory,
          dataType: AttributeDataType.String,
          controlType: AttributeControlType.SingleLineText,
@@ -142,7 +142,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrSerialNo = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
-          module: MHModule.CMDB,
+          module: MHModule.AssetManagement,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.String,
           controlType: AttributeControlType.SingleLineText,
@@ -156,7 +156,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrInventoryNo = AttributeDefinition.CreateSystem(
            dralaDexId: context.DralaDexId,
-           module: MHModule.CMDB,
+           module: MHModule.AssetManagement,
            businessObjectType: BusinessObjectType.LicenseInventory,
            dataType: AttributeDataType.String,
            controlType: AttributeControlType.SingleLineText,
@@ -170,7 +170,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrVendor = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
-          module: MHModule.CMDB,
+          module: MHModule.AssetManagement,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.String,
           controlType: AttributeControlType.SingleLineText,
@@ -184,7 +184,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrDistributorOrganization = AttributeDefinition.CreateSystem(
             dralaDexId: context.DralaDexId,
-            module: MHModule.CMDB,
+            module: MHModule.AssetManagement,
             businessObjectType: BusinessObjectType.LicenseInventory,
             dataType: AttributeDataType.Array,
             controlType: AttributeControlType.SingleSelect,
@@ -200,7 +200,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
         // required.
         AttributeDefinition attrExpiryDate = AttributeDefinition.CreateSystem(
            dralaDexId: context.DralaDexId,
-           module: MHModule.CMDB,
+           module: MHModule.AssetManagement,
            businessObjectType: BusinessObjectType.LicenseInventory,
            dataType: AttributeDataType.DateTime,
            controlType: AttributeControlType.Date,
@@ -214,7 +214,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrSupportDate = AttributeDefinition.CreateSystem(
            dralaDexId: context.DralaDexId,
-           module: MHModule.CMDB,
+           module: MHModule.AssetManagement,
            businessObjectType: BusinessObjectType.LicenseInventory,
            dataType: AttributeDataType.DateTime,
            controlType: AttributeControlType.Date,
@@ -228,7 +228,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrPurchaseDate = AttributeDefinition.CreateSystem(
            dralaDexId: context.DralaDexId,
-           module: MHModule.CMDB,
+           module: MHModule.AssetManagement,
            businessObjectType: BusinessObjectType.LicenseInventory,
            dataType: AttributeDataType.DateTime,
            controlType: AttributeControlType.Date,
@@ -242,7 +242,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrInvoiceNo = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
-          module: MHModule.CMDB,
+          module: MHModule.AssetManagement,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.String,
           controlType: AttributeControlType.SingleLineText,
@@ -258,7 +258,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
         // of them on its own and does not compute one from the others.
         AttributeDefinition attrNetUnitPrice = AttributeDefinition.CreateSystem(
             dralaDexId: context.DralaDexId,
-            module: MHModule.CMDB,
+            module: MHModule.AssetManagement,
             businessObjectType: BusinessObjectType.LicenseInventory,
             dataType: AttributeDataType.Numeric,
             controlType: AttributeControlType.SingleLineText,
@@ -272,7 +272,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrPurchaseVAT = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
-          module: MHModule.CMDB,
+          module: MHModule.AssetManagement,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.Numeric,
           controlType: AttributeControlType.SingleLineText,
@@ -286,7 +286,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attryGrossUnitPrice = AttributeDefinition.CreateSystem(
            dralaDexId: context.DralaDexId,
-           module: MHModule.CMDB,
+           module: MHModule.AssetManagement,
            businessObjectType: BusinessObjectType.LicenseInventory,
            dataType: AttributeDataType.Numeric,
            controlType: AttributeControlType.SingleLineText,
@@ -301,7 +301,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
         // The Spanish label of this attribute is the same as the English one.
         AttributeDefinition attrQuantityPerUsers = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
-          module: MHModule.CMDB,
+          module: MHModule.AssetManagement,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.Numeric,
           controlType: AttributeControlType.SingleLineText,
@@ -315,7 +315,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrQuantityPerComputers = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
-          module: MHModule.CMDB,
+          module: MHModule.AssetManagement,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.Numeric,
           controlType: AttributeControlType.SingleLineText,
@@ -329,7 +329,7 @@ public class AttributeAndFormDefinitionLicenseInventoryDataSeeder : IDataSeeder
 
         AttributeDefinition attrDescription = AttributeDefinition.CreateSystem(
           dralaDexId: context.DralaDexId,
-          module: MHModule.CMDB,
+          module: MHModule.AssetManagement,
           businessObjectType: BusinessObjectType.LicenseInventory,
           dataType: AttributeDataType.String,
           controlType: AttributeControlType.MultiLineText,
