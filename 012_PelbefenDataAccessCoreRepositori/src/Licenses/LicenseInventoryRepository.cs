@@ -21,6 +21,18 @@ public class LicenseInventoryRepository(EntityContext context, IMapper mapper) :
         }
 
         /// <summary>
+        /// A key added in the form is new although its id is set: it is tracked as added, not as
+        /// a changed row that the store does not hold.
+        /// </summary>
+        public override async Task EditAsync(LicenseInventory dao)
+        {
+            await base.EditAsync(dao);
+            foreach (var key in (await GetEntityRepository().FindAsync(dao.Id))?.Keys ?? [])
+                if (!await _context.Set<LicenseInventoryKeyEF>().AnyAsync(x => x.Id == key.Id))
+                    _context.Entry(key).State = EntityState.Added;
+        }
+
+        /// <summary>
         /// Dohvatanje licenci iz inventara
         /// </summary>
         /// <param name="dataQuery"></param>

@@ -14,6 +14,7 @@ using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.Licenses;
 using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
 using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Shared.Cryptography;
 using Pelbefen.Utilities.DataQueries;
@@ -259,8 +260,10 @@ public class InventoryLicensesService
 
     private async Task UpdateAsset(LicenseInventory inventory, AssetHistoryService historyService)
     {
-        // Attribute definitions are loaded once and reused for the history of every asset.
-        var assetAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync(3, 1, new DataQuery())).Data;
+        // Attribute definitions are loaded once and reused for the history of every asset; the
+        // asset's name and the other fields copied below are seeded under the CMDB module.
+        var assetAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync(3, 1, new DataQuery())).Data
+            .Concat((await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset, new DataQuery())).Data).ToList();
 
         var result = await context.AssetRepository.GetAllWithLicenseInventory(inventory.Id);
         var assets = result.Data.ToList();
