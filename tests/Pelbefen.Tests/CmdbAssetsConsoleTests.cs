@@ -22,6 +22,8 @@ using WebConsole::Pelbefen.Web.Console.Models.CMDB.CIRelation;
 using WebConsole::Pelbefen.Web.Console.Models.CMDB.CIRelationPermit;
 using WebConsole::Pelbefen.Web.Console.Models.CMDB.CIRelationType;
 using WebConsole::Pelbefen.Web.Console.Models.CMDB.ConfigurationItem;
+using WebConsole::Pelbefen.Web.Console.Models.CMDB.ConfigurationItemNotes;
+using WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 
 namespace Pelbefen.Tests;
 
@@ -148,6 +150,108 @@ public class CmdbAssetsConsoleTests
 
         Assert.True(opened["Succeed"]!.Value<bool>(), opened.ToString());
         Assert.Contains(name, Json(await console.CallAsync<PhysicalInventoriesController, JsonResult>(c => c.AllForGrid(new DataSourceRequest { Page = 1, PageSize = 50 }))).ToString());
+    }
+
+    [Fact]
+    public async Task Asset_AssignedToAPerson_AndRenamedInItsEditForm_ShowsBothInDetails_HistoryAndTheIssuanceReport()
+    {
+        var id = await CreateAssetAsync("Asset " + Guid.NewGuid().ToString("N")[..8]);
+        var personId = await AdminPersonIdAsync();
+
+        var assigned = Json(await console.CallAsync<AssetsController, IActionResult>(c => c.AssignPerson(new SelectAssetChildPersonVM { AssetIds = [id], PersonId = personId, Type = AssestAssigneePersonType.UsedBy })));
+        Assert.True(assigned["success"]!.Value<bool>(), assigned.ToString());
+        var form = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Edit(id, null))).Model!;
+        var newName = "Renamed " + Guid.NewGuid().ToString("N")[..8];
+        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetName).StringValue = newName;
+        Assert.True(Json(await console.CallAsync<AssetsController, IActionResult>(c => c.Edit(form, null!)))["Succeed"]!.Value<bool>());
+
+        var asset = Assert.IsType<AssetDetailsVM>(Assert.IsType<ViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Details(id, null, null, null, null, null, null, null, null, null, null, null, null, null, null))).Model).Asset!;
+        Assert.Equal((newName, personId), (asset.Name, asset.UsedById));
+        Assert.Contains(newName, Json(await console.CallAsync<AssetsController, JsonResult>(c => c.GetAssetHistory(new DataSourceRequest(), id))).ToString());
+        Assert.Contains(id.ToString(), Json(await console.CallAsync<HardwareIssuancesReportController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+    }
+
+    [Fact]
+    public async Task LicenceInventory_CreatedWithAKeyWithoutPassword_IsListed_AndEditedWithAKeyAddedInTheForm()
+    {
+        var name = "Office " + Guid.NewGuid().ToString("N")[..8];
+        var form = (LicenseInventoryFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.Create())).Model!;
+        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.LicenseInventoryName).StringValue = name;
+        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.LicenseInventoryQuantityPerUsers).NumericValue = 2;
+        form.Keys = [new LicenseInventoryKeyInLineGridVM { Key = "KEY-1" }];
+        Assert.True(Json(await console.CallAsync<LicenseInventoriesController, ActionResult>(c => c.Create(form)))["Succeed"]!.Value<bool>());
+
+        var row = Json(await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.AllForGrid(new DataSourceRequest { Page = 1, PageSize = 200 }, false, false, false, false, false, false, false)))["Data"]!.Single(x => (string)x["Name"]! == name);
+        Assert.Equal(2, row["QuantityPerUsers"]!.Value<int>());
+        var id = row["Id"]!.Value<Guid>();
+
+        var edit = (LicenseInventoryFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<LicenseInventoriesController, ActionResult>(c => c.Edit(id))).Model!;
+        edit.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.LicenseInventoryName).StringValue = name + " Pro";
+        edit.Keys.Add(new LicenseInventoryKeyInLineGridVM { Key = "KEY-2", UserPassword = "secret" });
+        Assert.True(Json(await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.Edit(edit)))["Content"]!.Value<bool>());
+
+        var edited = (LicenseInventoryFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<LicenseInventoriesController, ActionResult>(c => c.Edit(id))).Model!;
+        Assert.Equal(["KEY-1", "KEY-2"], edited.Keys.Select(x => x.Key).Order());
+        Assert.Equal("secret", edited.Keys.Single(x => x.Key == "KEY-2").UserPassword);
+        Assert.Equal(name + " Pro", edited.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.LicenseInventoryName).StringValue);
+    }
+
+    [Fact]
+    public async Task ConfigurationItem_Renamed_HasItsNotesAndDiagram_AndItsHistory()
+    {
+        var id = await CreateConfigurationItemAsync(await FirstTypeAsync(AssetCIType.ConfigurationItem), "CI " + Guid.NewGuid().ToString("N")[..8]);
+        var form = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Edit(id))).Model!;
+        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.CIName).StringValue = "Renamed CI";
+        Assert.True(Json(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Edit(form)))["success"]!.Value<bool>());
+        Assert.Contains("Renamed CI", Json(await console.CallAsync<ConfigurationItemsController, JsonResult>(c => c.GetConfigurationItemHistoryForGrid(new DataSourceRequest { Page = 1, PageSize = 20 }, id))).ToString());
+
+        await console.CallAsync<ConfigurationItemNotesController, IActionResult>(c => c.Create(new CINoteFormVM(id) { Content = "First note" }));
+        var noteId = Json(await console.CallAsync<ConfigurationItemNotesController, JsonResult>(c => c.AllRelatedNotesForWidget(new DataSourceRequest(), id)))["Data"]!.Single()["Id"]!.Value<Guid>();
+        await console.CallAsync<ConfigurationItemNotesController, IActionResult>(c => c.Edit(new CINoteFormVM(id) { Id = noteId, Content = "Edited note" }));
+        Assert.Contains("Edited note", Json(await console.CallAsync<ConfigurationItemNotesController, JsonResult>(c => c.AllRelatedNotesForWidget(new DataSourceRequest(), id))).ToString());
+
+        var diagram = (ConfigurationItemDiagramVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemDiagramsController, IActionResult>(c => Task.FromResult(c.Create(id)))).Model!;
+        diagram.Name = "Rack view";
+        Assert.True(Json(await console.CallAsync<ConfigurationItemDiagramsController, IActionResult>(c => c.Create(diagram)))["success"]!.Value<bool>());
+        Assert.Contains("Rack view", Json(await console.CallAsync<ConfigurationItemDiagramsController, IActionResult>(c => c.AllViewsForCIList(new DataSourceRequest(), id, null, false))).ToString());
+    }
+
+    [Fact]
+    public async Task PhysicalInventoryTeam_AndSoftwareLicence_Created_AreListed_WithTheSeededCountingStates()
+    {
+        var suffix = Guid.NewGuid().ToString("N")[..8];
+        var personId = await AdminPersonIdAsync();
+        Assert.True(Json(await console.CallAsync<PhysicalInventoriesController, IActionResult>(c => c.CreateTeam(new PhysicalInventoryTeamVM { Name = "Team " + suffix, WorkerIds = [personId] })))["Succeed"]!.Value<bool>());
+        Assert.Contains("Team " + suffix, Json(await console.CallAsync<PhysicalInventoriesController, JsonResult>(c => c.AllTeams(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+        Assert.NotEmpty(Json(await console.CallAsync<PhysicalInventoryAssetStatesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 50 })))["Data"]!);
+
+        await console.CallAsync<LicensesController, ActionResult>(c => c.Create(new LicenseVM { LicenseName = "Licence " + suffix }));
+        Assert.Contains("Licence " + suffix, Json(await console.CallAsync<LicensesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+    }
+
+    [Fact]
+    public async Task RelationAttribute_Created_IsAttachedToARelationType()
+    {
+        var name = "RelAttr" + Guid.NewGuid().ToString("N")[..6];
+        var attribute = (AttributeDefinitionFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<CIRelationAttributesController, IActionResult>(c => c.Create())).Model!;
+        attribute.Attribute.Name = name;
+        attribute.Attribute.DataTypeId = AttributeDataType.String;
+        attribute.Attribute.Label!.SetAllTranslations(name);
+        attribute.Attribute.LabelId = attribute.Attribute.Label.Id;
+        Assert.True(Json(await console.CallAsync<CIRelationAttributesController, IActionResult>(c => c.Create(attribute)))["success"]!.Value<bool>());
+        var relationTypeId = await CreateRelationTypeAsync("Backs up " + Guid.NewGuid().ToString("N")[..6], "Backed up by");
+
+        var form = (CIRelationTypeAttributeFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<CIRelationTypeAttributesController, IActionResult>(c => c.Create(relationTypeId))).Model!;
+        form.AttributeId = form.Attributes.Single(x => x.Name == name).Id;
+        Assert.True(Json(await console.CallAsync<CIRelationTypeAttributesController, IActionResult>(c => c.Create(form)))["success"]!.Value<bool>());
+        Assert.Contains(name, Json(await console.CallAsync<CIRelationTypesController, JsonResult>(c => c.AllAttributes(new DataSourceRequest { Page = 1, PageSize = 50 }, relationTypeId))).ToString());
+    }
+
+    private async Task<Guid> AdminPersonIdAsync()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var persons = await browser.PostAsync("/Persons/All", new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "50" }));
+        return Guid.Parse((string)JToken.Parse(await persons.Content.ReadAsStringAsync())["Data"]!.First(x => (string)x["FirstName"]! == "Admin")["Id"]!);
     }
 
     private async Task<Guid> CreateAssetAsync(string name)

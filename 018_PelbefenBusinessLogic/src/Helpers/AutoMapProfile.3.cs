@@ -37,9 +37,10 @@ namespace Pelbefen.BusinessLogic.Helpers
     {
         private void MapCMDBCIRelationTypeAttribute()
         {
-            // Only the DTO-to-entity direction is registered, so mapping an entity back to this
-            // DTO needs a map defined elsewhere.
+            // Both directions: the relation type's attribute list answers with the DTO, whose
+            // CIRelationTypeId is flattened from CIRelationType.Id.
             CreateMap<Pelbefen.Web.DTO.CMDB.CIRelationTypeAttribute.CIRelationTypeAttributeDto, Pelbefen.Domain.Entities.CMDB.Relations.CIRelationTypeAttribute>();
+            CreateMap<Pelbefen.Domain.Entities.CMDB.Relations.CIRelationTypeAttribute, Pelbefen.Web.DTO.CMDB.CIRelationTypeAttribute.CIRelationTypeAttributeDto>();
             // ForPath writes the ids into the nested CIRelationType and Attribute objects,
             // creating them when null, so the entity arrives holding reference stubs that carry
             // only an Id rather than loaded records.
