@@ -24,6 +24,8 @@ using WebConsole::Pelbefen.Web.Console.Models.CMDB.CIRelationType;
 using WebConsole::Pelbefen.Web.Console.Models.CMDB.ConfigurationItem;
 using WebConsole::Pelbefen.Web.Console.Models.CMDB.ConfigurationItemNotes;
 using WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
+using WebConsole::Pelbefen.Web.Console.Models.CMDB.AssetCIType;
+using WebConsole::Pelbefen.Web.Console.Models.AssetManagement.Protocol;
 
 namespace Pelbefen.Tests;
 
@@ -245,6 +247,64 @@ public class CmdbAssetsConsoleTests
         form.AttributeId = form.Attributes.Single(x => x.Name == name).Id;
         Assert.True(Json(await console.CallAsync<CIRelationTypeAttributesController, IActionResult>(c => c.Create(form)))["success"]!.Value<bool>());
         Assert.Contains(name, Json(await console.CallAsync<CIRelationTypesController, JsonResult>(c => c.AllAttributes(new DataSourceRequest { Page = 1, PageSize = 50 }, relationTypeId))).ToString());
+    }
+
+    [Fact]
+    public async Task CIAttribute_PlacedOnItsTypesForm_IsFilledOnAConfigurationItem()
+    {
+        var ciTypeId = await FirstTypeAsync(AssetCIType.ConfigurationItem);
+        var name = "CIAttr" + Guid.NewGuid().ToString("N")[..6];
+        var attribute = (AttributeDefinitionFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<CIAttributesController, IActionResult>(c => c.Create())).Model!;
+        attribute.Attribute.Name = name;
+        attribute.Attribute.DataTypeId = AttributeDataType.String;
+        attribute.Attribute.Label!.SetAllTranslations(name);
+        attribute.Attribute.LabelId = attribute.Attribute.Label.Id;
+        Assert.True(Json(await console.CallAsync<CIAttributesController, IActionResult>(c => c.Create(attribute)))["success"]!.Value<bool>());
+        var attributeId = Json(await console.CallAsync<CIAttributesController, IActionResult>(c => { c.HttpContext.Request.QueryString = new QueryString("?page=1&pageSize=500"); return c.All(new DataSourceRequest(), null); }))["Data"]!.Single(x => (string)x["Name"]! == name)["Id"]!.Value<Guid>();
+
+        var type = (AssetCITypeDetailsVM)Assert.IsType<ViewResult>(await console.CallAsync<AssetCITypesController, IActionResult>(c => c.Details(ciTypeId))).Model!;
+        var placed = type.Attributes.Append(new FormAttributeVM { Attribute = new AttributeDefinitionVM { Id = attributeId }, Label = name, LayoutSectionNumber = 1, LayoutOrderIndex = 99 }).ToList();
+        await console.CallAsync<AssetCITypeFormAttributesController, IActionResult>(c => { c.Url = new Microsoft.AspNetCore.Mvc.Routing.UrlHelper(c.ControllerContext); return c.SaveAttributes(type.FormId, null, placed, "/AssetCITypes/Details", null, ""); });
+
+        var form = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(ciTypeId, null))).Model!;
+        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.CIName).StringValue = "CI " + name;
+        form.Attributes.Single(x => x.Attribute.Id == attributeId).StringValue = "rack 7";
+        var id = Json(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(form)))["newConfigurationItemId"]!.Value<Guid>();
+        var edit = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Edit(id))).Model!;
+        Assert.Equal("rack 7", edit.Attributes.Single(x => x.Attribute.Id == attributeId).StringValue);
+    }
+
+    [Fact]
+    public async Task RelationType_OpenedForEdit_IsRenamed()
+    {
+        var id = await CreateRelationTypeAsync("Feeds " + Guid.NewGuid().ToString("N")[..6], "Fed by");
+        var form = (CIRelationTypeVM)Assert.IsType<PartialViewResult>(await console.CallAsync<CIRelationTypesController, IActionResult>(c => c.Edit(id))).Model!;
+        var name = "Powers " + Guid.NewGuid().ToString("N")[..6];
+        form.Name.SetAllTranslations(name);
+        await console.CallAsync<CIRelationTypesController, IActionResult>(c => c.Edit(form));
+        Assert.Contains(name, Json(await console.CallAsync<CIRelationTypesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }, null))).ToString());
+    }
+
+    [Fact]
+    public async Task ReturnedAsset_IsInTheReturnsReport_AndAProtocolAndACountingStateAreAdded()
+    {
+        var id = await CreateAssetAsync("Asset " + Guid.NewGuid().ToString("N")[..8]);
+        var personId = await AdminPersonIdAsync();
+        await console.CallAsync<AssetsController, IActionResult>(c => c.AssignPerson(new SelectAssetChildPersonVM { AssetIds = [id], PersonId = personId, Type = AssestAssigneePersonType.UsedBy }));
+        Assert.True(Json(await console.CallAsync<AssetsController, ActionResult>(c => c.Return(new ReturnAssetsVM { AssetIds = [id] })))["Succeed"]!.Value<bool>());
+        Assert.Contains(id.ToString(), Json(await console.CallAsync<HardwareReturnsReportController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+
+        var suffix = Guid.NewGuid().ToString("N")[..8];
+        var protocol = (ProtocolDefinitionVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ProtocolDefinitionsController, IActionResult>(c => Task.FromResult(c.Create(ProtocolDataType.Asset)))).Model!;
+        (protocol.Name, protocol.Type, protocol.Mask) = ("Protocol " + suffix, ProtocolType.Handover, "P/{0}");
+        await console.CallAsync<ProtocolDefinitionsController, IActionResult>(c => c.Create(protocol));
+        Assert.Contains("Protocol " + suffix, Json(await console.CallAsync<ProtocolDefinitionsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 50 }, ProtocolDataType.Asset))).ToString());
+
+        var state = (PhysicalInventoryAssetStateVM)Assert.IsType<PartialViewResult>(await console.CallAsync<PhysicalInventoryAssetStatesController, IActionResult>(c => c.Create())).Model!;
+        state.Name!.SetAllTranslations("Counted " + suffix);
+        state.NameId = state.Name.Id;
+        await console.CallAsync<PhysicalInventoryAssetStatesController, IActionResult>(c => c.Create(state));
+        Assert.Contains("Counted " + suffix, Json(await console.CallAsync<PhysicalInventoryAssetStatesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
     }
 
     private async Task<Guid> AdminPersonIdAsync()

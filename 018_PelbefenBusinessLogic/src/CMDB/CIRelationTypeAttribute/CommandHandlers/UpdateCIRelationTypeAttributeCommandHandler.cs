@@ -9,7 +9,7 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationTypeAttribute.CommandHandlers;
 /// <summary>
 /// Handles the update command for a CIRelationTypeAttribute.
 /// </summary>
-internal class UpdateCIRelationTypeAttributeCommandHandler(DAOContext context, IMapper mapper) : UpdateCommandHandler<UpdateCIRelationTypeCommand, Domain.Entities.CMDB.Relations.CIRelationTypeAttribute>(context, mapper)
+internal class UpdateCIRelationTypeAttributeCommandHandler(DAOContext context, IMapper mapper) : UpdateCommandHandler<Pelbefen.Web.DTO.CMDB.CIRelationTypeAttribute.Commands.UpdateCIRelationTypeAttributeCommand, Domain.Entities.CMDB.Relations.CIRelationTypeAttribute>(context, mapper)
 {
     protected override ICRUDDAORepository<Domain.Entities.CMDB.Relations.CIRelationTypeAttribute> GetCRUDDAORepository()
     {

@@ -49,7 +49,7 @@ public class GetCIRelationTypeAttributeListQueryHandler : GetListQueryHandler<Ge
     /// <summary>
     /// This class serves as a handler for querying a single CIRelationTypeAttribute.
     /// </summary>
-    public class GetCIRelationTypeAttributeQueryHandler : Pelbefen.BusinessLogic.Common.Handlers.GetQueryHandler<Pelbefen.Web.DTO.CMDB.CIRelationType.Queries.GetCIRelationTypeQuery, Pelbefen.Domain.Entities.CMDB.Relations.CIRelationTypeAttribute>
+    public class GetCIRelationTypeAttributeQueryHandler : Pelbefen.BusinessLogic.Common.Handlers.GetQueryHandler<Pelbefen.Web.DTO.CMDB.CIRelationTypeAttribute.Queries.GetCIRelationTypeAttributeQuery, Pelbefen.Domain.Entities.CMDB.Relations.CIRelationTypeAttribute>
     {
         public GetCIRelationTypeAttributeQueryHandler(DAOContext context, IMapper mapper) : base(context, mapper) { }
 
