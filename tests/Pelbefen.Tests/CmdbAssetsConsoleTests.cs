@@ -1,6 +1,7 @@
 extern alias WebConsole;
 
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Security.Claims;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Authentication.Cookies;
@@ -305,6 +306,39 @@ public class CmdbAssetsConsoleTests
         state.NameId = state.Name.Id;
         await console.CallAsync<PhysicalInventoryAssetStatesController, IActionResult>(c => c.Create(state));
         Assert.Contains("Counted " + suffix, Json(await console.CallAsync<PhysicalInventoryAssetStatesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }))).ToString());
+    }
+
+    [Fact]
+    public async Task Asset_GetsAServiceCompany()
+    {
+        var organizationId = await CreateOrganizationAsync();
+        var id = await CreateAssetAsync("Asset " + Guid.NewGuid().ToString("N")[..8]);
+        Assert.True(Json(await console.CallAsync<AssetsController, IActionResult>(c => c.AssignOrganization(new SelectAssetChildOrganizationVM { AssetId = id, OrganizationId = organizationId })))["success"]!.Value<bool>());
+        Assert.Contains(organizationId.ToString(), Json(await console.CallAsync<AssetsController, JsonResult>(c => c.AllRelatedServiceCompanies(new DataSourceRequest(), id))).ToString());
+    }
+
+    private async Task<Guid> CreateOrganizationAsync()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        var fields = InputFields(form);
+        fields["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value;
+        foreach (var (attribute, value) in new[] { ("OrganizationName", "Service " + Guid.NewGuid().ToString("N")[..6]), ("OrganizationNIP", "PL5260250274") })
+            fields[$"Attributes[{Regex.Match(form, $"name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" type=\"hidden\" value=\"{attribute}\"").Groups[1].Value}].StringValue"] = value;
+        var organization = JToken.Parse(await (await browser.PostAsync("/Organizations/Create", new FormUrlEncodedContent(fields))).Content.ReadAsStringAsync());
+        return Guid.Parse((string)organization["localId"]!);
+    }
+
+    private static Dictionary<string, string> InputFields(string html)
+    {
+        var fields = new Dictionary<string, string>();
+        foreach (Match input in Regex.Matches(html, "<input[^>]*>"))
+        {
+            var name = Regex.Match(input.Value, "name=\"([^\"]*)\"").Groups[1].Value;
+            if (name.Length > 0 && !fields.ContainsKey(name) && (!input.Value.Contains("type=\"checkbox\"") || input.Value.Contains("checked")))
+                fields[name] = System.Net.WebUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value);
+        }
+        return fields;
     }
 
     private async Task<Guid> AdminPersonIdAsync()
