@@ -14,6 +14,7 @@ using Pelbefen.Domain.Entities.CMDB.ConfigurationItems;
 using Pelbefen.Domain.Entities.CMDB.Relations;
 using Pelbefen.Domain.Entities.Licenses;
 using Pelbefen.Shared;
+using Pelbefen.Shared.Common;
 using Pelbefen.Shared.AssetManagement;
 using Pelbefen.Shared.Cryptography;
 using Pelbefen.Utilities.DataQueries;
@@ -103,7 +104,7 @@ public class InventoryLicensesService
 
                 CompanyName = item.CompanyName,
                 AccountProvider = item.AccountProvider,
-                UserPassword = SecretCryptography.Encrypt(item.UserPassword),
+                UserPassword = string.IsNullOrEmpty(item.UserPassword) ? item.UserPassword : SecretCryptography.Encrypt(item.UserPassword),
                 UserEmail = item.UserEmail,
                 UserFirstName = item.UserFirstName,
                 UserLastName = item.UserLastName,
@@ -186,13 +187,13 @@ public class InventoryLicensesService
         }
 
         // The key list is rebuilt from the command on every edit, so any stored key absent from
-        // the command is not carried over; each incoming key must carry an Id.
+        // the command is not carried over; a key added in the form comes without an Id and gets one.
         inventory.Keys = new List<LicenseInventoryKey>();
         foreach (var item in c.Keys)
         {
             inventory.Keys.Add(new LicenseInventoryKey
             {
-                Id = item.Id.Value,
+                Id = item.Id ?? Guid.NewGuid(),
                 Key = item.Key,
                 Description = item.Description,
                 CardKey = item.CardKey,
@@ -200,7 +201,7 @@ public class InventoryLicensesService
 
                 CompanyName = item.CompanyName,
                 AccountProvider = item.AccountProvider,
-                UserPassword = SecretCryptography.Encrypt(item.UserPassword),
+                UserPassword = string.IsNullOrEmpty(item.UserPassword) ? item.UserPassword : SecretCryptography.Encrypt(item.UserPassword),
                 UserEmail = item.UserEmail,
                 UserFirstName = item.UserFirstName,
                 UserLastName = item.UserLastName,
@@ -259,8 +260,10 @@ public class InventoryLicensesService
 
     private async Task UpdateAsset(LicenseInventory inventory, AssetHistoryService historyService)
     {
-        // Attribute definitions are loaded once and reused for the history of every asset.
-        var assetAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync(3, 1, new DataQuery())).Data;
+        // Attribute definitions are loaded once and reused for the history of every asset; the
+        // asset's name and the other fields copied below are seeded under the CMDB module.
+        var assetAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync(3, 1, new DataQuery())).Data
+            .Concat((await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset, new DataQuery())).Data).ToList();
 
         var result = await context.AssetRepository.GetAllWithLicenseInventory(inventory.Id);
         var assets = result.Data.ToList();
