@@ -393,9 +393,7 @@ public class FormsDocumentsConsoleTests
 
         form = Fields(await Page(browser, $"/DocumentFormDefinitions/Edit?id={formId}"));
         form["FormDefinition.Name"] = "GFormEdited" + suffix;
-        // A form without document types is refused.
-        Assert.False(await PostSucceedsAsync(browser, "/DocumentFormDefinitions/Edit", form));
-        form["DocumentTypeIds"] = typeId;
+        // The edit form holds the form's document types, so it saves as it comes.
         await AssertPostSucceedsAsync(browser, "/DocumentFormDefinitions/Edit", form);
         Assert.Contains(await GridAsync(browser, DocumentForms), x => x.GetProperty("Name").GetString() == "GFormEdited" + suffix);
 

@@ -78,7 +78,8 @@ public abstract class WidgetBase : IHtmlContent
         // A select (drop-down, multi-select) holds its current value(s) as selected options, so the form posts them.
         if (this.TagName == "select" && this.Value != null)
             foreach (var item in this.Value is System.Collections.IEnumerable items and not string ? items.Cast<object>() : new[] { this.Value })
-                tag.InnerHtml.AppendHtml($"<option value=\"{encoder.Encode(FormatValue(item))}\" selected=\"selected\">{encoder.Encode(FormatValue(item))}</option>");
+                if (FormatValue(item) != string.Empty)
+                    tag.InnerHtml.AppendHtml($"<option value=\"{encoder.Encode(FormatValue(item))}\" selected=\"selected\">{encoder.Encode(FormatValue(item))}</option>");
         if (this.Content != null)
             tag.InnerHtml.AppendHtml(this.Content);
         tag.WriteTo(writer, encoder);
