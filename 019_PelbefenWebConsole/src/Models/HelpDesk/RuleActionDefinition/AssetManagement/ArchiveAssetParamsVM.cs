@@ -16,16 +16,16 @@ using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.AssetManagement
 {
     /// <summary>
-    /// Action type 120, which archives the asset. It has no own parameters.
+    /// Action type ArchiveAsset, which archives the asset. It has no own parameters.
     /// </summary>
     public class ArchiveAssetParamsVM : BaseRuleActionParamsVM
     {
         public override int ActionType
         {
-            get { return 120; }
+            get { return (int)Pelbefen.Shared.RuleActionTypeEnum.ArchiveAsset; }
         }
         /// <summary>
-        /// Returns the concrete type so the stored code 120 survives a reload.
+        /// Returns the concrete type so the stored code survives a reload.
         /// </summary>
         public override ArchiveAssetParamsVM FromJson(string value)
         {

@@ -16,13 +16,13 @@ using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.AssetManagement
 {
     /// <summary>
-    /// Action type 182, which assigns ManagedByPersonId as the manager.
+    /// Action type AssignAssetManager, which assigns ManagedByPersonId as the manager.
     /// </summary>
     public class AssignManagedByToAssetParamsVM : BaseRuleActionParamsVM
     {
         public override int ActionType
         {
-            get { return 182; }
+            get { return (int)Pelbefen.Shared.RuleActionTypeEnum.AssignAssetManager; }
         }
         public override AssignManagedByToAssetParamsVM FromJson(string value)
         {

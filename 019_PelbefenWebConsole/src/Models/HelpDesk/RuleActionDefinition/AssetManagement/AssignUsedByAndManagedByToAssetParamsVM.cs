@@ -16,13 +16,13 @@ using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.AssetManagement
 {
     /// <summary>
-    /// Action type 183, which sets one person as both user and manager.
+    /// Action type AssignAssetUserAndManager, which sets one person as both user and manager.
     /// </summary>
     public class AssignUsedByAndManagedByToAssetParamsVM : BaseRuleActionParamsVM
     {
         public override int ActionType
         {
-            get { return 183; }
+            get { return (int)Pelbefen.Shared.RuleActionTypeEnum.AssignAssetUserAndManager; }
         }
         public override AssignUsedByAndManagedByToAssetParamsVM FromJson(string value)
         {

@@ -16,13 +16,13 @@ using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.AssetManagement
 {
     /// <summary>
-    /// Action type 181, which assigns UsedByPersonId as the user of the asset.
+    /// Action type AssignAssetUser, which assigns UsedByPersonId as the user of the asset.
     /// </summary>
     public class AssignUsedByToAssetParamsVM : BaseRuleActionParamsVM
     {
         public override int ActionType
         {
-            get { return 181; }
+            get { return (int)Pelbefen.Shared.RuleActionTypeEnum.AssignAssetUser; }
         }
         public override AssignUsedByToAssetParamsVM FromJson(string value)
         {

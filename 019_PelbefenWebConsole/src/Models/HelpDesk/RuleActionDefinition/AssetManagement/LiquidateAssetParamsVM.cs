@@ -16,16 +16,16 @@ using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.AssetManagement
 {
     /// <summary>
-    /// Action type 119, which liquidates the asset. It has no parameters of its own.
+    /// Action type LiquidateAsset, which liquidates the asset. It has no parameters of its own.
     /// </summary>
     public class LiquidateAssetParamsVM : BaseRuleActionParamsVM
     {
         public override int ActionType
         {
-            get { return 119; }
+            get { return (int)Pelbefen.Shared.RuleActionTypeEnum.LiquidateAsset; }
         }
         /// <summary>
-        /// Returns the concrete type, so code 119 round-trips.
+        /// Returns the concrete type, so the code round-trips.
         /// </summary>
         public override LiquidateAssetParamsVM FromJson(string value)
         {

@@ -16,16 +16,16 @@ using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.AssetManagement
 {
     /// <summary>
-    /// Action type 132, which removes the asset's location structure. It has no own parameters.
+    /// Action type RemoveAssetLocationStructure, which removes the asset's location structure. It has no own parameters.
     /// </summary>
     public class RemoveAssetLocationStructureParamsVM : BaseRuleActionParamsVM
     {
         public override int ActionType
         {
-            get { return 132; }
+            get { return (int)Pelbefen.Shared.RuleActionTypeEnum.RemoveAssetLocationStructure; }
         }
         /// <summary>
-        /// Deserializes to this type so that ActionType stays 132 after a load.
+        /// Deserializes to this type so that ActionType stays after a load.
         /// </summary>
         public override BaseRuleActionParamsVM FromJson(string value)
         {

@@ -10,12 +10,12 @@ using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.CMDB
 {
     /// <summary>
-    /// Parameters for action type 171, which syncs CI relations from a database view. All five
+    /// Parameters for action type GalratorCIRelationSyncFromDb, which syncs CI relations from a database view. All five
     /// settings are required.
     /// </summary>
     public class GalratorCIRelationSyncFromDbParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType { get { return 171; } }
+        public override int ActionType { get { return (int)Pelbefen.Shared.RuleActionTypeEnum.GalratorCIRelationSyncFromDb; } }
         public override BaseRuleActionParamsVM FromJson(string value)
         {
             return JsonConvert.DeserializeObject<GalratorCIRelationSyncFromDbParamsVM>(value);

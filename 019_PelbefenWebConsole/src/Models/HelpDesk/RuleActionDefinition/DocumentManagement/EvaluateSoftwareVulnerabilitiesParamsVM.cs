@@ -6,13 +6,13 @@ using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.DocumentManagement
 {
     /// <summary>
-    /// Action type 169. It has no parameters, and only the type code and base fields are stored.
+    /// Action type EvaluateSoftwareVulnerabilities. It has no parameters, and only the type code and base fields are stored.
     /// </summary>
     public class EvaluateSoftwareVulnerabilitiesParamsVM : BaseRuleActionParamsVM
     {
         public override int ActionType
         {
-            get { return 169; }
+            get { return (int)Pelbefen.Shared.RuleActionTypeEnum.EvaluateSoftwareVulnerabilities; }
         }
 
 

@@ -10,7 +10,7 @@ using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.DocumentManagement
 {
     /// <summary>
-    /// Action type 160, which sets the asset colour.
+    /// Action type SetAssetColor, which sets the asset colour.
     /// </summary>
     public class SetAssetColorParamsVM : BaseRuleActionParamsVM
     {
@@ -20,7 +20,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.DocumentMana
 
         public override int ActionType
         {
-            get { return 160; }
+            get { return (int)Pelbefen.Shared.RuleActionTypeEnum.SetAssetColor; }
         }
 
 

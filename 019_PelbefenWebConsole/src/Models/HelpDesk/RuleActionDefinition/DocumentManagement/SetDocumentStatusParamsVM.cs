@@ -17,13 +17,13 @@ using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.DocumentManagement
 {
     /// <summary>
-    /// Action type 154, which sets a document's status to StatusId.
+    /// Action type SetDocumentStatus, which sets a document's status to StatusId.
     /// </summary>
     public class SetDocumentStatusParamsVM : BaseRuleActionParamsVM
     {
         public override int ActionType
         {
-            get { return 154; }
+            get { return (int)Pelbefen.Shared.RuleActionTypeEnum.SetDocumentStatus; }
         }
 
         /// <summary>

@@ -9,12 +9,12 @@ using System.ComponentModel.DataAnnotations;
 namespace Pelbefen.Web.Console.Models.HelpDesk.RuleActionDefinition.HelpDesk
 {
     /// <summary>
-    /// Parameters for action type 173. These are the address, credentials and result field for a
+    /// Parameters for action type BrivolorRun. These are the address, credentials and result field for a
     /// remote Brivolor run, plus retry settings.
     /// </summary>
     public class BrivolorRunParamsVM : BaseRuleActionParamsVM
     {
-        public override int ActionType { get { return 173; } }
+        public override int ActionType { get { return (int)Pelbefen.Shared.RuleActionTypeEnum.BrivolorRun; } }
         public override BaseRuleActionParamsVM FromJson(string value)
         {
             return JsonConvert.DeserializeObject<BrivolorRunParamsVM>(value);
