@@ -628,6 +628,12 @@ namespace Pelbefen.Web.Console.Controllers
                 case RuleActionTypeEnum.ArchiveIssue:
                     vm = new ArchiveIssueParamsVM();
                     break;
+                case RuleActionTypeEnum.ITMUpdatePersonToWorkstationAssignment:
+                    vm = new AssetManagement.ITMUpdatePersonToWorkstationAssignmentParamsVM();
+                    break;
+                case RuleActionTypeEnum.ITMRemovePersonToWorkstationAssignment:
+                    vm = new AssetManagement.ITMRemovePersonToWorkstationAssignmentParamsVM();
+                    break;
                 case RuleActionTypeEnum.SetAttributesFromIssueContent:
                     vm = new SetIssueAttributesFromIssueContentParamsVM();
                     ((SetIssueAttributesFromIssueContentParamsVM)vm).AddNewPair();
@@ -1369,6 +1375,9 @@ namespace Pelbefen.Web.Console.Controllers
                     break;
                 case (int)RuleActionTypeEnum.ArchiveKbPost:
                     vm = new HelpDesk.ArchiveKnowledgeBasePostArticleParamsVM().FromJson(action.Parameters);
+                    break;
+                case (int)RuleActionTypeEnum.RemoveKnowledgeBasePostArticle:
+                    vm = new HelpDesk.RemoveKnowledgeBasePostArticleParamsVM().FromJson(action.Parameters);
                     break;
                 case (int)RuleActionTypeEnum.SetIssueRelatedKnowledgeBasePostStatus:
                     vm = new HelpDesk.SetIssueRelatedKnowledgeBasePostStatusParamsVM().FromJson(action.Parameters);
