@@ -323,7 +323,7 @@ public class CmdbAssetsConsoleTests
         var form = await browser.GetStringAsync("/Organizations/Create");
         var fields = InputFields(form);
         fields["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value;
-        foreach (var (attribute, value) in new[] { ("OrganizationName", "Service " + Guid.NewGuid().ToString("N")[..6]), ("OrganizationNIP", "PL5260250274") })
+        foreach (var (attribute, value) in new[] { ("OrganizationName", "Service " + Guid.NewGuid().ToString("N")[..6]), ("OrganizationNIP", "PL1234563218") })
             fields[$"Attributes[{Regex.Match(form, $"name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" type=\"hidden\" value=\"{attribute}\"").Groups[1].Value}].StringValue"] = value;
         var organization = JToken.Parse(await (await browser.PostAsync("/Organizations/Create", new FormUrlEncodedContent(fields))).Content.ReadAsStringAsync());
         return Guid.Parse((string)organization["localId"]!);

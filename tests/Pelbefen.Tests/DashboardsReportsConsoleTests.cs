@@ -184,9 +184,11 @@ public class DashboardsReportsConsoleTests
         Assert.Contains(listed["Data"]!, x => x.Value<string>("Id") == reportId && x.Value<string>("NameTranslated") == "Agents by vendor");
         Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/Reports/Details?id={reportId}")).StatusCode);
 
-        // The chart's data action answers one row per vendor group (other tests store agents in the shared database).
+        // The chart's data action counts the stored agents (other tests store agents in the shared database).
         var run = await PostFormAsync(browser, "/Agents/AllReportData?categoryField=Vendor&metricsItem=Agent&module=DesktopAgents", new() { ["page"] = "1", ["pageSize"] = "50" });
-        Assert.Equal(run.Value<int>("Total"), run["Data"]!.Count());
+        await using var connection = new Npgsql.NpgsqlConnection($"Host=localhost;Port=5432;Username=pelbefen;Password=pelbefen;Database={console.Api.DatabaseName}");
+        await connection.OpenAsync();
+        Assert.Equal(Convert.ToInt32(await new Npgsql.NpgsqlCommand("SELECT count(*) FROM \"Agent\"", connection).ExecuteScalarAsync()), run.Value<int>("Total"));
     }
 
     [Fact]
