@@ -115,6 +115,16 @@ public class DashboardsReportsConsoleTests
     [InlineData("ReportWidget", "WidgetReportParametersVM", "ReportId", "")]
     [InlineData("CounterWidget", "WidgetCounterParametersVM", "CounterType", "NewIssues")]
     [InlineData("NavigationButtonWidget", "WidgetNavigationButtonParametersVM", "Text", "Knowledge")]
+    [InlineData("ServicedeskNavigationPanelWidget", "WidgetServicedeskNavigationPanelParametersVM", "", "")]
+    [InlineData("IssueCategoryQuickAccessNavigationPanelWidget", "WidgetIssueCategoryQuickAccessNavigationPanelParametersVM", "", "")]
+    [InlineData("AssetManagementNavigationPanelWidget", "WidgetAssetManagementNavigationPanelParametersVM", "", "")]
+    [InlineData("MobileDeviceNavigationPanelWidget", "WidgetMobileDeviceNavigationPanelParametersVM", "", "")]
+    [InlineData("CreateIssueButtonWidget", "WidgetCreateIssueButtonParametersVM", "ButtonText", "Report a fault")]
+    [InlineData("ReservationsCalendarWidget", "WidgetReservationsCalendarParametersVM", "", "")]
+    [InlineData("IssueDetailsPanelWidget", "WidgetIssueDetailsPanelParametersVM", "PanelType", "DescriptionView")]
+    [InlineData("ClientShortcutsWidget", "WidgetClientShortcutsParametersVM", "MainText", "Shortcuts")]
+    [InlineData("FavouriteKnowledgeBasePostsWidget", "WidgetFavouriteKnowledgeBasePostsParametersVM", "", "")]
+    [InlineData("PersonDutyWidget", "WidgetPersonDutyParametersVM", "", "")]
     public async Task WidgetOfEachKind_IsDefinedAndPlacedOnADashboard(string type, string parameters, string parameter, string value)
     {
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -125,7 +135,7 @@ public class DashboardsReportsConsoleTests
         }
         form["Type"] = type;
         form["Parameters.Type"] = "Pelbefen.Web.Console.Models.Core.WidgetDefinition." + parameters;
-        form["Parameters." + parameter] = value.Length > 0 ? value : parameter switch
+        if (parameter.Length > 0) form["Parameters." + parameter] = value.Length > 0 ? value : parameter switch
         {
             "KnowledgeBaseId" => (await PostFormAsync(browser, "/KnowledgeBases/All", new() { ["page"] = "1", ["pageSize"] = "1" }))["Data"]![0]!.Value<string>("Id")!,
             "ReportId" => Guid.NewGuid().ToString(),
