@@ -181,6 +181,13 @@ public class RulesKnowledgeBaseConsoleTests
 
         var history = await RowsAsync(browser, $"/Issues/GetIssueSLAHistory?issueId={issue}");
         Assert.Contains(history, x => (string?)x["SLAName"] == name && (string?)x["SLAActionName"] == "Resolution");
+
+        // The updater's pass counts the SLA on the seeded working-week schedule: a due date within the next days.
+        await console.Api.Services.GetRequiredService<Pelbefen.BusinessLogic.Services.HelpDesk.Issues.IssueSLAUpdater>()
+            .DoWorkAsync(CancellationToken.None, new OnePassHost());
+        var shown = await console.CallAsync<IssuesController, Pelbefen.Web.DTO.HelpDesk.Issue.IssueDto>(c =>
+            c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Issues.WithSLA().GetAsync(Guid.Parse(issue)));
+        Assert.InRange(Assert.Single(shown.IssueSLA).DueDate!.Value, DateTime.Now, DateTime.Now.AddDays(7));
     }
 
     [Fact]
