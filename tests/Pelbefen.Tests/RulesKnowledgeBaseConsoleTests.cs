@@ -191,6 +191,36 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task IssueCreatedFromAPost_ShowsThePostAsRelated_OnceTheFormHoldsTheKnowledgeBasePostAttribute()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (kb, kbCategory) = await CreateBaseAndCategoryAsync(browser, "KB issue BL");
+        var post = (await CreatePostAsync(browser, kb, kbCategory, await StatusIdAsync(browser, 0), "Printer jams"))["Id"]!.ToString();
+        var category = await CreateIssueCategoryAsync(browser, "KB issue BL");
+
+        // The administrator places the seeded "Knowledge base post" attribute on the category's issue form (form designer).
+        var formId = Assert.IsType<IssueFormVM>(Assert.IsType<PartialViewResult>(await console.CallAsync<IssuesController, IActionResult>(c => c.CreateForm(null, Guid.Parse(category), null, null, null, null, null, null, null))).Model).FormId!.Value;
+        var form = Assert.IsType<WebConsole::Pelbefen.Web.Console.Models.Core.FormDefinition.FormDetailsVM>(Assert.IsType<ViewResult>(await console.CallAsync<HelpdeskFormDefinitionsController, IActionResult>(c => c.Details(formId))).Model).Attributes;
+        var offered = (WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.SelectAttributeFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<IssueAttributesController, IActionResult>(c => c.AssignAttribute(formId))).Model!;
+        var attribute = offered.Attributes.Single(x => x.SystemAttributeCode == Pelbefen.Shared.SystemAttributeCode.IssueKnowledgeBasePost);
+        Task<IActionResult> Save(List<WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.FormAttributeVM> attributes) => console.CallAsync<IssueAttributesController, IActionResult>(c =>
+            { c.Url = new Microsoft.AspNetCore.Mvc.Routing.UrlHelper(c.ControllerContext); return c.SaveAttributes(formId, null, attributes, "/", null, ""); });
+        await Save(form.Append(new() { Attribute = attribute, Label = "Knowledge base post", LayoutSectionNumber = 1, LayoutOrderIndex = 99 }).ToList());
+        try
+        {
+            var issue = await CreateIssueAsync(browser, category, "From a post BL", "&data=" + Uri.EscapeDataString($"{{\"knowledgeBasePostId\":\"{post}\"}}"));
+
+            var shown = await console.CallAsync<IssuesController, Pelbefen.Web.DTO.HelpDesk.Issue.IssueDto>(c =>
+                c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Issues.WithKnowledgeBasePosts().GetAsync(Guid.Parse(issue)));
+            Assert.Equal(post, Assert.Single(shown.KnowledgeBasePostIds).ToString());
+        }
+        finally
+        {
+            await Save(form);
+        }
+    }
+
+    [Fact]
     public async Task Workflow_WithAStartConditionOnACategory_IsFollowedByAnIssueOfThatCategory()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -273,11 +303,11 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     /// <summary>Creates an issue of the category through the issue form, as the category's "new issue" link opens it.</summary>
-    private static async Task<string> CreateIssueAsync(HttpClient browser, string category, string subject)
+    private static async Task<string> CreateIssueAsync(HttpClient browser, string category, string subject, string query = "")
     {
-        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/CreateForm?issueCategoryId={category}"));
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/CreateForm?issueCategoryId={category}{query}"));
         var topic = Regex.Match(page, "<label for=\"Attributes_(\\d+)__value\"[^>]*>Topic").Groups[1].Value;
-        var created = await SubmitAsync(browser, $"/Issues/CreateForm?issueCategoryId={category}", "/Issues/Create",
+        var created = await SubmitAsync(browser, $"/Issues/CreateForm?issueCategoryId={category}{query}", "/Issues/Create",
             new() { [$"Attributes[{topic}].StringValue"] = subject });
         Assert.Equal(true, created["success"]?.Value<bool>());
         return created["id"]!.ToString();

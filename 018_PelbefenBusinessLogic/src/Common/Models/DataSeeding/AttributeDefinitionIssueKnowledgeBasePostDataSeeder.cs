@@ -33,7 +33,7 @@ public class AttributeDefinitionIssueKnowledgeBasePostDataSeeder : IDataSeeder
 		AttributeDefinition attribute = AttributeDefinition.CreateSystem(
 			context.DralaDexId,
 			MHModule.HelpDesk,
-			BusinessObjectType.BuiltInSchema,
+			BusinessObjectType.Issue,
 			AttributeDataType.LOB,
 			AttributeControlType.Custom,
 			SystemAttributeCode.IssueKnowledgeBasePost,
