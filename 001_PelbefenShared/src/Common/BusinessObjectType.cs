@@ -29,7 +29,8 @@ public enum BusinessObjectType
     OrganizationPerson = 106,
     None = 107,
     DictionaryDefinition = 110,
-    BuiltInSchema = 111,
+    // The issue's built-in attributes (work log, workflow stage, external key, ...), which Issue reads from its form's attributes.
+    BuiltInSchema = Issue,
     AssetCI = 112,
     Default = 114,
     WorkLog = 116,
