@@ -212,8 +212,9 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<DataAccessResult<Issue>> GetAsync(Guid id, Guid? userId, bool myIssues, List<IssueDataAccessLevel> accessLevels, DataQuery dataQuery)
         {
             // Goes through CreateBaseQueryForGetAll, so the caller's access levels and "my issues"
-            // scope apply before the id lookup.
-            return await base.GetAsync(await CreateBaseQueryForGetAll(dataQuery, userId, myIssues, accessLevels), id, dataQuery);
+            // scope apply before the id lookup; the issue is tracked so that the With includes
+            // (category, status, priority, ... with their name entries) load onto it.
+            return await base.GetAsync((await CreateBaseQueryForGetAll(dataQuery, userId, myIssues, accessLevels)).AsTracking(), id, dataQuery);
         }
 
         /// <summary>

@@ -21,7 +21,8 @@ namespace Pelbefen.Web.Console.Controllers
 {
     public partial class IssuesController : FileUploadController
     {
-        // CreateApproval (GET and POST): written against a form model this program lacks (IssueApprovalVM(Guid issueId) as a ModalContentVM with AcceptanceFormId, RejectionFormId and GetCreateIssueApprovalCommand, and a CreateApproval partial view); this program's IssueApprovalVM is the display row built from IssueApprovalDto; nothing calls these actions.
+        // Asks for approvals of an issue (the details page's "add approval"): the form opens with the
+        // default ad-hoc acceptance and rejection forms and posts to CreateIssueApproval.
         [AuthorizePolice((int)PermissionCode.PossibilityToAddIssueWorkflowStageAction)]
         public async Task<IActionResult> CreateApproval(Guid issueId)
         {

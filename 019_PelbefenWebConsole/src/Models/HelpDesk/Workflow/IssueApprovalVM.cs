@@ -1,4 +1,5 @@
 using Pelbefen.Shared;
+using Pelbefen.Web.DTO.HelpDesk.Issue.Commands;
 using Pelbefen.Web.DTO.HelpDesk.Workflow;
 using System;
 using System.Collections.Generic;
@@ -6,10 +7,11 @@ using System.Collections.Generic;
 namespace Pelbefen.Web.Console.Models.HelpDesk.Workflow
 {
     /// <summary>
-    /// Display row for one issue approval, flattened from the DTO with names translated into the
-    /// requested language.
+    /// One issue approval: the display row flattened from the DTO with names translated into the
+    /// requested language, and the form that asks for approvals of an issue (its approvers and
+    /// forms), which is also the stored parameters of the add-approval rule action.
     /// </summary>
-    public class IssueApprovalVM
+    public class IssueApprovalVM : ModalContentVM
     {
         public Guid? Id { get; set; }
         public bool? ApprovalResult { get; set; }
@@ -29,12 +31,46 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Workflow
         public List<string> ConfigurationItems { get; set; }
         public List<string> Assets { get; set; }
 
+        public bool IssueAuthorManager { get; set; }
+        public bool IssueReporterManager { get; set; }
+        public bool IssueAssigneePersons { get; set; }
+        public bool IssueLastAssignedPerson { get; set; }
+        public bool IssueAssigneeGroup { get; set; }
+        public List<Guid>? PersonIds { get; set; }
+        public List<Guid>? UserGroupIds { get; set; }
+        public List<Guid>? PersonsRelatedToCIRelationTypeIds { get; set; }
+        public Guid? AcceptanceFormId { get; set; }
+        public Guid? RejectionFormId { get; set; }
+
         /// <summary>
         /// An empty approval, for a new rule action's parameters and for JSON deserialization.
         /// </summary>
         public IssueApprovalVM()
         {
         }
+
+        /// <summary>
+        /// The form asking for approvals of the issue.
+        /// </summary>
+        public IssueApprovalVM(Guid issueId)
+        {
+            IssueId = issueId;
+        }
+
+        public CreateIssueApprovalCommand GetCreateIssueApprovalCommand() => new()
+        {
+            IssueId = IssueId!.Value,
+            IssueAuthorManager = IssueAuthorManager,
+            IssueReporterManager = IssueReporterManager,
+            IssueAssigneePersons = IssueAssigneePersons,
+            IssueLastAssignedPerson = IssueLastAssignedPerson,
+            IssueAssigneeGroup = IssueAssigneeGroup,
+            PersonIds = PersonIds,
+            UserGroupIds = UserGroupIds,
+            PersonsRelatedToCIRelationTypeIds = PersonsRelatedToCIRelationTypeIds,
+            AcceptanceFormId = AcceptanceFormId,
+            RejectionFormId = RejectionFormId
+        };
 
         public IssueApprovalVM(IssueApprovalDto approval, LanguageCode languageCode)
         {
