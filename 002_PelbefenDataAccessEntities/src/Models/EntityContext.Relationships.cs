@@ -103,9 +103,10 @@ public partial class EntityContext : DbContext
         modelBuilder.Entity<Credentials.CredentialWindowsEF>().HasOne(e => e.CredentialEF).WithMany().HasForeignKey(e => e.CredentialId);
         modelBuilder.Entity<TaskScheduler.TaskSchedulerDefinitionEF>().Navigation(e => e.RecurenceOptions).AutoInclude();
 
-        // A removed issue category stays as a row with RemovedDate set (GetAllDeleted reads those
-        // past this filter); queries see only the categories in use.
+        // A removed issue or service category stays as a row with RemovedDate set (GetAllDeleted
+        // reads those past this filter); queries see only the categories in use.
         modelBuilder.Entity<IssueCategoryEF>().HasQueryFilter(e => e.RemovedDate == null);
+        modelBuilder.Entity<ServiceCategoryEF>().HasQueryFilter(e => e.RemovedDate == null);
 
         // Role links are keyed by the pair they join; RolePermission rows are found by
         // (RoleId, PermissionId).
