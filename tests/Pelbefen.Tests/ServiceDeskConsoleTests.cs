@@ -535,6 +535,135 @@ public class ServiceDeskConsoleTests
         Assert.Null(await FindAsync(name + " 2"));
     }
 
+    [Fact]
+    public async Task IssueDetails_GeneralParametersShowTheImpactAndUrgencyChosenOnTheForm()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var impact = (await PostAsync(browser, "/IssueImpacts/All", new() { ["page"] = "1", ["pageSize"] = "1" })).RootElement.GetProperty("Data")[0];
+        var urgency = (await PostAsync(browser, "/IssueUrgencies/All", new() { ["page"] = "1", ["pageSize"] = "1" })).RootElement.GetProperty("Data")[0];
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"));
+        var form = Form(page);
+        SetAttribute(page, form, "Topic", "StringValue", "Lookups " + Guid.NewGuid().ToString("N")[..6]);
+        SetAttribute(page, form, "Description", "StringValue", "Whole floor without network.");
+        SetAttribute(page, form, "Impact", "IdValue", impact.GetProperty("Id").GetString()!);
+        SetAttribute(page, form, "Urgency", "IdValue", urgency.GetProperty("Id").GetString()!);
+        var id = (await PostAsync(browser, "/Issues/Create", form)).RootElement.GetProperty("id").GetString();
+
+        var panel = (await GetJsonAsync(browser, $"/Issues/GetWidget?elementId={id}&panelType=GeneralParameters&elementIsActive=true")).RootElement.GetProperty("Html").GetString()!;
+        Assert.Contains($"<dd>{WebUtility.HtmlEncode(impact.GetProperty("NameTranslated").GetString())}</dd>", panel);
+        Assert.Contains($"<dd>{WebUtility.HtmlEncode(urgency.GetProperty("NameTranslated").GetString())}</dd>", panel);
+    }
+
+    [Fact]
+    public async Task IssueDetails_RendersEachSeededPanelDefinition()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _, _) = await CreateIssueAsync(browser);
+        var definitions = await console.CallAsync<IssuesController, List<(Guid Id, int PanelType)>>(async c =>
+        {
+            var api = c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>();
+            var result = new List<(Guid, int)>();
+            foreach (var item in (await api.WidgetDefinitionClient.GetAllForListAsync(null, null, null, "IssueDetailsPanelWidget")).Content)
+                result.Add((item.Id, Newtonsoft.Json.Linq.JObject.Parse((await api.WidgetDefinitionClient.GetAsync(item.Id)).Parameters)["PanelType"]!.ToObject<int>()));
+            return result;
+        });
+        Assert.Contains(definitions, d => d.PanelType == (int)Pelbefen.Shared.Dashboards.Widgets.IssuePanelType.IssueAccessListPanel);
+
+        foreach (var (definition, panelType) in definitions)
+        {
+            var widget = (await GetJsonAsync(browser, $"/Issues/GetWidget?elementId={id}&panelType={panelType}&widgetDefinitionId={definition}&elementIsActive=true")).RootElement;
+            Assert.True(widget.TryGetProperty("Succeed", out var succeed) && succeed.GetBoolean(), $"{panelType}: {widget}");
+            Assert.DoesNotContain("could not be found", widget.GetProperty("Html").GetString());
+        }
+    }
+
+    [Fact]
+    public async Task Issue_IsRelatedToAnotherIssue_ThroughItsForm()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (parent, _, _) = await CreateIssueAsync(browser);
+        var (child, subject, _) = await CreateIssueAsync(browser);
+
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/AssignIssue?parentIssueId={parent}&addAsParent=false"));
+        var form = Form(page).Where(f => f.Value != "").ToList();
+        Set(form, "Issues", child);
+        Assert.True((await PostAsync(browser, "/Issues/AssignIssue", form)).RootElement.GetProperty("isSuccess").GetBoolean());
+        var related = await PostAsync(browser, $"/Issues/AllRelatedIssues?issueId={parent}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.Contains(related.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Id").GetString() == child && row.GetProperty("Subject").GetString() == subject);
+    }
+
+    [Fact]
+    public async Task ConfigurationItems_AreAddedThroughTheirForms_AndListedByTheirDataActions()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        foreach (var (screen, list) in new[] { ("IssueTypes", "All"), ("IssueStatuses", "All"), ("IssuePriorities", "All"), ("IssueUrgencies", "All"), ("IssueCommentTypes", "All"),
+            ("WorkLogTypes", "GetAllForList"), ("ServiceCategories", "GetNodeFlatHierarchy"), ("CommunicationChannels", "All"), ("IssueChecklistItemTemplates", "All"),
+            ("IssueAttributes", "All"), ("HelpdeskFormDefinitions", "All") })
+        {
+            var name = "Cfg" + Guid.NewGuid().ToString("N")[..6];
+            var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/{screen}/Create"));
+            var form = Form(page);
+            foreach (var field in form.Where(f => f.Key.EndsWith("].Text") || f.Key is "Name" or "Title" or "Attribute.Name" or "FormDefinition.Name").ToList())
+                Set(form, field.Key, name);
+            foreach (var (field, value) in new[] { ("Weight", "2"), ("Attribute.DataTypeId", "3") })
+                if (form.Any(f => f.Key == field))
+                    Set(form, field, value);
+            var saved = await PostAsync(browser, $"/{screen}/Create", form);
+            Assert.DoesNotContain(":false", saved.RootElement.GetRawText());
+
+            var rows = (await PostAsync(browser, $"/{screen}/{list}", new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement.GetProperty("Data").EnumerateArray().ToList();
+            var row = rows.SingleOrDefault(r => r.ToString().Contains(name));
+            Assert.True(row.ValueKind == JsonValueKind.Object, $"{screen}: {name} not listed after {saved.RootElement}");
+
+            if (screen == "ServiceCategories")
+            {
+                // A removed service category is marked removed and leaves the list.
+                var removed = row.GetProperty("Id").GetString();
+                Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/ServiceCategories/Remove/{removed}")).StatusCode);
+                rows = (await PostAsync(browser, $"/{screen}/{list}", new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement.GetProperty("Data").EnumerateArray().ToList();
+                Assert.DoesNotContain(rows, r => r.GetProperty("Id").GetString() == removed);
+            }
+        }
+    }
+
+    [Fact]
+    public async Task TaskTemplateDefinitions_AreListedFromTheServerTheSettingNames()
+    {
+        using var server = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        var answer = Task.Run(async () =>
+        {
+            using var client = await server.AcceptTcpClientAsync();
+            var stream = client.GetStream();
+            var request = "";
+            var buffer = new byte[8192];
+            while (!request.Contains("GetPublicTaskTemplates"))
+                request += System.Text.Encoding.UTF8.GetString(buffer, 0, await stream.ReadAsync(buffer));
+            var body = "RE=0;Data:T=1\"[{\"Id\":7,\"Name\":\"Reinstall printer driver\",\"Description\":\"Driver\"}]\";";
+            await stream.WriteAsync(System.Text.Encoding.UTF8.GetBytes($"HTTP/1.1 200 OK\r\nContent-Length: {body.Length}\r\nConnection: close\r\n\r\n{body}"));
+        });
+        async Task SetAddressAsync(string address) => await console.CallAsync<ConfigurationsController, IActionResult>(async c =>
+        {
+            var form = (GeneralConfigurationVM)Assert.IsType<ViewResult>(await c.General()).Model!;
+            form.HelixApiURL = address;
+            return await c.General(form);
+        });
+        await SetAddressAsync($"http://127.0.0.1:{((IPEndPoint)server.LocalEndpoint).Port}/");
+        try
+        {
+            using var browser = await console.CreateSignedInBrowserAsync();
+            var templates = await PostAsync(browser, "/TaskTemplateDefinitions/All", new() { ["page"] = "1", ["pageSize"] = "10" });
+            var row = Assert.Single(templates.RootElement.GetProperty("Data").EnumerateArray());
+            Assert.Equal("Reinstall printer driver", row.GetProperty("Name").GetString());
+            Assert.Equal(7, row.GetProperty("ItmId").GetInt32());
+            await answer;
+        }
+        finally
+        {
+            await SetAddressAsync("");
+        }
+    }
+
     /// <summary>Opens the new-issue form (default type), fills in its topic and description and posts it.</summary>
     private static async Task<(string Id, string Subject, string PersonId)> CreateIssueAsync(HttpClient browser)
     {
