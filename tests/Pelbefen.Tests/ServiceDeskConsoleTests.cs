@@ -578,6 +578,24 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task Issue_IsEditedThroughItsForm_AndRemovedFromTheList()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (id, _, _) = await CreateIssueAsync(browser);
+        var subject = "Toner low " + Guid.NewGuid().ToString("N")[..6];
+
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/IssueFormSubForm?id={id}"));
+        var form = Form(page);
+        SetAttribute(page, form, "Topic", "StringValue", subject);
+        Assert.True((await PostAsync(browser, "/Issues/Edit", form)).RootElement.GetProperty("success").GetBoolean());
+        Assert.Equal(subject, (await GridRowAsync(browser, id)).GetProperty("Subject").GetString());
+
+        await browser.GetAsync($"/Issues/Remove?id={id}");
+        var grid = await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "100" });
+        Assert.DoesNotContain(grid.RootElement.GetProperty("Data").EnumerateArray(), row => row.GetProperty("Id").GetString() == id);
+    }
+
+    [Fact]
     public async Task Issue_IsRelatedToAnotherIssue_ThroughItsForm()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
