@@ -611,7 +611,7 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
-    public async Task ConfigurationItems_AreAddedThroughTheirForms_AndListedByTheirDataActions()
+    public async Task ConfigurationItems_AreAddedThroughTheirForms_ListedByTheirDataActions_AndRemoved()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
         foreach (var (screen, list) in new[] { ("IssueTypes", "All"), ("IssueStatuses", "All"), ("IssuePriorities", "All"), ("IssueUrgencies", "All"), ("IssueCommentTypes", "All"),
@@ -633,14 +633,11 @@ public class ServiceDeskConsoleTests
             var row = rows.SingleOrDefault(r => r.ToString().Contains(name));
             Assert.True(row.ValueKind == JsonValueKind.Object, $"{screen}: {name} not listed after {saved.RootElement}");
 
-            if (screen == "ServiceCategories")
-            {
-                // A removed service category is marked removed and leaves the list.
-                var removed = row.GetProperty("Id").GetString();
-                Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/ServiceCategories/Remove/{removed}")).StatusCode);
-                rows = (await PostAsync(browser, $"/{screen}/{list}", new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement.GetProperty("Data").EnumerateArray().ToList();
-                Assert.DoesNotContain(rows, r => r.GetProperty("Id").GetString() == removed);
-            }
+            // Each is removed again (other classes read these lists whole); a removed service category is only marked removed and leaves the list.
+            var removed = row.GetProperty("Id").GetString();
+            Assert.Equal(HttpStatusCode.NoContent, (await browser.GetAsync($"/{screen}/Remove/{removed}")).StatusCode);
+            rows = (await PostAsync(browser, $"/{screen}/{list}", new() { ["page"] = "1", ["pageSize"] = "500" })).RootElement.GetProperty("Data").EnumerateArray().ToList();
+            Assert.DoesNotContain(rows, r => r.GetProperty("Id").GetString() == removed);
         }
     }
 
