@@ -290,15 +290,15 @@ public class ServiceDeskConsoleTests
         var (approved, _, personId) = await CreateIssueAsync(browser);
         var (rejected, _, _) = await CreateIssueAsync(browser);
 
-        // The console's form for asking an approval is out of the build (IssuesController.14.foreign.cs),
-        // so the approval is asked through the Web.API route that form posts to.
-        async Task<Guid> AskAsync(string issueId) => await console.CallAsync<IssuesController, Guid>(async c =>
+        // The approval is asked through the issue screen's form, as the "Add approval" link opens it.
+        async Task<Guid> AskAsync(string issueId)
         {
-            var api = c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>();
-            var created = await api.Issues.CreateIssueApproval(new() { IssueId = Guid.Parse(issueId), PersonIds = new() { Guid.Parse(personId) } });
-            Assert.True(created.IsSuccess, created.StatusCode.ToString());
-            return (await api.WorkflowClient.AllApprovals(Guid.Parse(issueId), null)).Content.Single().Id;
-        });
+            var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/CreateApproval?issueId={issueId}"));
+            var form = Form(page).Where(f => f.Value != "").ToList();
+            Set(form, "PersonIds", personId);
+            Assert.True((await PostAsync(browser, "/Issues/CreateApproval", form)).RootElement.GetProperty("Succeed").GetBoolean());
+            return await console.CallAsync<IssuesController, Guid>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().WorkflowClient.AllApprovals(Guid.Parse(issueId), null)).Content.Single().Id);
+        }
         var approval = await AskAsync(approved);
         Assert.True((await GetJsonAsync(browser, $"/Issues/Approve?approvalId={approval}")).RootElement.GetProperty("Succeed").GetBoolean());
         var rejection = await AskAsync(rejected);
