@@ -193,11 +193,12 @@ public class MdmDirectoryConsoleTests
 
         // The form's own defaults (filters, identification, field mapping) are posted back with the chosen server, unit and organization.
         var form = await admin.GetStringAsync("/ActiveDirectorySynchronizationConfigurations/Create");
-        // One mapping row is added as the grid's "Add new value" does: units take their names from "ou".
+        // Mapping rows are added as the grid's "Add new value" does: units take their names from "ou", workstations from "cn".
         var row = Regex.Matches(form, "name=\"Config\\.FieldMapping\\[(\\d+)\\]\\.DomainField\"").Count;
         (string Name, string Value)[] chosen = [("Config.Name", "FK LDAP sync"), ("Config.IncludedOUs", $"ou=People,{LdapServer.Suffix}"), ("Config.DomainControllerId", domainController),
             ("Config.OrganizationId", organizationId), ($"Config.FieldMapping[{row}].DirectoryServiceField", "ou"), ($"Config.FieldMapping[{row}].DomainField", "OrganizationalUnit.Name"),
-            ($"Config.FieldMapping[{row}].DataType", "0"), ($"Config.FieldMapping[{row}].ObjectType", "0")];
+            ($"Config.FieldMapping[{row}].DataType", "0"), ($"Config.FieldMapping[{row}].ObjectType", "0"), ($"Config.FieldMapping[{row + 1}].DirectoryServiceField", "cn"),
+            ($"Config.FieldMapping[{row + 1}].DomainField", "Workstation.Name"), ($"Config.FieldMapping[{row + 1}].DataType", "0"), ($"Config.FieldMapping[{row + 1}].ObjectType", "0")];
         var savedConfiguration = await PostJsonAsync(admin, "/ActiveDirectorySynchronizationConfigurations/Create", FormFields(form, "Config.", chosen));
         Assert.True(savedConfiguration.GetProperty("success").GetBoolean(), savedConfiguration.GetRawText());
         var configuration = (await RowsAsync(admin, "/ActiveDirectorySynchronizationConfigurations/All")).Single(x => x.GetProperty("Name").GetString() == "FK LDAP sync").GetProperty("Id").GetString()!;
@@ -220,6 +221,25 @@ public class MdmDirectoryConsoleTests
         var persons = await RowsAsync(admin, "/Persons/All");
         Assert.Contains(persons, p => p.GetProperty("FirstName").GetString() == "John" && p.GetProperty("LastName").GetString() == "Doe");
         Assert.Contains(persons, p => p.GetProperty("FirstName").GetString() == "Anna" && p.GetProperty("LastName").GetString() == "Smith");
+
+        // The directory's computer is listed among the directory service workstations.
+        Assert.Equal(1, result.GetProperty("WorkstationChanges").GetProperty("Added").GetInt32());
+        Assert.Contains(await RowsAsync(admin, "/DirectoryServiceWorkstations/All"), x => x.GetProperty("Name").GetString() == "FK-PC-01");
+
+        // A second run after a change in the directory updates the unit and both persons instead of adding them again.
+        ldap.Modify($"dn: cn=John Doe,ou=People,{LdapServer.Suffix}\nchangetype: modify\nreplace: sn\nsn: Doe-Brown\n");
+        using (var nextScope = console.Api.Services.CreateScope())
+        using (var nextContext = nextScope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(Guid.Parse(tenant)))
+        {
+            // The task scheduler runs each occurrence on a context of its own.
+            Assert.True(await new DirectoryServiceSynchronizationService(nextContext, nextScope.ServiceProvider.GetRequiredService<ILogger<DirectoryServiceSynchronizationService>>(),
+                nextScope.ServiceProvider, nextScope.ServiceProvider.GetRequiredService<LdapDiscoveryContextFactory>()).SynchronizeOrganization(Guid.Parse(organizationId), Guid.Parse(configuration)));
+        }
+        var second = (await RowsAsync(admin, "/DirectoryServiceSynchronizationLogs/All")).Single(x => x.GetProperty("DirectoryServiceSynchronizationConfigurationName").GetString() == "FK LDAP sync"
+            && x.GetProperty("Id").GetString() != run.GetProperty("Id").GetString()).GetProperty("SynchronizationResult");
+        Assert.Equal((0, 1, 0, 2), (second.GetProperty("OUChanges").GetProperty("Added").GetInt32(), second.GetProperty("OUChanges").GetProperty("Updated").GetInt32(),
+            second.GetProperty("PersonChanges").GetProperty("Added").GetInt32(), second.GetProperty("PersonChanges").GetProperty("Updated").GetInt32()));
+        Assert.Contains(await RowsAsync(admin, "/Persons/All"), p => p.GetProperty("FirstName").GetString() == "John" && p.GetProperty("LastName").GetString() == "Doe-Brown");
 
         // The run's log downloads as text; the configuration is renamed through its form, and kept while runs are logged for it.
         var log = await admin.GetStringAsync($"/DirectoryServiceSynchronizationLogs/DownloadLog?id={run.GetProperty("Id").GetString()}");
@@ -259,9 +279,68 @@ public class MdmDirectoryConsoleTests
         using var admin = await console.CreateSignedInBrowserAsync();
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/DataSourceDefinitions")).StatusCode);
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync("/DirectoryServiceWorkstations")).StatusCode);
-        Assert.Empty(await RowsAsync(admin, "/DirectoryServiceWorkstations/All"));
         var mapping = JsonDocument.Parse(await admin.GetStringAsync("/ActiveDirectorySynchronizationConfigurations/GetServerFieldMapping?objectType=0")).RootElement;
         Assert.Contains(mapping.EnumerateArray(), x => x.ToString().Contains("Person.FirstName"));
+    }
+
+    [Fact]
+    public async Task DatabaseConnection_KeepsItsPasswordOnEdit_AndADataSourceSynchronizationFromIt_IsSavedAndFailsPlainlyOnAPostgreSqlServer()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        // The synchronization reads SQL Server and Oracle sources only; this one points at this machine's PostgreSQL port.
+        (string, string)[] connection = [("DatabaseEngine", "0"), ("Server", "127.0.0.1,5432"), ("DatabaseName", "kl_source"), ("UserName", "pelbefen"), ("ADAuthorization", "false")];
+        Assert.True((await PostJsonAsync(admin, "/DatabaseConnections/Create", [.. connection, ("Name", "KL source"), ("Password", "pelbefen")])).GetProperty("Succeed").GetBoolean());
+        var id = (await RowsAsync(admin, "/DatabaseConnections/All")).Single(x => x.GetProperty("Name").GetString() == "KL source").GetProperty("Id").GetString()!;
+        // The edit form shows no password: left blank, the stored one is kept.
+        var edited = await PostJsonAsync(admin, "/DatabaseConnections/Edit", [.. connection, ("Id", id), ("Name", "KL source db"), ("Password", ""), ("IsEdit", "True")]);
+        Assert.True(edited.GetProperty("Succeed").GetBoolean(), edited.GetRawText());
+        var stored = (await RowsAsync(admin, "/DatabaseConnections/All")).Single(x => x.GetProperty("Id").GetString() == id);
+        Assert.Equal("KL source db", stored.GetProperty("Name").GetString());
+        Assert.False(string.IsNullOrEmpty(stored.GetProperty("Password").GetString()));
+
+        // A "Database [Agents]" synchronization of the connection's table into workstations, one mapping row posted as the grid adds it.
+        var form = await admin.GetStringAsync("/DataSourceSynchronizationConfig/Create?sourceTypeId=7");
+        var workstation = Regex.Match(form, "<option value=\"([^\"]*)\">Workstation<").Groups[1].Value;
+        var saved = await PostJsonAsync(admin, "/DataSourceSynchronizationConfig/Create", FormFields(form, "Config.", ("Config.Name", "KL database agents"), ("Config.IsActive", "true"),
+            ("Config.DestinationObjectTypeId", workstation), ("Config.Sources.SourceListIds", id), ("Config.SynchronizationOptions.AutomaticCreation", "true"),
+            ("Config.SynchronizationOptions.ViewOrTableName", "workstations"), ("Config.FieldMapping.Mappings[0].SourceAttributeLabel", "name"), ("Config.FieldMapping.Mappings[0].DestinationAttributeId", "Name")));
+        Assert.True(saved.GetProperty("Succeed").GetBoolean(), saved.GetRawText());
+        var row = (await RowsAsync(admin, "/DataSourceSynchronizationConfig/All")).Single(x => x.GetProperty("Name").GetString() == "KL database agents");
+        Assert.Equal(id, Assert.Single(row.GetProperty("Sources").GetProperty("SourceListIds").EnumerateArray()).GetString());
+        Assert.Equal("workstations", row.GetProperty("SynchronizationOptions").GetProperty("ViewOrTableName").GetString());
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/DataSourceSynchronizationConfig/Edit?id={row.GetProperty("Id").GetString()}")).StatusCode);
+
+        // The background pass runs this service for an active configuration without a schedule: SQL Server's client can't talk to PostgreSQL.
+        using (var scope = console.Api.Services.CreateScope())
+        using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
+        {
+            var config = (await context.DataSourceSynchronizationConfigRepository.GetAllActive()).Data.Single(x => x.Name == "KL database agents");
+            var synchronization = new Pelbefen.BusinessLogic.CMDB.Services.DatabaseAgentDataSynchronizationService(context, config, scope.ServiceProvider.GetRequiredService<ILogger<MdmDirectoryConsoleTests>>());
+            await Assert.ThrowsAnyAsync<System.Data.Common.DbException>(synchronization.Synchronize);
+        }
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.GetAsync($"/DataSourceSynchronizationConfig/Remove?id={row.GetProperty("Id").GetString()}")).StatusCode);
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.GetAsync($"/DatabaseConnections/Remove?id={id}")).StatusCode);
+        Assert.DoesNotContain(await RowsAsync(admin, "/DatabaseConnections/All"), x => x.GetProperty("Id").GetString() == id);
+    }
+
+    [Fact]
+    public async Task GoogleDirectory_CannotBeReachedHere_ItsSynchronizationFailsPlainly()
+    {
+        using var scope = console.Api.Services.CreateScope();
+        using var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+        var credential = new Pelbefen.Domain.Entities.Credentials.Credential
+        {
+            Id = Guid.NewGuid(), Name = "KL Google", Enabled = true, CredentialType = Pelbefen.Shared.CredentialType.Google,
+            Data = Newtonsoft.Json.JsonConvert.SerializeObject(new Pelbefen.Shared.Credentials.GoogleOAuthCredentialData { ClientId = "kl-client", ClientSecret = "kl-secret", AuthToken = "{\"access_token\":\"kl-token\",\"token_type\":\"Bearer\",\"expires_in\":3600,\"IssuedUtc\":\"" + DateTime.UtcNow.ToString("o") + "\"}" }),
+        };
+        await context.CredentialRepository.AddAsync(credential);
+        await context.CommitAsync();
+
+        var synchronization = new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.SynchronizeUsersWithGoogleWorkspaceAction(new() { CredentialId = credential.Id, OrganizationId = Guid.NewGuid() },
+            context, Guid.Empty, null, scope.ServiceProvider.GetRequiredService<ILogger<MdmDirectoryConsoleTests>>());
+        // The stored token is sent to Google's directory, whose address the client names itself and which cannot be reached here.
+        var failure = await Assert.ThrowsAsync<HttpRequestException>(synchronization.DoActionAsync);
+        Assert.Contains("googleapis.com", failure.Message);
     }
 
     [Fact]
@@ -394,7 +473,16 @@ public class MdmDirectoryConsoleTests
                 name: People
 
                 """ + "\n\n" + Person("John Doe", "jdoe", "John", "Doe", "22222222-2222-2222-2222-222222222222")
-                + "\n\n" + Person("Anna Smith", "asmith", "Anna", "Smith", "33333333-3333-3333-3333-333333333333") + "\n");
+                + "\n\n" + Person("Anna Smith", "asmith", "Anna", "Smith", "33333333-3333-3333-3333-333333333333") + "\n\n" + $"""
+                dn: cn=FK-PC-01,ou=People,{Suffix}
+                objectClass: device
+                objectClass: directoryObject
+                objectCategory: computer
+                objectGUID:: {Guid("44444444-4444-4444-4444-444444444444")}
+                cn: FK-PC-01
+                name: FK-PC-01
+
+                """);
             Run("/usr/sbin/slapadd", $"-f {config} -l {data}");
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -408,6 +496,14 @@ public class MdmDirectoryConsoleTests
                 catch (SocketException) { Thread.Sleep(100); }
             }
             return new LdapServer(directory, process, port);
+        }
+
+        /// <summary>Applies an LDIF change to the running directory (ldapmodify, Debian package ldap-utils).</summary>
+        public void Modify(string ldif)
+        {
+            var file = Path.Combine(directory, "change.ldif");
+            File.WriteAllText(file, ldif);
+            Run("/usr/bin/ldapmodify", $"-x -H ldap://127.0.0.1:{Port}/ -D {Admin} -w {Password} -f {file}");
         }
 
         private static void Run(string file, string arguments)

@@ -115,7 +115,8 @@ namespace Pelbefen.Web.Console.Models.Settings.DataSourceDefinitions
         }
 
         /// <summary>
-        /// User name and password are required only when Windows authentication is off. This cannot
+        /// User name and password are required only when Windows authentication is off (the password
+        /// only on create). This cannot
         /// be expressed with attributes, so call it before checking ModelState.IsValid.
         /// </summary>
         public void ApplyErrors(Microsoft.AspNetCore.Mvc.ModelBinding.ModelStateDictionary modelState, IStringLocalizer<DatabaseConnectionVM> localizer)
@@ -125,7 +126,8 @@ namespace Pelbefen.Web.Console.Models.Settings.DataSourceDefinitions
             {
                 modelState.AddModelError("UserName", localizer["Username is required!"].Value);
             }
-            if (!ADAuthorization && string.IsNullOrEmpty(Password))
+            // On edit a blank password keeps the stored one (the form never shows it).
+            if (!ADAuthorization && !IsEdit && string.IsNullOrEmpty(Password))
             {
                 modelState.AddModelError("Password", localizer["Password is required!"].Value);
             }
