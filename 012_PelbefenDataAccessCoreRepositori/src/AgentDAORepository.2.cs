@@ -185,7 +185,8 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// </summary>
         public async Task<bool> GetConnectivityState(Guid agentId, int connectivityType)
         {
-            var query = _context.Agent.Where(x => x.Id == agentId);
+            // A device that has not reported its connectivity yet has no row: every state reads false.
+            var query = _context.Agent.Where(x => x.Id == agentId && x.MobileDeviceConnectivityId != null);
 
             // Select the relevant column based on the connectivity type
             return connectivityType switch

@@ -119,6 +119,39 @@ public class MdmDirectoryConsoleTests
     }
 
     [Fact]
+    public async Task MobileDevicePolicy_IsEditedThroughItsForm_AndRemoved_BehindTheLicenceCheck()
+    {
+        var policy = (PolicyVM)Assert.IsType<PartialViewResult>(await console.CallAsync<PoliciesController, IActionResult>(c => Task.FromResult(c.Create()))).Model!;
+        policy.Name = "KL edited policy";
+        Assert.True(Success(await console.CallAsync<PoliciesController, IActionResult>(c => c.Create(policy))));
+        var id = (await Rows<PolicyRowVM>(await console.CallAsync<PoliciesController, JsonResult>(c => c.All(new DataSourceRequest())))).Single(x => x.Name == "KL edited policy").Id!.Value;
+        // The edit form carries the policy's id back in its hidden field.
+        var edit = (PolicyVM)Assert.IsType<PartialViewResult>(await console.CallAsync<PoliciesController, IActionResult>(c => c.Edit(id))).Model!;
+        Assert.Equal(id, edit.Id);
+        edit.Description = "Front desk phones";
+        Assert.True(Success(await console.CallAsync<PoliciesController, IActionResult>(c => c.Edit(edit))));
+        Assert.Equal("Front desk phones", (await Rows<PolicyRowVM>(await console.CallAsync<PoliciesController, JsonResult>(c => c.All(new DataSourceRequest())))).Single(x => x.Id == id).Description);
+        Assert.IsType<NoContentResult>(await console.CallAsync<PoliciesController, IActionResult>(c => c.Remove(id)));
+        Assert.DoesNotContain(await Rows<PolicyRowVM>(await console.CallAsync<PoliciesController, JsonResult>(c => c.All(new DataSourceRequest()))), x => x.Id == id);
+    }
+
+    [Fact]
+    public async Task MobileDeviceConnectivity_ReadsFalseUntilTheDeviceReportsIt_ThenItsStates_BehindTheLicenceCheck()
+    {
+        var agent = await AddAndroidAgentAsync("KL connectivity phone");
+        async Task<bool> State(int type) => JsonSerializer.SerializeToElement(((JsonResult)await console.CallAsync<AgentsController, IActionResult>(c => c.GetConnectivityState(agent, type))).Value).GetProperty("Data").GetBoolean();
+        Assert.False(await State(1));
+        using (var scope = console.Api.Services.CreateScope())
+        using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
+        {
+            await new Pelbefen.BusinessLogic.Services.AgentsInventory.AndroidAgentCommunicationService(context, scope.ServiceProvider, scope.ServiceProvider.GetRequiredService<AutoMapper.IMapper>())
+                .UpdateConnectivity(new() { AgentId = agent, IsBluetoothEnabled = true, IsWiFiEnabled = false });
+        }
+        Assert.True(await State(1));
+        Assert.False(await State(0));
+    }
+
+    [Fact]
     public async Task MobileDeviceBackups_SentByADevice_AreListedForIt_AndItsDetailsOpen_BehindTheLicenceCheck()
     {
         var agent = await AddAndroidAgentAsync("KL backup phone");
@@ -185,6 +218,9 @@ public class MdmDirectoryConsoleTests
         var domainController = (await context.DomainControllerRepository.GetAllAsync()).Data.Single(x => x.Name == "FK LDAP").Id.ToString();
         var tree = JsonDocument.Parse(await admin.GetStringAsync($"/ActiveDirectories/Directories?domainControllerId={domainController}&id={LdapServer.Suffix}")).RootElement;
         Assert.Contains(tree.EnumerateArray(), x => x.GetProperty("id").GetString() == $"ou=People,{LdapServer.Suffix}");
+        // The directory's page and a person's node details open from the tree.
+        Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/ActiveDirectories/DirectoryDetails?domainControllerId={domainController}")).StatusCode);
+        Assert.Contains("jdoe", await admin.GetStringAsync($"/ActiveDirectories/NodeDetailsPartialView?domainControllerId={domainController}&id={Uri.EscapeDataString($"cn=John Doe,ou=People,{LdapServer.Suffix}")}"));
 
         var organizationType = (await context.OrganizationTypesRepository.GetAllAsync()).Data.First().Id.ToString();
         var organization = await PostJsonAsync(admin, "/Organizations/Create", ("Name", "FK directory organization"), ("OrganizationTypeId", organizationType), ("ImageUpload.DralaDexId", tenant));

@@ -275,7 +275,8 @@ public class AndroidAgentCommunicationService
 
         if (!existingConnectivity)
         {
-            connectivity = new MobileDeviceConnectivity();
+            // The id is given here, so the agent points at the row that is added below.
+            connectivity = new MobileDeviceConnectivity { Id = Guid.NewGuid() };
             agent.MobileDeviceConnectivityId = connectivity.Id;
         }
 

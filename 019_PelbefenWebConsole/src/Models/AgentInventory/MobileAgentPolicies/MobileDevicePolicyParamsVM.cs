@@ -76,6 +76,8 @@ namespace Pelbefen.Web.Console.Models.AgentInventory.MobileAgentPolicies
 
         public MobileDevicePolicyParamsVM(MobileDevicePolicyDto dto, IStringLocalizer localizer) : base("MobileDevicePolicies/EditablePolicyView")
         {
+            // The edit form posts the id back in its hidden field.
+            Id = dto.Id;
             Name = dto.Name;
             Description = dto.Description;
             // Each type is looked up by number with FirstOrDefault, so duplicates are ignored
