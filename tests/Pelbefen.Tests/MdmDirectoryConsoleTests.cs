@@ -262,6 +262,16 @@ public class MdmDirectoryConsoleTests
         Assert.Equal(1, result.GetProperty("WorkstationChanges").GetProperty("Added").GetInt32());
         Assert.Contains(await RowsAsync(admin, "/DirectoryServiceWorkstations/All"), x => x.GetProperty("Name").GetString() == "FK-PC-01");
 
+        // A directory-service data-source synchronization offers the domain controllers as its sources and keeps the chosen one.
+        var sourceForm = await admin.GetStringAsync("/DataSourceSynchronizationConfig/Create?sourceTypeId=1");
+        Assert.Contains("/DomainControllers/AllForList", sourceForm);
+        var source = await PostJsonAsync(admin, "/DataSourceSynchronizationConfig/Create", FormFields(sourceForm, "Config.", ("Config.Name", "FK directory workstations"),
+            ("Config.DestinationObjectTypeId", Regex.Match(sourceForm, "<option value=\"([^\"]*)\">Workstation<").Groups[1].Value), ("Config.Sources.SourceListIds", domainController)));
+        Assert.True(source.GetProperty("Succeed").GetBoolean(), source.GetRawText());
+        var sourceRow = (await RowsAsync(admin, "/DataSourceSynchronizationConfig/All")).Single(x => x.GetProperty("Name").GetString() == "FK directory workstations");
+        Assert.Equal(domainController, Assert.Single(sourceRow.GetProperty("Sources").GetProperty("SourceListIds").EnumerateArray()).GetString());
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.GetAsync($"/DataSourceSynchronizationConfig/Remove?id={sourceRow.GetProperty("Id").GetString()}")).StatusCode);
+
         // A second run after a change in the directory updates the unit and both persons instead of adding them again.
         ldap.Modify($"dn: cn=John Doe,ou=People,{LdapServer.Suffix}\nchangetype: modify\nreplace: sn\nsn: Doe-Brown\n");
         using (var nextScope = console.Api.Services.CreateScope())
