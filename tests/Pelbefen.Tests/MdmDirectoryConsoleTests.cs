@@ -152,6 +152,22 @@ public class MdmDirectoryConsoleTests
     }
 
     [Fact]
+    public async Task MobileDeviceTasks_ABlockRequestIsQueuedForTheDevice_AndOnlyANewTaskCanBeCancelled_BehindTheLicenceCheck()
+    {
+        var agent = await AddAndroidAgentAsync("KL blocked phone", "fcm-token-kl-block");
+        var block = new WebConsole::Pelbefen.Web.Console.Models.AgentInventory.MobileAgentTasks.AndroidDeviceBlockActionParamsVM { AgentIds = [agent], MainScreenMessage = "Return to the front desk" };
+        await console.CallAsync<TasksController, IActionResult>(c => c.AndroidBlockDeviceAction(block));
+        var task = Assert.Single(await Rows<TaskVM>(await console.CallAsync<TasksController, JsonResult>(c => c.All(new DataSourceRequest(), agent))));
+        Assert.Contains("Return to the front desk", task.Parameters);
+        Assert.Contains(FirebaseMessaging.GetMessaging(FirebaseInitializer.ProjectServiceDeskApp).Outbox, x => x.Token == "fcm-token-kl-block");
+
+        bool Cancelled(IActionResult result) => JsonSerializer.SerializeToElement(((JsonResult)result).Value).GetProperty("success").GetBoolean();
+        Assert.True(Cancelled(await console.CallAsync<TasksController, IActionResult>(c => c.CancelTask(task.Id!.Value))));
+        Assert.Equal((int)Pelbefen.Shared.AgentsInventory.MobileDeviceTaskStatus.CancelledByTheAdministrator, Assert.Single(await Rows<TaskVM>(await console.CallAsync<TasksController, JsonResult>(c => c.All(new DataSourceRequest(), agent)))).Status);
+        Assert.False(Cancelled(await console.CallAsync<TasksController, IActionResult>(c => c.CancelTask(task.Id!.Value))));
+    }
+
+    [Fact]
     public async Task MobileDeviceBackups_SentByADevice_AreListedForIt_AndItsDetailsOpen_BehindTheLicenceCheck()
     {
         var agent = await AddAndroidAgentAsync("KL backup phone");
