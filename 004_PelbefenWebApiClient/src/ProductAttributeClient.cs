@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 namespace Pelbefen.Web.ApiClient
 {
     /// <summary>
-    /// Only for CMDB, always uses the device attribute parameters.
+    /// Product attributes: always module CMDB and business object Product.
     /// </summary>
     public class ProductAttributeClient : AttributeDefinitionClient<GetAttributeDefinitionListQuery>
     {
@@ -18,22 +18,22 @@ namespace Pelbefen.Web.ApiClient
         {
         }
         /// <summary>
-        /// Both list overloads pin module 3 and business object 54 so only device attributes are
-        /// returned.
+        /// Both list overloads pin module 1 (CMDB) and business object 54 (Product), where the
+        /// product's system attributes are seeded and its forms are kept.
         /// </summary>
         public override Task<List<AttributeDefinitionDto>?> GetAllAsync()
         {
-            return GetAllAsync(3, 54);
+            return GetAllAsync(1, 54);
         }
         public override Task<ApiResponse<List<AttributeDefinitionDto>>> GetAllAsync(HttpRequest request)
         {
-            return GetAllAsync(request, 3, 54);
+            return GetAllAsync(request, 1, 54);
         }
         public override async Task<ApiResponse<AttributeDefinitionDto>> CreateAsync(CreateAttributeDefinitionCommand o)
         {
             // Module and business object are overwritten whatever the caller set, so created
             // attributes always belong to the same pair the lists read.
-            o.Module = 3;
+            o.Module = 1;
             o.BusinessObject = 54;
             return await base.CreateAsync(o);
         }

@@ -126,14 +126,7 @@ public class WarehousesConsoleTests
         var productType = new ProductTypeFormVM(Languages);
         productType.Name.SetAllTranslations("Paints " + name);
         var productTypeId = Json(await CallAsync<ProductTypesController>(c => c.Create(productType))).Value<Guid>("newProductTypeId");
-        var formId = Json(await CallAsync<ProductTypesController>(c => c.GetFormId(productTypeId))).Value<Guid>("id");
-        var designer = await browser.GetStringAsync($"/FormDefinitions/Details?id={formId}");
-        var fields = DashboardsReportsConsoleTests.FormFields(designer);
-        var next = System.Text.RegularExpressions.Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
-        fields[$"Attributes[{next}].Attribute.Id"] = attributeId;
-        fields[$"Attributes[{next}].Label"] = name;
-        fields[$"Attributes[{next}].LayoutSectionNumber"] = "1";
-        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/ProductAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+        await PlaceOnFormAsync(browser, productTypeId, (attributeId, name));
 
         // The product form of that type offers the attribute, and so does the edit form of a product made with it.
         var form = (ProductFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProductsController>(c => c.Create(productTypeId))).Model!;
@@ -170,6 +163,48 @@ public class WarehousesConsoleTests
         Assert.IsType<NoContentResult>(await CallAsync<WarehousesController>(c => c.Remove(warehouseId)));
         Assert.DoesNotContain(Rows(await CallAsync<ProductsController>(c => c.All(new DataSourceRequest()))), x => x.Value<Guid>("Id") == productId);
         Assert.DoesNotContain(Rows(await CallAsync<WarehousesController>(c => c.All(new DataSourceRequest()))), x => x.Value<Guid>("Id") == warehouseId);
+    }
+
+    [Fact]
+    public async Task Product_OfATypeWhoseFormHoldsItsSystemFields_StoresThemOnCreateAndEdit()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (_, _, productTypeId, code) = await NewWarehouseAndProductAsync();
+        // The product's own fields are offered by the product attribute list of the form designer.
+        var attributes = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ProductAttributes/All", new() { ["page"] = "1", ["pageSize"] = "200" }))["Data"]!;
+        string Id(string n) => attributes.Single(x => x.Value<string>("Name") == n).Value<string>("Id")!;
+        await PlaceOnFormAsync(browser, productTypeId, (Id("ProductIdentifier"), "Identifier"), (Id("ProductVendor"), "Vendor"), (Id("ProductNetPrice"), "Net price"));
+
+        var form = (ProductFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProductsController>(c => c.Create(productTypeId))).Model!;
+        form.Name.SetAllTranslations("Drill " + code);
+        form.Attributes.Single(x => x.Attribute.Name == "ProductIdentifier").StringValue = "ID-" + code;
+        form.Attributes.Single(x => x.Attribute.Name == "ProductVendor").StringValue = "Acme";
+        form.Attributes.Single(x => x.Attribute.Name == "ProductNetPrice").DecimalValue = 99.5m;
+        var productId = Json(await CallAsync<ProductsController>(c => c.Create(form))).Value<Guid>("Id");
+        var row = Rows(await CallAsync<ProductsController>(c => c.All(new DataSourceRequest()))).Single(x => x.Value<Guid>("Id") == productId);
+        Assert.Equal(("ID-" + code, "Acme", 99.5m), (row.Value<string>("Identifier"), row.Value<string>("Vendor"), row.Value<decimal>("NetPrice")));
+
+        var edit = (ProductFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProductsController>(c => c.Edit(productId))).Model!;
+        Assert.Equal("Acme", edit.Attributes.Single(x => x.Attribute.Name == "ProductVendor").StringValue);
+        edit.Attributes.Single(x => x.Attribute.Name == "ProductVendor").StringValue = "Globex";
+        Assert.True(Json(await CallAsync<ProductsController>(c => c.Edit(edit))).Succeeded());
+        Assert.Equal("Globex", Rows(await CallAsync<ProductsController>(c => c.All(new DataSourceRequest()))).Single(x => x.Value<Guid>("Id") == productId).Value<string>("Vendor"));
+    }
+
+    /// <summary>Places the attributes on the product type's form, in the form designer.</summary>
+    private async Task PlaceOnFormAsync(HttpClient browser, Guid productTypeId, params (string Id, string Label)[] attributes)
+    {
+        var formId = Json(await CallAsync<ProductTypesController>(c => c.GetFormId(productTypeId))).Value<Guid>("id");
+        var designer = await browser.GetStringAsync($"/FormDefinitions/Details?id={formId}");
+        var fields = DashboardsReportsConsoleTests.FormFields(designer);
+        var next = System.Text.RegularExpressions.Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
+        foreach (var (id, label) in attributes)
+        {
+            fields[$"Attributes[{next}].Attribute.Id"] = id;
+            fields[$"Attributes[{next}].Label"] = label;
+            fields[$"Attributes[{next++}].LayoutSectionNumber"] = "1";
+        }
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/ProductAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
     }
 
     private static string[] SerialNumbers(IActionResult relation) => Json(relation).Value<string>("SerialNumbers")!.Split('\n', StringSplitOptions.RemoveEmptyEntries);

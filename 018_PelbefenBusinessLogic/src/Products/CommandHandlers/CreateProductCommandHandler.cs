@@ -60,7 +60,7 @@ namespace Pelbefen.BusinessLogic.Products.CommandHandlers
 
             // Attribute values are mapped onto the entity before the template check. This mapping
             // is what can set TaskTemplateDefinitionITMId, so the check must follow it.
-            await new AttributeService(_context, Shared.Common.MHModule.AssetManagement, Shared.Common.BusinessObjectType.Product).Map(targetEntity, request.AttributeValueList);
+            await new AttributeService(_context, Shared.Common.MHModule.CMDB, Shared.Common.BusinessObjectType.Product).Map(targetEntity, request.AttributeValueList);
 
             if(targetEntity.TaskTemplateDefinitionITMId != null)
             {

@@ -14,8 +14,8 @@ using System.ComponentModel.DataAnnotations;
 
 /// <summary>
 /// Create/edit form of a product: the translated name and description, plus the fields of the
-/// product type's form definition (system attributes read from the product, the others from its
-/// attribute values). The image field gets an upload control.
+/// product type's form definition (system attributes read from the product; the product stores no
+/// values of the others, so they open empty). The image field gets an upload control.
 /// </summary>
 public class ProductFormVM : ModalAttributeContentVM
 {
