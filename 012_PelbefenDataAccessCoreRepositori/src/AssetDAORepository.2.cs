@@ -320,12 +320,17 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
 
         /// <summary>
-        /// Shared starting query of the asset lists: all assets, narrowed by the access levels when
-        /// they are given. Callers apply the grid request themselves.
+        /// Shared starting query of the asset lists: all assets (of the warehouse or warehouse
+        /// location an asset list query names), narrowed by the access levels when they are given.
+        /// Callers apply the grid request themselves.
         /// </summary>
         private Task<IQueryable<AssetEF>> CreateBaseQueryForGetAll(DataQuery dataQuery, System.Guid userId, List<AssetDataAccessLevel> accessLevels)
         {
             IQueryable<AssetEF> data = _context.Asset;
+            if (dataQuery is Pelbefen.Web.DTO.CMDB.Asset.Queries.GetAssetListQuery { WarehouseInventoryLocationId: not null } byLocation)
+                data = data.Where(x => x.WarehouseInventoryLocationId == byLocation.WarehouseInventoryLocationId);
+            if (dataQuery is Pelbefen.Web.DTO.CMDB.Asset.Queries.GetAssetListQuery { WarehouseId: not null } byWarehouse)
+                data = data.Where(x => x.WarehouseId == byWarehouse.WarehouseId);
             if (accessLevels is not null)
             {
                 data = data.Where(new AssetAccessibleSpecification(accessLevels).ToExpression());

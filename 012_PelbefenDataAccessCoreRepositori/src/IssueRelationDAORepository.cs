@@ -933,7 +933,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         /// </summary>
         public async Task RemoveRelationProjectsByIdAsync(Guid projectId)
         {
-            await LinqToDB.LinqExtensions.DeleteAsync(_context.IssueRelation.Where(x => x.ProjectId == projectId));
+            await LinqToDB.LinqExtensions.DeleteAsync(LinqToDB.EntityFrameworkCore.LinqToDBForEFTools.ToLinqToDB(_context.IssueRelation.Where(x => x.ProjectId == projectId)));
         }
     }
 }

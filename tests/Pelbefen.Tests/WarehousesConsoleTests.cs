@@ -47,8 +47,7 @@ public class WarehousesConsoleTests
     {
         var (warehouseId, productId, _) = await ConfirmedReceiptAsync(4);
 
-        var stock = Rows(await CallAsync<WarehouseInventoriesController>(c => c.All(new DataSourceRequest(), warehouseId)));
-        Assert.Equal(4m, stock.Single(x => x.Value<Guid>("ProductId") == productId).Value<decimal>("QuantityOnHand"));
+        Assert.Equal(4m, await StockAsync(warehouseId, productId));
         // The warehouse product screen shows the product at the price of its stock.
         Assert.Equal(10m, Rows(await CallAsync<WarehouseProductsController>(c => c.All(new DataSourceRequest()))).Single(x => x.Value<Guid>("Id") == productId).Value<decimal>("NetPrice"));
     }
@@ -57,8 +56,7 @@ public class WarehousesConsoleTests
     public async Task SerialNumbers_ReceivedAtALocation_AreIssuedFromItWithTheDocument()
     {
         var (warehouseId, productId, productTypeId, code) = await NewWarehouseAndProductAsync();
-        Assert.True(Json(await CallAsync<WarehouseInventoryLocationsController>(c => c.Create(new WarehouseInventoryLocationFormVM { WarehouseId = warehouseId, Code = "A1", Name = "Shelf " + code }))).Succeeded());
-        var locationId = Rows(await CallAsync<WarehouseInventoryLocationsController>(c => c.All(new DataSourceRequest(), warehouseId))).Single().Value<Guid>("Id");
+        var locationId = await NewLocationAsync(warehouseId, code);
 
         await ConfirmedDocumentAsync(WarehouseDocumentType.GRN, warehouseId, code, new() { ProductId = productId, ProductName = "HDMI cable " + code, ProductTypeId = productTypeId, Quantity = 2, NetPrice = 10, NetValue = 20, SerialNumbers = "SN-1" + code + "\nSN-2" + code, WarehouseInventoryLocationId = locationId });
         var relationId = Rows(await CallAsync<WarehouseInventoryRelationsController>(c => c.AllForLocation(locationId, new DataSourceRequest()))).Single().Value<Guid>("Id");
@@ -70,6 +68,51 @@ public class WarehousesConsoleTests
         Assert.Equal(["SN-2" + code], SerialNumbers(await CallAsync<WarehouseInventoryRelationsController>(c => c.GetById(relationId))));
         var inventoryId = relation.Value<Guid>("WarehouseInventoryId");
         Assert.Equal(relationId, Rows(await CallAsync<WarehouseInventoryRelationsController>(c => c.AllForInventory(inventoryId, new DataSourceRequest()))).Single().Value<Guid>("Id"));
+    }
+
+    [Fact]
+    public async Task SerialNumbersOfAnAssetProduct_BecomeAssetsAtTheirLocation_AndGoToTheRecipientOnIssue()
+    {
+        var assetTypeId = JArray.FromObject(Assert.IsType<JsonResult>(await CallAsync<AssetCITypesController>(c => c.GetCITypes(null, AssetCIType.Asset))).Value!).First().Value<Guid>("Id");
+        var (warehouseId, productId, productTypeId, code) = await NewWarehouseAndProductAsync(assetTypeId);
+        var locationId = await NewLocationAsync(warehouseId, code);
+        WarehouseDocumentItemFormVM Item(int quantity, string serialNumbers) => new() { ProductId = productId, ProductName = "Laptop " + code, ProductTypeId = productTypeId, AssetTypeId = assetTypeId, Quantity = quantity, NetPrice = 100, NetValue = 100 * quantity, SerialNumbers = serialNumbers, WarehouseInventoryLocationId = locationId };
+        var receiptId = await ConfirmedDocumentAsync(WarehouseDocumentType.GRN, warehouseId, code, Item(2, "LA" + code + "\nLB" + code));
+        // The location's details list the assets received there (the asset grid of the location).
+        async Task<string[]> AtLocation() => Rows(await CallAsync<AssetsController>(c => c.AllForGrid(new DataSourceRequest(), warehouseInventoryLocationId: locationId))).Select(x => x.Value<string>("SerialNo")!).Order().ToArray();
+        Assert.Equal(["LA" + code, "LB" + code], await AtLocation());
+
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var persons = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/Persons/All", new() { ["page"] = "1", ["pageSize"] = "50" });
+        var adminId = Guid.Parse(persons["Data"]!.First(x => x.Value<string>("FirstName") == "Admin").Value<string>("Id")!);
+        await ConfirmedDocumentAsync(WarehouseDocumentType.IGIN, warehouseId, code, Item(1, "LA" + code), recipientId: adminId);
+        Assert.Equal(["LB" + code], await AtLocation());
+        var issued = Rows(await CallAsync<AssetsController>(c => c.AllForGrid(new DataSourceRequest()))).Single(x => x.Value<string>("SerialNo") == "LA" + code);
+        Assert.Equal(adminId, issued["UsedBy"]!.Value<Guid>("Id"));
+        // A document whose items carry serial numbers is not cancelled.
+        Assert.False(Json(await CallAsync<WarehouseDocumentsController>(c => c.CancelDocuments([receiptId]))).Succeeded());
+    }
+
+    [Fact]
+    public async Task InterbranchTransfer_Confirmed_MovesTheStockToTheTargetWarehouse()
+    {
+        var (warehouseId, productId, _) = await ConfirmedReceiptAsync(3);
+        var code = "M" + Guid.NewGuid().ToString("N")[..6];
+        var targetId = await NewWarehouseAsync(code);
+        await ConfirmedDocumentAsync(WarehouseDocumentType.Move, warehouseId, code, new() { ProductId = productId, ProductName = "cable", Quantity = 2, NetPrice = 10, NetValue = 20 }, targetWarehouseId: targetId);
+        Assert.Equal((1m, 2m), (await StockAsync(warehouseId, productId), await StockAsync(targetId, productId)));
+    }
+
+    [Fact]
+    public async Task Issue_OfMoreThanInStock_IsRefused_AndACancelledReceiptTakesItsStockBack()
+    {
+        var (warehouseId, productId, receiptId) = await ConfirmedReceiptAsync(2);
+        var issueId = await CreatedDocumentAsync(WarehouseDocumentType.IGIN, warehouseId, "X" + Guid.NewGuid().ToString("N")[..6], new() { ProductId = productId, ProductName = "cable", Quantity = 3 });
+        Assert.False(Json(await CallAsync<WarehouseDocumentsController>(c => c.ConfirmDocuments([issueId]))).Succeeded());
+        Assert.Equal(2m, await StockAsync(warehouseId, productId));
+
+        Assert.True(Json(await CallAsync<WarehouseDocumentsController>(c => c.CancelDocuments([receiptId]))).Succeeded());
+        Assert.Equal(0m, await StockAsync(warehouseId, productId));
     }
 
     [Fact]
@@ -218,20 +261,12 @@ public class WarehousesConsoleTests
         return (warehouseId, productId, documentId);
     }
 
-    private async Task<(Guid WarehouseId, Guid ProductId, Guid ProductTypeId, string Code)> NewWarehouseAndProductAsync()
+    private async Task<(Guid WarehouseId, Guid ProductId, Guid ProductTypeId, string Code)> NewWarehouseAndProductAsync(Guid? assetTypeId = null)
     {
         var code = "W" + Guid.NewGuid().ToString("N")[..6];
-        var warehouse = new WarehouseFormVM(Languages) { Code = code };
-        warehouse.Name.SetAllTranslations("Main store " + code);
-        warehouse.Description.SetAllTranslations("Test store");
-        warehouse.NameId = warehouse.Name.Id;
-        warehouse.DescriptionId = warehouse.Description.Id;
-        var warehouseCreated = Json(await CallAsync<WarehousesController>(c => c.Create(warehouse)));
-        Assert.True(warehouseCreated.Succeeded(), warehouseCreated.ToString());
-        var warehouseId = Rows(await CallAsync<WarehousesController>(c => c.All(new DataSourceRequest())))
-            .Single(x => x.Value<string>("Code") == code).Value<Guid>("Id");
+        var warehouseId = await NewWarehouseAsync(code);
 
-        var productType = new ProductTypeFormVM(Languages);
+        var productType = new ProductTypeFormVM(Languages) { AssetTypeId = assetTypeId };
         productType.Name.SetAllTranslations("Cables " + code);
         var productTypeCreated = Json(await CallAsync<ProductTypesController>(c => c.Create(productType)));
         Assert.True(productTypeCreated.Succeeded(), productTypeCreated.ToString());
@@ -244,22 +279,49 @@ public class WarehousesConsoleTests
         return (warehouseId, product.Value<Guid>("Id"), productTypeId, code);
     }
 
-    /// <summary>A warehouse document of one item, created through its form and confirmed.</summary>
-    private async Task<Guid> ConfirmedDocumentAsync(WarehouseDocumentType type, Guid warehouseId, string code, WarehouseDocumentItemFormVM item)
+    private async Task<Guid> NewWarehouseAsync(string code)
     {
-        var before = Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), item.ProductId))).Select(x => x.Value<Guid>("Id")).ToList();
-        var document = new WarehouseDocumentFormVM(type) { WarehouseId = warehouseId, Number = type + "/" + code, DocumentDate = DateTime.Now, WarehouseDocumentItems = [item] };
-        var created = Json(await CallAsync<WarehouseDocumentsController>(c => c.Create(document)));
-        Assert.True(created.Succeeded(), created.ToString());
-        var documentId = Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), item.ProductId)))
-            .Select(x => x.Value<Guid>("Id")).Single(x => !before.Contains(x));
+        var warehouse = new WarehouseFormVM(Languages) { Code = code };
+        warehouse.Name.SetAllTranslations("Main store " + code);
+        warehouse.Description.SetAllTranslations("Test store");
+        warehouse.NameId = warehouse.Name.Id;
+        warehouse.DescriptionId = warehouse.Description.Id;
+        var warehouseCreated = Json(await CallAsync<WarehousesController>(c => c.Create(warehouse)));
+        Assert.True(warehouseCreated.Succeeded(), warehouseCreated.ToString());
+        return Rows(await CallAsync<WarehousesController>(c => c.All(new DataSourceRequest())))
+            .Single(x => x.Value<string>("Code") == code).Value<Guid>("Id");
+    }
+
+    private async Task<Guid> NewLocationAsync(Guid warehouseId, string code)
+    {
+        Assert.True(Json(await CallAsync<WarehouseInventoryLocationsController>(c => c.Create(new WarehouseInventoryLocationFormVM { WarehouseId = warehouseId, Code = "A1", Name = "Shelf " + code }))).Succeeded());
+        return Rows(await CallAsync<WarehouseInventoryLocationsController>(c => c.All(new DataSourceRequest(), warehouseId))).Single().Value<Guid>("Id");
+    }
+
+    private async Task<decimal> StockAsync(Guid warehouseId, Guid productId)
+        => Rows(await CallAsync<WarehouseInventoriesController>(c => c.All(new DataSourceRequest(), warehouseId))).Single(x => x.Value<Guid>("ProductId") == productId).Value<decimal>("QuantityOnHand");
+
+    /// <summary>A warehouse document of one item, created through its form and confirmed.</summary>
+    private async Task<Guid> ConfirmedDocumentAsync(WarehouseDocumentType type, Guid warehouseId, string code, WarehouseDocumentItemFormVM item, Guid? targetWarehouseId = null, Guid? recipientId = null)
+    {
+        var documentId = await CreatedDocumentAsync(type, warehouseId, code, item, targetWarehouseId, recipientId);
         var confirmed = Json(await CallAsync<WarehouseDocumentsController>(c => c.ConfirmDocuments([documentId])));
         Assert.True(confirmed.Succeeded(), confirmed.ToString());
         return documentId;
     }
 
+    private async Task<Guid> CreatedDocumentAsync(WarehouseDocumentType type, Guid warehouseId, string code, WarehouseDocumentItemFormVM item, Guid? targetWarehouseId = null, Guid? recipientId = null)
+    {
+        var before = Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), item.ProductId))).Select(x => x.Value<Guid>("Id")).ToList();
+        var document = new WarehouseDocumentFormVM(type) { WarehouseId = warehouseId, TargetWarehouseId = targetWarehouseId, RecipientId = recipientId, Number = $"{type}/{code}/{before.Count}", DocumentDate = DateTime.Now, WarehouseDocumentItems = [item] };
+        var created = Json(await CallAsync<WarehouseDocumentsController>(c => c.Create(document)));
+        Assert.True(created.Succeeded(), created.ToString());
+        return Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), item.ProductId)))
+            .Select(x => x.Value<Guid>("Id")).Single(x => !before.Contains(x));
+    }
+
     [Fact]
-    public async Task Project_CreatedAndEdited_IsListedUnderItsNewName()
+    public async Task Project_CreatedAndEdited_IsListedUnderItsNewName_AndRemoved()
     {
         var name = "Rollout " + Guid.NewGuid().ToString("N")[..6];
         var created = Json(await CallAsync<ProjectsController>(c => c.Create(new ProjectFormVM { Name = name, Description = "first" })));
@@ -274,6 +336,9 @@ public class WarehousesConsoleTests
 
         var rows = Rows(await CallAsync<ProjectsController>(c => c.All(new DataSourceRequest())));
         Assert.Contains(rows, x => x.Value<Guid>("Id") == projectId && x.Value<string>("Name") == name + " (renamed)");
+
+        Assert.True(Json(await CallAsync<ProjectsController>(c => c.Remove(projectId))).Succeeded());
+        Assert.DoesNotContain(Rows(await CallAsync<ProjectsController>(c => c.All(new DataSourceRequest()))), x => x.Value<Guid>("Id") == projectId);
     }
 
     /// <summary>
