@@ -179,6 +179,10 @@ public class WarehousesConsoleTests
         Assert.True(product.Succeeded(), product.ToString());
         var edit = (ProductFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProductsController>(c => c.Edit(product.Value<Guid>("Id")))).Model!;
         Assert.Single(edit.Attributes, x => x.Attribute.Name == name);
+
+        // An attribute placed on a form is not removed.
+        Assert.Equal(HttpStatusCode.BadRequest, (await browser.PostAsync($"/ProductAttributes/Remove?id={attributeId}", null)).StatusCode);
+        Assert.Contains((await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ProductAttributes/All", new() { ["page"] = "1", ["pageSize"] = "200" }))["Data"]!, x => x.Value<string>("Name") == name);
     }
 
     [Fact]
@@ -193,7 +197,9 @@ public class WarehousesConsoleTests
 
         var productType = (ProductTypeFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProductTypesController>(c => c.Edit(productTypeId))).Model!;
         productType.Name.SetAllTranslations("Leads " + code);
+        productType.RequireSerialNo = true;
         Assert.True(Json(await CallAsync<ProductTypesController>(c => c.Edit(productType))).Succeeded());
+        Assert.True(((ProductTypeFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProductTypesController>(c => c.Edit(productTypeId))).Model!).RequireSerialNo);
         Assert.Contains("Leads " + code, Rows(await CallAsync<ProductTypesController>(c => c.All(new DataSourceRequest()))).Single(x => x.Value<Guid>("Id") == productTypeId).ToString());
 
         var product = (ProductFormVM)Assert.IsType<PartialViewResult>(await CallAsync<ProductsController>(c => c.Edit(productId))).Model!;
