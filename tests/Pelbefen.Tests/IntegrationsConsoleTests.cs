@@ -136,7 +136,7 @@ public class IntegrationsConsoleTests
     }
 
     [Fact]
-    public async Task JiraTransfer_OfAnIssue_IsQueuedFromItsForm_AndCreatesTheJiraIssueWithItsPriority_ButNoStoredJiraProjectTakesIt()
+    public async Task JiraTransfer_OfAnIssue_IsQueuedFromItsForm_AndTheQueueCreatesTheJiraIssueAndLinksIt()
     {
         using var jira = new HttpListener();
         var port = FreePort();
@@ -174,22 +174,22 @@ public class IntegrationsConsoleTests
         var issue = await (Task<(string Id, string Subject, string PersonId)>)typeof(ServiceDeskConsoleTests)
             .GetMethod("CreateIssueAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.Invoke(null, [browser])!;
 
-        // The transfer form queues the transfer.
+        // The transfer form queues the transfer; a second one while it waits is refused.
         var transfer = new Dictionary<string, string> { ["IssueId"] = issue.Id, ["ProjectId"] = "BL", ["IssueTypeId"] = "10000", ["JiraIssuePriorityId"] = "3" };
-        var queued = await (await browser.PostAsync("/Issues/JiraTransferIssue", new FormUrlEncodedContent(transfer))).Content.ReadAsStringAsync();
-        Assert.True(JObject.Parse(queued)["Succeed"]!.Value<bool>(), queued);
+        var post = async () => JObject.Parse(await (await browser.PostAsync("/Issues/JiraTransferIssue", new FormUrlEncodedContent(transfer))).Content.ReadAsStringAsync());
+        Assert.True((await post())["Succeed"]!.Value<bool>());
+        Assert.False((await post())["Succeed"]!.Value<bool>());
 
-        // The rule-action queue runs it as its executer does.
-        using var scope = console.Api.Services.CreateScope();
-        using var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
-        var command = new Pelbefen.Web.DTO.HelpDesk.Issue.Commands.JiraTransferIssueCommand { IssueId = Guid.Parse(issue.Id), ProjectId = "BL", IssueTypeId = "10000", JiraIssuePriorityId = "3" };
-        // The issue is linked to the stored Jira project of that key; nothing in this build stores Jira projects, so that step fails.
-        await Assert.ThrowsAsync<Npgsql.PostgresException>(() => new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.JiraTransferIssueAction(command.IssueId, command, Guid.Empty, null, null, data,
-            scope.ServiceProvider, new Pelbefen.BusinessLogic.Common.Services.SystemCallingUserService()).TransferAsync());
+        // One pass of the rule-action queue, as its background service runs it.
+        await console.Api.Services.GetRequiredService<Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RuleActionQueueExecuter>().DoWorkAsync(CancellationToken.None, new OnePassHost());
         var fields = JObject.Parse(Assert.Single(created))["fields"]!;
         Assert.Equal(("BL", "10000", "3"), (fields["project"]!["key"]!.ToString(), fields["issuetype"]!["id"]!.ToString(), fields["priority"]!["id"]!.ToString()));
         Assert.Contains(issue.Subject, fields["summary"]!.ToString());
-        Assert.Equal("10100", (await data.IssueRepository.GetAsNoTrackingAsync(command.IssueId)).Data.Single().JiraIssueId);
+        using var scope = console.Api.Services.CreateScope();
+        using var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+        var stored = (await data.IssueRepository.GetAsNoTrackingAsync(Guid.Parse(issue.Id))).Data.Single();
+        // No stored Jira project has the key, so the issue keeps no project link.
+        Assert.Equal(("10100", "BL-7", (Guid?)null), (stored.JiraIssueId, stored.ExternalKey, stored.JiraProjectId));
     }
 
     [Fact]
@@ -209,6 +209,16 @@ public class IntegrationsConsoleTests
         var tenant = JObject.Parse(await api.GetStringAsync("/api/Core/DralaDexs/Default"));
         var update = await api.PutAsync("/api/Core/DralaDexs/UpdateLicense", Json(new { DralaDexId = tenant["id"]!.ToString(), License = "not a licence", DefaultUserPassword = "Secret123!" }));
         Assert.False(update.IsSuccessStatusCode);
+    }
+
+    private sealed class OnePassHost : Pelbefen.Shared.IHorizonHostedService
+    {
+        private int passes;
+        public string LastError { get; set; } = "";
+        public void SetState(Pelbefen.Shared.HostedServiceState state, string? info = null) { }
+        public Task WaitForWork() => passes++ == 0 ? Task.CompletedTask : throw new OperationCanceledException();
+        public Task TryReportWorkStatus(Pelbefen.Shared.WorkSchedules.WorkScheduleStatus status, string info = null!) => Task.CompletedTask;
+        public Task ReportWorkStatus(Pelbefen.Shared.WorkSchedules.WorkScheduleStatus status, string info = null!) => Task.CompletedTask;
     }
 
     private static StringContent Json(object value) => new(Newtonsoft.Json.JsonConvert.SerializeObject(value), Encoding.UTF8, "application/json");

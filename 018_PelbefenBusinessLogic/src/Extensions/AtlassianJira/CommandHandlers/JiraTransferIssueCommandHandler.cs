@@ -38,7 +38,7 @@ public class JiraTransferIssueCommandHandler : IRequestHandler<JiraTransferIssue
         // this check.
         var isScheduled =
             await context.RuleActionQueueRepository.IsScheduled(request.IssueId,
-                RuleActionTypeEnum.CmdbConnectorTransferIssueToJiraCommand);
+                RuleActionTypeEnum.JiraTransferIssue);
 
         // An already scheduled transfer yields Conflict and nothing is queued.
         if (isScheduled) return new CommandResult(ResultStatus.Conflict);

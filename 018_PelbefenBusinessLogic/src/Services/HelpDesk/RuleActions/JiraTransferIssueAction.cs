@@ -107,7 +107,8 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions
 			await context.IssueRepository.EditIssueExternalKeyWithCommit(issue.Id, jiraIssue.Key.ToString());
 
 			var jiraProjectId = await context.JiraProjectRepository.GetIdByKey(_request.ProjectId);
-			await context.IssueRepository.EditJiraProject(issue.Id, jiraProjectId);
+			if (jiraProjectId != Guid.Empty)
+				await context.IssueRepository.EditJiraProject(issue.Id, jiraProjectId);
 			#endregion Save to DB
 
 			#region Invoke rules

@@ -737,6 +737,9 @@ namespace Pelbefen.BusinessLogic.Services.HelpDesk.Rules
                     var addMantisIssueParams = JsonConvert.DeserializeObject<AddMantisIssueActionParams>(parameters);
                     ruleAction = new AddMantisIssueAction(subjectId, addMantisIssueParams, context, serviceProvider, actionId, ruleId);
                     break;
+                case (int)RuleActionTypeEnum.JiraTransferIssue:
+                    ruleAction = new JiraTransferIssueAction(subjectId, JsonConvert.DeserializeObject<JiraTransferIssueCommand>(parameters), actionId, ruleId, null, context, serviceProvider, new SystemCallingUserService());
+                    break;
             }
 
             return ruleAction;
