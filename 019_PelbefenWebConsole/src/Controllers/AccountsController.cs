@@ -169,10 +169,10 @@ namespace Pelbefen.Web.Console.Controllers
             }
 
             var client = httpClientFactory.CreateClient();
-            request = await GoogleService.LoginAsync(code, scope, digest.clientId, digest.clientSecret, digest.redirectUri, client);
 
             try
             {
+                request = await GoogleService.LoginAsync(code, scope, digest.clientId, digest.clientSecret, digest.redirectUri, client);
                 return View("Login2", new OAuthLoginResultVM(request.Token)
                 {
                     IsSuccessful = true
