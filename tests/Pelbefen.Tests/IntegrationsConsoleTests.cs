@@ -1,9 +1,14 @@
+extern alias WebConsole;
+
 using System.Net;
 using System.Net.Http.Headers;
 using System.Text;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Pelbefen.Web.ApiClient.Client;
+using Microsoft.AspNetCore.Mvc;
+using WebConsole::Pelbefen.Web.Console.Controllers;
+using WebConsole::Pelbefen.Web.Console.Models.Account;
 using Xunit;
 
 namespace Pelbefen.Tests;
@@ -208,7 +213,70 @@ public class IntegrationsConsoleTests
 
         var tenant = JObject.Parse(await api.GetStringAsync("/api/Core/DralaDexs/Default"));
         var update = await api.PutAsync("/api/Core/DralaDexs/UpdateLicense", Json(new { DralaDexId = tenant["id"]!.ToString(), License = "not a licence", DefaultUserPassword = "Secret123!" }));
-        Assert.False(update.IsSuccessStatusCode);
+        Assert.Equal(HttpStatusCode.Forbidden, update.StatusCode);
+        Assert.Contains("Invalid license", await update.Content.ReadAsStringAsync());
+    }
+
+    [Fact]
+    public async Task RedmineLists_AreReadFromTheConfiguredRedmineServer_WithItsApiKey()
+    {
+        using var redmine = new HttpListener();
+        var port = FreePort();
+        redmine.Prefixes.Add($"http://127.0.0.1:{port}/");
+        redmine.Start();
+        string? apiKey = null;
+        _ = Task.Run(async () =>
+        {
+            while (redmine.IsListening)
+            {
+                var context = await redmine.GetContextAsync();
+                apiKey = context.Request.Headers["X-Redmine-API-Key"];
+                var body = context.Request.Url!.AbsolutePath switch
+                {
+                    "/projects.xml" => "<projects><project><id>4</id><name>Blue line</name><identifier>blue</identifier></project></projects>",
+                    "/trackers.xml" => "<trackers><tracker><id>1</id><name>Bug</name></tracker></trackers>",
+                    _ => "<time_entry_activities><time_entry_activity><id>9</id><name>Development</name></time_entry_activity></time_entry_activities>",
+                };
+                var bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.ContentType = "application/xml";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+
+        using var browser = await console.CreateSignedInBrowserAsync();
+        await browser.PostAsync("/Configurations/Redmine", new FormUrlEncodedContent(new Dictionary<string, string> { ["RedmineApiBaseURL"] = $"http://127.0.0.1:{port}/", ["RedmineAdminApiKey"] = "rm-key" }));
+
+        Assert.Equal("Blue line", Assert.Single(JArray.Parse(await browser.GetStringAsync("/Redmine/GetAllProjects")))["name"]!.ToString());
+        Assert.Equal("Bug", Assert.Single(JArray.Parse(await browser.GetStringAsync("/Redmine/GetAllTrackers")))["name"]!.ToString());
+        Assert.Equal("Development", Assert.Single(JArray.Parse(await browser.GetStringAsync("/Redmine/GetAllTimeEntryActivies")))["name"]!.ToString());
+        Assert.Equal("rm-key", apiKey);
+    }
+
+    [Fact]
+    public async Task GoogleSignInCallback_RedeemsTheCode_AndShowsARefusedExchangeOnItsResultPage()
+    {
+        var tokenEndpoint = new AnsweringClientFactory(new(
+        [
+            new(HttpStatusCode.OK) { Content = new StringContent("{\"access_token\":\"at-1\",\"refresh_token\":\"rt-1\",\"expires_in\":3600,\"token_type\":\"Bearer\"}", Encoding.UTF8, "application/json") },
+            new(HttpStatusCode.BadRequest) { Content = new StringContent("{\"error\":\"invalid_grant\"}", Encoding.UTF8, "application/json") },
+        ]));
+        async Task<OAuthLoginResultVM> SignInAsync() => (OAuthLoginResultVM)Assert.IsType<ViewResult>(
+            await console.CallAsync<AccountsController, IActionResult>(c => c.LoginGoogleRedirect("code-1", "openid", "state-1", null!, tokenEndpoint))).Model!;
+
+        var signedIn = await SignInAsync();
+        Assert.True(signedIn.IsSuccessful);
+        Assert.Contains("rt-1", signedIn.Token);
+        var refused = await SignInAsync();
+        Assert.False(refused.IsSuccessful);
+        Assert.Contains("invalid_grant", refused.ErrorMsg);
+    }
+
+    /// <summary>An HTTP client factory whose clients get the queued answers, in turn.</summary>
+    private sealed class AnsweringClientFactory(Queue<HttpResponseMessage> answers) : HttpMessageHandler, IHttpClientFactory
+    {
+        public HttpClient CreateClient(string name) => new(this, false);
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) => Task.FromResult(answers.Dequeue());
     }
 
     private sealed class OnePassHost : Pelbefen.Shared.IHorizonHostedService
