@@ -272,6 +272,21 @@ public class IntegrationsConsoleTests
         Assert.Contains("invalid_grant", refused.ErrorMsg);
     }
 
+    [Fact]
+    public async Task MicrosoftSignIn_SendsTheUserToTheTenantsAuthorizeEndpoint_AndTakesTheCodeItReturns()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var redirect = await browser.GetAsync("/Accounts/LoginOAuthUser?clientId=client-1&clientSecret=s&tenantId=tenant-1&requestedScopes=Chat.Create&redirectUrl="
+            + Uri.EscapeDataString("http://127.0.0.1/Accounts/LoginOAuthUser"));
+        var location = redirect.Headers.Location!.ToString();
+        Assert.Contains("login.microsoftonline.com", location);
+        Assert.Contains("/tenant-1/oauth2/v2.0/authorize", location);
+        Assert.Contains("client_id=client-1", location);
+
+        var back = (OAuthLoginResultVM)Assert.IsType<ViewResult>(await console.CallAsync<AccountsController, IActionResult>(c => c.LoginOAuthUser("code-1"))).Model!;
+        Assert.Equal((true, "code-1"), (back.IsSuccessful, back.Code));
+    }
+
     /// <summary>An HTTP client factory whose clients get the queued answers, in turn.</summary>
     private sealed class AnsweringClientFactory(Queue<HttpResponseMessage> answers) : HttpMessageHandler, IHttpClientFactory
     {
