@@ -80,7 +80,7 @@ public class IntegrationsConsoleTests
 
         var project = Assert.Single(projects);
         Assert.Equal(("Blue line", "10001"), (project["Text"]!.ToString(), project["Value"]!.ToString()));
-        // Priorities and statuses are the ones stored from synchronized Jira issues (none yet), as the mapping lists read them.
+        // Priorities and statuses are read from stored rows, as the mapping lists read them; nothing in this build stores them.
         Assert.Empty(JArray.Parse(await browser.GetStringAsync("/Jira/GetAllIssuePriorities")));
         Assert.Empty(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraIssuePriorities/AllForList"));
         Assert.Empty(JArray.Parse(await browser.GetStringAsync("/Jira/GetAllIssueStatuses")));
