@@ -80,10 +80,7 @@ public class IntegrationsConsoleTests
 
         var project = Assert.Single(projects);
         Assert.Equal(("Blue line", "10001"), (project["Text"]!.ToString(), project["Value"]!.ToString()));
-        // Priorities and statuses are read from stored rows, as the mapping lists read them; nothing in this build stores them.
-        Assert.Empty(JArray.Parse(await browser.GetStringAsync("/Jira/GetAllIssuePriorities")));
-        Assert.Empty(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraIssuePriorities/AllForList"));
-        Assert.Empty(JArray.Parse(await browser.GetStringAsync("/Jira/GetAllIssueStatuses")));
+        // Priorities and statuses are read from stored rows, which the "[Jira] Synchronize data" action stores (JiraSynchronizeData test below).
         Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("jira-user:jira-secret")), authorization);
     }
 
@@ -195,6 +192,78 @@ public class IntegrationsConsoleTests
         var stored = (await data.IssueRepository.GetAsNoTrackingAsync(Guid.Parse(issue.Id))).Data.Single();
         // No stored Jira project has the key, so the issue keeps no project link.
         Assert.Equal(("10100", "BL-7", (Guid?)null), (stored.JiraIssueId, stored.ExternalKey, stored.JiraProjectId));
+    }
+
+    [Fact]
+    public async Task JiraSynchronizeData_RuleAction_StoresJirasProjectsStatusesAndPriorities_ForTheIssueConditionsAndTransfers()
+    {
+        using var jira = new HttpListener();
+        var port = FreePort();
+        jira.Prefixes.Add($"http://127.0.0.1:{port}/");
+        jira.Start();
+        _ = Task.Run(async () =>
+        {
+            while (jira.IsListening)
+            {
+                var context = await jira.GetContextAsync();
+                var body = (context.Request.HttpMethod + " " + context.Request.Url!.AbsolutePath) switch
+                {
+                    "GET /rest/api/2/project" => "[{\"id\":\"10002\",\"key\":\"SY\",\"name\":\"Sync line\"}]",
+                    "GET /rest/api/2/project/SY" => "{\"issueTypes\":[{\"id\":\"10000\",\"name\":\"Task\"}]}",
+                    "GET /rest/api/2/priority" or "GET /rest/api/latest/priority" => "[{\"id\":\"3\",\"name\":\"Medium\",\"statusColor\":\"#ffd351\"}]",
+                    "GET /rest/api/latest/status" => "[{\"id\":\"1\",\"name\":\"Open\"}]",
+                    "POST /rest/api/2/issue" => "{\"id\":\"10200\",\"key\":\"SY-1\"}",
+                    "GET /rest/api/2/issue/10200" => "{\"id\":\"10200\",\"key\":\"SY-1\",\"fields\":{\"project\":{\"key\":\"SY\"},\"status\":{\"id\":\"1\",\"name\":\"Open\"},\"priority\":{\"id\":\"3\",\"name\":\"Medium\"}}}",
+                    _ => context.Request.HttpMethod == "GET" ? "[]" : "{}",
+                };
+                var bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+        using var browser = await console.CreateSignedInBrowserAsync();
+        await browser.PostAsync("/Configurations/Jira", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["JiraApiBaseUrl"] = $"http://127.0.0.1:{port}", ["JiraApiUsername"] = "jira-user", ["JiraApiPassword"] = "jira-secret", ["IsJiraCloud"] = "false",
+        }));
+        // A rule on the issue-update event (which a transfer raises once the issue is linked) runs the action.
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", new FormUrlEncodedContent([]))).Content.ReadAsStringAsync());
+        var rule = (await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Jira sync BL", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 30)["Id"]!.ToString(), ["IsActive"] = "true" }))["Id"]!.ToString();
+        var action = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=148&module=0&businessObject=0&runOnTrue=true&ruleId={rule}",
+            "/RuleActionDefinitions/Create", new() { ["Name"] = "Sync BL", ["SelectedTypes[0]"] = "Statuses", ["SelectedTypes[1]"] = "Priorities", ["SelectedTypes[2]"] = "Projects" });
+        Assert.Equal(true, action["Succeed"]?.Value<bool>());
+        async Task<Pelbefen.Domain.Entities.HelpDdesk.Issue> TransferAsync()
+        {
+            var issue = await (Task<(string Id, string Subject, string PersonId)>)typeof(ServiceDeskConsoleTests)
+                .GetMethod("CreateIssueAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.Invoke(null, [browser])!;
+            await browser.PostAsync("/Issues/JiraTransferIssue", new FormUrlEncodedContent(new Dictionary<string, string> { ["IssueId"] = issue.Id, ["ProjectId"] = "SY", ["IssueTypeId"] = "10000", ["JiraIssuePriorityId"] = "3" }));
+            await console.Api.Services.GetRequiredService<Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RuleActionQueueExecuter>().DoWorkAsync(CancellationToken.None, new OnePassHost());
+            using var scope = console.Api.Services.CreateScope();
+            using var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+            return (await data.IssueRepository.GetAsNoTrackingAsync(Guid.Parse(issue.Id))).Data.Single();
+        }
+        try
+        {
+            // The first transfer finds no stored project; the rule then stores Jira's lists and sets the issue's Jira status and priority.
+            var first = await TransferAsync();
+            var status = Assert.Single(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraIssueStatuses/AllForList"), x => (string?)x["FullPathName"] == "Open");
+            var priority = Assert.Single(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraIssuePriorities/AllForList"), x => (string?)x["JiraId"] == "3");
+            Assert.Equal(("Medium", (Guid?)Guid.Parse(status["Id"]!.ToString()), (Guid?)Guid.Parse(priority["Id"]!.ToString()), (Guid?)null),
+                (priority["Name"]!.ToString(), first.JiraIssueStatusId, first.JiraIssuePriorityId, first.JiraProjectId));
+            var project = Assert.Single(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraProjects/AllForList"), x => (string?)x["Key"] == "SY");
+            Assert.Equal((Guid?)Guid.Parse(project["Id"]!.ToString()), (await TransferAsync()).JiraProjectId);
+
+            // A rule condition on the stored Jira priority can be saved.
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=106&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create",
+                new() { ["Name"] = "Medium in Jira", ["Operator"] = "IN", ["JiraIssuePriorityIds"] = priority["Id"]!.ToString() });
+            Assert.Single(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"));
+        }
+        finally
+        {
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
     }
 
     [Fact]

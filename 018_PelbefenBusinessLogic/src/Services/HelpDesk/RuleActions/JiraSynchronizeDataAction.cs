@@ -6,14 +6,16 @@ using Pelbefen.BusinessLogic.Services.Jira;
 using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Domain.Entities.HelpDdesk;
 using Pelbefen.Domain.Entities.HelpDesk;
+using Pelbefen.Domain.Entities.Translations;
 using Pelbefen.Shared;
 
 namespace Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions;
 
 /// <summary>
-/// Brings the data kinds selected in the params (EJiraSynchronizeDataType names) from the Jira
-/// issue linked to the ticket into the ticket: its status, its priority and the comments not yet
-/// imported.
+/// Brings the data kinds selected in the params (EJiraSynchronizeDataType names) from Jira: first
+/// the projects, statuses and priorities whose Jira id is not stored yet into their tables, then from
+/// the Jira issue linked to the ticket into the ticket: its status, its priority and the comments not
+/// yet imported.
 /// </summary>
 public class JiraSynchronizeDataAction : IssueAction, IRuleAction
 {
@@ -56,6 +58,29 @@ public class JiraSynchronizeDataAction : IssueAction, IRuleAction
             return;
         }
 
+        var jiraService = await new JiraService(context, _logger).Initialize();
+        if (selectedTypes.Contains(EJiraSynchronizeDataType.Projects))
+            foreach (var project in await jiraService.Jira.Projects.GetProjectsAsync())
+                if (!await context.JiraProjectRepository.ExistsByJiraId(project.Id))
+                    await context.JiraProjectRepository.AddAsync(new JiraProject { Id = Guid.NewGuid(), JiraId = project.Id, Key = project.Key, Name = project.Name });
+        if (selectedTypes.Contains(EJiraSynchronizeDataType.Statuses))
+            foreach (var status in await jiraService.Issues.GetStatuses() ?? [])
+                if (!await context.JiraIssueStatusRepository.ExistsByJiraId(status.Id))
+                {
+                    var row = new JiraIssueStatus { Id = Guid.NewGuid(), JiraId = status.Id, ProjectId = status.Scope?.Project?.Id };
+                    row.Name = Translation.CreateSystem($"JiraIssueStatus_{row.Id}_Name", status.Name);
+                    row.CreateFullPathName(status.Name, status.Name, status.Name);
+                    await context.JiraIssueStatusRepository.AddAsync(row);
+                }
+        if (selectedTypes.Contains(EJiraSynchronizeDataType.Priorities))
+            foreach (var priority in await jiraService.Issues.GetPriorities() ?? [])
+                if (!await context.JiraIssuePriorityRepository.ExistsByJiraId(priority.Id))
+                {
+                    var id = Guid.NewGuid();
+                    await context.JiraIssuePriorityRepository.AddAsync(new JiraIssuePriority { Id = id, JiraId = priority.Id, Color = priority.StatusColor, Name = Translation.CreateSystem($"JiraIssuePriority_{id}_Name", priority.Name) });
+                }
+        await context.CommitAsync();
+
         string jiraIssueId = await context.IssueRepository.GetJiraIssueId(issueId);
         if (string.IsNullOrEmpty(jiraIssueId))
         {
@@ -63,7 +88,6 @@ public class JiraSynchronizeDataAction : IssueAction, IRuleAction
             return;
         }
 
-        var jiraService = await new JiraService(context, _logger).Initialize();
         var jiraIssue = await jiraService.Issues.GetAsync(jiraIssueId);
         if (jiraIssue == null)
         {
