@@ -252,6 +252,7 @@ public class IntegrationsConsoleTests
             var priority = Assert.Single(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraIssuePriorities/AllForList"), x => (string?)x["JiraId"] == "3");
             Assert.Equal(("Medium", (Guid?)Guid.Parse(status["Id"]!.ToString()), (Guid?)Guid.Parse(priority["Id"]!.ToString()), (Guid?)null),
                 (priority["Name"]!.ToString(), first.JiraIssueStatusId, first.JiraIssuePriorityId, first.JiraProjectId));
+            Assert.Contains(JArray.Parse(await browser.GetStringAsync("/Jira/GetAllIssuePriorities")), x => (string?)x["Text"] == "Medium" && (string?)x["Value"] == priority["Id"]!.ToString());
             var project = Assert.Single(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraProjects/AllForList"), x => (string?)x["Key"] == "SY");
             Assert.Equal((Guid?)Guid.Parse(project["Id"]!.ToString()), (await TransferAsync()).JiraProjectId);
 

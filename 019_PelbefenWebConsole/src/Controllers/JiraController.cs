@@ -11,8 +11,8 @@ using Pelbefen.Web.DTO.Extensions.Jira;
 namespace Pelbefen.Web.Console.Controllers;
 
 /// <summary>
-/// Passes issue-tracker lookup lists through from the API for drop-downs; only the status and
-/// component lists are converted here.
+/// Passes issue-tracker lookup lists through from the API for drop-downs; only the priority, status
+/// and component lists are converted here.
 /// </summary>
 public class JiraController : BaseHorizonController
 {
@@ -27,8 +27,9 @@ public class JiraController : BaseHorizonController
 
     public async Task<List<SelectListItem>> GetAllIssuePriorities()
     {
-        var response = await this.apiContext.Jira.GetJiraIssuePrioritiesList();
-        return response;
+        // Read from the stored list, as the statuses below: the API's Jira priorities route answers priority DTOs, not select items.
+        var response = await this.apiContext.JiraIssuePriorities.GetAllForListAsync();
+        return response!.ConvertAll(x => new SelectListItem(x.Name, x.Id.ToString()));
     }
     public async Task<List<SelectListItem>> GetAllIssueStatuses()
     {
