@@ -1,9 +1,14 @@
+extern alias WebConsole;
+
 using System.Net;
 using System.Net.Http.Headers;
 using System.Text;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Pelbefen.Web.ApiClient.Client;
+using Microsoft.AspNetCore.Mvc;
+using WebConsole::Pelbefen.Web.Console.Controllers;
+using WebConsole::Pelbefen.Web.Console.Models.Account;
 using Xunit;
 
 namespace Pelbefen.Tests;
@@ -75,10 +80,7 @@ public class IntegrationsConsoleTests
 
         var project = Assert.Single(projects);
         Assert.Equal(("Blue line", "10001"), (project["Text"]!.ToString(), project["Value"]!.ToString()));
-        // Priorities and statuses are the ones stored from synchronized Jira issues (none yet), as the mapping lists read them.
-        Assert.Empty(JArray.Parse(await browser.GetStringAsync("/Jira/GetAllIssuePriorities")));
-        Assert.Empty(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraIssuePriorities/AllForList"));
-        Assert.Empty(JArray.Parse(await browser.GetStringAsync("/Jira/GetAllIssueStatuses")));
+        // Priorities and statuses are read from stored rows, which the "[Jira] Synchronize data" action stores (JiraSynchronizeData test below).
         Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("jira-user:jira-secret")), authorization);
     }
 
@@ -136,7 +138,7 @@ public class IntegrationsConsoleTests
     }
 
     [Fact]
-    public async Task JiraTransfer_OfAnIssue_IsQueuedFromItsForm_AndCreatesTheJiraIssueWithItsPriority_ButNoStoredJiraProjectTakesIt()
+    public async Task JiraTransfer_OfAnIssue_IsQueuedFromItsForm_AndTheQueueCreatesTheJiraIssueAndLinksIt()
     {
         using var jira = new HttpListener();
         var port = FreePort();
@@ -174,22 +176,95 @@ public class IntegrationsConsoleTests
         var issue = await (Task<(string Id, string Subject, string PersonId)>)typeof(ServiceDeskConsoleTests)
             .GetMethod("CreateIssueAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.Invoke(null, [browser])!;
 
-        // The transfer form queues the transfer.
+        // The transfer form queues the transfer; a second one while it waits is refused.
         var transfer = new Dictionary<string, string> { ["IssueId"] = issue.Id, ["ProjectId"] = "BL", ["IssueTypeId"] = "10000", ["JiraIssuePriorityId"] = "3" };
-        var queued = await (await browser.PostAsync("/Issues/JiraTransferIssue", new FormUrlEncodedContent(transfer))).Content.ReadAsStringAsync();
-        Assert.True(JObject.Parse(queued)["Succeed"]!.Value<bool>(), queued);
+        var post = async () => JObject.Parse(await (await browser.PostAsync("/Issues/JiraTransferIssue", new FormUrlEncodedContent(transfer))).Content.ReadAsStringAsync());
+        Assert.True((await post())["Succeed"]!.Value<bool>());
+        Assert.False((await post())["Succeed"]!.Value<bool>());
 
-        // The rule-action queue runs it as its executer does.
-        using var scope = console.Api.Services.CreateScope();
-        using var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
-        var command = new Pelbefen.Web.DTO.HelpDesk.Issue.Commands.JiraTransferIssueCommand { IssueId = Guid.Parse(issue.Id), ProjectId = "BL", IssueTypeId = "10000", JiraIssuePriorityId = "3" };
-        // The issue is linked to the stored Jira project of that key; nothing in this build stores Jira projects, so that step fails.
-        await Assert.ThrowsAsync<Npgsql.PostgresException>(() => new Pelbefen.BusinessLogic.Services.HelpDesk.RuleActions.JiraTransferIssueAction(command.IssueId, command, Guid.Empty, null, null, data,
-            scope.ServiceProvider, new Pelbefen.BusinessLogic.Common.Services.SystemCallingUserService()).TransferAsync());
+        // One pass of the rule-action queue, as its background service runs it.
+        await console.Api.Services.GetRequiredService<Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RuleActionQueueExecuter>().DoWorkAsync(CancellationToken.None, new OnePassHost());
         var fields = JObject.Parse(Assert.Single(created))["fields"]!;
         Assert.Equal(("BL", "10000", "3"), (fields["project"]!["key"]!.ToString(), fields["issuetype"]!["id"]!.ToString(), fields["priority"]!["id"]!.ToString()));
         Assert.Contains(issue.Subject, fields["summary"]!.ToString());
-        Assert.Equal("10100", (await data.IssueRepository.GetAsNoTrackingAsync(command.IssueId)).Data.Single().JiraIssueId);
+        using var scope = console.Api.Services.CreateScope();
+        using var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+        var stored = (await data.IssueRepository.GetAsNoTrackingAsync(Guid.Parse(issue.Id))).Data.Single();
+        // No stored Jira project has the key, so the issue keeps no project link.
+        Assert.Equal(("10100", "BL-7", (Guid?)null), (stored.JiraIssueId, stored.ExternalKey, stored.JiraProjectId));
+    }
+
+    [Fact]
+    public async Task JiraSynchronizeData_RuleAction_StoresJirasProjectsStatusesAndPriorities_ForTheIssueConditionsAndTransfers()
+    {
+        using var jira = new HttpListener();
+        var port = FreePort();
+        jira.Prefixes.Add($"http://127.0.0.1:{port}/");
+        jira.Start();
+        _ = Task.Run(async () =>
+        {
+            while (jira.IsListening)
+            {
+                var context = await jira.GetContextAsync();
+                var body = (context.Request.HttpMethod + " " + context.Request.Url!.AbsolutePath) switch
+                {
+                    "GET /rest/api/2/project" => "[{\"id\":\"10002\",\"key\":\"SY\",\"name\":\"Sync line\"}]",
+                    "GET /rest/api/2/project/SY" => "{\"issueTypes\":[{\"id\":\"10000\",\"name\":\"Task\"}]}",
+                    "GET /rest/api/2/priority" or "GET /rest/api/latest/priority" => "[{\"id\":\"3\",\"name\":\"Medium\",\"statusColor\":\"#ffd351\"}]",
+                    "GET /rest/api/latest/status" => "[{\"id\":\"1\",\"name\":\"Open\"}]",
+                    "POST /rest/api/2/issue" => "{\"id\":\"10200\",\"key\":\"SY-1\"}",
+                    "GET /rest/api/2/issue/10200" => "{\"id\":\"10200\",\"key\":\"SY-1\",\"fields\":{\"project\":{\"key\":\"SY\"},\"status\":{\"id\":\"1\",\"name\":\"Open\"},\"priority\":{\"id\":\"3\",\"name\":\"Medium\"}}}",
+                    _ => context.Request.HttpMethod == "GET" ? "[]" : "{}",
+                };
+                var bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+        using var browser = await console.CreateSignedInBrowserAsync();
+        await browser.PostAsync("/Configurations/Jira", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["JiraApiBaseUrl"] = $"http://127.0.0.1:{port}", ["JiraApiUsername"] = "jira-user", ["JiraApiPassword"] = "jira-secret", ["IsJiraCloud"] = "false",
+        }));
+        // A rule on the issue-update event (which a transfer raises once the issue is linked) runs the action.
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", new FormUrlEncodedContent([]))).Content.ReadAsStringAsync());
+        var rule = (await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Jira sync BL", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 30)["Id"]!.ToString(), ["IsActive"] = "true" }))["Id"]!.ToString();
+        var action = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=148&module=0&businessObject=0&runOnTrue=true&ruleId={rule}",
+            "/RuleActionDefinitions/Create", new() { ["Name"] = "Sync BL", ["SelectedTypes[0]"] = "Statuses", ["SelectedTypes[1]"] = "Priorities", ["SelectedTypes[2]"] = "Projects" });
+        Assert.Equal(true, action["Succeed"]?.Value<bool>());
+        async Task<Pelbefen.Domain.Entities.HelpDdesk.Issue> TransferAsync()
+        {
+            var issue = await (Task<(string Id, string Subject, string PersonId)>)typeof(ServiceDeskConsoleTests)
+                .GetMethod("CreateIssueAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.Invoke(null, [browser])!;
+            await browser.PostAsync("/Issues/JiraTransferIssue", new FormUrlEncodedContent(new Dictionary<string, string> { ["IssueId"] = issue.Id, ["ProjectId"] = "SY", ["IssueTypeId"] = "10000", ["JiraIssuePriorityId"] = "3" }));
+            await console.Api.Services.GetRequiredService<Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RuleActionQueueExecuter>().DoWorkAsync(CancellationToken.None, new OnePassHost());
+            using var scope = console.Api.Services.CreateScope();
+            using var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+            return (await data.IssueRepository.GetAsNoTrackingAsync(Guid.Parse(issue.Id))).Data.Single();
+        }
+        try
+        {
+            // The first transfer finds no stored project; the rule then stores Jira's lists and sets the issue's Jira status and priority.
+            var first = await TransferAsync();
+            var status = Assert.Single(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraIssueStatuses/AllForList"), x => (string?)x["FullPathName"] == "Open");
+            var priority = Assert.Single(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraIssuePriorities/AllForList"), x => (string?)x["JiraId"] == "3");
+            Assert.Equal(("Medium", (Guid?)Guid.Parse(status["Id"]!.ToString()), (Guid?)Guid.Parse(priority["Id"]!.ToString()), (Guid?)null),
+                (priority["Name"]!.ToString(), first.JiraIssueStatusId, first.JiraIssuePriorityId, first.JiraProjectId));
+            Assert.Contains(JArray.Parse(await browser.GetStringAsync("/Jira/GetAllIssuePriorities")), x => (string?)x["Text"] == "Medium" && (string?)x["Value"] == priority["Id"]!.ToString());
+            var project = Assert.Single(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/JiraProjects/AllForList"), x => (string?)x["Key"] == "SY");
+            Assert.Equal((Guid?)Guid.Parse(project["Id"]!.ToString()), (await TransferAsync()).JiraProjectId);
+
+            // A rule condition on the stored Jira priority can be saved.
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=106&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create",
+                new() { ["Name"] = "Medium in Jira", ["Operator"] = "IN", ["JiraIssuePriorityIds"] = priority["Id"]!.ToString() });
+            Assert.Single(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"));
+        }
+        finally
+        {
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
     }
 
     [Fact]
@@ -208,7 +283,95 @@ public class IntegrationsConsoleTests
 
         var tenant = JObject.Parse(await api.GetStringAsync("/api/Core/DralaDexs/Default"));
         var update = await api.PutAsync("/api/Core/DralaDexs/UpdateLicense", Json(new { DralaDexId = tenant["id"]!.ToString(), License = "not a licence", DefaultUserPassword = "Secret123!" }));
-        Assert.False(update.IsSuccessStatusCode);
+        Assert.Equal(HttpStatusCode.Forbidden, update.StatusCode);
+        Assert.Contains("Invalid license", await update.Content.ReadAsStringAsync());
+    }
+
+    [Fact]
+    public async Task RedmineLists_AreReadFromTheConfiguredRedmineServer_WithItsApiKey()
+    {
+        using var redmine = new HttpListener();
+        var port = FreePort();
+        redmine.Prefixes.Add($"http://127.0.0.1:{port}/");
+        redmine.Start();
+        string? apiKey = null;
+        _ = Task.Run(async () =>
+        {
+            while (redmine.IsListening)
+            {
+                var context = await redmine.GetContextAsync();
+                apiKey = context.Request.Headers["X-Redmine-API-Key"];
+                var body = context.Request.Url!.AbsolutePath switch
+                {
+                    "/projects.xml" => "<projects><project><id>4</id><name>Blue line</name><identifier>blue</identifier></project></projects>",
+                    "/trackers.xml" => "<trackers><tracker><id>1</id><name>Bug</name></tracker></trackers>",
+                    _ => "<time_entry_activities><time_entry_activity><id>9</id><name>Development</name></time_entry_activity></time_entry_activities>",
+                };
+                var bytes = Encoding.UTF8.GetBytes(body);
+                context.Response.ContentType = "application/xml";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+
+        using var browser = await console.CreateSignedInBrowserAsync();
+        await browser.PostAsync("/Configurations/Redmine", new FormUrlEncodedContent(new Dictionary<string, string> { ["RedmineApiBaseURL"] = $"http://127.0.0.1:{port}/", ["RedmineAdminApiKey"] = "rm-key" }));
+
+        Assert.Equal("Blue line", Assert.Single(JArray.Parse(await browser.GetStringAsync("/Redmine/GetAllProjects")))["name"]!.ToString());
+        Assert.Equal("Bug", Assert.Single(JArray.Parse(await browser.GetStringAsync("/Redmine/GetAllTrackers")))["name"]!.ToString());
+        Assert.Equal("Development", Assert.Single(JArray.Parse(await browser.GetStringAsync("/Redmine/GetAllTimeEntryActivies")))["name"]!.ToString());
+        Assert.Equal("rm-key", apiKey);
+    }
+
+    [Fact]
+    public async Task GoogleSignInCallback_RedeemsTheCode_AndShowsARefusedExchangeOnItsResultPage()
+    {
+        var tokenEndpoint = new AnsweringClientFactory(new(
+        [
+            new(HttpStatusCode.OK) { Content = new StringContent("{\"access_token\":\"at-1\",\"refresh_token\":\"rt-1\",\"expires_in\":3600,\"token_type\":\"Bearer\"}", Encoding.UTF8, "application/json") },
+            new(HttpStatusCode.BadRequest) { Content = new StringContent("{\"error\":\"invalid_grant\"}", Encoding.UTF8, "application/json") },
+        ]));
+        async Task<OAuthLoginResultVM> SignInAsync() => (OAuthLoginResultVM)Assert.IsType<ViewResult>(
+            await console.CallAsync<AccountsController, IActionResult>(c => c.LoginGoogleRedirect("code-1", "openid", "state-1", null!, tokenEndpoint))).Model!;
+
+        var signedIn = await SignInAsync();
+        Assert.True(signedIn.IsSuccessful);
+        Assert.Contains("rt-1", signedIn.Token);
+        var refused = await SignInAsync();
+        Assert.False(refused.IsSuccessful);
+        Assert.Contains("invalid_grant", refused.ErrorMsg);
+    }
+
+    [Fact]
+    public async Task MicrosoftSignIn_SendsTheUserToTheTenantsAuthorizeEndpoint_AndTakesTheCodeItReturns()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var redirect = await browser.GetAsync("/Accounts/LoginOAuthUser?clientId=client-1&clientSecret=s&tenantId=tenant-1&requestedScopes=Chat.Create&redirectUrl="
+            + Uri.EscapeDataString("http://127.0.0.1/Accounts/LoginOAuthUser"));
+        var location = redirect.Headers.Location!.ToString();
+        Assert.Contains("login.microsoftonline.com", location);
+        Assert.Contains("/tenant-1/oauth2/v2.0/authorize", location);
+        Assert.Contains("client_id=client-1", location);
+
+        var back = (OAuthLoginResultVM)Assert.IsType<ViewResult>(await console.CallAsync<AccountsController, IActionResult>(c => c.LoginOAuthUser("code-1"))).Model!;
+        Assert.Equal((true, "code-1"), (back.IsSuccessful, back.Code));
+    }
+
+    /// <summary>An HTTP client factory whose clients get the queued answers, in turn.</summary>
+    private sealed class AnsweringClientFactory(Queue<HttpResponseMessage> answers) : HttpMessageHandler, IHttpClientFactory
+    {
+        public HttpClient CreateClient(string name) => new(this, false);
+        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken) => Task.FromResult(answers.Dequeue());
+    }
+
+    private sealed class OnePassHost : Pelbefen.Shared.IHorizonHostedService
+    {
+        private int passes;
+        public string LastError { get; set; } = "";
+        public void SetState(Pelbefen.Shared.HostedServiceState state, string? info = null) { }
+        public Task WaitForWork() => passes++ == 0 ? Task.CompletedTask : throw new OperationCanceledException();
+        public Task TryReportWorkStatus(Pelbefen.Shared.WorkSchedules.WorkScheduleStatus status, string info = null!) => Task.CompletedTask;
+        public Task ReportWorkStatus(Pelbefen.Shared.WorkSchedules.WorkScheduleStatus status, string info = null!) => Task.CompletedTask;
     }
 
     private static StringContent Json(object value) => new(Newtonsoft.Json.JsonConvert.SerializeObject(value), Encoding.UTF8, "application/json");
