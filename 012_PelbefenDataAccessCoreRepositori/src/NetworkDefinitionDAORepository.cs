@@ -19,6 +19,17 @@ namespace Pelbefen.DataAccess.Core.Repositories
 
         protected override DbSet<NetworkDefinitionEF> GetEntityRepository() => _context.NetworkDefinition;
 
+        /// <summary>
+        /// The scan logs and host interfaces of the network keep their rows: their optional link is
+        /// set to null by EF (ClientSetNull), which needs them loaded before the network goes.
+        /// </summary>
+        public override async Task RemoveAsync(Guid id)
+        {
+            await _context.NetworkScanLog.Where(x => x.NetworkDefinitionId == id).LoadAsync();
+            await _context.NetworkHostInterface.Where(x => x.NetworkDefinitionEF!.Id == id).LoadAsync();
+            await base.RemoveAsync(id);
+        }
+
         public Task<DataAccessResult<NetworkDefinition>> GetAllAsync(DataQuery dataQuery, List<NetworkDefinitionDataAccessLevel> accessLevels)
         {
             IQueryable<NetworkDefinitionEF> query = GetEntityRepository();

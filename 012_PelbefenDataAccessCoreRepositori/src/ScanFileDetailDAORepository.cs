@@ -21,5 +21,20 @@ namespace Pelbefen.DataAccess.Core.Repositories
         {
             return _context.ScanFileDetail;
         }
+
+        /// <summary>
+        /// Files of one scan (scanId), else of the latest scan of each agent (only agentId's when
+        /// given; only agents in the given organizational structures when the list holds any).
+        /// </summary>
+        public Task<DataAccessResult<ScanFileDetail>> GetAll(DataQuery dataQuery, Guid? agentId, Guid? scanId, List<Guid>? filterOrganizationalStructures)
+        {
+            var scans = _context.ScanFile.Where(s => agentId == null || s.AgentId == agentId);
+            if (filterOrganizationalStructures is { Count: > 0 })
+                scans = scans.Where(s => _context.Agent.Any(a => a.Id == s.AgentId && filterOrganizationalStructures.Contains(a.OrganizationalStructureId.Value)));
+            var lastScanIds = scans.Where(s => s.ScanDate == _context.ScanFile.Where(x => x.AgentId == s.AgentId).Max(x => x.ScanDate)).Select(s => s.Id);
+            var query = _context.ScanFileDetail.Include(x => x.UniquePath).Include(x => x.UniqueFile)
+                .Where(x => scanId.HasValue ? x.ScanFileId == scanId : lastScanIds.Contains(x.ScanFileId));
+            return base.GetAllAsync(query, dataQuery);
+        }
     }
 }

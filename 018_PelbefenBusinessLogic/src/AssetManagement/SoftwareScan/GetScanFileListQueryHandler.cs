@@ -26,7 +26,7 @@ public class GetScanFileListQueryHandler : GetListQueryHandler<GetScanFileListQu
 
     public override async Task<ICommandResult> Handle(GetScanFileListQuery request, CancellationToken cancellationToken)
     {
-        // The result is always null; callers get no data from this query.
-        return null;
+        // As for the installed-software list, the agent's latest scan goes before a given scan id.
+        return new CommandResult(await _context.ScanFileDetailRepository.GetAll(request, request.AgentId, request.AgentId.HasValue ? null : request.ScanId, request.FilterOrganizationalStructures));
     }
 }
