@@ -29,5 +29,17 @@ public class AgentTaskPathDAORepository(EntityContext context, IMapper mapper) :
         // no path-specific queries.
         return _context.AgentTaskPath;
     }
+
+    /// <summary>
+    /// The path's queue entries and task definitions (with their targets) go with it (cascades in
+    /// the model), which EF carries out on those it has loaded.
+    /// </summary>
+    public override async Task RemoveAsync(Guid id)
+    {
+        await _context.AgentTaskQueue.Where(x => x.AgentTaskPathId == id).LoadAsync();
+        await _context.AgentTaskDefinitionTarget.Where(x => x.AgentTaskDefinition.AgentTaskPathId == id).LoadAsync();
+        await _context.AgentTaskDefinition.Where(x => x.AgentTaskPathId == id).LoadAsync();
+        await base.RemoveAsync(id);
+    }
     #endregion
 }
