@@ -7,6 +7,7 @@ using Pelbefen.Shared.WorkSchedules;
 using Pelbefen.Web.API.Services;
 using Newtonsoft.Json.Linq;
 using Npgsql;
+using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Utilities;
 using Xunit;
 
@@ -187,6 +188,16 @@ public class AgentsConsoleTests
 
         var reported = await AgentCallAsync(HttpMethod.Put, "/api/AgentsInventory/AgentTaskQueue/UpdateStatus", token, new { id = task.Value<string>("id"), status = 1 });
         Assert.Equal(1, reported["_data"]![0]!.Value<int>("status"));
+
+        // The agent opens the run log of its queue entry, reports an action's result and the run's status.
+        var logId = (await AgentCallAsync(HttpMethod.Post, "/api/AgentsInventory/AgentTaskScheduledLog/StartForQueue", token, new { agentTaskQueueId = task.Value<string>("id") }))["_data"]![0]!.Value<string>("Id");
+        var actionId = await ActionDefinitionAsync(browser, "Run " + agentId);
+        await AgentCallAsync(HttpMethod.Post, "/api/AgentsInventory/AgentTaskScheduledActionLog", token, new { agentTaskScheduledLogId = logId, agentActionDefinitionId = actionId, durationInMilliseconds = 1500, exitCode = 0, standardOutput = "run-output" });
+        await AgentCallAsync(HttpMethod.Put, $"/api/agentsinventory/agenttaskscheduledlog/{logId}", token, new { id = logId, status = 0 });
+        var logs = await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/AgentTaskScheduledLog/GetAgentTaskLogs?agentId={agentId}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.Equal(logId, logs["Data"]!.Single().Value<string>("Id"));
+        var actions = await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/AgentTaskScheduledLog/GetAgentTaskActions?logId={logId}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.Contains("run-output", actions.ToString());
         var scheduled = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "100" });
         Assert.Contains(pathId, scheduled.ToString());
     }
@@ -277,6 +288,121 @@ public class AgentsConsoleTests
         Assert.Equal(HttpStatusCode.OK, scan.StatusCode);
         var hosts = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkHosts/NetworkHost_Read", new() { ["page"] = "1", ["pageSize"] = "100" });
         Assert.Contains("127.0.0.1", hosts.ToString());
+
+        // The scanned network can be removed; its scan log stays.
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.PostAsync($"/NetworkDefinitions/Remove?id={networkId}", null)).StatusCode);
+        Assert.DoesNotContain(name, (await DashboardsReportsConsoleTests.GetJsonAsync(browser, "/NetworkDefinitions/AllForList")).ToString());
+    }
+
+    [Fact]
+    public async Task ActionDefinition_CreatedEditedAndRemoved_InTheConsole()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var id = await ActionDefinitionAsync(browser, "Cmd " + Guid.NewGuid().ToString("N")[..6]);
+
+        var edited = await browser.PostAsync("/AgentActionDefinition/Edit", new MultipartFormDataContent { { new StringContent(id), "Id" }, { new StringContent(CmdParams), "Type" }, { new StringContent("Edited " + id), "Name" }, { new StringContent("whoami"), "Command" } });
+        Assert.Contains("true", await edited.Content.ReadAsStringAsync());
+        var grid = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentActionDefinition/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "500" });
+        Assert.Contains("whoami", grid["Data"]!.Single(x => x.Value<string>("Id") == id).Value<string>("Parameters"));
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.PostAsync($"/AgentActionDefinition/Remove?id={id}", null)).StatusCode);
+    }
+
+    [Fact]
+    public async Task TaskPath_WithAnActionNode_IsRemovedWithItsTaskDefinitions()
+    {
+        var (agentId, _) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var pathId = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskPath/Create", new() { ["Name"] = "Removed path " + agentId, ["Description"] = "d" })).Value<string>("Id")!;
+        var start = (await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/AgentTaskPath/AllNodes?id={pathId}", new()))["Data"]!.Single(x => x.Value<string>("Name") == "Start").Value<string>("Id")!;
+
+        // The diagram posts the node form with the parent and the drop position; the execution mode is left at its default.
+        var node = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskPath/CreateNode", new()
+        {
+            ["Id"] = Guid.Empty.ToString(), ["Type"] = "Pelbefen.Web.Console.Models.AgentInventory.AgentTaskPath.AgentTaskPathNodeStageActionVM", ["AgentTaskPathId"] = pathId, ["ParentNodeId"] = start,
+            ["X"] = "100", ["Y"] = "100", ["Name"] = "Step", ["Enabled"] = "true", ["Timeout"] = "60", ["ExecutionSession"] = "2", ["AgentActionDefinitionId"] = await ActionDefinitionAsync(browser, "Step " + agentId),
+        });
+        Assert.True(node.Value<bool>("Succeed"), node.ToString());
+        var nodes = await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/AgentTaskPath/AllNodes?id={pathId}", new());
+        Assert.Equal(60, nodes["Data"]!.Single(x => x.Value<string>("Name") == "Step").Value<int>("Timeout"));
+        var definitions = new List<string>();
+        for (var i = 0; i < 2; i++)
+            definitions.Add((await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/Create", new()
+            {
+                ["Type"] = "0", ["AgentTaskPathId"] = pathId, ["AgentIds"] = agentId.ToString(), ["ScheduledExecutionDate"] = DateTime.Now.AddDays(1).ToString("s"),
+            })).Value<string>("id")!);
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.PostAsync($"/AgentTaskDefinition/Remove?id={definitions[0]}", null)).StatusCode);
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.PostAsync($"/AgentTaskPath/Remove?id={pathId}", null)).StatusCode);
+        var left = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "500" })).ToString()
+            + await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskPath/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "500" });
+        Assert.DoesNotContain(pathId, left);
+        Assert.DoesNotContain(definitions[1], left);
+    }
+
+    [Fact]
+    public async Task ConditionalGroup_OnAServiceTag_CountsTheAgentsThatMatch()
+    {
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        await RegisterAndSignInAgentAsync(tag);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var created = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentConditionalGroup/Create", new()
+        {
+            ["Id"] = Guid.Empty.ToString(), ["Name"] = "Group " + tag, ["Filters"] = $$"""{"logic":"and","filters":[{"field":"ServiceTag","operator":"eq","value":"{{tag}}"}]}""",
+        });
+        Assert.True(created.Succeeded(), created.ToString());
+
+        // The fixture starts no background service: the group updater is started and signalled here.
+        var updater = ActivatorUtilities.CreateInstance<AgentConditionalGroupBackgroundService>(console.Api.Services);
+        await updater.StartAsync(CancellationToken.None);
+        console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(updater.WorkerType);
+        var count = 0;
+        for (var i = 0; i < 30 && count == 0; i++)
+        {
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            var groups = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentConditionalGroup/All", new() { ["page"] = "1", ["pageSize"] = "500" });
+            count = groups["Data"]!.Single(x => x.Value<string>("Name") == "Group " + tag).Value<int>("AgentCount");
+        }
+        await updater.StopAsync(CancellationToken.None);
+        Assert.Equal(1, count);
+    }
+
+    [Fact]
+    public async Task FileScan_PushedForAnAgent_IsShownInItsDetails_AndInTheLatestScans()
+    {
+        var (agentId, _) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        var fileName = "report-" + agentId + ".txt";
+        using (var scope = console.Api.Services.CreateScope())
+        using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
+        {
+            // What the file-scan route hands on: the scan is queued as a file for the pusher.
+            await new Pelbefen.BusinessLogic.Services.AgentsInventory.AndroidAgentCommunicationService(context, scope.ServiceProvider, scope.ServiceProvider.GetRequiredService<AutoMapper.IMapper>())
+                .PushFileScan(new() { AgentId = agentId, ScanDate = DateTime.UtcNow, Files = [new() { FileName = fileName, Path = "/loopback/docs", Size = 3 }] }, scope.ServiceProvider.GetRequiredService<Pelbefen.Shared.AgentsInventory.IScanFilesPathProvider>());
+        }
+        var pusher = ActivatorUtilities.CreateInstance<ScanFileDatabasePusherBackgroundService>(console.Api.Services);
+        await pusher.StartAsync(CancellationToken.None);
+        console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(pusher.WorkerType);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var shown = "";
+        for (var i = 0; i < 30 && !shown.Contains(fileName); i++)
+        {
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            shown = (await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/Agents/ScanFiles?agentId={agentId}", new() { ["page"] = "1", ["pageSize"] = "10" })).ToString();
+        }
+        await pusher.StopAsync(CancellationToken.None);
+        Assert.Contains("/loopback/docs", shown);
+        Assert.Contains(fileName, (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ScanSoftware/AllLastScanFiles", new() { ["page"] = "1", ["pageSize"] = "500" })).ToString());
+    }
+
+    private const string CmdParams = "Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Parameters.AgentActionTypeInvokeCMDParamsVM";
+
+    /// <summary>A command-line action definition made through its form (multipart, as the form posts it).</summary>
+    private static async Task<string> ActionDefinitionAsync(HttpClient browser, string name)
+    {
+        var response = await browser.PostAsync("/AgentActionDefinition/Create", new MultipartFormDataContent { { new StringContent(CmdParams), "Type" }, { new StringContent(name), "Name" }, { new StringContent("hostname"), "Command" } });
+        var created = JObject.Parse(await response.Content.ReadAsStringAsync());
+        Assert.True(created.Value<bool>("success"), created.ToString());
+        return created.Value<string>("id")!;
     }
 
     /// <summary>
