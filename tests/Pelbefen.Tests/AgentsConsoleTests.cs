@@ -211,26 +211,8 @@ public class AgentsConsoleTests
         var offline = await browser.PostAsync($"/AgentCommandLine/Execute?agentId={agentId}", new FormUrlEncodedContent(command));
         Assert.Equal(HttpStatusCode.BadRequest, offline.StatusCode);
 
-        using var hub = new ClientWebSocket();
-        hub.Options.SetRequestHeader("Authorization", "Bearer " + token);
-        hub.Options.RemoteCertificateValidationCallback = (_, _, _, _) => true;
-        await hub.ConnectAsync(new Uri($"wss://{console.Api.Client.BaseAddress!.Authority}/agentHub"), CancellationToken.None);
-        await HubSendAsync(hub, """{"protocol":"json","version":1}""");
-        Assert.Equal("{}", await HubReceiveAsync(hub));
-
-        // The hub counts the agent in once its connection is handled: until then the command is
-        // refused as for an offline agent, and the console tries again.
-        var received = HubReceiveAsync(hub);
-        Task<HttpResponseMessage> execute;
-        while (true)
-        {
-            execute = browser.PostAsync($"/AgentCommandLine/Execute?agentId={agentId}", new FormUrlEncodedContent(command));
-            if (await Task.WhenAny(execute, received) == received)
-                break;
-            Assert.Equal(HttpStatusCode.BadRequest, (await execute).StatusCode);
-            await Task.Delay(500);
-        }
-        var invocation = JObject.Parse(await received);
+        using var hub = await ConnectHubAsync(token);
+        var (invocation, execute) = await PostUntilTheHubReceivesAsync(hub, browser, $"/AgentCommandLine/Execute?agentId={agentId}", command);
         Assert.Equal("ExecuteCommandLine", invocation.Value<string>("target"));
         Assert.Equal("hostname", invocation["arguments"]![0]!.Value<string>("command"));
         await HubSendAsync(hub, new JObject
@@ -243,6 +225,85 @@ public class AgentsConsoleTests
         var body = await response.Content.ReadAsStringAsync();
         Assert.True(response.IsSuccessStatusCode, body);
         Assert.Contains("loopback-host", body);
+    }
+
+    [Fact]
+    public async Task ConnectedAgent_IsSentTheConsolesChatMessage()
+    {
+        var (agentId, token) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var message = new Dictionary<string, string> { ["conversationId"] = Guid.NewGuid().ToString(), ["recipient"] = "user", ["text"] = "Hello from the console" };
+        Assert.Equal(HttpStatusCode.BadRequest, (await browser.PostAsync($"/AgentChat/Send?agentId={agentId}", new FormUrlEncodedContent(message))).StatusCode);
+
+        using var hub = await ConnectHubAsync(token);
+        var (invocation, send) = await PostUntilTheHubReceivesAsync(hub, browser, $"/AgentChat/Send?agentId={agentId}", message);
+        Assert.Equal("SendChatMessage", invocation.Value<string>("target"));
+        Assert.Equal("Hello from the console", invocation["arguments"]![0]!.Value<string>("text"));
+        await HubSendAsync(hub, new JObject { ["type"] = 3, ["invocationId"] = invocation["invocationId"], ["result"] = new JObject { ["commandStatus"] = 200 } }.ToString(Newtonsoft.Json.Formatting.None));
+
+        Assert.Equal(HttpStatusCode.OK, (await send).StatusCode);
+    }
+
+    [Fact]
+    public async Task LiquidatedAgent_LeavesTheAgentsGrid()
+    {
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        var (agentId, _) = await RegisterAndSignInAgentAsync(tag);
+        using var browser = await console.CreateSignedInBrowserAsync();
+
+        var liquidated = await browser.PostAsJsonAsync("/WindowsAgents/Liquidate", new[] { agentId });
+
+        Assert.Equal(HttpStatusCode.NoContent, liquidated.StatusCode);
+        var agents = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/WindowsAgents/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "500" });
+        Assert.DoesNotContain(tag, agents.ToString());
+        Assert.Contains(tag, (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/Agents/All", new() { ["page"] = "1", ["pageSize"] = "500" })).ToString());
+    }
+
+    [Fact]
+    public async Task DiscoveredHost_IsGivenTheDeviceTypeChosenInItsDialog()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Host " + Guid.NewGuid().ToString("N")[..6];
+        Assert.True((await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkDefinitions/Create", new() { ["Name"] = name, ["Ipv4Address1"] = "127.0.0.1", ["Ipv4Address2"] = "127.0.0.1", ["IsEntireSubnet"] = "false" })).Succeeded());
+        var networkId = (await DashboardsReportsConsoleTests.GetJsonAsync(browser, "/NetworkDefinitions/AllForList"))["Data"]!.Single(x => x.Value<string>("Name") == name).Value<string>("Id");
+        Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/NetworkHosts/Discover?networkId={networkId}")).StatusCode);
+        async Task<JToken> HostAsync() => (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkHosts/NetworkHost_Read", new() { ["page"] = "1", ["pageSize"] = "100" }))["Data"]!.First(x => x.Value<string>("IPv4Address") == "127.0.0.1");
+        var hostId = (await HostAsync()).Value<string>("Id")!;
+
+        var chosen = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkHosts/SelectDeviceType", new() { ["Ids[0]"] = hostId, ["DeviceType"] = "1" });
+
+        Assert.True(chosen.Value<bool>("Succeed"), chosen.ToString());
+        Assert.Equal(1, (await HostAsync()).Value<int>("DeviceType"));
+    }
+
+    /// <summary>The agent's hub connection, past the protocol handshake.</summary>
+    private async Task<ClientWebSocket> ConnectHubAsync(string token)
+    {
+        var hub = new ClientWebSocket();
+        hub.Options.SetRequestHeader("Authorization", "Bearer " + token);
+        hub.Options.RemoteCertificateValidationCallback = (_, _, _, _) => true;
+        await hub.ConnectAsync(new Uri($"wss://{console.Api.Client.BaseAddress!.Authority}/agentHub"), CancellationToken.None);
+        await HubSendAsync(hub, """{"protocol":"json","version":1}""");
+        Assert.Equal("{}", await HubReceiveAsync(hub));
+        return hub;
+    }
+
+    /// <summary>
+    /// The hub counts the agent in once its connection is handled: until then the console's request is
+    /// refused as for an offline agent, and the console tries again. Gives the invocation the agent
+    /// receives and the request that waits for its answer.
+    /// </summary>
+    private static async Task<(JObject Invocation, Task<HttpResponseMessage> Request)> PostUntilTheHubReceivesAsync(ClientWebSocket hub, HttpClient browser, string url, Dictionary<string, string> form)
+    {
+        var received = HubReceiveAsync(hub);
+        while (true)
+        {
+            var request = browser.PostAsync(url, new FormUrlEncodedContent(form));
+            if (await Task.WhenAny(request, received) == received)
+                return (JObject.Parse(await received), request);
+            Assert.Equal(HttpStatusCode.BadRequest, (await request).StatusCode);
+            await Task.Delay(500);
+        }
     }
 
     private static Task HubSendAsync(ClientWebSocket hub, string message)
