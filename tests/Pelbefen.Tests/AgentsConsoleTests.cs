@@ -245,6 +245,31 @@ public class AgentsConsoleTests
     }
 
     [Fact]
+    public async Task Policy_OnASchedule_GetsItsNextRunScheduled()
+    {
+        var (agentId, _) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var pathId = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskPath/Create", new() { ["Name"] = "Policy " + agentId, ["Description"] = "d" })).Value<string>("Id")!;
+        var schedule = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/TaskSchedulerDefinitions/All", new() { ["page"] = "1", ["pageSize"] = "1" }))["Data"]![0]!.Value<string>("Id")!;
+        var policy = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/Create", new() { ["Type"] = "1", ["AgentTaskPathId"] = pathId, ["AgentIds"] = agentId.ToString(), ["TaskSchedulerDefinitionId"] = schedule });
+        Assert.True(policy.Value<bool>("success"), policy.ToString());
+
+        // The fixture starts no background service: the scheduled task invoker is started and signalled here.
+        var invoker = ActivatorUtilities.CreateInstance<ScheduledAgentTaskInvokerBackgroundService>(console.Api.Services);
+        await invoker.StartAsync(CancellationToken.None);
+        console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(invoker.WorkerType);
+        JToken? run = null;
+        for (var i = 0; i < 30 && run == null; i++)
+        {
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            run = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "500" }))["Data"]!.FirstOrDefault(x => x.Value<string>("AgentTaskPathId") == pathId);
+        }
+        await invoker.StopAsync(CancellationToken.None);
+        Assert.NotNull(run);
+        Assert.True(run!.Value<DateTime>("ScheduledExecutionDate") > DateTime.UtcNow.AddMinutes(-1));
+    }
+
+    [Fact]
     public async Task LiquidatedAgent_LeavesTheAgentsGrid()
     {
         var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
