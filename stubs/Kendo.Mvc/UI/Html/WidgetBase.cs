@@ -143,7 +143,11 @@ internal static class OptionsSerializer
             case System.Collections.IEnumerable sequence:
                 return sequence.Cast<object?>().Select(ToPlain).ToList();
             default:
-                return value.ToString();
+                // Other objects (rows bound in place) are written as JSON; one that can't be keeps its name.
+                try { return System.Text.Json.JsonSerializer.SerializeToElement(value, value.GetType(), ObjectJson); }
+                catch (Exception) { return value.ToString(); }
         }
     }
+
+    private static readonly System.Text.Json.JsonSerializerOptions ObjectJson = new() { ReferenceHandler = System.Text.Json.Serialization.ReferenceHandler.IgnoreCycles };
 }
