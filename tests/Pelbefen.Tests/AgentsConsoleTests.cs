@@ -191,6 +191,11 @@ public class AgentsConsoleTests
 
         // The agent opens the run log of its queue entry, reports an action's result and the run's status.
         var logId = (await AgentCallAsync(HttpMethod.Post, "/api/AgentsInventory/AgentTaskScheduledLog/StartForQueue", token, new { agentTaskQueueId = task.Value<string>("id") }))["_data"]![0]!.Value<string>("Id");
+        using (var unknown = new HttpRequestMessage(HttpMethod.Post, "/api/AgentsInventory/AgentTaskScheduledLog/StartForQueue") { Content = JsonContent.Create(new { agentTaskQueueId = Guid.NewGuid() }) })
+        {
+            unknown.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+            Assert.Equal(HttpStatusCode.NotFound, (await console.Api.Client.SendAsync(unknown)).StatusCode);
+        }
         var actionId = await ActionDefinitionAsync(browser, "Run " + agentId);
         await AgentCallAsync(HttpMethod.Post, "/api/AgentsInventory/AgentTaskScheduledActionLog", token, new { agentTaskScheduledLogId = logId, agentActionDefinitionId = actionId, durationInMilliseconds = 1500, exitCode = 0, standardOutput = "run-output" });
         await AgentCallAsync(HttpMethod.Put, $"/api/agentsinventory/agenttaskscheduledlog/{logId}", token, new { id = logId, status = 0 });
@@ -458,26 +463,38 @@ public class AgentsConsoleTests
     {
         var (agentId, _) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
         var fileName = "report-" + agentId + ".txt";
-        using (var scope = console.Api.Services.CreateScope())
-        using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
-        {
-            // What the file-scan route hands on: the scan is queued as a file for the pusher.
-            await new Pelbefen.BusinessLogic.Services.AgentsInventory.AndroidAgentCommunicationService(context, scope.ServiceProvider, scope.ServiceProvider.GetRequiredService<AutoMapper.IMapper>())
-                .PushFileScan(new() { AgentId = agentId, ScanDate = DateTime.UtcNow, Files = [new() { FileName = fileName, Path = "/loopback/docs", Size = 3 }] }, scope.ServiceProvider.GetRequiredService<Pelbefen.Shared.AgentsInventory.IScanFilesPathProvider>());
-        }
         var pusher = ActivatorUtilities.CreateInstance<ScanFileDatabasePusherBackgroundService>(console.Api.Services);
         await pusher.StartAsync(CancellationToken.None);
-        console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(pusher.WorkerType);
         using var browser = await console.CreateSignedInBrowserAsync();
-        var shown = "";
-        for (var i = 0; i < 30 && !shown.Contains(fileName); i++)
+        async Task<string> PushAndShowAsync(string file)
         {
-            await Task.Delay(TimeSpan.FromSeconds(1));
-            shown = (await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/Agents/ScanFiles?agentId={agentId}", new() { ["page"] = "1", ["pageSize"] = "10" })).ToString();
+            using (var scope = console.Api.Services.CreateScope())
+            using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
+            {
+                // What the file-scan route hands on: the scan is queued as a file for the pusher.
+                await new Pelbefen.BusinessLogic.Services.AgentsInventory.AndroidAgentCommunicationService(context, scope.ServiceProvider, scope.ServiceProvider.GetRequiredService<AutoMapper.IMapper>())
+                    .PushFileScan(new() { AgentId = agentId, ScanDate = DateTime.UtcNow, Files = [new() { FileName = file, Path = "/loopback/docs", Size = 3 }] }, scope.ServiceProvider.GetRequiredService<Pelbefen.Shared.AgentsInventory.IScanFilesPathProvider>());
+            }
+            console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(pusher.WorkerType);
+            var shown = "";
+            for (var i = 0; i < 30 && !shown.Contains(file); i++)
+            {
+                await Task.Delay(TimeSpan.FromSeconds(1));
+                shown = (await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/Agents/ScanFiles?agentId={agentId}", new() { ["page"] = "1", ["pageSize"] = "10" })).ToString();
+            }
+            return shown;
         }
+
+        var first = await PushAndShowAsync(fileName);
+        // A later scan of the agent takes the place of the earlier one in both lists.
+        var second = await PushAndShowAsync("later-" + fileName);
         await pusher.StopAsync(CancellationToken.None);
-        Assert.Contains("/loopback/docs", shown);
-        Assert.Contains(fileName, (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ScanSoftware/AllLastScanFiles", new() { ["page"] = "1", ["pageSize"] = "500" })).ToString());
+        Assert.Contains("/loopback/docs", first);
+        Assert.Contains("later-" + fileName, second);
+        Assert.DoesNotContain("\"" + fileName, second);
+        var latest = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ScanSoftware/AllLastScanFiles", new() { ["page"] = "1", ["pageSize"] = "500" })).ToString();
+        Assert.Contains("later-" + fileName, latest);
+        Assert.DoesNotContain("\"" + fileName, latest);
     }
 
     private const string CmdParams = "Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Parameters.AgentActionTypeInvokeCMDParamsVM";
