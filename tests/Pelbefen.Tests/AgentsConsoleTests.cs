@@ -275,6 +275,21 @@ public class AgentsConsoleTests
     }
 
     [Fact]
+    public async Task Agent_AssignedAConfigurationGroup_IsListedUnderIt()
+    {
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        var (agentId, _) = await RegisterAndSignInAgentAsync(tag);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var group = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ConfigurationGroups/GetAll", new()))["Data"]![0]!.Value<string>("Id");
+
+        var assigned = await DashboardsReportsConsoleTests.GetJsonAsync(browser, $"/WindowsAgents/AssignConfiguration?agentIds={agentId}&configurationGroupId={group}");
+
+        Assert.True(assigned.Value<bool>("Succeed"), assigned.ToString());
+        var listed = await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/WindowsAgents/AllForGrid?filterByConfigurationGroup=true&configurationGroupId={group}", new() { ["page"] = "1", ["pageSize"] = "500" });
+        Assert.Contains(tag, listed.ToString());
+    }
+
+    [Fact]
     public async Task LiquidatedAgent_LeavesTheAgentsGrid()
     {
         var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
