@@ -7,6 +7,7 @@ using Pelbefen.Shared.WorkSchedules;
 using Pelbefen.Web.API.Services;
 using Newtonsoft.Json.Linq;
 using Npgsql;
+using Pelbefen.DataAccess.Core.Context;
 using Pelbefen.Utilities;
 using Xunit;
 
@@ -187,6 +188,21 @@ public class AgentsConsoleTests
 
         var reported = await AgentCallAsync(HttpMethod.Put, "/api/AgentsInventory/AgentTaskQueue/UpdateStatus", token, new { id = task.Value<string>("id"), status = 1 });
         Assert.Equal(1, reported["_data"]![0]!.Value<int>("status"));
+
+        // The agent opens the run log of its queue entry, reports an action's result and the run's status.
+        var logId = (await AgentCallAsync(HttpMethod.Post, "/api/AgentsInventory/AgentTaskScheduledLog/StartForQueue", token, new { agentTaskQueueId = task.Value<string>("id") }))["_data"]![0]!.Value<string>("Id");
+        using (var unknown = new HttpRequestMessage(HttpMethod.Post, "/api/AgentsInventory/AgentTaskScheduledLog/StartForQueue") { Content = JsonContent.Create(new { agentTaskQueueId = Guid.NewGuid() }) })
+        {
+            unknown.Headers.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", token);
+            Assert.Equal(HttpStatusCode.NotFound, (await console.Api.Client.SendAsync(unknown)).StatusCode);
+        }
+        var actionId = await ActionDefinitionAsync(browser, "Run " + agentId);
+        await AgentCallAsync(HttpMethod.Post, "/api/AgentsInventory/AgentTaskScheduledActionLog", token, new { agentTaskScheduledLogId = logId, agentActionDefinitionId = actionId, durationInMilliseconds = 1500, exitCode = 0, standardOutput = "run-output" });
+        await AgentCallAsync(HttpMethod.Put, $"/api/agentsinventory/agenttaskscheduledlog/{logId}", token, new { id = logId, status = 0 });
+        var logs = await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/AgentTaskScheduledLog/GetAgentTaskLogs?agentId={agentId}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.Equal(logId, logs["Data"]!.Single().Value<string>("Id"));
+        var actions = await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/AgentTaskScheduledLog/GetAgentTaskActions?logId={logId}", new() { ["page"] = "1", ["pageSize"] = "10" });
+        Assert.Contains("run-output", actions.ToString());
         var scheduled = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "100" });
         Assert.Contains(pathId, scheduled.ToString());
     }
@@ -200,26 +216,8 @@ public class AgentsConsoleTests
         var offline = await browser.PostAsync($"/AgentCommandLine/Execute?agentId={agentId}", new FormUrlEncodedContent(command));
         Assert.Equal(HttpStatusCode.BadRequest, offline.StatusCode);
 
-        using var hub = new ClientWebSocket();
-        hub.Options.SetRequestHeader("Authorization", "Bearer " + token);
-        hub.Options.RemoteCertificateValidationCallback = (_, _, _, _) => true;
-        await hub.ConnectAsync(new Uri($"wss://{console.Api.Client.BaseAddress!.Authority}/agentHub"), CancellationToken.None);
-        await HubSendAsync(hub, """{"protocol":"json","version":1}""");
-        Assert.Equal("{}", await HubReceiveAsync(hub));
-
-        // The hub counts the agent in once its connection is handled: until then the command is
-        // refused as for an offline agent, and the console tries again.
-        var received = HubReceiveAsync(hub);
-        Task<HttpResponseMessage> execute;
-        while (true)
-        {
-            execute = browser.PostAsync($"/AgentCommandLine/Execute?agentId={agentId}", new FormUrlEncodedContent(command));
-            if (await Task.WhenAny(execute, received) == received)
-                break;
-            Assert.Equal(HttpStatusCode.BadRequest, (await execute).StatusCode);
-            await Task.Delay(500);
-        }
-        var invocation = JObject.Parse(await received);
+        using var hub = await ConnectHubAsync(token);
+        var (invocation, execute) = await PostUntilTheHubReceivesAsync(hub, browser, $"/AgentCommandLine/Execute?agentId={agentId}", command);
         Assert.Equal("ExecuteCommandLine", invocation.Value<string>("target"));
         Assert.Equal("hostname", invocation["arguments"]![0]!.Value<string>("command"));
         await HubSendAsync(hub, new JObject
@@ -232,6 +230,125 @@ public class AgentsConsoleTests
         var body = await response.Content.ReadAsStringAsync();
         Assert.True(response.IsSuccessStatusCode, body);
         Assert.Contains("loopback-host", body);
+    }
+
+    [Fact]
+    public async Task ConnectedAgent_IsSentTheConsolesChatMessage()
+    {
+        var (agentId, token) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var message = new Dictionary<string, string> { ["conversationId"] = Guid.NewGuid().ToString(), ["recipient"] = "user", ["text"] = "Hello from the console" };
+        Assert.Equal(HttpStatusCode.BadRequest, (await browser.PostAsync($"/AgentChat/Send?agentId={agentId}", new FormUrlEncodedContent(message))).StatusCode);
+
+        using var hub = await ConnectHubAsync(token);
+        var (invocation, send) = await PostUntilTheHubReceivesAsync(hub, browser, $"/AgentChat/Send?agentId={agentId}", message);
+        Assert.Equal("SendChatMessage", invocation.Value<string>("target"));
+        Assert.Equal("Hello from the console", invocation["arguments"]![0]!.Value<string>("text"));
+        await HubSendAsync(hub, new JObject { ["type"] = 3, ["invocationId"] = invocation["invocationId"], ["result"] = new JObject { ["commandStatus"] = 200 } }.ToString(Newtonsoft.Json.Formatting.None));
+
+        Assert.Equal(HttpStatusCode.OK, (await send).StatusCode);
+    }
+
+    [Fact]
+    public async Task Policy_OnASchedule_GetsItsNextRunScheduled()
+    {
+        var (agentId, _) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var pathId = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskPath/Create", new() { ["Name"] = "Policy " + agentId, ["Description"] = "d" })).Value<string>("Id")!;
+        var schedule = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/TaskSchedulerDefinitions/All", new() { ["page"] = "1", ["pageSize"] = "1" }))["Data"]![0]!.Value<string>("Id")!;
+        var policy = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/Create", new() { ["Type"] = "1", ["AgentTaskPathId"] = pathId, ["AgentIds"] = agentId.ToString(), ["TaskSchedulerDefinitionId"] = schedule });
+        Assert.True(policy.Value<bool>("success"), policy.ToString());
+
+        // The fixture starts no background service: the scheduled task invoker is started and signalled here.
+        var invoker = ActivatorUtilities.CreateInstance<ScheduledAgentTaskInvokerBackgroundService>(console.Api.Services);
+        await invoker.StartAsync(CancellationToken.None);
+        console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(invoker.WorkerType);
+        JToken? run = null;
+        for (var i = 0; i < 30 && run == null; i++)
+        {
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            run = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "500" }))["Data"]!.FirstOrDefault(x => x.Value<string>("AgentTaskPathId") == pathId);
+        }
+        await invoker.StopAsync(CancellationToken.None);
+        Assert.NotNull(run);
+        Assert.True(run!.Value<DateTime>("ScheduledExecutionDate") > DateTime.UtcNow.AddMinutes(-1));
+    }
+
+    [Fact]
+    public async Task Agent_AssignedAConfigurationGroup_IsListedUnderIt()
+    {
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        var (agentId, _) = await RegisterAndSignInAgentAsync(tag);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var group = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ConfigurationGroups/GetAll", new()))["Data"]![0]!.Value<string>("Id");
+
+        var assigned = await DashboardsReportsConsoleTests.GetJsonAsync(browser, $"/WindowsAgents/AssignConfiguration?agentIds={agentId}&configurationGroupId={group}");
+
+        Assert.True(assigned.Value<bool>("Succeed"), assigned.ToString());
+        var listed = await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/WindowsAgents/AllForGrid?filterByConfigurationGroup=true&configurationGroupId={group}", new() { ["page"] = "1", ["pageSize"] = "500" });
+        Assert.Contains(tag, listed.ToString());
+    }
+
+    [Fact]
+    public async Task LiquidatedAgent_LeavesTheAgentsGrid()
+    {
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        var (agentId, _) = await RegisterAndSignInAgentAsync(tag);
+        using var browser = await console.CreateSignedInBrowserAsync();
+
+        var liquidated = await browser.PostAsJsonAsync("/WindowsAgents/Liquidate", new[] { agentId });
+
+        Assert.Equal(HttpStatusCode.NoContent, liquidated.StatusCode);
+        var agents = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/WindowsAgents/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "500" });
+        Assert.DoesNotContain(tag, agents.ToString());
+        Assert.Contains(tag, (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/Agents/All", new() { ["page"] = "1", ["pageSize"] = "500" })).ToString());
+    }
+
+    [Fact]
+    public async Task DiscoveredHost_IsGivenTheDeviceTypeChosenInItsDialog()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Host " + Guid.NewGuid().ToString("N")[..6];
+        Assert.True((await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkDefinitions/Create", new() { ["Name"] = name, ["Ipv4Address1"] = "127.0.0.1", ["Ipv4Address2"] = "127.0.0.1", ["IsEntireSubnet"] = "false" })).Succeeded());
+        var networkId = (await DashboardsReportsConsoleTests.GetJsonAsync(browser, "/NetworkDefinitions/AllForList"))["Data"]!.Single(x => x.Value<string>("Name") == name).Value<string>("Id");
+        Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/NetworkHosts/Discover?networkId={networkId}")).StatusCode);
+        async Task<JToken> HostAsync() => (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkHosts/NetworkHost_Read", new() { ["page"] = "1", ["pageSize"] = "100" }))["Data"]!.First(x => x.Value<string>("IPv4Address") == "127.0.0.1");
+        var hostId = (await HostAsync()).Value<string>("Id")!;
+
+        var chosen = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkHosts/SelectDeviceType", new() { ["Ids[0]"] = hostId, ["DeviceType"] = "1" });
+
+        Assert.True(chosen.Value<bool>("Succeed"), chosen.ToString());
+        Assert.Equal(1, (await HostAsync()).Value<int>("DeviceType"));
+    }
+
+    /// <summary>The agent's hub connection, past the protocol handshake.</summary>
+    private async Task<ClientWebSocket> ConnectHubAsync(string token)
+    {
+        var hub = new ClientWebSocket();
+        hub.Options.SetRequestHeader("Authorization", "Bearer " + token);
+        hub.Options.RemoteCertificateValidationCallback = (_, _, _, _) => true;
+        await hub.ConnectAsync(new Uri($"wss://{console.Api.Client.BaseAddress!.Authority}/agentHub"), CancellationToken.None);
+        await HubSendAsync(hub, """{"protocol":"json","version":1}""");
+        Assert.Equal("{}", await HubReceiveAsync(hub));
+        return hub;
+    }
+
+    /// <summary>
+    /// The hub counts the agent in once its connection is handled: until then the console's request is
+    /// refused as for an offline agent, and the console tries again. Gives the invocation the agent
+    /// receives and the request that waits for its answer.
+    /// </summary>
+    private static async Task<(JObject Invocation, Task<HttpResponseMessage> Request)> PostUntilTheHubReceivesAsync(ClientWebSocket hub, HttpClient browser, string url, Dictionary<string, string> form)
+    {
+        var received = HubReceiveAsync(hub);
+        while (true)
+        {
+            var request = browser.PostAsync(url, new FormUrlEncodedContent(form));
+            if (await Task.WhenAny(request, received) == received)
+                return (JObject.Parse(await received), request);
+            Assert.Equal(HttpStatusCode.BadRequest, (await request).StatusCode);
+            await Task.Delay(500);
+        }
     }
 
     private static Task HubSendAsync(ClientWebSocket hub, string message)
@@ -277,6 +394,133 @@ public class AgentsConsoleTests
         Assert.Equal(HttpStatusCode.OK, scan.StatusCode);
         var hosts = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/NetworkHosts/NetworkHost_Read", new() { ["page"] = "1", ["pageSize"] = "100" });
         Assert.Contains("127.0.0.1", hosts.ToString());
+
+        // The scanned network can be removed; its scan log stays.
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.PostAsync($"/NetworkDefinitions/Remove?id={networkId}", null)).StatusCode);
+        Assert.DoesNotContain(name, (await DashboardsReportsConsoleTests.GetJsonAsync(browser, "/NetworkDefinitions/AllForList")).ToString());
+    }
+
+    [Fact]
+    public async Task ActionDefinition_CreatedEditedAndRemoved_InTheConsole()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var id = await ActionDefinitionAsync(browser, "Cmd " + Guid.NewGuid().ToString("N")[..6]);
+
+        var edited = await browser.PostAsync("/AgentActionDefinition/Edit", new MultipartFormDataContent { { new StringContent(id), "Id" }, { new StringContent(CmdParams), "Type" }, { new StringContent("Edited " + id), "Name" }, { new StringContent("whoami"), "Command" } });
+        Assert.Contains("true", await edited.Content.ReadAsStringAsync());
+        var grid = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentActionDefinition/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "500" });
+        Assert.Contains("whoami", grid["Data"]!.Single(x => x.Value<string>("Id") == id).Value<string>("Parameters"));
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.PostAsync($"/AgentActionDefinition/Remove?id={id}", null)).StatusCode);
+    }
+
+    [Fact]
+    public async Task TaskPath_WithAnActionNode_IsRemovedWithItsTaskDefinitions()
+    {
+        var (agentId, _) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var pathId = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskPath/Create", new() { ["Name"] = "Removed path " + agentId, ["Description"] = "d" })).Value<string>("Id")!;
+        var start = (await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/AgentTaskPath/AllNodes?id={pathId}", new()))["Data"]!.Single(x => x.Value<string>("Name") == "Start").Value<string>("Id")!;
+
+        // The diagram posts the node form with the parent and the drop position; the execution mode is left at its default.
+        var node = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskPath/CreateNode", new()
+        {
+            ["Id"] = Guid.Empty.ToString(), ["Type"] = "Pelbefen.Web.Console.Models.AgentInventory.AgentTaskPath.AgentTaskPathNodeStageActionVM", ["AgentTaskPathId"] = pathId, ["ParentNodeId"] = start,
+            ["X"] = "100", ["Y"] = "100", ["Name"] = "Step", ["Enabled"] = "true", ["Timeout"] = "60", ["ExecutionSession"] = "2", ["AgentActionDefinitionId"] = await ActionDefinitionAsync(browser, "Step " + agentId),
+        });
+        Assert.True(node.Value<bool>("Succeed"), node.ToString());
+        var nodes = await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/AgentTaskPath/AllNodes?id={pathId}", new());
+        Assert.Equal(60, nodes["Data"]!.Single(x => x.Value<string>("Name") == "Step").Value<int>("Timeout"));
+        var definitions = new List<string>();
+        for (var i = 0; i < 2; i++)
+            definitions.Add((await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/Create", new()
+            {
+                ["Type"] = "0", ["AgentTaskPathId"] = pathId, ["AgentIds"] = agentId.ToString(), ["ScheduledExecutionDate"] = DateTime.Now.AddDays(1).ToString("s"),
+            })).Value<string>("id")!);
+
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.PostAsync($"/AgentTaskDefinition/Remove?id={definitions[0]}", null)).StatusCode);
+        Assert.Equal(HttpStatusCode.NoContent, (await browser.PostAsync($"/AgentTaskPath/Remove?id={pathId}", null)).StatusCode);
+        var left = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskDefinition/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "500" })).ToString()
+            + await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentTaskPath/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "500" });
+        Assert.DoesNotContain(pathId, left);
+        Assert.DoesNotContain(definitions[1], left);
+    }
+
+    [Fact]
+    public async Task ConditionalGroup_OnAServiceTag_CountsTheAgentsThatMatch()
+    {
+        var tag = "TAG-" + Guid.NewGuid().ToString("N")[..8];
+        await RegisterAndSignInAgentAsync(tag);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var created = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentConditionalGroup/Create", new()
+        {
+            ["Id"] = Guid.Empty.ToString(), ["Name"] = "Group " + tag, ["Filters"] = $$"""{"logic":"and","filters":[{"field":"ServiceTag","operator":"eq","value":"{{tag}}"}]}""",
+        });
+        Assert.True(created.Succeeded(), created.ToString());
+
+        // The fixture starts no background service: the group updater is started and signalled here.
+        var updater = ActivatorUtilities.CreateInstance<AgentConditionalGroupBackgroundService>(console.Api.Services);
+        await updater.StartAsync(CancellationToken.None);
+        console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(updater.WorkerType);
+        var count = 0;
+        for (var i = 0; i < 30 && count == 0; i++)
+        {
+            await Task.Delay(TimeSpan.FromSeconds(1));
+            var groups = await DashboardsReportsConsoleTests.PostFormAsync(browser, "/AgentConditionalGroup/All", new() { ["page"] = "1", ["pageSize"] = "500" });
+            count = groups["Data"]!.Single(x => x.Value<string>("Name") == "Group " + tag).Value<int>("AgentCount");
+        }
+        await updater.StopAsync(CancellationToken.None);
+        Assert.Equal(1, count);
+    }
+
+    [Fact]
+    public async Task FileScan_PushedForAnAgent_IsShownInItsDetails_AndInTheLatestScans()
+    {
+        var (agentId, _) = await RegisterAndSignInAgentAsync("TAG-" + Guid.NewGuid().ToString("N")[..8]);
+        var fileName = "report-" + agentId + ".txt";
+        var pusher = ActivatorUtilities.CreateInstance<ScanFileDatabasePusherBackgroundService>(console.Api.Services);
+        await pusher.StartAsync(CancellationToken.None);
+        using var browser = await console.CreateSignedInBrowserAsync();
+        async Task<string> PushAndShowAsync(string file)
+        {
+            using (var scope = console.Api.Services.CreateScope())
+            using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
+            {
+                // What the file-scan route hands on: the scan is queued as a file for the pusher.
+                await new Pelbefen.BusinessLogic.Services.AgentsInventory.AndroidAgentCommunicationService(context, scope.ServiceProvider, scope.ServiceProvider.GetRequiredService<AutoMapper.IMapper>())
+                    .PushFileScan(new() { AgentId = agentId, ScanDate = DateTime.UtcNow, Files = [new() { FileName = file, Path = "/loopback/docs", Size = 3 }] }, scope.ServiceProvider.GetRequiredService<Pelbefen.Shared.AgentsInventory.IScanFilesPathProvider>());
+            }
+            console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(pusher.WorkerType);
+            var shown = "";
+            for (var i = 0; i < 30 && !shown.Contains(file); i++)
+            {
+                await Task.Delay(TimeSpan.FromSeconds(1));
+                shown = (await DashboardsReportsConsoleTests.PostFormAsync(browser, $"/Agents/ScanFiles?agentId={agentId}", new() { ["page"] = "1", ["pageSize"] = "10" })).ToString();
+            }
+            return shown;
+        }
+
+        var first = await PushAndShowAsync(fileName);
+        // A later scan of the agent takes the place of the earlier one in both lists.
+        var second = await PushAndShowAsync("later-" + fileName);
+        await pusher.StopAsync(CancellationToken.None);
+        Assert.Contains("/loopback/docs", first);
+        Assert.Contains("later-" + fileName, second);
+        Assert.DoesNotContain("\"" + fileName, second);
+        var latest = (await DashboardsReportsConsoleTests.PostFormAsync(browser, "/ScanSoftware/AllLastScanFiles", new() { ["page"] = "1", ["pageSize"] = "500" })).ToString();
+        Assert.Contains("later-" + fileName, latest);
+        Assert.DoesNotContain("\"" + fileName, latest);
+    }
+
+    private const string CmdParams = "Pelbefen.Web.Console.Models.AgentInventory.AgentActionDefinition.Parameters.AgentActionTypeInvokeCMDParamsVM";
+
+    /// <summary>A command-line action definition made through its form (multipart, as the form posts it).</summary>
+    private static async Task<string> ActionDefinitionAsync(HttpClient browser, string name)
+    {
+        var response = await browser.PostAsync("/AgentActionDefinition/Create", new MultipartFormDataContent { { new StringContent(CmdParams), "Type" }, { new StringContent(name), "Name" }, { new StringContent("hostname"), "Command" } });
+        var created = JObject.Parse(await response.Content.ReadAsStringAsync());
+        Assert.True(created.Value<bool>("success"), created.ToString());
+        return created.Value<string>("id")!;
     }
 
     /// <summary>
