@@ -312,6 +312,33 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task ApprovalRuleAction_KeepsItsApprover_AndAsksThemOfEachNewIssue()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var person = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/Persons/All")).First()["Id"]!.ToString();
+        var newIssue = (await PostAsync(browser, "/EventDefinitions/GetAll?module=0", new())).RootElement.EnumerateArray()
+            .Single(x => x.GetProperty("Code").GetInt32() == 66).GetProperty("Id").GetString()!;
+        var rule = (await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Approval rule SD", ["TriggeringEventId"] = newIssue, ["IsActive"] = "true" }))["Id"]!.ToString();
+        try
+        {
+            var action = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId={(int)Pelbefen.Shared.RuleActionTypeEnum.AddTicketApproval}&module=0&businessObject=0&runOnTrue=true&ruleId={rule}",
+                "/RuleActionDefinitions/Create", new() { ["Name"] = "Ask approval SD", ["IssueApproval.PersonIds"] = person });
+            var (_, form) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/RuleActionDefinitions/Edit?id={action["AddedActionId"]}&module=0&businessObject=0"));
+            Assert.Contains($"<option value=\"{person}\" selected=\"selected\">", form);
+
+            var (issueId, _, _) = await CreateIssueAsync(browser);
+            var approvals = await console.CallAsync<IssuesController, List<Pelbefen.Web.DTO.HelpDesk.Workflow.IssueApprovalDto>>(async c =>
+                (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().WorkflowClient.AllApprovals(Guid.Parse(issueId), null)).Content);
+            Assert.Equal(Guid.Parse(person), Assert.Single(approvals).ApprovalById);
+        }
+        finally
+        {
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
+    }
+
+    [Fact]
     public async Task Issue_IsConfirmedAfterItIsClosed()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
