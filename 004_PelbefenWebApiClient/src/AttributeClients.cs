@@ -17,15 +17,15 @@ public class AssetAttributeClient(WebApiClient client)
     /// Pins the module and business object so this client only lists asset attributes.
     /// </summary>
     public override Task<List<AttributeDefinitionDto>> GetAllAsync()
-        => GetAllAsync((int)MHModule.AssetManagement, (int)BusinessObjectType.Asset);
+        => GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset);
 
     public override Task<ApiResponse<List<AttributeDefinitionDto>>> GetAllAsync(HttpRequest request)
-        => GetAllAsync(request, (int)MHModule.AssetManagement, (int)BusinessObjectType.Asset);
+        => GetAllAsync(request, (int)MHModule.CMDB, (int)BusinessObjectType.Asset);
 
     public override async Task<ApiResponse<AttributeDefinitionDto>> CreateAsync(CreateAttributeDefinitionCommand o)
     {
         // Overwrites any caller-supplied module and object type before sending.
-        o.Module = (int)MHModule.AssetManagement;
+        o.Module = (int)MHModule.CMDB;
         o.BusinessObject = (int)BusinessObjectType.Asset;
         return await base.CreateAsync(o);
     }

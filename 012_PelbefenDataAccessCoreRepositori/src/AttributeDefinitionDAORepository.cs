@@ -188,7 +188,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         }
         public Task<DataAccessResult<AttributeDefinition>> GetAllAssetAttributes(int? dataType, DataQuery dataQuery)
         {
-            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.AssetManagement && x.BusinessObject == (int)BusinessObjectType.Asset);
+            IQueryable<AttributeDefinitionEF> results = _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.CMDB && x.BusinessObject == (int)BusinessObjectType.Asset);
 
             if (dataType.HasValue)
                 results = results.Where(x => (int)x.DataType == dataType);
@@ -264,7 +264,7 @@ namespace Pelbefen.DataAccess.Core.Repositories
         public async Task<List<string>> GetCustomAssetAttributeNames()
         {
             // Only asset attributes without a system code are returned, that is, the custom ones.
-            return await _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.AssetManagement && x.BusinessObject == (int)BusinessObjectType.Asset && x.SystemAttributeCode.HasValue == false).Select(x => x.Name).ToListAsync();
+            return await _context.AttributeDefinition.Where(x => x.Module == (int)MHModule.CMDB && x.BusinessObject == (int)BusinessObjectType.Asset && x.SystemAttributeCode.HasValue == false).Select(x => x.Name).ToListAsync();
         }
 
         public Task<bool> ExistsCIAttributeNameAsync(string name)

@@ -27,6 +27,11 @@ using WebConsole::Pelbefen.Web.Console.Models.CMDB.ConfigurationItemNotes;
 using WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using WebConsole::Pelbefen.Web.Console.Models.CMDB.AssetCIType;
 using WebConsole::Pelbefen.Web.Console.Models.AssetManagement.Protocol;
+using WebConsole::Pelbefen.Web.Console.Models.Core.OrganizationalStructure;
+using WebConsole::Pelbefen.Web.Console.Models.Core.LocationStructure;
+using Pelbefen.Web.ApiClient.Client;
+using Pelbefen.Web.DTO.CMDB.PhysicalInventory;
+using Pelbefen.Web.DTO.CMDB.PhysicalInventory.Commands;
 
 namespace Pelbefen.Tests;
 
@@ -317,7 +322,149 @@ public class CmdbAssetsConsoleTests
         Assert.Contains(organizationId.ToString(), Json(await console.CallAsync<AssetsController, JsonResult>(c => c.AllRelatedServiceCompanies(new DataSourceRequest(), id))).ToString());
     }
 
-    private async Task<Guid> CreateOrganizationAsync()
+    [Fact]
+    public async Task Asset_OfATypeAskingForItsOrganizationalStructure_KeepsIt_AndChangesItsState()
+    {
+        var (id, structureId) = await CreateAssetInAnOrganizationalStructureAsync();
+
+        var edit = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Edit(id, null))).Model!;
+        Assert.Equal(structureId, edit.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetOrganizationalStructure).IdValue);
+        var stateId = await AssetStateIdAsync("In use");
+        await ChangeStateAsync(edit, stateId);
+
+        Assert.Equal(stateId, (await AssetAsync(id)).AssetStateId);
+    }
+
+    [Fact]
+    public async Task Asset_SetToTheArchivedState_IsArchivedByItsSeededRule()
+    {
+        var (id, _) = await CreateAssetInAnOrganizationalStructureAsync();
+        var edit = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Edit(id, null))).Model!;
+
+        await ChangeStateAsync(edit, await AssetStateIdAsync("Archived"));
+
+        Assert.NotNull((await AssetAsync(id)).ArchivingDate);
+    }
+
+    // An asset of the first type whose form asks for the organizational structure (and the name) besides nothing else.
+    private async Task<(Guid Id, Guid StructureId)> CreateAssetInAnOrganizationalStructureAsync()
+    {
+        var organizationId = await CreateOrganizationAsync();
+        var structure = Json(await console.CallAsync<OrganizationalStructuresController, ActionResult>(c => c.Create(new OrganizationalStructureVM { OrganizationId = organizationId, Name = "IT " + Guid.NewGuid().ToString("N")[..6] })));
+        var structureId = structure["uosCenterId"]!.Value<Guid>();
+        foreach (var type in Json(await console.CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, AssetCIType.Asset))))
+        {
+            var form = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(type["Id"]!.Value<Guid>()))).Model!;
+            if (!form.Attributes.Any(x => x.Required && x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetOrganizationalStructure)
+                || form.Attributes.Any(x => x.Required && x.Attribute.SystemAttributeCode != SystemAttributeCode.AssetOrganizationalStructure && x.Attribute.SystemAttributeCode != SystemAttributeCode.AssetName)) continue;
+            form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetName).StringValue = "Asset " + Guid.NewGuid().ToString("N")[..8];
+            form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetOrganizationalStructure).IdValue = structureId;
+            var created = Json(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(form)));
+            Assert.True(created["Succeed"]!.Value<bool>(), created.ToString());
+            return (created["AssetId"]!.Value<Guid>(), structureId);
+        }
+        throw new InvalidOperationException("No asset type form asks for the organizational structure.");
+    }
+
+    private async Task<Guid> AssetStateIdAsync(string name) =>
+        Json(await console.CallAsync<AssetStatesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 50 }, false)))["Data"]!.First(x => (string)x["NameTranslated"]! == name)["Id"]!.Value<Guid>();
+
+    private async Task ChangeStateAsync(AssetFormVM form, Guid stateId)
+    {
+        form.Attributes.Single(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetState).IdValue = stateId;
+        var edited = Json(await console.CallAsync<AssetsController, IActionResult>(c => c.Edit(form, null!)));
+        Assert.True(edited["Succeed"]!.Value<bool>(), edited.ToString());
+    }
+
+    private async Task<AssetVM> AssetAsync(Guid id) =>
+        Assert.IsType<AssetDetailsVM>(Assert.IsType<ViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Details(id, null, null, null, null, null, null, null, null, null, null, null, null, null, null))).Model).Asset!;
+
+    [Fact]
+    public async Task Asset_FileAttachedFromItsDetails_IsListedWithIt()
+    {
+        var id = await CreateAssetAsync("Asset " + Guid.NewGuid().ToString("N")[..8]);
+        var form = (SelectAssetChildFileAttachmentsVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.AssignAttachments(id))).Model!;
+        var file = new FormFile(new MemoryStream("warranty"u8.ToArray()), 0, 8, "fileList", "warranty.txt") { Headers = new HeaderDictionary(), ContentType = "text/plain" };
+        var uploaded = Json(await console.CallAsync<AssetsController, ActionResult>(c => c.UploadImage([file], form.FileRepositoryType, form.DralaDexId, null)));
+
+        form.FileResourceIds = [uploaded["fileId"]!.Value<Guid>()];
+        Assert.True(Json(await console.CallAsync<AssetsController, IActionResult>(c => c.AssignAttachments(form)))["success"]!.Value<bool>());
+
+        Assert.Contains("warranty.txt", Json(await console.CallAsync<AssetsController, JsonResult>(c => c.AllRelatedAttachments(new DataSourceRequest(), id))).ToString());
+    }
+
+    [Fact]
+    public async Task LicenceInventory_EditedWithAKeyRemovedInTheForm_KeepsTheOtherKey()
+    {
+        var name = "Suite " + Guid.NewGuid().ToString("N")[..8];
+        var form = (LicenseInventoryFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.Create())).Model!;
+        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.LicenseInventoryName).StringValue = name;
+        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.LicenseInventoryQuantityPerUsers).NumericValue = 1;
+        form.Keys = [new LicenseInventoryKeyInLineGridVM { Key = "KEY-A" }, new LicenseInventoryKeyInLineGridVM { Key = "KEY-B" }];
+        var created = Json(await console.CallAsync<LicenseInventoriesController, ActionResult>(c => c.Create(form)));
+        Assert.True(created["Succeed"]!.Value<bool>(), created.ToString());
+        var id = Json(await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.AllForGrid(new DataSourceRequest { Page = 1, PageSize = 200 }, false, false, false, false, false, false, false)))["Data"]!.Single(x => (string)x["Name"]! == name)["Id"]!.Value<Guid>();
+
+        var edit = (LicenseInventoryFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<LicenseInventoriesController, ActionResult>(c => c.Edit(id))).Model!;
+        edit.Keys.RemoveAll(x => x.Key == "KEY-A");
+        Assert.True(Json(await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.Edit(edit)))["Content"]!.Value<bool>());
+
+        var edited = (LicenseInventoryFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<LicenseInventoriesController, ActionResult>(c => c.Edit(id))).Model!;
+        Assert.Equal(["KEY-B"], edited.Keys.Select(x => x.Key));
+    }
+
+    [Fact]
+    public async Task AssetType_CreatedFromItsForm_IsListed_AndOffersItsAssetForm()
+    {
+        var name = "Scanner " + Guid.NewGuid().ToString("N")[..8];
+        var form = (AssetCITypePageVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetCITypesController, IActionResult>(c => c.Create(null, AssetCIType.Asset))).Model!;
+        form.CIType.Name.SetAllTranslations(name);
+        form.CIType.NameId = form.CIType.Name.Id;
+        var created = Json(await console.CallAsync<AssetCITypesController, IActionResult>(c => c.Create(form)));
+        Assert.True(created["success"]!.Value<bool>(), created.ToString());
+
+        var id = Json(await console.CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, AssetCIType.Asset))).Single(x => (string)x["Name"]! == name)["Id"]!.Value<Guid>();
+        var offered = (SelectAttributeFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetCITypeFormAttributesController, IActionResult>(c => c.AssignAttribute(id, null, null, null))).Model!;
+        var nameAttribute = new FormAttributeVM { Attribute = offered.Attributes.Single(x => x.SystemAttributeCode == SystemAttributeCode.AssetName), Label = "Name", Required = true, LayoutSectionNumber = 1, LayoutOrderIndex = 1 };
+        var type = (AssetCITypeDetailsVM)Assert.IsType<ViewResult>(await console.CallAsync<AssetCITypesController, IActionResult>(c => c.Details(id))).Model!;
+        await console.CallAsync<AssetCITypeFormAttributesController, IActionResult>(c => { c.Url = new Microsoft.AspNetCore.Mvc.Routing.UrlHelper(c.ControllerContext); return c.SaveAttributes(type.FormId, null, type.Attributes.Append(nameAttribute).ToList(), "/AssetCITypes/Details", null, ""); });
+
+        var assetForm = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(id))).Model!;
+        assetForm.Attributes.Single(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetName).StringValue = "Scanned " + name;
+        var asset = Json(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(assetForm)));
+        Assert.True(asset["Succeed"]!.Value<bool>(), asset.ToString());
+    }
+
+    [Fact]
+    public async Task PhysicalInventorySheet_SentByTheCountingApp_IsListedWithItsCountedAsset()
+    {
+        var assetId = await CreateAssetAsync("Asset " + Guid.NewGuid().ToString("N")[..8]);
+        var organizationId = await CreateOrganizationAsync();
+        var location = (LocationStructureFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<LocationStructuresController, ActionResult>(c => c.Create(organizationId, null))).Model!;
+        location.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.LocationStructureName).StringValue = "Room " + Guid.NewGuid().ToString("N")[..6];
+        var locationId = Json(await console.CallAsync<LocationStructuresController, ActionResult>(c => c.Create(location)))["id"]!.Value<Guid>();
+        var name = "Count " + Guid.NewGuid().ToString("N")[..8];
+        Assert.True(Json(await console.CallAsync<PhysicalInventoriesController, IActionResult>(c => c.CreateInventory(new PhysicalInventoryVM { Name = name, InventoryStart = DateTime.Now, LocationStructures = [locationId] })))["Succeed"]!.Value<bool>());
+        var inventoryId = Json(await console.CallAsync<PhysicalInventoriesController, JsonResult>(c => c.AllForGrid(new DataSourceRequest { Page = 1, PageSize = 200 })))["Data"]!.Single(x => (string)x["Name"]! == name)["Id"]!.Value<Guid>();
+        var stateId = Json(await console.CallAsync<PhysicalInventoryAssetStatesController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 50 })))["Data"]!.First!["Id"]!.Value<Guid>();
+
+        var assetTypeId = Assert.IsType<AssetDetailsVM>(Assert.IsType<ViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Details(assetId, null, null, null, null, null, null, null, null, null, null, null, null, null, null))).Model).Asset!.AssetTypeId;
+        var sheet = new PhysicalInventorySheetHeaderDto { InventoryStart = DateTime.UtcNow, LocationStructureId = locationId, Items = [new PhysicalInventorySheetItemDto { AssetId = assetId, AssetTypeId = assetTypeId, AssetName = "counted", AssetInventoryNo = "", PhysicalInventoryAssetStateId = stateId }] };
+        var sent = await console.CallAsync<PhysicalInventoriesController, ApiResponse>(c => c.HttpContext.RequestServices.GetRequiredService<WebApiClient>().PostAsync("api/cmdb/PhysicalInventories/SendPhysicalInventorySheets", new SendPhysicalInventorySheetsCommand { Sheets = [sheet] }));
+        Assert.True((int)sent.StatusCode < 300, sent.StatusCode.ToString());
+
+        var header = Json(await console.CallAsync<PhysicalInventoriesController, JsonResult>(c => { c.HttpContext.Request.Form = new FormCollection([]); return c.AllHeaders(new DataSourceRequest(), inventoryId); }))["Data"]!.Single();
+        var items = Json(await console.CallAsync<PhysicalInventoriesController, JsonResult>(c => { c.HttpContext.Request.Form = new FormCollection([]); return c.AllItems(new DataSourceRequest(), header["Id"]!.Value<Guid>()); }));
+        Assert.Contains(assetId.ToString(), items.ToString());
+        Assert.True(Json(await console.CallAsync<PhysicalInventoriesController, IActionResult>(c => c.CloseInventory()))["Succeed"]!.Value<bool>());
+    }
+
+    private static Guid? organizationId;
+
+    // Made once: a second organization with the same NIP is refused.
+    private async Task<Guid> CreateOrganizationAsync() => organizationId ??= await CreateOrganizationThroughItsFormAsync();
+
+    private async Task<Guid> CreateOrganizationThroughItsFormAsync()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
         var form = await browser.GetStringAsync("/Organizations/Create");

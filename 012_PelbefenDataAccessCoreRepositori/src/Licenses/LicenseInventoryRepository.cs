@@ -21,11 +21,13 @@ public class LicenseInventoryRepository(EntityContext context, IMapper mapper) :
         }
 
         /// <summary>
-        /// A key added in the form is new although its id is set: it is tracked as added, not as
-        /// a changed row that the store does not hold.
+        /// The stored keys are loaded first, so the key list is matched against them: a key the
+        /// form no longer holds is removed. A key added in the form is new although its id is set:
+        /// it is tracked as added, not as a changed row that the store does not hold.
         /// </summary>
         public override async Task EditAsync(LicenseInventory dao)
         {
+            await _context.Set<LicenseInventoryKeyEF>().Where(x => x.LicenseInventoryId == dao.Id).LoadAsync();
             await base.EditAsync(dao);
             foreach (var key in (await GetEntityRepository().FindAsync(dao.Id))?.Keys ?? [])
                 if (!await _context.Set<LicenseInventoryKeyEF>().AnyAsync(x => x.Id == key.Id))

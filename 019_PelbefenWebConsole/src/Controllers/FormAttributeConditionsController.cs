@@ -164,7 +164,7 @@ namespace Pelbefen.Web.Console.Controllers
                         relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
 
                         var grid = new AssetSelectGridVM(gridName, User.IsAgent(), true, true) { Unlocked = true };
-                        await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, mapper, _translationService);
+                        await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, mapper, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<AssetSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -391,7 +391,7 @@ namespace Pelbefen.Web.Console.Controllers
                         relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
 
                         var grid = new AssetSelectGridVM(gridName, User.IsAgent(), true, true) { Unlocked = true };
-                        await grid.Initialize(apiContext,await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, mapper, _translationService);
+                        await grid.Initialize(apiContext,await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, mapper, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<AssetSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }
@@ -464,7 +464,7 @@ namespace Pelbefen.Web.Console.Controllers
                         relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
 
                         var grid = new AssetSelectGridVM(gridName, User.IsAgent(), true, true) { Unlocked = true };
-                        await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, mapper, _translationService);
+                        await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, mapper, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<AssetSelectGridVM>(grid, formAttribute.SelectViewDefinitionId);
                     }
                     else
@@ -686,7 +686,7 @@ namespace Pelbefen.Web.Console.Controllers
                         relationTypes = mapper.Map<List<CIRelationTypeVM>>(await apiContext.CIRelationTypes.GetAllAsync());
 
                         var grid = new AssetSelectGridVM(gridName, User.IsAgent(), true, true) { Unlocked = true };
-                        await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, mapper, _translationService);
+                        await grid.Initialize(apiContext, await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset), relationTypes, null, _sharedlocalizer, _assetLocalizer, mapper, _translationService);
                         model.SelectionPreviewGrid = await InitializedGridReport<AssetSelectGridVM>(grid, model.SelectionViewDefinitionId);
                         model.SelectionViewDefinitionId = grid.SelectedViewDefinitionId;
                     }

@@ -527,7 +527,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case RuleActionTypeEnum.AssignPersonToAssetsBasedOnIssue:
                     vm = new HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM();
                     var issueAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
-                    var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false);
+                    var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset, false);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)vm).UpdateSourceAttributes(issueAttributes);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)vm).UpdateDestinationAttributes(assetAttributes);
                     break;
@@ -738,7 +738,7 @@ namespace Pelbefen.Web.Console.Controllers
                 if (model is HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)
                 {
                     var issueAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
-                    var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false);
+                    var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset, false);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)model).UpdateSourceAttributes(issueAttributes);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)model).UpdateDestinationAttributes(assetAttributes);
                 }
@@ -1345,7 +1345,7 @@ namespace Pelbefen.Web.Console.Controllers
                 case (int)RuleActionTypeEnum.AssignPersonToAssetsBasedOnIssue:
                     vm = new HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM().FromJson(action.Parameters);
                     var issueAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
-                    var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false);
+                    var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset, false);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)vm).UpdateSourceAttributes(issueAttributes);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)vm).UpdateDestinationAttributes(assetAttributes);
                     break;
@@ -1545,7 +1545,7 @@ namespace Pelbefen.Web.Console.Controllers
                 if (model is HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)
                 {
                     var issueAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
-                    var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false);
+                    var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset, false);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)model).UpdateSourceAttributes(issueAttributes);
                     ((HelpDesk.AssignPersonToAssetsBasedOnIssueParamsVM)model).UpdateDestinationAttributes(assetAttributes);
                 }

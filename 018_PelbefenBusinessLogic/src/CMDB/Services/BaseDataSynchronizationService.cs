@@ -68,7 +68,7 @@ using ConfigurationItem = Pelbefen.Domain.Entities.CMDB.ConfigurationItems.Confi
             sourceIdentificationAttributes = GetSourceIdentificationAttributes();
             destinationIdentificationAttributes = GetDestinationIdentificationAttributes();
 
-            assetAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.AssetManagement, (int)BusinessObjectType.Asset, new DataQuery())).Data;
+            assetAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset, new DataQuery())).Data;
             this.assetMask = await context.Configuration.GetValueByKey(ConfigurationKey.AssetMask);
             this.assetCITypeMask = await context.AssetCITypesRepository.GetMask(config.DestinationObjectTypeId.Value);
             this.destinationObjectAssetCIType = await context.AssetCITypesRepository.GetAwailableForAssetCI(config.DestinationObjectTypeId.Value);
@@ -438,7 +438,7 @@ using ConfigurationItem = Pelbefen.Domain.Entities.CMDB.ConfigurationItems.Confi
 
         protected virtual async Task<List<AttributeDefinition>> GetDestinationAttributes()
         {
-            List<AttributeDefinition> list = ((await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.AssetManagement, (int)BusinessObjectType.Asset, new DataQuery())).Data);
+            List<AttributeDefinition> list = ((await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset, new DataQuery())).Data);
 
             foreach(var attr in list)
             {

@@ -106,7 +106,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
 
             // Reads page 1 with page size 3 of the attribute definitions for history building.
             var attributeDefinitionResult = await context.AttributeDefinitionDAORepository.GetAllAsync(
-                3,
+                1,
                 1,
                 new DataQuery()
                 );
@@ -177,7 +177,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
             await context.AssetRepository.EditAsync(asset);
 
             var attributeDefinitionResult = await context.AttributeDefinitionDAORepository.GetAllAsync(
-                3,
+                1,
                 1,
                 new DataQuery()
                 );
@@ -265,7 +265,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
             await context.AssetRepository.EditAsync(asset);
 
             var attributeDefinitionResult = await context.AttributeDefinitionDAORepository.GetAllAsync(
-                3,
+                1,
                 1,
                 new DataQuery()
                 );

@@ -65,7 +65,7 @@ namespace Pelbefen.BusinessLogic.Services.AssetManagement
             {
                 // Attribute definitions passed to the constructor are reused; they are loaded only
                 // when none were given, and then kept for later calls on this instance.
-                attributeDefinitions ??= (await context.AttributeDefinitionDAORepository.GetAllAsync(3, 1, new DataQuery())).Data;
+                attributeDefinitions ??= (await context.AttributeDefinitionDAORepository.GetAllAsync(1, 1, new DataQuery())).Data;
                 
                 var displayValue = await assetReplacer.Replace(defaultPlaceholderPrefix, mask, attributeDefinitions, asset);
                 asset.DisplayValue = displayValue;

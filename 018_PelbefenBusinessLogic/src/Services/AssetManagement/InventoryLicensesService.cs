@@ -260,10 +260,8 @@ public class InventoryLicensesService
 
     private async Task UpdateAsset(LicenseInventory inventory, AssetHistoryService historyService)
     {
-        // Attribute definitions are loaded once and reused for the history of every asset; the
-        // asset's name and the other fields copied below are seeded under the CMDB module.
-        var assetAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync(3, 1, new DataQuery())).Data
-            .Concat((await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset, new DataQuery())).Data).ToList();
+        // Attribute definitions are loaded once and reused for the history of every asset.
+        var assetAttributes = (await context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset, new DataQuery())).Data;
 
         var result = await context.AssetRepository.GetAllWithLicenseInventory(inventory.Id);
         var assets = result.Data.ToList();

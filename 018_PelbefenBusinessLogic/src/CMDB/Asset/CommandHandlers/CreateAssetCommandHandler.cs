@@ -55,7 +55,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Asset.CommandHandlers
 
             // Validation runs on the built asset against the raw form values before any serial
             // splitting, so it sees the whole semicolon-separated serial string.
-            var attributeService = new AttributeService(_context, MHModule.AssetManagement, BusinessObjectType.Asset);
+            var attributeService = new AttributeService(_context, MHModule.CMDB, BusinessObjectType.Asset);
             // Validation
             var result = await attributeService.Validate(asset, request.AttributeValueList);
 

@@ -140,7 +140,7 @@ using Asset = Pelbefen.Domain.Entities.AssetManagement.Assets.Asset;
 
                 asset.Description = assetDescription;
 
-                var assetValidation = await new AttributeService(_context, MHModule.AssetManagement, BusinessObjectType.Asset)
+                var assetValidation = await new AttributeService(_context, MHModule.CMDB, BusinessObjectType.Asset)
                    .Validate(asset, request.AttributeValueList);
 
                 if (!string.IsNullOrEmpty(assetValidation))

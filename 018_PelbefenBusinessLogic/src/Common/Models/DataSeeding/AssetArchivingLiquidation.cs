@@ -149,7 +149,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Label = Translation.CreateSystem($"AttributeDefinition_{name}_Label", en: labelEn, pl: labelPl, de: labelDe, es: labelEs),
                     Required = false,
                     UserDefined = false,
-                    Module = (int)MHModule.AssetManagement,
+                    Module = (int)MHModule.CMDB,
                     BusinessObject = (int)BusinessObjectType.Asset,
                     SystemAttributeCode = code,
                     ControlType = controlType,

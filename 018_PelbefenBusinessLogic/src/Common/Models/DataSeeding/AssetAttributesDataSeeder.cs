@@ -37,16 +37,16 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 transl1 = "Empresas de servicios / subcontratistas";
             }
 
-            var lastReviewDateAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
+            var lastReviewDateAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Asset,
                 AttributeDataType.DateTime, AttributeControlType.DateTime, SystemAttributeCode.AssetLastReviewDate, "AssetLastReviewDate",
                 labelPL: "Data ostatniego przeglądu", labelEN: "Last review date", labelDE: "Datum der letzten Überprüfung", labelES: "Fecha de la última revisión");
 
-            var nextReviewDateAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
+            var nextReviewDateAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Asset,
                 AttributeDataType.DateTime, AttributeControlType.DateTime, SystemAttributeCode.AssetNextReviewDate, "AssetNextReviewDate",
                 labelPL: "Data następnego przeglądu", labelEN: "Date of the next review", labelDE: "Datum der nächsten Überprüfung", labelES: "Fecha de la próxima revisión");
 
             // The service companies attribute is a multi-select that is not offered on forms.
-            var serviceComapniesAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
+            var serviceComapniesAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Asset,
                 AttributeDataType.DictionaryValue, AttributeControlType.MultiSelect, SystemAttributeCode.AssetServiceComapnies, "AssetServiceComapnies",
                 labelPL: "Firmy serwisowe / podwykonawcy", labelEN: "Service companies / subcontractors", labelDE: "Dienstleistungsunternehmen / Subunternehmer", labelES: "Empresas de servicio / subcontratistas",
                 awaiableForForm: false);

@@ -13,17 +13,17 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     {
         public async Task SeedDataAsync(DAOContext context)
         {
-            var phoneNumberAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
+            var phoneNumberAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Asset,
                 AttributeDataType.String, AttributeControlType.SingleLineText, SystemAttributeCode.AssetPhoneNumber, "AssetPhoneNumber",
                 labelPL: "Nr telefonu", labelEN: "Phone number", labelDE: "Telefonnummer", labelES: "Número de teléfono");
 
-            var departmentAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
+            var departmentAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Asset,
                 AttributeDataType.String, AttributeControlType.SingleLineText, SystemAttributeCode.AssetDepartment, "AssetDepartment",
                 labelPL: "Dział", labelEN: "Department", labelDE: "Abteilung", labelES: "Departamento");
 
             // The supplier attribute stores an organization partner and uses the matching partner
             // control type, unlike the two plain text attributes above.
-            var organizationAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset,
+            var organizationAttribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Asset,
                         AttributeDataType.Reference, AttributeControlType.SingleSelect, SystemAttributeCode.AssetDistributorOrganization, "AssetDistributorOrganization",
                         labelPL: "Organizacja dostawcy", labelEN: "Supplier organization", labelDE: "Lieferantenorganisation", labelES: "Organización del proveedor");
 

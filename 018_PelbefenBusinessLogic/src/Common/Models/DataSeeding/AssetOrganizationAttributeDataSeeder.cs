@@ -15,7 +15,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // match SystemAttributeCode.AssetOrganization wherever that code is looked up.
             var organizationAttributeDefinition = AttributeDefinition.CreateSystem(
                         dralaDexId: context.DralaDexId,
-                        module: MHModule.AssetManagement,
+                        module: MHModule.CMDB,
                         businessObjectType: BusinessObjectType.Asset, 
                         dataType: AttributeDataType.Reference,
                         controlType: AttributeControlType.SingleSelect, 

@@ -15,7 +15,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // required entity dropdown on assets, included in summaries.
             var organizationAttributeDefinition = AttributeDefinition.CreateSystem(
                         dralaDexId: context.DralaDexId,
-                        module: MHModule.AssetManagement,
+                        module: MHModule.CMDB,
                         businessObjectType: BusinessObjectType.Asset,
                         dataType: AttributeDataType.Reference,
                         controlType: AttributeControlType.SingleSelect, 

@@ -14,7 +14,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // Dodaj atrybut
             var assetReceiptConfirmationAttributeDefinition = AttributeDefinition.CreateSystem(
                         dralaDexId: context.DralaDexId,
-                        module: MHModule.AssetManagement,
+                        module: MHModule.CMDB,
                         businessObjectType: BusinessObjectType.Asset,
                         dataType: AttributeDataType.Reference,
                         controlType: AttributeControlType.SingleSelect,

@@ -31,12 +31,12 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // order when adding or changing a label.
             var confirmationByDefinition = AttributeDefinition.CreateSystem(
                 context.DralaDexId,
-                MHModule.AssetManagement,
+                MHModule.CMDB,
                 BusinessObjectType.Asset,
                 AttributeDataType.String,
                 AttributeControlType.SingleLineText,
                 SystemAttributeCode.AssetReturnConfirmationBy,
-                SystemAttributeCode.AssetReturnConfirmationBy.ToString(),
+                nameof(SystemAttributeCode.AssetReturnConfirmationBy),
                 "Potwierdzenie zwrotu",
                 "Return confirmation",
                 "Rücksendebestätigung",

@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             if ((await context.AttributeDefinitionDAORepository.GetAttributeIdBySystemCode(SystemAttributeCode.AssetSupportDate)).HasValue)
                 return;
 
-            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset, AttributeDataType.DateTime, AttributeControlType.DateTime,
+            var attribute = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Asset, AttributeDataType.DateTime, AttributeControlType.DateTime,
                 SystemAttributeCode.AssetSupportDate, "AssetSupportDate", "Data wsparcia", "Support date", "Supportdatum", "Fecha de soporte", false, true, true, false);
             await context.AttributeDefinitionDAORepository.AddAsync(attribute);
 

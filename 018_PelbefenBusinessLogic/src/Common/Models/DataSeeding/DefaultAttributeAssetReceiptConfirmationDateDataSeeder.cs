@@ -13,7 +13,7 @@ internal class DefaultAttributeAssetReceiptConfirmationDateDataSeeder : IDataSee
     {
         // Label arguments are Polish, English, German and Spanish, in that order, followed by
         // three flags.
-        await context.AttributeDefinitionDAORepository.AddAsync(AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset, AttributeDataType.DateTime, AttributeControlType.Date, SystemAttributeCode.AssetReceiptConfirmationDate, nameof(SystemAttributeCode.AssetReceiptConfirmationDate), "Data potwierdzenia odbioru", "Date of receipt confirmation", "Datum der Empfangsbestätigung", "Fecha de confirmación de recepción", false, true, true));
+        await context.AttributeDefinitionDAORepository.AddAsync(AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Asset, AttributeDataType.DateTime, AttributeControlType.Date, SystemAttributeCode.AssetReceiptConfirmationDate, nameof(SystemAttributeCode.AssetReceiptConfirmationDate), "Data potwierdzenia odbioru", "Date of receipt confirmation", "Datum der Empfangsbestätigung", "Fecha de confirmación de recepción", false, true, true));
         await context.CommitAsync();
     }
 }

@@ -14,7 +14,7 @@ internal class DefaultAttributeAssetReturnConfirmationDateDataSeeder : IDataSeed
     {
         // Labels follow the same Polish, English, German, Spanish order as the receipt date
         // attribute.
-        AttributeDefinition attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.AssetManagement, BusinessObjectType.Asset, AttributeDataType.DateTime, AttributeControlType.Date, SystemAttributeCode.AssetReturnConfirmationDate, nameof(SystemAttributeCode.AssetReturnConfirmationDate), "Data potwierdzenia zwrotu", "Date of return confirmation", "Datum der Rücksendebestätigung", "Fecha de confirmación de devolución", false, true, true);
+        AttributeDefinition attributeDefinition = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.CMDB, BusinessObjectType.Asset, AttributeDataType.DateTime, AttributeControlType.Date, SystemAttributeCode.AssetReturnConfirmationDate, nameof(SystemAttributeCode.AssetReturnConfirmationDate), "Data potwierdzenia zwrotu", "Date of return confirmation", "Datum der Rücksendebestätigung", "Fecha de confirmación de devolución", false, true, true);
         await context.AttributeDefinitionDAORepository.AddAsync(attributeDefinition);
         await context.CommitAsync();
     }

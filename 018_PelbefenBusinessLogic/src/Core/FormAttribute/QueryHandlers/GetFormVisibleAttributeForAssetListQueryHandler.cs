@@ -116,7 +116,7 @@ namespace Pelbefen.BusinessLogic.Core.FormAttribute.QueryHandlers
         {
             // Only attribute definitions returned for these arguments are applied. Values with any
             // other id are skipped and never reach the conditions.
-            var attributeDefinitionsForAssets = (await this._context.AttributeDefinitionDAORepository.GetAllAsync(3, 1, new DataQuery())).Data;
+            var attributeDefinitionsForAssets = (await this._context.AttributeDefinitionDAORepository.GetAllAsync(1, 1, new DataQuery())).Data;
             foreach (var value in attributeValues)
             {
                 var attributeDefinition = attributeDefinitionsForAssets.Where(x => x.Id == value.AttributeId).FirstOrDefault();

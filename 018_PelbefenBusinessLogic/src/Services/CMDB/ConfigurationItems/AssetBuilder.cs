@@ -62,7 +62,7 @@ public class AssetBuilder
     {
         // The organizational structure definition is appended separately so its value can be
         // mapped even when it is not in the loaded list.
-        List<AttributeDefinition> attributes = (await context.AttributeDefinitionDAORepository.GetAllAsync(3, 1, new DataQuery())).Data;
+        List<AttributeDefinition> attributes = (await context.AttributeDefinitionDAORepository.GetAllAsync(1, 1, new DataQuery())).Data;
         attributes.Add(await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.CIOrganizationalStructure));
         foreach (AttributeValueForManipulationDto value in attributeValues)
         {

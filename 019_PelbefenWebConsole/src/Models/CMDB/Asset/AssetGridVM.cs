@@ -155,7 +155,7 @@ public class AssetGridVM : GridReportVM<AssetGridInlineVM>, IPelbefenBulkEdit
     private async Task InitializeAgentValueColumns(ApiContext apiContext)
     {
         // As above, only the first definition for each name is kept.
-        var uniqueAgentAttributes = (await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, false)).GroupBy(c => c.Name).Select(g => g.First()).ToList();
+        var uniqueAgentAttributes = (await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset, false)).GroupBy(c => c.Name).Select(g => g.First()).ToList();
         foreach (var attr in uniqueAgentAttributes.Where(c => c.Name.All(char.IsLetterOrDigit) && !c.SystemAttributeCode.HasValue))
         {
             GridDataColumn column = new GridAttributeValueColumn(attr, "Agent.", "[A] ");

@@ -44,7 +44,7 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
         /// </summary>
         public async Task Initialize(ApiContext apiContext)
         {
-            var ciAttributeDefinitionList = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset);
+            var ciAttributeDefinitionList = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
             // Only integer and decimal attributes can be summed or compared, so other types are
             // left out.
             var filteredMetrics = ciAttributeDefinitionList.Where(x => x.DataType == AttributeDataType.Numeric || x.DataType == AttributeDataType.Decimal).ToList();

@@ -58,7 +58,7 @@ namespace Pelbefen.Web.Console.Models.Reports.CMDB
 		public async Task Initialize(ApiContext apiContext)
 		{
 			var allAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem);
-			var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset);
+			var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
 			// Only Number and Select attributes of configuration items are kept. Note that they go
 			// into the metric list, not the category list.
 			var categoryFilds = from attribute in allAttributes

@@ -60,7 +60,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         public async Task Initialize(ApiContext apiContext)
         {
             List<AttributeDefinitionDto> issueAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, true);
-            List<AttributeDefinitionDto> assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.AssetManagement, BusinessObjectType.Asset, true);
+            List<AttributeDefinitionDto> assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset, true);
             List<AttributeDefinitionDto> issueSolutionAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.KnowledgeBase, BusinessObjectType.IssueSolution, true);
             // Issue, asset and solution attributes share one sequence. The grouping options below
             // draw from all three, while metrics come from issue attributes only.

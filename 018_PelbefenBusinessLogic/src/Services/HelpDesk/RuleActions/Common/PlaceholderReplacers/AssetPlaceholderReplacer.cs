@@ -37,7 +37,7 @@ public class AssetPlaceholderReplacer(DAOContext context) : BasePlaceholderRepla
         var dataQuery = BuildAssetGetDataQuery(text, string.Empty, string.Empty);
         var assets = await _context.AssetRepository.GetAsNoTrackingAsync([.. assetIds], dataQuery);
         // Only attributes without a SystemAttributeCode are used as custom attribute placeholders.
-        var attributes = (await _context.AttributeDefinitionDAORepository.GetAllAsNoTrackingAsync(3, 1, new DataQuery())).Data.Where(x => !x.SystemAttributeCode.HasValue).ToList();
+        var attributes = (await _context.AttributeDefinitionDAORepository.GetAllAsNoTrackingAsync(1, 1, new DataQuery())).Data.Where(x => !x.SystemAttributeCode.HasValue).ToList();
 
         return await ReplaceListTeplate(listSectionName, prefix, text, attributes, assets.Data);
     }
@@ -54,7 +54,7 @@ public class AssetPlaceholderReplacer(DAOContext context) : BasePlaceholderRepla
         }
         // Attributes are loaded even when no asset is found, so attribute placeholders still get
         // replaced, with empty values.
-        var attributes = (await _context.AttributeDefinitionDAORepository.GetAllAsNoTrackingAsync(3, 1, new DataQuery())).Data.Where(x => !x.SystemAttributeCode.HasValue).ToList();
+        var attributes = (await _context.AttributeDefinitionDAORepository.GetAllAsNoTrackingAsync(1, 1, new DataQuery())).Data.Where(x => !x.SystemAttributeCode.HasValue).ToList();
 
         return await Replace(prefix, text, attributes, item);
     }
