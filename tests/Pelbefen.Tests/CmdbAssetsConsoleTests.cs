@@ -28,6 +28,8 @@ using WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition;
 using WebConsole::Pelbefen.Web.Console.Models.CMDB.AssetCIType;
 using WebConsole::Pelbefen.Web.Console.Models.AssetManagement.Protocol;
 using WebConsole::Pelbefen.Web.Console.Models.Core.OrganizationalStructure;
+using WebConsole::Pelbefen.Web.Console.Models.AssetManagement.Configuration;
+using WebConsole::Pelbefen.Web.Console.Models.CMDB.CIRelationType;
 using WebConsole::Pelbefen.Web.Console.Models.Core.LocationStructure;
 using Pelbefen.Web.ApiClient.Client;
 using Pelbefen.Web.DTO.CMDB.PhysicalInventory;
@@ -457,6 +459,64 @@ public class CmdbAssetsConsoleTests
         var items = Json(await console.CallAsync<PhysicalInventoriesController, JsonResult>(c => { c.HttpContext.Request.Form = new FormCollection([]); return c.AllItems(new DataSourceRequest(), header["Id"]!.Value<Guid>()); }));
         Assert.Contains(assetId.ToString(), items.ToString());
         Assert.True(Json(await console.CallAsync<PhysicalInventoriesController, IActionResult>(c => c.CloseInventory()))["Succeed"]!.Value<bool>());
+    }
+
+    [Fact]
+    public async Task AssetConfiguration_SavedFromItsForm_IsReadBack()
+    {
+        var form = (AssetsGeneralConfigurationVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetConfigurationController, IActionResult>(c => c.GetOthersGeneralView())).Model!;
+        var inherit = !form.InheritingPersonCostCenterWhenAssigningAssetEnabled;
+        form.InheritingPersonCostCenterWhenAssigningAssetEnabled = inherit;
+
+        await console.CallAsync<AssetConfigurationController, IActionResult>(c => c.AssetOthersGeneralView(form));
+
+        var saved = (AssetsGeneralConfigurationVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetConfigurationController, IActionResult>(c => c.GetOthersGeneralView())).Model!;
+        Assert.Equal(inherit, saved.InheritingPersonCostCenterWhenAssigningAssetEnabled);
+    }
+
+    [Fact]
+    public async Task CIRelationForm_CreatedFromItsForm_IsListedWithTheRelationForms()
+    {
+        var name = "Relation form " + Guid.NewGuid().ToString("N")[..8];
+        var form = (CIRelationTypeFormDefinitionVM)Assert.IsType<PartialViewResult>(await console.CallAsync<CIRelationFormDefinitionsController, IActionResult>(c => Task.FromResult(c.Create()))).Model!;
+        form.FormDefinition = new() { Name = name };
+
+        Assert.True(Json(await console.CallAsync<CIRelationFormDefinitionsController, IActionResult>(c => c.Create(form)))["Succeed"]!.Value<bool>());
+
+        // The relation forms' grid asks for the CMDB module's CI relation forms.
+        Assert.Contains(name, Json(await console.CallAsync<FormDefinitionsController, IActionResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 200 }, (int)Pelbefen.Shared.Common.MHModule.CMDB, (int)Pelbefen.Shared.Common.BusinessObjectType.CIRelation))).ToString());
+    }
+
+    [Fact]
+    public async Task Asset_Removed_IsNoLongerListed()
+    {
+        var id = await CreateAssetAsync("Asset " + Guid.NewGuid().ToString("N")[..8]);
+
+        Assert.IsType<NoContentResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Remove(id)));
+
+        Assert.DoesNotContain(id.ToString(), Json(await console.CallAsync<AssetsController, IActionResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 500 }))).ToString());
+    }
+
+    [Fact]
+    public async Task VendorLicenceTypeAndAssetState_Removed_AreNoLongerListed()
+    {
+        var suffix = Guid.NewGuid().ToString("N")[..8];
+        var page = new DataSourceRequest { Page = 1, PageSize = 200 };
+        await console.CallAsync<AssetVendorsController, ActionResult>(c => c.Create(new AssetVendorVM { Name = "Vendor " + suffix }));
+        await console.CallAsync<LicenseTypesController, IActionResult>(c => c.Create(new LicenseTypeFormVM { Name = "Type " + suffix }));
+        var state = (AssetStateVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetStatesController, IActionResult>(c => c.Create())).Model!;
+        state.Name!.SetAllTranslations("State " + suffix);
+        state.NameId = state.Name.Id;
+        await console.CallAsync<AssetStatesController, IActionResult>(c => c.Create(state));
+
+        var vendorId = Json(await console.CallAsync<AssetVendorsController, JsonResult>(c => c.All(page)))["Data"]!.Single(x => (string)x["Name"]! == "Vendor " + suffix)["Id"]!.Value<Guid>();
+        var typeId = Json(await console.CallAsync<LicenseTypesController, JsonResult>(c => c.All(page)))["Data"]!.Single(x => (string)x["Name"]! == "Type " + suffix)["Id"]!.Value<Guid>();
+        var stateId = await AssetStateIdAsync("State " + suffix);
+        await console.CallAsync<AssetVendorsController, IActionResult>(c => c.Remove(vendorId));
+        await console.CallAsync<LicenseTypesController, IActionResult>(c => c.Remove(typeId));
+        await console.CallAsync<AssetStatesController, IActionResult>(c => c.Remove(stateId));
+
+        Assert.DoesNotContain(suffix, Json(await console.CallAsync<AssetVendorsController, JsonResult>(c => c.All(page))).ToString() + Json(await console.CallAsync<LicenseTypesController, JsonResult>(c => c.All(page))) + Json(await console.CallAsync<AssetStatesController, JsonResult>(c => c.All(page, true))));
     }
 
     private static Guid? organizationId;

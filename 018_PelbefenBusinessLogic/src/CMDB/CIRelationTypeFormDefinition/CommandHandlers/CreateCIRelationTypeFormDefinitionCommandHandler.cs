@@ -41,7 +41,7 @@ namespace Pelbefen.BusinessLogic.CMDB.CIRelationTypeFormDefinition.CommandHandle
                 DralaDexId = _context.DralaDexId,
                 Name = request.Name,
                 Module = (int)MHModule.CMDB,
-                BusinessObject = (int)BusinessObjectType.AssetCIType,
+                BusinessObject = (int)BusinessObjectType.CIRelation,
                 IsWorkflowForm = false,
                 Agent = true,
                 User = true,

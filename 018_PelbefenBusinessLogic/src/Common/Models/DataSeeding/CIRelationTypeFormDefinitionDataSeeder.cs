@@ -48,7 +48,7 @@ public class CIRelationTypeFormDefinitionDataSeeder : IDataSeeder
                 DralaDexId = context.DralaDexId,
                 Name = $"{transl1}'{ciRelationType.Name?.GetText(context.UserLanguage)} <-> {ciRelationType.InverseName?.GetText(context.UserLanguage)}'",
                 Module = (int)MHModule.CMDB,
-                BusinessObject = (int)BusinessObjectType.CIRelationType,
+                BusinessObject = (int)BusinessObjectType.CIRelation,
                 Agent = true,
                 User = true,
                 Default = true,
