@@ -519,6 +519,32 @@ public class CmdbAssetsConsoleTests
         Assert.DoesNotContain(suffix, Json(await console.CallAsync<AssetVendorsController, JsonResult>(c => c.All(page))).ToString() + Json(await console.CallAsync<LicenseTypesController, JsonResult>(c => c.All(page))) + Json(await console.CallAsync<AssetStatesController, JsonResult>(c => c.All(page, true))));
     }
 
+    [Fact]
+    public async Task Asset_DocumentAssignedFromItsDetails_IsListedWithIt()
+    {
+        var id = await CreateAssetAsync("Asset " + Guid.NewGuid().ToString("N")[..8]);
+        var documentId = await CreateDocumentAsync("Warranty " + Guid.NewGuid().ToString("N")[..6]);
+        var form = (SelectAssetChildDocumentVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.AssignDocument(id))).Model!;
+        form.DocumentIds = [documentId];
+
+        var assigned = Json(await console.CallAsync<AssetsController, IActionResult>(c => c.AssignDocument(form)));
+
+        Assert.True(assigned["success"]!.Value<bool>(), assigned.ToString());
+        Assert.Contains(documentId.ToString(), Json(await console.CallAsync<AssetsController, JsonResult>(c => c.AllRelatedDocuments(new DataSourceRequest(), id))).ToString());
+    }
+
+    private async Task<Guid> CreateDocumentAsync(string name)
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var page = await browser.GetStringAsync("/Documents/Create");
+        var fields = InputFields(page);
+        fields[$"Attributes[{Regex.Match(page, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" (?:type=\"hidden\" )?value=\"DocumentName\"").Groups[1].Value}].StringValue"] = name;
+        fields["DocumentTypeId"] = (string)JToken.Parse(await browser.GetStringAsync("/DocumentTypes/GetAll"))[0]!["Id"]!;
+        var created = JToken.Parse(await (await browser.PostAsync("/Documents/Create", new FormUrlEncodedContent(fields))).Content.ReadAsStringAsync());
+        Assert.True(created["Success"]!.Value<bool>(), created.ToString());
+        return Guid.Parse((string)created["Id"]!);
+    }
+
     private static Guid? organizationId;
 
     // Made once: a second organization with the same NIP is refused.
