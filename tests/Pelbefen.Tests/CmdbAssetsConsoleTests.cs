@@ -545,6 +545,22 @@ public class CmdbAssetsConsoleTests
         return Guid.Parse((string)created["Id"]!);
     }
 
+    [Fact]
+    public async Task CIType_TabAddedToItsForm_IsOfferedOnTheConfigurationItemForm()
+    {
+        var ciTypeId = await FirstTypeAsync(AssetCIType.ConfigurationItem);
+        var type = (AssetCITypeDetailsVM)Assert.IsType<ViewResult>(await console.CallAsync<AssetCITypesController, IActionResult>(c => c.Details(ciTypeId))).Model!;
+        var name = "Network " + Guid.NewGuid().ToString("N")[..6];
+        var tab = (WebConsole::Pelbefen.Web.Console.Models.HelpDesk.FormAttributeTab.FormAttributeTabVM)Assert.IsType<PartialViewResult>(await console.CallAsync<FormAttributeTabsController, IActionResult>(c => c.Create(type.FormId))).Model!;
+        tab.Label!.SetAllTranslations(name);
+        tab.LabelId = tab.Label.Id;
+
+        Assert.True(Json(await console.CallAsync<FormAttributeTabsController, IActionResult>(c => c.Create(tab)))["Succeed"]!.Value<bool>());
+
+        var form = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(ciTypeId, null))).Model!;
+        Assert.Contains(form.Tabs, x => x.LabelTranslated == name);
+    }
+
     private static Guid? organizationId;
 
     // Made once: a second organization with the same NIP is refused.
