@@ -349,12 +349,12 @@ public class CmdbAssetsConsoleTests
     }
 
     // An asset of the first type whose form asks for the organizational structure (and the name) besides nothing else.
-    private async Task<(Guid Id, Guid StructureId)> CreateAssetInAnOrganizationalStructureAsync()
+    private async Task<(Guid Id, Guid StructureId)> CreateAssetInAnOrganizationalStructureAsync(string? typeName = null)
     {
         var organizationId = await CreateOrganizationAsync();
         var structure = Json(await console.CallAsync<OrganizationalStructuresController, ActionResult>(c => c.Create(new OrganizationalStructureVM { OrganizationId = organizationId, Name = "IT " + Guid.NewGuid().ToString("N")[..6] })));
         var structureId = structure["uosCenterId"]!.Value<Guid>();
-        foreach (var type in Json(await console.CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, AssetCIType.Asset))))
+        foreach (var type in Json(await console.CallAsync<AssetCITypesController, JsonResult>(c => c.AllChildsForCIType(null, AssetCIType.Asset))).Where(x => typeName == null || (string)x["Name"]! == typeName))
         {
             var form = (AssetFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<AssetsController, IActionResult>(c => c.Create(type["Id"]!.Value<Guid>()))).Model!;
             if (!form.Attributes.Any(x => x.Required && x.Attribute.SystemAttributeCode == SystemAttributeCode.AssetOrganizationalStructure)
@@ -560,6 +560,27 @@ public class CmdbAssetsConsoleTests
         var form = (ConfigurationItemFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<ConfigurationItemsController, IActionResult>(c => c.Create(ciTypeId, null))).Model!;
         Assert.Contains(form.Tabs, x => x.LabelTranslated == name);
     }
+
+    [Fact]
+    public async Task LicenceInventory_AssignedToAnAsset_CountsAComputerLicenceInUse()
+    {
+        var name = "Antivirus " + Guid.NewGuid().ToString("N")[..8];
+        var form = (LicenseInventoryFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.Create())).Model!;
+        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.LicenseInventoryName).StringValue = name;
+        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.LicenseInventoryQuantityPerComputers).NumericValue = 2;
+        form.Keys = [];
+        Assert.True(Json(await console.CallAsync<LicenseInventoriesController, ActionResult>(c => c.Create(form)))["Succeed"]!.Value<bool>());
+        var inventoryId = (await LicenceInventoryRowAsync(name))["Id"]!.Value<Guid>();
+        var (assetId, _) = await CreateAssetInAnOrganizationalStructureAsync("Workstation");
+
+        var pairs = Json(await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.SelectAssets(new SelectLicenseChildAssetsVM { LicenseInventoryIds = [inventoryId], AssetIds = [assetId] })))["Values"]!.ToObject<List<LicenseInventoryAssetRelationPairVM>>()!;
+        await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.AssignAssets(pairs));
+
+        Assert.Equal(1, (await LicenceInventoryRowAsync(name))["QuantityPerComputersInUse"]!.Value<int>());
+    }
+
+    private async Task<JToken> LicenceInventoryRowAsync(string name) =>
+        Json(await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.AllForGrid(new DataSourceRequest { Page = 1, PageSize = 200 }, false, false, false, false, false, false, false)))["Data"]!.Single(x => (string)x["Name"]! == name);
 
     private static Guid? organizationId;
 
