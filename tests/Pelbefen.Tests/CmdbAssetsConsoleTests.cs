@@ -582,6 +582,22 @@ public class CmdbAssetsConsoleTests
     private async Task<JToken> LicenceInventoryRowAsync(string name) =>
         Json(await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.AllForGrid(new DataSourceRequest { Page = 1, PageSize = 200 }, false, false, false, false, false, false, false)))["Data"]!.Single(x => (string)x["Name"]! == name);
 
+    [Fact]
+    public async Task ConfigurationItem_Created_IsListedInItsTypesGrid()
+    {
+        var ciTypeId = await FirstTypeAsync(AssetCIType.ConfigurationItem);
+        var name = "Listed CI " + Guid.NewGuid().ToString("N")[..8];
+        var id = await CreateConfigurationItemAsync(ciTypeId, name);
+
+        var grid = Json(await console.CallAsync<ConfigurationItemsController, IActionResult>(c =>
+        {
+            c.HttpContext.Request.Form = new FormCollection(new() { ["page"] = "1", ["pageSize"] = "500" });
+            return c.AllForGrid(new DataSourceRequest { Page = 1, PageSize = 500 }, null, ciTypeId);
+        }));
+
+        Assert.Contains(id.ToString(), grid.ToString());
+    }
+
     private static Guid? organizationId;
 
     // Made once: a second organization with the same NIP is refused.
