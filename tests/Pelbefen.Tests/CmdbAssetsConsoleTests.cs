@@ -579,6 +579,23 @@ public class CmdbAssetsConsoleTests
         Assert.Equal(1, (await LicenceInventoryRowAsync(name))["QuantityPerComputersInUse"]!.Value<int>());
     }
 
+    [Fact]
+    public async Task LicenceInventory_AssignedToAPerson_CountsAUserLicenceInUse()
+    {
+        var name = "Office " + Guid.NewGuid().ToString("N")[..8];
+        var form = (LicenseInventoryFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.Create())).Model!;
+        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.LicenseInventoryName).StringValue = name;
+        form.Attributes.First(x => x.Attribute.SystemAttributeCode == SystemAttributeCode.LicenseInventoryQuantityPerUsers).NumericValue = 1;
+        form.Keys = [];
+        Assert.True(Json(await console.CallAsync<LicenseInventoriesController, ActionResult>(c => c.Create(form)))["Succeed"]!.Value<bool>());
+        var inventoryId = (await LicenceInventoryRowAsync(name))["Id"]!.Value<Guid>();
+        var personId = await AdminPersonIdAsync();
+
+        await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.AssignPersons(new SelectLicenseChildPersonsVM { LicenseInventoryIds = [inventoryId], PersonIds = [personId] }));
+
+        Assert.Equal(1, (await LicenceInventoryRowAsync(name))["QuantityPerUsersInUse"]!.Value<int>());
+    }
+
     private async Task<JToken> LicenceInventoryRowAsync(string name) =>
         Json(await console.CallAsync<LicenseInventoriesController, IActionResult>(c => c.AllForGrid(new DataSourceRequest { Page = 1, PageSize = 200 }, false, false, false, false, false, false, false)))["Data"]!.Single(x => (string)x["Name"]! == name);
 
