@@ -43,6 +43,11 @@ namespace Pelbefen.DataAccess.Core.Repositories
             if (ef != null)
             {
                 DoToEf(dao, ef);
+                // An item added in the form is new although the handler set its id: it is tracked
+                // as added, not as a changed row that the store does not hold.
+                foreach (var item in ef.WarehouseDocumentItems)
+                    if (!await _context.Set<WarehouseDocumentItemEF>().AnyAsync(x => x.Id == item.Id))
+                        _context.Entry(item).State = EntityState.Added;
             }
         }
 

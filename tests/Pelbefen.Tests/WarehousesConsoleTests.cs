@@ -1,13 +1,16 @@
 extern alias WebConsole;
 
+using System.Globalization;
 using System.Net;
 using System.Security.Claims;
 using Kendo.Mvc.UI;
 using Microsoft.AspNetCore.Authentication.Cookies;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
+using Microsoft.Extensions.Primitives;
 using Newtonsoft.Json.Linq;
 using Pelbefen.Shared;
 using WebConsole::Pelbefen.Web.Console.Controllers;
@@ -148,6 +151,65 @@ public class WarehousesConsoleTests
         Assert.IsType<NoContentResult>(await CallAsync<WarehouseDocumentsController>(c => c.Remove(draftId)));
         Assert.Equal(confirmedId, Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), productId))).Single().Value<Guid>("Id"));
     }
+
+    [Fact]
+    public async Task GoodsReceivedNote_ItemsAddedThroughItsForm_OneASave_RaiseTheStock()
+    {
+        var (warehouseId, productId, _, code) = await NewWarehouseAndProductAsync();
+        var form = await FormAsync("Create", c => c.Create(WarehouseDocumentType.GRN));
+        form["WarehouseId"] = warehouseId.ToString();
+        form["Number"] = "GRN/F/" + code;
+        Assert.True(Json(await PostedAsync(WithItem(form, productId, 2), (c, model) => c.Create(model))).Succeeded());
+        var documentId = Rows(await CallAsync<WarehouseDocumentsController>(c => c.All(new DataSourceRequest(), productId))).Single().Value<Guid>("Id");
+
+        // The edit form shows the saved row and an empty one, which is left out unless ticked.
+        form = await FormAsync("Edit", c => c.Edit(documentId));
+        Assert.True(Json(await PostedAsync(form, (c, model) => c.Edit(model))).Succeeded());
+        Assert.True(Json(await PostedAsync(WithItem(form, productId, 3), (c, model) => c.Edit(model))).Succeeded());
+
+        Assert.True(Json(await CallAsync<WarehouseDocumentsController>(c => c.ConfirmDocuments([documentId]))).Succeeded());
+        // Each receipt line is a stock row of its own.
+        var stock = Rows(await CallAsync<WarehouseInventoriesController>(c => c.All(new DataSourceRequest(), warehouseId)));
+        Assert.Equal([2m, 3m], stock.Where(x => x.Value<Guid>("ProductId") == productId).Select(x => x.Value<decimal>("QuantityOnHand")).Order());
+        Assert.All(stock, x => Assert.Equal((int)VATRate.rate_23, x.Value<int>("VATRate")));
+    }
+
+    /// <summary>The form's empty item row filled and ticked, as the user adds an item.</summary>
+    private static Dictionary<string, string> WithItem(Dictionary<string, string> form, Guid productId, int quantity)
+    {
+        var index = form.Keys.Count(x => x.EndsWith("].ProductName")) - 1;
+        form["WarehouseDocumentItems.Index"] = string.Join(",", Enumerable.Range(0, index + 1));
+        form[$"WarehouseDocumentItems[{index}].ProductId"] = productId.ToString();
+        form[$"WarehouseDocumentItems[{index}].Quantity"] = quantity.ToString();
+        return form;
+    }
+
+    /// <summary>The fields of the form an action renders, as the browser posts them.</summary>
+    private async Task<Dictionary<string, string>> FormAsync(string actionName, Func<WarehouseDocumentsController, Task<IActionResult>> action)
+    {
+        var html = "";
+        await CallAsync<WarehouseDocumentsController>(async c =>
+        {
+            var result = await action(c);
+            using var body = new MemoryStream();
+            c.HttpContext.Response.Body = body;
+            c.RouteData.Values["action"] = actionName;
+            await result.ExecuteResultAsync(c.ControllerContext);
+            html = System.Text.Encoding.UTF8.GetString(body.ToArray());
+            return result;
+        });
+        return DashboardsReportsConsoleTests.FormFields(html);
+    }
+
+    /// <summary>Posts the form's fields to the action through MVC's model binding and validation.</summary>
+    private Task<IActionResult> PostedAsync(Dictionary<string, string> form, Func<WarehouseDocumentsController, WarehouseDocumentFormVM, Task<IActionResult>> action)
+        => CallAsync<WarehouseDocumentsController>(async c =>
+        {
+            var model = new WarehouseDocumentFormVM();
+            var fields = form.ToDictionary(x => x.Key, x => x.Key == "WarehouseDocumentItems.Index" ? new StringValues(x.Value.Split(',')) : new StringValues(x.Value), StringComparer.OrdinalIgnoreCase);
+            await c.TryUpdateModelAsync(model, "", new FormValueProvider(BindingSource.Form, new FormCollection(fields), CultureInfo.GetCultureInfo("en-US")));
+            return await action(c, model);
+        });
 
     [Fact]
     public async Task ProductAttribute_AddedToItsTypesForm_IsOfferedOnItsProducts()
