@@ -245,12 +245,14 @@ public class MdmDirectoryConsoleTests
 
         // The form's own defaults (filters, identification, field mapping) are posted back with the chosen server, unit and organization.
         var form = await admin.GetStringAsync("/ActiveDirectorySynchronizationConfigurations/Create");
-        // Mapping rows are added as the grid's "Add new value" does: units take their names from "ou", workstations from "cn".
+        // Mapping rows are added as the grid's "Add new value" does: units take their names from "ou", workstations their names from "cn" and descriptions from "description".
         var row = Regex.Matches(form, "name=\"Config\\.FieldMapping\\[(\\d+)\\]\\.DomainField\"").Count;
         (string Name, string Value)[] chosen = [("Config.Name", "FK LDAP sync"), ("Config.IncludedOUs", $"ou=People,{LdapServer.Suffix}"), ("Config.DomainControllerId", domainController),
             ("Config.OrganizationId", organizationId), ($"Config.FieldMapping[{row}].DirectoryServiceField", "ou"), ($"Config.FieldMapping[{row}].DomainField", "OrganizationalUnit.Name"),
             ($"Config.FieldMapping[{row}].DataType", "0"), ($"Config.FieldMapping[{row}].ObjectType", "0"), ($"Config.FieldMapping[{row + 1}].DirectoryServiceField", "cn"),
-            ($"Config.FieldMapping[{row + 1}].DomainField", "Workstation.Name"), ($"Config.FieldMapping[{row + 1}].DataType", "0"), ($"Config.FieldMapping[{row + 1}].ObjectType", "0")];
+            ($"Config.FieldMapping[{row + 1}].DomainField", "Workstation.Name"), ($"Config.FieldMapping[{row + 1}].DataType", "0"), ($"Config.FieldMapping[{row + 1}].ObjectType", "0"),
+            ($"Config.FieldMapping[{row + 2}].DirectoryServiceField", "description"), ($"Config.FieldMapping[{row + 2}].DomainField", "Workstation.Description"),
+            ($"Config.FieldMapping[{row + 2}].DataType", "0"), ($"Config.FieldMapping[{row + 2}].ObjectType", "0")];
         var savedConfiguration = await PostJsonAsync(admin, "/ActiveDirectorySynchronizationConfigurations/Create", FormFields(form, "Config.", chosen));
         Assert.True(savedConfiguration.GetProperty("success").GetBoolean(), savedConfiguration.GetRawText());
         var configuration = (await RowsAsync(admin, "/ActiveDirectorySynchronizationConfigurations/All")).Single(x => x.GetProperty("Name").GetString() == "FK LDAP sync").GetProperty("Id").GetString()!;
@@ -278,18 +280,40 @@ public class MdmDirectoryConsoleTests
         Assert.Equal(1, result.GetProperty("WorkstationChanges").GetProperty("Added").GetInt32());
         Assert.Contains(await RowsAsync(admin, "/DirectoryServiceWorkstations/All"), x => x.GetProperty("Name").GetString() == "FK-PC-01");
 
-        // A directory-service data-source synchronization offers the domain controllers as its sources and keeps the chosen one.
+        // A directory-service data-source synchronization offers the domain controllers as its sources and the asset attributes as destinations;
+        // saved active with automatic creation, identification by name and name/description rows (as the grids add them), its run creates the workstation asset.
         var sourceForm = await admin.GetStringAsync("/DataSourceSynchronizationConfig/Create?sourceTypeId=1");
         Assert.Contains("/DomainControllers/AllForList", sourceForm);
-        var source = await PostJsonAsync(admin, "/DataSourceSynchronizationConfig/Create", FormFields(sourceForm, "Config.", ("Config.Name", "FK directory workstations"),
-            ("Config.DestinationObjectTypeId", Regex.Match(sourceForm, "<option value=\"([^\"]*)\">Workstation<").Groups[1].Value), ("Config.Sources.SourceListIds", domainController)));
+        var (assetName, assetDescription) = ((await context.AttributeDefinitionDAORepository.GetAttributeIdBySystemCode(Pelbefen.Shared.SystemAttributeCode.AssetName)).ToString()!,
+            (await context.AttributeDefinitionDAORepository.GetAttributeIdBySystemCode(Pelbefen.Shared.SystemAttributeCode.AssetDescription)).ToString()!);
+        var source = await PostJsonAsync(admin, "/DataSourceSynchronizationConfig/Create", FormFields(sourceForm, "Config.", ("Config.Name", "FK directory workstations"), ("Config.IsActive", "true"),
+            ("Config.DestinationObjectTypeId", Regex.Match(sourceForm, "<option value=\"([^\"]*)\">Workstation<").Groups[1].Value), ("Config.Sources.SourceListIds", domainController),
+            ("Config.SynchronizationOptions.AutomaticCreation", "true"), ("Config.ObjectsIdentification.IdentificationAttributes[0].SourceAttributeId", "95cae311-995f-466b-8ae9-d9114f48c20e"),
+            ("Config.ObjectsIdentification.IdentificationAttributes[0].DestinationAttributeId", assetName), ("Config.FieldMapping.Mappings[0].SourceAttributeId", "95cae311-995f-466b-8ae9-d9114f48c20e"),
+            ("Config.FieldMapping.Mappings[0].DestinationAttributeId", assetName), ("Config.FieldMapping.Mappings[1].SourceAttributeId", "76e6c259-9877-489b-a52e-cea187419183"),
+            ("Config.FieldMapping.Mappings[1].DestinationAttributeId", assetDescription)));
         Assert.True(source.GetProperty("Succeed").GetBoolean(), source.GetRawText());
         var sourceRow = (await RowsAsync(admin, "/DataSourceSynchronizationConfig/All")).Single(x => x.GetProperty("Name").GetString() == "FK directory workstations");
         Assert.Equal(domainController, Assert.Single(sourceRow.GetProperty("Sources").GetProperty("SourceListIds").EnumerateArray()).GetString());
-        Assert.Equal(HttpStatusCode.NoContent, (await admin.GetAsync($"/DataSourceSynchronizationConfig/Remove?id={sourceRow.GetProperty("Id").GetString()}")).StatusCode);
+        // Its edit form shows the rows with the asset attributes chosen, and posted back keeps them.
+        var sourceEdit = await admin.GetStringAsync($"/DataSourceSynchronizationConfig/Edit?id={sourceRow.GetProperty("Id").GetString()}");
+        Assert.Contains($"<option selected=\"selected\" value=\"{assetName}\">", sourceEdit);
+        Assert.True((await PostJsonAsync(admin, "/DataSourceSynchronizationConfig/Edit", FormFields(sourceEdit, "Config.", ("Config.Sources.SourceListIds", domainController)))).GetProperty("Succeed").GetBoolean());
+        async Task<List<JsonElement>> SynchronizeWorkstationsAsync()
+        {
+            // The background pass runs this service for an active configuration without a schedule, on a context of its own.
+            using var runScope = console.Api.Services.CreateScope();
+            using var runContext = runScope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(Guid.Parse(tenant));
+            var config = (await runContext.DataSourceSynchronizationConfigRepository.GetAllActive()).Data.Single(x => x.Name == "FK directory workstations");
+            await new Pelbefen.BusinessLogic.CMDB.Services.DirectoryServiceDataSynchronizationService(runContext, config, runScope.ServiceProvider.GetRequiredService<ILogger<MdmDirectoryConsoleTests>>()).Synchronize();
+            var assets = JsonSerializer.SerializeToElement(Assert.IsType<JsonResult>(await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.AssetsController, IActionResult>(
+                c => c.All(new DataSourceRequest { Page = 1, PageSize = 500 }))).Value).GetProperty("Data");
+            return assets.EnumerateArray().Where(x => x.GetProperty("Name").GetString() == "FK-PC-01").ToList();
+        }
+        Assert.Equal("Front desk PC", Assert.Single(await SynchronizeWorkstationsAsync()).GetProperty("Description").GetString());
 
         // A second run after a change in the directory updates the unit and both persons instead of adding them again.
-        ldap.Modify($"dn: cn=John Doe,ou=People,{LdapServer.Suffix}\nchangetype: modify\nreplace: sn\nsn: Doe-Brown\n");
+        ldap.Modify($"dn: cn=John Doe,ou=People,{LdapServer.Suffix}\nchangetype: modify\nreplace: sn\nsn: Doe-Brown\n\ndn: cn=FK-PC-01,ou=People,{LdapServer.Suffix}\nchangetype: modify\nreplace: description\ndescription: Back office PC\n");
         using (var nextScope = console.Api.Services.CreateScope())
         using (var nextContext = nextScope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(Guid.Parse(tenant)))
         {
@@ -302,6 +326,9 @@ public class MdmDirectoryConsoleTests
         Assert.Equal((0, 1, 0, 2), (second.GetProperty("OUChanges").GetProperty("Added").GetInt32(), second.GetProperty("OUChanges").GetProperty("Updated").GetInt32(),
             second.GetProperty("PersonChanges").GetProperty("Added").GetInt32(), second.GetProperty("PersonChanges").GetProperty("Updated").GetInt32()));
         Assert.Contains(await RowsAsync(admin, "/Persons/All"), p => p.GetProperty("FirstName").GetString() == "John" && p.GetProperty("LastName").GetString() == "Doe-Brown");
+        // The next data-source run finds the asset by its name and updates it instead of adding another.
+        Assert.Equal("Back office PC", Assert.Single(await SynchronizeWorkstationsAsync()).GetProperty("Description").GetString());
+        Assert.Equal(HttpStatusCode.NoContent, (await admin.GetAsync($"/DataSourceSynchronizationConfig/Remove?id={sourceRow.GetProperty("Id").GetString()}")).StatusCode);
 
         // The run's log downloads as text; the configuration is renamed through its form, and kept while runs are logged for it.
         var log = await admin.GetStringAsync($"/DirectoryServiceSynchronizationLogs/DownloadLog?id={run.GetProperty("Id").GetString()}");
@@ -543,6 +570,7 @@ public class MdmDirectoryConsoleTests
                 objectGUID:: {Guid("44444444-4444-4444-4444-444444444444")}
                 cn: FK-PC-01
                 name: FK-PC-01
+                description: Front desk PC
 
                 """);
             Run("/usr/sbin/slapadd", $"-f {config} -l {data}");
