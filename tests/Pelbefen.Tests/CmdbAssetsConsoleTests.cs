@@ -100,13 +100,15 @@ public class CmdbAssetsConsoleTests
     }
 
     [Fact]
-    public async Task Asset_CreatedFromItsTypeForm_ShowsItsNameInDetails_AndGetsAHandoverProtocol()
+    public async Task Asset_CreatedFromItsTypeForm_ShowsItsNameInDetails_AndGetsAHandoverProtocolNamingItAndItsPerson()
     {
         var name = "Asset " + Guid.NewGuid().ToString("N")[..8];
         var id = await CreateAssetAsync(name);
 
         var details = await console.CallAsync<AssetsController, IActionResult>(c => c.Details(id, null, null, null, null, null, null, null, null, null, null, null, null, null, null));
         Assert.Equal(name, Assert.IsType<AssetDetailsVM>(Assert.IsType<ViewResult>(details).Model).Asset!.Name);
+        var personId = await AdminPersonIdAsync();
+        Assert.True(Json(await console.CallAsync<AssetsController, IActionResult>(c => c.AssignPerson(new SelectAssetChildPersonVM { AssetIds = [id], PersonId = personId, Type = AssestAssigneePersonType.UsedBy })))["success"]!.Value<bool>());
 
         var protocols = Json(await console.CallAsync<ProtocolDefinitionsController, JsonResult>(c => c.All(new DataSourceRequest { Page = 1, PageSize = 50 }, ProtocolDataType.Asset)))["Data"]!;
         var protocolId = protocols.First(x => x["Type"]!.Value<int>() == (int)ProtocolType.Handover)["Id"]!.Value<Guid>();
@@ -115,6 +117,10 @@ public class CmdbAssetsConsoleTests
         var pdf = Assert.IsAssignableFrom<FileResult>(await console.CallAsync<ProtocolDefinitionsController, ActionResult>(c => c.DownloadProtocol(fileId, "protocol.pdf")));
         var bytes = pdf is FileContentResult content ? content.FileContents : ReadAll(((FileStreamResult)pdf).FileStream);
         Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(bytes, 0, 4));
+        // The page's text (its content stream) names the asset and the person it is handed to.
+        var text = System.Text.Encoding.Latin1.GetString(new iTextSharp.text.pdf.PdfReader(bytes).GetPageContent(1));
+        Assert.Contains(name, text);
+        Assert.Contains("Handed to: Admin Admin", text);
     }
 
     [Fact]
