@@ -152,6 +152,25 @@ public class CmdbAssetsConsoleTests
     }
 
     [Fact]
+    public async Task SoftwareProducts_CreatedThroughTheirForm_AndALicenceOfOne_AreListed()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var suffix = Guid.NewGuid().ToString("N")[..8];
+        foreach (var product in new[] { "Office " + suffix, "Visio " + suffix })
+            Assert.Equal(true, (await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/SoftwareProducts/Create", "/SoftwareProducts/Create", new() { ["SoftName"] = product }))["success"]?.Value<bool>());
+        var products = await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/SoftwareProducts/All");
+        Assert.Contains(products, x => (string?)x["SoftName"] == "Office " + suffix);
+        var visio = products.Single(x => (string?)x["SoftName"] == "Visio " + suffix)["Id"]!.ToString();
+
+        // A licence of the second product, of the first seeded licence type.
+        var type = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/LicenseTypes/All")).First()["Id"]!.ToString();
+        var licence = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/Licenses/Create", "/Licenses/Create",
+            new() { ["LicenseName"] = "Visio seats " + suffix, ["LicenseTypeId"] = type, ["SoftwareProductId"] = visio });
+        Assert.Equal(true, licence["Item1"]?.Value<bool>());
+        Assert.Contains(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/Licenses/All"), x => (string?)x["LicenseName"] == "Visio seats " + suffix && (string?)x["SoftwareProductId"] == visio);
+    }
+
+    [Fact]
     public async Task PhysicalInventory_Opened_IsListed()
     {
         var name = "Inventory " + Guid.NewGuid().ToString("N")[..8];

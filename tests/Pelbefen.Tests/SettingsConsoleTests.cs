@@ -99,6 +99,18 @@ public class SettingsConsoleTests
     }
 
     [Fact]
+    public async Task AgentConfigurationAssignments_Open_AndTheirPersonGridListsThePersons()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (status, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Configurations/AgentDesktopConfigurationAssignments"));
+        Assert.Equal(HttpStatusCode.OK, status);
+
+        // The person grid's data action, as its options (JSON in an attribute) carry it.
+        var read = Regex.Unescape(Regex.Match(page, "/Persons/AllForGrid[^&\"]*").Value);
+        Assert.Contains(await GetGridAsync(browser, read), x => x.GetProperty("FullName").GetString() == "Admin Admin");
+    }
+
+    [Fact]
     public async Task MailFilter_AndGsmModem_AreCreated_AndListed_AndTheModemIsTested()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -213,6 +225,34 @@ public class SettingsConsoleTests
         Assert.True((await PostAsync(browser, "/CredentialsWindows/Edit", ("Id", created.GetProperty("id").GetString()!), ("Name", windows + " 2"), ("Description", "Servers"),
             ("Username", "scanner"), ("Password", "secret2"))).GetProperty("success").GetBoolean());
         Assert.Contains(await GetGridAsync(browser, "/CredentialsWindows/All"), x => x.GetProperty("Name").GetString() == windows + " 2" && x.GetProperty("Description").GetString() == "Servers");
+    }
+
+    [Fact]
+    public async Task CostCenterAndOrganizationAttributes_AreEditedThroughTheirForms_AndAnEmptyNameIsRefused()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // Posts a definition's form as it stands with its label (every language) and the given fields set.
+        async Task<JsonElement> SaveAsync(string form, string action, string label, params (string Key, string Value)[] values)
+        {
+            var posted = (await ReadFormAsync(browser, form)).Where(x => !values.Any(v => v.Key == x.Key))
+                .Select(x => x.Key.StartsWith("Attribute.Label.Entries[") && x.Key.EndsWith("].Text") ? new(x.Key, label) : x)
+                .Concat(values.Select(v => new KeyValuePair<string, string>(v.Key, v.Value)));
+            return JsonDocument.Parse(await (await browser.PostAsync(action, new FormUrlEncodedContent(posted))).Content.ReadAsStringAsync()).RootElement;
+        }
+
+        foreach (var controller in new[] { "CostCenterAttributes", "OrganizationAttributes" })
+        {
+            var name = "Code" + Guid.NewGuid().ToString("N")[..6];
+            Assert.True((await SaveAsync($"/{controller}/Create", $"/{controller}/Create", "Code", ("Attribute.Name", name), ("Attribute.DataTypeId", "String"), ("Attribute.ControlTypeId", "0"))).GetProperty("success").GetBoolean());
+            var id = (await GetGridAsync(browser, $"/{controller}/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
+
+            Assert.True((await SaveAsync($"/{controller}/Edit/{id}", $"/{controller}/Edit", "Cost code")).GetProperty("success").GetBoolean());
+            Assert.Equal("Cost code", (await GetGridAsync(browser, $"/{controller}/All")).Single(x => x.GetProperty("Name").GetString() == name).GetProperty("LabelTranslated").GetString());
+
+            var refused = await SaveAsync($"/{controller}/Edit/{id}", $"/{controller}/Edit", "Cost code", ("Attribute.Name", ""));
+            Assert.False(refused.GetProperty("success").GetBoolean());
+            Assert.Contains("Name is required!", refused.GetProperty("html").GetString());
+        }
     }
 
     [Fact]

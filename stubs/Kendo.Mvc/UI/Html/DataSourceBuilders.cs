@@ -60,10 +60,11 @@ public class CrudOperationBuilder : OptionsBuilder<CrudOperationBuilder>
     public CrudOperationBuilder Cache(bool value = true) => this.Set("cache", value);
     public CrudOperationBuilder Route(string routeName, object? routeValues = null) => this.Set("route", routeName);
 
-    /// <summary>The action's URL with its route values as query-string parameters (model binding reads them there).</summary>
+    /// <summary>The action's URL with its route values as query-string parameters (model binding reads them there); a name given twice (in any case) keeps its first value.</summary>
     public static string UrlOf(string actionName, string controllerName, object? routeValues)
     {
-        var query = new Microsoft.AspNetCore.Routing.RouteValueDictionary(routeValues)
+        var query = (routeValues as IEnumerable<KeyValuePair<string, object?>> ?? new Microsoft.AspNetCore.Routing.RouteValueDictionary(routeValues))
+            .DistinctBy(x => x.Key, StringComparer.OrdinalIgnoreCase)
             .Where(x => x.Value != null)
             .SelectMany(x => x.Value is System.Collections.IEnumerable values and not string ? values.Cast<object?>().Select(v => (x.Key, Value: v)) : new[] { (x.Key, x.Value) })
             .Select(x => Uri.EscapeDataString(x.Key) + "=" + Uri.EscapeDataString(Convert.ToString(x.Value, System.Globalization.CultureInfo.InvariantCulture) ?? string.Empty));
