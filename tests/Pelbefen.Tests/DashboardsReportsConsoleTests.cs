@@ -175,6 +175,28 @@ public class DashboardsReportsConsoleTests
     }
 
     [Fact]
+    public async Task CounterWidget_OfNewIssues_FollowsTheIssuesInTheNewStatus()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = TranslationFields(await browser.GetStringAsync("/WidgetDefinitions/Create"), "Title", "New issues of the DHJ test");
+        form["Type"] = "CounterWidget";
+        form["Parameters.Type"] = "Pelbefen.Web.Console.Models.Core.WidgetDefinition.WidgetCounterParametersVM";
+        form["Parameters.CounterType"] = "NewIssues";
+        var widgetId = (await PostFormAsync(browser, "/WidgetDefinitions/Create", form)).Value<string>("id");
+        async Task<Match> ShownAsync() => Regex.Match(await browser.GetStringAsync($"/Dashboards/WidgetPartial?widgetDefinitionId={widgetId}"), "<div class=\"h2\">(\\d+)</div>\\s*<div>([^<]*)</div>");
+
+        var issueId = await CreateIssueAsync(browser, "Counted issue");
+        var before = await ShownAsync();
+        var statusNew = (await PostFormAsync(browser, "/IssueStatuses/All", new() { ["page"] = "1", ["pageSize"] = "100" }))["Data"]!.Single(x => x.Value<string>("NameTranslated") == "New").Value<string>("Id");
+        Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/Issues/ChangeIssueStatus?issueId={issueId}&statusId={statusNew}")).StatusCode);
+        var after = await ShownAsync();
+
+        // The issue put in the status New is counted.
+        Assert.Equal(int.Parse(before.Groups[1].Value) + 1, int.Parse(after.Groups[1].Value));
+        Assert.Equal("NewIssues", after.Groups[2].Value);
+    }
+
+    [Fact]
     public async Task Report_CreatedThroughItsForm_IsListedAndRuns()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -313,7 +335,7 @@ public class DashboardsReportsConsoleTests
         return created.Value<string>("id")!;
     }
 
-    private static async Task<string> UploadSpreadsheetAsync(HttpClient browser, string[] header, string[] row)
+    internal static async Task<string> UploadSpreadsheetAsync(HttpClient browser, string[] header, string[] row)
     {
         using var workbook = new ClosedXML.Excel.XLWorkbook();
         var sheet = workbook.AddWorksheet("Sheet1");

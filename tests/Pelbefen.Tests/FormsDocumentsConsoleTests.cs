@@ -86,6 +86,21 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
+    public async Task TranslationSpreadsheet_WithoutAKeyColumn_IsListedAsFailedWithItsReason()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var fileId = await DashboardsReportsConsoleTests.UploadSpreadsheetAsync(browser, ["Name", "EN"], ["GTest.NoKey", "Hello"]);
+        // Settings (10), translations (117).
+        var import = await PostJsonAsync(browser, "/DataFileImport/Create", new() { ["Import.Module"] = "10", ["Import.BusinessObject"] = "117", ["Import.ImportFileId"] = fileId });
+        var importId = import.GetProperty("DataFileImportId").GetString();
+        await Page(browser, $"/DataFileImport/DoImport?importId={importId}&modelId={Guid.Empty}");
+
+        var row = (await GridAsync(browser, "/DataFileImport/All?module=10&businessObjects=117")).Single(x => x.GetProperty("Id").GetString() == importId);
+        Assert.Equal(3, row.GetProperty("Status").GetInt32()); // Error
+        Assert.Equal("Key column not found in the import file.", row.GetProperty("ImportResult").GetProperty("ExceptionString").GetString());
+    }
+
+    [Fact]
     public async Task AttributeDefinition_CreatedThroughItsForm_IsListed_AndADictionaryTypeNeedsADictionary()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -413,6 +413,46 @@ public class MdmDirectoryConsoleTests
     }
 
     [Fact]
+    public async Task VirtualizationSynchronizations_MadeInTheConsole_StoreTheirSecretEncrypted_AndTheirPassesReachTheServer()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var form = await admin.GetStringAsync("/DataSourceSynchronizationConfig/Create?sourceTypeId=5");
+        // A VMware host (0) and a Hyper-V host (1) source into VM hosts, each with its server's account (an empty sources list posts nothing).
+        foreach (var (name, objectType) in new[] { ("KL vCenter", "0"), ("KL Hyper-V", "1") })
+        {
+            var saved = await PostJsonAsync(admin, "/DataSourceSynchronizationConfig/Create", FormFields(form, "Config.", ("Config.Name", name), ("Config.IsActive", "true"),
+                ("Config.SourceObjectType", objectType), ("Config.DestinationObjectTypeId", Regex.Match(form, "<option value=\"([^\"]*)\">VM Host<").Groups[1].Value),
+                ("Config.SynchronizationOptions.Url", "https://127.0.0.1:9"), ("Config.SynchronizationOptions.HostNameOrAddress", "127.0.0.1"),
+                ("Config.SynchronizationOptions.ClientId", "kl.admin"), ("Config.SynchronizationOptions.ClientSecret", "kl-secret")).Where(x => x.Name != "Config.Sources.SourceListIds").ToArray());
+            Assert.True(saved.GetProperty("Succeed").GetBoolean(), saved.GetRawText());
+        }
+        async Task<List<JsonElement>> SourcesAsync() => (await RowsAsync(admin, "/DataSourceSynchronizationConfig/All")).Where(x => x.GetProperty("Name").GetString() is "KL vCenter" or "KL Hyper-V").ToList();
+        // The edit form shows no secret: posted back blank, the stored one is kept.
+        var vcenter = (await SourcesAsync()).Single(x => x.GetProperty("Name").GetString() == "KL vCenter").GetProperty("Id").GetString();
+        var edit = await admin.GetStringAsync($"/DataSourceSynchronizationConfig/Edit?id={vcenter}");
+        var edited = await PostJsonAsync(admin, "/DataSourceSynchronizationConfig/Edit", FormFields(edit, "Config.").Where(x => x.Name != "Config.Sources.SourceListIds").ToArray());
+        Assert.True(edited.GetProperty("Succeed").GetBoolean(), edited.GetRawText());
+        Assert.All(await SourcesAsync(), x => Assert.NotEqual("kl-secret", x.GetProperty("SynchronizationOptions").GetProperty("ClientSecret").GetString()));
+
+        // The background pass runs this service for an active configuration without a schedule.
+        using (var scope = console.Api.Services.CreateScope())
+        using (var context = scope.ServiceProvider.GetRequiredService<DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync()))
+        {
+            var configs = (await context.DataSourceSynchronizationConfigRepository.GetAllActive()).Data;
+            var logger = scope.ServiceProvider.GetRequiredService<ILogger<MdmDirectoryConsoleTests>>();
+            // The vCenter stand-in refuses the login, so the pass ends with no host read.
+            await new Pelbefen.BusinessLogic.CMDB.Services.VirtualizationDataSynchronizationService(context, configs.Single(x => x.Name == "KL vCenter"), logger).Synchronize();
+            Assert.Empty((await context.VInfrastructureElementRepository.GetAllHosts((int)Pelbefen.Shared.Virtualization.VirtualizationType.VMWare)).Data);
+            // Hyper-V is read over WMI, which runs on Windows only.
+            await Assert.ThrowsAsync<PlatformNotSupportedException>(new Pelbefen.BusinessLogic.CMDB.Services.VirtualizationDataSynchronizationService(context, configs.Single(x => x.Name == "KL Hyper-V"), logger).Synchronize);
+        }
+        foreach (var source in await SourcesAsync())
+        {
+            Assert.Equal(HttpStatusCode.NoContent, (await admin.GetAsync($"/DataSourceSynchronizationConfig/Remove?id={source.GetProperty("Id").GetString()}")).StatusCode);
+        }
+    }
+
+    [Fact]
     public async Task GoogleDirectory_CannotBeReachedHere_ItsSynchronizationFailsPlainly()
     {
         using var scope = console.Api.Services.CreateScope();

@@ -42,6 +42,25 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task Person_EndOfEmploymentDate_IsSaved_ShownOnItsForm_AndKeptByASecondEdit()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        static string DateField(string form) => $"Attributes[{Regex.Match(form, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Name\" type=\"hidden\" value=\"PersonEmploymentEndDate\"").Groups[1].Value}].DateTimeValue";
+        var created = await PostFormAsync(browser, "/Persons/Create", "/Persons/Create", new()
+        {
+            ["FirstName"] = "Ewa", ["LastName"] = "Koniec", [DateField(await browser.GetStringAsync("/Persons/Create"))] = "2027-03-31",
+        });
+        var id = created.GetProperty("id").GetString()!;
+        var edit = await browser.GetStringAsync($"/Persons/Edit?id={id}");
+        var shown = $"name=\"{DateField(edit)}\" type=\"datetime-local\" value=\"2027-03-31T00:00\"";
+        Assert.Contains(shown, edit);
+
+        // The form posted back as shown keeps the date.
+        await PostFormAsync(browser, $"/Persons/Edit?id={id}", "/Persons/Edit", new() { ["LastName"] = "Koniec-Nowak" });
+        Assert.Contains(shown, await browser.GetStringAsync($"/Persons/Edit?id={id}"));
+    }
+
+    [Fact]
     public async Task Organizations_AreCreatedEditedWithStructuresLocationsAndPersons()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

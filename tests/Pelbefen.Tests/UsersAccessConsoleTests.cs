@@ -108,6 +108,21 @@ public class UsersAccessConsoleTests
     }
 
     [Fact]
+    public async Task Login_WithATooShortPassword_IsRefusedNamingTheConfiguredLength()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        await SetForcePasswordChangeAsync(admin, false); // minimum length 8
+        var person = (await RowsAsync(admin, "/UserIdentities/All")).First(x => x.GetProperty("UserLoginName").GetString() == "user").GetProperty("PersonId").GetString()!;
+        var role = (await RowsAsync(admin, "/Roles/All"))[0].GetProperty("Id").GetString()!;
+
+        var refused = await PostJsonAsync(admin, "/UserLogins/Create", ("PersonId", person), ("Login.Username", "fk.short"), ("Login.Password", "Ab1!"),
+            ("Login.ProviderName", "Database"), ("Login.Roles", role), ("DefaultUserIdentity.Name", "#Default"), ("DefaultUserIdentity.PersonId", person));
+
+        Assert.False(refused.GetProperty("Succeed").GetBoolean());
+        Assert.Contains("- Minimum password length: 8", refused.GetProperty("Html").GetString());
+    }
+
+    [Fact]
     public async Task SignInPage_ReachedFromAnExpiredSessionLink_SaysSo()
     {
         using var browser = console.CreateBrowser();
@@ -152,6 +167,21 @@ public class UsersAccessConsoleTests
         Assert.True(assigned.GetProperty("succeed").GetBoolean());
         Assert.Equal(HttpStatusCode.OK, (await admin.GetAsync($"/UserGroups/Details/{group}")).StatusCode);
         Assert.Contains(await RowsAsync(admin, $"/UserGroups/AllMemebers?userGroupId={group}"), x => x.GetProperty("Id").GetString() == person);
+    }
+
+    [Fact]
+    public async Task UserGroup_GetsTwoMembersInOnePost_AndListsBoth()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        Assert.True((await PostJsonAsync(admin, "/UserGroups/Create", ("Name", "FK pair group"), ("GroupType", "0"), ("Description", "FK"))).GetProperty("Succeed").GetBoolean());
+        var group = (await RowsAsync(admin, "/UserGroups/All")).Single(x => x.GetProperty("Name").GetString() == "FK pair group").GetProperty("Id").GetString()!;
+        var persons = (await RowsAsync(admin, "/UserIdentities/All")).Where(x => x.GetProperty("UserLoginName").GetString() is "admin" or "user").Select(x => x.GetProperty("PersonId").GetString()!).Distinct().ToList();
+
+        var assigned = await PostJsonAsync(admin, "/UserGroups/AssignMember", [("UserGroupId", group), .. persons.Select(x => ("PersonIds", x))]);
+
+        Assert.True(assigned.GetProperty("succeed").GetBoolean(), assigned.GetRawText());
+        var members = await RowsAsync(admin, $"/UserGroups/AllMemebers?userGroupId={group}");
+        Assert.Equal(2, persons.Count(x => members.Any(m => m.GetProperty("Id").GetString() == x)));
     }
 
     [Fact]

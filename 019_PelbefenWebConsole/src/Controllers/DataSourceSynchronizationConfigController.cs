@@ -149,7 +149,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
 
         try
         {
-            if (model.Config.SourceType == (int)SyncDataSourceType.ManageEngine || model.Config.SourceType == (int)SyncDataSourceType.OCS || model.Config.SourceType == (int)SyncDataSourceType.Kaseya || model.Config.SourceType == (int)SyncDataSourceType.ODataEndpoint || model.Config.SourceType == (int)SyncDataSourceType.CsvFile)
+            if (model.Config.SourceType == (int)SyncDataSourceType.ManageEngine || model.Config.SourceType == (int)SyncDataSourceType.OCS || model.Config.SourceType == (int)SyncDataSourceType.Kaseya || model.Config.SourceType == (int)SyncDataSourceType.ODataEndpoint || model.Config.SourceType == (int)SyncDataSourceType.CsvFile || model.Config.SourceType == (int)SyncDataSourceType.Virtualization)
                 model.Config.SynchronizationOptions.ClientSecret = SecretCryptography.Encrypt(model.Config.SynchronizationOptions.ClientSecret ?? string.Empty);
 
             model.Config.ClearAttributeStringNullLabels();
@@ -251,7 +251,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
         formModel.UpdateSeparatorCharacterAttributes();
         formModel.UpdateTypeOfRewritingAttributes();
         formModel.UpdateSourceObjectTypes();
-        if (formModel.Config.SourceType == (int)SyncDataSourceType.ManageEngine || formModel.Config.SourceType == (int)SyncDataSourceType.OCS || formModel.Config.SourceType == (int)SyncDataSourceType.Kaseya || formModel.Config.SourceType == (int)SyncDataSourceType.ODataEndpoint || formModel.Config.SourceType == (int)SyncDataSourceType.CsvFile)
+        if (formModel.Config.SourceType == (int)SyncDataSourceType.ManageEngine || formModel.Config.SourceType == (int)SyncDataSourceType.OCS || formModel.Config.SourceType == (int)SyncDataSourceType.Kaseya || formModel.Config.SourceType == (int)SyncDataSourceType.ODataEndpoint || formModel.Config.SourceType == (int)SyncDataSourceType.CsvFile || formModel.Config.SourceType == (int)SyncDataSourceType.Virtualization)
         {
             formModel.Config.SynchronizationOptions.ClientSecret = null;
         }
@@ -268,7 +268,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
         model.IsEdit = true;
         try
         {
-            if (model.Config.SourceType == (int)SyncDataSourceType.ManageEngine || model.Config.SourceType == (int)SyncDataSourceType.OCS || model.Config.SourceType == (int)SyncDataSourceType.Kaseya || model.Config.SourceType == (int)SyncDataSourceType.ODataEndpoint || model.Config.SourceType == (int)SyncDataSourceType.CsvFile)
+            if (model.Config.SourceType == (int)SyncDataSourceType.ManageEngine || model.Config.SourceType == (int)SyncDataSourceType.OCS || model.Config.SourceType == (int)SyncDataSourceType.Kaseya || model.Config.SourceType == (int)SyncDataSourceType.ODataEndpoint || model.Config.SourceType == (int)SyncDataSourceType.CsvFile || model.Config.SourceType == (int)SyncDataSourceType.Virtualization)
             {
                 if (model.Config.SynchronizationOptions.ClientSecret == null)
                 {

@@ -79,13 +79,15 @@ public class TranslationImportService
         int keyColumnIndex = content.FirstOrDefault().ToList()
             .FindIndex(x => x == "Klucz" || x == "Key" || x == "Llave" || x == "Schlüssel");
 
-        // These early returns change the import only in memory; it is neither edited nor committed
-        // here.
+        // These early returns store the Error status, end date and message as the success path
+        // stores its result.
         if (keyColumnIndex is -1)
         {
           import.Status = (int)DataFileImportStatus.Error;
           import.EndDate = DateTime.Now;
           import.ImportResult = new DataFileImportResult() { ExceptionString = "Key column not found in the import file." };
+          await context.DataFileImportRepository.EditAsync(import);
+          await context.CommitAsync();
 
           logger.LogError($"Translation import failed. Key column not found.");
           return false;
@@ -124,6 +126,8 @@ public class TranslationImportService
             import.Status = (int)DataFileImportStatus.Error;
             import.EndDate = DateTime.Now;
             import.ImportResult = new DataFileImportResult() { ExceptionString = $"Translation import failed. Duplicated keys found: {string.Join(", ", duplicatedKeys)}. Please use id column or remove duplicates." };
+            await context.DataFileImportRepository.EditAsync(import);
+            await context.CommitAsync();
 
             logger.LogError($"Translation import failed. Duplicated keys found: {string.Join(", ", duplicatedKeys)}. Please use id column or remove duplicates.");
             return false;

@@ -57,15 +57,15 @@ namespace Pelbefen.BusinessLogic.Core.UserLogin
                     var validationCommandResult = new CommandResult { CommandStatus = Utilities.ResultStatus.UnprocessableEntity };
 
                     StringBuilder errors = new StringBuilder();
-                    // The localized text may hold a {0} placeholder that receives the configured
-                    // limit; if the text lacks one, the limit does not appear.
-                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinPasswordLength)) errors.AppendLine(_localizer["- Minimum password length: "].Value.Replace("{0}",minPasswordLength.ToString()));
-                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MaxPasswordLength)) errors.AppendLine(_localizer["- Maximum password length: "].Value.Replace("{0}", maxPasswordLength.ToString()));
-                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinUpperCase)) errors.AppendLine(_localizer["- Minimum uppercase letters: "].Value.Replace("{0}", minUpperCase.ToString()));                    
-                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinLowerCase)) errors.AppendLine(_localizer["- Minimum lowercase letters: "].Value.Replace("{0}", minLowerCase.ToString()));                    
-                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinNumeric)) errors.AppendLine(_localizer["- Minimum numeric digits: "].Value.Replace("{0}", minNumeric.ToString()));                    
-                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinSymbols)) errors.AppendLine(_localizer["- Minimum special symbols: "].Value.Replace("{0}", minSymbols.ToString()));                    
-                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinLetters)) errors.AppendLine(_localizer["- Minimum letters (upper + lower): "].Value.Replace("{0}", minLetters.ToString()));                    
+                    // Each text holds a {0} placeholder that receives the configured limit (with no
+                    // resource for the key, the localizer answers the key itself).
+                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinPasswordLength)) errors.AppendLine(_localizer["- Minimum password length: {0}"].Value.Replace("{0}",minPasswordLength.ToString()));
+                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MaxPasswordLength)) errors.AppendLine(_localizer["- Maximum password length: {0}"].Value.Replace("{0}", maxPasswordLength.ToString()));
+                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinUpperCase)) errors.AppendLine(_localizer["- Minimum uppercase letters: {0}"].Value.Replace("{0}", minUpperCase.ToString()));                    
+                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinLowerCase)) errors.AppendLine(_localizer["- Minimum lowercase letters: {0}"].Value.Replace("{0}", minLowerCase.ToString()));                    
+                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinNumeric)) errors.AppendLine(_localizer["- Minimum numeric digits: {0}"].Value.Replace("{0}", minNumeric.ToString()));                    
+                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinSymbols)) errors.AppendLine(_localizer["- Minimum special symbols: {0}"].Value.Replace("{0}", minSymbols.ToString()));                    
+                    if (validationResult.Contains(EUserLoginPasswordPolicyValidation.MinLetters)) errors.AppendLine(_localizer["- Minimum letters (upper + lower): {0}"].Value.Replace("{0}", minLetters.ToString()));                    
                     if (validationResult.Contains(EUserLoginPasswordPolicyValidation.Popular)) errors.AppendLine(_localizer["- Password cannot be popular"].Value);                                                
 
                     validationCommandResult.AddErrorMessage(errorMessageField, errors.ToString());

@@ -49,8 +49,12 @@ public class PersonRoleMarkingService
 
 	public async Task Synchronize(List<Guid> personIds)
 	{
-		// Runs per-person updates concurrently on one shared context.
-		await Task.WhenAll(personIds.Select(Synchronize));
+		// One person after another: the updates share one context, which runs one operation at a
+		// time.
+		foreach (var personId in personIds)
+		{
+			await Synchronize(personId);
+		}
 	}
 	
 	public async Task Synchronize(Guid personId)

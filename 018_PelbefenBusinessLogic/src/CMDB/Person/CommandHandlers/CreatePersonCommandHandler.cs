@@ -45,7 +45,7 @@ public class CreatePersonCommandHandler : CreateCommandHandler<CreatePersonComma
         personEntity.FirstName = request.FirstName.Trim();
         personEntity.LastName = request.LastName.Trim();
         personEntity.Disabled = request.Disabled;
-        AttributeService attributeService = new AttributeService(_context, MHModule.CMDB, BusinessObjectType.Person);
+        AttributeService attributeService = new AttributeService(_context, MHModule.Structures, BusinessObjectType.Person);
 
         // Attribute values are checked before anything is stored; any error message stops the
         // request with UnprocessableEntity and nothing is added.

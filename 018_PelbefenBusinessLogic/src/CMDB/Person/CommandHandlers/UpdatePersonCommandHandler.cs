@@ -56,7 +56,7 @@ namespace Pelbefen.BusinessLogic.CMDB.Person.CommandHandlers
             person.Disabled = request.Disabled;
 
             // Attribute Value persist
-            AttributeService attributeService = new AttributeService(_context, MHModule.CMDB, BusinessObjectType.Person);
+            AttributeService attributeService = new AttributeService(_context, MHModule.Structures, BusinessObjectType.Person);
             // Attribute values are validated before any relation is touched, so a failed
             // validation returns without writing anything.
             string validationResult = await attributeService.Validate(person, request.AttributeValueList);

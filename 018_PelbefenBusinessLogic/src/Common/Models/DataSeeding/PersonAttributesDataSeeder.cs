@@ -32,7 +32,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var attrPersonEmploymentEndDate = await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.PersonEmploymentEndDate);
             if (attrPersonEmploymentEndDate == null)
             {
-                var personEmploymentEndDate = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
+                var personEmploymentEndDate = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.Structures,
                     BusinessObjectType.Person, AttributeDataType.DateTime, AttributeControlType.Date, SystemAttributeCode.PersonEmploymentEndDate,
                     "PersonEmploymentEndDate", "Data końca zatrudnienia", "End of employment date", "Datum des Arbeitsendes", "Fecha de finalización del empleo",
                     false, true, true, false); 
@@ -47,7 +47,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var attrPersonDeputies = await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.PersonDeputies);
             if (attrPersonDeputies == null)
             {
-                var personDeputies = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
+                var personDeputies = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.Structures,
                     BusinessObjectType.Person, AttributeDataType.Reference, AttributeControlType.Grid, SystemAttributeCode.PersonDeputies,
                     "PersonDeputies", "Zastępcy/Vice", "Deputies/Vice", "Stellvertreter/Vize", "Subdirectores/Vicepresidentes",
                     false, true, true, false);
@@ -60,7 +60,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var attrPersonContacts = await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.PersonContacts);
             if (attrPersonContacts == null)
             {
-                var personContacts = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
+                var personContacts = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.Structures,
                     BusinessObjectType.Person, AttributeDataType.Reference, AttributeControlType.Grid, SystemAttributeCode.PersonContacts,
                     "PersonContacts", "Kontakty", "Contacts", "Kontakte", "Contactos",
                     false, true, true, false);
@@ -73,7 +73,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var attrPersonOrganization = await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.PersonOrganizationPerson);
             if (attrPersonOrganization == null)
             {
-                var personOrganization = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
+                var personOrganization = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.Structures,
                     BusinessObjectType.Person, AttributeDataType.Reference, AttributeControlType.Grid, SystemAttributeCode.PersonOrganizationPerson,
                     "PersonOrganizationPerson", "Organizacja", "Organization", "Organisation", "Organización",
                     false, true, true, false);
@@ -86,7 +86,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var attrPersonUserLogin = await context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.PersonUserLogin);
             if (attrPersonUserLogin == null)
             {
-                var personUserLogin = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.HelpDesk,
+                var personUserLogin = AttributeDefinition.CreateSystem(context.DralaDexId, MHModule.Structures,
                     BusinessObjectType.Person, AttributeDataType.Reference, AttributeControlType.Grid, SystemAttributeCode.PersonUserLogin,
                     "PersonUserLogin", "Login użytkownika", "User login", "Benutzeranmeldung", "Inicio de sesión de usuario",
                     false, true, true, false);

@@ -1,25 +1,34 @@
 using Pelbefen.BusinessLogic.Common.Commands;
+using Pelbefen.DataAccess.Core.Context;
+using Pelbefen.Shared;
 using Pelbefen.Shared.Dashboards.Widgets;
 using Pelbefen.Utilities;
 
 namespace Pelbefen.BusinessLogic.Services.Core.WidgetDefinitions
 {
     /// <summary>
-    /// Returns fixed values and ignores its parameters, so every counter shows the same text and
-    /// the same number.
+    /// Counts the issues in the system status of the counter's kind and names that kind in its
+    /// details.
     /// </summary>
     public class CounterWidgetHandler : WidgetHandler<WidgetCounterParameters, WidgetCounterData>
     {
-        public CounterWidgetHandler() : base("CounterWidget")
+        private readonly DAOContext context;
+
+        public CounterWidgetHandler(DAOContext context) : base("CounterWidget")
         {
+            this.context = context;
         }
 
         protected override WidgetCounterData OnGetData(WidgetCounterParameters parameters)
         {
+            var statusCode = parameters.CounterType switch
+            {
+                WidgetCounterParameters.WidgetCounterType.NewIssues => SystemIssueStatusCode.New,
+            };
             return new WidgetCounterData()
             {
-                Details = "Hello - test",
-                Value = 123,
+                Details = parameters.CounterType.ToString(),
+                Value = context.IssueRepository.EFContext.Count(x => x.IssueStatus.SystemStatusCode == statusCode),
             };
         }
 
