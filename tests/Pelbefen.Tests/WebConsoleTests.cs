@@ -209,6 +209,36 @@ public class WebConsoleTests
     }
 
     [Fact]
+    public async Task MenuLinks_OfTheProtocolReportAndCITypePages_AndThePolicyTile_CarryTheParametersTheirActionsRead()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var (_, home) = await FollowAsync(browser, await browser.GetAsync("/"));
+        var (_, automation) = await FollowAsync(browser, await browser.GetAsync("/AgentAutomation"));
+        var links = new List<string>
+        {
+            Regex.Match(home, "href=\"(/ProtocolDefinitions\\?[^\"]*)\"").Groups[1].Value,
+            Regex.Match(automation, "href=\"(/AgentTaskDefinition\\?[^\"]*)\"").Groups[1].Value,
+        };
+        Assert.All(links, link => Assert.NotEmpty(link));
+        // The licensed modules' pages stay out of the admin's menu: their links are built as the menu builds them.
+        links.AddRange(await console.CallAsync<WebConsole::Pelbefen.Web.Console.Controllers.ReportsController, string[]>(controller =>
+        {
+            var navigation = controller.HttpContext.RequestServices.GetRequiredService<WebConsole::Pelbefen.Web.Console.Services.Navigation.IPageNavigationContext>();
+            return Task.FromResult(controller.HttpContext.RequestServices.GetRequiredService<WebConsole::Pelbefen.Web.Console.Services.Navigation.PageCatalog>().Pages.Values
+                .Where(page => page.Route.Action == "Index" && page.Route.Controller is "ProtocolDefinitions" or "Reports" or "AssetCITypes")
+                .Select(page => navigation.GetUrl(page.Route)).ToArray());
+        }));
+
+        var actions = console.Services.GetRequiredService<Microsoft.AspNetCore.Mvc.Infrastructure.IActionDescriptorCollectionProvider>().ActionDescriptors.Items.OfType<ControllerActionDescriptor>().ToList();
+        foreach (var link in links.Select(WebUtility.HtmlDecode))
+        {
+            var (path, query) = (link!.Split('?')[0].Trim('/').Split('/'), link.Split('?')[1]);
+            var read = actions.Where(action => action.ControllerName == path[0] && action.ActionName == (path.Length > 1 ? path[1] : "Index")).SelectMany(action => action.Parameters).Select(parameter => parameter.Name).ToList();
+            Assert.All(Microsoft.AspNetCore.WebUtilities.QueryHelpers.ParseQuery(query).Keys, key => Assert.True(read.Contains(key, StringComparer.OrdinalIgnoreCase), $"{link}: {key}"));
+        }
+    }
+
+    [Fact]
     public async Task FailingRequest_ShowsTheConsolesErrorView()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -21,9 +21,9 @@ namespace Pelbefen.Web.Console.Models.AgentInventory
             Blocks.Add(new NavigationBlockVM("far fa-location-crosshairs", BlockColor, localizer["Actions"].Value.ToUpper(), "AgentActionDefinition", "Index"));
             Blocks.Add(new NavigationBlockVM("far fa-chart-diagram", BlockColor, localizer["Task paths"].Value.ToUpper(), "AgentTaskPath", "Index"));
             Blocks.Add(new NavigationBlockVM("far fa-list-check", BlockColor, localizer["Task list"].Value.ToUpper(), "AgentTaskDefinition", "Index"));
-            // This tile opens the same controller and action as the task list; only the TaskType
+            // This tile opens the same controller and action as the task list; only the type
             // route value sets policies apart.
-            Blocks.Add(new NavigationBlockVM("far fa-shield-alt", BlockColor, localizer["Policy list"].Value.ToUpper(), "AgentTaskDefinition", "Index") { RouteData = new { TaskType = AgentTaskDefinitionType.Policy } });
+            Blocks.Add(new NavigationBlockVM("far fa-shield-alt", BlockColor, localizer["Policy list"].Value.ToUpper(), "AgentTaskDefinition", "Index") { RouteData = new { type = AgentTaskDefinitionType.Policy } });
             // The order of the adds is the order the tiles are shown in.
             Blocks.Add(new NavigationBlockVM("far fa-file-lines", BlockColor, localizer["Task logs"].Value.ToUpper(), "AgentTaskScheduledLog", "Index"));
         }

@@ -815,22 +815,22 @@ public sealed class PageCatalog
         catalog.AddPage("assets.index", "Assets", "Assets", "Index");
         // The values delegate supplies extra route values. The same controller and action serve
         // assets and CIs: "asset-management.asset-types" and "cmdb.ci-types" differ only in
-        // ciType.
-        catalog.AddPage("asset-management.asset-types", "Asset types", "AssetCITypes", "Index", _ => new { ciType = AssetCIType.Asset });
+        // awaiableFor.
+        catalog.AddPage("asset-management.asset-types", "Asset types", "AssetCITypes", "Index", _ => new { awaiableFor = AssetCIType.Asset });
         catalog.AddPage("uiviewdefinitions.assetviews", "Asset views", "UIViewDefinitions", "AssetViews");
         catalog.AddPage("assetattributes.index", "Assets - attributes", "AssetAttributes", "Index");
         catalog.AddPage("warehouses.index", "Warehouses", "Warehouses", "Index");
         catalog.AddPage("asset-management.rules", "Rules", "RuleDefinitions", "Index", user => new { module = MHModule.AssetManagement });
         catalog.AddPage("asset-management.actions", "Actions", "RuleActionDefinitions", "Index", user => new { module = MHModule.AssetManagement });
         catalog.AddPage("asset-management.reports.user-reports", "User reports", "Reports", "Index",
-            _ => new { mhModule = ChartReportModule.AssetManagement });
+            _ => new { module = ChartReportModule.AssetManagement });
         catalog.AddPage("hardwareissuancesreport.index", "Hardware issuances", "HardwareIssuancesReport", "Index");
         catalog.AddPage("hardwarereturnsreport.index", "Hardware returns", "HardwareReturnsReport", "Index");
         catalog.AddPage("scansoftware.summary", "Software summary", "ScanSoftware", "Summary");
         catalog.AddPage("physicalinventories.index", "Inventory list", "PhysicalInventories", "Index");
         catalog.AddPage("physicalinventoryteams.index", "Inventory teams", "PhysicalInventoryTeams", "Index");
         catalog.AddPage("licenseinventories.index", "Licenses", "LicenseInventories", "Index");
-        catalog.AddPage("asset-management.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.AssetInventory });
+        catalog.AddPage("asset-management.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { protocolDataType = ProtocolDataType.AssetInventory });
         // like is a comma-joined list of the enum's integer values, written as "<first>,<second>".
         // It must stay in sync with the file types the import screen should list for this module.
         catalog.AddPage("asset-management.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.AssetManagement, like = $"{(int)BusinessObjectType.Asset},{(int)BusinessObjectType.LicenseInventory}", businessObjectType = BusinessObjectType.Asset });
@@ -843,7 +843,7 @@ public sealed class PageCatalog
         // placement id of the inventory list, not its page id "physicalinventories.index".
         catalog.AddPage("physicalinventories.headers", "Inventory sheet list", "PhysicalInventories", "InventoryHeaders", _ => new { physicalInventoryId = (Guid?)null }, "asset-management.inventory.inventory-list");
         catalog.AddPage("physicalinventories.items", "Inventory sheet item list", "PhysicalInventories", "InventoryItems", _ => new { headerId = (Guid?)null }, "physicalinventories.headers");
-        catalog.AddPage("protocols.warehouse-documents", "Protocols", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.WarehouseDocument });
+        catalog.AddPage("protocols.warehouse-documents", "Protocols", "ProtocolDefinitions", "Index", _ => new { protocolDataType = ProtocolDataType.WarehouseDocument });
 
         // format controls how this page's title combines with a label, using the "{label}" and
         // "{title}" placeholders. For example, with label "X" and title "Details" this yields "X -
@@ -859,7 +859,7 @@ public sealed class PageCatalog
 
         catalog.AddPage("cmdb.index", "CMDB", "CMDB", "Index");
         catalog.AddPage("configurationitems.index", "Configuration items", "ConfigurationItems", "Index");
-        catalog.AddPage("cmdb.ci-types", "CI types", "AssetCITypes", "Index", _ => new { ciType = AssetCIType.ConfigurationItem });
+        catalog.AddPage("cmdb.ci-types", "CI types", "AssetCITypes", "Index", _ => new { awaiableFor = AssetCIType.ConfigurationItem });
         catalog.AddPage("cirelations.index", "Configuration items relations", "CIRelations", "Index");
         catalog.AddPage("ciattributes.index", "CI - attributes", "CIAttributes", "Index");
         catalog.AddPage("cirelationtypes.index", "CI Relation types", "CIRelationTypes", "Index");
@@ -873,7 +873,7 @@ public sealed class PageCatalog
         catalog.AddPage("cmdb.actions.actions-configuration-items", "Actions - Configuration items", "RuleActionDefinitions", "Index", _ => new { module = MHModule.CMDB, businessObject = (int)BusinessObjectType.ConfigurationItem });
         catalog.AddPage("cmdb.actions.actions-ci-relations", "Actions - CI relations", "RuleActionDefinitions", "Index", user => new { module = MHModule.CMDB, businessObject = (int)BusinessObjectType.CIRelation });
         catalog.AddPage("cmdb.reports.user-reports", "User reports", "Reports", "Index",
-            _ => new { mhModule = ChartReportModule.CMDB});
+            _ => new { module = ChartReportModule.CMDB});
         catalog.AddPage("cmdb.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.CMDB, like = $"{(int)BusinessObjectType.ConfigurationItem},{(int)BusinessObjectType.CIRelation}", businessObjectType = BusinessObjectType.ConfigurationItem });
         catalog.AddPage("activedirectories.index", "Directory Service", "ActiveDirectories", "Index");
         catalog.AddPage("directoryserviceworkstations.index", "Directory Service - workstations", "DirectoryServiceWorkstations", "Index");
@@ -921,15 +921,15 @@ public sealed class PageCatalog
         catalog.AddPage("helpdesk.reports.reports-issues", "Reports - Issues", "Reports", "Index",
             _ => new
             {
-                mhModule = ChartReportModule.Issues
+                module = ChartReportModule.Issues
             });
-        // The work-log report shares controller, action and mhModule with
-        // "helpdesk.reports.reports-issues". Only mhModuleSubType tells the two apart.
+        // The work-log report shares controller, action and module with
+        // "helpdesk.reports.reports-issues". Only businessObject tells the two apart.
         catalog.AddPage("helpdesk.reports.reports-issue-work-log", "Reports - Issue work log", "Reports", "Index",
             user => new
             {
-                mhModule = ChartReportModule.Issues,
-                mhModuleSubType = (int)BusinessObjectType.WorkLog
+                module = ChartReportModule.Issues,
+                businessObject = (int)BusinessObjectType.WorkLog
             });
         catalog.AddPage("issueworklogs.index", "Issue work log", "IssueWorkLogs", "Index");
         catalog.AddPage("announcements.index", "Announcements", "Announcements", "Index");
@@ -937,7 +937,7 @@ public sealed class PageCatalog
         catalog.AddPage("issuechecklistitemtemplates.index", "Checklist item templates", "IssueChecklistItemTemplates", "Index");
         catalog.AddPage("issuecommenttemplates.index", "Issue comment templates", "IssueCommentTemplates", "Index");
         catalog.AddPage("notificationtemplates.index", "Notification templates", "NotificationTemplates", "Index");
-        catalog.AddPage("helpdesk.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.Issue });
+        catalog.AddPage("helpdesk.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { protocolDataType = ProtocolDataType.Issue });
         catalog.AddPage("helpdesk.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.HelpDesk, like = $"{(int)BusinessObjectType.Issue}", businessObjectType = BusinessObjectType.Issue });
         catalog.AddPage("helpdeskconfiguration.index", "Configuration", "HelpdeskConfiguration", "Index");
 
@@ -989,7 +989,7 @@ public sealed class PageCatalog
         catalog.AddPage("useridentities.index", "Users identities", "UserIdentities", "Index");
         catalog.AddPage("userlogins.index", "Users logins", "UserLogins", "Index");
         catalog.AddPage("roles.index", "Roles", "Roles", "Index");
-        catalog.AddPage("manage-users.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.UserRoleIdentity });
+        catalog.AddPage("manage-users.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { protocolDataType = ProtocolDataType.UserRoleIdentity });
         catalog.AddPage("manage-users.rules", "Rules", "RuleDefinitions", "Index", _ => new { module = MHModule.UserManagement });
         catalog.AddPage("manage-users.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { module = MHModule.UserManagement });
         catalog.AddPage("userconditionaldataaccessgroups.index", "User conditional data access group", "UserConditionalDataAccessGroups", "Index");
@@ -1015,10 +1015,10 @@ public sealed class PageCatalog
         catalog.AddPage("documentformdefinitions.index", "Forms", "DocumentFormDefinitions", "Index");
         catalog.AddPage("documentattributes.index", "Attributes", "DocumentAttributes", "Index");
         catalog.AddPage("document-management.reports", "Reports", "Reports", "Index",
-            _ => new { mhModule = ChartReportModule.Document});
+            _ => new { module = ChartReportModule.Document});
         catalog.AddPage("document-management.rules", "Rules", "RuleDefinitions", "Index", _ => new { module = MHModule.DocumentManagement });
         catalog.AddPage("document-management.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { module = MHModule.DocumentManagement });
-        catalog.AddPage("document-management.printouts", "Printouts", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.Document });
+        catalog.AddPage("document-management.printouts", "Printouts", "ProtocolDefinitions", "Index", _ => new { protocolDataType = ProtocolDataType.Document });
         // Two pages share CRUContracts/History. They differ only in parent, so breadcrumbs differ
         // depending on whether history was opened from a contract's details or from the list.
         catalog.AddPage("crucontracts.history", "History", "CRUContracts", "History", parent: "crucontracts.index.details");
@@ -1034,7 +1034,7 @@ public sealed class PageCatalog
         catalog.AddPage("mobiledevicemanagement.index", "Mobile Management", "MobileDeviceManagement", "Index");
         catalog.AddPage("mobileagents.index", "Devices", "MobileAgents", "Index");
         catalog.AddPage("mobile-management.reports", "Reports", "Reports", "Index",
-            _ => new { mhModule = ChartReportModule.MobileAgent });
+            _ => new { module = ChartReportModule.MobileAgent });
         catalog.AddPage("mobiledevicepolicies.index", "Policies", "MobileDevicePolicies", "Index");
         catalog.AddPage("mobiledeviceprofiles.index", "Profiles", "MobileDeviceProfiles", "Index");
         catalog.AddPage("mobile-management.rules", "Rules", "RuleDefinitions", "Index", _ => new { module = MHModule.MobileDeviceManagement });
@@ -1050,7 +1050,7 @@ public sealed class PageCatalog
         catalog.AddPage("windowsagents.index", "Windows Agents", "WindowsAgents", "Index");
         catalog.AddPage("desktop-agents.rules", "Rules", "RuleDefinitions", "Index", _ => new { module = MHModule.DTM });
         catalog.AddPage("desktop-agents.reports", "Reports", "Reports", "Index",
-            _ => new { mhModule = ChartReportModule.DesktopAgents });
+            _ => new { module = ChartReportModule.DesktopAgents });
         catalog.AddPage("desktop-agents.agent-list", "Agents list", "WindowsAgents", "Index", parent: "desktop-agents");
         catalog.AddPage("agentsinventoryconfiguration.index", "Agents configuration", "AgentsInventoryConfiguration", "Index", parent: "desktop-agents");
         catalog.AddPage("scanhardware.index", "Hardware summary", "ScanHardware", "Index", parent: "desktop-agents");
