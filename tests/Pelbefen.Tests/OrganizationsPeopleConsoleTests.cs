@@ -98,6 +98,33 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task OrganizationForm_OffersAddAttribute_AndAnAttributeAddedThereShowsOnTheOrganizationForm()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var formId = (await RowsAsync(browser, "/FormDefinitions/All")).Single(f => f.GetProperty("Type").GetInt32() == 5).GetProperty("Id").GetString();
+        var designer = await browser.GetStringAsync($"/FormDefinitions/Details?id={formId}");
+        Assert.Contains("/OrganizationAttributes/AssignAttribute", designer);
+
+        var name = "Region" + Guid.NewGuid().ToString("N")[..6];
+        await PostFormAsync(browser, "/OrganizationAttributes/Create", "/OrganizationAttributes/Create", new()
+        {
+            ["Attribute.Name"] = name, ["Attribute.DataTypeId"] = "3", ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name,
+        });
+        var attributeId = (await RowsAsync(browser, "/OrganizationAttributes/All")).Single(a => a.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+
+        // "Add attribute" answers the attribute's row, which is saved with the designer's own fields.
+        var dialog = await browser.GetStringAsync($"/OrganizationAttributes/AssignAttribute?parentId={formId}&controllerName=OrganizationAttributes");
+        var next = Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
+        var row = JsonDocument.Parse(await PostFormRawAsync(browser, dialog, "/OrganizationAttributes/AssignAttribute", new() { ["index"] = next.ToString(), ["AttributeIds"] = attributeId })).RootElement;
+        var fields = DashboardsReportsConsoleTests.FormFields(designer);
+        foreach (var (field, value) in DashboardsReportsConsoleTests.FormFields(string.Concat(row.GetProperty("html").EnumerateArray().Select(h => h.GetString()))))
+            fields[field] = value;
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/OrganizationAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+
+        Attribute(await browser.GetStringAsync("/Organizations/Create"), name);
+    }
+
+    [Fact]
     public async Task OrganizationTypesCostCentersAndContacts_AreCreated()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

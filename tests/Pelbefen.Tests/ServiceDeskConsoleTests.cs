@@ -339,6 +339,40 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task DateDifferenceRule_OnTheCreatedDate_AsksItsApprovalOfANewIssue()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var person = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/Persons/All")).First()["Id"]!.ToString();
+        var newIssue = (await PostAsync(browser, "/EventDefinitions/GetAll?module=0", new())).RootElement.EnumerateArray()
+            .Single(x => x.GetProperty("Code").GetInt32() == 66).GetProperty("Id").GetString()!;
+        var rule = (await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Date difference rule SD", ["TriggeringEventId"] = newIssue, ["IsActive"] = "true" }))["Id"]!.ToString();
+        try
+        {
+            // Now minus the issue's created date is under one day.
+            var createdDate = await console.CallAsync<IssuesController, Guid>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>()
+                .IssueAttributeClient.GetAttributeBySystemCode(Pelbefen.Shared.SystemAttributeCode.IssueCreatedDate)).Content.Id);
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId={(int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueDateDifference}&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create", new()
+            {
+                ["Name"] = "Created today", ["Operator"] = "<", ["LeftArgument.LeftSubstractionAttributeDateTimeNow"] = "true",
+                ["LeftArgument.RightSubstractionAttributeId"] = createdDate.ToString(), ["RightArgument.ThresholdValue"] = "1", ["RightArgument.TimeUnit"] = "day",
+            });
+            var condition = Assert.Single(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"))["Id"]!.ToString();
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId={(int)Pelbefen.Shared.RuleActionTypeEnum.AddTicketApproval}&module=0&businessObject=0&runOnTrue=true&ruleId={rule}&conditionId={condition}",
+                "/RuleActionDefinitions/Create", new() { ["Name"] = "Ask approval of a new issue SD", ["IssueApproval.PersonIds"] = person });
+
+            var (issueId, _, _) = await CreateIssueAsync(browser);
+            var approvals = await console.CallAsync<IssuesController, List<Pelbefen.Web.DTO.HelpDesk.Workflow.IssueApprovalDto>>(async c =>
+                (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().WorkflowClient.AllApprovals(Guid.Parse(issueId), null)).Content);
+            Assert.Equal(Guid.Parse(person), Assert.Single(approvals).ApprovalById);
+        }
+        finally
+        {
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
+    }
+
+    [Fact]
     public async Task Issue_IsConfirmedAfterItIsClosed()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -43,7 +43,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // FirstOrDefault returns null when no incident type exists, and the next use of its Id
             // would then throw before anything is added.
             var issueTypeIncident = (await context.IssueTypeRepository.GetAllAsync()).Data.FirstOrDefault(x => x.SystemTypeCode == IssueTypeCode.Incident);
-            var formAnonymousIssue = CreateFormDefinition(transl1, (int)Pelbefen.Shared.Common.MHModule.WebPortal, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue, (int)Pelbefen.Shared.FormDefinitionType.AnonymousIssue, context);
+            var formAnonymousIssue = CreateFormDefinition(transl1, (int)Pelbefen.Shared.Common.MHModule.HelpDesk, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue, (int)Pelbefen.Shared.FormDefinitionType.AnonymousIssue, context);
             // The condition references the form by the Id generated in CreateFormDefinition, so it
             // can be queued before the form itself is added.
             await context.FormDefinitionCondition.AddAsync(CreateFormDefinitionCondition(transl2, issueTypeIncident.Id, formAnonymousIssue.Id, context));

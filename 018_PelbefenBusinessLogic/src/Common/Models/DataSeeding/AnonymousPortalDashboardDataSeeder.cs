@@ -56,7 +56,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 IsAgent = false,
                 IsUser = false,
                 Widgets = new List<DashboardWidget>(),
-                Module = MHModule.WebPortal,
+                Module = MHModule.HelpDesk,
                 DefaultCode = DashboardDefaultCode.HelpdeskAnonymousDefaultUser,
             };
         }

@@ -155,7 +155,7 @@ public class FormDefinitionDataSeeder : IDataSeeder
         FormDefinition formDefinitionTaskDefault = AddFormDefinition(FormDefinitionNameTask, 0, 0, 0);
         FormDefinition formDefinitionDocumentDefault = AddFormDefinition(FormDefinitionNameDocument, 5, 2, 3);
         FormDefinition formDefinitionCostCenterDefault = AddFormDefinition(FormDefinitionNameCostCenter, 2, 3, 4, true);
-        FormDefinition formDefinitionOrganizationDefault = AddFormDefinition(FormDefinitionNameOrganization, 2, 4, 5);
+        FormDefinition formDefinitionOrganizationDefault = AddFormDefinition(FormDefinitionNameOrganization, 2, 101, 5);
         FormDefinition formDefinitionContactDefault = AddFormDefinition(FormDefinitionNameContact, 2, 12, 6);
         FormDefinition formDefinitionCloseDefault = AddFormDefinition(FormDefinitionCloseTicket, 0, 0, 1);
 

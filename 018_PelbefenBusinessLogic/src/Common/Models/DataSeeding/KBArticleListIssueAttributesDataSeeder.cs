@@ -19,8 +19,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // so their order must match CreateSystem's parameters.
             AttributeDefinition attrDef = AttributeDefinition.CreateSystem(
                 context.DralaDexId,
-                MHModule.CoreModule,
-                BusinessObjectType.AbstractModel,
+                MHModule.HelpDesk,
+                BusinessObjectType.Issue,
                 AttributeDataType.DictionaryValue,
                 AttributeControlType.Common,
                 SystemAttributeCode.IssueKnowledgeBaseArticleList,

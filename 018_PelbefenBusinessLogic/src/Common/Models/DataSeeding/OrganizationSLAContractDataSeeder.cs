@@ -31,9 +31,9 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
             await context.CommitAsync();
 
-            // Local factory. Every attribute it builds is optional, not user-defined, belongs to
-            // the Infrastructure module and is bound to OrganizationForm. The caller sets only the
-            // names, the type, the code and the control.
+            // Local factory. Every attribute it builds is optional, not user-defined and an
+            // organization attribute (Structures, Organization). The caller sets only the names,
+            // the type, the code and the control.
             AttributeDefinition CreateAttribute(
                 string name,
                 string labelEn,
@@ -54,8 +54,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     Label = Translation.CreateSystem($"AttributeDefinition_OrganizationSysytem_Label", labelEn, labelPl, labelDe, labelEs),
                     Required = false,
                     UserDefined = false,
-                    Module = (int)MHModule.Infrastructure,
-                    BusinessObject = (int)BusinessObjectType.OrganizationForm,
+                    Module = (int)MHModule.Structures,
+                    BusinessObject = (int)BusinessObjectType.Organization,
                     SystemAttributeCode = code,
                     ControlType = controlType,
                     AvailableForForm = availableForForm

@@ -38,8 +38,8 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // language.
             var nationalIdNumberAttribute = AttributeDefinition.CreateSystem(
                 context.DralaDexId,
-                MHModule.Infrastructure,
-                BusinessObjectType.OrganizationForm,
+                MHModule.Structures,
+                BusinessObjectType.Organization,
                 AttributeDataType.Numeric,
                 AttributeControlType.None,
                 SystemAttributeCode.OrganizationNationalIdNumber,

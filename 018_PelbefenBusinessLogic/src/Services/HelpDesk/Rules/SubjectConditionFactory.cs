@@ -296,10 +296,12 @@ public class SubjectConditionFactory
             }
             else if (conditionParams.ConditionType == (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueDateDifference)
             {
-                // Only enabled issue attributes are loaded. .Result blocks the calling thread
-                // until the repository call completes.
+                // The system attributes are loaded whatever kind each is stored under (the created
+                // date under HelpDesk/Default, the cancelled date under CMDB/AssetCI), so the
+                // condition reads their system codes. .Result blocks the calling thread until the
+                // repository call completes.
                 var attributes = context.AttributeDefinitionDAORepository
-                    .GetAllIssueAttributes(null, new DataQuery()).Result.Data;
+                    .GetAllSystemAttributes().Result.Data;
                 subCondtion = new IssueDateDifferenceCondition(issue, attributes,
                     new DateDifferenceConditionParams(conditionParams), context);
             }
