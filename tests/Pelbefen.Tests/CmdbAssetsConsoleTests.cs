@@ -124,6 +124,30 @@ public class CmdbAssetsConsoleTests
     }
 
     [Fact]
+    public async Task PersonRecordCard_IsListedUnderThePersonKind_AndGeneratedForTwoPersons_NamesBoth()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var names = new[] { "Card" + Guid.NewGuid().ToString("N")[..6], "Card" + Guid.NewGuid().ToString("N")[..6] };
+        var ids = new List<string>();
+        foreach (var lastName in names)
+        {
+            var fields = InputFields(await browser.GetStringAsync("/Persons/Create"));
+            (fields["FirstName"], fields["LastName"]) = ("Anna", lastName);
+            ids.Add((string)JToken.Parse(await (await browser.PostAsync("/Persons/Create", new FormUrlEncodedContent(fields))).Content.ReadAsStringAsync())["id"]!);
+        }
+
+        var grid = await browser.PostAsync("/ProtocolDefinitions/All?protocolDataType=Person", new FormUrlEncodedContent(new Dictionary<string, string> { ["page"] = "1", ["pageSize"] = "50" }));
+        var cardId = (string)JToken.Parse(await grid.Content.ReadAsStringAsync())["Data"]!.Single(x => (int)x["Type"]! == (int)ProtocolType.Report)["Id"]!;
+        var generated = JToken.Parse(await browser.GetStringAsync($"/ProtocolDefinitions/Generate?protocolId={cardId}&languageCode=EN_US&objectIds={string.Join(",", ids)}"));
+        var bytes = await browser.GetByteArrayAsync($"/ProtocolDefinitions/DownloadProtocol?id={generated["guidPdf"]?.First}&name=card.pdf");
+
+        var pdf = new iTextSharp.text.pdf.PdfReader(bytes);
+        var text = string.Concat(Enumerable.Range(1, pdf.NumberOfPages).Select(p => System.Text.Encoding.Latin1.GetString(pdf.GetPageContent(p))));
+        Assert.Contains("Anna " + names[0], text);
+        Assert.Contains("Anna " + names[1], text);
+    }
+
+    [Fact]
     public async Task Asset_WithoutARequiredAttribute_IsRefused_AndItsFormComesBack()
     {
         var assetTypeId = await FirstTypeAsync(AssetCIType.Asset);

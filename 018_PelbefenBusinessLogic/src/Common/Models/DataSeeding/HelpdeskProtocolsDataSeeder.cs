@@ -46,7 +46,7 @@ public class HelpdeskProtocolsDataSeeder : IDataSeeder
         context.FileResourceRepository.Add(vendorFileData);
 
         // protocol definition
-        await context.ProtocolDefinitionRepository.AddAsync(ProtocolDefinition(nameEn, string.Empty, ProtocolType.HelpDesk_IssueReport, ProtocolDataType.DOCX, fileData.Id, vendorFileData.Id));
+        await context.ProtocolDefinitionRepository.AddAsync(ProtocolDefinition(nameEn, string.Empty, ProtocolType.HelpDesk_IssueReport, ProtocolDataType.Issue, fileData.Id, vendorFileData.Id));
 
         // Commits the permission, the files and the definition together, before the admin grant.
         await context.CommitAsync();

@@ -40,7 +40,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // The file ids exist before any commit because GenerateFileResource sets them with
             // Guid.NewGuid, so the protocol can point at them in the same commit.
             await context.ProtocolDefinitionRepository.AddAsync(GenerateProtocol(reportName, "", ProtocolType.Report,
-                ProtocolDataType.File, fileResource.Id, vendorFileResource.Id, SystemProtocolCode.PersonalCard, context));
+                ProtocolDataType.Person, fileResource.Id, vendorFileResource.Id, SystemProtocolCode.PersonalCard, context));
 
 
             await context.CommitAsync();

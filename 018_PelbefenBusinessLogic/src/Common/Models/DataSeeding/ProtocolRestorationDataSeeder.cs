@@ -75,7 +75,7 @@ public class ProtocolRestorationDataSeeder : IDataSeeder
                                                                  protocolName,
                                                                  "",
                                                                  ProtocolType.AssetRestoration,
-                                                                 ProtocolDataType.Database,
+                                                                 ProtocolDataType.Asset,
                                                                  restoreFile.Id,
                                                                  restoreFileVendor.Id,
                                                                  SystemProtocolCode.AssetsRestoration));

@@ -46,7 +46,7 @@ public class WarehouseIssueProtocolDataSeeder : IDataSeeder
                 Name = name,
                 Description = "",
                 Type = ProtocolType.WarehouseIssue,
-                DataType = ProtocolDataType.File,
+                DataType = ProtocolDataType.WarehouseDocument,
                 SystemCode = SystemProtocolCode.WarehouseIssueProtocol,
                 ReportFileId = file.Id,
                 VendorReportFileId = vendorFile.Id

@@ -104,35 +104,35 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 // Each call pairs a protocol type with its standard file, vendor file and fixed
                 // system code; keep the four arguments aligned when editing a branch.
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("External acceptance document", "",
-                    ProtocolType.WarehouseGoodsReceivedNoteDocument, ProtocolDataType.File, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
+                    ProtocolType.WarehouseGoodsReceivedNoteDocument, ProtocolDataType.WarehouseDocument, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Internal acceptance document", "",
-                    ProtocolType.WarehouseInternalGoodsReceivedNoteDocument, ProtocolDataType.File, internalGoodsReceivedFile.Id, vendorInternalGoodsReceivedFile.Id, SystemProtocolCode.WarehouseInternalGoodsReceivedNote));
+                    ProtocolType.WarehouseInternalGoodsReceivedNoteDocument, ProtocolDataType.WarehouseDocument, internalGoodsReceivedFile.Id, vendorInternalGoodsReceivedFile.Id, SystemProtocolCode.WarehouseInternalGoodsReceivedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Internal issue document", "",
-                    ProtocolType.WarehouseInternalGoodsIssuedNoteDocument, ProtocolDataType.File, internalGoodsIssuedFile.Id, vendorInternalGoodsIssuedFile.Id, SystemProtocolCode.WarehouseInternalGoodsIssuedNote));
+                    ProtocolType.WarehouseInternalGoodsIssuedNoteDocument, ProtocolDataType.WarehouseDocument, internalGoodsIssuedFile.Id, vendorInternalGoodsIssuedFile.Id, SystemProtocolCode.WarehouseInternalGoodsIssuedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Inventory transfer document", "",
-                    ProtocolType.WarehouseInterbranchTransferDocument, ProtocolDataType.File, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
+                    ProtocolType.WarehouseInterbranchTransferDocument, ProtocolDataType.WarehouseDocument, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
             }
             else if (lang == LanguageCode.PL_PL)
             {
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Dokument przyjęcia zewnętrznego (PZ)", "",
-                    ProtocolType.WarehouseGoodsReceivedNoteDocument, ProtocolDataType.File, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
+                    ProtocolType.WarehouseGoodsReceivedNoteDocument, ProtocolDataType.WarehouseDocument, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Dokument przyjęcia wewnętrznego (PW)", "",
-                    ProtocolType.WarehouseInternalGoodsReceivedNoteDocument, ProtocolDataType.File, internalGoodsReceivedFile.Id, vendorInternalGoodsReceivedFile.Id, SystemProtocolCode.WarehouseInternalGoodsReceivedNote));
+                    ProtocolType.WarehouseInternalGoodsReceivedNoteDocument, ProtocolDataType.WarehouseDocument, internalGoodsReceivedFile.Id, vendorInternalGoodsReceivedFile.Id, SystemProtocolCode.WarehouseInternalGoodsReceivedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Dokument rozchodu wewnętrznego (RW)", "",
-                    ProtocolType.WarehouseInternalGoodsIssuedNoteDocument, ProtocolDataType.File, internalGoodsIssuedFile.Id, vendorInternalGoodsIssuedFile.Id, SystemProtocolCode.WarehouseInternalGoodsIssuedNote));
+                    ProtocolType.WarehouseInternalGoodsIssuedNoteDocument, ProtocolDataType.WarehouseDocument, internalGoodsIssuedFile.Id, vendorInternalGoodsIssuedFile.Id, SystemProtocolCode.WarehouseInternalGoodsIssuedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Dokument przesunięcia międzymagazynowego (MM)", "",
-                    ProtocolType.WarehouseInterbranchTransferDocument, ProtocolDataType.File, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
+                    ProtocolType.WarehouseInterbranchTransferDocument, ProtocolDataType.WarehouseDocument, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
             }
             else if (lang == LanguageCode.DE_DE)
             {
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Externes Abnahmedokument", "",
-                    ProtocolType.WarehouseGoodsReceivedNoteDocument, ProtocolDataType.File, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
+                    ProtocolType.WarehouseGoodsReceivedNoteDocument, ProtocolDataType.WarehouseDocument, outFile.Id, outVendorListFile.Id, SystemProtocolCode.WarehouseGoodsReceivedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Internes Abnahmedokument", "",
-                    ProtocolType.WarehouseInternalGoodsReceivedNoteDocument, ProtocolDataType.File, internalGoodsReceivedFile.Id, vendorInternalGoodsReceivedFile.Id, SystemProtocolCode.WarehouseInternalGoodsReceivedNote));
+                    ProtocolType.WarehouseInternalGoodsReceivedNoteDocument, ProtocolDataType.WarehouseDocument, internalGoodsReceivedFile.Id, vendorInternalGoodsReceivedFile.Id, SystemProtocolCode.WarehouseInternalGoodsReceivedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Internes Ausgabedokument", "",
-                    ProtocolType.WarehouseInternalGoodsIssuedNoteDocument, ProtocolDataType.File, internalGoodsIssuedFile.Id, vendorInternalGoodsIssuedFile.Id, SystemProtocolCode.WarehouseInternalGoodsIssuedNote));
+                    ProtocolType.WarehouseInternalGoodsIssuedNoteDocument, ProtocolDataType.WarehouseDocument, internalGoodsIssuedFile.Id, vendorInternalGoodsIssuedFile.Id, SystemProtocolCode.WarehouseInternalGoodsIssuedNote));
                 await context.ProtocolDefinitionRepository.AddAsync(CreateProtocolDefinition("Lagerumlagerungsbeleg", "",
-                    ProtocolType.WarehouseInterbranchTransferDocument, ProtocolDataType.File, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
+                    ProtocolType.WarehouseInterbranchTransferDocument, ProtocolDataType.WarehouseDocument, interbranchTransferFile.Id, vendorInterbranchTransferFile.Id, SystemProtocolCode.WarehouseInterbranchTransfer));
             }
 
             // One commit saves the files and definitions together, so a failing template read

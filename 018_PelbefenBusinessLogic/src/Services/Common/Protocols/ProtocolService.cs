@@ -65,8 +65,6 @@ namespace Pelbefen.BusinessLogic.Services.Common.Protocols
                 throw new ProtocolBuildException();
             }
 
-            // An unhandled data type leaves builder null, and the awaited call below then throws a
-            // NullReferenceException.
             switch (protocolDefinition.DataType)
             {
                 case ProtocolDataType.Assets:
