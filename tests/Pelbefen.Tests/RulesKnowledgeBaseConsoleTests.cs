@@ -162,6 +162,98 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task UserManagementRule_TakesAConditionAddedThroughItsConditionDialog()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=10&businessObject=19", Empty())).Content.ReadAsStringAsync());
+        var registered = events.Single(x => x["Code"]!.Value<int>() == 79)["Id"]!.ToString();
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=10&businessObject=19", "/RuleDefinitions/Create",
+            new() { ["Name"] = "New account rule BL", ["TriggeringEventId"] = registered, ["IsActive"] = "false" }))["Id"]!.ToString();
+
+        // Users › Rules opens the condition dialog with its module by name.
+        await SubmitAsync(browser, $"/RuleConditions/Create?module=UserManagement&conditionTypeId=110&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create",
+            new() { ["Name"] = "Helpdesk group has members", ["Operator"] = "IN", ["SearchedPhrase"] = "Helpdesk" });
+        Assert.Equal("Helpdesk group has members", Assert.Single(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"))["Name"]!.ToString());
+    }
+
+    [Fact]
+    public async Task RuleAndSlaConditions_OnADictionaryAttributeOfTheReportersOrganization_AreCreatedAndReopened()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // An organization attribute of a seeded dictionary, placed on the organization form.
+        var (dictionary, value) = await FirstDictionaryValueAsync(browser);
+        var name = "OrgKind" + Guid.NewGuid().ToString("N")[..6];
+        await SubmitAsync(browser, "/OrganizationAttributes/Create", "/OrganizationAttributes/Create", new()
+        {
+            ["Attribute.Name"] = name, ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name,
+            ["Attribute.DataTypeId"] = "5", ["Attribute.ControlTypeId"] = "6", ["Attribute.DictionaryDefinitionId"] = dictionary,
+        });
+        var formId = Guid.Parse((await RowsAsync(browser, "/FormDefinitions/All")).Single(x => x["Type"]!.Value<int>() == (int)Pelbefen.Shared.FormDefinitionType.Organization)["Id"]!.ToString());
+        var form = Assert.IsType<WebConsole::Pelbefen.Web.Console.Models.Core.FormDefinition.FormDetailsVM>(Assert.IsType<ViewResult>(await console.CallAsync<FormDefinitionsController, IActionResult>(c => c.Details(formId))).Model).Attributes;
+        var offered = (WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.SelectAttributeFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<OrganizationAttributesController, IActionResult>(c => c.AssignAttribute(formId))).Model!;
+        var attribute = offered.Attributes.Single(x => x.Name == name);
+        Task<IActionResult> Save(List<WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.FormAttributeVM> attributes) => console.CallAsync<OrganizationAttributesController, IActionResult>(c =>
+            { c.Url = new Microsoft.AspNetCore.Mvc.Routing.UrlHelper(c.ControllerContext); return c.SaveAttributes(formId, null, attributes, "/", null, ""); });
+        await Save(form.Append(new() { Attribute = attribute, Label = name, LayoutSectionNumber = 1, LayoutOrderIndex = 99 }).ToList());
+        try
+        {
+            var condition = new Dictionary<string, string> { ["Name"] = "Of the kind", ["Operator"] = "IN", ["LeftOperandAttributeId"] = attribute.Id.ToString()!, ["DictionaryValues"] = value };
+            var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", Empty())).Content.ReadAsStringAsync());
+            var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create", new()
+                { ["Name"] = "Organization kind rule BL", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString(), ["IsActive"] = "false" }))["Id"]!.ToString();
+            await SubmitAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=36&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create", condition);
+            var ruleCondition = Assert.Single(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"))["Id"];
+            Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/RuleConditions/Edit?id={ruleCondition}&module=HelpDesk")).StatusCode);
+
+            var schedule = (await RowsAsync(browser, "/ScheduleDefinitions/All")).First()["Id"]!.ToString();
+            var slaName = "SLA of organization kind " + Guid.NewGuid().ToString("N")[..6];
+            await SubmitAsync(browser, "/SLADefinitions/Create", "/SLADefinitions/Create", new()
+            {
+                ["Name.Entries[0].Text"] = slaName, ["Name.Entries[1].Text"] = slaName,
+                ["DurationHours"] = "4", ["ScheduleDefinitionId"] = schedule, ["SLAAction"] = "Resolution", ["IsActive"] = "false",
+            });
+            var sla = (await RowsAsync(browser, "/SLADefinitions/All")).Single(x => (string?)x["NameTranslated"] == slaName)["Id"]!.ToString();
+            await SubmitAsync(browser, $"/SLAConditions/Create?actionTypeId=0&conditionTypeId=36&slaDefinitionId={sla}", "/SLAConditions/Create", condition);
+            var slaCondition = Assert.Single(await RowsAsync(browser, $"/SLAConditions/All?slaDefinitionId={sla}&actionType=Start"))["Id"];
+            Assert.Equal(HttpStatusCode.OK, (await browser.GetAsync($"/SLAConditions/Edit?id={slaCondition}")).StatusCode);
+        }
+        finally
+        {
+            await Save(form);
+        }
+    }
+
+    [Fact]
+    public async Task IssueRule_OnTheRestoredIssueEvent_RunsItsActionWhenAnIssueIsRestored()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var category = await CreateIssueCategoryAsync(browser, "Restore BL");
+        // The events the rule editor of the service desk offers for issues.
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0&businessObject=0", Empty())).Content.ReadAsStringAsync());
+        var restored = events.Single(x => x["Code"]!.Value<int>() == (int)Pelbefen.Shared.EventType.RestoredIssue)["Id"]!.ToString();
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "On restore BL", ["TriggeringEventId"] = restored, ["IsActive"] = "true" }))["Id"]!.ToString();
+        var subject = "After restore " + Guid.NewGuid().ToString("N")[..8];
+        var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=11&module=0&businessObject=0&runOnTrue=true&ruleId={rule}",
+            "/RuleActionDefinitions/Create", new() { ["Name"] = "Follow-up on restore BL", ["IsQueuable"] = "false", ["IssueTypeCode"] = Pelbefen.Shared.IssueTypeCode.Incident.ToString(), ["Subject"] = subject });
+        Assert.Equal(true, action["Succeed"]?.Value<bool>());
+        try
+        {
+            var issue = await CreateIssueAsync(browser, category, "Cancelled, then restored BL");
+            var id = new FormUrlEncodedContent(new Dictionary<string, string> { ["Id"] = issue });
+            Assert.Equal(true, JObject.Parse(await (await browser.PostAsync("/Issues/Cancel", id)).Content.ReadAsStringAsync())["Succeed"]?.Value<bool>());
+            Assert.DoesNotContain(await RowsAsync(browser, "/Issues/AllForGrid"), x => (string?)x["Subject"] == subject);
+
+            Assert.Equal(true, JObject.Parse(await (await browser.PostAsync("/Issues/Restore", id)).Content.ReadAsStringAsync())["Succeed"]?.Value<bool>());
+            Assert.Single(await RowsAsync(browser, "/Issues/AllForGrid"), x => (string?)x["Subject"] == subject);
+        }
+        finally
+        {
+            await SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
+    }
+
+    [Fact]
     public async Task SlaDefinition_StartsOnAnIssueOfItsCategory_AndTheIssueShowsItsSla()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
@@ -323,6 +415,18 @@ public class RulesKnowledgeBaseConsoleTests
             ["Body.Entries[0].Text"] = "Steps", ["Body.Entries[1].Text"] = "Steps",
         });
         return (await RowsAsync(browser, $"/KnowledgeBasePosts/All?knowledgeBaseId={kb}")).Single(x => (string?)x["Title"] == title);
+    }
+
+    /// <summary>The first seeded dictionary that holds values: its id and the id of its first value.</summary>
+    private static async Task<(string Dictionary, string Value)> FirstDictionaryValueAsync(HttpClient browser)
+    {
+        foreach (var dictionary in await RowsAsync(browser, "/DictionaryDefinitions/All"))
+        {
+            var values = JArray.Parse(await browser.GetStringAsync($"/DictionaryDefinitions/Values?dictionaryDefinitionId={dictionary["Id"]}"));
+            if (values.Count > 0)
+                return (dictionary["Id"]!.ToString(), values[0]["Id"]!.ToString());
+        }
+        throw new InvalidOperationException("No seeded dictionary holds values.");
     }
 
     private static async Task<string> StatusIdAsync(HttpClient browser, int systemCode) =>

@@ -164,7 +164,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.TelcoCMDB:
+                case MHModule.AssetManagement:
                     if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
@@ -182,13 +182,13 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.AgentInventory:
+                case MHModule.DTM:
                     if (!User.HasPermission(PermissionCode.FullAccessToDesktopAgentRules))
                     {
                         return Forbid();
                     }
                     break;
-                case MHModule.User:
+                case MHModule.UserManagement:
                     if (!User.HasPermission(PermissionCode.PossibilityToAddManagementRuleCondition))
                     {
                         return Forbid();
@@ -535,7 +535,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.TelcoCMDB:
+                case MHModule.AssetManagement:
                     if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
@@ -553,13 +553,13 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.AgentInventory:
+                case MHModule.DTM:
                     if (!User.HasPermission(PermissionCode.FullAccessToDesktopAgentRules))
                     {
                         return Forbid();
                     }
                     break;
-                case MHModule.User:
+                case MHModule.UserManagement:
                     if (!User.HasPermission(PermissionCode.PossibilityToAddManagementRuleCondition))
                     {
                         return Forbid();
@@ -1045,7 +1045,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.TelcoCMDB:
+                case MHModule.AssetManagement:
                     if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
@@ -1063,13 +1063,13 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.AgentInventory:
+                case MHModule.DTM:
                     if (!User.HasPermission(PermissionCode.FullAccessToDesktopAgentRules))
                     {
                         return Forbid();
                     }
                     break;
-                case MHModule.User:
+                case MHModule.UserManagement:
                     if (!User.HasPermission(PermissionCode.PossibilityToEditManagementRuleCondition))
                     {
                         return Forbid();
@@ -1157,7 +1157,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueReporterOrganizationDictionaryConditionParamsVM(condition);
 
-                List<FormAttributeDto> formAttributeDtos = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync(MHModule.User);
+                List<FormAttributeDto> formAttributeDtos = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync(MHModule.Structures);
                 AttributeDefinitionDto model = formAttributeDtos.FirstOrDefault(c => c.Attribute.Id == condition.LeftOperandAttributeId).Attribute;
 
                 switch (model.DataType)
@@ -1575,7 +1575,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.TelcoCMDB:
+                case MHModule.AssetManagement:
                     if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
@@ -1593,13 +1593,13 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.AgentInventory:
+                case MHModule.DTM:
                     if (!User.HasPermission(PermissionCode.FullAccessToDesktopAgentRules))
                     {
                         return Forbid();
                     }
                     break;
-                case MHModule.User:
+                case MHModule.UserManagement:
                     if (!User.HasPermission(PermissionCode.PossibilityToEditManagementRuleCondition))
                     {
                         return Forbid();
@@ -2092,7 +2092,7 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.TelcoCMDB:
+                case MHModule.AssetManagement:
                     if (!User.HasPermission(PermissionCode.FullAccessToCMDBRuleDefinitions))
                     {
                         return Forbid();
@@ -2110,13 +2110,13 @@ namespace Pelbefen.Web.Console.Controllers
                         return Forbid();
                     }
                     break;
-                case MHModule.AgentInventory:
+                case MHModule.DTM:
                     if (!User.HasPermission(PermissionCode.FullAccessToDesktopAgentRules))
                     {
                         return Forbid();
                     }
                     break;
-                case MHModule.User:
+                case MHModule.UserManagement:
                     if (!User.HasPermission(PermissionCode.PossibilityToRemoveManagementRuleCondition))
                     {
                         return Forbid();

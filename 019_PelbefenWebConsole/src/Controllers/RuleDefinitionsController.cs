@@ -111,6 +111,7 @@ public class RuleDefinitionsController : BaseHorizonController
             {
                 MHModule.HelpDesk => (int?)0,
                 MHModule.AssetManagement => (int?)1,
+                MHModule.UserManagement => (int?)19,
                 MHModule.patchAndReleaseManagement => (int?)13,
                 MHModule.contractManagement => (int?)49,
                 MHModule.DocumentManagement => (int?)2,

@@ -370,7 +370,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueReporterOrganizationDictionaryConditionParamsVM(condition);
 
-                var formAttributes = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync(MHModule.Admin);
+                var formAttributes = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync(MHModule.Structures);
                 var attribute = formAttributes.FirstOrDefault(c => c.Attribute.Id == condition.LeftOperandAttributeId).Attribute;
                 if (attribute.DataType == AttributeDataType.DictionaryValue)
                 {
@@ -400,7 +400,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new Pelbefen.Web.Console.Models.Core.FormAttributeCondition.Conditions.DictionaryConditionParamsVM(condition);
 
-                var formAttributes = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync(MHModule.AssetManagement);
+                var formAttributes = await apiContext.FormAttributeClient.WithAttributes().GetAllAsync(MHModule.HelpDesk);
                 var attribute = formAttributes.FirstOrDefault(c => c.Attribute.Id == condition.LeftOperandAttributeId).Attribute;
                 if (attribute.DataType == AttributeDataType.DictionaryValue)
                 {

@@ -60,7 +60,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 _ => "Cancel Issue",
             };
 
-            EventDefinition issueCanceled = EventDefinition.CreateSystem(context.DralaDexId, EventType.CanceledIssue, MHModule.CMDB, BusinessObjectType.AssetCI, name, "");
+            EventDefinition issueCanceled = EventDefinition.CreateSystem(context.DralaDexId, EventType.CanceledIssue, MHModule.HelpDesk, BusinessObjectType.Issue, name, "");
 
             // The event is looked up by its numeric code, the same value passed to CreateSystem
             // above.

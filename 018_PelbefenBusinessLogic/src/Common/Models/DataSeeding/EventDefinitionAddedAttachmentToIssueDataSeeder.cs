@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
 
             // No existence check here, so every run adds another definition with this event type.
-            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.AddedAttachmentToIssue, MHModule.HelpDesk, BusinessObjectType.Any, name, "");
+            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.AddedAttachmentToIssue, MHModule.HelpDesk, BusinessObjectType.Issue, name, "");
 
             await context.EventDefinitionRepository.AddAsync(eventDefinition);
             await context.CommitAsync();

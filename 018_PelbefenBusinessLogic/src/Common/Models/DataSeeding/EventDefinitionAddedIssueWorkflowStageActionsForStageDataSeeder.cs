@@ -29,7 +29,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // insert.
             if (!await context.EventDefinitionRepository.ExistsByCode((int)EventType.AddedIssueWorkflowStageActionsForStage))
             {
-                var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.AddedIssueWorkflowStageActionsForStage, MHModule.HelpDesk, BusinessObjectType.Any, name, "");
+                var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.AddedIssueWorkflowStageActionsForStage, MHModule.HelpDesk, BusinessObjectType.Issue, name, "");
                 await context.EventDefinitionRepository.AddAsync(eventDefinition);
                 await context.CommitAsync();
             }

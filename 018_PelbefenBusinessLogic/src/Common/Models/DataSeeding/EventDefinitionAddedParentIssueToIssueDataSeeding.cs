@@ -27,7 +27,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
 
             // Added unconditionally, so each run adds another definition.
-            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.AddedParentIssueToIssue, MHModule.HelpDesk, BusinessObjectType.Any, name, "");
+            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.AddedParentIssueToIssue, MHModule.HelpDesk, BusinessObjectType.Issue, name, "");
 
             await context.EventDefinitionRepository.AddAsync(eventDefinition);
             await context.CommitAsync();

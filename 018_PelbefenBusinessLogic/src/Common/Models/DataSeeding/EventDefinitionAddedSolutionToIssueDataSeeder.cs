@@ -27,7 +27,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 
            
             // No existence check, so reruns add duplicates.
-            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.AddedSolutionToIssue, MHModule.HelpDesk, BusinessObjectType.Any, name, "");
+            var eventDefinition = EventDefinition.CreateSystem(context.DralaDexId, EventType.AddedSolutionToIssue, MHModule.HelpDesk, BusinessObjectType.Issue, name, "");
 
             await context.EventDefinitionRepository.AddAsync(eventDefinition);
             await context.CommitAsync();

@@ -29,14 +29,14 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             await context.EventDefinitionRepository.AddAsync(New((int)EventType.AddedSubIssueToIssue, (int)MHModule.HelpDesk, name));
             await context.CommitAsync();
 
-            // BusinessObject is set to Any here; Id and DralaDexId come from the context, and
+            // BusinessObject is set to Issue here; Id and DralaDexId come from the context, and
             // Description is empty.
             EventDefinition New(int eventCode, int module, string name) => new EventDefinition()
             {
                 Id = Guid.NewGuid(),
                 DralaDexId = context.DralaDexId,
                 Module = module,
-                BusinessObject = (int)BusinessObjectType.Any,
+                BusinessObject = (int)BusinessObjectType.Issue,
                 Code = eventCode,
                 Name = name,
                 Description = "",

@@ -7,7 +7,7 @@ using Pelbefen.Shared.Common;
 
 /// <summary>
 /// Seeds four SLA event definitions, assigned and updated, each on response and on resolution, all
-/// with no module and no business object.
+/// under the service desk's issues.
 /// </summary>
 public class EventDefinitionAssignedOrUpdatedIssueSLADataSeeder  : IDataSeeder
 {
@@ -44,10 +44,10 @@ public class EventDefinitionAssignedOrUpdatedIssueSLADataSeeder  : IDataSeeder
 
         // Each row pairs an EventType code with its own name variable, so reordering the calls is
         // harmless but swapping the name arguments would mislabel events.
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedIssueSLAOnResponse, MHModule.HelpDesk, BusinessObjectType.None, assignedSLAOnResponseNameMessage));
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedIssueSLAOnResolution, MHModule.HelpDesk, BusinessObjectType.None, assignedSLAOnResolution_Name));
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueSLAOnResponse, MHModule.HelpDesk, BusinessObjectType.None, updatedSLAOnResponse_Name));
-        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueSLAOnResolution, MHModule.HelpDesk, BusinessObjectType.None, updatedSLAOnResolution_Name));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedIssueSLAOnResponse, MHModule.HelpDesk, BusinessObjectType.Issue, assignedSLAOnResponseNameMessage));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.AssignedIssueSLAOnResolution, MHModule.HelpDesk, BusinessObjectType.Issue, assignedSLAOnResolution_Name));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueSLAOnResponse, MHModule.HelpDesk, BusinessObjectType.Issue, updatedSLAOnResponse_Name));
+        await context.EventDefinitionRepository.AddAsync(CreateEventDefinition(EventType.UpdatedIssueSLAOnResolution, MHModule.HelpDesk, BusinessObjectType.Issue, updatedSLAOnResolution_Name));
         // A single commit writes all four rows together after they have been added.
         await context.CommitAsync();        
 

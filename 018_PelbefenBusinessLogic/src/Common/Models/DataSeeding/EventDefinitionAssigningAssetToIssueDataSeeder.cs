@@ -32,8 +32,8 @@ public class EventDefinitionAssigningAssetToIssueDataSeeder  : IDataSeeder
         // Rows are built through EventDefinition.CreateSystem instead of a local factory, with the
         // DralaDexId passed in explicitly.
         List<EventDefinition> list = [
-            EventDefinition.CreateSystem(context.DralaDexId, EventType.AssignedAssetToIssue, MHModule.HelpDesk, BusinessObjectType.None, eventDefinitionNameMessage, ""),
-            EventDefinition.CreateSystem(context.DralaDexId, EventType.RemovedAssignmentAssetFromIssue, MHModule.HelpDesk, BusinessObjectType.None, left_Name, "")
+            EventDefinition.CreateSystem(context.DralaDexId, EventType.AssignedAssetToIssue, MHModule.HelpDesk, BusinessObjectType.Issue, eventDefinitionNameMessage, ""),
+            EventDefinition.CreateSystem(context.DralaDexId, EventType.RemovedAssignmentAssetFromIssue, MHModule.HelpDesk, BusinessObjectType.Issue, left_Name, "")
         ];
 
         foreach (EventDefinition item in list)

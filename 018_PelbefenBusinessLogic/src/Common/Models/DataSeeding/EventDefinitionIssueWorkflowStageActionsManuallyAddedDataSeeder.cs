@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     draladexId: context.DralaDexId,
                     eventCode: EventType.IssueWorkflowStageActionsManuallyAdded,
                     module: MHModule.HelpDesk,
-                    businessObject: BusinessObjectType.None,
+                    businessObject: BusinessObjectType.Issue,
                     name: name,
                     description: string.Empty
                 );

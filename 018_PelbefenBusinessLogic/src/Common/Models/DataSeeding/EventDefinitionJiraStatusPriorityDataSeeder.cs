@@ -37,7 +37,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     draladexId: context.DralaDexId,
                     eventCode: EventType.UpdatedJiraIssueStatus,
                     module: MHModule.HelpDesk,
-                    businessObject: BusinessObjectType.None,
+                    businessObject: BusinessObjectType.Issue,
                     name: issueStatus,
                     description: ""
                 ),
@@ -45,7 +45,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     draladexId: context.DralaDexId,
                     eventCode: EventType.UpdatedJiraIssuePriority,
                     module: MHModule.HelpDesk,
-                    businessObject: BusinessObjectType.None,
+                    businessObject: BusinessObjectType.Issue,
                     name: priority,
                     description: ""
                 )

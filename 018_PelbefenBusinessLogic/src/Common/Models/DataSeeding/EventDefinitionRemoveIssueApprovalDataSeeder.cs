@@ -25,7 +25,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 draladexId: context.DralaDexId,
                 eventCode: EventType.RemovedIssueApproval,
                 module: MHModule.HelpDesk,
-                businessObject: BusinessObjectType.None,
+                businessObject: BusinessObjectType.Issue,
                 name: name,
                 description: ""
             );

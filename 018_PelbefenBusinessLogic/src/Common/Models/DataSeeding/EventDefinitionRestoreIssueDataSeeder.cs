@@ -31,7 +31,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 draladexId: context.DralaDexId,
                 eventCode: EventType.RestoredIssue,
                 module: MHModule.HelpDesk,
-                businessObject: BusinessObjectType.None,
+                businessObject: BusinessObjectType.Issue,
                 name: eventName,
                 description: ""
             );
@@ -47,7 +47,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 actName: RuleActionTypeEnum.RestoreIssue.ToString(),
                 actCode: RuleActionTypeEnum.RestoreIssue,
                 module: MHModule.HelpDesk,
-                businessObject: BusinessObjectType.None,
+                businessObject: BusinessObjectType.Issue,
                 nameEn: "Restore Issue",
                 namePl: "Przywróć zgłoszenie",
                 nameDe: "Ticket wiederherstellen",

@@ -9,7 +9,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
     /// <summary>
     /// Adds event definitions 36 to 52 for assigning and editing organizational and location
     /// structures, people, logins and contacts. Module 3 is used for codes 36, 37 and 52, and
-    /// module 2 for the rest.
+    /// module 0 (the service desk, whose rules page lists them) for the rest.
     /// </summary>
     public class EventDefinitionStructuresDataSeeder : IDataSeeder
     {
@@ -143,22 +143,22 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // definitions.
             await context.EventDefinitionRepository.AddAsync(createEventDefinition(36, 3, transl1, context));
             await context.EventDefinitionRepository.AddAsync(createEventDefinition(37, 3, transl2, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(38, 2, transl3, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(39, 2, transl4, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(40, 2, transl5, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(41, 2, transl6, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(42, 2, transl7, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(43, 2, transl8, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(44, 2, transl9, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(45, 2, transl10, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(46, 2, transl11, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(47, 2, transl12, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(48, 2, transl13, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(49, 2, transl14, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(50, 2, transl15, context));
-            await context.EventDefinitionRepository.AddAsync(createEventDefinition(51, 2, transl16, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(38, 0, transl3, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(39, 0, transl4, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(40, 0, transl5, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(41, 0, transl6, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(42, 0, transl7, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(43, 0, transl8, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(44, 0, transl9, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(45, 0, transl10, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(46, 0, transl11, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(47, 0, transl12, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(48, 0, transl13, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(49, 0, transl14, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(50, 0, transl15, context));
+            await context.EventDefinitionRepository.AddAsync(createEventDefinition(51, 0, transl16, context));
             // Code 52 is for unassigning a user from an asset, so it goes in module 3 with the
-            // other asset events rather than module 2.
+            // other asset events rather than module 0.
             await context.EventDefinitionRepository.AddAsync(createEventDefinition(52, 3, transl17, context));
 
             // All seventeen inserts are saved in one commit.

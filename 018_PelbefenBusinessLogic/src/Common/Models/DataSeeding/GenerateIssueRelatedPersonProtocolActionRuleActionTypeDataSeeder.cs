@@ -19,7 +19,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 actName: "GenerateIssueRelatedPersonProtocol",
                 actCode: RuleActionTypeEnum.GenerateIssueRelatedPersonProtocol,
                 module: Shared.Common.MHModule.HelpDesk,
-                businessObject: Shared.Common.BusinessObjectType.None,
+                businessObject: Shared.Common.BusinessObjectType.Issue,
                 nameEn: "Generate issue related person protocol",
                 namePl: "Wygeneruj protokół osoby powiązanej ze zgłoszeniem",
                 nameDe: "Protokoll für die mit dem Vorgang verknüpfte Person erstellen",

@@ -179,23 +179,22 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             var ruleRemoveAssignmentPersonToWorkstation = DefRule(transl2);
             var ruleUpdateOUWorkstation = DefRule(transl3);
             var ruleUpdateLocUnitWorkstation = DefRule(transl4);
-            // The remaining rules use Module HelpDesk. Rules about people use the
-            // PersonWorkstation business object, while rules about organizational and location
-            // units use Default.
-            var ruleUpdateOUPerson = DefRuleForPerson(transl5, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
-            var ruleUpdateLocUnitPerson = DefRuleForPerson(transl6, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
-            var ruleAddNewOU = DefRuleForPerson(transl7, (int)Pelbefen.Shared.Common.BusinessObjectType.None);
-            var ruleUpdateOU = DefRuleForPerson(transl8, (int)Pelbefen.Shared.Common.BusinessObjectType.None);
-            var ruleRemoveOU = DefRuleForPerson(transl9, (int)Pelbefen.Shared.Common.BusinessObjectType.None);
-            var ruleAddNewLocUnit = DefRuleForPerson(transl10, (int)Pelbefen.Shared.Common.BusinessObjectType.None);
-            var ruleUpdateLocUnit = DefRuleForPerson(transl11, (int)Pelbefen.Shared.Common.BusinessObjectType.None);
-            var ruleRemoveLocUnit = DefRuleForPerson(transl12, (int)Pelbefen.Shared.Common.BusinessObjectType.None);
-            var ruleAddNewPerson = DefRuleForPerson(transl13, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
-            var ruleUpdatePerson = DefRuleForPerson(transl14, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
-            var ruleAddNewLoginToPerson = DefRuleForPerson(transl15, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
-            var ruleUpdatePersonLogin = DefRuleForPerson(transl16, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
-            var ruleAddNewContactToPerson = DefRuleForPerson(transl17, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
-            var ruleUpdatePersonContact = DefRuleForPerson(transl18, (int)Pelbefen.Shared.Common.BusinessObjectType.Person);
+            // The remaining rules use Module HelpDesk and the Issue business object, which the
+            // service-desk rules page lists.
+            var ruleUpdateOUPerson = DefRuleForPerson(transl5, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleUpdateLocUnitPerson = DefRuleForPerson(transl6, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleAddNewOU = DefRuleForPerson(transl7, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleUpdateOU = DefRuleForPerson(transl8, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleRemoveOU = DefRuleForPerson(transl9, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleAddNewLocUnit = DefRuleForPerson(transl10, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleUpdateLocUnit = DefRuleForPerson(transl11, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleRemoveLocUnit = DefRuleForPerson(transl12, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleAddNewPerson = DefRuleForPerson(transl13, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleUpdatePerson = DefRuleForPerson(transl14, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleAddNewLoginToPerson = DefRuleForPerson(transl15, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleUpdatePersonLogin = DefRuleForPerson(transl16, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleAddNewContactToPerson = DefRuleForPerson(transl17, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
+            var ruleUpdatePersonContact = DefRuleForPerson(transl18, (int)Pelbefen.Shared.Common.BusinessObjectType.Issue);
 
             // Each workstation rule gets its own condition row, even though all four test the same
             // single asset type. This is because a condition carries the RuleId of exactly one

@@ -109,7 +109,7 @@ public class InitMobileRulesDataSeeder : IDataSeeder
             ActionCode = actionCode,
             Name = name,
             Parameters = parameters,
-            Module = (int)Pelbefen.Shared.Common.MHModule.AgentInventory,
+            Module = (int)Pelbefen.Shared.Common.MHModule.MobileDeviceManagement,
             SystemActionCode = new Guid("1bdbcf9a-6508-4470-b781-66b5119bb071")
         };
 }
@@ -127,7 +127,7 @@ public class InitMobileRulesDataSeeder : IDataSeeder
             DralaDexId = context.DralaDexId,
             IsActive = true,
             Name = name,
-            Module = (int)Pelbefen.Shared.Common.MHModule.AgentInventory,
+            Module = (int)Pelbefen.Shared.Common.MHModule.MobileDeviceManagement,
             BusinessObject = (int)Pelbefen.Shared.Common.BusinessObjectType.Agent,
             OrderIndex = orderIndex
         };

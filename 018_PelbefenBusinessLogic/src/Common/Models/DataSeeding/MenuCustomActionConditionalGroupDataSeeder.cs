@@ -34,7 +34,7 @@ public class MenuCustomActionConditionalGroupDataSeeder : IDataSeeder
 
    if (dataAccessGroup != null)
    {
-    // Grants access to any rule definition in the scheduled tasks module.
+    // Grants access to any rule definition in the service desk module, which the menu reads.
     var accessLevel = new UserConditionalDataAccessLevel
     {
      Name = transl1,
@@ -43,7 +43,7 @@ public class MenuCustomActionConditionalGroupDataSeeder : IDataSeeder
      UserConditionalDataAccessGroupId = dataAccessGroup.Id,
      AccessGranted = JsonConvert.SerializeObject(new MenuCustomActionDataAccessLevelParams
      {
-      Module = MHModule.ScheduledTasks,
+      Module = MHModule.HelpDesk,
       AnyRuleDefinitions = true
      })
     };

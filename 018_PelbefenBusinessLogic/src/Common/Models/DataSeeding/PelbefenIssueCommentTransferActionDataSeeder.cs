@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
             // top binds the name to the entity type, so the enum needs its full name here.
             // OrderIndex 12000 places the action in the list.
             var oxCommTransferAction = CreateRuleActionType(
-                "PelbefenTransferIssueComment", (int)Pelbefen.Shared.RuleActionTypeEnum.PelbefenTransferIssueComment, MHModule.Pelbefen,
+                "PelbefenTransferIssueComment", (int)Pelbefen.Shared.RuleActionTypeEnum.PelbefenTransferIssueComment, MHModule.HelpDesk,
                 "[Pelbefen] Issue latest comment transfer",
                 "[Pelbefen] Przekaż ostatni komentarz zgłoszenia",
                 "[Pelbefen] Ausgabe der neuesten Kommentarübertragung",

@@ -16,7 +16,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
         public async Task SeedDataAsync(DAOContext context)
         {
             var elrenoOxTransferAction = CreateRuleActionType(
-                "ElrenoPelbefenTransferIssue", (int)Pelbefen.Shared.RuleActionTypeEnum.PelbefenTransferIssue, MHModule.Pelbefen,
+                "ElrenoPelbefenTransferIssue", (int)Pelbefen.Shared.RuleActionTypeEnum.PelbefenTransferIssue, MHModule.HelpDesk,
                 "[KR] [Pelbefen] Issue transfer",
                 "[KR] [Pelbefen] Przekaż zgłoszenie",
                 "[KR] [Pelbefen] Ausgabe übertragen",

@@ -40,6 +40,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                     ActionName = actName,
                     ActionCode = actCode,
                     Module = module,
+                    BusinessObject = (int)BusinessObjectType.Person,
                     OrderIndex = orderIndex,
                     Hidden = hidden,
                     Name = Translation.CreateSystem("RuleActionType_Name_" + actCode, nameEn, namePl, nameDe, nameEs)

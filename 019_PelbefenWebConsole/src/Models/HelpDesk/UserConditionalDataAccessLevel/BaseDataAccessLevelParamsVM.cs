@@ -143,7 +143,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.UserConditionalDataAccessLevel
                 DataAccessLevelType.OrganizationalUnitDataAccessLevel => new OrganizationalStructureDataAccessLevelParamsVM(),
                 DataAccessLevelType.LocationUnitDataAccessLevel => new LocationStructureDataAccessLevelParamsVM(),
                 DataAccessLevelType.PrintoutDataAccessLevel => new PrintoutDataAccessLevelParamsVM(),
-                DataAccessLevelType.DocumentMenuCustomActionDataAccessLevel => new MenuCustomActionDataAccessLevelParamsVM(MHModule.Admin),
+                DataAccessLevelType.DocumentMenuCustomActionDataAccessLevel => new MenuCustomActionDataAccessLevelParamsVM(MHModule.HelpDesk),
                 DataAccessLevelType.PersonWithOrganizationDataAccessLevel => new PersonWithOrganizationDataAccessLevelParamsVM(),
                 DataAccessLevelType.PersonWithOrganizationalUnitDataAccessLevel => new PersonWithOrganizationalUnitDataAccessLevelParamsVM(),
                 DataAccessLevelType.ProtocolDataAccessLevel => new ProtocolDataAccessLevelParamsVM(),
