@@ -340,6 +340,44 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
+    public async Task Document_OfATypeWhoseFormHoldsASeededContractAttribute_StoresItsValue()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // The seeded contract attribute "Subject", as the seeded contract form holds it.
+        string? subjectId = null;
+        foreach (var type in (await JsonAsync(browser, "/DocumentTypes/GetAll")).EnumerateArray())
+        {
+            var typePage = await Page(browser, $"/Documents/Create?documenTypeId={type.GetProperty("Id").GetString()}");
+            if (AttributeField(typePage, "DocumentSubject") is { Length: > 0 } field)
+                subjectId = Regex.Match(typePage, $"name=\"{Regex.Escape(field)}\\.Attribute\\.Id\" value=\"([^\"]+)\"").Groups[1].Value;
+        }
+        Assert.NotNull(subjectId);
+
+        // A type of its own whose form holds only that attribute.
+        var suffix = Guid.NewGuid().ToString("N")[..6];
+        var typeId = await CreateDocumentTypeAsync(browser, "GSubject" + suffix);
+        var form = Fields(await Page(browser, "/DocumentFormDefinitions/Create"));
+        form["FormDefinition.Name"] = "GSubjectForm" + suffix;
+        form["DocumentTypeIds"] = typeId;
+        await AssertPostSucceedsAsync(browser, "/DocumentFormDefinitions/Create", form);
+        var formId = (await GridAsync(browser, "/FormDefinitions/All?module=5&businessObject=2")).Single(x => x.GetProperty("Name").GetString() == "GSubjectForm" + suffix).GetProperty("Id").GetString();
+        var fields = Fields(await Page(browser, $"/FormDefinitions/Details?id={formId}"));
+        fields["Attributes[0].Attribute.Id"] = subjectId;
+        fields["Attributes[0].Label"] = "Subject";
+        fields["Attributes[0].LayoutSectionNumber"] = "1";
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/DocumentAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+
+        var page = await Page(browser, $"/Documents/Create?documenTypeId={typeId}");
+        var document = Fields(page);
+        document[AttributeField(page, "DocumentSubject") + ".StringValue"] = "GSubject of " + suffix;
+        document["DocumentTypeId"] = typeId;
+        var created = await PostJsonAsync(browser, "/Documents/Create", document);
+        Assert.True(created.GetProperty("Success").GetBoolean());
+
+        Assert.Contains($"value=\"GSubject of {suffix}\"", await Page(browser, $"/Documents/Edit?id={created.GetProperty("Id").GetString()}"));
+    }
+
+    [Fact]
     public async Task Document_RelatedDocumentAndPerson_AreAssignedListedAndRemoved_AndOperatsAreAdded()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -185,6 +185,31 @@ public class UsersAccessConsoleTests
     }
 
     [Fact]
+    public async Task UsersImportPage_FromTheMenu_OffersTheStructureTypes_AndListsAUserGroupImportMadeThere()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var (_, home) = await WebConsoleTests.FollowAsync(admin, await admin.GetAsync("/"));
+        var link = WebUtility.HtmlDecode(Regex.Match(home, "href=\"(/DataFileImport\\?[^\"]*)\"").Groups[1].Value);
+        var (status, page) = await WebConsoleTests.FollowAsync(admin, await admin.GetAsync(link));
+        Assert.Equal(HttpStatusCode.OK, status);
+        // The page's grid reads its imports by the module and business objects the link names.
+        var grid = Regex.Match(page, "DataFileImport/All\\?module=(\\d+)\\\\u0026businessObjects=([^\\\\\"]*)");
+        var (module, businessObjects) = (grid.Groups[1].Value, Uri.UnescapeDataString(grid.Groups[2].Value));
+
+        var types = Regex.Matches(await admin.GetStringAsync($"/DataFileImport/SelectImportType?module={module}"), "<option value=\"([^\"]+)\"").Select(x => x.Groups[1].Value);
+        Assert.Equal(new[] { "OrganizationalStructure", "LocationStructure", "UserGroup" }, types);
+
+        var name = "FK imported group " + Guid.NewGuid().ToString("N")[..6];
+        var fileId = await DashboardsReportsConsoleTests.UploadSpreadsheetAsync(admin, ["Name", "Description"], [name, "From the users page"]);
+        var form = DashboardsReportsConsoleTests.FormFields(await admin.GetStringAsync($"/DataFileImport/Create?dataFileId={fileId}&module={module}&businessObject=133"));
+        var import = (await PostJsonAsync(admin, "/DataFileImport/Create", form.Select(x => (x.Key, x.Value)).ToArray())).GetProperty("DataFileImportId").GetString();
+        Assert.Equal("true", await admin.GetStringAsync($"/DataFileImport/DoImport?importId={import}&modelId={Guid.Empty}"));
+
+        Assert.Contains(await RowsAsync(admin, "/UserGroups/All"), x => x.GetProperty("Name").GetString() == name);
+        Assert.Contains(await RowsAsync(admin, $"/DataFileImport/All?module={module}&businessObjects={businessObjects}"), x => x.GetProperty("Id").GetString() == import);
+    }
+
+    [Fact]
     public async Task ConditionalGroup_WithARoleCondition_AndADataAccessGroupWithALevel_AreSavedAndListed()
     {
         using var admin = await console.CreateSignedInBrowserAsync();

@@ -47,7 +47,7 @@ namespace Pelbefen.Web.Console.Controllers
                 return Forbid();
             }
 
-            if (module == MHModule.CM && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
+            if (module == MHModule.AssetManagement && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
             {
                 return Forbid();
             }
@@ -63,7 +63,7 @@ namespace Pelbefen.Web.Console.Controllers
                 return Forbid();
             }
 
-            if (module == (int)MHModule.CM && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
+            if (module == (int)MHModule.AssetManagement && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
             {
                 return Forbid();
             }
@@ -149,7 +149,7 @@ namespace Pelbefen.Web.Console.Controllers
                     BusinessObject = BusinessObjectType.IssueCategory
                 });
             }
-            else if (module == (int)MHModule.CM)
+            else if (module == (int)MHModule.CMDB)
             {
                 result.Add(new ImportTypeVM()
                 {
@@ -180,7 +180,7 @@ namespace Pelbefen.Web.Console.Controllers
                     BusinessObject = BusinessObjectType.UserGroup
                 });
             }
-            else if (module == (int)MHModule.CMDB)
+            else if (module == (int)MHModule.AssetManagement)
             {
                 result.Add(new ImportTypeVM()
                 {
@@ -239,7 +239,7 @@ namespace Pelbefen.Web.Console.Controllers
                 return Forbid();
             }
 
-            if (module == (int)MHModule.CM && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
+            if (module == (int)MHModule.AssetManagement && !this.User.HasPermission(Pelbefen.Shared.PermissionCode.FullAccessToAssetDataFileImports))
             {
                 return Forbid();
             }
@@ -372,7 +372,7 @@ namespace Pelbefen.Web.Console.Controllers
 
         private async Task<List<AttributeDefinitionDto>> PrepareCIAttributes()
         {
-            var ciDestinationAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CM, BusinessObjectType.ConfigurationItem, false);
+            var ciDestinationAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem, false);
 
             ciDestinationAttributes = ciDestinationAttributes.Where(x => x.AvailableForForm).ToList();
             var attrCIType = ciDestinationAttributes.Where(x => x.SystemAttributeCode == Pelbefen.Shared.SystemAttributeCode.CIType).FirstOrDefault();

@@ -112,7 +112,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
         }
         else
         {
-            var ciAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Infrastructure, BusinessObjectType.Ciexternal);
+            var ciAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem);
             var agentAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
             agentAttributes.Add(new AttributeDefinitionDto { Id = new Guid("23a132d0-99df-485d-a0f6-b24a381261d0"), Name = "AgentId", LabelTranslated = "Agent Id" });
             agentAttributes.Add(new AttributeDefinitionDto { Id = new Guid("C8A5F935-E6D7-4216-9A66-9F560A17EC1C"), Name = "ExternalKey", LabelTranslated = "External key" });
@@ -223,7 +223,7 @@ public class DataSourceSynchronizationConfigController : BaseHorizonController
         }
         else
         {
-            var ciAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Infrastructure, BusinessObjectType.Ciexternal);
+            var ciAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.ConfigurationItem);
             var agentAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
             agentAttributes.Add(new AttributeDefinitionDto { Id = new Guid("23a132d0-99df-485d-a0f6-b24a381261d0"), Name = "AgentId", LabelTranslated = "Agent Id" });
             agentAttributes.Add(new AttributeDefinitionDto { Id = new Guid("C8A5F935-E6D7-4216-9A66-9F560A17EC1C"), Name = "ExternalKey", LabelTranslated = "External key" });

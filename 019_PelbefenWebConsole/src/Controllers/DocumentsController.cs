@@ -160,7 +160,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             ApiResponse<List<DocumentDto>> documents = await client.GetAllAsync(Request);
             // The attribute definitions are loaded once per request and reused for every row.
-            var uniqueAttributes = (await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Document)).ToList();
+            var uniqueAttributes = (await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.DocumentManagement, BusinessObjectType.Document)).ToList();
             var result = documents.ToDataSourceResult(doc =>
             {
                 var model = mapper.Map<DocumentVM>(doc);

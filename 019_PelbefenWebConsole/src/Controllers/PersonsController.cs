@@ -584,7 +584,7 @@ namespace Pelbefen.Web.Console.Controllers
 
             var assetGrid = new AssetGridVM(agent: User.IsAgent(), key: "GridPersonAsset", personId: id);
             var assetsHistoryGrid = new AssetFullHistoryGridVM(id);
-            var attributes = await this.apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Inventory, Pelbefen.Shared.Common.BusinessObjectType.Asset);
+            var attributes = await this.apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, Pelbefen.Shared.Common.BusinessObjectType.Asset);
             await assetGrid.Initialize(this.apiContext, attributes, this.mapper.Map<List<CIRelationTypeVM>>(await this.apiContext.CIRelationTypes.GetAllAsync()), reportId: null, localizer: this.sharedLocalizer, assetLocalizer: assetLocalizer, mapper: mapper, translationService: translationService);
             await assetsHistoryGrid.Initialize(this.apiContext, attributes, this._sharedLocalizer);
             var accessPermissionsGrid = new AccessPermissionsGridVM(id) { Deffered = true };

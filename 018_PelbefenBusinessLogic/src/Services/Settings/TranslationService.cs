@@ -81,7 +81,7 @@ public class TranslationService
         string prefix = mhModule switch
         {
             MHModule.HelpDesk when bt == BusinessObjectType.Issue => "Issue",
-            MHModule.Inventory when bt == BusinessObjectType.Asset => "Asset",
+            MHModule.CMDB when bt == BusinessObjectType.Asset => "Asset",
             MHModule.CMDB when bt == BusinessObjectType.ConfigurationItem => "CI",
             MHModule.CMDB when bt == BusinessObjectType.CIRelation => "CIRelation",
             MHModule.DocumentManagement when bt == BusinessObjectType.Document => "Document",

@@ -833,7 +833,7 @@ public sealed class PageCatalog
         catalog.AddPage("asset-management.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.AssetInventory });
         // like is a comma-joined list of the enum's integer values, written as "<first>,<second>".
         // It must stay in sync with the file types the import screen should list for this module.
-        catalog.AddPage("asset-management.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.AssetManagement, like = $"{(int)BusinessObjectType.Asset},{(int)BusinessObjectType.LicenseInventory}", businessObjectType = BusinessObjectType.Asset });
+        catalog.AddPage("asset-management.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { module = MHModule.AssetManagement, businessObjects = $"{(int)BusinessObjectType.Asset},{(int)BusinessObjectType.LicenseInventory}" });
         catalog.AddPage("assetmanagementformdefinitions.index", "Forms", "AssetManagementFormDefinitions", "Index");
         catalog.AddPage("assetconfiguration.index", "Configuration", "AssetConfiguration", "Index");
 
@@ -874,7 +874,7 @@ public sealed class PageCatalog
         catalog.AddPage("cmdb.actions.actions-ci-relations", "Actions - CI relations", "RuleActionDefinitions", "Index", user => new { module = MHModule.CMDB, businessObject = (int)BusinessObjectType.CIRelation });
         catalog.AddPage("cmdb.reports.user-reports", "User reports", "Reports", "Index",
             _ => new { mhModule = ChartReportModule.CMDB});
-        catalog.AddPage("cmdb.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.CMDB, like = $"{(int)BusinessObjectType.ConfigurationItem},{(int)BusinessObjectType.CIRelation}", businessObjectType = BusinessObjectType.ConfigurationItem });
+        catalog.AddPage("cmdb.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { module = MHModule.CMDB, businessObjects = $"{(int)BusinessObjectType.ConfigurationItem},{(int)BusinessObjectType.CIRelation}" });
         catalog.AddPage("activedirectories.index", "Directory Service", "ActiveDirectories", "Index");
         catalog.AddPage("directoryserviceworkstations.index", "Directory Service - workstations", "DirectoryServiceWorkstations", "Index");
         catalog.AddPage("networkhosts.index", "Network hosts", "NetworkHosts", "Index");
@@ -938,7 +938,7 @@ public sealed class PageCatalog
         catalog.AddPage("issuecommenttemplates.index", "Issue comment templates", "IssueCommentTemplates", "Index");
         catalog.AddPage("notificationtemplates.index", "Notification templates", "NotificationTemplates", "Index");
         catalog.AddPage("helpdesk.protocols", "Protocols", "ProtocolDefinitions", "Index", _ => new { dataType = ProtocolDataType.Issue });
-        catalog.AddPage("helpdesk.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.HelpDesk, like = $"{(int)BusinessObjectType.Issue}", businessObjectType = BusinessObjectType.Issue });
+        catalog.AddPage("helpdesk.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { module = MHModule.HelpDesk, businessObjects = $"{(int)BusinessObjectType.IssueCategory}" });
         catalog.AddPage("helpdeskconfiguration.index", "Configuration", "HelpdeskConfiguration", "Index");
 
         catalog.AddPage("issues.kanban", "Kanban", "Issues", "Kanban", parent: "helpdesk");
@@ -993,7 +993,7 @@ public sealed class PageCatalog
         catalog.AddPage("manage-users.rules", "Rules", "RuleDefinitions", "Index", _ => new { module = MHModule.UserManagement });
         catalog.AddPage("manage-users.actions", "Actions", "RuleActionDefinitions", "Index", _ => new { module = MHModule.UserManagement });
         catalog.AddPage("userconditionaldataaccessgroups.index", "User conditional data access group", "UserConditionalDataAccessGroups", "Index");
-        catalog.AddPage("manage-users.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { mhModuleValue = MHModule.UserManagement, like = $"{(int)BusinessObjectType.UserRoleIdentity},{(int)BusinessObjectType.Person},{(int)BusinessObjectType.Contact}", businessObjectType = BusinessObjectType.UserRoleIdentity });
+        catalog.AddPage("manage-users.data-files-import", "Data files import", "DataFileImport", "Index", _ => new { module = MHModule.Structures, businessObjects = $"{(int)BusinessObjectType.OrganizationalStructure},{(int)BusinessObjectType.LocationStructure},{(int)BusinessObjectType.UserGroup}" });
         catalog.AddPage("persons.protocols", "Protocols", "Persons", "Protocols");
         catalog.AddPage("organizations.structures", "Organizational and location structures", "OrganizationalStructures", "Index", parent: "manage-users.organizations", format: "{label} - {title}");
         catalog.AddPage("organizations.index.details", "Details", "Organizations", "Details", parent: "organizations.index");

@@ -223,7 +223,7 @@ using ConfigurationItemHistory = Pelbefen.Domain.Entities.CMDB.ConfigurationItem
                 asset = this._context.AssetRepository.GetAsync((Guid)ciToUpdate.AssetId!, new DataQuery() { With = new List<string> { "AttributeValues.Attribute", "AssetType" } }).Result.Data.FirstOrDefault();
 
                 // Validate asset attributes
-                string? assetValidatorResult = await new AttributeService(this._context, MHModule.AssetManagement, BusinessObjectType.AIObject)
+                string? assetValidatorResult = await new AttributeService(this._context, MHModule.CMDB, BusinessObjectType.Asset)
                     .Validate(asset!, request.AttributeValueList);
 
                 if (!string.IsNullOrEmpty(assetValidatorResult))
@@ -235,7 +235,7 @@ using ConfigurationItemHistory = Pelbefen.Domain.Entities.CMDB.ConfigurationItem
                 Guid? imageFileResourceId;
 
                 // Retrieve available attribute definitions for mapping
-                var attributeDefinitions = (await this._context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.AssetManagement, (int)BusinessObjectType.AIObject, new DataQuery())).Data;
+                var attributeDefinitions = (await this._context.AttributeDefinitionDAORepository.GetAllAsync((int)MHModule.CMDB, (int)BusinessObjectType.Asset, new DataQuery())).Data;
                 var assetAttributes = attributeDefinitions;
                 assetAttributes.Add(await this._context.AttributeDefinitionDAORepository.GetBySystemCode(SystemAttributeCode.CIOrganizationalStructure));
 

@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
       // contract type and kind attributes.
       var attributeDefinition = AttributeDefinition.CreateSystem(
            context.DralaDexId,
-           MHModule.CMDB,
+           MHModule.DocumentManagement,
            BusinessObjectType.Document,
            AttributeDataType.DictionaryValue,
            AttributeControlType.SingleSelect,

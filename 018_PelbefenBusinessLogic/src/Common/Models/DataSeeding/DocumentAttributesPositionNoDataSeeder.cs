@@ -18,7 +18,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
       // attribute.
       var kindOfContractAttributeDefinition = Domain.Entities.CMDB.Attributes.AttributeDefinition.CreateSystem(
            context.DralaDexId,
-           Shared.Common.MHModule.CMDB,
+           Shared.Common.MHModule.DocumentManagement,
            Shared.Common.BusinessObjectType.Document,
            AttributeDataType.Numeric,
            AttributeControlType.MultiLineText,
@@ -38,7 +38,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
       // position number.
       var rodzajUmowyAttributeDefinition = Domain.Entities.CMDB.Attributes.AttributeDefinition.CreateSystem(
           context.DralaDexId,
-          Shared.Common.MHModule.CMDB,
+          Shared.Common.MHModule.DocumentManagement,
           Shared.Common.BusinessObjectType.Document,
           AttributeDataType.Numeric,
           AttributeControlType.MultiLineText,

@@ -57,7 +57,7 @@ public class ImportDataFileCommandHandler : IRequestHandler<ImportDataFileComman
 
         // Asset is the only branch that is assigned and run after the chain; every other branch
         // returns directly.
-        if (item.Module == (int)MHModule.CMDB && item.BusinessObject == (int)BusinessObjectType.Asset)
+        if (item.Module == (int)MHModule.AssetManagement && item.BusinessObject == (int)BusinessObjectType.Asset)
         {
             importService = new AssetDataFileImportService(context, logger, assetHistoryService, scopeFactory);
         }
@@ -70,7 +70,7 @@ public class ImportDataFileCommandHandler : IRequestHandler<ImportDataFileComman
             // Model spare parts are the only import that also takes the model id from the request.
             return await new DictionaryImportService(context, logger, mapper).Import(request.DataFileImportId, request.ModelId);
         }
-        else if (item.Module == (int)MHModule.CM && item.BusinessObject == (int)BusinessObjectType.ConfigurationItem)
+        else if (item.Module == (int)MHModule.CMDB && item.BusinessObject == (int)BusinessObjectType.ConfigurationItem)
         {
             // These branches call TryImport, while translation and spares call Import.
             return await new ConfigurationItemDataFileImportService(context, logger, scopeFactory).TryImport(request.DataFileImportId);
@@ -88,7 +88,7 @@ public class ImportDataFileCommandHandler : IRequestHandler<ImportDataFileComman
         {
             return await new LocationStructureDataFileImportService(context, sharedLocalizer, logger, scopeFactory).TryImport(request.DataFileImportId);
         }
-        else if (item.Module == (int)MHModule.CMDB && item.BusinessObject == (int)BusinessObjectType.LicenseInventory)
+        else if (item.Module == (int)MHModule.AssetManagement && item.BusinessObject == (int)BusinessObjectType.LicenseInventory)
         {
             return await new LicenseInventoryDataFileImportService(context, serviceProvider, logger, scopeFactory).TryImport(request.DataFileImportId);
         }
@@ -96,12 +96,12 @@ public class ImportDataFileCommandHandler : IRequestHandler<ImportDataFileComman
         {
             return await new UserGroupDataFileImportService(context, sharedLocalizer, logger, scopeFactory).TryImport(request.DataFileImportId);
         }
-        else if (item.Module == (int)MHModule.CM && item.BusinessObject == (int)BusinessObjectType.CIRelation)
+        else if (item.Module == (int)MHModule.CMDB && item.BusinessObject == (int)BusinessObjectType.CIRelation)
         {
             return await new ConfigurationItemRelationDataFileImportService(context, serviceProvider,sharedLocalizer, logger, scopeFactory).TryImport(request.DataFileImportId);
         }
 
-        // Reached only for CMDB assets or for a combination no branch handles, in which case
+        // Reached only for asset-management assets or for a combination no branch handles, in which case
         // importService is still null.
         return await importService.TryImport(request.DataFileImportId);
     }

@@ -61,7 +61,7 @@ namespace Pelbefen.Web.Console.Models.Core.Document
             // Attribute definitions for documents, loaded before any column is built; GetColumns
             // reads this list when configuring system-attribute columns, so Initialize must finish
             // before the grid asks for its columns.
-            attributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.Structures, BusinessObjectType.Document);
+            attributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.DocumentManagement, BusinessObjectType.Document);
             // Keeps only the first definition for each Name, so two definitions sharing a name
             // give a single column instead of two columns bound to the same "Values.{Name}" path.
             var distinctAttributes = attributes

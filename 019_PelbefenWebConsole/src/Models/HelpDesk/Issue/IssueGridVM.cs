@@ -179,7 +179,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.Issue
             }
 
             // dynamic asset attribute columns
-            var assetsAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB_HelpDesk, BusinessObjectType.IssueAssetTransport);
+            var assetsAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset);
             var textAssetsAttributes = assetsAttributes.Where(a => a.DataType == AttributeDataType.String || a.DataType == AttributeDataType.String).ToList();
             // This is the group label for the asset columns. It falls back to "Assets" when no
             // non-user-defined IssueAssets attribute exists.
