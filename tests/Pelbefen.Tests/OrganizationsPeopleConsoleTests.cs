@@ -125,6 +125,36 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task PersonForm_AddAttributeRefusesAnEmptyChoice_AndAnAttributeAddedThereShowsOnThePersonForm()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var formId = (await RowsAsync(browser, "/FormDefinitions/All")).Single(f => f.GetProperty("Type").GetInt32() == 7).GetProperty("Id").GetString();
+        var designer = await browser.GetStringAsync($"/FormDefinitions/Details?id={formId}");
+        Assert.Contains("/PersonAttributes/AssignAttribute", designer);
+
+        var name = "Badge" + Guid.NewGuid().ToString("N")[..6];
+        await PostFormAsync(browser, "/PersonAttributes/Create", "/PersonAttributes/Create", new()
+        {
+            ["Attribute.Name"] = name, ["Attribute.DataTypeId"] = "3", ["Attribute.Label.Entries[0].Text"] = name, ["Attribute.Label.Entries[1].Text"] = name,
+        });
+        var attributeId = (await RowsAsync(browser, "/PersonAttributes/All")).Single(a => a.GetProperty("Name").GetString() == name).GetProperty("Id").GetString()!;
+
+        var dialog = await browser.GetStringAsync($"/PersonAttributes/AssignAttribute?parentId={formId}&controllerName=PersonAttributes");
+        var next = Regex.Matches(designer, "name=\"Attributes\\[(\\d+)\\]\\.Attribute\\.Id\"").Count;
+        var refused = JsonDocument.Parse(await PostFormRawAsync(browser, dialog, "/PersonAttributes/AssignAttribute", new() { ["index"] = next.ToString() })).RootElement;
+        Assert.False(refused.GetProperty("success").GetBoolean());
+        Assert.Contains("Attribute is required.", refused.GetProperty("html").GetString());
+
+        var row = JsonDocument.Parse(await PostFormRawAsync(browser, dialog, "/PersonAttributes/AssignAttribute", new() { ["index"] = next.ToString(), ["AttributeIds"] = attributeId })).RootElement;
+        var fields = DashboardsReportsConsoleTests.FormFields(designer);
+        foreach (var (field, value) in DashboardsReportsConsoleTests.FormFields(string.Concat(row.GetProperty("html").EnumerateArray().Select(h => h.GetString()))))
+            fields[field] = value;
+        Assert.Equal(HttpStatusCode.Redirect, (await browser.PostAsync("/PersonAttributes/SaveAttributes", new FormUrlEncodedContent(fields))).StatusCode);
+
+        Attribute(await browser.GetStringAsync("/Persons/Create"), name);
+    }
+
+    [Fact]
     public async Task OrganizationTypesCostCentersAndContacts_AreCreated()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

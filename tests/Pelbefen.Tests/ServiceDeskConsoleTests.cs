@@ -415,6 +415,55 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task IssueAttribute_IsOfferedByTheIssueListFilter_AndTheListFiltersOnIt()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var name = "Room" + Guid.NewGuid().ToString("N")[..6];
+        var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/IssueAttributes/Create"));
+        var form = Form(page);
+        foreach (var field in form.Where(f => f.Key.EndsWith("].Text")).ToList())
+            Set(form, field.Key, name);
+        Set(form, "Attribute.Name", name);
+        Set(form, "Attribute.DataTypeId", "3");
+        Set(form, "Attribute.IsVisibleOutsideForm", "true");
+        Assert.DoesNotContain(":false", (await PostAsync(browser, "/IssueAttributes/Create", form)).RootElement.GetRawText());
+
+        // The list's filter offers the attribute (string type 3).
+        var key = $"HorizonFilter.Attributes.{name}.3";
+        var (_, list) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues"));
+        Assert.Contains($"data-name=\"{key}\"", list);
+
+        // The attribute is placed on the new-issue form (form designer) for one issue to hold a value.
+        var (_, createPage) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"));
+        var formId = Guid.Parse(Form(createPage).Single(f => f.Key == "FormId").Value);
+        var formAttributes = Assert.IsType<WebConsole::Pelbefen.Web.Console.Models.Core.FormDefinition.FormDetailsVM>(Assert.IsType<ViewResult>(await console.CallAsync<HelpdeskFormDefinitionsController, IActionResult>(c => c.Details(formId))).Model).Attributes;
+        var offered = (WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.SelectAttributeFormVM)Assert.IsType<PartialViewResult>(await console.CallAsync<IssueAttributesController, IActionResult>(c => c.AssignAttribute(formId))).Model!;
+        Task<IActionResult> Save(List<WebConsole::Pelbefen.Web.Console.Models.CMDB.AttributeDefinition.FormAttributeVM> attributes) => console.CallAsync<IssueAttributesController, IActionResult>(c =>
+            { c.Url = new Microsoft.AspNetCore.Mvc.Routing.UrlHelper(c.ControllerContext); return c.SaveAttributes(formId, null, attributes, "/", null, ""); });
+        await Save(formAttributes.Append(new() { Attribute = offered.Attributes.Single(a => a.Name == name), Label = name, LayoutSectionNumber = 1, LayoutOrderIndex = 99 }).ToList());
+        string holding;
+        try
+        {
+            (_, createPage) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"));
+            form = Form(createPage);
+            SetAttribute(createPage, form, "Topic", "StringValue", "Room " + name);
+            SetAttribute(createPage, form, name, "StringValue", "B-204");
+            var answer = await PostAsync(browser, "/Issues/Create", form);
+            Assert.True(answer.RootElement.GetProperty("success").GetBoolean(), answer.RootElement.ToString());
+            holding = answer.RootElement.GetProperty("id").GetString()!;
+        }
+        finally
+        {
+            await Save(formAttributes);
+        }
+        var (other, _, _) = await CreateIssueAsync(browser);
+
+        var filtered = (await PostAsync(browser, "/Issues/AllForGrid", new() { ["page"] = "1", ["pageSize"] = "100", ["filter"] = $"{key}~eq~'B-204'" })).RootElement.GetProperty("Data").EnumerateArray().ToList();
+        Assert.Contains(filtered, row => row.GetProperty("Id").GetString() == holding);
+        Assert.DoesNotContain(filtered, row => row.GetProperty("Id").GetString() == other);
+    }
+
+    [Fact]
     public async Task IssueTemplate_IsSavedFromTheIssueForm_AndAChildIssueIsMadeFromIt()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -65,7 +65,7 @@ namespace Pelbefen.Web.Console.Models.Reports.Issue
         {
             attributeValueItems = new List<FilterItem>();
 
-            var attributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Issue, false);
+            var attributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.HelpDesk, BusinessObjectType.Issue, false);
             var assetAttributes = await apiContext.CachedAttributeDefinitions.GetAllAsync(MHModule.CMDB, BusinessObjectType.Asset, false);
 
             // Only the first definition of each name is kept, so two attributes sharing a name
