@@ -383,6 +383,112 @@ public class RulesKnowledgeBaseConsoleTests
         Assert.Equal("Product version", (await RowsAsync(browser, "/KnowledgeBasePostAttributes/All")).Single(x => (string?)x["Name"] == name)["LabelTranslated"]!.ToString());
     }
 
+    [Fact]
+    public async Task RuleAndSlaConditions_OfEachEditorShape_AreSavedFromTheirDialogs_AndReopenWithTheirValues()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", Empty())).Content.ReadAsStringAsync());
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create", new()
+            { ["Name"] = "Condition editors rule BL", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString(), ["IsActive"] = "false" }))["Id"]!.ToString();
+        var createdDate = await CreatedDateAttributeAsync();
+        var numeric = (await RowsAsync(browser, "/OrganizationAttributes/GetAllNumericAttributes")).First()["Id"]!.ToString();
+
+        // One kind of each editor: a search phrase, an attribute with a threshold, a date difference, a time of day, a time with its unit,
+        // a yes/no value, a person of the issue, a reporter's field and its values, an HTTP status code range.
+        var kinds = new (int Kind, Dictionary<string, string> Fields)[]
+        {
+            (5, new() { ["Operator"] = "CONTAINS", ["SearchedPhrase"] = "printer" }),
+            (35, new() { ["Operator"] = ">", ["LeftOperandAttributeId"] = numeric, ["ThresholdValue"] = "5" }),
+            (21, new() { ["Operator"] = "<=", ["LeftArgument.LeftSubstractionAttributeDateTimeNow"] = "true", ["LeftArgument.RightSubstractionAttributeId"] = createdDate, ["RightArgument.ThresholdValue"] = "10", ["RightArgument.TimeUnit"] = "day" }),
+            (45, new() { ["Operator"] = ">", ["ThresholdTimeValue"] = "08:30" }),
+            (10, new() { ["Operator"] = "<", ["FieldName"] = "IssueSLA.Resolution.RemainingTime.Seconds", ["ThresholdValue"] = "2", ["TimeUnit"] = "h" }),
+            (26, new() { ["Operator"] = "=", ["Value"] = "true" }),
+            (115, new() { ["Operator"] = "=", ["PersonRelatedWithIssueInContext"] = "2" }),
+            (38, new() { ["Operator"] = "IN", ["FieldName"] = "IssueReporterUserEmail", ["Values"] = "reporter@example.com" }),
+            (114, new() { ["Operator"] = ">=", ["FirstValue"] = "200", ["SecondOperator"] = "<", ["SecondValue"] = "300" }),
+        };
+        foreach (var (kind, fields) in kinds)
+        {
+            await SubmitConditionAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId={kind}&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create", $"Kind {kind}", fields);
+            var condition = (await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}")).SingleOrDefault(x => (string?)x["Name"] == $"Kind {kind}");
+            Assert.True(condition != null, $"kind {kind} is not stored");
+            var (_, edit) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/RuleConditions/Edit?id={condition!["Id"]}&module=HelpDesk"));
+            foreach (var (name, value) in fields)
+                Assert.True(FormHolds(edit, name, value), $"kind {kind} reopens without {name} = {value}");
+        }
+
+        // The SLA's condition dialog offers the kinds its controller handles under other names (organization attribute, dictionary, bit).
+        var schedule = (await RowsAsync(browser, "/ScheduleDefinitions/All")).First()["Id"]!.ToString();
+        var slaName = "SLA of condition editors " + Guid.NewGuid().ToString("N")[..6];
+        await SubmitAsync(browser, "/SLADefinitions/Create", "/SLADefinitions/Create", new()
+            { ["Name.Entries[0].Text"] = slaName, ["Name.Entries[1].Text"] = slaName, ["DurationHours"] = "4", ["ScheduleDefinitionId"] = schedule, ["SLAAction"] = "Resolution", ["IsActive"] = "false" });
+        var sla = (await RowsAsync(browser, "/SLADefinitions/All")).Single(x => (string?)x["NameTranslated"] == slaName)["Id"]!.ToString();
+        var (_, offered) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/SLAConditions/SelectSLAConditionType"));
+        var slaFields = new Dictionary<string, string> { ["Operator"] = "<=", ["LeftOperandAttributeId"] = numeric, ["ThresholdValue"] = "7.5" };
+        foreach (var kind in new[] { 16, 19, 20, 34, 35, 36 })
+            Assert.Contains($"<option value=\"{kind}\"", offered);
+        await SubmitConditionAsync(browser, $"/SLAConditions/Create?actionTypeId=0&conditionTypeId=35&slaDefinitionId={sla}", "/SLAConditions/Create", "Organization threshold", slaFields);
+        var slaCondition = Assert.Single(await RowsAsync(browser, $"/SLAConditions/All?slaDefinitionId={sla}&actionType=Start"))["Id"];
+        var (_, slaEdit) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/SLAConditions/Edit?id={slaCondition}"));
+        foreach (var (name, value) in slaFields)
+            Assert.True(FormHolds(slaEdit, name, value), $"the SLA condition reopens without {name} = {value}");
+    }
+
+    [Fact]
+    public async Task IssueRule_OnASubjectPhrase_AndADateDifference_RunsItsActionOnlyForAnIssueThatMatchesBoth()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var category = await CreateIssueCategoryAsync(browser, "Subject rule BL");
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0&businessObject=0", Empty())).Content.ReadAsStringAsync());
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Toner rule BL", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString(), ["IsActive"] = "true" }))["Id"]!.ToString();
+        var phrase = "toner" + Guid.NewGuid().ToString("N")[..6];
+        var followUp = "Order supplies " + Guid.NewGuid().ToString("N")[..8];
+        try
+        {
+            await SubmitConditionAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=5&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create",
+                "Subject names the phrase", new() { ["Operator"] = "CONTAINS", ["SearchedPhrase"] = phrase });
+            var subject = Assert.Single(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"))["Id"]!.ToString();
+            // Now minus the issue's created date is under one day.
+            await SubmitConditionAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=21&ruleId={rule}&conditionId={subject}&checkOnTrue=true", "/RuleConditions/Create",
+                "Created today", new() { ["Operator"] = "<", ["LeftArgument.LeftSubstractionAttributeDateTimeNow"] = "true", ["LeftArgument.RightSubstractionAttributeId"] = await CreatedDateAttributeAsync(), ["RightArgument.ThresholdValue"] = "1", ["RightArgument.TimeUnit"] = "day" });
+            var created = (await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}")).Single(x => (string?)x["Name"] == "Created today")["Id"]!.ToString();
+            var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=11&module=0&businessObject=0&runOnTrue=true&ruleId={rule}&conditionId={created}",
+                "/RuleActionDefinitions/Create", new() { ["Name"] = "Order supplies BL", ["IsQueuable"] = "false", ["IssueTypeCode"] = Pelbefen.Shared.IssueTypeCode.Incident.ToString(), ["Subject"] = followUp });
+            Assert.Equal(true, action["Succeed"]?.Value<bool>());
+
+            await CreateIssueAsync(browser, category, "The printer jams BL");
+            Assert.DoesNotContain(await RowsAsync(browser, "/Issues/AllForGrid"), x => (string?)x["Subject"] == followUp);
+
+            await CreateIssueAsync(browser, category, $"Out of {phrase.ToUpperInvariant()} BL");
+            Assert.Single(await RowsAsync(browser, "/Issues/AllForGrid"), x => (string?)x["Subject"] == followUp);
+        }
+        finally
+        {
+            await SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
+    }
+
+    private Task<string> CreatedDateAttributeAsync() => console.CallAsync<IssuesController, string>(async c => (await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>()
+        .IssueAttributeClient.GetAttributeBySystemCode(Pelbefen.Shared.SystemAttributeCode.IssueCreatedDate)).Content.Id.ToString());
+
+    /// <summary>Posts a condition dialog with the given fields, each of which its rendered form must hold.</summary>
+    private static async Task SubmitConditionAsync(HttpClient browser, string formUrl, string postUrl, string name, Dictionary<string, string> fields)
+    {
+        var (_, form) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(formUrl));
+        foreach (var field in fields.Keys)
+            Assert.True(form.Contains($"name=\"{field}\""), $"{formUrl} holds no {field}");
+        await SubmitAsync(browser, formUrl, postUrl, new(fields) { ["Name"] = name });
+    }
+
+    /// <summary>Whether a rendered form holds the field with the value (an input, a ticked box or a selected option).</summary>
+    private static bool FormHolds(string html, string name, string value)
+    {
+        var encoded = System.Text.Encodings.Web.HtmlEncoder.Default.Encode(value);
+        return Regex.Matches(html, "<input[^>]*>").Any(x => x.Value.Contains($"name=\"{name}\"") && x.Value.Contains($"value=\"{encoded}\"") && (!x.Value.Contains("type=\"checkbox\"") || x.Value.Contains("checked")))
+            || Regex.IsMatch(html, $"<select[^>]*name=\"{Regex.Escape(name)}\"[^>]*>\\s*<option value=\"{Regex.Escape(encoded)}\" selected");
+    }
+
     private static async Task<string> CreateIssueCategoryAsync(HttpClient browser, string name)
     {
         name += " " + Guid.NewGuid().ToString("N")[..6];

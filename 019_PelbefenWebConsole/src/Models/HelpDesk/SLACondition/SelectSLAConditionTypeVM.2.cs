@@ -7,7 +7,7 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.SLACondition
 {
     /// <summary>
     /// Modal for choosing a condition type for an SLA. It offers the rule condition types that an
-    /// SLA condition can hold: those named like a member of SLAConditionType.
+    /// SLA condition can hold: those whose number is a member of SLAConditionType.
     /// </summary>
     public class SelectSLAConditionTypeVM : ModalContentVM
     {
@@ -22,9 +22,9 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.SLACondition
 
         public SelectSLAConditionTypeVM(IStringLocalizer localizer) : base("SLAConditions/SelectSLAConditionTypeView")
         {
-            HashSet<string> slaConditionNames = Enum.GetNames<SLAConditionType>().ToHashSet();
+            HashSet<int> slaConditionTypes = Enum.GetValues<SLAConditionType>().Select(type => (int)type).ToHashSet();
             ConditionTypes = Enum.GetValues<RuleConditionType>()
-                .Where(type => slaConditionNames.Contains(type.ToString()))
+                .Where(type => slaConditionTypes.Contains((int)type))
                 .Select(type => new RuleConditionTypeVM(type, localizer))
                 .ToList();
         }
