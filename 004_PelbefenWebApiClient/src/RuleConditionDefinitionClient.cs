@@ -157,6 +157,7 @@ namespace Pelbefen.Web.ApiClient
                 CreateUserGroupExistsWithMembersRuleConditionCommand => _client.PostAsync<RuleConditionDefinitionDto>($"{_routeUri}/CreateUserGroupExistsWithMembersRuleCondition", c),
                 CreateSubscriptionTimeRemainingConditionCommand => _client.PostAsync<RuleConditionDefinitionDto>($"{_routeUri}/CreateSubscriptionTimeRemainingCondition", c),
                 CreateIssueAttributeValueExistsInContextRuleConditionCommand => _client.PostAsync<RuleConditionDefinitionDto>($"{_routeUri}/CreateIssueAttributeValueExistsInContextCondition", c),
+                CreateIssueHttpRequestHistoryStatusCodeRuleConditionCommand => _client.PostAsync<RuleConditionDefinitionDto>($"{_routeUri}/CreateIssueHttpRequestHistoryStatusCodeRuleCondition", c),
                 CreateIssuePreviousStatusRuleConditionCommand => _client.PostAsync<RuleConditionDefinitionDto>($"{_routeUri}/CreateIssuePreviousStatusRuleCondition", c),
                 CreateAssetOrganizationalStructureConditionCommand => _client.PostAsync<RuleConditionDefinitionDto>($"{_routeUri}/CreateAssetOrganizationalStructureCondition", c),
                 _ => null,
@@ -262,6 +263,7 @@ namespace Pelbefen.Web.ApiClient
                 UpdateUserGroupExistsWithMembersConditionCommand => _client.PutAsync<RuleConditionDefinitionDto>($"{_routeUri}/UpdateUserGroupExistsWithMembersCondition/{id}", c),
                 UpdateSubscriptionTimeRemainingConditionCommand => _client.PutAsync<RuleConditionDefinitionDto>($"{_routeUri}/UpdateSubscriptionTimeRemainingCondition/{id}", c),
                 UpdateIssueAttributeValueExistsInContextRuleConditionCommand => _client.PutAsync<RuleConditionDefinitionDto>($"{_routeUri}/UpdateIssueAttributeValueExistsInContextCondition/{id}", c),
+                UpdateIssueHttpRequestHistoryStatusCodeRuleConditionCommand => _client.PutAsync<RuleConditionDefinitionDto>($"{_routeUri}/UpdateIssueHttpRequestHistoryStatusCodeRuleCondition/{id}", c),
                 UpdateIssuePreviousStatusConditionCommand => _client.PutAsync<RuleConditionDefinitionDto>($"{_routeUri}/UpdateIssuePreviousStatusCondition/{id}", c),
                 UpdateAssetOrganizationalStructureConditionCommand => _client.PutAsync<RuleConditionDefinitionDto>($"{_routeUri}/UpdateAssetOrganizationalStructureCondition/{id}", c),
                 _ => null

@@ -403,15 +403,15 @@ public class RulesKnowledgeBaseConsoleTests
             (45, new() { ["Operator"] = ">", ["ThresholdTimeValue"] = "08:30" }),
             (10, new() { ["Operator"] = "<", ["FieldName"] = "IssueSLA.Resolution.RemainingTime.Seconds", ["ThresholdValue"] = "2", ["TimeUnit"] = "h" }),
             (26, new() { ["Operator"] = "=", ["Value"] = "true" }),
-            (115, new() { ["Operator"] = "=", ["PersonRelatedWithIssueInContext"] = "2" }),
+            (115, new() { ["Operator"] = "IS", ["PersonRelatedWithIssueInContext"] = "2" }),
             (38, new() { ["Operator"] = "IN", ["FieldName"] = "IssueReporterUserEmail", ["Values"] = "reporter@example.com" }),
             (114, new() { ["Operator"] = ">=", ["FirstValue"] = "200", ["SecondOperator"] = "<", ["SecondValue"] = "300" }),
         };
         foreach (var (kind, fields) in kinds)
         {
-            await SubmitConditionAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId={kind}&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create", $"Kind {kind}", fields);
+            var reply = await SubmitConditionAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId={kind}&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create", $"Kind {kind}", fields);
             var condition = (await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}")).SingleOrDefault(x => (string?)x["Name"] == $"Kind {kind}");
-            Assert.True(condition != null, $"kind {kind} is not stored");
+            Assert.True(condition != null, $"kind {kind} is not stored: {reply}");
             var (_, edit) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/RuleConditions/Edit?id={condition!["Id"]}&module=HelpDesk"));
             foreach (var (name, value) in fields)
                 Assert.True(FormHolds(edit, name, value), $"kind {kind} reopens without {name} = {value}");
@@ -473,12 +473,12 @@ public class RulesKnowledgeBaseConsoleTests
         .IssueAttributeClient.GetAttributeBySystemCode(Pelbefen.Shared.SystemAttributeCode.IssueCreatedDate)).Content.Id.ToString());
 
     /// <summary>Posts a condition dialog with the given fields, each of which its rendered form must hold.</summary>
-    private static async Task SubmitConditionAsync(HttpClient browser, string formUrl, string postUrl, string name, Dictionary<string, string> fields)
+    private static async Task<JObject> SubmitConditionAsync(HttpClient browser, string formUrl, string postUrl, string name, Dictionary<string, string> fields)
     {
         var (_, form) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(formUrl));
         foreach (var field in fields.Keys)
             Assert.True(form.Contains($"name=\"{field}\""), $"{formUrl} holds no {field}");
-        await SubmitAsync(browser, formUrl, postUrl, new(fields) { ["Name"] = name });
+        return await SubmitAsync(browser, formUrl, postUrl, new(fields) { ["Name"] = name });
     }
 
     /// <summary>Whether a rendered form holds the field with the value (an input, a ticked box or a selected option).</summary>

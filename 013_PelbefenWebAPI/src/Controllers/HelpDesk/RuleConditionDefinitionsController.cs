@@ -591,6 +591,12 @@ namespace Pelbefen.Web.API.Controllers.HelpDesk
       var result = await _mediator.Send(command);
       return CreateResult(result);
     }
+    [HttpPost("CreateIssueHttpRequestHistoryStatusCodeRuleCondition")]
+    public virtual async Task<IActionResult> Create([FromBody] CreateIssueHttpRequestHistoryStatusCodeRuleConditionCommand command)
+    {
+      var result = await _mediator.Send(command);
+      return CreateResult(result);
+    }
     [HttpPost("CreateIssuePreviousStatusRuleCondition")]
     public virtual async Task<IActionResult> Create([FromBody] CreateIssuePreviousStatusRuleConditionCommand command)
     {
@@ -1156,6 +1162,12 @@ namespace Pelbefen.Web.API.Controllers.HelpDesk
     }
     [HttpPut("UpdateSubscriptionTimeRemainingCondition/{id}")]
     public virtual async Task<IActionResult> Update(Guid id, [FromBody] UpdateSubscriptionTimeRemainingConditionCommand command)
+    {
+      var result = await _mediator.Send(command);
+      return CreateResult(result);
+    }
+    [HttpPut("UpdateIssueHttpRequestHistoryStatusCodeRuleCondition/{id}")]
+    public virtual async Task<IActionResult> Update(Guid id, [FromBody] UpdateIssueHttpRequestHistoryStatusCodeRuleConditionCommand command)
     {
       var result = await _mediator.Send(command);
       return CreateResult(result);
