@@ -177,6 +177,61 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task RuleAndSlaConditions_OnAListToPickFrom_AreCreatedThroughTheirDialogs_AndReopenWithTheirValues()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var impact = (await RowsAsync(browser, "/IssueImpacts/All")).First()["Id"]!.ToString();
+        var person = (await RowsAsync(browser, "/Persons/All")).First()["Id"]!.ToString();
+        var groupName = "Picked group " + Guid.NewGuid().ToString("N")[..6];
+        await SubmitAsync(browser, "/UserGroups/Create", "/UserGroups/Create", new() { ["Name"] = groupName, ["GroupType"] = "0", ["Description"] = "BL" });
+        var group = (await RowsAsync(browser, "/UserGroups/All")).Single(x => (string?)x["Name"] == groupName)["Id"]!.ToString();
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0", Empty())).Content.ReadAsStringAsync());
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create", new()
+            { ["Name"] = "Picked lists rule BL", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString(), ["IsActive"] = "false" }))["Id"]!.ToString();
+        var schedule = (await RowsAsync(browser, "/ScheduleDefinitions/All")).First()["Id"]!.ToString();
+        var slaName = "SLA of picked lists " + Guid.NewGuid().ToString("N")[..6];
+        await SubmitAsync(browser, "/SLADefinitions/Create", "/SLADefinitions/Create", new()
+        {
+            ["Name.Entries[0].Text"] = slaName, ["Name.Entries[1].Text"] = slaName,
+            ["DurationHours"] = "4", ["ScheduleDefinitionId"] = schedule, ["SLAAction"] = "Resolution", ["IsActive"] = "false",
+        });
+        var sla = (await RowsAsync(browser, "/SLADefinitions/All")).Single(x => (string?)x["NameTranslated"] == slaName)["Id"]!.ToString();
+
+        // Each dialog as rendered: its list to pick from, its operator and (where the condition reads one) its field.
+        async Task Create(string formUrl, string postUrl, string list, string id, Dictionary<string, string> fields)
+        {
+            var (_, form) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(formUrl));
+            Assert.Matches($"<select[^>]*name=\"{list}\"", form);
+            Assert.Matches("<input[^>]*name=\"Operator\"[^>]*value=\"IN\"", form);
+            foreach (var field in fields.Keys)
+                Assert.Matches($"<input[^>]*name=\"{field}\"", form);
+            var reply = await SubmitAsync(browser, formUrl, postUrl, new Dictionary<string, string>(fields) { [list] = id });
+            Assert.True(reply["succeed"]?.Value<bool>() == true || reply["IsSucceed"]?.Value<bool>() == true, reply.ToString());
+        }
+        async Task Reopen(string editUrl, string list, string id, Dictionary<string, string> fields)
+        {
+            var (_, form) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync(editUrl));
+            Assert.Matches($"<select[^>]*name=\"{list}\"[^>]*><option value=\"{id}\" selected", form);
+            foreach (var (field, value) in fields)
+                Assert.Matches($"<input[^>]*name=\"{field}\"[^>]*value=\"{Regex.Escape(value)}\"|<input[^>]*value=\"{Regex.Escape(value)}\"[^>]*name=\"{field}\"", form);
+        }
+
+        var ofImpact = new Dictionary<string, string> { ["Name"] = "Of the impact", ["Operator"] = "NOT IN" };
+        await Create($"/RuleConditions/Create?module=HelpDesk&conditionTypeId=2&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create", "IssueImpactIds", impact, ofImpact);
+        var first = Assert.Single(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"))["Id"]!.ToString();
+        var byAssignee = new Dictionary<string, string> { ["Name"] = "Last assigned to the person", ["Operator"] = "IN", ["FieldName"] = "IssueAssigneePersons.LastAssigned.Id" };
+        await Create($"/RuleConditions/Create?module=HelpDesk&conditionTypeId=9&ruleId={rule}&conditionId={first}&checkOnTrue=true", "/RuleConditions/Create", "PersonIds", person, byAssignee);
+        var second = (await RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}")).Single(x => x["Id"]!.ToString() != first)["Id"];
+        await Reopen($"/RuleConditions/Edit?id={first}&module=HelpDesk", "IssueImpactIds", impact, ofImpact);
+        await Reopen($"/RuleConditions/Edit?id={second}&module=HelpDesk", "PersonIds", person, byAssignee);
+
+        var ofGroup = new Dictionary<string, string> { ["Name"] = "Assigned to the group", ["Operator"] = "IN" };
+        await Create($"/SLAConditions/Create?actionTypeId=0&conditionTypeId=22&slaDefinitionId={sla}", "/SLAConditions/Create", "UserAssigneeGroupIds", group, ofGroup);
+        var slaCondition = Assert.Single(await RowsAsync(browser, $"/SLAConditions/All?slaDefinitionId={sla}&actionType=Start"))["Id"];
+        await Reopen($"/SLAConditions/Edit?id={slaCondition}", "UserAssigneeGroupIds", group, ofGroup);
+    }
+
+    [Fact]
     public async Task RuleAndSlaConditions_OnADictionaryAttributeOfTheReportersOrganization_AreCreatedAndReopened()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -521,7 +521,7 @@ public class MultiSelectBuilder : WidgetBuilderBase<Widget, MultiSelectBuilder>
     public MultiSelectBuilder DownArrow(bool value = true) => this.Set("downArrow", value);
     public MultiSelectBuilder ValuePrimitive(bool value = true) => this.Set("valuePrimitive", value);
     public MultiSelectBuilder MinLength(int value) => this.Set("minLength", value);
-    public MultiSelectBuilder Value(System.Collections.IEnumerable? value) { this.Component.Value = value == null ? null : string.Join(",", value.Cast<object>()); return this; }
+    public MultiSelectBuilder Value(System.Collections.IEnumerable? value) { this.Component.Value = value?.Cast<object>().ToList(); return this; }
     public MultiSelectBuilder DataSource(Action<DataSourceBuilder<object>> configurator) => this.Configure("dataSource", o => new DataSourceBuilder<object>(o), configurator);
     public MultiSelectBuilder Enable(bool value = true) => this.Set("enable", value);
     public MultiSelectBuilder Readonly(bool value = true) => this.Set("readonly", value);

@@ -7,9 +7,10 @@ namespace Pelbefen.Web.Console.Models.HelpDesk.RuleCondition;
 
 /// <summary>
 /// Modal view model for choosing one rule condition type. The offered list is the members of
-/// RuleConditionType that belong to the rule's module (Issue*, Jira*, user and person conditions for
-/// the service desk; Asset* for asset management; CI* for the CMDB; Document*, KnowledgeBasePost*,
-/// MobileDevice* for their modules), in the enum's declaration order.
+/// RuleConditionType that RuleConditionsController.Create builds and that belong to the rule's module
+/// (Issue*, Jira* and the other issue conditions for the service desk; Asset* for asset management;
+/// CI* for the CMDB; Document*, KnowledgeBasePost*, MobileDevice* for their modules; Person* for
+/// user management, whose rules are about a person), in the enum's declaration order.
 /// </summary>
 public class SelectRuleConditionTypeVM : ModalContentVM
 {
@@ -27,15 +28,25 @@ public class SelectRuleConditionTypeVM : ModalContentVM
         this.Module = module;
         this.BusinessObject = businessObject;
         this.ConditionTypes = Enum.GetValues<RuleConditionType>()
-            .Where(type => BelongsTo(type, module))
+            .Where(type => (forWorkflow || !NotBuiltByCreate.Contains(type)) && BelongsTo(type, module))
             .Select(type => new RuleConditionTypeVM(type, localizer))
             .ToList();
     }
 
+    /// <summary>The kinds that RuleConditionsController.Create has no view model for (a workflow's list is built by WorkflowsController).</summary>
+    private static readonly RuleConditionType[] NotBuiltByCreate =
+    {
+        RuleConditionType.UserHasRole, RuleConditionType.UserIsAgent, RuleConditionType.CIType, RuleConditionType.CI,
+        RuleConditionType.IssueConfigurationItem, RuleConditionType.OrganizationType, RuleConditionType.DocumentCustomBitAttribute,
+        RuleConditionType.CMDBCIRelationType, RuleConditionType.UserFromConditionalGroup, RuleConditionType.ServiceCategory,
+        RuleConditionType.IssueWorkLogType, RuleConditionType.AssetCIType, RuleConditionType.ProductType,
+    };
+
     private static bool BelongsTo(RuleConditionType type, MHModule module)
     {
         string name = type.ToString();
-        bool asset = name.Contains("Asset") && !name.StartsWith("Issue");
+        bool person = name.StartsWith("Person");
+        bool asset = name.Contains("Asset") && !name.StartsWith("Issue") && !person;
         bool ci = name.StartsWith("CI") || name.StartsWith("CMDB");
         bool document = name.StartsWith("Document");
         bool knowledgeBase = name.StartsWith("KnowledgeBasePost");
@@ -47,7 +58,8 @@ public class SelectRuleConditionTypeVM : ModalContentVM
             MHModule.DocumentManagement => document,
             MHModule.KnowledgeBase => knowledgeBase,
             MHModule.MobileDeviceManagement => mobile,
-            MHModule.HelpDesk or MHModule.Workflows or MHModule.WorkflowStages => !(asset || ci || document || knowledgeBase || mobile),
+            MHModule.UserManagement => person,
+            MHModule.HelpDesk or MHModule.Workflows or MHModule.WorkflowStages => !(asset || ci || document || knowledgeBase || mobile || person),
             _ => true
         };
     }
