@@ -254,6 +254,44 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     [Fact]
+    public async Task IssueRule_WithAnAddWorkTimeActionMadeThroughItsDialog_AddsItsWorkTimeToTheNewIssue()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var category = await CreateIssueCategoryAsync(browser, "Work time BL");
+        // A new issue takes work logged beyond its age only where the service desk settings allow it.
+        await console.CallAsync<ConfigurationsController, IActionResult>(async c =>
+        {
+            var settings = await c.HttpContext.RequestServices.GetRequiredService<Pelbefen.Web.ApiClient.ApiContext>().Configuration.GetIssueGeneralConfiguration();
+            settings.AllowWorkLogEntryExceedingIssueDuration = true;
+            return await c.IssueGeneral(settings);
+        });
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0&businessObject=0", Empty())).Content.ReadAsStringAsync());
+        var newIssue = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString();
+        var rule = (await SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "Work time rule BL", ["TriggeringEventId"] = newIssue, ["IsActive"] = "true" }))["Id"]!.ToString();
+        var workLogType = JArray.Parse(await browser.GetStringAsync("/WorkLogTypes/GetAll")).First()["Id"]!.ToString();
+
+        // The code the select dialog hands on for "Add issue work time", as the action type is seeded.
+        var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=145&module=0&businessObject=0&runOnTrue=true&ruleId={rule}", "/RuleActionDefinitions/Create", new()
+        {
+            ["Name"] = "Log work BL", ["IsQueuable"] = "false", ["WorklogTypeId"] = workLogType, ["WorkTimeStr"] = "1:30",
+            ["WorkTimeMode"] = "manual", ["WorkLogTypeMode"] = "manual", ["CreatedDateMode"] = "none",
+        });
+        Assert.Equal(true, action["Succeed"]?.Value<bool>());
+        Assert.Equal(145, Assert.Single(await RowsAsync(browser, $"/RuleDefinitions/AllRelatedActions?ruleId={rule}"))["ActionCode"]!.Value<int>());
+        try
+        {
+            var issue = await CreateIssueAsync(browser, category, "Needs work logged BL");
+            var workLogs = await RowsAsync(browser, "/IssueWorkLogs/All");
+            Assert.Contains(workLogs, x => x["IssueId"]!.ToString() == issue && x["WorkTime"]!.Value<int>() == 90);
+        }
+        finally
+        {
+            await SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
+    }
+
+    [Fact]
     public async Task SlaDefinition_StartsOnAnIssueOfItsCategory_AndTheIssueShowsItsSla()
     {
         using var browser = await console.CreateSignedInBrowserAsync();
