@@ -197,7 +197,7 @@ public class UsersAccessConsoleTests
         var (module, businessObjects) = (grid.Groups[1].Value, Uri.UnescapeDataString(grid.Groups[2].Value));
 
         var types = Regex.Matches(await admin.GetStringAsync($"/DataFileImport/SelectImportType?module={module}"), "<option value=\"([^\"]+)\"").Select(x => x.Groups[1].Value);
-        Assert.Equal(new[] { "OrganizationalStructure", "LocationStructure", "UserGroup" }, types);
+        Assert.Equal(new[] { "120", "105", "133" }, types);
 
         var name = "FK imported group " + Guid.NewGuid().ToString("N")[..6];
         var fileId = await DashboardsReportsConsoleTests.UploadSpreadsheetAsync(admin, ["Name", "Description"], [name, "From the users page"]);
@@ -207,6 +207,45 @@ public class UsersAccessConsoleTests
 
         Assert.Contains(await RowsAsync(admin, "/UserGroups/All"), x => x.GetProperty("Name").GetString() == name);
         Assert.Contains(await RowsAsync(admin, $"/DataFileImport/All?module={module}&businessObjects={businessObjects}"), x => x.GetProperty("Id").GetString() == import);
+    }
+
+    [Fact]
+    public async Task UserGroupImport_StartedThroughTheTypeDialog_StoresTwoGroupsWithTwoMembersEach_TwiceOver()
+    {
+        using var admin = await console.CreateSignedInBrowserAsync();
+        var dialog = await admin.GetStringAsync("/DataFileImport/SelectImportType?module=2");
+        var chosen = await PostJsonAsync(admin, "/DataFileImport/SelectImportType", ("Module", "2"),
+            ("SelectedBusinessObject", Regex.Match(dialog, "<option value=\"([^\"]+)\">User groups</option>").Groups[1].Value));
+        Assert.True(chosen.GetProperty("Succeed").GetBoolean(), chosen.GetRawText());
+        var persons = (await RowsAsync(admin, "/UserIdentities/All")).Where(x => x.GetProperty("UserLoginName").GetString() is "admin" or "user").Select(x => x.GetProperty("PersonId").GetString()!).Distinct().ToList();
+
+        foreach (var file in new[] { "first", "second" })
+        {
+            // Two groups in one file, each with the two seeded users as members (by their logins).
+            var names = new[] { $"FK {file} import group A", $"FK {file} import group B" };
+            using var workbook = new ClosedXML.Excel.XLWorkbook();
+            var sheet = workbook.AddWorksheet("Sheet1");
+            sheet.Cell(1, 1).Value = "Name"; sheet.Cell(1, 2).Value = "Description"; sheet.Cell(1, 3).Value = "Members";
+            for (var i = 0; i < names.Length; i++) { sheet.Cell(i + 2, 1).Value = names[i]; sheet.Cell(i + 2, 2).Value = "Imported"; sheet.Cell(i + 2, 3).Value = "admin, user"; }
+            using var stream = new MemoryStream();
+            workbook.SaveAs(stream);
+            var content = new ByteArrayContent(stream.ToArray());
+            content.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
+            var upload = await admin.PostAsync("/DataFileImport/UploadDataFile?type=DataBase", new MultipartFormDataContent { { content, "dataFileList", "groups.xlsx" } });
+            var fileId = JsonDocument.Parse(await upload.Content.ReadAsStringAsync()).RootElement.GetProperty("fileId").GetString();
+
+            var form = DashboardsReportsConsoleTests.FormFields(await admin.GetStringAsync($"/DataFileImport/Create?dataFileId={fileId}&module=2&businessObject={chosen.GetProperty("SelectedBusinessObject")}"));
+            var import = (await PostJsonAsync(admin, "/DataFileImport/Create", form.Select(x => (x.Key, x.Value)).ToArray())).GetProperty("DataFileImportId").GetString();
+            Assert.Equal("true", await admin.GetStringAsync($"/DataFileImport/DoImport?importId={import}&modelId={Guid.Empty}"));
+
+            var groups = await RowsAsync(admin, "/UserGroups/All");
+            foreach (var name in names)
+            {
+                var group = groups.Single(x => x.GetProperty("Name").GetString() == name).GetProperty("Id").GetString();
+                var members = await RowsAsync(admin, $"/UserGroups/AllMemebers?userGroupId={group}");
+                Assert.All(persons, x => Assert.Contains(members, m => m.GetProperty("Id").GetString() == x));
+            }
+        }
     }
 
     [Fact]

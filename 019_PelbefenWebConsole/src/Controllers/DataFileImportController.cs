@@ -127,7 +127,7 @@ namespace Pelbefen.Web.Console.Controllers
         {
             if (!ModelState.IsValid)
             {
-                return await JsonNotSucceedPartial("SelectDataFile", new Models.CMDB.DataSource.SynchronizationConfig.SelectDataSourceTypeVM(sharedLocalizer));
+                return await JsonNotSucceedPartial("SelectDataFile", model);
             }
 
 

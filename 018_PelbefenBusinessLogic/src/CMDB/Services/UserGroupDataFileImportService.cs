@@ -181,6 +181,7 @@ public class UserGroupDataFileImportService : DataFileImportService
                 if (user != null && !userGroup.UserGroupMember.Any(x => x.PersonId == user.Id))
                 {
                     UserGroupMember member = new UserGroupMember();
+                    member.Id = Guid.NewGuid();
                     member.UserGroupId = userGroup.Id;
                     member.PersonId = user.Id;
                     userGroup.UserGroupMember.Add(member);

@@ -84,8 +84,8 @@ public class CMDBMainPermissionDataSeeder : IDataSeeder
             ParentId = manageCIId.Value,
         });
 
-        // The CMDB screens' own permissions (CI types, relations, attributes, relation types, configuration, notes, removal).
-        foreach (var code in new[] { PermissionCode.FullAccessToCITypes, PermissionCode.FullAccessToCIRelations, PermissionCode.FullAccessToCIAttributes, PermissionCode.FullAccessToCIRelationTypes, PermissionCode.FullAccessToCIRelationAttributes, PermissionCode.FullAccessToCMDBConfiguration, PermissionCode.PossibilityToCreateCINotes, PermissionCode.PossibilityToRemoveCINotes, PermissionCode.PossibilityToRemoveConfigurationItem })
+        // The CMDB screens' own permissions (CI types, relations, attributes, relation types, relation forms, rules, rule actions, reports, data-file import, data sources, configuration, notes, removal).
+        foreach (var code in new[] { PermissionCode.FullAccessToCITypes, PermissionCode.FullAccessToCIRelations, PermissionCode.FullAccessToCIAttributes, PermissionCode.FullAccessToCIRelationTypes, PermissionCode.FullAccessToCIRelationAttributes, PermissionCode.FullAccessToCIRelationForms, PermissionCode.FullAccessToCMDBRuleDefinitions, PermissionCode.FullAccessToCMDBRuleActionDefinitions, PermissionCode.FullAccessToCMDBReports, PermissionCode.FullAccessToCMDBDataFileImport, PermissionCode.FullAccessToCMDBDataSources, PermissionCode.FullAccessToCMDBConfiguration, PermissionCode.PossibilityToCreateCINotes, PermissionCode.PossibilityToRemoveCINotes, PermissionCode.PossibilityToRemoveConfigurationItem })
         {
             await context.Permissions.AddAsync(new Permission((int)code, code.ToString(), context.DralaDexId, null) { ParentId = manageCIId.Value });
         }
@@ -116,6 +116,12 @@ public class CMDBMainPermissionDataSeeder : IDataSeeder
              (int)PermissionCode.FullAccessToCIAttributes,
              (int)PermissionCode.FullAccessToCIRelationTypes,
              (int)PermissionCode.FullAccessToCIRelationAttributes,
+             (int)PermissionCode.FullAccessToCIRelationForms,
+             (int)PermissionCode.FullAccessToCMDBRuleDefinitions,
+             (int)PermissionCode.FullAccessToCMDBRuleActionDefinitions,
+             (int)PermissionCode.FullAccessToCMDBReports,
+             (int)PermissionCode.FullAccessToCMDBDataFileImport,
+             (int)PermissionCode.FullAccessToCMDBDataSources,
              (int)PermissionCode.FullAccessToCMDBConfiguration,
              (int)PermissionCode.PossibilityToCreateCINotes,
              (int)PermissionCode.PossibilityToRemoveCINotes,
