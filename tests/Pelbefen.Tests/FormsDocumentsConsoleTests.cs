@@ -185,6 +185,24 @@ public class FormsDocumentsConsoleTests
     }
 
     [Fact]
+    public async Task SeededReservationCondition_OpensWithItsValues_AndSavingKeepsThem()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        // The reservation form's date field is shown by the seeded "AllDay" condition (all day ticked).
+        var formId = Fields(await Page(browser, "/Issues/CreateForm?issueTypeCode=C5F23935-86E9-40CC-AF6B-19806BE4FA68"))["FormId"];
+        var formAttributeId = Regex.Match(await Page(browser, $"/FormDefinitions/Details?id={formId}"), "data-id=\"([^\"]+)\">[^<]*\\(IssueReservationDate\\)").Groups[1].Value;
+        var conditions = $"/FormAttributeConditions/All?formAttributeId={formAttributeId}";
+        var seeded = Assert.Single(await GridAsync(browser, conditions));
+
+        var form = Fields(await Page(browser, $"/FormAttributeConditions/Edit?id={seeded.GetProperty("Id").GetString()}"));
+        Assert.Equal(("AllDay", "true"), (form["Name"], form["Value"]));
+        await AssertPostSucceedsAsync(browser, "/FormAttributeConditions/Edit", form);
+        var saved = Assert.Single(await GridAsync(browser, conditions));
+        Assert.Equal(("AllDay", "{\"Value\":true}", "IssueAllDayReservation(Boolean)"),
+            (saved.GetProperty("Name").GetString(), saved.GetProperty("RightOperandValue").GetString(), saved.GetProperty("LeftOperandValue").GetString()));
+    }
+
+    [Fact]
     public async Task FormDefinitionCondition_OnAnIssueForm_IsCreatedEditedAndRemoved()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -415,6 +415,15 @@ public class ServiceDeskConsoleTests
     }
 
     [Fact]
+    public async Task IssueForm_ShowsTheSignedInPersonAsTheReporter()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = Form((await WebConsoleTests.FollowAsync(browser, await browser.GetAsync("/Issues/CreateForm"))).Body);
+        var reporter = form.Single(f => f.Key.EndsWith(".Attribute.Name") && f.Value == "IssueReporter").Key.Replace(".Attribute.Name", "");
+        Assert.Equal(form.Single(f => f.Key == "IssueLoggedReporterId").Value, form.SingleOrDefault(f => f.Key == reporter + ".IdValueList").Value);
+    }
+
+    [Fact]
     public async Task IssueTemplate_IsSavedFromTheIssueForm_AndAChildIssueIsMadeFromIt()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -9,7 +9,7 @@ public enum LLMProvider
     OpenAI_General = 1,
     Claude = 2,
     Gemini = 3,
-    Google = 4,
+    Google = Gemini,
     DeepSeek = 5,
     Ollama = 6,
     Local = 7,

@@ -1049,7 +1049,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new UserHasRoleConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)FormAttributeConditionType.IsTrue)
+            else if (condition.ConditionType == (int)FormAttributeConditionType.AttributeIsTrue || condition.ConditionType == (int)FormAttributeConditionType.IsTrue)
             {
                 vm = new BooleanConditionParamsVM(condition);
             }
@@ -1061,7 +1061,7 @@ namespace Pelbefen.Web.Console.Controllers
             {
                 vm = new IssueAssetConditionParamsVM(condition);
             }
-            else if (condition.ConditionType == (int)FormAttributeConditionType.DictionaryConsistOfValues)
+            else if (condition.ConditionType == (int)FormAttributeConditionType.AttributeDictionaryConsistOfValues || condition.ConditionType == (int)FormAttributeConditionType.DictionaryConsistOfValues)
             {
                 vm = new DictionaryConditionParamsVM(condition);
                 var attr = (await apiContext.FormAttributeClient.WithAttributes().GetAllAsync()).FirstOrDefault(c => c.Attribute.Id == condition.LeftOperandAttributeId)?.Attribute;
@@ -1152,14 +1152,14 @@ namespace Pelbefen.Web.Console.Controllers
                     command.ConditionalGroupIds = ((UserFromConditionalGroupConditionParamsVM)model).ConditionalGroupIds;
                     response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
-                else if (model.ConditionType == (int)FormAttributeConditionType.IsTrue)
+                else if (model.ConditionType == (int)FormAttributeConditionType.AttributeIsTrue || model.ConditionType == (int)FormAttributeConditionType.IsTrue)
                 {
                     var command = mapper.Map<UpdateBooleanFormAttributeConditionCommand>(model);
                     command.Value = ((BooleanConditionParamsVM)model).Value;
                     command.LeftOperandAttributeId = ((BooleanConditionParamsVM)model).LeftOperandAttributeId;
                     response = await apiContext.FormAttributeConditionClient.UpdateAsync(command, model.Id.Value);
                 }
-                else if (model.ConditionType == (int)FormAttributeConditionType.DictionaryConsistOfValues)
+                else if (model.ConditionType == (int)FormAttributeConditionType.AttributeDictionaryConsistOfValues || model.ConditionType == (int)FormAttributeConditionType.DictionaryConsistOfValues)
                 {
                     var command = mapper.Map<UpdateDictionaryFormAttributeConditionCommand>(model);
                     command.DictionaryValues = ((DictionaryConditionParamsVM)model).DictionaryValues;

@@ -5,7 +5,7 @@ using Pelbefen.Utilities.DataQueries;
 namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
 {
     /// <summary>
-    /// Sets SpecialValue to Self in the default value of every form attribute that uses the
+    /// Sets SpecialValue to LoggedInUser in the default value of every form attribute that uses the
     /// Reporter attribute.
     /// </summary>
     public class IssueReporterAttributeDefaultValueDataSeeder : IDataSeeder
@@ -21,7 +21,7 @@ namespace Pelbefen.BusinessLogic.Common.Models.DataSeeding
                 // A null default becomes "{}", so e.g. null ends up as {"SpecialValue": ...}; any
                 // other properties already in the JSON are kept.
                 dynamic settings = JsonConvert.DeserializeObject(formAttribute.DefaultValue ?? "{}");
-                settings.SpecialValue = SpecialAttributeValue.Self.ToStringValue();
+                settings.SpecialValue = SpecialAttributeValue.LoggedInUser.ToStringValue();
                 formAttribute.DefaultValue = JsonConvert.SerializeObject(settings);
 
                 await context.FormAttributeRepository.EditAsync(formAttribute);

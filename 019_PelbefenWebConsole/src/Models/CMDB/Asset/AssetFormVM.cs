@@ -463,7 +463,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.Asset
 
 			//Assign Org. z. and L. z. from Person logged in (if default value is set to user)
 			if (attribute.Attribute.SystemAttributeCode == SystemAttributeCode.AssetOrganizationalStructure
-				&& attributeVM.SpecialValue == SpecialAttributeValue.CurrentlyLoggedInUserOrPerson.ToStringValue())
+				&& attributeVM.SpecialValue == SpecialAttributeValue.LoggedInUser.ToStringValue())
 			{
 				// Only the user's first organization membership is used. If there is none, or it
 				// has no structure id, the IdValue from the JSON is left as it is.
@@ -475,7 +475,7 @@ namespace Pelbefen.Web.Console.Models.CMDB.Asset
 			// This check is separate from the one above and can match the same entry only if the
 			// system code equals both. In practice, at most one of the two applies.
 			if (attribute.Attribute.SystemAttributeCode == SystemAttributeCode.AssetLocationStructure
-				&& attributeVM.SpecialValue == SpecialAttributeValue.CurrentlyLoggedInUserOrPerson.ToStringValue())
+				&& attributeVM.SpecialValue == SpecialAttributeValue.LoggedInUser.ToStringValue())
 			{
 				if (initiator?.OrganizationPerson?.FirstOrDefault()?.LocationStructureId != null && initiator != null)
 				{

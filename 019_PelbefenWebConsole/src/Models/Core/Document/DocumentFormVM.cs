@@ -118,11 +118,11 @@ namespace Pelbefen.Web.Console.Models.Core.Document
 			// DefaultValue holds a serialized FormAttributeValueVM, not a plain value; a malformed
 			// string makes JsonConvert throw and aborts building the whole form.
 			FormAttributeValueVM result = JsonConvert.DeserializeObject<FormAttributeValueVM>(attribute.DefaultValue);
-			// Only the department field with the "none" special value is filled from the logged-in
-			// user; any other special value, or an empty department name, keeps the configured
-			// default unchanged.
+			// Only the department field with the "logged-in user" special value is filled from the
+			// logged-in user; any other special value, or an empty department name, keeps the
+			// configured default unchanged.
 			if (attribute.Attribute.SystemAttributeCode == SystemAttributeCode.DocumentDepartment
-				&& result.SpecialValue == SpecialAttributeValue.NoneValue.ToStringValue()
+				&& result.SpecialValue == SpecialAttributeValue.LoggedInUser.ToStringValue()
 				&& !string.IsNullOrEmpty(loggedUserDepartment))
 			{
 				result.StringValue = loggedUserDepartment;

@@ -669,14 +669,14 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
     {
         var value = JsonConvert.DeserializeObject<FormAttributeValueVM>(attribute.DefaultValue);
         if (attribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueReporter &&
-        value.SpecialValue == SpecialAttributeValue.CurrentUser.ToStringValue() &&
+        value.SpecialValue == SpecialAttributeValue.LoggedInUser.ToStringValue() &&
         reporter != null)
             value.IdValueList = new() { reporter.Id };
 
         // The assignee is filled only when the default's list exists and is empty. A null list or
         // an explicit selection is left as it is.
         if (attribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueAssigneePerson &&
-        value.SpecialValue == SpecialAttributeValue.CurrentUser.ToStringValue() &&
+        value.SpecialValue == SpecialAttributeValue.LoggedInUser.ToStringValue() &&
         loggedUserId.HasValue &&
         value.IdValueList != null && !value.IdValueList.Any())
         {
@@ -684,7 +684,7 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
         }
 
         if (attribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueOrganizationalStructure &&
-        value.SpecialValue == SpecialAttributeValue.CurrentUser.ToStringValue())
+        value.SpecialValue == SpecialAttributeValue.LoggedInUser.ToStringValue())
         {
             // Only the reporter's first organisation membership is used.
             if (reporter != null && reporter.OrganizationPerson?.FirstOrDefault()?.OrganizationalStructureId != null)
@@ -693,14 +693,14 @@ public class IssueFormVM : ModalAttributeContentVM, ITranslatable, IAttributeTab
 
         if ((attribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueReporterLocationStructure ||
              attribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueServiceRecipientLocationStructure)
-             && value.SpecialValue == SpecialAttributeValue.CurrentUser.ToStringValue())
+             && value.SpecialValue == SpecialAttributeValue.LoggedInUser.ToStringValue())
         {
             if (reporter != null && reporter.OrganizationPerson?.FirstOrDefault()?.LocationStructureId != null)
                 value.IdValue = reporter.OrganizationPerson.FirstOrDefault().LocationStructureId.GetValueOrDefault();
         }
 
         if (attribute.Attribute.SystemAttributeCode == SystemAttributeCode.IssueLocationStructure &&
-        value.SpecialValue == SpecialAttributeValue.CurrentUser.ToStringValue())
+        value.SpecialValue == SpecialAttributeValue.LoggedInUser.ToStringValue())
         {
             if (reporter != null && reporter.OrganizationPerson?.FirstOrDefault()?.LocationStructureId != null)
                 value.IdValueList = new() { reporter.OrganizationPerson.FirstOrDefault().LocationStructureId.GetValueOrDefault() };
