@@ -326,8 +326,8 @@ public class RulesKnowledgeBaseConsoleTests
             new() { ["Name"] = "Work time rule BL", ["TriggeringEventId"] = newIssue, ["IsActive"] = "true" }))["Id"]!.ToString();
         var workLogType = JArray.Parse(await browser.GetStringAsync("/WorkLogTypes/GetAll")).First()["Id"]!.ToString();
 
-        // The code the select dialog hands on for "Add issue work time", as the action type is seeded.
-        var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=145&module=0&businessObject=0&runOnTrue=true&ruleId={rule}", "/RuleActionDefinitions/Create", new()
+        // The address the select dialog hands on for "Add issue work time": its seeded code and the module by name.
+        var action = await SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=145&ruleId={rule}&runOnTrue=true&module=HelpDesk", "/RuleActionDefinitions/Create", new()
         {
             ["Name"] = "Log work BL", ["IsQueuable"] = "false", ["WorklogTypeId"] = workLogType, ["WorkTimeStr"] = "1:30",
             ["WorkTimeMode"] = "manual", ["WorkLogTypeMode"] = "manual", ["CreatedDateMode"] = "none",
