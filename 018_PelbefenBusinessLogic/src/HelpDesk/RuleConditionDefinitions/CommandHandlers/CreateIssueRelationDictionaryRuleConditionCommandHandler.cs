@@ -65,7 +65,7 @@ namespace Pelbefen.BusinessLogic.HelpDesk.RuleConditionDefinitions.CommandHandle
                     DictionaryValues = request.DictionaryValues
                 }),
                 RuleId = request.RuleId,
-                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueCustomDictionaryAttribute,
+                ConditionType = (int)Pelbefen.Shared.Helpdesk.RuleConditionType.IssueRelationCustomDictionaryAttribute,
             };
             // Saving and linking to the parent condition are left to the base handler.
             return await Handle(entity, request.ParentConditionId, request.ParentConditionResult, cancellationToken);
