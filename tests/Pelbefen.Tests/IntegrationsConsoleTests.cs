@@ -123,6 +123,62 @@ public class IntegrationsConsoleTests
     }
 
     [Fact]
+    public async Task AISetIssueCategory_RuleAction_IsQueuedUnderItsOwnCode_AndSetsTheCategoryTheModelAnswers()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var categoryA = await RulesKnowledgeBaseConsoleTests.CreateIssueCategoryAsync(browser, "AI A");
+        var categoryB = await RulesKnowledgeBaseConsoleTests.CreateIssueCategoryAsync(browser, "AI B");
+        var nameB = (await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/IssueCategories/All")).Single(x => x["Id"]!.ToString() == categoryB)["NameTranslated"]!.ToString();
+        using var model = new HttpListener();
+        var port = FreePort();
+        model.Prefixes.Add($"http://127.0.0.1:{port}/");
+        model.Start();
+        var prompts = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        _ = Task.Run(async () =>
+        {
+            while (model.IsListening)
+            {
+                var context = await model.GetContextAsync();
+                prompts.Enqueue(await new StreamReader(context.Request.InputStream).ReadToEndAsync());
+                var bytes = Encoding.UTF8.GetBytes(Newtonsoft.Json.JsonConvert.SerializeObject(new { id = "c2", @object = "chat.completion", created = 1700000000, model = "kl-model",
+                    choices = new[] { new { index = 0, message = new { role = "assistant", content = nameB }, finish_reason = "stop" } }, usage = new { prompt_tokens = 1, completion_tokens = 1, total_tokens = 2 } }));
+                context.Response.ContentType = "application/json";
+                await context.Response.OutputStream.WriteAsync(bytes);
+                context.Response.Close();
+            }
+        });
+        await browser.PostAsync("/Configurations/ChatGPT_General", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["APIEnabled"] = "true", ["ProviderRaw"] = "Local", ["ModelName"] = "kl-model", ["Endpoint"] = $"http://127.0.0.1:{port}/v1",
+        }));
+        var events = JArray.Parse(await (await browser.PostAsync("/EventDefinitions/GetAll?module=0&businessObject=0", new FormUrlEncodedContent(new Dictionary<string, string>()))).Content.ReadAsStringAsync());
+        var rule = (await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create",
+            new() { ["Name"] = "AI category rule", ["TriggeringEventId"] = events.Single(x => x["Code"]!.Value<int>() == 66)["Id"]!.ToString(), ["IsActive"] = "true" }))["Id"]!.ToString();
+        var phrase = "aicat" + Guid.NewGuid().ToString("N")[..6];
+        try
+        {
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleConditions/Create?module=HelpDesk&conditionTypeId=5&ruleId={rule}&checkOnTrue=true", "/RuleConditions/Create",
+                new() { ["Name"] = "Subject names the phrase", ["Operator"] = "CONTAINS", ["SearchedPhrase"] = phrase });
+            var condition = Assert.Single(await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, $"/RuleDefinitions/AllRelatedConditions?ruleId={rule}"))["Id"]!.ToString();
+            var action = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId=163&module=HelpDesk&runOnTrue=true&ruleId={rule}&conditionId={condition}",
+                "/RuleActionDefinitions/Create", new() { ["Name"] = "Let the AI choose", ["IsQueuable"] = "true" });
+            Assert.Equal(true, action["Succeed"]?.Value<bool>());
+            var issues = new[] { await RulesKnowledgeBaseConsoleTests.CreateIssueAsync(browser, categoryA, $"Printer {phrase} one"), await RulesKnowledgeBaseConsoleTests.CreateIssueAsync(browser, categoryA, $"Printer {phrase} two") };
+
+            await console.Api.Services.GetRequiredService<Pelbefen.BusinessLogic.Services.HelpDesk.Rules.RuleActionQueueExecuter>().DoWorkAsync(CancellationToken.None, new OnePassHost());
+            Assert.Equal(2, prompts.Count(x => x.Contains(phrase) && x.Contains(nameB)));
+            using var scope = console.Api.Services.CreateScope();
+            using var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+            foreach (var issue in issues)
+                Assert.Equal(Guid.Parse(categoryB), (await data.IssueRepository.GetAsNoTrackingAsync(Guid.Parse(issue))).Data.Single().IssueCategoryId);
+        }
+        finally
+        {
+            await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
+    }
+
+    [Fact]
     public async Task CompanyLookup_ByTaxNumber_NeedsTheGusKey_AndFailsPlainlyWhereTheRegisterCannotBeReached()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

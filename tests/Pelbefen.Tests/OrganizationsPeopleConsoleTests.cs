@@ -220,6 +220,32 @@ public class OrganizationsPeopleConsoleTests
     }
 
     [Fact]
+    public async Task UnitBasedBillingRate_KeepsItsUnitDuration_InEditAndInTheOrganizationsBilling()
+    {
+        using var browser = await console.CreateSignedInBrowserAsync();
+        var form = await browser.GetStringAsync("/Organizations/Create");
+        var organizationId = (await PostFormAsync(browser, "/Organizations/Create", "/Organizations/Create", new()
+        {
+            ["OrganizationTypeId"] = Regex.Match(form, "<option value=\"([0-9a-f-]{36})\">").Groups[1].Value,
+            [Attribute(form, "OrganizationName")] = "Klient jednostkowy",
+            [Attribute(form, "OrganizationNIP")] = "PL5261040828",
+        })).GetProperty("localId").GetString()!;
+        await PostFormAsync(browser, $"/OrganizationContractsBillingRate/Create?organizationIds={organizationId}", "/OrganizationContractsBillingRate/Create", new()
+        {
+            ["ContractBillingRate.Name"] = "Pakiet półgodzinny",
+            ["ContractBillingRate.BillingKind"] = "4",
+            ["ContractBillingRate.UnitDurationInMinutes"] = "30",
+        });
+        var rate = (await RowsAsync(browser, $"/OrganizationContractsBillingRate/AllForGrid?organizationId={organizationId}")).Single();
+        Assert.Equal(30, rate.GetProperty("UnitDurationInMinutes").GetInt32());
+        var edit = await browser.GetStringAsync($"/OrganizationContractsBillingRate/Edit?id={rate.GetProperty("Id").GetString()}&organizationId={organizationId}");
+        Assert.Matches("name=\"ContractBillingRate.UnitDurationInMinutes\"[^>]*value=\"30\"", edit);
+
+        var billing = await RowsAsync(browser, $"/OrganizationContractsBillingRate/AllForDataReport?billingKind=4&billingPeriod=0&year={DateTime.Now.Year}&quarter=0&month={DateTime.Now.Month}");
+        Assert.Equal(30, billing.Single(r => r.GetProperty("OrganizationName").GetString() == "Klient jednostkowy").GetProperty("UnitBasedUnitDurationInMinutes").GetInt32());
+    }
+
+    [Fact]
     public async Task CruContracts_AreCreatedEditedWithAChangeAndKeepTheirHistory()
     {
         using var browser = await console.CreateSignedInBrowserAsync();

@@ -582,7 +582,7 @@ public class RulesKnowledgeBaseConsoleTests
             || Regex.IsMatch(html, $"<select[^>]*name=\"{Regex.Escape(name)}\"[^>]*>\\s*<option value=\"{Regex.Escape(encoded)}\" selected");
     }
 
-    private static async Task<string> CreateIssueCategoryAsync(HttpClient browser, string name)
+    internal static async Task<string> CreateIssueCategoryAsync(HttpClient browser, string name)
     {
         name += " " + Guid.NewGuid().ToString("N")[..6];
         var incident = (await RowsAsync(browser, "/IssueTypes/All")).Single(x => Guid.Parse(x["SystemTypeCode"]!.ToString()) == Pelbefen.Shared.IssueTypeCode.Incident)["Id"]!.ToString();
@@ -594,7 +594,7 @@ public class RulesKnowledgeBaseConsoleTests
     }
 
     /// <summary>Creates an issue of the category through the issue form, as the category's "new issue" link opens it.</summary>
-    private static async Task<string> CreateIssueAsync(HttpClient browser, string category, string subject, string query = "")
+    internal static async Task<string> CreateIssueAsync(HttpClient browser, string category, string subject, string query = "")
     {
         var (_, page) = await WebConsoleTests.FollowAsync(browser, await browser.GetAsync($"/Issues/CreateForm?issueCategoryId={category}{query}"));
         var topic = Regex.Match(page, "<label for=\"Attributes_(\\d+)__value\"[^>]*>Topic").Groups[1].Value;

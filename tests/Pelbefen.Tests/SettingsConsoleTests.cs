@@ -288,20 +288,7 @@ public class SettingsConsoleTests
         var subject = "Printer " + Guid.NewGuid().ToString("N")[..8];
         await imap.DeliverAsync(subject, "The printer on the second floor is out of paper.");
         using var browser = await console.CreateSignedInBrowserAsync();
-        var fields = await ReadFormAsync(browser, "/MailboxConfigurations/Create");
-        var values = new Dictionary<string, string>
-        {
-            ["MailboxConfiguration.Name"] = "IMAP " + Guid.NewGuid().ToString("N")[..8], ["MailboxConfiguration.SenderEmail"] = "helpdesk@localhost", ["MailboxConfiguration.SenderName"] = "Helpdesk",
-            ["MailboxConfiguration.IsIncomingMailServerEnabled"] = "true", ["MailboxConfiguration.CreateIssuesForIncomingMails"] = "true",
-            ["MailboxConfiguration.IncomingMailServerProtocol"] = "IMAP", ["MailboxConfiguration.IncomingMailServerSecurity"] = "None",
-            ["MailboxConfiguration.IncomingMailServer"] = "127.0.0.1", ["MailboxConfiguration.IncomingMailServerPort"] = imap.Port.ToString(),
-            ["MailboxConfiguration.IncomingMailServerUsername"] = ImapServer.User, ["MailboxConfiguration.IncomingMailServerPassword"] = ImapServer.Password,
-            ["MailboxConfiguration.IsOutgoingMailServerEnabled"] = "true", ["MailboxConfiguration.OutgoingMailServerSecurity"] = "None", ["MailboxConfiguration.OutgoingMailServerNoAuthorization"] = "true",
-            ["MailboxConfiguration.OutgoingMailServer"] = "127.0.0.1", ["MailboxConfiguration.OutgoingMailServerPort"] = smtp.Port.ToString(),
-            ["MailboxConfiguration.OutgoingMailServerUsername"] = ImapServer.User, ["MailboxConfiguration.OutgoingMailServerPassword"] = ImapServer.Password,
-        };
-        var created = await (await browser.PostAsync("/MailboxConfigurations/Create", new FormUrlEncodedContent(fields.Where(x => !values.ContainsKey(x.Key)).Concat(values)))).Content.ReadAsStringAsync();
-        Assert.True(JsonDocument.Parse(created).RootElement.GetProperty("Succeed").GetBoolean(), created);
+        await CreateMailboxAsync(browser, imap, smtp);
 
         // The mail reader runs as Web.API starts it (Services:Autostart) and is woken as its work scheduler does.
         var service = ActivatorUtilities.CreateInstance<IssueFromMailboxBackgroundService>(console.Api.Services);
@@ -336,6 +323,82 @@ public class SettingsConsoleTests
         var mail = Assert.Single(smtp.Received, x => x.Contains("Re: " + subject));
         Assert.Contains("reporter@example.com", mail);
         Assert.Contains("A new paper tray is on its way.", mail);
+    }
+
+    [Fact]
+    public async Task IssueFromMail_RunsTheBeforeNewIssueRulesOnTheUnsavedIssue_AndTheNewIssueRulesOnceOnTheStoredOne()
+    {
+        using var imap = ImapServer.Start();
+        using var smtp = new SmtpSink();
+        var subject = "Scanner " + Guid.NewGuid().ToString("N")[..8];
+        await imap.DeliverAsync(subject, "The scanner does not start.");
+        using var browser = await console.CreateSignedInBrowserAsync();
+        await CreateMailboxAsync(browser, imap, smtp);
+        var category = await RulesKnowledgeBaseConsoleTests.CreateIssueCategoryAsync(browser, "From mail");
+        var events = await RulesKnowledgeBaseConsoleTests.RowsAsync(browser, "/EventDefinitions/GetAll?module=0&businessObject=0");
+        async Task<string> RuleAsync(int eventCode, int actionType, Dictionary<string, string> action)
+        {
+            var rule = (await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, "/RuleDefinitions/Create?module=0&businessObject=0", "/RuleDefinitions/Create", new()
+            {
+                ["Name"] = $"Mail rule {eventCode}", ["TriggeringEventId"] = events.Single(x => x["Code"]!.ToObject<int>() == eventCode)["Id"]!.ToString(), ["IsActive"] = "true",
+            }))["Id"]!.ToString();
+            var created = await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleActionDefinitions/Create?actionTypeId={actionType}&module=HelpDesk&runOnTrue=true&ruleId={rule}", "/RuleActionDefinitions/Create", action);
+            Assert.True(created["Succeed"]!.ToObject<bool>(), created.ToString());
+            return rule;
+        }
+        var rules = new[]
+        {
+            await RuleAsync(73, 14, new() { ["Name"] = "Category before saving", ["IsQueuable"] = "false", ["IssueCategoryId"] = category }),
+            await RuleAsync(66, 0, new()
+            {
+                ["Name"] = "Mail on a new issue", ["IsQueuable"] = "false", ["To"] = "desk@example.test",
+                ["SubjectTranslations.Entries[0].Text"] = "Registered " + subject, ["SubjectTranslations.Entries[1].Text"] = "Registered " + subject,
+                ["ContentsTranslations.Entries[0].Text"] = "Registered", ["ContentsTranslations.Entries[1].Text"] = "Registered",
+            }),
+        };
+        var service = ActivatorUtilities.CreateInstance<IssueFromMailboxBackgroundService>(console.Api.Services);
+        var sender = ActivatorUtilities.CreateInstance<NotificationSenderBackgroundService>(console.Api.Services);
+        await service.StartAsync(CancellationToken.None);
+        await sender.StartAsync(CancellationToken.None);
+        try
+        {
+            console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(WorkerType.IssueFromMailbox);
+            for (var i = 0; i < 60 && await IssueAsync(browser, subject) == null; i++) await Task.Delay(1000);
+            var issue = (await IssueAsync(browser, subject))!.Value.GetProperty("Id").GetString()!;
+            console.Api.Services.GetRequiredService<IBackgroundWorkerSignaler>().OutsourceWork(WorkerType.NotificationSender);
+            for (var i = 0; i < 30 && !smtp.Received.Any(x => x.Contains("Registered " + subject)); i++) await Task.Delay(1000);
+            await Task.Delay(2000);
+            Assert.Single(smtp.Received, x => x.Contains("Registered " + subject));
+            using var scope = console.Api.Services.CreateScope();
+            using var data = scope.ServiceProvider.GetRequiredService<Pelbefen.DataAccess.Core.Context.DAOContextFactory>().CreateContextForHorizon(await console.Api.GetDefaultTenantIdAsync());
+            Assert.Equal(Guid.Parse(category), (await data.IssueRepository.GetAsNoTrackingAsync(Guid.Parse(issue))).Data.Single().IssueCategoryId);
+        }
+        finally
+        {
+            await service.StopAsync(CancellationToken.None);
+            await sender.StopAsync(CancellationToken.None);
+            foreach (var rule in rules)
+                await RulesKnowledgeBaseConsoleTests.SubmitAsync(browser, $"/RuleDefinitions/Edit?id={rule}", "/RuleDefinitions/Edit", new() { ["IsActive"] = "false" });
+        }
+    }
+
+    /// <summary>A mailbox read over IMAP from the server that makes issues of its mail, sending through the SMTP sink.</summary>
+    private static async Task CreateMailboxAsync(HttpClient browser, ImapServer imap, SmtpSink smtp)
+    {
+        var fields = await ReadFormAsync(browser, "/MailboxConfigurations/Create");
+        var values = new Dictionary<string, string>
+        {
+            ["MailboxConfiguration.Name"] = "IMAP " + Guid.NewGuid().ToString("N")[..8], ["MailboxConfiguration.SenderEmail"] = "helpdesk@localhost", ["MailboxConfiguration.SenderName"] = "Helpdesk",
+            ["MailboxConfiguration.IsIncomingMailServerEnabled"] = "true", ["MailboxConfiguration.CreateIssuesForIncomingMails"] = "true",
+            ["MailboxConfiguration.IncomingMailServerProtocol"] = "IMAP", ["MailboxConfiguration.IncomingMailServerSecurity"] = "None",
+            ["MailboxConfiguration.IncomingMailServer"] = "127.0.0.1", ["MailboxConfiguration.IncomingMailServerPort"] = imap.Port.ToString(),
+            ["MailboxConfiguration.IncomingMailServerUsername"] = ImapServer.User, ["MailboxConfiguration.IncomingMailServerPassword"] = ImapServer.Password,
+            ["MailboxConfiguration.IsOutgoingMailServerEnabled"] = "true", ["MailboxConfiguration.OutgoingMailServerSecurity"] = "None", ["MailboxConfiguration.OutgoingMailServerNoAuthorization"] = "true",
+            ["MailboxConfiguration.OutgoingMailServer"] = "127.0.0.1", ["MailboxConfiguration.OutgoingMailServerPort"] = smtp.Port.ToString(),
+            ["MailboxConfiguration.OutgoingMailServerUsername"] = ImapServer.User, ["MailboxConfiguration.OutgoingMailServerPassword"] = ImapServer.Password,
+        };
+        var created = await (await browser.PostAsync("/MailboxConfigurations/Create", new FormUrlEncodedContent(fields.Where(x => !values.ContainsKey(x.Key)).Concat(values)))).Content.ReadAsStringAsync();
+        Assert.True(JsonDocument.Parse(created).RootElement.GetProperty("Succeed").GetBoolean(), created);
     }
 
     private static async Task<JsonElement?> IssueAsync(HttpClient browser, string subject)

@@ -890,7 +890,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
             // mail does not contain issueId, so we need to create new issue
             var callingUserService = new SystemCallingUserService();
 
-            await new RulesInvoker(EventType.RegisteredNewIssue, issue, context, serviceProvider).Invoke();
+            await new RulesInvoker(EventType.BeforeRegisteredNewIssue, issue, context, serviceProvider).Invoke();
 
             await context.IssueRepository.AddAsync(issue);
 

@@ -142,6 +142,7 @@ namespace Pelbefen.BusinessLogic.Core.Services
                 HoursLimit = organizationContractBillingRate.HoursLimit,
                 SubscriptionHoursLimit= organizationContractBillingRate.SubscriptionHoursLimit,
                 HourlyBillingRounding = organizationContractBillingRate.HourlyBillingRounding,
+                UnitDurationInMinutes = organizationContractBillingRate.UnitDurationInMinutes,
                 DralaDexId = context.DralaDexId
             };
 

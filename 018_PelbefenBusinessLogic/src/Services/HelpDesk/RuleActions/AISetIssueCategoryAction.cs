@@ -89,7 +89,7 @@ public class AISetIssueCategoryAction : IssueAction, IRuleAction<string>
     public Task AddToQueueAsync()
     {
         // Queued with its own fixed options rather than the defaults the other actions use.
-        return AddToQueueAsync(JsonConvert.SerializeObject(_params), 157, 0, false, true);
+        return AddToQueueAsync(JsonConvert.SerializeObject(_params), (int)RuleActionTypeEnum.AISetIssueCategory, 0, false, true);
     }
 
     public async Task<string> DoActionWithResultAsync()
